@@ -1,0 +1,31 @@
+using System;
+using AmberCore.LidarAccessAPI.Core;
+
+namespace Autodesk.AutoCAD.Utilities.PointCloud
+{
+    public partial class FileCopier : IDisposable
+    {
+        /// <summary>
+        /// Pointer to the native index-file copier; it is released by destroy.
+        /// </summary>
+        unsafe IIndexFileCopier* m_imp;
+        #region IDisposable Members
+        /// <summary>
+        /// Native resources are released only on explicit Dispose, because no finalizer is shown.
+        /// </summary>
+        protected virtual void Dispose(bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                destroy();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+using AmberCore.IsdCodecAPI.Core;
+using AmberCore.LidarAccessAPI.Core;
+
+namespace Autodesk.AutoCAD.Utilities.PointCloud
+{
+    public partial class FileExporter : IDisposable
+    {        
+        /// <summary>
+        /// Pointer to the native exporter; it is released by destroy.
+        /// </summary>
+        unsafe IFileExporter* m_imp;
+
+        #region IDisposable Members
+        /// <summary>
+        /// Native resources are released only on explicit Dispose, because no finalizer is shown.
+        /// </summary>
+        protected virtual void Dispose(bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                destroy();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using DhGeometrie;
+
+namespace Afbeelden2D
+{
+	/// <summary>
+	/// Draws on a raw device context handle.
+	/// </summary>
+	internal interface ITekenDCAfbeelding
+	{
+		void Teken(IntPtr GraphDC, DhGeTransformatie VanModelNaarViewport);
+	}
+}

@@ -1,0 +1,12 @@
+namespace JalviRix.BouwModel
+{
+    /// <summary>
+    /// Holds no state or behaviour.
+    /// </summary>
+    class Bereik
+    {
+        public Bereik()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace JalviRix.ViewModel.Bereik
+{
+    /// <summary>
+    /// Callback raised by a range view controller.
+    /// </summary>
+    public delegate void BereikViewEventHandler(IBereikViewController sender);
+}

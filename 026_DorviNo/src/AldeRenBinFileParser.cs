@@ -1,0 +1,99 @@
+#region AldeRenDoc
+//////////////////////////////////////////////////////////////////////PUBLIC
+/// <summary>
+/// <para>Klasse voor het parsen van een binary file</para>
+/// </summary>
+#endregion
+namespace DorviNo
+{
+  /// <summary>
+  /// Matches a stream fed one byte at a time against fixed ASCII markers, each optionally preceded
+  /// by a length byte.
+  /// </summary>
+  public class AldeRenBinFileParser
+  {
+    private string[] ZoekStrings;
+    private byte[][] ZoekBytes;
+    /// <summary>
+    /// One match position per marker. Being a byte, it caps a marker at 255 bytes.
+    /// </summary>
+    private byte[] ZoekPointers;
+
+    public AldeRenBinFileParser(bool ParseOokOpLengteVeld, params string[] ZoekStrings)
+    {
+      AldeRenLog.LogAssert(ZoekStrings.Length > 0, "COMTOLBFP_CTR_NPAR");
+      this.ZoekStrings = ZoekStrings;
+      int Length;
+      // With a length field the marker bytes are preceded by one byte holding the marker's length.
+      // This is why the length is limited to 127 there. For example, "ABC" is matched as 3, 'A',
+      // 'B', 'C'.
+      if (ParseOokOpLengteVeld)
+      {
+        Length = 1;
+      }
+      else
+      {
+        Length = 0;
+      }
+      ZoekBytes = new byte[ZoekStrings.Length][];
+      ZoekPointers = new byte[ZoekStrings.Length];
+      for (int i = 0; i<ZoekStrings.Length; i++)
+      {
+        AldeRenLog.LogAssert(ZoekStrings[i] != null, "COMTOLBFP_CTR_NULLSTR");
+        AldeRenLog.LogAssert(ZoekStrings[i].Length > 0, "COMTOLBFP_CTR_STRLEN0");
+        ZoekPointers[i] = 0;
+        ZoekBytes[i] = new byte[Length + ZoekStrings[i].Length];
+        if (ParseOokOpLengteVeld)
+        {
+          AldeRenLog.LogAssert(ZoekStrings[i].Length <= 127, "COMTOLBFP_CTR_STRLENX");
+          ZoekBytes[i][0] = (byte)(ZoekStrings[i].Length);
+        }
+        char[] BaseArray = ZoekStrings[i].ToCharArray();
+        for (int j = 0; j<BaseArray.Length; j++)
+        {
+          char Letter = BaseArray[j];
+          // Only characters below 127 are allowed, so each char fits in one byte unchanged.
+          AldeRenLog.LogAssert(Letter < 127, "COMTOLBFP_CTR_GEKCHAR");
+          ZoekBytes[i][j + Length] = (byte)Letter;
+        }
+      }
+    }
+    public void Reset()
+    {
+      for (int i = 0; i<ZoekStrings.Length; i++)
+      {
+        ZoekPointers[i] = 0;
+      }
+    }
+    /// <summary>
+    /// Returns the index of the first marker completed by this byte, or -1. A hit resets all
+    /// markers, so partial matches of other markers are discarded.
+    /// </summary>
+    public int Add(byte CurByte)
+    {
+      for (int i = 0; i<ZoekStrings.Length; i++)
+      {
+        if (ZoekBytes[i][ZoekPointers[i]] == CurByte)
+        {
+          ZoekPointers[i]++;
+          if (ZoekPointers[i] == ZoekBytes[i].Length)
+          {
+            Reset();
+            return i;
+          }
+        }
+        else
+        {
+          ZoekPointers[i] = 0;
+        }
+      }
+      return -1;
+    }
+    public string ZoekString(int IndexNr)
+    {
+      AldeRenLog.LogAssert(IndexNr >= 0, "COMTOLBFP_ZKSTR_INDXNR1");
+      AldeRenLog.LogAssert(IndexNr < ZoekStrings.Length, "COMTOLBFP_ZKSTR_INDXNR2");
+      return ZoekStrings[IndexNr];
+    }
+  }
+}

@@ -1,0 +1,16 @@
+using System;
+using DorviNo;
+
+namespace DhDbData.Info
+{
+  /// <summary>
+  /// Object dat gebruikt wordt voor het terugkoppelen van informatie.
+  /// </summary>
+  public class DhDbInfoDeelobjectItemRelatie : DhDbOpleverInfo
+  {
+    /// <summary>
+    /// Record met opgevraagde informatie
+    /// </summary>
+    public DhDbDeelobjectItemRelatie Record;
+  }
+}

@@ -1,0 +1,16 @@
+using System;
+using DorviNo;
+
+namespace DhDbData.Info
+{
+  /// <summary>
+  /// Object dat gebruikt wordt voor het terugkoppelen van informatie.
+  /// </summary>
+  public class DhDbInfoOpbouwItemRelatie : DhDbOpleverInfo
+  {
+    /// <summary>
+    /// Record met opgevraagde informatie
+    /// </summary>
+    public DhDbOpbouwItemRelatie Record;
+  }
+}

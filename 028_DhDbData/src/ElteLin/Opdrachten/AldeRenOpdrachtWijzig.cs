@@ -1,0 +1,95 @@
+using System;
+using System.Data.Common;
+using DorviNo;
+using ElteLin.Kluis2;
+using ElteLin.MemoryDb;
+
+namespace ElteLin.Opdrachten
+{
+    /// <summary>
+    /// Base for commands that change one existing record. Subclasses build the command; this class
+    /// runs it and checks the row count.
+    /// </summary>
+    internal abstract class AldeRenOpdrachtWijzig : AldeRenOpdracht
+    {
+        // tijdelijk TL-6 --> TL-7 voor nader onderzoek AldeRenKluisDbMgr.DatabaseIdVindEnEvtOpenSsDbDb te handhaven
+        internal static volatile AldeRenLogSeverity TraceLevelMemDbVerifieerDoorUser = AldeRenLogSeverity.Level16;
+        /// <summary>
+        /// Regular level paired with the dynamic field above. The dynamic fields start at Level16,
+        /// and ResetDynamischeTracelevels puts them back there.
+        /// </summary>
+        internal const AldeRenLogSeverity TraceLevelRegulierMemDbVerifieerDoorUser = AldeRenLogSeverity.Level18;
+
+        // tijdelijk TL-6 --> TL-7 voor nader onderzoek AldeRenKluisDbMgr.DatabaseIdVindEnEvtOpenSsDbDb te handhaven
+        internal static volatile AldeRenLogSeverity TraceLevelMemDbDoorUser = AldeRenLogSeverity.Level16;
+        internal const AldeRenLogSeverity TraceLevelRegulierMemDbDoorUser = AldeRenLogSeverity.Level18;
+
+        // tijdelijk TL-6 --> TL-7 voor nader onderzoek AldeRenKluisDbMgr.DatabaseIdVindEnEvtOpenSsDbDb te handhaven
+        internal static volatile AldeRenLogSeverity TraceLevelFysDb = AldeRenLogSeverity.Level16;
+        internal const AldeRenLogSeverity TraceLevelRegulierFysDb = AldeRenLogSeverity.Level18;
+
+        /// <summary>
+        /// Zet de dynamische tracelevels weer terug naar 'volgnummer-8' zoals bij initiële waarde
+        /// </summary>
+        internal static void ResetDynamischeTracelevels()
+        {
+            TraceLevelMemDbVerifieerDoorUser = AldeRenLogSeverity.Level16;
+            TraceLevelMemDbDoorUser = AldeRenLogSeverity.Level16;
+            TraceLevelFysDb = AldeRenLogSeverity.Level16;
+        }
+
+        internal override abstract void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager);
+
+        protected static void BewerkDatabaseMetSql(AldeRenKluisDatabase db, AldeRenDBPartitie Partitie, DbCommand command)
+        {
+            // Checked first, so a read-only database refuses the change before any transaction is
+            // opened.
+            if (MagModificeren(db) == false)
+            {
+                throw new AldeRenException("OPDWIJZ_BEWSQL_MAGBINFL", AldeRenLogSeverity.Level6,
+                    "Kan record niet wijzigen als database is BinFile", null);
+            }
+
+            AldeRenLog.LogAssert(db != null, "OPDWIJZ_BEWSQL_NODB");
+            AldeRenLog.LogAssert(command != null, "OPDWIJZ_BEWSQL_NOCOM");
+            db.CheckDatabaseConnectieStatus(true);
+            int AntRecords = 0;
+
+            // The command is handed to the transaction so it runs inside it. Commit follows only
+            // when the query returns without an exception.
+            db.BeginTransactie(eAldeRenTransactieContext.BasisOpdracht, eAldeRenTransactieConditie.Access, command);
+            try
+            {
+                AntRecords = db.QueryNietLees(command);
+                db.Commit(eAldeRenTransactieContext.BasisOpdracht, eAldeRenTransactieConditie.Access);
+            }
+            catch (Exception exc)
+            {
+                // For an SsDb the connection, transaction and app lock are closed by force instead
+                // of rolled back. Either way the exception is wrapped and rethrown.
+                if (db.IsSsDb) db.DatabaseManager.CloseSsDbConnectionEnEvtTransactieEnEvtAppLockGeforceerd(Partitie);
+                else db.Rollback(eAldeRenTransactieContext.BasisOpdracht, eAldeRenTransactieConditie.Access);
+                throw new AldeRenException("OPDWIJZ_BEWSQL_QUERFAAL", AldeRenLogSeverity.Level1,
+                    "Uitvoering van query faalde", exc);
+            }
+
+            // The change must hit exactly one row. Zero means nothing matched (Level12); more than
+            // one is a harder failure (Level7). Both checks come after the commit.
+            if (AntRecords != 1)
+            {
+                if (AntRecords == 0)
+                {
+                    throw new AldeRenException("OPDWIJZ_BEWSQL_OUTAANT0", AldeRenLogSeverity.Level12,
+                        "Niets gewijzigd in database", null);
+                }
+                else
+                {
+                    throw new AldeRenException("OPDWIJZ_BEWSQL_OUTAANT", AldeRenLogSeverity.Level7,
+                        "Wijzigen in database faalt, #rec=" + AntRecords.ToString(), null);
+                }
+            }
+        } // BewerkDatabaseMetSql
+
+    } // AldeRenOpdrachtWijzig
+
+} // namespace

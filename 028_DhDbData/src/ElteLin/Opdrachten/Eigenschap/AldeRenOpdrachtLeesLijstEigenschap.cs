@@ -1,0 +1,366 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Text;
+using DorviNo;
+using ValleZa;
+using ElteLin;
+using ElteLin.Info;
+using ElteLin.MemoryDb;
+
+namespace ElteLin.Opdrachten.Eigenschap
+{
+   /// <summary>
+   /// Reads every property matching an object id and/or an item id, where the wildcard guid on
+   /// either side means "any"; results are collected in DHash and handed out as InfoLijst by
+   /// Beeindig.
+   /// </summary>
+   internal class AldeRenOpdrachtLeesLijstEigenschap : AldeRenOpdrachtLeesLijst
+   {
+      #region Attributen
+
+      /// <summary>
+      /// Keyed per object/item pair, so a record found twice (memory set and database, or two
+      /// levels) is kept only once.
+      /// </summary>
+      private Dictionary<AldeRenHashKeyEigenschap, AldeRenInfoEigenschap> DHash =
+         new Dictionary<AldeRenHashKeyEigenschap, AldeRenInfoEigenschap>();
+
+      private bool AlleenZoekbareEigs;
+      private bool InclusiefFlexData;
+
+      private Guid AlgObjectId;
+      private Guid EigenschapItemId;
+
+      internal List<AldeRenInfoEigenschap> InfoLijst;
+
+      #endregion Attributen
+
+      #region Constructors
+
+      internal AldeRenOpdrachtLeesLijstEigenschap(Guid algObjectId, Guid eigenschapItemId,
+         bool alleenZoekbareEigs, bool inclusiefFlexData, byte niveau)
+      {
+         AlgObjectId = algObjectId;
+         EigenschapItemId = eigenschapItemId;
+         AlleenZoekbareEigs = alleenZoekbareEigs;
+         InclusiefFlexData = inclusiefFlexData;
+         mActieDbpNivo = niveau;
+         AldeRenLog.LogTrace("OPDRLEESLIJSTEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:LELY-EIG" +
+               ",id=" + algObjectId.ToString() + "|" + eigenschapItemId.ToString() +
+               ",ZkBr=" + alleenZoekbareEigs.ToString() + ",InclFlex=" + inclusiefFlexData.ToString() +
+               ",Nivo=" + niveau.ToString());
+         // Only commands made after this one trace at the level set here; this constructor's own
+         // trace uses the value from before.
+         TraceLevelFysDb = AldeRenLogSeverity.Info;
+      }
+
+      #endregion Constructors
+
+      #region Methoden
+
+      internal override void Beeindig()
+      {
+         // InfoLijst is rebuilt from DHash on every call; its order follows the dictionary, not
+         // the database.
+         InfoLijst = new List<AldeRenInfoEigenschap>(DHash.Count);
+         foreach (KeyValuePair<AldeRenHashKeyEigenschap, AldeRenInfoEigenschap> kvp in DHash)
+         {
+            AldeRenInfoEigenschap infoEig = kvp.Value;
+            InfoLijst.Add(infoEig);
+         }
+      }
+
+      internal override void BewerkDatabase(AldeRenKluisDatabase Db, MemoryDb.IAldeRenMemDbpManager IMemDbpManager)
+      {
+         AldeRenLog.LogAssert(Db != null, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_DBISNULL");
+         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_MEMDBISNULL");
+
+         AldeRenMemDbpManager MemDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+
+         // Als we een complete lijst van eigenschappen van een item hebben worden deze vanuit de Set geretourneerd.
+         bool complete;
+         // When the memory set holds the complete list, the database is not touched at all.
+         List<AldeRenInfoEigenschap> infoLijst = MemDbpManager.EigenschapSet.LeesLijstDoorUser(AlgObjectId, EigenschapItemId,
+            AlleenZoekbareEigs, InclusiefFlexData, out complete);
+         if (complete)
+         {
+            for (int i = 0; i < infoLijst.Count; i++)
+               MergeRecordErBij(infoLijst[i]);
+         }
+         else
+         {
+            // Filtering on searchable properties is only supported on the in-memory path; the SQL
+            // below never filters on it.
+            AldeRenLog.LogAssert(AlleenZoekbareEigs == false, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_ALLNZKBR");
+
+            bool heeftMultiPartitie = MemDbpManager.IsMultiPartitieDb;
+
+            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            AldeRenKluis2Manager.eElteLinbaseSoort dbSoort = Db.DbSoort;
+
+            // Both branches give 14 columns; the number of excluded columns is subtracted below,
+            // for example 14 - 1 = 13 without flex data.
+            byte kolommen = (heeftMultiPartitie) ? (byte)14 :
+                                                       (byte)14;
+            int buiten = 0;
+            if (InclusiefFlexData == false)
+               buiten++;
+            // Always true, so the measured-flex column is always selected and counted; it must
+            // match the same flag in MaakQuery.
+            bool behZoekbareEigsInDelivDb = true;
+            if (behZoekbareEigsInDelivDb == false)
+               buiten++;
+            kolommen = (byte)(kolommen - buiten);
+
+            // Each wildcard/flex combination has its own reusable command, because the WHERE
+            // clause and the column list differ per combination.
+            eAldeRenReuseDbCommand reuseDbCommand = BepaalReuseDbCommand();
+            DbCommand command = Db.GetReuseDbCommand(reuseDbCommand);
+            bool newcommand = (command == null);
+            try
+            {
+               bool ok = true;
+
+               // In a partitioned database the stored keys are translated ids (Tid), not the
+               // caller's guids; a wildcard is passed on unchanged.
+               Guid tecAlgObjectId, tecItemId = Guid.Empty;
+               if (heeftMultiPartitie && AlgObjectId != ElteLinManager.WildCardGuid)
+               {
+                  tecAlgObjectId = MemDbpManager.AlgObjectSet.GetTidAdhvId(AlgObjectId, out ok);
+               }
+               else
+                  tecAlgObjectId = AlgObjectId;
+
+               // When an id cannot be translated, no query runs and the result list stays empty
+               // rather than failing.
+               if (ok)
+               {
+                  if (heeftMultiPartitie && EigenschapItemId != ElteLinManager.WildCardGuid)
+                  {
+                     tecItemId = MemDbpManager.ItemSet.GetTidAdhvId(EigenschapItemId, out ok);
+                  }
+                  else
+                     tecItemId = EigenschapItemId;
+               }
+
+               if (ok)
+               {
+
+                  List<object[]> vellijst;
+                  if (newcommand)
+                  {
+                     AldeRenTabel tab = (AldeRenTabel)ElteLinManager.DataModel().Tabellen[(int)ElteLinModel.eAldeRenTabelId.Eigenschap];
+                     // A partitioned table has two extra leading columns, so the key fields move
+                     // from indexes 0 and 1 to 2 and 3.
+                     int aoFidIdx = (heeftMultiPartitie) ? 2
+                                                               : 0;
+                     int itemIdIdx = (heeftMultiPartitie) ? 3
+                                                                : 1;
+                     AldeRenVeld vAlgObjectFkFid = (AldeRenVeld)tab.Velden[aoFidIdx];
+                     AldeRenVeld vItemId = (AldeRenVeld)tab.Velden[itemIdIdx];
+
+                     string sql = MaakQuery(vAlgObjectFkFid, vItemId);
+                     command = Db.CreateDbCommand();
+                     command.CommandText = sql;
+                     // Parameters are added in the same order as the WHERE terms in MaakQuery; the
+                     // reuse branch sets them by position, so both orders must stay equal.
+                     if (AlgObjectId != ElteLinManager.WildCardGuid)
+                     {
+                        object algObjectFkFid = ElteLinManager.GuidToObject(tecAlgObjectId, false, "LELY-EIG-AoId");
+                        AldeRenSqlBouwer.ParameterToevoegen(command, vAlgObjectFkFid, algObjectFkFid);
+                     }
+                     if (EigenschapItemId != ElteLinManager.WildCardGuid)
+                     {
+                        object itemFid = ElteLinManager.GuidToObject(tecItemId, false, "LELY-EIG-ItemId");
+                        AldeRenSqlBouwer.ParameterToevoegen(command, vItemId, itemFid);
+                     }
+
+                  }
+                  else
+                  {
+                     // A reused command already has its parameters; only their values are
+                     // replaced, in order by position.
+                     int parmIdx = 0;
+                     if (AlgObjectId != ElteLinManager.WildCardGuid)
+                     {
+                        AldeRenSqlBouwer.ParameterZettenGuid(command, ref parmIdx, tecAlgObjectId, false, "LELY-EIG-AoId");
+                     }
+                     if (EigenschapItemId != ElteLinManager.WildCardGuid)
+                     {
+                        AldeRenSqlBouwer.ParameterZettenGuid(command, ref parmIdx, tecItemId, false, "LELY-EIG-ItId");
+                     }
+                  }
+
+                  // Read with -1 for both limits, unlike the single read, which passes 1 and 1.
+                  vellijst = AldeRenOpdrachtLeesLijst.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, command, kolommen, -1, -1);
+
+                  for (int i = 0; i < vellijst.Count; i++)
+                  {
+                     AldeRenInfoEigenschap infoEig = AldeRenOpdrachtLeesEigenschap.VeldenArrayNaarInfoObject(
+                        vellijst[i], InclusiefFlexData, behZoekbareEigsInDelivDb,
+                        true, MemDbpManager, dbSoort);
+                     MergeRecordErBij(infoEig);
+                  }
+
+                  AldeRenOpdracht.WisParameters(command); // Voor het geval we de prepared query van de ReuseCollectie hebben
+                  // Stored for reuse only after a successful run, so a failing command is never
+                  // kept.
+                  if (newcommand)
+                     Db.SetReuseDbCommand(reuseDbCommand, command);
+               }
+            }
+            catch (Exception e)
+            {
+               // On failure a new command is disposed and the whole reuse cache is dropped,
+               // because a shared command may be left in an unknown state.
+               if (newcommand)
+                  AldeRenOpdracht.DisposeCommand(command);
+               Db.DisposeAlleReusableDbCommands();
+               string melding = "Uitvoering opdracht leeslijst-eigenschap faalt";
+               throw new AldeRenException("OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_FAAL",
+                  AldeRenLogSeverity.Fault, melding, e);
+            }
+         }
+
+         // Runs on both the memory path and the database path.
+         UpdateCurDbNivo(AldeRenFunctie.LeesLijstEigenschap);
+      }
+
+      /// <summary>
+      /// Picks the reuse slot from the two wildcards and the flex flag; eight slots in all.
+      /// </summary>
+      private eAldeRenReuseDbCommand BepaalReuseDbCommand()
+      {
+         eAldeRenReuseDbCommand reuseCommand;
+         if (AlgObjectId == ElteLinManager.WildCardGuid)
+         {
+            //Alle AlgObjecten
+            if (EigenschapItemId == ElteLinManager.WildCardGuid)
+            {
+               //EIG-LELY is allemaal wildcard: Most Generic
+               reuseCommand = (InclusiefFlexData) ?
+                  eAldeRenReuseDbCommand.EIG_LELY_QUATANO_FLDT :
+                  eAldeRenReuseDbCommand.EIG_LELY_QUATANO;
+            }
+            else
+            {
+               //Where alle vd Eig van het Item
+               reuseCommand = (InclusiefFlexData) ?
+                  eAldeRenReuseDbCommand.EIG_LELY_IT_FLDT : eAldeRenReuseDbCommand.EIG_LELY_IT;
+            }
+         }
+         else
+         {
+            if (EigenschapItemId == ElteLinManager.WildCardGuid)
+            {
+               //Where alle vd Eig van het AlgObject
+               reuseCommand = (InclusiefFlexData) ?
+                  eAldeRenReuseDbCommand.EIG_LELY_AO_FLDT : eAldeRenReuseDbCommand.EIG_LELY_AO;
+            }
+            else
+            {
+               //Where alleen de ene Eig van het AlgObject en het Item
+               reuseCommand = (InclusiefFlexData) ?
+                  eAldeRenReuseDbCommand.EIG_LELY_AO_IT_FLDT : eAldeRenReuseDbCommand.EIG_LELY_AO_IT;
+            }
+         }
+         return reuseCommand;
+      }
+
+      /// <summary>
+      /// Record wordt alleen toegevoegd als het niet al in this.DHash zit
+      /// </summary>
+      /// <param name="InfoEig"></param>
+      private void MergeRecordErBij(AldeRenInfoEigenschap InfoEig)
+      {
+         // A record already in the dictionary wins, and the new copy is dropped; the location info
+         // is updated on whichever one is kept.
+         AldeRenHashKeyEigenschap HashKey = new AldeRenHashKeyEigenschap(InfoEig);
+
+         AldeRenInfoEigenschap InfoIs;
+         DHash.TryGetValue(HashKey, out InfoIs);
+         if (InfoIs == null)
+         {
+            DHash.Add(HashKey, InfoEig);
+         }
+         else
+         {
+            InfoEig = InfoIs;
+         }
+
+         // Passes true as the force argument, so list reads always update the location info.
+         InfoEig.LocatieInfo.UpdateLocatieInfo(mCurDbpNivo, mActieDbpNivo, true);
+      }
+
+      private string MaakQuery(AldeRenVeld KeyAoVeld, AldeRenVeld KeyItemVeld)
+      {
+         AldeRenTabel tab = (AldeRenTabel)ElteLinManager.DataModel().Tabellen[(int)ElteLinModel.eAldeRenTabelId.Eigenschap];
+         string veldenOpsomming;
+         bool behZoekbareEigsInDelivDb = true;
+         if (InclusiefFlexData && behZoekbareEigsInDelivDb)
+         {
+            // "*" returns all columns in table order, which VeldenArrayNaarInfoObject expects.
+            veldenOpsomming = "*";
+         }
+         else
+         {
+            AldeRenVeld vWaarde = tab.Velden[2];
+            AldeRenVeld vVeld3 = tab.Velden[3];
+            AldeRenVeld vVeld4 = tab.Velden[4];
+            AldeRenVeld vVeld5 = tab.Velden[5];
+            AldeRenVeld vVeld6 = tab.Velden[6];
+            AldeRenVeld vVeld7 = tab.Velden[7];
+            AldeRenVeld vVeld8 = tab.Velden[8];
+            AldeRenVeld vBereikText = tab.Velden[9];
+            AldeRenVeld vFlexData = tab.Velden[10];
+            AldeRenVeld vMeetFlex = tab.Velden[11];
+            AldeRenVeld vClassificaties = tab.Velden[12];
+            AldeRenVeld vToelichting = tab.Velden[13];
+            // The column order must match the fixed indexes read in VeldenArrayNaarInfoObject,
+            // which steps one slot back for each skipped flex column.
+            List<AldeRenVeld> vlist = new List<AldeRenVeld>();
+            // Key-Velden vooraan voor strikte volgorde
+            vlist.Add(KeyAoVeld);
+            vlist.Add(KeyItemVeld);
+            vlist.Add(vWaarde);
+            vlist.Add(vVeld3);
+            vlist.Add(vVeld4);
+            vlist.Add(vVeld5);
+            vlist.Add(vVeld6);
+            vlist.Add(vVeld7);
+            vlist.Add(vVeld8);
+            vlist.Add(vBereikText);
+            if (InclusiefFlexData)
+               vlist.Add(vFlexData);
+            if (behZoekbareEigsInDelivDb)
+               vlist.Add(vMeetFlex);
+            vlist.Add(vClassificaties);
+            vlist.Add(vToelichting);
+            veldenOpsomming = AldeRenSqlBouwer.MaakVeldenOpsomming(vlist, VeldenOpsomming.KommaGescheiden);
+         }
+
+         // Both wildcards give a SELECT with no WHERE clause, which returns the whole table.
+         StringBuilder SqlBuilder = new StringBuilder("SELECT " + veldenOpsomming + " FROM [" + tab.Naam + "]");
+
+         StringBuilder sbWhere = new StringBuilder();
+         if (AlgObjectId != ElteLinManager.WildCardGuid)
+            sbWhere.Append(KeyAoVeld.Naam + "=@" + KeyAoVeld.Naam);
+
+         if (EigenschapItemId != ElteLinManager.WildCardGuid)
+         {
+            if (sbWhere.Length != 0)
+               sbWhere.Append(" AND ");
+            sbWhere.Append(KeyItemVeld.Naam + "=@" + KeyItemVeld.Naam);
+         }
+
+         if (sbWhere.Length != 0)
+            SqlBuilder.Append(" WHERE " + sbWhere.ToString());
+
+         SqlBuilder.Append(";");
+         return SqlBuilder.ToString();
+      }
+
+      #endregion Methoden
+   }
+}

@@ -1,0 +1,169 @@
+using System;
+using System.Data.Common;
+using DorviNo;
+using ValleZa;
+using ElteLin.CmdConverter;
+using ElteLin.Info;
+using ElteLin.MemoryDb;
+
+namespace ElteLin.Opdrachten.OpbouwRelatie
+{
+    /// <summary>
+    /// Checks whether a build relation exists. The relation is keyed by upper object, item and
+    /// lower object, and is looked up either in the memory database or in the physical database.
+    /// </summary>
+    internal class AldeRenOpdrachtBestaatOpbouwRelatie : AldeRenOpdrachtBestaat
+    {
+        private readonly Guid BovenObjectId;
+        private readonly Guid OpbouwItemId;
+        private readonly Guid OnderBouwobjectId;
+        private readonly bool InFysiekeDb;
+        internal AldeRenLocatieInfo Info = new AldeRenLocatieInfo();
+
+        internal AldeRenOpdrachtBestaatOpbouwRelatie(Guid BovenObjectId, Guid OpbouwItemId, Guid OnderBouwobjectId,
+                bool forceer, bool InFysiekeDb, byte niveau)
+        {
+            this.BovenObjectId = BovenObjectId;
+            this.OpbouwItemId = OpbouwItemId;
+            this.OnderBouwobjectId = OnderBouwobjectId;
+            this.mForce = forceer;
+            this.mActieDbpNivo = niveau;
+            this.InFysiekeDb = InFysiekeDb;
+            // Traced at the shared dynamic level, which the next line raises. Later commands then
+            // trace at Level19 until ResetDynamischeTracelevels runs.
+            AldeRenLog.LogTrace("OPDRBESTAATOPBREL_CTOR_ALGEMEEN", AldeRenOpdrachtBestaat.TraceLevelFysDb,
+                    "Maak DB-opdracht:BEST-OR," +
+                    "Id=" + BovenObjectId.ToString() + "|" + OpbouwItemId.ToString() + "|" + OnderBouwobjectId.ToString()
+                            + ",Force=" + forceer.ToString()
+                            + ",Nivo=" + niveau.ToString()
+                            + ",InFDB=" + InFysiekeDb.ToString());
+            AldeRenOpdrachtBestaat.TraceLevelFysDb = AldeRenLogSeverity.Level19;
+        }
+
+        internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+        {
+            AldeRenLog.LogAssert(Db != null, "OPDRBESTAATOPBREL_BEWERKDB_DBISNULL");
+            AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATOPBREL_BEWERKDB_MEMDBISNULL");
+            var memDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+
+            bool gevonden = false;
+
+            // The memory check counts only a hit in the default level.
+            if (!this.InFysiekeDb)
+            {
+                gevonden = memDbpManager.OpbouwRelatieSet.BestaatDoorUser(this.BovenObjectId, this.OpbouwItemId,
+                    this.OnderBouwobjectId).InDefaultNivo;
+                if (gevonden)
+                    this.Info.UpdateLocatieInfo(this.mCurDbpNivo, this.mActieDbpNivo, this.mForce);
+            }
+            else
+            {
+                bool IsMultiPartitieDb = memDbpManager.IsMultiPartitieDb;
+                ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+                // One cached command per kind OR_BEST. A null result means a new command must be
+                // built and, after success, cached.
+                DbCommand Command = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.OR_BEST);
+                bool CommandIsNieuw = (Command == null);
+                try
+                {
+                    bool ObjectsGevonden = true;
+                    Guid BIAdhvId;
+                    Guid OIAdhvId = Guid.Empty;
+                    Guid OBAdhvId = Guid.Empty;
+                    // A multi-partition database stores internal ids. Each lookup runs only if the
+                    // previous one found its object. When any is missing, no query runs and
+                    // gevonden stays false.
+                    if (IsMultiPartitieDb)
+                    {
+                        BIAdhvId = memDbpManager.AlgObjectSet.GetTidAdhvId(this.BovenObjectId, out ObjectsGevonden);
+                        if (ObjectsGevonden)
+                            OIAdhvId = memDbpManager.ItemSet.GetTidAdhvId(this.OpbouwItemId, out ObjectsGevonden);
+                        if (ObjectsGevonden)
+                            OBAdhvId = memDbpManager.AlgObjectSet.GetTidAdhvId(this.OnderBouwobjectId, out ObjectsGevonden);
+                    }
+                    else
+                    {
+                        BIAdhvId = this.BovenObjectId;
+                        OIAdhvId = this.OpbouwItemId;
+                        OBAdhvId = this.OnderBouwobjectId;
+                    }
+                    if (ObjectsGevonden)
+                    {
+                        if (CommandIsNieuw)
+                        {
+                            AldeRenTabel Tabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinManager.TabelObjectIndexEnum.tObpr];
+                            int Indx_BovenObjectId;
+                            int Indx_OpbouwItemId;
+                            int Indx_OnderBouwobjectId;
+                            // The three id columns sit at fields 3-5 in a multi-partition table
+                            // and at 0-2 otherwise.
+                            if (IsMultiPartitieDb)
+                            {
+                                Indx_BovenObjectId = 3;
+                                Indx_OpbouwItemId = 4;
+                                Indx_OnderBouwobjectId = 5;
+                            }
+                            else
+                            {
+                                Indx_BovenObjectId = 0;
+                                Indx_OpbouwItemId = 1;
+                                Indx_OnderBouwobjectId = 2;
+                            }
+                            AldeRenVeld VldBIAdhvId = Tabel.Velden[Indx_BovenObjectId];
+                            AldeRenVeld VldOIAdhvId = Tabel.Velden[Indx_OpbouwItemId];
+                            AldeRenVeld VldOBAdhvId = Tabel.Velden[Indx_OnderBouwobjectId];
+                            var VeldLijst = new System.Collections.Generic.List<AldeRenVeld>();
+                            VeldLijst.Add(VldBIAdhvId);
+                            VeldLijst.Add(VldOIAdhvId);
+                            VeldLijst.Add(VldOBAdhvId);
+                            // COUNT(*) with the three ids AND-ed as parameters. Parameters are
+                            // added in VeldLijst order and must stay in that order.
+                            string QueryString = "SELECT COUNT (*) FROM " + Tabel.Naam
+                                    + " WHERE " + AldeRenSqlBouwer.MaakVeldenOpsomming(VeldLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter)
+                                    + ";";
+                            Command = Db.CreateDbCommand();
+                            Command.CommandText = QueryString;
+                            object BIPar = ElteLinManager.GuidToObject(BIAdhvId, false, "BEST-OR-BovenId");
+                            object OIPar = ElteLinManager.GuidToObject(OIAdhvId, false, "BEST-OR-ItemId");
+                            object OBPar = ElteLinManager.GuidToObject(OBAdhvId, false, "BEST-OR-OnderId");
+                            AldeRenSqlBouwer.ParameterToevoegen(Command, VldBIAdhvId, BIPar);
+                            AldeRenSqlBouwer.ParameterToevoegen(Command, VldOIAdhvId, OIPar);
+                            AldeRenSqlBouwer.ParameterToevoegen(Command, VldOBAdhvId, OBPar);
+                        }
+                        else
+                        {
+                            // A reused command gets its values in the same order as when it was
+                            // built. AantPar advances with each call.
+                            int AantPar = 0;
+                            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref AantPar, BIAdhvId, false, "BEST-OR-BovenId");
+                            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref AantPar, OIAdhvId, false, "BEST-OR-ItemId");
+                            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref AantPar, OBAdhvId, false, "BEST-OR-OnderId");
+                        }
+                        // Any count above zero means found.
+                        gevonden =
+                            AldeRenOpdrachtBestaat.BewerkDatabaseMetSql(Db, memDbpManager.DBPartitie, Command) > 0;
+                        if (gevonden)
+                            this.Info.UpdateLocatieInfo(this.mCurDbpNivo, this.mActieDbpNivo, this.mForce);
+                        // Values are cleared before the command is cached. A new command is cached
+                        // only after a successful run.
+                        AldeRenOpdracht.WisParameters(Command);
+                        if (CommandIsNieuw)
+                            Db.SetReuseDbCommand(eAldeRenReuseDbCommand.OR_BEST, Command);
+                    }
+                }
+                catch (Exception Exc)
+                {
+                    // On failure a new command is disposed, and all cached commands are dropped so
+                    // none is reused after the error.
+                    if (CommandIsNieuw)
+                        AldeRenOpdracht.DisposeCommand(Command);
+                    Db.DisposeAlleReusableDbCommands();
+                    throw new AldeRenException("OPDRBESTAATOPBREL_BEWERKDB_FAAL", AldeRenLogSeverity.Level1,
+                            "Uitvoering opdracht bestaat-opbouwrelatie faalt", Exc);
+                }
+            }
+            // Runs on both paths. When found and not forced, the search ends here.
+            this.UpdateCurDbNivo(gevonden, this.mForce, AldeRenFunctie.Bestaat);
+        }
+    } // AldeRenOpdrachtBestaatOpbouwRelatie
+}

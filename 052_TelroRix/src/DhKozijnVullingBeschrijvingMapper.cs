@@ -1,0 +1,63 @@
+using System;
+using LorsaLin;
+using DhObject;
+using DorviNo;
+using DhGeometrie;
+
+namespace TelroRix
+{
+    public class DhKozijnVullingBeschrijvingMapper
+    {
+
+
+        /// <summary>
+        /// Joins each target with a leading "$". For example, targets "a" and "b" give "$a$b", and
+        /// an empty map gives "".
+        /// </summary>
+        public static string Converteer(DhStringMappings map)
+
+
+        {
+            string str2 = "";
+            foreach (DhStringMapping mapping in map)
+            {
+
+                str2 = str2 + "$" + mapping.Doel;
+            }
+            return str2;
+        }
+
+
+
+
+
+
+
+        /// <summary>
+        /// Reverses the string format. Empty pieces are skipped, so the leading "$" adds nothing.
+        /// </summary>
+        public static DhStringMappings Converteer(string str)
+        {
+            DhStringMappings mappings = new DhStringMappings();
+            if (!string.IsNullOrEmpty(str))
+            {
+                string[] strArray = str.Split(new char[] { '$' });
+                int num = 0;
+                foreach (string str2 in strArray)
+                {
+                    if (!string.IsNullOrEmpty(str2))
+                    {
+                        DhStringMapping itm = new DhStringMapping();
+                        // Sources are numbered from zero over the non-empty pieces only. For
+                        // example, "$x$$y" gives vulling0→x and vulling1→y.
+                        itm.Bron = string.Format("vulling{0}", num++);
+                        itm.Doel = str2;
+                        mappings.Add(itm);
+                    }
+                }
+            }
+            return mappings;
+        }
+
+    }
+}

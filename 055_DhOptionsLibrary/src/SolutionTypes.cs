@@ -1,0 +1,11 @@
+namespace DhOptionsLibrary
+{
+    /// <summary>
+    /// Whether candidates are sought for the current state or for the new state.
+    /// </summary>
+    public enum SolutionTypes
+    {
+        CurrentStatus,
+        NewStatus
+    }
+}

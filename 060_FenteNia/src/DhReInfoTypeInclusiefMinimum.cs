@@ -1,0 +1,79 @@
+using LorsaLin;
+
+using DhObject;
+
+using DhGeometrie;
+
+namespace FenteNia
+{
+   /// <summary>
+   /// InclusiefMinimum:
+   /// - Is true als het bereik inclusief het minimum is.
+   /// </summary>
+   class DhReInfoTypeInclusiefMinimum : DhReInfoType
+   {
+      public DhReInfoTypeInclusiefMinimum()
+         : base("InclusiefMinimum", false, true)
+      {
+      }
+
+      /// <summary>
+      /// Bepaalt de info-waarde van InfoVar en kent deze toe aan ResultaatVar.
+      /// </summary>
+      public override DhResultaat VoerGeefUit(string InfoTypeString, DhReVariabele InfoVar, DhReVariabele ResultaatVar, DhReVariabelen AlleReceptVariabelen, DhAbsoluteReferentieLijst GebruikteLijst) {
+         DhResultaat r = new DhResultaat();
+         object infoVarWaarde = InfoVar.Waarde;
+         // A null range reads as inclusive, so true is the default answer when the variable holds
+         // no interval yet.
+         bool info = true;
+         if (infoVarWaarde is DhBereikInterval) {
+            info = (infoVarWaarde as DhBereikInterval).InclusiefMinimum;
+         }
+         else if (infoVarWaarde != null) {
+            r.Resultaat = false;
+            r.Melding = InfoVar.Naam + " variabele van verkeerd type bij Geef info operatie";
+            return r;
+         }
+
+         if (!ResultaatVar.ControleerEnZetWaarde(info)) {
+            r.Resultaat = false;
+            r.Melding = "Variabele " + ResultaatVar.Naam + " krijgt een niet-compatibele waarde";
+            return r;
+         }
+         return r;
+      }
+      /// <summary>
+      /// Zet de info-waarde van InfoVar op TeZettenWaarde.
+      /// </summary>
+      public override DhResultaat VoerZetUit(string InfoTypeString, DhReVariabele InfoVar, object TeZettenWaarde, DhReVariabelen AlleReceptVariabelen, DhAbsoluteReferentieLijst GebruikteLijst) {
+         DhResultaat r = new DhResultaat();
+         object teZettenWaarde = TeZettenWaarde;
+         object infoVarWaarde = InfoVar.Waarde;
+         // A range variable that is still null gets a fresh interval and stores it back, so a
+         // first Zet works without a prior setup step.
+         if ((infoVarWaarde == null) && (InfoVar.WaardeType == eItemWaardeType.Bereik)) {
+            infoVarWaarde = new DhBereikInterval();
+            InfoVar.Waarde = infoVarWaarde;
+         }
+         if (!(infoVarWaarde is DhBereikInterval)) {
+            r.Resultaat = false;
+            r.Melding = InfoVar.Naam + " variabele van verkeerd type bij Zet info operatie";
+            return r;
+         }
+         DhBereikInterval bereik = infoVarWaarde as DhBereikInterval;
+         bool waarde = true;
+         // Only a real bool is accepted; null and other types are rejected.
+         if (teZettenWaarde is bool) {
+            waarde = (bool)teZettenWaarde;
+         }
+         else {
+            r.Resultaat = false;
+            r.Melding = "Waarde van verkeerd type bij Zet info operatie";
+            return r;
+         }
+         bereik.InclusiefMinimum = waarde;
+         return r;
+      }
+
+   }
+}

@@ -1,0 +1,12 @@
+namespace ZenneZo
+{
+	/// <summary>
+	/// Values are implicit from zero. Inserting a member shifts those after it.
+	/// </summary>
+	public enum MateriaalNaamgeving
+	{
+		BCB,
+		RevitGG,
+		RevitNLRS
+	}
+}

@@ -1,0 +1,12 @@
+namespace ZenneZo
+{
+    /// <summary>
+    /// Empty type with only a constructor.
+    /// </summary>
+    internal class RevitNaamgevingStandaard
+    {
+        public RevitNaamgevingStandaard()
+        {
+        }
+    }
+}

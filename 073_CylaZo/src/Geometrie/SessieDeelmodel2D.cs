@@ -1,0 +1,42 @@
+using System.Windows;
+
+using Common.Logging;
+
+using LorsaLin;
+
+using DhGeometrie;
+using DhGeometrieBewerkingen;
+using DhGeometrieBewerkingen.Extensies;
+
+using DhObject;
+
+using FenleRex;
+
+using CylaZo.BlokDefinitie;
+using CylaZo.DLL.StabiliteitTypes;
+using CylaZo.Geometrie;
+using CylaZo.Sessie;
+using CylaZo.Visueel.Exporteer;
+using CylaZo.Visueel.Geometrie;
+using CylaZo.Visueel.Objecten;
+using CylaZo.Warehouse;
+
+using ElriTra.Frames.Visualizers;
+
+namespace CylaZo.Geometrie
+{
+    /// <summary>
+    /// Holds a 2D submodel together with the session it belongs to.
+    /// </summary>
+    public class SessieDeelmodel2D
+    {
+        public Sessie.Sessie Sessie { get; }
+        public Deelmodel2D Deelmodel2D { get; }
+
+        public SessieDeelmodel2D(Sessie.Sessie sessie, Deelmodel2D deelmodel2D)
+        {
+            Sessie = sessie;
+            Deelmodel2D = deelmodel2D;
+        }
+    }
+}

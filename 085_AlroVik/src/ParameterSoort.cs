@@ -1,0 +1,13 @@
+namespace AlroVik
+{
+    /// <summary>
+    /// Onbepaald is the result for unknown properties and unrecognised kind text.
+    /// </summary>
+    public enum ParameterSoort
+    {
+        Shared,
+        NLRSShared,
+        Family,
+        Onbepaald
+    }
+}

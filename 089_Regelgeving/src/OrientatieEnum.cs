@@ -1,0 +1,11 @@
+namespace Regelgeving
+{
+    /// <summary>
+    /// Members run clockwise from Noord at 0 to NoordWest at 7.
+    /// </summary>
+    public enum OrientatieEnum
+    {
+        Onbekend = -1,
+        Noord, NoordOost, Oost, ZuidOost, Zuid, ZuidWest, West, NoordWest
+    }
+}

@@ -1,0 +1,22 @@
+#pragma warning disable 1591
+
+namespace Regelgeving.NEN7120
+{
+    using DhObject;
+    using GalreLin;
+    using LorsaLin;
+    using DhGebouwModel.Grid;
+    using DhGebouwModel.Composite;
+
+    using Regelgeving.Algemeen; //strings
+    using Regelgeving.CommonData;
+    using Regelgeving.EzieData;
+    using Regelgeving.ISSO51;
+    using Regelgeving.NEN1068;
+    using Regelgeving.NEN7120Data;
+    using Regelgeving.Common;
+
+    public partial class Berekening
+    {
+    }
+}

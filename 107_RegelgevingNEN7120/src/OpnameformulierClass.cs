@@ -1,0 +1,11 @@
+using Regelgeving.AlgemeenData;
+using Regelgeving.EzieData;
+using Regelgeving.NEN7120Data;
+
+namespace Regelgeving.NEN7120
+{
+    public partial class Opnameformulier
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace Regelgeving.NEN7120Data
+{
+    /// <summary>
+    /// Onbekend is -1; stored integers map directly to these values.
+    /// </summary>
+    public enum BioToestelTypeEnum
+    {
+        Onbekend = -1,
+        VrijstaandeHoutkachel = 0,
+        Inbouwkachel = 1,
+        Pelletkachel = 2,
+        AccumulerendToestel = 3,
+        HandgestookteKetel = 4,
+        AutomatischGestookteKetel = 5
+    }
+}

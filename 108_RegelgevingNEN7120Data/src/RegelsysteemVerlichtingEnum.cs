@@ -1,0 +1,17 @@
+namespace Regelgeving.NEN7120Data
+{
+    /// <summary>
+    /// Onbekend is -1. Value 5 combines the switching methods of values 0 and 3 but is its own
+    /// member, not a combination of flags.
+    /// </summary>
+    public enum RegelsysteemVerlichtingEnum
+    {
+        Onbekend = -1,
+        Veegpulsschakeling = 0,
+        Vertrekschakeling = 1,
+        CentraalAanUit = 2,
+        Daglichtschakeling = 3,
+        VertrekschakelingGevelzoneAfzonderlijk = 4,
+        VeegpulsschakelingInCombinatieMetDaglichtschakeling = 5
+    }
+}

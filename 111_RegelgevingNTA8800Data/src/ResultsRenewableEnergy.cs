@@ -1,0 +1,3 @@
+namespace Regelgeving.NTA8800Data
+{
+}

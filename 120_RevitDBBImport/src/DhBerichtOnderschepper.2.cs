@@ -1,0 +1,68 @@
+using Autodesk.Revit.DB;
+using DBB.Common.Utillities;
+using LorsaLin;
+using DhGeometrie;
+using DhObject;
+using DhRevitAlgemeen;
+using ZenneZo;
+using DhRevitDBBCommon;
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+
+namespace RevitDBBImport
+{
+    public partial class DhBerichtOnderschepper : Form
+    {
+        private string GetPathToPNGImage(Element element)
+        {
+            string text = ProjectUtils.GeefMap(ProjectUtils.ConfigNivo.PROJECT, ProjectUtils.ConfigMap.DATA);
+            string text2 = ProjectUtils.GeefRvtBestandNaam();
+            // Example: data folder "D:\Proj" and file name "Kantoor" give
+            // "D:\Proj\Kantoor\Data\CAD\".
+            text = text + "\\" + text2 + "\\Data\\CAD\\";
+            string text3 = System.IO.Path.Combine(text, converteer.KozijnVolgensCAD + ".png");
+            // For a valid element the default path is discarded, so it is returned only when
+            // element is null or no longer valid.
+            if (element != null && element.IsValidObject)
+            {
+                text3  = string.Empty;
+                FamilySymbol familySymbol = element as FamilySymbol;
+                FamilyInstance familyInstance = element as FamilyInstance;
+                if (familySymbol == null && familyInstance != null && familyInstance.IsValidObject)
+                {
+                    // A placed instance resolves to its type, so both share one image.
+                    familySymbol = familyInstance.Symbol;
+                }
+                if (familySymbol != null && familySymbol.IsValidObject)
+                {
+                    string str = familySymbol.Name;
+                    if (!string.IsNullOrEmpty(familySymbol.Name) && familySymbol.Name.StartsWith("Merk ", StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        str = str.Replace("Merk ", "");
+                    }
+                    if (!string.IsNullOrEmpty(str))
+                    {
+                        text3 = System.IO.Path.Combine(text, str + ".png");
+                    }
+                    // The type mark is tried only when the name gives no existing file; its path
+                    // is returned without an existence check.
+                    if (string.IsNullOrEmpty(text3) || !File.Exists(text3))
+                    {
+                        Parameter parameter = familySymbol.get_Parameter(BuiltInParameter.WINDOW_TYPE_ID);
+                        if (parameter != null && parameter.HasValue)
+                        {
+                            str = parameter.AsString();
+                            if (!string.IsNullOrEmpty(str))
+                            {
+                                text3 = System.IO.Path.Combine(text, str + ".png");
+                            }
+                        }
+                    }
+                }
+            }
+            return text3;
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using LorsaLin;
+using DhRevitCommon.Utils;
+
+namespace RevitRalviTia.Rekpunten
+{
+    [Transaction(TransactionMode.Manual)]
+    [Regeneration(RegenerationOption.Manual)]
+    [Journaling(JournalingMode.UsingCommandData)]
+    public class PlaatsBereik : IExternalCommand
+    {
+        private static UIApplication uiapp;
+        public Result Execute(ExternalCommandData commandData,
+             ref string message, ElementSet elements)
+        {
+            uiapp = commandData.Application;
+            UIDocument uidoc = uiapp.ActiveUIDocument;
+            Autodesk.Revit.ApplicationServices.Application app = uiapp.Application;
+            Document doc = uidoc.Document;
+
+            FamilySymbol curFamilySymbol;
+            string jr = app.VersionNumber;
+
+            // Same folder layout as the Rekpunt command, with a different family file and type
+            // name.
+            string source = DhConfiguratie.GeefDigiHuisPad() + "\\Revit\\" + jr + "\\Rekpunten\\" + "BCB_Bereik.rfa";
+
+            Transaction transactionInitiatie = new Transaction(doc, "Symbool laden");
+            transactionInitiatie.Start();
+
+            // Without load options, loading a family that is already in the project may return
+            // false and end in the error branch.
+            if (doc.LoadFamilySymbol(source, "BCB-Bereik", out curFamilySymbol))
+            {
+                //20171113
+                if (curFamilySymbol != null)
+                {
+                    if (!curFamilySymbol.IsActive)
+                    {
+                        curFamilySymbol.Activate();
+                    }
+                }
+
+                transactionInitiatie.Commit();
+                // Placement is queued and only starts after Execute returns, so the commit above
+                // has to come first.
+                uidoc.PostRequestForElementTypePlacement(curFamilySymbol);
+
+                return Result.Succeeded;
+            }
+
+            TaskDialog.Show("Error", "Kan de family " + source + " niet vinden!");
+            transactionInitiatie.RollBack();
+
+            return Result.Failed;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using LorsaLin;
+using DhDaken;
+using DhGebouwModel;
+using DhGebouwModel.Grid;
+using DhGeometrie;
+using DhGeometrieBewerkingen;
+using TelroRix;
+using DhObject;
+using FenteNia;
+using LantaLio;
+using GalreLin;
+using Stramien.Geometrie;
+
+namespace Stramien.Gevel {
+    public class DhKnooplijnVerdiepingVloer_WSW : DhKnooplijnVloer_Wand {
+
+        public DhKnooplijnVerdiepingVloer_WSW(DhInstantie instantie) : base(instantie) {
+            if (Analyseer()) { this.Analyseer(); }
+            // The GhostWand alignment of 140 also drives the Offset fallback below. Changing it
+            // moves this junction whenever no shell build-up is found.
+            GhostWand = new DhKnooplijnVoorbeeldWand();
+            GhostWand.Uitlijning = 140;
+            GhostWand.DikteLuchtSpouw = 40;
+        }
+        public override List<Guid> OnderscheidendeDOIDs() {
+            List<Guid> resterende = base.OnderscheidendeDOIDs();
+            // Extends a fresh base list with KNST.WSWVloerVerdieping.
+            resterende.Add(KNST.WSWVloerVerdieping);
+            return resterende;
+        }
+        
+        private bool Analyseer() {
+            return true;
+        }
+
+        /// <summary>
+        /// Offset is the distance from the wall alignment to the inner side of the wall build-up.
+        /// </summary>
+        public override double Offset() {
+            double mOff = 0;
+            DhSchilPakketOpbouw mSchil = GeefSchilOpbouw(WallParent);
+            if (mSchil != null) {
+                mOff = mSchil.AfstandUitlijningTotBinnenkant();
+            } else {
+                // The fallback is minus the GhostWand alignment, -140 with the value set in the
+                // constructor.
+                mOff = -GhostWand.Uitlijning;
+            }
+            return mOff;
+        }
+
+        #region set properties
+        /// <summary>
+        /// wijs eigenschappen aan object, mits aanwezig in XML-schema en met directe relatie tot deze mutable. 
+        /// Parent properties zoals datum en time stamps worden daar getraceerd door verwante concrete klasses
+        /// </summary>
+        public override void SetPropertiesAndValues() {
+        }
+        #endregion
+
+        #region knooprelated
+        /// <summary>
+        /// Verwerk de constructie van deze knoop, met name plaatsen knooponderdelen en -details, wanneer dit object door MeubelMakerDotNet in state knoopInConstructie wordt geplaatst
+        /// <remarks>
+        /// Het object zelf is altijd Skeleton
+        /// De Interieur Constructeur (en een paar anderen)doen iets met de Skeletons en dus met de stramienlijnen
+        /// </remarks>
+        /// </summary>
+        /// <param name="doelGeometrie">het doelmodel waar geometrie wordt toegevoegd</param> 
+        protected override void VerwerkKnoopGeometrie(DhGeometrie.DhGeGeometrie doelGeometrie) {
+            base.VerwerkKnoopGeometrie(doelGeometrie);
+        }
+        #endregion
+
+    }
+
+}
