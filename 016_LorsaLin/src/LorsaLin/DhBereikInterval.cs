@@ -97,7 +97,7 @@ namespace LorsaLin
 		/// The value type is taken from the minimum, or from the maximum when there is no minimum,
 		/// so both bounds are compared as one type.
 		/// </summary>
-		public override bool Equals(ILorsaLinObject obj)
+		public override bool Equals(IDhBasisObject obj)
 		{
 			if(obj is DhBereikInterval)
 			{
@@ -131,7 +131,7 @@ namespace LorsaLin
 			return(base.Equals(obj));
 		}
 		
-		public override ILorsaLinObject Copy()
+		public override IDhBasisObject Copy()
 		{
 			return(new DhBereikInterval(this));
 		}
@@ -140,7 +140,7 @@ namespace LorsaLin
 		/// Same field comparison as Equals, but a non-interval argument throws instead of returning
 		/// false.
 		/// </summary>
-		public override bool ContextEquals(ILorsaLinObject Obj)
+		public override bool ContextEquals(IDhBasisObject Obj)
 			{
 				if(!(Obj is DhBereikInterval))
 				{
@@ -175,7 +175,7 @@ namespace LorsaLin
 			/// Unlike Copy, this keeps the object id and parent, so the copy stands for the same
 			/// object in its context.
 			/// </summary>
-			public override ILorsaLinObject ContextCopy()
+			public override IDhBasisObject ContextCopy()
 			{
 				DhBereikInterval Copy = new DhBereikInterval(this);
 				Copy.ObjectId = this.ObjectId;
@@ -183,7 +183,7 @@ namespace LorsaLin
 				return(Copy);
 			}
 			
-			public override void ContextReplace(ILorsaLinObject Obj)
+			public override void ContextReplace(IDhBasisObject Obj)
 			{
 				if(!(Obj is DhBereikInterval))
 				{
@@ -293,7 +293,7 @@ namespace LorsaLin
 			
 			#endregion
 			
-		#region ILorsaLinObject-XML
+		#region IDhBasisObject-XML
 
 		/// <summary>
 		/// Bounds are written only when present, and XmlRead expects the base class data as the

@@ -9,7 +9,7 @@ using System.Diagnostics;
 namespace LorsaLin
 {
     [ComVisibleAttribute(false)]
-    public class DhRegistratie : LorsaLinObject
+    public class DhRegistratie : DhBasisObject
     {
         private static ArrayList mAssemblies;
         private static ArrayList mOnderwerpen;

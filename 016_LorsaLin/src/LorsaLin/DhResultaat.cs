@@ -8,7 +8,7 @@ namespace LorsaLin
     /// </summary>
     [ClassInterfaceAttribute(ClassInterfaceType.None)]
     [GuidAttribute("573D5119-5219-438B-BD7D-188ACBDA72E2")]
-    public class DhResultaat : ILorsaLin.IDhResultaat
+    public class DhResultaat : IDhBasis.IDhResultaat
     {
         public DhResultaat()
         {

@@ -11,7 +11,7 @@ namespace LorsaLin
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("76BF45E2-556B-46E0-995D-2562E37C1FCE")]
-    public class DhResultaten : LorsaLinObject
+    public class DhResultaten : DhBasisObject
     {
         public DhResultaten()
         {
@@ -40,19 +40,19 @@ namespace LorsaLin
         #region     ---  Context members  ---
 
         /// <summary>
-        /// The inner list is not an ILorsaLinObject, so the cast yields null.
+        /// The inner list is not an IDhBasisObject, so the cast yields null.
         /// </summary>
-        public override ILorsaLinObject ContextCopy()
+        public override IDhBasisObject ContextCopy()
         {
-            return mResultaten as ILorsaLinObject;
+            return mResultaten as IDhBasisObject;
         }
 
-        public override bool ContextEquals(ILorsaLinObject Obj)
+        public override bool ContextEquals(IDhBasisObject Obj)
         {
             return base.ContextEquals(Obj);
         }
 
-        public override void ContextReplace(ILorsaLinObject Obj)
+        public override void ContextReplace(IDhBasisObject Obj)
         {
             base.ContextReplace(Obj);
         }

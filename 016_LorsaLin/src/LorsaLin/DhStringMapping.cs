@@ -12,7 +12,7 @@ namespace LorsaLin
     [DebuggerDisplay("{Bron} => {Doel}")] 
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("9BF3A6FB-FB5D-4C31-AF98-B2DFE2F01D67")]
-    public class DhStringMapping : LorsaLinObject
+    public class DhStringMapping : DhBasisObject
     {
         private static string mKlasseNaam = "LorsaLin.DhStringMapping";
     
@@ -58,7 +58,7 @@ namespace LorsaLin
         /// <summary>
         /// Other types fall back to the base comparison.
         /// </summary>
-        public override bool Equals(ILorsaLinObject obj)
+        public override bool Equals(IDhBasisObject obj)
         {
             if(obj is DhStringMapping)
             {
@@ -73,7 +73,7 @@ namespace LorsaLin
             return base.Equals(obj);
         }
 
-        public override ILorsaLinObject Copy()
+        public override IDhBasisObject Copy()
         {
             return new DhStringMapping(this);
         }

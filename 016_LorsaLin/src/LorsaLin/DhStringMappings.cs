@@ -11,7 +11,7 @@ namespace LorsaLin
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("7EF7B571-2CE4-4861-938B-5B68420CDDD0")]
-    public class DhStringMappings : LorsaLinObjectenLijst
+    public class DhStringMappings : DhBasisObjectenLijst
     {
         private static string mKlasseNaam = "LorsaLin.DhStringMappings";
         
@@ -34,7 +34,7 @@ namespace LorsaLin
 
         #region     ---  Standard Member  ---
 
-        public override ILorsaLinObject Copy()
+        public override IDhBasisObject Copy()
         {
             return new DhStringMappings(this);
         }
@@ -45,7 +45,7 @@ namespace LorsaLin
         /// <summary>
         /// Throws for any other type instead of returning false.
         /// </summary>
-        public override bool ContextEquals(ILorsaLinObject Obj)
+        public override bool ContextEquals(IDhBasisObject Obj)
         {
             if (Obj is DhStringMappings)
             {
@@ -58,7 +58,7 @@ namespace LorsaLin
         /// <summary>
         /// Keeps identity and parent so the copy can take the original's place.
         /// </summary>
-        public override ILorsaLinObject ContextCopy()
+        public override IDhBasisObject ContextCopy()
         {
             DhStringMappings NewObject = Copy() as DhStringMappings;
             NewObject.ObjectId  = this.ObjectId;
@@ -70,7 +70,7 @@ namespace LorsaLin
         /// Updates items in place, adding or removing to match the source count; item references
         /// held elsewhere stay valid.
         /// </summary>
-        public override void ContextReplace(ILorsaLinObject Obj)
+        public override void ContextReplace(IDhBasisObject Obj)
         {
             if (Obj is DhStringMappings)
             {
