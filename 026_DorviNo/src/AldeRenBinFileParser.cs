@@ -21,7 +21,7 @@ namespace DorviNo
 
     public AldeRenBinFileParser(bool ParseOokOpLengteVeld, params string[] ZoekStrings)
     {
-      AldeRenLog.LogAssert(ZoekStrings.Length > 0, "COMTOLBFP_CTR_NPAR");
+      DhDbLog.LogAssert(ZoekStrings.Length > 0, "COMTOLBFP_CTR_NPAR");
       this.ZoekStrings = ZoekStrings;
       int Length;
       // With a length field the marker bytes are preceded by one byte holding the marker's length.
@@ -39,13 +39,13 @@ namespace DorviNo
       ZoekPointers = new byte[ZoekStrings.Length];
       for (int i = 0; i<ZoekStrings.Length; i++)
       {
-        AldeRenLog.LogAssert(ZoekStrings[i] != null, "COMTOLBFP_CTR_NULLSTR");
-        AldeRenLog.LogAssert(ZoekStrings[i].Length > 0, "COMTOLBFP_CTR_STRLEN0");
+        DhDbLog.LogAssert(ZoekStrings[i] != null, "COMTOLBFP_CTR_NULLSTR");
+        DhDbLog.LogAssert(ZoekStrings[i].Length > 0, "COMTOLBFP_CTR_STRLEN0");
         ZoekPointers[i] = 0;
         ZoekBytes[i] = new byte[Length + ZoekStrings[i].Length];
         if (ParseOokOpLengteVeld)
         {
-          AldeRenLog.LogAssert(ZoekStrings[i].Length <= 127, "COMTOLBFP_CTR_STRLENX");
+          DhDbLog.LogAssert(ZoekStrings[i].Length <= 127, "COMTOLBFP_CTR_STRLENX");
           ZoekBytes[i][0] = (byte)(ZoekStrings[i].Length);
         }
         char[] BaseArray = ZoekStrings[i].ToCharArray();
@@ -53,7 +53,7 @@ namespace DorviNo
         {
           char Letter = BaseArray[j];
           // Only characters below 127 are allowed, so each char fits in one byte unchanged.
-          AldeRenLog.LogAssert(Letter < 127, "COMTOLBFP_CTR_GEKCHAR");
+          DhDbLog.LogAssert(Letter < 127, "COMTOLBFP_CTR_GEKCHAR");
           ZoekBytes[i][j + Length] = (byte)Letter;
         }
       }
@@ -91,8 +91,8 @@ namespace DorviNo
     }
     public string ZoekString(int IndexNr)
     {
-      AldeRenLog.LogAssert(IndexNr >= 0, "COMTOLBFP_ZKSTR_INDXNR1");
-      AldeRenLog.LogAssert(IndexNr < ZoekStrings.Length, "COMTOLBFP_ZKSTR_INDXNR2");
+      DhDbLog.LogAssert(IndexNr >= 0, "COMTOLBFP_ZKSTR_INDXNR1");
+      DhDbLog.LogAssert(IndexNr < ZoekStrings.Length, "COMTOLBFP_ZKSTR_INDXNR2");
       return ZoekStrings[IndexNr];
     }
   }

@@ -7,7 +7,7 @@ namespace DorviNo
 {
   public class AldeRenConfig
   {
-    const AldeRenLogSeverity TRACELEVEL_DEFAULT_NA_CONFIG_FILE = AldeRenLogSeverity.Trace01;
+    const DhDbLogSeverity TRACELEVEL_DEFAULT_NA_CONFIG_FILE = DhDbLogSeverity.Trace01;
     const char SEPARATOR = ';';
 
     string mConfigFile = "";
@@ -18,15 +18,15 @@ namespace DorviNo
       mConfigFile = ConfigFile;
 
       // op config filenaam een check doen
-      FileBestaat = AldeRenFiler.FileBestaat(ConfigFile);
+      FileBestaat = DhDbFiler.FileBestaat(ConfigFile);
 
       if (!FileBestaat)
       {
-        AldeRenLog.LogTrace("COMCNF_CTR_NOFIL", AldeRenLogSeverity.Trace01, "Er is geen configuratiefile: [" + ConfigFile + "]");
+        DhDbLog.LogTrace("COMCNF_CTR_NOFIL", DhDbLogSeverity.Trace01, "Er is geen configuratiefile: [" + ConfigFile + "]");
       }
       else
       {
-        AldeRenLog.LogTrace("COMCNF_CTR_FILXST", AldeRenLogSeverity.Trace01, "Configuratiefile gevonden: [" + ConfigFile + "]");
+        DhDbLog.LogTrace("COMCNF_CTR_FILXST", DhDbLogSeverity.Trace01, "Configuratiefile gevonden: [" + ConfigFile + "]");
 
         Hashtable SleutelHash = null;
         StreamReader SR = null;
@@ -93,19 +93,19 @@ namespace DorviNo
             }
             else if (CommentLevel == 0 && Regel.Length != 0)
             {
-              throw new AldeRenException("COMCNF_CTR_FORMAT", AldeRenLogSeverity.Error, "Configuratiefile regel heeft foute syntax: [" + Regel + "]", null);
+              throw new DhDbException("COMCNF_CTR_FORMAT", DhDbLogSeverity.Error, "Configuratiefile regel heeft foute syntax: [" + Regel + "]", null);
             }
             Regel = SR.ReadLine();
 
           } // while
 
-          int NPars = AldeRenGlobals.GeefAantalConfigParameters();
-          AldeRenLog.LogTrace("COMCNF_CTR_NLIN", AldeRenLogSeverity.Trace03, "Configuratiefile gelezen, #regels=" + NRegel + " #actieveregels=" + NActieveRegel + " #params=" + NPars);
+          int NPars = DhDbGlobals.GeefAantalConfigParameters();
+          DhDbLog.LogTrace("COMCNF_CTR_NLIN", DhDbLogSeverity.Trace03, "Configuratiefile gelezen, #regels=" + NRegel + " #actieveregels=" + NActieveRegel + " #params=" + NPars);
           const int MAX_PARS = 20;
           // This is only a warning: parameters beyond MAX_PARS are still accepted.
           if (NPars > MAX_PARS)
           {
-            AldeRenLog.LogWarning("COMCNF_CTR_PARSCAPAC", AldeRenLogSeverity.Warning, "Hash-capaciteit voor config-parameters is overschreden");
+            DhDbLog.LogWarning("COMCNF_CTR_PARSCAPAC", DhDbLogSeverity.Warning, "Hash-capaciteit voor config-parameters is overschreden");
           }
         }
         catch (Exception Ex)
@@ -113,7 +113,7 @@ namespace DorviNo
           // Every failure here is wrapped in a single COMCNF_CTR_EXCEP, including the specific
           // AldeRenExceptions thrown by the parsing. The detailed message is carried only as the
           // inner exception.
-          throw new AldeRenException("COMCNF_CTR_EXCEP", AldeRenLogSeverity.Error, "Fout bij lezen configuratiefile: " + ConfigFile, Ex);
+          throw new DhDbException("COMCNF_CTR_EXCEP", DhDbLogSeverity.Error, "Fout bij lezen configuratiefile: " + ConfigFile, Ex);
         }
         finally
         {
@@ -127,29 +127,29 @@ namespace DorviNo
       // If the file set no tracelevel, the trace level is forced to Trace01. This also happens
       // when there is no file at all. A lock is lifted for just this assignment and then put back,
       // so the lock state seen by callers doesn't change.
-      if (!AldeRenLog.TraceLevelIsGezet && AldeRenLog.CurTraceLevel != TRACELEVEL_DEFAULT_NA_CONFIG_FILE)
+      if (!DhDbLog.TraceLevelIsGezet && DhDbLog.CurTraceLevel != TRACELEVEL_DEFAULT_NA_CONFIG_FILE)
       {
-        bool TracelevelIsLocked = AldeRenLog.TraceLevelLock;
+        bool TracelevelIsLocked = DhDbLog.TraceLevelLock;
 
         if (TracelevelIsLocked)
         {
-          AldeRenLog.TraceLevelLock = false;
+          DhDbLog.TraceLevelLock = false;
         }
-        AldeRenLog.CurTraceLevel = TRACELEVEL_DEFAULT_NA_CONFIG_FILE;
+        DhDbLog.CurTraceLevel = TRACELEVEL_DEFAULT_NA_CONFIG_FILE;
         if (TracelevelIsLocked)
         {
-          AldeRenLog.TraceLevelLock = true;
+          DhDbLog.TraceLevelLock = true;
         }
       }
 
       // This runs whether or not the file existed, so the config counts as active even with
       // defaults only.
-      AldeRenGlobals.ZetConfigIsActief();
+      DhDbGlobals.ZetConfigIsActief();
 
       // This is called only after a file was actually read.
       if (FileBestaat)
       {
-        AldeRenFiler.ZetDelFileCheckVariabelen();
+        DhDbFiler.ZetDelFileCheckVariabelen();
       }
     }
 
@@ -171,7 +171,7 @@ namespace DorviNo
         // An unknown key inside a comment block is ignored, so commented-out text may contain
         // anything that looks like "xx=".
         if (CommentLevel == 0)
-          throw new AldeRenException("COMCNF_VITEM_ONBEK1", AldeRenLogSeverity.Error, "Onbekende sleutel in configuratiefile: [" + SleutelStr + "]", null);
+          throw new DhDbException("COMCNF_VITEM_ONBEK1", DhDbLogSeverity.Error, "Onbekende sleutel in configuratiefile: [" + SleutelStr + "]", null);
         else
           return;
       }
@@ -195,7 +195,7 @@ namespace DorviNo
           // SEPARATOR is swapped for ',' in the trace copy only; the value that gets parsed keeps
           // its ';' separators.
           string Tmp = Regel.Replace(SEPARATOR, ',');
-          AldeRenLog.LogTrace("COMCNF_VITEM_ACTREGEL", AldeRenLogSeverity.Trace01, "Configuratiefile actieve regel gelezen: [" + Tmp + "]");
+          DhDbLog.LogTrace("COMCNF_VITEM_ACTREGEL", DhDbLogSeverity.Trace01, "Configuratiefile actieve regel gelezen: [" + Tmp + "]");
           // Everything after the '=' is the value. Further '=' characters in the value are kept.
           TokenStr = Regel.Substring(SleutelStr.Length + 1);
           TokenStr = TokenStr.Trim();
@@ -212,116 +212,116 @@ namespace DorviNo
           string[] ParamRow0 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
           // Each part of a multi-value key is parsed and assigned in order. If a later part is
           // bad, the exception is thrown after the earlier globals have already been set.
-          VerwerkStandaardBoolean(ParamRow0[0], SleutelStr, ref AldeRenGlobals.TABGESCHEIDEN_LOGFILE_TOEGESTAAN);
-          VerwerkStandaardBoolean(ParamRow0[1], SleutelStr, ref AldeRenGlobals.TABGESCHEIDEN_LOGFILE_TOEGESTAAN_VOOR_EXCELFILE);
-          VerwerkStandaardBoolean(ParamRow0[2], SleutelStr, ref AldeRenGlobals.TABGESCHEIDEN_LOGFILE_TELKENS_FLUSHEN);
+          VerwerkStandaardBoolean(ParamRow0[0], SleutelStr, ref DhDbGlobals.TABGESCHEIDEN_LOGFILE_TOEGESTAAN);
+          VerwerkStandaardBoolean(ParamRow0[1], SleutelStr, ref DhDbGlobals.TABGESCHEIDEN_LOGFILE_TOEGESTAAN_VOOR_EXCELFILE);
+          VerwerkStandaardBoolean(ParamRow0[2], SleutelStr, ref DhDbGlobals.TABGESCHEIDEN_LOGFILE_TELKENS_FLUSHEN);
           break;
 
         case SleutelWoordenEnum.timeoutdynamischtracelevel:
-          AldeRenGlobals.TIMEOUT_DYNAMISCH_TRACELEVEL = ParseUint(TokenStr, SleutelStr);
+          DhDbGlobals.TIMEOUT_DYNAMISCH_TRACELEVEL = ParseUint(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.tracelevel:
           VerwerkTraceLevel(TokenStr);
           break;
         case SleutelWoordenEnum.tracelevellock:
-          AldeRenLog.TraceLevelLock = ParseBool(TokenStr, SleutelStr);
+          DhDbLog.TraceLevelLock = ParseBool(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.logbuffersize:
-          AldeRenLog.LogBufferSize = ParseUint(TokenStr, SleutelStr);
+          DhDbLog.LogBufferSize = ParseUint(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.threadlogging:
-          AldeRenGlobals.ThreadLoggingVolgensConfig = ParseBool(TokenStr, SleutelStr);
+          DhDbGlobals.ThreadLoggingVolgensConfig = ParseBool(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.toonitemidinitemstring:
-          AldeRenGlobals.TOON_ITEM_ID_IN_ITEM_STRING = ParseBool(TokenStr, SleutelStr);
+          DhDbGlobals.TOON_ITEM_ID_IN_ITEM_STRING = ParseBool(TokenStr, SleutelStr);
           break;
 
         case SleutelWoordenEnum.dbopenopties:
           // The last argument is the option count passed to ParseConfigParameterSet. Repeated
           // dbopenopties lines append to the list; they do not replace earlier entries.
-          LeesConditioneleOptiesEnBewaar(TokenStr, SleutelStr, 0x4, ref AldeRenGlobals.DbOpenOptiesLijst);
+          LeesConditioneleOptiesEnBewaar(TokenStr, SleutelStr, 0x4, ref DhDbGlobals.DbOpenOptiesLijst);
           break;
         case SleutelWoordenEnum.dbpopenopties:
-          LeesConditioneleOptiesEnBewaar(TokenStr, SleutelStr, 0x2, ref AldeRenGlobals.DbpOpenOptiesLijst);
+          LeesConditioneleOptiesEnBewaar(TokenStr, SleutelStr, 0x2, ref DhDbGlobals.DbpOpenOptiesLijst);
           break;
         case SleutelWoordenEnum.leesflexdatain:
           string[] ParamRow1 = SplitsWaarde(TokenStr, 2, 2, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow1[0], SleutelStr, ref AldeRenGlobals.LEES_FLEXDATA_ALGOBJECTEN_IN);
-          VerwerkStandaardBoolean(ParamRow1[1], SleutelStr, ref AldeRenGlobals.LEES_FLEXDATA_EIGENSCHAPPEN_IN);
+          VerwerkStandaardBoolean(ParamRow1[0], SleutelStr, ref DhDbGlobals.LEES_FLEXDATA_ALGOBJECTEN_IN);
+          VerwerkStandaardBoolean(ParamRow1[1], SleutelStr, ref DhDbGlobals.LEES_FLEXDATA_EIGENSCHAPPEN_IN);
           break;
 
         case SleutelWoordenEnum.preparsesqlservercedbs:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.PREPARSE_SQLSERVERCE_DBS);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.PREPARSE_SQLSERVERCE_DBS);
           break;
         case SleutelWoordenEnum.preparsesqlservercedbsmetchecksum:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.PREPARSE_SQLSERVERCE_DBS_MET_CHECKSUM);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.PREPARSE_SQLSERVERCE_DBS_MET_CHECKSUM);
           break;
         case SleutelWoordenEnum.verhinderkopierendbnaarlokaal:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.VERHINDER_KOPIEREN_DB_NAAR_LOKAAL);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.VERHINDER_KOPIEREN_DB_NAAR_LOKAAL);
           break;
         case SleutelWoordenEnum.verhindersscempdb:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.VERHINDER_SSCE_MPDB);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.VERHINDER_SSCE_MPDB);
           break;
         case SleutelWoordenEnum.sqlservercedatabasetest:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.TEST_SQLSERVERCE_DB);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.TEST_SQLSERVERCE_DB);
           break;
         case SleutelWoordenEnum.sscewerkfilevanreadonlydbintempdir:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.SSCE_WERKFILE_VAN_READONLY_DB_IN_TEMPDIR);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.SSCE_WERKFILE_VAN_READONLY_DB_IN_TEMPDIR);
           break;
 
         case SleutelWoordenEnum.memorylogging:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.MEMORY_LOGGING);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.MEMORY_LOGGING);
           break;
 
         case SleutelWoordenEnum.coulantmodus:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.COULANT_MODUS);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.COULANT_MODUS);
           break;
         case SleutelWoordenEnum.coulantmodusinstantiesinlezen:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.COULANT_MODUS_INSTANTIES_INLEZEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.COULANT_MODUS_INSTANTIES_INLEZEN);
           break;
         case SleutelWoordenEnum.coulantmodusinstantiesmuteren:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.COULANT_MODUS_INSTANTIES_MUTEREN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.COULANT_MODUS_INSTANTIES_MUTEREN);
           break;
         case SleutelWoordenEnum.mutatiereeksgeforceerdopenen:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.MUTATIEREEKS_GEFORCEERD_OPENEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.MUTATIEREEKS_GEFORCEERD_OPENEN);
           break;
         case SleutelWoordenEnum.stopbijfalenhealthcheck:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.STOP_BIJ_FALEN_HEALTHCHECK);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.STOP_BIJ_FALEN_HEALTHCHECK);
           break;
         case SleutelWoordenEnum.versieverschilbijmakenbinairefile:
-          AldeRenGlobals.VERSIE_VERSCHIL_BIJ_MAKEN_BINAIRE_FILE = ParseUint(TokenStr, SleutelStr);
+          DhDbGlobals.VERSIE_VERSCHIL_BIJ_MAKEN_BINAIRE_FILE = ParseUint(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.databaseversieupdaten:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.DATABASE_VERSIE_UPDATEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.DATABASE_VERSIE_UPDATEN);
           break;
         case SleutelWoordenEnum.negeerzoekbaarnietoverrulebaar:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.NEGEER_ZOEKBAAR_NIET_OVERRULEBAAR);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.NEGEER_ZOEKBAAR_NIET_OVERRULEBAAR);
           break;
         case SleutelWoordenEnum.negeerverplichttonennietoverrulebaar:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.NEGEER_VERPLICHT_TONEN_NIET_OVERRULEBAAR);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.NEGEER_VERPLICHT_TONEN_NIET_OVERRULEBAAR);
           break;
 
         case SleutelWoordenEnum.maakooksqlscriptbijhc:
-          VerwerkIndexVoorBoolArray(TokenStr, SleutelStr, AldeRenGlobals.MAAK_OOK_SQL_SCRIPT_BIJ_HC);
+          VerwerkIndexVoorBoolArray(TokenStr, SleutelStr, DhDbGlobals.MAAK_OOK_SQL_SCRIPT_BIJ_HC);
           break;
 
         case SleutelWoordenEnum.zoekdumpsettings:
           string[] ParamRow2 = SplitsWaarde(TokenStr, 8, 8, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow2[0], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_EBO_IDS);
-          VerwerkStandaardBoolean(ParamRow2[1], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_VOLGNUMMERS);
-          VerwerkStandaardBoolean(ParamRow2[2], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_RELATIES_BIJ_EBOS_KORT);
-          VerwerkStandaardBoolean(ParamRow2[3], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_RELATIES_BIJ_EBOS_LANG);
-          VerwerkStandaardBoolean(ParamRow2[4], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_GROEPEER_RELATIES_PER_BOVENEBO);
-          VerwerkStandaardBoolean(ParamRow2[5], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_MET_KNP_EN_TAK_FILES);
-          VerwerkStandaardBoolean(ParamRow2[6], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_BIJ_HOTRELATIES_OOK_HOT2NIETHOT);
-          VerwerkStandaardBoolean(ParamRow2[7], SleutelStr, ref AldeRenGlobals.ZOEKDUMP_TOON_BIJ_HOTRELATIES_OOK_NIETHOT2HOT);
+          VerwerkStandaardBoolean(ParamRow2[0], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_EBO_IDS);
+          VerwerkStandaardBoolean(ParamRow2[1], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_VOLGNUMMERS);
+          VerwerkStandaardBoolean(ParamRow2[2], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_RELATIES_BIJ_EBOS_KORT);
+          VerwerkStandaardBoolean(ParamRow2[3], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_RELATIES_BIJ_EBOS_LANG);
+          VerwerkStandaardBoolean(ParamRow2[4], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_GROEPEER_RELATIES_PER_BOVENEBO);
+          VerwerkStandaardBoolean(ParamRow2[5], SleutelStr, ref DhDbGlobals.ZOEKDUMP_MET_KNP_EN_TAK_FILES);
+          VerwerkStandaardBoolean(ParamRow2[6], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_BIJ_HOTRELATIES_OOK_HOT2NIETHOT);
+          VerwerkStandaardBoolean(ParamRow2[7], SleutelStr, ref DhDbGlobals.ZOEKDUMP_TOON_BIJ_HOTRELATIES_OOK_NIETHOT2HOT);
 
           // Without sequence numbers, the short relation display and the knp/tak files are
           // switched off, whatever the line itself asked for.
-          if (!AldeRenGlobals.ZOEKDUMP_TOON_VOLGNUMMERS)
+          if (!DhDbGlobals.ZOEKDUMP_TOON_VOLGNUMMERS)
           {
-            AldeRenGlobals.ZOEKDUMP_TOON_RELATIES_BIJ_EBOS_KORT = false;
-            AldeRenGlobals.ZOEKDUMP_MET_KNP_EN_TAK_FILES = false;
+            DhDbGlobals.ZOEKDUMP_TOON_RELATIES_BIJ_EBOS_KORT = false;
+            DhDbGlobals.ZOEKDUMP_MET_KNP_EN_TAK_FILES = false;
           }
           break;
 
@@ -335,40 +335,40 @@ namespace DorviNo
 
         case SleutelWoordenEnum.maakzoekdumpbijzoekdeelopdrachttype:
           // Each line sets one index to true. Nothing in this file resets an index to false.
-          VerwerkIndexVoorBoolArray(TokenStr, SleutelStr, AldeRenGlobals.MAAK_ZOEKDUMP_BIJ_ZOEKDEELOPDRACHTTYPE);
+          VerwerkIndexVoorBoolArray(TokenStr, SleutelStr, DhDbGlobals.MAAK_ZOEKDUMP_BIJ_ZOEKDEELOPDRACHTTYPE);
           break;
         case SleutelWoordenEnum.aantalteloggendeletedebosbijzoeken:
-          AldeRenGlobals.AANTAL_TE_LOGGEN_DELETED_EBOS_BIJ_ZOEKEN = ParseUint(TokenStr, SleutelStr);
+          DhDbGlobals.AANTAL_TE_LOGGEN_DELETED_EBOS_BIJ_ZOEKEN = ParseUint(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.skiponverplichteopbouwbijvirginuppropagatienaarproduct:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.SKIP_ONVERPLICHTE_OPBOUW_BIJ_VIRGIN_UP_PROPAGATIE_NAAR_PRODUCT);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.SKIP_ONVERPLICHTE_OPBOUW_BIJ_VIRGIN_UP_PROPAGATIE_NAAR_PRODUCT);
           break;
 
         case SleutelWoordenEnum.controlesbijzoeken:
           string[] ParamRow3 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow3[0], SleutelStr, ref AldeRenGlobals.CONTROLEER_CONSISTENTIE_ZOEKGRAPH_BIJ_ZOEKEN);
-          VerwerkStandaardBoolean(ParamRow3[1], SleutelStr, ref AldeRenGlobals.CONTROLEER_EN_FIX_MARKS_BIJ_ZOEKEN);
-          VerwerkStandaardBoolean(ParamRow3[2], SleutelStr, ref AldeRenGlobals.EXCEPTION_BIJ_FALEN_CONTROLE_MARKS_BIJ_ZOEKEN);
+          VerwerkStandaardBoolean(ParamRow3[0], SleutelStr, ref DhDbGlobals.CONTROLEER_CONSISTENTIE_ZOEKGRAPH_BIJ_ZOEKEN);
+          VerwerkStandaardBoolean(ParamRow3[1], SleutelStr, ref DhDbGlobals.CONTROLEER_EN_FIX_MARKS_BIJ_ZOEKEN);
+          VerwerkStandaardBoolean(ParamRow3[2], SleutelStr, ref DhDbGlobals.EXCEPTION_BIJ_FALEN_CONTROLE_MARKS_BIJ_ZOEKEN);
           break;
 
         case SleutelWoordenEnum.alternatiefpadsolsarenmagazijn:
           // Surrounding double quotes are optional and are removed. An empty value leaves the
           // existing path unchanged.
-          VerwerkEmbeddedString(TokenStr, SleutelStr, true, false, ref AldeRenGlobals.ALTERNATIEF_PAD_SOLSAREN_MAGAZIJN);
+          VerwerkEmbeddedString(TokenStr, SleutelStr, true, false, ref DhDbGlobals.ALTERNATIEF_PAD_SOLSAREN_MAGAZIJN);
           break;
         case SleutelWoordenEnum.alternatiefpadresources:
-          VerwerkEmbeddedString(TokenStr, SleutelStr, true, false, ref AldeRenGlobals.ALTERNATIEF_PAD_RESOURCES);
+          VerwerkEmbeddedString(TokenStr, SleutelStr, true, false, ref DhDbGlobals.ALTERNATIEF_PAD_RESOURCES);
           break;
 
         case SleutelWoordenEnum.preparsebuffersize:
-          VerwerkPreParseBufferSizes(TokenStr, SleutelStr, out AldeRenGlobals.PREPARSE_BUFFERSIZE_ROW);
+          VerwerkPreParseBufferSizes(TokenStr, SleutelStr, out DhDbGlobals.PREPARSE_BUFFERSIZE_ROW);
           break;
 
         case SleutelWoordenEnum.logbulkfiletimingsizes:
           string[] ParamRow4 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          AldeRenGlobals.LOG_BULK_FILE_TIMING_SIZE_SSCE_DB = ParseUint(ParamRow4[0], SleutelStr);
-          AldeRenGlobals.LOG_BULK_FILE_TIMING_SIZE_C_BINFILE = ParseUint(ParamRow4[1], SleutelStr);
-          AldeRenGlobals.LOG_BULK_FILE_TIMING_SIZE_STORAGE_FILE = ParseUint(ParamRow4[2], SleutelStr);
+          DhDbGlobals.LOG_BULK_FILE_TIMING_SIZE_SSCE_DB = ParseUint(ParamRow4[0], SleutelStr);
+          DhDbGlobals.LOG_BULK_FILE_TIMING_SIZE_C_BINFILE = ParseUint(ParamRow4[1], SleutelStr);
+          DhDbGlobals.LOG_BULK_FILE_TIMING_SIZE_STORAGE_FILE = ParseUint(ParamRow4[2], SleutelStr);
           break;
 
 
@@ -376,83 +376,83 @@ namespace DorviNo
           string[] ParamRow5 = SplitsWaarde(TokenStr, 2, 2, SleutelStr);
           // Values are split strictly on ';'. A parameter value that contains ';' makes the part
           // count wrong and causes an error.
-          AldeRenGlobals.SetConfigParameter(ParamRow5[0], ParamRow5[1]);
+          DhDbGlobals.SetConfigParameter(ParamRow5[0], ParamRow5[1]);
           break;
 
         case SleutelWoordenEnum.maakbinairefile:
           string[] ParamRow6 = SplitsWaarde(TokenStr, 5, 6, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow6[0], SleutelStr, ref AldeRenGlobals.MAAK_BINAIRE_FILE);
-          VerwerkStandaardBoolean(ParamRow6[1], SleutelStr, ref AldeRenGlobals.MAAK_BINAIRE_FILE_MET_CHECKING);
-          VerwerkStandaardBoolean(ParamRow6[2], SleutelStr, ref AldeRenGlobals.MAAK_BINAIRE_FILE_MET_BIN_VERSCHILFILE);
-          VerwerkStandaardBoolean(ParamRow6[3], SleutelStr, ref AldeRenGlobals.MAAK_BINAIRE_FILE_MET_CCA_UPDATE);
-          VerwerkStandaardBoolean(ParamRow6[4], SleutelStr, ref AldeRenGlobals.MAAK_BINAIRE_FILE_MET_EXPORT_GRONDSTOF_DB);
+          VerwerkStandaardBoolean(ParamRow6[0], SleutelStr, ref DhDbGlobals.MAAK_BINAIRE_FILE);
+          VerwerkStandaardBoolean(ParamRow6[1], SleutelStr, ref DhDbGlobals.MAAK_BINAIRE_FILE_MET_CHECKING);
+          VerwerkStandaardBoolean(ParamRow6[2], SleutelStr, ref DhDbGlobals.MAAK_BINAIRE_FILE_MET_BIN_VERSCHILFILE);
+          VerwerkStandaardBoolean(ParamRow6[3], SleutelStr, ref DhDbGlobals.MAAK_BINAIRE_FILE_MET_CCA_UPDATE);
+          VerwerkStandaardBoolean(ParamRow6[4], SleutelStr, ref DhDbGlobals.MAAK_BINAIRE_FILE_MET_EXPORT_GRONDSTOF_DB);
           // The optional sixth part keeps the previous version string when it is blank.
           if (ParamRow6.Length == 6)
           {
-            VerwerkStandaardString(ParamRow6[5], ref AldeRenGlobals.MAAK_BINAIRE_FILE_VERSIE_OUD);
+            VerwerkStandaardString(ParamRow6[5], ref DhDbGlobals.MAAK_BINAIRE_FILE_VERSIE_OUD);
           }
 
           // The DWING_* flags are only ever set to true in this switch. Once a key forces a mode,
           // a later key cannot clear it, and the order of keys doesn't matter for them.
-          if (AldeRenGlobals.MAAK_BINAIRE_FILE)
+          if (DhDbGlobals.MAAK_BINAIRE_FILE)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
-            if (AldeRenGlobals.MAAK_BINAIRE_FILE_MET_CHECKING)
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            if (DhDbGlobals.MAAK_BINAIRE_FILE_MET_CHECKING)
             {
-              AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+              DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
             }
           }
           break;
 
         case SleutelWoordenEnum.maakbinaireverschilfile:
           string[] ParamRow7 = SplitsWaarde(TokenStr, 1, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow7[0], SleutelStr, ref AldeRenGlobals.MAAK_BINAIRE_VERSCHIL_FILE);
+          VerwerkStandaardBoolean(ParamRow7[0], SleutelStr, ref DhDbGlobals.MAAK_BINAIRE_VERSCHIL_FILE);
           if (ParamRow7.Length > 1)
           {
-            VerwerkStandaardString(ParamRow7[1], ref AldeRenGlobals.BINAIRE_VERSCHIL_FILE_VERSIE_1);
+            VerwerkStandaardString(ParamRow7[1], ref DhDbGlobals.BINAIRE_VERSCHIL_FILE_VERSIE_1);
             if (ParamRow7.Length == 3)
             {
-              VerwerkStandaardString(ParamRow7[2], ref AldeRenGlobals.BINAIRE_VERSCHIL_FILE_VERSIE_2);
+              VerwerkStandaardString(ParamRow7[2], ref DhDbGlobals.BINAIRE_VERSCHIL_FILE_VERSIE_2);
             }
           }
-          if (AldeRenGlobals.MAAK_BINAIRE_VERSCHIL_FILE)
+          if (DhDbGlobals.MAAK_BINAIRE_VERSCHIL_FILE)
           {
-            AldeRenGlobals.DWING_BINFILE_AF = true;
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_BINFILE_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
 
         case SleutelWoordenEnum.maakfysiekedbuitbinfile:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.MAAK_FYSIEKE_DB_UIT_BINFILE);
-          if (AldeRenGlobals.MAAK_FYSIEKE_DB_UIT_BINFILE)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.MAAK_FYSIEKE_DB_UIT_BINFILE);
+          if (DhDbGlobals.MAAK_FYSIEKE_DB_UIT_BINFILE)
           {
-            AldeRenGlobals.DWING_BINFILE_AF = true;
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_BINFILE_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.compactsqlservercedatabase:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.COMPACT_SQL_SERVER_CE_DATABASE);
-          if (AldeRenGlobals.COMPACT_SQL_SERVER_CE_DATABASE)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.COMPACT_SQL_SERVER_CE_DATABASE);
+          if (DhDbGlobals.COMPACT_SQL_SERVER_CE_DATABASE)
           {
-            AldeRenGlobals.DWING_FYSIEKE_DB_AF = true;
+            DhDbGlobals.DWING_FYSIEKE_DB_AF = true;
           }
           break;
         case SleutelWoordenEnum.updatekoudeinfoindb:
           string[] ParamRow8 = SplitsWaarde(TokenStr, 2, 2, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow8[0], SleutelStr, ref AldeRenGlobals.UPDATE_KOUDE_INFO_IN_DB);
-          VerwerkStandaardBoolean(ParamRow8[1], SleutelStr, ref AldeRenGlobals.UPDATE_KOUDE_INFO_IN_DB_ALLEEN_WISSEN);
+          VerwerkStandaardBoolean(ParamRow8[0], SleutelStr, ref DhDbGlobals.UPDATE_KOUDE_INFO_IN_DB);
+          VerwerkStandaardBoolean(ParamRow8[1], SleutelStr, ref DhDbGlobals.UPDATE_KOUDE_INFO_IN_DB_ALLEEN_WISSEN);
           // The second flag is stored even when the first is false, but only the first one forces
           // the physical database.
-          if (AldeRenGlobals.UPDATE_KOUDE_INFO_IN_DB)
+          if (DhDbGlobals.UPDATE_KOUDE_INFO_IN_DB)
           {
-            AldeRenGlobals.DWING_FYSIEKE_DB_AF = true;
+            DhDbGlobals.DWING_FYSIEKE_DB_AF = true;
           }
           break;
         case SleutelWoordenEnum.voersqlscriptuit:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.VOER_SQL_SCRIPT_UIT);
-          if (AldeRenGlobals.VOER_SQL_SCRIPT_UIT)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.VOER_SQL_SCRIPT_UIT);
+          if (DhDbGlobals.VOER_SQL_SCRIPT_UIT)
           {
-            AldeRenGlobals.DWING_FYSIEKE_DB_AF = true;
+            DhDbGlobals.DWING_FYSIEKE_DB_AF = true;
           }
           break;
 
@@ -460,305 +460,305 @@ namespace DorviNo
           VerwerkCheckEnVulNlsfbInfo(TokenStr, SleutelStr);
           break;
         case SleutelWoordenEnum.checkdeelobjectnamenenitemnamenzijnuniek:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_DEELOBJECTNAMEN_EN_ITEMNAMEN_ZIJN_UNIEK);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_DEELOBJECTNAMEN_EN_ITEMNAMEN_ZIJN_UNIEK);
           break;
 
         case SleutelWoordenEnum.checkmerkenzijnuniekenbekend:
           string[] ParamRow9 = SplitsWaarde(TokenStr, 2, 2, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow9[0], SleutelStr, ref AldeRenGlobals.CHECK_MERKEN_ZIJN_UNIEK_EN_BEKEND);
-          VerwerkStandaardBoolean(ParamRow9[1], SleutelStr, ref AldeRenGlobals.CHECK_MERKEN_ZIJN_UNIEK_EN_BEKEND_MET_TONEN_BEDRIJVEN_ZONDER_PRODUCTEN);
+          VerwerkStandaardBoolean(ParamRow9[0], SleutelStr, ref DhDbGlobals.CHECK_MERKEN_ZIJN_UNIEK_EN_BEKEND);
+          VerwerkStandaardBoolean(ParamRow9[1], SleutelStr, ref DhDbGlobals.CHECK_MERKEN_ZIJN_UNIEK_EN_BEKEND_MET_TONEN_BEDRIJVEN_ZONDER_PRODUCTEN);
           break;
 
         case SleutelWoordenEnum.checkbouwobjectenzijncompleet:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_BOUWOBJECTEN_ZIJN_COMPLEET);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_BOUWOBJECTEN_ZIJN_COMPLEET);
           break;
         case SleutelWoordenEnum.checkopteveelkenmerkeigsenopbouwinbos:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_OP_TEVEEL_KENMERKEIGS_EN_OPBOUW_IN_BOS);
-          if (AldeRenGlobals.CHECK_OP_TEVEEL_KENMERKEIGS_EN_OPBOUW_IN_BOS)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_OP_TEVEEL_KENMERKEIGS_EN_OPBOUW_IN_BOS);
+          if (DhDbGlobals.CHECK_OP_TEVEEL_KENMERKEIGS_EN_OPBOUW_IN_BOS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checkbestandreferenties:
           string[] ParamRow10 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow10[0], SleutelStr, ref AldeRenGlobals.CHECK_BESTAND_REFERENTIES);
-          VerwerkStandaardBoolean(ParamRow10[1], SleutelStr, ref AldeRenGlobals.CHECK_BESTAND_REFERENTIES_MET_MAKEN_BAT_FILE);
-          VerwerkStandaardBoolean(ParamRow10[2], SleutelStr, ref AldeRenGlobals.CHECK_BESTAND_REFERENTIES_MET_KOPIEREN_WEZENFILES);
-          if (AldeRenGlobals.CHECK_BESTAND_REFERENTIES)
+          VerwerkStandaardBoolean(ParamRow10[0], SleutelStr, ref DhDbGlobals.CHECK_BESTAND_REFERENTIES);
+          VerwerkStandaardBoolean(ParamRow10[1], SleutelStr, ref DhDbGlobals.CHECK_BESTAND_REFERENTIES_MET_MAKEN_BAT_FILE);
+          VerwerkStandaardBoolean(ParamRow10[2], SleutelStr, ref DhDbGlobals.CHECK_BESTAND_REFERENTIES_MET_KOPIEREN_WEZENFILES);
+          if (DhDbGlobals.CHECK_BESTAND_REFERENTIES)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
 
         case SleutelWoordenEnum.checkopfoutebereiken:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_FOUTE_BEREIKEN);
-          if (AldeRenGlobals.CHECK_FOUTE_BEREIKEN)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_FOUTE_BEREIKEN);
+          if (DhDbGlobals.CHECK_FOUTE_BEREIKEN)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checklegeeigenschapswaarden:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_LEGE_EIGENSCHAPSWAARDEN);
-          if (AldeRenGlobals.CHECK_LEGE_EIGENSCHAPSWAARDEN)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_LEGE_EIGENSCHAPSWAARDEN);
+          if (DhDbGlobals.CHECK_LEGE_EIGENSCHAPSWAARDEN)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checkongebruiktedeelobjecten:
           string[] ParamRow11 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow11[0], SleutelStr, ref AldeRenGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN);
-          VerwerkStandaardBoolean(ParamRow11[1], SleutelStr, ref AldeRenGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN_MET_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow11[2], SleutelStr, ref AldeRenGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN_MET_VERWIJDEREN);
+          VerwerkStandaardBoolean(ParamRow11[0], SleutelStr, ref DhDbGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN);
+          VerwerkStandaardBoolean(ParamRow11[1], SleutelStr, ref DhDbGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN_MET_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow11[2], SleutelStr, ref DhDbGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN_MET_VERWIJDEREN);
           // Read-write mode is forced only when the check is on and it also deletes. Report-only
           // runs leave the database read-only.
-          if (AldeRenGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN && AldeRenGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN_MET_VERWIJDEREN)
+          if (DhDbGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN && DhDbGlobals.CHECK_ONGEBRUIKTE_DEELOBJECTEN_MET_VERWIJDEREN)
           {
-            AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+            DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
           }
           break;
         case SleutelWoordenEnum.checkongebruikteknijpfilters:
           string[] ParamRow12 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow12[0], SleutelStr, ref AldeRenGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS);
-          VerwerkStandaardBoolean(ParamRow12[1], SleutelStr, ref AldeRenGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS_MET_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow12[2], SleutelStr, ref AldeRenGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS_MET_VERWIJDEREN);
-          if (AldeRenGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS && AldeRenGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS_MET_VERWIJDEREN)
+          VerwerkStandaardBoolean(ParamRow12[0], SleutelStr, ref DhDbGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS);
+          VerwerkStandaardBoolean(ParamRow12[1], SleutelStr, ref DhDbGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS_MET_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow12[2], SleutelStr, ref DhDbGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS_MET_VERWIJDEREN);
+          if (DhDbGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS && DhDbGlobals.CHECK_ONGEBRUIKTE_KNIJPFILTERS_MET_VERWIJDEREN)
           {
-            AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+            DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
           }
           break;
         case SleutelWoordenEnum.checkoverlappendebos:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_OVERLAPPENDE_BOS);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_OVERLAPPENDE_BOS);
           break;
 
         case SleutelWoordenEnum.checkuniekecadcodes:
           string[] ParamRow13 = SplitsWaarde(TokenStr, 7, 8, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow13[0], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES);
-          VerwerkStandaardBoolean(ParamRow13[1], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow13[2], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_AANVULLEN);
-          VerwerkStandaardBoolean(ParamRow13[3], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_WARNINGS);
-          VerwerkStandaardBoolean(ParamRow13[4], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_CCA_GEBRUIK_BIJ_ANALYSE);
-          VerwerkStandaardBoolean(ParamRow13[5], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_CCA_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow13[6], SleutelStr, ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_CCA_TOON_POTENTIELE_HERBRUIKBAARHEID);
+          VerwerkStandaardBoolean(ParamRow13[0], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES);
+          VerwerkStandaardBoolean(ParamRow13[1], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow13[2], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_AANVULLEN);
+          VerwerkStandaardBoolean(ParamRow13[3], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_WARNINGS);
+          VerwerkStandaardBoolean(ParamRow13[4], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_CCA_GEBRUIK_BIJ_ANALYSE);
+          VerwerkStandaardBoolean(ParamRow13[5], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_CCA_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow13[6], SleutelStr, ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_CCA_TOON_POTENTIELE_HERBRUIKBAARHEID);
           if (ParamRow13.Length == 8)
           {
-            VerwerkStandaardString(ParamRow13[7], ref AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_CCA_VERSIE);
+            VerwerkStandaardString(ParamRow13[7], ref DhDbGlobals.CHECK_UNIEKE_CAD_CODES_CCA_VERSIE);
           }
-          if (AldeRenGlobals.CHECK_UNIEKE_CAD_CODES)
+          if (DhDbGlobals.CHECK_UNIEKE_CAD_CODES)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
-            if (AldeRenGlobals.CHECK_UNIEKE_CAD_CODES_MET_AANVULLEN)
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            if (DhDbGlobals.CHECK_UNIEKE_CAD_CODES_MET_AANVULLEN)
             {
-              AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+              DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
             }
           }
           break;
 
         case SleutelWoordenEnum.checkenexportgrondstoffendb:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_EN_EXPORT_GRONDSTOFFEN_DB);
-          if (AldeRenGlobals.CHECK_EN_EXPORT_GRONDSTOFFEN_DB)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_EN_EXPORT_GRONDSTOFFEN_DB);
+          if (DhDbGlobals.CHECK_EN_EXPORT_GRONDSTOFFEN_DB)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checkoplegeopbouwitems:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_OP_LEGE_OPBOUW_ITEMS);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_OP_LEGE_OPBOUW_ITEMS);
           break;
         case SleutelWoordenEnum.checkfiltersinopbouwmatchenbouwobjecten:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_FILTERS_IN_OPBOUW_MATCHEN_BOUWOBJECTEN);
-          if (AldeRenGlobals.CHECK_FILTERS_IN_OPBOUW_MATCHEN_BOUWOBJECTEN)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_FILTERS_IN_OPBOUW_MATCHEN_BOUWOBJECTEN);
+          if (DhDbGlobals.CHECK_FILTERS_IN_OPBOUW_MATCHEN_BOUWOBJECTEN)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checklegeleeneigenschappeninkenmerken:
           string[] ParamRow16 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow16[0], SleutelStr, ref AldeRenGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN);
-          VerwerkStandaardBoolean(ParamRow16[1], SleutelStr, ref AldeRenGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN_MET_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow16[2], SleutelStr, ref AldeRenGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN_MET_VERWIJDEREN);
-          if (AldeRenGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN)
+          VerwerkStandaardBoolean(ParamRow16[0], SleutelStr, ref DhDbGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN);
+          VerwerkStandaardBoolean(ParamRow16[1], SleutelStr, ref DhDbGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN_MET_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow16[2], SleutelStr, ref DhDbGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN_MET_VERWIJDEREN);
+          if (DhDbGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
-            if (AldeRenGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN_MET_VERWIJDEREN)
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            if (DhDbGlobals.CHECK_LEGE_LEENEIGENSCHAPPEN_IN_KENMERKEN_MET_VERWIJDEREN)
             {
-              AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+              DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
             }
           }
           break;
         case SleutelWoordenEnum.checkopovertolligeopbouwenevteigenschappen:
           string[] ParamRow17 = SplitsWaarde(TokenStr, 2, 2, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow17[0], SleutelStr, ref AldeRenGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN);
-          VerwerkStandaardBoolean(ParamRow17[1], SleutelStr, ref AldeRenGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN_MET_EIGS);
-          if (AldeRenGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN && AldeRenGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN_MET_EIGS)
+          VerwerkStandaardBoolean(ParamRow17[0], SleutelStr, ref DhDbGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN);
+          VerwerkStandaardBoolean(ParamRow17[1], SleutelStr, ref DhDbGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN_MET_EIGS);
+          if (DhDbGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN && DhDbGlobals.CHECK_OVERTOLLIGE_OPBOUW_EN_EVT_EIGENSCHAPPEN_MET_EIGS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checkbedrijfsvlaggen:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_BEDRIJFSVLAGGEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_BEDRIJFSVLAGGEN);
           break;
         case SleutelWoordenEnum.checkdefinitierefsvanalgobjecten:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_DEFINITIEREFS_VAN_ALGOBJECTEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_DEFINITIEREFS_VAN_ALGOBJECTEN);
           break;
         case SleutelWoordenEnum.checkontbrekendespecialeitems:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_ONTBREKENDE_SPECIALE_ITEMS);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_ONTBREKENDE_SPECIALE_ITEMS);
           break;
         case SleutelWoordenEnum.checkeigenschappentovitemcontainer:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_EIGENSCHAPPEN_TOV_ITEMCONTAINER);
-          if (AldeRenGlobals.CHECK_EIGENSCHAPPEN_TOV_ITEMCONTAINER)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_EIGENSCHAPPEN_TOV_ITEMCONTAINER);
+          if (DhDbGlobals.CHECK_EIGENSCHAPPEN_TOV_ITEMCONTAINER)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checkdefaultopbouw:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_DEFAULT_OPBOUW);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_DEFAULT_OPBOUW);
           break;
         case SleutelWoordenEnum.checkenvulaanvolgnummers:
           string[] ParamRow24 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow24[0], SleutelStr, ref AldeRenGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS);
-          VerwerkStandaardBoolean(ParamRow24[1], SleutelStr, ref AldeRenGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_AANVULLEN);
-          VerwerkStandaardBoolean(ParamRow24[2], SleutelStr, ref AldeRenGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_GEEF_ERROR_VOOR_ONTBREKENDE_VOLGNRS);
+          VerwerkStandaardBoolean(ParamRow24[0], SleutelStr, ref DhDbGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS);
+          VerwerkStandaardBoolean(ParamRow24[1], SleutelStr, ref DhDbGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_AANVULLEN);
+          VerwerkStandaardBoolean(ParamRow24[2], SleutelStr, ref DhDbGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_GEEF_ERROR_VOOR_ONTBREKENDE_VOLGNRS);
           break;
         case SleutelWoordenEnum.checkeboconflicteneigenschapwaardenenrecepten:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_EBO_CONFL_EIGWRD_EN_RECEPT);
-          if (AldeRenGlobals.CHECK_EBO_CONFL_EIGWRD_EN_RECEPT)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_EBO_CONFL_EIGWRD_EN_RECEPT);
+          if (DhDbGlobals.CHECK_EBO_CONFL_EIGWRD_EN_RECEPT)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
             // This reads CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_AANVULLEN from another key, so the
             // result depends on line order: checkenvulaanvolgnummers must come earlier in the file
             // to have any effect here.
-            if (AldeRenGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_AANVULLEN)
+            if (DhDbGlobals.CHECK_EN_VUL_AAN_VOLGNUMMERS_MET_AANVULLEN)
             {
-              AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+              DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
             }
           }
           break;
         case SleutelWoordenEnum.checkopongebruiktekleuren:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_OP_ONGEBRUIKTE_KLEUREN);
-          if (AldeRenGlobals.CHECK_OP_ONGEBRUIKTE_KLEUREN)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_OP_ONGEBRUIKTE_KLEUREN);
+          if (DhDbGlobals.CHECK_OP_ONGEBRUIKTE_KLEUREN)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.checkebosinopbouwitemrelatiezijnuniek:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_EBOS_IN_OPBOUWITEMRELATIE_ZIJN_UNIEK);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_EBOS_IN_OPBOUWITEMRELATIE_ZIJN_UNIEK);
           break;
         case SleutelWoordenEnum.checkopsemiweessubobjecten:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_OP_SEMIWEES_SUBOBJECTEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_OP_SEMIWEES_SUBOBJECTEN);
           break;
         case SleutelWoordenEnum.checkopbouwvlagverplichtbijsamenstellen:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_OPBOUW_VLAG_VERPLICHTBIJSAMENSTELLEN);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_OPBOUW_VLAG_VERPLICHTBIJSAMENSTELLEN);
           break;
         case SleutelWoordenEnum.checkalgobjectpopulariteitvoordatarelease:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_ALGOBJECT_POPULARITEIT_VOOR_DATA_RELEASE);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_ALGOBJECT_POPULARITEIT_VOOR_DATA_RELEASE);
           break;
 
         case SleutelWoordenEnum.checkcadcodes:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_CADCODES);
-          if (AldeRenGlobals.CHECK_CADCODES)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_CADCODES);
+          if (DhDbGlobals.CHECK_CADCODES)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
 
         case SleutelWoordenEnum.checkarchiefissues:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_ARCHIEF_ISSUES);
-          if (AldeRenGlobals.CHECK_ARCHIEF_ISSUES)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_ARCHIEF_ISSUES);
+          if (DhDbGlobals.CHECK_ARCHIEF_ISSUES)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
 
         case SleutelWoordenEnum.checkplusfilters:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.CHECK_PLUSFILTERS);
-          if (AldeRenGlobals.CHECK_PLUSFILTERS)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.CHECK_PLUSFILTERS);
+          if (DhDbGlobals.CHECK_PLUSFILTERS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
 
         case SleutelWoordenEnum.fixlegezoekbareeigenschappeninbos:
           string[] ParamRow30 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow30[0], SleutelStr, ref AldeRenGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS);
-          VerwerkStandaardBoolean(ParamRow30[1], SleutelStr, ref AldeRenGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS_MET_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow30[2], SleutelStr, ref AldeRenGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS_MET_FIXEN);
-          if (AldeRenGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS)
+          VerwerkStandaardBoolean(ParamRow30[0], SleutelStr, ref DhDbGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS);
+          VerwerkStandaardBoolean(ParamRow30[1], SleutelStr, ref DhDbGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS_MET_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow30[2], SleutelStr, ref DhDbGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS_MET_FIXEN);
+          if (DhDbGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
-            if (AldeRenGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS_MET_FIXEN)
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            if (DhDbGlobals.FIX_LEGE_ZOEKBARE_EIGENSCHAPPEN_IN_BOS_MET_FIXEN)
             {
-              AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+              DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
             }
           }
           break;
 
         case SleutelWoordenEnum.fixeigenschappenzoekbaarheid:
           string[] ParamRow31 = SplitsWaarde(TokenStr, 3, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow31[0], SleutelStr, ref AldeRenGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID);
-          VerwerkStandaardBoolean(ParamRow31[1], SleutelStr, ref AldeRenGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID_MET_RAPPORTAGE);
-          VerwerkStandaardBoolean(ParamRow31[2], SleutelStr, ref AldeRenGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID_MET_FIXEN);
-          if (AldeRenGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID)
+          VerwerkStandaardBoolean(ParamRow31[0], SleutelStr, ref DhDbGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID);
+          VerwerkStandaardBoolean(ParamRow31[1], SleutelStr, ref DhDbGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID_MET_RAPPORTAGE);
+          VerwerkStandaardBoolean(ParamRow31[2], SleutelStr, ref DhDbGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID_MET_FIXEN);
+          if (DhDbGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
-            if (AldeRenGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID_MET_FIXEN)
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            if (DhDbGlobals.FIX_EIGENSCHAPPEN_ZOEKBAARHEID_MET_FIXEN)
             {
-              AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+              DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
             }
           }
           break;
 
         case SleutelWoordenEnum.rapporteerdeelobjectbomen:
           string[] ParamRow26 = SplitsWaarde(TokenStr, 2, 2, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow26[0], SleutelStr, ref AldeRenGlobals.RAPPORTEER_DEELOBJECT_BOMEN);
-          VerwerkStandaardBoolean(ParamRow26[1], SleutelStr, ref AldeRenGlobals.RAPPORTEER_DEELOBJECT_BOMEN_COMPLEET);
+          VerwerkStandaardBoolean(ParamRow26[0], SleutelStr, ref DhDbGlobals.RAPPORTEER_DEELOBJECT_BOMEN);
+          VerwerkStandaardBoolean(ParamRow26[1], SleutelStr, ref DhDbGlobals.RAPPORTEER_DEELOBJECT_BOMEN_COMPLEET);
           break;
         case SleutelWoordenEnum.rapporteereigenschappenvanbouwobjecten:
           string[] ParamRow27 = SplitsWaarde(TokenStr, 1, 3, SleutelStr);
-          VerwerkStandaardBoolean(ParamRow27[0], SleutelStr, ref AldeRenGlobals.RAPPORTEER_EIGS_VAN_BOS);
+          VerwerkStandaardBoolean(ParamRow27[0], SleutelStr, ref DhDbGlobals.RAPPORTEER_EIGS_VAN_BOS);
           if (ParamRow27.Length > 1)
           {
-            VerwerkStandaardString(ParamRow27[1], ref AldeRenGlobals.RAPPORTEER_EIGS_VAN_BOS_MERKMODUS);
+            VerwerkStandaardString(ParamRow27[1], ref DhDbGlobals.RAPPORTEER_EIGS_VAN_BOS_MERKMODUS);
             if (ParamRow27.Length == 3)
             {
-              VerwerkStandaardString(ParamRow27[2], ref AldeRenGlobals.RAPPORTEER_EIGS_VAN_BOS_MERK);
+              VerwerkStandaardString(ParamRow27[2], ref DhDbGlobals.RAPPORTEER_EIGS_VAN_BOS_MERK);
             }
           }
-          if (AldeRenGlobals.RAPPORTEER_EIGS_VAN_BOS)
+          if (DhDbGlobals.RAPPORTEER_EIGS_VAN_BOS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.rapporteerontbrekendeabstractebos:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.RAPPORTEER_ONTBREKENDE_ABSTRACTE_BOS);
-          if (AldeRenGlobals.RAPPORTEER_ONTBREKENDE_ABSTRACTE_BOS)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.RAPPORTEER_ONTBREKENDE_ABSTRACTE_BOS);
+          if (DhDbGlobals.RAPPORTEER_ONTBREKENDE_ABSTRACTE_BOS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.rapporteereigspersoortdo:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.RAPPORTEER_EIGS_PER_SOORT_DO);
-          if (AldeRenGlobals.RAPPORTEER_EIGS_PER_SOORT_DO)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.RAPPORTEER_EIGS_PER_SOORT_DO);
+          if (DhDbGlobals.RAPPORTEER_EIGS_PER_SOORT_DO)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.rapporteervullingperbedrijfpersoort:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.RAPPORTEER_VULLING_PER_BED_PER_SO);
-          if (AldeRenGlobals.RAPPORTEER_VULLING_PER_BED_PER_SO)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.RAPPORTEER_VULLING_PER_BED_PER_SO);
+          if (DhDbGlobals.RAPPORTEER_VULLING_PER_BED_PER_SO)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         case SleutelWoordenEnum.rapporteeralleebos:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.RAPPORTEER_ALLE_EBOS);
-          if (AldeRenGlobals.RAPPORTEER_ALLE_EBOS)
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.RAPPORTEER_ALLE_EBOS);
+          if (DhDbGlobals.RAPPORTEER_ALLE_EBOS)
           {
-            AldeRenGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
+            DhDbGlobals.DWING_ZONDER_ZOEKMODUS_AF = true;
           }
           break;
         // The key keeps its spelling "raporteer..." with a single 'p'; config files have to use
         // exactly that spelling.
         case SleutelWoordenEnum.raporteerfabrikantpresentatiedata:
-          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref AldeRenGlobals.RAPPORTEER_FABRIKANT_PRESENTATIE_DATA);
+          VerwerkStandaardBoolean(TokenStr, SleutelStr, ref DhDbGlobals.RAPPORTEER_FABRIKANT_PRESENTATIE_DATA);
           break;
 
 
@@ -776,7 +776,7 @@ namespace DorviNo
         // Reached only when an enum member was added without a case here, because the lookup
         // already rejected keys that aren't in the table.
         default:
-          throw new AldeRenException("COMCNF_VITEM_ONBEK2", AldeRenLogSeverity.Error, "Onbekende sleutel in configuratiefile: [" + SleutelStr + "]", null);
+          throw new DhDbException("COMCNF_VITEM_ONBEK2", DhDbLogSeverity.Error, "Onbekende sleutel in configuratiefile: [" + SleutelStr + "]", null);
       }
     }
 
@@ -795,24 +795,24 @@ namespace DorviNo
       }
       catch (Exception Ex)
       {
-        throw new AldeRenException("COMCNF_TRALEV_NOK", AldeRenLogSeverity.Error, "Configuratiefile: tracelevel niet toegestaan, moet int zijn: " + TraceLevelStr, Ex);
+        throw new DhDbException("COMCNF_TRALEV_NOK", DhDbLogSeverity.Error, "Configuratiefile: tracelevel niet toegestaan, moet int zijn: " + TraceLevelStr, Ex);
       }
 
       // Omzetten interface nummer naar log-nummer
       Int32 TraceLevel = 15 + TraceLevelInt; // 1-6 ==> 16-21
 
       // minimaal 16, maximaal 21 
-      Int32 TraceLevelMin = (int)AldeRenLogSeverity.Trace01;
-      Int32 TraceLevelMax = (int)AldeRenLogSeverity.Trace06;
+      Int32 TraceLevelMin = (int)DhDbLogSeverity.Trace01;
+      Int32 TraceLevelMax = (int)DhDbLogSeverity.Trace06;
       if (TraceLevel < TraceLevelMin)
       {
-        throw new AldeRenException("COMCNF_TRALEV_MIN", AldeRenLogSeverity.Error, "Configuratiefile: tracelevel te klein: " + TraceLevelInt, null);
+        throw new DhDbException("COMCNF_TRALEV_MIN", DhDbLogSeverity.Error, "Configuratiefile: tracelevel te klein: " + TraceLevelInt, null);
       }
       if (TraceLevel > TraceLevelMax)
       {
-        throw new AldeRenException("COMCNF_TRALEV_MAX", AldeRenLogSeverity.Error, "Configuratiefile: tracelevel te groot: " + TraceLevelInt, null);
+        throw new DhDbException("COMCNF_TRALEV_MAX", DhDbLogSeverity.Error, "Configuratiefile: tracelevel te groot: " + TraceLevelInt, null);
       }
-      AldeRenLog.CurTraceLevel = (AldeRenLogSeverity)TraceLevel;
+      DhDbLog.CurTraceLevel = (DhDbLogSeverity)TraceLevel;
     }
 
 
@@ -826,18 +826,18 @@ namespace DorviNo
       }
       catch (Exception Ex)
       {
-        throw new AldeRenException("COMCNF_VINTVBLAR_NOTINT", AldeRenLogSeverity.Error, "Configuratiefile: indexnr niet toegestaan voor " + Sleutel + ", moet int zijn: " + IndexNrStr, Ex);
+        throw new DhDbException("COMCNF_VINTVBLAR_NOTINT", DhDbLogSeverity.Error, "Configuratiefile: indexnr niet toegestaan voor " + Sleutel + ", moet int zijn: " + IndexNrStr, Ex);
       }
 
-      // The index must lie within the array that AldeRenGlobals provides, so the size of that
+      // The index must lie within the array that DhDbGlobals provides, so the size of that
       // array sets the largest index allowed here.
       if (IndexNr < 0)
       {
-        throw new AldeRenException("COMCNF_VINTVBLAR_MIN", AldeRenLogSeverity.Error, "Configuratiefile: indexnr te klein voor " + Sleutel + ": " + IndexNr, null);
+        throw new DhDbException("COMCNF_VINTVBLAR_MIN", DhDbLogSeverity.Error, "Configuratiefile: indexnr te klein voor " + Sleutel + ": " + IndexNr, null);
       }
       if (IndexNr >= BoolRow.Length)
       {
-        throw new AldeRenException("COMCNF_VINTVBLAR_MAX", AldeRenLogSeverity.Error, "Configuratiefile: indexnr te groot voor " + Sleutel + ": " + IndexNr, null);
+        throw new DhDbException("COMCNF_VINTVBLAR_MAX", DhDbLogSeverity.Error, "Configuratiefile: indexnr te groot voor " + Sleutel + ": " + IndexNr, null);
       }
       BoolRow[IndexNr] = true;
     }
@@ -869,14 +869,14 @@ namespace DorviNo
     /// </summary>
     void VerwerkEmbeddedString(string Waarde, string Sleutel, bool MagLeegZijn, bool MoetEmbeddedZijn, ref string Target)
     {
-      AldeRenLog.LogAssert(Waarde != null, "COMCNF_VWEMBSTR_WAARDENULL");
+      DhDbLog.LogAssert(Waarde != null, "COMCNF_VWEMBSTR_WAARDENULL");
       string TrimmedWaarde = Waarde.Trim();
 
       if (TrimmedWaarde == String.Empty)
       {
         if (!MagLeegZijn)
         {
-          throw new AldeRenException("COMCNF_VWEMBSTR_ISLEEG", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " is leeg ", null);
+          throw new DhDbException("COMCNF_VWEMBSTR_ISLEEG", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " is leeg ", null);
         }
       }
       else
@@ -892,7 +892,7 @@ namespace DorviNo
         }
         else if (MoetEmbeddedZijn)
         {
-          throw new AldeRenException("COMCNF_VWEMBSTR_NOEMBED", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet embedded zijn: [" + Waarde + "]", null);
+          throw new DhDbException("COMCNF_VWEMBSTR_NOEMBED", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet embedded zijn: [" + Waarde + "]", null);
         }
         Target = Result;
       }
@@ -961,9 +961,9 @@ namespace DorviNo
       // There must be at least one entry. An empty value still yields one empty part, and that
       // part then fails to parse as a number.
       string[] InputRow = SplitsWaarde(Waarde, 1, int.MaxValue, Sleutel);
-      if (AldeRenGlobals.ZOEKDUMP_HOT_EBO_LIST == null)
+      if (DhDbGlobals.ZOEKDUMP_HOT_EBO_LIST == null)
       {
-        AldeRenGlobals.ZOEKDUMP_HOT_EBO_LIST = new List<AldeRenZoekDumpHotEbo>(InputRow.Length + 10);
+        DhDbGlobals.ZOEKDUMP_HOT_EBO_LIST = new List<AldeRenZoekDumpHotEbo>(InputRow.Length + 10);
       }
       for (int i = 0; i < InputRow.Length; i++)
       {
@@ -984,7 +984,7 @@ namespace DorviNo
         {
           NewEbo = ParseBoIdMetEboNr(CurWaarde, Waarde, Sleutel, Up, PlekVanPunt, Plek);
         }
-        AldeRenGlobals.ZOEKDUMP_HOT_EBO_LIST.Add(NewEbo);
+        DhDbGlobals.ZOEKDUMP_HOT_EBO_LIST.Add(NewEbo);
       }
     }
     static AldeRenZoekDumpHotEbo ParseGlobaalEboNr(string CurWaarde, string Waarde, string Sleutel, bool Up, int Plek)
@@ -993,7 +993,7 @@ namespace DorviNo
       bool IsParsed = int.TryParse(CurWaarde, out EboNr);
       if (!IsParsed)
       {
-        throw new AldeRenException("COMCNF_PRSGLBEBONR_EBONR", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, op plek " + Plek + " is EboNr fout: [" + CurWaarde + "] in [" + Waarde + "]", null);
+        throw new DhDbException("COMCNF_PRSGLBEBONR_EBONR", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, op plek " + Plek + " is EboNr fout: [" + CurWaarde + "] in [" + Waarde + "]", null);
       }
       return new AldeRenZoekDumpHotEbo(Up, EboNr);
     }
@@ -1006,13 +1006,13 @@ namespace DorviNo
       bool IsParsedBoId = Guid.TryParse(BoIdStr, out BoId);
       if (!IsParsedBoId)
       {
-        throw new AldeRenException("COMCNF_PRSBOIDEBONR_BOID", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, op plek " + Plek + " is BoId fout: [" + BoIdStr + "] in [" + CurWaarde + "] in [" + Waarde + "]", null);
+        throw new DhDbException("COMCNF_PRSBOIDEBONR_BOID", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, op plek " + Plek + " is BoId fout: [" + BoIdStr + "] in [" + CurWaarde + "] in [" + Waarde + "]", null);
       }
       int EboNr;
       bool IsParsedEbo = int.TryParse(EboNrStr, out EboNr);
       if (!IsParsedEbo)
       {
-        throw new AldeRenException("COMCNF_PRSBOIDEBONR_EBONRINBO", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, op plek " + Plek + " is EboNr-in-BO fout: [" + EboNrStr + "] in [" + CurWaarde + "] in [" + Waarde + "]", null);
+        throw new DhDbException("COMCNF_PRSBOIDEBONR_EBONRINBO", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, op plek " + Plek + " is EboNr-in-BO fout: [" + EboNrStr + "] in [" + CurWaarde + "] in [" + Waarde + "]", null);
       }
       return new AldeRenZoekDumpHotEbo(Up, BoId, EboNr);
     }
@@ -1028,19 +1028,19 @@ namespace DorviNo
       // otherwise.
       if (!Check & Vul)
       {
-        throw new AldeRenException("COMCNF_VCHVNLSFB_COMBI", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, combinatie mag niet: [" + Waarde + "]", null);
+        throw new DhDbException("COMCNF_VCHVNLSFB_COMBI", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, combinatie mag niet: [" + Waarde + "]", null);
       }
       if (!Vul)
       {
         Force = false;
       }
-      AldeRenGlobals.CHECK_NLSFB_INFO = Check;
-      AldeRenGlobals.VUL_NLSFB_INFO = Vul;
-      AldeRenGlobals.NLSFB_INFO_FORCEER_NIEUW = Force;
+      DhDbGlobals.CHECK_NLSFB_INFO = Check;
+      DhDbGlobals.VUL_NLSFB_INFO = Vul;
+      DhDbGlobals.NLSFB_INFO_FORCEER_NIEUW = Force;
       if (Vul)
       {
         // Filling writes to the database, so read-write mode is forced for the health check.
-        AldeRenGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
+        DhDbGlobals.DWING_DB_READWRITE_AF_TIJDENS_HC = true;
       }
     }
 
@@ -1056,7 +1056,7 @@ namespace DorviNo
       int StringRowLength = StringRow.Length;
       if (StringRowLength % 2 != 0)
       {
-        throw new AldeRenException("COMCNF_VPPRSBS_NODD", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet even aantal parameters zijn: [" + Waarde + "]", null);
+        throw new DhDbException("COMCNF_VPPRSBS_NODD", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet even aantal parameters zijn: [" + Waarde + "]", null);
       }
 
       // Each line replaces the whole array, so a second preparsebuffersize line overwrites the
@@ -1069,7 +1069,7 @@ namespace DorviNo
         // rejected.
         if (PreParseBufferSizeRow[DriveNr] != 0)
         {
-          throw new AldeRenException("COMCNF_VPPRSBS_MULT", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, drive meermaals opgegeven: [" + StringRow[i] + "]", null);
+          throw new DhDbException("COMCNF_VPPRSBS_MULT", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, drive meermaals opgegeven: [" + StringRow[i] + "]", null);
         }
         UInt16 BufferSize = (UInt16)ParseUint(StringRow[i + 1], Sleutel, 1, ushort.MaxValue);
         PreParseBufferSizeRow[DriveNr] = BufferSize;
@@ -1089,7 +1089,7 @@ namespace DorviNo
       }
       catch (Exception Ex)
       {
-        throw new AldeRenException("COMCNF_BLPARS_NOK", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet bool zijn: [" + BoolStr + "]", Ex);
+        throw new DhDbException("COMCNF_BLPARS_NOK", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet bool zijn: [" + BoolStr + "]", Ex);
       }
     }
 
@@ -1105,7 +1105,7 @@ namespace DorviNo
       }
       catch (Exception Ex)
       {
-        throw new AldeRenException("COMCNF_UIPARS1_PARS", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet uint zijn: [" + UintStr + "]", Ex);
+        throw new DhDbException("COMCNF_UIPARS1_PARS", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet uint zijn: [" + UintStr + "]", Ex);
       }
     }
 
@@ -1115,11 +1115,11 @@ namespace DorviNo
       UInt32 Result = ParseUint(UintStr, Sleutel);
       if (Result < Min)
       {
-        throw new AldeRenException("COMCNF_UIPARS2_MIN", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet minimaal " + Min + " zijn: [" + UintStr + "]", null);
+        throw new DhDbException("COMCNF_UIPARS2_MIN", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet minimaal " + Min + " zijn: [" + UintStr + "]", null);
       }
       if (Result > Max)
       {
-        throw new AldeRenException("COMCNF_UIPARS2_MAX", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet maximaal " + Max + " zijn: [" + UintStr + "]", null);
+        throw new DhDbException("COMCNF_UIPARS2_MAX", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet maximaal " + Max + " zijn: [" + UintStr + "]", null);
       }
       return Result;
     }
@@ -1134,7 +1134,7 @@ namespace DorviNo
     {
       if (DriveLetterStr.Length != 1)
       {
-        throw new AldeRenException("COMCNF_PRSDRLTR_LANG", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, driveletter-aanduiding is te lang: [" + DriveLetterStr + "]", null);
+        throw new DhDbException("COMCNF_PRSDRLTR_LANG", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, driveletter-aanduiding is te lang: [" + DriveLetterStr + "]", null);
       }
       char DriveLetter = DriveLetterStr[0];
       int DriveLetterId;
@@ -1148,7 +1148,7 @@ namespace DorviNo
       }
       else
       {
-        throw new AldeRenException("COMCNF_PRSDRLTR_CHAR", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, driveletter-aanduiding is fout char: [" + DriveLetterStr + "]", null);
+        throw new DhDbException("COMCNF_PRSDRLTR_CHAR", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, driveletter-aanduiding is fout char: [" + DriveLetterStr + "]", null);
       }
       return DriveLetterId;
     }
@@ -1165,7 +1165,7 @@ namespace DorviNo
 
       if (ParamRow.Length < MinAantParam || ParamRow.Length > MaxAantParam)
       {
-        throw new AldeRenException("COMCNF_SPLTVAL_NPAR", AldeRenLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet " + MinAantParam + " tot " + MaxAantParam + " parameters zijn: [" + Waarde + "]", null);
+        throw new DhDbException("COMCNF_SPLTVAL_NPAR", DhDbLogSeverity.Error, "Configuratiefile: waarde van " + Sleutel + " niet toegestaan, moet " + MinAantParam + " tot " + MaxAantParam + " parameters zijn: [" + Waarde + "]", null);
       }
       for (int i = 0; i < ParamRow.Length; i++)
       {
@@ -1212,7 +1212,7 @@ namespace DorviNo
       int Conditions = Params / 4;
       if (Conditions * 4 + 1 != Params)
       {
-        throw new AldeRenException("COMCNF_LSCNDOPT_NPAR", AldeRenLogSeverity.Error, String.Format("Configuratiefile: waarde van sleutel {0} incorrect, aantal parameters moet viervoud+1 zijn: [{1}], #param={2}", Sleutel, Waarde, Params), null);
+        throw new DhDbException("COMCNF_LSCNDOPT_NPAR", DhDbLogSeverity.Error, String.Format("Configuratiefile: waarde van sleutel {0} incorrect, aantal parameters moet viervoud+1 zijn: [{1}], #param={2}", Sleutel, Waarde, Params), null);
       }
 
 
@@ -1240,7 +1240,7 @@ namespace DorviNo
       string OptieStr = Values[ParamIndex];
       // All spaces are removed from the options part, not only at its ends.
       OptieStr = OptieStr.Replace(" ", String.Empty);
-      Result.Opties = AldeRenGlobals.ParseConfigParameterSet(OptieStr, AantOpties, true, Sleutel);
+      Result.Opties = DhDbGlobals.ParseConfigParameterSet(OptieStr, AantOpties, true, Sleutel);
       return Result;
     }
 
@@ -1254,7 +1254,7 @@ namespace DorviNo
       bool IsParsed = byte.TryParse(CurParam, out Result);
       if (!IsParsed)
       {
-        throw new AldeRenException("COMCNF_PRSPARABT_NOTBYT", AldeRenLogSeverity.Error, String.Format("Configuratiefile: waarde van sleutel {0} incorrect, parameter {1} [{2}] in: [{3}] kan ik niet parsen als byte", Sleutel, ParamIndex, CurParam, Waarde), null);
+        throw new DhDbException("COMCNF_PRSPARABT_NOTBYT", DhDbLogSeverity.Error, String.Format("Configuratiefile: waarde van sleutel {0} incorrect, parameter {1} [{2}] in: [{3}] kan ik niet parsen als byte", Sleutel, ParamIndex, CurParam, Waarde), null);
       }
       ParamIndex++;
       return Result;

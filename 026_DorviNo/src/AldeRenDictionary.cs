@@ -16,7 +16,7 @@ namespace DorviNo
         // --------------------------------------------
         // Private variabelen
         // --------------------------------------------
-        private static List<AldeRenObjectType> mDictionary; // Klassegegevens in eigenlijke Dictionary
+        private static List<DhDbObjectType> mDictionary; // Klassegegevens in eigenlijke Dictionary
         /// <summary>
         /// Filled by Add for every type. Hashtable.Add throws on a duplicate KlasseId, so two types
         /// with the same Guid stop the build.
@@ -27,7 +27,7 @@ namespace DorviNo
         /// </summary>
         private static Hashtable mDeelItemGuidIndex;     // keys == ObjectType.ItemGuid; values == KlasseIndex
         /// <summary>
-        /// Sized to the number of AldeRenKlasseEnum values and indexed by the enum's integer value.
+        /// Sized to the number of DhDbKlasseEnum values and indexed by the enum's integer value.
         /// This assumes the enum values run 0..n-1 without gaps.
         /// </summary>
         private static int[] mKlasseIndex;               // index = KlasseEnum; value = KlasseIndex
@@ -38,8 +38,8 @@ namespace DorviNo
         /// </summary>
         private class AldeRenBotZoekHierarchie
         {
-            public AldeRenObjectType BovenBot;
-            public AldeRenObjectType OnderBot;
+            public DhDbObjectType BovenBot;
+            public DhDbObjectType OnderBot;
             public AldeRenKlasseHierarchieTypeEnum KlasseHierarchieTypeEnum;
             public AldeRenBotZoekHierarchie() { }
         }
@@ -72,13 +72,13 @@ namespace DorviNo
         {
             // The collections and mKlasseIndex must exist before MaakDictionary runs, because
             // every Add writes into them.
-            mDictionary = new List<AldeRenObjectType>();
+            mDictionary = new List<DhDbObjectType>();
             mGuidIndex = new Hashtable();
             mDeelItemGuidIndex = new Hashtable();
 
             // Every slot starts at -1, meaning "no type for this enum value". A slot keeps -1 if
             // no Maak* call registers that KlasseEnum, and ObjectType(Klasse) then returns null.
-            int AantKlasseEnums = Enum.GetValues(typeof(AldeRenKlasseEnum)).Length;
+            int AantKlasseEnums = Enum.GetValues(typeof(DhDbKlasseEnum)).Length;
             mKlasseIndex = new int[AantKlasseEnums];
             for (int i = 0; i < AantKlasseEnums; i++)
                 mKlasseIndex[i] = -1;
@@ -152,7 +152,7 @@ namespace DorviNo
         /// </summary>
         /// <param name="Id">Unieke Id van de ObjecType</param>
         /// <returns>Dictionary-gegevens van het ObjectType; null als het ObjectType niet gevonden wordt</returns>
-        public static AldeRenObjectType ObjectType(System.Guid Id)
+        public static DhDbObjectType ObjectType(System.Guid Id)
         {
             // Hashtable returns null for a missing key, so an unknown Guid gives null rather than
             // an exception.
@@ -165,7 +165,7 @@ namespace DorviNo
         /// </summary>
         /// <param name="KlasseIndex">Positie ObjectType in the Dictionary</param>
         /// <returns>Dictionary-gegevens van het ObjectType</returns>
-        public static AldeRenObjectType ObjectType(int KlasseIndex)
+        public static DhDbObjectType ObjectType(int KlasseIndex)
         {
             // Out-of-range indexes give null instead of throwing.
             if (KlasseIndex < 0 || KlasseIndex > mDictionary.Count -1)
@@ -173,11 +173,11 @@ namespace DorviNo
             return mDictionary[KlasseIndex];
         }
         /// <summary>
-        /// Klassegegevens van het opgevraagde ObjectType (op basis van AldeRenKlasseEnum)
+        /// Klassegegevens van het opgevraagde ObjectType (op basis van DhDbKlasseEnum)
         /// </summary>
         /// <param name="Klasse">Vastgelegde waarde voor de betreffende Klasse</param>
         /// <returns>Dictionary-gegevens van het ObjectType</returns>
-        public static AldeRenObjectType ObjectType(AldeRenKlasseEnum Klasse)
+        public static DhDbObjectType ObjectType(DhDbKlasseEnum Klasse)
         {
             // Casting an integer outside the enum's range to the enum gives an index outside
             // mKlasseIndex, which throws. A value inside the range with no type gives -1 and
@@ -191,7 +191,7 @@ namespace DorviNo
         /// </summary>
         /// <param name="DeelItemGuid">Guid van het Item</param>
         /// <returns>Dictonarygegevens</returns>
-        public static AldeRenObjectType ObjectTypeOpDeelItemGuid(System.Guid DeelItemGuid)
+        public static DhDbObjectType ObjectTypeOpDeelItemGuid(System.Guid DeelItemGuid)
         {
             object KlasseIndex = mDeelItemGuidIndex[DeelItemGuid];
             if (KlasseIndex == null) return null;
@@ -201,8 +201,8 @@ namespace DorviNo
         /// <summary>
         /// Geeft de complete Dictionary
         /// </summary>
-        /// <returns>Een List(Of AldeRenObjectType)-object met de complete Dictionary</returns>
-        public static List<AldeRenObjectType> GeefDictionary()
+        /// <returns>Een List(Of DhDbObjectType)-object met de complete Dictionary</returns>
+        public static List<DhDbObjectType> GeefDictionary()
         {
             // Returns the internal list itself, not a copy, so its positions are the KlasseIndex
             // values.
@@ -218,7 +218,7 @@ namespace DorviNo
             List<int> BOTlijst = new List<int>();
             for (int i = 0; i < mDictionary.Count; i++)
             {
-                if (mDictionary[i].DbKlasseType == AldeRenKlasseType.Bouwobject)
+                if (mDictionary[i].DbKlasseType == DhDbKlasseType.Bouwobject)
                     BOTlijst.Add(i);
             }
             return BOTlijst;
@@ -228,7 +228,7 @@ namespace DorviNo
         /// </summary>
         /// <param name="Klasse">Het BouwObject waarvan de DOT-lijst gevraagd is</param>
         /// <returns>'Klasselist' met alle DOT's behorend bij het betreffende BOT</returns>
-        public static List<int> GeefDOTsVanBOT(AldeRenKlasseEnum Klasse)
+        public static List<int> GeefDOTsVanBOT(DhDbKlasseEnum Klasse)
         {
             object BOTIndex = mKlasseIndex[(int)Klasse];
             if (BOTIndex == null)
@@ -242,7 +242,7 @@ namespace DorviNo
             List<int> MITlijst = new List<int>();
             for (int i = 0; i < mDictionary.Count; i++)
             {
-                if (mDictionary[i].DbKlasseType == AldeRenKlasseType.Modelinfo)
+                if (mDictionary[i].DbKlasseType == DhDbKlasseType.Modelinfo)
                     MITlijst.Add(i);
             }
             return MITlijst;
@@ -263,7 +263,7 @@ namespace DorviNo
 
             for (int i = 0; i < mDictionary.Count; i++)
             {
-                AldeRenObjectType DOT = mDictionary[i];
+                DhDbObjectType DOT = mDictionary[i];
                 if (DOT.BOTIndex == BOTIndex)
                 {
                     // De lijst wordt opgebouwd in volgorde van aangeboden DOT's maar op plaats van VolgNrInBot
@@ -286,7 +286,7 @@ namespace DorviNo
 
             for (int i = 0; i < mDictionary.Count; i++)
             {
-                AldeRenObjectType DOT = mDictionary[i];
+                DhDbObjectType DOT = mDictionary[i];
                 // Entries with a negative BOTIndex are skipped before MagOpbouwNaarBOT is asked.
                 if (DOT.BOTIndex >= 0)
                 {
@@ -304,7 +304,7 @@ namespace DorviNo
         /// <param name="BovenBot">Bijv. BOT met Klasse COM='Complex'</param>
         /// <param name="OnderBot">Bijv. BOT met Klasse GEB='Gebouw'</param>
         /// <param name="KlasseHierarchieTypeEnum">Bijv. Bedrijf</param>
-        public static void GeefBotZoekHierarchie(AldeRenKlasseHierarchieEnum KlasseHierarchieEnum, out AldeRenObjectType BovenBot, out AldeRenObjectType OnderBot, out AldeRenKlasseHierarchieTypeEnum KlasseHierarchieTypeEnum)
+        public static void GeefBotZoekHierarchie(AldeRenKlasseHierarchieEnum KlasseHierarchieEnum, out DhDbObjectType BovenBot, out DhDbObjectType OnderBot, out AldeRenKlasseHierarchieTypeEnum KlasseHierarchieTypeEnum)
         {
             // Value 0 (Onbepaald) has no slot object in mBotZoekHierarchie. Without this guard the
             // field reads below would dereference null.
@@ -325,7 +325,7 @@ namespace DorviNo
         /// Eigenlijke Add naar de Dictionary
         /// </summary>
         /// <param name="ObjectType">ObjectType te adden aan Dictionary</param>
-        private static void Add(AldeRenObjectType ObjectType)
+        private static void Add(DhDbObjectType ObjectType)
         {
             mDictionary.Add(ObjectType);
             // The stored index must equal the position just added. Maak* callers guarantee this by
@@ -346,11 +346,11 @@ namespace DorviNo
         /// <param name="StandaardTaalregel">De taalregel bij het BOT zelf</param>
         /// <param name="SoortDotVoorEigZoeken">Het BOT waarvoor een positie in een huizenlijst moet worden voorzien</param>
         /// <returns></returns>
-        private static int MaakBOT(System.Guid KlasseId, string AfbeeldNaam, AldeRenKlasseEnum KlasseEnum, string Afkorting, string StandaardTaalregel, AldeRenKlasseEnum SoortDotVoorEigZoeken)
+        private static int MaakBOT(System.Guid KlasseId, string AfbeeldNaam, DhDbKlasseEnum KlasseEnum, string Afkorting, string StandaardTaalregel, DhDbKlasseEnum SoortDotVoorEigZoeken)
         {
             // The index is taken before the add, so it equals the new type's position in the list.
             int i = mDictionary.Count;
-            AldeRenObjectType OT = new AldeRenObjectType(i, KlasseId, AldeRenKlasseType.Bouwobject, AfbeeldNaam, KlasseEnum, Afkorting);
+            DhDbObjectType OT = new DhDbObjectType(i, KlasseId, DhDbKlasseType.Bouwobject, AfbeeldNaam, KlasseEnum, Afkorting);
             OT.ZetBOTGegevens(StandaardTaalregel, SoortDotVoorEigZoeken);
             Add(OT);
             mAantBots++;
@@ -365,7 +365,7 @@ namespace DorviNo
         {
             // BOTIndex must come from an earlier MaakBOT. Any other index either throws or sets
             // the Guids on the wrong type.
-            AldeRenObjectType OT = mDictionary[BOTIndex];
+            DhDbObjectType OT = mDictionary[BOTIndex];
             OT.ZetBOTGebouwModelGuids(GMGuids);
         }
 
@@ -380,12 +380,12 @@ namespace DorviNo
         /// <param name="BOTIndex">Het KlasseIndex-veld van het bijhorende BOT; -1 owv 'opbouw BOT'</param>
         /// <param name="VolgNrInBot">De volgnummer 'in het Bouwobjecttype' van dit Deelobjecttype</param>
         /// <returns></returns>
-        private static int MaakDOT(AldeRenDeelobjectType DeelobjectType, System.Guid KlasseId, string AfbeeldNaam, AldeRenKlasseEnum KlasseEnum, string Afkorting, System.Guid ItemGuid, int BOTIndex, int VolgNrInBot, int DotInBotItemIdVolgNr)
+        private static int MaakDOT(DhDbDeelobjectType DeelobjectType, System.Guid KlasseId, string AfbeeldNaam, DhDbKlasseEnum KlasseEnum, string Afkorting, System.Guid ItemGuid, int BOTIndex, int VolgNrInBot, int DotInBotItemIdVolgNr)
         {
             // The same index rule applies as in MaakBOT: the new DOT's KlasseIndex is its
             // position.
             int i = mDictionary.Count;
-            AldeRenObjectType OT = new AldeRenObjectType(i, KlasseId, AldeRenKlasseType.Deelobject, AfbeeldNaam, KlasseEnum, Afkorting);
+            DhDbObjectType OT = new DhDbObjectType(i, KlasseId, DhDbKlasseType.Deelobject, AfbeeldNaam, KlasseEnum, Afkorting);
             OT.ZetDOTGegevens(DeelobjectType, ItemGuid, BOTIndex, VolgNrInBot, DotInBotItemIdVolgNr);
             Add(OT);
             mAantDots++;
@@ -395,13 +395,13 @@ namespace DorviNo
 
             // BotKM of BotMS-gegevens zetten bij het BOT; 
             // het volgende statement slaagt alleen als het BOT al in de Dictionary is gemaakt
-            AldeRenObjectType BOT = mDictionary[BOTIndex];
+            DhDbObjectType BOT = mDictionary[BOTIndex];
             // The BOT counts its own DOTs. Only Kenmerk and GroepsKenmerk DOTs also leave their
             // ItemGuid on the BOT, and MaakOpbouwRelatie later follows those Guids.
             BOT.IncrementAantalDots();
-            if (DeelobjectType == AldeRenDeelobjectType.Kenmerk)
+            if (DeelobjectType == DhDbDeelobjectType.Kenmerk)
                 BOT.ZetKenmerkItemGuid(ItemGuid);
-            else if (DeelobjectType == AldeRenDeelobjectType.GroepsKenmerk)
+            else if (DeelobjectType == DhDbDeelobjectType.GroepsKenmerk)
                 BOT.ZetGroepsKenmerkItemGuid(ItemGuid);
             return i;
         }
@@ -414,12 +414,12 @@ namespace DorviNo
         /// <param name="KlasseEnum">Automatisch gegenereerd 'Klasse'-veld</param>
         /// <param name="Afkorting">Afkorting bij het MIT type</param>
         /// <returns></returns>
-        private static int MaakMIT(System.Guid KlasseId, string AfbeeldNaam, AldeRenKlasseEnum KlasseEnum, string Afkorting)
+        private static int MaakMIT(System.Guid KlasseId, string AfbeeldNaam, DhDbKlasseEnum KlasseEnum, string Afkorting)
         {
             int i = mDictionary.Count;
             // Model info types get no BOT link and no ItemGuid, so they are not in
             // mDeelItemGuidIndex.
-            Add(new AldeRenObjectType(i, KlasseId, AldeRenKlasseType.Modelinfo, AfbeeldNaam, KlasseEnum, Afkorting));
+            Add(new DhDbObjectType(i, KlasseId, DhDbKlasseType.Modelinfo, AfbeeldNaam, KlasseEnum, Afkorting));
             mAantModelInfos++;
             return i;
         }
@@ -439,10 +439,10 @@ namespace DorviNo
         }
         private static void MaakOpbouwRelatie(int DOTIndex, int BOTIndex, System.Guid InstantieOpbouwId, AldeRenKlasseHierarchieEnum KlasseHierarchieEnum, bool MoetMeeMetWuid)
         {
-            AldeRenObjectType DOT = mDictionary[DOTIndex];
+            DhDbObjectType DOT = mDictionary[DOTIndex];
             // Only Opbouw and GroepsKenmerk DOTs may carry a composition relation. Kenmerk and
             // plain Deelobject DOTs throw here.
-            if (DOT.DbDeelobjectType != AldeRenDeelobjectType.Opbouw && DOT.DbDeelobjectType != AldeRenDeelobjectType.GroepsKenmerk)
+            if (DOT.DbDeelobjectType != DhDbDeelobjectType.Opbouw && DOT.DbDeelobjectType != DhDbDeelobjectType.GroepsKenmerk)
                 throw new DhException("Opbouwrelatie vereist een opbouw- of groepskenmerkobjecttype in de dictionary");
             // The DOT itself always gets the relation with MoetMeeMetWuid false. Only the owning
             // BOT receives the caller's flag.
@@ -450,7 +450,7 @@ namespace DorviNo
             // The owning BOT and its sub-objects are updated only when the DOT belongs to a BOT.
             if (DOT.BOTIndex >= 0)
             {
-                AldeRenObjectType BOT = mDictionary[DOT.BOTIndex];
+                DhDbObjectType BOT = mDictionary[DOT.BOTIndex];
                 BOT.AddOpbouw(BOTIndex, InstantieOpbouwId, MoetMeeMetWuid);
                 // A named hierarchy sets BovenBot to the owning BOT and OnderBot to the target
                 // BOT. A second relation with the same value overwrites the pair and still raises
@@ -464,12 +464,12 @@ namespace DorviNo
                 }
                 // The relation is copied to the BOT's Kenmerk sub-object. If no DOT was registered
                 // under that ItemGuid, the lookup gives null and this step is skipped.
-                AldeRenObjectType subObj = ObjectTypeOpDeelItemGuid(BOT.KenmerkItemGuid);
+                DhDbObjectType subObj = ObjectTypeOpDeelItemGuid(BOT.KenmerkItemGuid);
                 if (subObj != null)
                     subObj.AddOpbouw(BOTIndex, InstantieOpbouwId, false);
                 // When the relation's DOT is itself a GroepsKenmerk, only the Kenmerk sub-object
                 // receives the copy. Otherwise the BOT's GroepsKenmerk sub-object gets it too.
-                if (DOT.DbDeelobjectType != AldeRenDeelobjectType.GroepsKenmerk)  // niet bij gk's
+                if (DOT.DbDeelobjectType != DhDbDeelobjectType.GroepsKenmerk)  // niet bij gk's
                 {
                     subObj = ObjectTypeOpDeelItemGuid(BOT.GroepsKenmerkItemGuid); // evt ook hiervan een AddOpbouw..
                     if (subObj != null)
@@ -486,7 +486,7 @@ namespace DorviNo
 #pragma warning disable 219
 
             // BOT 's
-            int iBOT_AW = MaakBOT(new System.Guid("1FFC1C69-F118-4800-B44F-8031ED8C317F"), "Afwerking", AldeRenKlasseEnum.AW, "AW", "[Uiterlijk] [Soort type] [Kenmerk]", AldeRenKlasseEnum.AWST);
+            int iBOT_AW = MaakBOT(new System.Guid("1FFC1C69-F118-4800-B44F-8031ED8C317F"), "Afwerking", DhDbKlasseEnum.AW, "AW", "[Uiterlijk] [Soort type] [Kenmerk]", DhDbKlasseEnum.AWST);
             // Each BOT gets its own list of four building-model Guids. It is set right after its
             // MaakBOT, while the index is at hand.
             DhBasisGuidLijst Iets_AW = new DhBasisGuidLijst();
@@ -496,7 +496,7 @@ namespace DorviNo
             Iets_AW.Add(new System.Guid("7FA664F2-D7D7-4845-953E-C1389B71D724"));
             ZetGebouwModelGuids(iBOT_AW, Iets_AW);
 
-            int iBOT_AWS = MaakBOT(new System.Guid("B8F8297F-8D93-4A38-BA07-ABFE3AF40642"), "Afwerksysteem", AldeRenKlasseEnum.AWS, "AWS", "[Soort] [Opbouw] [Kenmerk]", AldeRenKlasseEnum.AWSSO);
+            int iBOT_AWS = MaakBOT(new System.Guid("B8F8297F-8D93-4A38-BA07-ABFE3AF40642"), "Afwerksysteem", DhDbKlasseEnum.AWS, "AWS", "[Soort] [Opbouw] [Kenmerk]", DhDbKlasseEnum.AWSSO);
             DhBasisGuidLijst Iets_AWS = new DhBasisGuidLijst();
             Iets_AWS.Add(new System.Guid("165FE1FA-7F74-4F76-B20A-70AE7BAA3EF8"));
             Iets_AWS.Add(new System.Guid("735CF9FB-0148-494C-BF1A-3D263A44088F"));
@@ -504,7 +504,7 @@ namespace DorviNo
             Iets_AWS.Add(new System.Guid("5D771B70-AE47-477C-9519-CF98CBBEE7B5"));
             ZetGebouwModelGuids(iBOT_AWS, Iets_AWS);
 
-            int iBOT_AKT = MaakBOT(new System.Guid("03FB8944-CA26-4d3e-877C-72699B531E84"), "Aktiviteit", AldeRenKlasseEnum.AKT, "AKT", "[Soort] [Kenmerk]", AldeRenKlasseEnum.AKTSO);
+            int iBOT_AKT = MaakBOT(new System.Guid("03FB8944-CA26-4d3e-877C-72699B531E84"), "Aktiviteit", DhDbKlasseEnum.AKT, "AKT", "[Soort] [Kenmerk]", DhDbKlasseEnum.AKTSO);
             DhBasisGuidLijst Iets_AKT = new DhBasisGuidLijst();
             Iets_AKT.Add(new System.Guid("6752A776-5FB4-4ED8-B43A-4E1497658514"));
             Iets_AKT.Add(new System.Guid("47657DA5-56FD-4CCA-BBCD-54BEC6E37DD2"));
@@ -512,7 +512,7 @@ namespace DorviNo
             Iets_AKT.Add(new System.Guid("87CC2CFE-E7B4-4972-A1DF-3007E00DCE58"));
             ZetGebouwModelGuids(iBOT_AKT, Iets_AKT);
 
-            int iBOT_BED = MaakBOT(new System.Guid("90D1EE14-DF35-4b64-8DB8-706D295F4D95"), "Bedrijf/Instantie", AldeRenKlasseEnum.BED, "BED", "[Naam]", AldeRenKlasseEnum.BEDSO);
+            int iBOT_BED = MaakBOT(new System.Guid("90D1EE14-DF35-4b64-8DB8-706D295F4D95"), "Bedrijf/Instantie", DhDbKlasseEnum.BED, "BED", "[Naam]", DhDbKlasseEnum.BEDSO);
             DhBasisGuidLijst Iets_BED = new DhBasisGuidLijst();
             Iets_BED.Add(new System.Guid("636CA8CF-25E7-45BA-B7E4-AF19417A66B6"));
             Iets_BED.Add(new System.Guid("08BC106B-67A0-4C64-9BC6-447004C7AC89"));
@@ -520,7 +520,7 @@ namespace DorviNo
             Iets_BED.Add(new System.Guid("07CAB20A-60D1-46FA-995B-E613F8DA4744"));
             ZetGebouwModelGuids(iBOT_BED, Iets_BED);
 
-            int iBOT_BD = MaakBOT(new System.Guid("A6A02DD8-4580-47CD-951A-0E9EEC1AC535"), "Bouwdeel", AldeRenKlasseEnum.BD, "BD", "[Soort] [Opbouw] [Patroon] [Merk serie] [Kenmerk]", AldeRenKlasseEnum.BDSO);
+            int iBOT_BD = MaakBOT(new System.Guid("A6A02DD8-4580-47CD-951A-0E9EEC1AC535"), "Bouwdeel", DhDbKlasseEnum.BD, "BD", "[Soort] [Opbouw] [Patroon] [Merk serie] [Kenmerk]", DhDbKlasseEnum.BDSO);
             DhBasisGuidLijst Iets_BD = new DhBasisGuidLijst();
             Iets_BD.Add(new System.Guid("45883B7A-475F-499F-97D2-1715AE92F769"));
             Iets_BD.Add(new System.Guid("9795BCF2-8D8D-468E-8320-69675310BADD"));
@@ -528,7 +528,7 @@ namespace DorviNo
             Iets_BD.Add(new System.Guid("361ED2D9-E72A-4D6D-B12A-E52A065FE4A7"));
             ZetGebouwModelGuids(iBOT_BD, Iets_BD);
 
-            int iBOT_BDG = MaakBOT(new System.Guid("63089914-F7A3-4EA9-90B7-8502693C23CB"), "Bouwdeelgroep", AldeRenKlasseEnum.BDG, "BDG", "[Soort] [Opbouw] [Patroon] [Merk serie] [Kenmerk]", AldeRenKlasseEnum.BDGSO);
+            int iBOT_BDG = MaakBOT(new System.Guid("63089914-F7A3-4EA9-90B7-8502693C23CB"), "Bouwdeelgroep", DhDbKlasseEnum.BDG, "BDG", "[Soort] [Opbouw] [Patroon] [Merk serie] [Kenmerk]", DhDbKlasseEnum.BDGSO);
             DhBasisGuidLijst Iets_BDG = new DhBasisGuidLijst();
             Iets_BDG.Add(new System.Guid("91B8AB68-4B35-40B0-854A-994B10FFB2F4"));
             Iets_BDG.Add(new System.Guid("81754F59-A56A-402E-B6B1-53316F404A3D"));
@@ -536,7 +536,7 @@ namespace DorviNo
             Iets_BDG.Add(new System.Guid("020FAE28-D9ED-4E9C-8BEB-72B53FE09D4B"));
             ZetGebouwModelGuids(iBOT_BDG, Iets_BDG);
 
-            int iBOT_COM = MaakBOT(new System.Guid("3F407005-8262-4AA5-AB1B-51B2FBA69895"), "Complex", AldeRenKlasseEnum.COM, "COM", "[Soort] [Opbouw]", AldeRenKlasseEnum.COMSO);
+            int iBOT_COM = MaakBOT(new System.Guid("3F407005-8262-4AA5-AB1B-51B2FBA69895"), "Complex", DhDbKlasseEnum.COM, "COM", "[Soort] [Opbouw]", DhDbKlasseEnum.COMSO);
             DhBasisGuidLijst Iets_COM = new DhBasisGuidLijst();
             Iets_COM.Add(new System.Guid("BE6FEC5F-A270-48E7-85B8-EAC51EF50DDD"));
             Iets_COM.Add(new System.Guid("E538FE58-3D25-4C70-A36D-4E3E4CA8EB4D"));
@@ -544,7 +544,7 @@ namespace DorviNo
             Iets_COM.Add(new System.Guid("73A3DD30-B9FA-49EE-A82A-E718C061F771"));
             ZetGebouwModelGuids(iBOT_COM, Iets_COM);
 
-            int iBOT_CON = MaakBOT(new System.Guid("4F7ACE6E-264C-460B-BE3E-C81A0C5A7D48"), "Constructie", AldeRenKlasseEnum.CON, "CON", "[Vorm] [Soort type] [Soort] [Kenmerk]", AldeRenKlasseEnum.CONSO);
+            int iBOT_CON = MaakBOT(new System.Guid("4F7ACE6E-264C-460B-BE3E-C81A0C5A7D48"), "Constructie", DhDbKlasseEnum.CON, "CON", "[Vorm] [Soort type] [Soort] [Kenmerk]", DhDbKlasseEnum.CONSO);
             DhBasisGuidLijst Iets_CON = new DhBasisGuidLijst();
             Iets_CON.Add(new System.Guid("B4DC6D1D-FACE-403D-8D83-60E211930478"));
             Iets_CON.Add(new System.Guid("939FA8A5-43BE-4551-ABD4-83E6ED6AE052"));
@@ -552,7 +552,7 @@ namespace DorviNo
             Iets_CON.Add(new System.Guid("3ACFC26A-221C-4938-9D62-34A8E1EBEE0E"));
             ZetGebouwModelGuids(iBOT_CON, Iets_CON);
 
-            int iBOT_GAT = MaakBOT(new System.Guid("6731257B-ABED-4D28-9298-B14934AE93DB"), "Gat", AldeRenKlasseEnum.GAT, "GAT", "[Vorm] [Soort type] [Soort] [Kenmerk]", AldeRenKlasseEnum.GATSO);
+            int iBOT_GAT = MaakBOT(new System.Guid("6731257B-ABED-4D28-9298-B14934AE93DB"), "Gat", DhDbKlasseEnum.GAT, "GAT", "[Vorm] [Soort type] [Soort] [Kenmerk]", DhDbKlasseEnum.GATSO);
             DhBasisGuidLijst Iets_GAT = new DhBasisGuidLijst();
             Iets_GAT.Add(new System.Guid("BCBCAB26-9FAF-4217-93B3-20E531EC7115"));
             Iets_GAT.Add(new System.Guid("5784EFB1-E41F-4A14-8C22-71F10DF3D805"));
@@ -560,7 +560,7 @@ namespace DorviNo
             Iets_GAT.Add(new System.Guid("20BD2B7F-4624-4D14-BA4F-FDFCDD709C6B"));
             ZetGebouwModelGuids(iBOT_GAT, Iets_GAT);
 
-            int iBOT_GEB = MaakBOT(new System.Guid("0822E1CD-3306-4CFF-9237-CBE7BFDD7BC4"), "Gebouw", AldeRenKlasseEnum.GEB, "GEB", "[Functie] [Stramien] [Type]", AldeRenKlasseEnum.GEBFNC);
+            int iBOT_GEB = MaakBOT(new System.Guid("0822E1CD-3306-4CFF-9237-CBE7BFDD7BC4"), "Gebouw", DhDbKlasseEnum.GEB, "GEB", "[Functie] [Stramien] [Type]", DhDbKlasseEnum.GEBFNC);
             DhBasisGuidLijst Iets_Geb = new DhBasisGuidLijst();
             Iets_Geb.Add(new System.Guid("D4837664-2632-420D-92B8-FF07A49908E9"));
             Iets_Geb.Add(new System.Guid("14A5BF4A-D9B0-408F-802B-A61B40A6887E"));
@@ -568,7 +568,7 @@ namespace DorviNo
             Iets_Geb.Add(new System.Guid("C9E2BDCA-74FC-4381-8B18-5442F2CDF900"));
             ZetGebouwModelGuids(iBOT_GEB, Iets_Geb);
 
-            int iBOT_KL = MaakBOT(new System.Guid("D669E40C-5DC4-4D54-B516-C1F2748966A2"), "Knooplijn", AldeRenKlasseEnum.KL, "KL", "[Soort type] [Soort] [Opbouw] [Kenmerk]", AldeRenKlasseEnum.KLSO);
+            int iBOT_KL = MaakBOT(new System.Guid("D669E40C-5DC4-4D54-B516-C1F2748966A2"), "Knooplijn", DhDbKlasseEnum.KL, "KL", "[Soort type] [Soort] [Opbouw] [Kenmerk]", DhDbKlasseEnum.KLSO);
             DhBasisGuidLijst Iets_KL = new DhBasisGuidLijst();
             Iets_KL.Add(new System.Guid("2950F8ED-C3C9-4BAF-99D0-C0574834377B"));
             Iets_KL.Add(new System.Guid("EEE749DF-4A1F-47CA-94C4-9ADF2D14E16B"));
@@ -576,7 +576,7 @@ namespace DorviNo
             Iets_KL.Add(new System.Guid("7DCFE307-B9ED-4D39-B57C-0E530EA18D75"));
             ZetGebouwModelGuids(iBOT_KL, Iets_KL);
 
-            int iBOT_MAT = MaakBOT(new System.Guid("3BD4F0F3-80F5-4476-89F8-BA031C71A9AD"), "Materiaal", AldeRenKlasseEnum.MAT, "MAT", "[Grondstof] [Soort] [Vorm] [Merk serie] [Kenmerk]", AldeRenKlasseEnum.MATSO);
+            int iBOT_MAT = MaakBOT(new System.Guid("3BD4F0F3-80F5-4476-89F8-BA031C71A9AD"), "Materiaal", DhDbKlasseEnum.MAT, "MAT", "[Grondstof] [Soort] [Vorm] [Merk serie] [Kenmerk]", DhDbKlasseEnum.MATSO);
             DhBasisGuidLijst Iets_MAT = new DhBasisGuidLijst();
             Iets_MAT.Add(new System.Guid("9222DD3F-F95A-41F4-8581-7125FD6AD8F2"));
             Iets_MAT.Add(new System.Guid("D3E7F8CC-D3D6-488E-A78F-5526FEEEB3C1"));
@@ -584,7 +584,7 @@ namespace DorviNo
             Iets_MAT.Add(new System.Guid("FF9C38A5-381B-4949-AC1A-FB017D1F469F"));
             ZetGebouwModelGuids(iBOT_MAT, Iets_MAT);
 
-            int iBOT_MTE = MaakBOT(new System.Guid("C9826CFA-1AF7-48D7-838D-84D4C9694CFB"), "Materieel", AldeRenKlasseEnum.MTE, "MTE", "[Soort] [Vorm] [Kenmerk]", AldeRenKlasseEnum.MTESO);
+            int iBOT_MTE = MaakBOT(new System.Guid("C9826CFA-1AF7-48D7-838D-84D4C9694CFB"), "Materieel", DhDbKlasseEnum.MTE, "MTE", "[Soort] [Vorm] [Kenmerk]", DhDbKlasseEnum.MTESO);
             DhBasisGuidLijst Iets_MTE = new DhBasisGuidLijst();
             Iets_MTE.Add(new System.Guid("B210EF2B-74C0-4C21-B791-45D86FE0ABA2"));
             Iets_MTE.Add(new System.Guid("54482F3B-C5B6-451C-A0D1-C3A3C4B9E62B"));
@@ -592,7 +592,7 @@ namespace DorviNo
             Iets_MTE.Add(new System.Guid("37E2620F-5345-4A57-BF34-B38582B3512E"));
             ZetGebouwModelGuids(iBOT_MTE, Iets_MTE);
 
-            int iBOT_OD = MaakBOT(new System.Guid("65C79AF8-2452-4BB5-A1C4-56835C531A72"), "Onderdeel", AldeRenKlasseEnum.OD, "OD", "[Soort] [Opbouw] [Patroon] [Merk serie] [Kenmerk]", AldeRenKlasseEnum.ODSO);
+            int iBOT_OD = MaakBOT(new System.Guid("65C79AF8-2452-4BB5-A1C4-56835C531A72"), "Onderdeel", DhDbKlasseEnum.OD, "OD", "[Soort] [Opbouw] [Patroon] [Merk serie] [Kenmerk]", DhDbKlasseEnum.ODSO);
             DhBasisGuidLijst Iets_OD = new DhBasisGuidLijst();
             Iets_OD.Add(new System.Guid("11D225A3-9772-4FBD-A27F-A5E1BC819814"));
             Iets_OD.Add(new System.Guid("B6A5124C-3112-4452-8326-10CEB9BCFCF7"));
@@ -600,7 +600,7 @@ namespace DorviNo
             Iets_OD.Add(new System.Guid("3EDA1F18-CE1A-49D9-A50E-474AAA439873"));
             ZetGebouwModelGuids(iBOT_OD, Iets_OD);
 
-            int iBOT_PC = MaakBOT(new System.Guid("9E4C4791-FD6A-4E28-AAED-09928C87CAC4"), "Perceel", AldeRenKlasseEnum.PC, "PC", "[Soort] [Opbouw]", AldeRenKlasseEnum.PCSO);
+            int iBOT_PC = MaakBOT(new System.Guid("9E4C4791-FD6A-4E28-AAED-09928C87CAC4"), "Perceel", DhDbKlasseEnum.PC, "PC", "[Soort] [Opbouw]", DhDbKlasseEnum.PCSO);
             DhBasisGuidLijst Iets_PC = new DhBasisGuidLijst();
             Iets_PC.Add(new System.Guid("0AC1CD04-2B15-46FD-A81F-52D8C356DFD5"));
             Iets_PC.Add(new System.Guid("49408794-5798-4231-94A2-62CF71A74C19"));
@@ -608,7 +608,7 @@ namespace DorviNo
             Iets_PC.Add(new System.Guid("DBD0A6B5-E088-4682-BA73-5AB29CE3B2DB"));
             ZetGebouwModelGuids(iBOT_PC, Iets_PC);
 
-            int iBOT_PCG = MaakBOT(new System.Guid("232DFC9A-A406-462C-B359-AEF390FA415A"), "Perceelgroep", AldeRenKlasseEnum.PCG, "PCG", "[Soort] [Opbouw]", AldeRenKlasseEnum.PCGSO);
+            int iBOT_PCG = MaakBOT(new System.Guid("232DFC9A-A406-462C-B359-AEF390FA415A"), "Perceelgroep", DhDbKlasseEnum.PCG, "PCG", "[Soort] [Opbouw]", DhDbKlasseEnum.PCGSO);
             DhBasisGuidLijst Iets_PCG = new DhBasisGuidLijst();
             Iets_PCG.Add(new System.Guid("A368CF18-9F4D-4F0A-95FE-694FE9E2F194"));
             Iets_PCG.Add(new System.Guid("46907009-9E9A-4784-AE3D-5A631015A921"));
@@ -616,7 +616,7 @@ namespace DorviNo
             Iets_PCG.Add(new System.Guid("62A3DFC3-7B66-44C8-A5B0-91069CDE9E09"));
             ZetGebouwModelGuids(iBOT_PCG, Iets_PCG);
 
-            int iBOT_PS = MaakBOT(new System.Guid("583D16E9-1F4E-4CB5-8FCF-352FC2B02ED2"), "Persoon", AldeRenKlasseEnum.PS, "PS", "[Rol/Discipline] [Naam] [Kenmerk]", AldeRenKlasseEnum.PSDIS);
+            int iBOT_PS = MaakBOT(new System.Guid("583D16E9-1F4E-4CB5-8FCF-352FC2B02ED2"), "Persoon", DhDbKlasseEnum.PS, "PS", "[Rol/Discipline] [Naam] [Kenmerk]", DhDbKlasseEnum.PSDIS);
             DhBasisGuidLijst Iets_PS = new DhBasisGuidLijst();
             Iets_PS.Add(new System.Guid("977BB1B9-FF66-4D04-AB88-A98B5E9B7780"));
             Iets_PS.Add(new System.Guid("D0CBF7AC-AB87-4477-9564-91EE2491DA95"));
@@ -624,7 +624,7 @@ namespace DorviNo
             Iets_PS.Add(new System.Guid("7A05313C-D0CD-4867-9002-EE2DF8FB193E"));
             ZetGebouwModelGuids(iBOT_PS, Iets_PS);
 
-            int iBOT_RU = MaakBOT(new System.Guid("4FF279C2-87A0-4823-B896-4E1A2EB31668"), "Ruimte", AldeRenKlasseEnum.RU, "RU", "[Soort type] [Soort] [Opbouw] [Kenmerk]", AldeRenKlasseEnum.RUSO);
+            int iBOT_RU = MaakBOT(new System.Guid("4FF279C2-87A0-4823-B896-4E1A2EB31668"), "Ruimte", DhDbKlasseEnum.RU, "RU", "[Soort type] [Soort] [Opbouw] [Kenmerk]", DhDbKlasseEnum.RUSO);
             DhBasisGuidLijst Iets_RU = new DhBasisGuidLijst();
             Iets_RU.Add(new System.Guid("7F6FE878-6249-4172-96F1-0F675D327AE2"));
             Iets_RU.Add(new System.Guid("1BA590EA-D233-4D65-991C-0CE8E4DF5F13"));
@@ -632,7 +632,7 @@ namespace DorviNo
             Iets_RU.Add(new System.Guid("336DF30A-1598-4B0D-A960-967912A6CB62"));
             ZetGebouwModelGuids(iBOT_RU, Iets_RU);
 
-            int iBOT_RUG = MaakBOT(new System.Guid("33E38269-BAF4-4A6F-BB94-F9EFEAC2B146"), "Ruimtegroep", AldeRenKlasseEnum.RUG, "RUG", "[Soort type] [Soort] [Opbouw] [Kenmerk]", AldeRenKlasseEnum.RUGSO);
+            int iBOT_RUG = MaakBOT(new System.Guid("33E38269-BAF4-4A6F-BB94-F9EFEAC2B146"), "Ruimtegroep", DhDbKlasseEnum.RUG, "RUG", "[Soort type] [Soort] [Opbouw] [Kenmerk]", DhDbKlasseEnum.RUGSO);
             DhBasisGuidLijst Iets_RUG = new DhBasisGuidLijst();
             Iets_RUG.Add(new System.Guid("402EB0D9-D32B-4323-B7BD-6FD6C721C83A"));
             Iets_RUG.Add(new System.Guid("C562117A-3646-4D0A-B1C0-AF166616ABBC"));
@@ -640,7 +640,7 @@ namespace DorviNo
             Iets_RUG.Add(new System.Guid("0ECAFA19-33D3-4F78-9A44-9C4A16285C55"));
             ZetGebouwModelGuids(iBOT_RUG, Iets_RUG);
 
-            int iBOT_SFN = MaakBOT(new System.Guid("F4356372-F7C4-4e0f-8842-6FB646089B85"), "Sfeer/Fenomeen", AldeRenKlasseEnum.SFN, "SFN", "[Soort] [Kenmerk]", AldeRenKlasseEnum.SFNSO);
+            int iBOT_SFN = MaakBOT(new System.Guid("F4356372-F7C4-4e0f-8842-6FB646089B85"), "Sfeer/Fenomeen", DhDbKlasseEnum.SFN, "SFN", "[Soort] [Kenmerk]", DhDbKlasseEnum.SFNSO);
             DhBasisGuidLijst Iets_SFN = new DhBasisGuidLijst();
             Iets_SFN.Add(new System.Guid("670946C8-692A-4FDA-ABB0-97432FEED66F"));
             Iets_SFN.Add(new System.Guid("FED1D977-5536-4160-9B69-8E7585863E21"));
@@ -653,101 +653,101 @@ namespace DorviNo
             // Deelobjecten; eerst de 'hoofddeelobjecten' en vervolgens de aanvullende.
             // Per bewerking moet een DOT-BOT-opbouwrelatie worden gelegd
 
-            int iDOT_AWKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("571C37B4-FA18-4B22-B910-1769779A6B23"), "Kenmerk", AldeRenKlasseEnum.AWKM, "AWKM", new System.Guid("7F49386F-88BA-4b56-8016-0B3973D9B659"), iBOT_AW, 2, 2);
-            int iDOT_AWST = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("410FB72A-59A6-46D9-9930-28A1F6A8207F"), "Soort type", AldeRenKlasseEnum.AWST, "AWST", new System.Guid("66D454DE-905D-499a-ABA1-AAB875FEA08E"), iBOT_AW, 1, 1);
-            int iDOT_AWUIT = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("1191AD08-E307-47A3-9D58-37E4F883C3CB"), "Uiterlijk", AldeRenKlasseEnum.AWUIT, "AWUIT", new System.Guid("5D6AEDAF-91ED-4950-9D45-6AA4B4ED445B"), iBOT_AW, 0, 0);
+            int iDOT_AWKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("571C37B4-FA18-4B22-B910-1769779A6B23"), "Kenmerk", DhDbKlasseEnum.AWKM, "AWKM", new System.Guid("7F49386F-88BA-4b56-8016-0B3973D9B659"), iBOT_AW, 2, 2);
+            int iDOT_AWST = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("410FB72A-59A6-46D9-9930-28A1F6A8207F"), "Soort type", DhDbKlasseEnum.AWST, "AWST", new System.Guid("66D454DE-905D-499a-ABA1-AAB875FEA08E"), iBOT_AW, 1, 1);
+            int iDOT_AWUIT = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("1191AD08-E307-47A3-9D58-37E4F883C3CB"), "Uiterlijk", DhDbKlasseEnum.AWUIT, "AWUIT", new System.Guid("5D6AEDAF-91ED-4950-9D45-6AA4B4ED445B"), iBOT_AW, 0, 0);
 
-            int iDOT_AWSKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("30442CEA-3A2C-494C-A816-14870DA7DA2D"), "Kenmerk", AldeRenKlasseEnum.AWSKM, "AWSKM", new System.Guid("2335B0C8-6409-4f16-A7AB-5281C79A94E8"), iBOT_AWS, 2, 0);
-            int iDOT_AWSOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("3E0FAA24-0936-48C7-B394-D765896176E9"), "Opbouw", AldeRenKlasseEnum.AWSOPB, "AWSOPB", new System.Guid("EDCDC23E-BA0D-4e30-A495-A67262795F87"), iBOT_AWS, 1, 2);
-            int iDOT_AWSSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("527E906F-8B3F-4904-B3DB-63FE94310BBC"), "Soort", AldeRenKlasseEnum.AWSSO, "AWSSO", new System.Guid("2CA7186B-858D-4405-ACAA-3CD32FF21372"), iBOT_AWS, 0, 1);
+            int iDOT_AWSKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("30442CEA-3A2C-494C-A816-14870DA7DA2D"), "Kenmerk", DhDbKlasseEnum.AWSKM, "AWSKM", new System.Guid("2335B0C8-6409-4f16-A7AB-5281C79A94E8"), iBOT_AWS, 2, 0);
+            int iDOT_AWSOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("3E0FAA24-0936-48C7-B394-D765896176E9"), "Opbouw", DhDbKlasseEnum.AWSOPB, "AWSOPB", new System.Guid("EDCDC23E-BA0D-4e30-A495-A67262795F87"), iBOT_AWS, 1, 2);
+            int iDOT_AWSSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("527E906F-8B3F-4904-B3DB-63FE94310BBC"), "Soort", DhDbKlasseEnum.AWSSO, "AWSSO", new System.Guid("2CA7186B-858D-4405-ACAA-3CD32FF21372"), iBOT_AWS, 0, 1);
 
-            int iDOT_AKTSO = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("F63813A7-4383-4590-AED7-C28107CBCCBF"), "Soort", AldeRenKlasseEnum.AKTSO, "AKTSO", new System.Guid("6CFDABBA-D403-43ca-BDFA-38CE1C45CA3B"), iBOT_AKT, 0, 0);
-            int iDOT_AKTKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("9D6B993E-DEBF-4711-9E98-7DE70F6F19A0"), "Kenmerk", AldeRenKlasseEnum.AKTKM, "AKTKM", new System.Guid("6D9F947F-1930-4480-A69B-EC62C8AE5C44"), iBOT_AKT, 1, 1);
+            int iDOT_AKTSO = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("F63813A7-4383-4590-AED7-C28107CBCCBF"), "Soort", DhDbKlasseEnum.AKTSO, "AKTSO", new System.Guid("6CFDABBA-D403-43ca-BDFA-38CE1C45CA3B"), iBOT_AKT, 0, 0);
+            int iDOT_AKTKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("9D6B993E-DEBF-4711-9E98-7DE70F6F19A0"), "Kenmerk", DhDbKlasseEnum.AKTKM, "AKTKM", new System.Guid("6D9F947F-1930-4480-A69B-EC62C8AE5C44"), iBOT_AKT, 1, 1);
 
-            int iDOT_BEDFNC = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("0F6977AC-A813-4f75-B7D8-3D79540D52A8"), "Functie", AldeRenKlasseEnum.BEDFNC, "BEDFNC", new System.Guid("2BB41584-9408-47d2-8519-B28BE7686FB0"), iBOT_BED, 2, 1);
-            int iDOT_BEDNM = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("8637EBDC-53F8-4d3e-AC63-A7BABF6B7809"), "Naam", AldeRenKlasseEnum.BEDNM, "BEDNM", new System.Guid("13329F22-CBED-46b2-AAEC-F2804854C542"), iBOT_BED, 0, 0);
-            int iDOT_BEDSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("B033FCD0-EEDB-43c2-A2FD-8CCECD1E2A3E"), "Soort", AldeRenKlasseEnum.BEDSO, "BEDSO", new System.Guid("BB6EE373-7341-456f-8ACB-632535E56478"), iBOT_BED, 1, 2);
+            int iDOT_BEDFNC = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("0F6977AC-A813-4f75-B7D8-3D79540D52A8"), "Functie", DhDbKlasseEnum.BEDFNC, "BEDFNC", new System.Guid("2BB41584-9408-47d2-8519-B28BE7686FB0"), iBOT_BED, 2, 1);
+            int iDOT_BEDNM = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("8637EBDC-53F8-4d3e-AC63-A7BABF6B7809"), "Naam", DhDbKlasseEnum.BEDNM, "BEDNM", new System.Guid("13329F22-CBED-46b2-AAEC-F2804854C542"), iBOT_BED, 0, 0);
+            int iDOT_BEDSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("B033FCD0-EEDB-43c2-A2FD-8CCECD1E2A3E"), "Soort", DhDbKlasseEnum.BEDSO, "BEDSO", new System.Guid("BB6EE373-7341-456f-8ACB-632535E56478"), iBOT_BED, 1, 2);
 
-            int iDOT_BDKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("F957D8DA-8DF0-4852-B106-26E5F0E41277"), "Kenmerk", AldeRenKlasseEnum.BDKM, "BDKM", new System.Guid("5D135544-1D5F-4113-8378-6D47D7CF780A"), iBOT_BD, 4, 1);
-            int iDOT_BDMS = MaakDOT(AldeRenDeelobjectType.GroepsKenmerk, new System.Guid("C8E9B71F-0F3E-4b16-AEC7-EA604EB0C32F"), "Merk serie", AldeRenKlasseEnum.BDMS, "BDMS", new System.Guid("0869570C-3123-4d38-B21E-6A52E3F40420"), iBOT_BD, 3, 0);
-            int iDOT_BDSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("A63AD9BD-C369-486E-8734-B0AE9E9C6089"), "Soort", AldeRenKlasseEnum.BDSO, "BDSO", new System.Guid("AA161D86-F3E2-4f68-A9BA-998327A4C028"), iBOT_BD, 0, 4);
-            int iDOT_BDOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("D7D1748A-FEA2-443C-9C5F-6EF2A94B5068"), "Opbouw", AldeRenKlasseEnum.BDOPB, "BDOPB", new System.Guid("8A6269EA-835A-40c5-BF46-DDF4ED9C468B"), iBOT_BD, 1, 3);
-            int iDOT_BDPA = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("F1EB495C-8544-40CD-AD9C-9C099927C2F0"), "Patroon", AldeRenKlasseEnum.BDPA, "BDPA", new System.Guid("87E66FE3-276A-4656-91CB-E345048B4ADF"), iBOT_BD, 2, 2);
+            int iDOT_BDKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("F957D8DA-8DF0-4852-B106-26E5F0E41277"), "Kenmerk", DhDbKlasseEnum.BDKM, "BDKM", new System.Guid("5D135544-1D5F-4113-8378-6D47D7CF780A"), iBOT_BD, 4, 1);
+            int iDOT_BDMS = MaakDOT(DhDbDeelobjectType.GroepsKenmerk, new System.Guid("C8E9B71F-0F3E-4b16-AEC7-EA604EB0C32F"), "Merk serie", DhDbKlasseEnum.BDMS, "BDMS", new System.Guid("0869570C-3123-4d38-B21E-6A52E3F40420"), iBOT_BD, 3, 0);
+            int iDOT_BDSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("A63AD9BD-C369-486E-8734-B0AE9E9C6089"), "Soort", DhDbKlasseEnum.BDSO, "BDSO", new System.Guid("AA161D86-F3E2-4f68-A9BA-998327A4C028"), iBOT_BD, 0, 4);
+            int iDOT_BDOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("D7D1748A-FEA2-443C-9C5F-6EF2A94B5068"), "Opbouw", DhDbKlasseEnum.BDOPB, "BDOPB", new System.Guid("8A6269EA-835A-40c5-BF46-DDF4ED9C468B"), iBOT_BD, 1, 3);
+            int iDOT_BDPA = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("F1EB495C-8544-40CD-AD9C-9C099927C2F0"), "Patroon", DhDbKlasseEnum.BDPA, "BDPA", new System.Guid("87E66FE3-276A-4656-91CB-E345048B4ADF"), iBOT_BD, 2, 2);
 
-            int iDOT_BDGKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("CB134851-A3EA-43EA-9F66-EB0CC736F1CE"), "Kenmerk", AldeRenKlasseEnum.BDGKM, "BDGKM", new System.Guid("1C3E8551-1027-4290-9CBF-6CE81EB71AC3"), iBOT_BDG, 4, 1);
-            int iDOT_BDGMS = MaakDOT(AldeRenDeelobjectType.GroepsKenmerk, new System.Guid("501F1671-750C-418C-8B2C-57C1DF1A90CF"), "Merk serie", AldeRenKlasseEnum.BDGMS, "BDGMS", new System.Guid("12F9DF4A-56BA-4575-9A7A-41C1C0E0C23A"), iBOT_BDG, 3, 0);
-            int iDOT_BDGSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("175D8DA4-67E7-47AC-8686-810A269BF7AA"), "Soort", AldeRenKlasseEnum.BDGSO, "BDGSO", new System.Guid("8B96891C-96CE-4AD7-9098-BBDDE840F298"), iBOT_BDG, 0, 3);
-            int iDOT_BDGOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("FD38CCDF-33C9-4DEE-B6A9-D1227FE4ECBE"), "Opbouw", AldeRenKlasseEnum.BDGOPB, "BDGOPB", new System.Guid("478C72DD-1BEB-4EF2-B086-7DD872178740"), iBOT_BDG, 1, 2);
-            int iDOT_BDGPA = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("60926B2E-BF80-4856-ACD8-CC38DF619E6E"), "Patroon", AldeRenKlasseEnum.BDGPA, "BDGPA", new System.Guid("90104C84-FA4B-4A5A-8B1D-3411CAD2ACC4"), iBOT_BDG, 2, 4);
+            int iDOT_BDGKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("CB134851-A3EA-43EA-9F66-EB0CC736F1CE"), "Kenmerk", DhDbKlasseEnum.BDGKM, "BDGKM", new System.Guid("1C3E8551-1027-4290-9CBF-6CE81EB71AC3"), iBOT_BDG, 4, 1);
+            int iDOT_BDGMS = MaakDOT(DhDbDeelobjectType.GroepsKenmerk, new System.Guid("501F1671-750C-418C-8B2C-57C1DF1A90CF"), "Merk serie", DhDbKlasseEnum.BDGMS, "BDGMS", new System.Guid("12F9DF4A-56BA-4575-9A7A-41C1C0E0C23A"), iBOT_BDG, 3, 0);
+            int iDOT_BDGSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("175D8DA4-67E7-47AC-8686-810A269BF7AA"), "Soort", DhDbKlasseEnum.BDGSO, "BDGSO", new System.Guid("8B96891C-96CE-4AD7-9098-BBDDE840F298"), iBOT_BDG, 0, 3);
+            int iDOT_BDGOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("FD38CCDF-33C9-4DEE-B6A9-D1227FE4ECBE"), "Opbouw", DhDbKlasseEnum.BDGOPB, "BDGOPB", new System.Guid("478C72DD-1BEB-4EF2-B086-7DD872178740"), iBOT_BDG, 1, 2);
+            int iDOT_BDGPA = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("60926B2E-BF80-4856-ACD8-CC38DF619E6E"), "Patroon", DhDbKlasseEnum.BDGPA, "BDGPA", new System.Guid("90104C84-FA4B-4A5A-8B1D-3411CAD2ACC4"), iBOT_BDG, 2, 4);
 
-            int iDOT_COMOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("69288844-E02F-4048-B90A-55DE1322316C"), "Opbouw", AldeRenKlasseEnum.COMOPB, "COMOPB", new System.Guid("F02612FA-E6A9-43d2-AA7D-F238087EE26E"), iBOT_COM, 1, 3);
-            int iDOT_COMSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("2DA5E78A-D359-4F10-873E-37A33599FEAD"), "Soort", AldeRenKlasseEnum.COMSO, "COMSO", new System.Guid("092C40E8-5AEA-4c0f-A9C2-62A6B10A7654"), iBOT_COM, 0, 0);
-            int iDOT_COMSTR = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("605C8FFA-BE06-4FA3-8FCF-2F836903D0B5"), "Stramien", AldeRenKlasseEnum.COMSTR, "COMSTR", new System.Guid("2870425D-1CA7-4641-A18B-7E1C21CBE2E6"), iBOT_COM, 2, 1);
-            int iDOT_COMKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("402DCEAE-84D3-4D34-B24F-4C1CEC2561F2"), "Kenmerk", AldeRenKlasseEnum.COMKM, "COMKM", new System.Guid("68714DDF-E6CF-4391-926D-EB3938E4491A"), iBOT_COM, 3, 2);
+            int iDOT_COMOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("69288844-E02F-4048-B90A-55DE1322316C"), "Opbouw", DhDbKlasseEnum.COMOPB, "COMOPB", new System.Guid("F02612FA-E6A9-43d2-AA7D-F238087EE26E"), iBOT_COM, 1, 3);
+            int iDOT_COMSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("2DA5E78A-D359-4F10-873E-37A33599FEAD"), "Soort", DhDbKlasseEnum.COMSO, "COMSO", new System.Guid("092C40E8-5AEA-4c0f-A9C2-62A6B10A7654"), iBOT_COM, 0, 0);
+            int iDOT_COMSTR = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("605C8FFA-BE06-4FA3-8FCF-2F836903D0B5"), "Stramien", DhDbKlasseEnum.COMSTR, "COMSTR", new System.Guid("2870425D-1CA7-4641-A18B-7E1C21CBE2E6"), iBOT_COM, 2, 1);
+            int iDOT_COMKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("402DCEAE-84D3-4D34-B24F-4C1CEC2561F2"), "Kenmerk", DhDbKlasseEnum.COMKM, "COMKM", new System.Guid("68714DDF-E6CF-4391-926D-EB3938E4491A"), iBOT_COM, 3, 2);
 
-            int iDOT_CONKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("93CF120A-A650-4438-B49A-820DD504AF54"), "Kenmerk", AldeRenKlasseEnum.CONKM, "CONKM", new System.Guid("666F0F46-2570-4314-946B-F86BA369C9A1"), iBOT_CON, 3, 1);
-            int iDOT_CONSO = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("3164F65C-68A2-42DC-BB2B-1EF42CCE98A7"), "Soort", AldeRenKlasseEnum.CONSO, "CONSO", new System.Guid("D06426EE-1160-486c-94E1-D2C4476997CD"), iBOT_CON, 2, 3);
-            int iDOT_CONST = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("3FEB8219-4566-4421-8BD6-AA01F240B388"), "Soort type", AldeRenKlasseEnum.CONST, "CONST", new System.Guid("4974D6A5-9BF7-4951-831B-98206E9AD6BC"), iBOT_CON, 1, 0);
-            int iDOT_CONVO = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("517D1120-4670-4B22-9DC4-DF1A2D29700C"), "Vorm", AldeRenKlasseEnum.CONVO, "CONVO", new System.Guid("868633DF-513E-4a79-9953-411356024753"), iBOT_CON, 0, 2);
+            int iDOT_CONKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("93CF120A-A650-4438-B49A-820DD504AF54"), "Kenmerk", DhDbKlasseEnum.CONKM, "CONKM", new System.Guid("666F0F46-2570-4314-946B-F86BA369C9A1"), iBOT_CON, 3, 1);
+            int iDOT_CONSO = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("3164F65C-68A2-42DC-BB2B-1EF42CCE98A7"), "Soort", DhDbKlasseEnum.CONSO, "CONSO", new System.Guid("D06426EE-1160-486c-94E1-D2C4476997CD"), iBOT_CON, 2, 3);
+            int iDOT_CONST = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("3FEB8219-4566-4421-8BD6-AA01F240B388"), "Soort type", DhDbKlasseEnum.CONST, "CONST", new System.Guid("4974D6A5-9BF7-4951-831B-98206E9AD6BC"), iBOT_CON, 1, 0);
+            int iDOT_CONVO = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("517D1120-4670-4B22-9DC4-DF1A2D29700C"), "Vorm", DhDbKlasseEnum.CONVO, "CONVO", new System.Guid("868633DF-513E-4a79-9953-411356024753"), iBOT_CON, 0, 2);
 
-            int iDOT_GATKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("36EF1111-950B-4F5A-9228-E6B1F6817745"), "Kenmerk", AldeRenKlasseEnum.GATKM, "GATKM", new System.Guid("1257B130-5C23-454f-B373-63D9EB3329ED"), iBOT_GAT, 3, 0);
-            int iDOT_GATSO = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("C7B5E081-A6C5-4D73-B3DC-7F6BBF4673D3"), "Soort", AldeRenKlasseEnum.GATSO, "GATSO", new System.Guid("F32368EC-47CC-41c4-AFD8-B07D400EBEC7"), iBOT_GAT, 2, 3);
-            int iDOT_GATST = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("D3B91491-B381-4456-AAC2-D7ED694C7FBA"), "Soort type", AldeRenKlasseEnum.GATST, "GATST", new System.Guid("B60E875F-7E51-40ac-A4B9-B94CDD4DBF4A"), iBOT_GAT, 1, 2);
-            int iDOT_GATVO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("C61001E5-7557-4177-AF71-903E648CD54B"), "Vorm", AldeRenKlasseEnum.GATVO, "GATVO", new System.Guid("7FB83723-4A46-4060-823B-37E9B19F3FE6"), iBOT_GAT, 0, 1);
+            int iDOT_GATKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("36EF1111-950B-4F5A-9228-E6B1F6817745"), "Kenmerk", DhDbKlasseEnum.GATKM, "GATKM", new System.Guid("1257B130-5C23-454f-B373-63D9EB3329ED"), iBOT_GAT, 3, 0);
+            int iDOT_GATSO = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("C7B5E081-A6C5-4D73-B3DC-7F6BBF4673D3"), "Soort", DhDbKlasseEnum.GATSO, "GATSO", new System.Guid("F32368EC-47CC-41c4-AFD8-B07D400EBEC7"), iBOT_GAT, 2, 3);
+            int iDOT_GATST = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("D3B91491-B381-4456-AAC2-D7ED694C7FBA"), "Soort type", DhDbKlasseEnum.GATST, "GATST", new System.Guid("B60E875F-7E51-40ac-A4B9-B94CDD4DBF4A"), iBOT_GAT, 1, 2);
+            int iDOT_GATVO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("C61001E5-7557-4177-AF71-903E648CD54B"), "Vorm", DhDbKlasseEnum.GATVO, "GATVO", new System.Guid("7FB83723-4A46-4060-823B-37E9B19F3FE6"), iBOT_GAT, 0, 1);
 
-            int iDOT_GEBKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("18647CD6-D91C-42AC-A511-9DE4EB25E989"), "Kenmerk", AldeRenKlasseEnum.GEBKM, "GEBKM", new System.Guid("C532EAED-AD4A-4090-8C20-7F6DA7E56DCC"), iBOT_GEB, 4, 4);
-            int iDOT_GEBTYP = MaakDOT(AldeRenDeelobjectType.GroepsKenmerk, new System.Guid("5428EC3D-394F-4A58-9D2D-971E032C80BF"), "Type", AldeRenKlasseEnum.GEBTYP, "GEBTYP", new System.Guid("699DA7F2-4DA1-4033-8317-50AAC276981B"), iBOT_GEB, 3, 3);
-            int iDOT_GEBFNC = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("9EFB9EC5-79D4-4136-AB9F-45007EB33D09"), "Functie", AldeRenKlasseEnum.GEBFNC, "GEBFNC", new System.Guid("34E13614-1F28-491F-A525-739B1DBD07C1"), iBOT_GEB, 0, 1);
-            int iDOT_GEBOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("154C7D93-9C89-477F-AA65-AA9BEAFB03DF"), "Opbouw", AldeRenKlasseEnum.GEBOPB, "GEBOPB", new System.Guid("07359482-712F-4D4D-9304-AFB33BC17882"), iBOT_GEB, 2, 0);
-            int iDOT_GEBSTR = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("35219764-A17D-4D39-B7A4-6F4B0852AECE"), "Stramien", AldeRenKlasseEnum.GEBSTR, "GEBSTR", new System.Guid("47E8CF51-C8E2-409F-9334-1EC4EF9984B7"), iBOT_GEB, 1, 2);
+            int iDOT_GEBKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("18647CD6-D91C-42AC-A511-9DE4EB25E989"), "Kenmerk", DhDbKlasseEnum.GEBKM, "GEBKM", new System.Guid("C532EAED-AD4A-4090-8C20-7F6DA7E56DCC"), iBOT_GEB, 4, 4);
+            int iDOT_GEBTYP = MaakDOT(DhDbDeelobjectType.GroepsKenmerk, new System.Guid("5428EC3D-394F-4A58-9D2D-971E032C80BF"), "Type", DhDbKlasseEnum.GEBTYP, "GEBTYP", new System.Guid("699DA7F2-4DA1-4033-8317-50AAC276981B"), iBOT_GEB, 3, 3);
+            int iDOT_GEBFNC = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("9EFB9EC5-79D4-4136-AB9F-45007EB33D09"), "Functie", DhDbKlasseEnum.GEBFNC, "GEBFNC", new System.Guid("34E13614-1F28-491F-A525-739B1DBD07C1"), iBOT_GEB, 0, 1);
+            int iDOT_GEBOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("154C7D93-9C89-477F-AA65-AA9BEAFB03DF"), "Opbouw", DhDbKlasseEnum.GEBOPB, "GEBOPB", new System.Guid("07359482-712F-4D4D-9304-AFB33BC17882"), iBOT_GEB, 2, 0);
+            int iDOT_GEBSTR = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("35219764-A17D-4D39-B7A4-6F4B0852AECE"), "Stramien", DhDbKlasseEnum.GEBSTR, "GEBSTR", new System.Guid("47E8CF51-C8E2-409F-9334-1EC4EF9984B7"), iBOT_GEB, 1, 2);
 
-            int iDOT_KLKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("41BE687E-2883-4439-B436-05185995B25D"), "Kenmerk", AldeRenKlasseEnum.KLKM, "KLKM", new System.Guid("2C94B96C-58BF-441e-9469-279FA93A09C1"), iBOT_KL, 3, 1);
-            int iDOT_KLOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("1E6F39F8-F12E-4984-9C0F-F9EFCF2F4E01"), "Opbouw", AldeRenKlasseEnum.KLOPB, "KLOPB", new System.Guid("116D653E-D00A-4665-BB2A-16B04EB91D69"), iBOT_KL, 2, 0);
-            int iDOT_KLSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("705556C8-78A2-4067-BF8F-08CA3374F067"), "Soort", AldeRenKlasseEnum.KLSO, "KLSO", new System.Guid("F117AD68-D359-4fad-8509-409CDD13E812"), iBOT_KL, 1, 3);
-            int iDOT_KLST = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("0D20BA99-8839-4600-A2E3-E882FDFB36E1"), "Soort type", AldeRenKlasseEnum.KLST, "KLST", new System.Guid("A94DE1D0-6D80-43ad-8843-06F1B8F4B4F5"), iBOT_KL, 0, 2);
+            int iDOT_KLKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("41BE687E-2883-4439-B436-05185995B25D"), "Kenmerk", DhDbKlasseEnum.KLKM, "KLKM", new System.Guid("2C94B96C-58BF-441e-9469-279FA93A09C1"), iBOT_KL, 3, 1);
+            int iDOT_KLOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("1E6F39F8-F12E-4984-9C0F-F9EFCF2F4E01"), "Opbouw", DhDbKlasseEnum.KLOPB, "KLOPB", new System.Guid("116D653E-D00A-4665-BB2A-16B04EB91D69"), iBOT_KL, 2, 0);
+            int iDOT_KLSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("705556C8-78A2-4067-BF8F-08CA3374F067"), "Soort", DhDbKlasseEnum.KLSO, "KLSO", new System.Guid("F117AD68-D359-4fad-8509-409CDD13E812"), iBOT_KL, 1, 3);
+            int iDOT_KLST = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("0D20BA99-8839-4600-A2E3-E882FDFB36E1"), "Soort type", DhDbKlasseEnum.KLST, "KLST", new System.Guid("A94DE1D0-6D80-43ad-8843-06F1B8F4B4F5"), iBOT_KL, 0, 2);
 
-            int iDOT_MATGRS = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("483723CE-E5B4-466D-9AE9-9F701E88DDC4"), "Grondstof", AldeRenKlasseEnum.MATGRS, "MATGRS", new System.Guid("A51D52CB-0595-4587-8FCF-A1775DD63BD5"), iBOT_MAT, 0, 4);
-            int iDOT_MATKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("C6814613-082C-4419-988D-114B2EEF1B4B"), "Kenmerk", AldeRenKlasseEnum.MATKM, "MATKM", new System.Guid("651679BC-1F66-4e01-9E98-9D583247828D"), iBOT_MAT, 4, 0);
-            int iDOT_MATMS = MaakDOT(AldeRenDeelobjectType.GroepsKenmerk, new System.Guid("BBDDC13E-FFEC-4780-A639-47C7FFC00C69"), "Merk serie", AldeRenKlasseEnum.MATMS, "MATMS", new System.Guid("6EC2C5D5-81E6-4a1b-A509-FF5CEED4CEC1"), iBOT_MAT, 3, 1);
-            int iDOT_MATSO = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("510642B7-1EAC-416E-9EB2-3199785860F2"), "Soort", AldeRenKlasseEnum.MATSO, "MATSO", new System.Guid("8FCA342E-DA9A-4a69-8123-E4FF835EA96D"), iBOT_MAT, 1, 3);
-            int iDOT_MATVO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("FA81EC9C-FBE7-4AE4-8323-5ACDF1448740"), "Vorm", AldeRenKlasseEnum.MATVO, "MATVO", new System.Guid("8A2B48BD-01F8-4ac8-8842-8D02F37D8BD8"), iBOT_MAT, 2, 2);
+            int iDOT_MATGRS = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("483723CE-E5B4-466D-9AE9-9F701E88DDC4"), "Grondstof", DhDbKlasseEnum.MATGRS, "MATGRS", new System.Guid("A51D52CB-0595-4587-8FCF-A1775DD63BD5"), iBOT_MAT, 0, 4);
+            int iDOT_MATKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("C6814613-082C-4419-988D-114B2EEF1B4B"), "Kenmerk", DhDbKlasseEnum.MATKM, "MATKM", new System.Guid("651679BC-1F66-4e01-9E98-9D583247828D"), iBOT_MAT, 4, 0);
+            int iDOT_MATMS = MaakDOT(DhDbDeelobjectType.GroepsKenmerk, new System.Guid("BBDDC13E-FFEC-4780-A639-47C7FFC00C69"), "Merk serie", DhDbKlasseEnum.MATMS, "MATMS", new System.Guid("6EC2C5D5-81E6-4a1b-A509-FF5CEED4CEC1"), iBOT_MAT, 3, 1);
+            int iDOT_MATSO = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("510642B7-1EAC-416E-9EB2-3199785860F2"), "Soort", DhDbKlasseEnum.MATSO, "MATSO", new System.Guid("8FCA342E-DA9A-4a69-8123-E4FF835EA96D"), iBOT_MAT, 1, 3);
+            int iDOT_MATVO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("FA81EC9C-FBE7-4AE4-8323-5ACDF1448740"), "Vorm", DhDbKlasseEnum.MATVO, "MATVO", new System.Guid("8A2B48BD-01F8-4ac8-8842-8D02F37D8BD8"), iBOT_MAT, 2, 2);
 
-            int iDOT_MTEKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("684311E7-D392-4B4A-9B76-8F3B0DA2B411"), "Kenmerk", AldeRenKlasseEnum.MTEKM, "MTEKM", new System.Guid("3EE49C74-772F-4b0b-A104-1727E4930112"), iBOT_MTE, 2, 0);
-            int iDOT_MTESO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("1CAC9F03-04A2-4556-840C-563C4B4A761B"), "Soort", AldeRenKlasseEnum.MTESO, "MTESO", new System.Guid("9C03643D-22B4-4d8f-BF11-A28007617069"), iBOT_MTE, 0, 1);
-            int iDOT_MTEVO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("528A312B-1DCA-4CAA-9030-070C5CBD2537"), "Vorm", AldeRenKlasseEnum.MTEVO, "MTEVO", new System.Guid("C3F6E3D1-5A54-43da-B964-0D402F9BE3B0"), iBOT_MTE, 1, 2);
+            int iDOT_MTEKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("684311E7-D392-4B4A-9B76-8F3B0DA2B411"), "Kenmerk", DhDbKlasseEnum.MTEKM, "MTEKM", new System.Guid("3EE49C74-772F-4b0b-A104-1727E4930112"), iBOT_MTE, 2, 0);
+            int iDOT_MTESO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("1CAC9F03-04A2-4556-840C-563C4B4A761B"), "Soort", DhDbKlasseEnum.MTESO, "MTESO", new System.Guid("9C03643D-22B4-4d8f-BF11-A28007617069"), iBOT_MTE, 0, 1);
+            int iDOT_MTEVO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("528A312B-1DCA-4CAA-9030-070C5CBD2537"), "Vorm", DhDbKlasseEnum.MTEVO, "MTEVO", new System.Guid("C3F6E3D1-5A54-43da-B964-0D402F9BE3B0"), iBOT_MTE, 1, 2);
 
-            int iDOT_ODKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("EBBD513B-41A4-4F3F-8CCD-3808F085FB54"), "Kenmerk", AldeRenKlasseEnum.ODKM, "ODKM", new System.Guid("93F59DA5-E27F-4b9a-8C24-000B293F5AE7"), iBOT_OD, 4, 2);
-            int iDOT_ODMS = MaakDOT(AldeRenDeelobjectType.GroepsKenmerk, new System.Guid("ACD2042B-C758-45d2-BF73-D1E7BB0EC99F"), "Merk serie", AldeRenKlasseEnum.ODMS, "ODMS", new System.Guid("6CE35FB3-6652-4074-885C-8A7E67040BE0"), iBOT_OD, 3, 1);
-            int iDOT_ODPA = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("45D5E6D9-B49F-4D00-9543-09108817D933"), "Patroon", AldeRenKlasseEnum.ODPA, "ODPA", new System.Guid("F777C22D-7586-4500-A0CD-B0952161221D"), iBOT_OD, 2, 4);
-            int iDOT_ODOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("4E03BCE3-8C5B-470F-A583-1AB3A5DFB1C1"), "Opbouw", AldeRenKlasseEnum.ODOPB, "ODOPB", new System.Guid("B96CB8B5-C8C8-446e-8E6D-E0BB74832872"), iBOT_OD, 1, 3);
-            int iDOT_ODSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("7FCC99ED-AC5E-42EF-BFA6-0C793A6364A5"), "Soort", AldeRenKlasseEnum.ODSO, "ODSO", new System.Guid("4704131C-BCA6-4772-B805-1296099307B0"), iBOT_OD, 0, 0);
+            int iDOT_ODKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("EBBD513B-41A4-4F3F-8CCD-3808F085FB54"), "Kenmerk", DhDbKlasseEnum.ODKM, "ODKM", new System.Guid("93F59DA5-E27F-4b9a-8C24-000B293F5AE7"), iBOT_OD, 4, 2);
+            int iDOT_ODMS = MaakDOT(DhDbDeelobjectType.GroepsKenmerk, new System.Guid("ACD2042B-C758-45d2-BF73-D1E7BB0EC99F"), "Merk serie", DhDbKlasseEnum.ODMS, "ODMS", new System.Guid("6CE35FB3-6652-4074-885C-8A7E67040BE0"), iBOT_OD, 3, 1);
+            int iDOT_ODPA = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("45D5E6D9-B49F-4D00-9543-09108817D933"), "Patroon", DhDbKlasseEnum.ODPA, "ODPA", new System.Guid("F777C22D-7586-4500-A0CD-B0952161221D"), iBOT_OD, 2, 4);
+            int iDOT_ODOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("4E03BCE3-8C5B-470F-A583-1AB3A5DFB1C1"), "Opbouw", DhDbKlasseEnum.ODOPB, "ODOPB", new System.Guid("B96CB8B5-C8C8-446e-8E6D-E0BB74832872"), iBOT_OD, 1, 3);
+            int iDOT_ODSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("7FCC99ED-AC5E-42EF-BFA6-0C793A6364A5"), "Soort", DhDbKlasseEnum.ODSO, "ODSO", new System.Guid("4704131C-BCA6-4772-B805-1296099307B0"), iBOT_OD, 0, 0);
 
-            int iDOT_PCOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("C3E334C5-0388-475E-A25A-F59DBAB8BC5F"), "Opbouw", AldeRenKlasseEnum.PCOPB, "PCOPB", new System.Guid("261962CF-6A9F-4713-9B1C-EF8FAF77C6F4"), iBOT_PC, 1, 0);
-            int iDOT_PCSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("555FDA1D-13A5-43F6-88EC-98AECC8DD767"), "Soort", AldeRenKlasseEnum.PCSO, "PCSO", new System.Guid("5C35C436-6C32-4c3a-9728-B57C4597BD2A"), iBOT_PC, 0, 1);
+            int iDOT_PCOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("C3E334C5-0388-475E-A25A-F59DBAB8BC5F"), "Opbouw", DhDbKlasseEnum.PCOPB, "PCOPB", new System.Guid("261962CF-6A9F-4713-9B1C-EF8FAF77C6F4"), iBOT_PC, 1, 0);
+            int iDOT_PCSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("555FDA1D-13A5-43F6-88EC-98AECC8DD767"), "Soort", DhDbKlasseEnum.PCSO, "PCSO", new System.Guid("5C35C436-6C32-4c3a-9728-B57C4597BD2A"), iBOT_PC, 0, 1);
 
-            int iDOT_PCGOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("BE8D0D59-3188-4CB0-A3F7-7290DCA2B292"), "Opbouw", AldeRenKlasseEnum.PCGOPB, "PCGOPB", new System.Guid("AD16724E-9F92-4852-81DD-F7B448A5EE9B"), iBOT_PCG, 1, 0);
-            int iDOT_PCGSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("E201F459-752E-44ED-B70D-B55F8A4569BD"), "Soort", AldeRenKlasseEnum.PCGSO, "PCGSO", new System.Guid("D602105B-82D5-4c75-9B75-92997DA75E0D"), iBOT_PCG, 0, 1);
+            int iDOT_PCGOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("BE8D0D59-3188-4CB0-A3F7-7290DCA2B292"), "Opbouw", DhDbKlasseEnum.PCGOPB, "PCGOPB", new System.Guid("AD16724E-9F92-4852-81DD-F7B448A5EE9B"), iBOT_PCG, 1, 0);
+            int iDOT_PCGSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("E201F459-752E-44ED-B70D-B55F8A4569BD"), "Soort", DhDbKlasseEnum.PCGSO, "PCGSO", new System.Guid("D602105B-82D5-4c75-9B75-92997DA75E0D"), iBOT_PCG, 0, 1);
 
-            int iDOT_PSDIS = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("88B03048-BDEB-47F2-A8A8-6A2BD029A26F"), "Rol/Discipline", AldeRenKlasseEnum.PSDIS, "PSDIS", new System.Guid("01E7B72A-4F94-4dc3-AE7E-EA129A82CA1C"), iBOT_PS, 0, 0);
-            int iDOT_PSNM = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("1785B888-1BB0-4613-8C28-96B0BEAB2CEE"), "Naam", AldeRenKlasseEnum.PSNM, "PSNM", new System.Guid("06D5FF82-1C41-4f02-A764-B5A902C553AB"), iBOT_PS, 1, 1);
-            int iDOT_PSKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("2047D36B-B748-4840-9257-85640F5C8978"), "Kenmerk", AldeRenKlasseEnum.PSKM, "PSKM", new System.Guid("0AA981F6-DC38-4203-8E30-396E668A987F"), iBOT_PS, 2, 2);
+            int iDOT_PSDIS = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("88B03048-BDEB-47F2-A8A8-6A2BD029A26F"), "Rol/Discipline", DhDbKlasseEnum.PSDIS, "PSDIS", new System.Guid("01E7B72A-4F94-4dc3-AE7E-EA129A82CA1C"), iBOT_PS, 0, 0);
+            int iDOT_PSNM = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("1785B888-1BB0-4613-8C28-96B0BEAB2CEE"), "Naam", DhDbKlasseEnum.PSNM, "PSNM", new System.Guid("06D5FF82-1C41-4f02-A764-B5A902C553AB"), iBOT_PS, 1, 1);
+            int iDOT_PSKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("2047D36B-B748-4840-9257-85640F5C8978"), "Kenmerk", DhDbKlasseEnum.PSKM, "PSKM", new System.Guid("0AA981F6-DC38-4203-8E30-396E668A987F"), iBOT_PS, 2, 2);
 
-            int iDOT_RUKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("C623423C-E249-4B9B-939F-2594D327E123"), "Kenmerk", AldeRenKlasseEnum.RUKM, "RUKM", new System.Guid("A531D4CF-AD24-4cd6-84DF-11AB6DF4C0CC"), iBOT_RU, 3, 2);
-            int iDOT_RUOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("D4D7D66E-9F5E-4407-BBA1-231415CEA1F5"), "Opbouw", AldeRenKlasseEnum.RUOPB, "RUOPB", new System.Guid("75C00333-4D3E-49f1-9BF6-900B56B49E0B"), iBOT_RU, 2, 0);
-            int iDOT_RUSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("A81EFCE9-F4A0-450C-9861-F0B8F2C2FB41"), "Soort", AldeRenKlasseEnum.RUSO, "RUSO", new System.Guid("83FF7491-B885-498d-A2FB-D34C2AD4EF20"), iBOT_RU, 0, 1);
-            int iDOT_RUST = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("D0BF6604-6012-406B-AD77-68274CA17B88"), "Soort type", AldeRenKlasseEnum.RUST, "RUST", new System.Guid("DDC37CFE-361A-4094-BFB8-B3ED70CD80AF"), iBOT_RU, 1, 3);
+            int iDOT_RUKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("C623423C-E249-4B9B-939F-2594D327E123"), "Kenmerk", DhDbKlasseEnum.RUKM, "RUKM", new System.Guid("A531D4CF-AD24-4cd6-84DF-11AB6DF4C0CC"), iBOT_RU, 3, 2);
+            int iDOT_RUOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("D4D7D66E-9F5E-4407-BBA1-231415CEA1F5"), "Opbouw", DhDbKlasseEnum.RUOPB, "RUOPB", new System.Guid("75C00333-4D3E-49f1-9BF6-900B56B49E0B"), iBOT_RU, 2, 0);
+            int iDOT_RUSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("A81EFCE9-F4A0-450C-9861-F0B8F2C2FB41"), "Soort", DhDbKlasseEnum.RUSO, "RUSO", new System.Guid("83FF7491-B885-498d-A2FB-D34C2AD4EF20"), iBOT_RU, 0, 1);
+            int iDOT_RUST = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("D0BF6604-6012-406B-AD77-68274CA17B88"), "Soort type", DhDbKlasseEnum.RUST, "RUST", new System.Guid("DDC37CFE-361A-4094-BFB8-B3ED70CD80AF"), iBOT_RU, 1, 3);
 
-            int iDOT_RUGKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("58761BEC-DFB3-4C89-BFB8-B40696CB52A1"), "Kenmerk", AldeRenKlasseEnum.RUGKM, "RUGKM", new System.Guid("92A06F56-9231-4ae4-8BB2-C5D395DFFFDD"), iBOT_RUG, 3, 1);
-            int iDOT_RUGOPB = MaakDOT(AldeRenDeelobjectType.Opbouw, new System.Guid("F67CC1FE-E529-43DA-A716-BA5F0FD15F54"), "Opbouw", AldeRenKlasseEnum.RUGOPB, "RUGOPB", new System.Guid("8DDC2A75-BFD2-4fb0-86E9-8376676C0307"), iBOT_RUG, 2, 0);
-            int iDOT_RUGSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("98ED8447-8290-4E4B-A8B1-05C4FA878FD7"), "Soort", AldeRenKlasseEnum.RUGSO, "RUGSO", new System.Guid("B666C8B4-2B28-4bee-B696-1E4ED1EBA12C"), iBOT_RUG, 0, 2);
-            int iDOT_RUGST = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("A5D1F7F9-0298-474B-8562-070C06EF9E10"), "Soort type", AldeRenKlasseEnum.RUGST, "RUGST", new System.Guid("D59BFAB8-50B0-42c8-A25D-C541A9FFA59E"), iBOT_RUG, 1, 3);
+            int iDOT_RUGKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("58761BEC-DFB3-4C89-BFB8-B40696CB52A1"), "Kenmerk", DhDbKlasseEnum.RUGKM, "RUGKM", new System.Guid("92A06F56-9231-4ae4-8BB2-C5D395DFFFDD"), iBOT_RUG, 3, 1);
+            int iDOT_RUGOPB = MaakDOT(DhDbDeelobjectType.Opbouw, new System.Guid("F67CC1FE-E529-43DA-A716-BA5F0FD15F54"), "Opbouw", DhDbKlasseEnum.RUGOPB, "RUGOPB", new System.Guid("8DDC2A75-BFD2-4fb0-86E9-8376676C0307"), iBOT_RUG, 2, 0);
+            int iDOT_RUGSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("98ED8447-8290-4E4B-A8B1-05C4FA878FD7"), "Soort", DhDbKlasseEnum.RUGSO, "RUGSO", new System.Guid("B666C8B4-2B28-4bee-B696-1E4ED1EBA12C"), iBOT_RUG, 0, 2);
+            int iDOT_RUGST = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("A5D1F7F9-0298-474B-8562-070C06EF9E10"), "Soort type", DhDbKlasseEnum.RUGST, "RUGST", new System.Guid("D59BFAB8-50B0-42c8-A25D-C541A9FFA59E"), iBOT_RUG, 1, 3);
 
-            int iDOT_SFNKM = MaakDOT(AldeRenDeelobjectType.Kenmerk, new System.Guid("17D1499E-668A-4248-92FE-A599C158762F"), "Kenmerk", AldeRenKlasseEnum.SFNKM, "SFNKM", new System.Guid("8BA98DBB-9D71-41a8-A2A7-7B8D2DA8DB92"), iBOT_SFN, 1, 0);
-            int iDOT_SFNSO = MaakDOT(AldeRenDeelobjectType.Deelobject, new System.Guid("85124B02-51A6-4699-8ECF-4FC148899221"), "Soort", AldeRenKlasseEnum.SFNSO, "SFNSO", new System.Guid("F7EC1D3B-E9D8-4532-A1E2-902FD7C1E42B"), iBOT_SFN, 0, 1);
+            int iDOT_SFNKM = MaakDOT(DhDbDeelobjectType.Kenmerk, new System.Guid("17D1499E-668A-4248-92FE-A599C158762F"), "Kenmerk", DhDbKlasseEnum.SFNKM, "SFNKM", new System.Guid("8BA98DBB-9D71-41a8-A2A7-7B8D2DA8DB92"), iBOT_SFN, 1, 0);
+            int iDOT_SFNSO = MaakDOT(DhDbDeelobjectType.Deelobject, new System.Guid("85124B02-51A6-4699-8ECF-4FC148899221"), "Soort", DhDbKlasseEnum.SFNSO, "SFNSO", new System.Guid("F7EC1D3B-E9D8-4532-A1E2-902FD7C1E42B"), iBOT_SFN, 0, 1);
 
             // ModelInfo's
 
-            int iMIT_MOD = MaakMIT(new System.Guid("180B5642-A406-4AB6-9C6C-586007F033A4"), "ModelInfo", AldeRenKlasseEnum.MOD, "MOD");
+            int iMIT_MOD = MaakMIT(new System.Guid("180B5642-A406-4AB6-9C6C-586007F033A4"), "ModelInfo", DhDbKlasseEnum.MOD, "MOD");
 
             //Opbouwrelaties tussen DOT's en BOT's
             //Omdat sommige relaties meer dan een keer voorkomen, beheren we de relaties hier steeds op DOTniveau en vanzelfsprekend per BOT (deze specifieke rel hoeft tenslotte niet overal te gelden)
@@ -857,10 +857,9 @@ namespace DorviNo
             // counters must add up to the list size.
             if (AantBots + AantDots + AantModelInfos != AantKlassen)
                 throw new DhException("Aantallen mbt klassen zijn inconsistent in de dictionary (1)");
-            // The enum holds exactly one value more than there are types. Adding an enum value
-            // without a Maak* call, or the other way round, throws here during static
-            // construction.
-            if (AantKlassen != Enum.GetValues(typeof(AldeRenKlasseEnum)).Length - 1)
+            // The dictionary types hold the enum values 1..MOD, one type each. A Maak* call too
+            // many or too few throws here during static construction.
+            if (AantKlassen != (int)DhDbKlasseEnum.MOD)
                 throw new DhException("Aantallen mbt klassen zijn inconsistent in de dictionary (2)");
             // Each non-zero hierarchy slot must be named by exactly one relation. A missing or
             // duplicated hierarchy value throws here.

@@ -210,8 +210,8 @@ namespace DorviNo
         // empty sublist changes nothing.
         if(this.Count != 0)
         {
-          AldeRenLog.LogAssert(!IsGesloten, "COMTOLDLLMAN_VRWUTOL_GSLTN");
-          AldeRenLog.LogAssert(OmvattendeList.Count >= Count, "COMTOLDLLMAN_VRWUTOL_AANTAL");
+          DhDbLog.LogAssert(!IsGesloten, "COMTOLDLLMAN_VRWUTOL_GSLTN");
+          DhDbLog.LogAssert(OmvattendeList.Count >= Count, "COMTOLDLLMAN_VRWUTOL_AANTAL");
           // These flags tell whether the run starts or ends at the outer list's head or tail. A
           // closed outer list never needs a manager update, because its sentinel stands in as a
           // neighbour.
@@ -310,7 +310,7 @@ namespace DorviNo
           }
           else
           {
-            AldeRenLog.LogAssert(!List2.IsGesloten, "COMTOLDLLMAN_ADLSTTTL_GSLTN");
+            DhDbLog.LogAssert(!List2.IsGesloten, "COMTOLDLLMAN_ADLSTTTL_GSLTN");
           }
         }
       }
@@ -365,7 +365,7 @@ namespace DorviNo
           }
           else
           {
-            AldeRenLog.LogAssert(!List2.IsGesloten, "COMTOLDLLMAN_ADLSTTHD_GSLTN");
+            DhDbLog.LogAssert(!List2.IsGesloten, "COMTOLDLLMAN_ADLSTTHD_GSLTN");
           }
         }
       }
@@ -379,11 +379,11 @@ namespace DorviNo
       {
         if(IsGesloten)
         {
-          AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.GeslotenList, ListToestand), "COMTOLDLLMAN_TSTLST_LSTGSLTN");
+          DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.GeslotenList, ListToestand), "COMTOLDLLMAN_TSTLST_LSTGSLTN");
         }
         else
         {
-          AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenList, ListToestand), "COMTOLDLLMAN_TSTLST_LSTOPEN");
+          DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenList, ListToestand), "COMTOLDLLMAN_TSTLST_LSTOPEN");
         }
 
         #region Lege lijsten
@@ -392,25 +392,25 @@ namespace DorviNo
         {
           if(IsGesloten)
           {
-            AldeRenLog.LogAssert(object.ReferenceEquals(this.Next, this), "COMTOLDLLMAN_TSTLST_EMPNXT1");
-            AldeRenLog.LogAssert(object.ReferenceEquals(this.Prev, this), "COMTOLDLLMAN_TSTLST_EMPPRV1");
+            DhDbLog.LogAssert(object.ReferenceEquals(this.Next, this), "COMTOLDLLMAN_TSTLST_EMPNXT1");
+            DhDbLog.LogAssert(object.ReferenceEquals(this.Prev, this), "COMTOLDLLMAN_TSTLST_EMPPRV1");
           }
           else
           {
-            AldeRenLog.LogAssert(Next == null, "COMTOLDLLMAN_TSTLST_EMPNXT2");
-            AldeRenLog.LogAssert(Prev == null, "COMTOLDLLMAN_TSTLST_EMPPRV2");
+            DhDbLog.LogAssert(Next == null, "COMTOLDLLMAN_TSTLST_EMPNXT2");
+            DhDbLog.LogAssert(Prev == null, "COMTOLDLLMAN_TSTLST_EMPPRV2");
           }
           return;
         }
         #endregion
         #region Niet-Lege lijsten
-        AldeRenLog.LogAssert(this.Count>0, "COMTOLDLLMAN_TSTLST_CNTNEG");
-        AldeRenLog.LogAssert(this.Next is T, "COMTOLDLLMAN_TSTLST_MANTYPNXT");
-        AldeRenLog.LogAssert(this.Prev is T, "COMTOLDLLMAN_TSTLST_MANTYPPRV");
+        DhDbLog.LogAssert(this.Count>0, "COMTOLDLLMAN_TSTLST_CNTNEG");
+        DhDbLog.LogAssert(this.Next is T, "COMTOLDLLMAN_TSTLST_MANTYPNXT");
+        DhDbLog.LogAssert(this.Prev is T, "COMTOLDLLMAN_TSTLST_MANTYPPRV");
         if(IsGesloten)
         {
-          AldeRenLog.LogAssert(object.ReferenceEquals(this.Next.Prev, this), "COMTOLDLLMAN_TSTLST_MANNXTPRV");
-          AldeRenLog.LogAssert(object.ReferenceEquals(this.Prev.Next, this), "COMTOLDLLMAN_TSTLST_MANPRVNXT");
+          DhDbLog.LogAssert(object.ReferenceEquals(this.Next.Prev, this), "COMTOLDLLMAN_TSTLST_MANNXTPRV");
+          DhDbLog.LogAssert(object.ReferenceEquals(this.Prev.Next, this), "COMTOLDLLMAN_TSTLST_MANPRVNXT");
         }
         // Walk exactly Count steps from the head. A chain that is too short shows up as a null
         // Item, and a wrong Count shows up at the tail check.
@@ -419,45 +419,45 @@ namespace DorviNo
         while (i < this.Count)
         {
           i = i + 1;
-          AldeRenLog.LogAssert(Item != null, "COMTOLDLLMAN_TSTLST_NULLELT");
+          DhDbLog.LogAssert(Item != null, "COMTOLDLLMAN_TSTLST_NULLELT");
           // Head position: only here may Prev be something other than an element.
           if(i==1)
           {
             #region HeadPrev
-            AldeRenLog.LogAssert(object.ReferenceEquals(this.Next, Item), "COMTOLDLLMAN_TSTLST_HEAD");
+            DhDbLog.LogAssert(object.ReferenceEquals(this.Next, Item), "COMTOLDLLMAN_TSTLST_HEAD");
             if(IsGesloten)
             {
-              AldeRenLog.LogAssert(Item.Prev is AldeRenManagerRec, "COMTOLDLLMAN_TSTLST_ELTTYPPRV1");
-              AldeRenLog.LogAssert(object.ReferenceEquals(Item.Prev, this), "COMTOLDLLMAN_TSTLST_THISPRV1");
-              AldeRenLog.LogAssert(object.ReferenceEquals(Item.Prev.Next, Item), "COMTOLDLLMAN_TSTLST_ELTPRVNXT1");
+              DhDbLog.LogAssert(Item.Prev is AldeRenManagerRec, "COMTOLDLLMAN_TSTLST_ELTTYPPRV1");
+              DhDbLog.LogAssert(object.ReferenceEquals(Item.Prev, this), "COMTOLDLLMAN_TSTLST_THISPRV1");
+              DhDbLog.LogAssert(object.ReferenceEquals(Item.Prev.Next, Item), "COMTOLDLLMAN_TSTLST_ELTPRVNXT1");
             }
             else
             {
               if(Item.Prev == null)
               {
                 #region HeadIsNull
-                AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListHeadPrevNull, ListToestand), "COMTOLDLLMAN_TSTLST_HEADPRVNUL");
+                DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListHeadPrevNull, ListToestand), "COMTOLDLLMAN_TSTLST_HEADPRVNUL");
                 #endregion
               }
               else if(Item.Prev is AldeRenManagerRec)
               {
                 #region HeadIsMan
-                AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListHeadPrevMan, ListToestand), "COMTOLDLLMAN_TSTLST_HEADPRVMAN1");
+                DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListHeadPrevMan, ListToestand), "COMTOLDLLMAN_TSTLST_HEADPRVMAN1");
                 // A foreign manager is allowed here, but this manager is not, because an open list
                 // never links to itself.
-                AldeRenLog.LogAssert(!object.ReferenceEquals(Item.Prev, this), "COMTOLDLLMAN_TSTLST_HEADPRVMAN2");
+                DhDbLog.LogAssert(!object.ReferenceEquals(Item.Prev, this), "COMTOLDLLMAN_TSTLST_HEADPRVMAN2");
                 #endregion
               }
               else if(Item.Prev is T)
               {
                 #region HeadIsElt
-                AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListHeadPrevElt, ListToestand), "COMTOLDLLMAN_TSTLST_HEADPRVELT");
+                DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListHeadPrevElt, ListToestand), "COMTOLDLLMAN_TSTLST_HEADPRVELT");
                 #endregion
               }
               else
               {
                 #region HeadIsOnmogelijk
-                AldeRenLog.LogAssert(false, "COMTOLDLLMAN_TSTLST_HEADPRVOTH");
+                DhDbLog.LogAssert(false, "COMTOLDLLMAN_TSTLST_HEADPRVOTH");
                 #endregion
               }
             }
@@ -466,47 +466,47 @@ namespace DorviNo
           else
           {
             #region MiddenPrev
-            AldeRenLog.LogAssert(Item.Prev is T, "COMTOLDLLMAN_TSTLST_ELTTYPPRV2");
-            AldeRenLog.LogAssert(object.ReferenceEquals(Item.Prev.Next, Item), "COMTOLDLLMAN_TSTLST_ELTPRVNXT2");
-            AldeRenLog.LogAssert(!object.ReferenceEquals(Item, this.Next), "COMTOLDLLMAN_TSTLST_NONHEADHEAD");
+            DhDbLog.LogAssert(Item.Prev is T, "COMTOLDLLMAN_TSTLST_ELTTYPPRV2");
+            DhDbLog.LogAssert(object.ReferenceEquals(Item.Prev.Next, Item), "COMTOLDLLMAN_TSTLST_ELTPRVNXT2");
+            DhDbLog.LogAssert(!object.ReferenceEquals(Item, this.Next), "COMTOLDLLMAN_TSTLST_NONHEADHEAD");
             #endregion
           }
           // Tail position: only here may Next be something other than an element.
           if(i==Count)
           {
             #region TailNext
-            AldeRenLog.LogAssert(object.ReferenceEquals(this.Prev, Item), "COMTOLDLLMAN_TSTLST_TAIL");
+            DhDbLog.LogAssert(object.ReferenceEquals(this.Prev, Item), "COMTOLDLLMAN_TSTLST_TAIL");
             if(IsGesloten)
             {
-              AldeRenLog.LogAssert(Item.Next is AldeRenManagerRec, "COMTOLDLLMAN_TSTLST_ELTTYPNXT1");
-              AldeRenLog.LogAssert(object.ReferenceEquals(Item.Next, this), "COMTOLDLLMAN_TSTLST_THISNXT1");
-              AldeRenLog.LogAssert(object.ReferenceEquals(Item.Next.Prev, Item), "COMTOLDLLMAN_TSTLST_ELTNXTPRV1");
+              DhDbLog.LogAssert(Item.Next is AldeRenManagerRec, "COMTOLDLLMAN_TSTLST_ELTTYPNXT1");
+              DhDbLog.LogAssert(object.ReferenceEquals(Item.Next, this), "COMTOLDLLMAN_TSTLST_THISNXT1");
+              DhDbLog.LogAssert(object.ReferenceEquals(Item.Next.Prev, Item), "COMTOLDLLMAN_TSTLST_ELTNXTPRV1");
             }
             else
             {
               if(Item.Next == null)
               {
                 #region TailIsNull
-                AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListTailNextNull, ListToestand), "COMTOLDLLMAN_TSTLST_TAILNXTNUL");
+                DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListTailNextNull, ListToestand), "COMTOLDLLMAN_TSTLST_TAILNXTNUL");
                 #endregion
               }
               else if(Item.Next is AldeRenManagerRec)
               {
                 #region TailIsMan
-                AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListTailNextMan, ListToestand), "COMTOLDLLMAN_TSTLST_TAILNXTMAN1");
-                AldeRenLog.LogAssert(!object.ReferenceEquals(Item.Next, this), "COMTOLDLLMAN_TSTLST_TAILNXTMAN2");
+                DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListTailNextMan, ListToestand), "COMTOLDLLMAN_TSTLST_TAILNXTMAN1");
+                DhDbLog.LogAssert(!object.ReferenceEquals(Item.Next, this), "COMTOLDLLMAN_TSTLST_TAILNXTMAN2");
                 #endregion
               }
               else if(Item.Next is T)
               {
                 #region TailIsElt
-                AldeRenLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListTailNextElt, ListToestand), "COMTOLDLLMAN_TSTLST_TAILNXTELT");
+                DhDbLog.LogAssert(AldeRenFlagsEnumTools.In(AldeRenListToestand.OpenListTailNextElt, ListToestand), "COMTOLDLLMAN_TSTLST_TAILNXTELT");
                 #endregion
               }
               else
               {
                 #region TailIsOnmogelijk
-                AldeRenLog.LogAssert(false, "COMTOLDLLMAN_TSTLST_TAILNXTOTH");
+                DhDbLog.LogAssert(false, "COMTOLDLLMAN_TSTLST_TAILNXTOTH");
                 #endregion
               }
             }
@@ -515,14 +515,14 @@ namespace DorviNo
           else
           {
             #region MiddenNext
-            AldeRenLog.LogAssert(Item.Next is T, "COMTOLDLLMAN_TSTLST_ELTTYPNXT2");
-            AldeRenLog.LogAssert(object.ReferenceEquals(Item.Next.Prev, Item), "COMTOLDLLMAN_TSTLST_ELTNXTPRV2");
-            AldeRenLog.LogAssert(!object.ReferenceEquals(Item, this.Prev), "COMTOLDLLMAN_TSTLST_NONTAILTAIL");
+            DhDbLog.LogAssert(Item.Next is T, "COMTOLDLLMAN_TSTLST_ELTTYPNXT2");
+            DhDbLog.LogAssert(object.ReferenceEquals(Item.Next.Prev, Item), "COMTOLDLLMAN_TSTLST_ELTNXTPRV2");
+            DhDbLog.LogAssert(!object.ReferenceEquals(Item, this.Prev), "COMTOLDLLMAN_TSTLST_NONTAILTAIL");
             #endregion
           }
           Item = Item.Next as T;
         }   // end while
-        AldeRenLog.LogAssert(this.Count == i, "COMTOLDLLMAN_TSTLST_CNT");
+        DhDbLog.LogAssert(this.Count == i, "COMTOLDLLMAN_TSTLST_CNT");
         #endregion
       }
     }

@@ -182,15 +182,15 @@ namespace DorviNo
          catch (Exception E) {
             // Only DirectoryInfo construction is caught here. A path that is well-formed but
             // absent is reported separately below.
-            throw new AldeRenException("COM_FLZK_FLZK_ZKFILS_DIRINF",
-                                    AldeRenLogSeverity.Fatal,
+            throw new DhDbException("COM_FLZK_FLZK_ZKFILS_DIRINF",
+                                    DhDbLogSeverity.Fatal,
                                     "Kan niet DirectoryInfo krijgen voor [" + TopDir + "]", E);
          }
 
          //Het kan niet dat dit directory niet bestaat:
          if (!DirInf.Exists) {
-            throw new AldeRenException("COM_FLZK_FLZK_ZKFILS_DIREXST",
-                                    AldeRenLogSeverity.Fatal,
+            throw new DhDbException("COM_FLZK_FLZK_ZKFILS_DIREXST",
+                                    DhDbLogSeverity.Fatal,
                                     "Dir [" + TopDir + "] bestaat niet", null);
          }
 
@@ -286,8 +286,8 @@ namespace DorviNo
                // When errors are ignored, this template contributes nothing, and the remaining
                // templates and subdirs are still searched.
                if (!mNegeerFoutenMbtGetFileEnGetDir) {
-                  throw new AldeRenException("COM_FLZK_FLZK_ZKFILSS_GETFILS",
-                                          AldeRenLogSeverity.Fatal,
+                  throw new DhDbException("COM_FLZK_FLZK_ZKFILSS_GETFILS",
+                                          DhDbLogSeverity.Fatal,
                                           "GetFiles faalt op dir [" + DirInf.FullName + "] en template [" + FileTemplate + "]", E);
                }
                // Anders: silent failure.
@@ -351,8 +351,8 @@ namespace DorviNo
          }
          catch (Exception E) {
             if (!mNegeerFoutenMbtGetFileEnGetDir) {
-               throw new AldeRenException("COM_FLZK_FLZK_ZKFILSS_GETDIRS",
-                                       AldeRenLogSeverity.Fatal,
+               throw new DhDbException("COM_FLZK_FLZK_ZKFILSS_GETDIRS",
+                                       DhDbLogSeverity.Fatal,
                                        "GetDirectories faalt op dir [" + DirInf.FullName + "]", E);
             }
             // Anders: silent failure.

@@ -33,7 +33,7 @@ namespace DorviNo
             case TypeCode.Int32:
                return (int)A | (int)B;
             default:
-               AldeRenLog.LogAssert(false, "COMFLENUM_UNION_TYPCOD");
+               DhDbLog.LogAssert(false, "COMFLENUM_UNION_TYPCOD");
                // The assert may not throw, so callers must handle a null result.
                return null;
          }
@@ -58,7 +58,7 @@ namespace DorviNo
             case TypeCode.Int32:
                return (int)A & (int)B;
             default:
-               AldeRenLog.LogAssert(false, "COMFLENUM_INTERS_TYPCOD");
+               DhDbLog.LogAssert(false, "COMFLENUM_INTERS_TYPCOD");
                return null;
          }
       }
@@ -83,7 +83,7 @@ namespace DorviNo
             case TypeCode.Int32:
                return ((int)A | (int)B) ^ (int)B;
             default:
-               AldeRenLog.LogAssert(false, "COMFLENUM_DIFF_TYPCOD");
+               DhDbLog.LogAssert(false, "COMFLENUM_DIFF_TYPCOD");
                return null;
          }
       }
@@ -108,7 +108,7 @@ namespace DorviNo
             case TypeCode.Int32:
                return ((int)A & (int)B) == (int)A;
             default:
-               AldeRenLog.LogAssert(false, "COMFLENUM_IN_TYPCOD");
+               DhDbLog.LogAssert(false, "COMFLENUM_IN_TYPCOD");
                return false;
          }
       }
@@ -133,7 +133,7 @@ namespace DorviNo
             case TypeCode.Int32:
                return ((int)A & (int)B) != 0;
             default:
-               AldeRenLog.LogAssert(false, "COMFLENUM_OVERLAP_TYPCOD");
+               DhDbLog.LogAssert(false, "COMFLENUM_OVERLAP_TYPCOD");
                return false;
          }
       }
@@ -153,7 +153,7 @@ namespace DorviNo
       {
          // The underlying value is unboxed with casts of its own type code. Unboxing a boxed enum
          // to its underlying type is allowed, so no Convert call is needed.
-         AldeRenLog.LogAssert((A.GetType().IsEnum), "COMFLENUM_TOSTR_ENUM");
+         DhDbLog.LogAssert((A.GetType().IsEnum), "COMFLENUM_TOSTR_ENUM");
 
          string s = null;
 
@@ -180,7 +180,7 @@ namespace DorviNo
                   i = (ulong)((int)A);
                   break;
                default:
-                  AldeRenLog.LogAssert(false, "COMFLENUM_TOSTR_TYPCOD");
+                  DhDbLog.LogAssert(false, "COMFLENUM_TOSTR_TYPCOD");
                   i = 0;
                   break;
             }
@@ -239,7 +239,7 @@ namespace DorviNo
 
          int Verschuiving = FlatEnumValue - FlatEnumOffset;
          if (Verschuiving < 0) {
-            AldeRenLog.LogAssert(false, "COMFLENUM_FLTEINFLGE_DUMMYVAL");
+            DhDbLog.LogAssert(false, "COMFLENUM_FLTEINFLGE_DUMMYVAL");
             resultaat = false;
          } else {
             // The same 5-bit shift masking applies here, which mirrors FlatEnumToFlagsEnum.
@@ -255,12 +255,12 @@ namespace DorviNo
 
       private static void CheckOperands(object A, object B)
       {
-         AldeRenLog.LogAssert((A != null), "COMFLENUM_CHECK_ANULL");
-         AldeRenLog.LogAssert((B != null), "COMFLENUM_CHECK_BNULL");
+         DhDbLog.LogAssert((A != null), "COMFLENUM_CHECK_ANULL");
+         DhDbLog.LogAssert((B != null), "COMFLENUM_CHECK_BNULL");
          // A.GetType() is evaluated even if the null assertion failed, so a null A still throws
          // here.
-         AldeRenLog.LogAssert(A.GetType() == B.GetType(), "COMFLENUM_CHECK_TYPEEQ");
-         AldeRenLog.LogAssert(A.GetType().IsEnum, "COMFLENUM_CHECK_ENUM");
+         DhDbLog.LogAssert(A.GetType() == B.GetType(), "COMFLENUM_CHECK_TYPEEQ");
+         DhDbLog.LogAssert(A.GetType().IsEnum, "COMFLENUM_CHECK_ENUM");
       }
    }
 }

@@ -52,8 +52,8 @@ public AldeRenListVoorHergebruik(int BasisCapaciteit, int SettingsIndex)
 this.BasisCapaciteit = BasisCapaciteit;
 PrevCapaciteit = BasisCapaciteit;
 
-AldeRenLog.LogAssert(SettingsIndex >= 0, "COMTOLLVH_CTR_STIDXSML");
-AldeRenLog.LogAssert(SettingsIndex < AldeRenListVoorHergebruikSettings.ListVoorHergebruikSettingsRow.Length, "COMTOLLVH_CTR_STIDXBIG");
+DhDbLog.LogAssert(SettingsIndex >= 0, "COMTOLLVH_CTR_STIDXSML");
+DhDbLog.LogAssert(SettingsIndex < AldeRenListVoorHergebruikSettings.ListVoorHergebruikSettingsRow.Length, "COMTOLLVH_CTR_STIDXBIG");
 
 Settings = AldeRenListVoorHergebruikSettings.ListVoorHergebruikSettingsRow[SettingsIndex];
 

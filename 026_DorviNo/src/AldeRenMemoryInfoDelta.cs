@@ -22,7 +22,7 @@ namespace DorviNo
     /// Exact measuring forces a full collection before reading memory, which is costly, so it is
     /// tied to the memory-logging switch.
     /// </summary>
-    static readonly bool EXACT_METEN = AldeRenGlobals.MEMORY_LOGGING;
+    static readonly bool EXACT_METEN = DhDbGlobals.MEMORY_LOGGING;
     static readonly bool ALLE_GENERATIES = EXACT_METEN;
     static int GC_MAXGENERATION = GC.MaxGeneration;
 
@@ -114,7 +114,7 @@ namespace DorviNo
             }
           }
         }
-        AldeRenLog.LogTrace("COMTOLMMINF_LOGINF_LOGINF", AldeRenLogSeverity.Verkeer, Tag + ",TotMem=" + TotMemStr + ",WorkSet=" + WorkSetStr + ",GcColCnt=" + GcColCntStr);
+        DhDbLog.LogTrace("COMTOLMMINF_LOGINF_LOGINF", DhDbLogSeverity.Verkeer, Tag + ",TotMem=" + TotMemStr + ",WorkSet=" + WorkSetStr + ",GcColCnt=" + GcColCntStr);
       }  // LogInfo(string Tag, params AldeRenMemoryInfo[] MemInfos)
 
     }

@@ -7,7 +7,7 @@ namespace DorviNo
   /// 
   /// </summary>
   #endregion
-  public class AldeRenPoolVanListItems<T> where T : AldeRenListItem, new()
+  public class AldeRenPoolVanListItems<T> where T : DhDbListItem, new()
   {
     /// <summary>
     /// Leeg means no stored items, and Vol means Count reached MaxPoolSize. The two middle phases
@@ -106,7 +106,7 @@ namespace DorviNo
         {                       // Als max: uit "Leeg" in fase "rand" of uit  "rand" in fase "vol"
           if (PoolFase == AldeRenPoolFase.TusseninNaLeeg)
           {
-            AldeRenLog.LogTrace("COMTOLPOL_BEWAAR_VOL",AldeRenLogSeverity.Verbose2,
+            DhDbLog.LogTrace("COMTOLPOL_BEWAAR_VOL",DhDbLogSeverity.Verbose2,
                 "Pool " + Tag + " nu vol: " + MaxPoolSize);
             if(GroeiMetingActief)
             {
@@ -125,7 +125,7 @@ namespace DorviNo
                 {
                   MaxPoolSize = -MinVirtualCount;
                 }
-                AldeRenLog.LogTrace("COMTOLPOL_BEWAAR_GROEI",AldeRenLogSeverity.Verbose2,
+                DhDbLog.LogTrace("COMTOLPOL_BEWAAR_GROEI",DhDbLogSeverity.Verbose2,
                     "Pool " + Tag + " groeit " + OldMaxPoolSize + "->" + MaxPoolSize + 
                    " cnt=" + Count + " mvcnt=" + MinVirtualCount);
                 #endregion
@@ -196,14 +196,14 @@ namespace DorviNo
           }
           else
           {
-            AldeRenListItem Record = RecordList as AldeRenListItem;
+            DhDbListItem Rec = RecordList as DhDbListItem;
             for (int teller = 0; teller<Count-IncrPoolSize-1; teller++)
             {
-              Record = Record.Next;
+              Rec = Rec.Next;
             }
-            Record.Next = null;
+            Rec.Next = null;
           }
-          AldeRenLog.LogTrace("COMTOLPOL_BEWAAR_KRIMP",AldeRenLogSeverity.Verbose2,
+          DhDbLog.LogTrace("COMTOLPOL_BEWAAR_KRIMP",DhDbLogSeverity.Verbose2,
               "Pool " + Tag + " krimpt " + MaxPoolSize + "->" + (MaxPoolSize - IncrPoolSize) +
               " cnt=" + Count + "->" + (Count-IncrPoolSize) +
               " mcnt=" + MinCount);
@@ -245,7 +245,7 @@ namespace DorviNo
         {                             // Laatste element in "rand"-fase
           if (PoolFase == AldeRenPoolFase.TusseninNaVol)
           {
-            AldeRenLog.LogTrace("COMTOLPOL_GEEFVRY_LEEG",AldeRenLogSeverity.Verbose2,
+            DhDbLog.LogTrace("COMTOLPOL_GEEFVRY_LEEG",DhDbLogSeverity.Verbose2,
                 "Pool " + Tag + " nu leeg, size= " + MaxPoolSize + " groeimeting start");
             // Set to 1 because of the decrement below, which brings it to 0 as a fresh growth
             // measurement starts.
@@ -285,25 +285,25 @@ namespace DorviNo
                       " Pool="+ Tag +
                       " size="+ MaxPoolSize +
                       " cnt=" + Count + 
-                      " GK=" + AldeRenTools.Bools2String(GroeiMetingActief, KrimpMetingActief) +
+                      " GK=" + DhDbTools.Bools2String(GroeiMetingActief, KrimpMetingActief) +
                       " fase=" + PoolFase;
       if(GroeiMetingActief)
       {
-        AldeRenLog.LogTrace("COMTOLPOL_LOGSTAT_LOGSTATG", AldeRenLogSeverity.Verbose2,
+        DhDbLog.LogTrace("COMTOLPOL_LOGSTAT_LOGSTATG", DhDbLogSeverity.Verbose2,
                      StatusBase +
                      " vcnt=" + VirtualCount +
                      " mvcnt=" + MinVirtualCount);
       }
       else if(KrimpMetingActief)
       {
-      AldeRenLog.LogTrace("COMTOLPOL_LOGSTAT_LOGSTATK", AldeRenLogSeverity.Verbose2,
+      DhDbLog.LogTrace("COMTOLPOL_LOGSTAT_LOGSTATK", DhDbLogSeverity.Verbose2,
                      StatusBase +
                      " mcnt=" + MinCount +
                      " telr="+ KrimpMetingActieTeller);
       }
       else
       {
-      AldeRenLog.LogTrace("COMTOLPOL_LOGSTAT_LOGSTAT0", AldeRenLogSeverity.Verbose2,
+      DhDbLog.LogTrace("COMTOLPOL_LOGSTAT_LOGSTAT0", DhDbLogSeverity.Verbose2,
                      StatusBase);
       }
     }
@@ -315,7 +315,7 @@ namespace DorviNo
   /// <para>Simpele fixed size poolvanlist items</para>
   /// </summary>
   #endregion
-  public class AldeRenPoolVanListItemsFixed<T> where T : AldeRenListItem, new()
+  public class AldeRenPoolVanListItemsFixed<T> where T : DhDbListItem, new()
   {
     private T RecordList;
 
@@ -357,7 +357,7 @@ namespace DorviNo
     }
     public void LogStatus(string Label)
     {
-      AldeRenLog.LogTrace("COMTOLPOLF_LOGSTAT_LOGSTAT",AldeRenLogSeverity.Verbose2,
+      DhDbLog.LogTrace("COMTOLPOLF_LOGSTAT_LOGSTAT",DhDbLogSeverity.Verbose2,
                    Label+
                    " Pool="+ Tag +
                    " size="+ MaxPoolSize +

@@ -16,7 +16,7 @@ namespace DorviNo
     {
       // A zero length would make every push index into an empty array, so the constructor insists
       // on at least one slot.
-      AldeRenLog.LogAssert((0 < Lengte), "COMRNGBF_CTR_LENNUL");
+      DhDbLog.LogAssert((0 < Lengte), "COMRNGBF_CTR_LENNUL");
       Buffer = new T[Lengte];
     }
 
@@ -205,7 +205,7 @@ namespace DorviNo
     /// <exception cref="VerbodenArg_Exceptie"></exception>
     public void Resize(UInt16 NewLengte)
     {
-      AldeRenLog.LogAssert((NewLengte > 0), "COMRNGBF_RESIZ_LENNUL");
+      DhDbLog.LogAssert((NewLengte > 0), "COMRNGBF_RESIZ_LENNUL");
       int OldLengte = Buffer.Length;
       // Only a change in length rebuilds the array.
       if (NewLengte == OldLengte)

@@ -62,7 +62,7 @@ namespace DorviNo
         if (DoeVerplaatsen)
         {
           LogStatistiek("Voor closen");
-          AldeRenLog.LogAssert(true, "COMTOLSTRI_CLOSE_HISTLEN");
+          DhDbLog.LogAssert(true, "COMTOLSTRI_CLOSE_HISTLEN");
           int[] Historalgram = null;
           ulong[] ChrCntHistgram = null;
           int MinCntCount = 0;
@@ -99,7 +99,7 @@ namespace DorviNo
           {
             for (int Ind = 1; Ind < 11; ++Ind)
             {
-              AldeRenLog.LogTrace("COMTOLSTRI_CLOSE_HIST", AldeRenLogSeverity.Verkeer, "cnt=" + Ind + ",#str=" + Historalgram[Ind] + ",#chr=" + ChrCntHistgram[Ind]);
+              DhDbLog.LogTrace("COMTOLSTRI_CLOSE_HIST", DhDbLogSeverity.Verkeer, "cnt=" + Ind + ",#str=" + Historalgram[Ind] + ",#chr=" + ChrCntHistgram[Ind]);
               if (Ind < 3)
               {
                 UninternedStrMetCntCount += Historalgram[Ind];
@@ -168,18 +168,18 @@ namespace DorviNo
         {
           BijHashAantal = BijHash.Count;
         }
-        AldeRenLog.LogTrace("COMTOLSTRI_LGSTST_TGWLD", AldeRenLogSeverity.Verkeer, "StringInterning statistiek: " + Tag + ",wild=" + AantStrWild + "|" + AantCharWild);
+        DhDbLog.LogTrace("COMTOLSTRI_LGSTST_TGWLD", DhDbLogSeverity.Verkeer, "StringInterning statistiek: " + Tag + ",wild=" + AantStrWild + "|" + AantCharWild);
         if (HoofdHash != null)
         {
-          AldeRenLog.LogTrace("COMTOLSTRI_LGSTST_HOHASH", AldeRenLogSeverity.Verkeer, "HH: interned=" + HoofdHashAantal + "|" + AantCharInternedInHoofdHash + ",saved=" + AantStrSavedDoorInternedInHoofdHash + "|" + AantCharSavedDoorInternedInHoofdHash);
+          DhDbLog.LogTrace("COMTOLSTRI_LGSTST_HOHASH", DhDbLogSeverity.Verkeer, "HH: interned=" + HoofdHashAantal + "|" + AantCharInternedInHoofdHash + ",saved=" + AantStrSavedDoorInternedInHoofdHash + "|" + AantCharSavedDoorInternedInHoofdHash);
         }
         if (BijHash != null)
         {
-          AldeRenLog.LogTrace("COMTOLSTRI_LGSTST_BIJHASH", AldeRenLogSeverity.Verkeer, "BH: interned=" + BijHashAantal + "|" + AantCharInternedInBijHash + ",saved=" + AantStrSavedDoorInternedInBijHash + "|" + AantCharSavedDoorInternedInBijHash);
+          DhDbLog.LogTrace("COMTOLSTRI_LGSTST_BIJHASH", DhDbLogSeverity.Verkeer, "BH: interned=" + BijHashAantal + "|" + AantCharInternedInBijHash + ",saved=" + AantStrSavedDoorInternedInBijHash + "|" + AantCharSavedDoorInternedInBijHash);
         }
         if (ErIsGeuninterned)
         {
-          AldeRenLog.LogTrace("COMTOLSTRI_LGSTST_UNINT", AldeRenLogSeverity.Verkeer, "uninterned=" + AantStrUninternedInBijHash + "|" + AantCharUninternedInBijHash + ",saved-uninterned=" + AantStrSavedDoorUninternedInBijHash + "|" + AantCharSavedDoorUninternedInBijHash);
+          DhDbLog.LogTrace("COMTOLSTRI_LGSTST_UNINT", DhDbLogSeverity.Verkeer, "uninterned=" + AantStrUninternedInBijHash + "|" + AantCharUninternedInBijHash + ",saved-uninterned=" + AantStrSavedDoorUninternedInBijHash + "|" + AantCharSavedDoorUninternedInBijHash);
         }
       }
     }  // LogStatistiek(string Tag)
@@ -255,7 +255,7 @@ namespace DorviNo
     }  // Intern(string Str)
 
 
-    static readonly bool DOE_STATISTIEK = AldeRenGlobals.MEMORY_LOGGING;
+    static readonly bool DOE_STATISTIEK = DhDbGlobals.MEMORY_LOGGING;
 
     public AldeRenStringInterner()
     {

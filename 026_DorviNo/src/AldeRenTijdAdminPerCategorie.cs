@@ -11,16 +11,16 @@ namespace DorviNo
     /// <param name="CategorieNamen"></param>
     public AldeRenTijdAdminPerCategorie(string TotaalCatNaam, params string[] CategorieNamen)
     {
-      AldeRenLog.LogAssert(CategorieNamen != null, "COM_TDADM_TDADM_CTR_CATNAMSNLL");
+      DhDbLog.LogAssert(CategorieNamen != null, "COM_TDADM_TDADM_CTR_CATNAMSNLL");
       // CategorieNamen is dereferenced here even when the previous assert fails, so a null array
       // ends in an exception either way.
-      AldeRenLog.LogAssert(CategorieNamen.Length != 0, "COM_TDADM_TDADM_CTR_NOCATNAMS");
+      DhDbLog.LogAssert(CategorieNamen.Length != 0, "COM_TDADM_TDADM_CTR_NOCATNAMS");
       MetingLoopt = false;
       StartTijd = DateTime.MinValue; // => onbepaald
       TijdAdmins = new AldeRenTijdAdminVan1Categorie[CategorieNamen.Length];
       for (int CategorieIndex = 0; CategorieIndex < TijdAdmins.Length; ++CategorieIndex)
       {
-        AldeRenLog.LogAssert(!string.IsNullOrEmpty(CategorieNamen[CategorieIndex]), "COM_TDADM_TDADM_CTR_NOCATNAM");
+        DhDbLog.LogAssert(!string.IsNullOrEmpty(CategorieNamen[CategorieIndex]), "COM_TDADM_TDADM_CTR_NOCATNAM");
         TijdAdmins[CategorieIndex] = new AldeRenTijdAdminVan1Categorie(CategorieNamen[CategorieIndex]);
       }
       // An empty or null total name leaves TotaalTijdAdmin null, and no total is kept.
@@ -79,9 +79,9 @@ namespace DorviNo
     /// <exception cref="VerbodenArg_Exceptie"></exception>
     public string StopTijdMeting(int CatIndex)
     {
-      AldeRenLog.LogAssert(MetingLoopt, "COM_TDADM_TDADM_STPTDMT_METLOPT");
+      DhDbLog.LogAssert(MetingLoopt, "COM_TDADM_TDADM_STPTDMT_METLOPT");
       // Only the upper bound is asserted; a negative index fails at the array access.
-      AldeRenLog.LogAssert(CatIndex < TijdAdmins.Length, "COM_TDADM_TDADM_STPTDMT_CATINDX");
+      DhDbLog.LogAssert(CatIndex < TijdAdmins.Length, "COM_TDADM_TDADM_STPTDMT_CATINDX");
       // One measured duration is counted in both the category and the total, so the total sums all
       // categories.
       TimeSpan TijdsDuur = DateTime.UtcNow - StartTijd;
@@ -106,7 +106,7 @@ namespace DorviNo
     /// <exception cref="VerbodenOper_Fout"></exception>
     public string GeefMetingOverzicht()
     {
-      AldeRenLog.LogAssert(!MetingLoopt, "COM_TDADM_TDADM_GFMTOVZ_METLOPT");
+      DhDbLog.LogAssert(!MetingLoopt, "COM_TDADM_TDADM_GFMTOVZ_METLOPT");
       int CatsInGebruik = 0;
       string Overzicht = null;
       for (int CategorieIndex = 0; CategorieIndex < TijdAdmins.Length; ++CategorieIndex)

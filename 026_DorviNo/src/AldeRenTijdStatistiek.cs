@@ -52,7 +52,7 @@ this.SpeedFactor = SpeedFactor;
 this.SpeedPostfix = SpeedPostfix;
 this.ItemLabel = ItemLabel;
 
-FlushModus = AldeRenLog.CurTraceLevel >= AldeRenLogSeverity.FullTrace;
+FlushModus = DhDbLog.CurTraceLevel >= DhDbLogSeverity.FullTrace;
 if (FlushModus)
 	{
 	// The -1 count is a sentinel for "no previous measurement".
@@ -63,8 +63,8 @@ else
 	MetingList = new List<sAldeRenTijdMeting>(Capacity);
 	}
 
-string tekst = AldeRenTools.MaakTimeSpanString(DrempelTijd);
-AldeRenLog.LogTrace("COMTOLTDST_CTR_CTR", AldeRenLogSeverity.MultiTrace, "Start tijdstatistiek-registratie voor " +
+string tekst = DhDbTools.MaakTimeSpanString(DrempelTijd);
+DhDbLog.LogTrace("COMTOLTDST_CTR_CTR", DhDbLogSeverity.MultiTrace, "Start tijdstatistiek-registratie voor " +
                  "[" + OnderwerpNaam + "] DrempelTijd=" + tekst + " Capacity=" + StartCapacity);
 }
 public void Add(string OnderdeelNaam, long AantalItems)
@@ -89,7 +89,7 @@ MetingList.Add(meting);
 
 if (tijd > this.DrempelTijd)
 	{
-	AldeRenLog.LogTrace("COMTOLTDST_ADD_DRMPLT", AldeRenLogSeverity.MultiTrace, "Drempeltijd overschreden in tijdstatistiek-registratie voor " +
+	DhDbLog.LogTrace("COMTOLTDST_ADD_DRMPLT", DhDbLogSeverity.MultiTrace, "Drempeltijd overschreden in tijdstatistiek-registratie voor " +
                  "[" + OnderwerpNaam + "], flush volgt");
 
 	Flush();
@@ -104,7 +104,7 @@ if (FlushModus)
 	return;
 	}
 
-AldeRenLog.LogTrace("COMTOLTDST_FRCFLSMOD_FRCFLSMOD", AldeRenLogSeverity.MultiTrace, "Forceer flush-modus voor tijdstatistiek-registratie voor " +
+DhDbLog.LogTrace("COMTOLTDST_FRCFLSMOD_FRCFLSMOD", DhDbLogSeverity.MultiTrace, "Forceer flush-modus voor tijdstatistiek-registratie voor " +
                  "[" + OnderwerpNaam + "], flush volgt");
 
 Flush();
@@ -124,9 +124,9 @@ if (!FlushModus)
 	MetingList = null!;
 	}
 
-tekst = AldeRenTools.MaakTimeSpanString(DateTime.Now - StartTijd);
+tekst = DhDbTools.MaakTimeSpanString(DateTime.Now - StartTijd);
 
-AldeRenLog.LogTrace("COMTOLTDST_CLOSE_CLOS", AldeRenLogSeverity.MultiTrace, "Stop tijdstatistiek-registratie voor " +
+DhDbLog.LogTrace("COMTOLTDST_CLOSE_CLOS", DhDbLogSeverity.MultiTrace, "Stop tijdstatistiek-registratie voor " +
                  "[" + OnderwerpNaam + "] tijd: " + tekst + ". Max " + MetingListMaxCount +
                  " metingrecords gebruikt, capacity=" + StartCapacity);
 }
@@ -170,7 +170,7 @@ string deltaTijdTekst;
 long deltaSpeed;
 string deltaSpeedTekst;
 
-tijdTekst = AldeRenTools.MaakTimeSpanString(Meting.Tijd);
+tijdTekst = DhDbTools.MaakTimeSpanString(Meting.Tijd);
 
 // A count of 0 starts a step and resets the chunk numbers and the step's start time. A negative
 // count logs a stage result without speed.
@@ -180,7 +180,7 @@ if (Meting.AantalItems == 0)
 	ChunkNr = 0;
 	OnderdeelStartTijd = Meting.Tijd;
 
-	AldeRenLog.LogTrace("COMTOLTDST_LOGMTNG_STRTONDD", AldeRenLogSeverity.MultiTrace, tijdTekst + ": " +
+	DhDbLog.LogTrace("COMTOLTDST_LOGMTNG_STRTONDD", DhDbLogSeverity.MultiTrace, tijdTekst + ": " +
 		"start " + OnderdeelPrefix + Meting.OnderdeelNaam + " N" + ItemLabel + "=0 t=0");
 	}
 
@@ -193,10 +193,10 @@ else
 		totaalAantalItems = Meting.AantalItems;
 		onderdeelTijd = Meting.Tijd - OnderdeelStartTijd;
 
-		onderdeelTijdTekst = AldeRenTools.MaakTimeSpanString(onderdeelTijd);
+		onderdeelTijdTekst = DhDbTools.MaakTimeSpanString(onderdeelTijd);
 		totaalAantalItemsTekst = totaalAantalItems.ToString();
 
-		AldeRenLog.LogTrace("COMTOLTDST_LOGMTNG_STAP1", AldeRenLogSeverity.MultiTrace, tijdTekst + ": " +
+		DhDbLog.LogTrace("COMTOLTDST_LOGMTNG_STAP1", DhDbLogSeverity.MultiTrace, tijdTekst + ": " +
 			OnderdeelPrefix + onderdeelNaamTekst + " N" + ItemLabel + "=" + totaalAantalItemsTekst + " t=" + onderdeelTijdTekst);
 		}
 
@@ -216,21 +216,21 @@ else
 			{
 			// Meting van chunk
 			ChunkNr += 1;
-			onderdeelTijdTekst = AldeRenTools.MaakTimeSpanString(onderdeelTijd);
+			onderdeelTijdTekst = DhDbTools.MaakTimeSpanString(onderdeelTijd);
 
 			// Speed is time per SpeedFactor items, in ticks. Example: 2 s (20,000,000 ticks) for
 			// 500 items with factor 1000 gives 4 s per 1000.
-			onderdeelSpeed = AldeRenTools.LongDelingPosRound(onderdeelTijd.Ticks * SpeedFactor, totaalAantalItems);
-			onderdeelSpeedTekst = AldeRenTools.MaakTimeSpanString(new TimeSpan(onderdeelSpeed));
+			onderdeelSpeed = DhDbTools.LongDelingPosRound(onderdeelTijd.Ticks * SpeedFactor, totaalAantalItems);
+			onderdeelSpeedTekst = DhDbTools.MaakTimeSpanString(new TimeSpan(onderdeelSpeed));
 
 			deltaTijd = Meting.Tijd - PrevMeting.Tijd;
 			deltaAantalItemsTekst = deltaAantalItems.ToString();
 
-			deltaTijdTekst = AldeRenTools.MaakTimeSpanString(deltaTijd);
-			deltaSpeed = AldeRenTools.LongDelingPosRound(deltaTijd.Ticks * SpeedFactor, deltaAantalItems);
-			deltaSpeedTekst = AldeRenTools.MaakTimeSpanString(new TimeSpan(deltaSpeed));
+			deltaTijdTekst = DhDbTools.MaakTimeSpanString(deltaTijd);
+			deltaSpeed = DhDbTools.LongDelingPosRound(deltaTijd.Ticks * SpeedFactor, deltaAantalItems);
+			deltaSpeedTekst = DhDbTools.MaakTimeSpanString(new TimeSpan(deltaSpeed));
 
-			AldeRenLog.LogTrace("COMTOLTDST_LOGMTNG_STAP2", AldeRenLogSeverity.MultiTrace, tijdTekst + ": " +
+			DhDbLog.LogTrace("COMTOLTDST_LOGMTNG_STAP2", DhDbLogSeverity.MultiTrace, tijdTekst + ": " +
 				OnderdeelPrefix + onderdeelNaamTekst + " N" + ItemLabel + "=" + totaalAantalItemsTekst +
 				" t=" + onderdeelTijdTekst + " speed=" + onderdeelSpeedTekst + SpeedPostfix +
 				". Voor chunk " + ChunkNr + ": d" + "N" + ItemLabel + "=" + deltaAantalItemsTekst +
@@ -247,7 +247,7 @@ private void ControleerCapacity()
 {
 if (MetingList.Count > StartCapacity)
 	{
-	AldeRenLog.LogError("COMTOLTDST_CONTCAP_OVERFL", AldeRenLogSeverity.Reraise, "Voor TijdStatistiek tbv " + OnderwerpNaam +
+	DhDbLog.LogError("COMTOLTDST_CONTCAP_OVERFL", DhDbLogSeverity.Reraise, "Voor TijdStatistiek tbv " + OnderwerpNaam +
 			" is Capacity overschreden: " + StartCapacity + "-->" + MetingList.Count);
 	}
 }

@@ -40,8 +40,8 @@ namespace DorviNo
       // The current time is read first so the assert and removal work is not part of the measured
       // duration.
       DateTime NuDate = DateTime.Now;
-      AldeRenLog.LogAssert((0 <= Index), "COMTIM_GETTIM_NOTIM");
-      AldeRenLog.LogAssert((Index < TijdOpslag.Count), "COMTIM_GETTIM_INDERR");
+      DhDbLog.LogAssert((0 <= Index), "COMTIM_GETTIM_NOTIM");
+      DhDbLog.LogAssert((Index < TijdOpslag.Count), "COMTIM_GETTIM_INDERR");
       AldeRenTijdstip Tijdstip = TijdOpslag[Index];
       // Clearing removes the requested time and all later ones, keeping indices of earlier times
       // valid.

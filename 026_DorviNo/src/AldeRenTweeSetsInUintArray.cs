@@ -74,14 +74,14 @@ if (Row == null)
 	return;
 	}
 
-AldeRenLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_KRMP_LENSML");
+DhDbLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_KRMP_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
 
 Count_AB = Count_A + Count_B;
-AldeRenLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_KRMP_CNTABBIG");
+DhDbLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_KRMP_CNTABBIG");
 
 KrimpAlsKan(Count_AB, Capacity, ref Row);
 }
@@ -95,7 +95,7 @@ uint Count_A;
 uint Count_B;
 uint Count_AB;
 
-AldeRenLog.LogAssert(Waarde >= 0, "COMTOL2SUIA_VOTO_WRDNEG");
+DhDbLog.LogAssert(Waarde >= 0, "COMTOL2SUIA_VOTO_WRDNEG");
 
 if (Row == null)
 	{
@@ -109,14 +109,14 @@ if (Row == null)
 	return;
 	}
 
-AldeRenLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VOTO_LENSML");
+DhDbLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VOTO_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
 
 Count_AB = Count_A + Count_B;
-AldeRenLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VOTO_CNTABBIG");
+DhDbLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VOTO_CNTABBIG");
 
 if (Count_AB == Capacity)
 	{
@@ -160,14 +160,14 @@ if (Row == null)
 	return (uint.MaxValue);
 	}
 
-AldeRenLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VERW_LENSML");
+DhDbLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VERW_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
 
 Count_AB = Count_A + Count_B;
-AldeRenLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VERW_CNTABBIG");
+DhDbLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VERW_CNTABBIG");
 
 if (IsUitSetA)
 	{
@@ -231,16 +231,16 @@ int Index;
 bool Gevonden;
 uint Waarde2;
 
-AldeRenLog.LogAssert(Row != null, "COMTOL2SUIA_VERWWB_ROWNULL");
-AldeRenLog.LogAssert((uint) Row!.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VERWWB_LENSML");
+DhDbLog.LogAssert(Row != null, "COMTOL2SUIA_VERWWB_ROWNULL");
+DhDbLog.LogAssert((uint) Row!.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VERWWB_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
 
 Count_AB = Count_A + Count_B;
-AldeRenLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VERWWB_CNTABBIG");
-AldeRenLog.LogAssert(Count_B != 0, "COMTOL2SUIA_VERWWB_CNTBSML");
+DhDbLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VERWWB_CNTABBIG");
+DhDbLog.LogAssert(Count_B != 0, "COMTOL2SUIA_VERWWB_CNTBSML");
 
 IndexV1STdB = (int) (DATA_INDEX_OFFSET + Count_A);
 IndexV2STdB = (int) (DATA_INDEX_OFFSET + Count_AB - 1);
@@ -255,7 +255,7 @@ for (Index = IndexV1STdB; Index <= IndexV2STdB; Index++)
 		}
 	}
 
-AldeRenLog.LogAssert(IndexVanSet != -1, "COMTOL2SUIA_VERWWB_WNOTFND");
+DhDbLog.LogAssert(IndexVanSet != -1, "COMTOL2SUIA_VERWWB_WNOTFND");
 
 // Swaps the value to the end of B so the end-only Verwijder removes exactly this value.
 if (IndexVanSet != IndexV2STdB)
@@ -266,8 +266,8 @@ if (IndexVanSet != IndexV2STdB)
 
 Waarde2 = Verwijder(false, ref Row, out Gevonden);
 
-AldeRenLog.LogAssert(Gevonden, "COMTOL2SUIA_VERWWB_VERWERR1");
-AldeRenLog.LogAssert(Waarde == Waarde2, "COMTOL2SUIA_VERWWB_VERWERR2");
+DhDbLog.LogAssert(Gevonden, "COMTOL2SUIA_VERWWB_VERWERR1");
+DhDbLog.LogAssert(Waarde == Waarde2, "COMTOL2SUIA_VERWWB_VERWERR2");
 }
 
 
@@ -282,16 +282,16 @@ int Index2STdB;
 int IndexVanWaarde;
 int Index;
 
-AldeRenLog.LogAssert(Row != null, "COMTOL2SUIA_VERPLWB2A_ROWNULL");
-AldeRenLog.LogAssert((uint) Row!.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VERPLWB2A_LENSML");
+DhDbLog.LogAssert(Row != null, "COMTOL2SUIA_VERPLWB2A_ROWNULL");
+DhDbLog.LogAssert((uint) Row!.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_VERPLWB2A_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
 
 Count_AB = Count_A + Count_B;
-AldeRenLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VERPLWB2A_CNTABBIG");
-AldeRenLog.LogAssert(Count_B != 0, "COMTOL2SUIA_VERPLWB2A_CNTBSML");
+DhDbLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_VERPLWB2A_CNTABBIG");
+DhDbLog.LogAssert(Count_B != 0, "COMTOL2SUIA_VERPLWB2A_CNTBSML");
 
 Index1STdB = (int) (DATA_INDEX_OFFSET + Count_A);
 Index2STdB = (int) (DATA_INDEX_OFFSET + Count_AB - 1);
@@ -306,7 +306,7 @@ for (Index = Index1STdB; Index <= Index2STdB; Index++)
 		}
 	}
 
-AldeRenLog.LogAssert(IndexVanWaarde != -1, "COMTOL2SUIA_VERPLWB2A_WNOTFND");
+DhDbLog.LogAssert(IndexVanWaarde != -1, "COMTOL2SUIA_VERPLWB2A_WNOTFND");
 
 // Swapping the value to the first B slot lets moving the A/B boundary by one turn it into the last
 // A value without moving other data.
@@ -340,14 +340,14 @@ if (Row == null)
 	return (false);     // Row is een "lege verz."
 	}
 
-AldeRenLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_GRNGVST_LENSML");
+DhDbLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_GRNGVST_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
 
 Count_AB = Count_A + Count_B;
-AldeRenLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_GRNGVST_CNTABBIG");
+DhDbLog.LogAssert(Count_AB <= Capacity, "COMTOL2SUIA_GRNGVST_CNTABBIG");
 
 if (IsVanSetA)
 	{
@@ -370,12 +370,12 @@ if (Row == null)
 	return;
 	}
 
-AldeRenLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_MKSETBLG_LENSML");
+DhDbLog.LogAssert((uint) Row.Length >= DATA_INDEX_OFFSET, "COMTOL2SUIA_MKSETBLG_LENSML");
 
 Capacity = (uint) (Row.Length - DATA_INDEX_OFFSET);
 Count_A = Row[COUNT_A_INDEX];
 Count_B = Row[COUNT_B_INDEX];
-AldeRenLog.LogAssert((Count_A + Count_B) <= Capacity, "COMTOL2SUIA_MKSETBLG_CNTABBIG");
+DhDbLog.LogAssert((Count_A + Count_B) <= Capacity, "COMTOL2SUIA_MKSETBLG_CNTABBIG");
 
 if (Count_B == 0)
 	{

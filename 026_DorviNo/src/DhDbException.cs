@@ -42,7 +42,7 @@ namespace DorviNo
 
         // Zonder Context
         //
-        public DhDbException(String Tag, DhDbLogSeverity LogSeverity, String Message, Exception InnerException)
+        public DhDbException(String Tag, DhDbLogSeverity LogSeverity, String Message, Exception InnerException = null)
             :
             base(Message, InnerException)
         {
@@ -50,7 +50,7 @@ namespace DorviNo
         }
 
         // Met Context (string)
-        public DhDbException(String Tag, DhDbLogSeverity LogSeverity, String Context, String Message, Exception InnerException)
+        public DhDbException(String Tag, DhDbLogSeverity LogSeverity, String Context, String Message, Exception InnerException = null)
             :
             base(Message, InnerException) // Aanroepers kunnen de InnerException als volgt inzien: e.InnerException.
         {
@@ -191,7 +191,7 @@ namespace DorviNo
         /// When MagAlLoggen is false a plain DhException is thrown: no result is built, nothing is
         /// logged here, and the tag is appended to the message after a comma.
         /// </summary>
-        internal static void ThrowException(Boolean MagAlLoggen, String Tag, DhDbLogSeverity LogSeverity, String Message, Exception InnerException)
+        internal static void ThrowException(Boolean MagAlLoggen, String Tag, DhDbLogSeverity LogSeverity, String Message, Exception InnerException = null)
         {
             if (MagAlLoggen == true)
             {

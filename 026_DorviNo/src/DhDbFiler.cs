@@ -793,7 +793,7 @@ public static class DhDbFiler
 				}
 				long PrcBasis = ExpectedTotalLen;
 				TimeSpan ExpTime1 = new TimeSpan(0,2,0);					// 2 minuten;
-				DhDbTijdStatistiek TijdStat1 = new DhDbTijdStatistiek("Parsen File",ExpTime1,AantLogRegels+2,null,1000000, "/Mb", "byte");
+				AldeRenTijdStatistiek TijdStat1 = new AldeRenTijdStatistiek("Parsen File",ExpTime1,AantLogRegels+2,null,1000000, "/Mb", "byte");
 				TijdStat1.Add(null,0);
 				do {
 					NRead = TheFileStream.Read(TheBuffer,0,RderLen);

@@ -293,7 +293,7 @@ namespace DorviNo
     /// search subtask type.
     /// </summary>
     public static bool[] MAAK_ZOEKDUMP_BIJ_ZOEKDEELOPDRACHTTYPE = new bool[CONFIG_PARAMETERS_HASH_CAPACITY];
-    public static List<DhDbConfig.DhDbZoekDumpHotEbo> ZOEKDUMP_HOT_EBO_LIST = null;
+    public static List<AldeRenConfig.AldeRenZoekDumpHotEbo> ZOEKDUMP_HOT_EBO_LIST = null;
     #endregion
 
     #region zoekdelete_patch
@@ -311,8 +311,8 @@ namespace DorviNo
     #region Open-opties
     public const int AantalDbOpenOpties = 4;
     public const int AantalDbpOpenOpties = 2;
-    public static List<DhDbConfig.sDhDbConditioneleOpties> DbOpenOptiesLijst = null;
-    public static List<DhDbConfig.sDhDbConditioneleOpties> DbpOpenOptiesLijst = null;
+    public static List<AldeRenConfig.sAldeRenConditioneleOpties> DbOpenOptiesLijst = null;
+    public static List<AldeRenConfig.sAldeRenConditioneleOpties> DbpOpenOptiesLijst = null;
     #endregion
 
     #region cleenst :-))
