@@ -114,7 +114,7 @@ namespace LorsaLin
         /// </summary>
         public static void LeesInstellingen()
         {
-            XmlRead(GeefInstellingenBestand(DhConfiguratie.NivoType.SolsaRen));
+            XmlRead(GeefInstellingenBestand(DhConfiguratie.NivoType.DigiHuis));
             XmlRead(GeefInstellingenBestand(DhConfiguratie.NivoType.Buro));
             XmlRead(GeefInstellingenBestand(DhConfiguratie.NivoType.Project));
         }
