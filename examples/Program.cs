@@ -20,8 +20,16 @@ namespace Examples
                 Console.Error.WriteLine("Examples.exe NAME args...   NAME: " + string.Join(", ", namen.Keys.OrderBy(n => n)));
                 return 2;
             }
-            namen[args[0]].GetMethod("Run").Invoke(null, new object[] { args.Skip(1).ToArray() });
-            return 0;
+            try
+            {
+                namen[args[0]].GetMethod("Run").Invoke(null, new object[] { args.Skip(1).ToArray() });
+                return 0;
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.Error.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                return 1;
+            }
         }
     }
 }

@@ -44,10 +44,10 @@ namespace Regelgeving
                 double restTotaalWaarde = getal.Afronden( aantalDecimalen );
                 resultaat = restTotaalWaarde.ToString();
 
-                // Measured from the separator position of the unrounded text. For 2.999 with 2
-                // decimals, the rounded text "3" gives 1 - 2 = -1, and the branch below then
-                // appends the separator and two zeros.
-                int intRestAantalDecimalen = resultaat.Length - (intDecimaalAfbreekIndex + 1);
+                // Measured in the rounded text. For 9.999 with 2 decimals the rounded text "10"
+                // has no separator, gives -1, and the branch below appends the separator and two zeros.
+                intDecimaalAfbreekIndex = resultaat.IndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+                int intRestAantalDecimalen = intDecimaalAfbreekIndex == -1 ? -1 : resultaat.Length - (intDecimaalAfbreekIndex + 1);
                 if ((intRestAantalDecimalen > 0) && (intRestAantalDecimalen < aantalDecimalen))
                     // als er aan het eind nul's (0) tekort zijn
                     for (int i = intRestAantalDecimalen; i < aantalDecimalen; i++)

@@ -46,6 +46,9 @@ namespace LorsaLin
                     // Keyed by full name; a later assembly with the same full type name overwrites
                     // the earlier entry.
                     mTypes[types[n].FullName] = types[n];
+                    // The base classes write their XML under the namespace DhBasis (mKlasseNaam).
+                    if (types[n].Namespace == "LorsaLin")
+                        mTypes["DhBasis." + types[n].Name] = types[n];
                 }
             }
         }
