@@ -6,15 +6,15 @@ using DorviNo;
 namespace Examples
 {
     /// <summary>
-    /// DorviNo dictionary KLASSE...   : object types of the named classes, their sub-object types and BOT pairs.
-    /// DorviNo filer MAP TEKST...     : writes the texts marked to MAP/filer.bin, reads them back, and the file's text encoding.
-    /// DorviNo log MAP CONFIG MELDING...: opens the log in MAP, reads the config file CONFIG (e.g. tracelevel=2), logs each
+    /// DhDb dictionary KLASSE...   : object types of the named classes, their sub-object types and BOT pairs.
+    /// DhDb filer MAP TEKST...     : writes the texts marked to MAP/filer.bin (the first as default) and reads them back.
+    /// DhDb log MAP CONFIG MELDING...: opens the log in MAP, reads the config file CONFIG (e.g. tracelevel=2), logs each
     ///                                  message as error, warning and trace level 1..3, prints the log file.
-    /// DorviNo relaties EIGENAAR LID...: links each LID to EIGENAAR (1:N:1) and every two LIDs to each other (N:M),
+    /// DhDb relaties EIGENAAR LID...: links each LID to EIGENAAR (1:N:1) and every two LIDs to each other (N:M),
     ///                                  removes the first LID, checks both relations and prints them; a LID named twice
     ///                                  is refused by the code (it already has an owner).
     /// </summary>
-    public static class DorviNo
+    public static class DhDb
     {
         public static void Run(string[] args)
         {
@@ -26,12 +26,12 @@ namespace Examples
                     case "filer": Filer(args[1], args.Skip(2).ToArray()); break;
                     case "relaties": Relaties(args[1], args.Skip(2).ToArray()); break;
                     case "log": Log(args[1], args[2], args.Skip(3).ToArray()); break;
-                    default: Console.WriteLine("DorviNo dictionary|filer|log ..."); break;
+                    default: Console.WriteLine("DhDb dictionary|filer|log|relaties ..."); break;
                 }
             }
             catch (Exception e)
             {
-                for (Exception x = e; x != null; x = x.InnerException) Console.WriteLine(x.GetType().Name + ": " + x.Message);
+                for (Exception x = e; x != null; x = x.InnerException) Console.WriteLine(x.GetType().Name + (x is DhDbException d ? " " + d.Tag : "") + ": " + x.Message);
             }
         }
 

@@ -6,10 +6,10 @@ using ValleZa;
 namespace Examples
 {
     /// <summary>
-    /// ValleZa VERSIE...: prints the stored data model of each version (vHuidig, v03, v04) from the
+    /// DhDbModel VERSIE...: prints the stored data model of each version (vHuidig, v03, v04) from the
     /// resource, and for vHuidig also checks it against the model that MaakHdhDatamodel builds.
     /// </summary>
-    public static class ValleZa
+    public static class DhDbModel
     {
         public static void Run(string[] args)
         {
