@@ -764,7 +764,7 @@ namespace DhDbData
         // called.
         DhDbKluis2Manager.CheckRandvoorwaarden(true, "maak instantie");
 
-        DhDbInstantieerLib.MaakInstantie(InstantieBo, ZPid, DoIds);
+        AldeRenInstantieerLib.MaakInstantie(InstantieBo, ZPid, DoIds);
       }
     }
 
@@ -780,7 +780,7 @@ namespace DhDbData
 
         DhDbKluis2Manager.CheckRandvoorwaarden(true, "instantieer vanaf BO");
 
-        DhDbInstantieerLib.InstantieerEboVanafBo(BoId, InstantieId, InstantieNaam, InstantieSynoniemen,
+        AldeRenInstantieerLib.InstantieerEboVanafBo(BoId, InstantieId, InstantieNaam, InstantieSynoniemen,
           InstantiePopulariteit, BronZPid, DoelZPid, DoIds);
       }
     }
@@ -797,7 +797,7 @@ namespace DhDbData
 
         DhDbKluis2Manager.CheckRandvoorwaarden(true, "instantieer vanaf IBO");
 
-        DhDbInstantieerLib.InstantieerVanafInstantie(BronIboId, DoelInstantieId,
+        AldeRenInstantieerLib.InstantieerVanafInstantie(BronIboId, DoelInstantieId,
           IboOpbouwRelatiesMeenemen, DoelInstantieNaam, DoelInstantieSynoniemen,
           DoelInstantiePopulariteit, BronZPid, DoelZPid);
       }
@@ -815,7 +815,7 @@ namespace DhDbData
 
         DhDbKluis2Manager.CheckRandvoorwaarden(true, "kopieer deelmodel");
 
-        DhDbInstantieerLib.KopieerDeelmodel(BronIboId, BronDbId, DoelDbId);
+        AldeRenInstantieerLib.KopieerDeelmodel(BronIboId, BronDbId, DoelDbId);
       }
     }
 

@@ -3,7 +3,6 @@ using LorsaLin;
 using DorviNo;
 using ValleZa;
 using DhDbData.MemoryDb;
-using TorleVel;
 using System.Collections;
 
 namespace DhDbData

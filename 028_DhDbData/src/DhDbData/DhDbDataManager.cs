@@ -13,7 +13,6 @@ using DhDbKluis2 = DhDbData.Kluis2;
 using DhMemDbp = DhDbData.MemoryDb;
 using DhZoekOpdr = DhDbData.Opdrachten;
 using DhDbData.MemoryDb;
-using System.Collections.Generic;
 
 namespace DhDbData
 {
@@ -239,7 +238,7 @@ namespace DhDbData
             {
                 // The constructed config object is not kept; only the construction itself is
                 // needed here.
-                DhDbConfig config = new DhDbConfig(DhDbFiler.GeefConfiguratieFilePad());
+                AldeRenConfig config = new AldeRenConfig(DhDbFiler.GeefConfiguratieFilePad());
             }
             catch (Exception ex)
             {
@@ -756,11 +755,11 @@ namespace DhDbData
             DhMemDbp.DhDbMemDbpZoekSessie.ResetDynamischeTracelevels();
             DhMemDbp.DhDbMemDbpZoekLib.ResetDynamischeTracelevels();
             DhZoekOpdr.DhDbOpdrachtBestaat.ResetDynamischeTracelevels();
-            DhZoekOpdr.DhDbOpdrachtLees.ResetDynamischeTracelevels();
-            DhZoekOpdr.DhDbOpdrachtLeesLijst.ResetDynamischeTracelevels();
-            DhZoekOpdr.DhDbOpdrachtVerwijder.ResetDynamischeTracelevels();
-            DhZoekOpdr.DhDbOpdrachtVoegToe.ResetDynamischeTracelevels();
-            DhZoekOpdr.DhDbOpdrachtWijzig.ResetDynamischeTracelevels();
+            DhZoekOpdr.AldeRenOpdrachtLees.ResetDynamischeTracelevels();
+            DhZoekOpdr.AldeRenOpdrachtLeesLijst.ResetDynamischeTracelevels();
+            DhZoekOpdr.AldeRenOpdrachtVerwijder.ResetDynamischeTracelevels();
+            DhZoekOpdr.AldeRenOpdrachtVoegToe.ResetDynamischeTracelevels();
+            DhZoekOpdr.AldeRenOpdrachtWijzig.ResetDynamischeTracelevels();
         }
 
         #endregion Procedures gerelateerd aan initialiseren/reinitialiseren/afsluiten

@@ -1,4 +1,3 @@
-using DhBasis.Conversie;
 using DorviNo;
 using DhDbData.Kluis2;
 using DhDbData.Opdrachten;

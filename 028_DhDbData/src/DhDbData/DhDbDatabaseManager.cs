@@ -14,7 +14,7 @@ using DhDbData.Kluis2;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
 using DhDbData.Opdrachten.Klasse;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData
 {
@@ -483,7 +483,7 @@ namespace DhDbData
 			return DhDbFiler.FileBestaat(GeefDbPadBijDir(CompleetDbPad) + DbExtensie);
 		}
 
-		internal void VoerOpdrachtUit(DhDbOpdracht Opdracht, IDhDbMemDbpManager IMemDbpManager) {
+		internal void VoerOpdrachtUit(AldeRenOpdracht Opdracht, IDhDbMemDbpManager IMemDbpManager) {
 			DhDbLog.LogAssert(KluisDatabase != null, "DTDBMAN_VOPDUIT_NKLUDB");
 			KluisDatabase.Standby();
 			Opdracht.BewerkDatabase(KluisDatabase, IMemDbpManager);

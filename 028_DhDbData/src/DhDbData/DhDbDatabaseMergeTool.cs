@@ -83,7 +83,7 @@ namespace DhDbData
 
     // REUSE variables
     private        DhDbEigenschapKeyRec             EigKeyRecREUSE;
-    private        DhDbOpbouwRelatieKeyRec          OrKeyRecREUSE;
+    private        AldeRenOpbouwRelatieKeyRec          OrKeyRecREUSE;
     private        DhDbOpbouwItemRelatieKeyRec      OirKeyRecREUSE;
     private        DhDbDeelobjectRelatieKeyRec      DorKeyRecREUSE;
     private        DhDbDeelobjectItemRelatieKeyRec  DoirKeyRecREUSE;
@@ -303,7 +303,7 @@ namespace DhDbData
           private const string PARSE_TAG_OPERATIE_LEES         = "FenteNia.DhReOperatieLees";
           private const string PARSE_TAG_OPERATIE_VOERUIT      = "FenteNia.DhReOperatieVoerUit";
           private const string PARSE_TAG_OPERATIE_TABELWAARDE  = "FenteNia.DhReOperatieTabelWaarde";
-          private DhDbBinFileParser Parser;
+          private AldeRenBinFileParser Parser;
           private string BasisPad;
 
           /// <summary>Creeer File-in-Recept-Parser</summary>
@@ -312,7 +312,7 @@ namespace DhDbData
             {
             this.BasisPad  = BasisPad;
 
-            Parser         = new DhDbBinFileParser(true, 
+            Parser         = new AldeRenBinFileParser(true, 
                                                    new string[] {PARSE_TAG_OPERATIE_LEES, PARSE_TAG_OPERATIE_VOERUIT, PARSE_TAG_OPERATIE_TABELWAARDE});
             }
 
@@ -469,7 +469,7 @@ namespace DhDbData
 
         // REUSE variables
         EigKeyRecREUSE = new DhDbEigenschapKeyRec();
-        OrKeyRecREUSE  = new DhDbOpbouwRelatieKeyRec();
+        OrKeyRecREUSE  = new AldeRenOpbouwRelatieKeyRec();
         OirKeyRecREUSE = new DhDbOpbouwItemRelatieKeyRec();
         DorKeyRecREUSE = new DhDbDeelobjectRelatieKeyRec();
         DoirKeyRecREUSE= new DhDbDeelobjectItemRelatieKeyRec();
@@ -891,7 +891,7 @@ namespace DhDbData
         {
         for (DhDbQueueItem Q = BronAoRec.QOmvatOpbouwRelaties.Next; Q != Q.QHead; Q = Q.Next)
           {
-          DhDbOpbouwRelatieRec BronOrRec = (DhDbOpbouwRelatieRec)Q.Data;
+          AldeRenOpbouwRelatieRec BronOrRec = (AldeRenOpbouwRelatieRec)Q.Data;
           if (BronOrRec.OpbouwItemId == DhDbMemDbpZoekLib.OPBOUW_ITEM_ID_BED_2_PROD)
             {
             // Haal het AlgObject dat hoort bij het assortiment-product
@@ -1111,7 +1111,7 @@ namespace DhDbData
         if (IsDryRun | VERHINDER_MUTEREN_DOELDBP)
           DoelDbp.MemDbpManager.EigenschapSet.VerifieerVoegToeDoorUser(NieuweEigenschap, false, out bool ZoekbaarIsGewijzigd);
         else
-          DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbOpdrachtVoegToeEigenschap(NieuweEigenschap, 0), DoelDbp);
+          DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new AldeRenOpdrachtVoegToeEigenschap(NieuweEigenschap, 0), DoelDbp);
         }
       else
         {
@@ -1236,14 +1236,14 @@ namespace DhDbData
         DhDbQueueItem Q = BronOirRec.QOmvatOpbouwRelaties.Next;
         while (Q != Q.QHead)
           {
-          DhDbOpbouwRelatieRec BronOrRec = (DhDbOpbouwRelatieRec)Q.Data;
+          AldeRenOpbouwRelatieRec BronOrRec = (AldeRenOpbouwRelatieRec)Q.Data;
           VerwerkOpbouwRelatie(BronOrRec, false);
           Q = Q.Next;
           }
         }
       }
 
-    private void VerwerkOpbouwRelatie(DhDbOpbouwRelatieRec BronOrRec, bool SkipOnderObject)
+    private void VerwerkOpbouwRelatie(AldeRenOpbouwRelatieRec BronOrRec, bool SkipOnderObject)
       {
       DhDbLog.LogAssert(BronOrRec != null, "DBMERGETL_VWOR_BRNORNLL");
 
@@ -1258,9 +1258,9 @@ namespace DhDbData
       if (!SkipOnderObject)
         VerwerkAlgObject(BronOnderAoRec, false, DhDbAlgObjectTypeGroep.Overig);
 
-      DhDbOpbouwRelatieKeyRec OrKeyRec = OrKeyRecREUSE;
+      AldeRenOpbouwRelatieKeyRec OrKeyRec = OrKeyRecREUSE;
       OrKeyRec.Vul(BronBoomAoRec.Id, BronItemRec.Id, BronOnderAoRec.Id);
-      DoelDbp.MemDbpManager.OpbouwRelatieSet.DHash.TryGetValue(OrKeyRec, out DhDbOpbouwRelatieRec DoelOrRec);
+      DoelDbp.MemDbpManager.OpbouwRelatieSet.DHash.TryGetValue(OrKeyRec, out AldeRenOpbouwRelatieRec DoelOrRec);
       if (DoelOrRec == null)
         {
         DhDbLog.LogTrace("DBMERGETL_VWOR_VOTOOR", DhDbLogSeverity.Extensive, RunTypeEnObjStr, "Kopieer OpbouwRelatie BronDB->DoelDB: " + TeVerwerkenOrStr);
@@ -1406,7 +1406,7 @@ namespace DhDbData
             if (IsDryRun | VERHINDER_MUTEREN_DOELDBP)
               DoelDbp.MemDbpManager.EigenschapSet.VerifieerVerwijderDoorUser(DoelAoRec.Id, DoelItemRec.Id, true);
             else
-              DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbOpdrachtVerwijderEigenschap(DoelAoRec.Id, DoelItemRec.Id, 0), DoelDbp);
+              DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new AldeRenOpdrachtVerwijderEigenschap(DoelAoRec.Id, DoelItemRec.Id, 0), DoelDbp);
             }
           }
         }
@@ -1471,7 +1471,7 @@ namespace DhDbData
         DhDbQueueItem Q = DoelOirRec.QOmvatOpbouwRelaties.Next;
         while (Q != Q.QHead)
           {
-          DhDbOpbouwRelatieRec DoelOrRec = (DhDbOpbouwRelatieRec)Q.Data;
+          AldeRenOpbouwRelatieRec DoelOrRec = (AldeRenOpbouwRelatieRec)Q.Data;
           Q = Q.Next;
           DhDbAlgObjectRec DoelOnderAoRec = (DhDbAlgObjectRec)DoelOrRec.QHoortBijOnderBouwobject.QHead.Data;
 
@@ -1480,9 +1480,9 @@ namespace DhDbData
             VerwijderOr = true;
           else
             {
-            DhDbOpbouwRelatieKeyRec OrKeyRec = OrKeyRecREUSE;
+            AldeRenOpbouwRelatieKeyRec OrKeyRec = OrKeyRecREUSE;
             OrKeyRec.Vul(DoelOrRec.BovenObjectId, DoelOrRec.OpbouwItemId, DoelOrRec.OnderBouwobjectId);
-            BronDbp.MemDbpManager.OpbouwRelatieSet.DHash.TryGetValue(OrKeyRec, out DhDbOpbouwRelatieRec BronOrRec);
+            BronDbp.MemDbpManager.OpbouwRelatieSet.DHash.TryGetValue(OrKeyRec, out AldeRenOpbouwRelatieRec BronOrRec);
             VerwijderOr = BronOrRec == null;
             }
 

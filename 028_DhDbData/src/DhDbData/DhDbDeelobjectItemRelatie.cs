@@ -4,9 +4,7 @@ using DorviNo;
 using DhDbData.MemoryDb;
 using DhDbData.Info;
 using DhDbData.Opdrachten.DeelobjectItemRelatie;
-using DhDbData.SQLiteDb;
 using DhDbData.Kluis2;
-using DhDbData.MemoryDb.Index;
 
 namespace DhDbData
 {

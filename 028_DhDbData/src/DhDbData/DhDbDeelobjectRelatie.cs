@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using DorviNo;
 using DhDbData.MemoryDb;
 using DhDbData.Info;
-using DhDbData.SQLiteDb;
 using DhDbData.Kluis2;
 using DhDbData.Opdrachten.DeelobjectRelatie;
-using DhDbData.MemoryDb.Index;
 
 namespace DhDbData
 {

@@ -405,7 +405,7 @@ namespace DhDbData
           // Niveau may be changed by this call, and the changed value is used both for the command
           // and for the error message.
           DhDbKluis2Manager.BepaalParametersVoorSchrijvendeOpdrachten(DbPartitieSpecId, ref Niveau, out DbPartitie);
-          DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbOpdrachtVoegToeEigenschap(Eig, Niveau), DbPartitie);
+          DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new AldeRenOpdrachtVoegToeEigenschap(Eig, Niveau), DbPartitie);
         }
         catch (Exception Ex)
         {
@@ -441,7 +441,7 @@ namespace DhDbData
     {
       try
       {
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbOpdrachtVoegAlleToeEigenschap(), DbPartitie);
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new AldeRenOpdrachtVoegAlleToeEigenschap(), DbPartitie);
       }
       catch (Exception Ex)
       {
@@ -523,7 +523,7 @@ namespace DhDbData
         {
           DhDbDBPartitie DbPartitie;
           DhDbKluis2Manager.BepaalParametersVoorSchrijvendeOpdrachten(DbPartitieSpecId, ref Niveau, out DbPartitie);
-          DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbOpdrachtVerwijderEigenschap(AoId, EigItemId, Niveau), DbPartitie);
+          DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new AldeRenOpdrachtVerwijderEigenschap(AoId, EigItemId, Niveau), DbPartitie);
         }
         catch (Exception Ex)
         {
@@ -636,7 +636,7 @@ namespace DhDbData
             }
           }
 
-          DhDbOpdrachtBestaatEigenschap Opdr = new DhDbOpdrachtBestaatEigenschap(AoId, EigItemId, Forceer, InFysiekeDb, Niveau);
+          AldeRenOpdrachtBestaatEigenschap Opdr = new AldeRenOpdrachtBestaatEigenschap(AoId, EigItemId, Forceer, InFysiekeDb, Niveau);
           DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(Opdr, DbPartitie, DbpGroep);
           return Opdr.Info;
         }
@@ -764,7 +764,7 @@ namespace DhDbData
             }
           }
 
-          DhDbOpdrachtLeesEigenschap Opdr = new DhDbOpdrachtLeesEigenschap(AoId, EigItemId, Forceer, Niveau);
+          AldeRenOpdrachtLeesEigenschap Opdr = new AldeRenOpdrachtLeesEigenschap(AoId, EigItemId, Forceer, Niveau);
           DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(Opdr, DbPartitie, DbpGroep);
           return Opdr.Info;
         }
@@ -870,8 +870,8 @@ namespace DhDbData
             }
           }
 
-          DhDbOpdrachtLeesLijstEigenschap Opdr = 
-            new DhDbOpdrachtLeesLijstEigenschap(AoId, EigItemId, AlleenZoekbareEigs, InclusiefFlexData, Niveau);
+          AldeRenOpdrachtLeesLijstEigenschap Opdr = 
+            new AldeRenOpdrachtLeesLijstEigenschap(AoId, EigItemId, AlleenZoekbareEigs, InclusiefFlexData, Niveau);
           DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(Opdr, DbPartitie, DbpGroep);
           return Opdr.InfoLijst;
         }

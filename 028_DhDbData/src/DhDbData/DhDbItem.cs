@@ -189,7 +189,7 @@ namespace DhDbData
             DhDbLog.LogAssert(this.ItemType != 0, "ITEM_CONCONS_ITPONBEP");
             bool flag = (this.ItemType == DhDbItemType.Eigenschap) || (this.ItemType == DhDbItemType.Eis);
             bool flag2 = (this.ItemType == DhDbItemType.Opbouw) || (this.ItemType == DhDbItemType.VrijeRelatie);
-            DhDbObjectType dhObject = DhDbDictionary.ObjectType(this.KlasseId);
+            DhDbObjectType dhObject = AldeRenDictionary.ObjectType(this.KlasseId);
             if (dhObject == null)
             {
                 throw new DhDbException("ITEM_CONCONS_KLASSE1", DhDbLogSeverity.Error, string.Concat(new object[] { "Item [", this.Naam, "]{", this.Id.ToString(), "} heeft onbekende KlasseId: ", this.KlasseId.ToString() }), null);
@@ -201,7 +201,7 @@ namespace DhDbData
             if (!flag3)
             {
                 int key = dhObject.BOTIndex;
-                dhObject = DhDbDictionary.ObjectType(key);
+                dhObject = AldeRenDictionary.ObjectType(key);
                 if (dhObject == null)
                 {
                     throw new DhDbException("ITEM_CONCONS_KLASSE2", DhDbLogSeverity.Error, string.Concat(new object[] { "Item [", this.Naam, "]{", this.Id.ToString(), "} heeft onbekende Bot: nr=", key.ToString() }), null);
@@ -298,7 +298,7 @@ namespace DhDbData
         {
             try
             {
-                DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbData.Opdrachten.Item.DhDbOpdrachtVoegAlleToeItem(VoorDoItems), DbPartitie);
+                DhDbKluis2Manager.VoerOpdrachtUitVoorDbp(new DhDbData.Opdrachten.Item.AldeRenOpdrachtVoegAlleToeItem(VoorDoItems), DbPartitie);
             }
             catch (Exception exception)
             {
@@ -426,7 +426,7 @@ namespace DhDbData
                     {
                         return partitie.MemDbpManager.ItemSet.BestaatDoorUser(ItemId);
                     }
-                    DhDbData.Opdrachten.Item.DhDbOpdrachtBestaatItem item = new DhDbData.Opdrachten.Item.DhDbOpdrachtBestaatItem(ItemId, Forceer, InFysiekeDb, Niveau);
+                    DhDbData.Opdrachten.Item.AldeRenOpdrachtBestaatItem item = new DhDbData.Opdrachten.Item.AldeRenOpdrachtBestaatItem(ItemId, Forceer, InFysiekeDb, Niveau);
                     DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(item, partitie, groep);
                     return item.Info;
                 }
@@ -499,7 +499,7 @@ namespace DhDbData
                     {
                         return partitie.MemDbpManager.ItemSet.LeesDoorUser(ItemIdOfVolgNr);
                     }
-                    DhDbData.Opdrachten.Item.DhDbOpdrachtLeesItem item = new DhDbData.Opdrachten.Item.DhDbOpdrachtLeesItem(ItemIdOfVolgNr, Forceer, Niveau);
+                    DhDbData.Opdrachten.Item.AldeRenOpdrachtLeesItem item = new DhDbData.Opdrachten.Item.AldeRenOpdrachtLeesItem(ItemIdOfVolgNr, Forceer, Niveau);
                     DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(item, partitie, groep);
                     return item.Info;
                 }

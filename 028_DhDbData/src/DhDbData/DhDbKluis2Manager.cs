@@ -2014,7 +2014,7 @@ namespace DhDbData
                 try
                 {
                     CheckRandvoorwaarden(true, "dump databasepartitie");
-                    DhDbInstantieerLib.DumpDbPartitie(ZPid, InclItems, InclEigs);
+                    AldeRenInstantieerLib.DumpDbPartitie(ZPid, InclItems, InclEigs);
                 }
                 catch (Exception e)
                 {
@@ -2142,7 +2142,7 @@ namespace DhDbData
         /// Runs an order on one known partition. A null partition would fall through to the group
         /// path with a null group.
         /// </summary>
-        internal static void VoerOpdrachtUitVoorDbp(DhDbOpdracht Opdracht, DhDbDBPartitie DbPartitie)
+        internal static void VoerOpdrachtUitVoorDbp(AldeRenOpdracht Opdracht, DhDbDBPartitie DbPartitie)
         {
             DhDbLog.LogAssert(DbPartitie != null, "DTKLMAN_VOPDUITDBP_NODBP");
 
@@ -2153,7 +2153,7 @@ namespace DhDbData
         /// Exactly one of DbPartitie and DbPartitieGroep is used. A non-null partition wins, and
         /// the group is then ignored.
         /// </summary>
-        internal static void VoerOpdrachtUitVoorDbpSpec(DhDbOpdracht Opdracht, DhDbDBPartitie DbPartitie,
+        internal static void VoerOpdrachtUitVoorDbpSpec(AldeRenOpdracht Opdracht, DhDbDBPartitie DbPartitie,
                                                                 DhDbDBPartitieGroep DbPartitieGroep)
         {
             DhDbLog.LogTrace("DTKLMAN_VOPDUITDBPS_VOPDUIT", DhDbLogSeverity.Debug, "Uitvoeren opdracht");
@@ -2214,7 +2214,7 @@ namespace DhDbData
             Opdracht.Beeindig();
         }
 
-        private static void VoerOpdrachtUitVoor1Dbp(DhDbOpdracht Opdracht, DhDbDBPartitie DBP, string NivoStr)
+        private static void VoerOpdrachtUitVoor1Dbp(AldeRenOpdracht Opdracht, DhDbDBPartitie DBP, string NivoStr)
         {
             DhDbLog.LogTrace("DTKLMAN_VOPDUIT1DBP_BEWDBP", DhDbLogSeverity.Debug, "DbPartitie bewerken door opdracht,nivo=" +
                 NivoStr + " DBP=" + DBP.LogTag);
@@ -2229,7 +2229,7 @@ namespace DhDbData
             // order type still runs.
             if (DBP.MagAlleenLezen)
             {
-                if (Opdracht is DhDbOpdrachtVoegToe || Opdracht is DhDbOpdrachtWijzig || Opdracht is DhDbOpdrachtVerwijder)
+                if (Opdracht is AldeRenOpdrachtVoegToe || Opdracht is AldeRenOpdrachtWijzig || Opdracht is AldeRenOpdrachtVerwijder)
                 {
                     throw new DhDbException("DTKLMAN_VOPDUIT1DBP_NOMUTAT", DhDbLogSeverity.Fout,
                         "Databasepartitie mag niet gemuteerd worden, nivo=" + NivoStr + " DBP=" + DBP.LogTag, null);

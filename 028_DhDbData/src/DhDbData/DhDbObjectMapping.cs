@@ -6,12 +6,8 @@ using DorviNo;
 using ValleZa;
 
 using DhDbData.MemoryDb;
-using DhDbData.Traceren;
-using DhDbData.Klanten;
 using LorsaLin;
 using DhDbData.Info;
-using DhDbData.GeavanceerdeInstellingen;
-using DhDbData.Selecties;
 using DhDbData.Kluis2;
 
 namespace DhDbData

@@ -92,7 +92,7 @@ namespace DhDbData
         /// <summary>
         ///     Maak een record op basis van een opbouwrelatie-record
         /// </summary>
-        internal DhDbOpbouwRelatie(DhDbOpbouwRelatieRec OrRec)
+        internal DhDbOpbouwRelatie(AldeRenOpbouwRelatieRec OrRec)
         {
             this.BovenObjectId = OrRec.BovenObjectId;
             this.OpbouwItemId = OrRec.OpbouwItemId;
@@ -288,7 +288,7 @@ namespace DhDbData
                         return Partitie.MemDbpManager.OpbouwRelatieSet.BestaatDoorUser(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
                     }
 
-                    DhDbOpdrachtBestaatOpbouwRelatie Opdracht = new DhDbOpdrachtBestaatOpbouwRelatie(BovenObjectId, OpbouwItemId, OnderBouwobjectId, Forceer, InFysiekeDb, Niveau);
+                    AldeRenOpdrachtBestaatOpbouwRelatie Opdracht = new AldeRenOpdrachtBestaatOpbouwRelatie(BovenObjectId, OpbouwItemId, OnderBouwobjectId, Forceer, InFysiekeDb, Niveau);
 
                     DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(Opdracht, Partitie, Groep);
 
@@ -450,7 +450,7 @@ namespace DhDbData
                         return Partitie.MemDbpManager.OpbouwRelatieSet.LeesLijstDoorUser(BovenObjectId, ItemSpec, OnderBouwobjectId);
                     }
 
-                    DhDbOpdrachtLeesLijstOpbouwRelatie Opdracht = new DhDbOpdrachtLeesLijstOpbouwRelatie(BovenObjectId, ItemSpec, OnderBouwobjectId, Niveau);
+                    AldeRenOpdrachtLeesLijstOpbouwRelatie Opdracht = new AldeRenOpdrachtLeesLijstOpbouwRelatie(BovenObjectId, ItemSpec, OnderBouwobjectId, Niveau);
 
                     DhDbKluis2Manager.VoerOpdrachtUitVoorDbpSpec(Opdracht, Partitie, Groep);
 

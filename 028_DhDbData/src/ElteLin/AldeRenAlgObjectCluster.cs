@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using DorviNo;
 using ValleZa;
-using ElteLin.Info;
-using ElteLin.Kluis2;
+using DhDbData.Info;
+using DhDbData.Kluis2;
 using System.Runtime.InteropServices;
 
-namespace ElteLin
+namespace DhDbData
 {
   /// <summary>
   /// Retired cluster type: every constructor and operation only logs a failed assertion under its
@@ -16,7 +16,7 @@ namespace ElteLin
     {
     public Guid Id;
     public string Naam;
-    public AldeRenAlgObjectClusterType AlgObjectClusterType;
+    public DhDbAlgObjectClusterType AlgObjectClusterType;
 
     private const string TypeTag = "AOC";
 
@@ -26,52 +26,52 @@ namespace ElteLin
     /// defaults.
     /// </summary>
     [Obsolete("Deze class is niet in gebruik")]
-    public AldeRenAlgObjectCluster() { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_001"); }
+    public AldeRenAlgObjectCluster() { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_001"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public AldeRenAlgObjectCluster(Guid id, string naam, AldeRenAlgObjectClusterType algobjectclustertype) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_002"); }
+    public AldeRenAlgObjectCluster(Guid id, string naam, DhDbAlgObjectClusterType algobjectclustertype) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_002"); }
     [Obsolete("Deze class is niet in gebruik")]
-    internal AldeRenAlgObjectCluster(MemoryDb.AldeRenAlgObjectClusterRec AocRec) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_003"); }
+    internal AldeRenAlgObjectCluster(MemoryDb.AldeRenAlgObjectClusterRec AocRec) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_003"); }
 
     [Obsolete("Deze class is niet in gebruik")]
-    public static void VoegToe(AldeRenAlgObjectCluster o) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_004"); }
+    public static void VoegToe(AldeRenAlgObjectCluster o) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_004"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public static void VoegToe(AldeRenAlgObjectCluster o, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_005"); }
+    public static void VoegToe(AldeRenAlgObjectCluster o, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_005"); }
     [Obsolete("Deze class is niet in gebruik")]
-    internal static void VoegAlleToe(AldeRenDBPartitie Database) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_006"); }
+    internal static void VoegAlleToe(DhDbDBPartitie Database) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_006"); }
 
     [Obsolete("Deze class is niet in gebruik")]
-    public static void Wijzig(AldeRenAlgObjectCluster o) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_007"); }
+    public static void Wijzig(AldeRenAlgObjectCluster o) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_007"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public static void Wijzig(AldeRenAlgObjectCluster o, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_008"); }
+    public static void Wijzig(AldeRenAlgObjectCluster o, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_008"); }
     [Obsolete("Deze class is niet in gebruik")]
-    private static void WijzigGeneriek(AldeRenAlgObjectCluster o, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_009"); }
+    private static void WijzigGeneriek(AldeRenAlgObjectCluster o, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_009"); }
     
     [Obsolete("Deze class is niet in gebruik")]
-    public static void Verwijder(Guid id) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_010"); }
+    public static void Verwijder(Guid id) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_010"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public static void Verwijder(Guid id, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_011"); }
+    public static void Verwijder(Guid id, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_011"); }
     
     [Obsolete("Deze class is niet in gebruik")]
-    public static bool Bestaat(Guid id) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_012"); return false; }
+    public static bool Bestaat(Guid id) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_012"); return false; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static bool Bestaat(Guid id, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_013"); return false; }
+    public static bool Bestaat(Guid id, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_013"); return false; }
     [Obsolete("Deze class is niet in gebruik")]
-    private static bool BestaatIntern(Guid id, byte niveau, bool InFysiekeDb) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_014"); return false; }
+    private static bool BestaatIntern(Guid id, byte niveau, bool InFysiekeDb) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_014"); return false; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static AldeRenLocatieInfo Bestaat(Guid id, bool forceer) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_015"); return null; }
+    public static DhDbLocatieInfo Bestaat(Guid id, bool forceer) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_015"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static AldeRenLocatieInfo Bestaat(Guid id, bool forceer, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_016"); return null; }
+    public static DhDbLocatieInfo Bestaat(Guid id, bool forceer, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_016"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    private static AldeRenLocatieInfo BestaatIntern(Guid id, bool forceer, byte niveau, bool InFysiekeDb) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_017"); return null; }
+    private static DhDbLocatieInfo BestaatIntern(Guid id, bool forceer, byte niveau, bool InFysiekeDb) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_017"); return null; }
     
     [Obsolete("Deze class is niet in gebruik")]
-    public static AldeRenInfoAlgObjectCluster Lees(Guid id, bool forceer) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_018"); return null; }
+    public static DhDbInfoAlgObjectCluster Lees(Guid id, bool forceer) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_018"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static AldeRenInfoAlgObjectCluster Lees(Guid id, bool forceer, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_019"); return null; }
+    public static DhDbInfoAlgObjectCluster Lees(Guid id, bool forceer, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_019"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static List<AldeRenInfoAlgObjectCluster> LeesLijst(AldeRenAlgObjectClusterType algObjClusType) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_020"); return null; }
+    public static List<DhDbInfoAlgObjectCluster> LeesLijst(DhDbAlgObjectClusterType algObjClusType) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_020"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static List<AldeRenInfoAlgObjectCluster> LeesLijst(AldeRenAlgObjectClusterType algObjClusType, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_021"); return null; }
+    public static List<DhDbInfoAlgObjectCluster> LeesLijst(DhDbAlgObjectClusterType algObjClusType, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUS_ALLFUNC_021"); return null; }
 
     private static string IdString(Guid Id) { return IdString(Id, null); }
     /// <summary>
@@ -81,7 +81,7 @@ namespace ElteLin
     private static string IdString(Guid Id, string Naam)
       {
       string n = (Naam == null) ? string.Empty : ("[" + Naam + "]");
-      return "AOC " + n + ElteLinManager.Guid2String(Id);
+      return "AOC " + n + DhDbDataManager.Guid2String(Id);
       }
     private string IdString() { return IdString(Id, Naam); }
     }

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using DorviNo;
 using ValleZa;
-using ElteLin.Info;
-using ElteLin.Kluis2;
+using DhDbData.Info;
+using DhDbData.Kluis2;
 using System.Runtime.InteropServices;
 
-namespace ElteLin
+namespace DhDbData
 {
   /// <summary>
   /// Retired relation type between a cluster and an object: every member only logs a failed
@@ -20,42 +20,42 @@ namespace ElteLin
     private const string TypeTag = "AOCR";
 
     [Obsolete("Deze class is niet in gebruik")]
-    public AldeRenAlgObjectClusterRelatie() { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_001"); }
+    public AldeRenAlgObjectClusterRelatie() { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_001"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public AldeRenAlgObjectClusterRelatie(Guid algObjectClusterId, Guid algObjectId) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_002"); }
+    public AldeRenAlgObjectClusterRelatie(Guid algObjectClusterId, Guid algObjectId) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_002"); }
     [Obsolete("Deze class is niet in gebruik")]
-    internal AldeRenAlgObjectClusterRelatie(MemoryDb.AldeRenAlgObjectClusterRelatieRec AocrRec) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_003"); }
+    internal AldeRenAlgObjectClusterRelatie(MemoryDb.AldeRenAlgObjectClusterRelatieRec AocrRec) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_003"); }
 
     
     [Obsolete("Deze class is niet in gebruik")]
-    public static void VoegToe(AldeRenAlgObjectClusterRelatie o) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_004"); }
+    public static void VoegToe(AldeRenAlgObjectClusterRelatie o) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_004"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public static void VoegToe(AldeRenAlgObjectClusterRelatie o, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_005"); }
+    public static void VoegToe(AldeRenAlgObjectClusterRelatie o, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_005"); }
     [Obsolete("Deze class is niet in gebruik")]
-    internal static void VoegAlleToe(AldeRenDBPartitie Database) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_006"); }
+    internal static void VoegAlleToe(DhDbDBPartitie Database) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_006"); }
 
     [Obsolete("Deze class is niet in gebruik")]
-    public static void Verwijder(Guid algObjectClusterId, Guid algObjectId) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_007"); }
+    public static void Verwijder(Guid algObjectClusterId, Guid algObjectId) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_007"); }
     [Obsolete("Deze class is niet in gebruik")]
-    public static void Verwijder(Guid algObjectClusterId, Guid algObjectId, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_008"); }
+    public static void Verwijder(Guid algObjectClusterId, Guid algObjectId, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_008"); }
 
     [Obsolete("Deze class is niet in gebruik")]
-    public static bool Bestaat(Guid algObjectClusterId, Guid algObjectId) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_009"); return false; }
+    public static bool Bestaat(Guid algObjectClusterId, Guid algObjectId) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_009"); return false; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static bool Bestaat(Guid algObjectClusterId, Guid algObjectId, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_010"); return false; }
+    public static bool Bestaat(Guid algObjectClusterId, Guid algObjectId, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_010"); return false; }
     [Obsolete("Deze class is niet in gebruik")]
-    private static bool BestaatIntern(Guid algObjectClusterId, Guid algObjectId, byte niveau, bool InFysiekeDb) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_011"); return false; }
+    private static bool BestaatIntern(Guid algObjectClusterId, Guid algObjectId, byte niveau, bool InFysiekeDb) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_011"); return false; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static AldeRenLocatieInfo Bestaat(Guid algObjectClusterId, Guid algObjectId, bool forceer) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_012"); return null; }
+    public static DhDbLocatieInfo Bestaat(Guid algObjectClusterId, Guid algObjectId, bool forceer) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_012"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static AldeRenLocatieInfo Bestaat(Guid algObjectClusterId, Guid algObjectId, bool forceer, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_013"); return null; }
+    public static DhDbLocatieInfo Bestaat(Guid algObjectClusterId, Guid algObjectId, bool forceer, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_013"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    private static AldeRenLocatieInfo BestaatIntern(Guid algObjectClusterId, Guid algObjectId, bool forceer, byte niveau, bool InFysiekeDb) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_014"); return null; }
+    private static DhDbLocatieInfo BestaatIntern(Guid algObjectClusterId, Guid algObjectId, bool forceer, byte niveau, bool InFysiekeDb) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_014"); return null; }
 
     [Obsolete("Deze class is niet in gebruik")]
-    public static List<AldeRenInfoAlgObjectClusterRelatie> LeesLijst(Guid algObjectClusterId, Guid algObjectId) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_015"); return null; }
+    public static List<DhDbInfoAlgObjectClusterRelatie> LeesLijst(Guid algObjectClusterId, Guid algObjectId) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_015"); return null; }
     [Obsolete("Deze class is niet in gebruik")]
-    public static List<AldeRenInfoAlgObjectClusterRelatie> LeesLijst(Guid algObjectClusterId, Guid algObjectId, byte niveau) { AldeRenLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_016"); return null; }
+    public static List<DhDbInfoAlgObjectClusterRelatie> LeesLijst(Guid algObjectClusterId, Guid algObjectId, byte niveau) { DhDbLog.LogAssert(false, "ALGOBJCLUSREL_ALLFUNC_016"); return null; }
 
     /// <summary>
     /// The pair is the identity: cluster Guid, a vertical bar, then object Guid, after the "AOCR "
@@ -63,7 +63,7 @@ namespace ElteLin
     /// </summary>
     private static string IdString(Guid AlgObjectClusterId, Guid AlgObjectId)
       {
-      return "AOCR " + ElteLinManager.Guid2String(AlgObjectClusterId) + "|" + ElteLinManager.Guid2String(AlgObjectId);
+      return "AOCR " + DhDbDataManager.Guid2String(AlgObjectClusterId) + "|" + DhDbDataManager.Guid2String(AlgObjectId);
       }
     private string IdString() { return IdString(AlgObjectClusterId, AlgObjectId); }
     }

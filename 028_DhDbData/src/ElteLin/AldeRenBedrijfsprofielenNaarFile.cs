@@ -1,11 +1,11 @@
 using System;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
-using ElteLin.Kluis2;
+using DhDbData.MemoryDb;
+using DhDbData.Kluis2;
 using System.Runtime.InteropServices;
 
-namespace ElteLin
+namespace DhDbData
 {
   /// <summary>
   /// Writes every company-profile property text to its own HTML file in the log directory and, when
@@ -26,16 +26,16 @@ namespace ElteLin
     /// </summary>
     static AldeRenBedrijfsprofielenNaarFile()
       {
-      ElteLinManager.CheckInitialisatieIsGedaan();
+      DhDbDataManager.CheckInitialisatieIsGedaan();
       }
 
     /// <summary>
     /// Builds a reference-list property around a single document reference. It is added only when
     /// VOEG_FILEREF_EIGS_TOE is set; otherwise it is built and dropped.
     /// </summary>
-    private static void MaakFileRefEigenschapAan(AldeRenAlgObjectRec AoRec,
-                                                 AldeRenItemRec      FileRefItemRec,
-                                                 AldeRenEigenschapRec    FileRefIcEigRec,
+    private static void MaakFileRefEigenschapAan(DhDbAlgObjectRec AoRec,
+                                                 DhDbItemRec      FileRefItemRec,
+                                                 DhDbEigenschapRec    FileRefIcEigRec,
                                                  string           FileReferentie, 
                                                  Guid             ZPid)
       {
@@ -59,7 +59,7 @@ namespace ElteLin
       Flexdata += Flexdata2;
       Flexdata += @"</ArrayElementen></DhBasis.DhBasisObjectenLijst></DhObject.DhExterneReferentieLijst></Waarde></DhObject.DhItemEigenschap>";
 
-      AldeRenEigenschap EigenschapClass = new AldeRenEigenschap(AoRec.Id, 
+      DhDbEigenschap EigenschapClass = new DhDbEigenschap(AoRec.Id, 
                                                           FileRefItemRec.Id,
                                                           "<speciale viewer nodig>", 
                                                           FileRefIcEigRec.Classificaties, 
@@ -70,7 +70,7 @@ namespace ElteLin
                                                           null);
       if (VOEG_FILEREF_EIGS_TOE)
         {
-        AldeRenEigenschap.VoegToe(EigenschapClass, ZPid, 0);
+        DhDbEigenschap.VoegToe(EigenschapClass, ZPid, 0);
         }
       }
 
@@ -94,7 +94,7 @@ namespace ElteLin
       int IndexEind = Flexdata.IndexOf(XmlEind, IndexStart + XmlStart.Length);
       if (IndexEind < 0)
         {
-        throw new AldeRenException("BEDPRNRFL_STRFLXDT_ENDTAG", AldeRenLogSeverity.Error, "Flexdata bevat niet [" + XmlEind + "]", null);
+        throw new DhDbException("BEDPRNRFL_STRFLXDT_ENDTAG", DhDbLogSeverity.Error, "Flexdata bevat niet [" + XmlEind + "]", null);
         }
 
       return Flexdata.Substring(0, IndexStart) + Flexdata.Substring(IndexEind + XmlEind.Length);
@@ -116,7 +116,7 @@ namespace ElteLin
        int IndexEind = Flexdata.IndexOf(EndTag, StartPos);
        if (IndexEind < 0)
          {
-         throw new AldeRenException("BEDPRNRFL_FLXDSUBS_ENDTAG", AldeRenLogSeverity.Error, "Flexdata bevat niet [" + EndTag + "]", null);
+         throw new DhDbException("BEDPRNRFL_FLXDSUBS_ENDTAG", DhDbLogSeverity.Error, "Flexdata bevat niet [" + EndTag + "]", null);
          }
 
        return Flexdata.Substring(StartPos, IndexEind - StartPos);
@@ -128,7 +128,7 @@ namespace ElteLin
     /// </summary>
     public static void BedrijfsprofielenNaarFile(Guid ZPid)
       {
-      lock (ElteLinManager.LOCK_OBJECT)
+      lock (DhDbDataManager.LOCK_OBJECT)
         {
         BedrijfsprofielenNaarFileIntern(ZPid);
         }
@@ -137,85 +137,85 @@ namespace ElteLin
     private static void BedrijfsprofielenNaarFileIntern(Guid ZPid)
       {
       string sp = "[bedrijfsprofielen naar file]";
-      AldeRenLog.LogTrace("BEDPRNRFL_BDPRNRFL_START", AldeRenLogSeverity.Debug, "Start functie " + sp);
+      DhDbLog.LogTrace("BEDPRNRFL_BDPRNRFL_START", DhDbLogSeverity.Debug, "Start functie " + sp);
 
-      AldeRenLog.LogAssert(SLA_BEDRIJFSPROFIELEN_OP_IN_FILES, "BEDPRNRFL_BDPRNRFL_NOTALLOWD");
+      DhDbLog.LogAssert(SLA_BEDRIJFSPROFIELEN_OP_IN_FILES, "BEDPRNRFL_BDPRNRFL_NOTALLOWD");
 
       // The true argument is passed to the partition lookup; the export refuses to run while
       // search mode is active.
-      AldeRenMemDbpManager MemDbpManager   = AldeRenDBPartitieSet.GeefDatabasePartitie(ZPid, true).MemDbpManager;
+      DhDbMemDbpManager MemDbpManager   = DhDbDBPartitieSet.GeefDatabasePartitie(ZPid, true).MemDbpManager;
       if (MemDbpManager.ZOEKMODUS)
         {
-        throw new AldeRenException("BEDPRNRFL_BDPRNRFL_MEMDBZKMOD", AldeRenLogSeverity.Error, "Functie mag niet als MemoryDatabasePartitie-zoekmodus actief is voor de DB", null);
+        throw new DhDbException("BEDPRNRFL_BDPRNRFL_MEMDBZKMOD", DhDbLogSeverity.Error, "Functie mag niet als MemoryDatabasePartitie-zoekmodus actief is voor de DB", null);
         }
 
       // Adding properties to a partition backed by a bin file is refused before any file is
       // written.
       if (MemDbpManager.DBPartitie.Database.IsBinFile && VOEG_FILEREF_EIGS_TOE)
         {
-        throw new AldeRenException("BEDPRNRFL_BDPRNRFL_FIXMAGBINFL", AldeRenLogSeverity.Error, "Mag eigenschappen niet toevoegen als DB is een BinFile", null);
+        throw new DhDbException("BEDPRNRFL_BDPRNRFL_FIXMAGBINFL", DhDbLogSeverity.Error, "Mag eigenschappen niet toevoegen als DB is een BinFile", null);
         }
 
       if (GENEREER_HTML_FILES_LOCAAL)
         {
-        AldeRenLog.LogTrace("BEDPRNRFL_BDPRNRFL_MKFILES", AldeRenLogSeverity.Debug, "Zal bedrijfsprofielen-files aanmaken");
+        DhDbLog.LogTrace("BEDPRNRFL_BDPRNRFL_MKFILES", DhDbLogSeverity.Debug, "Zal bedrijfsprofielen-files aanmaken");
         }
       if (VOEG_FILEREF_EIGS_TOE)
         {
-        AldeRenLog.LogTrace("BEDPRNRFL_BDPRNRFL_MKEIGS", AldeRenLogSeverity.Debug, "Zal filereferentie-eigenschappen toevoegen");
+        DhDbLog.LogTrace("BEDPRNRFL_BDPRNRFL_MKEIGS", DhDbLogSeverity.Debug, "Zal filereferentie-eigenschappen toevoegen");
         }
 
       Guid BedrijfsprofielenItem = new Guid("D86ACAB6-F3E2-40DA-9B01-73082634F672");
       Guid FileRefItem           = new Guid("783D0F70-57E7-4BEF-9560-A3576AEB37C0");
 
-      string LogHtmlMap = AldeRenFiler.PathCombine(AldeRenFiler.GeefLogDirPad(), "bedrijfsprofielhtmlfiles\\");
+      string LogHtmlMap = DhDbFiler.PathCombine(DhDbFiler.GeefLogDirPad(), "bedrijfsprofielhtmlfiles\\");
       string FileRefDatMap = @"Data\Teksten\Bedrijven";
       int AantalFouten = 0;
       int AantalProfielen = 0;
 
-      AldeRenItemRec BpItemRec;
+      DhDbItemRec BpItemRec;
       MemDbpManager.ItemSet.DHash.TryGetValue(BedrijfsprofielenItem, out BpItemRec);
       if (null == BpItemRec)
         {
-        throw new AldeRenException("BEDPRNRFL_BDPRNRFL_NOITEM1", AldeRenLogSeverity.Fatal, "Bedrijfsprofiel-item met id " + BedrijfsprofielenItem.ToString() + " bestaat niet", null);
+        throw new DhDbException("BEDPRNRFL_BDPRNRFL_NOITEM1", DhDbLogSeverity.Fatal, "Bedrijfsprofiel-item met id " + BedrijfsprofielenItem.ToString() + " bestaat niet", null);
         }
       // Both items are checked by id and by name, so a database whose ids map to other items stops
       // here and not after writing files.
       if (BpItemRec.Naam != "bedrijfsprofiel")
         {
-        throw new AldeRenException("BEDPRNRFL_BDPRNRFL_ITEMNAAM1", AldeRenLogSeverity.Fatal, "Bedrijfsprofiel-item heeft naam [" + BpItemRec.Naam + "] ipv [bedrijfsprofiel]", null);
+        throw new DhDbException("BEDPRNRFL_BDPRNRFL_ITEMNAAM1", DhDbLogSeverity.Fatal, "Bedrijfsprofiel-item heeft naam [" + BpItemRec.Naam + "] ipv [bedrijfsprofiel]", null);
         }
 
-      AldeRenItemRec RefItemRec;
+      DhDbItemRec RefItemRec;
       MemDbpManager.ItemSet.DHash.TryGetValue(FileRefItem, out RefItemRec);
       if (null == RefItemRec)
         {
-        throw new AldeRenException("BEDPRNRFL_BDPRNRFL_NOITEM2", AldeRenLogSeverity.Fatal, "Bedrijfsprofiel-fileref-item met id " + FileRefItem.ToString() + " bestaat niet", null);
+        throw new DhDbException("BEDPRNRFL_BDPRNRFL_NOITEM2", DhDbLogSeverity.Fatal, "Bedrijfsprofiel-fileref-item met id " + FileRefItem.ToString() + " bestaat niet", null);
         }
       if (RefItemRec.Naam != "bedrijfsprofiel")
         {
-        throw new AldeRenException("BEDPRNRFL_BDPRNRFL_ITEMNAAM2", AldeRenLogSeverity.Fatal, "Bedrijfsprofiel-fileref-item heeft naam [" + RefItemRec.Naam + "] ipv [bedrijfsprofiel]", null);
+        throw new DhDbException("BEDPRNRFL_BDPRNRFL_ITEMNAAM2", DhDbLogSeverity.Fatal, "Bedrijfsprofiel-fileref-item heeft naam [" + RefItemRec.Naam + "] ipv [bedrijfsprofiel]", null);
         }
-      AldeRenEigenschapRec ReficEigRec = RefItemRec.ItemContainerEigenschap;
-      AldeRenLog.LogAssert(ReficEigRec != null, "BEDPRNRFL_BDPRNRFL_NOICEIG");
+      DhDbEigenschapRec ReficEigRec = RefItemRec.ItemContainerEigenschap;
+      DhDbLog.LogAssert(ReficEigRec != null, "BEDPRNRFL_BDPRNRFL_NOICEIG");
 
       //Map met bedrijfsprofiel-HTML-files aanmaken (indien nog niet bestaat)
       if (GENEREER_HTML_FILES_LOCAAL)
         {
-        AldeRenFiler.MaakZonodigDir(LogHtmlMap);
+        DhDbFiler.MaakZonodigDir(LogHtmlMap);
         }
 
       //Alle bedrijfsprofiel-EIGS langslopen
-      for (MemoryDb.AldeRenQueueItem qitem = BpItemRec.QOmvatObjecten.Next; qitem != qitem.QHead; qitem = qitem.Next)
+      for (MemoryDb.DhDbQueueItem qitem = BpItemRec.QOmvatObjecten.Next; qitem != qitem.QHead; qitem = qitem.Next)
         {
-        AldeRenEigenschapRec Eigs              = (AldeRenEigenschapRec)qitem.Data;
+        DhDbEigenschapRec Eigs              = (DhDbEigenschapRec)qitem.Data;
         // The owning object is taken from the head of the property's own owner queue.
-        AldeRenAlgObjectRec AoRec = (AldeRenAlgObjectRec)Eigs.QHoortBijAlgObject.QHead.Data;
+        DhDbAlgObjectRec AoRec = (DhDbAlgObjectRec)Eigs.QHoortBijAlgObject.QHead.Data;
         string           AoStr              = AoRec.MaakAlgObjStrMetType();
 
         //Verzamel flexdata van eigenschap
         string Flexdata = Eigs.FlexData;
-        AldeRenLog.LogAssert(Flexdata != null, "BEDPRNRFL_BDPRNRFL_FLEXNULL");
+        DhDbLog.LogAssert(Flexdata != null, "BEDPRNRFL_BDPRNRFL_FLEXNULL");
 
         try
           {
@@ -229,7 +229,7 @@ namespace ElteLin
           }
         catch (Exception ex)
           {
-          throw new AldeRenException("BEDPRNRFL_BDPRNRFL_FLEXDAT", AldeRenLogSeverity.Fatal, "Fout in flexdata van bedrijfsprofiel-eigenschap " + AoStr + "|" + BedrijfsprofielenItem.ToString(), ex);
+          throw new DhDbException("BEDPRNRFL_BDPRNRFL_FLEXDAT", DhDbLogSeverity.Fatal, "Fout in flexdata van bedrijfsprofiel-eigenschap " + AoStr + "|" + BedrijfsprofielenItem.ToString(), ex);
           }
 
         // Properties with no text are skipped and not counted; if a Waarde is set anyway, it is
@@ -238,7 +238,7 @@ namespace ElteLin
           {
           if (Eigs.Waarde != null)
             {
-            AldeRenLog.LogError("BEDPRNRFL_BDPRNRFL_WRDNOFLWRD", AldeRenLogSeverity.Fatal, "Bedrijfsprofiel-eigenschap heeft waarde maar niet in flexdata: " + AoStr + "|" + BedrijfsprofielenItem.ToString());
+            DhDbLog.LogError("BEDPRNRFL_BDPRNRFL_WRDNOFLWRD", DhDbLogSeverity.Fatal, "Bedrijfsprofiel-eigenschap heeft waarde maar niet in flexdata: " + AoStr + "|" + BedrijfsprofielenItem.ToString());
             }
           continue;
           }
@@ -249,7 +249,7 @@ namespace ElteLin
         if (Eigs.Waarde == null)
           {
           AantalFouten++;
-          AldeRenLog.LogError("BEDPRNRFL_BDPRNRFL_NOWRDFLWRD", AldeRenLogSeverity.Fatal, "Bedrijfsprofiel-eigenschap heeft geen waarde maar wel in flexdata: " + AoStr + "|" + BedrijfsprofielenItem.ToString());
+          DhDbLog.LogError("BEDPRNRFL_BDPRNRFL_NOWRDFLWRD", DhDbLogSeverity.Fatal, "Bedrijfsprofiel-eigenschap heeft geen waarde maar wel in flexdata: " + AoStr + "|" + BedrijfsprofielenItem.ToString());
           }
 
         //Vervang &#xD;&#xA; door <br/>
@@ -257,7 +257,7 @@ namespace ElteLin
 
         //HTML-file wegschrijven
         string HtmlFileNaam = @"Bedrijfsprofiel_" + AoRec.Id.ToString().ToLower() + ".html";
-        string HtmlFilePad = AldeRenFiler.PathCombine(LogHtmlMap, HtmlFileNaam);
+        string HtmlFilePad = DhDbFiler.PathCombine(LogHtmlMap, HtmlFileNaam);
         if (GENEREER_HTML_FILES_LOCAAL)
           {
           // Overwrites any earlier file for the same object. It uses the system ANSI code page,
@@ -278,7 +278,7 @@ namespace ElteLin
 
         // The reference uses a relative data path, not the log directory where the file was
         // actually written.
-        string DataFilePad = AldeRenFiler.PathCombine(FileRefDatMap, HtmlFileNaam);
+        string DataFilePad = DhDbFiler.PathCombine(FileRefDatMap, HtmlFileNaam);
         MaakFileRefEigenschapAan(AoRec, RefItemRec, ReficEigRec, DataFilePad, ZPid);
         }
 
@@ -286,10 +286,10 @@ namespace ElteLin
      // loop.
      if (AantalFouten > 0)
        {
-       AldeRenLog.LogError("BEDPRNRFL_BDPRNRFL_FAAL", AldeRenLogSeverity.Fatal, "Healtcheck faalt: " + sp + ",#fouten=" + AantalFouten.ToString());
+       DhDbLog.LogError("BEDPRNRFL_BDPRNRFL_FAAL", DhDbLogSeverity.Fatal, "Healtcheck faalt: " + sp + ",#fouten=" + AantalFouten.ToString());
        }
 
-      AldeRenLog.LogTrace("BEDPRNRFL_BDPRNRFL_FINISH", AldeRenLogSeverity.Debug, "Einde functie " + sp + " #eig=" + AantalProfielen.ToString());
+      DhDbLog.LogTrace("BEDPRNRFL_BDPRNRFL_FINISH", DhDbLogSeverity.Debug, "Einde functie " + sp + " #eig=" + AantalProfielen.ToString());
       }
     }
 }

@@ -513,7 +513,7 @@ namespace DhDbData.HealthChecks
                         // changed.
                         if (pVeldNaUitTeDelenCadCode == null && CADCODES_KAN_ECHT_AANVULLEN_IN_DB)
                         {
-                            pVeldNaUitTeDelenCadCode = DhDbData.Opdrachten.Eigenschap.DhDbOpdrachtVoegToeEigenschap.MaakGeparameteriseerdeDbCommando(HdhCommand, HC.MemDbpManager.IsMultiPartitieDb);
+                            pVeldNaUitTeDelenCadCode = DhDbData.Opdrachten.Eigenschap.AldeRenOpdrachtVoegToeEigenschap.MaakGeparameteriseerdeDbCommando(HdhCommand, HC.MemDbpManager.IsMultiPartitieDb);
                             ForceerCrash = true;
                         }
                     }

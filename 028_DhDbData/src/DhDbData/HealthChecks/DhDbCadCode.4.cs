@@ -398,7 +398,7 @@ internal partial class DhDbCadCode
             
             // Prepareer Command
             if (MagVullen && EigenschapVelden == null && CADCODES_KAN_ECHT_AANVULLEN_IN_DB) {
-                EigenschapVelden = DhDbOpdrachtVoegToeEigenschap.MaakGeparameteriseerdeDbCommando(Command, HC.MemDbpManager.IsMultiPartitieDb);
+                EigenschapVelden = AldeRenOpdrachtVoegToeEigenschap.MaakGeparameteriseerdeDbCommando(Command, HC.MemDbpManager.IsMultiPartitieDb);
                 // Once the database may be changed, the out flag is set so the caller can respond
                 // to a failure.
                 ForceerCrash = true;
@@ -441,10 +441,10 @@ internal partial class DhDbCadCode
                             string FlexdataX = FLEXDATA_HEAD + Hlpheader + FLEXDATA_TAIL;
                             DhDbEigenschap DhDbUserDefinedNieuweEigenschap = new DhDbEigenschap(PivotDo.Id,
                                 DotEigItem.Id, WoordStr, BuurEigRec.Classificaties, BuurEigRec.EigVlaggen, null, null, FlexdataX, null);
-                            DhDbOpdrachtVoegToeEigenschap.ParameteriseerDbCommando(DhDbUserDefinedNieuweEigenschap,
+                            AldeRenOpdrachtVoegToeEigenschap.ParameteriseerDbCommando(DhDbUserDefinedNieuweEigenschap,
                                 DhDbUserDefinedNieuweEigenschap.AlgObjectId, DhDbUserDefinedNieuweEigenschap.EigenschapItemId,
                                 EigenschapVelden, Command);
-                            DhDbOpdrachtVoegToeEigenschap.VoerDbCommandoUit(DB, Command);
+                            AldeRenOpdrachtVoegToeEigenschap.VoerDbCommandoUit(DB, Command);
                         }
                         AantGeVuldeGaten++;
                     }

@@ -1,10 +1,8 @@
 using LorsaLin;
 using DorviNo;
 using ValleZa;
-using DhDbData.Acties_Corvee;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
-using TorleVel;
 using System;
 using System.Collections;
 using System.IO;

@@ -488,7 +488,7 @@ namespace DhDbData.HealthChecks
                         for (DhDbQueueItem Qi3 = opbItemRel.QOmvatOpbouwRelaties.Next;
                             Qi3 != Qi3.QHead; Qi3 = Qi3.Next)
                             {
-                            DhDbAlgObjectRec OntsFrmAoRec = (DhDbAlgObjectRec) ((DhDbOpbouwRelatieRec)Qi3.Data).QHoortBijOnderBouwobject.QHead.Data;
+                            DhDbAlgObjectRec OntsFrmAoRec = (DhDbAlgObjectRec) ((AldeRenOpbouwRelatieRec)Qi3.Data).QHoortBijOnderBouwobject.QHead.Data;
                             DhDbAlgObjectRec BoInOpbRec = null;
                             if (OntsFrmAoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject || OntsFrmAoRec.AlgObjectType == DhDbAlgObjectType.SjabloonBouwobject)
                                 {
@@ -556,7 +556,7 @@ namespace DhDbData.HealthChecks
                         for (DhDbQueueItem Qi7 = opbItemRel.QOmvatOpbouwRelaties.Next;
                                 Qi7 != Qi7.QHead; Qi7 = Qi7.Next)
                             {
-                            DhDbAlgObjectRec OntsFrmAoRec = (DhDbAlgObjectRec)((DhDbOpbouwRelatieRec)Qi7.Data).QHoortBijOnderBouwobject.QHead.Data;
+                            DhDbAlgObjectRec OntsFrmAoRec = (DhDbAlgObjectRec)((AldeRenOpbouwRelatieRec)Qi7.Data).QHoortBijOnderBouwobject.QHead.Data;
                             DhDbAlgObjectRec BoInOpbRec = null;
                             if (OntsFrmAoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject || OntsFrmAoRec.AlgObjectType == DhDbAlgObjectType.SjabloonBouwobject)
                                 {
@@ -617,7 +617,7 @@ namespace DhDbData.HealthChecks
                         for (DhDbQueueItem Qi3 = opbItemRel.QOmvatOpbouwRelaties.Next;
                             Qi3 != Qi3.QHead; Qi3 = Qi3.Next)
                             {
-                            DhDbAlgObjectRec OntsFrmAoRec = (DhDbAlgObjectRec)((DhDbOpbouwRelatieRec)Qi3.Data).QHoortBijOnderBouwobject.QHead.Data;
+                            DhDbAlgObjectRec OntsFrmAoRec = (DhDbAlgObjectRec)((AldeRenOpbouwRelatieRec)Qi3.Data).QHoortBijOnderBouwobject.QHead.Data;
                             DhDbLog.LogAssert((OntsFrmAoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject || OntsFrmAoRec.AlgObjectType == DhDbAlgObjectType.SjabloonBouwobject),
                                 "CHARCHISU_TPRDVBED_AOTPUNDEROR");
 

@@ -7,7 +7,6 @@ using DorviNo;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
 using ValleZa;
-using TorleVel;
 #endregion namespaces
 namespace DhDbData.HealthChecks
 {/////////////////////////////////////////////////////////////////////////

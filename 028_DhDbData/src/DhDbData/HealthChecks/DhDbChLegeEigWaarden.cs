@@ -5,8 +5,6 @@ using DhDbData;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
 
-using DhDbKluisDatabase = DorviNo.DhDbDatabase;
-using DhDbQueueRoot = DhDbData.MemoryDb.DhDbQueueRoot;
 using DhDbQueueItem = DhDbData.MemoryDb.DhDbQueueItem;
 
 namespace DhDbData.HealthChecks

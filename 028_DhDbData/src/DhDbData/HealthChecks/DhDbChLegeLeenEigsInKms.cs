@@ -4,15 +4,12 @@ using System.Collections.Generic;
 using System.Data.Common;
 
 using LorsaLin;
-using TorleVel;
 using ValleZa;
 
 using DhDbData;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
 
-using DhDbKluisDatabase = DorviNo.DhDbDatabase;
-using DhDbQueueRoot = DhDbData.MemoryDb.DhDbQueueRoot;
 using DhDbQueueItem = DhDbData.MemoryDb.DhDbQueueItem;
 
 namespace DhDbData.HealthChecks

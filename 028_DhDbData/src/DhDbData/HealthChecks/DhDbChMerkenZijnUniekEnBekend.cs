@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using DorviNo;
-using DhDbData.Database;
 using DhDbData.Opdrachten;
 using DhDbData.MemoryDb;
 
@@ -759,7 +758,7 @@ namespace DhDbData.HealthChecks
                                 // 2-e niveau: de opbouwrelaties binnen het assortiment van het bedrijf
 
 
-                                DhDbOpbouwRelatieRec OpbouwRelatieBedrijfRecOpbRelRec = (DhDbOpbouwRelatieRec)qOpbOr.Data;
+                                AldeRenOpbouwRelatieRec OpbouwRelatieBedrijfRecOpbRelRec = (AldeRenOpbouwRelatieRec)qOpbOr.Data;
                                 DhDbAlgObjectRec BouwObjectOfKnijpFilterBouwObjectRec = (DhDbAlgObjectRec)OpbouwRelatieBedrijfRecOpbRelRec.QHoortBijOnderBouwobject.QHead.Data;
                                 string OnderAoStr = BouwObjectOfKnijpFilterBouwObjectRec.MaakAlgObjStrMetType();
 

@@ -4,7 +4,6 @@ using DorviNo;
 using ValleZa;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
-using DhDbData.BasisData;
 
 namespace DhDbData.HealthChecks
 {

@@ -5,7 +5,6 @@ using DorviNo;
 using ValleZa;
 using DhDbData.MemoryDb;
 using DhDbData.Kluis2;
-using DhDbData.BasisData;
 using DhDbData.Opdrachten;
 
 namespace DhDbData.HealthChecks

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ValleZa;
 using DorviNo;
 using DhDbData.MemoryDb;
-using DhDbData.ConversieInterfaces;
 
 namespace DhDbData.HealthChecks
 {

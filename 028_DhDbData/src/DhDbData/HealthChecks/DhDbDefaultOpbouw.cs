@@ -128,7 +128,7 @@ namespace DhDbData.HealthChecks
                     for (DhDbQueueItem qi = oiRec.QOmvatOpbouwRelaties.Next; qi != qi.QHead; qi = qi.Next)
                     {
                         aantRelatieGel++;
-                        DhDbOpbouwRelatieRec orRec = (DhDbOpbouwRelatieRec)qi.Data;
+                        AldeRenOpbouwRelatieRec orRec = (AldeRenOpbouwRelatieRec)qi.Data;
                         if (orRec.IsDefault)
                         {
                             aantDfltRelatie++;
@@ -184,7 +184,7 @@ namespace DhDbData.HealthChecks
         /// A default target must be a building object that is already a pure EBO, or a KFBO whose
         /// pinch of a building object leaves one. Any other type is an error.
         /// </summary>
-        private void CheckDefaultOrRec(DhDbOpbouwRelatieRec DefaultOrRec, string BovenAoStr, string ItemStr, ref int TotAantDefaultOrNaarBoEbo, ref int TotAantDefaultOrViaKfboNaarBoEbo, ref int AantError)
+        private void CheckDefaultOrRec(AldeRenOpbouwRelatieRec DefaultOrRec, string BovenAoStr, string ItemStr, ref int TotAantDefaultOrNaarBoEbo, ref int TotAantDefaultOrViaKfboNaarBoEbo, ref int AantError)
         {
             DhDbAlgObjectRec OpbouwObject = (DhDbAlgObjectRec)DefaultOrRec.QHoortBijOnderBouwobject.QHead.Data;
             string OpbouwObjectS = OpbouwObject.MaakAlgObjStrMetType();

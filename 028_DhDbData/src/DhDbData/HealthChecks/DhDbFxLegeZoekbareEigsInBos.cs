@@ -6,7 +6,6 @@ using DorviNo;
 using ValleZa;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
-using TorleVel;
 
 namespace DhDbData.HealthChecks {
   internal class DhDbFxLegeZoekbareEigsInBos {

@@ -255,8 +255,8 @@ namespace DhDbData.HealthChecks
           Guid OrVeldAlgObject = (Guid)QryResult[i][0];
           Guid OrVeldAoOnderObjectId = (Guid)QryResult[i][1];
           Guid OrVeldOirDb = (Guid)QryResult[i][2];
-          DhDbOpbouwRelatieKeyRec OrKey = new DhDbOpbouwRelatieKeyRec(OrVeldAlgObject, OrVeldAoOnderObjectId, OrVeldOirDb);
-          DhDbOpbouwRelatieRec Or;
+          AldeRenOpbouwRelatieKeyRec OrKey = new AldeRenOpbouwRelatieKeyRec(OrVeldAlgObject, OrVeldAoOnderObjectId, OrVeldOirDb);
+          AldeRenOpbouwRelatieRec Or;
           MemDbpManager.OpbouwRelatieSet.DHash.TryGetValue(OrKey, out Or);
           DhDbLog.LogAssert(Or != null, "VRWAOUFDB_CHAOZVUFDB_NOFNDOR");
           DhDbAlgObjectRec OnderAo = (DhDbAlgObjectRec)Or.QHoortBijOnderBouwobject.QHead.Data;

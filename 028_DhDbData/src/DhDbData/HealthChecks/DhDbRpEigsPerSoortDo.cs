@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ValleZa;
-using DhDbKleuren;
 using DhDbData.MemoryDb;
 using LorsaLin;
 using DorviNo;

@@ -853,7 +853,7 @@ namespace DhDbData.HealthChecks
 			DhDbLog.LogAssert(OirRec.QOmvatOpbouwRelaties != null, "RPFABPRESDAT_GRPOBJMDBBW_OIRNOOR");
 			for(DhDbQueueItem QItem = OirRec.QOmvatOpbouwRelaties.Next; QItem != QItem.QHead; QItem = QItem.Next)
 			{
-				DhDbOpbouwRelatieRec OrRec = (DhDbOpbouwRelatieRec)QItem.Data;
+				AldeRenOpbouwRelatieRec OrRec = (AldeRenOpbouwRelatieRec)QItem.Data;
 				VerwerkOrRecUitMemDb(OrRec, BedNmDoRec, IsHotBedNmDo, ref BedNmHeeftProductEbos, ref AantError);
 			}
 
@@ -884,7 +884,7 @@ namespace DhDbData.HealthChecks
 			}
 		}
 
-		private void VerwerkOrRecUitMemDb(DhDbOpbouwRelatieRec OrRec, DhDbAlgObjectRec BedNmDoRec,
+		private void VerwerkOrRecUitMemDb(AldeRenOpbouwRelatieRec OrRec, DhDbAlgObjectRec BedNmDoRec,
 			bool IsHotBedNmDo, ref bool BedNmHeeftProductEbos, ref int AantError)
 		{
 			DhDbAlgObjectRec ProductBoRec = (DhDbAlgObjectRec)OrRec.QHoortBijOnderBouwobject.QHead.Data;

@@ -7,7 +7,7 @@ using DhDbData.Kluis2;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
 using DhDbData.WebServicesIntern.InfraBodyStructures;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 using System.Text;
 using System.IO;
 

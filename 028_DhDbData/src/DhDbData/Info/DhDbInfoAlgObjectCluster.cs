@@ -11,6 +11,6 @@ namespace DhDbData.Info
     /// <summary>
     /// Record met opgevraagde informatie
     /// </summary>
-    public DhDbAlgObjectCluster Record;
+    public AldeRenAlgObjectCluster Record;
   }
 }

@@ -11,6 +11,6 @@ namespace DhDbData.Info
     /// <summary>
     /// Record met opgevraagde informatie
     /// </summary>
-    public DhDbAlgObjectClusterRelatie Record;
+    public AldeRenAlgObjectClusterRelatie Record;
   }
 }

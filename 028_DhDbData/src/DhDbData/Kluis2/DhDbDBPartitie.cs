@@ -4,7 +4,7 @@ using System.IO;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 using DhDbData.MemoryDb;
 using DhDbData;
 
@@ -1417,12 +1417,12 @@ namespace DhDbData.Kluis2
         private static Byte[] HaalPassendeDbpOpenOptiesOp(DhDbDatabase Database, UInt32 DbpVolgNr, Guid HPid, String DbpNaam)
         {
             Byte[] dbpOpenOpties = null;
-            List<DhDbConfig.sDhDbConditioneleOpties> optiesLijst = DhDbGlobals.DbpOpenOptiesLijst;
+            List<AldeRenConfig.sAldeRenConditioneleOpties> optiesLijst = DhDbGlobals.DbpOpenOptiesLijst;
             DhDbLog.LogAssert(optiesLijst != null, "DTKLDB_HPSDBPOOOP_FAAL");
             for (int ooidx = 0; ooidx < optiesLijst.Count; ooidx++)
             {
-                DhDbConfig.sDhDbConditioneleOpties condOpties = optiesLijst[ooidx];
-                DhDbConfig.DhDbConditieData[] condData = condOpties.ConditieDataRow;
+                AldeRenConfig.sAldeRenConditioneleOpties condOpties = optiesLijst[ooidx];
+                AldeRenConfig.AldeRenConditieData[] condData = condOpties.ConditieDataRow;
                 Boolean matcht = true;
                 if (condData != null)
                 {
@@ -1446,7 +1446,7 @@ namespace DhDbData.Kluis2
             }
             return dbpOpenOpties;
         }
-        private static Boolean EvalueerDbpOpenOptiesConditie(DhDbConfig.DhDbConditieData ConditieData,
+        private static Boolean EvalueerDbpOpenOptiesConditie(AldeRenConfig.AldeRenConditieData ConditieData,
             DhDbDatabase Database, UInt32 DbpVolgNr, Guid HPid, String DbpNaam)
         {
             Boolean matcht;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlServerCe;
 using System.Diagnostics;
-using DhDbKluis2Manager;
-using DhDbKluis2ManagerMessages;
+using static DhDbData.DhDbKluis2Manager;
 using DorviNo;
 using ValleZa;
-using DhDbData.Kluis2.DhDbDaos;
 using DhDbData.MemoryDb;
-using DhDbData.SqlServerCompact35;
 
 
 namespace DhDbData.Kluis2

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 using DorviNo;
 using ValleZa;
-using DhDbData.Kluis2.DhDbDaos;
 using DhDbData.MemoryDb;
-using DhDbData.SqlServerCompact35;
-using DhDbKluis2ManagerMessages;
 
 
 namespace DhDbData.Kluis2

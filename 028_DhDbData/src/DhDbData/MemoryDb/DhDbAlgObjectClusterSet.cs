@@ -20,7 +20,7 @@ namespace DhDbData.MemoryDb
         /// Maps each cluster Id to its record. Null until Init and again after Reset, so every
         /// member that touches it first asserts the set is initialised.
         /// </summary>
-        internal Dictionary<Guid, DhDbAlgObjectClusterRec> DHash;
+        internal Dictionary<Guid, AldeRenAlgObjectClusterRec> DHash;
         private bool Geinitialiseerd = false;
         internal DhDbMemDbpManager MemDbpManager;
 
@@ -44,7 +44,7 @@ namespace DhDbData.MemoryDb
         {
             DhDbLog.LogAssert(!Geinitialiseerd, "MDBAOCLUSST_INIT_ALINIT");
 
-            DHash = new Dictionary<Guid, DhDbAlgObjectClusterRec>(AantAlgObjectClusters);
+            DHash = new Dictionary<Guid, AldeRenAlgObjectClusterRec>(AantAlgObjectClusters);
 
             AlgObjectClusterTypeSet.Init();
 
@@ -66,7 +66,7 @@ namespace DhDbData.MemoryDb
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VOTO1_NOINIT");
 
-            DhDbAlgObjectClusterRec NieuweRec = new DhDbAlgObjectClusterRec(Velden, this, DbSoort);
+            AldeRenAlgObjectClusterRec NieuweRec = new AldeRenAlgObjectClusterRec(Velden, this, DbSoort);
 
             // Dictionary.Add throws on a duplicate Id, so a repeated Id in the initial data stops
             // the load instead of overwriting the earlier record.
@@ -83,34 +83,34 @@ namespace DhDbData.MemoryDb
             // fails inside the record constructor, and a duplicate Id makes Add throw.
             for (uint i = 0; i < AantAocRecs; i++)
             {
-                DhDbAlgObjectClusterRec NieuweRec = new DhDbAlgObjectClusterRec(BinR, true, null, MemDbpManager);
+                AldeRenAlgObjectClusterRec NieuweRec = new AldeRenAlgObjectClusterRec(BinR, true, null, MemDbpManager);
                 DHash.Add(NieuweRec.Id, NieuweRec);
             }
         }
 
 
         // DOOR USER
-        internal void VoegToeDoorUser(DhDbAlgObjectCluster AlgObjClus)
+        internal void VoegToeDoorUser(AldeRenAlgObjectCluster AlgObjClus)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser, "VoegToe AlgObjectCluster " + AlgObjClus.Id.ToString());
+            DhDbLog.LogTrace("MDBAOCLUSST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser, "VoegToe AlgObjectCluster " + AlgObjClus.Id.ToString());
             // After the first trace at the current level, the level is raised to Full for all
             // later calls, because the field is shared.
-            DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
+            AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VOTOUS_NOINIT");
 
 
-            DhDbAlgObjectClusterRec NieuweRec = new DhDbAlgObjectClusterRec(AlgObjClus, this);
+            AldeRenAlgObjectClusterRec NieuweRec = new AldeRenAlgObjectClusterRec(AlgObjClus, this);
             DHash.Add(NieuweRec.Id, NieuweRec);
         }
 
 
         // INIT: VOEGTOE ALGOBJECTCLUSTERRELATIE
-        internal DhDbQueueItem VoegToeAlgObjectClusterRelatieRec(DhDbAlgObjectClusterRelatieRec AocrRec)
+        internal DhDbQueueItem VoegToeAlgObjectClusterRelatieRec(AldeRenAlgObjectClusterRelatieRec AocrRec)
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VTAOCR_NOINIT");
 
-            DhDbAlgObjectClusterRec AOCRec;
+            AldeRenAlgObjectClusterRec AOCRec;
             // The owning cluster must already be loaded. Relations therefore have to be added
             // after all clusters, or the NOREC assert fires.
             DHash.TryGetValue(AocrRec.AlgObjectClusterId, out AOCRec);
@@ -122,10 +122,10 @@ namespace DhDbData.MemoryDb
 
         
         // VERIFIEER
-        internal void VerifieerVoegToeDoorUser(DhDbAlgObjectCluster AlgObjClus)
+        internal void VerifieerVoegToeDoorUser(AldeRenAlgObjectCluster AlgObjClus)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, "Verificatie VoegToe AlgObjectCluster " + AlgObjClus.Id.ToString());
-            DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, "Verificatie VoegToe AlgObjectCluster " + AlgObjClus.Id.ToString());
+            AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VVOTOUS_NOINIT");
 
@@ -145,16 +145,16 @@ namespace DhDbData.MemoryDb
             
         }
 
-        internal DhDbAlgObjectClusterRec VerifieerVerwijderDoorUser(Guid Id)
+        internal AldeRenAlgObjectClusterRec VerifieerVerwijderDoorUser(Guid Id)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, "Verificatie Verwijder AlgObjectCluster " + Id.ToString());
-            DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, "Verificatie Verwijder AlgObjectCluster " + Id.ToString());
+            AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VVERWUS_NOINIT");
 
 
             // Haal huidig record:
-            DhDbAlgObjectClusterRec AlgObjClusRec;
+            AldeRenAlgObjectClusterRec AlgObjClusRec;
             DHash.TryGetValue(Id, out AlgObjClusRec);
 
             
@@ -176,10 +176,10 @@ namespace DhDbData.MemoryDb
             return AlgObjClusRec;
         }
 
-        internal void VerwijderDoorUser(DhDbAlgObjectClusterRec AlgObjClusRec)
+        internal void VerwijderDoorUser(AldeRenAlgObjectClusterRec AlgObjClusRec)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, "Verwijder AlgObjectCluster " + AlgObjClusRec.Id.ToString());
-            DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, "Verwijder AlgObjectCluster " + AlgObjClusRec.Id.ToString());
+            AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VERWUS_NOINIT");
 
@@ -192,16 +192,16 @@ namespace DhDbData.MemoryDb
         }
 
 
-        internal DhDbAlgObjectClusterRec VerifieerWijzigDoorUser(DhDbAlgObjectCluster AlgObjClus)
+        internal AldeRenAlgObjectClusterRec VerifieerWijzigDoorUser(AldeRenAlgObjectCluster AlgObjClus)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_VWIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, "Verificatie Wijzig AlgObjectCluster " + AlgObjClus.Id.ToString());
-            DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_VWIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, "Verificatie Wijzig AlgObjectCluster " + AlgObjClus.Id.ToString());
+            AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_VWIJZUS_NOINIT");
 
 
             // Haal huidig record:
-            DhDbAlgObjectClusterRec AlgObjClusRec;
+            AldeRenAlgObjectClusterRec AlgObjClusRec;
             DHash.TryGetValue(AlgObjClus.Id, out AlgObjClusRec);
 
             
@@ -215,10 +215,10 @@ namespace DhDbData.MemoryDb
             return AlgObjClusRec;
         }
 
-        internal void WijzigDoorUser(DhDbAlgObjectClusterRec AlgObjClusRec, DhDbAlgObjectCluster AlgObjClus)
+        internal void WijzigDoorUser(AldeRenAlgObjectClusterRec AlgObjClusRec, AldeRenAlgObjectCluster AlgObjClus)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_WIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser, "Wijzig AlgObjectCluster " + AlgObjClus.Id.ToString());
-            DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_WIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser, "Wijzig AlgObjectCluster " + AlgObjClus.Id.ToString());
+            AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_WIJZUS_NOINIT");
 
@@ -251,13 +251,13 @@ namespace DhDbData.MemoryDb
 
         internal DhDbData.Info.DhDbInfoAlgObjectCluster LeesDoorUser(Guid Id)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_LEESUS_START", DhDbOpdrachtLees.TraceLevelMemDbDoorUser, "Lees AlgObjectCluster " + Id.ToString());
-            DhDbOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_LEESUS_START", AldeRenOpdrachtLees.TraceLevelMemDbDoorUser, "Lees AlgObjectCluster " + Id.ToString());
+            AldeRenOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_LEESUS_NOINIT");
 
 
-            DhDbAlgObjectClusterRec AlgObjClusRec;
+            AldeRenAlgObjectClusterRec AlgObjClusRec;
             DHash.TryGetValue(Id, out AlgObjClusRec);
 
             if (AlgObjClusRec == null)
@@ -270,8 +270,8 @@ namespace DhDbData.MemoryDb
 
         internal List<DhDbData.Info.DhDbInfoAlgObjectCluster> LeesLijstDoorUser(DhDbAlgObjectClusterType AlgObjClusType)
         {
-            DhDbLog.LogTrace("MDBAOCLUSST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser, "LeesLijst AlgObjectCluster: par=" + AlgObjClusType.ToString());
-            DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
+            DhDbLog.LogTrace("MDBAOCLUSST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser, "LeesLijst AlgObjectCluster: par=" + AlgObjClusType.ToString());
+            AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Full;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_LELYUS_NOINIT");
 
@@ -283,7 +283,7 @@ namespace DhDbData.MemoryDb
             {
                 Lijst = new List<DhDbData.Info.DhDbInfoAlgObjectCluster>(this.DHash.Count);
 
-                foreach (KeyValuePair<Guid, DhDbAlgObjectClusterRec> MapEntry in DHash)
+                foreach (KeyValuePair<Guid, AldeRenAlgObjectClusterRec> MapEntry in DHash)
                 {
                     DhDbData.Info.DhDbInfoAlgObjectCluster InfoAlgObjClus = AlgObjClusRec2InfoAlgObjClus(MapEntry.Value);
 
@@ -300,7 +300,7 @@ namespace DhDbData.MemoryDb
                 DhDbQueueItem Qi = AlgObjectClusterTypeSet.Verzameling[(int)AlgObjClusType].QOmvatAlgObjectClusters.Next;
                 for (; Qi != Qi.QHead; Qi = Qi.Next)
                 {
-                    DhDbData.Info.DhDbInfoAlgObjectCluster InfoAlgObjClus = AlgObjClusRec2InfoAlgObjClus((DhDbAlgObjectClusterRec)Qi.Data);
+                    DhDbData.Info.DhDbInfoAlgObjectCluster InfoAlgObjClus = AlgObjClusRec2InfoAlgObjClus((AldeRenAlgObjectClusterRec)Qi.Data);
                     Lijst.Add(InfoAlgObjClus);
                 }
             }
@@ -309,10 +309,10 @@ namespace DhDbData.MemoryDb
         }
 
 
-        private static DhDbData.Info.DhDbInfoAlgObjectCluster AlgObjClusRec2InfoAlgObjClus(DhDbAlgObjectClusterRec AlgObjClusRec)
+        private static DhDbData.Info.DhDbInfoAlgObjectCluster AlgObjClusRec2InfoAlgObjClus(AldeRenAlgObjectClusterRec AlgObjClusRec)
         {
             DhDbLog.LogAssert(false, "MDBAOCRST_AOCRR2IAOCR_CLANTUSED");
-            DhDbAlgObjectCluster AlgObjClus = null;
+            AldeRenAlgObjectCluster AlgObjClus = null;
 
             DhDbInfoAlgObjectCluster InfoAlgObjClus = new DhDbInfoAlgObjectCluster();
             InfoAlgObjClus.Record = AlgObjClus;
@@ -330,23 +330,23 @@ namespace DhDbData.MemoryDb
             // Sorteer verzameling op Id:
 
             uint Aant = (uint)DHash.Count;
-            List<DhDbAlgObjectClusterRec> LijstAocRec = new List<DhDbAlgObjectClusterRec>((int)Aant);
-            foreach (KeyValuePair<Guid, DhDbAlgObjectClusterRec> MapEntry in DHash)
+            List<AldeRenAlgObjectClusterRec> LijstAocRec = new List<AldeRenAlgObjectClusterRec>((int)Aant);
+            foreach (KeyValuePair<Guid, AldeRenAlgObjectClusterRec> MapEntry in DHash)
             {
-                DhDbAlgObjectClusterRec AocRec = MapEntry.Value;
+                AldeRenAlgObjectClusterRec AocRec = MapEntry.Value;
                 LijstAocRec.Add(AocRec);
             }
             DhDbLog.LogAssert(Aant == LijstAocRec.Count, "MDBAOCLUSST_BINWRI_AANTERR");
 
             // Sorting by Id is what lets BinMaakVerschilFile and BinVerwerkVerschilFile merge an
             // old and a new file in one forward pass.
-            Comparison<DhDbAlgObjectClusterRec> Compar = DhDbAlgObjectClusterRec.CompareAocs;
+            Comparison<AldeRenAlgObjectClusterRec> Compar = AldeRenAlgObjectClusterRec.CompareAocs;
             LijstAocRec.Sort(Compar);
 
             // Schrijf alle AlgObjectClusters gesorteerd op Id:
             for (int i = 0; i < LijstAocRec.Count; i++)
             {
-                DhDbAlgObjectClusterRec AocRec = LijstAocRec[i];
+                AldeRenAlgObjectClusterRec AocRec = LijstAocRec[i];
                 AocRec.BinWrite(BinW, DhDbBinFileActie.Opsomming, null, MemDbpManager);
             }
         }
@@ -357,8 +357,8 @@ namespace DhDbData.MemoryDb
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_BINMVF_NOINIT");
 
-            DhDbAlgObjectClusterRec AocRecOld = null;
-            DhDbAlgObjectClusterRec AocRecNew = null;
+            AldeRenAlgObjectClusterRec AocRecOld = null;
+            AldeRenAlgObjectClusterRec AocRecNew = null;
             uint IAocRecOld_InFile = 0;
             uint IAocRecNew_InFile = 0;
             bool Repeat = true;
@@ -371,14 +371,14 @@ namespace DhDbData.MemoryDb
                 // Haal record uit OldFile als nog records:
                 if ((AocRecOld == null) && (IAocRecOld_InFile < AantAocRecOld))
                 {
-                    AocRecOld = new DhDbAlgObjectClusterRec(BinROld, false, null, this.MemDbpManager);
+                    AocRecOld = new AldeRenAlgObjectClusterRec(BinROld, false, null, this.MemDbpManager);
                     IAocRecOld_InFile++;
                 }
 
                 // Haal record uit NewFile als nog records:
                 if ((AocRecNew == null) && (IAocRecNew_InFile < AantAocRecNew))
                 {
-                    AocRecNew = new DhDbAlgObjectClusterRec(BinRNew, false, null, this.MemDbpManager);
+                    AocRecNew = new AldeRenAlgObjectClusterRec(BinRNew, false, null, this.MemDbpManager);
                     IAocRecNew_InFile++;
                 }
 
@@ -461,7 +461,7 @@ namespace DhDbData.MemoryDb
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCLUSST_BINVVF_NOINIT");
 
-            DhDbAlgObjectClusterRec AocRecOld = null;
+            AldeRenAlgObjectClusterRec AocRecOld = null;
             uint IAocRecOld_InFile = 0;
             bool Repeat = true;
 
@@ -478,7 +478,7 @@ namespace DhDbData.MemoryDb
                 // Haal record uit OldFile als nog records:
                 if ((AocRecOld == null) && (IAocRecOld_InFile < AantAocRecOld))
                 {
-                    AocRecOld = new DhDbAlgObjectClusterRec(BinROld, false, null, this.MemDbpManager);
+                    AocRecOld = new AldeRenAlgObjectClusterRec(BinROld, false, null, this.MemDbpManager);
                     IAocRecOld_InFile++;
                 }
 
@@ -562,7 +562,7 @@ namespace DhDbData.MemoryDb
                     DhDbLog.LogAssert(DFileRecKop.Tabel == DhDbMemDbpTabellen.AlgObjectCluster, "MDBAOCLUSST_BINVVF_TABERR");
                     DhDbLog.LogAssert(DFileRecKop.Actie == DhDbBinFileActie.VoegToe, "MDBAOCLUSST_BINVVF_ACTERR");
 
-                    DhDbAlgObjectClusterRec AocRecNew = new DhDbAlgObjectClusterRec(BinRDelta, false, DFileRecKop, this.MemDbpManager);
+                    AldeRenAlgObjectClusterRec AocRecNew = new AldeRenAlgObjectClusterRec(BinRDelta, false, DFileRecKop, this.MemDbpManager);
                     AocRecNew.BinWrite(BinWNew, DhDbBinFileActie.Opsomming, null, this.MemDbpManager);
 
                     AantAocRecNew++;

@@ -81,7 +81,7 @@ namespace DhDbData.MemoryDb
         /// <param name="Command">SqlCeCommand object om de gegevens op te halen.</param>
         internal void LeesTabelInUitSqlServerCe(
             List<DhDbTabel>              DataModelTabellen,
-            DhDbTijdStatistiek           TijdStats,
+            AldeRenTijdStatistiek           TijdStats,
             DhDbKluisDatabase DB,
             SqlCeCommand                 Command)
         {
@@ -282,7 +282,7 @@ namespace DhDbData.MemoryDb
             UInt32             AantAlgObjectMetTechId,
             bool               VoorMemDbSegment,
             bool               GenereerOnzoekbareEigHash,
-            DhDbTijdStatistiek TijdStats)
+            AldeRenTijdStatistiek TijdStats)
         {
             UInt64 TechId = 0;
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_BINREA_NOINIT");
@@ -429,12 +429,12 @@ namespace DhDbData.MemoryDb
         internal void VoegToeDoorUser(DhDbAlgObject AlgObj, Guid Tid)
         {
             /**************************************************************/
-            DhDbLog.LogTrace("MDBAOBJST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser, DbTagMuteer + " VoegToe AlgObject " + AlgObj.Id.ToString());
+            DhDbLog.LogTrace("MDBAOBJST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser, DbTagMuteer + " VoegToe AlgObject " + AlgObj.Id.ToString());
 
             // Only the first call traces at the configured level; after that the level drops to
             // Statistics so that bulk mutations do not flood the log. The same holds for the other
             // *DoorUser methods.
-            DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VOTOUS_NOINIT");
 
@@ -478,7 +478,7 @@ namespace DhDbData.MemoryDb
             return AlgObjRec.QOmvatOpbouwItemRelaties.VoegAanQToe(OpbouwItemRelatieRec);
         }
 
-        internal DhDbQueueItem VoegToeOpbouwRelatieRec(DhDbOpbouwRelatieRec OpbouwRelatieRec)
+        internal DhDbQueueItem VoegToeOpbouwRelatieRec(AldeRenOpbouwRelatieRec OpbouwRelatieRec)
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VTORR_NOINIT");
 
@@ -524,7 +524,7 @@ namespace DhDbData.MemoryDb
             return AlgObjRec.QOmvatObjectMappings.VoegAanQToe(ObjectMappingRec);
         }
 
-        internal DhDbQueueItem VoegToeAlgObjectClusterRelatieRec(DhDbAlgObjectClusterRelatieRec AlgObjectClusterRelatieRec)
+        internal DhDbQueueItem VoegToeAlgObjectClusterRelatieRec(AldeRenAlgObjectClusterRelatieRec AlgObjectClusterRelatieRec)
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VTAOCR_NOINIT");
 
@@ -627,9 +627,9 @@ namespace DhDbData.MemoryDb
         internal void VerifieerVoegToeDoorUser(DhDbAlgObject AlgObj, bool StaInstantieToe, bool GerelateerdeObjectenMoetenBestaan)
         {
             /**************************************************************/
-            DhDbLog.LogTrace("MDBAOBJST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie VoegToe AlgObject " + AlgObj.Id.ToString());
+            DhDbLog.LogTrace("MDBAOBJST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie VoegToe AlgObject " + AlgObj.Id.ToString());
 
-            DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Statistics;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VVOTOUS_NOINIT");
 
@@ -734,9 +734,9 @@ namespace DhDbData.MemoryDb
         internal DhDbAlgObjectRec VerifieerVerwijderDoorUser(Guid /* AlgObject.Id */ Id, bool MetDeelobjectRelaties, bool GerelateerdeObjectenMogenNogBestaan)
         {
             /**************************************************************/
-            DhDbLog.LogTrace("MDBAOBJST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Verwijder AlgObject " + Id.ToString() + " MetDors=" + DhDbTools.Bool2String(MetDeelobjectRelaties));
+            DhDbLog.LogTrace("MDBAOBJST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Verwijder AlgObject " + Id.ToString() + " MetDors=" + DhDbTools.Bool2String(MetDeelobjectRelaties));
 
-            DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Statistics;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VVERWUS_NOINIT");
 
@@ -815,9 +815,9 @@ namespace DhDbData.MemoryDb
         internal void VerwijderDoorUser(DhDbAlgObjectRec AlgObjRec, bool MetDeelobjectRelaties)
         {
             string LogVar = AlgObjRec.MaakAlgObjStrMetType();
-            DhDbLog.LogTrace("MDBAOBJST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, DbTagMuteer + " Verwijder AlgObject " + LogVar + " MetDors=" + DhDbTools.Bool2String(MetDeelobjectRelaties));
+            DhDbLog.LogTrace("MDBAOBJST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, DbTagMuteer + " Verwijder AlgObject " + LogVar + " MetDors=" + DhDbTools.Bool2String(MetDeelobjectRelaties));
 
-            DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VERWUS_NOINIT");
 
@@ -859,9 +859,9 @@ namespace DhDbData.MemoryDb
         internal DhDbAlgObjectRec VerifieerWijzigDoorUser(DhDbAlgObject AlgObj, DhDbWijzigModusAlgObject WijzigModus, bool GerelateerdeObjectenMoetenBestaan)
         {
             /**************************************************************/
-            DhDbLog.LogTrace("MDBAOBJST_VWIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Wijzig AlgObject " + AlgObj.Id.ToString() + " WijzigModus=" + WijzigModus.ToString());
+            DhDbLog.LogTrace("MDBAOBJST_VWIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Wijzig AlgObject " + AlgObj.Id.ToString() + " WijzigModus=" + WijzigModus.ToString());
 
-            DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Statistics;
 
             // Controle
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_VWIJZUS_NOINIT");
@@ -1058,9 +1058,9 @@ namespace DhDbData.MemoryDb
         internal void WijzigDoorUser(DhDbAlgObjectRec AlgObjRec, DhDbAlgObject AlgObj, DhDbWijzigModusAlgObject WijzigModus)
         {
             /**************************************************************/
-            DhDbLog.LogTrace("MDBAOBJST_WIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser, DbTagMuteer + "Wijzig AlgObject " + AlgObj.Id.ToString() + " WijzigModus=" + WijzigModus.ToString());
+            DhDbLog.LogTrace("MDBAOBJST_WIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser, DbTagMuteer + "Wijzig AlgObject " + AlgObj.Id.ToString() + " WijzigModus=" + WijzigModus.ToString());
 
-            DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
 
             // Controle
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_WIJZUS_NOINIT");
@@ -1115,9 +1115,9 @@ namespace DhDbData.MemoryDb
                 DhDbLog.LogAssert(IdOfVolgNr is UInt32, "MDBAOBJST_LEESUS_KEYTP");
                 LogVar = ((UInt32)IdOfVolgNr).ToString();
             }
-            DhDbLog.LogTrace("MDBAOBJST_LEESUS_START", DhDbOpdrachtLees.TraceLevelMemDbDoorUser, DbTagLees + " Lees AlgObject " + LogVar);
+            DhDbLog.LogTrace("MDBAOBJST_LEESUS_START", AldeRenOpdrachtLees.TraceLevelMemDbDoorUser, DbTagLees + " Lees AlgObject " + LogVar);
 
-            DhDbOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
 
             
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOBJST_LEESUS_NOINIT");
@@ -1144,10 +1144,10 @@ namespace DhDbData.MemoryDb
         /// <returns>DhDbAlgObject uitvoer.</returns>
         internal List<DhDbData.Info.DhDbInfoAlgObject> LeesLijstDoorUser(Guid KlasseId, DhDbAlgObjectType AlgObjType, bool InclSynoniemen, bool InclFlexData)
         {
-            DhDbLog.LogTrace("MDBAOBJST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
+            DhDbLog.LogTrace("MDBAOBJST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
                              DbTagLees + " LeesLijst AlgObject: par=" + KlasseId.ToString() + "|" + AlgObjType.ToString() + "|" + InclSynoniemen.ToString() + "|" + InclFlexData.ToString());
 
-            DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
+            AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Statistics;
 
 
             // Controle

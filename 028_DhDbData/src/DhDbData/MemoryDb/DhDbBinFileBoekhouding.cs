@@ -172,7 +172,7 @@ namespace DhDbData.MemoryDb
       DhDbLog.LogAssert((ulong)MemDbpManager.AlgObjectSet.DHash.Count == NAlgObjectInMemDbSegment, "MDBBFBKHD_BINREA_NALGOBJ");
       // The item set holds the stored items plus DhDbDictionary.AantDots extra entries, so those
       // are added to the expected count.
-      DhDbLog.LogAssert((long)MemDbpManager.ItemSet.DHash.Count == NItem + DhDbDictionary.AantDots, "MDBBFBKHD_BINREA_NITEM");
+      DhDbLog.LogAssert((long)MemDbpManager.ItemSet.DHash.Count == NItem + AldeRenDictionary.AantDots, "MDBBFBKHD_BINREA_NITEM");
       DhDbLog.LogAssert((ulong)MemDbpManager.EigenschapSet.DHash.Count == n, "MDBBFBKHD_BINREA_NEIGMDB");
       DhDbLog.LogAssert((ulong)DhDbItemMappingSet.DHash.Count == NItemMappings, "MDBBFBKHD_BINREA_NITMMAP");
       DhDbLog.LogAssert((ulong)DhDbObjectMappingSet.DHash.Count == NObjectMappings, "MDBBFBKHD_BINREA_NOBJMAP");

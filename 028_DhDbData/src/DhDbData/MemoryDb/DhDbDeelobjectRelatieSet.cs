@@ -57,7 +57,7 @@ namespace DhDbData.MemoryDb
         */
 		internal void LeesTabelInUitSqlServerCe(
 			List<DhDbTabel> DataModelTabellen,
-			DhDbTijdStatistiek TijdStats, DhDbKluisDatabase DB,
+			AldeRenTijdStatistiek TijdStats, DhDbKluisDatabase DB,
 			SqlCeCommand Command, bool LeesTabellenOnGesorteerdIn)
 		{
 			TijdStats.Add("DeelobjectRelatie", 0);
@@ -352,11 +352,11 @@ namespace DhDbData.MemoryDb
 		/// </summary>
 		internal void VoegToeDoorUser(DhDbDeelobjectRelatie DoRel) 
 		{
-			DhDbLog.LogTrace("MDBDORST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser, 
+			DhDbLog.LogTrace("MDBDORST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser, 
 				DbTagMuteer + " VoegToe DeelobjectRelatie " + DoRel.BouwobjectId.ToString() + "|" + DoRel.DeelobjectItemId.ToString() + "|" + DoRel.DeelobjectId.ToString()); 
 			// The caller's trace level is used for the first call only. After that it is reset to
 			// Trace.
-			DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
         
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBDORST_VOTOUS_NOINIT");
 				
@@ -417,9 +417,9 @@ namespace DhDbData.MemoryDb
 		internal void VerifieerVoegToeDoorUser(DhDbDeelobjectRelatie DoObjRel, bool StaInstantieDorToe, bool GerelateerdeObjectenMoetenBestaan) 
 		{
 			string DorStr = DoObjRel.BouwobjectId.ToString() + "|" + DoObjRel.DeelobjectItemId.ToString() + "|" + DoObjRel.DeelobjectId.ToString();
-			DhDbLog.LogTrace("MDBDORST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, 
+			DhDbLog.LogTrace("MDBDORST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, 
 				DbTagMuteer + " Verificatie VoegToe DeelobjectRelatie " + DorStr);  
-			DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBDORST_VVOTOUS_NOINIT");
 
 			DhDbDeelobjectRelatieKeyRec DorKeyRec = new DhDbDeelobjectRelatieKeyRec(DoObjRel.BouwobjectId, DoObjRel.DeelobjectItemId, DoObjRel.DeelobjectId);
@@ -563,10 +563,10 @@ namespace DhDbData.MemoryDb
 		/// </summary>
 		internal List<DhDbInfoDeelobjectRelatie> LeesLijstDoorUser(System.Guid BouwobjectId, System.Guid DeelobjectItemId, System.Guid DeelobjectId)
 		{
-			DhDbLog.LogTrace("MDBDORST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser, 
+			DhDbLog.LogTrace("MDBDORST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser, 
 				DbTagLees + " LeesLijst DeelobjectRelatie: par=" + BouwobjectId.ToString() 
 				+ "|" + DeelobjectItemId.ToString() + "|" + DeelobjectId.ToString()); 
-			DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBDORST_LELYUS_NOINIT");
 			bool XboGekozen = (BouwobjectId != DhDbDataManager.WildCardGuid);
@@ -772,9 +772,9 @@ namespace DhDbData.MemoryDb
 			System.Guid BouwobjectId, System.Guid DeelobjectItemId, System.Guid DeelobjectId)
 		{
 			string DorStr = BouwobjectId.ToString() + "|" + DeelobjectItemId.ToString() + "|" + DeelobjectId.ToString();
-			DhDbLog.LogTrace("MDBDORST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, 
+			DhDbLog.LogTrace("MDBDORST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, 
 				DbTagMuteer + " Verificatie Verwijder DeelobjectRelatie " + DorStr);  
-			DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDDOBRST_VVERWUS_NOINIT");
 			DhDbDeelobjectRelatieKeyRec DorKeyRec = new DhDbDeelobjectRelatieKeyRec(BouwobjectId, DeelobjectItemId, DeelobjectId);
@@ -811,10 +811,10 @@ namespace DhDbData.MemoryDb
 		/// </summary>
 		internal void VerwijderDoorUser(DhDbDeelobjectRelatieRec DoRelRec) 
 		{
-			DhDbLog.LogTrace("MDBDORST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, 
+			DhDbLog.LogTrace("MDBDORST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, 
 				DbTagMuteer + " Verwijder DeelobjectRelatie " 
 				+ DoRelRec.BouwobjectId.ToString() + "|" + DoRelRec.DeelobjectItemId.ToString() + "|" + DoRelRec.DeelobjectId.ToString()); 
-			DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBDORST_VERWUS_NOINIT");
 

@@ -99,7 +99,7 @@ namespace DhDbData.MemoryDb
 		/// select text is unused. The record count must match COUNT(*) exactly, otherwise loading
 		/// stops.
 		/// </summary>
-		internal void LeesTabelInUitSqlServerCe(List<DhDbTabel> DataModelTabellen, DhDbTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, Boolean LeesTabellenOnGesorteerdIn, Boolean MemDbZoekModus, List<DhDbQueueItem> QItemList)
+		internal void LeesTabelInUitSqlServerCe(List<DhDbTabel> DataModelTabellen, AldeRenTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, Boolean LeesTabellenOnGesorteerdIn, Boolean MemDbZoekModus, List<DhDbQueueItem> QItemList)
 		{
 			TijdStats.Add("Eigenschap", 0);
 
@@ -330,10 +330,10 @@ namespace DhDbData.MemoryDb
 
 		internal void VoegToeDoorUser(DhDbEigenschap Eigenschap)
 		{
-			DhDbLog.LogTrace("MDBEIGST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser, DbTagMuteer+" VoegToe Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
+			DhDbLog.LogTrace("MDBEIGST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser, DbTagMuteer+" VoegToe Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
 			// After the first call the trace level is lowered, so only the first mutation is
 			// logged at the original level.
-			DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_VOTOUS_NOINIT");
 
@@ -381,8 +381,8 @@ namespace DhDbData.MemoryDb
 		}
 		internal void VerifieerVoegToeDoorUser(DhDbEigenschap Eigenschap, Boolean GerelateerdeObjectenMoetenBestaan, out Boolean OpTeSlaanInMemDb)
 		{
-			DhDbLog.LogTrace("MDBEIGST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer+" Verificatie VoegToe Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
-			DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer+" Verificatie VoegToe Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_VVOTOUS_NOINIT");
 
@@ -457,8 +457,8 @@ namespace DhDbData.MemoryDb
 		internal DhDbEigenschapRec VerifieerVerwijderDoorUser(Guid AlgObjectId, Guid EigenschapItemId, Boolean GerelateerdeObjectenMogenNogBestaan)
 		{
 			String EigIdStr	= AlgObjectId.ToString()+"|"+EigenschapItemId.ToString();
-			DhDbLog.LogTrace("MDBEIGST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer+" Verificatie Verwijder Eigenschap "+EigIdStr);
-			DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer+" Verificatie Verwijder Eigenschap "+EigIdStr);
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_VVERWUS_NOINIT");
 
@@ -517,8 +517,8 @@ namespace DhDbData.MemoryDb
 		}
 		internal void VerwijderDoorUser(DhDbEigenschapRec EigenschapRec)
 		{
-			DhDbLog.LogTrace("MDBEIGST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, DbTagMuteer+" Verwijder Eigenschap "+EigenschapRec.KeyString());
-			DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, DbTagMuteer+" Verwijder Eigenschap "+EigenschapRec.KeyString());
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_VERWUS_NOINIT");
 
@@ -532,8 +532,8 @@ namespace DhDbData.MemoryDb
 		}
 		internal DhDbEigenschapRec VerifieerWijzigDoorUser(DhDbEigenschap Eigenschap, Boolean GerelateerdeObjectenMoetenBestaan)
 		{
-			DhDbLog.LogTrace("MDBEIGST_VWIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer+" Verificatie Wijzig Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
-			DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_VWIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer+" Verificatie Wijzig Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
+			AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_VWIJZUS_NOINIT");
 
@@ -651,8 +651,8 @@ namespace DhDbData.MemoryDb
 		
 		internal void WijzigDoorUser(DhDbEigenschapRec EigenschapRec, DhDbEigenschap Eigenschap)
 		{
-			DhDbLog.LogTrace("MDBEIGST_WIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser, DbTagMuteer+" Wijzig Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
-			DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_WIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser, DbTagMuteer+" Wijzig Eigenschap "+Eigenschap.AlgObjectId+"|"+Eigenschap.EigenschapItemId);
+			AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_WIJZUS_NOINIT");
 
@@ -743,8 +743,8 @@ namespace DhDbData.MemoryDb
 		}
 		internal DhDbInfoEigenschap LeesDoorUser(Guid AlgObjectId, Guid EigenschapItemId, out Boolean GelezenUitMemDbOfBinFile)
 		{
-			DhDbLog.LogTrace("MDBEIGST_LEESUS_START", DhDbOpdrachtLees.TraceLevelMemDbDoorUser, DbTagLees+" Lees Eigenschap "+AlgObjectId+"|"+EigenschapItemId);
-			DhDbOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_LEESUS_START", AldeRenOpdrachtLees.TraceLevelMemDbDoorUser, DbTagLees+" Lees Eigenschap "+AlgObjectId+"|"+EigenschapItemId);
+			AldeRenOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_LEESUS_NOINIT");
 
@@ -792,8 +792,8 @@ namespace DhDbData.MemoryDb
 		}
 		internal List<DhDbInfoEigenschap> LeesLijstDoorUser(Guid AlgObjectId, Guid EigenschapItemId, Boolean AlleenZoekbareEigs, Boolean InclFlexData, out Boolean GelezenUitMemDbOfBinFile)
 		{
-			DhDbLog.LogTrace("MDBEIGST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser, DbTagLees+" LeesLijst Eigenschap: par="+AlgObjectId+"|"+EigenschapItemId+"|"+AlleenZoekbareEigs+"|"+InclFlexData);
-			DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+			DhDbLog.LogTrace("MDBEIGST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser, DbTagLees+" LeesLijst Eigenschap: par="+AlgObjectId+"|"+EigenschapItemId+"|"+AlleenZoekbareEigs+"|"+InclFlexData);
+			AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBEIGST_LELYUS_NOINIT");
 

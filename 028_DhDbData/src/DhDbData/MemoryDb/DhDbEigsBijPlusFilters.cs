@@ -244,7 +244,7 @@ namespace DhDbData.MemoryDb
             }
 
         //* Zoekopdracht uitvoeren vanuit opbouwpunt       *
-        internal void ZoekOpOpbouwRelatie(DhDbOpbouwRelatieRec OrRec)
+        internal void ZoekOpOpbouwRelatie(AldeRenOpbouwRelatieRec OrRec)
             {
             this.OpbouwPuntDeelOpdr.BovenObjectMetOpbouwId = OrRec.BovenObjectId;
             this.OpbouwPuntDeelOpdr.OpbouwItemId = OrRec.OpbouwItemId;
@@ -1047,7 +1047,7 @@ namespace DhDbData.MemoryDb
                     return;
                     }
 
-                DhDbOpbouwRelatieRec OrRec = (DhDbOpbouwRelatieRec)this.KfboRec.QOmvatOpbouwRelaties.Next.Data;
+                AldeRenOpbouwRelatieRec OrRec = (AldeRenOpbouwRelatieRec)this.KfboRec.QOmvatOpbouwRelaties.Next.Data;
                 this.EigsBijPlusFilters.ZoekOpOpbouwRelatie(OrRec);
 
                 this.VerwerkResultaatVanZoekOpdracht();

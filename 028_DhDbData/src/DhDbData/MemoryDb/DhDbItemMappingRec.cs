@@ -246,14 +246,14 @@ namespace DhDbData.MemoryDb
 
     internal static void VoegToeDoorUser(DhDbItemMapping ItemMap)
     {
-      DhDbLog.LogTrace("MDBIMAPST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser, "VoegToe ItemMapping " +
+      DhDbLog.LogTrace("MDBIMAPST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser, "VoegToe ItemMapping " +
         ItemMap.HoofdAlgObjectId.ToString () + "|" +
         ItemMap.HoofdEigenschapItemId.ToString () + "|" +
         ItemMap.MapAlgObjectId.ToString () + "|" +
         ItemMap.MapEigenschapItemId.ToString ());
       // Trace level is lowered after the first call, so only the first request of this kind is
       // logged at the caller's level.
-      DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Finest;
+      AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Finest;
 
       DhDbLog.LogAssert(Geinitialiseerd, "MDBIMAPST_VOTOUS_NOINIT");
 
@@ -306,12 +306,12 @@ namespace DhDbData.MemoryDb
       DhDbItemMappingKeyRec ItemMapKeyRec;
       DhDbEigenschapKeyRec EigKeyRec;
 
-      DhDbLog.LogTrace("MDBIMAPST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, "Verificatie VoegToe ItemMapping " +
+      DhDbLog.LogTrace("MDBIMAPST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, "Verificatie VoegToe ItemMapping " +
         ItemMap.HoofdAlgObjectId.ToString () + "|" +
         ItemMap.HoofdEigenschapItemId.ToString () + "|" +
         ItemMap.MapAlgObjectId.ToString () + "|" +
         ItemMap.MapEigenschapItemId.ToString ());
-      DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Finest;
+      AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Finest;
 
       DhDbLog.LogAssert(Geinitialiseerd, "MDBIMAPST_VVOTOUS_NOINIT");
 
@@ -354,12 +354,12 @@ namespace DhDbData.MemoryDb
       DhDbItemMappingKeyRec ItemMapKeyRec;
       DhDbItemMappingRec ItemMapRec;
 
-      DhDbLog.LogTrace("MDBIMAPST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, "Verificatie Verwijder ItemMapping " +
+      DhDbLog.LogTrace("MDBIMAPST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, "Verificatie Verwijder ItemMapping " +
         HoofdAlgObjectId.ToString () + "|" +
         HoofdEigenschapItemId.ToString () + "|" +
         MapAlgObjectId.ToString () + "|" +
         MapEigenschapItemId.ToString ());
-      DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Finest;
+      AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Finest;
 
       DhDbLog.LogAssert(Geinitialiseerd, "MDIMAPST_VVERWUS_NOINIT");
 
@@ -377,12 +377,12 @@ namespace DhDbData.MemoryDb
     internal static void VerwijderDoorUser(DhDbItemMappingRec ItemMapRec)
     {
 
-      DhDbLog.LogTrace("MDBIMAPST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, "Verwijder ItemMapping " +
+      DhDbLog.LogTrace("MDBIMAPST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, "Verwijder ItemMapping " +
         ItemMapRec.HoofdAlgObjectId.ToString () + "|" +
         ItemMapRec.HoofdEigenschapItemId.ToString () + "|" +
         ItemMapRec.MapAlgObjectId.ToString () + "|" +
         ItemMapRec.MapEigenschapItemId.ToString ());
-      DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Finest;
+      AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Finest;
 
       DhDbLog.LogAssert(Geinitialiseerd, "MDBIMAPST_VERWUS_NOINIT");
 
@@ -446,12 +446,12 @@ namespace DhDbData.MemoryDb
       bool AlleMapItId;
       List<DhDbData.Info.DhDbInfoItemMapping> LijstItemMaps;
 
-      DhDbLog.LogTrace("MDBIMAPST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser, "LeesLijst ItemMapping: par=" +
+      DhDbLog.LogTrace("MDBIMAPST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser, "LeesLijst ItemMapping: par=" +
         HoofdAlgObjectId.ToString () + "|" +
         HoofdEigenschapItemId.ToString () + "|" +
         MapAlgObjectId.ToString () + "|" +
         MapEigenschapItemId.ToString ());
-      DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Finest;
+      AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Finest;
 
       DhDbLog.LogAssert(Geinitialiseerd, "MDBIMAPST_LELYUS_NOINIT");
 

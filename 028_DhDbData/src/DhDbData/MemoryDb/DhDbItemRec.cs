@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using DorviNo;
 using LorsaLin;
-using TorleVel;
 
 namespace DhDbData.MemoryDb
   {
@@ -618,7 +617,7 @@ namespace DhDbData.MemoryDb
 
            if (HoortBijKlasse == null)
               {
-               DhDbObjectType ObjType = DhDbDictionary.ObjectType(KlasseId);
+               DhDbObjectType ObjType = AldeRenDictionary.ObjectType(KlasseId);
                if (ObjType == null)
                   throw new DhDbException("MDBITEMRC_MKITSTR_NOKLAS", DhDbLogSeverity.PrioNoodgeval,"Klasse met id {" + KlasseId.ToString() + "} bestaat niet in dictionary", null);
 

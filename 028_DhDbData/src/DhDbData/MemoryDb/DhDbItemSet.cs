@@ -165,7 +165,7 @@ namespace DhDbData.MemoryDb
 		}
 		internal void  LeesTabelInUitSqlServerCe(
 									List<DhDbTabel> DataModelTabellen,
-									DhDbTijdStatistiek TijdStats,
+									AldeRenTijdStatistiek TijdStats,
 									DhDbKluisDatabase DB,
 									SqlCeCommand Command
 								)
@@ -198,7 +198,7 @@ namespace DhDbData.MemoryDb
 			// DhDbDictionary.AantDots is added because the DOT Items are not in this count; they
 			// are created from the class records and already counted in VerwerktAantal.
 			int AantRecords = DB.QueryLeesScalarInt(Command)
-									+ DhDbDictionary.AantDots;
+									+ AldeRenDictionary.AantDots;
 
 			//
 			// Lees max VolgNr
@@ -210,7 +210,7 @@ namespace DhDbData.MemoryDb
 			int TeTraceren = TraceStapVolume;
 			// Starts at AantDots so that the DOT Items added before this read count toward the
 			// total.
-			int VerwerktAantal = DhDbDictionary.AantDots;
+			int VerwerktAantal = AldeRenDictionary.AantDots;
 
 			//
 			// Lees de Item-records in.
@@ -566,10 +566,10 @@ namespace DhDbData.MemoryDb
 
 		internal void VoegToeDoorUser(DhDbItem Item, Guid Tid)
 		{
-			DhDbLog.LogTrace("MDBITEMST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser,
 										DbTagMuteer + " VoegToe Item " + Item.Id);
 			// The first trace uses the level set by the caller, after which it is reset to Info.
-			DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_VOTOUS_NOINIT");
 
@@ -662,9 +662,9 @@ namespace DhDbData.MemoryDb
 
 		internal void VerifieerVoegToeDoorUser(DhDbItem Item)
 		{
-			DhDbLog.LogTrace("MDBITEMST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser,
 										DbTagMuteer + " Verificatie VoegToe Item " + Item.Id);
-			DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_VVOTOUS_NOINIT");
 
@@ -709,9 +709,9 @@ namespace DhDbData.MemoryDb
 
 		internal DhDbItemRec VerifieerVerwijderDoorUser(Guid Id)
 		{
-			DhDbLog.LogTrace("MDBITEMST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser,
 										DbTagMuteer + " Verificatie Verwijder Item " + Id);
-			DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_VVERWUS_NOINIT");
 
@@ -741,9 +741,9 @@ namespace DhDbData.MemoryDb
 		}
 		internal void VerwijderDoorUser(DhDbItemRec ItemRec)
 		{
-			DhDbLog.LogTrace("MDBITEMST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser,
 										DbTagMuteer + " Verwijder Item " + ItemRec.Id);
-			DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_VERWUS_NOINIT");
 
@@ -754,9 +754,9 @@ namespace DhDbData.MemoryDb
 
 		internal DhDbItemRec VerifieerWijzigDoorUser(DhDbItem Item)
 		{
-			DhDbLog.LogTrace("MDBITEMST_VWIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_VWIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser,
 										DbTagMuteer + " Verificatie Wijzig Item " + Item.Id);
-			DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_VWIJZUS_NOINIT");
 
@@ -870,9 +870,9 @@ namespace DhDbData.MemoryDb
 
 		internal void WijzigDoorUser(DhDbItemRec ItemRec, DhDbItem Item)
 		{
-			DhDbLog.LogTrace("MDBITEMST_WIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_WIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser,
 										DbTagMuteer + " Wijzig Item " + Item.Id);
-			DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_WIJZUS_NOINIT");
 			DhDbLog.LogAssert(ItemRec != null, "MDBITEMST_WIJZUS_NULL");
@@ -915,9 +915,9 @@ namespace DhDbData.MemoryDb
 				IdStr = ((ushort)IdOfVolgNr).ToString();
 			}
 
-			DhDbLog.LogTrace("MDBITEMST_LEESUS_START", DhDbOpdrachtLees.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_LEESUS_START", AldeRenOpdrachtLees.TraceLevelMemDbDoorUser,
 									DbTagLees + " Lees Item " + IdStr);
-			DhDbOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_LEESUS_NOINIT");
 
@@ -938,10 +938,10 @@ namespace DhDbData.MemoryDb
 
 		internal List<DhDbInfoItem> LeesLijstDoorUser(object ItemSpec)
 		{
-			DhDbLog.LogTrace("MDBITEMST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBITEMST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
 									DbTagLees + " LeesLijst Item: ItemSpec=["
 									+ ItemSpec + "]");
-			DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
+			AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Info;
 
 			DhDbLog.LogAssert(Geinitialiseerd, "MDBITEMST_LELYUS_NOINIT");
 
@@ -1159,7 +1159,7 @@ namespace DhDbData.MemoryDb
 		{
 			// Deelobject Items are not written to the binary file; the assert below expects
 			// exactly AantDots of them in DHash.
-			uint ArrLengte = (uint)(DHash.Count - DhDbDictionary.AantDots);
+			uint ArrLengte = (uint)(DHash.Count - AldeRenDictionary.AantDots);
 			List<DhDbItemRec> irl = new List<DhDbItemRec>((int)ArrLengte);
 
 			foreach (var kvp in DHash)
@@ -1598,7 +1598,7 @@ namespace DhDbData.MemoryDb
 				if (MemDbpManager.IsMultiPartitieDb)
 				{
 					// The Tid index holds no Deelobject Items, hence the AantDots fewer.
-					TidDHash = new Dictionary<Guid, DhDbItemRec>(AantItems - DhDbDictionary.AantDots);
+					TidDHash = new Dictionary<Guid, DhDbItemRec>(AantItems - AldeRenDictionary.AantDots);
 				}
 			}
 		}
@@ -2008,7 +2008,7 @@ namespace DhDbData.MemoryDb
 			if (CreeerNieuweTidDHash)
 			{
 				int CapTidDHash = DHash.Count;
-				TidDHash = new Dictionary<Guid, DhDbItemRec>(CapTidDHash - DhDbDictionary.AantDots);
+				TidDHash = new Dictionary<Guid, DhDbItemRec>(CapTidDHash - AldeRenDictionary.AantDots);
 			}
 
 			foreach (var kvp in DHash)

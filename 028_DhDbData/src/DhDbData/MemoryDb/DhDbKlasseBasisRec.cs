@@ -72,7 +72,7 @@ namespace DhDbData.MemoryDb
 				DotInBotItemIdVolgNr = ( byte )Klas.DotInBotItemIdVolgNr;
 				VolgNrInBotVoorTonen = ( byte )Klas.VolgNrInBOT;
 
-				DhDbObjectType BotKlas = DhDbDictionary.ObjectType( Klas.BOTIndex );
+				DhDbObjectType BotKlas = AldeRenDictionary.ObjectType( Klas.BOTIndex );
 				BotKlasseEnum = BotKlas.KlasseEnum;
 
 				BotKlasseBasisRec = DhDbKlasseSet.VerzamelingBasis[ ( int ) BotKlasseEnum ];

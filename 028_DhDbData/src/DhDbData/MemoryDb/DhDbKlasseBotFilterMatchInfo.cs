@@ -1,5 +1,5 @@
 using DorviNo;
-using DorviNo.DhDbRelaties;
+using static DorviNo.DhDbRelaties;
 
 
 namespace DhDbData.MemoryDb

@@ -123,7 +123,7 @@ private void InitDmvDictionary(
 	//	De array is gealloceerd met inhoud "null". Door deze init zijn de pointers in de array gezet en gealloceerd.
 	//
 	//--------------------------------------------------------------------------------------------------------------
-	List<DhDbObjectType> S_Dmv				= DhDbDictionary.GeefDictionary();
+	List<DhDbObjectType> S_Dmv				= AldeRenDictionary.GeefDictionary();
 	int					AantDmvRijen		= S_Dmv.Count;
 
 	Verzameling				= new DhDbKlasseRec[VERZAMELING_ARRAY_LEN];
@@ -139,7 +139,7 @@ private void InitDmvDictionary(
 
 	for (int i=0; i<S_Dmv.Count; i++)
 	{
-		DhDbObjectType	DmvRij		= DhDbDictionary.ObjectType(i);
+		DhDbObjectType	DmvRij		= AldeRenDictionary.ObjectType(i);
 
 		//----------------------------------------------------------------------------------------------------------
 		//	We gaan gelijk de relatie samenstellen tussen klassetype en het klasserecord. Hier alvast
@@ -169,14 +169,14 @@ private void InitDmvDictionary(
 	//	BotNaarBotZoekOvergangenDown van de basisklasse voor de Bot's.
 	//
 	//--------------------------------------------------------------------------------------------------------------
-	DhDbKlasseHierarchieEnum		MinStamnr		= DhDbDictionary.EersteKlasseHierarchieEnum;
-	DhDbKlasseHierarchieEnum		MaxStamnr		= DhDbDictionary.LaatsteKlasseHierarchieEnum;
+	AldeRenKlasseHierarchieEnum		MinStamnr		= AldeRenDictionary.EersteKlasseHierarchieEnum;
+	AldeRenKlasseHierarchieEnum		MaxStamnr		= AldeRenDictionary.LaatsteKlasseHierarchieEnum;
 	bool[]						ReedsBehandeld		= new bool[((int)MaxStamnr) + 1];
 	bool[]						EersteBotInBoHierGeweest	= new bool[AANT_BOTS];
 
 	bool[]						TweedeBotInBoHierGeweest	= new bool[AANT_BOTS];
 
-	for (	DhDbKlasseHierarchieEnum	StamnrItr	= MinStamnr;
+	for (	AldeRenKlasseHierarchieEnum	StamnrItr	= MinStamnr;
 										StamnrItr <= MaxStamnr;
 										StamnrItr++)
 	{
@@ -195,8 +195,8 @@ private void InitDmvDictionary(
 		//----------------------------------------------------------------------------------------------------------
 		//	Top down vanaf het Stamnr word de hierarchie-trap ingedaald om de bo's boven en onder te bepalen.
 		//----------------------------------------------------------------------------------------------------------
-		DhDbKlasseHierarchieTypeEnum	DummyKlasseHTp;
-		DhDbDictionary.GeefBotZoekHierarchie(StamnrItr, out EersteObjTp, out TweedeObjTp, out DummyKlasseHTp);
+		AldeRenKlasseHierarchieTypeEnum	DummyKlasseHTp;
+		AldeRenDictionary.GeefBotZoekHierarchie(StamnrItr, out EersteObjTp, out TweedeObjTp, out DummyKlasseHTp);
 
 		DhDbKlasseEnum						EersteKlasEnum		= EersteObjTp.KlasseEnum;
 		DhDbKlasseEnum						TweedeKlasEnum		= TweedeObjTp.KlasseEnum;
@@ -235,7 +235,7 @@ private void InitDmvDictionary(
 	// so Do's never appear before their Bo's.
 	for (int i=0; i<S_Dmv.Count; i++)
 	{
-		DhDbObjectType				DmvRij		= DhDbDictionary.ObjectType(i);
+		DhDbObjectType				DmvRij		= AldeRenDictionary.ObjectType(i);
 		if (DmvRij.DbKlasseType == DhDbKlasseType.Bo)
 		{
 			continue;			// Was zojuist gedaan
@@ -714,9 +714,9 @@ internal DhDbInfoKlasse LeesDoorUser(
 	Guid					Id			)			// E: Id
 {
 	//--------------------------------------------------------------------------------------------------------------
-	DhDbLog.LogTrace("MDBKLASST_LEESUS_START",	DhDbOpdrachtLees.TraceLevelMemDbDoorUser,
+	DhDbLog.LogTrace("MDBKLASST_LEESUS_START",	AldeRenOpdrachtLees.TraceLevelMemDbDoorUser,
 			"Lees Klasse " + Id.ToString());
-	DhDbOpdrachtLees.TraceLevelMemDbDoorUser	= DhDbLogSeverity.Error;
+	AldeRenOpdrachtLees.TraceLevelMemDbDoorUser	= DhDbLogSeverity.Error;
 	//--------------------------------------------------------------------------------------------------------------
 	
 
@@ -736,9 +736,9 @@ internal List<DhDbInfoKlasse> LeesLijstDoorUser(
 	DhDbKlasseType				KlasseType	)			// E: Kan oak KlasseType.Onbepaald zijn.
 {
 	//--------------------------------------------------------------------------------------------------------------
-	DhDbLog.LogTrace("MDBKLASST_LELYUS_START",	DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
+	DhDbLog.LogTrace("MDBKLASST_LELYUS_START",	AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
 			"LeesLijst Klasse: KlasseType=" + KlasseType.ToString());
-	DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser	= DhDbLogSeverity.Error;
+	AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser	= DhDbLogSeverity.Error;
 	//--------------------------------------------------------------------------------------------------------------
 	
 

@@ -2,7 +2,7 @@ namespace DhDbData.MemoryDb
 {
     using LorsaLin;
     using DorviNo;
-    using DorviNo.DhDbRelaties;
+    using static DorviNo.DhDbRelaties;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

@@ -4,7 +4,6 @@ using System.Data.Common;
 
 using DorviNo;
 using ValleZa;
-using DhDbData.AccessSoort;
 using DhDbData.Kluis2;
 
 namespace DhDbData.MemoryDb
@@ -100,7 +99,7 @@ namespace DhDbData.MemoryDb
                 // database rows, so the counter below also starts at AantDots. For example, with
                 // 100 rows and AantDots = 4, the expected total is 104. The counter starts at 4
                 // and reaches 104 after the last row.
-                AantRecords = AantRecordsGelezen + DhDbDictionary.AantDots;
+                AantRecords = AantRecordsGelezen + AldeRenDictionary.AantDots;
                 #endregion Lees tabel Item in
 
                 #region Lees VolgNrAdmin in
@@ -134,7 +133,7 @@ namespace DhDbData.MemoryDb
                 TraceEensDit = TraceStap;
                 // The counter starts at AantDots, matching the expected total computed above, so
                 // both sides of the comparison count the same extra entries.
-                AantRecordsGelezen = DhDbDictionary.AantDots;
+                AantRecordsGelezen = AldeRenDictionary.AantDots;
 
                 object[] ObjRow;
                 while ((ObjRow = DB.QueryLeesSerieRecord()) != null)

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DorviNo;
-using DorviNo.Filter;
 using System.IO;
-using DorviNo.SoundImageColor;
 using System.Diagnostics;
 
 
@@ -251,8 +249,8 @@ namespace DhDbData.MemoryDb
             KlasseSet.CheckRelaties (false);
             // The hash base and the class array must agree with the dictionary count. The array
             // has one slot more than the number of classes.
-            DhDbLog.LogAssert(DhDbKlasseSet.DHashBasis.Count == DhDbDictionary.AantKlassen, "MDBPMAN_MKIIMD_NKLAS1");
-            DhDbLog.LogAssert(KlasseSet.Verzameling.Length == (DhDbDictionary.AantKlassen + 1), "MDBPMAN_MKIIMD_NKLAS2");
+            DhDbLog.LogAssert(DhDbKlasseSet.DHashBasis.Count == AldeRenDictionary.AantKlassen, "MDBPMAN_MKIIMD_NKLAS1");
+            DhDbLog.LogAssert(KlasseSet.Verzameling.Length == (AldeRenDictionary.AantKlassen + 1), "MDBPMAN_MKIIMD_NKLAS2");
         } // MaakKoudeInfoInMemDbp
 
         // ========= Hash- en BinFile properties en functies ================

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 
-using DhDbData.Alg2;
 using DhDbData.Kluis2;
 
 using DorviNo;
@@ -334,8 +333,8 @@ namespace DhDbData.MemoryDb
 				// Step3: Lees statische info
 
 				TimeSpan TD = new TimeSpan(0,2,0);
-				DhDbTijdStatistiek TijdStatistiek =
-						   new DhDbTijdStatistiek("Inlezen BinFile", TD, 50,
+				AldeRenTijdStatistiek TijdStatistiek =
+						   new AldeRenTijdStatistiek("Inlezen BinFile", TD, 50,
 											  "segment ", (int)1E6, "/Mb",
 											  "byte");
 

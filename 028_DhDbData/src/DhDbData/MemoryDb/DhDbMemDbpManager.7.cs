@@ -12,7 +12,6 @@ using DhDbData;
 using DhDbData.Kluis2;
 
 using LorsaLin;
-using TorleVel;
 using DorviNo;
 using ValleZa;
 

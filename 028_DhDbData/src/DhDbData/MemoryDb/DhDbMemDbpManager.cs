@@ -38,7 +38,7 @@ namespace DhDbData.MemoryDb
 
 		internal DhDbOpbouwItemRelatieSet OpbouwItemRelatieSet;
 
-		internal DhDbAlgObjectClusterRelatieSet AlgObjectClusterRelatieSet;
+		internal AldeRenAlgObjectClusterRelatieSet AlgObjectClusterRelatieSet;
 
 		internal DhDbAlgObjectClusterSet AlgObjectClusterSet;
 
@@ -164,9 +164,9 @@ namespace DhDbData.MemoryDb
 
 		private const byte BINFILESEGMENTPOS_OZH_ENDOFFILE = 3;
 
-		internal static DhDbStringInterner StringInterner;
+		internal static AldeRenStringInterner StringInterner;
 
-		internal static DhDbMemoryInfoDelta MemInfoD;
+		internal static AldeRenMemoryInfoDelta MemInfoD;
 
 		private const bool GEBRUIK_TWEEHASHMODUS_VOOR_STRING_INTERNING = true;
 
@@ -185,8 +185,8 @@ namespace DhDbData.MemoryDb
 			DhDbMemDbpManager.BINFILE_VERSIE_ROW = array;
 			DhDbMemDbpManager.ALTIJD_MEMDB_STATUS_CONTROLEREN = true;
 			DhDbMemDbpManager.STOP_BIJ_FALEN_MEMDB_STATUS_CONTROLE = true;
-			DhDbMemDbpManager.StringInterner = new DhDbStringInterner();
-			DhDbMemDbpManager.MemInfoD = new DhDbMemoryInfoDelta();
+			DhDbMemDbpManager.StringInterner = new AldeRenStringInterner();
+			DhDbMemDbpManager.MemInfoD = new AldeRenMemoryInfoDelta();
 			DhDbMemDbpManager.BINFILE_ENCODING = Encoding.UTF8;
 			// Runs after all static fields are assigned, so the data manager's initialisation
 			// check sees a fully built static state.
@@ -215,8 +215,8 @@ namespace DhDbData.MemoryDb
 			KlasseSet.Init(false);
 			KlasseTypeSet.CheckRelaties(true);
 			KlasseSet.CheckRelaties(true);
-			DhDbLog.LogAssert(DhDbKlasseSet.DHashBasis.Count == DhDbDictionary.AantKlassen, "MDBPMAN_CTR2_NKLAS1");
-			DhDbLog.LogAssert(KlasseSet.Verzameling.Length == DhDbDictionary.AantKlassen + 1, "MDBPMAN_CTR2_NKLAS2");
+			DhDbLog.LogAssert(DhDbKlasseSet.DHashBasis.Count == AldeRenDictionary.AantKlassen, "MDBPMAN_CTR2_NKLAS1");
+			DhDbLog.LogAssert(KlasseSet.Verzameling.Length == AldeRenDictionary.AantKlassen + 1, "MDBPMAN_CTR2_NKLAS2");
 		}
 
 		/// <summary>
@@ -242,7 +242,7 @@ namespace DhDbData.MemoryDb
 			DeelobjectItemRelatieSet = new DhDbDeelobjectItemRelatieSet(this);
 			OpbouwRelatieSet = new DhDbOpbouwRelatieSet(this);
 			OpbouwItemRelatieSet = new DhDbOpbouwItemRelatieSet(this);
-			AlgObjectClusterRelatieSet = new DhDbAlgObjectClusterRelatieSet(this);
+			AlgObjectClusterRelatieSet = new AldeRenAlgObjectClusterRelatieSet(this);
 			AlgObjectClusterSet = new DhDbAlgObjectClusterSet(this);
 			NlsfbAdmin = new DhDbNlsfbAdmin(this);
 			MemDbpGlobals = new DhDbMemDbpGlobals(this);
@@ -269,7 +269,7 @@ namespace DhDbData.MemoryDb
 			DhDbLog.LogAssert(sqlCeCommand != null, "MDBPMAN_LTBSSCE_NOCOMM");
 			List<DhDbTabel> tabellen = DhDbDataManager.DataModel().Tabellen;
 			TimeSpan maximaalNodigeTijd = new TimeSpan(0, 2, 0);
-			DhDbTijdStatistiek statistiek = new DhDbTijdStatistiek("Inlezen fysieke DB", maximaalNodigeTijd, 100, "tabel ", 1000, "/kRec", "Rec");
+			AldeRenTijdStatistiek statistiek = new AldeRenTijdStatistiek("Inlezen fysieke DB", maximaalNodigeTijd, 100, "tabel ", 1000, "/kRec", "Rec");
 			DateTime now = DateTime.Now;
 			// Items are read first and objects next, because the relation and property tables read
 			// after them refer to both.

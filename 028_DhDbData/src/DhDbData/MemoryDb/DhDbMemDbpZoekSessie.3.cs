@@ -1,15 +1,7 @@
 using DorviNo;
-using DorviNo.Administratie;
-using DorviNo.DhDbDubbelLinkedList;
-using DorviNo.Reflectie;
+using static DorviNo.AldeRenDubbelLinkedList;
 using DhDbData.Kluis2;
-using DhDbData.MemoryDb.Dump;
-using DhDbData.MemoryDb.Shape;
-using DhDbData.MemoryDb.Weergaven;
-using DhDbData.MemoryDb.Zoeken;
-using DhDbData.MetaData;
-using DhDbKleuren;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 using System;
 using System.Collections.Generic;
 
@@ -303,7 +295,7 @@ namespace DhDbData.MemoryDb
                         {
                             for (int i = 0; i < topmodZkEboRec.OnderFiatSet.Count; i++)
                             {
-                                DhDbZkEboRec productDownEboRec = (DhDbZkEboRec)((DhDbZkFiatRec)topmodZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner;
+                                DhDbZkEboRec productDownEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)topmodZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner;
                                 // The same minus-one offset between class enum and BOT row slot is
                                 // used here.
                                 DhDbMemDbpZoekSessieBot productDownBot = MemDbpZoekSessieBotRow[(int)productDownEboRec.ZkBoRec.KlasseEnum - 1];
@@ -483,7 +475,7 @@ namespace DhDbData.MemoryDb
                 int i;
                 for (i = 0; i < rootZkEboRec.OnderFiatSet.Count; i++)
                 {
-                    DhDbZkFiatRec oera = (DhDbZkFiatRec)rootZkEboRec.OnderFiatSet.MemberRow[i];
+                    AldeRenZkFiatRec oera = (AldeRenZkFiatRec)rootZkEboRec.OnderFiatSet.MemberRow[i];
                     DhDbZkEboRec oerEBo = (DhDbZkEboRec)oera.OwnerOnderEbo.Owner;
                     // The EBOs directly under the dummy root become the search sources: the plain
                     // source mark is swapped for passed and primary, and their link back to the
@@ -563,9 +555,9 @@ namespace DhDbData.MemoryDb
 
             // A build-up point is named by three ids: the upper object, the build-up item and the
             // lower building object.
-            DhDbOpbouwRelatieKeyRec key = new DhDbOpbouwRelatieKeyRec(ZoekVanuitOpbouwPuntZoekDeelOpdracht.BovenObjectMetOpbouwId, ZoekVanuitOpbouwPuntZoekDeelOpdracht.OpbouwItemId, ZoekVanuitOpbouwPuntZoekDeelOpdracht.OnderBouwobjectId);
+            AldeRenOpbouwRelatieKeyRec key = new AldeRenOpbouwRelatieKeyRec(ZoekVanuitOpbouwPuntZoekDeelOpdracht.BovenObjectMetOpbouwId, ZoekVanuitOpbouwPuntZoekDeelOpdracht.OpbouwItemId, ZoekVanuitOpbouwPuntZoekDeelOpdracht.OnderBouwobjectId);
 
-            DhDbOpbouwRelatieRec opbouwRelatieRec;
+            AldeRenOpbouwRelatieRec opbouwRelatieRec;
             MemDbpManager.OpbouwRelatieSet.DHash.TryGetValue(key, out opbouwRelatieRec);
 
             DhDbItemRec itemRec = null;
@@ -637,7 +629,7 @@ namespace DhDbData.MemoryDb
                 int i;
                 for (i = 0; i < rootZkEboRec.OnderFiatSet.Count; i++)
                 {
-                    DhDbZkFiatRec oera = (DhDbZkFiatRec)rootZkEboRec.OnderFiatSet.MemberRow[i];
+                    AldeRenZkFiatRec oera = (AldeRenZkFiatRec)rootZkEboRec.OnderFiatSet.MemberRow[i];
                     DhDbZkEboRec oerEBo = (DhDbZkEboRec)oera.OwnerOnderEbo.Owner;
                     // These lines promote the direct children to primary, passed sources and
                     // detach them from the dummy root.

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using DorviNo;
-using DorviNo.DhDbDubbelLinkedList;
+using static DorviNo.AldeRenDubbelLinkedList;
 using DhDbData.Kluis2;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb
 {
@@ -304,7 +304,7 @@ namespace DhDbData.MemoryDb
                         //+++++++++++++++++++++++
                         if (IndexeerZkBos)
                         {
-                            DhDbZkBoRec CurZkBoRec = ((DhDbBasisRec) Bot.ZkBoRecList).Next as DhDbZkBoRec;
+                            DhDbZkBoRec CurZkBoRec = ((AldeRenBasisRec) Bot.ZkBoRecList).Next as DhDbZkBoRec;
                             while (CurZkBoRec != null)
                             {
                                 VirginZkBoLijstREUSE.Lijst.Add(CurZkBoRec);
@@ -315,7 +315,7 @@ namespace DhDbData.MemoryDb
                                 // unmarked.
                                 CurZkBoRec.BoRec.MarkeerAlsGetal((uint) VirginZkBoLijstREUSE.Lijst.Count);
 
-                                CurZkBoRec = ((DhDbBasisRec) CurZkBoRec).Next as DhDbZkBoRec;
+                                CurZkBoRec = ((AldeRenBasisRec) CurZkBoRec).Next as DhDbZkBoRec;
                             }
                         }
                     }
@@ -475,7 +475,7 @@ namespace DhDbData.MemoryDb
             //+++Onmarkeer de Ebos onder de OnderFiats
             for (int f = 0; f < ZkEboRec.OnderFiatSet.Count; f++)
             {
-                DhDbZkFiatRec ZkFiatRec = (DhDbZkFiatRec) ZkEboRec.OnderFiatSet.MemberRow[f];
+                AldeRenZkFiatRec ZkFiatRec = (AldeRenZkFiatRec) ZkEboRec.OnderFiatSet.MemberRow[f];
                 DhDbZkEboRec OnderZkEboRec = (DhDbZkEboRec) ZkFiatRec.OwnerOnderEbo.Owner;
                 OnderZkEboRec.OnMarkeer(0x40);
             }
@@ -567,7 +567,7 @@ namespace DhDbData.MemoryDb
                     OrWrg != OrWrg.QHead;
                     OrWrg = OrWrg.Next)
                 {
-                    DhDbOpbouwRelatieRec OrRec = (DhDbOpbouwRelatieRec) OrWrg.Data;
+                    AldeRenOpbouwRelatieRec OrRec = (AldeRenOpbouwRelatieRec) OrWrg.Data;
 
                     EvalOrOnderOirDN(OrRec, ZkOirRec, CurKlEn, EboRec, PlusFilterCache);
                 }
@@ -576,7 +576,7 @@ namespace DhDbData.MemoryDb
             return ZkOirRec;
         }
 
-        private DhDbZkDnOirRec EvalOrDN(DhDbOpbouwRelatieRec OrRec, DhDbZkEboRec EboRec,
+        private DhDbZkDnOirRec EvalOrDN(AldeRenOpbouwRelatieRec OrRec, DhDbZkEboRec EboRec,
             DhDbPlusFilterCache PlusFilterCache)
         {
             DhDbOpbouwItemRelatieRec OirRec =
@@ -593,7 +593,7 @@ namespace DhDbData.MemoryDb
             return ZkOirRec;
         }
 
-        private void EvalOrOnderOirDN(DhDbOpbouwRelatieRec OrRec, DhDbZkDnOirRec ZkDnOirRec,
+        private void EvalOrOnderOirDN(AldeRenOpbouwRelatieRec OrRec, DhDbZkDnOirRec ZkDnOirRec,
             DhDbKlasseEnum BovenBotKlasseEnum, DhDbZkEboRec EboRec, DhDbPlusFilterCache PlusFilterCache)
         {
             DhDbAlgObjectRec OnderBoRec = (DhDbAlgObjectRec) OrRec.QHoortBijOnderBouwobject.QHead.Data;

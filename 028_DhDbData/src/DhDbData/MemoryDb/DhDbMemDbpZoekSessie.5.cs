@@ -4,7 +4,6 @@ using System.Linq;
 using LorsaLin;
 using DorviNo;
 using ValleZa;
-using TorleVel;
 
 namespace DhDbData.MemoryDb
 {
@@ -143,7 +142,7 @@ namespace DhDbData.MemoryDb
 					// The KFBO must have at least one composition relation. The first relation
 					// gives the parent object and item named in the log line.
 					DhDbLog.LogAssert(!DhDbQueueItem.IsQHeadNullOfLeeg(KfboRec.QOmvatOpbouwRelaties), "MEMDBZS_LGPLSFLTRM_NOOR");
-					DhDbOpbouwRelatieRec OpbouwRelatieRec = (DhDbOpbouwRelatieRec)KfboRec.QOmvatOpbouwRelaties.Next.Data;
+					AldeRenOpbouwRelatieRec OpbouwRelatieRec = (AldeRenOpbouwRelatieRec)KfboRec.QOmvatOpbouwRelaties.Next.Data;
 					DhDbOpbouwItemRelatieRec OrKfboInKfboRelatieRec = (DhDbOpbouwItemRelatieRec)OpbouwRelatieRec.QHoortBijOpbouwItemRelatie.QHead.Data;
 					DhDbItemRec OrItemKfboInKfboRec = (DhDbItemRec)OrKfboInKfboRelatieRec.QHoortBijItem.QHead.Data;
 					DhDbAlgObjectRec OpbouwObjKfbo = (DhDbAlgObjectRec)OrKfboInKfboRelatieRec.QHoortBijBovenObject.QHead.Data;
@@ -420,7 +419,7 @@ namespace DhDbData.MemoryDb
 			// statistics path ask for it. A non-null OutStr1 is used as it stands.
 			if(OutStr1 == null) {
 				DhDbLog.LogAssert(!DhDbQueueItem.IsQHeadNullOfLeeg(KfboRec.QOmvatOpbouwRelaties), "MEMDBZS_MKPFSTTBSSTR_NOOR");
-				DhDbOpbouwRelatieRec OpbouwRelatieRec = (DhDbOpbouwRelatieRec)KfboRec.QOmvatOpbouwRelaties.Next.Data;
+				AldeRenOpbouwRelatieRec OpbouwRelatieRec = (AldeRenOpbouwRelatieRec)KfboRec.QOmvatOpbouwRelaties.Next.Data;
 				
 				DhDbOpbouwItemRelatieRec OrKfboInKfboRelatieRec = (DhDbOpbouwItemRelatieRec)OpbouwRelatieRec.QHoortBijOpbouwItemRelatie.QHead.Data;
 				DhDbItemRec OrItemKfboInKfboRec = (DhDbItemRec)OrKfboInKfboRelatieRec.QHoortBijItem.QHead.Data;
@@ -581,7 +580,7 @@ namespace DhDbData.MemoryDb
 		
 		
 		// Evalueert de ZkUpOirRec en verbindt alle EBO's daarvan via de OrRec met de onder EBO
-		private void VerbindOnderEboMetBovenEbosUP(DhDbZkEboRec OnderZkEboRec, DhDbZkUpOirRec ZkUpOirRec, DhDbOpbouwRelatieRec OrRec, DhDbPropagatieModus PropagatieModus)
+		private void VerbindOnderEboMetBovenEbosUP(DhDbZkEboRec OnderZkEboRec, DhDbZkUpOirRec ZkUpOirRec, AldeRenOpbouwRelatieRec OrRec, DhDbPropagatieModus PropagatieModus)
 		{
 			EvalZkUpOirRecUP(ZkUpOirRec, OnderZkEboRec, PropagatieModus);
 			for (int I = 0; I < ZkUpOirRec.ZkEboSet.Count; I++) {
@@ -638,7 +637,7 @@ namespace DhDbData.MemoryDb
 		{
 			if (AoRec.QOmvatOpbouwRelaties != null) {
 				for (DhDbQueueItem QItem = AoRec.QOmvatOpbouwRelaties.Next; !ReferenceEquals(QItem, QItem.QHead); QItem = QItem.Next) {
-					DhDbOpbouwRelatieRec BovenOrRec = (DhDbOpbouwRelatieRec)QItem.Data;
+					AldeRenOpbouwRelatieRec BovenOrRec = (AldeRenOpbouwRelatieRec)QItem.Data;
 					// Only relations whose item is of the composition type are followed upward.
 					if (((DhDbItemRec)((DhDbOpbouwItemRelatieRec)BovenOrRec.QHoortBijOpbouwItemRelatie.QHead.Data).QHoortBijItem.QHead.Data).ItemType == DhDbItemType.Opbouw) {
 						KoppelBovenOrAanBoUP(BovenOrRec, ZkBoRec, PropagatieModus);
@@ -648,7 +647,7 @@ namespace DhDbData.MemoryDb
 		}
 		
 		// Koppelt de BovenOrRec aan de gegeven ZkBoRec
-		private void KoppelBovenOrAanBoUP(DhDbOpbouwRelatieRec BovenOrRec, DhDbZkBoRec ZkBoRec, DhDbPropagatieModus PropagatieModus)
+		private void KoppelBovenOrAanBoUP(AldeRenOpbouwRelatieRec BovenOrRec, DhDbZkBoRec ZkBoRec, DhDbPropagatieModus PropagatieModus)
 		{
 			DhDbOpbouwItemRelatieRec BovenOrIOR = (DhDbOpbouwItemRelatieRec)BovenOrRec.QHoortBijOpbouwItemRelatie.QHead.Data;
 			DhDbKlasseEnum BoKlasseEnum = ((DhDbItemRec)BovenOrIOR.QHoortBijItem.QHead.Data).GeefBot().KlasseBasisRec.KlasseEnum;

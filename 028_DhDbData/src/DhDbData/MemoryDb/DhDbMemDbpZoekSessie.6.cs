@@ -299,25 +299,25 @@ namespace DhDbData.MemoryDb
         /// non-null OR, the fiat must already exist and only the check is run. With 128, the OR is
         /// added to the existing fiat. Otherwise a fiat is created and 128 is set.
         /// </summary>
-        private static void VerbindEbosMetOrUP(DhDbZkEboRec BovenZkEboRec, DhDbOpbouwRelatieRec OrRec, DhDbZkEboRec OnderZkEboRec)
+        private static void VerbindEbosMetOrUP(DhDbZkEboRec BovenZkEboRec, AldeRenOpbouwRelatieRec OrRec, DhDbZkEboRec OnderZkEboRec)
         {
             DhDbLog.LogAssert((BovenZkEboRec.Mark & 4) != 0, "MEMDBZS_VBEBMORUP_NOMARKUP");
 
             if ((BovenZkEboRec.Mark & 3) != 0 && OrRec != null)
             {
-                DhDbZkFiatRec ZkFiatRec = VindFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec, true);
+                AldeRenZkFiatRec ZkFiatRec = VindFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec, true);
                 ControleerOrRecZitWelInFiatRec(OrRec, ZkFiatRec);
                 BovenZkEboRec.Markeer(128);
             }
             else if ((BovenZkEboRec.Mark & 128) != 0)
             {
-                DhDbZkFiatRec ZkFiatRec = VindFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec, true);
+                AldeRenZkFiatRec ZkFiatRec = VindFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec, true);
                 ControleerOrRecZitNietInFiatRec(OrRec, ZkFiatRec);
                 ZkFiatRec.OrSet.Add1OpNRelatie(OrRec, DhDbMemDbpGlobals.ZkFiatOrMemberSetResizeInfo);
             }
             else
             {
-                DhDbZkFiatRec NieuwFiatRec = MaakNewFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec);
+                AldeRenZkFiatRec NieuwFiatRec = MaakNewFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec);
                 NieuwFiatRec.OrSet.Add1OpNRelatie(OrRec, DhDbMemDbpGlobals.ZkFiatOrMemberSetResizeInfo);
                 BovenZkEboRec.Markeer(128);
             }
@@ -328,7 +328,7 @@ namespace DhDbData.MemoryDb
         /// propagation to companies. The scan runs backwards so that removing by index does not
         /// skip an element.
         /// </summary>
-        private static void DunOirsUitInVirginZkBoLijstREUSETbvPropagerenNaarBedrijvenUP(DorviNo.DhDbListVoorHergebruik<DhDbZkBoRec> VirginZkBoLijstR)
+        private static void DunOirsUitInVirginZkBoLijstREUSETbvPropagerenNaarBedrijvenUP(DorviNo.AldeRenListVoorHergebruik<DhDbZkBoRec> VirginZkBoLijstR)
         {
             List<DhDbZkBoRec> lst = VirginZkBoLijstR.Lijst;
             for (int i = 0; i < lst.Count; i++)
@@ -359,7 +359,7 @@ namespace DhDbData.MemoryDb
         private void PropageerNonVirginDN(string DbpStr)
         {
             //Zet eerst de kandidaatstack met steunende eboRecs samen
-            DorviNo.DhDbDubbelLinkedList.DhDbManagerRec kandidaatStack;
+            DorviNo.AldeRenDubbelLinkedList.AldeRenManagerRec kandidaatStack;
             kandidaatStack = DhDbZkEboRec.ZkEboKandidaatListREUSE;
             kandidaatStack.Clear();
 
@@ -407,7 +407,7 @@ namespace DhDbData.MemoryDb
             for (int i = 0; i < ZkEboRec.OnderFiatSet.Count; i++)
             {
                 DhDbZkEboRec OnderZkEboRec;
-                OnderZkEboRec = (DhDbZkEboRec)((DhDbZkFiatRec)ZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner;
+                OnderZkEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)ZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner;
                 MarkeerEboEnZetEboInNonVirginPropagatieWorkList(OnderZkEboRec, DhDbPropagatieModus.Down, ZkEboRec);
             }
         }
@@ -415,7 +415,7 @@ namespace DhDbData.MemoryDb
         private void PropageerNonVirginUP(bool NaDownPropagatie, string DbpStr)
         {
             //Zet de seed-objecten van de traversering in de stack
-            DorviNo.DhDbDubbelLinkedList.DhDbManagerRec seedStack;
+            DorviNo.AldeRenDubbelLinkedList.AldeRenManagerRec seedStack;
             // After a down pass the family-down list is used as the seed list, so the candidate
             // list filled by that pass stays intact. The consistency check then covers both lists.
             if (NaDownPropagatie)
@@ -547,7 +547,7 @@ namespace DhDbData.MemoryDb
             for (int i = 0; i < ZkEboRec.BovenFiatSet.Count; i++)
             {
                 DhDbZkEboRec BovenZkEboRec;
-                BovenZkEboRec = (DhDbZkEboRec)((DhDbZkFiatRec)ZkEboRec.BovenFiatSet.MemberRow[i]).OwnerBovenEbo.Owner;
+                BovenZkEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)ZkEboRec.BovenFiatSet.MemberRow[i]).OwnerBovenEbo.Owner;
                 // An upper owner can be null, and such fiats are skipped.
                 if (BovenZkEboRec != null)
                 {
@@ -595,7 +595,7 @@ namespace DhDbData.MemoryDb
             MemDbpManager.AantalMarkeringenInGebruikInItems++;
 
             //Traverseer top-down
-            for (DhDbZkEboRec ZkEboRec = (DhDbZkEboRec)(DorviNo.DhDbDubbelLinkedList.DhDbBasisRec)PropagZkEboWorkList.Next; ZkEboRec != null; ZkEboRec = (DorviNo.DhDbDubbelLinkedList.DhDbBasisRec)ZkEboRec.Next as DhDbZkEboRec)
+            for (DhDbZkEboRec ZkEboRec = (DhDbZkEboRec)(DorviNo.AldeRenDubbelLinkedList.AldeRenBasisRec)PropagZkEboWorkList.Next; ZkEboRec != null; ZkEboRec = (DorviNo.AldeRenDubbelLinkedList.AldeRenBasisRec)ZkEboRec.Next as DhDbZkEboRec)
             {
                 // Once logging a deleted EBO returns false, no further EBOs are logged in this
                 // pass.
@@ -618,7 +618,7 @@ namespace DhDbData.MemoryDb
         {
             for (int i = 0; i < PivotEboRec.BovenFiatSet.Count; i++)
             {
-                DhDbZkFiatRec ZkFiatRec = (DhDbZkFiatRec)PivotEboRec.BovenFiatSet.MemberRow[i];
+                AldeRenZkFiatRec ZkFiatRec = (AldeRenZkFiatRec)PivotEboRec.BovenFiatSet.MemberRow[i];
                 DhDbZkEboRec BBebo = (DhDbZkEboRec)ZkFiatRec.OwnerBovenEbo.Owner;
                 // 8193 is 8192 plus 1. Upper EBOs that are already scheduled for destruction, or
                 // that carry bit 1, are left alone.
@@ -715,7 +715,7 @@ namespace DhDbData.MemoryDb
             bool fasWas2 = PivotEboRec.ZkBoRec.KlasseEnum == DorviNo.DhDbKlasseEnum.BetrBot;
             for (int i = 0; i < PivotEboRec.OnderFiatSet.Count; i++)
             {
-                DhDbZkFiatRec ZkFiatRec = (DhDbZkFiatRec)PivotEboRec.OnderFiatSet.MemberRow[i];
+                AldeRenZkFiatRec ZkFiatRec = (AldeRenZkFiatRec)PivotEboRec.OnderFiatSet.MemberRow[i];
                 DhDbZkEboRec OnderZkEboRec = (DhDbZkEboRec)ZkFiatRec.OwnerOnderEbo.Owner;
                 if ((OnderZkEboRec.Mark & 8193) == 0)
                 {
@@ -736,7 +736,7 @@ namespace DhDbData.MemoryDb
                         int boIdx = ZkFiatRec.OwnerOnderEbo.IndexNr;
                         int aInx = 1 - boIdx;
                         DhDbZkEboRec OtherBovenZkEboRec;
-                        OtherBovenZkEboRec = (DhDbZkEboRec)((DhDbZkFiatRec)OnderZkEboRec.BovenFiatSet.MemberRow[aInx]).OwnerBovenEbo.Owner;
+                        OtherBovenZkEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)OnderZkEboRec.BovenFiatSet.MemberRow[aInx]).OwnerBovenEbo.Owner;
                         if (OtherBovenZkEboRec != null && OtherBovenZkEboRec.ZkBoRec.KlasseEnum == DorviNo.DhDbKlasseEnum.BetrBot)
                         {
                             ebocKanWeg = true;
@@ -774,11 +774,11 @@ namespace DhDbData.MemoryDb
         {
             for (int j = 0; j < AantActieveBot; j++)
             {
-                DhDbZkEboRec ZkEboRec = (DorviNo.DhDbDubbelLinkedList.DhDbBasisRec)ActieveBotRow[j].MainZkEboRecList.Next as DhDbZkEboRec;
+                DhDbZkEboRec ZkEboRec = (DorviNo.AldeRenDubbelLinkedList.AldeRenBasisRec)ActieveBotRow[j].MainZkEboRecList.Next as DhDbZkEboRec;
                 while (ZkEboRec != null)
                 {
                     ZkEboRec.VerplichteOpbouwItemAdmin = null;
-                    ZkEboRec = (DorviNo.DhDbDubbelLinkedList.DhDbBasisRec)ZkEboRec.Next as DhDbZkEboRec;
+                    ZkEboRec = (DorviNo.AldeRenDubbelLinkedList.AldeRenBasisRec)ZkEboRec.Next as DhDbZkEboRec;
                 }
             }
         }

@@ -1,8 +1,8 @@
 namespace DhDbData.MemoryDb
 {
    using DorviNo;
-   using DorviNo.DhDbDubbelLinkedList;
-   using DorviNo.DhDbRelaties;
+   using static DorviNo.AldeRenDubbelLinkedList;
+   using static DorviNo.DhDbRelaties;
 
    internal partial class DhDbMemDbpZoekSessie
    {
@@ -18,7 +18,7 @@ namespace DhDbData.MemoryDb
       {
          ushort LVoorlmark = 0;
          ushort LAchterlmark = 0;
-         DhDbManagerRec LZkEboList = DhDbZkEboRec.ZkEboKandidaatListREUSE;
+         AldeRenManagerRec LZkEboList = DhDbZkEboRec.ZkEboKandidaatListREUSE;
          var LZkEboRec = LZkEboList.Next as DhDbZkEboRec;
          // True only when the candidate list has entries. The sweep of the surviving ebos is
          // needed only in that case.
@@ -55,7 +55,7 @@ namespace DhDbData.MemoryDb
                LZkEboRec.Prev = null;
                for (int LBovenFiatIndex = 0; LBovenFiatIndex < LZkEboRec.BovenFiatSet.Count; LBovenFiatIndex++)
                {
-                  var LZkFiatRec = (DhDbZkFiatRec)LZkEboRec.BovenFiatSet.MemberRow[LBovenFiatIndex];
+                  var LZkFiatRec = (AldeRenZkFiatRec)LZkEboRec.BovenFiatSet.MemberRow[LBovenFiatIndex];
                   if (MarkeerBuurEbos)
                   {
                      // The upper owner can be something other than a DhDbZkEboRec, so only ebos
@@ -70,7 +70,7 @@ namespace DhDbData.MemoryDb
                }
                for (int LOnderFiatIndex = 0; LOnderFiatIndex < LZkEboRec.OnderFiatSet.Count; LOnderFiatIndex++)
                {
-                  var LZkFiatRec = (DhDbZkFiatRec)LZkEboRec.OnderFiatSet.MemberRow[LOnderFiatIndex];
+                  var LZkFiatRec = (AldeRenZkFiatRec)LZkEboRec.OnderFiatSet.MemberRow[LOnderFiatIndex];
                   if (MarkeerBuurEbos)
                   {
                      (LZkFiatRec.OwnerOnderEbo.Owner as DhDbZkEboRec).Markeer(LAchterlmark);
@@ -129,13 +129,13 @@ namespace DhDbData.MemoryDb
                      // opgeheven eboset relaties
                      for (int LIndex2 = LBotZkEboRec.BovenFiatSet.Count - 1; LIndex2 >= 0; LIndex2--)
                      {
-                        var LZkFiatRec = (DhDbZkFiatRec)LBotZkEboRec.BovenFiatSet.MemberRow[LIndex2];
+                        var LZkFiatRec = (AldeRenZkFiatRec)LBotZkEboRec.BovenFiatSet.MemberRow[LIndex2];
                         if (LZkFiatRec.OrSet.ElementRow == null)
                            LBotZkEboRec.BovenFiatSet.Remove1OpNOp1Relatie(LBotZkEboRec, LIndex2, 601);
                      }
                      for (int LIndex2 = LBotZkEboRec.OnderFiatSet.Count - 1; LIndex2 >= 0; LIndex2--)
                      {
-                        var LZkFiatRec = (DhDbZkFiatRec)LBotZkEboRec.OnderFiatSet.MemberRow[LIndex2];
+                        var LZkFiatRec = (AldeRenZkFiatRec)LBotZkEboRec.OnderFiatSet.MemberRow[LIndex2];
                         if (LZkFiatRec.OrSet.ElementRow == null)
                            LBotZkEboRec.OnderFiatSet.Remove1OpNOp1Relatie(LBotZkEboRec, LIndex2, 602);
                      }
@@ -158,7 +158,7 @@ namespace DhDbData.MemoryDb
       /// </summary>
       private void SnoeiNaNonVirginPropageren(bool MarkeerBuurEbos, bool VerwijderBuurEboMarkeringen)
       {
-         DhDbManagerRec LZkEboList = DhDbZkEboRec.ZkEboKandidaatListREUSE;
+         AldeRenManagerRec LZkEboList = DhDbZkEboRec.ZkEboKandidaatListREUSE;
          var LZkEboRec = LZkEboList.Next as DhDbZkEboRec;
          bool LOpmarkWachten = LZkEboRec != null;
          if (LOpmarkWachten)
@@ -179,7 +179,7 @@ namespace DhDbData.MemoryDb
                LZkEboRec.Prev = null;
                for (int LBovenFiatIndex = 0; LBovenFiatIndex < LZkEboRec.BovenFiatSet.Count; LBovenFiatIndex++)
                {
-                  var LZkFiatRec = (DhDbZkFiatRec)LZkEboRec.BovenFiatSet.MemberRow[LBovenFiatIndex];
+                  var LZkFiatRec = (AldeRenZkFiatRec)LZkEboRec.BovenFiatSet.MemberRow[LBovenFiatIndex];
                   // A null ElementRow is the flag the sweep below tests for. The relation is only
                   // cleared from the far ebo, so the sweep must still run on survivors.
                   LZkFiatRec.OrSet.ElementRow = null;// Relatie opheffen, owner is niet belangrijk
@@ -187,7 +187,7 @@ namespace DhDbData.MemoryDb
                }
                for (int LOnderFiatIndex = 0; LOnderFiatIndex < LZkEboRec.OnderFiatSet.Count; LOnderFiatIndex++)
                {
-                  var LZkFiatRec = (DhDbZkFiatRec)LZkEboRec.OnderFiatSet.MemberRow[LOnderFiatIndex];
+                  var LZkFiatRec = (AldeRenZkFiatRec)LZkEboRec.OnderFiatSet.MemberRow[LOnderFiatIndex];
                   LZkFiatRec.OrSet.ElementRow = null;// Relatie opheffen, owner is niet belangrijk
                   LZkFiatRec.OwnerBovenEbo.Owner = null;
                }
@@ -234,13 +234,13 @@ namespace DhDbData.MemoryDb
                   // opgeheven eboset relaties
                   for (int LIndex2 = LBotZkEboRec.BovenFiatSet.Count - 1; LIndex2 >= 0; LIndex2--)
                   {
-                     var LZkFiatRec = (DhDbZkFiatRec)LBotZkEboRec.BovenFiatSet.MemberRow[LIndex2];
+                     var LZkFiatRec = (AldeRenZkFiatRec)LBotZkEboRec.BovenFiatSet.MemberRow[LIndex2];
                      if (LZkFiatRec.OrSet.ElementRow == null)
                         LBotZkEboRec.BovenFiatSet.Remove1OpNOp1Relatie(LBotZkEboRec, LIndex2, 601);
                   }
                   for (int LIndex2 = LBotZkEboRec.OnderFiatSet.Count - 1; LIndex2 >= 0; LIndex2--)
                   {
-                     var LZkFiatRec = (DhDbZkFiatRec)LBotZkEboRec.OnderFiatSet.MemberRow[LIndex2];
+                     var LZkFiatRec = (AldeRenZkFiatRec)LBotZkEboRec.OnderFiatSet.MemberRow[LIndex2];
                      if (LZkFiatRec.OrSet.ElementRow == null)
                         LBotZkEboRec.OnderFiatSet.Remove1OpNOp1Relatie(LBotZkEboRec, LIndex2, 602);
                   }
@@ -579,25 +579,25 @@ namespace DhDbData.MemoryDb
       /// The lists below are reused. Each one clears its marks first and is then emptied so the
       /// next search starts from an unmarked state.
       /// </summary>
-      private static void OnMarkeerEnWisAlgObjectLijstREUSE(DhDbListVoorHergebruik<DhDbAlgObjectRec> AlgObjectLijst, uint Mask)
+      private static void OnMarkeerEnWisAlgObjectLijstREUSE(AldeRenListVoorHergebruik<DhDbAlgObjectRec> AlgObjectLijst, uint Mask)
       {
          DhDbAlgObjectRec.OnMarkeerAlgObjecten(AlgObjectLijst.Lijst, Mask, false);
          AlgObjectLijst.WisLijst();
       }
 
-      private static void OnMarkeerEnWisAlgObjectLijstREUSE(DhDbListVoorHergebruik<DhDbAlgObjectRec> AlgObjectLijst)
+      private static void OnMarkeerEnWisAlgObjectLijstREUSE(AldeRenListVoorHergebruik<DhDbAlgObjectRec> AlgObjectLijst)
       {
          DhDbAlgObjectRec.OnMarkeerAlgObjecten(AlgObjectLijst.Lijst, false);
          AlgObjectLijst.WisLijst();
       }
 
-      private static void OnMarkeerAlsGetalEnWisItemLijstREUSE(DhDbListVoorHergebruik<DhDbItemRec> ItemLijst)
+      private static void OnMarkeerAlsGetalEnWisItemLijstREUSE(AldeRenListVoorHergebruik<DhDbItemRec> ItemLijst)
       {
          DhDbItemRec.OnMarkeerItemsAlsGetal(ItemLijst.Lijst, false);
          ItemLijst.WisLijst();
       }
 
-      private static void OnMarkeerEnWisVirginZkDnXFBoLijstREUSE(DhDbListVoorHergebruik<iDhDbZkXFBoRec> VirginZkDnXFBoLijstR)
+      private static void OnMarkeerEnWisVirginZkDnXFBoLijstREUSE(AldeRenListVoorHergebruik<iDhDbZkXFBoRec> VirginZkDnXFBoLijstR)
       {
          var LZkRelListR=VirginZkDnXFBoLijstR.Lijst;
          for (int LIndex=0;LIndex<LZkRelListR.Count;LIndex++)
@@ -624,7 +624,7 @@ namespace DhDbData.MemoryDb
          VirginZkDnXFBoLijstR.WisLijst();
       }
 
-      private static void OnMarkeerEnWisVirginZkBoLijstREUSE(DhDbListVoorHergebruik<DhDbZkBoRec> VirginZkBoLijstR, bool WisOokZkUpOrRecSet, bool StripOokZkBos, DhDbMemDbpZoekSessie MemDbZoekSessie)
+      private static void OnMarkeerEnWisVirginZkBoLijstREUSE(AldeRenListVoorHergebruik<DhDbZkBoRec> VirginZkBoLijstR, bool WisOokZkUpOrRecSet, bool StripOokZkBos, DhDbMemDbpZoekSessie MemDbZoekSessie)
       {
          var LZkRelListR = VirginZkBoLijstR.Lijst;
          for (int LIndex = 0; LIndex < LZkRelListR.Count; LIndex++)
@@ -650,7 +650,7 @@ namespace DhDbData.MemoryDb
          VirginZkBoLijstR.WisLijst();
       }
 
-      private static void OnMarkeerEnWisVirginZkOirLijstREUSE(DhDbListVoorHergebruik<iDhDbZkOirRec> VirginZkOirLijstR, bool DownPropagatie)
+      private static void OnMarkeerEnWisVirginZkOirLijstREUSE(AldeRenListVoorHergebruik<iDhDbZkOirRec> VirginZkOirLijstR, bool DownPropagatie)
       {
          var LZkRelListR = VirginZkOirLijstR.Lijst;
          if (DownPropagatie)
@@ -672,7 +672,7 @@ namespace DhDbData.MemoryDb
          VirginZkOirLijstR.WisLijst();
       }
 
-      private static void OnMarkeerEnWisVirginZkOirLijstREUSE(DhDbListVoorHergebruik<iDhDbZkOirRec> VirginZkOirLijstR)
+      private static void OnMarkeerEnWisVirginZkOirLijstREUSE(AldeRenListVoorHergebruik<iDhDbZkOirRec> VirginZkOirLijstR)
       {
          var LZkRelListR = VirginZkOirLijstR.Lijst;
          for (int LIndex = 0; LIndex < LZkRelListR.Count; LIndex++)

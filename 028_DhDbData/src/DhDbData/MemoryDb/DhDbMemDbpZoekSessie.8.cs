@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using LorsaLin;
 using DorviNo;
-using DorviNo.DhDbDubbelLinkedList;
+using static DorviNo.AldeRenDubbelLinkedList;
 using ValleZa;
 using DhDbData.Kluis2;
-using DhDbZoekApi;
-using TorleVel;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb
 {
@@ -235,12 +234,12 @@ namespace DhDbData.MemoryDb
       DhDbZkEboRec KandidaatZkEboRec = null, FamilieDownZkEboRec = null, PassieveBronZkEboRec = null;
       bool KandidaatStaticListIstInGebruik = false, FamilieDownStaticListIstInGebruik = false, PassieveBronStaticListIstInGebruik = false;
 
-      DhDbManagerRec AlleKandidatenDllManager = DhDbZkEboRec.ZkEboKandidaatListREUSE;
-      DhDbManagerRec AlleFamilieDownDllManager = DhDbZkEboRec.ZkEboFamilieDownListREUSE;
-      DhDbManagerRec AlleBronnenDllManager = DhDbZkEboRec.ZkEboPassieveBronListREUSE;
-      AlleKandidatenDllManager.TestListStructuur<DhDbZkEboRec>(DhDbListToestand.WelGevuldNergensIngevoegd);
-      AlleFamilieDownDllManager.TestListStructuur<DhDbZkEboRec>(DhDbListToestand.WelGevuldNergensIngevoegd);
-      AlleBronnenDllManager.TestListStructuur<DhDbZkEboRec>(DhDbListToestand.WelGevuldIngevoegdZonderParent);
+      AldeRenManagerRec AlleKandidatenDllManager = DhDbZkEboRec.ZkEboKandidaatListREUSE;
+      AldeRenManagerRec AlleFamilieDownDllManager = DhDbZkEboRec.ZkEboFamilieDownListREUSE;
+      AldeRenManagerRec AlleBronnenDllManager = DhDbZkEboRec.ZkEboPassieveBronListREUSE;
+      AlleKandidatenDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
+      AlleFamilieDownDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
+      AlleBronnenDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldIngevoegdZonderParent);
 
       // A list that is not declared in use must be empty; a declared list that is empty is simply
       // not walked.
@@ -286,9 +285,9 @@ namespace DhDbData.MemoryDb
         DhDbZkEboRec KandidaatBotOudZkEboRec = KandidaatZkEboRec;
         DhDbZkEboRec FamilieDownBotOudZkEboRec = FamilieDownZkEboRec;
         DhDbZkEboRec PassieveBronBotOudZkEboRec = PassieveBronZkEboRec;
-        MemDbZoekSessieBot.MainZkEboRecList.TestListStructuur<DhDbZkEboRec>(DhDbListToestand.WelGevuldNergensIngevoegd);
-        MemDbZoekSessieBot.BronZkEboRecList.TestListStructuur<DhDbZkEboRec>(DhDbListToestand.WelGevuldIngevoegdZonderParent | DhDbListToestand.EersteElementStaatOpParent);
-        MemDbZoekSessieBot.ZkBoRecList.TestListStructuur<DhDbZkBoRec>(DhDbListToestand.WelGevuldNergensIngevoegd);
+        MemDbZoekSessieBot.MainZkEboRecList.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
+        MemDbZoekSessieBot.BronZkEboRecList.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldIngevoegdZonderParent | AldeRenListToestand.EersteElementStaatOpParent);
+        MemDbZoekSessieBot.ZkBoRecList.TestListStructuur<DhDbZkBoRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
 
         int AantEboFase1 = 0, AantBoMetEbosFase1 = 0;
         int AantBroneboFase1 = MemDbZoekSessieBot.BronZkEboRecList.Count;
@@ -531,7 +530,7 @@ namespace DhDbData.MemoryDb
       for (int i = 0; i < ZkEboRec.OnderFiatSet.Count; i++)
       {
         // The owner of a lower link is always a search record here, so the cast holds.
-        DhDbZkEboRec OnderZkEboRec = (DhDbZkEboRec)((DhDbZkFiatRec)ZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner; // NB: De Owner kan hier alleen een ZkEbo zijn.
+        DhDbZkEboRec OnderZkEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)ZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner; // NB: De Owner kan hier alleen een ZkEbo zijn.
         DhDbLog.LogAssert(OnderZkEboRec != null, "MEMDBZS_TSTCZKGRE_ONDREBO");
         DhDbLog.LogAssert(OnderZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.Bedrijf, "MEMDBZS_TSTCZKGRE_ONDERBED");
 
@@ -543,7 +542,7 @@ namespace DhDbData.MemoryDb
       
       for (int i = 0; i < ZkEboRec.BovenFiatSet.Count; i++)
       {
-        DhDbZkEboRec BovenZkEboRec = (DhDbZkEboRec)((DhDbZkFiatRec)ZkEboRec.BovenFiatSet.MemberRow[i]).OwnerBovenEbo.Owner;
+        DhDbZkEboRec BovenZkEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)ZkEboRec.BovenFiatSet.MemberRow[i]).OwnerBovenEbo.Owner;
         // A missing upper owner is allowed only during build searching, for a non-company record
         // that carries the build base mark.
         if (BovenZkEboRec == null)

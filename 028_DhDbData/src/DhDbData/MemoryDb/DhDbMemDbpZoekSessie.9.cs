@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 
 using DorviNo;
-using DorviNo.DhDbDubbelLinkedList;
-using DhDbBasis;
+using static DorviNo.AldeRenDubbelLinkedList;
 using ValleZa;
 using DhDbData.Kluis2;
-using DhDbKleuren;
 
 namespace DhDbData.MemoryDb
 {
@@ -103,7 +101,7 @@ namespace DhDbData.MemoryDb
                     HeeftGeenAancODirectAbstractBedrijfAlsOwner = true;
                     for (int i = 0; i < MemDbZoekSessieBotEboRec.BovenFiatSet.Count; i++)
                     {
-                        DhDbZkFiatRec BovenZkFiatRec = (DhDbZkFiatRec)MemDbZoekSessieBotEboRec.BovenFiatSet.MemberRow[i];
+                        AldeRenZkFiatRec BovenZkFiatRec = (AldeRenZkFiatRec)MemDbZoekSessieBotEboRec.BovenFiatSet.MemberRow[i];
                         // An owner can be null, and a null owner does not clear the flag.
                         ZkEboRec = (DhDbZkEboRec)BovenZkFiatRec.OwnerBovenEbo.Owner;
                         if (ZkEboRec != null)
@@ -120,7 +118,7 @@ namespace DhDbData.MemoryDb
                     HeeftGeenAfhODirectAbstractBedrijfAlsOwner = true;
                     for (int i = 0; i < MemDbZoekSessieBotEboRec.OnderFiatSet.Count; i++)
                     {
-                        DhDbZkFiatRec OnderZkFiatRec = (DhDbZkFiatRec)MemDbZoekSessieBotEboRec.OnderFiatSet.MemberRow[i];
+                        AldeRenZkFiatRec OnderZkFiatRec = (AldeRenZkFiatRec)MemDbZoekSessieBotEboRec.OnderFiatSet.MemberRow[i];
                         ZkEboRec = (DhDbZkEboRec)OnderZkFiatRec.OwnerOnderEbo.Owner;
                         if (ZkEboRec != null)
                         {
@@ -309,15 +307,6 @@ namespace DhDbData.MemoryDb
             Geen                                 = 0,
             UpViaOpbouw                          = 1,
             UpNaarAbstractBedrijf                = 0x02,
-        }
-
-        [System.Flags]
-        private enum DhDbZkEboStaticDubbelLinkedListsInGebruik : byte
-        {
-            Geen             = 0,
-            KandidaatList    = 1,
-            FamilieDownList  = 2,
-            PassieveBronList = 4,
         }
 
         /// <summary>

@@ -257,7 +257,7 @@ namespace DhDbData.MemoryDb
       //We voegen de deelobject-set toe aan dit item
       DhDbMemDbpZoekSessieBot MemDbpZoekSessieBot = MemDbpZoekSessieBotRow[(int)BotKlasse - 1];
 
-      DhDbDubbelLinkedList.DhDbManagerRec ZkEboRecList = null;
+      AldeRenDubbelLinkedList.AldeRenManagerRec ZkEboRecList = null;
       string Bron = null;
       switch (MemDbpZoekSessieBot.BotZoekStatus) {
         //A.

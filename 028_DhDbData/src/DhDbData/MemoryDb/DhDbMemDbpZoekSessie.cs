@@ -1,5 +1,5 @@
 using DorviNo;
-using DorviNo.DhDbDubbelLinkedList;
+using static DorviNo.AldeRenDubbelLinkedList;
 using ValleZa;
 using DhDbData.Kluis2;
 using System;
@@ -19,7 +19,7 @@ internal partial class DhDbMemDbpZoekSessie
     internal int AantActieveBot;
     //
     private const bool PropagZkEboWorkListIsGesloten = false;
-    private static DhDbManagerRec PropagZkEboWorkList = new DhDbManagerRec(PropagZkEboWorkListIsGesloten);
+    private static AldeRenManagerRec PropagZkEboWorkList = new AldeRenManagerRec(PropagZkEboWorkListIsGesloten);
     private int TotaalAantalEbos;
     private int TotaalAantalNietBronEbos;
 
@@ -44,22 +44,22 @@ internal partial class DhDbMemDbpZoekSessie
     private static DhDbFilterMatch.DhDbFilterMatchFboCursor FilterMatchFboCursorREUSE = new DhDbFilterMatch.DhDbFilterMatchFboCursor();
     private static DhDbFilterMatch.DhDbFilterMatchBoCursor FilterMatchBoCursorREUSE = new DhDbFilterMatch.DhDbFilterMatchBoCursor();
 
-    private static DhDbListVoorHergebruik<DhDbAlgObjectRec> AlgObjectMarkeerLijstREUSE;
+    private static AldeRenListVoorHergebruik<DhDbAlgObjectRec> AlgObjectMarkeerLijstREUSE;
     private const int AlgObjectMarkeerLijstREUSEStartCapaciteit = 200;
 
-    private static DhDbListVoorHergebruik<DhDbZkBoRec> VirginZkBoLijstREUSE;
+    private static AldeRenListVoorHergebruik<DhDbZkBoRec> VirginZkBoLijstREUSE;
     private const int VirginZkBoLijstREUSEStartCapaciteit = 200;
 
-    private static DhDbListVoorHergebruik<iDhDbZkOirRec> VirginZkOirLijstREUSE;
+    private static AldeRenListVoorHergebruik<iDhDbZkOirRec> VirginZkOirLijstREUSE;
     private const int VirginZkOirLijstStartCapaciteit = 200;
 
-    private static DhDbListVoorHergebruik<iDhDbZkXFBoRec> VirginZkDnXFBoLijstREUSE;
+    private static AldeRenListVoorHergebruik<iDhDbZkXFBoRec> VirginZkDnXFBoLijstREUSE;
     private const int VirginZkDnXFBoLijstStartCapaciteit = 100;
 
-    private static DhDbListVoorHergebruik<DhDbAlgObjectRec> BotZoekResultMarkedAoLijstREUSE;
+    private static AldeRenListVoorHergebruik<DhDbAlgObjectRec> BotZoekResultMarkedAoLijstREUSE;
     private const int BotZoekResultMarkedAoLijstStartCapaciteit = 100;
 
-    private static DhDbListVoorHergebruik<DhDbItemRec> BotZoekResultMarkedItemLijstREUSE;
+    private static AldeRenListVoorHergebruik<DhDbItemRec> BotZoekResultMarkedItemLijstREUSE;
     private const int BotZoekResultMarkedItemLijstStartCapaciteit = 100;
 
     internal static DhDbEigenschapKeyRec EigKeyRecREUSE = new DhDbEigenschapKeyRec();
@@ -192,7 +192,7 @@ internal partial class DhDbMemDbpZoekSessie
         {
             StaticVariabelenZijnOngeinitialiseerd = false;
 
-            AlgObjectMarkeerLijstREUSE = new DhDbListVoorHergebruik<DhDbAlgObjectRec>(AlgObjectMarkeerLijstREUSEStartCapaciteit, 0);
+            AlgObjectMarkeerLijstREUSE = new AldeRenListVoorHergebruik<DhDbAlgObjectRec>(AlgObjectMarkeerLijstREUSEStartCapaciteit, 0);
 
             Int32 Cap = DhDbKlasseSet.MaxAantDotsInBots;
             Int32 KladblokenCt = Enum.GetValues(typeof(DhDbEboKladblokIndex)).Length;
@@ -234,15 +234,15 @@ internal partial class DhDbMemDbpZoekSessie
             // 7
             EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokContourDetectieBottomUpResultaatKladblokIndex].EboDoRecRow = new DhDbAlgObjectRec[Cap];
 
-            VirginZkBoLijstREUSE = new DhDbListVoorHergebruik<DhDbZkBoRec>(VirginZkBoLijstREUSEStartCapaciteit, 1);
+            VirginZkBoLijstREUSE = new AldeRenListVoorHergebruik<DhDbZkBoRec>(VirginZkBoLijstREUSEStartCapaciteit, 1);
 
-            VirginZkOirLijstREUSE = new DhDbListVoorHergebruik<iDhDbZkOirRec>(VirginZkOirLijstStartCapaciteit, 2);
+            VirginZkOirLijstREUSE = new AldeRenListVoorHergebruik<iDhDbZkOirRec>(VirginZkOirLijstStartCapaciteit, 2);
 
-            VirginZkDnXFBoLijstREUSE = new DhDbListVoorHergebruik<iDhDbZkXFBoRec>(VirginZkDnXFBoLijstStartCapaciteit, 3);
+            VirginZkDnXFBoLijstREUSE = new AldeRenListVoorHergebruik<iDhDbZkXFBoRec>(VirginZkDnXFBoLijstStartCapaciteit, 3);
 
-            BotZoekResultMarkedAoLijstREUSE = new DhDbListVoorHergebruik<DhDbAlgObjectRec>(BotZoekResultMarkedAoLijstStartCapaciteit, 4);
+            BotZoekResultMarkedAoLijstREUSE = new AldeRenListVoorHergebruik<DhDbAlgObjectRec>(BotZoekResultMarkedAoLijstStartCapaciteit, 4);
 
-            BotZoekResultMarkedItemLijstREUSE = new DhDbListVoorHergebruik<DhDbItemRec>(BotZoekResultMarkedItemLijstStartCapaciteit, 5);
+            BotZoekResultMarkedItemLijstREUSE = new AldeRenListVoorHergebruik<DhDbItemRec>(BotZoekResultMarkedItemLijstStartCapaciteit, 5);
 
             // INIT van INVARIANT: OuderDoRootIndexRowREUSE[Volgnr] = const OuderDoRootIndexUndefined, d.w.z. is DoEbo nog niet opgetekend...
             OuderDoRootIndexRowREUSE = new Int32[Cap];

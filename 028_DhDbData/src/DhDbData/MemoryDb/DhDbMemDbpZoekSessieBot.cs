@@ -1,8 +1,7 @@
-using DorviNo.DhDbDubbelLinkedList;
+using static DorviNo.AldeRenDubbelLinkedList;
 using DorviNo;
 using ValleZa;
 using DhDbData.Kluis2;
-using DhDbKleuren;
 using System.Collections.Generic;
 
 namespace DhDbData.MemoryDb
@@ -34,15 +33,15 @@ namespace DhDbData.MemoryDb
         internal DhDbMemDbpZoekSessie       MemDbpZoekSessie;
 
         internal DhDbKlasseRec              BotRec;
-        internal DhDbManagerRec             ZkBoRecList = new DhDbManagerRec(ZkBoRecListIsGesloten);
+        internal AldeRenManagerRec             ZkBoRecList = new AldeRenManagerRec(ZkBoRecListIsGesloten);
 
         internal byte                       Mark;
 
         //STATUS-MANAGMENT
         internal DhDbBotZoekStatusEnum      BotZoekStatus;
 
-        internal DhDbManagerRec             MainZkEboRecList = new DhDbManagerRec(MainZkEboRecListIsGesloten);
-        internal DhDbManagerRec             BronZkEboRecList = new DhDbManagerRec(BronZkEboRecListIsGesloten);
+        internal AldeRenManagerRec             MainZkEboRecList = new AldeRenManagerRec(MainZkEboRecListIsGesloten);
+        internal AldeRenManagerRec             BronZkEboRecList = new AldeRenManagerRec(BronZkEboRecListIsGesloten);
 
         #region Markers
         /// <summary>

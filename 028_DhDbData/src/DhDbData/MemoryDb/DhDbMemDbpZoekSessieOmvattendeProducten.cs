@@ -4,7 +4,7 @@ using System.Diagnostics;
 using LorsaLin;
 using DorviNo;
 using DhDbData.Kluis2;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb
 {
@@ -486,7 +486,7 @@ namespace DhDbData.MemoryDb
       // # Hot-Ebo's
       // ------------------------------
 
-      List<DhDbConfig.DhDbZoekDumpHotEbo>   HOT_EBO_LIST_LOCAL_VALUE  = DhDbGlobals.ZOEKDUMP_HOT_EBO_LIST ;
+      List<AldeRenConfig.AldeRenZoekDumpHotEbo>   HOT_EBO_LIST_LOCAL_VALUE  = DhDbGlobals.ZOEKDUMP_HOT_EBO_LIST ;
       // Hot-EBO handling is switched on only by a non-empty configured list, and is switched off
       // again below if none of the entries match.
       bool  HotEboConfigIsGravierd =   HOT_EBO_LIST_LOCAL_VALUE != null && HOT_EBO_LIST_LOCAL_VALUE.Count != 0 ;
@@ -558,8 +558,8 @@ namespace DhDbData.MemoryDb
 
         // Capacity is sized to the EBO count because every EBO lands in this list once.
         List<DhDbZkEboRec>                            ZkEboRecList                    = new List<DhDbZkEboRec>( this.TotaalAantalEbos ) ;
-        List<DhDbZkFiatRec>                           ZkFiatRecList                   = new List<DhDbZkFiatRec>( this.TotaalAantalEbos ) ;
-        List<DhDbZkFiatRec>                           ZkFiatRecTopList                = new List<DhDbZkFiatRec>( 10 ) ;
+        List<AldeRenZkFiatRec>                           ZkFiatRecList                   = new List<AldeRenZkFiatRec>( this.TotaalAantalEbos ) ;
+        List<AldeRenZkFiatRec>                           ZkFiatRecTopList                = new List<AldeRenZkFiatRec>( 10 ) ;
 
         Dictionary<Guid,int>                          ZkEboIdVolgNummerHashOrEmpty    = null;
         Dictionary<Guid,int>                          ZkBoIdVolgNummerHashOrEmpty     = null; 
@@ -609,21 +609,21 @@ namespace DhDbData.MemoryDb
         {
           // MainZkEboRecList is walked as a linked list starting from the head's Next; the head
           // itself is not an EBO.
-          DhDbZkEboRec ZkEboRec = ( (DhDbDubbelLinkedList.DhDbBasisRec) this.MemDbpZoekSessieBotRow[i].MainZkEboRecList ).Next as DhDbZkEboRec ;
+          DhDbZkEboRec ZkEboRec = ( (AldeRenDubbelLinkedList.AldeRenBasisRec) this.MemDbpZoekSessieBotRow[i].MainZkEboRecList ).Next as DhDbZkEboRec ;
           while ( ZkEboRec != null )
           {
             ZkEboRecList.Add( ZkEboRec ) ;
 
             for ( int t = 0 ; t < ZkEboRec.BovenFiatSet.Count ; t++ )
             {
-              DhDbZkFiatRec ZkFiatRec = (DhDbZkFiatRec) ZkEboRec.BovenFiatSet.MemberRow[ t ] ;
+              AldeRenZkFiatRec ZkFiatRec = (AldeRenZkFiatRec) ZkEboRec.BovenFiatSet.MemberRow[ t ] ;
               ZkFiatRecList.Add( ZkFiatRec ) ;
               // A FIAT whose upper EBO has no owner is a top relation; these are written first as
               // the source of a build-up search.
               if ( ZkFiatRec.OwnerBovenEbo.Owner == null )
                 ZkFiatRecTopList.Add( ZkFiatRec ) ;
             }
-            ZkEboRec = ( (DhDbDubbelLinkedList.DhDbBasisRec) ZkEboRec ).Next as DhDbZkEboRec ;
+            ZkEboRec = ( (AldeRenDubbelLinkedList.AldeRenBasisRec) ZkEboRec ).Next as DhDbZkEboRec ;
           }
         }
 
@@ -637,10 +637,10 @@ namespace DhDbData.MemoryDb
         //  Sorteer ook de ZkFiat's
         // -----------------------
         if ( iDhDbZoekDeelOpdracht.GroepeerRelatiesPerBovenEboInZoekDump )
-          ZkFiatRecList.Sort( DhDbZkFiatRec.CompareFiatsOpBovenEboEnOnderEbo );   
+          ZkFiatRecList.Sort( AldeRenZkFiatRec.CompareFiatsOpBovenEboEnOnderEbo );   
         else
-          ZkFiatRecList.Sort( DhDbZkFiatRec.CompareFiatsOpOnderEboEnBovenEbo );
-        ZkFiatRecTopList.Sort( DhDbZkFiatRec.CompareFiatsOpOnderEboEnBovenEbo );
+          ZkFiatRecList.Sort( AldeRenZkFiatRec.CompareFiatsOpOnderEboEnBovenEbo );
+        ZkFiatRecTopList.Sort( AldeRenZkFiatRec.CompareFiatsOpOnderEboEnBovenEbo );
 
 
 
@@ -756,7 +756,7 @@ namespace DhDbData.MemoryDb
         //  Schrijf de kop
         // * * *********************
         DhDbZkEboRec.MaakZoekDumpKopRegels( ZoekDumpStreamWriters , this.ZoekSessie.BegonnenMetOpbouwZoeken );
-        DhDbZkFiatRec.MaakZoekDumpKopRegels( ZoekDumpStreamWriters , false );
+        AldeRenZkFiatRec.MaakZoekDumpKopRegels( ZoekDumpStreamWriters , false );
 
 
         // * * *****************
@@ -806,10 +806,10 @@ namespace DhDbData.MemoryDb
         // * * *
         // Schrijf de (lijst met) FIATs
         // * * *
-        DhDbZkFiatRec.MaakZoekDumpKopRegels( ZoekDumpStreamWriters , true );
+        AldeRenZkFiatRec.MaakZoekDumpKopRegels( ZoekDumpStreamWriters , true );
         for ( int i = 0 ; i < ZkFiatRecList.Count ; i++ )
         {
-          DhDbZkFiatRec ZkFiatRec = ZkFiatRecList[i] ;
+          AldeRenZkFiatRec ZkFiatRec = ZkFiatRecList[i] ;
           int ZkFiatVolgNr = i+1 ;
           ZkFiatRec.MaakZoekDump( ZkFiatVolgNr , false , ZkEboIdVolgNummerHashOrEmpty , ZkBoIdVolgNummerHashOrEmpty , HotEboConfigIsGravierd , ZoekDumpStreamWriters );
         }
@@ -845,11 +845,11 @@ namespace DhDbData.MemoryDb
     }
 
 
-    private static void VulHotEboLijsten( List<DorviNo.DhDbConfig.DhDbZoekDumpHotEbo> HOT_EBO_LIST , bool ToonVolgNummersInZoekDump , List<DhDbZkEboRec> HotEboUpList , List<DhDbZkEboRec> HotEboDownList , int ZkEboVolgNr , DhDbZkEboRec ZkEboRec )
+    private static void VulHotEboLijsten( List<DorviNo.AldeRenConfig.AldeRenZoekDumpHotEbo> HOT_EBO_LIST , bool ToonVolgNummersInZoekDump , List<DhDbZkEboRec> HotEboUpList , List<DhDbZkEboRec> HotEboDownList , int ZkEboVolgNr , DhDbZkEboRec ZkEboRec )
     {
       for ( int ii = 0 ; ii < HOT_EBO_LIST.Count ; ii++ )
       {
-        DorviNo.DhDbConfig.DhDbZoekDumpHotEbo ZoekDumpHotEbo = HOT_EBO_LIST[ii] ;
+        DorviNo.AldeRenConfig.AldeRenZoekDumpHotEbo ZoekDumpHotEbo = HOT_EBO_LIST[ii] ;
         // An EBO can match several configured entries and is then added once for each match.
         if ( ZoekDumpHotEbo.EboIsHot( ZkEboRec.ZkBoRec.BoRec.Id , (int) ZkEboRec.EboNr , ZkEboVolgNr ) )
         {

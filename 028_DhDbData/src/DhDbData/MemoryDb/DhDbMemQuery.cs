@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using LorsaLin;
 using DorviNo;
 using DhDbData.MemoryDb;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb {
 	//***********************************************************************************************
@@ -15,7 +15,7 @@ namespace DhDbData.MemoryDb {
 
 	//***********************************************************************************************
 
-	internal class DhDbZkBoRec : DhDbDubbelLinkedList.DhDbElementRec, iDhDbZkXBoRec {
+	internal class DhDbZkBoRec : AldeRenDubbelLinkedList.AldeRenElementRec, iDhDbZkXBoRec {
 		internal DhDbAlgObjectRec BoRec;
 		internal DhDbKlasseEnum KlasseEnum;
 		internal DhDbZkEboRec[] ZkEboRecSet;
@@ -169,7 +169,7 @@ namespace DhDbData.MemoryDb {
 		private const bool BotZkEboListIsGesloten=false;
 												
 
-		internal DhDbDubbelLinkedList.DhDbManagerRec BotZkEboList;
+		internal AldeRenDubbelLinkedList.AldeRenManagerRec BotZkEboList;
 
 		internal DhDbKlasseEnum CurBotEnum;
 
@@ -178,7 +178,7 @@ namespace DhDbData.MemoryDb {
 	/// variant's class.
 	/// </summary>
 	internal DhDbPropagatieWorkListCursor( DhDbZkEboRec StartEbo) {
-		BotZkEboList = new DhDbDubbelLinkedList.DhDbManagerRec( BotZkEboListIsGesloten) ;
+		BotZkEboList = new AldeRenDubbelLinkedList.AldeRenManagerRec( BotZkEboListIsGesloten) ;
 		BotZkEboList.Next = StartEbo;
 		BotZkEboList.Prev = StartEbo;
 		BotZkEboList.Count=1;
@@ -301,7 +301,7 @@ namespace DhDbData.MemoryDb {
 			// Every parent variant that is present must be of the product class, and a single
 			// non-product parent rejects the variant. Links whose owner is null are skipped.
 			for ( int i = 0; i < ZkEboRec.BovenFiatSet.Count; i++ ) {
-				var ZkBovenFiat = ( DhDbZkFiatRec ) ZkEboRec.BovenFiatSet.MemberRow[i];
+				var ZkBovenFiat = ( AldeRenZkFiatRec ) ZkEboRec.BovenFiatSet.MemberRow[i];
 				var ZkBovenEbo = ( DhDbZkEboRec ) ZkBovenFiat.OwnerBovenEbo.Owner;
 				if ( ZkBovenEbo != null ) {
 					if ( !( ZkBovenEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.ProdukttKlasse ) ) return false; ;
@@ -329,7 +329,7 @@ namespace DhDbData.MemoryDb {
 			if ( ( ZkEboRec.Mark & 0x1000 ) != 0 ) {
 				bool HeeftOnderProduct = false;
 				for ( int i = 0; i < ZkEboRec.BovenFiatSet.Count; i++ ) {
-					var ZkBovenFiat = ( DhDbZkFiatRec ) ZkEboRec.BovenFiatSet.MemberRow[i];
+					var ZkBovenFiat = ( AldeRenZkFiatRec ) ZkEboRec.BovenFiatSet.MemberRow[i];
 					var ZkBovenEbo = ( DhDbZkEboRec ) ZkBovenFiat.OwnerBovenEbo.Owner;
 					if ( ZkBovenEbo != null  && ZkBovenEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.ProdukttKlasse ) {
 						HeeftOnderProduct = true;

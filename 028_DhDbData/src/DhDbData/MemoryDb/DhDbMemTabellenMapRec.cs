@@ -216,11 +216,11 @@ namespace DhDbData.MemoryDb
         }
 
         internal static void VoegToeDoorUser(DhDbObjectMapping ObjMap)
-        {   DhDbLog.LogTrace("MDBOMAPST_VOTOUS_START", DhDbData.Opdrachten.DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser
+        {   DhDbLog.LogTrace("MDBOMAPST_VOTOUS_START", DhDbData.Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser
                         ,               "VoegToe ObjectMapping " + ObjMap.HoofdAlgObjectId.ToString() + "|" + ObjMap.HoofdEigenschapItemId.ToString() + "|" + ObjMap.MapAlgObjectId.ToString());
             // The first call traces at the configured level; after that the level is Persistent,
             // so later calls in the same command are traced at that level.
-            DhDbData.Opdrachten.DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Persistent;
+            DhDbData.Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Persistent;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBOMAPST_VOTOUS_NOINIT");
 
@@ -268,9 +268,9 @@ namespace DhDbData.MemoryDb
         /// the Map AlgObject must exist. The first check that fails throws.
         /// </summary>
         internal static void VerifieerVoegToeDoorUser(DhDbObjectMapping ObjMap)
-        {   DhDbLog.LogTrace("MDBOMAPST_VVOTOUS_START", DhDbData.Opdrachten.DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser
+        {   DhDbLog.LogTrace("MDBOMAPST_VVOTOUS_START", DhDbData.Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser
                         ,               "Verificatie VoegToe ObjectMapping " + ObjMap.HoofdAlgObjectId.ToString() + "|" + ObjMap.HoofdEigenschapItemId.ToString() + "|" + ObjMap.MapAlgObjectId.ToString());
-            DhDbData.Opdrachten.DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Persistent;
+            DhDbData.Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Persistent;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBOMAPST_VVOTOUS_NOINIT");
 
@@ -297,8 +297,8 @@ namespace DhDbData.MemoryDb
 
         // Methode VerifieerVerwijderDoorUser: retourneert ObjMapRec of null:
         internal static DhDbObjectMappingRec VerifieerVerwijderDoorUser(Guid HoofdAlgObjectId, Guid HoofdEigenschapItemId, Guid MapAlgObjectId)
-        {   DhDbLog.LogTrace("MDBOMAPST_VVERWUS_START", DhDbData.Opdrachten.DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, "Verificatie Verwijder ObjectMapping " + HoofdAlgObjectId + "|" + HoofdEigenschapItemId + "|" + MapAlgObjectId);
-            DhDbData.Opdrachten.DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Persistent;
+        {   DhDbLog.LogTrace("MDBOMAPST_VVERWUS_START", DhDbData.Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, "Verificatie Verwijder ObjectMapping " + HoofdAlgObjectId + "|" + HoofdEigenschapItemId + "|" + MapAlgObjectId);
+            DhDbData.Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Persistent;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDOMAPST_VVERWUS_NOINIT");
 
@@ -318,10 +318,10 @@ namespace DhDbData.MemoryDb
 
         // Methode VerwijderDoorUser:
         internal static void VerwijderDoorUser(DhDbObjectMappingRec ObjMapRec)
-        {   DhDbLog.LogTrace("MDBOMAPST_VERWUS_START", DhDbData.Opdrachten.DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, "Verwijder ObjectMapping " + ObjMapRec.HoofdAlgObjectId + "|" + ObjMapRec.HoofdEigenschapItemId + "|" + ObjMapRec.MapAlgObjectId);
+        {   DhDbLog.LogTrace("MDBOMAPST_VERWUS_START", DhDbData.Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, "Verwijder ObjectMapping " + ObjMapRec.HoofdAlgObjectId + "|" + ObjMapRec.HoofdEigenschapItemId + "|" + ObjMapRec.MapAlgObjectId);
             // The caller passes the record returned by VerifieerVerwijderDoorUser; a null record
             // throws here.
-            DhDbData.Opdrachten.DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Persistent;
+            DhDbData.Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Persistent;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBOMAPST_VERWUS_NOINIT");
 
@@ -348,9 +348,9 @@ namespace DhDbData.MemoryDb
 
         // Methode LeesLijstDoorUser: retourneert object-lijst:
         internal static System.Collections.Generic.List<DhDbData.Info.DhDbInfoObjectMapping> LeesLijstDoorUser(Guid HoofdAlgObjectId, Guid HoofdEigenschapItemId, Guid MapAlgObjectId)
-        {   DhDbLog.LogTrace("MDBOMAPST_LELYUS_START", DhDbData.Opdrachten.DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser
+        {   DhDbLog.LogTrace("MDBOMAPST_LELYUS_START", DhDbData.Opdrachten.AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser
                         ,               "LeesLijst ObjectMapping: par=" + HoofdAlgObjectId.ToString() + "|" + HoofdEigenschapItemId.ToString() + "|" + MapAlgObjectId.ToString());
-            DhDbData.Opdrachten.DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Persistent;
+            DhDbData.Opdrachten.AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Persistent;
 
             DhDbLog.LogAssert(Geinitialiseerd, "MDBOMAPST_LELYUS_NOINIT");
 

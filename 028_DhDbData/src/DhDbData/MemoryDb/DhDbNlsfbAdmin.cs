@@ -9,7 +9,6 @@ using System.Collections;
 using DorviNo;
 using LorsaLin;
 using ValleZa;
-using TorleVel;
 
 namespace DhDbData.MemoryDb
 {
@@ -68,7 +67,7 @@ namespace DhDbData.MemoryDb
     }
 
     //-------------------------------------------------------------------------
-    internal void ResetEnLeesNlsfbAdminInVanuitSqlServerCe(List<ValleZa.DhDbTabel> DataModelTabellen, DhDbTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, Boolean LeesTabellenOnGesorteerdIn)
+    internal void ResetEnLeesNlsfbAdminInVanuitSqlServerCe(List<ValleZa.DhDbTabel> DataModelTabellen, AldeRenTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, Boolean LeesTabellenOnGesorteerdIn)
     //-------------------------------------------------------------------------
     {
       if (TijdStats == null) {

@@ -207,7 +207,7 @@ namespace DhDbData.MemoryDb
 				for (int i = 0; i < NAntRecs; i++)
 				{
 					QItem = QItem.Next;
-					((DhDbOpbouwRelatieRec)QItem.Data).BinWrite(BinW, DhDbBinFileActie.Opsomming,	null, MemDbpManager);
+					((AldeRenOpbouwRelatieRec)QItem.Data).BinWrite(BinW, DhDbBinFileActie.Opsomming,	null, MemDbpManager);
 				}
 			}
 
@@ -236,8 +236,8 @@ namespace DhDbData.MemoryDb
 			DhDbQueueItem			QHeadNieuweRecs	= this.QOmvatOpbouwRelaties;
 			DhDbQueueItem			QItemOud		= QHeadOudeRecs.Next;
 			DhDbQueueItem			QItemNieuw		= QHeadNieuweRecs.Next;
-			DhDbOpbouwRelatieRec	OudOrRec		= null;
-			DhDbOpbouwRelatieRec	NieuwOrRec		= null;
+			AldeRenOpbouwRelatieRec	OudOrRec		= null;
+			AldeRenOpbouwRelatieRec	NieuwOrRec		= null;
 			bool					Doorgaan		= true;
 
 			do
@@ -249,13 +249,13 @@ namespace DhDbData.MemoryDb
 				// waits for the next comparison.
 				if (OudOrRec == null && QItemOud != QHeadOudeRecs)
 				{
-					OudOrRec	= (DhDbOpbouwRelatieRec)QItemOud.Data;
+					OudOrRec	= (AldeRenOpbouwRelatieRec)QItemOud.Data;
 					QItemOud	= QItemOud.Next;
 				}
 
 				if (NieuwOrRec == null && QItemNieuw != QHeadNieuweRecs)
 				{
-					NieuwOrRec	= (DhDbOpbouwRelatieRec)QItemNieuw.Data;
+					NieuwOrRec	= (AldeRenOpbouwRelatieRec)QItemNieuw.Data;
 					QItemNieuw	= QItemNieuw.Next;
 				}
 

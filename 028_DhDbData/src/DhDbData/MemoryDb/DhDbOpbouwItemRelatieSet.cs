@@ -47,7 +47,7 @@ namespace DhDbData.MemoryDb {
 		//   Methoden - Vanuit alg laden / opslaan
 		// ================================================================
 
-		internal void LeesTabelInUitSqlServerCe( List<DhDbTabel> DataModelTabellen, DhDbTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, bool LeesTabellenOnGesorteerdIn, List<DhDbQueueItem> QItemList ) {
+		internal void LeesTabelInUitSqlServerCe( List<DhDbTabel> DataModelTabellen, AldeRenTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, bool LeesTabellenOnGesorteerdIn, List<DhDbQueueItem> QItemList ) {
 
 			TijdStats.Add("OpbouwItemRelatie", 0);
 
@@ -236,10 +236,10 @@ namespace DhDbData.MemoryDb {
 
 		internal void VoegToeDoorUser( DhDbOpbouwItemRelatie OpbItmRel ) {
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser, DbTagMuteer + " VoegToe OpbouwItemRelatie " + OpbItmRel.BovenObjectId + "|" + OpbItmRel.OpbouwItemId );
+			DhDbLog.LogTrace("MDBOIRST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser, DbTagMuteer + " VoegToe OpbouwItemRelatie " + OpbItmRel.BovenObjectId + "|" + OpbItmRel.OpbouwItemId );
 			// The trace level is lowered after the first call, so only the first add is traced at
 			// the configured level.
-			DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;				// éénmalig trace
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;				// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_VOTOUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 				// Handeling zelf
 			DhDbOpbouwItemRelatieRec OpbItmRelRec = new DhDbOpbouwItemRelatieRec( OpbItmRel, MemDbpManager );
@@ -250,7 +250,7 @@ namespace DhDbData.MemoryDb {
 		/// Attaches a child OpbouwRelatie to its parent relation's own queue. The parent relation
 		/// must already exist in DHash, and this is asserted rather than thrown.
 		/// </summary>
-		internal DhDbQueueItem VoegToeOpbouwRelatieRec( DhDbOpbouwRelatieRec OpbouwRelatieRec ) {
+		internal DhDbQueueItem VoegToeOpbouwRelatieRec( AldeRenOpbouwRelatieRec OpbouwRelatieRec ) {
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_VTORR_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 			DhDbOpbouwItemRelatieKeyRec Key = new DhDbOpbouwItemRelatieKeyRec(OpbouwRelatieRec.BovenObjectId,OpbouwRelatieRec.OpbouwItemId);
 			DhDbOpbouwItemRelatieRec OpbItmRelRec;
@@ -266,8 +266,8 @@ namespace DhDbData.MemoryDb {
 		/// </summary>
 		internal void VerifieerVoegToeDoorUser( DhDbOpbouwItemRelatie OpbItmRel, bool GerelateerdeObjectenMoetenBestaan ) {
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie VoegToe OpbouwItemRelatie " + OpbItmRel.BovenObjectId + "|" + OpbItmRel.OpbouwItemId );
-			DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.UltraVerbose;			// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie VoegToe OpbouwItemRelatie " + OpbItmRel.BovenObjectId + "|" + OpbItmRel.OpbouwItemId );
+			AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.UltraVerbose;			// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd	                                                     , "MDBOIRST_VVOTOUS_NOINIT"  );				// TRAP	// verwacht dat object al geïnitialiseerd is
 			DhDbOpbouwItemRelatieKeyRec Key = new DhDbOpbouwItemRelatieKeyRec(OpbItmRel.BovenObjectId, OpbItmRel.OpbouwItemId);
 				// Verificatie zelf
@@ -316,8 +316,8 @@ namespace DhDbData.MemoryDb {
 		internal DhDbOpbouwItemRelatieRec VerifieerVerwijderDoorUser( Guid BovenObjectId, Guid OpbouwItemId, bool GerelateerdeObjectenMogenNogBestaan ) {
 			string OirIdTag = BovenObjectId.ToString() + "|" + OpbouwItemId.ToString();
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Verwijder OpbouwItemRelatie " + OirIdTag );
-			DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.UltraVerbose;		// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Verwijder OpbouwItemRelatie " + OirIdTag );
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.UltraVerbose;		// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_VVERWUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 			DhDbOpbouwItemRelatieKeyRec Key = new DhDbOpbouwItemRelatieKeyRec( BovenObjectId, OpbouwItemId );
 			DhDbOpbouwItemRelatieRec OpbItmRelRec;
@@ -351,8 +351,8 @@ namespace DhDbData.MemoryDb {
 		}
 		internal void VerwijderDoorUser( DhDbOpbouwItemRelatieRec OpbItmRelRec ) {
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser, DbTagMuteer + " Verwijder OpbouwItemRelatie " + OpbItmRelRec.BovenObjectId + "|" + OpbItmRelRec.OpbouwItemId );
-			DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;			// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser, DbTagMuteer + " Verwijder OpbouwItemRelatie " + OpbItmRelRec.BovenObjectId + "|" + OpbItmRelRec.OpbouwItemId );
+			AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;			// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_VERWUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 				// Handeling zelf
 			OpbItmRelRec.Verwijder();
@@ -363,8 +363,8 @@ namespace DhDbData.MemoryDb {
 
 		internal DhDbOpbouwItemRelatieRec VerifieerWijzigDoorUser( DhDbOpbouwItemRelatie OpbItmRel ) {
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_VWIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Wijzig OpbouwItemRelatie " + OpbItmRel.BovenObjectId + "|" + OpbItmRel.OpbouwItemId );
-			DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.UltraVerbose;			// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_VWIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser, DbTagMuteer + " Verificatie Wijzig OpbouwItemRelatie " + OpbItmRel.BovenObjectId + "|" + OpbItmRel.OpbouwItemId );
+			AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.UltraVerbose;			// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_VWIJZUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 			DhDbOpbouwItemRelatieKeyRec Key = new DhDbOpbouwItemRelatieKeyRec(OpbItmRel.BovenObjectId, OpbItmRel.OpbouwItemId);
 			DhDbOpbouwItemRelatieRec OpbItmRelRec;
@@ -379,8 +379,8 @@ namespace DhDbData.MemoryDb {
 		internal void WijzigDoorUser( DhDbOpbouwItemRelatieRec OpbItmRelRec, DhDbOpbouwItemRelatie OpbItmRel ) {
 
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_WIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser, DbTagMuteer + " Wijzig OpbouwItemRelatie " + OpbItmRelRec.BovenObjectId + "|" + OpbItmRelRec.OpbouwItemId );
-			DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;					// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_WIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser, DbTagMuteer + " Wijzig OpbouwItemRelatie " + OpbItmRelRec.BovenObjectId + "|" + OpbItmRelRec.OpbouwItemId );
+			AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;					// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_WIJZUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 			DhDbLog.LogAssert( OpbItmRelRec!=null, "MDBOIRST_WIJZUS_NULL" );										// TRAP	// verwacht dat OpbItmRelRec niet null is
 				// Handeling zelf
@@ -405,8 +405,8 @@ namespace DhDbData.MemoryDb {
 
 		internal DhDbInfoOpbouwItemRelatie LeesDoorUser( Guid BovenObjectId, Guid OpbouwItemId ) {
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_LEESUS_START", DhDbOpdrachtLees.TraceLevelMemDbDoorUser, DbTagLees + " Lees OpbouwItemRelatie " + BovenObjectId + "|" + OpbouwItemId );
-			DhDbOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;					// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_LEESUS_START", AldeRenOpdrachtLees.TraceLevelMemDbDoorUser, DbTagLees + " Lees OpbouwItemRelatie " + BovenObjectId + "|" + OpbouwItemId );
+			AldeRenOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;					// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_LEESUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 				// Handeling zelf
 			DhDbOpbouwItemRelatieKeyRec Key = new DhDbOpbouwItemRelatieKeyRec(BovenObjectId,OpbouwItemId);
@@ -427,8 +427,8 @@ namespace DhDbData.MemoryDb {
 		/// </summary>
 		internal List<DhDbInfoOpbouwItemRelatie> LeesLijstDoorUser( Guid BovenObjectId, object ItemSpec ) {
 				// Handeling ivm opzoeken
-			DhDbLog.LogTrace("MDBOIRST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser, DbTagLees + " LeesLijst OpbouwItemRelatie: par=" + BovenObjectId + "|[" + ItemSpec + "]" );
-			DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;				// éénmalig trace
+			DhDbLog.LogTrace("MDBOIRST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser, DbTagLees + " LeesLijst OpbouwItemRelatie: par=" + BovenObjectId + "|[" + ItemSpec + "]" );
+			AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.UltraVerbose;				// éénmalig trace
 			DhDbLog.LogAssert( Geinitialiseerd, "MDBOIRST_LELYUS_NOINIT" );										// TRAP	// verwacht dat object al geïnitialiseerd is
 				// Handeling zelf
 			Guid               ItemSpecGuid  = Guid.Empty;						// alle DhDbItems, maar vanuit één DhDbAlgObject
@@ -519,7 +519,7 @@ namespace DhDbData.MemoryDb {
 								if( ItemIsItemType ) {	// => !ItemIsWildcard
 									Toevoegen = ((ItmRec.ItemType == ItemSpecType));
 								} else {
-									Toevoegen = (DorviNo.DhDbFlagsEnumTools.FlatEnumInFlagsEnum((int)ItmRec.ItemType, 1, (int)ItemSpecFlags));
+									Toevoegen = (DorviNo.AldeRenFlagsEnumTools.FlatEnumInFlagsEnum((int)ItmRec.ItemType, 1, (int)ItemSpecFlags));
 								}
 							}
 							if( Toevoegen ) {

@@ -15,8 +15,8 @@ namespace DhDbData.MemoryDb
   internal class DhDbOpbouwRelatieSet
   {
     internal DhDbMemDbpManager MemDbpManager;
-    internal Dictionary<DhDbOpbouwRelatieKeyRec,
-                        DhDbOpbouwRelatieRec> DHash;  // <Key, Value> = <OpbouwRelatieRecordSleutel, TabelVeldenRecord<OpbouwRelatieRecord>>
+    internal Dictionary<AldeRenOpbouwRelatieKeyRec,
+                        AldeRenOpbouwRelatieRec> DHash;  // <Key, Value> = <OpbouwRelatieRecordSleutel, TabelVeldenRecord<OpbouwRelatieRecord>>
     private Boolean Geinitialiseerd;
 
     internal DhDbOpbouwRelatieSet (DhDbMemDbpManager MemDbpManager) {
@@ -30,7 +30,7 @@ namespace DhDbData.MemoryDb
     /// FROM and WHERE as the data query, so the record total matches. That total sizes the
     /// dictionary and is checked against the rows read.
     /// </summary>
-    internal void LeesTabelInUitSqlServerCe(List<DhDbTabel> DataModelTabellen, DhDbTijdStatistiek TijdStats, DhDbKluisDatabase DB,
+    internal void LeesTabelInUitSqlServerCe(List<DhDbTabel> DataModelTabellen, AldeRenTijdStatistiek TijdStats, DhDbKluisDatabase DB,
                                             SqlCeCommand Command,
                                             Boolean LeesTabellenOnGesorteerdIn, List<DhDbQueueItem> QItemList)
     {
@@ -152,8 +152,8 @@ namespace DhDbData.MemoryDb
     /// </summary>
     private static Int32 CompareOrQItemsOpOnderBoId (DhDbQueueItem QI1, DhDbQueueItem QI2)
     {
-      DhDbOpbouwRelatieRec Or1 = (DhDbOpbouwRelatieRec)QI1.Data;
-      DhDbOpbouwRelatieRec Or2 = (DhDbOpbouwRelatieRec)QI2.Data;
+      AldeRenOpbouwRelatieRec Or1 = (AldeRenOpbouwRelatieRec)QI1.Data;
+      AldeRenOpbouwRelatieRec Or2 = (AldeRenOpbouwRelatieRec)QI2.Data;
 
       DhDbAlgObjectRec OrOb1 = (DhDbAlgObjectRec)Or1.QHoortBijOnderBouwobject.QHead.Data;
       DhDbAlgObjectRec OrOb2 = (DhDbAlgObjectRec)Or2.QHoortBijOnderBouwobject.QHead.Data;
@@ -167,7 +167,7 @@ namespace DhDbData.MemoryDb
     internal void Init (Int32 AantOpbouwRelaties)
     {
       DhDbLog.LogAssert(!Geinitialiseerd, "MDBORST_INIT_ALINIT");
-      DHash = new Dictionary<DhDbOpbouwRelatieKeyRec, DhDbOpbouwRelatieRec>(AantOpbouwRelaties);
+      DHash = new Dictionary<AldeRenOpbouwRelatieKeyRec, AldeRenOpbouwRelatieRec>(AantOpbouwRelaties);
       Geinitialiseerd = true;
     }
 
@@ -189,7 +189,7 @@ namespace DhDbData.MemoryDb
     internal void VoegToe (Object[] Velden, DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort)
     {
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_VOTO1_NOINIT");
-      DhDbOpbouwRelatieRec OpbRelRec = new DhDbOpbouwRelatieRec(Velden, MemDbpManager, DbSoort);
+      AldeRenOpbouwRelatieRec OpbRelRec = new AldeRenOpbouwRelatieRec(Velden, MemDbpManager, DbSoort);
       DHash.Add(OpbRelRec, OpbRelRec);
     }
 
@@ -203,7 +203,7 @@ namespace DhDbData.MemoryDb
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_BINREA_NOINIT");
       UInt32 AantRecords = DhDbFiler.BinFileReadAantal(BinR); // Uint32AantalRecords
       for (UInt32 RecordNr = 0; RecordNr < AantRecords; RecordNr++) {
-        DhDbOpbouwRelatieRec OpbRelRec = new DhDbOpbouwRelatieRec(BinR, OirRec, NaarMemDb, null);
+        AldeRenOpbouwRelatieRec OpbRelRec = new AldeRenOpbouwRelatieRec(BinR, OirRec, NaarMemDb, null);
         if (NaarMemDb) {
           DHash.Add(OpbRelRec, OpbRelRec);
         }
@@ -215,14 +215,14 @@ namespace DhDbData.MemoryDb
 
     internal void VoegToeDoorUser (DhDbOpbouwRelatie OpbRel)
     {
-      DhDbLog.LogTrace("MDBORST_VOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser,
+      DhDbLog.LogTrace("MDBORST_VOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser,
                        DbTagMuteer + " VoegToe OpbouwRelatie " + OpbRel.BovenObjectId.ToString() + "|"
                        + OpbRel.OpbouwItemId.ToString() + "|" + OpbRel.OnderBouwobjectId.ToString());
       // The first call logs at the configured level. After that the level is lowered to Trace for
       // later calls. The same pattern holds in the other user methods.
-      DhDbOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_VOTOUS_NOINIT");
-      DhDbOpbouwRelatieRec OpbRelRec = new DhDbOpbouwRelatieRec(OpbRel, MemDbpManager);
+      AldeRenOpbouwRelatieRec OpbRelRec = new AldeRenOpbouwRelatieRec(OpbRel, MemDbpManager);
       DHash.Add(OpbRelRec, OpbRelRec);
     }
 
@@ -235,8 +235,8 @@ namespace DhDbData.MemoryDb
       Int32 AantAanhangers = 0;
       // Every relation needs an existing onderbouwobject in AlgObjectSet. The queue head on that
       // object is created only for its first relation.
-      foreach (KeyValuePair<DhDbOpbouwRelatieKeyRec, DhDbOpbouwRelatieRec> OrKoppel in DHash) {
-        DhDbOpbouwRelatieRec OpbRelRec = OrKoppel.Value;
+      foreach (KeyValuePair<AldeRenOpbouwRelatieKeyRec, AldeRenOpbouwRelatieRec> OrKoppel in DHash) {
+        AldeRenOpbouwRelatieRec OpbRelRec = OrKoppel.Value;
 
         DhDbAlgObjectRec AlgObjectRec;
         MemDbpManager.AlgObjectSet.DHash.TryGetValue(OpbRelRec.OnderBouwobjectId, out AlgObjectRec);
@@ -260,10 +260,10 @@ namespace DhDbData.MemoryDb
 
     internal void VerifieerVoegToeDoorUser (DhDbOpbouwRelatie OpbRel, Boolean GerelateerdeObjectenMoetenBestaan)
     {
-      DhDbLog.LogTrace("MDBORST_VVOTOUS_START", DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser,
+      DhDbLog.LogTrace("MDBORST_VVOTOUS_START", AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser,
                        DbTagMuteer + " Verificatie VoegToe OpbouwRelatie " + OpbRel.BovenObjectId.ToString() + "|"
                        + OpbRel.OpbouwItemId.ToString() + "|" + OpbRel.OnderBouwobjectId.ToString());
-      DhDbOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_VVOTOUS_NOINIT");
 
       // A relation may not connect an object to itself.
@@ -272,7 +272,7 @@ namespace DhDbData.MemoryDb
                                 DbTagMuteer + " OpbouwRelatie mag niet BovenObject met zichzelf verbinden: "
                                 + OpbRel.BovenObjectId.ToString() + " Item=" + OpbRel.OpbouwItemId.ToString());
       }
-      DhDbOpbouwRelatieKeyRec OpbRelKey = new DhDbOpbouwRelatieKeyRec(OpbRel.BovenObjectId, OpbRel.OpbouwItemId,
+      AldeRenOpbouwRelatieKeyRec OpbRelKey = new AldeRenOpbouwRelatieKeyRec(OpbRel.BovenObjectId, OpbRel.OpbouwItemId,
                                                                       OpbRel.OnderBouwobjectId);
       if (DHash.ContainsKey(OpbRelKey)) {
         throw new DhDbException("MDBORST_VVOTOUS_IDUNIEK", DhDbLogSeverity.Error,
@@ -318,15 +318,15 @@ namespace DhDbData.MemoryDb
     }
 
 
-    internal DhDbOpbouwRelatieRec VerifieerVerwijderDoorUser (Guid BovenObjectId, Guid OpbouwItemId, Guid OnderBouwobjectId)
+    internal AldeRenOpbouwRelatieRec VerifieerVerwijderDoorUser (Guid BovenObjectId, Guid OpbouwItemId, Guid OnderBouwobjectId)
     {
       String OpbRelKeyStr = BovenObjectId.ToString() + "|" + OpbouwItemId.ToString() + "|" + OnderBouwobjectId.ToString();
-      DhDbLog.LogTrace("MDBORST_VVERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser,
+      DhDbLog.LogTrace("MDBORST_VVERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser,
                        DbTagMuteer + " Verificatie Verwijder OpbouwRelatie " + OpbRelKeyStr);
-      DhDbOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDOPBRST_VVERWUS_NOINIT");
-      DhDbOpbouwRelatieKeyRec OpbRelKey = new DhDbOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
-      DhDbOpbouwRelatieRec OpbRelRec;
+      AldeRenOpbouwRelatieKeyRec OpbRelKey = new AldeRenOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
+      AldeRenOpbouwRelatieRec OpbRelRec;
       DHash.TryGetValue(OpbRelKey, out OpbRelRec);
       if (OpbRelRec == null) {
         throw new DhDbException("MDOPBRST_VVERWUS_NOTEXIST", DhDbLogSeverity.Warning,
@@ -336,12 +336,12 @@ namespace DhDbData.MemoryDb
     }
 
 
-    internal void VerwijderDoorUser (DhDbOpbouwRelatieRec OpbRelRec)
+    internal void VerwijderDoorUser (AldeRenOpbouwRelatieRec OpbRelRec)
     {
-      DhDbLog.LogTrace("MDBORST_VERWUS_START", DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser,
+      DhDbLog.LogTrace("MDBORST_VERWUS_START", AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser,
                        DbTagMuteer + " Verwijder OpbouwRelatie " + OpbRelRec.BovenObjectId.ToString() + "|"
                        + OpbRelRec.OpbouwItemId.ToString() + "|" + OpbRelRec.OnderBouwobjectId.ToString());
-      DhDbOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_VERWUS_NOINIT");
       // The record is unlinked from its queues first and then removed from the index. The instance
       // passed in must be the one stored in DHash.
@@ -350,17 +350,17 @@ namespace DhDbData.MemoryDb
     }
 
 
-    internal DhDbOpbouwRelatieRec VerifieerWijzigDoorUser (DhDbOpbouwRelatie OpbRel)
+    internal AldeRenOpbouwRelatieRec VerifieerWijzigDoorUser (DhDbOpbouwRelatie OpbRel)
     {
-      DhDbLog.LogTrace("MDBORST_VWIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser,
+      DhDbLog.LogTrace("MDBORST_VWIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser,
                        DbTagMuteer + " Verificatie Wijzig OpbouwRelatie " + OpbRel.BovenObjectId.ToString() + "|"
                        + OpbRel.OpbouwItemId.ToString() + "|" + OpbRel.OnderBouwobjectId.ToString());
-      DhDbOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtWijzig.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_VWIJZUS_NOINIT");
 
-      DhDbOpbouwRelatieKeyRec OpbRelKy = new DhDbOpbouwRelatieKeyRec(OpbRel.BovenObjectId, OpbRel.OpbouwItemId,
+      AldeRenOpbouwRelatieKeyRec OpbRelKy = new AldeRenOpbouwRelatieKeyRec(OpbRel.BovenObjectId, OpbRel.OpbouwItemId,
                                                                      OpbRel.OnderBouwobjectId);
-      DhDbOpbouwRelatieRec OpbRelRec;
+      AldeRenOpbouwRelatieRec OpbRelRec;
       DHash.TryGetValue(OpbRelKy, out OpbRelRec);
       if (OpbRelRec == null) {
         throw new DhDbException("MDBORST_VWIJZUS_NOTEXIST", DhDbLogSeverity.Error,
@@ -372,12 +372,12 @@ namespace DhDbData.MemoryDb
     }
 
 
-    internal void WijzigDoorUser (DhDbOpbouwRelatieRec OpbRelRec, DhDbOpbouwRelatie OpbRel)
+    internal void WijzigDoorUser (AldeRenOpbouwRelatieRec OpbRelRec, DhDbOpbouwRelatie OpbRel)
     {
-      DhDbLog.LogTrace("MDBORST_WIJZUS_START", DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser,
+      DhDbLog.LogTrace("MDBORST_WIJZUS_START", AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser,
                        DbTagMuteer + " Wijzig OpbouwRelatie " + OpbRelRec.BovenObjectId.ToString() + "|"
                        + OpbRelRec.OpbouwItemId.ToString() + "|" + OpbRelRec.OnderBouwobjectId.ToString());
-      DhDbOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtWijzig.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_WIJZUS_NOINIT");
       DhDbLog.LogAssert(OpbRelRec != null, "MDBORST_WIJZUS_NULL");
       OpbRelRec.Wijzig(OpbRel);
@@ -391,7 +391,7 @@ namespace DhDbData.MemoryDb
                        + OpbouwItemId.ToString() + "|" + OnderBouwobjectId.ToString());
       DhDbOpdrachtBestaat.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_BESTUS_NOINIT");
-      DhDbOpbouwRelatieKeyRec OpbRelKey = new DhDbOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
+      AldeRenOpbouwRelatieKeyRec OpbRelKey = new AldeRenOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
       // Relations exist only at the default level here, so the alternative level is always False.
       return new DhDbLocatieInfo()
              {
@@ -403,13 +403,13 @@ namespace DhDbData.MemoryDb
 
     internal DhDbInfoOpbouwRelatie LeesDoorUser (Guid BovenObjectId, Guid OpbouwItemId, Guid OnderBouwobjectId)
     {
-      DhDbLog.LogTrace("MDBORST_LEESUS_START", DhDbOpdrachtLees.TraceLevelMemDbDoorUser,
+      DhDbLog.LogTrace("MDBORST_LEESUS_START", AldeRenOpdrachtLees.TraceLevelMemDbDoorUser,
                        DbTagLees + " Lees OpbouwRelatie " + BovenObjectId.ToString() + "|" + OpbouwItemId.ToString() + "|"
                        + OnderBouwobjectId.ToString());
-      DhDbOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtLees.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_LEESUS_NOINIT");
-      DhDbOpbouwRelatieKeyRec OpbRelKey = new DhDbOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
-      DhDbOpbouwRelatieRec OpbRelRec;
+      AldeRenOpbouwRelatieKeyRec OpbRelKey = new AldeRenOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
+      AldeRenOpbouwRelatieRec OpbRelRec;
       DHash.TryGetValue(OpbRelKey, out OpbRelRec);
       if (OpbRelRec == null) {
         return null;
@@ -420,10 +420,10 @@ namespace DhDbData.MemoryDb
 
     internal List<DhDbInfoOpbouwRelatie> LeesLijstDoorUser (Guid BovenObjectId, Object ItemSpec, Guid OnderBouwobjectId)
     {
-      DhDbLog.LogTrace("MDBORST_LELYUS_START", DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
+      DhDbLog.LogTrace("MDBORST_LELYUS_START", AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
                        DbTagLees + " LeesLijst OpbouwRelatie: par=" + BovenObjectId.ToString() + "|[" + ItemSpec.ToString()
                        + "]|" + OnderBouwobjectId.ToString());
-      DhDbOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
+      AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.Trace;
       DhDbLog.LogAssert(Geinitialiseerd, "MDBORST_LELYUS_NOINIT");
       Guid OpbouwItemId = Guid.Empty;
       DhDbItemType ItType = DhDbItemType.Onbepaald;
@@ -476,8 +476,8 @@ namespace DhDbData.MemoryDb
         #region bovenObject=<id> en item=<Guid> en onderbouwobject=<id>, resultaatlijst zal max 1 element bevatten
         // A fully specified key gives at most one result.
         ResultaatLijst = new List<DhDbInfoOpbouwRelatie>(1);
-        DhDbOpbouwRelatieKeyRec OpbRelKey = new DhDbOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
-        DhDbOpbouwRelatieRec OpbRelRec;
+        AldeRenOpbouwRelatieKeyRec OpbRelKey = new AldeRenOpbouwRelatieKeyRec(BovenObjectId, OpbouwItemId, OnderBouwobjectId);
+        AldeRenOpbouwRelatieRec OpbRelRec;
         DHash.TryGetValue(OpbRelKey, out OpbRelRec);
         if (OpbRelRec != null) {
           DhDbInfoOpbouwRelatie ResultaatRec = OpbRelRec2InfoOpbRel(OpbRelRec);
@@ -488,7 +488,7 @@ namespace DhDbData.MemoryDb
         if (SelecteerAlleItemTypes) {
           #region bovenobject="*" en item="*" en onderbouwobject="*": alle OpbouwRelaties
           ResultaatLijst = new List<DhDbInfoOpbouwRelatie>(DHash.Count);
-          foreach (KeyValuePair<DhDbOpbouwRelatieKeyRec, DhDbOpbouwRelatieRec> OKoppel in DHash) {
+          foreach (KeyValuePair<AldeRenOpbouwRelatieKeyRec, AldeRenOpbouwRelatieRec> OKoppel in DHash) {
             DhDbInfoOpbouwRelatie ResultaatRec = OpbRelRec2InfoOpbRel(OKoppel.Value);
             ResultaatLijst.Add(ResultaatRec);
           }
@@ -537,7 +537,7 @@ namespace DhDbData.MemoryDb
             for (DhDbQueueItem QOR = ObjectDataRec.QOmvatOpbouwRelaties.Next;
                  QOR != QOR.QHead;
                  QOR = QOR.Next) {
-              DhDbOpbouwRelatieRec OpbRelRec = (DhDbOpbouwRelatieRec)QOR.Data;
+              AldeRenOpbouwRelatieRec OpbRelRec = (AldeRenOpbouwRelatieRec)QOR.Data;
               if (BovenObjectIdInput && (BovenObjectId != OpbRelRec.BovenObjectId)) {
                 continue;
               }
@@ -553,7 +553,7 @@ namespace DhDbData.MemoryDb
                 if (SelecteerOpItemType) {
                   relevant = (OpbouwItemRec0.ItemType == ItType);
                 } else {
-                  relevant = DhDbFlagsEnumTools.FlatEnumInFlagsEnum((Int32)OpbouwItemRec0.ItemType, 0x01, (Int32)ItTypeFlags);
+                  relevant = AldeRenFlagsEnumTools.FlatEnumInFlagsEnum((Int32)OpbouwItemRec0.ItemType, 0x01, (Int32)ItTypeFlags);
                 }
               }
               if (relevant) {
@@ -580,7 +580,7 @@ namespace DhDbData.MemoryDb
                 if (SelecteerOpItemType) {
                   relevant = (OpbouwItemRec0.ItemType == ItType);
                 } else {
-                  relevant = DhDbFlagsEnumTools.FlatEnumInFlagsEnum((Int32)OpbouwItemRec0.ItemType, 0x01, (Int32)ItTypeFlags);
+                  relevant = AldeRenFlagsEnumTools.FlatEnumInFlagsEnum((Int32)OpbouwItemRec0.ItemType, 0x01, (Int32)ItTypeFlags);
                 }
               }
               if (relevant) {
@@ -644,7 +644,7 @@ namespace DhDbData.MemoryDb
       DhDbQueueItem ORQ = OpbItmRelRec.QOmvatOpbouwRelaties;
       DhDbQueueItem QOR = ORQ.Next;
       while (QOR != QOR.QHead) {
-        DhDbInfoOpbouwRelatie ResultaatRec = OpbRelRec2InfoOpbRel((DhDbOpbouwRelatieRec)QOR.Data);
+        DhDbInfoOpbouwRelatie ResultaatRec = OpbRelRec2InfoOpbRel((AldeRenOpbouwRelatieRec)QOR.Data);
         InfoRecordList.Add(ResultaatRec);
         QOR = QOR.Next;
       } // einde while (QOR != QOR.QHead)
@@ -655,7 +655,7 @@ namespace DhDbData.MemoryDb
     /// Builds a new DhDbOpbouwRelatie from the record's fields rather than exposing the record
     /// itself.
     /// </summary>
-    private static DhDbInfoOpbouwRelatie OpbRelRec2InfoOpbRel (DhDbOpbouwRelatieRec OpbRelRec)
+    private static DhDbInfoOpbouwRelatie OpbRelRec2InfoOpbRel (AldeRenOpbouwRelatieRec OpbRelRec)
     {
       DhDbOpbouwRelatie OpbRel = new DhDbOpbouwRelatie(OpbRelRec.BovenObjectId, OpbRelRec.OpbouwItemId,
                                                        OpbRelRec.OnderBouwobjectId, OpbRelRec.IsDefault, OpbRelRec.VolgordeNr);
@@ -693,14 +693,14 @@ namespace DhDbData.MemoryDb
       // QHead here is the cursor on the current queue entry, not the list head. It equals QOpbRels
       // once the end of the circular queue has been reached.
       DhDbQueueItem QHead = QOpbRels.Next;
-      DhDbOpbouwRelatieRec OrRec = null;
+      AldeRenOpbouwRelatieRec OrRec = null;
       do {
         Boolean QvoorwaartsMarcheren = false;
         Boolean Qinvoegen = false;
         Boolean Geprocessed = false;
         //
         if ((OrRec == null) && (QHead != QOpbRels)) {
-          OrRec = (DhDbOpbouwRelatieRec)QHead.Data;
+          OrRec = (AldeRenOpbouwRelatieRec)QHead.Data;
         }
         if (OrRec != null) {
           // This is a Guid comparison, the same ordering that CompareOrQItemsOpOnderBoId uses when
@@ -745,7 +745,7 @@ namespace DhDbData.MemoryDb
           DhDbLog.LogAssert(DFileRecKop.Tabel == DhDbMemDbpTabellen.OpbouwRelatie, "MDBORST_BINVVF_TABERR");
           DhDbLog.LogAssert(DFileRecKop.Actie  == DhDbBinFileActie.VoegToe, "MDBORST_BINVVF_ACTERR");
           //
-          DhDbOpbouwRelatieRec NewOrRec = new DhDbOpbouwRelatieRec(BinR, null, false, DFileRecKop);
+          AldeRenOpbouwRelatieRec NewOrRec = new AldeRenOpbouwRelatieRec(BinR, null, false, DFileRecKop);
           // Inserting just before the cursor keeps the queue in ascending order. The new record is
           // tied to the mother's queue, and no DHash entry is made here.
           NewOrRec.QHoortBijOpbouwItemRelatie = QHead.VoegAanQToeVlakVoor(NewOrRec);

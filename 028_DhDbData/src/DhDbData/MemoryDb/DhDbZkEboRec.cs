@@ -1,6 +1,6 @@
 using DorviNo;
-using DorviNo.DhDbDubbelLinkedList;
-using DorviNo.DhDbRelaties;
+using static DorviNo.AldeRenDubbelLinkedList;
+using static DorviNo.DhDbRelaties;
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ namespace DhDbData.MemoryDb
     /// <summary>
     /// Record met informatie over een EBO van het bestaansobject in het zoekkanddiatenoverzicht.
     /// </summary>
-    class DhDbZkEboRec : DhDbElementRec, iDhDbR1N1Owner
+    class DhDbZkEboRec : AldeRenElementRec, iDhDbR1N1Owner
     {
         private const char TAB = '\t';
         internal const char SEP_BOID_EBONR = '.';
@@ -40,17 +40,17 @@ namespace DhDbData.MemoryDb
         /// <summary>
         /// Element uit verzameling resultaat gesorteerd oplopend op BO populariteit, EBO volgnummer van het bestaansobject..
         /// </summary>
-        internal static DhDbManagerRec ZkEboKandidaatListREUSE = new DhDbManagerRec(true);
+        internal static AldeRenManagerRec ZkEboKandidaatListREUSE = new AldeRenManagerRec(true);
 
         /// <summary>
         /// Elementen uit verzameling de totale set van EBOS beneden een EBO, geordend op BO populariteit, EBO volgnummer van het bestaansobject..
         /// </summary>
-        internal static DhDbManagerRec ZkEboFamilieDownListREUSE = new DhDbManagerRec(true);
+        internal static AldeRenManagerRec ZkEboFamilieDownListREUSE = new AldeRenManagerRec(true);
 
         /// <summary>
         /// Elementen uit verzameling van EBOS die de actieve passieve bron-EBOS bevat.
         /// </summary>
-        internal static DhDbManagerRec ZkEboPassieveBronListREUSE = new DhDbManagerRec(false);
+        internal static AldeRenManagerRec ZkEboPassieveBronListREUSE = new AldeRenManagerRec(false);
 
         /// <summary>
         /// EBO bij een verplichte relatie waarvan de oprelatie van de EBO onbekend is.
@@ -457,7 +457,7 @@ namespace DhDbData.MemoryDb
             {
                 for (Int32 i = 0; i < this.BovenFiatSet.Count; i++)
                 {
-                    ((DhDbZkFiatRec)BovenFiatSet.MemberRow[i]).MaakZoekDump(100000 + i,
+                    ((AldeRenZkFiatRec)BovenFiatSet.MemberRow[i]).MaakZoekDump(100000 + i,
                                                                           true,
                                                                           EboNrHash,
                                                                           BoNrHash, 
@@ -467,7 +467,7 @@ namespace DhDbData.MemoryDb
 
                 for (Int32 i = 0; i < this.OnderFiatSet.Count; i++)
                 {
-                    ((DhDbZkFiatRec)OnderFiatSet.MemberRow[i]).MaakZoekDump(200000 + i,
+                    ((AldeRenZkFiatRec)OnderFiatSet.MemberRow[i]).MaakZoekDump(200000 + i,
                                                                           true,
                                                                           EboNrHash,
                                                                           BoNrHash,
@@ -480,7 +480,7 @@ namespace DhDbData.MemoryDb
         /// <summary>
         /// Maakt zoekresultaat dump bij ZkEboRec voor de bronEBO’s bij het opbouwzoeken. BoDoRecRowREUSE is niet gebruikt omdat later opgeboende EBOS via EBONrHash pas beschikbaar komt. 
         /// </summary>
-        internal static void MaakZoekDumpVoorOpbouwZoekenBron(List<DhDbZkFiatRec> FiatOnderOpbouwZoekenBronList,
+        internal static void MaakZoekDumpVoorOpbouwZoekenBron(List<AldeRenZkFiatRec> FiatOnderOpbouwZoekenBronList,
                                                               Dictionary<Guid, Int32> EboNrHash,
                                                               Dictionary<Guid, Int32> BoNrHash,
                                                               DhDbKlasseEnum[] BotVanEboNr,
@@ -568,7 +568,7 @@ namespace DhDbData.MemoryDb
             BuurEboNrListREUSE.Clear();
             for (Int32 SecNr = 0; SecNr < this.BovenFiatSet.Count; SecNr++)
             {
-                VerwerkUpRelatieBijEbosKort((DhDbZkFiatRec)this.BovenFiatSet.MemberRow[SecNr], 
+                VerwerkUpRelatieBijEbosKort((AldeRenZkFiatRec)this.BovenFiatSet.MemberRow[SecNr], 
                                             BuurEboNrListREUSE, 
                                             ErZijnHotEbos,
                                             DoeHotBuurEbos,
@@ -589,7 +589,7 @@ namespace DhDbData.MemoryDb
             }
         }
 
-        private static void VerwerkUpRelatieBijEbosKort(DhDbZkFiatRec ZkFiatRec, 
+        private static void VerwerkUpRelatieBijEbosKort(AldeRenZkFiatRec ZkFiatRec, 
                                                         List<UInt64> BuurEboNrListREUSE, 
                                                         Boolean ErZijnHotEbos,
                                                         Boolean DoeHotBuurEbos,
@@ -664,7 +664,7 @@ namespace DhDbData.MemoryDb
             BuurEboNrListREUSE.Clear();
             for (Int32 SecNr = 0; SecNr < this.OnderFiatSet.Count; SecNr++)
             {
-                VerwerkDownRelatieBijEbosKort((DhDbZkFiatRec)this.OnderFiatSet.MemberRow[SecNr],
+                VerwerkDownRelatieBijEbosKort((AldeRenZkFiatRec)this.OnderFiatSet.MemberRow[SecNr],
                                               BuurEboNrListREUSE,
                                               ErZijnHotEbos,
                                               DoeHotBuurEbos,
@@ -685,7 +685,7 @@ namespace DhDbData.MemoryDb
             }
         }
 
-        private static void PrintDownRelatiesBijOpbouwZoekenBronKort(List<DhDbZkFiatRec> FiatOnderOpbouwZoekenBronList,
+        private static void PrintDownRelatiesBijOpbouwZoekenBronKort(List<AldeRenZkFiatRec> FiatOnderOpbouwZoekenBronList,
                                                                      String ZkEboVolgNrStr,  
                                                                      String ZoekDumpSectie,
                                                                      String RegelTag,
@@ -725,7 +725,7 @@ namespace DhDbData.MemoryDb
             }
         }
 
-        private static void VerwerkDownRelatieBijEbosKort(DhDbZkFiatRec ZkFiatRec,
+        private static void VerwerkDownRelatieBijEbosKort(AldeRenZkFiatRec ZkFiatRec,
                                                           List<UInt64> BuurEboNrListREUSE,
                                                           Boolean ErZijnHotEbos,
                                                           Boolean DoeHotBuurEbos,
@@ -910,7 +910,7 @@ namespace DhDbData.MemoryDb
                     ThisEboNestingInfo.Markeer(4);
                     for (Int32 i = 0; i < this.OnderFiatSet.Count; i++)
                     {
-                        DhDbZkEboRec OverBuur = (DhDbZkEboRec)((DhDbZkFiatRec)this.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner;
+                        DhDbZkEboRec OverBuur = (DhDbZkEboRec)((AldeRenZkFiatRec)this.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner;
                         // Nesting is counted only between EBOs of the same Bot. Neighbours of
                         // another KlasseEnum, and fiats without an owner, are skipped.
                         if (OverBuur != null && OverBuur.ZkBoRec.KlasseEnum == HuidigeBot)
@@ -965,7 +965,7 @@ namespace DhDbData.MemoryDb
                     ThisEboNestingInfo.Markeer(4);
                     for (Int32 i = 0; i < this.BovenFiatSet.Count; i++)
                     {
-                        DhDbZkEboRec OverBuur = (DhDbZkEboRec)((DhDbZkFiatRec)this.BovenFiatSet.MemberRow[i]).OwnerBovenEbo.Owner;
+                        DhDbZkEboRec OverBuur = (DhDbZkEboRec)((AldeRenZkFiatRec)this.BovenFiatSet.MemberRow[i]).OwnerBovenEbo.Owner;
                         if (OverBuur != null && OverBuur.ZkBoRec.KlasseEnum == HuidigeBot)
                         {
                             OverBuur.BepaalNestingInBotStapUp((SByte)(UpNivo + 1), 
@@ -982,7 +982,7 @@ namespace DhDbData.MemoryDb
         {
             for (Int32 OnderFiatLus = 0; OnderFiatLus < this.OnderFiatSet.Count; OnderFiatLus++)
             {
-                DhDbZkFiatRec ZkFiatRec = (DhDbZkFiatRec)this.OnderFiatSet.MemberRow[OnderFiatLus];
+                AldeRenZkFiatRec ZkFiatRec = (AldeRenZkFiatRec)this.OnderFiatSet.MemberRow[OnderFiatLus];
                 for (Int32 Loper = 0; Loper < ZkFiatRec.OrSet.Count; Loper++)
                 {
                     DhDbOpbouwItemRelatieRec OrRec = (DhDbOpbouwItemRelatieRec)ZkFiatRec.OrSet.ElementRow[Loper].QHoortBijOpbouwItemRelatie.QHead.Data;
@@ -1033,7 +1033,7 @@ namespace DhDbData.MemoryDb
                 this.Markeer(Markering);
                 for (Int32 Teller = 0; Teller < this.BovenFiatSet.Count; Teller++)
                 {
-                    DhDbZkEboRec BovenEbo = (DhDbZkEboRec)((DhDbZkFiatRec)this.BovenFiatSet.MemberRow[Teller]).OwnerBovenEbo.Owner;
+                    DhDbZkEboRec BovenEbo = (DhDbZkEboRec)((AldeRenZkFiatRec)this.BovenFiatSet.MemberRow[Teller]).OwnerBovenEbo.Owner;
                     // A null owner stands for the build-search source and ends the upward walk
                     // there.
                     if (BovenEbo != null)
@@ -1055,7 +1055,7 @@ namespace DhDbData.MemoryDb
                 this.Markeer(Markering);
                 for (Int32 Teller = 0; Teller < this.OnderFiatSet.Count; Teller++)
                 {
-                    DhDbZkEboRec OnderEbo = (DhDbZkEboRec)((DhDbZkFiatRec)this.OnderFiatSet.MemberRow[Teller]).OwnerOnderEbo.Owner;
+                    DhDbZkEboRec OnderEbo = (DhDbZkEboRec)((AldeRenZkFiatRec)this.OnderFiatSet.MemberRow[Teller]).OwnerOnderEbo.Owner;
                     OnderEbo.MarkeerVanuitHotEbosDown(Markering);
                 }
             }

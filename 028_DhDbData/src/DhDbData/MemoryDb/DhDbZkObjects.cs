@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DorviNo;
 using LorsaLin;
 using DhDbData;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb
 {

@@ -4,7 +4,7 @@ using LorsaLin;
 using ValleZa;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb
 {
@@ -70,8 +70,8 @@ namespace DhDbData.MemoryDb
     internal struct sDhDbZkDnOrRec
     {
         internal iDhDbZkXBoRec ZkXBoRec;
-        internal DhDbOpbouwRelatieRec OrRec;
-        internal sDhDbZkDnOrRec(iDhDbZkXBoRec ZkXBoRec, DhDbOpbouwRelatieRec OrRec)
+        internal AldeRenOpbouwRelatieRec OrRec;
+        internal sDhDbZkDnOrRec(iDhDbZkXBoRec ZkXBoRec, AldeRenOpbouwRelatieRec OrRec)
         {
             this.ZkXBoRec = ZkXBoRec;
             this.OrRec = OrRec;
@@ -85,8 +85,8 @@ namespace DhDbData.MemoryDb
     internal struct sDhDbZkUpOrRec
     {
         internal DhDbZkUpOirRec ZkUpOirRec;
-        internal DhDbOpbouwRelatieRec OrRec;
-        internal sDhDbZkUpOrRec(DhDbZkUpOirRec ZkUpOirRec, DhDbOpbouwRelatieRec OrRec)
+        internal AldeRenOpbouwRelatieRec OrRec;
+        internal sDhDbZkUpOrRec(DhDbZkUpOirRec ZkUpOirRec, AldeRenOpbouwRelatieRec OrRec)
         {
             this.ZkUpOirRec = ZkUpOirRec;
             this.OrRec = OrRec;

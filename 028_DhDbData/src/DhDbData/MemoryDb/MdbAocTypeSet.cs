@@ -14,7 +14,7 @@ namespace DhDbData.MemoryDb
         /// values run from undefined without gaps, since the array length is the number of enum
         /// values.
         /// </summary>
-        private const int MIN_INDEX = (int)DhDbAlgObjectClusterType.undefined + 1;
+        private const int MIN_INDEX = (int)DhDbAlgObjectClusterType.Onbepaald + 1;
         private static readonly int ARRAY_LEN = Enum.GetValues(typeof(DhDbAlgObjectClusterType)).Length;
         private static readonly int MAX_INDEX = DhDbAlgObjectClusterTypeSet.ARRAY_LEN - 1;
 
@@ -62,7 +62,7 @@ namespace DhDbData.MemoryDb
 
 
         // INIT: VOEGTOE ALGOBJECTCLUSTERREC
-        internal DhDbQueueItem VoegToeAlgObjectClusterRec(DhDbAlgObjectClusterRec AlgObjectClusterRec)
+        internal DhDbQueueItem VoegToeAlgObjectClusterRec(AldeRenAlgObjectClusterRec AlgObjectClusterRec)
         {
             DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCTPST_VTAOCR_NOINIT");
 

@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten
 	/// Opdracht van DhDbSession aan DhDbMemDbOpdracht die iets met een (deel van de)
 	/// fysieke database doet, zonder dat de fysieke database daarbij door MemDbp wordt opengetrokken.
 	/// </summary>
-	abstract internal class DhDbOpdrachtBestaat : DhDbOpdracht
+	abstract internal class DhDbOpdrachtBestaat : AldeRenOpdracht
 	{
 		protected bool mForce = false;
 

@@ -10,7 +10,7 @@ namespace DhDbData.Opdrachten
   /// Deze klasse bevat de opdracht om de Database te converteren naar de vigerende versie van het databasemodel.
   /// </summary>
   /// <seealso cref="DhDbData.Opdrachten.DhDbOpdracht" />
-  internal class DhDbOpdrachtConversie : DhDbOpdracht
+  internal class DhDbOpdrachtConversie : AldeRenOpdracht
   {
     /// <summary>
     /// Versie van oude DB-model

@@ -8,7 +8,7 @@ namespace DhDbData.Opdrachten
 	/// <summary>
 	/// Opdracht die een dump van een databasepartitie naar een tekstfile maakt.
 	/// </summary>
-	class DhDbOpdrachtMaakDatabasePartitieDump : DhDbOpdracht
+	class DhDbOpdrachtMaakDatabasePartitieDump : AldeRenOpdracht
 	{
 		private string FileNaam;
 		private bool StandaardGuidVolgorde;
@@ -56,7 +56,7 @@ namespace DhDbData.Opdrachten
 			{
 				// Runs on success and failure alike; command may still be null if CreateDbCommand
 				// threw.
-				DhDbOpdracht.DisposeCommand(command);
+				AldeRenOpdracht.DisposeCommand(command);
 			}
 
 			// Only reached after a successful dump.

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using DorviNo;
-using ElteLin.MemoryDb;
-using ElteLin.Gegevens;
-using ElteLin.Opdrachten;
+using DhDbData.MemoryDb;
+using DhDbData.Opdrachten;
 
-namespace ElteLin.HealthChecks
+namespace DhDbData.HealthChecks
 {
     /// <summary>
     /// Health check over every AlgObject in the in-memory store, validating its definition
@@ -14,9 +13,9 @@ namespace ElteLin.HealthChecks
     /// </summary>
     class AldeRenChDefinitieRefsVanAlgObjecten
     {
-        internal AldeRenOpdrachtHealthCheck HC;
+        internal DhDbOpdrachtHealthCheck HC;
 
-        internal AldeRenChDefinitieRefsVanAlgObjecten(AldeRenOpdrachtHealthCheck HC)
+        internal AldeRenChDefinitieRefsVanAlgObjecten(DhDbOpdrachtHealthCheck HC)
         {
             this.HC = HC;
         }
@@ -25,13 +24,13 @@ namespace ElteLin.HealthChecks
         /// Each problem found adds one to AantError and logs one error; the method never resets
         /// AantError. HcNaam, ExtraLogInfo and DB are not used here.
         /// </summary>
-        internal void CheckDefinitieRefsVanAlgObjecten(string HcNaam, ref int AantError, ref string ExtraLogInfo, AldeRenKluisDatabase DB)
+        internal void CheckDefinitieRefsVanAlgObjecten(string HcNaam, ref int AantError, ref string ExtraLogInfo, DhDbKluisDatabase DB)
         {
 
-            AldeRenAlgObjectRec AORec;
+            DhDbAlgObjectRec AORec;
             string AlgObjStr;
 
-            foreach (KeyValuePair<Guid, AldeRenAlgObjectRec> de in this.HC.MemDbpManager.AlgObjectSet.DHash)
+            foreach (KeyValuePair<Guid, DhDbAlgObjectRec> de in this.HC.MemDbpManager.AlgObjectSet.DHash)
             {
                 AORec = de.Value;
                 AlgObjStr = AORec.MaakAlgObjStrMetType();
@@ -44,31 +43,31 @@ namespace ElteLin.HealthChecks
                     if (AORec.DefinitieBouwobjectIsIntern && AORec.DefinitieBouwobjectId != Guid.Empty)
                     {
                         AantError++;
-                        AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_SJBRREFINTRN", AldeRenLogSeverity.Error,
+                        DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_SJBRREFINTRN", DhDbLogSeverity.Error,
                             AlgObjStr + " kan evt. in sjabloon worden gebruikt, maar heeft bron-referentie en is toch als intern-refererend gemarkeerd"
                             );
                     }
                     else if (!AORec.DefinitieBouwobjectIsIntern && AORec.DefinitieBouwobjectId == Guid.Empty)
                     {
                         AantError++;
-                        AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_SJNBRREFEXTRN", AldeRenLogSeverity.Error,
+                        DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_SJNBRREFEXTRN", DhDbLogSeverity.Error,
                             AlgObjStr + " kan evt. in sjabloon worden gebruikt, maar heeft geen bron-referentie en is toch als extern-refererend gemarkeerd"
                             );
                     }
                 }
                 else
                 {
-                    AldeRenAlgObjectRec DefinitieAORec;
+                    DhDbAlgObjectRec DefinitieAORec;
 
                     // An empty id is acceptable for any type except the two instance types, which
                     // require a definition.
                     if (AORec.DefinitieBouwobjectId == Guid.Empty)
                     {   // geen definitie-referentie
-                        if (AORec.AlgObjectType == AldeRenAlgObjectType.InstantieDefinitieBouwobject
-                         || AORec.AlgObjectType == AldeRenAlgObjectType.InstantiePlaatsingBouwobject)
+                        if (AORec.AlgObjectType == DhDbAlgObjectType.InstantieDefinitieBouwobject
+                         || AORec.AlgObjectType == DhDbAlgObjectType.InstantiePlaatsingBouwobject)
                         {   // is wel problematisch
                             AantError++;
-                            AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_IBONODF", AldeRenLogSeverity.Error,
+                            DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_IBONODF", DhDbLogSeverity.Error,
                                 "Instantie-BO " + AlgObjStr + " heeft geen definitie-referentie"
                                 );
                         }
@@ -93,12 +92,12 @@ namespace ElteLin.HealthChecks
 
                     // This type check is independent of the internal/external checks below, so one
                     // object can be counted more than once.
-                    if (AORec.AlgObjectType != AldeRenAlgObjectType.InstantieDefinitieBouwobject
-                     && AORec.AlgObjectType != AldeRenAlgObjectType.InstantiePlaatsingBouwobject
+                    if (AORec.AlgObjectType != DhDbAlgObjectType.InstantieDefinitieBouwobject
+                     && AORec.AlgObjectType != DhDbAlgObjectType.InstantiePlaatsingBouwobject
                      )
                     {   // type kan geen definitie-referentie hebben
                         AantError++;
-                        AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_NIBOMTDF", AldeRenLogSeverity.Error,
+                        DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_NIBOMTDF", DhDbLogSeverity.Error,
                             "AlgObject " + AlgObjStr + " van type " + AORec.AlgObjectType.ToString() + " heeft toch een definitie-referentie: "
                             + DefIdStr
                             );
@@ -111,7 +110,7 @@ namespace ElteLin.HealthChecks
                         if (DefinitieAORec == null)
                         {
                             AantError++;
-                            AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_DEFNTXST", AldeRenLogSeverity.Error,
+                            DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_DEFNTXST", DhDbLogSeverity.Error,
                                 "AlgObject " + AlgObjStr + " heeft niet-bestaande interne definitie-referentie: "
                                 + DefIdStr
                                 );
@@ -121,7 +120,7 @@ namespace ElteLin.HealthChecks
                             if (!DefinitieAORec.KanEbosHebben())
                             {   // definitie heeft het verkeerde object type
                                 AantError++;
-                                AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_DEFTPERR", AldeRenLogSeverity.Error,
+                                DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_DEFTPERR", DhDbLogSeverity.Error,
                                     "AlgObject " + AlgObjStr + " heeft definitie-referentie " + DefIdStr
                                     + " met fout type " + DefinitieAORec.AlgObjectType.ToString()
                                     );
@@ -135,7 +134,7 @@ namespace ElteLin.HealthChecks
                         if (DefinitieAORec != null)
                         {
                             AantError++;
-                            AldeRenLog.LogError("CHDFRFVAO_CHDFRFVAO_DEFXST", AldeRenLogSeverity.Error,
+                            DhDbLog.LogError("CHDFRFVAO_CHDFRFVAO_DEFXST", DhDbLogSeverity.Error,
                                 "AlgObject " + AlgObjStr + " heeft toch intern bestaande externe definitie-referentie: "
                                 + DefIdStr
                                 );

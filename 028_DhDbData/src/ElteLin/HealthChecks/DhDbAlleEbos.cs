@@ -9,11 +9,10 @@ using DorviNo;
 
 using ValleZa;
 
-using ElteLin.Connectie;
-using ElteLin.MemoryDb;
-using ElteLin.Opdrachten;
+using DhDbData.MemoryDb;
+using DhDbData.Opdrachten;
 
-namespace ElteLin.HealthChecks
+namespace DhDbData.HealthChecks
 {
     /// <summary>
     /// Content:  
@@ -552,7 +551,7 @@ namespace ElteLin.HealthChecks
                                     {
                                         for (DhDbQueueItem Qi = OpbItemRec.QOmvatOpbouwRelaties.Next; Qi != Qi.QHead; Qi = Qi.Next)
                                         {
-                                            DhDbAlgObjectRec AoRec = (DhDbAlgObjectRec)(((DhDbOpbouwRelatieRec)Qi.Data).QHoortBijOnderBouwobject.QHead.Data);
+                                            DhDbAlgObjectRec AoRec = (DhDbAlgObjectRec)(((AldeRenOpbouwRelatieRec)Qi.Data).QHoortBijOnderBouwobject.QHead.Data);
                                             Guid Id;
                                             string cEnk;
                                             switch (AoRec.AlgObjectType)

@@ -8,10 +8,10 @@ using System.Web;
 
 using LorsaLin;
 using DorviNo;
-using ElteLin.MemoryDb;
-using ElteLin.Opdrachten;
+using DhDbData.MemoryDb;
+using DhDbData.Opdrachten;
 
-namespace ElteLin.HealthChecks
+namespace DhDbData.HealthChecks
     {
     internal class DhDbBestandReferenties
         {
@@ -65,7 +65,7 @@ namespace ElteLin.HealthChecks
             DhDbLog.LogTrace("CHBESTREF_CHKBSTREF_START", DhDbLogSeverity.Debug, "Start test " + HcNaam + " met parameters: " + ConfigCheckBestandReferentiesOpties_String_Local);
 
             // Parse-callback
-            ElteLinManager.DhDbGeefGebruikteBestandenInRecept GaGeefGebruikteBestandenInReceptCB_Local = ElteLinManager.mGeefGebruikteBestandenInRecept;
+            DhDbDataManager.DhDbGeefGebruikteBestandenInRecept GaGeefGebruikteBestandenInReceptCB_Local = DhDbDataManager.mGeefGebruikteBestandenInRecept;
             // The external recipe parser is needed only in reference mode with the callback option
             // on. Analysis mode uses the built-in parser.
             if (CHBESTREF_INVENTARISEER_PARSE_INFO_IN_RECEPTEN == false && CHBESTREF_GEBRUIK_CALLBACK_RECEPTEN_PARSER == true && GaGeefGebruikteBestandenInReceptCB_Local == null)
@@ -298,9 +298,9 @@ namespace ElteLin.HealthChecks
                 string DiskFilePad = CurDiskFileInfo.FilePad;
 
                 DhDbFileData FileInfo_Local = null;
-                if (DhDbFlagsEnumTools.In(DhDbDiskFileStatus.FilesNegerenMaarWelInventariseren, CurDiskFileInfo.DiskFileStatus) == false)
+                if (AldeRenFlagsEnumTools.In(DhDbDiskFileStatus.FilesNegerenMaarWelInventariseren, CurDiskFileInfo.DiskFileStatus) == false)
                     {
-                    bool InWeesFilesNegerenDir_Local = DhDbFlagsEnumTools.In(DhDbDiskFileStatus.WeesFilesNegeren, CurDiskFileInfo.DiskFileStatus);
+                    bool InWeesFilesNegerenDir_Local = AldeRenFlagsEnumTools.In(DhDbDiskFileStatus.WeesFilesNegeren, CurDiskFileInfo.DiskFileStatus);
                     FileInfo_Local = new DhDbFileData(DiskFilePad, true, false, false, InWeesFilesNegerenDir_Local);
                     AlleFileInfoHash.Add(DiskFilePad, FileInfo_Local);
                     }
@@ -321,7 +321,7 @@ namespace ElteLin.HealthChecks
                         }
                     }
                 // Controle, ook voor Revit RFA
-                if (DhDbFlagsEnumTools.In(DhDbDiskFileStatus.RevitFile, CurDiskFileInfo.DiskFileStatus) == true)
+                if (AldeRenFlagsEnumTools.In(DhDbDiskFileStatus.RevitFile, CurDiskFileInfo.DiskFileStatus) == true)
                     {
                     if (String.IsNullOrEmpty(Extensie_Local) == true || "|.rfa|.rvt|.txt|.rft|".Contains(Extensie_Local) == false)
                         {
@@ -349,7 +349,7 @@ namespace ElteLin.HealthChecks
                     }
 
                 // Controle
-                if (DhDbFlagsEnumTools.In(DhDbDiskFileStatus.CadFile, CurDiskFileInfo.DiskFileStatus) == true && Extensie_Local != ".dhg")
+                if (AldeRenFlagsEnumTools.In(DhDbDiskFileStatus.CadFile, CurDiskFileInfo.DiskFileStatus) == true && Extensie_Local != ".dhg")
                     {
                     AantError += 1;
                     DhDbLog.LogError("CHBESTREF_CHKBSTREF_CADFLEXT", DhDbLogSeverity.Warning, "CAD-file [" + DiskFilePad + "] heeft niet extensie [.dhg]");
@@ -364,14 +364,14 @@ namespace ElteLin.HealthChecks
                 Dictionary<long, int> ParseCntrHash = new Dictionary<long, int>();
                 byte[] QueueData = new byte[200];
                 char[] QueueChar = new char[200];
-                DhDbBinFileParser Parser;
+                AldeRenBinFileParser Parser;
                 if (CHBESTREF_INVENTARISEER_PARSE_INFO_IN_RECEPTEN_MET_DETECTEREN_PLUGINS == true)
                     {
-                    Parser = new DhDbBinFileParser(false, new string[5] { CHBESTREF_PARSE_TAG_OPERATIE_LEES, CHBESTREF_PARSE_TAG_OPERATIE_VOERUIT, CHBESTREF_PARSE_TAG_OPERATIE_TABELWAARDE, CHBESTREF_PARSE_TAG_FILENAAM, CHBESTREF_PARSE_TAG_PLUGIN });
+                    Parser = new AldeRenBinFileParser(false, new string[5] { CHBESTREF_PARSE_TAG_OPERATIE_LEES, CHBESTREF_PARSE_TAG_OPERATIE_VOERUIT, CHBESTREF_PARSE_TAG_OPERATIE_TABELWAARDE, CHBESTREF_PARSE_TAG_FILENAAM, CHBESTREF_PARSE_TAG_PLUGIN });
                     }
                 else
                     {
-                    Parser = new DhDbBinFileParser(false, new string[4] { CHBESTREF_PARSE_TAG_OPERATIE_LEES, CHBESTREF_PARSE_TAG_OPERATIE_VOERUIT, CHBESTREF_PARSE_TAG_OPERATIE_TABELWAARDE, CHBESTREF_PARSE_TAG_FILENAAM });
+                    Parser = new AldeRenBinFileParser(false, new string[4] { CHBESTREF_PARSE_TAG_OPERATIE_LEES, CHBESTREF_PARSE_TAG_OPERATIE_VOERUIT, CHBESTREF_PARSE_TAG_OPERATIE_TABELWAARDE, CHBESTREF_PARSE_TAG_FILENAAM });
                     }
 
                 for (int CntrFile = 0; CntrFile < GerefereerdeReceptDatOrBinWzFilesList.Count; CntrFile++)
@@ -414,10 +414,10 @@ namespace ElteLin.HealthChecks
                     sw.WriteLine("RegelType" + '\t' + "ReceptNr" + '\t' + "RefNr" + '\t' + "AantRef" + '\t' + "Recept/Ref-file");
                     }
 
-                DhDbBinFileParser Parser = null;
+                AldeRenBinFileParser Parser = null;
                 if (CHBESTREF_GEBRUIK_CALLBACK_RECEPTEN_PARSER == false)
                     {
-                    Parser = new DhDbBinFileParser(true, new string[3] { CHBESTREF_PARSE_TAG_OPERATIE_LEES, CHBESTREF_PARSE_TAG_OPERATIE_VOERUIT, CHBESTREF_PARSE_TAG_OPERATIE_TABELWAARDE });
+                    Parser = new AldeRenBinFileParser(true, new string[3] { CHBESTREF_PARSE_TAG_OPERATIE_LEES, CHBESTREF_PARSE_TAG_OPERATIE_VOERUIT, CHBESTREF_PARSE_TAG_OPERATIE_TABELWAARDE });
                     }
 
                 // Doorloop recept-files en parse
@@ -1358,10 +1358,10 @@ namespace ElteLin.HealthChecks
                     {
                     DhDbSpecialDirStatus SpecialDirStatus_Local = (DhDbSpecialDirStatus)SpecialDirectoriesHash[SubDir_Local];
                     SpecialDirStatus_Local.AantalKeerBezocht += 1;
-                    FilesNegeren_Local = DhDbFlagsEnumTools.In(DhDbDiskFileStatus.FilesNegeren, SpecialDirStatus_Local.DiskFileStatus);
+                    FilesNegeren_Local = AldeRenFlagsEnumTools.In(DhDbDiskFileStatus.FilesNegeren, SpecialDirStatus_Local.DiskFileStatus);
                     // Flags of a special directory are added to those inherited from its parents
                     // and apply to its whole subtree.
-                    SubDirDiskFileStatus_Local = (DhDbDiskFileStatus)DhDbFlagsEnumTools.Union(SubTreeDiskFileStatus, SpecialDirStatus_Local.DiskFileStatus);
+                    SubDirDiskFileStatus_Local = (DhDbDiskFileStatus)AldeRenFlagsEnumTools.Union(SubTreeDiskFileStatus, SpecialDirStatus_Local.DiskFileStatus);
                     }
                 else
                     {
@@ -1544,7 +1544,7 @@ namespace ElteLin.HealthChecks
             return EigsStr_Local + Scheiding_Local + ReceptFilesStr_Local;
             }
 
-        private static void ParseReceptFileVoorAnalyse(string BasisPad, string FilePad, DhDbBinFileParser Parser, Dictionary<long, int> Hash, byte[] ByteBuffer, char[] CharBuffer, ref int AantError)
+        private static void ParseReceptFileVoorAnalyse(string BasisPad, string FilePad, AldeRenBinFileParser Parser, Dictionary<long, int> Hash, byte[] ByteBuffer, char[] CharBuffer, ref int AantError)
             {
             int BufferLengte_Local = ByteBuffer.Length;
             int BufferPos_Local = 0;
@@ -1718,7 +1718,7 @@ namespace ElteLin.HealthChecks
                 }
             }
 
-        internal static void ParseReceptFile(string BasisPad, string FilePad, DhDbBinFileParser Parser, List<string> DoelFileStrLijst, ref int AantError)
+        internal static void ParseReceptFile(string BasisPad, string FilePad, AldeRenBinFileParser Parser, List<string> DoelFileStrLijst, ref int AantError)
             {
             Parser.Reset();
 

@@ -1,14 +1,13 @@
 using DorviNo;
 using ValleZa;
-using DhDbSpecifiekeKlassen;
 using System.Collections.Generic;
 using System.Web;
 using System.Collections;
 using System.Data.Common;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 
 
-namespace ElteLin.HealthChecks
+namespace DhDbData.HealthChecks
 {
     // ============================================================================
     // PARTIAL CLASS DhDbCadCode
@@ -489,8 +488,8 @@ namespace ElteLin.HealthChecks
                             // The shared Command is parameterised again for every inserted
                             // property and then run at once. Calls must therefore come one after
                             // another, never in parallel.
-                            ElteLin.Opdrachten.Eigenschap.DhDbOpdrachtVoegToeEigenschap.ParameteriseerDbCommando(Eig, Eig.AlgObjectId, Eig.EigenschapItemId, EigenschapVelden, Command);
-                            ElteLin.Opdrachten.Eigenschap.DhDbOpdrachtVoegToeEigenschap.VoerDbCommandoUit(DB, Command);
+                            DhDbData.Opdrachten.Eigenschap.AldeRenOpdrachtVoegToeEigenschap.ParameteriseerDbCommando(Eig, Eig.AlgObjectId, Eig.EigenschapItemId, EigenschapVelden, Command);
+                            DhDbData.Opdrachten.Eigenschap.AldeRenOpdrachtVoegToeEigenschap.VoerDbCommandoUit(DB, Command);
                         }
                         // The first and last assigned words record the range handed out in this
                         // run. Callers pass the first as null so it is set only once.

@@ -6,11 +6,10 @@ using DorviNo;
 
 using ValleZa;
 
-using ElteLin.Connectie;
-using ElteLin.MemoryDb;
-using ElteLin.Opdrachten;
+using DhDbData.MemoryDb;
+using DhDbData.Opdrachten;
 
-namespace ElteLin.HealthChecks
+namespace DhDbData.HealthChecks
 {
     /// <summary>
     /// Content:  

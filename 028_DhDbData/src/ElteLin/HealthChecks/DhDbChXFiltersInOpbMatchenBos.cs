@@ -7,12 +7,12 @@ using System.IO;
 
 using DorviNo;
 using ValleZa;
-using ElteLin.Opdrachten;
-using ElteLin.MemoryDb;
+using DhDbData.Opdrachten;
+using DhDbData.MemoryDb;
 
 #endregion
 
-namespace ElteLin.HealthChecks
+namespace DhDbData.HealthChecks
 {
 	// XFBO = FBO (FilterBouwobject) of KFBO (KnijpFilterBouwobject)
 	// HealthCheck CHECK XFILTERS in OPBOUWs MATCHEN BOuwobjecten
@@ -42,7 +42,7 @@ namespace ElteLin.HealthChecks
 			// XFBO's zonder match op een bouwobject
 			List<DhDbAlgObjectRec> zonderMatchLijst = new List<DhDbAlgObjectRec>();
 			// default opbouwrelaties naar XFBO's die op meerdere bouwobjecten matchen
-			List<DhDbOpbouwRelatieRec> opbmltfitLijst = new List<DhDbOpbouwRelatieRec>();
+			List<AldeRenOpbouwRelatieRec> opbmltfitLijst = new List<AldeRenOpbouwRelatieRec>();
 			// KFBO's zonder eigenschappen die niet knijpen
 			List<DhDbAlgObjectRec> zonderEigKnijptLijst = new List<DhDbAlgObjectRec>();
 			// KFBO's met DO's die niet in het knijpobject zitten
@@ -80,23 +80,23 @@ namespace ElteLin.HealthChecks
 				huppelkeutelSw = new StreamWriter(
 					DhDbFiler.GeefLogDirPad() + "ConfigScript0.sql", false, Encoding.Default);
 				huppelkeutelSw.WriteLine("//" + HcNaam + " start:[script voor verwijderen niet-knijpende KFBOs zonder eigenschappen] " + DateTime.Now.ToString("G"));
-				S6 = ElteLinManager.DataModel().Tabellen[15];
-				S4 = ElteLinManager.DataModel().Tabellen[5];
-				S0 = ElteLinManager.DataModel().Tabellen[0];
+				S6 = DhDbDataManager.DataModel().Tabellen[15];
+				S4 = DhDbDataManager.DataModel().Tabellen[5];
+				S0 = DhDbDataManager.DataModel().Tabellen[0];
 			}
 			if (maakOokScript1)
 			{
 				swv = new StreamWriter(
 					DhDbFiler.GeefLogDirPad() + "ConfigScript1.sql", false, Encoding.Default);
 				swv.WriteLine("//" + HcNaam + " start:[script voor verwijderen overtollige kolommen in KFBOs] " + DateTime.Now.ToString("G"));
-				S4 = ElteLinManager.DataModel().Tabellen[5];
+				S4 = DhDbDataManager.DataModel().Tabellen[5];
 			}
 			if (maakOokScript2)
 			{
 				swt = new StreamWriter(
 					DhDbFiler.GeefLogDirPad() + "ConfigScript2.sql", false, Encoding.Default);
 				swt.WriteLine("//" + HcNaam + " start:[script voor toevoegen overtollige kolommen in KFBOs] " + DateTime.Now.ToString("G"));
-				S4 = ElteLinManager.DataModel().Tabellen[5];
+				S4 = DhDbDataManager.DataModel().Tabellen[5];
 			}
 
 			// Resets the per-class filter-match data before the match queries below use it.
@@ -263,7 +263,7 @@ namespace ElteLin.HealthChecks
 									// returns to the head; an empty queue yields no iterations.
 									for (DhDbQueueItem xi = algObjR.QOmvatOpbouwRelaties.Next; xi != xi.QHead; xi = xi.Next)
 									{ // foreach Relatie
-										DhDbOpbouwRelatieRec opbrel = (DhDbOpbouwRelatieRec)xi.Data;
+										AldeRenOpbouwRelatieRec opbrel = (AldeRenOpbouwRelatieRec)xi.Data;
 										DorviNo.DhDbLog.LogAssert((((DhDbItemRec)((DhDbOpbouwItemRelatieRec)opbrel.QHoortBijOpbouwItemRelatie.QHead.Data).QHoortBijItem.QHead.Data).ItemType == DhDbItemType.Opbouw), "CHXFIOMB_CHXFIOMB_NOTOPBITM");
 										if (opbrel.IsDefault)
 										{
@@ -444,8 +444,8 @@ namespace ElteLin.HealthChecks
 									// Takes the first opbouw relation only; a KFBO used in more
 									// than one opbouw has already been flagged, so this branch is
 									// not reached for it.
-									DhDbOpbouwRelatieRec opbr = (DhDbOpbouwRelatieRec)kfboR.QOmvatOpbouwRelaties.Next.Data;
-									DhDbOpbouwRelatieKeyRec opbrk = new DhDbOpbouwRelatieKeyRec(opbr.BovenObjectId, opbr.OpbouwItemId, fboR.Id);
+									AldeRenOpbouwRelatieRec opbr = (AldeRenOpbouwRelatieRec)kfboR.QOmvatOpbouwRelaties.Next.Data;
+									AldeRenOpbouwRelatieKeyRec opbrk = new AldeRenOpbouwRelatieKeyRec(opbr.BovenObjectId, opbr.OpbouwItemId, fboR.Id);
 									// Skipped when a relation to the knijpobject already exists
 									// under the same key, because the update would produce a
 									// duplicate key.
@@ -553,7 +553,7 @@ namespace ElteLin.HealthChecks
 			meerDanOpbLijst.Sort(DhDbAlgObjectRec.CompareAlgObjectsOpDotAfkoEnNaam);
 			zonderKnijpObjectLijst.Sort(DhDbAlgObjectRec.CompareAlgObjectsOpDotAfkoEnNaam);
 			zonderMatchLijst.Sort(DhDbAlgObjectRec.CompareAlgObjectsOpDotAfkoEnNaam);
-			opbmltfitLijst.Sort(DhDbOpbouwRelatieRec.CompareOpbouwRelatieRecsOpKey);
+			opbmltfitLijst.Sort(AldeRenOpbouwRelatieRec.CompareOpbouwRelatieRecsOpKey);
 			zonderEigKnijptLijst.Sort(DhDbAlgObjectRec.CompareAlgObjectsOpDotAfkoEnNaam);
 			overtollDodLijst.Sort(DhDbAlgObjectRec.CompareAlgObjectsOpDotAfkoEnNaam);
 			overtollGevuldeColomLijst.Sort(DhDbAlgObjectRec.CompareAlgObjectsOpDotAfkoEnNaam);
@@ -610,7 +610,7 @@ namespace ElteLin.HealthChecks
 			}
 			for (int t = 0; t < opbmltfitLijst.Count; t++)
 			{ // foreach DhDbOpbouwRelatieRec
-				DhDbOpbouwRelatieRec opbrR = opbmltfitLijst[t];
+				AldeRenOpbouwRelatieRec opbrR = opbmltfitLijst[t];
 				DhDbOpbouwItemRelatieRec opbirR = (DhDbOpbouwItemRelatieRec)opbrR.QHoortBijOpbouwItemRelatie.QHead.Data;
 				String xfboZonderTiAfNaamR = ((DhDbAlgObjectRec)opbrR.QHoortBijOnderBouwobject.QHead.Data).MaakAlgObjStrMetType();
 				String boAfNaamR = ((DhDbAlgObjectRec)opbirR.QHoortBijBovenObject.QHead.Data).MaakAlgObjStrMetType();

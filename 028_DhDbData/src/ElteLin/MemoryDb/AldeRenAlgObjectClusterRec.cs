@@ -8,7 +8,7 @@ using System.IO;
 
 using DorviNo;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
 	/// <summary>
 	/// In-memory AlgObjectCluster.
@@ -23,17 +23,17 @@ namespace ElteLin.MemoryDb
 
 		internal Guid									Id;
 		internal string								Naam;
-		internal AldeRenAlgObjectClusterType		AlgObjectClusterType;
+		internal DhDbAlgObjectClusterType		AlgObjectClusterType;
 
 		/// <summary>
 		/// Queueitem in AldeRenAlgObjectClusterTypeRec.QHoortBijAlgObjectClusterType.
 		/// </summary>
-		internal AldeRenQueueItem						QHoortBijAlgObjectClusterType;
+		internal DhDbQueueItem						QHoortBijAlgObjectClusterType;
 
 		/// <summary>
 		/// Head van relaties t.o.v. AlgObjects.
 		/// </summary>
-		internal AldeRenQueueItem						QOmvatAlgObjectClusterRelaties;
+		internal DhDbQueueItem						QOmvatAlgObjectClusterRelaties;
 
 		#endregion
 
@@ -46,24 +46,24 @@ namespace ElteLin.MemoryDb
 		/// <param name="AlgObjectClusterSet">Hoortbij Aoc.</param>
 		internal AldeRenAlgObjectClusterRec(
 			object[]							Velden,
-			AldeRenAlgObjectClusterSet			AlgObjectClusterSet,
-			AldeRenKluis2Manager.eElteLinbaseSoort DbSoort
+			DhDbAlgObjectClusterSet			AlgObjectClusterSet,
+			DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort
 			)
 		{
 			try
 			{
-				Id								= ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
-				Naam							= ElteLinManager.GeefStringVeldWaarde(Velden[1],  false);
-				AlgObjectClusterType		= (AldeRenAlgObjectClusterType)ElteLinManager.GeefByteVeldWaarde(Velden[2], DbSoort);
+				Id								= DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
+				Naam							= DhDbDataManager.GeefStringVeldWaarde(Velden[1],  false);
+				AlgObjectClusterType		= (DhDbAlgObjectClusterType)DhDbDataManager.GeefByteVeldWaarde(Velden[2], DbSoort);
 				// The type queue link must exist before the try block ends. If a field cannot be
 				// converted, the exception is rethrown as fatal with the Id read so far, which is
 				// Guid.Empty if field 0 itself failed.
 				QHoortBijAlgObjectClusterType = AlgObjectClusterSet.AlgObjectClusterTypeSet.VoegToeAlgObjectClusterRec(this);
-				QOmvatAlgObjectClusterRelaties = AldeRenQueueItem.MaakQHead(this);
+				QOmvatAlgObjectClusterRelaties = DhDbQueueItem.MaakQHead(this);
 			}
 			catch (Exception Exc)
 			{
-				throw new AldeRenException("MDBAOCRC_CTR1_CTRERR", AldeRenLogSeverity.DhFatal,
+				throw new DhDbException("MDBAOCRC_CTR1_CTRERR", DhDbLogSeverity.DhFatal,
 						"Aanmaken AlgObjectCluster faalt: [" + Id.ToString() + "]", Exc);
 			}
 		}
@@ -76,20 +76,20 @@ namespace ElteLin.MemoryDb
 		/// <param name="DFileRecKop">Kop van delta-file-portie m.b.t. dit record.</param>
 		/// <param name="MemDbpManager">Hoortbij Aoc.</param>
 		internal AldeRenAlgObjectClusterRec(BinaryReader BinR, bool NaarMemDb,
-			AldeRenBinDeltaFileRecordKop DFileRecKop,
-			AldeRenMemDbpManager MemDbpManager)
+			DhDbBinDeltaFileRecordKop DFileRecKop,
+			DhDbMemDbpManager MemDbpManager)
 		{
 			// In a delta file the cluster Id was already read as part of the record header, so
 			// only a full snapshot carries it in front of the fields.
 			if (DFileRecKop == null)
-				Id							= AldeRenFiler.BinFileReadGuidFlat(BinR);
+				Id							= DhDbFiler.BinFileReadGuidFlat(BinR);
 			else
 				Id							= DFileRecKop.AlgObjectClusterId;
-			Naam							= AldeRenFiler.BinFileReadStringMarked(BinR, false);
-			AlgObjectClusterType		= (AldeRenAlgObjectClusterType)BinR.ReadByte();
+			Naam							= DhDbFiler.BinFileReadStringMarked(BinR, false);
+			AlgObjectClusterType		= (DhDbAlgObjectClusterType)BinR.ReadByte();
 			// The relations head must exist before BinRead below, because each relation read hooks
 			// itself into this queue.
-			QOmvatAlgObjectClusterRelaties	= AldeRenQueueItem.MaakQHead(this);
+			QOmvatAlgObjectClusterRelaties	= DhDbQueueItem.MaakQHead(this);
 			// When reading without NaarMemDb, the record is only built for comparison. It is not
 			// linked under its type and QHoortBijAlgObjectClusterType stays null, so Verwijder or
 			// Wijzig must not be called on such a record.
@@ -105,13 +105,13 @@ namespace ElteLin.MemoryDb
 		/// <param name="AlgObjClus">AldeRenAlgObjectCluster</param>
 		/// <param name="AlgObjectClusterSet">AlgObjectClusterSet</param>
 		internal AldeRenAlgObjectClusterRec(AldeRenAlgObjectCluster AlgObjClus,
-			AldeRenAlgObjectClusterSet AlgObjectClusterSet)
+			DhDbAlgObjectClusterSet AlgObjectClusterSet)
 		{
 			Id					= AlgObjClus.Id;
 			Naam				= AlgObjClus.Naam;
 			AlgObjectClusterType			= AlgObjClus.AlgObjectClusterType;
 			QHoortBijAlgObjectClusterType = AlgObjectClusterSet.AlgObjectClusterTypeSet.VoegToeAlgObjectClusterRec(this);
-			QOmvatAlgObjectClusterRelaties	= AldeRenQueueItem.MaakQHead(this);
+			QOmvatAlgObjectClusterRelaties	= DhDbQueueItem.MaakQHead(this);
 		}
 
 		#endregion
@@ -128,7 +128,7 @@ namespace ElteLin.MemoryDb
 		}
 
 		internal void Wijzig(AldeRenAlgObjectCluster AlgObjClus,
-			AldeRenAlgObjectClusterSet AlgObjectClusterSet)
+			DhDbAlgObjectClusterSet AlgObjectClusterSet)
 		{
 			Naam				= AlgObjClus.Naam;
 
@@ -148,35 +148,35 @@ namespace ElteLin.MemoryDb
 		/// the relation count and each relation in queue order. The cluster counter is raised for
 		/// every action.
 		/// </summary>
-		internal void BinWrite(BinaryWriter BinW, AldeRenBinFileActie Actie,
-				AldeRenAlgObjectClusterRec DefaultRec, AldeRenMemDbpManager MemDbpManager)
+		internal void BinWrite(BinaryWriter BinW, DhDbBinFileActie Actie,
+				AldeRenAlgObjectClusterRec DefaultRec, DhDbMemDbpManager MemDbpManager)
 		{
-			if (Actie != AldeRenBinFileActie.Opsomming)
+			if (Actie != DhDbBinFileActie.Opsomming)
 			{
-				BinW.Write((byte)AldeRenMemDbpTabellen.AlgObjectCluster);
+				BinW.Write((byte)DhDbMemDbpTabellen.AlgObjectCluster);
 				BinW.Write((byte)Actie);
 			}
-			AldeRenFiler.BinFileWriteGuidFlat(BinW, Id);
-			if (Actie == AldeRenBinFileActie.Wijzig)
+			DhDbFiler.BinFileWriteGuidFlat(BinW, Id);
+			if (Actie == DhDbBinFileActie.Wijzig)
 			{
 				// Name is written against DefaultRec.Naam, so DefaultRec must not be null for
 				// Wijzig.
-				AldeRenFiler.BinFileWriteStringMarked(BinW, Naam, DefaultRec.Naam, true);
+				DhDbFiler.BinFileWriteStringMarked(BinW, Naam, DefaultRec.Naam, true);
 				BinW.Write((byte)AlgObjectClusterType);
 			}
-			else if (Actie != AldeRenBinFileActie.Verwijder)
+			else if (Actie != DhDbBinFileActie.Verwijder)
 			{
-				AldeRenFiler.BinFileWriteStringMarked(BinW, Naam, false);
+				DhDbFiler.BinFileWriteStringMarked(BinW, Naam, false);
 				BinW.Write((byte)AlgObjectClusterType);
-				uint AantAlgObjectClusterRelaties = AldeRenQueueItem.TelAantalQItemsInQueue(
+				uint AantAlgObjectClusterRelaties = DhDbQueueItem.TelAantalQItemsInQueue(
 						QOmvatAlgObjectClusterRelaties);
-				AldeRenFiler.BinFileWriteAantal(BinW, AantAlgObjectClusterRelaties);
-				AldeRenQueueItem Q = QOmvatAlgObjectClusterRelaties;
+				DhDbFiler.BinFileWriteAantal(BinW, AantAlgObjectClusterRelaties);
+				DhDbQueueItem Q = QOmvatAlgObjectClusterRelaties;
 				for (uint ii = 0; ii < AantAlgObjectClusterRelaties; ii++)
 				{
 					Q = Q.Next;
 					AldeRenAlgObjectClusterRelatieRec AlgObjClusRelRec = (AldeRenAlgObjectClusterRelatieRec)Q.Data;
-					AlgObjClusRelRec.BinWrite(BinW, AldeRenBinFileActie.Opsomming, MemDbpManager);
+					AlgObjClusRelRec.BinWrite(BinW, DhDbBinFileActie.Opsomming, MemDbpManager);
 				}
 			}
 			MemDbpManager.OutputBinFileBoekhouding.NAlgObjClusters++;
@@ -188,12 +188,12 @@ namespace ElteLin.MemoryDb
 		/// cluster record before its relations.
 		/// </summary>
 		internal void BinWriteVerschillen(BinaryWriter BinW,
-			AldeRenAlgObjectClusterRec DefaultRec, AldeRenMemDbpManager MemDbpManager)
+			AldeRenAlgObjectClusterRec DefaultRec, DhDbMemDbpManager MemDbpManager)
 		{
 			if (AlgObjectClusterType != DefaultRec.AlgObjectClusterType ||
 					Naam != DefaultRec.Naam)
 			{
-				BinWrite(BinW, AldeRenBinFileActie.Wijzig, DefaultRec, MemDbpManager);
+				BinWrite(BinW, DhDbBinFileActie.Wijzig, DefaultRec, MemDbpManager);
 			}
 
 			BinWriteVerschillenAlgObjectClusterRelaties(BinW, DefaultRec, MemDbpManager);
@@ -206,12 +206,12 @@ namespace ElteLin.MemoryDb
 		/// Verwijder 1, VoegToe 2. The output stays sorted, which the reader relies on.
 		/// </summary>
 		private void BinWriteVerschillenAlgObjectClusterRelaties(BinaryWriter BinW,
-				AldeRenAlgObjectClusterRec OldRec, AldeRenMemDbpManager MemDbpManager)
+				AldeRenAlgObjectClusterRec OldRec, DhDbMemDbpManager MemDbpManager)
 		{
-			AldeRenQueueItem OldQ = OldRec.QOmvatAlgObjectClusterRelaties;
-			AldeRenQueueItem NewQ = QOmvatAlgObjectClusterRelaties;
-			AldeRenQueueItem OldQI = OldQ.Next;
-			AldeRenQueueItem NewQI = NewQ.Next;
+			DhDbQueueItem OldQ = OldRec.QOmvatAlgObjectClusterRelaties;
+			DhDbQueueItem NewQ = QOmvatAlgObjectClusterRelaties;
+			DhDbQueueItem OldQI = OldQ.Next;
+			DhDbQueueItem NewQI = NewQ.Next;
 			AldeRenAlgObjectClusterRelatieRec OldRec1 = null;
 			AldeRenAlgObjectClusterRelatieRec NewRec1 = null;
 			// The loop ends only when both queues are used up and no record is pending.
@@ -232,7 +232,7 @@ namespace ElteLin.MemoryDb
 				}
 				if (OldRec1 != null && NewRec1 != null)
 				{
-					AldeRenLog.LogAssert(OldRec1.AlgObjectClusterId == NewRec1.AlgObjectClusterId,
+					DhDbLog.LogAssert(OldRec1.AlgObjectClusterId == NewRec1.AlgObjectClusterId,
 							"MDBAOCLUSRC_BWVAOCR_AOCIDERR");
 					int Cmp = OldRec1.AlgObjectId.CompareTo(NewRec1.AlgObjectId);
 					if (Cmp < 0)
@@ -259,12 +259,12 @@ namespace ElteLin.MemoryDb
 				}
 				if (DelOld)
 				{
-					OldRec1.BinWrite(BinW, AldeRenBinFileActie.Verwijder, MemDbpManager);
+					OldRec1.BinWrite(BinW, DhDbBinFileActie.Verwijder, MemDbpManager);
 					OldRec1 = null;
 				}
 				else if (NewAdd)
 				{
-					NewRec1.BinWrite(BinW, AldeRenBinFileActie.VoegToe, MemDbpManager);
+					NewRec1.BinWrite(BinW, DhDbBinFileActie.VoegToe, MemDbpManager);
 					NewRec1 = null;
 				}
 			}
@@ -272,20 +272,20 @@ namespace ElteLin.MemoryDb
 		}
 
 		internal void BinVerwerkVerschilFile(BinaryReader BinR,
-			AldeRenBinDeltaFileRecordKop DFileRecKop,
+			DhDbBinDeltaFileRecordKop DFileRecKop,
 			AldeRenAlgObjectClusterRelatieSet AlgObjectClusterRelatieSet)
 		{
 			// A Wijzig record for this cluster comes first only when the name or type changed. Its
 			// Id was already matched by the caller. After reading it, the next header is read so
 			// the relation pass sees the following record.
-			if (DFileRecKop.Tabel == AldeRenMemDbpTabellen.AlgObjectCluster)
+			if (DFileRecKop.Tabel == DhDbMemDbpTabellen.AlgObjectCluster)
 			{
-				AldeRenLog.LogAssert(DFileRecKop.Actie == AldeRenBinFileActie.Wijzig,
+				DhDbLog.LogAssert(DFileRecKop.Actie == DhDbBinFileActie.Wijzig,
 						"MDBAOCLUSRC_BVVF_ACTERR");
 				// Reads with the same marked format as the write, so an unchanged name is left as
 				// it is.
-				AldeRenFiler.BinFileReadStringMarked(BinR, ref Naam, true);
-				AlgObjectClusterType			= (AldeRenAlgObjectClusterType)BinR.ReadByte();
+				DhDbFiler.BinFileReadStringMarked(BinR, ref Naam, true);
+				AlgObjectClusterType			= (DhDbAlgObjectClusterType)BinR.ReadByte();
 				DFileRecKop.Read(BinR);
 			}
 			AlgObjectClusterRelatieSet.BinVerwerkVerschilFile(BinR, DFileRecKop, this);

@@ -8,10 +8,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using ElteLin;
+using DhDbData;
 using DorviNo;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
 	/// <summary>
 	/// Keyrecord van AldeRenAlgObjectClusterRelatieRec.
@@ -89,12 +89,12 @@ namespace ElteLin.MemoryDb
 		/// <summary>
 		/// Queueitem in AldeRenAlgObjectClusterRec.QOmvatAlgObjectClusterRelaties.
 		/// </summary>
-		internal AldeRenQueueItem						QHoortBijAlgObjectCluster;
+		internal DhDbQueueItem						QHoortBijAlgObjectCluster;
 
 		/// <summary>
 		/// Queueitem in AldeRenAlgObjectRec.QOmvatAlgObjectClusterRelaties.
 		/// </summary>
-		internal AldeRenQueueItem						QHoortBijAlgObject;
+		internal DhDbQueueItem						QHoortBijAlgObject;
 
 		#endregion
 
@@ -107,11 +107,11 @@ namespace ElteLin.MemoryDb
 		/// <param name="MemDbpManager">Manager</param>
 		internal AldeRenAlgObjectClusterRelatieRec(
 			Object[] Velden,
-			AldeRenMemDbpManager MemDbpManager
+			DhDbMemDbpManager MemDbpManager
 			)
 		{
-				AlgObjectClusterId		= ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
-				AlgObjectId				= ElteLinManager.GeefGuidVeldWaarde(Velden[1]);
+				AlgObjectClusterId		= DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
+				AlgObjectId				= DhDbDataManager.GeefGuidVeldWaarde(Velden[1]);
 				HashCode				= AlgObjectClusterId.GetHashCode() ^ AlgObjectId.GetHashCode();
 
 				//--- Zoek record in AlgObjectClusterSet en AlgObjectSet, en koppel
@@ -133,8 +133,8 @@ namespace ElteLin.MemoryDb
 		internal AldeRenAlgObjectClusterRelatieRec(BinaryReader BinR,
 			AldeRenAlgObjectClusterRec AocRec,
 			bool NaarMemDb,
-			AldeRenBinDeltaFileRecordKop DFileRecKop,
-			AldeRenMemDbpManager MemDbpManager)
+			DhDbBinDeltaFileRecordKop DFileRecKop,
+			DhDbMemDbpManager MemDbpManager)
 		{
 			// In a full snapshot the cluster Id comes from the enclosing cluster and only the
 			// object Id follows in the stream. In a delta file both Ids come from the header that
@@ -144,7 +144,7 @@ namespace ElteLin.MemoryDb
 				//--- AocRec is gegeven omdat we het record nog gaan toevoegen 
 				//  aan de AOC (liggend in een ordered queue).
 				AlgObjectClusterId = AocRec.Id;
-				AlgObjectId = AldeRenFiler.BinFileReadGuidFlat(BinR);
+				AlgObjectId = DhDbFiler.BinFileReadGuidFlat(BinR);
 			}
 			else
 			{
@@ -175,7 +175,7 @@ namespace ElteLin.MemoryDb
 		/// <param name="AlgObjClusRel">AldeRenAlgObjectClusterRelatie</param>
 		/// <param name="MemDbpManager">MemDbpManager</param>
 		internal AldeRenAlgObjectClusterRelatieRec(AldeRenAlgObjectClusterRelatie AlgObjClusRel,
-			AldeRenMemDbpManager MemDbpManager)
+			DhDbMemDbpManager MemDbpManager)
 		{
 			AlgObjectClusterId		= AlgObjClusRel.AlgObjectClusterId;
 			AlgObjectId				= AlgObjClusRel.AlgObjectId;
@@ -198,17 +198,17 @@ namespace ElteLin.MemoryDb
 		/// Wijzig is not a valid action for a relation. Opsomming writes only the object Id,
 		/// because the enclosing cluster has already written its own Id.
 		/// </summary>
-		internal void BinWrite(BinaryWriter BinW, AldeRenBinFileActie Actie,
-			AldeRenMemDbpManager MemDbpManager)
+		internal void BinWrite(BinaryWriter BinW, DhDbBinFileActie Actie,
+			DhDbMemDbpManager MemDbpManager)
 		{
-			AldeRenLog.LogAssert(Actie != AldeRenBinFileActie.Wijzig, "MDBAOCRRC_BINWRI_ACTERR");
-			if (Actie != AldeRenBinFileActie.Opsomming)
+			DhDbLog.LogAssert(Actie != DhDbBinFileActie.Wijzig, "MDBAOCRRC_BINWRI_ACTERR");
+			if (Actie != DhDbBinFileActie.Opsomming)
 			{
-				BinW.Write((byte)AldeRenMemDbpTabellen.AlgObjectClusterRelatie);
+				BinW.Write((byte)DhDbMemDbpTabellen.AlgObjectClusterRelatie);
 				BinW.Write((byte)(Actie));
-				AldeRenFiler.BinFileWriteGuidFlat(BinW, AlgObjectClusterId);
+				DhDbFiler.BinFileWriteGuidFlat(BinW, AlgObjectClusterId);
 			}
-			AldeRenFiler.BinFileWriteGuidFlat(BinW, AlgObjectId);
+			DhDbFiler.BinFileWriteGuidFlat(BinW, AlgObjectId);
 			MemDbpManager.OutputBinFileBoekhouding.NAlgObjClusterRelaties++;
 		}
 
@@ -236,7 +236,7 @@ namespace ElteLin.MemoryDb
 		/// </summary>
 		private bool									Geinitialiseerd;
 
-		internal AldeRenMemDbpManager						MemDbpManager;
+		internal DhDbMemDbpManager						MemDbpManager;
 
 		#endregion
 
@@ -246,7 +246,7 @@ namespace ElteLin.MemoryDb
 		{
 		}
 
-		internal AldeRenAlgObjectClusterRelatieSet(AldeRenMemDbpManager MemDbpManager)
+		internal AldeRenAlgObjectClusterRelatieSet(DhDbMemDbpManager MemDbpManager)
 		{
 			this.MemDbpManager = MemDbpManager;
 		}
@@ -263,7 +263,7 @@ namespace ElteLin.MemoryDb
 		{
 			// Init may run only once until Reset. The count is only a capacity hint for the
 			// dictionary.
-			AldeRenLog.LogAssert(!Geinitialiseerd, "MDBAOCRST_INIT_ALINIT");
+			DhDbLog.LogAssert(!Geinitialiseerd, "MDBAOCRST_INIT_ALINIT");
 
 			//--- Maak hashtable aan.
 			DHash = new Dictionary<AldeRenAlgObjectClusterRelatieKeyRec, AldeRenAlgObjectClusterRelatieRec>(AantAlgObjectClusterRelaties);
@@ -281,7 +281,7 @@ namespace ElteLin.MemoryDb
 
 		internal void VoegToe(Object[] Velden)
 		{
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VOTO1_NOINIT");
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VOTO1_NOINIT");
 
 			AldeRenAlgObjectClusterRelatieRec NewRec = new AldeRenAlgObjectClusterRelatieRec(Velden, MemDbpManager);
 			// Dictionary.Add throws on a duplicate pair, so double relations in the input stop the
@@ -292,8 +292,8 @@ namespace ElteLin.MemoryDb
 		internal void BinRead(BinaryReader BinR, AldeRenAlgObjectClusterRec AocRec,
 				bool NaarMemDb)
 		{
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_BINREA_NOINIT");
-			uint AantAlgObjectClusterRelaties = DorviNo.AldeRenFiler.BinFileReadAantal(BinR);
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_BINREA_NOINIT");
+			uint AantAlgObjectClusterRelaties = DorviNo.DhDbFiler.BinFileReadAantal(BinR);
 			for (uint ii = 0; ii < AantAlgObjectClusterRelaties; ii++)
 			{
 				AldeRenAlgObjectClusterRelatieRec AlgObjClusRelRec = new AldeRenAlgObjectClusterRelatieRec(BinR, AocRec,
@@ -313,15 +313,15 @@ namespace ElteLin.MemoryDb
 		/// <param name="AlgObjClusRel">AlgObjectClusterRelatie</param>
 		internal void VoegToeDoorUser(AldeRenAlgObjectClusterRelatie AlgObjClusRel)
 		{
-			AldeRenLog.LogTrace("MDBAOCRST_VOTOUS_START",
+			DhDbLog.LogTrace("MDBAOCRST_VOTOUS_START",
 					Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser,
 					"VoegToe AlgObjectClusterRelatie " + AlgObjClusRel.AlgObjectClusterId.ToString() +
 							"|" + AlgObjClusRel.AlgObjectId.ToString());
 			// After the first call the trace level is lowered for later calls, so only the first
 			// call logs at the level set by the caller. The same pattern is used in the other
 			// DoorUser methods.
-			Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = AldeRenLogSeverity.DhStructuredStart + 2;
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VOTOUS_NOINIT");
+			Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbDoorUser = DhDbLogSeverity.DhStructuredStart + 2;
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VOTOUS_NOINIT");
 
 			AldeRenAlgObjectClusterRelatieRec AlgObjClusRelRec = new AldeRenAlgObjectClusterRelatieRec(AlgObjClusRel, MemDbpManager);
 			DHash.Add(AlgObjClusRelRec, AlgObjClusRelRec);
@@ -337,13 +337,13 @@ namespace ElteLin.MemoryDb
 		internal void VerifieerVoegToeDoorUser(AldeRenAlgObjectClusterRelatie
 			AlgObjClusRel)
 		{
-			AldeRenLog.LogTrace("MDBAOCRST_VVOTOUS_START",
+			DhDbLog.LogTrace("MDBAOCRST_VVOTOUS_START",
 					Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser,
 					"Verificatie VoegToe AlgObjectClusterRelatie " + 
 					AlgObjClusRel.AlgObjectClusterId.ToString() +
 							"|" + AlgObjClusRel.AlgObjectId.ToString());
-			Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = AldeRenLogSeverity.DhStructuredStart + 2;
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VVOTOUS_NOINIT");
+			Opdrachten.AldeRenOpdrachtVoegToe.TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.DhStructuredStart + 2;
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VVOTOUS_NOINIT");
 
 			// Checks in order: the pair must be unique, the cluster must exist, and the object
 			// must exist. The first failure throws, and nothing is changed.
@@ -352,7 +352,7 @@ namespace ElteLin.MemoryDb
 				AlgObjClusRel.AlgObjectId);
 			if (DHash.ContainsKey(KeyRec))
 			{
-				throw new AldeRenException("MDBAOCRST_VVOTOUS_IDUNIEK", AldeRenLogSeverity.DhFout,
+				throw new DhDbException("MDBAOCRST_VVOTOUS_IDUNIEK", DhDbLogSeverity.DhFout,
 					"Id van toe te voegen AlgObjectClusterRelatie bestaat al: " +
 					AlgObjClusRel.AlgObjectClusterId.ToString() +
 							"|" + AlgObjClusRel.AlgObjectId.ToString(),
@@ -361,7 +361,7 @@ namespace ElteLin.MemoryDb
 			if (!MemDbpManager.AlgObjectClusterSet.DHash.ContainsKey(
 					AlgObjClusRel.AlgObjectClusterId))
 			{
-				throw new AldeRenException("MDBAOCRST_VVOTOUS_NOEIG", AldeRenLogSeverity.DhFout,
+				throw new DhDbException("MDBAOCRST_VVOTOUS_NOEIG", DhDbLogSeverity.DhFout,
 					"AlgObjectCluster van toe te voegen AlgObjectClusterRelatie "+
 					"bestaat niet: " +
 					AlgObjClusRel.AlgObjectClusterId.ToString(),
@@ -370,7 +370,7 @@ namespace ElteLin.MemoryDb
 			if (!MemDbpManager.AlgObjectSet.DHash.ContainsKey(
 					AlgObjClusRel.AlgObjectId))
 			{
-				throw new AldeRenException("MDBAOCRST_VVOTOUS_NOAOBJ", AldeRenLogSeverity.DhFout,
+				throw new DhDbException("MDBAOCRST_VVOTOUS_NOAOBJ", DhDbLogSeverity.DhFout,
 					"AlgObject van toe te voegen AlgObjectClusterRelatie bestaat niet: " +
 					AlgObjClusRel.AlgObjectId.ToString(),
 					null);
@@ -382,13 +382,13 @@ namespace ElteLin.MemoryDb
 		/// </summary>
 		internal AldeRenAlgObjectClusterRelatieRec VerifieerVerwijderDoorUser(Guid AlgObjectClusterId, Guid AlgObjectId)
 		{
-			AldeRenLog.LogTrace("MDBAOCRST_VVERWUS_START",
+			DhDbLog.LogTrace("MDBAOCRST_VVERWUS_START",
 				Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser,
 				"Verificatie Verwijder AlgObjectClusterRelatie " + 
 				AlgObjectClusterId.ToString() + "|" + AlgObjectId.ToString());
 			Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbVerifieerDoorUser =
-					AldeRenLogSeverity.DhStructuredStart + 2;
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDAOCRST_VVERWUS_NOINIT");
+					DhDbLogSeverity.DhStructuredStart + 2;
+			DhDbLog.LogAssert(Geinitialiseerd, "MDAOCRST_VVERWUS_NOINIT");
 			AldeRenAlgObjectClusterRelatieKeyRec KeyRec =
 				new AldeRenAlgObjectClusterRelatieKeyRec(AlgObjectClusterId, AlgObjectId);
 			AldeRenAlgObjectClusterRelatieRec Rec;
@@ -405,12 +405,12 @@ namespace ElteLin.MemoryDb
 		/// </summary>
 		internal void VerwijderDoorUser(AldeRenAlgObjectClusterRelatieRec AlgObjClusRelRec)
 		{
-			AldeRenLog.LogTrace("MDBAOCRST_VERWUS_START",
+			DhDbLog.LogTrace("MDBAOCRST_VERWUS_START",
 					Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser,
 					"Verwijder AlgObjectClusterRelatie " + AlgObjClusRelRec.AlgObjectClusterId.ToString()
 					+ "|" + AlgObjClusRelRec.AlgObjectId.ToString());
-			Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = AldeRenLogSeverity.DhStructuredStart + 2;
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VERWUS_NOINIT");
+			Opdrachten.AldeRenOpdrachtVerwijder.TraceLevelMemDbDoorUser = DhDbLogSeverity.DhStructuredStart + 2;
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_VERWUS_NOINIT");
 			// Unlinks the record from both queues and then removes it from DHash. The record must
 			// come from VerifieerVerwijderDoorUser, so that it is the stored instance.
 			AlgObjClusRelRec.Verwijder();
@@ -423,22 +423,22 @@ namespace ElteLin.MemoryDb
 		/// <param name="AlgObjectClusterId">AlgObjectClusterId</param>
 		/// <param name="AlgObjectId">AlgObjectId</param>
 		/// <returns>Locatie-info van AldeRenAlgObjectClusterRelatie met clusterId en algObjectId.</returns>
-		internal AldeRenLocatieInfo BestaatDoorUser(Guid AlgObjectClusterId, Guid AlgObjectId)
+		internal DhDbLocatieInfo BestaatDoorUser(Guid AlgObjectClusterId, Guid AlgObjectId)
 		{
-			AldeRenLog.LogTrace("MDBAOCRST_BESTUS_START",
-					Opdrachten.AldeRenOpdrachtBestaat.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBAOCRST_BESTUS_START",
+					Opdrachten.DhDbOpdrachtBestaat.TraceLevelMemDbDoorUser,
 					"Bestaat AlgObjectClusterRelatie " + AlgObjectClusterId.ToString()
 					+ "|" + AlgObjectId.ToString());
-			Opdrachten.AldeRenOpdrachtBestaat.TraceLevelMemDbDoorUser = AldeRenLogSeverity.DhStructuredStart + 2;
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_BESTUS_NOINIT");
+			Opdrachten.DhDbOpdrachtBestaat.TraceLevelMemDbDoorUser = DhDbLogSeverity.DhStructuredStart + 2;
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_BESTUS_NOINIT");
 
 			AldeRenAlgObjectClusterRelatieKeyRec KeyRec =
 				new AldeRenAlgObjectClusterRelatieKeyRec(AlgObjectClusterId, AlgObjectId);
-			AldeRenLocatieInfo LocInfo = new AldeRenLocatieInfo();
+			DhDbLocatieInfo LocInfo = new DhDbLocatieInfo();
 			LocInfo.InDefaultNivo = DHash.ContainsKey(KeyRec);
 			// Relations exist only at the default level, so the alternate level is always reported
 			// as False.
-			LocInfo.InAlternatiefNivo = AldeRenInDbNivo.False;
+			LocInfo.InAlternatiefNivo = DhDbInDbNivo.False;
 			return LocInfo;
 		}
 
@@ -448,34 +448,34 @@ namespace ElteLin.MemoryDb
 		/// <param name="AlgObjectClusterId">Id of WildCard</param>
 		/// <param name="AlgObjectId">Id of WildCard</param>
 		/// <returns>Lijst</returns>
-		internal List<ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie>
+		internal List<DhDbData.Info.DhDbInfoAlgObjectClusterRelatie>
 			LeesLijstDoorUser(Guid AlgObjectClusterId, Guid AlgObjectId)
 		{
-			AldeRenLog.LogTrace("MDBAOCRST_LELYUS_START", Opdrachten.AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
+			DhDbLog.LogTrace("MDBAOCRST_LELYUS_START", Opdrachten.AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser,
 					"LeesLijst AlgObjectClusterRelatie: par=" +
 					AlgObjectClusterId.ToString() + "|" + AlgObjectId.ToString());
-			Opdrachten.AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = AldeRenLogSeverity.DhStructuredStart + 2;
-			AldeRenLog.LogAssert(Geinitialiseerd, "MDBAOCRST_LELYUS_NOINIT");
+			Opdrachten.AldeRenOpdrachtLeesLijst.TraceLevelMemDbDoorUser = DhDbLogSeverity.DhStructuredStart + 2;
+			DhDbLog.LogAssert(Geinitialiseerd, "MDBAOCRST_LELYUS_NOINIT");
 
 			// Despite the names, a flag is true when that Id is not the wildcard, meaning a
 			// concrete Id was given.
-			Boolean CluIsWcGuid = (AlgObjectClusterId != ElteLinManager.WildCardGuid);
-			Boolean ObjIsWcGuid = (AlgObjectId != ElteLinManager.WildCardGuid);
+			Boolean CluIsWcGuid = (AlgObjectClusterId != DhDbDataManager.WildCardGuid);
+			Boolean ObjIsWcGuid = (AlgObjectId != DhDbDataManager.WildCardGuid);
 
 			//--- Maak de lijst van records.
-			List<ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie> RecordLijst;
+			List<DhDbData.Info.DhDbInfoAlgObjectClusterRelatie> RecordLijst;
 			// Both Ids concrete: direct lookup, giving a list of 0 or 1 items.
 			if (CluIsWcGuid && ObjIsWcGuid)
 			{
 				//---Geef precies dit element.
-				RecordLijst = new List<ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie>(1);
+				RecordLijst = new List<DhDbData.Info.DhDbInfoAlgObjectClusterRelatie>(1);
 				AldeRenAlgObjectClusterRelatieKeyRec KeyRec =
 					new AldeRenAlgObjectClusterRelatieKeyRec(AlgObjectClusterId, AlgObjectId);
 				AldeRenAlgObjectClusterRelatieRec Rec;
 				DHash.TryGetValue(KeyRec, out Rec);
 				if (Rec != null)
 				{
-					ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie InfoAlgObjClusRel =
+					DhDbData.Info.DhDbInfoAlgObjectClusterRelatie InfoAlgObjClusRel =
 						AlgObjClusRelRec2InfoAlgObjClusRel(Rec);
 					RecordLijst.Add(InfoAlgObjClusRel);
 				}
@@ -483,10 +483,10 @@ namespace ElteLin.MemoryDb
 			else if (! CluIsWcGuid && ! ObjIsWcGuid)
 			{
 				//---Wildcard: geef hele opsomming.
-				RecordLijst = new List<ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie>(DHash.Count);
+				RecordLijst = new List<DhDbData.Info.DhDbInfoAlgObjectClusterRelatie>(DHash.Count);
 				foreach (KeyValuePair<AldeRenAlgObjectClusterRelatieKeyRec, AldeRenAlgObjectClusterRelatieRec> KeyValue in DHash)
 				{
-					ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie InfoAlgObjClusRel =
+					DhDbData.Info.DhDbInfoAlgObjectClusterRelatie InfoAlgObjClusRel =
 						AlgObjClusRelRec2InfoAlgObjClusRel(KeyValue.Value);
 					RecordLijst.Add(InfoAlgObjClusRel);
 				}
@@ -494,8 +494,8 @@ namespace ElteLin.MemoryDb
 			else
 			{
 				//--- Moeder-child relatie: geef alle childs van de moeder.
-				RecordLijst = new List<ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie>();
-				AldeRenQueueItem HeadQ;
+				RecordLijst = new List<DhDbData.Info.DhDbInfoAlgObjectClusterRelatie>();
+				DhDbQueueItem HeadQ;
 				if (CluIsWcGuid)
 				{
 					//--- Zoek de AlgObjectCluster op en zet in hoofdqueue
@@ -508,7 +508,7 @@ namespace ElteLin.MemoryDb
 				else
 				{
 					//--- Zoek de AlgObject op en zet in hoofdqueue
-					AldeRenAlgObjectRec Aob;
+					DhDbAlgObjectRec Aob;
 					MemDbpManager.AlgObjectSet.DHash.TryGetValue(AlgObjectId, out Aob);
 					if (Aob == null)
 						return RecordLijst;
@@ -517,7 +517,7 @@ namespace ElteLin.MemoryDb
 				// The queue is circular. The walk stops when it comes back to the head item.
 				while (HeadQ != HeadQ.QHead)
 				{
-					ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie InfoAlgObjClusRel =
+					DhDbData.Info.DhDbInfoAlgObjectClusterRelatie InfoAlgObjClusRel =
 						AlgObjClusRelRec2InfoAlgObjClusRel(
 						(AldeRenAlgObjectClusterRelatieRec)HeadQ.Data);
 					RecordLijst.Add(InfoAlgObjClusRel);
@@ -529,26 +529,26 @@ namespace ElteLin.MemoryDb
 			return RecordLijst;
 		}
 
-		private static ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie
+		private static DhDbData.Info.DhDbInfoAlgObjectClusterRelatie
 			AlgObjClusRelRec2InfoAlgObjClusRel(
 					AldeRenAlgObjectClusterRelatieRec AlgObjClusRelRec)
 		{
 			// This conversion fills no Record. Record stays null.
-			AldeRenLog.LogAssert(false, "MDBAOCRST_AOCRR2IAOCR_CLSNTUSED");
+			DhDbLog.LogAssert(false, "MDBAOCRST_AOCRR2IAOCR_CLSNTUSED");
 			AldeRenAlgObjectClusterRelatie AlgObjClusRel = null;
-			ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie
+			DhDbData.Info.DhDbInfoAlgObjectClusterRelatie
 					InfoAlgObjClusRel =
-						new ElteLin.Info.AldeRenInfoAlgObjectClusterRelatie();
+						new DhDbData.Info.DhDbInfoAlgObjectClusterRelatie();
 				InfoAlgObjClusRel.Record = AlgObjClusRel;
-				InfoAlgObjClusRel.LocatieInfo = new AldeRenLocatieInfo();
+				InfoAlgObjClusRel.LocatieInfo = new DhDbLocatieInfo();
 				InfoAlgObjClusRel.LocatieInfo.InDefaultNivo = true;
-				InfoAlgObjClusRel.LocatieInfo.InAlternatiefNivo = AldeRenInDbNivo.False;
+				InfoAlgObjClusRel.LocatieInfo.InAlternatiefNivo = DhDbInDbNivo.False;
 			return InfoAlgObjClusRel;
 		}
 
-		private static Boolean DeltaFileRecTabelIsFamilie(AldeRenBinDeltaFileRecordKop DFileRecKop)
+		private static Boolean DeltaFileRecTabelIsFamilie(DhDbBinDeltaFileRecordKop DFileRecKop)
 		{
-			return (DFileRecKop.Tabel == AldeRenMemDbpTabellen.AlgObjectClusterRelatie);
+			return (DFileRecKop.Tabel == DhDbMemDbpTabellen.AlgObjectClusterRelatie);
 		}
 
 
@@ -560,7 +560,7 @@ namespace ElteLin.MemoryDb
 		/// <param name="DFileRecKop">Een record via een eerdere aanroep gelezen.</param>
 		/// <param name="MoederAocObject">AlgObjectCluster waar de relaties bij horen.</param>
 		internal void BinVerwerkVerschilFile(BinaryReader BinR,
-			AldeRenBinDeltaFileRecordKop DFileRecKop,
+			DhDbBinDeltaFileRecordKop DFileRecKop,
 			AldeRenAlgObjectClusterRec MoederAocObject)
 		{
 			// Only relation records of this cluster belong here. Otherwise the header is left
@@ -573,7 +573,7 @@ namespace ElteLin.MemoryDb
 			// whose AlgObjectId is lower are skipped. A matching Verwijder removes the item. A
 			// lower or trailing file Id is inserted just before the current item. Example: queue
 			// {2,5}, with Verwijder 2 then VoegToe 3, gives {3,5}.
-			AldeRenQueueItem HeadQ, Q;
+			DhDbQueueItem HeadQ, Q;
 			HeadQ = MoederAocObject.QOmvatAlgObjectClusterRelaties;
 			Q = HeadQ.Next;
 			AldeRenAlgObjectClusterRelatieRec AlgObjClusRelRec = null;
@@ -594,8 +594,8 @@ namespace ElteLin.MemoryDb
 					else
 					{
 
-						if (DFileRecKop.Tabel == AldeRenMemDbpTabellen.AlgObjectClusterRelatie &&
-							DFileRecKop.Actie == AldeRenBinFileActie.Verwijder)
+						if (DFileRecKop.Tabel == DhDbMemDbpTabellen.AlgObjectClusterRelatie &&
+							DFileRecKop.Actie == DhDbBinFileActie.Verwijder)
 						{
 							Q = Q.VerwijderUitQEnStapVerder();
 							AlgObjClusRelRec = null;
@@ -606,7 +606,7 @@ namespace ElteLin.MemoryDb
 						{
 							// A matching Id that is not a Verwijder means the file and the queue
 							// disagree.
-							AldeRenLog.LogAssert(false, "MDBAOCRST_BINVVF_HIERCHERR");
+							DhDbLog.LogAssert(false, "MDBAOCRST_BINVVF_HIERCHERR");
 						}
 					}
 				}
@@ -623,9 +623,9 @@ namespace ElteLin.MemoryDb
 				}
 				else if (NewAdd)
 				{
-					AldeRenLog.LogAssert(DFileRecKop.Tabel == AldeRenMemDbpTabellen.AlgObjectClusterRelatie,
+					DhDbLog.LogAssert(DFileRecKop.Tabel == DhDbMemDbpTabellen.AlgObjectClusterRelatie,
 							"MDBAOCRST_BINVVF_TABERR");
-					AldeRenLog.LogAssert(DFileRecKop.Actie == AldeRenBinFileActie.VoegToe,
+					DhDbLog.LogAssert(DFileRecKop.Actie == DhDbBinFileActie.VoegToe,
 							"MDBAOCRST_BINVVF_ACTERR");
 					AldeRenAlgObjectClusterRelatieRec NewAlgObjClusRelRec = new AldeRenAlgObjectClusterRelatieRec(BinR, 
 						null, false, DFileRecKop, MemDbpManager);

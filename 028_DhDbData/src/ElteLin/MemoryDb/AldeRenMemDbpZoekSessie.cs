@@ -1,26 +1,26 @@
 using DorviNo;
-using DorviNo.AldeRenDubbelLinkedList;
-using ElteLin.Kluis2;
+using static DorviNo.AldeRenDubbelLinkedList;
+using DhDbData.Kluis2;
 using System;
 using System.Collections.Generic;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
-    internal partial class AldeRenMemDbpZoekSessie
+    internal partial class DhDbMemDbpZoekSessie
     {
         private void LeverEboZoekResultaatOp(
-          AldeRenKlasseRec BotRec,
-          AldeRenZkEboRec ZkEboRec,
+          DhDbKlasseRec BotRec,
+          DhDbZkEboRec ZkEboRec,
           byte BoPopulariteit,
-          List<AldeRenZkDoZoekResultaat> DoZoekRes,
+          List<DhDbZkDoZoekResultaat> DoZoekRes,
           List<Guid> FiatteerdersRes,
           ref int AantDo,
           ref int AantFiats,
           bool MarkeerOuderDos,
-          List<AldeRenAlgObjectRec> MarkedAoList,
+          List<DhDbAlgObjectRec> MarkedAoList,
           int[] OuderDoRootIndexRow,
           bool MarkeerZoekbareItems,
-          List<AldeRenItemRec> MarkedItemList,
+          List<DhDbItemRec> MarkedItemList,
           string DbpStr)
         {
             // Item marking is switched off for this entry when the popularity falls outside the
@@ -29,35 +29,35 @@ namespace ElteLin.MemoryDb
             // build-up case.
             if (MarkeerZoekbareItems)
                 MarkeerZoekbareItems &= ZoekSessie.BegonnenMetOpbouwZoeken && (ZkEboRec.Mark & 16) != 0 ? BoPopulariteit <= 92 && BoPopulariteit != 90 : BoPopulariteit <= 89;
-            AldeRenAlgObjectRec boRec = ZkEboRec.ZkBoRec.BoRec;
+            DhDbAlgObjectRec boRec = ZkEboRec.ZkBoRec.BoRec;
             // Bit 8192 on the object record means its searchable items are already marked, so an
             // object reached through several entries is scanned once.
             if (MarkeerZoekbareItems && BotRec.AantalEigenschapEisItems != 0U && (boRec.Mark & 8192U) == 0U)
             {
-                AldeRenMemDbpZoekSessie.MarkeerZoekbareItemsVoorAlgObject(boRec, BotRec, MarkedItemList);
+                DhDbMemDbpZoekSessie.MarkeerZoekbareItemsVoorAlgObject(boRec, BotRec, MarkedItemList);
                 // The record is added to MarkedAoList when it is marked, so the marks can be found
                 // and reset afterwards.
                 boRec.Markeer(8192, MarkedAoList);
             }
-            AldeRenKlasseBasisRec klasseBasisRec = BotRec.KlasseBasisRec;
+            DhDbKlasseBasisRec klasseBasisRec = BotRec.KlasseBasisRec;
             // Slot 3 of the shared scratch row is reused for each call; its EboDoRecRow is
             // overwritten by the next line, so the contents are valid only inside this call.
-            AldeRenEboHandlingKladblok reuseKladblok = AldeRenMemDbpZoekSessie.EboHandlingReuseKladblokRow[3];
+            DhDbEboHandlingKladblok reuseKladblok = DhDbMemDbpZoekSessie.EboHandlingReuseKladblokRow[3];
             boRec.GeefEboBijEboNr(ZkEboRec.EboNr, reuseKladblok.EboDoRecRow);
             // One result is appended per sub-object type, in type order, and the caller's counters
             // are kept in step with the list.
             for (int index = 0; index < klasseBasisRec.AantDeelobjectTypen; ++index)
             {
-                AldeRenKlasseRec deelobjectKlasRec = BotRec.OmvatDeelobjectKlassen[index];
-                AldeRenAlgObjectRec dbAlgObjectRec = reuseKladblok.EboDoRecRow[index];
-                AldeRenZkDoZoekResultaat zkDoZoekResultaat = new AldeRenZkDoZoekResultaat(dbAlgObjectRec.Id, dbAlgObjectRec.Populariteit);
+                DhDbKlasseRec deelobjectKlasRec = BotRec.OmvatDeelobjectKlassen[index];
+                DhDbAlgObjectRec dbAlgObjectRec = reuseKladblok.EboDoRecRow[index];
+                DhDbZkDoZoekResultaat zkDoZoekResultaat = new DhDbZkDoZoekResultaat(dbAlgObjectRec.Id, dbAlgObjectRec.Populariteit);
                 DoZoekRes.Add(zkDoZoekResultaat);
                 ++AantDo;
                 if (MarkeerOuderDos)
-                    AldeRenMemDbpZoekSessie.MarkeerDoEnOudersVoorOuderZoeken(dbAlgObjectRec, index, MarkedAoList, OuderDoRootIndexRow);
+                    DhDbMemDbpZoekSessie.MarkeerDoEnOudersVoorOuderZoeken(dbAlgObjectRec, index, MarkedAoList, OuderDoRootIndexRow);
                 if (MarkeerZoekbareItems && deelobjectKlasRec.AantalEigenschapEisItems != 0U && (dbAlgObjectRec.Mark & 8192U) == 0U)
                 {
-                    AldeRenMemDbpZoekSessie.MarkeerZoekbareItemsVoorAlgObject(dbAlgObjectRec, deelobjectKlasRec, MarkedItemList);
+                    DhDbMemDbpZoekSessie.MarkeerZoekbareItemsVoorAlgObject(dbAlgObjectRec, deelobjectKlasRec, MarkedItemList);
                     // The extra 9728 argument is passed next to the 8192 mark; what it does is
                     // decided by Markeer.
                     dbAlgObjectRec.Markeer(8192, 9728, MarkedAoList);
@@ -67,10 +67,10 @@ namespace ElteLin.MemoryDb
             // 16.
             if (FiatteerdersRes == null || (ZkEboRec.Mark & 16) == 0)
                 return;
-            AldeRenLog.LogAssert(ZkEboRec.BovenFiatSet.Count != 0, "MEMDBZS_LBOZRES_BOVFIAT");
-            AldeRenLog.LogAssert(ZkEboRec.ZkBoRec.KlasseEnum != AldeRenKlasseEnum.BedrijfHistorie, "MEMDBZS_LBOZRES_BOTISBED");
-            AldeRenAlgObjectRec boZkFiatRec1 = (AldeRenAlgObjectRec) null;
-            AldeRenAlgObjectRec boZkFiatRec2 = (AldeRenAlgObjectRec) null;
+            DhDbLog.LogAssert(ZkEboRec.BovenFiatSet.Count != 0, "MEMDBZS_LBOZRES_BOVFIAT");
+            DhDbLog.LogAssert(ZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.BedrijfHistorie, "MEMDBZS_LBOZRES_BOTISBED");
+            DhDbAlgObjectRec boZkFiatRec1 = (DhDbAlgObjectRec) null;
+            DhDbAlgObjectRec boZkFiatRec2 = (DhDbAlgObjectRec) null;
             // Only links whose upper entry has no owner count as candidate approvers. At most one
             // default and one non-default approver is kept; any further one is only traced.
             for (int index = 0; index < ZkEboRec.BovenFiatSet.Count; ++index)
@@ -83,7 +83,7 @@ namespace ElteLin.MemoryDb
                         AldeRenOpbouwRelatieRec element = bovenFiatSet.OrSet.ElementRow[elementIndex];
                         if (element != null)
                         {
-                            AldeRenAlgObjectRec data = (AldeRenAlgObjectRec) element.QHoortBijOnderBouwobject.QHead.Data;
+                            DhDbAlgObjectRec data = (DhDbAlgObjectRec) element.QHoortBijOnderBouwobject.QHead.Data;
                             string str1;
                             if (element.IsDefault)
                             {
@@ -96,7 +96,7 @@ namespace ElteLin.MemoryDb
                                 string str2 = data.MaakAlgObjStrMetType();
                                 string str3 = boZkFiatRec1.MaakAlgObjStrMetType();
                                 str1 = boRec.MaakAlgObjStrMetType();
-                                AldeRenLog.LogTrace("MEMDBZS_LBOZRES_MLTDFFIAT", AldeRenLogSeverity.Trace, "In zoekresultaat zijn " + str2 + " en " + str3 + " beide default-fiatteerders voor een EBO van " + str1 + DbpStr);
+                                DhDbLog.LogTrace("MEMDBZS_LBOZRES_MLTDFFIAT", DhDbLogSeverity.Trace, "In zoekresultaat zijn " + str2 + " en " + str3 + " beide default-fiatteerders voor een EBO van " + str1 + DbpStr);
                             }
                             else if (boZkFiatRec2 == null)
                             {
@@ -107,7 +107,7 @@ namespace ElteLin.MemoryDb
                                 string str4 = data.MaakAlgObjStrMetType();
                                 string str5 = boZkFiatRec2.MaakAlgObjStrMetType();
                                 str1 = boRec.MaakAlgObjStrMetType();
-                                AldeRenLog.LogTrace("MEMDBZS_LBOZRES_MLTNDFFIAT", AldeRenLogSeverity.Trace, "In zoekresultaat zijn " + str4 + " en " + str5 + " beide non-default-fiatteerders voor een EBO van " + str1 + DbpStr);
+                                DhDbLog.LogTrace("MEMDBZS_LBOZRES_MLTNDFFIAT", DhDbLogSeverity.Trace, "In zoekresultaat zijn " + str4 + " en " + str5 + " beide non-default-fiatteerders voor een EBO van " + str1 + DbpStr);
                             }
                         }
                     }
@@ -115,7 +115,7 @@ namespace ElteLin.MemoryDb
             }
             // The pivot record is picked from the default and non-default candidates; either may
             // be null. When none results, nothing is added and the approver count stays unchanged.
-            AldeRenAlgObjectRec fiatRec = AldeRenMemDbpZoekLib.BepaalPivotFiatRecord(boZkFiatRec1, boZkFiatRec2);
+            DhDbAlgObjectRec fiatRec = AldeRenMemDbpZoekLib.BepaalPivotFiatRecord(boZkFiatRec1, boZkFiatRec2);
             if (fiatRec == null)
                 return;
             FiatteerdersRes.Add(fiatRec.Id);
@@ -123,16 +123,16 @@ namespace ElteLin.MemoryDb
         }
 
         private static void MarkeerZoekbareItemsVoorAlgObject(
-          AldeRenAlgObjectRec AoRec,
-          AldeRenKlasseRec AoKlasRec,
-          List<AldeRenItemRec> MarkedItemList)
+          DhDbAlgObjectRec AoRec,
+          DhDbKlasseRec AoKlasRec,
+          List<DhDbItemRec> MarkedItemList)
         {
-            for (AldeRenQueueItem next = AoRec.QOmvatEigenschappen.Next; next != next.QHead; next = next.Next)
+            for (DhDbQueueItem next = AoRec.QOmvatEigenschappen.Next; next != next.QHead; next = next.Next)
             {
-                AldeRenEigenschapRec data = (AldeRenEigenschapRec) next.Data;
+                DhDbEigenschapRec data = (DhDbEigenschapRec) next.Data;
                 if ((data.EigVlaggen & 1) != 0)
                 {
-                    AldeRenItemRec data1 = (AldeRenItemRec) data.QHoortBijItem.QHead.Data;
+                    DhDbItemRec data1 = (DhDbItemRec) data.QHoortBijItem.QHead.Data;
                     if ((data1.Mark & 2) == 0 && data1.HoortBijKlasse == AoKlasRec)
                         data1.Markeer((ushort) 2, MarkedItemList);
                 }
@@ -147,9 +147,9 @@ namespace ElteLin.MemoryDb
         /// an already marked parent.
         /// </summary>
         private static void MarkeerDoEnOudersVoorOuderZoeken(
-          AldeRenAlgObjectRec DoRec,
+          DhDbAlgObjectRec DoRec,
           int DotIndex,
-          List<AldeRenAlgObjectRec> MarkedDoList,
+          List<DhDbAlgObjectRec> MarkedDoList,
           int[] OuderDoRootIndexRow)
         {
             int num1 = OuderDoRootIndexRow[DotIndex];
@@ -158,9 +158,9 @@ namespace ElteLin.MemoryDb
                 // The value stays -2 when the object has no parent at all.
                 int num2 = -2;
                 DoRec.Markeer(512U, MarkedDoList);
-                for (AldeRenQueueItem qhoortBijBoomouder = DoRec.QHoortBijBoomouder; qhoortBijBoomouder != null; qhoortBijBoomouder = ((AldeRenAlgObjectRec) qhoortBijBoomouder.QHead.Data).QHoortBijBoomouder)
+                for (DhDbQueueItem qhoortBijBoomouder = DoRec.QHoortBijBoomouder; qhoortBijBoomouder != null; qhoortBijBoomouder = ((DhDbAlgObjectRec) qhoortBijBoomouder.QHead.Data).QHoortBijBoomouder)
                 {
-                    AldeRenAlgObjectRec data = (AldeRenAlgObjectRec) qhoortBijBoomouder.QHead.Data;
+                    DhDbAlgObjectRec data = (DhDbAlgObjectRec) qhoortBijBoomouder.QHead.Data;
                     if ((data.Mark & 1536U) == 0U)
                     {
                         // This records the list position before Markeer appends the parent, so it
@@ -209,44 +209,44 @@ namespace ElteLin.MemoryDb
         /// depend on these markers, so all lists must be closed together.
         /// </summary>
         private static void ZoekResultaatNetjesAfsluiten(
-          ElteLinbaseZoekResultaat DatabaseZoekResultaat)
+          DhDbDatabaseZoekResultaat DatabaseZoekResultaat)
         {
             int num1 = DatabaseZoekResultaat.OuderDos != null ? DatabaseZoekResultaat.OuderDos.Count : 0;
             int num2 = DatabaseZoekResultaat.ZoekbareItems != null ? DatabaseZoekResultaat.ZoekbareItems.Count : 0;
             // The totals are taken before the sentinels are added, so they count real entries
             // only.
-            AldeRenZkBotZoekResultaat botZoekResultaat = new AldeRenZkBotZoekResultaat(DatabaseZoekResultaat.BoZoekRes.Count, num1, num2);
+            DhDbZkBotZoekResultaat botZoekResultaat = new DhDbZkBotZoekResultaat(DatabaseZoekResultaat.BoZoekRes.Count, num1, num2);
             DatabaseZoekResultaat.BotZoekRes.Add(botZoekResultaat);
             if (DatabaseZoekResultaat.FiatteerdersRes == null)
             {
-                AldeRenZkBoZoekResultaat boZoekResultaat = new AldeRenZkBoZoekResultaat(DatabaseZoekResultaat.DoZoekRes.Count);
+                DhDbZkBoZoekResultaat boZoekResultaat = new DhDbZkBoZoekResultaat(DatabaseZoekResultaat.DoZoekRes.Count);
                 DatabaseZoekResultaat.BoZoekRes.Add(boZoekResultaat);
             }
             else
             {
-                AldeRenZkBoMetFiatZoekResultaat metFiatZoekResultaat = new AldeRenZkBoMetFiatZoekResultaat(DatabaseZoekResultaat.DoZoekRes.Count, DatabaseZoekResultaat.FiatteerdersRes.Count);
-                DatabaseZoekResultaat.BoZoekRes.Add((AldeRenZkBoZoekResultaat) metFiatZoekResultaat);
+                DhDbZkBoMetFiatZoekResultaat metFiatZoekResultaat = new DhDbZkBoMetFiatZoekResultaat(DatabaseZoekResultaat.DoZoekRes.Count, DatabaseZoekResultaat.FiatteerdersRes.Count);
+                DatabaseZoekResultaat.BoZoekRes.Add((DhDbZkBoZoekResultaat) metFiatZoekResultaat);
                 // With approvers, the list is closed by an empty Guid.
                 DatabaseZoekResultaat.FiatteerdersRes.Add(Guid.Empty);
             }
-            AldeRenZkDoZoekResultaat zkDoZoekResultaat2 = new AldeRenZkDoZoekResultaat(Guid.Empty, byte.MaxValue);
+            DhDbZkDoZoekResultaat zkDoZoekResultaat2 = new DhDbZkDoZoekResultaat(Guid.Empty, byte.MaxValue);
             DatabaseZoekResultaat.DoZoekRes.Add(zkDoZoekResultaat2);
             if (DatabaseZoekResultaat.OuderDos != null)
                 DatabaseZoekResultaat.OuderDos.Add(zkDoZoekResultaat2);
             if (DatabaseZoekResultaat.ZoekbareItems == null)
                 return;
-            AldeRenZkItemZoekResultaat itemZoekResultaat = new AldeRenZkItemZoekResultaat(Guid.Empty);
+            DhDbZkItemZoekResultaat itemZoekResultaat = new DhDbZkItemZoekResultaat(Guid.Empty);
             DatabaseZoekResultaat.ZoekbareItems.Add(itemZoekResultaat);
         }
 
         private static void SoortDoSetVoorEigItemResultaatNetjesAfsluiten(
-          ElteLinbaseSoortDoSet DatabaseSoortDoSet)
+          DhDbDatabaseSoortDoSet DatabaseSoortDoSet)
         {
             // Abstract is used as the class of the closing block header; the count is taken before
             // the sentinel is added.
-            AldeRenBotSoortDoSetInZoekResultaat soortDoSetInZoekResultaat = new AldeRenBotSoortDoSetInZoekResultaat(AldeRenKlasseEnum.Abstract, DatabaseSoortDoSet.DoSoortDoRes.Count);
+            DhDbBotSoortDoSetInZoekResultaat soortDoSetInZoekResultaat = new DhDbBotSoortDoSetInZoekResultaat(DhDbKlasseEnum.Abstract, DatabaseSoortDoSet.DoSoortDoRes.Count);
             DatabaseSoortDoSet.BotSoortDoRes.Add(soortDoSetInZoekResultaat);
-            AldeRenSoortDoInZoekResultaat soortDoInZoekResultaat = new AldeRenSoortDoInZoekResultaat(Guid.Empty, byte.MaxValue, byte.MaxValue);
+            DhDbSoortDoInZoekResultaat soortDoInZoekResultaat = new DhDbSoortDoInZoekResultaat(Guid.Empty, byte.MaxValue, byte.MaxValue);
             DatabaseSoortDoSet.DoSoortDoRes.Add(soortDoInZoekResultaat);
         }
 
@@ -254,11 +254,11 @@ namespace ElteLin.MemoryDb
         {
             for (int index = 0; index < MemDbpZoekSessieBotRow.Length; ++index)
             {
-                AldeRenMemDbpZoekSessieBot botZoekSessie = MemDbpZoekSessieBotRow[index];
+                DhDbMemDbpZoekSessieBot botZoekSessie = MemDbpZoekSessieBotRow[index];
                 // A type still untouched stays searchable only when all its sub-object types are
                 // used by Doirs; otherwise it has nothing to yield.
-                if (botZoekSessie.BotZoekStatus == AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Virgin)
-                    botZoekSessie.BotZoekStatus = !botZoekSessie.BotRec.AlleDeelobjectTypenDoorDoirsGebruikt ? AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg : AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.VirginMetCriteria;
+                if (botZoekSessie.BotZoekStatus == DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Virgin)
+                    botZoekSessie.BotZoekStatus = !botZoekSessie.BotRec.AlleDeelobjectTypenDoorDoirsGebruikt ? DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg : DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.VirginMetCriteria;
             }
         }
 
@@ -268,16 +268,16 @@ namespace ElteLin.MemoryDb
         /// grows by one per step from the parent. UpNaarBotBed counts from the parent's down
         /// distance.
         /// </summary>
-        private AldeRenZkEboRec MarkeerEboEnZetEboInVirginPropagatieWorkList(
-          AldeRenZkBoRec ZkBoRec,
+        private DhDbZkEboRec MarkeerEboEnZetEboInVirginPropagatieWorkList(
+          DhDbZkBoRec ZkBoRec,
           ushort EboNr,
-          AldeRenMemDbpZoekSessie.AldeRenPropagatieModus PropagatieModus,
-          AldeRenZkEboRec ParentEbo)
+          DhDbMemDbpZoekSessie.DhDbPropagatieModus PropagatieModus,
+          DhDbZkEboRec ParentEbo)
         {
-            bool flag1 = PropagatieModus == AldeRenMemDbpZoekSessie.AldeRenPropagatieModus.Down;
-            bool flag2 = PropagatieModus == AldeRenMemDbpZoekSessie.AldeRenPropagatieModus.UpNaarBotBed;
+            bool flag1 = PropagatieModus == DhDbMemDbpZoekSessie.DhDbPropagatieModus.Down;
+            bool flag2 = PropagatieModus == DhDbMemDbpZoekSessie.DhDbPropagatieModus.UpNaarBotBed;
             bool IsNew;
-            AldeRenZkEboRec ebo = ZkBoRec.VoegToeEbo(EboNr, true, out IsNew);
+            DhDbZkEboRec ebo = ZkBoRec.VoegToeEbo(EboNr, true, out IsNew);
             ushort Flag;
             if (flag1)
                 Flag = (ushort) 2;
@@ -291,20 +291,20 @@ namespace ElteLin.MemoryDb
                     if (flag1)
                     {
                         // Downward propagation must only meet entries that already exist.
-                        AldeRenLog.LogAssert(!IsNew, "MEMDBZS_MEZEIPWL_DNEXIST");
+                        DhDbLog.LogAssert(!IsNew, "MEMDBZS_MEZEIPWL_DNEXIST");
                         ebo.AfstandDown = (byte) ((uint) ParentEbo.AfstandDown + 1U);
                     }
                     else
                     {
                         if (IsNew)
-                            ebo.VerwijderUitList(AldeRenZkEboRec.ZkEboFamilieDownListREUSE);
+                            ebo.VerwijderUitList(DhDbZkEboRec.ZkEboFamilieDownListREUSE);
                         if (flag2)
                             ebo.AfstandUp = (byte) ((uint) ParentEbo.AfstandDown + 1U);
                         else
                             ebo.AfstandUp = (byte) ((uint) ParentEbo.AfstandUp + 1U);
                     }
                     // The entry is enqueued once per direction, because the flag was set above.
-                    AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Add2Tail((AldeRenElementRec) ebo);
+                    DhDbMemDbpZoekSessie.PropagZkEboWorkList.Add2Tail((AldeRenElementRec) ebo);
                 }
             }
             else if (flag2)
@@ -321,7 +321,7 @@ namespace ElteLin.MemoryDb
           AldeRenZkFiatRec ZkFiatRec)
         {
             for (int index = 0; index < ZkFiatRec.OrSet.Count; ++index)
-                AldeRenLog.LogAssert(!object.ReferenceEquals((object) ZkFiatRec.OrSet.ElementRow[index], (object) OrRec), "MEMDBZS_CORZNIFR_ORINFIAT");
+                DhDbLog.LogAssert(!object.ReferenceEquals((object) ZkFiatRec.OrSet.ElementRow[index], (object) OrRec), "MEMDBZS_CORZNIFR_ORINFIAT");
         }
 
         private static void ControleerOrRecZitWelInFiatRec(
@@ -338,22 +338,22 @@ namespace ElteLin.MemoryDb
                     break;
                 }
             }
-            AldeRenLog.LogAssert(flag, "MEMDBZS_CORZWIFR_ORINFIAT");
+            DhDbLog.LogAssert(flag, "MEMDBZS_CORZWIFR_ORINFIAT");
         }
 
         private static AldeRenZkFiatRec MaakNewFiatRecTussenEboRecs(
-          AldeRenZkEboRec BovenZkEboRec,
-          AldeRenZkEboRec OnderZkEboRec)
+          DhDbZkEboRec BovenZkEboRec,
+          DhDbZkEboRec OnderZkEboRec)
         {
             AldeRenZkFiatRec zkFiatRec = new AldeRenZkFiatRec();
-            BovenZkEboRec.OnderFiatSet.Add1OpNOp1Relatie(ref zkFiatRec.OwnerBovenEbo, (AldeRenRelaties.iAldeRenR1N1Owner) BovenZkEboRec, (AldeRenRelaties.iAldeRenR1N1Member) zkFiatRec, AldeRenMemDbpGlobals.ZkEboZkFiatMemberSetResizeInfo);
-            OnderZkEboRec.BovenFiatSet.Add1OpNOp1Relatie(ref zkFiatRec.OwnerOnderEbo, (AldeRenRelaties.iAldeRenR1N1Owner) OnderZkEboRec, (AldeRenRelaties.iAldeRenR1N1Member) zkFiatRec, AldeRenMemDbpGlobals.ZkEboZkFiatMemberSetResizeInfo);
+            BovenZkEboRec.OnderFiatSet.Add1OpNOp1Relatie(ref zkFiatRec.OwnerBovenEbo, (DhDbRelaties.iDhDbR1N1Owner) BovenZkEboRec, (DhDbRelaties.iDhDbR1N1Member) zkFiatRec, DhDbMemDbpGlobals.ZkEboZkFiatMemberSetResizeInfo);
+            OnderZkEboRec.BovenFiatSet.Add1OpNOp1Relatie(ref zkFiatRec.OwnerOnderEbo, (DhDbRelaties.iDhDbR1N1Owner) OnderZkEboRec, (DhDbRelaties.iDhDbR1N1Member) zkFiatRec, DhDbMemDbpGlobals.ZkEboZkFiatMemberSetResizeInfo);
             return zkFiatRec;
         }
 
         private static AldeRenZkFiatRec VindFiatRecTussenEboRecs(
-          AldeRenZkEboRec BovenZkEboRec,
-          AldeRenZkEboRec OnderZkEboRec,
+          DhDbZkEboRec BovenZkEboRec,
+          DhDbZkEboRec OnderZkEboRec,
           bool MoetBestaan)
         {
             AldeRenZkFiatRec element = (AldeRenZkFiatRec) null;
@@ -384,21 +384,21 @@ namespace ElteLin.MemoryDb
                 }
             }
             if (MoetBestaan)
-                AldeRenLog.LogAssert(element != null, "MEMDBZS_VFRTEBOR_NOFIAT");
+                DhDbLog.LogAssert(element != null, "MEMDBZS_VFRTEBOR_NOFIAT");
             return element;
         }
 
         private static bool MatchXfboEnEbo(
-          AldeRenAlgObjectRec XfboRec,
-          AldeRenZkEboRec ZkEboRec,
-          AldeRenAlgObjectRec[] EboDoRecRow)
+          DhDbAlgObjectRec XfboRec,
+          DhDbZkEboRec ZkEboRec,
+          DhDbAlgObjectRec[] EboDoRecRow)
         {
             // An object with no item relations matches any entry.
             if (XfboRec.AantalDeelobjectItemRelaties == 0)
                 return true;
             for (int index1 = 0; index1 < XfboRec.DeelobjectItemRelatieRow.Length; ++index1)
             {
-                AldeRenDeelobjectItemRelatieRec itemRelatieRec = XfboRec.DeelobjectItemRelatieRow[index1];
+                DhDbDeelobjectItemRelatieRec itemRelatieRec = XfboRec.DeelobjectItemRelatieRow[index1];
                 if (itemRelatieRec != null)
                 {
                     bool flag = false;
@@ -406,7 +406,7 @@ namespace ElteLin.MemoryDb
                     {
                         // Each non-null relation slot must contain the entry's sub-object at the
                         // same index; otherwise there is no match.
-                        if (object.ReferenceEquals((object) (AldeRenAlgObjectRec) ((AldeRenDeelobjectRelatieRec) itemRelatieRec.QDeelobjectRelatieMemberSet.MemberRow[index2]).QHoortBijDeelobject.QHead.Data, (object) EboDoRecRow[index1]))
+                        if (object.ReferenceEquals((object) (DhDbAlgObjectRec) ((DhDbDeelobjectRelatieRec) itemRelatieRec.QDeelobjectRelatieMemberSet.MemberRow[index2]).QHoortBijDeelobject.QHead.Data, (object) EboDoRecRow[index1]))
                         {
                             flag = true;
                             break;
@@ -419,14 +419,14 @@ namespace ElteLin.MemoryDb
             return true;
         }
 
-        private AldeRenZkEboRec GeefEersteZkEboUitPropagatieWorkList(
-          out AldeRenPropagatieWorkListCursor PropagatieWorkListCursor)
+        private DhDbZkEboRec GeefEersteZkEboUitPropagatieWorkList(
+          out DhDbPropagatieWorkListCursor PropagatieWorkListCursor)
         {
-            AldeRenLog.LogAssert(AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Count > 0, "MEMDBZS_GEEBOUPRPWL_NOEBOS");
+            DhDbLog.LogAssert(DhDbMemDbpZoekSessie.PropagZkEboWorkList.Count > 0, "MEMDBZS_GEEBOUPRPWL_NOEBOS");
             // The cursor starts at the first entry's type; that entry becomes the first in the
             // per-type batch.
-            AldeRenZkEboRec next = (AldeRenZkEboRec) AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Next;
-            PropagatieWorkListCursor = new AldeRenPropagatieWorkListCursor(next);
+            DhDbZkEboRec next = (DhDbZkEboRec) DhDbMemDbpZoekSessie.PropagZkEboWorkList.Next;
+            PropagatieWorkListCursor = new DhDbPropagatieWorkListCursor(next);
             return next;
         }
 
@@ -436,19 +436,19 @@ namespace ElteLin.MemoryDb
         /// is moved as a whole to the main list of its type. Entry types are numbered from 1, hence
         /// the -1 index.
         /// </summary>
-        private AldeRenZkEboRec GeefVolgendeZkEboUitPropagatieWorkList(
-          AldeRenPropagatieWorkListCursor PropagatieWorkListCursor)
+        private DhDbZkEboRec GeefVolgendeZkEboUitPropagatieWorkList(
+          DhDbPropagatieWorkListCursor PropagatieWorkListCursor)
         {
-            AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Next = AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Next.Next;
-            --AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Count;
-            if (AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Count == 0)
+            DhDbMemDbpZoekSessie.PropagZkEboWorkList.Next = DhDbMemDbpZoekSessie.PropagZkEboWorkList.Next.Next;
+            --DhDbMemDbpZoekSessie.PropagZkEboWorkList.Count;
+            if (DhDbMemDbpZoekSessie.PropagZkEboWorkList.Count == 0)
             {
                 MemDbpZoekSessieBotRow[(uint) PropagatieWorkListCursor.CurBotEnum - 1U].MainZkEboRecList.AddList2Tail(PropagatieWorkListCursor.BotZkEboList, true);
-                AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Prev = (AldeRenElementRec) null;
-                return (AldeRenZkEboRec) null;
+                DhDbMemDbpZoekSessie.PropagZkEboWorkList.Prev = (AldeRenElementRec) null;
+                return (DhDbZkEboRec) null;
             }
-            AldeRenZkEboRec next = (AldeRenZkEboRec) AldeRenMemDbpZoekSessie.PropagZkEboWorkList.Next;
-            AldeRenKlasseEnum klasseEnum = next.ZkBoRec.KlasseEnum;
+            DhDbZkEboRec next = (DhDbZkEboRec) DhDbMemDbpZoekSessie.PropagZkEboWorkList.Next;
+            DhDbKlasseEnum klasseEnum = next.ZkBoRec.KlasseEnum;
             if (PropagatieWorkListCursor.CurBotEnum == klasseEnum)
             {
                 PropagatieWorkListCursor.BotZkEboList.Prev = (AldeRenElementRec) next;
@@ -456,7 +456,7 @@ namespace ElteLin.MemoryDb
             }
             else
             {
-                AldeRenMemDbpZoekSessieBot botZoekSessie = MemDbpZoekSessieBotRow[(uint) PropagatieWorkListCursor.CurBotEnum - 1U];
+                DhDbMemDbpZoekSessieBot botZoekSessie = MemDbpZoekSessieBotRow[(uint) PropagatieWorkListCursor.CurBotEnum - 1U];
                 // The links are cut here so the finished batch ends before the next type's
                 // entries.
                 next.Prev.Next = (AldeRenElementRec) null;
@@ -475,16 +475,16 @@ namespace ElteLin.MemoryDb
         /// </summary>
         private void WerkHelePropagatieWorkListWeg()
         {
-            AldeRenPropagatieWorkListCursor propagatieWorkListCursor;
-            AldeRenZkEboRec nextRecord = this.GeefEersteZkEboUitPropagatieWorkList(out propagatieWorkListCursor);
+            DhDbPropagatieWorkListCursor propagatieWorkListCursor;
+            DhDbZkEboRec nextRecord = this.GeefEersteZkEboUitPropagatieWorkList(out propagatieWorkListCursor);
             while (nextRecord != null)
                 nextRecord = this.GeefVolgendeZkEboUitPropagatieWorkList(propagatieWorkListCursor);
         }
 
         private void WerkRestVanPropagatieWorkListWeg(
-          AldeRenPropagatieWorkListCursor PropagatieWorkListCursor)
+          DhDbPropagatieWorkListCursor PropagatieWorkListCursor)
         {
-            AldeRenZkEboRec nextRecord;
+            DhDbZkEboRec nextRecord;
             do
             {
                 nextRecord = this.GeefVolgendeZkEboUitPropagatieWorkList(PropagatieWorkListCursor);
@@ -492,15 +492,15 @@ namespace ElteLin.MemoryDb
             while (nextRecord != null);
         }
 
-        private void MaakAlleBotsLeeg(AldeRenMemDbpZoekSessieBot[] BotRow, int AantalBot)
+        private void MaakAlleBotsLeeg(DhDbMemDbpZoekSessieBot[] BotRow, int AantalBot)
         {
             for (int index = 0; index < AantalBot; ++index)
             {
-                AldeRenMemDbpZoekSessieBot memDbpZoekSessieBot = BotRow[index];
-                if (memDbpZoekSessieBot.BotZoekStatus != AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg)
+                DhDbMemDbpZoekSessieBot memDbpZoekSessieBot = BotRow[index];
+                if (memDbpZoekSessieBot.BotZoekStatus != DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg)
                 {
                     memDbpZoekSessieBot.MaakLeeg();
-                    memDbpZoekSessieBot.BotZoekStatus = AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg;
+                    memDbpZoekSessieBot.BotZoekStatus = DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg;
                 }
             }
             // Only the first AantActieveBot slots can hold entries, so clearing that range empties
@@ -519,7 +519,7 @@ namespace ElteLin.MemoryDb
         /// </summary>
         private void BepaalBotStatussenEnZoNaPropageren(
           bool AlleenActieveBots,
-          AldeRenMemDbpZoekSessieBot[] BotRow,
+          DhDbMemDbpZoekSessieBot[] BotRow,
           int AantalBot)
         {
             this.TotaalAantalEbos = 0;
@@ -529,23 +529,23 @@ namespace ElteLin.MemoryDb
             this.AantActieveBot = 0;
             for (int index = 0; index < AantalBot; ++index)
             {
-                AldeRenMemDbpZoekSessieBot memDbpZoekSessieBot = BotRow[index];
+                DhDbMemDbpZoekSessieBot memDbpZoekSessieBot = BotRow[index];
                 if (AlleenActieveBots)
-                    this.ActieveBotRow[index] = (AldeRenMemDbpZoekSessieBot) null;
+                    this.ActieveBotRow[index] = (DhDbMemDbpZoekSessieBot) null;
                 bool flag = memDbpZoekSessieBot.MainZkEboRecList.Count == 0;
-                if (memDbpZoekSessieBot.BotZoekStatus == AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg)
+                if (memDbpZoekSessieBot.BotZoekStatus == DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg)
                 {
-                    AldeRenLog.LogAssert(flag, "MEMDBZS_BBTSZNPR_EBOSINLGBT");
+                    DhDbLog.LogAssert(flag, "MEMDBZS_BBTSZNPR_EBOSINLGBT");
                     // In the active-only mode a type may not already be Leeg.
-                    AldeRenLog.LogAssert(!AlleenActieveBots, "MEMDBZS_BBTSZNPR_LBIACTBR");
+                    DhDbLog.LogAssert(!AlleenActieveBots, "MEMDBZS_BBTSZNPR_LBIACTBR");
                 }
                 else if (flag)
                 {
-                    memDbpZoekSessieBot.BotZoekStatus = AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg;
+                    memDbpZoekSessieBot.BotZoekStatus = DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg;
                 }
                 else
                 {
-                    memDbpZoekSessieBot.BotZoekStatus = AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Gepropageerd;
+                    memDbpZoekSessieBot.BotZoekStatus = DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Gepropageerd;
                     this.ActieveBotRow[this.AantActieveBot] = memDbpZoekSessieBot;
                     ++this.AantActieveBot;
                     this.TotaalAantalEbos += memDbpZoekSessieBot.MainZkEboRecList.Count;
@@ -560,14 +560,14 @@ namespace ElteLin.MemoryDb
             bool begonnenMetOpbouwZoeken = this.ZoekSessie.BegonnenMetOpbouwZoeken;
             // Slot 3 holds the company entries; the loop ends at the first element that is not a
             // company entry.
-            for (AldeRenZkBedEboRec nextRecord = this.MemDbpZoekSessieBotRow[3].MainZkEboRecList.Next as AldeRenZkBedEboRec; nextRecord != null; nextRecord = nextRecord.Next as AldeRenZkBedEboRec)
+            for (DhDbZkBedEboRec nextRecord = this.MemDbpZoekSessieBotRow[3].MainZkEboRecList.Next as DhDbZkBedEboRec; nextRecord != null; nextRecord = nextRecord.Next as DhDbZkBedEboRec)
             {
                 nextRecord.VerbondenProductBots.MaakLeeg();
                 // The abstract company is skipped when marking products with 32.
                 bool flag = MarkeerProductEbosVanFabrikant && nextRecord.ZkBoRec.BoRec.Id != AldeRenMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID;
                 for (int index = 0; index < nextRecord.OnderFiatSet.Count; ++index)
                 {
-                    AldeRenZkEboRec owner = (AldeRenZkEboRec) ((AldeRenZkFiatRec) nextRecord.OnderFiatSet.MemberRow[index]).OwnerOnderEbo.Owner;
+                    DhDbZkEboRec owner = (DhDbZkEboRec) ((AldeRenZkFiatRec) nextRecord.OnderFiatSet.MemberRow[index]).OwnerOnderEbo.Owner;
                     if (begonnenMetOpbouwZoeken && (int) (owner.Mark & (ushort) 16) != 0)
                     {
                         nextRecord.VerbondenProductBots.SetBot(owner.ZkBoRec.KlasseEnum);
@@ -586,89 +586,89 @@ namespace ElteLin.MemoryDb
             }
         }
 
-        private AldeRenZkBoRec PakOfMaakZkBoRec(
-          AldeRenAlgObjectRec BoRec,
-          AldeRenKlasseEnum BotKlasseEnum)
+        private DhDbZkBoRec PakOfMaakZkBoRec(
+          DhDbAlgObjectRec BoRec,
+          DhDbKlasseEnum BotKlasseEnum)
         {
-            AldeRenZkBoRec zkBoRec;
+            DhDbZkBoRec zkBoRec;
             // A mark of 0 means no search record yet; otherwise the mark holds the list position
             // plus one. For example, mark 3 means Lijst[2].
             if ((int) BoRec.Mark == 0)
             {
-                zkBoRec = new AldeRenZkBoRec(BoRec, BotKlasseEnum);
-                AldeRenMemDbpZoekSessie.VirginZkBoLijstREUSE.Lijst.Add(zkBoRec);
+                zkBoRec = new DhDbZkBoRec(BoRec, BotKlasseEnum);
+                DhDbMemDbpZoekSessie.VirginZkBoLijstREUSE.Lijst.Add(zkBoRec);
                 // Count is taken after Add, so it is stored as position plus one, keeping 0 free
                 // for "none".
-                BoRec.MarkeerAlsGetal((uint) AldeRenMemDbpZoekSessie.VirginZkBoLijstREUSE.Lijst.Count);
+                BoRec.MarkeerAlsGetal((uint) DhDbMemDbpZoekSessie.VirginZkBoLijstREUSE.Lijst.Count);
                 this.MemDbpZoekSessieBotRow[(uint) BotKlasseEnum - 1U].ZkBoRecList.Add2Head((AldeRenElementRec) zkBoRec);
             }
             else
-                zkBoRec = AldeRenMemDbpZoekSessie.VirginZkBoLijstREUSE.Lijst[(int) BoRec.Mark - 1];
+                zkBoRec = DhDbMemDbpZoekSessie.VirginZkBoLijstREUSE.Lijst[(int) BoRec.Mark - 1];
             return zkBoRec;
         }
 
-        private iAldeRenZkXFBoRec PakOfMaakZkXfboRecDN(AldeRenAlgObjectRec XfboRec, out bool BestondAl)
+        private iDhDbZkXFBoRec PakOfMaakZkXfboRecDN(DhDbAlgObjectRec XfboRec, out bool BestondAl)
         {
             BestondAl = (int) XfboRec.Mark != 0;
-            iAldeRenZkXFBoRec aldeRenZkXfboRecDn;
+            iDhDbZkXFBoRec aldeRenZkXfboRecDn;
             if (BestondAl)
             {
-                aldeRenZkXfboRecDn = AldeRenMemDbpZoekSessie.VirginZkDnXFBoLijstREUSE.Lijst[(int) XfboRec.Mark - 1];
+                aldeRenZkXfboRecDn = DhDbMemDbpZoekSessie.VirginZkDnXFBoLijstREUSE.Lijst[(int) XfboRec.Mark - 1];
             }
             else
             {
-                if (XfboRec.AlgObjectType == AldeRenAlgObjectType.KnijpFilterBouwobject)
-                    aldeRenZkXfboRecDn = (iAldeRenZkXFBoRec) new AldeRenZkKfboRec(XfboRec);
-                else if (XfboRec.AlgObjectType == AldeRenAlgObjectType.FilterBouwobject)
+                if (XfboRec.AlgObjectType == DhDbAlgObjectType.KnijpFilterBouwobject)
+                    aldeRenZkXfboRecDn = (iDhDbZkXFBoRec) new DhDbZkKfboRec(XfboRec);
+                else if (XfboRec.AlgObjectType == DhDbAlgObjectType.FilterBouwobject)
                 {
-                    aldeRenZkXfboRecDn = (iAldeRenZkXFBoRec) new AldeRenZkFboRec(XfboRec);
+                    aldeRenZkXfboRecDn = (iDhDbZkXFBoRec) new DhDbZkFboRec(XfboRec);
                 }
                 else
                 {
                     // Only filter and pinch-filter build objects are expected; any other type
                     // stores null in the list.
-                    AldeRenLog.LogAssert(false, "MEMDBZS_POMZXFBOD_AOTP");
-                    aldeRenZkXfboRecDn = (iAldeRenZkXFBoRec) null;
+                    DhDbLog.LogAssert(false, "MEMDBZS_POMZXFBOD_AOTP");
+                    aldeRenZkXfboRecDn = (iDhDbZkXFBoRec) null;
                 }
-                AldeRenMemDbpZoekSessie.VirginZkDnXFBoLijstREUSE.Lijst.Add(aldeRenZkXfboRecDn);
-                XfboRec.MarkeerAlsGetal((uint) AldeRenMemDbpZoekSessie.VirginZkDnXFBoLijstREUSE.Lijst.Count);
+                DhDbMemDbpZoekSessie.VirginZkDnXFBoLijstREUSE.Lijst.Add(aldeRenZkXfboRecDn);
+                XfboRec.MarkeerAlsGetal((uint) DhDbMemDbpZoekSessie.VirginZkDnXFBoLijstREUSE.Lijst.Count);
             }
             return aldeRenZkXfboRecDn;
         }
 
-        private iAldeRenZkOirRec PakOfMaakZkOirRec(
+        private iDhDbZkOirRec PakOfMaakZkOirRec(
           bool DownPropagatie,
-          AldeRenOpbouwItemRelatieRec OirRec,
+          DhDbOpbouwItemRelatieRec OirRec,
           out bool BestondAl)
         {
             BestondAl = (int) OirRec.Mark != 0;
-            iAldeRenZkOirRec aldeRenZkOirRec;
+            iDhDbZkOirRec aldeRenZkOirRec;
             if (BestondAl)
             {
-                aldeRenZkOirRec = AldeRenMemDbpZoekSessie.VirginZkOirLijstREUSE.Lijst[(int) OirRec.Mark - 1];
+                aldeRenZkOirRec = DhDbMemDbpZoekSessie.VirginZkOirLijstREUSE.Lijst[(int) OirRec.Mark - 1];
             }
             else
             {
-                aldeRenZkOirRec = !DownPropagatie ? (iAldeRenZkOirRec) new AldeRenZkUpOirRec(OirRec) : (iAldeRenZkOirRec) new AldeRenZkDnOirRec(OirRec);
-                AldeRenMemDbpZoekSessie.VirginZkOirLijstREUSE.Lijst.Add(aldeRenZkOirRec);
+                aldeRenZkOirRec = !DownPropagatie ? (iDhDbZkOirRec) new DhDbZkUpOirRec(OirRec) : (iDhDbZkOirRec) new DhDbZkDnOirRec(OirRec);
+                DhDbMemDbpZoekSessie.VirginZkOirLijstREUSE.Lijst.Add(aldeRenZkOirRec);
                 // This record stores the position in a ushort mark, so more than 65535 records
                 // would wrap.
-                OirRec.MarkeerAlsGetal((ushort) AldeRenMemDbpZoekSessie.VirginZkOirLijstREUSE.Lijst.Count);
+                OirRec.MarkeerAlsGetal((ushort) DhDbMemDbpZoekSessie.VirginZkOirLijstREUSE.Lijst.Count);
             }
             return aldeRenZkOirRec;
         }
 
         private void DoeNonVirginSpeciaalCriterium()
         {
-            AldeRenLog.LogAssert(this.ZoekSessie.SessieZoekStatus == AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.CriteriaActief || this.ZoekSessie.SessieZoekStatus == AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.NegatiefCriteriaActief, "MEMDBZS_DNVRGSPCR_ZKSSSTTS");
+            DhDbLog.LogAssert(this.ZoekSessie.SessieZoekStatus == DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.CriteriaActief || this.ZoekSessie.SessieZoekStatus == DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.NegatiefCriteriaActief, "MEMDBZS_DNVRGSPCR_ZKSSSTTS");
             for (int index = 0; index < this.AantActieveBot; ++index)
             {
-                AldeRenMemDbpZoekSessieBot actieveBot = this.ActieveBotRow[index];
+                DhDbMemDbpZoekSessieBot actieveBot = this.ActieveBotRow[index];
                 // Each type whose status differs from the session status has its entries made
                 // candidates again, then takes on the session status.
-                if (actieveBot.BotZoekStatus != AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg && actieveBot.BotZoekStatus != this.ZoekSessie.SessieZoekStatus)
+                if (actieveBot.BotZoekStatus != DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg && actieveBot.BotZoekStatus != this.ZoekSessie.SessieZoekStatus)
                 {
-                    AldeRenLog.LogAssert(actieveBot.BotZoekStatus == AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Gepropageerd, "MEMDBZS_DNVRGSPCR_BOTSTTS");
+                    DhDbLog.LogAssert(actieveBot.BotZoekStatus == DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Gepropageerd, "MEMDBZS_DNVRGSPCR_BOTSTTS");
                     this.MaakEbosInBotKandidaat(false, actieveBot);
                     actieveBot.BotZoekStatus = this.ZoekSessie.SessieZoekStatus;
                 }
@@ -676,16 +676,16 @@ namespace ElteLin.MemoryDb
         }
 
         private void DoeBladerenCriteriumVoorNegCritActief_OLD(
-          iAldeRenEboDiscriminatorRec EboDiscriminatorRec)
+          iDhDbEboDiscriminatorRec EboDiscriminatorRec)
         {
             for (int index = 0; index < this.AantActieveBot; ++index)
             {
-                AldeRenMemDbpZoekSessieBot actieveBot = this.ActieveBotRow[index];
+                DhDbMemDbpZoekSessieBot actieveBot = this.ActieveBotRow[index];
                 // Empty types become Leeg. Company history types have their entries made
                 // candidates. All others are filtered by the discriminator.
                 if (actieveBot.MainZkEboRecList.Count == 0)
-                    actieveBot.BotZoekStatus = AldeRenMemDbpZoekSessieBot.AldeRenBotZoekStatusEnum.Leeg;
-                else if (actieveBot.BotRec.KlasseBasisRec.KlasseEnum == AldeRenKlasseEnum.BedrijfHistorie)
+                    actieveBot.BotZoekStatus = DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg;
+                else if (actieveBot.BotRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BedrijfHistorie)
                     this.MaakEbosInBotKandidaat(false, actieveBot);
                 else
                     this.VerwerkEboCriteriumNaPropagatie(actieveBot, EboDiscriminatorRec);

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using DorviNo;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
     /// <summary>
     /// Record voor OPBOUWRELATIE in Geheugendatabase
@@ -56,16 +56,16 @@ namespace ElteLin.MemoryDb
 
     internal class AldeRenOpbouwRelatieRec : AldeRenOpbouwRelatieKeyRec
     {
-        internal AldeRenQueueItem QHoortBijOpbouwItemRelatie;
-        internal AldeRenQueueItem QHoortBijOnderBouwobject;
+        internal DhDbQueueItem QHoortBijOpbouwItemRelatie;
+        internal DhDbQueueItem QHoortBijOnderBouwobject;
         internal bool IsDefault;
         internal ushort VolgordeNr;
 #pragma warning disable CC0091 // Use static method
-        internal AldeRenOpbouwRelatieRec(object[] Velden, AldeRenMemDbpManager MemDbpManager, AldeRenKluis2Manager.eElteLinbaseSoort DbSoort)
+        internal AldeRenOpbouwRelatieRec(object[] Velden, DhDbMemDbpManager MemDbpManager, DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort)
         {
-            BovenObjectId = ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
-            OpbouwItemId = ElteLinManager.GeefGuidVeldWaarde(Velden[1]);
-            OnderBouwobjectId = ElteLinManager.GeefGuidVeldWaarde(Velden[2]);
+            BovenObjectId = DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
+            OpbouwItemId = DhDbDataManager.GeefGuidVeldWaarde(Velden[1]);
+            OnderBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(Velden[2]);
             // In a multi-partition database the row holds partition ids, which are mapped to
             // memory ids before the hash and queue links use them.
             if (MemDbpManager.IsMultiPartitieDb)
@@ -74,9 +74,9 @@ namespace ElteLin.MemoryDb
                 OpbouwItemId = MemDbpManager.ItemSet.GetIdAdhvTid(OpbouwItemId);
                 OnderBouwobjectId = MemDbpManager.AlgObjectSet.GetIdAdhvTid(OnderBouwobjectId);
             }
-            IsDefault = ElteLinManager.GeefBoolVeldWaarde(Velden[3], DbSoort);
+            IsDefault = DhDbDataManager.GeefBoolVeldWaarde(Velden[3], DbSoort);
             // The 16-bit field value is cast to ushort, so a stored -1 becomes 65535.
-            VolgordeNr = (ushort)ElteLinManager.GeefInt16VeldWaarde(Velden[4], false, 0, DbSoort);
+            VolgordeNr = (ushort)DhDbDataManager.GeefInt16VeldWaarde(Velden[4], false, 0, DbSoort);
             HashCode = BovenObjectId.GetHashCode() ^ OpbouwItemId.GetHashCode() ^ OnderBouwobjectId.GetHashCode();
             // The record links itself into both queues last, after the key and hash are final.
             QHoortBijOpbouwItemRelatie = MemDbpManager.OpbouwItemRelatieSet.VoegToeOpbouwRelatieRec(this);
@@ -89,13 +89,13 @@ namespace ElteLin.MemoryDb
         /// read from the stream, so OirRec must then be non-null; with a header all three ids come
         /// from the header.
         /// </summary>
-        internal AldeRenOpbouwRelatieRec(BinaryReader BinR, AldeRenOpbouwItemRelatieRec OirRec, bool NaarMemDb, AldeRenBinDeltaFileRecordKop DFileRecKop)
+        internal AldeRenOpbouwRelatieRec(BinaryReader BinR, DhDbOpbouwItemRelatieRec OirRec, bool NaarMemDb, DhDbBinDeltaFileRecordKop DFileRecKop)
         {
             if (DFileRecKop == null)
             {
                 BovenObjectId = OirRec.BovenObjectId;
                 OpbouwItemId = OirRec.OpbouwItemId;
-                OnderBouwobjectId = AldeRenFiler.BinFileReadGuidFlat(BinR);
+                OnderBouwobjectId = DhDbFiler.BinFileReadGuidFlat(BinR);
             }
             else
             {
@@ -104,7 +104,7 @@ namespace ElteLin.MemoryDb
                 OnderBouwobjectId = DFileRecKop.AlgObjectId2;
             }
             IsDefault = BinR.ReadBoolean();
-            VolgordeNr = AldeRenFiler.BinFileRead7BitsCodeUshort(BinR);
+            VolgordeNr = DhDbFiler.BinFileRead7BitsCodeUshort(BinR);
             if (OirRec != null)
             {
                 QHoortBijOpbouwItemRelatie = OirRec.QOmvatOpbouwRelaties.VoegAanQToe(this);
@@ -117,7 +117,7 @@ namespace ElteLin.MemoryDb
             }
         }
 
-        internal AldeRenOpbouwRelatieRec(AldeRenOpbouwRelatie OpbRel, AldeRenMemDbpManager MemDbpManager)
+        internal AldeRenOpbouwRelatieRec(DhDbOpbouwRelatie OpbRel, DhDbMemDbpManager MemDbpManager)
         {
             BovenObjectId = OpbRel.BovenObjectId;
             OpbouwItemId = OpbRel.OpbouwItemId;
@@ -133,7 +133,7 @@ namespace ElteLin.MemoryDb
         {
             // The owning object is read from the queue head before unlinking, because afterwards
             // this item no longer reaches it.
-            AldeRenAlgObjectRec AlgObjectRec = (AldeRenAlgObjectRec)QHoortBijOnderBouwobject.QHead.Data;
+            DhDbAlgObjectRec AlgObjectRec = (DhDbAlgObjectRec)QHoortBijOnderBouwobject.QHead.Data;
             QHoortBijOpbouwItemRelatie.VerwijderUitQ();
             QHoortBijOnderBouwobject.VerwijderUitQ();
             // An empty relation queue on the child object is dropped to null, so code reading it
@@ -144,7 +144,7 @@ namespace ElteLin.MemoryDb
             }
         }
         
-        internal void Wijzig(AldeRenOpbouwRelatie OpbRel)
+        internal void Wijzig(DhDbOpbouwRelatie OpbRel)
         {
             IsDefault = OpbRel.IsDefault;
             VolgordeNr = OpbRel.VolgordeNr;
@@ -167,52 +167,52 @@ namespace ElteLin.MemoryDb
             return ri;
         }
 
-        internal void BinWrite(BinaryWriter BinW, AldeRenBinFileActie Actie, AldeRenOpbouwRelatieRec DefaultRec, AldeRenMemDbpManager MemDbpManager)
+        internal void BinWrite(BinaryWriter BinW, DhDbBinFileActie Actie, AldeRenOpbouwRelatieRec DefaultRec, DhDbMemDbpManager MemDbpManager)
         {
             // In an enumeration the parent and item ids are omitted, since the enclosing record
             // already carries them; only the child id is written.
-            if (Actie != AldeRenBinFileActie.Opsomming)
+            if (Actie != DhDbBinFileActie.Opsomming)
             {
-                BinW.Write((byte)AldeRenMemDbpTabellen.OpbouwRelatie);
+                BinW.Write((byte)DhDbMemDbpTabellen.OpbouwRelatie);
                 BinW.Write((byte)Actie);
-                AldeRenFiler.BinFileWriteGuidFlat(BinW, BovenObjectId);
-                AldeRenFiler.BinFileWriteGuidFlat(BinW, OpbouwItemId);
+                DhDbFiler.BinFileWriteGuidFlat(BinW, BovenObjectId);
+                DhDbFiler.BinFileWriteGuidFlat(BinW, OpbouwItemId);
             }
-            AldeRenFiler.BinFileWriteGuidFlat(BinW, OnderBouwobjectId);
+            DhDbFiler.BinFileWriteGuidFlat(BinW, OnderBouwobjectId);
             // A change writes the order number marked against DefaultRec, so DefaultRec must be
             // non-null for Wijzig; a delete writes only the key.
-            if (Actie == AldeRenBinFileActie.Wijzig)
+            if (Actie == DhDbBinFileActie.Wijzig)
             {
                 BinW.Write(IsDefault);
-                AldeRenFiler.BinFileWrite7BitsCodeUshortMarked(BinW, VolgordeNr, DefaultRec.VolgordeNr);
+                DhDbFiler.BinFileWrite7BitsCodeUshortMarked(BinW, VolgordeNr, DefaultRec.VolgordeNr);
             }
-            else if (Actie != AldeRenBinFileActie.Verwijder)
+            else if (Actie != DhDbBinFileActie.Verwijder)
             {
                 BinW.Write(IsDefault);
-                AldeRenFiler.BinFileWrite7BitsCodeUshort(BinW, VolgordeNr);
+                DhDbFiler.BinFileWrite7BitsCodeUshort(BinW, VolgordeNr);
             }
             // Every call is counted, including deletes and enumerations.
             MemDbpManager.OutputBinFileBoekhouding.NOpbouwRelaties++;
         }
 
-        internal void BinWriteVerschillen(BinaryWriter BinW, AldeRenOpbouwRelatieRec DefaultRec, AldeRenMemDbpManager MemDbpManager)
+        internal void BinWriteVerschillen(BinaryWriter BinW, AldeRenOpbouwRelatieRec DefaultRec, DhDbMemDbpManager MemDbpManager)
         {
             // Only a record that differs from DefaultRec in order number or default flag is
             // written, as a change.
             if (VolgordeNr != DefaultRec.VolgordeNr || IsDefault != DefaultRec.IsDefault)
             {
-                BinWrite(BinW, AldeRenBinFileActie.Wijzig, DefaultRec, MemDbpManager);
+                BinWrite(BinW, DhDbBinFileActie.Wijzig, DefaultRec, MemDbpManager);
             }
         }
 
-        internal void BinVerwerkVerschilFile(BinaryReader BinR, AldeRenBinDeltaFileRecordKop DFileRecKop)
+        internal void BinVerwerkVerschilFile(BinaryReader BinR, DhDbBinDeltaFileRecordKop DFileRecKop)
         {
-            AldeRenLog.LogAssert(DFileRecKop.Tabel == AldeRenMemDbpTabellen.OpbouwRelatie, "MDBORRC_BVVF_TABERR");
-            AldeRenLog.LogAssert(DFileRecKop.Actie == AldeRenBinFileActie.Wijzig, "MDBORRC_BVVF_ACTERR");
+            DhDbLog.LogAssert(DFileRecKop.Tabel == DhDbMemDbpTabellen.OpbouwRelatie, "MDBORRC_BVVF_TABERR");
+            DhDbLog.LogAssert(DFileRecKop.Actie == DhDbBinFileActie.Wijzig, "MDBORRC_BVVF_ACTERR");
             IsDefault = BinR.ReadBoolean();
             // The marked read updates VolgordeNr only when the stream carries a new value,
             // matching the marked write.
-            AldeRenFiler.BinFileRead7BitsCodeUshortMarked(BinR, ref VolgordeNr);
+            DhDbFiler.BinFileRead7BitsCodeUshortMarked(BinR, ref VolgordeNr);
             // The next record header is read at the end, so the caller's header moves on to the
             // following record.
             DFileRecKop.Read(BinR);

@@ -1,21 +1,21 @@
 using DorviNo;
-using DorviNo.AldeRenRelaties;
+using static DorviNo.DhDbRelaties;
 using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
     /// <summary>
     /// Link record between an upper (Boven) and a lower (Onder) element, owned through two R1N1
     /// interfaces; OrSet holds its build relations, and a null entry stands for a virtual relation
     /// of an abstract.
     /// </summary>
-    internal class AldeRenZkFiatRec : iAldeRenR1N1Member
+    internal class AldeRenZkFiatRec : iDhDbR1N1Member
     {
-        internal sAldeRenR1NElementSet<AldeRenOpbouwRelatieRec> OrSet;
-        internal sAldeRenR1N1OwnerRef OwnerOnderEbo;
-        internal sAldeRenR1N1OwnerRef OwnerBovenEbo;
+        internal sDhDbR1NElementSet<AldeRenOpbouwRelatieRec> OrSet;
+        internal sDhDbR1N1OwnerRef OwnerOnderEbo;
+        internal sDhDbR1N1OwnerRef OwnerBovenEbo;
 
         private const int INTERFACE_NR_OFFSET = 600;
 
@@ -30,7 +30,7 @@ namespace ElteLin.MemoryDb
         /// The interface number tells which owner slot the reference goes in; only 601 (lower) and
         /// 602 (upper) are valid, any other number only raises an assert and stores nothing.
         /// </summary>
-        public void SetOwnerRef(int InterfaceNr, sAldeRenR1N1OwnerRef OwnerRef)
+        public void SetOwnerRef(int InterfaceNr, sDhDbR1N1OwnerRef OwnerRef)
         {
             if (InterfaceNr == IF_FIAT_ONDEREBO_IFNR)
             {
@@ -42,11 +42,11 @@ namespace ElteLin.MemoryDb
             }
             else
             {
-                AldeRenLog.LogAssert(false, "ZKENCLFIAT_STOWNRRF_IFNR");
+                DhDbLog.LogAssert(false, "ZKENCLFIAT_STOWNRRF_IFNR");
             }
         }
 
-        public sAldeRenR1N1OwnerRef GetOwnerRef(int InterfaceNr)
+        public sDhDbR1N1OwnerRef GetOwnerRef(int InterfaceNr)
         {
             if (InterfaceNr == IF_FIAT_ONDEREBO_IFNR)
             {
@@ -58,7 +58,7 @@ namespace ElteLin.MemoryDb
             }
             // After the assert an unknown number still returns the upper owner, so callers get a
             // value and not an exception.
-            AldeRenLog.LogAssert(false, "ZKENCLFIAT_GTOWNRRF_IFNR");
+            DhDbLog.LogAssert(false, "ZKENCLFIAT_GTOWNRRF_IFNR");
             return OwnerBovenEbo;
         }
 
@@ -84,7 +84,7 @@ namespace ElteLin.MemoryDb
                 {
                     // Takes the first element of the item-relation queue only; the cast and the
                     // Data access assume the queue is not empty.
-                    AldeRenOpbouwItemRelatieRec Oir = (AldeRenOpbouwItemRelatieRec)Or.QHoortBijOpbouwItemRelatie.QHead.Data;
+                    DhDbOpbouwItemRelatieRec Oir = (DhDbOpbouwItemRelatieRec)Or.QHoortBijOpbouwItemRelatie.QHead.Data;
                     if ((Oir.OirVlaggen & 1) != 0)
                     {
                         ErIsTenminsteEenVerplichtOr = true;
@@ -114,7 +114,7 @@ namespace ElteLin.MemoryDb
                 }
                 else
                 {
-                    AldeRenLog.LogAssert(false, "ZKENCLFIAT_GFOPBVC_VPLNVPL");
+                    DhDbLog.LogAssert(false, "ZKENCLFIAT_GFOPBVC_VPLNVPL");
                     OpbouwVerplichtChar = '#';
                 }
             }
@@ -126,7 +126,7 @@ namespace ElteLin.MemoryDb
         /// file can be read on its own. The column lists must stay in step with the lines
         /// MaakZoekDump writes.
         /// </summary>
-        internal static void MaakZoekDumpKopRegels(AldeRenMemDbpZoekSessie.AldeRenZoekDumpStreamWriters ZoekDumpStreamWriters, bool VoorDumpFile)
+        internal static void MaakZoekDumpKopRegels(DhDbMemDbpZoekSessie.DhDbZoekDumpStreamWriters ZoekDumpStreamWriters, bool VoorDumpFile)
         {
             string s;
 
@@ -195,14 +195,14 @@ namespace ElteLin.MemoryDb
         /// line. Every line goes to the hot writer too when the link counts as hot.
         /// </summary>
         internal void MaakZoekDump(int FiatVolgNr, bool RelatieInfoBijEbo, Dictionary<Guid, int> EboNrHash, Dictionary<Guid, int> BoNrHash,
-            bool ErZijnHotEbos, AldeRenMemDbpZoekSessie.AldeRenZoekDumpStreamWriters ZoekDumpStreamWriters)
+            bool ErZijnHotEbos, DhDbMemDbpZoekSessie.DhDbZoekDumpStreamWriters ZoekDumpStreamWriters)
         {
             string s;
-            bool ToonVolgNummers = AldeRenZoekApi.iAldeRenZoekDeelOpdracht.ToonVolgNummersInZoekDump;
+            bool ToonVolgNummers = DhDbZoekApi.iDhDbZoekDeelOpdracht.ToonVolgNummersInZoekDump;
             // Edge lines are only made for the separate relation file, never when the relation
             // info is written next to the element.
             bool MaakOokKnoopEnTakFilesVoorGeformatteerdeTekstOutput = (!RelatieInfoBijEbo &&
-                AldeRenZoekApi.iAldeRenZoekDeelOpdracht.MaakOokKnoopEnTakFilesBijZoekDump);
+                DhDbZoekApi.iDhDbZoekDeelOpdracht.MaakOokKnoopEnTakFilesBijZoekDump);
             StreamWriter swRel, swHotRel;
 
             if (RelatieInfoBijEbo)
@@ -216,7 +216,7 @@ namespace ElteLin.MemoryDb
                 swHotRel = ZoekDumpStreamWriters.SwHotRelaties;
             }
 
-            AldeRenZkEboRec OnderEbo = (AldeRenZkEboRec)OwnerOnderEbo.Owner;
+            DhDbZkEboRec OnderEbo = (DhDbZkEboRec)OwnerOnderEbo.Owner;
             bool ErIsOndereboHot = ErZijnHotEbos && OnderEbo.IsHot;
             string OndereboNrStr;
             if (ToonVolgNummers)
@@ -239,7 +239,7 @@ namespace ElteLin.MemoryDb
             // The upper element may be missing. The link then takes hotness from ErZijnHotEbos
             // alone, the edge source becomes 0 and the five upper columns are filled with "0" and
             // "quatano".
-            AldeRenZkEboRec BovenEbo = (AldeRenZkEboRec)OwnerBovenEbo.Owner;
+            DhDbZkEboRec BovenEbo = (DhDbZkEboRec)OwnerBovenEbo.Owner;
             if (BovenEbo == null)
             {
                 isBoverEboHot = ErZijnHotEbos;
@@ -285,8 +285,8 @@ namespace ElteLin.MemoryDb
             else
             {
                 ErIsEenHotRelatie = ErIsHotRelatie ||
-                    (isBoverEboHot && AldeRenZoekApi.iAldeRenZoekDeelOpdracht.ToonBijHotrelatiesOokHot2NietHot) ||
-                    (ErIsOndereboHot && AldeRenZoekApi.iAldeRenZoekDeelOpdracht.ToonBijHotrelatiesOokNietHot2Hot);
+                    (isBoverEboHot && DhDbZoekApi.iDhDbZoekDeelOpdracht.ToonBijHotrelatiesOokHot2NietHot) ||
+                    (ErIsOndereboHot && DhDbZoekApi.iDhDbZoekDeelOpdracht.ToonBijHotrelatiesOokNietHot2Hot);
             }
 
             string FiatVolgNrStr = null;
@@ -369,11 +369,11 @@ namespace ElteLin.MemoryDb
 
                 char DefaultChar = Or.IsDefault ? 'J' : 'N';
 
-                AldeRenOpbouwItemRelatieRec Oir = (AldeRenOpbouwItemRelatieRec)Or.QHoortBijOpbouwItemRelatie.QHead.Data;
+                DhDbOpbouwItemRelatieRec Oir = (DhDbOpbouwItemRelatieRec)Or.QHoortBijOpbouwItemRelatie.QHead.Data;
                 char VerplichtChar = (Oir.OirVlaggen & 1) != 0 ? 'J' : 'N';
 
-                AldeRenItemRec OrItem = (AldeRenItemRec)Oir.QHoortBijItem.QHead.Data;
-                AldeRenKlasseRec OrItemKlasse = OrItem.HoortBijKlasse;
+                DhDbItemRec OrItem = (DhDbItemRec)Oir.QHoortBijItem.QHead.Data;
+                DhDbKlasseRec OrItemKlasse = OrItem.HoortBijKlasse;
 
                 string OrItemNaamStr = null;
                 if (OrItem.Naam != null)
@@ -381,8 +381,8 @@ namespace ElteLin.MemoryDb
                     OrItemNaamStr = "[" + OrItem.Naam + "]";
                 }
 
-                AldeRenAlgObjectRec OrBovenAoRec = (AldeRenAlgObjectRec)Oir.QHoortBijBovenObject.QHead.Data;
-                AldeRenKlasseRec OrBovenAoKlasse = OrBovenAoRec.GeefKlasseRec();
+                DhDbAlgObjectRec OrBovenAoRec = (DhDbAlgObjectRec)Oir.QHoortBijBovenObject.QHead.Data;
+                DhDbKlasseRec OrBovenAoKlasse = OrBovenAoRec.GeefKlasseRec();
 
                 string OrBovenAoNaamStr = null;
                 if (OrBovenAoRec.Naam != null)
@@ -390,32 +390,32 @@ namespace ElteLin.MemoryDb
                     OrBovenAoNaamStr = "[" + OrBovenAoRec.Naam + "]";
                 }
 
-                AldeRenAlgObjectRec OrOnderBouwAoRec = (AldeRenAlgObjectRec)Or.QHoortBijOnderBouwobject.QHead.Data;
+                DhDbAlgObjectRec OrOnderBouwAoRec = (DhDbAlgObjectRec)Or.QHoortBijOnderBouwobject.QHead.Data;
                 string FboKlasseNaamStr, KfboKlasseNaamStr;
 
-                AldeRenAlgObjectRec Kfbo = null;
-                AldeRenAlgObjectRec Fbo = null;
+                DhDbAlgObjectRec Kfbo = null;
+                DhDbAlgObjectRec Fbo = null;
 
                 // The lower build object is either a pinch-filter object, whose pinched object is
                 // used as the filter object only if it is one, or a filter object itself; any
                 // other type leaves both sets of columns empty.
-                if (OrOnderBouwAoRec.AlgObjectType == AldeRenAlgObjectType.KnijpFilterBouwobject)
+                if (OrOnderBouwAoRec.AlgObjectType == DhDbAlgObjectType.KnijpFilterBouwobject)
                 {
                     Kfbo = OrOnderBouwAoRec;
-                    AldeRenAlgObjectRec Fbo0 = (AldeRenAlgObjectRec)Kfbo.QHoortBijKnijpObject.QHead.Data;
-                    if (Fbo0.AlgObjectType == AldeRenAlgObjectType.FilterBouwobject)
+                    DhDbAlgObjectRec Fbo0 = (DhDbAlgObjectRec)Kfbo.QHoortBijKnijpObject.QHead.Data;
+                    if (Fbo0.AlgObjectType == DhDbAlgObjectType.FilterBouwobject)
                     {
                         Fbo = Fbo0;
                     }
                 }
-                else if (OrOnderBouwAoRec.AlgObjectType == AldeRenAlgObjectType.FilterBouwobject)
+                else if (OrOnderBouwAoRec.AlgObjectType == DhDbAlgObjectType.FilterBouwobject)
                 {
                     Fbo = OrOnderBouwAoRec;
                 }
 
                 if (Kfbo != null)
                 {
-                    AldeRenKlasseRec KfboKlasse = Kfbo.GeefKlasseRec();
+                    DhDbKlasseRec KfboKlasse = Kfbo.GeefKlasseRec();
 
                     string KfboNaamStr = null;
                     if (Kfbo.Naam != null)
@@ -435,7 +435,7 @@ namespace ElteLin.MemoryDb
 
                 if (Fbo != null)
                 {
-                    AldeRenKlasseRec FboKlasse = Fbo.GeefKlasseRec();
+                    DhDbKlasseRec FboKlasse = Fbo.GeefKlasseRec();
 
                     string FboNaamStr = null;
                     if (Fbo.Naam != null)
@@ -472,15 +472,15 @@ namespace ElteLin.MemoryDb
         /// </summary>
         internal static int CompareFiatsOpBovenEboEnOnderEbo(AldeRenZkFiatRec Fiat1, AldeRenZkFiatRec Fiat2)
         {
-            AldeRenZkEboRec Ebo1a = (AldeRenZkEboRec)Fiat1.OwnerBovenEbo.Owner;
-            AldeRenZkEboRec Ebo2a = (AldeRenZkEboRec)Fiat2.OwnerBovenEbo.Owner;
+            DhDbZkEboRec Ebo1a = (DhDbZkEboRec)Fiat1.OwnerBovenEbo.Owner;
+            DhDbZkEboRec Ebo2a = (DhDbZkEboRec)Fiat2.OwnerBovenEbo.Owner;
 
-            int CompareResult = AldeRenZkEboRec.CompareEbosOpBotEnBoIdEnEboNrInclNulls(Ebo1a, Ebo2a);
+            int CompareResult = DhDbZkEboRec.CompareEbosOpBotEnBoIdEnEboNrInclNulls(Ebo1a, Ebo2a);
             if (CompareResult == 0)
             {
-                AldeRenZkEboRec Ebo1b = (AldeRenZkEboRec)Fiat1.OwnerOnderEbo.Owner;
-                AldeRenZkEboRec Ebo2b = (AldeRenZkEboRec)Fiat2.OwnerOnderEbo.Owner;
-                CompareResult = AldeRenZkEboRec.CompareEbosOpBotEnBoIdEnEboNr(Ebo1b, Ebo2b);
+                DhDbZkEboRec Ebo1b = (DhDbZkEboRec)Fiat1.OwnerOnderEbo.Owner;
+                DhDbZkEboRec Ebo2b = (DhDbZkEboRec)Fiat2.OwnerOnderEbo.Owner;
+                CompareResult = DhDbZkEboRec.CompareEbosOpBotEnBoIdEnEboNr(Ebo1b, Ebo2b);
             }
             return CompareResult;
         }
@@ -492,10 +492,10 @@ namespace ElteLin.MemoryDb
         internal static int CompareFiatsOpOnderEboEnBovenEbo(AldeRenZkFiatRec Fiat1, AldeRenZkFiatRec Fiat2)
         {
             {
-                AldeRenZkEboRec Ebo1 = (AldeRenZkEboRec)Fiat1.OwnerOnderEbo.Owner;
-                AldeRenZkEboRec Ebo2 = (AldeRenZkEboRec)Fiat2.OwnerOnderEbo.Owner;
+                DhDbZkEboRec Ebo1 = (DhDbZkEboRec)Fiat1.OwnerOnderEbo.Owner;
+                DhDbZkEboRec Ebo2 = (DhDbZkEboRec)Fiat2.OwnerOnderEbo.Owner;
 
-                int CompareResult = AldeRenZkEboRec.CompareEbosOpBotEnBoIdEnEboNr(Ebo1, Ebo2);
+                int CompareResult = DhDbZkEboRec.CompareEbosOpBotEnBoIdEnEboNr(Ebo1, Ebo2);
                 if (CompareResult != 0)
                 {
                     return CompareResult;
@@ -503,10 +503,10 @@ namespace ElteLin.MemoryDb
             }
 
             {
-                AldeRenZkEboRec Ebo1 = (AldeRenZkEboRec)Fiat1.OwnerBovenEbo.Owner;
-                AldeRenZkEboRec Ebo2 = (AldeRenZkEboRec)Fiat2.OwnerBovenEbo.Owner;
+                DhDbZkEboRec Ebo1 = (DhDbZkEboRec)Fiat1.OwnerBovenEbo.Owner;
+                DhDbZkEboRec Ebo2 = (DhDbZkEboRec)Fiat2.OwnerBovenEbo.Owner;
 
-                int CompareResult = AldeRenZkEboRec.CompareEbosOpBotEnBoIdEnEboNrInclNulls(Ebo1, Ebo2);
+                int CompareResult = DhDbZkEboRec.CompareEbosOpBotEnBoIdEnEboNrInclNulls(Ebo1, Ebo2);
                 return CompareResult;
             }
         }
@@ -520,7 +520,7 @@ namespace ElteLin.MemoryDb
             string HotColdString = null;
             if (ErZijnHotEbos)
             {
-                AldeRenZkEboRec BovenEbo = (AldeRenZkEboRec)OwnerBovenEbo.Owner;
+                DhDbZkEboRec BovenEbo = (DhDbZkEboRec)OwnerBovenEbo.Owner;
                 if (BovenEbo == null)
                 {
                     HotColdString = "X";
@@ -529,7 +529,7 @@ namespace ElteLin.MemoryDb
                 {
                     HotColdString = BovenEbo.GeefHotColdString(ErZijnHotEbos);
                 }
-                AldeRenZkEboRec OnderEbo = (AldeRenZkEboRec)OwnerOnderEbo.Owner;
+                DhDbZkEboRec OnderEbo = (DhDbZkEboRec)OwnerOnderEbo.Owner;
                 HotColdString += OnderEbo.GeefHotColdString(ErZijnHotEbos);
             }
             return HotColdString;

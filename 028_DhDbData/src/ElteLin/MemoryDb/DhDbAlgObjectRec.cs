@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 
 using DorviNo;
-using ElteLin.Opdrachten.AlgObject;
+using DhDbData.Opdrachten.AlgObject;
 using System.Diagnostics;
 using ValleZa;
 
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
 internal class DhDbAlgObjectRec
 {
@@ -273,7 +273,7 @@ internal class DhDbAlgObjectRec
 	
 	static DhDbAlgObjectRec()
 	{
-		ElteLinManager.CheckInitialisatieIsGedaan();
+		DhDbDataManager.CheckInitialisatieIsGedaan();
 		LEES_FLEXDATA_ALGOBJECTEN_IN = DorviNo.DhDbGlobals.LEES_FLEXDATA_ALGOBJECTEN_IN;
 	}
 	
@@ -281,7 +281,7 @@ internal class DhDbAlgObjectRec
 				object[] Velden,
 				bool VeldenInclCylebexInfo,
 				DhDbAlgObjectSet AlgObjectSet,
-				DhDbKluis2Manager.eElteLinbaseSoort DbSoort)
+				DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort)
 	{
 		// In a multi-partition database the rows start with an extra partition key column, so
 		// every later column index shifts by 2.
@@ -291,32 +291,32 @@ internal class DhDbAlgObjectRec
 			var VeldenProviderOffsetIndex = 0;
 			if(IsTrueMultiPartitieDb)
 			{
-				this.Tid = ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
-				this.Id = ElteLinManager.GeefGuidVeldWaarde(Velden[1]);
+				this.Tid = DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
+				this.Id = DhDbDataManager.GeefGuidVeldWaarde(Velden[1]);
 				VeldenProviderOffsetIndex = 2;
 			}
 			else
 			{
 				this.Tid = Guid.Empty;
-				this.Id = ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
+				this.Id = DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
 			}
 
-			this.VolgNr = (uint) ElteLinManager.GeefInt32VeldWaarde(Velden[1+VeldenProviderOffsetIndex],
+			this.VolgNr = (uint) DhDbDataManager.GeefInt32VeldWaarde(Velden[1+VeldenProviderOffsetIndex],
 						true/*WaardeMoetZijnIngevuld*/, 0);
 
-			this.KlasseId = ElteLinManager.GeefGuidVeldWaarde(Velden[2+VeldenProviderOffsetIndex]);
+			this.KlasseId = DhDbDataManager.GeefGuidVeldWaarde(Velden[2+VeldenProviderOffsetIndex]);
 
-			this.Naam = ElteLinManager.GeefStringVeldWaarde(Velden[3+VeldenProviderOffsetIndex],
+			this.Naam = DhDbDataManager.GeefStringVeldWaarde(Velden[3+VeldenProviderOffsetIndex],
 						true/*WaardeMoetZijnIngevuld*/);
-			this.Synoniemen = ElteLinManager.GeefStringVeldWaarde(Velden[4+VeldenProviderOffsetIndex],
+			this.Synoniemen = DhDbDataManager.GeefStringVeldWaarde(Velden[4+VeldenProviderOffsetIndex],
 						false/*WaardeMoetZijnIngevuld*/);
 
-			this.AlgObjectType = (DhDbAlgObjectType) ElteLinManager.GeefByteVeldWaarde(Velden[5+VeldenProviderOffsetIndex], DbSoort);
-			this.Populariteit = ElteLinManager.GeefByteVeldWaarde(Velden[6+VeldenProviderOffsetIndex], DbSoort);
+			this.AlgObjectType = (DhDbAlgObjectType) DhDbDataManager.GeefByteVeldWaarde(Velden[5+VeldenProviderOffsetIndex], DbSoort);
+			this.Populariteit = DhDbDataManager.GeefByteVeldWaarde(Velden[6+VeldenProviderOffsetIndex], DbSoort);
 
 			if(LEES_FLEXDATA_ALGOBJECTEN_IN)
 			{
-				this.FlexData = ElteLinManager.GeefStringVeldWaarde(Velden[7+VeldenProviderOffsetIndex],
+				this.FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[7+VeldenProviderOffsetIndex],
 						false/*WaardeMoetZijnIngevuld*/);
 				if(FlexData == null)
 				{
@@ -332,12 +332,12 @@ internal class DhDbAlgObjectRec
 				this.FlexData = String.Empty;
 			}
 
-			this.BoomouderAlgObjectId = ElteLinManager.GeefGuidVeldWaarde(Velden[8+VeldenProviderOffsetIndex]);
-			Guid DbDefBosId = ElteLinManager.GeefGuidVeldWaarde(Velden[9+VeldenProviderOffsetIndex]);
+			this.BoomouderAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(Velden[8+VeldenProviderOffsetIndex]);
+			Guid DbDefBosId = DhDbDataManager.GeefGuidVeldWaarde(Velden[9+VeldenProviderOffsetIndex]);
 			// The index reuses the constant POPULARITEIT_BO_VOOR_BOUWPLANTOETS_VOOR_DATARELEASE,
 			// whose value 10 equals the column offset, so changing that constant moves this column
 			// read.
-			Guid DbDefBosExternalId = ElteLinManager.GeefGuidVeldWaarde(Velden[DhDbAlgObjectRec.POPULARITEIT_BO_VOOR_BOUWPLANTOETS_VOOR_DATARELEASE+VeldenProviderOffsetIndex]);
+			Guid DbDefBosExternalId = DhDbDataManager.GeefGuidVeldWaarde(Velden[DhDbAlgObjectRec.POPULARITEIT_BO_VOOR_BOUWPLANTOETS_VOOR_DATARELEASE+VeldenProviderOffsetIndex]);
 			if(DbDefBosExternalId == Guid.Empty)
 			{
 				this.DefinitieBouwobjectId = DbDefBosId;
@@ -355,10 +355,10 @@ internal class DhDbAlgObjectRec
 				this.DefinitieBouwobjectId = DbDefBosExternalId;
 				this.DefinitieBouwobjectIsIntern = false;
 			}
-			this.KnijpObjectId = ElteLinManager.GeefGuidVeldWaarde(Velden[11+VeldenProviderOffsetIndex]);
+			this.KnijpObjectId = DhDbDataManager.GeefGuidVeldWaarde(Velden[11+VeldenProviderOffsetIndex]);
 
-			bool DbIsVoorBcb = ElteLinManager.GeefBoolVeldWaarde(Velden[12+VeldenProviderOffsetIndex], DbSoort);
-			bool DbIsVoorCylebex = ElteLinManager.GeefBoolVeldWaarde(Velden[13+VeldenProviderOffsetIndex], DbSoort);
+			bool DbIsVoorBcb = DhDbDataManager.GeefBoolVeldWaarde(Velden[12+VeldenProviderOffsetIndex], DbSoort);
+			bool DbIsVoorCylebex = DhDbDataManager.GeefBoolVeldWaarde(Velden[13+VeldenProviderOffsetIndex], DbSoort);
 
 			DoelApplicaties = DhDbAlgObject.eDhDbDoelApplicaties.Geen;
 			if(DbIsVoorBcb)
@@ -372,14 +372,14 @@ internal class DhDbAlgObjectRec
 
 			if(VeldenInclCylebexInfo && AlgObjectSet.MemDbpManager.CylebexInfoAanwezig)
 			{
-				DateTime DbCylebexDatum = ElteLinManager.GeefDateTimeVeldWaarde(Velden[14+VeldenProviderOffsetIndex],
+				DateTime DbCylebexDatum = DhDbDataManager.GeefDateTimeVeldWaarde(Velden[14+VeldenProviderOffsetIndex],
 								true,
 								DhDbAlgObject.CYLEBEX_DATUM_QUATANO
 								);
 				this.CYLEBEX_datum = DhDbAlgObject.MaakValideCylebexDatum(DbCylebexDatum);
-				this.CYLEBEX_gebruiker = ElteLinManager.GeefStringVeldWaarde(Velden[15+VeldenProviderOffsetIndex],
+				this.CYLEBEX_gebruiker = DhDbDataManager.GeefStringVeldWaarde(Velden[15+VeldenProviderOffsetIndex],
 								true/*WaardeMoetZijnIngevuld*/);
-				this.CYLEBEX_opmerking = ElteLinManager.GeefStringVeldWaarde(Velden[16+VeldenProviderOffsetIndex],
+				this.CYLEBEX_opmerking = DhDbDataManager.GeefStringVeldWaarde(Velden[16+VeldenProviderOffsetIndex],
 								true/*WaardeMoetZijnIngevuld*/);
 			}
 			else
@@ -1867,7 +1867,7 @@ internal class DhDbAlgObjectRec
 		string KlasNaamAfko;
 		if(GeenKlasseEnAoType)
 		{
-			DorviNo.DhDbObjectType FilterObjPro = DorviNo.DhDbDictionary.ObjectType(this.KlasseId);
+			DorviNo.DhDbObjectType FilterObjPro = DorviNo.AldeRenDictionary.ObjectType(this.KlasseId);
 			if(FilterObjPro == null)
 			{
 				throw new DhDbException("MDBAOBJRC_MKAOSTR_NOKLAS", DhDbLogSeverity.Error,

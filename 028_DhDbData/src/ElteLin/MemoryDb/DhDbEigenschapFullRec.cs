@@ -1,4 +1,4 @@
-namespace ElteLin.MemoryDb {
+namespace DhDbData.MemoryDb {
   using System;
   using System.IO;
   using DorviNo;

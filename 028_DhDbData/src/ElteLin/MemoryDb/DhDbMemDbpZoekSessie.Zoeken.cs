@@ -2,18 +2,16 @@ using System;
 using System.Collections.Generic;
 
 using DorviNo;
-using DorviNo.DhDbDubbelLinkedList;
-using DorviNo.DhDbZoekNiveau;
+using static DorviNo.AldeRenDubbelLinkedList;
 
 
-using DorviNo.DhDbKwaliteitControle;
 using ValleZa;
 
-using ElteLin.Kluis2;
+using DhDbData.Kluis2;
 
-using DhDbFilterMatch;
+using static DhDbData.MemoryDb.DhDbFilterMatch;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
 	internal partial class DhDbMemDbpZoekSessie
 	{
@@ -87,7 +85,7 @@ namespace ElteLin.MemoryDb
 			{
 				sDhDbZkDnOrRec sDhDbZkDnOrRec = ZkDnOirRec.ZkDnOrSet.ElementRow[i];
 				iDhDbZkXBoRec zkXboRec = sDhDbZkDnOrRec.ZkXBoRec;
-				DhDbOpbouwRelatieRec orRec = sDhDbZkDnOrRec.OrRec;
+				AldeRenOpbouwRelatieRec orRec = sDhDbZkDnOrRec.OrRec;
 				if (zkXboRec is DhDbZkBoRec)
 				{
 					DhDbZkBoRec dhDbZkBoRec = (DhDbZkBoRec)zkXboRec;
@@ -128,11 +126,11 @@ namespace ElteLin.MemoryDb
 			}
 		}
 
-		private static void VerbindEbosMetOrDN(DhDbZkEboRec BovenZkEboRec, DhDbOpbouwRelatieRec OrRec, DhDbZkEboRec OnderZkEboRec)
+		private static void VerbindEbosMetOrDN(DhDbZkEboRec BovenZkEboRec, AldeRenOpbouwRelatieRec OrRec, DhDbZkEboRec OnderZkEboRec)
 		{
 			// The lower EBO must already carry mark 2 before an OR is linked to it.
 			DhDbLog.LogAssert((OnderZkEboRec.Mark & 2) != 0, "MEMDBZS_VBEBMORDN_NOMARKDN");
-			DhDbZkFiatRec dhDbZkFiatRec;
+			AldeRenZkFiatRec dhDbZkFiatRec;
 			// Mark 0x40 records that a fiat record to the upper EBO exists. The first link creates
 			// it and sets the mark. Later links look it up and check that this OR is not in it
 			// yet, so each OR is added only once.
@@ -236,7 +234,7 @@ namespace ElteLin.MemoryDb
 			VirginZkOirLijstREUSE.WisLijst();
 			DhDbZkUpOirRec ZkUpOirRecVanAbstractBedrijf = null;
 			bool flag = MemDbpZoekSessieBotRow[3].BotZoekStatus != DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg;
-			DhDbManagerRec zkEboFamilieDownListREUSE = DhDbZkEboRec.ZkEboFamilieDownListREUSE;
+			AldeRenManagerRec zkEboFamilieDownListREUSE = DhDbZkEboRec.ZkEboFamilieDownListREUSE;
 			zkEboFamilieDownListREUSE.Clear();
 			int num;
 			for (num = 0; num < MemDbpZoekSessieBotRow.Length; num++)
@@ -464,7 +462,7 @@ namespace ElteLin.MemoryDb
 			// are skipped.
 			for (int j = 0; j < OnderZkEboRec.BovenFiatSet.Count; j++)
 			{
-				DhDbZkEboRec obj = (DhDbZkEboRec)(object)((DhDbZkFiatRec)(object)OnderZkEboRec.BovenFiatSet.MemberRow[j]).OwnerBovenEbo.Owner;
+				DhDbZkEboRec obj = (DhDbZkEboRec)(object)((AldeRenZkFiatRec)(object)OnderZkEboRec.BovenFiatSet.MemberRow[j]).OwnerBovenEbo.Owner;
 				obj?.OnMarkeer(128);
 			}
 		}

@@ -1,21 +1,13 @@
 using LorsaLin;
 using DorviNo;
-using DorviNo.DhDbRelaties;
-using DhDbInkapseling;
-using DhDbInkapseling.Dal;
-using DhDbInkapseling.DalKluis2;
-using DhDbInkapseling.DalSqlLite;
-using DhDbInkapseling.DalSqlServer;
-using DhDbInkapseling.DalSqlServerCe4;
-using DhDbInkapseling.DalXml;
-using DhDbVertalingen;
+using static DorviNo.DhDbRelaties;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime;
 using System.Web.UI.WebControls;
 
-namespace ElteLin.MemoryDb
+namespace DhDbData.MemoryDb
 {
   internal partial class DhDbMemDbpZoekSessie
   {
@@ -342,7 +334,7 @@ namespace ElteLin.MemoryDb
 
       for (int i = 0; i < SterfEbo.BovenFiatSet.Count; i++)
       {
-        DhDbZkFiatRec BoFiatRec = (DhDbZkFiatRec)SterfEbo.BovenFiatSet.MemberRow[i];
+        AldeRenZkFiatRec BoFiatRec = (AldeRenZkFiatRec)SterfEbo.BovenFiatSet.MemberRow[i];
         DhDbZkEboRec BovenEbo = (DhDbZkEboRec)BoFiatRec.OwnerBovenEbo.Owner;
         // A Fiat with no upper owner is skipped. Lower owners are used without that check.
         if (BovenEbo != null)
@@ -354,7 +346,7 @@ namespace ElteLin.MemoryDb
 
       for (int i = 0; i < SterfEbo.OnderFiatSet.Count; i++)
       {
-        DhDbZkFiatRec BiFiatRec = (DhDbZkFiatRec)SterfEbo.OnderFiatSet.MemberRow[i];
+        AldeRenZkFiatRec BiFiatRec = (AldeRenZkFiatRec)SterfEbo.OnderFiatSet.MemberRow[i];
         DhDbZkEboRec OnderEbo = (DhDbZkEboRec)BiFiatRec.OwnerOnderEbo.Owner;
         OnderEbo.Markeer(MarkeerZelfVol);
         BiFiatRec.OwnerOnderEbo.Remove1OpNOp1Relatie(BiFiatRec, DorviNo.DhDbKlasseEnum.DhDbZkFiatRec_OnderEbo, DorviNo.DhDbKlasseEnum.DhDbZkEboRec_OnderFiatSet);
@@ -385,7 +377,7 @@ namespace ElteLin.MemoryDb
 
       for (int i = 0; i < SterfEbo.BovenFiatSet.Count; i++)
       {
-        DhDbZkFiatRec BoFiatRec = (DhDbZkFiatRec)SterfEbo.BovenFiatSet.MemberRow[i];
+        AldeRenZkFiatRec BoFiatRec = (AldeRenZkFiatRec)SterfEbo.BovenFiatSet.MemberRow[i];
         DhDbZkEboRec BovenEbo = (DhDbZkEboRec)BoFiatRec.OwnerBovenEbo.Owner;
         if (BovenEbo != null)
         {
@@ -395,7 +387,7 @@ namespace ElteLin.MemoryDb
 
       for (int i = 0; i < SterfEbo.OnderFiatSet.Count; i++)
       {
-        DhDbZkFiatRec BiFiatRec = (DhDbZkFiatRec)SterfEbo.OnderFiatSet.MemberRow[i];
+        AldeRenZkFiatRec BiFiatRec = (AldeRenZkFiatRec)SterfEbo.OnderFiatSet.MemberRow[i];
         DhDbZkEboRec OnderEbo = (DhDbZkEboRec)BiFiatRec.OwnerOnderEbo.Owner;
         BiFiatRec.OwnerOnderEbo.Remove1OpNOp1Relatie(BiFiatRec, DorviNo.DhDbKlasseEnum.DhDbZkFiatRec_OnderEbo, DorviNo.DhDbKlasseEnum.DhDbZkEboRec_OnderFiatSet);
       }

@@ -1,10 +1,10 @@
 using System;
 using System.Data.Common;
 using DorviNo;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 
 
-namespace ElteLin.Opdrachten
+namespace DhDbData.Opdrachten
 {
     /// <summary>
     /// Base of all database commands. Level 253 means not yet initialised and 252 means finished.
@@ -24,16 +24,16 @@ namespace ElteLin.Opdrachten
             if (mCurDbpNivo == 253)
             {
                 // Only reached when Initialiseer has not yet set a level.
-                throw new AldeRenException("OPDR_GBEST_NIVO", AldeRenLogSeverity.Level7,
+                throw new DhDbException("OPDR_GBEST_NIVO", DhDbLogSeverity.Level7,
                     "Bestemming (nivo) van opdracht is onbepaald", null);
             }
             return this.mCurDbpNivo;
         }
 
 
-        internal abstract void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager);
+        internal abstract void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager);
 
-        protected static bool MagModificeren(AldeRenKluisDatabase DB)
+        protected static bool MagModificeren(DhDbKluisDatabase DB)
         {
             return !DB.DbIsReadOnly;
         }
@@ -43,7 +43,7 @@ namespace ElteLin.Opdrachten
             get { return this.mOpdrachtId; }
         }
 
-        protected void UpdateCurDbNivo(AldeRenFunctie Functie)
+        protected void UpdateCurDbNivo(DhDbFunctie Functie)
         {
             this.UpdateCurDbNivo(false, false, Functie);
         }
@@ -54,17 +54,17 @@ namespace ElteLin.Opdrachten
         /// level the steps are 0 -&gt; 1 -&gt; 2 -&gt; 252. A Lees or Bestaat that found its record
         /// stops at once, unless Force is set and the level is 0.
         /// </summary>
-        protected void UpdateCurDbNivo(bool Gevonden, bool Force, AldeRenFunctie Functie)
+        protected void UpdateCurDbNivo(bool Gevonden, bool Force, DhDbFunctie Functie)
         {
             if (mCurDbpNivo == 253)
             {
-                throw new AldeRenException("OPDR_UPDNIV_NIVO", AldeRenLogSeverity.Level7,
+                throw new DhDbException("OPDR_UPDNIV_NIVO", DhDbLogSeverity.Level7,
                     "CurDbNivo van opdracht is niet geinitialiseerd", null);
             }
 
             // HealthCheck walks downward instead. It ends at 252 once it reaches the action level
             // or 0.
-            if (Functie == AldeRenFunctie.HealthCheck)
+            if (Functie == DhDbFunctie.HealthCheck)
             {
                 if (this.mCurDbpNivo == this.mActieDbpNivo || this.mCurDbpNivo == 0)
                 {
@@ -78,7 +78,7 @@ namespace ElteLin.Opdrachten
             }
 
             if (mCurDbpNivo == mActieDbpNivo || mCurDbpNivo == mAantDbpNivo - 1 ||
-                (Functie == AldeRenFunctie.Lees || Functie == AldeRenFunctie.Bestaat) && Gevonden &&
+                (Functie == DhDbFunctie.Lees || Functie == DhDbFunctie.Bestaat) && Gevonden &&
                 !(Force && mCurDbpNivo == 0))
             {
                 mCurDbpNivo = 252;
@@ -95,7 +95,7 @@ namespace ElteLin.Opdrachten
         /// </summary>
         internal virtual void Initialiseer(byte AantDbpNivo)
         {
-            AldeRenLog.LogAssert(AantDbpNivo > 0, "OPDR_INIT_NNIVO");
+            DhDbLog.LogAssert(AantDbpNivo > 0, "OPDR_INIT_NNIVO");
 
             this.mAantDbpNivo = AantDbpNivo;
             if (mActieDbpNivo == 255)
@@ -122,7 +122,7 @@ namespace ElteLin.Opdrachten
                 }
                 catch (Exception exc)
                 {
-                    new AldeRenException("OPDR_DISPCOMM_FAAL", AldeRenLogSeverity.Level8,
+                    new DhDbException("OPDR_DISPCOMM_FAAL", DhDbLogSeverity.Level8,
                             "Disposen DbCommand faalt", exc);
                 }
             }

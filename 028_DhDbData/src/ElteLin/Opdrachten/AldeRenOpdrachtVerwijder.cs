@@ -1,10 +1,10 @@
 using System;
 using System.Data.Common;
 using DorviNo;
-using ElteLin.Kluis2;
-using ElteLin.MemoryDb;
+using DhDbData.Kluis2;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten
+namespace DhDbData.Opdrachten
 {
     /// <summary>
     /// Base for delete commands. Subclasses give the expected number of rows, or a negative number
@@ -13,57 +13,57 @@ namespace ElteLin.Opdrachten
     internal abstract class AldeRenOpdrachtVerwijder : AldeRenOpdracht
     {
         // tijdelijk TL-6 --> TL-7 voor nader onderzoek AldeRenKluisDbMgr.DatabaseIdVindEnEvtOpenSsDbDb te handhaven
-        internal static volatile AldeRenLogSeverity TraceLevelMemDbVerifieerDoorUser = AldeRenLogSeverity.Level16;
-        internal const AldeRenLogSeverity TraceLevelRegulierMemDbVerifieerDoorUser = AldeRenLogSeverity.Level18;
+        internal static volatile DhDbLogSeverity TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Level16;
+        internal const DhDbLogSeverity TraceLevelRegulierMemDbVerifieerDoorUser = DhDbLogSeverity.Level18;
 
         // tijdelijk TL-6 --> TL-7 voor nader onderzoek AldeRenKluisDbMgr.DatabaseIdVindEnEvtOpenSsDbDb te handhaven
-        internal static volatile AldeRenLogSeverity TraceLevelMemDbDoorUser = AldeRenLogSeverity.Level16;
-        internal const AldeRenLogSeverity TraceLevelRegulierMemDbDoorUser = AldeRenLogSeverity.Level18;
+        internal static volatile DhDbLogSeverity TraceLevelMemDbDoorUser = DhDbLogSeverity.Level16;
+        internal const DhDbLogSeverity TraceLevelRegulierMemDbDoorUser = DhDbLogSeverity.Level18;
 
         // tijdelijk TL-6 --> TL-7 voor nader onderzoek AldeRenKluisDbMgr.DatabaseIdVindEnEvtOpenSsDbDb te handhaven
-        internal static volatile AldeRenLogSeverity TraceLevelFysDb = AldeRenLogSeverity.Level16;
-        internal const AldeRenLogSeverity TraceLevelRegulierFysDb = AldeRenLogSeverity.Level18;
+        internal static volatile DhDbLogSeverity TraceLevelFysDb = DhDbLogSeverity.Level16;
+        internal const DhDbLogSeverity TraceLevelRegulierFysDb = DhDbLogSeverity.Level18;
 
         /// <summary>
         /// Zet de dynamische tracelevels weer terug naar 'volgnummer-8' zoals bij initiële waarde
         /// </summary>
         internal static void ResetDynamischeTracelevels()
         {
-            TraceLevelMemDbVerifieerDoorUser = AldeRenLogSeverity.Level16;
-            TraceLevelMemDbDoorUser = AldeRenLogSeverity.Level16;
-            TraceLevelFysDb = AldeRenLogSeverity.Level16;
+            TraceLevelMemDbVerifieerDoorUser = DhDbLogSeverity.Level16;
+            TraceLevelMemDbDoorUser = DhDbLogSeverity.Level16;
+            TraceLevelFysDb = DhDbLogSeverity.Level16;
         }
 
-        internal abstract override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager);
+        internal abstract override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager);
 
-        protected static void BewerkDatabaseMetSql(AldeRenKluisDatabase db, AldeRenDBPartitie Partitie, DbCommand command, int SollAantal)
+        protected static void BewerkDatabaseMetSql(DhDbKluisDatabase db, DhDbDBPartitie Partitie, DbCommand command, int SollAantal)
         {
             // A read-only database refuses the delete before a transaction is opened.
             if (MagModificeren(db) == false)
             {
-                throw new AldeRenException("OPDVERW_BEWSQL_MAGBINFL", AldeRenLogSeverity.Level6,
+                throw new DhDbException("OPDVERW_BEWSQL_MAGBINFL", DhDbLogSeverity.Level6,
                     "Kan record niet verwijderen als database is BinFile", null);
             }
 
-            AldeRenLog.LogAssert(db != null, "OPDVERW_BEWSQL_NODB");
-            AldeRenLog.LogAssert(command != null, "OPDVERW_BEWSQL_NOCOM");
+            DhDbLog.LogAssert(db != null, "OPDVERW_BEWSQL_NODB");
+            DhDbLog.LogAssert(command != null, "OPDVERW_BEWSQL_NOCOM");
             db.CheckDatabaseConnectieStatus(true);
             int AntRecords = 0;
 
             // The delete runs and is committed inside one transaction before the count is checked.
-            db.BeginTransactie(eAldeRenTransactieContext.BasisOpdracht, eAldeRenTransactieConditie.Access, command);
+            db.BeginTransactie(eDhDbTransactieContext.BasisOpdracht, eDhDbTransactieConditie.Access, command);
             try
             {
                 AntRecords = db.QueryNietLees(command);
-                db.Commit(eAldeRenTransactieContext.BasisOpdracht, eAldeRenTransactieConditie.Access);
+                db.Commit(eDhDbTransactieContext.BasisOpdracht, eDhDbTransactieConditie.Access);
             }
             catch (Exception exc)
             {
                 // An SsDb is closed by force rather than rolled back. The exception is wrapped and
                 // rethrown.
                 if (db.IsSsDb) db.DatabaseManager.CloseSsDbConnectionEnEvtTransactieEnEvtAppLockGeforceerd(Partitie);
-                else db.Rollback(eAldeRenTransactieContext.BasisOpdracht, eAldeRenTransactieConditie.Access);
-                throw new AldeRenException("OPDVERW_BEWSQL_QUERFAAL", AldeRenLogSeverity.Level1,
+                else db.Rollback(eDhDbTransactieContext.BasisOpdracht, eDhDbTransactieConditie.Access);
+                throw new DhDbException("OPDVERW_BEWSQL_QUERFAAL", DhDbLogSeverity.Level1,
                     "Uitvoering van query faalde", exc);
             }
 
@@ -77,11 +77,11 @@ namespace ElteLin.Opdrachten
 
                     string Txt = string.Format("Verwijder-actie treft minder records dan verwacht: soll={0}, ist={1}",
                         SollAantal, AntRecords);
-                    AldeRenLog.LogTrace("OPDVERW_BEWSQL_PARTDEL", AldeRenLogSeverity.Level16, Txt);
+                    DhDbLog.LogTrace("OPDVERW_BEWSQL_PARTDEL", DhDbLogSeverity.Level16, Txt);
                 }
                 else
                 {
-                    throw new AldeRenException("OPDVERW_BEWSQL_OUTAANT", AldeRenLogSeverity.Level7,
+                    throw new DhDbException("OPDVERW_BEWSQL_OUTAANT", DhDbLogSeverity.Level7,
                            "Verwijderen in database faalt, #rec=" + AntRecords.ToString()
                            + ", #soll=" + SollAantal.ToString(), null);
                 }

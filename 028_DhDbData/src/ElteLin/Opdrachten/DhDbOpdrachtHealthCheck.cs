@@ -8,12 +8,11 @@ using System.Data;
 using LorsaLin;
 using DorviNo;
 using ValleZa;
-using ElteLin.HealthChecks;
-using ElteLin.IridiumSetup;
-using ElteLin.Kluis2;
-using ElteLin.MemoryDb;
+using DhDbData.HealthChecks;
+using DhDbData.Kluis2;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten
+namespace DhDbData.Opdrachten
 {
     //================================================================================
     // class DhDbOpdrachtHealthCheck
@@ -187,16 +186,16 @@ namespace ElteLin.Opdrachten
                 string ConfigurationDirPad = DhDbFiler.GeefConfiguratieDirPad();
 
                 bool IsSsceDb = MemDbpManager.DBPartitie.Database.IsSsceDb;
-                DhDbKluis2Manager.ElteLinbaseSpec KluisSpec;
+                DhDbKluis2Manager.DhDbDatabaseSpec KluisSpec;
                 bool CreeerIndienNietBestaat = false;
                 bool NegeerDatabaseCorruptie = false;
                 string ScriptHasherNaam = "DbVoorScript";
-                DhDbKluis2Manager.eElteLinbaseUpgradenActie UpgradeActie = DhDbKluis2Manager.eElteLinbaseUpgradenActie.NietUpgraden;
+                DhDbKluis2Manager.eDhDbDatabaseUpgradenActie UpgradeActie = DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden;
 
                 if (IsSsceDb)
                 {
                     KluisSpec = new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(Db.DbDirPad,
-                        (DhDbKluis2Manager.ElteLinbaseSoortSpec)DhDbKluis2Manager.DATABASE_SOORT_SPEC_SSCE_RW, CreeerIndienNietBestaat,
+                        (DhDbKluis2Manager.DhDbDatabaseSoortSpec)DhDbKluis2Manager.DATABASE_SOORT_SPEC_SSCE_RW, CreeerIndienNietBestaat,
                         NegeerDatabaseCorruptie, UpgradeActie, ScriptHasherNaam);
                 }
                 else
@@ -207,8 +206,8 @@ namespace ElteLin.Opdrachten
 
                 bool PostTestLongTimes = false;
                 bool IsReadOnly = false;
-                ElteLinbaser.DbVerwerkSqlScript(KluisSpec, "Opslag", null, null,
-                    ElteLinbaser.DhDbDbGebruikModus.MultiUser, ConfigurationDirPad + "ConfigScript.sql", null,
+                DhDbDatabaser.DbVerwerkSqlScript(KluisSpec, "Opslag", null, null,
+                    DhDbDatabaser.DhDbDbGebruikModus.MultiUser, ConfigurationDirPad + "ConfigScript.sql", null,
                     PostTestLongTimes, Signatuur, IsReadOnly);
             }
 
@@ -294,7 +293,7 @@ namespace ElteLin.Opdrachten
                 }
                 finally
                 {
-                    DhDbOpdracht.DisposeCommand(Command);
+                    AldeRenOpdracht.DisposeCommand(Command);
                 }
 
             }       // End of IsBinFileDb==false
@@ -442,7 +441,7 @@ namespace ElteLin.Opdrachten
             {
                 Command = KluDb.CreateDbCommand();
 
-                DhDbTabel KlasseTabel = ElteLinManager.DataModel().Tabellen[(int)DataModel.eTabel.Klasse];
+                DhDbTabel KlasseTabel = DhDbDataManager.DataModel().Tabellen[(int)DataModel.eTabel.Klasse];
                 // Deletes every row of the class table, then rebuilds it from the memory partition
                 // when filling.
                 Command.CommandText = "delete from " + KlasseTabel.Naam + ";";
@@ -457,7 +456,7 @@ namespace ElteLin.Opdrachten
                 // database.
                 if (!MemDbpManager.IsMultiPartitieDb)
                 {
-                    DhDbTabel ItemTabel = ElteLinManager.DataModel().Tabellen[(int)DataModel.eTabel.Item];
+                    DhDbTabel ItemTabel = DhDbDataManager.DataModel().Tabellen[(int)DataModel.eTabel.Item];
                     DhDbVeld ItemVeld = ItemTabel.Velden[(int)DataModel.eItem.ItemTypeTag];
                     Command.CommandText = "delete from " + ItemTabel.Naam + " where " + ItemVeld.Naam + "=" +
                         DhDbBasisItem.DELETED_ITEM.ToString() + ";";
@@ -476,7 +475,7 @@ namespace ElteLin.Opdrachten
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(Command);
+                AldeRenOpdracht.DisposeCommand(Command);
             }
 
             DhDbLog.LogTrace("OPDHEALTCH_UPDKDINF_END", DhDbLogSeverity.Forced,
@@ -596,7 +595,7 @@ namespace ElteLin.Opdrachten
 
             // Only allowed when no database version is set yet, since a new empty helper database
             // is opened below.
-            if (MemDbpManager.DBPartitie.Database.DbHardeVersie != ElteLinbaseVersie.Onbepaald)
+            if (MemDbpManager.DBPartitie.Database.DbHardeVersie != DhDbDatabaseVersie.Onbepaald)
                 throw new DhDbException("OPDHEALTCH_MKFDBPUBF_ALDBVERS", DhDbLogSeverity.Normal,
                     "Functie mag niet als er al een DB-versie in gebruik is: " +
                     MemDbpManager.DBPartitie.Database.DbHardeVersie.ToString(), null);
@@ -619,7 +618,7 @@ namespace ElteLin.Opdrachten
                             DhDbMemDbpManager.BinFileVersieInGebruik.ToString(), null);
                 }
 
-            KluDb.OpenNieuweLegeTeVullenHulpDB(ElteLinbaseManager.eDhDbDbTagTail.bfl, false);
+            KluDb.OpenNieuweLegeTeVullenHulpDB(DhDbDatabaseManager.eDhDbDbTagTail.bfl, false);
 
             // Nodig pro forma
             MemDbpManager.DBPartitie.Database.ZetHoogsteDbVersie();
@@ -657,7 +656,7 @@ namespace ElteLin.Opdrachten
                 finally
                 {
                     DhDbGlobals.LeesTabellenGesorteerdIn = false;
-                    DhDbOpdracht.DisposeCommand(Command);
+                    AldeRenOpdracht.DisposeCommand(Command);
                 }
 
                 // Reached only on the warning path: the database has been made, but the run still
@@ -770,7 +769,7 @@ namespace ElteLin.Opdrachten
 
                 if (DbVerversingNodig)
                 {
-                    if (MemDbpManager.DBPartitie.Database.DbHardeVersie != ElteLinbaseVersie.V05_00)
+                    if (MemDbpManager.DBPartitie.Database.DbHardeVersie != DhDbDatabaseVersie.V05_00)
                         throw new DhDbException("OPDHEALTCH_MKBINFL_DBSPACT1", DhDbLogSeverity.Normal,
                             "Mag bij gebruikt ouder Database-format niet BinFile aanmaken met speciale acties: " + VlaggenStr, null);
 
@@ -1007,7 +1006,7 @@ namespace ElteLin.Opdrachten
                 MemDbpManager.BinFileLeesDataInNaarMemDbp(DirPad, NieuweTijdStempelStr, string.Empty);
                 MemDbpManager.Reset();
 
-                KluDb.OpenNieuweLegeTeVullenHulpDB(ElteLinbaseManager.eDhDbDbTagTail.tst, true);
+                KluDb.OpenNieuweLegeTeVullenHulpDB(DhDbDatabaseManager.eDhDbDbTagTail.tst, true);
 
                 // If the source had a VolgNrAdmin record the helper DB gets one too, otherwise the
                 // dumps would differ.
@@ -1094,9 +1093,9 @@ namespace ElteLin.Opdrachten
             else
             {
                 DhDbLog.LogAssert(MemDbpManager.DBPartitie.Database.DbHardeVersie !=
-                    ElteLinbaseVersie.Onbepaald, "OPDHEALTCH_DCHKODT_DBVRSONB");
+                    DhDbDatabaseVersie.Onbepaald, "OPDHEALTCH_DCHKODT_DBVRSONB");
 
-                if (MemDbpManager.DBPartitie.Database.DbHardeVersie != ElteLinbaseVersie.V05_00)
+                if (MemDbpManager.DBPartitie.Database.DbHardeVersie != DhDbDatabaseVersie.V05_00)
                     DhDbLog.LogWarning("OPDHEALTCH_DCHKODT_DBVERS", DhDbLogSeverity.Moderate,
                         "HC uit te voeren op DB met oudere versie: " +
                         MemDbpManager.DBPartitie.Database.DbHardeVersie.ToString() +
@@ -1215,7 +1214,7 @@ namespace ElteLin.Opdrachten
 
             if (DhDbGlobals.CHECK_DEFINITIEREFS_VAN_ALGOBJECTEN)
             {
-                DhDbChDefinitieRefsVanAlgObjecten CheckDefinitieRefsVanAlgObjecten = new DhDbChDefinitieRefsVanAlgObjecten(this);
+                AldeRenChDefinitieRefsVanAlgObjecten CheckDefinitieRefsVanAlgObjecten = new AldeRenChDefinitieRefsVanAlgObjecten(this);
                 DhDbLog.SwitchLog("CHECK_DEFINITIEREFS_VAN_ALGOBJECTEN", OverwriteLogfile);
                 VoerHealthCheckFunctieUitDbpReadonly("[definitiereferenties van algobjecten]", DhDbHcType.Test,
                     new DhDbHealthCheckFunctieDbReadonly(CheckDefinitieRefsVanAlgObjecten.CheckDefinitieRefsVanAlgObjecten),
@@ -1906,7 +1905,7 @@ namespace ElteLin.Opdrachten
             DhDbLog.LogTrace("OPDHEALTCH_MKDBDUMP_START", DhDbLogSeverity.Forced,
                 "Start maken database-dump: " + FileNaam);
 
-            ElteLinManager.ZetDbSoortInSqlBouwer(KluDb.DbSoort);
+            DhDbDataManager.ZetDbSoortInSqlBouwer(KluDb.DbSoort);
 
             if (KluDb.IsBinFile)
                 throw new DhDbException("OPDHEALTCH_MKDBDUMP_MAGBINFL", DhDbLogSeverity.Normal,
@@ -1916,7 +1915,7 @@ namespace ElteLin.Opdrachten
             // for.
             bool ConverteerGuidsBijSorteren = KluDb.IsSsceDb & StandaardGuidVolgorde;
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
 
             string PadMetNaam = DhDbFiler.PathCombine(KluDb.DbDirPad, FileNaam);
             Encoding AppEncoding = Utf8Encoding ? Encoding.UTF8 : Encoding.Default;
@@ -2456,7 +2455,7 @@ namespace ElteLin.Opdrachten
             DoeTests = false;
             CurHcNummer = 0;
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckAdmin];
             DhDbVeld Hcid = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.Hcid];
             DhDbVeld HcEnd = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcEnd];
@@ -2534,7 +2533,7 @@ namespace ElteLin.Opdrachten
 
             DateTime HealthCheckStart = DateTime.Now;
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckAdmin];
             DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.Hcid];
             DhDbVeld StartVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcStart];
@@ -2557,7 +2556,7 @@ namespace ElteLin.Opdrachten
 
             DateTime HealthCheckEnd = DateTime.Now;
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckAdmin];
             DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.Hcid];
             DhDbVeld EindVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcEnd];
@@ -2580,7 +2579,7 @@ namespace ElteLin.Opdrachten
 
             DhDbLog.LogAssert(!string.IsNullOrEmpty(TestNaam), "OPDHEALTCH_ADMRES_NOTSTNAM");
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckResultaat];
             DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckResultaat.Hcid];
             DhDbVeld TestVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckResultaat.Test];
@@ -2622,7 +2621,7 @@ namespace ElteLin.Opdrachten
         {
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTP_NIETONDERSTEUND");
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel ItemTabel = TabellenCol[(int)DataModel.eImpTabel.Item];
             string ItemIdTag = ItemTabel.Naam + "." + ItemTabel.Velden[(int)DataModel.imp_eItem.Id].Naam;
             string ItemTypeTag = ItemTabel.Naam + "." + ItemTabel.Velden[(int)DataModel.imp_eItem.ItemTypeTag].Naam;
@@ -2654,7 +2653,7 @@ namespace ElteLin.Opdrachten
         {
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTPVEIGT_NIETONDERSTEUND");
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Eigenschap];
             string TabelItemIdVeld = Tabel.Naam + "." +
                 TabellenCol[(int)DataModel.eImpTabel.Eigenschap].Velden[(int)DataModel.imp_eEigenschap.EigenschapItemId].Naam;
@@ -2671,7 +2670,7 @@ namespace ElteLin.Opdrachten
         {
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTPVDORLT_NIETONDERSTEUND");
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.DeelobjectRelatie];
             string TabelItemIdVeld = Tabel.Naam + "." +
                 TabellenCol[(int)DataModel.eImpTabel.DeelobjectRelatie].Velden[(int)DataModel.imp_eDeelobjectRelatie.DeelobjectRelatieType].Naam;
@@ -2688,7 +2687,7 @@ namespace ElteLin.Opdrachten
         {
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTPVOPBRLT_NIETONDERSTEUND");
 
-            List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+            List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
             DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.OpbouwRelatie];
             string TabelItemIdVeld = Tabel.Naam + "." +
                 TabellenCol[(int)DataModel.eImpTabel.OpbouwRelatie].Velden[(int)DataModel.imp_eOpbouwRelatie.OpbouwItemId].Naam;
@@ -2732,7 +2731,7 @@ namespace ElteLin.Opdrachten
             // The total object count is logged only for a single-partition database.
             if (!MemDbpManager.IsMultiPartitieDb)
             {
-                List<DhDbTabel> TabellenCol = ElteLinManager.DataModel().Tabellen;
+                List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
                 DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.AlgObject];
 
                 string Query = "SELECT COUNT(*) FROM " + Tabel.Naam + ";";

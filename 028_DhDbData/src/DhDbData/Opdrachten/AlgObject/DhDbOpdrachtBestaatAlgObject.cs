@@ -124,7 +124,7 @@ namespace DhDbData.Opdrachten.AlgObject
             // Maak de parameter verzameling leeg om fouten te voorkomen
             // bij hergebruik van het command
             //-------------------------------------------------------------
-            DhDbOpdracht.WisParameters(command);
+            AldeRenOpdracht.WisParameters(command);
             // A command built here is not disposed; it is stored for reuse, so the database owns
             // it from now on.
             if (zelfDisposeCommand)

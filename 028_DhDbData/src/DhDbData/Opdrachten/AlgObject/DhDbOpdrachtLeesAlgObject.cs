@@ -8,7 +8,7 @@ namespace DhDbData.Opdrachten.AlgObject
     /// <summary>
     /// Opdracht: alle attributen van een algobject lezen 
     /// </summary>
-    internal class DhDbOpdrachtLeesAlgObject : DhDbOpdrachtLees
+    internal class DhDbOpdrachtLeesAlgObject : AldeRenOpdrachtLees
     {
         #region private data
         /// <summary>
@@ -57,12 +57,12 @@ namespace DhDbData.Opdrachten.AlgObject
 
             DhDbLog.LogTrace(
                 "OPDRLEESALGOBJECT_CTOR_ALGEMEEN",
-                DhDbOpdrachtLees.TraceLevelFysDb,
+                AldeRenOpdrachtLees.TraceLevelFysDb,
                 string.Format(
                     "{0}LEES-AO,key={1},Force={2},Nivo={3}", "Maak DB-opdracht:", s, Forceer, Niveau));
             // The trace level is static and shared, so this switch affects the trace of every
             // later read command, not just this one.
-            DhDbOpdrachtLees.TraceLevelFysDb = DhDbLogSeverity.DBL_DATA;
+            AldeRenOpdrachtLees.TraceLevelFysDb = DhDbLogSeverity.DBL_DATA;
         }
         #endregion internal data
 

@@ -8,7 +8,7 @@ namespace DhDbData.Opdrachten.AlgObject
     /// <summary>
     /// Opdracht: te defaulten attributen van een set algobjecten van een bepaalde klasse lezen
     /// </summary>
-    internal class DhDbOpdrachtLeesLijstAlgObject : DhDbOpdrachtLeesLijst
+    internal class DhDbOpdrachtLeesLijstAlgObject : AldeRenOpdrachtLeesLijst
     {
         #region private data
         private System.Guid KlasseId;
@@ -59,7 +59,7 @@ namespace DhDbData.Opdrachten.AlgObject
             base.mActieDbpNivo = niveau;
             DhDbLog.LogTrace(
                 "OPDRLEESLIJSTALGOBJECT_CTOR_ALGEMEEN",
-                DhDbOpdrachtLeesLijst.TraceLevelFysDb,
+                AldeRenOpdrachtLeesLijst.TraceLevelFysDb,
                 "Maak DB-opdracht:LELY-AO,par=" +
                 klasseId.ToString() + "|" +
                 algObjectType.ToString() + "|" +
@@ -67,7 +67,7 @@ namespace DhDbData.Opdrachten.AlgObject
                 inclusiefFlexData.ToString() + "|" +
                 niveau.ToString());
             // Shared static trace level; this changes it for every later list-read command.
-            DhDbOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.DBL_DATA;
+            AldeRenOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.DBL_DATA;
         }
         #endregion constructors van een instantie
 

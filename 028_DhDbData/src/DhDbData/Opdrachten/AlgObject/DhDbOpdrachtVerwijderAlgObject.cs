@@ -11,7 +11,7 @@ namespace DhDbData.Opdrachten.AlgObject
     /// in de DhDbTs_AlgObject-tabel wordt verwijderd;indien in multi-partitie-dbp
     /// alsmede het record in de FID-tabel)
     /// </summary>
-    internal class DhDbOpdrachtVerwijderAlgObject : DhDbOpdrachtVerwijder
+    internal class DhDbOpdrachtVerwijderAlgObject : AldeRenOpdrachtVerwijder
     {
         #region private data
         private Guid Id;
@@ -38,12 +38,12 @@ namespace DhDbData.Opdrachten.AlgObject
             base.mActieDbpNivo = niveau;
             DhDbLog.LogTrace(
                 "OPDRVERWIJDERALGOBJECT_CTOR_ALGEMEEN",
-                DhDbOpdrachtVerwijder.TraceLevelFysDb,
+                AldeRenOpdrachtVerwijder.TraceLevelFysDb,
                 "Maak DB-opdracht:VERW-AO,id=" +
                 id.ToString() + ",MetDors=" + DhDbTools.Bool2String(MetDeelobjectRelaties) +
                 ",Nivo=" + niveau.ToString());
             // Shared static trace level; this also changes tracing for later delete commands.
-            DhDbOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.DBL_IO;
+            AldeRenOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.DBL_IO;
         }
         #endregion constructors van een instantie
 
@@ -133,7 +133,7 @@ namespace DhDbData.Opdrachten.AlgObject
                         -1);
 
                     // Parameter values are cleared before the command goes back into the cache.
-                    DhDbOpdracht.WisParameters(VerwDorCmd);
+                    AldeRenOpdracht.WisParameters(VerwDorCmd);
 
                     // Plaats SQL-object in de cache, indien daar nog geen rekening wordt gehouden
                     if (RuimVerwDorCmdOp)
@@ -172,7 +172,7 @@ namespace DhDbData.Opdrachten.AlgObject
                     MemDbpManager.DBPartitie,
                     VerwAoCmd,
                     1);
-                DhDbOpdracht.WisParameters(VerwAoCmd);
+                AldeRenOpdracht.WisParameters(VerwAoCmd);
 
                 // Plaats SQL-object in de cache, indien daar nog geen rekening wordt gehouden
                 if (RuimVerwAoCmdOp)
@@ -184,12 +184,12 @@ namespace DhDbData.Opdrachten.AlgObject
             {
                 if (RuimVerwAoCmdOp)
                 {
-                    DhDbOpdracht.DisposeCommand(VerwAoCmd);
+                    AldeRenOpdracht.DisposeCommand(VerwAoCmd);
                 }
 
                 if (RuimVerwDorCmdOp)
                 {
-                    DhDbOpdracht.DisposeCommand(VerwDorCmd);
+                    AldeRenOpdracht.DisposeCommand(VerwDorCmd);
                 }
 
                 // After a failure every reusable command is dropped, so later commands rebuild

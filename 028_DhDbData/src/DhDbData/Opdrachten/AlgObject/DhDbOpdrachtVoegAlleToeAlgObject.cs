@@ -11,7 +11,7 @@ namespace DhDbData.Opdrachten.AlgObject
 {
     // De standaard implementatie gebruikt command text, voor SqlServerCE is er
     // een alternatieve implementatie met een SqlCeResultSet.
-    internal class DhDbOpdrachtVoegAlleToeAlgObject : DhDbOpdrachtVoegToe
+    internal class DhDbOpdrachtVoegAlleToeAlgObject : AldeRenOpdrachtVoegToe
     {
         internal DhDbOpdrachtVoegAlleToeAlgObject()
         {

@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.AlgObject
     /// de DhDbTs_AlgObject-tabel, en indien multipartitie een record in de
     /// DhDbTs_AlgObject-FID-tabel)
     /// </summary>
-    internal class DhDbOpdrachtVoegToeAlgObject : DhDbOpdrachtVoegToe
+    internal class DhDbOpdrachtVoegToeAlgObject : AldeRenOpdrachtVoegToe
     {
         #region private data
         private DhDbAlgObject Record;
@@ -39,11 +39,11 @@ namespace DhDbData.Opdrachten.AlgObject
 
             DhDbLog.LogTrace(
                 "OPDRVOEGTOEALGOBJECT_CTOR_ALGEMEEN",
-                DhDbOpdrachtVoegToe.TraceLevelFysDb,
+                AldeRenOpdrachtVoegToe.TraceLevelFysDb,
                 "Maak DB-opdracht:VOTO-AO,id=" +
                 o.Id.ToString() + ",InstMag=" + StaInstantieToe.ToString() + ",Nivo=" + niveau.ToString());
             // Shared static trace level; this also changes tracing for later add commands.
-            DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DBL_IO;
+            AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DBL_IO;
         }
         #endregion constructors van een instantie
 
@@ -282,7 +282,7 @@ namespace DhDbData.Opdrachten.AlgObject
                 // if newly built.
                 BewerkDatabaseMetSql(Db, o.DBPartitie, VoegToeCmd);
 
-                DhDbOpdracht.WisParameters(VoegToeCmd);
+                AldeRenOpdracht.WisParameters(VoegToeCmd);
 
                 // Plaats SQL-object in de cache, indien daar nog geen rekening wordt gehouden
                 if (RuimVoegToeCmdOp)
@@ -296,7 +296,7 @@ namespace DhDbData.Opdrachten.AlgObject
                 // throw de Exception door naar een hoger nivo...
                 if (RuimVoegToeCmdOp)
                 {
-                    DhDbOpdracht.DisposeCommand(VoegToeCmd);
+                    AldeRenOpdracht.DisposeCommand(VoegToeCmd);
                 }
 
                 // After a failure every reusable command is dropped, so later commands rebuild

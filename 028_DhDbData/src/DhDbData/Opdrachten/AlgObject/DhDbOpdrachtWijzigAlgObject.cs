@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.AlgObject
     /// the in-memory set; the mode decides which columns are written.
     /// </summary>
     internal class DhDbOpdrachtWijzigAlgObject
-        : DhDbOpdrachtWijzig
+        : AldeRenOpdrachtWijzig
     {
         private DhDbAlgObject Record;
         private DhDbWijzigModusAlgObject Modus;
@@ -25,12 +25,12 @@ namespace DhDbData.Opdrachten.AlgObject
             Modus = wijzigmodus;
             mActieDbpNivo = niveau;
 
-            DhDbLog.LogTrace("OPDRWIJZIGALGOBJECT_CTOR_ALGEMEEN", DhDbOpdrachtWijzig.TraceLevelFysDb
+            DhDbLog.LogTrace("OPDRWIJZIGALGOBJECT_CTOR_ALGEMEEN", AldeRenOpdrachtWijzig.TraceLevelFysDb
                              , "Maak DB-opdracht:WIJZ-AO,id=" + o.Id.ToString() + ",Modus=" + wijzigmodus.ToString()
                              + ",Nivo=" + niveau.ToString());
             // Raises the static trace level after the first construction, so only the first
             // command of this kind is traced at the initial level.
-            DhDbOpdrachtWijzig.TraceLevelFysDb = DhDbLogSeverity.DebugExtremelyVerbose;
+            AldeRenOpdrachtWijzig.TraceLevelFysDb = DhDbLogSeverity.DebugExtremelyVerbose;
         }
 
         internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
@@ -331,7 +331,7 @@ namespace DhDbData.Opdrachten.AlgObject
 
                 // Parameter values are cleared before the command is cached so it holds no data
                 // from this record.
-                DhDbOpdracht.WisParameters(Command);
+                AldeRenOpdracht.WisParameters(Command);
                 if (NieuwCommand)
                 { Db.SetReuseDbCommand(CommandId, Command); }
             }
@@ -340,7 +340,7 @@ namespace DhDbData.Opdrachten.AlgObject
                 // A command that was just created is not cached yet and is disposed here; then all
                 // cached commands are discarded so none is reused in an unknown state.
                 if (NieuwCommand)
-                { DhDbOpdracht.DisposeCommand(Command); }
+                { AldeRenOpdracht.DisposeCommand(Command); }
                 Db.DisposeAlleReusableDbCommands();
                 throw new DhDbException("OPDRWIJZIGALGOBJECT_BEWERKDB_FAAL", DhDbLogSeverity.UnexpectedError
                                         , "Uitvoering opdracht wijzig-algobject faalt", ex);

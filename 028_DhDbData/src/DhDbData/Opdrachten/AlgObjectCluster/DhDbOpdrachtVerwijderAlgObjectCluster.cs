@@ -10,7 +10,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
     /// Command that deletes one cluster row by Id and then removes it from the in-memory set.
     /// </summary>
     internal class DhDbOpdrachtVerwijderAlgObjectCluster
-        : DhDbOpdrachtVerwijder
+        : AldeRenOpdrachtVerwijder
     {
         private Guid id;
 
@@ -19,9 +19,9 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
             this.id = id;
             mActieDbpNivo = niveau;
 
-            DhDbLog.LogTrace("OPDRVERWIJDERALGOBJCLUS_CTOR_ALGEMEEN", DhDbOpdrachtVerwijder.TraceLevelFysDb
+            DhDbLog.LogTrace("OPDRVERWIJDERALGOBJCLUS_CTOR_ALGEMEEN", AldeRenOpdrachtVerwijder.TraceLevelFysDb
                           , "Maak DB-opdracht:VERW-AOC,id=" + id.ToString());
-            DhDbOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.DebugExtremelyVerbose;
+            AldeRenOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.DebugExtremelyVerbose;
         }
 
         internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -32,7 +32,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
 
             // The set record may be null; the database delete still runs and only the memory
             // removal is skipped.
-            DhDbAlgObjectClusterRec SetRecord =  MemDbpManager.AlgObjectClusterSet.VerifieerVerwijderDoorUser(id);
+            AldeRenAlgObjectClusterRec SetRecord =  MemDbpManager.AlgObjectClusterSet.VerifieerVerwijderDoorUser(id);
 
             DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[1];
             DhDbVeld Veld = Tabel.Velden[0];
@@ -60,7 +60,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
             finally
             {
                 // This command is not cached, so it is always disposed, on success and on failure.
-                DhDbOpdracht.DisposeCommand(Command);
+                AldeRenOpdracht.DisposeCommand(Command);
             }
 
             // Memory is only changed after the delete succeeded.

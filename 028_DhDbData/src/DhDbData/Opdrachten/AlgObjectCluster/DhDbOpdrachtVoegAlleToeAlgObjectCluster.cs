@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
     /// insert.
     /// </summary>
     internal class DhDbOpdrachtVoegAlleToeAlgObjectCluster
-        : DhDbOpdrachtVoegToe
+        : AldeRenOpdrachtVoegToe
     {
         internal DhDbOpdrachtVoegAlleToeAlgObjectCluster()
             : base()
@@ -59,9 +59,9 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
                 int AantalObjectenGeprobeerd = 0;
                 int AantalObjectenGelezen = 0;
 
-                foreach (KeyValuePair<Guid, DhDbAlgObjectClusterRec> HashItem in MemDbpManager.AlgObjectClusterSet.DHash)
+                foreach (KeyValuePair<Guid, AldeRenAlgObjectClusterRec> HashItem in MemDbpManager.AlgObjectClusterSet.DHash)
                 {
-                    DhDbAlgObjectClusterRec rec = HashItem.Value;
+                    AldeRenAlgObjectClusterRec rec = HashItem.Value;
                     // Values are set by position: 0 is Id, 1 is Naam, 2 is type.
                     Command.Parameters[0].Value = rec.Id;
                     Command.Parameters[1].Value = rec.Naam;
@@ -87,7 +87,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(Command);
+                AldeRenOpdracht.DisposeCommand(Command);
             }
 
             // Memory is not touched because the rows were written from it.

@@ -11,18 +11,18 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
     /// Command that inserts one cluster into the database and then adds it to the in-memory set.
     /// </summary>
     internal class DhDbOpdrachtVoegToeAlgObjectCluster
-        : DhDbOpdrachtVoegToe
+        : AldeRenOpdrachtVoegToe
     {
-        private DhDbAlgObjectCluster record;
+        private AldeRenAlgObjectCluster record;
 
-        internal DhDbOpdrachtVoegToeAlgObjectCluster(DhDbAlgObjectCluster o, byte niveau)
+        internal DhDbOpdrachtVoegToeAlgObjectCluster(AldeRenAlgObjectCluster o, byte niveau)
         {
             record = o;
             mActieDbpNivo = niveau;
 
-            DhDbLog.LogTrace("OPDRVOEGTOEALGOBJCLUS_CTOR_ALGEMEEN", DhDbOpdrachtVoegToe.TraceLevelFysDb
+            DhDbLog.LogTrace("OPDRVOEGTOEALGOBJCLUS_CTOR_ALGEMEEN", AldeRenOpdrachtVoegToe.TraceLevelFysDb
                           , "Maak DB-opdracht:VOTO-AOC,id=" + o.Id.ToString());
-            DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DebugExtremelyVerbose;
+            AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DebugExtremelyVerbose;
         }
 
         internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -76,7 +76,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(Command);
+                AldeRenOpdracht.DisposeCommand(Command);
             }
 
             // The in-memory add happens only after the insert succeeded; an exception above skips

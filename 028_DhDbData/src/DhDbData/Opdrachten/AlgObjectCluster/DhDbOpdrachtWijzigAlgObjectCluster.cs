@@ -11,11 +11,11 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
     /// Command that updates name and type of one cluster by Id, then applies the change in memory.
     /// </summary>
     internal class DhDbOpdrachtWijzigAlgObjectCluster
-        : DhDbOpdrachtWijzig
+        : AldeRenOpdrachtWijzig
     {
-        private DhDbAlgObjectCluster record;
+        private AldeRenAlgObjectCluster record;
 
-        internal DhDbOpdrachtWijzigAlgObjectCluster(DhDbAlgObjectCluster o, byte niveau)
+        internal DhDbOpdrachtWijzigAlgObjectCluster(AldeRenAlgObjectCluster o, byte niveau)
         {
             record = o;
             mActieDbpNivo = niveau;
@@ -32,7 +32,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRWIJZIGALGOBJCLUS_BEWERKDB_MEMDBISNULL");
             DhDbMemDbpManager MemDbpManager = (DhDbMemDbpManager)IMemDbpManager;
 
-            DhDbAlgObjectClusterRec SetRecord = MemDbpManager.AlgObjectClusterSet.VerifieerWijzigDoorUser(record);
+            AldeRenAlgObjectClusterRec SetRecord = MemDbpManager.AlgObjectClusterSet.VerifieerWijzigDoorUser(record);
 
             DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[1];
             DhDbVeld VeldId = Tabel.Velden[0];
@@ -70,7 +70,7 @@ namespace DhDbData.Opdrachten.AlgObjectCluster
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(Command);
+                AldeRenOpdracht.DisposeCommand(Command);
             }
 
             // Unlike delete, an update requires the set record to exist for the memory change.

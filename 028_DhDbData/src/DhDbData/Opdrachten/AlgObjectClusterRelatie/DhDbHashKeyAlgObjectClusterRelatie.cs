@@ -26,7 +26,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
 
             if (obj is DhDbHashKeyAlgObjectClusterRelatie)
             {
-                DhDbAlgObjectClusterRelatie ro = ((DhDbHashKeyAlgObjectClusterRelatie)obj).Info.Record;
+                AldeRenAlgObjectClusterRelatie ro = ((DhDbHashKeyAlgObjectClusterRelatie)obj).Info.Record;
                 // Both Ids must match; the same object in another cluster is a different relation.
                 ret = (ro.AlgObjectClusterId == Info.Record.AlgObjectClusterId)
                       && (ro.AlgObjectId == Info.Record.AlgObjectId);

@@ -11,7 +11,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
   /// <summary>
   /// Opdracht tot het van de harde schijf verwijderen van een record.
   /// </summary>
-  internal class DhDbOpdrachtVerwijderAlgObjectClusterRelatie : DhDbOpdrachtVerwijder
+  internal class DhDbOpdrachtVerwijderAlgObjectClusterRelatie : AldeRenOpdrachtVerwijder
   {
     private Guid AlgObjectClusterId;
     private Guid AlgObjectId;
@@ -41,7 +41,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
       DhDbMemDbpManager MemDbpManager = (DhDbMemDbpManager)IMemDbpManager;
 
       // ---- verifieer AlgObjectClusterRelatie als herhalings-opdracht ----
-      DhDbAlgObjectClusterRelatieRec rec = MemDbpManager.AlgObjectClusterRelatieSet.VerifieerVerwijderDoorUser(AlgObjectClusterId, AlgObjectId);
+      AldeRenAlgObjectClusterRelatieRec rec = MemDbpManager.AlgObjectClusterRelatieSet.VerifieerVerwijderDoorUser(AlgObjectClusterId, AlgObjectId);
 
       // Table 2 of the data model is taken as the relation table, with the cluster id and object
       // id as its first two fields; the WHERE clause and both parameters depend on that order.
@@ -72,7 +72,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(dbc);
+        AldeRenOpdracht.DisposeCommand(dbc);
       }
 
       // ---- voer logische relatie-effecten en administratie ontkoppeling door ----

@@ -10,7 +10,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
   /// <summary>
   /// Opdracht tot het van de harde schijf schrijven van de gehele AlgObjectClusterRelatie model
   /// </summary>
-  internal class DhDbOpdrachtVoegAlleToeAlgObjectClusterRelatie : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegAlleToeAlgObjectClusterRelatie : AldeRenOpdrachtVoegToe
   {
     internal DhDbOpdrachtVoegAlleToeAlgObjectClusterRelatie()
     {
@@ -54,9 +54,9 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
 
         int telAantal = 0;    // voor logische verificatie
         int telAantalReq = 0; // voor logische verificatie
-        foreach (KeyValuePair<DhDbAlgObjectClusterRelatieKeyRec, DhDbAlgObjectClusterRelatieRec> entry in MemDbpManager.AlgObjectClusterRelatieSet.DHash)
+        foreach (KeyValuePair<AldeRenAlgObjectClusterRelatieKeyRec, AldeRenAlgObjectClusterRelatieRec> entry in MemDbpManager.AlgObjectClusterRelatieSet.DHash)
         {
-          DhDbAlgObjectClusterRelatieRec rec = entry.Value;
+          AldeRenAlgObjectClusterRelatieRec rec = entry.Value;
           dbc.Parameters[0].Value = rec.AlgObjectClusterId;
           dbc.Parameters[1].Value = rec.AlgObjectId;
           // Each insert is expected to affect one row; the sum of affected rows is checked against
@@ -77,7 +77,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
       finally
       {
         // ALTIJD dbc disposen is OP
-        DhDbOpdracht.DisposeCommand(dbc);
+        AldeRenOpdracht.DisposeCommand(dbc);
       }
 
       UpdateCurDbNivo(DhDbFunctie.VoegToe);

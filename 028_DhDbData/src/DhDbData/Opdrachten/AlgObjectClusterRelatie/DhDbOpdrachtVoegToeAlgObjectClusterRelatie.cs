@@ -11,15 +11,15 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
   /// <summary>
   /// Opdracht tot het van de harde schijf schrijven van de gegenereerde AlgObjectClusterRelatie-tabellen
   /// </summary>
-  internal class DhDbOpdrachtVoegToeAlgObjectClusterRelatie : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegToeAlgObjectClusterRelatie : AldeRenOpdrachtVoegToe
   {
-    private DhDbAlgObjectClusterRelatie record;
+    private AldeRenAlgObjectClusterRelatie record;
 
     /// <summary>
     /// Dit object maakt een opdracht om aan de haarde schijf de gegeven record toe te voegen.
     /// </summary>
     /// <param name="niveau">Geef het betrokkenheidsniveau van de opdracht</param>
-    internal DhDbOpdrachtVoegToeAlgObjectClusterRelatie(DhDbAlgObjectClusterRelatie o, Byte niveau)
+    internal DhDbOpdrachtVoegToeAlgObjectClusterRelatie(AldeRenAlgObjectClusterRelatie o, Byte niveau)
     {
       record = o;
       mActieDbpNivo = niveau;
@@ -74,7 +74,7 @@ namespace DhDbData.Opdrachten.AlgObjectClusterRelatie
       finally
       {
         // ALTIJD dbc disposen is OP
-        DhDbOpdracht.DisposeCommand(dbc);
+        AldeRenOpdracht.DisposeCommand(dbc);
       }
 
       // The record is added to memory only after the insert succeeded; a failing insert throws

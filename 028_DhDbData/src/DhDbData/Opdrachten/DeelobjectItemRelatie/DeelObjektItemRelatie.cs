@@ -83,7 +83,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(command);
+                AldeRenOpdracht.DisposeCommand(command);
             }
 
             // The level update gets the found flag and the force flag, so it runs even when
@@ -142,7 +142,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     /// <summary>
     /// Leest de deelobjectitemrelatie met gegeven BouwobjectId en DeelobjectItemId uit de Db.
     /// </summary>
-    internal class DhDbOpdrachtLeesDeelobjectItemRelatie : DhDbOpdrachtLees
+    internal class DhDbOpdrachtLeesDeelobjectItemRelatie : AldeRenOpdrachtLees
     {
         #region | Geometrie |
 
@@ -195,7 +195,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
                 int kolommenSystemInzetten = 1; 
                 int velInzetten = 1;
 
-                List<Object[]> resultaat = DhDbOpdrachtLees.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, kolommenLezen, kolommenSystemInzetten, velInzetten);
+                List<Object[]> resultaat = AldeRenOpdrachtLees.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, kolommenLezen, kolommenSystemInzetten, velInzetten);
 
                 resultaatGevonden = (resultaat.Count != 0);
 
@@ -219,7 +219,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(command);
+                AldeRenOpdracht.DisposeCommand(command);
             }
 
             UpdateCurDbNivo(resultaatGevonden, mForce, DhDbFunctie.LeesDeelobjectItemRelatie);

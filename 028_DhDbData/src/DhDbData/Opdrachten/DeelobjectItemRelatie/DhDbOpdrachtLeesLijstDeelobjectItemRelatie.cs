@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
   /// <summary>
   /// Opdracht ter uitvoering in de database om tabel DbDeelobjectItemRelatie te bewerken.
   /// </summary>
-  internal class DhDbOpdrachtLeesLijstDeelobjectItemRelatie : DhDbOpdrachtLeesLijst
+  internal class DhDbOpdrachtLeesLijstDeelobjectItemRelatie : AldeRenOpdrachtLeesLijst
   {
     #region Properties
     /// <summary>
@@ -44,9 +44,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       mActieDbpNivo = niveau;
 
       DhDbLog.LogTrace("OPDRLEESLIJSTDEELOBJITEMREL_CTOR_ALGEMEEN",
-                       DhDbOpdrachtLeesLijst.TraceLevelFysDb, "Maak DB-opdracht:LELY-DOIR,id=" + bouwobjectId.ToString() + "|" + deelobjectItemId.ToString());
+                       AldeRenOpdrachtLeesLijst.TraceLevelFysDb, "Maak DB-opdracht:LELY-DOIR,id=" + bouwobjectId.ToString() + "|" + deelobjectItemId.ToString());
       // The trace level is set after logging, so it only affects later opdrachten of this kind.
-      DhDbOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.Opdracht;
+      AldeRenOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.Opdracht;
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
   /// Opdracht ter uitvoering in de database om een rij te verwijderen in de tabel
   /// DbDeelobjectItemRelaties.
   /// </summary>
-  internal class DhDbOpdrachtVerwijderDeelobjectItemRelatie : DhDbOpdrachtVerwijder
+  internal class DhDbOpdrachtVerwijderDeelobjectItemRelatie : AldeRenOpdrachtVerwijder
   {
     /// <summary>
     /// Together these two ids pick the row; neither is checked for the wildcard, so both must be
@@ -27,9 +27,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       this.bouwobjectId = bouwobjectId;
       this.deelobjectItemId = deelobjectItemId;
       mActieDbpNivo = niveau;
-      DhDbLog.LogTrace("OPDRVERWIJDERDEELOBJITEMREL_CTOR_ALGEMEEN", DhDbOpdrachtVerwijder.TraceLevelFysDb,
+      DhDbLog.LogTrace("OPDRVERWIJDERDEELOBJITEMREL_CTOR_ALGEMEEN", AldeRenOpdrachtVerwijder.TraceLevelFysDb,
                        "Maak DB-opdracht:VERW-DOIR,id=" + bouwobjectId.ToString() + "|" + deelobjectItemId.ToString());
-      DhDbOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
+      AldeRenOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -63,7 +63,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
         DhDbSqlBouwer.ParameterToevoegen(command, VeldDeelobjectId, VWaardeDeelobjectItemId);
 
         // The 1 is passed to the base delete helper together with the command.
-        DhDbOpdrachtVerwijder.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, 1);
+        AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, 1);
       }
       catch (Exception e)
       {

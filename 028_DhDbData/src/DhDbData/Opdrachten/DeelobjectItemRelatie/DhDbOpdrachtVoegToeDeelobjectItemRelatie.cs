@@ -9,7 +9,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
   /// <summary>
   /// Opdracht ter uitvoering in de database om tabel DbDeelobjectItemRelatie te bewerken.
   /// </summary>
-  internal class DhDbOpdrachtVoegToeDeelobjectItemRelatie : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegToeDeelobjectItemRelatie : AldeRenOpdrachtVoegToe
   {
     #region Properties
     /// <summary>
@@ -27,9 +27,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     {
       Record = record;
       mActieDbpNivo = niveau;
-      DhDbLog.LogTrace("OPDRVOEGTOEDEELOBJITEMREL_CTOR_ALGEMEEN", DhDbOpdrachtVoegToe.TraceLevelFysDb,
+      DhDbLog.LogTrace("OPDRVOEGTOEDEELOBJITEMREL_CTOR_ALGEMEEN", AldeRenOpdrachtVoegToe.TraceLevelFysDb,
                        "Maak DB-opdracht:VOTO-DOIR,id=" + record.BouwobjectId.ToString() + "|" + record.DeelobjectItemId.ToString());
-      DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
+      AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -83,7 +83,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
 
         // Any failure, such as a duplicate key, comes back wrapped in a DhDbException with the
         // original as inner exception.
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
       }
       catch (Exception e)
       {

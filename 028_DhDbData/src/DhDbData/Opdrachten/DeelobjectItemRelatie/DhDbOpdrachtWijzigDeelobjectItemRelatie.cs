@@ -9,7 +9,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
   /// <summary>
   /// Opdracht ter uitvoering in de database om tabel DbDeelobjectItemRelatie te bewerken.
   /// </summary>
-  internal class DhDbOpdrachtWijzigDeelobjectItemRelatie : DhDbOpdrachtWijzig
+  internal class DhDbOpdrachtWijzigDeelobjectItemRelatie : AldeRenOpdrachtWijzig
   {
     #region Properties
     private DhDbDeelobjectItemRelatie Record { get; set; }
@@ -23,9 +23,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     {
       Record = record;
       mActieDbpNivo = niveau;
-      DhDbLog.LogTrace("OPDRWIJZIGDEELOBJITEMREL_CTOR_ALGEMEEN", DhDbOpdrachtWijzig.TraceLevelFysDb,
+      DhDbLog.LogTrace("OPDRWIJZIGDEELOBJITEMREL_CTOR_ALGEMEEN", AldeRenOpdrachtWijzig.TraceLevelFysDb,
                        "Maak DB-opdracht:WYZ-DOIR,id=" + record.BouwobjectId.ToString() + "|" + record.DeelobjectItemId.ToString());
-      DhDbOpdrachtWijzig.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
+      AldeRenOpdrachtWijzig.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -75,7 +75,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
         DhDbSqlBouwer.ParameterToevoegen(command, VeldSharedBronBouwobjectId, VWaardeSharedBouwobjectId);
         DhDbSqlBouwer.ParameterToevoegen(command, VeldBouwobjectId, VWaardeBouwobjectId);
         DhDbSqlBouwer.ParameterToevoegen(command, VeldDeelobjectItemId, VWaardeDeelobjectItemId);
-        DhDbOpdrachtWijzig.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
+        AldeRenOpdrachtWijzig.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
       }
       catch (Exception e)
       {

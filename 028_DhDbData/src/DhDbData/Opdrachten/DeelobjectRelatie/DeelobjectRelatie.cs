@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
     /// <summary>
     /// Geeft een lijst met dor-records gegeven BouwobjectId, DeelobjectItemId en DeelobjectId
     /// </summary>
-    internal class DhDbOpdrachtLeesLijstDeelobjectRelatie : DhDbOpdrachtLeesLijst
+    internal class DhDbOpdrachtLeesLijstDeelobjectRelatie : AldeRenOpdrachtLeesLijst
     {
         #region | Constructor en variabelen |
 
@@ -132,7 +132,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
     /// 2) in de Db verwijderd.
     /// 3) in de Memory verwijderd.
     /// </summary>
-    internal class DhDbOpdrachtVerwijderDeelobjectRelatie : DhDbOpdrachtVerwijder
+    internal class DhDbOpdrachtVerwijderDeelobjectRelatie : AldeRenOpdrachtVerwijder
     {
         #region | Geometrie |
 
@@ -240,11 +240,11 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
 
                 // The last argument gives the expected number of affected rows: exactly one
                 // relation.
-                DhDbOpdrachtVerwijder.BewerkDatabaseMetSql(Db, MemDbp.DBPartitie, command, 1);
+                AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql(Db, MemDbp.DBPartitie, command, 1);
 
                 // Values are cleared so a reused command does not carry ids from this call into
                 // the next one.
-                DhDbOpdracht.WisParameters(command);
+                AldeRenOpdracht.WisParameters(command);
 
                 // Stored for reuse only after a successful run, so a failing command is never
                 // kept.
@@ -259,7 +259,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                 // all others on the next line.
                 if (CommandIsNieuw)
                 {
-                    DhDbOpdracht.DisposeCommand(command);
+                    AldeRenOpdracht.DisposeCommand(command);
                 }
                 // Every reusable command is dropped after a failure, so the next call builds fresh
                 // commands.
@@ -284,7 +284,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
     /// 
     /// Eerst wordt de toevoeging in de Memory geverifieerd. Daarna wordt de informatieset in de Db en vervolgens in de Memory toegevoegd.
     /// </summary>
-    internal class DhDbOpdrachtVoegToeDeelobjectRelatie : DhDbOpdrachtVoegToe
+    internal class DhDbOpdrachtVoegToeDeelobjectRelatie : AldeRenOpdrachtVoegToe
     {
         #region | Geometrie |
 
@@ -374,9 +374,9 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                 }
 
                 // The add reaches the database first; memory is updated only after it succeeds.
-                DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbp.DBPartitie, command);
+                AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbp.DBPartitie, command);
 
-                DhDbOpdracht.WisParameters(command);
+                AldeRenOpdracht.WisParameters(command);
 
                 if (CommandIsNieuw) // Als de DbCommand nieuw was
                 {
@@ -388,7 +388,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                 // A newly created command is disposed here because it was never stored for reuse.
                 if (CommandIsNieuw)
                 {
-                    DhDbOpdracht.DisposeCommand(command);
+                    AldeRenOpdracht.DisposeCommand(command);
                 }
                 Db.DisposeAlleReusableDbCommands();
 

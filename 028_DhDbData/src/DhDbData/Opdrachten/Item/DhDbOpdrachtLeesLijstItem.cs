@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DorviNo;
 using DhDbData.Info;
-using DhDbData.Model;
 using DhDbData.MemoryDb;
 
 namespace DhDbData.Opdrachten.Item
@@ -10,7 +9,7 @@ namespace DhDbData.Opdrachten.Item
   /// Reads the item list for the given specification from the in-memory item set and gathers the
   /// results per hash key, so each record appears once in InfoLijst after Beeindig.
   /// </summary>
-  class DhDbOpdrachtLeesLijstItem: DhDbOpdrachtLeesLijst
+  class DhDbOpdrachtLeesLijstItem: AldeRenOpdrachtLeesLijst
   {
     object ItemSpec;
     internal List<DhDbInfoItem> InfoLijst;
@@ -19,8 +18,8 @@ namespace DhDbData.Opdrachten.Item
      * De gevonden records worden per hash-sleutel verzameld en pas bij het
      * beeindigen van de opdracht in een nieuwe lijst overgezet.
      */
-    Dictionary<DhDbHashKeyItem, DhDbInfoItem> DHash =
-            new Dictionary<DhDbHashKeyItem, DhDbInfoItem>();
+    Dictionary<AldeRenHashKeyItem, DhDbInfoItem> DHash =
+            new Dictionary<AldeRenHashKeyItem, DhDbInfoItem>();
     internal DhDbOpdrachtLeesLijstItem (object ItemSpec, byte niveau):
       base ()
     {
@@ -42,7 +41,7 @@ namespace DhDbData.Opdrachten.Item
       // Filled only here, from DHash; it stays null until Beeindig has run, and its order follows
       // the dictionary, not the order in which records were read.
       InfoLijst = new List<DhDbInfoItem> (DHash.Count);
-      foreach (KeyValuePair<DhDbHashKeyItem, DhDbInfoItem> pair
+      foreach (KeyValuePair<AldeRenHashKeyItem, DhDbInfoItem> pair
           in DHash)
       {
         DhDbInfoItem Info = pair.Value;
@@ -80,7 +79,7 @@ namespace DhDbData.Opdrachten.Item
      */
     void MergeRecordErBij (DhDbInfoItem InfoItem)
     {
-      DhDbHashKeyItem HashKey = new DhDbHashKeyItem (InfoItem);
+      AldeRenHashKeyItem HashKey = new AldeRenHashKeyItem (InfoItem);
       DhDbInfoItem Info;
       // A lookup that finds nothing leaves Info null, which marks the key as new.
       this.DHash.TryGetValue (HashKey, out Info);

@@ -1,5 +1,4 @@
 using DorviNo;
-using DhDbData.Model;
 using DhDbData.MemoryDb;
 using ValleZa;
 
@@ -9,7 +8,7 @@ namespace DhDbData.Opdrachten.Item
   /// Deletes one item by Id from the database and then from the in-memory item set; the memory is
   /// only changed once the SQL has succeeded.
   /// </summary>
-  class DhDbOpdrachtVerwijderItem: DhDbOpdrachtVerwijder
+  class DhDbOpdrachtVerwijderItem: AldeRenOpdrachtVerwijder
   {
     System.Guid Id;
 
@@ -95,10 +94,10 @@ namespace DhDbData.Opdrachten.Item
               Fid, false, "VERW-ITEM-Id");
         }
         // The final value 1 is passed along to BewerkDatabaseMetSql with the command.
-        DhDbOpdrachtVerwijder.BewerkDatabaseMetSql (Db,
+        AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql (Db,
             MemDbpManager.DBPartitie, DbCommand, 1);
         /* DE Parameter(s) uit het commando wissen */
-        DhDbOpdracht.WisParameters (DbCommand);
+        AldeRenOpdracht.WisParameters (DbCommand);
 
         /* conditioneel */
         if (NieuwCommand)
@@ -111,7 +110,7 @@ namespace DhDbData.Opdrachten.Item
       {
         if (NieuwCommand)
         {
-          DhDbOpdracht.DisposeCommand (DbCommand);
+          AldeRenOpdracht.DisposeCommand (DbCommand);
         }
         // After any failure every cached command is dropped, so later commands build theirs anew.
         Db.DisposeAlleReusableDbCommands ();

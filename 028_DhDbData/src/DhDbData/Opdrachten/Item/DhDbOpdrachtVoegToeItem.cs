@@ -1,6 +1,5 @@
 using DorviNo;
 using ValleZa;
-using DhDbData.Model;
 using DhDbData.MemoryDb;
 
 namespace DhDbData.Opdrachten.Item
@@ -9,7 +8,7 @@ namespace DhDbData.Opdrachten.Item
   /// Inserts one item into the database and then into the in-memory item set; part-object items
   /// (Deelobject) are refused in the constructor.
   /// </summary>
-  class DhDbOpdrachtVoegToeItem: DhDbOpdrachtVoegToe
+  class DhDbOpdrachtVoegToeItem: AldeRenOpdrachtVoegToe
   {
     DhDbItem Record;
 
@@ -217,10 +216,10 @@ namespace DhDbData.Opdrachten.Item
           DhDbSqlBouwer.ParameterZetten (DbCommand, ref volgnr,
               Record.Toelichting);
         }
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql (Db,
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql (Db,
             MemDbpManager.DBPartitie, DbCommand);
         /* DE Parameter(s) uit het commando wissen */
-        DhDbOpdracht.WisParameters (DbCommand);
+        AldeRenOpdracht.WisParameters (DbCommand);
 
         /* conditioneel */
         if (NieuwCommand)
@@ -233,7 +232,7 @@ namespace DhDbData.Opdrachten.Item
       {
         if (NieuwCommand)
         {
-          DhDbOpdracht.DisposeCommand (DbCommand);
+          AldeRenOpdracht.DisposeCommand (DbCommand);
         }
         // After any failure every cached command is dropped, not just this one.
         Db.DisposeAlleReusableDbCommands ();

@@ -1,6 +1,5 @@
 using DorviNo;
 using ValleZa;
-using DhDbData.Model;
 using DhDbData.MemoryDb;
 
 namespace DhDbData.Opdrachten.Item
@@ -9,7 +8,7 @@ namespace DhDbData.Opdrachten.Item
   /// Updates all data columns of one item, found by TID in a multi-partition database or by Id
   /// otherwise, and then updates the in-memory item set.
   /// </summary>
-  class DhDbOpdrachtWijzigItem:DhDbOpdrachtWijzig
+  class DhDbOpdrachtWijzigItem:AldeRenOpdrachtWijzig
   {
     DhDbItem Record;
 
@@ -173,10 +172,10 @@ namespace DhDbData.Opdrachten.Item
           DhDbSqlBouwer.ParameterZettenGuid (DbCommand, ref volgnr, Tid,
               false, "WIJZ-ITEM-Id");
         }
-        DhDbOpdrachtWijzig.BewerkDatabaseMetSql (Db,
+        AldeRenOpdrachtWijzig.BewerkDatabaseMetSql (Db,
             MemDbpManager.DBPartitie, DbCommand);
         /* DE Parameter(s) uit het commando wissen */
-        DhDbOpdracht.WisParameters (DbCommand);
+        AldeRenOpdracht.WisParameters (DbCommand);
 
         /* conditioneel */
         if (NieuwCommand)
@@ -189,7 +188,7 @@ namespace DhDbData.Opdrachten.Item
       {
         if (NieuwCommand)
         {
-          DhDbOpdracht.DisposeCommand (DbCommand);
+          AldeRenOpdracht.DisposeCommand (DbCommand);
         }
         // After any failure every cached command is dropped.
         Db.DisposeAlleReusableDbCommands ();

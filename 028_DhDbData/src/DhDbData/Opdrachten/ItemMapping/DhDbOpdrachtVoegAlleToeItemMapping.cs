@@ -4,7 +4,6 @@ using DorviNo;
 using ValleZa;
 using DhDbData.Info;
 using DhDbData.MemoryDb;
-using DhDbData.Model;
 
 namespace DhDbData.Opdrachten.ItemMapping
 {
@@ -12,7 +11,7 @@ namespace DhDbData.Opdrachten.ItemMapping
   /// Writes every item mapping held in the static DhDbItemMappingSet.DHash to the database, one
   /// INSERT per record, using a command built for this run only.
   /// </summary>
-  class DhDbOpdrachtVoegAlleToeItemMapping : DhDbOpdrachtVoegToe
+  class DhDbOpdrachtVoegAlleToeItemMapping : AldeRenOpdrachtVoegToe
   {
     internal DhDbOpdrachtVoegAlleToeItemMapping ()
     {
@@ -119,7 +118,7 @@ namespace DhDbData.Opdrachten.ItemMapping
       {
         // This command is never cached for reuse, so it is disposed after both success and
         // failure.
-        DhDbOpdracht.DisposeCommand (DbCommand);
+        AldeRenOpdracht.DisposeCommand (DbCommand);
       }
       UpdateCurDbNivo (DhDbFunctie.VoegToe);
     }

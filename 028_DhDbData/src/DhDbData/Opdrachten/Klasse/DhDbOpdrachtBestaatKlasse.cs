@@ -4,7 +4,7 @@ using DorviNo;
 using ValleZa;
 using DhDbData.Info;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.Klasse
 {
@@ -119,7 +119,7 @@ namespace DhDbData.Opdrachten.Klasse
 					}
 					// Parameters are cleared before the command is cached or reused, so the next
 					// call starts with no bound values.
-					DhDbOpdracht.WisParameters(CommandKlasseBestaat);
+					AldeRenOpdracht.WisParameters(CommandKlasseBestaat);
 					if(NewAanvulling)
 					{
 						db.SetReuseDbCommand(eDhDbReuseDbCommand.KLAS_BEST, CommandKlasseBestaat);
@@ -131,7 +131,7 @@ namespace DhDbData.Opdrachten.Klasse
 					// then dropped, so none stays in a failed state.
 					if(NewAanvulling)
 					{
-						DhDbOpdracht.DisposeCommand(CommandKlasseBestaat);
+						AldeRenOpdracht.DisposeCommand(CommandKlasseBestaat);
 				    }
 					db.DisposeAlleReusableDbCommands();
 					throw new DhDbException("OPDRBESTAATKLASSE_BEWERKDB_FAAL", DhDbLogSeverity.Fatal, "Uitvoering opdracht bestaat-klasse faalt",E);

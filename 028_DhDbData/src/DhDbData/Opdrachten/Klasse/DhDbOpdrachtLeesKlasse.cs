@@ -4,14 +4,14 @@ using ValleZa;
 using DorviNo;
 using DhDbData.Info;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.Klasse
 {
 	/// <summary>
 	/// Reads one class from the in-memory set only; the physical database is not queried.
 	/// </summary>
-	internal class DhDbOpdrachtLeesKlasse : DhDbOpdrachtLees
+	internal class DhDbOpdrachtLeesKlasse : AldeRenOpdrachtLees
 	{
 		private Guid id;
 		internal DhDbInfoKlasse Info;
@@ -26,9 +26,9 @@ namespace DhDbData.Opdrachten.Klasse
 			mForce = forceer;
 			mActieDbpNivo = niveau;
 			DhDbLog.LogTrace("OPDRLEESKLASSE_CTOR_ALGEMEEN",
-				DhDbOpdrachtLees.TraceLevelFysDb, 
+				AldeRenOpdrachtLees.TraceLevelFysDb, 
 				"Maak DB-opdracht:LEES-KLAS,id=" + id.ToString());
-			DhDbOpdrachtLees.TraceLevelFysDb = DhDbLogSeverity.FysDbLezen;
+			AldeRenOpdrachtLees.TraceLevelFysDb = DhDbLogSeverity.FysDbLezen;
 		}
 
 		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)

@@ -3,14 +3,14 @@ using ValleZa;
 using DorviNo;
 using DhDbData.Info;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.Klasse
 {
 	/// <summary>
 	/// Collects the in-memory classes of one type into InfoLijst, removing duplicates by Id.
 	/// </summary>
-	internal class DhDbOpdrachtLeesLijstKlasse : DhDbOpdrachtLeesLijst
+	internal class DhDbOpdrachtLeesLijstKlasse : AldeRenOpdrachtLeesLijst
 	{
 		private DhDbKlasseType klasseType;
 		private System.Collections.Generic.Dictionary<DhDbHashKeyKlasse, DhDbInfoKlasse> DHash = new System.Collections.Generic.Dictionary<DhDbHashKeyKlasse, DhDbInfoKlasse>();
@@ -25,9 +25,9 @@ namespace DhDbData.Opdrachten.Klasse
 			this.klasseType = klasseType;
 			mActieDbpNivo = 0;
 			DhDbLog.LogTrace("OPDRLEESLIJSTKLASSE_CTOR_ALGEMEEN",
-				DhDbOpdrachtLeesLijst.TraceLevelFysDb, 
+				AldeRenOpdrachtLeesLijst.TraceLevelFysDb, 
 				"Maak DB-opdracht:LELY-KLAS,par=" + klasseType.ToString());
-			DhDbOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.FysDbLezen;
+			AldeRenOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.FysDbLezen;
 		}
 
 		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)

@@ -5,7 +5,7 @@ using DorviNo;
 using ValleZa;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.Klasse
 {
@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.Klasse
 	/// Bulk-writes every class in the in-memory class-type set to the Klasse table, writing DT
 	/// classes last.
 	/// </summary>
-	internal class DhDbOpdrachtVoegAlleToeKlasse : DhDbOpdrachtVoegToe
+	internal class DhDbOpdrachtVoegAlleToeKlasse : AldeRenOpdrachtVoegToe
 	{
 		internal DhDbOpdrachtVoegAlleToeKlasse() : base()
 		{

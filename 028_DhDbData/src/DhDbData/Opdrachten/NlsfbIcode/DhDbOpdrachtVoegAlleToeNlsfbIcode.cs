@@ -5,7 +5,7 @@ using DorviNo;
 using ValleZa;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.NlsfbIcode
 {
@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 	/// Bulk-writes every object-to-classification-code link held in memory into the
 	/// RelAlgObjectNlsfb table with one reused parameterised INSERT.
 	/// </summary>
-	internal class DhDbOpdrachtVoegAlleToeNlsfbIcode : DhDbOpdrachtVoegToe
+	internal class DhDbOpdrachtVoegAlleToeNlsfbIcode : AldeRenOpdrachtVoegToe
 	{
 		internal DhDbOpdrachtVoegAlleToeNlsfbIcode() : base()
 		{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using DhDbData.Info;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 using DorviNo;
 using ValleZa;
 using DhDbData.MemoryDb;
@@ -14,7 +14,7 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 	/// Single-record INSERT of one object-to-code link. The constructor and the method both raise
 	/// an assert on every call.
 	/// </summary>
-	internal class DhDbOpdrachtVoegToeNlsfbIcode : DhDbOpdrachtVoegToe
+	internal class DhDbOpdrachtVoegToeNlsfbIcode : AldeRenOpdrachtVoegToe
 	{
 		private DhDbNlsfbIcode record;
 
@@ -27,11 +27,11 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 
 			record = o;
 			mActieDbpNivo = niveau;
-			DhDbLog.LogTrace("OPDRVOEGTOENLSFBICODE_CTOR_ALGEMEEN", DhDbOpdrachtVoegToe.TraceLevelFysDb, 
+			DhDbLog.LogTrace("OPDRVOEGTOENLSFBICODE_CTOR_ALGEMEEN", AldeRenOpdrachtVoegToe.TraceLevelFysDb, 
 				"Maak DB-opdracht:VOTO-NSFB,id=" + o.AlgObjectId.ToString() + "|" + o.NlsfbIcode.ToString());
 			// The trace level is changed only after the first trace, so the constructor trace of
 			// the first instance uses the earlier level.
-			DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.FysDbSchrijven;
+			AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.FysDbSchrijven;
 		}
 
 		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -76,12 +76,12 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 
 				// Execution goes through the shared base helper, which takes the partition of the
 				// memory manager.
-				DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager) IMemDbpManager).DBPartitie, CommandAlgObjectNlsfb);
+				AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager) IMemDbpManager).DBPartitie, CommandAlgObjectNlsfb);
 			}
 			catch(Exception E) { throw new DhDbException("OPDRVOEGTOENLSFBICODE_BEWERKDB_FAAL", DhDbLogSeverity.Fatal, "Uitvoering opdracht voegtoe-nlsfbicode faalt", E); }
 			finally
 			{
-				DhDbOpdracht.DisposeCommand(CommandAlgObjectNlsfb);
+				AldeRenOpdracht.DisposeCommand(CommandAlgObjectNlsfb);
 			}
 			UpdateCurDbNivo(DhDbFunctie.VoegToe);
 		}

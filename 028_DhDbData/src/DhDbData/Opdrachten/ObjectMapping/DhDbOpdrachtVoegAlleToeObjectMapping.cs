@@ -15,7 +15,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
   /// <summary>
   /// De DB-opdracht om alle objectmapping toe te voegen.
   /// </summary>
-  internal class DhDbOpdrachtVoegAlleToeObjectMapping : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegAlleToeObjectMapping : AldeRenOpdrachtVoegToe
   {
     /// <summary>
     /// Class constructor
@@ -96,7 +96,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(DbCmd);
+        AldeRenOpdracht.DisposeCommand(DbCmd);
       }
 
       UpdateCurDbNivo(DhDbFunctie.Geen);
@@ -248,7 +248,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(DbCmd);
+        AldeRenOpdracht.DisposeCommand(DbCmd);
       }
 
       // Passing Found and mForce lets the level update tell a found mapping from a miss.
@@ -260,7 +260,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
   /// De DB-opdracht om alle objectmapping in de DB waarvan het hoofdobject gespecificeerd is terug te geven middels een lijst 
   /// van info-objecten waarvan de inhoud overeenkomt.
   /// </summary>
-  internal class DhDbOpdrachtLeesLijstObjectMapping : DhDbOpdrachtLeesLijst
+  internal class DhDbOpdrachtLeesLijstObjectMapping : AldeRenOpdrachtLeesLijst
   {
     /// <summary>
     /// De te gebruiken criteria
@@ -291,7 +291,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
 
       mActieDbpNivo = niveau;
 
-      DhDbLog.LogTrace("OPDRLEESLIJSTOBJECTMAPPING_CTOR_ALGEMEEN", DhDbOpdrachtLeesLijst.TraceLevelFysDb, "Maak DB-opdracht:LELY-OMAP,id=" + hoofdObjectId.ToString() + "|" + hoofdEigenschapItemId.ToString() + "|" + mapObjectId.ToString());
+      DhDbLog.LogTrace("OPDRLEESLIJSTOBJECTMAPPING_CTOR_ALGEMEEN", AldeRenOpdrachtLeesLijst.TraceLevelFysDb, "Maak DB-opdracht:LELY-OMAP,id=" + hoofdObjectId.ToString() + "|" + hoofdEigenschapItemId.ToString() + "|" + mapObjectId.ToString());
       TraceLevelFysDb = DhDbLogSeverity.Detail;
     }
 
@@ -356,7 +356,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
 
         // Voer de query uit
         List<object[]> VeldenLijst =
-          DhDbOpdrachtLeesLijst.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, DbCmd, 3, -1, -1);
+          AldeRenOpdrachtLeesLijst.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, DbCmd, 3, -1, -1);
 
         for (int i = 0; i < VeldenLijst.Count; i++)
         {
@@ -390,7 +390,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(DbCmd);
+        AldeRenOpdracht.DisposeCommand(DbCmd);
       }
 
       UpdateCurDbNivo(DhDbFunctie.ObjMapLeesLijst);
@@ -484,7 +484,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
   /// <summary>
   /// De DB-opdracht om de objectmapping te verwijderen die is genoemd
   /// </summary>
-  internal class DhDbOpdrachtVerwijderObjectMapping : DhDbOpdrachtVerwijder
+  internal class DhDbOpdrachtVerwijderObjectMapping : AldeRenOpdrachtVerwijder
   {
     /// <summary>
     /// De te verwijderen objectmapping
@@ -504,7 +504,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
      
       mActieDbpNivo = niveau;
 
-      DhDbLog.LogTrace("OPDRVERWIJDEROBJECTMAPPING_CTOR_ALGEMEEN", DhDbOpdrachtVerwijder.TraceLevelFysDb, "Maak DB-opdracht:VERW-OMAP,id=" + hoofdObjectId.ToString() + "|" + hoofdEigenschapItemId.ToString() + "|" + mapObjectId.ToString());
+      DhDbLog.LogTrace("OPDRVERWIJDEROBJECTMAPPING_CTOR_ALGEMEEN", AldeRenOpdrachtVerwijder.TraceLevelFysDb, "Maak DB-opdracht:VERW-OMAP,id=" + hoofdObjectId.ToString() + "|" + hoofdEigenschapItemId.ToString() + "|" + mapObjectId.ToString());
       TraceLevelFysDb = DhDbLogSeverity.Debug;
     }
 
@@ -541,7 +541,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
         DhDbSqlBouwer.ParameterToevoegen(DbCmd, MafVeld, CrtC);
 
         // The 1 passed here is the number of rows the delete is expected to affect.
-        DhDbOpdrachtVerwijder.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, DbCmd, 1);
+        AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, DbCmd, 1);
 
       }
       catch (Exception Exc)
@@ -552,7 +552,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(DbCmd);
+        AldeRenOpdracht.DisposeCommand(DbCmd);
       }
 
       UpdateCurDbNivo(DhDbFunctie.ObjMapVerwijder);
@@ -562,7 +562,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
   /// <summary>
   /// De DB-opdracht om een objectmapping toe te voegen.
   /// </summary>
-  internal class DhDbOpdrachtVoegToeObjectMapping : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegToeObjectMapping : AldeRenOpdrachtVoegToe
   {
     /// <summary>
     /// De objectmapping die moet worden toegevoegd.
@@ -578,7 +578,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       record = o;
       mActieDbpNivo = niveau;
 
-      DhDbLog.LogTrace("OPDRVOEGTOEOBJECTMAPPING_CTOR_ALGEMEEN", DhDbOpdrachtVoegToe.TraceLevelFysDb, "Maak DB-opdracht:VOTO-OMAP,id=" + o.HoofdAlgObjectId.ToString() + "|" + o.HoofdEigenschapItemId.ToString() + "|" + o.MapAlgObjectId.ToString());
+      DhDbLog.LogTrace("OPDRVOEGTOEOBJECTMAPPING_CTOR_ALGEMEEN", AldeRenOpdrachtVoegToe.TraceLevelFysDb, "Maak DB-opdracht:VOTO-OMAP,id=" + o.HoofdAlgObjectId.ToString() + "|" + o.HoofdEigenschapItemId.ToString() + "|" + o.MapAlgObjectId.ToString());
       TraceLevelFysDb = DhDbLogSeverity.Debug;
     }
 
@@ -618,7 +618,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
         
         // This command is not stored for reuse and is always disposed in finally, whether it
         // succeeded or not.
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, DbCmd);
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, DbCmd);
       }
       catch (Exception Exc)
       {
@@ -628,7 +628,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(DbCmd);
+        AldeRenOpdracht.DisposeCommand(DbCmd);
       }
 
       UpdateCurDbNivo(DhDbFunctie.Geen);

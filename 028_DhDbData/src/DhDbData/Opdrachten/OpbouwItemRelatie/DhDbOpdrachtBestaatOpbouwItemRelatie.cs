@@ -155,7 +155,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
 
             // Parameter values are cleared before caching, so the reused command carries no ids
             // from this call.
-            DhDbOpdracht.WisParameters(dbAdo);
+            AldeRenOpdracht.WisParameters(dbAdo);
 
             // Stop het commando in de cache als het nieuw is.
             if (nieuw == true)
@@ -169,7 +169,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         {
           if (nieuw == true)
           {
-            DhDbOpdracht.DisposeCommand(dbAdo);
+            AldeRenOpdracht.DisposeCommand(dbAdo);
           }
           // On any failure all reusable commands of this database are disposed, so the next call
           // rebuilds them rather than using a command in an unknown state.

@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   // Lees opdrachten voeren geen databankopvragingen uit tijdens
   // de verwerking.
   // -------------------------------------------
-  internal class DhDbOpdrachtLeesLijstOpbouwItemRelatie : DhDbOpdrachtLeesLijst
+  internal class DhDbOpdrachtLeesLijstOpbouwItemRelatie : AldeRenOpdrachtLeesLijst
   {
     private Guid BovenObjectId;
     /// <summary>
@@ -37,7 +37,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         "Maak DB-opdracht:LELY-OIR,id=" + BovenObjectId.ToString() +
         "|" + ItemSpec.ToString() + ",Nivo=" + niveau.ToString());
       // Changes the shared static trace level for all later list-read commands.
-      DhDbOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE19;
+      AldeRenOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE19;
     }
 
     /// <summary>

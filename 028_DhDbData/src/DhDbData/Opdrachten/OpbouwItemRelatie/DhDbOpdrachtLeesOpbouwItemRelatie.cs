@@ -10,7 +10,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   // Deze databank opdracht ondersteunt het lezen van een
   // OpbouwItemRelatie-object.
   // -------------------------------------------
-  internal class DhDbOpdrachtLeesOpbouwItemRelatie : DhDbOpdrachtLees
+  internal class DhDbOpdrachtLeesOpbouwItemRelatie : AldeRenOpdrachtLees
   {
     private Guid BovenObjectId;
     private Guid OpbouwItemId;
@@ -33,7 +33,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         "|" + OpbouwItemId.ToString() + ",Force=" + forceer.ToString() +
         ",Nivo=" + niveau.ToString());
       // Changes the shared static trace level for all later read commands.
-      DhDbOpdrachtLees.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE19;
+      AldeRenOpdrachtLees.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE19;
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   // een opbouwitemrelatie-object.
   // ---------------------------------------------
   internal class DhDbOpdrachtVerwijderOpbouwItemRelatie :
-    DhDbOpdrachtVerwijder
+    AldeRenOpdrachtVerwijder
   {
     private Guid BovenAoId;
     private Guid OpbouwItemId;
@@ -27,7 +27,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       DhDbLog.LogTrace("OPDRVERWIJDEROPBITEMREL_CTOR_ALGEMEEN", TraceLevelFysDb,
         "Maak DB-opdracht:VERW-OIR,id=" + BovenAoId.ToString() + "|" +
         OpbouwItemId.ToString() + ",Nivo=" + niveau.ToString());
-      DhDbOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE18;
+      AldeRenOpdrachtVerwijder.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE18;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
@@ -103,8 +103,8 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           DhDbSqlBouwer.ParameterZettenGuid(dbAdo, ref aant, TidAdhvItemId, false, "VERW-OIR-ItemId");
         }
         // The last argument 1 is the expected number of affected rows for the delete.
-        DhDbOpdrachtVerwijder.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo, 1);
-        DhDbOpdracht.WisParameters(dbAdo);
+        AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo, 1);
+        AldeRenOpdracht.WisParameters(dbAdo);
 
         // Stop het commando in de cache als het nieuw is.
         if (nieuw == true)
@@ -118,7 +118,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       {
         if (nieuw == true)
         {
-          DhDbOpdracht.DisposeCommand(dbAdo);
+          AldeRenOpdracht.DisposeCommand(dbAdo);
         }
         // After a failure every cached command of this database is disposed, so later commands
         // rebuild theirs.

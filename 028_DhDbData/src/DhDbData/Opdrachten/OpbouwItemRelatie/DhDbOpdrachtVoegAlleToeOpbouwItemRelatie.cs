@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   // uit de MemoryDb naar de database.
   // ---------------------------------------------------------
   internal class DhDbOpdrachtVoegAlleToeOpbouwItemRelatie :
-    DhDbOpdrachtVoegToe
+    AldeRenOpdrachtVoegToe
   {
     internal DhDbOpdrachtVoegAlleToeOpbouwItemRelatie()
     {
@@ -193,12 +193,12 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(dbAdo);
+        AldeRenOpdracht.DisposeCommand(dbAdo);
         // The helper command exists only for SQLite; for other database kinds it was never
         // created.
         if (Db.IsSqliteDb == true)
         {
-          DhDbOpdracht.DisposeCommand(dbAdoH);
+          AldeRenOpdracht.DisposeCommand(dbAdoH);
         }
       }
 

@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   // een opbouwitemrelatie-object.
   // ---------------------------------------------
   internal class DhDbOpdrachtVoegToeOpbouwItemRelatie :
-    DhDbOpdrachtVoegToe
+    AldeRenOpdrachtVoegToe
   {
     private DhDbOpbouwItemRelatie Record;
 
@@ -24,7 +24,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       DhDbLog.LogTrace("OPDRVOEGTOEOPBITEMREL_CTOR_ALGEMEEN", TraceLevelFysDb,
         "Maak DB-opdracht:VOTO-OIR,id=" + o.BovenObjectId.ToString() +
         "|" + o.OpbouwItemId.ToString() + ",Nivo=" + niveau.ToString());
-      DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE18;
+      AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE18;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
@@ -114,8 +114,8 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave3) != 0);
           DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave4) != 0);
         }
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo);
-        DhDbOpdracht.WisParameters(dbAdo);
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo);
+        AldeRenOpdracht.WisParameters(dbAdo);
         // Stop het commando in de cache als het nieuw is.
         if (nieuw == true)
         {
@@ -126,7 +126,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       {
         if (nieuw == true)
         {
-          DhDbOpdracht.DisposeCommand(dbAdo);
+          AldeRenOpdracht.DisposeCommand(dbAdo);
         }
         Db.DisposeAlleReusableDbCommands();
         throw new DorviNo.DhDbException("OPDRVOEGTOEOPBITEMREL_BEWERKDB_FAAL",

@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   /// <summary>
   /// De DB-opdracht om de opbouwitemrelatie te wijzigen. 
   /// </summary>
-  internal class DhDbOpdrachtWijzigOpbouwItemRelatie : DhDbOpdrachtWijzig
+  internal class DhDbOpdrachtWijzigOpbouwItemRelatie : AldeRenOpdrachtWijzig
   {
     /// <summary>
     /// De opbouwitemrelatie die moet worden gewijzigd
@@ -34,7 +34,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
 
       // This trace uses the class-wide level before the next line lowers this instance's level to
       // Debug.
-      DhDbLog.LogTrace("OPDRWIJZIGOPBITEMREL_CTOR_ALGEMEEN", DhDbOpdrachtWijzig.TraceLevelFysDb, "Maak DB-opdracht:WYZ-OIR,id=" + o.BovenObjectId.ToString() + "|" + o.OpbouwItemId.ToString() + ",Nivo=" + niveau.ToString());
+      DhDbLog.LogTrace("OPDRWIJZIGOPBITEMREL_CTOR_ALGEMEEN", AldeRenOpdrachtWijzig.TraceLevelFysDb, "Maak DB-opdracht:WYZ-OIR,id=" + o.BovenObjectId.ToString() + "|" + o.OpbouwItemId.ToString() + ",Nivo=" + niveau.ToString());
       TraceLevelFysDb = DhDbLogSeverity.Debug;
     }
 
@@ -146,7 +146,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         }
 
         // Bewerk de database met sql.
-        DhDbOpdrachtWijzig.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, DbCmd);
+        AldeRenOpdrachtWijzig.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, DbCmd);
         // Clear the values so a stored command keeps no data from this record between runs.
         WisParameters(DbCmd);
 
@@ -163,7 +163,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         {
           // A command that was never stored is disposed here. A reused one is freed by the next
           // call.
-          DhDbOpdracht.DisposeCommand(DbCmd);
+          AldeRenOpdracht.DisposeCommand(DbCmd);
         }
 
         // De databaseopdracht is mislukt, maak alle gereserveerde DbCommand objecten vrij.

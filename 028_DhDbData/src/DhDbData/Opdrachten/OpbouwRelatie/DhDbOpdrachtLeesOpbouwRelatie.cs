@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
   /// Read command for one construction relation, identified by the triple of upper object,
   /// construction item and lower object.
   /// </summary>
-  internal class DhDbOpdrachtLeesOpbouwRelatie : DhDbOpdrachtLees
+  internal class DhDbOpdrachtLeesOpbouwRelatie : AldeRenOpdrachtLees
   {
     private Guid BovenObjectId;
     private Guid OpbouwItemId;
@@ -78,13 +78,13 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       DhDbInfoOpbouwRelatie info = new DhDbInfoOpbouwRelatie();
   
       DhDbOpbouwRelatie rec = new DhDbOpbouwRelatie();
-      rec.BovenObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[DhDbOpbouwRelatieRec.VEIDX_BOVENOBJECTID]);
-      rec.OpbouwItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[DhDbOpbouwRelatieRec.VEIDX_OPBOUWITEMID]);
-      rec.OnderBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[DhDbOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID]);
-      rec.IsDefault = DhDbDataManager.GeefBoolVeldWaarde(velden[DhDbOpbouwRelatieRec.VEIDX_ISDEFAULT],DbSoort);
+      rec.BovenObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[AldeRenOpbouwRelatieRec.VEIDX_BOVENOBJECTID]);
+      rec.OpbouwItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[AldeRenOpbouwRelatieRec.VEIDX_OPBOUWITEMID]);
+      rec.OnderBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[AldeRenOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID]);
+      rec.IsDefault = DhDbDataManager.GeefBoolVeldWaarde(velden[AldeRenOpbouwRelatieRec.VEIDX_ISDEFAULT],DbSoort);
       // The stored 16-bit value is cast to ushort, so a negative stored number comes back as a
       // large order number, e.g. -1 becomes 65535.
-      rec.VolgordeNr = (ushort)DhDbDataManager.GeefInt16VeldWaarde(velden[DhDbOpbouwRelatieRec.VEIDX_VOLGORDENR],false,0,DbSoort);
+      rec.VolgordeNr = (ushort)DhDbDataManager.GeefInt16VeldWaarde(velden[AldeRenOpbouwRelatieRec.VEIDX_VOLGORDENR],false,0,DbSoort);
       info.Record = rec;
 
       // A fresh location info starts every row read here at the default level.

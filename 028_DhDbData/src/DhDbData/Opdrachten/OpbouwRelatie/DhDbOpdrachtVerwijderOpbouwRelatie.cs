@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
   /// Delete command for one construction relation; the row is deleted first and the in-memory set
   /// is changed only when the database delete succeeds.
   /// </summary>
-  internal class DhDbOpdrachtVerwijderOpbouwRelatie : DhDbOpdrachtVerwijder
+  internal class DhDbOpdrachtVerwijderOpbouwRelatie : AldeRenOpdrachtVerwijder
   {
     private Guid BovenObjectId;
     private Guid OpbouwItemId;
@@ -44,7 +44,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
       /* Verifieer of verwijderen mag */
-      DhDbOpbouwRelatieRec rec = mdb.OpbouwRelatieSet.VerifieerVerwijderDoorUser(BovenObjectId,OpbouwItemId,OnderBouwobjectId);
+      AldeRenOpbouwRelatieRec rec = mdb.OpbouwRelatieSet.VerifieerVerwijderDoorUser(BovenObjectId,OpbouwItemId,OnderBouwobjectId);
 
       DbCommand dbc = Db.GetReuseDbCommand(eDhDbReuseDbCommand.OR_VERW);
       // No cached command means this call builds one and, on success, hands it to the cache for
@@ -82,15 +82,15 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
           int i2,i3,i4;
           if (multipartitie)
           {
-            i2=DhDbOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
-            i3=DhDbOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
-            i4=DhDbOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
+            i2=AldeRenOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
+            i3=AldeRenOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
+            i4=AldeRenOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
           }
           else
           {
-            i2=DhDbOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
-            i3=DhDbOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
-            i4=DhDbOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
+            i2=AldeRenOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
+            i3=AldeRenOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
+            i4=AldeRenOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
           }
 
           DhDbVeld v2 = tab.Velden[i2];
@@ -126,11 +126,11 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
         }
 
         // The last argument demands that exactly one row is affected.
-        DhDbOpdrachtVerwijder.BewerkDatabaseMetSql(Db,mdb.DBPartitie,dbc,1);
+        AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql(Db,mdb.DBPartitie,dbc,1);
   
         // Parameter values are cleared before the command goes back to the cache so no ids stay
         // behind in it.
-        DhDbOpdracht.WisParameters(dbc);
+        AldeRenOpdracht.WisParameters(dbc);
         if (gencmd)
         {
           Db.SetReuseDbCommand(eDhDbReuseDbCommand.OR_VERW,dbc);
@@ -140,7 +140,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       {
         if (gencmd)
         {
-          DhDbOpdracht.DisposeCommand(dbc);
+          AldeRenOpdracht.DisposeCommand(dbc);
         }
         // After any failure all cached commands are dropped, so the next command rebuilds its SQL
         // on a fresh command.

@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
   /// Writes every relation held in the in-memory set to the database in one pass, committing in
   /// batches.
   /// </summary>
-  internal class DhDbOpdrachtVoegAlleToeOpbouwRelatie : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegAlleToeOpbouwRelatie : AldeRenOpdrachtVoegToe
   {
     internal DhDbOpdrachtVoegAlleToeOpbouwRelatie()
     {
@@ -36,21 +36,21 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       int i2,i3,i4;
       if (multipartitie)
       {
-        i2=DhDbOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
-        i3=DhDbOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
-        i4=DhDbOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
+        i2=AldeRenOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
+        i3=AldeRenOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
+        i4=AldeRenOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
       }
       else
       {
-        i2=DhDbOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
-        i3=DhDbOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
-        i4=DhDbOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
+        i2=AldeRenOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
+        i3=AldeRenOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
+        i4=AldeRenOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
       }
       DhDbVeld v2 = tab.Velden[i2];
       DhDbVeld v3 = tab.Velden[i3];
       DhDbVeld v4 = tab.Velden[i4];
-      DhDbVeld v5 = tab.Velden[DhDbOpbouwRelatieRec.VEIDX_ISDEFAULT];
-      DhDbVeld v6 = tab.Velden[DhDbOpbouwRelatieRec.VEIDX_VOLGORDENR];
+      DhDbVeld v5 = tab.Velden[AldeRenOpbouwRelatieRec.VEIDX_ISDEFAULT];
+      DhDbVeld v6 = tab.Velden[AldeRenOpbouwRelatieRec.VEIDX_VOLGORDENR];
   
       List<DhDbVeld> lijst = new List<DhDbVeld>();
       lijst.Add(v2);
@@ -102,9 +102,9 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
         int nuCommit = nCommit;
 
         /* Eerst elk record opsporen in de alle records die in geheugen staan */
-        foreach(KeyValuePair<DhDbOpbouwRelatieKeyRec,DhDbOpbouwRelatieRec> kwr in mdb.OpbouwRelatieSet.DHash)
+        foreach(KeyValuePair<AldeRenOpbouwRelatieKeyRec,AldeRenOpbouwRelatieRec> kwr in mdb.OpbouwRelatieSet.DHash)
         {
-          DhDbOpbouwRelatieRec rec = kwr.Value;
+          AldeRenOpbouwRelatieRec rec = kwr.Value;
   
           /* Velden per record inwisselen */
           if (multipartitie)
@@ -180,11 +180,11 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       }
       finally
       {
-        DhDbOpdracht.DisposeCommand(dbc);
+        AldeRenOpdracht.DisposeCommand(dbc);
         // dbcsc exists only for SQLite, so it is disposed only there.
         if (Db.IsSqliteDb)
         {
-          DhDbOpdracht.DisposeCommand(dbcsc);
+          AldeRenOpdracht.DisposeCommand(dbcsc);
         }
       }
       UpdateCurDbNivo(DhDbFunctie.VoegToe);

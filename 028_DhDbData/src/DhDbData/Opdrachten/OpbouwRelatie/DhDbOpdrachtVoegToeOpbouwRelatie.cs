@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
   /// Insert command for one construction relation; the in-memory set is updated only after the
   /// database insert succeeds.
   /// </summary>
-  internal class DhDbOpdrachtVoegToeOpbouwRelatie : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegToeOpbouwRelatie : AldeRenOpdrachtVoegToe
   {
     private DhDbOpbouwRelatie Record;
 
@@ -65,22 +65,22 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
           int i2,i3,i4;
           if (multipartitie)
           {
-            i2=DhDbOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
-            i3=DhDbOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
-            i4=DhDbOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
+            i2=AldeRenOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
+            i3=AldeRenOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
+            i4=AldeRenOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
           }
           else
           {
-            i2=DhDbOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
-            i3=DhDbOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
-            i4=DhDbOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
+            i2=AldeRenOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
+            i3=AldeRenOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
+            i4=AldeRenOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
           }
 
           DhDbVeld v2 = tab.Velden[i2];
           DhDbVeld v3 = tab.Velden[i3];
           DhDbVeld v4 = tab.Velden[i4];
-          DhDbVeld v5 = tab.Velden[DhDbOpbouwRelatieRec.VEIDX_ISDEFAULT];
-          DhDbVeld v6 = tab.Velden[DhDbOpbouwRelatieRec.VEIDX_VOLGORDENR];
+          DhDbVeld v5 = tab.Velden[AldeRenOpbouwRelatieRec.VEIDX_ISDEFAULT];
+          DhDbVeld v6 = tab.Velden[AldeRenOpbouwRelatieRec.VEIDX_VOLGORDENR];
     
           string s;
   
@@ -121,10 +121,10 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
           DhDbSqlBouwer.ParameterZetten(dbc,ref idx,Record.VolgordeNr);
         }
 
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(Db,mdb.DBPartitie,dbc);
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(Db,mdb.DBPartitie,dbc);
   
         // Values are cleared before caching so no stale ids stay in the reused command.
-        DhDbOpdracht.WisParameters(dbc);
+        AldeRenOpdracht.WisParameters(dbc);
         if (gencmd)
         {
           Db.SetReuseDbCommand(eDhDbReuseDbCommand.OR_VOTO,dbc);
@@ -134,7 +134,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       {
         if (gencmd)
         {
-          DhDbOpdracht.DisposeCommand(dbc);
+          AldeRenOpdracht.DisposeCommand(dbc);
         }
         // After any failure all cached commands are dropped, so the next call builds fresh ones.
         Db.DisposeAlleReusableDbCommands();

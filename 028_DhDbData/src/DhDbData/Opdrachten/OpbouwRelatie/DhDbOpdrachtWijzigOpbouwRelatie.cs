@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
   /// Update command that changes only the default flag and order number of an existing relation;
   /// its key ids stay the same.
   /// </summary>
-  internal class DhDbOpdrachtWijzigOpbouwRelatie : DhDbOpdrachtWijzig
+  internal class DhDbOpdrachtWijzigOpbouwRelatie : AldeRenOpdrachtWijzig
   {
     private DhDbOpbouwRelatie Record;
 
@@ -37,7 +37,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
       /* Verifieer of wijzigen mag */
-      DhDbOpbouwRelatieRec rec = mdb.OpbouwRelatieSet.VerifieerWijzigDoorUser(Record);
+      AldeRenOpbouwRelatieRec rec = mdb.OpbouwRelatieSet.VerifieerWijzigDoorUser(Record);
 
       DbCommand dbc = Db.GetReuseDbCommand(eDhDbReuseDbCommand.OR_WIJZ);
       bool gencmd = (dbc==null);
@@ -72,22 +72,22 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
           int i2,i3,i4;
           if (multipartitie)
           {
-            i2=DhDbOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
-            i3=DhDbOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
-            i4=DhDbOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
+            i2=AldeRenOpbouwRelatieRec.VEIDX_PARTBOVENOBJECTID;
+            i3=AldeRenOpbouwRelatieRec.VEIDX_PARTOPBOUWITEMID;
+            i4=AldeRenOpbouwRelatieRec.VEIDX_PARTONDERBOUWOBJECTID;
           }
           else
           {
-            i2=DhDbOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
-            i3=DhDbOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
-            i4=DhDbOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
+            i2=AldeRenOpbouwRelatieRec.VEIDX_BOVENOBJECTID;
+            i3=AldeRenOpbouwRelatieRec.VEIDX_OPBOUWITEMID;
+            i4=AldeRenOpbouwRelatieRec.VEIDX_ONDERBOUWOBJECTID;
           }
 
           DhDbVeld v2 = tab.Velden[i2];
           DhDbVeld v3 = tab.Velden[i3];
           DhDbVeld v4 = tab.Velden[i4];
-          DhDbVeld v5 = tab.Velden[DhDbOpbouwRelatieRec.VEIDX_ISDEFAULT];
-          DhDbVeld v6 = tab.Velden[DhDbOpbouwRelatieRec.VEIDX_VOLGORDENR];
+          DhDbVeld v5 = tab.Velden[AldeRenOpbouwRelatieRec.VEIDX_ISDEFAULT];
+          DhDbVeld v6 = tab.Velden[AldeRenOpbouwRelatieRec.VEIDX_VOLGORDENR];
     
           string s;
   
@@ -119,9 +119,9 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
           DhDbSqlBouwer.ParameterZettenGuid(dbc,ref idx,tidOnderBouwObj,false,"WIJZ-OR-OnderId");
         }
 
-        DhDbOpdrachtWijzig.BewerkDatabaseMetSql(Db,mdb.DBPartitie,dbc);
+        AldeRenOpdrachtWijzig.BewerkDatabaseMetSql(Db,mdb.DBPartitie,dbc);
   
-        DhDbOpdracht.WisParameters(dbc);
+        AldeRenOpdracht.WisParameters(dbc);
         if (gencmd)
         {
           Db.SetReuseDbCommand(eDhDbReuseDbCommand.OR_WIJZ,dbc);
@@ -131,7 +131,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
       {
         if (gencmd)
         {
-          DhDbOpdracht.DisposeCommand(dbc);
+          AldeRenOpdracht.DisposeCommand(dbc);
         }
         // After any failure all cached commands are dropped so none is left in an unknown state.
         Db.DisposeAlleReusableDbCommands();

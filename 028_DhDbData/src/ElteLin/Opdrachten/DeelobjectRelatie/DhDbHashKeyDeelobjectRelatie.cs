@@ -1,10 +1,10 @@
-using ElteLin.Info;
+using DhDbData.Info;
 using LorsaLin;
 
 
 
 
-namespace ElteLin.Opdrachten.DeelobjectRelatie
+namespace DhDbData.Opdrachten.DeelobjectRelatie
 {
    #region ================================================================ HASHKEY VOOR DEELOBJECTRELATIES
 

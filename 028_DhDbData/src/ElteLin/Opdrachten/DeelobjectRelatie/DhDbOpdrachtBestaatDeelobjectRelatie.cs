@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 using LorsaLin;
 
 
 
 
-namespace ElteLin.Opdrachten.DeelobjectRelatie
+namespace DhDbData.Opdrachten.DeelobjectRelatie
 {
    #region ================================================================ BESTAAT-DEELOBJECTRELATIE IN MEMORY-DB/FYSIEKE DB
 
@@ -71,7 +71,7 @@ namespace ElteLin.Opdrachten.DeelobjectRelatie
          {
             bool IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
 
-            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
             DbCommand Command = Db.GetReuseDbCommand(eDhDbReuseDbCommand.DOR_BEST);
             bool MaakCommand = (Command == null);
@@ -105,7 +105,7 @@ namespace ElteLin.Opdrachten.DeelobjectRelatie
                {
                   if (MaakCommand)
                   {
-                     DhDbTabel Tabel = ElteLinManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
+                     DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
                      int idk_BoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.DOR_BOUWOBJECT_ID :
                                                          (int)eDhDbColumnID.DOR_ADHV_BOUWOBJECT_ID;
                      int idk_DoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.DOR_DEELOBJECT_ID :
@@ -124,9 +124,9 @@ namespace ElteLin.Opdrachten.DeelobjectRelatie
                      Command = Db.CreateDbCommand();
                      Command.CommandText = Sql;
 
-                     object BoObj = ElteLinManager.GuidToObject(BoTid, false, "BEST-DOR-BoId");
-                     object ItemObj = ElteLinManager.GuidToObject(DeelobjectItemId, false, "BEST-DOR-ItemId");
-                     object DoObj = ElteLinManager.GuidToObject(DoTid, false, "BEST-DOR-DoId");
+                     object BoObj = DhDbDataManager.GuidToObject(BoTid, false, "BEST-DOR-BoId");
+                     object ItemObj = DhDbDataManager.GuidToObject(DeelobjectItemId, false, "BEST-DOR-ItemId");
+                     object DoObj = DhDbDataManager.GuidToObject(DoTid, false, "BEST-DOR-DoId");
                      DhDbSqlBouwer.ParameterToevoegen(Command, Veld_BoId, BoObj);
                      DhDbSqlBouwer.ParameterToevoegen(Command, Veld_ItemId, ItemObj);
                      DhDbSqlBouwer.ParameterToevoegen(Command, Veld_DoId, DoObj);

@@ -4,12 +4,12 @@ using System.Data.Common;
 using System.Data.SqlServerCe;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 
 
 
 
-namespace ElteLin.Opdrachten.DeelobjectRelatie
+namespace DhDbData.Opdrachten.DeelobjectRelatie
 {
    #region ================================================================ VOEGALLETOE-DEELOBJECTRELATIE NAAR FYSIEKE DB
 
@@ -17,7 +17,7 @@ namespace ElteLin.Opdrachten.DeelobjectRelatie
    /// Writes every part-object relation from the memory store to the DOR table in one pass,
    /// regardless of level.
    /// </summary>
-   internal class DhDbOpdrachtVoegAlleToeDeelobjectRelatie : DhDbOpdrachtVoegToe
+   internal class DhDbOpdrachtVoegAlleToeDeelobjectRelatie : AldeRenOpdrachtVoegToe
    {
       internal DhDbOpdrachtVoegAlleToeDeelobjectRelatie()
       {
@@ -57,9 +57,9 @@ namespace ElteLin.Opdrachten.DeelobjectRelatie
       {
          bool IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
 
-         ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
-         DhDbTabel             Tabel = ElteLinManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
+         DhDbTabel             Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
          int idk_BoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.DOR_BOUWOBJECT_ID :
                                              (int)eDhDbColumnID.DOR_ADHV_BOUWOBJECT_ID;
          int idk_DoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.DOR_DEELOBJECT_ID :
@@ -209,7 +209,7 @@ namespace ElteLin.Opdrachten.DeelobjectRelatie
       {
          bool IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
 
-         DhDbTabel Tabel = ElteLinManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
+         DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
          string SetNaam = Tabel.Naam;
 
          SqlCeCommand Command = null;

@@ -2,10 +2,10 @@ using System;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
 
 	/// <summary>
@@ -13,11 +13,11 @@ namespace ElteLin.Opdrachten.Eigenschap
 	/// </summary>
 	internal class AldeRenHashKeyEigenschap
 	{
-		internal AldeRenInfoEigenschap Info;
+		internal DhDbInfoEigenschap Info;
 
 		private Int32 hashCode;
 
-		internal AldeRenHashKeyEigenschap(AldeRenInfoEigenschap info)
+		internal AldeRenHashKeyEigenschap(DhDbInfoEigenschap info)
 		{
 			Info = info;
 
@@ -76,7 +76,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 	///   |l=D|t=E_OwGGT|n=HSD
 	///   |l=D|t=E_OwAfhKse|n=HSD
 	///</summary>
-	internal class AldeRenOpdrachtBestaatEigenschap : AldeRenOpdrachtBestaat
+	internal class AldeRenOpdrachtBestaatEigenschap : DhDbOpdrachtBestaat
 	{
 		/// <summary>
 		/// When InFysiekeDb is true the memory lookup is skipped and the check goes straight to
@@ -86,7 +86,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 		private Guid EigenschapItemId;
 		private bool InFysiekeDb;
 		
-		internal AldeRenLocatieInfo Info = new AldeRenLocatieInfo();
+		internal DhDbLocatieInfo Info = new DhDbLocatieInfo();
 
 		internal AldeRenOpdrachtBestaatEigenschap(Guid objectId, Guid eigenschapItemId, bool forceer, bool InFysiekeDb, byte niveau)
 		{
@@ -96,17 +96,17 @@ namespace ElteLin.Opdrachten.Eigenschap
 			mActieDbpNivo = niveau;
 		    this.InFysiekeDb = InFysiekeDb;
 
-            AldeRenLog.LogTrace("OPDRBESTAATEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, 
+            DhDbLog.LogTrace("OPDRBESTAATEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, 
 			                 $"{"Maak DB-opdracht:"}BEST-EIG,Id={objectId}|{eigenschapItemId},Force={forceer},Nivo={niveau},InFDB={InFysiekeDb}");
-			TraceLevelFysDb = AldeRenLogSeverity.Opdrachten;
+			TraceLevelFysDb = DhDbLogSeverity.Opdrachten;
 		}
 
-		internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+		internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
 		{
-			AldeRenLog.LogAssert(Db != null, "OPDRBESTAATEIGENSCHAP_BEWERKDB_DBISNULL");
-			AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATEIGENSCHAP_BEWERKDB_MEMDBISNULL");
+			DhDbLog.LogAssert(Db != null, "OPDRBESTAATEIGENSCHAP_BEWERKDB_DBISNULL");
+			DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATEIGENSCHAP_BEWERKDB_MEMDBISNULL");
 
-		    var dbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+		    var dbpManager = (DhDbMemDbpManager)IMemDbpManager;
 		    bool resultaat = false;
             
 		    bool gevonden = false;
@@ -131,8 +131,8 @@ namespace ElteLin.Opdrachten.Eigenschap
             if (!gevonden)
             {
                 bool multiPartitieDb = dbpManager.IsMultiPartitieDb;
-                ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);				
-				var cmd = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.EIG_BEST);
+                DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);				
+				var cmd = Db.GetReuseDbCommand(eDhDbReuseDbCommand.EIG_BEST);
 
 
 				// Indien reuse commando niet aanwezig dan base query 
@@ -174,33 +174,33 @@ namespace ElteLin.Opdrachten.Eigenschap
 							int suffIndex = multiPartitieDb?2:0;
 							int eigenIndex = multiPartitieDb?3:1;
 						    
-							var tabel = ElteLinManager.DataModel().Tabellen[6];  //Tabel Eigenschap
+							var tabel = DhDbDataManager.DataModel().Tabellen[6];  //Tabel Eigenschap
 							var veldAoId = tabel.Velden[suffIndex];
 							var veldEigenschapItemId = tabel.Velden[eigenIndex];
 
-                            var veldenLijst = new System.Collections.Generic.List<AldeRenVeld>();
+                            var veldenLijst = new System.Collections.Generic.List<DhDbVeld>();
 							veldenLijst.Add(veldAoId);
 							veldenLijst.Add(veldEigenschapItemId);
 
 							
 							string query = "SELECT COUNT (*) FROM " + tabel.Naam +
-							               " WHERE " + AldeRenSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
+							               " WHERE " + DhDbSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
 
 							cmd = Db.CreateDbCommand();
 							cmd.CommandText = query;
 
-							object aoId = ElteLinManager.GuidToObject(dbAoId, false, "BEST-EIG-AoId");
-							object item = ElteLinManager.GuidToObject(dbItemId, false, "BEST-EIG-ItemId");
-							AldeRenSqlBouwer.ParameterToevoegen(cmd, veldAoId, aoId);
-							AldeRenSqlBouwer.ParameterToevoegen(cmd, veldEigenschapItemId, item);
+							object aoId = DhDbDataManager.GuidToObject(dbAoId, false, "BEST-EIG-AoId");
+							object item = DhDbDataManager.GuidToObject(dbItemId, false, "BEST-EIG-ItemId");
+							DhDbSqlBouwer.ParameterToevoegen(cmd, veldAoId, aoId);
+							DhDbSqlBouwer.ParameterToevoegen(cmd, veldEigenschapItemId, item);
 						}
 						else
 						{
 							// A cached command already holds its query and parameters. Only the
 							// values are set, by position, starting at veldIndex 0, in the order
 							// of the object id and then the item id.
-							AldeRenSqlBouwer.ParameterZettenGuid(cmd, ref veldIndex, dbAoId, false, "BEST-AO-AoId");
-							AldeRenSqlBouwer.ParameterZettenGuid(cmd, ref veldIndex, dbItemId, false, "BEST-AO-ItemId");
+							DhDbSqlBouwer.ParameterZettenGuid(cmd, ref veldIndex, dbAoId, false, "BEST-AO-AoId");
+							DhDbSqlBouwer.ParameterZettenGuid(cmd, ref veldIndex, dbItemId, false, "BEST-AO-ItemId");
 						}
 
 						resultaat = BewerkDatabaseMetSql(Db, dbpManager.DBPartitie, cmd) > 0;
@@ -212,7 +212,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 						AldeRenOpdracht.WisParameters(cmd);
 						if (reuse)
 						{
-							Db.SetReuseDbCommand(eAldeRenReuseDbCommand.EIG_BEST, cmd);
+							Db.SetReuseDbCommand(eDhDbReuseDbCommand.EIG_BEST, cmd);
 						}
 					}
 				}
@@ -223,13 +223,13 @@ namespace ElteLin.Opdrachten.Eigenschap
 					// because it stays cached.
 					if (reuse) AldeRenOpdracht.DisposeCommand(cmd);
 					Db.DisposeAlleReusableDbCommands();
-					throw new AldeRenException("OPDRBESTAATEIGENSCHAP_BEWERKDB_FAAL", AldeRenLogSeverity.Ernstig,
+					throw new DhDbException("OPDRBESTAATEIGENSCHAP_BEWERKDB_FAAL", DhDbLogSeverity.Ernstig,
 						"Uitvoering opdracht bestaat-eigenschap faalt", ex);
 				}
 			}
 
 			// Also reached when the multi-partition lookup failed, with resultaat false.
-			UpdateCurDbNivo(resultaat, mForce, AldeRenFunctie.BestaatPerSleutel);
+			UpdateCurDbNivo(resultaat, mForce, DhDbFunctie.BestaatPerSleutel);
 		}
 	}
 }

@@ -4,7 +4,7 @@ using System.Data.Common;
 using DorviNo;
 using ValleZa;
 
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
    /// <summary>
    /// Reads the single property for one object/item pair, from memory when that is complete,
@@ -17,7 +17,7 @@ namespace ElteLin.Opdrachten.Eigenschap
       private Guid AlgObjectId;
       private Guid EigenschapItemId;
 
-      internal Info.AldeRenInfoEigenschap Info;
+      internal Info.DhDbInfoEigenschap Info;
 
       #endregion Attributen
 
@@ -30,29 +30,29 @@ namespace ElteLin.Opdrachten.Eigenschap
          EigenschapItemId = eigenschapItemId;
          mForce = forceer;
          mActieDbpNivo = niveau;
-         AldeRenLog.LogTrace("OPDRLEESEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:LEES-EIG" +
+         DhDbLog.LogTrace("OPDRLEESEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:LEES-EIG" +
             ",id=" + objectId.ToString() + "|" + eigenschapItemId.ToString() +
             ",Force=" + forceer.ToString() + ",Nivo=" + niveau.ToString());
-         TraceLevelFysDb = AldeRenLogSeverity.Info;
+         TraceLevelFysDb = DhDbLogSeverity.Info;
       }
 
       #endregion Constructors
 
       #region Methoden
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase Db, MemoryDb.IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase Db, MemoryDb.IDhDbMemDbpManager IMemDbpManager)
       {
-         AldeRenLog.LogAssert(Db != null, "OPDRLEESEIGENSCHAP_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRLEESEIGENSCHAP_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(Db != null, "OPDRLEESEIGENSCHAP_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESEIGENSCHAP_BEWERKDB_MEMDBISNULL");
 
          bool gevonden = false;
-         MemoryDb.AldeRenMemDbpManager MemDbpManager = (MemoryDb.AldeRenMemDbpManager)IMemDbpManager;
+         MemoryDb.DhDbMemDbpManager MemDbpManager = (MemoryDb.DhDbMemDbpManager)IMemDbpManager;
 
          // Meteen gevonden als hij al volledig in het geheugen staat.
          bool compleet;
          // On the memory path, "complete" with a null result means the property does not exist;
          // the database is not asked.
-         Info.AldeRenInfoEigenschap infoEig =
+         Info.DhDbInfoEigenschap infoEig =
             MemDbpManager.EigenschapSet.LeesDoorUser(AlgObjectId, EigenschapItemId, out compleet);
          if (compleet)
          {
@@ -72,8 +72,8 @@ namespace ElteLin.Opdrachten.Eigenschap
          {
             bool heeftMultiPartitie = MemDbpManager.IsMultiPartitieDb;
 
-            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
-            AldeRenKluis2Manager.eElteLinbaseSoort dbSoort = Db.DbSoort;
+            DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            DhDbKluis2Manager.eDhDbDatabaseSoort dbSoort = Db.DbSoort;
 
             // Both flags are true because the query selects EIG.*, so all columns are present at
             // their fixed indexes.
@@ -81,7 +81,7 @@ namespace ElteLin.Opdrachten.Eigenschap
             const bool INCLUSIEF_MEETFLEXDATA = true;
             byte kolommen = (heeftMultiPartitie) ?  (byte)14 :
                                                          (byte)14;
-            DbCommand dbCommand = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.EIG_LEES);
+            DbCommand dbCommand = Db.GetReuseDbCommand(eDhDbReuseDbCommand.EIG_LEES);
             bool newcommand = (dbCommand == null);
             try
             {
@@ -112,33 +112,33 @@ namespace ElteLin.Opdrachten.Eigenschap
                   // De zwaarste operatie, de data uit de database halen.
                   if (newcommand)
                   {
-                     AldeRenTabel tab = (AldeRenTabel)ElteLinManager.DataModel().Tabellen[(int)ElteLinModel.eAldeRenTabelId.Eigenschap];
+                     DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
                      int aoFidIdx = (heeftMultiPartitie) ? 2
                                                                : 0;
                      int itemFidIdx = (heeftMultiPartitie) ? 3
                                                                 : 1;
-                     AldeRenVeld vAlgObjectFkFid = (AldeRenVeld)tab.Velden[aoFidIdx];
-                     AldeRenVeld vItemFkFid = (AldeRenVeld)tab.Velden[itemFidIdx];
-                     List<AldeRenVeld> veldlijst = new List<AldeRenVeld>();
+                     DhDbVeld vAlgObjectFkFid = (DhDbVeld)tab.Velden[aoFidIdx];
+                     DhDbVeld vItemFkFid = (DhDbVeld)tab.Velden[itemFidIdx];
+                     List<DhDbVeld> veldlijst = new List<DhDbVeld>();
                      veldlijst.Add(vAlgObjectFkFid);
                      veldlijst.Add(vItemFkFid);
                      // EIG.* gives the full column order, including the partition columns when the
                      // table has them.
                      string veldenOpsomming = "EIG.*";
                      string sql = "SELECT " + veldenOpsomming + " FROM " + tab.Naam + " AS EIG WHERE " +
-                        AldeRenSqlBouwer.MaakVeldenOpsomming(veldlijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
+                        DhDbSqlBouwer.MaakVeldenOpsomming(veldlijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
                      dbCommand = Db.CreateDbCommand();
                      dbCommand.CommandText = sql;
-                     object algObjectFkFid = ElteLinManager.GuidToObject(tecAlgObjectId, false, "LEES-EIG-AoId");
-                     object itemFkFid = ElteLinManager.GuidToObject(tecEigenschapItemId, false, "LEES-EIG-ItemId");
-                     AldeRenSqlBouwer.ParameterToevoegen(dbCommand, vAlgObjectFkFid, algObjectFkFid);
-                     AldeRenSqlBouwer.ParameterToevoegen(dbCommand, vItemFkFid, itemFkFid);
+                     object algObjectFkFid = DhDbDataManager.GuidToObject(tecAlgObjectId, false, "LEES-EIG-AoId");
+                     object itemFkFid = DhDbDataManager.GuidToObject(tecEigenschapItemId, false, "LEES-EIG-ItemId");
+                     DhDbSqlBouwer.ParameterToevoegen(dbCommand, vAlgObjectFkFid, algObjectFkFid);
+                     DhDbSqlBouwer.ParameterToevoegen(dbCommand, vItemFkFid, itemFkFid);
                   }
                   else
                   {
                      int parmIdx = 0;
-                     AldeRenSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecAlgObjectId, false, "LEES-EIG-AoId");
-                     AldeRenSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecEigenschapItemId, false, "LEES-EIG-ItemId");
+                     DhDbSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecAlgObjectId, false, "LEES-EIG-AoId");
+                     DhDbSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecEigenschapItemId, false, "LEES-EIG-ItemId");
                   }
 
                   // The 1, 1 limits ask for a single row; only the first row is used.
@@ -163,7 +163,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 
                   AldeRenOpdracht.WisParameters(dbCommand); // Voor het geval we de prepared query van de ReuseCollectie hebben
                   if (newcommand)
-                     Db.SetReuseDbCommand(eAldeRenReuseDbCommand.EIG_LEES, dbCommand);
+                     Db.SetReuseDbCommand(eDhDbReuseDbCommand.EIG_LEES, dbCommand);
                }
             }
             catch (Exception e)
@@ -172,13 +172,13 @@ namespace ElteLin.Opdrachten.Eigenschap
                   AldeRenOpdracht.DisposeCommand(dbCommand);
                Db.DisposeAlleReusableDbCommands();
                string melding = "Uitvoering opdracht lees-eigenschap faalt";
-               throw new DorviNo.AldeRenException("OPDRLEESEIGENSCHAP_BEWERKDB_FAAL",
-                  AldeRenLogSeverity.Fault, melding, e);
+               throw new DorviNo.DhDbException("OPDRLEESEIGENSCHAP_BEWERKDB_FAAL",
+                  DhDbLogSeverity.Fault, melding, e);
             }
          }
 
          // gevonden and mForce go to the level update, so a miss is recorded as well.
-         UpdateCurDbNivo(gevonden, mForce, AldeRenFunctie.LeesEigenschap);
+         UpdateCurDbNivo(gevonden, mForce, DhDbFunctie.LeesEigenschap);
       }
 
       /// <summary>
@@ -186,19 +186,19 @@ namespace ElteLin.Opdrachten.Eigenschap
       /// 9 the range, 10 flex, 11 measured flex, 12 classifications, 13 the note. Each absent flex
       /// column shifts the later indexes down by one.
       /// </summary>
-      internal static Info.AldeRenInfoEigenschap VeldenArrayNaarInfoObject(object[] Velden,
+      internal static Info.DhDbInfoEigenschap VeldenArrayNaarInfoObject(object[] Velden,
          bool InclusiefFlexData, bool InclusiefMeetFlexData, bool MaakFidUitTid,
-         MemoryDb.AldeRenMemDbpManager MemDbpManager, AldeRenKluis2Manager.eElteLinbaseSoort DbSoort)
+         MemoryDb.DhDbMemDbpManager MemDbpManager, DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort)
       {
-         AldeRenLog.LogAssert(Velden != null, "OPDRLEESEIGENSCHAP_VA2IO_VELDENISNULL");
+         DhDbLog.LogAssert(Velden != null, "OPDRLEESEIGENSCHAP_VA2IO_VELDENISNULL");
 
-         ElteLin.Info.AldeRenInfoEigenschap infoEig = new Info.AldeRenInfoEigenschap();
+         DhDbData.Info.DhDbInfoEigenschap infoEig = new Info.DhDbInfoEigenschap();
 
-         AldeRenEigenschap rec = new AldeRenEigenschap();
+         DhDbEigenschap rec = new DhDbEigenschap();
          try
          {
-            Guid algObjectFkFid = ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
-            Guid itemFkFid = ElteLinManager.GeefGuidVeldWaarde(Velden[1]);
+            Guid algObjectFkFid = DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
+            Guid itemFkFid = DhDbDataManager.GeefGuidVeldWaarde(Velden[1]);
 
             if (MaakFidUitTid && MemDbpManager.IsMultiPartitieDb)
             {
@@ -211,18 +211,18 @@ namespace ElteLin.Opdrachten.Eigenschap
                rec.EigenschapItemId = itemFkFid;
             }
 
-            rec.Waarde = ElteLinManager.GeefStringVeldWaarde(Velden[2], true);
+            rec.Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[2], true);
             // A null value is replaced by a fixed placeholder, so Waarde is never null.
             if (rec.Waarde == null)
                rec.Waarde = "<geen waarde>";
 
-            rec.EigVlaggen = AldeRenEigenschap.HaalVlaggenUitDbVelden(Velden, DbSoort);
-            rec.Bereik = ElteLinManager.GeefStringVeldWaarde(Velden[9], false);
+            rec.EigVlaggen = DhDbEigenschap.HaalVlaggenUitDbVelden(Velden, DbSoort);
+            rec.Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[9], false);
 
             int offset;
             if (InclusiefFlexData)
             {
-               rec.FlexData = ElteLinManager.GeefStringVeldWaarde(Velden[10], false);
+               rec.FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[10], false);
                offset = 0;
             }
             else
@@ -235,7 +235,7 @@ namespace ElteLin.Opdrachten.Eigenschap
             // index 10 and the note from 11.
             if (InclusiefMeetFlexData)
             {
-               rec.MeetFlexData = ElteLinManager.GeefStringVeldWaarde(
+               rec.MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(
                   Velden[11 - offset], false);
             }
             else
@@ -244,25 +244,25 @@ namespace ElteLin.Opdrachten.Eigenschap
                offset += 1;
             }
 
-            rec.Classificaties = ElteLinManager.GeefByteArrayVeldWaarde(
+            rec.Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(
                Velden[12 - offset]);
 
-            string tc = ElteLinManager.GeefStringVeldWaarde(
+            string tc = DhDbDataManager.GeefStringVeldWaarde(
                Velden[13 - offset], true);
             rec.Toelichting = tc;
 
             // Validation runs inside the try, so a failure is wrapped together with the record
             // keys.
-            AldeRenEigenschap.ValideerClassificaties(rec.Classificaties);
+            DhDbEigenschap.ValideerClassificaties(rec.Classificaties);
          }
          catch (Exception e)
          {
-            throw new AldeRenException("OPDRLEESEIGENSCHAP_VA2IO_VULERR", AldeRenLogSeverity.ProgError,
+            throw new DhDbException("OPDRLEESEIGENSCHAP_VA2IO_VULERR", DhDbLogSeverity.ProgError,
                "Aanmaken Eigenschap faalt: [" + rec.AlgObjectId.ToString() + "][" + rec.EigenschapItemId.ToString() + "]", e);
          }
 
          infoEig.Record = rec;
-         infoEig.LocatieInfo = new AldeRenLocatieInfo();
+         infoEig.LocatieInfo = new DhDbLocatieInfo();
 
          return infoEig;
       }

@@ -4,11 +4,11 @@ using System.Data.Common;
 using System.Text;
 using DorviNo;
 using ValleZa;
-using ElteLin;
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
    /// <summary>
    /// Reads every property matching an object id and/or an item id, where the wildcard guid on
@@ -23,8 +23,8 @@ namespace ElteLin.Opdrachten.Eigenschap
       /// Keyed per object/item pair, so a record found twice (memory set and database, or two
       /// levels) is kept only once.
       /// </summary>
-      private Dictionary<AldeRenHashKeyEigenschap, AldeRenInfoEigenschap> DHash =
-         new Dictionary<AldeRenHashKeyEigenschap, AldeRenInfoEigenschap>();
+      private Dictionary<AldeRenHashKeyEigenschap, DhDbInfoEigenschap> DHash =
+         new Dictionary<AldeRenHashKeyEigenschap, DhDbInfoEigenschap>();
 
       private bool AlleenZoekbareEigs;
       private bool InclusiefFlexData;
@@ -32,7 +32,7 @@ namespace ElteLin.Opdrachten.Eigenschap
       private Guid AlgObjectId;
       private Guid EigenschapItemId;
 
-      internal List<AldeRenInfoEigenschap> InfoLijst;
+      internal List<DhDbInfoEigenschap> InfoLijst;
 
       #endregion Attributen
 
@@ -46,13 +46,13 @@ namespace ElteLin.Opdrachten.Eigenschap
          AlleenZoekbareEigs = alleenZoekbareEigs;
          InclusiefFlexData = inclusiefFlexData;
          mActieDbpNivo = niveau;
-         AldeRenLog.LogTrace("OPDRLEESLIJSTEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:LELY-EIG" +
+         DhDbLog.LogTrace("OPDRLEESLIJSTEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:LELY-EIG" +
                ",id=" + algObjectId.ToString() + "|" + eigenschapItemId.ToString() +
                ",ZkBr=" + alleenZoekbareEigs.ToString() + ",InclFlex=" + inclusiefFlexData.ToString() +
                ",Nivo=" + niveau.ToString());
          // Only commands made after this one trace at the level set here; this constructor's own
          // trace uses the value from before.
-         TraceLevelFysDb = AldeRenLogSeverity.Info;
+         TraceLevelFysDb = DhDbLogSeverity.Info;
       }
 
       #endregion Constructors
@@ -63,25 +63,25 @@ namespace ElteLin.Opdrachten.Eigenschap
       {
          // InfoLijst is rebuilt from DHash on every call; its order follows the dictionary, not
          // the database.
-         InfoLijst = new List<AldeRenInfoEigenschap>(DHash.Count);
-         foreach (KeyValuePair<AldeRenHashKeyEigenschap, AldeRenInfoEigenschap> kvp in DHash)
+         InfoLijst = new List<DhDbInfoEigenschap>(DHash.Count);
+         foreach (KeyValuePair<AldeRenHashKeyEigenschap, DhDbInfoEigenschap> kvp in DHash)
          {
-            AldeRenInfoEigenschap infoEig = kvp.Value;
+            DhDbInfoEigenschap infoEig = kvp.Value;
             InfoLijst.Add(infoEig);
          }
       }
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase Db, MemoryDb.IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase Db, MemoryDb.IDhDbMemDbpManager IMemDbpManager)
       {
-         AldeRenLog.LogAssert(Db != null, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(Db != null, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_MEMDBISNULL");
 
-         AldeRenMemDbpManager MemDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+         DhDbMemDbpManager MemDbpManager = (DhDbMemDbpManager)IMemDbpManager;
 
          // Als we een complete lijst van eigenschappen van een item hebben worden deze vanuit de Set geretourneerd.
          bool complete;
          // When the memory set holds the complete list, the database is not touched at all.
-         List<AldeRenInfoEigenschap> infoLijst = MemDbpManager.EigenschapSet.LeesLijstDoorUser(AlgObjectId, EigenschapItemId,
+         List<DhDbInfoEigenschap> infoLijst = MemDbpManager.EigenschapSet.LeesLijstDoorUser(AlgObjectId, EigenschapItemId,
             AlleenZoekbareEigs, InclusiefFlexData, out complete);
          if (complete)
          {
@@ -92,12 +92,12 @@ namespace ElteLin.Opdrachten.Eigenschap
          {
             // Filtering on searchable properties is only supported on the in-memory path; the SQL
             // below never filters on it.
-            AldeRenLog.LogAssert(AlleenZoekbareEigs == false, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_ALLNZKBR");
+            DhDbLog.LogAssert(AlleenZoekbareEigs == false, "OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_ALLNZKBR");
 
             bool heeftMultiPartitie = MemDbpManager.IsMultiPartitieDb;
 
-            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
-            AldeRenKluis2Manager.eElteLinbaseSoort dbSoort = Db.DbSoort;
+            DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            DhDbKluis2Manager.eDhDbDatabaseSoort dbSoort = Db.DbSoort;
 
             // Both branches give 14 columns; the number of excluded columns is subtracted below,
             // for example 14 - 1 = 13 without flex data.
@@ -115,7 +115,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 
             // Each wildcard/flex combination has its own reusable command, because the WHERE
             // clause and the column list differ per combination.
-            eAldeRenReuseDbCommand reuseDbCommand = BepaalReuseDbCommand();
+            eDhDbReuseDbCommand reuseDbCommand = BepaalReuseDbCommand();
             DbCommand command = Db.GetReuseDbCommand(reuseDbCommand);
             bool newcommand = (command == null);
             try
@@ -125,7 +125,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                // In a partitioned database the stored keys are translated ids (Tid), not the
                // caller's guids; a wildcard is passed on unchanged.
                Guid tecAlgObjectId, tecItemId = Guid.Empty;
-               if (heeftMultiPartitie && AlgObjectId != ElteLinManager.WildCardGuid)
+               if (heeftMultiPartitie && AlgObjectId != DhDbDataManager.WildCardGuid)
                {
                   tecAlgObjectId = MemDbpManager.AlgObjectSet.GetTidAdhvId(AlgObjectId, out ok);
                }
@@ -136,7 +136,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                // rather than failing.
                if (ok)
                {
-                  if (heeftMultiPartitie && EigenschapItemId != ElteLinManager.WildCardGuid)
+                  if (heeftMultiPartitie && EigenschapItemId != DhDbDataManager.WildCardGuid)
                   {
                      tecItemId = MemDbpManager.ItemSet.GetTidAdhvId(EigenschapItemId, out ok);
                   }
@@ -150,30 +150,30 @@ namespace ElteLin.Opdrachten.Eigenschap
                   List<object[]> vellijst;
                   if (newcommand)
                   {
-                     AldeRenTabel tab = (AldeRenTabel)ElteLinManager.DataModel().Tabellen[(int)ElteLinModel.eAldeRenTabelId.Eigenschap];
+                     DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
                      // A partitioned table has two extra leading columns, so the key fields move
                      // from indexes 0 and 1 to 2 and 3.
                      int aoFidIdx = (heeftMultiPartitie) ? 2
                                                                : 0;
                      int itemIdIdx = (heeftMultiPartitie) ? 3
                                                                 : 1;
-                     AldeRenVeld vAlgObjectFkFid = (AldeRenVeld)tab.Velden[aoFidIdx];
-                     AldeRenVeld vItemId = (AldeRenVeld)tab.Velden[itemIdIdx];
+                     DhDbVeld vAlgObjectFkFid = (DhDbVeld)tab.Velden[aoFidIdx];
+                     DhDbVeld vItemId = (DhDbVeld)tab.Velden[itemIdIdx];
 
                      string sql = MaakQuery(vAlgObjectFkFid, vItemId);
                      command = Db.CreateDbCommand();
                      command.CommandText = sql;
                      // Parameters are added in the same order as the WHERE terms in MaakQuery; the
                      // reuse branch sets them by position, so both orders must stay equal.
-                     if (AlgObjectId != ElteLinManager.WildCardGuid)
+                     if (AlgObjectId != DhDbDataManager.WildCardGuid)
                      {
-                        object algObjectFkFid = ElteLinManager.GuidToObject(tecAlgObjectId, false, "LELY-EIG-AoId");
-                        AldeRenSqlBouwer.ParameterToevoegen(command, vAlgObjectFkFid, algObjectFkFid);
+                        object algObjectFkFid = DhDbDataManager.GuidToObject(tecAlgObjectId, false, "LELY-EIG-AoId");
+                        DhDbSqlBouwer.ParameterToevoegen(command, vAlgObjectFkFid, algObjectFkFid);
                      }
-                     if (EigenschapItemId != ElteLinManager.WildCardGuid)
+                     if (EigenschapItemId != DhDbDataManager.WildCardGuid)
                      {
-                        object itemFid = ElteLinManager.GuidToObject(tecItemId, false, "LELY-EIG-ItemId");
-                        AldeRenSqlBouwer.ParameterToevoegen(command, vItemId, itemFid);
+                        object itemFid = DhDbDataManager.GuidToObject(tecItemId, false, "LELY-EIG-ItemId");
+                        DhDbSqlBouwer.ParameterToevoegen(command, vItemId, itemFid);
                      }
 
                   }
@@ -182,13 +182,13 @@ namespace ElteLin.Opdrachten.Eigenschap
                      // A reused command already has its parameters; only their values are
                      // replaced, in order by position.
                      int parmIdx = 0;
-                     if (AlgObjectId != ElteLinManager.WildCardGuid)
+                     if (AlgObjectId != DhDbDataManager.WildCardGuid)
                      {
-                        AldeRenSqlBouwer.ParameterZettenGuid(command, ref parmIdx, tecAlgObjectId, false, "LELY-EIG-AoId");
+                        DhDbSqlBouwer.ParameterZettenGuid(command, ref parmIdx, tecAlgObjectId, false, "LELY-EIG-AoId");
                      }
-                     if (EigenschapItemId != ElteLinManager.WildCardGuid)
+                     if (EigenschapItemId != DhDbDataManager.WildCardGuid)
                      {
-                        AldeRenSqlBouwer.ParameterZettenGuid(command, ref parmIdx, tecItemId, false, "LELY-EIG-ItId");
+                        DhDbSqlBouwer.ParameterZettenGuid(command, ref parmIdx, tecItemId, false, "LELY-EIG-ItId");
                      }
                   }
 
@@ -197,7 +197,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 
                   for (int i = 0; i < vellijst.Count; i++)
                   {
-                     AldeRenInfoEigenschap infoEig = AldeRenOpdrachtLeesEigenschap.VeldenArrayNaarInfoObject(
+                     DhDbInfoEigenschap infoEig = AldeRenOpdrachtLeesEigenschap.VeldenArrayNaarInfoObject(
                         vellijst[i], InclusiefFlexData, behZoekbareEigsInDelivDb,
                         true, MemDbpManager, dbSoort);
                      MergeRecordErBij(infoEig);
@@ -218,51 +218,51 @@ namespace ElteLin.Opdrachten.Eigenschap
                   AldeRenOpdracht.DisposeCommand(command);
                Db.DisposeAlleReusableDbCommands();
                string melding = "Uitvoering opdracht leeslijst-eigenschap faalt";
-               throw new AldeRenException("OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_FAAL",
-                  AldeRenLogSeverity.Fault, melding, e);
+               throw new DhDbException("OPDRLEESLIJSTEIGENSCHAP_BEWERKDB_FAAL",
+                  DhDbLogSeverity.Fault, melding, e);
             }
          }
 
          // Runs on both the memory path and the database path.
-         UpdateCurDbNivo(AldeRenFunctie.LeesLijstEigenschap);
+         UpdateCurDbNivo(DhDbFunctie.LeesLijstEigenschap);
       }
 
       /// <summary>
       /// Picks the reuse slot from the two wildcards and the flex flag; eight slots in all.
       /// </summary>
-      private eAldeRenReuseDbCommand BepaalReuseDbCommand()
+      private eDhDbReuseDbCommand BepaalReuseDbCommand()
       {
-         eAldeRenReuseDbCommand reuseCommand;
-         if (AlgObjectId == ElteLinManager.WildCardGuid)
+         eDhDbReuseDbCommand reuseCommand;
+         if (AlgObjectId == DhDbDataManager.WildCardGuid)
          {
             //Alle AlgObjecten
-            if (EigenschapItemId == ElteLinManager.WildCardGuid)
+            if (EigenschapItemId == DhDbDataManager.WildCardGuid)
             {
                //EIG-LELY is allemaal wildcard: Most Generic
                reuseCommand = (InclusiefFlexData) ?
-                  eAldeRenReuseDbCommand.EIG_LELY_QUATANO_FLDT :
-                  eAldeRenReuseDbCommand.EIG_LELY_QUATANO;
+                  eDhDbReuseDbCommand.EIG_LELY_QUATANO_FLDT :
+                  eDhDbReuseDbCommand.EIG_LELY_QUATANO;
             }
             else
             {
                //Where alle vd Eig van het Item
                reuseCommand = (InclusiefFlexData) ?
-                  eAldeRenReuseDbCommand.EIG_LELY_IT_FLDT : eAldeRenReuseDbCommand.EIG_LELY_IT;
+                  eDhDbReuseDbCommand.EIG_LELY_IT_FLDT : eDhDbReuseDbCommand.EIG_LELY_IT;
             }
          }
          else
          {
-            if (EigenschapItemId == ElteLinManager.WildCardGuid)
+            if (EigenschapItemId == DhDbDataManager.WildCardGuid)
             {
                //Where alle vd Eig van het AlgObject
                reuseCommand = (InclusiefFlexData) ?
-                  eAldeRenReuseDbCommand.EIG_LELY_AO_FLDT : eAldeRenReuseDbCommand.EIG_LELY_AO;
+                  eDhDbReuseDbCommand.EIG_LELY_AO_FLDT : eDhDbReuseDbCommand.EIG_LELY_AO;
             }
             else
             {
                //Where alleen de ene Eig van het AlgObject en het Item
                reuseCommand = (InclusiefFlexData) ?
-                  eAldeRenReuseDbCommand.EIG_LELY_AO_IT_FLDT : eAldeRenReuseDbCommand.EIG_LELY_AO_IT;
+                  eDhDbReuseDbCommand.EIG_LELY_AO_IT_FLDT : eDhDbReuseDbCommand.EIG_LELY_AO_IT;
             }
          }
          return reuseCommand;
@@ -272,13 +272,13 @@ namespace ElteLin.Opdrachten.Eigenschap
       /// Record wordt alleen toegevoegd als het niet al in this.DHash zit
       /// </summary>
       /// <param name="InfoEig"></param>
-      private void MergeRecordErBij(AldeRenInfoEigenschap InfoEig)
+      private void MergeRecordErBij(DhDbInfoEigenschap InfoEig)
       {
          // A record already in the dictionary wins, and the new copy is dropped; the location info
          // is updated on whichever one is kept.
          AldeRenHashKeyEigenschap HashKey = new AldeRenHashKeyEigenschap(InfoEig);
 
-         AldeRenInfoEigenschap InfoIs;
+         DhDbInfoEigenschap InfoIs;
          DHash.TryGetValue(HashKey, out InfoIs);
          if (InfoIs == null)
          {
@@ -293,9 +293,9 @@ namespace ElteLin.Opdrachten.Eigenschap
          InfoEig.LocatieInfo.UpdateLocatieInfo(mCurDbpNivo, mActieDbpNivo, true);
       }
 
-      private string MaakQuery(AldeRenVeld KeyAoVeld, AldeRenVeld KeyItemVeld)
+      private string MaakQuery(DhDbVeld KeyAoVeld, DhDbVeld KeyItemVeld)
       {
-         AldeRenTabel tab = (AldeRenTabel)ElteLinManager.DataModel().Tabellen[(int)ElteLinModel.eAldeRenTabelId.Eigenschap];
+         DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
          string veldenOpsomming;
          bool behZoekbareEigsInDelivDb = true;
          if (InclusiefFlexData && behZoekbareEigsInDelivDb)
@@ -305,21 +305,21 @@ namespace ElteLin.Opdrachten.Eigenschap
          }
          else
          {
-            AldeRenVeld vWaarde = tab.Velden[2];
-            AldeRenVeld vVeld3 = tab.Velden[3];
-            AldeRenVeld vVeld4 = tab.Velden[4];
-            AldeRenVeld vVeld5 = tab.Velden[5];
-            AldeRenVeld vVeld6 = tab.Velden[6];
-            AldeRenVeld vVeld7 = tab.Velden[7];
-            AldeRenVeld vVeld8 = tab.Velden[8];
-            AldeRenVeld vBereikText = tab.Velden[9];
-            AldeRenVeld vFlexData = tab.Velden[10];
-            AldeRenVeld vMeetFlex = tab.Velden[11];
-            AldeRenVeld vClassificaties = tab.Velden[12];
-            AldeRenVeld vToelichting = tab.Velden[13];
+            DhDbVeld vWaarde = tab.Velden[2];
+            DhDbVeld vVeld3 = tab.Velden[3];
+            DhDbVeld vVeld4 = tab.Velden[4];
+            DhDbVeld vVeld5 = tab.Velden[5];
+            DhDbVeld vVeld6 = tab.Velden[6];
+            DhDbVeld vVeld7 = tab.Velden[7];
+            DhDbVeld vVeld8 = tab.Velden[8];
+            DhDbVeld vBereikText = tab.Velden[9];
+            DhDbVeld vFlexData = tab.Velden[10];
+            DhDbVeld vMeetFlex = tab.Velden[11];
+            DhDbVeld vClassificaties = tab.Velden[12];
+            DhDbVeld vToelichting = tab.Velden[13];
             // The column order must match the fixed indexes read in VeldenArrayNaarInfoObject,
             // which steps one slot back for each skipped flex column.
-            List<AldeRenVeld> vlist = new List<AldeRenVeld>();
+            List<DhDbVeld> vlist = new List<DhDbVeld>();
             // Key-Velden vooraan voor strikte volgorde
             vlist.Add(KeyAoVeld);
             vlist.Add(KeyItemVeld);
@@ -337,17 +337,17 @@ namespace ElteLin.Opdrachten.Eigenschap
                vlist.Add(vMeetFlex);
             vlist.Add(vClassificaties);
             vlist.Add(vToelichting);
-            veldenOpsomming = AldeRenSqlBouwer.MaakVeldenOpsomming(vlist, VeldenOpsomming.KommaGescheiden);
+            veldenOpsomming = DhDbSqlBouwer.MaakVeldenOpsomming(vlist, VeldenOpsomming.KommaGescheiden);
          }
 
          // Both wildcards give a SELECT with no WHERE clause, which returns the whole table.
          StringBuilder SqlBuilder = new StringBuilder("SELECT " + veldenOpsomming + " FROM [" + tab.Naam + "]");
 
          StringBuilder sbWhere = new StringBuilder();
-         if (AlgObjectId != ElteLinManager.WildCardGuid)
+         if (AlgObjectId != DhDbDataManager.WildCardGuid)
             sbWhere.Append(KeyAoVeld.Naam + "=@" + KeyAoVeld.Naam);
 
-         if (EigenschapItemId != ElteLinManager.WildCardGuid)
+         if (EigenschapItemId != DhDbDataManager.WildCardGuid)
          {
             if (sbWhere.Length != 0)
                sbWhere.Append(" AND ");

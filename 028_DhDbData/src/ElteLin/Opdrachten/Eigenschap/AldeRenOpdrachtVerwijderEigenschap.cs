@@ -4,7 +4,7 @@ using System.Data.Common;
 using DorviNo;
 using ValleZa;
 
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
    /// <summary>
    /// Deletes one property from the database and then from the memory set.
@@ -25,31 +25,31 @@ namespace ElteLin.Opdrachten.Eigenschap
          this.AlgObjectId = AlgObjectId;
          this.EigenschapItemId = EigenschapItemId;
          mActieDbpNivo = niveau;
-         AldeRenLog.LogTrace("OPDRVERWIJDEREIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:VERW-EIG" +
+         DhDbLog.LogTrace("OPDRVERWIJDEREIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:VERW-EIG" +
             ",id=" + AlgObjectId.ToString() + "|" + EigenschapItemId.ToString() + ",Nivo=" + niveau.ToString());
-         TraceLevelFysDb = AldeRenLogSeverity.Notice;
+         TraceLevelFysDb = DhDbLogSeverity.Notice;
       }
 
       #endregion Constructors
 
       #region Methoden
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase Db, MemoryDb.IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase Db, MemoryDb.IDhDbMemDbpManager IMemDbpManager)
       {
-         AldeRenLog.LogAssert(Db != null, "OPDRVERWIJDEREIGENSCHAP_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDEREIGENSCHAP_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(Db != null, "OPDRVERWIJDEREIGENSCHAP_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDEREIGENSCHAP_BEWERKDB_MEMDBISNULL");
 
-         MemoryDb.AldeRenMemDbpManager MemDbpManager = (MemoryDb.AldeRenMemDbpManager)IMemDbpManager;
+         MemoryDb.DhDbMemDbpManager MemDbpManager = (MemoryDb.DhDbMemDbpManager)IMemDbpManager;
          bool heeftMultiPartitie = MemDbpManager.IsMultiPartitieDb;
 
-         ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
          // Returns null when the record is not in memory, for example on a forced delete; the
          // database delete still runs.
-         MemoryDb.AldeRenEigenschapRec memEigenschapRec = MemDbpManager.EigenschapSet.VerifieerVerwijderDoorUser(
+         MemoryDb.DhDbEigenschapRec memEigenschapRec = MemDbpManager.EigenschapSet.VerifieerVerwijderDoorUser(
             AlgObjectId, EigenschapItemId, false);
 
-         DbCommand dbCommand = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.EIG_VERW);
+         DbCommand dbCommand = Db.GetReuseDbCommand(eDhDbReuseDbCommand.EIG_VERW);
          bool newcommand = (dbCommand == null);
          try
          {
@@ -69,9 +69,9 @@ namespace ElteLin.Opdrachten.Eigenschap
                }
                else
                {
-                  ElteLin.MemoryDb.AldeRenAlgObjectRec algObjectRec = (MemoryDb.AldeRenAlgObjectRec)memEigenschapRec.QHoortBijAlgObject.QHead.Data;
+                  DhDbData.MemoryDb.DhDbAlgObjectRec algObjectRec = (MemoryDb.DhDbAlgObjectRec)memEigenschapRec.QHoortBijAlgObject.QHead.Data;
                   tecAlgObjectId = algObjectRec.Tid;
-                  ElteLin.MemoryDb.AldeRenItemRec ir = (MemoryDb.AldeRenItemRec)memEigenschapRec.QHoortBijItem.QHead.Data;
+                  DhDbData.MemoryDb.DhDbItemRec ir = (MemoryDb.DhDbItemRec)memEigenschapRec.QHoortBijItem.QHead.Data;
                   tecItemId = ir.Tid;
                }
             }
@@ -87,39 +87,39 @@ namespace ElteLin.Opdrachten.Eigenschap
             {
                if (newcommand)
                {
-                  AldeRenTabel tab = (AldeRenTabel)ElteLinManager.DataModel().Tabellen[(int)ElteLinModel.eAldeRenTabelId.Eigenschap];
+                  DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
                   int aoFidIdx = (heeftMultiPartitie) ? 2
                                                             : 0;
                   int itFidIdx = (heeftMultiPartitie) ? 3
                                                             : 1;
-                  AldeRenVeld vAlgObjectFkFid = (AldeRenVeld)tab.Velden[aoFidIdx];
-                  AldeRenVeld vItemFkFid = (AldeRenVeld)tab.Velden[itFidIdx];
+                  DhDbVeld vAlgObjectFkFid = (DhDbVeld)tab.Velden[aoFidIdx];
+                  DhDbVeld vItemFkFid = (DhDbVeld)tab.Velden[itFidIdx];
 
-                  List<AldeRenVeld> vlist = new List<AldeRenVeld>();
+                  List<DhDbVeld> vlist = new List<DhDbVeld>();
                   vlist.Add(vAlgObjectFkFid);
                   vlist.Add(vItemFkFid);
                   string sql = "DELETE FROM " + tab.Naam + " WHERE " +
-                     AldeRenSqlBouwer.MaakVeldenOpsomming(vlist, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
+                     DhDbSqlBouwer.MaakVeldenOpsomming(vlist, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
 
                   dbCommand = Db.CreateDbCommand();
                   dbCommand.CommandText = sql;
-                  object algObjectFkFid = ElteLinManager.GuidToObject(tecAlgObjectId, false, "VERW-EIG-AoId");
-                  object itemFkFid = ElteLinManager.GuidToObject(tecItemId, false, "VERW-EIG-ItemId");
-                  AldeRenSqlBouwer.ParameterToevoegen(dbCommand, vAlgObjectFkFid, algObjectFkFid);
-                  AldeRenSqlBouwer.ParameterToevoegen(dbCommand, vItemFkFid, itemFkFid);
+                  object algObjectFkFid = DhDbDataManager.GuidToObject(tecAlgObjectId, false, "VERW-EIG-AoId");
+                  object itemFkFid = DhDbDataManager.GuidToObject(tecItemId, false, "VERW-EIG-ItemId");
+                  DhDbSqlBouwer.ParameterToevoegen(dbCommand, vAlgObjectFkFid, algObjectFkFid);
+                  DhDbSqlBouwer.ParameterToevoegen(dbCommand, vItemFkFid, itemFkFid);
                }
                else
                {
                   int parmIdx = 0;
-                  AldeRenSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecAlgObjectId, false, "VERW-EIG-AoId");
-                  AldeRenSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecItemId, false, "VERW-EIG-ItId");
+                  DhDbSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecAlgObjectId, false, "VERW-EIG-AoId");
+                  DhDbSqlBouwer.ParameterZettenGuid(dbCommand, ref parmIdx, tecItemId, false, "VERW-EIG-ItId");
                }
 
                // The 1 is passed as the expected number of affected rows.
                AldeRenOpdrachtVerwijder.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbCommand, 1);
                AldeRenOpdracht.WisParameters(dbCommand); // Voor het geval we de prepared query van de ReuseCollectie hebben
                if (newcommand)
-                  Db.SetReuseDbCommand(eAldeRenReuseDbCommand.EIG_VERW, dbCommand);
+                  Db.SetReuseDbCommand(eDhDbReuseDbCommand.EIG_VERW, dbCommand);
             }
          }
          catch (Exception e)
@@ -128,8 +128,8 @@ namespace ElteLin.Opdrachten.Eigenschap
                AldeRenOpdracht.DisposeCommand(dbCommand);
             Db.DisposeAlleReusableDbCommands();
             string melding = "Uitvoering opdracht verwijder-eigenschap faalt";
-            throw new DorviNo.AldeRenException("OPDRVERWIJDEREIGENSCHAP_BEWERKDB_FAAL",
-               AldeRenLogSeverity.Fault, melding, e);
+            throw new DorviNo.DhDbException("OPDRVERWIJDEREIGENSCHAP_BEWERKDB_FAAL",
+               DhDbLogSeverity.Fault, melding, e);
          }
 
          // Memory is updated only after the database delete, so an exception leaves the memory
@@ -137,7 +137,7 @@ namespace ElteLin.Opdrachten.Eigenschap
          if (memEigenschapRec != null)
             MemDbpManager.EigenschapSet.VerwijderDoorUser(memEigenschapRec);
 
-         UpdateCurDbNivo(AldeRenFunctie.VerwijderEigenschap);
+         UpdateCurDbNivo(DhDbFunctie.VerwijderEigenschap);
       }
 
       #endregion Methoden

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 using LorsaLin;
 
 
 
 
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
    #region ================================================================ WIJZIG-EIGENSCHAP IN MEMORY-DB/FYSIEKE DB
 
@@ -17,7 +17,7 @@ namespace ElteLin.Opdrachten.Eigenschap
    /// Changes one property value: first in the physical database, then in the in-memory store, so
    /// the memory store only changes after the database update has succeeded.
    /// </summary>
-   internal class DhDbOpdrachtWijzigEigenschap : DhDbOpdrachtWijzig
+   internal class DhDbOpdrachtWijzigEigenschap : AldeRenOpdrachtWijzig
    {
       private DhDbEigenschap Record;
 
@@ -29,7 +29,7 @@ namespace ElteLin.Opdrachten.Eigenschap
          Record = o;
          mActieDbpNivo = niveau;
          DhDbLog.LogTrace("OPDRWIJZIGEIGENSCHAP_CTOR_ALGEMEEN",
-                          DhDbOpdrachtWijzig.TraceLevelFysDb,
+                          AldeRenOpdrachtWijzig.TraceLevelFysDb,
                           "Maak DB-opdracht:WYZ-EIG," + "id=" + o.AlgObjectId.ToString() + "|" +
                                                         o.EigenschapItemId.ToString() + "," +
                                                         "Nivo=" + niveau.ToString());
@@ -47,7 +47,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 
          bool IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
 
-         ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
          // Runs before any database work; the record it returns (null when none exists) decides
          // below where the Tid values come from and is handed back to the memory store afterwards.
@@ -174,7 +174,7 @@ namespace ElteLin.Opdrachten.Eigenschap
          Command.Parameters.Clear();
 
          string SoortWaarde, WaardeAlfa, WaardeKommaGescheiden, WaardeKeuzelijst;
-         DhDbOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
+         AldeRenOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
                                                              out WaardeKommaGescheiden, out WaardeKeuzelijst);
 
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[0], SoortWaarde);
@@ -192,9 +192,9 @@ namespace ElteLin.Opdrachten.Eigenschap
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[9], WaardeKeuzelijst);
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[10], Record.Classificaties);
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[11], Record.Toelichting);
-         object KeyAoObj = ElteLinManager.GuidToObject(KeyAoGuid, false, "WIJZ-EIG-AoId");
+         object KeyAoObj = DhDbDataManager.GuidToObject(KeyAoGuid, false, "WIJZ-EIG-AoId");
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[12], KeyAoObj);
-         object KeyItemObj = ElteLinManager.GuidToObject(KeyItemGuid, false, "WIJZ-EIG-ItemId");
+         object KeyItemObj = DhDbDataManager.GuidToObject(KeyItemGuid, false, "WIJZ-EIG-ItemId");
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[13], KeyItemObj);
       }
 
@@ -208,7 +208,7 @@ namespace ElteLin.Opdrachten.Eigenschap
       internal static void ParameteriseerDbCommandoMetHergebruik(DhDbEigenschap Record, Guid KeyAoGuid, Guid KeyItemGuid, DbCommand Command)
       {
          string SoortWaarde, WaardeAlfa, WaardeKommaGescheiden, WaardeKeuzelijst;
-         DhDbOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
+         AldeRenOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
                                                              out WaardeKommaGescheiden, out WaardeKeuzelijst);
 
          int iParam = 0;
@@ -237,7 +237,7 @@ namespace ElteLin.Opdrachten.Eigenschap
       /// </summary>
       internal static List<DhDbVeld> MaakGeparameteriseerdeDbCommando(DbCommand Command, bool IsMultiPartitieDb)
       {
-         DhDbTabel Tabel = ElteLinManager.DataModel().Tabellen[(int)eDhDbTabelID.EIG];
+         DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelID.EIG];
          // A multi-partition database filters on the ADHV key columns, which hold the Tid values
          // found by the caller.
          int idk_AoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.EIG_ALG_OBJECT_ID :

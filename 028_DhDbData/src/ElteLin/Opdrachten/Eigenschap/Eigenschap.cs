@@ -1,13 +1,13 @@
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 
 // Namespace declaration
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
     #region AldeRenOpdrachtVoegAlleToeEigenschap
 
@@ -29,12 +29,12 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// parameterised-insert path. The current DB level is updated only when the chosen path
         /// finishes without throwing.
         /// </summary>
-        internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+        internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
         {
-            AldeRenLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDB_START", AldeRenLogSeverity.Sev16, "Start alle Eigenschappen naar DB schrijven");
-            AldeRenLog.LogAssert(Db != null, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDB_DBISNULL");
-            AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDB_MEMDBISNULL");
-            AldeRenMemDbpManager MemDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+            DhDbLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDB_START", DhDbLogSeverity.Sev16, "Start alle Eigenschappen naar DB schrijven");
+            DhDbLog.LogAssert(Db != null, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDB_DBISNULL");
+            DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDB_MEMDBISNULL");
+            DhDbMemDbpManager MemDbpManager = (DhDbMemDbpManager)IMemDbpManager;
 
             // SSCE-bug:
             // 21-7-2010 Oplossing voor het probleem dat insert met SqlServerCE veel tijd kost
@@ -48,21 +48,21 @@ namespace ElteLin.Opdrachten.Eigenschap
                 this.BewerkDatabaseNormaal(Db, MemDbpManager);
             }
             // Tenslotte: Zet huidige DB-nivo
-            this.UpdateCurDbNivo(AldeRenFunctie.VoegToe);
+            this.UpdateCurDbNivo(DhDbFunctie.VoegToe);
         }
 
         /// <summary>
         /// Schrijf werkversie van AldeRenEigenschap-records naar bron-db
         /// </summary>
         /// <param name="Db"></param>
-        private void BewerkDatabaseNormaal(AldeRenKluisDatabase Db, AldeRenMemDbpManager MemDbpManager)
+        private void BewerkDatabaseNormaal(DhDbKluisDatabase Db, DhDbMemDbpManager MemDbpManager)
         {
             // This writes every property in the memory store with a single reused insert command.
             // SQL Server Compact and SQLite get transactions that are committed in batches.
             bool IsMultiPartitieDb;
             IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
-            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
-            AldeRenTabel Tabel_Eigenschap = ElteLinManager.DataModel().Tabellen[6];
+            DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            DhDbTabel Tabel_Eigenschap = DhDbDataManager.DataModel().Tabellen[6];
             int OffsetAoOfDvhtId, OffsetItemOfDvhtId;
             // The key columns depend on the partition mode: fields 2 and 3 in a multi-partition
             // database, fields 0 and 1 otherwise. Fields 4 to 15 are shared by both modes.
@@ -76,25 +76,25 @@ namespace ElteLin.Opdrachten.Eigenschap
                 OffsetAoOfDvhtId = 0;
                 OffsetItemOfDvhtId = 1;
             }
-            AldeRenVeld Veld_AlgObjectId = Tabel_Eigenschap.Velden[OffsetAoOfDvhtId];
-            AldeRenVeld Veld_ItemId = Tabel_Eigenschap.Velden[OffsetItemOfDvhtId];
-            AldeRenVeld Veld_Id2 = Tabel_Eigenschap.Velden[4];
-            AldeRenVeld Veld_DvhtId = Tabel_Eigenschap.Velden[5];
-            AldeRenVeld Veld_Zoekbaar = Tabel_Eigenschap.Velden[6];
-            AldeRenVeld Veld_Tlo = Tabel_Eigenschap.Velden[7];
-            AldeRenVeld Veld_Locked = Tabel_Eigenschap.Velden[8];
-            AldeRenVeld Veld_Bereik = Tabel_Eigenschap.Velden[9];
-            AldeRenVeld Veld_FlexData = Tabel_Eigenschap.Velden[10];
-            AldeRenVeld Veld_MeetFlexData = Tabel_Eigenschap.Velden[11];
-            AldeRenVeld Veld_Dalet = Tabel_Eigenschap.Velden[12];
-            AldeRenVeld Veld_GelezenUitDv = Tabel_Eigenschap.Velden[13];
-            AldeRenVeld Veld_Classificaties = Tabel_Eigenschap.Velden[14];
-            AldeRenVeld Veld_Toelichting = Tabel_Eigenschap.Velden[15];
+            DhDbVeld Veld_AlgObjectId = Tabel_Eigenschap.Velden[OffsetAoOfDvhtId];
+            DhDbVeld Veld_ItemId = Tabel_Eigenschap.Velden[OffsetItemOfDvhtId];
+            DhDbVeld Veld_Id2 = Tabel_Eigenschap.Velden[4];
+            DhDbVeld Veld_DvhtId = Tabel_Eigenschap.Velden[5];
+            DhDbVeld Veld_Zoekbaar = Tabel_Eigenschap.Velden[6];
+            DhDbVeld Veld_Tlo = Tabel_Eigenschap.Velden[7];
+            DhDbVeld Veld_Locked = Tabel_Eigenschap.Velden[8];
+            DhDbVeld Veld_Bereik = Tabel_Eigenschap.Velden[9];
+            DhDbVeld Veld_FlexData = Tabel_Eigenschap.Velden[10];
+            DhDbVeld Veld_MeetFlexData = Tabel_Eigenschap.Velden[11];
+            DhDbVeld Veld_Dalet = Tabel_Eigenschap.Velden[12];
+            DhDbVeld Veld_GelezenUitDv = Tabel_Eigenschap.Velden[13];
+            DhDbVeld Veld_Classificaties = Tabel_Eigenschap.Velden[14];
+            DhDbVeld Veld_Toelichting = Tabel_Eigenschap.Velden[15];
 
             // The order of this list sets both the column order in the INSERT and the parameter
             // positions 0 to 13 that are filled in the loop. It must stay in step with the
             // ParameterToevoegen calls below.
-            List<AldeRenVeld> VeldenVoorCommand = new List<AldeRenVeld>();
+            List<DhDbVeld> VeldenVoorCommand = new List<DhDbVeld>();
             VeldenVoorCommand.Add(Veld_AlgObjectId);
             VeldenVoorCommand.Add(Veld_ItemId);
             VeldenVoorCommand.Add(Veld_Id2);
@@ -112,8 +112,8 @@ namespace ElteLin.Opdrachten.Eigenschap
 
             // Constructie SQL-commando voor toevoegen 
             String SqlCommand = "INSERT INTO [" + Tabel_Eigenschap.Naam + "] (" +
-                AldeRenSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommand, VeldenOpsomming.KommaGescheiden) + ") VALUES (" +
-                AldeRenSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommand, VeldenOpsomming.KommaGescheidenParameter) + ")";
+                DhDbSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommand, VeldenOpsomming.KommaGescheiden) + ") VALUES (" +
+                DhDbSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommand, VeldenOpsomming.KommaGescheidenParameter) + ")";
 
             DbCommand Command = null;
             DbCommand CommandTransctieControle = null;
@@ -131,7 +131,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                     if (AldeRenOpdrachtVoegToe.GEBRUIK_TRANSACTIES_BIJ_VOEGALLETOE_VOOR_SQLSERVERCE == true)
                     {
                         // BeginTransactie doet als er een lopende transactie is een Commit
-                        Db.BeginTransactie(eAldeRenTransactieContext.VoegAlleToe, eAldeRenTransactieConditie.SqlServerCE, Command);
+                        Db.BeginTransactie(eDhDbTransactieContext.VoegAlleToe, eDhDbTransactieConditie.SqlServerCE, Command);
                     }
                 }
                 else if(Db.IsSqliteDb == true)
@@ -146,20 +146,20 @@ namespace ElteLin.Opdrachten.Eigenschap
                 Command.CommandText = SqlCommand;
 
                 // DbParameters toevoegen
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_AlgObjectId);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_ItemId);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Id2);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_DvhtId);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Zoekbaar);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Tlo);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Locked);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Bereik);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_FlexData);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_MeetFlexData);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Dalet);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_GelezenUitDv);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Classificaties);
-                AldeRenSqlBouwer.ParameterToevoegen(Command, Veld_Toelichting);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_AlgObjectId);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_ItemId);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Id2);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_DvhtId);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Zoekbaar);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Tlo);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Locked);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Bereik);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_FlexData);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_MeetFlexData);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Dalet);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_GelezenUitDv);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Classificaties);
+                DhDbSqlBouwer.ParameterToevoegen(Command, Veld_Toelichting);
 
                 int AantGevonden = 0;
                 int AantInserts = 0;
@@ -168,15 +168,15 @@ namespace ElteLin.Opdrachten.Eigenschap
 
                 // Every record in the in-memory set is written; the progress counter and the batch
                 // boundaries below both count these iterations.
-                foreach (KeyValuePair<iAldeRenEigenschapKeyRec, AldeRenEigenschapRec> Entry in MemDbpManager.EigenschapSet.DHash)
+                foreach (KeyValuePair<iDhDbEigenschapKeyRec, DhDbEigenschapRec> Entry in MemDbpManager.EigenschapSet.DHash)
                 {
-                    AldeRenEigenschapRec EigRec = Entry.Value;
+                    DhDbEigenschapRec EigRec = Entry.Value;
 
                     // Each property is taken to hang under exactly one general object and one
                     // item; QHead.Data of each back-reference gives the owning record whose key
                     // goes into the row.
-                    AldeRenAlgObjectRec AoRec = (AldeRenAlgObjectRec)EigRec.QHoortBijAlgObject.QHead.Data;
-                    AldeRenItemRec ItemRec = (AldeRenItemRec)EigRec.QHoortBijItem.QHead.Data;
+                    DhDbAlgObjectRec AoRec = (DhDbAlgObjectRec)EigRec.QHoortBijAlgObject.QHead.Data;
+                    DhDbItemRec ItemRec = (DhDbItemRec)EigRec.QHoortBijItem.QHead.Data;
 
                     // De zoekbaarheid van eigenschap wordt afgeleid niet vrije keuze, maar van het Algobject/knijpfilterbouwobject
                     // 22-1-2010: zie methode onder
@@ -275,10 +275,10 @@ namespace ElteLin.Opdrachten.Eigenschap
                         {
                             if (AldeRenOpdrachtVoegToe.GEBRUIK_TRANSACTIES_BIJ_VOEGALLETOE_VOOR_SQLSERVERCE == true)
                             {
-                                Db.Commit(eAldeRenTransactieContext.VoegAlleToe, eAldeRenTransactieConditie.SqlServerCE);
+                                Db.Commit(eDhDbTransactieContext.VoegAlleToe, eDhDbTransactieConditie.SqlServerCE);
                                 // The new transaction is bound to the same Command, so the inserts
                                 // that follow run inside it.
-                                Db.BeginTransactie(eAldeRenTransactieContext.VoegAlleToe, eAldeRenTransactieConditie.SqlServerCE, Command);
+                                Db.BeginTransactie(eDhDbTransactieContext.VoegAlleToe, eDhDbTransactieConditie.SqlServerCE, Command);
                             }
                         }
                         else if(Db.IsSqliteDb == true)
@@ -291,7 +291,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                             CommandTransctieControle.CommandText = "begin transaction;";
                             Db.QueryNietLees(CommandTransctieControle);
                         }
-                        AldeRenLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_GOON", AldeRenLogSeverity.Sev17, "Aantal eigenschap-records geschreven: " + AantGevonden);
+                        DhDbLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_GOON", DhDbLogSeverity.Sev17, "Aantal eigenschap-records geschreven: " + AantGevonden);
                         // The next boundary is moved up by 10000 rather than resetting the
                         // counter, because AantGevonden also feeds the final log line and the
                         // count assertion.
@@ -299,8 +299,8 @@ namespace ElteLin.Opdrachten.Eigenschap
                     }
                 }
 
-                AldeRenLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_END", AldeRenLogSeverity.Sev16, "Klaar Eigenschappen: #" + AantGevonden);
-                AldeRenLog.LogAssert(AantGevonden == AantInserts, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_AANT");
+                DhDbLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_END", DhDbLogSeverity.Sev16, "Klaar Eigenschappen: #" + AantGevonden);
+                DhDbLog.LogAssert(AantGevonden == AantInserts, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_AANT");
 
                 // The last partial batch is committed here. When the record set is empty this
                 // commits the transaction that was opened before the loop, with no rows in it.
@@ -309,7 +309,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                     if (AldeRenOpdrachtVoegToe.GEBRUIK_TRANSACTIES_BIJ_VOEGALLETOE_VOOR_SQLSERVERCE == true)
                     {
                         // Commit van laatste stuk commando's
-                        Db.Commit(eAldeRenTransactieContext.VoegAlleToe, eAldeRenTransactieConditie.SqlServerCE);
+                        Db.Commit(eDhDbTransactieContext.VoegAlleToe, eDhDbTransactieConditie.SqlServerCE);
                     }
                 }
                 else if(Db.IsSqliteDb == true)
@@ -320,7 +320,7 @@ namespace ElteLin.Opdrachten.Eigenschap
             }
             catch (Exception e)
             {
-                throw new AldeRenException("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_FAAL", AldeRenLogSeverity.Sev1, "Uitvoering opdracht voegalletoe-eigenschap faalt", e);
+                throw new DhDbException("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBN_FAAL", DhDbLogSeverity.Sev1, "Uitvoering opdracht voegalletoe-eigenschap faalt", e);
             }
             finally
             {
@@ -342,11 +342,11 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// issuing INSERT statements. It uses column ordinals 0 to 13 of the table, so it relies on
         /// the physical column order of the table.
         /// </summary>
-        private void BewerkDatabaseSsceResset(AldeRenKluisDatabase Db, AldeRenMemDbpManager MemDbpManager)
+        private void BewerkDatabaseSsceResset(DhDbKluisDatabase Db, DhDbMemDbpManager MemDbpManager)
         {
             bool IsMultiPartitieDb;
             IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
-            String TableName = ElteLinManager.DataModel().Tabellen[6].Naam;
+            String TableName = DhDbDataManager.DataModel().Tabellen[6].Naam;
             SqlCeCommand Command = null;
             SqlCeResultSet ResultSet = null;
             SqlCeUpdatableRecord Rec = null;
@@ -357,7 +357,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 
                 Command = Db.CreateDbCommand() as SqlCeCommand;
 
-                AldeRenLog.LogAssert(Command != null, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_NOCMND");
+                DhDbLog.LogAssert(Command != null, "OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_NOCMND");
 
                 // Open Table voor access via Resultset
                 Command.CommandText = TableName;
@@ -372,12 +372,12 @@ namespace ElteLin.Opdrachten.Eigenschap
 
                 int ProgressMeter = 10000;
 
-                foreach (KeyValuePair<iAldeRenEigenschapKeyRec, AldeRenEigenschapRec> Entry in MemDbpManager.EigenschapSet.DHash)
+                foreach (KeyValuePair<iDhDbEigenschapKeyRec, DhDbEigenschapRec> Entry in MemDbpManager.EigenschapSet.DHash)
                 {
-                    AldeRenEigenschapRec EigRec = Entry.Value;
+                    DhDbEigenschapRec EigRec = Entry.Value;
 
-                    AldeRenAlgObjectRec AoRec = (AldeRenAlgObjectRec)EigRec.QHoortBijAlgObject.QHead.Data;
-                    AldeRenItemRec ItemRec = (AldeRenItemRec)EigRec.QHoortBijItem.QHead.Data;
+                    DhDbAlgObjectRec AoRec = (DhDbAlgObjectRec)EigRec.QHoortBijAlgObject.QHead.Data;
+                    DhDbItemRec ItemRec = (DhDbItemRec)EigRec.QHoortBijItem.QHead.Data;
 
                     // De zoekbaarheid van eigenschap wordt afgeleid niet vrije keuze, maar van het Algobject/knijpfilterbouwobject
                     // 22-1-2010: zie methode onder
@@ -466,16 +466,16 @@ namespace ElteLin.Opdrachten.Eigenschap
                     // every 10000 rows.
                     if (AantGevonden == ProgressMeter)
                     {
-                        AldeRenLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_GOON", AldeRenLogSeverity.Sev17, "Aantal eigenschap-records geschreven: " + AantGevonden);
+                        DhDbLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_GOON", DhDbLogSeverity.Sev17, "Aantal eigenschap-records geschreven: " + AantGevonden);
                         ProgressMeter = ProgressMeter + 10000;
                     }
                 }
 
-                AldeRenLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_END", AldeRenLogSeverity.Sev16, "Klaar Eigenschappen: #" + AantGevonden);
+                DhDbLog.LogTrace("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_END", DhDbLogSeverity.Sev16, "Klaar Eigenschappen: #" + AantGevonden);
             }
             catch (Exception e)
             {
-                throw new AldeRenException("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_FAAL", AldeRenLogSeverity.Sev1, "Uitvoering opdracht voegalletoe-eigenschap faalt", e);
+                throw new DhDbException("OPDRVOEGALLETOEEIGENSCHAP_BEWERKDBS_FAAL", DhDbLogSeverity.Sev1, "Uitvoering opdracht voegalletoe-eigenschap faalt", e);
             }
             finally
             {
@@ -497,13 +497,13 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// </summary>
         /// <param name="EigRec"></param>
         /// <param name="AoRec"></param>
-        private static bool BepaalZoekbaarheid(AldeRenEigenschapRec EigRec, AldeRenAlgObjectRec AoRec)
+        private static bool BepaalZoekbaarheid(DhDbEigenschapRec EigRec, DhDbAlgObjectRec AoRec)
         {
             bool Zoekbaarheid;
 
             // Properties of a KnijpFilterBouwobject are always searchable. All other properties
             // follow flag bit 1.
-            if (AoRec.AlgObjectType == AldeRenAlgObjectType.KnijpFilterBouwobject)
+            if (AoRec.AlgObjectType == DhDbAlgObjectType.KnijpFilterBouwobject)
             {
                 Zoekbaarheid = true;
             }
@@ -524,43 +524,43 @@ namespace ElteLin.Opdrachten.Eigenschap
     /// </summary>
     internal class AldeRenOpdrachtVoegToeEigenschap : AldeRenOpdrachtVoegToe
     {
-        private AldeRenEigenschap Record;
+        private DhDbEigenschap Record;
 
         /// <summary>
         /// The trace call runs before TraceLevelFysDb is set, so it uses whatever value the field
         /// held beforehand.
         /// </summary>
-        internal AldeRenOpdrachtVoegToeEigenschap(AldeRenEigenschap rec, byte niveau)
+        internal AldeRenOpdrachtVoegToeEigenschap(DhDbEigenschap rec, byte niveau)
         {
             this.Record = rec;
 
             mActieDbpNivo = niveau;
 
-            AldeRenLog.LogTrace("OPDRVOEGTOEEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb,
+            DhDbLog.LogTrace("OPDRVOEGTOEEIGENSCHAP_CTOR_ALGEMEEN", TraceLevelFysDb,
                 "Maak DB-opdracht:VOTO-EIG," +
                 "id=" + rec.AlgObjectId + "|" + rec.EigenschapItemId + "," +
                 "Nivo=" + niveau);
-            TraceLevelFysDb = AldeRenLogSeverity.Sev18;
+            TraceLevelFysDb = DhDbLogSeverity.Sev18;
         }
 
         /// <summary>
         /// This adds one property. The database insert runs first, and the memory store is changed
         /// only after it succeeds, so a failed insert leaves memory untouched.
         /// </summary>
-        internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+        internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
         {
-            AldeRenLog.LogAssert(Db != null, "OPDRVOEGTOEEIGENSCHAP_BEWERKDB_DBISNULL");
-            AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEEIGENSCHAP_BEWERKDB_MEMDBISNULL");
+            DhDbLog.LogAssert(Db != null, "OPDRVOEGTOEEIGENSCHAP_BEWERKDB_DBISNULL");
+            DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEEIGENSCHAP_BEWERKDB_MEMDBISNULL");
             bool Toevoegen;
-            AldeRenMemDbpManager MemDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+            DhDbMemDbpManager MemDbpManager = (DhDbMemDbpManager)IMemDbpManager;
             // The check runs before any database work. Its out flag decides whether the record is
             // added to memory afterwards; the insert itself runs either way.
             MemDbpManager.EigenschapSet.VerifieerVoegToeDoorUser(this.Record, true, out Toevoegen);
 
-            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
             // The cached EIG_VOTO command is reused when the database has one. If not, a new one
             // is built and then cached.
-            DbCommand Command = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.EIG_VOTO);
+            DbCommand Command = Db.GetReuseDbCommand(eDhDbReuseDbCommand.EIG_VOTO);
             bool MaakCommand = Command == null;
             try
             {
@@ -576,7 +576,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                 if (MaakCommand == true)
                 {
                     // Parameter cmd bewaren
-                    Db.SetReuseDbCommand(eAldeRenReuseDbCommand.EIG_VOTO, Command);
+                    Db.SetReuseDbCommand(eDhDbReuseDbCommand.EIG_VOTO, Command);
                 }
             }
             catch (Exception E)
@@ -590,7 +590,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                 }
                 // Geef de hergebruik-command vrij
                 Db.DisposeAlleReusableDbCommands();
-                throw new AldeRenException("OPDRVOEGTOEEIGENSCHAP_BEWDB_FAAL", AldeRenLogSeverity.Sev1, "Uitvoering opdracht voegtoe-eigenschap faalt", E);
+                throw new DhDbException("OPDRVOEGTOEEIGENSCHAP_BEWDB_FAAL", DhDbLogSeverity.Sev1, "Uitvoering opdracht voegtoe-eigenschap faalt", E);
             }
 
             // Pas na succesvolle update wordt mem aangepast
@@ -599,7 +599,7 @@ namespace ElteLin.Opdrachten.Eigenschap
                 MemDbpManager.EigenschapSet.VoegToeDoorUser(this.Record);
             }
             // Tenslotte: Zet huidige AldeRen-nivo
-            this.UpdateCurDbNivo(AldeRenFunctie.VoegToe);
+            this.UpdateCurDbNivo(DhDbFunctie.VoegToe);
         }
 
         /// <summary>
@@ -607,9 +607,9 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// caller must pass that list to ParameteriseerDbCommando so that the parameters line up
         /// with the columns.
         /// </summary>
-        internal static List<AldeRenVeld> MaakGeparameteriseerdeDbCommando(DbCommand Command, bool IsMultiPartitieDb)
+        internal static List<DhDbVeld> MaakGeparameteriseerdeDbCommando(DbCommand Command, bool IsMultiPartitieDb)
         {
-            AldeRenTabel Tabel_Eigenschap = ElteLinManager.DataModel().Tabellen[6];
+            DhDbTabel Tabel_Eigenschap = DhDbDataManager.DataModel().Tabellen[6];
             int OffsetAoOfDvhtId, OffsetItemOfDvhtId;
             if(IsMultiPartitieDb == true)
             {
@@ -621,22 +621,22 @@ namespace ElteLin.Opdrachten.Eigenschap
                 OffsetAoOfDvhtId = 0;
                 OffsetItemOfDvhtId = 1;
             }
-            AldeRenVeld Veld_AlgObjectId = Tabel_Eigenschap.Velden[OffsetAoOfDvhtId];
-            AldeRenVeld Veld_ItemId = Tabel_Eigenschap.Velden[OffsetItemOfDvhtId];
-            AldeRenVeld Veld_Id2 = Tabel_Eigenschap.Velden[4];
-            AldeRenVeld Veld_DvhtId = Tabel_Eigenschap.Velden[5];
-            AldeRenVeld Veld_Zoekbaar = Tabel_Eigenschap.Velden[6];
-            AldeRenVeld Veld_Tlo = Tabel_Eigenschap.Velden[7];
-            AldeRenVeld Veld_Locked = Tabel_Eigenschap.Velden[8];
-            AldeRenVeld Veld_Bereik = Tabel_Eigenschap.Velden[9];
-            AldeRenVeld Veld_FlexData = Tabel_Eigenschap.Velden[10];
-            AldeRenVeld Veld_MeetFlexData = Tabel_Eigenschap.Velden[11];
-            AldeRenVeld Veld_Dalet = Tabel_Eigenschap.Velden[12];
-            AldeRenVeld Veld_GelezenUitDv = Tabel_Eigenschap.Velden[13];
-            AldeRenVeld Veld_Classificaties = Tabel_Eigenschap.Velden[14];
-            AldeRenVeld Veld_Toelichting = Tabel_Eigenschap.Velden[15];
+            DhDbVeld Veld_AlgObjectId = Tabel_Eigenschap.Velden[OffsetAoOfDvhtId];
+            DhDbVeld Veld_ItemId = Tabel_Eigenschap.Velden[OffsetItemOfDvhtId];
+            DhDbVeld Veld_Id2 = Tabel_Eigenschap.Velden[4];
+            DhDbVeld Veld_DvhtId = Tabel_Eigenschap.Velden[5];
+            DhDbVeld Veld_Zoekbaar = Tabel_Eigenschap.Velden[6];
+            DhDbVeld Veld_Tlo = Tabel_Eigenschap.Velden[7];
+            DhDbVeld Veld_Locked = Tabel_Eigenschap.Velden[8];
+            DhDbVeld Veld_Bereik = Tabel_Eigenschap.Velden[9];
+            DhDbVeld Veld_FlexData = Tabel_Eigenschap.Velden[10];
+            DhDbVeld Veld_MeetFlexData = Tabel_Eigenschap.Velden[11];
+            DhDbVeld Veld_Dalet = Tabel_Eigenschap.Velden[12];
+            DhDbVeld Veld_GelezenUitDv = Tabel_Eigenschap.Velden[13];
+            DhDbVeld Veld_Classificaties = Tabel_Eigenschap.Velden[14];
+            DhDbVeld Veld_Toelichting = Tabel_Eigenschap.Velden[15];
 
-            List<AldeRenVeld> VeldenVoorCommando = new List<AldeRenVeld>();
+            List<DhDbVeld> VeldenVoorCommando = new List<DhDbVeld>();
             VeldenVoorCommando.Add(Veld_AlgObjectId);
             VeldenVoorCommando.Add(Veld_ItemId);
             VeldenVoorCommando.Add(Veld_Id2);
@@ -654,8 +654,8 @@ namespace ElteLin.Opdrachten.Eigenschap
 
             // Constructie SQL-commando voor toevoegen 
             String SqlCommand = "INSERT INTO [" + Tabel_Eigenschap.Naam + "] (" + 
-                AldeRenSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommando, VeldenOpsomming.KommaGescheiden) + ") VALUES (" +
-                AldeRenSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommando, VeldenOpsomming.KommaGescheidenParameter) + ")";
+                DhDbSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommando, VeldenOpsomming.KommaGescheiden) + ") VALUES (" +
+                DhDbSqlBouwer.MaakVeldenOpsomming(VeldenVoorCommando, VeldenOpsomming.KommaGescheidenParameter) + ")";
 
             // Eigenschap-command voor invoegen
             Command.CommandText = SqlCommand;
@@ -667,7 +667,7 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// Adds all 14 parameters from scratch. The order must match the field list from
         /// MaakGeparameteriseerdeDbCommando.
         /// </summary>
-        internal static void ParameteriseerDbCommando(AldeRenEigenschap Record, Guid KeyAoGuid, Guid KeyItemGuid, List<AldeRenVeld> Velden, DbCommand Command)
+        internal static void ParameteriseerDbCommando(DhDbEigenschap Record, Guid KeyAoGuid, Guid KeyItemGuid, List<DhDbVeld> Velden, DbCommand Command)
         {
             // Command.Parameters.Clear is nodig als een hergebruikte Command hier te pas komt
             Command.Parameters.Clear();
@@ -678,28 +678,28 @@ namespace ElteLin.Opdrachten.Eigenschap
 
             ConverteerEnigeVelden(Record, out Waarde, out DbBereik, out DbFlexData, out DbMeetFlexData);
 
-            Object AoId = ElteLinManager.GuidToObject(KeyAoGuid, false, "VOTO-EIG-AoId");
-            Object ItemId = ElteLinManager.GuidToObject(KeyItemGuid, false, "VOTO-EIG-ItemId");
+            Object AoId = DhDbDataManager.GuidToObject(KeyAoGuid, false, "VOTO-EIG-AoId");
+            Object ItemId = DhDbDataManager.GuidToObject(KeyItemGuid, false, "VOTO-EIG-ItemId");
 
             // Parameters worden toegevoegd in de volgorde van de velden in de insert
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[0], AoId);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[1], ItemId);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[2], Waarde);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[0], AoId);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[1], ItemId);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[2], Waarde);
 
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[3], (Record.EigVlaggen & 2) != 0);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[4], (Record.EigVlaggen & 4) != 0);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[3], (Record.EigVlaggen & 2) != 0);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[4], (Record.EigVlaggen & 4) != 0);
             // Here searchability always comes from flag bit 1. The KnijpFilterBouwobject rule of
             // the bulk write is not applied on this path.
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[5], (Record.EigVlaggen & 1) != 0);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[6], (Record.EigVlaggen & 8) != 0);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[7], (Record.EigVlaggen & 16) != 0);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[8], (Record.EigVlaggen & 32) != 0);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[5], (Record.EigVlaggen & 1) != 0);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[6], (Record.EigVlaggen & 8) != 0);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[7], (Record.EigVlaggen & 16) != 0);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[8], (Record.EigVlaggen & 32) != 0);
 
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[9], DbBereik);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[10], DbFlexData);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[11], DbMeetFlexData);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[12], Record.Classificaties);
-            AldeRenSqlBouwer.ParameterToevoegen(Command, Velden[13], Record.Toelichting);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[9], DbBereik);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[10], DbFlexData);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[11], DbMeetFlexData);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[12], Record.Classificaties);
+            DhDbSqlBouwer.ParameterToevoegen(Command, Velden[13], Record.Toelichting);
         }
 
         /// <summary>
@@ -707,7 +707,7 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// by one per call, so the sequence must match ParameteriseerDbCommando exactly, 14 values
         /// in the same order.
         /// </summary>
-        private static void ParameteriseerDbCommandoMetHergebruik(AldeRenEigenschap Record, Guid KeyAoGuid, Guid KeyItemGuid, DbCommand Command)
+        private static void ParameteriseerDbCommandoMetHergebruik(DhDbEigenschap Record, Guid KeyAoGuid, Guid KeyItemGuid, DbCommand Command)
         {
             String Waarde;
             String DbBereik;
@@ -719,29 +719,29 @@ namespace ElteLin.Opdrachten.Eigenschap
             int paramInd = 0;
 
             // Gebruik hergebruik-cmd, geen dfn-velden opgeven
-            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref paramInd, KeyAoGuid, false, "VOTO-EIG-AoId");
-            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref paramInd, KeyItemGuid, false, "VOTO-EIG-ItemId");
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, Waarde);
+            DhDbSqlBouwer.ParameterZettenGuid(Command, ref paramInd, KeyAoGuid, false, "VOTO-EIG-AoId");
+            DhDbSqlBouwer.ParameterZettenGuid(Command, ref paramInd, KeyItemGuid, false, "VOTO-EIG-ItemId");
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, Waarde);
 
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 2) != 0);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 4) != 0);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 1) != 0);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 8) != 0);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 16) != 0);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 32) != 0);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 2) != 0);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 4) != 0);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 1) != 0);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 8) != 0);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 16) != 0);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, (Record.EigVlaggen & 32) != 0);
 
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, DbBereik);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, DbFlexData);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, DbMeetFlexData);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, Record.Classificaties);
-            AldeRenSqlBouwer.ParameterZetten(Command, ref paramInd, Record.Toelichting);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, DbBereik);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, DbFlexData);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, DbMeetFlexData);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, Record.Classificaties);
+            DhDbSqlBouwer.ParameterZetten(Command, ref paramInd, Record.Toelichting);
         }
 
         /// <summary>
         /// Converts in-memory markers to database NULLs: the "&lt;geen waarde&gt;" text for Waarde,
         /// and an empty string for the range, FlexData and MeetFlexData.
         /// </summary>
-        internal static void ConverteerEnigeVelden(AldeRenEigenschap Record, out String Waarde, out String DbBereik, out String DbFlexData, out String DbMeetFlexData)
+        internal static void ConverteerEnigeVelden(DhDbEigenschap Record, out String Waarde, out String DbBereik, out String DbFlexData, out String DbMeetFlexData)
         {
             if (Record.Waarde == "<geen waarde>")
             {
@@ -781,7 +781,7 @@ namespace ElteLin.Opdrachten.Eigenschap
         /// The insert has to touch exactly one row. Zero rows and more than one row each throw,
         /// with different codes and severities.
         /// </summary>
-        internal static void VoerDbCommandoUit(AldeRenKluisDatabase db, DbCommand command)
+        internal static void VoerDbCommandoUit(DhDbKluisDatabase db, DbCommand command)
         {
             int AantNaGedaan;
 
@@ -790,15 +790,15 @@ namespace ElteLin.Opdrachten.Eigenschap
             {
                 if (AantNaGedaan == 0)
                 {
-                    throw new AldeRenException("OPDRVOEGTOEEIGENSCHAP_VOTOEIG_OUTAANT0", AldeRenLogSeverity.Sev12,
+                    throw new DhDbException("OPDRVOEGTOEEIGENSCHAP_VOTOEIG_OUTAANT0", DhDbLogSeverity.Sev12,
                         "Toevoegen eigenschap faalt", null);
                 }
-                throw new AldeRenException("OPDRVOEGTOEEIGENSCHAP_VOTOEIG_OUTAANT", AldeRenLogSeverity.Sev7,
+                throw new DhDbException("OPDRVOEGTOEEIGENSCHAP_VOTOEIG_OUTAANT", DhDbLogSeverity.Sev7,
                     "Toevoegen eigenschap faalt, #rec=" + AantNaGedaan, null);
             }
         }
 
-        private void VoegToeEigenschap(AldeRenKluisDatabase Db, DbCommand Command, bool MaakCommand, AldeRenMemDbpManager MemDbpManager)
+        private void VoegToeEigenschap(DhDbKluisDatabase Db, DbCommand Command, bool MaakCommand, DhDbMemDbpManager MemDbpManager)
         {
             Guid AoGuid, ItemGuid;
             // A multi-partition database stores the Tid of the owner and the item, so the Ids are
@@ -819,7 +819,7 @@ namespace ElteLin.Opdrachten.Eigenschap
             if (MaakCommand == true)
             {
                 // Bouw een command met parameters in SQL-dialect
-                List<AldeRenVeld> Velden = MaakGeparameteriseerdeDbCommando(Command, MemDbpManager.IsMultiPartitieDb);
+                List<DhDbVeld> Velden = MaakGeparameteriseerdeDbCommando(Command, MemDbpManager.IsMultiPartitieDb);
                 ParameteriseerDbCommando(this.Record, AoGuid, ItemGuid, Velden, Command);
             }
             else

@@ -7,12 +7,12 @@ using DorviNo;
 
 using ValleZa;
 
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
-using ElteLin.Opdrachten;
+using DhDbData.Opdrachten;
 
-namespace ElteLin.Opdrachten.Item
+namespace DhDbData.Opdrachten.Item
 {
    #region AldeRenOpdrachtVoegAlleToeItem
 
@@ -31,19 +31,19 @@ namespace ElteLin.Opdrachten.Item
       }
 
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
       {
-         AldeRenLog.LogTrace("OPDRVOEGALLETOEITEM_BEWERKDB_START", AldeRenLogSeverity.DatabaseInfo,
+         DhDbLog.LogTrace("OPDRVOEGALLETOEITEM_BEWERKDB_START", DhDbLogSeverity.DatabaseInfo,
              "Start deel van alle Items naar DB schrijven, VoorDoItems=" + mVoorDoItems.ToString());
-         AldeRenLog.LogAssert(Db != null, "OPDRVOEGALLETOEITEM_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVOEGALLETOEITEM_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(Db != null, "OPDRVOEGALLETOEITEM_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGALLETOEITEM_BEWERKDB_MEMDBISNULL");
 
          // Bepaal de database-soort.
-         AldeRenMemDbpManager MemDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+         DhDbMemDbpManager MemDbpManager = (DhDbMemDbpManager)IMemDbpManager;
          bool IsMultiDb = MemDbpManager.IsMultiPartitieDb;
 
          // Zorg dat de query builder bekend is met de database-soort.
-         ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
          // The partition id of the open database is used as a parameter value in the
          // multi-partition layout.
@@ -51,29 +51,29 @@ namespace ElteLin.Opdrachten.Item
 
          // DO-item passes are not expected on a multi-partition database. Only the
          // single-partition column layout is meant to be used for them.
-         AldeRenLog.LogAssert(!IsMultiDb || !mVoorDoItems, "OPDRVOEGALLETOEITEM_BEWERKDB_MPDBDOITS");
+         DhDbLog.LogAssert(!IsMultiDb || !mVoorDoItems, "OPDRVOEGALLETOEITEM_BEWERKDB_MPDBDOITS");
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         AldeRenTabel ItemsTabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.ITEMS];
-         AldeRenVeld Tid_Veld;
-         AldeRenVeld Id_VeldInTid;
-         AldeRenVeld VolgNr_VeldInTid;
-         AldeRenVeld Id_Veld_GSS;
-         AldeRenVeld VolgNr_Veld;
-         AldeRenVeld Type_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TYPE];
-         AldeRenVeld Naam_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.NAAM];
-         AldeRenVeld Synoniemen_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.SYNONIEMEN];
-         AldeRenVeld WaardeType_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.WAARDETYPE];
-         AldeRenVeld KlasseId_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.KLASSE_ID];
-         AldeRenVeld VroegOfLaat_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.VROEGOFLAAT];
-         AldeRenVeld Remanent_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.REMANENT];
-         AldeRenVeld LogLeid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.LOGLEIDING];
-         AldeRenVeld Eenheid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.EENHEID];
-         AldeRenVeld VerkorteNaam_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.VERKORTENAAM];
-         AldeRenVeld Toelichting_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TOELICHTING];
+         DhDbTabel ItemsTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.ITEMS];
+         DhDbVeld Tid_Veld;
+         DhDbVeld Id_VeldInTid;
+         DhDbVeld VolgNr_VeldInTid;
+         DhDbVeld Id_Veld_GSS;
+         DhDbVeld VolgNr_Veld;
+         DhDbVeld Type_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TYPE];
+         DhDbVeld Naam_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.NAAM];
+         DhDbVeld Synoniemen_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.SYNONIEMEN];
+         DhDbVeld WaardeType_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.WAARDETYPE];
+         DhDbVeld KlasseId_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.KLASSE_ID];
+         DhDbVeld VroegOfLaat_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.VROEGOFLAAT];
+         DhDbVeld Remanent_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.REMANENT];
+         DhDbVeld LogLeid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.LOGLEIDING];
+         DhDbVeld Eenheid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.EENHEID];
+         DhDbVeld VerkorteNaam_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.VERKORTENAAM];
+         DhDbVeld Toelichting_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TOELICHTING];
 
          // Bepaal de velden waar data in gezet wordt.
-         List<AldeRenVeld> Velden = new List<AldeRenVeld>();
+         List<DhDbVeld> Velden = new List<DhDbVeld>();
          if (IsMultiDb)
          {
             Tid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TID];
@@ -112,8 +112,8 @@ namespace ElteLin.Opdrachten.Item
          // Definieer de query.
          // INSERT INTO [Items] (TID,Id,VolgNr,Type,Naam,Synoniemen,WaardeType,KlasseId,VroegOfLaat,Remanent,LogischeLeiding,Eenheid,VerkorteNaam,Toelichting)   VALUES (@TID,@Id,@VolgNr,@Type,@Naam,@Synoniemen,@WaardeType,@KlasseId,@VroegOfLaat,@Remanent,@LogischeLeiding,@Eenheid,@VerkorteNaam,@Toelichting)
          string Query = "INSERT INTO " + ItemsTabel.Naam +
-            " (" + AldeRenSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheiden) +
-            ") VALUES (" + AldeRenSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheidenParameter) +
+            " (" + DhDbSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheiden) +
+            ") VALUES (" + DhDbSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheidenParameter) +
             ")";
 
          DbCommand Opdracht = null;
@@ -129,7 +129,7 @@ namespace ElteLin.Opdrachten.Item
             {
                if (AldeRenOpdrachtVoegToe.GEBRUIK_TRANSACTIES_BIJ_VOEGALLETOE_VOOR_SQLSERVERCE)
                {
-                  Db.BeginTransactie(eAldeRenTransactieContext.VoegAlleToe, eAldeRenTransactieConditie.SqlServerCE, Opdracht);
+                  Db.BeginTransactie(eDhDbTransactieContext.VoegAlleToe, eDhDbTransactieConditie.SqlServerCE, Opdracht);
                }
             }
             else if (Db.IsSqliteDb)
@@ -149,7 +149,7 @@ namespace ElteLin.Opdrachten.Item
                {
                   // Zet de statistiek met het hoogste volgnummer
                   string HwmItemVolgNrStr = MemDbpManager.ItemSet.VolgNrHwm.ToString();
-                  MemDbpManager.VolgNrAdminTabelSchrijfWaarde(ValleZa.AldeRenTabelVolgNrAdmin.ItemVolgNrHwm, HwmItemVolgNrStr, Db, Opdracht);
+                  MemDbpManager.VolgNrAdminTabelSchrijfWaarde(ValleZa.DhDbTabelVolgNrAdmin.ItemVolgNrHwm, HwmItemVolgNrStr, Db, Opdracht);
                }
             }
 
@@ -161,26 +161,26 @@ namespace ElteLin.Opdrachten.Item
             // Alle velden die niet verplicht zijn moeten van te voren al in de DataRow gescreend worden op aanwezigheid.
             if (IsMultiDb)
             {
-               AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Tid_Veld);
-               AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Id_VeldInTid);
-               AldeRenSqlBouwer.ParameterToevoegen(Opdracht, VolgNr_VeldInTid);
+               DhDbSqlBouwer.ParameterToevoegen(Opdracht, Tid_Veld);
+               DhDbSqlBouwer.ParameterToevoegen(Opdracht, Id_VeldInTid);
+               DhDbSqlBouwer.ParameterToevoegen(Opdracht, VolgNr_VeldInTid);
             }
             else
             {
-               AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Id_Veld_GSS);
+               DhDbSqlBouwer.ParameterToevoegen(Opdracht, Id_Veld_GSS);
             }
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, VolgNr_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Type_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Naam_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Synoniemen_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, WaardeType_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, KlasseId_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, VroegOfLaat_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Remanent_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, LogLeid_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Eenheid_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, VerkorteNaam_Veld);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, Toelichting_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, VolgNr_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, Type_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, Naam_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, Synoniemen_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, WaardeType_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, KlasseId_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, VroegOfLaat_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, Remanent_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, LogLeid_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, Eenheid_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, VerkorteNaam_Veld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, Toelichting_Veld);
 
 
             // De opdracht wordt naar de database gestuurd.
@@ -190,13 +190,13 @@ namespace ElteLin.Opdrachten.Item
             // One command and one parameter set are reused for every record, and only the values
             // change per row. The order of the parameter indexes below must stay the same as the
             // order of the Velden list used to build the query.
-            foreach (KeyValuePair<Guid, AldeRenItemRec> de in MemDbpManager.ItemSet.DHash)
+            foreach (KeyValuePair<Guid, DhDbItemRec> de in MemDbpManager.ItemSet.DHash)
             {
-               AldeRenItemRec rec = de.Value;
+               DhDbItemRec rec = de.Value;
                // Only records whose kind matches the mode are written. With mVoorDoItems true only
                // Deelobject items are written; with it false all other item types are. A set
                // holding both kinds therefore needs one pass in each mode.
-               if ((rec.ItemType == AldeRenItemType.Deelobject) == mVoorDoItems)
+               if ((rec.ItemType == DhDbItemType.Deelobject) == mVoorDoItems)
                {
                   // Nu kan worden begonnen met het invullen van de parameters.
                   if (IsMultiDb)
@@ -251,18 +251,18 @@ namespace ElteLin.Opdrachten.Item
                   NBwerkt += NBwerktLokaal;
                }
             }
-            AldeRenLog.LogTrace("OPDRVOEGALLETOEITEM_BEWERKDB_END", AldeRenLogSeverity.DatabaseInfo, "Klaar Items: #" + NDoit.ToString());
+            DhDbLog.LogTrace("OPDRVOEGALLETOEITEM_BEWERKDB_END", DhDbLogSeverity.DatabaseInfo, "Klaar Items: #" + NDoit.ToString());
 
             // Each insert should touch exactly one row, so the number of records processed must
             // equal the total rows reported as changed.
-            AldeRenLog.LogAssert(NDoit == NBwerkt, "OPDRVOEGALLETOEITEM_BEWERKDB_AANT");
+            DhDbLog.LogAssert(NDoit == NBwerkt, "OPDRVOEGALLETOEITEM_BEWERKDB_AANT");
 
             if (Db.IsSsceDb)
             {
                if (AldeRenOpdrachtVoegToe.GEBRUIK_TRANSACTIES_BIJ_VOEGALLETOE_VOOR_SQLSERVERCE)
                {
                   // The commit is reached only when every insert has succeeded.
-                  Db.Commit(eAldeRenTransactieContext.VoegAlleToe, eAldeRenTransactieConditie.SqlServerCE);
+                  Db.Commit(eDhDbTransactieContext.VoegAlleToe, eDhDbTransactieConditie.SqlServerCE);
                }
             }
             else if (Db.IsSqliteDb)
@@ -275,8 +275,8 @@ namespace ElteLin.Opdrachten.Item
          }
          catch (Exception e)
          {
-            throw new AldeRenException("OPDRVOEGALLETOEITEM_BEWERKDB_FAAL",
-                AldeRenLogSeverity.Fatal, "Uitvoering opdracht voegalletoe-item faalt", e);
+            throw new DhDbException("OPDRVOEGALLETOEITEM_BEWERKDB_FAAL",
+                DhDbLogSeverity.Fatal, "Uitvoering opdracht voegalletoe-item faalt", e);
          }
          finally
          {
@@ -290,7 +290,7 @@ namespace ElteLin.Opdrachten.Item
          }
 
          //Werk het DbNivo bij.
-         UpdateCurDbNivo(AldeRenFunctie.VoegToe);
+         UpdateCurDbNivo(DhDbFunctie.VoegToe);
       }
    }
 
@@ -306,10 +306,10 @@ namespace ElteLin.Opdrachten.Item
    /// </summary>
    internal class AldeRenHashKeyItem
    {
-      internal AldeRenInfoItem Info;
+      internal DhDbInfoItem Info;
       private int hashCode;
 
-      internal AldeRenHashKeyItem(AldeRenInfoItem o)
+      internal AldeRenHashKeyItem(DhDbInfoItem o)
       {
          Info = o;
          hashCode = Info.Record.Id.GetHashCode();
@@ -332,7 +332,7 @@ namespace ElteLin.Opdrachten.Item
 
    // De DbOpdracht voor het onderzoeken of een item in de database bestaat.
 
-   internal class AldeRenOpdrachtBestaatItem : AldeRenOpdrachtBestaat
+   internal class AldeRenOpdrachtBestaatItem : DhDbOpdrachtBestaat
    {
       private Guid Id;
       private bool InFysiekeDb;
@@ -340,7 +340,7 @@ namespace ElteLin.Opdrachten.Item
       /// <summary>
       /// The location info is filled only when the item is found.
       /// </summary>
-      internal AldeRenLocatieInfo Info = new AldeRenLocatieInfo();
+      internal DhDbLocatieInfo Info = new DhDbLocatieInfo();
 
       internal AldeRenOpdrachtBestaatItem(Guid id, bool forceer, bool InFysiekeDb, byte niveau)
       {
@@ -348,21 +348,21 @@ namespace ElteLin.Opdrachten.Item
          mForce = forceer;
          mActieDbpNivo = niveau;
          this.InFysiekeDb = InFysiekeDb;
-         AldeRenLog.LogTrace("OPDRBESTAATITEM_CTOR_ALGEMEEN", TraceLevelFysDb,
+         DhDbLog.LogTrace("OPDRBESTAATITEM_CTOR_ALGEMEEN", TraceLevelFysDb,
              "Maak DB-opdracht:" +
              "BEST-ITEM,Id=" + id.ToString() + ",Force=" + forceer.ToString() + ",Nivo=" + niveau.ToString() +
              ",InFDB=" + InFysiekeDb.ToString());
 
-         TraceLevelFysDb = AldeRenLogSeverity.DatabaseAll;
+         TraceLevelFysDb = DhDbLogSeverity.DatabaseAll;
 
       }
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
       {
-         AldeRenLog.LogAssert(Db != null, "OPDRBESTAATITEM_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATITEM_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(Db != null, "OPDRBESTAATITEM_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATITEM_BEWERKDB_MEMDBISNULL");
 
-         AldeRenMemDbpManager memDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+         DhDbMemDbpManager memDbpManager = (DhDbMemDbpManager)IMemDbpManager;
 
          bool BestaatInDB = false;
          // Without InFysiekeDb, only the in-memory item set is consulted and no query is run.
@@ -380,11 +380,11 @@ namespace ElteLin.Opdrachten.Item
             bool MultiPartitie = memDbpManager.IsMultiPartitieDb;
 
             // Zorg dat de query builder bekend is met de database-soort.
-            ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+            DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
             // The COUNT command is cached on the database object. The first call builds it and
             // stores it, and later calls only overwrite the single Guid parameter.
-            DbCommand Opdracht = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.ITEM_BEST);
+            DbCommand Opdracht = Db.GetReuseDbCommand(eDhDbReuseDbCommand.ITEM_BEST);
             bool IsNieuwADOpdr = (Opdracht == null);
 
             try
@@ -403,13 +403,13 @@ namespace ElteLin.Opdrachten.Item
                   // is skipped.
                   if ((LocInDbSet) && (AdhvId == Guid.Empty))
                   {
-                     AldeRenItemRec AldeRenItemRec = memDbpManager.ItemSet.GetItemRecAdhvId(Id, true);
-                     if (AldeRenItemRec.ItemType != AldeRenItemType.Deelobject)
+                     DhDbItemRec DhDbItemRec = memDbpManager.ItemSet.GetItemRecAdhvId(Id, true);
+                     if (DhDbItemRec.ItemType != DhDbItemType.Deelobject)
                      {
-                        string strItem = AldeRenItemRec.MaakItemStr();
+                        string strItem = DhDbItemRec.MaakItemStr();
                         // An item with an empty Tid that is not a DO-item is treated as a project
                         // warning and aborts the check through the catch below.
-                        throw new AldeRenException("OPDRBESTAATITEM_BEWERKDB_NOTDOITM", AldeRenLogSeverity.ProjectWarning, "Item " + strItem + " zou DO-Item moeten zijn");
+                        throw new DhDbException("OPDRBESTAATITEM_BEWERKDB_NOTDOITM", DhDbLogSeverity.ProjectWarning, "Item " + strItem + " zou DO-Item moeten zijn");
                      }
                      LocInDbSet = false;
                   }
@@ -426,11 +426,11 @@ namespace ElteLin.Opdrachten.Item
                   // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
                   if (IsNieuwADOpdr)
                   {
-                     AldeRenTabel ItemsTabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.ITEMS];
+                     DhDbTabel ItemsTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.ITEMS];
                      // Multi-partition databases are searched on the TID column, and others on the
                      // ID column.
                      int v = MultiPartitie ? (int)ElteLinModelDefinitie.eItemsVeld.TID : (int)ElteLinModelDefinitie.eItemsVeld.ID;
-                     AldeRenVeld LocVeld = ItemsTabel.Velden[v];
+                     DhDbVeld LocVeld = ItemsTabel.Velden[v];
 
                      // Definieer de query.
                      string Query = "SELECT COUNT (*) FROM " + ItemsTabel.Naam + " WHERE " + LocVeld.Naam + "=@" + LocVeld.Naam + ";";
@@ -441,15 +441,15 @@ namespace ElteLin.Opdrachten.Item
 
                      // Nu kan worden begonnen met het invullen van de parameters.
                      // Alle velden die niet verplicht zijn moeten van te voren al in de DataRow gescreend worden op aanwezigheid.
-                     object oaid = ElteLinManager.GuidToObject(AdhvId, false, "BEST-ITEM-Id");
-                     AldeRenSqlBouwer.ParameterToevoegen(Opdracht, LocVeld, oaid);
+                     object oaid = DhDbDataManager.GuidToObject(AdhvId, false, "BEST-ITEM-Id");
+                     DhDbSqlBouwer.ParameterToevoegen(Opdracht, LocVeld, oaid);
                   }
                   else
                   {
                      int iPar = 0;
                      // The cached command has exactly one parameter, at index 0, which holds the
                      // Id or Tid to look up.
-                     AldeRenSqlBouwer.ParameterZettenGuid(Opdracht, ref iPar, AdhvId, false, "BEST-ITEM-Id");
+                     DhDbSqlBouwer.ParameterZettenGuid(Opdracht, ref iPar, AdhvId, false, "BEST-ITEM-Id");
                   }
 
                   // De opdracht wordt naar de database gestuurd.
@@ -465,7 +465,7 @@ namespace ElteLin.Opdrachten.Item
                   // it is disposed in the catch instead.
                   if (IsNieuwADOpdr)
                   {
-                     Db.SetReuseDbCommand(eAldeRenReuseDbCommand.ITEM_BEST, Opdracht);
+                     Db.SetReuseDbCommand(eDhDbReuseDbCommand.ITEM_BEST, Opdracht);
                   }
                }
 
@@ -476,13 +476,13 @@ namespace ElteLin.Opdrachten.Item
                if (IsNieuwADOpdr) DisposeCommand(Opdracht); // Niet meer gebruikte gealloceerde spullen opruimen.
                Db.DisposeAlleReusableDbCommands();       // Al het anders weggooien.
 
-               throw new AldeRenException("OPDRBESTAATITEM_BEWERKDB_FAAL",
-                   AldeRenLogSeverity.Fatal, "Uitvoering opdracht bestaat-item faalt", e);
+               throw new DhDbException("OPDRBESTAATITEM_BEWERKDB_FAAL",
+                   DhDbLogSeverity.Fatal, "Uitvoering opdracht bestaat-item faalt", e);
             }
          }
 
          //Werk het DbNivo bij.
-         UpdateCurDbNivo(BestaatInDB, mForce, AldeRenFunctie.Bestaat);
+         UpdateCurDbNivo(BestaatInDB, mForce, DhDbFunctie.Bestaat);
       }
    }
    #endregion
@@ -498,7 +498,7 @@ namespace ElteLin.Opdrachten.Item
       private object IdOfVolgNr;
       private bool KeyIsGuid;
 
-      internal AldeRenInfoItem Info;
+      internal DhDbInfoItem Info;
 
       internal AldeRenOpdrachtLeesItem(object IdOfVolgNr, bool Forceer, byte Niveau)
       {
@@ -513,21 +513,21 @@ namespace ElteLin.Opdrachten.Item
             key = ((Guid)IdOfVolgNr).ToString();
          else
          {
-            AldeRenLog.LogAssert(IdOfVolgNr is UInt16, "OPDRLEESITEM_CTOR_KEYTP");
+            DhDbLog.LogAssert(IdOfVolgNr is UInt16, "OPDRLEESITEM_CTOR_KEYTP");
             key = ((UInt16)IdOfVolgNr).ToString();
          }
-         AldeRenLog.LogTrace("OPDRLEESITEM_CTOR_ALGEMEEN", TraceLevelFysDb,
+         DhDbLog.LogTrace("OPDRLEESITEM_CTOR_ALGEMEEN", TraceLevelFysDb,
              "Maak DB-opdracht:LEES-ITEM,key=" + key + 
              ",Force=" + Forceer.ToString() + ",Nivo=" + Niveau.ToString());
-         TraceLevelFysDb = AldeRenLogSeverity.DatabaseAll;
+         TraceLevelFysDb = DhDbLogSeverity.DatabaseAll;
       }
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
       {
-         AldeRenLog.LogAssert(Db != null, "OPDRLEESITEM_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRLEESITEM_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(Db != null, "OPDRLEESITEM_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESITEM_BEWERKDB_MEMDBISNULL");
 
-         AldeRenInfoItem infoItem = ((AldeRenMemDbpManager)IMemDbpManager).ItemSet.LeesDoorUser(IdOfVolgNr);
+         DhDbInfoItem infoItem = ((DhDbMemDbpManager)IMemDbpManager).ItemSet.LeesDoorUser(IdOfVolgNr);
 
 
          bool LeesOk = infoItem != null;
@@ -544,7 +544,7 @@ namespace ElteLin.Opdrachten.Item
          }
 
          //Werk het DbNivo bij.
-         UpdateCurDbNivo(LeesOk, mForce, AldeRenFunctie.Lees);
+         UpdateCurDbNivo(LeesOk, mForce, DhDbFunctie.Lees);
       }
 
       /// <summary>
@@ -552,38 +552,38 @@ namespace ElteLin.Opdrachten.Item
       /// and the flag columns are read by HaalVlaggenUitDbVelden. If the Items table column order
       /// changes, this mapping must change with it.
       /// </summary>
-      internal static AldeRenInfoItem VeldenArrayNaarInfoObject(object[] Velden, AldeRenKluis2Manager.eElteLinbaseSoort DbSoort)
+      internal static DhDbInfoItem VeldenArrayNaarInfoObject(object[] Velden, DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort)
       {
-         AldeRenLog.LogAssert(Velden != null, "OPDRLEESITEM_VA2IO_VELDENISNULL");
+         DhDbLog.LogAssert(Velden != null, "OPDRLEESITEM_VA2IO_VELDENISNULL");
 
-         AldeRenInfoItem infoItem = new AldeRenInfoItem();
-         AldeRenItem rec = new AldeRenItem();
+         DhDbInfoItem infoItem = new DhDbInfoItem();
+         DhDbItem rec = new DhDbItem();
          try
          {
-            rec.Id = ElteLinManager.GeefGuidVeldWaarde(Velden[0]);
+            rec.Id = DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
             // A NULL sequence number is read as 0, which is the same value the writer uses for not
             // set.
-            rec.VolgNr = (UInt16)ElteLinManager.GeefInt16VeldWaarde(Velden[4], true, 0, DbSoort);
-            rec.ItemType = (AldeRenItemType)ElteLinManager.GeefByteVeldWaarde(Velden[5], DbSoort);
-            rec.Naam = ElteLinManager.GeefStringVeldWaarde(Velden[6], false);
-            rec.Synoniemen = ElteLinManager.GeefStringVeldWaarde(Velden[7], false);
-            rec.WaardeType = (eItemWaardeType)ElteLinManager.GeefByteVeldWaarde(Velden[8], DbSoort);
-            rec.KlasseId = ElteLinManager.GeefGuidVeldWaarde(Velden[9]);
-            rec.ItemVlaggen = AldeRenItem.HaalVlaggenUitDbVelden(Velden, 0, DbSoort);
-            rec.Eenheid = ElteLinManager.GeefStringVeldWaarde(Velden[13], false);
-            rec.VerkorteNaam = ElteLinManager.GeefStringVeldWaarde(Velden[14], false);
-            rec.Toelichting = ElteLinManager.GeefStringVeldWaarde(Velden[15], true);
+            rec.VolgNr = (UInt16)DhDbDataManager.GeefInt16VeldWaarde(Velden[4], true, 0, DbSoort);
+            rec.ItemType = (DhDbItemType)DhDbDataManager.GeefByteVeldWaarde(Velden[5], DbSoort);
+            rec.Naam = DhDbDataManager.GeefStringVeldWaarde(Velden[6], false);
+            rec.Synoniemen = DhDbDataManager.GeefStringVeldWaarde(Velden[7], false);
+            rec.WaardeType = (eItemWaardeType)DhDbDataManager.GeefByteVeldWaarde(Velden[8], DbSoort);
+            rec.KlasseId = DhDbDataManager.GeefGuidVeldWaarde(Velden[9]);
+            rec.ItemVlaggen = DhDbItem.HaalVlaggenUitDbVelden(Velden, 0, DbSoort);
+            rec.Eenheid = DhDbDataManager.GeefStringVeldWaarde(Velden[13], false);
+            rec.VerkorteNaam = DhDbDataManager.GeefStringVeldWaarde(Velden[14], false);
+            rec.Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[15], true);
             // The consistency check runs inside the try block, so a failure there is also reported
             // with the item id.
             rec.ControleerConsistentie();
          }
          catch (Exception e)
          {
-            throw new AldeRenException("OPDRLEESITEM_VA2IO_VULERR", AldeRenLogSeverity.ProjectError, "Aanmaken Item faalt: [" + rec.Id.ToString() + "]", e);
+            throw new DhDbException("OPDRLEESITEM_VA2IO_VULERR", DhDbLogSeverity.ProjectError, "Aanmaken Item faalt: [" + rec.Id.ToString() + "]", e);
          }
 
          infoItem.Record = rec;
-         infoItem.LocatieInfo = new AldeRenLocatieInfo();
+         infoItem.LocatieInfo = new DhDbLocatieInfo();
 
          return infoItem;
       }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.ItemMapping
+namespace DhDbData.Opdrachten.ItemMapping
 {
 	/// <summary>
 	/// Opdracht database 'bestaat itemmapping' tbv de onderstromen.
@@ -21,7 +21,7 @@ namespace ElteLin.Opdrachten.ItemMapping
 	///   |l=object|t=gme_gemeente|n=
 	///   |l=item|t=E_Naam|n=Utrecht
 	/// </summary>
-	internal class AldeRenOpdrachtBestaatItemMapping : AldeRenOpdrachtBestaat
+	internal class AldeRenOpdrachtBestaatItemMapping : DhDbOpdrachtBestaat
 	{
 		/// <summary>
 		/// The four ids together identify one mapping row. All four are always bound, so this
@@ -32,8 +32,8 @@ namespace ElteLin.Opdrachten.ItemMapping
 		private Guid mapObjectId;
 		private Guid mapEigenschapItemId;
 
-		internal AldeRenLocatieInfo
-			Info = new AldeRenLocatieInfo();
+		internal DhDbLocatieInfo
+			Info = new DhDbLocatieInfo();
 
 		internal AldeRenOpdrachtBestaatItemMapping(Guid hoofdObjectId,
 		                                       Guid hoofdEigenschapItemId,
@@ -48,28 +48,28 @@ namespace ElteLin.Opdrachten.ItemMapping
 			mForce = forceer;
 			mActieDbpNivo = niveau;
 
-			AldeRenLog.LogTrace("OPDRBESTAATITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
+			DhDbLog.LogTrace("OPDRBESTAATITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
 			                 "Maak DB-opdracht:BEST-IMAP,id="+hoofdObjectId.ToString()+"|"+hoofdEigenschapItemId.ToString()+"|"+mapObjectId.ToString()+"|"+mapEigenschapItemId.ToString());
-			TraceLevelFysDb = AldeRenLogSeverity.Opdrachten;
+			TraceLevelFysDb = DhDbLogSeverity.Opdrachten;
 		}
 
 		/// <summary>
 		/// Counts the rows that match all four ids on the current partition. A count above zero
 		/// means the link exists.
 		/// </summary>
-		internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
 		{
-			AldeRenLog.LogAssert(db != null, "OPDRBESTAATITEMMAPPING_BEWERKDB_DBISNULL");
-			AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATITEMMAPPING_BEWERKDB_MEMDBISNULL");
+			DhDbLog.LogAssert(db != null, "OPDRBESTAATITEMMAPPING_BEWERKDB_DBISNULL");
+			DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATITEMMAPPING_BEWERKDB_MEMDBISNULL");
 
-			AldeRenTabel tabel = ElteLinManager.DataModel().Tabellen[10];
+			DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[10];
 
-			AldeRenVeld veldHAoId = tabel.Velden[0];
-			AldeRenVeld veldHItemId = tabel.Velden[1];
-			AldeRenVeld veldMAoId = tabel.Velden[2];
-			AldeRenVeld veldMItemId = tabel.Velden[3];
+			DhDbVeld veldHAoId = tabel.Velden[0];
+			DhDbVeld veldHItemId = tabel.Velden[1];
+			DhDbVeld veldMAoId = tabel.Velden[2];
+			DhDbVeld veldMItemId = tabel.Velden[3];
 
-			List<AldeRenVeld> veldenLijst = new List<AldeRenVeld>();
+			List<DhDbVeld> veldenLijst = new List<DhDbVeld>();
 			veldenLijst.Add(veldHAoId);
 			veldenLijst.Add(veldHItemId);
 			veldenLijst.Add(veldMAoId);
@@ -78,27 +78,27 @@ namespace ElteLin.Opdrachten.ItemMapping
 			// Gives "SELECT COUNT (*) FROM T WHERE A=@A AND B=@B AND C=@C AND D=@D;", with one
 			// parameter per field in veldenLijst, in the same order.
 			string query = "SELECT COUNT (*) FROM " + tabel.Naam +
-				" WHERE " + AldeRenSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
+				" WHERE " + DhDbSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
 
 			DbCommand cmd = null;
 			bool resultaat = false;
 			try
 			{
-				object hAoId = ElteLinManager.GuidToObject(hoofdObjectId, false, "BEST-IMAP-HOId");
-				object hItemId = ElteLinManager.GuidToObject(hoofdEigenschapItemId, false, "BEST-IMAP-HItemId");
-				object mAoId = ElteLinManager.GuidToObject(mapObjectId, false, "BEST-IMAP-MOId");
-				object mItemId = ElteLinManager.GuidToObject(mapEigenschapItemId, false, "BEST-IMAP-MItemId");
+				object hAoId = DhDbDataManager.GuidToObject(hoofdObjectId, false, "BEST-IMAP-HOId");
+				object hItemId = DhDbDataManager.GuidToObject(hoofdEigenschapItemId, false, "BEST-IMAP-HItemId");
+				object mAoId = DhDbDataManager.GuidToObject(mapObjectId, false, "BEST-IMAP-MOId");
+				object mItemId = DhDbDataManager.GuidToObject(mapEigenschapItemId, false, "BEST-IMAP-MItemId");
 
 				// The parameters below are added in the same field order as veldenLijst, which is
 				// the order the WHERE clause names them.
 				cmd = db.CreateDbCommand();
 				cmd.CommandText = query;
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hAoId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hItemId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mAoId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mItemId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hAoId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hItemId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mAoId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mItemId);
 
-				resultaat = BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, cmd) > 0;
+				resultaat = BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, cmd) > 0;
 				if ( resultaat )
 				{
 					// Location info is only updated when the link was found, so a miss leaves Info
@@ -110,7 +110,7 @@ namespace ElteLin.Opdrachten.ItemMapping
 			{
 				// Any failure, including a failing Guid conversion, is wrapped in one exception.
 				// The finally block still disposes the command.
-				throw new AldeRenException("OPDRBESTAATITEMMAPPING_BEWERKDB_FAAL", AldeRenLogSeverity.Ernstig,
+				throw new DhDbException("OPDRBESTAATITEMMAPPING_BEWERKDB_FAAL", DhDbLogSeverity.Ernstig,
 					"Uitvoering opdracht bestaat-itemmapping faalt", ex);
 			}
 			finally
@@ -120,7 +120,7 @@ namespace ElteLin.Opdrachten.ItemMapping
 
 			// Runs only when no exception was thrown. It is passed the found flag so the level
 			// bookkeeping can tell a hit from a miss.
-			UpdateCurDbNivo(resultaat, mForce, AldeRenFunctie.BestaatPerSleutel);
+			UpdateCurDbNivo(resultaat, mForce, DhDbFunctie.BestaatPerSleutel);
 		}
 	}
 }

@@ -4,10 +4,10 @@ using System.Data.Common;
 using System.Text;
 using DorviNo;
 using ValleZa;
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.ItemMapping
+namespace DhDbData.Opdrachten.ItemMapping
 {
 	/// <summary>
 	/// Opdracht database 'leeslijst itemmapping' tbv de onderstromen.
@@ -35,15 +35,15 @@ namespace ElteLin.Opdrachten.ItemMapping
 		private Guid hoofdEigenschapItemId;
 		private Guid mapObjectId;
 		private Guid mapEigenschapItemId;
-		internal List<AldeRenInfoItemMapping> InfoLijst;
+		internal List<DhDbInfoItemMapping> InfoLijst;
 
 		/// <summary>
 		/// Collects rows across calls, one entry per mapping key. When the same link comes back
 		/// from more than one level, the first info object is kept and only its location info is
 		/// updated.
 		/// </summary>
-		private Dictionary<AldeRenHashKeyItemMapping, AldeRenInfoItemMapping>
-			DHash = new Dictionary<AldeRenHashKeyItemMapping, AldeRenInfoItemMapping>();
+		private Dictionary<DhDbHashKeyItemMapping, DhDbInfoItemMapping>
+			DHash = new Dictionary<DhDbHashKeyItemMapping, DhDbInfoItemMapping>();
 
 		internal AldeRenOpdrachtLeesLijstItemMapping(Guid hoofdObjectId,
 		                                          Guid hoofdEigenschapItemId,
@@ -56,11 +56,11 @@ namespace ElteLin.Opdrachten.ItemMapping
 			this.mapEigenschapItemId = mapEigenschapItemId;
 			mActieDbpNivo = niveau;
 
-			AldeRenLog.LogTrace("OPDRLEESLIJSTITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
+			DhDbLog.LogTrace("OPDRLEESLIJSTITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
 			                 "Maak DB-opdracht:LELY-IMAP,id=" + hoofdObjectId.ToString() + "|" +
 			                 hoofdEigenschapItemId.ToString() + "|" + mapObjectId.ToString() + "|" +
 			                 mapEigenschapItemId.ToString());
-			TraceLevelFysDb = AldeRenLogSeverity.Opdrachten;
+			TraceLevelFysDb = DhDbLogSeverity.Opdrachten;
 		}
 
 		/// <summary>
@@ -69,25 +69,25 @@ namespace ElteLin.Opdrachten.ItemMapping
 		/// </summary>
 		internal override void Beeindig()
 		{
-			InfoLijst = new List<AldeRenInfoItemMapping>(DHash.Count);
-			foreach (KeyValuePair<AldeRenHashKeyItemMapping, AldeRenInfoItemMapping> kvp in DHash)
+			InfoLijst = new List<DhDbInfoItemMapping>(DHash.Count);
+			foreach (KeyValuePair<DhDbHashKeyItemMapping, DhDbInfoItemMapping> kvp in DHash)
 			{
-				AldeRenInfoItemMapping hashInfo = kvp.Value;
+				DhDbInfoItemMapping hashInfo = kvp.Value;
 				InfoLijst.Add(hashInfo);
 			}
 		}
 
-		internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
 		{
-			AldeRenLog.LogAssert(db != null, "OPDRLEESLIJSTITEMMAPPING_BEWERKDB_DBISNULL");
-			AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTITEMMAPPING_BEWERKDB_MEMDBISNULL");
+			DhDbLog.LogAssert(db != null, "OPDRLEESLIJSTITEMMAPPING_BEWERKDB_DBISNULL");
+			DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTITEMMAPPING_BEWERKDB_MEMDBISNULL");
 
-			AldeRenTabel tabel = ElteLinManager.DataModel().Tabellen[10];
+			DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[10];
 
-			AldeRenVeld veldHAoId = tabel.Velden[0];
-			AldeRenVeld veldHItemId = tabel.Velden[1];
-			AldeRenVeld veldMAoId = tabel.Velden[2];
-			AldeRenVeld veldMItemId = tabel.Velden[3];
+			DhDbVeld veldHAoId = tabel.Velden[0];
+			DhDbVeld veldHItemId = tabel.Velden[1];
+			DhDbVeld veldMAoId = tabel.Velden[2];
+			DhDbVeld veldMItemId = tabel.Velden[3];
 
 			string query = MaakQuery();
 
@@ -100,36 +100,36 @@ namespace ElteLin.Opdrachten.ItemMapping
 				// Parameters must be added for exactly the columns that MaakQuery put in the WHERE
 				// clause. Both use the same wildcard tests, so changing one of them means changing
 				// the other.
-				if ( hoofdObjectId != ElteLinManager.WildCardGuid )
+				if ( hoofdObjectId != DhDbDataManager.WildCardGuid )
 				{
-					object hoofdObj = ElteLinManager.GuidToObject(hoofdObjectId, false, "LELY-IMAP-HOId");
-					AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hoofdObj);
+					object hoofdObj = DhDbDataManager.GuidToObject(hoofdObjectId, false, "LELY-IMAP-HOId");
+					DhDbSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hoofdObj);
 				}
-				if ( hoofdEigenschapItemId != ElteLinManager.WildCardGuid )
+				if ( hoofdEigenschapItemId != DhDbDataManager.WildCardGuid )
 				{
-					object hoofdItem = ElteLinManager.GuidToObject(hoofdEigenschapItemId, false, "LELY-IMAP-HItemId");
-					AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hoofdItem);
+					object hoofdItem = DhDbDataManager.GuidToObject(hoofdEigenschapItemId, false, "LELY-IMAP-HItemId");
+					DhDbSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hoofdItem);
 				}
-				if ( mapObjectId != ElteLinManager.WildCardGuid )
+				if ( mapObjectId != DhDbDataManager.WildCardGuid )
 				{
-					object mapObj = ElteLinManager.GuidToObject(mapObjectId, false, "LELY-IMAP-MOId");
-					AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mapObj);
+					object mapObj = DhDbDataManager.GuidToObject(mapObjectId, false, "LELY-IMAP-MOId");
+					DhDbSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mapObj);
 				}
-				if ( mapEigenschapItemId != ElteLinManager.WildCardGuid )
+				if ( mapEigenschapItemId != DhDbDataManager.WildCardGuid )
 				{
-					object mapItem = ElteLinManager.GuidToObject(mapEigenschapItemId, false, "LELY-IMAP-MItemId");
-					AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mapItem);
+					object mapItem = DhDbDataManager.GuidToObject(mapEigenschapItemId, false, "LELY-IMAP-MItemId");
+					DhDbSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mapItem);
 				}
 
 				// The 4 is the number of columns taken from each row, matching the four mapping
 				// fields at indexes 0 to 3.
-				List<object[]> veldenLijst = BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, cmd, 4, -1, -1);
+				List<object[]> veldenLijst = BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, cmd, 4, -1, -1);
 
 				for ( int i = 0; i < veldenLijst.Count; i++ )
 				{
-					AldeRenInfoItemMapping info = VeldenArrayNaarInfoObject(veldenLijst[i]);
-					AldeRenHashKeyItemMapping hashKey = new AldeRenHashKeyItemMapping(info);
-					AldeRenInfoItemMapping hashInfo;
+					DhDbInfoItemMapping info = VeldenArrayNaarInfoObject(veldenLijst[i]);
+					DhDbHashKeyItemMapping hashKey = new DhDbHashKeyItemMapping(info);
+					DhDbInfoItemMapping hashInfo;
 
 					// On a duplicate key the existing info is reused, so each link appears once
 					// with its combined location info.
@@ -149,7 +149,7 @@ namespace ElteLin.Opdrachten.ItemMapping
 			}
 			catch (System.Exception ex)
 			{
-				throw new AldeRenException("OPDRLEESLIJSTITEMMAPPING_BEWERKDB_FAAL", AldeRenLogSeverity.Ernstig,
+				throw new DhDbException("OPDRLEESLIJSTITEMMAPPING_BEWERKDB_FAAL", DhDbLogSeverity.Ernstig,
 					"Uitvoering opdracht leeslijst-itemmapping faalt", ex);
 			}
 			finally
@@ -158,55 +158,55 @@ namespace ElteLin.Opdrachten.ItemMapping
 			}
 
 			// Runs only after the command has been disposed and no exception was thrown.
-			UpdateCurDbNivo(AldeRenFunctie.LeesLijstPerSleutel);
+			UpdateCurDbNivo(DhDbFunctie.LeesLijstPerSleutel);
 		}
 
-		private static AldeRenInfoItemMapping VeldenArrayNaarInfoObject(object[] velden)
+		private static DhDbInfoItemMapping VeldenArrayNaarInfoObject(object[] velden)
 		{
-			AldeRenLog.LogAssert(velden != null, "OPDRLEESLIJSTITEMMAPPING_VA2IO_VELDENISNULL");
+			DhDbLog.LogAssert(velden != null, "OPDRLEESLIJSTITEMMAPPING_VA2IO_VELDENISNULL");
 
-			AldeRenInfoItemMapping info = new AldeRenInfoItemMapping();
+			DhDbInfoItemMapping info = new DhDbInfoItemMapping();
 
-			AldeRenLog.LogAssert(false, "OPDRLEESLIJSTITEMMAPPING_VA2IO_CLANTUSEF");
-            AldeRenItemMapping itemmapping = null;
+			DhDbLog.LogAssert(false, "OPDRLEESLIJSTITEMMAPPING_VA2IO_CLANTUSEF");
+            DhDbItemMapping itemmapping = null;
 
-            itemmapping.HoofdAlgObjectId = ElteLinManager.GeefGuidVeldWaarde(velden[0]);
-            itemmapping.HoofdEigenschapItemId = ElteLinManager.GeefGuidVeldWaarde(velden[1]);
-            itemmapping.MapAlgObjectId = ElteLinManager.GeefGuidVeldWaarde(velden[2]);
-            itemmapping.MapEigenschapItemId = ElteLinManager.GeefGuidVeldWaarde(velden[3]);
+            itemmapping.HoofdAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[0]);
+            itemmapping.HoofdEigenschapItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[1]);
+            itemmapping.MapAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[2]);
+            itemmapping.MapEigenschapItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[3]);
 
 			info.Record = itemmapping;
-			info.LocatieInfo = new AldeRenLocatieInfo();
+			info.LocatieInfo = new DhDbLocatieInfo();
 
 			return info;
 		}
 
 		private string MaakQuery()
 		{
-			AldeRenTabel tabel = ElteLinManager.DataModel().Tabellen[10];
+			DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[10];
 
-			AldeRenVeld veldHAoId = tabel.Velden[0];
-			AldeRenVeld veldHItemId = tabel.Velden[1];
-			AldeRenVeld veldMAoId = tabel.Velden[2];
-			AldeRenVeld veldMItemId = tabel.Velden[3];
+			DhDbVeld veldHAoId = tabel.Velden[0];
+			DhDbVeld veldHItemId = tabel.Velden[1];
+			DhDbVeld veldMAoId = tabel.Velden[2];
+			DhDbVeld veldMItemId = tabel.Velden[3];
 
 			StringBuilder query = new StringBuilder("SELECT * FROM " + tabel.Naam);
 
 			StringBuilder where = new StringBuilder();
 
-			if ( hoofdObjectId != ElteLinManager.WildCardGuid ) where.Append(veldHAoId.Naam + "=@" + veldHAoId.Naam);
-			if ( hoofdEigenschapItemId != ElteLinManager.WildCardGuid )
+			if ( hoofdObjectId != DhDbDataManager.WildCardGuid ) where.Append(veldHAoId.Naam + "=@" + veldHAoId.Naam);
+			if ( hoofdEigenschapItemId != DhDbDataManager.WildCardGuid )
 			{
 				// " AND " is only placed between conditions, never before the first one.
 				if ( where.Length != 0 ) where.Append(" AND ");
 				where.Append(veldHItemId.Naam + "=@" + veldHItemId.Naam);
 			}
-			if ( mapObjectId != ElteLinManager.WildCardGuid )
+			if ( mapObjectId != DhDbDataManager.WildCardGuid )
 			{
 				if ( where.Length != 0 ) where.Append(" AND ");
 				where.Append(veldMAoId.Naam + "=@" + veldMAoId.Naam);
 			}
-			if ( mapEigenschapItemId != ElteLinManager.WildCardGuid )
+			if ( mapEigenschapItemId != DhDbDataManager.WildCardGuid )
 			{
 				if ( where.Length != 0 ) where.Append(" AND ");
 				where.Append(veldMItemId.Naam + "=@" + veldMItemId.Naam);

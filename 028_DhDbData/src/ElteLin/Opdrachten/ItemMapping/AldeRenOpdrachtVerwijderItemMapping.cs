@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.ItemMapping
+namespace DhDbData.Opdrachten.ItemMapping
 {
 	/// <summary>
 	/// Opdracht database 'verwijder itemmapping' tbv de onderstromen.
@@ -43,29 +43,29 @@ namespace ElteLin.Opdrachten.ItemMapping
 			this.mapEigenschapItemId = mapEigenschapItemId;
 			mActieDbpNivo = niveau;
 
-			AldeRenLog.LogTrace("OPDRVERWIJDERITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
+			DhDbLog.LogTrace("OPDRVERWIJDERITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
 			                 "Maak DB-opdracht:VERW-IMAP,id=" + hoofdObjectId.ToString() + "|" + hoofdEigenschapItemId.ToString() +
 			                 "|" + mapObjectId.ToString() + "|" + mapEigenschapItemId.ToString());
 
-			TraceLevelFysDb = AldeRenLogSeverity.OpdrachtenGedetailleerd;
+			TraceLevelFysDb = DhDbLogSeverity.OpdrachtenGedetailleerd;
 		}
 
 		/// <summary>
 		/// Deletes the one mapping row with this four-part key on the current partition.
 		/// </summary>
-		internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
 		{
-			AldeRenLog.LogAssert(db != null, "OPDRVERWIJDERITEMMAPPING_BEWERKDB_DBISNULL");
-			AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDERITEMMAPPING_BEWERKDB_MEMDBISNULL");
+			DhDbLog.LogAssert(db != null, "OPDRVERWIJDERITEMMAPPING_BEWERKDB_DBISNULL");
+			DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDERITEMMAPPING_BEWERKDB_MEMDBISNULL");
 
-			AldeRenTabel tabel = ElteLinManager.DataModel().Tabellen[10];
+			DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[10];
 
-			AldeRenVeld veldHAoId = tabel.Velden[0];
-			AldeRenVeld veldHItemId = tabel.Velden[1];
-			AldeRenVeld veldMAoId = tabel.Velden[2];
-			AldeRenVeld veldMItemId = tabel.Velden[3];
+			DhDbVeld veldHAoId = tabel.Velden[0];
+			DhDbVeld veldHItemId = tabel.Velden[1];
+			DhDbVeld veldMAoId = tabel.Velden[2];
+			DhDbVeld veldMItemId = tabel.Velden[3];
 
-			List<AldeRenVeld> veldenLijst = new List<AldeRenVeld>();
+			List<DhDbVeld> veldenLijst = new List<DhDbVeld>();
 			veldenLijst.Add(veldHAoId);
 			veldenLijst.Add(veldHItemId);
 			veldenLijst.Add(veldMAoId);
@@ -74,31 +74,31 @@ namespace ElteLin.Opdrachten.ItemMapping
 			// Gives "DELETE FROM T WHERE A=@A AND B=@B AND C=@C AND D=@D;". The parameters must
 			// follow veldenLijst order.
 			string query = "DELETE FROM " + tabel.Naam +
-				" WHERE " + AldeRenSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
+				" WHERE " + DhDbSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter) + ";";
 
 			DbCommand cmd = null;
 			try
 			{
-				object hAoId = ElteLinManager.GuidToObject(hoofdObjectId, false, "VERW-IMAP-HOId");
-				object hItemId = ElteLinManager.GuidToObject(hoofdEigenschapItemId, false, "VERW-IMAP-HItemId");
-				object mAoId = ElteLinManager.GuidToObject(mapObjectId, false, "VERW-IMAP-MOId");
-				object mItemId = ElteLinManager.GuidToObject(mapEigenschapItemId, false, "VERW-IMAP-MItemId");
+				object hAoId = DhDbDataManager.GuidToObject(hoofdObjectId, false, "VERW-IMAP-HOId");
+				object hItemId = DhDbDataManager.GuidToObject(hoofdEigenschapItemId, false, "VERW-IMAP-HItemId");
+				object mAoId = DhDbDataManager.GuidToObject(mapObjectId, false, "VERW-IMAP-MOId");
+				object mItemId = DhDbDataManager.GuidToObject(mapEigenschapItemId, false, "VERW-IMAP-MItemId");
 
 				cmd = db.CreateDbCommand();
 				cmd.CommandText = query;
 
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hAoId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hItemId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mAoId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mItemId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hAoId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hItemId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mAoId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mItemId);
 
-				BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, cmd, 1 /*minimaal nivo*/);
+				BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, cmd, 1 /*minimaal nivo*/);
 			}
 			catch (System.Exception ex)
 			{
 				// Failures are wrapped, and the finally block disposes the command whether the
 				// delete failed or not.
-				throw new AldeRenException("OPDRVERWIJDERITEMMAPPING_BEWERKDB_FAAL", AldeRenLogSeverity.Ernstig,
+				throw new DhDbException("OPDRVERWIJDERITEMMAPPING_BEWERKDB_FAAL", DhDbLogSeverity.Ernstig,
 					"Uitvoering opdracht verwijder-itemmapping faalt", ex);
 			}
 			finally
@@ -107,7 +107,7 @@ namespace ElteLin.Opdrachten.ItemMapping
 			}
 
 			// Runs only after the command has been disposed and no exception was thrown.
-			UpdateCurDbNivo(AldeRenFunctie.Verwijder);
+			UpdateCurDbNivo(DhDbFunctie.Verwijder);
 		}
 	}
 }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.ItemMapping
+namespace DhDbData.Opdrachten.ItemMapping
 {
 	/// <summary>
 	/// Opdracht database 'voegtoe itemmapping' tbv de onderstromen.
@@ -27,36 +27,36 @@ namespace ElteLin.Opdrachten.ItemMapping
 		/// <summary>
 		/// The mapping to insert. Its four ids are written as one row.
 		/// </summary>
-		private AldeRenItemMapping record;
+		private DhDbItemMapping record;
 
-		internal AldeRenOpdrachtVoegToeItemMapping(AldeRenItemMapping record, byte niveau)
+		internal AldeRenOpdrachtVoegToeItemMapping(DhDbItemMapping record, byte niveau)
 		{
 			this.record = record;
 			mActieDbpNivo = niveau;
 
 			// Dereferences record, so a null record fails here, in the constructor, before any
 			// database work.
-			AldeRenLog.LogTrace("OPDRVOEGTOEITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
+			DhDbLog.LogTrace("OPDRVOEGTOEITEMMAPPING_CTOR_ALGEMEEN", TraceLevelFysDb,
 			                 "Maak DB-opdracht:VOTO-IMAP,id=" + record.HoofdAlgObjectId.ToString() + "|" +
 			                 record.HoofdEigenschapItemId.ToString() + "|" + record.MapAlgObjectId.ToString() + "|" +
 			                 record.MapEigenschapItemId.ToString());
 
-			TraceLevelFysDb = AldeRenLogSeverity.OpdrachtenGedetailleerd;
+			TraceLevelFysDb = DhDbLogSeverity.OpdrachtenGedetailleerd;
 		}
 
-		internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+		internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
 		{
-			AldeRenLog.LogAssert(db != null, "OPDRVOEGTOEITEMMAPPING_BEWERKDB_DBISNULL");
-			AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEITEMMAPPING_BEWERKDB_MEMDBISNULL");
+			DhDbLog.LogAssert(db != null, "OPDRVOEGTOEITEMMAPPING_BEWERKDB_DBISNULL");
+			DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEITEMMAPPING_BEWERKDB_MEMDBISNULL");
 
-			AldeRenTabel tabel = ElteLinManager.DataModel().Tabellen[10];
+			DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[10];
 
-			AldeRenVeld veldHAoId = tabel.Velden[0];
-			AldeRenVeld veldHItemId = tabel.Velden[1];
-			AldeRenVeld veldMAoId = tabel.Velden[2];
-			AldeRenVeld veldMItemId = tabel.Velden[3];
+			DhDbVeld veldHAoId = tabel.Velden[0];
+			DhDbVeld veldHItemId = tabel.Velden[1];
+			DhDbVeld veldMAoId = tabel.Velden[2];
+			DhDbVeld veldMItemId = tabel.Velden[3];
 
-			List<AldeRenVeld> veldenLijst = new List<AldeRenVeld>();
+			List<DhDbVeld> veldenLijst = new List<DhDbVeld>();
 			veldenLijst.Add(veldHAoId);
 			veldenLijst.Add(veldHItemId);
 			veldenLijst.Add(veldMAoId);
@@ -64,34 +64,34 @@ namespace ElteLin.Opdrachten.ItemMapping
 
 			// Gives "INSERT INTO T (A, B, C, D) VALUES (@A, @B, @C, @D)". The column list and the
 			// parameter list come from the same veldenLijst, so they stay aligned.
-			string query = "INSERT INTO " + tabel.Naam + " (" + AldeRenSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.KommaGescheiden) +
+			string query = "INSERT INTO " + tabel.Naam + " (" + DhDbSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.KommaGescheiden) +
 			               ") VALUES (" +
-			               AldeRenSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.KommaGescheidenParameter) + ")";
+			               DhDbSqlBouwer.MaakVeldenOpsomming(veldenLijst, VeldenOpsomming.KommaGescheidenParameter) + ")";
 
 			DbCommand cmd = null;
 			try
 			{
-				object hAoId = ElteLinManager.GuidToObject(record.HoofdAlgObjectId, false, "VOTO-IMAP-HAoId");
-				object hItemId = ElteLinManager.GuidToObject(record.HoofdEigenschapItemId, false, "VOTO-IMAP-HItemId");
-				object mAoId = ElteLinManager.GuidToObject(record.MapAlgObjectId, false, "VOTO-IMAP-MAoId");
-				object mItemId = ElteLinManager.GuidToObject(record.MapEigenschapItemId, false, "VOTO-IMAP-MItemId");
+				object hAoId = DhDbDataManager.GuidToObject(record.HoofdAlgObjectId, false, "VOTO-IMAP-HAoId");
+				object hItemId = DhDbDataManager.GuidToObject(record.HoofdEigenschapItemId, false, "VOTO-IMAP-HItemId");
+				object mAoId = DhDbDataManager.GuidToObject(record.MapAlgObjectId, false, "VOTO-IMAP-MAoId");
+				object mItemId = DhDbDataManager.GuidToObject(record.MapEigenschapItemId, false, "VOTO-IMAP-MItemId");
 
 				cmd = db.CreateDbCommand();
 				cmd.CommandText = query;
 
 				// Parameters follow the veldenLijst order used in both lists of the INSERT.
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hAoId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hItemId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mAoId);
-				AldeRenSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mItemId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldHAoId, hAoId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldHItemId, hItemId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldMAoId, mAoId);
+				DhDbSqlBouwer.ParameterToevoegen(cmd, veldMItemId, mItemId);
 
-				BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, cmd);
+				BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, cmd);
 			}
 			catch (Exception ex)
 			{
 				// Any failure, such as a conversion error or a database error, is wrapped. The
 				// command is still disposed in finally.
-				throw new AldeRenException("OPDRVOEGTOEITEMMAPPING_BEWERKDB_FAAL", AldeRenLogSeverity.Ernstig,
+				throw new DhDbException("OPDRVOEGTOEITEMMAPPING_BEWERKDB_FAAL", DhDbLogSeverity.Ernstig,
 					"Uitvoering opdracht voegtoe-itemmapping faalt", ex);
 			}
 			finally
@@ -100,7 +100,7 @@ namespace ElteLin.Opdrachten.ItemMapping
 			}
 
 			// Runs only after the command has been disposed and no exception was thrown.
-			UpdateCurDbNivo(AldeRenFunctie.VoegToe);
+			UpdateCurDbNivo(DhDbFunctie.VoegToe);
 		}
 	}
 }

@@ -6,11 +6,11 @@ using DorviNo;
 
 using ValleZa;
 
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
 
-namespace ElteLin.Opdrachten.Klasse
+namespace DhDbData.Opdrachten.Klasse
 {
    internal class AldeRenOpdrachtVerwijderKlasse : AldeRenOpdrachtVerwijder
    {
@@ -19,31 +19,31 @@ namespace ElteLin.Opdrachten.Klasse
       internal AldeRenOpdrachtVerwijderKlasse(Guid id, byte niveau)
       {
          // This assert always fires, so every construction of this command is reported.
-         AldeRenLog.LogAssert(false, "OPDRVERWIJDERKLASSE_CTOR_OBSOLETE");
+         DhDbLog.LogAssert(false, "OPDRVERWIJDERKLASSE_CTOR_OBSOLETE");
 
          this.id = id;
          this.mActieDbpNivo = niveau;
-         AldeRenLog.LogTrace("OPDRVERWIJDERKLASSE_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:VERW-KLAS,id=" + id.ToString());
+         DhDbLog.LogTrace("OPDRVERWIJDERKLASSE_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:VERW-KLAS,id=" + id.ToString());
          // The trace level is raised only after the constructor trace, so that trace still uses
          // the previous level.
-         TraceLevelFysDb = AldeRenLogSeverity.DatabaseDetail;
+         TraceLevelFysDb = DhDbLogSeverity.DatabaseDetail;
       }
 
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
       {
          // This assert always fires, so every run of this command is reported.
-         AldeRenLog.LogAssert(false, "OPDRVERWIJDERKLASSE_BEWERKDB_OBSOLETE");
+         DhDbLog.LogAssert(false, "OPDRVERWIJDERKLASSE_BEWERKDB_OBSOLETE");
 
-         AldeRenLog.LogAssert(db != null, "OPDRVERWIJDERKLASSE_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDERKLASSE_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(db != null, "OPDRVERWIJDERKLASSE_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDERKLASSE_BEWERKDB_MEMDBISNULL");
 
          // Zorg dat de query builder bekend is met de database-soort.
-         ElteLinManager.ZetDbSoortInSqlBouwer(db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         AldeRenTabel klassenTabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
-         AldeRenVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
+         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
+         DhDbVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
 
          // Definieer de query.
          // DELETE FROM [Klassen] WHERE Id=@Id;
@@ -54,23 +54,23 @@ namespace ElteLin.Opdrachten.Klasse
          try
          {
             // Maak de DB-Command aan.
-            object OIdVeld = ElteLinManager.GuidToObject(this.id, false, "VERW-KLAS-Id");
+            object OIdVeld = DhDbDataManager.GuidToObject(this.id, false, "VERW-KLAS-Id");
 
             Opdracht = db.CreateDbCommand();
             Opdracht.CommandText = Query;
 
             // Nu kan worden begonnen met het invullen van de parameters.
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, IdVeld, OIdVeld);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, IdVeld, OIdVeld);
 
             // De database-records worden geupdate.
-            BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, Opdracht, 1);
+            BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, Opdracht, 1);
          }
          catch (Exception e)
          {
             // Any failure, including building the parameters, is rethrown as a fatal error with
             // the cause attached.
-            throw new AldeRenException("OPDRVERWIJDERKLASSE_BEWERKDB_FAAL",
-                AldeRenLogSeverity.Fatal, "Uitvoering opdracht verwijder-klasse faalt", e);
+            throw new DhDbException("OPDRVERWIJDERKLASSE_BEWERKDB_FAAL",
+                DhDbLogSeverity.Fatal, "Uitvoering opdracht verwijder-klasse faalt", e);
          }
          finally
          {
@@ -80,7 +80,7 @@ namespace ElteLin.Opdrachten.Klasse
          }
 
          //Werk het DbNivo bij.
-         UpdateCurDbNivo(AldeRenFunctie.Verwijder);
+         UpdateCurDbNivo(DhDbFunctie.Verwijder);
       }
    }
 
@@ -88,40 +88,40 @@ namespace ElteLin.Opdrachten.Klasse
 
    internal class AldeRenOpdrachtVoegToeKlasse : AldeRenOpdrachtVoegToe
    {
-      private AldeRenKlasse record;
+      private DhDbKlasse record;
 
-      internal AldeRenOpdrachtVoegToeKlasse(AldeRenKlasse o, byte niveau)
+      internal AldeRenOpdrachtVoegToeKlasse(DhDbKlasse o, byte niveau)
       {
          // This assert always fires, so every construction of this command is reported.
-         AldeRenLog.LogAssert(false, "OPDRVOEGTOEKLASSE_CTOR_OBSOLETE");
+         DhDbLog.LogAssert(false, "OPDRVOEGTOEKLASSE_CTOR_OBSOLETE");
 
          record = o;
          this.mActieDbpNivo = niveau;
-         AldeRenLog.LogTrace("OPDRVOEGTOEKLASSE_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:VOTO-KLAS,id=" + o.Id.ToString());
-         TraceLevelFysDb = AldeRenLogSeverity.DatabaseDetail;
+         DhDbLog.LogTrace("OPDRVOEGTOEKLASSE_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:VOTO-KLAS,id=" + o.Id.ToString());
+         TraceLevelFysDb = DhDbLogSeverity.DatabaseDetail;
       }
 
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase  db, IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase  db, IDhDbMemDbpManager IMemDbpManager)
       {
          // This assert always fires, so every run of this command is reported.
-         AldeRenLog.LogAssert(false, "OPDRVOEGTOEKLASSE_BEWERKDB_OBSOLETE");
+         DhDbLog.LogAssert(false, "OPDRVOEGTOEKLASSE_BEWERKDB_OBSOLETE");
 
-         AldeRenLog.LogAssert(db != null, "OPDRVOEGTOEKLASSE_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEKLASSE_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(db != null, "OPDRVOEGTOEKLASSE_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEKLASSE_BEWERKDB_MEMDBISNULL");
 
          // Zorg dat de query builder bekend is met de database-soort.
-         ElteLinManager.ZetDbSoortInSqlBouwer(db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         AldeRenTabel klassenTabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
-         AldeRenVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
-         AldeRenVeld titelVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TITEL];
-         AldeRenVeld TypeVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TYPE];
-         AldeRenVeld BotIdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.BOTID];
+         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
+         DhDbVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
+         DhDbVeld titelVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TITEL];
+         DhDbVeld TypeVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TYPE];
+         DhDbVeld BotIdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.BOTID];
 
          // Bepaal de velden waar data in gezet wordt.
-         List<AldeRenVeld> Velden = new List<AldeRenVeld>();
+         List<DhDbVeld> Velden = new List<DhDbVeld>();
          // The order of the fields here sets the order of both the column list and the parameter
          // list in the INSERT.
          Velden.Add(IdVeld);
@@ -132,36 +132,36 @@ namespace ElteLin.Opdrachten.Klasse
          // Definieer de query.
          //INSERT INTO [Klassen] (Id,Titel,Type,BotId) VALUES (@Id,@Titel,@Type,@BotId)
          string Query = "INSERT INTO " + klassenTabel.Naam +
-            " (" + AldeRenSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheiden) +
-            ") VALUES (" + AldeRenSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheidenParameter) +
+            " (" + DhDbSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheiden) +
+            ") VALUES (" + DhDbSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheidenParameter) +
             ")";
 
          DbCommand Opdracht = null;
          try
          {
             // Maak de DB-Command aan.
-            object OId = ElteLinManager.GuidToObject(record.Id, false, "VOTO-KLAS-Id");
+            object OId = DhDbDataManager.GuidToObject(record.Id, false, "VOTO-KLAS-Id");
             // Passing true allows the building-object class id to be empty, unlike the class id
             // itself.
-            object Botid = ElteLinManager.GuidToObject(record.BouwobjectKlasseId, true, "VOTO-KLAS-BotId");
+            object Botid = DhDbDataManager.GuidToObject(record.BouwobjectKlasseId, true, "VOTO-KLAS-BotId");
 
             Opdracht = db.CreateDbCommand();
             Opdracht.CommandText = Query;
 
             // Nu kan worden begonnen met het invullen van de parameters.
             // Alle velden die niet verplicht zijn moeten van te voren al in de DataRow gescreend worden op aanwezigheid.
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, IdVeld, OId);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, TypeVeld, record.KlasseType);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, BotIdVeld, Botid);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, IdVeld, OId);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, TypeVeld, record.KlasseType);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, BotIdVeld, Botid);
 
 
             // De opdracht wordt naar de database gestuurd.
-            BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, Opdracht);
+            BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, Opdracht);
          }
          catch (Exception e)
          {
-            throw new AldeRenException("OPDRVOEGTOEKLASSE_BEWERKDB_FAAL",
-                AldeRenLogSeverity.Fatal, "Uitvoering opdracht voegtoe-klasse faalt", e);
+            throw new DhDbException("OPDRVOEGTOEKLASSE_BEWERKDB_FAAL",
+                DhDbLogSeverity.Fatal, "Uitvoering opdracht voegtoe-klasse faalt", e);
          }
          finally
          {
@@ -169,7 +169,7 @@ namespace ElteLin.Opdrachten.Klasse
          }
 
          //Werk het DbNivo bij.
-         UpdateCurDbNivo(AldeRenFunctie.VoegToe);
+         UpdateCurDbNivo(DhDbFunctie.VoegToe);
       }
    }
 
@@ -177,40 +177,40 @@ namespace ElteLin.Opdrachten.Klasse
 
    internal class AldeRenOpdrachtWijzigKlasse : AldeRenOpdrachtWijzig
    {
-      private AldeRenKlasse record;
+      private DhDbKlasse record;
 
-      internal AldeRenOpdrachtWijzigKlasse(AldeRenKlasse o, byte niveau)
+      internal AldeRenOpdrachtWijzigKlasse(DhDbKlasse o, byte niveau)
       {
          // This assert always fires, so every construction of this command is reported.
-         AldeRenLog.LogAssert(false, "OPDRWIJZIGKLASSE_CTOR_OBSOLETE");
+         DhDbLog.LogAssert(false, "OPDRWIJZIGKLASSE_CTOR_OBSOLETE");
 
          record = o;
          this.mActieDbpNivo = niveau;
-         AldeRenLog.LogTrace("OPDRWIJZIGKLASSE_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:WYZ-KLAS,id=" + o.Id.ToString());
-         TraceLevelFysDb = AldeRenLogSeverity.DatabaseDetail;
+         DhDbLog.LogTrace("OPDRWIJZIGKLASSE_CTOR_ALGEMEEN", TraceLevelFysDb, "Maak DB-opdracht:WYZ-KLAS,id=" + o.Id.ToString());
+         TraceLevelFysDb = DhDbLogSeverity.DatabaseDetail;
       }
 
 
-      internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+      internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
       {
          // This assert always fires, so every run of this command is reported.
-         AldeRenLog.LogAssert(false, "OPDRWIJZIGKLASSE_BEWERKDB_OBSOLETE");
+         DhDbLog.LogAssert(false, "OPDRWIJZIGKLASSE_BEWERKDB_OBSOLETE");
 
-         AldeRenLog.LogAssert(db != null, "OPDRWIJZIGKLASSE_BEWERKDB_DBISNULL");
-         AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRWIJZIGKLASSE_BEWERKDB_MEMDBISNULL");
+         DhDbLog.LogAssert(db != null, "OPDRWIJZIGKLASSE_BEWERKDB_DBISNULL");
+         DhDbLog.LogAssert(IMemDbpManager != null, "OPDRWIJZIGKLASSE_BEWERKDB_MEMDBISNULL");
 
          // Zorg dat de query builder bekend is met de database-soort.
-         ElteLinManager.ZetDbSoortInSqlBouwer(db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         AldeRenTabel klassenTabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
-         AldeRenVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
-         AldeRenVeld titelVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TITEL];
-         AldeRenVeld TypeVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TYPE];
-         AldeRenVeld BotIdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.BOTID];
+         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
+         DhDbVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
+         DhDbVeld titelVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TITEL];
+         DhDbVeld TypeVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TYPE];
+         DhDbVeld BotIdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.BOTID];
 
          // Bepaal de velden waar data in gezet wordt.
-         List<AldeRenVeld> Velden = new List<AldeRenVeld>();
+         List<DhDbVeld> Velden = new List<DhDbVeld>();
          Velden.Add(titelVeld);
          Velden.Add(TypeVeld);
          Velden.Add(BotIdVeld);
@@ -218,33 +218,33 @@ namespace ElteLin.Opdrachten.Klasse
          // Definieer de query.
          //UPDATE Klassen SET titel=@Titel,type=@Type,BotId=@BotId WHERE Id=@Id;
          string Query = "UPDATE [" + klassenTabel.Naam +
-            "] SET " + AldeRenSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheidenWaardeIsParameter) +
+            "] SET " + DhDbSqlBouwer.MaakVeldenOpsomming(Velden, VeldenOpsomming.KommaGescheidenWaardeIsParameter) +
             " WHERE " + IdVeld.Naam + "=@" + IdVeld.Naam + ";";
 
          DbCommand Opdracht = null;
          try
          {
             // Maak de DB-Command aan.
-            object Botid = ElteLinManager.GuidToObject(record.BouwobjectKlasseId, true, "WIJZ-KLAS-BotId");
-            object OId = ElteLinManager.GuidToObject(record.Id, false, "WIJZ-KLAS-Id");
+            object Botid = DhDbDataManager.GuidToObject(record.BouwobjectKlasseId, true, "WIJZ-KLAS-BotId");
+            object OId = DhDbDataManager.GuidToObject(record.Id, false, "WIJZ-KLAS-Id");
 
             Opdracht = db.CreateDbCommand();
             Opdracht.CommandText = Query;
 
             // Nu kan worden begonnen met het invullen van de parameters.
             // Alle velden die niet verplicht zijn moeten van te voren al in de DataRow gescreend worden op aanwezigheid.
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, TypeVeld, record.KlasseType);
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, BotIdVeld, Botid);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, TypeVeld, record.KlasseType);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, BotIdVeld, Botid);
             // The Id parameter is added last because it only appears in the WHERE clause, after
             // the SET list.
-            AldeRenSqlBouwer.ParameterToevoegen(Opdracht, IdVeld, OId);
+            DhDbSqlBouwer.ParameterToevoegen(Opdracht, IdVeld, OId);
 
-            BewerkDatabaseMetSql(db, ((AldeRenMemDbpManager)IMemDbpManager).DBPartitie, Opdracht);
+            BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, Opdracht);
          }
          catch (Exception e)
          {
-            throw new AldeRenException("OPDRWIJZIGKLASSE_BEWERKDB_FAAL",
-                AldeRenLogSeverity.Fatal, "Uitvoering opdracht wijzig-algobject faalt", e);
+            throw new DhDbException("OPDRWIJZIGKLASSE_BEWERKDB_FAAL",
+                DhDbLogSeverity.Fatal, "Uitvoering opdracht wijzig-algobject faalt", e);
          }
          finally
          {
@@ -253,7 +253,7 @@ namespace ElteLin.Opdrachten.Klasse
 
 
          //Werk het DbNivo bij.
-         UpdateCurDbNivo(AldeRenFunctie.VoegToe);
+         UpdateCurDbNivo(DhDbFunctie.VoegToe);
       }
    }
 

@@ -2,23 +2,22 @@ using System;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.CmdConverter;
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.OpbouwRelatie
+namespace DhDbData.Opdrachten.OpbouwRelatie
 {
     /// <summary>
     /// Checks whether a build relation exists. The relation is keyed by upper object, item and
     /// lower object, and is looked up either in the memory database or in the physical database.
     /// </summary>
-    internal class AldeRenOpdrachtBestaatOpbouwRelatie : AldeRenOpdrachtBestaat
+    internal class AldeRenOpdrachtBestaatOpbouwRelatie : DhDbOpdrachtBestaat
     {
         private readonly Guid BovenObjectId;
         private readonly Guid OpbouwItemId;
         private readonly Guid OnderBouwobjectId;
         private readonly bool InFysiekeDb;
-        internal AldeRenLocatieInfo Info = new AldeRenLocatieInfo();
+        internal DhDbLocatieInfo Info = new DhDbLocatieInfo();
 
         internal AldeRenOpdrachtBestaatOpbouwRelatie(Guid BovenObjectId, Guid OpbouwItemId, Guid OnderBouwobjectId,
                 bool forceer, bool InFysiekeDb, byte niveau)
@@ -31,20 +30,20 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
             this.InFysiekeDb = InFysiekeDb;
             // Traced at the shared dynamic level, which the next line raises. Later commands then
             // trace at Level19 until ResetDynamischeTracelevels runs.
-            AldeRenLog.LogTrace("OPDRBESTAATOPBREL_CTOR_ALGEMEEN", AldeRenOpdrachtBestaat.TraceLevelFysDb,
+            DhDbLog.LogTrace("OPDRBESTAATOPBREL_CTOR_ALGEMEEN", DhDbOpdrachtBestaat.TraceLevelFysDb,
                     "Maak DB-opdracht:BEST-OR," +
                     "Id=" + BovenObjectId.ToString() + "|" + OpbouwItemId.ToString() + "|" + OnderBouwobjectId.ToString()
                             + ",Force=" + forceer.ToString()
                             + ",Nivo=" + niveau.ToString()
                             + ",InFDB=" + InFysiekeDb.ToString());
-            AldeRenOpdrachtBestaat.TraceLevelFysDb = AldeRenLogSeverity.Level19;
+            DhDbOpdrachtBestaat.TraceLevelFysDb = DhDbLogSeverity.Level19;
         }
 
-        internal override void BewerkDatabase(AldeRenKluisDatabase Db, IAldeRenMemDbpManager IMemDbpManager)
+        internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
         {
-            AldeRenLog.LogAssert(Db != null, "OPDRBESTAATOPBREL_BEWERKDB_DBISNULL");
-            AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATOPBREL_BEWERKDB_MEMDBISNULL");
-            var memDbpManager = (AldeRenMemDbpManager)IMemDbpManager;
+            DhDbLog.LogAssert(Db != null, "OPDRBESTAATOPBREL_BEWERKDB_DBISNULL");
+            DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATOPBREL_BEWERKDB_MEMDBISNULL");
+            var memDbpManager = (DhDbMemDbpManager)IMemDbpManager;
 
             bool gevonden = false;
 
@@ -59,10 +58,10 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
             else
             {
                 bool IsMultiPartitieDb = memDbpManager.IsMultiPartitieDb;
-                ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+                DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
                 // One cached command per kind OR_BEST. A null result means a new command must be
                 // built and, after success, cached.
-                DbCommand Command = Db.GetReuseDbCommand(eAldeRenReuseDbCommand.OR_BEST);
+                DbCommand Command = Db.GetReuseDbCommand(eDhDbReuseDbCommand.OR_BEST);
                 bool CommandIsNieuw = (Command == null);
                 try
                 {
@@ -91,7 +90,7 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
                     {
                         if (CommandIsNieuw)
                         {
-                            AldeRenTabel Tabel = ElteLinManager.DataModel().Tabellen[(int)ElteLinManager.TabelObjectIndexEnum.tObpr];
+                            DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbDataManager.TabelObjectIndexEnum.tObpr];
                             int Indx_BovenObjectId;
                             int Indx_OpbouwItemId;
                             int Indx_OnderBouwobjectId;
@@ -109,46 +108,46 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
                                 Indx_OpbouwItemId = 1;
                                 Indx_OnderBouwobjectId = 2;
                             }
-                            AldeRenVeld VldBIAdhvId = Tabel.Velden[Indx_BovenObjectId];
-                            AldeRenVeld VldOIAdhvId = Tabel.Velden[Indx_OpbouwItemId];
-                            AldeRenVeld VldOBAdhvId = Tabel.Velden[Indx_OnderBouwobjectId];
-                            var VeldLijst = new System.Collections.Generic.List<AldeRenVeld>();
+                            DhDbVeld VldBIAdhvId = Tabel.Velden[Indx_BovenObjectId];
+                            DhDbVeld VldOIAdhvId = Tabel.Velden[Indx_OpbouwItemId];
+                            DhDbVeld VldOBAdhvId = Tabel.Velden[Indx_OnderBouwobjectId];
+                            var VeldLijst = new System.Collections.Generic.List<DhDbVeld>();
                             VeldLijst.Add(VldBIAdhvId);
                             VeldLijst.Add(VldOIAdhvId);
                             VeldLijst.Add(VldOBAdhvId);
                             // COUNT(*) with the three ids AND-ed as parameters. Parameters are
                             // added in VeldLijst order and must stay in that order.
                             string QueryString = "SELECT COUNT (*) FROM " + Tabel.Naam
-                                    + " WHERE " + AldeRenSqlBouwer.MaakVeldenOpsomming(VeldLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter)
+                                    + " WHERE " + DhDbSqlBouwer.MaakVeldenOpsomming(VeldLijst, VeldenOpsomming.AndGescheidenWaardeIsParameter)
                                     + ";";
                             Command = Db.CreateDbCommand();
                             Command.CommandText = QueryString;
-                            object BIPar = ElteLinManager.GuidToObject(BIAdhvId, false, "BEST-OR-BovenId");
-                            object OIPar = ElteLinManager.GuidToObject(OIAdhvId, false, "BEST-OR-ItemId");
-                            object OBPar = ElteLinManager.GuidToObject(OBAdhvId, false, "BEST-OR-OnderId");
-                            AldeRenSqlBouwer.ParameterToevoegen(Command, VldBIAdhvId, BIPar);
-                            AldeRenSqlBouwer.ParameterToevoegen(Command, VldOIAdhvId, OIPar);
-                            AldeRenSqlBouwer.ParameterToevoegen(Command, VldOBAdhvId, OBPar);
+                            object BIPar = DhDbDataManager.GuidToObject(BIAdhvId, false, "BEST-OR-BovenId");
+                            object OIPar = DhDbDataManager.GuidToObject(OIAdhvId, false, "BEST-OR-ItemId");
+                            object OBPar = DhDbDataManager.GuidToObject(OBAdhvId, false, "BEST-OR-OnderId");
+                            DhDbSqlBouwer.ParameterToevoegen(Command, VldBIAdhvId, BIPar);
+                            DhDbSqlBouwer.ParameterToevoegen(Command, VldOIAdhvId, OIPar);
+                            DhDbSqlBouwer.ParameterToevoegen(Command, VldOBAdhvId, OBPar);
                         }
                         else
                         {
                             // A reused command gets its values in the same order as when it was
                             // built. AantPar advances with each call.
                             int AantPar = 0;
-                            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref AantPar, BIAdhvId, false, "BEST-OR-BovenId");
-                            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref AantPar, OIAdhvId, false, "BEST-OR-ItemId");
-                            AldeRenSqlBouwer.ParameterZettenGuid(Command, ref AantPar, OBAdhvId, false, "BEST-OR-OnderId");
+                            DhDbSqlBouwer.ParameterZettenGuid(Command, ref AantPar, BIAdhvId, false, "BEST-OR-BovenId");
+                            DhDbSqlBouwer.ParameterZettenGuid(Command, ref AantPar, OIAdhvId, false, "BEST-OR-ItemId");
+                            DhDbSqlBouwer.ParameterZettenGuid(Command, ref AantPar, OBAdhvId, false, "BEST-OR-OnderId");
                         }
                         // Any count above zero means found.
                         gevonden =
-                            AldeRenOpdrachtBestaat.BewerkDatabaseMetSql(Db, memDbpManager.DBPartitie, Command) > 0;
+                            DhDbOpdrachtBestaat.BewerkDatabaseMetSql(Db, memDbpManager.DBPartitie, Command) > 0;
                         if (gevonden)
                             this.Info.UpdateLocatieInfo(this.mCurDbpNivo, this.mActieDbpNivo, this.mForce);
                         // Values are cleared before the command is cached. A new command is cached
                         // only after a successful run.
                         AldeRenOpdracht.WisParameters(Command);
                         if (CommandIsNieuw)
-                            Db.SetReuseDbCommand(eAldeRenReuseDbCommand.OR_BEST, Command);
+                            Db.SetReuseDbCommand(eDhDbReuseDbCommand.OR_BEST, Command);
                     }
                 }
                 catch (Exception Exc)
@@ -158,12 +157,12 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
                     if (CommandIsNieuw)
                         AldeRenOpdracht.DisposeCommand(Command);
                     Db.DisposeAlleReusableDbCommands();
-                    throw new AldeRenException("OPDRBESTAATOPBREL_BEWERKDB_FAAL", AldeRenLogSeverity.Level1,
+                    throw new DhDbException("OPDRBESTAATOPBREL_BEWERKDB_FAAL", DhDbLogSeverity.Level1,
                             "Uitvoering opdracht bestaat-opbouwrelatie faalt", Exc);
                 }
             }
             // Runs on both paths. When found and not forced, the search ends here.
-            this.UpdateCurDbNivo(gevonden, this.mForce, AldeRenFunctie.Bestaat);
+            this.UpdateCurDbNivo(gevonden, this.mForce, DhDbFunctie.Bestaat);
         }
     } // AldeRenOpdrachtBestaatOpbouwRelatie
 }

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using DorviNo;
-using ElteLin.Info;
-using ElteLin.MemoryDb;
+using DhDbData.Info;
+using DhDbData.MemoryDb;
 
-namespace ElteLin.Opdrachten.OpbouwRelatie
+namespace DhDbData.Opdrachten.OpbouwRelatie
 {
     /// <summary>
     /// Dictionary key for a relation, equal when all three ids match. The hash is computed once, so
@@ -12,10 +12,10 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
     /// </summary>
     internal class AldeRenHashKeyOpbouwRelatie
     {
-        internal AldeRenInfoOpbouwRelatie Info;
+        internal DhDbInfoOpbouwRelatie Info;
         private int hashCode;
 
-        internal AldeRenHashKeyOpbouwRelatie(AldeRenInfoOpbouwRelatie BestaandOR)
+        internal AldeRenHashKeyOpbouwRelatie(DhDbInfoOpbouwRelatie BestaandOR)
         {
             Info = BestaandOR;
             int hA = Info.Record.BovenObjectId.GetHashCode();
@@ -55,9 +55,9 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
         private readonly object ItemSpec;
         private readonly Guid OnderBouwobjectId;
 
-        internal List<AldeRenInfoOpbouwRelatie> InfoLijst;
-        private readonly Dictionary<AldeRenHashKeyOpbouwRelatie, AldeRenInfoOpbouwRelatie> DHash =
-            new Dictionary<AldeRenHashKeyOpbouwRelatie, AldeRenInfoOpbouwRelatie>();
+        internal List<DhDbInfoOpbouwRelatie> InfoLijst;
+        private readonly Dictionary<AldeRenHashKeyOpbouwRelatie, DhDbInfoOpbouwRelatie> DHash =
+            new Dictionary<AldeRenHashKeyOpbouwRelatie, DhDbInfoOpbouwRelatie>();
 
         internal AldeRenOpdrachtLeesLijstOpbouwRelatie(Guid BovenObjectId, object ItemSpec, Guid OnderBouwobjectId, byte niveau)
         {
@@ -65,12 +65,12 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
             this.ItemSpec = ItemSpec;
             this.OnderBouwobjectId = OnderBouwobjectId;
             this.mActieDbpNivo = niveau;
-            AldeRenLog.LogTrace("OPDRLEESLIJSTOPBREL_CTOR_ALGEMEEN", AldeRenOpdrachtLeesLijst.TraceLevelFysDb, 
+            DhDbLog.LogTrace("OPDRLEESLIJSTOPBREL_CTOR_ALGEMEEN", AldeRenOpdrachtLeesLijst.TraceLevelFysDb, 
                     "Maak DB-opdracht:LELY-OR,id=" + BovenObjectId.ToString() + 
                         "|" + ItemSpec.ToString() + 
                         "|" + OnderBouwobjectId.ToString()
                         + ",Nivo=" + niveau.ToString());
-            AldeRenOpdrachtLeesLijst.TraceLevelFysDb = AldeRenLogSeverity.Level19;
+            AldeRenOpdrachtLeesLijst.TraceLevelFysDb = DhDbLogSeverity.Level19;
         }
 
         /// <summary>
@@ -79,23 +79,23 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
         /// </summary>
         internal override void Beeindig()
         {
-            InfoLijst = new List<AldeRenInfoOpbouwRelatie>(DHash.Count);
-            foreach (KeyValuePair<AldeRenHashKeyOpbouwRelatie, AldeRenInfoOpbouwRelatie> kvp in DHash)
+            InfoLijst = new List<DhDbInfoOpbouwRelatie>(DHash.Count);
+            foreach (KeyValuePair<AldeRenHashKeyOpbouwRelatie, DhDbInfoOpbouwRelatie> kvp in DHash)
             {
-                AldeRenInfoOpbouwRelatie orInfo = kvp.Value;
+                DhDbInfoOpbouwRelatie orInfo = kvp.Value;
                 InfoLijst.Add(orInfo);
             }
         }
 
-        internal override void BewerkDatabase(AldeRenKluisDatabase db, IAldeRenMemDbpManager IMemDbpManager)
+        internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
         {
-            AldeRenLog.LogAssert(db != null, "OPDRLEESLIJSTOPBREL_BEWERKDB_DBISNULL");
-            AldeRenLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTOPBREL_BEWERKDB_MEMDBISNULL");
+            DhDbLog.LogAssert(db != null, "OPDRLEESLIJSTOPBREL_BEWERKDB_DBISNULL");
+            DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTOPBREL_BEWERKDB_MEMDBISNULL");
 
             // Reads the memory set for the current level only. Calls for further levels add to the
             // same dictionary.
-            List<AldeRenInfoOpbouwRelatie> InfoOpbRelLijst =
-                ((AldeRenMemDbpManager)IMemDbpManager).OpbouwRelatieSet.LeesLijstDoorUser(BovenObjectId, ItemSpec, OnderBouwobjectId);
+            List<DhDbInfoOpbouwRelatie> InfoOpbRelLijst =
+                ((DhDbMemDbpManager)IMemDbpManager).OpbouwRelatieSet.LeesLijstDoorUser(BovenObjectId, ItemSpec, OnderBouwobjectId);
             for (int i = 0; i < InfoOpbRelLijst.Count; i++)
             {
                 this.MergeRecordErBij(InfoOpbRelLijst[i]);
@@ -103,13 +103,13 @@ namespace ElteLin.Opdrachten.OpbouwRelatie
 
             // LeesLijst has no found-stop, so every level up to the last or the action level is
             // visited.
-            UpdateCurDbNivo(AldeRenFunctie.LeesLijst);
+            UpdateCurDbNivo(DhDbFunctie.LeesLijst);
         } // Bewerkdatabse
 
-        private void MergeRecordErBij(AldeRenInfoOpbouwRelatie InfoOpbRel)
+        private void MergeRecordErBij(DhDbInfoOpbouwRelatie InfoOpbRel)
         {
             AldeRenHashKeyOpbouwRelatie tt = new AldeRenHashKeyOpbouwRelatie(InfoOpbRel);
-            AldeRenInfoOpbouwRelatie ZelfdeInfoOpbRel;
+            DhDbInfoOpbouwRelatie ZelfdeInfoOpbRel;
             // A triple seen before keeps its first info object. Only that object's location info
             // is updated with this level.
             DHash.TryGetValue(tt, out ZelfdeInfoOpbRel);
