@@ -14,6 +14,9 @@ namespace DhDbData
         LeesLijst,
         HealthCheck,
         Standaard,
+        Geen, VoegAlleToe, Best, BestaatPerSleutel, LeesLijstPerSleutel, ArgumentGevonden, RecordlijstGelezen, ObjectToegevoegd, ObjectVerwijderd, EvaluatieDb,
+        BcbData, VerwijderBcbData, EigWijz, LeesEigenschap, LeesLijstEigenschap, VerwijderEigenschap, BestaatDeelobjectItemRelatie, LeesDeelobjectItemRelatie,
+        VoegToeDeelobjectRelatie, VerwijderDeelobjectRelatie, LeesLijstDeelobjectRelatie, ObjMapBestLees, ObjMapLeesLijst, ObjMapVerwijder,
         Onbepaald = 0xff
     }
 }

@@ -59,10 +59,10 @@ namespace DhDbData.HealthChecks {
       }
 
       //datamodel
-      DhDbTabel AlgTab = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabellen.AlgObject];
+      DhDbTabel AlgTab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.AlgObject];
       DhDbVeld AlgIdDBVeld = AlgTab.Velden[(int)eAlgObjectVeld.AlgObjectId];
       DhDbVeld AlgVnrDBVeld = AlgTab.Velden[(int)eAlgObjectVeld.VolgNr];
-      DhDbTabel ItmTab = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabellen.Item];
+      DhDbTabel ItmTab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Item];
       DhDbVeld ItmIdDBVeld = ItmTab.Velden[(int)eItemVeld.ItemId];
       DhDbVeld ItmVnrDBVeld = ItmTab.Velden[(int)eItemVeld.VolgNr];
 

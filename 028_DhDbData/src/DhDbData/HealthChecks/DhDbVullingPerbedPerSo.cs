@@ -6,7 +6,6 @@ using ValleZa;
 using DhDbData.Kluis2;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
-using DhDbData.WebServicesIntern.InfraBodyStructures;
 using static DhDbData.DhDbZoekApi;
 using System.Text;
 using System.IO;

@@ -138,7 +138,7 @@ namespace DhDbData.MemoryDb
 
 
             // Controleer dat Type aangegeven is:
-            if (AlgObjClus.AlgObjectClusterType == DhDbAlgObjectClusterType.undefined)
+            if (AlgObjClus.AlgObjectClusterType == DhDbAlgObjectClusterType.Onbepaald)
             {
                 throw new DhDbException("MDBAOCLUSST_VVOTOUS_TYPEERR", DhDbLogSeverity.Error, "Type van toe te voegen AlgObjectCluster is: " + AlgObjClus.AlgObjectClusterType.ToString());
             }
@@ -279,7 +279,7 @@ namespace DhDbData.MemoryDb
             List<DhDbData.Info.DhDbInfoAlgObjectCluster> Lijst;
 
             // Voor alle Typen:
-            if (AlgObjClusType == DhDbAlgObjectClusterType.undefined)
+            if (AlgObjClusType == DhDbAlgObjectClusterType.Onbepaald)
             {
                 Lijst = new List<DhDbData.Info.DhDbInfoAlgObjectCluster>(this.DHash.Count);
 

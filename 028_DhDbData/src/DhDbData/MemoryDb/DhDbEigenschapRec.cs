@@ -5,6 +5,7 @@ using System.Xml;
 using LorsaLin;
 using TorleVel;
 using DorviNo;
+using ValleZa;
 
 using eDhDbDatabaseSoort = DhDbData.DhDbKluis2Manager.eDhDbDatabaseSoort;
 
@@ -165,7 +166,7 @@ namespace DhDbData.MemoryDb
             Guid ItId = Guid.Empty;
             try
             {
-                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)eKolomPgDbEigenschap.ItemId]);
+                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.EigenschapItemId]);
                 DhDbItemRec ItRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -201,7 +202,7 @@ namespace DhDbData.MemoryDb
                 DhDbLog.LogAssert(((ItRec.ItemType == DhDbItemType.Eigenschap) || (ItRec.ItemType == DhDbItemType.Eis)), "MDBEIGRC_CTR1_ITEMTP");
                 DhDbLog.LogAssert((ItRec.QOmvatObjecten != null), "MDBEIGRC_CTR1_NOITREC2");
 
-                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)eKolomPgDbEigenschap.AlgObjectId]);
+                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.AlgObjectId]);
                 DhDbAlgObjectRec AoRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -211,7 +212,7 @@ namespace DhDbData.MemoryDb
                 else
                     AoRec = MemDbpManager.AlgObjectSet.GetAoRecAdhvId(AoId, true);
 
-                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Waarde], true);
+                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Waarde], true);
                 Waarde = DhDbMemDbpManager.StringInterner.Intern(Waarde);
 
                 if ((ItRec.SpecItemEnum >= DhDbSpecialItem.IdhpHoogte) &&
@@ -221,7 +222,7 @@ namespace DhDbData.MemoryDb
 
                 EigVlaggen = DhDbEigenschap.HaalVlaggenUitDbVelden(Velden, DbSoort);
 
-                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Bereik], false);
+                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Bereik], false);
                 if (Bereik == null)
                     Bereik = String.Empty;
                 else
@@ -229,7 +230,7 @@ namespace DhDbData.MemoryDb
 
                 if (LEES_FLEXDATA_EIGENSCHAPPEN_IN)
                 {
-                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.FlexData], false);
+                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.FlexData], false);
                     if (FlexData == null)
                         FlexData = String.Empty;
                     else
@@ -238,16 +239,16 @@ namespace DhDbData.MemoryDb
                 else
                     FlexData = String.Empty;
 
-                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.MeetFlexData], false);
+                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.MeetFlexData], false);
 
                 if (MeetFlexData == null)
                     MeetFlexData = String.Empty;
                 else
                     MeetFlexData = DhDbMemDbpManager.StringInterner.Intern(MeetFlexData);
 
-                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Classificaties]);
+                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)DhDbTabelEigenschap.Classificaties]);
 
-                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Toelichting], true);
+                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Toelichting], true);
 
                 DhDbEigenschap.ValideerClassificaties(Classificaties);
 

@@ -46,9 +46,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
             DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObItem];
-            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbDelObItTabel.BouwobjectId];
+            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
 
-            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbDelObItTabel.DeelobjectItemId];
+            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
             List<DhDbVeld> velden = new List<DhDbVeld>();
             velden.Add(bouwobjectId);
             velden.Add(deelobjectItemId);
@@ -168,8 +168,8 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
             DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObItem];
-            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbDelObItTabel.BouwobjectId];
-            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbDelObItTabel.DeelobjectItemId];
+            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
 
             List<DhDbVeld> velden = new List<DhDbVeld>();
             velden.Add(bouwobjectId);
@@ -234,9 +234,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
 
             DhDbInfoDeelobjectItemRelatie resultaat = new DhDbInfoDeelobjectItemRelatie();
             DhDbDeelobjectItemRelatie doir = new DhDbDeelobjectItemRelatie();
-            doir.BouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbDelObItTabel.BouwobjectId]);
-            doir.DeelobjectItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbDelObItTabel.DeelobjectItemId]);
-            doir.BronBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbDelObItTabel.BronBouwobjectId]);
+            doir.BouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId]);
+            doir.DeelobjectItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId]);
+            doir.BronBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId]);
             resultaat.Record = doir;
             resultaat.LocatieInfo = new DhDbLocatieInfo();
             return resultaat;

@@ -204,9 +204,9 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                     DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObRelatie];
                     // The column choice must match the key kind chosen above, Tid columns for
                     // multi-partition, Id columns otherwise.
-                    DhDbVeld bouwobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbDelObReTabel.BouwobjectTid : (int)DhDbDelObReTabel.BouwobjectId];
-                    DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbDelObReTabel.DeelobjectItemId];
-                    DhDbVeld deelobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbDelObReTabel.DeelobjectTid : (int)DhDbDelObReTabel.DeelobjectId];
+                    DhDbVeld bouwobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.BouwobjectTid : (int)DhDbTabelDeelobjectRelatie.BouwobjectId];
+                    DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectItemId];
+                    DhDbVeld deelobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.DeelobjectTid : (int)DhDbTabelDeelobjectRelatie.DeelobjectId];
 
                     List<DhDbVeld> velden = new List<DhDbVeld>();
                     velden.Add(bouwobjectId);
@@ -342,9 +342,9 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                 if (CommandIsNieuw)
                 {
                     DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObRelatie];
-                    DhDbVeld BouwobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbDelObReTabel.BouwobjectTid : (int)DhDbDelObReTabel.BouwobjectId];
-                    DhDbVeld DeelobjectItemId = tabel.Velden[(int)DhDbDelObReTabel.DeelobjectItemId];
-                    DhDbVeld DeelobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbDelObReTabel.DeelobjectTid : (int)DhDbDelObReTabel.DeelobjectId];
+                    DhDbVeld BouwobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.BouwobjectTid : (int)DhDbTabelDeelobjectRelatie.BouwobjectId];
+                    DhDbVeld DeelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectItemId];
+                    DhDbVeld DeelobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.DeelobjectTid : (int)DhDbTabelDeelobjectRelatie.DeelobjectId];
 
                     List<DhDbVeld> velden = new List<DhDbVeld>();
                     velden.Add(BouwobjectId);

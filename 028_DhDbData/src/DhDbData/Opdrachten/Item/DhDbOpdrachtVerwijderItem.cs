@@ -70,7 +70,7 @@ namespace DhDbData.Opdrachten.Item
         {
           DhDbTabel Tabel =
               DhDbDataManager.DataModel ().Tabellen[(int)
-              eDhDbTabel.Item];
+              DhDbTabellen.Item];
           // Field 0 holds the Id and field 1 the TID; the criterion field must match the key
           // chosen in Fid.
           DhDbVeld CriVeld = Tabel.Velden[MultiPdb == true ? 1 : 0];

@@ -69,7 +69,7 @@ namespace DhDbData.Opdrachten.Item
         {
           DhDbTabel Tabel =
               DhDbDataManager.DataModel ().Tabellen[(int)
-              eDhDbTabel.Item];
+              DhDbTabellen.Item];
           DhDbVeld VTid, VFid, VPid, VId;
           // Fixed column positions in the item table: 0 is Id, 1 TID, 2 FID, 3 PID, and 4 to 15
           // the data columns; a change in the data model must be matched here.

@@ -67,7 +67,7 @@ namespace DhDbData.Opdrachten.Item
         {
           DhDbTabel Tabel =
             DhDbDataManager.DataModel ().Tabellen[(int)
-              eDhDbTabel.Item];
+              DhDbTabellen.Item];
           // Field 0 holds the Id and field 1 the TID; it must match the key chosen for Tid.
           DhDbVeld CriVeld = Tabel.Velden[MultiPdb == true ? 1 : 0];
           DhDbVeld VVolgNr = Tabel.Velden[4];

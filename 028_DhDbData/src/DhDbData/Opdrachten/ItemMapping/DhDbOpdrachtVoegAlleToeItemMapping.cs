@@ -44,7 +44,7 @@ namespace DhDbData.Opdrachten.ItemMapping
        * voor record naar de db geschreven.
        */
       DhDbTabel Tabel =
-          DhDbDataManager.DataModel ().Tabellen[(int)eDhDbTabel.
+          DhDbDataManager.DataModel ().Tabellen[(int)DhDbTabellen.
           ItemMapping];
 
       // Column positions 0 to 3 in the mapping table; Parameters[0..3] in the loop rely on this

@@ -97,7 +97,7 @@ namespace DhDbData.Opdrachten.Klasse
 					object IdObj;
 					if(NewAanvulling)
 					{
-                        DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.Klasse];
+                        DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Klasse];
                         DhDbVeld Veld = TabKlasse.Velden[(int)eDhDbKlasse.KlasseId];
 						string Opdracht = "SELECT COUNT (*) FROM " + TabKlasse.Naam +
 							" WHERE " + Veld.Naam + "=@" + Veld.Naam + ";";

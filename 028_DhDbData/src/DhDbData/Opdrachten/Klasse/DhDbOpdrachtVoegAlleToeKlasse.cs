@@ -34,7 +34,7 @@ namespace DhDbData.Opdrachten.Klasse
 			// Voorbereidingen
 			DhDbDataManager.ZetDbSoortInSqlBouwer(KluDb.DbSoort);
 
-			DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int) eDhDbTabel.Klasse];
+			DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int) DhDbTabellen.Klasse];
 			DhDbVeld VeldKlasseId = TabKlasse.Velden[(int) eDhDbKlasse.KlasseId];
 			DhDbVeld VeldAfbeeldNaam = TabKlasse.Velden[(int) eDhDbKlasse.AfbeeldNaam];
 			DhDbVeld VeldKlasseType = TabKlasse.Velden[(int) eDhDbKlasse.KlasseType];

@@ -38,7 +38,7 @@ namespace DhDbData.Opdrachten.NlsfbIcode
             // The partition id is read once and written into every row when the database holds
             // several partitions.
             Guid DbpId = LocMemDbpManager.DBPartitie.HPid;
-			DhDbTabel TabRel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.RelAlgObjectNlsfb];
+			DhDbTabel TabRel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.NlsfbIcode];
 			DhDbVeld VeldNlsfbIcode = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.NlsfbIcode];
 			DhDbVeld VeldVanBereik = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.VanBereik];
 

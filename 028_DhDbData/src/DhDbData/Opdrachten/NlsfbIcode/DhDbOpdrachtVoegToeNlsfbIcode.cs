@@ -44,7 +44,7 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 
 			DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
-			DhDbTabel tabRel = DhDbDataManager.DataModel().Tabellen[(int) eDhDbTabel.RelAlgObjectNlsfb];
+			DhDbTabel tabRel = DhDbDataManager.DataModel().Tabellen[(int) DhDbTabellen.NlsfbIcode];
 			// Only the single-partition AlgObjectId column is used here; MpAlgObjectId and HPid
 			// are never written.
 			DhDbVeld veldAlgObjectId = tabRel.Velden[(int) eDhDbRelAlgObjectNlsfb.AlgObjectId];

@@ -43,10 +43,10 @@ namespace DhDbData.Opdrachten.ObjectMapping
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGALLETOEOBJECTMAPPING_BEWERKDB_MEMDBISNULL");
 
       // De tabel waarop de operatie wordt uitgevoerd.
-      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.ObjectMapping];
-      DhDbVeld HafVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdAlgObjectId];
-      DhDbVeld HoifVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId];
-      DhDbVeld MafVeld = Tabel.Velden[(int)eDhDbObjectMapping.MapAlgObjectId];
+      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.ObjectMapping];
+      DhDbVeld HafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId];
+      DhDbVeld HoifVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId];
+      DhDbVeld MafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.MapAlgObjectId];
 
       List<DhDbVeld> Opsomming = new List<DhDbVeld>();
       Opsomming.Add(HafVeld); Opsomming.Add(HoifVeld); Opsomming.Add(MafVeld);
@@ -207,10 +207,10 @@ namespace DhDbData.Opdrachten.ObjectMapping
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATOBJECTMAPPING_BEWERKDB_MEMDBISNULL");
 
       // De tabel + velden waarop het schema gebaseerd is
-      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.ObjectMapping];
-      DhDbVeld HafVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdAlgObjectId];
-      DhDbVeld HoifVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId];
-      DhDbVeld MafVeld = Tabel.Velden[(int)eDhDbObjectMapping.MapAlgObjectId];
+      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.ObjectMapping];
+      DhDbVeld HafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId];
+      DhDbVeld HoifVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId];
+      DhDbVeld MafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.MapAlgObjectId];
 
       List<DhDbVeld> Opsomming = new List<DhDbVeld>();
       Opsomming.Add(HafVeld); Opsomming.Add(HoifVeld); Opsomming.Add(MafVeld);
@@ -320,10 +320,10 @@ namespace DhDbData.Opdrachten.ObjectMapping
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTOBJECTMAPPING_BEWERKDB_MEMDBISNULL");
 
       // De tabel + velden waarop het schema gebaseerd is
-      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.ObjectMapping];
-      DhDbVeld HafVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdAlgObjectId];
-      DhDbVeld HoifVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId];
-      DhDbVeld MafVeld = Tabel.Velden[(int)eDhDbObjectMapping.MapAlgObjectId];
+      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.ObjectMapping];
+      DhDbVeld HafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId];
+      DhDbVeld HoifVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId];
+      DhDbVeld MafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.MapAlgObjectId];
 
       string Sql = MaakQuery();
       DbCommand DbCmd = null;
@@ -414,9 +414,9 @@ namespace DhDbData.Opdrachten.ObjectMapping
 
       // Bepaalde velden selecteren voor opname in het record
       DhDbObjectMapping Rec = null;
-      Rec.HoofdAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)eDhDbObjectMapping.HoofdAlgObjectId]);
-      Rec.HoofdEigenschapItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId]);
-      Rec.MapAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)eDhDbObjectMapping.MapAlgObjectId]);
+      Rec.HoofdAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId]);
+      Rec.HoofdEigenschapItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId]);
+      Rec.MapAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelObjectMapping.MapAlgObjectId]);
 
       Info.Record = Rec;
 
@@ -433,10 +433,10 @@ namespace DhDbData.Opdrachten.ObjectMapping
     private string MaakQuery()
     {
       // De tabel + velden waarop het schema gebaseerd is
-      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.ObjectMapping];
-      DhDbVeld HafVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdAlgObjectId];
-      DhDbVeld HoifVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId];
-      DhDbVeld MafVeld = Tabel.Velden[(int)eDhDbObjectMapping.MapAlgObjectId];
+      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.ObjectMapping];
+      DhDbVeld HafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId];
+      DhDbVeld HoifVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId];
+      DhDbVeld MafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.MapAlgObjectId];
 
       // SELECT * is read by position, so the table's column order is part of the contract.
       StringBuilder Sql = new StringBuilder("SELECT * FROM " + Tabel.Naam);
@@ -517,10 +517,10 @@ namespace DhDbData.Opdrachten.ObjectMapping
       DhDbLog.LogAssert(db != null, "OPDRVERWIJDEROBJECTMAPPING_BEWERKDB_DBISNULL");
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDEROBJECTMAPPING_BEWERKDB_MEMDBISNULL");
 
-      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.ObjectMapping];
-      DhDbVeld HafVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdAlgObjectId];
-      DhDbVeld HoifVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId];
-      DhDbVeld MafVeld = Tabel.Velden[(int)eDhDbObjectMapping.MapAlgObjectId];
+      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.ObjectMapping];
+      DhDbVeld HafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId];
+      DhDbVeld HoifVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId];
+      DhDbVeld MafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.MapAlgObjectId];
 
       List<DhDbVeld> Opsomming = new List<DhDbVeld>();
       Opsomming.Add(HafVeld); Opsomming.Add(HoifVeld); Opsomming.Add(MafVeld);
@@ -591,10 +591,10 @@ namespace DhDbData.Opdrachten.ObjectMapping
       DhDbLog.LogAssert(db != null, "OPDRVOEGTOEOBJECTMAPPING_BEWERKDB_DBISNULL");
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVOEGTOEOBJECTMAPPING_BEWERKDB_MEMDBISNULL");
 
-      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.ObjectMapping];
-      DhDbVeld HafVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdAlgObjectId];
-      DhDbVeld HoifVeld = Tabel.Velden[(int)eDhDbObjectMapping.HoofdEigenschapItemId];
-      DhDbVeld MafVeld = Tabel.Velden[(int)eDhDbObjectMapping.MapAlgObjectId];
+      DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.ObjectMapping];
+      DhDbVeld HafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId];
+      DhDbVeld HoifVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId];
+      DhDbVeld MafVeld = Tabel.Velden[(int)DhDbTabelObjectMapping.MapAlgObjectId];
 
       List<DhDbVeld> Opsomming = new List<DhDbVeld>();
       Opsomming.Add(HafVeld); Opsomming.Add(HoifVeld); Opsomming.Add(MafVeld);

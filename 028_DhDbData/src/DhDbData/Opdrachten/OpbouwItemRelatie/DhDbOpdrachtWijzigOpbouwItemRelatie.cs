@@ -89,7 +89,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
 
         if (CmdCreated)
         {
-          DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.OpbouwItemRelatie];
+          DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwItemRelatie];
           // The key columns sit at indexes 2 and 3 in a multi-partition table and at 0 and 1
           // otherwise. The SET columns are at 4 to 8 in both cases.
           int LOffset = MultiPartitieDb ? 2 : 0;
