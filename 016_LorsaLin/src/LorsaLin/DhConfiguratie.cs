@@ -49,7 +49,7 @@ namespace LorsaLin
 		{
 			Basis = 0, Modellen = 1, Opstellingen, Recepten, CAD, 
 			Database, Texturen, Bestekken, Gebruikers, Help, Data, Afbeeldstijlen, [Obsolete("Het resources-pad wordt niet meer gebruikt.")] Resources,
-			Regelgeving, Teksten, CUF, Wizards, ProductPagina, RFA, Zoekboom, ProductIcon, Zoeksnoek, Brochures
+			Regelgeving, Teksten, CUF, Wizards, ProductPagina, RFA, Zoekboom, ProductIcon, Zoeksnoek, Brochures, Verschilgegevens
 		};
 
 		#endregion
@@ -83,7 +83,7 @@ namespace LorsaLin
 		private static readonly string[] mPadTypeWaarden = { String.Empty, @"Data\Modellen", @"Data\Opstellingen", @"Data\Recepten", @"Data\CAD",
 			@"Data\Database", @"Data\Texturen", @"Data\Bestekken", @"Data\Gebruikers", @"Help", @"Data", @"Data\Afbeeldstijlen", @"Data\Resources",
 			@"Data\Regelgeving", @"Data\Teksten", @"Data\CUF", @"Data\Wizards", @"Data\ProductPagina", @"Data\RFA", @"Data\Zoekboom", @"Data\ProductIcon",
-			@"Data\Zoeksnoek", @"Data\Brochures" };
+			@"Data\Zoeksnoek", @"Data\Brochures", @"Data\Verschilgegevens" };
 		private static readonly String mModelDatabaseNaam = "Opslag.sdf";
 		private static String mActieveVersie = null;
 		private static String mDigiHuisPad = null;

@@ -1602,11 +1602,11 @@ namespace DhDbData
 						TargetDb = Path.GetFileNameWithoutExtension(DbFileFysiekPad);
 						// The script runs through its own spec for this file, not through this
 						// manager's connection, which is not open yet.
-						TargetDbSpec = new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(DbFileDir, DhDbDatabaseConst.DATABASE_SOORT_SPEC_SSCE_RW, false, false, eDhDbDatabaseUpgradenActie.Geen, "DbTbvScript");
+						TargetDbSpec = new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(DbFileDir, DhDbDatabaseConst.DATABASE_SOORT_SPEC_SSCE_RW, false, false, eDhDbDatabaseUpgradenActie.NietUpgraden, "DbTbvScript");
 					}else {
 						DbFileDir = null;
 						TargetDb = null;
-						TargetDbSpec = new DhDbSqlServerDatabaseSpec(((DhDbSqlServerDatabaseSpec)DbSpec).ConnectionString, Database.IsMultiPartitieDb, false, eDhDbDatabaseUpgradenActie.Geen, "DbTbvScript");
+						TargetDbSpec = new DhDbSqlServerDatabaseSpec(((DhDbSqlServerDatabaseSpec)DbSpec).ConnectionString, Database.IsMultiPartitieDb, false, eDhDbDatabaseUpgradenActie.NietUpgraden, "DbTbvScript");
 					}
 					DhDbDatabaser.DbVerwerkSqlScriptString(TargetDbSpec, TargetDb, null, null, DhDbDatabaser.DhDbDbGebruikModus.SingleUserOrigineel, DbDefinitieSql, null, true, WaarOmGaatHet, false);
 					// A brand-new file counts as unchanged, so any stale change mark for this path
@@ -1709,7 +1709,7 @@ namespace DhDbData
 					TimeSpan Stopwatch = DateTime.Now - StartTime;
 					SqlCeEng.Dispose();
 					SqlCeEng = null;
-					DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.Compacten, null, StartTime, Stopwatch, DbFileFysiekPad, null, OldSize);
+					DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.CompactSsceDatabase, null, StartTime, Stopwatch, DbFileFysiekPad, null, OldSize);
 				}
 					break;
 				case DhDbKluis2Manager.eDhDbDatabaseSoort.Access:

@@ -699,7 +699,7 @@ namespace DhDbData
       bool DoeUpgrade         = !IsValideUpgrade;
       bool DoeAlleeDryRun     = IsValideUpgrade;
       DhDbLog.LogTrace("DBMERGETL_OPNMRGDB_OPENDB1", DhDbLogSeverity.Extensive, "Zal DB [" + DbLogNaam + "] openen, DoeAlleenDryRun=" + DhDbTools.Bool2String(DoeAlleenDryRun) + " [" + DbPad + "]");
-      Guid ZPid = DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie(DbLogNaam, DbPad, false, DoeUpgrade, DoeAlleeDryRun, false, DbPartitieType, false,  DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.Geen, -1, out bool IsBinFile, out bool IsAlleenLeesAllowed);
+      Guid ZPid = DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie(DbLogNaam, DbPad, false, DoeUpgrade, DoeAlleeDryRun, false, DbPartitieType, false,  DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden, -1, out bool IsBinFile, out bool IsAlleenLeesAllowed);
       DhDbLog.LogTrace("DBMERGETL_OPNMRGDB_OPENDB2", DhDbLogSeverity.Extensive, "DB geopend: [" + DbLogNaam + "], BF/RO=" + DhDbTools.Bools2String(new bool[] { IsBinFile, IsAlleenLeesAllowed }));
       if (IsBronDb | DoeAlleenDryRun)
         DhDbLog.LogAssert(IsAlleenLeesAllowed, "DBMERGETL_OPNMRGDB_MGALNLEZ1");

@@ -223,15 +223,15 @@ namespace DhDbData
             }
             switch (this.WaardeType)
             {
-                case LorsaLin.eItemWaardeType.Onbepaald:
+                case LorsaLin.eItemWaardeType.DhOnbepaald:
                     DhDbLog.LogAssert(false, "ITEM_CONCONS_WTPONBEP");
                     break;
 
-                case LorsaLin.eItemWaardeType.Relatie:
+                case LorsaLin.eItemWaardeType.DhRelatie:
                     DhDbLog.LogAssert(this.ItemType == DhDbItemType.Deelobject, "ITEM_CONCONS_RELADEOB");
                     break;
 
-                case LorsaLin.eItemWaardeType.Opbouw:
+                case LorsaLin.eItemWaardeType.DhOpbouw:
                     DhDbLog.LogAssert(flag2, "ITEM_CONCONS_OPBOOPBO");
                     break;
 

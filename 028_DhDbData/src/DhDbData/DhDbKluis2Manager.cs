@@ -1410,7 +1410,7 @@ namespace DhDbData
             // the not-applicable markers and fixed placeholder names.
             DhDbData.Kluis2.DhDbDBPartitieWriterInfo WriterInfo =
                 new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(
-                    PartitieWriterGroep, DhDbDBPartitieWriterInfo.SESSIE_ID_QUATANO, DhDbDBPartitieWriterInfo.PRIO_QUATANO,
+                    PartitieWriterGroep, DhDbDBPartitieWriterInfo.SESSIE_ID_QUATANO, DhDbDBPartitieWriterInfo.PRIORITEIT_QUATANO,
                     "___UN_QUATANO", "___SN_QUATANO", DhDbDBPartitieWriterInfo.TIMESTAMP_QUATANO);
             string Tags = string.Format("DbId={{{0}}}, HPid={{{1}}}, Groep={2}", DbId, HPid, PartitieWriterGroep);
 
@@ -1429,7 +1429,7 @@ namespace DhDbData
         {
             DhDbData.Kluis2.DhDbDBPartitieWriterInfo WriterInfo =
                 new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(
-                    PartitieWriterGroep_SWA, DhDbDBPartitieWriterInfo.SESSIE_ID_MATCHT_OP_ALLES_SWA, DhDbDBPartitieWriterInfo.PRIO_QUATANO,
+                    PartitieWriterGroep_SWA, DhDbDBPartitieWriterInfo.SESSIE_ID_MATCHT_OP_ALLES_SWA, DhDbDBPartitieWriterInfo.PRIORITEIT_QUATANO,
                     "___UN_QUATANO", "___SN_QUATANO", DhDbDBPartitieWriterInfo.TIMESTAMP_QUATANO);
             string Tags = string.Format("DbId={{{0}}}, HPid={{{1}}}, Groep={2}", DbId, HPid, PartitieWriterGroep_SWA);
 
@@ -1481,12 +1481,12 @@ namespace DhDbData
 
             DhDbData.Kluis2.DhDbDBPartitieWriterInfo WriterInfo =
                 new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(
-                    PartitieWriterGroep_SWA, SessieId, DhDbDBPartitieWriterInfo.PRIO_QUATANO, "___UN_QUATANO", "___SN_QUATANO",
+                    PartitieWriterGroep_SWA, SessieId, DhDbDBPartitieWriterInfo.PRIORITEIT_QUATANO, "___UN_QUATANO", "___SN_QUATANO",
                     DhDbDBPartitieWriterInfo.TIMESTAMP_QUATANO);
 
             var Result =
                 LeesEnMatchEnWijzigDBPartitieWriterInfoInDb(DbId, HPid, DhDbDBPartitieWriterInfo.eDhDbLeesEnSchrijfFunctieContext.WisPwSwa, WriterInfo,
-                    DhDbDBPartitieWriterInfo.MATCH_PRIO_VLAG_IGNOREREN);
+                    DhDbDBPartitieWriterInfo.PRIORITEIT_MATCH_DUMMY);
 
             DhDbLog.LogTrace("DTKLMAN_WSPRTWRTS_RESULT", DhDbLogSeverity.Trace,
                                 string.Format("WisDbPartitieWriter_SWA: DbId={{{0}}}, HPid={{{1}}}, Groep={2}, SessieId={{{3}}}, Result={4}",
@@ -1557,14 +1557,14 @@ namespace DhDbData
                 string.Format("ProbeerDbPartitieWriterTeWorden_MWA: DbId={{{0}}}, HPid={{{1}}}, Groep={2}",
                               DbId, HPid, PartitieWriterGroep_MWA));
             DhDbData.Kluis2.DhDbDBPartitieWriterInfo WriterInfo =
-                new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(PartitieWriterGroep_MWA, DhDbDBPartitieWriterInfo.SESSIE_ID_QUATANO, DhDbDBPartitieWriterInfo.PRIO_QUATANO,
+                new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(PartitieWriterGroep_MWA, DhDbDBPartitieWriterInfo.SESSIE_ID_QUATANO, DhDbDBPartitieWriterInfo.PRIORITEIT_QUATANO,
                                                                 "___UN_QUATANO", "___SN_QUATANO", DhDbDBPartitieWriterInfo.TIMESTAMP_QUATANO);
 
             // Multi-writer claim: only the group matters, so session, priority and timestamp are
             // not applicable and the priority match is ignored.
             var Result =
                 LeesEnMatchEnWijzigDBPartitieWriterInfoInDb(DbId, HPid, DhDbDBPartitieWriterInfo.eDhDbLeesEnSchrijfFunctieContext.ZetPwMwa,
-                                                    WriterInfo, DhDbDBPartitieWriterInfo.MATCH_PRIO_VLAG_IGNOREREN);
+                                                    WriterInfo, DhDbDBPartitieWriterInfo.PRIORITEIT_MATCH_DUMMY);
 
             DhDbLog.LogTrace("DTKLMAN_PPRTWRTTWM_RESULT", DhDbLogSeverity.Trace,
                 string.Format("ProbeerDbPartitieWriterTeWorden_MWA: DbId={{{0}}}, HPid={{{1}}}, Groep={2}, Result={3}",
@@ -1582,13 +1582,13 @@ namespace DhDbData
                                                 DbId, HPid, PartitieWriterGroep_SWA, SessieId));
 
             DhDbData.Kluis2.DhDbDBPartitieWriterInfo WriterInfo =
-                new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(PartitieWriterGroep_SWA, SessieId, DhDbDBPartitieWriterInfo.PRIO_QUATANO,
+                new DhDbData.Kluis2.DhDbDBPartitieWriterInfo(PartitieWriterGroep_SWA, SessieId, DhDbDBPartitieWriterInfo.PRIORITEIT_QUATANO,
                                                                 "___UN_QUATANO", "___SN_QUATANO", DhDbDBPartitieWriterInfo.TIMESTAMP_NU);
 
             // The result is not used. A mismatch simply leaves the timestamp unchanged and does
             // not raise an error.
             LeesEnMatchEnWijzigDBPartitieWriterInfoInDb(DbId, HPid, DhDbDBPartitieWriterInfo.eDhDbLeesEnSchrijfFunctieContext.UpdatePwSwaTimeStamp,
-                              WriterInfo, DhDbDBPartitieWriterInfo.MATCH_PRIO_VLAG_IGNOREREN);
+                              WriterInfo, DhDbDBPartitieWriterInfo.PRIORITEIT_MATCH_DUMMY);
         }
 
         /// <summary>

@@ -30,13 +30,13 @@ namespace DhDbData.HealthChecks
       const int AantalCategorieen = 4;
       // Categories are indexed from A upward; the per-category arrays are sized AantalCategorieen,
       // so every enum value used as an index must be below 4.
-      const int StartCategorieIndex = (int)(eBereikKategorie.A);
+      const int StartCategorieIndex = (int)(eBereikKategorie.DhAbsoluut);
 
       int[] AantBereikListenPerCat = new int[AantalCategorieen];
       int[] AantBereikIntervallenPerCat = new int[AantalCategorieen];
       // Built once and reused for every property; each valid range clears these lists again before
       // filling them, so nothing carries over from the previous property.
-      List<DhDbBereikItem>[] BereikItemsPerCat = DhDbBereikItem.MaakBereikItemsPerCat(null, eItemWaardeType.Integer, StartCategorieIndex, AantalCategorieen);
+      List<DhDbBereikItem>[] BereikItemsPerCat = DhDbBereikItem.MaakBereikItemsPerCat(null, eItemWaardeType.DhInt, StartCategorieIndex, AantalCategorieen);
       int AantBereiken = 0;
 
       foreach (KeyValuePair<iDhDbEigenschapKeyRec, DhDbEigenschapRec> entry in HC.MemDbpManager.EigenschapSet.DHash)
@@ -74,7 +74,7 @@ namespace DhDbData.HealthChecks
 
           // Only A through C are checked here, although the arrays reserve four slots; a category
           // absent from the range is skipped and keeps its cleared, empty list.
-          for (eBereikKategorie Cat = eBereikKategorie.A; (int)Cat <= (int)eBereikKategorie.C; Cat++)
+          for (eBereikKategorie Cat = eBereikKategorie.DhAbsoluut; (int)Cat <= (int)eBereikKategorie.DhCourant; Cat++)
           {
             bool BereikCategOngeldig = false;
             char BerKatLetter = DhDbBereik.GeefKatBereikLetter(Cat, true);
@@ -85,7 +85,7 @@ namespace DhDbData.HealthChecks
             }
             // Filter objects may only carry a B range. This is reported but does not mark the
             // category invalid, so the further checks still run.
-            if (IsPlusFilter && (Cat != eBereikKategorie.B))
+            if (IsPlusFilter && (Cat != eBereikKategorie.DhBouwkundig))
             {
               DhDbLog.LogError("CHFOUTBER_CHFOUTBER_PFLTRBKT", DhDbLogSeverity.High, "Plusfilter " + ObjectStr + " heeft in eigenschap " + ItemStr + " een " + BerKatLetter.ToString() + "-bereik maar alleen B-bereik is toegestaan");
               AantError += 1;
@@ -146,15 +146,15 @@ namespace DhDbData.HealthChecks
                       {
                         AantTypeMismatch++;
                       }
-                      if (WaardeType == eItemWaardeType.StringWaarde)
+                      if (WaardeType == eItemWaardeType.DhString)
                       {
                         // The empty and single-space string checks are separate counters; a value
                         // matches at most one because of the else-if.
-                        if (DhWaarde.Compare(eItemWaardeType.StringWaarde, BerVal, string.Empty) == 0)
+                        if (DhWaarde.Compare(eItemWaardeType.DhString, BerVal, string.Empty) == 0)
                         {
                           AantLegeStrVal++;
                         }
-                        else if (DhWaarde.Compare(eItemWaardeType.StringWaarde, BerVal, " ") == 0)
+                        else if (DhWaarde.Compare(eItemWaardeType.DhString, BerVal, " ") == 0)
                         {
                           AantSpaceStrVal++;
                         }
@@ -264,15 +264,15 @@ namespace DhDbData.HealthChecks
                   // rule with a type error does not also report empty-string bounds.
                   if (!BereikCategOngeldig)
                   {
-                    if ((BerInterv.Maximum != null) && (MaxType == eItemWaardeType.StringWaarde))
+                    if ((BerInterv.Maximum != null) && (MaxType == eItemWaardeType.DhString))
                     {
-                      if (DhWaarde.Compare(eItemWaardeType.StringWaarde, BerInterv.Maximum, string.Empty) == 0)
+                      if (DhWaarde.Compare(eItemWaardeType.DhString, BerInterv.Maximum, string.Empty) == 0)
                       {
                         DhDbLog.LogError("CHFOUTBER_CHFOUTBER_MAXLEEGSTR", DhDbLogSeverity.High, "AlgObj " + ObjectStr + " heeft in eigenschap " + ItemStr + " in " + BerKatLetter.ToString() + "-bereikregel " + i.ToString() + " een bereikinterval met max == legestring");
                         AantError += 1;
                         BereikCategOngeldig = true;
                       }
-                      else if (DhWaarde.Compare(eItemWaardeType.StringWaarde, BerInterv.Maximum, " ") == 0)
+                      else if (DhWaarde.Compare(eItemWaardeType.DhString, BerInterv.Maximum, " ") == 0)
                       {
                         DhDbLog.LogError("CHFOUTBER_CHFOUTBER_MAXSPACESTR", DhDbLogSeverity.High, "AlgObj " + ObjectStr + " heeft in eigenschap " + ItemStr + " in " + BerKatLetter.ToString() + "-bereikregel " + i.ToString() + " een bereikinterval met max == spatie");
                         AantError += 1;
@@ -282,15 +282,15 @@ namespace DhDbData.HealthChecks
                   }
                   if (!BereikCategOngeldig)
                   {
-                    if ((BerInterv.Minimum != null) && (MinType == eItemWaardeType.StringWaarde))
+                    if ((BerInterv.Minimum != null) && (MinType == eItemWaardeType.DhString))
                     {
-                      if (DhWaarde.Compare(eItemWaardeType.StringWaarde, BerInterv.Minimum, string.Empty) == 0)
+                      if (DhWaarde.Compare(eItemWaardeType.DhString, BerInterv.Minimum, string.Empty) == 0)
                       {
                         DhDbLog.LogError("CHFOUTBER_CHFOUTBER_MINLEEGSTR", DhDbLogSeverity.High, "AlgObj " + ObjectStr + " heeft in eigenschap " + ItemStr + " in " + BerKatLetter.ToString() + "-bereikregel " + i.ToString() + " een bereikinterval met min == legestring");
                         AantError += 1;
                         BereikCategOngeldig = true;
                       }
-                      else if (DhWaarde.Compare(eItemWaardeType.StringWaarde, BerInterv.Minimum, " ") == 0)
+                      else if (DhWaarde.Compare(eItemWaardeType.DhString, BerInterv.Minimum, " ") == 0)
                       {
                         DhDbLog.LogError("CHFOUTBER_CHFOUTBER_MINSPACESTR", DhDbLogSeverity.High, "AlgObj " + ObjectStr + " heeft in eigenschap " + ItemStr + " in " + BerKatLetter.ToString() + "-bereikregel " + i.ToString() + " een bereikinterval met min == spatie");
                         AantError += 1;
@@ -314,7 +314,7 @@ namespace DhDbData.HealthChecks
                 AantError += 1;
                 BereikCategOngeldig = true;
               }
-              if ( Cat == eBereikKategorie.A )
+              if ( Cat == eBereikKategorie.DhAbsoluut )
               {
                 int AantBerRegs = AantBereikIntervallenPerCat[(int)Cat] + AantBereikListenPerCat[(int)Cat];
                 // A property is borrowed when its item's class differs from the object's class;
@@ -329,7 +329,7 @@ namespace DhDbData.HealthChecks
                 else if ( !EigIsLener && (AantBerRegs > 0) && (AobRec.AlgObjectType != DhDbAlgObjectType.ItemContainerBouwobject) && (AobRec.AlgObjectType != DhDbAlgObjectType.ItemContainerDeelobject))
                 {
                   List<DhDbBereikItem> AobABerItems = BereikItemsPerCat[(int)Cat];
-                  List<DhDbBereikItem> IcABerItems = DhDbBereikItem.MaakBereikItemsVoorCat(ItemRec.GeefIcBereik(),Cat,eItemWaardeType.Integer);
+                  List<DhDbBereikItem> IcABerItems = DhDbBereikItem.MaakBereikItemsVoorCat(ItemRec.GeefIcBereik(),Cat,eItemWaardeType.DhInt);
                   if (IcABerItems.Count > 0)
                   {
                     // Both sides must have the item's value type before the narrowing comparison;
@@ -352,7 +352,7 @@ namespace DhDbData.HealthChecks
                 }
               }
               // Itemcontainers may not carry a C range.
-              if ((Cat == eBereikKategorie.C) && ((AantBereikIntervallenPerCat[(int)Cat] + AantBereikListenPerCat[(int)Cat]) > 0))
+              if ((Cat == eBereikKategorie.DhCourant) && ((AantBereikIntervallenPerCat[(int)Cat] + AantBereikListenPerCat[(int)Cat]) > 0))
               {
                 if ((AobRec.AlgObjectType == DhDbAlgObjectType.ItemContainerBouwobject) || (AobRec.AlgObjectType == DhDbAlgObjectType.ItemContainerDeelobject))
                 {
@@ -462,8 +462,8 @@ namespace DhDbData.HealthChecks
                     {
                       WhichBereikToAdd[i] = false;
                     }
-                    WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.ItemEigenBereik] = true;
-                    WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.System] = true;
+                    WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Ic] = true;
+                    WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Quatano] = true;
                     int STebaoIx = 0;
                     // Only non-bottom items get pivot and superposition variants; each one adds a
                     // slot to ObjectIDs. Example: both pivots present gives STebaoIx 3 and 4 ids.
@@ -471,15 +471,15 @@ namespace DhDbData.HealthChecks
                     {
                       if (ItemRec.GeefPivotKDoItem() != null)
                       {
-                        WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.PivotK] = true;
+                        WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Kdo] = true;
                         STebaoIx++;
                       }
                       if (ItemRec.GeefPivotGDoItem(true) != null)
                       {
-                        WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.PivotG] = true;
+                        WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Gdo] = true;
                         STebaoIx++;
                       }
-                      WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.SuperpositieDielementAlsObject] = true;
+                      WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Bdo] = true;
                       STebaoIx++;
                     }
                     Guid[] ObjectIDs = new Guid[STebaoIx + 1];
@@ -494,17 +494,17 @@ namespace DhDbData.HealthChecks
                       {
                         bool ThisIsTheTebao = false;
                         // opgeslagen HoofdVarb, StVarb, BasVarb compareren met BottomItemEvalRecs[whichbereik], om te bepalen of we A, B of C gaan gebruiken
-                        if ((StVarb == DhDbEboEvalVolgordeEnum.Quatano) && BottomItemEvalRecs[whichbereik].HeeftKat(eBereikKategorie.C))
+                        if ((StVarb == DhDbEboEvalVolgordeEnum.Quatano) && BottomItemEvalRecs[whichbereik].HeeftKat(eBereikKategorie.DhCourant))
                         {
                           StVarb = (DhDbEboEvalVolgordeEnum)whichbereik;
                           ThisIsTheTebao = true;
                         }
-                        if ((BasVarb == DhDbEboEvalVolgordeEnum.Quatano) && BottomItemEvalRecs[whichbereik].HeeftKat(eBereikKategorie.B))
+                        if ((BasVarb == DhDbEboEvalVolgordeEnum.Quatano) && BottomItemEvalRecs[whichbereik].HeeftKat(eBereikKategorie.DhBouwkundig))
                         {
                           BasVarb = (DhDbEboEvalVolgordeEnum)whichbereik;
                           ThisIsTheTebao = true;
                         }
-                        if ((HoofdVarb == DhDbEboEvalVolgordeEnum.Quatano) && BottomItemEvalRecs[whichbereik].HeeftKat(eBereikKategorie.A))
+                        if ((HoofdVarb == DhDbEboEvalVolgordeEnum.Quatano) && BottomItemEvalRecs[whichbereik].HeeftKat(eBereikKategorie.DhAbsoluut))
                         {
                           HoofdVarb = (DhDbEboEvalVolgordeEnum)whichbereik;
                           ThisIsTheTebao = true;
@@ -512,7 +512,7 @@ namespace DhDbData.HealthChecks
                         // The item's own range and the system range add no id slot; every other
                         // flagged variant fills exactly one, with Guid.Empty when it supplies
                         // nothing.
-                        if ((whichbereik != (int)DhDbEboEvalVolgordeEnum.ItemEigenBereik) && (whichbereik != (int)DhDbEboEvalVolgordeEnum.System))
+                        if ((whichbereik != (int)DhDbEboEvalVolgordeEnum.Ic) && (whichbereik != (int)DhDbEboEvalVolgordeEnum.Quatano))
                         {
                           if (ThisIsTheTebao)
                           {
@@ -541,20 +541,20 @@ namespace DhDbData.HealthChecks
                       CheckedItemsCombos.Add(HakeyRec, null);
                       // The list element type given here is only a placeholder; each category that
                       // has a supplier is replaced by lists built with the item's own type.
-                      List<DhDbBereikItem>[] ItmCombBereikItemsPerCat = DhDbBereikItem.MaakBereikItemsPerCat(null, eItemWaardeType.Integer, StartCategorieIndex, AantalCategorieen);
+                      List<DhDbBereikItem>[] ItmCombBereikItemsPerCat = DhDbBereikItem.MaakBereikItemsPerCat(null, eItemWaardeType.DhInt, StartCategorieIndex, AantalCategorieen);
                       if (StVarb != DhDbEboEvalVolgordeEnum.Quatano)
                       {
-                        eBereikKategorie Cat = eBereikKategorie.C;
+                        eBereikKategorie Cat = eBereikKategorie.DhCourant;
                         ItmCombBereikItemsPerCat[(int)Cat] = DhDbBereikItem.MaakBereikItemsVoorCat(BottomItemEvalRecs[(int)StVarb].GeefBereik(true), Cat, ItemType);
                       }
                       if (BasVarb != DhDbEboEvalVolgordeEnum.Quatano)
                       {
-                        eBereikKategorie Cat = eBereikKategorie.B;
+                        eBereikKategorie Cat = eBereikKategorie.DhBouwkundig;
                         ItmCombBereikItemsPerCat[(int)Cat] = DhDbBereikItem.MaakBereikItemsVoorCat(BottomItemEvalRecs[(int)BasVarb].GeefBereik(true), Cat, ItemType);
                       }
                       if (HoofdVarb != DhDbEboEvalVolgordeEnum.Quatano)
                       {
-                        eBereikKategorie Cat = eBereikKategorie.A;
+                        eBereikKategorie Cat = eBereikKategorie.DhAbsoluut;
                         ItmCombBereikItemsPerCat[(int)Cat] = DhDbBereikItem.MaakBereikItemsVoorCat(BottomItemEvalRecs[(int)HoofdVarb].GeefBereik(true), Cat, ItemType);
                       }
                       bool BereikHeeftError = false;
@@ -573,7 +573,7 @@ namespace DhDbData.HealthChecks
       // eigenschapnamen uniekheid in itemset?
       Dictionary<string, int> ItemNames = new Dictionary<string, int>();
       Dictionary<string , List<DhDbItemRec>> DuplItemRecs = new Dictionary<string, List<DhDbItemRec>>();
-      DhDbItemTypeRec KlTpRec2 = HC.MemDbpManager.ItemSet.ItemTypeSet.Verzameling[(int)DhDbItemType.SysteemelementEigenschap];
+      DhDbItemTypeRec KlTpRec2 = HC.MemDbpManager.ItemSet.ItemTypeSet.Verzameling[(int)DhDbItemType.Eigenschap];
       // First pass counts occurrences per name; the second collects items whose name occurs more
       // than once, in queue order.
       for (DhDbQueueItem QI = KlTpRec2.QOmvatItems.Next; !ReferenceEquals(QI, QI.QHead); QI = QI.Next)
@@ -710,7 +710,7 @@ namespace DhDbData.HealthChecks
     /// </summary>
     private static void CheckOpVerkrappendeBereikKategorieen(List<DhDbBereikItem>[] BereikItemsPerCat, string ObjectTypeTag, string ObjectStr, string ItemStr, int StartCategorieIndex, int AantalCategorieen, ref bool BereikHeeftError, ref int AantError)
     {
-      if (BereikItemsPerCat[(int)eBereikKategorie.A].Count == 0)
+      if (BereikItemsPerCat[(int)eBereikKategorie.DhAbsoluut].Count == 0)
       {
         return;
       }

@@ -47,7 +47,7 @@ namespace DhDbData.HealthChecks
 			string MatGrsAlfaCodeStr = null;
 			string MatGrsAfbeeldstijlStr = null;
 
-			string AfbeeldstijlPad = DB.GeefSpecifiekPad(DhConfiguratie.PadType.MatAfbeelding, true, string.Empty);
+			string AfbeeldstijlPad = DB.GeefSpecifiekPad(DhConfiguratie.PadType.Texturen, true, string.Empty);
 			// The folder is kept lowercase so that CheckGrondstoffenDbMaterialen can compare
 			// prefixes case-insensitively by lowercasing only the stored side.
 			AfbeeldstijlPad = AfbeeldstijlPad.ToLower();		//by design
@@ -106,14 +106,14 @@ namespace DhDbData.HealthChecks
 			MatGrsAfbeeldstijlStr = MatGrsAfbeeldstijl.MaakItemStr();
 			// The value types must match what the checks parse: a boolean for stone-like, a string
 			// for the CAD code, an int for the numeric code, and a directory for the image style.
-			if (MatGrsSteenachtig.WaardeType != eItemWaardeType.Boolean)
-			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT1WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsSteenachtigStr+" heeft waardetype "+MatGrsSteenachtig.WaardeType.ToString()+" ipv "+eItemWaardeType.Boolean,null); }
-			if (MatGrsCadCode.WaardeType != eItemWaardeType.String)
-			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT2WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsCadCodeStr+" heeft waardetype "+MatGrsCadCode.WaardeType.ToString()+" ipv "+eItemWaardeType.String,null); }
-			if (MatGrsAlfaCode.WaardeType != eItemWaardeType.Int)
-			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT3WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsAlfaCodeStr+" heeft waardetype "+MatGrsAlfaCode.WaardeType.ToString()+" ipv "+eItemWaardeType.Int,null); }
-			if (MatGrsAfbeeldstijl.WaardeType != eItemWaardeType.Dir)
-			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT5WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsAfbeeldstijlStr+" heeft waardetype "+MatGrsAfbeeldstijl.WaardeType.ToString()+" ipv "+eItemWaardeType.Dir,null); }
+			if (MatGrsSteenachtig.WaardeType != eItemWaardeType.DhBool)
+			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT1WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsSteenachtigStr+" heeft waardetype "+MatGrsSteenachtig.WaardeType.ToString()+" ipv "+eItemWaardeType.DhBool,null); }
+			if (MatGrsCadCode.WaardeType != eItemWaardeType.DhString)
+			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT2WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsCadCodeStr+" heeft waardetype "+MatGrsCadCode.WaardeType.ToString()+" ipv "+eItemWaardeType.DhString,null); }
+			if (MatGrsAlfaCode.WaardeType != eItemWaardeType.DhInt)
+			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT3WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsAlfaCodeStr+" heeft waardetype "+MatGrsAlfaCode.WaardeType.ToString()+" ipv "+eItemWaardeType.DhInt,null); }
+			if (MatGrsAfbeeldstijl.WaardeType != eItemWaardeType.DhBestanden)
+			{ throw new DhDbException("CADCODE_CHKXPGRDB_ITMMAT5WTP", DhDbLogSeverity.Fatal, "Item "+MatGrsAfbeeldstijlStr+" heeft waardetype "+MatGrsAfbeeldstijl.WaardeType.ToString()+" ipv "+eItemWaardeType.DhBestanden,null); }
 
 			if (DoeCheck)
 			{

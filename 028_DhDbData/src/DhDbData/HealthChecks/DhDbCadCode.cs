@@ -208,7 +208,7 @@ namespace DhDbData.HealthChecks
                                                                                      DhDbKluis2Manager.DATABASE_SOORT_SPEC_ACCESS,
                                                                                      false,
                                                                                      false,
-                                                                                     DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GEEN,
+                                                                                     DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden,
                                                                                      "CCA"),
                                     CcaMdbDbFileNaam, CcaOldMdbDbFileNaam, CcaNewMdbDbFileNaam,
                                     CcaGebruikModus,

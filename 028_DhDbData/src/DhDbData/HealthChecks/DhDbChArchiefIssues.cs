@@ -224,7 +224,7 @@ namespace DhDbData.HealthChecks
                                             try
                                                 {
                                                 dt = (DateTime)
-                                                    DhWaarde.WaardeFromString(eItemWaardeType.DateTime, eigRec.Waarde, DhDbMemDbpGlobals.CULTURE_INFO_STANDAARD);
+                                                    DhWaarde.WaardeFromString(eItemWaardeType.DhDatum, eigRec.Waarde, DhDbMemDbpGlobals.CULTURE_INFO_STANDAARD);
                                                 eigWaardeTeParsenWasSucces = true;
                                                 }
                                             catch (Exception ex)

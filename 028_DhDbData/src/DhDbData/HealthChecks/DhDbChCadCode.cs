@@ -124,8 +124,8 @@ internal class DhDbChCadCode
 			 	"CadCode-EigenschapItem "+EigItemId.ToString()+" voor verwerken DOT "+DotKlasEnum.ToString()+" bestaat niet",null);
 			 EigItemStr=EigItemRec.MaakItemStr();
 			 // Waardetype moet Bedrijfsvlag zijn
-			 if(EigItemRec.WaardeType!=eItemWaardeType.Bedrijfsvlag) throw new DhDbException("CADCODCCSP_CTR_ITMWRDTP",DhDbLogSeverity.Severe,
-			 	"EigItem "+EigItemStr+" heeft waardetype "+EigItemRec.WaardeType.ToString()+" ipv "+eItemWaardeType.Bedrijfsvlag.ToString(),null);
+			 if(EigItemRec.WaardeType!=eItemWaardeType.DhBool) throw new DhDbException("CADCODCCSP_CTR_ITMWRDTP",DhDbLogSeverity.Severe,
+			 	"EigItem "+EigItemStr+" heeft waardetype "+EigItemRec.WaardeType.ToString()+" ipv "+eItemWaardeType.DhBool.ToString(),null);
 			} 
 		}//private class CadCodeSpecificatie
 	//***********************************************************
@@ -153,8 +153,8 @@ internal void CheckCadCodes(string HcNaam,ref int AantError,ref string ExtraLogI
 				"Afbeeldstijl-EigenschapItem "+CADCOD_MA+" voor DOT MATGRS bestaat niet",null);
 		}
 	string EigMaItemStr=EigMaItemRec.MaakItemStr();
-	if(EigMaItemRec.WaardeType!=eItemWaardeType.Materiaalsoort) throw new DhDbException("CADCOD_CHCADCOD_ASITMWRDTP",DhDbLogSeverity.Severe,
-			"EigItem "+EigMaItemStr+" heeft waardetype "+EigMaItemRec.WaardeType.ToString()+" ipv "+eItemWaardeType.Materiaalsoort.ToString(),null);
+	if(EigMaItemRec.WaardeType!=eItemWaardeType.DhString) throw new DhDbException("CADCOD_CHCADCOD_ASITMWRDTP",DhDbLogSeverity.Severe,
+			"EigItem "+EigMaItemStr+" heeft waardetype "+EigMaItemRec.WaardeType.ToString()+" ipv "+eItemWaardeType.DhString.ToString(),null);
 	
 	// Vind EigItemRec voor HeeftCad
 	if(!HC.MemDbpManager.ItemSet.DHash.TryGetValue(CADCOD_IS,out EigIsItemRec))
@@ -162,8 +162,8 @@ internal void CheckCadCodes(string HcNaam,ref int AantError,ref string ExtraLogI
 				"HeeftCad-EigenschapItem "+CADCOD_IS+" voor DOT BEDNM bestaat niet",null);
 		}
 	string EigIsItemStr=EigIsItemRec.MaakItemStr();
-	if(EigIsItemRec.WaardeType!=eItemWaardeType.Boolean) throw new DhDbException("CADCOD_CHCADCOD_HCITMWRDTP",DhDbLogSeverity.Severe,
-			"EigItem "+EigIsItemStr+" heeft waardetype "+EigIsItemRec.WaardeType.ToString()+" ipv "+eItemWaardeType.Boolean.ToString(),null);
+	if(EigIsItemRec.WaardeType!=eItemWaardeType.DhBool) throw new DhDbException("CADCOD_CHCADCOD_HCITMWRDTP",DhDbLogSeverity.Severe,
+			"EigItem "+EigIsItemStr+" heeft waardetype "+EigIsItemRec.WaardeType.ToString()+" ipv "+eItemWaardeType.DhBool.ToString(),null);
 	
 	// Maak CadCode speciificatie-table inclusief ItemLinks
 	List<CadCodeSpecificatie> CcsList=new List<CadCodeSpecificatie>();

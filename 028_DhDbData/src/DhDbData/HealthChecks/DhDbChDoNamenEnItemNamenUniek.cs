@@ -36,7 +36,7 @@ namespace DhDbData.HealthChecks
             //   van DhDbDotSetIn1Bot uitgaat van een maximum van 16
             DhDbLog.LogAssert(DhDbKlasseSet.MaxAantDotsInBots <= DhDbDotSetIn1Bot.MAX_AANT_DOT_IN_BOT, "CDOITNMUN_CHDINAMU_NDOTOFL");
 
-            DhDbAlgObjectTypeRec DosAlgObjectTypeRec = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)DhDbAlgObjectType.DeelObject];
+            DhDbAlgObjectTypeRec DosAlgObjectTypeRec = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)DhDbAlgObjectType.Deelobject];
 
             // Voor het onderzoeken van naam-botsingen tussen Items binnen dezelfde bouwobjectklasse gebruiken we Hashtable-objecten,
             //   waarvan de sleutels bestaan uit de (gestripte) naam of het synoniem van een Item, eventueel voorafgegaan door de naam

@@ -145,7 +145,7 @@ namespace DhDbData.HealthChecks
 
                         // Walks every range category; a range can hold lists for several
                         // categories and each one is checked on its own.
-                        for (eBereikKategorie k = eBereikKategorie.MinRoodMax; k <= eBereikKategorie.Rood; k++)
+                        for (eBereikKategorie k = eBereikKategorie.DhAbsoluut; k <= eBereikKategorie.DhCourant; k++)
                         {
                             char kChr = DhDbBereik.GeefKatBereikLetter(k, true);
                             DhBereik KatBerd = Brk.GeefKatBereik(k);
@@ -231,7 +231,7 @@ namespace DhDbData.HealthChecks
             DhDbLog.LogTrace("CHONGBKLR_CHONGBKLR_EIGWSTTS", DhDbLogSeverity.Trace, "#kleur-eigenschapwaarden=" + AantKleurEigenschap);
             DhDbLog.LogTrace("CHONGBKLR_CHONGBKLR_DEFWSTTS", DhDbLogSeverity.Trace, "#kleur-defaultwaarden=" + AantKleurEigFwDefaultwaarde);
             DhDbLog.LogTrace("CHONGBKLR_CHONGBKLR_FORWSTTS", DhDbLogSeverity.Trace, "#kleur-forfaitairewaarden=" + AantKleurEigFwForfaitairewaarde);
-            for (eBereikKategorie k = eBereikKategorie.MinRoodMax; k <= eBereikKategorie.Rood; k++)
+            for (eBereikKategorie k = eBereikKategorie.DhAbsoluut; k <= eBereikKategorie.DhCourant; k++)
             {
                 char kChr = DhDbBereik.GeefKatBereikLetter(k, true);
                 DhDbLog.LogTrace("CHONGBKLR_CHONGBKLR_BERWSTTS", DhDbLogSeverity.Trace, "Er zijn " + AantBereiken[(int)k] + " " + kChr + "-bereiken met in totaal "

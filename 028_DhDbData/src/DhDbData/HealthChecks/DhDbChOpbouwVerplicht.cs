@@ -40,7 +40,7 @@ namespace DhDbData.HealthChecks
       // sub-object link whose flag is set. It is cleared for every item, so entries never carry
       // over from one item to the next.
       Dictionary<Guid, DhDbAlgObjectRec> EboRecInBots = new Dictionary<Guid, DhDbAlgObjectRec>();
-      DhDbItemTypeRec itemType = HC.MemDbpManager.ItemSet.ItemTypeSet.Verzameling[(int)DhDbItemType.OpbouwItem];
+      DhDbItemTypeRec itemType = HC.MemDbpManager.ItemSet.ItemTypeSet.Verzameling[(int)DhDbItemType.Opbouw];
 
       DhDbLog.LogAssert(
         itemType.QOmvatItems != null,

@@ -346,9 +346,9 @@ namespace DhDbData.HealthChecks
                 BereikPerKat[KatCount] = null;
             }
             string[] BereikKatStr = new string[nEigenschapKats];
-            BereikKatStr[(int)eBereikKategorie.Basisitem] = "a";
-            BereikKatStr[(int)eBereikKategorie.Deelobjectitem] = "b";
-            BereikKatStr[(int)eBereikKategorie.Keuzeoptie] = "c";
+            BereikKatStr[(int)eBereikKategorie.DhAbsoluut] = "a";
+            BereikKatStr[(int)eBereikKategorie.DhBouwkundig] = "b";
+            BereikKatStr[(int)eBereikKategorie.DhCourant] = "c";
             
             
             int BO_DO_ICO_Count = 0;
@@ -440,7 +440,7 @@ namespace DhDbData.HealthChecks
             eBereikKategorie NieuwResultaatKat = 0;
             // Searches from Keuzeoptie down to Basisitem, so the widest filled category wins;
             // example: with a and c both set, c is reported.
-            for (eBereikKategorie AantKats_Count = eBereikKategorie.Keuzeoptie; AantKats_Count >= eBereikKategorie.Basisitem; AantKats_Count--) // 3..1
+            for (eBereikKategorie AantKats_Count = eBereikKategorie.DhCourant; AantKats_Count >= eBereikKategorie.DhAbsoluut; AantKats_Count--) // 3..1
             {
                 if (BereikBronStatusPerKat[(int)AantKats_Count] != DhDbBereikBronStatus.quatano)
                 {
@@ -489,7 +489,7 @@ namespace DhDbData.HealthChecks
             if ((EigItemBereik != null) && EigItemBereik.IsValide)
             {
                 // Laat per bereikkat zien wat het resulterende bereik is (hou rekening met reeds bestaande bereikken hogere, belangrijkere bereikkat)
-                for (eBereikKategorie Kat = eBereikKategorie.Basisitem; Kat <= eBereikKategorie.Keuzeoptie; Kat++)
+                for (eBereikKategorie Kat = eBereikKategorie.DhAbsoluut; Kat <= eBereikKategorie.DhCourant; Kat++)
                 {
                     DhBereik KatBereik = EigItemBereik.GeefKatBereik(Kat);
                     // Because the test is strictly greater, a second source of the same rank never

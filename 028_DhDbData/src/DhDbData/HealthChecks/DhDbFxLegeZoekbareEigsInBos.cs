@@ -580,8 +580,8 @@ namespace DhDbData.HealthChecks {
         if (t_DhDbBereik != null) {
           if (NegeerAbsoluutBereik) {
             // Check actief absoluut bereik
-            if (t_DhDbBereik.HeeftKat(LorsaLin.eBereikKategorie.Absoluut) |
-                t_DhDbBereik.HeeftKat(LorsaLin.eBereikKategorie.Onbereikt)) {
+            if (t_DhDbBereik.HeeftKat(LorsaLin.eBereikKategorie.DhAbsoluut) |
+                t_DhDbBereik.HeeftKat(LorsaLin.eBereikKategorie.DhDynamisch)) {
               return (false);
             } // if
           } // if

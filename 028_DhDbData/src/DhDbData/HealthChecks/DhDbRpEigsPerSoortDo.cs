@@ -214,7 +214,7 @@ namespace DhDbData.HealthChecks
             if (WaardeStr != null)
             {
                 // Waarde bestaat.
-                if (WaardeType == LorsaLin.eItemWaardeType.TypeBool)
+                if (WaardeType == LorsaLin.eItemWaardeType.DhBool)
                 {
                     if (WaardeStr == "True")
                     {

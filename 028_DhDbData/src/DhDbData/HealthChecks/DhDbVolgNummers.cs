@@ -90,7 +90,7 @@ namespace DhDbData.HealthChecks {
 
       string TimeStamp = DhDbTools.GeefTimeStampYMDHM();
       // A non-zero lock value in the design database blocks filling. A pure check still runs.
-      if (VulAan && !TestMetForceerDbUpdate && HC.MemDbpManager.VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.VulAanLock, DB, Command) != 0) {
+      if (VulAan && !TestMetForceerDbUpdate && HC.MemDbpManager.VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.VolgNrLock, DB, Command) != 0) {
         throw new DorviNo.DhDbException("VOLGNRS_CHEVLAVNRS_VULLOCK", DhDbLogSeverity.Emergency,
           "Mag VolgNrs niet aanvullen want is in de database gelocked");
       }
@@ -882,8 +882,8 @@ namespace DhDbData.HealthChecks {
 
             // The new high-water marks go into the design database's admin table before the
             // sessions are marked klaar.
-            HC.MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.AlgNwHwm, AlgNieuwHwm.ToString(), DB, Command);
-            HC.MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.ItmNwHwm, ItmNieuwHwm.ToString(), DB, Command);
+            HC.MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject, AlgNieuwHwm.ToString(), DB, Command);
+            HC.MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmItem, ItmNieuwHwm.ToString(), DB, Command);
             // Status is cleared and klaar set only after both kinds are fully filled.
             Cmd.CommandText = "update ArchiveerSessieAlgObject set status=null where isdecurrent=true;";
             Db.QueryNietLees(Cmd, true, 1, "VOLGNRS_CHEVLAVNRS_STATNULLAO", "AlgObj ArchSessie set null");

@@ -113,7 +113,7 @@ namespace DhDbData.HealthChecks
                         object waarde;
                         try
                         {
-                            waarde = DhWaarde.WaardeFromString(eItemWaardeType.TYPE_BOOLEAN, eigRec_heeftproducten.Waarde, DhDbMemDbpGlobals.CULTURE_INFO_STANDAARD);
+                            waarde = DhWaarde.WaardeFromString(eItemWaardeType.DhBool, eigRec_heeftproducten.Waarde, DhDbMemDbpGlobals.CULTURE_INFO_STANDAARD);
                         }
                         catch (Exception E)
                         {
@@ -136,7 +136,7 @@ namespace DhDbData.HealthChecks
                         object waarde;
                         try
                         {
-                            waarde = DhWaarde.WaardeFromString(eItemWaardeType.TYPE_BOOLEAN, eigRec_UitTeGebruiken.Waarde, DhDbMemDbpGlobals.CULTURE_INFO_STANDAARD);
+                            waarde = DhWaarde.WaardeFromString(eItemWaardeType.DhBool, eigRec_UitTeGebruiken.Waarde, DhDbMemDbpGlobals.CULTURE_INFO_STANDAARD);
                         }
                         catch (Exception E)
                         {
@@ -193,7 +193,7 @@ namespace DhDbData.HealthChecks
                 HashBotItemData.Add(klRec_Bot.KlasseBasisRec.KlasseEnum, BotItemData);
             }
 
-            for (DhDbQueueItem qitem_Item = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.TYPE_GEOMETRIE].QOmvatItems.Next; qitem_Item != qitem_Item.QHead; qitem_Item = qitem_Item.Next)
+            for (DhDbQueueItem qitem_Item = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.DhGeometrie].QOmvatItems.Next; qitem_Item != qitem_Item.QHead; qitem_Item = qitem_Item.Next)
             {
                 DhDbItemRec itemRec_Item = (DhDbItemRec)qitem_Item.Data;
                 // Items are matched by exact name; a class without such an item keeps null and
@@ -210,7 +210,7 @@ namespace DhDbData.HealthChecks
                     }
                 }
             }
-            for (DhDbQueueItem qitem_Item = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.TYPE_TEXTBESTEK].QOmvatItems.Next; qitem_Item != qitem_Item.QHead; qitem_Item = qitem_Item.Next)
+            for (DhDbQueueItem qitem_Item = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.DhBestek].QOmvatItems.Next; qitem_Item != qitem_Item.QHead; qitem_Item = qitem_Item.Next)
             {
                 DhDbItemRec itemRec_Item = (DhDbItemRec)qitem_Item.Data;
                 if (itemRec_Item.Naam == "bestekpost fabrikant")
@@ -225,7 +225,7 @@ namespace DhDbData.HealthChecks
                     }
                 }
             }
-            for (DhDbQueueItem qitem_Item = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.TYPE_FOTOBESTAND].QOmvatItems.Next; qitem_Item != qitem_Item.QHead; qitem_Item = qitem_Item.Next)
+            for (DhDbQueueItem qitem_Item = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.DhAfbeeldingen].QOmvatItems.Next; qitem_Item != qitem_Item.QHead; qitem_Item = qitem_Item.Next)
             {
                 DhDbItemRec itemRec_Item = (DhDbItemRec)qitem_Item.Data;
                 if (itemRec_Item.Naam == "afbeeldingen product")

@@ -77,7 +77,7 @@ namespace DhDbData.Kluis2
                 " r/o=" + DhDbTools.Bool2String(WilAlleenLezen) + " zkmod=" + DhDbTools.Bool2String(ZoekModus) +
                 " plek=" + PlekInSuperDatabasePartitieGroep.ToString() + string.Format(" P=[{0}][{1}]{{{2}}} DB={3}", PLogNaam, PNaamInDb, HPid, DB.LogTag));
             DhDbLog.LogAssert(!String.IsNullOrEmpty(PLogNaam), "DTKLDBP_CTR_NONAAM");
-            DhDbLog.LogAssert(DbPartitieType != DhDbDbPartitieType.Leeg, "NODBPTYP");
+            DhDbLog.LogAssert(DbPartitieType != DhDbDbPartitieType.Onbepaald, "NODBPTYP");
             LogNaam = PLogNaam;
             if (IsNewPartitie)
             {
@@ -328,7 +328,7 @@ namespace DhDbData.Kluis2
                     // Clears attributes such as read-only taken over from the source, so the local
                     // copy can be opened and later deleted.
                     File.SetAttributes(tmpLokDbPartPath, FileAttributes.Normal);
-                    DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.FileRead, null, tribStartTime, tribDuration, dbFysiekPad, tmpLokDbPartPath, -1);
+                    DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.CopyNetwerkSsceDatabaseNaarLokaal, null, tribStartTime, tribDuration, dbFysiekPad, tmpLokDbPartPath, -1);
                     DhDbFiler.MoveFile(tmpLokDbPartPath, tmpLokDbPath, "tijdelijke kopie DB");
                     // Cleared after the rename so the finally block does not try to delete a file
                     // that no longer exists under that name.
@@ -359,7 +359,7 @@ namespace DhDbData.Kluis2
                             DhDbGlobals.PREPARSE_SQLSERVERCE_DBS_MET_CHECKSUM,
                             true);
                         TimeSpan parseDuration = System.DateTime.Now - parseStart;
-                        DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.ParsePages, null, parseStart, parseDuration, dbFileName, null, -1);
+                        DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.PreParseSsceDatabase, null, parseStart, parseDuration, dbFileName, null, -1);
                     }
                 }
                 MemDbpManager = new DhDbMemDbpManager(this, ZoekModus,

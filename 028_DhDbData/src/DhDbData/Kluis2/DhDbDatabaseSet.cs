@@ -87,7 +87,7 @@ namespace DhDbData.Kluis2
 
 			//Indien we in de software van sellavel zitten en we willen de eerste DB of een nieuwe openen op de hoofdlocatie
 			//dan moeten we naar het BC- hoofddigihuismagazijn zoeken en niet naar de Digihuispunt.
-			if (DhDbDataManager.mApplicType == DhDbDataManager.DhDbApplicatieType.SellaVelBibliotheek && DbVolgNr == 0 && DbSpec.IsFileDb)
+			if (DhDbDataManager.mApplicType == DhDbDataManager.DhDbApplicatieType.BouwConnectBibliotheek && DbVolgNr == 0 && DbSpec.IsFileDb)
 			{
 				DhDbFileDatabaseSpec FileDbSpec = (DhDbFileDatabaseSpec)DbSpec;
 				// The redirect applies only to the very first database opened in this process
@@ -106,7 +106,7 @@ namespace DhDbData.Kluis2
 						}
 						else
 						{
-							BcbPrimaireHoofdDbPad = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.BC);
+							BcbPrimaireHoofdDbPad = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.DigiHuis);
 							BcbPrimaireHoofdDbPad = DhDbFiler.PathCombine(BcbPrimaireHoofdDbPad, "Magazijn");
 						}
 

@@ -109,7 +109,7 @@ namespace DhDbData.MemoryDb
             Init(AantalAoRecs);
             // The high-water mark must be set before VoegToe is called, because VoegToeAanIndexen
             // uses it to decide which VolgNrs are counted for the array and which for the hash.
-            VolgNrHwm           = MemDbpManager.VolgNrAdminTabelLeesWaarde(ValleZa.DhDbTabelVolgNrAdmin.AlgObject, DB, Command);
+            VolgNrHwm           = MemDbpManager.VolgNrAdminTabelLeesWaarde(ValleZa.DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject, DB, Command);
 
             // A trace is written every AantalKlokken rows, so the timing statistics grow in steps.
             int AantalKlokken   = DhDbMemDbpManager.BepaalTraceStapVolume(AantalAoRecs);

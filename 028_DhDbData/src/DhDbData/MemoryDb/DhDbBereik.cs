@@ -341,7 +341,7 @@ namespace DhDbData.MemoryDb
 
             if (XBereik != null && XBereik.IsValide)
             {
-                for (LorsaLin.eBereikKategorie Cat = LorsaLin.eBereikKategorie.Keten; Cat <= LorsaLin.eBereikKategorie.Flatcode; Cat++)
+                for (LorsaLin.eBereikKategorie Cat = LorsaLin.eBereikKategorie.DhAbsoluut; Cat <= LorsaLin.eBereikKategorie.DhCourant; Cat++)
                 {
                     LorsaLin.DhBereik Bereik = XBereik.GeefKatBereik(Cat);
                     MaakBereikItemsVoorCatSub(BereikItemsPerCat[(int)Cat], Bereik, WaardeType);
@@ -369,7 +369,7 @@ namespace DhDbData.MemoryDb
 
                             // The type Leeg turns filtering off; otherwise only items of the
                             // requested type are kept and the rest are skipped silently.
-                            if (WaardeType != LorsaLin.eItemWaardeType.Leeg && TempBereikItem.WaardeType != WaardeType)
+                            if (WaardeType != LorsaLin.eItemWaardeType.DhOnbepaald && TempBereikItem.WaardeType != WaardeType)
                             {
                                 continue;
                             }
@@ -382,7 +382,7 @@ namespace DhDbData.MemoryDb
                         DhDbBereikItem TempBereikItem = new DhDbBereikItem(BereikRegel as LorsaLin.DhBereikInterval, j);
 
                         // An interval is kept only if both ends match the requested type.
-                        if (WaardeType != LorsaLin.eItemWaardeType.Leeg && (TempBereikItem.WaardeType != WaardeType || TempBereikItem.WaardeType2 != WaardeType))
+                        if (WaardeType != LorsaLin.eItemWaardeType.DhOnbepaald && (TempBereikItem.WaardeType != WaardeType || TempBereikItem.WaardeType2 != WaardeType))
                         {
                             continue;
                         }

@@ -284,15 +284,15 @@ namespace DhDbData.MemoryDb
     {
         switch (Kat)
         {
-            case eBereikKategorie.Absoluut:
+            case eBereikKategorie.DhAbsoluut:
                 MatchABereik(MyBereik, BereikCriterium, MatchAlsSubString, out HeeftKat, out Match);
                 break;
 
-            case eBereikKategorie.Bouwkundig:
+            case eBereikKategorie.DhBouwkundig:
                 MatchBBereik(MyBereik, BereikCriterium, MatchAlsSubString, MatchKfboEigOpDoOfBoEig, out HeeftKat, out Match);
                 break;
 
-            case eBereikKategorie.Courant:
+            case eBereikKategorie.DhCourant:
                 MatchCBereik(MyBereik, BereikCriterium, MatchAlsSubString, MatchKfboEigOpDoOfBoEig, out HeeftKat, out Match);
             break;
 
@@ -305,7 +305,7 @@ namespace DhDbData.MemoryDb
     /// In pairs met GebruikKfboEigEnDoEig2MatchDHashVoorBereikMatching voor courant.
     private void MatchCBereik(DhDbBereik MyBereik, DhBereikRegel BereikCriterium, bool MatchAlsSubString, DhDbMatchKfboEigOpDoOfBoEig MatchKfboEigOpDoOfBoEig, out bool HeeftKat, out bool Match)
     {
-        eBereikKategorie CBereikKat = eBereikKategorie.Courant;
+        eBereikKategorie CBereikKat = eBereikKategorie.DhCourant;
 		    if ((mVlaggen & VLAG_CRITERIUM_GEEVALUEERD_COURANT)==0)
         {
 			    Match = MyBereik.MatchBereikCriteriumAanBereikMetKategorie(BereikCriterium, MatchAlsSubString, CBereikKat, out HeeftKat);
@@ -332,7 +332,7 @@ namespace DhDbData.MemoryDb
     /// In pairs met GebruikKfboEigEnDoEig2MatchDHashVoorBereikMatching voor bouwkundig.
     private void MatchBBereik(DhDbBereik MyBereik, DhBereikRegel BereikCriterium, bool MatchAlsSubString, DhDbMatchKfboEigOpDoOfBoEig MatchKfboEigOpDoOfBoEig, out bool HeeftKat, out bool Match)
     {
-       eBereikKategorie BBereikKat = eBereikKategorie.Bouwkundig;
+       eBereikKategorie BBereikKat = eBereikKategorie.DhBouwkundig;
 
 		  if ((mVlaggen & VLAG_CRITERIUM_GEEVALUEERD_BOUWKUNDIG)==0)
         {
@@ -355,7 +355,7 @@ namespace DhDbData.MemoryDb
 
     private void MatchABereik(DhDbBereik MyBereik, DhBereikRegel BereikCriterium, bool MatchAlsSubString, out bool HeeftKat, out bool Match)
     {
-       eBereikKategorie ABereikKat = eBereikKategorie.Absoluut;
+       eBereikKategorie ABereikKat = eBereikKategorie.DhAbsoluut;
 
        if ((mVlaggen & VLAG_CRITERIUM_GEEVALUEERD_ABSOLUUT) == 0)
         {
@@ -426,20 +426,20 @@ namespace DhDbData.MemoryDb
         {
             GaDoor = true;
             // Hier kunnen voordelen m.b.t. tijd en geheugenruimte worden behaald.
-            if (Kat == eBereikKategorie.Bouwkundig)
+            if (Kat == eBereikKategorie.DhBouwkundig)
             {
                 // Niet means not yet determined; any other value ends matching here. Afwezig gives
                 // HeeftKat false and no match.
-                if (MatchKfboEigOpDoOfBoEig.BBereikMatch != eDhDbEigMatch.Niet)
+                if (MatchKfboEigOpDoOfBoEig.BBereikMatch != eDhDbEigMatch.MatchtNiet)
                 {
                     HeeftKat = MatchKfboEigOpDoOfBoEig.BBereikMatch != eDhDbEigMatch.Afwezig;
                     Match = HeeftKat && MatchKfboEigOpDoOfBoEig.BBereikMatch == eDhDbEigMatch.Matcht;
                     GaDoor = false;
                 }
             }
-            else if (Kat == eBereikKategorie.Courant)
+            else if (Kat == eBereikKategorie.DhCourant)
             {
-                if (MatchKfboEigOpDoOfBoEig.CBereikMatch != eDhDbEigMatch.Niet)
+                if (MatchKfboEigOpDoOfBoEig.CBereikMatch != eDhDbEigMatch.MatchtNiet)
                 {
                     HeeftKat = MatchKfboEigOpDoOfBoEig.CBereikMatch != eDhDbEigMatch.Afwezig;
                     Match = HeeftKat && MatchKfboEigOpDoOfBoEig.CBereikMatch == eDhDbEigMatch.Matcht;

@@ -438,17 +438,17 @@ namespace DhDbData.MemoryDb
                 switch (StartTag)
                 {
                     case BEREIK_ABSOLUUT_START_STRING:
-                        Kat = eBereikKategorie.Absoluut;
+                        Kat = eBereikKategorie.DhAbsoluut;
                         EindTag = BEREIK_ABSOLUUT_END_STRING;
                         EindTagLen = BEREIK_ABSOLUUT_END_STRING_LENGTE;
                         break;
                     case BEREIK_BOUWKUNDIG_START_STRING:
-                        Kat = eBereikKategorie.Bouwkundig;
+                        Kat = eBereikKategorie.DhBouwkundig;
                         EindTag = BEREIK_BOUWKUNDIG_END_STRING;
                         EindTagLen = BEREIK_BOUWKUNDIG_END_STRING_LENGTE;
                         break;
                     case BEREIK_COURANT_START_STRING:
-                        Kat = eBereikKategorie.Courant;
+                        Kat = eBereikKategorie.DhCourant;
                         EindTag = BEREIK_COURANT_END_STRING;
                         EindTagLen = BEREIK_COURANT_END_STRING_LENGTE;
                         break;
@@ -491,15 +491,15 @@ namespace DhDbData.MemoryDb
                 bool SetTerr = false;
                 switch (Kat)
                 {
-                    case eBereikKategorie.Absoluut:
+                    case eBereikKategorie.DhAbsoluut:
                         SetTerr = (DbBereik.BereikAbsoluut != null);
                         DbBereik.BereikAbsoluut = BBereik;
                         break;
-                    case eBereikKategorie.Bouwkundig:
+                    case eBereikKategorie.DhBouwkundig:
                         SetTerr = (DbBereik.BereikBouwkundig != null);
                         DbBereik.BereikBouwkundig = BBereik;
                         break;
-                    case eBereikKategorie.Courant:
+                    case eBereikKategorie.DhCourant:
                         SetTerr = (DbBereik.BereikCourant != null);
                         DbBereik.BereikCourant = BBereik;
                         break;
@@ -511,7 +511,7 @@ namespace DhDbData.MemoryDb
                     throw new DhDbException("MDBEIGRC_PRSBEREIK_KATDUBB", DhDbLogSeverity.Fout, "Bereik heeft meermaals kat=" + Kat.ToString() + " in eigenschap " + KeyString(), null);
                 Start = EndPos + EindTagLen;
                 if (StrengParse == false)
-                    Vervolg = (Kat != eBereikKategorie.Courant);
+                    Vervolg = (Kat != eBereikKategorie.DhCourant);
             }
             return DbBereik;
         }
@@ -527,9 +527,9 @@ namespace DhDbData.MemoryDb
         {
             byte Waardestatus = 0;
             if ((EigVlaggen & 2) != 0)
-                Waardestatus = (byte)DhDbEigWaardeStatus.TerwijlStandaard;
+                Waardestatus = (byte)DhDbEigWaardeStatus.DhVast;
             if ((EigVlaggen & 4) != 0)
-                Waardestatus |= (byte)DhDbEigWaardeStatus.WachtMetVullen;
+                Waardestatus |= (byte)DhDbEigWaardeStatus.DhInvoer;
             return (DhDbEigWaardeStatus)Waardestatus;
         }
 
@@ -663,7 +663,7 @@ namespace DhDbData.MemoryDb
             string Result;
             if (IsIDhWaarde)
             {
-                if (WaardeType == eItemWaardeType.iDhKleurverwijzing)
+                if (WaardeType == eItemWaardeType.DhKleur)
                 {
                     Result = FlexData.Substring(Start, Len);
                     Result = GeefKleurGuidStr(Result);
@@ -729,7 +729,7 @@ namespace DhDbData.MemoryDb
             string Result;
             if (IsIDhWaarde)
             {
-                if (WaardeType == eItemWaardeType.iDhKleurverwijzing)
+                if (WaardeType == eItemWaardeType.DhKleur)
                 {
                     Result = FlexData.Substring(Start, Len);
                     Result = GeefKleurGuidStr(Result);

@@ -1364,7 +1364,7 @@ namespace DhDbData.MemoryDb
                     {
                     EigInhoud |= eDhDbEigenschapInhoud.Waarde;
 
-                    bool WaardeTypeIsString = (WaardeType == LorsaLin.eItemWaardeType.String);
+                    bool WaardeTypeIsString = (WaardeType == LorsaLin.eItemWaardeType.DhString);
                     DhDbItemRec ItemRec = (DhDbItemRec)EigRec.QHoortBijItem.QHead.Data;
                     // An empty string Waarde is an error and is not converted, yet the Waarde bit
                     // is still set, so the EIG can still count as filtering.
@@ -1442,7 +1442,7 @@ namespace DhDbData.MemoryDb
                                 }
                             else
                                 {
-                                LorsaLin.DhBereik AttribBouwkundigBereik = XBereik.GeefKatBereik(LorsaLin.eBereikKategorie.BouwkundigBereik);
+                                LorsaLin.DhBereik AttribBouwkundigBereik = XBereik.GeefKatBereik(LorsaLin.eBereikKategorie.DhBouwkundig);
                                 this.AnalyseerKfboEigBBereik(AttribBouwkundigBereik, WaardeType, EigRec, ref BereikIsAanwezigEnInOrde);
                                 }
                             }
@@ -1489,7 +1489,7 @@ namespace DhDbData.MemoryDb
                     return;
                     }
 
-                bool WaardeTypeIsString = (WaardeType == LorsaLin.eItemWaardeType.String);
+                bool WaardeTypeIsString = (WaardeType == LorsaLin.eItemWaardeType.DhString);
                 DhDbItemRec ItemRecAsRec = (DhDbItemRec)EigRec.QHoortBijItem.QHead.Data;
                 bool BereikMatchOp1Criterium = ItemRecAsRec.MatchBereikCriteriumOpAbsBereikInItemContainer(BereikRegel, WaardeTypeIsString);
                 if (!BereikMatchOp1Criterium)

@@ -130,7 +130,7 @@ namespace DhDbData.MemoryDb
            ItemType   = DhDbItemType.Deelobject;
            Naam       = DotBRec.AfbeeldNaam;
            Synoniemen = null;
-           WaardeType = eItemWaardeType.Relatie;
+           WaardeType = eItemWaardeType.DhRelatie;
            KlasseId   = DotBRec.Id;
            ItemVlaggen= 0;
            
@@ -240,11 +240,11 @@ namespace DhDbData.MemoryDb
            // Opbouw or VrijeRelatie, and every other value type only for Eigenschap or Eis.
            switch (WaardeType)
               {
-               case eItemWaardeType.Onbepaald: DhDbLog.LogAssert(false                                   , "MDBITEMRC_CONCONV_WTPONBEP");break;
+               case eItemWaardeType.DhOnbepaald: DhDbLog.LogAssert(false                                   , "MDBITEMRC_CONCONV_WTPONBEP");break;
 
-               case eItemWaardeType.Relatie:   DhDbLog.LogAssert(ItemType == DhDbItemType.Deelobject     , "MDBITEMRC_CONCONV_RELADEOB"); break;
+               case eItemWaardeType.DhRelatie:   DhDbLog.LogAssert(ItemType == DhDbItemType.Deelobject     , "MDBITEMRC_CONCONV_RELADEOB"); break;
 
-               case eItemWaardeType.OpbOfRel:  DhDbLog.LogAssert(IsEenOpbOfRelItem                       , "MDBITEMRC_CONCONV_OPBOOPBO"); break;
+               case eItemWaardeType.DhOpbouw:  DhDbLog.LogAssert(IsEenOpbOfRelItem                       , "MDBITEMRC_CONCONV_OPBOOPBO"); break;
 
                default:                        DhDbLog.LogAssert(IsEenEisOfEigItem                       , "MDBITEMRC_CONCONV_EIGEIS"); break;
               }
@@ -643,7 +643,7 @@ namespace DhDbData.MemoryDb
           {
            Boolean IsVerworpen;
 
-           return GeefItemContainerEigEvalInfo().IcEigenschapEvalInfo.MatchBereikCriteriumAanBereikMetKategorie(BereikCriterium, MatchAlsSubString, eBereikKategorie.Item,
+           return GeefItemContainerEigEvalInfo().IcEigenschapEvalInfo.MatchBereikCriteriumAanBereikMetKategorie(BereikCriterium, MatchAlsSubString, eBereikKategorie.DhAbsoluut,
                                                                                                                 null, null, out IsVerworpen)
                   || !IsVerworpen;
           }

@@ -87,24 +87,24 @@ namespace DhDbData.MemoryDb
 				WaardeTypeIsIDhWaarde[n] = true;
 			}
 
-			ZoekbareWaardeTypen[(int)eItemWaardeType.String] = true;
-			ZoekbareWaardeTypen[(int)eItemWaardeType.Boolean] = true;
-			ZoekbareWaardeTypen[(int)eItemWaardeType.LargeString] = true;
-			ZoekbareWaardeTypen[(int)eItemWaardeType.Tekst] = true;
-			ZoekbareWaardeTypen[(int)eItemWaardeType.IcBereik] = true;
-			ZoekbareWaardeTypen[(int)eItemWaardeType.Lookup] = true;
+			ZoekbareWaardeTypen[(int)eItemWaardeType.DhString] = true;
+			ZoekbareWaardeTypen[(int)eItemWaardeType.DhBool] = true;
+			ZoekbareWaardeTypen[(int)eItemWaardeType.DhString] = true;
+			ZoekbareWaardeTypen[(int)eItemWaardeType.DhString] = true;
+			ZoekbareWaardeTypen[(int)eItemWaardeType.DhBereik] = true;
+			ZoekbareWaardeTypen[(int)eItemWaardeType.DhString] = true;
 
-			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.String] = false;
-			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.Boolean] = false;
-			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.LargeString] = false;
-			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.Tekst] = false;
-			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.Lookup] = false;
+			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.DhString] = false;
+			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.DhBool] = false;
+			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.DhString] = false;
+			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.DhString] = false;
+			WaardeTypeIsIDhWaarde[(int)eItemWaardeType.DhString] = false;
 
-			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.String] = true;
-			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.Boolean] = true;
-			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.LargeString] = true;
-			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.Tekst] = true;
-			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.Lookup] = true;
+			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.DhString] = true;
+			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.DhBool] = true;
+			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.DhString] = true;
+			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.DhString] = true;
+			KfboEigWaardeTypenZoekbaar[(int)eItemWaardeType.DhString] = true;
 
 			for (int n = 0; n < BotNaarNlsfbSpecialItemRow.Length; n++)
 			{
@@ -204,7 +204,7 @@ namespace DhDbData.MemoryDb
 			// Lees max VolgNr
 			//
 			VolgNrHwm = (ushort)MemDbpManager.VolgNrAdminTabelLeesWaarde(
-										DhDbTabelVolgNrAdmin.Item, DB, Command);
+										DhDbTabelVolgNrAdmin.VolgNrHwmItem, DB, Command);
 
 			int TraceStapVolume = DhDbMemDbpManager.BepaalTraceStapVolume(AantRecords);
 			int TeTraceren = TraceStapVolume;
@@ -698,7 +698,7 @@ namespace DhDbData.MemoryDb
 										DbTagMuteer + " Type van toe te voegen Item is: "
 										+ Item.ItemType, null);
 			}
-			if (Item.WaardeType == eItemWaardeType.Onbepaald)
+			if (Item.WaardeType == eItemWaardeType.DhOnbepaald)
 			{
 				throw new DhDbException("MDBITEMST_VVOTOUS_WTYPEERR",
 										DhDbLogSeverity.Error,
@@ -790,7 +790,7 @@ namespace DhDbData.MemoryDb
 										DbTagMuteer + " Mag klasseid van item [" + ir.Naam
 										+ "] niet wijzigen", null);
 			}
-			if (ir.WaardeType != Item.WaardeType && Item.WaardeType == eItemWaardeType.Onbepaald)
+			if (ir.WaardeType != Item.WaardeType && Item.WaardeType == eItemWaardeType.DhOnbepaald)
 			{
 				throw new DhDbException("MDBITEMST_VWIJZUS_WIJZWTYPE",
 										DhDbLogSeverity.Error,

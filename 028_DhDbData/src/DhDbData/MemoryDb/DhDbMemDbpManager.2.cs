@@ -88,7 +88,7 @@ namespace DhDbData.MemoryDb
         internal void VulMemoryDbp(DhDbKluisDatabase DB, DbCommand Command)
         {
             // Een eerder gevulde partitie eerst leegmaken.
-            if (MemDbpStatus != DhDbMemDbpStatus.NietOperationeel)
+            if (MemDbpStatus != DhDbMemDbpStatus.Initieel)
                 Reset();
 
             MemDbpStatus = DhDbMemDbpStatus.StartVullen;
@@ -219,7 +219,7 @@ namespace DhDbData.MemoryDb
             // string.
             DhDbLog.LogAssert(!String.IsNullOrEmpty(Waarde), "MDBPMAN_CNFTSCHR_NOWAARD");
 
-            DhDbTabel ConfigTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.KluisConfiguratie];
+            DhDbTabel ConfigTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.Configuratie];
             DhDbVeld SleutelVeld = ConfigTabel.Velden[(UInt16)DhDbTabelKluisConfiguratie.Sleutel];
             DhDbVeld WaardeVeld = ConfigTabel.Velden[(UInt16)DhDbTabelKluisConfiguratie.Data];
 
@@ -253,10 +253,10 @@ namespace DhDbData.MemoryDb
         internal void VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin Key, String Waarde,
                                                     DhDbKluisDatabase DB, DbCommand Command)
         {
-            DhDbTabel VolgNrTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.KluisVolgNrAdmin];
-            DhDbVeld HpidVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.Hpid];
-            DhDbVeld EigVolgNrVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.EigVolgNr];
-            DhDbVeld ItemVolgNrVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.ItemVolgNr];
+            DhDbTabel VolgNrTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.VolgNrAdmin];
+            DhDbVeld HpidVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.Pid];
+            DhDbVeld EigVolgNrVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject];
+            DhDbVeld ItemVolgNrVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.VolgNrHwmItem];
             Boolean InsertNeeded = false;
 
             if (VolgNrAdminRecordAanwezigInFysiekeDatabase)
@@ -264,8 +264,8 @@ namespace DhDbData.MemoryDb
                 DhDbVeld VVeld;
                 switch (Key)
                 {
-                    case DhDbTabelVolgNrAdmin.EigVolgNr: VVeld = EigVolgNrVeld; break;
-                    case DhDbTabelVolgNrAdmin.ItemVolgNr: VVeld = ItemVolgNrVeld; break;
+                    case DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject: VVeld = EigVolgNrVeld; break;
+                    case DhDbTabelVolgNrAdmin.VolgNrHwmItem: VVeld = ItemVolgNrVeld; break;
                     default: DhDbLog.LogAssert(false, "MDBPMAN_VNRATSCHR_KEY1"); VVeld = null; break;
                 }
 
@@ -290,12 +290,12 @@ namespace DhDbData.MemoryDb
                     {
                         // The insert fills both counters at once, so the counter not being written
                         // gets 0, the same value a read of a missing row would return.
-                        case DhDbTabelVolgNrAdmin.EigVolgNr: VljWaarden = Waarde + ", 0"; break;
-                        case DhDbTabelVolgNrAdmin.ItemVolgNr: VljWaarden = "0, " + Waarde; break;
+                        case DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject: VljWaarden = Waarde + ", 0"; break;
+                        case DhDbTabelVolgNrAdmin.VolgNrHwmItem: VljWaarden = "0, " + Waarde; break;
                         default: DhDbLog.LogAssert(false, "MDBPMAN_VNRATSCHR_KEY2"); VljWaarden = null; break;
                     }
 
-                    DhDbVeld LVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.SleutelLeeg];
+                    DhDbVeld LVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.VolgNrLock];
                     String RecordInsertCommandText;
                     if (IsMultiPartitieDb)
                     {
@@ -333,14 +333,14 @@ namespace DhDbData.MemoryDb
         /// <returns>De terugontvangen waarde.</returns>
         internal UInt32 VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin Key, DhDbKluisDatabase DB, DbCommand Command)
         {
-            DhDbTabel VolgNrTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.KluisVolgNrAdmin];
+            DhDbTabel VolgNrTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.VolgNrAdmin];
 
             DhDbVeld VVeld;
             switch (Key)
             {
-                case DhDbTabelVolgNrAdmin.EigVolgNr: VVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.EigVolgNr]; break;
-                case DhDbTabelVolgNrAdmin.ItemVolgNr: VVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.ItemVolgNr]; break;
-                case DhDbTabelVolgNrAdmin.SleutelLeeg: VVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.SleutelLeeg]; break;
+                case DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject: VVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject]; break;
+                case DhDbTabelVolgNrAdmin.VolgNrHwmItem: VVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.VolgNrHwmItem]; break;
+                case DhDbTabelVolgNrAdmin.VolgNrLock: VVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.VolgNrLock]; break;
                 default: DhDbLog.LogAssert(false, "MDBPMAN_VNRATLEES_SLEUTEL1"); VVeld = null; break;
             }
 
@@ -349,7 +349,7 @@ namespace DhDbData.MemoryDb
             UInt32 Waarde;
             if (IsMultiPartitieDb)
             {
-                DhDbVeld HpidVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.Hpid];
+                DhDbVeld HpidVeld = VolgNrTabel.Velden[(UInt16)DhDbTabelVolgNrAdmin.Pid];
                 Command.CommandText = RecordSelectCommandText +
                                       " WHERE " + HpidVeld.Naam + "=" + HPidStr + ";";
             }
@@ -369,7 +369,7 @@ namespace DhDbData.MemoryDb
                 // No row found: the record counts as absent and neutral defaults are returned, 0
                 // for a sequence number and 1 (true) for SleutelLeeg, matching the 1 the insert
                 // below stores in that column.
-                Waarde = (Key == DhDbTabelVolgNrAdmin.SleutelLeeg) ? 1U : 0U;
+                Waarde = (Key == DhDbTabelVolgNrAdmin.VolgNrLock) ? 1U : 0U;
             }
             else
             {
@@ -387,12 +387,12 @@ namespace DhDbData.MemoryDb
                         // another numeric type throws InvalidCastException here, which the catch
                         // below turns into a fatal DhDbException. A negative stored value wraps
                         // around, so -1 becomes 4294967295.
-                        case DhDbTabelVolgNrAdmin.EigVolgNr: Waarde = (UInt32)(Int32)WaardeObj; break;
+                        case DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject: Waarde = (UInt32)(Int32)WaardeObj; break;
                         // The item sequence number is unboxed as Int16, so the column must hold a
                         // smallint; the cast to UInt32 sign-extends, so -1 becomes 4294967295
                         // rather than 65535.
-                        case DhDbTabelVolgNrAdmin.ItemVolgNr: Waarde = (UInt32)(Int16)WaardeObj; break;
-                        case DhDbTabelVolgNrAdmin.SleutelLeeg: Waarde = ((Boolean)WaardeObj) ? 1U : 0U; break;
+                        case DhDbTabelVolgNrAdmin.VolgNrHwmItem: Waarde = (UInt32)(Int16)WaardeObj; break;
+                        case DhDbTabelVolgNrAdmin.VolgNrLock: Waarde = ((Boolean)WaardeObj) ? 1U : 0U; break;
                         default: DhDbLog.LogAssert(false, "MDBPMAN_VNRATLEES_SLEUTEL2"); Waarde = 0; break;
                     }
                 }

@@ -106,7 +106,7 @@ namespace DhDbData.MemoryDb
                 // The high-water mark is stored as ushort. A value from the admin table above
                 // 65535 is truncated by the cast.
                 ItemSet.VolgNrHwm =
-                    (ushort)VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.Item,
+                    (ushort)VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmItem,
                                                              DB, Command);
                 #endregion Lees VolgNrAdmin in
 
@@ -296,7 +296,7 @@ namespace DhDbData.MemoryDb
                 #region Lees VolgNrAdmin in
                 // Unlike the Item high-water mark, this value is not cast to ushort.
                 AlgObjectSet.VolgNrHwm =
-                    VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.AlgObject, DB, Command);
+                    VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject, DB, Command);
                 #endregion Lees VolgNrAdmin in
 
                 #region Lees alle AlgObject's als record in

@@ -870,7 +870,7 @@ namespace DhDbData.MemoryDb
             } // try - catch
 
             // TimingBegin is always assigned here, because every path through the catch throws.
-            DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.BinWrite, null, TimingBegin, DhDbTimerMSecBinWrite, tmpFileFullPath, null, -1);
+            DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.MaakCBinFile, null, TimingBegin, DhDbTimerMSecBinWrite, tmpFileFullPath, null, -1);
 
 
             // Na het wegschrijven wordt deze binaire file meteen weer ingelezen

@@ -42,7 +42,7 @@ namespace DhDbData.MemoryDb
 
 			// A partition that was already filled is reset first, so a reload never mixes old and
 			// new data.
-			if (MemDbpStatus != DhDbMemDbpStatus.Leeg)
+			if (MemDbpStatus != DhDbMemDbpStatus.Initieel)
 			{
 				this.Reset();
 			}
@@ -431,7 +431,7 @@ namespace DhDbData.MemoryDb
 					
 				TijdStatistiek.Close();
 
-				DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.Read, GenBinFileModeStr,
+				DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.LeesSsceDatabaseIn, GenBinFileModeStr,
 							begintijdLocal, Tijdelapsed, LocBinFilePad);
 
 

@@ -141,7 +141,7 @@ namespace DhDbData.MemoryDb
         FaseDiskTime += DateTime.Now - FaseMemStart;
         DeltaBinFileWriter.Write((byte)0);
 
-        DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.BinLees, null, FaseDiskStart, FaseDiskTime, NewBinFilePadwNaam, null, -1);
+        DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.LeesCBinFileIn, null, FaseDiskStart, FaseDiskTime, NewBinFilePadwNaam, null, -1);
 
         //----------------------------------------
         // FASE 6: Trailers opbouwen en terugschrijven
@@ -421,7 +421,7 @@ namespace DhDbData.MemoryDb
       }
       // Runs only on success, because on failure the exception leaves this method before
       // FaseDiskStart is used.
-      DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.BinVwrk, null, FaseDiskStart, FaseDiskTime, NewBinFilePadwNaam, null, -1);
+      DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.UpdateCBinfile, null, FaseDiskStart, FaseDiskTime, NewBinFilePadwNaam, null, -1);
       //--- Stap::MetLezenCorrelereMaken ---
       if (MaakOnzoekbareEigenschapHashFile)
         this.BinReadIntern(FilePad, VersieNew, PostfixNew, DoLoadOnlyEigenschapTabel: true, AnalyseerHash: AnalyseerHash, DoReSchrijfNaarFysiekeDbp: false);
@@ -479,7 +479,7 @@ namespace DhDbData.MemoryDb
         {
           TimeSpan TheTime = DateTime.Now - StartTime;
           string DbFn = DBPartitie.Database.DatabaseManager.GeefDbFysiekPad();
-          DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.SchrWaarden, null, StartTime, TheTime, DbFn, null, -1);
+          DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.MaakSsceDatabase, null, StartTime, TheTime, DbFn, null, -1);
         }
       }
       catch (Exception E)

@@ -383,7 +383,7 @@ namespace DhDbData.MemoryDb
                     TimeStamp = System.DateTime.Now;
                 if (SoftwareVersie == null)
                     ZetSoftwareVersie();
-                if (Format == eDhDbBinFileFormats.ONBEPAALD)
+                if (Format == eDhDbBinFileFormats.Onbepaald)
                     Format = eDhDbBinFileFormats.S;
                 if (BinFileVersie == null)
                     ZetBinFileVersie();
@@ -443,7 +443,7 @@ namespace DhDbData.MemoryDb
                 if (FileType != 0) AantItems++;
                 if (TimeStamp != DateTime.MinValue) AantItems++;
                 if (SoftwareVersie != null) AantItems++;
-                if (Format != eDhDbBinFileFormats.ONBEPAALD) AantItems++;
+                if (Format != eDhDbBinFileFormats.Onbepaald) AantItems++;
                 if (BinFileVersie != null) AantItems++;
                 if (ModusEncoding != -1) AantItems++;
                 if (Modus != null) AantItems++;
@@ -503,7 +503,7 @@ namespace DhDbData.MemoryDb
                     BinW.Write(ItemStr);
                     LogStr.Append("," + ItemStr);
                 }
-                if (Format != eDhDbBinFileFormats.ONBEPAALD)
+                if (Format != eDhDbBinFileFormats.Onbepaald)
                 {
                     ItemStr = "FMT=" + Format.ToString();
                     BinW.Write(ItemStr);

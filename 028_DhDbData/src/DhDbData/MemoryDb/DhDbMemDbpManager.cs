@@ -291,7 +291,7 @@ namespace DhDbData.MemoryDb
 			TimeSpan duration = DateTime.Now - now;
 			statistiek.Close();
 			string dbFysiekPad = DBPartitie.Database.DatabaseManager.GeefDbFysiekPad();
-			DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.OpenKluisMetTimings, DhDbTools.Bool2String(LeesTabellenOnGesorteerdIn), now, duration, dbFysiekPad, null, -1L);
+			DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.OpenStorageFile, DhDbTools.Bool2String(LeesTabellenOnGesorteerdIn), now, duration, dbFysiekPad, null, -1L);
 			// The shared command is left as plain text with no statement, so the next caller
 			// starts from a clean command.
 			Command.CommandType = CommandType.Text;

@@ -13,14 +13,14 @@ namespace DhDbData.MemoryDb
         {
             //Functie:
             //Log de statistieken die door HotCold Statistieken zijn verzameld.
-            DhDbLog.LogAssert(HotColdTellers[(byte) DhDbZkEboRec.eDhDbHotColdType.Onverwerkt] == 0,
+            DhDbLog.LogAssert(HotColdTellers[(byte) DhDbZkEboRec.eDhDbHotColdType.U] == 0,
                 "MEMDBZS_PRHTCLDSTT_HTCLDTPNVT");
             string TeLoggenStats = "|";
 
             for (int i = 0; i < HotColdTellers.Length; i++)
             {
                 DhDbZkEboRec.eDhDbHotColdType HotColdType = (DhDbZkEboRec.eDhDbHotColdType) ((byte) i);
-                if (HotColdType != DhDbZkEboRec.eDhDbHotColdType.Onverwerkt)
+                if (HotColdType != DhDbZkEboRec.eDhDbHotColdType.U)
                 {
                     // Example output for the counters: "|Hot=#1,234|Cold=#56|", using the enum
                     // names and N0 thousands grouping.

@@ -28,7 +28,7 @@ namespace DhDbData.MemoryDb
 			}
 			bool Continue = true;
 			eDhDbPlusFilterMatchBepalend PlusFilterMatchBepalend = eDhDbPlusFilterMatchBepalend.Onbepaald;
-			bool MatchAlsSubString = WaardeType == eItemWaardeType.String;
+			bool MatchAlsSubString = WaardeType == eItemWaardeType.DhString;
 
 
 			DhBereikRegel RegelBereikCriterium = null;
@@ -558,7 +558,7 @@ namespace DhDbData.MemoryDb
 			DhBereik KatBereik = null;
 			if (Continue) {
 				// geef bereikregellijst
-				KatBereik = BereikWaarLTE.GeefKatBereik(eBereikKategorie.Regels);
+				KatBereik = BereikWaarLTE.GeefKatBereik(eBereikKategorie.DhCourant);
 				if (KatBereik == null) {
 					Continue = false;
 				}

@@ -536,7 +536,7 @@ namespace DhDbData.MemoryDb
                       DhDbAlgObjectRec.CRITERIUM_EBO_DOS_VOOR_PROPAGATIE_INITEREN_MARK))==0)
                   {
                      DhDbLog.LogAssert(LAlgObjectRec.AlgObjectType == DhDbAlgObjectType.Deelobject, "MEMDBZS_VDLVNLSFBA_NOTDO");
-                     DhDbLog.LogAssert(LAlgObjectRec.NlsfbCodeOorsprong != DhDbNlsfbCodeOorsprong.NotSpecified, "MEMDBZS_VDLVNLSFBA_NOTNLSFB");
+                     DhDbLog.LogAssert(LAlgObjectRec.NlsfbCodeOorsprong != DhDbNlsfbCodeOorsprong.Geen, "MEMDBZS_VDLVNLSFBA_NOTNLSFB");
 
                      // Markering hangt af van het deelobjecttype.
                      DhDbDeelobjectType LDoType = LAlgObjectRec.GeefKlasseRec().KlasseBasisRec.DeelobjectType;

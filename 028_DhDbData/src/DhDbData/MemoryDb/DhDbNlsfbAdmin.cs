@@ -562,7 +562,7 @@ namespace DhDbData.MemoryDb
                   Boolean isBestaandeKat = true;
                   // An absolute range is allowed only on the basis DOT; on kenmerken only
                   // additions are accepted.
-                  if (BrKat == LorsaLin.eBereikKategorie.Absoluut) {
+                  if (BrKat == LorsaLin.eBereikKategorie.DhAbsoluut) {
                     if (!pastMyEigBr) {
                       isBestaandeKat = false;
                       ++AantError;
@@ -570,7 +570,7 @@ namespace DhDbData.MemoryDb
                       DhDbLog.LogError("NLFSBADM_VNLSFBT_GKMABSK", DhDbLogSeverity.Error, "(groeps)kenmerk DO " + s + " heeft NL-SfB-code-EIG met absoluut-bereik");
                     }
                   }
-                  else if (BrKat != LorsaLin.eBereikKategorie.Toevoeging) {
+                  else if (BrKat != LorsaLin.eBereikKategorie.DhCourant) {
                     ++AantError;
                     isBestaandeKat = false;
                     String s = MyAoRec.MaakAlgObjStrMetType();

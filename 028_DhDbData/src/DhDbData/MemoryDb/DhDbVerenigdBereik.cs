@@ -30,7 +30,7 @@ namespace DhDbData.MemoryDb {
     internal void Reset(eItemWaardeType WaardeType,
                         bool            IntervallenZijnGemerged) {
       // Onbekend leaves the current type unchanged.
-      if (WaardeType != eItemWaardeType.Onbekend)
+      if (WaardeType != eItemWaardeType.DhOnbepaald)
       {
         this.WaardeType = WaardeType;
       }
@@ -51,7 +51,7 @@ namespace DhDbData.MemoryDb {
       uint CountIntervals = DhDbQueueItem.TelAantalQItemsInQueue(IntervalSetQHead);
       WaardenLijst = new List<DhDbZkWaardeInfo>((int)CountWaarden);
       BereikIntervallen = new LorsaLin.DhBereik((int)CountIntervals);
-      BereikIntervallen.Kategorie = eBereikKategorie.Interval;
+      BereikIntervallen.Kategorie = eBereikKategorie.DhVoldoet;
 
       for (QI = DiscreetSetQHead.Next; QI!=DiscreetSetQHead; QI = QI.Next) {
         DhDbZkWaardeInfo WaardeInfo = new DhDbZkWaardeInfo((DhDbDiscreetBereikElement)QI.Data,
@@ -591,7 +591,7 @@ namespace DhDbData.MemoryDb {
       }
 
       if (VerwerkAlsDiscreteWaarden) {
-        if (WaardeType==LorsaLin.eItemWaardeType.Integer) {
+        if (WaardeType==LorsaLin.eItemWaardeType.DhInt) {
           // Int-bereik kan er ook als discreet uit zien: min = 5, max = 8
           DhDbQueueItem VorigQItem = null;
           // The bounds are inclusive and non-null here, because MaakNetBereikInterval only sets
@@ -1026,7 +1026,7 @@ namespace DhDbData.MemoryDb {
         if (NetInterval.Maximum==null) {
           NetInterval.InclusiefMaximum = false;
         }
-        if (WaardeType==eItemWaardeType.Integer) {
+        if (WaardeType==eItemWaardeType.DhInt) {
           int IntMinimum = 0;
           if (NetInterval.Minimum!=null) {
             if (!(NetInterval.Minimum is Int32)) {

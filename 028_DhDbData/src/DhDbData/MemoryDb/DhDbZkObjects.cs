@@ -857,13 +857,13 @@ namespace DhDbData.MemoryDb
             {
                 BereikIntervallen = new DhBereik(0)
                 {
-                    Kategorie = eBereikKategorie.GeheelGetal
+                    Kategorie = eBereikKategorie.DhVoldoet
                 };
                 WaardenLijst = new List<DhDbZkWaardeInfo>(0);
             }
             else
             {
-                BereikIntervallen = new DhBereik(eBereikKategorie.GeheelGetal);
+                BereikIntervallen = new DhBereik(eBereikKategorie.DhVoldoet);
                 WaardenLijst = new List<DhDbZkWaardeInfo>();
             }
         }

@@ -861,7 +861,7 @@ namespace DhDbData.Opdrachten
           DhDbLog.LogTrace("OPDRCONV_BEWERKDB_LOG05000W37", DhDbLogSeverity.Debug, "Voeg Format toe in Configuratie-tabel");
           // A multi-partition database gets EigenFormaat, a single-partition database gets
           // Formaat1.
-          var Klassegegevensformaat = IsMultiPartitieDb ? eDhDbTabelConfiguratieFormats.EigenFormaat : eDhDbTabelConfiguratieFormats.Formaat1;
+          var Klassegegevensformaat = IsMultiPartitieDb ? eDhDbTabelConfiguratieFormats.MP : eDhDbTabelConfiguratieFormats.SP;
           Command.CommandText = string.Format("INSERT INTO {0} (naam, waarde) VALUES ('Format', '{1}');", TabelConfiguratie.Naam, Klassegegevensformaat);
           recaant = Command.ExecuteNonQuery();
           if (recaant != 1)

@@ -740,7 +740,7 @@ namespace DhDbData.HealthChecks
                         {
                             if (BBereikStr == null)
                             {
-                                DhBereik AandachtsBereik = EigBereik.GeefKatBereik(eBereikKategorie.Bereik);
+                                DhBereik AandachtsBereik = EigBereik.GeefKatBereik(eBereikKategorie.DhBouwkundig);
                                 if (AandachtsBereik != null)
                                 {
                                     BBereikStr = DhDbBereik.BereikToString(AandachtsBereik, "b");
@@ -750,7 +750,7 @@ namespace DhDbData.HealthChecks
 
                             if (CBereikStr == null)
                             {
-                                DhBereik AandachtsBereik = EigBereik.GeefKatBereik(eBereikKategorie.BereikPrioriteit);
+                                DhBereik AandachtsBereik = EigBereik.GeefKatBereik(eBereikKategorie.DhCourant);
                                 if (AandachtsBereik != null)
                                 {
                                     CBereikStr = DhDbBereik.BereikToString(AandachtsBereik, "c");

@@ -134,16 +134,16 @@ namespace DhDbData.HealthChecks
 
             string BasisPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Basis, true, WebReceptenDirPad_Local);
             string DataPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Data, true, WebReceptenDirPad_Local);
-            string DataBasisPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.DataBasis, true, WebReceptenDirPad_Local);
-            string ModellenPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Model, true, WebReceptenDirPad_Local);
-            string ReceptenPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Recept, true, WebReceptenDirPad_Local);
-            string BestekPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Bestek, true, WebReceptenDirPad_Local);
-            string WizardsPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Wizard, true, WebReceptenDirPad_Local);
+            string DataBasisPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Database, true, WebReceptenDirPad_Local);
+            string ModellenPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Modellen, true, WebReceptenDirPad_Local);
+            string ReceptenPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Recepten, true, WebReceptenDirPad_Local);
+            string BestekPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Bestekken, true, WebReceptenDirPad_Local);
+            string WizardsPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Wizards, true, WebReceptenDirPad_Local);
             string ProductPaginasPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.ProductPagina, true, WebReceptenDirPad_Local);
             string BrochuresPad_Local = DhDbFiler.PathCombine(DataPad_Local, @"Brochures\");
             string OudPadRevitTemplates_Local = DhDbFiler.PathCombine(DataPad_Local, @"RFA\");
-            string AfbeeldingstijlenPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Afbeeldingsstijlen, true, WebReceptenDirPad_Local);
-            string CadPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Cad, true, WebReceptenDirPad_Local);
+            string AfbeeldingstijlenPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.Afbeeldstijlen, true, WebReceptenDirPad_Local);
+            string CadPad_Local = db.GeefSpecifiekPad(LorsaLin.DhConfiguratie.PadType.CAD, true, WebReceptenDirPad_Local);
             string ZoekBoomPad_Local = DhDbFiler.PathCombine(DataPad_Local, @"Zoekboom\");
             string ProductIconPad_Local = DhDbFiler.PathCombine(DataPad_Local, @"ProductIcon\");
 

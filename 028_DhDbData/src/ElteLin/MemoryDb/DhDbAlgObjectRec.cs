@@ -907,7 +907,7 @@ internal class DhDbAlgObjectRec
 
 	internal void Wijzig(DhDbAlgObject AlgObj, DhDbWijzigModusAlgObject WijzigModus, DhDbAlgObjectSet AlgObjectSet)
 	{
-		if(WijzigModus == DhDbWijzigModusAlgObject.Algemeen)
+		if(WijzigModus == DhDbWijzigModusAlgObject.Alles)
 		{
 			// The sequence number is set only once, from 0 to a value, and the object is then
 			// added to the indexes.
@@ -993,7 +993,7 @@ internal class DhDbAlgObjectRec
 			}
 		}
 
-		if(WijzigModus == DhDbWijzigModusAlgObject.Algemeen || WijzigModus == DhDbWijzigModusAlgObject.Boomouder)
+		if(WijzigModus == DhDbWijzigModusAlgObject.Alles || WijzigModus == DhDbWijzigModusAlgObject.Boomouder)
 		{
 			if(this.BoomouderAlgObjectId != AlgObj.BoomouderAlgObjectId)
 			{
@@ -1013,7 +1013,7 @@ internal class DhDbAlgObjectRec
 			}
 		}
 
-		if(WijzigModus == DhDbWijzigModusAlgObject.Algemeen || WijzigModus == DhDbWijzigModusAlgObject.Definitie)
+		if(WijzigModus == DhDbWijzigModusAlgObject.Alles || WijzigModus == DhDbWijzigModusAlgObject.Definitie)
 		{
 			if(this.DefinitieBouwobjectId != AlgObj.DefinitieBouwobjectId || 
 							this.DefinitieBouwobjectIsIntern != AlgObj.DefinitieBouwobjectIsIntern)
@@ -1041,7 +1041,7 @@ internal class DhDbAlgObjectRec
 			}
 		}
 
-		if(WijzigModus == DhDbWijzigModusAlgObject.Algemeen || WijzigModus == DhDbWijzigModusAlgObject.KnijpObject)
+		if(WijzigModus == DhDbWijzigModusAlgObject.Alles || WijzigModus == DhDbWijzigModusAlgObject.KnijpObject)
 		{
 			if(this.KnijpObjectId != AlgObj.KnijpObjectId)
 			{

@@ -583,7 +583,7 @@ namespace DhDbData.MemoryDb
         bool BCVanMatchAanBot;
         // The criterion counts as new when it matches the reference range, or when its "from" part
         // does not match this Bot.
-        NewIncBowCriterium = EigItemRec.GeefItemContainerEigEvalInfo().IcEigenschapEvalInfo.MatchBereikCriteriumAanBereikMetKategorie(NewBereikCriterium, false /*Nog niet gedefinieerd: GeregistreerdVanlosEval*/, LorsaLin.eBereikKategorie.zwReferentie, null, null, out BCVanMatchAanBot) || BCVanMatchAanBot == false;
+        NewIncBowCriterium = EigItemRec.GeefItemContainerEigEvalInfo().IcEigenschapEvalInfo.MatchBereikCriteriumAanBereikMetKategorie(NewBereikCriterium, false /*Nog niet gedefinieerd: GeregistreerdVanlosEval*/, LorsaLin.eBereikKategorie.DhAbsoluut, null, null, out BCVanMatchAanBot) || BCVanMatchAanBot == false;
       } // else
       int TotAantEbosVoorBot = BotSessie.MainZkEboRecList.Count;
       int TotAantBronEbosVoorBot = BotSessie.BronZkEboRecList.Count;

@@ -2329,7 +2329,7 @@ namespace DhDbData.Opdrachten
 
                 TimeSpan Te1 = DateTime.Now - StartTijd;
                 string Te1PadMetNaam = KluDb.GeefDbFysiekPad();
-                DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.DatabaseDump,
+                DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.MaakDbPartitieDump,
                     DhDbTools.Bool2String(ConverteerGuidsBijSorteren), StartTijd, Te1, Te1PadMetNaam, null, -1);
             }
             catch (Exception Ex)

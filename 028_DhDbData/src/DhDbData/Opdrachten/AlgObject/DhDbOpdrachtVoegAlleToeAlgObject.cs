@@ -166,7 +166,7 @@ namespace DhDbData.Opdrachten.AlgObject
                 string volgNrHwmStr = volgNrHwm.ToString();
                 // The highest sequence number in use is written to the admin table in the same
                 // transaction as the records.
-                MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.Algobject, volgNrHwmStr, 
+                MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject, volgNrHwmStr, 
                     Db, command);
 
                 command.CommandText = commandStr;
@@ -573,7 +573,7 @@ namespace DhDbData.Opdrachten.AlgObject
                 // regardless.
                 if (MemDbpManager.AlgObjectSet.VolgNrHwm != 0) {
                     var VolgNrHwmStr = MemDbpManager.AlgObjectSet.VolgNrHwm.ToString();
-                    MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.Algobject,
+                    MemDbpManager.VolgNrAdminTabelSchrijfWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject,
                         VolgNrHwmStr, Db, command);
                 }
 

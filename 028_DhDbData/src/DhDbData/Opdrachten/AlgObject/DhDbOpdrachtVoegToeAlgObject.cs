@@ -68,7 +68,7 @@ namespace DhDbData.Opdrachten.AlgObject
             // Separate cache slots are used because the statement with the CYLEBEX columns has three
             // more parameters.
             eDhDbReuseDbCommand ReuseDbCommand = CylebexInfoAanwezig ?
-                eDhDbReuseDbCommand.AO_VOT_CYLEBEX : eDhDbReuseDbCommand.AO_VOT;
+                eDhDbReuseDbCommand.AO_VOTO_incl_WCTinfo : eDhDbReuseDbCommand.AO_VOTO_excl_WCTinfo;
             DbCommand VoegToeCmd = Db.GetReuseDbCommand(ReuseDbCommand);
             bool RuimVoegToeCmdOp = VoegToeCmd == null;
             // Must run before any parameter is converted or set, as those steps depend on the

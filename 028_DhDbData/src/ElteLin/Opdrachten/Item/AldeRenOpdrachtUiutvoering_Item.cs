@@ -149,7 +149,7 @@ namespace DhDbData.Opdrachten.Item
                {
                   // Zet de statistiek met het hoogste volgnummer
                   string HwmItemVolgNrStr = MemDbpManager.ItemSet.VolgNrHwm.ToString();
-                  MemDbpManager.VolgNrAdminTabelSchrijfWaarde(ValleZa.DhDbTabelVolgNrAdmin.ItemVolgNrHwm, HwmItemVolgNrStr, Db, Opdracht);
+                  MemDbpManager.VolgNrAdminTabelSchrijfWaarde(ValleZa.DhDbTabelVolgNrAdmin.VolgNrHwmItem, HwmItemVolgNrStr, Db, Opdracht);
                }
             }
 
