@@ -52,9 +52,23 @@ namespace System.Data.SqlServerCe
             return Cmd;
         }
 
+        /// <summary>With TableDirect the rows come in the order of this index.</summary>
+        public string IndexName { get; set; }
+
         string Tekst
         {
-            get { return CommandType == CommandType.TableDirect ? "SELECT * FROM [" + CommandText + "]" : Vertaal(CommandText); }
+            get
+            {
+                if (CommandType != CommandType.TableDirect) return Vertaal(CommandText);
+                string Sql = "SELECT * FROM [" + CommandText + "]";
+                if (string.IsNullOrEmpty(IndexName)) return Sql;
+                var Kolommen = new List<string>();
+                using (var Cmd = MaakSqlite("PRAGMA index_info([" + IndexName + "]);", false))
+                using (var Lezer = Cmd.ExecuteReader())
+                    while (Lezer.Read()) Kolommen.Add("[" + Lezer.GetString(2) + "]");
+                if (Kolommen.Count == 0) throw new SqlCeException("The specified index does not exist. [ " + IndexName + " ]");
+                return Sql + " ORDER BY " + string.Join(", ", Kolommen);
+            }
         }
 
         public override int ExecuteNonQuery()
@@ -92,7 +106,8 @@ namespace System.Data.SqlServerCe
             catch (SqliteException E) { throw new SqlCeException(E.Message, E); }
         }
 
-        /// <summary>SQL CE's own forms, turned into SQLite's: N'..' literals, CAST(.. AS UNIQUEIDENTIFIER),
+        /// <summary>SQL CE's own forms, turned into SQLite's: N'..' literals, GUID literals (stored as lower-case text),
+        /// CAST(.. AS UNIQUEIDENTIFIER),
         /// CONVERT(type, x), TOP n and GETDATE().</summary>
         internal static string Vertaal(string sql)
         {
@@ -108,7 +123,8 @@ namespace System.Data.SqlServerCe
                 Sb.Append(C);
             }
             string S = Sb.ToString();
-            S = Regex.Replace(S, @"CAST\s*\(\s*('[^']*')\s+AS\s+UNIQUEIDENTIFIER\s*\)", "lower($1)", RegexOptions.IgnoreCase);
+            S = Regex.Replace(S, @"CAST\s*\(\s*('[^']*')\s+AS\s+UNIQUEIDENTIFIER\s*\)", "$1", RegexOptions.IgnoreCase);
+            S = Regex.Replace(S, @"'\{?([0-9a-fA-F]{8}-[0-9a-fA-F]{4}-[0-9a-fA-F]{4}-[0-9a-fA-F]{4}-[0-9a-fA-F]{12})\}?'", M => "'" + M.Groups[1].Value.ToLowerInvariant() + "'");
             S = Regex.Replace(S, @"\bCONVERT\s*\(\s*n?(?:var)?char\s*\(\s*\d+\s*\)\s*,\s*([\w\[\].]+)\s*\)", "CAST($1 AS TEXT)", RegexOptions.IgnoreCase);
             S = Regex.Replace(S, @"\bGETDATE\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
             var Top = Regex.Match(S, @"^(\s*SELECT\s+(?:DISTINCT\s+)?)TOP\s*\(?\s*(\d+)\s*\)?\s+", RegexOptions.IgnoreCase);
