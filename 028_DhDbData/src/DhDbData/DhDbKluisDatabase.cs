@@ -840,9 +840,9 @@ namespace DhDbData
             string item;
             DbCommand comm = null;
 
-            DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelNRs.CONFIG];
-            DhDbVeld fld0 = tbl.Velden[(int)eDhDbTabelVeldNRs.CONFIG_ITEM];
-            DhDbVeld fld1 = tbl.Velden[(int)eDhDbTabelVeldNRs.CONFIG_WAARDE];
+            DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Configuratie];
+            DhDbVeld fld0 = tbl.Velden[(int)DhDbTabelConfiguratie.Naam];
+            DhDbVeld fld1 = tbl.Velden[(int)DhDbTabelConfiguratie.Waarde];
             // A doubled single quote is the standard SQL escape inside a string literal, e.g.
             // O'Brien becomes 'O''Brien'.
             string sql = "SELECT " + fld1.Naam + " FROM " + tbl.Naam + " WHERE " + fld0.Naam + "='" + SqlTekst(ItemNaam) + "';";
@@ -927,9 +927,9 @@ namespace DhDbData
         /// <PARAM name="ItemWaarde">Waarde van het item</PARAM>
         internal static string MaakSqlInsertIntoConfiguratie(string ItemNaam, string ItemWaarde)
         {
-            DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelNRs.CONFIG];
-            DhDbVeld fld0 = tbl.Velden[(int)eDhDbTabelVeldNRs.CONFIG_ITEM];
-            DhDbVeld fld1 = tbl.Velden[(int)eDhDbTabelVeldNRs.CONFIG_WAARDE];
+            DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Configuratie];
+            DhDbVeld fld0 = tbl.Velden[(int)DhDbTabelConfiguratie.Naam];
+            DhDbVeld fld1 = tbl.Velden[(int)DhDbTabelConfiguratie.Waarde];
             string sql = "INSERT INTO " + tbl.Naam + " (" + fld0.Naam + "," + fld1.Naam + ") " + "VALUES ('" + SqlTekst(ItemNaam) + "','" + SqlTekst(ItemWaarde) + "');";
             return sql;
         }
@@ -1161,9 +1161,9 @@ namespace DhDbData
                 // settings.
                 now = DateTime.Now.ToString(mDateTimeFormatStr);
             }
-            DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelNRs.DBSLOT];
-            DhDbVeld fld0 = tbl.Velden[(int)eDhDbTabelVeldNRs.DBSLOT_ID];
-            DhDbVeld fld1 = tbl.Velden[(int)eDhDbTabelVeldNRs.DBSLOT_DATUUR];
+            DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Slot];
+            DhDbVeld fld0 = tbl.Velden[(int)DhDbTabelSlot.Id];
+            DhDbVeld fld1 = tbl.Velden[(int)DhDbTabelSlot.Waarde];
             string sql = "UPDATE " + tbl.Naam + " SET " + fld1.Naam + "='" + now + "' WHERE " + fld0.Naam + "=" + SLOTTABSLOTIDITEM ;
 
             try

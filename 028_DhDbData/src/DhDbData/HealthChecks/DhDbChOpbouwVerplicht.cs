@@ -51,7 +51,7 @@ namespace DhDbData.HealthChecks
       DhDbTabel TabelOir = null;
       if (LOG_FIX_SQL_OPDRACHTEN)
       {
-        TabelOir = DhDbDataManager.DataModel().Tabellen[(int)DhDbStandaardTabel.T_OpbouwItemRelatie];
+        TabelOir = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwItemRelatie];
       }
 
       // The queues are circular with a head sentinel. Iteration starts at the head's Next and

@@ -229,10 +229,10 @@ namespace DhDbData.HealthChecks
                                             // Bereid command en parameters voor
                                             if (!ZelfFixen)
                                             {
-                                                DhDbTabel ObetracTab = DhDbDataManager.DataModel().Tabellen[(int)(DhDbTableId.OBETRAC)];
-                                                KolDoId = ObetracTab.Velden[(int)(DhDbOBETRACVelden.DOID)];
-                                                KolItId = ObetracTab.Velden[(int)(DhDbOBETRACVelden.ITID)];
-                                                KolZoekbaarheidOverruled = ObetracTab.Velden[(int)(DhDbOBETRACVelden.ZOEKBAARHEIDOVERRULED)];                                                
+                                                DhDbTabel ObetracTab = DhDbDataManager.DataModel().Tabellen[(int)(DhDbTabellen.Eigenschap)];
+                                                KolDoId = ObetracTab.Velden[(int)(DhDbTabelEigenschap.AlgObjectId)];
+                                                KolItId = ObetracTab.Velden[(int)(DhDbTabelEigenschap.EigenschapItemId)];
+                                                KolZoekbaarheidOverruled = ObetracTab.Velden[(int)(DhDbTabelEigenschap.Zoekbaar)];                                                
                                                 Command.CommandText = "UPDATE " + ObetracTab.Naam + " SET " + KolZoekbaarheidOverruled.Naam + "=@" + KolZoekbaarheidOverruled.Naam + " WHERE " + KolDoId.Naam + "=@" + KolDoId.Naam + " AND " + KolItId.Naam + "=@" + KolItId.Naam + ";";
                                                 // Set as soon as the write path is prepared, so a
                                                 // caller can tell the database may have been changed

@@ -60,11 +60,11 @@ namespace DhDbData.HealthChecks {
 
       //datamodel
       DhDbTabel AlgTab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.AlgObject];
-      DhDbVeld AlgIdDBVeld = AlgTab.Velden[(int)eAlgObjectVeld.AlgObjectId];
-      DhDbVeld AlgVnrDBVeld = AlgTab.Velden[(int)eAlgObjectVeld.VolgNr];
+      DhDbVeld AlgIdDBVeld = AlgTab.Velden[(int)DhDbTabelAlgObject.Id];
+      DhDbVeld AlgVnrDBVeld = AlgTab.Velden[(int)DhDbTabelAlgObject.VolgNr];
       DhDbTabel ItmTab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Item];
-      DhDbVeld ItmIdDBVeld = ItmTab.Velden[(int)eItemVeld.ItemId];
-      DhDbVeld ItmVnrDBVeld = ItmTab.Velden[(int)eItemVeld.VolgNr];
+      DhDbVeld ItmIdDBVeld = ItmTab.Velden[(int)DhDbTabelItem.Id];
+      DhDbVeld ItmVnrDBVeld = ItmTab.Velden[(int)DhDbTabelItem.VolgNr];
 
       //controleren arg's in functie van algemene logica van deze methode
       UInt64 AantTeVullen = 0;

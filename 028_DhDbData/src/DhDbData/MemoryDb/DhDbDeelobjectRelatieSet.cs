@@ -92,9 +92,9 @@ namespace DhDbData.MemoryDb
 			// the same filter is used for the count and for the read.
 			if (IsMultiPartitieDb) 
 			{
-				DhDbVeld DorDoIdVeld = DorTabel.Velden[(int)DhDbBasisTabelVelden.DeelobjectId];
+				DhDbVeld DorDoIdVeld = DorTabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectId];
 				DhDbTabel XboTabel = DataModelTabellen[(int)DhDbMemDbpTabellen.AlgObject];
-				DhDbVeld XboIdVeld = XboTabel.Velden[(int)DhDbBasisTabelVelden.Id];
+				DhDbVeld XboIdVeld = XboTabel.Velden[(int)DhDbTabelAlgObject.Id];
 				// Field index 3 of the object table is the partition column used in the filter.
 				DhDbVeld XboBasisPartField = XboTabel.Velden[3];
 				SqlDorTabel += "," + XboTabel.Naam + " AS AO"

@@ -767,7 +767,7 @@ namespace DhDbData.MemoryDb
                     AoId = (this as DhDbEigenschapFullRec).AlgObjectId;
                 else
                     AoId = ((DhDbAlgObjectRec)QHoortBijAlgObject.QHead.Data).Id;
-                BinW.Write((byte)eBinFileRecType.Eigenschap);
+                BinW.Write((byte)DhDbMemDbpTabellen.Eigenschap);
                 BinW.Write((byte)Actie);
                 DhDbFiler.BinFileWriteGuidFlat(BinW, AoId);
             }

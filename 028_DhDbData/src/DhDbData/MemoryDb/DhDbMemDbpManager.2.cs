@@ -220,8 +220,8 @@ namespace DhDbData.MemoryDb
             DhDbLog.LogAssert(!String.IsNullOrEmpty(Waarde), "MDBPMAN_CNFTSCHR_NOWAARD");
 
             DhDbTabel ConfigTabel = DhDbDataManager.DataModel().Tabellen[(UInt16)DhDbTabellen.Configuratie];
-            DhDbVeld SleutelVeld = ConfigTabel.Velden[(UInt16)DhDbTabelKluisConfiguratie.Sleutel];
-            DhDbVeld WaardeVeld = ConfigTabel.Velden[(UInt16)DhDbTabelKluisConfiguratie.Data];
+            DhDbVeld SleutelVeld = ConfigTabel.Velden[(UInt16)DhDbTabelConfiguratie.Naam];
+            DhDbVeld WaardeVeld = ConfigTabel.Velden[(UInt16)DhDbTabelConfiguratie.Waarde];
 
             DbParameter WaardeParameter = Command.CreateParameter();
             WaardeParameter.ParameterName = "@Waarde";

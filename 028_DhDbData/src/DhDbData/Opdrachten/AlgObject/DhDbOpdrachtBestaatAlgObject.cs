@@ -90,10 +90,10 @@ namespace DhDbData.Opdrachten.AlgObject
               // niet geprofiteert kan worden van command hergebruik, omdat er geen
               // hergebruikt command circuit is hier wordt er weer 1 aangeboden
               //-------------------------------------------------------------
-              DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbDataTabellen.DbAlgObject];
+              DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.AlgObject];
               // Must match the column used by TempAdhvId: AdhvId when there are several
               // partitions, otherwise Id.
-              int Idx = isMultiPartitieDb ? (int)eDbAlgObject.AdhvId : (int)eDbAlgObject.Id;
+              int Idx = isMultiPartitieDb ? (int)DhDbTabelAlgObject.Tid : (int)DhDbTabelAlgObject.Id;
               DhDbVeld Veld = Tabel.Velden[Idx];
               string SqlString = "SELECT COUNT (*) FROM " + Tabel.Naam + " WHERE " + Veld.Naam + "=@" + Veld.Naam + ";";
 

@@ -105,8 +105,8 @@ namespace DhDbData.Opdrachten.AlgObject
                         // Converted once and reused for the object delete below when that
                         // statement also has to be built.
                         TidOfId = DhDbDataManager.GuidToObject(TidOfAoId, false, "VERW-AO-DOR-Id");
-                        DhDbTabel DhDbTsAlgObjectDor = DhDbDataManager.DataModel().Tabellen[(int)eTabellen.DhDbTsAlgObjectDor];
-                        int IdVeldIdx = IsMultiPartitieDb ? (int)eDhDbVeldenDhDbTsAlgObjectDor.AoTid : (int)eDhDbVeldenDhDbTsAlgObjectDor.AoId;
+                        DhDbTabel DhDbTsAlgObjectDor = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectRelatie];
+                        int IdVeldIdx = IsMultiPartitieDb ? (int)DhDbTabelDeelobjectRelatie.BouwobjectTid : (int)DhDbTabelDeelobjectRelatie.BouwobjectId;
                         DhDbVeld IdVeld = DhDbTsAlgObjectDor.Velden[IdVeldIdx];
                         string SqlTxt =
                             "DELETE FROM [" +
@@ -150,8 +150,8 @@ namespace DhDbData.Opdrachten.AlgObject
                         TidOfId = DhDbDataManager.GuidToObject(TidOfAoId, false, "VERW-AO-Id");
                     }
 
-                    DhDbTabel DhDbTsAlgObject = DhDbDataManager.DataModel().Tabellen[(int)eTabellen.DhDbTsAlgObject];
-                    int IdVeldIdx = IsMultiPartitieDb ? (int)eDhDbVeldenDhDbTsAlgObject.Tid : (int)eDhDbVeldenDhDbTsAlgObject.Id;
+                    DhDbTabel DhDbTsAlgObject = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.AlgObject];
+                    int IdVeldIdx = IsMultiPartitieDb ? (int)DhDbTabelAlgObject.Tid : (int)DhDbTabelAlgObject.Id;
                     DhDbVeld IdVeld = DhDbTsAlgObject.Velden[IdVeldIdx];
                     string SqlTxt =
                         "DELETE FROM [" +

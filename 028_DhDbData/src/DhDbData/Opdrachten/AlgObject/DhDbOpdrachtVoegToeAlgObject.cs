@@ -106,28 +106,28 @@ namespace DhDbData.Opdrachten.AlgObject
                     out ObjCylebexDatum);
                 if (RuimVoegToeCmdOp) // VoegToe-command-object nog niet aangemaakt: maak aan
                 {
-                    DhDbTabel DhDbTsAlgObject = DhDbDataManager.DataModel().Tabellen[(int)eTabellen.DhDbTsAlgObject];
-                    DhDbVeld DhDbTsAlgObjFldVolgNr = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.VolgNr];
-                    DhDbVeld DhDbTsAlgObjFldKlasseId = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.KlasseId];
-                    DhDbVeld DhDbTsAlgObjFldNaam = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.Naam];
-                    DhDbVeld DhDbTsAlgObjFldSynoniemen = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.Synoniemen];
-                    DhDbVeld DhDbTsAlgObjFldAlgObjectType = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.AlgObjectType];
-                    DhDbVeld DhDbTsAlgObjFldPopulariteit = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.Populariteit];
-                    DhDbVeld DhDbTsAlgObjFldFlexData = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.FlexData];
+                    DhDbTabel DhDbTsAlgObject = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.AlgObject];
+                    DhDbVeld DhDbTsAlgObjFldVolgNr = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.VolgNr];
+                    DhDbVeld DhDbTsAlgObjFldKlasseId = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.KlasseId];
+                    DhDbVeld DhDbTsAlgObjFldNaam = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Naam];
+                    DhDbVeld DhDbTsAlgObjFldSynoniemen = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Synoniemen];
+                    DhDbVeld DhDbTsAlgObjFldAlgObjectType = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.AlgObjectType];
+                    DhDbVeld DhDbTsAlgObjFldPopulariteit = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Populariteit];
+                    DhDbVeld DhDbTsAlgObjFldFlexData = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.FlexData];
                     DhDbVeld DhDbTsAlgObjFldBoomouderAlgObjectId;
                     DhDbVeld DhDbTsAlgObjFldDefinitieBouwobjectIntern;
                     DhDbVeld DhDbTsAlgObjFldDefinitieBouwobjectExtern;
                     DhDbVeld DhDbTsAlgObjFldKnijpObjectId;
-                    DhDbVeld DhDbTsAlgObjFldSvgBeschikbaar = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.SvgBeschikbaar];
-                    DhDbVeld DhDbTsAlgObjFldCylebexVoorbereid = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.CylebexVoorbereid];
+                    DhDbVeld DhDbTsAlgObjFldSvgBeschikbaar = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.BCB];
+                    DhDbVeld DhDbTsAlgObjFldCylebexVoorbereid = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.CYLEBEX];
                     DhDbVeld DhDbTsAlgObjCylebexFldDatum = null;
                     DhDbVeld DhDbTsAlgObjCylebexFldGebruiker = null;
                     DhDbVeld DhDbTsAlgObjCylebexFldOpmerking = null;
                     if (CylebexInfoAanwezig)
                     {
-                        DhDbTsAlgObjCylebexFldDatum = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.CylebexDatum];
-                        DhDbTsAlgObjCylebexFldGebruiker = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.CylebexGebruiker];
-                        DhDbTsAlgObjCylebexFldOpmerking = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.CylebexOpmerking];
+                        DhDbTsAlgObjCylebexFldDatum = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.CYLEBEX_datum];
+                        DhDbTsAlgObjCylebexFldGebruiker = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.CYLEBEX_gebruiker];
+                        DhDbTsAlgObjCylebexFldOpmerking = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.CYLEBEX_opmerking];
                     }
 
                     List<DhDbVeld> ParametersList = new List<DhDbVeld>();
@@ -139,29 +139,29 @@ namespace DhDbData.Opdrachten.AlgObject
                     // Id, and their reference columns hold Tids.
                     if (IsMultiPartitieDb)
                     {
-                        TidVeld = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.Tid];
-                        FidVeld = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.Fid];
-                        PidVeld = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.TbdFid];
+                        TidVeld = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Tid];
+                        FidVeld = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Fid];
+                        PidVeld = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Pid];
                         IdVeld = null;
                         ParametersList.Add(TidVeld);
                         ParametersList.Add(FidVeld);
                         ParametersList.Add(PidVeld);
-                        DhDbTsAlgObjFldBoomouderAlgObjectId = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.TboFid];
-                        DhDbTsAlgObjFldDefinitieBouwobjectIntern = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.TbcFid];
-                        DhDbTsAlgObjFldDefinitieBouwobjectExtern = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.BcId];
-                        DhDbTsAlgObjFldKnijpObjectId = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.KotFid];
+                        DhDbTsAlgObjFldBoomouderAlgObjectId = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.BoomouderAlgObjectTid];
+                        DhDbTsAlgObjFldDefinitieBouwobjectIntern = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.DefinitieBouwobjectTid];
+                        DhDbTsAlgObjFldDefinitieBouwobjectExtern = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.DefinitieBouwobjectXFid];
+                        DhDbTsAlgObjFldKnijpObjectId = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.KnijpObjectTid];
                     }
                     else
                     {
                         TidVeld = null;
                         FidVeld = null;
                         PidVeld = null;
-                        IdVeld = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.Id];
+                        IdVeld = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.Id];
                         ParametersList.Add(IdVeld);
-                        DhDbTsAlgObjFldBoomouderAlgObjectId = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.BoomouderAlgObjectId];
-                        DhDbTsAlgObjFldDefinitieBouwobjectIntern = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.DefinitieBouwobjectIdIntern];
-                        DhDbTsAlgObjFldDefinitieBouwobjectExtern = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.DefinitieBouwobjectId];
-                        DhDbTsAlgObjFldKnijpObjectId = DhDbTsAlgObject.Velden[(int)eDhDbVeldenDhDbTsAlgObject.KnijpObjectId];
+                        DhDbTsAlgObjFldBoomouderAlgObjectId = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.BoomouderAlgObjectId];
+                        DhDbTsAlgObjFldDefinitieBouwobjectIntern = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.DefinitieBouwobjectId];
+                        DhDbTsAlgObjFldDefinitieBouwobjectExtern = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.DefinitieBouwobjectXid];
+                        DhDbTsAlgObjFldKnijpObjectId = DhDbTsAlgObject.Velden[(int)DhDbTabelAlgObject.KnijpObjectId];
                     }
 
                     // The order of this list sets the column and parameter order; the reuse branch

@@ -45,7 +45,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             DhDbLog.LogAssert(db != null, "OPDRBESTAATDEELOBJITEMREL_BEWERKDB_DBISNULL");
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
-            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObItem];
+            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
             DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
 
             DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
@@ -167,7 +167,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             DhDbLog.LogAssert(db != null, "OPDRLEESDEELOBJITEMREL_BEWERKDB_DBISNULL");
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
-            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObItem];
+            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
             DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
             DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
 

@@ -69,11 +69,11 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESLIJSTDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
       DhDbDataModel DataModel = DhDbDataManager.DataModel();
-      DhDbTabel Tabel = DataModel.Tabellen[(int)eDhDbDataTabellen.DbDeelobjectItemRelatie];
+      DhDbTabel Tabel = DataModel.Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
 
-      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BouwobjectId];
-      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.DeelobjectItemId];
-      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BronBouwobjectId];
+      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
+      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId];
 
       string sqlString = MaakQuery();
 
@@ -110,7 +110,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
         }
         
         // The two -1 arguments are passed as they stand to BewerkDatabaseMetSql.
-        List<object[]> ResultSet = BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, eDhDbDataTabellen.DbDeelobjectItemRelatie, -1, -1);
+        List<object[]> ResultSet = BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, DhDbTabellen.DeelobjectItemRelatie, -1, -1);
 
         for (int cnt = 0; cnt < ResultSet.Count; cnt++)
         {
@@ -146,10 +146,10 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     private string MaakQuery()
     {
       DhDbDataModel dm = DhDbDataManager.DataModel();
-      DhDbTabel t = dm.Tabellen[(int)eDhDbDataTabellen.DbDeelobjectItemRelatie];
-      DhDbVeld bouwobjectIdVeld = t.Velden[(int)eDbDeelobjectItemRelatie.BouwobjectId];
-      DhDbVeld deelobjectItemIdVeld = t.Velden[(int)eDbDeelobjectItemRelatie.DeelobjectItemId];
-      DhDbVeld bronBouwobjectIdVeld = t.Velden[(int)eDbDeelobjectItemRelatie.BronBouwobjectId];
+      DhDbTabel t = dm.Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
+      DhDbVeld bouwobjectIdVeld = t.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+      DhDbVeld deelobjectItemIdVeld = t.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
+      DhDbVeld bronBouwobjectIdVeld = t.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId];
 
       StringBuilder sbSql = new StringBuilder("SELECT * FROM " + t.Naam);
       StringBuilder sbWhere = new StringBuilder();

@@ -38,9 +38,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       DhDbLog.LogAssert(IMemDbpManager != null, "OPDRVERWIJDERDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
       DhDbDataModel dataModel = DhDbDataManager.DataModel();
-      DhDbTabel DbDeelobjectItemRelatie = dataModel.Tabellen[(int)eDhDbDataTabellen.DbDeelobjectItemRelatie];
-      DhDbVeld VeldBouwobjectId = DbDeelobjectItemRelatie.Velden[(int)eDbDeelobjectItemRelatie.BouwobjectId];
-      DhDbVeld VeldDeelobjectId = DbDeelobjectItemRelatie.Velden[(int)eDbDeelobjectItemRelatie.DeelobjectItemId];
+      DhDbTabel DbDeelobjectItemRelatie = dataModel.Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
+      DhDbVeld VeldBouwobjectId = DbDeelobjectItemRelatie.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+      DhDbVeld VeldDeelobjectId = DbDeelobjectItemRelatie.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
       // The field order here must match the order of the ParameterToevoegen calls below.
       System.Collections.Generic.List<DhDbVeld> Lijst = new System.Collections.Generic.List<DhDbVeld>();
       Lijst.Add(VeldBouwobjectId);

@@ -36,12 +36,12 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       // Maak de query string
       //-------------------------------------------------------------
       DhDbDataModel DataModel = DhDbDataManager.DataModel();
-      DhDbTabel Tabel = DataModel.Tabellen[(int)eDhDbDataTabellen.DbDeelobjectItemRelatie];
+      DhDbTabel Tabel = DataModel.Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
 
-      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BouwobjectId];
-      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.DeelobjectItemId];
-      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BronBouwobjectId];
-      DhDbVeld VeldSharedBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.SharedBronBouwobjectId];
+      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
+      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId];
+      DhDbVeld VeldSharedBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronDeelobjectItemId];
 
       // Only the source id and the shared column are changed; the key columns stay fixed and are
       // used only in the WHERE clause.

@@ -201,7 +201,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                 // and only gets new values.
                 if (CommandIsNieuw)
                 {
-                    DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObRelatie];
+                    DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectRelatie];
                     // The column choice must match the key kind chosen above, Tid columns for
                     // multi-partition, Id columns otherwise.
                     DhDbVeld bouwobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.BouwobjectTid : (int)DhDbTabelDeelobjectRelatie.BouwobjectId];
@@ -341,7 +341,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                 // command for later adds.
                 if (CommandIsNieuw)
                 {
-                    DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObRelatie];
+                    DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectRelatie];
                     DhDbVeld BouwobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.BouwobjectTid : (int)DhDbTabelDeelobjectRelatie.BouwobjectId];
                     DhDbVeld DeelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectItemId];
                     DhDbVeld DeelobjectId = tabel.Velden[IsMultiPartitie ? (int)DhDbTabelDeelobjectRelatie.DeelobjectTid : (int)DhDbTabelDeelobjectRelatie.DeelobjectId];

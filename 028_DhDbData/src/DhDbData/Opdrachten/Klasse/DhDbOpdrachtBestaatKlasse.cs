@@ -98,7 +98,7 @@ namespace DhDbData.Opdrachten.Klasse
 					if(NewAanvulling)
 					{
                         DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Klasse];
-                        DhDbVeld Veld = TabKlasse.Velden[(int)eDhDbKlasse.KlasseId];
+                        DhDbVeld Veld = TabKlasse.Velden[(int)DhDbTabelKlasse.Id];
 						string Opdracht = "SELECT COUNT (*) FROM " + TabKlasse.Naam +
 							" WHERE " + Veld.Naam + "=@" + Veld.Naam + ";";
 						IdObj = DhDbDataManager.GuidToObject(id, false, "BEST-KLAS-Id");

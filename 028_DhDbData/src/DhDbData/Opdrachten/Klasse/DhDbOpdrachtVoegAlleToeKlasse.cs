@@ -35,16 +35,16 @@ namespace DhDbData.Opdrachten.Klasse
 			DhDbDataManager.ZetDbSoortInSqlBouwer(KluDb.DbSoort);
 
 			DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int) DhDbTabellen.Klasse];
-			DhDbVeld VeldKlasseId = TabKlasse.Velden[(int) eDhDbKlasse.KlasseId];
-			DhDbVeld VeldAfbeeldNaam = TabKlasse.Velden[(int) eDhDbKlasse.AfbeeldNaam];
-			DhDbVeld VeldKlasseType = TabKlasse.Velden[(int) eDhDbKlasse.KlasseType];
-			DhDbVeld VeldDeelobjectType = TabKlasse.Velden[(int) eDhDbKlasse.DeelobjectType];
-			DhDbVeld VeldBouwobjectKlasseId = TabKlasse.Velden[(int) eDhDbKlasse.BouwobjectKlasseId];
-			DhDbVeld VeldDeelobjectItemGuid = TabKlasse.Velden[(int) eDhDbKlasse.DeelobjectItemGuid];
-			DhDbVeld VeldNaamAfkorting = TabKlasse.Velden[(int) eDhDbKlasse.NaamAfkorting];
-			DhDbVeld VeldHPid = TabKlasse.Velden[(int) eDhDbKlasse.HPid];
-			DhDbVeld VeldVolgNrInBotVoorTonen = TabKlasse.Velden[(int) eDhDbKlasse.VolgNrInBotVoorTonen];
-			DhDbVeld VeldDotInBotItemIdVolgNr = TabKlasse.Velden[(int) eDhDbKlasse.DotInBotItemIdVolgNr];
+			DhDbVeld VeldKlasseId = TabKlasse.Velden[(int) DhDbTabelKlasse.Id];
+			DhDbVeld VeldAfbeeldNaam = TabKlasse.Velden[(int) DhDbTabelKlasse.Naam];
+			DhDbVeld VeldKlasseType = TabKlasse.Velden[(int) DhDbTabelKlasse.KlasseType];
+			DhDbVeld VeldDeelobjectType = TabKlasse.Velden[(int) DhDbTabelKlasse.DeelobjectType];
+			DhDbVeld VeldBouwobjectKlasseId = TabKlasse.Velden[(int) DhDbTabelKlasse.BouwobjectKlasseId];
+			DhDbVeld VeldDeelobjectItemGuid = TabKlasse.Velden[(int) DhDbTabelKlasse.DeelobjectItemId];
+			DhDbVeld VeldNaamAfkorting = TabKlasse.Velden[(int) DhDbTabelKlasse.Afkorting];
+			DhDbVeld VeldHPid = TabKlasse.Velden[(int) DhDbTabelKlasse.BotZoekVerwerkVolgNr];
+			DhDbVeld VeldVolgNrInBotVoorTonen = TabKlasse.Velden[(int) DhDbTabelKlasse.VolgNrTonenInBot];
+			DhDbVeld VeldDotInBotItemIdVolgNr = TabKlasse.Velden[(int) DhDbTabelKlasse.ItemIdVolgNrInBot];
 
 			// The column list and the parameter list below must stay in the same order; values are
 			// later set by index and Offset. Multi-partition adds DeelobjectItemGuid, while

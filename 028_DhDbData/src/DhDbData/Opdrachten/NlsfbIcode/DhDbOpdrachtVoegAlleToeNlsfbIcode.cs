@@ -39,8 +39,8 @@ namespace DhDbData.Opdrachten.NlsfbIcode
             // several partitions.
             Guid DbpId = LocMemDbpManager.DBPartitie.HPid;
 			DhDbTabel TabRel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.NlsfbIcode];
-			DhDbVeld VeldNlsfbIcode = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.NlsfbIcode];
-			DhDbVeld VeldVanBereik = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.VanBereik];
+			DhDbVeld VeldNlsfbIcode = TabRel.Velden[(int)DhDbTabelNlsfbIcode.NlsfbIcode];
+			DhDbVeld VeldVanBereik = TabRel.Velden[(int)DhDbTabelNlsfbIcode.VanBereik];
 
             DhDbVeld VeldAlgObjectId;
             DhDbVeld VeldMpAlgObjectId;
@@ -50,12 +50,12 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 			if(IsMultiPartitieDb)
 			{
                 VeldAlgObjectId = null;
-                VeldMpAlgObjectId = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.MpAlgObjectId];
-                VeldHPid = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.HPid];
+                VeldMpAlgObjectId = TabRel.Velden[(int)DhDbTabelNlsfbIcode.AlgObjectFid];
+                VeldHPid = TabRel.Velden[(int)DhDbTabelNlsfbIcode.Pid];
 			}
 			else
 			{
-                VeldAlgObjectId = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.AlgObjectId];
+                VeldAlgObjectId = TabRel.Velden[(int)DhDbTabelNlsfbIcode.AlgObjectId];
                 VeldMpAlgObjectId = null;
                 VeldHPid = null;
 			}

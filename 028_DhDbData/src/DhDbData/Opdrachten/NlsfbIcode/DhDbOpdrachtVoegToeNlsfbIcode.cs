@@ -47,9 +47,9 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 			DhDbTabel tabRel = DhDbDataManager.DataModel().Tabellen[(int) DhDbTabellen.NlsfbIcode];
 			// Only the single-partition AlgObjectId column is used here; MpAlgObjectId and HPid
 			// are never written.
-			DhDbVeld veldAlgObjectId = tabRel.Velden[(int) eDhDbRelAlgObjectNlsfb.AlgObjectId];
-			DhDbVeld veldNlsfbIcode = tabRel.Velden[(int) eDhDbRelAlgObjectNlsfb.NlsfbIcode];
-			DhDbVeld veldVanBereik = tabRel.Velden[(int) eDhDbRelAlgObjectNlsfb.VanBereik];
+			DhDbVeld veldAlgObjectId = tabRel.Velden[(int) DhDbTabelNlsfbIcode.AlgObjectId];
+			DhDbVeld veldNlsfbIcode = tabRel.Velden[(int) DhDbTabelNlsfbIcode.NlsfbIcode];
+			DhDbVeld veldVanBereik = tabRel.Velden[(int) DhDbTabelNlsfbIcode.VanBereik];
 
 			List<DhDbVeld> TeVeldenLijst1 = new List<DhDbVeld>();
 			TeVeldenLijst1.Add(veldAlgObjectId);

@@ -111,7 +111,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           {
             if (nieuw == true)
             {
-              DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbCode.Tabel.ObjectOpbouwItemRelatie];
+              DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbTabellen.OpbouwItemRelatie];
               // Ontleen plaats en veld-objecten van de kolommen van
               // de deeltabel OpbouwItemRelatie.
               Int32 einsPlaats = (MDb == true) ? 2 : 0;

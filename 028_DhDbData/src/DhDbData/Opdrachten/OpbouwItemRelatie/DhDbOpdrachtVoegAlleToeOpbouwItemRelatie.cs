@@ -33,7 +33,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       Boolean MDb = MemDbpManager.IsMultiPartitieDb;
       DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
-      DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbCode.Tabel.ObjectOpbouwItemRelatie];
+      DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbTabellen.OpbouwItemRelatie];
       // Ontleen plaats en veld-objecten van de kolommen van
       // de deeltabel ObjectOpbouwItemRelatie.
       Int32 einsPlaats = (MDb == true) ? 2 : 0;
@@ -42,11 +42,11 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       DhDbVeld entwVeld = tbl.Velden[entwPlaats];
       // These columns are picked by code rather than by position and are written after the two id
       // columns; parameter indexes 2 to 6 in the loop depend on this order.
-      DhDbVeld volgVeld = tbl.Velden[(Byte)DhDbCode.Kolom.PresentatieVolgnummer];
-      DhDbVeld bgave1Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave1];
-      DhDbVeld bgave2Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave2];
-      DhDbVeld bgave3Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave3];
-      DhDbVeld bgave4Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave4];
+      DhDbVeld volgVeld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.PresentatieVolgnummer];
+      DhDbVeld bgave1Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.VerplichtBijSamenstellen];
+      DhDbVeld bgave2Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.Vastgelegd];
+      DhDbVeld bgave3Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.MeerMag];
+      DhDbVeld bgave4Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.Verborgen];
 
       List<DhDbVeld> veldLijst = new List<DhDbVeld>();
       veldLijst.Add(einsVeld);

@@ -62,18 +62,18 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         }
         if (nieuw == true)
         {
-          DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbCode.Tabel.ObjectOpbouwItemRelatie];
+          DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbTabellen.OpbouwItemRelatie];
           // Ontleen plaats en veld-objecten van de kolommen van
           // de deeltabel OpbouwItemRelatie.
           Int32 einsPlaats = (MDb == true) ? 2 : 0;
           Int32 entwPlaats = (MDb == true) ? 3 : 1;
           DhDbVeld einsVeld = tbl.Velden[einsPlaats];
           DhDbVeld entwVeld = tbl.Velden[entwPlaats];
-          DhDbVeld volgVeld = tbl.Velden[(Byte)DhDbCode.Kolom.PresentatieVolgnummer];
-          DhDbVeld bgave1Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave1];
-          DhDbVeld bgave2Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave2];
-          DhDbVeld bgave3Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave3];
-          DhDbVeld bgave4Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave4];
+          DhDbVeld volgVeld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.PresentatieVolgnummer];
+          DhDbVeld bgave1Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.VerplichtBijSamenstellen];
+          DhDbVeld bgave2Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.Vastgelegd];
+          DhDbVeld bgave3Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.MeerMag];
+          DhDbVeld bgave4Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.Verborgen];
           List<DhDbVeld> veldLijst = new List<DhDbVeld>();
           veldLijst.Add(einsVeld);
           veldLijst.Add(entwVeld);

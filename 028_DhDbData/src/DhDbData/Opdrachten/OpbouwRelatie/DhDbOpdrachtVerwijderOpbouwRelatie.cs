@@ -77,7 +77,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
         {
           // The column order here (upper, item, lower) must match the order ParameterZettenGuid
           // fills a cached command below.
-          DhDbTabel tab = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelIndex.TabelOpbouwRelatie];
+          DhDbTabel tab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwRelatie];
 
           int i2,i3,i4;
           if (multipartitie)

@@ -60,7 +60,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
     
         if (gencmd)
         {
-          DhDbTabel tab = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelIndex.TabelOpbouwRelatie];
+          DhDbTabel tab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwRelatie];
 
           int i2,i3,i4;
           if (multipartitie)

@@ -67,7 +67,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
         // a cached command below.
         if (gencmd)
         {
-          DhDbTabel tab = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelIndex.TabelOpbouwRelatie];
+          DhDbTabel tab = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwRelatie];
 
           int i2,i3,i4;
           if (multipartitie)

@@ -105,14 +105,14 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
                {
                   if (MaakCommand)
                   {
-                     DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelID.DOR];
-                     int idk_BoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.DOR_BOUWOBJECT_ID :
-                                                         (int)eDhDbColumnID.DOR_ADHV_BOUWOBJECT_ID;
-                     int idk_DoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.DOR_DEELOBJECT_ID :
-                                                         (int)eDhDbColumnID.DOR_ADHV_DEELOBJECT_ID;
+                     DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectRelatie];
+                     int idk_BoId = !IsMultiPartitieDb ? (int)DhDbTabelDeelobjectRelatie.BouwobjectId :
+                                                         (int)DhDbTabelDeelobjectRelatie.BouwobjectTid;
+                     int idk_DoId = !IsMultiPartitieDb ? (int)DhDbTabelDeelobjectRelatie.DeelobjectId :
+                                                         (int)DhDbTabelDeelobjectRelatie.DeelobjectTid;
                      DhDbVeld Veld_BoId = Tabel.Velden[idk_BoId];
                      DhDbVeld Veld_DoId = Tabel.Velden[idk_DoId];
-                     DhDbVeld Veld_ItemId = Tabel.Velden[(int)eDhDbColumnID.DOR_DEELOBJECT_ITEM_ID];
+                     DhDbVeld Veld_ItemId = Tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectItemId];
                      List<DhDbVeld> Velden = new List<DhDbVeld>();
                      Velden.Add(Veld_BoId); 
                      Velden.Add(Veld_ItemId); 

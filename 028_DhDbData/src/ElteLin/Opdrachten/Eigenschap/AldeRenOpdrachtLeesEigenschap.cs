@@ -112,7 +112,7 @@ namespace DhDbData.Opdrachten.Eigenschap
                   // De zwaarste operatie, de data uit de database halen.
                   if (newcommand)
                   {
-                     DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
+                     DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Eigenschap];
                      int aoFidIdx = (heeftMultiPartitie) ? 2
                                                                : 0;
                      int itemFidIdx = (heeftMultiPartitie) ? 3

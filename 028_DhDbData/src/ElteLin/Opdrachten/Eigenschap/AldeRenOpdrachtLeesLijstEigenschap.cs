@@ -150,7 +150,7 @@ namespace DhDbData.Opdrachten.Eigenschap
                   List<object[]> vellijst;
                   if (newcommand)
                   {
-                     DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
+                     DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Eigenschap];
                      // A partitioned table has two extra leading columns, so the key fields move
                      // from indexes 0 and 1 to 2 and 3.
                      int aoFidIdx = (heeftMultiPartitie) ? 2
@@ -295,7 +295,7 @@ namespace DhDbData.Opdrachten.Eigenschap
 
       private string MaakQuery(DhDbVeld KeyAoVeld, DhDbVeld KeyItemVeld)
       {
-         DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
+         DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Eigenschap];
          string veldenOpsomming;
          bool behZoekbareEigsInDelivDb = true;
          if (InclusiefFlexData && behZoekbareEigsInDelivDb)

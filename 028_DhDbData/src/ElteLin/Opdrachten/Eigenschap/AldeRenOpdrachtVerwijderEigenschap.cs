@@ -87,7 +87,7 @@ namespace DhDbData.Opdrachten.Eigenschap
             {
                if (newcommand)
                {
-                  DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbDataModel.eAldeRenTabelId.Eigenschap];
+                  DhDbTabel tab = (DhDbTabel)DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Eigenschap];
                   int aoFidIdx = (heeftMultiPartitie) ? 2
                                                             : 0;
                   int itFidIdx = (heeftMultiPartitie) ? 3

@@ -237,27 +237,27 @@ namespace DhDbData.Opdrachten.Eigenschap
       /// </summary>
       internal static List<DhDbVeld> MaakGeparameteriseerdeDbCommando(DbCommand Command, bool IsMultiPartitieDb)
       {
-         DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabelID.EIG];
+         DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Eigenschap];
          // A multi-partition database filters on the ADHV key columns, which hold the Tid values
          // found by the caller.
-         int idk_AoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.EIG_ALG_OBJECT_ID :
-                                             (int)eDhDbColumnID.EIG_ADHV_ALG_OBJECT_ID;
-         int idk_ItemId = !IsMultiPartitieDb ? (int)eDhDbColumnID.EIG_EIGENSCHAP_ITEM_ID :
-                                               (int)eDhDbColumnID.EIG_ADHV_EIGENSCHAP_ITEM_ID;
+         int idk_AoId = !IsMultiPartitieDb ? (int)DhDbTabelEigenschap.AlgObjectId :
+                                             (int)DhDbTabelEigenschap.AlgObjectTid;
+         int idk_ItemId = !IsMultiPartitieDb ? (int)DhDbTabelEigenschap.EigenschapItemId :
+                                               (int)DhDbTabelEigenschap.EigenschapItemTid;
          DhDbVeld Veld_AoId = Tabel.Velden[idk_AoId];
          DhDbVeld Veld_ItemId = Tabel.Velden[idk_ItemId];
-         DhDbVeld Veld_SoortW = Tabel.Velden[(int)eDhDbColumnID.EIG_SOORT_WAARDE];
-         DhDbVeld Veld_Alfa = Tabel.Velden[(int)eDhDbColumnID.EIG_ALFA];
-         DhDbVeld Veld_Getal = Tabel.Velden[(int)eDhDbColumnID.EIG_GETAL];
-         DhDbVeld Veld_Numeriek = Tabel.Velden[(int)eDhDbColumnID.EIG_NUMERIEK];
-         DhDbVeld Veld_Datum = Tabel.Velden[(int)eDhDbColumnID.EIG_DATUM];
-         DhDbVeld Veld_Memo = Tabel.Velden[(int)eDhDbColumnID.EIG_MEMO];
-         DhDbVeld Veld_Keuzelijst = Tabel.Velden[(int)eDhDbColumnID.EIG_KEUZELIJST];
-         DhDbVeld Veld_W_Alfa = Tabel.Velden[(int)eDhDbColumnID.EIG_W_ALFA];
-         DhDbVeld Veld_W_KomGesch = Tabel.Velden[(int)eDhDbColumnID.EIG_W_KOMMAGESCHEIDEN];
-         DhDbVeld Veld_W_Keuzelijst = Tabel.Velden[(int)eDhDbColumnID.EIG_W_KEUZELIJST];
-         DhDbVeld Veld_Classificaties = Tabel.Velden[(int)eDhDbColumnID.EIG_CLASSIFICATIES];
-         DhDbVeld Veld_Toelichting = Tabel.Velden[(int)eDhDbColumnID.EIG_TOELICHTING];
+         DhDbVeld Veld_SoortW = Tabel.Velden[(int)DhDbTabelEigenschap.Waarde];
+         DhDbVeld Veld_Alfa = Tabel.Velden[(int)DhDbTabelEigenschap.WaardeStatusLow];
+         DhDbVeld Veld_Getal = Tabel.Velden[(int)DhDbTabelEigenschap.WaardeStatusHigh];
+         DhDbVeld Veld_Numeriek = Tabel.Velden[(int)DhDbTabelEigenschap.Zoekbaar];
+         DhDbVeld Veld_Datum = Tabel.Velden[(int)DhDbTabelEigenschap.AltijdTonen];
+         DhDbVeld Veld_Memo = Tabel.Velden[(int)DhDbTabelEigenschap.VerplichteInvoer];
+         DhDbVeld Veld_Keuzelijst = Tabel.Velden[(int)DhDbTabelEigenschap.DynBereikStatus];
+         DhDbVeld Veld_W_Alfa = Tabel.Velden[(int)DhDbTabelEigenschap.Bereik];
+         DhDbVeld Veld_W_KomGesch = Tabel.Velden[(int)DhDbTabelEigenschap.FlexData];
+         DhDbVeld Veld_W_Keuzelijst = Tabel.Velden[(int)DhDbTabelEigenschap.MeetFlexData];
+         DhDbVeld Veld_Classificaties = Tabel.Velden[(int)DhDbTabelEigenschap.Classificaties];
+         DhDbVeld Veld_Toelichting = Tabel.Velden[(int)DhDbTabelEigenschap.Toelichting];
 
          List<DhDbVeld> Velden = new List<DhDbVeld>();
          Velden.Add(Veld_SoortW);

@@ -54,29 +54,29 @@ namespace DhDbData.Opdrachten.Item
          DhDbLog.LogAssert(!IsMultiDb || !mVoorDoItems, "OPDRVOEGALLETOEITEM_BEWERKDB_MPDBDOITS");
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         DhDbTabel ItemsTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.ITEMS];
+         DhDbTabel ItemsTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Item];
          DhDbVeld Tid_Veld;
          DhDbVeld Id_VeldInTid;
          DhDbVeld VolgNr_VeldInTid;
          DhDbVeld Id_Veld_GSS;
          DhDbVeld VolgNr_Veld;
-         DhDbVeld Type_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TYPE];
-         DhDbVeld Naam_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.NAAM];
-         DhDbVeld Synoniemen_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.SYNONIEMEN];
-         DhDbVeld WaardeType_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.WAARDETYPE];
-         DhDbVeld KlasseId_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.KLASSE_ID];
-         DhDbVeld VroegOfLaat_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.VROEGOFLAAT];
-         DhDbVeld Remanent_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.REMANENT];
-         DhDbVeld LogLeid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.LOGLEIDING];
-         DhDbVeld Eenheid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.EENHEID];
-         DhDbVeld VerkorteNaam_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.VERKORTENAAM];
-         DhDbVeld Toelichting_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TOELICHTING];
+         DhDbVeld Type_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.ItemType];
+         DhDbVeld Naam_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.Naam];
+         DhDbVeld Synoniemen_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.Synoniemen];
+         DhDbVeld WaardeType_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.WaardeType];
+         DhDbVeld KlasseId_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.KlasseId];
+         DhDbVeld VroegOfLaat_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.IsSpeciaal];
+         DhDbVeld Remanent_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.ZoekbaarOverrulebaar];
+         DhDbVeld LogLeid_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.VerplichtOverrulebaar];
+         DhDbVeld Eenheid_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.Eenheid];
+         DhDbVeld VerkorteNaam_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.VerkorteNaam];
+         DhDbVeld Toelichting_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.Toelichting];
 
          // Bepaal de velden waar data in gezet wordt.
          List<DhDbVeld> Velden = new List<DhDbVeld>();
          if (IsMultiDb)
          {
-            Tid_Veld = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.TID];
+            Tid_Veld = ItemsTabel.Velden[(int)DhDbTabelItem.Tid];
             Id_VeldInTid = ItemsTabel.Velden[2];
             VolgNr_VeldInTid = ItemsTabel.Velden[3];
             Id_Veld_GSS = null;
@@ -90,7 +90,7 @@ namespace DhDbData.Opdrachten.Item
             Tid_Veld = null;
             Id_VeldInTid = null;
             VolgNr_VeldInTid = null;
-            Id_Veld_GSS = ItemsTabel.Velden[(int)ElteLinModelDefinitie.eItemsVeld.ID];
+            Id_Veld_GSS = ItemsTabel.Velden[(int)DhDbTabelItem.Id];
 
             Velden.Add(Id_Veld_GSS);
          }
@@ -426,10 +426,10 @@ namespace DhDbData.Opdrachten.Item
                   // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
                   if (IsNieuwADOpdr)
                   {
-                     DhDbTabel ItemsTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.ITEMS];
+                     DhDbTabel ItemsTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Item];
                      // Multi-partition databases are searched on the TID column, and others on the
                      // ID column.
-                     int v = MultiPartitie ? (int)ElteLinModelDefinitie.eItemsVeld.TID : (int)ElteLinModelDefinitie.eItemsVeld.ID;
+                     int v = MultiPartitie ? (int)DhDbTabelItem.Tid : (int)DhDbTabelItem.Id;
                      DhDbVeld LocVeld = ItemsTabel.Velden[v];
 
                      // Definieer de query.

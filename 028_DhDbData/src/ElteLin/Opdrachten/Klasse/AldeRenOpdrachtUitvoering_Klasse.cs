@@ -42,8 +42,8 @@ namespace DhDbData.Opdrachten.Klasse
          DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
-         DhDbVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
+         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Klasse];
+         DhDbVeld IdVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.Id];
 
          // Definieer de query.
          // DELETE FROM [Klassen] WHERE Id=@Id;
@@ -114,11 +114,11 @@ namespace DhDbData.Opdrachten.Klasse
          DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
-         DhDbVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
-         DhDbVeld titelVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TITEL];
-         DhDbVeld TypeVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TYPE];
-         DhDbVeld BotIdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.BOTID];
+         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Klasse];
+         DhDbVeld IdVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.Id];
+         DhDbVeld titelVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.Naam];
+         DhDbVeld TypeVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.KlasseType];
+         DhDbVeld BotIdVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.BouwobjectKlasseId];
 
          // Bepaal de velden waar data in gezet wordt.
          List<DhDbVeld> Velden = new List<DhDbVeld>();
@@ -203,11 +203,11 @@ namespace DhDbData.Opdrachten.Klasse
          DhDbDataManager.ZetDbSoortInSqlBouwer(db.DbSoort);
 
          // Zorg ervoor dat we over alle tabel- en veldinformatie beschikken.
-         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)ElteLinModelDefinitie.eTable.KLASSEN];
-         DhDbVeld IdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.ID];
-         DhDbVeld titelVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TITEL];
-         DhDbVeld TypeVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.TYPE];
-         DhDbVeld BotIdVeld = klassenTabel.Velden[(int)ElteLinModelDefinitie.eKlasseVeld.BOTID];
+         DhDbTabel klassenTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Klasse];
+         DhDbVeld IdVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.Id];
+         DhDbVeld titelVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.Naam];
+         DhDbVeld TypeVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.KlasseType];
+         DhDbVeld BotIdVeld = klassenTabel.Velden[(int)DhDbTabelKlasse.BouwobjectKlasseId];
 
          // Bepaal de velden waar data in gezet wordt.
          List<DhDbVeld> Velden = new List<DhDbVeld>();

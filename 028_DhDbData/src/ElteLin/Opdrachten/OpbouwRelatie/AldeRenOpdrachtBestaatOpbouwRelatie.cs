@@ -90,7 +90,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
                     {
                         if (CommandIsNieuw)
                         {
-                            DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbDataManager.TabelObjectIndexEnum.tObpr];
+                            DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwRelatie];
                             int Indx_BovenObjectId;
                             int Indx_OpbouwItemId;
                             int Indx_OnderBouwobjectId;
