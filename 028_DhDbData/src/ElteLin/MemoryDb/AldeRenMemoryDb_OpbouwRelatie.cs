@@ -60,6 +60,11 @@ namespace DhDbData.MemoryDb
         internal DhDbQueueItem QHoortBijOnderBouwobject;
         internal bool IsDefault;
         internal ushort VolgordeNr;
+        // Column positions in the OpbouwRelatie table of the data model; the PART ones are the partition ids.
+        internal const int VEIDX_BOVENOBJECTID = (int)ValleZa.DhDbTabelOpbouwRelatie.BovenObjectId, VEIDX_OPBOUWITEMID = (int)ValleZa.DhDbTabelOpbouwRelatie.OpbouwItemId,
+            VEIDX_ONDERBOUWOBJECTID = (int)ValleZa.DhDbTabelOpbouwRelatie.OnderBouwobjectId, VEIDX_PARTBOVENOBJECTID = (int)ValleZa.DhDbTabelOpbouwRelatie.BovenObjectTid,
+            VEIDX_PARTOPBOUWITEMID = (int)ValleZa.DhDbTabelOpbouwRelatie.OpbouwItemTid, VEIDX_PARTONDERBOUWOBJECTID = (int)ValleZa.DhDbTabelOpbouwRelatie.OnderBouwobjectTid,
+            VEIDX_ISDEFAULT = (int)ValleZa.DhDbTabelOpbouwRelatie.IsDefault, VEIDX_VOLGORDENR = (int)ValleZa.DhDbTabelOpbouwRelatie.VolgordeNr;
 #pragma warning disable CC0091 // Use static method
         internal AldeRenOpbouwRelatieRec(object[] Velden, DhDbMemDbpManager MemDbpManager, DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort)
         {
