@@ -50,7 +50,7 @@ namespace DhStatsUploader
 							XmlDocument xmlResult, xmlDoc = new XmlDocument();
 							xmlDoc.Load(Bestand);
 
-							xmlResult = PostXml(cStatsUploadSiteUrl, xmlDoc);
+							xmlResult = PostXml(Environment.GetEnvironmentVariable("DH_STATS_UPLOAD_URL") ?? cStatsUploadSiteUrl, xmlDoc);
 							// The response root must hold the status first and a message second.
 							// Any id other than "OK" leaves the file in place uncounted.
 							string id = xmlResult.ChildNodes[0].ChildNodes[0].InnerText;

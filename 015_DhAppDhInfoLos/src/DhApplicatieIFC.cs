@@ -150,7 +150,7 @@ namespace DhAppDhInfoLos
     /// </summary>
     private void OpenPSetDir()
     {
-      string PropertySetHoofdPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Werk);
+      string PropertySetHoofdPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Buro);
       string PropertySetPad=Path.Combine(PropertySetHoofdPad,"IFCPSet")+Path.DirectorySeparatorChar;
       if(!Directory.Exists(PropertySetPad))
       {
@@ -158,7 +158,7 @@ namespace DhAppDhInfoLos
         PropertySetPad=Path.Combine(PropertySetHoofdPad,"IFCPSet")+Path.DirectorySeparatorChar;
         if(!Directory.Exists(PropertySetPad))
         {
-          PropertySetHoofdPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Algemeen);
+          PropertySetHoofdPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis);
           PropertySetPad=Path.Combine(PropertySetHoofdPad,"IFCPSet")+Path.DirectorySeparatorChar;
           if(!Directory.Exists(PropertySetPad))
           {
@@ -178,17 +178,17 @@ namespace DhAppDhInfoLos
     private static eItemWaardeType IFCTypeToWaardeType(string DataTypeIn)
     {
       string DataType=DataTypeIn.Trim();
-      if (string.Compare(DataType,"ifclabel",true)==0) {return eItemWaardeType.String;}
-      if (string.Compare(DataType,"ifcidentifier",true)==0) {return eItemWaardeType.String;}
-      if (string.Compare(DataType,"ifctext",true)==0) {return eItemWaardeType.String;}
-      if (string.Compare(DataType,"ifcdescriptivemeasure",true)==0) {return eItemWaardeType.String;}
-      if (string.Compare(DataType,"ifclogical",true)==0) {return eItemWaardeType.Booleaans;}
-      if (string.Compare(DataType,"ifcboolean",true)==0) {return eItemWaardeType.Booleaans;}
-      if (string.Compare(DataType,"ifcreal",true)==0) {return eItemWaardeType.Reeel;}
-      if (string.Compare(DataType,"ifcparametervalue",true)==0) {return eItemWaardeType.Reeel;}
-      if (string.Compare(DataType,"ifcinteger",true)==0) {return eItemWaardeType.Integer;}
-      if (DataType.EndsWith("measure",StringComparison.OrdinalIgnoreCase)) {return eItemWaardeType.Reeel;}
-      return eItemWaardeType.Onbekend;
+      if (string.Compare(DataType,"ifclabel",true)==0) {return eItemWaardeType.DhString;}
+      if (string.Compare(DataType,"ifcidentifier",true)==0) {return eItemWaardeType.DhString;}
+      if (string.Compare(DataType,"ifctext",true)==0) {return eItemWaardeType.DhString;}
+      if (string.Compare(DataType,"ifcdescriptivemeasure",true)==0) {return eItemWaardeType.DhString;}
+      if (string.Compare(DataType,"ifclogical",true)==0) {return eItemWaardeType.DhBool;}
+      if (string.Compare(DataType,"ifcboolean",true)==0) {return eItemWaardeType.DhBool;}
+      if (string.Compare(DataType,"ifcreal",true)==0) {return eItemWaardeType.DhDouble;}
+      if (string.Compare(DataType,"ifcparametervalue",true)==0) {return eItemWaardeType.DhDouble;}
+      if (string.Compare(DataType,"ifcinteger",true)==0) {return eItemWaardeType.DhInt;}
+      if (DataType.EndsWith("measure",StringComparison.OrdinalIgnoreCase)) {return eItemWaardeType.DhDouble;}
+      return eItemWaardeType.DhOnbepaald;
     }
 
   }

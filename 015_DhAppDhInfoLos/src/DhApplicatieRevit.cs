@@ -64,7 +64,7 @@ namespace DhAppDhInfoLos
     {
       if(!mXmlGelezen)
       {
-        string XmlPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Werk);
+        string XmlPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Buro);
         XmlPad=Path.Combine(XmlPad,"RevitSharedParameters.xml");
         if(!File.Exists(XmlPad))
         {
@@ -72,7 +72,7 @@ namespace DhAppDhInfoLos
           XmlPad=Path.Combine(XmlPad,"RevitSharedParameters.xml");
           if(!File.Exists(XmlPad))
           {
-            XmlPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Algemeen);
+            XmlPad=DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis);
             XmlPad=Path.Combine(XmlPad,"RevitSharedParameters.xml");
             if(!File.Exists(XmlPad))
             {
@@ -228,7 +228,7 @@ namespace DhAppDhInfoLos
     {
       mNaam="";
       mOmschrijving="";
-      mWaardeType=eItemWaardeType.Onbekend;
+      mWaardeType=eItemWaardeType.DhOnbepaald;
     }
 
     public string Naam

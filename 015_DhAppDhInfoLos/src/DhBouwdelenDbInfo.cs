@@ -82,7 +82,7 @@ namespace DhAppDhInfoLos
       {
         if(mDatabasePad.Equals(string.Empty))
         {
-          return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Algemeen);
+          return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis);
         }
         return mDatabasePad;
       }

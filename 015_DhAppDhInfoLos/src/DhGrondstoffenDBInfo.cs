@@ -96,7 +96,7 @@ namespace DhAppDhInfoLos
                 // back to an empty string restores that fallback.
                 if (mDatabasePad.Equals(string.Empty))
                 {
-                    return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DatabasePad);
+                    return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis);
                 }
                 return mDatabasePad;
             }

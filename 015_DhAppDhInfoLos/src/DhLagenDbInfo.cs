@@ -57,7 +57,7 @@ namespace DhAppDhInfoLos
             {
                 if (mDatabasePad.Equals(string.Empty))
                 {
-                    return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DatabasePad);
+                    return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis);
                 }
                 return mDatabasePad;
             }

@@ -86,7 +86,7 @@ namespace DhAppDhInfoLos
             get
             {
                 if (mDatabasePad.Equals(System.String.Empty))
-                    return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DhAlgemeen);
+                    return DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis);
                 return mDatabasePad;
             }
             set { mDatabasePad = value; }
