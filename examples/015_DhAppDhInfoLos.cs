@@ -8,16 +8,16 @@ using LorsaLin;
 namespace Examples
 {
     /// <summary>
-    /// DhAppDhInfoLos BASISMAP TREFWOORD...: reads the files in BASISMAP\Data\Database (Revit
+    /// AppInfo BASISMAP TREFWOORD...: reads the files in BASISMAP\Data\Database (Revit
     /// parameters XML, IFCPSet folder, material text tables, priority groups) and prints what the
     /// registered applications and the readers give back for each keyword.
     /// </summary>
-    public static class DhAppDhInfoLos
+    public static class AppInfo
     {
         public static void Run(string[] args)
         {
             DhConfiguratie.ZetDigiHuisPad(args[0]);
-            global::DhAppDhInfoLos.DhDll.Opstarten();
+            DhAppDhInfoLos.DhDll.Opstarten();
             var Revit = (DhApplicatieRevit)DhApplicatieRegistratie.GeefApplicatie(DhApplicatieEnum.DhRevit);
             var Ifc = (DhApplicatieIFC)DhApplicatieRegistratie.GeefApplicatie(DhApplicatieEnum.DhIFC);
             foreach (string Trefwoord in args.Skip(1))
