@@ -594,11 +594,11 @@ namespace DhEval
                     switch(mOperatie)
                     {                   
                         case DhBinaryOperationEnum.Less:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -606,11 +606,11 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.LessEqual:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -618,11 +618,11 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.Greater:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -630,11 +630,11 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.GreaterEqual:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -643,11 +643,11 @@ namespace DhEval
 
                         case DhBinaryOperationEnum.Equals:
                         case DhBinaryOperationEnum.NotEquals:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -657,9 +657,9 @@ namespace DhEval
                         case DhBinaryOperationEnum.Plus:
                         case DhBinaryOperationEnum.Minus:
                         case DhBinaryOperationEnum.Times:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
                                     // Relies on the enum order, so the wider of the two types
                                     // wins, e.g. Int with Double gives Double. Any change in the
@@ -673,14 +673,14 @@ namespace DhEval
 
                         case DhBinaryOperationEnum.ToThePower:
                         case DhBinaryOperationEnum.DivideBy:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
                                 {
                                     // Always Double, in line with division in Execute. An Int
                                     // raised to an Int power is Double here, although Execute
                                     // takes it through DhWiskunde.Power.
-                                    return eItemWaardeType.Double;
+                                    return eItemWaardeType.DhDouble;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -690,11 +690,11 @@ namespace DhEval
                         case DhBinaryOperationEnum.And:
                         case DhBinaryOperationEnum.Or:
                         case DhBinaryOperationEnum.Xor:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Boolean)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhBool)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Boolean)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhBool)
                                 {
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -706,12 +706,12 @@ namespace DhEval
                         case DhBinaryOperationEnum.HasNot:
                         case DhBinaryOperationEnum.Start:
                         case DhBinaryOperationEnum.End:
-                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.String)
+                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhString)
                             {
-                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.String)
+                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhString)
                                 {
                                     // Met het vinden of beginnen of eindigen van een tekst maakt het geen verschil welke tekstuele waarden bekend
-                                    return eItemWaardeType.Boolean;
+                                    return eItemWaardeType.DhBool;
                                 }
                             }
                             Resultaat.Resultaat = false;

@@ -5,37 +5,6 @@ using LorsaLin;
 
 namespace DhEval
 {
-	public enum DhBinaryOperationEnum
-	{
-		None,
-		Greater,
-		Less,
-		GreaterEqual,
-		LessEqual,
-		Equals,
-		NotEquals,
-		And,
-		Or,
-		Xor,
-		In,
-		Has,
-		HasNot,
-		Start,
-		End,
-		Plus,
-		Minus,
-		Times,
-		DivideBy,
-		ToThePower
-	}
-
-	public enum DhUnaryOperationEnum
-	{
-		None,
-		Not,
-		Minus
-	}
-
 	public enum DhFunctionEnum
 	{
 		None,
@@ -145,7 +114,7 @@ namespace DhEval
 			if (Var != null)
 			{
 				Var.Waarde = H;
-				Var.WaardeType = eItemWaardeType.Double; 
+				Var.WaardeType = eItemWaardeType.DhDouble; 
 			}
 			
 			Var = Evaluatie.Variabelen["B"];
@@ -153,7 +122,7 @@ namespace DhEval
 			if (Var != null)
 			{
 				Var.Waarde = B;
-				Var.WaardeType = eItemWaardeType.Double;
+				Var.WaardeType = eItemWaardeType.DhDouble;
 			}
 
 			Var = Evaluatie.Variabelen["O"];
@@ -161,7 +130,7 @@ namespace DhEval
 			if (Var != null)
 			{
 				Var.Waarde = O;
-				Var.WaardeType = eItemWaardeType.Double;
+				Var.WaardeType = eItemWaardeType.DhDouble;
 			}
 			
 			object UitkObject = Evaluatie.Execute();

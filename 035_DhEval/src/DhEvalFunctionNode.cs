@@ -1564,10 +1564,10 @@ namespace DhEval
                             // Text that is not a valid decimal yields the integer 0 instead of an
                             // error. A valid value comes from WaardeFromString, so the runtime
                             // type can differ between the two paths.
-                            DhResultaat ResultaatS = DhWaarde.Check(LorsaLin.eItemWaardeType.Decimaal, (String)x);
+                            DhResultaat ResultaatS = DhWaarde.Check(LorsaLin.eItemWaardeType.DhDouble, (String)x);
                             if (ResultaatS.Resultaat)
                             {
-                                return DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.Decimaal, (String)x);
+                                return DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhDouble, (String)x);
                             }
                             else
                             {
@@ -1614,7 +1614,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                             {
 
                                 // ABS and SQR keep their argument type, matching Execute.
@@ -1648,10 +1648,10 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                             {
 
-                                return LorsaLin.eItemWaardeType.Decimaal;
+                                return LorsaLin.eItemWaardeType.DhDouble;
 
                             }
                             else
@@ -1676,7 +1676,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                             {
 
                                 if (mNodes.Count == 2)
@@ -1687,10 +1687,10 @@ namespace DhEval
                                     if (Resultaat.Resultaat)
                                     {
 
-                                        if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                                        if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                                         {
 
-                                            return LorsaLin.eItemWaardeType.Decimaal;
+                                            return LorsaLin.eItemWaardeType.DhDouble;
 
                                         }
                                         else
@@ -1707,7 +1707,7 @@ namespace DhEval
                                 else
                                 {
 
-                                    return LorsaLin.eItemWaardeType.Decimaal;
+                                    return LorsaLin.eItemWaardeType.DhDouble;
 
                                 }
 
@@ -1733,9 +1733,9 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
-                                return LorsaLin.eItemWaardeType.Datum;
+                                return LorsaLin.eItemWaardeType.DhDatum;
                             }
                             else
                             {
@@ -1762,10 +1762,10 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                             {
 
-                                return LorsaLin.eItemWaardeType.Geheel;
+                                return LorsaLin.eItemWaardeType.DhInt;
 
                             }
                             else
@@ -1789,10 +1789,10 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                             {
 
-                                return LorsaLin.eItemWaardeType.String;
+                                return LorsaLin.eItemWaardeType.DhString;
 
                             }
                             else
@@ -1811,12 +1811,12 @@ namespace DhEval
                 case DhFunctionEnum.Date:
                 case DhFunctionEnum.Now:
                     {
-                        return LorsaLin.eItemWaardeType.Datum;
+                        return LorsaLin.eItemWaardeType.DhDatum;
                     }
                 case DhFunctionEnum.True:
                 case DhFunctionEnum.False:
                     {
-                        return LorsaLin.eItemWaardeType.Logisch;
+                        return LorsaLin.eItemWaardeType.DhBool;
                     }
                 case DhFunctionEnum.HeeftWaarde:
                     {
@@ -1825,7 +1825,7 @@ namespace DhEval
 
                         // The argument is still type-checked so that errors inside it surface, but
                         // any type is allowed.
-                        if (Resultaat.Resultaat) { return LorsaLin.eItemWaardeType.Logisch; }
+                        if (Resultaat.Resultaat) { return LorsaLin.eItemWaardeType.DhBool; }
 
                         break;
 
@@ -1838,7 +1838,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Bereik))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhBereik))
                             {
 
                                 // The second argument's type is checked for errors only. Any type
@@ -1847,7 +1847,7 @@ namespace DhEval
 
                                 if (Resultaat.Resultaat)
                                 {
-                                    return LorsaLin.eItemWaardeType.Logisch;
+                                    return LorsaLin.eItemWaardeType.DhBool;
                                 }
 
                             }
@@ -1873,7 +1873,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
 
                                 wt = mNodes[1].CheckTypes(Variabelen, Resultaat);
@@ -1881,9 +1881,9 @@ namespace DhEval
                                 if (Resultaat.Resultaat)
                                 {
 
-                                    if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                                    if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                                     {
-                                        return LorsaLin.eItemWaardeType.Geheel;
+                                        return LorsaLin.eItemWaardeType.DhInt;
                                     }
                                     else
                                     {
@@ -1918,7 +1918,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
 
                                 wt = mNodes[1].CheckTypes(Variabelen, Resultaat);
@@ -1926,10 +1926,10 @@ namespace DhEval
                                 if (Resultaat.Resultaat)
                                 {
 
-                                    if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                                    if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                                     {
 
-                                        return LorsaLin.eItemWaardeType.String;
+                                        return LorsaLin.eItemWaardeType.DhString;
 
                                     }
                                     else
@@ -1965,9 +1965,9 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
-                                return LorsaLin.eItemWaardeType.Geheel;
+                                return LorsaLin.eItemWaardeType.DhInt;
                             }
                             else
                             {
@@ -1991,9 +1991,9 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
-                                return LorsaLin.eItemWaardeType.String;
+                                return LorsaLin.eItemWaardeType.DhString;
                             }
                             else
                             {
@@ -2014,29 +2014,29 @@ namespace DhEval
                 case DhFunctionEnum.Min:
                     {
 
-                        LorsaLin.eItemWaardeType WaardeType = LorsaLin.eItemWaardeType.Geheel;
+                        LorsaLin.eItemWaardeType WaardeType = LorsaLin.eItemWaardeType.DhInt;
 
                         for (int n = 0; n < mNodes.Count; n++)
                         {
 
                             LorsaLin.eItemWaardeType ValueType = mNodes[n].CheckTypes(Variabelen, Resultaat);
-                            if (!Resultaat.Resultaat) { return LorsaLin.eItemWaardeType.Onbekend; }
+                            if (!Resultaat.Resultaat) { return LorsaLin.eItemWaardeType.DhOnbepaald; }
 
-                            if (ValueType == LorsaLin.eItemWaardeType.Onbekend)
+                            if (ValueType == LorsaLin.eItemWaardeType.DhOnbepaald)
                             {
-                                WaardeType = LorsaLin.eItemWaardeType.Onbekend;
+                                WaardeType = LorsaLin.eItemWaardeType.DhOnbepaald;
                             }
-                            else if ((ValueType != LorsaLin.eItemWaardeType.Geheel) && (ValueType != LorsaLin.eItemWaardeType.Decimaal))
+                            else if ((ValueType != LorsaLin.eItemWaardeType.DhInt) && (ValueType != LorsaLin.eItemWaardeType.DhDouble))
                             {
 
                                 Resultaat.Resultaat = false;
                                 Resultaat.Melding = "Functie kan alleen met (gehele) getallen";
-                                return LorsaLin.eItemWaardeType.Onbekend;
+                                return LorsaLin.eItemWaardeType.DhOnbepaald;
 
                             }
-                            else if ((ValueType == LorsaLin.eItemWaardeType.Decimaal) && (WaardeType == LorsaLin.eItemWaardeType.Geheel))
+                            else if ((ValueType == LorsaLin.eItemWaardeType.DhDouble) && (WaardeType == LorsaLin.eItemWaardeType.DhInt))
                             {
-                                WaardeType = LorsaLin.eItemWaardeType.Decimaal;
+                                WaardeType = LorsaLin.eItemWaardeType.DhDouble;
                             }
 
                         }
@@ -2051,7 +2051,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                             {
 
                                 wt = mNodes[1].CheckTypes(Variabelen, Resultaat);
@@ -2059,9 +2059,9 @@ namespace DhEval
                                 if (Resultaat.Resultaat)
                                 {
 
-                                    if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                                    if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                                     {
-                                        return LorsaLin.eItemWaardeType.Decimaal;
+                                        return LorsaLin.eItemWaardeType.DhDouble;
                                     }
                                     else
                                     {
@@ -2094,7 +2094,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
 
                                 wt = mNodes[1].CheckTypes(Variabelen, Resultaat);
@@ -2102,7 +2102,7 @@ namespace DhEval
                                 if (Resultaat.Resultaat)
                                 {
 
-                                    if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                                    if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                                     {
 
                                         wt = mNodes[2].CheckTypes(Variabelen, Resultaat);
@@ -2110,9 +2110,9 @@ namespace DhEval
                                         if (Resultaat.Resultaat)
                                         {
 
-                                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                                             {
-                                                return LorsaLin.eItemWaardeType.String;
+                                                return LorsaLin.eItemWaardeType.DhString;
                                             }
                                             else
                                             {
@@ -2155,7 +2155,7 @@ namespace DhEval
 
                         if (Resultaat.Resultaat)
                         {
-                            return LorsaLin.eItemWaardeType.String;
+                            return LorsaLin.eItemWaardeType.DhString;
                         }
 
                         break;
@@ -2168,7 +2168,7 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
 
                                 wt = mNodes[1].CheckTypes(Variabelen, Resultaat);
@@ -2176,7 +2176,7 @@ namespace DhEval
                                 if (Resultaat.Resultaat)
                                 {
 
-                                    if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                                    if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                                     {
 
                                         wt = mNodes[2].CheckTypes(Variabelen, Resultaat);
@@ -2184,10 +2184,10 @@ namespace DhEval
                                         if (Resultaat.Resultaat)
                                         {
 
-                                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.Geheel) || (wt == LorsaLin.eItemWaardeType.Decimaal))
+                                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhInt) || (wt == LorsaLin.eItemWaardeType.DhDouble))
                                             {
 
-                                                return LorsaLin.eItemWaardeType.String;
+                                                return LorsaLin.eItemWaardeType.DhString;
 
                                             }
                                             else
@@ -2226,7 +2226,7 @@ namespace DhEval
                     }
                 case DhFunctionEnum.Time:
                     {
-                        return LorsaLin.eItemWaardeType.String;
+                        return LorsaLin.eItemWaardeType.DhString;
                     }
                 case DhFunctionEnum.Val:
                     {
@@ -2236,9 +2236,9 @@ namespace DhEval
                         if (Resultaat.Resultaat)
                         {
 
-                            if ((wt == LorsaLin.eItemWaardeType.Onbekend) || (wt == LorsaLin.eItemWaardeType.String))
+                            if ((wt == LorsaLin.eItemWaardeType.DhOnbepaald) || (wt == LorsaLin.eItemWaardeType.DhString))
                             {
-                                return LorsaLin.eItemWaardeType.Decimaal;
+                                return LorsaLin.eItemWaardeType.DhDouble;
                             }
                             else
                             {
@@ -2265,7 +2265,7 @@ namespace DhEval
                             if (Resultaat.Resultaat)
                             {
 
-                                if ((wt != LorsaLin.eItemWaardeType.Logisch) && (wt != LorsaLin.eItemWaardeType.Onbekend))
+                                if ((wt != LorsaLin.eItemWaardeType.DhBool) && (wt != LorsaLin.eItemWaardeType.DhOnbepaald))
                                 {
                                     Resultaat.Resultaat = false;
                                     Resultaat.Melding = String.Format("Argument {0} van ALS is geen logische expressie", n + 1);
@@ -2288,7 +2288,7 @@ namespace DhEval
                         else
                         {
 
-                            return LorsaLin.eItemWaardeType.Onbekend;
+                            return LorsaLin.eItemWaardeType.DhOnbepaald;
                         }
 
                     }
@@ -2300,7 +2300,7 @@ namespace DhEval
             }
 
             // Reached only through a break, that is after a failed argument check.
-            return LorsaLin.eItemWaardeType.Onbekend;
+            return LorsaLin.eItemWaardeType.DhOnbepaald;
 
         }
 

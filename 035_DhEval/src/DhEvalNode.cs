@@ -35,7 +35,7 @@ namespace DhEval
         { 
             // Object means "type not known before execution"; the type checks accept it in place
             // of any type.
-            return eItemWaardeType.Object; 
+            return eItemWaardeType.DhOnbepaald; 
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace DhEval
                     case DhUnaryOperationEnum.Minus:
                         // Object passes because the operand type is only known at execution; the
                         // result type then stays Object.
-                        if(Type == eItemWaardeType.Object || Type == eItemWaardeType.Int || Type == eItemWaardeType.Double)
+                        if(Type == eItemWaardeType.DhOnbepaald || Type == eItemWaardeType.DhInt || Type == eItemWaardeType.DhDouble)
                         {
                             return Type;
                         }
@@ -127,9 +127,9 @@ namespace DhEval
                         break;
 
                     case DhUnaryOperationEnum.Not:
-                        if(Type == eItemWaardeType.Object || Type == eItemWaardeType.Boolean)
+                        if(Type == eItemWaardeType.DhOnbepaald || Type == eItemWaardeType.DhBool)
                         {
-                            return eItemWaardeType.Boolean;
+                            return eItemWaardeType.DhBool;
                         }
                         else
                         {

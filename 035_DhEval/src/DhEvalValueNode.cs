@@ -74,7 +74,7 @@ namespace DhEval
             eItemWaardeType Type = DhWaarde.WaardeToType(mValue);
             // Quotes are added again so a string constant can be parsed back; an embedded '"' is
             // not escaped.
-            if(Type == eItemWaardeType.String)
+            if(Type == eItemWaardeType.DhString)
             {
                 return "\"" + DhWaarde.WaardeToString(Type, mValue) + "\"";
             }

@@ -109,7 +109,7 @@ namespace DhEval
             int ExpressieLengte = Expressie.Length;
             // Start of the word or number currently being read, or -1 when no token is pending.
             int VorigeIndex = -1;
-            eItemWaardeType VorigWaardeType = eItemWaardeType.Object;
+            eItemWaardeType VorigWaardeType = eItemWaardeType.DhOnbepaald;
             DhEvalNode HuidigeNode = null;
             
             while(HuidigeIndex < ExpressieLengte)
@@ -197,9 +197,9 @@ namespace DhEval
                         if(VorigeIndex == -1)
                         {
                             VorigeIndex = HuidigeIndex;
-                            VorigWaardeType = eItemWaardeType.String;
+                            VorigWaardeType = eItemWaardeType.DhString;
                         }
-                        else if (VorigWaardeType != eItemWaardeType.String)
+                        else if (VorigWaardeType != eItemWaardeType.DhString)
                         {
                             mResultaat.Resultaat = false;
                             mResultaat.Melding = "Illegaal token";
@@ -214,7 +214,7 @@ namespace DhEval
                         if(VorigeIndex == -1)
                         {
                             VorigeIndex = HuidigeIndex;
-                            VorigWaardeType = eItemWaardeType.Int;
+                            VorigWaardeType = eItemWaardeType.DhInt;
                         }
                         HuidigeIndex++;
                     }
@@ -231,13 +231,13 @@ namespace DhEval
                         }
                         // A point inside a word such as "a.b" is rejected; only an Int token can
                         // become a Double.
-                        if(VorigWaardeType != eItemWaardeType.Int)
+                        if(VorigWaardeType != eItemWaardeType.DhInt)
                         {
                             mResultaat.Resultaat = false;
                             mResultaat.Melding = "Illegaal token";
                             return null;
                         }
-                        VorigWaardeType = eItemWaardeType.Double;
+                        VorigWaardeType = eItemWaardeType.DhDouble;
                         HuidigeIndex++;
                     }
                     else if(mOperatieKars.IndexOf(HuidigKar) >=0)
@@ -552,7 +552,7 @@ namespace DhEval
         /// </summary>
         private DhEvalNode ParseToken(string Token, eItemWaardeType TokenType, DhEvalNode HuidigeNode)
         {
-            if(TokenType == eItemWaardeType.Int || TokenType == eItemWaardeType.Double)
+            if(TokenType == eItemWaardeType.DhInt || TokenType == eItemWaardeType.DhDouble)
             {
                 if(HuidigeNode != null)
                 {
@@ -676,7 +676,7 @@ namespace DhEval
                 // Any word that is not a keyword becomes a function when DhEvalFunctionNode
                 // recognises it, otherwise a variable, which is registered for Variabelen.
                 DhEvalFunctionNode FunctieNode = new DhEvalFunctionNode(TokenHoofdLetter);
-                if(FunctieNode.Functie != eFunctionEnum.Onbekend)
+                if(FunctieNode.Functie != DhFunctionEnum.None)
                 {
                     return FunctieNode;
                 }

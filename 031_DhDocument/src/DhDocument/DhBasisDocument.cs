@@ -36,7 +36,7 @@ namespace DhDocument
             mOpmerkingen = "";
             // The content lives in the DhDocumentBeheer cache keyed by file name. With an empty
             // name there is normally nothing to reset, so this setter does nothing.
-            WijzigStatus = eWijzigStatus.Leeg;
+            WijzigStatus = eWijzigStatus.DhOnbepaald;
             mWachter = null;
         }
 
@@ -67,7 +67,7 @@ namespace DhDocument
                 // cached content the status is Leeg.
                 Inhoud_ = DhDocumentBeheer.GeefInhoud( mBestandsNaam );
                 if (Inhoud_ == null)
-                    return eWijzigStatus.Leeg;
+                    return eWijzigStatus.DhOnbepaald;
                 else
                     return Inhoud_.WijzigStatus;
             }
@@ -417,7 +417,7 @@ namespace DhDocument
 			HervatWachter();
 
             // After saving, the cached content is marked unchanged.
-            WijzigStatus = eWijzigStatus.Leeg;
+            WijzigStatus = eWijzigStatus.DhOnbepaald;
             return Res;
         }
 
@@ -482,7 +482,7 @@ namespace DhDocument
            
                 DhBestandsSysteem.LeesXmlDocument( this, Pad );
                 // Freshly loaded content counts as unchanged.
-                WijzigStatus = eWijzigStatus.Leeg;
+                WijzigStatus = eWijzigStatus.DhOnbepaald;
             }
             return Res;
         }
@@ -566,7 +566,7 @@ namespace DhDocument
 
             // An empty file is written straight away to claim the name, so the next call finds it
             // taken.
-            DhBestandsSysteem.SchrijfBinair( null, Bestand );
+            DhBestandsSysteem.SchrijfBinair( (DhBasisObject)null, Bestand );
             // Goes through the setter so the name is stored relative and the cache is updated.
             BestandsNaam = Bestand;
         }
@@ -615,20 +615,20 @@ namespace DhDocument
             string Filter = "";
             switch( WaardeType )
             {
-                case eItemWaardeType.VrijUitwerkStyle:
+                case eItemWaardeType.DhAfbeeldStijl:
                     Filter = "Afbeeldstijlbestanden (*.dha; *.dhg; *.xml)|*.dha; *.dhg; *.xml";
                     break;
-                case eItemWaardeType.Bestek:
+                case eItemWaardeType.DhBestek:
                     Filter = "XML Bestek (*.xml)|*.xml";
                     break;
-                case eItemWaardeType.GeoData:
+                case eItemWaardeType.DhGeometrie:
                     Filter = "Geometriebestanden (*.dhg; *.xml; *.dwg)|*.dhg; *.xml; *.dwg";
                     break;
-                case eItemWaardeType.AfbeeldWaardeDocument:
+                case eItemWaardeType.DhAfbeeldingen:
                     string afbeeldingsExtensies = "*.jpg; *.jpeg; *.jpe; *.png; *.bmp; *.gif";
                     Filter = "Afbeeldingsbestanden (" + afbeeldingsExtensies + ")|" + afbeeldingsExtensies;
                     break;
-                case eItemWaardeType.RedactieAlleTeksten:
+                case eItemWaardeType.DhTekstBestanden:
                     Filter = "Alle ondersteunde bestanden(*.rtf; *.txt; *.asc; *.utxt; *.htm; *.html; *.xml; *.svg)|*.rtf; *.txt; *.asc; *.utxt; *.htm; *.html; *.xml; *.svg|"
                            + "Alle tekstbestanden(*.rtf; *.txt; *.asc; *.utxt)|*.rtf; *.txt; *.asc; *.utxt|"
                            + "Rich text bestanden (*.rtf)|*.rtf|"
@@ -641,7 +641,7 @@ namespace DhDocument
                            + "Svg bestanden (*.svg)|*.svg|"
                            + "Alle bestanden (*.*)|*.*";
                     break;
-                case eItemWaardeType.ActieExtern:
+                case eItemWaardeType.DhBestanden:
                     Filter = "Alle bestanden (*.*)|*.*";
                     break;
             }

@@ -32,26 +32,26 @@ namespace DhDocument {
     /// the enum value, and each mode check walks this list in this order. A cluster for a type that
     /// is not in this list is never inspected.
     /// </summary>
-    private static readonly PadType[] cErkendeStoragePadTypen = new PadType[] { PadType.ProjectDBS,
-                                                                                PadType.DBS,
-                                                                                PadType.DBStoPS,
-                                                                                PadType.ProjectStrat,
-                                                                                PadType.ProjectAnySlide,
-                                                                                PadType.ProjectGeohInfo,
-                                                                                PadType.OSPShapeExportBron,
-                                                                                PadType.ProjectOSPShapeImport,
-                                                                                PadType.StageParams,
-                                                                                PadType.ProjectOGShapeImport,
-                                                                                PadType.ProjectStratLayout,
-                                                                                PadType.ProjectGeoHydroModel,
-                                                                                PadType.ProjectDGeoFlow3D };
+    private static readonly PadType[] cErkendeStoragePadTypen = new PadType[] { PadType.Modellen,
+                                                                                PadType.Opstellingen,
+                                                                                PadType.Recepten,
+                                                                                PadType.CAD,
+                                                                                PadType.Texturen,
+                                                                                PadType.Bestekken,
+                                                                                PadType.Afbeeldstijlen,
+                                                                                PadType.Regelgeving,
+                                                                                PadType.Teksten,
+                                                                                PadType.CUF,
+                                                                                PadType.ProductPagina,
+                                                                                PadType.RFA,
+                                                                                PadType.ProductIcon };
     
     /// <summary>
     /// Map types must always be plain folders, in every mode. A storage cluster for one of these
     /// types makes any check fail.
     /// </summary>
-    private static readonly PadType[] cErkendeMapPadTypen = new PadType[] { PadType.Param,
-                                                                            PadType.PreRap };
+    private static readonly PadType[] cErkendeMapPadTypen = new PadType[] { PadType.Database,
+                                                                            PadType.Gebruikers };
     
     /// <summary>
     /// Geeft een array met alle <see cref="DhBasis.DhConfiguratie.PadType" />-erkend als storage-cluster.
@@ -188,10 +188,10 @@ namespace DhDocument {
     /// </returns>
     private static bool IsDatasetVoltallig(NivoType Nivo, List<Rapport> Rapportage) {
       // Ga na of het aangegeven nivo is voldaan.
-      if (Nivo == NivoType.NivoOnbekend) throw new DhException("Ongeldig niveau aangeleverd.");
+      if (Nivo == NivoType.Onbepaald) throw new DhException("Ongeldig niveau aangeleverd.");
       // A project level with no active project (null, empty or whitespace) fails before any data
       // path is resolved.
-      if (Nivo == NivoType.NivoProject && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
+      if (Nivo == NivoType.Project && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
         // Er is geen project, wat dus zeker geen voldoende dataset is.
         Rapportage?.Add(new Rapport("Er is geen project actief."));
         return false;
@@ -211,7 +211,7 @@ namespace DhDocument {
         // Only the general level may hold a type as a storage cluster. On other levels every
         // storage type must be a folder, and this rule is reported before the either-or rule
         // below.
-        if (!BestaatAlsMap && (Nivo != NivoType.NivoAlgemeen)) {
+        if (!BestaatAlsMap && (Nivo != NivoType.DigiHuis)) {
           Rapportage?.Add(new Rapport(PadType, lNivoPad, String.Format("In een dataset van niveau {0} mogen geen storage-bestanden gebruikt worden.", Nivo)));
           return false;
         }
@@ -261,8 +261,8 @@ namespace DhDocument {
       
       // Toets de storage's tot en met het aangegeven nivo.
       foreach (PadType lStoragePad in cErkendeStoragePadTypen) {
-        // The folder name is the enum name itself, e.g. PadType.ProjectDBS maps to
-        // "<DataMap>\ProjectDBS".
+        // The folder name is the enum name itself, e.g. PadType.Modellen maps to
+        // "<DataMap>\Modellen".
         bool lAanwezigAlsMap = Directory.Exists(Path.Combine(DataMap, lStoragePad.ToString()));
         bool lIsVervuild;
         bool lAanwezigAlsStorage = DhStorageCluster.IsAanwezig(DataMap, lStoragePad, out lIsVervuild);
@@ -327,9 +327,9 @@ namespace DhDocument {
     /// </returns>
     public static bool IsDatasetReadOnly(NivoType Nivo) {
       // Ga na of het aangegeven nivo is voldaan.
-      if (Nivo == NivoType.NivoOnbekend) throw new DhException("Ongeldig niveau aangeleverd.");
+      if (Nivo == NivoType.Onbepaald) throw new DhException("Ongeldig niveau aangeleverd.");
       // Same guard as the out overload, but with no report; the result is just false.
-      if (Nivo == NivoType.NivoProject && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
+      if (Nivo == NivoType.Project && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
         // Er is geen project, wat dus zeker geen voldoende dataset is.
         return false;
       }
@@ -365,11 +365,11 @@ namespace DhDocument {
     /// </returns>
     public static bool IsDatasetReadOnly(NivoType Nivo, out Rapport[] Rapportage) {
       // Ga na of het aangegeven nivo is voldaan.
-      if (Nivo == NivoType.NivoOnbekend) throw new DhException("Ongeldig niveau aangeleverd.");
+      if (Nivo == NivoType.Onbepaald) throw new DhException("Ongeldig niveau aangeleverd.");
       // Unlike the plain overload, this one fills a report even for the missing-project case, so
       // the out value is never null when it returns false for that reason.
       var lRapportage = new List<Rapport>();
-      if (Nivo == NivoType.NivoProject && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
+      if (Nivo == NivoType.Project && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
         // Er is geen project, wat dus zeker geen voldoende dataset is.
         lRapportage.Add(new Rapport("Er is geen project actief."));
         // This early exit hands back a one-element array instead of going through the Count check
@@ -506,9 +506,9 @@ namespace DhDocument {
     /// </returns>
     public static bool IsDatasetReadWrite(NivoType Nivo) {
       // Ga na of het aangegeven nivo is voldaan.
-      if (Nivo == NivoType.NivoOnbekend) throw new DhException("Ongeldig niveau aangeleverd.");
+      if (Nivo == NivoType.Onbepaald) throw new DhException("Ongeldig niveau aangeleverd.");
       // No report is produced here; a missing project simply gives false.
-      if (Nivo == NivoType.NivoProject && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
+      if (Nivo == NivoType.Project && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
         // Er is geen project, wat dus zeker geen voldoende dataset is.
         return false;
       }
@@ -543,10 +543,10 @@ namespace DhDocument {
     /// </returns>
     public static bool IsDatasetReadWrite(NivoType Nivo, out Rapport[] Rapportage) {
       // Ga na of het aangegeven nivo is voldaan.
-      if (Nivo == NivoType.NivoOnbekend) throw new DhException("Ongeldig niveau aangeleverd.");
+      if (Nivo == NivoType.Onbepaald) throw new DhException("Ongeldig niveau aangeleverd.");
       // The report for a missing project is built here, which mirrors the read-only out overload.
       var lRapportage = new List<Rapport>();
-      if (Nivo == NivoType.NivoProject && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
+      if (Nivo == NivoType.Project && String.IsNullOrWhiteSpace(DhConfiguratie.HuidigProject)) {
         // Er is geen project, wat dus zeker geen voldoende dataset is.
         lRapportage.Add(new Rapport("Er is geen project actief."));
         Rapportage = lRapportage.ToArray();
@@ -685,7 +685,7 @@ namespace DhDocument {
           // the path type or "<geen>", and {2} is the path or an empty string.
           string lRegel = string.Format(Format,
                                         item.Beschrijving,
-                                        item.PadType == PadType.Undefined ? "<geen>" : item.PadType.ToString(),
+                                        item.PadType == PadType.Basis ? "<geen>" : item.PadType.ToString(),
                                         item.Pad == null ? string.Empty : item.Pad);
           sb.Append(lRegel);
         }
@@ -702,7 +702,7 @@ namespace DhDocument {
 
       /// <summary>
       /// Voor zover bekend (en van toepassing) het desbetreffende <see cref="DhConfiguratie.PadType" />;
-      /// anderszins <c>PadType.Undefined</c>.
+      /// anderszins <c>PadType.Basis</c>.
       /// </summary>
       private readonly PadType mPadType;
       /// <summary>
@@ -746,7 +746,7 @@ namespace DhDocument {
 
       /// <summary>
       /// The path type is left at its default value. It is shown as "&lt;geen&gt;" only if that
-      /// default equals PadType.Undefined.
+      /// default equals PadType.Basis.
       /// </summary>
       internal Rapport(string Pad, string Beschrijving) {
         mPad = Pad;
@@ -767,7 +767,7 @@ namespace DhDocument {
         string lDisplay = mBeschrijving;
         // Path type and path are appended only when known, e.g. "Tekst  Padtype: DBS.  Pad:
         // \"C:\\x\"."
-        if (mPadType != PadType.Undefined) { lDisplay += string.Format("  Padtype: {0}.", mPadType); }
+        if (mPadType != PadType.Basis) { lDisplay += string.Format("  Padtype: {0}.", mPadType); }
         if (mPad != null) { lDisplay += "  Pad: \"" + mPad + "\"."; }
         return lDisplay;
       }

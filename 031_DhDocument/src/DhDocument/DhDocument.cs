@@ -53,7 +53,7 @@ namespace DhDocument
     {
       // Both names must already be absolute paths. Use GeefVolledigPad to resolve relative names
       // first.
-      LorsaLin.DhBestandsSysteem.KopieerBestand( VolledigeBronNaam, VolledigeDoelNaam, Overschrijven );
+      DhBestandsSysteem.KopieerBestand( VolledigeBronNaam, VolledigeDoelNaam, Overschrijven );
     }
 
     //---------------------------------------------------------------------------------------------
@@ -63,7 +63,7 @@ namespace DhDocument
     {
       // The search across the digital house, office and project folders is done by
       // DhBestandsSysteem. DhRfaDocument.Lezen treats an empty result as not found.
-      return LorsaLin.DhBestandsSysteem.GeefVolledigPad( RelatiefPad );
+      return DhBestandsSysteem.GeefVolledigPad( RelatiefPad );
     }
   }
 }

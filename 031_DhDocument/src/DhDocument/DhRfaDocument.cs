@@ -125,7 +125,7 @@ namespace DhDocument
           DhBestandsSysteem.LeesBinair( this, VolledigPad );
           // The status is reset only after a successful disk read, so freshly loaded data is not
           // seen as changed.
-          WijzigStatus = eWijzigStatus.Onveranderd;
+          WijzigStatus = eWijzigStatus.DhOnbepaald;
         }
 
         return Res;

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Xml;
 
-namespace RenveVan
+namespace DhDocument
 {
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("1F91DE16-C4B5-41B1-92F9-16671052065B")]
@@ -727,7 +727,7 @@ namespace RenveVan
                 }
             }
 
-            var solsarenpad = DhConfiguratie.GeefSolsaRenPad().ToLower();
+            var solsarenpad = DhConfiguratie.GeefDigiHuisPad().ToLower();
             if (!string.IsNullOrEmpty(solsarenpad))
             {
                 if (pad.IndexOf(solsarenpad + Path.DirectorySeparatorChar) == 0)
@@ -802,7 +802,7 @@ namespace RenveVan
                 }
             }
 
-            var solsarenpad = DhConfiguratie.GeefSolsaRenPad();
+            var solsarenpad = DhConfiguratie.GeefDigiHuisPad();
             if (mBeschouwNivoSolsaRen && !string.IsNullOrEmpty(solsarenpad) && (pad = Path.Combine(solsarenpad, RelatiefPad)).Length > 0)
             {
                 if (isDir)
@@ -855,7 +855,7 @@ namespace RenveVan
             {
                 foreach (DhConfiguratie.NivoType nivo in Nivos)
                 {
-                    if (nivo == DhConfiguratie.NivoType.SolsaRen) mBeschouwNivoSolsaRen = true;
+                    if (nivo == DhConfiguratie.NivoType.DigiHuis) mBeschouwNivoSolsaRen = true;
                     else if (nivo == DhConfiguratie.NivoType.Buro) mBeschouwNivoBuro = true;
                     else if (nivo == DhConfiguratie.NivoType.Project) mBeschouwNivoProject = true;
                 }
@@ -866,7 +866,7 @@ namespace RenveVan
         {
             List<DhConfiguratie.NivoType> tNivos = new List<DhConfiguratie.NivoType>();
 
-            if (mBeschouwNivoSolsaRen) tNivos.Add(DhConfiguratie.NivoType.SolsaRen);
+            if (mBeschouwNivoSolsaRen) tNivos.Add(DhConfiguratie.NivoType.DigiHuis);
             if (mBeschouwNivoBuro) tNivos.Add(DhConfiguratie.NivoType.Buro);
             if (mBeschouwNivoProject) tNivos.Add(DhConfiguratie.NivoType.Project);
 
@@ -875,7 +875,7 @@ namespace RenveVan
 
         public static bool IsNivoBeschouwd(DhConfiguratie.NivoType Nivo)
         {
-            if (Nivo == DhConfiguratie.NivoType.SolsaRen)
+            if (Nivo == DhConfiguratie.NivoType.DigiHuis)
             {
                 return mBeschouwNivoSolsaRen;
             }
@@ -1048,7 +1048,7 @@ namespace RenveVan
             mStorageGrondslagen = new();
             mStorageClusters = new();
 
-            var tNivo = DhConfiguratie.NivoType.SolsaRen;
+            var tNivo = DhConfiguratie.NivoType.DigiHuis;
             mStorageLocatie = DhConfiguratie.GeefDataPad(tNivo);
 
             var tPadTypes = DhDatasetBeheer.GeefErkendeStoragePadTypen();
