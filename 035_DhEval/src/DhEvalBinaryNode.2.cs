@@ -12,6 +12,9 @@ namespace DhEval
         DhBinaryOperationEnum mOperatie;
         DhEvalNode mNodeLeft;
         DhEvalNode mNodeRight;
+        /// <summary>Vertalingen van de woord-operatoren, zoals DhEvaluatie ze herkent</summary>
+        public static readonly string BinaryOperandAnd = "AND", BinaryOperandOr = "OR", BinaryOperandXor = "XOR", BinaryOperandIn = "IN",
+            BinaryOperandHas = "HAS", BinaryOperandHasNot = "HASNOT", BinaryOperandStart = "START", BinaryOperandEnd = "END";
 
         // Constructor
         public DhEvalBinaryNode ()
@@ -572,9 +575,9 @@ namespace DhEval
                     case DhBinaryOperationEnum.Xor :
                         // Each side may be boolean or still unknown; the result of a logical
                         // operator is always boolean.
-                        if  (((LeftType == eItemWaardeType.TypeBoolean) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeBoolean) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhBool) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhBool) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
                         else
                         {
@@ -586,9 +589,9 @@ namespace DhEval
                     case DhBinaryOperationEnum.ToThePower:
                         // DivideBy and ToThePower always give TypeDouble, since Execute computes
                         // them in double.
-                        if  (((LeftType == eItemWaardeType.TypeInteger) || (LeftType == eItemWaardeType.TypeDouble) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeInteger) || (RightType == eItemWaardeType.TypeDouble) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhInt) || (LeftType == eItemWaardeType.DhDouble) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhInt) || (RightType == eItemWaardeType.DhDouble) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeDouble;
+                            return eItemWaardeType.DhDouble;
                         }
                         else
                         {
@@ -601,9 +604,9 @@ namespace DhEval
                     case DhBinaryOperationEnum.HasNot:
                     case DhBinaryOperationEnum.Start:
                     case DhBinaryOperationEnum.End:
-                        if  (((LeftType == eItemWaardeType.TypeText) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeText) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhString) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhString) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
                         else
                         {
@@ -616,17 +619,17 @@ namespace DhEval
                         // The three checks are tried in order: both text, both boolean, both
                         // numeric; an unknown side fits each of them, so one unknown operand is
                         // accepted with any known type.
-                        if  (((LeftType == eItemWaardeType.TypeText) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeText) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhString) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhString) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
-                        if  (((LeftType == eItemWaardeType.TypeBoolean) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeBoolean) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhBool) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhBool) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
-                        if  (((LeftType == eItemWaardeType.TypeInteger) || (LeftType == eItemWaardeType.TypeDouble) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeInteger) || (RightType == eItemWaardeType.TypeDouble) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhInt) || (LeftType == eItemWaardeType.DhDouble) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhInt) || (RightType == eItemWaardeType.DhDouble) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
                         else
                         {
@@ -638,13 +641,13 @@ namespace DhEval
                     case DhBinaryOperationEnum.Less:
                     case DhBinaryOperationEnum.GreaterEqual:
                     case DhBinaryOperationEnum.LessEqual:
-                        if  (((LeftType == eItemWaardeType.TypeText) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeText) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhString) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhString) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
-                        if  (((LeftType == eItemWaardeType.TypeInteger) || (LeftType == eItemWaardeType.TypeDouble) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeInteger) || (RightType == eItemWaardeType.TypeDouble) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhInt) || (LeftType == eItemWaardeType.DhDouble) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhInt) || (RightType == eItemWaardeType.DhDouble) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeBoolean;
+                            return eItemWaardeType.DhBool;
                         }
                         else
                         {
@@ -657,13 +660,13 @@ namespace DhEval
                         // Only two known integers give TypeInteger; once one side is unknown or
                         // double the result is reported as TypeDouble, even though Execute may
                         // still return an int.
-                        if  ((LeftType == eItemWaardeType.TypeInteger) && (RightType == eItemWaardeType.TypeInteger))
+                        if  ((LeftType == eItemWaardeType.DhInt) && (RightType == eItemWaardeType.DhInt))
                         {
-                            return eItemWaardeType.TypeInteger;
+                            return eItemWaardeType.DhInt;
                         }
-                        if  (((LeftType == eItemWaardeType.TypeInteger) || (LeftType == eItemWaardeType.TypeDouble) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeInteger) || (RightType == eItemWaardeType.TypeDouble) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhInt) || (LeftType == eItemWaardeType.DhDouble) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhInt) || (RightType == eItemWaardeType.DhDouble) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeDouble;
+                            return eItemWaardeType.DhDouble;
                         }
                         else
                         {
@@ -674,17 +677,17 @@ namespace DhEval
                     case DhBinaryOperationEnum.Plus :
                         // One text side is enough to make Plus a text concatenation, matching
                         // Execute; the other side is not checked at all.
-                        if  ((LeftType == eItemWaardeType.TypeText) || (RightType == eItemWaardeType.TypeText))
+                        if  ((LeftType == eItemWaardeType.DhString) || (RightType == eItemWaardeType.DhString))
                         {
-                            return eItemWaardeType.TypeText;
+                            return eItemWaardeType.DhString;
                         }
-                        if  ((LeftType == eItemWaardeType.TypeInteger) && (RightType == eItemWaardeType.TypeInteger))
+                        if  ((LeftType == eItemWaardeType.DhInt) && (RightType == eItemWaardeType.DhInt))
                         {
-                            return eItemWaardeType.TypeInteger;
+                            return eItemWaardeType.DhInt;
                         }
-                        if  (((LeftType == eItemWaardeType.TypeInteger) || (LeftType == eItemWaardeType.TypeDouble) || (LeftType == eItemWaardeType.TypeUnknown)) &&  ((RightType == eItemWaardeType.TypeInteger) || (RightType == eItemWaardeType.TypeDouble) || (RightType == eItemWaardeType.TypeUnknown)))
+                        if  (((LeftType == eItemWaardeType.DhInt) || (LeftType == eItemWaardeType.DhDouble) || (LeftType == eItemWaardeType.DhOnbepaald)) &&  ((RightType == eItemWaardeType.DhInt) || (RightType == eItemWaardeType.DhDouble) || (RightType == eItemWaardeType.DhOnbepaald)))
                         {
-                            return eItemWaardeType.TypeDouble;
+                            return eItemWaardeType.DhDouble;
                         }
                         else
                         {
@@ -699,7 +702,7 @@ namespace DhEval
             }
             // TypeUnknown is returned both after a type error here and when an operand check
             // already failed.
-            return eItemWaardeType.TypeUnknown;
+            return eItemWaardeType.DhOnbepaald;
         }
             
         /// <summary>

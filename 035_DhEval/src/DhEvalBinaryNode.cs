@@ -594,11 +594,11 @@ namespace DhEval
                     switch(mOperatie)
                     {                   
                         case DhBinaryOperationEnum.Less:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -606,11 +606,11 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.LessEqual:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -618,11 +618,11 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.Greater:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -630,11 +630,11 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.GreaterEqual:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -643,11 +643,11 @@ namespace DhEval
 
                         case DhBinaryOperationEnum.Equals:
                         case DhBinaryOperationEnum.NotEquals:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -657,9 +657,9 @@ namespace DhEval
                         case DhBinaryOperationEnum.Plus:
                         case DhBinaryOperationEnum.Minus:
                         case DhBinaryOperationEnum.Times:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
                                     // Relies on the enum order, so the wider of the two types
                                     // wins, e.g. Int with Double gives Double. Any change in the
@@ -673,14 +673,14 @@ namespace DhEval
 
                         case DhBinaryOperationEnum.ToThePower:
                         case DhBinaryOperationEnum.DivideBy:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhInt || TypeLinks == eItemWaardeType.DhDouble)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Int || TypeLinks == eItemWaardeType.Double)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhInt || TypeRechts == eItemWaardeType.DhDouble)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Int || TypeRechts == eItemWaardeType.Double)
                                 {
                                     // Always Double, in line with division in Execute. An Int
                                     // raised to an Int power is Double here, although Execute
                                     // takes it through DhWiskunde.Power.
-                                    return eItemWaardeType.DhDouble;
+                                    return eItemWaardeType.Double;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -690,11 +690,11 @@ namespace DhEval
                         case DhBinaryOperationEnum.And:
                         case DhBinaryOperationEnum.Or:
                         case DhBinaryOperationEnum.Xor:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhBool)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.Boolean)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhBool)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.Boolean)
                                 {
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;
@@ -706,12 +706,12 @@ namespace DhEval
                         case DhBinaryOperationEnum.HasNot:
                         case DhBinaryOperationEnum.Start:
                         case DhBinaryOperationEnum.End:
-                            if(TypeLinks == eItemWaardeType.DhOnbepaald || TypeLinks == eItemWaardeType.DhString)
+                            if(TypeLinks == eItemWaardeType.Object || TypeLinks == eItemWaardeType.String)
                             {
-                                if(TypeRechts == eItemWaardeType.DhOnbepaald || TypeRechts == eItemWaardeType.DhString)
+                                if(TypeRechts == eItemWaardeType.Object || TypeRechts == eItemWaardeType.String)
                                 {
                                     // Met het vinden of beginnen of eindigen van een tekst maakt het geen verschil welke tekstuele waarden bekend
-                                    return eItemWaardeType.DhBool;
+                                    return eItemWaardeType.Boolean;
                                 }
                             }
                             Resultaat.Resultaat = false;

@@ -5,6 +5,30 @@ using LorsaLin;
 
 namespace DhEval
 {
+	public enum DhBinaryOperationEnum
+	{
+		None,
+		Greater,
+		Less,
+		GreaterEqual,
+		LessEqual,
+		Equals,
+		NotEquals,
+		And,
+		Or,
+		Xor,
+		In,
+		Has,
+		HasNot,
+		Start,
+		End,
+		Plus,
+		Minus,
+		Times,
+		DivideBy,
+		ToThePower
+	}
+
 	public enum DhFunctionEnum
 	{
 		None,

@@ -179,8 +179,8 @@ namespace DhEval
         {
             get 
             { 
-                // NOT gets the lowest priority, so "NOT a AND b" parses as NOT (a AND b), while
-                // minus binds tighter than * and /.
+                // NOT binds tighter than AND/OR/XOR only, so "NOT a AND b" parses as (NOT a) AND b and
+                // "NOT a < b" as NOT (a < b), while minus binds tighter than * and ^.
                 if(mOperatie == DhUnaryOperationEnum.Not)
                 {
                     return 2;

@@ -898,8 +898,8 @@ namespace DhEval
 
             for(int GeheugenIndex = StartIndex; GeheugenIndex <= EindIndex; GeheugenIndex++)
             {
-                // Priorities: NOT 2, other binary operators 5, unary minus 8, * and / 10. So
-                // "1+2*3" splits at '+', giving 1+(2*3) = 7.
+                // Priorities: AND/OR/XOR 1, NOT 2, comparisons 3, text operators 4, + and - 5, * and / 6,
+                // ^ 7, unary minus 8. So "1+2*3" splits at '+', giving 1+(2*3) = 7.
                 if(GelijkwaardigeNodes[GeheugenIndex].Priority <= Prio)
                 {
                     Prio = GelijkwaardigeNodes[GeheugenIndex].Priority;

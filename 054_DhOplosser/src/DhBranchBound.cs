@@ -459,8 +459,8 @@ namespace DhOplosser
 
 
                     // Only types 0..I changed in this step, so only pairs involving them are
-                    // tested.
-                    int IndexVanUitsGeslotenOptieType = IsOplossingUitgezonderd(Oplossing, I);
+                    // tested; the first combination has not been tested at all, so all its pairs are.
+                    int IndexVanUitsGeslotenOptieType = IsOplossingUitgezonderd(Oplossing, mHuidigeOplossingsIndex == 0 ? mOptieTypes.Count - 1 : I);
                     if (IndexVanUitsGeslotenOptieType < 0)
                         return true; // Geen uitsluitingsproblemen: gereed
                     // Oplossing is uitgesloten. Stel Index in op laatste niet uitgezonderde oplossing

@@ -226,14 +226,12 @@ namespace DhDocument
                 }
             }
 
-            // Release the web lock only if this instance requested it in PakDeLock. Note that
-            // ReleaseLock receives the directory of the URL, while RequestLock received the URL
-            // itself.
+            // Release the web lock only if this instance requested it in PakDeLock.
             if (m_WebLockRequired)
             {
                 string webLockFileVolledigPad = m_WebLock.GetWebLockUrl(Path.GetDirectoryName(m_BestandsNaam));
 
-                if (m_WebLock.ReleaseLock(Path.GetDirectoryName(webLockFileVolledigPad)))
+                if (m_WebLock.ReleaseLock(webLockFileVolledigPad))
                 {
                     LogMelding("GEEFLOCKVRIJ", "Web Lock wordt vrijgegeven");
                 }

@@ -77,7 +77,7 @@ namespace DhDocument
 
     public void GeefBestandenRecursief(string RelatiefMappad, List<string> Bestanden)
     {
-      Bestanden.AddRange(Lees(Zip => Namen(Zip, RelatiefMappad).Where(N => !N.EndsWith("/")).Select(N => N.Replace('/', '\\')).ToList()));
+      Bestanden.AddRange(Lees(Zip => Namen(Zip, RelatiefMappad).Where(N => !N.EndsWith("/")).Select(N => N.Replace('/', Path.DirectorySeparatorChar)).ToList()));
     }
 
     public List<string> GeefDirectories(string RelatiefMappad)

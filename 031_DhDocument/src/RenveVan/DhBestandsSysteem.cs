@@ -933,6 +933,10 @@ namespace DhDocument
 
         public static void Opstarten()
         {
+            if (mStorageLocatie == null)
+            {
+                InitieerStorages();
+            }
         }
 
         /// <summary>
