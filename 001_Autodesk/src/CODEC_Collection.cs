@@ -7,7 +7,7 @@ using AmberCore.IsdCodecAPI.Core;
 /// Singleton registry of file codecs, seeded from codecs.xml in the application data folder when
 /// that file exists, otherwise empty.
 /// </summary>
-class CODEC_Collection :IDisposable
+partial class CODEC_Collection :IDisposable
 {
     CodecInfoCollection m_codecs;
 

@@ -6,7 +6,7 @@ using AmberCore.Igmap.Common;
 /// <summary>
 /// Singleton table of processes keyed by name; disposing it terminates each one.
 /// </summary>
-class ProcessList : IDisposable
+partial class ProcessList : IDisposable
 {
     SortedList<String, IProcess> m_processmap;
 

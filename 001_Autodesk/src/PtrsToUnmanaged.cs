@@ -31,11 +31,7 @@ struct GISData
 struct GridCreationParams
 {
 }
-[StructLayout(LayoutKind.Sequential, Size=4)]
-[NativeCppClass]
-struct HWND__
-{
-}
+// HWND__ and ICLRRuntimeHost are built once, from 122_SolFS/src/Module_1__std_crt_obj__C__.cs.
 [StructLayout(LayoutKind.Sequential, Size=16)]
 [NativeCppClass]
 struct AcPointCloudViewFrustum
@@ -50,14 +46,6 @@ struct CloseLayers
 [NativeCppClass]
 [UnsafeValueType]
 struct CloudPointDbl
-{
-}
-/// <summary>
-/// A size of 8 matches a single pointer in a 64-bit build.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size=8)]
-[NativeCppClass]
-struct ICLRRuntimeHost
 {
 }
 [StructLayout(LayoutKind.Sequential, Size=8)]
