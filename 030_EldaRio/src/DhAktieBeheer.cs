@@ -157,7 +157,7 @@ namespace EldaRio {
 		/// </summary>
 		public DhAktieInvoegen() {
 			mInTeVoegen = null;
-			mWaar = LorsaLin.InvoegMode.In;
+			mWaar = LorsaLin.InvoegMode.Onder;
 		}
 		
 		public LorsaLin.IDhBasisObject InTeVoegen {
@@ -381,8 +381,8 @@ namespace EldaRio {
 		private LorsaLin.IDhBasisObject mObjectWaar;
 
 		public DhAktiePlakken() {
-			mClipboardAktie = LorsaLin.eClipboardAktie.UitClipboard;
-			mWaar = LorsaLin.InvoegMode.In;
+			mClipboardAktie = LorsaLin.eClipboardAktie.DhKopieren;
+			mWaar = LorsaLin.InvoegMode.Onder;
 			mObjectWaar = null;
 		}
 		

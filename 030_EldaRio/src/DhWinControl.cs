@@ -323,7 +323,7 @@ namespace EldaRio
 			return (Versie > 2);
 		}
 
-		public void OnAktie(object sender, LorsaLin.DhAktieEventArgs Args)
+		public void OnAktie(object sender, DhAktieEventArgs Args)
 		{
 			// Without a dialog the control runs the action itself; with one the dialog decides, so
 			// the result comes from there.

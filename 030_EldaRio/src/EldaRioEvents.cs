@@ -1,6 +1,5 @@
 using LorsaLin;
 using System;
-using EldaRio.MagicLibrary;
 using System.Diagnostics.CodeAnalysis;
 
 

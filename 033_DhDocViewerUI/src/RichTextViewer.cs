@@ -148,6 +148,19 @@ namespace DhDocViewerUI
                 || Link.Scheme == Uri.UriSchemeMailto;
         }
 
+        /// <summary>
+        /// Toont het DhTekstbestandDocument uit het dialoog als het een van de ondersteunde
+        /// extensies heeft; anders wordt de tekst gewist.
+        /// </summary>
+        public override void Toon()
+        {
+            DhTekstbestandDocument Document = ObjectIn as DhTekstbestandDocument;
+            if (Document != null && cOndersteundeExtensies.Contains(Path.GetExtension(Document.BestandsNaam).ToLower()))
+                ToonTekst(Document.BestandsNaam);
+            else
+                WisTekst();
+        }
+
         private void ToonTekst(
             string Bestandsnaam)
         {

@@ -77,6 +77,19 @@ namespace DhDocViewerUI
         #endregion
 
         
+        /// <summary>
+        /// Toont het DhTekstbestandDocument uit het dialoog als het een van de ondersteunde
+        /// extensies heeft; anders wordt de pagina gewist.
+        /// </summary>
+        public override void Toon()
+        {
+            DhTekstbestandDocument Document = ObjectIn as DhTekstbestandDocument;
+            if (Document != null && cOndersteundeExtensies.Contains(System.IO.Path.GetExtension(Document.BestandsNaam).ToLower()))
+                ToonHtml(Document.BestandsNaam);
+            else
+                WisHtml();
+        }
+
         private void ToonHtml(
             string Bestandsnaam)
         {

@@ -52,10 +52,10 @@ namespace BelnoNor
 
 		private Panel pnInvoer;
 		private Label lVarNaam;
-		private Button btnVar;
-		private Button btnWaardeX;
-		private Button btnWaardeY;
-		private Button btnWaardeZ;
+		private System.Windows.Forms.Button btnVar;
+		private System.Windows.Forms.Button btnWaardeX;
+		private System.Windows.Forms.Button btnWaardeY;
+		private System.Windows.Forms.Button btnWaardeZ;
 		private RealBox rbWaardeX;
 		private RealBox rbWaardeY;
 		private RealBox rbWaardeZ;

@@ -40,10 +40,10 @@ namespace BelnoNor
 
         private Panel pnInvoer;
         private Label lVarNaam;
-        private Button btnVar;
-        private Button btnTekstX;
-        private Button btnTekstY;
-        private Button btnTekstZ;
+        private System.Windows.Forms.Button btnVar;
+        private System.Windows.Forms.Button btnTekstX;
+        private System.Windows.Forms.Button btnTekstY;
+        private System.Windows.Forms.Button btnTekstZ;
         private TextBox tbTekstZ;
         private TextBox tbTekstY;
         private TextBox tbTekstX;

@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Forms;
+using EldaRio;
+
+namespace DhApp
+{
+	/// <summary>
+	/// Start van het programma: het hoofdvenster met menu en EldaRio-dialoog, de standaardcommando's
+	/// en de onderwerpen met hun vensters.
+	/// </summary>
+	public static class Program
+	{
+		[STAThread]
+		public static void Main(string[] args)
+		{
+			Application.EnableVisualStyles();
+			// Zoals .NET het standaard doet: een fout in een handler wordt gemeld en het programma loopt door.
+			Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message, "Fout");
+			DhWinForm Hoofd = new DhWinForm();
+			Hoofd.Text = "Het Digitale onderhoudsprogramma";
+			DhHoofdMenu Menu = new DhHoofdMenu(Hoofd);
+			Hoofd.Dialoog.Attach(Hoofd, Menu);
+			// Na Attach, zodat de opstelling de maat van het venster kent.
+			Hoofd.Size = new System.Drawing.Size(900, 650);
+			Hoofd.MaakStandaardMenu();
+
+			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp() };
+			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
+			{
+				Onderwerp.Opstarten();
+				Onderwerp.InitialiseerDialoog(Hoofd);
+			}
+			Hoofd.Dialoog.ShowAllControls();
+			Application.Run(Hoofd);
+			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
+			{
+				Onderwerp.Afsluiten();
+			}
+		}
+	}
+}
