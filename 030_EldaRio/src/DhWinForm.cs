@@ -113,16 +113,17 @@ namespace EldaRio
 				Aktie.DoAktieFunctie = new DoAktieDelegate(this.OpenenUitvoeren);
 				Aktie.UndoAktieFunctie = new UndoAktieDelegate(this.OpenenTerugdraaien);
 			}
-			else if (Aktie is DhAktieOpnemen && Aktie.IsWijziging)
-			{
-				Aktie.DoAktieFunctie = new DoAktieDelegate(this.OpnameUitvoeren);
-				Aktie.UndoAktieFunctie = new UndoAktieDelegate(this.OpnameTerugdraaien);
-			}
 			Args.AktieResultaat = mDialoog.VoerAktieUit(Aktie);
 			if (!Args.AktieResultaat)
 				return;
 			if (Aktie is DhAktieOpenen)
 				OpenenUitvoeren(Aktie);
+			// Pas na het uitvoeren hebben de controls hun wijzigingen in de objecten gezet.
+			if (Aktie is DhAktieOpnemen && Aktie.IsWijziging)
+			{
+				Aktie.DoAktieFunctie = new DoAktieDelegate(this.OpnameUitvoeren);
+				Aktie.UndoAktieFunctie = new UndoAktieDelegate(this.OpnameTerugdraaien);
+			}
 			mDialoog.AktieBeheer.Add(Aktie);
 			mDialoog.VerwerkAktieVisueel(Aktie);
 			NotificeerAktie(Aktie);

@@ -95,6 +95,29 @@ namespace DhTests.EldaRio
         }
 
         [TestMethod]
+        public void OpnameMetWijzigingTerugdraaien()
+        {
+            using (DhWinForm Hoofd = MaakHoofd())
+            {
+                DhTekstbestandDocument A = Document("a.txt", "");
+                Open(Hoofd, A);
+                string Naam = A.BestandsNaam;
+                DhAktieOpnemen Opname = new DhAktieOpnemen();
+                Opname.VoorAktie = Hoofd.Dialoog.Context.ContextCopy();
+                Opname.NaAktie = Hoofd.Dialoog.Context;
+                Assert.IsTrue(Hoofd.VoerAktieUit(Opname));   // nothing changed: not recorded
+                Assert.AreEqual(1, Hoofd.Dialoog.AktieBeheer.AktieStack.Count);
+                A.BestandsNaam = "ander.txt";
+                Assert.IsTrue(Hoofd.VoerAktieUit(Opname));
+                Opname.NaAktie = Hoofd.Dialoog.Context.ContextCopy();
+                Hoofd.Dialoog.AktieBeheer.Undo();
+                Assert.AreEqual(Naam, A.BestandsNaam);
+                Hoofd.Dialoog.AktieBeheer.Redo();
+                Assert.AreEqual("ander.txt", A.BestandsNaam);
+            }
+        }
+
+        [TestMethod]
         public void AktieZonderFunctiesWordtNietOpgenomen()
         {
             DhAktieBeheer Beheer = new DhAktieBeheer();
