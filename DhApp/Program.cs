@@ -17,7 +17,7 @@ namespace DhApp
 			// Zoals .NET het standaard doet: een fout in een handler wordt gemeld en het programma loopt door.
 			Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message, "Fout");
 			DhWinForm Hoofd = new DhWinForm();
-			Hoofd.Text = "Het Digitale onderhoudsprogramma";
+			Hoofd.Text = "Dh";
 			DhHoofdMenu Menu = new DhHoofdMenu(Hoofd);
 			Hoofd.Dialoog.Attach(Hoofd, Menu);
 			// Na Attach, zodat de opstelling de maat van het venster kent.
