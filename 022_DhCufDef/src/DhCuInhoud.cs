@@ -157,7 +157,7 @@ namespace DhCufDef
 		}
 		public eItemWaardeType WaardeToType()
 		{
-			return eItemWaardeType.DhBasisObjectenLijst;
+			return eItemWaardeType.DhCuf;
 		}
 		public IDhWaarde WaardeCopy()
 		{
