@@ -115,7 +115,7 @@ namespace DhEval
                     case DhUnaryOperationEnum.Minus:
                         // Object passes because the operand type is only known at execution; the
                         // result type then stays Object.
-                        if(Type == eItemWaardeType.Object || Type == eItemWaardeType.Int || Type == eItemWaardeType.Double)
+                        if(Type == eItemWaardeType.DhOnbepaald || Type == eItemWaardeType.DhInt || Type == eItemWaardeType.DhDouble)
                         {
                             return Type;
                         }
@@ -127,9 +127,9 @@ namespace DhEval
                         break;
 
                     case DhUnaryOperationEnum.Not:
-                        if(Type == eItemWaardeType.Object || Type == eItemWaardeType.Boolean)
+                        if(Type == eItemWaardeType.DhOnbepaald || Type == eItemWaardeType.DhBool)
                         {
-                            return eItemWaardeType.Boolean;
+                            return eItemWaardeType.DhBool;
                         }
                         else
                         {
@@ -179,8 +179,8 @@ namespace DhEval
         {
             get 
             { 
-                // NOT gets the lowest priority, so "NOT a AND b" parses as NOT (a AND b), while
-                // minus binds tighter than * and /.
+                // NOT binds tighter than AND/OR/XOR only, so "NOT a AND b" parses as (NOT a) AND b and
+                // "NOT a < b" as NOT (a < b), while minus binds tighter than * and ^.
                 if(mOperatie == DhUnaryOperationEnum.Not)
                 {
                     return 2;
