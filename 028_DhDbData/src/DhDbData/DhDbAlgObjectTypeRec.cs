@@ -143,7 +143,7 @@ namespace MemoryDb
         }
     };
 
-    internal class DhDbKladblokVoorSorterenDoirsBinnenBo
+    internal partial class DhDbKladblokVoorSorterenDoirsBinnenBo
     {
         /// <summary>
         /// Marks a sub-object relation slot that has not been assigned an index yet.

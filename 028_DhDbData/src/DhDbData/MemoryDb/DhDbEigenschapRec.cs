@@ -215,8 +215,8 @@ namespace DhDbData.MemoryDb
                 Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Waarde], true);
                 Waarde = DhDbMemDbpManager.StringInterner.Intern(Waarde);
 
-                if ((ItRec.SpecItemEnum >= DhDbSpecialItem.IdhpHoogte) &&
-                    (ItRec.SpecItemEnum <= DhDbSpecialItem.FunctieSamenvoeg) &&
+                if ((ItRec.SpecItemEnum >= DhDbItemSet.EersteSpecialeBedrijfVlag) &&
+                    (ItRec.SpecItemEnum <= DhDbItemSet.LaatsteSpecialeBedrijfVlag) &&
                     (Waarde == "True"))
                     DhDbItemSet.ZetSpecialeBedrijfsVlag(ItRec.SpecItemEnum, AoRec, ItRec);
 

@@ -342,10 +342,10 @@ namespace DhDbData.MemoryDb
 				SpecialeItemsDHash.Add(DhDbKlasseEnum.Algemeen + d, DhDbSpecialeItemsEnum.RU_Merk);		// Ruimte-Merk
 				SpecialeItemsDHash.Add(DhDbKlasseEnum.Bedrijf + d, DhDbSpecialeItemsEnum.BD_Merk);		// Bedrijf-Merk
 				SpecialeItemsDHash.Add(DhDbKlasseEnum.GebIntDeel + d, DhDbSpecialeItemsEnum.OD_Merk);		// GebruiksInterieurDeel-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Materiaal + d, DhDbSpecialeItemsEnum.GM_Merk);		// Materiaal-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.ArchiefBouwfase + d, DhDbSpecialeItemsEnum.AF_Merk);		// ArchiefBouwfase-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.Materiaal + d, DhDbSpecialeItemsEnum.MAT_Merk);		// Materiaal-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.ArchiefBouwfase + d, DhDbSpecialeItemsEnum.AWS_Merk);		// ArchiefBouwfase-Merk
 				SpecialeItemsDHash.Add(DhDbKlasseEnum.Archief + d, DhDbSpecialeItemsEnum.AW_Merk);		// Specificatie-Archief-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.ArchiefBestek + d, DhDbSpecialeItemsEnum.AB_Merk);		// Specificatie-Bestek-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.ArchiefBestek + d, DhDbSpecialeItemsEnum.MTE_Merk);		// Specificatie-Bestek-Merk
 				SpecialeItemsDHash.Add(DhDbKlasseEnum.Bureau + d, DhDbSpecialeItemsEnum.BDG_Merk);		// Bureau-Merk
 
 				SpecialeItemsDHash.Add(n + "verkorte naam", DhDbSpecialeItemsEnum.BED_VerkorteNaam);
@@ -362,7 +362,7 @@ namespace DhDbData.MemoryDb
 				SpecialeItemsDHash.Add(DhDbKlasseEnum.RuimteVolume + e, DhDbSpecialeItemsEnum.SFN_NLSfBtabel1);	// Ruimtevolume-NL-SfB tabel 1
 				SpecialeItemsDHash.Add(
 					DhDbKlasseEnum.GebIntDeel.ToString() + "|" + NAAM_VAN_RAAMKRAAM_ITEM, 
-					DhDbSpecialeItemsEnum.RU_GeschiktVoorRaamKraam);
+					DhDbSpecialeItemsEnum.OD_GeschiktVoorRaamKraam);
 
 				//
 				// Aantal constanten verwijst naar aantal in DhDbSpecialeItemsEnum

@@ -59,14 +59,14 @@ namespace DhDbData.MemoryDb
             // These are comma-separated lists of the integer enum values, in the form "a,b", meant
             // to be placed into an integer list.
             ItemTypenDieEigenschappenKunnenHebben_IntLijst =
-                ((int)DorviNo.DhDbItemType.Deelobject    ).ToString () +
+                ((int)DhDbItemType.Deelobject    ).ToString () +
                 "," +
-                ((int)DorviNo.DhDbItemType.Eigenschap).ToString ();
+                ((int)DhDbItemType.Eigenschap).ToString ();
 
             ItemTypenDieOpbouwKunnenHebben_IntLijst =
-                ((int)DorviNo.DhDbItemType.Categorie)        .ToString () +
+                ((int)DhDbItemType.Opbouw)        .ToString () +
                 "," +
-                ((int)DorviNo.DhDbItemType.Itemgroep)        .ToString ();
+                ((int)DhDbItemType.VrijeRelatie)        .ToString ();
         }
 
         /// <summary>

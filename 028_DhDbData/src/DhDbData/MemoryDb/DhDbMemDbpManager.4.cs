@@ -397,7 +397,7 @@ namespace DhDbData.MemoryDb
             lock (DhDbDataManager.LOCK_OBJECT)
             {
                 string FileNaam;
-                if (BinFileType == BINFILE_FILETYPE_COMPLEET || BinFileType == BINFILE_HASH_FILETYPE_COMPLEET)
+                if (BinFileType == BINFILE_FILETYPE_COMPLEET || BinFileType == BINFILE_FILETYPE_OZEIGHASH)
                 {
                     FileNaam = BINFILE_NAAM_PREFIX + BinFileType + "(" + Versie + ")" + Postfix + "" + BINFILE_NAAM_EXTENSIE;
                 }
@@ -698,7 +698,7 @@ namespace DhDbData.MemoryDb
             // file.
             if (CheckHashFileBestaat)
             {
-                string hashFileNaam = BinFileNaam(BesteVersie, BestePostfix, BINFILE_HASH_FILETYPE_COMPLEET, null);
+                string hashFileNaam = BinFileNaam(BesteVersie, BestePostfix, BINFILE_FILETYPE_OZEIGHASH, null);
                 if (DhDbFiler.FileBestaat(DhDbFiler.PathCombine(Filedir, hashFileNaam)))
                 {
                     DhDbLog.LogTrace("MDBPMAN_BFBVEPBD_HFOUND", DhDbLogSeverity.Debug, "HashBinFile gevonden: [" + hashFileNaam + "]");

@@ -26,9 +26,9 @@ namespace DhDbData.MemoryDb
       DhDbLog.LogTrace(LOGPREFIX + "START", DhDbLogSeverity.KernZaakEvent, "Start genereren binaire verschil-file " + VersieOld + "->" + VersieNew + " (" + PostfixOld + "," + PostfixNew + "," + PostfixDelta + ")");
       this.OutputBinFileBoekhouding = new DhDbBinFileBoekhouding();
 
-      string OldBinFileNaam = BinFileNaam(VersieOld, PostfixOld, 'C');
+      string OldBinFileNaam = BinFileNaam(VersieOld, PostfixOld, 'C', null);
       string OldBinFilePadwNaam = DhDbFiler.PathCombine(FilePad, OldBinFileNaam);
-      string NewBinFileNaam = BinFileNaam(VersieNew, PostfixNew, 'C');
+      string NewBinFileNaam = BinFileNaam(VersieNew, PostfixNew, 'C', null);
       string NewBinFilePadwNaam = DhDbFiler.PathCombine(FilePad, NewBinFileNaam);
       // The delta name is built from both versions, so each old/new pair has its own delta file.
       // The apply side opens the same name.
@@ -227,7 +227,7 @@ namespace DhDbData.MemoryDb
         DhDbDBPartitie DBPartitie;
         // Niveau is passed by ref and may be changed by the resolution. The database is not opened
         // here, so the partition is expected to be available already.
-        DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, DoOpenDbIndienNodig: false, DBPartitie: out DBPartitie);
+        DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, WilSchrijven: false, DbPartitie: out DBPartitie);
         DBPartitie.MemDbpManager.BinVerwerkVerschilFileIntern(FilePad, VersieOld, VersieNew, PostfixOld, PostfixDelta, PostfixNew, MaakOnzoekbareEigenschapHashFile, AnalyseerHash);
       }
     }
@@ -245,7 +245,7 @@ namespace DhDbData.MemoryDb
       BinaryWriter NewBinFileWriter = null;
 
       DhDbLog.LogTrace(LOGPREFIX + "START", DhDbLogSeverity.KernZaakEvent, "Start verwerken binaire verschil-file " + VersieOld + "->" + VersieNew + " (" + PostfixOld + "," + PostfixDelta + "," + PostfixNew + ")");
-      BinFileCheckBinFileBestaat(FilePad, VersieOld, PostfixOld, 'C');
+      BinFileCheckBinFileBestaat(FilePad, VersieOld, PostfixOld, 'C', null);
       // Both inputs are checked up front, so a missing file fails before the new output is created
       // and truncated.
       BinFileCheckBinFileBestaat(FilePad, VersieNew, PostfixDelta, 'D', VersieOld);
@@ -256,9 +256,9 @@ namespace DhDbData.MemoryDb
 
       DateTime FaseDiskStart;
       TimeSpan FaseDiskTime;
-      string OldBinFileNaam = BinFileNaam(VersieOld, PostfixOld, 'C');
+      string OldBinFileNaam = BinFileNaam(VersieOld, PostfixOld, 'C', null);
       string OldBinFilePadwNaam = DhDbFiler.PathCombine(FilePad, OldBinFileNaam);
-      string NewBinFileNaam = BinFileNaam(VersieNew, PostfixNew, 'C');
+      string NewBinFileNaam = BinFileNaam(VersieNew, PostfixNew, 'C', null);
       string NewBinFilePadwNaam = DhDbFiler.PathCombine(FilePad, NewBinFileNaam);
       string DeltaBinFileNaam = BinFileNaam(VersieNew, PostfixDelta, 'X', VersieOld);
       string DeltaBinFilePadwNaam = DhDbFiler.PathCombine(FilePad, DeltaBinFileNaam);
@@ -424,7 +424,7 @@ namespace DhDbData.MemoryDb
       DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.UpdateCBinfile, null, FaseDiskStart, FaseDiskTime, NewBinFilePadwNaam, null, -1);
       //--- Stap::MetLezenCorrelereMaken ---
       if (MaakOnzoekbareEigenschapHashFile)
-        this.BinReadIntern(FilePad, VersieNew, PostfixNew, DoLoadOnlyEigenschapTabel: true, AnalyseerHash: AnalyseerHash, DoReSchrijfNaarFysiekeDbp: false);
+        this.BinReadIntern(FilePad, VersieNew, PostfixNew, GenereerOnzoekbareEigHash: true, AnalyseerHash: AnalyseerHash, InitMemDb: false);
       DhDbLog.LogTrace(LOGPREFIX + "END", DhDbLogSeverity.KernZaakEvent, "Klaar verwerken binaire verschil-file");
     }
 
@@ -448,7 +448,7 @@ namespace DhDbData.MemoryDb
       {
         DhDbLog.LogTrace("MDBPMAN_SMDBNFSDB_START", DhDbLogSeverity.KernZaakEvent, "SchrijfMemDbpNaarFysiekeDbp start");
         DhDbDBPartitie DBPartitie;
-        DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, DoOpenDbIndienNodig: false, DBPartitie: out DBPartitie);
+        DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, WilSchrijven: false, DbPartitie: out DBPartitie);
         DBPartitie.MemDbpManager.SchrijfMemDbpNaarFysiekeDbpIntern();
       }
     }
@@ -462,7 +462,7 @@ namespace DhDbData.MemoryDb
       DhDbLog.LogTrace(LOGPREFIX + "START", DhDbLogSeverity.KernZaakEvent, "Start schrijven MemoryDb naar fysieke databasepartitie");
 
       // May open the database connection before the bulk inserts.
-      this.DBPartitie.Database.DatabaseManager.CheckDatabaseConnectieStatus(DoOpenMdbAlsNodig: true);
+      this.DBPartitie.Database.DatabaseManager.CheckDatabaseConnectieStatus(MoetOpenZijn: true);
 
       try
       {
@@ -506,7 +506,7 @@ namespace DhDbData.MemoryDb
         try
         {
           DhDbDBPartitie DBPartitie;
-          DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, DoOpenDbIndienNodig: false, DBPartitie: out DBPartitie);
+          DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, WilSchrijven: false, DbPartitie: out DBPartitie);
           DBPartitie.MemDbpManager.DumpKoudeInfoIntern(FilePad);
         }
         catch (Exception E)
@@ -532,7 +532,7 @@ namespace DhDbData.MemoryDb
       lock (DhDbDataManager.LOCK_OBJECT)
       {
         DhDbDBPartitie DBPartitie;
-        DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, DoOpenDbIndienNodig: false, DBPartitie: out DBPartitie);
+        DhDbKluis2Manager.BepaalDbpUitDbpSpecEnNiveau(DbPartitieSpecId, ref Niveau, WilSchrijven: false, DbPartitie: out DBPartitie);
         DBPartitie.MemDbpManager.DumpInfoOverEigenschapItemsIntern_Temp(FilePad);
       }
     }

@@ -180,7 +180,7 @@ namespace DhDbData.MemoryDb
 
                         if (memDbpZoekSessieBot.MainZkEboRecList.Count != 0)
                         {
-                            DhDbBotRec botRec = memDbpZoekSessieBot.BotRec;
+                            DhDbKlasseRec botRec = memDbpZoekSessieBot.BotRec;
 
                             // A product BOT is selected only if it has contents and is not the
                             // company BOT, and it must also either carry a brand property, have
@@ -501,8 +501,8 @@ namespace DhDbData.MemoryDb
                     OnMarkeerEnWisVirginZkOirLijstREUSE(VirginZkOirLijstREUSE, false);
                     OnMarkeerEnWisVirginZkDnXFBoLijstREUSE(VirginZkDnXFBoLijstREUSE);
                     MemDbpManager.AantalMarkeringenInGebruikInAlgObjecten--;
-                    EboHandlingReuseKladblokRow[(int)DhDbEboHandlingKladblokId.ZkEboStulpBotReeksBoveleEbosZijn_FaseDN].Clear();
-                    EboHandlingReuseKladblokRow[(int)DhDbEboHandlingKladblokId.ZkEboStulpPropatieBedrijfLijstVullen].Clear();
+                    EboHandlingReuseKladblokRow[(int)DhDbEboKladblokIndex.EvalueerBoMbtGegevenOirBijVirginUpPropagatie].Clear();
+                    EboHandlingReuseKladblokRow[(int)DhDbEboKladblokIndex.MatchXfboOpEbo].Clear();
                 }
                 else
                 {
@@ -650,8 +650,8 @@ namespace DhDbData.MemoryDb
                     OnMarkeerEnWisVirginZkOirLijstREUSE(VirginZkOirLijstREUSE, false);
                     OnMarkeerEnWisVirginZkDnXFBoLijstREUSE(VirginZkDnXFBoLijstREUSE);
                     MemDbpManager.AantalMarkeringenInGebruikInAlgObjecten--;
-                    EboHandlingReuseKladblokRow[(int)DhDbEboHandlingKladblokId.ZkEboStulpBotReeksBoveleEbosZijn_FaseDN].Clear();
-                    EboHandlingReuseKladblokRow[(int)DhDbEboHandlingKladblokId.ZkEboStulpPropatieBedrijfLijstVullen].Clear();
+                    EboHandlingReuseKladblokRow[(int)DhDbEboKladblokIndex.EvalueerBoMbtGegevenOirBijVirginUpPropagatie].Clear();
+                    EboHandlingReuseKladblokRow[(int)DhDbEboKladblokIndex.MatchXfboOpEbo].Clear();
                 }
                 else
                 {

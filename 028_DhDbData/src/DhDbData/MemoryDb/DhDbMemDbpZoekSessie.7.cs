@@ -45,7 +45,7 @@ namespace DhDbData.MemoryDb
                   }
                   else
                   {
-                     LVoorlmark = DhDbZkEboRec.PROPAGATIE_MARK_UP_FROM_BUUR;
+                     LVoorlmark = DhDbZkEboRec.M_BOVENBUUR_VAN_DELETED_PROD_EBO;
                      LAchterlmark = 2048;
                   }
                }
@@ -120,7 +120,7 @@ namespace DhDbData.MemoryDb
                {
                   if (VerwijderBuurEboMarkeringen)
                   {
-                     LBotZkEboRec.OnMarkeer(DhDbZkEboRec.PROPAGATIE_BUURMARKERINGEN_VERWIJDEREN);
+                     LBotZkEboRec.OnMarkeer(DhDbZkEboRec.M_DELETED_BUUR);
                   }
 
                   if (LOpmarkWachten)
@@ -263,19 +263,19 @@ namespace DhDbData.MemoryDb
       {
          bool LDownModus = PropagatieModus == DhDbPropagatieModus.Down;
          bool LUpNaarBotBedModus = PropagatieModus == DhDbPropagatieModus.UpNaarBotBed;
-         ushort LZoekMark = LDownModus ? DhDbZkEboRec.EBO_WITH_VALID_BO_MARK : DhDbZkEboRec.EBO_WITH_VALID_BO_NA_DALEN_MARK;
+         ushort LZoekMark = LDownModus ? DhDbZkEboRec.M_DOWN_ACTIEF : DhDbZkEboRec.M_UP_ACTIEF;
          if ((ZkEboRec.Mark & LZoekMark) == 0)
          {
             // Nog niet in deze richting gepropageerd.
             ZkEboRec.Markeer(LZoekMark);
 
             // Nog ongemarkeerd: toevoegen aan worklist.
-            if ((ZkEboRec.Mark & DhDbZkEboRec.PROPAGATIE_MARK_NIET_VIRGIN) == 0)
+            if ((ZkEboRec.Mark & DhDbZkEboRec.M_IS_BRON) == 0)
             {
                // In the up modes, an ebo that already carries the down mark sits in the
                // family-down list instead of the candidate list. It must be taken out of the list
                // it is actually in.
-               if (LDownModus || (ZkEboRec.Mark&DhDbZkEboRec.EBO_WITH_VALID_BO_MARK)==0)
+               if (LDownModus || (ZkEboRec.Mark&DhDbZkEboRec.M_DOWN_ACTIEF)==0)
                {
                   ZkEboRec.VerwijderUitList(DhDbZkEboRec.ZkEboKandidaatListREUSE);
                }
@@ -426,7 +426,7 @@ namespace DhDbData.MemoryDb
          {
             DhDbAlgObjectRec LDo = DoList[LIndex];
             int LBotIndex;
-            if ((LDo.Mark & DhDbAlgObjectRec.CRITERIUM_EBO_DOS_VOOR_PROPAGATIE_INITEREN_MARK) != 0)
+            if ((LDo.Mark & DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT) != 0)
             {
                LBotIndex = LAantNlsfbBots;
             }
@@ -465,7 +465,7 @@ namespace DhDbData.MemoryDb
                LLusIndex++;
                DhDbAlgObjectRec LDo = DoList[LDoListIndex];
                int LBotIndex;
-               if ((LDo.Mark & DhDbAlgObjectRec.CRITERIUM_EBO_DOS_VOOR_PROPAGATIE_INITEREN_MARK) != 0)
+               if ((LDo.Mark & DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT) != 0)
                {
                   LBotIndex = LAantNlsfbBots;
                }
@@ -532,8 +532,8 @@ namespace DhDbData.MemoryDb
                   // only once. Such repeats are expected only for codes derived from a property
                   // range.
                   if ((LAlgObjectRec.Mark&
-                     (DhDbAlgObjectRec.CRITERIUM_NLSFB_DOS_VOOR_PROPAGATIE_INITEREN_MARK|
-                      DhDbAlgObjectRec.CRITERIUM_EBO_DOS_VOOR_PROPAGATIE_INITEREN_MARK))==0)
+                     (DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT|
+                      DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT))==0)
                   {
                      DhDbLog.LogAssert(LAlgObjectRec.AlgObjectType == DhDbAlgObjectType.Deelobject, "MEMDBZS_VDLVNLSFBA_NOTDO");
                      DhDbLog.LogAssert(LAlgObjectRec.NlsfbCodeOorsprong != DhDbNlsfbCodeOorsprong.Geen, "MEMDBZS_VDLVNLSFBA_NOTNLSFB");
@@ -545,7 +545,7 @@ namespace DhDbData.MemoryDb
                      {
                         case DhDbDeelobjectType.DhDbDtEig:
                         case DhDbDeelobjectType.DhDbDtEigOnt:
-                           LDoMark = DhDbAlgObjectRec.CRITERIUM_NLSFB_DOS_VOOR_PROPAGATIE_INITEREN_MARK;
+                           LDoMark = DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
                            // Only property DOs are counted. Element DOs receive the ebo mark,
                            // which later puts them in the extra bucket of
                            // GroepeerDosPerBotInDoList.
@@ -553,14 +553,14 @@ namespace DhDbData.MemoryDb
                            break;
                         case DhDbDeelobjectType.DhDbDtElm:
                         case DhDbDeelobjectType.DhDbDtElmEig:
-                           LDoMark = DhDbAlgObjectRec.CRITERIUM_EBO_DOS_VOOR_PROPAGATIE_INITEREN_MARK;
+                           LDoMark = DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
                            break;
                         default:
                            LDoMark = 0;
                            DhDbLog.LogAssert(false, "MEMDBZS_VDLVNLSFBA_DOTTP");
                            break;
                      }
-                     LAlgObjectRec.Markeer(LDoMark, DhDbAlgObjectRec.CRITERIUM_NLSFB_AND_EBO_DOS_VOOR_PROPAGATIE_INITEREN_MARK, DoList);
+                     LAlgObjectRec.Markeer(LDoMark, DhDbAlgObjectRec.MZ_XDO_IN_NLSFB_CRITERIUM_GEBRUIKT, DoList);
                   }
                   else
                   {
@@ -719,7 +719,7 @@ namespace DhDbData.MemoryDb
          DhDbZkEboRec LZkEboRec = PakOfMaakZkBoRec(BoRec, MemDbZoekSessieBot.BotRec.KlasseBasisRec.KlasseEnum).VoegToeEbo(LEboNr, false, out LNewlyCreated);
          // Added at the head of MainZkEboRecList, so newer ebos come first.
          MemDbZoekSessieBot.MainZkEboRecList.Add2Head(LZkEboRec);
-         LZkEboRec.Markeer(DhDbZkEboRec.PROPAGATIE_MARK_DOWN | DhDbZkEboRec.PROPAGATIE_MARK_UP);
+         LZkEboRec.Markeer(DhDbZkEboRec.M_DOWN_ACTIEF | DhDbZkEboRec.M_UP_ACTIEF);
          LZkEboRec.AfstandDown = 0;
          LZkEboRec.AfstandUp = 0;
       }
@@ -752,7 +752,7 @@ namespace DhDbData.MemoryDb
                   bool LVerwerken;
                   if (AlleenGemarkeerdeBots)
                   {
-                     LVerwerken = (LZoekSessieBot.Mark & DhDbMemDbpZoekSessieBot.OP_MARKEER_HANDLING_MARK) != 0;
+                     LVerwerken = (LZoekSessieBot.Mark & DhDbMemDbpZoekSessieBot.M_BOT_DOET_MEE) != 0;
                   }
                   else
                   {
@@ -834,7 +834,7 @@ namespace DhDbData.MemoryDb
             bool LVerwerken;
             if (AlleenGemarkeerdeBots)
             {
-               LVerwerken = (LZoekSessieBot.Mark & DhDbMemDbpZoekSessieBot.OP_MARKEER_HANDLING_MARK) != 0;
+               LVerwerken = (LZoekSessieBot.Mark & DhDbMemDbpZoekSessieBot.M_BOT_DOET_MEE) != 0;
             }
             else
             {
@@ -848,7 +848,7 @@ namespace DhDbData.MemoryDb
                   AlleenGemarkeerdeMerkEbos && LTeVerwerkenBotZitEbos2;
                // With merk filtering on, a bot that has a MerkEigItem is delivered only if it
                // carries MERKEBO_HANDLING_MARK. Other bots are delivered unconditionally.
-               if (!LVoldoetAanOpgelegdeDoAlleenOpmarkeringEisen || (LZoekSessieBot.Mark & DhDbMemDbpZoekSessieBot.MERKEBO_HANDLING_MARK) != 0)
+               if (!LVoldoetAanOpgelegdeDoAlleenOpmarkeringEisen || (LZoekSessieBot.Mark & DhDbMemDbpZoekSessieBot.M_PROD_BOT_HEEFT_MARKED_EBOS) != 0)
                   this.LeverBotZoekResultaatOp
                   (
                      LZoekSessieBot,
@@ -859,9 +859,9 @@ namespace DhDbData.MemoryDb
                   );
             }
          }
-         EboHandlingReuseKladblokRow[(int)DhDbEboHandlingKladblokEnum.EboRelaties].Clear();
+         EboHandlingReuseKladblokRow[(int)DhDbEboKladblokIndex.LeverZoekResultaatOp].Clear();
          
-         this.ZoekResultaatNetjesAfsluiten(LZoekResultaat);
+         ZoekResultaatNetjesAfsluiten(LZoekResultaat);
          string LOuderDoAantalStr;
          if (MetOuderDos)
          {

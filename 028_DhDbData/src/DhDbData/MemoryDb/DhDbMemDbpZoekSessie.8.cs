@@ -138,7 +138,7 @@ namespace DhDbData.MemoryDb
       DhDbLog.LogTrace("MEMDBZS_GFEIGINFOI_OPDRLOG", DhDbLogSeverity.NormalLoggingIsEnabled, "GeefEigInfo: " + TeLoggenStr + DbpStr);
 
       DhDbLog.LogAssert(MemDbZoekSessieBot.MainZkEboRecList.Count != 0, "MEMDBZS_GFEIGINFOI_LEEGINFO");
-      DhDbEboDoRec[] EboDoRecRow = EboHandlingReuseKladblokRow[3].EboDoRecRow;
+      DhDbAlgObjectRec[] EboDoRecRow = EboHandlingReuseKladblokRow[3].EboDoRecRow;
       DhDbKlasseRec BotKlaRec = MemDbpManager.KlasseSet.Verzameling[(int)BotKlasseEnum];
       DhDbLog.LogAssert(BotKlaRec.SoortDotVoorEigZoeken != null, "MEMDBZS_GFEIGINFOI_NOSODOT");
       int BotNaarSoDoIndex = BotKlaRec.SoortDotVoorEigZoeken.KlasseBasisRec.DotInBotItemIdVolgNr;
@@ -237,9 +237,9 @@ namespace DhDbData.MemoryDb
       AldeRenManagerRec AlleKandidatenDllManager = DhDbZkEboRec.ZkEboKandidaatListREUSE;
       AldeRenManagerRec AlleFamilieDownDllManager = DhDbZkEboRec.ZkEboFamilieDownListREUSE;
       AldeRenManagerRec AlleBronnenDllManager = DhDbZkEboRec.ZkEboPassieveBronListREUSE;
-      AlleKandidatenDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
-      AlleFamilieDownDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
-      AlleBronnenDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldIngevoegdZonderParent);
+      AlleKandidatenDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.GeslotenList);
+      AlleFamilieDownDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.GeslotenList);
+      AlleBronnenDllManager.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.OpenList | AldeRenListToestand.OpenListHeadPrevNull | AldeRenListToestand.OpenListHeadPrevElt | AldeRenListToestand.OpenListTailNextNull | AldeRenListToestand.OpenListTailNextElt | AldeRenListToestand.OpenListTailNextMan);
 
       // A list that is not declared in use must be empty; a declared list that is empty is simply
       // not walked.
@@ -285,9 +285,9 @@ namespace DhDbData.MemoryDb
         DhDbZkEboRec KandidaatBotOudZkEboRec = KandidaatZkEboRec;
         DhDbZkEboRec FamilieDownBotOudZkEboRec = FamilieDownZkEboRec;
         DhDbZkEboRec PassieveBronBotOudZkEboRec = PassieveBronZkEboRec;
-        MemDbZoekSessieBot.MainZkEboRecList.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
-        MemDbZoekSessieBot.BronZkEboRecList.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.WelGevuldIngevoegdZonderParent | AldeRenListToestand.EersteElementStaatOpParent);
-        MemDbZoekSessieBot.ZkBoRecList.TestListStructuur<DhDbZkBoRec>(AldeRenListToestand.WelGevuldNergensIngevoegd);
+        MemDbZoekSessieBot.MainZkEboRecList.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.GeslotenList);
+        MemDbZoekSessieBot.BronZkEboRecList.TestListStructuur<DhDbZkEboRec>(AldeRenListToestand.OpenList | AldeRenListToestand.OpenListHeadPrevNull | AldeRenListToestand.OpenListHeadPrevElt | AldeRenListToestand.OpenListTailNextNull | AldeRenListToestand.OpenListTailNextElt | AldeRenListToestand.OpenListTailNextMan | AldeRenListToestand.OpenListHeadPrevMan);
+        MemDbZoekSessieBot.ZkBoRecList.TestListStructuur<DhDbZkBoRec>(AldeRenListToestand.GeslotenList);
 
         int AantEboFase1 = 0, AantBoMetEbosFase1 = 0;
         int AantBroneboFase1 = MemDbZoekSessieBot.BronZkEboRecList.Count;

@@ -113,7 +113,7 @@ namespace DhDbData.MemoryDb
                             }
                         }
                     }
-                    if (HeeftGeenAancODirectAbstractBedrijfAlsOwner) DbEboNestingInfo.Markeer(DhDbEboNestingInfo.M_HEEFT_GEEN_OWNERSHIPS_RICHTING_BOVEN_DIRECT_VAN_AABED);
+                    if (HeeftGeenAancODirectAbstractBedrijfAlsOwner) DbEboNestingInfo.Markeer(DhDbEboNestingInfo.M_TOP_EBO);
 
                     HeeftGeenAfhODirectAbstractBedrijfAlsOwner = true;
                     for (int i = 0; i < MemDbZoekSessieBotEboRec.OnderFiatSet.Count; i++)
@@ -129,7 +129,7 @@ namespace DhDbData.MemoryDb
                             }
                         }
                     }
-                    if (HeeftGeenAfhODirectAbstractBedrijfAlsOwner) DbEboNestingInfo.Markeer(DhDbEboNestingInfo.M_HEEFT_GEEN_OWNERSHIPS_RICHTING_ONDER_DIRECT_VAN_AABED);
+                    if (HeeftGeenAfhODirectAbstractBedrijfAlsOwner) DbEboNestingInfo.Markeer(DhDbEboNestingInfo.M_BOTTOM_EBO);
 
                     EboNestingHash.Add(MemDbZoekSessieBotEboRec.Id, DbEboNestingInfo);
                 }
@@ -145,14 +145,14 @@ namespace DhDbData.MemoryDb
                 for (DhDbZkEboRec MemDbZoekSessieBotEboRec = MemDbZoekSessieBot.MainZkEboRecList.Next as DhDbZkEboRec; MemDbZoekSessieBotEboRec != null; MemDbZoekSessieBotEboRec = MemDbZoekSessieBotEboRec.Next as DhDbZkEboRec)
                 {
                     DhDbEboNestingInfo DbEboNestingInfo = EboNestingHash[MemDbZoekSessieBotEboRec.Id];
-                    byte Mark = (byte)(DbEboNestingInfo.Mark & DhDbEboNestingInfo.M_HEEFT_GEEN_OWNERSHIPS_RICHTING_BOVEN_OF_ONDER_DIRECT_VAN_AABED);
+                    byte Mark = (byte)(DbEboNestingInfo.Mark & DhDbEboNestingInfo.M_TOP_AND_BOTTOM_EBO);
                     switch (Mark)
                     {
                         // With neither neighbour direction present, the record is isolated and
                         // gets level 0 both ways. With both present (Mark 0), nothing is done
                         // here, and the level is left to the walks started from the ends of the
                         // chain.
-                        case DhDbEboNestingInfo.M_HEEFT_GEEN_OWNERSHIPS_RICHTING_BOVEN_OF_ONDER_DIRECT_VAN_AABED:
+                        case DhDbEboNestingInfo.M_TOP_AND_BOTTOM_EBO:
                             DbEboNestingInfo.DownNivo = 0;
                             DbEboNestingInfo.UpNivo = 0;
                             break;
@@ -162,7 +162,7 @@ namespace DhDbData.MemoryDb
                             // Records with nothing above start a downward walk and records with
                             // nothing below start an upward walk. Each chain is walked from its
                             // end.
-                            if ((Mark & DhDbEboNestingInfo.M_HEEFT_GEEN_OWNERSHIPS_RICHTING_BOVEN_DIRECT_VAN_AABED) != 0)
+                            if ((Mark & DhDbEboNestingInfo.M_TOP_EBO) != 0)
                             {
                                 MemDbZoekSessieBotEboRec.BepaalNestingInBotStapDown(0, ref DownBotStapMax, EboNestingHash);
                             }
@@ -214,7 +214,7 @@ namespace DhDbData.MemoryDb
             DhDbZkEboRec MemDbZoekSessieBotEboRec;
             for (MemDbZoekSessieBotEboRec = MemDbZoekSessieBot.MainZkEboRecList.Next as DhDbZkEboRec; MemDbZoekSessieBotEboRec != LastZkEboRec; MemDbZoekSessieBotEboRec = MemDbZoekSessieBotEboRec.Next as DhDbZkEboRec)
             {
-                MemDbZoekSessieBotEboRec.OnMarkeer(DhDbZkBbRecBase.M_BUFKUITCANDSTATICLISTS);
+                MemDbZoekSessieBotEboRec.OnMarkeer(DhDbZkEboRec.M_DOWN_OR_UP_ACTIEF_OR_IS_BRON);
                 if (ZoekSessie.AfstandenOpnieuwBepalenNaVirginPropagatie)
                 {
                     MemDbZoekSessieBotEboRec.AfstandDown = byte.MaxValue;
@@ -235,8 +235,8 @@ namespace DhDbData.MemoryDb
         {
             for (DhDbZkEboRec MemDbZoekSessieBotEboRec = MemDbZoekSessieBot.MainZkEboRecList.Next as DhDbZkEboRec; MemDbZoekSessieBotEboRec != null; MemDbZoekSessieBotEboRec = MemDbZoekSessieBotEboRec.Next as DhDbZkEboRec)
             {
-                MemDbZoekSessieBotEboRec.OnMarkeer(DhDbZkBbRecBase.M_BUFKUITCANDSTATICLISTS);
-                MemDbZoekSessieBotEboRec.Markeer(DhDbZkEboRec.M_BUFZETBACKBON);
+                MemDbZoekSessieBotEboRec.OnMarkeer(DhDbZkEboRec.M_DOWN_OR_UP_ACTIEF_OR_IS_BRON);
+                MemDbZoekSessieBotEboRec.Markeer(DhDbZkEboRec.M_IS_BRON);
                 if (ZoekSessie.AfstandenOpnieuwBepalenNaVirginPropagatie)
                 {
                     MemDbZoekSessieBotEboRec.AfstandDown = 0;
@@ -274,8 +274,8 @@ namespace DhDbData.MemoryDb
                     ++this.AantActieveBot;
                     for (MemDbZoekSessieBotEboRec = MemDbpZoekSessieBot.MainZkEboRecList.Next as DhDbZkEboRec; MemDbZoekSessieBotEboRec != null; MemDbZoekSessieBotEboRec = MemDbZoekSessieBotEboRec.Next as DhDbZkEboRec)
                     {
-                        MemDbZoekSessieBotEboRec.OnMarkeer(DhDbZkBbRecBase.M_BUFKUITCANDSTATICLISTS);
-                        MemDbZoekSessieBotEboRec.Markeer(DhDbZkEboRec.M_BUFZETBACKBON);
+                        MemDbZoekSessieBotEboRec.OnMarkeer(DhDbZkEboRec.M_DOWN_OR_UP_ACTIEF_OR_IS_BRON);
+                        MemDbZoekSessieBotEboRec.Markeer(DhDbZkEboRec.M_IS_BRON);
                         MemDbZoekSessieBotEboRec.AfstandUp = MemDbZoekSessieBotEboRec.AfstandDown;     //afstanden uit DOWN-propagatie zijn niet verdedigbaar voor UP, zet dus maar gelijk
                     }
                     MemDbpZoekSessieBot.MainZkEboRecList.CopyNaarOpenList(MemDbpZoekSessieBot.BronZkEboRecList);

@@ -201,38 +201,38 @@ internal partial class DhDbMemDbpZoekSessie
                 EboHandlingReuseKladblokRow[KladNr] = new DhDbEboHandlingKladblok();
             DhDbEboHandlingKladblok Kladblok = null;
             // 0
-            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokSelectieVlagKladblokIndex];
+            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.VirginPositiefDoCriterium];
             Kladblok.EboCursor = new Int32[Cap];
             Kladblok.EboPermutatie = new Int32[Cap];
 
             // 1
-            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokOndersteboBotsBoRelatieKladblokIndex];
+            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.EvalueerKfboBijVirginDownPropagatie];
             Kladblok.EboDoRecRow = new DhDbAlgObjectRec[Cap];
             Kladblok.EboPermutatie = new Int32[Cap];
             Kladblok.DotStatusVanBoOnderXfboRow = new DhDbDotStatusVanBoOnderXfbo[Cap];
 
             // 2
-            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokOntdekteOndersteboBotsBoRelatieKladblokIndex].EboDoRecRow = new DhDbAlgObjectRec[Cap];
+            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.VindOnderEbosBijBovenEboBijVirginDownPropagatie].EboDoRecRow = new DhDbAlgObjectRec[Cap];
 
             // 3
-            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokBottomUpTopDownTransClosureGerichteGraafKladblokIndex].EboDoRecRow = new DhDbAlgObjectRec[Cap];
+            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.LeverZoekResultaatOp].EboDoRecRow = new DhDbAlgObjectRec[Cap];
 
             // 4
-            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokContourDetectieParcoursOndersteboBotsKladblokIndex];
+            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.EvalueerBoMbtGegevenOirBijVirginUpPropagatie];
             Kladblok.EboCursor = new Int32[Cap];
             Kladblok.DotStatusVanBoOnderXfboRow = new DhDbDotStatusVanBoOnderXfbo[Cap];
 
             // 5
-            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokContourDetectieParcoursOntdekteOndersteboBotsBoRelatiesKladblokIndex].EboDoRecRow = new DhDbAlgObjectRec[Cap];
+            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.MatchXfboOpEbo].EboDoRecRow = new DhDbAlgObjectRec[Cap];
 
             // 6
-            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokContourDetectieRetourResultaatKladblokIndex];
+            Kladblok = EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.EvalueerBoVanuitXfboBijVirginDownPropagatie];
             Kladblok.EboDoRecRow = new DhDbAlgObjectRec[Cap];
             Kladblok.EboCursor = new Int32[Cap];
             Kladblok.DotStatusVanBoOnderXfboRow = new DhDbDotStatusVanBoOnderXfbo[Cap];
 
             // 7
-            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.KladblokContourDetectieBottomUpResultaatKladblokIndex].EboDoRecRow = new DhDbAlgObjectRec[Cap];
+            EboHandlingReuseKladblokRow[(Int32)DhDbEboKladblokIndex.PasBereikCriteriumToe].EboDoRecRow = new DhDbAlgObjectRec[Cap];
 
             VirginZkBoLijstREUSE = new AldeRenListVoorHergebruik<DhDbZkBoRec>(VirginZkBoLijstREUSEStartCapaciteit, 1);
 
@@ -285,7 +285,7 @@ internal partial class DhDbMemDbpZoekSessie
             }
 
             // configFlagsWaardes    <-  KfboIds, voor welke PlusFilter statitiek gemaakt wordt en evt. logging optreedt.
-            Guid[] configFlagsWaardes = Config.GetConfigParameterGuidRow(CONFIG_PARAMETER_NAAM_VOOR_PLUSFILTER_STATISTIEK_EN_LOGGING_KFBO_IDS, false, false);
+            Guid[] configFlagsWaardes = Config.GetConfigParameterGuidRow(CONFIG_PARAMETER_NAAM_VOOR_PLUSFILTER_STATISTIEK_EN_LOGGING_KFBO_IDS, false, false, 0, -1);
             if (configFlagsWaardes != null)
             {
                 PlusFilterStatistiekEnLogKfboIds = new HashSet<Guid>(configFlagsWaardes);

@@ -57,7 +57,7 @@ namespace DhDbData.MemoryDb
             MemDbpZoekSessie = MemDbZoekSessie;
             this.BotRec = MemDbZoekSessie.MemDbpManager.KlasseSet.Verzameling[(int)KlasseEnum];
             // Only an ID-table down search starts slots as Virgin. All others start as Leeg.
-            if (MemDbZoekSessie.ZoekSessie.SessieZoekStatus == DhDbZoekSessie.DhDbSessieZoekStatusEnum.OpIDTabelAfkomstigDownSearch)
+            if (MemDbZoekSessie.ZoekSessie.SessieZoekStatus == DhDbBotZoekStatusEnum.Virgin)
             {
                 this.BotZoekStatus = DhDbBotZoekStatusEnum.Virgin;
             }

@@ -108,7 +108,7 @@ namespace DhDbData.MemoryDb
         // ------------------------------------------------------------------------------------------
         // (F) Onmarkeer en wis de virgin-lijst.
         // ------------------------------------------------------------------------------------------
-        this.OnMarkeerEnWisVirginZkBoLijstREUSE( VirginZkBoLijstREUSE , DownZitNamelijkBijEvtSpeciaalPlusFilterEboZkEboRec , STRIP_ZKBOS_NA_VIRGIN_PROPAGATIE , this ) ;
+        OnMarkeerEnWisVirginZkBoLijstREUSE( VirginZkBoLijstREUSE , DownZitNamelijkBijEvtSpeciaalPlusFilterEboZkEboRec , STRIP_ZKBOS_NA_VIRGIN_PROPAGATIE , this ) ;
         // ZkBosZijnGestript records that the ZKBOs were stripped by the line above, so later code
         // can tell the ZKBO data is no longer complete.
         if ( STRIP_ZKBOS_NA_VIRGIN_PROPAGATIE )
@@ -267,7 +267,7 @@ namespace DhDbData.MemoryDb
       // (A) Controleeer de EBO
       // --------------------------------
       ZoekStr += ZoekOmvattendeProductenZoekDeelOpdracht.EboInBoNr.ToString() ;
-      int AantaEbos = BoRec.GeefAantalEbo( ProcessingTimeLoggen: false ) ;
+      int AantaEbos = BoRec.GeefAantalEbo( CheckOfEbosMagHebben: false ) ;
       // EboInBoNr is 0-based and checked only against the upper bound; the caller takes this path
       // only when it is non-negative.
       if ( ZoekOmvattendeProductenZoekDeelOpdracht.EboInBoNr >= AantaEbos )
@@ -395,7 +395,7 @@ namespace DhDbData.MemoryDb
       // --------------    
       if ( GaDoor )
       {
-        EigItemStr = EigItemRec.MaakItemStr( metType: false , metCollectieType: true) ;
+        EigItemStr = EigItemRec.MaakItemStr( MetSynoniemen: false , MetId: true) ;
         if (EigItemRec.ItemType != DhDbItemType.Eigenschap)
           throw new DhDbException( "MEMDBZS_ANZKOMVPRIE_NOTEIGITM", DhDbLogSeverity.Hoog, "Is geen EIG-ITEM: " + EigItemStr);
 
@@ -504,7 +504,7 @@ namespace DhDbData.MemoryDb
       // ---------------------------------------------
       Dictionary<Guid,DhDbEboNestingInfo> EboIdNestingInfoHashOrNull =  null ;
       if ( !ZoekRestSetIsLeeg )
-        this.VulEboNestingHash( this.MemDbpZoekSessieBotRow[13] , ref EboIdNestingInfoHashOrNull );
+        VulEboNestingHash( this.MemDbpZoekSessieBotRow[13] , ref EboIdNestingInfoHashOrNull );
 
 
       // -------------------------------
@@ -733,9 +733,9 @@ namespace DhDbData.MemoryDb
           BotHotSumRow = new int[ Enum.GetValues( typeof(DhDbZkEboRec.eDhDbHotColdType)).Length ] ;
           if ( metKnopen )
             HotEboSecundairIdHashOrNull = new HashSet<Guid>() ;
-          this.BepaalHotColdZaken( ZkEboRecList , ZkEboIdVolgNummerHashOrEmpty , ToonRelatiesBijEbosKort , metKnopen , ZkEboHotColdTypeRow , HotEboSecundairIdHashOrNull , ref ZkBoHotBotVerzameling , BotHotSumRow ) ;
+          BepaalHotColdZaken( ZkEboRecList , ZkEboIdVolgNummerHashOrEmpty , ToonRelatiesBijEbosKort , metKnopen , ZkEboHotColdTypeRow , HotEboSecundairIdHashOrNull , ref ZkBoHotBotVerzameling , BotHotSumRow ) ;
 
-          this.PrintHotColdStatistiek( BotHotSumRow , ZkEboRecList.Count );
+          PrintHotColdStatistiek( BotHotSumRow , ZkEboRecList.Count );
         }
 
 

@@ -361,7 +361,7 @@ namespace DhDbData.MemoryDb
       Int32 AantError = 0;
       // Relies on the special-item enum values being consecutive from BD_NLSfBtabel1 to
       // KF_NLSfBtabel2.
-      for (DhDbSpecialeItemsEnum SpecItVolgNr = DhDbSpecialeItemsEnum.BD_NLSfBtabel1; SpecItVolgNr <= DhDbSpecialeItemsEnum.KF_NLSfBtabel2; SpecItVolgNr++) {
+      for (DhDbSpecialeItemsEnum SpecItVolgNr = DhDbSpecialeItemsEnum.BD_NLSfBtabel1; SpecItVolgNr <= DhDbSpecialeItemsEnum.SFN_NLSfBtabel1; SpecItVolgNr++) {
         DhDbItemRec SpecItem = MemDbpManager.ItemSet.SpecialeItemsArray[(Int32)SpecItVolgNr];
 
         if (SpecItem == null) {

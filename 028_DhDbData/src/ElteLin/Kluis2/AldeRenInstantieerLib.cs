@@ -36,7 +36,7 @@ namespace DhDbData.Kluis2 {
         var rt = new DhDbAlgObject( BronRec, false, true, true, false );
         String msg = BronRec.MaakAlgObjStrMetType();
         DhDbLog.LogTrace( "DTKLINLB_SLAOMIM_NEWAO", DhDbLogSeverity.InfoCompact, "Sleep AO-ModInfo mee: " + msg );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( rt, false ), DoelDbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( rt, false, 0 ), DoelDbp );
       } else {
         DhDbLog.LogAssert( DoelRec.AlgObjectType == DhDbAlgObjectType.ModelInfo, "DTKLINLB_SLAOMIM_AOTP2" );
       }
@@ -71,7 +71,7 @@ namespace DhDbData.Kluis2 {
         var rt = new DhDbAlgObject( AoIcRec, false, true, true, false );
         String msg = AoIcRec.MaakAlgObjStrMetType();
         DhDbLog.LogTrace( "DTKLINLB_SLAOICM_NEWAO", DhDbLogSeverity.InfoCompact, "Sleep AO-IC mee: " + msg );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( rt, false ), DoelDbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( rt, false, 0 ), DoelDbp );
       } else {
         DhDbLog.LogAssert( DoelRec.AlgObjectType == AoIcRec.AlgObjectType, "DTKLINLB_SLAOICM_AOTP2" );
         DhDbLog.LogAssert( DoelRec.KlasseId == AoIcRec.KlasseId, "DTKLINLB_SLAOICM_KLAS2" );
@@ -96,7 +96,7 @@ namespace DhDbData.Kluis2 {
         var it = new DhDbItem( ItemRec );
         String msg = ItemRec.MaakItemStr();
         DhDbLog.LogTrace( "DTKLINLB_SLITEMM_NEWITM", DhDbLogSeverity.InfoCompact, "Sleep ITEM mee: " + msg );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeItem( it ), DoelDbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeItem( it, 0 ), DoelDbp );
       } else {
         DhDbLog.LogAssert( DoelRec.ItemType == ItemRec.ItemType, "DTKLINLB_SLITEMM_ITMTP2" );
         DhDbLog.LogAssert( DoelRec.KlasseId == ItemRec.KlasseId, "DTKLINLB_SLITEMM_KLAS" );
@@ -156,7 +156,7 @@ namespace DhDbData.Kluis2 {
         String msg1 = IcRec.MaakAlgObjStrMetType();
         String msg2 = EigIt.MaakItemStr();
         DhDbLog.LogTrace( "DTKLINLB_SLICEIGM_NEWEIG", DhDbLogSeverity.InfoCompact, "Sleep IC-EIG mee: " + msg1 + msg2 );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( rt ), DoelDbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( rt, 0 ), DoelDbp );
       } else {
         // Verifiëren
         var DoelRecAot = (DhDbAlgObjectRec)DoelEigRec.QHoortBijAlgObject.QHead.Data;
@@ -206,7 +206,7 @@ namespace DhDbData.Kluis2 {
         String msg2 = OirIt.MaakItemStr();
         DhDbLog.LogTrace( "DTKLINLB_SLICOIRM_NEWOIR", DhDbLogSeverity.InfoCompact,
                           "Sleep IC-OIR mee: " + msg1 + msg2 );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwItemRelatie( rt ), DoelDbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwItemRelatie( rt, 0 ), DoelDbp );
       } else {
         // Verifiëren
         var DoelRecAot = (DhDbAlgObjectRec)DoelOirRec.QHoortBijBovenObject.QHead.Data;
@@ -283,7 +283,7 @@ namespace DhDbData.Kluis2 {
       String msg1 = DoObjRec.MaakAlgObjStrMetType();
       String msg2 = DoRecIt.MaakItemStr();
       DhDbLog.LogTrace( "DTKLINLB_SLEIGRVDOM_NEWEIG", DhDbLogSeverity.InfoCompact, "Sleep EIG van DO mee " + msg1 + msg2 );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( rt ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( rt, 0 ), DoelDbp );
     }
 
     /// <summary>
@@ -347,7 +347,7 @@ namespace DhDbData.Kluis2 {
       String msg2 = EigIt.MaakItemStr();
       DhDbLog.LogTrace( "DTKLINLB_SLEIGVDOM_NEWEIG", DhDbLogSeverity.InfoCompact, "Sleep EIG van DO mee " + msg1 + msg2 );
       // Eig, the list record, is passed on as it is. No copy is made first.
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( Eig ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( Eig, 0 ), DoelDbp );
     }
 
     /// <summary>
@@ -379,7 +379,7 @@ namespace DhDbData.Kluis2 {
       String msg = EigIt.MaakItemStr();
       DhDbLog.LogTrace( "DTKLINLB_KEIGRXBO2IBO_NEWEIG", DhDbLogSeverity.InfoCompact,
         "Kopie EIG van XBO " + IboId.ToString() + msg );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( rt ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( rt, 0 ), DoelDbp );
     }
 
     /// <summary>
@@ -410,7 +410,7 @@ namespace DhDbData.Kluis2 {
       String msg = EigIt.MaakItemStr();
       DhDbLog.LogTrace( "DTKLINLB_KEIGXBO2IBO_NEWEIG", DhDbLogSeverity.InfoCompact,
         "Kopie EIG van XBO " + IboId.ToString() + msg );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( Eig ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new AldeRenOpdrachtVoegToeEigenschap( Eig, 0 ), DoelDbp );
     }
 
     /// <summary>
@@ -445,7 +445,7 @@ namespace DhDbData.Kluis2 {
       String msg1 = AoRec.MaakAlgObjStrMetType();
       String msg2 = ItRec.MaakItemStr();
       DhDbLog.LogTrace( "DTKLINLB_SLOIRVDOM_NEWOIR", DhDbLogSeverity.InfoCompact, "Sleep OIR van DO mee: " + msg1 + msg2 );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwItemRelatie( rt ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwItemRelatie( rt, 0 ), DoelDbp );
     }
 
     /// <summary>
@@ -487,7 +487,7 @@ namespace DhDbData.Kluis2 {
       SubOir.BovenObjectId = IboId;
       DhDbLog.LogTrace( "DTKLINLB_KOIRXBO2IBO_NEWOIR", DhDbLogSeverity.InfoCompact,
         "Kopie OIR van XBO " + IboId.ToString() + msg );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwItemRelatie( SubOir ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwItemRelatie( SubOir, 0 ), DoelDbp );
 
       // The queue is null when the relation has no build-up relations.
       if( (OokAlleOrsKopieren || AlleenOrsNaarIbosKopieren) && OirRec.QOmvatOpbouwRelaties != null ) {
@@ -513,7 +513,7 @@ namespace DhDbData.Kluis2 {
             String msg2 = OnderboObjRec.MaakAlgObjStrMetType();
             DhDbLog.LogTrace( "DTKLINLB_KOIRXBO2IBO_NEWOR", DhDbLogSeverity.InfoCompact,
               "Kopie OR van XBO " + IboId.ToString() + msg + msg2 );
-            DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwRelatie( SubOr ), DoelDbp );
+            DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeOpbouwRelatie( SubOr, 0 ), DoelDbp );
           }
         }
       }
@@ -578,11 +578,11 @@ namespace DhDbData.Kluis2 {
         var rt = new DhDbAlgObject( DoRec, true, true, true, CYLEBEX_INFO_MEENEMEN );
         String msg = DoRec.MaakAlgObjStrMetType();
         DhDbLog.LogTrace( "DTKLINLB_SLDOMS_CURDO", DhDbLogSeverity.InfoCompact, "Sleep DO mee: " + msg );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( rt, false ), DoelDbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( rt, false, 0 ), DoelDbp );
 
         // sleep DO Eigenschappen en OIRs mee
         if( BronDbp.MemDbpManager.ZOEKMODUS ) {
-          var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap( DoRec.Id, DhDbDataManager.WildCardGuid, false, true );
+          var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap( DoRec.Id, DhDbDataManager.WildCardGuid, false, true, 0 );
           DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( LeesLijstOpdracht, BronDbp );
           for( int i = 0 ; i < LeesLijstOpdracht.InfoLijst.Count; i++) {
             var Eig = LeesLijstOpdracht.InfoLijst[i].Record;
@@ -824,11 +824,11 @@ namespace DhDbData.Kluis2 {
       InstantieBo.CYLEBEX_opmerking = null;
 
       // OPSLAAN IN DATABASE: doe eerst het AO
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( InstantieBo, true ), Dbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( InstantieBo, true, 0 ), Dbp );
 
       // OPSLAAN IN DATABASE: doe daarna pas de Dors
       for( int i = 0; i < AantDots; i++) {
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( InstantieDor[i], true ), Dbp );
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( InstantieDor[i], true, 0 ), Dbp );
       }
     }
 
@@ -1008,7 +1008,7 @@ namespace DhDbData.Kluis2 {
       DhDbLog.LogTrace( "DTKLINLB_INSTEBO_NEWIBO", DhDbLogSeverity.InfoCompact,
                         "Instantieer vanaf BO " + msg + ": voegtoe IBO "
                         + InstantieBo.Id.ToString() );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( InstantieBo, true ),
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( InstantieBo, true, 0 ),
                                                 DoelDbp );
 
       // OPSLAAN IN DATABASE: doe daarna pas de Dors
@@ -1022,12 +1022,12 @@ namespace DhDbData.Kluis2 {
         DhDbLog.LogTrace( "DTKLINLB_INSTEBO_NEWDOR", DhDbLogSeverity.InfoCompact,
                           "Instantieer vanaf BO " + msg + ": voegtoe DOR "
                           + InstantieBo.Id.ToString() + " " + msg2);
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( DorIbo, true ),
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( DorIbo, true, 0 ),
                                                   DoelDbp);
       }
       // Kopieer de EIGs van de Bo naar het nieuw toegevoegde IBO
       if (BronDbp.MemDbpManager.ZOEKMODUS) {
-        var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap( BoRec.Id, DhDbDataManager.WildCardGuid, false, true );
+        var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap( BoRec.Id, DhDbDataManager.WildCardGuid, false, true, 0 );
         DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( LeesLijstOpdracht, BronDbp );
         for( int i = 0 ; i < LeesLijstOpdracht.InfoLijst.Count; i++) {
           DhDbEigenschap Eig = LeesLijstOpdracht.InfoLijst[i].Record;
@@ -1180,7 +1180,7 @@ namespace DhDbData.Kluis2 {
       DhDbLog.LogTrace( "DTKLINLB_INSVINS_NEWIBO", DhDbLogSeverity.InfoCompact,
                         "Instantieer vanaf IBO " + msg + ": voegtoe IBO "
                         + InstantieBo.Id.ToString() );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( InstantieBo, true ),
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( InstantieBo, true, 0 ),
                                                 DoelDbp );
 
       // OPSLAAN IN DATABASE: doe daarna pas de Dors
@@ -1192,12 +1192,12 @@ namespace DhDbData.Kluis2 {
         DhDbLog.LogTrace( "DTKLINLB_INSVINS_NEWDOR", DhDbLogSeverity.InfoCompact,
                           "Instantieer vanaf IBO " + msg + ": voegtoe DOR "
                           + InstantieBo.Id.ToString() + " " + DoMsg );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( DorIbo, true ), DoelDbp);
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( DorIbo, true, 0 ), DoelDbp);
       }
 
       // Kopieer de EIGs van de bron-IBO naar het nieuw geïnstantieerde IBO
       if (BronDbp.MemDbpManager.ZOEKMODUS) {
-        var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap(BronIboRec.Id, DhDbDataManager.WildCardGuid, false, true);
+        var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap(BronIboRec.Id, DhDbDataManager.WildCardGuid, false, true, 0);
         DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( LeesLijstOpdracht, BronDbp );
         for (int i = 0; i < LeesLijstOpdracht.InfoLijst.Count; i++) {
           DhDbEigenschap Eig = LeesLijstOpdracht.InfoLijst[i].Record;
@@ -1328,7 +1328,7 @@ namespace DhDbData.Kluis2 {
 
       DhDbLog.LogTrace( "DTKLINLB_KPDLMODS_NEWIBO", DhDbLogSeverity.InfoCompact,
                         "Kopie deelmodel: voegtoe IBO " + msg );
-      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( KopieBo, true ), DoelDbp );
+      DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeAlgObject( KopieBo, true, 0 ), DoelDbp );
 
       // Kopieer de DORs naar de Dbp
       for( int i = 0; i < AantDots; i++) {
@@ -1338,12 +1338,12 @@ namespace DhDbData.Kluis2 {
         String DoMsg = ((DhDbAlgObjectRec)BronDorRec.QHoortBijDeelobject.QHead.Data).MaakAlgObjStrMetType();
         DhDbLog.LogTrace( "DTKLINLB_KPDLMODS_NEWDOR", DhDbLogSeverity.InfoCompact,
                           "Kopie deelmodel: voegtoe DOR " + msg + DoMsg );
-        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( DorIbo, true ), DoelDbp);
+        DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( new DhDbOpdrachtVoegToeDeelobjectRelatie( DorIbo, true, 0 ), DoelDbp);
       }
 
       // Kopieer de EIGs naar de Dbp
       if (BronDbp.MemDbpManager.ZOEKMODUS) {
-        var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap( BronIboRec.Id, DhDbDataManager.WildCardGuid, false, true );
+        var LeesLijstOpdracht = new AldeRenOpdrachtLeesLijstEigenschap( BronIboRec.Id, DhDbDataManager.WildCardGuid, false, true, 0 );
         DhDbKluis2Manager.VoerOpdrachtUitVoorDbp( LeesLijstOpdracht, BronDbp );
         for (int i = 0; i < LeesLijstOpdracht.InfoLijst.Count; i++) {
           DhDbEigenschap Eig = LeesLijstOpdracht.InfoLijst[i].Record;

@@ -115,7 +115,7 @@ namespace DhDbData.MemoryDb
             }
             // The pivot record is picked from the default and non-default candidates; either may
             // be null. When none results, nothing is added and the approver count stays unchanged.
-            DhDbAlgObjectRec fiatRec = AldeRenMemDbpZoekLib.BepaalPivotFiatRecord(boZkFiatRec1, boZkFiatRec2);
+            DhDbAlgObjectRec fiatRec = DhDbMemDbpZoekLib.BepaalPivotFiatRecord(boZkFiatRec1, boZkFiatRec2);
             if (fiatRec == null)
                 return;
             FiatteerdersRes.Add(fiatRec.Id);
@@ -564,7 +564,7 @@ namespace DhDbData.MemoryDb
             {
                 nextRecord.VerbondenProductBots.MaakLeeg();
                 // The abstract company is skipped when marking products with 32.
-                bool flag = MarkeerProductEbosVanFabrikant && nextRecord.ZkBoRec.BoRec.Id != AldeRenMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID;
+                bool flag = MarkeerProductEbosVanFabrikant && nextRecord.ZkBoRec.BoRec.Id != DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID;
                 for (int index = 0; index < nextRecord.OnderFiatSet.Count; ++index)
                 {
                     DhDbZkEboRec owner = (DhDbZkEboRec) ((AldeRenZkFiatRec) nextRecord.OnderFiatSet.MemberRow[index]).OwnerOnderEbo.Owner;

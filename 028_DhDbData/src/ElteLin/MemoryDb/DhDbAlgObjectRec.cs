@@ -1431,10 +1431,10 @@ internal class DhDbAlgObjectRec
 
 	private bool BepaalEigVoorMemDbTbvBinWrite(DhDbEigenschapRec EigRec, bool WisEvtPlusFilterVlagInEig)
 	{
-		bool EigPlusFilterVlagIsGezet = ((EigRec.EigVlaggen & DhDbEigenschapRec.VLAG_PLUS_FILTER_EIG) != 0);
+		bool EigPlusFilterVlagIsGezet = ((EigRec.EigVlaggen & DhDbEigenschap.VLAGBIT_PLUSFILTER_EIG) != 0);
 		if(WisEvtPlusFilterVlagInEig && EigPlusFilterVlagIsGezet)
 		{
-			EigRec.Onmarkeer(DhDbEigenschapRec.VLAG_PLUS_FILTER_EIG);
+			EigRec.Onmarkeer(DhDbEigenschap.VLAGBIT_PLUSFILTER_EIG);
 		}
 
 		bool RecHoortBijeerstsegmentvansubzool;
@@ -1446,7 +1446,7 @@ internal class DhDbAlgObjectRec
 			RecHoortBijeerstsegmentvansubzool =
 							(
 								EigPlusFilterVlagIsGezet && ((this.Vlaggen & DhDbAlgObjectRec.VLAGBIT_KFBO_FILTERT_NIET_OP_EIGS) == 0) &&
-								((EigRec.EigVlaggen & DhDbEigenschapRec.VLAG_PLUS) != 0)
+								((EigRec.EigVlaggen & DhDbEigenschap.VLAGBIT_ZOEKBAAR) != 0)
 							);
 		}
 		else
@@ -1454,7 +1454,7 @@ internal class DhDbAlgObjectRec
 			RecHoortBijeerstsegmentvansubzool = EigPlusFilterVlagIsGezet;
 			if(!RecHoortBijeerstsegmentvansubzool)
 			{
-				RecHoortBijeerstsegmentvansubzool = (((EigRec.EigVlaggen & DhDbEigenschapRec.VLAG_PLUS) != 0));
+				RecHoortBijeerstsegmentvansubzool = (((EigRec.EigVlaggen & DhDbEigenschap.VLAGBIT_ZOEKBAAR) != 0));
 			}
 			if(!RecHoortBijeerstsegmentvansubzool)
 			{
@@ -2830,7 +2830,7 @@ internal class DhDbAlgObjectRec
 
 	internal string MaakBoLabel()
 	{
-		string MquerySomenStrMetAoTypeCode = MaakBoLabel(DhDbBoLabelData.MAX_AANT_DO_IN_BO_LABEL);
+		string MquerySomenStrMetAoTypeCode = MaakBoLabel(DhDbBoLabelData.MAX_MAX_AANT_DO_IN_LABEL);
 		return MquerySomenStrMetAoTypeCode;
 	}
 	internal string MaakBoLabel(int MaxAantDoInBoLabel)
@@ -2838,7 +2838,7 @@ internal class DhDbAlgObjectRec
 		DorviNo.DhDbLog.LogAssert(this.KanEbosHebben(), "MDBAOBJRC_MKBOLAB_AOTPBO");
 		DorviNo.DhDbLog.LogAssert(this.DeelobjectItemRelatieRow != null, "MDBAOBJRC_MKBOLAB_LIKEBO");
 		DorviNo.DhDbLog.LogAssert(this.DeelobjectItemRelatieRow.Length == this.AantalDeelobjectItemRelaties, "MDBAOBJRC_MKBOLAB_BOCOMPLT");
-		DorviNo.DhDbLog.LogAssert(MaxAantDoInBoLabel <= DhDbBoLabelData.MAX_AANT_DO_IN_BO_LABEL, "MDBAOBJRC_MKBOLAB_MXNTDO");
+		DorviNo.DhDbLog.LogAssert(MaxAantDoInBoLabel <= DhDbBoLabelData.MAX_MAX_AANT_DO_IN_LABEL, "MDBAOBJRC_MKBOLAB_MXNTDO");
 
 		// BoLabelData is shared and static, so this method is not reentrant and InitBoLabelData
 		// must have run first.

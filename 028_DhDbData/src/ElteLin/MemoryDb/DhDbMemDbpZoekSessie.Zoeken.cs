@@ -121,7 +121,7 @@ namespace DhDbData.MemoryDb
 				}
 				else
 				{
-					DhDbLog.LogAssert(b: false, "MEMDBZS_VORZXBOODN_CLASTP");
+					DhDbLog.LogAssert(Conditie: false, "MEMDBZS_VORZXBOODN_CLASTP");
 				}
 			}
 		}
@@ -141,7 +141,7 @@ namespace DhDbData.MemoryDb
 			}
 			else
 			{
-				dhDbZkFiatRec = VindFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec, logNotFound: true);
+				dhDbZkFiatRec = VindFiatRecTussenEboRecs(BovenZkEboRec, OnderZkEboRec, MoetBestaan: true);
 				ControleerOrRecZitNietInFiatRec(OrRec, dhDbZkFiatRec);
 			}
 			dhDbZkFiatRec.OrSet.Add1OpNRelatie(OrRec, DhDbMemDbpGlobals.ZkFiatOrMemberSetResizeInfo);
@@ -170,7 +170,7 @@ namespace DhDbData.MemoryDb
 					DhDbKlasseEnum klasseEnum = dhDbMemDbpZoekSessieBot.BotRec.KlasseBasisRec.KlasseEnum;
 					if (IsZoekOvergangToegestaanUp(klasseEnum, PropagatieModus) != 0)
 					{
-						PropagZkEboWorkList.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, WilKwaliteitsControle: true);
+						PropagZkEboWorkList.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, ClearList2: true);
 					}
 				}
 			}
@@ -219,7 +219,7 @@ namespace DhDbData.MemoryDb
 					dhDbZkEboRec = GeefVolgendeZkEboUitPropagatieWorkList(cursor);
 					num2++;
 				}
-				MarkeerProductBedrijfRelaties(WilKwaliteitsControle: true);
+				MarkeerProductBedrijfRelaties(MarkeerProductEbosVanFabrikant: true);
 				OnMarkeerEnWisVirginZkOirLijstREUSE(VirginZkOirLijstREUSE, false);
 				MemDbpManager.AantalMarkeringenInGebruikInAlgObjecten--;
 			}
@@ -248,17 +248,17 @@ namespace DhDbData.MemoryDb
 					// to exactly one of the two lists.
 					if (dhDbMemDbpZoekSessieBot.BronZkEboRecList.Count == 0)
 					{
-						zkEboFamilieDownListREUSE.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, WilKwaliteitsControle: true);
+						zkEboFamilieDownListREUSE.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, ClearList2: true);
 					}
 					else if (dhDbMemDbpZoekSessieBot.BronZkEboRecList.Count == dhDbMemDbpZoekSessieBot.MainZkEboRecList.Count)
 					{
-						PropagZkEboWorkList.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, WilKwaliteitsControle: true);
+						PropagZkEboWorkList.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, ClearList2: true);
 					}
 					else
 					{
 						dhDbMemDbpZoekSessieBot.BronZkEboRecList.VerwijderUitOmvattendeList(dhDbMemDbpZoekSessieBot.MainZkEboRecList);
-						zkEboFamilieDownListREUSE.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, WilKwaliteitsControle: true);
-						PropagZkEboWorkList.AddList2Tail(dhDbMemDbpZoekSessieBot.BronZkEboRecList, WilKwaliteitsControle: false);
+						zkEboFamilieDownListREUSE.AddList2Tail(dhDbMemDbpZoekSessieBot.MainZkEboRecList, ClearList2: true);
+						PropagZkEboWorkList.AddList2Tail(dhDbMemDbpZoekSessieBot.BronZkEboRecList, ClearList2: false);
 					}
 				}
 			}
@@ -305,14 +305,14 @@ namespace DhDbData.MemoryDb
 				{
 					zkEboStaticDLLsInGebruik = DhDbZkEboStaticDubbelLinkedListsInGebruik.FamilieDownList;
 				}
-				TestConsistentieZoekGraaf(b: false, b2: false, b3: false, b4: true, zkEboStaticDLLsInGebruik, "na propageer virgin up1", DbpStr);
+				TestConsistentieZoekGraaf(false, false, false, true, zkEboStaticDLLsInGebruik, "na propageer virgin up1", DbpStr);
 			}
 			count = zkEboFamilieDownListREUSE.Count;
 			// The second pass handles only the family-down EBOs, and only toward the company bot.
 			// When no company bot takes part, the work list is just drained.
 			if (count != 0)
 			{
-				PropagZkEboWorkList.AddList2Tail(zkEboFamilieDownListREUSE, WilKwaliteitsControle: true);
+				PropagZkEboWorkList.AddList2Tail(zkEboFamilieDownListREUSE, ClearList2: true);
 				if (!flag)
 				{
 					WerkHelePropagatieWorkListWeg();
@@ -364,7 +364,7 @@ namespace DhDbData.MemoryDb
 				{
 					zkEboStaticDLLsInGebruik = DhDbZkEboStaticDubbelLinkedListsInGebruik.Geen;
 				}
-				TestConsistentieZoekGraaf(b: false, b2: false, b3: false, b4: true, zkEboStaticDLLsInGebruik, "na propageer virgin up2", DbpStr);
+				TestConsistentieZoekGraaf(false, false, false, true, zkEboStaticDLLsInGebruik, "na propageer virgin up2", DbpStr);
 			}
 		}
 
@@ -385,7 +385,7 @@ namespace DhDbData.MemoryDb
 			MemDbpManager.OpbouwItemRelatieSet.DHash.TryGetValue(OirKeyRecVanAbstractBedrijf, out var Value);
 			if (Value != null)
 			{
-				result = (DhDbZkUpOirRec)(object)PakOfMaakZkOirRec(ErZijnMatchendeOnderBosilo: false, Value, out var _);
+				result = (DhDbZkUpOirRec)(object)PakOfMaakZkOirRec(DownPropagatie: false, Value, out var _);
 			}
 			return result;
 		}
@@ -442,7 +442,7 @@ namespace DhDbData.MemoryDb
 						}
 						else
 						{
-							DhDbLog.LogAssert(b: false, "MEMDBZS_VBEBOEUP_AOTP");
+							DhDbLog.LogAssert(Conditie: false, "MEMDBZS_VBEBOEUP_AOTP");
 							flag = false;
 						}
 						if (flag)
@@ -575,13 +575,13 @@ namespace DhDbData.MemoryDb
 						// The stream must be positioned before the record is built, because the
 						// constructor reads from the shared reader at the current position.
 						MemDbpManager.BinFileStream.Position = num;
-						Eigenschap = new DhDbEigenschapFullRec(MemDbpManager.BinFileReader, KfboRec, ErisIsMetCrEntCrTsDH: false, ErisIsMetUpdEntUpdTsDH: false, null, MemDbpManager.EigenschapSet);
+						Eigenschap = new DhDbEigenschapFullRec(MemDbpManager.BinFileReader, KfboRec, GenereerOnzoekbareEigHash: false, HangEigAanAlgObj: false, null, MemDbpManager.EigenschapSet);
 					}
 				}
 				if (Eigenschap != null)
 				{
 					bool MaakPlusFilterStatistiekEnEvtLog2;
-					Match1KfboEigOpEboEigOfInputEig(KfboRec, Eigenschap, eigItemRec, OnderBotRec, OnderBoRec, EboDoRecRow, null, sDhDbInputEigDieEboEigOverruled.Waarde, PropageerUp, EigenwaardeIsOverruled: true, KfboEigIsInFile, ViaFbo, PlusFilterCache, ref KfboMatch, ref AantFilterendeEigsVerwerkt, out MaakPlusFilterStatistiekEnEvtLog2, ref MaakPlusFilterStatistiekEnEvtLog, ref PlusFilterStatistieken);
+					Match1KfboEigOpEboEigOfInputEig(KfboRec, Eigenschap, eigItemRec, OnderBotRec, OnderBoRec, EboDoRecRow, null, sDhDbInputEigDieEboEigOverruled.Waarde, PropageerUp, MatchInputEig: true, KfboEigIsInFile, ViaFbo, PlusFilterCache, ref KfboMatch, ref AantFilterendeEigsVerwerkt, out MaakPlusFilterStatistiekEnEvtLog2, ref MaakPlusFilterStatistiekEnEvtLog, ref PlusFilterStatistieken);
 				}
 			}
 		}
@@ -611,7 +611,7 @@ namespace DhDbData.MemoryDb
 				if (flag || flag2)
 				{
 					bool StopMetMatchen;
-					Match1KfboEigOpEboEigOfInputEig(KfboRec, dhDbEigenschapRec, dhDbItemRec, OnderBotRec, OnderBoRec, EboDoRecRow, InputEigDieEboEigOverruledList, null, PropageerUp, flag, Eigenschap_BevindtZichInDisk: false, ViaFbo, PlusFilterCache, ref KfboMatch, ref AantFilterendeEigsVerwerkt, out StopMetMatchen, ref MaakPlusFilterStatistiekEnEvtLog, ref PlusFilterStatistieken);
+					Match1KfboEigOpEboEigOfInputEig(KfboRec, dhDbEigenschapRec, dhDbItemRec, OnderBotRec, OnderBoRec, EboDoRecRow, InputEigDieEboEigOverruledList, null, PropageerUp, flag, EigOpDisk: false, ViaFbo, PlusFilterCache, ref KfboMatch, ref AantFilterendeEigsVerwerkt, out StopMetMatchen, ref MaakPlusFilterStatistiekEnEvtLog, ref PlusFilterStatistieken);
 					// The single-property match can stop the walk early, for example after a
 					// mismatch.
 					if (StopMetMatchen)

@@ -303,13 +303,13 @@ namespace DhDbData.MemoryDb
       // the lower side BOVENBO11.
       if (SterfEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.Fiat)
       {
-        MarkeerAndereKantVol = DhDbZkEboRec.EBOMARK_DRIEPUNTBO12;
-        MarkeerZelfVol = DhDbZkEboRec.EBOMARK_DRIEPUNTBO12;
+        MarkeerAndereKantVol = DhDbZkEboRec.M_BUUR_VAN_DELETED_BED_EBO;
+        MarkeerZelfVol = DhDbZkEboRec.M_BUUR_VAN_DELETED_BED_EBO;
       }
       else
       {
-        MarkeerAndereKantVol = DhDbZkEboRec.EBOMARK_NIETBO10;
-        MarkeerZelfVol = DhDbZkEboRec.EBOMARK_BOVENBO11;
+        MarkeerAndereKantVol = DhDbZkEboRec.M_BOVENBUUR_VAN_DELETED_PROD_EBO;
+        MarkeerZelfVol = DhDbZkEboRec.M_ONDERBUUR_VAN_DELETED_PROD_EBO;
       }
 
       /* Hier niet conflicteren met aanroepen in zelfde iteratie */
@@ -340,7 +340,7 @@ namespace DhDbData.MemoryDb
         if (BovenEbo != null)
         {
           BovenEbo.Markeer(MarkeerAndereKantVol);
-          BoFiatRec.OwnerBovenEbo.Remove1OpNOp1Relatie(BoFiatRec, DorviNo.DhDbKlasseEnum.DhDbZkFiatRec_BovenEbo, DorviNo.DhDbKlasseEnum.DhDbZkEboRec_BovenFiatSet);
+          BoFiatRec.OwnerBovenEbo.Remove1OpNOp1Relatie(BoFiatRec, AldeRenZkFiatRec.IF_FIAT_BOVENEBO_IFNR, DhDbZkEboRec.IF_EBO_ONDERFIAT_IFNR);
         }
       }
 
@@ -349,7 +349,7 @@ namespace DhDbData.MemoryDb
         AldeRenZkFiatRec BiFiatRec = (AldeRenZkFiatRec)SterfEbo.OnderFiatSet.MemberRow[i];
         DhDbZkEboRec OnderEbo = (DhDbZkEboRec)BiFiatRec.OwnerOnderEbo.Owner;
         OnderEbo.Markeer(MarkeerZelfVol);
-        BiFiatRec.OwnerOnderEbo.Remove1OpNOp1Relatie(BiFiatRec, DorviNo.DhDbKlasseEnum.DhDbZkFiatRec_OnderEbo, DorviNo.DhDbKlasseEnum.DhDbZkEboRec_OnderFiatSet);
+        BiFiatRec.OwnerOnderEbo.Remove1OpNOp1Relatie(BiFiatRec, AldeRenZkFiatRec.IF_FIAT_ONDEREBO_IFNR, DhDbZkEboRec.IF_EBO_BOVENFIAT_IFNR);
       }
     } // VernietigEbo_OLD
 
@@ -381,7 +381,7 @@ namespace DhDbData.MemoryDb
         DhDbZkEboRec BovenEbo = (DhDbZkEboRec)BoFiatRec.OwnerBovenEbo.Owner;
         if (BovenEbo != null)
         {
-          BoFiatRec.OwnerBovenEbo.Remove1OpNOp1Relatie(BoFiatRec, DorviNo.DhDbKlasseEnum.DhDbZkFiatRec_BovenEbo, DorviNo.DhDbKlasseEnum.DhDbZkEboRec_BovenFiatSet);
+          BoFiatRec.OwnerBovenEbo.Remove1OpNOp1Relatie(BoFiatRec, AldeRenZkFiatRec.IF_FIAT_BOVENEBO_IFNR, DhDbZkEboRec.IF_EBO_ONDERFIAT_IFNR);
         }
       }
 
@@ -389,7 +389,7 @@ namespace DhDbData.MemoryDb
       {
         AldeRenZkFiatRec BiFiatRec = (AldeRenZkFiatRec)SterfEbo.OnderFiatSet.MemberRow[i];
         DhDbZkEboRec OnderEbo = (DhDbZkEboRec)BiFiatRec.OwnerOnderEbo.Owner;
-        BiFiatRec.OwnerOnderEbo.Remove1OpNOp1Relatie(BiFiatRec, DorviNo.DhDbKlasseEnum.DhDbZkFiatRec_OnderEbo, DorviNo.DhDbKlasseEnum.DhDbZkEboRec_OnderFiatSet);
+        BiFiatRec.OwnerOnderEbo.Remove1OpNOp1Relatie(BiFiatRec, AldeRenZkFiatRec.IF_FIAT_ONDEREBO_IFNR, DhDbZkEboRec.IF_EBO_BOVENFIAT_IFNR);
       }
     } // VernietigEbo
 
@@ -588,7 +588,7 @@ namespace DhDbData.MemoryDb
       int TotAantEbosVoorBot = BotSessie.MainZkEboRecList.Count;
       int TotAantBronEbosVoorBot = BotSessie.BronZkEboRecList.Count;
       DhDbEboBereikDiscriminatorRec EboBereikDiscriminatorRec = null;
-      DhDbAlgObjectRec[] EboDoRecRowREUSE = EboHandlingReuseKladblokRow[(int)Ebokb.BereikMetCriterium].EboDoRecRow;
+      DhDbAlgObjectRec[] EboDoRecRowREUSE = EboHandlingReuseKladblokRow[(int)DhDbEboKladblokIndex.PasBereikCriteriumToe].EboDoRecRow;
       // The status before the switch is kept for the consistency log, because the Gepropageerd
       // case changes it to CriteriaActief.
       DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum ORG_BootStat = BotSessie.BotZoekStatus;
@@ -621,9 +621,9 @@ namespace DhDbData.MemoryDb
               /* MaakEbosInBotOfZkBot (VIRG, vee w/ Zoek-Eigenschap=BC) */
 
               EboBereikDiscriminatorRec = new DhDbEboBereikDiscriminatorRec(MemDbpManager, EigItemRec, NewBereikCriterium,
-                                                                            IgnoreerLocatieFilter: false, LocatieFilterHelemaalReplaceren: false,
-                                                                            DotKlaBasRec: BotSessie.BotRec, Ao2EvalInfoDHashREUSE: Ao2EvalInfoDHashREUSE,
-                                                                            AlgObjectRowREUSE: EboDoRecRowREUSE);
+                                                                            MatchAlsSubString: false, ToetsSoortDoOpMarkering: false,
+                                                                            BotRec: BotSessie.BotRec, Ao2EvalInfoDHash: Ao2EvalInfoDHashREUSE,
+                                                                            EboDoRecRowREUSE: EboDoRecRowREUSE);
 
               VerwerkEboCriteriumVoorVirginMetCriteria(BotSessie, EboBereikDiscriminatorRec);
 
@@ -642,8 +642,8 @@ namespace DhDbData.MemoryDb
           {
             /* Hetzelfde als VirginZoekGraaf, m.u.v. kopie ZoekTabelMetLocaties naar BronTabel ipv alles Virgin. */
 
-            MaakEbosInBotKandidaat(IncludeerBronEbos: false,
-                                   BotSessie: BotSessie);
+            MaakEbosInBotKandidaat(DoeAlleenBronZkEboList: false,
+                                   MemDbZoekSessieBot: BotSessie);
           }
           else
           {
@@ -651,9 +651,9 @@ namespace DhDbData.MemoryDb
             // minus source before and after.
             TotaalAantalNietBronEbos -= (BotSessie.MainZkEboRecList.Count - BotSessie.BronZkEboRecList.Count);
             EboBereikDiscriminatorRec = new DhDbEboBereikDiscriminatorRec(MemDbpManager, EigItemRec, NewBereikCriterium,
-                                                                          IgnoreerLocatieFilter: false, LocatieFilterHelemaalReplaceren: false,
-                                                                          DotKlaBasRec: BotSessie.BotRec, Ao2EvalInfoDHashREUSE: Ao2EvalInfoDHashREUSE,
-                                                                          AlgObjectRowREUSE: EboDoRecRowREUSE);
+                                                                          MatchAlsSubString: false, ToetsSoortDoOpMarkering: false,
+                                                                          BotRec: BotSessie.BotRec, Ao2EvalInfoDHash: Ao2EvalInfoDHashREUSE,
+                                                                          EboDoRecRowREUSE: EboDoRecRowREUSE);
 
             VerwerkEboCriteriumNaPropagatie(BotSessie, EboBereikDiscriminatorRec);
 
@@ -675,8 +675,8 @@ namespace DhDbData.MemoryDb
 
             if (BotSessie.BronZkEboRecList.Count != 0)
             {
-              MaakEbosInBotKandidaat(IncludeerBronEbos: true,
-                                     BotSessie: BotSessie);
+              MaakEbosInBotKandidaat(DoeAlleenBronZkEboList: true,
+                                     MemDbZoekSessieBot: BotSessie);
             }
           }
           else if (BotSessie.BronZkEboRecList.Count != 0)
@@ -685,9 +685,9 @@ namespace DhDbData.MemoryDb
             // before the criterion and added again afterwards.
             TotaalAantalNietBronEbos -= (BotSessie.MainZkEboRecList.Count - BotSessie.BronZkEboRecList.Count);
             EboBereikDiscriminatorRec = new DhDbEboBereikDiscriminatorRec(MemDbpManager, EigItemRec, NewBereikCriterium,
-                                                                          IgnoreerLocatieFilter: false, LocatieFilterHelemaalReplaceren: false,
-                                                                          DotKlaBasRec: BotSessie.BotRec, Ao2EvalInfoDHashREUSE: Ao2EvalInfoDHashREUSE,
-                                                                          AlgObjectRowREUSE: EboDoRecRowREUSE);
+                                                                          MatchAlsSubString: false, ToetsSoortDoOpMarkering: false,
+                                                                          BotRec: BotSessie.BotRec, Ao2EvalInfoDHash: Ao2EvalInfoDHashREUSE,
+                                                                          EboDoRecRowREUSE: EboDoRecRowREUSE);
 
             VerwerkEboCriteriumVoorPosNegCriteriaActief(VerwerkBronEbos: true, MemDbZoekSessieBot: BotSessie, EboDiscriminatorRec: EboBereikDiscriminatorRec);
             TotaalAantalNietBronEbos += (BotSessie.MainZkEboRecList.Count - BotSessie.BronZkEboRecList.Count);
@@ -717,9 +717,9 @@ namespace DhDbData.MemoryDb
 
       if (TEST_CONSISTENTIE_ZOEKGRAAF_NA_BEREIK_ZOEK_CRITERIUM)
       {
-        TestConsistentieZoekGraaf(TestEbosIn_ISO_AND_FIAT_swap: true, TestZkStaticExtern: true, TestDotIsBotEnOmgekeerd: false, TestKindIsMand42: false,
-                       StaticDublLinkedListsInGebruik: DhDbMemDbpZoekSessie.DhDbZkEboStaticDubbelLinkedListsInGebruik.Geen,
-                       Situatie: "na bereik-criterium op BotStat=" + ORG_BootStat.ToString(), DbpStr: DbpStr);
+        TestConsistentieZoekGraaf(TestEboTotalen: true, VolgSessieStatusVoorProductVanBedrijfMark: true, ProductenVanBedrijvenZijnGemarkeerd: false, StaZkBosZonderEboToe: false,
+                       ZkEboStaticDllsInGebruik: DhDbMemDbpZoekSessie.DhDbZkEboStaticDubbelLinkedListsInGebruik.Geen,
+                       LogTag: "na bereik-criterium op BotStat=" + ORG_BootStat.ToString(), DbpStr: DbpStr);
       }
     } // PasBereikCriteriumToeVoorEenItem
   }
