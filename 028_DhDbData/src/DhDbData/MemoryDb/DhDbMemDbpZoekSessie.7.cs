@@ -426,7 +426,7 @@ namespace DhDbData.MemoryDb
          {
             DhDbAlgObjectRec LDo = DoList[LIndex];
             int LBotIndex;
-            if ((LDo.Mark & DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT) != 0)
+            if ((LDo.Mark & DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT) != 0)
             {
                LBotIndex = LAantNlsfbBots;
             }
@@ -465,7 +465,7 @@ namespace DhDbData.MemoryDb
                LLusIndex++;
                DhDbAlgObjectRec LDo = DoList[LDoListIndex];
                int LBotIndex;
-               if ((LDo.Mark & DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT) != 0)
+               if ((LDo.Mark & DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT) != 0)
                {
                   LBotIndex = LAantNlsfbBots;
                }
@@ -532,8 +532,8 @@ namespace DhDbData.MemoryDb
                   // only once. Such repeats are expected only for codes derived from a property
                   // range.
                   if ((LAlgObjectRec.Mark&
-                     (DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT|
-                      DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT))==0)
+                     (DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT|
+                      DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT))==0)
                   {
                      DhDbLog.LogAssert(LAlgObjectRec.AlgObjectType == DhDbAlgObjectType.Deelobject, "MEMDBZS_VDLVNLSFBA_NOTDO");
                      DhDbLog.LogAssert(LAlgObjectRec.NlsfbCodeOorsprong != DhDbNlsfbCodeOorsprong.Geen, "MEMDBZS_VDLVNLSFBA_NOTNLSFB");
@@ -545,7 +545,7 @@ namespace DhDbData.MemoryDb
                      {
                         case DhDbDeelobjectType.DhDbDtEig:
                         case DhDbDeelobjectType.DhDbDtEigOnt:
-                           LDoMark = DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
+                           LDoMark = DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
                            // Only property DOs are counted. Element DOs receive the ebo mark,
                            // which later puts them in the extra bucket of
                            // GroepeerDosPerBotInDoList.
@@ -553,7 +553,7 @@ namespace DhDbData.MemoryDb
                            break;
                         case DhDbDeelobjectType.DhDbDtElm:
                         case DhDbDeelobjectType.DhDbDtElmEig:
-                           LDoMark = DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
+                           LDoMark = DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
                            break;
                         default:
                            LDoMark = 0;
