@@ -647,7 +647,7 @@ namespace DhDbData
             {
                 DhDbLog.LogTrace("DATAMAN_TOSSCEW_START", DhDbLogSeverity.Code16, "Start SSCE test-DB");
 
-                string BaseDir = DhDbFiler.GeefTijdelijkHdhDirPad("test-database");
+                string BaseDir = DhDbFiler.GeefTijdelijkBeltedorDirPad("test-database");
                 string TestDbFileNaamPattern = DhDbDatabaseManager.GeefTestDbFileNaamPattern();
                 // Test databases older than MAX_LEEFTIJD_TEST_DATABASES, one hour, are removed
                 // first, so files left behind by crashed runs do not pile up.

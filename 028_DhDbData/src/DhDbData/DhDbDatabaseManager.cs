@@ -795,7 +795,7 @@ namespace DhDbData
 			if (FileIsReadOnly) {
 				string TmpDir;
 				if (DhDbGlobals.SSCE_WERKFILE_VAN_READONLY_DB_IN_TEMPDIR) {
-					TmpDir = DhDbFiler.GeefTijdelijkHdhDirPad("werk-file van ReadOnly-DB");
+					TmpDir = DhDbFiler.GeefTijdelijkBeltedorDirPad("werk-file van ReadOnly-DB");
 				} else {
 					TmpDir = Path.GetDirectoryName(DbFysiekPad);
 					DhDbLog.LogAssert(! string.IsNullOrEmpty(TmpDir), "DTDBMAN_MSSCEDBCONS_NOWORKDIR");
@@ -845,7 +845,7 @@ namespace DhDbData
 				if (FileIsReadOnly && ! OudeWerkFilesReadOnlyDatabasesZijnOpgeruimd) {
 					string TmpDir;
 					if (DhDbGlobals.SSCE_WERKFILE_VAN_READONLY_DB_IN_TEMPDIR) {
-						TmpDir = DhDbFiler.GeefTijdelijkHdhDirPad("oude werk-files van ReadOnly-DBs");
+						TmpDir = DhDbFiler.GeefTijdelijkBeltedorDirPad("oude werk-files van ReadOnly-DBs");
 					} else {
 						TmpDir = Path.GetDirectoryName(mDbPad);
 						DhDbLog.LogAssert(! string.IsNullOrEmpty(TmpDir), "DTDBMAN_OPENDB_NOWORKDIR");
@@ -1546,7 +1546,7 @@ namespace DhDbData
 		private void MaakZonodigDbAan(string DbFileFysiekPad, DhDbDatabaseSpec DbSpec, bool Dwang, eDhDbDbTagTail DbTagTail, out bool NewDb)
 		{
 			DhDbKluis2Manager.eDhDbDatabaseSoort DbSoort = Database.DbSoort;
-			if (! DhDbDatabaseConst.DB_SOORTEN_TOEGESTAAN_VOOR_NIEUWE_DB[(int)DbSoort]) {
+			if (! DhDbKluis2Manager.DB_SOORTEN_TOEGESTAAN_VOOR_NIEUWE_DB[(int)DbSoort]) {
 				throw new DhDbException("DTDBMAN_MDBAAN_DBSOORT", DhDbLogSeverity.E, string.Format("DbSoort niet toegestaan voor aanmaken DB: {0}", DbSoort));
 			}
 
@@ -1602,7 +1602,7 @@ namespace DhDbData
 						TargetDb = Path.GetFileNameWithoutExtension(DbFileFysiekPad);
 						// The script runs through its own spec for this file, not through this
 						// manager's connection, which is not open yet.
-						TargetDbSpec = new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(DbFileDir, DhDbDatabaseConst.DATABASE_SOORT_SPEC_SSCE_RW, false, false, eDhDbDatabaseUpgradenActie.NietUpgraden, "DbTbvScript");
+						TargetDbSpec = new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(DbFileDir, DhDbKluis2Manager.DATABASE_SOORT_SPEC_SSCE_RW, false, false, eDhDbDatabaseUpgradenActie.NietUpgraden, "DbTbvScript");
 					}else {
 						DbFileDir = null;
 						TargetDb = null;

@@ -516,7 +516,7 @@ namespace DhDbData
                   String OrigNieuwDbFilenaam = this.mDbPadNew + DATABASE_NAAM_EXTENSIE;
                   String OrigOudDbFilenaam = this.mDbPadOld + DATABASE_NAAM_EXTENSIE;
 
-                  Boolean ChangeMarkWasAanwezig = DhDbFiler.FileBestaat(OrigNieuwChangeMarkFilenaam);
+                  Boolean NieuwChangeMarkWasAanwezig = DhDbFiler.FileBestaat(OrigNieuwChangeMarkFilenaam);
 
                   // Backup mode first moves the current database (New) to the Old name and then
                   // copies the work file from Old. For example, with "Adm", "_A" and "_B":
@@ -525,7 +525,7 @@ namespace DhDbData
                   DhDbFiler.MoveFile(OrigNieuwDbFilenaam, OrigOudDbFilenaam,"Backup-DB");
 
                   // Changemark gaat mee met de database
-                  if (ChangeMarkWasAanwezig)
+                  if (NieuwChangeMarkWasAanwezig)
                   {
                     DhDbFiler.MoveFile(OrigNieuwChangeMarkFilenaam, OrigOudChangeMarkFilenaam, "Backup-DB-ChangeMark");
                   }

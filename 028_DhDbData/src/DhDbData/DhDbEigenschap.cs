@@ -676,7 +676,7 @@ namespace DhDbData
       Guid DbPartitieSpecId, byte Niveau = 0)
     {
       // F_NIVEAU is widened to all levels; unlike Lees, Forceer stays false here.
-      if (Niveau == DhDbKluis2Manager.F_NIVEAU)  { Niveau = DhDbKluis2Manager.ALLE_NIVEAUS; }
+      if (Niveau == DhDbGlobals.DBP_NIVO_ALLES_FORCEER)  { Niveau = DhDbGlobals.DBP_NIVO_ALLES; }
       return BestaatIntern(AoId, EigItemId, DbPartitieSpecId, Niveau, false);
     }
 
@@ -705,14 +705,14 @@ namespace DhDbData
       Guid DbPartitieSpecId, byte Niveau = 0)
     {
       // The physical check accepts only one concrete level; the all-levels values are rejected.
-      DhDbLog.LogAssert((Niveau != DhDbKluis2Manager.ALLE_NIVEAUS), "EIGENSCHAP_BESTAAT_NIVOALL");
-      DhDbLog.LogAssert((Niveau != DhDbKluis2Manager.F_NIVEAU), "EIGENSCHAP_BESTAAT_NIVOALLF");
+      DhDbLog.LogAssert((Niveau != DhDbGlobals.DBP_NIVO_ALLES), "EIGENSCHAP_BESTAAT_NIVOALL");
+      DhDbLog.LogAssert((Niveau != DhDbGlobals.DBP_NIVO_ALLES_FORCEER), "EIGENSCHAP_BESTAAT_NIVOALLF");
       return BestaatIntern(AoId, EigItemId, DbPartitieSpecId, Niveau, true);
     }
 
     public static DhDbLocatieInfo BestaatMetLocatie(Guid AoId, Guid EigItemId, Guid DatabaseGroepId, bool Forceer)
     {
-      return BestaatIntern(AoId, EigItemId, DatabaseGroepId, DhDbKluis2Manager.ALLE_NIVEAUS, Forceer, false);
+      return BestaatIntern(AoId, EigItemId, DatabaseGroepId, DhDbGlobals.DBP_NIVO_ALLES, Forceer, false);
     }
 
     /// <summary>
@@ -803,9 +803,9 @@ namespace DhDbData
       bool Forceer = false;
       // F_NIVEAU means all levels with Forceer set, so the result also comes from remote
       // partitions.
-      if (Niveau == DhDbKluis2Manager.F_NIVEAU)
+      if (Niveau == DhDbGlobals.DBP_NIVO_ALLES_FORCEER)
       {
-        Niveau = DhDbKluis2Manager.ALLE_NIVEAUS;
+        Niveau = DhDbGlobals.DBP_NIVO_ALLES;
         Forceer = true;
       }
       return LeesIntern(AoId, EigItemId, DbPartitieSpecId, Niveau, Forceer);
@@ -924,7 +924,7 @@ namespace DhDbData
       Boolean InclusiefFlexData, Guid DbPartitieSpecId, byte Niveau = 0)
     {
       // Unlike Lees, F_NIVEAU does not set Forceer here, so lists come from local partitions only.
-      if (Niveau == DhDbKluis2Manager.F_NIVEAU) { Niveau = DhDbKluis2Manager.ALLE_NIVEAUS; }
+      if (Niveau == DhDbGlobals.DBP_NIVO_ALLES_FORCEER) { Niveau = DhDbGlobals.DBP_NIVO_ALLES; }
       return LeesLijstIntern(AoId, EigItemId, AlleenZoekbareEigs, InclusiefFlexData,
         DbPartitieSpecId, Niveau);
     }

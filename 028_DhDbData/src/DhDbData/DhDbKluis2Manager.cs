@@ -2269,7 +2269,7 @@ namespace DhDbData
                 // Bij een DhDbDBPartitieGroep wordt met een specifiek Niveau gewerkt.
                 // Bij Niveau QUATANO kijken we of er maar één DBP is
                 // en pakken dát dan en anders laten we het over aan de caller.
-                if (Niveau == DhDbGlobals.QUATANO_BYTE_WAARDE)
+                if (Niveau == DhDbGlobals.DBP_NIVO_ALLES)
                 {
                     if (DBPG.AantalDbPartities == 1)
                     {
@@ -2283,7 +2283,7 @@ namespace DhDbData
                 }
                 else
                 {
-                    if (Niveau == DhDbGlobals.TOP_NIVEAU_BYTE_WAARDE)
+                    if (Niveau == DhDbGlobals.DBP_NIVO_HOOGSTE)
                     {
                         // The top-level marker becomes the last index. For example, 4 partitions
                         // give Niveau 3.
@@ -2363,7 +2363,7 @@ namespace DhDbData
 
                 // Unlike the reading variant, there is no not-applicable level here: a group
                 // always needs a level or the top marker.
-                if (Niveau == DhDbGlobals.TOP_NIVEAU_BYTE_WAARDE)
+                if (Niveau == DhDbGlobals.DBP_NIVO_HOOGSTE)
                 {
                     Niveau = (byte)(DbpG.AantalDbPartities - 1);
                 }

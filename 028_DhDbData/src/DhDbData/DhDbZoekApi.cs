@@ -1449,7 +1449,7 @@ namespace DhDbData
 				// The dump is made after the subcommand has run, so it shows the resulting state.
 				// It is skipped when the subcommand throws.
 				if (MaakZoekDump)
-					MaakZoekDump(ZoekSessie, false, -1);
+					DhDbZoekApi.MaakZoekDump(ZoekSessie, false, -1);
 			}
 			catch (Exception e)
 			{

@@ -198,7 +198,7 @@ namespace DhDbData
             #region Aanmaken afmeld-verzameling
             // Speciale items van BOT's verzamelen.
 
-            DhDbMemDbVerzameling AfmeldVerzameling = MemDbpManager.ItemSet.ItemTypeSet.Verzameling[1];
+            DhDbItemTypeRec AfmeldVerzameling = MemDbpManager.ItemSet.ItemTypeSet.Verzameling[1];
             // The queue is circular with a sentinel head. The walk starts after the head and stops
             // when it gets back to it.
             DhDbQueueItem CntrQItem = AfmeldVerzameling.QOmvatItems.Next;
@@ -807,7 +807,7 @@ namespace DhDbData
                     {
                         // The property is saved only when VOEG_ZOEKSNOEK_FILE_EIGS_TOE is true.
                         // Otherwise NewEig is built and then dropped.
-                        DhDbEigenschap.VoegToe(NewEig, ZPid, htDhDbUpdPersistentieProfielKey.ZERO);
+                        DhDbEigenschap.VoegToe(NewEig, ZPid, 0);
                     }
                 }
             }

@@ -48,7 +48,7 @@ namespace DhDbData.HealthChecks
 
             // In de boom van Item-eigenschappen zoeken naar eigenschappen met waarden die kleur-Guids bevatten,
             // zowel op eigenschapsniveau (waarde, defaultwaarde, forfaitairewaarde) als in de regels van kleur-bereiken
-            DhDbItemWaardeTypeRec ItemKleurType = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemType.Kleur_11];
+            DhDbItemWaardeTypeRec ItemKleurType = HC.MemDbpManager.ItemSet.ItemWaardeTypeSet.Verzameling[(int)eItemWaardeType.DhKleur];
             
             // With no colour items there is nothing to count, so the orphan-colour report is
             // skipped as well and the colour database is read without being used.

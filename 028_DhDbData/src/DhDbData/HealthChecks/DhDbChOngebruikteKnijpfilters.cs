@@ -64,7 +64,7 @@ namespace DhDbData.HealthChecks
 
             // Stap 1: controleer ongebruikte KFBO's in MemDb
 
-            DhDbAlgObjectTypeRec KfboAoType = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)eAoAort.KFBO_10];
+            DhDbAlgObjectTypeRec KfboAoType = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)DhDbAlgObjectType.KnijpFilterBouwobject];
 
             for (int i = 0; i < KfboAoType.RelatieAoType2KlasseEnAoType.Length; i++)
             {
@@ -128,7 +128,7 @@ namespace DhDbData.HealthChecks
                 SqlSelectAoId1VanKFBOsZonderOpbouwRelaties =
                     "SELECT AO1." + T00_Id.Naam + " FROM " + T00.Naam + " AS AO1 "
                     + "LEFT OUTER JOIN " + T15.Naam + " AS OR1 ON AO1." + T00_Id.Naam + " = OR1." + T15_BouwobId.Naam
-                    + " WHERE AO1." + T00_AoTp.Naam + "=" + (int)eAoAort.KFBO_10 + " AND OR1." + T15_BouwobId.Naam + " Is Null;";
+                    + " WHERE AO1." + T00_AoTp.Naam + "=" + (int)DhDbAlgObjectType.KnijpFilterBouwobject + " AND OR1." + T15_BouwobId.Naam + " Is Null;";
             }
 
             bool IsDbVerwijd1 = false;

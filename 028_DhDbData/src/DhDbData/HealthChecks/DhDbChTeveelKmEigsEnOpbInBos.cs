@@ -37,9 +37,9 @@ namespace DhDbData.HealthChecks
             {
                 DhDbAlgObjectTypeRec AoTypeRec = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)ClassId];
 
-                for (int KGVolgNr = 0; KGVolgNr < AoTypeRec.RelatieAoType2KlasseEnAoType.Length; KGVolgNr++)
+                for (int KoAotNr = 0; KoAotNr < AoTypeRec.RelatieAoType2KlasseEnAoType.Length; KoAotNr++)
                 {
-                    DhDbKlasseEnAoTypeRec KoAotRec = AoTypeRec.RelatieAoType2KlasseEnAoType[KGVolgNr];
+                    DhDbKlasseEnAoTypeRec KoAotRec = AoTypeRec.RelatieAoType2KlasseEnAoType[KoAotNr];
 
                     // A class/type combination that has no objects has a null queue instead of an
                     // empty one, so it is skipped.

@@ -40,7 +40,7 @@ namespace DhDbData.HealthChecks
 
             int AantDeelObjTypBot = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BEDRF].KlasseBasisRec.AantDeelobjectTypen;
 
-            DhDbAlgObjectTypeRec AoTypeRec_Do = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)eAlgObjectType.DEELOBJECT];
+            DhDbAlgObjectTypeRec AoTypeRec_Do = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)DhDbAlgObjectType.Deelobject];
 
             //------------------------
             // Verzamel bedrijven

@@ -233,7 +233,7 @@ namespace DhDbData.Kluis2
             // older than MAX_LEEFTIJD_LOKALE_KOPIE_DATABASES (one hour) are deleted.
             if (LokaleKopieAanmaken && !OudeLokaleKopieenDatabasesZijnOpgeruimd)
             {
-                DbHardwareRefreshLokaleKopieMapPad = DhDbFiler.GeefTijdelijkHdhDirPad("kopie van database");
+                DbHardwareRefreshLokaleKopieMapPad = DhDbFiler.GeefTijdelijkBeltedorDirPad("kopie van database");
                 string tmpDbFileNaamPattern = DhDbDatabaseManager.GeefTmpDbFileNaamPattern(Database.DbExtensie);
                 DhDbFiler.GooiOudeFilesWeg(DbHardwareRefreshLokaleKopieMapPad, tmpDbFileNaamPattern, MAX_LEEFTIJD_LOKALE_KOPIE_DATABASES);
                 OudeLokaleKopieenDatabasesZijnOpgeruimd = true;
@@ -308,7 +308,7 @@ namespace DhDbData.Kluis2
                     String dbFysiekPad = dbm.GeefDbFysiekPad();
                     if (DbHardwareRefreshLokaleKopieMapPad == null)
                     {
-                        DbHardwareRefreshLokaleKopieMapPad = DhDbFiler.GeefTijdelijkHdhDirPad("kopie van database");
+                        DbHardwareRefreshLokaleKopieMapPad = DhDbFiler.GeefTijdelijkBeltedorDirPad("kopie van database");
                     }
                     tmpLokDbPath = dbm.GeefTmpDbFysiekPad(DbHardwareRefreshLokaleKopieMapPad);
                     tmpLokDbPartPath = tmpLokDbPath + "part";

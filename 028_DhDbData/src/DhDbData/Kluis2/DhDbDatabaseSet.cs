@@ -94,13 +94,13 @@ namespace DhDbData.Kluis2
 				// (DbVolgNr 0). VolgendeDbVolgNr is never reset, not even by
 				// VerwijderAlleDatabasesEnHunDbPartities, so a later reopen of the main location
 				// is never redirected.
-				if (DhDbGlobals.ALTERNATIEF_PAD_DIGIHUIS_MAGAZIJN != null)
+				if (DhDbGlobals.ALTERNATIEF_PAD_SOLSAREN_MAGAZIJN != null)
 				{
 					// BcbPrimaireHoofdDbPad is filled once and then kept for the rest of the
 					// process. Nothing in this class clears it.
 					if (BcbPrimaireHoofdDbPad == null)
 					{
-						if (DhDbGlobals.BESCHOUW_DB_ALS_DIGIHUIS_MAGAZIJN)
+						if (DhDbGlobals.BESCHOUW_DB_ALS_SOLSAREN_MAGAZIJN)
 						{
 							BcbPrimaireHoofdDbPad = FileDbSpec.RauwDbPad;
 						}
@@ -122,7 +122,7 @@ namespace DhDbData.Kluis2
 						string SaveRauw = FileDbSpec.RauwDbPad;
 						// This changes the caller's DbSpec in place, so the new DhDbDatabase and
 						// the caller both see the alternative path from here on.
-						FileDbSpec.ZetPadInfo(DhDbGlobals.ALTERNATIEF_PAD_DIGIHUIS_MAGAZIJN);
+						FileDbSpec.ZetPadInfo(DhDbGlobals.ALTERNATIEF_PAD_SOLSAREN_MAGAZIJN);
 						DhDbLog.LogTrace("DTKLDBS_OPENDBSB_ALTPAD", DhDbLogSeverity.Celebrate, "Gebruik alternatief pad voor DB " + DbSpec.DbLogNaam + ": [" + FileDbSpec.RauwDbPad + "] ipv [" + SaveRauw + "]");
 					}
 				}

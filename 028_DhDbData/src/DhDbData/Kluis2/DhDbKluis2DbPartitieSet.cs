@@ -246,7 +246,7 @@ namespace DhDbData.Kluis2
             // An active lock mode at close is only logged; the close still proceeds.
             if (DatabasePartitie.Database.IsSsDb
                 &&
-                DatabasePartitie.SsDbLockMode != SsDbLockMode.Geen)
+                DatabasePartitie.SsDbLockMode != DhDbDatabaseManager.eDhDbSsDbLockMode.GeenLock)
             {
                 DhDbLog.LogError("DTKLDBPS_CLODBP2_LOCKMOD"
                                 ,DhDbLogSeverity.Error

@@ -414,13 +414,13 @@ namespace DhDbData.MemoryDb
         } // BinFileNaam
 
 
-        internal static void BinFileVerwijderen(string FilePad, string Versie, string Postfix, char BinFileType, string VersieOld)
+        internal static void BinFileVerwijderen(string FilePad, string Versie, string Postfix, char BinFileType, string VersieOld = null)
         {
             string fileNaam = BinFileNaam(Versie, Postfix, BinFileType, VersieOld);
             DhDbFiler.DeleteFile(DhDbFiler.PathCombine(FilePad, fileNaam), "Overtollige BinFile", "MDBPMAN_BFVERW_OVRTBF");
         } // BinFileVerwijderen
 
-        internal static void BinFileCheckBinFileBestaat(string FilePad, string Versie, string Postfix, char BinFileType, string VersieOld)
+        internal static void BinFileCheckBinFileBestaat(string FilePad, string Versie, string Postfix, char BinFileType, string VersieOld = null)
         {
             string fileNaam = BinFileNaam(Versie, Postfix, BinFileType, VersieOld);
             string fileFullPath = DhDbFiler.PathCombine(FilePad, fileNaam);

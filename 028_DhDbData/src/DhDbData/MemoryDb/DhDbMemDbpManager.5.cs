@@ -845,7 +845,7 @@ namespace DhDbData.MemoryDb
 		public static void BinFileCheckDataDelen2FilesZijnGelijk(string FilePad,
 										  char BinFileType,
 										  string Versie1, string Postfix1, string VersieOld1,
-										  string Versie2, string Postfix2, string VersieOld2)
+										  string Versie2, string Postfix2, string VersieOld2 = null)
 		{
 
 			// Vergelijk de datadelen van twee binaire files.

@@ -441,7 +441,7 @@ namespace DhDbData.Opdrachten
             {
                 Command = KluDb.CreateDbCommand();
 
-                DhDbTabel KlasseTabel = DhDbDataManager.DataModel().Tabellen[(int)DataModel.eTabel.Klasse];
+                DhDbTabel KlasseTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Klasse];
                 // Deletes every row of the class table, then rebuilds it from the memory partition
                 // when filling.
                 Command.CommandText = "delete from " + KlasseTabel.Naam + ";";
@@ -456,10 +456,10 @@ namespace DhDbData.Opdrachten
                 // database.
                 if (!MemDbpManager.IsMultiPartitieDb)
                 {
-                    DhDbTabel ItemTabel = DhDbDataManager.DataModel().Tabellen[(int)DataModel.eTabel.Item];
-                    DhDbVeld ItemVeld = ItemTabel.Velden[(int)DataModel.eItem.ItemTypeTag];
+                    DhDbTabel ItemTabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Item];
+                    DhDbVeld ItemVeld = ItemTabel.Velden[(int)DhDbTabelItem.ItemType];
                     Command.CommandText = "delete from " + ItemTabel.Naam + " where " + ItemVeld.Naam + "=" +
-                        DhDbBasisItem.DELETED_ITEM.ToString() + ";";
+                        ((int)DhDbItemType.Deelobject).ToString() + ";";
                     Rijen = KluDb.QueryNietLees(Command);
                     DhDbLog.LogTrace("OPDHEALTCH_UPDKDINF_DELITM", DhDbLogSeverity.Forced,
                     "Do-Items verwijderd: #" + Rijen.ToString());
@@ -1933,8 +1933,8 @@ namespace DhDbData.Opdrachten
 
                 if (InclTabelConfiguratie)
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Configuratie];
-                    DhDbVeld KeyVeld = Tabel.Velden[(int)DataModel.eConfiguratie.Key];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.Configuratie];
+                    DhDbVeld KeyVeld = Tabel.Velden[(int)DhDbTabelConfiguratie.Naam];
                     Command.CommandText = "SELECT * FROM " + Tabel.Naam;
                     Command.CommandText += " ORDER BY " + KeyVeld.Naam + ";";
                     // The second argument of QueryLeesSerieStart must equal the number of columns
@@ -1946,8 +1946,8 @@ namespace DhDbData.Opdrachten
 
                 if (InclTabelPartitie)
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Partitie];
-                    int AantalVelden;
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.Partitie];
+                    byte AantalVelden;
                     if (KluDb.IsMultiPartitieDb)
                     {
                         if (InclPartitieWriterInfo)
@@ -1981,8 +1981,8 @@ namespace DhDbData.Opdrachten
                 }
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.VolgNrAdmin];
-                    int AantalVelden;
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.VolgNrAdmin];
+                    byte AantalVelden;
                     if (KluDb.IsMultiPartitieDb)
                     {
                         if (InclConfigVolgNrLock)
@@ -2017,15 +2017,15 @@ namespace DhDbData.Opdrachten
                 }
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Item];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.Item];
                     int SortIndex;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
                         Command.CommandText = "SELECT " + "Item.*" + " FROM Item WHERE (Pid=@ParamPid)";
                         Command.CommandText += " ORDER BY ";
-                        SortIndex = (int)DataModel.ePX2eItem.Fid;
+                        SortIndex = (int)DhDbTabelItem.Fid;
                         AantalVelden = 15;
                     }
                     else
@@ -2034,7 +2034,7 @@ namespace DhDbData.Opdrachten
                         Command.CommandText = "SELECT " + "Item.*" +
                             " FROM Item WHERE (ItemType <> 3)";
                         Command.CommandText += " ORDER BY ";
-                        SortIndex = (int)DataModel.imp_eItem.Id;
+                        SortIndex = (int)DhDbTabelItem.Id;
                         AantalVelden = 13;
                     }
 
@@ -2046,9 +2046,9 @@ namespace DhDbData.Opdrachten
                 }
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.AlgObject];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.AlgObject];
                     int SortIndex;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
@@ -2069,7 +2069,7 @@ namespace DhDbData.Opdrachten
                             Command.CommandText += " ORDER BY ";
                             AantalVelden = 16;
                         }
-                        SortIndex = (int)DataModel.ePX2eAlgObject.Fid;
+                        SortIndex = (int)DhDbTabelAlgObject.Fid;
                     }
                     else
                     {
@@ -2088,7 +2088,7 @@ namespace DhDbData.Opdrachten
                             Command.CommandText += " ORDER BY ";
                             AantalVelden = 14;
                         }
-                        SortIndex = (int)DataModel.imp_eAlgObject.Id;
+                        SortIndex = (int)DhDbTabelAlgObject.Id;
                     }
 
                     string SortTag = MaakGuidSorteerTag(Tabel, SortIndex, ConverteerGuidsBijSorteren);
@@ -2099,10 +2099,10 @@ namespace DhDbData.Opdrachten
                 }
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Eigenschap];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.Eigenschap];
                     string SortKolom1;
                     string SortKolom2;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
@@ -2110,18 +2110,18 @@ namespace DhDbData.Opdrachten
                         // item, since Tid values differ between databases.
                         Command.CommandText = "SELECT " + "AO.Fid AS AoFid, IT.Fid AS ItFid, EIG.*" + " FROM AlgObject AS AO INNER JOIN Eigenschap AS EIG ON AO.Tid = EIG.AlgObjectTid INNER JOIN Item AS IT ON EIG.EigenschapItemTid = IT.Tid WHERE (AO.Pid=@ParamPid)";
                         Command.CommandText += " ORDER BY ";
-                        DhDbTabel SortTabel1 = TabellenCol[(int)DataModel.eImpTabel.AlgObject];
-                        DhDbTabel SortTabel2 = TabellenCol[(int)DataModel.eImpTabel.Item];
-                        SortKolom1 = "AO." + SortTabel1.Velden[(int)DataModel.ePX2eAlgObject.Fid].Naam;
-                        SortKolom2 = "IT." + SortTabel2.Velden[(int)DataModel.ePX2eItem.Fid].Naam;
+                        DhDbTabel SortTabel1 = TabellenCol[(int)DhDbTabellen.AlgObject];
+                        DhDbTabel SortTabel2 = TabellenCol[(int)DhDbTabellen.Item];
+                        SortKolom1 = "AO." + SortTabel1.Velden[(int)DhDbTabelAlgObject.Fid].Naam;
+                        SortKolom2 = "IT." + SortTabel2.Velden[(int)DhDbTabelItem.Fid].Naam;
                         AantalVelden = 16;
                     }
                     else
                     {
                         Command.CommandText = "SELECT " + "Eigenschap.*" + " FROM Eigenschap";
                         Command.CommandText += " ORDER BY ";
-                        SortKolom1 = Tabel.Velden[(int)DataModel.eImpEigenschap.AlgObjectId].Naam;
-                        SortKolom2 = Tabel.Velden[(int)DataModel.eImpEigenschap.EigenschapItemId].Naam;
+                        SortKolom1 = Tabel.Velden[(int)DhDbTabelEigenschap.AlgObjectId].Naam;
+                        SortKolom2 = Tabel.Velden[(int)DhDbTabelEigenschap.EigenschapItemId].Naam;
                         AantalVelden = 14;
                     }
 
@@ -2133,6 +2133,9 @@ namespace DhDbData.Opdrachten
                     MaakDbTabelDump(Tabel.Naam, KluDb, SW);
                 }
 
+// The brand tables of the old single-partition layout (Merk, MerkBot, MerkBos, Hprbots) are in neither
+// the ValleZa data model nor the definition scripts, so their dumps are not built.
+#if SPDB_MERKTABELLEN
                 if (!KluDb.IsMultiPartitieDb)
                 {
                     DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Merk];
@@ -2162,21 +2165,22 @@ namespace DhDbData.Opdrachten
                     KluDb.QueryLeesSerieStart(Command, 4);
                     MaakDbTabelDump(Tabel.Naam, KluDb, SW);
                 }
+#endif
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.DeelobjectRelatie];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.DeelobjectRelatie];
                     string SortKolom1;
                     string SortKolom2;
                     string SortKolom3;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
                         Command.CommandText = "SELECT " + "BO.Fid AS BoFid, DO.Fid AS DoFid, DOR.*" + " FROM AlgObject AS BO INNER JOIN DeelobjectRelatie AS DOR ON BO.Tid = DOR.BouwobjectTid INNER JOIN AlgObject AS DO ON DOR.DeelobjectTid = DO.Tid WHERE (BO.Pid=@ParamPid)";
                         Command.CommandText += " ORDER BY ";
-                        string VeldNaam = TabellenCol[(int)DataModel.eImpTabel.AlgObject].Velden[(int)DataModel.ePX2eAlgObject.Fid].Naam;
+                        string VeldNaam = TabellenCol[(int)DhDbTabellen.AlgObject].Velden[(int)DhDbTabelAlgObject.Fid].Naam;
                         SortKolom1 = "BO." + VeldNaam;
-                        SortKolom2 = "DOR." + Tabel.Velden[(int)DataModel.eJkDeelobjectRelatie.DeelobjectTid].Naam;
+                        SortKolom2 = "DOR." + Tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectTid].Naam;
                         SortKolom3 = "DO." + VeldNaam;
                         AantalVelden = 5;
                     }
@@ -2184,9 +2188,9 @@ namespace DhDbData.Opdrachten
                     {
                         Command.CommandText = "SELECT " + "DeelobjectRelatie.*" + " FROM DeelobjectRelatie";
                         Command.CommandText += " ORDER BY ";
-                        SortKolom1 = Tabel.Velden[(int)DataModel.eImpDeelobjectRelatie.BouwobjectId].Naam;
-                        SortKolom2 = Tabel.Velden[(int)DataModel.eImpDeelobjectRelatie.DeelobjectRelatieType].Naam;
-                        SortKolom3 = Tabel.Velden[(int)DataModel.eImpDeelobjectRelatie.DeelobjectId].Naam;
+                        SortKolom1 = Tabel.Velden[(int)DhDbTabelDeelobjectRelatie.BouwobjectId].Naam;
+                        SortKolom2 = Tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectItemId].Naam;
+                        SortKolom3 = Tabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectId].Naam;
                         AantalVelden = 3;
                     }
 
@@ -2200,27 +2204,27 @@ namespace DhDbData.Opdrachten
                 }
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.OpbouwItemRelatie];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.OpbouwItemRelatie];
                     string SortKolom1;
                     string SortKolom2;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
                         Command.CommandText = "SELECT " + "AO.Fid AS AoFid, IT.Fid AS ItFid, OIR.*" + " FROM AlgObject AS AO INNER JOIN OpbouwItemRelatie AS OIR ON AO.Tid = OIR.BovenObjectTid INNER JOIN Item AS IT ON OIR.OpbouwItemTid = IT.Tid WHERE (AO.Pid=@ParamPid)";
                         Command.CommandText += " ORDER BY ";
-                        DhDbTabel SortTabel1 = TabellenCol[(int)DataModel.eImpTabel.AlgObject];
-                        DhDbTabel SortTabel2 = TabellenCol[(int)DataModel.eImpTabel.Item];
-                        SortKolom1 = "AO." + SortTabel1.Velden[(int)DataModel.ePX2eAlgObject.Fid].Naam;
-                        SortKolom2 = "IT." + SortTabel2.Velden[(int)DataModel.ePX2eItem.Fid].Naam;
+                        DhDbTabel SortTabel1 = TabellenCol[(int)DhDbTabellen.AlgObject];
+                        DhDbTabel SortTabel2 = TabellenCol[(int)DhDbTabellen.Item];
+                        SortKolom1 = "AO." + SortTabel1.Velden[(int)DhDbTabelAlgObject.Fid].Naam;
+                        SortKolom2 = "IT." + SortTabel2.Velden[(int)DhDbTabelItem.Fid].Naam;
                         AantalVelden = 9;
                     }
                     else
                     {
                         Command.CommandText = "SELECT " + "OpbouwItemRelatie.*" + " FROM OpbouwItemRelatie";
                         Command.CommandText += " ORDER BY ";
-                        SortKolom1 = Tabel.Velden[(int)DataModel.eImpOpbouwItemRelatie.BovenObjectId].Naam;
-                        SortKolom2 = Tabel.Velden[(int)DataModel.eImpOpbouwItemRelatie.OpbouwItemId].Naam;
+                        SortKolom1 = Tabel.Velden[(int)DhDbTabelOpbouwItemRelatie.BovenObjectId].Naam;
+                        SortKolom2 = Tabel.Velden[(int)DhDbTabelOpbouwItemRelatie.OpbouwItemId].Naam;
                         AantalVelden = 7;
                     }
 
@@ -2233,21 +2237,21 @@ namespace DhDbData.Opdrachten
                 }
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.OpbouwRelatie];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.OpbouwRelatie];
                     string SortKolom1;
                     string SortKolom2;
                     string SortKolom3;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
                         Command.CommandText = "SELECT " + "AOUP.Fid AS AoUpFid, IT.Fid AS ItFid, AODN.Fid AS AoDnFid, ORL.*" + " FROM AlgObject AS AOUP INNER JOIN OpbouwRelatie AS ORL ON AOUP.Tid = ORL.BovenObjectTid INNER JOIN Item AS IT ON ORL.OpbouwItemTid = IT.Tid INNER JOIN AlgObject AS AODN ON ORL.OnderBouwobjectTid = AODN.Tid WHERE (AOUP.Pid=@ParamPid)";
                         Command.CommandText += " ORDER BY ";
-                        DhDbTabel SortTabel1 = TabellenCol[(int)DataModel.eImpTabel.AlgObject];
-                        DhDbTabel SortTabel2 = TabellenCol[(int)DataModel.eImpTabel.Item];
-                        string VeldNaam = SortTabel1.Velden[(int)DataModel.ePX2eAlgObject.Fid].Naam;
+                        DhDbTabel SortTabel1 = TabellenCol[(int)DhDbTabellen.AlgObject];
+                        DhDbTabel SortTabel2 = TabellenCol[(int)DhDbTabellen.Item];
+                        string VeldNaam = SortTabel1.Velden[(int)DhDbTabelAlgObject.Fid].Naam;
                         SortKolom1 = "AOUP." + VeldNaam;
-                        SortKolom2 = "IT." + SortTabel2.Velden[(int)DataModel.ePX2eItem.Fid].Naam;
+                        SortKolom2 = "IT." + SortTabel2.Velden[(int)DhDbTabelItem.Fid].Naam;
                         SortKolom3 = "AODN." + VeldNaam;
                         AantalVelden = 8;
                     }
@@ -2255,9 +2259,9 @@ namespace DhDbData.Opdrachten
                     {
                         Command.CommandText = "SELECT " + "OpbouwRelatie.*" + " FROM OpbouwRelatie";
                         Command.CommandText += " ORDER BY ";
-                        SortKolom1 = Tabel.Velden[(int)DataModel.eImpOpbouwRelatie.BovenObjectId].Naam;
-                        SortKolom2 = Tabel.Velden[(int)DataModel.eImpOpbouwRelatie.OpbouwItemId].Naam;
-                        SortKolom3 = Tabel.Velden[(int)DataModel.eImpOpbouwRelatie.OnderBouwobjectId].Naam;
+                        SortKolom1 = Tabel.Velden[(int)DhDbTabelOpbouwRelatie.BovenObjectId].Naam;
+                        SortKolom2 = Tabel.Velden[(int)DhDbTabelOpbouwRelatie.OpbouwItemId].Naam;
+                        SortKolom3 = Tabel.Velden[(int)DhDbTabelOpbouwRelatie.OnderBouwobjectId].Naam;
                         AantalVelden = 5;
                     }
                     string SortTag1 = EvtGeconverteerdGuidDbVeld(SortKolom1, ConverteerGuidsBijSorteren);
@@ -2269,6 +2273,7 @@ namespace DhDbData.Opdrachten
                     MaakDbTabelDump(Tabel.Naam, KluDb, SW);
                 }
 
+#if SPDB_MERKTABELLEN
                 if (!KluDb.IsMultiPartitieDb)
                 {
                     DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.MerkBos];
@@ -2290,11 +2295,12 @@ namespace DhDbData.Opdrachten
                     KluDb.QueryLeesSerieStart(Command, 2);
                     MaakDbTabelDump(Tabel.Naam, KluDb, SW);
                 }
+#endif
 
                 {
-                    DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.NlsfbIcode];
+                    DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.NlsfbIcode];
                     string SortTag;
-                    int AantalVelden;
+                    byte AantalVelden;
 
                     if (KluDb.IsMultiPartitieDb)
                     {
@@ -2303,7 +2309,7 @@ namespace DhDbData.Opdrachten
                         Command.CommandText = FYSIEKE_DB_DUMP_INCL_FOUTE_NLSFBS ?
                             "SELECT NSFB.* FROM NlsfbIcode AS NSFB WHERE (NSFB.Pid=@ParamPid) ORDER BY " :
                             "SELECT " + "NSFB.*" + " FROM AlgObject AS AO INNER JOIN NlsfbIcode AS NSFB ON AO.Fid = NSFB.AlgObjectFid AND AO.Pid = NSFB.Pid WHERE (NSFB.Pid=@ParamPid) ORDER BY ";
-                        DhDbVeld KolomNaam = Tabel.Velden[(int)DataModel.ePX2eNlsfbCode.AlgObjectFid];
+                        DhDbVeld KolomNaam = Tabel.Velden[(int)DhDbTabelNlsfbIcode.AlgObjectFid];
                         SortTag = "NSFB." + KolomNaam.Naam;
                         AantalVelden = 4;
                     }
@@ -2312,7 +2318,7 @@ namespace DhDbData.Opdrachten
                         Command.CommandText = FYSIEKE_DB_DUMP_INCL_FOUTE_NLSFBS ?
                             "SELECT NSFB.* FROM NlsfbIcode AS NSFB ORDER BY " :
                             "SELECT " + "NSFB.*" + " FROM AlgObject AS AO INNER JOIN NlsfbIcode AS NSFB ON AO.Id = NSFB.AlgObjectId ORDER BY ";
-                        DhDbVeld KolomNaam = Tabel.Velden[(int)DataModel.imp_eNlsfbIcode.AlgObjectId];
+                        DhDbVeld KolomNaam = Tabel.Velden[(int)DhDbTabelNlsfbIcode.AlgObjectId];
                         SortTag = "NSFB." + KolomNaam.Naam;
                         AantalVelden = 3;
                     }
@@ -2456,12 +2462,12 @@ namespace DhDbData.Opdrachten
             CurHcNummer = 0;
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckAdmin];
-            DhDbVeld Hcid = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.Hcid];
-            DhDbVeld HcEnd = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcEnd];
+            DhDbTabel HcAdminTbl = TabellenCol[(int)DhDbTabellen.HealthCheck];
+            DhDbVeld Hcid = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.Nummer];
+            DhDbVeld HcEnd = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.EindTijd];
 
-            DhDbTabel HcResultaatTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckResultaat];
-            DhDbVeld ResultaatId = HcResultaatTbl.Velden[(int)DataModel.eHealthCheckResultaat.Hcid];
+            DhDbTabel HcResultaatTbl = TabellenCol[(int)DhDbTabellen.HealthCheckTest];
+            DhDbVeld ResultaatId = HcResultaatTbl.Velden[(int)DhDbTabelHealthCheckTest.HealthCheckNr];
 
             Command.CommandText = "select max(" + Hcid.Naam + ") from " + HcAdminTbl.Naam + ";";
             object Obj = DB.QueryLeesScalar(Command);
@@ -2534,10 +2540,10 @@ namespace DhDbData.Opdrachten
             DateTime HealthCheckStart = DateTime.Now;
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckAdmin];
-            DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.Hcid];
-            DhDbVeld StartVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcStart];
-            DhDbVeld EindVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcEnd];
+            DhDbTabel HcAdminTbl = TabellenCol[(int)DhDbTabellen.HealthCheck];
+            DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.Nummer];
+            DhDbVeld StartVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.StartTijd];
+            DhDbVeld EindVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.EindTijd];
 
             DhDbLog.LogTrace("OPDHEALTCH_HCADMSTRT_START", DhDbLogSeverity.Debug,
                 "Healthcheck " + CurHcNummer.ToString() + " start");
@@ -2557,9 +2563,9 @@ namespace DhDbData.Opdrachten
             DateTime HealthCheckEnd = DateTime.Now;
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckAdmin];
-            DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.Hcid];
-            DhDbVeld EindVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckAdmin.HcEnd];
+            DhDbTabel HcAdminTbl = TabellenCol[(int)DhDbTabellen.HealthCheck];
+            DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.Nummer];
+            DhDbVeld EindVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheck.EindTijd];
 
             DhDbLog.LogTrace("OPDHEALTCH_HCADMEND_EIND", DhDbLogSeverity.Debug,
                 "Healthcheck " + CurHcNummer.ToString() + " einde");
@@ -2580,11 +2586,11 @@ namespace DhDbData.Opdrachten
             DhDbLog.LogAssert(!string.IsNullOrEmpty(TestNaam), "OPDHEALTCH_ADMRES_NOTSTNAM");
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel HcAdminTbl = TabellenCol[(int)DataModel.eImpTabel.HealthCheckResultaat];
-            DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckResultaat.Hcid];
-            DhDbVeld TestVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckResultaat.Test];
-            DhDbVeld TestNaamVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckResultaat.TestNaam];
-            DhDbVeld ResultaatVeld = HcAdminTbl.Velden[(int)DataModel.eHealthCheckResultaat.Resultaat];
+            DhDbTabel HcAdminTbl = TabellenCol[(int)DhDbTabellen.HealthCheckTest];
+            DhDbVeld HcIdVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheckTest.HealthCheckNr];
+            DhDbVeld TestVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheckTest.TestNr];
+            DhDbVeld TestNaamVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheckTest.Naam];
+            DhDbVeld ResultaatVeld = HcAdminTbl.Velden[(int)DhDbTabelHealthCheckTest.Resultaat];
 
             int TestAsInt = (int)Test;
             DhDbLog.LogTrace("OPDHEALTCH_HCADMRES_RES", DhDbLogSeverity.Debug,
@@ -2622,9 +2628,9 @@ namespace DhDbData.Opdrachten
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTP_NIETONDERSTEUND");
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel ItemTabel = TabellenCol[(int)DataModel.eImpTabel.Item];
-            string ItemIdTag = ItemTabel.Naam + "." + ItemTabel.Velden[(int)DataModel.imp_eItem.Id].Naam;
-            string ItemTypeTag = ItemTabel.Naam + "." + ItemTabel.Velden[(int)DataModel.imp_eItem.ItemTypeTag].Naam;
+            DhDbTabel ItemTabel = TabellenCol[(int)DhDbTabellen.Item];
+            string ItemIdTag = ItemTabel.Naam + "." + ItemTabel.Velden[(int)DhDbTabelItem.Id].Naam;
+            string ItemTypeTag = ItemTabel.Naam + "." + ItemTabel.Velden[(int)DhDbTabelItem.ItemType].Naam;
 
             // Let op geen DISTINCT in COUNT in onderstaande String
             string P1 = "SELECT COUNT(*) FROM " + ItemTabel.Naam + "," + Tabel.Naam;
@@ -2654,9 +2660,9 @@ namespace DhDbData.Opdrachten
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTPVEIGT_NIETONDERSTEUND");
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.Eigenschap];
+            DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.Eigenschap];
             string TabelItemIdVeld = Tabel.Naam + "." +
-                TabellenCol[(int)DataModel.eImpTabel.Eigenschap].Velden[(int)DataModel.imp_eEigenschap.EigenschapItemId].Naam;
+                TabellenCol[(int)DhDbTabellen.Eigenschap].Velden[(int)DhDbTabelEigenschap.EigenschapItemId].Naam;
             string ItemTypeSetStr = "1,2";
             ControleerItemTypen(DB, Command, CurHcNummer, Tabel, TabelItemIdVeld, ItemTypeSetStr,
                 DhDbHealthCheckTest.EigensMetFoutItemType, "Eigenschappen met fout ItemType");
@@ -2671,9 +2677,9 @@ namespace DhDbData.Opdrachten
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTPVDORLT_NIETONDERSTEUND");
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.DeelobjectRelatie];
+            DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.DeelobjectRelatie];
             string TabelItemIdVeld = Tabel.Naam + "." +
-                TabellenCol[(int)DataModel.eImpTabel.DeelobjectRelatie].Velden[(int)DataModel.imp_eDeelobjectRelatie.DeelobjectRelatieType].Naam;
+                TabellenCol[(int)DhDbTabellen.DeelobjectRelatie].Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectItemId].Naam;
             string ItemTypeSetStr = "3";
             ControleerItemTypen(DB, Command, CurHcNummer, Tabel, TabelItemIdVeld, ItemTypeSetStr,
                 DhDbHealthCheckTest.DoRelMetFoutItemType, "DeelobjectRelaties met fout ItemType");
@@ -2688,9 +2694,9 @@ namespace DhDbData.Opdrachten
             DhDbLog.LogAssert(false, "OPDHEALTCH_CTRITMTPVOPBRLT_NIETONDERSTEUND");
 
             List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-            DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.OpbouwRelatie];
+            DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.OpbouwRelatie];
             string TabelItemIdVeld = Tabel.Naam + "." +
-                TabellenCol[(int)DataModel.eImpTabel.OpbouwRelatie].Velden[(int)DataModel.imp_eOpbouwRelatie.OpbouwItemId].Naam;
+                TabellenCol[(int)DhDbTabellen.OpbouwRelatie].Velden[(int)DhDbTabelOpbouwRelatie.OpbouwItemId].Naam;
             string ItemTypeSetStr = "4,5";
             ControleerItemTypen(DB, Command, CurHcNummer, Tabel, TabelItemIdVeld, ItemTypeSetStr,
                 DhDbHealthCheckTest.OpbouwRelMetFoutItemType, "OpbouwRelaties met fout ItemType");
@@ -2732,7 +2738,7 @@ namespace DhDbData.Opdrachten
             if (!MemDbpManager.IsMultiPartitieDb)
             {
                 List<DhDbTabel> TabellenCol = DhDbDataManager.DataModel().Tabellen;
-                DhDbTabel Tabel = TabellenCol[(int)DataModel.eImpTabel.AlgObject];
+                DhDbTabel Tabel = TabellenCol[(int)DhDbTabellen.AlgObject];
 
                 string Query = "SELECT COUNT(*) FROM " + Tabel.Naam + ";";
                 Command.CommandText = Query;

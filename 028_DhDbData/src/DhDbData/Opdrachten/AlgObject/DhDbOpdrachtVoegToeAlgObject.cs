@@ -31,7 +31,7 @@ namespace DhDbData.Opdrachten.AlgObject
         /// <param name="niveau">
         /// Indicatie over gewenste diepgang van informatie; 1-basis, 2=deelobjectlijst+intag, 3=deelobjecten/intags
         /// </param>
-        internal DhDbOpdrachtVoegToeAlgObject(DhDbAlgObject o, bool StaInstantieToe, byte niveau)
+        internal DhDbOpdrachtVoegToeAlgObject(DhDbAlgObject o, bool StaInstantieToe, byte niveau = 0)
         {
             this.Record = o;
             base.mActieDbpNivo = niveau;

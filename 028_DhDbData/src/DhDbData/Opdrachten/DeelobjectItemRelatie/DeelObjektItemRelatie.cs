@@ -191,7 +191,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
 
                 // Four columns are read per row, with one system column and one field inserted,
                 // matching the table layout used by the column indexes below.
-                int kolommenLezen = 4;
+                byte kolommenLezen = 4;
                 int kolommenSystemInzetten = 1; 
                 int velInzetten = 1;
 

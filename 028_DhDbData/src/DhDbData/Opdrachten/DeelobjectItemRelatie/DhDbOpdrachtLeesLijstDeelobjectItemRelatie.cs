@@ -110,7 +110,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
         }
         
         // The two -1 arguments are passed as they stand to BewerkDatabaseMetSql.
-        List<object[]> ResultSet = BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, DhDbTabellen.DeelobjectItemRelatie, -1, -1);
+        List<object[]> ResultSet = BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, (byte)DhDbTabelDeelobjectItemRelatie.Laatste, -1, -1);
 
         for (int cnt = 0; cnt < ResultSet.Count; cnt++)
         {

@@ -291,7 +291,7 @@ namespace DhDbData.Opdrachten.DeelobjectRelatie
         private DhDbDeelobjectRelatie Record;
         private bool StaInstantieDorToe;
 
-        internal DhDbOpdrachtVoegToeDeelobjectRelatie(DhDbDeelobjectRelatie dor, bool staInstantieDorToe, byte niveau)
+        internal DhDbOpdrachtVoegToeDeelobjectRelatie(DhDbDeelobjectRelatie dor, bool staInstantieDorToe, byte niveau = 0)
         {
             this.Record = dor;
             this.StaInstantieDorToe = staInstantieDorToe;

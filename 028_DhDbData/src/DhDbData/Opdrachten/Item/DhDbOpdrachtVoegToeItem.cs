@@ -14,7 +14,7 @@ namespace DhDbData.Opdrachten.Item
 
 
     internal DhDbOpdrachtVoegToeItem (
-        DhDbItem Record, byte niveau):base ()
+        DhDbItem Record, byte niveau = 0):base ()
     {
       this.Record = Record;
       mActieDbpNivo = niveau;

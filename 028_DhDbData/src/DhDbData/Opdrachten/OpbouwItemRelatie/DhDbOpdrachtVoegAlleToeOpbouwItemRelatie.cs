@@ -122,11 +122,11 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           }
           dbAdo.Parameters[2].Value = ItRelRec.PresentatieVolgnummer;
           // Each flag bit is written as a separate boolean column; for example a flag value with
-          // only the BewerkerGave2 bit set gives false, true, false, false.
-          dbAdo.Parameters[3].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave1) != 0;
-          dbAdo.Parameters[4].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave2) != 0;
-          dbAdo.Parameters[5].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave3) != 0;
-          dbAdo.Parameters[6].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave4) != 0;
+          // only the Vastgelegd bit set gives false, true, false, false.
+          dbAdo.Parameters[3].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VERPLICHTBIJSAMENSTELLEN) != 0;
+          dbAdo.Parameters[4].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VASTGELEGD) != 0;
+          dbAdo.Parameters[5].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_MEERMAG) != 0;
+          dbAdo.Parameters[6].Value = (ItRelRec.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VERBORGEN) != 0;
 
           // The affected row count is summed so the assert after the loop can compare it with the
           // number of inserts.

@@ -16,7 +16,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   {
     private DhDbOpbouwItemRelatie Record;
 
-    internal DhDbOpdrachtVoegToeOpbouwItemRelatie(DhDbOpbouwItemRelatie o, Byte niveau)
+    internal DhDbOpdrachtVoegToeOpbouwItemRelatie(DhDbOpbouwItemRelatie o, Byte niveau = 0)
     {
       Record = o;
       mActieDbpNivo = niveau;
@@ -95,10 +95,10 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           DhDbSqlBouwer.ParameterToevoegen(dbAdo, einsVeld, TidAdhvBovenId);
           DhDbSqlBouwer.ParameterToevoegen(dbAdo, entwVeld, TidAdhvItemId);
           DhDbSqlBouwer.ParameterToevoegen(dbAdo, volgVeld, Record.PresentatieVolgnummer);
-          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave1Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave1) != 0);
-          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave2Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave2) != 0);
-          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave3Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave3) != 0);
-          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave4Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave4) != 0);
+          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave1Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_VERPLICHTBIJSAMENSTELLEN) != 0);
+          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave2Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_VASTGELEGD) != 0);
+          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave3Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_MEERMAG) != 0);
+          DhDbSqlBouwer.ParameterToevoegen(dbAdo, bgave4Veld, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_VERBORGEN) != 0);
         }
         else
         {
@@ -109,10 +109,10 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           DhDbSqlBouwer.ParameterZettenGuid(dbAdo, ref aant, TidAdhvBovenId, false, "VOTO-OIR-BovenId");
           DhDbSqlBouwer.ParameterZettenGuid(dbAdo, ref aant, TidAdhvItemId, false, "VOTO-OIR-ItemId");
           DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, Record.PresentatieVolgnummer);
-          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave1) != 0);
-          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave2) != 0);
-          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave3) != 0);
-          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave4) != 0);
+          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_VERPLICHTBIJSAMENSTELLEN) != 0);
+          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_VASTGELEGD) != 0);
+          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_MEERMAG) != 0);
+          DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VLAGBIT_VERBORGEN) != 0);
         }
         AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo);
         AldeRenOpdracht.WisParameters(dbAdo);

@@ -122,11 +122,11 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
 
           DhDbSqlBouwer.ParameterToevoegen(DbCmd, PvVeld, Record.PresentatieVolgnummer);   // int
           // Each flag bit is stored as a separate bit column. For example, flags with only
-          // NietGebruiktWorden set give false, true, false, false.
-          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NbVeld, (Record.OirVlaggen & (int)eDhDbOirVlag.NogNietBewaard) != 0);   // bit
-          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NgVeld, (Record.OirVlaggen & (int)eDhDbOirVlag.NietGebruiktWorden) != 0);   // bit
-          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NwVeld, (Record.OirVlaggen & (int)eDhDbOirVlag.NietGewijzigdWorden) != 0);   // bit
-          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NvVeld, (Record.OirVlaggen & (int)eDhDbOirVlag.NietVerwijderdWorden) != 0);   // bit
+          // Vastgelegd set give false, true, false, false.
+          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NbVeld, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VERPLICHTBIJSAMENSTELLEN) != 0);   // bit
+          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NgVeld, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VASTGELEGD) != 0);   // bit
+          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NwVeld, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_MEERMAG) != 0);   // bit
+          DhDbSqlBouwer.ParameterToevoegen(DbCmd, NvVeld, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VERBORGEN) != 0);   // bit
           DhDbSqlBouwer.ParameterToevoegen(DbCmd, BoVeld, BoId);
           DhDbSqlBouwer.ParameterToevoegen(DbCmd, OiVeld, OiId);
         }
@@ -137,10 +137,10 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           // n advances with each call, so these seven calls must keep the same order as the
           // parameters added when the command was created.
           DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, Record.PresentatieVolgnummer);   // int
-          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)eDhDbOirVlag.NogNietBewaard) != 0);   // bit
-          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)eDhDbOirVlag.NietGebruiktWorden) != 0);   // bit
-          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)eDhDbOirVlag.NietGewijzigdWorden) != 0);   // bit
-          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)eDhDbOirVlag.NietVerwijderdWorden) != 0);   // bit
+          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VERPLICHTBIJSAMENSTELLEN) != 0);   // bit
+          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VASTGELEGD) != 0);   // bit
+          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_MEERMAG) != 0);   // bit
+          DhDbSqlBouwer.ParameterZetten(DbCmd, ref n, (Record.OirVlaggen & (int)DhDbOpbouwItemRelatie.VLAGBIT_VERBORGEN) != 0);   // bit
           DhDbSqlBouwer.ParameterZettenGuid(DbCmd, ref n, BoId, false, "WIJZ-OIR-BovenId");
           DhDbSqlBouwer.ParameterZettenGuid(DbCmd, ref n, OiId, false, "WIJZ-OIR-ItemId");
         }

@@ -16,7 +16,7 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
   {
     private DhDbOpbouwRelatie Record;
 
-    internal DhDbOpdrachtVoegToeOpbouwRelatie(DhDbOpbouwRelatie o,byte niveau)
+    internal DhDbOpdrachtVoegToeOpbouwRelatie(DhDbOpbouwRelatie o,byte niveau = 0)
     {
       Record = o;
       mActieDbpNivo = niveau;

@@ -39,7 +39,7 @@ namespace DhDbData.Opdrachten.Eigenschap
       #region Constructors
 
       internal AldeRenOpdrachtLeesLijstEigenschap(Guid algObjectId, Guid eigenschapItemId,
-         bool alleenZoekbareEigs, bool inclusiefFlexData, byte niveau)
+         bool alleenZoekbareEigs, bool inclusiefFlexData, byte niveau = 0)
       {
          AlgObjectId = algObjectId;
          EigenschapItemId = eigenschapItemId;

@@ -530,7 +530,7 @@ namespace DhDbData.Opdrachten.Eigenschap
         /// The trace call runs before TraceLevelFysDb is set, so it uses whatever value the field
         /// held beforehand.
         /// </summary>
-        internal AldeRenOpdrachtVoegToeEigenschap(DhDbEigenschap rec, byte niveau)
+        internal AldeRenOpdrachtVoegToeEigenschap(DhDbEigenschap rec, byte niveau = 0)
         {
             this.Record = rec;
 
