@@ -155,7 +155,7 @@ namespace AlbeNia
         /// </summary>
         internal C1.C1Preview.ImageAlign ConvertToImageAlign()
         {
-            return new C1.C1Preview.ImageAlign(this.UitlijningHorizontaal, this.UitlijningVerticaal,
+            return new C1.C1Preview.ImageAlign((ImageAlignHorzEnum)this.UitlijningHorizontaal, (ImageAlignVertEnum)this.UitlijningVerticaal,
                 this.UitrekkenHorizontaal, this.UitrekkenVerticaal,
                 this.BehoudVerhouding,
                 this.HerhaalHorizontaal, this.HerhaalVerticaal);

@@ -25,7 +25,7 @@ namespace AlbeNia
         public Eenheid(double Waarde, EenheidTypeEnum EenheidType)
         {
             mUnit = new Unit(0, UnitTypeEnum.Point);
-            mUnit = new Unit(Waarde, EenheidType);
+            mUnit = new Unit(Waarde, (UnitTypeEnum)EenheidType);
         }
 
         private Eenheid(Eenheid bron)
@@ -70,13 +70,13 @@ namespace AlbeNia
         {
             get
             {
-                return mUnit.Units;
+                return (EenheidTypeEnum)mUnit.Units;
             }
             set 
             {
                 // Changing the type keeps the number as it is, without conversion: 10 mm becomes
                 // 10 inch.
-                mUnit = new Unit(mUnit.Value, value);
+                mUnit = new Unit(mUnit.Value, (UnitTypeEnum)value);
             }
         }
         internal Unit Unit

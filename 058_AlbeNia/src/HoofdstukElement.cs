@@ -159,7 +159,7 @@ namespace AlbeNia
                 Unit units = rv.PaginaInstelling.Hoogte;
                 
                 // Het lege element.
-                LeegElement le = new LeegElement(new Eenheid(units.Value, rv.PaginaInstelling.Hoogte.Units));
+                LeegElement le = new LeegElement(new Eenheid(units.Value, (EenheidTypeEnum)rv.PaginaInstelling.Hoogte.Units));
 
 
                 // Voeg deze toe.

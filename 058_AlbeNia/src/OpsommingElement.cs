@@ -149,7 +149,7 @@ namespace AlbeNia
                             OpsommingItem opsomming = (item as OpsommingItem);
                             // The sequence number is the row counter, starting at 1. Invalid items
                             // also advance the counter, so numbering keeps counting across them.
-                            result.Cells[counter, 0].RenderObject = new RenderText(GeefOpsommingVolgnummer(counter + 1), Lettertype, Uitlijning);
+                            result.Cells[counter, 0].RenderObject = new RenderText(GeefOpsommingVolgnummer(counter + 1), Lettertype, (AlignHorzEnum)Uitlijning);
                             result.Cells[counter, 0].Style.TextAlignVert = AlignVertEnum.Top;
                             RenderArea area = new RenderArea();
                             area.Width = itemWidth;

@@ -7,6 +7,7 @@ namespace AlbeNia
     /// <summary>
     /// Het paragraaf element.
     /// </summary>
+    [System.Runtime.Serialization.DataContract]
     public class ParagraafElement : DocumentElement
     {
         #region Constructors
@@ -232,10 +233,10 @@ namespace AlbeNia
                 if (Inspringing != null)
                 {
                     // Zet het nummer in de eerste kolom
-                    mTabel.Cells[r, 0].RenderObject = new RenderText(Nummer, Lettertype, Uitlijning);
+                    mTabel.Cells[r, 0].RenderObject = new RenderText(Nummer, Lettertype, (AlignHorzEnum)Uitlijning);
 
                     // Zet de  naam erbij in de tweede kolom.
-                    mTabel.Cells[r, 1].RenderObject = new RenderText(Naam, Lettertype, Uitlijning);
+                    mTabel.Cells[r, 1].RenderObject = new RenderText(Naam, Lettertype, (AlignHorzEnum)Uitlijning);
 
                     // Geef aan dat we nu in de tweede kolom zitten
                     c = 1;
@@ -244,7 +245,7 @@ namespace AlbeNia
                 else
                 {
                     // Geef het normaal weer
-                    mTabel.Cells[r, 0].RenderObject = new RenderText(Verwijzing, Lettertype, Uitlijning);
+                    mTabel.Cells[r, 0].RenderObject = new RenderText(Verwijzing, Lettertype, (AlignHorzEnum)Uitlijning);
                 }
 
                 // Volgende rij

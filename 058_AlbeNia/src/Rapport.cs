@@ -759,7 +759,7 @@ namespace AlbeNia
                     }
                 }
 
-                rt.Rows[y].PageBreakBehavior = rij.PaginaEindeGedrag;
+                rt.Rows[y].PageBreakBehavior = rij.PageBreakBehavior;
 
                 y++;
             }
@@ -1011,15 +1011,15 @@ namespace AlbeNia
             
             rt.Cells[0, 0].RenderObject = new C1.C1Preview.RenderEmpty();
             rt.Cells[0, 0].SpanRows = 2;
-            // The wide empty columns and the 15-inch first row push the info block in cell [1, 2]
-            // toward the lower right. The table is clipped to the page width set above it.
-            rt.Cols[0].Width = new C1.C1Preview.Unit(10, C1.C1Preview.UnitTypeEnum.Inch);
+            // The wide empty columns and the 15 cm first row push the info block in cell [1, 2]
+            // toward the lower right; together they fill the A4 width set above it.
+            rt.Cols[0].Width = new C1.C1Preview.Unit(10, C1.C1Preview.UnitTypeEnum.Cm);
 
             rt.Cells[0, 1].RenderObject = new C1.C1Preview.RenderEmpty();
             rt.Cells[0, 1].SpanRows = 2;
-            rt.Cols[1].Width = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Cols[1].Width = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Cm);
 
-            rt.Rows[0].Height = new C1.C1Preview.Unit(15, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Rows[0].Height = new C1.C1Preview.Unit(15, C1.C1Preview.UnitTypeEnum.Cm);
 
             // Genereer informatie
             C1.C1Preview.RenderTable rt2;
@@ -1049,7 +1049,7 @@ namespace AlbeNia
                 row++;
             }
 
-            // Cell [1, 2] sits below the 15-inch row and to the right of both spacer columns.
+            // Cell [1, 2] sits below the 15 cm row and to the right of both spacer columns.
             rt.Cells[1, 2].RenderObject = rt2;
 
             // Voeg de informatie toe aan het kladblad
@@ -1079,13 +1079,13 @@ namespace AlbeNia
 
             rt.Cells[0, 0].RenderObject = new C1.C1Preview.RenderEmpty();
             rt.Cells[0, 0].SpanRows = 5;
-            rt.Cols[0].Width = new C1.C1Preview.Unit(12, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Cols[0].Width = new C1.C1Preview.Unit(12, C1.C1Preview.UnitTypeEnum.Cm);
 
             rt.Cells[0, 1].SpanRows = 5;
             rt.Cells[0, 3].SpanRows = 5;
 
             rt.Cols[1].Width = new C1.C1Preview.Unit(5, C1.C1Preview.UnitTypeEnum.Mm);
-            rt.Cols[3].Width = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Cols[3].Width = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Cm);
 
             // Informatie blokken
             C1.C1Preview.RenderArea raInfo = new C1.C1Preview.RenderArea();
@@ -1093,7 +1093,7 @@ namespace AlbeNia
 
             int row = 0;
             // The first row has auto height, so the project block is pushed down to the bottom of
-            // its 13-inch cell.
+            // its 13 cm cell.
             rtInfo.Cells[row, 0].RenderObject = new C1.C1Preview.RenderEmpty(new Unit(LengthBase.Auto));
             rtInfo.Rows[row].Height = new Unit(LengthBase.Auto);
             row++;
@@ -1129,12 +1129,12 @@ namespace AlbeNia
             rt.Cells[0, 2].CellStyle.TextAlignVert = C1.C1Preview.AlignVertEnum.Bottom;
             rt.Cells[0, 2].Style.TextAlignVert = C1.C1Preview.AlignVertEnum.Bottom;
             rt.Cells[0, 2].RenderObject = rtInfo;
-            // The stacked rows of 13, 1, 2 and 1 inches, plus the report block, make up the cover
-            // page layout. Rows larger than the page are clipped.
-            rt.Rows[0].Height = new C1.C1Preview.Unit(13, C1.C1Preview.UnitTypeEnum.Inch);
+            // The stacked rows of 13, 1, 2 and 1 cm, plus the report block, make up the cover
+            // page layout.
+            rt.Rows[0].Height = new C1.C1Preview.Unit(13, C1.C1Preview.UnitTypeEnum.Cm);
 
             rt.Cells[1, 2].RenderObject = new C1.C1Preview.RenderEmpty();
-            rt.Rows[1].Height = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Rows[1].Height = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Cm);
 
             // Afbeelding
             if (AfbeeldingVoorblad != null)
@@ -1148,10 +1148,10 @@ namespace AlbeNia
 
             rt.Cells[2, 2].CellStyle.ImageAlign.AlignHorz = C1.C1Preview.ImageAlignHorzEnum.Center;
             rt.Cells[2, 2].CellStyle.ImageAlign.AlignVert = C1.C1Preview.ImageAlignVertEnum.Center;
-            rt.Rows[2].Height = new C1.C1Preview.Unit(2, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Rows[2].Height = new C1.C1Preview.Unit(2, C1.C1Preview.UnitTypeEnum.Cm);
 
             rt.Cells[3, 2].RenderObject = new C1.C1Preview.RenderEmpty();
-            rt.Rows[3].Height = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Inch);
+            rt.Rows[3].Height = new C1.C1Preview.Unit(1, C1.C1Preview.UnitTypeEnum.Cm);
             
             // Informatie blokken
             C1.C1Preview.RenderArea raInfo2 = new C1.C1Preview.RenderArea();

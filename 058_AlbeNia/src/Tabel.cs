@@ -567,7 +567,7 @@ namespace AlbeNia
                 }
                 else
                 {
-                    return new Eenheid(this.mBreedte.Value, this.mBreedte.Units);
+                    return new Eenheid(this.mBreedte.Value, (EenheidTypeEnum)this.mBreedte.Units);
                 }
             }
             set

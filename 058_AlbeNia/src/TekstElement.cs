@@ -206,7 +206,7 @@ namespace AlbeNia
                 if (!string.IsNullOrEmpty(Tekst))
                 {
                     // Maak de tekst aan
-                    RenderText text = new RenderText(this.Tekst, Lettertype, Kleur, this.HorizontaleUitlijning);
+                    RenderText text = new RenderText(this.Tekst, Lettertype, Kleur, (AlignHorzEnum)this.HorizontaleUitlijning);
                     // LineSpacing is a percentage, so 100 is normal spacing.
                     text.Style.LineSpacing = this.RegelAfstand;
 
@@ -229,7 +229,7 @@ namespace AlbeNia
                 else
                 {
                     // Maak de paragraaf aan
-                    RenderParagraph paragraaf = new RenderParagraph(this.Lettertype, Kleur, this.HorizontaleUitlijning);
+                    RenderParagraph paragraaf = new RenderParagraph(this.Lettertype, Kleur, (AlignHorzEnum)this.HorizontaleUitlijning);
                     paragraaf.Style.LineSpacing = this.RegelAfstand;
                     paragraaf.Style.Font = this.Lettertype;
 

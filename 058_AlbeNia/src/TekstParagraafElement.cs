@@ -102,7 +102,7 @@ namespace AlbeNia
         {
             try
             {
-                ParagraphText result = new ParagraphText(Tekst, Lettertype, Kleur, this.Positie);
+                ParagraphText result = new ParagraphText(Tekst, Lettertype, Kleur, (TextPositionEnum)this.Positie);
                 return result;
             }
             catch (Exception ex)
