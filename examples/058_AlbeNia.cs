@@ -33,7 +33,7 @@ namespace Examples
 
         static void NieuwDocument(string[] regels, string uit, List<string> bijlagen)
         {
-            var doc = new Document(false, new PaginaInstellingen(50, 50, 50, 50), true);
+            var doc = new AlbeNia.Document(false, new PaginaInstellingen(50, 50, 50, 50), true);
             var voorblad = new VoorbladElement();
             var info = new TabelElement();
             voorblad.Elementen.Add(info);
@@ -84,7 +84,7 @@ namespace Examples
             if (toon) doc.ShowDialog();
 
             string xml = doc.Serialize();
-            Document terug = Document.Deserialize(xml);
+            AlbeNia.Document terug = AlbeNia.Document.Deserialize(xml);
             Console.WriteLine($"XML {xml.Length} tekens, teruggelezen: {terug.Elementen.Count} hoofdstukken, {terug.Voorbladen.Count} voorbladen, inhoudsopgave {terug.InhoudsopgaveTonen}");
         }
 

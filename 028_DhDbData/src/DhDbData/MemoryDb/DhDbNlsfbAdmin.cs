@@ -9,7 +9,6 @@ using System.Collections;
 using DorviNo;
 using LorsaLin;
 using ValleZa;
-using TorleVel;
 
 namespace DhDbData.MemoryDb
 {
@@ -68,7 +67,7 @@ namespace DhDbData.MemoryDb
     }
 
     //-------------------------------------------------------------------------
-    internal void ResetEnLeesNlsfbAdminInVanuitSqlServerCe(List<ValleZa.DhDbTabel> DataModelTabellen, DhDbTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, Boolean LeesTabellenOnGesorteerdIn)
+    internal void ResetEnLeesNlsfbAdminInVanuitSqlServerCe(List<ValleZa.DhDbTabel> DataModelTabellen, AldeRenTijdStatistiek TijdStats, DhDbKluisDatabase DB, SqlCeCommand Command, Boolean LeesTabellenOnGesorteerdIn)
     //-------------------------------------------------------------------------
     {
       if (TijdStats == null) {
@@ -563,7 +562,7 @@ namespace DhDbData.MemoryDb
                   Boolean isBestaandeKat = true;
                   // An absolute range is allowed only on the basis DOT; on kenmerken only
                   // additions are accepted.
-                  if (BrKat == LorsaLin.eBereikKategorie.Absoluut) {
+                  if (BrKat == LorsaLin.eBereikKategorie.DhAbsoluut) {
                     if (!pastMyEigBr) {
                       isBestaandeKat = false;
                       ++AantError;
@@ -571,7 +570,7 @@ namespace DhDbData.MemoryDb
                       DhDbLog.LogError("NLFSBADM_VNLSFBT_GKMABSK", DhDbLogSeverity.Error, "(groeps)kenmerk DO " + s + " heeft NL-SfB-code-EIG met absoluut-bereik");
                     }
                   }
-                  else if (BrKat != LorsaLin.eBereikKategorie.Toevoeging) {
+                  else if (BrKat != LorsaLin.eBereikKategorie.DhCourant) {
                     ++AantError;
                     isBestaandeKat = false;
                     String s = MyAoRec.MaakAlgObjStrMetType();

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Data.Common;
 using DorviNo;
 using ValleZa;
-using ElteLin.MemoryDb;
+using DhDbData.MemoryDb;
 using LorsaLin;
 
 
 
 
-namespace ElteLin.Opdrachten.Eigenschap
+namespace DhDbData.Opdrachten.Eigenschap
 {
    #region ================================================================ WIJZIG-EIGENSCHAP IN MEMORY-DB/FYSIEKE DB
 
@@ -17,7 +17,7 @@ namespace ElteLin.Opdrachten.Eigenschap
    /// Changes one property value: first in the physical database, then in the in-memory store, so
    /// the memory store only changes after the database update has succeeded.
    /// </summary>
-   internal class DhDbOpdrachtWijzigEigenschap : DhDbOpdrachtWijzig
+   internal class DhDbOpdrachtWijzigEigenschap : AldeRenOpdrachtWijzig
    {
       private DhDbEigenschap Record;
 
@@ -29,7 +29,7 @@ namespace ElteLin.Opdrachten.Eigenschap
          Record = o;
          mActieDbpNivo = niveau;
          DhDbLog.LogTrace("OPDRWIJZIGEIGENSCHAP_CTOR_ALGEMEEN",
-                          DhDbOpdrachtWijzig.TraceLevelFysDb,
+                          AldeRenOpdrachtWijzig.TraceLevelFysDb,
                           "Maak DB-opdracht:WYZ-EIG," + "id=" + o.AlgObjectId.ToString() + "|" +
                                                         o.EigenschapItemId.ToString() + "," +
                                                         "Nivo=" + niveau.ToString());
@@ -47,7 +47,7 @@ namespace ElteLin.Opdrachten.Eigenschap
 
          bool IsMultiPartitieDb = MemDbpManager.IsMultiPartitieDb;
 
-         ElteLinManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
+         DhDbDataManager.ZetDbSoortInSqlBouwer(Db.DbSoort);
 
          // Runs before any database work; the record it returns (null when none exists) decides
          // below where the Tid values come from and is handed back to the memory store afterwards.
@@ -174,7 +174,7 @@ namespace ElteLin.Opdrachten.Eigenschap
          Command.Parameters.Clear();
 
          string SoortWaarde, WaardeAlfa, WaardeKommaGescheiden, WaardeKeuzelijst;
-         DhDbOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
+         AldeRenOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
                                                              out WaardeKommaGescheiden, out WaardeKeuzelijst);
 
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[0], SoortWaarde);
@@ -192,9 +192,9 @@ namespace ElteLin.Opdrachten.Eigenschap
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[9], WaardeKeuzelijst);
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[10], Record.Classificaties);
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[11], Record.Toelichting);
-         object KeyAoObj = ElteLinManager.GuidToObject(KeyAoGuid, false, "WIJZ-EIG-AoId");
+         object KeyAoObj = DhDbDataManager.GuidToObject(KeyAoGuid, false, "WIJZ-EIG-AoId");
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[12], KeyAoObj);
-         object KeyItemObj = ElteLinManager.GuidToObject(KeyItemGuid, false, "WIJZ-EIG-ItemId");
+         object KeyItemObj = DhDbDataManager.GuidToObject(KeyItemGuid, false, "WIJZ-EIG-ItemId");
          DhDbSqlBouwer.ParameterToevoegen(Command, Velden[13], KeyItemObj);
       }
 
@@ -208,7 +208,7 @@ namespace ElteLin.Opdrachten.Eigenschap
       internal static void ParameteriseerDbCommandoMetHergebruik(DhDbEigenschap Record, Guid KeyAoGuid, Guid KeyItemGuid, DbCommand Command)
       {
          string SoortWaarde, WaardeAlfa, WaardeKommaGescheiden, WaardeKeuzelijst;
-         DhDbOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
+         AldeRenOpdrachtVoegToeEigenschap.ConverteerEnigeVelden(Record, out SoortWaarde, out WaardeAlfa,
                                                              out WaardeKommaGescheiden, out WaardeKeuzelijst);
 
          int iParam = 0;
@@ -237,27 +237,27 @@ namespace ElteLin.Opdrachten.Eigenschap
       /// </summary>
       internal static List<DhDbVeld> MaakGeparameteriseerdeDbCommando(DbCommand Command, bool IsMultiPartitieDb)
       {
-         DhDbTabel Tabel = ElteLinManager.DataModel().Tabellen[(int)eDhDbTabelID.EIG];
+         DhDbTabel Tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.Eigenschap];
          // A multi-partition database filters on the ADHV key columns, which hold the Tid values
          // found by the caller.
-         int idk_AoId = !IsMultiPartitieDb ? (int)eDhDbColumnID.EIG_ALG_OBJECT_ID :
-                                             (int)eDhDbColumnID.EIG_ADHV_ALG_OBJECT_ID;
-         int idk_ItemId = !IsMultiPartitieDb ? (int)eDhDbColumnID.EIG_EIGENSCHAP_ITEM_ID :
-                                               (int)eDhDbColumnID.EIG_ADHV_EIGENSCHAP_ITEM_ID;
+         int idk_AoId = !IsMultiPartitieDb ? (int)DhDbTabelEigenschap.AlgObjectId :
+                                             (int)DhDbTabelEigenschap.AlgObjectTid;
+         int idk_ItemId = !IsMultiPartitieDb ? (int)DhDbTabelEigenschap.EigenschapItemId :
+                                               (int)DhDbTabelEigenschap.EigenschapItemTid;
          DhDbVeld Veld_AoId = Tabel.Velden[idk_AoId];
          DhDbVeld Veld_ItemId = Tabel.Velden[idk_ItemId];
-         DhDbVeld Veld_SoortW = Tabel.Velden[(int)eDhDbColumnID.EIG_SOORT_WAARDE];
-         DhDbVeld Veld_Alfa = Tabel.Velden[(int)eDhDbColumnID.EIG_ALFA];
-         DhDbVeld Veld_Getal = Tabel.Velden[(int)eDhDbColumnID.EIG_GETAL];
-         DhDbVeld Veld_Numeriek = Tabel.Velden[(int)eDhDbColumnID.EIG_NUMERIEK];
-         DhDbVeld Veld_Datum = Tabel.Velden[(int)eDhDbColumnID.EIG_DATUM];
-         DhDbVeld Veld_Memo = Tabel.Velden[(int)eDhDbColumnID.EIG_MEMO];
-         DhDbVeld Veld_Keuzelijst = Tabel.Velden[(int)eDhDbColumnID.EIG_KEUZELIJST];
-         DhDbVeld Veld_W_Alfa = Tabel.Velden[(int)eDhDbColumnID.EIG_W_ALFA];
-         DhDbVeld Veld_W_KomGesch = Tabel.Velden[(int)eDhDbColumnID.EIG_W_KOMMAGESCHEIDEN];
-         DhDbVeld Veld_W_Keuzelijst = Tabel.Velden[(int)eDhDbColumnID.EIG_W_KEUZELIJST];
-         DhDbVeld Veld_Classificaties = Tabel.Velden[(int)eDhDbColumnID.EIG_CLASSIFICATIES];
-         DhDbVeld Veld_Toelichting = Tabel.Velden[(int)eDhDbColumnID.EIG_TOELICHTING];
+         DhDbVeld Veld_SoortW = Tabel.Velden[(int)DhDbTabelEigenschap.Waarde];
+         DhDbVeld Veld_Alfa = Tabel.Velden[(int)DhDbTabelEigenschap.WaardeStatusLow];
+         DhDbVeld Veld_Getal = Tabel.Velden[(int)DhDbTabelEigenschap.WaardeStatusHigh];
+         DhDbVeld Veld_Numeriek = Tabel.Velden[(int)DhDbTabelEigenschap.Zoekbaar];
+         DhDbVeld Veld_Datum = Tabel.Velden[(int)DhDbTabelEigenschap.AltijdTonen];
+         DhDbVeld Veld_Memo = Tabel.Velden[(int)DhDbTabelEigenschap.VerplichteInvoer];
+         DhDbVeld Veld_Keuzelijst = Tabel.Velden[(int)DhDbTabelEigenschap.DynBereikStatus];
+         DhDbVeld Veld_W_Alfa = Tabel.Velden[(int)DhDbTabelEigenschap.Bereik];
+         DhDbVeld Veld_W_KomGesch = Tabel.Velden[(int)DhDbTabelEigenschap.FlexData];
+         DhDbVeld Veld_W_Keuzelijst = Tabel.Velden[(int)DhDbTabelEigenschap.MeetFlexData];
+         DhDbVeld Veld_Classificaties = Tabel.Velden[(int)DhDbTabelEigenschap.Classificaties];
+         DhDbVeld Veld_Toelichting = Tabel.Velden[(int)DhDbTabelEigenschap.Toelichting];
 
          List<DhDbVeld> Velden = new List<DhDbVeld>();
          Velden.Add(Veld_SoortW);
