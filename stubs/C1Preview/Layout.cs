@@ -88,12 +88,13 @@ namespace C1.C1Preview
         }
     }
 
-    /// <summary>Font and horizontal alignment handed down from parents to their content.</summary>
+    /// <summary>Font, horizontal alignment and the height of a fixed table row, handed down from parents to their content.</summary>
     internal struct Inherit
     {
         public Font Font;
         public AlignHorzEnum Align;
-        public Inherit With(Style s) => new Inherit { Font = s.Font ?? Font, Align = s.AlignH ?? Align };
+        public double MaxHeight;
+        public Inherit With(Style s) => new Inherit { Font = s.Font ?? Font, Align = s.AlignH ?? Align, MaxHeight = MaxHeight };
     }
 
     /// <summary>A page layout with everything filled in, and its header and footer laid out.</summary>
@@ -230,11 +231,6 @@ namespace C1.C1Preview
             var bands = new List<Band>();
             foreach (RenderObject o in body.Children) Flow(o, mCurrent.L, mCurrent.ContentWidth, new Inherit { Font = DefaultFont }, bands);
 
-            // height of each band together with the bands it must stay with
-            double[] chain = new double[bands.Count + 1];
-            for (int i = bands.Count - 1; i >= 0; i--)
-                chain[i] = bands[i].IsControl ? 0 : bands[i].Height + (bands[i].KeepWithNext && i + 1 < bands.Count && !bands[i + 1].IsControl ? chain[i + 1] : 0);
-
             var pages = new List<Page>();
             pageOf = new Dictionary<RenderObject, int>();
             Page page = null;
@@ -245,7 +241,8 @@ namespace C1.C1Preview
                 Band b = bands[i];
                 if (b.Layout != null) lay = b.Layout;
                 if (b.IsControl) { newPage |= page != null; continue; }
-                double need = chain[i] <= lay.ContentBottom - lay.ContentTop ? chain[i] : b.Height;
+                // a band that keeps with the next one goes to a new page with it
+                double need = b.Height + (b.KeepWithNext && i + 1 < bands.Count && !bands[i + 1].IsControl ? bands[i + 1].Height : 0);
                 bool full = page != null && filled && y + need > lay.ContentBottom + 0.01;
                 if (page == null || newPage || full)
                 {

@@ -150,7 +150,7 @@ namespace C1.C1Preview
         }
     }
 
-    /// <summary>An image, at its own size within the width given, or stretched into a size that was set.</summary>
+    /// <summary>An image, at its own size within the width (and fixed table row) given, or stretched into a size that was set.</summary>
     public class RenderImage : RenderObject
     {
         private readonly Image mImage;
@@ -164,8 +164,8 @@ namespace C1.C1Preview
 
         internal override void LayContent(Layouter l, double x, double w, Inherit inh, List<Band> output)
         {
-            double h = Height.IsLength ? Height.Points() : 0;
-            Op op = Op.Image(mImage, mAlign, x, 0, w, h, !Width.IsLength && !Height.IsLength);
+            bool natural = !Width.IsLength && !Height.IsLength;
+            Op op = Op.Image(mImage, mAlign, x, 0, w, Height.IsLength ? Height.Points() : natural ? inh.MaxHeight : 0, natural);
             output.Add(l.NewBand(Height.IsLength ? 0 : op.H, op));
         }
     }

@@ -115,7 +115,11 @@ namespace C1.C1Preview
                 cell.W = cx[cell.Col + cell.Cols] - cell.X;
                 cells.Add(cell);
             }
-            foreach (Cell cell in cells) cell.Layout(l, inh);
+            foreach (Cell cell in cells)
+            {
+                var fixedRows = Enumerable.Range(cell.Row, cell.Rows).Select(r => Rows[r].Height);
+                cell.Layout(l, new Inherit { Font = inh.Font, Align = inh.Align, MaxHeight = fixedRows.All(u => u.IsLength) ? fixedRows.Sum(u => u.Points()) - cell.Top - cell.Bottom : 0 });
+            }
 
             var headerRows = new HashSet<int>(RowGroups.Items.Where(g => g.PageHeader).SelectMany(g => Enumerable.Range(g.First, g.Count)));
             var header = new List<Band>();
