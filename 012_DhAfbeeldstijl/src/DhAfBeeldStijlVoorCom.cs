@@ -49,7 +49,7 @@ namespace DhAfbeeldstijl
       // An empty path falls back to the house level styles folder.
       if (TekenStijlenPad == "")
       {
-        TekenStijlenPad = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.Huis);
+        TekenStijlenPad = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.DigiHuis);
       }
       String ext = Path.GetExtension(TekenStijlNaam).ToLower();
       // Any extension on the name is taken off; the extension is then used as given or found by

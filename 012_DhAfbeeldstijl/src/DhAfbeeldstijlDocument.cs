@@ -134,7 +134,7 @@ namespace DhAfbeeldstijl
 
         VeranderTekenstijlDefinitieIdsTerug(ObjectIdsMapping);
 
-        WijzigStatus = eWijzigStatus.Opgeslagen;
+        WijzigStatus = eWijzigStatus.DhOnbepaald;
         retResultaat = new DhResultaat();
       }
 
@@ -172,7 +172,7 @@ namespace DhAfbeeldstijl
           DhGeInhoud inhoud = new DhGeInhoud();
           inhoud.Container.Read(PathFileName);
           Inhoud = inhoud;
-          WijzigStatus = eWijzigStatus.Opgeslagen;
+          WijzigStatus = eWijzigStatus.DhOnbepaald;
         }
 
         // Line styles collected while reading are resolved against the pen list; a failed read
@@ -236,7 +236,7 @@ namespace DhAfbeeldstijl
     {
       DhAfbeeldstijlDocument doc = new DhAfbeeldstijlDocument();
 
-      String mapPennen = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.Huis);
+      String mapPennen = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.DigiHuis);
 
 
 

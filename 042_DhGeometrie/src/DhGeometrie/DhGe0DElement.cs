@@ -542,7 +542,7 @@ namespace DhGeometrie
 		public override DhGeElement DeelObleroKlapUit(DhGeObleroKlapStatus KlapStatus, DhGeRichting HoogteRichting)
 		{
 			// NuttigeFuncties.cpp
-			if ( DhGeObleroKlapStatus.Geklapt == KlapStatus )
+			if ( DhGeObleroKlapStatus.Ongeklapt == KlapStatus )
 			{
 				DhGe0DElement Element = ( Copy() ) as DhGe0DElement;
 				// Collapsed: only z becomes 0. Height info is kept unchanged.

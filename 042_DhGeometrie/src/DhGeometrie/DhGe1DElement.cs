@@ -436,7 +436,7 @@ namespace DhGeometrie
 		{
 			// These two states are handled by the overload that takes display info instead of a
 			// height direction.
-			if( KlapStatus == DhGeObleroKlapStatus.Geen || KlapStatus == DhGeObleroKlapStatus.NegatieveKlapZ )
+			if( KlapStatus == DhGeObleroKlapStatus.Ongeklapt || KlapStatus == DhGeObleroKlapStatus.NegatieveKlapZ )
 			{
 				return DeelObleroKlapUit( KlapStatus, AfbeeldInfo );
 			}

@@ -460,7 +460,7 @@ namespace DhGeometrie
 		/// <returns>Het aangepaste element.</returns>
 		public override DhGeElement DeelObleroKlapUit( DhGeObleroKlapStatus KlapStatus, DhGeRichting HoogteRichting )
 		{
-			if( KlapStatus == DhGeObleroKlapStatus.Geen || KlapStatus == DhGeObleroKlapStatus.NegatieveKlapZ )
+			if( KlapStatus == DhGeObleroKlapStatus.Ongeklapt || KlapStatus == DhGeObleroKlapStatus.NegatieveKlapZ )
 			{
 				return DeelObleroKlapUit( KlapStatus, AfbeeldInfo );
 			}

@@ -1321,7 +1321,7 @@ namespace DhGeometrie
 						if (BoolOKUnionTest)
 						{
 							// Occurances van stijl bijhouden voor de unionstest
-							DhGeStijl Ingebouwd = Te.AfbeeldInfo;
+							DhGeAfbeeldInfo Ingebouwd = Te.AfbeeldInfo;
 
 							Guid bestIngebouwd = Te.StijlObjectId;
 							if (!LijstMetStijlCounters.ContainsKey(bestIngebouwd))

@@ -4,7 +4,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using LorsaLin;
-using DhRDFEngine;
 using DhDocument;
 using DhEval;
 using IDhGeometrie;

@@ -55,6 +55,13 @@ namespace DhGeometrie
       mInkortbaar = false;
       mUiteindenOnderdrukken = false;
     }
+    /// <summary> Constructor adhv een 2D modeldefinitie</summary>
+    public DhGe3DVormvasteDefinitie(DhGe2DModelDefinitie ModelDef) : base(ModelDef)
+    {
+      mHeeftHoekoplossing = false;
+      mInkortbaar = false;
+      mUiteindenOnderdrukken = false;
+    }
     /// <summary> Constructor adhv een parametrische 2D definitie</summary>
     public DhGe3DVormvasteDefinitie(DhGe2DObleroParametrischeDefinitie ModelDef)
       : base(ModelDef)

@@ -3,14 +3,8 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-using IDhVob;
-using IDhMLE;
-using IDhUT;
 using IDhGeometrie;
-using IDhRDFEngine;
-using IDhRDFEngineOpdrachtNaam;
 using IDhDocument;
-using IDhDnP;
 
 namespace DhGeometrie
 {

@@ -1453,7 +1453,7 @@ namespace DhGeometrie
             if(mHoek != null)
                 Codes.Add("[" + GuidString + ":Hoek=" + ((double)mHoek) + "]");
             if(mOffset != null)
-                Codes.Add("[" + GuidString + ":Offset=" + DhWaarde.WaardeToString(eItemWaardeType.Punt, mOffset) + "]");
+                Codes.Add("[" + GuidString + ":Offset=" + DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mOffset) + "]");
             if(mMengKleur != null)
                 Codes.Add("[" + GuidString + ":Mengkleur=" + DhWaarde.ColorToString(new Color?((Color)mMengKleur)) + "]");
             if(mMengKleurTransparantie != null)
@@ -1461,7 +1461,7 @@ namespace DhGeometrie
             if(mWeerschijnFactorTextuur != null)
                 Codes.Add("[" + GuidString + ":WeerschijnFactorTextuur=" + ((int)mWeerschijnFactorTextuur) + "]");
             if(mAbsoluteOorsprong != null)
-                Codes.Add("[" + GuidString + ":AbsoluteOorsprong=" + DhWaarde.WaardeToString(eItemWaardeType.Punt, mAbsoluteOorsprong) + "]");
+                Codes.Add("[" + GuidString + ":AbsoluteOorsprong=" + DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mAbsoluteOorsprong) + "]");
             if(mKleur != null)
                 Codes.Add("[" + GuidString + ":Kleur=" + DhWaarde.ColorToString(new Color?((Color)mKleur)) + "]");
             if(mKleurTransparantie != null)

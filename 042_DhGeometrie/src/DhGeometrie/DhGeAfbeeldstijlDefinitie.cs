@@ -396,7 +396,7 @@ namespace DhGeometrie
         }
         public eItemWaardeType WaardeToType()
         {
-            return eItemWaardeType.AfbeeldStijlDefinitie;
+            return eItemWaardeType.DhAfbeeldStijl;
         }
         public IDhWaarde WaardeCopy()
         {

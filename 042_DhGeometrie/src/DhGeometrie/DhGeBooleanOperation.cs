@@ -248,7 +248,7 @@ namespace DhGeometrie
         {
 			if (GeometrieObject is DhGeRDFEngineConcept == false)
             {
-				return DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Objecttype",this)), Verschillen);
+				return DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Objecttype",this)), Verschillen);
 			}
             // The other object is compared through its GeometrieEqualsConcept, so a wrapper is
             // compared by the concept it yields.
@@ -257,7 +257,7 @@ namespace DhGeometrie
 			// below becomes null, so reading mType then throws.
 			if (Object is DhGeBooleanOperation == false)
             {
-				if (DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Concepttype", this)), Verschillen) == false)
+				if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Concepttype", this)), Verschillen) == false)
                 {
 					return false;
 				}
@@ -266,7 +266,7 @@ namespace DhGeometrie
 
 			if (mType != testObject.mType)
             {
-				if (DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Operatie type", this)), Verschillen)==false)
+				if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Operatie type", this)), Verschillen)==false)
                 {
 					return false;
 				}
@@ -278,7 +278,7 @@ namespace DhGeometrie
 			{
 				if (mEersteElement != testObject.mEersteElement)
 				{
-					if (DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Eerste element", this)), Verschillen)==false)
+					if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Eerste element", this)), Verschillen)==false)
 					{
 						return false;
 					}
@@ -288,7 +288,7 @@ namespace DhGeometrie
 			{
 				if ( mEersteElement.GeometrieEquals(testObject.mEersteElement, Verschillen) == false)
                 {
-					if (DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Eerste element", this)), Verschillen)==false)
+					if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Eerste element", this)), Verschillen)==false)
                     {
 						return false;
 					}
@@ -299,7 +299,7 @@ namespace DhGeometrie
 			{
 				if (mTweedeElement != testObject.mTweedeElement)
 				{
-					if (DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Tweede element", this)), Verschillen)==false)
+					if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Tweede element", this)), Verschillen)==false)
 					{
 						return false;
 					}
@@ -309,7 +309,7 @@ namespace DhGeometrie
 			{
 				if ( mTweedeElement.GeometrieEquals(testObject.mTweedeElement, Verschillen) == false)
                 {
-					if (DhGeometrie.DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Tweede element", this)), Verschillen)==false)
+					if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Tweede element", this)), Verschillen)==false)
                     {
 						return false;
 					}

@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using LorsaLin;
-using DhRDFEngine;
 using System.Runtime.InteropServices;
 
 namespace DhGeometrie

@@ -94,7 +94,7 @@ namespace DhGeometrie
       }
       else {
         ((DhGeInhoud)Inhoud).Container.Write(VolledigPad);
-        WijzigStatus = LorsaLin.eWijzigStatus.Ongewijzigd;
+        WijzigStatus = LorsaLin.eWijzigStatus.DhOnbepaald;
         ResOpslaan = new DhResultaat();
       }
       return ResOpslaan;
@@ -126,7 +126,7 @@ namespace DhGeometrie
             DhGeInhoud Inh = new DhGeInhoud();
             Inh.Container.Read(VolledigPad);
             Inhoud = Inh;
-            WijzigStatus = LorsaLin.eWijzigStatus.Ongewijzigd;
+            WijzigStatus = LorsaLin.eWijzigStatus.DhOnbepaald;
           }
         }
         return Res;

@@ -1109,7 +1109,7 @@ namespace DhGeometrie
 
 		public eItemWaardeType WaardeToType()
 		{
-			return eItemWaardeType.Object;
+			return eItemWaardeType.DhOnbepaald;
 		}
 
 		public IDhWaarde WaardeCopy()
@@ -1328,6 +1328,7 @@ namespace DhGeometrie
 			{
 				mOperaties = new DhGeElementOperaties();
 			}
+			mOperaties.Add(Operatie);
 		}
 
         #endregion

@@ -80,7 +80,7 @@ namespace DhGeometrie
                 {
                 // Only a sloped opening needs a raised hole; an opening without slope information
                 // skips this check.
-                if (_VlakvormigGat.OptilStatus == OptiltoepassingsStatus.Ongetild) return null;
+                if (_VlakvormigGat.OptilStatus == OptilStatusType.NietOptillen) return null;
                 }
 
             // 7. Bepaal het vlakvormige gat

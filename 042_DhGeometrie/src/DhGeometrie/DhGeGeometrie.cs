@@ -418,7 +418,7 @@ namespace DhGeometrie
                 DhAppDhInfoLos.DhGrondstoffenDbInfo GrondstoffenInfo = new DhAppDhInfoLos.DhGrondstoffenDbInfo();
                 for (int i = 0; i < mParameters.Count; i++)
                 {
-                    if (mParameters[i].WaardeType == eItemWaardeType.DhGeAfbeeldStempel3D)
+                    if (mParameters[i].WaardeType == eItemWaardeType.DhAfbeeldStijl)
                     {
                         string MateriaalOmschrijving = "";
                         DhGeParameter par = mParameters[i];
@@ -536,7 +536,7 @@ namespace DhGeometrie
         }
         public eItemWaardeType WaardeToType()
         {
-            return eItemWaardeType.DhGeGeometrie;
+            return eItemWaardeType.DhGeometrie;
         }
         public IDhWaarde WaardeCopy()
         {
@@ -711,7 +711,7 @@ namespace DhGeometrie
                     SnedeType NieuweSnede = DhGe2DModel.BasisVlakNaarSnede(Snedes[i].SnedeVlak);
                     // The section name is updated only when the rotated plane still maps to a
                     // known section type. Otherwise the old name is kept.
-                    if (NieuweSnede != SnedeType.Onbekend)
+                    if (NieuweSnede != SnedeType.OnbekendeSnede)
                     {
                         Snedes[i].SnedeNaam = DhGe2DModel.SnedeNaarString(NieuweSnede);
                     }
@@ -1244,7 +1244,7 @@ namespace DhGeometrie
             for (int i = 0; i < mParameters.Count; )
             {
                 DhGeParameter Par = mParameters[i];
-                if (Par.WaardeType == eItemWaardeType.DhGeAfbeeldStempel3D)
+                if (Par.WaardeType == eItemWaardeType.DhAfbeeldStijl)
                 {
                     int count = 0;
                     bool Gevonden = false;
@@ -1282,7 +1282,7 @@ namespace DhGeometrie
             for (int i = 0; i < MaterIds.Count; i++)
             {
                 DhGeParameter MatParam = new DhGeParameter(
-                    "(" + MaterIds[i].ToString() + ")", eItemWaardeType.DhGeAfbeeldStempel3D, null);
+                    "(" + MaterIds[i].ToString() + ")", eItemWaardeType.DhAfbeeldStijl, null);
                 mParameters.Add(MatParam);
             }
         }
@@ -1826,7 +1826,7 @@ namespace DhGeometrie
             for (int i = 0; i < mParameters.Count; i++)
             {
                 DhGeParameter par = Parameters[i];
-                if (par.WaardeType == eItemWaardeType.DhGeAfbeeldStempel3D)
+                if (par.WaardeType == eItemWaardeType.DhAfbeeldStijl)
                 {
                     DhGeAfbeeldstijlDefinitie AfbDef = par.Waarde as DhGeAfbeeldstijlDefinitie;
                     if (AfbDef != null && AfbDef.Stempel3D != null && !AfbDef.Stempel3D.IsLeeg)

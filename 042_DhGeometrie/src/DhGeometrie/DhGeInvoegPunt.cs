@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using System.IO;
 using LorsaLin;
-using DhRDFEngine;
 using DhDocument;
 using IDhGeometrie;
 

@@ -511,8 +511,8 @@ namespace DhGeometrie
 				correspondingVariables.ForEach(eenVar =>
 				{
 					eenVar.Waarde = Waarde;
-					eenVar.WaardeType = eItemWaardeType.Number;
-					eenVar.WijzigStatus = eWijzigStatus.Gewijzigd;
+					eenVar.WaardeType = eItemWaardeType.DhDouble;
+					eenVar.WijzigStatus = eWijzigStatus.DhGewijzigd;
 				});
 			}
 			return true;

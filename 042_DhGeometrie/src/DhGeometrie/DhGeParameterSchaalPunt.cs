@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;   // Voor DllImport en andere Interop zut
 using System.Collections.Generic;       // For Generic collections
 using LorsaLin;      // Basisfunctionaliteit
 using DhGeometrie;  // DH 2/3D geometrie (interfaces)
-using DhRDFEngine;  // Voor rekenen met formules
 
 namespace DhGeometrie
 {

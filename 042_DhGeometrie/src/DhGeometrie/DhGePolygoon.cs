@@ -817,9 +817,9 @@ namespace DhGeometrie
 					//ligt alleen buiten
 					//kijk even of we soms op de Andere kunnen snijden...
 					var Snij = this.Snij((DhGePolylijn)Andere);
-					// Lying only outside with no crossing points counts as touching. If Andere's
+					// Lying only outside with common points counts as touching. If Andere's
 					// start point is also inside, this polygon encloses Andere.
-					if (Snij.Count == 0)
+					if (Snij.Count > 0)
 						res = PolygoonVerbanden.Rakend;
 					if (this.PuntIn(Andere.GeefStartPunt()))
 						res = res | PolygoonVerbanden.Overlappend | PolygoonVerbanden.Omvattend;
@@ -839,7 +839,7 @@ namespace DhGeometrie
 				{
 					//als ie alleen binnen ligt, kijk dan, snijdt ie de andere?
 					var Snij = this.Snij((DhGePolylijn)Andere);
-					if (Snij.Count == 0)
+					if (Snij.Count > 0)
 						res = PolygoonVerbanden.Rakend;
 					//in ieder geval overlappend en ingesloten...
 					res = res |  PolygoonVerbanden.Overlappend | PolygoonVerbanden.Ingesloten;

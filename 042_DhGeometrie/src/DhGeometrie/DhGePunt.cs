@@ -329,14 +329,14 @@ namespace DhGeometrie
             S = S.Substring(1, S.Length - 2);    // (, )   verwijderen
             string[] S1 = S.Split(new char[] { ';' });
 
-            x = (double)DhWaarde.WaardeFromString(eItemWaardeType.Reeel, S1[0], Cultuur);
-            y = (double)DhWaarde.WaardeFromString(eItemWaardeType.Reeel, S1[1], Cultuur);
-            z = (double)DhWaarde.WaardeFromString(eItemWaardeType.Reeel, S1[2], Cultuur);
+            x = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, S1[0], Cultuur);
+            y = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, S1[1], Cultuur);
+            z = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, S1[2], Cultuur);
         }
         //-----------------------------------------------------------
         public eItemWaardeType WaardeToType()
         {
-            return eItemWaardeType.Punt;
+            return eItemWaardeType.DhPunt;
         }
         //-----------------------------------------------------------
         public IDhWaarde WaardeCopy()
@@ -426,7 +426,7 @@ namespace DhGeometrie
             // message. When all three are valid, the result of the z check is returned.
             for (int i = 0; i < 3; i++)
             {
-                R = DhWaarde.Check(eItemWaardeType.Reeel, S1[i]);
+                R = DhWaarde.Check(eItemWaardeType.DhDouble, S1[i]);
                 if (!R.Resultaat)
                 {
                     if (i == 0)

@@ -22,7 +22,7 @@ namespace DhGeometrie
 		{
 			// The default scale set is built with WilEenWaarMetGelijkeKinderen set, which the
 			// version 1 read path also uses.
-			mSchaalSet = new DhGeSchaalSet(WilEenWaarMetGelijkeKinderen: true);
+			mSchaalSet = new DhGeSchaalSet(true);
 		}
 
 		protected DhGeSchaalVlakStijl(DhGeSchaalVlakStijl Object)
@@ -119,7 +119,7 @@ namespace DhGeometrie
 			}
 			else
 			{
-				mSchaalSet = new DhGeSchaalSet(WilEenWaarMetGelijkeKinderen: true);
+				mSchaalSet = new DhGeSchaalSet(true);
 			}
 			// Version 3 files hold an extra string after the set, which is read and thrown away to
 			// keep the stream in step.

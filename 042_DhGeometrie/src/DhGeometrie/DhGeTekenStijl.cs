@@ -377,43 +377,43 @@ namespace DhGeometrie
                     {
                         var vlak = stijl as DhGeVlakMassief;
                         VoegUniekeNaamToe(vlak.EigenschapNaam,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(vlak.EigenschapKleurTransparantie,
-                                LorsaLin.eItemWaardeType.Integer, result);
+                                LorsaLin.eItemWaardeType.DhInt, result);
                         VoegUniekeNaamToe(vlak.EigenschapMetalness,
-                                LorsaLin.eItemWaardeType.Integer, result);
+                                LorsaLin.eItemWaardeType.DhInt, result);
                         VoegUniekeNaamToe(vlak.EigenschapEmission,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                     }
                     else if (stijl is DhGeVlakTexture)
                     {
                         var tex = stijl as DhGeVlakTexture;
                         VoegUniekeNaamToe(tex.EigenschapBestand,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapNormalMap,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapSchaalX,
-                                LorsaLin.eItemWaardeType.Double, result);
+                                LorsaLin.eItemWaardeType.DhDouble, result);
                         VoegUniekeNaamToe(tex.EigenschapSchaalY,
-                                LorsaLin.eItemWaardeType.Double, result);
+                                LorsaLin.eItemWaardeType.DhDouble, result);
                         VoegUniekeNaamToe(tex.EigenschapMengKleur,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapMengKleurTransparantie,
-                                LorsaLin.eItemWaardeType.Integer, result);
+                                LorsaLin.eItemWaardeType.DhInt, result);
                         VoegUniekeNaamToe(tex.EigenschapSpecularityMap,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapMetalness,
-                                LorsaLin.eItemWaardeType.Integer, result);
+                                LorsaLin.eItemWaardeType.DhInt, result);
                         VoegUniekeNaamToe(tex.EigenschapMetalnessMap,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapEmission,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapEmissionMap,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapHeightMap,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                         VoegUniekeNaamToe(tex.EigenschapAmbientOcclusionMap,
-                                LorsaLin.eItemWaardeType.String, result);
+                                LorsaLin.eItemWaardeType.DhString, result);
                     }
                     else if (stijl is DhGeVlakArcering)
                     {
@@ -421,7 +421,7 @@ namespace DhGeometrie
                         if (arc.LijnStijl.Count > 0)
                         {
                             VoegUniekeNaamToe(arc.LijnStijl[0].EigenschapKleur,
-                                    LorsaLin.eItemWaardeType.String, result);
+                                    LorsaLin.eItemWaardeType.DhString, result);
                         }
                     }
                 }
@@ -434,7 +434,7 @@ namespace DhGeometrie
                 for (int j = 0; j < mLijnStijl.Count; ++j)
                 {
                     VoegUniekeNaamToe(mLijnStijl[j].EigenschapKleur,
-                            LorsaLin.eItemWaardeType.String, result);
+                            LorsaLin.eItemWaardeType.DhString, result);
                 }
             }
 
@@ -475,7 +475,7 @@ namespace DhGeometrie
                                     IsLeeg = true;
                                 }
                                 else if (param.WaardeType
-                                        == LorsaLin.eItemWaardeType.String)
+                                        == LorsaLin.eItemWaardeType.DhString)
                                 {
                                     var col = LorsaLin.DhWaarde.StringToColor(
                                             (string)param.Waarde);
@@ -532,7 +532,7 @@ namespace DhGeometrie
                                     IsLeeg = true;
                                 }
                                 else if (param.WaardeType
-                                        == LorsaLin.eItemWaardeType.String)
+                                        == LorsaLin.eItemWaardeType.DhString)
                                 {
                                     var value = (string)param.Waarde;
                                     // An empty file name counts as empty, so a texture never gets
@@ -707,7 +707,7 @@ namespace DhGeometrie
             {
                 var param = parameters[name];
                 if (param != null && param.Waarde != null && param.WaardeType
-                        == LorsaLin.eItemWaardeType.String)
+                        == LorsaLin.eItemWaardeType.DhString)
                 {
                     value = param.Waarde as string;
                     return true;
@@ -725,7 +725,7 @@ namespace DhGeometrie
             {
                 var param = parameters[name];
                 if (param != null && param.Waarde != null && param.WaardeType
-                        == LorsaLin.eItemWaardeType.Integer)
+                        == LorsaLin.eItemWaardeType.DhInt)
                 {
                     // An Integer-typed parameter must hold a boxed int, or the unboxing throws.
                     value = (int)param.Waarde;
@@ -744,7 +744,7 @@ namespace DhGeometrie
             {
                 var param = parameters[name];
                 if (param != null && param.Waarde != null && param.WaardeType
-                        == LorsaLin.eItemWaardeType.Double)
+                        == LorsaLin.eItemWaardeType.DhDouble)
                 {
                     value = (double)param.Waarde;
                     return true;
@@ -762,7 +762,7 @@ namespace DhGeometrie
             {
                 var param = parameters[name];
                 if (param != null && param.Waarde != null && param.WaardeType
-                        == LorsaLin.eItemWaardeType.String)
+                        == LorsaLin.eItemWaardeType.DhString)
                 {
                     // A colour needs a String-typed parameter that StringToColor can read;
                     // otherwise Color.Empty and false.

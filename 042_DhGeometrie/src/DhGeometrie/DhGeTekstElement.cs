@@ -1170,8 +1170,8 @@ namespace DhGeometrie
             if (ILeng1 >= 0 && ILeng2 >= 0)
             {
                 string Str = CodeRegel.Substring(ILeng1 + 1, ILeng2 - ILeng1 - 1);
-                if (LorsaLin.DhWaarde.Check(eItemWaardeType.Long, Str).Resultaat)
-                    Lengte = (int)DhWaarde.WaardeFromString(eItemWaardeType.Long, Str);
+                if (LorsaLin.DhWaarde.Check(eItemWaardeType.DhInt, Str).Resultaat)
+                    Lengte = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt, Str);
                 ISuff = ILeng2 + 1;
             }
             if (ILeng1 >= 0 && ILeng2 >= 0 && ISuff >= 0)
@@ -1180,8 +1180,8 @@ namespace DhGeometrie
                 while (ISuff < CodeRegel.Length && (CodeRegel[ISuff] >= '0' && CodeRegel[ISuff] <= '9'))
                     ISuff++;
                 string Str = CodeRegel.Substring(ILeng2 + 1, ISuff - ILeng2 - 1);
-                if (LorsaLin.DhWaarde.Check(eItemWaardeType.Long, Str).Resultaat)
-                    AantalDecimalen = (int)DhWaarde.WaardeFromString(eItemWaardeType.Long, Str);
+                if (LorsaLin.DhWaarde.Check(eItemWaardeType.DhInt, Str).Resultaat)
+                    AantalDecimalen = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt, Str);
             }
             if (ISuff >= 0 && ISuff < CodeRegel.Length)
                 Suffix = CodeRegel.Substring(ISuff);

@@ -16,7 +16,7 @@ namespace DhGeometrie
 	/// </summary>
 	[System.Runtime.InteropServices.Guid("FAFAA957-837F-418B-8D86-A5CD56D0547B")]
 	[System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
-	public class DhGeVlakArcering : DhGeometrie.DhGeSchaalVlakStijl, IDhGeometrie.IDhGeVlakArcering
+	public class DhGeVlakArcering : DhGeSchaalVlakStijl, IDhGeometrie.IDhGeVlakArcering
 	{
 		private DhGeLijnStijl mLijnStijl;
 		private double mHoek;
@@ -349,7 +349,7 @@ namespace DhGeometrie
 				// These fields are set directly, so the 0.1 minimum of the RepeteerLoodrecht
 				// setter is not applied. The spacing is only kept away from exact zero here.
 				if (Math.Abs(mRepeteerLoodrecht) < DhGeRichting.HoekTolerantie)
-					mRepeteerLoodrecht = DhGeometrie.DhGeRichting.HoekTolerantie;
+					mRepeteerLoodrecht = DhGeRichting.HoekTolerantie;
 
 				double LwY = Bestand.ReadDouble(); // (LwY was gedefinieerd als parallel aan de archeerlijnbundel)
 				// The old single start value is split by the same sine/cosine rule as the
@@ -462,7 +462,7 @@ namespace DhGeometrie
 				if (Math.Abs(mRepeteerParallel) < DhGeRichting.HoekTolerantie)
 					mRepeteerParallel = 0.0;
 				if (Math.Abs(mRepeteerLoodrecht) < DhGeRichting.HoekTolerantie)
-					mRepeteerLoodrecht = DhGeometrie.DhGeRichting.HoekTolerantie;
+					mRepeteerLoodrecht = DhGeRichting.HoekTolerantie;
 
 				double LwY = DhXml.XmlReadDouble(LElement, "ArceerStart", mKlasseNaam); // (LwY was gedefinieerd als parallel aan de archeerlijnbundel)
 				mStartX = LwY * Math.Sin(mHoek);

@@ -7,8 +7,6 @@ using System.Drawing;
 using LorsaLin;
 using IDhGeometrie;
 using System.Xml;
-using DhGeometrie.DhGeTekenObjecten;
-using DhGeometrie.DhGeLaagImplementatie;
 
 namespace DhGeometrie
 {
@@ -19,7 +17,7 @@ namespace DhGeometrie
     [Guid("783DB6D5-159D-4191-A2FB-1900704462D7")]
     [ClassInterface(ClassInterfaceType.None)]
     public class DhGeVlakTexture
-        : DhGeometrie.DhGeSchaalVlakStijl,
+        : DhGeSchaalVlakStijl,
             IDhGeometrie.IDhGeVlakTexture
     {
         #region Variabelen
@@ -172,7 +170,7 @@ namespace DhGeometrie
         {
             SchaalSet = (DhGeSchaalSet)(Set.Copy());
         }
-        public DhGeVlakTexture(DhGeObjecten.DhGeAfbeeldStempel3D Stempel)
+        public DhGeVlakTexture(DhGeAfbeeldStempel3D Stempel)
             : this()
         {
             // The leftover flag is ignored here; only the fields the stamp sets differ from the
@@ -1433,7 +1431,7 @@ namespace DhGeometrie
         /// Applies a style stamp. It returns whether anything changed; ErBlijftIetsOver is false
         /// when the stamp removes this texture style altogether.
         /// </summary>
-        public override bool Stempel(DhGeObjecten.DhGeAfbeeldStempel3D Stempel, out bool ErBlijftIetsOver)
+        public override bool Stempel(DhGeAfbeeldStempel3D Stempel, out bool ErBlijftIetsOver)
         {
             bool
                 Gewijzigd = false;

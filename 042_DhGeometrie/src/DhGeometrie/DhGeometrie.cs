@@ -12,7 +12,6 @@ using DhXml = System.Xml;
 using LorsaLin;
 using System.Xml;
 using System.Drawing.Drawing2D;
-using DhInfoLosMenu;
 
 //***************************************************************************
 
@@ -715,7 +714,7 @@ namespace DhGeometrie
          Blauw = 0;
          Alpha = 255;
 
-         if(WaardeType == eItemWaardeType.Color)
+         if(WaardeType == eItemWaardeType.DhKleur)
          {
             System.Drawing.Color? Kleur = DhWaarde.StringToColor(KleurStr);
             if(Kleur != null)
@@ -893,7 +892,7 @@ namespace DhGeometrie
          try
          {
             DhGeInhoud Inhoud = null;
-            LorsaLin.DhBasisObject Basis = LorsaLin.DhBasisObject.XmlReadString(DhGeInhoudObject);
+            LorsaLin.DhBasisObject Basis = LorsaLin.DhBasisObject.XmlReadString(DhGeInhoudObject) as LorsaLin.DhBasisObject;
             // Any object that is not a DhGeInhoud gives null rather than an exception.
             if (Basis != null && Basis is DhGeInhoud)
             {
@@ -962,7 +961,7 @@ namespace DhGeometrie
          // ".xml". Only with a forced directory is the original extension kept.
          if (ForceerDirectory.Equals(String.Empty))
          {
-            Document.BestandsNaam = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Root) + Path.DirectorySeparatorChar + BestandsNaam + ".xml";                     
+            Document.BestandsNaam = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.DigiHuis) + Path.DirectorySeparatorChar + BestandsNaam + ".xml";                     
          } else
          {
             // Bouw de volledige bestandsnaam met omschrijving uit directory en bestandsnaam

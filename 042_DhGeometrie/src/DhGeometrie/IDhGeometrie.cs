@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Xml.Serialization;
 using LorsaLin;
-using DhRDFEngine;
 
 namespace DhGeometrie
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using LorsaLin;
 
-namespace GarviRix
+namespace DhGeometrie
 {
   [ClassInterface(ClassInterfaceType.None)]
   [Guid("DD040FBA-503D-40D8-86A4-A453E11E7B9A")]
@@ -386,6 +386,22 @@ namespace GarviRix
     {
       return false;
     }
+    public void PlaatsAfhankelijkeElementen(DhGeModelPlaatsing Plaatsing, DhGeElementen Model, DhGeObjectId DefObjectId, bool Eenmalig)
+    {
+      PlaatsAfhankelijkeElementen(Plaatsing, Model, DefObjectId, Eenmalig, null);
+    }
+
+    /// <summary>Het eerste referentiepunt van de definitie, of null.</summary>
+    public DhGeReferentiePunt ReferentiePunt
+    {
+      get
+      {
+        for (int i = 0; i < Count; i++)
+          if (this[i] is DhGeReferentiePunt) return (DhGeReferentiePunt)this[i];
+        return null;
+      }
+    }
+
     public void PlaatsAfhankelijkeElementen( DhGeModelPlaatsing Plaatsing, DhGeElementen Model, DhGeObjectId DefObjectId, bool Eenmalig, DhGeModelPlaatsing LaatsteNietSymboolPlaatsing)
     {
       if( ! this.IsCompatibelMet(Plaatsing))

@@ -4,15 +4,15 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 
-namespace GarviRix
+namespace DhGeometrie
 {
     /// <summary>
     /// Klasse voor zowel platte als gekromde basisvlakken.
     /// </summary>
     [GuidAttribute("BDA2AE21-BE63-484F-B530-C58480A5C5F5"), ClassInterface(ClassInterfaceType.None)]
-    public class DhGeBasisVlak : DhGeObject, IGarviRix.IDhGeBasisVlak
+    public class DhGeBasisVlak : DhGeObject, IDhGeometrie.IDhGeBasisVlak
     {
-        private const String mKlasseNaam="GarviRix.DhGeBasisVlak";
+        private const String mKlasseNaam="DhGeometrie.DhGeBasisVlak";
 
         private bool mRechtsDraaiend;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 using LorsaLin;
 
-namespace GarviRix
+namespace DhGeometrie
 {
   /*------------------------------------------------------------------------
   | Public class    : DhGeModelDefinities
@@ -15,7 +15,7 @@ namespace GarviRix
   -------------------------------------------------------------------------*/
   [ClassInterface(ClassInterfaceType.None)]
   [Guid("B75205F1-EC91-4381-902E-DE8D7A9FE677")]
-  public class DhGeModelDefinities : DhGeObject, IGarviRix.IDhGeModelDefinities, IEnumerable, IEnumerable<IDhGeModelDefinitie>
+  public class DhGeModelDefinities : DhGeObject, IDhGeometrie.IDhGeModelDefinities, IEnumerable, IEnumerable<IDhGeModelDefinitie>
   {
     private Hashtable mHashtable;
     private IDictionaryEnumerator mEnumerator;

@@ -4,11 +4,11 @@ using System;
 using System.Runtime.InteropServices;
 
 
-namespace GarviRix
+namespace DhGeometrie
 {
     [Guid("D6B52C2A-B703-47BD-8D94-96AAA92497E6")]
     [ClassInterface(ClassInterfaceType.None)]
-    public class DhGeReferentiePunt : DhGe0DElement, IGarviRix.IDhGeReferentiePunt
+    public class DhGeReferentiePunt : DhGe0DElement, IDhGeometrie.IDhGeReferentiePunt
     {
         public DhGeReferentiePunt()
             : base()
