@@ -133,6 +133,35 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
+        public void LegeInvoer()
+        {
+            var Leeg = new DhGePolygoon();
+            Assert.AreEqual(0, Leeg.Count);
+            Assert.IsFalse(Leeg.IsGesloten());
+            Assert.IsNull(Leeg.GeefStartPunt());
+            Assert.AreEqual(0, Leeg.Lengte());
+            Assert.AreEqual(0, Leeg.Oppervlakte());
+            Assert.IsTrue(Leeg.BoundingBox.Empty);
+            Assert.AreEqual(0, new DhGePolylijnen { Leeg }.Sum(p => p.Count));
+            Assert.IsTrue(new DhGe3DModel().BoundingBox.Empty);
+            Assert.AreEqual(0, new DhGePolylijn(new DhGePunt[0]).Count);
+        }
+
+        [TestMethod]
+        public void ZonderEngineLegeDriehoeken()
+        {
+            RDFEngine.EngineWrapper.Gebruiken = false;
+            try
+            {
+                var Massief = new DhGeMassiefElement { Vorm = new DhGeBox(2, 3, 4) };
+                Massief.GeefVertices(out float[] Hoekpunten, out int[] Indices);
+                Assert.AreEqual(0, Hoekpunten.Length);
+                Assert.AreEqual(0, Indices.Length);
+            }
+            finally { RDFEngine.EngineWrapper.Gebruiken = true; }
+        }
+
+        [TestMethod]
         public void OffsetEnOpschonen()
         {
             DhGePolygoon Vierkant = Veelhoek(0, 0, 2, 0, 2, 2, 0, 2);
@@ -233,6 +262,24 @@ namespace DhGeometrieTests
                 Assert.AreEqual(2.5, (double)G.Parameters["breedte"].Waarde);
                 File.Delete(Bestand);
             }
+        }
+
+        [TestMethod]
+        public void ParametriserenVanModel()
+        {
+            var Model = new DhGe2DModel(SnedeType.BovenAanzicht);
+            Model.Add(new DhGe2DElement(new DhGeOppervlak(Veelhoek(0, 0, 4, 0, 4, 1, 0, 1)), new DhGeSchaalSet(true)));
+            Model.Add(new DhGeParameterSchaalPunt(new DhGePunt(), new DhGeSchaalSet(true)) { XFormule = "breedte", XBereik = 4 });
+            var Parameters = new DhGeParameters();
+            Parameters.Add(new DhGeParameter("breedte", eItemWaardeType.DhString, "2.5"));
+            var Res = new DhResultaat();
+            DhGe2DModel Nieuw = Model.Parametriseer(Parameters, Res);
+            Assert.IsTrue(Res.Resultaat, Res.Melding);
+            Assert.AreEqual(1, Nieuw.Count);
+            Assert.AreEqual(10, ((DhGe2DElement)Nieuw[0]).Oppervlak.Oppervlakte(), 1e-9);
+            // Without a value for the formula's variable the motor cannot evaluate.
+            Assert.IsNull(Model.Parametriseer(new DhGeParameters(), Res));
+            Assert.IsFalse(Res.Resultaat);
         }
 
         [TestMethod]
