@@ -29,13 +29,6 @@ namespace DhEval
 		ToThePower
 	}
 
-	public enum DhUnaryOperationEnum
-	{
-		None,
-		Not,
-		Minus
-	}
-
 	public enum DhFunctionEnum
 	{
 		None,
@@ -145,7 +138,7 @@ namespace DhEval
 			if (Var != null)
 			{
 				Var.Waarde = H;
-				Var.WaardeType = eItemWaardeType.Double; 
+				Var.WaardeType = eItemWaardeType.DhDouble; 
 			}
 			
 			Var = Evaluatie.Variabelen["B"];
@@ -153,7 +146,7 @@ namespace DhEval
 			if (Var != null)
 			{
 				Var.Waarde = B;
-				Var.WaardeType = eItemWaardeType.Double;
+				Var.WaardeType = eItemWaardeType.DhDouble;
 			}
 
 			Var = Evaluatie.Variabelen["O"];
@@ -161,7 +154,7 @@ namespace DhEval
 			if (Var != null)
 			{
 				Var.Waarde = O;
-				Var.WaardeType = eItemWaardeType.Double;
+				Var.WaardeType = eItemWaardeType.DhDouble;
 			}
 			
 			object UitkObject = Evaluatie.Execute();
