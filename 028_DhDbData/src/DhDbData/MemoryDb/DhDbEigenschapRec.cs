@@ -5,6 +5,7 @@ using System.Xml;
 using LorsaLin;
 using TorleVel;
 using DorviNo;
+using ValleZa;
 
 using eDhDbDatabaseSoort = DhDbData.DhDbKluis2Manager.eDhDbDatabaseSoort;
 
@@ -165,7 +166,7 @@ namespace DhDbData.MemoryDb
             Guid ItId = Guid.Empty;
             try
             {
-                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)eKolomPgDbEigenschap.ItemId]);
+                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.EigenschapItemId]);
                 DhDbItemRec ItRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -201,7 +202,7 @@ namespace DhDbData.MemoryDb
                 DhDbLog.LogAssert(((ItRec.ItemType == DhDbItemType.Eigenschap) || (ItRec.ItemType == DhDbItemType.Eis)), "MDBEIGRC_CTR1_ITEMTP");
                 DhDbLog.LogAssert((ItRec.QOmvatObjecten != null), "MDBEIGRC_CTR1_NOITREC2");
 
-                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)eKolomPgDbEigenschap.AlgObjectId]);
+                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.AlgObjectId]);
                 DhDbAlgObjectRec AoRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -211,7 +212,7 @@ namespace DhDbData.MemoryDb
                 else
                     AoRec = MemDbpManager.AlgObjectSet.GetAoRecAdhvId(AoId, true);
 
-                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Waarde], true);
+                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Waarde], true);
                 Waarde = DhDbMemDbpManager.StringInterner.Intern(Waarde);
 
                 if ((ItRec.SpecItemEnum >= DhDbSpecialItem.IdhpHoogte) &&
@@ -221,7 +222,7 @@ namespace DhDbData.MemoryDb
 
                 EigVlaggen = DhDbEigenschap.HaalVlaggenUitDbVelden(Velden, DbSoort);
 
-                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Bereik], false);
+                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Bereik], false);
                 if (Bereik == null)
                     Bereik = String.Empty;
                 else
@@ -229,7 +230,7 @@ namespace DhDbData.MemoryDb
 
                 if (LEES_FLEXDATA_EIGENSCHAPPEN_IN)
                 {
-                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.FlexData], false);
+                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.FlexData], false);
                     if (FlexData == null)
                         FlexData = String.Empty;
                     else
@@ -238,16 +239,16 @@ namespace DhDbData.MemoryDb
                 else
                     FlexData = String.Empty;
 
-                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.MeetFlexData], false);
+                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.MeetFlexData], false);
 
                 if (MeetFlexData == null)
                     MeetFlexData = String.Empty;
                 else
                     MeetFlexData = DhDbMemDbpManager.StringInterner.Intern(MeetFlexData);
 
-                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Classificaties]);
+                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)DhDbTabelEigenschap.Classificaties]);
 
-                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Toelichting], true);
+                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Toelichting], true);
 
                 DhDbEigenschap.ValideerClassificaties(Classificaties);
 
@@ -437,17 +438,17 @@ namespace DhDbData.MemoryDb
                 switch (StartTag)
                 {
                     case BEREIK_ABSOLUUT_START_STRING:
-                        Kat = eBereikKategorie.Absoluut;
+                        Kat = eBereikKategorie.DhAbsoluut;
                         EindTag = BEREIK_ABSOLUUT_END_STRING;
                         EindTagLen = BEREIK_ABSOLUUT_END_STRING_LENGTE;
                         break;
                     case BEREIK_BOUWKUNDIG_START_STRING:
-                        Kat = eBereikKategorie.Bouwkundig;
+                        Kat = eBereikKategorie.DhBouwkundig;
                         EindTag = BEREIK_BOUWKUNDIG_END_STRING;
                         EindTagLen = BEREIK_BOUWKUNDIG_END_STRING_LENGTE;
                         break;
                     case BEREIK_COURANT_START_STRING:
-                        Kat = eBereikKategorie.Courant;
+                        Kat = eBereikKategorie.DhCourant;
                         EindTag = BEREIK_COURANT_END_STRING;
                         EindTagLen = BEREIK_COURANT_END_STRING_LENGTE;
                         break;
@@ -490,15 +491,15 @@ namespace DhDbData.MemoryDb
                 bool SetTerr = false;
                 switch (Kat)
                 {
-                    case eBereikKategorie.Absoluut:
+                    case eBereikKategorie.DhAbsoluut:
                         SetTerr = (DbBereik.BereikAbsoluut != null);
                         DbBereik.BereikAbsoluut = BBereik;
                         break;
-                    case eBereikKategorie.Bouwkundig:
+                    case eBereikKategorie.DhBouwkundig:
                         SetTerr = (DbBereik.BereikBouwkundig != null);
                         DbBereik.BereikBouwkundig = BBereik;
                         break;
-                    case eBereikKategorie.Courant:
+                    case eBereikKategorie.DhCourant:
                         SetTerr = (DbBereik.BereikCourant != null);
                         DbBereik.BereikCourant = BBereik;
                         break;
@@ -510,7 +511,7 @@ namespace DhDbData.MemoryDb
                     throw new DhDbException("MDBEIGRC_PRSBEREIK_KATDUBB", DhDbLogSeverity.Fout, "Bereik heeft meermaals kat=" + Kat.ToString() + " in eigenschap " + KeyString(), null);
                 Start = EndPos + EindTagLen;
                 if (StrengParse == false)
-                    Vervolg = (Kat != eBereikKategorie.Courant);
+                    Vervolg = (Kat != eBereikKategorie.DhCourant);
             }
             return DbBereik;
         }
@@ -526,9 +527,9 @@ namespace DhDbData.MemoryDb
         {
             byte Waardestatus = 0;
             if ((EigVlaggen & 2) != 0)
-                Waardestatus = (byte)DhDbEigWaardeStatus.TerwijlStandaard;
+                Waardestatus = (byte)DhDbEigWaardeStatus.DhVast;
             if ((EigVlaggen & 4) != 0)
-                Waardestatus |= (byte)DhDbEigWaardeStatus.WachtMetVullen;
+                Waardestatus |= (byte)DhDbEigWaardeStatus.DhInvoer;
             return (DhDbEigWaardeStatus)Waardestatus;
         }
 
@@ -662,7 +663,7 @@ namespace DhDbData.MemoryDb
             string Result;
             if (IsIDhWaarde)
             {
-                if (WaardeType == eItemWaardeType.iDhKleurverwijzing)
+                if (WaardeType == eItemWaardeType.DhKleur)
                 {
                     Result = FlexData.Substring(Start, Len);
                     Result = GeefKleurGuidStr(Result);
@@ -728,7 +729,7 @@ namespace DhDbData.MemoryDb
             string Result;
             if (IsIDhWaarde)
             {
-                if (WaardeType == eItemWaardeType.iDhKleurverwijzing)
+                if (WaardeType == eItemWaardeType.DhKleur)
                 {
                     Result = FlexData.Substring(Start, Len);
                     Result = GeefKleurGuidStr(Result);
@@ -766,7 +767,7 @@ namespace DhDbData.MemoryDb
                     AoId = (this as DhDbEigenschapFullRec).AlgObjectId;
                 else
                     AoId = ((DhDbAlgObjectRec)QHoortBijAlgObject.QHead.Data).Id;
-                BinW.Write((byte)eBinFileRecType.Eigenschap);
+                BinW.Write((byte)DhDbMemDbpTabellen.Eigenschap);
                 BinW.Write((byte)Actie);
                 DhDbFiler.BinFileWriteGuidFlat(BinW, AoId);
             }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 
-using DhDbData.Alg2;
 using DhDbData.Kluis2;
 
 using DorviNo;
@@ -43,7 +42,7 @@ namespace DhDbData.MemoryDb
 
 			// A partition that was already filled is reset first, so a reload never mixes old and
 			// new data.
-			if (MemDbpStatus != DhDbMemDbpStatus.Leeg)
+			if (MemDbpStatus != DhDbMemDbpStatus.Initieel)
 			{
 				this.Reset();
 			}
@@ -334,8 +333,8 @@ namespace DhDbData.MemoryDb
 				// Step3: Lees statische info
 
 				TimeSpan TD = new TimeSpan(0,2,0);
-				DhDbTijdStatistiek TijdStatistiek =
-						   new DhDbTijdStatistiek("Inlezen BinFile", TD, 50,
+				AldeRenTijdStatistiek TijdStatistiek =
+						   new AldeRenTijdStatistiek("Inlezen BinFile", TD, 50,
 											  "segment ", (int)1E6, "/Mb",
 											  "byte");
 
@@ -432,7 +431,7 @@ namespace DhDbData.MemoryDb
 					
 				TijdStatistiek.Close();
 
-				DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.Read, GenBinFileModeStr,
+				DhDbLog.LogBulkFileTiming(DhDbLog.LogBulkFileTimingActie.LeesSsceDatabaseIn, GenBinFileModeStr,
 							begintijdLocal, Tijdelapsed, LocBinFilePad);
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DorviNo;
 using LorsaLin;
 using DhDbData;
-using DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace DhDbData.MemoryDb
 {
@@ -857,13 +857,13 @@ namespace DhDbData.MemoryDb
             {
                 BereikIntervallen = new DhBereik(0)
                 {
-                    Kategorie = eBereikKategorie.GeheelGetal
+                    Kategorie = eBereikKategorie.DhVoldoet
                 };
                 WaardenLijst = new List<DhDbZkWaardeInfo>(0);
             }
             else
             {
-                BereikIntervallen = new DhBereik(eBereikKategorie.GeheelGetal);
+                BereikIntervallen = new DhBereik(eBereikKategorie.DhVoldoet);
                 WaardenLijst = new List<DhDbZkWaardeInfo>();
             }
         }

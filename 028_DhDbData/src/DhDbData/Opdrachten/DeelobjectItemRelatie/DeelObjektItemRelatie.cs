@@ -45,10 +45,10 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             DhDbLog.LogAssert(db != null, "OPDRBESTAATDEELOBJITEMREL_BEWERKDB_DBISNULL");
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRBESTAATDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
-            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObItem];
-            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbDelObItTabel.BouwobjectId];
+            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
+            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
 
-            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbDelObItTabel.DeelobjectItemId];
+            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
             List<DhDbVeld> velden = new List<DhDbVeld>();
             velden.Add(bouwobjectId);
             velden.Add(deelobjectItemId);
@@ -83,7 +83,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(command);
+                AldeRenOpdracht.DisposeCommand(command);
             }
 
             // The level update gets the found flag and the force flag, so it runs even when
@@ -142,7 +142,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     /// <summary>
     /// Leest de deelobjectitemrelatie met gegeven BouwobjectId en DeelobjectItemId uit de Db.
     /// </summary>
-    internal class DhDbOpdrachtLeesDeelobjectItemRelatie : DhDbOpdrachtLees
+    internal class DhDbOpdrachtLeesDeelobjectItemRelatie : AldeRenOpdrachtLees
     {
         #region | Geometrie |
 
@@ -167,9 +167,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             DhDbLog.LogAssert(db != null, "OPDRLEESDEELOBJITEMREL_BEWERKDB_DBISNULL");
             DhDbLog.LogAssert(IMemDbpManager != null, "OPDRLEESDEELOBJITEMREL_BEWERKDB_MEMDBISNULL");
 
-            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbModel.DelObItem];
-            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbDelObItTabel.BouwobjectId];
-            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbDelObItTabel.DeelobjectItemId];
+            DhDbTabel tabel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
+            DhDbVeld bouwobjectId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+            DhDbVeld deelobjectItemId = tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
 
             List<DhDbVeld> velden = new List<DhDbVeld>();
             velden.Add(bouwobjectId);
@@ -195,7 +195,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
                 int kolommenSystemInzetten = 1; 
                 int velInzetten = 1;
 
-                List<Object[]> resultaat = DhDbOpdrachtLees.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, kolommenLezen, kolommenSystemInzetten, velInzetten);
+                List<Object[]> resultaat = AldeRenOpdrachtLees.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command, kolommenLezen, kolommenSystemInzetten, velInzetten);
 
                 resultaatGevonden = (resultaat.Count != 0);
 
@@ -219,7 +219,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
             }
             finally
             {
-                DhDbOpdracht.DisposeCommand(command);
+                AldeRenOpdracht.DisposeCommand(command);
             }
 
             UpdateCurDbNivo(resultaatGevonden, mForce, DhDbFunctie.LeesDeelobjectItemRelatie);
@@ -234,9 +234,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
 
             DhDbInfoDeelobjectItemRelatie resultaat = new DhDbInfoDeelobjectItemRelatie();
             DhDbDeelobjectItemRelatie doir = new DhDbDeelobjectItemRelatie();
-            doir.BouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbDelObItTabel.BouwobjectId]);
-            doir.DeelobjectItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbDelObItTabel.DeelobjectItemId]);
-            doir.BronBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbDelObItTabel.BronBouwobjectId]);
+            doir.BouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId]);
+            doir.DeelobjectItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId]);
+            doir.BronBouwobjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId]);
             resultaat.Record = doir;
             resultaat.LocatieInfo = new DhDbLocatieInfo();
             return resultaat;

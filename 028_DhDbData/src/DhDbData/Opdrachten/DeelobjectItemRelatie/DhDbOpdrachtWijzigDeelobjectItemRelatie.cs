@@ -9,7 +9,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
   /// <summary>
   /// Opdracht ter uitvoering in de database om tabel DbDeelobjectItemRelatie te bewerken.
   /// </summary>
-  internal class DhDbOpdrachtWijzigDeelobjectItemRelatie : DhDbOpdrachtWijzig
+  internal class DhDbOpdrachtWijzigDeelobjectItemRelatie : AldeRenOpdrachtWijzig
   {
     #region Properties
     private DhDbDeelobjectItemRelatie Record { get; set; }
@@ -23,9 +23,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     {
       Record = record;
       mActieDbpNivo = niveau;
-      DhDbLog.LogTrace("OPDRWIJZIGDEELOBJITEMREL_CTOR_ALGEMEEN", DhDbOpdrachtWijzig.TraceLevelFysDb,
+      DhDbLog.LogTrace("OPDRWIJZIGDEELOBJITEMREL_CTOR_ALGEMEEN", AldeRenOpdrachtWijzig.TraceLevelFysDb,
                        "Maak DB-opdracht:WYZ-DOIR,id=" + record.BouwobjectId.ToString() + "|" + record.DeelobjectItemId.ToString());
-      DhDbOpdrachtWijzig.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
+      AldeRenOpdrachtWijzig.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -36,12 +36,12 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       // Maak de query string
       //-------------------------------------------------------------
       DhDbDataModel DataModel = DhDbDataManager.DataModel();
-      DhDbTabel Tabel = DataModel.Tabellen[(int)eDhDbDataTabellen.DbDeelobjectItemRelatie];
+      DhDbTabel Tabel = DataModel.Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
 
-      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BouwobjectId];
-      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.DeelobjectItemId];
-      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BronBouwobjectId];
-      DhDbVeld VeldSharedBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.SharedBronBouwobjectId];
+      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
+      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId];
+      DhDbVeld VeldSharedBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronDeelobjectItemId];
 
       // Only the source id and the shared column are changed; the key columns stay fixed and are
       // used only in the WHERE clause.
@@ -75,7 +75,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
         DhDbSqlBouwer.ParameterToevoegen(command, VeldSharedBronBouwobjectId, VWaardeSharedBouwobjectId);
         DhDbSqlBouwer.ParameterToevoegen(command, VeldBouwobjectId, VWaardeBouwobjectId);
         DhDbSqlBouwer.ParameterToevoegen(command, VeldDeelobjectItemId, VWaardeDeelobjectItemId);
-        DhDbOpdrachtWijzig.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
+        AldeRenOpdrachtWijzig.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
       }
       catch (Exception e)
       {

@@ -5,7 +5,7 @@ using DorviNo;
 using ValleZa;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.NlsfbIcode
 {
@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 	/// Bulk-writes every object-to-classification-code link held in memory into the
 	/// RelAlgObjectNlsfb table with one reused parameterised INSERT.
 	/// </summary>
-	internal class DhDbOpdrachtVoegAlleToeNlsfbIcode : DhDbOpdrachtVoegToe
+	internal class DhDbOpdrachtVoegAlleToeNlsfbIcode : AldeRenOpdrachtVoegToe
 	{
 		internal DhDbOpdrachtVoegAlleToeNlsfbIcode() : base()
 		{
@@ -38,9 +38,9 @@ namespace DhDbData.Opdrachten.NlsfbIcode
             // The partition id is read once and written into every row when the database holds
             // several partitions.
             Guid DbpId = LocMemDbpManager.DBPartitie.HPid;
-			DhDbTabel TabRel = DhDbDataManager.DataModel().Tabellen[(int)eDhDbTabel.RelAlgObjectNlsfb];
-			DhDbVeld VeldNlsfbIcode = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.NlsfbIcode];
-			DhDbVeld VeldVanBereik = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.VanBereik];
+			DhDbTabel TabRel = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.NlsfbIcode];
+			DhDbVeld VeldNlsfbIcode = TabRel.Velden[(int)DhDbTabelNlsfbIcode.NlsfbIcode];
+			DhDbVeld VeldVanBereik = TabRel.Velden[(int)DhDbTabelNlsfbIcode.VanBereik];
 
             DhDbVeld VeldAlgObjectId;
             DhDbVeld VeldMpAlgObjectId;
@@ -50,12 +50,12 @@ namespace DhDbData.Opdrachten.NlsfbIcode
 			if(IsMultiPartitieDb)
 			{
                 VeldAlgObjectId = null;
-                VeldMpAlgObjectId = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.MpAlgObjectId];
-                VeldHPid = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.HPid];
+                VeldMpAlgObjectId = TabRel.Velden[(int)DhDbTabelNlsfbIcode.AlgObjectFid];
+                VeldHPid = TabRel.Velden[(int)DhDbTabelNlsfbIcode.Pid];
 			}
 			else
 			{
-                VeldAlgObjectId = TabRel.Velden[(int)eDhDbRelAlgObjectNlsfb.AlgObjectId];
+                VeldAlgObjectId = TabRel.Velden[(int)DhDbTabelNlsfbIcode.AlgObjectId];
                 VeldMpAlgObjectId = null;
                 VeldHPid = null;
 			}

@@ -12,7 +12,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
   // een opbouwitemrelatie-object.
   // ---------------------------------------------
   internal class DhDbOpdrachtVoegToeOpbouwItemRelatie :
-    DhDbOpdrachtVoegToe
+    AldeRenOpdrachtVoegToe
   {
     private DhDbOpbouwItemRelatie Record;
 
@@ -24,7 +24,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       DhDbLog.LogTrace("OPDRVOEGTOEOPBITEMREL_CTOR_ALGEMEEN", TraceLevelFysDb,
         "Maak DB-opdracht:VOTO-OIR,id=" + o.BovenObjectId.ToString() +
         "|" + o.OpbouwItemId.ToString() + ",Nivo=" + niveau.ToString());
-      DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE18;
+      AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.EV_TRACE18;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase Db, IDhDbMemDbpManager IMemDbpManager)
@@ -62,18 +62,18 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
         }
         if (nieuw == true)
         {
-          DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbCode.Tabel.ObjectOpbouwItemRelatie];
+          DhDbTabel tbl = DhDbDataManager.DataModel().Tabellen[(Byte)DhDbTabellen.OpbouwItemRelatie];
           // Ontleen plaats en veld-objecten van de kolommen van
           // de deeltabel OpbouwItemRelatie.
           Int32 einsPlaats = (MDb == true) ? 2 : 0;
           Int32 entwPlaats = (MDb == true) ? 3 : 1;
           DhDbVeld einsVeld = tbl.Velden[einsPlaats];
           DhDbVeld entwVeld = tbl.Velden[entwPlaats];
-          DhDbVeld volgVeld = tbl.Velden[(Byte)DhDbCode.Kolom.PresentatieVolgnummer];
-          DhDbVeld bgave1Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave1];
-          DhDbVeld bgave2Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave2];
-          DhDbVeld bgave3Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave3];
-          DhDbVeld bgave4Veld = tbl.Velden[(Byte)DhDbCode.Kolom.BewerkerGave4];
+          DhDbVeld volgVeld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.PresentatieVolgnummer];
+          DhDbVeld bgave1Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.VerplichtBijSamenstellen];
+          DhDbVeld bgave2Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.Vastgelegd];
+          DhDbVeld bgave3Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.MeerMag];
+          DhDbVeld bgave4Veld = tbl.Velden[(Byte)DhDbTabelOpbouwItemRelatie.Verborgen];
           List<DhDbVeld> veldLijst = new List<DhDbVeld>();
           veldLijst.Add(einsVeld);
           veldLijst.Add(entwVeld);
@@ -114,8 +114,8 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
           DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave3) != 0);
           DhDbSqlBouwer.ParameterZetten(dbAdo, ref aant, (Record.OirVlaggen & (Int32)DhDbOpbouwItemRelatie.VlaggenMasksEnum.BewerkerGave4) != 0);
         }
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo);
-        DhDbOpdracht.WisParameters(dbAdo);
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(Db, MemDbpManager.DBPartitie, dbAdo);
+        AldeRenOpdracht.WisParameters(dbAdo);
         // Stop het commando in de cache als het nieuw is.
         if (nieuw == true)
         {
@@ -126,7 +126,7 @@ namespace DhDbData.Opdrachten.OpbouwItemRelatie
       {
         if (nieuw == true)
         {
-          DhDbOpdracht.DisposeCommand(dbAdo);
+          AldeRenOpdracht.DisposeCommand(dbAdo);
         }
         Db.DisposeAlleReusableDbCommands();
         throw new DorviNo.DhDbException("OPDRVOEGTOEOPBITEMREL_BEWERKDB_FAAL",
