@@ -154,7 +154,7 @@ namespace BelroRia
             {
                 if (mWebserviceStabu2OSF == null)
                 {
-                    mWebserviceStabu2OSF = new WebserviceStabu2OSF.WebserviceStabu2OSF("https://stabu.nl/webservicestabu2osfv2/StabuWebservice.asmx");
+                    mWebserviceStabu2OSF = new WebserviceStabu2OSF.WebserviceStabu2OSF(Environment.GetEnvironmentVariable("DH_STABU_WEBSERVICE_URL") ?? "https://stabu.nl/webservicestabu2osfv2/StabuWebservice.asmx");
                     //Invullen token
                     var WebserviceUsertoken = "<WEBSERVICE_USER_TOKEN>";
                     var Softwarehousetoken = "<SOFTWAREHOUSE_TOKEN>";

@@ -172,7 +172,7 @@ namespace BelroRia
 
     public eItemWaardeType WaardeToType()
     {
-      return eItemWaardeType.Bestek;
+      return eItemWaardeType.DhBestek;
     }
 
     public IDhWaarde WaardeCopy()
@@ -396,7 +396,7 @@ namespace BelroRia
                     if (lVar.Waarde != null)
                     {
                       eItemWaardeType lType = DhWaarde.WaardeToType(lVar.Waarde);
-                      if (lType == eItemWaardeType.Real)
+                      if (lType == eItemWaardeType.DhDouble)
                       {
                         // Real values get the "n" format of the current culture, e.g. 1234.5
                         // becomes "1,234.50" under en-US.
@@ -491,7 +491,7 @@ namespace BelroRia
 
             string lWaarde = "";
             eItemWaardeType lType = DhWaarde.WaardeToType(lVarBestek.Waarde);
-            if (lType == eItemWaardeType.Real)
+            if (lType == eItemWaardeType.DhDouble)
               lWaarde = (lVarBestek.Waarde as IFormattable).ToString("n", null);
             else
               lWaarde = DhWaarde.WaardeToString(lType, lVarBestek.Waarde);
@@ -538,7 +538,7 @@ namespace BelroRia
         else
         {
           string lWaarde = "";
-          if (lVarBestek.WaardeType == eItemWaardeType.Real)
+          if (lVarBestek.WaardeType == eItemWaardeType.DhDouble)
           {
             lWaarde = (lVarBestek.Waarde as IFormattable).ToString("n", null);
             lVarEval.Waarde = lWaarde;
@@ -557,7 +557,7 @@ namespace BelroRia
 
     private string ParseOpLijst(string Voorwaarde)
     {
-      string lRegelPad = DhConfiguratie.GeefBestekPad(DhConfiguratie.NivoType.Applicatie);
+      string lRegelPad = DhConfiguratie.GeefBestekPad(DhConfiguratie.NivoType.DigiHuis);
       if (File.Exists(lRegelPad + @"\Lijst.xml"))
       {
         XmlDocument lDoc = new XmlDocument();

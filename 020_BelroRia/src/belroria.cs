@@ -499,7 +499,7 @@ namespace BelroRia
 			mPosten = new Dictionary<string, DhOSFTitel>();
 
 			// Werk in de database-folder
-			string BestandsNaam = Path.Combine(DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Programma), "OSFTitels.xml");
+			string BestandsNaam = Path.Combine(DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.DigiHuis), "OSFTitels.xml");
 			if (!DhBestandsSysteem.BestandBestaat(BestandsNaam))
 			{
 				throw new DhException("Kan bestand " + BestandsNaam + " niet vinden");
@@ -793,7 +793,7 @@ namespace BelroRia
 							if (Concept.Vastetekst == null && Concept.Schrapteksten != null && Concept.Schrapteksten.Length == 1 && Concept.Opmerking != null)             // Indicatie
 							{
 								RegelNr++;
-								LijstKeys.Add(createRegelnummer(RegelNr) + "99" + Concept.Schrapteksten[0]);
+								LijstKeys.Add(createRegelnummer(RegelNr) + "99" + string.Join(" ", Concept.Schrapteksten[0].SC));
 							}
 							else
 							{
@@ -838,7 +838,7 @@ namespace BelroRia
 										{
 											// All SC texts of all strike texts are joined into one
 											// line, each starting with a backslash.
-											Schrapteksten = Schrapteksten + "\\" + SC;
+											Schrapteksten = Schrapteksten + (Schrapteksten.Length > 0 ? " \\" : "\\") + SC;
 										}
 									}
 
