@@ -4,7 +4,6 @@ using DorviNo;
 using ValleZa;
 using DhDbData.MemoryDb;
 using DhDbData.Opdrachten;
-using DhDbData.BasisData;
 
 namespace DhDbData.HealthChecks
 {
@@ -41,7 +40,7 @@ namespace DhDbData.HealthChecks
       // sub-object link whose flag is set. It is cleared for every item, so entries never carry
       // over from one item to the next.
       Dictionary<Guid, DhDbAlgObjectRec> EboRecInBots = new Dictionary<Guid, DhDbAlgObjectRec>();
-      DhDbItemTypeRec itemType = HC.MemDbpManager.ItemSet.ItemTypeSet.Verzameling[(int)DhDbItemType.OpbouwItem];
+      DhDbItemTypeRec itemType = HC.MemDbpManager.ItemSet.ItemTypeSet.Verzameling[(int)DhDbItemType.Opbouw];
 
       DhDbLog.LogAssert(
         itemType.QOmvatItems != null,
@@ -52,7 +51,7 @@ namespace DhDbData.HealthChecks
       DhDbTabel TabelOir = null;
       if (LOG_FIX_SQL_OPDRACHTEN)
       {
-        TabelOir = DhDbDataManager.DataModel().Tabellen[(int)DhDbStandaardTabel.T_OpbouwItemRelatie];
+        TabelOir = DhDbDataManager.DataModel().Tabellen[(int)DhDbTabellen.OpbouwItemRelatie];
       }
 
       // The queues are circular with a head sentinel. Iteration starts at the head's Next and

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ValleZa;
-using DhDbKleuren;
 using DhDbData.MemoryDb;
 using LorsaLin;
 using DorviNo;
@@ -215,7 +214,7 @@ namespace DhDbData.HealthChecks
             if (WaardeStr != null)
             {
                 // Waarde bestaat.
-                if (WaardeType == LorsaLin.eItemWaardeType.TypeBool)
+                if (WaardeType == LorsaLin.eItemWaardeType.DhBool)
                 {
                     if (WaardeStr == "True")
                     {

@@ -4,7 +4,6 @@ using System.Data.Common;
 
 using DorviNo;
 using ValleZa;
-using DhDbData.AccessSoort;
 using DhDbData.Kluis2;
 
 namespace DhDbData.MemoryDb
@@ -100,14 +99,14 @@ namespace DhDbData.MemoryDb
                 // database rows, so the counter below also starts at AantDots. For example, with
                 // 100 rows and AantDots = 4, the expected total is 104. The counter starts at 4
                 // and reaches 104 after the last row.
-                AantRecords = AantRecordsGelezen + DhDbDictionary.AantDots;
+                AantRecords = AantRecordsGelezen + AldeRenDictionary.AantDots;
                 #endregion Lees tabel Item in
 
                 #region Lees VolgNrAdmin in
                 // The high-water mark is stored as ushort. A value from the admin table above
                 // 65535 is truncated by the cast.
                 ItemSet.VolgNrHwm =
-                    (ushort)VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.Item,
+                    (ushort)VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmItem,
                                                              DB, Command);
                 #endregion Lees VolgNrAdmin in
 
@@ -134,7 +133,7 @@ namespace DhDbData.MemoryDb
                 TraceEensDit = TraceStap;
                 // The counter starts at AantDots, matching the expected total computed above, so
                 // both sides of the comparison count the same extra entries.
-                AantRecordsGelezen = DhDbDictionary.AantDots;
+                AantRecordsGelezen = AldeRenDictionary.AantDots;
 
                 object[] ObjRow;
                 while ((ObjRow = DB.QueryLeesSerieRecord()) != null)
@@ -297,7 +296,7 @@ namespace DhDbData.MemoryDb
                 #region Lees VolgNrAdmin in
                 // Unlike the Item high-water mark, this value is not cast to ushort.
                 AlgObjectSet.VolgNrHwm =
-                    VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.AlgObject, DB, Command);
+                    VolgNrAdminTabelLeesWaarde(DhDbTabelVolgNrAdmin.VolgNrHwmAlgObject, DB, Command);
                 #endregion Lees VolgNrAdmin in
 
                 #region Lees alle AlgObject's als record in
