@@ -9,7 +9,7 @@ namespace TorleVel
     using System.Windows.Forms;
     using System.Linq;
     using LorsaLin;
-    using DhBasis.DhConfiguratie;
+    using NivoType = LorsaLin.DhConfiguratie.NivoType;
     
     /// <summary>
     /// Base class for colour databases reached through an ADO.NET provider. Subclasses supply the

@@ -148,7 +148,7 @@ namespace TorleVel
       {
         // The database is initialised at the Short level before access is opened; if opening fails
         // the method returns false and the new empty file stays on disk.
-        KleurenDb.Init(Doelmap, DhConfiguratie.NivoType.Short); // Niveau
+        KleurenDb.Init(Doelmap, DhConfiguratie.NivoType.Onbepaald); // Niveau
         if (KleurenDb.OpenDatabaseToegang())
         {
           #endregion

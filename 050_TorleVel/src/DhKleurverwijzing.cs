@@ -37,9 +37,9 @@ namespace TorleVel
 
 		static DhKleurverwijzing()
 		{
-			TorleVelManager.BibliotheekVeranderd += new TorleVelManager.BibliotheekVeranderdDelegate(delegate (DhConfiguratie.NivoType Niveau)
+			DhKleurenManager.BibliotheekVeranderd += new DhKleurenManager.BibliotheekVeranderdDelegate(delegate (DhConfiguratie.NivoType Niveau)
 			{
-				if (Niveau != DhConfiguratie.NivoType.Disconnected)
+				if (Niveau != DhConfiguratie.NivoType.Onbepaald)
 				{
 					// Only the changed level's counter is bumped, so caches resolved at another
 					// level stay valid; the global counter advances on every change.
@@ -170,25 +170,25 @@ namespace TorleVel
 
 		public void Teken(Graphics Graph, Rectangle Bounds, Color BackColour, Color ForeColour, Font TextFont, bool Selected, bool Focused, bool Disabled)
 		{
-			TorleVelManager.Teken(Graph, Bounds, BackColour, ForeColour, TextFont, Selected, Focused, Disabled, this.Kleur);
+			DhKleurenManager.Teken(Graph, Bounds, BackColour, ForeColour, TextFont, Selected, Focused, Disabled, this.Kleur);
 		}
 
 		public void Teken(Graphics Graph, Rectangle Bounds, Color BackColour, Color ForeColour, Font TextFont, bool Selected, bool Focused, bool Disabled, bool TekenBiebNiveau)
 		{
 			if (TekenBiebNiveau)
 			{
-				TorleVelManager.Teken(Graph, Bounds, BackColour, ForeColour, TextFont, Selected, Focused, Disabled, this.Kleur, this.BiebNiveau);
+				DhKleurenManager.Teken(Graph, Bounds, BackColour, ForeColour, TextFont, Selected, Focused, Disabled, this.Kleur, this.BiebNiveau);
 			}
 			else
 			{
-				TorleVelManager.Teken(Graph, Bounds, BackColour, ForeColour, TextFont, Selected, Focused, Disabled, this.Kleur);
+				DhKleurenManager.Teken(Graph, Bounds, BackColour, ForeColour, TextFont, Selected, Focused, Disabled, this.Kleur);
 			}
 		}
 		#endregion
 
 		#region Caching
 		[NonSerialized]
-		private DhConfiguratie.NivoType mBiebNiveau = DhConfiguratie.NivoType.Disconnected;
+		private DhConfiguratie.NivoType mBiebNiveau = DhConfiguratie.NivoType.Onbepaald;
 		[NonSerialized]
 		private UInt64 mCacheUpdate = 0;
 
@@ -197,7 +197,7 @@ namespace TorleVel
 			// The counter to compare against depends on the level cached by the last lookup;
 			// Disconnected (nothing found yet, or never looked up) uses the global counter so any
 			// library change triggers a retry.
-			UInt64 ActueleUpdate = (mBiebNiveau == DhConfiguratie.NivoType.Disconnected) ? mBibliotheekUpdateAlle : mBibliotheekUpdate[(int)mBiebNiveau];
+			UInt64 ActueleUpdate = (mBiebNiveau == DhConfiguratie.NivoType.Onbepaald) ? mBibliotheekUpdateAlle : mBibliotheekUpdate[(int)mBiebNiveau];
 
 			// A stamp of 0 is always below every counter, which start at 1, so a new, re-pointed
 			// or deserialized instance looks up on first access.
@@ -205,15 +205,15 @@ namespace TorleVel
 			{
 				// The lookup also refreshes mBiebNiveau, so the stamp below must be read after it,
 				// from the counter of the newly found level.
-				mKleur = TorleVelManager.Find(mID, out mBiebNiveau);
+				mKleur = DhKleurenManager.Find(mID, out mBiebNiveau);
 
-				mCacheUpdate = (mBiebNiveau == DhConfiguratie.NivoType.Disconnected) ? mBibliotheekUpdateAlle : mBibliotheekUpdate[(int)mBiebNiveau];
+				mCacheUpdate = (mBiebNiveau == DhConfiguratie.NivoType.Onbepaald) ? mBibliotheekUpdateAlle : mBibliotheekUpdate[(int)mBiebNiveau];
 			}
 		}
 
 		internal bool IsCacheVers()
 		{
-			UInt64 ActueleUpdate = (mBiebNiveau == DhConfiguratie.NivoType.Disconnected) ? mBibliotheekUpdateAlle : mBibliotheekUpdate[(int)mBiebNiveau];
+			UInt64 ActueleUpdate = (mBiebNiveau == DhConfiguratie.NivoType.Onbepaald) ? mBibliotheekUpdateAlle : mBibliotheekUpdate[(int)mBiebNiveau];
 
 			return (mCacheUpdate == ActueleUpdate);
 		}
@@ -227,7 +227,7 @@ namespace TorleVel
 			// again, while IsCacheVers reports it fresh only if the global counter has reached
 			// that value.
 			UInt64 MaxUpdate = UInt64.MaxValue;
-			if (mBiebNiveau != DhConfiguratie.NivoType.Disconnected)
+			if (mBiebNiveau != DhConfiguratie.NivoType.Onbepaald)
 			{
 				MaxUpdate = mBibliotheekUpdate[(int)mBiebNiveau];
 			}
@@ -312,7 +312,7 @@ namespace TorleVel
 
 			switch (WaardeType)
 			{
-				case eItemWaardeType.String:
+				case eItemWaardeType.DhString:
 				{
 					try
 					{
@@ -377,7 +377,7 @@ namespace TorleVel
 
 		public eItemWaardeType WaardeToType()
 		{
-			return eItemWaardeType.String;
+			return eItemWaardeType.DhString;
 		}
 
 		public void XmlRead(XmlNode Node)
@@ -388,7 +388,7 @@ namespace TorleVel
 
 			if (Versie >= 1)
 			{
-				this.WaardeFromString(eItemWaardeType.String, DhXml.XmlReadString(Element, "Waarde", cKlassenaam));
+				this.WaardeFromString(eItemWaardeType.DhString, DhXml.XmlReadString(Element, "Waarde", cKlassenaam));
 			}
 		}
 
@@ -411,7 +411,7 @@ namespace TorleVel
 
 			if (Versie >= 1)
 			{
-				this.WaardeFromString(eItemWaardeType.String, Bestand.ReadString());
+				this.WaardeFromString(eItemWaardeType.DhString, Bestand.ReadString());
 			}
 
 		}

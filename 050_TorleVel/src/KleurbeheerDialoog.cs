@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
 using TorleVel.Controls;
-using DhKleuren.Properties;
-using NivoType = DhBasis.DhConfiguratie.NivoType;
+using TorleVel.Properties;
+using NivoType = LorsaLin.DhConfiguratie.NivoType;
 
 namespace TorleVel
 {
@@ -790,7 +790,7 @@ namespace TorleVel
                         // A selected colour of unknown level removes every per-colour task. Later
                         // colours can only narrow this further, because AND with Geen stays Geen.
                         // Levels not listed fall to default and leave the mask unchanged.
-                        case NivoType.Onbekend:
+                        case NivoType.Onbepaald:
                             VlaggenVerwijzingen = TaakVlaggen.Geen;
                             break;
                         default:
@@ -1261,14 +1261,14 @@ namespace TorleVel
                 {
                     using (KleurVerplaatsenDialoog dlg = new KleurVerplaatsenDialoog())
                     {
-                        DialogResult resultaat = dlg.ShowDialog(this);
-                        if (resultaat == DialogResult.Yes)
+                        DialogResult vraag = dlg.ShowDialog(this);
+                        if (vraag == DialogResult.Yes)
                         {
                             string  bericht = "Deze functionaliteit is nog niet beschikbaar. Het wachten is op een API voor zoeken op eigenschap.";
                             MessageBox.Show(this, bericht, "Kleur omleiden", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             continue;
                         }
-                        else if (resultaat == DialogResult.No)
+                        else if (vraag == DialogResult.No)
                         {
                             // On No, the colour is renamed with a numbered name based on the
                             // target level's names that start with the original name.
@@ -1277,7 +1277,7 @@ namespace TorleVel
                             namen = namen.FindAll(delegate (string Naam) { return Naam.StartsWith(origineleNaam); });
                             nieuwenaam = DhKleurenManager.MaakNieuweNaam(origineleNaam, namen, "{0} ({1})");
                         }
-                        else if (resultaat == DialogResult.Cancel)
+                        else if (vraag == DialogResult.Cancel)
                         {
                             continue;
                         }
@@ -1369,7 +1369,7 @@ namespace TorleVel
             {
                 foreach (NivoType Niveau in Niveaus)
                 {
-                    if (Niveau != NivoType.Onbekend && DhKleurenManager.IsNiveauAanwezig(Niveau) && !lijst.Contains(Niveau))
+                    if (Niveau != NivoType.Onbepaald && DhKleurenManager.IsNiveauAanwezig(Niveau) && !lijst.Contains(Niveau))
                         lijst.Add(Niveau);
                 }
             }

@@ -8,7 +8,7 @@ using TorleVel.Properties;
 
 namespace TorleVel
 {
-   internal partial class TorleVelConfig
+   internal partial class DhKleurenConfig
    {
       private const string cConfigBestandsnaam = "TorleVel_config.xml";
 
@@ -19,8 +19,8 @@ namespace TorleVel
 
       private const uint cLaatsteVersie = 0;
 
-      private TorleVelDb.ActualisatieMechanisme mActualisatieMechanisme;
-      internal TorleVelDb.ActualisatieMechanisme ActualisatieMechanisme
+      private DhKleurenDb.ActualisatieMechanisme mActualisatieMechanisme;
+      internal DhKleurenDb.ActualisatieMechanisme ActualisatieMechanisme
       {
          get
          {
@@ -45,8 +45,8 @@ namespace TorleVel
          }
       }
 
-      private TorleVelLog.TraceLevel mMinTraceLevel;
-      public TorleVelLog.TraceLevel MinTraceLevel
+      private DhKleurenLog.TraceLevel mMinTraceLevel;
+      public DhKleurenLog.TraceLevel MinTraceLevel
       {
          get
          {
@@ -60,7 +60,7 @@ namespace TorleVel
       public bool LoggingEnabled
       {
          // Geen is the lowest level, so a level of Geen turns logging off.
-         get { return mMinTraceLevel > TorleVelLog.TraceLevel.Geen; }
+         get { return mMinTraceLevel > DhKleurenLog.TraceLevel.Geen; }
       }
 
       private bool mBackupsEnabled = true;
@@ -91,7 +91,7 @@ namespace TorleVel
 
       private Dictionary<string, object> mDict;
 
-      private TorleVelConfig()
+      private DhKleurenConfig()
       {
       }
 
@@ -99,7 +99,7 @@ namespace TorleVel
       /// The schema is parsed once per process; a syntax error in the embedded XSD throws here,
       /// which makes the type unusable.
       /// </summary>
-      static TorleVelConfig()
+      static DhKleurenConfig()
       {
          using (var s = new StringReader(Resources.TorleVel_config_v0_xsd))
          {
@@ -115,7 +115,7 @@ namespace TorleVel
       /// A missing config file is not an error and gives all defaults. A file with a missing,
       /// unreadable or too-new version attribute throws.
       /// </summary>
-      public static TorleVelConfig Load(string Map)
+      public static DhKleurenConfig Load(string Map)
       {
          // Combineer bestandsnaam met pad.
          try
@@ -132,7 +132,7 @@ namespace TorleVel
          if (!File.Exists(Pad))
          {
             // Geen bestand; geeft geen fout; gebruik default config.
-            return new TorleVelConfig();
+            return new DhKleurenConfig();
          }
 
          // Open bestand in xml-document.
@@ -171,7 +171,7 @@ namespace TorleVel
          }
 
          // Deserialiseer m.b.v. versie-specifieke XSD en eventueel upgrade de configuratie stapsgewijs naar nieuwste versie.
-         TorleVelConfig Config = null;
+         DhKleurenConfig Config = null;
          try
          {
             switch (Versie)
@@ -192,7 +192,7 @@ namespace TorleVel
          }
          if (Config == null)
          {
-            return new TorleVelConfig();
+            return new DhKleurenConfig();
          }
          // Upgrade steps run in order from the file's version to the newest. With cLaatsteVersie
          // at 0 this loop does not run.
@@ -214,7 +214,7 @@ namespace TorleVel
          return Config;
       }
 
-      private static TorleVelConfig ReadV0(XmlDocument Doc)
+      private static DhKleurenConfig ReadV0(XmlDocument Doc)
       {
          // Valideer document met v0-XSD.
          try
@@ -234,7 +234,7 @@ namespace TorleVel
          }
 
          // Parse xml-document.
-         var Config = new TorleVelConfig();
+         var Config = new DhKleurenConfig();
          Config.mDict = new Dictionary<string, object>();
          try
          {
@@ -242,7 +242,7 @@ namespace TorleVel
             var Node = Doc.SelectSingleNode(xpath);
             if (Node != null)
             {
-               TorleVelDb.ActualisatieMechanisme VentMechanisme;
+               DhKleurenDb.ActualisatieMechanisme VentMechanisme;
                if (!Enum.TryParse(Node.InnerText, out VentMechanisme))
                {
                   throw new Exception($"{nameof(xpath)} = {xpath}");
@@ -276,7 +276,7 @@ namespace TorleVel
                Config.mDict.Add(xpath, TraceLevel);
                // The number is cast without a range check, so a value outside the defined
                // TraceLevel members is kept as it is.
-               Config.MinTraceLevel = (TorleVelLog.TraceLevel)TraceLevel;
+               Config.MinTraceLevel = (DhKleurenLog.TraceLevel)TraceLevel;
             }
 
             xpath = "//logging/backups/enabled";

@@ -12,7 +12,7 @@ using TorleVel.Properties;
 
 namespace TorleVel
 {
-   internal class TorleVelLog
+   internal class DhKleurenLog
    {
       public enum TraceLevel
       {
@@ -85,7 +85,7 @@ namespace TorleVel
       /// Throws if the folder path cannot be resolved or does not exist. With backups off, the
       /// period, maximum and backup moment stay at their defaults and are never read.
       /// </summary>
-      public TorleVelLog(string Map, bool BackupsEnabled, uint BackupsPeriode, uint BackupsMax)
+      public DhKleurenLog(string Map, bool BackupsEnabled, uint BackupsPeriode, uint BackupsMax)
       {
          try
          {
@@ -431,7 +431,7 @@ namespace TorleVel
       private void MeldFout(string Handeling, string Details)
       {
          // Kan zijn dat we de melding niet kunnen tonen, alleen wegschrijven naar windows-eventlog.
-         if (TorleVelManager.WindowsEventLog == null && !Environment.UserInteractive)
+         if (DhKleurenManager.WindowsEventLog == null && !Environment.UserInteractive)
          {
             return;
          }
@@ -457,10 +457,10 @@ namespace TorleVel
             Environment.NewLine, Handeling, Details, OrigMeldingTxt);
 
          // Meld via windows-eventlog, indien aanwezig.
-         if (TorleVelManager.WindowsEventLog != null)
+         if (DhKleurenManager.WindowsEventLog != null)
          {
             MeldingTxt = string.Format(MeldingTxt, string.Empty);
-            TorleVelManager.WindowsEventLog.WriteEntry(MeldingTxt, System.Diagnostics.EventLogEntryType.Error);
+            DhKleurenManager.WindowsEventLog.WriteEntry(MeldingTxt, System.Diagnostics.EventLogEntryType.Error);
          }
          // Meld via dialoogvenster, indien interactief.
          else if (Environment.UserInteractive)

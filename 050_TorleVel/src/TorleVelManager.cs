@@ -11,13 +11,13 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Windows.Forms;
 using TorleVel.Kleurruimten;
-using DhBasis.DhConfiguratie;
+using NivoType = LorsaLin.DhConfiguratie.NivoType;
 
 
 
 namespace TorleVel
 {
-    public static class TorleVelManager
+    public static class DhKleurenManager
     {
         public class CustomCompare : IComparer<DhKleurverwijzing>
         {
@@ -110,11 +110,11 @@ namespace TorleVel
         }
 
 
-        private static Type mKleurenDbType = typeof(TorleVelDbSqlServerCe);
+        private static Type mKleurenDbType = typeof(DhKleurenDbSqlServerCe);
 
-        private static TorleVelDb[] mKleurenDbs = new TorleVelDb[(Int32)NivoType.Project + 1];
+        private static DhKleurenDb[] mKleurenDbs = new DhKleurenDb[(Int32)NivoType.Project + 1];
 
-        private static readonly List<NivoType> cAlleNiveaus = new List<NivoType>(new NivoType[] { NivoType.Project, NivoType.Buro, NivoType.SolsaRen });
+        private static readonly List<NivoType> cAlleNiveaus = new List<NivoType>(new NivoType[] { NivoType.Project, NivoType.Buro, NivoType.DigiHuis });
 
         private static readonly XmlSchema mSerialisatieSchema = null;
         private const string cNodeDatabase = "kleuren_database";
@@ -223,9 +223,9 @@ namespace TorleVel
         internal static event BibliotheekVeranderdDelegate BibliotheekVeranderd;
 
 
-        static TorleVelManager()
+        static DhKleurenManager()
         {
-            TorleVelDb.BibliotheekVeranderd += (Niveau) => { OnBibliotheekVeranderd(Niveau); };
+            DhKleurenDb.BibliotheekVeranderd += (Niveau) => { OnBibliotheekVeranderd(Niveau); };
 
             using (StringReader lReader = new StringReader(Properties.Resources.TorleVel_xsd))
             {
@@ -253,7 +253,7 @@ namespace TorleVel
 
         public static TekenHint Teken(Graphics Graph, Rectangle Bounds, Color BackColour, Color ForeColour, Font TextFont, Boolean Selected, Boolean Focused, Boolean Disabled, DhKleur Kleur, TekenHint Hint, NivoType? Niveau)
         {
-            TekenHint lHint = TorleVelManager.TekenHint.Geen;
+            TekenHint lHint = DhKleurenManager.TekenHint.Geen;
             Int32 lSamenvattingBreedte = Bounds.Height * 2;
             if (Bounds.Width < 2 * lSamenvattingBreedte)
             {
@@ -631,7 +631,7 @@ namespace TorleVel
 
             if (Map != null)
             {
-                for (NivoType lNiveau = NivoType.SolsaRen; lNiveau <= NivoType.Project; lNiveau += 1)
+                for (NivoType lNiveau = NivoType.DigiHuis; lNiveau <= NivoType.Project; lNiveau += 1)
                 {
                     if (lNiveau == Niveau)
                     {
@@ -660,7 +660,7 @@ namespace TorleVel
                 throw new Exception(Properties.Resources.excArgumentInvalid);
             }
 
-            for (NivoType lNiveau = NivoType.SolsaRen; lNiveau <= NivoType.Project; lNiveau += 1)
+            for (NivoType lNiveau = NivoType.DigiHuis; lNiveau <= NivoType.Project; lNiveau += 1)
             {
                 String lMap = Mappen[(Int32)lNiveau];
                 if (lMap != null)
@@ -677,11 +677,11 @@ namespace TorleVel
                 }
             }
 
-            if (Mappen[(Int32)NivoType.SolsaRen] != null && Mappen[(Int32)NivoType.Buro] != null)
+            if (Mappen[(Int32)NivoType.DigiHuis] != null && Mappen[(Int32)NivoType.Buro] != null)
             {
-                if (StringComparer.OrdinalIgnoreCase.Equals(Mappen[(Int32)NivoType.SolsaRen], Mappen[(Int32)NivoType.Buro]))
+                if (StringComparer.OrdinalIgnoreCase.Equals(Mappen[(Int32)NivoType.DigiHuis], Mappen[(Int32)NivoType.Buro]))
                 {
-                    throw new Exception(String.Format("{0} : '{1}'", Properties.Resources.excCrossingPaths, Mappen[(Int32)NivoType.SolsaRen]));
+                    throw new Exception(String.Format("{0} : '{1}'", Properties.Resources.excCrossingPaths, Mappen[(Int32)NivoType.DigiHuis]));
                 }
             }
             if (Mappen[(Int32)NivoType.Buro] != null && Mappen[(Int32)NivoType.Project] != null)
@@ -691,15 +691,15 @@ namespace TorleVel
                     throw new Exception(String.Format("{0} : '{1}'", Properties.Resources.excCrossingPaths, Mappen[(Int32)NivoType.Buro]));
                 }
             }
-            if (Mappen[(Int32)NivoType.Project] != null && Mappen[(Int32)NivoType.SolsaRen] != null)
+            if (Mappen[(Int32)NivoType.Project] != null && Mappen[(Int32)NivoType.DigiHuis] != null)
             {
-                if (StringComparer.OrdinalIgnoreCase.Equals(Mappen[(Int32)NivoType.Project], Mappen[(Int32)NivoType.SolsaRen]))
+                if (StringComparer.OrdinalIgnoreCase.Equals(Mappen[(Int32)NivoType.Project], Mappen[(Int32)NivoType.DigiHuis]))
                 {
                     throw new Exception(String.Format("{0} : '{1}'", Properties.Resources.excCrossingPaths, Mappen[(Int32)NivoType.Project]));
                 }
             }
 
-            for (NivoType lNiveau = NivoType.SolsaRen; lNiveau <= NivoType.Project; lNiveau += 1)
+            for (NivoType lNiveau = NivoType.DigiHuis; lNiveau <= NivoType.Project; lNiveau += 1)
             {
                 SetDatabaseFolderInternal(lNiveau, Mappen[(Int32)lNiveau]);
             }
@@ -712,7 +712,7 @@ namespace TorleVel
                 return;
             }
 
-            TorleVelDb lOudeKleurenDb = mKleurenDbs[(Int32)Niveau];
+            DhKleurenDb lOudeKleurenDb = mKleurenDbs[(Int32)Niveau];
             if (Map == null)
             {
                 if (lOudeKleurenDb != null)
@@ -728,10 +728,10 @@ namespace TorleVel
                     return;
                 }
 
-                TorleVelDb lKleurenDb = null;
+                DhKleurenDb lKleurenDb = null;
                 try
                 {
-                    lKleurenDb = (TorleVelDb)Activator.CreateInstance(mKleurenDbType);
+                    lKleurenDb = (DhKleurenDb)Activator.CreateInstance(mKleurenDbType);
                     lKleurenDb.Init(Map, Niveau);
                 }
                 catch (Exception lException)
@@ -758,7 +758,7 @@ namespace TorleVel
                 return null;
             }
 
-            TorleVelDb lKleurenDb = mKleurenDbs[(Int32)Niveau];
+            DhKleurenDb lKleurenDb = mKleurenDbs[(Int32)Niveau];
             if (lKleurenDb == null)
             {
                 return null;
@@ -770,7 +770,7 @@ namespace TorleVel
         public static String[] GetDatabaseFolders()
         {
             String[] lMappen = new String[(Int32)NivoType.Project + 1];
-            for (NivoType lNiveau = NivoType.SolsaRen; lNiveau <= NivoType.Project; lNiveau += 1)
+            for (NivoType lNiveau = NivoType.DigiHuis; lNiveau <= NivoType.Project; lNiveau += 1)
             {
                 lMappen[(Int32)lNiveau] = GetDatabaseFolder(lNiveau);
             }
@@ -789,13 +789,13 @@ namespace TorleVel
 
         public static Boolean NieuweDatabase(String Doelmap)
         {
-            TorleVelDb lKleurenDb = (TorleVelDb)Activator.CreateInstance(mKleurenDbType);
+            DhKleurenDb lKleurenDb = (DhKleurenDb)Activator.CreateInstance(mKleurenDbType);
             return lKleurenDb.NieuweDatabase(Doelmap, false);
         }
 
         public static Boolean KopieerDatabase(String Bronmap, String Doelmap)
         {
-            TorleVelDb lKleurenDb = (TorleVelDb)Activator.CreateInstance(mKleurenDbType);
+            DhKleurenDb lKleurenDb = (DhKleurenDb)Activator.CreateInstance(mKleurenDbType);
             return lKleurenDb.KopieerDatabase(Bronmap, Doelmap, false);
         }
 
@@ -803,16 +803,16 @@ namespace TorleVel
         internal static Boolean ImporteerDatabase(String Bronpad, String Doelmap)
         {
             List<DhKleurverwijzing> lLijst = DeserializeFromXml(Bronpad);
-            TorleVelDb lKleurenDb = (TorleVelDb)Activator.CreateInstance(mKleurenDbType);
+            DhKleurenDb lKleurenDb = (DhKleurenDb)Activator.CreateInstance(mKleurenDbType);
             return lKleurenDb.NieuweDatabase(lLijst, Doelmap, false);
         }
 
         internal static Boolean ExporteerDatabase(String Bronmap, String Doelpad)
         {
-            TorleVelDb lKleurenDb = null; 
+            DhKleurenDb lKleurenDb = null; 
             try
             {
-                lKleurenDb = (TorleVelDb)Activator.CreateInstance(mKleurenDbType);
+                lKleurenDb = (DhKleurenDb)Activator.CreateInstance(mKleurenDbType);
                 lKleurenDb.Init(Bronmap, NivoType.Project);
             }
             catch(Exception lException)
@@ -1116,7 +1116,7 @@ namespace TorleVel
                 return null;
             }
 
-            for (Niveau = NivoType.Project; Niveau >= NivoType.SolsaRen; Niveau -= 1)
+            for (Niveau = NivoType.Project; Niveau >= NivoType.DigiHuis; Niveau -= 1)
             {
                 if (!ZoekNiveaus.Contains(Niveau))
                 {
@@ -1185,7 +1185,7 @@ namespace TorleVel
             }
 
             List<DhKleurverwijzing> lResultaat = new List<DhKleurverwijzing>();
-            for (NivoType lNiveau = NivoType.Project; lNiveau >= NivoType.SolsaRen; lNiveau -= 1)
+            for (NivoType lNiveau = NivoType.Project; lNiveau >= NivoType.DigiHuis; lNiveau -= 1)
             {
                 if (ZoekNiveaus.Contains(lNiveau))
                 {
@@ -1217,7 +1217,7 @@ namespace TorleVel
         public static List<NivoType> Where(String Naam, String Gamma)
         {
             List<NivoType> lNiveaus = new List<NivoType>();
-            for (NivoType lNiveau = NivoType.Project; lNiveau >= NivoType.SolsaRen; lNiveau -= 1)
+            for (NivoType lNiveau = NivoType.Project; lNiveau >= NivoType.DigiHuis; lNiveau -= 1)
             {
                 if (Exists(lNiveau, Naam, Gamma))
                 {
@@ -1241,7 +1241,7 @@ namespace TorleVel
             }
 
             IEnumerable<String> lCombinatie = null;
-            for (NivoType lNiveau = NivoType.Project; lNiveau >= NivoType.SolsaRen; lNiveau -= 1)
+            for (NivoType lNiveau = NivoType.Project; lNiveau >= NivoType.DigiHuis; lNiveau -= 1)
             {
                 if (!ZoekNiveaus.Contains(lNiveau))
                 {
@@ -1275,26 +1275,26 @@ namespace TorleVel
         }
 
 
-        internal static Boolean Add(NivoType DoelNiveau, Guid ID, DhKleur Kleur, out TorleVelDb.MutatieResultaat Resultaat)
+        internal static Boolean Add(NivoType DoelNiveau, Guid ID, DhKleur Kleur, out DhKleurenDb.MutatieResultaat Resultaat)
         {
             if (!IsNiveauAanwezig(DoelNiveau))
             {
-                Resultaat = TorleVelDb.MutatieResultaat.ToegangOnverkrijgbaar;
+                Resultaat = DhKleurenDb.MutatieResultaat.ToegangOnverkrijgbaar;
                 return false;
             }
-            TorleVelDb lKleurenDb = mKleurenDbs[(Int32)DoelNiveau];
+            DhKleurenDb lKleurenDb = mKleurenDbs[(Int32)DoelNiveau];
             Resultaat = lKleurenDb.Add(ID, Kleur);
-            return Resultaat == TorleVelDb.MutatieResultaat.Geslaagd;
+            return Resultaat == DhKleurenDb.MutatieResultaat.Geslaagd;
         }
 
         public static Boolean Add(NivoType DoelNiveau, Guid ID, DhKleur Kleur)
         {
-            TorleVelDb.MutatieResultaat lDummy;
+            DhKleurenDb.MutatieResultaat lDummy;
             return Add(DoelNiveau, ID, Kleur, out lDummy);
         }
 
 
-        internal static Boolean Remove(DhKleurverwijzing Verwijzing, out TorleVelDb.MutatieResultaat Resultaat)
+        internal static Boolean Remove(DhKleurverwijzing Verwijzing, out DhKleurenDb.MutatieResultaat Resultaat)
         {
             if (Verwijzing == null)
             {
@@ -1302,22 +1302,22 @@ namespace TorleVel
             }
             else if (!IsNiveauAanwezig(Verwijzing.BiebNiveau))
             {
-                Resultaat = TorleVelDb.MutatieResultaat.ToegangOnverkrijgbaar;
+                Resultaat = DhKleurenDb.MutatieResultaat.ToegangOnverkrijgbaar;
                 return false;
             }
-            TorleVelDb lKleurenDb = mKleurenDbs[(Int32)Verwijzing.BiebNiveau];
+            DhKleurenDb lKleurenDb = mKleurenDbs[(Int32)Verwijzing.BiebNiveau];
             Resultaat = lKleurenDb.Remove(Verwijzing.ID);
-            return Resultaat == TorleVelDb.MutatieResultaat.Geslaagd;
+            return Resultaat == DhKleurenDb.MutatieResultaat.Geslaagd;
         }
 
         public static Boolean Remove(DhKleurverwijzing Verwijzing)
         {
-            TorleVelDb.MutatieResultaat lDummy;
+            DhKleurenDb.MutatieResultaat lDummy;
             return Remove(Verwijzing, out lDummy);
         }
 
 
-        internal static Boolean Modify(DhKleurverwijzing Verwijzing, DhKleur NieuweKleur, out TorleVelDb.MutatieResultaat Resultaat)
+        internal static Boolean Modify(DhKleurverwijzing Verwijzing, DhKleur NieuweKleur, out DhKleurenDb.MutatieResultaat Resultaat)
         {
             if (Verwijzing == null)
             {
@@ -1325,17 +1325,17 @@ namespace TorleVel
             }
             else if (!IsNiveauAanwezig(Verwijzing.BiebNiveau))
             {
-                Resultaat = TorleVelDb.MutatieResultaat.ToegangOnverkrijgbaar;
+                Resultaat = DhKleurenDb.MutatieResultaat.ToegangOnverkrijgbaar;
                 return false;
             }
-            TorleVelDb lKleurenDb = mKleurenDbs[(Int32)Verwijzing.BiebNiveau];
+            DhKleurenDb lKleurenDb = mKleurenDbs[(Int32)Verwijzing.BiebNiveau];
             Resultaat = lKleurenDb.Modify(Verwijzing.ID, NieuweKleur);
-            return Resultaat == TorleVelDb.MutatieResultaat.Geslaagd;
+            return Resultaat == DhKleurenDb.MutatieResultaat.Geslaagd;
         }
 
         public static Boolean Modify(DhKleurverwijzing Verwijzing, DhKleur NieuweKleur)
         {
-            TorleVelDb.MutatieResultaat lDummy;
+            DhKleurenDb.MutatieResultaat lDummy;
             return Modify(Verwijzing, NieuweKleur, out lDummy);
         }
 
@@ -1497,7 +1497,7 @@ namespace TorleVel
                 throw new Exception(Properties.Resources.excArgumentNull);
             }
 
-            for (NivoType lNiveau = NivoType.SolsaRen; lNiveau <= NivoType.Project; lNiveau += 1)
+            for (NivoType lNiveau = NivoType.DigiHuis; lNiveau <= NivoType.Project; lNiveau += 1)
             {
                 if (Niveaus.Contains(lNiveau))
                 {
@@ -1528,9 +1528,9 @@ namespace TorleVel
             {
                 Melding = String.Format("De naam van de kleur is te lang. Gebruik niet meer dan {0} karakters.   ", cMaxLengte);
             }
-            else if (Naam.IndexOfAny(TorleVelDb.cNietToegestaneKarakters) >= 0)
+            else if (Naam.IndexOfAny(DhKleurenDb.cNietToegestaneKarakters) >= 0)
             {
-                Melding = String.Format("De naam bevat het niet toegestane karakter \"{0}\".   ", Naam[Naam.IndexOfAny(TorleVelDb.cNietToegestaneKarakters)]);
+                Melding = String.Format("De naam bevat het niet toegestane karakter \"{0}\".   ", Naam[Naam.IndexOfAny(DhKleurenDb.cNietToegestaneKarakters)]);
             }
             else
             {
@@ -1548,9 +1548,9 @@ namespace TorleVel
             {
                 Melding = String.Format("De alias van de kleur is te lang. Gebruik niet meer dan {0} karakters.   ", cMaxLengte);
             }
-            else if (Alias.IndexOfAny(TorleVelDb.cNietToegestaneKarakters) >= 0)
+            else if (Alias.IndexOfAny(DhKleurenDb.cNietToegestaneKarakters) >= 0)
             {
-                Melding = String.Format("De alias bevat het niet toegestane karakter \"{0}\".   ", Alias[Alias.IndexOfAny(TorleVelDb.cNietToegestaneKarakters)]);
+                Melding = String.Format("De alias bevat het niet toegestane karakter \"{0}\".   ", Alias[Alias.IndexOfAny(DhKleurenDb.cNietToegestaneKarakters)]);
             }
             else
             {
@@ -1572,9 +1572,9 @@ namespace TorleVel
             {
                 Melding = String.Format("De gamma van de kleur is te lang. Gebruik niet meer dan {0} karakters.   ", cMaxLengte);
             }
-            else if (Gamma.IndexOfAny(TorleVelDb.cNietToegestaneKarakters) >= 0)
+            else if (Gamma.IndexOfAny(DhKleurenDb.cNietToegestaneKarakters) >= 0)
             {
-                Melding = String.Format("De gamma bevat het niet toegestane karakter \"{0}\".   ", Gamma[Gamma.IndexOfAny(TorleVelDb.cNietToegestaneKarakters)]);
+                Melding = String.Format("De gamma bevat het niet toegestane karakter \"{0}\".   ", Gamma[Gamma.IndexOfAny(DhKleurenDb.cNietToegestaneKarakters)]);
             }
             else
             {
@@ -1647,7 +1647,7 @@ namespace TorleVel
                 Bitmap lIcoon = null;
                 switch (Niveau)
                 {
-                    case NivoType.SolsaRen: lIcoon = Properties.Resources.SolsaRenBieb; break;
+                    case NivoType.DigiHuis: lIcoon = Properties.Resources.SolsaRenBieb; break;
                     case NivoType.Buro: lIcoon = Properties.Resources.BuroBieb; break;
                     case NivoType.Project: lIcoon = Properties.Resources.ProjectBieb; break;
                     default: lIcoon = Properties.Resources.OnbepaaldBieb; break;
