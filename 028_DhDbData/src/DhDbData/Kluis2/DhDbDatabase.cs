@@ -55,6 +55,8 @@ namespace DhDbData.Kluis2
             DatabaseManager = new DhDbDatabaseManager(DbSpec, this, MagAlleenLezen || FileIsReadOnly, FileIsReadOnly, IsNieuweDb, out Versie, out ZachteVersie);
             DbHardeVersie = GeefDbVersie(Versie);
             DbZachteVersie = ZachteVersie;
+            // The partitions open the connection again under their own lock.
+            if (IsFileDb) CloseDbConnectieVoorSsceDb(true, true);
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace DhDbData.MemoryDb
 			int AantRelatiesVulHi = TeReserverenDeelobjectItemRelaties;
 			int AantRelatiesVulLo = Convert.ToInt32(Math.Round((double)(AantXbo*5*0.9)));
 
-			DhDbTabel DorTabel = DataModelTabellen[(int)DhDbMemDbpTabellen.DeelobjectRelatie];
+			DhDbTabel DorTabel = DataModelTabellen[(int)DhDbTabellen.DeelobjectRelatie];
 			string SqlDorTabel = " FROM " + DorTabel.Naam + " AS DOR";
 			// A multi-partition database holds rows of other partitions too. A join on the object
 			// table keeps only the relations whose part object is in the current partition, and
@@ -93,7 +93,7 @@ namespace DhDbData.MemoryDb
 			if (IsMultiPartitieDb) 
 			{
 				DhDbVeld DorDoIdVeld = DorTabel.Velden[(int)DhDbTabelDeelobjectRelatie.DeelobjectId];
-				DhDbTabel XboTabel = DataModelTabellen[(int)DhDbMemDbpTabellen.AlgObject];
+				DhDbTabel XboTabel = DataModelTabellen[(int)DhDbTabellen.AlgObject];
 				DhDbVeld XboIdVeld = XboTabel.Velden[(int)DhDbTabelAlgObject.Id];
 				// Field index 3 of the object table is the partition column used in the filter.
 				DhDbVeld XboBasisPartField = XboTabel.Velden[3];

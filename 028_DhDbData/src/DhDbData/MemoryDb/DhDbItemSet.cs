@@ -112,10 +112,10 @@ namespace DhDbData.MemoryDb
 			}
 
 			// KlasseEnum-waarde - BotNaarNlsfbSpecialItemIndexOffset = index
-			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.Materiaal - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.MAT_NLSfBtabel1;
-			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.GebIntDeel - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.OD_NLSfBtabel1;
-			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.Bedrijf - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.BD_NLSfBtabel1;
-			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.RuimteVolume - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.SFN_NLSfBtabel1;
+			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.MAT - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.MAT_NLSfBtabel1;
+			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.OD - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.OD_NLSfBtabel1;
+			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.BD - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.BD_NLSfBtabel1;
+			BotNaarNlsfbSpecialItemRow[(int)DhDbKlasseEnum.SFN - BotNaarNlsfbSpecialItemIndexOffset] = DhDbSpecialeItemsEnum.SFN_NLSfBtabel1;
 		}
 	
 		#region Hashsets
@@ -178,7 +178,7 @@ namespace DhDbData.MemoryDb
 			//
 			// Bepaal aantal in te lezen Item-records
 			//
-			DhDbTabel ItemTabel = DataModelTabellen[(int)DhDbMemDbpTabellen.Item];
+			DhDbTabel ItemTabel = DataModelTabellen[(int)DhDbTabellen.Item];
 			DhDbVeld TypWaardeVeld = ItemTabel.Velden[5];
 
 			string ExtraWhereClause = null;
@@ -334,19 +334,19 @@ namespace DhDbData.MemoryDb
 				string e = '|' + NAAM_VAN_NLSFB_ITEM;		// delimiter + NL-SfB tabel 1
 				// Company flag keys are built from the Eisenpakket class, unlike the merk and
 				// NL-SfB keys, which use the class of the item itself.
-				string n = DhDbKlasseEnum.Eisenpakket + ('|').ToString();
+				string n = DhDbKlasseEnum.BEDNM + ('|').ToString();
 
 				// Onbepaald has no key, so the dictionary holds one entry less than the enum.
 				SpecialeItemsDHash = new Dictionary<string, DhDbSpecialeItemsEnum>(AantalSpecialeItems - 1);
 
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Algemeen + d, DhDbSpecialeItemsEnum.RU_Merk);		// Ruimte-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Bedrijf + d, DhDbSpecialeItemsEnum.BD_Merk);		// Bedrijf-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.GebIntDeel + d, DhDbSpecialeItemsEnum.OD_Merk);		// GebruiksInterieurDeel-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Materiaal + d, DhDbSpecialeItemsEnum.MAT_Merk);		// Materiaal-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.ArchiefBouwfase + d, DhDbSpecialeItemsEnum.AWS_Merk);		// ArchiefBouwfase-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Archief + d, DhDbSpecialeItemsEnum.AW_Merk);		// Specificatie-Archief-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.ArchiefBestek + d, DhDbSpecialeItemsEnum.MTE_Merk);		// Specificatie-Bestek-Merk
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Bureau + d, DhDbSpecialeItemsEnum.BDG_Merk);		// Bureau-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.RU + d, DhDbSpecialeItemsEnum.RU_Merk);		// Ruimte-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.BD + d, DhDbSpecialeItemsEnum.BD_Merk);		// Bedrijf-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.OD + d, DhDbSpecialeItemsEnum.OD_Merk);		// GebruiksInterieurDeel-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.MAT + d, DhDbSpecialeItemsEnum.MAT_Merk);		// Materiaal-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.AWS + d, DhDbSpecialeItemsEnum.AWS_Merk);		// ArchiefBouwfase-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.AW + d, DhDbSpecialeItemsEnum.AW_Merk);		// Specificatie-Archief-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.MTE + d, DhDbSpecialeItemsEnum.MTE_Merk);		// Specificatie-Bestek-Merk
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.BDG + d, DhDbSpecialeItemsEnum.BDG_Merk);		// Bureau-Merk
 
 				SpecialeItemsDHash.Add(n + "verkorte naam", DhDbSpecialeItemsEnum.BED_VerkorteNaam);
 				SpecialeItemsDHash.Add(n + "uitgebreid tonen", DhDbSpecialeItemsEnum.BED_UitgebreidTonen);
@@ -356,12 +356,12 @@ namespace DhDbData.MemoryDb
 				SpecialeItemsDHash.Add(n + "heeftproducten", DhDbSpecialeItemsEnum.BED_HeeftProducten);		// Bedrijf-HeeftProducten
 				SpecialeItemsDHash.Add(n + "heeftbestekservice", DhDbSpecialeItemsEnum.BED_HeeftBestekService);		// Bedrijf-HeeftBestekService
 
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Bedrijf + e, DhDbSpecialeItemsEnum.BD_NLSfBtabel1);		// Bedrijf-NL-SfB tabel 1
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.GebIntDeel + e, DhDbSpecialeItemsEnum.OD_NLSfBtabel1);		// GebruiksInterieurDeel-NL-SfB tabel 1
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.Materiaal + e, DhDbSpecialeItemsEnum.MAT_NLSfBtabel1);		// Materiaal-NL-SfB tabel 1
-				SpecialeItemsDHash.Add(DhDbKlasseEnum.RuimteVolume + e, DhDbSpecialeItemsEnum.SFN_NLSfBtabel1);	// Ruimtevolume-NL-SfB tabel 1
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.BD + e, DhDbSpecialeItemsEnum.BD_NLSfBtabel1);		// Bedrijf-NL-SfB tabel 1
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.OD + e, DhDbSpecialeItemsEnum.OD_NLSfBtabel1);		// GebruiksInterieurDeel-NL-SfB tabel 1
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.MAT + e, DhDbSpecialeItemsEnum.MAT_NLSfBtabel1);		// Materiaal-NL-SfB tabel 1
+				SpecialeItemsDHash.Add(DhDbKlasseEnum.SFN + e, DhDbSpecialeItemsEnum.SFN_NLSfBtabel1);	// Ruimtevolume-NL-SfB tabel 1
 				SpecialeItemsDHash.Add(
-					DhDbKlasseEnum.GebIntDeel.ToString() + "|" + NAAM_VAN_RAAMKRAAM_ITEM, 
+					DhDbKlasseEnum.OD.ToString() + "|" + NAAM_VAN_RAAMKRAAM_ITEM, 
 					DhDbSpecialeItemsEnum.OD_GeschiktVoorRaamKraam);
 
 				//
@@ -1363,7 +1363,7 @@ namespace DhDbData.MemoryDb
 		{
 			// Itemcontainer-deelobjecten hebben geen bedrijfs-eigenschappen,
 			// Bedrijfs-eigenschappen horen alleen bij DOT's behorend bij 'Bedrijf'.
-			if (DoRec.GeefKlasseRec().KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BedrijfNaam)
+			if (DoRec.GeefKlasseRec().KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BEDNM)
 			{
 				// DhDbDeelobjectRelatieRec
 				DhDbQueueItem dr = DoRec.QOmvatDeelobjectRelaties.Next;

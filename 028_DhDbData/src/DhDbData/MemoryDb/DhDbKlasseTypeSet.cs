@@ -10,7 +10,7 @@ namespace DhDbData.MemoryDb
         /// Slots are indexed by the DhDbKlasseType value cast to int, so the array holds one entry
         /// per enum member and assumes the members are numbered from 0 without gaps.
         /// </summary>
-        internal static readonly int VERZAMELING_ARRAY_LEN = Enum.GetValues(typeof(DhDbKlasseType)).Length;
+        internal static readonly int VERZAMELING_ARRAY_LEN = (int)DhDbKlasseType.Modelinfo + 1;
         /// <summary>
         /// Slot 0 is never filled; with four enum members, slots 1 to 3 hold records and slot 0
         /// stays null.
