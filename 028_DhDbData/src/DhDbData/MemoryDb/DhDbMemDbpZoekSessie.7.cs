@@ -719,7 +719,7 @@ namespace DhDbData.MemoryDb
          DhDbZkEboRec LZkEboRec = PakOfMaakZkBoRec(BoRec, MemDbZoekSessieBot.BotRec.KlasseBasisRec.KlasseEnum).VoegToeEbo(LEboNr, false, out LNewlyCreated);
          // Added at the head of MainZkEboRecList, so newer ebos come first.
          MemDbZoekSessieBot.MainZkEboRecList.Add2Head(LZkEboRec);
-         LZkEboRec.Markeer(DhDbZkEboRec.M_DOWN_ACTIEF | DhDbZkEboRec.M_UP_ACTIEF);
+         LZkEboRec.Markeer(DhDbZkEboRec.M_DOWN_OR_UP_ACTIEF_OR_IS_BRON);
          LZkEboRec.AfstandDown = 0;
          LZkEboRec.AfstandUp = 0;
       }
