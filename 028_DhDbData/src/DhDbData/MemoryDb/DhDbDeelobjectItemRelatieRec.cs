@@ -59,7 +59,7 @@ namespace DhDbData.MemoryDb
         internal DhDbDeelobjectItemRelatieRec(DhDbAlgObjectRec Bouwobject, DhDbItemRec DeelobjectItem, DhDbMemDbpManager MemDbpManager)
             : base(Bouwobject.Id, DeelobjectItem.Id)
         {
-            ZetInBouwobject(Bouwobject);
+            ZetInBouwobject(Bouwobject, MemDbpManager);
             HoortBijItem = MemDbpManager.ItemSet.VoegToeDeelobjectItemRelatieRec(this);
         }
 
@@ -68,7 +68,7 @@ namespace DhDbData.MemoryDb
         {
             MemDbpManager.AlgObjectSet.DHash.TryGetValue(BouwobjectId, out DhDbAlgObjectRec AoRec);
             DhDbLog.LogAssert(AoRec != null, "MDBDOIRRC_CTR_NOXBO");
-            ZetInBouwobject(AoRec);
+            ZetInBouwobject(AoRec, MemDbpManager);
             HoortBijItem = MemDbpManager.ItemSet.VoegToeDeelobjectItemRelatieRec(this);
         }
 
@@ -85,7 +85,7 @@ namespace DhDbData.MemoryDb
             }
             if (AoRec != null)
             {
-                ZetInBouwobject(AoRec);
+                ZetInBouwobject(AoRec, MemDbpManager);
             }
             if (NaarMemDb || DFileRecKop != null)
             {
@@ -95,7 +95,11 @@ namespace DhDbData.MemoryDb
             MemDbpManager.DeelobjectRelatieSet.BinRead(BinR, this, NaarMemDb, MemDbpManager);
         }
 
-        private void ZetInBouwobject(DhDbAlgObjectRec Bouwobject)
+        /// <summary>
+        /// Fills the slot of this relation's deelobject-item in the bouwobject. A bouwobject whose slots are
+        /// now all filled takes part in the filter match of its BOT (once the partition is searched).
+        /// </summary>
+        private void ZetInBouwobject(DhDbAlgObjectRec Bouwobject, DhDbMemDbpManager MemDbpManager)
         {
             DhDbLog.LogAssert(Bouwobject.DeelobjectItemRelatieRow != null, "MDBDOIRRC_ZIB_NODOIRROW");
             DhDbKlasseRec BotRec = Bouwobject.GeefKlasseRec();
@@ -108,6 +112,7 @@ namespace DhDbData.MemoryDb
                     Bouwobject.AantalDeelobjectItemRelaties++;
                     BouwobjectDeelobjectItemRelatieRowIndex = (byte)i;
                     HoortBijBouwobject = Bouwobject;
+                    Bouwobject.VoegToeZonodigBoAanFilterMatchAdmin(false, MemDbpManager);
                     return;
                 }
             }
@@ -122,6 +127,8 @@ namespace DhDbData.MemoryDb
             DhDbLog.LogAssert(QDeelobjectRelatieMemberSet.Count == 0, "MDBDOIRRC_VERWYD_HEEFTDORS");
             if (HoortBijBouwobject != null)
             {
+                // A complete bouwobject leaves the filter match before it loses a slot.
+                HoortBijBouwobject.VerwijderZonodigBoUitFilterMatchAdmin(false, MemDbpManager);
                 HoortBijBouwobject.DeelobjectItemRelatieRow[BouwobjectDeelobjectItemRelatieRowIndex] = null;
                 HoortBijBouwobject.AantalDeelobjectItemRelaties--;
                 HoortBijBouwobject = null;

@@ -1928,7 +1928,7 @@ namespace DhDbData.MemoryDb
             private void VerzamelBosOnderFbo()
                 {
                 DhDbKlasseBotFilterMatchInfo MatchInfo = this.BotRec.KlasseBotFilterMatchInfo;
-                DhDbFilterMatch FilterMatch = MatchInfo.FilterMatch;
+                DhDbFilterMatch FilterMatch = DhDbMemDbpZoekLib.GeefActueleFilterMatch(this.BotRec, this.EigsBijPlusFilters.MemDbpManager);
                 // The reused cursor walks every BO with an active cell in this FBO's row of the
                 // filter match.
                 int iBo = FilterMatch.GeefEersteBoIndexMetActieveCel(this.FboRec.FilterMatchVolgNr, this.FilterMatchFboCursorREUSE);

@@ -332,9 +332,9 @@ namespace DhDbData.MemoryDb
 			{
 				string d = '|' + NAAM_VAN_MERK_ITEM;		// delimiter + merk
 				string e = '|' + NAAM_VAN_NLSFB_ITEM;		// delimiter + NL-SfB tabel 1
-				// Company flag keys are built from the Eisenpakket class, unlike the merk and
-				// NL-SfB keys, which use the class of the item itself.
-				string n = DhDbKlasseEnum.BEDNM + ('|').ToString();
+				// Keys are looked up with the item's bouwobject class (DhDbItemRec), so the
+				// company flags, held by the name part of a company, are keyed on BED.
+				string n = DhDbKlasseEnum.BED + ('|').ToString();
 
 				// Onbepaald has no key, so the dictionary holds one entry less than the enum.
 				SpecialeItemsDHash = new Dictionary<string, DhDbSpecialeItemsEnum>(AantalSpecialeItems - 1);

@@ -490,6 +490,18 @@ namespace DhDbData.MemoryDb
       Info.FboListHerbruikbareEnTeEvaluerenIndexen.Remove1OpNAbRelatieAlles(false, true);
     }
 
+    /// <summary>
+    /// De filter-match van de BOT, bijgewerkt voor de BO's en FBO's die sinds de vorige evaluatie zijn toegevoegd, gewijzigd
+    /// of verwijderd (hun indexen staan in de lijsten met herbruikbare en te evalueren indexen).
+    /// </summary>
+    internal static DhDbFilterMatch GeefActueleFilterMatch(DhDbKlasseRec BotRec, DhDbMemDbpManager MemDbpManager)
+    {
+      DhDbKlasseBotFilterMatchInfo Info = BotRec.KlasseBotFilterMatchInfo;
+      if (Info.FilterMatch == null || Info.BoListHerbruikbareEnTeEvaluerenIndexen.Count > 0 || Info.FboListHerbruikbareEnTeEvaluerenIndexen.Count > 0)
+        EvalueerFilterMatchVoorBot(BotRec, MemDbpManager);
+      return Info.FilterMatch;
+    }
+
     private static void EvalueerFilterMatchVoorBo(DhDbKlasseRec BotRec, DhDbKlasseBotFilterMatchInfo Info, uint Bo)
     {
       DhDbAlgObjectRec BoRec = Info.BoList.ElementRow[Bo];
@@ -499,7 +511,7 @@ namespace DhDbData.MemoryDb
         DhDbAlgObjectRec FboRec = Info.FboList.ElementRow[Fbo];
         if (FboRec == null) continue;
         if (FilterMatchEvalueerEnTelEbosVoorXfboMetBo(BotRec, BoRec, FboRec) != 0) Info.FilterMatch.SetWaarde(Bo, Fbo, true);
-        FboRec.FilterMatchTeEvalueren = false;
+        if (Info.IsEersteEvaluatie) FboRec.FilterMatchTeEvalueren = false;
       }
       BoRec.FilterMatchTeEvalueren = false;
     }

@@ -606,7 +606,7 @@ namespace DhDbData.MemoryDb
 				// Class enum values are numbered from 1, and the BOT row index is the enum value
 				// minus 1.
 				DhDbKlasseBotFilterMatchInfo ZkBoKlasseBotFilterMatchInfo = MemDbpZoekSessieBotRow[(int)ZkBoRec.KlasseEnum - 1].BotRec.KlasseBotFilterMatchInfo;
-				DhDbFilterMatch FilterMatch = ZkBoKlasseBotFilterMatchInfo.FilterMatch;
+				DhDbFilterMatch FilterMatch = DhDbMemDbpZoekLib.GeefActueleFilterMatch(MemDbpZoekSessieBotRow[(int)ZkBoRec.KlasseEnum - 1].BotRec, MemDbpManager);
 				int FboIndex = FilterMatch.GeefEersteFboIndexMetActieveCel(AoRec.FilterMatchVolgNr, FilterMatchBoCursorREUSE);
 				while(FboIndex >= 0) {
 					DhDbAlgObjectRec FboRec = ZkBoKlasseBotFilterMatchInfo.FboList.ElementRow[FboIndex];

@@ -62,7 +62,7 @@ namespace DhDbData.MemoryDb
 			// Class enum values start at 1, so the bot row index is the value minus 1. Lines 190,
 			// 259 and 306 use the same rule.
 			DhDbKlasseBotFilterMatchInfo klasseBotFilterMatchInfo = MemDbpZoekSessieBotRow[(int)(OnderBotKlasseEnum - 1)].BotRec.KlasseBotFilterMatchInfo;
-			DhDbFilterMatch filterMatch = klasseBotFilterMatchInfo.FilterMatch;
+			DhDbFilterMatch filterMatch = DhDbMemDbpZoekLib.GeefActueleFilterMatch(MemDbpZoekSessieBotRow[(int)(OnderBotKlasseEnum - 1)].BotRec, MemDbpManager);
 			// Walks the BO indices with an active cell for this filter object. The shared cursor
 			// field carries the position between calls. A negative index ends the walk.
 			int num = filterMatch.GeefEersteBoIndexMetActieveCel(FboRec.FilterMatchVolgNr, FilterMatchFboCursorREUSE);
