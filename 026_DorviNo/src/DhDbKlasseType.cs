@@ -53,7 +53,7 @@ namespace DorviNo
         Fiat = Bouwobject,
         Filter = Deelobject,
         GelaagdBovenBot = Deelobject,
-        InstantieObject = 46,
+        InstantieObject = Modelinfo,
         ItemContainerDeelobject = Deelobject,
         KC_DO = 48,
         KC_SO = 49,

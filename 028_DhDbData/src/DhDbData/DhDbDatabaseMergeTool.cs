@@ -550,7 +550,7 @@ namespace DhDbData
         DhDbLog.LogAssert(!string.IsNullOrWhiteSpace(BasisPad), "DBMERGETL_BPLBSSPD_0BSPAD1");
         BasisPad  = System.IO.Path.GetDirectoryName(BasisPad);
         DhDbLog.LogAssert(!string.IsNullOrWhiteSpace(BasisPad), "DBMERGETL_BPLBSSPD_0BSPAD2");
-        DhDbLog.LogAssert(BasisPad.ToLower().EndsWith(PADSEPARATOR.ToString() + DataPadRelatiefZonderScheider), "DBMERGETL_BPLBSSPD_BSPADDT");
+        DhDbLog.LogAssert(BasisPad.ToLower().EndsWith(System.IO.Path.DirectorySeparatorChar + DataPadRelatiefZonderScheider), "DBMERGETL_BPLBSSPD_BSPADDT");
         BasisPad  = System.IO.Path.GetDirectoryName(BasisPad);
         DhDbLog.LogAssert(!string.IsNullOrWhiteSpace(BasisPad), "DBMERGETL_BPLBSSPD_0BSPAD3");
         BasisPad += PADSEPARATOR.ToString();
@@ -563,7 +563,7 @@ namespace DhDbData
         DhDbLog.LogAssert(!BronOfDoelDataPad.EndsWith(PADSEPARATOR.ToString()), "DBMERGETL_BPLBSSPD_DTPADSEP");
         string DataPadVolledig = DhDbFiler.GetFullPath(BronOfDoelDataPad);
         DhDbLog.LogAssert(DhDbFiler.DirBestaat(DataPadVolledig), "DBMERGETL_BPLBSSPD_DTPADEXST");
-        DhDbLog.LogAssert(DataPadVolledig.ToLower().EndsWith(PADSEPARATOR.ToString() + DataPadRelatiefZonderScheider), "DBMERGETL_BPLBSSPD_DTPADDT");
+        DhDbLog.LogAssert(DataPadVolledig.ToLower().EndsWith(System.IO.Path.DirectorySeparatorChar + DataPadRelatiefZonderScheider), "DBMERGETL_BPLBSSPD_DTPADDT");
         // Keeps the trailing separator. For example, "x\data" with "data\" (length 5) keeps 6 - 5
         // + 1 = 2 characters, which gives "x\".
         BasisPad  = BronOfDoelDataPad.Remove(BronOfDoelDataPad.Length - DataPadRelatief.Length + 1);

@@ -173,6 +173,17 @@ namespace DhDbData.Kluis2
             DatabaseManager.CloseDbConnectieVoorSsceDb(UnlockProcesLock);
         }
 
+        /// <summary>
+        /// Runs Actie on an open connection; a file connection opened for it is closed again.
+        /// </summary>
+        private T MetConnectie<T>(Func<T> Actie)
+        {
+            bool WasOpen = !IsSsceDb || DatabaseManager.KluisDatabase.DbConnection.State == System.Data.ConnectionState.Open;
+            OpenDbConnectieVoorSsceDb(true, true);
+            try { return Actie(); }
+            finally { if (!WasOpen) CloseDbConnectieVoorSsceDb(true, true); }
+        }
+
         internal void AdministreerDatabasePartitie(DhDbDBPartitie DBPartitie)
         {
             DBPartitieHash.Add(DBPartitie.ZPid, DBPartitie);
@@ -296,6 +307,7 @@ namespace DhDbData.Kluis2
         {
             DhDbLog.LogAssert(IsMultiPartitieDb, "DTKLDB_GFPINFMPDB_NOMPDB");
             var Result = new List<sDhDbDbPartitieInfo>();
+            return MetConnectie(() => {
             DbCommand Command = DatabaseManager.KluisDatabase.CreateDbCommand();
             try
             {
@@ -328,10 +340,12 @@ namespace DhDbData.Kluis2
                 Command.Dispose();
             }
             return Result;
+            });
         }
 
         private DhDbDBPartitieWriterInfo LeesPartitieWriterInfo(Guid HPid)
         {
+            return MetConnectie(() => {
             DbCommand Command = DatabaseManager.KluisDatabase.CreateDbCommand();
             try
             {
@@ -348,6 +362,7 @@ namespace DhDbData.Kluis2
             {
                 Command.Dispose();
             }
+            });
         }
 
         internal DhDbDBPartitieWriterInfo GeefPartitieWriterInfoVanSpDb()
@@ -360,16 +375,19 @@ namespace DhDbData.Kluis2
         {
             DhDbLog.LogAssert(!MagAlleenLezen, "DTKLDB_WZDBPWINF_RO");
             PartitieWriterInfo.VulZonodigHuidigeDatumEnTijdIn();
+            MetConnectie(() => {
             DbCommand Command = DatabaseManager.KluisDatabase.CreateDbCommand();
             try
             {
                 Command.CommandText = "UPDATE " + PartitieTabel.Naam + " SET " + PartitieWriterInfo.MaakSqlUpdateCommandDeel() + WherePartitie(Command, HPid) + ";";
                 DatabaseManager.KluisDatabase.QueryNietLees(Command, 1);
+                return true;
             }
             finally
             {
                 Command.Dispose();
             }
+            });
         }
 
         internal bool MagIkMutatieReeksStarten(Guid HPid, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep PartitieWriterGroep, Guid SessieId)
@@ -421,6 +439,7 @@ namespace DhDbData.Kluis2
         internal bool RenameMpDbPartitie(Guid HPid, string NieuwePNaamInDb)
         {
             DhDbLog.LogAssert(IsMultiPartitieDb, "DTKLDB_RENMPDBP_NOMPDB");
+            return MetConnectie(() => {
             DbCommand Command = DatabaseManager.KluisDatabase.CreateDbCommand();
             try
             {
@@ -440,6 +459,7 @@ namespace DhDbData.Kluis2
             {
                 Command.Dispose();
             }
+            });
         }
 
         /// <summary>

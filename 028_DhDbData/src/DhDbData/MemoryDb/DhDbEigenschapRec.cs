@@ -5,7 +5,6 @@ using System.Xml;
 using LorsaLin;
 using TorleVel;
 using DorviNo;
-using ValleZa;
 
 using eDhDbDatabaseSoort = DhDbData.DhDbKluis2Manager.eDhDbDatabaseSoort;
 
@@ -166,7 +165,7 @@ namespace DhDbData.MemoryDb
             Guid ItId = Guid.Empty;
             try
             {
-                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.EigenschapItemId]);
+                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)eKolomPgDbEigenschap.ItemId]);
                 DhDbItemRec ItRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -202,7 +201,7 @@ namespace DhDbData.MemoryDb
                 DhDbLog.LogAssert(((ItRec.ItemType == DhDbItemType.Eigenschap) || (ItRec.ItemType == DhDbItemType.Eis)), "MDBEIGRC_CTR1_ITEMTP");
                 DhDbLog.LogAssert((ItRec.QOmvatObjecten != null), "MDBEIGRC_CTR1_NOITREC2");
 
-                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.AlgObjectId]);
+                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)eKolomPgDbEigenschap.AlgObjectId]);
                 DhDbAlgObjectRec AoRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -212,7 +211,7 @@ namespace DhDbData.MemoryDb
                 else
                     AoRec = MemDbpManager.AlgObjectSet.GetAoRecAdhvId(AoId, true);
 
-                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Waarde], true);
+                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Waarde], true);
                 Waarde = DhDbMemDbpManager.StringInterner.Intern(Waarde);
 
                 if ((ItRec.SpecItemEnum >= DhDbItemSet.EersteSpecialeBedrijfVlag) &&
@@ -222,7 +221,7 @@ namespace DhDbData.MemoryDb
 
                 EigVlaggen = DhDbEigenschap.HaalVlaggenUitDbVelden(Velden, DbSoort);
 
-                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Bereik], false);
+                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Bereik], false);
                 if (Bereik == null)
                     Bereik = String.Empty;
                 else
@@ -230,7 +229,7 @@ namespace DhDbData.MemoryDb
 
                 if (LEES_FLEXDATA_EIGENSCHAPPEN_IN)
                 {
-                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.FlexData], false);
+                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.FlexData], false);
                     if (FlexData == null)
                         FlexData = String.Empty;
                     else
@@ -239,16 +238,16 @@ namespace DhDbData.MemoryDb
                 else
                     FlexData = String.Empty;
 
-                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.MeetFlexData], false);
+                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.MeetFlexData], false);
 
                 if (MeetFlexData == null)
                     MeetFlexData = String.Empty;
                 else
                     MeetFlexData = DhDbMemDbpManager.StringInterner.Intern(MeetFlexData);
 
-                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)DhDbTabelEigenschap.Classificaties]);
+                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Classificaties]);
 
-                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Toelichting], true);
+                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)eKolomPgDbEigenschap.Toelichting], true);
 
                 DhDbEigenschap.ValideerClassificaties(Classificaties);
 
