@@ -9,19 +9,26 @@ using DhDbData.Kluis2;
 namespace Examples
 {
     /// <summary>
-    /// Kluis maak MAP             : creates an empty single-partition database (Opslag.sdf) in MAP from the definition script and opens it.
-    /// Kluis schrijf MAP NAAM...  : opens the database in MAP (made when absent), makes the fill program its writer, adds the model info,
-    ///                              the item container of class BD with property item "Kleur" once, and per NAAM a building object
-    ///                              with colour "rood NAAM"; reads each back.
-    /// Kluis lees MAP             : opens the database read-only and lists its objects and their colours.
-    /// Kluis merge BRON DOEL NAAM...: merges the named building objects of BRON into DOEL, then lists DOEL.
-    /// Kluis hc MAP CHECK...      : opens the database with the health checks DhDbGlobals.CHECK_... on and prints what they log.
-    /// Kluis dump MAP FILE        : writes the partition dump of the database to MAP/FILE and prints it.
+    /// Kluis maak MAP               : creates an empty single-partition database (Opslag.sdf) in MAP from the definition script and opens it.
+    /// Kluis schrijf MAP NAAM[:SOORT]...: opens the database in MAP (made when absent) as fill program and writes per NAAM a building object
+    ///                                of class BD (Bouwdeel) with colour "rood NAAM", a part object per part type (its Soort part named
+    ///                                SOORT, default NAAM; the others shared) and reads each back. The first write also adds the model
+    ///                                info, the item containers and the items Kleur and Onderdelen.
+    /// Kluis opbouw MAP BOVEN NAAM... : adds building object BOVEN whose build-up "Onderdelen" holds the named building objects.
+    /// Kluis lees MAP               : opens the database read-only and lists each building object: colour, parts, build-up.
+    /// Kluis merge BRON DOEL NAAM...  : merges the named building objects of BRON (with what they use) into DOEL, then lists DOEL.
+    ///                                Both folders stand two levels below a folder "Data", as the merge tool demands.
+    /// Kluis hc MAP CHECK...        : opens the database with the health checks DhDbGlobals.CHECK_... on and prints what each logs.
+    /// Kluis dump MAP FILE          : writes the partition dump of the database to MAP/FILE and prints it.
     /// Logs go to MAP/../kluislog/Logs.
     /// </summary>
     public static class Kluis
     {
         static readonly DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep VUL = DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma;
+        // the library objects every database shares
+        static readonly Guid KLEUR = new Guid("6d1b7a1c-4f0e-4a51-9d8e-2b7f0c3e9a11");
+        static readonly Guid ONDERDELEN = new Guid("2f4e6a8c-0b1d-4e3f-8a5c-7e9d1b3f5a70");
+        static readonly Guid MODEL = new Guid("0b2e9d44-5c61-4f3a-8e7b-1a2b3c4d5e6f");
 
         public static void Run(string[] args)
         {
@@ -37,23 +44,19 @@ namespace Examples
                 DhDbKluis2Manager.LoginUser("kluis");
                 switch (args[0])
                 {
-                    case "maak": Sluit(Maak(map)); Console.WriteLine("gemaakt: " + string.Join(", ", Directory.GetFiles(map).Select(Path.GetFileName))); break;
-                    case "schrijf": Schrijf(map, args.Skip(2)); break;
+                    case "maak": Sluit(Maak(map)); Console.WriteLine("gemaakt: " + string.Join(", ", Directory.GetFiles(map).Select(Path.GetFileName).OrderBy(f => f))); break;
+                    case "schrijf": Muteer(map, zp => Schrijf(zp, args.Skip(2))); break;
+                    case "opbouw": Muteer(map, zp => Opbouw(zp, args[2], args.Skip(3))); break;
                     case "lees": Lees(map); break;
                     case "merge": Merge(map, Path.GetFullPath(args[2]), args.Skip(3)); break;
                     case "hc":
-                        DateTime start = DateTime.Now;
                         Sluit(Open(map, true));
-                        foreach (string f in Directory.GetFiles(Path.Combine(log, "Logs")).Where(f => File.GetLastWriteTime(f) >= start.AddSeconds(-1)))
-                            foreach (string r in File.ReadLines(f).Where(r => r.Contains("CH") || r.Contains("HEALTCH")))
-                                Console.WriteLine(r);
+                        foreach (string check in args.Skip(2))
+                            foreach (string r in File.ReadLines(Path.Combine(log, "Logs", "LOG_" + check + ".xls")).Where(r => r.StartsWith("E") || r.StartsWith("W")))
+                                Console.WriteLine(check + ": " + r.Split('\t').Last().Trim());
                         break;
                     case "dump":
-                        Guid zp = Open(map, false);
-                        DhDbKluis2Manager.OpenPartitieMutatieReeks(zp, VUL, Guid.Empty);
-                        DhDbDatabaseBeheer.GenereerDbPartitieDump(zp, args[2], true);
-                        DhDbKluis2Manager.ClosePartitieMutatieReeks(zp, VUL, Guid.Empty);
-                        Sluit(zp);
+                        Muteer(map, zp => DhDbDatabaseBeheer.GenereerDbPartitieDump(zp, args[2], true));
                         Console.Write(File.ReadAllText(Path.Combine(map, args[2])));
                         break;
                 }
@@ -78,51 +81,50 @@ namespace Examples
 
         static void Sluit(Guid zp) { DhDbKluis2Manager.CloseDatabase(zp); }
 
-        static Guid Klasse(DhDbKlasseType type, DhDbKlasseEnum klasse)
-        {
-            return DhDbKlasse.LeesLijst(type).First(k => k.Record.KlasseEnum == klasse).Record.Id;
-        }
-
-        // the library objects every database shares
-        static readonly Guid KLEUR = new Guid("6d1b7a1c-4f0e-4a51-9d8e-2b7f0c3e9a11");
-        static readonly Guid MODEL = new Guid("0b2e9d44-5c61-4f3a-8e7b-1a2b3c4d5e6f");
-        static readonly Guid IC = new Guid("9a8b7c6d-5e4f-4a3b-9c2d-1e0f2a3b4c5d");
-
-        static void Schrijf(string map, IEnumerable<string> namen)
+        /// <summary>Runs Actie in a mutation series of the fill program on the database in MAP (made when absent).</summary>
+        static void Muteer(string map, Action<Guid> actie)
         {
             bool nieuw = !File.Exists(Path.Combine(map, "Opslag.sdf"));
             Guid zp = nieuw ? Maak(map) : Open(map, false);
-            DhDbKluis2Manager.ZetPartitieWriterGroep(zp, zp, VUL);
-            DhDbKluis2Manager.OpenPartitieMutatieReeks(zp, VUL, Guid.Empty);
             try
             {
-                Guid bd = Klasse(DhDbKlasseType.Bouwobject, DhDbKlasseEnum.BD);
-                if (nieuw)
-                {
-                    Nieuw(Klasse(DhDbKlasseType.Modelinfo, DhDbKlasseEnum.MOD), "model", DhDbAlgObjectType.ModelInfo, zp, MODEL);
-                    Guid ic = Nieuw(bd, "IC bouwdeel", DhDbAlgObjectType.ItemContainerBouwobject, zp, IC);
-                    DhDbItem.VoegToe(new DhDbItem(KLEUR, DhDbItemType.Eigenschap, "Kleur", null, LorsaLin.eItemWaardeType.DhString, true, true, bd, null, null, null), zp);
-                    DhDbEigenschap.VoegToe(Eigenschap(ic, null), zp);
-                }
-                foreach (string naam in namen)
-                {
-                    Guid id = Nieuw(bd, naam, DhDbAlgObjectType.Bouwobject, zp);
-                    DhDbEigenschap.VoegToe(Eigenschap(id, "rood " + naam), zp);
-                    Console.WriteLine("geschreven: " + DhDbAlgObject.Lees(id, zp).Record.Naam + " " + DhDbEigenschap.Lees(id, KLEUR, zp).Record.Waarde);
-                }
+                if (nieuw) DhDbKluis2Manager.ZetPartitieWriterGroep(zp, zp, VUL);
+                DhDbKluis2Manager.OpenPartitieMutatieReeks(zp, VUL, Guid.Empty);
+                try { actie(zp); }
+                finally { DhDbKluis2Manager.ClosePartitieMutatieReeks(zp, VUL, Guid.Empty); }
             }
-            finally
-            {
-                DhDbKluis2Manager.ClosePartitieMutatieReeks(zp, VUL, Guid.Empty);
-                Sluit(zp);
-            }
+            finally { Sluit(zp); }
         }
 
-        static Guid Nieuw(Guid klasse, string naam, DhDbAlgObjectType type, Guid zp, Guid id = default(Guid))
+        static DhDbKlasse Bd { get { return DhDbKlasse.LeesLijst(DhDbKlasseType.Bouwobject).Single(k => k.Record.KlasseEnum == DhDbKlasseEnum.BD).Record; } }
+
+        static List<DhDbKlasse> Dots { get { return DhDbKlasse.LeesLijst(DhDbKlasseType.Deelobject).Select(k => k.Record).Where(k => k.BouwobjectKlasseId == Bd.Id).ToList(); } }
+
+        static List<DhDbAlgObject> Objecten(Guid klasse, DhDbAlgObjectType type, Guid zp)
         {
+            return DhDbAlgObject.LeesLijst(klasse, type, false, false, zp).Select(i => i.Record).OrderBy(a => a.Naam).ToList();
+        }
+
+        /// <summary>The object of the class with that name; made when absent. Item containers get a fixed id derived from their class.</summary>
+        static Guid Object(Guid klasse, string naam, DhDbAlgObjectType type, Guid zp)
+        {
+            bool ic = type == DhDbAlgObjectType.ItemContainerBouwobject || type == DhDbAlgObjectType.ItemContainerDeelobject;
+            Guid id = ic ? new Guid(Enumerable.Reverse(klasse.ToByteArray()).ToArray()) : Objecten(klasse, type, zp).Where(a => a.Naam == naam).Select(a => a.Id).FirstOrDefault();
             if (id == Guid.Empty) id = Guid.NewGuid();
-            DhDbAlgObject.VoegToe(new DhDbAlgObject(id, klasse, naam, null, type, 10, true, true, true, null, Guid.Empty, Guid.Empty, Guid.Empty), zp);
+            if (!DhDbAlgObject.Bestaat(id, zp))
+                DhDbAlgObject.VoegToe(new DhDbAlgObject(id, klasse, naam, null, type, 10, true, true, true, null, Guid.Empty, Guid.Empty, Guid.Empty), zp);
             return id;
+        }
+
+        static void Bibliotheek(Guid zp)
+        {
+            if (DhDbAlgObject.Bestaat(MODEL, zp)) return;
+            DhDbAlgObject.VoegToe(new DhDbAlgObject(MODEL, DhDbKlasse.LeesLijst(DhDbKlasseType.Modelinfo).First().Record.Id, "model", null, DhDbAlgObjectType.ModelInfo, 10, true, true, true, null, Guid.Empty, Guid.Empty, Guid.Empty), zp);
+            Guid ic = Object(Bd.Id, "IC BD", DhDbAlgObjectType.ItemContainerBouwobject, zp);
+            DhDbItem.VoegToe(new DhDbItem(KLEUR, DhDbItemType.Eigenschap, "Kleur", null, LorsaLin.eItemWaardeType.DhString, true, true, Bd.Id, null, null, null), zp);
+            DhDbEigenschap.VoegToe(Eigenschap(ic, null), zp);
+            DhDbItem.VoegToe(new DhDbItem(ONDERDELEN, DhDbItemType.Opbouw, "Onderdelen", null, LorsaLin.eItemWaardeType.DhOpbouw, false, false, Bd.Id, null, null, null), zp);
+            DhDbOpbouwItemRelatie.VoegToe(new DhDbOpbouwItemRelatie(ic, ONDERDELEN, 1, false, false, true, false), zp);
         }
 
         static DhDbEigenschap Eigenschap(Guid ao, string waarde)
@@ -130,23 +132,58 @@ namespace Examples
             return new DhDbEigenschap(ao, KLEUR, waarde, (byte[])null, DhDbEigWaardeStatus.DhOnbepaald, true, false, false, false, null, null, null, null);
         }
 
-        static List<DhDbAlgObject> Objecten(Guid zp)
+        static void Schrijf(Guid zp, IEnumerable<string> namen)
         {
-            return DhDbAlgObject.LeesLijst(Klasse(DhDbKlasseType.Bouwobject, DhDbKlasseEnum.BD), DhDbAlgObjectType.Bouwobject, false, false, zp).Select(i => i.Record).OrderBy(a => a.Naam).ToList();
+            Bibliotheek(zp);
+            var doItems = DhDbItem.LeesLijst(DhDbItemType.Deelobject, zp).Select(i => i.Record).ToList();
+            foreach (string naamSoort in namen)
+            {
+                string naam = naamSoort.Split(':')[0], soort = naamSoort.Split(':').Last();
+                Guid id = Object(Bd.Id, naam, DhDbAlgObjectType.Bouwobject, zp);
+                DhDbEigenschap.VoegToe(Eigenschap(id, "rood " + naam), zp);
+                foreach (DhDbKlasse dot in Dots)
+                {
+                    Object(dot.Id, "IC " + dot.KlasseEnum, DhDbAlgObjectType.ItemContainerDeelobject, zp);
+                    Guid item = doItems.First(i => i.KlasseId == dot.Id).Id;
+                    Guid deel = Object(dot.Id, dot.KlasseEnum == DhDbKlasseEnum.BDSO ? soort : dot.KlasseEnum.ToString().ToLower(), DhDbAlgObjectType.Deelobject, zp);
+                    DhDbDeelobjectRelatie.VoegToe(new DhDbDeelobjectRelatie(id, item, deel), zp);
+                }
+                Console.WriteLine("geschreven: " + Beschrijf(DhDbAlgObject.Lees(id, zp).Record, zp));
+            }
+        }
+
+        static void Opbouw(Guid zp, string boven, IEnumerable<string> namen)
+        {
+            Guid id = Object(Bd.Id, boven, DhDbAlgObjectType.Bouwobject, zp);
+            DhDbOpbouwItemRelatie.VoegToe(new DhDbOpbouwItemRelatie(id, ONDERDELEN, 1, false, false, true, false), zp);
+            var bos = Objecten(Bd.Id, DhDbAlgObjectType.Bouwobject, zp);
+            foreach (string naam in namen)
+                DhDbOpbouwRelatie.VoegToe(new DhDbOpbouwRelatie(id, ONDERDELEN, bos.Single(a => a.Naam == naam).Id, false), zp);
+            Console.WriteLine("geschreven: " + Beschrijf(DhDbAlgObject.Lees(id, zp).Record, zp));
+        }
+
+        static string Beschrijf(DhDbAlgObject bo, Guid zp)
+        {
+            string tekst = bo.Naam + " " + bo.AlgObjectType;
+            if (DhDbEigenschap.Bestaat(bo.Id, KLEUR, zp)) tekst += " kleur=" + DhDbEigenschap.Lees(bo.Id, KLEUR, zp).Record.Waarde;
+            var delen = DhDbDeelobjectRelatie.LeesLijst(bo.Id, DhDbDataManager.WildCardGuid, DhDbDataManager.WildCardGuid, zp);
+            if (delen.Count > 0) tekst += " delen=" + string.Join(",", delen.Select(d => DhDbAlgObject.Lees(d.Record.DeelobjectId, zp).Record.Naam).OrderBy(n => n));
+            var opbouw = DhDbOpbouwRelatie.LeesLijst(bo.Id, ONDERDELEN, DhDbDataManager.WildCardGuid, zp);
+            if (opbouw.Count > 0) tekst += " opbouw=" + string.Join(",", opbouw.Select(o => DhDbAlgObject.Lees(o.Record.OnderBouwobjectId, zp).Record.Naam).OrderBy(n => n));
+            return tekst;
         }
 
         static void Lees(string map)
         {
             Guid zp = Open(map, true);
-            foreach (DhDbAlgObject ao in Objecten(zp))
-                Console.WriteLine(ao.Naam + " " + ao.AlgObjectType + " " + DhDbEigenschap.Lees(ao.Id, KLEUR, zp).Record.Waarde);
+            foreach (DhDbAlgObject bo in Objecten(Bd.Id, DhDbAlgObjectType.Bouwobject, zp)) Console.WriteLine(Beschrijf(bo, zp));
             Sluit(zp);
         }
 
         static void Merge(string bron, string doel, IEnumerable<string> namen)
         {
             Guid zp = Open(bron, true);
-            List<Guid> ids = Objecten(zp).Where(a => namen.Contains(a.Naam)).Select(a => a.Id).ToList();
+            List<Guid> ids = Objecten(Bd.Id, DhDbAlgObjectType.Bouwobject, zp).Where(a => namen.Contains(a.Naam)).Select(a => a.Id).ToList();
             Sluit(zp);
             DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
             DhDbDataManager.MergeDatabasesEnFiles(bron, doel, ids, false);
