@@ -42,6 +42,7 @@ namespace Examples
                     foreach (string check in args.Skip(2)) typeof(DhDbGlobals).GetField(check).SetValue(null, true);
                 DhDbDataManager.ApplicatieInit(args[0] == "merge" ? DhDbDataManager.DhDbApplicatieType.MergeTool : DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
                 DhDbKluis2Manager.LoginUser("kluis");
+                DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
                 switch (args[0])
                 {
                     case "maak": Sluit(Maak(map)); Console.WriteLine("gemaakt: " + string.Join(", ", Directory.GetFiles(map).Select(Path.GetFileName).OrderBy(f => f))); break;
@@ -51,7 +52,7 @@ namespace Examples
                     case "merge": Merge(map, Path.GetFullPath(args[2]), args.Skip(3)); break;
                     case "hc":
                         Sluit(Open(map, true));
-                        foreach (string check in args.Skip(2))
+                        foreach (string check in args.Skip(2).Where(c => File.Exists(Path.Combine(log, "Logs", "LOG_" + c + ".xls"))))
                             foreach (string r in File.ReadLines(Path.Combine(log, "Logs", "LOG_" + check + ".xls")).Where(r => r.StartsWith("E") || r.StartsWith("W")))
                                 Console.WriteLine(check + ": " + r.Split('\t').Last().Trim());
                         break;
@@ -185,7 +186,6 @@ namespace Examples
             Guid zp = Open(bron, true);
             List<Guid> ids = Objecten(Bd.Id, DhDbAlgObjectType.Bouwobject, zp).Where(a => namen.Contains(a.Naam)).Select(a => a.Id).ToList();
             Sluit(zp);
-            DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
             DhDbDataManager.MergeDatabasesEnFiles(bron, doel, ids, false);
             Lees(doel);
         }

@@ -463,7 +463,7 @@ namespace DhDbData.HealthChecks
                       WhichBereikToAdd[i] = false;
                     }
                     WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Ic] = true;
-                    WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Quatano] = true;
+                    WhichBereikToAdd[(int)DhDbEboEvalVolgordeEnum.Bo] = true;
                     int STebaoIx = 0;
                     // Only non-bottom items get pivot and superposition variants; each one adds a
                     // slot to ObjectIDs. Example: both pivots present gives STebaoIx 3 and 4 ids.
@@ -512,7 +512,7 @@ namespace DhDbData.HealthChecks
                         // The item's own range and the system range add no id slot; every other
                         // flagged variant fills exactly one, with Guid.Empty when it supplies
                         // nothing.
-                        if ((whichbereik != (int)DhDbEboEvalVolgordeEnum.Ic) && (whichbereik != (int)DhDbEboEvalVolgordeEnum.Quatano))
+                        if ((whichbereik != (int)DhDbEboEvalVolgordeEnum.Ic) && (whichbereik != (int)DhDbEboEvalVolgordeEnum.Bo))
                         {
                           if (ThisIsTheTebao)
                           {
