@@ -284,7 +284,7 @@ namespace Dh2DViewer
     }
 
     private MenuGroepen mContextMenuGroepen =
-      MenuGroepen.Selecteren | MenuGroepen.Zoomen | MenuGroepen.Schaal | MenuGroepen.Afbeelden | MenuGroepen.Opties | MenuGroepen.Kleuren;
+      MenuGroepen.MuisModi | MenuGroepen.Navigatie | MenuGroepen.Ordening | MenuGroepen.Acties | MenuGroepen.OptiesSchakelaars | MenuGroepen.OptiesInstellingen;
 
 		#endregion
 
@@ -307,7 +307,7 @@ namespace Dh2DViewer
     }
 
     [Category("Extra"),
-    DefaultValue(ElementFilters.Alles)]
+    DefaultValue(ElementFilters.Alle)]
     public ElementFilters ElementFilter
     {
       get { return gdictrlAanzicht.ElementFilter; }
@@ -315,7 +315,7 @@ namespace Dh2DViewer
     }
 
     [Category("Extra"),
-    DefaultValue(WeergaveFilters.Alles)]
+    DefaultValue(WeergaveFilters.Alle)]
     public WeergaveFilters WeergaveFilter
     {
       get { return gdictrlAanzicht.WeergaveFilter; }
@@ -586,13 +586,13 @@ namespace Dh2DViewer
         dd = tlstm.DropDownItems[cMenuItemSchaalbalk] as ToolStripMenuItem;
         if (dd != null) dd.Checked = gdictrlAanzicht.ToonSchaalbalk;
         dd = tlstm.DropDownItems[cMenuItemMaatlijnen] as ToolStripMenuItem;
-        if (dd != null) dd.Checked = ElementFilter.HasFlag(ElementFilters.Maatlijnen);
+        if (dd != null) dd.Checked = ElementFilter.HasFlag(ElementFilters.Maatelementen);
         dd = tlstm.DropDownItems[cMenuItemTeksten] as ToolStripMenuItem;
-        if (dd != null) dd.Checked = ElementFilter.HasFlag(ElementFilters.Teksten);
+        if (dd != null) dd.Checked = ElementFilter.HasFlag(ElementFilters.Tekstelementen);
         dd = tlstm.DropDownItems[cMenuItemMarkeerpunten] as ToolStripMenuItem;
-        if (dd != null) dd.Checked = ElementFilter.HasFlag(ElementFilters.Markeerpunten);
+        if (dd != null) dd.Checked = ElementFilter.HasFlag(ElementFilters.Elementen0D);
         dd = tlstm.DropDownItems[cMenuItemTexturen] as ToolStripMenuItem;
-        if (dd != null) dd.Checked = WeergaveFilter.HasFlag(WeergaveFilters.Texturen);
+        if (dd != null) dd.Checked = WeergaveFilter.HasFlag(WeergaveFilters.Textuurvullingen);
 
         dd = tlstm.DropDownItems[cMenuItemKnoppenbalk] as ToolStripMenuItem;
         if (dd != null)
@@ -857,7 +857,7 @@ namespace Dh2DViewer
 
       MenuGroepen MenuGrep = ContextMenuGroepen;
       ToolStripMenuItem tlstm;
-      if (MenuGrep.HasFlag(MenuGroepen.Selecteren))
+      if (MenuGrep.HasFlag(MenuGroepen.MuisModi))
       {
         //--- Selecteren
         tlstm = new ToolStripMenuItem("&Selectiegereedschap", null, cmAanzichtMenuItemSelecteren_Click, cMenuItemSelecteren);
@@ -872,12 +872,12 @@ namespace Dh2DViewer
         cm.Items.Add(tlstm);
 
         // Afscheider
-        MenuGrep ^= MenuGroepen.Selecteren;
+        MenuGrep ^= MenuGroepen.MuisModi;
         if (MenuGrep != MenuGroepen.Geen)
           cm.Items.Add(new ToolStripSeparator());
       }
 
-      if (MenuGrep.HasFlag(MenuGroepen.Zoomen))
+      if (MenuGrep.HasFlag(MenuGroepen.Navigatie))
       {
         //--- Zoombereik
         ToolStripMenuItem[] dd = new ToolStripMenuItem[6];
@@ -904,12 +904,12 @@ namespace Dh2DViewer
         cm.Items.Add(tlstm);
 
         // Afscheider
-        MenuGrep ^= MenuGroepen.Zoomen;
+        MenuGrep ^= MenuGroepen.Navigatie;
         if (MenuGrep != MenuGroepen.Geen)
           cm.Items.Add(new ToolStripSeparator());
       }
 
-      if (MenuGrep.HasFlag(MenuGroepen.Schaal))
+      if (MenuGrep.HasFlag(MenuGroepen.Ordening))
       {
         //--- Schaal
         ToolStripMenuItem[] dd = new ToolStripMenuItem[DhGeSchaalSet.MaxAantal];
@@ -929,18 +929,18 @@ namespace Dh2DViewer
         cm.Items.Add(tlstm);
 
         // Afscheider
-        MenuGrep ^= MenuGroepen.Schaal;
+        MenuGrep ^= MenuGroepen.Ordening;
         if (MenuGrep != MenuGroepen.Geen)
           cm.Items.Add(new ToolStripSeparator());
       }
 
-      if (MenuGrep.HasFlag(MenuGroepen.Afbeelden))
+      if (MenuGrep.HasFlag(MenuGroepen.Acties))
       {
         //--- Regenereren
         tlstm = new ToolStripMenuItem("Regenereren", null, cmAanzichtMenuItemRegenereren_Click, Keys.F5);
         cm.Items.Add(tlstm);
 
-        MenuGrep ^= MenuGroepen.Afbeelden;
+        MenuGrep ^= MenuGroepen.Acties;
       }
 
       // The Opties submenu is built only when groups remain after Afbeelden. It gathers Opties,
@@ -949,7 +949,7 @@ namespace Dh2DViewer
       {
         // Opties
         List<ToolStripItem> lstOpties = new List<ToolStripItem>();
-        if (MenuGrep.HasFlag(MenuGroepen.Opties))
+        if (MenuGrep.HasFlag(MenuGroepen.OptiesSchakelaars))
         {
           //--- Assen
           lstOpties.Add(new ToolStripMenuItem(cMenuItemAssen, null, cmAanzichtMenuItemAssen_Click, cMenuItemAssen));
@@ -959,48 +959,48 @@ namespace Dh2DViewer
 
           //--- Maatlijnen
           tlstm = new ToolStripMenuItem(cMenuItemMaatlijnen, null, cmAanzichtMenuItemElementfilter_Click, cMenuItemMaatlijnen);
-          tlstm.Tag = ElementFilters.Maatlijnen;
+          tlstm.Tag = ElementFilters.Maatelementen;
           lstOpties.Add(tlstm);
 
           //--- Teksten
           tlstm = new ToolStripMenuItem(cMenuItemTeksten, null, cmAanzichtMenuItemElementfilter_Click, cMenuItemTeksten);
-          tlstm.Tag = ElementFilters.Teksten;
+          tlstm.Tag = ElementFilters.Tekstelementen;
           lstOpties.Add(tlstm);
 
           //--- Markeerpunten
           tlstm = new ToolStripMenuItem(cMenuItemMarkeerpunten, null, cmAanzichtMenuItemElementfilter_Click, cMenuItemMarkeerpunten);
-          tlstm.Tag = ElementFilters.Markeerpunten;
+          tlstm.Tag = ElementFilters.Elementen0D;
           lstOpties.Add(tlstm);
 
           //--- Texturen
           tlstm = new ToolStripMenuItem(cMenuItemTexturen, null, cmAanzichtMenuItemWeergavefilter_Click, cMenuItemTexturen);
-          tlstm.Tag = WeergaveFilters.Texturen;
+          tlstm.Tag = WeergaveFilters.Textuurvullingen;
           lstOpties.Add(tlstm);
 
           // Afscheider
-          MenuGrep ^= MenuGroepen.Opties;
+          MenuGrep ^= MenuGroepen.OptiesSchakelaars;
           if (MenuGrep != MenuGroepen.Geen)
             lstOpties.Add(new ToolStripSeparator());
         }
 
         //--- Kleuren
-        if (MenuGrep.HasFlag(MenuGroepen.Kleuren))
+        if (MenuGrep.HasFlag(MenuGroepen.OptiesInstellingen))
         {
           lstOpties.Add(new ToolStripMenuItem("Kleuren...", null, cmAanzichtMenuItemKleuren_Click));
 
-          MenuGrep ^= MenuGroepen.Kleuren;
+          MenuGrep ^= MenuGroepen.OptiesInstellingen;
         }
 
         //--- Knoppenbalk
-        if (MenuGrep.HasFlag(MenuGroepen.Knoppenbalk))
+        if (MenuGrep.HasFlag(MenuGroepen.OptiesLicht))
         {
           // This flag is consumed without adding items; the tool bar submenu is built under the
           // Tools flag.
-          MenuGrep ^= MenuGroepen.Knoppenbalk;
+          MenuGrep ^= MenuGroepen.OptiesLicht;
         }
 
         //--- Tools
-        if (MenuGrep.HasFlag(MenuGroepen.Tools))
+        if (MenuGrep.HasFlag(MenuGroepen.OptiesKnoppenbalk))
         {
           List<ToolStripItem> lstTools = new List<ToolStripItem>();
 
@@ -1033,7 +1033,7 @@ namespace Dh2DViewer
           tlstm.Name = cMenuItemKnoppenbalk;
           lstOpties.Add(tlstm);
 
-          MenuGrep ^= MenuGroepen.Tools;
+          MenuGrep ^= MenuGroepen.OptiesKnoppenbalk;
         }
 
         tlstm = new ToolStripMenuItem(cMenuItemOpties, null, lstOpties.ToArray());

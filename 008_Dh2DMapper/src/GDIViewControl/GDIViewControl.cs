@@ -234,8 +234,8 @@ namespace GDIViewControl
             Cursor TempCursor = new Cursor(Assembly.GetManifestResourceStream("FenleRex.CursorSelecteren.cur"));
             // Standaard and Zoomen use the same cursor in both halves, so pressing the button does
             // not visibly change them. Verschuiven gets separate up and down cursors below.
-            mCursors[(int)FenleRexToolControls.MuisModi.Standaard] = TempCursor;
-            mCursors[(int)FenleRexToolControls.MuisModi.Standaard + AantCursorsPerModus] = TempCursor;
+            mCursors[(int)FenleRexToolControls.MuisModi.Selecteren] = TempCursor;
+            mCursors[(int)FenleRexToolControls.MuisModi.Selecteren + AantCursorsPerModus] = TempCursor;
             TempCursor = new Cursor(Assembly.GetManifestResourceStream("FenleRex.CursorZoomen.cur"));
             mCursors[(int)FenleRexToolControls.MuisModi.Zoomen] = TempCursor;
             mCursors[(int)FenleRexToolControls.MuisModi.Zoomen + AantCursorsPerModus] = TempCursor;
@@ -309,7 +309,7 @@ namespace GDIViewControl
             {
                 Cursor = mCursors[(int)NieuweMuisModus];
             }
-            if (NieuweMuisModus == FenleRexToolControls.MuisModi.Standaard)
+            if (NieuweMuisModus == FenleRexToolControls.MuisModi.Selecteren)
             {
                 // Switching back to Standaard forgets the candidates of the last click, so Space
                 // has nothing to cycle through until a new click.
@@ -353,7 +353,7 @@ namespace GDIViewControl
             int AantCursorsPerModus = mCursors.Length / 2;
             switch (MuisModus)
             {
-                case FenleRexToolControls.MuisModi.Standaard:
+                case FenleRexToolControls.MuisModi.Selecteren:
                 case FenleRexToolControls.MuisModi.Zoomen:
                     // Confines the cursor to the control while a rectangle is dragged, so the
                     // release happens inside the view. The old clip is saved and restored at
@@ -363,7 +363,7 @@ namespace GDIViewControl
                     Cursor = mCursors[(int)MuisModus + AantCursorsPerModus];
                     break;
                 case FenleRexToolControls.MuisModi.Verschuiven:
-                case FenleRexToolControls.MuisModi.ZoomGeheel:
+                case FenleRexToolControls.MuisModi.Draaien:
                     Cursor = mCursors[(int)MuisModus + AantCursorsPerModus];
                     break;
                 // Every mode needs a case here; a new mode that is not added throws on the first
@@ -397,7 +397,7 @@ namespace GDIViewControl
                 || (Math.Abs(e.Y - mMuisNeerPositie.Y) >= cKlikTolerantie);
             switch (MuisModus)
             {
-                case FenleRexToolControls.MuisModi.Standaard:
+                case FenleRexToolControls.MuisModi.Selecteren:
                 case FenleRexToolControls.MuisModi.Zoomen:
                     // Teken de sleeprechthoek opnieuw met een XOR-pen. In de standaardmodus alleen als SelectieToestaan.
                     if (MuisModus == FenleRexToolControls.MuisModi.Zoomen || SelectieToestaan)
@@ -435,7 +435,7 @@ namespace GDIViewControl
                     ZetBlikveld(mViewportDiensten.ZoomSchaal, mViewportDiensten.VerschuivingRechts + ((DhGeometrie.DhGePunt)MuisVerplaatsingInModel).x, mViewportDiensten.VerschuivingOmhoog + ((DhGeometrie.DhGePunt)MuisVerplaatsingInModel).y, true);
                     Refresh();
                     break;
-                case FenleRexToolControls.MuisModi.ZoomGeheel:
+                case FenleRexToolControls.MuisModi.Draaien:
                     break;
                 default: throw new Exception("Onbekende muismodus.");
             }
@@ -460,7 +460,7 @@ namespace GDIViewControl
 
             switch (MuisModus)
             {
-                case FenleRexToolControls.MuisModi.Standaard:
+                case FenleRexToolControls.MuisModi.Selecteren:
                     // Restores the cursor confinement taken at the press.
                     Cursor.Clip = mVorigeClipRect;
                     // Selectie is misschien helemaal niet toegestaan door een host.
@@ -619,7 +619,7 @@ namespace GDIViewControl
                         Refresh();
                     }
                     break;
-                case FenleRexToolControls.MuisModi.ZoomGeheel:
+                case FenleRexToolControls.MuisModi.Draaien:
                     break;
                 default: throw new Exception("Onbekende muismodus.");
             }

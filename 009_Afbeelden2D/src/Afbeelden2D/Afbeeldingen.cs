@@ -50,7 +50,7 @@ namespace Afbeelden2D
         private WeergaveFilters mWeergaveFilter = WeergaveFilters.Alle;
         private readonly Dictionary<ElementFilters, Dictionary<WeergaveStatusType, WeergaveWijze>> mWeergaveMapping;
         public readonly ReadOnlyCollection<ElementFilters> cOndersteundeElementTypen = new ReadOnlyCollection<ElementFilters>(new ElementFilters[] {
-            ElementFilters.Markeerpunt, ElementFilters.Lijnelement, ElementFilters.Vlakelement, ElementFilters.Maatelement, ElementFilters.Oppervlaktetekst });
+            ElementFilters.Elementen0D, ElementFilters.Elementen1D, ElementFilters.Elementen2D, ElementFilters.Maatelementen, ElementFilters.Tekstelementen });
 
         private bool mIsGeneratieNodig = true;
         private bool mIsVolledigeGeneratieNodig = true;
@@ -191,7 +191,7 @@ namespace Afbeelden2D
         }
 
         /// <summary>
-        /// <b>Bedieningsrecht:</b> Hulplijnkleur, gebruikt bij weergavewijze <see cref="WeergaveWijze.HulpKleur"/>.
+        /// <b>Bedieningsrecht:</b> Hulplijnkleur, gebruikt bij weergavewijze <see cref="WeergaveWijze.Hulp"/>.
         /// </summary>
         /// <value><c>Get:</c> Huidige instelling.<br/><c>Set:</c> <i>Huidige instelling.</i></value>
         public Color HulpKleur
@@ -250,7 +250,7 @@ namespace Afbeelden2D
         /// </summary>
         /// <value><c>Get:</c> Huidige instelling.<br/><c>Set:</c> <i>Huidige instelling.</i></value>
         /// <remarks>
-        /// <para><b>Bereik:</b> Combinaties van <see cref="ElementFilters.Markeerpunt"/>, <see cref="ElementFilters.Lijnelement"/>, <see cref="ElementFilters.Vlakelement"/>, <see cref="ElementFilters.Maatelement"/> en <see cref="ElementFilters.Oppervlaktetekst"/>.</para>
+        /// <para><b>Bereik:</b> Combinaties van <see cref="ElementFilters.Elementen0D"/>, <see cref="ElementFilters.Elementen1D"/>, <see cref="ElementFilters.Elementen2D"/>, <see cref="ElementFilters.Maatelementen"/> en <see cref="ElementFilters.Tekstelementen"/>.</para>
         /// </remarks>
         public ElementFilters ElementFilter
         {
@@ -330,11 +330,11 @@ namespace Afbeelden2D
             foreach (ElementFilters cElementType in cOndersteundeElementTypen)
             {
                 Dictionary<WeergaveStatusType, WeergaveWijze> Mapping = new Dictionary<WeergaveStatusType, WeergaveWijze>(cVereiste);
-                Mapping.Add(WeergaveStatusType.Verborgen, WeergaveWijze.Regulier);
-                Mapping.Add(WeergaveStatusType.Toelichting, WeergaveWijze.Regulier);
-                Mapping.Add(WeergaveStatusType.Hulp, WeergaveWijze.HulpKleur);
-                Mapping.Add(WeergaveStatusType.Structuur, WeergaveWijze.HulpKleur);
-                Mapping.Add(WeergaveStatusType.Bouwtekening, WeergaveWijze.Onzichtbaar);
+                Mapping.Add(WeergaveStatusType.Verplicht, WeergaveWijze.Standaard);
+                Mapping.Add(WeergaveStatusType.Optioneel, WeergaveWijze.Standaard);
+                Mapping.Add(WeergaveStatusType.Informatief, WeergaveWijze.Hulp);
+                Mapping.Add(WeergaveStatusType.Tekenhulp, WeergaveWijze.Hulp);
+                Mapping.Add(WeergaveStatusType.Markering, WeergaveWijze.Negeren);
                 mWeergaveMapping.Add(cElementType, Mapping);
             }
 
@@ -660,7 +660,7 @@ namespace Afbeelden2D
                         BepaalElementAttributen(cElement, cDeelElementFilter, out cElementType, out cWeergaveWijze);
 
                         // Zichtbaar, deelmodelschaal en laag?
-                        if ((cWeergaveWijze == WeergaveWijze.Onzichtbaar) || !cElement.SchaalSet[cDeelSchaal] || !IsLaagActief(cElement.Laag))
+                        if ((cWeergaveWijze == WeergaveWijze.Negeren) || !cElement.SchaalSet[cDeelSchaal] || !IsLaagActief(cElement.Laag))
                             continue;
 
                         // Afbeelding overnemen van vorige generatie?
@@ -750,29 +750,29 @@ namespace Afbeelden2D
         {
             // An invisible mode or unknown type yields no image rather than an exception. Only a
             // type outside the five supported ones reaches the default branch.
-            if ((Weergave == WeergaveWijze.Onzichtbaar) || (ElementType == ElementFilters.Geen)) return null;
+            if ((Weergave == WeergaveWijze.Negeren) || (ElementType == ElementFilters.Geen)) return null;
 
             switch (ElementType)
             {
-                case ElementFilters.Markeerpunt:
+                case ElementFilters.Elementen0D:
                     // A generator exception is reported through Debug.Fail and turned into null,
                     // so one faulty element is left out instead of aborting the whole pass.
                     try { return Genereer(HetElement as DhGe0DElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception Fout) { Debug.Fail("Fout bij genereren van 0D element-afbeelding(en).", Fout.Message); return null; }
 
-                case ElementFilters.Lijnelement:
+                case ElementFilters.Elementen1D:
                     try { return Genereer(HetElement as DhGe1DElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception Fout) { Debug.Fail("Fout bij genereren van 1D element-afbeelding(en).", Fout.Message); return null; }
 
-                case ElementFilters.Vlakelement:
+                case ElementFilters.Elementen2D:
                     try { return Genereer(HetElement as DhGe2DElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception Fout) { Debug.Fail("Fout bij genereren van 2D element-afbeelding(en).", Fout.Message); return null; }
 
-                case ElementFilters.Maatelement:
+                case ElementFilters.Maatelementen:
                     try { return Genereer(HetElement as DhGeMaatElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception Fout) { Debug.Fail("Fout bij genereren van maatelement-afbeelding(en).", Fout.Message); return null; }
 
-                case ElementFilters.Oppervlaktetekst:
+                case ElementFilters.Tekstelementen:
                     try { return Genereer(HetElement as DhGeTekstElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception Fout) { Debug.Fail("Fout bij genereren van tekstelement-afbeelding(en).", Fout.Message); return null; }
 
@@ -1041,7 +1041,7 @@ namespace Afbeelden2D
             ArrayList AfbeeldingVerzameling = new ArrayList();
 
             // Filter op weergavekenmerk.
-            if ((WeergaveFilter & WeergaveFilters.Lijndeel) == WeergaveFilters.Geen) return AfbeeldingVerzameling;
+            if ((WeergaveFilter & WeergaveFilters.Lijnen) == WeergaveFilters.Geen) return AfbeeldingVerzameling;
 
             // Split polylijn in deelsegmenten op zichtbaarheid.
             DhGePolylijnen DetailLijn = Polylijn.SplitsOpZichtbaarheid();
@@ -1092,7 +1092,7 @@ namespace Afbeelden2D
             // are available, or every segment is invisible. GeheelOnzichtbaar means the opposite
             // of its name: the outline has no invisible segments, so it is drawn as one closed
             // path.
-            if ((WeergaveFilter & WeergaveFilters.Omtrek) == WeergaveFilters.Geen) DoorFilter = true;
+            if ((WeergaveFilter & WeergaveFilters.Omlijningen) == WeergaveFilters.Geen) DoorFilter = true;
             else if ((StiftOngeselecteerd == null) && (StiftOngeselecteerd == null)) DoorFilter = true;
             else
             {
@@ -1206,7 +1206,7 @@ namespace Afbeelden2D
             DhGeVlakTexture cVlakTexture = null;
             //  Textuur heeft voorrang boven massief vlak.
             AfbeeldDefinities.ZoekStijl(cTekenStijl.VlakStijl, Schaal, out cVlakTexture);
-            if ((cVlakTexture != null) && ((WeergaveFilter & WeergaveFilters.Kleurvulling) != WeergaveFilters.Geen))
+            if ((cVlakTexture != null) && ((WeergaveFilter & WeergaveFilters.Textuurvullingen) != WeergaveFilters.Geen))
             {
                 Vlakvulling = GeefTextuur(cVlakTexture, Weergave, out OngeselecteerdTextuur, out Kwast_O, out Kwast_G);
                 // In helper colour mode GeefTextuur returns true with brushes only and no texture.
@@ -1217,7 +1217,7 @@ namespace Afbeelden2D
             {
                 DhGeVlakMassief cVlakMassief = null;
                 AfbeeldDefinities.ZoekStijl(cTekenStijl.VlakStijl, Schaal, out cVlakMassief);
-                if ((cVlakMassief != null) && ((WeergaveFilter & WeergaveFilters.KleurInvulling) != WeergaveFilters.Geen))
+                if ((cVlakMassief != null) && ((WeergaveFilter & WeergaveFilters.Vlakvullingen) != WeergaveFilters.Geen))
                 {
                     Vlakvulling = GeefKwasten(cVlakMassief, Weergave, out Kwast_O, out Kwast_G);
                 }
@@ -1276,7 +1276,7 @@ namespace Afbeelden2D
             }
 
             // Genereer eventuele arcering door kiezen van te gebruiken attributen.
-            if ((WeergaveFilter & WeergaveFilters.VlakArcering) != WeergaveFilters.Geen)
+            if ((WeergaveFilter & WeergaveFilters.Arceervullingen) != WeergaveFilters.Geen)
             {
                 List<DhGeVlakArcering> VlakArcering = null;
                 AfbeeldDefinities.ZoekStijl(cTekenStijl.VlakStijl, Schaal, out VlakArcering);
@@ -1748,7 +1748,7 @@ namespace Afbeelden2D
             // The helper colour replaces only the unselected colour. Selected pens always use
             // SelectieKleur, which is why setting HulpKleur or SelectieKleur requests a full
             // regeneration.
-            Color KleurIndienOngeselecteerd = (Weergave == WeergaveWijze.HulpKleur) ? HulpKleur : cDeelLijnStijl.Kleur;
+            Color KleurIndienOngeselecteerd = (Weergave == WeergaveWijze.Hulp) ? HulpKleur : cDeelLijnStijl.Kleur;
             DashStyle Lijntype = cDeelLijnStijl.LijnType;
             double[] Lijnpatroon = cDeelLijnStijl.LijnPatroon;
 
@@ -1796,7 +1796,7 @@ namespace Afbeelden2D
             StiftGeselecteerd = mStiftEtui.GeefTekengerei(new Stift.Attributen(SelectieKleur));
             // A colour-only pen uses the default line type. The helper colour again replaces only
             // the unselected colour.
-            StiftOngeselecteerd = mStiftEtui.GeefTekengerei(new Stift.Attributen(Weergave == WeergaveWijze.HulpKleur ? HulpKleur : Kleur));
+            StiftOngeselecteerd = mStiftEtui.GeefTekengerei(new Stift.Attributen(Weergave == WeergaveWijze.Hulp ? HulpKleur : Kleur));
             return true;
         }
 
@@ -1838,7 +1838,7 @@ namespace Afbeelden2D
         {
             // Kwasten
             KwastGeselecteerd = mKwastEtui.GeefTekengerei(new Kwast.Attributen(SelectieKleur));
-            KwastOngeselecteerd = mKwastEtui.GeefTekengerei(new Kwast.Attributen(Weergave == WeergaveWijze.HulpKleur ? HulpKleur : Kleur));
+            KwastOngeselecteerd = mKwastEtui.GeefTekengerei(new Kwast.Attributen(Weergave == WeergaveWijze.Hulp ? HulpKleur : Kleur));
             return true;
         }
 
@@ -1870,7 +1870,7 @@ namespace Afbeelden2D
             }
 
             // Hulpkleurindicatie.
-            if (Weergave == WeergaveWijze.HulpKleur)
+            if (Weergave == WeergaveWijze.Hulp)
             {
                 // Kwasten met alleen hulpkleuren bepaald.
                 KwastOngeselecteerd = mKwastEtui.GeefTekengerei(new Kwast.Attributen(HulpKleur));
@@ -1946,9 +1946,9 @@ namespace Afbeelden2D
                 {
                     // These types share a plain tick from -cMaat to +cMaat perpendicular to the
                     // dimension line.
-                    case MaatlijnSymboolType.Geen:
-                    case MaatlijnSymboolType.Agr1:
-                    case MaatlijnSymboolType.Agr2:
+                    case MaatlijnSymboolType.Kaal:
+                    case MaatlijnSymboolType.PijlOpen:
+                    case MaatlijnSymboolType.PijlGesloten:
                         // Maatlijntik (verlenging) zonder symbool.
                         MaatlijnSymbool = new DhGePolylijn(
                             new DhGePunt(0.0, -cMaat, 0.0), new DhGePunt(0.0, +cMaat, 0.0));
@@ -1967,7 +1967,7 @@ namespace Afbeelden2D
                         MaatlijnSymbool = new DhGePolylijn(cRuit);
                         break;
 
-                    case MaatlijnSymboolType.ArrOpen:
+                    case MaatlijnSymboolType.Vierkant:
                         // Vierkant op maatlijnpunt.
                         double cTickScheefOpen = 0.7071 * cTick;
                         DhGePunten cKruisOpen = new DhGePunten();
@@ -1982,7 +1982,7 @@ namespace Afbeelden2D
                         MaatlijnSymbool = new DhGePolylijn(cKruisOpen);
                         break;
 
-                    case MaatlijnSymboolType.Arr:
+                    case MaatlijnSymboolType.Cirkel:
                         // Cirkel op maatlijnpunt.
                         double cTickOmschrijvend = 0.7071 * cTick;
                         MaatlijnSymbool = new DhGePolylijn();
@@ -1992,7 +1992,7 @@ namespace Afbeelden2D
                         MaatlijnSymbool.AddLijn(new DhGePunt(0.0, +cMaat, 0.0)); // Verlenging omhoog.
                         break;
 
-                    case MaatlijnSymboolType.ArrVol:
+                    case MaatlijnSymboolType.Hart:
                         // Bolpijlpunten.
                         double cTickBol = cTick / 1.7071;
                         MaatlijnSymbool = new DhGePolylijn();
@@ -2006,7 +2006,7 @@ namespace Afbeelden2D
                         MaatlijnSymbool.AddLijn(new DhGePunt(0.0, +cMaat, 0.0)); // Verlenging omhoog.
                         break;
 
-                    case MaatlijnSymboolType.ArrGat:
+                    case MaatlijnSymboolType.Schuin:
                         // Schuine streep op maatlijnpunt.
                         MaatlijnSymbool = new DhGePolylijn();
                         MaatlijnSymbool.AddLijn(new DhGePunt(0.0, -cMaat, 0.0), new DhGePunt(0.0, 0.0, 0.0)); // Verlenging omlaag.
@@ -2039,32 +2039,32 @@ namespace Afbeelden2D
         /// <param name="Weergave">Weergavewijze behorende bij het element.</param>
         /// <remarks>
         /// <para>Indien element niet herkend wordt, wordt een melding gegeven middels <c>Debug.Fail</c>.</para>
-        /// <para><paramref name="Weergave"/> is <see cref="WeergaveWijze.Onzichtbaar"/> indien het element onbekend of gefilterd is.</para>
+        /// <para><paramref name="Weergave"/> is <see cref="WeergaveWijze.Negeren"/> indien het element onbekend of gefilterd is.</para>
         /// <para><paramref name="ElementType"/> is <see cref="ElementFilters.Geen"/> indien het element onbekend is.</para>
         /// </remarks>
         protected void BepaalElementAttributen(DhGeElement HetElement, ElementFilters ElementFilter, out ElementFilters ElementType, out WeergaveWijze Weergave)
         {
-            Weergave = WeergaveWijze.Onzichtbaar;
+            Weergave = WeergaveWijze.Negeren;
             ElementType = ElementFilters.Geen;
             if (HetElement is DhGe0DElement)
             {
-                ElementType = ElementFilters.Markeerpunt;
+                ElementType = ElementFilters.Elementen0D;
             }
             else if (HetElement is DhGe1DElement)
             {
-                ElementType = ElementFilters.Lijnelement;
+                ElementType = ElementFilters.Elementen1D;
             }
             else if (HetElement is DhGe2DElement)
             {
-                ElementType = ElementFilters.Vlakelement;
+                ElementType = ElementFilters.Elementen2D;
             }
             else if (HetElement is DhGeMaatElement)
             {
-                ElementType = ElementFilters.Maatelement;
+                ElementType = ElementFilters.Maatelementen;
             }
             else if (HetElement is DhGeTekstElement)
             {
-                ElementType = ElementFilters.Oppervlaktetekst;
+                ElementType = ElementFilters.Tekstelementen;
             }
             else
             {

@@ -51,16 +51,16 @@ namespace EvviFen
 		/// Half the smallest significant angle step. Rotations smaller than this are left out of
 		/// the transform.
 		/// </summary>
-		private readonly float cHoekEpsilon = (float)(Math.Pow(10, -Common.AngleSignificance) / 2.0);
+		private readonly float cHoekEpsilon = (float)(Math.Pow(10, -Svg.Common.AngleSignificance) / 2.0);
 		private ObservableNonNullList<DeelModel> mModellen = new ObservableNonNullList<DeelModel>();
 		private DhGeDefinities mAfbeeldDefinities = new DhGeDefinities();
 		private string[] mPaden = new string[0];
 		private ElementFilters mElementFilter = ElementFilters.Alle;
 		private WeergaveFilters mWeergaveFilter = WeergaveFilters.Alle;
 		private readonly ReadOnlyCollection<ElementFilters> cOndersteundeElementTypen = new ReadOnlyCollection<ElementFilters>(new ElementFilters[] {
-			ElementFilters.Punten,
-			ElementFilters.Polylijnen,
-			ElementFilters.Vlakken,
+			ElementFilters.Elementen0D,
+			ElementFilters.Elementen1D,
+			ElementFilters.Elementen2D,
 			ElementFilters.Maatelementen,
 			ElementFilters.Tekstelementen
 		});
@@ -272,7 +272,7 @@ namespace EvviFen
 
 		protected ConversieSvg()
 		{
-			DhDll.Opstarten();
+			DhGeometrie.DhDll.Opstarten();
 
 			// The weergave mapping below fills exactly five statuses for five element types. A
 			// change to the enums must also change the initialisation.
@@ -287,11 +287,11 @@ namespace EvviFen
 			foreach (var elementType in cOndersteundeElementTypen)
 			{
 				var weergaveWz = new Dictionary<WeergaveStatusType, WeergaveWijze>(5);
-				weergaveWz.Add(WeergaveStatusType.Default_Level01, WeergaveWijze.Geen);
-				weergaveWz.Add(WeergaveStatusType.Default_Level02, WeergaveWijze.Geen);
-				weergaveWz.Add(WeergaveStatusType.HulpGeometrie, WeergaveWijze.Hulp);
-				weergaveWz.Add(WeergaveStatusType.VormGovend, WeergaveWijze.Hulp);
-				weergaveWz.Add(WeergaveStatusType.OnzichtbaarInObject3D, WeergaveWijze.OnzichtbaarInObject3D);
+				weergaveWz.Add(WeergaveStatusType.Verplicht, WeergaveWijze.Standaard);
+				weergaveWz.Add(WeergaveStatusType.Optioneel, WeergaveWijze.Standaard);
+				weergaveWz.Add(WeergaveStatusType.Informatief, WeergaveWijze.Hulp);
+				weergaveWz.Add(WeergaveStatusType.Tekenhulp, WeergaveWijze.Hulp);
+				weergaveWz.Add(WeergaveStatusType.Markering, WeergaveWijze.Negeren);
 				mWeergaveMapping.Add(elementType, weergaveWz);
 			}
 
@@ -299,7 +299,7 @@ namespace EvviFen
 			
 			// Font sizes in style attributes are written in points, matching the point-based
 			// computation in MaakStyle.
-			StyleAttribute.FontSizeUnitPreference = Common.LengthUnits.Points;
+			StyleAttribute.FontSizeUnitPreference = Svg.Common.LengthUnits.Points;
 		}
 
 		/// <summary>
@@ -548,7 +548,7 @@ namespace EvviFen
 					WeergaveWijze weergaveWz;
 					ElementFilters elementTypes;
 					BepaalElementAttributen(element, elemFilter, out elementTypes, out weergaveWz);
-					if (weergaveWz == WeergaveWijze.OnzichtbaarInObject3D)
+					if (weergaveWz == WeergaveWijze.Negeren)
 						continue;
 					// Only elements that belong to the chosen scale in their scale set are drawn.
 					if (!element.SchaalSet[schaal])
@@ -578,7 +578,7 @@ namespace EvviFen
 			#region Controle argumenten
 
 			// These values mean the element is not drawn; null makes the caller skip it.
-			if (Weergave == WeergaveWijze.OnzichtbaarInObject3D || GeomElementType == ElementFilters.Geen)
+			if (Weergave == WeergaveWijze.Negeren || GeomElementType == ElementFilters.Geen)
 				return null;
 
 			#endregion // Controle argumenten
@@ -588,7 +588,7 @@ namespace EvviFen
 			{
 				#region 0-dimensioneel
 
-				case ElementFilters.Punten:
+				case ElementFilters.Elementen0D:
 					try { retVal = Genereer(Doc, GeomElement as DhGe0DElement, Weergave, Schaal, WeergaveFilter); }
 					catch (Exception ex) { Debug.Fail("Fout bij genereren van 0D element-afbeelding(en).", ex.Message); retVal = null; }
 					break;
@@ -597,7 +597,7 @@ namespace EvviFen
 
 				#region 1-dimensioneel
 
-				case ElementFilters.Polylijnen:
+				case ElementFilters.Elementen1D:
 					try { retVal = Genereer(Doc, GeomElement as DhGe1DElement, Weergave, Schaal, WeergaveFilter); }
 					catch (Exception ex) { Debug.Fail("Fout bij genereren van 1D element-afbeelding(en).", ex.Message); retVal = null; }
 					break;
@@ -606,7 +606,7 @@ namespace EvviFen
 
 				#region 2-dimensioneel
 
-				case ElementFilters.Vlakken:
+				case ElementFilters.Elementen2D:
 					try { retVal = Genereer(Doc, GeomElement as DhGe2DElement, Weergave, Schaal, WeergaveFilter); }
 					catch (Exception ex) { Debug.Fail("Fout bij genereren van 2D element-afbeelding(en).", ex.Message); retVal = null; }
 					break;
@@ -643,7 +643,8 @@ namespace EvviFen
 			if (!MaakStyle(Weergave == WeergaveWijze.Hulp ? HulpKleur : Element0D.Kleur, out style))
 				return null;
 
-			// The point element itself is transformed to viewport coordinates, not a copy.
+			// A copy is transformed to viewport coordinates, so the model keeps its place.
+			Element0D = (DhGe0DElement)Element0D.Copy();
 			Element0D.Transformeer(mVanModelNaarViewport);
 
 			BaseElement markeer;
@@ -709,7 +710,7 @@ namespace EvviFen
 
 			string basisId = null; // De clip waarbinnen arceringen geplaatst moeten worden.
 			List<DhGeVlakArcering> arceringen;
-			if ((WeergaveFilter & WeergaveFilters.Arceringen) != 0)
+			if ((WeergaveFilter & WeergaveFilters.Arceervullingen) != 0)
 			{
 				AfbeeldDefinities.ZoekStijl(ts.VlakStijl, Schaal, out arceringen);
 				if (arceringen != null && arceringen.Count > 0)
@@ -725,7 +726,7 @@ namespace EvviFen
 			var hasContourenPath = false;
 			var hasContourenClip = false;
 			var nonScalingStroke = false;
-			if ((WeergaveFilter & WeergaveFilters.Contouren) != 0 && MaakStyle(ts.LijnStijl, Weergave, Schaal, out omlijning, out omlijningGestippeld))
+			if ((WeergaveFilter & WeergaveFilters.Omlijningen) != 0 && MaakStyle(ts.LijnStijl, Weergave, Schaal, out omlijning, out omlijningGestippeld))
 			{
 				foreach (DhGePolylijn poly in polys)
 				{
@@ -764,7 +765,7 @@ namespace EvviFen
 			string textId = null;
 			DhGeVlakTexture vt;
 			AfbeeldDefinities.ZoekStijl(ts.VlakStijl, Schaal, out vt);
-			if (vt != null && (WeergaveFilter & WeergaveFilters.Texturen) != 0)
+			if (vt != null && (WeergaveFilter & WeergaveFilters.Textuurvullingen) != 0)
 			{
 				// In helper display, the texture is replaced by a fill in the helper colour.
 				if (Weergave == WeergaveWijze.Hulp)
@@ -787,7 +788,7 @@ namespace EvviFen
 			else
 			{ // Geen texture; haal de massieve vlakstijl op.
 				AfbeeldDefinities.ZoekStijl(ts.VlakStijl, Schaal, out vm);
-				if (vm != null && (WeergaveFilter & WeergaveFilters.Vlakken) != 0)
+				if (vm != null && (WeergaveFilter & WeergaveFilters.Vlakvullingen) != 0)
 				{
 					vulKleur = Weergave == WeergaveWijze.Hulp ? HulpKleur : vm.KleurMetAlpha;
 					clipTekeningMetKleur = true;
@@ -1238,7 +1239,7 @@ namespace EvviFen
 				if (groote < Style.StrokeWidth) // Lijn dikker dan het symbool: geen symbool, wel de lijndikte aanhouden.
 				{
 					groote = (float)Style.StrokeWidth;
-					Type = MaatlijnSymboolType.Geen;
+					Type = MaatlijnSymboolType.Kaal;
 				}
 			}
 			var grootte2 = groote * .5f;
@@ -1292,7 +1293,7 @@ namespace EvviFen
 						path.Add(new PathElement.ArcSpecifier(.25f * lineweight, 0, h, h, 0, true, false, true));
 						break;
 					}
-				case MaatlijnSymboolType.BurEmmer:
+				case MaatlijnSymboolType.Hart:
 					{
 						// r = half size / 1.7071, so that r plus its 45-degree diagonal (r *
 						// 0.7071) fits within half the size.
@@ -1304,7 +1305,7 @@ namespace EvviFen
 						path.Add(new PathElement.LinetoSpecifier(1.4142f * r, 1.4142f * r, true));
 						break;
 					}
-				case MaatlijnSymboolType.Doorstreep:
+				case MaatlijnSymboolType.Schuin:
 					{
 						// A slanted stroke from the top right to the bottom left of the marker
 						// box.
@@ -1312,9 +1313,9 @@ namespace EvviFen
 						path.Add(new PathElement.LinetoSpecifier(-2 * grootte1, groote, true));
 						break;
 					}
-				case MaatlijnSymboolType.Geen:
-				case MaatlijnSymboolType.Pijl:
-				case MaatlijnSymboolType.PijlGevuld:
+				case MaatlijnSymboolType.Kaal:
+				case MaatlijnSymboolType.PijlOpen:
+				case MaatlijnSymboolType.PijlGesloten:
 					{
 						break;
 					}
@@ -1327,7 +1328,7 @@ namespace EvviFen
 			marker.SetMarker(path);
 			// userSpaceOnUse stops the marker from scaling with the stroke width. Its size then
 			// comes only from the computed size.
-			marker.SetAttribute("markerUnits", Common.MarkerUnitsOptions.userSpaceOnUse.ToString());
+			marker.SetAttribute("markerUnits", Svg.Common.MarkerUnitsOptions.userSpaceOnUse.ToString());
 			return marker;
 		}
 		protected BaseElement MaakMarkeerpunt(SvgDocument Doc, DhGe0DElement Markeerpunt)
@@ -1661,7 +1662,7 @@ namespace EvviFen
 
 			// Maak de pattern aan op basis van de bovenstaande transformatie.
 			var pat = new PatternElement(Doc, textureGroottes, trans);
-			pat.SetReferenceUnits(Common.ReferenceUnitsOptions.userSpaceOnUse, null);
+			pat.SetReferenceUnits(Svg.Common.ReferenceUnitsOptions.userSpaceOnUse, null);
 			PatternId = "pattern" + Volgnummer.ToString();
 			pat.AddAttribute(new IdAttribute(PatternId));
 			var img = new ImageElement(Doc, bestandsnaam, textureGroottes);
@@ -2024,14 +2025,14 @@ namespace EvviFen
 
 			// Defaults mean not drawn. They stay so for unknown types, for types outside the
 			// filter, and for the three known non-drawing types.
-			Weergave = WeergaveWijze.OnzichtbaarInObject3D;
+			Weergave = WeergaveWijze.Negeren;
 			ElementType = ElementFilters.Geen;
 			if (HetElement is DhGe0DElement)
-				ElementType = ElementFilters.Punten;
+				ElementType = ElementFilters.Elementen0D;
 			else if (HetElement is DhGe1DElement)
-				ElementType = ElementFilters.Polylijnen;
+				ElementType = ElementFilters.Elementen1D;
 			else if (HetElement is DhGe2DElement)
-				ElementType = ElementFilters.Vlakken;
+				ElementType = ElementFilters.Elementen2D;
 			else if (HetElement is DhGeMaatElement)
 				ElementType = ElementFilters.Maatelementen;
 			else if (HetElement is DhGeTekstElement)

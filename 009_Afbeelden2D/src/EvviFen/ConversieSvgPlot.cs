@@ -88,13 +88,13 @@ namespace EvviFen
       get { return mToonAssen; }
       set { mToonAssen = value; }
     }
-    private ElementFilters mElementFilter = ElementFilters.Alles;
+    private ElementFilters mElementFilter = ElementFilters.Alle;
     public ElementFilters ElementFilter
     {
       get { return mElementFilter; }
       set { mElementFilter = value; }
     }
-    private WeergaveFilters mWeergaveFilter = WeergaveFilters.Alles;
+    private WeergaveFilters mWeergaveFilter = WeergaveFilters.Alle;
     public WeergaveFilters WeergaveFilter
     {
       get { return mWeergaveFilter; }
@@ -104,11 +104,11 @@ namespace EvviFen
       cOndersteundeElementTypen = new ReadOnlyCollection<ElementFilters>
         (
           new ElementFilters[] {
-            ElementFilters.Punt0D,
-            ElementFilters.Lijn1D,
-            ElementFilters.Oppervlak2D,
-            ElementFilters.MaatElement,
-            ElementFilters.TekstElement
+            ElementFilters.Elementen0D,
+            ElementFilters.Elementen1D,
+            ElementFilters.Elementen2D,
+            ElementFilters.Maatelementen,
+            ElementFilters.Tekstelementen
           }
         );
     public ReadOnlyCollection<ElementFilters> OndersteundeElementTypen
@@ -287,7 +287,7 @@ namespace EvviFen
     #region Constructie
     public ConversieSvgPlot()
     {
-      DhDll.Opstarten();
+      DhGeometrie.DhDll.Opstarten();
       // Guards for the mapping table built below. It fills exactly five display statuses for
       // exactly five element types, and any other count stops construction.
       if (Enum.GetValues(typeof(WeergaveStatusType)).Length != 5)
@@ -301,11 +301,11 @@ namespace EvviFen
       {
         Dictionary<WeergaveStatusType, WeergaveWijze> tMapping =
           new Dictionary<WeergaveStatusType, WeergaveWijze>(Enum.GetValues(typeof(WeergaveStatusType)).Length);
-        tMapping.Add(WeergaveStatusType.Normaal, WeergaveWijze.Normaal);
-        tMapping.Add(WeergaveStatusType.Dynamisch, WeergaveWijze.Normaal);
-        tMapping.Add(WeergaveStatusType.Info, WeergaveWijze.Hulp);
-        tMapping.Add(WeergaveStatusType.AnkerModel, WeergaveWijze.Hulp);
-        tMapping.Add(WeergaveStatusType.VerborgenVanuitBuitenmodel, WeergaveWijze.Verborgen);
+        tMapping.Add(WeergaveStatusType.Verplicht, WeergaveWijze.Standaard);
+        tMapping.Add(WeergaveStatusType.Optioneel, WeergaveWijze.Standaard);
+        tMapping.Add(WeergaveStatusType.Informatief, WeergaveWijze.Hulp);
+        tMapping.Add(WeergaveStatusType.Tekenhulp, WeergaveWijze.Hulp);
+        tMapping.Add(WeergaveStatusType.Markering, WeergaveWijze.Negeren);
         mWeergaveMapping.Add(tEF, tMapping);
       }
 
@@ -513,7 +513,7 @@ namespace EvviFen
               tLijnStijl.Add(SLS);
               StyleAttribute tStyle;
               bool tPatronen;
-              if (MaakStyle(tLijnStijl, WeergaveWijze.Normaal, Schaal, out tStyle, out tPatronen))
+              if (MaakStyle(tLijnStijl, WeergaveWijze.Standaard, Schaal, out tStyle, out tPatronen))
               {
                 // Each line is moved inward by half its stroke width, so the full thickness falls
                 // inside the clip frame instead of being half cut off. Example: a 0.5 wide line on
@@ -566,7 +566,7 @@ namespace EvviFen
             ElementFilters tEF;
             BepaalElementAttributen(tElement, out tEF, out tWeergaveWz);
 
-            if (tWeergaveWz != WeergaveWijze.Verborgen)
+            if (tWeergaveWz != WeergaveWijze.Negeren)
             {
               if (tElement.SchaalSet[tIntSchaal] &&
                 IsLaagActief(tElement.Laag) &&
@@ -588,12 +588,12 @@ namespace EvviFen
                                                                 ElementFilters GeomElementType,
                                                                 WeergaveWijze Weergave, int Schaal)
     {
-      if (Weergave != WeergaveWijze.Verborgen && GeomElementType != ElementFilters.Geen)
+      if (Weergave != WeergaveWijze.Negeren && GeomElementType != ElementFilters.Geen)
       {
         BaseElement tElementInfo;
         switch (GeomElementType)
         {
-          case ElementFilters.Punt0D:
+          case ElementFilters.Elementen0D:
             {
               // A failure in one element is reported and that element is left out, so the rest of
               // the drawing is still produced.
@@ -608,7 +608,7 @@ namespace EvviFen
               }
               break;
             }
-          case ElementFilters.Lijn1D:
+          case ElementFilters.Elementen1D:
             {
               try
               {
@@ -621,7 +621,7 @@ namespace EvviFen
               }
               break;
             }
-          case ElementFilters.Oppervlak2D:
+          case ElementFilters.Elementen2D:
             {
               try
               {
@@ -634,7 +634,7 @@ namespace EvviFen
               }
               break;
             }
-          case ElementFilters.MaatElement:
+          case ElementFilters.Maatelementen:
             {
               try
               {
@@ -647,7 +647,7 @@ namespace EvviFen
               }
               break;
             }
-          case ElementFilters.TekstElement:
+          case ElementFilters.Tekstelementen:
             {
               try
               {
@@ -676,7 +676,8 @@ namespace EvviFen
       if (MaakStyle(Weergave == WeergaveWijze.Hulp ?
                       HulpKleur : Element0D.Kleur, out SA))
       {
-        // The 0D element is transformed into viewport coordinates itself, not a copy.
+        // A copy is transformed into viewport coordinates, so the model keeps its place.
+        Element0D = (DhGe0DElement)Element0D.Copy();
         Element0D.Transformeer(mVanModelNaarViewport);
         BaseElement BE = MaakMarkeerpunt(Doc, Element0D);
         BE.AddAttribute(SA);
@@ -687,7 +688,7 @@ namespace EvviFen
     private BaseElement Genereer(SvgDocument Doc, DhGe1DElement Element1D,
                                                                 WeergaveWijze Weergave, int Schaal)
     {
-      if ((WeergaveFilter & WeergaveFilters.Polylijn) == WeergaveFilters.Geen)
+      if ((WeergaveFilter & WeergaveFilters.Lijnen) == WeergaveFilters.Geen)
         return null;
 
       DhGeTekenStijl TekenStijl;
@@ -741,7 +742,7 @@ namespace EvviFen
       BaseElement tArcering = null;
       string tClipArc = null;
       bool tArceringAanwezig = false;
-      if ((WeergaveFilter & WeergaveFilters.VlakArcering) != WeergaveFilters.Geen)
+      if ((WeergaveFilter & WeergaveFilters.Arceervullingen) != WeergaveFilters.Geen)
       {
         List<DhGeVlakArcering> tVlakArceringen;
         AfbeeldDefinities.ZoekStijl(TekenStijl.VlakStijl, Schaal, out tVlakArceringen);
@@ -757,7 +758,7 @@ namespace EvviFen
       bool tContourAanwezig = false;
       bool tHeeftOnzichtbareDelen = false;
       bool tPatronen;
-      if ((WeergaveFilter & WeergaveFilters.Contour) != WeergaveFilters.Geen &&
+      if ((WeergaveFilter & WeergaveFilters.Omlijningen) != WeergaveFilters.Geen &&
         MaakStyle(TekenStijl.LijnStijl, Weergave, Schaal, out tStyle, out tPatronen))
       {
         // A contour counts when at least one segment of some ring is visible. The loop stops at
@@ -792,7 +793,7 @@ namespace EvviFen
       DhGeVlakTexture tVlakTexture;
       AfbeeldDefinities.ZoekStijl(TekenStijl.VlakStijl, Schaal, out tVlakTexture);
       if (tVlakTexture != null &&
-          (WeergaveFilter & WeergaveFilters.Textuur) != WeergaveFilters.Geen)
+          (WeergaveFilter & WeergaveFilters.Textuurvullingen) != WeergaveFilters.Geen)
       {
         if (Weergave == WeergaveWijze.Hulp)
         {
@@ -821,7 +822,7 @@ namespace EvviFen
         DhGeVlakMassief tVlakMassief = null;
         AfbeeldDefinities.ZoekStijl(TekenStijl.VlakStijl, Schaal, out tVlakMassief);
         if (tVlakMassief != null &&
-            (WeergaveFilter & WeergaveFilters.VlakMassief) != WeergaveFilters.Geen)
+            (WeergaveFilter & WeergaveFilters.Vlakvullingen) != WeergaveFilters.Geen)
         {
           tKleur = Weergave == WeergaveWijze.Hulp ? HulpKleur : tVlakMassief.KleurMetAlpha;
           tVlakkenAanwezig = true;
@@ -1282,7 +1283,7 @@ namespace EvviFen
         if (tSchaal < Style.StrokeWidth.Value)
         {
           tSchaal = Style.StrokeWidth.Value;
-          Type = MaatlijnSymboolType.Geen;
+          Type = MaatlijnSymboolType.Kaal;
         }
       }
 
@@ -1315,9 +1316,9 @@ namespace EvviFen
       tMarker.Add(new PathElement.LinetoSpecifier(0, 2 * tSchaal, true));
       switch (Type)
       {
-        case MaatlijnSymboolType.Geen:
-        case MaatlijnSymboolType.Bol:
-        case MaatlijnSymboolType.Pijl:
+        case MaatlijnSymboolType.Kaal:
+        case MaatlijnSymboolType.PijlOpen:
+        case MaatlijnSymboolType.PijlGesloten:
           break;
         case MaatlijnSymboolType.Vierkant:
           {
@@ -1347,7 +1348,7 @@ namespace EvviFen
             tMarker.Add(new PathElement.ArcSpecifier(0.25f * tStrokeWidth, 0, tW, tW, 0, true, false, true));
             break;
           }
-        case MaatlijnSymboolType.Driehoek:
+        case MaatlijnSymboolType.Hart:
           {
             float tW = tR / 1.7071f;
             tMarker.Add(new PathElement.MovetoSpecifier((tA + tStrokeWidth), tSchaal + tA));
@@ -1361,7 +1362,7 @@ namespace EvviFen
               1.4142f * tW, true));
             break;
           }
-        case MaatlijnSymboolType.Schuinstreep:
+        case MaatlijnSymboolType.Schuin:
           {
             tMarker.Add(new PathElement.MovetoSpecifier(2 * tA + tStrokeWidth, tR));
             tMarker.Add(new PathElement.LinetoSpecifier(-2 * tA, tSchaal, true));
@@ -1962,14 +1963,14 @@ namespace EvviFen
     #region Element-attributen
     private void BepaalElementAttributen(DhGeElement HetElement, out ElementFilters ElementType, out WeergaveWijze Weergave)
     {
-      Weergave = WeergaveWijze.Verborgen;
+      Weergave = WeergaveWijze.Negeren;
       ElementType = ElementFilters.Geen;
 
-      if (HetElement is DhGe0DElement) ElementType = ElementFilters.Punt0D;
-      else if (HetElement is DhGe1DElement) ElementType = ElementFilters.Lijn1D;
-      else if (HetElement is DhGe2DElement) ElementType = ElementFilters.Oppervlak2D;
-      else if (HetElement is DhGeMaatElement) ElementType = ElementFilters.MaatElement;
-      else if (HetElement is DhGeTekstElement) ElementType = ElementFilters.TekstElement;
+      if (HetElement is DhGe0DElement) ElementType = ElementFilters.Elementen0D;
+      else if (HetElement is DhGe1DElement) ElementType = ElementFilters.Elementen1D;
+      else if (HetElement is DhGe2DElement) ElementType = ElementFilters.Elementen2D;
+      else if (HetElement is DhGeMaatElement) ElementType = ElementFilters.Maatelementen;
+      else if (HetElement is DhGeTekstElement) ElementType = ElementFilters.Tekstelementen;
       else if (HetElement is DhGeGatMaker || HetElement is DhGeRandAfschuiner ||
                HetElement is DhGeMaatDrager)
         return;// Geen afbeeldbare elementtypen

@@ -537,10 +537,10 @@ namespace EvviFen {
               ConversieV1.AfbeeldDefinities = AfbeeldDefinities;
               ConversieV1.Schaal = Schaal;
               ConversieV1.VasteLijndikte = false;
-              ConversieV1.ElementFilter = ElementFilters.Bloks | ElementFilters.DimTekst | ElementFilters.DimLijnen;
-              ConversieV1.WeergaveFilter = WeergaveFilters.MaatlijnStijl1D |//tot en met symbolen bij maatlijnen.
-                                           WeergaveFilters.MaatlijnStijl2D |
-                                           WeergaveFilters.MaatlijnSymbolen2D;
+              ConversieV1.ElementFilter = ElementFilters.Elementen2D | ElementFilters.Tekstelementen | ElementFilters.Elementen1D;
+              ConversieV1.WeergaveFilter = WeergaveFilters.Lijnen |//tot en met symbolen bij maatlijnen.
+                                           WeergaveFilters.Omlijningen |
+                                           WeergaveFilters.Vlakvullingen;
               //
               // Bereken
               Boolean OutOfRange;

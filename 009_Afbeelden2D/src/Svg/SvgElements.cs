@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Diagnostics.CodeAnalysis;
-using Lordelix.Tekenen;
 
 namespace Svg
 {
@@ -66,7 +65,7 @@ namespace Svg
 			SetAttributeNode (SvgDocument.CreateXlinkNamespaceDeclaration (Doc));
 
 			// Een svg-wortel definieren geen versie uit
-			if (Doc.AppliedDTD == SvgDTD.None) return;
+			if (Doc.AppliedDTD == SvgDocument.DTDs.None) return;
 
 			//
 			// Het versienummer definieren

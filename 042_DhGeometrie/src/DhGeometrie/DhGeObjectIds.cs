@@ -1,6 +1,8 @@
 using LorsaLin;
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 
 namespace DhGeometrie
@@ -8,7 +10,7 @@ namespace DhGeometrie
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.Guid("F89EC149-1F96-4789-80CC-F9833C9D793B")]
 
-    public class DhGeObjectIds
+    public class DhGeObjectIds : IEnumerable<DhGeObjectId>
     {
         private ArrayList mList;                    // Lijst van DhGeObjectId's
 
@@ -28,6 +30,8 @@ namespace DhGeometrie
             }
         }
         public int Count { get { return mList.Count; } }
+        public IEnumerator<DhGeObjectId> GetEnumerator() { return mList.Cast<DhGeObjectId>().GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return mList.GetEnumerator(); }
 
         public virtual object Copy()
         {

@@ -180,6 +180,15 @@ namespace DhGeometrie
       return AddLijn(GeefEindPunt(), Eind, true);
     }
     public int AddBoog(DhGePunt Eind, DhGePunt Middel, DhGeRichting Normaal) { return AddBoog(GeefEindPunt(), Eind, Middel, Normaal); }
+    /// <summary>Boog vanaf het eindpunt rond Middel over Hoek (radialen) om Normaal.</summary>
+    public int AddBoog(DhGePunt Middel, double Hoek, DhGeRichting Normaal)
+    {
+      DhGeTransformatie Rotatie = new DhGeTransformatie();
+      Rotatie.Roteer(Normaal, Hoek, Middel);
+      DhGePunt Eind = new DhGePunt(GeefEindPunt());
+      Rotatie.Transformeer(Eind);
+      return AddBoog(Eind, Middel, Normaal);
+    }
     public int AddBoog(DhGePunt Start, DhGePunt Eind, DhGePunt Middel, DhGeRichting Normaal)
     {
       return Add(new DhGeBoogSegment(Start, Eind, Middel, Normaal));

@@ -217,6 +217,11 @@ namespace DhGeometrie
         {
             return new DhGePunt(this);
         }
+        /// <summary>Transformeert in place; een richting zonder de verplaatsing.</summary>
+        public void Transformeer(DhGeTransformatie Trans)
+        {
+            if (this is DhGeRichting) Trans.Transformeer((DhGeRichting)this); else Trans.Transformeer(this);
+        }
         //-----------------------------------------------------------
         #endregion
         #region Read / Write
