@@ -9,15 +9,26 @@ using NivoType = LorsaLin.DhConfiguratie.NivoType;
 namespace Examples
 {
     /// <summary>
-    /// Kleuren MAP NAAM/GAMMA/RRGGBB[AA]...: makes a project and an office colour library under MAP, adds each colour to the
-    /// project level, lists, changes, copies, sifts and removes, and converts each colour to HSB, CMY and CMYK and back.
+    /// Kleuren MAP NAAM/GAMMA/RRGGBB[AA]|-...: makes a project and an office colour library under MAP (with MAP/TorleVel_config.xml
+    /// when present), adds each colour to the project level, lists, changes, copies, sifts and removes, converts each colour to
+    /// HSB, CMY and CMYK and back, and prints the log. Kleuren naam TEKST...: reads each text as an RGB, HSB, CMY or CMYK name.
     /// </summary>
     public static class Kleuren
     {
         public static void Run(string[] args)
         {
-            string Project = Path.Combine(args[0], "Project"), Buro = Path.Combine(args[0], "Buro");
+            if (args[0] == "naam")
+            {
+                foreach (string Tekst in args)
+                {
+                    Kleurruimte Kleur = (Kleurruimte)KleurruimteRGB.VanNaam(Tekst) ?? (Kleurruimte)KleurruimteHSB.VanNaam(Tekst) ?? (Kleurruimte)KleurruimteCMYK.VanNaam(Tekst) ?? KleurruimteCMY.VanNaam(Tekst);
+                    if (Tekst != "naam") Console.WriteLine(Tekst + ": " + (Kleur == null ? "geen kleurnaam" : Kleur.GetType().Name + " " + Kleur.Color.Name));
+                }
+                return;
+            }
+            string Project = Path.Combine(args[0], "Project"), Buro = Path.Combine(args[0], "Buro"), Config = Path.Combine(args[0], "TorleVel_config.xml");
             Console.WriteLine("nieuwe database: " + DhKleurenManager.NieuweDatabase(Project) + ", nog eens: " + DhKleurenManager.NieuweDatabase(Project));
+            if (File.Exists(Config)) File.Copy(Config, Path.Combine(Project, "TorleVel_config.xml"), true);
             DhKleurenManager.SetDatabaseFolder(NivoType.Project, Project);
             for (int i = 1; i < args.Length; i++)
             {
@@ -38,11 +49,14 @@ namespace Examples
             DhKleurenManager.SetDatabaseFolder(NivoType.Buro, Buro);
             Toon("alle niveaus", DhKleurenManager.Find("", "", ""));
             Toon("naam " + Eerste.Kleur.Naam.Substring(0, 1) + "*", DhKleurenManager.Find(Eerste.Kleur.Naam.Substring(0, 1) + "*", "", ""));
-            Toon("binnen 60 van rood", DhKleurenManager.Sift(DhKleurenManager.Find(NivoType.Project, "", "", ""), Color.Red, 60));
-            Console.WriteLine("verwijder " + Eerste.Kleur.Naam + " uit project: " + DhKleurenManager.Remove(Eerste) + ", nog eens: " + DhKleurenManager.Remove(Eerste));
+            Toon("binnen 100 van rood", DhKleurenManager.Sift(DhKleurenManager.Find(NivoType.Project, "", "", ""), Color.Red, 100));
+            Console.WriteLine("verwijder " + Eerste.Kleur.Naam + " uit project: " + DhKleurenManager.Remove(Eerste) + "; de verwijzing wijst nu naar " + Eerste.BiebNiveau
+                + "; verwijder onbekende kleur: " + DhKleurenManager.Remove(new DhKleurverwijzing(Guid.NewGuid())));
             Toon("alle niveaus", DhKleurenManager.Find("", "", ""));
             DhKleurenManager.SetDatabaseFolder(NivoType.Buro, null);
             DhKleurenManager.SetDatabaseFolder(NivoType.Project, null);
+            string Log = Path.Combine(Project, "TorleVel_log.txt");
+            if (File.Exists(Log)) foreach (string Regel in File.ReadAllLines(Log)) Console.WriteLine("log: " + string.Join(" ", Regel.Split('\t'), 7, Regel.Split('\t').Length - 7));
         }
 
         private static void Omrekenen(Color Kleur)

@@ -130,7 +130,7 @@ namespace TorleVel
                         StartKlok(mConfig.KlokPeriode);
                         break;
                     case ActualisatieMechanisme.Triggered:
-                        StartSeinWaker();
+                        StartSeinWaker(Map);
                         break;
                     case ActualisatieMechanisme.Forced:
                         break;
@@ -584,16 +584,14 @@ namespace TorleVel
             }
         }
 
-        private void StartSeinWaker()
+        private void StartSeinWaker(string Map)
         {
             if (mSeinWaker != null)
             {
                 StopSeinWaker();
             }
             mSeinWaker = new FileSystemWatcher();
-            // The watcher needs mDatabaseMap. InitConfig runs before InitDatabase during Init, so
-            // this only works if mDatabaseMap is already set by then.
-            mSeinWaker.Path = mDatabaseMap;
+            mSeinWaker.Path = Path.GetFullPath(Map); // InitConfig runs before InitDatabase has set mDatabaseMap
             mSeinWaker.Filter = cSeinBestandsfilter;
             mSeinWaker.NotifyFilter = NotifyFilters.FileName;
             mSeinWaker.Created += delegate (object sender, FileSystemEventArgs ea)
