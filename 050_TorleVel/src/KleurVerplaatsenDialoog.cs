@@ -13,16 +13,16 @@ namespace TorleVel
         {
             Text = "Kleur verplaatsen";
             RGBADialoog.ZetDialoogStijl(this);
-            ClientSize = new Size(312, 120);
+            ClientSize = new Size(312, 145);
             Controls.Add(new Label
             {
                 Text = "Het doelniveau heeft al een kleur met deze naam en dit gamma." + "\n\n" +
-                    "Omleiden: gebruik voortaan de kleur van het doelniveau.\nHernoemen: verplaats de kleur onder een nieuwe naam.",
-                Bounds = new Rectangle(12, 12, 290, 70)
+                    "Omleiden: gebruik de kleur van het doelniveau.\nHernoemen: verplaats onder een nieuwe naam.",
+                Bounds = new Rectangle(12, 12, 290, 95)
             });
-            AcceptButton = RGBADialoog.MaakKnop(this, "Omleiden", DialogResult.Yes, 12, 88);
-            RGBADialoog.MaakKnop(this, "Hernoemen", DialogResult.No, 112, 88);
-            CancelButton = RGBADialoog.MaakKnop(this, "Annuleren", DialogResult.Cancel, 212, 88);
+            AcceptButton = RGBADialoog.MaakKnop(this, "Omleiden", DialogResult.Yes, 12, 112);
+            RGBADialoog.MaakKnop(this, "Hernoemen", DialogResult.No, 112, 112);
+            CancelButton = RGBADialoog.MaakKnop(this, "Annuleren", DialogResult.Cancel, 212, 112);
         }
     }
 }

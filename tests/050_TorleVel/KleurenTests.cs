@@ -211,6 +211,36 @@ namespace DhTests.TorleVel
         }
 
         [TestMethod]
+        public void KleurbeheerDialoogVerplaatstOnderNieuweNaam()
+        {
+            NieuweBibliotheek(NivoType.Project, "Rood/Basis/#FF0000");
+            NieuweBibliotheek(NivoType.Buro, "Rood/Basis/#EE0000");
+            KleurbeheerDialoog.DefaultNiveausBeschikbaar = KleurbeheerDialoog.DefaultNiveausWijzigbaar = new List<NivoType> { NivoType.Project, NivoType.Buro };
+            using (Timer Klok = new Timer { Interval = 50 })
+            using (KleurbeheerDialoog Dialoog = DhKleurenManager.KleurbeheerDialoog)
+            {
+                Klok.Tick += (sender, e) =>
+                {
+                    KleurVerplaatsenDialoog Vraag = Application.OpenForms.OfType<KleurVerplaatsenDialoog>().FirstOrDefault();
+                    if (Vraag == null) return;
+                    Klok.Stop();
+                    Vraag.Controls.OfType<Button>().Single(Knop => Knop.Text == "Hernoemen").PerformClick();
+                };
+                Dialoog.Shown += (sender, e) =>
+                {
+                    KleurenLijst Lijst = Dialoog.Controls.OfType<KleurenLijst>().Single();
+                    Lijst.Selectie = DhKleurenManager.Find(NivoType.Project, "", "", "");
+                    Klok.Start();
+                    Lijst.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(Item => Item.Text == "Kleur verplaatsen naar Buro").PerformClick();
+                    Dialoog.Close();
+                };
+                Dialoog.ShowDialog();
+            }
+            Assert.AreEqual(0, DhKleurenManager.Find(NivoType.Project, "", "", "").Count);
+            CollectionAssert.AreEquivalent(new[] { "Buro Rood (Basis)", "Buro Rood (2) (Basis)" }, Namen(DhKleurenManager.Find(NivoType.Buro, "", "", "")));
+        }
+
+        [TestMethod]
         public void KleurDialogen()
         {
             using (RGBCMYKHSBDialoog Dialoog = DhKleurenManager.RGBCMYKHSBDialoog)

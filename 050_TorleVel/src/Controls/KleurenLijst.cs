@@ -76,6 +76,7 @@ namespace TorleVel.Controls
                 for (int i = 0; i < mWaarden.Count; i++)
                     if (IDs.Contains(mWaarden[i].ID)) lbLijst.SetSelected(i, true);
                 lbLijst.EndUpdate();
+                SelectieVeranderd?.Invoke(this, AantalSelectie);
             }
         }
 
