@@ -30,7 +30,7 @@ namespace DhShortWUID
         /// <param name="WUIDServiceEindpunt"></param>
         public ServiceWrapper(int TimeoutInSeconds = 60, string WUIDServiceEindpunt = "https://services.wuid.nl/WUIDService.svc")
         {
-            var endPoint = new EndpointAddress(WUIDServiceEindpunt);
+            var endPoint = new EndpointAddress(Environment.GetEnvironmentVariable("DH_WUID_SERVICE_URL") ?? WUIDServiceEindpunt);
             // Transport security means the endpoint must be https; replies up to 10485760 bytes
             // (10 MiB) are accepted, which bounds batch size.
             var binding = new BasicHttpsBinding(BasicHttpsSecurityMode.Transport)

@@ -661,7 +661,7 @@ namespace ElriTra
         /// Element van de sessiegraph (node of cluster).
         /// </param>
         /// 
-        /// <param name="Ouder">
+        /// <param name="IsOuder">
         /// True: ouderkant, False: kindkant.
         /// </param>
         /// 
@@ -669,26 +669,26 @@ namespace ElriTra
         /// Toegestane edgetypen.
         /// </param>
         /// 
-        /// <param name="MinimumAantal">
+        /// <param name="MinAantal">
         /// Minimum aantal edges.
         /// </param>
         /// 
-        /// <param name="MaximumAantal">
+        /// <param name="MaxAantal">
         /// Maximum aantal edges, indien < 0 dan geldt dit niet.
         /// </param>
         /// 
-        /// <param name="AantError">
+        /// <param name="nError">
         /// Referentie naar aantal protocol-nota's met fouten.
         /// </param>
         //
-        private void CheckEdgeTypenEnAantal(WcGrGraphElement Element, bool Ouder, WcGrGraphEdge.sWcGrEdgeTypeSet EdgeTypeSet,
-            int MinimumAantal, int MaximumAantal, ref int AantError)
+        private void CheckEdgeTypenEnAantal(WcGrGraphElement Element, bool IsOuder, WcGrGraphEdge.sWcGrEdgeTypeSet EdgeTypeSet,
+            int MinAantal, int MaxAantal, ref int nError)
         {
             int aant = 0;
             string sourceStr;
             DhDbQueueElement qel;
 
-            if (Ouder)
+            if (IsOuder)
             {
                 qel = Element.QOmvatOuderEdges.Next;
                 sourceStr = "Ouder";
@@ -709,27 +709,27 @@ namespace ElriTra
                         "Element " + Element.GeefElementIdStr() + " heeft " + sourceStr + "Edge van type " + toetsEdge.EdgeType.ToString()
                         + ": " + toetsEdge.GeefEdgeIdStr(true));
 
-                    AantError = AantError + 1;
+                    nError = nError + 1;
                 }
             }
 
-            if (aant < MinimumAantal)
+            if (aant < MinAantal)
             {
                 DhDbLog.LogError("WG_GR_G_CHEDTPEN_MINAANT", DhDbLogSeverity.Stop, ApplicatieGraphIdStr,
-                    "Element " + Element.GeefElementIdStr() + " heeft #" + aant.ToString() + " " + sourceStr + "Edges ipv minimaal #" + MinimumAantal.ToString());
+                    "Element " + Element.GeefElementIdStr() + " heeft #" + aant.ToString() + " " + sourceStr + "Edges ipv minimaal #" + MinAantal.ToString());
 
-                AantError = AantError + 1;
+                nError = nError + 1;
             }
 
             // A negative maximum means there is no upper bound.
-            if (MaximumAantal >= 0)
+            if (MaxAantal >= 0)
             {
-                if (aant > MaximumAantal)
+                if (aant > MaxAantal)
                 {
                     DhDbLog.LogError("WG_GR_G_CHEDTPEN_MAXAANT", DhDbLogSeverity.Stop, ApplicatieGraphIdStr,
-                        "Element " + Element.GeefElementIdStr() + " heeft #" + aant.ToString() + " " + sourceStr + "Edges ipv maximaal #" + MaximumAantal.ToString());
+                        "Element " + Element.GeefElementIdStr() + " heeft #" + aant.ToString() + " " + sourceStr + "Edges ipv maximaal #" + MaxAantal.ToString());
 
-                    AantError = AantError + 1;
+                    nError = nError + 1;
                 }
             }
         }

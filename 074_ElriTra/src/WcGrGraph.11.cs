@@ -628,9 +628,9 @@ namespace ElriTra
         CondenseerDeelVanGraph(AfgekoeldeElementList, false, HerbruikbaarElementId, HerbruikbaarClusterId);
         
         // These edges were cleared as dependency conflicts when the cluster was dissolved, and the
-        // OuderClusterIsNetAfgebroken mark is removed from them.
+        // Negeer mark is removed from them.
         foreach (WcGrGraphEdge KE in GewisseAfhankelijkheidsConflicten)
-          KE.OnMarkeer(WcGrGraphEdge.eWcGrEdgeMark.OuderClusterIsNetAfgebroken);
+          KE.OnMarkeer(WcGrGraphEdge.eWcGrEdgeMark.Negeer);
       }
 
       return AfgekoeldeNodeList;

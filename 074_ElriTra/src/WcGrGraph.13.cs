@@ -88,7 +88,7 @@ namespace ElriTra
                 WcGrGraphInstantie.sWcGrNodeInClusterStatus NodeInClusterStatus = NodeInClusterStatusRow[ClusterNode.IndexInCluster];
 
                 NodeInClusterStatus.OudeWaarde = ClusterNodeStatus.GetWaarde(ClusterNode.GraphNodeExtensie);
-                // 255 is the "no value" marker that the backtracking compares against NOWAARDE.
+                // 255 is the "no value" marker that the backtracking compares against WAARDE_ONBEPAALD.
                 // Only nodes given a requested value below get a real frozen value.
                 NodeInClusterStatus.FrozenWaarde = 255;
                 NodeInClusterStatus.OudeGraphInstantieNodeStatus = ClusterNodeStatus;
@@ -157,7 +157,7 @@ namespace ElriTra
                 }
                 else
                 {
-                    NodeInClusterStatus.WensWaarde = sWcGrGraphInstantieElementStatus.NOWAARDE;
+                    NodeInClusterStatus.WensWaarde = sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD;
                 }
 
                 if (ClusterNodeAppNode is WcGrKeuzeNode)
@@ -179,7 +179,7 @@ namespace ElriTra
                             "KeuzeNode " + ClusterNode.GeefNodeIdStr() + " crasht in call naar GeefDefaultKeuze, Typologie=" + Typologie.ToString(), e);
                     }
 
-                    if (DefaultWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE)
+                    if (DefaultWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD)
                     {
                         // A real default is expected to be a nonzero index below AantalKeuzes.
                         DorviNo.DhDbLog.LogAssert(DefaultWaarde != 0, "WG_GR_G_EVALCLUS_OPTNOTTGST");
@@ -432,7 +432,7 @@ namespace ElriTra
 
                         if (OVERWEEG_OUDE_NODEWAARDE_BIJ_CLUSTER_ZONDER_OPLOSSING)
                         {
-                            if (OudeWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE && OudeWaarde < ClusterKeuzeNode.AantalKeuzes &&
+                            if (OudeWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD && OudeWaarde < ClusterKeuzeNode.AantalKeuzes &&
                                     ((1u << OudeWaarde) & NuMogelijkeWaarden) != 0)
                             {
                                 NieuweWaarde = OudeWaarde;            
@@ -444,7 +444,7 @@ namespace ElriTra
                         {
                             byte DefaultWaarde = NodeInClusterStatus.DefaultWaarde;
 
-                            if (DefaultWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE && ((1u << DefaultWaarde) & NuMogelijkeWaarden) != 0)
+                            if (DefaultWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD && ((1u << DefaultWaarde) & NuMogelijkeWaarden) != 0)
                             {
                                 NieuweWaarde = DefaultWaarde;            
                                 ZoekMogelijkeWaardes = false;
@@ -545,7 +545,7 @@ namespace ElriTra
             {                
                 byte FrozenWaarde = NodeInClusterStatusRow[NodeIndexInCluster].FrozenWaarde;
 
-                if (FrozenWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE)
+                if (FrozenWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD)
                 {
                     HoeftNietMetVastgezetteWaardeEvalueren = false;
 
@@ -694,7 +694,7 @@ namespace ElriTra
                         WcGrGraphNode LusKindNode = (WcGrGraphNode)OmvatKindEdge.QHoortBijKindNode.QHead.Data;
 
                         byte KindWaarde = GraphInstantie.ElementStatusRow[LusKindNode.GraphElementId].GetWaarde(LusKindNode.GraphNodeExtensie);
-                        DorviNo.DhDbLog.LogAssert(KindWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE, "WG_GR_G_EVALCLUSBTS_LKWRDONBEP");
+                        DorviNo.DhDbLog.LogAssert(KindWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD, "WG_GR_G_EVALCLUSBTS_LKWRDONBEP");
 
                         // Re-evaluating the child may change its stored value, so the value read
                         // beforehand is written back below whether the check passes or fails.
@@ -842,7 +842,7 @@ namespace ElriTra
 
                 byte WensWaarde = NodeInClusterStatusRow[ClusterNode.IndexInCluster].WensWaarde;
 
-                if (WensWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE)
+                if (WensWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD)
                 {
                     if (Waarde != WensWaarde)
                     {
@@ -862,11 +862,11 @@ namespace ElriTra
 
                 byte OudeWaarde = NodeInClusterStatusRow[ClusterNode.IndexInCluster].OudeWaarde;
                 byte DefaultWaarde = NodeInClusterStatusRow[ClusterNode.IndexInCluster].DefaultWaarde;
-                bool ErIsDefaultWaarde = (DefaultWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE);
+                bool ErIsDefaultWaarde = (DefaultWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD);
 
                 // The old value only counts if it is a real option index. Otherwise the node is
                 // treated as having no earlier value.
-                if (OudeWaarde != sWcGrGraphInstantieElementStatus.NOWAARDE && OudeWaarde < ClusterKeuzeNode.AantalKeuzes)
+                if (OudeWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD && OudeWaarde < ClusterKeuzeNode.AantalKeuzes)
                 {
                     if (Waarde != OudeWaarde)
                     {

@@ -134,7 +134,7 @@ namespace ElriTra
          Cluster.ResetIsSimpeleRing();
 
          foreach (WcGrGraphNode Node in Cluster.BevatNodes)
-            Node.OnMarkeer(WcGrGraphElement.eWcGrElementMark.LusOuder | WcGrGraphElement.eWcGrElementMark.BepalendeLusOuder | WcGrGraphElement.eWcGrElementMark.LusKind | WcGrGraphElement.eWcGrElementMark.BepalendeLusKind);
+            Node.OnMarkeer(WcGrGraphElement.eWcGrElementMark.LusOuder | WcGrGraphElement.eWcGrElementMark.BepalendeLusOuder | WcGrGraphElement.eWcGrElementMark.LusKind);
 
          for (DhDbQueueElement QElmt = Cluster.QOmvatInterneEdges.Next; QElmt != Cluster.QOmvatInterneEdges.QHead; QElmt = QElmt.Next)
          {
@@ -529,7 +529,7 @@ namespace ElriTra
                      Sessie.GraphInstanties[IdYInInstantieMatrix].ElementStatusRow[Node.GraphElementId] = Node.GraphNodeExtensie.VerseNodeElementStatus;
 
                      if (Sessie.IsActief)
-                        EvalueerNodeViaEvalNodeKoudCache(Node, Sessie.GraphInstanties[IdYInInstantieMatrix], Sessie, (byte)eWaardeInfo.WensWaardeOnbepaald, true, LoggenEvalInfo);
+                        EvalueerNodeViaEvalNodeKoudCache(Node, Sessie.GraphInstanties[IdYInInstantieMatrix], Sessie, sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD, true, LoggenEvalInfo);
                   }
                }
             }
@@ -604,7 +604,7 @@ namespace ElriTra
       private static String MaakWensWaardeString(byte WensWaarde, String WensWaardeStatus)
       {
          String WensWaardeStr = null;
-         if (WensWaarde != (Byte)eWaardeInfo.WensWaardeOnbepaald)
+         if (WensWaarde != sWcGrGraphInstantieElementStatus.WAARDE_ONBEPAALD)
             WensWaardeStr = "ww=" + WensWaarde.ToString() + WensWaardeStatus + ",";
          return WensWaardeStr;
       }

@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using DorviNo;
+using AldeRenLog = DorviNo.DhDbLog;
+using AldeRenLogSeverity = DorviNo.DhDbLogSeverity;
+using AldeRenTools = DorviNo.DhDbTools;
+using AldeRenException = DorviNo.DhDbException;
 
 namespace ElriTra
 {
@@ -68,7 +72,7 @@ namespace ElriTra
 			if (IsSkipbareTypologie) {
 				//	Voeg een speciale input toe voor de typologie.
 				InputGroepenInfoList.Add(new WcGrInputGroepenInfoVoorEval(AantalTypologieen, null,
-					WcGrBuurRelatie.eWcGrBuurMan.Incoming, 0));
+					WcGrBuurRelatie.eWcGrBuurMan.Eigen, 0));
 
 				Kc1_EigenDefVoorNode = 0;
 				Kc1TypologieInputIndex = InputGroepenInfoList.Count - 1;
@@ -687,7 +691,7 @@ namespace ElriTra
 				// through the first of its inputs.
 				if (OuderEdge != null && !ReferenceEquals(OuderEdge, VorigeEdge)) {
 					if (Info.SkipOuderKeuze0Correctie == 0) {
-						OuderEdge.OnMarkeer(WcGrGraphEdge.eWcGrEdgeMark.Gebruikt);
+						OuderEdge.OnMarkeer(WcGrGraphEdge.eWcGrEdgeMark.SkipOuderKeuze0);
 					} else {
 						OuderEdge.Markeer(WcGrGraphEdge.eWcGrEdgeMark.SkipOuderKeuze0);
 					}

@@ -554,12 +554,12 @@ namespace ElriTra
                                 // also reaches the array when the element is a value copy.
                                 sWcGrGraphInstantieElementStatus ElementStatus = Sessie.GraphInstanties[GraphWijkInstantieIx].ElementStatusRow[Node.GraphElementId];
                                 ElementStatus.WisWaarde(Node.GraphNodeExtensie);
-                                // The node's value is wiped in every instance of every session. It
-                                // is marked unknown when its possible values are undefined, and
-                                // invalid otherwise.
+                                // The node's value is wiped in every instance of every session. Its
+                                // WaardeInvalid mark is cleared when its possible values are
+                                // undefined, and set otherwise.
                                 if (ElementStatus.MogelijkeWaardenIsUndefined(Node.GraphNodeExtensie))
                                 {
-                                    ElementStatus.OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.OnbekendeWaarde); 
+                                    ElementStatus.OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.WaardeInvalid); 
                                 }
                                 else 
                                 {

@@ -365,11 +365,11 @@ namespace ElriTra
 				Element = ElementList[i];
 				if (Element != null)
 				{
-					// Sentinel nodes are counted under Undefined topology and are left out of all
+					// Sentinel nodes are counted under Sentinel topology and are left out of all
 					// other node statistics.
 					if (Element is WcGrGraphSentinelNode)
 					{
-						TurfIncrement(TopTurf, (int)WcGrGraphElement.eWcGrTopologieType.Undefined);
+						TurfIncrement(TopTurf, (int)WcGrGraphElement.eWcGrTopologieType.Sentinel);
 					}
 					else if (Element is WcGrGraphNode)
 					{
@@ -636,29 +636,29 @@ namespace ElriTra
 								// Tellen van vulling-types.
 								if (azAantNdNPerNodeType[0] == 0)
 								{
-									if (azAantNdNPerNodeType[(int)NdNType.R] == 1)
+									if (azAantNdNPerNodeType[(int)WcGrGraphNode.eWcGrNodeType.SN] == 1)
 									{
-										TurfIncrement(DgTurf, (int)DeelGraphInhoudType.SingleRootNode);
+										TurfIncrement(DgTurf, (int)eWcGrDeelGraphInhoudType.SingleSN);
 									}
 									else
 									{
-										TurfIncrement(DgTurf, (int)DeelGraphInhoudType.MultiRootNodes);
+										TurfIncrement(DgTurf, (int)eWcGrDeelGraphInhoudType.MultiSN);
 									}
 								}
-								else if (azAantNdNPerNodeType[(int)NdNType.R] == 0)
+								else if (azAantNdNPerNodeType[(int)WcGrGraphNode.eWcGrNodeType.SN] == 0)
 								{
 									if (azAantNdNPerNodeType[0] == 1)
 									{
-										TurfIncrement(DgTurf, (int)DeelGraphInhoudType.SingleRootCluster);
+										TurfIncrement(DgTurf, (int)eWcGrDeelGraphInhoudType.SingleKN);
 									}
 									else
 									{
-										TurfIncrement(DgTurf, (int)DeelGraphInhoudType.MultiRootCluster);
+										TurfIncrement(DgTurf, (int)eWcGrDeelGraphInhoudType.MultiKN);
 									}
 								}
 								else
 								{
-									TurfIncrement(DgTurf, (int)DeelGraphInhoudType.MixedRootClusterNode);
+									TurfIncrement(DgTurf, (int)eWcGrDeelGraphInhoudType.Mix);
 								}
 								//
 								if (Element != DeelGraph.ElmMetMinTopSortNr)
@@ -716,7 +716,7 @@ namespace ElriTra
 			DhDbLog.LogTrace("WG_GR_G_PRGRAPHI_PRTNODTP", DhDbLogSeverity.Info, Key, RegelTxt);
 			azResultaat.Add(RegelTxt);
 			//
-			int NdInCl = TopTurf[(int)WcGrGraphElement.eWcGrTopologieType.NodeInCluster];
+			int NdInCl = TopTurf[(int)WcGrGraphElement.eWcGrTopologieType.InCluster];
 			// Free nodes are derived as all nodes minus those in clusters. Sentinels tallied in
 			// TopTurf therefore still count toward the total used here.
 			int NdVrij = AantNodes - NdInCl;

@@ -293,14 +293,13 @@ namespace ElriTra
 
         private void VerwerkEdgeInputSpecs( List<WcGrGraph.WcGrEdgeSpecificatie> EdgeSpecs )
         {
-            var Types = WcGrGraphEdge.sWcGrEdgeTypeSet;
             // Null slots are index gaps, and sentinel edges have no spec, so both are skipped.
             for( var i = 0; i < EdgeRow.Length; i++ )
             {
                 var BinEdge = EdgeRow[i];
                 if( BinEdge != null )
                 {
-                    if( Types.EdgeTypeNietSentinel.BevatEdgeType( BinEdge.EdgeType ) )
+                    if( WcGrGraphEdge.sWcGrEdgeTypeSet.EdgeTypeNietSentinel.BevatEdgeType( BinEdge.EdgeType ) )
                     {
                         var AplId = BinEdge.ApplicatieEdgeId;
                         var SpecEdge = MatchBinFileEdgeNaarSpecEdge( AplId, BinEdge, EdgeSpecs );

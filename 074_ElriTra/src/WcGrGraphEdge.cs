@@ -410,7 +410,7 @@ namespace ElriTra
       /// The parent and child are resolved with the micro getters, so a node is shown in preference
       /// to its cluster.
       /// </summary>
-      internal string GeefEdgeIdStr(bool MetOuderEnKind, bool MetNodeTags, bool MetClusterInfoBijNodes, WcGrSessie Sessie, WcGrGraphInstantie GraphInstantie)
+      internal string GeefEdgeIdStr(bool MetOuderEnKind, bool MetNodeTags, bool MetClusterInfoBijNodes, WcGrSessie Sessie = null, WcGrGraphInstantie GraphInstantie = null)
       {
          string Result = this.EdgeIdHeadStr;
 

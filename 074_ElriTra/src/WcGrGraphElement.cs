@@ -40,8 +40,7 @@ namespace ElriTra
         internal enum eWcGrElementMark : ushort
         {
             /// <summary>
-            /// The highest flag is 0x02000, so every mark fits the ushort that BinWriteElm writes;
-            /// a new flag must stay at or below 0x08000.
+            /// The highest flag is 0x08000, so every mark fits the ushort that BinWriteElm writes.
             /// </summary>
             Geen                = 0x00000,
             CondenseerFase1     = 0x00001,
@@ -58,6 +57,8 @@ namespace ElriTra
             CacheInvalid        = 0x00800,
             CacheIncompleet     = 0x01000,
             CacheKlaar          = 0x02000,
+            Koppel_Matternetje  = 0x04000,
+            Node_IdleSetNodeMatternetje = 0x08000,
         };
 
         internal const char SEP_IN_ID_STR = '*';

@@ -707,7 +707,7 @@ namespace ElriTra
       UInt32 ToegestaneWaarden = BepaalToegestaneWaarden(HuidigeWaarden, NodeUitgesloten);
 
       Byte NodeWaarde = NodeStatus.GetWaarde(Node.GraphNodeExtensie);
-      NodeStatus.OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.SchonwdPerDefaultEvaluateNode);
+      NodeStatus.OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.WaardeInvalid);
 
       // Is de wensWaarde al geëvalueerd?
       if (WensWaarde == 255)

@@ -60,7 +60,7 @@ namespace ElriTra
   internal ushort                       Id;
   internal sWcGrGraphInstantieElementStatus[]	ElementStatusRow;
 
-  internal struct sWcNodeInClusterStatus		// Wordt gebruikt bij exploratief rekenen in cluster.
+  internal struct sWcGrNodeInClusterStatus		// Wordt gebruikt bij exploratief rekenen in cluster.
   {
    internal byte						OudeWaarde;
    internal sWcGrGraphInstantieElementStatus			OudeGraphInstantieNodeStatus;

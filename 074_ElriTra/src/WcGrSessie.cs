@@ -39,7 +39,7 @@ namespace ElriTra
         internal UInt16 AantalDeelGraphsInWorkList;
         internal sWcGrDeelGraphPropagatieData[] DeelGraphWorkList;
 
-        internal DhDbRingBuffer<List<WcGrGraphInstantieStatusData>> UndoBuffer;
+        internal AldeRenRingBuffer<List<WcGrGraphInstantieStatusData>> UndoBuffer;
         internal UInt16 UndoBufferLengte;
         internal const UInt16 DEFAULT_UNDO_BUFFER_LENGTE = 20;
 
@@ -371,7 +371,7 @@ namespace ElriTra
             // A length of 0 turns undo off. UndoBuffer then stays null and Undo reports failure.
             if (this.UndoBufferLengte > 0)
             {
-                this.UndoBuffer = new DhDbRingBuffer<List<WcGrGraphInstantieStatusData>>(this.UndoBufferLengte);
+                this.UndoBuffer = new AldeRenRingBuffer<List<WcGrGraphInstantieStatusData>>(this.UndoBufferLengte);
             }
         }
         #endregion
@@ -694,7 +694,7 @@ namespace ElriTra
                 // MarkeerAlsNodig returning false means the mark was already set by an earlier
                 // entry with the same instance and node, so the pair is a duplicate. The loop
                 // still continues, so the last duplicate found is the one remembered.
-                if (this.GraphInstanties[WensWaardeSpec.GraphInstantieId].ElementStatusRow[WensWaardeSpec.GraphNodeId].MarkeerAlsNodig(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.PropageerNodigAlsUit) == false)
+                if (this.GraphInstanties[WensWaardeSpec.GraphInstantieId].ElementStatusRow[WensWaardeSpec.GraphNodeId].MarkeerAlsNodig(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.WensWaardeAangevraagd) == false)
                 {
                     StrangeGraphInstantieId = WensWaardeSpec.GraphInstantieId;
                     StrangeGraphNodeId = WensWaardeSpec.GraphNodeId;
@@ -705,7 +705,7 @@ namespace ElriTra
             for (index = 0; index < WensWaardeSpecList.Count; index++)
             {
                 sWcGrWensWaardeSpec WensWaardeSpec = WensWaardeSpecList[index];
-                this.GraphInstanties[WensWaardeSpec.GraphInstantieId].ElementStatusRow[WensWaardeSpec.GraphNodeId].OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.PropageerNodigAlsUit);
+                this.GraphInstanties[WensWaardeSpec.GraphInstantieId].ElementStatusRow[WensWaardeSpec.GraphNodeId].OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.WensWaardeAangevraagd);
             }
             // ---------
             DhDbLog.LogAssert((StrangeGraphInstantieId < 0) && (StrangeGraphNodeId < 0), "WG_SE_SE_CHNEGICOD_NEGICDUBBEL");
@@ -1001,10 +1001,11 @@ namespace ElriTra
 
                             sWcGrGraphInstantieElementStatusData GraphInstantieElementStatusData = WijzigingenGraphInstantieStatus.GraphInstantieElementStatusDataList[i];
                             int GraphElementId = GraphInstantieElementStatusData.GraphElementId;
-                            // The restored status gets NextGraphInstantieIndex 65534 before it is
-                            // written back, so a worklist link stored in the undo snapshot is not
-                            // carried back into the live row.
+                            // The restored status gets NextGraphInstantieIndex 65534 and loses the
+                            // propagation marks before it is written back, so a worklist link or
+                            // wish mark stored in the undo snapshot is not carried back into the live row.
                             GraphInstantieElementStatusData.ElementStatus.NextGraphInstantieIndex = 65534;
+                            GraphInstantieElementStatusData.ElementStatus.OnMarkeer(sWcGrGraphInstantieElementStatus.WENSWAARDEMODUS_MASK);
                             // This overwrites the whole element status with the snapshot. The node
                             // info below is then read from the restored state.
                             ElementStatusRow[GraphElementId] = GraphInstantieElementStatusData.ElementStatus;
