@@ -19,8 +19,12 @@ namespace DhShortWUIDTests
             Environment.SetEnvironmentVariable("DH_WUID_SERVICE_URL", Host.Eindpunt);
         }
 
-        [ClassCleanup]
-        public static void StopService() { Host.Dispose(); }
+        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
+        public static void StopService()
+        {
+            Environment.SetEnvironmentVariable("DH_WUID_SERVICE_URL", null);
+            Host.Dispose();
+        }
 
         // As 047's DhWuidShortener builds it: the setting points the fixed address at the stand-in.
         static ServiceWrapper Service() { return new ServiceWrapper(60, "https://services.wuid.nl/WUIDService.svc"); }

@@ -45,6 +45,14 @@ namespace ElriTraTests
             new AldeRenConfig(Path.Combine(Map, "geen.cfg"));
         }
 
+        /// <summary>The refused values log errors, after which the log prints everything for a while; back to the start state.</summary>
+        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
+        public static void LogTerug()
+        {
+            DhDbLog.TraceLevelLock = false;
+            DhDbLog.CurTraceLevel = DhDbLogSeverity.TraceMax;
+        }
+
         static readonly int[][] Edges = { new[] { 1, 10, 20 }, new[] { 2, 20, 30 } };
 
         /// <summary>Dak (3 options, default 3) -> Goot (default 2) -> Kleur (2 options, default 1), two dwellings.</summary>

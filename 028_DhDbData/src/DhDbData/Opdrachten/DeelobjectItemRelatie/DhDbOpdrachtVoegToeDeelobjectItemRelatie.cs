@@ -9,7 +9,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
   /// <summary>
   /// Opdracht ter uitvoering in de database om tabel DbDeelobjectItemRelatie te bewerken.
   /// </summary>
-  internal class DhDbOpdrachtVoegToeDeelobjectItemRelatie : DhDbOpdrachtVoegToe
+  internal class DhDbOpdrachtVoegToeDeelobjectItemRelatie : AldeRenOpdrachtVoegToe
   {
     #region Properties
     /// <summary>
@@ -27,9 +27,9 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
     {
       Record = record;
       mActieDbpNivo = niveau;
-      DhDbLog.LogTrace("OPDRVOEGTOEDEELOBJITEMREL_CTOR_ALGEMEEN", DhDbOpdrachtVoegToe.TraceLevelFysDb,
+      DhDbLog.LogTrace("OPDRVOEGTOEDEELOBJITEMREL_CTOR_ALGEMEEN", AldeRenOpdrachtVoegToe.TraceLevelFysDb,
                        "Maak DB-opdracht:VOTO-DOIR,id=" + record.BouwobjectId.ToString() + "|" + record.DeelobjectItemId.ToString());
-      DhDbOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
+      AldeRenOpdrachtVoegToe.TraceLevelFysDb = DhDbLogSeverity.DatabaseExecute;
     }
 
     internal override void BewerkDatabase(DhDbKluisDatabase db, IDhDbMemDbpManager IMemDbpManager)
@@ -41,12 +41,12 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
       // Maak de query string
       //-------------------------------------------------------------
       DhDbDataModel DataModel = DhDbDataManager.DataModel();
-      DhDbTabel Tabel = DataModel.Tabellen[(int)eDhDbDataTabellen.DbDeelobjectItemRelatie];
+      DhDbTabel Tabel = DataModel.Tabellen[(int)DhDbTabellen.DeelobjectItemRelatie];
 
-      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BouwobjectId];
-      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.DeelobjectItemId];
-      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.BronBouwobjectId];
-      DhDbVeld VeldSharedBronBouwobjectId = Tabel.Velden[(int)eDbDeelobjectItemRelatie.SharedBronBouwobjectId];
+      DhDbVeld VeldBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BouwobjectId];
+      DhDbVeld VeldDeelobjectItemId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.DeelobjectItemId];
+      DhDbVeld VeldBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronBouwobjectId];
+      DhDbVeld VeldSharedBronBouwobjectId = Tabel.Velden[(int)DhDbTabelDeelobjectItemRelatie.BronDeelobjectItemId];
 
       // This list sets both the column names and the parameter placeholders, so its order must
       // match the parameters added below.
@@ -83,7 +83,7 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
 
         // Any failure, such as a duplicate key, comes back wrapped in a DhDbException with the
         // original as inner exception.
-        DhDbOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
+        AldeRenOpdrachtVoegToe.BewerkDatabaseMetSql(db, ((DhDbMemDbpManager)IMemDbpManager).DBPartitie, command);
       }
       catch (Exception e)
       {

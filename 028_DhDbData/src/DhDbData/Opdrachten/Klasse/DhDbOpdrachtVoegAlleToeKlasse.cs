@@ -5,7 +5,7 @@ using DorviNo;
 using ValleZa;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbKluis2Manager;
+using static DhDbData.DhDbKluis2Manager;
 
 namespace DhDbData.Opdrachten.Klasse
 {
@@ -13,7 +13,7 @@ namespace DhDbData.Opdrachten.Klasse
 	/// Bulk-writes every class in the in-memory class-type set to the Klasse table, writing DT
 	/// classes last.
 	/// </summary>
-	internal class DhDbOpdrachtVoegAlleToeKlasse : DhDbOpdrachtVoegToe
+	internal class DhDbOpdrachtVoegAlleToeKlasse : AldeRenOpdrachtVoegToe
 	{
 		internal DhDbOpdrachtVoegAlleToeKlasse() : base()
 		{
@@ -34,17 +34,17 @@ namespace DhDbData.Opdrachten.Klasse
 			// Voorbereidingen
 			DhDbDataManager.ZetDbSoortInSqlBouwer(KluDb.DbSoort);
 
-			DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int) eDhDbTabel.Klasse];
-			DhDbVeld VeldKlasseId = TabKlasse.Velden[(int) eDhDbKlasse.KlasseId];
-			DhDbVeld VeldAfbeeldNaam = TabKlasse.Velden[(int) eDhDbKlasse.AfbeeldNaam];
-			DhDbVeld VeldKlasseType = TabKlasse.Velden[(int) eDhDbKlasse.KlasseType];
-			DhDbVeld VeldDeelobjectType = TabKlasse.Velden[(int) eDhDbKlasse.DeelobjectType];
-			DhDbVeld VeldBouwobjectKlasseId = TabKlasse.Velden[(int) eDhDbKlasse.BouwobjectKlasseId];
-			DhDbVeld VeldDeelobjectItemGuid = TabKlasse.Velden[(int) eDhDbKlasse.DeelobjectItemGuid];
-			DhDbVeld VeldNaamAfkorting = TabKlasse.Velden[(int) eDhDbKlasse.NaamAfkorting];
-			DhDbVeld VeldHPid = TabKlasse.Velden[(int) eDhDbKlasse.HPid];
-			DhDbVeld VeldVolgNrInBotVoorTonen = TabKlasse.Velden[(int) eDhDbKlasse.VolgNrInBotVoorTonen];
-			DhDbVeld VeldDotInBotItemIdVolgNr = TabKlasse.Velden[(int) eDhDbKlasse.DotInBotItemIdVolgNr];
+			DhDbTabel TabKlasse = DhDbDataManager.DataModel().Tabellen[(int) DhDbTabellen.Klasse];
+			DhDbVeld VeldKlasseId = TabKlasse.Velden[(int) DhDbTabelKlasse.Id];
+			DhDbVeld VeldAfbeeldNaam = TabKlasse.Velden[(int) DhDbTabelKlasse.Naam];
+			DhDbVeld VeldKlasseType = TabKlasse.Velden[(int) DhDbTabelKlasse.KlasseType];
+			DhDbVeld VeldDeelobjectType = TabKlasse.Velden[(int) DhDbTabelKlasse.DeelobjectType];
+			DhDbVeld VeldBouwobjectKlasseId = TabKlasse.Velden[(int) DhDbTabelKlasse.BouwobjectKlasseId];
+			DhDbVeld VeldDeelobjectItemGuid = TabKlasse.Velden[(int) DhDbTabelKlasse.DeelobjectItemId];
+			DhDbVeld VeldNaamAfkorting = TabKlasse.Velden[(int) DhDbTabelKlasse.Afkorting];
+			DhDbVeld VeldHPid = TabKlasse.Velden[(int) DhDbTabelKlasse.BotZoekVerwerkVolgNr];
+			DhDbVeld VeldVolgNrInBotVoorTonen = TabKlasse.Velden[(int) DhDbTabelKlasse.VolgNrTonenInBot];
+			DhDbVeld VeldDotInBotItemIdVolgNr = TabKlasse.Velden[(int) DhDbTabelKlasse.ItemIdVolgNrInBot];
 
 			// The column list and the parameter list below must stay in the same order; values are
 			// later set by index and Offset. Multi-partition adds DeelobjectItemGuid, while
