@@ -64,7 +64,7 @@ namespace DhGeometrieTolk.COLLADA
             if (COLLADAReader.IsVersion1_5_0(ProfileNode.OwnerDocument))
             {
                 // Version 1.5.0
-                string Query = string.Format("child::{{0}}{0}[@{1}]/{{0}}{2}/{{0}}{3}/[@{4}]",
+                string Query = string.Format("child::{{0}}{0}[@{1}]/{{0}}{2}/{{0}}{3}/@{4}",
                     cNodeNewparam, cAttrSid,
                     cNodeSampler2D,
                     cNodeInstanceImage, cAttrUrl);
@@ -75,7 +75,7 @@ namespace DhGeometrieTolk.COLLADA
                     string       Image  = SamplerNode.InnerText;
                     // Climbs from the matched node back to its newparam to read the sid. The
                     // [@sid] predicate in the query guarantees that the attribute exists there.
-                    string       Sid    = SamplerNode.ParentNode.ParentNode.ParentNode.Attributes[cAttrSid].InnerText;
+                    string       Sid    = ((XmlAttribute)SamplerNode).OwnerElement.ParentNode.ParentNode.Attributes[cAttrSid].InnerText;
                     COLLADASampler2D Sampler2D = new COLLADASampler2D(Sid, Image);
                     mSamplers2D.Add(Sampler2D);
                 }
