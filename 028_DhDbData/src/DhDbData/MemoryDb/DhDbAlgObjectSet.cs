@@ -714,7 +714,7 @@ namespace DhDbData.MemoryDb
                                             DbTagMuteer + " Klasse heeft al ItemContainer: " + KlRec.ItemContainer.Id.ToString());
             }
             else
-                if (GerelateerdeObjectenMoetenBestaan && KlRec.ItemContainer == null && KlRec.KlasseBasisRec.KlasseType != DhDbKlasseType.InstantieObject)
+                if (GerelateerdeObjectenMoetenBestaan && KlRec.ItemContainer == null && KlRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Modelinfo)
                 {
                     string Msg = DbTagMuteer + " Er bestaat nog geen IC-AlgObject voor AlgObject " + AlgObj.Id.ToString() + " bij de betrokken Klasse " + KlRec.KlasseBasisRec.KlasseEnum.ToString();
                     if (DhDbDataManager.COULANT_MODUS)

@@ -160,13 +160,21 @@ namespace DhDbData.MemoryDb
         {
         }
 
+        /// <summary>
+        /// The Eigenschap table holds its two key columns first: the Ids in a single-partition database, the
+        /// Tids in a multi-partition one (which are looked up as Tids below). The data model lists both pairs,
+        /// so every later column sits two places before its data-model index (Waarde is column 2, as
+        /// DhDbEigenschap.HaalVlaggenUitDbVelden reads the flags from 3 to 8).
+        /// </summary>
+        private const int ID_KOLOMMEN_NIET_IN_TABEL = 2;
+
         internal DhDbEigenschapRec(object[] Velden, bool NegeerEigMetSpeciaalItem, DhDbMemDbpManager MemDbpManager, eDhDbDatabaseSoort DbSoort, out bool Bewaar)
         {
             Guid AoId = Guid.Empty;
             Guid ItId = Guid.Empty;
             try
             {
-                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.EigenschapItemId]);
+                ItId = DhDbDataManager.GeefGuidVeldWaarde(Velden[1]);
                 DhDbItemRec ItRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -202,7 +210,7 @@ namespace DhDbData.MemoryDb
                 DhDbLog.LogAssert(((ItRec.ItemType == DhDbItemType.Eigenschap) || (ItRec.ItemType == DhDbItemType.Eis)), "MDBEIGRC_CTR1_ITEMTP");
                 DhDbLog.LogAssert((ItRec.QOmvatObjecten != null), "MDBEIGRC_CTR1_NOITREC2");
 
-                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[(int)DhDbTabelEigenschap.AlgObjectId]);
+                AoId = DhDbDataManager.GeefGuidVeldWaarde(Velden[0]);
                 DhDbAlgObjectRec AoRec;
                 if (MemDbpManager.IsMultiPartitieDb)
                 {
@@ -212,7 +220,7 @@ namespace DhDbData.MemoryDb
                 else
                     AoRec = MemDbpManager.AlgObjectSet.GetAoRecAdhvId(AoId, true);
 
-                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Waarde], true);
+                Waarde = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Waarde - ID_KOLOMMEN_NIET_IN_TABEL], true);
                 Waarde = DhDbMemDbpManager.StringInterner.Intern(Waarde);
 
                 if ((ItRec.SpecItemEnum >= DhDbItemSet.EersteSpecialeBedrijfVlag) &&
@@ -222,7 +230,7 @@ namespace DhDbData.MemoryDb
 
                 EigVlaggen = DhDbEigenschap.HaalVlaggenUitDbVelden(Velden, DbSoort);
 
-                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Bereik], false);
+                Bereik = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Bereik - ID_KOLOMMEN_NIET_IN_TABEL], false);
                 if (Bereik == null)
                     Bereik = String.Empty;
                 else
@@ -230,7 +238,7 @@ namespace DhDbData.MemoryDb
 
                 if (LEES_FLEXDATA_EIGENSCHAPPEN_IN)
                 {
-                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.FlexData], false);
+                    FlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.FlexData - ID_KOLOMMEN_NIET_IN_TABEL], false);
                     if (FlexData == null)
                         FlexData = String.Empty;
                     else
@@ -239,16 +247,16 @@ namespace DhDbData.MemoryDb
                 else
                     FlexData = String.Empty;
 
-                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.MeetFlexData], false);
+                MeetFlexData = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.MeetFlexData - ID_KOLOMMEN_NIET_IN_TABEL], false);
 
                 if (MeetFlexData == null)
                     MeetFlexData = String.Empty;
                 else
                     MeetFlexData = DhDbMemDbpManager.StringInterner.Intern(MeetFlexData);
 
-                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)DhDbTabelEigenschap.Classificaties]);
+                Classificaties = DhDbDataManager.GeefByteArrayVeldWaarde(Velden[(int)DhDbTabelEigenschap.Classificaties - ID_KOLOMMEN_NIET_IN_TABEL]);
 
-                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Toelichting], true);
+                Toelichting = DhDbDataManager.GeefStringVeldWaarde(Velden[(int)DhDbTabelEigenschap.Toelichting - ID_KOLOMMEN_NIET_IN_TABEL], true);
 
                 DhDbEigenschap.ValideerClassificaties(Classificaties);
 
