@@ -292,7 +292,7 @@ namespace DhDbData.MemoryDb {
     internal void Verwijder() {
       QDeelobjectItemRelatieOwnerRef.Remove1OpNOp1Relatie(this,
         IF_DOR_DOIR_IFNR,
-        301);
+        DhDbDeelobjectItemRelatieRec.IF_DOIR_DOR_IFNR);
       // Verwijder uit Q van alle Deelobject relaties.
       QHoortBijDeelobject.VerwijderUitQ();
     }
