@@ -301,11 +301,11 @@ namespace DhDbData.HealthChecks
                 // The colour manager's user-level folder is process-wide state; it is saved here
                 // so the finally block can restore it after it is pointed at the health-check
                 // copy.
-                KleurenManagerCurrentFolder = DhKleurenManager.GetDatabaseFolder(DhConfiguratie.NivoType.Gebruiker);
+                KleurenManagerCurrentFolder = DhKleurenManager.GetDatabaseFolder(DhConfiguratie.NivoType.Buro);
 
                 try
                 {
-                    DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Gebruiker, KDbDirPad);
+                    DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Buro, KDbDirPad);
                 }
                 catch (Exception Exc1)
                 {
@@ -313,7 +313,7 @@ namespace DhDbData.HealthChecks
                 }
 
                 // Empty search strings are passed to the search to get the whole colour list.
-                List<DhKleurverwijzing> KlrLst = DhKleurenManager.Find(DhConfiguratie.NivoType.Gebruiker, string.Empty, string.Empty, string.Empty);
+                List<DhKleurverwijzing> KlrLst = DhKleurenManager.Find(DhConfiguratie.NivoType.Buro, string.Empty, string.Empty, string.Empty);
                 DhDbLog.LogAssert(KlrLst != null, "CHONGBKLR_LSKLRDBX_NOKLRLST");
 
                 for (int i = 0; i < KlrLst.Count; i++)
@@ -390,7 +390,7 @@ namespace DhDbData.HealthChecks
             {
                 // Runs even after a failure; if reading the saved folder threw, null is passed
                 // back here.
-                DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Gebruiker, KleurenManagerCurrentFolder);    // terug naar oude directorypad
+                DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Buro, KleurenManagerCurrentFolder);    // terug naar oude directorypad
             }
 
             DhDbLog.LogTrace("CHONGBKLR_LSKLRDBX_EIND", DhDbLogSeverity.Trace, "Einde inlezen KleurenDb-xml, #rec=" + KleurenDict.Count + " #fout=" + (AantError - AantErrorAtStart));

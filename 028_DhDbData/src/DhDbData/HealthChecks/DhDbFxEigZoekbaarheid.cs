@@ -78,10 +78,10 @@ namespace DhDbData.HealthChecks
                     DhDbItemRec ExtItemRec = (DhDbItemRec)ExtItemQi.Data;
                     DhDbKlasseRec ItKlasseRec = ExtItemRec.HoortBijKlasse;
                     DhDbLog.LogAssert(ItKlasseRec != null, "FXEIGZKBH_FXEIGZKBH_NODOT");
-                    bool ItZoekbaarheidOverruled = (ExtItemRec.ItemVlaggen & (uint)DhDbItemVlaggen.ZoekbaarheidOverruled) != 0;
+                    bool ItZoekbaarheidOverruled = (ExtItemRec.ItemVlaggen & (uint)DhDbItemVlag.IsZoekbaar) != 0;
                     DhDbEigenschapRec ItOmvatEigRec = ExtItemRec.ItemContainerEigenschap;
                     DhDbLog.LogAssert(ItOmvatEigRec != null, "FXEIGZKBH_FXEIGZKBH_NOICEIG");
-                    bool ItOmvatEigZoekbaarheidOverruled = (ItOmvatEigRec.EigVlaggen & (uint)DhDbEigVlaggen.ZoekbaarheidOverruled) != 0;
+                    bool ItOmvatEigZoekbaarheidOverruled = (ItOmvatEigRec.EigVlaggen & (uint)DhDbEigVlag.IsZoekbaar) != 0;
                     string Item_DammyStringNaam = ExtItemRec.MaakItemStr();
                     bool AoZoekbaarheidOverruled = false;
                     
@@ -92,7 +92,7 @@ namespace DhDbData.HealthChecks
                     for(DhDbQueueItem ExtEigQi = ExtItemRec.QOmvatObjecten.Next; ExtEigQi != ExtEigQi.QHead; ExtEigQi = ExtEigQi.Next)
                     {
                         DhDbEigenschapRec OboEigRec = (DhDbEigenschapRec)ExtEigQi.Data;
-                        bool ExtEigZoekbaarheidOverruled = (OboEigRec.EigVlaggen & (uint)DhDbEigVlaggen.ZoekbaarheidOverruled) != 0;
+                        bool ExtEigZoekbaarheidOverruled = (OboEigRec.EigVlaggen & (uint)DhDbEigVlag.IsZoekbaar) != 0;
                         // Stap 1: controleer of KnijpFilterBouwobjecten en FilterBouwobjecten wel goede eig hebben
                         DhDbAlgObjectRec AlgObjRec = (DhDbAlgObjectRec)OboEigRec.QHoortBijAlgObject.QHead.Data;
                         bool AoBijKlasse = AlgObjRec.GeefKlasseRec() == ItKlasseRec;
@@ -153,7 +153,7 @@ namespace DhDbData.HealthChecks
                             {
                                 // Here the overruled flag is read as the current searchable state,
                                 // the value compared against the target below.
-                                bool ObjBeschrijvendeTxt = (ExtEigRec.EigVlaggen & (uint)DhDbEigVlaggen.ZoekbaarheidOverruled) != 0;
+                                bool ObjBeschrijvendeTxt = (ExtEigRec.EigVlaggen & (uint)DhDbEigVlag.IsZoekbaar) != 0;
                                 bool EisZouZoekBaarMoeten = false;
                                 bool GebruiktInBoContext = false;
                                 bool AoIsDoOrIDo = AlgObjRec.AlgObjectType == DhDbAlgObjectType.Deelobject || AlgObjRec.AlgObjectType == DhDbAlgObjectType.InstantieDeelobject;

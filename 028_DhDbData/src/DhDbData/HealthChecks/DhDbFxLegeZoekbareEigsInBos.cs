@@ -142,7 +142,7 @@ namespace DhDbData.HealthChecks {
           bool ICEigIsRequeired = IsEigenschapLeeg(ICEigRec, true);
 
           bool ItemIsZoek = ((ItemRec.ItemVlaggen & (uint)DhDbItemVlag.IsZoekbaar)==(uint)DhDbItemVlag.IsZoekbaar);
-          bool ICEigIsZoek = ((ICEigRec.EigVlaggen & (uint)DhDbEigenschapVlag.IsZoekbaar)==(uint)DhDbEigenschapVlag.IsZoekbaar);
+          bool ICEigIsZoek = ((ICEigRec.EigVlaggen & (uint)DhDbEigVlag.IsZoekbaar)==(uint)DhDbEigVlag.IsZoekbaar);
 
           // Bepaal eis-set
           bool ICEissen_ItemZoek_ICEigZoek = (!ItemIsZoek &  ICEigIsZoek);
@@ -185,7 +185,7 @@ namespace DhDbData.HealthChecks {
             } // if
 
             // Haal eigenschap-vlag en AO-Klasse op
-            bool ItemEigIsZoek = ((ItemEigRec.EigVlaggen & (uint)DhDbEigenschapVlag.IsZoekbaar) == (uint)DhDbEigenschapVlag.IsZoekbaar);
+            bool ItemEigIsZoek = ((ItemEigRec.EigVlaggen & (uint)DhDbEigVlag.IsZoekbaar) == (uint)DhDbEigVlag.IsZoekbaar);
             DhDbKlasseRec AoKlasseRec = AoRec.GeefKlasseRec();
 
             // Zoekbaarheid moet overeenkomen met ItemContainer-Eigenschap
@@ -222,8 +222,8 @@ namespace DhDbData.HealthChecks {
               if (KlasseIsBestaand) {
                 uint Markeren = 0;
 
-                if (ItemEigIsRequeired) Markeren = (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaItemZoek;
-                else Markeren = (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeItemZoek;
+                if (ItemEigIsRequeired) Markeren = (uint)DhDbAlgObjectRec.M_HEEFT_GEVULDE_EIG;
+                else Markeren = (uint)DhDbAlgObjectRec.M_HEEFT_LEGE_EIG;
 
                 AoRec.Markeer(Markeren, LijstBoDoRec);
               } // if
@@ -261,18 +261,18 @@ namespace DhDbData.HealthChecks {
             } // if
 
             // Check-Filter: de DOInBO-EigRec is pas zoekbaar
-            if ((DOInBOEigRec.EigVlaggen & (uint)DhDbEigenschapVlag.IsZoekbaar) == 0) {
+            if ((DOInBOEigRec.EigVlaggen & (uint)DhDbEigVlag.IsZoekbaar) == 0) {
               continue;
             } // if
 
             // Haal velden op
             bool b1 = (AoRec.GeefKlasseRec() == KlasseRec);
             bool AoIs_Populariteit90 = (AoRec.Populariteit == Populariteit);
-            bool AoIs_Mark_JaItemZoek = (AoRec.Mark & (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaItemZoek) != 0;
+            bool AoIs_Mark_JaItemZoek = (AoRec.Mark & (uint)DhDbAlgObjectRec.M_HEEFT_GEVULDE_EIG) != 0;
             // True only when the DO has the NeeInActiefBo mark without JaInActiefBo, meaning
             // MarkeerDosVoorGebruikInBos found it only in BOs with Populariteit 90.
-            bool AoIs_Mark_InActiefBo_Gemarkeerd = (AoRec.Mark & (uint)(DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaInActiefBo |
-                                                                       DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeInActiefBo)) == (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeInActiefBo;
+            bool AoIs_Mark_InActiefBo_Gemarkeerd = (AoRec.Mark & (uint)(DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_ACTIEVE_POP |
+                                                                       DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_INACTIEVE_POP)) == (uint)DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_INACTIEVE_POP;
             // b is true only when this DOInBOEigRec was added to the fix list earlier in this same
             // iteration (the b1 branch). The check for "only in inactive EBOs" below reads it to
             // avoid adding the entry a second time.
@@ -296,7 +296,7 @@ namespace DhDbData.HealthChecks {
                   // filled borrowed property in a kleef-DOT (kenmerk or groep), read only when
                   // that DOT was set above.
                   if (b2 & AoRecBo.Populariteit != Populariteit) {
-                    GevuldGevonden = (AoRecBo.Mark & (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeItemZoek) != 0;
+                    GevuldGevonden = (AoRecBo.Mark & (uint)DhDbAlgObjectRec.M_HEEFT_LEGE_EIG) != 0;
                     if (GevuldGevonden) break;
 
                     if (KleefKenmerkDotVolgNr != byte.MaxValue) {
@@ -412,8 +412,8 @@ namespace DhDbData.HealthChecks {
 
           // Reset AO-markering
           DhDbAlgObjectRec.OnMarkeerAlgObjecten(LijstBoDoRec,
-                                                  (uint)(DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaItemZoek |
-                                                         DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeItemZoek),
+                                                  (uint)(DhDbAlgObjectRec.M_HEEFT_GEVULDE_EIG |
+                                                         DhDbAlgObjectRec.M_HEEFT_LEGE_EIG),
                                                   true);
         } // for
       } // for
@@ -536,7 +536,7 @@ namespace DhDbData.HealthChecks {
       DhDbDeelobjectItemRelatieRec Rij = BoRec.DeelobjectItemRelatieRow[LeenDotVolgNr];
       if (Rij != null) {
         for (int i = 0; i < Rij.QDeelobjectRelatieMemberSet.Count; ++i) {
-          b = (((DhDbAlgObjectRec)((DhDbDeelobjectRelatieRec)(object)Rij.QDeelobjectRelatieMemberSet.MemberRow[i]).QHoortBijDeelobject.QHead.Data).Mark & (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeItemZoek) != 0;
+          b = (((DhDbAlgObjectRec)((DhDbDeelobjectRelatieRec)(object)Rij.QDeelobjectRelatieMemberSet.MemberRow[i]).QHoortBijDeelobject.QHead.Data).Mark & (uint)DhDbAlgObjectRec.M_HEEFT_LEGE_EIG) != 0;
           if (b) break;
         } // for
       } // if
@@ -554,8 +554,8 @@ namespace DhDbData.HealthChecks {
       DhDbDeelobjectItemRelatieRec Rij = BoRec.DeelobjectItemRelatieRow[BasisDotVolgNr];
       if (Rij != null) {
         for (int i = 0; i < Rij.QDeelobjectRelatieMemberSet.Count; ++i) {
-          b = (((DhDbAlgObjectRec)((DhDbDeelobjectRelatieRec)(object)Rij.QDeelobjectRelatieMemberSet.MemberRow[i]).QHoortBijDeelobject.QHead.Data).Mark & ((uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaItemZoek |
-                                                                                                                                                           (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeItemZoek)) != 0;
+          b = (((DhDbAlgObjectRec)((DhDbDeelobjectRelatieRec)(object)Rij.QDeelobjectRelatieMemberSet.MemberRow[i]).QHoortBijDeelobject.QHead.Data).Mark & ((uint)DhDbAlgObjectRec.M_HEEFT_GEVULDE_EIG |
+                                                                                                                                                           (uint)DhDbAlgObjectRec.M_HEEFT_LEGE_EIG)) != 0;
           if (b) break;
         } // for
       } // if
@@ -658,8 +658,8 @@ namespace DhDbData.HealthChecks {
                 // Markeer DO naar gebruik
                 if (ItemZoek | ItemZoekInActiefBo) {
                   uint t_Mark = 0;
-                  if (ItemZoek) t_Mark = (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaInActiefBo;
-                  if (ItemZoekInActiefBo) t_Mark |= (uint)DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeInActiefBo;
+                  if (ItemZoek) t_Mark = (uint)DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_ACTIEVE_POP;
+                  if (ItemZoekInActiefBo) t_Mark |= (uint)DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_INACTIEVE_POP;
 
                   DoRec.Markeer(t_Mark);
                 } // if
@@ -668,8 +668,8 @@ namespace DhDbData.HealthChecks {
 
             // Reset markering
             else {
-              DoRec.OnMarkeer((uint)(DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_JaInActiefBo |
-                                     DhDbAlgObjectRec.SoortMarkering.OwnerFilter4Relaties_Mark_NeeInActiefBo));
+              DoRec.OnMarkeer((uint)(DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_ACTIEVE_POP |
+                                     DhDbAlgObjectRec.M_DO_ZIT_IN_BO_MET_INACTIEVE_POP));
             } // else
           } // for
         } // if
