@@ -1,12 +1,5 @@
-using DhBasis.Tools;
-using DhBasis.Globals;
-using DhDocument.Entities;
 using DhDocument;
-using DhBasis.Reports;
-using DhBasis.Definities;
 using DhGeometrie;
-using DhBasis.ErrorHandlers;
-using DhGeometrie.Laagtekening;
 
 namespace DhAlfaGeometrie
 {

@@ -184,7 +184,7 @@ namespace DhAlfaGeometrie
         /// </summary>
         public eItemWaardeType WaardeToType()
         {
-            return eItemWaardeType.DhAlfaGeometrieContainer;
+            return eItemWaardeType.DhAlfaGeometrie;
         }
 
         /// <summary>

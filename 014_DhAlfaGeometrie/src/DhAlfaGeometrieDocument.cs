@@ -138,7 +138,7 @@ namespace DhAlfaGeometrie
             else
             {
                 (Inhoud as DhAlfaGeometrieContainer).Write(full);
-                WijzigStatus = eWijzigStatus.DhDocumentOpgeslagen;
+                WijzigStatus = eWijzigStatus.DhOnbepaald;
                 result = new DhResultaat();
             }
 
@@ -203,7 +203,7 @@ namespace DhAlfaGeometrie
                         // with an empty block name.
                         alfa.Read(file);
                         Inhoud = alfa;
-                        WijzigStatus = eWijzigStatus.DhDocumentOpgeslagen;
+                        WijzigStatus = eWijzigStatus.DhOnbepaald;
                     }
                 }
                 return res;
