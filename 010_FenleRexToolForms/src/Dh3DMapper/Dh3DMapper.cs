@@ -626,7 +626,7 @@ namespace Dh3DMapper
             }
             else
             {
-                mModelAfbeeldingen  = new Afbeeldingen(Afbeeldingen.AfbeeldModi.Softwarematig);
+                mModelAfbeeldingen  = new Afbeeldingen(Afbeeldingen.AfbeeldModi.Default);
                 mViewportDiensten   = new Diensten(mModelAfbeeldingen);
 
                 // At this point no window or RC exists yet, so OnAfmetingenVeranderd only passes
@@ -742,7 +742,7 @@ namespace Dh3DMapper
             {
                 mViewportDiensten.ActiveerRC();
 
-                if (mModelAfbeeldingen.AfbeeldModus == Afbeeldingen.AfbeeldModi.Hardwarematig_FBO)
+                if (mModelAfbeeldingen.AfbeeldModus == Afbeeldingen.AfbeeldModi.OpenGL33)
                 {
                     // Wis framebuffer en renderbuffers
                     GL.glBindFramebuffer(GL.GL_FRAMEBUFFER,  0);
@@ -753,7 +753,7 @@ namespace Dh3DMapper
                     // Maak nieuwe framebuffer voor hardwarematig renderen
                     Diensten.MaakRenderFBO(Breedte, Hoogte, out mFramebufferNaam, out mRenderbufferNamen);
                 }
-                else if (mModelAfbeeldingen.AfbeeldModus != Afbeeldingen.AfbeeldModi.Softwarematig)
+                else if (mModelAfbeeldingen.AfbeeldModus != Afbeeldingen.AfbeeldModi.Default)
                 {
                     // Window-backed modes render into the window itself, so the window is resized;
                     // software mode skips this.
@@ -852,6 +852,7 @@ namespace Dh3DMapper
             CreateParams    ParamsCreatie = new CreateParams();
 
             ParamsCreatie.ClassName  = null;
+            ParamsCreatie.Caption    = string.Empty;    // Mono (X11) geeft een venster altijd een titel.
             // CS_OWNDC gives the window a private DC that stays valid, which the RC relies on for
             // its whole lifetime.
             ParamsCreatie.ClassStyle = CS_OWNDC | CS_HREDRAW | CS_VREDRAW;
@@ -938,7 +939,7 @@ namespace Dh3DMapper
             AchtergrondKleur = AchtergrondKleur;
 
             // Stel framebuffer en renderbuffers in indien nodig
-            if (mModelAfbeeldingen.AfbeeldModus == Afbeeldingen.AfbeeldModi.Hardwarematig_FBO)
+            if (mModelAfbeeldingen.AfbeeldModus == Afbeeldingen.AfbeeldModi.OpenGL33)
             {
                 Diensten.MaakRenderFBO(Breedte, Hoogte,
                                        out mFramebufferNaam, out mRenderbufferNamen);
@@ -954,7 +955,7 @@ namespace Dh3DMapper
             if (RC != IntPtr.Zero)
             {
                 // Wis framebuffer en renderbuffers
-                if (mModelAfbeeldingen.AfbeeldModus == Afbeeldingen.AfbeeldModi.Hardwarematig_FBO)
+                if (mModelAfbeeldingen.AfbeeldModus == Afbeeldingen.AfbeeldModi.OpenGL33)
                 {
                     GL.glBindFramebuffer(GL.GL_FRAMEBUFFER,  0);
                     GL.glBindRenderbuffer(GL.GL_RENDERBUFFER, 0);
@@ -1098,7 +1099,7 @@ namespace Dh3DMapper
         {
             if (IsBuitenWerkingGesteld)
             {
-                return WeergaveWijze.Verborgen;
+                return WeergaveWijze.Negeren;
             }
 
             // Only one exact supported type is accepted here; a combination of flags throws.

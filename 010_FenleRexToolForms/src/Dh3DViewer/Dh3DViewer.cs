@@ -201,7 +201,7 @@ namespace Dh3DViewer
         // Setting Selecteer afterwards also sends the initial mode to the view through
         // MuisModusVeranderd.
         Tools.BeschikbareMuisModi = Camera.OndersteundeMuisModi;
-        Tools.MuisModus = MuisModi.Selecteer;
+        Tools.MuisModus = MuisModi.Selecteren;
       }
     }
 
@@ -254,7 +254,7 @@ namespace Dh3DViewer
       }
     }
 
-    private MenuGroepen mContextMenuGroepen = MenuGroepen.Alles;
+    private MenuGroepen mContextMenuGroepen = MenuGroepen.Alle;
 
     [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public MenuGroepen ContextMenuGroepen {
@@ -374,10 +374,10 @@ namespace Dh3DViewer
     }
 
     [Category( "Extra" )]
-    [DefaultValue( ElementFilters.AlleElementen )]
+    [DefaultValue( ElementFilters.Alle )]
     public ElementFilters ElementFilter {
       get {
-        // Zero here means no element types at all, not the default AlleElementen.
+        // Zero here means no element types at all, not the default Alle.
         return IsBuitenWerkingGesteld ? 0 : oglctrlAanzicht.ElementFilter;
       }
       set {
@@ -389,7 +389,7 @@ namespace Dh3DViewer
     }
 
     [Category( "Extra" )]
-    [DefaultValue( WeergaveFilters.AlleWeergaven )]
+    [DefaultValue( WeergaveFilters.Alle )]
     public WeergaveFilters WeergaveFilter {
       get {
         return IsBuitenWerkingGesteld ? 0 : oglctrlAanzicht.WeergaveFilter;
@@ -403,7 +403,7 @@ namespace Dh3DViewer
     }
 
     [Category( "Extra" )]
-    [DefaultValue( GedragFilters.Geen )]
+    [DefaultValue( GedragFilters.Standaard )]
     public GedragFilters GedragFilter {
       get {
         return IsBuitenWerkingGesteld ? 0 : oglctrlAanzicht.GedragFilter;
@@ -643,23 +643,23 @@ namespace Dh3DViewer
       // skipped.
       ToolStripMenuItem mi = cm.Items[ cMenuItemSelecteren ] as ToolStripMenuItem;
       if(mi != null) {
-        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Selecteer;
+        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Selecteren;
       }
       mi = cm.Items[ cMenuItemZoomen ] as ToolStripMenuItem;
       if(mi != null) {
-        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Zoom;
+        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Zoomen;
       }
       mi = cm.Items[ cMenuItemVerschuiven ] as ToolStripMenuItem;
       if(mi != null) {
-        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Pan;
+        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Verschuiven;
       }
       mi = cm.Items[ cMenuItemDraaien ] as ToolStripMenuItem;
       if(mi != null) {
-        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Draai;
+        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Draaien;
       }
       mi = cm.Items[ cMenuItemWandelen ] as ToolStripMenuItem;
       if(mi != null) {
-        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Wandel;
+        mi.Checked = oglctrlAanzicht.MuisModus == MuisModi.Wandelen;
       }
       mi = cm.Items[ cMenuItemSchaal ] as ToolStripMenuItem;
       if(mi != null) {
@@ -683,19 +683,19 @@ namespace Dh3DViewer
         }
         iSubmenu = mi.DropDownItems[ cMenuItemMaatlijnen ] as ToolStripMenuItem;
         if(iSubmenu != null) {
-          iSubmenu.Checked = (ElementFilter & ElementFilters.Maatlijnen) != 0;
+          iSubmenu.Checked = (ElementFilter & ElementFilters.Maatelementen) != 0;
         }
         iSubmenu = mi.DropDownItems[ cMenuItemTeksten ] as ToolStripMenuItem;
         if(iSubmenu != null) {
-          iSubmenu.Checked = (ElementFilter & ElementFilters.Tekst) != 0;
+          iSubmenu.Checked = (ElementFilter & ElementFilters.Tekstelementen) != 0;
         }
         iSubmenu = mi.DropDownItems[ cMenuItemMarkeerpunten ] as ToolStripMenuItem;
         if(iSubmenu != null) {
-          iSubmenu.Checked = (ElementFilter & ElementFilters.Markeerpunten) != 0;
+          iSubmenu.Checked = (ElementFilter & ElementFilters.Elementen0D) != 0;
         }
         iSubmenu = mi.DropDownItems[ cMenuItemTexturen ] as ToolStripMenuItem;
         if(iSubmenu != null) {
-          iSubmenu.Checked = (WeergaveFilter & WeergaveFilters.Texturen) != 0;
+          iSubmenu.Checked = (WeergaveFilter & WeergaveFilters.Textuurvullingen) != 0;
         }
         iSubmenu = mi.DropDownItems[ cMenuItemProjectie ] as ToolStripMenuItem;
         if(iSubmenu != null) {
@@ -735,28 +735,28 @@ namespace Dh3DViewer
           // succeed.
           iSubmenu = iSubmenu.DropDownItems[ cMenuItemLampen ] as ToolStripMenuItem;
           // Lamps are offered only when the view renders in Direct mode.
-          iSubmenu.Available = oglctrlAanzicht.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.Direct;
+          iSubmenu.Available = oglctrlAanzicht.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.OpenGL33;
         }
       }
     }
     private void cmAanzichtMenuItemSelecteren_Click( object sender, EventArgs e ) {
-      Tools.MuisModus = MuisModi.Selecteer;
+      Tools.MuisModus = MuisModi.Selecteren;
     }
 
     private void cmAanzichtMenuItemZoomen_Click( object sender, EventArgs e ) {
-      Tools.MuisModus = MuisModi.Zoom;
+      Tools.MuisModus = MuisModi.Zoomen;
     }
 
     private void cmAanzichtMenuItemVerschuiven_Click( object sender, EventArgs e ) {
-      Tools.MuisModus = MuisModi.Pan;
+      Tools.MuisModus = MuisModi.Verschuiven;
     }
 
     private void cmAanzichtMenuItemDraaien_Click( object sender, EventArgs e ) {
-      Tools.MuisModus = MuisModi.Draai;
+      Tools.MuisModus = MuisModi.Draaien;
     }
 
     private void cmAanzichtMenuItemWandelen_Click( object sender, EventArgs e ) {
-      Tools.MuisModus = MuisModi.Wandel;
+      Tools.MuisModus = MuisModi.Wandelen;
     }
 
     private void cmAanzichtMenuItemZoom_Click( object sender, EventArgs e ) {
@@ -874,7 +874,7 @@ namespace Dh3DViewer
       // The lighting dialog is modeless and exists at most once. A second click brings the open
       // dialog forward.
       if(dlgBelichting == null) {
-        dlgBelichting = new BelichtingForm( Belichting, ToonModel, !(oglctrlAanzicht.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.Direct) );
+        dlgBelichting = new BelichtingForm( Belichting, ToonModel, !(oglctrlAanzicht.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.OpenGL33) );
         // When the dialog closes, its position is saved for the next time and the field is cleared
         // so that a new dialog can be made.
         dlgBelichting.FormClosed += (object sndr, FormClosedEventArgs ea) => { mDlgBelichtingVorigeLocatie = dlgBelichting.Location; dlgBelichting = null; };
@@ -1040,34 +1040,34 @@ namespace Dh3DViewer
       ToolStripItem miCtxt;
       cm.Opening += new CancelEventHandler( this.cmAanzichtMenu_Opening );
       MenuGroepen menus = ContextMenuGroepen;
-      if((menus & MenuGroepen.Musgedrag) != 0) {
+      if((menus & MenuGroepen.MuisModi) != 0) {
         miCtxt = new ToolStripMenuItem( "&Selectiegereedschap", null, cmAanzichtMenuItemSelecteren_Click, cMenuItemSelecteren );
         cm.Items.Add( miCtxt );
-        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Zoom )) {
+        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Zoomen )) {
           miCtxt = new ToolStripMenuItem( "&Zoomgereedschap", null, cmAanzichtMenuItemZoomen_Click, cMenuItemZoomen );
           cm.Items.Add( miCtxt );
         }
-        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Pan )) {
+        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Verschuiven )) {
           miCtxt = new ToolStripMenuItem( "S&chuifgereedschap", null, cmAanzichtMenuItemVerschuiven_Click, cMenuItemVerschuiven );
           cm.Items.Add( miCtxt );
         }
-        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Draai )) {
+        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Draaien )) {
           miCtxt = new ToolStripMenuItem( "&Draaigereedschap", null, cmAanzichtMenuItemDraaien_Click, cMenuItemDraaien );
           cm.Items.Add( miCtxt );
         }
-        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Wandel )) {
+        if(Camera.OndersteundeMuisModi.Contains( MuisModi.Wandelen )) {
           miCtxt = new ToolStripMenuItem( "&Wandelgereedschap", null, cmAanzichtMenuItemWandelen_Click, cMenuItemWandelen );
           cm.Items.Add( miCtxt );
         }
         // Clearing the mouse-mode bit from the local copy lets the check below add a separator
         // only when at least one later group still follows. Every group section repeats this
         // pattern.
-        menus ^= MenuGroepen.Musgedrag;
+        menus ^= MenuGroepen.MuisModi;
         if(menus != MenuGroepen.Geen) {
           cm.Items.Add( new ToolStripSeparator() );
         }
       }
-      if((menus & MenuGroepen.Positie) != 0) {
+      if((menus & MenuGroepen.Navigatie) != 0) {
         if(Camera is BelvoRia.FirmamentCamera || Camera is BelvoRia.TerreinCamera) {
           // The zoom submenu is offered only for these two camera types. Tags hold factors
           // relative to the standard view.
@@ -1138,12 +1138,12 @@ namespace Dh3DViewer
           miCtxt = new ToolStripMenuItem( "Kijkrichting", null, dirs.ToArray() );
           cm.Items.Add( miCtxt );
         }
-        menus ^= MenuGroepen.Positie;
+        menus ^= MenuGroepen.Navigatie;
         if(menus != MenuGroepen.Geen) {
           cm.Items.Add( new ToolStripSeparator() );
         }
       }
-      if((menus & MenuGroepen.Schaal) != 0) {
+      if((menus & MenuGroepen.Ordening) != 0) {
         // Items are created for every scale index from 0 to MaxAantal−1, and each Tag holds its
         // index.
         ToolStripItem[] miSchalen = new ToolStripItem[ DhGeSchaalSet.MaxAantal ];
@@ -1156,44 +1156,44 @@ namespace Dh3DViewer
         cm.Items.Add( miCtxt );
         miCtxt = new ToolStripMenuItem( "Lagen...", null, cmAanzichtMenuItemLagen_Click );
         cm.Items.Add( miCtxt );
-        menus ^= MenuGroepen.Schaal;
+        menus ^= MenuGroepen.Ordening;
         if(menus != MenuGroepen.Geen) {
           cm.Items.Add( new ToolStripSeparator() );
         }
       }
       // The Elementen group adds no items; its bit is only cleared so that it alone does not
       // produce an empty Opties submenu.
-      if((menus & MenuGroepen.Elementen) != 0) {
-        menus ^= MenuGroepen.Elementen;
+      if((menus & MenuGroepen.Acties) != 0) {
+        menus ^= MenuGroepen.Acties;
       }
       // Whatever bits remain (Opties, Projectie, Licht, Gereedschap) are gathered into a single
       // Opties submenu.
       if(menus != MenuGroepen.Geen) {
         List<ToolStripItem> miSub = new List<ToolStripItem>();
         #region Opties
-        if((menus & MenuGroepen.Opties) != 0) {
+        if((menus & MenuGroepen.OptiesSchakelaars) != 0) {
           miSub.Add( new ToolStripMenuItem( cMenuItemOrientatie, null, cmAanzichtMenuItemOrientatie_Click, cMenuItemOrientatie ) );
           miSub.Add( new ToolStripMenuItem( cMenuItemAssen, null, cmAanzichtMenuItemAssen_Click, cMenuItemAssen ) );
           miCtxt = new ToolStripMenuItem( cMenuItemMaatlijnen, null, cmAanzichtMenuItemElementfilter_Click, cMenuItemMaatlijnen );
-          miCtxt.Tag = ElementFilters.Maatlijnen;
+          miCtxt.Tag = ElementFilters.Maatelementen;
           miSub.Add( miCtxt );
           miCtxt = new ToolStripMenuItem( cMenuItemTeksten, null, cmAanzichtMenuItemElementfilter_Click, cMenuItemTeksten );
-          miCtxt.Tag = ElementFilters.Tekst;
+          miCtxt.Tag = ElementFilters.Tekstelementen;
           miSub.Add( miCtxt );
           miCtxt = new ToolStripMenuItem( cMenuItemMarkeerpunten, null, cmAanzichtMenuItemElementfilter_Click, cMenuItemMarkeerpunten );
-          miCtxt.Tag = ElementFilters.Markeerpunten;
+          miCtxt.Tag = ElementFilters.Elementen0D;
           miSub.Add( miCtxt );
           miCtxt = new ToolStripMenuItem( cMenuItemTexturen, null, cmAanzichtMenuItemWeergavefilter_Click, cMenuItemTexturen );
-          miCtxt.Tag = WeergaveFilters.Texturen;
+          miCtxt.Tag = WeergaveFilters.Textuurvullingen;
           miSub.Add( miCtxt );
-          menus ^= MenuGroepen.Opties;
+          menus ^= MenuGroepen.OptiesSchakelaars;
           if(menus != MenuGroepen.Geen) {
             miSub.Add( new ToolStripSeparator() );
           }
         }
         #endregion
         #region Projectie
-        if((menus & MenuGroepen.Projectie) != 0) {
+        if((menus & MenuGroepen.OptiesInstellingen) != 0) {
           if(Camera is BelvoRia.FirmamentCamera) {
             List<ToolStripItem> miPrs = new List<ToolStripItem>();
             miCtxt = new ToolStripMenuItem( cMenuItemOrthografisch, null, cmAanzichtMenuItemProjectie_Click, cMenuItemOrthografisch );
@@ -1207,22 +1207,22 @@ namespace Dh3DViewer
             miSub.Add( miCtxt );
           }
           miSub.Add( new ToolStripMenuItem( "Kleuren...", null, cmAanzichtMenuItemKleuren_Click ) );
-          menus ^= MenuGroepen.Projectie;
+          menus ^= MenuGroepen.OptiesInstellingen;
         }
         #endregion
         #region Licht
-        if((menus & MenuGroepen.Licht) != 0) {
+        if((menus & MenuGroepen.OptiesLicht) != 0) {
           List<ToolStripItem> miLct = new List<ToolStripItem>();
           miLct.Add( new ToolStripMenuItem( "Belichting...", null, cmAanzichtMenuItemBelichting_Click ) );
           miLct.Add( new ToolStripMenuItem( "Lampen...", null, cmAanzichtMenuItemLampen_Click, cMenuItemLampen ) );
           miCtxt = new ToolStripMenuItem( cMenuItemLicht, null, miLct.ToArray() );
           miCtxt.Name = cMenuItemLicht;
           miSub.Add( miCtxt );
-          menus ^= MenuGroepen.Licht;
+          menus ^= MenuGroepen.OptiesLicht;
         }
         #endregion
         #region Gereedschap
-        if((menus & MenuGroepen.Gereedschap) != 0) {
+        if((menus & MenuGroepen.OptiesKnoppenbalk) != 0) {
           List<ToolStripItem> miGrdschp = new List<ToolStripItem>();
           miCtxt = new ToolStripMenuItem( cMenuItemLinks, null, cmAanzichtMenuItemToolsDock_Click, cMenuItemLinks );
           miCtxt.Tag = DockStyle.Left;
@@ -1243,7 +1243,7 @@ namespace Dh3DViewer
           miCtxt = new ToolStripMenuItem( cMenuItemKnoppenbalk, null, miGrdschp.ToArray() );
           miCtxt.Name = cMenuItemKnoppenbalk;
           miSub.Add( miCtxt );
-          menus ^= MenuGroepen.Gereedschap;
+          menus ^= MenuGroepen.OptiesKnoppenbalk;
         }
         #endregion
         miCtxt = new ToolStripMenuItem( cMenuItemOpties, null, miSub.ToArray() );

@@ -334,7 +334,7 @@ namespace OGLViewControl
 			mCursors[(int)MuisModi.Wandelen + n2] = cur;
 
 			// Modellen
-			mModelAfbeeldingen = new Afbeelden3D.Afbeeldingen(Afbeeldingen.AfbeeldModi.Normaal);
+			mModelAfbeeldingen = new Afbeelden3D.Afbeeldingen(Afbeeldingen.AfbeeldModi.Default);
 			mViewportDiensten = new BelvoRia.Diensten(mModelAfbeeldingen);
 
 			// Evenementen

@@ -154,11 +154,11 @@ namespace Afbeelden3D
 		/// <summary>
 		/// Weergavefilter voor elementsoorten.
 		/// </summary>
-		private ElementFilters mElementFilter = ElementFilters.All;
+		private ElementFilters mElementFilter = ElementFilters.Alle;
 		/// <summary>
 		/// Weergavefilter voor weergavestijlen.
 		/// </summary>
-		private WeergaveFilters mWeergaveFilter = WeergaveFilters.Alles;
+		private WeergaveFilters mWeergaveFilter = WeergaveFilters.Alle;
 		/// <summary>
 		/// Gedragfilter, legt het variërende gedrag van lijnbreedten per weergaveschaal vast.
 		/// </summary>
@@ -172,13 +172,13 @@ namespace Afbeelden3D
 		/// Ondersteunde elementtypen.
 		/// </summary>
 		public readonly ReadOnlyCollection<ElementFilters> cOndersteundeElementTypen = new ReadOnlyCollection<ElementFilters>(new[] {
-			ElementFilters.Punt0D,
-			ElementFilters.Lijn1D,
-			ElementFilters.Vlak2D,
-			ElementFilters.Volume3D,
-			ElementFilters.Maat,
-			ElementFilters.Tekst,
-			ElementFilters.Mesh,
+			ElementFilters.Elementen0D,
+			ElementFilters.Elementen1D,
+			ElementFilters.Elementen2D,
+			ElementFilters.Elementen3D,
+			ElementFilters.Maatelementen,
+			ElementFilters.Tekstelementen,
+			ElementFilters.ElementenMesh,
 		});
 		/// <summary>
 		/// Afbeeldingen van modellen.
@@ -273,11 +273,11 @@ namespace Afbeelden3D
 			foreach (ElementFilters ElementType in cOndersteundeElementTypen)
 			{
 				Dictionary<WeergaveStatusType, WeergaveWijze> StatusMapping = new Dictionary<WeergaveStatusType, WeergaveWijze>(5);
-				StatusMapping.Add(WeergaveStatusType.SchermutgZichtbaar, WeergaveWijze.Opaak);
-				StatusMapping.Add(WeergaveStatusType.Zichtbaar, WeergaveWijze.Opaak);
-				StatusMapping.Add(WeergaveStatusType.Doorzichtig, WeergaveWijze.Hulp);
-				StatusMapping.Add(WeergaveStatusType.LichtDoorschijnend, WeergaveWijze.Hulp);
-				StatusMapping.Add(WeergaveStatusType.Onzichtbaar, WeergaveWijze.Verborgen);
+				StatusMapping.Add(WeergaveStatusType.Verplicht, WeergaveWijze.Standaard);
+				StatusMapping.Add(WeergaveStatusType.Optioneel, WeergaveWijze.Standaard);
+				StatusMapping.Add(WeergaveStatusType.Informatief, WeergaveWijze.Hulp);
+				StatusMapping.Add(WeergaveStatusType.Tekenhulp, WeergaveWijze.Hulp);
+				StatusMapping.Add(WeergaveStatusType.Markering, WeergaveWijze.Negeren);
 				mWeergaveMapping.Add(ElementType, StatusMapping);
 			}
 		}
@@ -654,7 +654,7 @@ namespace Afbeelden3D
 						ElementFilters ElementType;
 						WeergaveWijze Weergave;
 						BepaalElementAttributen(HetElement, ModelElementFilter, out ElementType, out Weergave);
-						if ((Weergave != WeergaveWijze.Verborgen) && HetElement.SchaalSet[ModelSchaal] && IsLaagActief(HetElement.Laag))
+						if ((Weergave != WeergaveWijze.Negeren) && HetElement.SchaalSet[ModelSchaal] && IsLaagActief(HetElement.Laag))
 						{
 							Guid ID = HetElement.ObjectId.Id;
 							ElementAfbeelding ModAfb;
@@ -740,24 +740,24 @@ namespace Afbeelden3D
 			ElementAfbOpaak = null;
 			ElementAfbTransparant = null;
 			// Hidden or unsupported elements produce no images; both outputs stay null.
-			if (Weergave == WeergaveWijze.Verborgen || ElementType == ElementFilters.Geen) return;
+			if (Weergave == WeergaveWijze.Negeren || ElementType == ElementFilters.Geen) return;
 			bool IsFouten = false;
 
 			switch (ElementType)
 			{
-				case ElementFilters.Punt0D:
+				case ElementFilters.Elementen0D:
 					try { Genereer(HetElement as DhGe0DElement, Weergave, Schaal, WeergaveFilter, out ElementAfbOpaak, out ElementAfbTransparant); }
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van 0D element-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
-				case ElementFilters.Lijn1D:
+				case ElementFilters.Elementen1D:
 					try { Genereer(HetElement as DhGe1DElement, Weergave, Schaal, WeergaveFilter, out ElementAfbOpaak, out ElementAfbTransparant); }
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van 1D element-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
-				case ElementFilters.Vlak2D:
+				case ElementFilters.Elementen2D:
 					try { Genereer(HetElement as DhGe2DElement, Weergave, Schaal, WeergaveFilter, out ElementAfbOpaak, out ElementAfbTransparant); }
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van 2D element-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
-				case ElementFilters.Volume3D:
+				case ElementFilters.Elementen3D:
 					try
 					{
 						// Volume3D covers both 3D and solid elements; anything that is not a
@@ -767,15 +767,15 @@ namespace Afbeelden3D
 					}
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van 3D element-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
-				case ElementFilters.Maat:
+				case ElementFilters.Maatelementen:
 					try { Genereer(HetElement as DhGeMaatElement, Weergave, Schaal, WeergaveFilter, out ElementAfbOpaak, out ElementAfbTransparant); }
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van maatelement-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
-				case ElementFilters.Tekst:
+				case ElementFilters.Tekstelementen:
 					try { Genereer(HetElement as DhGeTekstElement, Weergave, Schaal, WeergaveFilter, out ElementAfbOpaak, out ElementAfbTransparant); }
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van tekstelement-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
-				case ElementFilters.Mesh:
+				case ElementFilters.ElementenMesh:
 					try { Genereer(HetElement as DhMeshElement, Weergave, Schaal, WeergaveFilter, out ElementAfbOpaak, out ElementAfbTransparant); }
 					catch (Exception Fout) { Debug.Fail("Fout bij genereren van mesh-element-afbeelding(en).", Fout.Message); IsFouten = true; }
 					break;
@@ -1590,8 +1590,8 @@ namespace Afbeelden3D
 			// Line width is converted from mm to pixels using the screen DPI; for example 0.5 mm
 			// at 96 DPI gives about 1.89 px.
 			Opmaak.Dikte = (float)(SchaalLijnStijl.Dikte * mPixelsPerMm);
-			Opmaak.DikteVerschalend = (mGedragFilter & GedragFilters.DikteVerschalend) != 0;
-			Opmaak.DikteVervallend = (mGedragFilter & GedragFilters.DikteVervallend) != 0;
+			Opmaak.DikteVerschalend = (mGedragFilter & GedragFilters.LijndikteVerschalend) != 0;
+			Opmaak.DikteVervallend = (mGedragFilter & GedragFilters.LijndikteVervallend) != 0;
 			Opmaak.Streepstijl = SchaalLijnStijl.LijnType;
 			if (SchaalLijnStijl.LijnPatroon != null)
 			{
@@ -1636,10 +1636,10 @@ namespace Afbeelden3D
 			Opmaak.SchitteringMateriaal = cStdSchitteringMateriaal;
 			// Texture takes precedence when it exists and textures pass the filter; otherwise the
 			// solid fill is used, itself subject to the Vullingen filter.
-			if (Texture == null || (WeergaveFilter & WeergaveFilters.Texturen) == 0)
+			if (Texture == null || (WeergaveFilter & WeergaveFilters.Textuurvullingen) == 0)
 			{
 				// massieve vulling
-				if (Massief == null || (WeergaveFilter & WeergaveFilters.Vullingen) == 0) return null;
+				if (Massief == null || (WeergaveFilter & WeergaveFilters.Vlakvullingen) == 0) return null;
 				if (Weergave == WeergaveWijze.Hulp)
 				{
 					Opmaak.Kleur = mHulpKleur;
@@ -1682,17 +1682,17 @@ namespace Afbeelden3D
 		/// <param name="Weergave">De bepaalde weergavewijze.</param>
 		protected void BepaalElementAttributen(DhGeElement HetElement, ElementFilters ElementFilter, out ElementFilters ElementType, out WeergaveWijze Weergave)
 		{
-			Weergave = WeergaveWijze.Verborgen;
+			Weergave = WeergaveWijze.Negeren;
 			ElementType = ElementFilters.Geen;
 
 			// bepaal weergave wijze en elementsoort
-			if (HetElement is DhGeMassiefElement || HetElement is DhGe3DElement) ElementType = ElementFilters.Volume3D;
-			else if (HetElement is DhGe2DElement) ElementType = ElementFilters.Vlak2D;
-			else if (HetElement is DhGe1DElement) ElementType = ElementFilters.Lijn1D;
-			else if (HetElement is DhGe0DElement) ElementType = ElementFilters.Punt0D;
-			else if (HetElement is DhGeMaatElement) ElementType = ElementFilters.Maat;
-			else if (HetElement is DhGeTekstElement) ElementType = ElementFilters.Tekst;
-			else if (HetElement is DhMeshElement) ElementType = ElementFilters.Mesh;
+			if (HetElement is DhGeMassiefElement || HetElement is DhGe3DElement) ElementType = ElementFilters.Elementen3D;
+			else if (HetElement is DhGe2DElement) ElementType = ElementFilters.Elementen2D;
+			else if (HetElement is DhGe1DElement) ElementType = ElementFilters.Elementen1D;
+			else if (HetElement is DhGe0DElement) ElementType = ElementFilters.Elementen0D;
+			else if (HetElement is DhGeMaatElement) ElementType = ElementFilters.Maatelementen;
+			else if (HetElement is DhGeTekstElement) ElementType = ElementFilters.Tekstelementen;
+			else if (HetElement is DhMeshElement) ElementType = ElementFilters.ElementenMesh;
 			else
 			{
 				// Hole makers, edge chamferers and dimension carriers are expected and have no

@@ -156,7 +156,7 @@ namespace Afbeelden3D {
 				}
 				GL.glVertexAttrib4ubv(SP.KleurAttribute, mKleur);
 			}
-			GL.glUniform1i(SP.ElemTypeUniform, SP.TEKST);
+			GL.glUniform1i(SP.ElemTypeUniform, SP.cElemTypeTekst);
 			// ModelViewMatrix tijdelijk vermenigvuldigen.
 			float[] mvMat = new float[16];
 			// The current modelview is read back so it can be restored after this element;
@@ -178,7 +178,7 @@ namespace Afbeelden3D {
 
 
 		public override void TekenSimpelSL(double ZoomSchaal) {
-			GL.glUniform1i(SP.ElemTypeUniform, SP.VLAK);
+			GL.glUniform1i(SP.ElemTypeUniform, SP.cElemTypeVlak);
 			GL.glPushAttrib(GL.GL_POLYGON_BIT);
 			GL.glDisable(GL.GL_CULL_FACE);
 			// Tekenen los van array buffer

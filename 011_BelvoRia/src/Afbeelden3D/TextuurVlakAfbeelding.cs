@@ -221,7 +221,7 @@ namespace Afbeelden3D {
 
 
 		private void TekenInternSL(double ZoomSchaal, bool AlleenVorm) {
-			GL.glUniform1i(SP.ElemTypeUniform, SP.VLAK);
+			GL.glUniform1i(SP.ElemTypeUniform, SP.cElemTypeVlak);
 			if (!AlleenVorm) {
 				GL.glVertexAttrib4ubv(SP.KleurAttribute, mKleur);
 				GL.glUniform4fv(SP.MengKleurUniform, 1, mMengKleurF);

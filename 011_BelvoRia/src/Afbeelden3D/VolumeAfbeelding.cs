@@ -186,7 +186,7 @@ namespace Afbeelden3D {
 
 
 		public override void TekenSimpelSL(double ZoomSchaal) {
-			GL.glUniform1i(SP.ElemTypeUniform, SP.VOLUME);
+			GL.glUniform1i(SP.ElemTypeUniform, SP.cElemTypeVolume);
 			GL.glBindBuffer(GL.GL_ARRAY_BUFFER, mBufferNamen[0]); // vertices.
 			GL.glVertexAttribPointer(SP.VertexCoorAttribute, 3, GL.GL_FLOAT, false, 4 * mVerticesDataStride, 4 * mVertexCoorOffset);
 			GL.glBindBuffer(GL.GL_ELEMENT_ARRAY_BUFFER, mBufferNamen[1]); // indices.

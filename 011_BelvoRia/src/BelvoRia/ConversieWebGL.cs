@@ -46,16 +46,16 @@ namespace BelvoRia
         private bool mLagenOmgekeerd = false;
         private string[] mPaden = new string[] { };
 
-        private FenleRex.ElementFilters mElementFilter = FenleRex.ElementFilters.Alles;
-        private FenleRex.WeergaveFilters mWeergaveFilter = FenleRex.WeergaveFilters.Alles;
+        private FenleRex.ElementFilters mElementFilter = FenleRex.ElementFilters.Alle;
+        private FenleRex.WeergaveFilters mWeergaveFilter = FenleRex.WeergaveFilters.Alle;
         private FenleRex.GedragFilters mGedragFilter;
         private readonly ReadOnlyCollection<FenleRex.ElementFilters> cOndersteundeElementTypen = new ReadOnlyCollection<FenleRex.ElementFilters>(new[]
         {
-            FenleRex.ElementFilters.Markeerpunt,
-            FenleRex.ElementFilters.Lijnelement,
-            FenleRex.ElementFilters.Vlakelement,
-            FenleRex.ElementFilters.Volumeelement,
-            FenleRex.ElementFilters.Meshelement
+            FenleRex.ElementFilters.Elementen0D,
+            FenleRex.ElementFilters.Elementen1D,
+            FenleRex.ElementFilters.Elementen2D,
+            FenleRex.ElementFilters.Elementen3D,
+            FenleRex.ElementFilters.ElementenMesh
         });
         private readonly Dictionary<FenleRex.ElementFilters, Dictionary<WeergaveStatusType, FenleRex.WeergaveWijze>> mWeergaveMapping;
 
@@ -234,11 +234,11 @@ namespace BelvoRia
                 var subDict = new Dictionary<WeergaveStatusType, FenleRex.WeergaveWijze>(5);
                 // Default mapping: selected and deleted elements are highlighted, invisible ones
                 // skipped, the rest drawn normally.
-                subDict.Add(WeergaveStatusType.Gewoon, FenleRex.WeergaveWijze.Normaal);
-                subDict.Add(WeergaveStatusType.NietSelecteerbaar, FenleRex.WeergaveWijze.Normaal);
-                subDict.Add(WeergaveStatusType.Geselecteerd, FenleRex.WeergaveWijze.Accentueren);
-                subDict.Add(WeergaveStatusType.Wissen, FenleRex.WeergaveWijze.Accentueren);
-                subDict.Add(WeergaveStatusType.Onzichtbaar, FenleRex.WeergaveWijze.Onzichtbaar);
+                subDict.Add(WeergaveStatusType.Verplicht, FenleRex.WeergaveWijze.Standaard);
+                subDict.Add(WeergaveStatusType.Optioneel, FenleRex.WeergaveWijze.Standaard);
+                subDict.Add(WeergaveStatusType.Informatief, FenleRex.WeergaveWijze.Hulp);
+                subDict.Add(WeergaveStatusType.Tekenhulp, FenleRex.WeergaveWijze.Hulp);
+                subDict.Add(WeergaveStatusType.Markering, FenleRex.WeergaveWijze.Negeren);
                 mWeergaveMapping.Add(etf, subDict);
             }
         }
@@ -595,7 +595,7 @@ namespace BelvoRia
                     FenleRex.ElementFilters elementtype;
                     BepaalElementAttributen(element_N, elementfilter, out elementtype, out weergave);
 
-                    if (weergave == FenleRex.WeergaveWijze.Onzichtbaar) { continue; }
+                    if (weergave == FenleRex.WeergaveWijze.Negeren) { continue; }
                     // Elements not present in the chosen scale are left out.
                     if (!element_N.SchaalSet[schaal]) { continue; }
                     if (!IsLaagActief(element_N.Laag)) { continue; }
@@ -634,28 +634,28 @@ namespace BelvoRia
         /// <exception cref="ArgumentException"/>
         private void Genereer(DhGeElement HetElement, FenleRex.ElementFilters ElementType, FenleRex.WeergaveWijze Weergave, int Schaal, FenleRex.WeergaveFilters WeergaveFilter)
         {
-            if (Weergave == FenleRex.WeergaveWijze.Onzichtbaar || ElementType == FenleRex.ElementFilters.None) { return; }
+            if (Weergave == FenleRex.WeergaveWijze.Negeren || ElementType == FenleRex.ElementFilters.Geen) { return; }
 
             switch (ElementType)
             {
-                case FenleRex.ElementFilters.Markeerpunt:
+                case FenleRex.ElementFilters.Elementen0D:
                     // An error in one element is reported and the rest of the model is still
                     // serialised.
                     try { Genereer(HetElement as DhGe0DElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception ex) { Fail("Fout bij serialiseren van 0D element.", ex.Message); }
                     break;
 
-                case FenleRex.ElementFilters.Lijnelement:
+                case FenleRex.ElementFilters.Elementen1D:
                     try { Genereer(HetElement as DhGe1DElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception ex) { Fail("Fout bij serialiseren van 1D element.", ex.Message); }
                     break;
 
-                case FenleRex.ElementFilters.Vlakelement:
+                case FenleRex.ElementFilters.Elementen2D:
                     try { Genereer(HetElement as DhGe2DElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception ex) { Fail("Fout bij serialiseren van 2D element.", ex.Message); }
                     break;
 
-                case FenleRex.ElementFilters.Volumeelement:
+                case FenleRex.ElementFilters.Elementen3D:
                     try
                     {
                         if (HetElement is DhGe3DElement)
@@ -670,7 +670,7 @@ namespace BelvoRia
                     catch (Exception ex) { Fail("Fout bij serialiseren van 3D element.", ex.Message); }
                     break;
 
-                case FenleRex.ElementFilters.Meshelement:
+                case FenleRex.ElementFilters.ElementenMesh:
                     try { Genereer(HetElement as DhGeometrieTolk.DhMeshElement, Weergave, Schaal, WeergaveFilter); }
                     catch (Exception ex) { Fail("Fout bij serialiseren van mesh-element.", ex.Message); }
                     break;
@@ -1230,11 +1230,11 @@ namespace BelvoRia
 
             // Texture is used only when present, allowed by the filter and a callback can supply
             // the URL; otherwise the solid fill is used.
-            if (vlakTexture is null || WeergaveFilter.HasFlag(FenleRex.WeergaveFilters.Texturen) is false || mTextureVlakstijlCallback is null)
+            if (vlakTexture is null || WeergaveFilter.HasFlag(FenleRex.WeergaveFilters.Textuurvullingen) is false || mTextureVlakstijlCallback is null)
             {
-                if (vlakMassief is null || WeergaveFilter.HasFlag(FenleRex.WeergaveFilters.Vullingen) is false) { return null; }
+                if (vlakMassief is null || WeergaveFilter.HasFlag(FenleRex.WeergaveFilters.Vlakvullingen) is false) { return null; }
 
-                if (Weergave == FenleRex.WeergaveWijze.Accentueren)
+                if (Weergave == FenleRex.WeergaveWijze.Hulp)
                 {
                     opmaak.KleurIndex = GeefKleurIndex(mHulpKleur, true);
                 }
@@ -1251,7 +1251,7 @@ namespace BelvoRia
             }
             else
             {
-                if (Weergave == FenleRex.WeergaveWijze.Accentueren)
+                if (Weergave == FenleRex.WeergaveWijze.Hulp)
                 {
                     opmaak.KleurIndex = GeefKleurIndex(mHulpKleur, true);
                 }
@@ -1289,7 +1289,7 @@ namespace BelvoRia
         {
             // Highlighted elements always use the help colour; a fully transparent colour returns
             // -1 so the element is skipped.
-            Kleur = Weergave == FenleRex.WeergaveWijze.Accentueren ? mHulpKleur : Kleur;
+            Kleur = Weergave == FenleRex.WeergaveWijze.Hulp ? mHulpKleur : Kleur;
             if (Kleur.A == 0) { return -1; }
 
             return GeefKleurIndex(Kleur, Opaak);
@@ -1401,27 +1401,27 @@ namespace BelvoRia
 
         private void BepaalElementAttributen(DhGeElement HetElement, FenleRex.ElementFilters ElementFilter, out FenleRex.ElementFilters ElementType, out FenleRex.WeergaveWijze Weergave)
         {
-            Weergave = FenleRex.WeergaveWijze.Onzichtbaar;
-            ElementType = FenleRex.ElementFilters.None;
+            Weergave = FenleRex.WeergaveWijze.Negeren;
+            ElementType = FenleRex.ElementFilters.Geen;
             if (HetElement is DhGeMassiefElement || HetElement is DhGe3DElement)
             {
-                ElementType = FenleRex.ElementFilters.Volumeelement;
+                ElementType = FenleRex.ElementFilters.Elementen3D;
             }
             else if (HetElement is DhGe2DElement)
             {
-                ElementType = FenleRex.ElementFilters.Vlakelement;
+                ElementType = FenleRex.ElementFilters.Elementen2D;
             }
             else if (HetElement is DhGe1DElement)
             {
-                ElementType = FenleRex.ElementFilters.Lijnelement;
+                ElementType = FenleRex.ElementFilters.Elementen1D;
             }
             else if (HetElement is DhGe0DElement)
             {
-                ElementType = FenleRex.ElementFilters.Markeerpunt;
+                ElementType = FenleRex.ElementFilters.Elementen0D;
             }
             else if (HetElement is DhGeometrieTolk.DhMeshElement)
             {
-                ElementType = FenleRex.ElementFilters.Meshelement;
+                ElementType = FenleRex.ElementFilters.ElementenMesh;
             }
             else
             {
@@ -1440,7 +1440,7 @@ namespace BelvoRia
             }
 
             // A type excluded by the filter stays invisible.
-            if ((ElementFilter & ElementType) == FenleRex.ElementFilters.None) { return; }
+            if ((ElementFilter & ElementType) == FenleRex.ElementFilters.Geen) { return; }
 
             Weergave = mWeergaveMapping[ElementType][HetElement.WeergaveStatus];
         }

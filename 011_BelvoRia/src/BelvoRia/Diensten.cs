@@ -460,7 +460,7 @@ namespace BelvoRia
                 if (!SP.InitShaders()) {
                     throw new Exception("Niet in staat om de shaders te initiëren");
                 }
-            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) {
+            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) {
                 float[] GlintNatuurlijkWit4 = new float[] { 1.0f, 1.0f, 1.0f, 1.0f };
                 GL.glMaterialfv(GL.GL_FRONT_AND_BACK, GL.GL_AMBIENT, GlintNatuurlijkWit4); // Omgevingslicht weerkaatsing
                 GL.glMaterialfv(GL.GL_FRONT_AND_BACK, GL.GL_DIFFUSE, GlintNatuurlijkWit4); // Diffuse lichtweerkaatsing
@@ -488,6 +488,23 @@ namespace BelvoRia
             // wglMakeCurrent is skipped when this context is already current. Without a render
             // context, the method returns false.
             return WGL.wglGetCurrentContext() == mRC || WGL.wglMakeCurrent(mDC, mRC) != 0;
+        }
+
+        /// <summary>
+        /// De diepte (0 nabij, 1 veraf of niets getekend) van pixel (X, Y), met Y vanaf de onderkant.
+        /// </summary>
+        public double LeesZBuffer(int X, int Y) {
+            return LeesZBuffer(X, Y, X, Y)[0];
+        }
+
+        /// <summary>
+        /// De diepten van de pixels van (X0, Y0) tot en met (X1, Y1), rij na rij vanaf Y0.
+        /// </summary>
+        public double[] LeesZBuffer(int X0, int Y0, int X1, int Y1) {
+            float[] Diepten = new float[(X1 - X0 + 1) * (Y1 - Y0 + 1)];
+            for (int i = 0; i < Diepten.Length; i++) Diepten[i] = 1;
+            if (ActiveerRC()) GL.glReadPixels(X0, Y0, X1 - X0 + 1, Y1 - Y0 + 1, GL.GL_DEPTH_COMPONENT, GL.GL_FLOAT, Diepten);
+            return Array.ConvertAll(Diepten, Diepte => (double)Diepte);
         }
 
         #endregion
@@ -576,7 +593,7 @@ namespace BelvoRia
                 GL.glVertexAttrib4f(SP.KleurAttribute, 0f, 0f, 128f, 255f); GL.glDrawArrays(GL.GL_LINES, 8, 2);
                 GL.glEnable(GL.GL_LINE_STIPPLE); GL.glDrawArrays(GL.GL_LINES, 10, 2); GL.glDisable(GL.GL_LINE_STIPPLE);
                 GL.glDisable(GL.GL_LINE_SMOOTH);
-            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) {
+            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) {
 
                 float lengte = (float)(10 * mStelselStraal);
 
@@ -609,7 +626,7 @@ namespace BelvoRia
         /// Teken orientatieaanduiding
         /// </summary>
         public void TekenOrientatie () {
-            if (mModelAfbeeldingenImpl.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) return;
+            if (mModelAfbeeldingenImpl.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) return;
 
             float[] Rood = new float[] { 1f * 255, 0f * 255, 0f * 255, 1f * 255 }, Groen = new float[] { 0f * 255, 1f * 255, 0f * 255, 1f * 255 }, Blauw = new float[] { 0f * 255, 0f * 255, 1f * 255, 1f * 255 };
 
@@ -739,7 +756,7 @@ namespace BelvoRia
                 GL.glUniformMatrix4fv(SP.ModelviewMatrixUniform, 1, false, ModelviewMatrixBewaard); // Herstel
 
                 GL.glUniform1i(SP.VloedlichtUniform, 0); // Herstel: Voer laatste verlichtingsberekeningen uit
-            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) {
+            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) {
                 GL.glMatrixMode(GL.GL_PROJECTION);
                 GL.glPushMatrix(); // Push de huidige project (kijk) matrix - zodat bij pop de matrix hersteld wordt
                 GL.glLoadIdentity(); // Stel een vrije matrix in waarin nieuwe wereld coordinaten ingesteld gaan worden
@@ -817,7 +834,7 @@ namespace BelvoRia
                 GL.glUniformMatrix4fv(SP.ProjectieMatrixUniform, 1, false, mCamera.ProjectieMatrix.Raw);
                 GL.glUniformMatrix4fv(SP.ModelviewMatrixUniform, 1, false, mCamera.ModelviewMatrix.Raw);
                 GL.glUniformMatrix3fv(SP.RotatieMatrixUniform, 1, false, mCamera.RotatieMatrix.Raw);
-            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) {
+            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) {
                 GL.glMatrixMode(GL.GL_PROJECTION);
                 GL.glLoadMatrixf(mCamera.ProjectieMatrix.Raw);
                 GL.glMatrixMode(GL.GL_MODELVIEW);
@@ -877,7 +894,7 @@ namespace BelvoRia
                 } else
                     GL.glUniform1f(SP.LichtAttenuatieAfstandUniform, -1); // -1 is uitgeschakeld
 
-            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) {
+            } else if (mModelAfbeeldingenImpl.AfbeeldModus != Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) {
                 if (mBelichting.IsCameraLicht) {
                     GL.glMatrixMode(GL.GL_MODELVIEW);
                     GL.glPushMatrix();
@@ -900,7 +917,7 @@ namespace BelvoRia
         }
 
         private void StelLichtbronIn_VluchtigeInstellingen() {
-            if (mModelAfbeeldingenImpl.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.Geen) return;
+            if (mModelAfbeeldingenImpl.AfbeeldModus == Afbeelden3D.Afbeeldingen.AfbeeldModi.ZonderRC) return;
             if (mSuspendVluchtigeInstellingenLichtbron) return;
 
             ActiveerRC();

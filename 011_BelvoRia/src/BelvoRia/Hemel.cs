@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using BelvoRia.Afbeelden3D;
+using Afbeelden3D;
 using OpenGL;
 
 namespace BelvoRia
@@ -262,7 +262,7 @@ namespace BelvoRia
                 GL.glUniformMatrix3fv(SP.RotatieMatrixUniform, 1, false, lRotatieMatrixOud);
                 GL.glUniform1i(SP.VloedlichtUniform, 0);
             }
-            else if (mModelAfbeeldingen.AfbeeldModus != Afbeeldingen.AfbeeldModi.Geen)
+            else if (mModelAfbeeldingen.AfbeeldModus != Afbeeldingen.AfbeeldModi.ZonderRC)
             {
                 GL.glMatrixMode(GL.GL_PROJECTION);
                 GL.glPushMatrix();

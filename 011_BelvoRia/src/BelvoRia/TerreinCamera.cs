@@ -14,8 +14,8 @@ namespace BelvoRia
 	{
 		//// Velden en eigenschappen
 		private readonly ReadOnlyCollection<MuisModi> mOndersteundeMuisModi = Array.AsReadOnly(new[] {
-		    MuisModi.Geen,
-			MuisModi.Draai3D
+		    MuisModi.Selecteren,
+			MuisModi.Draaien
 		});
 
 		internal override ReadOnlyCollection<MuisModi> OndersteundeMuisModi => mOndersteundeMuisModi;
@@ -333,10 +333,10 @@ namespace BelvoRia
 			: base()
 		{
 			mOndersteundeMuisModi = Array.AsReadOnly(new[] {
-				MuisModi.Geen,
-				MuisModi.Draai2D,
-				MuisModi.Draai3D,
-				MuisModi.Verschuif
+				MuisModi.Selecteren,
+				MuisModi.Draaien,
+				MuisModi.Draaien,
+				MuisModi.Verschuiven
 			});
 
 			mVerschuivingRechts = 0;

@@ -70,25 +70,25 @@ namespace Marker3D
         DhGeBoogSegment bs = new DhGeBoogSegment(new DhGePunt(a, 0.0, 0.0), new DhGePunt(0.0, a, 0.0), new DhGePunt(0.0, 0.0, 0.0), new DhGeRichting(0.0, 0.0, 1.0));
         // The arc from (a,0) to (0,a) around the origin is added as 16 line pieces after the point
         // at (-a,0).
-        symbool.AddRange(bs.SplitsInLijnen(16));
+        symbool.AddRange(bs.SplitsInLijnen(16, 0));
         symbool.Add(new DhGePunt(0.0, -a, 0.0));
       }
       else if (MarkeerpuntType == typeof(DhGeParameterStraalPunt))
       {
         symbool.Add(new DhGePunt(-a, 0.0, 0.0));
         DhGeBoogSegment bs = new DhGeBoogSegment(new DhGePunt(a, 0.0, 0.0), new DhGePunt(0.0, a, 0.0), new DhGePunt(0.0, 0.0, 0.0), new DhGeRichting(0.0, 0.0, 1.0));
-        symbool.AddRange(bs.SplitsInLijnen(16));
+        symbool.AddRange(bs.SplitsInLijnen(16, 0));
         // Second arc runs the opposite way (normal -Z), from (0,-a) back to (-a,0).
         bs = new DhGeBoogSegment(new DhGePunt(0.0, -a, 0.0), new DhGePunt(-a, 0.0, 0.0), new DhGePunt(0.0, 0.0, 0.0), new DhGeRichting(0.0, 0.0, -1.0));
-        symbool.AddRange(bs.SplitsInLijnen(16));
+        symbool.AddRange(bs.SplitsInLijnen(16, 0));
       }
       else if (MarkeerpuntType == typeof(DhGeParameterRotatiePunt))
       {
         symbool.Add(new DhGePunt(-a, 0.0, 0.0));
         DhGeBoogSegment bs = new DhGeBoogSegment(new DhGePunt(a, 0.0, 0.0), new DhGePunt(0.0, -a, 0.0), new DhGePunt(0.0, 0.0, 0.0), new DhGeRichting(0.0, 0.0, -1.0));
-        symbool.AddRange(bs.SplitsInLijnen(16));
+        symbool.AddRange(bs.SplitsInLijnen(16, 0));
         bs = new DhGeBoogSegment(new DhGePunt(0.0, a, 0.0), new DhGePunt(0.0, -a, 0.0), new DhGePunt(0.0, 0.0, 0.0), new DhGeRichting(0.0, 0.0, 1.0));
-        symbool.AddRange(bs.SplitsInLijnen(16));
+        symbool.AddRange(bs.SplitsInLijnen(16, 0));
       }
       else if (MarkeerpuntType == typeof(DhGeReferentiePunt))
       {

@@ -89,6 +89,7 @@ namespace OpenGL
       // Gedummy window
       CreateParams cp = new CreateParams();
       cp.ClassName = null;
+      cp.Caption = string.Empty; // Mono (X11) geeft een venster altijd een titel.
       // CS_OWNDC gives the window its own device context, so the pixel format set later stays with
       // it.
       cp.ClassStyle = (int)(ClassStyleFlags.CS_OWNDC | ClassStyleFlags.CS_HREDRAW | ClassStyleFlags.CS_VREDRAW);

@@ -196,7 +196,7 @@ namespace OpenGL {
               // callback receives a pointer to these three doubles.
               P = &A[i * 3];
               {
-                GLU.gluTessVertex(mTess.ToPointer(), P, P);
+                GLU.gluTessVertex(mTess.ToPointer(), (double*)P, P);
               }
             }
             GLU.gluTessEndContour(mTess.ToPointer());

@@ -601,6 +601,12 @@ namespace DhGeometrie
             return Math.Sqrt(Afstand2());
         }
 
+        /// <summary>De coördinaten x, y, z als rij.</summary>
+        public double[] ToDoubleArray()
+        {
+            return new double[] { x, y, z };
+        }
+
         // ---------------------------------------------------------
 
         #endregion

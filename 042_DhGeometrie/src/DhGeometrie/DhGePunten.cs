@@ -317,6 +317,18 @@ namespace DhGeometrie
                 if (!this[i].Equals(Punten[i])) return false;
             return true;
         }
+
+        /// <summary>De x- en y-coördinaten van de punten achter elkaar: x0, y0, x1, y1, ...</summary>
+        public double[] ToXYDoubleArray()
+        {
+            double[] XY = new double[2 * Count];
+            for (int i = 0; i < Count; ++i)
+            {
+                XY[2 * i] = this[i].x;
+                XY[2 * i + 1] = this[i].y;
+            }
+            return XY;
+        }
         #endregion
     }
 }
