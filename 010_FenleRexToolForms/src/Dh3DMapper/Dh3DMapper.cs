@@ -992,6 +992,11 @@ namespace Dh3DMapper
                 {
                     mWindow.DestroyHandle();
                 }
+                catch (InvalidCastException)
+                {
+                    // Mono (X11) kan een venster zonder control niet wissen; het blijft verborgen
+                    // bestaan tot het einde van het programma.
+                }
                 catch (Exception Err)
                 {
                     throw new Exception(String.Format("Niet in staat om de window te wissen (exception: {0})",

@@ -16,9 +16,9 @@ namespace FenleRexToolControls
     /// </summary>
     public class Tool3DControl : UserControl, IToolControls
     {
-        private static readonly ReadOnlyCollection<MuisModi> cMaxMuisModi;
+        private static readonly ReadOnlyCollection<MuisModi> cMaxMuisModi = Array.AsReadOnly(new[] { MuisModi.Selecteren, MuisModi.Zoomen, MuisModi.Verschuiven, MuisModi.Draaien, MuisModi.Wandelen });
         private ReadOnlyCollection<MuisModi> mBeschikbareMuisModi = cMaxMuisModi;
-        private static readonly ReadOnlyCollection<MuisModi> cMinMuisModi;
+        private static readonly ReadOnlyCollection<MuisModi> cMinMuisModi = Array.AsReadOnly(new[] { MuisModi.Selecteren });
 
         private ToolBar tbTools;
         private IContainer components;

@@ -7,5 +7,6 @@ namespace FenleRex
 	/// </summary>
 	public interface INonNullList<T> : IList<T>
 	{
+		void AddRange(IEnumerable<T> collection);
 	}
 }
