@@ -57,7 +57,7 @@ namespace Examples
                 {
                     case "blok": e = new DhGe3DElement(p[0], new DhGeRichting(p[1].x, 0, 0), new DhGeRichting(0, p[1].y, 0), new DhGeRichting(0, 0, p[1].z)); break;
                     case "lijn": e = new DhGe1DElement(new DhGePolylijn(p)); break;
-                    case "punt": e = new DhGeReferentiePunt(p[0]); break;
+                    case "punt": e = new DhGeReferentiePunt(p[0]) { Kleur = Color.FromName(d[1]) }; break;
                     default: Console.WriteLine("onbekende regel: " + regel); continue;
                 }
                 var stijl = new DhGeTekenStijl();

@@ -104,5 +104,22 @@ namespace FenleRexToolFormsTests
             balk.BeschikbareMuisModi = new ReadOnlyCollection<MuisModi>(new[] { MuisModi.Zoomen });
             Assert.AreEqual(MuisModi.Zoomen, balk.MuisModus);
         }
+
+        [TestMethod]
+        public void LampenToevoegenTotHetMaximumEnVerwijderen()
+        {
+            using (var dialoog = new LampenForm(new System.Collections.Generic.List<Lamp> { new Lamp() }))
+            {
+                dialoog.Show();
+                var toevoegen = (Button)dialoog.Controls.Find("btnToevoegen", true)[0];
+                Assert.IsFalse(dialoog.IsAangepast);
+                for (int i = 0; i < Lamp.MaxAantal + 1; i++) toevoegen.PerformClick();
+                Assert.AreEqual(Lamp.MaxAantal, dialoog.Lampen.Count);
+                ((Button)dialoog.Controls.Find("btnVerwijderen", true)[0]).PerformClick();
+                ((Button)dialoog.Controls.Find("btnOK", true)[0]).PerformClick();
+                Assert.AreEqual(Lamp.MaxAantal - 1, dialoog.Lampen.Count);
+                Assert.IsTrue(dialoog.IsAangepast);
+            }
+        }
     }
 }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DhGeometrie;
 using BelvoRia;
 
+using BelnoNor;
 namespace FenleRexToolForms
 {
 internal class LampenForm : Form
@@ -107,13 +108,13 @@ internal class LampenForm : Form
           this.btnVerwijderen = new System.Windows.Forms.Button();
           this.tabLampen = new System.Windows.Forms.TabControl();
           this.pnDebug = new System.Windows.Forms.Panel();
-          this.rbxAttAfstand = new FenleRexToolForms.RealBox();
-          this.rbxPositieX = new FenleRexToolForms.RealBox();
-          this.rbxRichtingX = new FenleRexToolForms.RealBox();
-          this.rbxPositieY = new FenleRexToolForms.RealBox();
-          this.rbxRichtingY = new FenleRexToolForms.RealBox();
-          this.rbxPositieZ = new FenleRexToolForms.RealBox();
-          this.rbxRichtingZ = new FenleRexToolForms.RealBox();
+          this.rbxAttAfstand = new BelnoNor.RealBox();
+          this.rbxPositieX = new BelnoNor.RealBox();
+          this.rbxRichtingX = new BelnoNor.RealBox();
+          this.rbxPositieY = new BelnoNor.RealBox();
+          this.rbxRichtingY = new BelnoNor.RealBox();
+          this.rbxPositieZ = new BelnoNor.RealBox();
+          this.rbxRichtingZ = new BelnoNor.RealBox();
           System.Windows.Forms.Label label13 = new System.Windows.Forms.Label();
           System.Windows.Forms.Label label10 = new System.Windows.Forms.Label();
           System.Windows.Forms.Label label7 = new System.Windows.Forms.Label();
@@ -472,8 +473,8 @@ internal class LampenForm : Form
           this.rbxAttAfstand.Size = new System.Drawing.Size(60, 20);
           this.rbxAttAfstand.TabIndex = 1;
           this.rbxAttAfstand.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxAttAfstand.WaardeVeranderd += new FenleRexToolForms.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
-          this.rbxAttAfstand.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxAttAfstand.WaardeVeranderd += new BelnoNor.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
+          this.rbxAttAfstand.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // rbxPositieX
           // 
@@ -483,7 +484,7 @@ internal class LampenForm : Form
           this.rbxPositieX.Size = new System.Drawing.Size(60, 20);
           this.rbxPositieX.TabIndex = 3;
           this.rbxPositieX.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxPositieX.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxPositieX.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // rbxRichtingX
           // 
@@ -493,8 +494,8 @@ internal class LampenForm : Form
           this.rbxRichtingX.Size = new System.Drawing.Size(60, 20);
           this.rbxRichtingX.TabIndex = 6;
           this.rbxRichtingX.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxRichtingX.WaardeVeranderd += new FenleRexToolForms.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
-          this.rbxRichtingX.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxRichtingX.WaardeVeranderd += new BelnoNor.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
+          this.rbxRichtingX.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // rbxPositieY
           // 
@@ -504,7 +505,7 @@ internal class LampenForm : Form
           this.rbxPositieY.Size = new System.Drawing.Size(60, 20);
           this.rbxPositieY.TabIndex = 4;
           this.rbxPositieY.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxPositieY.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxPositieY.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // rbxRichtingY
           // 
@@ -514,8 +515,8 @@ internal class LampenForm : Form
           this.rbxRichtingY.Size = new System.Drawing.Size(60, 20);
           this.rbxRichtingY.TabIndex = 7;
           this.rbxRichtingY.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxRichtingY.WaardeVeranderd += new FenleRexToolForms.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
-          this.rbxRichtingY.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxRichtingY.WaardeVeranderd += new BelnoNor.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
+          this.rbxRichtingY.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // rbxPositieZ
           // 
@@ -525,7 +526,7 @@ internal class LampenForm : Form
           this.rbxPositieZ.Size = new System.Drawing.Size(60, 20);
           this.rbxPositieZ.TabIndex = 5;
           this.rbxPositieZ.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxPositieZ.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxPositieZ.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // rbxRichtingZ
           // 
@@ -535,8 +536,8 @@ internal class LampenForm : Form
           this.rbxRichtingZ.Size = new System.Drawing.Size(60, 20);
           this.rbxRichtingZ.TabIndex = 8;
           this.rbxRichtingZ.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-          this.rbxRichtingZ.WaardeVeranderd += new FenleRexToolForms.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
-          this.rbxRichtingZ.GeldigheidVeranderd += new FenleRexToolForms.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
+          this.rbxRichtingZ.WaardeVeranderd += new BelnoNor.RealBox.WaardeVeranderdEventHandler(this.rbxInvoer_WaardeVeranderd);
+          this.rbxRichtingZ.GeldigheidVeranderd += new BelnoNor.RealBox.GeldigheidVeranderdEventHandler(this.rbxInvoer_GeldigheidVeranderd);
           // 
           // label20
           // 
@@ -613,19 +614,19 @@ internal class LampenForm : Form
    private System.Windows.Forms.Button btnVerwijderen;
    private System.Windows.Forms.Panel pnLampN;
    private System.Windows.Forms.CheckBox chbAan;
-   private FenleRexToolForms.RealBox rbxPositieX;
-   private FenleRexToolForms.RealBox rbxRichtingX;
-   private FenleRexToolForms.RealBox rbxPositieY;
-   private FenleRexToolForms.RealBox rbxRichtingY;
-   private FenleRexToolForms.RealBox rbxPositieZ;
-   private FenleRexToolForms.RealBox rbxRichtingZ;
+   private BelnoNor.RealBox rbxPositieX;
+   private BelnoNor.RealBox rbxRichtingX;
+   private BelnoNor.RealBox rbxPositieY;
+   private BelnoNor.RealBox rbxRichtingY;
+   private BelnoNor.RealBox rbxPositieZ;
+   private BelnoNor.RealBox rbxRichtingZ;
    private System.Windows.Forms.TrackBar trbSchittering;
    private System.Windows.Forms.TrackBar trbLichtbronSterkte;
    private System.Windows.Forms.TabControl tabLampen;
    private System.Windows.Forms.NumericUpDown nudRadiusHoek;
    private System.Windows.Forms.NumericUpDown nudAfzwakHoek;
    private TorleVel.Controls.KleurButton btnLichtKleur;
-   private FenleRexToolForms.RealBox rbxAttAfstand;
+   private BelnoNor.RealBox rbxAttAfstand;
    private System.Windows.Forms.Panel pnDebug;
    private System.ComponentModel.IContainer components = null;
 

@@ -1,6 +1,6 @@
 #version 330
-// Hoekpunten naar het oog: markeerlijnen (type 0) staan op uElemPositie naar het oog gekeerd en houden
-// bij elke zoom dezelfde grootte; de rest gaat door de modelview. Kleuren komen als bytes (0..255).
+// Hoekpunten naar het oog: markeerlijnen (type 0) staan in oogmaat op uElemPositie naar het oog gekeerd en
+// houden bij elke zoom dezelfde grootte; de rest gaat door de modelview. Kleuren komen als bytes (0..255).
 in vec3 aVertexCoor;
 in vec3 aNormaal;
 in vec2 aTextuurCoor;
@@ -20,7 +20,7 @@ void main()
 {
     vec4 Oog;
     if (uElemType == 0)
-        Oog = uModelviewMatrix * vec4(uElemPositie, 1.0) + vec4(aVertexCoor * length(uModelviewMatrix[0].xyz) / max(uZoomSchaal, 1e-6), 0.0);
+        Oog = uModelviewMatrix * vec4(uElemPositie, 1.0) + vec4(aVertexCoor / max(uZoomSchaal, 1e-6), 0.0);
     else
         Oog = uModelviewMatrix * vec4(aVertexCoor, 1.0);
     vPositie = Oog.xyz;
