@@ -47,6 +47,7 @@ namespace Examples
                 DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
                 switch (args[0])
                 {
+                    case "maak" when args.Length > 2 && args[2] == "mp": MaakMp(map); break;
                     case "maak": Sluit(Maak(map)); Console.WriteLine("gemaakt: " + string.Join(", ", Directory.GetFiles(map).Select(Path.GetFileName).OrderBy(f => f))); break;
                     case "schrijf": Muteer(map, zp => Schrijf(zp, args.Skip(2))); break;
                     case "opbouw": Muteer(map, zp => Opbouw(zp, args[2], args.Skip(3))); break;
@@ -74,6 +75,18 @@ namespace Examples
         {
             Directory.CreateDirectory(map);
             return DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie("kluis", map, DhDbKluis2Manager.DhDbDbPartitieType.Hoofd, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden, 0);
+        }
+
+        /// <summary>A multi-partition file database with two partitions (the setting VERHINDER_SSCE_MPDB is switched off for it).</summary>
+        static void MaakMp(string map)
+        {
+            Directory.CreateDirectory(map);
+            DhDbGlobals.VERHINDER_SSCE_MPDB = false;
+            Guid db = DhDbKluis2Manager.OpenNieuweDatabase(new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(map, DhDbKluis2Manager.DATABASE_SOORT_SPEC_SSCE_RW, true, false, "kluis"));
+            foreach (string p in new[] { "p1", "p2" })
+                DhDbKluis2Manager.OpenNieuweDatabasePartitieInMpDb(db, p, p, DhDbKluis2Manager.DhDbDbPartitieType.Hoofd, 0);
+            foreach (var p in DhDbKluis2Manager.GeefPartitieInfoVanMpDbCompleet(db)) Console.WriteLine("partitie " + p.PNaamInDb + " " + p.PWriterInfo.PartitieWriterGroep);
+            Sluit(db);
         }
 
         static Guid Open(string map, bool alleenLezen)

@@ -17,7 +17,7 @@ namespace DorviNo
         B = Bouwobject,
         Basisklasse = Deelobject,
         Bestaand = 9,
-        BO = Bouwobject,
+        BO = Onbepaald,
         Bo = Bouwobject,
         BOT = Bouwobject,
         Bot = Bouwobject,
