@@ -319,6 +319,15 @@ namespace Examples
                     Console.WriteLine("waarden van kleur:              " + string.Join(", ", Info.WaardenLijst.Select(W => W.Waarde + " x" + W.Frequentie)));
             Console.WriteLine("sfeer rood heeft precies 1 EBO: " + DhDbZoekApi.BouwobjectHeeftExact1Ebo(Bos[0], Zp));
 
+            Console.WriteLine("kenmerk standaard, niet rood:   " + BoNamen(DhDbZoekApi.VerwerkZoekDeelOpdrachten(Zs, Reset(), Kenmerk(), Propageer(), new DhDbZoekApi.DhDbNegatiefDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.SFNSO, Sos[0]), Propageer(), Sfn)));
+            foreach (var R in DhDbZoekApi.VerwerkZoekDeelOpdrachten(Zs, Reset(), Kenmerk(), Propageer(), new DhDbZoekApi.DhDbGeefDoInfoZoekDeelOpdracht(DhDbKlasseEnum.SFNSO, true)))
+                if (R is DhDbDatabaseDoInfo DoInfo)
+                    Console.WriteLine("soorten:                        " + string.Join(", ", DoInfo.DoInfoList.Select(D => D.ZkDoBasisInfo.Naam + " x" + D.Frequentie)));
+            Console.WriteLine("sferen in de opbouw van wand:   " + BoNamen(DhDbZoekApi.VerwerkZoekDeelOpdrachten(Zs, Reset(), new DhDbZoekApi.DhDbZoekVanuitOpbouwZoekDeelOpdracht(WandOpbouw, OpbItem), Sfn)));
+            Guid Fiat = DhDbZoekApi.GeefFiatteerderVanEboInOpbouw(WandOpbouw, OpbItem, Bos[0], new[] { Km, Sos[0] }, true, out bool Gevonden, Zp);
+            Console.WriteLine("sfeer rood staat in wand door:  " + Namen[Fiat]);
+            DhDbZoekApi.GeefFiatteerderVanEboInOpbouw(WandOpbouw, OpbItem, Bos[1], new[] { Km, Sos[1] }, false, out Gevonden, Zp);
+            Console.WriteLine("sfeer blauw staat in wand:      " + Gevonden);
             for (int i = 0; i < 2; i++)
                 Console.WriteLine(("producten met " + Namen[Bos[i]] + ":").PadRight(32) + BoNamen(DhDbZoekApi.VerwerkZoekDeelOpdrachten(Zs, Reset(), new DhDbZoekApi.DhDbZoekOmvattendeProductenZoekDeelOpdracht(Bos[i], 0, null), Bd)));
             Guid Nieuw = Ao(DhDbKlasseEnum.SFN, "sfeer rood 2", DhDbAlgObjectType.Bouwobject);

@@ -21,7 +21,7 @@ namespace DhTests.DhDbData
         private sealed class Catalogus
         {
             public string Map;
-            public Guid Zp, Kleur, Km, Wand, Bed;
+            public Guid Zp, Kleur, Km, Wand, Bed, Opbouw, OpbItem, Filter;
             public readonly List<Guid> Bos = new List<Guid>(), Sos = new List<Guid>();
             public readonly Dictionary<Guid, string> Namen = new Dictionary<Guid, string>();
 
@@ -90,10 +90,10 @@ namespace DhTests.DhDbData
             var BdDots = new[] { DhDbKlasseEnum.BDKM, DhDbKlasseEnum.BDMS, DhDbKlasseEnum.BDSO, DhDbKlasseEnum.BDOPB, DhDbKlasseEnum.BDPA };
             C.Container(DhDbKlasseEnum.BD);
             var Ics = BdDots.ToDictionary(K => K, K => C.Container(K));
-            Guid OpbItem = Guid.NewGuid();
+            Guid OpbItem = C.OpbItem = Guid.NewGuid();
             DhDbItem.VoegToe(new DhDbItem(OpbItem, DhDbItemType.Opbouw, "sfeer", null, eItemWaardeType.DhOpbouw, false, false, AldeRenDictionary.ObjectType(DhDbKlasseEnum.BDOPB).KlasseId, null, null, null), C.Zp);
             DhDbOpbouwItemRelatie.VoegToe(new DhDbOpbouwItemRelatie(Ics[DhDbKlasseEnum.BDOPB], OpbItem, 1, false, false, false, false), C.Zp);
-            Guid Filter = C.Ao(DhDbKlasseEnum.SFN, "filter soort rood", DhDbAlgObjectType.FilterBouwobject);
+            Guid Filter = C.Filter = C.Ao(DhDbKlasseEnum.SFN, "filter soort rood", DhDbAlgObjectType.FilterBouwobject);
             C.Deel(Filter, DhDbKlasseEnum.SFNSO, C.Sos[0]);
             C.Wand = C.Ao(DhDbKlasseEnum.BD, "wand", DhDbAlgObjectType.Bouwobject);
             Guid Opbouw = Guid.Empty;
@@ -105,6 +105,7 @@ namespace DhTests.DhDbData
             }
             DhDbOpbouwItemRelatie.VoegToe(new DhDbOpbouwItemRelatie(Opbouw, OpbItem, 1, false, false, false, false), C.Zp);
             DhDbOpbouwRelatie.VoegToe(new DhDbOpbouwRelatie(Opbouw, OpbItem, Filter, true), C.Zp);
+            C.Opbouw = Opbouw;
 
             foreach (var K in new[] { DhDbKlasseEnum.BED, DhDbKlasseEnum.BEDFNC, DhDbKlasseEnum.BEDNM, DhDbKlasseEnum.BEDSO }) C.Container(K);
             C.Bed = C.Ao(DhDbKlasseEnum.BED, "Jansen BV", DhDbAlgObjectType.Bouwobject);
@@ -178,6 +179,28 @@ namespace DhTests.DhDbData
             CollectionAssert.AreEqual(new[] { "wand" }, Producten(mCat, mZs, mCat.Bos[0]));
             CollectionAssert.AreEqual(new string[0], Producten(mCat, mZs, mCat.Bos[1]));
             CollectionAssert.AreEqual(new string[0], Producten(mCat, mZs, Guid.NewGuid()));
+        }
+
+        [TestMethod]
+        public void NegatiefCriteriumEnDoInfo()
+        {
+            CollectionAssert.AreEqual(new[] { "sfeer blauw", "sfeer groen" }, Bos(mCat, mZs, Reset(), Kenmerk(mCat), Propageer(),
+                new DhDbZoekApi.DhDbNegatiefDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.SFNSO, mCat.Sos[0]), Propageer(), Resultaat(DhDbKlasseEnum.SFN)));
+            var Info = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mZs, Reset(), Kenmerk(mCat), Propageer(), new DhDbZoekApi.DhDbGeefDoInfoZoekDeelOpdracht(DhDbKlasseEnum.SFNSO, true))
+                .OfType<DhDbDatabaseDoInfo>().Single();
+            CollectionAssert.AreEquivalent(new[] { "soort blauw 1", "soort groen 1", "soort rood 1" }, Info.DoInfoList.Select(D => D.ZkDoBasisInfo.Naam + " " + D.Frequentie).ToArray());
+        }
+
+        [TestMethod]
+        public void ZoekenInOpbouw_EnFiatteerder()
+        {
+            CollectionAssert.AreEqual(new[] { "sfeer rood" }, Bos(mCat, mZs, Reset(), new DhDbZoekApi.DhDbZoekVanuitOpbouwZoekDeelOpdracht(mCat.Opbouw, mCat.OpbItem), Resultaat(DhDbKlasseEnum.SFN)));
+            CollectionAssert.AreEqual(new[] { "sfeer rood" }, Bos(mCat, mZs, Reset(), new DhDbZoekApi.DhDbZoekVanuitOpbouwPuntZoekDeelOpdracht(mCat.Opbouw, mCat.OpbItem, mCat.Filter), Resultaat(DhDbKlasseEnum.SFN)));
+            Assert.AreEqual(mCat.Filter, DhDbZoekApi.GeefFiatteerderVanEboInOpbouw(mCat.Opbouw, mCat.OpbItem, mCat.Bos[0], new[] { mCat.Km, mCat.Sos[0] }, true, out bool Gevonden, mCat.Zp));
+            Assert.IsTrue(Gevonden);
+            Assert.AreEqual(Guid.Empty, DhDbZoekApi.GeefFiatteerderVanEboInOpbouw(mCat.Opbouw, mCat.OpbItem, mCat.Bos[1], new[] { mCat.Sos[1], mCat.Km }, false, out Gevonden, mCat.Zp));
+            Assert.IsFalse(Gevonden);
+            Assert.ThrowsException<DhDbException>(() => DhDbZoekApi.GeefFiatteerderVanEboInOpbouw(mCat.Opbouw, mCat.OpbItem, mCat.Bos[1], new[] { mCat.Sos[1], mCat.Km }, true, out Gevonden, mCat.Zp));
         }
 
         [TestMethod]

@@ -1884,7 +1884,7 @@ namespace DhDbData
 			DhDbKlasseEnum DotKlasseEnum= GeefDoInfoZoekDeelOpdracht.DotKlasseEnum;
 			DhDbKlasseBasisRec CurBasisKlasseRec= DhDbKlasseSet.VerzamelingBasis[(int) DotKlasseEnum];
 			DhDbLog.LogAssert(CurBasisKlasseRec != null, "ZOEKAPI_GFDOINFO_NOTKLAS");
-			DhDbLog.LogAssert(CurBasisKlasseRec.DeelobjectType == DhDbDeelobjectType.DEEL, "ZOEKAPI_GFDOINFO_NOTDOT");
+			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.DEEL, "ZOEKAPI_GFDOINFO_NOTDOT");
 
 			// DO info is meaningful only after propagation. The assert logs but execution
 			// continues.

@@ -578,10 +578,21 @@ namespace DhDbData.MemoryDb
       }
     }
 
+    /// <summary>
+    /// Het filter laat het EBO door als elk van zijn deelobject-item-relaties een van de DO's van het EBO bevat (een DO
+    /// hoort bij precies een DOT, dus de volgorde van DoIds doet er niet toe).
+    /// </summary>
     private static bool FilterLaatEboDoor(DhDbAlgObjectRec XfboRec, Guid[] DoIds)
     {
-      for (int DotIndex = 0; DotIndex < DoIds.Length; DotIndex++)
-        if (!FilterLaatDoDoor(XfboRec, DotIndex, DoIds[DotIndex])) return false;
+      if (XfboRec.AantalDeelobjectItemRelaties == 0 || XfboRec.DeelobjectItemRelatieRow == null) return true;
+      for (int DotIndex = 0; DotIndex < XfboRec.DeelobjectItemRelatieRow.Length; DotIndex++)
+      {
+        if (XfboRec.DeelobjectItemRelatieRow[DotIndex] == null) continue;
+        bool Door = false;
+        foreach (Guid DoId in DoIds)
+          if (FilterLaatDoDoor(XfboRec, DotIndex, DoId)) { Door = true; break; }
+        if (!Door) return false;
+      }
       return true;
     }
 

@@ -53,9 +53,10 @@ namespace DhDbData.MemoryDb
         internal static AldeRenManagerRec ZkEboPassieveBronListREUSE = new AldeRenManagerRec(false);
 
         /// <summary>
-        /// EBO bij een verplichte relatie waarvan de oprelatie van de EBO onbekend is.
+        /// EBO bij een verplichte relatie waarvan de oprelatie van de EBO onbekend is; het hoort bij het
+        /// dummy-BO van het opbouw-zoeken (DhDbZkBoRec.OpbouwZoekenDummyZkBoRec).
         /// </summary>
-        internal static DhDbZkEboRec OpbouwZoekenDummyZkEboRec = new DhDbZkEboRec(null, 0);
+        internal static DhDbZkEboRec OpbouwZoekenDummyZkEboRec = new DhDbZkEboRec(DhDbZkBoRec.OpbouwZoekenDummyZkBoRec, 0);
 
         internal DhDbZkEboRec(DhDbZkBoRec ZkBoRec, UInt16 EboNr)
         {
