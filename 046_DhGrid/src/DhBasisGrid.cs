@@ -154,7 +154,7 @@ namespace DhGrid
         // The field is stored before the grid is told, so the getter reflects the new mode even if
         // the grid call throws.
         mSelectieModus = value;
-        mGrid.Selection.SelectionMode = value;
+        mGrid.Selection.SelectionMode = (GridSelectionMode) value;
         // Clearing with events lets the host see that the old selection, expressed in the previous
         // mode's indices, is gone.
         Deselecteer(false);

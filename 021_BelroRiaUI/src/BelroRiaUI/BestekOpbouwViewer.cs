@@ -79,7 +79,7 @@ namespace BelroRiaUI
             {
                 OpenFileDialog OpenFD = new OpenFileDialog();
                 OpenFD.Title = "Open bestekdefinitie";
-                OpenFD.Filter = DhDocument.DhBasisDocument.GeefBestandenFilter(LorsaLin.eItemWaardeType.Bestekdefinitie); 
+                OpenFD.Filter = DhDocument.DhBasisDocument.GeefBestandenFilter(LorsaLin.eItemWaardeType.DhBestek); 
                 // A file is shown only when the dialog is confirmed and the file exists.
                 if (OpenFD.ShowDialog() == DialogResult.OK && DhDocument.DhBestandsSysteem.BestandBestaat(OpenFD.FileName) == true) ToonDefinitie(OpenFD.FileName);
             }

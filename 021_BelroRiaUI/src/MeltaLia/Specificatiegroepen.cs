@@ -328,7 +328,7 @@ namespace MeltaLia
      // 14-character tag, "S" plus the 13-character code.
      if (NodeSelect.Tag.ToString().StartsWith("XML"))
      {
-      if (DhDocument.DhBestandsSysteem.BestandBestaat(NodeSelect.Tag.ToString().Substring(3)))
+      if (DhBestandsSysteem.BestandBestaat(NodeSelect.Tag.ToString().Substring(3)))
       {
        string s5 = "";
        // Document nodes are added straight after their variant node under the same parent, so
@@ -605,7 +605,7 @@ namespace MeltaLia
       while (rd.Read())
       {
        // Only records whose file exists are listed.
-       if (DhDocument.DhBestandsSysteem.BestandBestaat(rd["Padbestand"].ToString()))
+       if (DhBestandsSysteem.BestandBestaat(rd["Padbestand"].ToString()))
        {
         TreeNode n;
         n = ParentNode.Nodes.Add(Titel + " " + rd["Bestand"].ToString());
@@ -624,7 +624,7 @@ namespace MeltaLia
     this.tvInhoud.Nodes.Clear();
     if (Variant.StartsWith("ML"))
     {
-     if (DhDocument.DhBestandsSysteem.BestandBestaat(Variant.Substring(2)))
+     if (DhBestandsSysteem.BestandBestaat(Variant.Substring(2)))
      {
       string s5 = "";
       TreeNode n0 = Node.PrevNode;
