@@ -3,12 +3,15 @@ using System.Windows.Forms;
 using LorsaLin;
 using EldaRio;
 using DhObject;
+using DhDocument;
+using BelroRia;
 
 namespace DhApp
 {
 	/// <summary>
 	/// Onderwerp van de documentvensters: de tekst- en webviewer, het openen van een
-	/// tekstbestand en het laden en opslaan van een opstelling (.dho).
+	/// tekstbestand, een nieuw, geopend of opgeslagen bestek (BelroRiaDocument) en het laden en
+	/// opslaan van een opstelling (.dho).
 	/// </summary>
 	public class DhAppOnderwerp : EldaRioOnderwerp
 	{
@@ -26,7 +29,9 @@ namespace DhApp
 		public override void InitialiseerDialoog(DhWinForm WinDialoog)
 		{
 			HoofdDialoog = WinDialoog;
+			HoofdMenu["Nieuw"].Add(this, new DhClickHandler(this.BestekNieuw), null);
 			HoofdMenu["Openen"].Add(this, new DhClickHandler(this.BestandOpenen), null);
+			HoofdMenu["Opslaan"].Add(this, new DhClickHandler(this.BestekOpslaan), new DhUpdateHandler(this.BestekOpslaanBijwerken));
 			HoofdMenu["Opstelling laden"].Add(this, new DhClickHandler(this.OpstellingLaden), null);
 			HoofdMenu["Opstelling laden"].Onderwerpen[this].ToolbarVisible = false;
 			HoofdMenu["Opstelling opslaan"].Add(this, new DhClickHandler(this.OpstellingOpslaan), null);
@@ -36,19 +41,68 @@ namespace DhApp
 		}
 
 		/// <summary>
-		/// Open het gekozen bestand als DhTekstbestandDocument; de viewers tonen het.
+		/// Open het gekozen bestand als DhTekstbestandDocument, of met het bestekfilter als
+		/// BelroRiaDocument; de viewers tonen het.
 		/// </summary>
 		private void BestandOpenen(DhCommando Commando)
 		{
 			OpenFileDialog OF = new OpenFileDialog();
-			OF.Filter = cTekstbestanden;
+			OF.Filter = cTekstbestanden + "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek);
 			if (OF.ShowDialog() != DialogResult.OK)
 				return;
+			if (OF.FilterIndex == 3)
+			{
+				BestekOpenen(OF.FileName, false);
+				return;
+			}
 			DhTekstbestandDocument Document = new DhTekstbestandDocument();
 			Document.BestandsNaam = OF.FileName;
 			DhAktieOpenen Openen = new DhAktieOpenen();
 			Openen.TeOpenen = Document;
 			HoofdDialoog.VoerAktieUit(Openen);
+		}
+
+		/// <summary>
+		/// Een nieuw bestek onder de gekozen naam; een bestaand bestand met die naam vervalt.
+		/// </summary>
+		private void BestekNieuw(DhCommando Commando)
+		{
+			SaveFileDialog SF = new SaveFileDialog();
+			SF.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek);
+			if (SF.ShowDialog() == DialogResult.OK)
+				BestekOpenen(SF.FileName, true);
+		}
+
+		private void BestekOpenen(string Bestand, bool Nieuw)
+		{
+			BelroRiaDocument Document = new BelroRiaDocument();
+			Document.ForceerBestandsNaam(Bestand);
+			Document.VerwijderCache();
+			if (Nieuw && DhBestandsSysteem.BestandBestaat(Bestand))
+				DhBestandsSysteem.VerwijderBestand(Bestand);
+			else if (!Nieuw)
+			{
+				DhResultaat Resultaat = Document.Lezen();
+				if (!Resultaat.Resultaat)
+					MessageBox.Show(Resultaat.Melding);
+			}
+			DhAktieOpenen Openen = new DhAktieOpenen();
+			Openen.TeOpenen = Document;
+			HoofdDialoog.VoerAktieUit(Openen);
+		}
+
+		private void BestekOpslaan(DhCommando Commando)
+		{
+			BelroRiaDocument Document = Dialoog.GeefHuidig("BelroRiaDocument") as BelroRiaDocument;
+			DhResultaat Resultaat = Document.Opslaan();
+			Document.MoederBestandOpslaan();
+			if (!Resultaat.Resultaat)
+				MessageBox.Show(Resultaat.Melding);
+		}
+
+		private void BestekOpslaanBijwerken(DhCommando Commando)
+		{
+			Commando.Onderwerpen[this].Enabled = Dialoog.GeefHuidig("BelroRiaDocument") is BelroRiaDocument;
 		}
 
 		private void OpstellingLaden(DhCommando Commando)

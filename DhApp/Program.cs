@@ -24,7 +24,9 @@ namespace DhApp
 			Hoofd.Size = new System.Drawing.Size(900, 650);
 			Hoofd.MaakStandaardMenu();
 
-			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp() };
+			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
+			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
+			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
 			{
 				Onderwerp.Opstarten();

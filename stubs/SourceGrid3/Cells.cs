@@ -42,7 +42,7 @@ namespace SourceGrid3.Cells
         internal Selection(GridVirtual Grid)
         {
             mGrid = Grid;
-            SelectionMode = GridSelectionMode.Cell;
+            SelectionMode = GridSelectionMode.Row;
             EnableMultiSelection = true;
             BackColor = Color.FromArgb(60, SystemColors.Highlight);
             FocusBackColor = Color.FromArgb(100, SystemColors.Highlight);

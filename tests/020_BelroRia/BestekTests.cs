@@ -39,9 +39,15 @@ namespace Dh.Tests.BelroRia020
         static string mMap;
         static StabuWebserviceServer mDienst;
 
+        /// <summary>Once per run, also for 021's tests: the catalogue keeps the first service address.</summary>
         [ClassInitialize]
         public static void Start(TestContext _)
         {
+            if (mMap != null)
+            {
+                Assert.IsTrue(Catalogus.Openen());
+                return;
+            }
             mMap = Map();
             File.WriteAllText(Path.Combine(mMap, "catalogus.xml"), CatalogusXml);
             File.WriteAllText(Path.Combine(mMap, "stabusdb.09"), "6\t2141011OUDE SPECIE\n");
@@ -54,7 +60,7 @@ namespace Dh.Tests.BelroRia020
         }
 
         [ClassCleanup]
-        public static void Stop() { Catalogus.Sluiten(); mDienst.Dispose(); }
+        public static void Stop() { Catalogus.Sluiten(); }
 
         static string Map()
         {

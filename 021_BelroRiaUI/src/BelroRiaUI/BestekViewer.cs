@@ -134,7 +134,7 @@ namespace BelroRiaUI
             // 
             // tbBestekViewer
             // 
-            this.tbBestekViewer.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
+            this.tbBestekViewer.Appearance = System.Windows.Forms.ToolBarAppearance.Normal;
             this.tbBestekViewer.AutoSize = false;
             this.tbBestekViewer.Buttons.AddRange(new System.Windows.Forms.ToolBarButton[] {
             this.tbbWoordpoort,
