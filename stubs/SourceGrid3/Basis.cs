@@ -39,7 +39,6 @@ namespace SourceGrid3
         public bool IsEmpty() { return Row < 0 || Column < 0; }
         public override bool Equals(object obj) { return obj is Position && ((Position)obj).Row == Row && ((Position)obj).Column == Column; }
         public override int GetHashCode() { return Row * 1031 + Column; }
-        public override string ToString() { return Row + ";" + Column; }
     }
 
     /// <summary>The cells from Start to End inclusive; an end before the start gives no cells.</summary>

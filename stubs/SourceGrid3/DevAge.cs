@@ -78,8 +78,7 @@ namespace DevAge.Drawing
     /// <summary>One side of a cell border; width 0 draws nothing.</summary>
     public struct Border
     {
-        public Border(Color Kleur) : this(Kleur, 1) { }
-        public Border(Color Kleur, int Breedte) { Color = Kleur; Width = Breedte; }
+        public Border(Color Kleur) { Color = Kleur; Width = 1; }
         public Color Color;
         public int Width;
     }
