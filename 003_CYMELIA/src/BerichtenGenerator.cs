@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 using System.Xml;
 //
-using Regelgeving.AlgemeenData;
 using Regelgeving.Rapportage;
 //
 using DhAppDhInfoLos;

@@ -1,5 +1,4 @@
 using System;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 using Regelgeving.Rapportage;
 

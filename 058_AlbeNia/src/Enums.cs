@@ -8,7 +8,10 @@ namespace AlbeNia
         Inch,
         Mm,
         Point,
-        Pixel
+        Pixel,
+        Centimeter,
+        Millimeter = Mm, Millimeters = Mm, Milimeter = Mm,
+        Punt = Point, Punten = Point, PuntTypografisch = Point
     }
 
     /// <summary>
@@ -28,7 +31,8 @@ namespace AlbeNia
     {
         Links,
         Midden,
-        Rechts
+        Rechts,
+        Middle = Midden
     }
 
     /// <summary>
@@ -38,7 +42,8 @@ namespace AlbeNia
     {
         Boven,
         Midden,
-        Onder
+        Onder,
+        Middle = Midden
     }
 
     /// <summary>
@@ -58,7 +63,8 @@ namespace AlbeNia
     {
         Boven,
         Midden,
-        Onder
+        Onder,
+        Middle = Midden, OpHetMidden = Midden
     }
 
     /// <summary>
@@ -78,7 +84,8 @@ namespace AlbeNia
     {
         Geen,
         Voor,
-        Na
+        Na,
+        NieuwePagina = Voor
     }
 
     /// <summary>
@@ -87,7 +94,8 @@ namespace AlbeNia
     public enum PaginaEindeGedragEnum
     {
         Afbreken,
-        BijVolgendeHouden
+        BijVolgendeHouden,
+        Afbreken_naar_nieuwe_pagina = Afbreken
     }
 
     /// <summary>

@@ -136,11 +136,10 @@ namespace AlbeNia
                     Int32 counter = 0;
                     Unit itemWidth = maxWidth;
                     // The item content gets the remaining width, which is maxWidth minus the
-                    // indent. This assumes the indent uses the same units as maxWidth, because
-                    // only the raw values are subtracted.
+                    // indent in the units of maxWidth.
                     if (!maxWidth.IsAuto)
                     {
-                        itemWidth = new Unit(maxWidth.Value - this.Inspringing.Unit.Value, maxWidth.Units);
+                        itemWidth = new Unit(maxWidth.Value - this.Inspringing.Unit.ConvertUnit(maxWidth.Units).Value, maxWidth.Units);
                     }
                     foreach (DocumentElement item in this.Elementen)
                     {

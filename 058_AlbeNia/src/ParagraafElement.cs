@@ -257,9 +257,8 @@ namespace AlbeNia
                 // Verdeel maximale breedte als we inspringing hebben opgegeven.
                 if (Inspringing != null)
                 {
-                    // Children get the available width minus the indent, using the indent's own
-                    // value in the maxWidth unit without conversion.
-                    maxWidthNieuw = new Unit(maxWidthNieuw.Value - Inspringing.Unit.Value, maxWidthNieuw.Units);
+                    // Children get the available width minus the indent in the units of maxWidth.
+                    maxWidthNieuw = new Unit(maxWidthNieuw.Value - Inspringing.Unit.ConvertUnit(maxWidthNieuw.Units).Value, maxWidthNieuw.Units);
                 }
 
                 // Voeg subelementen toe aan het resultaat

@@ -14,8 +14,8 @@ namespace Regelgeving.CommonData
         /// </summary>
         public EnvelopePart()
         {
-            Orientation = OrientatieEnum.Ongedefinieerd;
-            AdjacentTo = BegrenzingTypeEnum.Ongedefinieerd;
+            Orientation = OrientatieEnum.Onbekend;
+            AdjacentTo = BegrenzingTypeEnum.Onbekend;
             AdjacentRoomId = Guid.Empty;
             LineairThermalBridges = new List<ThermalBridge>();
             PointedThermalBridges = new List<double>();

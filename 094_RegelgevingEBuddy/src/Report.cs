@@ -1,4 +1,3 @@
-using Regelgeving.AlgemeenData;
 using Regelgeving.CommonData;
 using Regelgeving.ISSO51;
 using Regelgeving.NTA8800;

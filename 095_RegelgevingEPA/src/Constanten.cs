@@ -1,4 +1,3 @@
-using Regelgeving.Algemeen;
 using LorsaLin;
 
 

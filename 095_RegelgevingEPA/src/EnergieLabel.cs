@@ -3,7 +3,6 @@ using AlbeNia;
 using System.Collections.Generic;
 using System.Drawing;
 using Regelgeving.Rapportage;
-using Regelgeving.AlgemeenData;
 namespace Regelgeving.EPA
 {
     public partial class EnergieLabel

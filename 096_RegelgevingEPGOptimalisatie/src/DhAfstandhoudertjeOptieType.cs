@@ -6,10 +6,8 @@ using LorsaLin;
 using DhGeometrie;
 using DhOplosser;
 
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 
-using Regelgeving.Algemeen;
 using Regelgeving.NEN7120;
 
 namespace Regelgeving.EPGOptimalisatie

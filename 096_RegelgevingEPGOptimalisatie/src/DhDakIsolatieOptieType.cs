@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LorsaLin;
 using DhOplosser;
-using Regelgeving.AlgemeenData;
 
 namespace Regelgeving.EPGOptimalisatie
 {

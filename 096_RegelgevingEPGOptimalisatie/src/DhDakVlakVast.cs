@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LorsaLin;
 using DhOplosser;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using DhGeometrie;
 
 namespace Regelgeving.EPGOptimalisatie

@@ -5,7 +5,6 @@ using System.Linq;
 
 using LorsaLin;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Bouwbesluit;
 using Regelgeving.NEN7120;
 using Regelgeving.NEN7120Data;

@@ -4,9 +4,7 @@ using DhGebouwModel;
 
 using LorsaLin;
 
-using Regelgeving.AlgemeenData;
 
-using Regelgeving.Algemeen;
 using Regelgeving.NEN8088;
 
 namespace Regelgeving.EPGOptimalisatie

@@ -2,9 +2,7 @@ using DhGebouwModel;
 
 using LorsaLin;
 
-using Regelgeving.AlgemeenData;
 
-using Regelgeving.Algemeen;
 
 namespace Regelgeving.EPGOptimalisatie
 {

@@ -3,10 +3,8 @@ using DhGebouwModel;
 using LorsaLin;
 using DhGeometrie;
 
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 
-using Regelgeving.Algemeen;
 using Regelgeving.NEN7120;
 
 namespace Regelgeving.EPGOptimalisatie

@@ -3,16 +3,13 @@ using DBBCommon.Constructies;
 using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN8088;
 using Regelgeving.NEN7120;
 using Regelgeving.EzieData;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 using System;
 using System.Collections.Generic;
 using Regelgeving.NEN1068;
-using Regelgeving.Bouwbesluit;
 
 namespace Regelgeving.EPGOptimalisatie
 {

@@ -1,5 +1,4 @@
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN8088;
 using System;
 

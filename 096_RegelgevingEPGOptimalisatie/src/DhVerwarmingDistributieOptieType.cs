@@ -3,7 +3,6 @@ using System.Linq;
 
 using Regelgeving.NEN7120Data;
 using DbCommon;
-using Regelgeving.Algemeen;
 
 namespace Regelgeving.EPGOptimalisatie
 {

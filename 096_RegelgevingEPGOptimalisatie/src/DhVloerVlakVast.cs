@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN8088;
 using DhGebouwModel;

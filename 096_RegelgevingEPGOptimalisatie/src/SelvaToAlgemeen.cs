@@ -5,8 +5,6 @@ using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
 using DhGeometrie;
-using Regelgeving.Algemeen;
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120;

@@ -1,14 +1,11 @@
-using Regelgeving.AlgemeenData;
 using LorsaLin;
 using DhOplosser;
 using Regelgeving.NEN7120;
 using System.Collections.Generic;
 using Regelgeving.NEN7120Data;
 using System;
-using Regelgeving.Algemeen;
 using DhGebouwModel;
 using Regelgeving.NEN1068;
-using Regelgeving.Bouwbesluit;
 using DhGeometrie;
 
 namespace Regelgeving.EPGOptimalisatie

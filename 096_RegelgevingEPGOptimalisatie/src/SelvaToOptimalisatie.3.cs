@@ -8,8 +8,6 @@ using Regelgeving.NEN7120.Data.Versies8088;
 using Regelgeving.NEN8088;
 using Regelgeving.EPGOptimalisatie.DasV2024;
 using DhOplosser;
-using Regelgeving.Algemeen.Isolanten;
-using Regelgeving.Algemeen.Licentie;
 using Regelgeving.EPGOptimalisatie.ExcelRekenstap;
 
 namespace Regelgeving.EPGOptimalisatie

@@ -1,5 +1,3 @@
-using Regelgeving.AlgemeenData;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.EzieData;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120;

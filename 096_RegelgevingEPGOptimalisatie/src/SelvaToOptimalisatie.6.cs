@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Regelgeving;
-using Regelgeving.Algemeen;
-using Regelgeving.AlgemeenData;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.EzieData;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Regelgeving.AlgemeenData;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN8088;
 using Regelgeving.NEN7120;
 using LorsaLin;
@@ -12,9 +10,6 @@ using DhOplosser;
 
 using Regelgeving.EzieData;
 using Regelgeving.NEN7120Data;
-using Regelgeving.Bouwbesluit;
-using Regelgeving.Bouwbesluit.Tabel5_5_3_en_5_5_4_MW_deel;
-using Regelgeving.Bouwbesluit.Tabel5_5_5_MW_2012_en_5_8_6_LG_deel;
 
 namespace Regelgeving.EPGOptimalisatie
 {

@@ -1,13 +1,11 @@
 using DhGebouwModel;
 using DhGeometrie;
 using DhOplosser;
-using Regelgeving.Algemeen;
 using Regelgeving.EzieData;
 using Regelgeving.NEN7120;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN8088;
 using Regelgeving.NEN1068;
-using Regelgeving.Bouwbesluit;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@ using Regelgeving.NEN1068;
 using LorsaLin;
 using DhGebouwModel;
 using DhOplosser;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN8088;
 
 namespace Regelgeving.EPGOptimalisatie

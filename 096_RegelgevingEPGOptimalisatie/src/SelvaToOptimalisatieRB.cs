@@ -1,5 +1,4 @@
 using DhGebouwModel;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.DBB;
 using Regelgeving.DBB.Extensions;
 using Regelgeving.DBB.Extraheer;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Regelgeving.AlgemeenData;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN7120;
 using Regelgeving.NEN8088;
 using Regelgeving.NEN1068;
-using Regelgeving.Bouwbesluit;
 using DhOplosser;
 using DhGeometrie;
 using LorsaLin;

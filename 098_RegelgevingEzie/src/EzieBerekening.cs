@@ -4,7 +4,6 @@ using DhDbData;
 using DhDocument;
 using DhGebouwModel;
 using DhGeometrie;
-using Regelgeving.Algemeen;
 using Regelgeving.EzieData;
 using Regelgeving.NEN7120;
 using System;

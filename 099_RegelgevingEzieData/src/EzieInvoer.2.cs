@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Regelgeving.Algemeen;
 
 namespace Regelgeving.EzieData
 {

@@ -8,7 +8,6 @@ namespace Regelgeving.EzieData
 
     using System;
 
-    using Regelgeving.Algemeen;
 
 
     /// <summary>

@@ -1,5 +1,4 @@
 using CYMELIA.RegelgevingDienst;
-using Regelgeving.Algemeen;
 using LorsaLin;
 using DhGebouwModel;
 using DhGeometrie;

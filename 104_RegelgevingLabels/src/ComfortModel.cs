@@ -1,6 +1,5 @@
 using Common.Logging.Simple;
 using DhObject;
-using Regelgeving.Algemeen.FileIoXml.Regelgeving.Spui;
 using Regelgeving.NEN2057;
 using Regelgeving.Rapportage;
 using Regelgeving.Spui;

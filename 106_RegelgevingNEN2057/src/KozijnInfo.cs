@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Regelgeving.Algemeen;
-using Regelgeving.Bouwbesluit;
 
 namespace Regelgeving.NEN2057
 {

@@ -1,4 +1,3 @@
-using Regelgeving.Algemeen;
 
 namespace Regelgeving.NEN2057;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using LorsaLin;
 using DhGebouwModel;
 using DhObject;
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 using Regelgeving.ISSO51;
 using Regelgeving.NEN7120Data;

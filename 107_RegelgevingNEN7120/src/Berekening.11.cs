@@ -7,7 +7,6 @@ using DhGebouwModel;
 using DorviNo;
 using DorviNo.Producten;
 using DhGeometrie;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 using DhObject.Utilities;
 using AlbeNia;

@@ -5,7 +5,6 @@ using CYMELIA;
 using LorsaLin;
 using DhGebouwModel;
 using DhObject;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120Data;
 using static Regelgeving.NEN7120.NEN7120_Algemeen;

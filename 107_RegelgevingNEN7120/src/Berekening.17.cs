@@ -15,7 +15,6 @@ using Regelgeving.Common;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN1068;
 using Regelgeving.ISSO499;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.ISSO51;
 
 namespace Regelgeving.NEN7120{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Regelgeving;
-using Regelgeving.Algemeen;
 using Regelgeving.ISSO51;
 using Regelgeving.Ventilatie;
 using Regelgeving.NEN1068;

@@ -9,7 +9,6 @@ using DhGeometrie;
 using DhObject;
 using DorviNo;
 using AlbeNia;
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 
 namespace Regelgeving.NEN7120

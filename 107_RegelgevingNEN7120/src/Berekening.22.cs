@@ -6,8 +6,6 @@ using DhGebouwModel;
 using DhGebouwModel.Grid;
 using DhGeometrie;
 using GalreLin;
-using Regelgeving.Algemeen;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.Common;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120Data;

@@ -1,5 +1,4 @@
 using LorsaLin;
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 using Regelgeving.NEN7120Data;
 using System;

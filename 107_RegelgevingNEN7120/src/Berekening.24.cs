@@ -5,14 +5,12 @@ namespace Regelgeving.NEN7120
 	using DhGebouwModel.Grid;
 	using DhObject;
 	using AlbeNia;
-	using Regelgeving.Algemeen;
 	using Regelgeving.CommonData;
 	using Regelgeving.ISSO51.Data;
 	using Regelgeving.NEN1068;
 	using Regelgeving.NEN7120Data;
 	using Regelgeving.NEN8088;
 	using Regelgeving.Rapportage;
-	using RekenZoneEisenData = Regelgeving.Bouwbesluit.RekenZoneEisenData;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

@@ -7,7 +7,6 @@ using DhGebouwModel;
 using CYMELIA.RegelgevingDienst;
 using Regelgeving.Common;
 using Regelgeving.Ventilatie;
-using Regelgeving.Bouwbesluit;
 
 namespace Regelgeving.NEN7120
 {

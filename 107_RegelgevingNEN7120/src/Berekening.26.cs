@@ -4,8 +4,6 @@ namespace Regelgeving.NEN7120
 
     using DorviNo;
     using DhGebouwModel;
-    using Regelgeving.AlgemeenData;
-    using Regelgeving.Bouwbesluit;
     using Regelgeving.EzieData;
     using Regelgeving.ISSO51;
     using Regelgeving.NEN1068;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Regelgeving.Rapportage;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 using DatabaseBouwInformatica.Database;
 using DatabaseBouwInformatica.Document;

@@ -5,7 +5,6 @@ namespace Regelgeving.NEN7120
     using System.Linq;
     using Regelgeving;
     using Regelgeving.NEN7120Data;
-    using Regelgeving.AlgemeenData;
     using Regelgeving.CommonData;
     using Regelgeving.Rapportage;
     using Regelgeving.EzieData;

@@ -1,6 +1,5 @@
 using LorsaLin;
 using DhGebouwModel;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN8088;

@@ -19,8 +19,6 @@ using DhObject;
 using DhPlanModel;
 using AlbeNia;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Regelgeving.Algemeen;
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120Data;

@@ -4,14 +4,11 @@ using DhObject;
 using AlbeNia;
 using DhGebouwModel;
 using Regelgeving;
-using Regelgeving.Algemeen;
 using Regelgeving.CommonData;
 using Regelgeving.NEN7120Data;
 using Regelgeving.Rapportage;
 using Regelgeving.ISSO51;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.NEN8088;
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 
 

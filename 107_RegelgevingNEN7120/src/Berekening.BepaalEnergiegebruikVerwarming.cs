@@ -1,7 +1,6 @@
 using LorsaLin;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
-using Regelgeving.AlgemeenData;
 using Regelgeving.CommonData;
 using Regelgeving.EzieData;
 using Regelgeving.NEN1068Data;

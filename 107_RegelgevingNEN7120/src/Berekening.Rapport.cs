@@ -22,7 +22,6 @@ using DhGebouwModel.Rapportage.Data;
 
 using AlbeNia.Locatie;
 
-using Regelgeving.AlgemeenData;
 using Regelgeving.Common;
 using Regelgeving.NEN7120;
 using Regelgeving.NEN7120Data;

@@ -5,7 +5,6 @@ using DorviNo;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
 using Regelgeving;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Bouwbesluit;
 using Regelgeving.EzieData;
 using Regelgeving.ISSO51;

@@ -6,8 +6,6 @@ using DhGebouwModel;
 using DhObject;
 using Regelgeving.NEN8088;
 using Regelgeving.NEN7120Data;
-using Regelgeving.AlgemeenData;
-using Regelgeving.Algemeen;
 using AlbeNia;
 using Regelgeving.EzieData;
 

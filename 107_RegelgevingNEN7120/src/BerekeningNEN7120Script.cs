@@ -4,7 +4,6 @@ using DhGeometrie;
 using DhGeometrie.Extensions;
 using DhObject.Logging;
 using Regelgeving;
-using Regelgeving.Algemeen;
 using Regelgeving.Common.HulpZaken;
 using Regelgeving.Common.Logging;
 using Regelgeving.Common.Statutes.NEN7120;

@@ -6,8 +6,6 @@ using LorsaLin;
 using DhGebouwModel;
 using DhObject;
 using CYMELIA.RegelgevingDienst;
-using Regelgeving.AlgemeenData;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.CommonData;
 using Regelgeving.EzieData;
 using Regelgeving.ISSO51;

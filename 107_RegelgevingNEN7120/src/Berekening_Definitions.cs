@@ -12,7 +12,6 @@ namespace Regelgeving.NEN7120
     using DhGebouwModel.Grid;
     using DhGebouwModel.Composite;
 
-    using Regelgeving.Algemeen; //strings
     using Regelgeving.CommonData;
     using Regelgeving.EzieData;
     using Regelgeving.ISSO51;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Regelgeving.Algemeen;
 using CYMELIA;
 using LorsaLin;
 using DhGebouwModel;

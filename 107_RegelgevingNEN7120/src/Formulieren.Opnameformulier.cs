@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AlbeNia;
-using Regelgeving.Algemeen;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN8088;
 

@@ -1,6 +1,5 @@
 using LorsaLin;
 using AlbeNia;
-using Regelgeving.Algemeen;
 using Regelgeving.Common;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN8088;

@@ -9,8 +9,6 @@ using AlbeNia;
 using Regelgeving.Ventilatie;
 using Regelgeving.NEN1068;
 using Regelgeving.NEN7120Data;
-using Regelgeving.Algemeen;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.NEN8088;
 using Regelgeving.Rapportage;
 

@@ -1,4 +1,3 @@
-using Regelgeving.AlgemeenData;
 using Regelgeving.EzieData;
 using Regelgeving.NEN7120Data;
 

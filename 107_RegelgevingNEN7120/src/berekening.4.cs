@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using Regelgeving;
-using Regelgeving.AlgemeenData;
 using Regelgeving.CommonData;
 using Regelgeving.EzieData;
 using Regelgeving.ISSO51.Tabel;

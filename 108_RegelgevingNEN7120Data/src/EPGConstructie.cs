@@ -1,5 +1,4 @@
 using System;
-using Regelgeving.AlgemeenData;
 
 namespace Regelgeving.NEN7120Data
 {

@@ -6,7 +6,6 @@ using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
 using GalreLin;
-using Regelgeving.Algemeen;
 using Regelgeving.Common;
 using Regelgeving.CommonData;
 using Regelgeving.NEN1068;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120;
 using Regelgeving.NTA8800Data;
 using Regelgeving.Rapportage;

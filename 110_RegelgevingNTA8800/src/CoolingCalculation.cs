@@ -1,6 +1,5 @@
 using LorsaLin;
 using DhOplosser;
-using Regelgeving.Algemeen;
 using Regelgeving.NTA8800Data;
 using System;
 using System.Collections.Generic;

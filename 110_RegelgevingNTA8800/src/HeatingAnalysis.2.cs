@@ -1,6 +1,4 @@
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
-using Regelgeving.Algemeen;
 using Regelgeving.NTA8800Data;
 
 namespace Regelgeving.NTA8800

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Regelgeving.Common;
-using Regelgeving.Algemeen;
 using Regelgeving.NTA8800Data;
 using DhOplosser;
 using Regelgeving.CommonData;

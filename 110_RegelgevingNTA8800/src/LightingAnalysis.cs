@@ -1,5 +1,4 @@
 using DhGebouwModel;
-using Regelgeving.Algemeen;
 using Regelgeving.Common;
 using Regelgeving.CommonData;
 using Regelgeving.NTA8800Data;

@@ -1,5 +1,4 @@
 using CYMELIA.RegelgevingDienst;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NTA8800Data;
 
 namespace Regelgeving.NTA8800 {

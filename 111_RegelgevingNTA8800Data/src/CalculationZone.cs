@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Regelgeving.AlgemeenData;
 using Regelgeving.CommonData;
 
 namespace Regelgeving.NTA8800Data

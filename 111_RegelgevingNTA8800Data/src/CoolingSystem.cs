@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Regelgeving.AlgemeenData;
 
 namespace Regelgeving.NTA8800Data
 {

@@ -1,4 +1,3 @@
-using Regelgeving.AlgemeenData;
 
 namespace Regelgeving.NTA8800Data
 {

@@ -1,4 +1,3 @@
-using Regelgeving.AlgemeenData;
 using System;
 using System.Collections.Generic;
 

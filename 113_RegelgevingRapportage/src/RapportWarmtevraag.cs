@@ -501,7 +501,7 @@ namespace Regelgeving.Rapportage
                 // mm falls inside the cell spanning columns 1 and 2, which runs from 50 to 117 mm.
                 // The anchor is not tied to the table, so any change to a row height or column
                 // width above must be repeated in these numbers.
-                HandtekeningAnker.Float(new Eenheid(60, EenheidTypeEnum.Millimeter), new Eenheid(167, EenheidTypeEnum.Millimeter), Eenheden.Inspringing);
+                HandtekeningAnker.Float(new Eenheid(60, EenheidTypeEnum.Millimeter), new Eenheid(167, EenheidTypeEnum.Millimeter), 10);
 
                 AfbeeldingElement HandtekeningImage = new AfbeeldingElement(bmpHandtekening);
                 HandtekeningImage.Uitlijning = new AfbeeldingUitlijning(AfbeeldingUitlijningHorizontaalEnum.Middle, AfbeeldingUitlijningVerticaalEnum.Middle);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Rapportage;
 
 namespace Regelgeving.Spui

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DhGebouwModel;
-using Regelgeving.Algemeen;
 
 
 namespace Regelgeving.Spui

@@ -7,7 +7,6 @@ using CYMELIA.RegelgevingDienst;
 using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Bouwbesluit;
 using Regelgeving.Rapportage;
 

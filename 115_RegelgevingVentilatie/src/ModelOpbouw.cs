@@ -2,7 +2,6 @@ namespace Regelgeving.Ventilatie
 {
     using CYMELIA;
     using Regelgeving;
-    using Regelgeving.Algemeen;
     using LorsaLin;
     using DhGebouwModel;
     using System;

@@ -26,7 +26,6 @@ using FenleRex;
 using Dh2DViewer;
 using Dh3DViewer;
 using FenteNia;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NEN7120Data;
 using Regelgeving.Rapportage;
 

@@ -14,7 +14,6 @@ using Common.Logging;
 using GalreLin;
 using PelveNor.IFC4Interfaces;
 using Regelgeving;
-using Regelgeving.Algemeen;
 
 namespace CylaZo.Analyse
 {

@@ -8,7 +8,6 @@ using CylaZo.WoonConnectGraph.Helpers;
 using CylaZo.WoonConnectGraph.NodeEvaluators;
 using CylaZo.WoonConnectGraph.Sessies;
 using CylaZo.WoningInstantie;
-using Regelgeving.Algemeen;
 using GebouwdeelOptie = CylaZo.BlokDefinitie.GebouwdeelOptie;
 
 namespace CylaZo.WoonConnectGraph

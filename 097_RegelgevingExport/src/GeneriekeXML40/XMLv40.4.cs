@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Regelgeving.Algemeen;
 using Regelgeving.Export.XmlNTA8800;
 using Regelgeving.CommonData;
 using Regelgeving.NTA8800Data;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Common;
 using Regelgeving.Common.Schilwerk;
 using Regelgeving.CommonData;

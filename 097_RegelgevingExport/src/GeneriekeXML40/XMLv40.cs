@@ -3,9 +3,6 @@ using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
 using GalreLin;
-using Regelgeving.Algemeen.Data;
-using Regelgeving.Algemeen.NTA8800.Data;
-using Regelgeving.Algemeen.NTA8800.Support;
 using Regelgeving.Common;
 using Regelgeving.NTA8800;
 using Regelgeving.NTA8800Data;
@@ -15,10 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using GLV = Regelgeving.Algemeen.NTA8800.Data.Layer;
-using Niv = Regelgeving.Algemeen.NTA8800.Data.BuildingLevel;
-using Slv = Regelgeving.Algemeen.NTA8800.Data.SystemLevel;
-using Ntv = Regelgeving.Algemeen.NTA8800.Data.NoTA8800Version;
 
 namespace Regelgeving.Export.GeneriekeXML40
 {

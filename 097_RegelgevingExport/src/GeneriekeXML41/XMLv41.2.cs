@@ -5,7 +5,6 @@ using LorsaLin;
 using DhGebouwModel;
 using GalreLin;
 using GalreLin.Aktiviteiten;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Common;
 using Regelgeving.Export.Monitoring80;
 using Regelgeving.NTA8800Data;

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using LorsaLin;
 using DorviNo;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NTA8800;
 using Regelgeving.NTA8800Data;
 using Regelgeving.CommonData;

@@ -4,7 +4,6 @@ using DhGebouwModel;
 using DorviNo;
 using Regelgeving.Common;
 using Regelgeving.NTA8800;
-using Regelgeving.AlgemeenData;
 using Regelgeving.NTA8800Data;
 using System.Collections.Generic;
 using System.Linq;

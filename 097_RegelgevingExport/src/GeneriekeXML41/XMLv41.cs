@@ -5,7 +5,6 @@ using LorsaLin;
 using DhGebouwModel;
 using DhGebouwModel.Vhe;
 using GalreLin.ReferentieTabellen;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Common.Export;
 using Regelgeving.Export.BeNext41;
 using Regelgeving.Export.BeNext60;

@@ -2,7 +2,6 @@ namespace Regelgeving.Export.GeneriekeXML41
 {
     using Regelgeving;
     using Regelgeving.Common;
-    using Regelgeving.Algemeen;
     using Regelgeving.NTA8800Data;
     using DhGebouwModel;
     using System;

@@ -7,11 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Regelgeving.CommonData;
 using GalreLin;
-using Regelgeving.Algemeen;
 using DorviNo;
-using Regelgeving.Algemeen.ICM.ExportXMLv41;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData;
 
 namespace Regelgeving.Export.GeneriekeXML41
 {

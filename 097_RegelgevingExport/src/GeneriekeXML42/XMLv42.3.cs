@@ -4,7 +4,6 @@ using LorsaLin;
 using System.Security.Cryptography;
 using Regelgeving.CommonData;
 using Regelgeving.NTA8800Data;
-using Regelgeving.Algemeen;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;

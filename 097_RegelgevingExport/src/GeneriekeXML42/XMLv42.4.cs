@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DhBasis.Exceptions;
 using DhGebouwModel;
-using Regelgeving.AlgemeenData.BasisClasses;
 using Regelgeving.CommonData.RapportagesTotalen;
 using Regelgeving.NTA8800;
 using Regelgeving.NTA8800Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Regelgeving.NTA8800Data;
 using Regelgeving.CommonData;
-using Regelgeving.Algemeen;
 using System.Xml.Schema;
 using DHIndex;
 

@@ -8,7 +8,6 @@ namespace Regelgeving
   {
     namespace GeneriekeXML42
     {
-      using Regelgeving.AlgemeenData;
       using Regelgeving.Export.GeneriekeXMLBeperkt;
       using Regelgeving.Export.XMLSpecifiek;
       using System;

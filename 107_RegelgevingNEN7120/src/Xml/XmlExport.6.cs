@@ -6,9 +6,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Runtime.InteropServices;
 
-using Regelgeving.Algemeen;
 using Regelgeving.CommonData;
-using Regelgeving.Bouwbesluit;
 using Regelgeving.NEN7120.Xml;
 using Regelgeving.NEN7120Data;
 using System.Drawing.Imaging;

@@ -8,7 +8,6 @@ using Regelgeving.ISSO51;
 using Regelgeving.ISSO51Data;
 using Regelgeving.Ventilatie;
 using Regelgeving.Bouwbesluit;
-using Regelgeving.Algemeen;
 using GalreLin.Classes;
 using GalreLin.Libs;
 using DhGebouwModel;

@@ -3,7 +3,6 @@ using Xunit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Regelgeving.Algemeen.Tests;
 
 namespace Regelgeving.NTA8800.Tests
 {

@@ -1,14 +1,11 @@
 using System;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Regelgeving.Algemeen.Exceptions;
 using System.Windows.Media.Media3D;
 using System.Windows;
 using DHDocument;
 using Regelgeving.NTA8800.Tests.NTA8800.Input;
 using Regelgeving.NTA8800.Tests.NTA8800.Weather;
 using Regelgeving.NTA8800.Tests.NTA8800;
-using Regelgeving.Algemeen.Helpers;
-using static Regelgeving.Algemeen.Helpers.FileHelper;
 using Regelgeving.NTA8800;
 using Regelgeving.Rapportage;
 using Rg = Regelgeving.NTA8800Data;

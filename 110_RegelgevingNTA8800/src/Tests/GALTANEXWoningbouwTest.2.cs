@@ -2,7 +2,6 @@ using System;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving.NTA8800Data;
 using Regelgeving.Common.Calculation;
-using Regelgeving.AlgemeenData;
 using Regelgeving.CommonData.Rapportage;
 
 namespace Regelgeving.NTA8800.Tests

@@ -1,5 +1,4 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Regelgeving.Algemeen;
 using Regelgeving.Common;
 using Regelgeving.CommonData;
 using Regelgeving.NEN1068;

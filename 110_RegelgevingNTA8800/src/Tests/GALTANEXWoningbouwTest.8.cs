@@ -1,7 +1,5 @@
 using System;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Regelgeving.Algemeen;
-using Regelgeving.Algemeen.Utils;
 using Regelgeving.CommonData;
 using Regelgeving.NTA8800Data;
 using Regelgeving.Rapportage;

@@ -1,5 +1,4 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Regelgeving.AlgemeenData;
 using Regelgeving.CommonData;
 using Regelgeving.NEN1068.Models.Data;
 using Regelgeving.NTA8800.Models.Data;

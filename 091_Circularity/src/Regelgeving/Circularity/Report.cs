@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Regelgeving.AlgemeenData;
 using Regelgeving.Rapportage;
 
 namespace Regelgeving.Circularity

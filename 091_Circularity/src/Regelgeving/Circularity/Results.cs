@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using Regelgeving.Algemeen;
-using Regelgeving.Algemeen.Model;
 using Regelgeving.CommonData;
 using System.Collections.Generic;
 
