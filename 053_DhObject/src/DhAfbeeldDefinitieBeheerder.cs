@@ -116,9 +116,9 @@ namespace DhObject
 						// Colours are handed over as a string. The value, default and fixed value
 						// are tried in that order, and the first connected one with RGBA set is
 						// used.
-						if (Item.WaardeType == LorsaLin.eItemWaardeType.KLEUR)
+						if (Item.WaardeType == LorsaLin.eItemWaardeType.DhKleur)
 						{
-							Parameters[i].WaardeType = LorsaLin.eItemWaardeType.STRING;
+							Parameters[i].WaardeType = LorsaLin.eItemWaardeType.DhString;
 							string Waarde = "";
 							bool OK = false;
 							DhKleurverwijzing KleurWaarde = Item.Waarde as DhKleurverwijzing;
@@ -154,7 +154,7 @@ namespace DhObject
 						}
 						else if (LorsaLin.DhWaarde.IsBestandenLijst(Item.WaardeType))
 						{
-							Parameters[i].WaardeType = LorsaLin.eItemWaardeType.STRING;
+							Parameters[i].WaardeType = LorsaLin.eItemWaardeType.DhString;
 							DhExterneReferentieLijst Plaatjesref = Item.Waarde as DhExterneReferentieLijst;
 							if (Plaatjesref != null && Plaatjesref.Count > 0)
 								Parameters[i].Waarde = Plaatjesref[0].Document.BestandsNaam;

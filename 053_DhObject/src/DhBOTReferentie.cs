@@ -80,7 +80,7 @@ namespace DhObject
 					throw new DhException("Illegaal bouwobject in de DhBOTReferentie constructor");
 				Object = Item.BronItem.DbObject;
 			}
-			DhDbObjectType OpbouwDeel = DhDbDictionary.ObjectType(Object.Klasse);
+			DhDbObjectType OpbouwDeel = AldeRenDictionary.ObjectType(Object.Klasse);
 			if (OpbouwDeel == null)
 				throw new DhException("Illegaal opbouwdeelobject in de DhBOTReferentie constructor");
 			ObjectId = OpbouwDeel.DeelobjectItemGuid;
@@ -215,7 +215,7 @@ namespace DhObject
 		internal override List<int> GeefBOTIndexen(DhModel Model, DhDbObject DbObject)
 		{
 			List<int> Result = new List<int>();
-			DhDbObjectType Relatie = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+			DhDbObjectType Relatie = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
 			if (Relatie == null)
 			{
 				return Result;
@@ -225,7 +225,7 @@ namespace DhObject
 			int BOTIndex = Relatie.BOTIndex;
 			if (BOTIndex < 0)
 				BOTIndex = Relatie.KlasseIndex;
-			Relatie = DhDbDictionary.ObjectType(BOTIndex);
+			Relatie = AldeRenDictionary.ObjectType(BOTIndex);
 			// The list returned here belongs to the dictionary type, so changing it changes the
 			// type.
 			return Relatie.OpbouwBOTIndexen;
@@ -243,7 +243,7 @@ namespace DhObject
 		/// <returns>De gevraagde waarde gegeven een Opbouw</returns>
 		public override object GeefWaarde(DhModel Model, DhDbObject DbObject, bool DefaultMag, bool ForfaitairMag, out eItemWaardeType WaardeType, out DhItem Item)
 		{
-			WaardeType = eItemWaardeType.Leeg;
+			WaardeType = eItemWaardeType.DhOnbepaald;
 			Item = null;
 			if (DbObject == null)
 				return null;
@@ -270,7 +270,7 @@ namespace DhObject
 		/// <returns>De object naam</returns>
 		public override string GeefObjectNaam(DhModel Model)
 		{
-			DhDbObjectType Object = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+			DhDbObjectType Object = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
 			string Naam = Object.AfbeeldNaam;
 			// With no matching item the name is only the display name of the type, for example
 			// "Wand" instead of "Wand.Dikte".

@@ -30,7 +30,7 @@ namespace DhObject
         public DhBouwObject()
             : base()
         {
-            mObjectType = DhDbAlgObjectType.BouwObject;
+            mObjectType = DhDbAlgObjectType.Bouwobject;
             mItemsAfgeleid = false;
         }
 
@@ -44,28 +44,28 @@ namespace DhObject
         public DhBouwObject(Guid id)
             : base(id)
         {
-            mObjectType = DhDbAlgObjectType.BouwObject;
+            mObjectType = DhDbAlgObjectType.Bouwobject;
             mItemsAfgeleid = false;
         }
 
         public DhBouwObject(Guid id, String Naam)
             : base(id, Naam)
         {
-            mObjectType = DhDbAlgObjectType.BouwObject;
+            mObjectType = DhDbAlgObjectType.Bouwobject;
             mItemsAfgeleid = false;
         }
 
         public DhBouwObject(DorviNo.DhDbKlasseEnum KlasseEnum)
             : base(KlasseEnum)
         {
-            mObjectType = DhDbAlgObjectType.BouwObject;
+            mObjectType = DhDbAlgObjectType.Bouwobject;
             mItemsAfgeleid = false;
         }
 
         private DhBouwObject(DhDbObject DbObject)
             : base()
         {
-            mObjectType = DhDbAlgObjectType.BouwObject;
+            mObjectType = DhDbAlgObjectType.Bouwobject;
             mItemsAfgeleid = false;
             ObjectId = DbObject.ObjectId;
             base.ContextReplace(DbObject);
@@ -96,10 +96,10 @@ namespace DhObject
             {
                 // Only these four types are valid for a building object; CatalogusObject is set
                 // only in the database form by NaarDbFormaat.
-                if (value != DhDbData.DhDbAlgObjectType.BouwObject
-                    && value != DhDbData.DhDbAlgObjectType.Filter
-                    && value != DhDbData.DhDbAlgObjectType.PlanSjabloon
-                    && value != DhDbData.DhDbAlgObjectType.OpbouwObject)
+                if (value != DhDbData.DhDbAlgObjectType.Bouwobject
+                    && value != DhDbData.DhDbAlgObjectType.FilterBouwobject
+                    && value != DhDbData.DhDbAlgObjectType.SjabloonBouwobject
+                    && value != DhDbData.DhDbAlgObjectType.KnijpFilterBouwobject)
                 {
                     throw new DhException("Illegaal objecttype voor bouwobject");
                 }
@@ -109,11 +109,11 @@ namespace DhObject
 
         public bool IsFilter
         {
-            get { return mObjectType == DhDbAlgObjectType.Filter; }
+            get { return mObjectType == DhDbAlgObjectType.FilterBouwobject; }
         }
         public bool IsSjabloon
         {
-            get { return mObjectType == DhDbAlgObjectType.PlanSjabloon; }
+            get { return mObjectType == DhDbAlgObjectType.SjabloonBouwobject; }
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace DhObject
         {
             get
             {
-                DorviNo.DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Klasse);
+                DorviNo.DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Klasse);
                 if (ObjectType == null)
                 {
                     return System.Guid.Empty;
@@ -139,7 +139,7 @@ namespace DhObject
         {
             get
             {
-                DorviNo.DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Klasse);
+                DorviNo.DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Klasse);
                 if (ObjectType == null)
                 {
                     return System.Guid.Empty;
@@ -159,7 +159,7 @@ namespace DhObject
             get
             {
                 DhItemLijst DeelItemObjecten = GeefDeelObjectItems();
-                DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Klasse);
+                DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Klasse);
                 // Single only when every part group of the class is filled and each holds exactly
                 // one part.
                 if (DeelItemObjecten.Count != ObjectType.AantalDots)
@@ -265,11 +265,11 @@ namespace DhObject
             {
                 if (Bestand.ReadBoolean())
                 {
-                    mObjectType = DhDbAlgObjectType.Filter;
+                    mObjectType = DhDbAlgObjectType.FilterBouwobject;
                 }
                 else
                 {
-                    mObjectType = DhDbAlgObjectType.BouwObject;
+                    mObjectType = DhDbAlgObjectType.Bouwobject;
                 }
             }
             else if (Versie >= 4)
@@ -281,7 +281,7 @@ namespace DhObject
             }
             else
             {
-                mObjectType = DhDbAlgObjectType.BouwObject;
+                mObjectType = DhDbAlgObjectType.Bouwobject;
             }
             if (Versie >= 5)
             {
@@ -346,9 +346,9 @@ namespace DhObject
             {
                 // Items already marked Verwijderd are skipped, so calling this twice does not add
                 // a dependent item twice to the list to delete.
-                if (IsItemAfleidbaar(Item) && Item.WijzigStatus != LorsaLin.eWijzigStatus.Verwijderd)
+                if (IsItemAfleidbaar(Item) && Item.WijzigStatus != LorsaLin.eWijzigStatus.DhVerwijderd)
                 {
-                    Item.WijzigStatus = LorsaLin.eWijzigStatus.Verwijderd;
+                    Item.WijzigStatus = LorsaLin.eWijzigStatus.DhVerwijderd;
                     DhItem Afhankelijk = Item.MaakAfhankelijkItem(Item.BronItem);
                     TeVerwijderen.Add(Afhankelijk);
                 }
@@ -393,11 +393,11 @@ namespace DhObject
             {
                 if (DhXml.XmlReadBool(Element, "IsFilter", mKlasseNaam))
                 {
-                    mObjectType = DhDbAlgObjectType.Filter;
+                    mObjectType = DhDbAlgObjectType.FilterBouwobject;
                 }
                 else
                 {
-                    mObjectType = DhDbAlgObjectType.BouwObject;
+                    mObjectType = DhDbAlgObjectType.Bouwobject;
                 }
             }
             else if (Versie >= 3)
@@ -407,7 +407,7 @@ namespace DhObject
             }
             else
             {
-                mObjectType = DhDbAlgObjectType.BouwObject;
+                mObjectType = DhDbAlgObjectType.Bouwobject;
             }
             if (Versie >= 4)
             {
@@ -439,10 +439,10 @@ namespace DhObject
         {
             if (Model.IsItemContainer(this))
             {
-                List<int> Dots = DhDbDictionary.GeefDOTsVanBOT(Klasse);
+                List<int> Dots = AldeRenDictionary.GeefDOTsVanBOT(Klasse);
                 for (int i = 0; i < Dots.Count; i++)
                 {
-                    DhDbObjectType DotType = DhDbDictionary.ObjectType(Dots[i]);
+                    DhDbObjectType DotType = AldeRenDictionary.ObjectType(Dots[i]);
                     System.Guid ItemGuid = DotType.DeelobjectItemGuid;
                     DhItem DeelItem = Items[ItemGuid];
                     if (DeelItem == null)
@@ -450,7 +450,7 @@ namespace DhObject
                         DeelItem = new DhItemDeelObject(ItemGuid);
                         DeelItem.Naam = DotType.AfbeeldNaam;
                         Items.Add(DeelItem);
-                        WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                        WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -463,10 +463,10 @@ namespace DhObject
         public virtual DhItemLijst GeefDeelObjectItems()
         {
             DhItemLijst Items = new DhItemLijst();
-            List<int> Dots = DhDbDictionary.GeefDOTsVanBOT(Klasse);
+            List<int> Dots = AldeRenDictionary.GeefDOTsVanBOT(Klasse);
             for (int i = 0; i < Dots.Count; i++)
             {
-                System.Guid ItemGuid = DhDbDictionary.ObjectType(Dots[i]).DeelobjectItemGuid;
+                System.Guid ItemGuid = AldeRenDictionary.ObjectType(Dots[i]).DeelobjectItemGuid;
                 DhItem DeelItem = ItemsIncompleet[ItemGuid];
                 if (DeelItem != null)
                 {
@@ -655,7 +655,7 @@ namespace DhObject
         /// </summary>
         public DhDbObjectenLijst GeefDeelObjecten(DhDbKlasseEnum KlasseEnum)
         {
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(KlasseEnum);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(KlasseEnum);
             if (ObjectType == null)
             {
                 return new DhDbObjectenLijst();
@@ -707,10 +707,10 @@ namespace DhObject
         public DhDbObjectenLijst GeefGeevalueerdeDeelObjecten()
         {
             DhDbObjectenLijst Lijst = new DhDbObjectenLijst();
-            List<int> Dots = DhDbDictionary.GeefDOTsVanBOT(Klasse);
+            List<int> Dots = AldeRenDictionary.GeefDOTsVanBOT(Klasse);
             for (int i = 0; i < Dots.Count; i++)
             {
-                System.Guid ItemGuid = DhDbDictionary.ObjectType(Dots[i]).DeelobjectItemGuid;
+                System.Guid ItemGuid = AldeRenDictionary.ObjectType(Dots[i]).DeelobjectItemGuid;
                 DhDbObjectenLijst DeelList = GeefGeevalueerdeDeelObjecten(ItemGuid);
                 Lijst.AddRange(DeelList);
             }
@@ -760,7 +760,7 @@ namespace DhObject
                 if (Vooraf.IndexOf(Item.ObjectId) < 0)
                 {
                     // Dit item is gegenereerd, markeer deze als mogelijke verwijderd
-                    Item.ForceerWijzigStatus(LorsaLin.eWijzigStatus.Verwijderd);
+                    Item.ForceerWijzigStatus(LorsaLin.eWijzigStatus.DhVerwijderd);
                 }
             }
             BepaalItemWaardeStatussen(false);
@@ -785,7 +785,7 @@ namespace DhObject
             {
                 if (IsItemAfleidbaar(Item))
                 {
-                    if (Item.WijzigStatus == LorsaLin.eWijzigStatus.Verwijderd)
+                    if (Item.WijzigStatus == LorsaLin.eWijzigStatus.DhVerwijderd)
                     {
                         TeVerwijderen.Add(Item);  // Item mag definitief verwijderd worden
                     }
@@ -959,7 +959,7 @@ namespace DhObject
                                 Document.VerwijderObject(Kinderen[i].ObjectId);
                                 if (Kinderen[i] is DhOpbouwObject)
                                 {
-                                    DhItemLijst Items = Kinderen[i].GeefItemsVanType(LorsaLin.eItemWaardeType.Opbouw);
+                                    DhItemLijst Items = Kinderen[i].GeefItemsVanType(LorsaLin.eItemWaardeType.DhOpbouw);
                                     for (int j = 0; j < Items.Count; j++)
                                     {
                                         DhItemOpbouw ItemOpbouw = Items[j] as DhItemOpbouw;
@@ -1166,7 +1166,7 @@ namespace DhObject
                 DhItem DoornummerItem = Instantie.Items["CadCodeDoornummeren"];
                 if (DoornummerItem != null)
                 {
-                    if (DoornummerItem.WaardeType == eItemWaardeType.Geheel && DoornummerItem.Waarde != null)
+                    if (DoornummerItem.WaardeType == eItemWaardeType.DhInt && DoornummerItem.Waarde != null)
                     {
                         Doornummeren = (int)DoornummerItem.Waarde;
                     }
@@ -1194,7 +1194,7 @@ namespace DhObject
                         if (DoornummerItem != null)
                         {
                             // Haal de keuzedot op
-                            DhDbObjectType DotX = DhDbDictionary.ObjectType(Instantie.Klasse);
+                            DhDbObjectType DotX = AldeRenDictionary.ObjectType(Instantie.Klasse);
 
                             DhDbObjectenLijst KeuzeDots = Instantie.GeefDeelObjecten(DotX.KenmerkItemGuid);
                             // The value is set to 1 on the choice part only when exactly one such
@@ -1211,11 +1211,11 @@ namespace DhObject
                                     KeuzeDot.Items.Add(FixeerKeuze);
                                     // A newly made dependent item first gets Verwijderd and then
                                     // Gewijzigd, so it is stored as a change of the choice part.
-                                    FixeerKeuze.WijzigStatus = eWijzigStatus.Verwijderd;
+                                    FixeerKeuze.WijzigStatus = eWijzigStatus.DhVerwijderd;
                                 }
                                 int NieuweKeuze = 1;
                                 FixeerKeuze.Waarde = NieuweKeuze;
-                                FixeerKeuze.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                                FixeerKeuze.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                             }
                         }
                     }
@@ -1320,7 +1320,7 @@ namespace DhObject
         }
         void SchrijfCadCodeFout(String Naam, String Melding)
         {
-            DhDbObjectType DotX = DhDbDictionary.ObjectType(Klasse);
+            DhDbObjectType DotX = AldeRenDictionary.ObjectType(Klasse);
             DhConversieLog.WriteLine("CadCode conflict\t" + Naam + "\t" + ObjectId.ToString() + "\t" + DotX.AfbeeldNaam+"\t"+Melding);
         }
 
@@ -1484,7 +1484,7 @@ namespace DhObject
 
         protected void ZetDeelObjecten(DhDbKlasseEnum KlasseEnum, DhDbObjectenLijst DeelObjecten)
         {
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(KlasseEnum);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(KlasseEnum);
             if (ObjectType != null)
             {
                 ZetDeelObjecten(ObjectType.DeelobjectItemGuid, DeelObjecten);
@@ -1516,7 +1516,7 @@ namespace DhObject
                 // object type.
                 if (Model.IsItemContainer(this))
                 {
-                    DbAlgObject.AlgObjectType = DhDbAlgObjectType.CatalogusObject;
+                    DbAlgObject.AlgObjectType = DhDbAlgObjectType.ItemContainerBouwobject;
                 }
             }
             DbAlgObject.FlexData = NaarFlexData();

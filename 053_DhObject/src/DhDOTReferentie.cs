@@ -163,7 +163,7 @@ namespace DhObject
 			List<int> Result = new List<int>();
 			// The dictionary is looked up by the sub-part item guid held in ObjectId; an unknown
 			// guid gives an empty list, not an error.
-			DhDbObjectType Relatie = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+			DhDbObjectType Relatie = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
 			if (Relatie == null)
 			{
 				return Result;
@@ -189,7 +189,7 @@ namespace DhObject
 		/// <returns>De gevraagde deelobjecten</returns>
 		public override object GeefWaarde(DhModel Model, DhDbObject DbObject, bool DefaultMag, bool ForfaitairMag, out eItemWaardeType WaardeType, out DhItem Item)
 		{
-			WaardeType = eItemWaardeType.Leeg;
+			WaardeType = eItemWaardeType.DhOnbepaald;
 			Item = null;
 			if (DbObject == null)
 				return null;
@@ -200,7 +200,7 @@ namespace DhObject
 			if (Deel == null)
 			{
 				// Het object zelf kan het gevraagde deelobject zijn
-				DhDbObjectType ObjectType = DhDbDictionary.ObjectType(DbObject.Klasse);
+				DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(DbObject.Klasse);
 				if (ObjectType == null)
 					return null;
 				// Only the object itself is returned here, and Item stays null because no sub-part
@@ -230,8 +230,8 @@ namespace DhObject
 		{
 			// Both lookups are used without a null check, so ObjectId must name a known sub-part
 			// item whose BOTIndex is a valid type index.
-			DhDbObjectType Object = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
-			DhDbObjectType Opbouw = DhDbDictionary.ObjectType(Object.BOTIndex);
+			DhDbObjectType Object = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+			DhDbObjectType Opbouw = AldeRenDictionary.ObjectType(Object.BOTIndex);
 			return " " + Object.AfbeeldNaam + " (" + Opbouw.AfbeeldNaam + ")";
 		}
 

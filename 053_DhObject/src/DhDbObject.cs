@@ -309,7 +309,7 @@ namespace DhObject
         {
             get
             {
-                DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+                DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
                 if (t == null)
                 {
                     return "";
@@ -330,14 +330,14 @@ namespace DhObject
             get
             {
                 string n = "";
-                DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+                DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
                 if (t == null)
                 {
                     return "";
                 }
                 if (t.BOTIndex >= 0)
                 {
-                    DhDbObjectType b = DhDbDictionary.ObjectType(t.BOTIndex);
+                    DhDbObjectType b = AldeRenDictionary.ObjectType(t.BOTIndex);
                     if (b != null)
                     {
                         n = b.AfbeeldNaam + " ";
@@ -352,7 +352,7 @@ namespace DhObject
         {
             get
             {
-                DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+                DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
                 if (t == null)
                 {
                     return Guid.Empty;
@@ -931,7 +931,7 @@ namespace DhObject
 
         public eItemWaardeType WaardeToType()
         {
-            return eItemWaardeType.DbObject;
+            return eItemWaardeType.DhBouwkundigObject;
         }
 
         public IDhWaarde WaardeCopy()
@@ -1003,7 +1003,7 @@ namespace DhObject
         public DhGeAfbeeldstijlDefinitie GeefAfbeeldstijl()
         {
             DhGeAfbeeldstijlDefinitie t = null;
-            DhItemLijst l = GeefItemsVanType(eItemWaardeType.MeerkeuzeProduktkaartAfbeeldStijl);
+            DhItemLijst l = GeefItemsVanType(eItemWaardeType.DhAfbeeldStijl);
             if (l.Count == 1)
             {
                 object o = l[0].Waarde;
@@ -1172,12 +1172,12 @@ namespace DhObject
         /// </summary>
         public virtual Guid GeefDeelObjectRelatie(DhDeelObject DeelObject)
         {
-            DhDbObjectType c = DhDbDictionary.ObjectType(mKlasse);
+            DhDbObjectType c = AldeRenDictionary.ObjectType(mKlasse);
             if (c == null)
             {
                 return Guid.Empty;
             }
-            DhDbObjectType d = DhDbDictionary.ObjectType(DeelObject.Klasse);
+            DhDbObjectType d = AldeRenDictionary.ObjectType(DeelObject.Klasse);
             if (d == null)
             {
                 return Guid.Empty;
@@ -1191,12 +1191,12 @@ namespace DhObject
 
         public virtual DhDbKlasseEnum GeefDeelObjectRelatieType(Guid DeelGuid)
         {
-            DhDbObjectType c = DhDbDictionary.ObjectType(mKlasse);
+            DhDbObjectType c = AldeRenDictionary.ObjectType(mKlasse);
             if (c == null)
             {
                 return DhDbKlasseEnum.Onbekend;
             }
-            DhDbObjectType d = DhDbDictionary.ObjectTypeOpDeelItemGuid(DeelGuid);
+            DhDbObjectType d = AldeRenDictionary.ObjectTypeOpDeelItemGuid(DeelGuid);
             if (d == null)
             {
                 return DhDbKlasseEnum.Onbekend;
@@ -1309,7 +1309,7 @@ namespace DhObject
             {   // niet toegestaan, object komt op bovenste nivo
                 DhConversieLog.WriteLine("Hersteld: " + mNaam +" verwijst naar zichzelf, komt nu op bovenste nivo");
                 mBoomOuder=Guid.Empty;
-                WijzigStatus = eWijzigStatus.Gewijzigd;
+                WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
 
             // At the top level, the back-reference points at the model's item container for this
@@ -1344,7 +1344,7 @@ namespace DhObject
                         DhConversieLog.WriteLine("Hersteld: Ouder "+ mBoomOuder.ToString()+" van Object "+mNaam+ " bestaat niet, komt nu op bovenste nivo");
                         // ouder bestaat niet, dan ergens in de boom zetten
                         mBoomOuder = Guid.Empty; // zetten in bovenste nivo
-                        WijzigStatus = eWijzigStatus.Gewijzigd;
+                        WijzigStatus = eWijzigStatus.DhGewijzigd;
                         o = new DhDbObjectReferentie(Model.GeefItemContainer(Klasse));
                     }
                     else
@@ -1354,7 +1354,7 @@ namespace DhObject
                         {
                             DhConversieLog.WriteLine("Hersteld: Ouder " + mBoomOuder.ToString() + " van Object " + mNaam + " was itemcontainer, blijft wel op bovenste nivo");
                             mBoomOuder = Guid.Empty;
-                            WijzigStatus = eWijzigStatus.Gewijzigd;
+                            WijzigStatus = eWijzigStatus.DhGewijzigd;
                             o = new DhDbObjectReferentie(ouder);
                         }
                         else
@@ -1454,7 +1454,7 @@ namespace DhObject
             {
                 foreach (DhItem i in ItemsIncompleet)
                 {
-                    if ((i.WijzigStatus == eWijzigStatus.Toegevoegd) || (i.WijzigStatus == eWijzigStatus.Gewijzigd))
+                    if ((i.WijzigStatus == eWijzigStatus.DhNieuw) || (i.WijzigStatus == eWijzigStatus.DhGewijzigd))
                     {
                         if (i is DhItemEigenschap)
                         {
@@ -1491,7 +1491,7 @@ namespace DhObject
             DhDbAlgObject.Wijzig(a, DatabaseId, 0);
             foreach (DhItem i in ItemsIncompleet)
             {
-                if ((i.WijzigStatus == eWijzigStatus.Toegevoegd) || (i.WijzigStatus == eWijzigStatus.Gewijzigd))
+                if ((i.WijzigStatus == eWijzigStatus.DhNieuw) || (i.WijzigStatus == eWijzigStatus.DhGewijzigd))
                 {
                     if (i is DhItemEigenschap)
                     {
@@ -1597,10 +1597,10 @@ namespace DhObject
                 }
                 // Only property and requirement items become properties. Other item types found
                 // among the property rows are skipped.
-                if ((r.ItemType == DhDbItemType.Eigenschap) || (r.ItemType == DhDbItemType.EigenschapIsIs))
+                if ((r.ItemType == DhDbItemType.Eigenschap) || (r.ItemType == DhDbItemType.Eis))
                 {                
                     DhItemEigenschap e = new DhItemEigenschap(p.EigenschapItemId);
-                    e.IsEis = r.ItemType == DhDbItemType.EigenschapIsIs;
+                    e.IsEis = r.ItemType == DhDbItemType.Eis;
                     e.DbLees(p, ItemTabel, IsItemContainer, DatabaseId);
                     mItems.Add(e);
                     if (!IsItemContainer)
@@ -1791,7 +1791,7 @@ namespace DhObject
 
         public virtual Guid GeefVrijTekenenId()
         {
-            DhItemLijst r = GeefItemsVanType(eItemWaardeType.MeerkeuzeProduktkaartAfbeeldStijl);
+            DhItemLijst r = GeefItemsVanType(eItemWaardeType.DhAfbeeldStijl);
             // Only a single display-style item is used. Zero or several give Guid.Empty.
             if (r.Count != 1)
             {
@@ -1907,12 +1907,12 @@ namespace DhObject
                     {
                         if (item.HeeftEigenWaarde)
                         {
-                            if ((item.WaardeType == eItemWaardeType.MeerkeuzeProduktkaartGeo) || (item.WaardeType == eItemWaardeType.MeerkeuzeTekstcomponentKaart))
+                            if ((item.WaardeType == eItemWaardeType.DhGeometrie) || (item.WaardeType == eItemWaardeType.DhTekstBestanden))
                             {
                                 if (item.Waarde is DhExterneReferentie)
                                 {
                                     DhExterneReferentie r = item.Waarde as DhExterneReferentie;
-                                    if (item.WaardeType == eItemWaardeType.MeerkeuzeProduktkaartGeo)
+                                    if (item.WaardeType == eItemWaardeType.DhGeometrie)
                                     {
                                         if (r.Document != null)
                                         {
@@ -1930,7 +1930,7 @@ namespace DhObject
                                                         bool all = true;
                                                         for (int j = 0; j < g.Container.Parameters.Count && all; j++)
                                                         {
-                                                            if (g.Container.Parameters[j].WaardeType != eItemWaardeType.Tekst)
+                                                            if (g.Container.Parameters[j].WaardeType != eItemWaardeType.DhString)
                                                             {
                                                                 all = false;
                                                             }
@@ -2118,22 +2118,22 @@ namespace DhObject
                 {
                     // A lump-sum status is kept for items without a method, so a given lump-sum
                     // amount stays.
-                    if (j.WaardeStatus != eItemWaardeStatus.ForfaitEigenschap) // is nu det een forfait bedrag gekregen, dat moet blijven.
+                    if (j.WaardeStatus != eItemWaardeStatus.DhVast) // is nu det een forfait bedrag gekregen, dat moet blijven.
                     {
-                        j.WaardeStatus = eItemWaardeStatus.GeenMethode;
+                        j.WaardeStatus = eItemWaardeStatus.DhVast;
                     }
                 }
                 else
                 {
-                    j.WaardeStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                    j.WaardeStatus = eItemWaardeStatus.DhHerbereken;
                 }
                 if (j.DynamischBereikMethode == null)
                 {
-                    j.DynamischBereikStatus = eItemWaardeStatus.GeenMethode;
+                    j.DynamischBereikStatus = eItemWaardeStatus.DhVast;
                 }
                 else
                 {
-                    j.DynamischBereikStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                    j.DynamischBereikStatus = eItemWaardeStatus.DhHerbereken;
                 }
             }
             // The method outputs can raise other items to "method maybe available". This must
@@ -2146,14 +2146,14 @@ namespace DhObject
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
                 else if ((DhWaarde.MoetBerekend(j.WaardeStatus) == false) && (DhWaarde.MoetBerekend(waardeStatusOud[i]) == true))
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     j.Waarde = null; // Verwijder de waarde, omdat deze niet bekend is. oudere waarde is vaak niet meer aansluitend op de rest.
                 }
@@ -2161,14 +2161,14 @@ namespace DhObject
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
                 else if ((DhWaarde.MoetBerekend(j.DynamischBereikStatus) == false) && (DhWaarde.MoetBerekend(dynamischBereikStatusOud[i]) == true))
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     j.DynamischBereik = null; // Verwijder de waarde, omdat deze niet bekend is. oudere waarde is vaak niet meer aansluitend op de rest.
                 }                
@@ -2218,7 +2218,7 @@ namespace DhObject
                             waarde = waarde ?? item.ForfaitaireWaarde;
                             if (waarde != null)
                             {
-                                if (item.WaardeType == eItemWaardeType.GereedBereikt)
+                                if (item.WaardeType == eItemWaardeType.DhDouble)
                                 {
                                     // GereedBereikt values are formatted with the "n" format and a
                                     // null provider, so the current culture decides separators and
@@ -2286,7 +2286,7 @@ namespace DhObject
                             }
                             else
                             {
-                                if (item.WaardeType == eItemWaardeType.GereedBereikt)
+                                if (item.WaardeType == eItemWaardeType.DhDouble)
                                 {
                                     synoniemen = synoniemen + (item.Waarde as IFormattable).ToString("n", null);
                                 }
@@ -2307,7 +2307,7 @@ namespace DhObject
 
         private string GeefStandaardTaalregel()
         {
-            DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+            DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
             if (t != null)
             {
                 return t.StandaardTaalregel;
@@ -2563,11 +2563,11 @@ namespace DhObject
                                 {
                                     if (DhRelatieveReferentie.IsWaardeIndicatie(r.Indicatie))
                                     {
-                                        i.WaardeStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                        i.WaardeStatus = eItemWaardeStatus.DhHerbereken;
                                     }
                                     else if (r.Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie)
                                     {
-                                        i.DynamischBereikStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                        i.DynamischBereikStatus = eItemWaardeStatus.DhHerbereken;
                                     }
                                 }
                             }
@@ -2592,11 +2592,11 @@ namespace DhObject
                                     {
                                         if (DhRelatieveReferentie.IsWaardeIndicatie(r.Indicatie))
                                         {
-                                            i.WaardeStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                            i.WaardeStatus = eItemWaardeStatus.DhHerbereken;
                                         }
                                         else if (r.Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie)
                                         {
-                                            i.DynamischBereikStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                            i.DynamischBereikStatus = eItemWaardeStatus.DhHerbereken;
                                         }
                                     }
                                 }

@@ -224,7 +224,7 @@ namespace DhObject
 				return BOTIndexen;
 			}
 
-			ObjectType = DorviNo.DhDbDictionary.ObjectType(Object.Klasse);
+			ObjectType = DorviNo.AldeRenDictionary.ObjectType(Object.Klasse);
 			if(ObjectType == null)
 			{
 				return BOTIndexen;

@@ -160,14 +160,14 @@ namespace DhObject
         {
             get
             {
-                DhDbObjectType O = DhDbDictionary.ObjectType(Klasse);
+                DhDbObjectType O = AldeRenDictionary.ObjectType(Klasse);
 
                 // A negative BOTIndex means the object type has no parent building-object class,
                 // which is reported as Guid.Empty.
                 if (O.BOTIndex < 0)
                     return Guid.Empty;
 
-                return DhDbDictionary.ObjectType(O.BOTIndex).KlasseId;
+                return AldeRenDictionary.ObjectType(O.BOTIndex).KlasseId;
             }
         }
 
@@ -184,12 +184,12 @@ namespace DhObject
             DhDbData.DhDbAlgObject A = base.NaarDbFormaat(Uitgebreid);
 
             A.KlasseId = this.KlasseId;
-            A.AlgObjectType = DhDbData.DhDbAlgObjectType.DhDeelObject;
+            A.AlgObjectType = DhDbData.DhDbAlgObjectType.Deelobject;
 
             // An object the model holds items in is stored as a container type, which overrides
             // the DhDeelObject type set above.
             if (Model != null && Model.IsItemContainer(this))
-                A.AlgObjectType = DhDbData.DhDbAlgObjectType.AanhoudingEnOpsluit;
+                A.AlgObjectType = DhDbData.DhDbAlgObjectType.ItemContainerDeelobject;
 
             A.FlexData = NaarFlexData();
 

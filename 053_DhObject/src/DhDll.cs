@@ -3,7 +3,7 @@ using System.Reflection;
 using LorsaLin;
 using DhDbData;
 using DhAppDhInfoLos;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 
 namespace DhObject
 {
@@ -22,7 +22,7 @@ namespace DhObject
 		/// worden gezet voordat deze library wordt gebruikt. Dit kan door ergens in
 		/// de applicatie als eerste de zet functie aan te roepen
 		/// </summary>
-		private static DhDbDataManager.DhDbApplicatieType	mApplicatieType = DhDbDataManager.DhDbApplicatieType.Onbekend;
+		private static DhDbDataManager.DhDbApplicatieType	mApplicatieType = DhDbDataManager.DhDbApplicatieType.Onbepaald;
 
 		/// <summary>
 		/// Zet het application type waaronder de applicatie moet runnen
@@ -70,7 +70,7 @@ namespace DhObject
 				mInDeLucht = 1;
 
 				// DhDbDataManager specifieke initializatie uitvoeren
-				if(mApplicatieType != DhDbDataManager.DhDbApplicatieType.Onbekend)
+				if(mApplicatieType != DhDbDataManager.DhDbApplicatieType.Onbepaald)
 				{
 					DhDbDataManager.ApplicatieInit(mApplicatieType);
 					DhDbKluis2Manager.LoginUser(Environment.UserName);
@@ -95,7 +95,7 @@ namespace DhObject
 		{
 			if(mInDeLucht == 1)
 			{
-				if(mApplicatieType != DhDbDataManager.DhDbApplicatieType.Onbekend)
+				if(mApplicatieType != DhDbDataManager.DhDbApplicatieType.Onbepaald)
 				{
 					// Logout depends on the current ApplicatieType, so changing it between
 					// Opstarten and Afsluiten can leave a login open.

@@ -191,18 +191,18 @@ namespace DhObject
                 // untyped files all use the plain base document.
                 switch (WaardeType)
                 {
-                    case eItemWaardeType.Geometrie:
+                    case eItemWaardeType.DhGeometrie:
                         Document = new DhGeometrie.DhGeDocument();
                         break;
-                    case eItemWaardeType.Bestek:
+                    case eItemWaardeType.DhBestek:
                         Document = new BelroRia.BelroRiaDocument();
                         break;
-                    case eItemWaardeType.Afbeeldstijl:
+                    case eItemWaardeType.DhAfbeeldStijl:
                         Document = new DhAfbeeldstijl.DhAfbeeldstijlDocument();
                         break;
-                    case eItemWaardeType.Afbeelding:
-                    case eItemWaardeType.RichText:
-                    case eItemWaardeType.Ongetypeerd:
+                    case eItemWaardeType.DhAfbeeldingen:
+                    case eItemWaardeType.DhTekstBestanden:
+                    case eItemWaardeType.DhBestanden:
                         Document = new DhBasisDocument();
                         break;
                     default:
@@ -216,9 +216,9 @@ namespace DhObject
         {
             // The document class decides first; only for a plain base document is the type derived
             // from the file extension, compared without case.
-            if (Document is DhGeometrie.DhGeDocument) return eItemWaardeType.Geometrie;
-            if (Document is BelroRia.BelroRiaDocument) return eItemWaardeType.Bestek;
-            if (Document is DhAfbeeldstijl.DhAfbeeldstijlDocument) return eItemWaardeType.Afbeeldstijl;
+            if (Document is DhGeometrie.DhGeDocument) return eItemWaardeType.DhGeometrie;
+            if (Document is BelroRia.BelroRiaDocument) return eItemWaardeType.DhBestek;
+            if (Document is DhAfbeeldstijl.DhAfbeeldstijlDocument) return eItemWaardeType.DhAfbeeldStijl;
             string ext = System.IO.Path.GetExtension(Document.BestandsNaam);
             if (string.Compare(ext, ".bmp", true) == 0 ||
                 string.Compare(ext, ".dib", true) == 0 ||
@@ -233,7 +233,7 @@ namespace DhObject
                 string.Compare(ext, ".wmf", true) == 0 ||
                 string.Compare(ext, ".emf", true) == 0)
             {
-                return eItemWaardeType.Afbeelding;
+                return eItemWaardeType.DhAfbeeldingen;
             }
             else if (string.Compare(ext, ".rtf", true) == 0 ||
                 string.Compare(ext, ".txt", true) == 0 ||
@@ -244,10 +244,10 @@ namespace DhObject
                 string.Compare(ext, ".xml", true) == 0 ||
                 string.Compare(ext, ".svg", true) == 0)
             {
-                return eItemWaardeType.RichText;
+                return eItemWaardeType.DhTekstBestanden;
             }
             // Any other extension, including none, counts as untyped.
-            return eItemWaardeType.Ongetypeerd;
+            return eItemWaardeType.DhBestanden;
         }
 
         public IDhWaarde WaardeCopy()
@@ -299,7 +299,7 @@ namespace DhObject
             {
                 // Value types not listed here pass once the file exists under an allowed
                 // directory; their content is not inspected.
-                if (WaardeType == eItemWaardeType.Geometrie)
+                if (WaardeType == eItemWaardeType.DhGeometrie)
                 {
                     DhBasisDocument Doc = new DhGeometrie.DhGeDocument();
                     Doc.BestandsNaam = Waarde;
@@ -309,7 +309,7 @@ namespace DhObject
                         Status.Melding = "Bestand bevat geen geometrie";
                     }
                 }
-                else if (WaardeType == eItemWaardeType.Bestek)
+                else if (WaardeType == eItemWaardeType.DhBestek)
                 {
                     DhBasisDocument Doc = new BelroRia.BelroRiaDocument();
                     Doc.BestandsNaam = Waarde;
@@ -319,7 +319,7 @@ namespace DhObject
                         Status.Melding = "Bestand bevat geen bestek";
                     }
                 }
-                else if (WaardeType == eItemWaardeType.Afbeeldstijl)
+                else if (WaardeType == eItemWaardeType.DhAfbeeldStijl)
                 {
                     DhAfbeeldstijl.DhAfbeeldstijlDocument Doc = new DhAfbeeldstijl.DhAfbeeldstijlDocument();
                     Doc.BestandsNaam = Waarde;
@@ -355,7 +355,7 @@ namespace DhObject
             // Each value type accepts its document, its parts, or a reference whose document is
             // empty or of the matching class; everything else, including unlisted types, gives
             // false.
-            if (WaardeType == eItemWaardeType.Geometrie)
+            if (WaardeType == eItemWaardeType.DhGeometrie)
             {
                 if (Waarde is DhGeometrie.DhGeDocument) return true;
                 if (Waarde is DhGeometrie.DhGeInhoud) return true;
@@ -371,7 +371,7 @@ namespace DhObject
                     if (DocRef.Document is DhGeometrie.DhGeDocument) return true;
                 }
             }
-            else if (WaardeType == eItemWaardeType.Bestek)
+            else if (WaardeType == eItemWaardeType.DhBestek)
             {
                 if (Waarde is BelroRia.BelroRiaDocument) return true;
                 if (Waarde is BelroRia.DhBestekRegels) return true;
@@ -383,7 +383,7 @@ namespace DhObject
                     if (DocRef.Document is BelroRia.BelroRiaDocument) return true;
                 }
             }
-            else if (WaardeType == eItemWaardeType.Afbeeldstijl)
+            else if (WaardeType == eItemWaardeType.DhAfbeeldStijl)
             {
                 if (Waarde is DhAfbeeldstijl.DhAfbeeldstijlDocument) return true;
                 if (Waarde is DhGeometrie.DhGeInhoud) return true;

@@ -179,10 +179,10 @@ namespace DhObject
             DhDeelObject Pa = Model.GeefItemContainer(Item) as DhDeelObject;
             if (Pa == null)
                 return false;
-            DhDbObjectType Pa2Type = DhDbDictionary.ObjectType(Pa.Klasse);
+            DhDbObjectType Pa2Type = AldeRenDictionary.ObjectType(Pa.Klasse);
             if (Pa2Type == null)
                 return false;
-            DhDbObjectType OpType = DhDbDictionary.ObjectType(Klasse);
+            DhDbObjectType OpType = AldeRenDictionary.ObjectType(Klasse);
             if (OpType == null)
                 return false;
             // An item is allowed only when its containing DhDeelObject and this characteristic map

@@ -1169,23 +1169,23 @@ namespace DhObject
             }
 
             // Controleer of we denken waardetype te herkennen voordat we proberen waarde te casten
-            if (waarde is double && item.WaardeType != eItemWaardeType.Decimaal)
+            if (waarde is double && item.WaardeType != eItemWaardeType.DhDouble)
             {
                 return false;
             }
 
-            if (waarde is Int32 && item.WaardeType != eItemWaardeType.Geheel)
+            if (waarde is Int32 && item.WaardeType != eItemWaardeType.DhInt)
             {
                 return false;
             }
 
-            if (waarde is String && item.WaardeType != eItemWaardeType.Tekst)
+            if (waarde is String && item.WaardeType != eItemWaardeType.DhString)
             {
                 return false;
             }
 
             item.Waarde = waarde;
-            item.WijzigStatus = eWijzigStatus.Gewijzigd;
+            item.WijzigStatus = eWijzigStatus.DhGewijzigd;
             return true;
         }
 
@@ -1309,7 +1309,7 @@ namespace DhObject
         /// 
         public Guid GeefRelatieveLokatieId()
             {
-            DhDbObjectType Ot = DhDbDictionary.ObjectType(Klasse);
+            DhDbObjectType Ot = AldeRenDictionary.ObjectType(Klasse);
             if (Ot == null)
                 {
                 throw new DhException("Onbekend objecttype bij bepalen van relatieve lokatie");
@@ -1339,9 +1339,9 @@ namespace DhObject
                 DbItem.Naam = "Relatieve Lokatie";
 
                 // Zet het waardetype
-                DbItem.WaardeType = eItemWaardeType.RelatieveLokatie;
+                DbItem.WaardeType = eItemWaardeType.DhPunt;
                 This.Items.Add(DbItem);
-                DbItem.WijzigStatus = eWijzigStatus.Nieuw;
+                DbItem.WijzigStatus = eWijzigStatus.DhNieuw;
                 }
 
             // Koppel instantie aan item middels afhankelijkheidsrelatie
@@ -1547,7 +1547,7 @@ namespace DhObject
                 {
                 AlgObj.KlasseId = DbObj.KlasseId;
                 }
-            AlgObj.AlgObjectType = DhDbAlgObjectType.Instantie;
+            AlgObj.AlgObjectType = DhDbAlgObjectType.InstantiePlaatsingBouwobject;
             Guid BouwobjectId = mBronVerwijzing;
             if (DbObj is DhKnijpFilter)
                 {
@@ -1588,7 +1588,7 @@ namespace DhObject
                     if (Item == null)
                         {
                         Item = OntItem.MaakAfhankelijkItem(OntItem);
-                        Item.WijzigStatus = eWijzigStatus.Nieuw;
+                        Item.WijzigStatus = eWijzigStatus.DhNieuw;
                         if (IsTijdelijk)
                             {
                             ItemsIncompleet.AddOnly(Item);
@@ -1616,7 +1616,7 @@ namespace DhObject
                     // berekend is het eenvoudigst om dit soort items op en neer te gooien.
                     if (DhWaarde.MoetBerekend(Item.WaardeStatus))
                         {
-                        Item.WaardeStatus = eItemWaardeStatus.Berekend;
+                        Item.WaardeStatus = eItemWaardeStatus.DhBerekend;
                         }
                     }
                 }
@@ -1739,7 +1739,7 @@ namespace DhObject
                 Writer.Write(Items.Count);
             }
 
-            DhDbObjectType DbOt = DhDbDictionary.ObjectType(Klasse);
+            DhDbObjectType DbOt = AldeRenDictionary.ObjectType(Klasse);
 
             for (int i = 0; i < Items.Count; i++)
             {
@@ -1755,7 +1755,7 @@ namespace DhObject
                 }
                 if (Items[i] is DhItemOpbouw)
                 {
-                    Byte OpbouwItem = (Byte)DhWaarde.eRecordWaarde.Opbouw;
+                    Byte OpbouwItem = (Byte)DhDbItemType.Opbouw;
                     Writer.Write(OpbouwItem);
                     DhItemOpbouw OpbouwItemObject = Items[i] as DhItemOpbouw;
 
@@ -1765,7 +1765,7 @@ namespace DhObject
                         // The model lookup is cast straight to DhInstantie, so every relation
                         // target must be an instance in the model, or this throws a null
                         // reference.
-                        Int32 KlIndex = DhDbDictionary.ObjectType((Model.Objecten[OpbouwItemObject.Relatie[j]] as DhInstantie).Klasse).KlasseIndex;
+                        Int32 KlIndex = AldeRenDictionary.ObjectType((Model.Objecten[OpbouwItemObject.Relatie[j]] as DhInstantie).Klasse).KlasseIndex;
                         if (DbOt.OpbouwMoetMeeMetWuid(KlIndex))
                             {
                             BedoeldeRelaties.Add(OpbouwItemObject.Relatie[j]);
@@ -1790,10 +1790,10 @@ namespace DhObject
                 }
                 else if (Items[i] is DhItemEigenschap)
                 {
-                    Byte EigItem = (Byte)DhWaarde.eRecordWaarde.Eigenschap;
+                    Byte EigItem = (Byte)DhDbItemType.Eigenschap;
                     if ((Items[i] as DhItemEigenschap).IsEis)
                     {
-                        EigItem = (Byte)DhWaarde.eRecordWaarde.Eis;
+                        EigItem = (Byte)DhDbItemType.Eis;
                     }
                     Writer.Write(EigItem);
                     Object Waarde;
@@ -1909,7 +1909,7 @@ namespace DhObject
                     Boolean beschikbaar = (iaObj != null);
                     if (beschikbaar)
                         {
-                        beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.Woordenlijst;
+                        beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.True;
                         }
                     if (beschikbaar)
                         {
@@ -1960,7 +1960,7 @@ namespace DhObject
                         Boolean beschikbaar = (iaObj != null);
                         if (beschikbaar)
                             {
-                            beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.Woordenlijst;
+                            beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.True;
                             }
                         if (beschikbaar)
                             {
@@ -2099,7 +2099,7 @@ namespace DhObject
                             Boolean beschikbaar = (iaObj != null);
                             if (beschikbaar)
                                 {
-                                beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.Woordenlijst;
+                                beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.True;
                                 }
                             if (beschikbaar)
                                 {
@@ -2125,7 +2125,7 @@ namespace DhObject
                     Byte RecordWaarde = Reader.ReadByte();
                     switch (RecordWaarde)
                     {
-                        case (Byte)DhWaarde.eRecordWaarde.Opbouw:
+                        case (Byte)DhDbItemType.Opbouw:
                             {
                                 Int32 AantalOpbouw = Reader.ReadInt32();
                                 DhRelatie Opbouw = new DhRelatie();
@@ -2170,13 +2170,13 @@ namespace DhObject
                                     }
                                 break;
                             }
-                        case (Byte)DhWaarde.eRecordWaarde.Eis:
-                        case (Byte)DhWaarde.eRecordWaarde.Eigenschap:
+                        case (Byte)DhDbItemType.Eis:
+                        case (Byte)DhDbItemType.Eigenschap:
                             {
                                 // Toegoevoegd bij instantieerrelrefs voor productrelaties 
                                 if (Itm == null)
                                     {
-                                    DhDbObjectType Ot = DhDbDictionary.ObjectType(Klasse);
+                                    DhDbObjectType Ot = AldeRenDictionary.ObjectType(Klasse);
                                     if (ItemId == Ot.RelatieveLokatieGuid)
                                         {
                                         Itm = MaakRelatieveLokatieEigenschap(Model);
@@ -2265,7 +2265,7 @@ namespace DhObject
                             Boolean beschikbaar = (iaObj != null);
                             if (beschikbaar)
                                 {
-                                beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.Woordenlijst;
+                                beschikbaar = iaObj.LocatieInfo.InDefaultNivo || iaObj.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.True;
                                 }
                             if (beschikbaar)
                                 {
@@ -2285,7 +2285,7 @@ namespace DhObject
                     Byte RecordWaarde = Reader.ReadByte();
                     switch (RecordWaarde)
                         {
-                        case (Byte)DhWaarde.eRecordWaarde.Opbouw:
+                        case (Byte)DhDbItemType.Opbouw:
                             {
                             Int32 AantalOpbouw = Reader.ReadInt32();
                             for (int j = 0; j < AantalOpbouw; j++)
@@ -2331,8 +2331,8 @@ namespace DhObject
                                 }
                             break;
                             }
-                        case (Byte)DhWaarde.eRecordWaarde.Eis:
-                        case (Byte)DhWaarde.eRecordWaarde.Eigenschap:
+                        case (Byte)DhDbItemType.Eis:
+                        case (Byte)DhDbItemType.Eigenschap:
                             {
                             Object Waarde = null;
                             eItemWaardeType WaardeType;
@@ -2384,8 +2384,8 @@ namespace DhObject
                     {
                     throw new DhException("Te weinig informatie bij het construeren van een instantie");
                     }
-                DhDbObjectType Ot = DhDbDictionary.ObjectType(Model[DeelObjectIds[0]].Klasse);
-                Ot = DhDbDictionary.ObjectType(Ot.BOTIndex);
+                DhDbObjectType Ot = AldeRenDictionary.ObjectType(Model[DeelObjectIds[0]].Klasse);
+                Ot = AldeRenDictionary.ObjectType(Ot.BOTIndex);
                 Klasse = Ot.KlasseEnum;
                 NaamTaalRegel = Ot.StandaardTaalregel;
                 Populariteit = 0;
@@ -2492,8 +2492,8 @@ namespace DhObject
                             mLogFile.WriteLine(Mldr);
                             }
                         eItemWaardeType ItemWaardeType = OrigItem.WaardeType;
-                        if ((ItemWaardeType >= eItemWaardeType.RelatieveLokatie && ItemWaardeType <= eItemWaardeType.Hoek) ||
-                            (ItemWaardeType >= eItemWaardeType.Temperatuur && ItemWaardeType <= eItemWaardeType.Hoeveelheid))
+                        if ((ItemWaardeType >= eItemWaardeType.DhPunt && ItemWaardeType <= eItemWaardeType.DhPunt) ||
+                            (ItemWaardeType >= eItemWaardeType.DhInterval && ItemWaardeType <= eItemWaardeType.DhInterval))
                             {
                             MoetOok = true;
                             }
@@ -2506,7 +2506,7 @@ namespace DhObject
                         // building-model properties. Any other case throws.
                         if (SchaduwItem == null)
                             {
-                            DhDbObjectType Ot = DhDbDictionary.ObjectType(Klasse);
+                            DhDbObjectType Ot = AldeRenDictionary.ObjectType(Klasse);
                             if (!Ot.IsGebouwModelEigenschapGuid(OrigItem.ObjectId))
                                 {
                                 throw new DhException("Schaduwinstantie heeft andere eigenschappen dan instantie zelf");
@@ -2560,7 +2560,7 @@ namespace DhObject
                 else if (OrigItem is DhItemOpbouw)
                     {
                     DhItemOpbouw SchaduwOpbouw = OrigItem as DhItemOpbouw;
-                    DhDbObjectType Ot = DhDbDictionary.ObjectType(Klasse);
+                    DhDbObjectType Ot = AldeRenDictionary.ObjectType(Klasse);
                     if (Schaduw.Items[OrigItem.ObjectId] == null)       // Als item niet gevonden wordt moet het een speciale instantie relatie zijn - die zit in grondslagen
                         {
                         if (!SchaduwOpbouw.IsSpecialeInstantieRelatie(Ot))
@@ -2581,7 +2581,7 @@ namespace DhObject
                                 {
                                 // Every relation target must be a DhInstantie in the model, or
                                 // this lookup throws.
-                                Int32 KlIndex = DhDbDictionary.ObjectType((Model.Objecten[SchaduwOpbouw.Relatie[i]] as DhInstantie).Klasse).KlasseIndex;
+                                Int32 KlIndex = AldeRenDictionary.ObjectType((Model.Objecten[SchaduwOpbouw.Relatie[i]] as DhInstantie).Klasse).KlasseIndex;
                                 MoetOpbouw = Ot.OpbouwMoetMeeMetWuid(KlIndex);
                                 }
                             }
@@ -2716,7 +2716,7 @@ namespace DhObject
                 // Sorting by id makes the traversal order, and so the written indexes, independent
                 // of the item list's insertion order.
                 OpbouwItems.SorteerOpId();
-                DhDbObjectType Ot = DhDbDictionary.ObjectType(Klasse);
+                DhDbObjectType Ot = AldeRenDictionary.ObjectType(Klasse);
                 for (Int32 i = 0; i < OpbouwItems.Count; i++)
                     {
                     // Free relations are skipped, so instances reached only through them are not
@@ -2731,7 +2731,7 @@ namespace DhObject
                                 DhInstantie SubInst = Model[SubRelatie[j]] as DhInstantie;
                                 if (SubInst != null)
                                     {
-                                    Int32 KlIndex = DhDbDictionary.ObjectType(SubInst.Klasse).KlasseIndex;
+                                    Int32 KlIndex = AldeRenDictionary.ObjectType(SubInst.Klasse).KlasseIndex;
                                     // Only sub-instance classes that the object type marks as
                                     // travelling with the WUID are included. The writer applies
                                     // the same filter when it picks the relations it writes.

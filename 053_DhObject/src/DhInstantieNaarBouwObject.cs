@@ -94,12 +94,12 @@ namespace DhObject
 		private DhBouwObject ConverteerInstantie(DhInstantie Instantie)
 		{
 			DhBouwObject NieuwBouwObject = DhModel.MaakObject(Instantie.Klasse) as DhBouwObject;
-			NieuwBouwObject.ObjectType = DhDbData.DhDbAlgObjectType.ALGEMEEN_FAMILIE_OBJECT;
+			NieuwBouwObject.ObjectType = DhDbData.DhDbAlgObjectType.Bouwobject;
 			// Every converted object gets this fixed popularity.
 			NieuwBouwObject.Populariteit = 96;
 			NieuwBouwObject.NaamTaalRegel = Instantie.NaamTaalRegel;
 			mDoelModel.Objecten.Add(NieuwBouwObject);
-			NieuwBouwObject.WijzigStatus = eWijzigStatus.AANGEMAAKT;
+			NieuwBouwObject.WijzigStatus = eWijzigStatus.DhNieuw;
 			// Uitgansobjecten worden ongewijzigd toegevoegd, i.e. zowel oud als nieuw object verwijst nog naar eenzelfde deelobject.
 			// Als vervolgens een deelobject kopie wordt gemaakt en wordt gemodificeerd, dan is ook het oude object gewijzigd.
 			foreach (DhDeelObject Deel in Instantie.GeefDeelObjecten())
@@ -120,7 +120,7 @@ namespace DhObject
 				{
 					NieuwKenmerk = new DhKenmerk();
 					mDoelModel.Objecten.Add(NieuwKenmerk);
-					NieuwKenmerk.WijzigStatus = eWijzigStatus.AANGEMAAKT;
+					NieuwKenmerk.WijzigStatus = eWijzigStatus.DhNieuw;
 				}
 				else
 				{

@@ -38,7 +38,7 @@ namespace DhObject
             mWaarde = null;
             mNaam = null;
             mSynoniemen = null;
-            mStatus = eItemWaardeStatus.Geen;
+            mStatus = eItemWaardeStatus.DhOnbepaald;
             mDbVolgNr = 0;
             mFlexDataGelezen = true;
             mKenmerkItem = null;
@@ -74,7 +74,7 @@ namespace DhObject
             mWaarde = null;
             mNaam = null;
             mSynoniemen = null;
-            mStatus = eItemWaardeStatus.Geen;
+            mStatus = eItemWaardeStatus.DhOnbepaald;
             mDbVolgNr = 0;
             mFlexDataGelezen = true;
             mKenmerkItem = null;
@@ -224,13 +224,13 @@ namespace DhObject
                         {
                             // gedwongen wijzig
                             ZetWaardeIntern(W, true);
-                            mStatus = eItemWaardeStatus.Berekend;
+                            mStatus = eItemWaardeStatus.DhBerekend;
                         }
                         else
                         {
                             // voorlopige oplossing om problemen te voorkomen. klopt nog niet helemaal, maar geeft wel rust
                             Waarde = null;
-                            mStatus = eItemWaardeStatus.LeegDoorIncompleet;
+                            mStatus = eItemWaardeStatus.DhOnberekenbaar;
                         }
                         MethodeUitgevoerd = true;
                     }
@@ -590,7 +590,7 @@ namespace DhObject
         {
             get
             {
-                return eItemWaardeType.Geen;
+                return eItemWaardeType.DhOnbepaald;
             }
             set
             {
@@ -607,7 +607,7 @@ namespace DhObject
         {
             get
             {
-                if (mStatus == eItemWaardeStatus.Geen)
+                if (mStatus == eItemWaardeStatus.DhOnbepaald)
                 {
                     if (mKenmerkItem != null)
                     {
@@ -622,7 +622,7 @@ namespace DhObject
                     if (mBronItem != null)
                         return mBronItem.WaardeStatus;
 
-                    return eItemWaardeStatus.Geconstateerd;
+                    return eItemWaardeStatus.DhVast;
                 }
                 return mStatus;
             }
@@ -662,11 +662,11 @@ namespace DhObject
         {
             get
             {
-                return eItemWaardeStatus.Geconstateerd;
+                return eItemWaardeStatus.DhVast;
             }
             set
             {
-                if (value != eItemWaardeStatus.Geconstateerd)
+                if (value != eItemWaardeStatus.DhVast)
                     throw new DhException("Dynamische Bereikstatus van DhItem kan niet gezet worden");
             }
         }
@@ -800,7 +800,7 @@ namespace DhObject
         {
             get
             {
-                return DhDbItemType.DhItem;
+                return DhDbItemType.Onbepaald;
             }
         }
 
@@ -1102,7 +1102,7 @@ namespace DhObject
                 mWaarde = DhXml.XmlReadObject(Elem, "Waarde", "WaardeType", mKlasseNaam);
             }
 
-            mStatus = eItemWaardeStatus.Geen;
+            mStatus = eItemWaardeStatus.DhOnbepaald;
             if (VersieNr >= 2)
             {
                 int StatusNr = DhXml.XmlReadInt(Elem, "Status", mKlasseNaam);
@@ -1141,21 +1141,21 @@ namespace DhObject
         /// </summary>
         public void BepaalWaardeStatus()
         {
-            eItemWaardeStatus NieuweStatus = eItemWaardeStatus.Geen;
+            eItemWaardeStatus NieuweStatus = eItemWaardeStatus.DhOnbepaald;
             if (Methode != null)
-                NieuweStatus = eItemWaardeStatus.TeBerekenen;
+                NieuweStatus = eItemWaardeStatus.DhHerbereken;
 
-            if (NieuweStatus == eItemWaardeStatus.Geen && mBronItem == null)
-                NieuweStatus = eItemWaardeStatus.Geconstateerd;
+            if (NieuweStatus == eItemWaardeStatus.DhOnbepaald && mBronItem == null)
+                NieuweStatus = eItemWaardeStatus.DhVast;
 
-            if (mStatus != NieuweStatus && mStatus != eItemWaardeStatus.Verwijderd)
+            if (mStatus != NieuweStatus && WijzigStatus != eWijzigStatus.DhVerwijderd)
             {
                 if (DhWaarde.MoetBerekend(mStatus) && !DhWaarde.MoetBerekend(NieuweStatus))
                 {
                     Waarde = null;
                 }
                 mStatus = NieuweStatus;
-                WijzigStatus = eWijzigStatus.Gewijzigd;
+                WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -1166,7 +1166,7 @@ namespace DhObject
 
         public DhTerugVerwijzingenLijst MaakDeelObjectTerugVerwijzingen()
         {
-            if (WaardeType != eItemWaardeType.Relatie)
+            if (WaardeType != eItemWaardeType.DhRelatie)
                 return null;
             if (mWaarde == null)
                 return null;
@@ -1196,7 +1196,7 @@ namespace DhObject
                     Relatie.RemoveAt(t);
                     Relatie.Ouder = Ouder;
                     t--;
-                    WijzigStatus = eWijzigStatus.Gewijzigd;
+                    WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 else
                 {
@@ -1213,7 +1213,7 @@ namespace DhObject
 
         public DhTerugVerwijzingenLijst MaakOpbouwTerugVerwijzingen()
         {
-            if (WaardeType != eItemWaardeType.OpbouwRelatie)
+            if (WaardeType != eItemWaardeType.DhOpbouw)
                 return null;
             if (mWaarde == null)
                 return null;
@@ -1242,7 +1242,7 @@ namespace DhObject
                     Relatie.RemoveAt(t);
                     Relatie.Ouder = Ouder;
                     t--;
-                    WijzigStatus = eWijzigStatus.Gewijzigd;
+                    WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 else
                 {
@@ -1304,7 +1304,7 @@ namespace DhObject
 
             if (DhDbItem.Bestaat(DbItem.Id, DatabaseId, (byte)0))
             {
-                if (WaardeType != eItemWaardeType.Relatie)
+                if (WaardeType != eItemWaardeType.DhRelatie)
                 {
                     DhDbItem.Wijzig(DbItem, DatabaseId, (byte)0);
                 }
@@ -1431,7 +1431,7 @@ namespace DhObject
 
         protected virtual void InitFlexData()
         {
-            mStatus = eItemWaardeStatus.Geen;
+            mStatus = eItemWaardeStatus.DhOnbepaald;
             mWaarde = null;
         }
 
@@ -1530,7 +1530,7 @@ namespace DhObject
                 if (DhWaarde.MoetBerekend(mStatus))
                 {
                     OpslaanWaarde = false;
-                    OpslaanStatus = eItemWaardeStatus.TeBerekenen;
+                    OpslaanStatus = eItemWaardeStatus.DhHerbereken;
                 }
                 else
                 {
@@ -1561,9 +1561,9 @@ namespace DhObject
         protected DhDbEigWaardeStatus StatusNaarDb()
         {
             eItemWaardeStatus Status = mStatus;
-            if (Status > eItemWaardeStatus.Berekend)  // > berekend is db status
+            if (Status > eItemWaardeStatus.DhBerekend)  // > berekend is db status
             {
-                Status = eItemWaardeStatus.Berekend;
+                Status = eItemWaardeStatus.DhBerekend;
             }
 
             return (DhDbEigWaardeStatus)(int)Status;

@@ -8,7 +8,7 @@ using TorleVel;
 using LorsaLin;
 using DorviNo;
 using DhDbData;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using BelroRia;
 using DhDocument;
 using DhEval;
@@ -167,25 +167,25 @@ namespace DhObject
 
             // The round trip with the mask constructor holds only while each DhDbEigDiscipline
             // member named here has the same bit value the constructor tests for that flag.
-            if (this[eItemClassificatieType.DhFaseOntwerp])    { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineFaseOntwerp; }
-            if (this[eItemClassificatieType.DhFaseUitwerking]) { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineFaseUitwerking; }
-            if (this[eItemClassificatieType.DhFaseUitvoering]) { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineFaseUitvoering; }
+            if (this[eItemClassificatieType.DhFaseOntwerp])    { Discipline |= DhDbEigDiscipline.DhFaseOntwerp; }
+            if (this[eItemClassificatieType.DhFaseUitwerking]) { Discipline |= DhDbEigDiscipline.DhFaseUitwerking; }
+            if (this[eItemClassificatieType.DhFaseUitvoering]) { Discipline |= DhDbEigDiscipline.DhFaseUitvoering; }
 
-            if (this[eItemClassificatieType.DhAppTekenen])     { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineAppTekenen; }
-            if (this[eItemClassificatieType.DhAppBegroten])    { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineAppBegroten; }
-            if (this[eItemClassificatieType.DhAppBestek])      { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineAppBestek; }
-            if (this[eItemClassificatieType.DhAppBouwfysica])  { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineAppBouwphysik; }
-            if (this[eItemClassificatieType.DhAppRegelgeving]) { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineAppRegelwerk; }
+            if (this[eItemClassificatieType.DhAppTekenen])     { Discipline |= DhDbEigDiscipline.DhAppTekenen; }
+            if (this[eItemClassificatieType.DhAppBegroten])    { Discipline |= DhDbEigDiscipline.DhAppBegroten; }
+            if (this[eItemClassificatieType.DhAppBestek])      { Discipline |= DhDbEigDiscipline.DhAppBestek; }
+            if (this[eItemClassificatieType.DhAppBouwfysica])  { Discipline |= DhDbEigDiscipline.DhAppBouwfysica; }
+            if (this[eItemClassificatieType.DhAppRegelgeving]) { Discipline |= DhDbEigDiscipline.DhAppRegelgeving; }
 
-            if (this[eItemClassificatieType.DhIntEsthetiek])     { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineIntESTHETIEK; }
-            if (this[eItemClassificatieType.DhIntBouwtechnisch]) { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineIntTBTECHNIEK; }
-            if (this[eItemClassificatieType.DhIntConstructie])   { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineIntKONSTRUKTIE; }
-            if (this[eItemClassificatieType.DhIntBouwFysica])    { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineIntBAUPHYSIK; }
+            if (this[eItemClassificatieType.DhIntEsthetiek])     { Discipline |= DhDbEigDiscipline.DhIntEsthetiek; }
+            if (this[eItemClassificatieType.DhIntBouwtechnisch]) { Discipline |= DhDbEigDiscipline.DhIntBouwtechnisch; }
+            if (this[eItemClassificatieType.DhIntConstructie])   { Discipline |= DhDbEigDiscipline.DhIntConstructie; }
+            if (this[eItemClassificatieType.DhIntBouwFysica])    { Discipline |= DhDbEigDiscipline.DhIntBouwFysica; }
 
-            if (this[eItemClassificatieType.DhHoortBijStabu])      { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineHoortBijStabu; }
-            if (this[eItemClassificatieType.DhHoortBijVrijBestek]) { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineHoortBijVrijBestek; }
-            if (this[eItemClassificatieType.DhHoortBijNBD])        { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineHoortBijNBD; }
-            if (this[eItemClassificatieType.DhHoortOokBijNBD])     { Discipline |= DhDbEigDiscipline.DhDbEigDisciplineHoortOokBijNBD; }
+            if (this[eItemClassificatieType.DhHoortBijStabu])      { Discipline |= DhDbEigDiscipline.DhHoortBijStabu; }
+            if (this[eItemClassificatieType.DhHoortBijVrijBestek]) { Discipline |= DhDbEigDiscipline.DhHoortBijVrijBestek; }
+            if (this[eItemClassificatieType.DhHoortBijNBD])        { Discipline |= DhDbEigDiscipline.DhHoortBijNBD; }
+            if (this[eItemClassificatieType.DhHoortOokBijNBD])     { Discipline |= DhDbEigDiscipline.DhHoortOokBijNBD; }
 
             return Discipline;
         }

@@ -74,7 +74,7 @@ namespace DhObject
 			}
 			get
 			{
-				return eItemWaardeType.itDeelObject;
+				return eItemWaardeType.DhRelatie;
 			} // get
 		} //WaardeType
 
@@ -117,7 +117,7 @@ namespace DhObject
 		/// <summary>Het type van moderne objecten</summary>
 		public override DhDbItemType DbItemType
 		{
-			get { return DhDbItemType.DeelObject; }
+			get { return DhDbItemType.Deelobject; }
 		} // ItemType 
 		#endregion Properties
 

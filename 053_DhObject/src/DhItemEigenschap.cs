@@ -60,7 +60,7 @@ namespace DhObject
 
             mForfaitaireWaarde = null;
             mDefaultWaarde = null;
-            mWaardeType = eItemWaardeType.Onbekend;
+            mWaardeType = eItemWaardeType.DhOnbepaald;
 
             mInfo = null;
 
@@ -71,7 +71,7 @@ namespace DhObject
 
             mMethode = null;
 
-            mDynamischBereikStatus = eItemWaardeStatus.Onbekend;
+            mDynamischBereikStatus = eItemWaardeStatus.DhOnbepaald;
             mDynamischBereikMethode = null;
 
             mClassificatie = null;
@@ -199,12 +199,12 @@ namespace DhObject
             mForfaitaireWaarde = null;
             mDefaultWaarde = null;
             mInfo = null;
-            mWaardeType = eItemWaardeType.Onbekend;
+            mWaardeType = eItemWaardeType.DhOnbepaald;
             mAbsoluutBereik = null;
             mBouwkundigBereik = null;
             mCourantBereik = null;
             mDynamischBereik = null;
-            mDynamischBereikStatus = eItemWaardeStatus.Onbekend;
+            mDynamischBereikStatus = eItemWaardeStatus.DhOnbepaald;
             mDynamischBereikMethode = null;
             mClassificatie = null;
             mMethode = null;
@@ -231,8 +231,8 @@ namespace DhObject
             base.ContextReplace( Item );
             mIsEis = false;
 
-            mWaardeType = eItemWaardeType.Onbekend;
-            mDynamischBereikStatus = eItemWaardeStatus.Onbekend;
+            mWaardeType = eItemWaardeType.DhOnbepaald;
+            mDynamischBereikStatus = eItemWaardeStatus.DhOnbepaald;
             mDynamischBereikMethode = null;
 
             mMethode = null;
@@ -288,7 +288,7 @@ namespace DhObject
         {
             get
             {
-                if (mWaardeType == eItemWaardeType.Onbekend)
+                if (mWaardeType == eItemWaardeType.DhOnbepaald)
                 {
                     if (BronItem != null)
                     {
@@ -706,12 +706,12 @@ namespace DhObject
                         if ( Resultaat.Resultaat && Result != null)
                         {
                             DynamischBereik = Result;
-                            mDynamischBereikStatus = eItemWaardeStatus.Berekend;
+                            mDynamischBereikStatus = eItemWaardeStatus.DhBerekend;
                         }
                         else
                         {
                             DynamischBereik = null;
-                            mDynamischBereikStatus = eItemWaardeStatus.Error;
+                            mDynamischBereikStatus = eItemWaardeStatus.DhOnberekenbaar;
                         }
                         // After a calculation, even a failed one, inheritance is skipped. A failed
                         // calculation therefore gives null rather than the range of a
@@ -768,7 +768,7 @@ namespace DhObject
             get
             {
                 eBereikKategorie Kategorie = StrengsteBereikKategorie;
-                if (Kategorie == eBereikKategorie.Geen)
+                if (Kategorie == eBereikKategorie.DhVoldoetNiet)
                 {
                     return null;
                 }
@@ -976,7 +976,7 @@ namespace DhObject
             // it counts as OK, so no calculation is needed.
             get
             {
-                if (mDynamischBereikStatus == eItemWaardeStatus.Onbekend)
+                if (mDynamischBereikStatus == eItemWaardeStatus.DhOnbepaald)
                 {
                     if (KenmerkItem != null && KenmerkItem.HeeftEigenDynamischBereik)
                     {
@@ -990,7 +990,7 @@ namespace DhObject
                     {
                         return BronItem.DynamischBereikStatus;
                     }
-                    return eItemWaardeStatus.OK;
+                    return eItemWaardeStatus.DhVast;
                 }
                 return mDynamischBereikStatus;
             }
@@ -1845,7 +1845,7 @@ namespace DhObject
                 mAbsoluutBereik = null;
                 if (MeerDanStandaard)
                 {
-                    mAbsoluutBereik = new DhBereik(eBereikKategorie.Absoluut);
+                    mAbsoluutBereik = new DhBereik(eBereikKategorie.DhAbsoluut);
                     mAbsoluutBereik.Ouder = this;
                     mAbsoluutBereik.Read(Bestand);
                 }
@@ -1853,7 +1853,7 @@ namespace DhObject
                 mBouwkundigBereik = null;
                 if (MeerDanStandaard)
                 {
-                    mBouwkundigBereik = new DhBereik(eBereikKategorie.Bouwkundig);
+                    mBouwkundigBereik = new DhBereik(eBereikKategorie.DhBouwkundig);
                     mBouwkundigBereik.Ouder = this;
                     mBouwkundigBereik.Read(Bestand);
                 }
@@ -1861,7 +1861,7 @@ namespace DhObject
                 mCourantBereik = null;
                 if (MeerDanStandaard)
                 {
-                    mCourantBereik = new DhBereik(eBereikKategorie.Courant);
+                    mCourantBereik = new DhBereik(eBereikKategorie.DhCourant);
                     mCourantBereik.Ouder = this;
                     mCourantBereik.Read(Bestand);
                 }
@@ -2206,7 +2206,7 @@ namespace DhObject
                 return Waarde1;
             }
 
-            DhStackTrace.Push( DhStackTrace.LogFilter.Debug, "eigenschap", this.Naam, this.ObjectId);
+            DhStackTrace.Push( DhStackTrace.LogFilter.Methoden, "eigenschap", this.Naam, this.ObjectId);
 
             DhMethode Methode = this.Methode;
 
@@ -2247,7 +2247,7 @@ namespace DhObject
 
             // Controleren of waarde een double is. DhWaarde.WaardeType is dit een integer.
             // Bij evaluatie wordt een int standaard geconverteerd naar een double.
-            if (Waarde is double Waarde2 && mWaardeType == eItemWaardeType.Integer)
+            if (Waarde is double Waarde2 && mWaardeType == eItemWaardeType.DhInt)
             {
                 Waarde = Convert.ToInt32(Waarde2);
             }
@@ -2286,7 +2286,7 @@ namespace DhObject
 
             // Controleren of waarde een double is. DhWaarde.WaardeType is dit een integer.
             // Bij evaluatie wordt een int standaard geconverteerd naar een double.
-            if (Waarde is double d && mWaardeType == eItemWaardeType.Integer)
+            if (Waarde is double d && mWaardeType == eItemWaardeType.DhInt)
             {
                 Waarde = Convert.ToInt32( d );
             }
@@ -2350,13 +2350,13 @@ namespace DhObject
         {
             switch (Kategorie)
             {
-                case eBereikKategorie.Absoluut :
+                case eBereikKategorie.DhAbsoluut :
                     return HeeftEigenAbsoluutBereik;
-                case eBereikKategorie.Bouwkundig:
+                case eBereikKategorie.DhBouwkundig:
                     return HeeftEigenBouwkundigBereik;
-                case eBereikKategorie.Courant:
+                case eBereikKategorie.DhCourant:
                     return HeeftEigenCourantBereik;
-                case eBereikKategorie.Dynamisch:
+                case eBereikKategorie.DhDynamisch:
                     return HeeftEigenDynamischBereik;
                 default:
                     return false;
@@ -2367,13 +2367,13 @@ namespace DhObject
         {
             switch (Kategorie)
             {
-                case eBereikKategorie.Absoluut:
+                case eBereikKategorie.DhAbsoluut:
                     return AbsoluutBereik;
-                case eBereikKategorie.Bouwkundig:
+                case eBereikKategorie.DhBouwkundig:
                     return BouwkundigBereik;
-                case eBereikKategorie.Courant:
+                case eBereikKategorie.DhCourant:
                     return CourantBereik;
-                case eBereikKategorie.Dynamisch:
+                case eBereikKategorie.DhDynamisch:
                     return DynamischBereik;
                 default:
                     return null;
@@ -2388,28 +2388,28 @@ namespace DhObject
         {
             switch (Kategorie)
             {
-                case eBereikKategorie.Absoluut:
+                case eBereikKategorie.DhAbsoluut:
                     if (mAbsoluutBereik != null)
                     {
                         mAbsoluutBereik.Ouder = null;
                     }
                     mAbsoluutBereik = Bereik;
                     break;
-                case eBereikKategorie.Bouwkundig:
+                case eBereikKategorie.DhBouwkundig:
                     if (mBouwkundigBereik != null)
                     {
                         mBouwkundigBereik.Ouder = null;
                     }
                     mBouwkundigBereik = Bereik;
                     break;
-                case eBereikKategorie.Courant:
+                case eBereikKategorie.DhCourant:
                     if (mCourantBereik != null)
                     {
                         mCourantBereik.Ouder = null;
                     }
                     mCourantBereik = Bereik;
                     break;
-                case eBereikKategorie.Dynamisch:
+                case eBereikKategorie.DhDynamisch:
                     if (mDynamischBereik != null)
                     {
                         mDynamischBereik.Ouder = null;
@@ -2809,21 +2809,21 @@ namespace DhObject
             {
                 if (DynamischBereik != null)
                 {
-                    return eBereikKategorie.Dynamisch;
+                    return eBereikKategorie.DhDynamisch;
                 }
                 if (CourantBereik != null)
                 {
-                    return eBereikKategorie.Courant;
+                    return eBereikKategorie.DhCourant;
                 }
                 if (BouwkundigBereik != null)
                 {
-                    return eBereikKategorie.Bouwkundig;
+                    return eBereikKategorie.DhBouwkundig;
                 }
                 if (AbsoluutBereik != null)
                 {
-                    return eBereikKategorie.Absoluut;
+                    return eBereikKategorie.DhAbsoluut;
                 }
-                return eBereikKategorie.Geen;
+                return eBereikKategorie.DhVoldoetNiet;
             }
         }
         //**************
@@ -2912,7 +2912,7 @@ namespace DhObject
             if (Pos >= 0)
             {
                 XmlElement AElem = DhXml.XmlGetElement(XElem, Pos, "AbsoluutBereik", mKlasseNaam);
-                mAbsoluutBereik = new DhBereik(eBereikKategorie.Absoluut);
+                mAbsoluutBereik = new DhBereik(eBereikKategorie.DhAbsoluut);
                 mAbsoluutBereik.XmlRead(AElem.ChildNodes[0]);
                 mAbsoluutBereik.Ouder = this;
             }
@@ -2921,7 +2921,7 @@ namespace DhObject
             if (Pos >= 0)
             {
                 XmlElement BElem = DhXml.XmlGetElement(XElem, Pos, "BouwkundigBereik", mKlasseNaam);
-                mBouwkundigBereik = new DhBereik(eBereikKategorie.Bouwkundig);
+                mBouwkundigBereik = new DhBereik(eBereikKategorie.DhBouwkundig);
                 mBouwkundigBereik.XmlRead(BElem.ChildNodes[0]);
                 mBouwkundigBereik.Ouder = this;
             }
@@ -2930,7 +2930,7 @@ namespace DhObject
             if (Pos >= 0)
             {
                 XmlElement CElem = DhXml.XmlGetElement(XElem, Pos, "CourantBereik", mKlasseNaam);
-                mCourantBereik = new DhBereik(eBereikKategorie.Courant);
+                mCourantBereik = new DhBereik(eBereikKategorie.DhCourant);
                 mCourantBereik.XmlRead(CElem.ChildNodes[0]);
                 mCourantBereik.Ouder = this;
             }
@@ -2951,9 +2951,9 @@ namespace DhObject
             {
                 XmlElement BElem = DhXml.XmlGetElement(XElem, Pos, "Bereik", mKlasseNaam);
                 DhBereik LBereik = new DhBereik();
-                mAbsoluutBereik = new DhBereik(eBereikKategorie.Absoluut);
-                mBouwkundigBereik = new DhBereik(eBereikKategorie.Bouwkundig);
-                mCourantBereik = new DhBereik(eBereikKategorie.Courant);
+                mAbsoluutBereik = new DhBereik(eBereikKategorie.DhAbsoluut);
+                mBouwkundigBereik = new DhBereik(eBereikKategorie.DhBouwkundig);
+                mCourantBereik = new DhBereik(eBereikKategorie.DhCourant);
                 LBereik.XmlReadVersie1(BElem.ChildNodes[0], mAbsoluutBereik, mBouwkundigBereik, mCourantBereik);
                 if (mAbsoluutBereik.Count == 0)
                 {

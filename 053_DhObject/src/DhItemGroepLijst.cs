@@ -585,7 +585,7 @@ namespace DhObject
             // The ObjectId of the reference is not the id of an object. It is the
             // DeelobjectItemGuid of the object type, which GeefBOTIndexen and GeefObjectNaam use
             // to look the type up again.
-            DhDbObjectType DbObjType = DhDbDictionary.ObjectType(DbObject.Klasse);
+            DhDbObjectType DbObjType = AldeRenDictionary.ObjectType(DbObject.Klasse);
             if (DbObjType == null)
             {
                 throw new DhException("Illegaal opbouwdeelobject in de DhGebruikteDOTOpbouwReferentie constructor");
@@ -747,7 +747,7 @@ namespace DhObject
             List<int> BOTIndexen = new List<int>();
             // The type is found through the DeelobjectItemGuid stored in ObjectId. If no type is
             // found, the result is an empty list, and the DbObject parameter is not used.
-            DhDbObjectType DbObjType = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+            DhDbObjectType DbObjType = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
             if (DbObjType == null) return BOTIndexen;
 
             int i = DbObjType.BOTIndex;
@@ -787,7 +787,7 @@ namespace DhObject
         {
             // The out values are never filled in. WaardeType stays Ongedefinieerd and Item stays
             // null, and the result is a list of DbObjects.
-            WaardeType = eItemWaardeType.Ongedefinieerd;
+            WaardeType = eItemWaardeType.DhOnbepaald;
             Item = null;
             if (DbObject == null)
             {
@@ -853,8 +853,8 @@ namespace DhObject
         {
             // This requires that ObjectId gives a known type and that its BOTIndex gives a type.
             // There is no null check here.
-            DhDbObjectType DbObjType = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
-            DhDbObjectType DbObjType2 = DhDbDictionary.ObjectType(DbObjType.BOTIndex);
+            DhDbObjectType DbObjType = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+            DhDbObjectType DbObjType2 = AldeRenDictionary.ObjectType(DbObjType.BOTIndex);
             string Naam = DbObjType.AfbeeldNaam;
             DhItem Item = Model.GeefItemContainer(DbObjType.KlasseEnum).Items[mItemId];
             if (Item != null)
@@ -1044,7 +1044,7 @@ namespace DhObject
             List<int> BOTIndexen = new List<int>();
             // Same as the build-up variant: no type gives an empty list, and a negative BOTIndex
             // falls back to KlasseIndex.
-            DhDbObjectType DbObjType = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+            DhDbObjectType DbObjType = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
             if (DbObjType == null) return BOTIndexen;
 
             if (DbObjType.BOTIndex < 0)
@@ -1087,7 +1087,7 @@ namespace DhObject
         {
             // Works the same as the build-up variant, except that all build-up references are
             // collected without filtering on an item id.
-            WaardeType = eItemWaardeType.Ongedefinieerd;
+            WaardeType = eItemWaardeType.DhOnbepaald;
             Item = null;
             if (DbObject == null)
             {
@@ -1140,8 +1140,8 @@ namespace DhObject
         /// <include file='UitlegbareCode.XML' path='UitlegbareCode/DhGebruikteDOTReferentieClass/GeefObjectNaam/*'/>
         public override string GeefObjectNaam(DhModel Model)
         {
-            DhDbObjectType DbObjType = DhDbDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
-            DhDbObjectType DbObjType2 = DhDbDictionary.ObjectType(DbObjType.BOTIndex);
+            DhDbObjectType DbObjType = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
+            DhDbObjectType DbObjType2 = AldeRenDictionary.ObjectType(DbObjType.BOTIndex);
             string Naam = DbObjType.AfbeeldNaam;
             // Always returns "^" + name of the BOT type + "." + name of the type, without an item
             // name.
@@ -1310,7 +1310,7 @@ namespace DhObject
             List<int> BOTIndexen = new List<int>();
             // Unlike the DOT variants, this one uses the class of the given DbObject instead of
             // ObjectId, so DbObject must not be null.
-            DhDbObjectType DbObjType = DhDbDictionary.ObjectType(DbObject.Klasse);
+            DhDbObjectType DbObjType = AldeRenDictionary.ObjectType(DbObject.Klasse);
             if (DbObjType == null) return BOTIndexen;
 
             int i = DbObjType.BOTIndex;
@@ -1346,7 +1346,7 @@ namespace DhObject
         /// <include file='UitlegbareCode.XML' path='UitlegbareCode/DhGebruikteBOTReferentieClass/GeefWaarde/*'/>
         public override object GeefWaarde(DhModel Model, DhDbObject DbObject, bool DefaultMag, bool ForfaitairMag, out eItemWaardeType WaardeType, out DhItem Item)
         {
-            WaardeType = eItemWaardeType.Ongedefinieerd;
+            WaardeType = eItemWaardeType.DhOnbepaald;
             Item = null;
             if (DbObject == null)
             {
@@ -1782,7 +1782,7 @@ namespace DhObject
             // The type of the first reference stands for the whole list. An empty list gives
             // Ongedefinieerd.
             if (Count > 0) return this[0].WaardeToType();
-            return eItemWaardeType.Ongedefinieerd;
+            return eItemWaardeType.DhOnbepaald;
         }
 
         /// <summary>

@@ -248,7 +248,7 @@ namespace DhObject {
 				// Correctie beschrijving ItemReferentie
 				Guid ItemRefId = mDoel.ItemId;
 				// Normale relatieve referentie
-				object ObjectType = DorviNo.DhDbDictionary.ObjectTypeOpDeelItemGuid(ItemRefId);
+				object ObjectType = DorviNo.AldeRenDictionary.ObjectTypeOpDeelItemGuid(ItemRefId);
 				if(ObjectType == null) {
 					mDoel = new DhRelatieveReferentie((DhReferentieLijst)null, ItemRefId);
 				}

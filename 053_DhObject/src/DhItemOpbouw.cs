@@ -125,7 +125,7 @@ namespace DhObject
 		{
 			get
 			{
-				return eItemWaardeType.Opbouw;
+				return eItemWaardeType.DhOpbouw;
 			}
 			set
 			{
@@ -241,7 +241,7 @@ namespace DhObject
 			{
 				if (IsVrijeRelatie)
 				{
-					return DhDbItemType.OpbouwVrijeRelatie;
+					return DhDbItemType.VrijeRelatie;
 				}
 				return DhDbItemType.Opbouw;
 			}
@@ -927,7 +927,7 @@ namespace DhObject
 				// Update the row only when it exists at the default level or directly at the
 				// alternative level. Otherwise a new row is added for this database.
 				if (Info.LocatieInfo.InDefaultNivo ||
-					Info.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.In)
+					Info.LocatieInfo.InAlternatiefNivo == DhDbInDbNivo.True)
 				{
 					bWijzigen = true;
 				}

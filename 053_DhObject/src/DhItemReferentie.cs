@@ -186,7 +186,7 @@ namespace DhObject
             {
                 return ResultIndexen; ;
             }
-            var ObjType = DhDbDictionary.ObjectType(obj.Klasse);
+            var ObjType = AldeRenDictionary.ObjectType(obj.Klasse);
             if (ObjType == null)
             {
                 return ResultIndexen;
@@ -212,7 +212,7 @@ namespace DhObject
         public override object GeefWaarde(DhModel Model, DhDbObject DbObject, bool DefaultMag,
             bool ForfaitairMag, out eItemWaardeType WaardeType, out DhItem Item)
         {
-            WaardeType = eItemWaardeType.NogNietBepaald;
+            WaardeType = eItemWaardeType.DhOnbepaald;
             Item = null;
             if (mItemId == Guid.Empty)
             {

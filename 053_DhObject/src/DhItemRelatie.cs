@@ -57,7 +57,7 @@ namespace DhObject
         /// </summary>
         public override eItemWaardeType WaardeType
         {
-            get => eItemWaardeType.Relatie;
+            get => eItemWaardeType.DhRelatie;
             set => throw new DhException("WaardeType van DhItemRelatie kan niet gezet worden");
         }
 

@@ -202,7 +202,7 @@ namespace DhObject
                 return false;
             }
 
-            DhDbObjectType BOT = DhDbDictionary.ObjectType(DeelObject.Klasse);
+            DhDbObjectType BOT = AldeRenDictionary.ObjectType(DeelObject.Klasse);
             if (BOT == null)
             {
                 return false;
@@ -216,7 +216,7 @@ namespace DhObject
             }
             else
             {
-                DhDbObjectType eigenBOT = DhDbDictionary.ObjectType(this.Klasse);
+                DhDbObjectType eigenBOT = AldeRenDictionary.ObjectType(this.Klasse);
                 if (eigenBOT == null)
                 {
                     return false;

@@ -50,7 +50,7 @@ namespace DhObject
 		/// <param name="id">Identificatie van het object</param>
 		public DhKnijpFilter(Guid id) : base(id)
 		{
-			base.ObjectType = DhDbAlgObjectType.Knijpfilter;
+			base.ObjectType = DhDbAlgObjectType.KnijpFilterBouwobject;
 			mGeknepenBouwObjectId = Guid.Empty;
 		}
 
@@ -61,7 +61,7 @@ namespace DhObject
 		/// <param name="Naam">De naam</param>
 		public DhKnijpFilter(Guid id, string Naam) : base(id, Naam)
 		{
-			base.ObjectType = DhDbAlgObjectType.Knijpfilter;
+			base.ObjectType = DhDbAlgObjectType.KnijpFilterBouwobject;
 			mGeknepenBouwObjectId = Guid.Empty;
 		}
 
@@ -71,7 +71,7 @@ namespace DhObject
 		/// <param name="KlasseEnum">De klasse-enumerator</param>
 		public DhKnijpFilter(DhDbKlasseEnum KlasseEnum) : base(KlasseEnum)
 		{
-			base.ObjectType = DhDbAlgObjectType.Knijpfilter;
+			base.ObjectType = DhDbAlgObjectType.KnijpFilterBouwobject;
 			mGeknepenBouwObjectId = Guid.Empty;
 		}
 
@@ -83,7 +83,7 @@ namespace DhObject
 		{
 			ObjectId = DbObject.ObjectId;
 			base.ContextReplace(DbObject);
-			base.ObjectType = DhDbAlgObjectType.Knijpfilter;
+			base.ObjectType = DhDbAlgObjectType.KnijpFilterBouwobject;
 			mGeknepenBouwObjectId = Guid.Empty;
 		}
 
@@ -138,10 +138,10 @@ namespace DhObject
 			{
 				// Simple only when every sub-part type of the class has exactly one evaluated
 				// sub-part after filtering; zero or two makes it not simple.
-				List<int> Deelobjectypen = DhDbDictionary.GeefDOTsVanBOT(Klasse);
+				List<int> Deelobjectypen = AldeRenDictionary.GeefDOTsVanBOT(Klasse);
 				for (int i = 0; i < Deelobjectypen.Count; i++)
 				{
-					Guid DeelObjectGuid = DhDbDictionary.ObjectType(Deelobjectypen[i]).DeelobjectItemGuid;
+					Guid DeelObjectGuid = AldeRenDictionary.ObjectType(Deelobjectypen[i]).DeelobjectItemGuid;
 					DhDbObjectenLijst Lijst = GeefGeevalueerdeDeelObjecten(DeelObjectGuid);
 					if (Lijst.Count != 1)
 						return false;

@@ -6,7 +6,7 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using LorsaLin;
 using BelroRia;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhGeometrie;
 using DhEval;
 
@@ -340,7 +340,7 @@ namespace DhObject
 					{
 						// Only a numeric zero value is checked; it is reported when its mapping is
 						// a relative reference whose indication is not value-only.
-						if ((par.WaardeType == eItemWaardeType.Numeriek) && (par.Waarde != null) && ((double)par.Waarde == 0.0))
+						if ((par.WaardeType == eItemWaardeType.DhDouble) && (par.Waarde != null) && ((double)par.Waarde == 0.0))
 						{
 							DhRelatieveReferentie Ref = Mapping[BVarNaam] as DhRelatieveReferentie;
 							if ((Ref != null) && (Ref.Indicatie != eRefWaardeIndicatie.AlleenWaardeIndicatie))
@@ -453,9 +453,8 @@ namespace DhObject
 				// name matches the variable, ignoring case, is suggested.
 				if (Mapping[BVarNaam] == null)
 				{ // suggestie
-					for (int j = 0; j < DbObject.Items.Count; j++)
+					foreach (DhItem Item in DbObject.Items)
 					{
-						DhItem Item = DbObject.Items[j] as DhItem;
 						bool Gevonden = false;
 						if (string.Compare(Item.Naam, BVarNaam, true) == 0)
 							Gevonden = true;
@@ -476,15 +475,14 @@ namespace DhObject
 				// types are searched in order until a match is found.
 				if (Mapping[BVarNaam] == null && ItemContainersMag)
 				{ // suggestie in objecten van andere types
-					List<Int32> OTIndexen = DorviNo.DhDbDictionary.GeefDOTsVanBOT(DorviNo.DhDbDictionary.ObjectType(DbObject.Klasse).BOTIndex);
+					List<Int32> OTIndexen = DorviNo.AldeRenDictionary.GeefDOTsVanBOT(DorviNo.AldeRenDictionary.ObjectType(DbObject.Klasse).BOTIndex);
 					int otIndex = 0;
 					while (otIndex < OTIndexen.Count && Mapping[BVarNaam] == null)
 					{
-						DorviNo.DhDbObjectType ObjectType = DorviNo.DhDbDictionary.ObjectType(OTIndexen[otIndex]);
-						DhItemContainer ItemContainer = DbObject.Model.GeefItemContainer(ObjectType.KlasseEnum);
-						for (int j = 0; j < ItemContainer.Items.Count; j++)
+						DorviNo.DhDbObjectType ObjectType = DorviNo.AldeRenDictionary.ObjectType(OTIndexen[otIndex]);
+						DhDbObject ItemContainer = DbObject.Model.GeefItemContainer(ObjectType.KlasseEnum);
+						foreach (DhItem Item in ItemContainer.Items)
 						{
-							DhItem Item = ItemContainer.Items[j] as DhItem;
 							bool Gevonden = false;
 							if (string.Compare(Item.Naam, BVarNaam, true) == 0)
 								Gevonden = true;

@@ -24,7 +24,7 @@ namespace DhObject
         public DhMethodeApplicatie()
             : base()
         {
-            mApplicatie = DhApplicatieEnum.Onbekend;
+            mApplicatie = DhApplicatieEnum.DhOnbekend;
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace DhObject
             // just above.
             base.ContextReplace(Methode);
 
-            mApplicatie = DhApplicatieEnum.Onbekend;
+            mApplicatie = DhApplicatieEnum.DhOnbekend;
         }
 
         #endregion
@@ -253,7 +253,7 @@ namespace DhObject
             // The keyword of the application picks the property item whose value decides which
             // parameter set applies.
             DhItemEigenschap Eigenschap = DbObject.Items[EigenschapTref] as DhItemEigenschap;
-            if (Eigenschap != null && Eigenschap.WaardeType == eItemWaardeType.EnumeratieString)
+            if (Eigenschap != null && Eigenschap.WaardeType == eItemWaardeType.DhString)
             {
                 object Waarde = Eigenschap.Waarde;
                 // With no value set, every string in the list ranges of the strictest range is

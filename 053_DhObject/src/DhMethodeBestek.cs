@@ -3,7 +3,7 @@ using System.Xml;
 using LorsaLin;
 using TorleVel;
 using DhGeometrie;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using BelroRia;
 using DhDocument;
 using DhEval;
@@ -221,7 +221,7 @@ namespace DhObject
 
 			// Each Push is matched by a Pop on every return path; the early return inside the loop
 			// pops twice because the per-variable frame is open.
-			DhStackTrace.Push(DhStackTrace.LogFilter.Uitvoer, "bestek", "???");
+			DhStackTrace.Push(DhStackTrace.LogFilter.Bestekken, "bestek", "???");
 			DhResultaat Resultaat = new DhResultaat();
 			DhBestekRegels BestekDef = GeefBestek();
 			if (BestekDef == null)
@@ -248,7 +248,7 @@ namespace DhObject
 
 				DhReferentie Ref = Mapping[Var.Naam];
 
-				DhStackTrace.Push(DhStackTrace.LogFilter.HierarchischeStructuur, "variabele", BestekVar.Naam);
+				DhStackTrace.Push(DhStackTrace.LogFilter.Bestekken, "variabele", BestekVar.Naam);
 
 				// The definition's variable value is cleared first so a value from an earlier run
 				// can't carry over when no new value is found.
@@ -284,7 +284,7 @@ namespace DhObject
 							}
 						}
 
-						eItemWaardeType VarType = eItemWaardeType.Numeriek;
+						eItemWaardeType VarType = eItemWaardeType.DhDouble;
 						DhItem VarItem = null;
 						// A null result keeps the value already set, either the test value or
 						// null.

@@ -324,7 +324,7 @@ namespace DhObject
 			}
 			// Every return after this point must pop this frame; inner returns also pop the frame
 			// pushed per variable.
-			DhStackTrace.Push(DhStackTrace.LogFilter.Verslagen, "CUF", "???", null);
+			DhStackTrace.Push(DhStackTrace.LogFilter.CUF, "CUF", "???", null);
 			DhResultaat Result = new DhResultaat();
 			DhBasisVariabele CufUit = null;
 
@@ -355,7 +355,7 @@ namespace DhObject
 					return Result;
 				}
 				DhReferentie Ref = Mapping[BekendeVar.Naam];
-				DhStackTrace.Push(DhStackTrace.LogFilter.Absoluut, "variabele", NieuwVar.Naam, null);
+				DhStackTrace.Push(DhStackTrace.LogFilter.CUF, "variabele", NieuwVar.Naam, null);
 
 				// Het onderscheid tussen uitgaven en te verwerken ingaven
 				if (IsCufUitVariabele(NieuwVar))
@@ -449,14 +449,14 @@ namespace DhObject
 							// 2 and 3.5 to 4.
 							CufWaarde.GenereerCufXml(out Uitkomst);
 							// Het resultaat doorgeven
-							if (Item.WaardeType == eItemWaardeType.Integer)
+							if (Item.WaardeType == eItemWaardeType.DhInt)
 								Item.Waarde = Convert.ToInt32(Uitkomst);
 							else
 								Item.Waarde = Uitkomst;
 							// A value that must be computed keeps its status; otherwise it is
 							// marked as stored.
 							if (!DhWaarde.MoetBerekend(Item.WaardeStatus))
-								Item.WaardeStatus = eItemWaardeStatus.Opgeslagen;
+								Item.WaardeStatus = eItemWaardeStatus.DhInvoer;
 						}
 					}
 				}

@@ -270,7 +270,7 @@ namespace DhObject
       }
 
       DhStackTrace.UpdateNaam(naam => naam + " [eval]");
-      DhStackTrace.Push(DhStackTrace.LogFilter.EvalMethodes, "eval", DhWaarde.WaardeToString(eItemWaardeType.ReferentieType, Waarde));
+      DhStackTrace.Push(DhStackTrace.LogFilter.Eval, "eval", DhWaarde.WaardeToString(eItemWaardeType.DhOnbepaald, Waarde));
 
       // alle variabelen beoordelen
 
@@ -278,7 +278,7 @@ namespace DhObject
       {
         LorsaLin.DhBasisVariabele Variabele = Variabelen[i];
 
-        DhStackTrace.Push(DhStackTrace.LogFilter.None, "variabele", Variabele.Naam);
+        DhStackTrace.Push(DhStackTrace.LogFilter.Eval, "variabele", Variabele.Naam);
 
         // haal een nieuwe waarde op
 
@@ -314,7 +314,7 @@ namespace DhObject
             }
           }
 
-          eItemWaardeType WaardeType = eItemWaardeType.OnbekendType;
+          eItemWaardeType WaardeType = eItemWaardeType.DhOnbepaald;
           DhItem Item = null;
 
           // A null result keeps whatever NieuweWaarde already holds. With GebruikTestVars that is
@@ -396,7 +396,7 @@ namespace DhObject
         // A dynamic range request is checked against the range type. Every other request is
         // checked against the type of the item being computed.
         if (Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie)
-          NieuweVariabele.WaardeType = eItemWaardeType.DynamischBereikType;
+          NieuweVariabele.WaardeType = eItemWaardeType.DhBereik;
         else
           NieuweVariabele.WaardeType = ItemObject.WaardeType;
 

@@ -315,7 +315,7 @@ namespace DhObject {
 					if (Ref != null) {
 						eItemWaardeType WaardeType
 
-							= eItemWaardeType.Geen;
+							= eItemWaardeType.DhOnbepaald;
 						DhItem Item = Ref.GeefItem(DbObject.Model, DbObject);
 						if (Item != null) {
 							WaardeType = Item.WaardeType;
@@ -323,7 +323,7 @@ namespace DhObject {
 
 						// Animation values are not read here. For other values, a null value with
 						// a found item marks that item as one that cannot be read in.
-						if (WaardeType != eItemWaardeType.Animatie) {
+						if (WaardeType != eItemWaardeType.DhCuf) {
 							DhItem ItemtoGet = null;
 							if ((Ref.GeefWaarde(
 								DbObject.Model, DbObject, false, false,
@@ -351,7 +351,7 @@ namespace DhObject {
 		/// <returns>Resultaat object met reden van afkeuren en
 		/// variabelen op true en false gezet</returns>
 		public LorsaLin.DhResultaat BereidDebugVoor(DhDbObject DbObject,
-			LorsaLin.eRefWaardeIndicatie Indicatie){
+			eRefWaardeIndicatie Indicatie){
 
 			if (DbObject == null) {
 				throw new LorsaLin.DhException(
@@ -486,7 +486,7 @@ namespace DhObject {
 			// return path of this method.
 			LorsaLin.DhStackTrace.UpdateNaam(naam => naam + " [receptmethode]");
 
-			LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Code,
+			LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recepten,
 				"receptmethode", Ouder.ToString(), null);
 			LorsaLin.DhResultaat Resultaat = null;
 			IDhBasisRecept Recept = GeefRecept();
@@ -632,7 +632,7 @@ namespace DhObject {
 		/// <param name="GebruikTestVars"></param>
 		/// <param name="Resultaat"></param>
 		/// <returns>waar als de input is veranderd van de volgende waarden</returns>
-		private bool VerwerkInvoer(IDhBasisRuntimeRecept RuntimeData, DhDbObject DbObject, LorsaLin.eRefWaardeIndicatie Indicatie,
+		private bool VerwerkInvoer(IDhBasisRuntimeRecept RuntimeData, DhDbObject DbObject, eRefWaardeIndicatie Indicatie,
 			DhBasisVariabelen LaatsteWaarden, bool GebruikTestVars, out LorsaLin.DhResultaat Resultaat) {
 
 			// Slot i holds the value for runtime variable i, so every slot starts as null.
@@ -654,12 +654,12 @@ namespace DhObject {
 					if (Index >= 0) {
 						IDhBasisReceptVariabele ReVar = RuntimeData.GeefVariabele(Index);
 						if (ReVar.IsInvoer) {
-							LorsaLin.DhStackTrace.Push(DhStackTrace.LogFilter.Data,
+							LorsaLin.DhStackTrace.Push(DhStackTrace.LogFilter.Recepten,
 								"in-variabele", ReVar.Naam, null);
 						}
 
 						object W = null;
-						eItemWaardeType WaardeTipe = eItemWaardeType.Geen;
+						eItemWaardeType WaardeTipe = eItemWaardeType.DhOnbepaald;
 						if (GebruikTestVars) {
 							W = V.Waarde;
 							WaardeTipe = V.WaardeType;
@@ -697,7 +697,7 @@ namespace DhObject {
 									W = RefW;
 									WaardeTipe = Type;
 
-									LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Data, "waarde", W.ToString(), null);
+									LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recepten, "waarde", W.ToString(), null);
 									LorsaLin.DhStackTrace.Pop(Resultaat);
 								}
 
@@ -716,7 +716,7 @@ namespace DhObject {
 										WaardeTipe = InvoerItem.WaardeType;
 									} else if (Ref.Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie) {
 										W = null;
-										WaardeTipe = eItemWaardeType.Bereik;
+										WaardeTipe = eItemWaardeType.DhBereik;
 									}
 								}
 							}
@@ -725,9 +725,9 @@ namespace DhObject {
 						// The first run with a type fixes the recipe variable's type. Later runs
 						// must deliver the same type, unless they deliver no value and no type at
 						// all.
-						if (ReVar.WaardeType == eItemWaardeType.Geen) {
+						if (ReVar.WaardeType == eItemWaardeType.DhOnbepaald) {
 							ReVar.WaardeType = WaardeTipe;
-						} else if (!((WaardeTipe == eItemWaardeType.Geen) && (W == null))) {
+						} else if (!((WaardeTipe == eItemWaardeType.DhOnbepaald) && (W == null))) {
 							// Hoeft alleen gecontroleerd te worden als het geen 'geen waarde betreft'
 							if (ReVar.WaardeType != WaardeTipe) {
 								Resultaat.Resultaat = false;
@@ -797,7 +797,7 @@ namespace DhObject {
 					}
 
 					if (Var != null && Var.IsUitvoer) {
-						LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Data,
+						LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recepten,
 							"uit-variabele", Var.Naam, null);
 						// When the recipe failed, every output is cleared, so null is written to
 						// the linked items instead of partial results.
@@ -806,7 +806,7 @@ namespace DhObject {
 						}
 
 						if (Var.Waarde != null) {
-							LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Data, "waarde", Var.Waarde.ToString(), null);
+							LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recepten, "waarde", Var.Waarde.ToString(), null);
 							if (Var.Waarde is DhGeGeometrie) {
 								LorsaLin.DhStackTrace.ZetWaardeActieveNode(Var.Waarde);
 							}
@@ -831,7 +831,7 @@ namespace DhObject {
 									// hidden.
 									if (!DhWaarde.MoetBerekend(UitvoerItem.DynamischBereikStatus)) {
 										UitvoerItem.DynamischBereikStatus
-											= eItemWaardeStatus.Actief;
+											= eItemWaardeStatus.DhInvoer;
 									}
 
 									// The written value is only returned to the caller when the
@@ -851,13 +851,13 @@ namespace DhObject {
 									// becomes 2 and 3.5 becomes 4, and a value outside the int
 									// range throws an OverflowException.
 									if ((Var.Waarde is double)
-										&& (UitvoerItem.WaardeType == eItemWaardeType.Integer)) {
+										&& (UitvoerItem.WaardeType == eItemWaardeType.DhInt)) {
 										Var.Waarde = System.Convert.ToInt32(Var.Waarde);
 									}
 
 									UitvoerItem.ZetWaardeIntern(Var.Waarde, true);
 									if (!DhWaarde.MoetBerekend(UitvoerItem.WaardeStatus)) {
-										UitvoerItem.WaardeStatus = eItemWaardeStatus.Actief;
+										UitvoerItem.WaardeStatus = eItemWaardeStatus.DhInvoer;
 									}
 
 									if (UitvoerItem.DbObject.ObjectId == DbObject.ObjectId

@@ -70,7 +70,7 @@ namespace DhObject
             mTerugVerwijzingen = new DhDbObjectenTerugVerwijzingen();
             mTerugVerwijzingen.Ouder = this;
             mModelInfo = new DhModelInfo(mInfoGuid);
-            mModelInfo.WijzigStatus = eWijzigStatus.Nieuw;
+            mModelInfo.WijzigStatus = eWijzigStatus.DhNieuw;
             mModelInfo.ModelVersie = mVerwachteModelVersie;
             mObjecten.Add(mModelInfo);
             mObjecten.Ouder = this;
@@ -258,7 +258,7 @@ namespace DhObject
             set
             {
                 mModelInfo.BCBDataVersieInfo = value;
-                mModelInfo.WijzigStatus = eWijzigStatus.Gewijzigd;
+                mModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -272,7 +272,7 @@ namespace DhObject
             set
             {
                 mModelInfo.ConfiguratorInfo = value;
-                mModelInfo.WijzigStatus = eWijzigStatus.Gewijzigd;
+                mModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -286,7 +286,7 @@ namespace DhObject
             set
             {
                 mModelInfo.ModelType = value;
-                mModelInfo.WijzigStatus = eWijzigStatus.Gewijzigd;
+                mModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -420,7 +420,7 @@ namespace DhObject
             }
             mIsCompleet = true;
             VulModelInfo();
-            Converteer(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt");
+            Converteer(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt");
         }
 
         public override void XmlWrite(XmlNode ParentNode)
@@ -466,7 +466,7 @@ namespace DhObject
 
             mIsCompleet = true;
             VulModelInfo();
-            Converteer(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt");
+            Converteer(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt");
         }
 
         /// <summary>
@@ -487,7 +487,7 @@ namespace DhObject
                 mModelInfo.VoegItemContainerToe(O);
                 mObjecten.Add(O);
                 O.OnderhoudItemContainer();
-                O.WijzigStatus = eWijzigStatus.Nieuw;
+                O.WijzigStatus = eWijzigStatus.DhNieuw;
             }
             return O;
         }
@@ -855,7 +855,7 @@ namespace DhObject
 
                 // A new object that is also in the deleted set only counts as present when the
                 // database still has it.
-                if (O.WijzigStatus == eWijzigStatus.Nieuw)
+                if (O.WijzigStatus == eWijzigStatus.DhNieuw)
                 {
                     // eerst testen op fouten in de gegevens-set
                     if (mVerwijderd.Contains(O.ObjectId))
@@ -864,7 +864,7 @@ namespace DhObject
                         ObjectInDBAanwezig = DhDbAlgObject.Bestaat(O.ObjectId, mDatabaseId);
                     }
                 }
-                else if (O.WijzigStatus == eWijzigStatus.Gewijzigd)
+                else if (O.WijzigStatus == eWijzigStatus.DhGewijzigd)
                 {
                     ObjectInDBAanwezig = true;
                 }
@@ -876,7 +876,7 @@ namespace DhObject
                         // eigenschappen met dubbele bestandsverwijzingen worden niet opgeslagen
                         foreach (DhItem Item in O.ItemsIncompleet)
                         {
-                            if (Item.WijzigStatus != eWijzigStatus.Ongewijzigd && Item.WaardeZonderBerekeningen is DhExterneReferentieLijst)
+                            if (Item.WijzigStatus != eWijzigStatus.DhOnbepaald && Item.WaardeZonderBerekeningen is DhExterneReferentieLijst)
                             {
                                 DhExterneReferentieLijst L = Item.WaardeZonderBerekeningen as DhExterneReferentieLijst;
                                 bool Dubbel = false;
@@ -889,7 +889,7 @@ namespace DhObject
                                             Dubbel = true;
                                             Resultaat.Resultaat = false;
                                             Resultaat.Melding += "De wijzigingen in object " + O.Naam + "\neigenschap " + Item.Naam + " \nworden niet opgeslagen, want die heeft dubbele objectids!\n";
-                                            Item.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                                            Item.WijzigStatus = eWijzigStatus.DhOnbepaald;
                                         }
                                     }
                                 }
@@ -900,7 +900,7 @@ namespace DhObject
                     {
                         Resultaat.Resultaat = false;
                         Resultaat.Melding += "De wijzigingen in object " + O.Naam + "\nworden niet opgeslagen, want het bestaat niet meer in de fysieke database\n";
-                        O.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                        O.WijzigStatus = eWijzigStatus.DhOnbepaald;
                     }
                 }
             }
@@ -946,11 +946,11 @@ namespace DhObject
 
             foreach (DhDbObject O in mObjecten)
             {
-                if (O.WijzigStatus == eWijzigStatus.Gewijzigd)
+                if (O.WijzigStatus == eWijzigStatus.DhGewijzigd)
                 {
                     foreach (DhItem Item in O.ItemsIncompleet)
                     {
-                        if (Item.WijzigStatus == eWijzigStatus.Gewijzigd && Item is DhItemOpbouw)
+                        if (Item.WijzigStatus == eWijzigStatus.DhGewijzigd && Item is DhItemOpbouw)
                         {
                             (Item as DhItemOpbouw).DbVerwijderTeOntkoppelenRelaties(O, mDatabaseId);
                         }
@@ -962,15 +962,15 @@ namespace DhObject
             // row.
             foreach (DhDbObject O in mObjecten)
             {
-                if (O.WijzigStatus == eWijzigStatus.Nieuw || O.WijzigStatus == eWijzigStatus.Gewijzigd)
+                if (O.WijzigStatus == eWijzigStatus.DhNieuw || O.WijzigStatus == eWijzigStatus.DhGewijzigd)
                 {
-                    O.DbSchrijf(O.WijzigStatus == eWijzigStatus.Nieuw, mDatabaseId);
+                    O.DbSchrijf(O.WijzigStatus == eWijzigStatus.DhNieuw, mDatabaseId);
                 }
             }
 
             foreach (DhDbObject O in mObjecten)
             {
-                if (O.WijzigStatus == eWijzigStatus.Nieuw || O.WijzigStatus == eWijzigStatus.Gewijzigd)
+                if (O.WijzigStatus == eWijzigStatus.DhNieuw || O.WijzigStatus == eWijzigStatus.DhGewijzigd)
                 {
                     O.DbSchrijfRelaties(mDatabaseId);
                 }
@@ -1027,22 +1027,22 @@ namespace DhObject
             }
 
             // ophallen status weghalen
-            WijzigStatus = eWijzigStatus.Ongewijzigd;
+            WijzigStatus = eWijzigStatus.DhOnbepaald;
             foreach (DhDbObject D in mObjecten)
             {
-                if (D.WijzigStatus != eWijzigStatus.Ongewijzigd)
+                if (D.WijzigStatus != eWijzigStatus.DhOnbepaald)
                 {
                     DhBouwObject B = D as DhBouwObject;
-                    D.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                    D.WijzigStatus = eWijzigStatus.DhOnbepaald;
                     foreach (DhItem I in D.Items)
                     {
                         if (B == null)
                         {
-                            I.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                            I.WijzigStatus = eWijzigStatus.DhOnbepaald;
                         }
                         else if (!B.IsItemAfleidbaar(I))
                         {
-                            I.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                            I.WijzigStatus = eWijzigStatus.DhOnbepaald;
                         }
                     }
 
@@ -1062,7 +1062,7 @@ namespace DhObject
             mObjecten.Clear();
 
             // Eers alle items lezen om correcte relaties op te kunnen Maken
-            List<DhDbInfoItem> AIL = DhDbItem.LeesLijst(DhDbItemType.All, mDatabaseId);
+            List<DhDbInfoItem> AIL = DhDbItem.LeesLijst(DhDbItemType.Onbepaald, mDatabaseId);
             Hashtable HT = new Hashtable(AIL.Count);
             for (int I = 0; I < AIL.Count; I++)
             {
@@ -1070,7 +1070,7 @@ namespace DhObject
             }
 
             // Alle objecten incompleet lezen
-            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.All, true, false, mDatabaseId);
+            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Onbepaald, true, false, mDatabaseId);
 
             // Alle eigenschap-relaties lezen
             List<DhDbInfoEigenschap> EIL = DhDbEigenschap.LeesLijst(DhDbDataManager.WildCardGuid, DhDbDataManager.WildCardGuid, false, false, mDatabaseId);
@@ -1116,7 +1116,7 @@ namespace DhObject
                     IO.Naam = DbI.Naam;
                     IO.Synoniemen = DbI.Synoniemen;
                     IO.DbVolgNr = DbI.VolgNr;
-                    IO.IsVrijeRelatie = DbI.ItemType == DhDbItemType.CrossRef;
+                    IO.IsVrijeRelatie = DbI.ItemType == DhDbItemType.VrijeRelatie;
                 }
                 mObjecten[OLI.BovenObjectId].VoegItemToe(IO);
             }
@@ -1188,7 +1188,7 @@ namespace DhObject
                 if (IsItemContainer(O))
                 {
                     O.OnderhoudItemContainer();
-                    O.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                    O.WijzigStatus = eWijzigStatus.DhOnbepaald;
                 }
             }
 
@@ -1207,9 +1207,9 @@ namespace DhObject
 
             MaakCacheVerwijzingen();
 
-            WijzigStatus = eWijzigStatus.Ongewijzigd;
+            WijzigStatus = eWijzigStatus.DhOnbepaald;
             mIsCompleet = true;
-            Converteer(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt");
+            Converteer(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt");
         }
 
         /// <summary>
@@ -1226,7 +1226,7 @@ namespace DhObject
             mObjecten.Clear();
 
             // Eers alle items lezen om correcte relaties op te kunnen Maken
-            List<DhDbInfoItem> AIL = DhDbItem.LeesLijst(DhDbItemType.All, mDatabaseGroepId, byte.MaxValue);
+            List<DhDbInfoItem> AIL = DhDbItem.LeesLijst(DhDbItemType.Onbepaald, mDatabaseGroepId, byte.MaxValue);
             Hashtable HT = new Hashtable(AIL.Count);
             for (int I = 0; I < AIL.Count; I++)
             {
@@ -1234,10 +1234,10 @@ namespace DhObject
             }
 
             // Alle objecten lezen en klein houden
-            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.DeelObject, false, true, mDatabaseGroepId, byte.MaxValue);
-            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.DhObject, false, true, mDatabaseGroepId, byte.MaxValue);
+            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Deelobject, false, true, mDatabaseGroepId, byte.MaxValue);
+            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.KnijpFilterBouwobject, false, true, mDatabaseGroepId, byte.MaxValue);
             AOIL.AddRange(KFIL);
-            List<DhDbInfoAlgObject> MIIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.DhModelInfo, false, true, mDatabaseGroepId, byte.MaxValue);
+            List<DhDbInfoAlgObject> MIIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ModelInfo, false, true, mDatabaseGroepId, byte.MaxValue);
             AOIL.AddRange(MIIL);
 
             mObjecten.Ouder = null;
@@ -1275,14 +1275,14 @@ namespace DhObject
                 if (IsItemContainer(O))
                 {
                     O.OnderhoudItemContainer();
-                    O.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                    O.WijzigStatus = eWijzigStatus.DhOnbepaald;
                 }
             }
 
             mIsCompleet = false;
             MaakCacheVerwijzingen();
 
-            WijzigStatus = eWijzigStatus.Ongewijzigd;
+            WijzigStatus = eWijzigStatus.DhOnbepaald;
 
             return GatToeGebruikt;
         }
@@ -1297,7 +1297,7 @@ namespace DhObject
             mObjecten.Clear();
 
             // Eers alle items lezen om correcte relaties op te kunnen Maken
-            List<DhDbInfoItem> AIL = DhDbItem.LeesLijst(DhDbItemType.All, BronDatabaseId);
+            List<DhDbInfoItem> AIL = DhDbItem.LeesLijst(DhDbItemType.Onbepaald, BronDatabaseId);
             Hashtable HT = new Hashtable(AIL.Count);
             for (int I = 0; I < AIL.Count; I++)
             {
@@ -1305,10 +1305,10 @@ namespace DhObject
             }
 
             // Alle objecten lezen en klein houden
-            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.DeelObject, false, true, BronDatabaseId);
-            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.DhObject, false, true, BronDatabaseId);
+            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Deelobject, false, true, BronDatabaseId);
+            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.KnijpFilterBouwobject, false, true, BronDatabaseId);
             AOIL.AddRange(KFIL);
-            List<DhDbInfoAlgObject> MIIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.DhModelInfo, false, true, BronDatabaseId);
+            List<DhDbInfoAlgObject> MIIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ModelInfo, false, true, BronDatabaseId);
             AOIL.AddRange(MIIL);
 
             mObjecten.Ouder = null;
@@ -1340,14 +1340,14 @@ namespace DhObject
                 if (IsItemContainer(O))
                 {
                     O.OnderhoudItemContainer();
-                    O.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                    O.WijzigStatus = eWijzigStatus.DhOnbepaald;
                 }
             }
 
             mIsCompleet = true;
             MaakCacheVerwijzingen();
 
-            WijzigStatus = eWijzigStatus.Ongewijzigd;
+            WijzigStatus = eWijzigStatus.DhOnbepaald;
         }
 
         /// <summary>
@@ -1431,13 +1431,13 @@ namespace DhObject
                         eWijzigStatus OW = mObjecten[AO.ObjectId].WijzigStatus;
                         mObjecten[AO.ObjectId] = AO;
                         AO.WijzigStatus = OW;
-                        AO.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        AO.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
                 else
                 {
                     mObjecten.Add(AO);
-                    AO.WijzigStatus = eWijzigStatus.Nieuw;
+                    AO.WijzigStatus = eWijzigStatus.DhNieuw;
                 }
             }
 
@@ -1451,7 +1451,7 @@ namespace DhObject
         {
             foreach (DhDbObject O in mObjecten)
             {
-                O.WijzigStatus = eWijzigStatus.Nieuw;
+                O.WijzigStatus = eWijzigStatus.DhNieuw;
             }
         }
 
@@ -1556,12 +1556,12 @@ namespace DhObject
             DhDbObject Doel = Item.DbObject;
             if (Doel != null && Doel.IsItemContainer)
             {
-                int BOTIndex = DhDbDictionary.ObjectType(Doel.Klasse).BOTIndex;
+                int BOTIndex = AldeRenDictionary.ObjectType(Doel.Klasse).BOTIndex;
                 foreach (DhDbObject Object in mObjecten)
                 {
                     if (!Object.IsItemContainer)
                     {
-                        if (DhDbDictionary.ObjectType(Object.Klasse).BOTIndex == BOTIndex)
+                        if (AldeRenDictionary.ObjectType(Object.Klasse).BOTIndex == BOTIndex)
                         {
                             if (Object.ItemsIncompleet.Contains(Item.ObjectId))
                             {
@@ -1606,7 +1606,7 @@ namespace DhObject
 
         public void RepareerWaardeStatussen()
         {
-            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt";
+            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt";
             BerekenWaardeStatussen();
             DhConversieLog.BestandsNaam = "";
         }
@@ -1641,7 +1641,7 @@ namespace DhObject
 
                     if (NieuweNaam != HuidigeNaam)
                     {
-                        Object.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        Object.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -1653,7 +1653,7 @@ namespace DhObject
 
         public void ControleerBerekeningsParameters(List<DhDbKlasseEnum> Klasses, bool CollectGarbage, bool LogAlles)
         {
-            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt";
+            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt";
 
             foreach (DhDbObject Object in mObjecten)
             {
@@ -1684,7 +1684,7 @@ namespace DhObject
         /// </summary>
         public void VerwerkGeometrieParametersOpnieuw()
         {
-            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt";
+            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt";
 
             foreach (DhDbObject Object in Objecten)
             {
@@ -1698,7 +1698,7 @@ namespace DhObject
                     {
                         foreach (DhItem Item in Object.ItemsIncompleet)
                         {
-                            if (Item.WaardeType == eItemWaardeType.GeometrieMethode)
+                            if (Item.WaardeType == eItemWaardeType.DhGeometrie)
                             {
                                 bool Doorlaten = false;
 
@@ -1739,7 +1739,7 @@ namespace DhObject
                                             if (AantalMappingInOrigineel != M2.Mapping.Count)
                                             {
                                                 Item.Methode = M2;
-                                                Item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                                Item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                             }
                                             if (M.Referentie.Document != null)
                                             {
@@ -1770,7 +1770,7 @@ namespace DhObject
 
                                                 M2.MergeVariabelen(null, Object, true);
                                                 Item.Methode = M2;
-                                                Item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                                Item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                             }
                                             R.Document.VerwijderCache();
                                         }
@@ -1787,7 +1787,7 @@ namespace DhObject
 
         public void ControleerCadCodes(bool CollectGarbage, bool LogAlles)
         {
-            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Gebruiker) + Path.DirectorySeparatorChar + "conversie.txt";
+            DhConversieLog.BestandsNaam = DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro) + Path.DirectorySeparatorChar + "conversie.txt";
 
             int AantalObject = mObjecten.Count;
             int ObjectNummer = 1;
@@ -1990,7 +1990,7 @@ namespace DhObject
             if (mModelInfo.ModelVersie != VerwachteVersie)
             {
                 mModelInfo.ModelVersie = VerwachteVersie;
-                mModelInfo.WijzigStatus = eWijzigStatus.Gewijzigd;
+                mModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -2001,7 +2001,7 @@ namespace DhObject
             if (mModelInfo == null)
             {
                 mModelInfo = new DhModelInfo(mInfoGuid);
-                mModelInfo.WijzigStatus = eWijzigStatus.Nieuw;
+                mModelInfo.WijzigStatus = eWijzigStatus.DhNieuw;
                 mModelInfo.ModelVersie = mVerwachteModelVersie;
                 mObjecten.Add(mModelInfo);
             }
@@ -2020,7 +2020,7 @@ namespace DhObject
             {
                 DhDbObjectTerugVerwijzingen TV = new DhDbObjectTerugVerwijzingen(DbObject.ObjectId);
                 TV.LeesRestant(null);
-                TV.WijzigStatus = eWijzigStatus.Gewijzigd;
+                TV.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 mTerugVerwijzingen.Add(TV);
             }
 
@@ -2033,7 +2033,7 @@ namespace DhObject
 
         public static DhDbObject MaakObject(DhDbKlasseEnum KlasseEnum)
         {
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(KlasseEnum);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(KlasseEnum);
             if (ObjectType == null)
             {
                 throw new DhException("Onbekende klasse bij maken van bouwkundig object");
@@ -2098,7 +2098,7 @@ namespace DhObject
 
         private static DhDbObject MaakObject(DhDbAlgObject AlgObject)
         {
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(AlgObject.KlasseId);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(AlgObject.KlasseId);
             if (ObjectType == null)
             {
                 throw new DhException("Onbekende klasse id bij maken van bouwkundig object");
@@ -2106,24 +2106,24 @@ namespace DhObject
 
             switch (AlgObject.AlgObjectType)
             {
-                case DhDbAlgObjectType.DhObject:
-                case DhDbAlgObjectType.Samenstelling:
-                case DhDbAlgObjectType.Product:
-                case DhDbAlgObjectType.Element:
+                case DhDbAlgObjectType.Bouwobject:
+                case DhDbAlgObjectType.ItemContainerBouwobject:
+                case DhDbAlgObjectType.SjabloonBouwobject:
+                case DhDbAlgObjectType.FilterBouwobject:
                     return new DhBouwObject(ObjectType.KlasseEnum);
-                case DhDbAlgObjectType.KnijpFilter:
+                case DhDbAlgObjectType.KnijpFilterBouwobject:
                     return new DhKnijpFilter(ObjectType.KlasseEnum);
-                case DhDbAlgObjectType.DeelObject:
-                case DhDbAlgObjectType.OpbouwObject:
+                case DhDbAlgObjectType.Deelobject:
+                case DhDbAlgObjectType.ItemContainerDeelobject:
                     return MaakObject(ObjectType.KlasseEnum, ObjectType.DbDeelobjectType);
-                case DhDbAlgObjectType.InstantieDeelObject:
+                case DhDbAlgObjectType.InstantieDeelobject:
                     throw new DhException("Instantie-deelobjecten worden nog niet ondersteund");
-                case DhDbAlgObjectType.InstantieDefinitie:
-                case DhDbAlgObjectType.InstantieGroep:
+                case DhDbAlgObjectType.InstantieDefinitieBouwobject:
+                case DhDbAlgObjectType.InstantieFilterBouwobject:
                     return new DhInstantieDefinitie(ObjectType.KlasseEnum);
-                case DhDbAlgObjectType.InstantiePlaatsing:
+                case DhDbAlgObjectType.InstantiePlaatsingBouwobject:
                     return new DhInstantiePlaatsing(ObjectType.KlasseEnum);
-                case DhDbAlgObjectType.DhModelInfo:
+                case DhDbAlgObjectType.ModelInfo:
                     return new DhModelInfo();
                 default:
                     throw new DhException("Object van onverwacht AlgObjectType");
@@ -2158,7 +2158,7 @@ namespace DhObject
         {
             foreach (DhDbObject DbObject in mObjecten)
             {
-                if (DbObject.WijzigStatus == eWijzigStatus.Nieuw)
+                if (DbObject.WijzigStatus == eWijzigStatus.DhNieuw)
                 {
                     // eerst testen op fouten in de gegevens-set
                     if (mVerwijderd.Contains(DbObject.ObjectId))
@@ -2173,20 +2173,20 @@ namespace DhObject
                     {
                         // als het object is aangetroffen dan alle items wijzigstatus
                         // nieuw maken.
-                        DbObject.WijzigStatus = eWijzigStatus.Ongewijzigd;
-                        DbObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        DbObject.WijzigStatus = eWijzigStatus.DhOnbepaald;
+                        DbObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     else
                     {
                         // alle items moeten wel de wijzigstatus nieuw worden.
                         foreach (DhItem Item in DbObject.Items)
                         {
-                            Item.WijzigStatus = eWijzigStatus.Nieuw;
+                            Item.WijzigStatus = eWijzigStatus.DhNieuw;
                         }
                     }
                 }
 
-                if (DbObject.WijzigStatus == eWijzigStatus.Gewijzigd)
+                if (DbObject.WijzigStatus == eWijzigStatus.DhGewijzigd)
                 {
                     if (!DbObject.IsCompleet)
                     {
@@ -2219,7 +2219,7 @@ namespace DhObject
                     DhDbObject Deze = MaakObject(O.Record);
                     DhDbObject ContainerDeze = mModelInfo.GeefItemContainer(Deze.Klasse);
                     Deze.DbLees(O.Record, ContainerDeze, mModelInfo.ItemTabel, mModelInfo, mDatabaseId, mDatabaseGroepId);
-                    if (O.Record.AlgObjectType == DhDbAlgObjectType.KnijpFilter)
+                    if (O.Record.AlgObjectType == DhDbAlgObjectType.KnijpFilterBouwobject)
                     {
                         TeVerwijderenObjecten.Insert(0, Deze);
                     }
@@ -2325,14 +2325,14 @@ namespace DhObject
             {
                 foreach (DhItem Item in Object.Items)
                 {
-                    if (Item.WaardeType == eItemWaardeType.BestekHoeveelheid)
+                    if (Item.WaardeType == eItemWaardeType.DhBestek)
                     {
                         if (Item.HeeftEigenWaarde)
                         {
                             if (Item.Waarde != null)
                             {
                                 Item.Waarde = null;
-                                Item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                Item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                             }
                         }
                     }
@@ -2376,7 +2376,7 @@ namespace DhObject
             // De container van matrix heeft geen middelsoort en middelsoort volgorde
             // meer. Deze dient nu gewist te worden.
 
-            GeefItemContainer(DhDbKlasseEnum.Matrix).WijzigStatus = eWijzigStatus.Gewijzigd;
+            GeefItemContainer(DhDbKlasseEnum.Matrix).WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         private void ConverteerNaarVersie10()
@@ -2394,7 +2394,7 @@ namespace DhObject
                 {
                     // Access aan de gang zetten.
                     var Items = Object.Items;
-                    Object.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    Object.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
             }
 
@@ -2425,7 +2425,7 @@ namespace DhObject
                                 DhExterneReferentieLijst L = new DhExterneReferentieLijst();
                                 L.Add(R);
                                 Item.Waarde = L;
-                                Item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                Item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                             }
                         }
 
@@ -2458,7 +2458,7 @@ namespace DhObject
                                 }
 
                                 Item.CourantBereik = null;
-                                Item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                Item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                             }
                         }
                     }
@@ -2482,7 +2482,7 @@ namespace DhObject
                         // not used.
                         var ForfaitaireWaarde = E.ForfaitaireWaarde;
 
-                        Item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        Item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         if (!Object.IsItemContainer)
                         {
                             E.Classificatie = null;
@@ -2513,9 +2513,9 @@ namespace DhObject
                         // alleen testen op een ongelijke link van eigen bereik
                         foreach (eBereikKategorie BK in Enum.GetValues(typeof(eBereikKategorie)))
                         {
-                            if (BK != eBereikKategorie.Relatie && BK != eBereikKategorie.Datatype && IE.HeeftEigenBereikInKategorie(BK))
+                            if (BK != eBereikKategorie.DhVoldoetNiet && BK != eBereikKategorie.DhVoldoet && IE.HeeftEigenBereikInKategorie(BK))
                             {
-                                IE.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                IE.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                                 DhBereik B = IE.GeefBereikInKategorie(BK);
                                 if (B != null)
@@ -2527,7 +2527,7 @@ namespace DhObject
                                         DhItemEigenschap KI = Item.KenmerkItem as DhItemEigenschap;
                                         if (KI.HeeftEigenBereikInKategorie(BK))
                                         {
-                                            if (BK == eBereikKategorie.DhKlasse || B.Equals(KI.GeefBereikInKategorie(BK)))
+                                            if (BK == eBereikKategorie.DhDynamisch || B.Equals(KI.GeefBereikInKategorie(BK)))
                                             {
                                                 Vervang = true;
                                             }
@@ -2539,7 +2539,7 @@ namespace DhObject
                                         DhItemEigenschap GI = Item.GroepsKenmerkItem as DhItemEigenschap;
                                         if (GI.HeeftEigenBereikInKategorie(BK))
                                         {
-                                            if (BK == eBereikKategorie.DhKlasse || B.Equals(GI.GeefBereikInKategorie(BK)))
+                                            if (BK == eBereikKategorie.DhDynamisch || B.Equals(GI.GeefBereikInKategorie(BK)))
                                             {
                                                 Vervang = true;
                                             }
@@ -2549,7 +2549,7 @@ namespace DhObject
                                     if (!Vervang && Item.BronItem != null)
                                     {
                                         DhItemEigenschap KI = Item.BronItem as DhItemEigenschap;
-                                        if (BK == eBereikKategorie.DhKlasse && KI.GeefBereikInKategorie(BK) != null)
+                                        if (BK == eBereikKategorie.DhDynamisch && KI.GeefBereikInKategorie(BK) != null)
                                         {
                                             Vervang = true;
                                         }
@@ -2581,17 +2581,17 @@ namespace DhObject
         {
             DhDeelObject TD = new DhDeelObject(DhDbKlasseEnum.ToDoDeelObject);
             TD.Naam = " ";
-            TD.WijzigStatus = eWijzigStatus.Nieuw;
+            TD.WijzigStatus = eWijzigStatus.DhNieuw;
             Objecten.Add(TD);
 
             DhDeelObject KF = new DhDeelObject(DhDbKlasseEnum.ToDoKnijfilter);
             KF.Naam = " ";
-            KF.WijzigStatus = eWijzigStatus.Nieuw;
+            KF.WijzigStatus = eWijzigStatus.DhNieuw;
             Objecten.Add(KF);
 
             DhDeelObject UI = new DhDeelObject(DhDbKlasseEnum.BuitenBochtGeometrie);
             UI.Naam = " ";
-            UI.WijzigStatus = eWijzigStatus.Nieuw;
+            UI.WijzigStatus = eWijzigStatus.DhNieuw;
             Objecten.Add(UI);
 
             //we moeten toegang krijgen tot het item-containerobject van de _Standaard
@@ -2608,25 +2608,25 @@ namespace DhObject
                         if (DO != null)
                         {
                             DO.Naam = "Opbouw";
-                            DO.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            DO.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                         DO = Object.ItemsIncompleet["Vorm"] as DhItemDeelObject;
                         if (DO != null)
                         {
                             DO.Naam = "Patroon";
-                            DO.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            DO.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                         DO = Object.ItemsIncompleet["Patroon/opbouw"] as DhItemDeelObject;
                         if (DO != null)
                         {
                             DO.Naam = "Opbouw";
-                            DO.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            DO.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                         DO = Object.ItemsIncompleet["Pasvorm/bewegingskarakteristiek"] as DhItemDeelObject;
                         if (DO != null)
                         {
                             DO.Naam = "Patroon";
-                            DO.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            DO.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     string NaamVoor = Object.NaamTaalRegel;
@@ -2641,7 +2641,7 @@ namespace DhObject
                     if (NaamNa != NaamVoor)
                     {
                         Object.NaamTaalRegel = NaamNa;
-                        Object.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        Object.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
 
@@ -2657,17 +2657,17 @@ namespace DhObject
                     if (Object.Klasse == DhDbKlasseEnum.Afwerkkozijn)
                     {
                         BO.VoegDeelObjectToe(UI, false);
-                        (BO.ItemsIncompleet["Merk serie"] as DhItemDeelObject).WijzigStatus = eWijzigStatus.Nieuw;
+                        (BO.ItemsIncompleet["Merk serie"] as DhItemDeelObject).WijzigStatus = eWijzigStatus.DhNieuw;
                     }
                     else if (Object.Klasse == DhDbKlasseEnum.HulpObject)
                     {
                         BO.VoegDeelObjectToe(TD, false);
-                        (BO.ItemsIncompleet["Merk serie"] as DhItemDeelObject).WijzigStatus = eWijzigStatus.Nieuw;
+                        (BO.ItemsIncompleet["Merk serie"] as DhItemDeelObject).WijzigStatus = eWijzigStatus.DhNieuw;
                     }
                     else if (Object.Klasse == DhDbKlasseEnum.Patroon)
                     {
                         BO.VoegDeelObjectToe(KF, false);
-                        (BO.ItemsIncompleet["Merk serie"] as DhItemDeelObject).WijzigStatus = eWijzigStatus.Nieuw;
+                        (BO.ItemsIncompleet["Merk serie"] as DhItemDeelObject).WijzigStatus = eWijzigStatus.DhNieuw;
                     }
 
                     // handelnaam -> merk
@@ -2737,12 +2737,12 @@ namespace DhObject
                                                 IOObject = new DhItemOpbouw(BedrijfDirectRelatieId);
                                                 IOObject.Naam = "assortiment";
                                                 ISO.VoegItemToe(IOObject);
-                                                IOObject.WijzigStatus = eWijzigStatus.Nieuw;
+                                                IOObject.WijzigStatus = eWijzigStatus.DhNieuw;
                                             }
 
                                             IO = IOObject.MaakAfhankelijkItem(IOObject) as DhItemOpbouw;
                                             ISODO.Items.Add(IO);
-                                            IO.WijzigStatus = eWijzigStatus.Nieuw;
+                                            IO.WijzigStatus = eWijzigStatus.DhNieuw;
                                         }
 
                                         DhRelatie R = IO.Relatie;
@@ -2762,7 +2762,7 @@ namespace DhObject
                                         }
 
                                         //Nieuwe items moeten ook een nieuwstatus kunnen verwerken!
-                                        IO.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                        IO.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                     }
                                     else
                                     {
@@ -2786,7 +2786,7 @@ namespace DhObject
                     {
                         var ForfaitaireWaarde = IA.ForfaitaireWaarde;
 
-                        IA.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        IA.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -2809,7 +2809,7 @@ namespace DhObject
                                 if (RR.Indicatie == 0)
                                 {
                                     RR.Indicatie = eRefWaardeIndicatie.AlleenWaardeIndicatie;
-                                    IA.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                    IA.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                 }
                             }
                         }
@@ -2826,7 +2826,7 @@ namespace DhObject
                 {
                     if (DbI is DhItemEigenschap && DbI.Methode != null && DbI.WaardeZonderBerekeningen != null)
                     {
-                        DbI.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        DbI.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -2873,7 +2873,7 @@ namespace DhObject
 
             foreach (DhDbObjectTerugVerwijzingen TV in mTerugVerwijzingen)
             {
-                TV.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                TV.WijzigStatus = eWijzigStatus.DhOnbepaald;
             }
         }
     }

@@ -479,16 +479,16 @@ namespace DhObject
 			{
 				if( mItemContainers[ containerIndex ] != null )
 				{
-					if( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.wsGewijzigd )
+					if( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhGewijzigd )
 						mItemContainers[ containerIndex ].DbSchrijfItemContainer( DatabaseId );
 					//elk item wegschrijven als de container gewijzigd of nieuw is (default gewenste gedrag)
-					if( ( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.wsGewijzigd ) ||
-						( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.wsNieuw ) )
+					if( ( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhGewijzigd ) ||
+						( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhNieuw ) )
 					{
 						foreach( DhItem i in mItemContainers[ containerIndex ].Items )
-							if( ( i.WijzigStatus == eWijzigStatus.wsGewijzigd ) ||
-								( i.WijzigStatus == eWijzigStatus.wsNieuw ) ||
-								( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.wsGewijzigd ) )//als de container gewijzigd is alle items wegschrijven
+							if( ( i.WijzigStatus == eWijzigStatus.DhGewijzigd ) ||
+								( i.WijzigStatus == eWijzigStatus.DhNieuw ) ||
+								( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhGewijzigd ) )//als de container gewijzigd is alle items wegschrijven
 							{
 								i.DbSchrijfItemRecord( DatabaseId );
 							}
@@ -550,7 +550,7 @@ namespace DhObject
 			{
 				DhDbAlgObject dbObj = base.NaarDbFormaat( Uitgebreid );
 				dbObj.KlasseId = this.ObjectId;
-				dbObj.AlgObjectType = DhDbAlgObjectType.DbAlgObjectTypeModelInfo;
+				dbObj.AlgObjectType = DhDbAlgObjectType.ModelInfo;
 			 	dbObj.FlexData = NaarFlexData();
 				return dbObj;
 			}

@@ -143,7 +143,7 @@ namespace DhObject
 					//SLUIT EVENTUELE OPEN PARTITIE MUTATIEREEKS
 					DhDbKluis2Manager.OpenPartitieMutatieReeks( 
 						Model.DatabaseId, 
-						DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.eDBPW_Cnf, 
+						DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma, 
 						System.Guid.Empty );
 						res = Model.Opslaan();
 					}
@@ -151,13 +151,13 @@ namespace DhObject
 					{
 						DhDbKluis2Manager.ClosePartitieMutatieReeks( 
 							Model.DatabaseId, 
-							DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.eDBPW_Cnf, 
+							DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma, 
 							System.Guid.Empty );
 					}
 				}
 				// The status is reset even when the content is not a DhModel and nothing was
 				// saved.
-				this.WijzigStatus = eWijzigStatus.wsOnveranderd;
+				this.WijzigStatus = eWijzigStatus.DhOnbepaald;
 				return res;
 			} // Opslaan
 
@@ -234,7 +234,7 @@ namespace DhObject
 					return;
 				}
 				DhDocument.DhBestandsSysteem.SchrijfBinair( this.Inhoud as DhModel, VolledigePad );
-				this.WijzigStatus = eWijzigStatus.wsOnveranderd;
+				this.WijzigStatus = eWijzigStatus.DhOnbepaald;
 			} // Exporteren
 
 
@@ -264,7 +264,7 @@ namespace DhObject
 					DhModel Model = new DhModel();
 					DhBestandsSysteem.LeesBinair( Model, pad );
 					this.Inhoud = Model;
-					this.WijzigStatus = eWijzigStatus.wsOnveranderd;
+					this.WijzigStatus = eWijzigStatus.DhOnbepaald;
 				} //DhDocument nog niet aanwezig
 				return res;
 			} // Importeren

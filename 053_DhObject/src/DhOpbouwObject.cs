@@ -113,7 +113,7 @@ namespace DhObject
         {
             if (Model == null)
                 return false;
-            DhItemContainer ItemContainer = Model.GeefItemContainer(Klasse);
+            DhDbObject ItemContainer = Model.GeefItemContainer(Klasse);
             // An item is allowed only when its id is in the item container for this object's
             // class. With no model, nothing is allowed.
             if (!ItemContainer.Items.Contains(Item.ObjectId))
@@ -126,10 +126,10 @@ namespace DhObject
         /// </summary>
         public bool MagBouwObject(DhBouwObject BouwObject)
         {
-            DhDbObjectType ObjectTypeOO = DhDbDictionary.ObjectType(Klasse);
+            DhDbObjectType ObjectTypeOO = AldeRenDictionary.ObjectType(Klasse);
             if (ObjectTypeOO == null)
                 return false;
-            DhDbObjectType ObjectTypeBO = DhDbDictionary.ObjectType(BouwObject.Klasse);
+            DhDbObjectType ObjectTypeBO = AldeRenDictionary.ObjectType(BouwObject.Klasse);
             if (ObjectTypeBO == null)
                 return false;
 
@@ -172,9 +172,9 @@ namespace DhObject
             // The copy joins DoelModel before its items are walked, and it is marked as being
             // created.
             DoelModel.Objecten.Add(DoelObject);
-            DoelObject.WijzigStatus = LorsaLin.eWijzigStatus.inAanmaak;
+            DoelObject.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
 
-            List<DhItemOpbouw> OpbouwItems = DoelObject.GeefOpbouwItems();
+            DhItemLijst OpbouwItems = DoelObject.GeefOpbouwItems();
             foreach (DhItemOpbouw Item in OpbouwItems)
             {
                 DhRelatie KnijpRelatie = Item.Relatie;
@@ -195,7 +195,7 @@ namespace DhObject
                             {
                                 DhKnijpFilter KFNieuw = KFOud.Copy() as DhKnijpFilter;
                                 DoelModel.Objecten.Add(KFNieuw);
-                                KFNieuw.WijzigStatus = LorsaLin.eWijzigStatus.inAanmaak;
+                                KFNieuw.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
                                 // Overwriting the id in place repoints the copied item's relation
                                 // at the new filter. Because the relation is read from the copy's
                                 // items, the source object's relations keep their old ids.

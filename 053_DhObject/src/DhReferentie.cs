@@ -232,7 +232,7 @@ namespace DhObject
 			{
 				// The base reference finds nothing: an unknown value type, no item and a null
 				// value.
-				WaardeType = eItemWaardeType.ewtOnbekend;
+				WaardeType = eItemWaardeType.DhOnbepaald;
 				Item = null;
 				return null;
 			}

@@ -458,19 +458,19 @@ namespace DhObject {
       if (mItemId == Guid.Empty) {
         switch (mIndicatie) {
           case eRefWaardeIndicatie.GuidIndicatie: {
-            WaardeType = eItemWaardeType.tString;
+            WaardeType = eItemWaardeType.DhString;
           }
             break;
           case eRefWaardeIndicatie.NaamIndicatie: {
-            WaardeType = eItemWaardeType.tString;
+            WaardeType = eItemWaardeType.DhString;
           }
             break;
           case eRefWaardeIndicatie.ObjectIndicatie: {
-            WaardeType = eItemWaardeType.tObject;
+            WaardeType = eItemWaardeType.DhBouwkundigObject;
           }
             break;
           case eRefWaardeIndicatie.WuidIndicatie: {
-            WaardeType = eItemWaardeType.tString; //Uiteindelijk altijd een String
+            WaardeType = eItemWaardeType.DhString; //Uiteindelijk altijd een String
           }
             break;
         }
@@ -509,7 +509,7 @@ namespace DhObject {
       // This fallback runs only when no unique item was found and the indication asks for a value.
       // It looks up the item's definition in the model so that WaardeType can still be reported,
       // but the value itself stays null further on because KandidaatItem is still null.
-      if ((WaardeType == eItemWaardeType.tNietDefinieerbaar) && IsWaardeIndicatie(mIndicatie)) {
+      if ((WaardeType == eItemWaardeType.DhOnbepaald) && IsWaardeIndicatie(mIndicatie)) {
         DhDbObject ItemContainer = Model.GeefItemContainer(mItemId);
         if (ItemContainer != null) {
           ItemAlsKandidaat = ItemContainer.Items[mItemId];
@@ -536,7 +536,7 @@ namespace DhObject {
           StackBerekeningOnderdeel = StackContainer.NaamZonderTaalRegel;
         }
 
-        DhStackTrace.Push(DhStackTrace.LogFilter.Aanpassing,
+        DhStackTrace.Push(DhStackTrace.LogFilter.Methoden,
                           "relatieve referentie",
                           String.Format("{0}.{1} (deelobjecttype: {2}, deelobject: {3})",
                                         GeefObjectNaam(Model),
@@ -545,10 +545,10 @@ namespace DhObject {
                                         StackBerekeningOnderdeel));
       }
       else {
-        DhStackTrace.Push(DhStackTrace.LogFilter.Aanpassing, "relatieve referentie", GeefObjectNaam(Model));
+        DhStackTrace.Push(DhStackTrace.LogFilter.Methoden, "relatieve referentie", GeefObjectNaam(Model));
       }
       if (DhStackTrace.BezigMetStackTrace && (KandidaatItem != null) && (KandidaatItem.Waarde is DhExterneReferentie)) {
-        DhStackTrace.Push(DhStackTrace.LogFilter.Aanpassing, "externe referentie", (KandidaatItem.Waarde as DhExterneReferentie).Document.BestandsNaam);
+        DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, "externe referentie", (KandidaatItem.Waarde as DhExterneReferentie).Document.BestandsNaam);
         DhStackTrace.Pop();
       }
       DhStackTrace.Pop();
@@ -557,13 +557,13 @@ namespace DhObject {
       switch (mIndicatie) {
         case eRefWaardeIndicatie.GuidIndicatie:
         case eRefWaardeIndicatie.NaamIndicatie:
-          WaardeType = eItemWaardeType.tString;
+          WaardeType = eItemWaardeType.DhString;
         break;
         case eRefWaardeIndicatie.AbsoluutBereikIndicatie:
         case eRefWaardeIndicatie.BouwkundigBereikIndicatie:
         case eRefWaardeIndicatie.CourantBereikIndicatie:
         case eRefWaardeIndicatie.DynamischBereikIndicatie:
-          WaardeType = eItemWaardeType.tStringMet2Waarden;
+          WaardeType = eItemWaardeType.DhBereik;
         break;
       }
 
@@ -706,11 +706,11 @@ namespace DhObject {
       string ReturnValue = DbObject.Items[mItemId].Naam;
 
       // Toevoegen objectnaam achter een i2-itemnaam
-      DhDbObjectType TypeData = DhDbDictionary.ObjectType(DbObject.Klasse);
+      DhDbObjectType TypeData = AldeRenDictionary.ObjectType(DbObject.Klasse);
       // An item in a sub-object class is labelled with the display name of its BOT, not with the
       // sub-object type.
       if (TypeData.BOTIndex >= 0) {
-        TypeData = DhDbDictionary.ObjectType(TypeData.BOTIndex);
+        TypeData = AldeRenDictionary.ObjectType(TypeData.BOTIndex);
       }
       ReturnValue += " (" + TypeData.AfbeeldNaam + ")";
 
@@ -764,7 +764,7 @@ namespace DhObject {
       // Verzamel per BOT-index alle items tot en met de top-parent
       for (int i = 0; i < BOTIndices.Count; i++) {
         // Level 1: eigen container
-        DhDbObjectType BOTKlasse = DhDbDictionary.ObjectType(BOTIndices[i]);
+        DhDbObjectType BOTKlasse = AldeRenDictionary.ObjectType(BOTIndices[i]);
         // This assumes that GeefItemContainer returns a container for every class from the
         // dictionary; a null would throw here.
         foreach (DhItem Item in Model.GeefItemContainer(BOTKlasse.KlasseEnum).Items) {
@@ -773,10 +773,10 @@ namespace DhObject {
           }
         }
 
-        List<int> DOTIndices = DhDbDictionary.GeefDOTsVanBOT(BOTIndices[i]);
+        List<int> DOTIndices = AldeRenDictionary.GeefDOTsVanBOT(BOTIndices[i]);
         for (int j = 0; j < DOTIndices.Count; j++) {
           // Level 2: deelobject containers
-          DhDbObjectType DOTKlasse = DhDbDictionary.ObjectType(DOTIndices[j]);
+          DhDbObjectType DOTKlasse = AldeRenDictionary.ObjectType(DOTIndices[j]);
           foreach (DhItem Item in Model.GeefItemContainer(DOTKlasse.KlasseEnum).Items) {
             if (Item is DhItemEigenschap) {
               ReturnValue.Add(Item);
@@ -822,9 +822,9 @@ namespace DhObject {
       for (int BOTI = 0; BOTI < BOTIndices.Count; BOTI++) {
         int BOTIndex = BOTIndices[BOTI];
         // Level 1: verbruik-data
-        List<int> DOTIndices = DhDbDictionary.GeefDOTsVanBOT(BOTIndex);
+        List<int> DOTIndices = AldeRenDictionary.GeefDOTsVanBOT(BOTIndex);
         for (int i = 0; i < DOTIndices.Count; i++) {
-          DhDbObjectType TypeData = DhDbDictionary.ObjectType(DOTIndices[i]);
+          DhDbObjectType TypeData = AldeRenDictionary.ObjectType(DOTIndices[i]);
           DhRelatieveReferentie RelRefCpy = Copy() as DhRelatieveReferentie;
           DhDOTReferentie DotRef = new DhDOTReferentie(TypeData.DeelobjectItemGuid);
           RelRefCpy.VoegAanPadToe(DotRef);
@@ -843,9 +843,9 @@ namespace DhObject {
         }
 
         // Analoog van bovenstaande, zonder huidig BOT
-        DOTIndices = DhDbDictionary.GeefOpbouwDOTsNaarBOT(BOTIndex); // DOT's van dit BOT en alle relevante BOT's (als het BOT geen opbouwdeelobject verlangd resulteert dit in een lege lijst)
+        DOTIndices = AldeRenDictionary.GeefOpbouwDOTsNaarBOT(BOTIndex); // DOT's van dit BOT en alle relevante BOT's (als het BOT geen opbouwdeelobject verlangd resulteert dit in een lege lijst)
         for (int i = 0; i < DOTIndices.Count; i++) {
-          DhDbObjectType TypeData = DhDbDictionary.ObjectType(DOTIndices[i]);
+          DhDbObjectType TypeData = AldeRenDictionary.ObjectType(DOTIndices[i]);
           DhRelatieveReferentie RelRefCpy = Copy() as DhRelatieveReferentie;
           DhGebruikteDOTReferentie DotRef = new DhGebruikteDOTReferentie(TypeData.DeelobjectItemGuid);
           RelRefCpy.VoegAanPadToe(DotRef);
@@ -1066,7 +1066,7 @@ namespace DhObject {
 
       if (KruipendOnrein) {
         // Wel kruipend, maar onrein: bovenste translatie van het object
-        DhDbObjectType TypeData = DhDbDictionary.ObjectType(DbObject.Klasse);
+        DhDbObjectType TypeData = AldeRenDictionary.ObjectType(DbObject.Klasse);
         // A negative BOTIndex means the class is itself the top type, so its own index is used.
         if (TypeData.BOTIndex < 0) {
           Verzamelaar.Add(TypeData.KlasseIndex);
@@ -1211,22 +1211,22 @@ namespace DhObject {
     /// <returns>Compatible?</returns>
     private static bool IndicatieCompatibel(eRefWaardeIndicatie Indicatie, eItemWaardeType WaardeType, bool IsUitVariabele) {
       switch (WaardeType) {
-        case eItemWaardeType.tBeeldobject:  
-        case eItemWaardeType.tBinairBestand:  
-        case eItemWaardeType.tBoolean:  
-        case eItemWaardeType.tGetal:  
-        case eItemWaardeType.tKeuzelijst:  
-        case eItemWaardeType.tMateriaalObject:  
-        case eItemWaardeType.tMultimedieObject:  
-        case eItemWaardeType.tMultiTekst:  
-        case eItemWaardeType.tEvalution:  
-        case eItemWaardeType.tExterneReferentie:  
-        case eItemWaardeType.tGetekenObject:  
-        case eItemWaardeType.tUnknown:
-        case eItemWaardeType.tRelatieReferentie: {
+        case eItemWaardeType.DhAfbeeldingen:  
+        case eItemWaardeType.DhBestanden:  
+        case eItemWaardeType.DhBool:  
+        case eItemWaardeType.DhDouble:  
+        case eItemWaardeType.DhInt:  
+        case eItemWaardeType.DhKleur:  
+        case eItemWaardeType.DhAfbeeldStijl:  
+        case eItemWaardeType.DhTekstBestanden:  
+        case eItemWaardeType.DhCuf:  
+        case eItemWaardeType.DhBestek:  
+        case eItemWaardeType.DhGeometrie:  
+        case eItemWaardeType.DhAlfaGeometrie:
+        case eItemWaardeType.DhPunt: case eItemWaardeType.DhDatum: case eItemWaardeType.DhInterval: {
           return IsWaardeIndicatie(Indicatie);
         }
-        case eItemWaardeType.tStringMet2Waarden: {
+        case eItemWaardeType.DhBereik: {
           if (IsUitVariabele) {
             return (Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie); // Uit een variabele alleen
           } else {
@@ -1238,14 +1238,14 @@ namespace DhObject {
               );
           } 
         }
-        case eItemWaardeType.tObject: {
+        case eItemWaardeType.DhBouwkundigObject: {
           // A value from a variable can never point to an object.
           if (IsUitVariabele) { // Van variabelen-naar-object mag niet
             return false;
           }
           return (Indicatie == eRefWaardeIndicatie.ObjectIndicatie);
         }
-        case eItemWaardeType.tString:  {
+        case eItemWaardeType.DhString:  {
           if (IsUitVariabele) { // Uit een variabele alleen
             return IsWaardeIndicatie(Indicatie);
           } else {
@@ -1254,12 +1254,11 @@ namespace DhObject {
           }
         }
         // Reference-type items accept no indication at all.
-        case eItemWaardeType.tDotReferentie:
-        case eItemWaardeType.tGhr:
-        case eItemWaardeType.tBotReferentie:  {
+        case eItemWaardeType.DhRelatie:
+        case eItemWaardeType.DhOpbouw:  {
           return false; //Guid
         }
-        case eItemWaardeType.tNietDefinieerbaar: {
+        case eItemWaardeType.DhOnbepaald: {
           if (IsUitVariabele) {
             return (IsWaardeIndicatie(Indicatie) || (Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie)); // referentie tbv afleiden maatnorm
           } else {

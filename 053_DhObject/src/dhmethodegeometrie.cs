@@ -207,7 +207,7 @@ namespace DhObject
         {
             if (mReferentie.Document == null)
                 return null;
-            DhStackTrace.Push(DhStackTrace.LogFilter.Normaal, "externe referentie", DhBestandsSysteem.GeefVolledigPad(mReferentie.Document.BestandsNaam));
+            DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, "externe referentie", DhBestandsSysteem.GeefVolledigPad(mReferentie.Document.BestandsNaam));
             DhGeInhoud lGeInhoud = mReferentie.GeefInhoud(
                 "DhGeometrie.DhGeDocument"
                 , "DhGeometrie.DhGeInhoud") as DhGeInhoud;
@@ -241,7 +241,7 @@ namespace DhObject
                             if (lRelRef.Indicatie != eRefWaardeIndicatie.AlleenWaardeIndicatie)
                             {
                                 //de waarde van het object
-                                eItemWaardeType lResWaardeType = eItemWaardeType.Onbekend;
+                                eItemWaardeType lResWaardeType = eItemWaardeType.DhOnbepaald;
                                 DhItem lResItem;
                                 //kijk of er rekenwaarden ontbreken
                                 if (lRef.GeefWaarde(DbObject.Model, DbObject, false, false, out lResWaardeType, out lResItem) == null)
@@ -285,7 +285,7 @@ namespace DhObject
                 // File parameters are bound to the object only for the listed symbolic object
                 // classes. A mapping is added only when the old method did not have the variable,
                 // so existing mappings are not duplicated.
-                if (lVar.WaardeType == eItemWaardeType.Bestand)
+                if (lVar.WaardeType == eItemWaardeType.DhBestanden)
                 {
                     // Alleen koppelen aan het object voor symbolische objecten 
                     if (DbObject.Klasse == DhDbKlasseEnum.Kaft || DbObject.Klasse == DhDbKlasseEnum.Plaat || DbObject.Klasse == DhDbKlasseEnum.Stroking || DbObject.Klasse == DhDbKlasseEnum.Metaal || DbObject.Klasse == DhDbKlasseEnum.Tip)
@@ -334,7 +334,7 @@ namespace DhObject
             }
             // Every return below must pop this frame; returns inside the loop also pop the
             // per-variable frame, hence the two pops there.
-            DhStackTrace.Push(DhStackTrace.LogFilter.VerborgenDetail, "geometrie", "???");
+            DhStackTrace.Push(DhStackTrace.LogFilter.Geometrie, "geometrie", "???");
             DhResultaat lResultaat = new DhResultaat();
             lGeometrie = GeefBasisGeometrie();
             if (lGeometrie == null)
@@ -357,7 +357,7 @@ namespace DhObject
                 DhBasisVariabele lHuidigeVariabele = Variabelen[x];
                 if (lHuidigeVariabele.Naam != "")
                 {
-                    DhStackTrace.Push(DhStackTrace.LogFilter.Normaal, "variabele", lHuidigeVariabele.Naam);
+                    DhStackTrace.Push(DhStackTrace.LogFilter.Geometrie, "variabele", lHuidigeVariabele.Naam);
                     DhGeParameter lGeParameter = lRes.Parameters[lHuidigeVariabele.Naam];
                     if (lGeParameter == null)
                     {
@@ -398,16 +398,16 @@ namespace DhObject
                                 return lResultaat;
                             }
                         }
-                        eItemWaardeType lType = eItemWaardeType.Onbekend;
+                        eItemWaardeType lType = eItemWaardeType.DhOnbepaald;
                         DhItem lItem;
                         object lNieuwWaarde = lRef.GeefWaarde(DbObject.Model, DbObject, true, true, out lType, out lItem);
                         // A style object is turned into a style definition, and the wanted type is
                         // changed to file so the comparison below accepts it.
-                        if (lNieuwWaarde != null && lType == eItemWaardeType.Afbeeldstijl)
+                        if (lNieuwWaarde != null && lType == eItemWaardeType.DhAfbeeldStijl)
                         {
                             lNieuwWaarde = VanParameterNaarAfbeeldstijlDefinitie(lNieuwWaarde as DhDbObject, lGeParameter.Naam, lGrondstofIdParameter, lCadCodeParameter);
-                            lType = eItemWaardeType.Bestand;
-                            lGewensteType = eItemWaardeType.Bestand;
+                            lType = eItemWaardeType.DhBestanden;
+                            lGewensteType = eItemWaardeType.DhBestanden;
                         }
                         //Het uiteindelijke type heeft te maken met het type van de variabele uit de geometriebestand
                         if (lNieuwWaarde != null && lType == lGewensteType)
@@ -480,7 +480,7 @@ namespace DhObject
             DhBasisVariabele lVar = Variabelen[Variabele.Naam];
             // Only an integer variable whose value is exactly 0 may be bound to all selected
             // items. The value is cast to double, so a boxed int would throw.
-            if (lVar != null && lVar.WaardeType == eItemWaardeType.Geheel
+            if (lVar != null && lVar.WaardeType == eItemWaardeType.DhInt
                 && lVar.Waarde != null && ((double)lVar.Waarde) == 0)
                 return true;
             return false;

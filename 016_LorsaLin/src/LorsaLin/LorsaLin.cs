@@ -170,7 +170,8 @@ namespace LorsaLin
     DhOnbepaald,
     DhNieuw,
     DhGewijzigd,
-    DhGeinstantieerd
+    DhGeinstantieerd,
+    DhVerwijderd
     }
 
   [Guid("99999594-BC28-4910-BD9D-600C040871E6")]
