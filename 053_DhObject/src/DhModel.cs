@@ -1213,8 +1213,8 @@ namespace DhObject
         }
 
         /// <summary>
-        /// Reads a lightweight model from the group database: only part objects, DhObject objects
-        /// and the model info. The result is marked incomplete. Returns true when the stored
+        /// Reads a lightweight model from the group database: only the item containers
+        /// and the model info; other objects are read when asked for. The result is marked incomplete. Returns true when the stored
         /// version differs from the expected one; that case throws unless ConverterenMag is true.
         /// Nothing is converted here.
         /// </summary>
@@ -1234,8 +1234,8 @@ namespace DhObject
             }
 
             // Alle objecten lezen en klein houden
-            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Deelobject, false, true, mDatabaseGroepId, byte.MaxValue);
-            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.KnijpFilterBouwobject, false, true, mDatabaseGroepId, byte.MaxValue);
+            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ItemContainerDeelobject, false, true, mDatabaseGroepId, byte.MaxValue);
+            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ItemContainerBouwobject, false, true, mDatabaseGroepId, byte.MaxValue);
             AOIL.AddRange(KFIL);
             List<DhDbInfoAlgObject> MIIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ModelInfo, false, true, mDatabaseGroepId, byte.MaxValue);
             AOIL.AddRange(MIIL);
@@ -1305,8 +1305,8 @@ namespace DhObject
             }
 
             // Alle objecten lezen en klein houden
-            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Deelobject, false, true, BronDatabaseId);
-            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.KnijpFilterBouwobject, false, true, BronDatabaseId);
+            List<DhDbInfoAlgObject> AOIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ItemContainerDeelobject, false, true, BronDatabaseId);
+            List<DhDbInfoAlgObject> KFIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ItemContainerBouwobject, false, true, BronDatabaseId);
             AOIL.AddRange(KFIL);
             List<DhDbInfoAlgObject> MIIL = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.ModelInfo, false, true, BronDatabaseId);
             AOIL.AddRange(MIIL);

@@ -54,7 +54,7 @@ namespace DhObject
 			mConfiguratorInfo = "";
 			MaakItemContainerLijst();
 			this.Naam = mModelInfoNaam;
-			this.Klasse = DorviNo.DhDbKlasseEnum.DhDbKlasseModelInfo;
+			this.Klasse = DorviNo.DhDbKlasseEnum.MOD;
 			mItemTabel = new Hashtable();
 			mKlasseIndexPerItem = new Hashtable();
 		}
@@ -70,7 +70,7 @@ namespace DhObject
 			mConfiguratorInfo = Object.mConfiguratorInfo;
 			MaakItemContainerLijst();
 			this.Naam  = Object.Naam;
-			this.Klasse = DorviNo.DhDbKlasseEnum.DhDbKlasseModelInfo;				
+			this.Klasse = DorviNo.DhDbKlasseEnum.MOD;				
 			mItemTabel = Object.mItemTabel;
 			mKlasseIndexPerItem = Object.mKlasseIndexPerItem;
 		}
@@ -82,7 +82,7 @@ namespace DhObject
 			mConfiguratorInfo = "";
 			MaakItemContainerLijst();
 			this.Naam = mModelInfoNaam;
-			this.Klasse = DorviNo.DhDbKlasseEnum.DhDbKlasseModelInfo;
+			this.Klasse = DorviNo.DhDbKlasseEnum.MOD;
 			mItemTabel = new Hashtable();
 			mKlasseIndexPerItem = new Hashtable();
 		}
@@ -472,14 +472,14 @@ namespace DhObject
 		/// <param name="DatabaseId"> De Database waarin de ItemContainer wordt geplaatst</param>
 		public void DbSchrijfItemContainers(System.Guid DatabaseId )
 		{
-			// A container is written only when wsGewijzigd. Its items are written when the
+			// A new container is added first, so the objects of its class can be written. Its items are written when the
 			// container is new or changed. Under a changed container every item is written. Under
 			// a new container only new or changed items are written.
 			for( int containerIndex = 0; containerIndex < mItemContainers.Count; containerIndex++ )
 			{
 				if( mItemContainers[ containerIndex ] != null )
 				{
-					if( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhGewijzigd )
+					if( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhNieuw )
 						mItemContainers[ containerIndex ].DbSchrijfItemContainer( DatabaseId );
 					//elk item wegschrijven als de container gewijzigd of nieuw is (default gewenste gedrag)
 					if( ( mItemContainers[ containerIndex ].WijzigStatus == eWijzigStatus.DhGewijzigd ) ||
