@@ -12,20 +12,17 @@ using DhDll = DhObject.DhDll;
 namespace Examples
 {
     /// <summary>
-    /// Objectmodel db MAP NAAM=KLEUR...     : a new object database in MAP; building objects (Bouwdeel) with the property Kleur and a
-    ///                                       part object Soort saved through DhObjectDocument, read back, searched, one deleted, read again.
+    /// Objectmodel db MAP NAAM=KLEUR...     : a new object database in MAP; per NAAM a building object (Bouwdeel) with a part Soort that has
+    ///                                       the property Kleur, and a part Kenmerk; saved through DhObjectDocument, read back, searched, one
+    ///                                       deleted, read again; then read from source and read incompletely (objects fetched when asked for).
     /// Objectmodel bestand MAP NAAM=KLEUR... : the same model exported to MAP/model.xml and MAP/model.bin and imported from both.
     /// Objectmodel methode FORMULE NAAM=WAARDE...: a property computed from the other properties by the formula (DhMethodeEval).
-    /// Objectmodel wuid MAP NAAM=KLEUR...   : per NAAM an instance of a building object, its Kleur set, written to MAP/NAAM.wuid and read back.
+    /// Objectmodel wuid MAP NAAM=KLEUR...   : per NAAM an instance of the building object (its Soort is "wit"), Kleur set to KLEUR, written to
+    ///                                       MAP/NAAM.binwuid and .xmlwuid, read back; the instance read back converted into a building object.
     /// </summary>
     public static class Objectmodel
     {
         public static void Run(string[] args)
-        {
-            try { Run2(args); } catch (Exception e) { Console.WriteLine(e); }
-        }
-
-        static void Run2(string[] args)
         {
             DhDll.ApplicatieType = DhDbDataManager.DhDbApplicatieType.TestApplicatie01;
             string map = args[0] == "methode" ? Path.GetTempPath() : Path.GetFullPath(args[1]);
@@ -33,7 +30,7 @@ namespace Examples
             DhDbFiler.SupportDirPad = map;
             DhDll.Opstarten();
             DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
-            var paren = args.Skip(args[0] == "methode" ? 2 : 2).Select(a => a.Split('=')).ToList();
+            var paren = args.Skip(2).Select(a => a.Split('=')).ToList();
             switch (args[0])
             {
                 case "db": Db(map, paren); break;
@@ -43,7 +40,7 @@ namespace Examples
             }
         }
 
-        /// <summary>A model of building objects of class Bouwdeel, each with its colour and a Soort part named after it.</summary>
+        /// <summary>Building objects of class Bouwdeel, each with a Soort part holding its colour and a Kenmerk part.</summary>
         static DhModel Maak(System.Collections.Generic.List<string[]> paren)
         {
             var model = new DhModel();
@@ -173,10 +170,10 @@ namespace Examples
             bo.BepaalItemWaardeStatussen(false);
             Console.WriteLine("variabelen: " + string.Join(", ", methode.Variabelen.Cast<DhBasisVariabele>().Select(v => v.Naam + "->" + (methode.Mapping[v.Naam] != null))));
             Console.WriteLine("Uitkomst = " + (u.Waarde ?? "(geen)") + " [" + DhWaarde.StatusToString(u.WaardeStatus) + "]");
-            var test = methode.VoerTestUit(bo, eRefWaardeIndicatie.WaardeIndicatie, ref Nul);
+            object w = null;
+            DhResultaat test = methode.VoerTestUit(bo, eRefWaardeIndicatie.WaardeIndicatie, ref w);
             Console.WriteLine("test: " + test.Resultaat + " " + test.Melding);
         }
-        static object Nul;
 
         static void Wuid(string map, System.Collections.Generic.List<string[]> paren)
         {
