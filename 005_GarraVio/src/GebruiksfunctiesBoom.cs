@@ -121,7 +121,7 @@ namespace GarraVio
                     TreeNode tn;
                     if (!gebruiksfunctiesTreeView.Nodes.ContainsKey("h" + hfd.HoofdgebruiksfunctieId))
                     {
-                        tn = gebruiksfunctiesTreeView.Nodes.Add(hfd.Naam);
+                        tn = gebruiksfunctiesTreeView.Nodes.Add("h" + hfd.HoofdgebruiksfunctieId, hfd.Naam);
                         tn.Name = "h" + hfd.HoofdgebruiksfunctieId;
                         tn.Tag = "h" + hfd.HoofdgebruiksfunctieId;
                     }

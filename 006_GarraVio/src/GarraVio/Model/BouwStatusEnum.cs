@@ -7,6 +7,11 @@ namespace GarraVio.Model
         /// </summary>
         Nieuwbouw = 1,
         BestaandeBouw = 2,
-        Quatano = 3
+        Quatano = 3,
+        // the names the controls and renderers use for the same ids
+        Nieuwe_Bouw = Nieuwbouw,
+        Bestaande_Bouw = BestaandeBouw,
+        Geheel = Quatano,
+        Alle = Quatano
     }
 }

@@ -442,10 +442,10 @@ namespace GarraVio.Model
                     switch (tag)
                     {
                         case "h":
-                            List<HoofdgebruiksfunctieLid> hoofdKopp = GeefKoppelingMetHoofd(lijst);
-                            if (hoofdKopp != null)
+                            List<HoofdgebruiksfunctieLid> hoofdKoppOuder = GeefKoppelingMetHoofd(lijst);
+                            if (hoofdKoppOuder != null)
                             {
-                                foreach (HoofdgebruiksfunctieLid kop in hoofdKopp)
+                                foreach (HoofdgebruiksfunctieLid kop in hoofdKoppOuder)
                                 {
                                     aangeduideGebrFunct.Add(kop);
                                     gebruiksfuncties.Remove("h" + kop.HoofdgebruiksfunctieId);
@@ -453,17 +453,17 @@ namespace GarraVio.Model
                             }
                             break;
                         case "s":
-                            SubgebruiksfunctieLid koppSub = GeefKoppelingMetSub(lijst);
-                            if (koppSub != null)
+                            SubgebruiksfunctieLid koppSubOuder = GeefKoppelingMetSub(lijst);
+                            if (koppSubOuder != null)
                             {
-                                aangeduideGebrFunct.Add(koppSub);
+                                aangeduideGebrFunct.Add(koppSubOuder);
                             }
                             break;
                         case "v":
-                            VerblijfsGebiedRuimteLid koppVerbl = GeefKoppelingMetVerbl(lijst);
-                            if (koppVerbl != null)
+                            VerblijfsGebiedRuimteLid koppVerblOuder = GeefKoppelingMetVerbl(lijst);
+                            if (koppVerblOuder != null)
                             {
-                                aangeduideGebrFunct.Add(koppVerbl);
+                                aangeduideGebrFunct.Add(koppVerblOuder);
                             }
                             break;
                     }                    

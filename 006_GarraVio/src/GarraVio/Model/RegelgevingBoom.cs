@@ -18,6 +18,7 @@ namespace GarraVio.Model
         Map = 0,
         DiverseRegelgeving = 1,
         Bouwbesluit = 2,
-        BouwbesluitToelichting = 3
+        BouwbesluitToelichting = 3,
+        DiverseRegelgevingStructuur = 4
     }    
 }
