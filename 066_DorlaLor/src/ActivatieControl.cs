@@ -202,7 +202,7 @@ namespace DorlaLor {
                     bindingSource1.DataSource = null;
                 _currentCustomer = GetCustomerData(out Boodschap);
                 string dummy;
-                _loggedIn = client.LoginCustomer(out Boodschap, out dummy, out dummy, forceNew: false, cd: _currentCustomer);
+                _loggedIn = client.LoginCustomer(out Boodschap, out dummy, out dummy, OnlineBCB: false, dcCustomer: _currentCustomer);
                 if (!_loggedIn)
                 {
                     MessageBox.Show(Boodschap);

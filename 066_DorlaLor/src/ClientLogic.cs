@@ -97,7 +97,7 @@ namespace DorlaLor
                     //  aan de gebruiker
                     if (!string.IsNullOrEmpty(message))
                     {
-                         MessageBox.Show(string.Format(DorlaLor.Controls.Meldingen.ServerMelding, message));
+                         MessageBox.Show(string.Format(Meldingen.ServerMelding, message));
                         return false;
                     }
                     //  licentie is aanwezig. Vraag eerst de status van de licentie op uit de databank

@@ -156,7 +156,7 @@ namespace DorlaLor
         /// </summary>
         public static DateTime LicenseValid(String[] license, out String message)
         {
-            message = DorlaLor.Controls.Meldingen.LicenseError;
+            message = Meldingen.LicenseError;
             DateTime geldigtot = DateTime.MinValue;
             needsServerContact = geldigtot;
             try
@@ -181,21 +181,21 @@ namespace DorlaLor
                             if (datediff.Days < 0)
                             {
                                 datediff = DateTime.Now - geldigtot;
-                                message = String.Format(DorlaLor.Controls.Meldingen.LicenseExpired, datediff.Days);
+                                message = String.Format(Meldingen.LicenseExpired, datediff.Days);
                             }
 
-                            HardwareInfo.Add(String.Format(DorlaLor.Controls.Meldingen.LicenseValidUntil, geldigtot.ToString("dd-MM-yyyy")));
+                            HardwareInfo.Add(String.Format(Meldingen.LicenseValidUntil, geldigtot.ToString("dd-MM-yyyy")));
 
                             if (datediff.Days >= 0)
                             {
                                 // DateTime.MaxValue is treated as an unlimited license.
                                 if (geldigtot != DateTime.MaxValue)
                                 {
-                                    message = String.Format(DorlaLor.Controls.Meldingen.LicenseValidUntil, geldigtot.ToString("dd-MM-yyyy"));
+                                    message = String.Format(Meldingen.LicenseValidUntil, geldigtot.ToString("dd-MM-yyyy"));
                                 }
                                 else
                                 {
-                                    message = String.Format(DorlaLor.Controls.Meldingen.LicenseUnlimited, datediff.Days);
+                                    message = String.Format(Meldingen.LicenseUnlimited, datediff.Days);
                                 }
                             }
                         }

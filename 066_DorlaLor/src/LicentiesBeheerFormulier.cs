@@ -21,7 +21,7 @@ namespace DorlaLor
 
         private void PlatformRegistratie_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(DorlaLor.Properties.Registratie.Default.RegistratieUrl);
+            System.Diagnostics.Process.Start(Registratie.Default.RegistratieUrl);
         }
 
         private void Verversen_Click(object sender, EventArgs e)
@@ -41,7 +41,7 @@ namespace DorlaLor
 
         private void OnlineVrijGeven_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(DorlaLor.Properties.Registratie.Default.OnlineVrijGevenURL);
+            System.Diagnostics.Process.Start(Registratie.Default.OnlineVrijGevenURL);
         }
 
         private void LicentiesBeheerFormulier_Load(object sender, EventArgs e)

@@ -18,7 +18,7 @@ namespace DorlaLor
             {
                 throw new Exception("Onbekende product key");
             }
-            if (key < StorageSetting.prg)
+            if (key < StorageSetting.prk)
             {
                 SaveData(key.ToString(), data);
             }
@@ -42,7 +42,7 @@ namespace DorlaLor
             {
                 throw new Exception("Onbekende product key");
             }
-            if (key < StorageSetting.prg)
+            if (key < StorageSetting.prk)
             {
                 return LoadData(key.ToString());
             }

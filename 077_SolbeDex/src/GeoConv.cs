@@ -139,7 +139,7 @@ namespace SolbeDex
 
             // Dubbel is the fallback when parsing fails, so a null or unknown name maps to Number
             // unless it contains "ElementId".
-            LorsaLin.eItemWaardeType LWaardeType = eItemWaardeType.Dubbel;
+            LorsaLin.eItemWaardeType LWaardeType = eItemWaardeType.DhDouble;
             try
             {
                 LWaardeType = DhWaarde.TypeFromString(WaardeType);
@@ -151,20 +151,20 @@ namespace SolbeDex
                 // ElementId becomes an Integer parameter.
                 if ((WaardeType != null) && WaardeType.Contains("ElementId"))
                 {
-                    LWaardeType = eItemWaardeType.Integer;
+                    LWaardeType = eItemWaardeType.DhInt;
                 }
                 else
                 {
-                    LWaardeType = eItemWaardeType.Dubbel;
+                    LWaardeType = eItemWaardeType.DhDouble;
                 }
             }
 
             switch (LWaardeType)
             {
-                case eItemWaardeType.Integer:
+                case eItemWaardeType.DhInt:
                     RetPara = ParameterType.Integer;
                     break;
-                case eItemWaardeType.Dubbel:
+                case eItemWaardeType.DhDouble:
                     RetPara = ParameterType.Number;
                     // Only Dubbel values are refined by name, and the comparison is exact and
                     // case-sensitive. Any other name stays Number.
@@ -189,28 +189,8 @@ namespace SolbeDex
                         RetPara = ParameterType.Angle;
                     }
                     break;
-                case eItemWaardeType.JaNee:
+                case eItemWaardeType.DhBool:
                     RetPara = ParameterType.YesNo;
-                    break;
-                // List, edit and existing-value types have no single model parameter type and map
-                // to Invalid.
-                case eItemWaardeType.IntegerLijst:
-                    RetPara = ParameterType.Invalid;
-                    break;
-                case eItemWaardeType.DubbelLijst:
-                    RetPara = ParameterType.Invalid;
-                    break;
-                case eItemWaardeType.TextLijst:
-                    RetPara = ParameterType.Invalid;
-                    break;
-                case eItemWaardeType.JaNeeLijst:
-                    RetPara = ParameterType.Invalid;
-                    break;
-                case eItemWaardeType.Bewerken:
-                    RetPara = ParameterType.Invalid;
-                    break;
-                case eItemWaardeType.Bestaand:
-                    RetPara = ParameterType.Invalid;
                     break;
                 // Any value type not listed above becomes a Text parameter.
                 default:
