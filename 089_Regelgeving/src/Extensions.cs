@@ -296,9 +296,9 @@ namespace Regelgeving
         /// <summary>
         /// 7 with veelvoud 5 gives 10. A veelvoud of zero gives NaN.
         /// </summary>
-        public static double AfrondenOpVeelVoudNaarBoven(this double getal, double veelvoud)
+        public static double AfrondenOpVeelVoudNaarBoven(this double getal, double veelvoud, double tolerantie = 0.0000001)
         {
-            return Math.Ceiling(getal / veelvoud) * veelvoud;
+            return Math.Ceiling(getal / veelvoud - tolerantie) * veelvoud;
         }
 
         /// <summary>

@@ -345,7 +345,7 @@ namespace Regelgeving.NEN1068
         /// <param name="R_se">De warmteweerstand aan de buitenzijde</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De warmtedoorgangscoefficient van het onderdeel ongecorrigeerd</returns>
-        public static double U_T(double R_si, List<double> R_m, double R_se, RegelgevingTrace trace)
+        public static double U_T(double R_si, List<double> R_m, double R_se, RegelgevingTrace trace = null)
         {
             double U_T = 0;
             double UT_sum;
@@ -455,7 +455,7 @@ namespace Regelgeving.NEN1068
         /// <param name="P">Omtrek</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De karakteristieke afmeting B'f</returns>
-        public static double B_f(double A_f, double P, RegelgevingTrace trace)
+        public static double B_f(double A_f, double P, RegelgevingTrace trace = null)
         {
             double B_f = 0;
 
@@ -514,7 +514,7 @@ namespace Regelgeving.NEN1068
         /// <param name="R_se">uitwendige weerstand</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De equivalente dikte van de vloer</returns>
-        public static double d_f_eq(double d_bw, double l_gr, double R_si, double R_f, double R_se, RegelgevingTrace trace)
+        public static double d_f_eq(double d_bw, double l_gr, double R_si, double R_f, double R_se, RegelgevingTrace trace = null)
         {
             return (d_eq(d_bw, l_gr, R_si, R_f, R_se, trace));
         }
@@ -530,7 +530,7 @@ namespace Regelgeving.NEN1068
         /// <param name="R_se">uitwendige weerstand</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De equivalente dikte van de kruipruimtebodem</returns>
-        public static double d_bf_eq(double d_bw, double l_gr, double R_si, double R_bf, double R_se, RegelgevingTrace trace)
+        public static double d_bf_eq(double d_bw, double l_gr, double R_si, double R_bf, double R_se, RegelgevingTrace trace = null)
         {
             return (d_eq(d_bw, l_gr, R_si, R_bf, R_se, trace));
         }
@@ -546,7 +546,7 @@ namespace Regelgeving.NEN1068
         /// <param name="R_se">uitwendige weerstand</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De equivalente dikte van de kruipruimtewand</returns>
-        public static double d_bw_eq(double l_gr, double R_si, double R_bw, double R_se, RegelgevingTrace trace)
+        public static double d_bw_eq(double l_gr, double R_si, double R_bw, double R_se, RegelgevingTrace trace = null)
         {
             // The wall thickness is fixed at zero here, so only the resistances count toward the
             // equivalent thickness of a crawl-space wall.
@@ -727,7 +727,7 @@ namespace Regelgeving.NEN1068
         /// <param name="z">Diepte van de vloer onder maaiveld</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De U waarde van de vloer</returns>
-        public static double U_f(double l_gr, double B_f, double d_f_eq, double z, RegelgevingTrace trace)
+        public static double U_f(double l_gr, double B_f, double d_f_eq, double z, RegelgevingTrace trace = null)
         {
             double U_f = 0;
             // The equivalent thickness is extended by half the depth below grade. When this sum is
@@ -821,7 +821,7 @@ namespace Regelgeving.NEN1068
         /// <param name="U_x">equivalente warmtedoorgangscoefficient tussen kruipruimte en buitenlucht</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De U waarde van de vloer boven de kruipruimte</returns>
-        public static double U_fl(double U_f, double U_g, double U_x, RegelgevingTrace trace)
+        public static double U_fl(double U_f, double U_g, double U_x, RegelgevingTrace trace = null)
         {
             double U_fl = 0;
 
@@ -923,7 +923,7 @@ namespace Regelgeving.NEN1068
         /// FORMULE 7.14
         /// </summary>
         /// <param name="trace">Het traceobject</param>
-        public static double U_x(double U_x_T, double U_x_V, RegelgevingTrace trace)
+        public static double U_x(double U_x_T, double U_x_V, RegelgevingTrace trace = null)
         {
             double temp = U_x_T + U_x_V;
 
@@ -998,7 +998,7 @@ namespace Regelgeving.NEN1068
         /// FORMULE 7.17
         /// </summary>
         /// <param name="trace">Het traceobject</param>
-        public static double U_x_T(double A_xw, double l_xw, double U_xw, double B_f, RegelgevingTrace trace)
+        public static double U_x_T(double A_xw, double l_xw, double U_xw, double B_f, RegelgevingTrace trace = null)
         {
             double temp = 0;
 
@@ -1026,7 +1026,7 @@ namespace Regelgeving.NEN1068
         /// FORMULE 7.18
         /// </summary>
         /// <param name="trace">Het traceobject</param>
-        public static double U_x_V(double E, double u_10, double f_u, double B_f, RegelgevingTrace trace)
+        public static double U_x_V(double E, double u_10, double f_u, double B_f, RegelgevingTrace trace = null)
         {
             double temp = 0;
 
@@ -1054,7 +1054,7 @@ namespace Regelgeving.NEN1068
         /// <param name="b">Reductiecoefficient</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De warmteverliesmaat via de onverwarmde ruimte</returns>
-        public static double H_U(double H_iu, double b, RegelgevingTrace trace)
+        public static double H_U(double H_iu, double b, RegelgevingTrace trace = null)
         {
             double H_U = H_iu * b;
 
@@ -1121,7 +1121,7 @@ namespace Regelgeving.NEN1068
         /// <param name="H_V_iu">ventilatiewarmteverliesmaat van de verwarmde ruimte naar de onverwarmde ruimte</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De warmteverliesmaat H;iu</returns>
-        public static double H_iu(double H_D_iu, double H_V_iu, RegelgevingTrace trace)
+        public static double H_iu(double H_D_iu, double H_V_iu, RegelgevingTrace trace = null)
         {
             double H_iu = H_D_iu + H_V_iu;
 
@@ -1161,7 +1161,7 @@ namespace Regelgeving.NEN1068
         /// <param name="H_D_iu">directe warmteverliesmaat van de verwarmde ruimte naar de onverwarmde ruimte</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De reductiecoefficient b;U</returns>
-        public static double b_U(double H_D_ue, double H_D_iu, RegelgevingTrace trace)
+        public static double b_U(double H_D_ue, double H_D_iu, RegelgevingTrace trace = null)
         {
             double b_U = 0;
 

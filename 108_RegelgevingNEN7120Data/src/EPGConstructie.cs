@@ -54,7 +54,7 @@ namespace Regelgeving.NEN7120Data
             // 90° is the default slope, i.e. a vertical wall. Roofs and floors need Helling set
             // explicitly.
             mHelling = 90.0;
-            mOrientatie= OrientatieEnum.n_a;
+            mOrientatie= OrientatieEnum.Onbekend;
             mSituatieBeschaduwing = BeschaduwingSituatieEnum.Onbekend;
             mRelatieveWaardeBeschaduwing = 0.0;
             // Shading factors start at 1.0 rather than 0. Code that uses these factors will see

@@ -52,7 +52,7 @@ namespace Regelgeving.NEN7120Data
             mU_gl = 0.0;
             mU_fr = 0.0;
             mHelling = 90.0;         // Generic option: 90 degrees
-            mOrientatie = OrientatieEnum.n_a;          
+            mOrientatie = OrientatieEnum.Onbekend;          
             // 0.6 is used for g_gl until a measured value is set.
             mg_gl = 0.6;
             mZonwering = false;

@@ -17,6 +17,7 @@ namespace Regelgeving.NEN7120Data
         BiomassaBijlageO = 7,
         BiomassaOverig = 8,
         OpHetEigenPerceelOpgewekteWarmte = 9,
-        OpHetEigenPerceelOpgewekteKoude = 10
+        OpHetEigenPerceelOpgewekteKoude = 10,
+        GroenGas = 11
     }
 }

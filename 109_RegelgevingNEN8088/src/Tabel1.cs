@@ -18,26 +18,22 @@ namespace Regelgeving.NEN8088
             switch (functie)
             {
                 case GebruiksfunctieEnum.Woonfunctie:
-                case GebruiksfunctieEnum.Slaapfunctie:
                     return 0.72;
-                case GebruiksfunctieEnum.Onderwys:
-                case GebruiksfunctieEnum.Verzamelgebouw:
+                case GebruiksfunctieEnum.Onderwijsfunctie:
                     return 1.040;
-                case GebruiksfunctieEnum.Gezondheitsgebouw:
+                case GebruiksfunctieEnum.GezondheidszorgMetBedgebied: case GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied:
                     return 2.80;
-                case GebruiksfunctieEnum.Sporthal:
+                case GebruiksfunctieEnum.SportfunctieMatigVerwarmd:
                 case GebruiksfunctieEnum.Industriefunctie:
-                case GebruiksfunctieEnum.Binnenwinkelcentrum:
-                case GebruiksfunctieEnum.Buitenruimte:
                     return 0.4;
                 case GebruiksfunctieEnum.Kantoorfunctie:
                     return 1.52;
-                case GebruiksfunctieEnum.Cellfunctie:
+                case GebruiksfunctieEnum.Celfunctie:
                     return 3.84;
-                case GebruiksfunctieEnum.Logiesfunctie:
+                case GebruiksfunctieEnum.LogiesfunctieLogiesgebouw: case GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw:
                     return 1.92;
-                case GebruiksfunctieEnum.Bijeenkomstfunctie:
-                case GebruiksfunctieEnum.Sportfunctie:
+                case GebruiksfunctieEnum.BijeenkomstVoorKinderopvang: case GebruiksfunctieEnum.BijeenkomstOverig:
+                case GebruiksfunctieEnum.SportfunctieAndersDanMatigVerwarmd:
                 case GebruiksfunctieEnum.Winkelfunctie:
                     return 0.8;
 
@@ -75,28 +71,22 @@ namespace Regelgeving.NEN8088
                     // Multi-storey gives the higher value, for example 0.58 against 0.43
                     // single-storey.
                     return (meerlaags ? 0.58 : 0.43);
-                case GebruiksfunctieEnum.Slaapfunctie:
-                    return 0.58;
-                case GebruiksfunctieEnum.Cellfunctie:
+                case GebruiksfunctieEnum.Celfunctie:
                     return 2.78;
                 case GebruiksfunctieEnum.Kantoorfunctie:
                     return 1.71;
-                case GebruiksfunctieEnum.Bijeenkomstfunctie:
-                case GebruiksfunctieEnum.Sportfunctie:
+                case GebruiksfunctieEnum.BijeenkomstVoorKinderopvang: case GebruiksfunctieEnum.BijeenkomstOverig:
+                case GebruiksfunctieEnum.SportfunctieAndersDanMatigVerwarmd:
                     return 0.84;
-                case GebruiksfunctieEnum.Logiesfunctie:
+                case GebruiksfunctieEnum.LogiesfunctieLogiesgebouw: case GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw:
                     return 2.04;
-                case GebruiksfunctieEnum.Onderwys:
-                case GebruiksfunctieEnum.Verzamelgebouw:
+                case GebruiksfunctieEnum.Onderwijsfunctie:
                     return 1.11;
-                case GebruiksfunctieEnum.Gezondheitsgebouw:
+                case GebruiksfunctieEnum.GezondheidszorgMetBedgebied: case GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied:
                     return 3.64;
-                case GebruiksfunctieEnum.Sporthal:
+                case GebruiksfunctieEnum.SportfunctieMatigVerwarmd:
                 case GebruiksfunctieEnum.Industriefunctie:
-                case GebruiksfunctieEnum.Binnenwinkelcentrum:
                     return 0.46;
-                case GebruiksfunctieEnum.Buitenruimte:
-                    return 0.28;
                 default:
                     return 0.0;
             }
@@ -111,23 +101,19 @@ namespace Regelgeving.NEN8088
             switch (functie)
             {
                 case GebruiksfunctieEnum.Woonfunctie:
-                case GebruiksfunctieEnum.Slaapfunctie:
-                case GebruiksfunctieEnum.Bijeenkomstfunctie:
-                case GebruiksfunctieEnum.Logiesfunctie:
+                case GebruiksfunctieEnum.BijeenkomstVoorKinderopvang: case GebruiksfunctieEnum.BijeenkomstOverig:
+                case GebruiksfunctieEnum.LogiesfunctieLogiesgebouw: case GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw:
                     return 0.8;
-                case GebruiksfunctieEnum.Cellfunctie:
-                case GebruiksfunctieEnum.Onderwys:
-                case GebruiksfunctieEnum.Verzamelgebouw:
-                case GebruiksfunctieEnum.Gezondheitsgebouw:
-                case GebruiksfunctieEnum.Sporthal:
+                case GebruiksfunctieEnum.Celfunctie:
+                case GebruiksfunctieEnum.Onderwijsfunctie:
+                case GebruiksfunctieEnum.GezondheidszorgMetBedgebied: case GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied:
+                case GebruiksfunctieEnum.SportfunctieMatigVerwarmd:
                 case GebruiksfunctieEnum.Industriefunctie:
-                case GebruiksfunctieEnum.Binnenwinkelcentrum:
                     return 0.3;
                 case GebruiksfunctieEnum.Kantoorfunctie:
                     return 0.15;
-                case GebruiksfunctieEnum.Sportfunctie:
+                case GebruiksfunctieEnum.SportfunctieAndersDanMatigVerwarmd:
                 case GebruiksfunctieEnum.Winkelfunctie:
-                case GebruiksfunctieEnum.Buitenruimte:
                     return 0.4;
                 default:
                     return 0.0;

@@ -32,7 +32,7 @@ namespace Regelgeving.NVN7125
       double n_HD_gen_equiv_pc = ((Q_HD_dis_tot_an - Q_HD_dis_pc_ls_an) / ((Q_HD_dis_tot_an / n_HD_gen_tot) + Q_HD_aux_pc_prim));
 
       if (trace != null)
-        trace.Items.Add(new RegelgevingTraceItem("7215:7.1.2.1 n_HD_gen_equiv_pc", "(" + Q_HD_dis_tot_an.ToString() + " - " + Q_HD_dis_pc_ls_an.ToString() + ") / ((" + Q_HD_dis_tot_an.ToString() + " / " + n_HD_gen_tot.ToString() + ") + " + Q_HD_aux_pc_prim.ToString() + ")", n_HD_gen_equiv_pc.ToString()));
+        trace.Items.Add(new RegelgevingTraceItem("7125:7.1.2.1 n_HD_gen_equiv_pc", "(" + Q_HD_dis_tot_an.ToString() + " - " + Q_HD_dis_pc_ls_an.ToString() + ") / ((" + Q_HD_dis_tot_an.ToString() + " / " + n_HD_gen_tot.ToString() + ") + " + Q_HD_aux_pc_prim.ToString() + ")", n_HD_gen_equiv_pc.ToString()));
 
       return n_HD_gen_equiv_pc;
     }
@@ -47,7 +47,7 @@ namespace Regelgeving.NVN7125
       double n_HD_gen_equiv_tot = (Q_HD_nd_tot_an / (((Q_HD_nd_tot_an + Q_HD_dis_pc_ls_an + Q_HD_dis_sc_ls_an) / n_HD_gen_tot) + Q_HD_aux_tot_prim));
 
       if (trace != null)
-        trace.Items.Add(new RegelgevingTraceItem("7215:7.1.2.1 n_HD_gen_equiv_tot", "(" + Q_HD_nd_tot_an.ToString() + " / (((" + Q_HD_nd_tot_an.ToString() + " + " + Q_HD_dis_pc_ls_an.ToString() + " + " + Q_HD_dis_sc_ls_an.ToString() + ") / " + n_HD_gen_tot.ToString() + ") + " + Q_HD_aux_tot_prim.ToString() + ")", n_HD_gen_equiv_tot.ToString()));
+        trace.Items.Add(new RegelgevingTraceItem("7125:7.1.2.1 n_HD_gen_equiv_tot", "(" + Q_HD_nd_tot_an.ToString() + " / (((" + Q_HD_nd_tot_an.ToString() + " + " + Q_HD_dis_pc_ls_an.ToString() + " + " + Q_HD_dis_sc_ls_an.ToString() + ") / " + n_HD_gen_tot.ToString() + ") + " + Q_HD_aux_tot_prim.ToString() + ")", n_HD_gen_equiv_tot.ToString()));
 
       return n_HD_gen_equiv_tot;
     }
