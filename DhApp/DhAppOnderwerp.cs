@@ -5,13 +5,14 @@ using EldaRio;
 using DhObject;
 using DhDocument;
 using BelroRia;
+using DhAfbeeldstijl;
 
 namespace DhApp
 {
 	/// <summary>
 	/// Onderwerp van de documentvensters: de tekst- en webviewer, het openen van een
-	/// tekstbestand, een nieuw, geopend of opgeslagen bestek (BelroRiaDocument) en het laden en
-	/// opslaan van een opstelling (.dho).
+	/// tekstbestand, een nieuw, geopend of opgeslagen bestek (BelroRiaDocument), een geopend of
+	/// opgeslagen afbeeldstijldocument en het laden en opslaan van een opstelling (.dho).
 	/// </summary>
 	public class DhAppOnderwerp : EldaRioOnderwerp
 	{
@@ -31,7 +32,7 @@ namespace DhApp
 			HoofdDialoog = WinDialoog;
 			HoofdMenu["Nieuw"].Add(this, new DhClickHandler(this.BestekNieuw), null);
 			HoofdMenu["Openen"].Add(this, new DhClickHandler(this.BestandOpenen), null);
-			HoofdMenu["Opslaan"].Add(this, new DhClickHandler(this.BestekOpslaan), new DhUpdateHandler(this.BestekOpslaanBijwerken));
+			HoofdMenu["Opslaan"].Add(this, new DhClickHandler(this.BestandOpslaan), new DhUpdateHandler(this.BestekOpslaanBijwerken));
 			HoofdMenu["Opstelling laden"].Add(this, new DhClickHandler(this.OpstellingLaden), null);
 			HoofdMenu["Opstelling laden"].Onderwerpen[this].ToolbarVisible = false;
 			HoofdMenu["Opstelling opslaan"].Add(this, new DhClickHandler(this.OpstellingOpslaan), null);
@@ -41,18 +42,24 @@ namespace DhApp
 		}
 
 		/// <summary>
-		/// Open het gekozen bestand als DhTekstbestandDocument, of met het bestekfilter als
-		/// BelroRiaDocument; de viewers tonen het.
+		/// Open het gekozen bestand als DhTekstbestandDocument, met het bestekfilter als
+		/// BelroRiaDocument of met het afbeeldstijlfilter als DhAfbeeldstijlDocument; de viewers tonen het.
 		/// </summary>
 		private void BestandOpenen(DhCommando Commando)
 		{
 			OpenFileDialog OF = new OpenFileDialog();
-			OF.Filter = cTekstbestanden + "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek);
+			OF.Filter = cTekstbestanden + "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek)
+				+ "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhAfbeeldStijl);
 			if (OF.ShowDialog() != DialogResult.OK)
 				return;
 			if (OF.FilterIndex == 3)
 			{
 				BestekOpenen(OF.FileName, false);
+				return;
+			}
+			if (OF.FilterIndex == 4)
+			{
+				AfbeeldstijlOpenen(OF.FileName);
 				return;
 			}
 			DhTekstbestandDocument Document = new DhTekstbestandDocument();
@@ -91,6 +98,39 @@ namespace DhApp
 			HoofdDialoog.VoerAktieUit(Openen);
 		}
 
+		private void AfbeeldstijlOpenen(string Bestand)
+		{
+			DhAfbeeldstijlDocument Document = new DhAfbeeldstijlDocument();
+			Document.ForceerBestandsNaam(Bestand);
+			DhResultaat Resultaat = Document.Lezen();
+			if (!Resultaat.Resultaat)
+			{
+				MessageBox.Show(Resultaat.Melding);
+				return;
+			}
+			DhAktieOpenen Openen = new DhAktieOpenen();
+			Openen.TeOpenen = Document;
+			HoofdDialoog.VoerAktieUit(Openen);
+		}
+
+		/// <summary>
+		/// Legt eerst de wijzigingen in het venster met de focus vast; slaat dan het geopende bestek
+		/// en het geopende afbeeldstijldocument op.
+		/// </summary>
+		private void BestandOpslaan(DhCommando Commando)
+		{
+			if (!Dialoog.MaakOpname())
+				return;
+			if (Dialoog.GeefHuidig("BelroRiaDocument") is BelroRiaDocument)
+				BestekOpslaan(Commando);
+			DhAfbeeldstijlDocument Stijl = Dialoog.GeefHuidig("DhAfbeeldstijlDocument") as DhAfbeeldstijlDocument;
+			if (Stijl == null)
+				return;
+			DhResultaat Resultaat = Stijl.Opslaan();
+			if (!Resultaat.Resultaat)
+				MessageBox.Show(Resultaat.Melding);
+		}
+
 		private void BestekOpslaan(DhCommando Commando)
 		{
 			BelroRiaDocument Document = Dialoog.GeefHuidig("BelroRiaDocument") as BelroRiaDocument;
@@ -102,7 +142,8 @@ namespace DhApp
 
 		private void BestekOpslaanBijwerken(DhCommando Commando)
 		{
-			Commando.Onderwerpen[this].Enabled = Dialoog.GeefHuidig("BelroRiaDocument") is BelroRiaDocument;
+			Commando.Onderwerpen[this].Enabled = Dialoog.GeefHuidig("BelroRiaDocument") is BelroRiaDocument
+				|| Dialoog.GeefHuidig("DhAfbeeldstijlDocument") is DhAfbeeldstijlDocument;
 		}
 
 		private void OpstellingLaden(DhCommando Commando)

@@ -326,8 +326,8 @@ namespace DhAfbeeldstijlUI
 			KnoppenRij KRij = (KnoppenRij)mKnoppenRijen[Regel];
 			((CheckBox)KRij.mKnoppenRij[0]).Checked = InfoSet.GebruikerSmaakSet[GebruikerSmaakType.Technisch];
 			((CheckBox)KRij.mKnoppenRij[1]).Checked = InfoSet.GebruikerSmaakSet[GebruikerSmaakType.Presentatie];
-			((CheckBox)KRij.mKnoppenRij[2]).Checked = InfoSet.DimensieSet[DimensieType.Twee];
-			((CheckBox)KRij.mKnoppenRij[3]).Checked = InfoSet.DimensieSet[DimensieType.Drie];
+			((CheckBox)KRij.mKnoppenRij[2]).Checked = InfoSet.DimensieSet[DimensieType.Dimensie2D];
+			((CheckBox)KRij.mKnoppenRij[3]).Checked = InfoSet.DimensieSet[DimensieType.Dimensie3D];
 			((CheckBox)KRij.mKnoppenRij[4]).Checked = InfoSet.KijkwijzeSet[KijkwijzeType.Snede];
 			((CheckBox)KRij.mKnoppenRij[5]).Checked = InfoSet.KijkwijzeSet[KijkwijzeType.Aanzicht];
 			mBenDoof = false;
@@ -344,8 +344,8 @@ namespace DhAfbeeldstijlUI
 			GSmaak[GebruikerSmaakType.Presentatie] = ((int)((CheckBox)KRij.mKnoppenRij[1]).CheckState > 0);
 
 			DhGeDimensieSet Dim = InfoSet.DimensieSet;
-			Dim[DimensieType.Twee] = ((int)((CheckBox)KRij.mKnoppenRij[2]).CheckState > 0) ;
-			Dim[DimensieType.Drie] = ((int)((CheckBox)KRij.mKnoppenRij[3]).CheckState > 0);
+			Dim[DimensieType.Dimensie2D] = ((int)((CheckBox)KRij.mKnoppenRij[2]).CheckState > 0) ;
+			Dim[DimensieType.Dimensie3D] = ((int)((CheckBox)KRij.mKnoppenRij[3]).CheckState > 0);
 
 			DhGeKijkwijzeSet Kijk = InfoSet.KijkwijzeSet;
 			Kijk[KijkwijzeType.Snede] = ((int)((CheckBox)KRij.mKnoppenRij[4]).CheckState > 0) ;

@@ -40,7 +40,7 @@ namespace DhAfbeeldstijlUI
             for (int i = 0; i < DhGeSchaalSet.MaxAantal; i++) {
                 schaalNamen.Add(DhGeSchaalSet.GeefSchaalNaam(i));
             }
-            skSchaalkeuze.SchaalNamen = (ICollection)schaalNamen;
+            skSchaalkeuze.SchaalNamen = schaalNamen;
 
             VerversPaden();
         }
@@ -86,13 +86,13 @@ namespace DhAfbeeldstijlUI
         private void VerversPaden()
         {
             // Ververs runs this on every refresh, but the paths are only reassigned when the
-            // current project has changed. They are listed as project, user, standard.
+            // current project has changed. They are listed as project, office, base (DigiHuis).
             if (mHuidigProject != DhConfiguratie.HuidigProject) {
                 mHuidigProject = DhConfiguratie.HuidigProject;
 
                 v2DViewer.Paden = new string[] { DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Project),
-                                                 DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Gebruiker),
-                                                 DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Standaard) };
+                                                 DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro),
+                                                 DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.DigiHuis) };
             }
         }
 

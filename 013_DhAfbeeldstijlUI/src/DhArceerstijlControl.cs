@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Button = System.Windows.Forms.Button;
 
 namespace DhAfbeeldstijlUI
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Windows.Forms;
+using Button = System.Windows.Forms.Button;
 
 using DhGeometrie;
 using DhAfbeeldstijl;

@@ -56,6 +56,7 @@ namespace DhAfbeeldstijlUI
         /// WaardeGewijzigd and record an undo step.
         /// </summary>
         private bool mNegeerWaardeGewijzigd;
+        private bool mGeladen;
 
         protected HeaderScopeControl hscSchaalbereiken;
         protected ToolTip ttTip;
@@ -124,7 +125,7 @@ namespace DhAfbeeldstijlUI
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            Laad();
+            if (!mGeladen) Laad();
         }
 
         private void Laad()
@@ -133,6 +134,7 @@ namespace DhAfbeeldstijlUI
             // empty until a subclass supplies them.
             if (mHeaderLabels == null)
                 return;
+            mGeladen = true;
 
             SuspendLayout();
             mNegeerWaardeGewijzigd = true;
@@ -387,11 +389,11 @@ namespace DhAfbeeldstijlUI
             // The row count never drops below the default; with 6 items and a default of 4 there
             // are 6 rows, with 2 items there are still 4.
             int aantal = Math.Max(OpmaakElement.Count, mAantalRegelsStd);
-            if (aantal != mAantalRegels)
+            if (aantal != mAantalRegels || !mGeladen)
             {
                 mAantalRegels = aantal;
-                // Herlaad runs only when the count actually changes, since rebuilding recreates
-                // every row control.
+                // Herlaad runs only when the count changes or the rows were never built (a page
+                // not shown yet), since rebuilding recreates every row control.
                 Herlaad();
             }
 

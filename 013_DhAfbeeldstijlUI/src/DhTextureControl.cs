@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Button = System.Windows.Forms.Button;
 
 namespace DhAfbeeldstijlUI {
   /// <summary>
@@ -660,7 +661,7 @@ namespace DhAfbeeldstijlUI {
 
     private void Bestandsnaam_Click(object sender, EventArgs e) {
       using (OpenFileDialog openFileDialog1 = new OpenFileDialog()) {
-        openFileDialog1.Filter = DhBasisDocument.GeefBestandenFilter(LorsaLin.eItemWaardeType.Tekst);
+        openFileDialog1.Filter = DhBasisDocument.GeefBestandenFilter(LorsaLin.eItemWaardeType.DhAfbeeldingen);
         openFileDialog1.CheckFileExists = true;
         openFileDialog1.DefaultExt = ".bmp";
         openFileDialog1.Title = "Kies een afbeelding";

@@ -83,7 +83,7 @@ private void InitializeComponent()
     tbBestandsnaam = new System.Windows.Forms.TextBox();
     tbNaam = new System.Windows.Forms.TextBox();
     tbBeschrijving = new System.Windows.Forms.TextBox();
-    skSchaal = new DhBasisUI.SchaalKeuze();
+    skSchaal = new SchaalKeuze();
     System.Windows.Forms.Label label1 = new System.Windows.Forms.Label();
     System.Windows.Forms.Label label2 = new System.Windows.Forms.Label();
     System.Windows.Forms.Label label3 = new System.Windows.Forms.Label();
@@ -181,7 +181,6 @@ private void InitializeComponent()
     // 
     skSchaal.Location = new System.Drawing.Point(85, 114);
     skSchaal.Name = "skSchaal";
-    skSchaal.SchaalIndex = 0;
     skSchaal.Size = new System.Drawing.Size(95, 26);
     skSchaal.TabIndex = 3;
     // 

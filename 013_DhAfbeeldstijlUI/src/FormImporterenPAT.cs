@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Button = System.Windows.Forms.Button;
 
 namespace DhAfbeeldstijlUI
 {

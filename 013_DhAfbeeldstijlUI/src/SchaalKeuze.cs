@@ -105,6 +105,7 @@ namespace DhAfbeeldstijlUI {
 			}
 		}
 		public int SchaalIndex {
+			get { return scrollBar.Value; }
 			set {
 				// Raise the flag before changing Value, so the ValueChanged handler still updates
 				// the text but skips the event.

@@ -160,9 +160,20 @@ namespace EldaRio
 			ZetContext(Aktie.VoorAktie as DhContext);
 		}
 
+		/// <summary>
+		/// Alleen de opgenomen objecten worden teruggezet; de andere huidige objecten (zoals het
+		/// geopende document) blijven staan.
+		/// </summary>
 		private void ZetContext(DhContext Context)
 		{
-			mDialoog.Context.ContextReplace(Context);
+			for (int i = 0; i < Context.Count; i++)
+			{
+				IDhBasisObject Huidig = mDialoog.GeefHuidig(Context.GeefObjectNaam(i));
+				if (Huidig == null || Context[i] == null)
+					mDialoog.ZetHuidig(Context.GeefObjectNaam(i), Context[i]);
+				else
+					Huidig.ContextReplace(Context[i]);
+			}
 			for (int i = 0; i < Context.Count; i++)
 			{
 				mDialoog.Toon(Context.GeefObjectNaam(i));

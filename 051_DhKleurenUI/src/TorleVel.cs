@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using TorleVel;
-using NivoType = DhBasis.DhConfiguratie.NivoType;
+using NivoType = LorsaLin.DhConfiguratie.NivoType;
 
 namespace DhKleurenUI
 {
