@@ -142,7 +142,7 @@ namespace DhBerichtenServiceVB6
             try
             {
                 DhBerichtZoekOpdrachtNaarDBB MijnBericht = new DhBerichtenService.DhBerichtZoekOpdrachtNaarDBB();
-                MijnBericht.Ontvanger = DhBerichtenService.ePostAdres.DhDeelBeheerBank;
+                MijnBericht.Ontvanger = DhBerichtenService.ePostAdres.DhDBB;
                 // This works only because the local enum values match the service enum.
                 MijnBericht.Afzender = (DhBerichtenService.ePostAdres)mWie;
                 MijnBericht.ZoekOpdrachtViaNlSfb = mZoekOpdrachtViaNlSfb;

@@ -34,13 +34,13 @@ namespace PelveNor
         /// <summary>
         /// Convenience overload for callers that do not need the aggregation map.
         /// </summary>
-        public long AddInstance(DhIfcInstance instance, bool isIfcObject = true, bool forceUnique = false)
+        public long AddInstance(DhIfcInstance instance, bool isObject = true, bool forceUnique = false)
         {
             Dictionary<string, DhIfcAggregation> aggr = null;
-            return AddInstance(instance, out aggr, isIfcObject, forceUnique);
+            return AddInstance(instance, out aggr, isObject, forceUnique);
         }
 
-        public long AddInstance(DhIfcInstance instance, out Dictionary<string, DhIfcAggregation> aggregationReferences, bool isIfcObject = true, bool forceUnique = false)
+        public long AddInstance(DhIfcInstance instance, out Dictionary<string, DhIfcAggregation> aggregationReferences, bool isObject = true, bool forceUnique = false)
         {
             // A cache hit returns the existing handle and its aggregation map without writing any
             // properties again, so the values in the new instance are never applied.
@@ -55,7 +55,7 @@ namespace PelveNor
             // A 0 handle from the engine means creation failed.
             if (ifcInstance == 0)
                 throw new DhException("Instantie " + instance.EntityName + " aanmaken niet gelukt");
-            if(isIfcObject)
+            if(isObject)
             {
                 // Als het een rootObject is, dan eerst de gids en dan ownerHistory toevoegen
                 SetProperty(ifcInstance, "GlobalId", new DhIfcPrimitiveValue(DhIfcPrimitiveValueType.GlobalId, CreateCompressedGuidString()), aggregationReferences);
@@ -177,7 +177,7 @@ namespace PelveNor
                             // Items is a set, so a reference appended twice is recorded only once,
                             // while the engine list still receives both.
                             aggregationReferences[propertyName].Items.Add((value as DhIfcRefValue).Reference);
-                            DhIfcDll.sdaiAppend(aggregation, (long)DhIfcPrimitiveValueType.Ref, (value as DhIfcRefValue).Reference);
+                            DhIfcDll.sdaiAppend(aggregation, (long)DhIfcPrimitiveValueType.Instance, (value as DhIfcRefValue).Reference);
                         }
                     }
                     else
@@ -188,7 +188,7 @@ namespace PelveNor
             {
                 // A zero reference leaves the attribute unset instead of writing an empty link.
                 if((propertyValue as DhIfcRefValue).Reference != 0)
-                    DhIfcDll.sdaiPutAttrBN(ifcInstance, propertyName, (long)DhIfcPrimitiveValueType.Ref, (propertyValue as DhIfcRefValue).Reference);
+                    DhIfcDll.sdaiPutAttrBN(ifcInstance, propertyName, (long)DhIfcPrimitiveValueType.Instance, (propertyValue as DhIfcRefValue).Reference);
             }
         }
     }

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using LorsaLin;
 using DorviNo;
-using DorviNo.DbConfiguratie;
 using IDhBerichtenService;
 using System.Security;
 

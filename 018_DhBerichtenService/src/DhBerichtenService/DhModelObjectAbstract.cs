@@ -12,7 +12,7 @@ namespace DhBerichtenService
     /// </summary>
     [Guid("69CC7B99-5D15-4AC3-8EB1-70471301CE5C")]
     [ClassInterface(ClassInterfaceType.None)]
-    public class DhModelObjectAbstract : IDhModelObjectAbstract
+    public class DhModelObjectAbstract : IDhModelObjectAbstract, IDhModelObject
     {
         public string Beschrijving { get; set; }
         public int Nummer { get; set; }

@@ -12,7 +12,7 @@ namespace DhBerichtenService
     /// </summary>
     [Guid("76F2650E-1FB3-458B-A0AC-D47785D2237A")]
     [ClassInterface(ClassInterfaceType.None)]
-    public class DhModelObjectSpecifiek : IDhModelObjectSpecifiek
+    public class DhModelObjectSpecifiek : IDhModelObjectSpecifiek, IDhModelObject
     {
         
 		[ComVisible(false)]

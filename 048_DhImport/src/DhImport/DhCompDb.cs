@@ -1,6 +1,4 @@
 using LorsaLin;
-using DhBasis.DhExceptions;
-using DhBasis.IfcModelBasis;
 
 using System;
 using System.Runtime.InteropServices;

@@ -67,27 +67,27 @@ namespace DhImport
 
             if (CheckType == "" || CheckType == "ONBEKEND") 
             {
-                return eItemWaardeType.dhtTekst;
+                return eItemWaardeType.DhString;
             }
             else if (CheckType == "LOGISCH") 
             {
-                return eItemWaardeType.dhtLogisch;
+                return eItemWaardeType.DhBool;
             }
             else if (CheckType == "HEEL GETAL") 
             {
-                return eItemWaardeType.dhtHeelgetal;
+                return eItemWaardeType.DhInt;
             }
             else if (CheckType == "GETAL") 
             {
-                return eItemWaardeType.dhtGetal;
+                return eItemWaardeType.DhDouble;
             }
             else if (CheckType == "TEKST") 
             {
-                return eItemWaardeType.dhtTekst;
+                return eItemWaardeType.DhString;
             }
             else if (CheckType == "GEOMETRIE") 
             {
-                return eItemWaardeType.dhtGeometrie;
+                return eItemWaardeType.DhGeometrie;
             }
             else if (CheckType == "BESTAND") 
             {
@@ -96,15 +96,15 @@ namespace DhImport
             }
             else if (CheckType == "RELATIE") 
             {
-                return eItemWaardeType.dhtRelatie;
+                return eItemWaardeType.DhRelatie;
             }
             else if (CheckType == "OPBOUW") 
             {
-                return eItemWaardeType.dhtOpbouw;
+                return eItemWaardeType.DhOpbouw;
             }
             else if (CheckType == "KLEUR")
             {
-                return eItemWaardeType.dhtKleur;
+                return eItemWaardeType.DhKleur;
             }
             else if (CheckType == "BEPAALUITSTRING") 
             {
@@ -113,20 +113,20 @@ namespace DhImport
                 Int32 IntResult;
                 if (Int32.TryParse(Waarde, out IntResult))
                 {
-                    return eItemWaardeType.dhtHeelgetal;
+                    return eItemWaardeType.DhInt;
                 }
                 
 
                 Boolean BoolResult;
                 if (Boolean.TryParse(Waarde, out BoolResult))
                 {
-                    return eItemWaardeType.dhtLogisch;
+                    return eItemWaardeType.DhBool;
                 }
 
                 Double DoubleResult;
                 if (Double.TryParse(Waarde, out DoubleResult))
                 {
-                    return eItemWaardeType.dhtGetal;
+                    return eItemWaardeType.DhDouble;
                 }
 
                 // A dot-decimal number the current culture did not accept is rewritten with a
@@ -139,14 +139,14 @@ namespace DhImport
                 {
                     Waarde = Waarde.Replace(".", ",");
 
-                    return eItemWaardeType.dhtGetal;
+                    return eItemWaardeType.DhDouble;
                 }
 
-                return eItemWaardeType.dhtTekst;
+                return eItemWaardeType.DhString;
             }
             else
             {
-                return eItemWaardeType.dhtTekst;
+                return eItemWaardeType.DhString;
             }
         }
 
@@ -334,21 +334,21 @@ namespace DhImport
 		}
 
 		/// <summary>
-		/// Unknown category texts give dhBereikOnbekend; the match is case-sensitive.
+		/// Unknown category texts give DhVoldoetNiet; the match is case-sensitive.
 		/// </summary>
 		private eBereikKategorie BepaalBereikKategorie(String BereikStr) 
 		{
-			eBereikKategorie BereikType = eBereikKategorie.dhBereikOnbekend;
+			eBereikKategorie BereikType = eBereikKategorie.DhVoldoetNiet;
 			switch (BereikStr) 
 			{
                 case "DhBouwkundig":
-					BereikType = eBereikKategorie.dhBouwkundig;
+					BereikType = eBereikKategorie.DhBouwkundig;
 					break;
 				case "DhCourant":
-					BereikType = eBereikKategorie.dhCourant;
+					BereikType = eBereikKategorie.DhCourant;
 					break;
 				case "DhAbsoluut":
-					BereikType = eBereikKategorie.dhAbsoluut;
+					BereikType = eBereikKategorie.DhAbsoluut;
 					break;
 				default:
 					break;

@@ -95,7 +95,7 @@ public class DhSnede : DhBasisObject, IDhSnede
     public string SnedeOmschrijving
     {
         // Reads the name for the current type, not the stored text, so the stored description only
-        // comes back while the type is SnedeType.SnedeOmschrijving.
+        // comes back while the type is SnedeType.OnbekendeSnede.
         get { return GeefSnedeOmschrijving(mSoortSnede); }
         set
         {
@@ -267,7 +267,7 @@ public class DhSnede : DhBasisObject, IDhSnede
                     omschrijving = "VoorAanzicht";
                     break;
                 }
-            case SnedeType.SnedeOmschrijving:
+            case SnedeType.OnbekendeSnede:
                 {
                     omschrijving = mSnedeOmschrijving;
                     break;
