@@ -135,6 +135,7 @@ namespace Examples
                     + (gelezen.SessieID == bericht.SessieID && Bytes(gelezen).SequenceEqual(body) ? "zelfde bytes" : "ANDERS") + ": " + Toon(gelezen));
             }
 
+            Console.WriteLine("WuidCompactNaarString: " + service.WuidCompactNaarString(solradex.GeefWUIDAlsByteArray()));
             byte[] fout = Bytes(wuidApp);
             fout[fout.Length - 1] ^= 1;
             byte[] handtekening = DhBerichtAPI.Handtekening.ToByteArray();

@@ -31,12 +31,15 @@ namespace Dh.Tests.DhBerichtenService018
 
         static DhBericht Ontvang(DhBericht bericht) => new DhBerichtenService.DhBerichtenService().LeesDitBericht(Verpak(Bytes(bericht)));
 
-        /// <summary>Mono's process list also holds processes that have just ended, whose name can no longer be read.</summary>
+        /// <summary>
+        /// Mono's process list also holds processes that ended a moment ago, whose name can no longer be read;
+        /// while other programs start and end, the search for the DBB may take a few attempts.
+        /// </summary>
         static T ZonderDbb<T>(Func<T> actie)
         {
             for (int poging = 1; ; poging++)
                 try { return actie(); }
-                catch (InvalidOperationException) when (poging < 5) { System.Threading.Thread.Sleep(200); }
+                catch (InvalidOperationException) when (poging < 50) { System.Threading.Thread.Sleep(100); }
         }
 
         [TestMethod]

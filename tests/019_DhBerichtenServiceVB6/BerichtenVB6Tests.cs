@@ -53,10 +53,11 @@ namespace Dh.Tests.DhBerichtenServiceVB6019
         {
             var vb6 = new DhBerichtenVB6 { Woordpoort = true, Trefwoord = "kozijn;deur" };
             bool gelukt = false;
-            // Mono's process list also holds processes that have just ended, whose name can no longer be read.
-            for (int poging = 0; poging < 5 && !gelukt; poging++)
+            // Mono's process list also holds processes that ended a moment ago, whose name can no longer be read;
+            // while other programs start and end, the search for the DBB may take a few attempts.
+            for (int poging = 0; poging < 50 && !gelukt; poging++)
                 try { gelukt = !vb6.Aanmelden(1234) && !vb6.DraaitDBB && vb6.ZoekopdrachtNaarDBB(); }
-                catch (InvalidOperationException) { }
+                catch (InvalidOperationException) { System.Threading.Thread.Sleep(100); }
             Assert.IsTrue(gelukt);
         }
     }
