@@ -18,7 +18,7 @@ namespace DhGebouwModel
             return File.Exists(filenaamMarker);
         }
 
-        public static DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie GetUpgradeStatus(String databasepad, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie defaultUpgradeActie = DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.niet)
+        public static DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie GetUpgradeStatus(String databasepad, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie defaultUpgradeActie = DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden)
         {
             Boolean niet = MarkerExists(databasepad, "Niet_Upgraden");
             Boolean zacht = MarkerExists(databasepad, "Zacht_Upgraden");
@@ -28,19 +28,19 @@ namespace DhGebouwModel
             if ((niet && zacht) || (niet && heel) || (zacht && heel))
             {
                 m_Logger.ErrorFormat("Meerdere upgrade indicatie bestanden gevonden, terugval op niet");
-                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.niet;
+                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden;
             }
             else if (niet)
             {
-                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.niet;
+                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden;
             }
             else if (zacht)
             {
-                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.zacht;
+                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.ZachtUpgraden;
             }
             else if (heel)
             {
-                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.geheel;
+                return DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GeheelUpgraden;
             }
             else
             {

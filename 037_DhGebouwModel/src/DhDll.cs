@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using LorsaLin;
 using IDhBasis;
 using DorviNo;
-using IDorviNo;
 using DhObject;
 using DhDocument;
 using DhGeometrie;
@@ -20,7 +19,7 @@ namespace DhGebouwModel
 		static DhDll()
 		{
 			mInDeLucht = 0;
-			mApplicatieType = DhDbData.DhDbDataManager.DhDbApplicatieType.Leeg;
+			mApplicatieType = DhDbData.DhDbDataManager.DhDbApplicatieType.Onbepaald;
 			return;
 		}
 

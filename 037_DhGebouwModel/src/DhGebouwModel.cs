@@ -3,29 +3,20 @@ using System.Runtime.InteropServices;
 using LorsaLin;
 using IDhBasis;
 using DorviNo;
-using IDorviNo;
-using IDhDbData;
 using IDhDocument;
 using DhObject;
-using IDhObject;
 using DhGeometrie;
 using IDhGeometrie;
 using DhAfbeeldstijl;
-using IDhAfbeeldstijl;
-using IDhStramien;
 using DhDocument;
 using System.IO;
 using TorleVel;
-using IDhKleuren;
 using System.Windows.Forms;
 using DhStramien;
 using Common.Logging;
 using DhDbData;
-using static IDhDbData.IDhDbDataManager;
-using static LorsaLin.DhTaal;
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
-using DhBasis.Concurrency;
 
 namespace DhGebouwModel
 {
@@ -48,7 +39,7 @@ namespace DhGebouwModel
 
 			bool _Verversen = m_OpenAlleenLezen;
 			bool _IsNieuwGemaakt = false;
-			DhDbData.DhDbKluis2Manager.DhDbDbPartitieType _DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.WriterRef;
+			DhDbData.DhDbKluis2Manager.DhDbDbPartitieType _DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Project;
 			Guid _PouzePid = System.Guid.Empty;
 
 			Guid _Pid = DhDbData.DhDbKluis2Manager.OpenBestaandeDatabasePartitie(GeefDatabaseId(), m_OpenHPid, m_OpenNaam, _DbPartitieType, false, _Verversen, -1, out _IsNieuwGemaakt);
@@ -107,7 +98,7 @@ namespace DhGebouwModel
 				bool _Verversen = (bool)ReadOnly;
 				bool _IsNieuwGemaakt = false;
 				bool _AlleenLezen = ReadOnly;
-				DhDbData.DhDbKluis2Manager.DhDbDbPartitieType _DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.WriterRef;
+				DhDbData.DhDbKluis2Manager.DhDbDbPartitieType _DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Project;
 				Guid _HPid = System.Guid.Empty;
 				Guid _Pid = System.Guid.Empty;
 
@@ -199,7 +190,7 @@ namespace DhGebouwModel
 				bool _MemoryDatabaseGemaakt = false;
 				bool _Compleet = ReadOnly;
 				bool _AlleenLezen = ReadOnly;
-				DhDbData.DhDbKluis2Manager.DhDbDbPartitieType _DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.WriterRef;
+				DhDbData.DhDbKluis2Manager.DhDbDbPartitieType _DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Project;
 				Guid _Pid = System.Guid.Empty;
 
 				if (Maken == true)
@@ -208,12 +199,12 @@ namespace DhGebouwModel
 					{
 						throw new DhException("Kan geen alleen lezen model maken");
 					}
-					_Pid = DhDbData.DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie(Naam, _DbPath, _DbPartitieType, DhDbUpgradeAction.GetUpgradeStatus(_DbPath, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.MetBackup_GeenTraceBerichten_GeenErrorEnBackup), -1);
+					_Pid = DhDbData.DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie(Naam, _DbPath, _DbPartitieType, DhDbUpgradeAction.GetUpgradeStatus(_DbPath, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GeheelUpgraden), -1);
 				}
 				else
 				{
 					_Pid = DhDbData.DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie(Naam, _DbPath, _isMemoryDatabase, _Verversen, _AlleenLezen,
-						_Compleet, _DbPartitieType, _MemoryDatabaseGemaakt, DhDbUpgradeAction.GetUpgradeStatus(_DbPath, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.MetBackup_GeenTraceBerichten_GeenErrorEnBackup), -1, out _IsNieuwGemaakt, out _IsNieuweDatabase);
+						_Compleet, _DbPartitieType, _MemoryDatabaseGemaakt, DhDbUpgradeAction.GetUpgradeStatus(_DbPath, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GeheelUpgraden), -1, out _IsNieuwGemaakt, out _IsNieuweDatabase);
 					if (_IsNieuwGemaakt == false)
 					{
 						// Om het gebruik van open model enigszins transparant te maken
@@ -223,7 +214,7 @@ namespace DhGebouwModel
 				}
 
 				// En haal de writer lock erbij
-				if (DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(_Pid, _Pid, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Alles) == false)
+				if (DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(_Pid, _Pid, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma) == false)
 				{
 					throw new DhException("Geen partitiewriter toegang verleend");
 				}

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Runtime.InteropServices;
 using LorsaLin;
 using DhObject;
-using DhDb;
 using DhGeometrie;
 using DhDocument;
 
@@ -202,7 +201,7 @@ namespace DhGebouwModel
 			}
 			// Always resets the change status and returns a default result, even when nothing was
 			// saved.
-			WijzigStatus = eWijzigStatus.Origineel;
+			WijzigStatus = eWijzigStatus.DhOnbepaald;
 			return r;
 		}
 

@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 using LorsaLin;
 using DhGeometrie;
 using DhObject;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhDocument;
 using DorviNo;
 using DhDbData;
@@ -398,11 +398,11 @@ namespace DhGebouwModel
             DhResultaat res = GebouwModel.Open(MagazijnModel, modelPad, true) as DhResultaat;
             if (res.Resultaat)
             {
-                this.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             else
             {
-                this.WijzigStatus = eWijzigStatus.Gelezen;
+                this.WijzigStatus = eWijzigStatus.DhOnbepaald;
             }
             GebouwModel.BCBDataVersieInfo   = MagazijnModel.BCBDataVersieInfo;
             this.BCBDataVersieInfo          = MagazijnModel.BCBDataVersieInfo;
@@ -454,7 +454,7 @@ namespace DhGebouwModel
                     res.Resultaat = false;
                     res.Melding = string.Format(@"De project database '{0}' is niet meer aanwezig, het project kan niet geopend worden", modelPad);
                 }
-                this.WijzigStatus = eWijzigStatus.Gelezen;
+                this.WijzigStatus = eWijzigStatus.DhOnbepaald;
             }
             else
             {
@@ -521,7 +521,7 @@ namespace DhGebouwModel
             ActieveBouwbesluitToetsen.Clear();
             HuidigeActieveBouwbesluitToets = string.Empty;
 
-            this.WijzigStatus = eWijzigStatus.Gelezen;
+            this.WijzigStatus = eWijzigStatus.DhOnbepaald;
         }
 
         /// <summary>
@@ -679,9 +679,9 @@ namespace DhGebouwModel
                                         isDbFileReadOnly,
                                         b_FormuleCacheEnabled,
                                         bAllowUsage,
-                                        DhDbKluis2Manager.DhDbDbPartitieType.GebouwModel,
+                                        DhDbKluis2Manager.DhDbDbPartitieType.Project,
                                         false,
-                                        DhDbUpgradeAction.GetUpgradeStatus(modelPad, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.UpgradeToSilent),
+                                        DhDbUpgradeAction.GetUpgradeStatus(modelPad, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.ZachtUpgraden),
                                         -1,
                                         out bDatabaseExists,
                                         out bDatabaseGeupgraded);
@@ -689,7 +689,7 @@ namespace DhGebouwModel
                     {
                         DatabaseLock.AccessDirectoryLog(modelPad, "GebouwModel Open", null);
                     }
-                    if (!DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DatabaseGuid, DatabaseGuid, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.GeometryWriter))
+                    if (!DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DatabaseGuid, DatabaseGuid, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
                     {
                         throw new DhException("Geen partitiewriter toegang verleend");
                     }
@@ -709,7 +709,7 @@ namespace DhGebouwModel
 
                     DhDbKluis2Manager.OpenPartitieMutatieReeks(
                         DatabaseGuid,
-                        DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.GeometryWriter,
+                        DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma,
                         Guid.Empty);
 
                     // Update het versienummmer naar die van het magazijn
@@ -738,7 +738,7 @@ namespace DhGebouwModel
                     {
                         DhDbKluis2Manager.ClosePartitieMutatieReeks(
                             projectModel.DatabaseId, 
-                            DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.GeometryWriter,
+                            DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma,
                             Guid.Empty);
                     }
                 }
@@ -764,7 +764,7 @@ namespace DhGebouwModel
 
         public static eWijzigStatus UpgradeDeelObjecten(DhModel projectModel, DhModel magazijnModel, StreamWriter logBestand)
         {
-            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.Gelezen;
+            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.DhOnbepaald;
             Dictionary<Guid, string> gebruikInstanties = new Dictionary<Guid, string>();
 
             foreach (DhDbObject o in projectModel.Objecten.Cast<DhDbObject>().ToList())
@@ -784,18 +784,18 @@ namespace DhGebouwModel
                             logBestand.WriteLine(string.Format(@"Deelobjecten NaamTaalRegels zijn verschillend, magazijn: '{0}', project: '{1}'",
                                 deelObjectVanMagazijn.NaamTaalRegel, (o as DhDeelObject).NaamTaalRegel));
                             (o as DhDeelObject).NaamTaalRegel = deelObjectVanMagazijn.NaamTaalRegel;
-                            o.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            o.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                         if (deelObjectVanMagazijn.DbVolgNr > (o as DhDeelObject).DbVolgNr)
                         {
                             // bepalen volgnummer nieuwe objecten (hoger dan bij genomen van Magazijn)
                             (o as DhDeelObject).DbVolgNr = deelObjectVanMagazijn.DbVolgNr;
-                            o.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            o.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
-                        if (UpgradeDeelObjectProjectModel(o as DhDeelObject, deelObjectVanMagazijn, projectModel, magazijnModel, logBestand) == eWijzigStatus.Gewijzigd)
+                        if (UpgradeDeelObjectProjectModel(o as DhDeelObject, deelObjectVanMagazijn, projectModel, magazijnModel, logBestand) == eWijzigStatus.DhGewijzigd)
                         {
-                            o.WijzigStatus = eWijzigStatus.Gewijzigd;
-                            wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                            o.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                            wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     else
@@ -826,7 +826,7 @@ namespace DhGebouwModel
                     {
                         logBestand.WriteLine(string.Format(@"Bronverwijzing van instantie '{0}' gewijzigd van [{1}] naar [{2}]", instantie.Naam, instantie.BronVerwijzing, bronObjectId));
                         instantie.ZetVerwijzingVanKnijpfilterNaarBouwobject(bronObjectId);
-                        instantie.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     DhDbObjectenLijst deelObjectenVanInstantie = instantie.GeefDeelObjecten();
                     foreach (DhDbObject deelObjectVanInstantie in deelObjectenVanInstantie)
@@ -912,7 +912,7 @@ namespace DhGebouwModel
 
         public static eWijzigStatus UpgradeItemContainers(DhModel projectModel, DhModel magazijnModel, StreamWriter logBestand)
         {
-            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.Gelezen;
+            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.DhOnbepaald;
             // Vraag alle itemcontainers uit model op
             DhDbObjectenLijst magazijnContainers = magazijnModel.GeefAlleItemContainers();
             DhDbObjectenLijst projectContainers = projectModel.GeefAlleItemContainers();
@@ -928,10 +928,10 @@ namespace DhGebouwModel
                 }
                 if (ItemContainerProjectModel != null && ItemContainerMagazijn != null)
                 {
-                    if (UpgradeItemContainerProjectModel(ItemContainerProjectModel, ItemContainerMagazijn, projectModel, logBestand) == eWijzigStatus.Gewijzigd)
+                    if (UpgradeItemContainerProjectModel(ItemContainerProjectModel, ItemContainerMagazijn, projectModel, logBestand) == eWijzigStatus.DhGewijzigd)
                     {
-                        ItemContainerProjectModel.WijzigStatus = eWijzigStatus.Gewijzigd;
-                        wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                        ItemContainerProjectModel.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                        wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                     }
                 }
                 else if (ItemContainerProjectModel != null)
@@ -951,7 +951,7 @@ namespace DhGebouwModel
         private static eWijzigStatus UpgradeItemContainerProjectModel(DhDbObject itemContainerProject, DhDbObject itemContainerMagazijn,
                                                                       DhModel projectModel, StreamWriter logBestand)
         {
-            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.Gelezen;
+            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.DhOnbepaald;
             List<Guid> verwijderdeItems = new List<Guid>();
             List<DhItem> gewijzigdeItems = new List<DhItem>();
 
@@ -964,19 +964,19 @@ namespace DhGebouwModel
                 if (ItemMagazijn != null)
                 {
                     DhItem gewijzigdItemProject = null;
-                    if (UpgradeItemProjectModel(ItemProject, ItemMagazijn, out gewijzigdItemProject, logBestand) == eWijzigStatus.Gewijzigd)
+                    if (UpgradeItemProjectModel(ItemProject, ItemMagazijn, out gewijzigdItemProject, logBestand) == eWijzigStatus.DhGewijzigd)
                     {
                         if (gewijzigdItemProject != null)
                         {
                             gewijzigdeItems.Add(gewijzigdItemProject);
-                            wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                            wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     continue;
                 }
                 logBestand.WriteLine(string.Format(@"Item is niet aanwezig in het hoofdmagazijn: {0} [{1}]",
                     ItemProject.Naam, ItemProject.ObjectId));
-                DhDbObjectType ot = DhDbDictionary.ObjectType(itemContainerProject.Klasse);
+                DhDbObjectType ot = AldeRenDictionary.ObjectType(itemContainerProject.Klasse);
                 if (ItemProject is DhItemOpbouw)
                 {
                     // opbouw is niet speciaal, kanZijnNodig
@@ -1008,9 +1008,9 @@ namespace DhGebouwModel
                 if (oud != null)
                 {
                     oud.VerwijderItem(ItemVerwijderd);
-                    oud.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    oud.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
-                wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
             }
             return wijzigStatusGemerkt;
         }
@@ -1018,7 +1018,7 @@ namespace DhGebouwModel
 
         private static eWijzigStatus UpgradeItemProjectModel(DhItem itemProject, DhItem itemMagazijn, out DhItem gewijzigdItemProject, StreamWriter logBestand)
         {
-            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.Gelezen;
+            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.DhOnbepaald;
             gewijzigdItemProject = null;
             if (!itemProject.Equals(itemMagazijn))
             {
@@ -1031,8 +1031,8 @@ namespace DhGebouwModel
                 {
                     logBestand.WriteLine(string.Format(@"DhItemDeelObject '{0}' [{1}] is gewijzigd", itemProject.Naam, itemProject.ObjectId));
                     gewijzigdItemProject = (itemMagazijn as DhItemDeelObject).Copy() as DhItemDeelObject;
-                    gewijzigdItemProject.WijzigStatus = eWijzigStatus.Gewijzigd;
-                    wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                    gewijzigdItemProject.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                    wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                 }
                 else if (itemProject is DhItemEigenschap && itemMagazijn is DhItemEigenschap)
                 {
@@ -1048,8 +1048,8 @@ namespace DhGebouwModel
                         }
                     }
                     gewijzigdItemProject = (itemMagazijn as DhItemEigenschap).Copy() as DhItemEigenschap;
-                    gewijzigdItemProject.WijzigStatus = eWijzigStatus.Gewijzigd;
-                    wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                    gewijzigdItemProject.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                    wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                 }
                 else if (itemProject is DhItemOpbouw && itemMagazijn is DhItemOpbouw)
                 {
@@ -1080,8 +1080,8 @@ namespace DhGebouwModel
                     if (!gewijzigdItemProject.ContextEquals(itemProject as DhItemOpbouw))
                     {
                         logBestand.WriteLine(string.Format(@"DhItemOpbouw '{0}' [{1}] is gewijzigd", gewijzigdItemProject.Naam, gewijzigdItemProject.ObjectId));
-                        gewijzigdItemProject.WijzigStatus = eWijzigStatus.Gewijzigd;
-                        wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                        gewijzigdItemProject.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                        wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -1091,7 +1091,7 @@ namespace DhGebouwModel
         private static eWijzigStatus UpgradeDeelObjectProjectModel(DhDeelObject deelObjectProject, DhDeelObject deelObjectMagazijn,
                                                            DhModel projectModel, DhModel magazijnModel, StreamWriter logBestand)
         {
-            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.Gelezen;
+            eWijzigStatus wijzigStatusGemerkt = eWijzigStatus.DhOnbepaald;
             List<Guid> verwijderdeItems = new List<Guid>();
             List<DhItem> gewijzigdeItems = new List<DhItem>();
 
@@ -1104,19 +1104,19 @@ namespace DhGebouwModel
                 if (ItemMagazijn != null)
                 {
                     DhItem gewijzigdItemProject = null;
-                    if (UpgradeItemProjectModel(ItemProject, ItemMagazijn, out gewijzigdItemProject, logBestand) == eWijzigStatus.Gewijzigd)
+                    if (UpgradeItemProjectModel(ItemProject, ItemMagazijn, out gewijzigdItemProject, logBestand) == eWijzigStatus.DhGewijzigd)
                     {
                         if (gewijzigdItemProject != null)
                         {
                             gewijzigdeItems.Add(gewijzigdItemProject);
-                            wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                            wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     continue;
                 }
                 logBestand.WriteLine(string.Format(@"Item is niet aanwezig in deelobject '{0}' van het hoofdmagazijn: {1} [{2}]",
                     deelObjectProject.Naam, ItemProject.Naam, ItemProject.ObjectId));
-                DhDbObjectType ot = DhDbDictionary.ObjectType(ItemProject.DbObject.Klasse);
+                DhDbObjectType ot = AldeRenDictionary.ObjectType(ItemProject.DbObject.Klasse);
                 if (ItemProject is DhItemOpbouw)
                 {
                     // opbouw is niet speciaal, kanZijnNodig
@@ -1172,8 +1172,8 @@ namespace DhGebouwModel
                             ZetRelatieOpbouwItemOpNull(itemMZ as DhItemOpbouw);
                         }
                         itemContainerProject.Items.Add(itemMZ);
-                        itemMZ.WijzigStatus = eWijzigStatus.Nieuw;
-                        wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                        itemMZ.WijzigStatus = eWijzigStatus.DhNieuw;
+                        wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                         logBestand.WriteLine(string.Format(@"+++ Item '{0}' [{1}] toegevoegd aan project itemcontainer '{2}' [{3}]", itemMZ.Naam, itemMZ.ObjectId, itemContainerProject.Naam, itemContainerProject.ObjectId));
                     }
                     // item hoort in deelobject, en is nog niet aanwezig in het deelobject.
@@ -1183,8 +1183,8 @@ namespace DhGebouwModel
                         ZetRelatieOpbouwItemOpNull(itemDOProj as DhItemOpbouw);
                     }
                     deelObjectProject.Items.Add(itemDOProj);
-                    itemDOProj.WijzigStatus = eWijzigStatus.Nieuw;
-                    wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                    itemDOProj.WijzigStatus = eWijzigStatus.DhNieuw;
+                    wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
                     logBestand.WriteLine(string.Format(@"+++ Item '{0}' [{1}] toegevoegd aan deelobject '{2}' [{3}]", itemDOProj.Naam, itemDOProj.ObjectId, deelObjectProject.Naam, deelObjectProject.ObjectId));
                 }
 
@@ -1204,9 +1204,9 @@ namespace DhGebouwModel
                 if (oud != null)
                 {
                     oud.VerwijderItem(ItemVerwijderd);
-                    oud.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    oud.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
-                wijzigStatusGemerkt = eWijzigStatus.Gewijzigd;
+                wijzigStatusGemerkt = eWijzigStatus.DhGewijzigd;
             }
             return wijzigStatusGemerkt;
         }
@@ -1242,8 +1242,8 @@ namespace DhGebouwModel
                 {
                     itemDOProj.DbVolgNr = volgNummerOud;
                 }
-                itemDOProj.WijzigStatus = eWijzigStatus.Gewijzigd;
-                deelObjectProject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                itemDOProj.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                deelObjectProject.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 if (gewijzigdItemProject is DhItemOpbouw)
                 {
                     VerwerkGewijzigdeOpbouwItem(deelObjectProject, gewijzigdItemProject as DhItemOpbouw, GebouwModelMagazijn, logBestand);
@@ -1312,8 +1312,8 @@ namespace DhGebouwModel
                             item.VolgNummer = volgnummer;
                         }
                         
-                        item.WijzigStatus = eWijzigStatus.Gewijzigd;
-                        instantie.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        item.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                        instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     catch (Exception ex)
                     {
@@ -1356,8 +1356,8 @@ namespace DhGebouwModel
                 {
                     itemPC.DbVolgNr = volgNummerOud;
                 }
-                itemPC.WijzigStatus = eWijzigStatus.Gewijzigd;
-                objectProject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                itemPC.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                objectProject.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -1397,7 +1397,7 @@ namespace DhGebouwModel
                         {
                             logBestand.WriteLine(string.Format(@"--- Item '{0}' [HeeftEigenWaarde={1}] verwijdert uit instantie '{2}'", itemInstantie.Naam, itemInstantie.HeeftEigenWaarde, instantie.Naam));
                             o.VerwijderItem(itemInstantie);
-                            o.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            o.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     catch (Exception ex)
@@ -1422,7 +1422,7 @@ namespace DhGebouwModel
                         {
                             logBestand.WriteLine(string.Format(@"--- Item '{0}' [HeeftEigenWaarde={1}] verwijdert uit instantie '{2}'", itemInstantie.Naam, itemInstantie.HeeftEigenWaarde, instantie.Naam));
                             o.VerwijderItem(itemInstantie);
-                            o.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            o.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     catch (Exception ex)
@@ -1450,7 +1450,7 @@ namespace DhGebouwModel
                         {
                             logBestand.WriteLine(string.Format(@"--- Item '{0}' verwijdert uit deelObject '{1}'", itemDeelObject.Naam, deelObject.Naam));
                             o.VerwijderItem(itemDeelObject);
-                            o.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            o.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     catch (Exception ex)
@@ -1483,7 +1483,7 @@ namespace DhGebouwModel
             }
             pad = GeefPadZonderFilenaamExtensie(nieuwProjectPad);
             DhConfiguratie.HuidigProject = pad;
-            pad = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.ModelOpProject);
+            pad = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.Project);
             return pad;
         }
 
@@ -1579,7 +1579,7 @@ namespace DhGebouwModel
         private void Opslaan()
         {
 
-            if (this.GebouwModel != null && this.GebouwModel.HeeftModelGeopend && this.WijzigStatus != eWijzigStatus.Gelezen)
+            if (this.GebouwModel != null && this.GebouwModel.HeeftModelGeopend && this.WijzigStatus != eWijzigStatus.DhOnbepaald)
             {
                 SchrijvenXml();
                 try
@@ -1592,7 +1592,7 @@ namespace DhGebouwModel
                 }
                 finally
                 {
-                    this.WijzigStatus = eWijzigStatus.Gelezen;
+                    this.WijzigStatus = eWijzigStatus.DhOnbepaald;
                 }
             }
         }
@@ -1612,7 +1612,7 @@ namespace DhGebouwModel
                 }
                 finally
                 {
-                    this.WijzigStatus = eWijzigStatus.Gelezen;
+                    this.WijzigStatus = eWijzigStatus.DhOnbepaald;
                 }
             }
         }
@@ -1643,7 +1643,7 @@ namespace DhGebouwModel
                 ProjectPad = "";
                 GebouwType = GebouwTypeEnum.Onbekend;
                 GebouwModel = null;
-                WijzigStatus = eWijzigStatus.Gelezen;
+                WijzigStatus = eWijzigStatus.DhOnbepaald;
             }
         }
 
@@ -1712,7 +1712,7 @@ namespace DhGebouwModel
                 if (!File.Exists(Path.Combine(projectInfo.DirectoryName, ModelDir, DhConfiguratie.ModelDatabaseNaam)))
                 {
                     DhConfiguratie.HuidigProject = GeefPadZonderFilenaamExtensie(ProjectPad);
-                    ProjectModelPad = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.ModelOpProject);
+                    ProjectModelPad = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.Project);
                 }
                 else
                 {

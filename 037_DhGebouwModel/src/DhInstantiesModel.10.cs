@@ -447,7 +447,7 @@ namespace DhGebouwModel
 			// The new instance is marked as added so that the change status reflects a new object
 			// rather than an edit.
 			DhInstantie Materiaal = new DhInstantieDefinitie(mGebouwModel, MateriaalDefinitieId, DelenLijst);
-			Materiaal.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+			Materiaal.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
 			// The surface is optional; without it the material gets no location property.
 			if (Oppervlak != null)
 			{

@@ -106,7 +106,7 @@ namespace DhGebouwModel
             DhInstantie NieuweInstantie = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, MateriaalSoortDeelObjectIds);
             // The status is set to definitive only after construction succeeds. A failure in the
             // constructor therefore leaves no instance marked definitive.
-            NieuweInstantie.WijzigStatus = eWijzigStatus.wsDefinitief;
+            NieuweInstantie.WijzigStatus = eWijzigStatus.DhNieuw;
             return NieuweInstantie.ObjectId;
 
         }

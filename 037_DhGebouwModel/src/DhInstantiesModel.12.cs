@@ -53,7 +53,7 @@ namespace DhGebouwModel
             DhInstantie Aktiviteit = new DhInstantieDefinitie(mGebouwModel, BouwTypeId, Delen);
             // OpgevraagdStatus is set on every new instance before its id is returned, in each of
             // the VoegAktiviteitToe and VoegPersoonToe overloads.
-            Aktiviteit.WijzigStatus = LorsaLin.eWijzigStatus.OpgevraagdStatus;
+            Aktiviteit.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             // Only the id is returned; the instance itself is reached again through mGebouwModel
             // by that id.
             return Aktiviteit.ObjectId;
@@ -119,7 +119,7 @@ namespace DhGebouwModel
             Delen.Add(KenmerkId);
             // maak het nieuwe object
             DhInstantie Instantie = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, Delen);
-            Instantie.WijzigStatus = LorsaLin.eWijzigStatus.OpgevraagdStatus;
+            Instantie.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             return Instantie.ObjectId;
         }
 
@@ -584,7 +584,7 @@ namespace DhGebouwModel
 
             // maak het nieuwe object aan
             DhInstantie Persoon = new DhInstantieDefinitie(mGebouwModel, BouwTypeId, Delen);
-            Persoon.WijzigStatus = LorsaLin.eWijzigStatus.OpgevraagdStatus;
+            Persoon.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             return Persoon.ObjectId;
         }
 
@@ -657,7 +657,7 @@ namespace DhGebouwModel
             Delen.Add(KenmerkId);
             // maak het nieuwe object
             DhInstantie Instantie = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, Delen);
-            Instantie.WijzigStatus = LorsaLin.eWijzigStatus.OpgevraagdStatus;
+            Instantie.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             return Instantie.ObjectId;
         }
 

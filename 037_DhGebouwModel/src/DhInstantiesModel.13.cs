@@ -8,7 +8,6 @@ using DhObject;
 using DhDbData;
 using DhDbData.Info;
 using DhDocument;
-using DhDocument.Opmaak;
 
 namespace DhGebouwModel
 {
@@ -216,7 +215,7 @@ namespace DhGebouwModel
         public void LeesMagazijnObjectenIn(DorviNo.DhDbKlasseEnum Klasse)
         {
             // A class without an object type gives null here, and reading it would then fail.
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Klasse);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Klasse);
             LeesMagazijnObjectenIn(ObjectType);
         }
 
@@ -343,7 +342,7 @@ namespace DhGebouwModel
 
             // Reading marks objects as changed; the status is reset so that a freshly read model
             // counts as unchanged.
-            mGebouwModel.WijzigStatus = LorsaLin.eWijzigStatus.Geen;
+            mGebouwModel.WijzigStatus = LorsaLin.eWijzigStatus.DhOnbepaald;
 
             //geeft het gebouwmodel een naam
             mGebouwModel.Naam = Naam;
@@ -362,7 +361,7 @@ namespace DhGebouwModel
             Guid DeelObjectId = System.Guid.Empty;
 
             // *** lees alle objecten uit het DeelObjectType uit het magazijn in het model ***
-            DhDbObjectType DbObjectType = DhDbDictionary.ObjectType(DeelObjectType);
+            DhDbObjectType DbObjectType = AldeRenDictionary.ObjectType(DeelObjectType);
             if (DbObjectType == null)
             {
                 return DeelObjectId;
@@ -399,7 +398,7 @@ namespace DhGebouwModel
             Guid BouwObjectId = System.Guid.Empty;
 
             // *** lees alle bouwobjecten uit het BouwObjectType uit het magazijn in het model ***
-            DhDbObjectType DbObjectType = DhDbDictionary.ObjectType(BouwObjectType);
+            DhDbObjectType DbObjectType = AldeRenDictionary.ObjectType(BouwObjectType);
             if (DbObjectType == null)
             {
                 return BouwObjectId;
@@ -450,7 +449,7 @@ namespace DhGebouwModel
             {
                 // *** Check of er objecten van dit type in het magazijn staan ***
                 System.Collections.Generic.List<DhDbInfoAlgObject> MagazijnObjecten = DhDbAlgObject.LeesLijst(
-                    ObjectType.KlasseId, DhDbAlgObjectType.Record, false, false, mMagazijnDbId, 0);
+                    ObjectType.KlasseId, DhDbAlgObjectType.Onbepaald, false, false, mMagazijnDbId, 0);
                 // When the store returns no list, the class is not marked as read, so a later call
                 // tries again.
                 if (MagazijnObjecten == null)
@@ -480,12 +479,12 @@ namespace DhGebouwModel
         DhDbObjectenLijst LeesInstantiesIn(bool ConverterenMoet)
         {
             DhDbObjectenLijst InstantieLijst = new DhDbObjectenLijst();
-            DhDbAlgObjectType ObjectType = DhDbAlgObjectType.Instanties;
+            DhDbAlgObjectType ObjectType = DhDbAlgObjectType.InstantiePlaatsingBouwobject;
             // When the incomplete read reports that conversion is needed, plain records are read
             // instead of instances. Converteer below then brings them up to date.
             if (ConverterenMoet)
             {
-                ObjectType = DhDbAlgObjectType.Record;
+                ObjectType = DhDbAlgObjectType.Onbepaald;
             }
             var InstantieRecs = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, ObjectType, false, false, mGebouwModel.DatabaseId, 0);
             if (InstantieRecs == null)
@@ -580,12 +579,12 @@ namespace DhGebouwModel
                     VanItem.Vastgelegd = true;
                     VanItem.Verborgen = true;
                     ItemContainer.Items.Add(VanItem);
-                    VanItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                    VanItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
                 }
                 // *** Toevoegen van de lokale item ***
                 Relatie = VanItem.MaakAfhankelijkItem(VanItem) as DhItemOpbouw;
                 InstantieVan.Items.Add(Relatie);
-                Relatie.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                Relatie.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             }
             DhRelatie Refs = Relatie.Relatie;
             if (Refs == null)
@@ -603,7 +602,7 @@ namespace DhGebouwModel
                     throw new LorsaLin.DhException("Meerdere objecten in relatie niet toegestaan");
                 }
                 Refs.Add(InstantieNaar.ObjectId);
-                Relatie.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                Relatie.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -622,7 +621,7 @@ namespace DhGebouwModel
                     if (Index >= 0)
                     {
                         Refs.RemoveAt(Index);
-                        Relatie.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                        Relatie.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -656,7 +655,7 @@ namespace DhGebouwModel
         private Guid GeefLokatieId(DhInstantie Instantie)
         {
             // Controleren of deze instantie wel een lokatie kan hebben
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Instantie.Klasse);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Instantie.Klasse);
             if (ObjectType == null)
             {
                 throw new LorsaLin.DhException("Onbekend objecttype bij bepalen van lokatie");
@@ -678,7 +677,7 @@ namespace DhGebouwModel
         private Guid GeefConfigureerLokatieId(DhInstantie Instantie)
         {
             // Controleren of deze instantie wel een lokatie kan hebben
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Instantie.Klasse);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Instantie.Klasse);
             if (ObjectType == null)
             {
                 throw new LorsaLin.DhException("Onbekend objecttype bij bepalen van configureer lokatie");
@@ -697,7 +696,7 @@ namespace DhGebouwModel
         private Guid GeefConfigureerAanwezigId(DhInstantie Instantie)
         {
             // Controleren of deze instantie wel een lokatie kan hebben
-            DhDbObjectType ObjectType = DhDbDictionary.ObjectType(Instantie.Klasse);
+            DhDbObjectType ObjectType = AldeRenDictionary.ObjectType(Instantie.Klasse);
             if (ObjectType == null)
             {
                 throw new LorsaLin.DhException("Onbekend objecttype bij bepalen van configureer aanwezig");
@@ -734,11 +733,11 @@ namespace DhGebouwModel
                 // *** Toevoegen van de lokale item ***
                 LokatieItem = VanLokatieItem.MaakAfhankelijkItem(VanLokatieItem);
                 instantie.Items.Add(LokatieItem);
-                LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             }
             // *** Zet en markeer de lokatie ***
             LokatieItem.Waarde = element;
-            LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -774,9 +773,9 @@ namespace DhGebouwModel
             // Throws through GeefLokatieId when the class cannot have a location.
             DhItemEigenschap VanLokatieItem = new DhItemEigenschap(GeefLokatieId(instantie));
             VanLokatieItem.Naam = "Lokatie";
-            VanLokatieItem.WaardeType = LorsaLin.eItemWaardeType.Element;
+            VanLokatieItem.WaardeType = LorsaLin.eItemWaardeType.DhGeometrie;
             itemContainer.Items.Add(VanLokatieItem);
-            VanLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+            VanLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             return VanLokatieItem;
         }
 
@@ -794,11 +793,11 @@ namespace DhGebouwModel
             {
                 // Toevoegen als nog niet bekend uit het magazijn
                 LokatieItem = Instantie.MaakRelatieveLokatieEigenschap(mGebouwModel);
-                LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             }
             // Zet en markeer de lokatie
             LokatieItem.Waarde = Element;
-            LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            LokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -835,18 +834,18 @@ namespace DhGebouwModel
                     // Als het item niet bekend is toevoegen aan het item container
                     VanConfigureerLokatieItem = new DhItemEigenschap(ConfigureerLokatieId);
                     VanConfigureerLokatieItem.Naam = "ConfigureerLokatie";
-                    VanConfigureerLokatieItem.WaardeType = LorsaLin.eItemWaardeType.Element;
+                    VanConfigureerLokatieItem.WaardeType = LorsaLin.eItemWaardeType.DhGeometrie;
                     ItemContainer.Items.Add(VanConfigureerLokatieItem);
-                    VanConfigureerLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                    VanConfigureerLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
                 }
                 // *** Toevoegen van de lokale item ***
                 ConfigureerLokatieItem = VanConfigureerLokatieItem.MaakAfhankelijkItem(VanConfigureerLokatieItem) as DhItemEigenschap;
                 Instantie.Items.Add(ConfigureerLokatieItem);
-                ConfigureerLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                ConfigureerLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             }
             // *** Zet en markeer de lokatie ***
             ConfigureerLokatieItem.Waarde = Container;
-            ConfigureerLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            ConfigureerLokatieItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
         }
 
         DhItemEigenschap GeefConfigureerLokatieEigenschap(DhInstantie Instantie)
@@ -870,18 +869,18 @@ namespace DhGebouwModel
                     // Als het item niet bekend is toevoegen aan het item container
                     VanConfigureerAanwezigItem = new DhItemEigenschap(ConfigureerAanwezigId);
                     VanConfigureerAanwezigItem.Naam = "ConfigureerAanwezig";
-                    VanConfigureerAanwezigItem.WaardeType = LorsaLin.eItemWaardeType.String;
+                    VanConfigureerAanwezigItem.WaardeType = LorsaLin.eItemWaardeType.DhString;
                     ItemContainer.Items.Add(VanConfigureerAanwezigItem);
-                    VanConfigureerAanwezigItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                    VanConfigureerAanwezigItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
                 }
                 // *** Toevoegen van de lokale item ***
                 ConfigureerAanwezigItem = VanConfigureerAanwezigItem.MaakAfhankelijkItem(VanConfigureerAanwezigItem) as DhItemEigenschap;
                 Instantie.Items.Add(ConfigureerAanwezigItem);
-                ConfigureerAanwezigItem.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+                ConfigureerAanwezigItem.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             }
             // *** Zet en markeer de lokatie ***
             ConfigureerAanwezigItem.Waarde = Voorwaarden;
-            ConfigureerAanwezigItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            ConfigureerAanwezigItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
         }
 
         DhItemEigenschap GeefConfigureerAanwezigEigenschap(DhInstantie Instantie)
@@ -902,8 +901,8 @@ namespace DhGebouwModel
         /// </summary>
         private int GeefObjectTypeRelatie(DorviNo.DhDbKlasseEnum KlasseEnum1, DorviNo.DhDbKlasseEnum KlasseEnum2)
         {
-            DhDbObjectType Klasse1 = DhDbDictionary.ObjectType(KlasseEnum1);
-            DhDbObjectType Klasse2 = DhDbDictionary.ObjectType(KlasseEnum2);
+            DhDbObjectType Klasse1 = AldeRenDictionary.ObjectType(KlasseEnum1);
+            DhDbObjectType Klasse2 = AldeRenDictionary.ObjectType(KlasseEnum2);
             // The check of class 1 comes first, so when both classes can build each other, the
             // result is 1.
             if (Klasse1.GeefInstantieOpbouwGuid(Klasse2.KlasseIndex) != Guid.Empty)
@@ -922,8 +921,8 @@ namespace DhGebouwModel
         /// </summary>
         private Guid GeefObjectTypeRelatieId(DorviNo.DhDbKlasseEnum KlasseEnum1, DorviNo.DhDbKlasseEnum KlasseEnum2)
         {
-            DhDbObjectType Klasse1 = DhDbDictionary.ObjectType(KlasseEnum1);
-            DhDbObjectType Klasse2 = DhDbDictionary.ObjectType(KlasseEnum2);
+            DhDbObjectType Klasse1 = AldeRenDictionary.ObjectType(KlasseEnum1);
+            DhDbObjectType Klasse2 = AldeRenDictionary.ObjectType(KlasseEnum2);
             // Guid.Empty means class 1 cannot build class 2.
             return Klasse1.GeefInstantieOpbouwGuid(Klasse2.KlasseIndex);
         }
@@ -933,8 +932,8 @@ namespace DhGebouwModel
         /// </summary>
         private bool MagOpbouwNaarBOT(DorviNo.DhDbKlasseEnum KlasseEnumVan, DorviNo.DhDbKlasseEnum KlasseEnumNaar)
         {
-            DhDbObjectType KlasseVan = DhDbDictionary.ObjectType(KlasseEnumVan);
-            DhDbObjectType KlasseNaar = DhDbDictionary.ObjectType(KlasseEnumNaar);
+            DhDbObjectType KlasseVan = AldeRenDictionary.ObjectType(KlasseEnumVan);
+            DhDbObjectType KlasseNaar = AldeRenDictionary.ObjectType(KlasseEnumNaar);
             return KlasseVan.GeefInstantieOpbouwGuid(KlasseNaar.KlasseIndex) != Guid.Empty;
         }
         #endregion

@@ -4,13 +4,11 @@ using System.Runtime.InteropServices;
 using LorsaLin;
 using IDhBasis;
 using DorviNo;
-using IDorviNo;
 using DhObject;
 using IDhGeometrie;
 using DhGeometrie;
 using DhStramien;
 using TorleVel;
-using IDhKleuren;
 using Common.Logging;
 
 namespace DhGebouwModel
@@ -223,7 +221,7 @@ namespace DhGebouwModel
 							if ((GebouwModelRelaties == false) || (MagazijnRelaties == false))
 							{
 								DhItemOpbouw _Opbouw = mGebouwModel[_ItemReferentie] as DhItemOpbouw;
-								DhDbObjectType _ObjectType = DhDbDictionary.ObjectType(_Opbouw.DbObject.Klasse);
+								DhDbObjectType _ObjectType = AldeRenDictionary.ObjectType(_Opbouw.DbObject.Klasse);
 								// voorlopige oplossing: iets met speciale opbouw eigenschap van item oid
 								//		Opbouw object materiaal drager, vermenigvuldigingspunten, schaalmarker
 								if ((_Opbouw.IsSpecialeInstantieRelatie(_ObjectType) == true) && (GebouwModelRelaties == false))

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using LorsaLin;
 using DhGeometrie;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DorviNo;
 using DhObject;
 
@@ -87,7 +87,7 @@ namespace DhGebouwModel {
 				// the status alone and does not mark the object as changed.
 				obj.NaamTaalRegel = "";
 				obj.Naam = Naam;
-				obj.WijzigStatus = eWijzigStatus.Gewijzigd;
+				obj.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			}
 		}// WijzigInstantieNaam
 
@@ -125,7 +125,7 @@ namespace DhGebouwModel {
 			// waarde toekennen
 			prp.Waarde = Waarde;
 			// wijzigstatus bijwerken
-			prp.WijzigStatus = eWijzigStatus.Gewijzigd;
+			prp.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			return true;
 		}// WijzigInstantieEigenschapWaarde
 
@@ -148,7 +148,7 @@ namespace DhGebouwModel {
 			// waarde toekennen
 			prp.Waarde = Waarde;
 			// wijzigstatus bijwerken
-			prp.WijzigStatus = eWijzigStatus.Gewijzigd;
+			prp.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			return true;
 		}// WijzigInstantieEigenschapWaarde
 
@@ -187,7 +187,7 @@ namespace DhGebouwModel {
 			// the property is left as it was.
 			prp.MeetFlexData = MeetData;
 			// wijzigstatus bijwerken
-			prp.WijzigStatus = eWijzigStatus.Gewijzigd;
+			prp.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			return true;
 		}// WijzigInstantieEigenschapMeetData
 
@@ -202,7 +202,7 @@ namespace DhGebouwModel {
 			if (prp != null) {
 				prp.MeetFlexData = MeetData;
 				// wijzigstatus bijwerken
-				prp.WijzigStatus = eWijzigStatus.Gewijzigd;
+				prp.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			}
 			return prp != null;
 		}// WijzigInstantieLokatieMeetData

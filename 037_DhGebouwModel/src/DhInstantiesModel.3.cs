@@ -11,7 +11,7 @@ using DhDbData;
 using DorviNo;
 using DhStramien;
 using DhGeometrie;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 namespace DhGebouwModel
 {
 	public partial class DhInstantiesModel
@@ -765,7 +765,7 @@ namespace DhGebouwModel
 			DhInstantie instance = new DhInstantieDefinitie(mGebouwModel, bouwObjectId, deelObjectIds); ;
 			// The new instance gets status wijzigStatusAsInput; a location property is added only
 			// when a volume is given.
-			instance.WijzigStatus = eWijzigStatus.wijzigStatusAsInput;
+			instance.WijzigStatus = eWijzigStatus.DhNieuw;
 			if (Volume != null)
 			{
 				DhGeElement element = Volume as DhGeElement;

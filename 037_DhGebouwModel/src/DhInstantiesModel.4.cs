@@ -113,7 +113,7 @@ namespace DhGebouwModel
             // Aangepast flags it as changed; the returned ObjectId belongs to the new instance and
             // need not equal BouwObjectId.
             DhInstantie i = new DhInstantieDefinitie(this.mGebouwModel, BouwObjectId, delen);
-            i.WijzigStatus = eWijzigStatus.Aangepast;
+            i.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
             return(i.ObjectId);
         }
@@ -697,7 +697,7 @@ namespace DhGebouwModel
             // In a RelatieToegestaan model every relation to a Bouwdeel counts, so no single type
             // relation is looked up and the missing-relation exception further down cannot occur
             // on this path.
-            if(this.ModelType == InstantiesModelType.RelatieToegestaan)
+            if(this.ModelType == InstantiesModelType.Stramien)
             {
                 return GeefAlleRelaties(iBouwdeelgroep, DhDbKlasseEnum.Bouwdeel);
             }

@@ -147,7 +147,7 @@ namespace DhGebouwModel
             // The instance is created and gets its id before the location step, so an exception in
             // MaakLokatieEigenschap comes after the instance already exists in the model.
             DhInstantie NewObject = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, Onderdelen);
-            NewObject.WijzigStatus = eWijzigStatus.KanWijzigen;
+            NewObject.WijzigStatus = eWijzigStatus.DhNieuw;
 
 
             // The location is optional. Without a Volume the new space has no location property,
@@ -253,7 +253,7 @@ namespace DhGebouwModel
             // This overload takes the definition id directly, so no ZoekBouwObject matching is
             // done. It also sets no location.
             DhInstantie NewObject = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, Onderdelen);
-            NewObject.WijzigStatus = eWijzigStatus.KanWijzigen;
+            NewObject.WijzigStatus = eWijzigStatus.DhNieuw;
 
             return NewObject.ObjectId;
         }
@@ -646,28 +646,28 @@ namespace DhGebouwModel
                 throw new DhException("Ruimte instantie heeft geen soort");
             }
 
-            Soort = ((DhBasisObject)Onderdelen[0]).Naam;
+            Soort = ((DhDbObject)Onderdelen[0]).Naam;
             Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteType);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen soort type");
             }
 
-            SoortType =((DhBasisObject)Onderdelen[0]).Naam;
+            SoortType =((DhDbObject)Onderdelen[0]).Naam;
             Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteOpbouw);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen opbouw");
             }
 
-            Opbouw = ((DhBasisObject)Onderdelen[0]).Naam;
+            Opbouw = ((DhDbObject)Onderdelen[0]).Naam;
             Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteKenmerk);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen kenmerk");
             }
 
-            Kenmerk = ((DhBasisObject)Onderdelen[0]).Naam;
+            Kenmerk = ((DhDbObject)Onderdelen[0]).Naam;
         }
 
         /// <summary>
@@ -701,7 +701,7 @@ namespace DhGebouwModel
                 throw new DhException("Instantie heeft het gewenste deelobjecttype niet");
             }
 
-            return ((DhBasisObject)Onderdelen[0]).Naam;
+            return ((DhDbObject)Onderdelen[0]).Naam;
         }
 
         /// <summary>

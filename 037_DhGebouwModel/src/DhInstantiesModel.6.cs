@@ -122,7 +122,7 @@ namespace DhGebouwModel
             DhInstantie vConstructie = new DhInstantieDefinitie(mGebouwModel, vDefinitie, vLijst);
             // The new instance is marked as added so the model treats it as a new object rather
             // than an existing one.
-            vConstructie.WijzigStatus = eWijzigStatus.Toegevoegd;
+            vConstructie.WijzigStatus = eWijzigStatus.DhNieuw;
             if (Oppervlak != null)
             {
                 // Only a DhGeElement implementation survives this cast. Any other implementation
@@ -164,7 +164,7 @@ namespace DhGebouwModel
             // In this overload BouwObjectId is used as the definition as given. The four parts are
             // only checked for existence and class, not matched through ZoekBouwObject.
             DhInstantie vConstructie = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, vLijst);
-            vConstructie.WijzigStatus = eWijzigStatus.Toegevoegd;
+            vConstructie.WijzigStatus = eWijzigStatus.DhNieuw;
             return vConstructie.ObjectId;
         }
 

@@ -5,7 +5,6 @@ using DhGeometrie;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using DhBasis.Hulp;
 using DhObject;
 namespace DhGebouwModel
 {
@@ -198,7 +197,7 @@ namespace DhGebouwModel
 			DhInstantie vInstantie = new DhInstantieDefinitie(mGebouwModel, vInstantieId, vGuidLijst);
 			// The new instance is marked as changed so that it is picked up as new data when the
 			// model is next written.
-			vInstantie.WijzigStatus = eWijzigStatus.Gewijzigd;
+			vInstantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			// The geometry is optional. Without it the instance has no location property until
 			// WijzigKnooplijnLokatie is called.
 			if (Lijn != null)
@@ -287,7 +286,7 @@ namespace DhGebouwModel
 			DhInstantie vInstantie = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, vGuidLijst);
 			// The new instance is marked as changed, just as in the name-based overload. No
 			// geometry is set here.
-			vInstantie.WijzigStatus = eWijzigStatus.Gewijzigd;
+			vInstantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			return vInstantie.ObjectId;
 		}
 		#endregion

@@ -10,7 +10,7 @@ using DhGeometrie;
 using DhStramien;
 using DhObject;
 using DorviNo;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 
 namespace DhGebouwModel
 {
@@ -57,7 +57,7 @@ namespace DhGebouwModel
             // The instance is built with the found definition and the same part list used for the
             // lookup, then marked as added so it is treated as new when the model is stored.
             DhObject.DhInstantie gat = new DhObject.DhInstantieDefinitie(mGebouwModel, gatId, opbouwObjecten);
-            gat.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+            gat.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
 
             // Geometry is optional; without it the opening has no location property and
             // GeefGatLokatie returns null for it.
@@ -402,7 +402,7 @@ namespace DhGebouwModel
                 throw new DhException("Bouwdeel met Soort " + Soort + " Patroon " + Patroon + " Opbouw " + Opbouw + " MerkSerie " + MerkSerie + " Kenmerk " + Kenmerk + " niet gevonden");
 
             DhObject.DhInstantie bouwdeel = new DhObject.DhInstantieDefinitie(mGebouwModel, bouwdeelId, opbouwObjecten);
-            bouwdeel.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+            bouwdeel.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
 
             if (Volume != null)
             {
@@ -492,7 +492,7 @@ namespace DhGebouwModel
             }
             opbouwObjecten.Add(KenmerkId);
             DhObject.DhInstantie bouwdeel = new DhObject.DhInstantieDefinitie(mGebouwModel, BouwObjectId, opbouwObjecten);
-            bouwdeel.WijzigStatus = LorsaLin.eWijzigStatus.Toegevoegd;
+            bouwdeel.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             return bouwdeel.ObjectId;
         }
 

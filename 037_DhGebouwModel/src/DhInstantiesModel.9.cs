@@ -105,7 +105,7 @@ namespace DhGebouwModel {
       // In a type-instance model a construction also yields its bouwdeel and bouwdeelGroep
       // sub-instances; rooms, openings and junction lines get only the standard relations, as in
       // the other model type.
-      if (ModelType == InstantiesModelType.TypeInstanties) {
+      if (ModelType == InstantiesModelType.Stramien) {
         DhBasisGuidLijst result = new DhBasisGuidLijst();
         // Fixed relation id used only for type-instance models; sub-instances of a construction
         // are collected through this relation before the standard relations are added, so the
@@ -208,7 +208,7 @@ namespace DhGebouwModel {
       // merkserie, kenmerk; that is the same order used to look up the class.
       DhInstantie onderdeel = new DhInstantieDefinitie(gebouwModel, klasseId, deelOntbrekend);
       // Marked new so the change status shows it was created in this session rather than loaded.
-      onderdeel.WijzigStatus = eWijzigStatus.nieuw;
+      onderdeel.WijzigStatus = eWijzigStatus.DhNieuw;
       // The volume is optional; without it the component gets no location property.
       if (Volume != null) {
         // The interface value is cast to the concrete element; if it is another implementation, a
@@ -252,7 +252,7 @@ namespace DhGebouwModel {
       // Unlike the name overload, the class id is taken from the caller and only checked to be an
       // onderdeel; no lookup confirms that this class has these five sub-objects.
       DhInstantie onderdeel = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, deelOntbrekend);
-      onderdeel.WijzigStatus = eWijzigStatus.nieuw;
+      onderdeel.WijzigStatus = eWijzigStatus.DhNieuw;
       return onderdeel.ObjectId;
     }
 

@@ -45,8 +45,8 @@ namespace DhGebouwModel
         {
             mGebouwModel = null;
             // One read flag per dictionary class; all of them start at false.
-            mKlasseGelezen = new bool[DhDbDictionary.AantKlassen];
-            for (int i = 0; i < DhDbDictionary.AantKlassen; i++)
+            mKlasseGelezen = new bool[AldeRenDictionary.AantKlassen];
+            for (int i = 0; i < AldeRenDictionary.AantKlassen; i++)
             {
                 mKlasseGelezen[i] = false;
             }
@@ -179,7 +179,7 @@ namespace DhGebouwModel
                     // is ZPid on SQL Server and that database's own DbId otherwise, and without
                     // one it is the model's DatabaseId; the same id must be passed to the matching
                     // close in the finally block.
-                    DhDbKluis2Manager.OpenPartitieMutatieReeks(databasePartitieId, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.MutatieOpHome, Guid.Empty);
+                    DhDbKluis2Manager.OpenPartitieMutatieReeks(databasePartitieId, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma, Guid.Empty);
                     DhDbDataManager.AccepteerDataMetVolgNummer = true;
 
                     // doorloop alle bouwobjecten en controlleer op welke wijze? instanties toegevoegd:
@@ -190,7 +190,7 @@ namespace DhGebouwModel
                     // not an instance stops the whole save before anything is written.
                     foreach (DhDbObject obj in (DhBasisObjecten)mGebouwModel.Objecten)
                     {
-                        if (obj.WijzigStatus == eWijzigStatus.Nieuw)
+                        if (obj.WijzigStatus == eWijzigStatus.DhNieuw)
                         {
                             DhInstantie inst = obj as DhInstantie;
                             if (inst == null)
@@ -227,12 +227,12 @@ namespace DhGebouwModel
                         // lees kolom met deel objecten en maak record aan in instantie deelobject (3 kolommen)
 
                         // De eigenschappen worden zo weggeschreven.
-                        // De relaties lopen mee via de relatie/opbouw eigenschappen. Opdat de opbouw eigenschappen niet dubbel worden weggeschreven zet objectstatus op eWijzigStatus.Ongewijzigd en daarna op eWijzigStatus.Gewijzigd
-                        inst.WijzigStatus = eWijzigStatus.Ongewijzigd;
+                        // De relaties lopen mee via de relatie/opbouw eigenschappen. Opdat de opbouw eigenschappen niet dubbel worden weggeschreven zet objectstatus op eWijzigStatus.DhOnbepaald en daarna op eWijzigStatus.DhGewijzigd
+                        inst.WijzigStatus = eWijzigStatus.DhOnbepaald;
                         // Setting Ongewijzigd and then Gewijzigd moves the instance out of the
                         // Nieuw state after its source record is created; the build-up properties
                         // then go out through the normal change path and are not written twice.
-                        inst.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        inst.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     // sla model  op: dit zorgt voor opslag o.a. attributen instanties, dit werkt hetzelfde als bij bouwobjecten maar dan precies andersom
                     DhResultaat resultaat = mGebouwModel.Opslaan();
@@ -246,7 +246,7 @@ namespace DhGebouwModel
                     // is always closed and AccepteerDataMetVolgNummer is always reset to false;
                     // only the first try statement runs before OpenPartitieMutatieReeks, so a
                     // failure there still reaches this close.
-                    DhDbKluis2Manager.ClosePartitieMutatieReeks(databasePartitieId, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.MutatieOpHome, Guid.Empty);
+                    DhDbKluis2Manager.ClosePartitieMutatieReeks(databasePartitieId, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma, Guid.Empty);
                     DhDbDataManager.AccepteerDataMetVolgNummer = false;
                 }
             }
@@ -329,7 +329,7 @@ namespace DhGebouwModel
         public eWijzigStatus GeefModelWijzigStatus()
         {
             // als het gebouwmodel niet is opgestart, dan kan het niet opgeslagen worden
-            if (!BestaatGebouwmodel()) return eWijzigStatus.Ongewijzigd;
+            if (!BestaatGebouwmodel()) return eWijzigStatus.DhOnbepaald;
 
             return mGebouwModel.WijzigStatus;
         }
@@ -408,7 +408,7 @@ namespace DhGebouwModel
                 if (obj is DhDeelObject)
                     Deelobjecten.Add(ObjectGuids[i]);
 
-                DhDbObjectType type = DhDbDictionary.ObjectType(obj.Klasse);
+                DhDbObjectType type = AldeRenDictionary.ObjectType(obj.Klasse);
                 if (type == null)
                     throw new DhException("Illegaal deelobjecttype in VoegInstantieToe");
                 int index = type.BOTIndex;
@@ -423,7 +423,7 @@ namespace DhGebouwModel
 
             // Maak nieuwe instantie
             DhInstantie inst = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, Deelobjecten);
-            inst.WijzigStatus = eWijzigStatus.Nieuw;
+            inst.WijzigStatus = eWijzigStatus.DhNieuw;
             if (Element != null)
             {
                 DhGeElement element = Element as DhGeElement;
@@ -449,13 +449,13 @@ namespace DhGebouwModel
                 throw new DhException("BouwObject " + BouwObjectId.ToString() + " niet gevonden");
 
             // Test klasse van de deelobjecten met klasse bouwobject
-            DhDbObjectType bouwType = DhDbDictionary.ObjectType(bouwObject.Klasse);
+            DhDbObjectType bouwType = AldeRenDictionary.ObjectType(bouwObject.Klasse);
             for (int i = 0; i < DeelObjectGuids.Count; i++)
             {
                 DhDeelObject deelObj = mGebouwModel[DeelObjectGuids[i]] as DhDeelObject;
                 if (deelObj == null)
                     throw new DhException("Object " + DeelObjectGuids[i].ToString() + " niet gevonden");
-                DhDbObjectType deelType = DhDbDictionary.ObjectType(deelObj.Klasse);
+                DhDbObjectType deelType = AldeRenDictionary.ObjectType(deelObj.Klasse);
                 if (deelType == null)
                     throw new DhException("Illegaal deelobjecttype in VoegInstantieToe");
                 // Every part object has to belong to the class of the given building object;
@@ -466,7 +466,7 @@ namespace DhGebouwModel
 
             // Maak nieuwe instantie
             DhInstantie inst = new DhInstantieDefinitie(mGebouwModel, BouwObjectId, DeelObjectGuids as DhBasisGuidLijst);
-            inst.WijzigStatus = eWijzigStatus.Nieuw;
+            inst.WijzigStatus = eWijzigStatus.DhNieuw;
             if (Element != null)
             {
                 DhGeElement element = Element as DhGeElement;
@@ -490,7 +490,7 @@ namespace DhGebouwModel
             // save creates its source record. Without a geometry element the existing location
             // property is only checked.
             mGebouwModel.Objecten.Add(Instantie);
-            Instantie.WijzigStatus = eWijzigStatus.Nieuw;
+            Instantie.WijzigStatus = eWijzigStatus.DhNieuw;
             if (Element == null)
             {
                 ControleerLokatieEigenschap(Instantie);
@@ -605,7 +605,7 @@ namespace DhGebouwModel
             {
                 // Every root adds itself and all instances below it to one shared id list; the
                 // first id is the first root, so the copy returned at the end is that root's copy.
-                instantie.VerzamelInstantieIDs(boomInstantieIds, instantie.Model);
+                instantie.VerzamelInstantieIDs(boomInstantieIds, instantie.Model, null);
             }
 
             // De instanties moeten met behoud van volgorde worden teruggegeven, anders worden de relaties niet goed hersteld na het kopieëren.
@@ -625,7 +625,7 @@ namespace DhGebouwModel
             foreach (var instantieKopie in boomInstantieKopieen)
             {
                 // Eerst vervangen alle opbouw relaties die naar andere instanties die worden gekopiëerd wijzen.
-                instantieKopie.WijzigStatus = eWijzigStatus.Nieuw;
+                instantieKopie.WijzigStatus = eWijzigStatus.DhNieuw;
                 foreach (DhItemOpbouw opbouw in instantieKopie.GeefOpbouwItems())
                 {
                     DhRelatie relatie = opbouw.Waarde as DhRelatie;
@@ -643,7 +643,7 @@ namespace DhGebouwModel
                 {
                     // Marking the items Toegevoegd makes the save write them as new data for the
                     // copy, not as changes to the original's data.
-                    item.WijzigStatus = eWijzigStatus.Toegevoegd;
+                    item.WijzigStatus = eWijzigStatus.DhNieuw;
                 }
 
                 // VoegInstantieToe returns false only when no model is open; copies added before
@@ -699,7 +699,7 @@ namespace DhGebouwModel
                                 itemopbouw.Relatie.RemoveAt(relatieindex);
                                 // Marking the parent's build-up item Gewijzigd makes the save
                                 // resolve the whole build-up again without the removed instance.
-                                itemopbouw.WijzigStatus = eWijzigStatus.Gewijzigd; // Zal gehele opbouw rijmenamen opnieuw oplossen
+                                itemopbouw.WijzigStatus = eWijzigStatus.DhGewijzigd; // Zal gehele opbouw rijmenamen opnieuw oplossen
                             }
                         }
                     }
@@ -760,7 +760,7 @@ namespace DhGebouwModel
             // Verzamel alle onderliggende relaties
             DhInstantie instantie = obj as DhInstantie;
             DhBasisGuidLijst boomInstantieIds = new DhBasisGuidLijst();
-            instantie.VerzamelInstantieIDs(boomInstantieIds, mGebouwModel);
+            instantie.VerzamelInstantieIDs(boomInstantieIds, mGebouwModel, null);
             // Zodadelijk wordt met deze lijst in de foreach over objecten verwijderd uit het gebouwmodel, dat is compensatie
             if (!InclusiefInstantieZelf) boomInstantieIds.RemoveAt(0);
 
@@ -916,7 +916,7 @@ namespace DhGebouwModel
                     typeOpbouw.Verborgen = true;
                     typeOpbouw.IsVrijeRelatie = true;
                     itemContainer.Items.Add(typeOpbouw);
-                    typeOpbouw.WijzigStatus = eWijzigStatus.Toegevoegd;
+                    typeOpbouw.WijzigStatus = eWijzigStatus.DhNieuw;
                 }
                 else
                 {
@@ -930,7 +930,7 @@ namespace DhGebouwModel
                 // Maak en koppel instantie eigenschap
                 itemOpbouw = typeOpbouw.MaakAfhankelijkItem(typeOpbouw) as DhItemOpbouw;
                 instantieBoven.Items.Add(itemOpbouw);
-                itemOpbouw.WijzigStatus = eWijzigStatus.Toegevoegd;
+                itemOpbouw.WijzigStatus = eWijzigStatus.DhNieuw;
             }
             else
             {

@@ -9,7 +9,7 @@ using DhObject;
 using DorviNo;
 using DhStramien;
 using TorleVel;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhDocument;
 
 namespace DhGebouwModel
@@ -245,7 +245,7 @@ namespace DhGebouwModel
                             continue;
                         }
 
-                        DhDbObjectType bronObjectType = DhDbDictionary.ObjectType(info.BronInstantie.Klasse);
+                        DhDbObjectType bronObjectType = AldeRenDictionary.ObjectType(info.BronInstantie.Klasse);
                         if (!itemOpbouw.IsSpecialeInstantieRelatie(bronObjectType))
                         {
                             throw new DhException("Illegaal opbouwitem in broninstantie bij mergen van metamodellen");
@@ -273,7 +273,7 @@ namespace DhGebouwModel
                         }
 
                         // Voeg vervolgens alle niet gebouwmodel-specifieke eigenschappen toe
-                        DhDbObjectType dbObjType = DhDbDictionary.ObjectType(info.DoelInstantie.Klasse);
+                        DhDbObjectType dbObjType = AldeRenDictionary.ObjectType(info.DoelInstantie.Klasse);
                         foreach (var itemEigenschap in info.BronInstantie.ItemsIncompleet.OfType<DhItemEigenschap>())
                         {
                             // Building-model-specific properties such as locations are skipped
@@ -283,7 +283,7 @@ namespace DhGebouwModel
                                 DhItemEigenschap item = itemEigenschap.Copy() as DhItemEigenschap;
 
                                 info.DoelInstantie.ItemsIncompleet.Add(item);
-                                item.WijzigStatus = eWijzigStatus.Toegevoegd;
+                                item.WijzigStatus = eWijzigStatus.DhNieuw;
                             }
                         }
                     }
@@ -299,7 +299,7 @@ namespace DhGebouwModel
                     {
                         if (item is DhItemEigenschap)
                         {
-                            item.WijzigStatus = eWijzigStatus.Toegevoegd;
+                            item.WijzigStatus = eWijzigStatus.DhNieuw;
                         }
                         else if (item is DhItemOpbouw)
                         {
@@ -310,7 +310,7 @@ namespace DhGebouwModel
                     }
 
                     // Verwijder gebouwmodel-specifieke items
-                    DhDbObjectType objectType = DhDbDictionary.ObjectType(info.BronInstantie.Klasse);
+                    DhDbObjectType objectType = AldeRenDictionary.ObjectType(info.BronInstantie.Klasse);
                     // Locations and instance build items are removed from the copy; step 2 sets
                     // them again for this model.
                     VerwijderGebouwModelSpecifiekeItems(info.DoelInstantie, objectType);
@@ -354,7 +354,7 @@ namespace DhGebouwModel
             {
                 // Step 2 runs after every target is known, because linking needs the target of
                 // each parent.
-                DhDbObjectType bronObjectType = DhDbDictionary.ObjectType(info.BronInstantie.Klasse);
+                DhDbObjectType bronObjectType = AldeRenDictionary.ObjectType(info.BronInstantie.Klasse);
 
                 foreach (var bronItem in info.BronInstantie.ItemsIncompleet.OfType<DhItemOpbouw>())
                 {
@@ -402,7 +402,7 @@ namespace DhGebouwModel
                             {
                                 doelItem.Relatie.Add(doelOuderInstantieId);
                                 mOpbouwRelaties.VoegToe(doelItem.ObjectId, bronOuderInstantieId, doelOuderInstantieId, MetaModel.MetaModelId);
-                                doelItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                doelItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                             }
                             else
                             {
@@ -430,7 +430,7 @@ namespace DhGebouwModel
                                     if (doelItem.Relatie.IndexOf(doelOuderInstantieId) < 0)
                                     {
                                         doelItem.Relatie.Add(doelOuderInstantieId);
-                                        doelItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                        doelItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                                         mOpbouwRelaties.VoegToe(doelItem.ObjectId, bronOuderInstantieId, doelOuderInstantieId, MetaModel.MetaModelId);
                                     }
@@ -439,7 +439,7 @@ namespace DhGebouwModel
                                 {
                                     // niet toegestaan, toepassen alleen bij bepalend
                                     doelItem.Relatie[0] = doelOuderInstantieId;
-                                    doelItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                    doelItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                                     this.mOpbouwRelaties.Verwijder(doelItem.ObjectId, bronOuderInstantieId, doelOuderInstantieId);
                                     mOpbouwRelaties.VoegToe(doelItem.ObjectId, bronOuderInstantieId, doelOuderInstantieId, MetaModel.MetaModelId);

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using LorsaLin;
 using IDhBasis;
 using DorviNo;
-using IDorviNo;
 using DhObject;
 using System.Collections.Generic;
 

@@ -121,7 +121,7 @@ namespace DhGebouwModel
                 // The version-update permission takes the value of ReadOnly, and AlleenLezen is
                 // fixed to false.
                 bool MagUpdatenDbVersie = ReadOnly;
-                DhDbKluis2Manager.DhDbDbPartitieType DbPartitieType = DhDbKluis2Manager.DhDbDbPartitieType.Model;
+                DhDbKluis2Manager.DhDbDbPartitieType DbPartitieType = DhDbKluis2Manager.DhDbDbPartitieType.Hoofd;
                 string DbLogName = "ProjectMagazijn";
                 Guid DatabaseKey = DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie(DbLogName, ModelPad, AlleenLezen, LanceerUpdateProcedures, WilAlleReadOnly, MagUpdatenDbVersie, DbPartitieType, false, DhDbUpgradeAction.GetUpgradeStatus(ModelPad), -1, out Opgericht, out WasAandachtNodig);
 
@@ -133,7 +133,7 @@ namespace DhGebouwModel
                 }
 
                 // probeer partitie writer te worden
-                if (DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DatabaseKey, DatabaseKey, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Gebouwmodel_schrijft_autocad_uiterlijk) == false)
+                if (DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DatabaseKey, DatabaseKey, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma) == false)
                 {
                     throw new DhException("Geen partitiewriter toegang verleend");
                 }
@@ -242,7 +242,7 @@ namespace DhGebouwModel
                             VoegWuidToeInAdministratie(Wuid, GevondenInstantieIds);
                             for (int i = 0; i < GevondenInstantieIds.Count; i++)
                             {
-                                WijzigInstantieWijzigStatus(GevondenInstantieIds[i], eWijzigStatus.Nieuw);
+                                WijzigInstantieWijzigStatus(GevondenInstantieIds[i], eWijzigStatus.DhNieuw);
                             }
 
                             // Saving comes before logging the mutation, so other users never read

@@ -64,6 +64,7 @@ namespace DhObject
     public enum InstantiesModelType
     {
         Klassiek,
-        Stramien
+        Stramien,
+        IfcModelType
     }
 }
