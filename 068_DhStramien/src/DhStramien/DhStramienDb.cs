@@ -38,7 +38,7 @@ namespace DhStramien
         /// derives from a definition in the class's item container, or, when EigenschapBron is
         /// given, from the item on that source, which is itself ensured first.
         /// </summary>
-        public static DhItemEigenschap ZekerItem(DhDbObject StramienInDb, string Naam, eItemWaardeType WaardeType, object DefaultWaarde, DhDbObject EigenschapBron)
+        public static DhItemEigenschap ZekerItem(DhDbObject StramienInDb, string Naam, eItemWaardeType WaardeType, object DefaultWaarde, DhDbObject EigenschapBron = null)
         {
             DhItemEigenschap item = StramienInDb.Items[Naam] as DhItemEigenschap;
             if (item == null)
@@ -53,9 +53,9 @@ namespace DhStramien
                         item2 = new DhItemEigenschap();
                         item2.Naam = Naam;
                         item2.WaardeType = WaardeType;
-                        item2.WaardeStatus = eItemWaardeStatus.DefaultWaarde;
+                        item2.WaardeStatus = eItemWaardeStatus.DhVast;
                         objekt.VoegItemToe(item2);
-                        item2.WijzigStatus = eWijzigStatus.Nieuw;
+                        item2.WijzigStatus = eWijzigStatus.DhNieuw;
                         item2.Classificatie = new DhItemClassificatie();
                     }
                 }
@@ -70,7 +70,7 @@ namespace DhStramien
                 item = item2.MaakAfhankelijkItem(item2) as DhItemEigenschap;
                 item.Waarde = DefaultWaarde;
                 StramienInDb.VoegItemToe(item);
-                item.WijzigStatus = eWijzigStatus.Nieuw;
+                item.WijzigStatus = eWijzigStatus.DhNieuw;
             }
             return item;
         }
@@ -79,7 +79,7 @@ namespace DhStramien
         /// Same pattern as ZekerItem, but for a composition relation. A newly created item always
         /// starts with an empty DhRelatie.
         /// </summary>
-        public static DhItemOpbouw ZekerOpbouwRelatie(DhDbObject StramienInDb, string Naam, DhDbObject RelatieBron)
+        public static DhItemOpbouw ZekerOpbouwRelatie(DhDbObject StramienInDb, string Naam, DhDbObject RelatieBron = null)
         {
             DhItemOpbouw item = StramienInDb.Items[Naam] as DhItemOpbouw;
             if (item == null)
@@ -98,7 +98,7 @@ namespace DhStramien
                         item2.Vastgelegd = false;
                         item2.Verborgen = true;
                         objekt.VoegItemToe(item2);
-                        item2.WijzigStatus = eWijzigStatus.Nieuw;
+                        item2.WijzigStatus = eWijzigStatus.DhNieuw;
                     }
                 }
                 else
@@ -108,7 +108,7 @@ namespace DhStramien
                 item = item2.MaakAfhankelijkItem(item2) as DhItemOpbouw;
                 item.Relatie = new DhRelatie();
                 StramienInDb.VoegItemToe(item);
-                item.WijzigStatus = eWijzigStatus.Nieuw;
+                item.WijzigStatus = eWijzigStatus.DhNieuw;
             }
             return item;
         }
@@ -125,7 +125,7 @@ namespace DhStramien
             DhDeelObject bouwGelaagdeelDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.BouwGelaagdeel, " ");
             DhKenmerk kenmerk2 = new DhKenmerk(DhDbKlasseEnum.KenmerkStramien);
             kenmerk2.Naam = StramienConstructie.Naam;
-            kenmerk2.WijzigStatus = eWijzigStatus.Nieuw;
+            kenmerk2.WijzigStatus = eWijzigStatus.DhNieuw;
             Model.VoegObjectToe(kenmerk2);
             DhBouwObject objekt = new DhBouwObject(DhDbKlasseEnum.StramienConstructie);
             objekt.NaamTaalRegel = "";
@@ -137,7 +137,7 @@ namespace DhStramien
             objekt.VoegDeelObjectToe(kenmerkDeelObject, false);
             objekt.VoegDeelObjectToe(bouwGelaagdeelDeelObject, false);
             objekt.VoegDeelObjectToe(kenmerk2, false);
-            objekt.WijzigStatus = eWijzigStatus.Nieuw;
+            objekt.WijzigStatus = eWijzigStatus.DhNieuw;
             return objekt;
         }
 
@@ -152,7 +152,7 @@ namespace DhStramien
             DhDeelObject normaalDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.StramienNormaal, " ");
             DhKenmerk kenmerk2 = new DhKenmerk(DhDbKlasseEnum.KenmerkKnooplijn);
             kenmerk2.Naam = StramienKnooplijn.Naam;
-            kenmerk2.WijzigStatus = eWijzigStatus.Nieuw;
+            kenmerk2.WijzigStatus = eWijzigStatus.DhNieuw;
             Model.VoegObjectToe(kenmerk2);
             DhBouwObject objekt = new DhBouwObject(DhDbKlasseEnum.StramienKnooplijn);
             objekt.NaamTaalRegel = "";
@@ -163,7 +163,7 @@ namespace DhStramien
             objekt.VoegDeelObjectToe(uitbreidingDeelObject, false);
             objekt.VoegDeelObjectToe(normaalDeelObject, false);
             objekt.VoegDeelObjectToe(kenmerk2, false);
-            objekt.WijzigStatus = eWijzigStatus.Nieuw;
+            objekt.WijzigStatus = eWijzigStatus.DhNieuw;
             return objekt;
         }
 
@@ -204,7 +204,7 @@ namespace DhStramien
                 item.Naam = Naam;
                 Model.VoegObjectToe(item);
                 mObjectenCache[index].Add(item);
-                item.WijzigStatus = eWijzigStatus.Nieuw;
+                item.WijzigStatus = eWijzigStatus.DhNieuw;
             }
             return item;
         }
@@ -261,16 +261,16 @@ namespace DhStramien
             {
                 relatie.Add(BouwdeelgroepId);
             }
-            item.WijzigStatus = eWijzigStatus.Gewijzigd;
+            item.WijzigStatus = eWijzigStatus.DhGewijzigd;
             if (Plaatsing == null)
             {
                 Plaatsing = Stramien.GeefDefaultConstructiePlaatsing(Constructie);
             }
-            DhItemEigenschap eigenschap2 = Constructie.Instantie == null ? ZekerItem(Constructie.Kenmerk, "vulling plaatsing", eItemWaardeType.Tekst, "", Constructie.Soort) : ZekerItem(Constructie.Instantie, "vulling plaatsing", eItemWaardeType.Tekst, "", null);
+            DhItemEigenschap eigenschap2 = Constructie.Instantie == null ? ZekerItem(Constructie.Kenmerk, "vulling plaatsing", eItemWaardeType.DhString, "", Constructie.Soort) : ZekerItem(Constructie.Instantie, "vulling plaatsing", eItemWaardeType.DhString, "", null);
             // The placement is always overwritten, even when the group was already linked. Every
             // group on one construction shares this single placement value.
             eigenschap2.Waarde = Plaatsing.ToString();
-            eigenschap2.WijzigStatus = eWijzigStatus.Gewijzigd;
+            eigenschap2.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -321,11 +321,11 @@ namespace DhStramien
                     }
                     if (Constructie.Instantie == null)
                     {
-                        eigenschap = ZekerItem(Constructie.Kenmerk, "vulling plaatsing", eItemWaardeType.Tekst, "", Constructie.Soort);
+                        eigenschap = ZekerItem(Constructie.Kenmerk, "vulling plaatsing", eItemWaardeType.DhString, "", Constructie.Soort);
                     }
                     else
                     {
-                        eigenschap = ZekerItem(Constructie.Instantie, "vulling plaatsing", eItemWaardeType.Tekst, "", null);
+                        eigenschap = ZekerItem(Constructie.Instantie, "vulling plaatsing", eItemWaardeType.DhString, "", null);
                     }
                     string str = eigenschap.Waarde as string;
                     // An empty or null placement text leaves Plaatsing null rather than parsing
@@ -394,14 +394,14 @@ namespace DhStramien
                         DhItem eigenschap2;
                         if (Constructie.Instantie == null)
                         {
-                            eigenschap2 = ZekerItem(Constructie.Kenmerk, "vulling plaatsing", eItemWaardeType.Tekst, "", Constructie.Soort);
+                            eigenschap2 = ZekerItem(Constructie.Kenmerk, "vulling plaatsing", eItemWaardeType.DhString, "", Constructie.Soort);
                         }
                         else
                         {
-                            eigenschap2 = ZekerItem(Constructie.Instantie, "vulling plaatsing", eItemWaardeType.Tekst, "", null);
+                            eigenschap2 = ZekerItem(Constructie.Instantie, "vulling plaatsing", eItemWaardeType.DhString, "", null);
                         }
                         eigenschap2.Waarde = null;
-                        eigenschap2.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        eigenschap2.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }

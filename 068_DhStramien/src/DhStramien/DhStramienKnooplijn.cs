@@ -79,12 +79,12 @@ namespace DhStramien
 			}
 
 			// ZekerItem is given default 0, so a missing value reads as zero.
-			int vanx = (int)DhStramienDb.ZekerItem(h, "vanx", eItemWaardeType.Int, 0, g).Waarde;
-			int vany = (int)DhStramienDb.ZekerItem(h, "vany", eItemWaardeType.Int, 0, g).Waarde;
-			int vanz = (int)DhStramienDb.ZekerItem(h, "vanz", eItemWaardeType.Int, 0, g).Waarde;
+			int vanx = (int)DhStramienDb.ZekerItem(h, "vanx", eItemWaardeType.DhInt, 0, g).Waarde;
+			int vany = (int)DhStramienDb.ZekerItem(h, "vany", eItemWaardeType.DhInt, 0, g).Waarde;
+			int vanz = (int)DhStramienDb.ZekerItem(h, "vanz", eItemWaardeType.DhInt, 0, g).Waarde;
 			mVan = new DhStramienPunt(vanx, vany, vanz);
 
-			DhItem i = DhStramienDb.ZekerItem(h, "stramien richting", eItemWaardeType.Int, 0, g);
+			DhItem i = DhStramienDb.ZekerItem(h, "stramien richting", eItemWaardeType.DhInt, 0, g);
 			mRichting = (int)i.Waarde;
 
 			mNaam = mKenmerk.Naam;
@@ -236,24 +236,24 @@ namespace DhStramien
 				g = null;
 			}
 
-			DhItemEigenschap a = DhStramienDb.ZekerItem(h, "vanx", eItemWaardeType.Int, 0, g);
+			DhItemEigenschap a = DhStramienDb.ZekerItem(h, "vanx", eItemWaardeType.DhInt, 0, g);
 			a.Waarde = mVan.x;
-			a.WijzigStatus = eWijzigStatus.Gewijzigd;
+			a.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-			DhItemEigenschap b = DhStramienDb.ZekerItem(h, "vany", eItemWaardeType.Int, 0, g);
+			DhItemEigenschap b = DhStramienDb.ZekerItem(h, "vany", eItemWaardeType.DhInt, 0, g);
 			b.Waarde = mVan.y;
-			b.WijzigStatus = eWijzigStatus.Gewijzigd;
+			b.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-			DhItemEigenschap c = DhStramienDb.ZekerItem(h, "vanz", eItemWaardeType.Int, 0, g);
+			DhItemEigenschap c = DhStramienDb.ZekerItem(h, "vanz", eItemWaardeType.DhInt, 0, g);
 			c.Waarde = mVan.z;
-			c.WijzigStatus = eWijzigStatus.Gewijzigd;
+			c.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-			DhItemEigenschap i = DhStramienDb.ZekerItem(h, "stramien richting", eItemWaardeType.Int, 0, g);
+			DhItemEigenschap i = DhStramienDb.ZekerItem(h, "stramien richting", eItemWaardeType.DhInt, 0, g);
 			i.Waarde = mRichting;
-			i.WijzigStatus = eWijzigStatus.Gewijzigd;
+			i.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
 			mKenmerk.Naam = Naam;
-			mKenmerk.WijzigStatus = eWijzigStatus.Gewijzigd;
+			mKenmerk.WijzigStatus = eWijzigStatus.DhGewijzigd;
 		}
 
 		public void VerwijderUitModel()

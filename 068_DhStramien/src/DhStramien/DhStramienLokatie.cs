@@ -482,7 +482,7 @@ namespace DhStramien
       WaardeObj = eval.Execute();
       if (!eval.Resultaat.Resultaat) return false;
       WItem = new DhBasisVariabele();
-      WItem.WaardeType = LorsaLin.eItemWaardeType.Getal;
+      WItem.WaardeType = LorsaLin.eItemWaardeType.DhDouble;
       if (WItem.ControleerEnZetWaarde(WaardeObj))
       {
         OffsetWaarde = (double)WItem.Waarde;

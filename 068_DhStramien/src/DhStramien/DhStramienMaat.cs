@@ -127,7 +127,7 @@ namespace DhStramien
       WaardeObj = eval.Execute();
       if (!eval.Resultaat.Resultaat) return;
       WItem = new DhBasisVariabele();
-      WItem.WaardeType = LorsaLin.eItemWaardeType.Getal;
+      WItem.WaardeType = LorsaLin.eItemWaardeType.DhDouble;
       if (WItem.ControleerEnZetWaarde(WaardeObj))
       {
         mWaarde = (double)WItem.Waarde;
@@ -196,7 +196,7 @@ namespace DhStramien
             // formula name to that item.
             string ParameterNaam = "parameter " + e.Variabelen[i].Naam;
             // Methode wordt op het model als een variable gemaakt zodat deze kan worden meegenomen in de berekeningen
-            DhItem VarItem = DhStramienDb.ZekerItem(MaatItem.DbObject, ParameterNaam, eItemWaardeType.Getal, 0.0, null);
+            DhItem VarItem = DhStramienDb.ZekerItem(MaatItem.DbObject, ParameterNaam, eItemWaardeType.DhDouble, 0.0, null);
 
             DhItemMapping Mapping = new DhItemMapping();
             // Bron is naam zoals gebruikt in de formule, in dit geval zelfde als naam van het item op het model
@@ -213,7 +213,7 @@ namespace DhStramien
       // Kopieer waarde
       MaatItem.Waarde = mWaarde;
       // Marking the item changed makes the model pick up the new value and method.
-      MaatItem.WijzigStatus = eWijzigStatus.WelWijzig;
+      MaatItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ namespace DhStramien
     {
       mGebouwen = new List<DhGebouw>();
       mStramienen = new List<DhStramienObject>();
-      mWijzigStatus = LorsaLin.eWijzigStatus.GeenWijz;
+      mWijzigStatus = LorsaLin.eWijzigStatus.DhOnbepaald;
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace DhStramien
       {
         // After a successful read the store is marked changed, so dependent objects are
         // recalculated.
-        WijzigStatus = LorsaLin.eWijzigStatus.WelWijzig;
+        WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
       }
       return Res;
     }

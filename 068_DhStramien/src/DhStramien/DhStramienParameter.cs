@@ -45,7 +45,7 @@ namespace DhStramien
         public DhStramienParameter(string _Naam)
         {
             Naam = _Naam;
-            WaardeType = eItemWaardeType.wtGetal;
+            WaardeType = eItemWaardeType.DhDouble;
             // A parameter made from only a name has no value, so HeeftWaarde stays false until a
             // value or expression is set.
             Waarde = null;
@@ -56,7 +56,7 @@ namespace DhStramien
         public DhStramienParameter(string _Naam, double _Waarde)
         {
             Naam = _Naam;
-            WaardeType = eItemWaardeType.wtGetal;
+            WaardeType = eItemWaardeType.DhDouble;
             Waarde = _Waarde;
             mExpressie = "";
             mWijzigbaar = true;
@@ -614,7 +614,7 @@ namespace DhStramien
                 // " are taken; other items with that prefix are skipped.
                 if (Item.Naam.StartsWith(Voorvoegsel + "parameter ") &&
                     (Item is DhItemEigenschap) &&
-                    (Item.WaardeType == eItemWaardeType.wtGetal))
+                    (Item.WaardeType == eItemWaardeType.DhDouble))
                 {
                     // The parameter name is what follows the prefix and "parameter ", e.g. prefix
                     // "a." and item "a.parameter LengteX" give "LengteX".
@@ -648,7 +648,7 @@ namespace DhStramien
                 DhItem Eigenschap = 
                     DhStramienDb.ZekerItem(DatabaseObject, 
                     Voorvoegsel + "parameter " + Param.Naam, 
-                    eItemWaardeType.wtGetal, (double)0.0, null);
+                    eItemWaardeType.DhDouble, (double)0.0, null);
                 Eigenschap.Waarde = Param.Waarde;
                 // Every parameter still present in this list is taken off the old list, so the old
                 // list ends up with only the stale parameters.
@@ -679,7 +679,7 @@ namespace DhStramien
                     // SchrijfNaarModel before it is removed.
                     DhItem Item = DhStramienDb.ZekerItem(DatabaseObject,
                         Voorvoegsel + "parameter " + Param.Naam, 
-                        eItemWaardeType.wtGetal, (double)0, null);
+                        eItemWaardeType.DhDouble, (double)0, null);
                     DatabaseObject.VerwijderItem(Item);
             }
         }

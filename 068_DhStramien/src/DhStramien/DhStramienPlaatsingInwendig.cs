@@ -92,12 +92,12 @@ namespace DhStramien
             // point, start offset, end point, end offset and orientation.
             string[] Velden = PlaatsingString.Split(':');
             mVan = new DhStramienPunt(Velden[1]);
-            mVanOffset = DhWaarde.WaardeFromString(eItemWaardeType.wtVector3D, Velden[2])
+            mVanOffset = DhWaarde.WaardeFromString(eItemWaardeType.DhPunt, Velden[2])
                 as DhGePunt;
             mTot = new DhStramienPunt(Velden[3]);
-            mTotOffset = DhWaarde.WaardeFromString(eItemWaardeType.wtVector3D, Velden[4])
+            mTotOffset = DhWaarde.WaardeFromString(eItemWaardeType.DhPunt, Velden[4])
                 as DhGePunt;
-            int Min = (int)DhWaarde.WaardeFromString(eItemWaardeType.wtInteger, Velden[5]);
+            int Min = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt, Velden[5]);
             mOrientatie = (OrientatieEnumType)Min;
         }
         #endregion
@@ -488,14 +488,14 @@ namespace DhStramien
             tmpString.Append("I:");
             tmpString.Append(mVan.ToString());
             tmpString.Append(":");
-            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.wtVector3D, mVanOffset));
+            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mVanOffset));
             tmpString.Append(":");
             tmpString.Append(mTot.ToString());
             tmpString.Append(":");
-            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.wtVector3D, mTotOffset));
+            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mTotOffset));
             tmpString.Append(":");
             int tmpInt = (int)mOrientatie;
-            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.wtInteger, tmpInt));
+            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhInt, tmpInt));
             // The name is appended right after the orientation with no separator, and the string
             // constructor does not read it back.
             tmpString.Append(mNaam);

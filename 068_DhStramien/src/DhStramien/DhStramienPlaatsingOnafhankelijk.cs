@@ -58,10 +58,10 @@ namespace DhStramien
         {
             string[] lSplit = PlaatsingString.Split(':');
             this.mPlaatsing = new DhGeBasisVlakPlat();
-            this.mPlaatsing.Oorsprong = DhWaarde.WaardeFromString(eItemWaardeType.Punt, lSplit[1]) as DhGePunt;
+            this.mPlaatsing.Oorsprong = DhWaarde.WaardeFromString(eItemWaardeType.DhPunt, lSplit[1]) as DhGePunt;
             // The angle is parsed with the standard culture so that stored text reads back the
             // same whatever the user's locale.
-            this.Hoek = (Double) DhWaarde.WaardeFromString(eItemWaardeType.Hoek, lSplit[2], DhCultureInfo.Standaard);
+            this.Hoek = (Double) DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, lSplit[2], DhCultureInfo.Standaard);
         }
 
         public DhGePunt Oorsprong
@@ -177,9 +177,9 @@ namespace DhStramien
         {
             StringBuilder lResultaat = new StringBuilder();
             lResultaat.Append("O:");
-            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.Punt, this.mPlaatsing.Oorsprong));
+            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, this.mPlaatsing.Oorsprong));
             lResultaat.Append(":");
-            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.Hoek, this.Hoek));
+            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, this.Hoek));
             return lResultaat.ToString();
         }
 

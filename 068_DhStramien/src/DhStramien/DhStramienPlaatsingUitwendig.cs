@@ -89,12 +89,12 @@ namespace DhStramien
         {
             string[] lSplit = PlaatsingString.Split(':');
             this.mVan = new DhStramienPunt(lSplit[1]);
-            this.mVanOffset = DhWaarde.WaardeFromString(eItemWaardeType.Punt, lSplit[2]) as DhGePunt;
+            this.mVanOffset = DhWaarde.WaardeFromString(eItemWaardeType.DhPunt, lSplit[2]) as DhGePunt;
             this.mTot = new DhStramienPunt(lSplit[3]);
-            this.mTotOffset = DhWaarde.WaardeFromString(eItemWaardeType.Punt, lSplit[4]) as DhGePunt;
-            Int32 lOrientatie = (Int32)DhWaarde.WaardeFromString(eItemWaardeType.Integer, lSplit[5]);
+            this.mTotOffset = DhWaarde.WaardeFromString(eItemWaardeType.DhPunt, lSplit[4]) as DhGePunt;
+            Int32 lOrientatie = (Int32)DhWaarde.WaardeFromString(eItemWaardeType.DhInt, lSplit[5]);
             this.mOrientatie = (OrientatieEnumType)lOrientatie;
-            this.mHoek = (Double)DhWaarde.WaardeFromString(eItemWaardeType.Hoek, lSplit[6], DhCultureInfo.Standaard);
+            this.mHoek = (Double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, lSplit[6], DhCultureInfo.Standaard);
         }
      
         public DhStramienPunt Van
@@ -251,9 +251,9 @@ namespace DhStramien
             SnedeType lSnedeType = BovenliggendStramien.GeefAanzicht(lNormaal, this.mVan);
             switch (lSnedeType)
             {
-                case SnedeType.DoorsnedeBoven :
+                case SnedeType.LinkerAanzicht :
                     // Every branch takes the lower z of the two points as base. For
-                    // DoorsnedeBoven, Voor with span x 2..6 and total size X 3 gives x = 2 - 3 =
+                    // LinkerAanzicht, Voor with span x 2..6 and total size X 3 gives x = 2 - 3 =
                     // -1.
                     lPos.z = Math.Min(lVan.z, lTot.z);
                     switch (this.mOrientatie)
@@ -276,7 +276,7 @@ namespace DhStramien
                             break;
                     }
                     break;
-              case SnedeType.DoorsnedeMidden:
+              case SnedeType.RechterAanzicht:
                     lPos.z = Math.Min(lVan.z, lTot.z);
                     switch (this.mOrientatie)
                     {
@@ -298,7 +298,7 @@ namespace DhStramien
                             break;
                     }
                     break;
-                case SnedeType.DwarsdoorsnedeBoven :
+                case SnedeType.VoorAanzicht :
                     lPos.z = Math.Min(lVan.z, lTot.z);
                     switch (this.mOrientatie)
                     {
@@ -320,7 +320,7 @@ namespace DhStramien
                             break;
                     }
                     break;
-                case SnedeType.DwarsdoorsnedeMidden:
+                case SnedeType.AchterAanzicht:
                     lPos.z = Math.Min(lVan.z, lTot.z);
                     switch (this.mOrientatie)
                     {
@@ -345,10 +345,10 @@ namespace DhStramien
                             break;
                     }
                     break;
-                // Aanzicht and Z0 share the x/y rules. Only Aanzicht lowers z by the total size Z,
+                // OnderAanzicht and BovenAanzicht share the x/y rules. Only OnderAanzicht lowers z by the total size Z,
                 // so the sub-grid hangs below the span.
-                case SnedeType.Aanzicht :
-                case SnedeType.Z0 :
+                case SnedeType.OnderAanzicht :
+                case SnedeType.BovenAanzicht :
                     switch (this.mOrientatie)
                     {
                         case OrientatieEnumType.Voor :
@@ -368,7 +368,7 @@ namespace DhStramien
                             lPos.y = Math.Min(lVan.y, lTot.y);
                             break;
                     }
-                    if (lSnedeType == SnedeType.Aanzicht)
+                    if (lSnedeType == SnedeType.OnderAanzicht)
                     {
                         lPos.z = Math.Min(lVan.z, lTot.z) - OnderliggendStramien.GeefTotaalMaatZ(PlaatsParameters);
                     }
@@ -499,16 +499,16 @@ namespace DhStramien
             lResultaat.Append("U:");
             lResultaat.Append(this.mVan.ToString());
             lResultaat.Append(":");
-            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.Punt, this.mVanOffset));
+            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, this.mVanOffset));
             lResultaat.Append(":");
             lResultaat.Append(this.mTot.ToString());
             lResultaat.Append(":");
-            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.Punt, this.mTotOffset));
+            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, this.mTotOffset));
             lResultaat.Append(":");
             Int32 lOrientatie = (Int32)mOrientatie;
-            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.Integer, lOrientatie));
+            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.DhInt, lOrientatie));
             lResultaat.Append(":");
-            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.Hoek, this.mHoek));
+            lResultaat.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, this.mHoek));
             return lResultaat.ToString();
         }
     }

@@ -41,7 +41,7 @@ namespace DhStramien
             {
                 // The status always reports no change and setting it is ignored, so callers never
                 // see unsaved work.
-                return eWijzigStatus.GeenWijziging;
+                return eWijzigStatus.DhOnbepaald;
             }
             set 
             {

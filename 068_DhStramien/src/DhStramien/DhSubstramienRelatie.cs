@@ -138,7 +138,7 @@ namespace DhStramien
 			}
 			// Placement text is stored in a separate item named "<item name> plaatsing" and parsed
 			// back by MaakUitString.
-			DhItemEigenschap lItemPl = DhStramienDb.ZekerItem(StramienObject, OpbouwItem.Naam + " plaatsing", eItemWaardeType.String, "", null);
+			DhItemEigenschap lItemPl = DhStramienDb.ZekerItem(StramienObject, OpbouwItem.Naam + " plaatsing", eItemWaardeType.DhString, "", null);
 			string lsPlatsing = lItemPl.Waarde as string;
 			mPlaatsing = DhStramienPlaatsing.MaakUitString(lsPlatsing);
 			mParameters.LeesUitModel(StramienObject, OpbouwItem.Naam + " ");
@@ -166,11 +166,11 @@ namespace DhStramien
 				// trip.
 				if (g.BouwObject != null) lRelatie.Add(g.BouwObject.ObjectId);
 			}
-			lOpbouwItem.WijzigStatus = eWijzigStatus.Wijzig;
+			lOpbouwItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			// plaatsing
-			DhItemEigenschap lItemPl = DhStramienDb.ZekerItem(StramienObject, lOpbouwItem.Naam + " plaatsing", eItemWaardeType.String, "", null);
+			DhItemEigenschap lItemPl = DhStramienDb.ZekerItem(StramienObject, lOpbouwItem.Naam + " plaatsing", eItemWaardeType.DhString, "", null);
 			lItemPl.Waarde = mPlaatsing.ToString();
-			lItemPl.WijzigStatus = eWijzigStatus.Wijzig;
+			lItemPl.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			// parameters
 			mParameters.SchrijfNaarModel(StramienObject, lOpbouwItem.Naam + " ");
 		}
@@ -179,7 +179,7 @@ namespace DhStramien
 			// Looks items up by the current name; they are created if absent, then removed.
 			DhItemOpbouw lOpbouwItem = DhStramienDb.ZekerOpbouwRelatie(StramienObject, "sub " + mNaam, null);
 			StramienObject.VerwijderItem(lOpbouwItem);
-			DhItemEigenschap lItemPl = DhStramienDb.ZekerItem(StramienObject, lOpbouwItem.Naam + " plaatsing", eItemWaardeType.String, "", null);
+			DhItemEigenschap lItemPl = DhStramienDb.ZekerItem(StramienObject, lOpbouwItem.Naam + " plaatsing", eItemWaardeType.DhString, "", null);
 			StramienObject.VerwijderItem(lItemPl);
 			mParameters.VerwijderUitModel(StramienObject, lOpbouwItem.Naam + " ");
 		}

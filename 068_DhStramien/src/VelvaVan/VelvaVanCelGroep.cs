@@ -7,9 +7,9 @@ using System.Xml;
 using LorsaLin;
 
 
-namespace VelvaVan
+namespace DhStramien
   {
-  public class VelvaVanCelGroep : DhBasisObject
+  public class DhStramienCelGroep : DhBasisObject
     {
     /// <summary>
     /// Each read builds a new list, so changes made by a caller are not kept.
@@ -22,9 +22,9 @@ namespace VelvaVan
     private string mKoppeling;
     private string mFunctie;
     private DhStringMappings mInfo;
-    private VelvaVanPlaatsingInwendig mPlaatsing;
+    private DhStramienPlaatsingInwendig mPlaatsing;
 
-    public VelvaVanCelGroep()
+    public DhStramienCelGroep()
       {
       mNaam = "";
       mKleur = Color.Transparent;
@@ -35,7 +35,7 @@ namespace VelvaVan
       mPlaatsing = null;
       }
 
-    public VelvaVanCelGroep(string _Naam)
+    public DhStramienCelGroep(string _Naam)
       {
       mNaam = _Naam;
       mKleur = Color.Transparent;
@@ -50,7 +50,7 @@ namespace VelvaVan
     /// Copy constructor. ExtraInfo is deep copied and re-parented to the new group. Plaatsing is
     /// not carried over.
     /// </summary>
-    public VelvaVanCelGroep(VelvaVanCelGroep CelGroep)
+    public DhStramienCelGroep(DhStramienCelGroep CelGroep)
       {
       mNaam = CelGroep.mNaam;
       mKleur = CelGroep.mKleur;
@@ -114,7 +114,7 @@ namespace VelvaVan
         }
       }
 
-    public VelvaVanPlaatsingInwendig Plaatsing
+    public DhStramienPlaatsingInwendig Plaatsing
       {
       get
         {
@@ -155,14 +155,14 @@ namespace VelvaVan
         {
         // A cell group counts as empty when it uses the same reserved name as an empty
         // construction group.
-        return this.mNaam == VelvaVanConstructieGroep.LegeConstructieGroepNaam;
+        return this.mNaam == DhStramienConstructieGroep.LegeConstructieGroepNaam;
         }
       }
 
 
     public override void XmlWrite(XmlNode ParentNode)
       {
-      XmlElement node = DhXml.XmlCreateElement(ParentNode, "VelvaVanCelGroep");
+      XmlElement node = DhXml.XmlCreateElement(ParentNode, "DhStramienCelGroep");
 
       // Version 2 added Koppeling, Functie and Info; version 3 added Plaatsing. XmlRead must
       // handle every older version.
@@ -190,25 +190,25 @@ namespace VelvaVan
     public override void XmlRead(XmlNode Node)
       {
       XmlElement node = DhXml.XmlGetElement(Node);
-      int version = DhXml.XmlReadVersion(node, 3, "VelvaVanCelGroep");
+      int version = DhXml.XmlReadVersion(node, 3, "DhStramienCelGroep");
 
       if (version >= 1)
         {
-        mNaam = DhXml.XmlReadString(node, "Naam", "VelvaVanCelGroep");
-        mKleur = DhXml.XmlReadColor(node, "Kleur", "VelvaVanCelGroep");
+        mNaam = DhXml.XmlReadString(node, "Naam", "DhStramienCelGroep");
+        mKleur = DhXml.XmlReadColor(node, "Kleur", "DhStramienCelGroep");
         }
 
       if (version >= 2)
         {
-        mKoppeling = DhXml.XmlReadString(node, "Koppeling", "VelvaVanCelGroep");
-        mFunctie = DhXml.XmlReadString(node, "Functie", "VelvaVanCelGroep");
+        mKoppeling = DhXml.XmlReadString(node, "Koppeling", "DhStramienCelGroep");
+        mFunctie = DhXml.XmlReadString(node, "Functie", "DhStramienCelGroep");
         // Info is optional even in version 2 or later. If it is missing, mInfo stays null and
         // ExtraInfo creates it later.
         int infoIndex = DhXml.XmlFindNode(node, "Info");
         mInfo = null;
         if (infoIndex >= 0)
           {
-          XmlElement infoNode = DhXml.XmlGetElement(node, infoIndex, "Info", "VelvaVanCelGroep");
+          XmlElement infoNode = DhXml.XmlGetElement(node, infoIndex, "Info", "DhStramienCelGroep");
           mInfo = new DhStringMappings();
           // The mappings are the first child of the Info wrapper element that XmlWrite creates.
           mInfo.XmlRead(infoNode.ChildNodes[0]);
@@ -230,8 +230,8 @@ namespace VelvaVan
         mPlaatsing = null;
         if (plaatsingIndex >= 0)
           {
-          XmlElement plaatsingNode = DhXml.XmlGetElement(node, plaatsingIndex, "Plaatsing", "VelvaVanCelGroep");
-          mPlaatsing = new VelvaVanPlaatsingInwendig();
+          XmlElement plaatsingNode = DhXml.XmlGetElement(node, plaatsingIndex, "Plaatsing", "DhStramienCelGroep");
+          mPlaatsing = new DhStramienPlaatsingInwendig();
           mPlaatsing.XmlRead(plaatsingNode.FirstChild);
           }
         }
@@ -244,7 +244,7 @@ namespace VelvaVan
 
     public override IDhBasisObject Copy()
       {
-      return new VelvaVanCelGroep(this);
+      return new DhStramienCelGroep(this);
       }
 
 

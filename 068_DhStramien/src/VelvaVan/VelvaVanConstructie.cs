@@ -7,19 +7,19 @@ using DorviNo;
 using LorsaLin;
 
 
-namespace VelvaVan
+namespace DhStramien
   {
   // De constructie is de superklasse voor de structuurdelen/ de stramienmuren en vloeren
-  public class VelvaVanConstructie : DhBasisObject
+  public class DhStramienConstructie : DhBasisObject
     {
     /// <summary>
     /// Grid point where the construction starts; Tot and the bounding box extend it by one unit
     /// along the two axes other than the normal.
     /// </summary>
-    private VelvaVanPunt mVan;
+    private DhStramienPunt mVan;
     private int mNormaal;
     private string mNaam;
-    private VelvaVanConstructieGroep mGroep;
+    private DhStramienConstructieGroep mGroep;
     private bool mBuitenConstructie;
     private DhBouwObject mBouwObject;
     private DhInstantie mInstantie;
@@ -32,9 +32,9 @@ namespace VelvaVan
     /// </summary>
     private const string mRichtingString = "XYZ";
 
-    public VelvaVanConstructie()
+    public DhStramienConstructie()
       {
-      mVan = new VelvaVanPunt();
+      mVan = new DhStramienPunt();
       mNormaal = 0;
       mNaam = "";
       mGroep = null;
@@ -46,9 +46,9 @@ namespace VelvaVan
       }
     
     
-    public VelvaVanConstructie( int _Normaal, int _VanX, int _VanY, int _VanZ)
+    public DhStramienConstructie( int _Normaal, int _VanX, int _VanY, int _VanZ)
       {
-      mVan = new VelvaVanPunt(_VanX,_VanY, _VanZ);
+      mVan = new DhStramienPunt(_VanX,_VanY, _VanZ);
       mNormaal = _Normaal;
       // Uses mVan and mNormaal, so it must run after both are set. With normal 1 at (2,3,0) the
       // name is "Y-2-3-0".
@@ -66,7 +66,7 @@ namespace VelvaVan
     /// Builds the construction from a database object. Both lists must hold at least one entry,
     /// because index 0 is read without a check.
     /// </summary>
-    public VelvaVanConstructie(DhBouwObject _DbObject)
+    public DhStramienConstructie(DhBouwObject _DbObject)
       {
       // Het _DbObject kan een instantie zijn, of een bouwobject.
       if (_DbObject is DhInstantie)
@@ -109,22 +109,22 @@ namespace VelvaVan
 
       // ZekerItem is given a default, so a missing value reads as 0 and these casts get an
       // integer.
-      int vanX = (int)VelvaVanDb.ZekerItem(kenmerk, "vanx", eItemWaardeType.Geheel, 0, alternatief).Waarde;
-      int vanY = (int)VelvaVanDb.ZekerItem(kenmerk, "vany", eItemWaardeType.Geheel, 0, alternatief).Waarde;
-      int vanZ = (int)VelvaVanDb.ZekerItem(kenmerk, "vanz", eItemWaardeType.Geheel, 0, alternatief).Waarde;
-      mVan = new VelvaVanPunt(vanX, vanY, vanZ);
+      int vanX = (int)DhStramienDb.ZekerItem(kenmerk, "vanx", eItemWaardeType.DhInt, 0, alternatief).Waarde;
+      int vanY = (int)DhStramienDb.ZekerItem(kenmerk, "vany", eItemWaardeType.DhInt, 0, alternatief).Waarde;
+      int vanZ = (int)DhStramienDb.ZekerItem(kenmerk, "vanz", eItemWaardeType.DhInt, 0, alternatief).Waarde;
+      mVan = new DhStramienPunt(vanX, vanY, vanZ);
 
-      DhItem normaal = VelvaVanDb.ZekerItem(kenmerk, "normaal", eItemWaardeType.Geheel, 0, alternatief);
+      DhItem normaal = DhStramienDb.ZekerItem(kenmerk, "normaal", eItemWaardeType.DhInt, 0, alternatief);
       mNormaal = (int)normaal.Waarde;
 
-      DhItem buitenConstructie = VelvaVanDb.ZekerItem(kenmerk, "buitenconstructie", eItemWaardeType.JaNee, false, alternatief);
+      DhItem buitenConstructie = DhStramienDb.ZekerItem(kenmerk, "buitenconstructie", eItemWaardeType.DhBool, false, alternatief);
       mBuitenConstructie = (bool)buitenConstructie.Waarde;
 
       // The name always comes from mKenmerk, even when the other values come from the instance.
       mNaam = mKenmerk.Naam;
 
-      DhItem groep = VelvaVanDb.ZekerItem(kenmerk, "constructiegroep", eItemWaardeType.Tekst, "", alternatief);
-      mGroep = new VelvaVanConstructieGroep((string)groep.Waarde);
+      DhItem groep = DhStramienDb.ZekerItem(kenmerk, "constructiegroep", eItemWaardeType.DhString, "", alternatief);
+      mGroep = new DhStramienConstructieGroep((string)groep.Waarde);
       }
 
     // Geeft de richting van de normaal van deze constructie (0 = X, 1 = Y, 2 = Z)
@@ -138,7 +138,7 @@ namespace VelvaVan
 
 
     // Geeft de X, Y en Z coördinaten van de constructie
-    public VelvaVanPunt Van
+    public DhStramienPunt Van
       {
       get
         {
@@ -171,7 +171,7 @@ namespace VelvaVan
     /// End corner of the unit square in the plane across the normal. For normal 0 at (1,2,3) this
     /// is (1,3,4). Any other normal value adds nothing, so Tot equals Van.
     /// </summary>
-    public VelvaVanPunt Tot
+    public DhStramienPunt Tot
       {
       get
         {
@@ -193,7 +193,7 @@ namespace VelvaVan
             addY = 1;
             break;
           }
-        return new VelvaVanPunt(mVan.x + addX, mVan.y + addY, mVan.z + addZ);
+        return new DhStramienPunt(mVan.x + addX, mVan.y + addY, mVan.z + addZ);
         }
       }
 
@@ -210,7 +210,7 @@ namespace VelvaVan
         }
       }
 
-    public VelvaVanConstructieGroep Groep
+    public DhStramienConstructieGroep Groep
       {
       get
         {
@@ -270,7 +270,7 @@ namespace VelvaVan
     // Schrijft deze constructie in een Xml node
     public override void XmlWrite(XmlNode ParentNode)
       {
-      XmlElement node = DhXml.XmlCreateElement(ParentNode, "VelvaVanConstructie");
+      XmlElement node = DhXml.XmlCreateElement(ParentNode, "DhStramienConstructie");
 
       DhXml.XmlWriteVersion(node, 1);
       DhXml.XmlWriteAttribute(node, "VanX", mVan.x);
@@ -290,21 +290,21 @@ namespace VelvaVan
       XmlElement node = DhXml.XmlGetElement(Node);
 
       // Reads the stored version, expecting at most 1, as written by XmlWrite.
-      int xmlVersie = DhXml.XmlReadVersion(node, 1, "VelvaVanConstructie");
+      int xmlVersie = DhXml.XmlReadVersion(node, 1, "DhStramienConstructie");
 
       // mBuitenConstructie, the database links and the kenmerk are not in the XML, so they keep
       // their earlier values after a read.
       if (xmlVersie >= 1)
         {
-        mVan = new VelvaVanPunt();
+        mVan = new DhStramienPunt();
 
-        mVan.x = DhXml.XmlReadInt(node, "VanX", "VelvaVanConstructie");
-        mVan.y = DhXml.XmlReadInt(node, "VanY", "VelvaVanConstructie");
-        mVan.z = DhXml.XmlReadInt(node, "VanZ", "VelvaVanConstructie");
-        mNormaal = DhXml.XmlReadInt(node, "Normaal", "VelvaVanConstructie");
-        mNaam = DhXml.XmlReadString(node, "Naam", "VelvaVanConstructie");
-        String constructieGroepNaam = DhXml.XmlReadString(node, "ConstructieGroep", "VelvaVanConstructie");
-        mGroep = new VelvaVanConstructieGroep(constructieGroepNaam);
+        mVan.x = DhXml.XmlReadInt(node, "VanX", "DhStramienConstructie");
+        mVan.y = DhXml.XmlReadInt(node, "VanY", "DhStramienConstructie");
+        mVan.z = DhXml.XmlReadInt(node, "VanZ", "DhStramienConstructie");
+        mNormaal = DhXml.XmlReadInt(node, "Normaal", "DhStramienConstructie");
+        mNaam = DhXml.XmlReadString(node, "Naam", "DhStramienConstructie");
+        String constructieGroepNaam = DhXml.XmlReadString(node, "ConstructieGroep", "DhStramienConstructie");
+        mGroep = new DhStramienConstructieGroep(constructieGroepNaam);
         }
       }
 
@@ -350,38 +350,38 @@ namespace VelvaVan
         }
 
       // Each item is marked as changed so the model knows to store the new value.
-      DhItemEigenschap vanX = VelvaVanDb.ZekerItem(item, "vanx", eItemWaardeType.Geheel, 0, alternatief);
+      DhItemEigenschap vanX = DhStramienDb.ZekerItem(item, "vanx", eItemWaardeType.DhInt, 0, alternatief);
       vanX.Waarde = mVan.x;
-      vanX.WijzigStatus = eWijzigStatus.Gewijzigd;
+      vanX.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-      DhItemEigenschap vanY = VelvaVanDb.ZekerItem(item, "vany", eItemWaardeType.Geheel, 0, alternatief);
+      DhItemEigenschap vanY = DhStramienDb.ZekerItem(item, "vany", eItemWaardeType.DhInt, 0, alternatief);
       vanY.Waarde = mVan.y;
-      vanY.WijzigStatus = eWijzigStatus.Gewijzigd;
+      vanY.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-      DhItemEigenschap vanZ = VelvaVanDb.ZekerItem(item, "vanz", eItemWaardeType.Geheel, 0, alternatief);
+      DhItemEigenschap vanZ = DhStramienDb.ZekerItem(item, "vanz", eItemWaardeType.DhInt, 0, alternatief);
       vanZ.Waarde = mVan.z;
-      vanZ.WijzigStatus = eWijzigStatus.Gewijzigd;
+      vanZ.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-      DhItemEigenschap normaal = VelvaVanDb.ZekerItem(item, "normaal", eItemWaardeType.Geheel, 0, alternatief);
+      DhItemEigenschap normaal = DhStramienDb.ZekerItem(item, "normaal", eItemWaardeType.DhInt, 0, alternatief);
       normaal.Waarde = mNormaal;
-      normaal.WijzigStatus = eWijzigStatus.Gewijzigd;
+      normaal.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-      DhItemEigenschap buitenConstructie = VelvaVanDb.ZekerItem(item, "buitenconstructie", eItemWaardeType.JaNee, false, alternatief);
+      DhItemEigenschap buitenConstructie = DhStramienDb.ZekerItem(item, "buitenconstructie", eItemWaardeType.DhBool, false, alternatief);
       buitenConstructie.Waarde = mBuitenConstructie;
-      buitenConstructie.WijzigStatus = eWijzigStatus.Gewijzigd;
+      buitenConstructie.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
       // The name lives on the kenmerk, not in an item, matching how the constructor reads it.
       mKenmerk.Naam = Naam;
-      mKenmerk.WijzigStatus = eWijzigStatus.Gewijzigd;
+      mKenmerk.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
-      DhItemEigenschap groep = VelvaVanDb.ZekerItem(item, "constructiegroep", eItemWaardeType.Tekst, "", alternatief);
+      DhItemEigenschap groep = DhStramienDb.ZekerItem(item, "constructiegroep", eItemWaardeType.DhString, "", alternatief);
       // Throws if mGroep is null.
       groep.Waarde = mGroep.Naam;
-      groep.WijzigStatus = eWijzigStatus.Gewijzigd;
+      groep.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
       // Makes sure the filling relation and its placement item exist, without giving them a value.
-      VelvaVanDb.ZekerOpbouwRelatie(item, "vulling", alternatief);
-      VelvaVanDb.ZekerItem(item, "vulling plaatsing", eItemWaardeType.Tekst, null, alternatief);
+      DhStramienDb.ZekerOpbouwRelatie(item, "vulling", alternatief);
+      DhStramienDb.ZekerItem(item, "vulling plaatsing", eItemWaardeType.DhString, null, alternatief);
       }
 
 
@@ -412,7 +412,7 @@ namespace VelvaVan
     /// True only when both sides are linked to the database and refer to the same object. The
     /// instance id is used when there is one, so an instance never matches its own source object.
     /// </summary>
-    public bool EqualsIdsInDb(VelvaVanConstructie Constructie)
+    public bool EqualsIdsInDb(DhStramienConstructie Constructie)
       {
       if (mBouwObject == null || Constructie.mBouwObject == null)
         {
@@ -470,11 +470,11 @@ namespace VelvaVan
 
 
     // Maak de bounding box voor deze constructie
-    public VelvaVanBoundingBox BepaalStramienBoundingBox()
+    public DhStramienBoundingBox BepaalStramienBoundingBox()
       {
       // Copies mVan so the increments below do not move the construction itself. Gives the same
       // corner as Tot.
-      VelvaVanPunt tot = mVan.Copy();
+      DhStramienPunt tot = mVan.Copy();
       switch (mNormaal)
         {
         case 0:
@@ -490,14 +490,14 @@ namespace VelvaVan
           tot.y++;
           break;
         }
-      return new VelvaVanBoundingBox(mVan, tot);
+      return new DhStramienBoundingBox(mVan, tot);
       }
 
 
     // Geef het basis vlak
-    public VelvaVanBasisVlak GeefBasisVlak()
+    public DhStramienBasisVlak GeefBasisVlak()
       {
-      return new VelvaVanBasisVlak(mNormaal, mVan);
+      return new DhStramienBasisVlak(mNormaal, mVan);
       }
 
 

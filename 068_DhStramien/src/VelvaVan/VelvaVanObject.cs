@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 
-namespace VelvaVan
+namespace DhStramien
 {
     /// <summary>
     /// Holds a three-dimensional grid with NX, NY and NZ lines per axis. A wall lies between grid
@@ -14,42 +14,42 @@ namespace VelvaVan
     /// direction of 0, 1 or 2. A cell is the box between neighbouring lines. Every jagged array is
     /// indexed [x][y][z].
     /// </summary>
-    public class VelvaVanObject : LorsaLin.DhBasisObject
+    public class DhStramienObject : LorsaLin.DhBasisObject
     {
         private string mNaam;
         private int mNX;
         private int mNY;
         private int mNZ;
-        private VelvaVanPlaatsingOnafhankelijk mPlaatsing;
+        private DhStramienPlaatsingOnafhankelijk mPlaatsing;
         /// <summary>
         /// Spacings sit between neighbouring lines, so each list has one entry fewer than the line
         /// count. With NX = 1 the list is empty.
         /// </summary>
-        private List<VelvaVanMaat> mMatenX;    // lengte NX-1
-        private List<VelvaVanMaat> mMatenY;    // lengte NY-1
-        private List<VelvaVanMaat> mMatenZ;    // lengte NZ-1
-        private VelvaVanParameters mParameters;
+        private List<DhStramienMaat> mMatenX;    // lengte NX-1
+        private List<DhStramienMaat> mMatenY;    // lengte NY-1
+        private List<DhStramienMaat> mMatenZ;    // lengte NZ-1
+        private DhStramienParameters mParameters;
         /// <summary>
         /// Walls with normal X lie on every X line but span only between Y and Z lines, giving size
         /// [NX][NY-1][NZ-1]. Y walls are [NX-1][NY][NZ-1] and Z walls are [NX-1][NY-1][NZ].
         /// </summary>
-        private List<List<List<VelvaVanConstructie>>> mConstructiesX; // eerste index is vanX!
-        private List<List<List<VelvaVanConstructie>>> mConstructiesY; // eerste index is vanX!
-        private List<List<List<VelvaVanConstructie>>> mConstructiesZ; // eerste index is vanX!
+        private List<List<List<DhStramienConstructie>>> mConstructiesX; // eerste index is vanX!
+        private List<List<List<DhStramienConstructie>>> mConstructiesY; // eerste index is vanX!
+        private List<List<List<DhStramienConstructie>>> mConstructiesZ; // eerste index is vanX!
         /// <summary>
         /// Edge lines along X run between X lines and sit on every Y and Z line, giving size
         /// [NX-1][NY][NZ]. Y lines are [NX][NY-1][NZ] and Z lines are [NX][NY][NZ-1].
         /// </summary>
-        private List<List<List<VelvaVanKnooplijn>>> mKnooplijnenX; // eerste index is vanX!
-        private List<List<List<VelvaVanKnooplijn>>> mKnooplijnenY; // eerste index is vanX!
-        private List<List<List<VelvaVanKnooplijn>>> mKnooplijnenZ; // eerste index is vanX!
+        private List<List<List<DhStramienKnooplijn>>> mKnooplijnenX; // eerste index is vanX!
+        private List<List<List<DhStramienKnooplijn>>> mKnooplijnenY; // eerste index is vanX!
+        private List<List<List<DhStramienKnooplijn>>> mKnooplijnenZ; // eerste index is vanX!
         /// <summary>
         /// Cells are [NX-1][NY-1][NZ-1]. Any count of 1 on an axis leaves the grid without cells.
         /// </summary>
-        private List<List<List<VelvaVanCel>>> mCellen; // eerste index is vanX!
+        private List<List<List<DhStramienCel>>> mCellen; // eerste index is vanX!
 
-        private List<VelvaVanConstructieGroep> mConstructieGroepen;
-        private List<VelvaVanCelGroep> mCelGroepen;
+        private List<DhStramienConstructieGroep> mConstructieGroepen;
+        private List<DhStramienCelGroep> mCelGroepen;
         private List<DhSubstramienRelatie> mSubstramienRelaties;
 
         private DhDeelObject mDeelObject;
@@ -62,27 +62,27 @@ namespace VelvaVan
         private DhDbKlasseEnum mKlasseEnum;
 
         // constructor voor nieuw aan te maken stramien
-        public VelvaVanObject()
+        public DhStramienObject()
         {
             mNaam = "Nieuw";
             mNX = 1;
             mNY = 1;
             mNZ = 1;
-            mPlaatsing = new VelvaVanPlaatsingOnafhankelijk();
-            mMatenX = new List<VelvaVanMaat>();
-            mMatenY = new List<VelvaVanMaat>();
-            mMatenZ = new List<VelvaVanMaat>();
-            mParameters = VelvaVanParameters.MaakStandaardParameters(1000);
+            mPlaatsing = new DhStramienPlaatsingOnafhankelijk();
+            mMatenX = new List<DhStramienMaat>();
+            mMatenY = new List<DhStramienMaat>();
+            mMatenZ = new List<DhStramienMaat>();
+            mParameters = DhStramienParameters.MaakStandaardParameters(1000);
             mParameters.Ouder = this;
-            mConstructiesX = new List<List<List<VelvaVanConstructie>>>();
-            mConstructiesY = new List<List<List<VelvaVanConstructie>>>();
-            mConstructiesZ = new List<List<List<VelvaVanConstructie>>>();
-            mKnooplijnenX = new List<List<List<VelvaVanKnooplijn>>>();
-            mKnooplijnenY = new List<List<List<VelvaVanKnooplijn>>>();
-            mKnooplijnenZ = new List<List<List<VelvaVanKnooplijn>>>();
-            mCellen = new List<List<List<VelvaVanCel>>>();
-            mConstructieGroepen = new List<VelvaVanConstructieGroep>();
-            mCelGroepen = new List<VelvaVanCelGroep>();
+            mConstructiesX = new List<List<List<DhStramienConstructie>>>();
+            mConstructiesY = new List<List<List<DhStramienConstructie>>>();
+            mConstructiesZ = new List<List<List<DhStramienConstructie>>>();
+            mKnooplijnenX = new List<List<List<DhStramienKnooplijn>>>();
+            mKnooplijnenY = new List<List<List<DhStramienKnooplijn>>>();
+            mKnooplijnenZ = new List<List<List<DhStramienKnooplijn>>>();
+            mCellen = new List<List<List<DhStramienCel>>>();
+            mConstructieGroepen = new List<DhStramienConstructieGroep>();
+            mCelGroepen = new List<DhStramienCelGroep>();
             mSubstramienRelaties = new List<DhSubstramienRelatie>();
             mDeelObject = null;
             mInstantie = null;
@@ -91,34 +91,34 @@ namespace VelvaVan
         /// <summary>
         /// Same empty start as the parameterless constructor, but with a chosen database class.
         /// </summary>
-        public VelvaVanObject(DhDbKlasseEnum Klasse)
+        public DhStramienObject(DhDbKlasseEnum Klasse)
         {
             mNaam = "Nieuw";
             mNX = 1;
             mNY = 1;
             mNZ = 1;
-            mPlaatsing = new VelvaVanPlaatsingOnafhankelijk();
-            mMatenX = new List<VelvaVanMaat>();
-            mMatenY = new List<VelvaVanMaat>();
-            mMatenZ = new List<VelvaVanMaat>();
-            mParameters = VelvaVanParameters.MaakStandaardParameters(1000);
+            mPlaatsing = new DhStramienPlaatsingOnafhankelijk();
+            mMatenX = new List<DhStramienMaat>();
+            mMatenY = new List<DhStramienMaat>();
+            mMatenZ = new List<DhStramienMaat>();
+            mParameters = DhStramienParameters.MaakStandaardParameters(1000);
             mParameters.Ouder = this;
-            mConstructiesX = new List<List<List<VelvaVanConstructie>>>();
-            mConstructiesY = new List<List<List<VelvaVanConstructie>>>();
-            mConstructiesZ = new List<List<List<VelvaVanConstructie>>>();
-            mKnooplijnenX = new List<List<List<VelvaVanKnooplijn>>>();
-            mKnooplijnenY = new List<List<List<VelvaVanKnooplijn>>>();
-            mKnooplijnenZ = new List<List<List<VelvaVanKnooplijn>>>();
-            mCellen = new List<List<List<VelvaVanCel>>>();
-            mConstructieGroepen = new List<VelvaVanConstructieGroep>();
-            mCelGroepen = new List<VelvaVanCelGroep>();
+            mConstructiesX = new List<List<List<DhStramienConstructie>>>();
+            mConstructiesY = new List<List<List<DhStramienConstructie>>>();
+            mConstructiesZ = new List<List<List<DhStramienConstructie>>>();
+            mKnooplijnenX = new List<List<List<DhStramienKnooplijn>>>();
+            mKnooplijnenY = new List<List<List<DhStramienKnooplijn>>>();
+            mKnooplijnenZ = new List<List<List<DhStramienKnooplijn>>>();
+            mCellen = new List<List<List<DhStramienCel>>>();
+            mConstructieGroepen = new List<DhStramienConstructieGroep>();
+            mCelGroepen = new List<DhStramienCelGroep>();
             mSubstramienRelaties = new List<DhSubstramienRelatie>();
             mDeelObject = null;
             mInstantie = null;
             mKlasseEnum = Klasse;
         }
         // constructor voor gewijzigd stramien
-        public VelvaVanObject(DhDbObject DatabaseObject)
+        public DhStramienObject(DhDbObject DatabaseObject)
         {
             LeesUitModel(DatabaseObject);
         }
@@ -187,35 +187,35 @@ namespace VelvaVan
                 UpdateCellen(mNX, mNX, mNY, mNY, NZOud, NZNieuw);
             }
         }
-        public VelvaVanPlaatsingOnafhankelijk Plaatsing   // niet wijzigbaar
+        public DhStramienPlaatsingOnafhankelijk Plaatsing   // niet wijzigbaar
         {
             get { return mPlaatsing; }
         }
-        public List<VelvaVanMaat> MatenX  // niet wijzigbaar
+        public List<DhStramienMaat> MatenX  // niet wijzigbaar
         {
             get { return mMatenX; }
         }
-        public List<VelvaVanMaat> MatenY  // niet wijzigbaar
+        public List<DhStramienMaat> MatenY  // niet wijzigbaar
         {
             get { return mMatenY; }
         }
-        public List<VelvaVanMaat> MatenZ  // niet wijzigbaar
+        public List<DhStramienMaat> MatenZ  // niet wijzigbaar
         {
             get { return mMatenZ; }
         }
-        public VelvaVanParameters Parameters  // niet wijzigbaar!
+        public DhStramienParameters Parameters  // niet wijzigbaar!
         {
             get { return mParameters; }
         }
-        public List<List<List<VelvaVanConstructie>>> ConstructiesX
+        public List<List<List<DhStramienConstructie>>> ConstructiesX
         {
             get { return mConstructiesX; }
         }
-        public List<List<List<VelvaVanConstructie>>> ConstructiesY
+        public List<List<List<DhStramienConstructie>>> ConstructiesY
         {
             get { return mConstructiesY; }
         }
-        public List<List<List<VelvaVanConstructie>>> ConstructiesZ
+        public List<List<List<DhStramienConstructie>>> ConstructiesZ
         {
             get { return mConstructiesZ; }
         }
@@ -223,11 +223,11 @@ namespace VelvaVan
         /// Flattens the three wall arrays, X walls first, then Y, then Z. The bounds follow the
         /// array sizes given at the fields, so the count equals AantalConstructies.
         /// </summary>
-        public List<VelvaVanConstructie> AlleConstructies
+        public List<DhStramienConstructie> AlleConstructies
         {
             get
             {
-                List<VelvaVanConstructie> lst = new List<VelvaVanConstructie>(); ;
+                List<DhStramienConstructie> lst = new List<DhStramienConstructie>(); ;
                 for (int i = 0; i < mNX; i++)
                 {
                     for (int j = 0; j < mNY - 1; j++)
@@ -261,26 +261,26 @@ namespace VelvaVan
                 return lst;
             }
         }
-        public List<List<List<VelvaVanKnooplijn>>> KnooplijnenX
+        public List<List<List<DhStramienKnooplijn>>> KnooplijnenX
         {
             get { return mKnooplijnenX; }
         }
-        public List<List<List<VelvaVanKnooplijn>>> KnooplijnenY
+        public List<List<List<DhStramienKnooplijn>>> KnooplijnenY
         {
             get { return mKnooplijnenY; }
         }
-        public List<List<List<VelvaVanKnooplijn>>> KnooplijnenZ
+        public List<List<List<DhStramienKnooplijn>>> KnooplijnenZ
         {
             get { return mKnooplijnenZ; }
         }
         /// <summary>
         /// Flattens edge lines in X, Y, Z order. The count equals AantalKnooplijnen.
         /// </summary>
-        public List<VelvaVanKnooplijn> AlleKnooplijnen
+        public List<DhStramienKnooplijn> AlleKnooplijnen
         {
             get
             {
-                List<VelvaVanKnooplijn> lst = new List<VelvaVanKnooplijn>(); ;
+                List<DhStramienKnooplijn> lst = new List<DhStramienKnooplijn>(); ;
                 for (int i = 0; i < mNX - 1; i++)
                 {
                     for (int j = 0; j < mNY; j++)
@@ -314,15 +314,15 @@ namespace VelvaVan
                 return lst;
             }
         }
-        public List<List<List<VelvaVanCel>>> Cellen
+        public List<List<List<DhStramienCel>>> Cellen
         {
             get { return mCellen; }
         }
-        public List<VelvaVanCel> AlleCellen
+        public List<DhStramienCel> AlleCellen
         {
             get
             {
-                List<VelvaVanCel> lst = new List<VelvaVanCel>(); ;
+                List<DhStramienCel> lst = new List<DhStramienCel>(); ;
                 for (int i = 0; i < mNX - 1; i++)
                 {
                     for (int j = 0; j < mNY - 1; j++)
@@ -336,11 +336,11 @@ namespace VelvaVan
                 return lst;
             }
         }
-        public List<VelvaVanConstructieGroep> ConstructieGroepen
+        public List<DhStramienConstructieGroep> ConstructieGroepen
         {
             get { return mConstructieGroepen; }
         }
-        public List<VelvaVanCelGroep> CelGroepen
+        public List<DhStramienCelGroep> CelGroepen
         {
             get { return mCelGroepen; }
         }
@@ -397,44 +397,44 @@ namespace VelvaVan
             XmlElement lNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "Plaatsing");
             mPlaatsing.XmlWrite(lNode);
             XmlElement lMatenNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "MatenX");
-            foreach (VelvaVanMaat lMaat in mMatenX)
+            foreach (DhStramienMaat lMaat in mMatenX)
             {
                 lMaat.XmlWrite(lMatenNode);
             }
             XmlElement lMatenNode2 = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "MatenY");
-            foreach (VelvaVanMaat lMaat in mMatenY)
+            foreach (DhStramienMaat lMaat in mMatenY)
             {
                 lMaat.XmlWrite(lMatenNode2);
             }
             XmlElement lMatenNode3 = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "MatenZ");
-            foreach (VelvaVanMaat lMaat in mMatenZ)
+            foreach (DhStramienMaat lMaat in mMatenZ)
             {
                 lMaat.XmlWrite(lMatenNode3);
             }
             XmlElement lParamNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "Parameters");
             mParameters.XmlWrite(lParamNode);
             XmlElement lKLNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "Knooplijnen");
-            foreach (VelvaVanKnooplijn lKL in this.AlleKnooplijnen)
+            foreach (DhStramienKnooplijn lKL in this.AlleKnooplijnen)
             {
                 lKL.XmlWrite(lKLNode);
             }
             XmlElement lCNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "Constructies");
-            foreach (VelvaVanConstructie lC in this.AlleConstructies)
+            foreach (DhStramienConstructie lC in this.AlleConstructies)
             {
                 lC.XmlWrite(lCNode);
             }
             XmlElement lCelGroepNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "ConstructieGroepen");
-            foreach (VelvaVanConstructieGroep lConstructieGroep in mConstructieGroepen)
+            foreach (DhStramienConstructieGroep lConstructieGroep in mConstructieGroepen)
             {
                 lConstructieGroep.XmlWrite(lCelGroepNode);
             }
             XmlElement lCelNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "Cellen");
-            foreach (VelvaVanCel lC in this.AlleCellen)
+            foreach (DhStramienCel lC in this.AlleCellen)
             {
                 lC.XmlWrite(lCelNode);
             }
             XmlElement lCGNode = LorsaLin.DhXml.XmlCreateElement(lObjectNode, "CelGroepen");
-            foreach (VelvaVanCelGroep lCelGroep in mCelGroepen)
+            foreach (DhStramienCelGroep lCelGroep in mCelGroepen)
             {
                 lCelGroep.XmlWrite(lCGNode);
             }
@@ -461,31 +461,31 @@ namespace VelvaVan
                 mNY = LorsaLin.DhXml.XmlReadInt(lObjectNode, "NY", "VelvaVan");
                 mNZ = LorsaLin.DhXml.XmlReadInt(lObjectNode, "NZ", "VelvaVan");
                 XmlNode lNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, 0, "Plaatsing", "VelvaVan");
-                mPlaatsing = new VelvaVanPlaatsingOnafhankelijk();
+                mPlaatsing = new DhStramienPlaatsingOnafhankelijk();
                 mPlaatsing.XmlRead(lNode.FirstChild);
                 XmlNode lMatenNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, "MatenX", "VelvaVan");
-                mMatenX = new List<VelvaVanMaat>();
+                mMatenX = new List<DhStramienMaat>();
                 foreach (XmlNode lMatenParent in lMatenNode.ChildNodes)
                 {
-                    VelvaVanMaat lMaat = new VelvaVanMaat();
+                    DhStramienMaat lMaat = new DhStramienMaat();
                     lMaat.XmlRead(lMatenParent);
                     mMatenX.Add(lMaat);
                     lMaat.Ouder = this;
                 }
                 XmlNode lMatenNode2 = LorsaLin.DhXml.XmlGetElement(lObjectNode, "MatenY", "VelvaVan");
-                mMatenY = new List<VelvaVanMaat>();
+                mMatenY = new List<DhStramienMaat>();
                 foreach (XmlNode lMatenParent in lMatenNode2.ChildNodes)
                 {
-                    VelvaVanMaat lMaat = new VelvaVanMaat();
+                    DhStramienMaat lMaat = new DhStramienMaat();
                     lMaat.XmlRead(lMatenParent);
                     mMatenY.Add(lMaat);
                     lMaat.Ouder = this;
                 }
                 XmlNode lMatenNode3 = LorsaLin.DhXml.XmlGetElement(lObjectNode, "MatenZ", "VelvaVan");
-                mMatenZ = new List<VelvaVanMaat>();
+                mMatenZ = new List<DhStramienMaat>();
                 foreach (XmlNode lMatenParent in lMatenNode3.ChildNodes)
                 {
-                    VelvaVanMaat lMaat = new VelvaVanMaat();
+                    DhStramienMaat lMaat = new DhStramienMaat();
                     lMaat.XmlRead(lMatenParent);
                     mMatenZ.Add(lMaat);
                     lMaat.Ouder = this;
@@ -497,7 +497,7 @@ namespace VelvaVan
                 XmlNode lKLNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, "Knooplijnen", "VelvaVan");
                 foreach (XmlNode lKLParent in lKLNode.ChildNodes)
                 {
-                    VelvaVanKnooplijn lKL = new VelvaVanKnooplijn();
+                    DhStramienKnooplijn lKL = new DhStramienKnooplijn();
                     lKL.XmlRead(lKLParent);
                     switch (lKL.Richting)
                     {
@@ -518,7 +518,7 @@ namespace VelvaVan
                 XmlNode lCNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, "Constructies", "VelvaVan");
                 foreach (XmlNode lCParent in lCNode.ChildNodes)
                 {
-                    VelvaVanConstructie lC = new VelvaVanConstructie();
+                    DhStramienConstructie lC = new DhStramienConstructie();
                     lC.XmlRead(lCParent);
                     switch (lC.Normaal)
                     {
@@ -536,10 +536,10 @@ namespace VelvaVan
                 }
 
                 XmlNode lCelGroepNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, "ConstructieGroepen", "VelvaVan");
-                mConstructieGroepen = new List<VelvaVanConstructieGroep>();
+                mConstructieGroepen = new List<DhStramienConstructieGroep>();
                 foreach (XmlNode lConstructieGroepParent in lCelGroepNode.ChildNodes)
                 {
-                    VelvaVanConstructieGroep lConstructieGroep = new VelvaVanConstructieGroep();
+                    DhStramienConstructieGroep lConstructieGroep = new DhStramienConstructieGroep();
                     lConstructieGroep.XmlRead(lConstructieGroepParent);
                     mConstructieGroepen.Add(lConstructieGroep);
                     lConstructieGroep.Ouder = this;
@@ -554,16 +554,16 @@ namespace VelvaVan
                     XmlNode lCelNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, "Cellen", "VelvaVan");
                     foreach (XmlNode lCelParent in lCelNode.ChildNodes)
                     {
-                        VelvaVanCel lCel = new VelvaVanCel();
+                        DhStramienCel lCel = new DhStramienCel();
                         lCel.XmlRead(lCelParent);
                         mCellen[lCel.VanX][lCel.VanY][lCel.VanZ] = lCel;
                         lCel.Ouder = this;
                     }
                     XmlNode lCelGroepNode2 = LorsaLin.DhXml.XmlGetElement(lObjectNode, "CelGroepen", "VelvaVan");
-                    mCelGroepen = new List<VelvaVanCelGroep>();
+                    mCelGroepen = new List<DhStramienCelGroep>();
                     foreach (XmlNode lCelGroepParent in lCelGroepNode2.ChildNodes)
                     {
-                        VelvaVanCelGroep lCelGroep = new VelvaVanCelGroep();
+                        DhStramienCelGroep lCelGroep = new DhStramienCelGroep();
                         lCelGroep.XmlRead(lCelGroepParent);
                         mCelGroepen.Add(lCelGroep);
                         lCelGroep.Ouder = this;
@@ -589,29 +589,29 @@ namespace VelvaVan
             if (lDb_LeesSchrijfVersie >= 2)
             {
                 XmlNode lParamNode = LorsaLin.DhXml.XmlGetElement(lObjectNode, "Parameters", "VelvaVan");
-                mParameters = new VelvaVanParameters();
+                mParameters = new DhStramienParameters();
                 mParameters.XmlRead(lParamNode.FirstChild);
             }
             else
             {
-                mParameters = VelvaVanParameters.MaakStandaardParameters(1000);
+                mParameters = DhStramienParameters.MaakStandaardParameters(1000);
             }
             mParameters.Ouder = this;
 
             // ronddraaien pointers
-            foreach (VelvaVanConstructie Constructie in AlleConstructies)
+            foreach (DhStramienConstructie Constructie in AlleConstructies)
             {
-                VelvaVanConstructieGroep groep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Constructie.Groep.Naam);
+                DhStramienConstructieGroep groep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Constructie.Groep.Naam);
                 Constructie.Groep = groep;
             }
-            foreach (VelvaVanCel Cel in AlleCellen)
+            foreach (DhStramienCel Cel in AlleCellen)
             {
-                VelvaVanCelGroep groep = GeefCelGroep(Cel.Groep.Naam);
+                DhStramienCelGroep groep = GeefCelGroep(Cel.Groep.Naam);
                 Cel.Groep = groep;
             }
             // Cell groups stored without a placement get the default one computed from their
             // current cells.
-            foreach (VelvaVanCelGroep CelGroep in mCelGroepen)
+            foreach (DhStramienCelGroep CelGroep in mCelGroepen)
             {
                 if (CelGroep.Plaatsing == null)
                     CelGroep.Plaatsing = GeefDefaultCelGroepPlaatsing(CelGroep);
@@ -622,10 +622,10 @@ namespace VelvaVan
         /// (x,y,z) uses the Y lines at z and z+1 and the Z lines at y and y+1. Bounds checks skip
         /// edges outside the arrays, and each edge line appears only once.
         /// </summary>
-        public List<VelvaVanKnooplijn> GeefConstructiesKnooplijnen(List<VelvaVanConstructie> _Constructies)
+        public List<DhStramienKnooplijn> GeefConstructiesKnooplijnen(List<DhStramienConstructie> _Constructies)
         {
-            List<VelvaVanKnooplijn> lKnooplijnen = new List<VelvaVanKnooplijn>();
-            foreach (VelvaVanConstructie Constructie in _Constructies)
+            List<DhStramienKnooplijn> lKnooplijnen = new List<DhStramienKnooplijn>();
+            foreach (DhStramienConstructie Constructie in _Constructies)
             {
                 int lX = (int)Constructie.VanX;
                 int lY = (int)Constructie.VanY;
@@ -634,7 +634,7 @@ namespace VelvaVan
                 {
                     if (lX < mNX && lY < mNY - 1 && lZ < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenY[lX][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenY[lX][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -642,7 +642,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY < mNY - 1 && lZ + 1 < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenY[lX][lY][lZ + 1];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenY[lX][lY][lZ + 1];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -650,7 +650,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY < mNY && lZ < mNZ - 1)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenZ[lX][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenZ[lX][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -658,7 +658,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY + 1 < mNY && lZ < mNZ - 1)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenZ[lX][lY + 1][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenZ[lX][lY + 1][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -669,7 +669,7 @@ namespace VelvaVan
                 {
                     if (lX < mNX - 1 && lY < mNY && lZ < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenX[lX][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenX[lX][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -677,7 +677,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY < mNY && lZ + 1 < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenX[lX][lY][lZ + 1];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenX[lX][lY][lZ + 1];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -685,7 +685,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY < mNY && lZ < mNZ - 1)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenZ[lX][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenZ[lX][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -693,7 +693,7 @@ namespace VelvaVan
                     }
                     if (lX + 1 < mNX && lY < mNY && lZ < mNZ - 1)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenZ[lX + 1][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenZ[lX + 1][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -704,7 +704,7 @@ namespace VelvaVan
                 {
                     if (lX < mNX - 1 && lY < mNY && lZ < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenX[lX][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenX[lX][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -712,7 +712,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY + 1 < mNY && lZ < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenX[lX][lY + 1][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenX[lX][lY + 1][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -720,7 +720,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY < mNY - 1 && lZ < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenY[lX][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenY[lX][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -728,7 +728,7 @@ namespace VelvaVan
                     }
                     if (lX + 1 < mNX && lY < mNY - 1 && lZ < mNZ)
                     {
-                        VelvaVanKnooplijn lKnooplijn = mKnooplijnenY[lX + 1][lY][lZ];
+                        DhStramienKnooplijn lKnooplijn = mKnooplijnenY[lX + 1][lY][lZ];
                         if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                         {
                             lKnooplijnen.Add(lKnooplijn);
@@ -743,10 +743,10 @@ namespace VelvaVan
         /// both sides of it in the two directions across it. The `- 1 &gt;= 0` checks keep the
         /// lower neighbour within the array at index 0.
         /// </summary>
-        public List<VelvaVanConstructie> GeefKnooplijnenConstructies(List<VelvaVanKnooplijn> _Knooplijnen)
+        public List<DhStramienConstructie> GeefKnooplijnenConstructies(List<DhStramienKnooplijn> _Knooplijnen)
         {
-            List<VelvaVanConstructie> lConstructies = new List<VelvaVanConstructie>();
-            foreach (VelvaVanKnooplijn Knooplijn in _Knooplijnen)
+            List<DhStramienConstructie> lConstructies = new List<DhStramienConstructie>();
+            foreach (DhStramienKnooplijn Knooplijn in _Knooplijnen)
             {
                 int lX = (int)Knooplijn.VanX;
                 int lY = (int)Knooplijn.VanY;
@@ -755,7 +755,7 @@ namespace VelvaVan
                 {
                     if (lX < mNX - 1 && lY < mNY && lZ < mNZ - 1)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesY[lX][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesY[lX][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -763,7 +763,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY < mNY && lZ - 1 < mNZ - 1 && lZ - 1 >= 0)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesY[lX][lY][lZ - 1];
+                        DhStramienConstructie lConstructie = mConstructiesY[lX][lY][lZ - 1];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -771,7 +771,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY < mNY - 1 && lZ < mNZ)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesZ[lX][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesZ[lX][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -779,7 +779,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY - 1 < mNY - 1 && lZ < mNZ && lY - 1 >= 0)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesZ[lX][lY - 1][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesZ[lX][lY - 1][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -790,7 +790,7 @@ namespace VelvaVan
                 {
                     if (lX < mNX && lY < mNY - 1 && lZ < mNZ - 1)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesX[lX][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesX[lX][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -798,7 +798,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY < mNY - 1 && lZ - 1 < mNZ - 1 && lZ - 1 >= 0)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesX[lX][lY][lZ - 1];
+                        DhStramienConstructie lConstructie = mConstructiesX[lX][lY][lZ - 1];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -806,7 +806,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY < mNY - 1 && lZ < mNZ)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesZ[lX][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesZ[lX][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -814,7 +814,7 @@ namespace VelvaVan
                     }
                     if (lX - 1 < mNX - 1 && lY < mNY - 1 && lZ < mNZ && lX - 1 >= 0)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesZ[lX - 1][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesZ[lX - 1][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -825,7 +825,7 @@ namespace VelvaVan
                 {
                     if (lX < mNX && lY < mNY - 1 && lZ < mNZ - 1)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesX[lX][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesX[lX][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -833,7 +833,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX && lY - 1 < mNY - 1 && lZ < mNZ - 1 && lY - 1 >= 0)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesX[lX][lY - 1][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesX[lX][lY - 1][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -841,7 +841,7 @@ namespace VelvaVan
                     }
                     if (lX < mNX - 1 && lY < mNY && lZ < mNZ - 1)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesY[lX][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesY[lX][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -849,7 +849,7 @@ namespace VelvaVan
                     }
                     if (lX - 1 < mNX - 1 && lY < mNY && lZ < mNZ - 1 && lX - 1 >= 0)
                     {
-                        VelvaVanConstructie lConstructie = mConstructiesY[lX - 1][lY][lZ];
+                        DhStramienConstructie lConstructie = mConstructiesY[lX - 1][lY][lZ];
                         if (lConstructie != null && !lConstructies.Contains(lConstructie))
                         {
                             lConstructies.Add(lConstructie);
@@ -863,15 +863,15 @@ namespace VelvaVan
         /// Collects the six walls around each cell. The +1 indices stay in range because a cell
         /// index is at most N-2 and the matching wall arrays have N entries on that axis.
         /// </summary>
-        public List<VelvaVanConstructie> GeefCellenConstructies(List<VelvaVanCel> _Cellen)
+        public List<DhStramienConstructie> GeefCellenConstructies(List<DhStramienCel> _Cellen)
         {
-            List<VelvaVanConstructie> lConstructies = new List<VelvaVanConstructie>();
-            foreach (VelvaVanCel Cel in _Cellen)
+            List<DhStramienConstructie> lConstructies = new List<DhStramienConstructie>();
+            foreach (DhStramienCel Cel in _Cellen)
             {
                 int VanX = Cel.VanX;
                 int VanY = Cel.VanY;
                 int VanZ = Cel.VanZ;
-                VelvaVanConstructie lConstructie = mConstructiesX[VanX][VanY][VanZ];
+                DhStramienConstructie lConstructie = mConstructiesX[VanX][VanY][VanZ];
                 if (lConstructie != null && !lConstructies.Contains(lConstructie))
                 {
                     lConstructies.Add(lConstructie);
@@ -909,17 +909,17 @@ namespace VelvaVan
         /// Example: an X wall at (2,0,0) touches cells (2,0,0) and (1,0,0). Walls on the outer
         /// faces have only one of the two.
         /// </summary>
-        public List<VelvaVanCel> GeefConstructiesCellen(List<VelvaVanConstructie> _Constructies)
+        public List<DhStramienCel> GeefConstructiesCellen(List<DhStramienConstructie> _Constructies)
         {
-            List<VelvaVanCel> lCellen = new List<VelvaVanCel>();
-            foreach (VelvaVanConstructie Constructie in _Constructies)
+            List<DhStramienCel> lCellen = new List<DhStramienCel>();
+            foreach (DhStramienConstructie Constructie in _Constructies)
             {
                 int x = (int)Constructie.VanX;
                 int y = (int)Constructie.VanY;
                 int z = (int)Constructie.VanZ;
                 if (x < mNX - 1 && y < mNY - 1 && z < mNZ - 1)
                 {
-                    VelvaVanCel lCel = mCellen[x][y][z];
+                    DhStramienCel lCel = mCellen[x][y][z];
                     if (lCel != null && !lCellen.Contains(lCel))
                     {
                         lCellen.Add(lCel);
@@ -933,7 +933,7 @@ namespace VelvaVan
                 }
                 if (x >= 0 && x < mNX - 1 && y >= 0 && y < mNY - 1 && z >= 0 && z < mNZ - 1)
                 {
-                    VelvaVanCel lCel = mCellen[x][y][z];
+                    DhStramienCel lCel = mCellen[x][y][z];
                     if (lCel != null && !lCellen.Contains(lCel))
                     {
                         lCellen.Add(lCel);
@@ -946,17 +946,17 @@ namespace VelvaVan
         /// An edge line touches up to four cells: its own index and the index one step lower in
         /// each of the two directions across it, alone and combined.
         /// </summary>
-        public List<VelvaVanCel> GeefKnooplijnenCellen(List<VelvaVanKnooplijn> _Knooplijnen)
+        public List<DhStramienCel> GeefKnooplijnenCellen(List<DhStramienKnooplijn> _Knooplijnen)
         {
-            List<VelvaVanCel> lCellen = new List<VelvaVanCel>();
-            foreach (VelvaVanKnooplijn Knooplijn in _Knooplijnen)
+            List<DhStramienCel> lCellen = new List<DhStramienCel>();
+            foreach (DhStramienKnooplijn Knooplijn in _Knooplijnen)
             {
                 int x = (int)Knooplijn.VanX;
                 int y = (int)Knooplijn.VanY;
                 int z = (int)Knooplijn.VanZ;
                 if (x < mNX - 1 && y < mNY - 1 && z < mNZ - 1)
                 {
-                    VelvaVanCel lCel = mCellen[x][y][z];
+                    DhStramienCel lCel = mCellen[x][y][z];
                     if (lCel != null && !lCellen.Contains(lCel))
                     {
                         lCellen.Add(lCel);
@@ -985,7 +985,7 @@ namespace VelvaVan
                 }
                 if (x1 >= 0 && x1 < mNX - 1 && y1 >= 0 && y1 < mNY - 1 && z1 >= 0 && z1 < mNZ - 1)
                 {
-                    VelvaVanCel lCel = mCellen[x1][y1][z1];
+                    DhStramienCel lCel = mCellen[x1][y1][z1];
                     if (lCel != null && !lCellen.Contains(lCel))
                     {
                         lCellen.Add(lCel);
@@ -993,7 +993,7 @@ namespace VelvaVan
                 }
                 if (x2 >= 0 && x2 < mNX - 1 && y2 >= 0 && y2 < mNY - 1 && z2 >= 0 && z2 < mNZ - 1)
                 {
-                    VelvaVanCel lCel = mCellen[x2][y2][z2];
+                    DhStramienCel lCel = mCellen[x2][y2][z2];
                     if (lCel != null && !lCellen.Contains(lCel))
                     {
                         lCellen.Add(lCel);
@@ -1001,7 +1001,7 @@ namespace VelvaVan
                 }
                 if (x3 >= 0 && x3 < mNX - 1 && y3 >= 0 && y3 < mNY - 1 && z3 >= 0 && z3 < mNZ - 1)
                 {
-                    VelvaVanCel lCel = mCellen[x3][y3][z3];
+                    DhStramienCel lCel = mCellen[x3][y3][z3];
                     if (lCel != null && !lCellen.Contains(lCel))
                     {
                         lCellen.Add(lCel);
@@ -1010,15 +1010,15 @@ namespace VelvaVan
             }
             return lCellen;
         }
-        public List<VelvaVanKnooplijn> GeefCellenKnooplijnen(List<VelvaVanCel> _Cellen)
+        public List<DhStramienKnooplijn> GeefCellenKnooplijnen(List<DhStramienCel> _Cellen)
         {
-            List<VelvaVanKnooplijn> lKnooplijnen = new List<VelvaVanKnooplijn>();
-            foreach (VelvaVanCel Cel in _Cellen)
+            List<DhStramienKnooplijn> lKnooplijnen = new List<DhStramienKnooplijn>();
+            foreach (DhStramienCel Cel in _Cellen)
             {
                 int VanX = Cel.VanX;
                 int VanY = Cel.VanY;
                 int VanZ = Cel.VanZ;
-                VelvaVanKnooplijn lKnooplijn = mKnooplijnenX[VanX][VanY][VanZ];
+                DhStramienKnooplijn lKnooplijn = mKnooplijnenX[VanX][VanY][VanZ];
                 if (lKnooplijn != null && !lKnooplijnen.Contains(lKnooplijn))
                 {
                     lKnooplijnen.Add(lKnooplijn);
@@ -1084,7 +1084,7 @@ namespace VelvaVan
         /// <summary>
         /// Matches by reference, so the group must be the instance held in mConstructieGroepen.
         /// </summary>
-        public List<VelvaVanConstructie> GeefGroepConstructies(VelvaVanConstructieGroep Groep)
+        public List<DhStramienConstructie> GeefGroepConstructies(DhStramienConstructieGroep Groep)
         {
             return AlleConstructies.FindAll(c => (c.Groep == Groep));
         }
@@ -1092,39 +1092,39 @@ namespace VelvaVan
         /// Looks up the group by name and creates it if it is missing, so names stay unique within
         /// the list.
         /// </summary>
-        public void ZetConstructieGroep(VelvaVanConstructie Constructie, string Groep)
+        public void ZetConstructieGroep(DhStramienConstructie Constructie, string Groep)
         {
-            VelvaVanConstructieGroep lGroep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Groep); ;
+            DhStramienConstructieGroep lGroep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Groep); ;
             if (lGroep == null)
             {
-                lGroep = new VelvaVanConstructieGroep(Groep);
+                lGroep = new DhStramienConstructieGroep(Groep);
                 mConstructieGroepen.Add(lGroep);
                 lGroep.Ouder = this;
             }
             Constructie.Groep = lGroep;
         }
-        public void ZetConstructiesGroep(List<VelvaVanConstructie> Constructies, string Groep)
+        public void ZetConstructiesGroep(List<DhStramienConstructie> Constructies, string Groep)
         {
-            VelvaVanConstructieGroep lGroep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Groep); ;
+            DhStramienConstructieGroep lGroep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Groep); ;
             if (lGroep == null)
             {
-                lGroep = new VelvaVanConstructieGroep(Groep);
+                lGroep = new DhStramienConstructieGroep(Groep);
                 mConstructieGroepen.Add(lGroep);
             }
-            foreach (VelvaVanConstructie Constructie in Constructies)
+            foreach (DhStramienConstructie Constructie in Constructies)
             {
                 Constructie.Groep = lGroep;
                 lGroep.Ouder = this;
             }
         }
-        public List<VelvaVanCel> GeefGroepCellen(VelvaVanCelGroep Groep)
+        public List<DhStramienCel> GeefGroepCellen(DhStramienCelGroep Groep)
         {
             return AlleCellen.FindAll(c => (c.Groep == Groep));
         }
         /// <summary>
         /// Returns cells in any of the given groups, matched by reference.
         /// </summary>
-        public List<VelvaVanCel> GeefGroepCellen(List<VelvaVanCelGroep> Groepen)
+        public List<DhStramienCel> GeefGroepCellen(List<DhStramienCelGroep> Groepen)
         {
             return AlleCellen.Where(c => Groepen.Any(x => c.Groep == x)).ToList();
         }
@@ -1133,7 +1133,7 @@ namespace VelvaVan
         /// wall they share are added at the same position in both lists. Cells on the grid edge
         /// have fewer than six neighbours.
         /// </summary>
-        public void GeefBuurCellen(VelvaVanCel Cel, List<VelvaVanCel> BuurCellen, List<VelvaVanConstructie> BuurConstructies)
+        public void GeefBuurCellen(DhStramienCel Cel, List<DhStramienCel> BuurCellen, List<DhStramienConstructie> BuurConstructies)
         {
             if (Cel.VanX > 0)
             {
@@ -1176,15 +1176,15 @@ namespace VelvaVan
         public string GeefUniekeCelGroepNaam()
         {
             int NieuwsteNummer = 0;
-            foreach (VelvaVanCelGroep Groep in mCelGroepen)
+            foreach (DhStramienCelGroep Groep in mCelGroepen)
             {
                 if (Groep.Naam.StartsWith("Groep "))
                 {
                     // 6 is the length of "Groep ".
                     string lNummerString = Groep.Naam.Substring(6);
-                    if (LorsaLin.DhWaarde.Check(LorsaLin.eItemWaardeType.Long, lNummerString).Resultaat)
+                    if (LorsaLin.DhWaarde.Check(LorsaLin.eItemWaardeType.DhInt, lNummerString).Resultaat)
                     {
-                        int lNummer = (int)LorsaLin.DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.Long, lNummerString);
+                        int lNummer = (int)LorsaLin.DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhInt, lNummerString);
                         if (lNummer > NieuwsteNummer)
                         {
                             NieuwsteNummer = lNummer;
@@ -1192,22 +1192,22 @@ namespace VelvaVan
                     }
                 }
             }
-            return "Groep " + LorsaLin.DhWaarde.WaardeToString(LorsaLin.eItemWaardeType.Long, NieuwsteNummer + 1);
+            return "Groep " + LorsaLin.DhWaarde.WaardeToString(LorsaLin.eItemWaardeType.DhInt, NieuwsteNummer + 1);
         }
-        public VelvaVanCelGroep GeefCelGroep(string Naam)
+        public DhStramienCelGroep GeefCelGroep(string Naam)
         {
             return mCelGroepen.FirstOrDefault(g => g.Naam == Naam); ;
         }
         // in udt
-        public void ZetCelGroep(VelvaVanCel Cel, string Groep)
+        public void ZetCelGroep(DhStramienCel Cel, string Groep)
         {
-            VelvaVanCelGroep lStandaardGroep = Cel.Groep;
+            DhStramienCelGroep lStandaardGroep = Cel.Groep;
             bool lStandaardDefault = HeeftCelGroepDefaultPlaatsing(lStandaardGroep);  // onthoud hier want verderop veranderen we de Plaatsing van de standaardGroep
 
-            VelvaVanCelGroep lGroep = GeefCelGroep(Groep);
+            DhStramienCelGroep lGroep = GeefCelGroep(Groep);
             if (lGroep == null)
             {
-                lGroep = new VelvaVanCelGroep(Groep);
+                lGroep = new DhStramienCelGroep(Groep);
                 mCelGroepen.Add(lGroep);
                 lGroep.Ouder = this;
             }
@@ -1222,31 +1222,31 @@ namespace VelvaVan
                 lGroep.Plaatsing = GeefDefaultCelGroepPlaatsing(lGroep);
         }
         // in udt
-        public void ZetCellenGroep(List<VelvaVanCel> Cellen, string Groep)
+        public void ZetCellenGroep(List<DhStramienCel> Cellen, string Groep)
         {
-            List<VelvaVanCelGroep> lVanGroepen = new List<VelvaVanCelGroep>();
-            foreach (VelvaVanCel Cel in Cellen)
+            List<DhStramienCelGroep> lVanGroepen = new List<DhStramienCelGroep>();
+            foreach (DhStramienCel Cel in Cellen)
             {
                 if (!lVanGroepen.Contains(Cel.Groep) && HeeftCelGroepDefaultPlaatsing(Cel.Groep))
                     lVanGroepen.Add(Cel.Groep);
             }
 
-            VelvaVanCelGroep lGroep = GeefCelGroep(Groep);
+            DhStramienCelGroep lGroep = GeefCelGroep(Groep);
             if (lGroep == null)
             {
-                lGroep = new VelvaVanCelGroep(Groep);
+                lGroep = new DhStramienCelGroep(Groep);
                 mCelGroepen.Add(lGroep);
                 lGroep.Ouder = this;
             }
             bool lGroepDefault = HeeftCelGroepDefaultPlaatsing(lGroep);    // onthoud hier want straks veranderen we de plaatsing van lGroep
 
-            foreach (VelvaVanCel Cel in Cellen)
+            foreach (DhStramienCel Cel in Cellen)
             {
                 Cel.Groep = lGroep;
             }
 
             // plaatsingen eventueel aanpassen
-            foreach (VelvaVanCelGroep Groep2 in lVanGroepen)
+            foreach (DhStramienCelGroep Groep2 in lVanGroepen)
             {
                 // A source group left without cells gets a null placement, because
                 // GeefDefaultCelGroepPlaatsing returns null for an empty group.
@@ -1263,7 +1263,7 @@ namespace VelvaVan
         /// Recomputes all spacings from this grid's own parameters before converting grid
         /// coordinates to lengths. The coordinates may be fractional; see MaatTot.
         /// </summary>
-        public DhGePunt GeefStramienPuntLokatie(VelvaVanPunt StramienPunt)
+        public DhGePunt GeefStramienPuntLokatie(DhStramienPunt StramienPunt)
         {
             BerekenMaten(null);
             double lX = MaatTot(mMatenX, StramienPunt.x);
@@ -1275,7 +1275,7 @@ namespace VelvaVan
         /// Steps one spacing from BasisPunt along the given axis, using the spacing at the point's
         /// index on that axis. The index must be below the spacing count.
         /// </summary>
-        public DhGePunt GeefVolgendePunt(VelvaVanPunt StramienPunt, DhGePunt BasisPunt, int Richting)
+        public DhGePunt GeefVolgendePunt(DhStramienPunt StramienPunt, DhGePunt BasisPunt, int Richting)
         {
             DhGePunt lPunt = BasisPunt.Copy() as DhGePunt;
             switch (Richting)
@@ -1290,23 +1290,23 @@ namespace VelvaVan
         /// With null, each spacing is computed from this grid's own parameters; otherwise from the
         /// parameters given.
         /// </summary>
-        public void BerekenMaten(VelvaVanParameters StramienParameters)
+        public void BerekenMaten(DhStramienParameters StramienParameters)
         {
             BerekenMatenX(StramienParameters);
             BerekenMatenY(StramienParameters);
             BerekenMatenZ(StramienParameters);
         }
-        public double GeefTotaalMaatX(VelvaVanParameters PlaatsParameters)
+        public double GeefTotaalMaatX(DhStramienParameters PlaatsParameters)
         {
             BerekenMatenX(PlaatsParameters);
             return MaatTot(mMatenX, mNX);
         }
-        public double GeefTotaalMaatY(VelvaVanParameters PlaatsParameters)
+        public double GeefTotaalMaatY(DhStramienParameters PlaatsParameters)
         {
             BerekenMatenY(PlaatsParameters);
             return MaatTot(mMatenY, mNY);
         }
-        public double GeefTotaalMaatZ(VelvaVanParameters PlaatsParameters)
+        public double GeefTotaalMaatZ(DhStramienParameters PlaatsParameters)
         {
             BerekenMatenZ(PlaatsParameters);
             return MaatTot(mMatenZ, mNZ);
@@ -1316,20 +1316,20 @@ namespace VelvaVan
         /// defines but the relation lacks are added. Parameters without a value take the sub-grid's
         /// value. The placement can then fill in the remaining values.
         /// </summary>
-        public VelvaVanParameters BerekenSubstramienParameters(DhSubstramienRelatie SubstramienRelatie, VelvaVanObject SubGebouwStramien, VelvaVanPlaatsing Plaatsing)
+        public DhStramienParameters BerekenSubstramienParameters(DhSubstramienRelatie SubstramienRelatie, DhStramienObject SubGebouwStramien, DhStramienPlaatsing Plaatsing)
         {
-            VelvaVanParameters lSubParameters = SubstramienRelatie.Parameters.Copy() as VelvaVanParameters;
+            DhStramienParameters lSubParameters = SubstramienRelatie.Parameters.Copy() as DhStramienParameters;
             lSubParameters.ZetWijzigbaar(true);   // het geeft niet dat deze niet in de database past, het gaat alleen om waardes
 
             if (SubGebouwStramien != null)
             {
                 // vul eventuele ontbrekende standaard subparameters in
-                foreach (VelvaVanParameter GebouwPar in SubGebouwStramien.Parameters)
+                foreach (DhStramienParameter GebouwPar in SubGebouwStramien.Parameters)
                 {
-                    VelvaVanParameter SubPar = lSubParameters[GebouwPar.Naam];
+                    DhStramienParameter SubPar = lSubParameters[GebouwPar.Naam];
                     if (SubPar == null)
                     {
-                        VelvaVanParameter Kopie = GebouwPar.Copy() as VelvaVanParameter;
+                        DhStramienParameter Kopie = GebouwPar.Copy() as DhStramienParameter;
                         Kopie.Wijzigbaar = true;
                         lSubParameters.Add(Kopie);
                     }
@@ -1349,32 +1349,32 @@ namespace VelvaVan
         /// Chooses the view from which half of the grid the point lies in. The division is integer,
         /// so with NX=5 only x &lt; 2 counts as the lower half.
         /// </summary>
-        public SnedeType GeefAanzicht(int Normaal, VelvaVanPunt Punt)
+        public SnedeType GeefAanzicht(int Normaal, DhStramienPunt Punt)
         {
             switch (Normaal)
             {
                 case 0:
                     if (Punt.x < mNX / 2)
-                        return SnedeType.XYaanzicht_LKB;
+                        return SnedeType.LinkerAanzicht;
                     else
-                        return SnedeType.XYaanzicht_RKB;
+                        return SnedeType.RechterAanzicht;
                 case 1:
                     if (Punt.y < mNY / 2)
-                        return SnedeType.XZaanzicht_VGB;
+                        return SnedeType.VoorAanzicht;
                     else
-                        return SnedeType.XZaanzicht_AZ;
+                        return SnedeType.AchterAanzicht;
                 case 2:
                     if (Punt.z < mNZ / 2)
-                        return SnedeType.YZaanzicht_BG;
+                        return SnedeType.OnderAanzicht;
                     else
-                        return SnedeType.YZaanzicht_DK;
-                default: return SnedeType.DriedAanzicht; // kan niet
+                        return SnedeType.BovenAanzicht;
+                default: return SnedeType.DrieD; // kan niet
             }
         }
-        public VelvaVanBoundingBox BepaalStramienBoundingBox(List<VelvaVanConstructie> Constructies)
+        public DhStramienBoundingBox BepaalStramienBoundingBox(List<DhStramienConstructie> Constructies)
         {
-            VelvaVanBoundingBox lBB = new VelvaVanBoundingBox();
-            foreach (VelvaVanConstructie Constructie in Constructies)
+            DhStramienBoundingBox lBB = new DhStramienBoundingBox();
+            foreach (DhStramienConstructie Constructie in Constructies)
             {
                 lBB.Verenig(Constructie.BepaalStramienBoundingBox());
             }
@@ -1383,7 +1383,7 @@ namespace VelvaVan
         /// <summary>
         /// Outer walls lie on the first or last grid line of their normal axis, index 0 or N-1.
         /// </summary>
-        public bool GrenstConstructieAanBuitenkant(VelvaVanConstructie Constructie)
+        public bool GrenstConstructieAanBuitenkant(DhStramienConstructie Constructie)
         {
             switch (Constructie.Normaal)
             {
@@ -1398,7 +1398,7 @@ namespace VelvaVan
         /// placement was made with it. The new orientation is set back before the default is
         /// recomputed, so the result uses the new orientation.
         /// </summary>
-        public void VerwerkCelGroepOrientatie(VelvaVanCelGroep CelGroep, VelvaVanPlaatsing.OrientatieEnumType OudeOrientatie, VelvaVanPlaatsing.OrientatieEnumType NieuweOrientatie)
+        public void VerwerkCelGroepOrientatie(DhStramienCelGroep CelGroep, DhStramienPlaatsing.OrientatieEnumType OudeOrientatie, DhStramienPlaatsing.OrientatieEnumType NieuweOrientatie)
         {
             CelGroep.Plaatsing.Orientatie = OudeOrientatie;
             bool Default = HeeftCelGroepDefaultPlaatsing(CelGroep);
@@ -1411,14 +1411,14 @@ namespace VelvaVan
         /// The result is true only when the move made the group count change, meaning a standard
         /// group had to be created.
         /// </summary>
-        public bool VerwijderCelGroep(VelvaVanCelGroep CelGroep)
+        public bool VerwijderCelGroep(DhStramienCelGroep CelGroep)
         {
             // onthoud hoeveel groepen er zijn
             int n = mCelGroepen.Count;
             // ken alle Cellen uit de Groep toe aan hun standaardgroep
-            foreach (VelvaVanCel Cel in GeefGroepCellen(CelGroep))
+            foreach (DhStramienCel Cel in GeefGroepCellen(CelGroep))
             {
-                VelvaVanCelGroep StandaardGroep = GeefStandaardGroep(Cel);
+                DhStramienCelGroep StandaardGroep = GeefStandaardGroep(Cel);
                 ZetCelGroep(Cel, StandaardGroep.Naam);
             }
             // kijk of Groep verwijderd was en verwijder hem
@@ -1446,18 +1446,18 @@ namespace VelvaVan
             mKlasseEnum = DatabaseObject.Klasse;
             // nx, ny, nz
             DhItem lItem;
-            lItem = VelvaVanDb.ZekerItem(DatabaseObject, "aantal lijnen x", LorsaLin.eItemWaardeType.Long, 0);
+            lItem = DhStramienDb.ZekerItem(DatabaseObject, "aantal lijnen x", LorsaLin.eItemWaardeType.DhInt, 0);
             mNX = (int)lItem.Waarde;
-            lItem = VelvaVanDb.ZekerItem(DatabaseObject, "aantal lijnen y", LorsaLin.eItemWaardeType.Long, 0);
+            lItem = DhStramienDb.ZekerItem(DatabaseObject, "aantal lijnen y", LorsaLin.eItemWaardeType.DhInt, 0);
             mNY = (int)lItem.Waarde;
-            lItem = VelvaVanDb.ZekerItem(DatabaseObject, "aantal lijnen z", LorsaLin.eItemWaardeType.Long, 0);
+            lItem = DhStramienDb.ZekerItem(DatabaseObject, "aantal lijnen z", LorsaLin.eItemWaardeType.DhInt, 0);
             mNZ = (int)lItem.Waarde;
-            mPlaatsing = new VelvaVanPlaatsingOnafhankelijk();
-            DhItemEigenschap lOorsprongItem = VelvaVanDb.ZekerItem(DatabaseObject, "nulpunt", LorsaLin.eItemWaardeType.GePunt, new DhGePunt()) as DhItemEigenschap;
+            mPlaatsing = new DhStramienPlaatsingOnafhankelijk();
+            DhItemEigenschap lOorsprongItem = DhStramienDb.ZekerItem(DatabaseObject, "nulpunt", LorsaLin.eItemWaardeType.DhPunt, new DhGePunt()) as DhItemEigenschap;
             mPlaatsing.Oorsprong = lOorsprongItem.Waarde as DhGePunt;
-            lItem = VelvaVanDb.ZekerItem(DatabaseObject, "hoek", LorsaLin.eItemWaardeType.Double, 0.0);
+            lItem = DhStramienDb.ZekerItem(DatabaseObject, "hoek", LorsaLin.eItemWaardeType.DhDouble, 0.0);
             mPlaatsing.Hoek = (double)lItem.Waarde;
-            mParameters = new VelvaVanParameters();
+            mParameters = new DhStramienParameters();
             mParameters.LeesUitModel(DatabaseObject, "");
             // maten
             mMatenX = LeesMatenUitModel(DatabaseObject, "x", mNX);
@@ -1465,13 +1465,13 @@ namespace VelvaVan
             mMatenZ = LeesMatenUitModel(DatabaseObject, "z", mNZ);
 
             // constructies
-            mConstructieGroepen = new List<VelvaVanConstructieGroep>();
+            mConstructieGroepen = new List<DhStramienConstructieGroep>();
             LeesConstructiesEnKnooplijnenUitModel(DatabaseObject);
             // Walls load with their own group objects. Groups are merged by name, so each name has
             // one shared instance and reference comparison works.
-            foreach (VelvaVanConstructie Constructie in AlleConstructies)
+            foreach (DhStramienConstructie Constructie in AlleConstructies)
             {
-                VelvaVanConstructieGroep constructieGroep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Constructie.Groep.Naam);
+                DhStramienConstructieGroep constructieGroep = mConstructieGroepen.FirstOrDefault(g => g.Naam == Constructie.Groep.Naam);
                 if (constructieGroep == null)
                 {
                     constructieGroep = Constructie.Groep;
@@ -1486,8 +1486,8 @@ namespace VelvaVan
             mSubstramienRelaties = LeesSubstramienenUitModel(DatabaseObject);
 
             // cellen
-            mCellen = new List<List<List<VelvaVanCel>>>();
-            mCelGroepen = new List<VelvaVanCelGroep>();
+            mCellen = new List<List<List<DhStramienCel>>>();
+            mCelGroepen = new List<DhStramienCelGroep>();
             UpdateCellen(0, mNX, 0, mNY, 0, mNZ);
         }
         /// <summary>
@@ -1511,26 +1511,26 @@ namespace VelvaVan
                 mDeelObject = new DhDeelObject(mKlasseEnum);
                 lDbObjInstantieOfDeel = mDeelObject;
                 Model.VoegObjectToe(mDeelObject);
-                mDeelObject.WijzigStatus = LorsaLin.eWijzigStatus.Nieuw;
+                mDeelObject.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
             }
             lDbObjInstantieOfDeel.Naam = mNaam;
-            lDbObjInstantieOfDeel.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            lDbObjInstantieOfDeel.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
             DhItemEigenschap lItem;
-            lItem = VelvaVanDb.ZekerItem(lDbObjInstantieOfDeel, "aantal lijnen x", LorsaLin.eItemWaardeType.Long, 0);
+            lItem = DhStramienDb.ZekerItem(lDbObjInstantieOfDeel, "aantal lijnen x", LorsaLin.eItemWaardeType.DhInt, 0);
             lItem.Waarde = mNX;
-            lItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-            lItem = VelvaVanDb.ZekerItem(lDbObjInstantieOfDeel, "aantal lijnen y", LorsaLin.eItemWaardeType.Long, 0);
+            lItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+            lItem = DhStramienDb.ZekerItem(lDbObjInstantieOfDeel, "aantal lijnen y", LorsaLin.eItemWaardeType.DhInt, 0);
             lItem.Waarde = mNY;
-            lItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-            lItem = VelvaVanDb.ZekerItem(lDbObjInstantieOfDeel, "aantal lijnen z", LorsaLin.eItemWaardeType.Long, 0);
+            lItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+            lItem = DhStramienDb.ZekerItem(lDbObjInstantieOfDeel, "aantal lijnen z", LorsaLin.eItemWaardeType.DhInt, 0);
             lItem.Waarde = mNZ;
-            lItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-            DhItemEigenschap lOorsprongItem = VelvaVanDb.ZekerItem(lDbObjInstantieOfDeel, "nulpunt", LorsaLin.eItemWaardeType.GePunt, new DhGePunt()) as DhItemEigenschap;
+            lItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+            DhItemEigenschap lOorsprongItem = DhStramienDb.ZekerItem(lDbObjInstantieOfDeel, "nulpunt", LorsaLin.eItemWaardeType.DhPunt, new DhGePunt()) as DhItemEigenschap;
             lOorsprongItem.Waarde = mPlaatsing.Oorsprong;
-            lOorsprongItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-            lItem = VelvaVanDb.ZekerItem(lDbObjInstantieOfDeel, "hoek", LorsaLin.eItemWaardeType.Double, 0.0);
+            lOorsprongItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+            lItem = DhStramienDb.ZekerItem(lDbObjInstantieOfDeel, "hoek", LorsaLin.eItemWaardeType.DhDouble, 0.0);
             lItem.Waarde = mPlaatsing.Hoek;
-            lItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            lItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
             mParameters.SchrijfNaarModel(lDbObjInstantieOfDeel, "");
             SchrijfMatenNaarModel(lDbObjInstantieOfDeel, "x", mMatenX);
             SchrijfMatenNaarModel(lDbObjInstantieOfDeel, "y", mMatenY);
@@ -1558,11 +1558,11 @@ namespace VelvaVan
                 return;
             }
             DhModel Model = lDbObjInstantieOfDeel.Model;
-            foreach (VelvaVanKnooplijn Knooplijn in AlleKnooplijnen)
+            foreach (DhStramienKnooplijn Knooplijn in AlleKnooplijnen)
             {
                 Knooplijn.VerwijderUitModel();
             }
-            foreach (VelvaVanConstructie Constructie in AlleConstructies)
+            foreach (DhStramienConstructie Constructie in AlleConstructies)
             {
                 Constructie.VerwijderUitModel();
             }
@@ -1576,10 +1576,10 @@ namespace VelvaVan
         /// Builds the bounding box from the wall's own Van and Tot, and the view from its normal
         /// and start point.
         /// </summary>
-        public VelvaVanPlaatsingInwendig GeefDefaultConstructiePlaatsing(VelvaVanConstructie Constructie)
+        public DhStramienPlaatsingInwendig GeefDefaultConstructiePlaatsing(DhStramienConstructie Constructie)
         {
-            VelvaVanPlaatsingInwendig Plaatsing = new VelvaVanPlaatsingInwendig();
-            VelvaVanBoundingBox bb = new VelvaVanBoundingBox(Constructie.Van, Constructie.Tot);
+            DhStramienPlaatsingInwendig Plaatsing = new DhStramienPlaatsingInwendig();
+            DhStramienBoundingBox bb = new DhStramienBoundingBox(Constructie.Van, Constructie.Tot);
             SnedeType st = GeefAanzicht(Constructie.Normaal, Constructie.Van);
             return GeefDefaultCPlaatsing(bb, st);
         }
@@ -1587,11 +1587,11 @@ namespace VelvaVan
         /// Uses the first wall's normal and start for the view, so the group must contain at least
         /// one wall.
         /// </summary>
-        public VelvaVanPlaatsingInwendig GeefDefaultConstructieGroepPlaatsing(VelvaVanConstructieGroep Groep)
+        public DhStramienPlaatsingInwendig GeefDefaultConstructieGroepPlaatsing(DhStramienConstructieGroep Groep)
         {
-            VelvaVanPlaatsingInwendig Plaatsing = new VelvaVanPlaatsingInwendig();
-            List<VelvaVanConstructie> lijst = GeefGroepConstructies(Groep);
-            VelvaVanBoundingBox bb = BepaalStramienBoundingBox(lijst);
+            DhStramienPlaatsingInwendig Plaatsing = new DhStramienPlaatsingInwendig();
+            List<DhStramienConstructie> lijst = GeefGroepConstructies(Groep);
+            DhStramienBoundingBox bb = BepaalStramienBoundingBox(lijst);
             SnedeType st = GeefAanzicht(lijst[0].Normaal, lijst[0].Van);
             return GeefDefaultCPlaatsing(bb, st);
         }
@@ -1599,7 +1599,7 @@ namespace VelvaVan
         /// False when either grid is not yet stored. Instance ids are compared in preference to
         /// part ids.
         /// </summary>
-        public bool EqualsIdsInDb(VelvaVanObject Stramien)
+        public bool EqualsIdsInDb(DhStramienObject Stramien)
         {
             if (mDeelObject == null || Stramien.mDeelObject == null) return false;
             Guid ObjectId;
@@ -1672,7 +1672,7 @@ namespace VelvaVan
         /// when no spacing was split on any axis. The new grid keeps only the spacings and name;
         /// walls, edge lines and cells get their defaults.
         /// </summary>
-        public VelvaVanObject VoegMatenToe(DhGePunten lijst)
+        public DhStramienObject VoegMatenToe(DhGePunten lijst)
         {
             // lijsten met maten van dit stramien worden gelezen
             List<double> nmatenLijstX = MatenX.Select(x => x.Waarde).ToList();
@@ -1700,7 +1700,7 @@ namespace VelvaVan
             {
                 VoegenMatenToe(ref nmatenLijstZ, item);
             }
-            VelvaVanObject uitbreideStramien = new VelvaVanObject();
+            DhStramienObject uitbreideStramien = new DhStramienObject();
             // n spacings need n+1 lines. Setting NX also creates the default spacings that are
             // overwritten just below.
             uitbreideStramien.NX = nmatenLijstX.Count + 1;
@@ -1709,15 +1709,15 @@ namespace VelvaVan
             // vullen maten
             for (int j = 0; j < nmatenLijstX.Count; j++)
             {
-                uitbreideStramien.MatenX[j] = new VelvaVanMaat() { Waarde = nmatenLijstX[j] };
+                uitbreideStramien.MatenX[j] = new DhStramienMaat() { Waarde = nmatenLijstX[j] };
             }
             for (int j = 0; j < nmatenLijstY.Count; j++)
             {
-                uitbreideStramien.MatenY[j] = new VelvaVanMaat() { Waarde = nmatenLijstY[j] };
+                uitbreideStramien.MatenY[j] = new DhStramienMaat() { Waarde = nmatenLijstY[j] };
             }
             for (int j = 0; j < nmatenLijstZ.Count; j++)
             {
-                uitbreideStramien.MatenZ[j] = new VelvaVanMaat() { Waarde = nmatenLijstZ[j] };
+                uitbreideStramien.MatenZ[j] = new DhStramienMaat() { Waarde = nmatenLijstZ[j] };
             }
 
             bool ErIsIetsVeranderd = false;
@@ -1742,7 +1742,7 @@ namespace VelvaVan
         {
             for (int i = NXOud - 1; i < NXNieuw - 1; i++)
             {
-                VelvaVanMaat Maat = new VelvaVanMaat();
+                DhStramienMaat Maat = new DhStramienMaat();
                 mMatenX.Add(Maat);
                 Maat.Ouder = this;
             }
@@ -1753,7 +1753,7 @@ namespace VelvaVan
         {
             for (int i = NYOud - 1; i < NYNieuw - 1; i++)
             {
-                VelvaVanMaat Maat = new VelvaVanMaat();
+                DhStramienMaat Maat = new DhStramienMaat();
                 mMatenY.Add(Maat);
                 Maat.Ouder = this;
             }
@@ -1764,7 +1764,7 @@ namespace VelvaVan
         {
             for (int i = NZOud - 1; i < NZNieuw - 1; i++)
             {
-                VelvaVanMaat Maat = new VelvaVanMaat();
+                DhStramienMaat Maat = new DhStramienMaat();
                 mMatenZ.Add(Maat);
                 Maat.Ouder = this;
             }
@@ -1776,13 +1776,13 @@ namespace VelvaVan
         /// </summary>
         private void InitialiseerConstructies()
         {
-            mConstructiesX = new List<List<List<VelvaVanConstructie>>>();
+            mConstructiesX = new List<List<List<DhStramienConstructie>>>();
             for (int i = 0; i < mNX; i++)
             {
-                List<List<VelvaVanConstructie>> lX = new List<List<VelvaVanConstructie>>();
+                List<List<DhStramienConstructie>> lX = new List<List<DhStramienConstructie>>();
                 for (int j = 0; j < mNY - 1; j++)
                 {
-                    List<VelvaVanConstructie> lY = new List<VelvaVanConstructie>();
+                    List<DhStramienConstructie> lY = new List<DhStramienConstructie>();
                     for (int k = 0; k < mNZ - 1; k++)
                     {
                         lY.Add(null);
@@ -1791,13 +1791,13 @@ namespace VelvaVan
                 }
                 mConstructiesX.Add(lX);
             }
-            mConstructiesY = new List<List<List<VelvaVanConstructie>>>();
+            mConstructiesY = new List<List<List<DhStramienConstructie>>>();
             for (int i = 0; i < mNX - 1; i++)
             {
-                List<List<VelvaVanConstructie>> lX = new List<List<VelvaVanConstructie>>();
+                List<List<DhStramienConstructie>> lX = new List<List<DhStramienConstructie>>();
                 for (int j = 0; j < mNY; j++)
                 {
-                    List<VelvaVanConstructie> lY = new List<VelvaVanConstructie>();
+                    List<DhStramienConstructie> lY = new List<DhStramienConstructie>();
                     for (int k = 0; k < mNZ - 1; k++)
                     {
                         lY.Add(null);
@@ -1806,13 +1806,13 @@ namespace VelvaVan
                 }
                 mConstructiesY.Add(lX);
             }
-            mConstructiesZ = new List<List<List<VelvaVanConstructie>>>();
+            mConstructiesZ = new List<List<List<DhStramienConstructie>>>();
             for (int i = 0; i < mNX - 1; i++)
             {
-                List<List<VelvaVanConstructie>> lX = new List<List<VelvaVanConstructie>>();
+                List<List<DhStramienConstructie>> lX = new List<List<DhStramienConstructie>>();
                 for (int j = 0; j < mNY - 1; j++)
                 {
-                    List<VelvaVanConstructie> lY = new List<VelvaVanConstructie>();
+                    List<DhStramienConstructie> lY = new List<DhStramienConstructie>();
                     for (int k = 0; k < mNZ; k++)
                     {
                         lY.Add(null);
@@ -1824,13 +1824,13 @@ namespace VelvaVan
         }
         private void InitialiseerKnooplijnen()
         {
-            mKnooplijnenX = new List<List<List<VelvaVanKnooplijn>>>();
+            mKnooplijnenX = new List<List<List<DhStramienKnooplijn>>>();
             for (int i = 0; i < mNX - 1; i++)
             {
-                List<List<VelvaVanKnooplijn>> lX = new List<List<VelvaVanKnooplijn>>();
+                List<List<DhStramienKnooplijn>> lX = new List<List<DhStramienKnooplijn>>();
                 for (int j = 0; j < mNY; j++)
                 {
-                    List<VelvaVanKnooplijn> lY = new List<VelvaVanKnooplijn>();
+                    List<DhStramienKnooplijn> lY = new List<DhStramienKnooplijn>();
                     for (int k = 0; k < mNZ; k++)
                     {
                         lY.Add(null);
@@ -1839,13 +1839,13 @@ namespace VelvaVan
                 }
                 mKnooplijnenX.Add(lX);
             }
-            mKnooplijnenY = new List<List<List<VelvaVanKnooplijn>>>();
+            mKnooplijnenY = new List<List<List<DhStramienKnooplijn>>>();
             for (int i = 0; i < mNX; i++)
             {
-                List<List<VelvaVanKnooplijn>> lX = new List<List<VelvaVanKnooplijn>>();
+                List<List<DhStramienKnooplijn>> lX = new List<List<DhStramienKnooplijn>>();
                 for (int j = 0; j < mNY - 1; j++)
                 {
-                    List<VelvaVanKnooplijn> lY = new List<VelvaVanKnooplijn>();
+                    List<DhStramienKnooplijn> lY = new List<DhStramienKnooplijn>();
                     for (int k = 0; k < mNZ; k++)
                     {
                         lY.Add(null);
@@ -1854,13 +1854,13 @@ namespace VelvaVan
                 }
                 mKnooplijnenY.Add(lX);
             }
-            mKnooplijnenZ = new List<List<List<VelvaVanKnooplijn>>>();
+            mKnooplijnenZ = new List<List<List<DhStramienKnooplijn>>>();
             for (int i = 0; i < mNX; i++)
             {
-                List<List<VelvaVanKnooplijn>> lX = new List<List<VelvaVanKnooplijn>>();
+                List<List<DhStramienKnooplijn>> lX = new List<List<DhStramienKnooplijn>>();
                 for (int j = 0; j < mNY; j++)
                 {
-                    List<VelvaVanKnooplijn> lY = new List<VelvaVanKnooplijn>();
+                    List<DhStramienKnooplijn> lY = new List<DhStramienKnooplijn>();
                     for (int k = 0; k < mNZ - 1; k++)
                     {
                         lY.Add(null);
@@ -1872,13 +1872,13 @@ namespace VelvaVan
         }
         private void InitialiseerCellen()
         {
-            mCellen = new List<List<List<VelvaVanCel>>>();
+            mCellen = new List<List<List<DhStramienCel>>>();
             for (int i = 0; i < mNX - 1; i++)
             {
-                List<List<VelvaVanCel>> lX = new List<List<VelvaVanCel>>();
+                List<List<DhStramienCel>> lX = new List<List<DhStramienCel>>();
                 for (int j = 0; j < mNY - 1; j++)
                 {
-                    List<VelvaVanCel> lY = new List<VelvaVanCel>();
+                    List<DhStramienCel> lY = new List<DhStramienCel>();
                     for (int k = 0; k < mNZ - 1; k++)
                     {
                         lY.Add(null);
@@ -1898,9 +1898,9 @@ namespace VelvaVan
             // voer alleen als de maten NX of NY of NZ veranderd zijn
             if (NXOud == NXNieuw && NYOud == NYNieuw && NZOud == NZNieuw) return;
             // onthoud de constructies en knooplijnen oud
-            List<List<List<VelvaVanConstructie>>> OudConstructiesX = mConstructiesX;
-            List<List<List<VelvaVanConstructie>>> OudConstructiesY = mConstructiesY;
-            List<List<List<VelvaVanConstructie>>> OudConstructiesZ = mConstructiesZ;
+            List<List<List<DhStramienConstructie>>> OudConstructiesX = mConstructiesX;
+            List<List<List<DhStramienConstructie>>> OudConstructiesY = mConstructiesY;
+            List<List<List<DhStramienConstructie>>> OudConstructiesZ = mConstructiesZ;
             InitialiseerConstructies();
             // kopiëer de oude waardes
             for (int i = 0; i < NXOud; i++)
@@ -1953,7 +1953,7 @@ namespace VelvaVan
                         // axis.
                         if (i >= NXOud || j >= NYOud - 1 || k >= NZOud - 1)
                         {
-                            VelvaVanConstructie c = new VelvaVanConstructie(0, i, j, k);
+                            DhStramienConstructie c = new DhStramienConstructie(0, i, j, k);
                             c.Groep = GeefStandaardGroep(c);
                             mConstructiesX[i][j][k] = c;
                             c.Ouder = this;
@@ -1969,7 +1969,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud - 1 || j >= NYOud || k >= NZOud - 1)
                         {
-                            VelvaVanConstructie c = new VelvaVanConstructie(1, i, j, k);
+                            DhStramienConstructie c = new DhStramienConstructie(1, i, j, k);
                             c.Groep = GeefStandaardGroep(c);
                             mConstructiesY[i][j][k] = c;
                             c.Ouder = this;
@@ -1985,7 +1985,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud - 1 || j >= NYOud - 1 || k >= NZOud)
                         {
-                            VelvaVanConstructie c = new VelvaVanConstructie(2, i, j, k);
+                            DhStramienConstructie c = new DhStramienConstructie(2, i, j, k);
                             c.Groep = GeefStandaardGroep(c);
                             mConstructiesZ[i][j][k] = c;
                             c.Ouder = this;
@@ -2002,9 +2002,9 @@ namespace VelvaVan
             // voer alleen als de maten NX of NY of NZ veranderd zijn
             if (NXOud == NXNieuw && NYOud == NYNieuw && NZOud == NZNieuw) return;
             // onthoud de knooplijnen oud en initialiseer nieuwe array
-            List<List<List<VelvaVanKnooplijn>>> OudKnooplijnenX = mKnooplijnenX;
-            List<List<List<VelvaVanKnooplijn>>> OudKnooplijnenY = mKnooplijnenY;
-            List<List<List<VelvaVanKnooplijn>>> OudKnooplijnenZ = mKnooplijnenZ;
+            List<List<List<DhStramienKnooplijn>>> OudKnooplijnenX = mKnooplijnenX;
+            List<List<List<DhStramienKnooplijn>>> OudKnooplijnenY = mKnooplijnenY;
+            List<List<List<DhStramienKnooplijn>>> OudKnooplijnenZ = mKnooplijnenZ;
             InitialiseerKnooplijnen();
             // kopiëer de oude waardes
             for (int i = 0; i < NXOud - 1; i++)
@@ -2055,7 +2055,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud - 1 || j >= NYOud || k >= NZOud)
                         {
-                            VelvaVanKnooplijn kl = new VelvaVanKnooplijn(0, i, j, k);
+                            DhStramienKnooplijn kl = new DhStramienKnooplijn(0, i, j, k);
                             mKnooplijnenX[i][j][k] = kl;
                             kl.Ouder = this;
                         }
@@ -2070,7 +2070,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud || j >= NYOud - 1 || k >= NZOud)
                         {
-                            VelvaVanKnooplijn kl = new VelvaVanKnooplijn(1, i, j, k);
+                            DhStramienKnooplijn kl = new DhStramienKnooplijn(1, i, j, k);
                             mKnooplijnenY[i][j][k] = kl;
                             kl.Ouder = this;
                         }
@@ -2085,7 +2085,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud || j >= NYOud || k >= NZOud - 1)
                         {
-                            VelvaVanKnooplijn kl = new VelvaVanKnooplijn(2, i, j, k);
+                            DhStramienKnooplijn kl = new DhStramienKnooplijn(2, i, j, k);
                             mKnooplijnenZ[i][j][k] = kl;
                             kl.Ouder = this;
                         }
@@ -2103,7 +2103,7 @@ namespace VelvaVan
             // voer alleen als de maten NX of NY of NZ veranderd zijn
             if (NXOud == NXNieuw && NYOud == NYNieuw && NZOud == NZNieuw) return;
             // onthoud de cellen oud
-            List<List<List<VelvaVanCel>>> OudCellen = mCellen;
+            List<List<List<DhStramienCel>>> OudCellen = mCellen;
             InitialiseerCellen();
             // kopiëer de oude waardes
             for (int i = 0; i < NXOud - 1; i++)
@@ -2128,7 +2128,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud - 1 || j >= NYOud - 1 || k >= NZOud - 1)
                         {
-                            VelvaVanCel Cel = new VelvaVanCel(i, j, k);
+                            DhStramienCel Cel = new DhStramienCel(i, j, k);
                             mCellen[i][j][k] = Cel;
                             Cel.Ouder = this;
                         }
@@ -2144,7 +2144,7 @@ namespace VelvaVan
                     {
                         if (i >= NXOud - 1 || j >= NYOud - 1 || k >= NZOud - 1)
                         {
-                            VelvaVanCelGroep Groep = GeefStandaardGroep(mCellen[i][j][k]);
+                            DhStramienCelGroep Groep = GeefStandaardGroep(mCellen[i][j][k]);
                             ZetCelGroep(mCellen[i][j][k], Groep.Naam);
                         }
                     }
@@ -2156,7 +2156,7 @@ namespace VelvaVan
         /// "tussengevel 2". The name makes walls on the same grid line share one group, which is
         /// created on first use.
         /// </summary>
-        private VelvaVanConstructieGroep GeefStandaardGroep(VelvaVanConstructie Constructie)
+        private DhStramienConstructieGroep GeefStandaardGroep(DhStramienConstructie Constructie)
         {
             string GroepsNaam = "onbekend";
             switch (Constructie.Normaal)
@@ -2188,10 +2188,10 @@ namespace VelvaVan
                 default:
                     throw new LorsaLin.DhException("Ik vind drie dimensies al moeilijk genoeg");
             }
-            VelvaVanConstructieGroep Groep = mConstructieGroepen.FirstOrDefault(c => c.Naam == GroepsNaam);
+            DhStramienConstructieGroep Groep = mConstructieGroepen.FirstOrDefault(c => c.Naam == GroepsNaam);
             if (Groep == null)
             {
-                Groep = new VelvaVanConstructieGroep(GroepsNaam);
+                Groep = new DhStramienConstructieGroep(GroepsNaam);
                 mConstructieGroepen.Add(Groep);
                 Groep.Ouder = this;
             }
@@ -2200,21 +2200,21 @@ namespace VelvaVan
         /// <summary>
         /// Cells in the same layer share the group "Z=k", where k is VanZ.
         /// </summary>
-        private VelvaVanCelGroep GeefStandaardGroep(VelvaVanCel Cel)
+        private DhStramienCelGroep GeefStandaardGroep(DhStramienCel Cel)
         {
             string StandaardNaam = "Z=" + Cel.VanZ.ToString();
-            VelvaVanCelGroep Groep = mCelGroepen.FirstOrDefault(c => c.Naam == StandaardNaam);
+            DhStramienCelGroep Groep = mCelGroepen.FirstOrDefault(c => c.Naam == StandaardNaam);
             if (Groep == null)
             {
-                Groep = new VelvaVanCelGroep(StandaardNaam);
+                Groep = new DhStramienCelGroep(StandaardNaam);
                 mCelGroepen.Add(Groep);
                 Groep.Ouder = this;
             }
             return Groep;
         }
-        private void BerekenMatenX(VelvaVanParameters StramienParameters)
+        private void BerekenMatenX(DhStramienParameters StramienParameters)
         {
-            foreach (VelvaVanMaat Maat in mMatenX)
+            foreach (DhStramienMaat Maat in mMatenX)
             {
                 if (StramienParameters == null)
                     Maat.Bereken(mParameters);
@@ -2222,9 +2222,9 @@ namespace VelvaVan
                     Maat.Bereken(StramienParameters);
             }
         }
-        private void BerekenMatenY(VelvaVanParameters StramienParameters)
+        private void BerekenMatenY(DhStramienParameters StramienParameters)
         {
-            foreach (VelvaVanMaat Maat in mMatenY)
+            foreach (DhStramienMaat Maat in mMatenY)
             {
                 if (StramienParameters == null)
                     Maat.Bereken(mParameters);
@@ -2232,9 +2232,9 @@ namespace VelvaVan
                     Maat.Bereken(StramienParameters);
             }
         }
-        private void BerekenMatenZ(VelvaVanParameters StramienParameters)
+        private void BerekenMatenZ(DhStramienParameters StramienParameters)
         {
-            foreach (VelvaVanMaat Maat in mMatenZ)
+            foreach (DhStramienMaat Maat in mMatenZ)
             {
                 if (StramienParameters == null)
                     Maat.Bereken(mParameters);
@@ -2248,10 +2248,10 @@ namespace VelvaVan
         /// group has no cells. The orientation is kept from the current placement, or Voor when
         /// there is none.
         /// </summary>
-        private VelvaVanPlaatsingInwendig GeefDefaultCelGroepPlaatsing(VelvaVanCelGroep CelGroep)
+        private DhStramienPlaatsingInwendig GeefDefaultCelGroepPlaatsing(DhStramienCelGroep CelGroep)
         {
-            VelvaVanPlaatsingInwendig lPlaatsing = new VelvaVanPlaatsingInwendig();
-            VelvaVanBoundingBox lBB = new VelvaVanBoundingBox();
+            DhStramienPlaatsingInwendig lPlaatsing = new DhStramienPlaatsingInwendig();
+            DhStramienBoundingBox lBB = new DhStramienBoundingBox();
             int lAantal = 0;
             for (int i = 0; i < mNX - 1; i++)
             {
@@ -2261,8 +2261,8 @@ namespace VelvaVan
                     {
                         if (mCellen[i][j][k].Groep == CelGroep)
                         {
-                            VelvaVanPunt lVan = mCellen[i][j][k].Van;
-                            VelvaVanPunt Tot = new VelvaVanPunt(lVan.x + 1, lVan.y + 1, lVan.z + 1);
+                            DhStramienPunt lVan = mCellen[i][j][k].Van;
+                            DhStramienPunt Tot = new DhStramienPunt(lVan.x + 1, lVan.y + 1, lVan.z + 1);
                             lBB.Verenig(lVan);
                             lBB.Verenig(Tot);
                             lAantal++;
@@ -2273,26 +2273,26 @@ namespace VelvaVan
             if (lAantal > 0)
             {
                 if (CelGroep.Plaatsing == null)
-                    lPlaatsing.Orientatie = VelvaVanPlaatsing.OrientatieEnumType.Voor;
+                    lPlaatsing.Orientatie = DhStramienPlaatsing.OrientatieEnumType.Voor;
                 else
                     lPlaatsing.Orientatie = CelGroep.Plaatsing.Orientatie;
                 switch (lPlaatsing.Orientatie)
                 {
-                    case VelvaVanPlaatsing.OrientatieEnumType.Voor:
-                        lPlaatsing.Van = new VelvaVanPunt(lBB.XMin, lBB.YMin, lBB.ZMin);
-                        lPlaatsing.Tot = new VelvaVanPunt(lBB.XMax, lBB.YMax, lBB.ZMax);
+                    case DhStramienPlaatsing.OrientatieEnumType.Voor:
+                        lPlaatsing.Van = new DhStramienPunt(lBB.XMin, lBB.YMin, lBB.ZMin);
+                        lPlaatsing.Tot = new DhStramienPunt(lBB.XMax, lBB.YMax, lBB.ZMax);
                         break;
-                    case VelvaVanPlaatsing.OrientatieEnumType.Achter:
-                        lPlaatsing.Van = new VelvaVanPunt(lBB.XMax, lBB.YMax, lBB.ZMin);
-                        lPlaatsing.Tot = new VelvaVanPunt(lBB.XMin, lBB.YMin, lBB.ZMax);
+                    case DhStramienPlaatsing.OrientatieEnumType.Achter:
+                        lPlaatsing.Van = new DhStramienPunt(lBB.XMax, lBB.YMax, lBB.ZMin);
+                        lPlaatsing.Tot = new DhStramienPunt(lBB.XMin, lBB.YMin, lBB.ZMax);
                         break;
-                    case VelvaVanPlaatsing.OrientatieEnumType.Links:
-                        lPlaatsing.Van = new VelvaVanPunt(lBB.XMin, lBB.YMax, lBB.ZMin);
-                        lPlaatsing.Tot = new VelvaVanPunt(lBB.XMax, lBB.YMin, lBB.ZMax);
+                    case DhStramienPlaatsing.OrientatieEnumType.Links:
+                        lPlaatsing.Van = new DhStramienPunt(lBB.XMin, lBB.YMax, lBB.ZMin);
+                        lPlaatsing.Tot = new DhStramienPunt(lBB.XMax, lBB.YMin, lBB.ZMax);
                         break;
-                    case VelvaVanPlaatsing.OrientatieEnumType.Rechts:
-                        lPlaatsing.Van = new VelvaVanPunt(lBB.XMax, lBB.YMin, lBB.ZMin);
-                        lPlaatsing.Tot = new VelvaVanPunt(lBB.XMin, lBB.YMax, lBB.ZMax);
+                    case DhStramienPlaatsing.OrientatieEnumType.Rechts:
+                        lPlaatsing.Van = new DhStramienPunt(lBB.XMax, lBB.YMin, lBB.ZMin);
+                        lPlaatsing.Tot = new DhStramienPunt(lBB.XMin, lBB.YMax, lBB.ZMax);
                         break;
                     default: throw new LorsaLin.DhException("Er was een tijd dat we maar vier orientaties hadden...");
                 }
@@ -2304,11 +2304,11 @@ namespace VelvaVan
         /// A missing placement counts as default. Otherwise only the Van corners are compared,
         /// exactly, with the computed default. An empty group never counts as default.
         /// </summary>
-        private bool HeeftCelGroepDefaultPlaatsing(VelvaVanCelGroep CelGroep)
+        private bool HeeftCelGroepDefaultPlaatsing(DhStramienCelGroep CelGroep)
         {
             if (CelGroep == null) return false;
             if (CelGroep.Plaatsing == null) return true;
-            VelvaVanPlaatsingInwendig lDefaultPlaatsing = GeefDefaultCelGroepPlaatsing(CelGroep);
+            DhStramienPlaatsingInwendig lDefaultPlaatsing = GeefDefaultCelGroepPlaatsing(CelGroep);
             if (lDefaultPlaatsing == null) return false;   // leeg is geen default
             if (lDefaultPlaatsing.Van.x != CelGroep.Plaatsing.Van.x)// dus defaultplaatsing.van.x is niet gelijk aan van.x
                 return false;
@@ -2322,20 +2322,20 @@ namespace VelvaVan
         /// Items are named "maat x1", "maat x2" and so on, 1-based. Index gaps are left as null
         /// entries, and non-numeric suffixes are skipped.
         /// </summary>
-        private List<VelvaVanMaat> LeesMatenUitModel(DhDbObject DatabaseObject, string Richting, int AantalLijnen)
+        private List<DhStramienMaat> LeesMatenUitModel(DhDbObject DatabaseObject, string Richting, int AantalLijnen)
         {
-            List<VelvaVanMaat> MatenLijst = new List<VelvaVanMaat>();
+            List<DhStramienMaat> MatenLijst = new List<DhStramienMaat>();
             foreach (DhItem item in DatabaseObject.Items)
             {
                 if (item.Naam.StartsWith("maat " + Richting) && item is DhItemEigenschap)
                 {
-                    if (item.WaardeType == LorsaLin.eItemWaardeType.Double)
+                    if (item.WaardeType == LorsaLin.eItemWaardeType.DhDouble)
                     {
                         string lIndexString = item.Naam.Substring("maat ".Length + Richting.Length);
-                        if (LorsaLin.DhWaarde.Check(LorsaLin.eItemWaardeType.Long, lIndexString).Resultaat)
+                        if (LorsaLin.DhWaarde.Check(LorsaLin.eItemWaardeType.DhInt, lIndexString).Resultaat)
                         {
-                            int lIndex = (int)LorsaLin.DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.Long, lIndexString);
-                            VelvaVanMaat lMaat = new VelvaVanMaat();
+                            int lIndex = (int)LorsaLin.DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhInt, lIndexString);
+                            DhStramienMaat lMaat = new DhStramienMaat();
                             lMaat.LeesUitModel(item);
                             lMaat.Ouder = this;
                             while (lIndex > MatenLijst.Count)
@@ -2354,20 +2354,20 @@ namespace VelvaVan
         /// Reads the stored count first, so items beyond the new count can be deleted after the
         /// current spacings are written.
         /// </summary>
-        private void SchrijfMatenNaarModel(DhDbObject DatabaseObject, string Richting, List<VelvaVanMaat> Maten)
+        private void SchrijfMatenNaarModel(DhDbObject DatabaseObject, string Richting, List<DhStramienMaat> Maten)
         {
-            List<VelvaVanMaat> lMaten = LeesMatenUitModel(DatabaseObject, Richting, -1);
+            List<DhStramienMaat> lMaten = LeesMatenUitModel(DatabaseObject, Richting, -1);
             for (int index = 0; index < Maten.Count; index++)
             {
                 string lNaam = "maat " + Richting + (index + 1).ToString();
-                DhItem lItem = VelvaVanDb.ZekerItem(DatabaseObject, lNaam, LorsaLin.eItemWaardeType.Double, (double)0.0);
+                DhItem lItem = DhStramienDb.ZekerItem(DatabaseObject, lNaam, LorsaLin.eItemWaardeType.DhDouble, (double)0.0);
                 Maten[index].SchrijfNaarModel(lItem);
             }
             //verwijder de maten indien er meer maten waren
             for (int index = Maten.Count; index < lMaten.Count; index++)
             {
                 string lNaam = "maat " + Richting + (index + 1).ToString();
-                DhItem lItem = VelvaVanDb.ZekerItem(DatabaseObject, lNaam, LorsaLin.eItemWaardeType.Double, 0.0);
+                DhItem lItem = DhStramienDb.ZekerItem(DatabaseObject, lNaam, LorsaLin.eItemWaardeType.DhDouble, 0.0);
                 DatabaseObject.VerwijderItem(lItem);
             }
         }
@@ -2377,10 +2377,10 @@ namespace VelvaVan
         /// </summary>
         private void LeesConstructiesEnKnooplijnenUitModel(DhDbObject DatabaseObject)
         {
-            List<VelvaVanConstructie> StraalsConstructies = LeesConstructiesUitModel(DatabaseObject);
+            List<DhStramienConstructie> StraalsConstructies = LeesConstructiesUitModel(DatabaseObject);
             InitialiseerConstructies();
             InitialiseerKnooplijnen();
-            foreach (VelvaVanConstructie lStraalsConstructie in StraalsConstructies)
+            foreach (DhStramienConstructie lStraalsConstructie in StraalsConstructies)
             {
                 int lIndex = lStraalsConstructie.Normaal;
                 switch (lIndex)
@@ -2396,7 +2396,7 @@ namespace VelvaVan
                         break;
                 }
                 lStraalsConstructie.Ouder = this;
-                foreach (VelvaVanKnooplijn lStraalsKnooplijn in LeesKnooplijnenVanConstructie(lStraalsConstructie))
+                foreach (DhStramienKnooplijn lStraalsKnooplijn in LeesKnooplijnenVanConstructie(lStraalsConstructie))
                 {
                     lIndex = lStraalsKnooplijn.Richting;
                     switch (lIndex)
@@ -2415,17 +2415,17 @@ namespace VelvaVan
                 }
             }
         }
-        private List<VelvaVanConstructie> LeesConstructiesUitModel(DhDbObject DatabaseObject)
+        private List<DhStramienConstructie> LeesConstructiesUitModel(DhDbObject DatabaseObject)
         {
             // read
-            List<VelvaVanConstructie> StraalsConstructies = new List<VelvaVanConstructie>();
-            DhRelatie Relatie = VelvaVanDb.ZekerOpbouwRelatie(DatabaseObject, "stramien constructies").Relatie;
+            List<DhStramienConstructie> StraalsConstructies = new List<DhStramienConstructie>();
+            DhRelatie Relatie = DhStramienDb.ZekerOpbouwRelatie(DatabaseObject, "stramien constructies").Relatie;
             if (Relatie != null)
             {
                 for (int i = 0; i < Relatie.Count; i++)
                 {
                     Guid GebouwdObjectId = Relatie[i];
-                    VelvaVanConstructie SoloConstructie = new VelvaVanConstructie(DatabaseObject.Model[GebouwdObjectId] as DhBouwObject);
+                    DhStramienConstructie SoloConstructie = new DhStramienConstructie(DatabaseObject.Model[GebouwdObjectId] as DhBouwObject);
                     StraalsConstructies.Add(SoloConstructie);
                 }
             }
@@ -2436,9 +2436,9 @@ namespace VelvaVan
         /// relation on the instance if there is one, otherwise on the characteristic together with
         /// the kind.
         /// </summary>
-        private List<VelvaVanKnooplijn> LeesKnooplijnenVanConstructie(VelvaVanConstructie Constructie)
+        private List<DhStramienKnooplijn> LeesKnooplijnenVanConstructie(DhStramienConstructie Constructie)
         {
-            List<VelvaVanKnooplijn> StraalsKnooplijnen = new List<VelvaVanKnooplijn>();
+            List<DhStramienKnooplijn> StraalsKnooplijnen = new List<DhStramienKnooplijn>();
             if (Constructie.BouwObject == null) return StraalsKnooplijnen;
             //hier wordt gekeken naar het bouwobject, waarin dan weer wordt gekeken naar de relatie, waarin id's zitten van andere bouw objecten!  
             DhDbObject DatabaseObject;
@@ -2453,13 +2453,13 @@ namespace VelvaVan
                 DatabaseObject = Constructie.Instantie;
                 DatabaseObject2 = null;
             }
-            DhRelatie Relatie = VelvaVanDb.ZekerOpbouwRelatie(DatabaseObject, "stramien knooplijnen", DatabaseObject2).Relatie;
+            DhRelatie Relatie = DhStramienDb.ZekerOpbouwRelatie(DatabaseObject, "stramien knooplijnen", DatabaseObject2).Relatie;
             if (Relatie != null)
             {
                 for (int i = 0; i < Relatie.Count; i++)
                 {
                     Guid GebouwdObjectId = Relatie[i];
-                    VelvaVanKnooplijn SoloKnooplijn = new VelvaVanKnooplijn(DatabaseObject.Model[GebouwdObjectId] as DhBouwObject);
+                    DhStramienKnooplijn SoloKnooplijn = new DhStramienKnooplijn(DatabaseObject.Model[GebouwdObjectId] as DhBouwObject);
                     StraalsKnooplijnen.Add(SoloKnooplijn);
                 }
             }
@@ -2472,16 +2472,16 @@ namespace VelvaVan
         /// </summary>
         private void SchrijfConstructiesEnKnooplijnenNaarModel(DhDbObject DatabaseObject)
         {
-            List<VelvaVanConstructie> DbConstructies = LeesConstructiesUitModel(DatabaseObject);
-            List<VelvaVanKnooplijn> DbKnooplijnen = new List<VelvaVanKnooplijn>();
-            DhItemOpbouw ItemRelatie = VelvaVanDb.ZekerOpbouwRelatie(DatabaseObject, "stramien constructies");
-            foreach (VelvaVanConstructie SolorStraalsConstructie in AlleConstructies)
+            List<DhStramienConstructie> DbConstructies = LeesConstructiesUitModel(DatabaseObject);
+            List<DhStramienKnooplijn> DbKnooplijnen = new List<DhStramienKnooplijn>();
+            DhItemOpbouw ItemRelatie = DhStramienDb.ZekerOpbouwRelatie(DatabaseObject, "stramien constructies");
+            foreach (DhStramienConstructie SolorStraalsConstructie in AlleConstructies)
             {
-                List<VelvaVanKnooplijn> StraalsKnooplijnen = LeesKnooplijnenVanConstructie(SolorStraalsConstructie);
+                List<DhStramienKnooplijn> StraalsKnooplijnen = LeesKnooplijnenVanConstructie(SolorStraalsConstructie);
                 DbKnooplijnen.AddRange(StraalsKnooplijnen);
                 if (SolorStraalsConstructie.BouwObject == null)
                 {
-                    DhBouwObject r = VelvaVanDb.VoegConstructieToe(DatabaseObject.Model, SolorStraalsConstructie) as DhBouwObject;
+                    DhBouwObject r = DhStramienDb.VoegConstructieToe(DatabaseObject.Model, SolorStraalsConstructie) as DhBouwObject;
                     SolorStraalsConstructie.SchrijfNaarModel(r);
                     ItemRelatie.Relatie.Add(r.ObjectId);
                 }
@@ -2502,11 +2502,11 @@ namespace VelvaVan
                     }
                 }
             }
-            foreach (VelvaVanKnooplijn lSolorSavedKnooplijn in AlleKnooplijnen)
+            foreach (DhStramienKnooplijn lSolorSavedKnooplijn in AlleKnooplijnen)
             {
                 if (lSolorSavedKnooplijn.BouwObject == null)
                 {
-                    DhBouwObject lDBO = VelvaVanDb.VoegKnooplijnToe(DatabaseObject.Model, lSolorSavedKnooplijn) as DhBouwObject;
+                    DhBouwObject lDBO = DhStramienDb.VoegKnooplijnToe(DatabaseObject.Model, lSolorSavedKnooplijn) as DhBouwObject;
                     lSolorSavedKnooplijn.SchrijfNaarModel(lDBO);
                 }
                 else
@@ -2526,11 +2526,11 @@ namespace VelvaVan
                     }
                 }
             }
-            foreach (VelvaVanConstructie SolorSavedConstructie in AlleConstructies)
+            foreach (DhStramienConstructie SolorSavedConstructie in AlleConstructies)
             {
-                List<VelvaVanConstructie> DbConstructies2 = new List<VelvaVanConstructie>();
+                List<DhStramienConstructie> DbConstructies2 = new List<DhStramienConstructie>();
                 DbConstructies2.Add(SolorSavedConstructie);
-                List<VelvaVanKnooplijn> Knooplijnen2 = GeefConstructiesKnooplijnen(DbConstructies2);
+                List<DhStramienKnooplijn> Knooplijnen2 = GeefConstructiesKnooplijnen(DbConstructies2);
                 DhDbObject lDatabaseObject;
                 DhDbObject lDatabaseObject2;
                 if (SolorSavedConstructie.Instantie == null)
@@ -2543,7 +2543,7 @@ namespace VelvaVan
                     lDatabaseObject2 = SolorSavedConstructie.Instantie;
                     lDatabaseObject = null;
                 }
-                DhRelatie lItemRelatie = VelvaVanDb.ZekerOpbouwRelatie(lDatabaseObject2, "stramien knooplijnen", lDatabaseObject).Relatie;
+                DhRelatie lItemRelatie = DhStramienDb.ZekerOpbouwRelatie(lDatabaseObject2, "stramien knooplijnen", lDatabaseObject).Relatie;
                 // A copy of the relation marks the entries to keep with Guid.Empty. Entries left
                 // unmarked are then removed from the original by index from the end, so the
                 // indices stay valid. Ids appended for new edge lines lie beyond the copy's length
@@ -2551,7 +2551,7 @@ namespace VelvaVan
                 DhRelatie Relatie2 = new DhRelatie(lItemRelatie);
 
                 // alle gevonden waarden in de Relatie vervangen door Guid.Empty
-                foreach (VelvaVanKnooplijn lKnooplijn in Knooplijnen2)
+                foreach (DhStramienKnooplijn lKnooplijn in Knooplijnen2)
                 {
                     DhBouwObject BouwObject = lKnooplijn.Instantie;
                     if (BouwObject == null) BouwObject = lKnooplijn.BouwObject;
@@ -2573,11 +2573,11 @@ namespace VelvaVan
                     }
                 }
             }
-            foreach (VelvaVanKnooplijn Knooplijn in DbKnooplijnen)
+            foreach (DhStramienKnooplijn Knooplijn in DbKnooplijnen)
             {
                 Knooplijn.VerwijderUitModel();
             }
-            foreach (VelvaVanConstructie Constructie in DbConstructies)
+            foreach (DhStramienConstructie Constructie in DbConstructies)
             {
                 Constructie.VerwijderUitModel();
             }
@@ -2629,31 +2629,31 @@ namespace VelvaVan
         /// The view decides which corners become Van and Tot. View types not listed leave both
         /// unset.
         /// </summary>
-        private VelvaVanPlaatsingInwendig GeefDefaultCPlaatsing(VelvaVanBoundingBox BB, SnedeType SType)
+        private DhStramienPlaatsingInwendig GeefDefaultCPlaatsing(DhStramienBoundingBox BB, SnedeType SType)
         {
-            VelvaVanPlaatsingInwendig Plaatsing = new VelvaVanPlaatsingInwendig();
+            DhStramienPlaatsingInwendig Plaatsing = new DhStramienPlaatsingInwendig();
             switch (SType)
             {
-                case SnedeType.XZaanzicht_VGB:
-                    Plaatsing.Van = new VelvaVanPunt(BB.XMin, BB.YMin, BB.ZMin);
-                    Plaatsing.Tot = new VelvaVanPunt(BB.XMax, BB.YMax, BB.ZMax);
+                case SnedeType.VoorAanzicht:
+                    Plaatsing.Van = new DhStramienPunt(BB.XMin, BB.YMin, BB.ZMin);
+                    Plaatsing.Tot = new DhStramienPunt(BB.XMax, BB.YMax, BB.ZMax);
                     break;
-                case SnedeType.XZaanzicht_AZ:
-                    Plaatsing.Van = new VelvaVanPunt(BB.XMax, BB.YMax, BB.ZMin);
-                    Plaatsing.Tot = new VelvaVanPunt(BB.XMin, BB.YMin, BB.ZMax);
+                case SnedeType.AchterAanzicht:
+                    Plaatsing.Van = new DhStramienPunt(BB.XMax, BB.YMax, BB.ZMin);
+                    Plaatsing.Tot = new DhStramienPunt(BB.XMin, BB.YMin, BB.ZMax);
                     break;
-                case SnedeType.XYaanzicht_LKB:
-                    Plaatsing.Van = new VelvaVanPunt(BB.XMin, BB.YMax, BB.ZMin);
-                    Plaatsing.Tot = new VelvaVanPunt(BB.XMax, BB.YMin, BB.ZMax);
+                case SnedeType.LinkerAanzicht:
+                    Plaatsing.Van = new DhStramienPunt(BB.XMin, BB.YMax, BB.ZMin);
+                    Plaatsing.Tot = new DhStramienPunt(BB.XMax, BB.YMin, BB.ZMax);
                     break;
-                case SnedeType.XYaanzicht_RKB:
-                    Plaatsing.Van = new VelvaVanPunt(BB.XMin, BB.YMin, BB.ZMin);
-                    Plaatsing.Tot = new VelvaVanPunt(BB.XMax, BB.YMax, BB.ZMax);
+                case SnedeType.RechterAanzicht:
+                    Plaatsing.Van = new DhStramienPunt(BB.XMin, BB.YMin, BB.ZMin);
+                    Plaatsing.Tot = new DhStramienPunt(BB.XMax, BB.YMax, BB.ZMax);
                     break;
-                case SnedeType.YZaanzicht_BG:
-                case SnedeType.YZaanzicht_DK:
-                    Plaatsing.Van = new VelvaVanPunt(BB.XMin, BB.YMin, BB.ZMin);
-                    Plaatsing.Tot = new VelvaVanPunt(BB.XMax, BB.YMax, BB.ZMax);
+                case SnedeType.OnderAanzicht:
+                case SnedeType.BovenAanzicht:
+                    Plaatsing.Van = new DhStramienPunt(BB.XMin, BB.YMin, BB.ZMin);
+                    Plaatsing.Tot = new DhStramienPunt(BB.XMax, BB.YMax, BB.ZMax);
                     break;
             }
             return Plaatsing;
@@ -2662,7 +2662,7 @@ namespace VelvaVan
         /// Sums spacings up to a possibly fractional line index. Example: spacings 3000 and 4000
         /// with IndexTot 1.5 give 3000 + 0.5*4000 = 5000. Indices past the list add nothing.
         /// </summary>
-        private static double MaatTot(List<VelvaVanMaat> Maten, double IndexTot)
+        private static double MaatTot(List<DhStramienMaat> Maten, double IndexTot)
         {
             double Lengte = 0;
             for (int i = 0; i < IndexTot && i < Maten.Count; i++)
