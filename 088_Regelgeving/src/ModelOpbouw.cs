@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYMELIA;
-using CYMELIA.Regelgeving;
 using DorviNo;
 using LorsaLin;
 using DhGebouwModel;

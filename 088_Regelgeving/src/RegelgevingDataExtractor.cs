@@ -64,7 +64,7 @@ namespace Regelgeving
         /// Haal veilig een waarde op van de gevraagde eigenschap
         /// </summary>
         public static Boolean GeefVeiligeEigenschapwaarde(DhInstantiesModel gebouwmodel, Guid ObjectId,
-            string Eigenschap, out string Waarde, RegelgevingValidatie Opmerkingen)
+            string Eigenschap, out string Waarde, RegelgevingValidatie Opmerkingen = null)
         {
             // The string overload fails only when the model returns null. An empty string still
             // counts as found and returns true.
@@ -86,7 +86,7 @@ namespace Regelgeving
                 // that no error is recorded.
                 if (Opmerkingen != null)
                 {
-                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Error,
+                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                         "Object heeft geen " + Eigenschap,
                         "Algemeen", "Eigenschap", ObjectId);
                     Opmerkingen.Items.Add(Opmerking);
@@ -100,7 +100,7 @@ namespace Regelgeving
         /// Haal veilig een waarde op van de gevraagde eigenschap
         /// </summary>
         public static Boolean GeefVeiligeEigenschapwaarde(DhInstantiesModel gebouwmodel, Guid ObjectId,
-            string Eigenschap, out double Waarde, RegelgevingValidatie Opmerkingen)
+            string Eigenschap, out double Waarde, RegelgevingValidatie Opmerkingen = null)
         {
             Boolean result = false;
             // On failure the out value is 0, not NaN. Callers that look only at the number cannot
@@ -121,7 +121,7 @@ namespace Regelgeving
                     // This overload words its message differently from the string, int and bool
                     // overloads. Anything that matches on message text has to allow for both
                     // wordings.
-                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Error,
+                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                         "De waarde van eigenschap '" + Eigenschap + "' kan niet bepaald worden",
                         "Algemeen", "Eigenschap", ObjectId);
                     Opmerkingen.Items.Add(Opmerking);
@@ -135,7 +135,7 @@ namespace Regelgeving
         /// Haal veilig een waarde op van de gevraagde eigenschap
         /// </summary>
         public static Boolean GeefVeiligeEigenschapwaarde(DhInstantiesModel gebouwmodel, Guid ObjectId,
-            string Eigenschap, out int Waarde, RegelgevingValidatie Opmerkingen)
+            string Eigenschap, out int Waarde, RegelgevingValidatie Opmerkingen = null)
         {
             Boolean result = false;
             Waarde = 0;
@@ -151,7 +151,7 @@ namespace Regelgeving
             {
                 if (Opmerkingen != null)
                 {
-                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Error,
+                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                         "Object heeft geen " + Eigenschap,
                         "Algemeen", "Eigenschap", ObjectId);
                     Opmerkingen.Items.Add(Opmerking);
@@ -165,7 +165,7 @@ namespace Regelgeving
         /// Haal veilig een waarde op van de gevraagde eigenschap
         /// </summary>
         public static Boolean GeefVeiligeEigenschapwaarde(DhInstantiesModel gebouwmodel, Guid ObjectId,
-            string Eigenschap, out Boolean Waarde, RegelgevingValidatie Opmerkingen)
+            string Eigenschap, out Boolean Waarde, RegelgevingValidatie Opmerkingen = null)
         {
             Boolean result = false;
             // On failure the out value is always false, whatever the caller set it to before the
@@ -183,7 +183,7 @@ namespace Regelgeving
             {
                 if (Opmerkingen != null)
                 {
-                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Error,
+                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                         "Object heeft geen " + Eigenschap,
                         "Algemeen", "Eigenschap", ObjectId);
                     Opmerkingen.Items.Add(Opmerking);
@@ -215,7 +215,7 @@ namespace Regelgeving
             {
                 if (Opmerkingen != null)
                 {
-                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Error,
+                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                         "Eigenschap " + ItemId.ToString() + " niet gevonden",
                         "Algemeen", "Eigenschap", ObjectId);
                     Opmerkingen.Items.Add(Opmerking);
@@ -246,7 +246,7 @@ namespace Regelgeving
             {
                 if (Opmerkingen != null)
                 {
-                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Error,
+                    RegelgevingValidatieItem Opmerking = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                         "Eigenschap " + ItemId.ToString() + " niet gevonden",
                         "Algemeen", "Eigenschap", ObjectId);
                     Opmerkingen.Items.Add(Opmerking);
@@ -316,7 +316,7 @@ namespace Regelgeving
                 if (ruweWaarde.HasValue)
                 {
                     // The value goes to a string and back to a double before the unit is applied.
-                    Lengte = System.Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Double, ruweWaarde));
+                    Lengte = System.Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, ruweWaarde));
                     string eenheid = eigenschap.GeefInfo("Eenheid");
                     if (eenheid == "mm")
                     {
@@ -353,7 +353,7 @@ namespace Regelgeving
 
                 if (ruweWaarde.HasValue)
                 {
-                    Vermogen = System.Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Double, ruweWaarde));
+                    Vermogen = System.Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, ruweWaarde));
                     string eenheid = eigenschap.GeefInfo("Eenheid");
                     if (eenheid == "kW")
                     {
@@ -375,7 +375,7 @@ namespace Regelgeving
         /// Haal een rendement van een element op (retourneert een waarde tussen 0 en 1)
         /// </summary>
         public static Boolean GeefRendement(DhInstantiesModel gebouwmodel, Guid ObjectId, string Eigenschap, out double Rendement,
-            RegelgevingValidatie Opmerkingen)
+            RegelgevingValidatie Opmerkingen = null)
         {
             // Unlike the length and power readers, any unit is accepted here. Only "%" is
             // rescaled; every other unit is passed through as is and still returns true.
@@ -409,7 +409,7 @@ namespace Regelgeving
         /// returns false with Oppervlakte set to 0.
         /// </summary>
         public static Boolean GeefBouwbesluitOppervlakte(DhInstantiesModel gebouwmodel, Guid InstantieId, out double Oppervlakte,
-            RegelgevingValidatie Opmerkingen)
+            RegelgevingValidatie Opmerkingen = null)
         {
             Oppervlakte = 0;
             Boolean result = false;
@@ -435,7 +435,7 @@ namespace Regelgeving
                     {
                         // The geometric fallback runs only for grid models. In other model types a
                         // construction without either property returns false.
-                        if (gebouwmodel.ModelType == InstantiesModelType.Grid)
+                        if (gebouwmodel.ModelType == InstantiesModelType.Stramien)
                         {
                             DhInstantie instantie = gebouwmodel.GeefInstantie(InstantieId);
 
@@ -555,7 +555,7 @@ namespace Regelgeving
             gebouwmodel.GeefRuimtegroepDeelObjecten(FunctieId, out objectSoort, out objectSoortType,
                 out objectPatroon, out objectKenmerk);
 
-            return Enumeratie.VanSolsaRenNaarGebruiksfunctie(objectSoort, objectSoortType);
+            return Enumeratie.VanDigiHuisNaarGebruiksfunctie(objectSoort, objectSoortType);
         }
 
         /// <summary>
@@ -760,7 +760,7 @@ namespace Regelgeving
         /// </summary>
         public static BegrenzingTypeEnum BepaalBegrenzing(DhInstantiesModel gebouwmodel, Guid RuimteId, Guid ConstructieId)
         {
-            BegrenzingTypeEnum result = BegrenzingTypeEnum.ONBEKEND;
+            BegrenzingTypeEnum result = BegrenzingTypeEnum.Onbekend;
 
             // The construction has to link at least two spaces: the given space and at least one
             // on the other side. With one space or none the result stays ONBEKEND.
@@ -775,7 +775,7 @@ namespace Regelgeving
                     // and the results are then combined.
                     if (gereedschapsId != RuimteId)
                     {
-                        BegrenzingTypeEnum bt = BegrenzingTypeEnum.ONBEKEND;
+                        BegrenzingTypeEnum bt = BegrenzingTypeEnum.Onbekend;
 
                         // The order of these tests sets the precedence. A space that matches
                         // several tests gets the first matching kind, so reordering changes
@@ -785,34 +785,34 @@ namespace Regelgeving
                             RegelgevingDataExtractor.IsBuitenruimte(gebouwmodel, gereedschapsId)
                             )
                         {
-                            bt = BegrenzingTypeEnum.BUITEN;
+                            bt = BegrenzingTypeEnum.BuitenLucht;
                         }
                         else if (RegelgevingDataExtractor.IsBuitenBodem(gebouwmodel, gereedschapsId))
                         {
-                            bt = BegrenzingTypeEnum.GROND;
+                            bt = BegrenzingTypeEnum.BuitenGrond;
                         }
                         else if (RegelgevingDataExtractor.IsBuitenWater(gebouwmodel, gereedschapsId))
                         {
-                            bt = BegrenzingTypeEnum.WATER;
+                            bt = BegrenzingTypeEnum.BuitenWater;
                         }
                         else if (RegelgevingDataExtractor.IsKruipruimte(gebouwmodel, gereedschapsId))
                         {
-                            bt = BegrenzingTypeEnum.KRUIPRUIMTE;
+                            bt = BegrenzingTypeEnum.Kruipruimte;
                         }
                         else if (RegelgevingDataExtractor.IsOnverwarmdeSerre(gebouwmodel, gereedschapsId))
                         {
-                            bt = BegrenzingTypeEnum.ONVERWARMD_MET_SERRE;
+                            bt = BegrenzingTypeEnum.AOS;
                         }
                         else if (
                             RegelgevingDataExtractor.IsOnverwarmdeRuimte(gebouwmodel, gereedschapsId) ||
                             RegelgevingDataExtractor.IsOnverwarmdeZolder(gebouwmodel, gereedschapsId)
                             )
                         {
-                            bt = BegrenzingTypeEnum.ONVERWARMD;
+                            bt = BegrenzingTypeEnum.AOR;
                         }
                         else if (CYMELIA.GebouwModelDataExtractor.IsSterkGeventileerdeSerre(gebouwmodel, gereedschapsId))
                         {
-                            bt = BegrenzingTypeEnum.STERK_GEVENTILEERD;
+                            bt = BegrenzingTypeEnum.SterkGeventileerd;
                         }
                         else if (RegelgevingDataExtractor.IsBalkon(gebouwmodel, gereedschapsId))
                         {
@@ -829,31 +829,31 @@ namespace Regelgeving
                             {
                                 if(verwarmd)
                                 {
-                                    bt = BegrenzingTypeEnum.BINNEN;
+                                    bt = BegrenzingTypeEnum.Binnen;
                                 }
                                 else
                                 {
-                                    bt = BegrenzingTypeEnum.ONVERWARMD_MET_SERRE;
+                                    bt = BegrenzingTypeEnum.AOS;
                                 }
                             }
                             else
                             {
-                                bt = BegrenzingTypeEnum.BUITEN;
+                                bt = BegrenzingTypeEnum.BuitenLucht;
                             }
                         }
                         else if (RegelgevingDataExtractor.IsBuren(gebouwmodel, gereedschapsId))
                         {
-                            bt = BegrenzingTypeEnum.STILSTAANDE_LUCHTLAAG;
+                            bt = BegrenzingTypeEnum.Buren;
                         }
                         else if (gereedschapsId != Guid.Empty)
                         {
                             // Alle andere
-                            bt = BegrenzingTypeEnum.BINNEN;
+                            bt = BegrenzingTypeEnum.Binnen;
                         }
 
                         // The first neighbour sets the result. Later neighbours may only agree,
                         // and only when the kind is GROND, BUITEN or WATER.
-                        if (result == BegrenzingTypeEnum.ONBEKEND)
+                        if (result == BegrenzingTypeEnum.Onbekend)
                         {
                             result = bt;
                         }
@@ -861,10 +861,10 @@ namespace Regelgeving
                         {
                             // Example: two outside-air neighbours give BUITEN. Two BINNEN
                             // neighbours, or BUITEN plus GROND, give ONBEKEND and stop the loop.
-                            if (bt != result || ((bt != BegrenzingTypeEnum.GROND) && (bt != BegrenzingTypeEnum.BUITEN) && (bt != BegrenzingTypeEnum.WATER)))
+                            if (bt != result || ((bt != BegrenzingTypeEnum.BuitenGrond) && (bt != BegrenzingTypeEnum.BuitenLucht) && (bt != BegrenzingTypeEnum.BuitenWater)))
                             {
                                 // Verschillende relaties gevonden.
-                                result = BegrenzingTypeEnum.ONBEKEND;
+                                result = BegrenzingTypeEnum.Onbekend;
                                 //	d.m.v. break de for-lus verlaten.
                                 break;
                             }
@@ -1036,7 +1036,7 @@ namespace Regelgeving
                 // GeefKozijnen, there is no duplicate check here.
                 BegrenzingTypeEnum begrenzing = BepaalBegrenzing(gebouwmodel, RuimteId, cstId);
 
-                if (begrenzing == BegrenzingTypeEnum.BUITEN || begrenzing == BegrenzingTypeEnum.ONVERWARMD_MET_SERRE)
+                if (begrenzing == BegrenzingTypeEnum.BuitenLucht || begrenzing == BegrenzingTypeEnum.AOS)
                 {
                     var knIds = CYMELIA.GebouwModelDataExtractor.GeefRuimteConstructieGatKnooplijnBouwdelen(gebouwmodel, cstId, false);
                     foreach (Guid knId in knIds)
@@ -1090,7 +1090,7 @@ namespace Regelgeving
             {
                 // Only constructions whose boundary resolves to BUITEN contribute grilles. A mixed
                 // or unknown boundary contributes nothing.
-                if (RegelgevingDataExtractor.BepaalBegrenzing(Gebouwmodel, RuimteId, CstId) == BegrenzingTypeEnum.BUITEN)
+                if (RegelgevingDataExtractor.BepaalBegrenzing(Gebouwmodel, RuimteId, CstId) == BegrenzingTypeEnum.BuitenLucht)
                 {
                     DhBasisGuidLijst bdids = CYMELIA.GebouwModelDataExtractor.GeefRuimteConstructieGatKnooplijnBouwdelen(Gebouwmodel,CstId, false);
                     foreach (Guid bdid in bdids)
@@ -2330,7 +2330,7 @@ namespace Regelgeving
             if (String.IsNullOrWhiteSpace(naam))
                 result = gebouwmodel.GeefInstantieNaam(instantieId);
             else
-                result = DhWaarde.WaardeToString(eItemWaardeType.String, naam);
+                result = DhWaarde.WaardeToString(eItemWaardeType.DhString, naam);
 
             return result;
         }

@@ -562,7 +562,7 @@ namespace Regelgeving
                 DhGeBoundingBox glasVlakkenBoundingBox = lGlasVlakken.BoundingBox;
                 DhGeBasisVlakPlat overstekLangsVlak = new DhGeBasisVlakPlat(kozijnRichting, DhGeRichting.ZAs(), glasVlakkenBoundingBox.Midden);
                 DhGeTransformatie roteerVoorZijKantStapelhoogte = new DhGeTransformatie();
-                roteerVoorZijKantStapelhoogte.RoteerZ(DhGeRichting.HalvePi);
+                roteerVoorZijKantStapelhoogte.RoteerZ((Math.PI / 2));
                 DhGeRichting richtingBinnenKant = new DhGeRichting(kozijnRichting);
                 roteerVoorZijKantStapelhoogte.Transformeer(richtingBinnenKant); // nu staat deze dwars op kozijn min z-richting
                 if (KozijnModuleKozijn)
@@ -822,7 +822,7 @@ namespace Regelgeving
             DhGeBasisVlakPlat KozijnVlak = new DhGeBasisVlakPlat(KozijnGatRichting, DhGeRichting.ZAs(), BelemmeringsPunt);
 
             DhGeTransformatie ZijTransformatie = new DhGeTransformatie();
-            ZijTransformatie.RoteerZ(DhGeRichting.HalvePi);
+            ZijTransformatie.RoteerZ((Math.PI / 2));
             DhGeRichting ZijRichting = new DhGeRichting(KozijnGatRichting);
             ZijTransformatie.Transformeer(ZijRichting);
 
@@ -877,7 +877,7 @@ namespace Regelgeving
             DhGeBasisVlakPlat KozijnVlak = new DhGeBasisVlakPlat(KozijnGatRichting, DhGeRichting.ZAs(), OverstekPunt);
 
             DhGeTransformatie ZijTransformatie = new DhGeTransformatie();
-            ZijTransformatie.RoteerZ(DhGeRichting.HalvePi);
+            ZijTransformatie.RoteerZ((Math.PI / 2));
             DhGeRichting ZijRichting = new DhGeRichting(KozijnGatRichting);
             ZijTransformatie.Transformeer(ZijRichting);
 
@@ -933,7 +933,7 @@ namespace Regelgeving
             DhGeBasisVlakPlat KozijnVlak = new DhGeBasisVlakPlat(-KozijnGatRichting, DhGeRichting.ZAs(), BelemmeringsPunt);
 
             DhGeTransformatie ZijTransformatie = new DhGeTransformatie();
-            ZijTransformatie.RoteerZ(DhGeRichting.HalvePi);
+            ZijTransformatie.RoteerZ((Math.PI / 2));
             DhGeRichting ZijRichting = new DhGeRichting(KozijnGatRichting);
             ZijTransformatie.Transformeer(ZijRichting);
 
@@ -1023,7 +1023,7 @@ namespace Regelgeving
 
             DhGeRichting KozijnGatRichting = GeefKozijnRichting();
             DhGeTransformatie ZijTransformatie = new DhGeTransformatie();
-            ZijTransformatie.RoteerZ(DhGeRichting.HalvePi);
+            ZijTransformatie.RoteerZ((Math.PI / 2));
             DhGeRichting ZijRichting = new DhGeRichting(KozijnGatRichting);
             ZijTransformatie.Transformeer(ZijRichting);
             DhGeBasisVlakPlat ZijVlak1 = new DhGeBasisVlakPlat(ZijRichting, -DhGeRichting.ZAs(), ZijPunt1);

@@ -291,7 +291,7 @@ namespace Regelgeving.Common
             int inclination;
             // In DIGI models the inclination is stored on the construction, in other models on the
             // building part. GetBuildingPartInclination follows the same split.
-            if (BuildingModel.ModelType == InstantiesModelType.DIGI)
+            if (BuildingModel.ModelType == InstantiesModelType.Klassiek)
             {
               inclination = System.Convert.ToInt32(Math.Round(ReadPropertyDouble(BuildingModel, constructie, Regelgeving.CommonData.PropertyIds.ConstructionPartInclination, 0.0, true)));
             }
@@ -429,7 +429,7 @@ namespace Regelgeving.Common
                   AdjacentTo = adjacentType,
                   Orientation = orientation,
                   HasVentilationFacility = hasVentFac,
-                  PartType = EnvelopePartType.Glazing,
+                  PartType = EnvelopePartType.Window,
                   Name = String.Format("{0} - glas", bouwDeelName),
                   A = APane + (correction * (APane / area)),
                   U = U,
@@ -557,7 +557,7 @@ namespace Regelgeving.Common
       // -1 is returned only for a DIGI model where the building part does not lie on exactly one
       // construction.
       int inclination = -1;
-      if (BuildingModel.ModelType == InstantiesModelType.DIGI)
+      if (BuildingModel.ModelType == InstantiesModelType.Klassiek)
       {
         DhBasisGuidLijst partsOnPart = BuildingModel.GeefBouwdeelConstructies(BuildingPartId);
         if (partsOnPart.Count == 1)
@@ -631,7 +631,7 @@ namespace Regelgeving.Common
           case EnvelopePartType.Panel:
             UPanel = UPropertyValue;
             break;
-          case EnvelopePartType.Glazing:
+          case EnvelopePartType.Window:
             UGlazing = UPropertyValue;
             break;
         }
@@ -669,7 +669,7 @@ namespace Regelgeving.Common
         EnvelopePartType type = DetermineWindowPartType(BuildingModel, window);
         double subPartArea = ReadPropertyDouble(BuildingModel, window, PropertyIds.SubPartArea, 0.0, true);
         double daylightArea = ReadPropertyDouble(BuildingModel, window, PropertyIds.WindowDaylightArea, 0.0, true);
-        if (type == EnvelopePartType.Glazing)
+        if (type == EnvelopePartType.Window)
         {
           // A glazing part that lacks its sub-part area or its daylight area gets its daylight
           // area from the light-dome dimensions of the opening. Line 669 still prefers a positive
@@ -700,7 +700,7 @@ namespace Regelgeving.Common
               APanel += subPartArea;
               totalPanelHeat += subPartArea * UPropertyValue;
               break;
-            case EnvelopePartType.Glazing:
+            case EnvelopePartType.Window:
               // For glazing the sub-part area wins, and the daylight area is used only when the
               // sub-part area is not positive.
               double area = subPartArea > 0 ? subPartArea : daylightArea;
@@ -781,7 +781,7 @@ namespace Regelgeving.Common
       // AfrondenUglas.
       double plat = ((0.7 * GlazingU) + (0.3 * FrameU)) + (2.5 * psiGlazing);
       double bbl = (0.8 * GlazingU) + (0.2 * FrameU) + (2.5 * psiGlazing);
-      return (Extensions.AfrondenUglas(Math.Max(plat, bbl)));
+      return (Regelgeving.Extensions.AfrondenUglas(Math.Max(plat, bbl)));
     }
 
     /// <summary>
@@ -797,7 +797,7 @@ namespace Regelgeving.Common
       {
         DetermineFloorHeatTransferResistances(Part.AdjacentTo, Part.Inclination, out Rsi, out Rse);
       }
-      else if (Part.PartType != EnvelopePartType.None)
+      else if (Part.PartType != EnvelopePartType.Unknown)
       {
         DetermineConstructionHeatTransferResistances(Part.AdjacentTo, Part.Inclination, HasThermalBridges, out Rsi, out Rse);
       }
@@ -987,7 +987,7 @@ namespace Regelgeving.Common
     /// <returns>Het type bouwdeel</returns>
     private static EnvelopePartType DeterminePartType(DhInstantiesModel BuildingModel, Guid RoomId, Guid BuildingPartId, EnvelopePart Part, Guid ConstructionId)
     {
-      EnvelopePartType result = EnvelopePartType.None;
+      EnvelopePartType result = EnvelopePartType.Unknown;
       // Walls and floors are recognised from Part.PartId, which the caller sets to the building
       // part, but roofs are checked on BuildingPartId. RoomId and ConstructionId are used only for
       // the floor-height comparison.
@@ -1010,11 +1010,11 @@ namespace Regelgeving.Common
         // neighbouring building that IsBurenBoven reports for the adjacent room. It also happens
         // when an adjacent indoor room's floor is at least 1.5 m above this room's floor, for
         // example 4.5 against 3.0.
-        if (Part.AdjacentTo == BegrenzingTypeEnum.AangrenzendPand)
+        if (Part.AdjacentTo == BegrenzingTypeEnum.Buren)
         {
           if (RegelgevingDataExtractor.IsBurenBoven(BuildingModel, Part.AdjacentRoomId))
           {
-            result = EnvelopePartType.WaterFacing;
+            result = EnvelopePartType.Ceiling;
           }
         }
         else if (Part.AdjacentRoomId != Guid.Empty && RoomId != Guid.Empty && !GebouwModelDataExtractor.IsBuiten(BuildingModel, Part.AdjacentRoomId))
@@ -1024,7 +1024,7 @@ namespace Regelgeving.Common
 
           if (adjacentFloorHeight >= (roomFloorHeight + 1.5))
           {
-            result = EnvelopePartType.WaterFacing;
+            result = EnvelopePartType.Ceiling;
           }
         }
       }
@@ -1047,14 +1047,14 @@ namespace Regelgeving.Common
       // Checks are done in order, so a part that is both a door and glazing counts as a door.
       // Light domes and roof windows count as glazing. Anything unmatched returns None, and the
       // opening calculations then ignore it.
-      EnvelopePartType result = EnvelopePartType.None;
+      EnvelopePartType result = EnvelopePartType.Unknown;
       if (RegelgevingDataExtractor.IsDeur(BuildingModel, PartId))
       {
         result = EnvelopePartType.Door;
       }
       else if (RegelgevingDataExtractor.IsGlasvlak(BuildingModel, PartId))
       {
-        result = EnvelopePartType.Glazing;
+        result = EnvelopePartType.Window;
       }
       else if (RegelgevingDataExtractor.IsPaneel(BuildingModel, PartId))
       {
@@ -1066,11 +1066,11 @@ namespace Regelgeving.Common
       }
       else if (RegelgevingDataExtractor.IsLichtKoepel(BuildingModel, PartId))
       {
-        result = EnvelopePartType.Glazing;
+        result = EnvelopePartType.Window;
       }
       else if (RegelgevingDataExtractor.IsDakraam(BuildingModel, PartId))
       {
-        result = EnvelopePartType.Glazing;
+        result = EnvelopePartType.Window;
       }
 
       return result;
@@ -1094,7 +1094,7 @@ namespace Regelgeving.Common
       // a crawl space and the part has thermal bridges.
       if (Inclination <= 30 || Inclination >= 150)
       {
-        if (HasThermalBridges && (AdjacentTo == BegrenzingTypeEnum.Grond || AdjacentTo == BegrenzingTypeEnum.Kruipruimte))
+        if (HasThermalBridges && (AdjacentTo == BegrenzingTypeEnum.BuitenGrond || AdjacentTo == BegrenzingTypeEnum.Kruipruimte))
         {
           Rse = 0.1;
         }
@@ -1103,8 +1103,8 @@ namespace Regelgeving.Common
           switch (AdjacentTo)
           {
             case BegrenzingTypeEnum.Kelder:
-            case BegrenzingTypeEnum.AangrenzendPand:
-            case BegrenzingTypeEnum.Onverwarmd:
+            case BegrenzingTypeEnum.Buren:
+            case BegrenzingTypeEnum.AOR:
               Rse = 0.1;
               break;
           }
@@ -1114,7 +1114,7 @@ namespace Regelgeving.Common
       {
         Rsi = 0.13;
         Rse = 0.04;
-        if (HasThermalBridges && (AdjacentTo == BegrenzingTypeEnum.Grond || AdjacentTo == BegrenzingTypeEnum.Kruipruimte))
+        if (HasThermalBridges && (AdjacentTo == BegrenzingTypeEnum.BuitenGrond || AdjacentTo == BegrenzingTypeEnum.Kruipruimte))
         {
           Rse = 0.13;
         }
@@ -1123,8 +1123,8 @@ namespace Regelgeving.Common
           switch (AdjacentTo)
           {
             case BegrenzingTypeEnum.Kelder:
-            case BegrenzingTypeEnum.AangrenzendPand:
-            case BegrenzingTypeEnum.Onverwarmd:
+            case BegrenzingTypeEnum.Buren:
+            case BegrenzingTypeEnum.AOR:
               Rse = 0.13;
               break;
           }
@@ -1147,7 +1147,7 @@ namespace Regelgeving.Common
       // Floors over a crawl space, cellar or neighbouring building get 0.10 / 0.10 up to 30
       // degrees and otherwise 0.17 / 0.17. Unheated neighbours give Rse 0.17 unless MWA is set.
       // Everything else keeps 0.17 / 0.04.
-      if (AdjacentTo == BegrenzingTypeEnum.Kruipruimte || AdjacentTo == BegrenzingTypeEnum.Kelder || AdjacentTo == BegrenzingTypeEnum.AangrenzendPand)
+      if (AdjacentTo == BegrenzingTypeEnum.Kruipruimte || AdjacentTo == BegrenzingTypeEnum.Kelder || AdjacentTo == BegrenzingTypeEnum.Buren)
       {
         if (Inclination <= 30)
         {
@@ -1159,7 +1159,7 @@ namespace Regelgeving.Common
           Rse = 0.17;
         }
       }
-      else if (AdjacentTo == BegrenzingTypeEnum.Onverwarmd && !MWA)
+      else if (AdjacentTo == BegrenzingTypeEnum.AOR && !MWA)
       {
         Rse = 0.17;
       }
@@ -1235,12 +1235,12 @@ namespace Regelgeving.Common
     {
       double result = DefaultValue;
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, PropertyId);
-      if (item != null && item.WaardeType == eItemWaardeType.Decimaal)
+      if (item != null && item.WaardeType == eItemWaardeType.DhDouble)
       {
         object value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, PropertyId, null, true, true);
         if (value != null)
         {
-          double temp = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Decimaal, value));
+          double temp = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, value));
           string unit = item.GeefInfo("Eenheid");
           if (unit == "m³/h")
           {
@@ -1271,12 +1271,12 @@ namespace Regelgeving.Common
     {
       double result = DefaultValue;
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, PropertyId);
-      if (item != null && item.WaardeType == eItemWaardeType.Decimaal)
+      if (item != null && item.WaardeType == eItemWaardeType.DhDouble)
       {
         object value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, PropertyId, null, true, true);
         if (value != null)
         {
-          double temp = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Decimaal, value));
+          double temp = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, value));
           string unit = item.GeefInfo("Eenheid");
           if (unit == "kW" || unit == "KW")
           {
@@ -1304,7 +1304,7 @@ namespace Regelgeving.Common
     {
       double result = DefaultValue;
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, PropertyId);
-      if (item != null && item.WaardeType == eItemWaardeType.Decimaal)
+      if (item != null && item.WaardeType == eItemWaardeType.DhDouble)
       {
         object value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, PropertyId, null, true, true);
         if (value != null)
@@ -1327,7 +1327,7 @@ namespace Regelgeving.Common
     {
       double result = 0.0;
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, Property);
-      if (item != null && item.WaardeType == eItemWaardeType.Decimaal)
+      if (item != null && item.WaardeType == eItemWaardeType.DhDouble)
       {
         object value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, Property, null, true, true);
         if (value != null)
@@ -1347,7 +1347,7 @@ namespace Regelgeving.Common
     /// <returns>De geconverteerde waarde</returns>
     private static double ConvertValueM(DhItem Item, object ValueObj)
     {
-      double value = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Decimaal, ValueObj));
+      double value = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, ValueObj));
       string unit = Item.GeefInfo("Eenheid");
       // mm, cm and dm are scaled to metres. Any other unit, including m, is returned unscaled.
       if (unit == "mm")
@@ -1400,11 +1400,11 @@ namespace Regelgeving.Common
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, PropertyId);
       if (item != null)
       {
-        if (item.WaardeType == eItemWaardeType.Geheel)
+        if (item.WaardeType == eItemWaardeType.DhInt)
         {
           return Model.GeefInstantieEigenschapWaarde<int>(ObjectId, PropertyId, DefaultValue, true, true);
         }
-        else if (item.WaardeType == eItemWaardeType.Decimaal)
+        else if (item.WaardeType == eItemWaardeType.DhDouble)
         {
           double value = Model.GeefInstantieEigenschapWaarde<double>(ObjectId, PropertyId, DefaultValue, true, true);
           // The cast truncates toward zero, so 2.9 becomes 2 and -2.9 becomes -2.
@@ -1576,7 +1576,7 @@ namespace Regelgeving.Common
     {
       double result = DefaultValue;
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, PropertyId);
-      if (item != null && item.WaardeType == eItemWaardeType.Decimaal)
+      if (item != null && item.WaardeType == eItemWaardeType.DhDouble)
       {
         double? value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, PropertyId, null, true, true);
         if (value.HasValue)
