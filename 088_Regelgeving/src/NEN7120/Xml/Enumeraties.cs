@@ -1,8 +1,10 @@
 namespace Regelgeving.NEN7120.Xml {
     using System.Xml.Serialization;
 
-    // the enumerations of the export schema that the generated classes name; members as their callers use them
+    // the enumerations of the export schema that the generated classes name; members as their callers use them;
+    // one that no caller names has only the empty value, so that an unset field still serialises
     public enum BalkonafdichtingsbreedteEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum BeglazingEnum {
@@ -24,15 +26,19 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum BegrenzingWEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum BevochtigingEnumeration {
+        [XmlEnum("")] Item,
     }
 
     public enum BivalenteBijstookEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum BouwjaarklasseEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum BouwwijzeEnumeration {
@@ -61,6 +67,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum DoucheWTWEnumeration {
+        [XmlEnum("")] Item,
     }
 
     public enum ElektrischVermogenEnumeration {
@@ -228,9 +235,11 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum OptionalGlasTypeEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum OptionalKozijnTypeEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum OrientatieEnumeration {
@@ -245,12 +254,15 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum Oriëntatie {
+        [XmlEnum("")] Item,
     }
 
     public enum RegelingVerlichtingEnumeration {
+        [XmlEnum("")] Item,
     }
 
     public enum RisicoEnumeration {
+        [XmlEnum("")] Item,
     }
 
     public enum RuimtegebruikEnumeration {
@@ -282,6 +294,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum TemperatuurniveauEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum TemperatuurniveauEnumeration {
@@ -295,6 +308,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum TypeKwaliteitsverklaringEnumeration {
+        [XmlEnum("")] Item,
     }
 
     public enum VentilatiesysteemEnum {
@@ -311,6 +325,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum VentilatiesysteemEnum1 {
+        [XmlEnum("")] Item,
     }
 
     public enum VentilatievariantEnumeration {
@@ -343,6 +358,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum VerwarmingssysteemtypeEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum VerwarmingstoestelEnum {
@@ -363,6 +379,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum VerwarmingstoesteltypeWEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum WTWTypeEnumeration {
@@ -385,6 +402,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum WarmTapwatertoesteltypeEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum WarmteKoudeTransportEnumeration {
@@ -396,6 +414,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum WoningbouwInstallatiesPVCellenType {
+        [XmlEnum("")] Item,
     }
 
     public enum WoningsubtypeEnum {
@@ -413,6 +432,7 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum WoningsubtypeEnum1 {
+        [XmlEnum("")] Item,
     }
 
     public enum WoningtypeEnum {
@@ -430,12 +450,15 @@ namespace Regelgeving.NEN7120.Xml {
     }
 
     public enum WoningtypeEnum1 {
+        [XmlEnum("")] Item,
     }
 
     public enum WoonlaagsoortEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum ZonnecollectortypeEnum {
+        [XmlEnum("")] Item,
     }
 
     public enum ZonweringEnumeration {
