@@ -49,7 +49,7 @@ namespace DhStramienUI
 
       private void OnPlaatsingGewijzigd()
       {
-         ViewModel.CelGroep.WijzigStatus = eWijzigStatus.WORDTGEWIJZIGD;
+         ViewModel.CelGroep.WijzigStatus = eWijzigStatus.DhGewijzigd;
          OnCelGroepAangepast();
       }
 
@@ -58,7 +58,7 @@ namespace DhStramienUI
          // The group is reoriented in the stramien first; its placement is then read back into the
          // placement control so the screen shows the result.
          ViewModel.Stramien.VerwerkCelGroepOrientatie(ViewModel.CelGroep, OudeOrientatie, NieuweOrientatie);
-         ViewModel.CelGroep.WijzigStatus = eWijzigStatus.WORDTGEWIJZIGD;
+         ViewModel.CelGroep.WijzigStatus = eWijzigStatus.DhGewijzigd;
          PlaatsingCtrl.ViewModel.Plaatsing = ViewModel.CelGroep.Plaatsing;
          OnCelGroepAangepast();
       }

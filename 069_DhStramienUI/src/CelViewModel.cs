@@ -53,7 +53,7 @@ namespace DhStramienUI
 				// Requires ZetCel to have been called with a cell; only the getter handles a null
 				// cell.
 				mCel.Naam = value;
-				mCel.WijzigStatus = eWijzigStatus.Gewijzigd;
+				mCel.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace DhStramienUI
 			{
 				// Goes through the grid, so ZetCel must have set both the cell and the grid.
 				mStramien.ZetCelGroep(mCel, value);
-				mCel.WijzigStatus = eWijzigStatus.Gewijzigd;
+				mCel.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			}
 		}
 

@@ -139,7 +139,7 @@ namespace DhStramienUI
     /// </summary>
     private void OnPlaatsingGewijzigd()
     {
-      (ViewModel.Stramien as DhBasisObject).WijzigStatus = eWijzigStatus.Gewijzigd;
+      (ViewModel.Stramien as DhBasisObject).WijzigStatus = eWijzigStatus.DhGewijzigd;
       ToonGeometrie( true, false );
       OnStramienAangepast();
     }
@@ -159,7 +159,7 @@ namespace DhStramienUI
     /// </summary>
     private void OnMatenGewijzigd()
     {
-      (ViewModel.Stramien as DhBasisObject).WijzigStatus = eWijzigStatus.Gewijzigd;
+      (ViewModel.Stramien as DhBasisObject).WijzigStatus = eWijzigStatus.DhGewijzigd;
       ToonGeometrie( true, true );
       OnStramienAangepast();
     }

@@ -94,7 +94,7 @@ namespace DhStramienUI
             set
             {
                 this.mStramien.Naam = value;
-                this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -112,7 +112,7 @@ namespace DhStramienUI
             set
             {
                 this.mStramien.NX = value + 1;
-                this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 // Rebuilding after a resize gives fresh group items, so every group becomes
                 // visible again.
                 this.MaakCelGroepenLijst();
@@ -131,7 +131,7 @@ namespace DhStramienUI
             set
             {
                 this.mStramien.NY = value + 1;
-                this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 this.MaakCelGroepenLijst();
                 this.NYGewijzigd?.Invoke();
                 this.OnPropertyChanged("Cellen");
@@ -148,7 +148,7 @@ namespace DhStramienUI
             set
             {
                 this.mStramien.NZ = value + 1;
-                this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 this.MaakCelGroepenLijst();
                 this.NZGewijzigd?.Invoke();
                 this.OnPropertyChanged("Cellen");
@@ -308,7 +308,7 @@ namespace DhStramienUI
             int lvOudAantal = this.mCelGroepen.Count;
             bool lvGoed = this.mStramien.VerwijderCelGroep(CelGroep);
             // The grid is marked changed even when the removal reports failure.
-            this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+            this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
             if (lvGoed == true)
             {
                 for (int loIndex = lvOudAantal - 1; loIndex < this.mStramien.CelGroepen.Count; loIndex++)
@@ -332,7 +332,7 @@ namespace DhStramienUI
             DhStramienCelGroep loCelGroep = CelGroep.Copy() as DhStramienCelGroep;
             loCelGroep.Naam = lvNaam;
             this.mStramien.CelGroepen.Add(loCelGroep);
-            this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+            this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
             CelGroepItemViewModel loItemVM = this.MaakCelGroepItem(loCelGroep);
             this.mCelGroepen.Add(loItemVM);
             this.OnPropertyChanged("CelGroepen");
@@ -349,7 +349,7 @@ namespace DhStramienUI
             CelGroepItemViewModel loCelGroepVM = this.mCelGroepen[lvIndex];
             if (lvIndex < this.mCelGroepen.Count - 1)
             {
-                this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 this.mCelGroepen.RemoveAt(lvIndex);
                 this.mCelGroepen.Insert(lvIndex + 1, loCelGroepVM);
                 this.mStramien.CelGroepen.RemoveAt(lvIndex);
@@ -367,7 +367,7 @@ namespace DhStramienUI
             CelGroepItemViewModel loCelGroepVM = this.mCelGroepen[lvIndex];
             if (lvIndex > 0)
             {
-                this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 this.mCelGroepen.RemoveAt(lvIndex);
                 this.mCelGroepen.Insert(lvIndex - 1, loCelGroepVM);
                 this.mStramien.CelGroepen.RemoveAt(lvIndex);
@@ -379,7 +379,7 @@ namespace DhStramienUI
         public void ZetCellenGroep(System.Collections.Generic.List<DhStramienCel> Cellen, string Naam)
         {
             this.mStramien.ZetCellenGroep(Cellen, Naam);
-            this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+            this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace DhStramienUI
         {
             string lvNaam = this.mStramien.GeefUniekeCelGroepNaam();
             this.ZetCellenGroep(Cellen, lvNaam);
-            this.mStramien.WijzigStatus = eWijzigStatus.Gewijzigd;
+            this.mStramien.WijzigStatus = eWijzigStatus.DhGewijzigd;
             DhStramienCelGroep loCelGroep = this.mStramien.GeefCelGroep(lvNaam);
             CelGroepItemViewModel loItemVM = this.MaakCelGroepItem(loCelGroep);
             this.mCelGroepen.Add(loItemVM);

@@ -57,7 +57,7 @@ namespace DhStramienUI
 		{
 			get { return mParameter.Naam; }
 			set { mParameter.Naam = value;
-				  mParameter.WijzigStatus = eWijzigStatus.Gewijzigd;
+				  mParameter.WijzigStatus = eWijzigStatus.DhGewijzigd;
 				  ParameterGewijzigd?.Invoke();
 				}
 		}
@@ -72,7 +72,7 @@ namespace DhStramienUI
 				// formula text is shown instead of the number.
 				if (mParameter.Expressie == "")
 				{
-					return DhWaarde.WaardeToString(eItemWaardeType.Getal, mParameter.Waarde);
+					return DhWaarde.WaardeToString(eItemWaardeType.DhDouble, mParameter.Waarde);
 				}
 				else
 				{
@@ -84,9 +84,9 @@ namespace DhStramienUI
 				// Text that passes the number check is stored as Waarde and clears the expression,
 				// so the parameter becomes a plain number again. Any other text is kept as the
 				// expression, and Waarde keeps its previous value.
-				if (DhWaarde.Check(eItemWaardeType.Getal, value).Resultaat)
+				if (DhWaarde.Check(eItemWaardeType.DhDouble, value).Resultaat)
 				{
-					mParameter.Waarde = DhWaarde.WaardeFromString(eItemWaardeType.Getal, value);
+					mParameter.Waarde = DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, value);
 					mParameter.Expressie = "";
 				}
 				else
@@ -94,7 +94,7 @@ namespace DhStramienUI
 					mParameter.Expressie = value;
 				}
 					  // The parameter is marked as changed and reported in both cases.
-					  mParameter.WijzigStatus = eWijzigStatus.Gewijzigd;
+					  mParameter.WijzigStatus = eWijzigStatus.DhGewijzigd;
 				  ParameterGewijzigd?.Invoke();
 				}
 		}

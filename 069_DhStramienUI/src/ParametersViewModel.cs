@@ -154,7 +154,7 @@ namespace DhStramienUI
             DhStramienParameter lParameter = new DhStramienParameter("Nieuw", 1000);
             mStramienParameters.Add(lParameter);
             // The collection is marked as changed because an entry was added to it.
-            mStramienParameters.WijzigStatus = eWijzigStatus.Gewijzigd;
+            mStramienParameters.WijzigStatus = eWijzigStatus.DhGewijzigd;
             ParameterViewModel lViewModel = new ParameterViewModel(lParameter);
             lViewModel.ParameterGewijzigd += ParameterGewijzigd;
             mParameters.Add(lViewModel);
@@ -169,7 +169,7 @@ namespace DhStramienUI
             // removes the matching row while both lists hold the same order.
             int lId= mStramienParameters.IndexOf(mHuidigeParameter.ObjectId);
             mStramienParameters.RemoveAt(lId);
-            mStramienParameters.WijzigStatus = eWijzigStatus.Gewijzigd;
+            mStramienParameters.WijzigStatus = eWijzigStatus.DhGewijzigd;
             mParameters.RemoveAt(lId);
             // The removed entry can no longer be selected. Clearing the selection makes
             // VerwijderenMag false before it is announced.

@@ -122,21 +122,21 @@ namespace DhStramienUI
             // and YX are left as they are.
             if (AndereKant == true)
             {
-                if (ST == SnedeType.XZ)
+                if (ST == SnedeType.VoorAanzicht)
                 {
-                    ST = SnedeType.ZX;
+                    ST = SnedeType.AchterAanzicht;
                 }
-                else if (ST == SnedeType.ZX)
+                else if (ST == SnedeType.AchterAanzicht)
                 {
-                    ST = SnedeType.XZ;
+                    ST = SnedeType.VoorAanzicht;
                 }
-                else if (ST == SnedeType.ZY)
+                else if (ST == SnedeType.LinkerAanzicht)
                 {
-                    ST = SnedeType.YZ;
+                    ST = SnedeType.RechterAanzicht;
                 }
-                else if (ST == SnedeType.YZ)
+                else if (ST == SnedeType.RechterAanzicht)
                 {
-                    ST = SnedeType.ZY;
+                    ST = SnedeType.LinkerAanzicht;
                 }
             }
 
@@ -238,10 +238,10 @@ namespace DhStramienUI
         {
             // X labels and the X chain belong to every view whose horizontal axis is X; XZ places
             // them below by MaxZ, plan views by MaxY.
-            if (ST == SnedeType.XZ || ST == SnedeType.XY || ST == SnedeType.YX)
+            if (ST == SnedeType.VoorAanzicht || ST == SnedeType.BovenAanzicht || ST == SnedeType.OnderAanzicht)
             {
                 double offset = MaxY;
-                if (ST == SnedeType.XZ)
+                if (ST == SnedeType.VoorAanzicht)
                 {
                     offset = MaxZ;
                 }
@@ -255,7 +255,7 @@ namespace DhStramienUI
                     tpunt.y += -offset / mTekstPlaatsFactor;
                     // Letter height also scales with the overall size, keeping labels in
                     // proportion to the drawing.
-                    VoegTekstElementToe(Model, "X=" + ix.ToString(), tpunt, offset / mLetterhoogteFactor, DhGeHorizontaleUitlijning.midden, TekstStijl);
+                    VoegTekstElementToe(Model, "X=" + ix.ToString(), tpunt, offset / mLetterhoogteFactor, DhGeHorizontaleUitlijning.Midden, TekstStijl);
                 }
 
                 DhGePunt maatpunt = new DhGePunt(0, -offset / mMaatPlaatsFactor, 0);
@@ -285,13 +285,13 @@ namespace DhStramienUI
                 VoegMaatElementToe(Model, maatpunten, maatpunt, offset / mLetterhoogteFactor, MaatStijl);
             }
 
-            if (ST == SnedeType.XY || ST == SnedeType.YX)
+            if (ST == SnedeType.BovenAanzicht || ST == SnedeType.OnderAanzicht)
             {
                 for (int iy = (int)BB.YMin; iy <= BB.YMax; iy++)
                 {
                     DhGePunt tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(0, iy));
                     tpunt.x += -MaxX / mTekstPlaatsFactor;
-                    VoegTekstElementToe(Model, "Y=" + iy.ToString(), tpunt, MaxY / mLetterhoogteFactor, DhGeHorizontaleUitlijning.rechts, TekstStijl).VerticaleUitlijning = DhGeVerticaleUitlijning.middel;
+                    VoegTekstElementToe(Model, "Y=" + iy.ToString(), tpunt, MaxY / mLetterhoogteFactor, DhGeHorizontaleUitlijning.Rechts, TekstStijl).VerticaleUitlijning = DhGeVerticaleUitlijning.In;
                 }
 
                 DhGePunt maatpunt = new DhGePunt(-MaxX / mMaatPlaatsFactor, 0, 0);
@@ -314,22 +314,22 @@ namespace DhStramienUI
 
             // Z labels and the Z chain appear in all four side views; offset is the width of the
             // axis that runs horizontally in that view.
-            if (ST == SnedeType.XZ || ST == SnedeType.ZX || ST == SnedeType.ZY || ST == SnedeType.YZ)
+            if (ST == SnedeType.VoorAanzicht || ST == SnedeType.AchterAanzicht || ST == SnedeType.LinkerAanzicht || ST == SnedeType.RechterAanzicht)
             {
                 double offset = MaxX;
-                if (ST == SnedeType.ZY || ST == SnedeType.YZ)
+                if (ST == SnedeType.LinkerAanzicht || ST == SnedeType.RechterAanzicht)
                 {
                     offset = MaxY;
                 }
-                DhGeHorizontaleUitlijning Uitlijning = DhGeHorizontaleUitlijning.rechts;
+                DhGeHorizontaleUitlijning Uitlijning = DhGeHorizontaleUitlijning.Rechts;
                 // Sign of the sideways shift: -1 puts Z labels and the Z chain left of the grid
                 // with right alignment, +1 puts them right of it with left alignment in the
                 // mirrored ZY and ZX views.
                 double ft = -1.0;
-                if (ST == SnedeType.ZY || ST == SnedeType.ZX)
+                if (ST == SnedeType.LinkerAanzicht || ST == SnedeType.AchterAanzicht)
                 {
                     ft = 1.0;
-                    Uitlijning = DhGeHorizontaleUitlijning.links;
+                    Uitlijning = DhGeHorizontaleUitlijning.Links;
                 }
                 for (int iz = (int)BB.ZMin; iz <= BB.ZMax; iz++)
                 {
@@ -339,7 +339,7 @@ namespace DhStramienUI
                     // moved into y and cleared to keep the label in the drawing plane.
                     tpunt.y = tpunt.z;
                     tpunt.z = 0;
-                    VoegTekstElementToe(Model, "Z=" + iz.ToString(), tpunt, MaxZ / mLetterhoogteFactor, Uitlijning, TekstStijl).VerticaleUitlijning = DhGeVerticaleUitlijning.middel;
+                    VoegTekstElementToe(Model, "Z=" + iz.ToString(), tpunt, MaxZ / mLetterhoogteFactor, Uitlijning, TekstStijl).VerticaleUitlijning = DhGeVerticaleUitlijning.In;
                 }
 
                 DhGePunt maatpunt = new DhGePunt(ft * offset / mMaatPlaatsFactor, 0, 0);
@@ -364,14 +364,14 @@ namespace DhStramienUI
 
             // In the YZ view the Y axis is horizontal, so y is moved into x and the labels are
             // placed below the grid by MaxZ.
-            if (ST == SnedeType.YZ)
+            if (ST == SnedeType.RechterAanzicht)
             {
                 for (int iy = (int)BB.YMin; iy <= BB.YMax; iy++)
                 {
                     DhGePunt tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(0, iy));
                     tpunt.x = tpunt.y;
                     tpunt.y = -MaxZ / mTekstPlaatsFactor;
-                    VoegTekstElementToe(Model, "Y=" + iy.ToString(), tpunt, MaxZ / mLetterhoogteFactor, DhGeHorizontaleUitlijning.midden, TekstStijl);
+                    VoegTekstElementToe(Model, "Y=" + iy.ToString(), tpunt, MaxZ / mLetterhoogteFactor, DhGeHorizontaleUitlijning.Midden, TekstStijl);
                 }
 
                 DhGePunt maatpunt = new DhGePunt(0, -MaxZ / mMaatPlaatsFactor, 0);
@@ -393,7 +393,7 @@ namespace DhStramienUI
                 VoegMaatElementToe(Model, maatpunten, maatpunt, MaxZ / mLetterhoogteFactor, MaatStijl);
             }
 
-            if (ST == SnedeType.ZY)
+            if (ST == SnedeType.LinkerAanzicht)
             {
                 for (int iy = (int)BB.YMin; iy <= BB.YMax; iy++)
                 {
@@ -402,7 +402,7 @@ namespace DhStramienUI
                     // into x.
                     tpunt.x = -tpunt.y;
                     tpunt.y = -MaxZ / mTekstPlaatsFactor;
-                    VoegTekstElementToe(Model, "Y=" + iy.ToString(), tpunt, MaxZ / mLetterhoogteFactor, DhGeHorizontaleUitlijning.midden, TekstStijl);
+                    VoegTekstElementToe(Model, "Y=" + iy.ToString(), tpunt, MaxZ / mLetterhoogteFactor, DhGeHorizontaleUitlijning.Midden, TekstStijl);
                 }
 
                 DhGePunt maatpunt = new DhGePunt(0, -MaxZ / mMaatPlaatsFactor, 0);
@@ -426,12 +426,12 @@ namespace DhStramienUI
                 VoegMaatElementToe(Model, maatpunten, maatpunt, MaxZ / mLetterhoogteFactor, MaatStijl);
             }
 
-            if (ST == SnedeType.ZX)
+            if (ST == SnedeType.AchterAanzicht)
             {
                 double offset = MaxY;
                 // This test can never hold inside the ZX branch, so the offset here is always
                 // MaxY.
-                if (ST == SnedeType.XZ)
+                if (ST == SnedeType.VoorAanzicht)
                 {
                     offset = MaxZ;
                 }
@@ -442,7 +442,7 @@ namespace DhStramienUI
                     // horizontal axis.
                     tpunt.x = -tpunt.x;
                     tpunt.y += -offset / mTekstPlaatsFactor;
-                    VoegTekstElementToe(Model, "X=" + ix.ToString(), tpunt, offset / mLetterhoogteFactor, DhGeHorizontaleUitlijning.midden, TekstStijl);
+                    VoegTekstElementToe(Model, "X=" + ix.ToString(), tpunt, offset / mLetterhoogteFactor, DhGeHorizontaleUitlijning.Midden, TekstStijl);
                 }
 
                 DhGePunt maatpunt = new DhGePunt(0, -offset / mMaatPlaatsFactor, 0);
@@ -477,25 +477,25 @@ namespace DhStramienUI
             double offset = 0.0;
             switch (ST)
             {
-                case SnedeType.ZY:
-                case SnedeType.YZ:
+                case SnedeType.LinkerAanzicht:
+                case SnedeType.RechterAanzicht:
                     {
                         // ZY and YZ sections have a fixed X, so that value names the section.
-                        Tekst = "X=" + DhWaarde.WaardeToString(eItemWaardeType.Stramien, Punt.x);
+                        Tekst = "X=" + DhWaarde.WaardeToString(eItemWaardeType.DhDouble, Punt.x);
                         offset = MaxZ;
                         break;
                     }
-                case SnedeType.XZ:
-                case SnedeType.ZX:
+                case SnedeType.VoorAanzicht:
+                case SnedeType.AchterAanzicht:
                     {
-                        Tekst = "Y=" + DhWaarde.WaardeToString(eItemWaardeType.Stramien, Punt.y);
+                        Tekst = "Y=" + DhWaarde.WaardeToString(eItemWaardeType.DhDouble, Punt.y);
                         offset = MaxZ;
                         break;
                     }
-                case SnedeType.XY:
-                case SnedeType.YX:
+                case SnedeType.BovenAanzicht:
+                case SnedeType.OnderAanzicht:
                     {
-                        Tekst = "Z=" + DhWaarde.WaardeToString(eItemWaardeType.Stramien, Punt.z);
+                        Tekst = "Z=" + DhWaarde.WaardeToString(eItemWaardeType.DhDouble, Punt.z);
                         offset = MaxY;
                         break;
                     }
@@ -503,15 +503,15 @@ namespace DhStramienUI
             DhGePunt tpunt = new DhGePunt();
             switch (ST)
             {
-                case SnedeType.XY:
-                case SnedeType.YX:
+                case SnedeType.BovenAanzicht:
+                case SnedeType.OnderAanzicht:
                     {
                         tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(BB.XMax, BB.YMax, 0));
                         tpunt.x += MaxY / mTekstPlaatsFactor;
                         tpunt.y += MaxY / mTekstPlaatsFactor;
                         break;
                     }
-                case SnedeType.ZY:
+                case SnedeType.LinkerAanzicht:
                     {
                         tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(0, BB.YMax, BB.ZMax));
                         // Negated as in the other ZY labels so the text follows the mirrored Y
@@ -521,7 +521,7 @@ namespace DhStramienUI
                         tpunt.z = 0;
                         break;
                     }
-                case SnedeType.YZ:
+                case SnedeType.RechterAanzicht:
                     {
                         tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(0, BB.YMax, BB.ZMax));
                         tpunt.x = tpunt.y + MaxZ / mTekstPlaatsFactor;
@@ -529,7 +529,7 @@ namespace DhStramienUI
                         tpunt.z = 0;
                         break;
                     }
-                case SnedeType.XZ:
+                case SnedeType.VoorAanzicht:
                     {
                         tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(BB.XMax, 0, BB.ZMax));
                         tpunt.x = tpunt.x + MaxZ / mTekstPlaatsFactor;
@@ -537,7 +537,7 @@ namespace DhStramienUI
                         tpunt.z = 0;
                         break;
                     }
-                case SnedeType.ZX:
+                case SnedeType.AchterAanzicht:
                     {
                         tpunt = mStramien.GeefStramienPuntLokatie(new DhStramienPunt(BB.XMax, 0, BB.ZMax));
                         tpunt.x = -tpunt.x - MaxZ / mTekstPlaatsFactor;
@@ -550,7 +550,7 @@ namespace DhStramienUI
             // drawn.
             if (offset > 0)
             {
-                VoegTekstElementToe(Model, Tekst, tpunt, offset / mLetterhoogteFactor, DhGeHorizontaleUitlijning.midden, TekstStijl);
+                VoegTekstElementToe(Model, Tekst, tpunt, offset / mLetterhoogteFactor, DhGeHorizontaleUitlijning.Midden, TekstStijl);
             }
         }
 
@@ -577,7 +577,7 @@ namespace DhStramienUI
             maat.TekstStijl.Kleur = MaatStijl.Kleur;
             // Dimensions are added hidden; the chain is stored in the model but not shown by this
             // code.
-            maat.WeergaveStatus = WeergaveStatusType.verborgen;
+            maat.WeergaveStatus = WeergaveStatusType.Markering;
             Model.Add(maat);
             return maat;
         }

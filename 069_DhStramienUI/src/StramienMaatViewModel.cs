@@ -29,15 +29,15 @@ namespace DhStramienUI
             {
                 // An empty expression means the dimension holds a plain number.
                 if (mMaat.Expressie == "")
-                    return DhWaarde.WaardeToString(eItemWaardeType.Double, mMaat.Waarde);
+                    return DhWaarde.WaardeToString(eItemWaardeType.DhDouble, mMaat.Waarde);
                 else
                     return mMaat.Expressie;
             }
             set
             {
-                if (DhWaarde.Check(eItemWaardeType.Double, value).Resultaat)
+                if (DhWaarde.Check(eItemWaardeType.DhDouble, value).Resultaat)
                 {
-                    mMaat.Waarde = (double)DhWaarde.WaardeFromString(eItemWaardeType.Double, value);
+                    mMaat.Waarde = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, value);
                     // The expression is cleared so that the getter falls back to showing the
                     // number.
                     mMaat.Expressie = "";
@@ -48,7 +48,7 @@ namespace DhStramienUI
                 }
                 // Both branches mark the dimension as changed and notify the listener, even when
                 // the text is unchanged.
-                this.mMaat.WijzigStatus = eWijzigStatus.Gewijzigd;
+                this.mMaat.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 if (WaardeGewijzigd != null) WaardeGewijzigd();
             }
         }

@@ -108,7 +108,7 @@ namespace DhStramienUI
     {
       DhStramienObject stramien = new DhStramienObject();
       mModel.VoegStramienToe(stramien);
-      stramien.WijzigStatus = LorsaLin.eWijzigStatus.toegevoegd;
+      stramien.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
       mStramienen.Add(stramien);
       // The field is set directly, so GekozenStramienGewijzigd is not invoked here; listeners hear
       // StramienMagazijnGewijzigd instead.
@@ -124,7 +124,7 @@ namespace DhStramienUI
         mModel.VerwijderStramien(mHuidigStramien);
         mStramienen.Remove(mHuidigStramien);
         mHuidigStramien = null;
-        mModel.WijzigStatus = LorsaLin.eWijzigStatus.gewijzigd;
+        mModel.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
         VerversStramienen();
         OnPropertyChanged("GekozenStramien");
         StramienMagazijnGewijzigd?.Invoke();

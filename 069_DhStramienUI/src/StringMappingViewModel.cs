@@ -57,7 +57,7 @@ namespace DhStramienUI
 			// Each edit writes into the mapping first, then marks it as changed, then raises
 			// MappingGewijzigd. Listeners therefore see the new value already stored.
 			set { mMapping.Bron = value; 
-				  mMapping.WijzigStatus = eWijzigStatus.Gewijzigd;
+				  mMapping.WijzigStatus = eWijzigStatus.DhGewijzigd;
 				  MappingGewijzigd?.Invoke();
 				}
 		}
@@ -69,7 +69,7 @@ namespace DhStramienUI
 			get { return mMapping.Doel; }
 			// Same order as for Bron: store, mark as changed, then report.
 			set { mMapping.Doel = value;
-				  mMapping.WijzigStatus = eWijzigStatus.Gewijzigd;
+				  mMapping.WijzigStatus = eWijzigStatus.DhGewijzigd;
 				  MappingGewijzigd?.Invoke();
 				}
 		}

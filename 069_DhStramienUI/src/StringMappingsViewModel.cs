@@ -99,7 +99,7 @@ namespace DhStramienUI
 			_NieuweMapping.Doel = "Nieuw";
 			// Appended at the end of both lists, keeping their indices aligned.
 			mStringMappings.Add(_NieuweMapping);
-			mStringMappings.WijzigStatus = eWijzigStatus.Gewijzigd;
+			mStringMappings.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			StringMappingViewModel _Mapping = new StringMappingViewModel(_NieuweMapping);
 			_Mapping.MappingGewijzigd += MappingGewijzigd;
 			mMappings.Add(_Mapping);
@@ -111,7 +111,7 @@ namespace DhStramienUI
 			// The index found by ObjectId in the data list is reused for mMappings, so both lists
 			// must keep the same order.
 			int _Index = mStringMappings.IndexOf(mHuidigeMapping.ObjectId);
-			mStringMappings.WijzigStatus = eWijzigStatus.Gewijzigd;
+			mStringMappings.WijzigStatus = eWijzigStatus.DhGewijzigd;
 			mStringMappings.RemoveAt(_Index);
 			mMappings.RemoveAt(_Index);
 			// Clears the selection and notifies VerwijderenMag, so removing stays disabled until

@@ -65,7 +65,7 @@ namespace DhStramienUI
         {
             // Must build the same path as LeesVensterInstellingen so the written file is found on
             // the next load.
-            string BestandsNaam = Path.Combine(DhConfiguratie.GeefPadHuidigeGebruiker(DhConfiguratie.NivoType.Gebruiker), "StramienUIInstellingen.xml");
+            string BestandsNaam = Path.Combine(DhConfiguratie.GeefPadHuidigeGebruiker(DhConfiguratie.NivoType.Buro), "StramienUIInstellingen.xml");
 
             string BestandsMap = Path.GetDirectoryName(BestandsNaam);
             if (!Directory.Exists(BestandsMap)) Directory.CreateDirectory(BestandsMap);
@@ -104,7 +104,7 @@ namespace DhStramienUI
         /// </summary>
         private static void LeesVensterInstellingen()
         {
-            string BestandsNaam = Path.Combine(DhConfiguratie.GeefPadHuidigeGebruiker(DhConfiguratie.NivoType.Gebruiker), "StramienUIInstellingen.xml");
+            string BestandsNaam = Path.Combine(DhConfiguratie.GeefPadHuidigeGebruiker(DhConfiguratie.NivoType.Buro), "StramienUIInstellingen.xml");
 
             if(!File.Exists(BestandsNaam))
             {

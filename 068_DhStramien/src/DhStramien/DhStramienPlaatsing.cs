@@ -23,7 +23,8 @@ namespace DhStramien
             Voor,
             Links,
             Rechts,
-            Achter
+            Achter,
+            Ongedefinieerd
         } ;
 
         public DhStramienPlaatsing()

@@ -19,7 +19,7 @@ namespace DhStramien {
             mZ = 0;
         }
 
-        public DhStramienPunt (double _X, double _Y, double _Z) {
+        public DhStramienPunt (double _X, double _Y = 0, double _Z = 0) {
             mX = _X;
             mY = _Y;
             mZ = _Z;

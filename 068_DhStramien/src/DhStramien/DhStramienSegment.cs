@@ -14,6 +14,7 @@ namespace DhStramien
 		private DhStramienLokatie mBeginPunt;
 		private DhStramienLokatie mEindPunt;
 		private const string mKlasseNaam = "DhStramien.DhStramienSegment";
+		private const double mTolerantie = 0.000001;
 
 		protected DhStramienSegment()
 		{
@@ -55,6 +56,64 @@ namespace DhStramien
 		public virtual bool PuntOp(DhStramienLokatie Lokatie)
 		{
 			return GeefBepalendePunten().Exists(p => p.Punt.Equals(Lokatie.Punt));
+		}
+
+		/// <summary>
+		/// Same kind of segment with the same defining points, in the same or the reverse order.
+		/// </summary>
+		public bool IsGelijkOfOmgedraaid(DhStramienSegment Ander)
+		{
+			List<DhStramienLokatie> Punten = GeefBepalendePunten();
+			List<DhStramienLokatie> AnderePunten = Ander.GeefBepalendePunten();
+			if (GetType() != Ander.GetType() || Punten.Count != AnderePunten.Count) return false;
+			bool Gelijk = true;
+			bool Omgedraaid = true;
+			for (int i = 0; i < Punten.Count; i++)
+			{
+				Gelijk &= Punten[i].Equals(AnderePunten[i]);
+				Omgedraaid &= Punten[i].Equals(AnderePunten[Punten.Count - 1 - i]);
+			}
+			return Gelijk || Omgedraaid;
+		}
+
+		/// <summary>
+		/// True when the grid points of the other segment lie on the line through this segment and
+		/// the two overlap over more than a point.
+		/// </summary>
+		public bool ValtSamenMet(DhStramienSegment Ander)
+		{
+			DhStramienPunt B = BeginPunt.Punt;
+			double dx = EindPunt.Punt.x - B.x, dy = EindPunt.Punt.y - B.y, dz = EindPunt.Punt.z - B.z;
+			double Lengte2 = dx * dx + dy * dy + dz * dz;
+			if (Lengte2 == 0) return false;
+			double[] t = new double[2];
+			DhStramienPunt[] Punten = { Ander.BeginPunt.Punt, Ander.EindPunt.Punt };
+			for (int i = 0; i < 2; i++)
+			{
+				double px = Punten[i].x - B.x, py = Punten[i].y - B.y, pz = Punten[i].z - B.z;
+				double cx = py * dz - pz * dy, cy = pz * dx - px * dz, cz = px * dy - py * dx;
+				if ((cx * cx + cy * cy + cz * cz) / Lengte2 > mTolerantie * mTolerantie) return false;
+				t[i] = (px * dx + py * dy + pz * dz) / Lengte2;
+			}
+			return System.Math.Min(1, System.Math.Max(t[0], t[1])) - System.Math.Max(0, System.Math.Min(t[0], t[1])) > mTolerantie;
+		}
+
+		/// <summary>
+		/// A grid segment with the coordinates of a geometric segment as grid points; an arc keeps
+		/// its intermediate point.
+		/// </summary>
+		public static DhStramienSegment UitGeometrischSegment(DhGeSegment Segment)
+		{
+			if (Segment is DhGeBoogSegment Boog)
+			{
+				return new DhStramienBoogSegment(NaarLokatie(Boog.BeginPunt), NaarLokatie(Boog.TussenPunt), NaarLokatie(Boog.EindPunt));
+			}
+			return new DhStramienLijnSegment(NaarLokatie(Segment.BeginPunt), NaarLokatie(Segment.EindPunt));
+		}
+
+		private static DhStramienLokatie NaarLokatie(DhGePunt Punt)
+		{
+			return new DhStramienLokatie(new DhStramienPunt(Punt.x, Punt.y, Punt.z));
 		}
 
 		public override void XmlWrite(XmlNode ParentNode)

@@ -1296,17 +1296,17 @@ namespace DhStramien
             BerekenMatenY(StramienParameters);
             BerekenMatenZ(StramienParameters);
         }
-        public double GeefTotaalMaatX(DhStramienParameters PlaatsParameters)
+        public double GeefTotaalMaatX(DhStramienParameters PlaatsParameters = null)
         {
             BerekenMatenX(PlaatsParameters);
             return MaatTot(mMatenX, mNX);
         }
-        public double GeefTotaalMaatY(DhStramienParameters PlaatsParameters)
+        public double GeefTotaalMaatY(DhStramienParameters PlaatsParameters = null)
         {
             BerekenMatenY(PlaatsParameters);
             return MaatTot(mMatenY, mNY);
         }
-        public double GeefTotaalMaatZ(DhStramienParameters PlaatsParameters)
+        public double GeefTotaalMaatZ(DhStramienParameters PlaatsParameters = null)
         {
             BerekenMatenZ(PlaatsParameters);
             return MaatTot(mMatenZ, mNZ);
