@@ -77,7 +77,7 @@ namespace BelroRiaUI
             // Buttons are told apart by the Tag strings set in InitializeComponent.
             if (e.Button.Tag.ToString() == "Openen")
             {
-                System.Windows.Forms.OpenFileDialog OpenFD = new System.Windows.Forms.OpenFileDialog();
+                OpenFileDialog OpenFD = new OpenFileDialog();
                 OpenFD.Title = "Open bestekdefinitie";
                 OpenFD.Filter = DhDocument.DhBasisDocument.GeefBestandenFilter(LorsaLin.eItemWaardeType.DhBestek); 
                 // A file is shown only when the dialog is confirmed and the file exists.

@@ -13,7 +13,7 @@ namespace DhGeometrie
     [ClassInterface(ClassInterfaceType.None)]
     [DebuggerDisplay("Punt = ({x}, {y}, {z})")]
 
-    public class DhGePunt : DhGeObject, IDhGePunt
+    public class DhGePunt : DhGeObject, IDhGePunt, IDhWaarde
     {
 
         private double[] mCoordinaten;

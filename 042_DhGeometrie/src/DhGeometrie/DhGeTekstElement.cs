@@ -216,7 +216,7 @@ namespace DhGeometrie
             get { return mVerticaleUitlijning; }
             set 
             {
-                if (value < DhGeVerticaleUitlijning.Boven || value > DhGeVerticaleUitlijning.Op)
+                if (value < DhGeVerticaleUitlijning.Op || value > DhGeVerticaleUitlijning.Onder)
                     throw new DhException("Ongeldige verticale uitlijning");
                 mVerticaleUitlijning = value; 
                 ClearCurrency();

@@ -325,11 +325,11 @@ namespace DhStramien
 				if (BasisPolygonen[n].Tekenrichting() < 0)
 					BasisPolygonen[n].DraaiOm();
 				double d = BasisPolygonen[n].Oppervlakte();
-				Oppervlaktes.Add(d);
+				Oppervlaktes.Add(-d);
 			}
 
-			// The sorting by area is what lets the loop below meet an enclosing outline before the
-			// outlines it encloses.
+			// Sorting on the negated area, largest first, is what lets the loop below meet an
+			// enclosing outline before the outlines it encloses.
 			BasisPolygonen.Sort(Oppervlaktes);
 
 			// Only surfaces added for this plane are searched, not those from earlier planes in

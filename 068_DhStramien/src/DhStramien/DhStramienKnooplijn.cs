@@ -237,15 +237,15 @@ namespace DhStramien
 			}
 
 			DhItemEigenschap a = DhStramienDb.ZekerItem(h, "vanx", eItemWaardeType.DhInt, 0, g);
-			a.Waarde = mVan.x;
+			a.Waarde = (int)mVan.x;
 			a.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
 			DhItemEigenschap b = DhStramienDb.ZekerItem(h, "vany", eItemWaardeType.DhInt, 0, g);
-			b.Waarde = mVan.y;
+			b.Waarde = (int)mVan.y;
 			b.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
 			DhItemEigenschap c = DhStramienDb.ZekerItem(h, "vanz", eItemWaardeType.DhInt, 0, g);
-			c.Waarde = mVan.z;
+			c.Waarde = (int)mVan.z;
 			c.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
 			DhItemEigenschap i = DhStramienDb.ZekerItem(h, "stramien richting", eItemWaardeType.DhInt, 0, g);

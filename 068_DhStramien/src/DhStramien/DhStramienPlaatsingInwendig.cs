@@ -496,9 +496,9 @@ namespace DhStramien
             tmpString.Append(":");
             int tmpInt = (int)mOrientatie;
             tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhInt, tmpInt));
-            // The name is appended right after the orientation with no separator, and the string
-            // constructor does not read it back.
-            tmpString.Append(mNaam);
+            // The name follows as a field of its own, which the string constructor does not read
+            // back.
+            tmpString.Append(":" + mNaam);
             return tmpString.ToString();
         }
         #endregion

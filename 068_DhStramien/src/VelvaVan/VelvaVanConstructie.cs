@@ -351,15 +351,15 @@ namespace DhStramien
 
       // Each item is marked as changed so the model knows to store the new value.
       DhItemEigenschap vanX = DhStramienDb.ZekerItem(item, "vanx", eItemWaardeType.DhInt, 0, alternatief);
-      vanX.Waarde = mVan.x;
+      vanX.Waarde = (int)mVan.x;
       vanX.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
       DhItemEigenschap vanY = DhStramienDb.ZekerItem(item, "vany", eItemWaardeType.DhInt, 0, alternatief);
-      vanY.Waarde = mVan.y;
+      vanY.Waarde = (int)mVan.y;
       vanY.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
       DhItemEigenschap vanZ = DhStramienDb.ZekerItem(item, "vanz", eItemWaardeType.DhInt, 0, alternatief);
-      vanZ.Waarde = mVan.z;
+      vanZ.Waarde = (int)mVan.z;
       vanZ.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
       DhItemEigenschap normaal = DhStramienDb.ZekerItem(item, "normaal", eItemWaardeType.DhInt, 0, alternatief);
