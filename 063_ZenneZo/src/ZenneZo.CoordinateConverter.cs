@@ -264,7 +264,7 @@ namespace ZenneZo
 		}
 
 		// Revit Version Independent Helpers
-		public static Category getCategory(Document projDoc, BuiltInCategory category)
+		public static Category getCategory(this Document projDoc, BuiltInCategory category)
 		{
 			return Category.GetCategory(projDoc, category);
 		}
@@ -321,18 +321,18 @@ namespace ZenneZo
 			return null;
 		}
 
-		public static String getViewName(View view)
+		public static String getViewName(this View view)
 		{
 			String viewname = String.Empty;
 			if (view != null) { viewname = view.Name; }
 			return viewname;
 		}
 
-		public static ElementId getMaterialSurfacePatternID(Material mat)
+		public static ElementId getMaterialSurfacePatternID(this Material mat)
 		{
 			return mat.SurfaceForegroundPatternId;
 		}
-		public static ElementId getMaterialCutPatternID(Material mat)
+		public static ElementId getMaterialCutPatternID(this Material mat)
 		{
 			return mat.CutForegroundPatternId;
 		}

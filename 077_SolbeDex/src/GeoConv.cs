@@ -14,7 +14,7 @@ using Autodesk.Revit.Creation;
 
 namespace SolbeDex
 {
-    public static class GeoConv
+    public static partial class GeoConv
     {
 
         #region "Open Beam Helpers"

@@ -9,7 +9,7 @@ namespace FamilyBeheer
 	public static class FamilyExport
 	{
 		// ---------------------------------------------------------------------------
-		private static string mFamilyInfoFilePad = "d:\\revit\\Revit GG template uitvoer\\";
+		private static string mFamilyInfoFilePad = FamilyConfig.Default.FamilyInfoUitvoer;
 
 		// -------------------------------------------------
 		public static void MaakFamilyParametersExport(Document Doc)

@@ -712,7 +712,7 @@ namespace SharedParameters
         private static string GetPathNLRSSharedParamsFile(Document doc)
         {
             string RevitVersie = doc.Application.VersionNumber;
-            string NLRSSharedPath = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefSolsaRenPad() + @"\Revit\", RevitVersie) + @"\Templates\";
+            string NLRSSharedPath = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefAlgemeenProgrammaPad() + @"\Revit\", RevitVersie) + @"\Templates\";
             return NLRSSharedPath;
         }
 
@@ -783,7 +783,7 @@ namespace SharedParameters
                     }
                 case SharedParamFileType.SPF_RevitGG:
                     {
-                        string path = LorsaLin.DhConfiguratie.GeefDataPad(LorsaLin.DhConfiguratie.NivoType.niBedrijf);
+                        string path = LorsaLin.DhConfiguratie.GeefDataPad(LorsaLin.DhConfiguratie.NivoType.Buro);
                         // Not checked for existence; OpenSharedParamFile creates an empty file
                         // there when the folder exists.
                         return System.IO.Path.Combine(System.IO.Path.Combine(path, SharedParamConfig.Default.RevitGGDataFolder), SharedParamConfig.Default.RevitGGBouwkundigFileNaam);

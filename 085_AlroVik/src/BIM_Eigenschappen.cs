@@ -139,54 +139,54 @@ namespace AlroVik
 			switch (TypeNaam)
 			{
 				case "Onbekend":
-					return eItemWaardeType.DH_WT_ONBEKEND;
+					return eItemWaardeType.DhOnbepaald;
 				case "Logisch":
-					return eItemWaardeType.DH_WT_LOGISCH;
+					return eItemWaardeType.DhBool;
 				case "Aantal":
 				case "Geheel getal":
 				case "ElementId":
-					return eItemWaardeType.DH_WT_AANTAL;
+					return eItemWaardeType.DhInt;
 				case "Getal":
 				case "Lengte":
 				case "Oppervlakte":
 				case "Inhoud":
 				case "Hoek":
 				case "Hellingshoek":
-					return eItemWaardeType.DH_WT_GETAL;
+					return eItemWaardeType.DhDouble;
 				case "Tekst":
-					return eItemWaardeType.DH_WT_TEKST;
+					return eItemWaardeType.DhString;
 				case "Punt":
-					return eItemWaardeType.DH_WT_PUNT;
+					return eItemWaardeType.DhPunt;
 				case "Geometrie":
-					return eItemWaardeType.DH_WT_GEOMETRIE;
+					return eItemWaardeType.DhGeometrie;
 				case "Bestek":
-					return eItemWaardeType.DH_WT_BESTEK;
+					return eItemWaardeType.DhBestek;
 				case "Afbeeldingstijl":
-					return eItemWaardeType.DH_WT_AFBEELDINGSTIJL;
+					return eItemWaardeType.DhAfbeeldStijl;
 				case "Relatie":
-					return eItemWaardeType.DH_WT_RELATIE;
+					return eItemWaardeType.DhRelatie;
 				case "Opbouw":
-					return eItemWaardeType.DH_WT_OPBOUW;
+					return eItemWaardeType.DhOpbouw;
 				case "Kleur":
-					return eItemWaardeType.DH_WT_KLEUR;
+					return eItemWaardeType.DhKleur;
 				case "Datum":
-					return eItemWaardeType.DH_WT_DATUM;
+					return eItemWaardeType.DhDatum;
 				case "Afbeeldingen":
-					return eItemWaardeType.DH_WT_AFBEELDINGEN;
+					return eItemWaardeType.DhAfbeeldingen;
 				case "Tekstbestanden":
-					return eItemWaardeType.DH_WT_TEKSTBESTANDEN;
+					return eItemWaardeType.DhTekstBestanden;
 				case "Bestanden":
-					return eItemWaardeType.DH_WT_BESTANDEN;
+					return eItemWaardeType.DhBestanden;
 				case "Alfa geometrie":
-					return eItemWaardeType.DH_WT_ALFAGEOMETRIE;
+					return eItemWaardeType.DhAlfaGeometrie;
 				case "Bouwkundig object":
-					return eItemWaardeType.DH_WT_BK;
+					return eItemWaardeType.DhBouwkundigObject;
 				case "Interval":
-					return eItemWaardeType.DH_WT_INTERVAL;
+					return eItemWaardeType.DhInterval;
 				case "Bereik":
-					return eItemWaardeType.DH_WT_BEREIK;
+					return eItemWaardeType.DhBereik;
 				case "Cuf":
-					return eItemWaardeType.DH_WT_CUF;
+					return eItemWaardeType.DhCuf;
 				default:
 					throw new LorsaLin.DhException("Onbekend waardetype");
 			}
@@ -301,7 +301,7 @@ namespace AlroVik
 						xattrib = xnode2.Attributes["AltijdTonen"];
 						if (xattrib != null)
 						{
-							AltijdTonen = ZenneZo.EigenschapDh.GeefLogischeWaarde(xattrib.Value);
+							AltijdTonen = EigenschapDh.GeefLogischeWaarde(xattrib.Value);
 						}
 						bool isBepalend = false;
 						EigenschapDh el = new EigenschapDh(Naam, WaardeType, Waarde, null, isBepalend,

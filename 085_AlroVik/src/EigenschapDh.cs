@@ -317,10 +317,10 @@ namespace AlroVik
                     }
                     if (myDefinition == null)
                     {
-                        SharedParameters.SharedParametersBeheer.SharedParamFileType sharedParamFile = SharedParameters.SharedParametersBeheer.SharedParamFileType.Project;
+                        SharedParameters.SharedParametersBeheer.SharedParamFileType sharedParamFile = SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_Project;
                         if (IsNLRS(ParameterNaam))
                         {
-                            sharedParamFile = SharedParameters.SharedParametersBeheer.SharedParamFileType.NLRS;
+                            sharedParamFile = SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_NLRS;
                         }
                         myDefinition = SharedParameters.SharedParametersBeheer.GetSharedParam(ProjDocument, sharedParamFile, this.ParameterNaam, true);
                     }

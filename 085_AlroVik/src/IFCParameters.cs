@@ -109,7 +109,7 @@ namespace AlroVik
 						{
 							bool ParmGroup = false;
 
-							famParmWaarIfcExportAs = SharedParametersBeheer.GetSharedParamEnVoegToeAanFam(FamDoc, SharedParameters.SharedParametersBeheer.SharedParamFileType.IFC, ParmName, ParmGroup, false);
+							famParmWaarIfcExportAs = SharedParametersBeheer.GetSharedParamEnVoegToeAanFam(FamDoc, SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_Invalid, ParmName, ParmGroup, false);
 						}
 						if (null == famParmWaarIfcExportAs && FamDoc.IsFamilyDocument)
 						{

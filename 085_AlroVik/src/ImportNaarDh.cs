@@ -74,7 +74,7 @@ namespace AlroVik
 
                             try
                             {
-                                eItemWaardeType itemWaardeType = eItemWaardeType.tOnbekend;
+                                eItemWaardeType itemWaardeType = eItemWaardeType.DhOnbepaald;
                                 // Numeric units become tGetal. Their decimal comma is changed to a
                                 // point, so "1,5" is stored as "1.5".
                                 if (CatalogColumnUnit == Utils.ParameterTypeVolume()
@@ -83,20 +83,20 @@ namespace AlroVik
                                     || CatalogColumnUnit == Utils.ParameterTypeElectricalWattage()
                                     || CatalogColumnUnit == Utils.ParameterTypeHVACAirflow())
                                 {
-                                    itemWaardeType = eItemWaardeType.tGetal;
+                                    itemWaardeType = eItemWaardeType.DhDouble;
                                     CatalogColumnValue = CatalogColumnValue.Replace(',', '.');
                                 }
                                 else if (CatalogColumnUnit == Utils.ParameterTypeInteger())
                                 {
-                                    itemWaardeType = eItemWaardeType.tInteger;
+                                    itemWaardeType = eItemWaardeType.DhInt;
                                 }
                                 else if (CatalogColumnUnit == Utils.ParameterTypeYesNo())
                                 {
-                                    itemWaardeType = eItemWaardeType.tLogisch;
+                                    itemWaardeType = eItemWaardeType.DhBool;
                                 }
                                 else
                                 {
-                                    itemWaardeType = eItemWaardeType.tString;
+                                    itemWaardeType = eItemWaardeType.DhString;
                                 }
 
                                 // Every catalogue column becomes a Family parameter that is always
@@ -234,7 +234,7 @@ namespace AlroVik
                             Definition def = null;
                             if (otherShardGroup == null)
                             {
-                                var definitionGroups = SharedParametersBeheer.GetSharedParamsDefFile(ProjDocument, SharedParametersBeheer.SharedParamFileType.NotDefined).Groups;
+                                var definitionGroups = SharedParametersBeheer.GetSharedParamsDefFile(ProjDocument, SharedParametersBeheer.SharedParamFileType.SPF_Invalid).Groups;
                                 otherShardGroup = definitionGroups.FirstOrDefault(c => c.Name == "BCB");
                                 if (otherShardGroup == null)
                                     otherShardGroup = definitionGroups.Create("BCB");
@@ -686,7 +686,7 @@ namespace AlroVik
             // skipped and returns false.
             if (eig == null) return FamilieParameterOK;
 
-            if (eig.ParameterSoort == ParameterSoort.SharedParameter)
+            if (eig.ParameterSoort == ParameterSoort.Shared)
             {
                 FamilieParameterOK = VerwerkSharedParameter(ProjDocument, FamDoc, ref eig, dimList, InclAanmakenEnFormules);
             }
@@ -827,7 +827,7 @@ namespace AlroVik
                     {
                         // SharedParamsType is static state in SharedParametersBeheer, so the last
                         // value set here stays in effect for later callers.
-                        SharedParametersBeheer.SharedParamsType = SharedParametersBeheer.SharedParamFileType.NLRS;
+                        SharedParametersBeheer.SharedParamsType = SharedParametersBeheer.SharedParamFileType.SPF_NLRS;
                         if (!String.IsNullOrEmpty(parameterOmschrijving))
                         {
                             // The description parameter takes the suffix after the last '_'. For
@@ -837,23 +837,23 @@ namespace AlroVik
                                 parameterOmschrijvingNaam = "NLRS_C_omschrijving_" + parameterNaam.Remove(0, lastIndex + 1);
                         }
                     }
-                    else if (eig.ParameterSoort == ParameterSoort.SharedParameter)
+                    else if (eig.ParameterSoort == ParameterSoort.Shared)
                     {
-                        SharedParametersBeheer.SharedParamsType = SharedParametersBeheer.SharedParamFileType.MasterShared;
+                        SharedParametersBeheer.SharedParamsType = SharedParametersBeheer.SharedParamFileType.SPF_BCB;
                     }
                     else
                     {
-                        SharedParametersBeheer.SharedParamsType = SharedParametersBeheer.SharedParamFileType.NotDefined;
+                        SharedParametersBeheer.SharedParamsType = SharedParametersBeheer.SharedParamFileType.SPF_Invalid;
                     }
 
                     ExternalDefinition parameter = null;
                     ExternalDefinition parameterOmschrijving2 = null;
                     ExternalDefinition koppelParameter = null;
 
-                    if (SharedParametersBeheer.SharedParamsType == SharedParametersBeheer.SharedParamFileType.NLRS)
+                    if (SharedParametersBeheer.SharedParamsType == SharedParametersBeheer.SharedParamFileType.SPF_NLRS)
                     {
-                        parameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.NLRS, parameterNaam, false);
-                        koppelParameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.NLRS, koppelParameterNaam, false);
+                        parameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.SPF_NLRS, parameterNaam, false);
+                        koppelParameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.SPF_NLRS, koppelParameterNaam, false);
                         if (parameter == null)
                         {
                             // When no exact match is found, any "(...)" suffix is removed and the
@@ -864,7 +864,7 @@ namespace AlroVik
                             {
                                 parameterNaam = parameterNaam.Remove(idx);
                                 parameterNaam = parameterNaam.Trim();
-                                parameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.NLRS, parameterNaam, false);
+                                parameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.SPF_NLRS, parameterNaam, false);
                                 if (parameter != null && koppelParameter == null)
                                 {
                                     // The link name is shortened the same way, but only when the
@@ -874,7 +874,7 @@ namespace AlroVik
                                     {
                                         koppelParameterNaam = koppelParameterNaam.Remove(idx);
                                         koppelParameterNaam = koppelParameterNaam.Trim();
-                                        koppelParameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.NLRS, koppelParameterNaam, false);
+                                        koppelParameter = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.SPF_NLRS, koppelParameterNaam, false);
                                     }
                                 }
                             }
@@ -884,7 +884,7 @@ namespace AlroVik
                     // in its current group.
                     if (parameter == null)
                     {
-                        parameter = SharedParametersBeheer.GetSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.MasterShared, parameterNaam, false) as ExternalDefinition;
+                        parameter = SharedParametersBeheer.GetSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.SPF_BCB, parameterNaam, false) as ExternalDefinition;
                         if (parameter != null && SharedParameters.SharedParametersBeheer.SharedParamGroup != null)
                         {
                             parameter.OwnerGroup = SharedParameters.SharedParametersBeheer.SharedParamGroup;
@@ -896,9 +896,9 @@ namespace AlroVik
                         // only searches the family document.
                         FamilieParameterOK = MaakFamParameterEnVul(null, FamDoc, famMgr, ref eig, parameter, dimList, InclAanmakenEnFormules);
 
-                        if (SharedParametersBeheer.SharedParamsType == SharedParametersBeheer.SharedParamFileType.NLRS && parameter != null)
+                        if (SharedParametersBeheer.SharedParamsType == SharedParametersBeheer.SharedParamFileType.SPF_NLRS && parameter != null)
                         {
-                            parameterOmschrijving2 = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.NLRS, parameterOmschrijvingNaam, false);
+                            parameterOmschrijving2 = SharedParametersBeheer.GetExSharedParam(FamDoc, SharedParametersBeheer.SharedParamFileType.SPF_NLRS, parameterOmschrijvingNaam, false);
                         }
                         if (parameterOmschrijving2 != null)
                         {
@@ -1136,7 +1136,7 @@ namespace AlroVik
                         if (!eig.IsFormula)
                         {
                             revitwaarde = DhWaarde.WaardeToString(WaardeType, rWaarde);
-                            if (WaardeType != eItemWaardeType.tString)
+                            if (WaardeType != eItemWaardeType.DhString)
                             {
                                 revitwaarde = revitwaarde.Replace(",", ".");
                             }
@@ -1498,7 +1498,7 @@ namespace AlroVik
             {
                 revitwaarde = DhWaarde.WaardeToString(WaardeType, value);
                 // Decimal commas become points for numbers. Text and integers keep their commas.
-                if (WaardeType != eItemWaardeType.tString && WaardeType != eItemWaardeType.tInteger)
+                if (WaardeType != eItemWaardeType.DhString && WaardeType != eItemWaardeType.DhInt)
                 {
                     revitwaarde = revitwaarde.Replace(",", ".");
                 }
@@ -1859,7 +1859,7 @@ namespace AlroVik
             if (!eig.IsFormula)
             {
                 revitwaarde = DhWaarde.WaardeToString(WaardeType, value);
-                if (WaardeType != eItemWaardeType.tString)
+                if (WaardeType != eItemWaardeType.DhString)
                 {
                     revitwaarde = revitwaarde.Replace(",", ".");
                 }
@@ -2123,7 +2123,7 @@ namespace AlroVik
             {
                 using (new PerfTimer("ZetFormulaInParmeter"))
                 {
-                    if (eWaardeType == eItemWaardeType.tGetal)
+                    if (eWaardeType == eItemWaardeType.DhDouble)
                     {
                         if (waarde.Contains(","))
                         {
@@ -2284,7 +2284,7 @@ namespace AlroVik
 
             IsValueString = false;
             IsFormula = false;
-            ParamWaardeType = eItemWaardeType.tOnbekend;
+            ParamWaardeType = eItemWaardeType.DhOnbepaald;
             ParamWaarde = null;
             string waarde = Eig.Waarde.ToString();
             if (string.IsNullOrWhiteSpace(waarde))
@@ -2314,32 +2314,32 @@ namespace AlroVik
                     {
                         // Volume, power, airflow and temperature go in as text with a unit through
                         // SetValueString, for example "5 L".
-                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.tString, waarde + " L");
-                        ParamWaardeType = eItemWaardeType.tString;
+                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.DhString, waarde + " L");
+                        ParamWaardeType = eItemWaardeType.DhString;
                         IsValueString = true;
                     }
                     else if (Utils.ParDefIsLength(famParam))
                     {
                         D = Utils.MToF(D);
                         ParamWaarde = D;
-                        ParamWaardeType = eItemWaardeType.tGetal;
+                        ParamWaardeType = eItemWaardeType.DhDouble;
                     }
                     else if (Utils.ParDefIsWattage(famParam))
                     {
-                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.tString, waarde + " W");
-                        ParamWaardeType = eItemWaardeType.tString;
+                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.DhString, waarde + " W");
+                        ParamWaardeType = eItemWaardeType.DhString;
                         IsValueString = true;
                     }
                     else if (Utils.ParDefIsHVACAirflow(famParam))
                     {
-                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.tString, waarde + " m³/s");
-                        ParamWaardeType = eItemWaardeType.tString;
+                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.DhString, waarde + " m³/s");
+                        ParamWaardeType = eItemWaardeType.DhString;
                         IsValueString = true;
                     }
                     else if (Utils.ParDefIsHVACTemperature(famParam))
                     {
-                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.tString, waarde + " C");
-                        ParamWaardeType = eItemWaardeType.tString;
+                        ParamWaarde = DhWaarde.WaardeToString(eItemWaardeType.DhString, waarde + " C");
+                        ParamWaardeType = eItemWaardeType.DhString;
                         IsValueString = true;
                     }
                     else
@@ -2350,7 +2350,7 @@ namespace AlroVik
                             D = Utils.MToF(D);
                         }
                         ParamWaarde = D;
-                        ParamWaardeType = eItemWaardeType.tGetal;
+                        ParamWaardeType = eItemWaardeType.DhDouble;
                     }
                     break;
                 case StorageType.Integer:
@@ -2367,13 +2367,13 @@ namespace AlroVik
                             Getal = 0;
                         }
                         ParamWaarde = Getal;
-                        ParamWaardeType = eItemWaardeType.tInteger;
+                        ParamWaardeType = eItemWaardeType.DhInt;
                     }
                     else
                     {
                         int.TryParse(waarde, out Getal);
                         ParamWaarde = Getal;
-                        ParamWaardeType = eItemWaardeType.tInteger;
+                        ParamWaardeType = eItemWaardeType.DhInt;
                     }
                     break;
                 case StorageType.String:
@@ -2385,7 +2385,7 @@ namespace AlroVik
                             s = Utils.Quoted(waarde);
                         }
                         ParamWaarde = s;
-                        ParamWaardeType = eItemWaardeType.tString;
+                        ParamWaardeType = eItemWaardeType.DhString;
                     }
                     break;
                 case StorageType.ElementId:
@@ -2410,13 +2410,13 @@ namespace AlroVik
                                         D2 /= Utils.Feet;
 
                                     ParamWaarde = D2;
-                                    ParamWaardeType = eItemWaardeType.tGetal;
+                                    ParamWaardeType = eItemWaardeType.DhDouble;
                                 }
                             }
                             else
                             {
                                 ParamWaarde = DhWaarde.WaardeToString(EigenschapVanDh.TypeFromString(Eig.WaardeType), waarde);
-                                ParamWaardeType = eItemWaardeType.tString;
+                                ParamWaardeType = eItemWaardeType.DhString;
                             }
                         }
                         catch (Exception e)
@@ -2441,7 +2441,7 @@ namespace AlroVik
                 if (famParam == null) continue;
 
                 object ParamWaarde = null;
-                eItemWaardeType ParamWaardeType = eItemWaardeType.tOnbekend;
+                eItemWaardeType ParamWaardeType = eItemWaardeType.DhOnbepaald;
                 bool IsValueString = false;
                 bool IsFormula = false;
 
@@ -2460,15 +2460,15 @@ namespace AlroVik
                     {
                         switch (ParamWaardeType)
                         {
-                            case eItemWaardeType.tInteger:
+                            case eItemWaardeType.DhInt:
                                 int iValue = (int)ParamWaarde;
                                 famParam.Set(iValue);
                                 break;
-                            case eItemWaardeType.tGetal:
+                            case eItemWaardeType.DhDouble:
                                 double dValue = (double)ParamWaarde;
                                 famParam.Set(dValue);
                                 break;
-                            case eItemWaardeType.tString:
+                            case eItemWaardeType.DhString:
                                 string strValue = (string)ParamWaarde;
                                 famParam.Set(strValue);
                                 break;

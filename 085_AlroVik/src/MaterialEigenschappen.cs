@@ -23,25 +23,25 @@ namespace AlroVik
             double dvalstr = 0;
             if(unit == null || unit.Length <= 0)
             {
-                if (eigDh.WaardeType == eItemWaardeType.Bool.ToString())
+                if (eigDh.WaardeType == eItemWaardeType.DhBool.ToString())
                     unit = "=0";
-                else if (eigDh.WaardeType == eItemWaardeType.Tekst.ToString())
+                else if (eigDh.WaardeType == eItemWaardeType.DhString.ToString())
                     unit = "=2";
                 else
                     unit = "=1";
             }
-            if (eigDh.WaardeType == eItemWaardeType.Eenheid.ToString())
+            if (eigDh.WaardeType == eItemWaardeType.DhDouble.ToString())
             {
                 if (eigDh.Waarde != null)
                     dvalstr = (double)eigDh.Waarde;
                 valstr = string.Format("{0}{1}", dvalstr.ToString("N2"), unit);
             }
-            else if (eigDh.WaardeType == eItemWaardeType.Bool.ToString())
+            else if (eigDh.WaardeType == eItemWaardeType.DhBool.ToString())
             {
                 if (eigDh.Waarde != null)
                     valstr = string.Format("{0}{1}", (int)eigDh.Waarde, unit);
             }
-            else if (eigDh.WaardeType == eItemWaardeType.Tekst.ToString())
+            else if (eigDh.WaardeType == eItemWaardeType.DhString.ToString())
             {
                 // A text value that is not a string gives null.
                 if (eigDh.Waarde != null)

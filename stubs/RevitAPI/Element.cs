@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB
             return doel.Voegtoe(k);
         }
         public static ChangeType GetChangeTypeElementAddition() => new ChangeType();
-        public GeometryObject GetGeometryObjectFromReference(Reference r) => (Geometrie()?.OfType<Solid>().SelectMany(s => s.mVlakken).FirstOrDefault(f => f.Reference == r)) ?? (GeometryObject)Geometrie()?.OfType<Solid>().SelectMany(s => s.mVlakken).FirstOrDefault();
+        public GeometryObject GetGeometryObjectFromReference(Reference r) => r?.Vlak ?? (Geometrie()?.OfType<Solid>().SelectMany(s => s.mVlakken).FirstOrDefault(f => f.Reference == r)) ?? (GeometryObject)Geometrie()?.OfType<Solid>().SelectMany(s => s.mVlakken).FirstOrDefault();
         public bool HasPhases() => true;
         internal List<Parameter> mParameters = new List<Parameter>();
         internal Dictionary<Guid, ExtensibleStorage.Entity> mEntiteiten = new Dictionary<Guid, ExtensibleStorage.Entity>();
@@ -247,6 +247,7 @@ namespace Autodesk.Revit.DB
         public ElementId ElementId { get; }
         public XYZ GlobalPoint { get; }
         public UV UVPoint => null;
+        internal Face Vlak;
     }
 
     public class ReferenceArray : IEnumerable

@@ -365,7 +365,7 @@ namespace Autodesk.Revit.DB
     public class Group : Element
     {
         internal List<ElementId> mLeden = new List<ElementId>();
-        public GroupType GroupType => Document.GetElement(mTypeId) as GroupType;
+        public GroupType GroupType { get => Document.GetElement(mTypeId) as GroupType; set => ChangeTypeId(value.Id); }
         public IList<ElementId> GetMemberIds() => mLeden.ToList();
         public ICollection<ElementId> UngroupMembers() { var l = mLeden.ToList(); Document.Delete(Id); return l; }
     }

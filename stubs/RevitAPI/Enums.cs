@@ -70,6 +70,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId AnalysisResults => G(BuiltInParameterGroup.PG_ANALYSIS_RESULTS);
         public static ForgeTypeId AnalyticalProperties => G(BuiltInParameterGroup.PG_ANALYTICAL_PROPERTIES);
         public static ForgeTypeId Constraints => G(BuiltInParameterGroup.PG_CONSTRAINTS);
+        public static ForgeTypeId Area => G(BuiltInParameterGroup.PG_AREA);
         public static ForgeTypeId Data => G(BuiltInParameterGroup.PG_DATA);
         public static ForgeTypeId Electrical => G(BuiltInParameterGroup.PG_ELECTRICAL);
         public static ForgeTypeId ElectricalLighting => G(BuiltInParameterGroup.PG_ELECTRICAL_LIGHTING);

@@ -530,6 +530,28 @@ namespace Autodesk.Revit.DB
     {
         public TableSectionData GetSectionData(SectionType t) => new TableSectionData();
     }
+
+    public static class HostObjectUtils
+    {
+        public static IList<Reference> GetSideFaces(HostObject h, ShellLayerType zijde)
+        {
+            var o = (h as Wall)?.Orientation ?? XYZ.BasisY;
+            return h.get_Geometry(new Options()).OfType<Solid>().SelectMany(s => s.mVlakken)
+                .Where(f => f.FaceNormal.DotProduct(o) * (zijde == ShellLayerType.Exterior ? 1 : -1) > 0.999)
+                .Select(f => new Reference(h) { Vlak = f }).ToList();
+        }
+    }
+
+    public static class PartUtils
+    {
+        public static IList<ElementId> GetAssociatedParts(Document d, ElementId bron, bool inclGedeeld, bool inclAfgeleid) =>
+            d.Elementen.OfType<Part>().Where(p => p.Eigenaar == bron).Select(p => p.Id).ToList();
+    }
+
+    public static class BuiltInFailures
+    {
+        public static class JoinElementsFailures { public static FailureDefinitionId CannotJoinElementsWarn { get; } = new FailureDefinitionId { Guid = new Guid("4a4b1e4c-1f0e-4c39-a4c6-6b6f2d2d9a01") }; }
+    }
 }
 
 namespace Autodesk.Revit.DB.Architecture

@@ -258,7 +258,7 @@ namespace DhRevitDBBCommon
         /// </summary>
         /// <param name="Fam"></param>
         /// <returns></returns>
-        public static bool GeefStoredIdData(Document Doc, Family Fam, out string ZoekGeschiedenis, out string Wuid, out string CadCode)
+        public static bool GeefStoredIdData(Document Doc, Autodesk.Revit.DB.Family Fam, out string ZoekGeschiedenis, out string Wuid, out string CadCode)
         {
             ZoekGeschiedenis = string.Empty;
             Wuid = string.Empty;

@@ -1,9 +1,9 @@
 using Autodesk.Revit.DB;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using SolbeDex;
 using Autodesk.Revit.UI;
 using ZenneZo;
-using DhRevitCommon.ElementMetLagen;
+using static ZenneZo.ElementMetLagen;
 
 namespace DhRevitDBBCommon
 {

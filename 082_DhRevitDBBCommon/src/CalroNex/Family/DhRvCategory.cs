@@ -1,12 +1,12 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using DhAppDhInfoLos;
-using SolbeDex2022;
+using SolbeDex;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace CalroNex.Family
+namespace DhRevitDBBCommon.Family
 {
     /// <summary>
     /// Gets a subcategory in a family document and ensures it also exists in an open project

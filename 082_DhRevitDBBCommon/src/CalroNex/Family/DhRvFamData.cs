@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using SolbeDex2022;
+using SolbeDex;
 using Autodesk.Revit.Attributes;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhGeometrie;
 using LorsaLin;
 using System.Windows.Forms;
@@ -12,7 +12,7 @@ using System.Linq;
 using DhAppDhInfoLos;
 using ZenneZo;
 
-namespace CalroNex.Family
+namespace DhRevitDBBCommon.Family
 {
     /// <summary>
     /// Name and ID lookups for families and system family types, both by name and by catalog WUID.

@@ -2,7 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using LorsaLin;
 using DhBerichtenService;
-using SolbeDex2022;
+using SolbeDex;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,7 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace CalroNex.Family
+namespace DhRevitDBBCommon.Family
 {
     /// <summary>
     /// Holds catalog properties of a family type. Values are filled by name through

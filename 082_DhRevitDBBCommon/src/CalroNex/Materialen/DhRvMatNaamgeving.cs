@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 
-namespace CalroNex.Materialen
+namespace DhRevitDBBCommon.Materialen
 {
     /// <summary>
     /// Builds material names in two forms: a lowercase "bcb_" name from a description, and an

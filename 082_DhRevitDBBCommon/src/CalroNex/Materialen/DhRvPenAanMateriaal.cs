@@ -1,9 +1,9 @@
-using CalroNex.Family;
+using DhRevitDBBCommon.Family;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace CalroNex.Materialen
+namespace DhRevitDBBCommon.Materialen
 {
     /// <summary>
     /// Looks up pen numbers (line weights) per main material, drawing scale and view mode, using a
@@ -41,7 +41,7 @@ namespace CalroNex.Materialen
                     PenDiktesAanzicht = new Dictionary<string, int[]>();
                     PenDiktesAanzicht.Clear();
 
-                    var lines = CalroNex.Properties.Resources.KoppelingMateriaalAanPen_txt.Split('\n');
+                    var lines = DhRevitDBBCommon.Properties.Resources.KoppelingMateriaalAanPen_txt.Split('\n');
                     var QuantityRegels = lines.Count();
                     // The first two lines of the resource are skipped as header lines.
                     for (int Regel = 2; Regel < QuantityRegels; Regel++)

@@ -6,7 +6,7 @@ using System.Text;
 using DhGeometrie;
 using ZenneZo;
 
-namespace CalroNex.OpbouwPakket
+namespace DhRevitDBBCommon.OpbouwPakket
 {
     public static class DhRvOpbouwPakketToRevit
     {
@@ -55,7 +55,7 @@ namespace CalroNex.OpbouwPakket
 
             public int CompareTo(object obj)
             {
-                if (obj is CalroNex.OpbouwPakket.DhRvOpbouwPakketToRevit.BladOpbouw p)
+                if (obj is DhRevitDBBCommon.OpbouwPakket.DhRvOpbouwPakketToRevit.BladOpbouw p)
                 {
                     // The comparison is negated to give a descending order. For positions 10, 30
                     // and 20 the order becomes 30, 20, 10.
@@ -96,7 +96,7 @@ namespace CalroNex.OpbouwPakket
 
                 var eigenschap = Materialen.DhRvGrondstofEigenschappen.GeefGrondstofEigBijMateriaalId(BCBGrondstoffenEigenschappen, laag.materiaalId);
                 
-                Material RevitMaterial = CalroNex.Materialen.DhRvDhgMatNaarRevit.MaakMaterialVanDhg(ProjectDocument, laag.materiaalId, Geometrie, laag.stijlDefObjectId,
+                Material RevitMaterial = DhRevitDBBCommon.Materialen.DhRvDhgMatNaarRevit.MaakMaterialVanDhg(ProjectDocument, laag.materiaalId, Geometrie, laag.stijlDefObjectId,
                     Guid.Empty, laag.afbeeldStempel3D, eigenschap,
                     laag.stijlDefObjectId2D, laag.arceerPatroon, false);
 

@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhGeometrie;
+using DhRevitDBBCommon.Materialen;
 using ZenneZo;
 using SolbeDex;
 using System;
@@ -680,7 +681,7 @@ namespace DhRevitCYMELIACommon.Materialen
                             {
                                 // Every other relative bitmap path is resolved against the
                                 // SolsaRen base path.
-                                BitmapNaam = Path.Combine(LorsaLin.DhConfiguratie.GeefSolsaRenPad(), BitmapNaam);
+                                BitmapNaam = Path.Combine(LorsaLin.DhConfiguratie.GeefAlgemeenProgrammaPad(), BitmapNaam);
                             }
                         }
 

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using DhGeometrie;
 using DhRevitDBBCommon.Materialen;
 using ZenneZo;
 using System;

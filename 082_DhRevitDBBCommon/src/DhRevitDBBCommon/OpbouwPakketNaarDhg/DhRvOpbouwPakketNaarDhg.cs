@@ -5,7 +5,7 @@ using DhGeometrie;
 using Autodesk.Revit.DB;
 
 using ZenneZo;
-using DhRevitCommon.ElementMetLagen;
+using static ZenneZo.ElementMetLagen;
 using DhRevitCommon.QtoLagen;
 
 namespace DhRevitDBBCommon.OpbouwPakketNaarDhg

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhGeometrie;
 using DhObject;
 using ZenneZo;
-using DhRevitCommon.ElementMetLagen;
+using static ZenneZo.ElementMetLagen;
 
 using SolbeDex;
 using DhAppDhInfoLos;
