@@ -13,7 +13,7 @@ namespace ZenneZo
     /// materialen en het zoeken van elementen. Lengtes in de Dh-gegevens zijn in millimeters, Revit rekent
     /// in voeten. DhRevitCommon.Utils is dezelfde klasse onder de naam die een deel van de add-ins gebruikt.
     /// </summary>
-    public class Utils
+    public partial class Utils
     {
         protected Utils() { }
 

@@ -253,6 +253,8 @@ namespace Autodesk.Revit.DB
         public void Set(FamilyParameter p, string w) => Zet(p, w);
         public void Set(FamilyParameter p, ElementId w) => Zet(p, w);
         public void SetValueString(FamilyParameter p, string w) => Zet(p, double.Parse(w, System.Globalization.CultureInfo.InvariantCulture) / 304.8);
+        public void MakeType(FamilyParameter p) => mDoc.Wijzig(() => p.IsInstance = false, () => p.IsInstance = true);
+        public void MakeInstance(FamilyParameter p) => mDoc.Wijzig(() => p.IsInstance = true, () => p.IsInstance = false);
         public void SetFormula(FamilyParameter p, string formule) { string oud = p.Formula; mDoc.Wijzig(() => p.Formula = formule, () => p.Formula = oud); }
         public void AssociateElementParameterToFamilyParameter(Parameter ep, FamilyParameter fp)
         {
