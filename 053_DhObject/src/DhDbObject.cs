@@ -309,7 +309,7 @@ namespace DhObject
         {
             get
             {
-                DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+                DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
                 if (t == null)
                 {
                     return "";
@@ -330,14 +330,14 @@ namespace DhObject
             get
             {
                 string n = "";
-                DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+                DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
                 if (t == null)
                 {
                     return "";
                 }
                 if (t.BOTIndex >= 0)
                 {
-                    DhDbObjectType b = DhDbDictionary.ObjectType(t.BOTIndex);
+                    DhDbObjectType b = AldeRenDictionary.ObjectType(t.BOTIndex);
                     if (b != null)
                     {
                         n = b.AfbeeldNaam + " ";
@@ -352,7 +352,7 @@ namespace DhObject
         {
             get
             {
-                DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+                DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
                 if (t == null)
                 {
                     return Guid.Empty;
@@ -931,7 +931,7 @@ namespace DhObject
 
         public eItemWaardeType WaardeToType()
         {
-            return eItemWaardeType.DbObject;
+            return eItemWaardeType.DhBouwkundigObject;
         }
 
         public IDhWaarde WaardeCopy()
@@ -1003,7 +1003,7 @@ namespace DhObject
         public DhGeAfbeeldstijlDefinitie GeefAfbeeldstijl()
         {
             DhGeAfbeeldstijlDefinitie t = null;
-            DhItemLijst l = GeefItemsVanType(eItemWaardeType.MeerkeuzeProduktkaartAfbeeldStijl);
+            DhItemLijst l = GeefItemsVanType(eItemWaardeType.DhAfbeeldStijl);
             if (l.Count == 1)
             {
                 object o = l[0].Waarde;
@@ -1172,12 +1172,12 @@ namespace DhObject
         /// </summary>
         public virtual Guid GeefDeelObjectRelatie(DhDeelObject DeelObject)
         {
-            DhDbObjectType c = DhDbDictionary.ObjectType(mKlasse);
+            DhDbObjectType c = AldeRenDictionary.ObjectType(mKlasse);
             if (c == null)
             {
                 return Guid.Empty;
             }
-            DhDbObjectType d = DhDbDictionary.ObjectType(DeelObject.Klasse);
+            DhDbObjectType d = AldeRenDictionary.ObjectType(DeelObject.Klasse);
             if (d == null)
             {
                 return Guid.Empty;
@@ -1191,12 +1191,12 @@ namespace DhObject
 
         public virtual DhDbKlasseEnum GeefDeelObjectRelatieType(Guid DeelGuid)
         {
-            DhDbObjectType c = DhDbDictionary.ObjectType(mKlasse);
+            DhDbObjectType c = AldeRenDictionary.ObjectType(mKlasse);
             if (c == null)
             {
                 return DhDbKlasseEnum.Onbekend;
             }
-            DhDbObjectType d = DhDbDictionary.ObjectTypeOpDeelItemGuid(DeelGuid);
+            DhDbObjectType d = AldeRenDictionary.ObjectTypeOpDeelItemGuid(DeelGuid);
             if (d == null)
             {
                 return DhDbKlasseEnum.Onbekend;
@@ -1309,7 +1309,7 @@ namespace DhObject
             {   // niet toegestaan, object komt op bovenste nivo
                 DhConversieLog.WriteLine("Hersteld: " + mNaam +" verwijst naar zichzelf, komt nu op bovenste nivo");
                 mBoomOuder=Guid.Empty;
-                WijzigStatus = eWijzigStatus.Gewijzigd;
+                WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
 
             // At the top level, the back-reference points at the model's item container for this
@@ -1344,7 +1344,7 @@ namespace DhObject
                         DhConversieLog.WriteLine("Hersteld: Ouder "+ mBoomOuder.ToString()+" van Object "+mNaam+ " bestaat niet, komt nu op bovenste nivo");
                         // ouder bestaat niet, dan ergens in de boom zetten
                         mBoomOuder = Guid.Empty; // zetten in bovenste nivo
-                        WijzigStatus = eWijzigStatus.Gewijzigd;
+                        WijzigStatus = eWijzigStatus.DhGewijzigd;
                         o = new DhDbObjectReferentie(Model.GeefItemContainer(Klasse));
                     }
                     else
@@ -1354,7 +1354,7 @@ namespace DhObject
                         {
                             DhConversieLog.WriteLine("Hersteld: Ouder " + mBoomOuder.ToString() + " van Object " + mNaam + " was itemcontainer, blijft wel op bovenste nivo");
                             mBoomOuder = Guid.Empty;
-                            WijzigStatus = eWijzigStatus.Gewijzigd;
+                            WijzigStatus = eWijzigStatus.DhGewijzigd;
                             o = new DhDbObjectReferentie(ouder);
                         }
                         else
@@ -1454,7 +1454,7 @@ namespace DhObject
             {
                 foreach (DhItem i in ItemsIncompleet)
                 {
-                    if ((i.WijzigStatus == eWijzigStatus.Toegevoegd) || (i.WijzigStatus == eWijzigStatus.Gewijzigd))
+                    if ((i.WijzigStatus == eWijzigStatus.DhNieuw) || (i.WijzigStatus == eWijzigStatus.DhGewijzigd))
                     {
                         if (i is DhItemEigenschap)
                         {
@@ -1491,7 +1491,7 @@ namespace DhObject
             DhDbAlgObject.Wijzig(a, DatabaseId, 0);
             foreach (DhItem i in ItemsIncompleet)
             {
-                if ((i.WijzigStatus == eWijzigStatus.Toegevoegd) || (i.WijzigStatus == eWijzigStatus.Gewijzigd))
+                if ((i.WijzigStatus == eWijzigStatus.DhNieuw) || (i.WijzigStatus == eWijzigStatus.DhGewijzigd))
                 {
                     if (i is DhItemEigenschap)
                     {
@@ -1597,10 +1597,10 @@ namespace DhObject
                 }
                 // Only property and requirement items become properties. Other item types found
                 // among the property rows are skipped.
-                if ((r.ItemType == DhDbItemType.Eigenschap) || (r.ItemType == DhDbItemType.EigenschapIsIs))
+                if ((r.ItemType == DhDbItemType.Eigenschap) || (r.ItemType == DhDbItemType.Eis))
                 {                
                     DhItemEigenschap e = new DhItemEigenschap(p.EigenschapItemId);
-                    e.IsEis = r.ItemType == DhDbItemType.EigenschapIsIs;
+                    e.IsEis = r.ItemType == DhDbItemType.Eis;
                     e.DbLees(p, ItemTabel, IsItemContainer, DatabaseId);
                     mItems.Add(e);
                     if (!IsItemContainer)
@@ -1791,7 +1791,7 @@ namespace DhObject
 
         public virtual Guid GeefVrijTekenenId()
         {
-            DhItemLijst r = GeefItemsVanType(eItemWaardeType.MeerkeuzeProduktkaartAfbeeldStijl);
+            DhItemLijst r = GeefItemsVanType(eItemWaardeType.DhAfbeeldStijl);
             // Only a single display-style item is used. Zero or several give Guid.Empty.
             if (r.Count != 1)
             {
@@ -1907,12 +1907,12 @@ namespace DhObject
                     {
                         if (item.HeeftEigenWaarde)
                         {
-                            if ((item.WaardeType == eItemWaardeType.MeerkeuzeProduktkaartGeo) || (item.WaardeType == eItemWaardeType.MeerkeuzeTekstcomponentKaart))
+                            if ((item.WaardeType == eItemWaardeType.DhGeometrie) || (item.WaardeType == eItemWaardeType.DhTekstBestanden))
                             {
                                 if (item.Waarde is DhExterneReferentie)
                                 {
                                     DhExterneReferentie r = item.Waarde as DhExterneReferentie;
-                                    if (item.WaardeType == eItemWaardeType.MeerkeuzeProduktkaartGeo)
+                                    if (item.WaardeType == eItemWaardeType.DhGeometrie)
                                     {
                                         if (r.Document != null)
                                         {
@@ -1930,7 +1930,7 @@ namespace DhObject
                                                         bool all = true;
                                                         for (int j = 0; j < g.Container.Parameters.Count && all; j++)
                                                         {
-                                                            if (g.Container.Parameters[j].WaardeType != eItemWaardeType.Tekst)
+                                                            if (g.Container.Parameters[j].WaardeType != eItemWaardeType.DhString)
                                                             {
                                                                 all = false;
                                                             }
@@ -2118,22 +2118,22 @@ namespace DhObject
                 {
                     // A lump-sum status is kept for items without a method, so a given lump-sum
                     // amount stays.
-                    if (j.WaardeStatus != eItemWaardeStatus.ForfaitEigenschap) // is nu det een forfait bedrag gekregen, dat moet blijven.
+                    if (j.WaardeStatus != eItemWaardeStatus.DhVast) // is nu det een forfait bedrag gekregen, dat moet blijven.
                     {
-                        j.WaardeStatus = eItemWaardeStatus.GeenMethode;
+                        j.WaardeStatus = eItemWaardeStatus.DhVast;
                     }
                 }
                 else
                 {
-                    j.WaardeStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                    j.WaardeStatus = eItemWaardeStatus.DhHerbereken;
                 }
                 if (j.DynamischBereikMethode == null)
                 {
-                    j.DynamischBereikStatus = eItemWaardeStatus.GeenMethode;
+                    j.DynamischBereikStatus = eItemWaardeStatus.DhVast;
                 }
                 else
                 {
-                    j.DynamischBereikStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                    j.DynamischBereikStatus = eItemWaardeStatus.DhHerbereken;
                 }
             }
             // The method outputs can raise other items to "method maybe available". This must
@@ -2146,14 +2146,14 @@ namespace DhObject
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
                 else if ((DhWaarde.MoetBerekend(j.WaardeStatus) == false) && (DhWaarde.MoetBerekend(waardeStatusOud[i]) == true))
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     j.Waarde = null; // Verwijder de waarde, omdat deze niet bekend is. oudere waarde is vaak niet meer aansluitend op de rest.
                 }
@@ -2161,14 +2161,14 @@ namespace DhObject
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
                 else if ((DhWaarde.MoetBerekend(j.DynamischBereikStatus) == false) && (DhWaarde.MoetBerekend(dynamischBereikStatusOud[i]) == true))
                 {
                     if (ZetWijzigStatus)
                     {
-                        j.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        j.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     j.DynamischBereik = null; // Verwijder de waarde, omdat deze niet bekend is. oudere waarde is vaak niet meer aansluitend op de rest.
                 }                
@@ -2218,7 +2218,7 @@ namespace DhObject
                             waarde = waarde ?? item.ForfaitaireWaarde;
                             if (waarde != null)
                             {
-                                if (item.WaardeType == eItemWaardeType.GereedBereikt)
+                                if (item.WaardeType == eItemWaardeType.DhDouble)
                                 {
                                     // GereedBereikt values are formatted with the "n" format and a
                                     // null provider, so the current culture decides separators and
@@ -2286,7 +2286,7 @@ namespace DhObject
                             }
                             else
                             {
-                                if (item.WaardeType == eItemWaardeType.GereedBereikt)
+                                if (item.WaardeType == eItemWaardeType.DhDouble)
                                 {
                                     synoniemen = synoniemen + (item.Waarde as IFormattable).ToString("n", null);
                                 }
@@ -2307,7 +2307,7 @@ namespace DhObject
 
         private string GeefStandaardTaalregel()
         {
-            DhDbObjectType t = DhDbDictionary.ObjectType(mKlasse);
+            DhDbObjectType t = AldeRenDictionary.ObjectType(mKlasse);
             if (t != null)
             {
                 return t.StandaardTaalregel;
@@ -2324,99 +2324,99 @@ namespace DhObject
         {
             switch (KlasseInt)
             {
-                case 1: return DhDbKlasseEnum.Model;
-                case 2: return DhDbKlasseEnum.Itemcontainer;
-                case 3: return DhDbKlasseEnum.Object;
-                case 4: return DhDbKlasseEnum.Element;
-                case 5: return DhDbKlasseEnum.Groep;
-                case 6: return DhDbKlasseEnum.Conditie;
-                case 7: return DhDbKlasseEnum.Conclusie;
-                case 8: return DhDbKlasseEnum.ParameterContainer;
-                case 9: return DhDbKlasseEnum.ParameterOptiereeks;
-                case 10: return DhDbKlasseEnum.ParameterOptie;
-                case 11: return DhDbKlasseEnum.Vraag;
-                case 12: return DhDbKlasseEnum.VraagOptiereeks;
-                case 13: return DhDbKlasseEnum.VraagOptie;
-                case 14: return DhDbKlasseEnum.ElementContainer;
-                case 15: return DhDbKlasseEnum.Hefboom;
-                case 16: return DhDbKlasseEnum.RekenregelContainer;
-                case 17: return DhDbKlasseEnum.Recept;
-                case 18: return DhDbKlasseEnum.Rekenregel;
-                case 19: return DhDbKlasseEnum.ReceptRechterLidComponent;
-                case 20: return DhDbKlasseEnum.Variabele;
-                case 21: return DhDbKlasseEnum.ReceptWiskundigeFunctieComponent;
-                case 22: return DhDbKlasseEnum.Constante;
-                case 23: return DhDbKlasseEnum.ReceptAlgemeneFunctieComponent;
-                case 24: return DhDbKlasseEnum.RekenResultaatAlgemeen;
-                case 25: return DhDbKlasseEnum.RekenResultaatSpecifiek;
-                case 26: return DhDbKlasseEnum.RekenregelSpecifiekContainer;
-                case 27: return DhDbKlasseEnum.ReceptVerwijzing;
-                case 30: return DhDbKlasseEnum.ReceptTabel;
-                case 31: return DhDbKlasseEnum.ReceptTabelKolomKop;
-                case 32: return DhDbKlasseEnum.ReceptTabelKolom;
-                case 33: return DhDbKlasseEnum.ReceptTabelRijOnderdeel;
-                case 37: return DhDbKlasseEnum.ReceptTabelCustom;
-                case 34: return DhDbKlasseEnum.SjabloonRuimte;
-                case 35: return DhDbKlasseEnum.ExterneParameters;
-                case 36: return DhDbKlasseEnum.BenaderingsregelContainer;
-                case 38: return DhDbKlasseEnum.ReceptTabelCustomColumn;
-                case 42: return DhDbKlasseEnum.ReceptTabelObjectCel;
-                case 39: return DhDbKlasseEnum.ReceptTabelMateriaalVerwijsCel;
-                case 40: return DhDbKlasseEnum.ReceptTabelVerwijsCel;
-                case 41: return DhDbKlasseEnum.ReceptTabelParameterCel;
-                case 43: return DhDbKlasseEnum.ReceptTabelRekenDynamischBereikCel;
-                case 44: return DhDbKlasseEnum.ReceptTabelRekenCel;
-                case 45: return DhDbKlasseEnum.ReceptTabelParameterKolomKop;
-                case 46: return DhDbKlasseEnum.ReceptTabelOptieKolomKop;
-                case 47: return DhDbKlasseEnum.ReceptTabelTekstCelInhoud;
-                case 48: return DhDbKlasseEnum.ReceptTabelMeerkeuzeCelInhoud;
-                case 49: return DhDbKlasseEnum.ReceptTabelOptieCelInhoud;
-                case 50: return DhDbKlasseEnum.ReceptTabelRekenCelInhoud;
-                case 51: return DhDbKlasseEnum.ReceptTabelRekenDynamischBereikCelInhoud;
-                case 52: return DhDbKlasseEnum.ReceptTabelParameterCelOptieInhoud;
-                case 53: return DhDbKlasseEnum.ReceptTabelParameterCelNumeriekInhoud;
-                case 54: return DhDbKlasseEnum.ReceptTabelParameterCelJaNeeInhoud;
-                case 55: return DhDbKlasseEnum.ReceptTabelOptieRijOnderdeel;
-                case 56: return DhDbKlasseEnum.ReceptTabelMeerkeuzeRijOnderdeel;
-                case 57: return DhDbKlasseEnum.ReceptTabelVrijeRelatieRijOnderdeel;
-                case 58: return DhDbKlasseEnum.ReceptTabelParameterRijOnderdeelOptie;
-                case 59: return DhDbKlasseEnum.ReceptTabelParameterRijOnderdeelGetal;
-                case 60: return DhDbKlasseEnum.ReceptTabelParameterKolom;
-                case 61: return DhDbKlasseEnum.ReceptTabelObjectKolom;
-                case 62: return DhDbKlasseEnum.ReceptTabelParameterKolomOptie;
-                case 63: return DhDbKlasseEnum.ReceptTabelParameterKolomNummeriek;
-                case 64: return DhDbKlasseEnum.ReceptTabelMateriaalRijOnderdeelGrootte;
-                case 68: return DhDbKlasseEnum.ReceptTabelCustomColumnParameterAssignment;
-                case 65: return DhDbKlasseEnum.ReceptTabelMateriaalRijOnderdeelMateriaalType;
-                case 66: return DhDbKlasseEnum.ReceptTabelCustomColumnAssignment;
-                case 67: return DhDbKlasseEnum.ReceptTabelCustomCel;
-                case 69: return DhDbKlasseEnum.ReceptTabelMateriaalCel;
-                case 70: return DhDbKlasseEnum.ReceptTabelObjectRijOnderdeelMateriaal;
-                case 71: return DhDbKlasseEnum.ReceptTabelObjectRijOnderdeelDeelObject;
-                case 72: return DhDbKlasseEnum.ReceptTabelMateriaalCelSelectieInhoud;
-                case 73: return DhDbKlasseEnum.ReceptTabelObjectCelSelectieInhoud;
-                case 74: return DhDbKlasseEnum.ReceptTabelObjectKolomMateriaal;
-                case 75: return DhDbKlasseEnum.ReceptTabelObjectKolomDeelObject;
-                case 76: return DhDbKlasseEnum.ReceptTabelObjectKolomMateriaalSelect;
-                case 77: return DhDbKlasseEnum.ReceptTabelObjectKolomDeelObjectSelect;
-                case 78: return DhDbKlasseEnum.SjabloonInstantie;
-                case 79: return DhDbKlasseEnum.DbObjectContainer;
-                case 80: return DhDbKlasseEnum.ReceptTabelParameterKolomJaNee;
-                case 81: return DhDbKlasseEnum.ReceptTabelGetalCel;
-                case 82: return DhDbKlasseEnum.Criterium;
-                case 83: return DhDbKlasseEnum.Parameter;
-                case 84: return DhDbKlasseEnum.ReceptTabelMateriaalRijOnderdeel;
-                case 85: return DhDbKlasseEnum.ReceptTabelObjectRijOnderdeel;
-                case 86: return DhDbKlasseEnum.ReceptTabelParameterRijOnderdeel;
-                case 87: return DhDbKlasseEnum.ReceptTabelMeerkeuzeCel;
-                case 88: return DhDbKlasseEnum.ReceptTabelTekstCel;
-                case 89: return DhDbKlasseEnum.ReceptTabelVerwijsCelInhoud;
-                case 90: return DhDbKlasseEnum.ReceptTabelMateriaalCelInhoud;
-                case 91: return DhDbKlasseEnum.ReceptTabelParameterCelInhoud;
-                case 92: return DhDbKlasseEnum.ReceptTabelObjectCelInhoud;
-                case 93: return DhDbKlasseEnum.Woordenboek;
-                case 94: return DhDbKlasseEnum.ReceptTabelCharacteristic;
-                case 95: return DhDbKlasseEnum.VrijeRelatie;
+                case 1: return DhDbKlasseEnum.AW;
+                case 2: return DhDbKlasseEnum.AWS;
+                case 3: return DhDbKlasseEnum.AKT;
+                case 4: return DhDbKlasseEnum.BED;
+                case 5: return DhDbKlasseEnum.BD;
+                case 6: return DhDbKlasseEnum.COM;
+                case 7: return DhDbKlasseEnum.CON;
+                case 8: return DhDbKlasseEnum.GAT;
+                case 9: return DhDbKlasseEnum.KL;
+                case 10: return DhDbKlasseEnum.MAT;
+                case 11: return DhDbKlasseEnum.MTE;
+                case 12: return DhDbKlasseEnum.OD;
+                case 13: return DhDbKlasseEnum.PC;
+                case 14: return DhDbKlasseEnum.PCG;
+                case 15: return DhDbKlasseEnum.PS;
+                case 16: return DhDbKlasseEnum.RU;
+                case 17: return DhDbKlasseEnum.RUG;
+                case 18: return DhDbKlasseEnum.SFN;
+                case 19: return DhDbKlasseEnum.AWKM;
+                case 20: return DhDbKlasseEnum.AWST;
+                case 21: return DhDbKlasseEnum.AWUIT;
+                case 22: return DhDbKlasseEnum.AWSKM;
+                case 23: return DhDbKlasseEnum.AWSOPB;
+                case 24: return DhDbKlasseEnum.AWSSO;
+                case 25: return DhDbKlasseEnum.AKTSO;
+                case 26: return DhDbKlasseEnum.AKTKM;
+                case 27: return DhDbKlasseEnum.BEDFNC;
+                case 30: return DhDbKlasseEnum.BEDNM;
+                case 31: return DhDbKlasseEnum.BEDSO;
+                case 32: return DhDbKlasseEnum.BDKM;
+                case 33: return DhDbKlasseEnum.BDMS;
+                case 37: return DhDbKlasseEnum.COMSO;
+                case 34: return DhDbKlasseEnum.BDOPB;
+                case 35: return DhDbKlasseEnum.BDPA;
+                case 36: return DhDbKlasseEnum.BDGKM;
+                case 38: return DhDbKlasseEnum.COMSTR;
+                case 42: return DhDbKlasseEnum.GATKM;
+                case 39: return DhDbKlasseEnum.CONSO;
+                case 40: return DhDbKlasseEnum.CONST;
+                case 41: return DhDbKlasseEnum.CONVO;
+                case 43: return DhDbKlasseEnum.GATSO;
+                case 44: return DhDbKlasseEnum.GATST;
+                case 45: return DhDbKlasseEnum.GATVO;
+                case 46: return DhDbKlasseEnum.GEBKM;
+                case 47: return DhDbKlasseEnum.KLOPB;
+                case 48: return DhDbKlasseEnum.KLSO;
+                case 49: return DhDbKlasseEnum.KLST;
+                case 50: return DhDbKlasseEnum.MATGRS;
+                case 51: return DhDbKlasseEnum.MATKM;
+                case 52: return DhDbKlasseEnum.MATSO;
+                case 53: return DhDbKlasseEnum.MATVO;
+                case 54: return DhDbKlasseEnum.MTEKM;
+                case 55: return DhDbKlasseEnum.MTESO;
+                case 56: return DhDbKlasseEnum.MTEVO;
+                case 57: return DhDbKlasseEnum.ODKM;
+                case 58: return DhDbKlasseEnum.ODMS;
+                case 59: return DhDbKlasseEnum.ODPA;
+                case 60: return DhDbKlasseEnum.ODOPB;
+                case 61: return DhDbKlasseEnum.ODSO;
+                case 62: return DhDbKlasseEnum.PCSO;
+                case 63: return DhDbKlasseEnum.PCGOPB;
+                case 64: return DhDbKlasseEnum.PCGSO;
+                case 68: return DhDbKlasseEnum.RUKM;
+                case 65: return DhDbKlasseEnum.PSDIS;
+                case 66: return DhDbKlasseEnum.PSNM;
+                case 67: return DhDbKlasseEnum.PSKM;
+                case 69: return DhDbKlasseEnum.RUOPB;
+                case 70: return DhDbKlasseEnum.RUSO;
+                case 71: return DhDbKlasseEnum.RUST;
+                case 72: return DhDbKlasseEnum.RUGKM;
+                case 73: return DhDbKlasseEnum.RUGOPB;
+                case 74: return DhDbKlasseEnum.RUGSO;
+                case 75: return DhDbKlasseEnum.RUGST;
+                case 76: return DhDbKlasseEnum.SFNKM;
+                case 77: return DhDbKlasseEnum.SFNSO;
+                case 78: return DhDbKlasseEnum.MOD;
+                case 79: return DhDbKlasseEnum.MATMS;
+                case 80: return DhDbKlasseEnum.PCOPB;
+                case 81: return DhDbKlasseEnum.BDSO;
+                case 82: return DhDbKlasseEnum.BDG;
+                case 83: return DhDbKlasseEnum.GEB;
+                case 84: return DhDbKlasseEnum.COMOPB;
+                case 85: return DhDbKlasseEnum.BDGOPB;
+                case 86: return DhDbKlasseEnum.BDGPA;
+                case 87: return DhDbKlasseEnum.BDGSO;
+                case 88: return DhDbKlasseEnum.BDGMS;
+                case 89: return DhDbKlasseEnum.GEBTYP;
+                case 90: return DhDbKlasseEnum.GEBFNC;
+                case 91: return DhDbKlasseEnum.GEBOPB;
+                case 92: return DhDbKlasseEnum.GEBSTR;
+                case 93: return DhDbKlasseEnum.COMKM;
+                case 94: return DhDbKlasseEnum.KLKM;
+                case 95: return DhDbKlasseEnum.CONKM;
                 default:
                     throw new DhException("Illegaal getal bij conversie naar klasse enumeratie");
             }
@@ -2436,99 +2436,99 @@ namespace DhObject
         {                     
             switch (KlasseEnum)
             {
-                case DhDbKlasseEnum.Model: return 1;
-                case DhDbKlasseEnum.Itemcontainer: return 2;
-                case DhDbKlasseEnum.Object: return 3;
-                case DhDbKlasseEnum.Element: return 4;
-                case DhDbKlasseEnum.Groep: return 5;
-                case DhDbKlasseEnum.Criterium: return 82;
-                case DhDbKlasseEnum.Conditie: return 6;
-                case DhDbKlasseEnum.Conclusie: return 7;
-                case DhDbKlasseEnum.ParameterContainer: return 8;
-                case DhDbKlasseEnum.Parameter: return 83;
-                case DhDbKlasseEnum.ParameterOptiereeks: return 9;
-                case DhDbKlasseEnum.ParameterOptie: return 10;
-                case DhDbKlasseEnum.Vraag: return 11;
-                case DhDbKlasseEnum.VraagOptiereeks: return 12;
-                case DhDbKlasseEnum.VraagOptie: return 13;
-                case DhDbKlasseEnum.ElementContainer: return 14;
-                case DhDbKlasseEnum.Hefboom: return 15;
-                case DhDbKlasseEnum.RekenregelContainer: return 16;
-                case DhDbKlasseEnum.Recept: return 17;
-                case DhDbKlasseEnum.Rekenregel: return 18;
-                case DhDbKlasseEnum.ReceptRechterLidComponent: return 19;
-                case DhDbKlasseEnum.Variabele: return 20;
-                case DhDbKlasseEnum.ReceptWiskundigeFunctieComponent: return 21;
-                case DhDbKlasseEnum.Constante: return 22;
-                case DhDbKlasseEnum.ReceptAlgemeneFunctieComponent: return 23;
-                case DhDbKlasseEnum.RekenResultaatAlgemeen: return 24;
-                case DhDbKlasseEnum.RekenResultaatSpecifiek: return 25;
-                case DhDbKlasseEnum.RekenregelSpecifiekContainer: return 26;
-                case DhDbKlasseEnum.ReceptVerwijzing: return 27;
-                case DhDbKlasseEnum.ReceptTabel: return 30;
-                case DhDbKlasseEnum.ReceptTabelKolomKop: return 31;
-                case DhDbKlasseEnum.ReceptTabelKolom: return 32;
-                case DhDbKlasseEnum.ReceptTabelRijOnderdeel: return 33;
-                case DhDbKlasseEnum.ReceptTabelGetalCel: return 81;
-                case DhDbKlasseEnum.SjabloonRuimte: return 34;
-                case DhDbKlasseEnum.ExterneParameters: return 35;
-                case DhDbKlasseEnum.BenaderingsregelContainer: return 36;
-                case DhDbKlasseEnum.ReceptTabelTekstCel: return 88;
-                case DhDbKlasseEnum.ReceptTabelMeerkeuzeCel: return 87;
-                case DhDbKlasseEnum.ReceptTabelObjectRijOnderdeel: return 85;
-                case DhDbKlasseEnum.ReceptTabelParameterRijOnderdeel: return 86;
-                case DhDbKlasseEnum.ReceptTabelMateriaalRijOnderdeel: return 84;
-                case DhDbKlasseEnum.ReceptTabelCustom: return 37;
-                case DhDbKlasseEnum.ReceptTabelCustomColumn: return 38;
-                case DhDbKlasseEnum.Woordenboek: return 93;
-                case DhDbKlasseEnum.VrijeRelatie: return 95;
-                case DhDbKlasseEnum.ReceptTabelMateriaalVerwijsCel: return 39;
-                case DhDbKlasseEnum.ReceptTabelVerwijsCel: return 40;
-                case DhDbKlasseEnum.ReceptTabelParameterCel: return 41;
-                case DhDbKlasseEnum.ReceptTabelObjectCel: return 42;
-                case DhDbKlasseEnum.ReceptTabelRekenDynamischBereikCel: return 43;
-                case DhDbKlasseEnum.ReceptTabelRekenCel: return 44;
-                case DhDbKlasseEnum.ReceptTabelParameterKolomKop: return 45;
-                case DhDbKlasseEnum.ReceptTabelOptieKolomKop: return 46;
-                case DhDbKlasseEnum.ReceptTabelVerwijsCelInhoud: return 89;
-                case DhDbKlasseEnum.ReceptTabelMateriaalCelInhoud: return 90;
-                case DhDbKlasseEnum.ReceptTabelParameterCelInhoud: return 91;
-                case DhDbKlasseEnum.ReceptTabelObjectCelInhoud: return 92;
-                case DhDbKlasseEnum.ReceptTabelCharacteristic: return 94;
-                case DhDbKlasseEnum.ReceptTabelTekstCelInhoud: return 47;
-                case DhDbKlasseEnum.ReceptTabelMeerkeuzeCelInhoud: return 48;
-                case DhDbKlasseEnum.ReceptTabelOptieCelInhoud: return 49;
-                case DhDbKlasseEnum.ReceptTabelRekenCelInhoud: return 50;
-                case DhDbKlasseEnum.ReceptTabelRekenDynamischBereikCelInhoud: return 51;
-                case DhDbKlasseEnum.DbObjectContainer: return 79;
-                case DhDbKlasseEnum.ReceptTabelParameterCelOptieInhoud: return 52;
-                case DhDbKlasseEnum.ReceptTabelParameterCelNumeriekInhoud: return 53;
-                case DhDbKlasseEnum.ReceptTabelParameterCelJaNeeInhoud: return 54;
-                case DhDbKlasseEnum.ReceptTabelOptieRijOnderdeel: return 55;
-                case DhDbKlasseEnum.ReceptTabelMeerkeuzeRijOnderdeel: return 56;
-                case DhDbKlasseEnum.ReceptTabelVrijeRelatieRijOnderdeel: return 57;
-                case DhDbKlasseEnum.ReceptTabelParameterRijOnderdeelOptie: return 58;
-                case DhDbKlasseEnum.ReceptTabelParameterRijOnderdeelGetal: return 59;
-                case DhDbKlasseEnum.ReceptTabelParameterKolom: return 60;
-                case DhDbKlasseEnum.ReceptTabelObjectKolom: return 61;
-                case DhDbKlasseEnum.ReceptTabelParameterKolomJaNee: return 80;
-                case DhDbKlasseEnum.ReceptTabelParameterKolomOptie: return 62;
-                case DhDbKlasseEnum.ReceptTabelParameterKolomNummeriek: return 63;
-                case DhDbKlasseEnum.ReceptTabelMateriaalRijOnderdeelGrootte: return 64;
-                case DhDbKlasseEnum.ReceptTabelMateriaalRijOnderdeelMateriaalType: return 65;
-                case DhDbKlasseEnum.ReceptTabelCustomColumnAssignment: return 66;
-                case DhDbKlasseEnum.ReceptTabelCustomCel: return 67;
-                case DhDbKlasseEnum.ReceptTabelCustomColumnParameterAssignment: return 68;
-                case DhDbKlasseEnum.ReceptTabelMateriaalCel: return 69;
-                case DhDbKlasseEnum.ReceptTabelObjectRijOnderdeelMateriaal: return 70;
-                case DhDbKlasseEnum.ReceptTabelObjectRijOnderdeelDeelObject: return 71;
-                case DhDbKlasseEnum.ReceptTabelMateriaalCelSelectieInhoud: return 72;
-                case DhDbKlasseEnum.ReceptTabelObjectCelSelectieInhoud: return 73;
-                case DhDbKlasseEnum.ReceptTabelObjectKolomMateriaal: return 74;
-                case DhDbKlasseEnum.ReceptTabelObjectKolomDeelObject: return 75;
-                case DhDbKlasseEnum.ReceptTabelObjectKolomMateriaalSelect: return 76;
-                case DhDbKlasseEnum.ReceptTabelObjectKolomDeelObjectSelect: return 77;
-                case DhDbKlasseEnum.SjabloonInstantie: return 78;
+                case DhDbKlasseEnum.AW: return 1;
+                case DhDbKlasseEnum.AWS: return 2;
+                case DhDbKlasseEnum.AKT: return 3;
+                case DhDbKlasseEnum.BED: return 4;
+                case DhDbKlasseEnum.BD: return 5;
+                case DhDbKlasseEnum.BDG: return 82;
+                case DhDbKlasseEnum.COM: return 6;
+                case DhDbKlasseEnum.CON: return 7;
+                case DhDbKlasseEnum.GAT: return 8;
+                case DhDbKlasseEnum.GEB: return 83;
+                case DhDbKlasseEnum.KL: return 9;
+                case DhDbKlasseEnum.MAT: return 10;
+                case DhDbKlasseEnum.MTE: return 11;
+                case DhDbKlasseEnum.OD: return 12;
+                case DhDbKlasseEnum.PC: return 13;
+                case DhDbKlasseEnum.PCG: return 14;
+                case DhDbKlasseEnum.PS: return 15;
+                case DhDbKlasseEnum.RU: return 16;
+                case DhDbKlasseEnum.RUG: return 17;
+                case DhDbKlasseEnum.SFN: return 18;
+                case DhDbKlasseEnum.AWKM: return 19;
+                case DhDbKlasseEnum.AWST: return 20;
+                case DhDbKlasseEnum.AWUIT: return 21;
+                case DhDbKlasseEnum.AWSKM: return 22;
+                case DhDbKlasseEnum.AWSOPB: return 23;
+                case DhDbKlasseEnum.AWSSO: return 24;
+                case DhDbKlasseEnum.AKTSO: return 25;
+                case DhDbKlasseEnum.AKTKM: return 26;
+                case DhDbKlasseEnum.BEDFNC: return 27;
+                case DhDbKlasseEnum.BEDNM: return 30;
+                case DhDbKlasseEnum.BEDSO: return 31;
+                case DhDbKlasseEnum.BDKM: return 32;
+                case DhDbKlasseEnum.BDMS: return 33;
+                case DhDbKlasseEnum.BDSO: return 81;
+                case DhDbKlasseEnum.BDOPB: return 34;
+                case DhDbKlasseEnum.BDPA: return 35;
+                case DhDbKlasseEnum.BDGKM: return 36;
+                case DhDbKlasseEnum.BDGMS: return 88;
+                case DhDbKlasseEnum.BDGSO: return 87;
+                case DhDbKlasseEnum.BDGOPB: return 85;
+                case DhDbKlasseEnum.BDGPA: return 86;
+                case DhDbKlasseEnum.COMOPB: return 84;
+                case DhDbKlasseEnum.COMSO: return 37;
+                case DhDbKlasseEnum.COMSTR: return 38;
+                case DhDbKlasseEnum.COMKM: return 93;
+                case DhDbKlasseEnum.CONKM: return 95;
+                case DhDbKlasseEnum.CONSO: return 39;
+                case DhDbKlasseEnum.CONST: return 40;
+                case DhDbKlasseEnum.CONVO: return 41;
+                case DhDbKlasseEnum.GATKM: return 42;
+                case DhDbKlasseEnum.GATSO: return 43;
+                case DhDbKlasseEnum.GATST: return 44;
+                case DhDbKlasseEnum.GATVO: return 45;
+                case DhDbKlasseEnum.GEBKM: return 46;
+                case DhDbKlasseEnum.GEBTYP: return 89;
+                case DhDbKlasseEnum.GEBFNC: return 90;
+                case DhDbKlasseEnum.GEBOPB: return 91;
+                case DhDbKlasseEnum.GEBSTR: return 92;
+                case DhDbKlasseEnum.KLKM: return 94;
+                case DhDbKlasseEnum.KLOPB: return 47;
+                case DhDbKlasseEnum.KLSO: return 48;
+                case DhDbKlasseEnum.KLST: return 49;
+                case DhDbKlasseEnum.MATGRS: return 50;
+                case DhDbKlasseEnum.MATKM: return 51;
+                case DhDbKlasseEnum.MATMS: return 79;
+                case DhDbKlasseEnum.MATSO: return 52;
+                case DhDbKlasseEnum.MATVO: return 53;
+                case DhDbKlasseEnum.MTEKM: return 54;
+                case DhDbKlasseEnum.MTESO: return 55;
+                case DhDbKlasseEnum.MTEVO: return 56;
+                case DhDbKlasseEnum.ODKM: return 57;
+                case DhDbKlasseEnum.ODMS: return 58;
+                case DhDbKlasseEnum.ODPA: return 59;
+                case DhDbKlasseEnum.ODOPB: return 60;
+                case DhDbKlasseEnum.ODSO: return 61;
+                case DhDbKlasseEnum.PCOPB: return 80;
+                case DhDbKlasseEnum.PCSO: return 62;
+                case DhDbKlasseEnum.PCGOPB: return 63;
+                case DhDbKlasseEnum.PCGSO: return 64;
+                case DhDbKlasseEnum.PSDIS: return 65;
+                case DhDbKlasseEnum.PSNM: return 66;
+                case DhDbKlasseEnum.PSKM: return 67;
+                case DhDbKlasseEnum.RUKM: return 68;
+                case DhDbKlasseEnum.RUOPB: return 69;
+                case DhDbKlasseEnum.RUSO: return 70;
+                case DhDbKlasseEnum.RUST: return 71;
+                case DhDbKlasseEnum.RUGKM: return 72;
+                case DhDbKlasseEnum.RUGOPB: return 73;
+                case DhDbKlasseEnum.RUGSO: return 74;
+                case DhDbKlasseEnum.RUGST: return 75;
+                case DhDbKlasseEnum.SFNKM: return 76;
+                case DhDbKlasseEnum.SFNSO: return 77;
+                case DhDbKlasseEnum.MOD: return 78;
                 default:
                     throw new DhException("Illegale klasse bij conversie naar getal");
             }
@@ -2563,11 +2563,11 @@ namespace DhObject
                                 {
                                     if (DhRelatieveReferentie.IsWaardeIndicatie(r.Indicatie))
                                     {
-                                        i.WaardeStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                        i.WaardeStatus = eItemWaardeStatus.DhHerbereken;
                                     }
                                     else if (r.Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie)
                                     {
-                                        i.DynamischBereikStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                        i.DynamischBereikStatus = eItemWaardeStatus.DhHerbereken;
                                     }
                                 }
                             }
@@ -2592,11 +2592,11 @@ namespace DhObject
                                     {
                                         if (DhRelatieveReferentie.IsWaardeIndicatie(r.Indicatie))
                                         {
-                                            i.WaardeStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                            i.WaardeStatus = eItemWaardeStatus.DhHerbereken;
                                         }
                                         else if (r.Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie)
                                         {
-                                            i.DynamischBereikStatus = eItemWaardeStatus.MethodeMisschienBeschikbaar;
+                                            i.DynamischBereikStatus = eItemWaardeStatus.DhHerbereken;
                                         }
                                     }
                                 }
