@@ -373,24 +373,24 @@ namespace ZenneZo
 			mat.CutForegroundPatternColor = kleur;
 		}
 
-		public static void setEntityString(Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field, string value)
+		public static void setEntityString(this Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field, string value)
 		{
 			// An empty ForgeTypeId is passed as the unit, which suits only fields that carry no
 			// unit spec, such as strings.
 			var uit = new ForgeTypeId();
 			entity.Set(field, value, uit);
 		}
-		public static void setEntityString(Entity entity, string fieldname, string value)
+		public static void setEntityString(this Entity entity, string fieldname, string value)
 		{
 			var uit = new ForgeTypeId();
 			entity.Set(fieldname, value, uit);
 		}
-		public static string getEntityString(Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field)
+		public static string getEntityString(this Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field)
 		{
 			var uit = new ForgeTypeId();
 			return (string)entity.Get<string>(field, uit);
 		}
-		public static string getEntityString(Entity entity, string fieldname)
+		public static string getEntityString(this Entity entity, string fieldname)
 		{
 			var uit = new ForgeTypeId();
 			return (string)entity.Get<string>(fieldname, uit);

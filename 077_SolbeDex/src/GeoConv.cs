@@ -57,7 +57,7 @@ namespace SolbeDex
             return Waarde / ConvFacts.LengthRatio;
         }
 
-        public static double ToGeoLenUnits(double Waarde)
+        public static double ToGeoLenUnits(this double Waarde)
         {
             return Waarde * ConvFacts.LengthRatio;
         }
@@ -72,7 +72,7 @@ namespace SolbeDex
         }
 
 
-        public static double ToGeoAreaUnits(double Waarde)
+        public static double ToGeoAreaUnits(this double Waarde)
         {
             return Waarde * (ConvFacts.LengthRatio * ConvFacts.LengthRatio);
         }
@@ -110,7 +110,7 @@ namespace SolbeDex
         /// This uses the fixed FEETFACTOR, not ConvFacts, so it gives millimetres no matter how
         /// ConvFacts is set up.
         /// </summary>
-        public static DhGeometrie.DhGePunt NaarPunt(XYZ punt)
+        public static DhGeometrie.DhGePunt NaarPunt(this XYZ punt)
         {
             return new DhGePunt(punt.X * FEETFACTOR, punt.Y * FEETFACTOR, punt.Z * FEETFACTOR);
         }

@@ -7,7 +7,7 @@ using DhGeometrie;
 using System.Xml;
 using ZenneZo;
 
-namespace DhRevitCYMELIACommon
+namespace DhRevitDBBCommon
 {
     public static class DhRvRevitToDhg
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using ZenneZo;
 using Autodesk.Revit.DB;
 using DhGeometrie;
-using DhRevitCYMELIACommon.Materialen;
+using DhRevitDBBCommon.Materialen;
 using System.IO;
 using DhAfbeeldstijl;
 using DhDocument;
@@ -13,7 +13,7 @@ using DhAppDhInfoLos;
 using SolbeDex;
 using Autodesk.Revit.UI;
 
-namespace DhRevitCYMELIACommon
+namespace DhRevitDBBCommon
 {
     public class DhRvRevitToSolidDhg
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ZenneZo;
 
-namespace DhRevitCYMELIACommon.Annotation
+namespace DhRevitDBBCommon.Annotation
 {
     /// <summary>
     /// Maps pen numbers 1 to 16 to line thicknesses read from an embedded table of "pen;thickness"

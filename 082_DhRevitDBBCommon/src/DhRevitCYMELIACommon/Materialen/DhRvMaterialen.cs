@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using DhAfbeeldstijl;
 using DhGeometrie;
-using DhRevitDBBCommon.Materialen;
 using ZenneZo;
 using SolbeDex;
 using System;
@@ -14,7 +13,7 @@ using Autodesk.Revit.DB.Visual;
 using static ZenneZo.ProjectUtils;
 using LorsaLin;
 
-namespace DhRevitCYMELIACommon.Materialen
+namespace DhRevitDBBCommon.Materialen
 {
     /// <summary>
     /// Converts drawing style definitions into Revit materials and fill patterns, using temporary

@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 using ZenneZo;
 #endregion
 
-namespace DhRevitCYMELIACommon.Family.UI
+namespace DhRevitDBBCommon.Family.UI
 {
     /// <summary>
     /// Row for a window-frame list view; only Code and Gespiegeld read from Elem, and both fall
