@@ -264,7 +264,7 @@ namespace ZenneZo
 		}
 
 		// Revit Version Independent Helpers
-		public static Category getCategory(Document projDoc, BuiltInCategory category)
+		public static Category getCategory(this Document projDoc, BuiltInCategory category)
 		{
 			return Category.GetCategory(projDoc, category);
 		}
@@ -321,18 +321,18 @@ namespace ZenneZo
 			return null;
 		}
 
-		public static String getViewName(View view)
+		public static String getViewName(this View view)
 		{
 			String viewname = String.Empty;
 			if (view != null) { viewname = view.Name; }
 			return viewname;
 		}
 
-		public static ElementId getMaterialSurfacePatternID(Material mat)
+		public static ElementId getMaterialSurfacePatternID(this Material mat)
 		{
 			return mat.SurfaceForegroundPatternId;
 		}
-		public static ElementId getMaterialCutPatternID(Material mat)
+		public static ElementId getMaterialCutPatternID(this Material mat)
 		{
 			return mat.CutForegroundPatternId;
 		}
@@ -373,24 +373,24 @@ namespace ZenneZo
 			mat.CutForegroundPatternColor = kleur;
 		}
 
-		public static void setEntityString(Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field, string value)
+		public static void setEntityString(this Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field, string value)
 		{
 			// An empty ForgeTypeId is passed as the unit, which suits only fields that carry no
 			// unit spec, such as strings.
 			var uit = new ForgeTypeId();
 			entity.Set(field, value, uit);
 		}
-		public static void setEntityString(Entity entity, string fieldname, string value)
+		public static void setEntityString(this Entity entity, string fieldname, string value)
 		{
 			var uit = new ForgeTypeId();
 			entity.Set(fieldname, value, uit);
 		}
-		public static string getEntityString(Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field)
+		public static string getEntityString(this Entity entity, Autodesk.Revit.DB.ExtensibleStorage.Field field)
 		{
 			var uit = new ForgeTypeId();
 			return (string)entity.Get<string>(field, uit);
 		}
-		public static string getEntityString(Entity entity, string fieldname)
+		public static string getEntityString(this Entity entity, string fieldname)
 		{
 			var uit = new ForgeTypeId();
 			return (string)entity.Get<string>(fieldname, uit);
