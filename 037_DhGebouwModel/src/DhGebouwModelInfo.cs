@@ -435,7 +435,7 @@ namespace DhGebouwModel
 
             DirectoryInfo di = new DirectoryInfo(ProjectModelPad);
             //Maak de modelpad indien nodig absoluut
-            if (ProjectModelPad.IndexOf(':') < 0 && ProjectModelPad[0] != '\\')
+            if (!Path.IsPathRooted(ProjectModelPad))
             {
                 ProjectModelPad = Directory.GetParent(ProjectPad) + "\\" + ProjectModelPad;
             }

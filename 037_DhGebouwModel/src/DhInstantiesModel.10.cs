@@ -27,16 +27,16 @@ namespace DhGebouwModel
 			DhDbObject Object = mGebouwModel[OnderdeelId];
 			if (! (Object is DhInstantie))	throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie Onderdeel = Object as DhInstantie;
-			if (! (Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (! (Onderdeel.Klasse == DhDbKlasseEnum.OD))
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			DhInstantie RuimteKnooplijnBouwdeelOfOnderdeel = mGebouwModel[RuimteKnooplijnBouwdeelOfOnderdeelId] as DhInstantie;
 			if (RuimteKnooplijnBouwdeelOfOnderdeel == null)	throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " niet gevonden");
 			// Only these four classes can carry a component relation; any other class is rejected
 			// before anything is changed.
-			if ((RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlBouwdeel) &&
-				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlOnderdeel) &&
-				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlRuimte) &&
-				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlKnooplijn))
+			if ((RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.BD) &&
+				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.OD) &&
+				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.RU) &&
+				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.KL))
 				throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
 			// Removal starts from the target side: the relation is stored on the room, node line,
 			// building part or parent component, and the component is the object being detached
@@ -51,14 +51,14 @@ namespace DhGebouwModel
 			DhDbObject Object = mGebouwModel[OnderdeelId];
 			if (! (Object is DhInstantie))	throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie Onderdeel = Object as DhInstantie;
-			if (! (Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (! (Onderdeel.Klasse == DhDbKlasseEnum.OD))
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			DhInstantie RuimteKnooplijnBouwdeelOfOnderdeel = mGebouwModel[RuimteKnooplijnBouwdeelOfOnderdeelId] as DhInstantie;
 			if (RuimteKnooplijnBouwdeelOfOnderdeel == null)	throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " niet gevonden");
-			if ((RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlBouwdeel) &&
-				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlOnderdeel) &&
-				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlRuimte) &&
-				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.DhKlKnooplijn))
+			if ((RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.BD) &&
+				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.OD) &&
+				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.RU) &&
+				(RuimteKnooplijnBouwdeelOfOnderdeel.Klasse != DhDbKlasseEnum.KL))
 				throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen bouwdeel of onderdeel");
 			// The relation name must resolve to a DhItemOpbouw on the target object; its ObjectId
 			// is then used as the relation id, so both overloads end in the same removal call.
@@ -74,7 +74,7 @@ namespace DhGebouwModel
 			DhDbObject Object = mGebouwModel[OnderdeelId];
 			if (!(Object is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie Onderdeel = (DhInstantie)Object;
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			// The component's location is stored as a property; the caller's geometry element is
 			// passed on directly.
@@ -87,7 +87,7 @@ namespace DhGebouwModel
 			DhDbObject Object = mGebouwModel[OnderdeelId];
 			if (!(Object is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie Onderdeel = (DhInstantie)Object;
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			DhItemEigenschap Lokatie = GeefLokatieEigenschap(Onderdeel);
 			// A component without a location property gives null rather than an exception; a
@@ -108,25 +108,25 @@ namespace DhGebouwModel
 			DhDbObject Object = mGebouwModel[OnderdeelId];
 			if (!(Object is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie Onderdeel = (DhInstantie)Object;
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
         	}
 			// Each descriptive sub-object class must occur exactly once; zero or more than one
 			// both throw, and the out parameters are then left unassigned for the caller.
-			DhDbObjectenLijst Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.DhKlSoortOnderdeel);
+			DhDbObjectenLijst Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.ODSO);
 			if (Objecten.Count != 1) throw new DhException("Onderdeel instantie heeft geen soort");
 			Soort = Objecten[0].Naam;
-			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.DhKlPatroonOnderdeel);
+			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.ODPA);
 			if (Objecten.Count != 1) throw new DhException("Onderdeel instantie heeft geen patroon");
 			Patroon = Objecten[0].Naam;
-			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.DhKlOpbouwOnderdeel);
+			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.ODOPB);
 			if (Objecten.Count != 1) throw new DhException("Onderdeel instantie heeft geen opbouw");
 			Opbouw = Objecten[0].Naam;
-			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.DhKlMerkSerieOnderdeel);
+			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.ODMS);
 			if (Objecten.Count != 1) throw new DhException("Onderdeel instantie heeft geen merkserie");
 			MerkSerie = Objecten[0].Naam;
-			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.DhKlKenmerkOnderdeel);
+			Objecten = (Onderdeel as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.ODKM);
 			if (Objecten.Count != 1) throw new DhException("Onderdeel instantie heeft geen kenmerk");
 			Kenmerk = Objecten[0].Naam;
 		}
@@ -136,7 +136,7 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object is geen instantie in het gebouwmodel");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))			 
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))			 
 				throw new DhException("Object is geen onderdeel in het gebouwmodel");
 			// Exactly one sub-object of the requested class is required; a duplicate is treated
 			// the same as a missing one.
@@ -153,13 +153,13 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Bouwdeel = mGebouwModel[BouwdeelId] as DhInstantie;
 			if (Bouwdeel == null) throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
-			if (!(Bouwdeel.Klasse == DhDbKlasseEnum.DhKlBouwdeel))
+			if (!(Bouwdeel.Klasse == DhDbKlasseEnum.BD))
 			{
 				throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
         	}
 			// Without a relation argument the standard relation is used; the Guid and name
 			// overloads select a different relation for the same query.
-			return GeefRelaties(Bouwdeel, DhDbKlasseEnum.DhKlOnderdeel, mStandaardRelatie);
+			return GeefRelaties(Bouwdeel, DhDbKlasseEnum.OD, mStandaardRelatie);
         }
 
 		public DhBasisGuidLijst GeefBouwdeelOnderdelen(Guid BouwdeelId, Guid RelatieId)
@@ -167,11 +167,11 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Bouwdeel = mGebouwModel[BouwdeelId] as DhInstantie;
 			if (Bouwdeel == null) throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
-			if (!(Bouwdeel.Klasse == DhDbKlasseEnum.DhKlBouwdeel))
+			if (!(Bouwdeel.Klasse == DhDbKlasseEnum.BD))
 			{
 				throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
 			}
-			return GeefRelaties(Bouwdeel, DhDbKlasseEnum.DhKlOnderdeel, RelatieId);
+			return GeefRelaties(Bouwdeel, DhDbKlasseEnum.OD, RelatieId);
 		}
 
 		public DhBasisGuidLijst GeefBouwdeelOnderdelen(Guid BouwdeelId, string RelatieNaam)
@@ -179,7 +179,7 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Bouwdeel = mGebouwModel[BouwdeelId] as DhInstantie;
 			if (Bouwdeel == null) throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
-			if (!(Bouwdeel.Klasse == DhDbKlasseEnum.DhKlBouwdeel))
+			if (!(Bouwdeel.Klasse == DhDbKlasseEnum.BD))
 			{
 				throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
 			}
@@ -188,7 +188,7 @@ namespace DhGebouwModel
 			DhItemOpbouw Item = Bouwdeel.Items[RelatieNaam] as DhItemOpbouw;
 			if (Item == null) throw new DhException("Object " + BouwdeelId.ToString() + " kent geen relatie " + RelatieNaam);
 
-			return GeefRelaties(Bouwdeel, DhDbKlasseEnum.DhKlOnderdeel, Item.ObjectId);
+			return GeefRelaties(Bouwdeel, DhDbKlasseEnum.OD, Item.ObjectId);
 		}
 
 		public DhBasisGuidLijst GeefRuimteOnderdelen(Guid RuimteId)
@@ -196,12 +196,12 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Ruimte = mGebouwModel[RuimteId] as DhInstantie;
 			if (Ruimte == null) throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
-			if (!(Ruimte.Klasse == DhDbKlasseEnum.DhKlRuimte))
+			if (!(Ruimte.Klasse == DhDbKlasseEnum.RU))
 			{
 				throw new DhException(RuimteId.ToString() + " is geen ruimte");
 			}
 			// Lists components linked to this room through the standard relation.
-			return GeefRelaties(Ruimte, DhDbKlasseEnum.DhKlOnderdeel, mStandaardRelatie);
+			return GeefRelaties(Ruimte, DhDbKlasseEnum.OD, mStandaardRelatie);
 		}
 
 		public DhBasisGuidLijst GeefRuimteOnderdelen(Guid RuimteId, Guid RelatieId)
@@ -209,11 +209,11 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Ruimte = mGebouwModel[RuimteId] as DhInstantie;
 			if (Ruimte == null) throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
-			if (!(Ruimte.Klasse == DhDbKlasseEnum.DhKlRuimte))
+			if (!(Ruimte.Klasse == DhDbKlasseEnum.RU))
 			{
 				throw new DhException(RuimteId.ToString() + " is geen ruimte");
 			}
-			return GeefRelaties(Ruimte, DhDbKlasseEnum.DhKlOnderdeel, RelatieId);
+			return GeefRelaties(Ruimte, DhDbKlasseEnum.OD, RelatieId);
 		}
 
 		public DhBasisGuidLijst GeefRuimteOnderdelen(Guid RuimteId, string RelatieNaam)
@@ -221,14 +221,14 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Ruimte = mGebouwModel[RuimteId] as DhInstantie;
 			if (Ruimte == null) throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
-			if (!(Ruimte.Klasse == DhDbKlasseEnum.DhKlRuimte))
+			if (!(Ruimte.Klasse == DhDbKlasseEnum.RU))
 			{
 				throw new DhException(RuimteId.ToString() + " is geen ruimte");
 			}
 			DhItemOpbouw Item = Ruimte.Items[RelatieNaam] as DhItemOpbouw;
 			if (Item == null) throw new DhException("Object " + RuimteId.ToString() + " kent geen relatie " + RelatieNaam);
 
-			return GeefRelaties(Ruimte, DhDbKlasseEnum.DhKlOnderdeel, Item.ObjectId);
+			return GeefRelaties(Ruimte, DhDbKlasseEnum.OD, Item.ObjectId);
 		}
 
 		public DhBasisGuidLijst GeefKnooplijnOnderdelen(Guid KnooplijnId)
@@ -236,12 +236,12 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Knooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
 			if (Knooplijn == null) throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
-			if (!(Knooplijn.Klasse == DhDbKlasseEnum.DhKlKnooplijn))
+			if (!(Knooplijn.Klasse == DhDbKlasseEnum.KL))
 			{
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			}
 			// Lists components linked to this node line through the standard relation.
-			return GeefRelaties(Knooplijn, DhDbKlasseEnum.DhKlOnderdeel, mStandaardRelatie);
+			return GeefRelaties(Knooplijn, DhDbKlasseEnum.OD, mStandaardRelatie);
 		}
 
 		public DhBasisGuidLijst GeefKnooplijnOnderdelen(Guid KnooplijnId, Guid RelatieId)
@@ -249,11 +249,11 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Knooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
 			if (Knooplijn == null) throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
-			if (!(Knooplijn.Klasse == DhDbKlasseEnum.DhKlKnooplijn))
+			if (!(Knooplijn.Klasse == DhDbKlasseEnum.KL))
 			{
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			}
-			return GeefRelaties(Knooplijn, DhDbKlasseEnum.DhKlOnderdeel, RelatieId);
+			return GeefRelaties(Knooplijn, DhDbKlasseEnum.OD, RelatieId);
 		}
 
 		public DhBasisGuidLijst GeefKnooplijnOnderdelen(Guid KnooplijnId, string RelatieNaam)
@@ -261,14 +261,14 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Knooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
 			if (Knooplijn == null) throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
-			if (!(Knooplijn.Klasse == DhDbKlasseEnum.DhKlKnooplijn))
+			if (!(Knooplijn.Klasse == DhDbKlasseEnum.KL))
 			{
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			}
 			DhItemOpbouw Item = Knooplijn.Items[RelatieNaam] as DhItemOpbouw;
 			if (Item == null) throw new DhException("Object " + KnooplijnId.ToString() + " kent geen relatie " + RelatieNaam);
 
-			return GeefRelaties(Knooplijn, DhDbKlasseEnum.DhKlOnderdeel, Item.ObjectId);
+			return GeefRelaties(Knooplijn, DhDbKlasseEnum.OD, Item.ObjectId);
 		}
 		#endregion
 
@@ -278,13 +278,13 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			}
 			// Forward lookup: lists the sub-components held by this component, unlike
 			// GeefSubOnderdeelOnderdelen, which looks the other way.
-			return GeefRelaties(Onderdeel, DhDbKlasseEnum.DhKlOnderdeel, mStandaardRelatie);
+			return GeefRelaties(Onderdeel, DhDbKlasseEnum.OD, mStandaardRelatie);
 		}
 
 		public DhBasisGuidLijst GeefOnderdeelSubOnderdelen(Guid OnderdeelId, Guid RelatieId)
@@ -292,11 +292,11 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			}
-			return GeefRelaties(Onderdeel, DhDbKlasseEnum.DhKlOnderdeel, RelatieId);
+			return GeefRelaties(Onderdeel, DhDbKlasseEnum.OD, RelatieId);
 		}
 
 		public DhBasisGuidLijst GeefOnderdeelSubOnderdelen(Guid OnderdeelId, string RelatieNaam)
@@ -304,14 +304,14 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			}
 			DhItemOpbouw Item = Onderdeel.Items[RelatieNaam] as DhItemOpbouw;
 			if (Item == null) throw new DhException("Object " + OnderdeelId.ToString() + " kent geen relatie " + RelatieNaam);
 
-			return GeefRelaties(Onderdeel, DhDbKlasseEnum.DhKlOnderdeel, Item.ObjectId);
+			return GeefRelaties(Onderdeel, DhDbKlasseEnum.OD, Item.ObjectId);
 		}
 
 		public DhBasisGuidLijst GeefSubOnderdeelOnderdelen(Guid OnderdeelId)
@@ -319,17 +319,17 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			}
 			// The relation id looked up here is only checked for existence; the query itself still
 			// uses mStandaardRelatie, so this call only makes the method fail early when no
 			// component-to-component relation type is defined.
-			Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.DhKlOnderdeel, DhDbKlasseEnum.DhKlOnderdeel);
+			Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.OD, DhDbKlasseEnum.OD);
 			if (RelatieId == Guid.Empty) throw new DhException("Relatie tussen bouwdeel en onderdeel ontbreekt");
 			List<DhDbKlasseEnum> Klassen = new List<DhDbKlasseEnum>();
-			Klassen.Add(DhDbKlasseEnum.DhKlOnderdeel);
+			Klassen.Add(DhDbKlasseEnum.OD);
 			// The lookup runs in reverse: it lists the components that hold this component as a
 			// sub-component, following the standard relation.
 			return GeefRelatiesTerug(Onderdeel, Klassen, mStandaardRelatie, true, true);
@@ -340,12 +340,12 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			}
 			List<DhDbKlasseEnum> Klassen = new List<DhDbKlasseEnum>();
-			Klassen.Add(DhDbKlasseEnum.DhKlOnderdeel);
+			Klassen.Add(DhDbKlasseEnum.OD);
 			return GeefRelatiesTerug(Onderdeel, Klassen, RelatieId, true, true);
 		}
 
@@ -354,15 +354,15 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Onderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
 			if (Onderdeel == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-			if (!(Onderdeel.Klasse == DhDbKlasseEnum.DhKlOnderdeel))
+			if (!(Onderdeel.Klasse == DhDbKlasseEnum.OD))
 			{
 				throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
 			}
 			// The looked-up relation id serves only as a precondition; the lookup below goes by
 			// RelatieNaam and never uses this value.
-			Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.DhKlOnderdeel, DhDbKlasseEnum.DhKlOnderdeel);
+			Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.OD, DhDbKlasseEnum.OD);
 			if (RelatieId == Guid.Empty) throw new DhException("Relatie tussen bouwdeel en onderdeel ontbreekt");
-			return GeefRelatiesTerug(Onderdeel, DhDbKlasseEnum.DhKlOnderdeel, RelatieNaam);
+			return GeefRelatiesTerug(Onderdeel, DhDbKlasseEnum.OD, RelatieNaam);
 		}
 		#endregion
 
@@ -372,12 +372,12 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Materiaal = mGebouwModel[MateriaalId] as DhInstantie;
 			if (Materiaal == null) throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
-			if (!(Materiaal.Klasse == DhDbKlasseEnum.DhKlMateriaal))
+			if (!(Materiaal.Klasse == DhDbKlasseEnum.MAT))
 			{
 				throw new DhException(MateriaalId.ToString() + " is geen materiaal");
 			}
 			List<DhDbKlasseEnum> Klassen = new List<DhDbKlasseEnum>();
-			Klassen.Add(DhDbKlasseEnum.DhKlOnderdeel);
+			Klassen.Add(DhDbKlasseEnum.OD);
 			// Lookup in reverse from the material: the result lists the components that refer to
 			// this material through the standard relation, not what the material itself contains.
 			return GeefRelatiesTerug(Materiaal, Klassen, mStandaardRelatie, true, true);
@@ -388,12 +388,12 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Materiaal = mGebouwModel[MateriaalId] as DhInstantie;
 			if (Materiaal == null) throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
-			if (!(Materiaal.Klasse == DhDbKlasseEnum.DhKlMateriaal))
+			if (!(Materiaal.Klasse == DhDbKlasseEnum.MAT))
 			{
 				throw new DhException(MateriaalId.ToString() + " is geen materiaal");
 			}
 			List<DhDbKlasseEnum> Klassen = new List<DhDbKlasseEnum>();
-			Klassen.Add(DhDbKlasseEnum.DhKlOnderdeel);
+			Klassen.Add(DhDbKlasseEnum.OD);
 			return GeefRelatiesTerug(Materiaal, Klassen, RelatieId, true, true);
 		}
 
@@ -402,12 +402,12 @@ namespace DhGebouwModel
 			if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
 			DhInstantie Materiaal = mGebouwModel[MateriaalId] as DhInstantie;
 			if (Materiaal == null) throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
-			if (!(Materiaal.Klasse == DhDbKlasseEnum.DhKlMateriaal))
+			if (!(Materiaal.Klasse == DhDbKlasseEnum.MAT))
 			{
 				throw new DhException(MateriaalId.ToString() + " is geen Materiaal");
 			}
 
-			return GeefRelatiesTerug(Materiaal, DhDbKlasseEnum.DhKlOnderdeel, RelatieNaam);
+			return GeefRelatiesTerug(Materiaal, DhDbKlasseEnum.OD, RelatieNaam);
 		}
 		#endregion
 
@@ -423,25 +423,25 @@ namespace DhGebouwModel
 			DhBasisGuidLijst DelenLijst = new DhBasisGuidLijst();
 			// Each characteristic is looked up by name within its own class; an unknown name stops
 			// the whole creation before any instance exists.
-			Guid DeelId = ZoekDeelObject(DhDbKlasseEnum.DhKlMateriaalSoort, Soort);
+			Guid DeelId = ZoekDeelObject(DhDbKlasseEnum.MATSO, Soort);
 			if(DeelId == Guid.Empty) throw new DhException("Materiaal Soort " + Soort + " niet gevonden");
 			DelenLijst.Add(DeelId);
-			DeelId = ZoekDeelObject(DhDbKlasseEnum.DhKlMateriaalGrondstof, Grondstof);
+			DeelId = ZoekDeelObject(DhDbKlasseEnum.MATGRS, Grondstof);
 			if(DeelId == Guid.Empty) throw new DhException("Materiaal Grondstof " + Grondstof + " niet gevonden");
 			DelenLijst.Add(DeelId);
-			DeelId = ZoekDeelObject(DhDbKlasseEnum.DhKlMateriaalVorm, Vorm);
+			DeelId = ZoekDeelObject(DhDbKlasseEnum.MATVO, Vorm);
 			if(DeelId == Guid.Empty) throw new DhException("Materiaal Vorm " + Vorm + " niet gevonden");
 			DelenLijst.Add(DeelId);
-			DeelId = ZoekDeelObject(DhDbKlasseEnum.DhKlMateriaalMerkSerie, MerkSerie);
+			DeelId = ZoekDeelObject(DhDbKlasseEnum.MATMS, MerkSerie);
 			if(DeelId == Guid.Empty) throw new DhException("Materiaal MerkSerie " + MerkSerie + " niet gevonden");
 			DelenLijst.Add(DeelId);
-			DeelId = ZoekDeelObject(DhDbKlasseEnum.DhKlMateriaalKenmerk, Kenmerk);
+			DeelId = ZoekDeelObject(DhDbKlasseEnum.MATKM, Kenmerk);
 			if(DeelId == Guid.Empty) throw new DhException("Materiaal Kenmerk " + Kenmerk + " niet gevonden");
 			DelenLijst.Add(DeelId);
 			// All five parts must match one material definition; the order in DelenLijst (kind,
 			// raw material, shape, brand series, characteristic) is the order in which they are
 			// added to the list.
-			Guid MateriaalDefinitieId = ZoekBouwObject(DhDbKlasseEnum.DhKlMateriaal, DelenLijst);
+			Guid MateriaalDefinitieId = ZoekBouwObject(DhDbKlasseEnum.MAT, DelenLijst);
 			if(MateriaalDefinitieId == Guid.Empty) throw new DhException("Materiaal met Soort " + Soort + " Grondstof " + Grondstof +
 				" Vorm " + Vorm +" MerkSerie " + MerkSerie + " Kenmerk " + Kenmerk + " niet gevonden");
 			// The new instance is marked as added so that the change status reflects a new object

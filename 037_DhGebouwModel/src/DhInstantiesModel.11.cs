@@ -36,7 +36,7 @@ namespace DhGebouwModel
             }
             // BouwObjectId must be an object of class Materiaal. That object is the definition the
             // new instance derives from.
-            if (MijnObject.Klasse != DhDbKlasseEnum.Materiaal)
+            if (MijnObject.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException("Object " + BouwObjectId.ToString() + " is geen onderdeel");
             }
@@ -51,7 +51,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + SoortId.ToString() + " niet gevonden");
             }
-            if (MijnObject.Klasse != DhDbKlasseEnum.MateriaalSoort)
+            if (MijnObject.Klasse != DhDbKlasseEnum.MATSO)
             {
                 throw new DhException("Object " + SoortId.ToString() + " is geen materiaal soort");
             }
@@ -62,7 +62,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + GrondstofId.ToString() + " niet gevonden");
             }
-            if (MijnObject.Klasse != DhDbKlasseEnum.MateriaalGrondstof)
+            if (MijnObject.Klasse != DhDbKlasseEnum.MATGRS)
             {
                 throw new DhException("Object " + GrondstofId.ToString() + " is geen grondstof");
             }
@@ -73,7 +73,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + VormId.ToString() + " niet gevonden");
             }
-            if (MijnObject.Klasse != DhDbKlasseEnum.MateriaalVorm)
+            if (MijnObject.Klasse != DhDbKlasseEnum.MATVO)
             {
                 throw new DhException("Object " + VormId.ToString() + " is geen materiaal vorm");
             }
@@ -84,7 +84,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MerkSerieId.ToString() + " niet gevonden");
             }
-            if (MijnObject.Klasse != DhDbKlasseEnum.MateriaalMerkSerie)
+            if (MijnObject.Klasse != DhDbKlasseEnum.MATMS)
             {
                 throw new DhException("Object " + MerkSerieId.ToString() + " is geen materiaal merkserie");
             }
@@ -95,7 +95,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + KenmerkId.ToString() + " niet gevonden");
             }
-            if (MijnObject.Klasse != DhDbKlasseEnum.MateriaalKenmerk)
+            if (MijnObject.Klasse != DhDbKlasseEnum.MATKM)
             {
                 throw new DhException("Object " + KenmerkId.ToString() + " is geen materiaal kenmerk");
             }
@@ -129,7 +129,7 @@ namespace DhGebouwModel
             }
             DhInstantie RuimteOfKnooplijnOfOnderdeel = mGebouwModel[RuimteOfKnooplijnOfOnderdeelId] as DhInstantie;
             // Only rooms, node lines and components can hold material links.
-            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Ruimte) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KnoopLijn) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel))
+            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.RU) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KL) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.OD))
             {
                 throw new DhException(RuimteOfKnooplijnOfOnderdeelId.ToString() + " is geen ruimte, knooplijn of onderdeel");
             }
@@ -141,7 +141,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -150,7 +150,7 @@ namespace DhGebouwModel
             // room, a node line and a component can each link materials through a different
             // relation type. Guid.Empty means no relation is defined for that pair, and the method
             // stops before anything is added.
-            Guid MateriaalRelatieType = GeefObjectTypeRelatieId(RuimteOfKnooplijnOfOnderdeel.Klasse, DhDbKlasseEnum.Materiaal);
+            Guid MateriaalRelatieType = GeefObjectTypeRelatieId(RuimteOfKnooplijnOfOnderdeel.Klasse, DhDbKlasseEnum.MAT);
             if (MateriaalRelatieType == Guid.Empty)
             {
                 throw new DhException("Relatie tussen ruimte, knooplijn of onderdeel en materiaal ontbreekt");
@@ -174,7 +174,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie RuimteOfKnooplijnOfOnderdeel = mGebouwModel[RuimteOfKnooplijnOfOnderdeelId] as DhInstantie;
-            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Ruimte) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KnoopLijn) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel))
+            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.RU) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KL) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.OD))
             {
                 throw new DhException(RuimteOfKnooplijnOfOnderdeelId.ToString() + " is geen ruimte, knooplijn of onderdeel");
             }
@@ -184,7 +184,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -214,7 +214,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie RuimteOfKnooplijnOfOnderdeel = mGebouwModel[RuimteOfKnooplijnOfOnderdeelId] as DhInstantie;
-            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Ruimte) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KnoopLijn) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel))
+            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.RU) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KL) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.OD))
             {
                 throw new DhException(RuimteOfKnooplijnOfOnderdeelId.ToString() + " is geen ruimte, knooplijn of onderdeel");
             }
@@ -224,7 +224,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -254,7 +254,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie RuimteOfKnooplijnOfOnderdeel = mGebouwModel[RuimteOfKnooplijnOfOnderdeelId] as DhInstantie;
-            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Ruimte) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KnoopLijn) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel))
+            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.RU) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KL) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.OD))
             {
                 throw new DhException(RuimteOfKnooplijnOfOnderdeelId.ToString() + " is geen ruimte, knooplijn of onderdeel");
             }
@@ -264,14 +264,14 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
 
             // The relation type is derived exactly as in KoppelMateriaal. This lets the default
             // overload remove the same relation that the default link overload added.
-            Guid MateriaalRelatieType = GeefObjectTypeRelatieId(RuimteOfKnooplijnOfOnderdeel.Klasse, DhDbKlasseEnum.Materiaal);
+            Guid MateriaalRelatieType = GeefObjectTypeRelatieId(RuimteOfKnooplijnOfOnderdeel.Klasse, DhDbKlasseEnum.MAT);
             if (MateriaalRelatieType == Guid.Empty)
             {
                 throw new DhException("Relatie tussen ruimte, knooplijn of onderdeel en materiaal ontbreekt");
@@ -295,7 +295,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie RuimteOfKnooplijnOfOnderdeel = mGebouwModel[RuimteOfKnooplijnOfOnderdeelId] as DhInstantie;
-            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Ruimte) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KnoopLijn) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel))
+            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.RU) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KL) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.OD))
             {
                 throw new DhException(RuimteOfKnooplijnOfOnderdeelId.ToString() + " is geen ruimte, knooplijn of onderdeel");
             }
@@ -305,7 +305,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -325,7 +325,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie RuimteOfKnooplijnOfOnderdeel = mGebouwModel[RuimteOfKnooplijnOfOnderdeelId] as DhInstantie;
-            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Ruimte) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KnoopLijn) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel))
+            if ((RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.RU) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.KL) && (RuimteOfKnooplijnOfOnderdeel.Klasse != DhDbKlasseEnum.OD))
             {
                 throw new DhException(RuimteOfKnooplijnOfOnderdeelId.ToString() + " is geen ruimte, knooplijn of onderdeel");
             }
@@ -335,7 +335,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -366,7 +366,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie Materiaal = mGebouwModel[MateriaalId] as DhInstantie;
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -386,7 +386,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie Materiaal = mGebouwModel[MateriaalId] as DhInstantie;
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
@@ -415,12 +415,12 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie Materiaal = mGebouwModel[MateriaalId] as DhInstantie;
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException(MateriaalId.ToString() + " is geen materiaal");
             }
 
-            DhDbObjectenLijst DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MateriaalSoort);
+            DhDbObjectenLijst DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MATSO);
             // Exactly one part of each kind is required. Both zero and more than one throw, even
             // though the message only names the missing case.
             if (DeelObjecten.Count != 1)
@@ -431,28 +431,28 @@ namespace DhGebouwModel
             // no values at all.
             Soort = DeelObjecten[0].Naam;
 
-            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MateriaalGrondstof);
+            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MATGRS);
             if (DeelObjecten.Count != 1)
             {
                 throw new DhException("Materiaal instantie heeft geen grondstof");
             }
             Grondstof = DeelObjecten[0].Naam;
 
-            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MateriaalVorm);
+            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MATVO);
             if (DeelObjecten.Count != 1)
             {
                 throw new DhException("Materiaal instantie heeft geen vorm");
             }
             Vorm = DeelObjecten[0].Naam;
 
-            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MateriaalMerkSerie);
+            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MATMS);
             if (DeelObjecten.Count != 1)
             {
                 throw new DhException("Materiaal instantie heeft geen merkserie");
             }
             MerkSerie = DeelObjecten[0].Naam;
 
-            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MateriaalKenmerk);
+            DeelObjecten = Materiaal.GeefDeelObjecten(DhDbKlasseEnum.MATKM);
             if (DeelObjecten.Count != 1)
             {
                 throw new DhException("Materiaal instantie heeft geen kenmerk");
@@ -475,7 +475,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
-            if (Materiaal.Klasse != DhDbKlasseEnum.Materiaal)
+            if (Materiaal.Klasse != DhDbKlasseEnum.MAT)
             {
                 throw new DhException("Object is geen materiaal in het gebouwmodel");
             }
@@ -500,14 +500,14 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
 
             // The standard relation is used when the caller names none. Only related objects of
             // class Materiaal are returned.
-            return GeefRelaties(Ruimte, DhDbKlasseEnum.Materiaal, mStandaardRelatie);
+            return GeefRelaties(Ruimte, DhDbKlasseEnum.MAT, mStandaardRelatie);
         }
 
         public DhBasisGuidLijst GeefRuimteMaterialen(Guid RuimteId, Guid RelatieId)
@@ -521,14 +521,14 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
 
             // The caller's relation id is passed through without a check that the room has that
             // relation.
-            return GeefRelaties(Ruimte, DhDbKlasseEnum.Materiaal, RelatieId);
+            return GeefRelaties(Ruimte, DhDbKlasseEnum.MAT, RelatieId);
         }
 
         public DhBasisGuidLijst GeefRuimteMaterialen(Guid RuimteId, string RelatieNaam)
@@ -542,7 +542,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -553,7 +553,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " kent geen relatie " + RelatieNaam);
             }
 
-            return GeefRelaties(Ruimte, DhDbKlasseEnum.Materiaal, MateriaalRelatie.ObjectId);
+            return GeefRelaties(Ruimte, DhDbKlasseEnum.MAT, MateriaalRelatie.ObjectId);
         }
 
         public DhBasisGuidLijst GeefOnderdeelMaterialen(Guid OnderdeelId)
@@ -567,13 +567,13 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
             }
-            if (Onderdeel.Klasse != DhDbKlasseEnum.Onderdeel)
+            if (Onderdeel.Klasse != DhDbKlasseEnum.OD)
             {
                 throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
             }
 
             // Like GeefRuimteMaterialen, but the object must be of class Onderdeel.
-            return GeefRelaties(Onderdeel, DhDbKlasseEnum.Materiaal, mStandaardRelatie);
+            return GeefRelaties(Onderdeel, DhDbKlasseEnum.MAT, mStandaardRelatie);
         }
 
         public DhBasisGuidLijst GeefOnderdeelMaterialen(Guid OnderdeelId, Guid RelatieId)
@@ -587,12 +587,12 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
             }
-            if (Onderdeel.Klasse != DhDbKlasseEnum.Onderdeel)
+            if (Onderdeel.Klasse != DhDbKlasseEnum.OD)
             {
                 throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
             }
 
-            return GeefRelaties(Onderdeel, DhDbKlasseEnum.Materiaal, RelatieId);
+            return GeefRelaties(Onderdeel, DhDbKlasseEnum.MAT, RelatieId);
         }
 
         public DhBasisGuidLijst GeefOnderdeelMaterialen(Guid OnderdeelId, string RelatieNaam)
@@ -606,7 +606,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
             }
-            if (Onderdeel.Klasse != DhDbKlasseEnum.Onderdeel)
+            if (Onderdeel.Klasse != DhDbKlasseEnum.OD)
             {
                 throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
             }
@@ -618,7 +618,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + OnderdeelId.ToString() + " kent geen relatie " + RelatieNaam);
             }
 
-            return GeefRelaties(Onderdeel, DhDbKlasseEnum.Materiaal, MateriaalRelatie.ObjectId);
+            return GeefRelaties(Onderdeel, DhDbKlasseEnum.MAT, MateriaalRelatie.ObjectId);
         }
 
         public DhBasisGuidLijst GeefKnooplijnMaterialen(Guid KnooplijnId)
@@ -632,13 +632,13 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
             }
-            if (Knooplijn.Klasse != DhDbKlasseEnum.KnoopLijn)
+            if (Knooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
             }
 
             // Uses the standard relation, and the object must be of class KnoopLijn.
-            return GeefRelaties(Knooplijn, DhDbKlasseEnum.Materiaal, mStandaardRelatie);
+            return GeefRelaties(Knooplijn, DhDbKlasseEnum.MAT, mStandaardRelatie);
         }
 
         public DhBasisGuidLijst GeefKnooplijnMaterialen(Guid KnooplijnId, Guid RelatieId)
@@ -652,12 +652,12 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
             }
-            if (Knooplijn.Klasse != DhDbKlasseEnum.KnoopLijn)
+            if (Knooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(KnooplijnId.ToString() + " is geenkKnooplijn");
             }
 
-            return GeefRelaties(Knooplijn, DhDbKlasseEnum.Materiaal, RelatieId);
+            return GeefRelaties(Knooplijn, DhDbKlasseEnum.MAT, RelatieId);
         }
 
         public DhBasisGuidLijst GeefKnooplijnMaterialen(Guid KnooplijnId, string RelatieNaam)
@@ -671,7 +671,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
             }
-            if (Knooplijn.Klasse != DhDbKlasseEnum.KnoopLijn)
+            if (Knooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
             }
@@ -682,7 +682,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + KnooplijnId.ToString() + " kent geen relatie " + RelatieNaam);
             }
 
-            return GeefRelaties(Knooplijn, DhDbKlasseEnum.Materiaal, MateriaalRelatie.ObjectId);
+            return GeefRelaties(Knooplijn, DhDbKlasseEnum.MAT, MateriaalRelatie.ObjectId);
         }
 
         //Sfeer/fenomeen
@@ -707,13 +707,13 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhInstantie SfeerFenomeen = mGebouwModel[SfeerFenomeenId] as DhInstantie;
-            if (SfeerFenomeen.Klasse != DhDbKlasseEnum.SfeerFenomeen)
+            if (SfeerFenomeen.Klasse != DhDbKlasseEnum.SFN)
             {
                 throw new DhException(SfeerFenomeenId.ToString() + " is geen sfeer/fenomeen");
             }
 
             //Haal het soort deelobject op
-            DhDbObjectenLijst DeelObjecten = SfeerFenomeen.GeefDeelObjecten(DhDbKlasseEnum.Sfeer);
+            DhDbObjectenLijst DeelObjecten = SfeerFenomeen.GeefDeelObjecten(DhDbKlasseEnum.SFNSO);
             // Exactly one Sfeer part is required. Zero or several both throw.
             if (DeelObjecten.Count != 1)
             {
@@ -722,7 +722,7 @@ namespace DhGebouwModel
             Soort = DeelObjecten[0].Naam;
 
             //Haal het kenmerk deelobject op
-            DeelObjecten = SfeerFenomeen.GeefDeelObjecten(DhDbKlasseEnum.Fenomeen);
+            DeelObjecten = SfeerFenomeen.GeefDeelObjecten(DhDbKlasseEnum.SFNKM);
             // Exactly one Fenomeen part is required.
             if (DeelObjecten.Count != 1)
             {

@@ -27,7 +27,7 @@ namespace DhGebouwModel
             DhBasisGuidLijst Delen = new DhBasisGuidLijst();
             // An empty Guid means the named part was not found in the catalogue; the name is
             // placed in the message.
-            Guid DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.DhBodlAktiviteitSoort, Soort);
+            Guid DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.AKTSO, Soort);
             if (DeelObjectId ==Guid.Empty)
             {
                 throw (new DhException("Aktiviteit Soort " + Soort + " niet gevonden"));
@@ -35,7 +35,7 @@ namespace DhGebouwModel
             // The soort id is added before the kenmerk id. ZoekBouwObject receives this list, and
             // the instance is built from it, so both calls see the parts in the same order.
             Delen.Add(DeelObjectId);
-            DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.DhBodlAktiviteitKenmerk, Kenmerk);
+            DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.AKTKM, Kenmerk);
             if (DeelObjectId == Guid.Empty)
             {
                 throw (new DhException("Aktiviteit Kenmerk " + Kenmerk + " niet gevonden"));
@@ -43,7 +43,7 @@ namespace DhGebouwModel
             Delen.Add(DeelObjectId);
             
             // haal het id van het bouwobject type op
-            Guid BouwTypeId = ZoekBouwObject(DhDbKlasseEnum.DhBodlAktiviteit, Delen);
+            Guid BouwTypeId = ZoekBouwObject(DhDbKlasseEnum.AKT, Delen);
             if (BouwTypeId == Guid.Empty)
             {
                 throw (new DhException("Aktiviteit met Soort " + Soort + " Kenmerk " + Kenmerk + " niet gevonden"));
@@ -84,7 +84,7 @@ namespace DhGebouwModel
             }
             // The type id must point to an activity catalogue object. Only its class is checked,
             // not whether it matches the two parts given below.
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (BouwObject.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException("Object " + BouwObjectId.ToString() + " is geen aktiviteit"));
             }
@@ -100,7 +100,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + SoortId.ToString() + " niet gevonden"));
             }
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlAktiviteitSoort)
+            if (BouwObject.Klasse != DhDbKlasseEnum.AKTSO)
             {
                 throw (new DhException("Object " + SoortId.ToString() + " is geen aktiviteit soort"));
             }
@@ -112,7 +112,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + KenmerkId.ToString() + " niet gevonden"));
             }
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlAktiviteitKenmerk)
+            if (BouwObject.Klasse != DhDbKlasseEnum.AKTKM)
             {
                 throw (new DhException("Object " + KenmerkId.ToString() + " is geen aktiviteit kenmerk"));
             }
@@ -144,7 +144,7 @@ namespace DhGebouwModel
             }
             // After the is test this cast cannot give null.
             DhInstantie Ruimtegroep = GebruikObject as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -155,7 +155,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + AktiviteitId.ToString() + " niet gevonden"));
             }
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -163,7 +163,7 @@ namespace DhGebouwModel
             // The default relation is looked up from the pair of classes, with the room group as
             // owner and the activity as target. Swapping the two arguments asks for a different
             // relation.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.DhBodlRuimteGroep, DhDbKlasseEnum.DhBodlAktiviteit);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG, DhDbKlasseEnum.AKT);
             if (RelatieId == Guid.Empty)
             {
                 throw (new DhException("Relatie tussen Ruimtegroep en aktiviteit ontbreekt"));
@@ -195,7 +195,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -204,7 +204,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -241,7 +241,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Ruimtegroep = GebruikObject as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -250,7 +250,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + AktiviteitId.ToString() + " niet gevonden"));
             }
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -285,7 +285,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Ruimtegroep = GebruikObject as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -294,14 +294,14 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + AktiviteitId.ToString() + " niet gevonden"));
             }
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
 
             // The same class pair as in KoppelAktiviteit is used, so unlinking through the default
             // relation mirrors linking through it.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.DhBodlRuimteGroep, DhDbKlasseEnum.DhBodlAktiviteit);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG, DhDbKlasseEnum.AKT);
             if (RelatieId == Guid.Empty)
             {
                 throw (new DhException("Relatie tussen ruimtegroep en aktiviteit ontbreekt"));
@@ -330,7 +330,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Ruimtegroep = GebruikObject as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -339,7 +339,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + AktiviteitId.ToString() + " niet gevonden"));
             }
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -368,7 +368,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Ruimtegroep = GebruikObject as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -377,7 +377,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + AktiviteitId.ToString() + " niet gevonden"));
             }
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -411,13 +411,13 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
             // Exactly one soort part is required. Both zero and more than one throw, even though
             // the message names only the missing case.
-            DhDbObjectenLijst DeelObjecten = Aktiviteit.GeefDeelObjecten(DhDbKlasseEnum.DhBodlAktiviteitSoort);
+            DhDbObjectenLijst DeelObjecten = Aktiviteit.GeefDeelObjecten(DhDbKlasseEnum.AKTSO);
             if (DeelObjecten.Count != 1)
             {
                 throw (new DhException("Aktiviteit instantie heeft geen soort"));
@@ -425,7 +425,7 @@ namespace DhGebouwModel
             // The name of the part is returned, not its id, so it can be fed back into the string
             // overload of VoegAktiviteitToe.
             Soort = DeelObjecten[0].Naam;
-            DeelObjecten = Aktiviteit.GeefDeelObjecten(DhDbKlasseEnum.DhBodlAktiviteitKenmerk);
+            DeelObjecten = Aktiviteit.GeefDeelObjecten(DhDbKlasseEnum.AKTKM);
             // The kenmerk check runs only after Soort has been set, so a failure here still leaves
             // the method by exception and the caller never sees a partial result.
             if (DeelObjecten.Count != 1)
@@ -448,7 +448,7 @@ namespace DhGebouwModel
             }
             // This lists every instance of the activity class in the model, whether or not it is
             // linked to a room group.
-            return GeefInstantiesVanType(DhDbKlasseEnum.DhBodlAktiviteit);
+            return GeefInstantiesVanType(DhDbKlasseEnum.AKT);
         }
 
 
@@ -468,13 +468,13 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
-            if(Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if(Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
             // The default relation here comes from mStandaardRelatie and not from
             // GeefObjectTypeRelatieId, which the link and unlink methods use.
-            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.DhBodlAktiviteit, mStandaardRelatie);
+            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.AKT, mStandaardRelatie);
         }
 
 
@@ -495,12 +495,12 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
             // The relation id is used as given; it is not checked against the room group's items.
-            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.DhBodlAktiviteit, RelatieId);
+            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.AKT, RelatieId);
         }
 
 
@@ -521,7 +521,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.DhBodlRuimteGroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -532,7 +532,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " kent geen relatie " + RelatieNaam));
             }
             // The result holds only activity-class objects reached through this relation.
-            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.DhBodlAktiviteit, ruimtegroeprelatie.ObjectId);
+            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.AKT, ruimtegroeprelatie.ObjectId);
         }
 
 
@@ -554,19 +554,19 @@ namespace DhGebouwModel
             DhBasisGuidLijst Delen = new DhBasisGuidLijst();
             // Each of the three parts must exist in the catalogue before the person type is looked
             // up. The first one missing stops the call.
-            Guid DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.DhBodlPersoonNaam, Naam);
+            Guid DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.PSNM, Naam);
             if (DeelObjectId == Guid.Empty)
             {
                 throw (new DhException("Persoon Naam " + Naam + " niet gevonden"));
             }
             Delen.Add(DeelObjectId);
-            DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.DhBodlPersoonDiscipline, Discipline);
+            DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.PSDIS, Discipline);
             if (DeelObjectId == Guid.Empty)
             {
                 throw (new DhException("Persoon Discipline " + Discipline + " niet gevonden"));
             }
             Delen.Add(DeelObjectId);
-            DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.DhBodlPersoonKenmerk, Kenmerk);
+            DeelObjectId = ZoekDeelObject(DhDbKlasseEnum.PSKM, Kenmerk);
             if (DeelObjectId == Guid.Empty)
             {
                 throw (new DhException("Persoon Kenmerk " + Kenmerk + " niet gevonden"));
@@ -576,7 +576,7 @@ namespace DhGebouwModel
             Delen.Add(DeelObjectId);
 
             // haal het id van het bouwobject type op
-            Guid BouwTypeId = ZoekBouwObject(DhDbKlasseEnum.DhBodlPersoon, Delen);
+            Guid BouwTypeId = ZoekBouwObject(DhDbKlasseEnum.PS, Delen);
             if (BouwTypeId == Guid.Empty)
             {
                 throw (new DhException("Persoon met Naam " + Naam + " Discipline " + Discipline + " Kenmerk " + Kenmerk + " niet gevonden"));
@@ -614,7 +614,7 @@ namespace DhGebouwModel
             }
             // Only the class of the person type is checked. The three parts are checked only for
             // their own class.
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (BouwObject.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException("Object " + BouwObjectId.ToString() + " is geen persoon"));
             }
@@ -628,7 +628,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + NaamId.ToString() + " niet gevonden"));
             }
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlPersoonNaam)
+            if (BouwObject.Klasse != DhDbKlasseEnum.PSNM)
             {
                 throw (new DhException("Object " + NaamId.ToString() + " is geen persoon naam"));
             }
@@ -638,7 +638,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + DisciplineId.ToString() + " niet gevonden"));
             }
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlPersoonDiscipline)
+            if (BouwObject.Klasse != DhDbKlasseEnum.PSDIS)
             {
                 throw (new DhException("Object " + DisciplineId.ToString() + " is geen persoon discipline"));
             }
@@ -648,7 +648,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + KenmerkId.ToString() + " niet gevonden"));
             }
-            if (BouwObject.Klasse != DhDbKlasseEnum.DhBodlPersoonKenmerk)
+            if (BouwObject.Klasse != DhDbKlasseEnum.PSKM)
             {
                 throw (new DhException("Object " + KenmerkId.ToString() + " is geen persoon kenmerk"));
             }
@@ -679,7 +679,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -688,14 +688,14 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + PersoonId.ToString() + " niet gevonden"));
             }
-            if (Persoon.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (Persoon.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException(PersoonId.ToString() + " is geen persoon"));
             }
 
             // For persons the activity is the owner and the person the target. This is the reverse
             // of the roles the activity has towards a room group.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.DhBodlAktiviteit, DhDbKlasseEnum.DhBodlPersoon);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.AKT, DhDbKlasseEnum.PS);
             if (RelatieId == Guid.Empty)
             {
                 throw (new DhException("Relatie tussen aktiviteit en persoon ontbreekt"));
@@ -725,7 +725,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Persoon = GebruikObject as DhInstantie;
-            if (Persoon.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (Persoon.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException(PersoonId.ToString() + " is geen persoon"));
             }
@@ -734,7 +734,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + AktiviteitId.ToString() + " niet gevonden"));
             }
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -768,7 +768,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -777,7 +777,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + PersoonId.ToString() + " niet gevonden"));
             }
-            if (Persoon.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (Persoon.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException(PersoonId.ToString() + " is geen persoon"));
             }
@@ -810,7 +810,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -819,14 +819,14 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + PersoonId.ToString() + " niet gevonden"));
             }
-            if (Persoon.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (Persoon.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException(PersoonId.ToString() + " is geen persoon"));
             }
 
             // The same class pair as in KoppelPersoon is used, so the default unlink mirrors the
             // default link.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.DhBodlAktiviteit, DhDbKlasseEnum.DhBodlPersoon);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.AKT, DhDbKlasseEnum.PS);
             if (RelatieId == Guid.Empty)
             {
                 throw (new DhException("Relatie tussen aktiviteit en persoon ontbreekt"));
@@ -853,7 +853,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -862,7 +862,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + PersoonId.ToString() + " niet gevonden"));
             }
-            if (Persoon.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (Persoon.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException(PersoonId.ToString() + " is geen persoon"));
             }
@@ -891,7 +891,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
             DhInstantie Aktiviteit = GebruikObject as DhInstantie;
-            if (Aktiviteit.Klasse != DhDbKlasseEnum.DhBodlAktiviteit)
+            if (Aktiviteit.Klasse != DhDbKlasseEnum.AKT)
             {
                 throw (new DhException(AktiviteitId.ToString() + " is geen aktiviteit"));
             }
@@ -900,7 +900,7 @@ namespace DhGebouwModel
             {
                 throw (new DhException("Object " + PersoonId.ToString() + " niet gevonden"));
             }
-            if (Persoon.Klasse != DhDbKlasseEnum.DhBodlPersoon)
+            if (Persoon.Klasse != DhDbKlasseEnum.PS)
             {
                 throw (new DhException(PersoonId.ToString() + " is geen persoon"));
             }

@@ -39,25 +39,25 @@ namespace DhGebouwModel
             }
             DhInstantie PersoonInstantie = PersoonObject as DhInstantie;
             // Persoon instantie heeft deelobjecten: (Discipline, Naam, Kenmerk)
-            if (PersoonInstantie.Klasse != DorviNo.DhDbKlasseEnum.Persoon)
+            if (PersoonInstantie.Klasse != DorviNo.DhDbKlasseEnum.PS)
             {
                 throw new LorsaLin.DhException(PersoonId.ToString() + " is geen persoon");
             }
             // Each of name, discipline and feature must occur exactly once; zero or more than one
             // part throws, even though the messages speak only of missing.
-            DhDbObjectenLijst DeelObjecten = PersoonInstantie.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.Naam);
+            DhDbObjectenLijst DeelObjecten = PersoonInstantie.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.PSNM);
             if (DeelObjecten.Count != 1)
             {
                 throw new LorsaLin.DhException("Persoon instantie heeft geen naam");
             }
             Naam = DeelObjecten[0].Naam;
-            DeelObjecten = PersoonInstantie.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.Discipline);
+            DeelObjecten = PersoonInstantie.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.PSDIS);
             if (DeelObjecten.Count != 1)
             {
                 throw new LorsaLin.DhException("Persoon instantie heeft geen discipline");
             }
             Discipline = DeelObjecten[0].Naam;
-            DeelObjecten = PersoonInstantie.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.Kenmerk);
+            DeelObjecten = PersoonInstantie.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.PSKM);
             if (DeelObjecten.Count != 1)
             {
                 throw new LorsaLin.DhException("Persoon instantie heeft geen kenmerk");
@@ -76,7 +76,7 @@ namespace DhGebouwModel
                 throw new LorsaLin.DhException("Er is nog geen gebouwmodel geopend");
             }
             // *** Alle Instanties van het type persoon ***
-            DhBasisGuidLijst InstantieIds = GeefInstantiesVanType(DorviNo.DhDbKlasseEnum.Persoon);
+            DhBasisGuidLijst InstantieIds = GeefInstantiesVanType(DorviNo.DhDbKlasseEnum.PS);
             return InstantieIds;
         }
 
@@ -96,12 +96,12 @@ namespace DhGebouwModel
             {
                 throw new LorsaLin.DhException("Object " + AktiviteitId.ToString() + " niet gevonden");
             }
-            if (Instantie.Klasse != DorviNo.DhDbKlasseEnum.Aktiviteit)
+            if (Instantie.Klasse != DorviNo.DhDbKlasseEnum.AKT)
             {
                 throw new LorsaLin.DhException(AktiviteitId.ToString() + " is geen aktiviteit");
             }
             // The relation id held in mStandaardRelatie is used here.
-            return GeefRelaties(Instantie, DorviNo.DhDbKlasseEnum.Persoon, mStandaardRelatie);
+            return GeefRelaties(Instantie, DorviNo.DhDbKlasseEnum.PS, mStandaardRelatie);
         }
 
         /// <summary>
@@ -119,11 +119,11 @@ namespace DhGebouwModel
             {
                 throw new LorsaLin.DhException("Object " + AktiviteitId.ToString() + " niet gevonden");
             }
-            if (Instantie.Klasse != DorviNo.DhDbKlasseEnum.Aktiviteit)
+            if (Instantie.Klasse != DorviNo.DhDbKlasseEnum.AKT)
             {
                 throw new LorsaLin.DhException(AktiviteitId.ToString() + " is geen aktiviteit");
             }
-            return GeefRelaties(Instantie, DorviNo.DhDbKlasseEnum.Persoon, RelatieId);
+            return GeefRelaties(Instantie, DorviNo.DhDbKlasseEnum.PS, RelatieId);
         }
 
 
@@ -142,7 +142,7 @@ namespace DhGebouwModel
             {
                 throw new LorsaLin.DhException("Object " + AktiviteitId.ToString() + " niet gevonden");
             }
-            if (Instantie.Klasse != DorviNo.DhDbKlasseEnum.Aktiviteit)
+            if (Instantie.Klasse != DorviNo.DhDbKlasseEnum.AKT)
             {
                 throw new LorsaLin.DhException(AktiviteitId.ToString() + " is geen aktiviteit");
             }
@@ -153,7 +153,7 @@ namespace DhGebouwModel
             {
                 throw new LorsaLin.DhException("Object " + AktiviteitId.ToString() + " kent geen relatie " + RelatieNaam);
             }
-            return GeefRelaties(Instantie, DorviNo.DhDbKlasseEnum.Persoon, Relatie.ObjectId);
+            return GeefRelaties(Instantie, DorviNo.DhDbKlasseEnum.PS, Relatie.ObjectId);
         }
 
         /// <summary>

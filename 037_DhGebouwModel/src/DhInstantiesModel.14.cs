@@ -28,7 +28,7 @@ namespace DhGebouwModel
 			{
 				return GeefAlleRelaties(Instantie, Klasse);
 			}
-			else if (Klasse == DhDbKlasseEnum.Leeg)
+			else if (Klasse == DhDbKlasseEnum.Onbepaald)
 			{
 				if (RelatieId == mStandaardRelatie)
 				{
@@ -36,7 +36,7 @@ namespace DhGebouwModel
 					DhBasisGuidLijst _InstantieLijst = new DhBasisGuidLijst();
 					foreach (DhDbKlasseEnum _Type in Enum.GetValues(typeof(DhDbKlasseEnum)))
 					{
-						if (_Type != DhDbKlasseEnum.Leeg)
+						if (_Type != DhDbKlasseEnum.Onbepaald)
 						{
 							Guid _InstantieRelatieId = GeefObjectTypeRelatieId(Instantie.Klasse, _Type);
 							if (_InstantieRelatieId != System.Guid.Empty)
@@ -117,7 +117,7 @@ namespace DhGebouwModel
 						for (int i = 0; i < _Opbouw.Relatie.Count; i++)
 						{
 							bool _InFilter = true;
-							if (KlasseEnum != DhDbKlasseEnum.Leeg)
+							if (KlasseEnum != DhDbKlasseEnum.Onbepaald)
 							{
 								DhDbObject _Object = mGebouwModel[_Opbouw.Relatie[i]];
 								if (_Object == null)
@@ -268,7 +268,7 @@ namespace DhGebouwModel
 								if (String.Compare(_Opbouw.Naam, RelatieNaam, true) == 0)
 								{
 									bool _InFilter = true;
-									if (Klasse != DorviNo.DhDbKlasseEnum.Leeg)
+									if (Klasse != DorviNo.DhDbKlasseEnum.Onbepaald)
 									{
 										DhInstantie _TerugInstantie = mGebouwModel[_ItemReferentie.ObjectId] as DhInstantie;
 										if ((_TerugInstantie != null) && (_TerugInstantie.Klasse != Klasse))

@@ -287,9 +287,9 @@ namespace DhGebouwModel
 				throw new DhException("Object " + SubInstantieId.ToString() + " niet gevonden");
 			}
 			List<DhDbKlasseEnum> klassen = new List<DhDbKlasseEnum>();
-			// DhDbKlasseEnum.Niets leaves the class list empty, so the lookup below is not limited
+			// DhDbKlasseEnum.Onbepaald leaves the class list empty, so the lookup below is not limited
 			// by class.
-			if (Klasse != DhDbKlasseEnum.Niets)
+			if (Klasse != DhDbKlasseEnum.Onbepaald)
 			{
 				klassen.Add(Klasse);
 			}
@@ -342,7 +342,7 @@ namespace DhGebouwModel
 				throw new DhException("Object " + SubInstantieId.ToString() + " niet gevonden");
 			}
 			List<DhDbKlasseEnum> klassen = new List<DhDbKlasseEnum>();
-			if (Klasse != DhDbKlasseEnum.Niets)
+			if (Klasse != DhDbKlasseEnum.Onbepaald)
 			{
 				klassen.Add(Klasse);
 			}
@@ -388,7 +388,7 @@ namespace DhGebouwModel
 			List<DhInstantie> parents = new List<DhInstantie>();
 			// Niets and Guid.Empty put no limit on class or relation, so every instance that
 			// refers to this one counts as a parent.
-			DhBasisGuidLijst parentIds = this.GeefSubInstantieInstanties(instance.ObjectId, DhDbKlasseEnum.Niets, Guid.Empty);
+			DhBasisGuidLijst parentIds = this.GeefSubInstantieInstanties(instance.ObjectId, DhDbKlasseEnum.Onbepaald, Guid.Empty);
 			for (int i = 0; i < parentIds.Count; i++)
 			{
 				parents.Add(this.GeefInstantie(parentIds[i]));
@@ -452,7 +452,7 @@ namespace DhGebouwModel
 			}
 			// Every instance that refers to the old one is unlinked from it and linked to the new
 			// one; OudeInstantie stays in the model.
-			DhBasisGuidLijst subIds = this.GeefSubInstantieInstanties(OudeInstantieId, DhDbKlasseEnum.Niets, Guid.Empty);
+			DhBasisGuidLijst subIds = this.GeefSubInstantieInstanties(OudeInstantieId, DhDbKlasseEnum.Onbepaald, Guid.Empty);
 			for (int i = 0; i < subIds.Count; i++)
 			{
 				// Unlinking comes before linking in each pass, so a referrer is never attached to
@@ -500,11 +500,11 @@ namespace DhGebouwModel
 			{
 				// The default overload follows only mStandaardRelatie; Guid.Empty in the other
 				// branch follows every relation.
-				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Niets));
+				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Onbepaald));
 			}
 			else
 			{
-				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Niets, Guid.Empty));
+				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Onbepaald, Guid.Empty));
 			}
 			for (int i = 0; i < subIds.Count; i++)
 			{
@@ -563,11 +563,11 @@ namespace DhGebouwModel
 			DhBasisGuidLijst subIds = new DhBasisGuidLijst();
 			if (AlleenStandaardRelaties)
 			{
-				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Niets));
+				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Onbepaald));
 			}
 			else
 			{
-				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Niets, Guid.Empty));
+				subIds.AddRange(this.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Onbepaald, Guid.Empty));
 			}
 			for (int i = 0; i < subIds.Count; i++)
 			{
@@ -656,7 +656,7 @@ namespace DhGebouwModel
 					{
 						return null;
 					}
-					if (dbObject.Klasse == DhDbKlasseEnum.Gebouw)
+					if (dbObject.Klasse == DhDbKlasseEnum.GEB)
 					{
 						GebouwObject1 = dbObject as DhDeelObject;
 					}
@@ -731,25 +731,25 @@ namespace DhGebouwModel
 			DhBasisGuidLijst deelObjectIds = new DhBasisGuidLijst();
 			// Each characteristic must resolve to a part object; the first one that cannot be
 			// found throws, and nothing has been created before that point.
-			Guid deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RuimtegroepSoort, Soort);
+			Guid deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RUGSO, Soort);
 			if (deelObjectId == Guid.Empty)
 			{
 				throw new DhException("Ruimtegroep Soort " + Soort + " niet gevonden");
 			}
 			deelObjectIds.Add(deelObjectId);
-			deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RuimtegroepSoortType, SoortType);
+			deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RUGST, SoortType);
 			if (deelObjectId == Guid.Empty)
 			{
 				throw new DhException("Ruimtegroep Soort type " + SoortType + " niet gevonden");
 			}
 			deelObjectIds.Add(deelObjectId);
-			deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RuimtegroepKenmerk, Kenmerk);
+			deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RUGKM, Kenmerk);
 			if (deelObjectId == Guid.Empty)
 			{
 				throw new DhException("Ruimtegroep Kenmerk " + Kenmerk + " niet gevonden");
 			}
 			deelObjectIds.Add(deelObjectId);
-			deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RuimtegroepOpbouw, Opbouw);
+			deelObjectId = ZoekDeelObject(DhDbKlasseEnum.RUGOPB, Opbouw);
 			if (deelObjectId == Guid.Empty)
 			{
 				throw new DhException("Ruimtegroep Opbouw niet gevonden");
@@ -757,7 +757,7 @@ namespace DhGebouwModel
 			deelObjectIds.Add(deelObjectId);
 			// The room-group building object is found by the combination of all four parts, added
 			// in the order Soort, SoortType, Kenmerk, Opbouw.
-			Guid bouwObjectId = ZoekBouwObject(DhDbKlasseEnum.Ruimtegroep, deelObjectIds);
+			Guid bouwObjectId = ZoekBouwObject(DhDbKlasseEnum.RUG, deelObjectIds);
 			if (bouwObjectId == Guid.Empty)
 			{
 				throw new DhException("Ruimtegroep met Soort " + Soort + " Soort type " + SoortType + " Opbouw " + Opbouw + " Kenmerk " + Kenmerk + " niet gevonden");

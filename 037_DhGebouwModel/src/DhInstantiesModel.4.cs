@@ -35,7 +35,7 @@ namespace DhGebouwModel
             }
 
             // Only an existing RuimteGroep object can take the parts.
-            if(o.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if(o.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException("Object " + BouwObjectId.ToString() + " is geen ruimtegroep"));
             }
@@ -55,7 +55,7 @@ namespace DhGebouwModel
 
             // Each part id has to be of its own specific class; swapping two ids fails on this
             // kind of check.
-            if(o.Klasse != DhDbKlasseEnum.RuimteGroepSoort)
+            if(o.Klasse != DhDbKlasseEnum.RUGSO)
             {
                 throw (new DhException("Object " + SoortId.ToString() + " is geen ruimtegroep soort"));
             }
@@ -71,7 +71,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + SoortTypeId.ToString() + " niet gevonden"));
             }
 
-            if (o.Klasse != DhDbKlasseEnum.RuimteGroepSoortType)
+            if (o.Klasse != DhDbKlasseEnum.RUGST)
             {
                 throw (new DhException("Object " + SoortTypeId.ToString() + " is geen ruimtegroep soort type"));
             }
@@ -87,7 +87,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + OpbouwId.ToString() + " niet gevonden"));
             }
 
-            if (o.Klasse != DhDbKlasseEnum.RuimteGroepOpbouw)
+            if (o.Klasse != DhDbKlasseEnum.RUGOPB)
             {
                 throw (new DhException("Object " + OpbouwId.ToString() + " is geen ruimtegroep opbouw"));
             }
@@ -102,7 +102,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + KenmerkId.ToString() + " niet gevonden"));
             }
 
-            if (o.Klasse != DhDbKlasseEnum.RuimteGroepKenmerk)
+            if (o.Klasse != DhDbKlasseEnum.RUGKM)
             {
                 throw (new DhException("Object " + KenmerkId.ToString() + " is geen ruimtegroep kenmerk"));
             }
@@ -142,7 +142,7 @@ namespace DhGebouwModel
             DhInstantie iRuimtegroepOfGebouwBoven = o as DhInstantie;
 
             // The upper object may be a group or a building; the lower one must be a group.
-            if((iRuimtegroepOfGebouwBoven.Klasse != DhDbKlasseEnum.RuimteGroep) && (iRuimtegroepOfGebouwBoven.Klasse != DhDbKlasseEnum.Gebouw))
+            if((iRuimtegroepOfGebouwBoven.Klasse != DhDbKlasseEnum.RUG) && (iRuimtegroepOfGebouwBoven.Klasse != DhDbKlasseEnum.GEB))
             {
                 throw (new DhException(RuimtegroepOfGebouwBovenId.ToString() + " is geen ruimtegroep of gebouw"));
             }
@@ -156,7 +156,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepOnderId.ToString() + " niet gevonden"));
             }
 
-            if(iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if(iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
@@ -164,7 +164,7 @@ namespace DhGebouwModel
             // The relation is picked by the class of the upper object, so a Gebouw and a
             // RuimteGroep parent each get their own type relation to RuimteGroep. An empty Guid
             // means the model defines no such relation.
-            Guid RelatieId = GeefObjectTypeRelatieId(iRuimtegroepOfGebouwBoven.Klasse, DhDbKlasseEnum.RuimteGroep);
+            Guid RelatieId = GeefObjectTypeRelatieId(iRuimtegroepOfGebouwBoven.Klasse, DhDbKlasseEnum.RUG);
 
             // An empty id means the model has no type relation between these classes.
             if(RelatieId == System.Guid.Empty)
@@ -198,7 +198,7 @@ namespace DhGebouwModel
 
             // Linking by an explicit relation is only allowed under a group, never directly under
             // a building.
-            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep"));
             }
@@ -210,7 +210,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepOnderId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
@@ -252,7 +252,7 @@ namespace DhGebouwModel
             DhInstantie iRuimtegroepBoven = o as DhInstantie;
 
             // The name overload has the same restriction: the upper object must be a RuimteGroep.
-            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep"));
             }
@@ -264,7 +264,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepOnderId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
@@ -304,7 +304,7 @@ namespace DhGebouwModel
 
             // The upper object here must be a group, even though the summary mentions unlinking
             // from a building.
-            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep"));
             }
@@ -316,14 +316,14 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepOnderId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
 
             // Unlinking always uses the RuimteGroep-to-RuimteGroep type relation; the upper object
             // was checked above to be a RuimteGroep.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RuimteGroep, DhDbKlasseEnum.RuimteGroep);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG, DhDbKlasseEnum.RUG);
 
             if (RelatieId == System.Guid.Empty)
             {
@@ -354,7 +354,7 @@ namespace DhGebouwModel
 
             DhInstantie iRuimtegroepBoven = o as DhInstantie;
 
-            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep"));
             }
@@ -366,7 +366,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepOnderId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
@@ -397,7 +397,7 @@ namespace DhGebouwModel
 
             DhInstantie iRuimtegroepBoven = o as DhInstantie;
 
-            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep"));
             }
@@ -409,7 +409,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepOnderId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroepOnder.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
@@ -445,7 +445,7 @@ namespace DhGebouwModel
 
             DhInstantie iRuimtegroep = o as DhInstantie;
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -474,7 +474,7 @@ namespace DhGebouwModel
 
             DhInstantie iRuimtegroep = o as DhInstantie;
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -515,7 +515,7 @@ namespace DhGebouwModel
 
             DhInstantie iRuimtegroep = o as DhInstantie;
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -523,7 +523,7 @@ namespace DhGebouwModel
             // Each part class must occur exactly once. Both zero and more than one throw, even
             // though the message only mentions a missing part. The out parameters are assigned one
             // by one, so a throw partway leaves the caller with no values.
-            DhDbObjectenLijst deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RuimteGroepSoort);
+            DhDbObjectenLijst deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RUGSO);
 
             // Count != 1 covers both absent and ambiguous parts.
             if (deelObjecten.Count != 1)
@@ -533,7 +533,7 @@ namespace DhGebouwModel
 
             Soort = deelObjecten[0].Naam;
 
-            deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RuimteGroepSoortType);
+            deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RUGST);
 
             if (deelObjecten.Count != 1)
             {
@@ -542,7 +542,7 @@ namespace DhGebouwModel
 
             SoortType = deelObjecten[0].Naam;
 
-            deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RuimteGroepOpbouw);
+            deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RUGOPB);
 
             if (deelObjecten.Count != 1)
             {
@@ -551,7 +551,7 @@ namespace DhGebouwModel
 
             Opbouw = deelObjecten[0].Naam;
 
-            deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RuimteGroepKenmerk);
+            deelObjecten = (iRuimtegroep as DhBouwObject).GeefDeelObjecten(DhDbKlasseEnum.RUGKM);
 
             if (deelObjecten.Count != 1)
             {
@@ -581,7 +581,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object is geen instantie in het gebouwmodel"));
             }
 
-            if(i.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if(i.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException("Object is geen ruimtegroep in het gebouwmodel"));
             }
@@ -616,14 +616,14 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + GebouwId.ToString() + " niet gevonden"));
             }
 
-            if (iGebouw.Klasse != DhDbKlasseEnum.Gebouw)
+            if (iGebouw.Klasse != DhDbKlasseEnum.GEB)
             {
                 throw (new DhException(iGebouw.ToString() + " is geen ruimtegroep"));
             }
 
             // Only the direct Gebouw-to-RuimteGroep relation is followed, so groups nested under
             // other groups are not included.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Gebouw, DhDbKlasseEnum.RuimteGroep);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.GEB, DhDbKlasseEnum.RUG);
 
             if (RelatieId == System.Guid.Empty)
             {
@@ -652,7 +652,7 @@ namespace DhGebouwModel
                 throw (new DhException("Gebouw " + GebouwId.ToString() + " niet gevonden"));
             }
 
-            if (iGebouw.Klasse != DhDbKlasseEnum.Gebouw)
+            if (iGebouw.Klasse != DhDbKlasseEnum.GEB)
             {
                 throw (new DhException(GebouwId.ToString() + " is geen gebouw"));
             }
@@ -667,7 +667,7 @@ namespace DhGebouwModel
             }
 
             // Only related objects of class Constructie are returned for this relation.
-            return GeefRelaties(iGebouw, DhDbKlasseEnum.Constructie, iRelatie.ObjectId);
+            return GeefRelaties(iGebouw, DhDbKlasseEnum.CON, iRelatie.ObjectId);
         }
 
         /// <summary>
@@ -689,7 +689,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + BouwdeelgroepId.ToString() + " niet gevonden"));
             }
 
-            if (iBouwdeelgroep.Klasse != DhDbKlasseEnum.Bouwdeelgroep)
+            if (iBouwdeelgroep.Klasse != DhDbKlasseEnum.BDG)
             {
                 throw (new DhException(iBouwdeelgroep.ToString() + " is geen bouwdeelgroep"));
             }
@@ -699,12 +699,12 @@ namespace DhGebouwModel
             // on this path.
             if(this.ModelType == InstantiesModelType.Stramien)
             {
-                return GeefAlleRelaties(iBouwdeelgroep, DhDbKlasseEnum.Bouwdeel);
+                return GeefAlleRelaties(iBouwdeelgroep, DhDbKlasseEnum.BD);
             }
 
             // Outside the RelatieToegestaan model only the single type relation from Bouwdeelgroep
             // to Bouwdeel is followed.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Bouwdeelgroep, DhDbKlasseEnum.Bouwdeel);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.BDG, DhDbKlasseEnum.BD);
 
             if (RelatieId == System.Guid.Empty)
             {
@@ -733,14 +733,14 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + BouwdeelgroepId.ToString() + " niet gevonden"));
             }
 
-            if (iBouwdeelgroep.Klasse != DhDbKlasseEnum.Bouwdeelgroep)
+            if (iBouwdeelgroep.Klasse != DhDbKlasseEnum.BDG)
             {
                 throw (new DhException(iBouwdeelgroep.ToString() + " is geen bouwdeelgroep"));
             }
 
             // Subgroups are found through the Bouwdeelgroep-to-Bouwdeelgroep type relation; the
             // exception text mentions bouwdeel.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Bouwdeelgroep, DhDbKlasseEnum.Bouwdeelgroep);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.BDG, DhDbKlasseEnum.BDG);
 
             if (RelatieId == System.Guid.Empty)
             {
@@ -788,14 +788,14 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
 
             // Only direct children over the standard group-to-group type relation are returned,
             // with no recursion.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RuimteGroep, DhDbKlasseEnum.RuimteGroep);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG, DhDbKlasseEnum.RUG);
 
             if (RelatieId == System.Guid.Empty)
             {
@@ -826,7 +826,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + SubRuimtegroepId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(SubRuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -834,7 +834,7 @@ namespace DhGebouwModel
             // The filter keeps only RuimteGroep objects among the objects that point to this
             // group.
             List<DhDbKlasseEnum> RelatieFilter = new List<DhDbKlasseEnum>();
-            RelatieFilter.Add(DhDbKlasseEnum.RuimteGroep);
+            RelatieFilter.Add(DhDbKlasseEnum.RUG);
 
             // This walks relations backwards, from the subgroup to its parents, using the standard
             // relation of this model.
@@ -859,14 +859,14 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
 
             // The RelatieId is not checked against the group's items; it is passed on together
             // with the class filter.
-            return GeefRelaties(iRuimtegroep, DhDbKlasseEnum.RuimteGroep, RelatieId);
+            return GeefRelaties(iRuimtegroep, DhDbKlasseEnum.RUG, RelatieId);
         }
 
         /// <summary>
@@ -887,7 +887,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
@@ -901,7 +901,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimtegroepId.ToString() + " kent geen relatie " + RelatieNaam));
             }
 
-            return GeefRelaties(iRuimtegroep, DhDbKlasseEnum.RuimteGroep, iRelatie.ObjectId);
+            return GeefRelaties(iRuimtegroep, DhDbKlasseEnum.RUG, iRelatie.ObjectId);
         }
 
         /// <summary>
@@ -923,13 +923,13 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + SubRuimtegroepId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(SubRuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
 
             List<DhDbKlasseEnum> RelatieFilter = new List<DhDbKlasseEnum>();
-            RelatieFilter.Add(DhDbKlasseEnum.RuimteGroep);
+            RelatieFilter.Add(DhDbKlasseEnum.RUG);
 
             // The same backward lookup as the standard overload, but with the caller's relation.
             return GeefRelatiesTerug(iRuimtegroep, RelatieFilter, RelatieId, true, true);
@@ -954,14 +954,14 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + SubRuimtegroepId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RuimteGroep)
+            if (iRuimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw (new DhException(SubRuimtegroepId.ToString() + " is geen ruimtegroep"));
             }
 
             // The name overload passes the name and class directly without resolving the item
             // first.
-            return GeefRelatiesTerug(iRuimtegroep, DhDbKlasseEnum.RuimteGroep, RelatieNaam);
+            return GeefRelatiesTerug(iRuimtegroep, DhDbKlasseEnum.RUG, RelatieNaam);
 
         }
 
@@ -985,7 +985,7 @@ namespace DhGebouwModel
                 throw (new DhException("Object " + RuimteId.ToString() + " niet gevonden"));
             }
 
-            if (iRuimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (iRuimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw (new DhException(RuimteId.ToString() + " is geen ruimte"));
             }
@@ -993,7 +993,7 @@ namespace DhGebouwModel
             // The filter limits the parents of a Ruimte to RuimteGroep objects, so other objects
             // that point to the space are left out.
             List<DhDbKlasseEnum> RelatieFilter = new List<DhDbKlasseEnum>();
-            RelatieFilter.Add(DhDbKlasseEnum.RuimteGroep);
+            RelatieFilter.Add(DhDbKlasseEnum.RUG);
 
             // This is a backward lookup over the standard relation, from the space to the groups
             // it belongs to.

@@ -40,14 +40,14 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
 
             // Only related objects of class Ruimtegroep are kept in the result.
             List<DhDbKlasseEnum> ToeTeLaten = new List<DhDbKlasseEnum>();
-            ToeTeLaten.Add(DhDbKlasseEnum.Ruimtegroep);
+            ToeTeLaten.Add(DhDbKlasseEnum.RUG);
             return GeefRelatiesTerug(Ruimte, ToeTeLaten, RelatieId, true, true);
         }
 
@@ -70,14 +70,14 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
 
             // With a relation name the lookup goes by name and a single class, instead of by
             // relation id and a class list.
-            return GeefRelatiesTerug(Ruimte, DhDbKlasseEnum.Ruimtegroep, RelatieNaam);
+            return GeefRelatiesTerug(Ruimte, DhDbKlasseEnum.RUG, RelatieNaam);
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace DhGebouwModel
             // order when adding or moving a lookup.
             DhBasisGuidLijst Onderdelen = new DhBasisGuidLijst();
 
-            Guid Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RuimteSoort, Soort);
+            Guid Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RUSO, Soort);
             if (Onderdeel == Guid.Empty)
             {
                 throw new DhException("Ruimte Soort " + Soort + " niet gevonden");
@@ -110,7 +110,7 @@ namespace DhGebouwModel
 
             Onderdelen.Add(Onderdeel);
 
-            Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RuimteType, SoortType);
+            Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RUST, SoortType);
             if (Onderdeel == Guid.Empty)
             {
                 throw new DhException("Ruimte Soort type " + SoortType + " niet gevonden");
@@ -118,7 +118,7 @@ namespace DhGebouwModel
 
             Onderdelen.Add(Onderdeel);
 
-            Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RuimteKenmerk, Kenmerk);
+            Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RUKM, Kenmerk);
             if (Onderdeel == Guid.Empty)
             {
                 throw new DhException("Ruimte Kenmerk " + Kenmerk + " niet gevonden");
@@ -126,7 +126,7 @@ namespace DhGebouwModel
 
             Onderdelen.Add(Onderdeel);
 
-            Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RuimteOpbouw, Opbouw);
+            Onderdeel = ZoekDeelObject(DhDbKlasseEnum.RUOPB, Opbouw);
             if (Onderdeel == Guid.Empty)
             {
                 throw new DhException("Ruimte Opbouw  niet gevonden");
@@ -136,7 +136,7 @@ namespace DhGebouwModel
 
             // The space definition is found by its set of parts, not by a name. If no definition
             // of class Ruimte combines exactly these four parts, nothing is created.
-            Guid BouwObjectId = ZoekBouwObject(DhDbKlasseEnum.Ruimte, Onderdelen);
+            Guid BouwObjectId = ZoekBouwObject(DhDbKlasseEnum.RU, Onderdelen);
             if (BouwObjectId == Guid.Empty)
             {
                 throw new DhException("Ruimte met Soort " + Soort +
@@ -188,7 +188,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + BouwObjectId.ToString() + " niet gevonden");
             }
 
-            if (RuimteDef.Klasse != DhDbKlasseEnum.Ruimte)
+            if (RuimteDef.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException("Object " + BouwObjectId.ToString() + " is geen ruimte");
             }
@@ -204,7 +204,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + SoortId.ToString() + " niet gevonden");
             }
 
-            if (RlatieObject.Klasse != DhDbKlasseEnum.RuimteSoort)
+            if (RlatieObject.Klasse != DhDbKlasseEnum.RUSO)
             {
                 throw new DhException("Object " + SoortId.ToString() + " is geen ruimte soort");
             }
@@ -217,7 +217,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + SoortTypeId.ToString() + " niet gevonden");
             }
 
-            if (RlatieObject.Klasse != DhDbKlasseEnum.RuimteType)
+            if (RlatieObject.Klasse != DhDbKlasseEnum.RUST)
             {
                 throw new DhException("Object " + SoortTypeId.ToString() + " is geen ruimte soort type");
             }
@@ -230,7 +230,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + OpbouwId.ToString() + " niet gevonden");
             }
 
-            if (RlatieObject.Klasse != DhDbKlasseEnum.RuimteOpbouw)
+            if (RlatieObject.Klasse != DhDbKlasseEnum.RUOPB)
             {
                 throw new DhException("Object " + OpbouwId.ToString() + " is geen opbouw");
             }
@@ -243,7 +243,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + KenmerkId.ToString() + " niet gevonden");
             }
 
-            if (RlatieObject.Klasse != DhDbKlasseEnum.RuimteKenmerk)
+            if (RlatieObject.Klasse != DhDbKlasseEnum.RUKM)
             {
                 throw new DhException("Object " + KenmerkId.ToString() + " is geen ruimte kenmerk");
             }
@@ -281,7 +281,7 @@ namespace DhGebouwModel
             // This cannot be null, because the is check above has passed.
             DhInstantie Ruimtegroep = Instance as DhInstantie;
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -292,15 +292,15 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
 
             // Without an explicit relation, the type relation from Ruimtegroep to Ruimte is used.
             // If the model defines none, nothing is linked.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Ruimtegroep,
-                DhDbKlasseEnum.Ruimte);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG,
+                DhDbKlasseEnum.RU);
 
             if (RelatieId == Guid.Empty)
             {
@@ -330,7 +330,7 @@ namespace DhGebouwModel
             }
 
             DhInstantie Ruimte = Instance as DhInstantie;
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -341,7 +341,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden");
             }
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -378,7 +378,7 @@ namespace DhGebouwModel
             }
 
             DhInstantie Ruimtegroep = Instance as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -389,7 +389,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -426,7 +426,7 @@ namespace DhGebouwModel
 
             DhInstantie Ruimtegroep = Instance as DhInstantie;
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -437,15 +437,15 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
 
             // Unlinking uses the same type relation as KoppelRuimte without a relation, so that a
             // link made there can be removed here.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Ruimtegroep,
-                DhDbKlasseEnum.Ruimte);
+            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG,
+                DhDbKlasseEnum.RU);
 
             if (RelatieId == Guid.Empty)
             {
@@ -476,7 +476,7 @@ namespace DhGebouwModel
 
             DhInstantie Ruimtegroep = Instance as DhInstantie;
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -487,7 +487,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -517,7 +517,7 @@ namespace DhGebouwModel
             }
 
             DhInstantie Ruimtegroep = Instance as DhInstantie;
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -528,7 +528,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimteId.ToString() + " niet gevonden");
             }
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -565,7 +565,7 @@ namespace DhGebouwModel
 
             DhInstantie Ruimte = Instance as DhInstantie;
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -594,7 +594,7 @@ namespace DhGebouwModel
 
             DhInstantie Ruimte = Instance as DhInstantie;
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -632,7 +632,7 @@ namespace DhGebouwModel
 
             DhInstantie Ruimte = Instance as DhInstantie;
 
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException(RuimteId.ToString() + " is geen ruimte");
             }
@@ -640,28 +640,28 @@ namespace DhGebouwModel
             // Each part class must occur exactly once on the space. Zero or several matches both
             // throw, even though the message only says the part is missing. The out parameters are
             // only usable when the method returns normally.
-            DhDbObjectenLijst Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteSoort);
+            DhDbObjectenLijst Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RUSO);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen soort");
             }
 
             Soort = ((DhDbObject)Onderdelen[0]).Naam;
-            Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteType);
+            Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RUST);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen soort type");
             }
 
             SoortType =((DhDbObject)Onderdelen[0]).Naam;
-            Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteOpbouw);
+            Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RUOPB);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen opbouw");
             }
 
             Opbouw = ((DhDbObject)Onderdelen[0]).Naam;
-            Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RuimteKenmerk);
+            Onderdelen = Ruimte.GeefDeelObjecten(DhDbKlasseEnum.RUKM);
             if (Onderdelen.Count != 1)
             {
                 throw new DhException("Ruimte instantie heeft geen kenmerk");
@@ -688,7 +688,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
-            if (Ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (Ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException("Object is geen ruimte in het gebouwmodel");
             }
@@ -717,7 +717,7 @@ namespace DhGebouwModel
 
             // Every call checks first that a model is open, because mGebouwModel is null until one
             // is opened.
-            return GeefInstantiesVanType(DhDbKlasseEnum.Ruimte);
+            return GeefInstantiesVanType(DhDbKlasseEnum.RU);
         }
 
         /// <summary>
@@ -731,7 +731,7 @@ namespace DhGebouwModel
                 throw new DhException("Er is nog geen gebouwmodel geopend");
             }
 
-            return GeefInstantiesVanType(DhDbKlasseEnum.Gebouw);
+            return GeefInstantiesVanType(DhDbKlasseEnum.GEB);
         }
 
         /// <summary>
@@ -752,14 +752,14 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden");
             }
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
 
             // Without a relation argument the standard relation mStandaardRelatie is used, so only
             // spaces linked through that relation are returned.
-            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.Ruimte, mStandaardRelatie);
+            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.RU, mStandaardRelatie);
         }
 
         /// <summary>
@@ -781,12 +781,12 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden");
             }
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
 
-            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.Ruimte, RelatieId);
+            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.RU, RelatieId);
         }
 
         /// <summary>
@@ -808,7 +808,7 @@ namespace DhGebouwModel
                 throw new DhException("Object " + RuimtegroepId.ToString() + " niet gevonden");
             }
 
-            if (Ruimtegroep.Klasse != DhDbKlasseEnum.Ruimtegroep)
+            if (Ruimtegroep.Klasse != DhDbKlasseEnum.RUG)
             {
                 throw new DhException(RuimtegroepId.ToString() + " is geen ruimtegroep");
             }
@@ -822,7 +822,7 @@ namespace DhGebouwModel
                     " kent geen relatie " + RelatieNaam);
             }
 
-            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.Ruimte,
+            return GeefRelaties(Ruimtegroep, DhDbKlasseEnum.RU,
                 Relatie.ObjectId);
         }
 
@@ -844,13 +844,13 @@ namespace DhGebouwModel
                 throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden");
             }
 
-            if (Constructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (Constructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
 
             List<DhDbKlasseEnum> ToeTeLaten = new List<DhDbKlasseEnum>();
-            ToeTeLaten.Add(DhDbKlasseEnum.Ruimte);
+            ToeTeLaten.Add(DhDbKlasseEnum.RU);
             // Without a relation argument the standard relation mStandaardRelatie is used, with
             // Ruimte as the only allowed class.
             return GeefRelatiesTerug(Constructie, ToeTeLaten, mStandaardRelatie, true, true);
@@ -875,13 +875,13 @@ namespace DhGebouwModel
                 throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden");
             }
 
-            if (Constructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (Constructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
 
             List<DhDbKlasseEnum> ToeTeLaten = new List<DhDbKlasseEnum>();
-            ToeTeLaten.Add(DhDbKlasseEnum.Ruimte);
+            ToeTeLaten.Add(DhDbKlasseEnum.RU);
             return GeefRelatiesTerug(Constructie, ToeTeLaten, RelatieId, true, true);
         }
 
@@ -904,12 +904,12 @@ namespace DhGebouwModel
                 throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden");
             }
 
-            if (Constructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (Constructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
 
-            return GeefRelatiesTerug(Constructie, DhDbKlasseEnum.Ruimte, RelatieNaam);
+            return GeefRelatiesTerug(Constructie, DhDbKlasseEnum.RU, RelatieNaam);
         }
 
         /// <summary>
@@ -930,13 +930,13 @@ namespace DhGebouwModel
                 throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
             }
 
-            if (Bouwdeel.Klasse != DhDbKlasseEnum.BouwDeel)
+            if (Bouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
 
             List<DhDbKlasseEnum> ToeTeLaten = new List<DhDbKlasseEnum>();
-            ToeTeLaten.Add(DhDbKlasseEnum.Ruimte);
+            ToeTeLaten.Add(DhDbKlasseEnum.RU);
             // Same lookup as for constructions: the standard relation, filtered to spaces.
             return GeefRelatiesTerug(Bouwdeel, ToeTeLaten, mStandaardRelatie, true, true);
         }
@@ -960,13 +960,13 @@ namespace DhGebouwModel
                 throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
             }
 
-            if (Bouwdeel.Klasse != DhDbKlasseEnum.BouwDeel)
+            if (Bouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
 
             List<DhDbKlasseEnum> ToeTeLaten = new List<DhDbKlasseEnum>();
-            ToeTeLaten.Add(DhDbKlasseEnum.Ruimte);
+            ToeTeLaten.Add(DhDbKlasseEnum.RU);
             return GeefRelatiesTerug(Bouwdeel, ToeTeLaten, RelatieId, true, true);
         }
 
@@ -989,12 +989,12 @@ namespace DhGebouwModel
                 throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
             }
 
-            if (Bouwdeel.Klasse != DhDbKlasseEnum.BouwDeel)
+            if (Bouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
 
-            return GeefRelatiesTerug(Bouwdeel, DhDbKlasseEnum.Ruimte, RelatieNaam);
+            return GeefRelatiesTerug(Bouwdeel, DhDbKlasseEnum.RU, RelatieNaam);
         }
     }
 }

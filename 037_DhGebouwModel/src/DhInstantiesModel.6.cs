@@ -22,9 +22,9 @@ namespace DhGebouwModel
             if (vOnderdeel == null) { throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden"); }
             // An existing object of another class is rejected with its own message, apart from the
             // not-found case.
-            if (vOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel) { throw new DhException(OnderdeelId.ToString() + " is geen onderdeel"); }
+            if (vOnderdeel.Klasse != DhDbKlasseEnum.OD) { throw new DhException(OnderdeelId.ToString() + " is geen onderdeel"); }
             List<DhDbKlasseEnum> vAlleen = new List<DhDbKlasseEnum>();
-            vAlleen.Add(DhDbKlasseEnum.Ruimte);
+            vAlleen.Add(DhDbKlasseEnum.RU);
             // Only related Ruimte instances are returned, through the standard relation.
             return GeefRelatiesTerug(vOnderdeel, vAlleen, mStandaardRelatie, true, true);
         }
@@ -34,9 +34,9 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vOnderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
             if (vOnderdeel == null) { throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden"); }
-            if (vOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel) { throw new DhException(OnderdeelId.ToString() + " is geen onderdeel"); }
+            if (vOnderdeel.Klasse != DhDbKlasseEnum.OD) { throw new DhException(OnderdeelId.ToString() + " is geen onderdeel"); }
             List<DhDbKlasseEnum> vAlleen = new List<DhDbKlasseEnum>();
-            vAlleen.Add(DhDbKlasseEnum.Ruimte);
+            vAlleen.Add(DhDbKlasseEnum.RU);
             // Same as the one-argument overload, but with a caller-chosen relation id instead of
             // the standard relation.
             return GeefRelatiesTerug(vOnderdeel, vAlleen, RelatieId, true, true);
@@ -47,10 +47,10 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vOnderdeel = mGebouwModel[OnderdeelId] as DhInstantie;
             if (vOnderdeel == null) { throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden"); }
-            if (vOnderdeel.Klasse != DhDbKlasseEnum.Onderdeel) { throw new DhException(OnderdeelId.ToString() + " is geen onderdeel"); }
+            if (vOnderdeel.Klasse != DhDbKlasseEnum.OD) { throw new DhException(OnderdeelId.ToString() + " is geen onderdeel"); }
             // The name overload uses the GeefRelatiesTerug variant that takes a single class and a
             // relation name instead of a filter list.
-            return GeefRelatiesTerug(vOnderdeel, DhDbKlasseEnum.Ruimte, RelatieNaam);
+            return GeefRelatiesTerug(vOnderdeel, DhDbKlasseEnum.RU, RelatieNaam);
         }
 
         #endregion
@@ -63,9 +63,9 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vMateriaal = mGebouwModel[MateriaalId] as DhInstantie;
             if (vMateriaal == null) { throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden"); }
-            if (vMateriaal.Klasse != DhDbKlasseEnum.Materiaal) { throw new DhException(MateriaalId.ToString() + " is geen materiaal"); }
+            if (vMateriaal.Klasse != DhDbKlasseEnum.MAT) { throw new DhException(MateriaalId.ToString() + " is geen materiaal"); }
             List<DhDbKlasseEnum> vAlleen = new List<DhDbKlasseEnum>();
-            vAlleen.Add(DhDbKlasseEnum.Ruimte);
+            vAlleen.Add(DhDbKlasseEnum.RU);
             // Same lookup as for components, but the source must be of class Materiaal.
             return GeefRelatiesTerug(vMateriaal, vAlleen, mStandaardRelatie, true, true);
         }
@@ -75,9 +75,9 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vMateriaal = mGebouwModel[MateriaalId] as DhInstantie;
             if (vMateriaal == null) { throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden"); }
-            if (vMateriaal.Klasse != DhDbKlasseEnum.Materiaal) { throw new DhException(MateriaalId.ToString() + " is geen Materiaal"); }
+            if (vMateriaal.Klasse != DhDbKlasseEnum.MAT) { throw new DhException(MateriaalId.ToString() + " is geen Materiaal"); }
             List<DhDbKlasseEnum> vAlleen = new List<DhDbKlasseEnum>();
-            vAlleen.Add(DhDbKlasseEnum.Ruimte);
+            vAlleen.Add(DhDbKlasseEnum.RU);
             return GeefRelatiesTerug(vMateriaal, vAlleen, RelatieId, true, true);
         }
 
@@ -86,8 +86,8 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vMateriaal = mGebouwModel[MateriaalId] as DhInstantie;
             if (vMateriaal == null) { throw new DhException("Object " + MateriaalId.ToString() + " niet gevonden"); }
-            if (vMateriaal.Klasse != DhDbKlasseEnum.Materiaal) { throw new DhException(MateriaalId.ToString() + " is geen materiaal"); }
-            return GeefRelatiesTerug(vMateriaal, DhDbKlasseEnum.Ruimte, RelatieNaam);
+            if (vMateriaal.Klasse != DhDbKlasseEnum.MAT) { throw new DhException(MateriaalId.ToString() + " is geen materiaal"); }
+            return GeefRelatiesTerug(vMateriaal, DhDbKlasseEnum.RU, RelatieNaam);
         }
 
         #endregion
@@ -103,21 +103,21 @@ namespace DhGebouwModel
             DhBasisGuidLijst vLijst = new DhBasisGuidLijst();
             // Each name is resolved within its own XSD class. The first name that cannot be found
             // throws, naming which of the four parts failed, and nothing has been created by then.
-            Guid vId = ZoekDeelObject(DhDbKlasseEnum.ConstructieXSD, Soort);
+            Guid vId = ZoekDeelObject(DhDbKlasseEnum.CONSO, Soort);
             if (vId == Guid.Empty) { throw new DhException("Constructie Soort " + Soort + " niet gevonden"); }
             vLijst.Add(vId);
-            vId = ZoekDeelObject(DhDbKlasseEnum.ConstructieTypeXSD, SoortType);
+            vId = ZoekDeelObject(DhDbKlasseEnum.CONST, SoortType);
             if (vId == Guid.Empty) { throw new DhException("Constructie Soort type " + SoortType + " niet gevonden"); }
             vLijst.Add(vId);
-            vId = ZoekDeelObject(DhDbKlasseEnum.ConstructievormXSD, Vorm);
+            vId = ZoekDeelObject(DhDbKlasseEnum.CONVO, Vorm);
             if (vId == Guid.Empty) { throw new DhException("Constructie Vorm " + Vorm + " niet gevonden"); }
             vLijst.Add(vId);
-            vId = ZoekDeelObject(DhDbKlasseEnum.ConstructiekenmerkXSD, Kenmerk);
+            vId = ZoekDeelObject(DhDbKlasseEnum.CONKM, Kenmerk);
             if (vId == Guid.Empty) { throw new DhException("Constructie Kenmerk " + Kenmerk + " niet gevonden"); }
             vLijst.Add(vId);
             // The definition is the Constructie whose parts match all four ids together. Four
             // names that each exist can still fail here if no definition combines them.
-            Guid vDefinitie = ZoekBouwObject(DhDbKlasseEnum.Constructie, vLijst);
+            Guid vDefinitie = ZoekBouwObject(DhDbKlasseEnum.CON, vLijst);
             if (vDefinitie == Guid.Empty) { throw new DhException("Constructie met Soort " + Soort + " Soort type " + SoortType + " Vorm " + Vorm + " Kenmerk " + Kenmerk + " niet gevonden"); }
             DhInstantie vConstructie = new DhInstantieDefinitie(mGebouwModel, vDefinitie, vLijst);
             // The new instance is marked as added so the model treats it as a new object rather
@@ -141,25 +141,25 @@ namespace DhGebouwModel
             // fetched just before it.
             DhDbObject vId = mGebouwModel[BouwObjectId];
             if (vId == null) { throw new DhException("Object " + BouwObjectId.ToString() + " niet gevonden"); }
-            if (vId.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException("Object " + BouwObjectId.ToString() + " is geen constructie"); }
+            if (vId.Klasse != DhDbKlasseEnum.CON) { throw new DhException("Object " + BouwObjectId.ToString() + " is geen constructie"); }
             DhBasisGuidLijst vLijst = new DhBasisGuidLijst();
             // Each id must exist and belong to its own XSD class. An id of the right object but
             // the wrong class throws before anything is added to the list.
             vId = mGebouwModel[SoortId];
             if (vId == null) { throw new DhException("Object " + SoortId.ToString() + " niet gevonden"); }
-            if (vId.Klasse != DhDbKlasseEnum.ConstructieXSD) { throw new DhException("Object "+SoortId.ToString()+" is geen constructie soort");}
+            if (vId.Klasse != DhDbKlasseEnum.CONSO) { throw new DhException("Object "+SoortId.ToString()+" is geen constructie soort");}
             vLijst.Add(SoortId);
             vId = mGebouwModel[SoortTypeId];
             if (vId == null) { throw new DhException("Object " + SoortTypeId.ToString() + " niet gevonden"); }
-            if (vId.Klasse != DhDbKlasseEnum.ConstructieTypeXSD) { throw new DhException("Object "+SoortTypeId.ToString()+" is geen constructie soort type"); }
+            if (vId.Klasse != DhDbKlasseEnum.CONST) { throw new DhException("Object "+SoortTypeId.ToString()+" is geen constructie soort type"); }
             vLijst.Add(SoortTypeId);
             vId = mGebouwModel[VormId];
             if (vId == null) { throw new DhException("Object " + VormId.ToString() + " niet gevonden"); }
-            if (vId.Klasse != DhDbKlasseEnum.ConstructievormXSD) { throw new DhException("Object "+VormId.ToString()+" is geen constructie vorm");}
+            if (vId.Klasse != DhDbKlasseEnum.CONVO) { throw new DhException("Object "+VormId.ToString()+" is geen constructie vorm");}
             vLijst.Add(VormId);
             vId = mGebouwModel[KenmerkId];
             if (vId == null) { throw new DhException("Object " + KenmerkId.ToString() + " niet gevonden"); }
-            if (vId.Klasse != DhDbKlasseEnum.ConstructiekenmerkXSD) { throw new DhException("Object "+KenmerkId.ToString()+" is geen constructie kenmerk"); }
+            if (vId.Klasse != DhDbKlasseEnum.CONKM) { throw new DhException("Object "+KenmerkId.ToString()+" is geen constructie kenmerk"); }
             vLijst.Add(KenmerkId);
             // In this overload BouwObjectId is used as the definition as given. The four parts are
             // only checked for existence and class, not matched through ZoekBouwObject.
@@ -175,13 +175,13 @@ namespace DhGebouwModel
             // next line cannot yield null.
             if (!(mGebouwModel[RuimteId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
             if (vConstructie == null) { throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden"); }
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             // The relation to use is derived from the class pair Ruimte and Constructie. An empty
             // Guid means the model defines no such relation, and linking stops.
-            Guid vInrichtingId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Ruimte, DhDbKlasseEnum.Constructie);
+            Guid vInrichtingId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RU, DhDbKlasseEnum.CON);
             if (vInrichtingId == Guid.Empty) { throw new DhException("Relatie tussen ruimte en constructie ontbreekt"); }
             // The link is stored on the room, with the construction as target.
             VoegRelatieToe(vRuimte, vInrichtingId, vConstructie);
@@ -194,10 +194,10 @@ namespace DhGebouwModel
             // are wrong the construction error is the one reported.
             if (!(mGebouwModel[ConstructieId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
             if (vRuimte == null) { throw new DhException("Object " + RuimteId.ToString() + " niet gevonden"); }
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             // RelatieId must be an item of this room. The item's own ObjectId is what is passed
             // on, not RelatieId itself.
             DhItemOpbouw vInrichtingId = vRuimte.Items[RelatieId] as DhItemOpbouw;
@@ -210,10 +210,10 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             if (!(mGebouwModel[RuimteId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
             if (vConstructie == null) { throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden"); }
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             // The relation is looked up by name among the room's items. A name the room does not
             // know throws rather than falling back to the standard relation.
             DhItemOpbouw vRelatie = vRuimte.Items[RelatieNaam] as DhItemOpbouw;
@@ -226,13 +226,13 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             if (!(mGebouwModel[RuimteId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
             if (vConstructie == null) { throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden"); }
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             // Unlinking uses the same class-pair relation as the matching KoppelConstructie
             // overload, so a link made there is found again here.
-            Guid vInrichtingId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Ruimte, DhDbKlasseEnum.Constructie);
+            Guid vInrichtingId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RU, DhDbKlasseEnum.CON);
             if (vInrichtingId == Guid.Empty) { throw new DhException("Relatie tussen ruimte en constructie ontbreekt"); }
             VerwijderRelatie(vRuimte, vInrichtingId, vConstructie);
         }
@@ -242,10 +242,10 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             if (!(mGebouwModel[RuimteId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
             if (vConstructie == null) { throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden"); }
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             // Unlike the linking overload, RelatieId is passed straight to VerwijderRelatie
             // without a lookup in the room's items.
             VerwijderRelatie(vRuimte, RelatieId, vConstructie);
@@ -256,10 +256,10 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             if (!(mGebouwModel[RuimteId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
             if (vConstructie == null) { throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden"); }
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             // The relation name is resolved on the room, the same way the linking overload does,
             // so both use the same relation object.
             DhItemOpbouw vRelatie = vRuimte.Items[RelatieNaam] as DhItemOpbouw;
@@ -274,7 +274,7 @@ namespace DhGebouwModel
             // before the location is written.
             if (!(mGebouwModel[ConstructieId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             MaakLokatieEigenschap(vConstructie, Element);
         }
 
@@ -283,7 +283,7 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             if (!(mGebouwModel[ConstructieId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             DhItemEigenschap vLokatie = GeefLokatieEigenschap(vConstructie);
             // A construction without a location property returns null instead of throwing.
             if (vLokatie == null) { return null; }
@@ -297,21 +297,21 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             if (!(mGebouwModel[ConstructieId] is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
             DhInstantie vConstructie = mGebouwModel[ConstructieId] as DhInstantie;
-            if (vConstructie.Klasse != DhDbKlasseEnum.Constructie) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
+            if (vConstructie.Klasse != DhDbKlasseEnum.CON) { throw new DhException(ConstructieId.ToString() + " is geen constructie"); }
             // The four parts are read in the same order VoegConstructieToe stores them. The first
             // part whose count is not exactly one throws, before the later out values are reached.
-            DhDbObjectenLijst vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.ConstructieXSD);
+            DhDbObjectenLijst vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.CONSO);
             // Exactly one Soort is required. Zero or several both throw, and the message reads
             // "geen" in both cases.
             if (vLijst.Count != 1) { throw new DhException("Constructie instantie heeft geen soort"); }
             Soort = vLijst[0].Naam;
-            vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.ConstructieTypeXSD);
+            vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.CONST);
             if (vLijst.Count != 1) { throw new DhException("Constructie instantie heeft geen soort type"); }
             SoortType = vLijst[0].Naam;
-            vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.ConstructievormXSD);
+            vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.CONVO);
             if (vLijst.Count != 1) { throw new DhException("Constructie instantie heeft geen vorm"); }
             Vorm = vLijst[0].Naam;
-            vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.ConstructiekenmerkXSD);
+            vLijst = vConstructie.GeefDeelObjecten(DhDbKlasseEnum.CONKM);
             if (vLijst.Count != 1) { throw new DhException("Constructie instantie heeft geen kenmerk"); }
             Kenmerk = vLijst[0].Naam;
         }
@@ -320,7 +320,7 @@ namespace DhGebouwModel
         {
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             // Returns every Constructie instance in the model, linked to a room or not.
-            return GeefInstantiesVanType(DhDbKlasseEnum.Constructie);
+            return GeefInstantiesVanType(DhDbKlasseEnum.CON);
         }
 
         public DhBasisGuidLijst GeefRuimteConstructies(Guid RuimteId)
@@ -328,10 +328,10 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
             if (vRuimte == null) { throw new DhException("Object " + RuimteId.ToString() + " niet gevonden"); }
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             // Only constructions reached through the standard relation are listed, so
             // constructions linked by another relation are left out.
-            return GeefRelaties(vRuimte, DhDbKlasseEnum.Constructie, mStandaardRelatie);
+            return GeefRelaties(vRuimte, DhDbKlasseEnum.CON, mStandaardRelatie);
         }
 
         public DhBasisGuidLijst GeefRuimteConstructies(Guid RuimteId, Guid RelatieId)
@@ -339,10 +339,10 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
             if (vRuimte == null) { throw new DhException("Object " + RuimteId.ToString() + " niet gevonden"); }
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             // The relation id is passed on unchecked against the room's items, unlike the name
             // overload.
-            return GeefRelaties(vRuimte, DhDbKlasseEnum.Constructie, RelatieId);
+            return GeefRelaties(vRuimte, DhDbKlasseEnum.CON, RelatieId);
         }
 
         public DhBasisGuidLijst GeefRuimteConstructies(Guid RuimteId, string RelatieNaam)
@@ -350,11 +350,11 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vRuimte = mGebouwModel[RuimteId] as DhInstantie;
             if (vRuimte == null) { throw new DhException("Object " + RuimteId.ToString() + " niet gevonden"); }
-            if (vRuimte.Klasse != DhDbKlasseEnum.Ruimte) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
+            if (vRuimte.Klasse != DhDbKlasseEnum.RU) { throw new DhException(RuimteId.ToString() + " is geen ruimte"); }
             // An unknown relation name throws here instead of returning an empty list.
             DhItemOpbouw vRelatie = vRuimte.Items[RelatieNaam] as DhItemOpbouw;
             if (vRelatie == null) { throw new DhException("Object " + RuimteId.ToString() + " kent geen relatie " + RelatieNaam); }
-            return GeefRelaties(vRuimte, DhDbKlasseEnum.Constructie, vRelatie.ObjectId);
+            return GeefRelaties(vRuimte, DhDbKlasseEnum.CON, vRelatie.ObjectId);
         }
 
         public DhBasisGuidLijst GeefKnooplijnConstructies(Guid KnooplijnId)
@@ -362,9 +362,9 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vKnooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
             if (vKnooplijn == null) { throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden"); }
-            if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn) { throw new DhException(KnooplijnId.ToString() + " is geen knooplijn"); }
+            if (vKnooplijn.Klasse != DhDbKlasseEnum.KL) { throw new DhException(KnooplijnId.ToString() + " is geen knooplijn"); }
             List<DhDbKlasseEnum> vAlleen = new List<DhDbKlasseEnum>();
-            vAlleen.Add(DhDbKlasseEnum.Constructie);
+            vAlleen.Add(DhDbKlasseEnum.CON);
             // A junction line finds its constructions by following relations back to it, filtered
             // to class Constructie.
             return GeefRelatiesTerug(vKnooplijn, vAlleen, mStandaardRelatie, true, true);
@@ -375,9 +375,9 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vKnooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
             if (vKnooplijn == null) { throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden"); }
-            if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn) { throw new DhException(KnooplijnId.ToString() + " is geen knooplijn"); }
+            if (vKnooplijn.Klasse != DhDbKlasseEnum.KL) { throw new DhException(KnooplijnId.ToString() + " is geen knooplijn"); }
             List<DhDbKlasseEnum> vAlleen = new List<DhDbKlasseEnum>();
-            vAlleen.Add(DhDbKlasseEnum.Constructie);
+            vAlleen.Add(DhDbKlasseEnum.CON);
             return GeefRelatiesTerug(vKnooplijn, vAlleen, RelatieId, true, true);
         }
 
@@ -386,15 +386,15 @@ namespace DhGebouwModel
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             DhInstantie vKnooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
             if (vKnooplijn == null) { throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden"); }
-            if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn) { throw new DhException(KnooplijnId.ToString() + " is geen knooplijn"); }
-            return GeefRelatiesTerug(vKnooplijn, DhDbKlasseEnum.Constructie, RelatieNaam);
+            if (vKnooplijn.Klasse != DhDbKlasseEnum.KL) { throw new DhException(KnooplijnId.ToString() + " is geen knooplijn"); }
+            return GeefRelatiesTerug(vKnooplijn, DhDbKlasseEnum.CON, RelatieNaam);
         }
 
         public DhBasisGuidLijst GeefAlleKnopen()
         {
             if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
             // Lists every Knooplijn instance in the model.
-            return GeefInstantiesVanType(DhDbKlasseEnum.Knooplijn);
+            return GeefInstantiesVanType(DhDbKlasseEnum.KL);
         }
         #endregion
     }

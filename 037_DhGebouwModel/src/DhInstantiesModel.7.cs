@@ -49,10 +49,10 @@ namespace DhGebouwModel
 			DhInstantie vInstantie = mGebouwModel[BouwdeelId] as DhInstantie;
 			if (vInstantie == null)
 				throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
-			if (vInstantie.Klasse != DhDbKlasseEnum.Bouwdeel)
+			if (vInstantie.Klasse != DhDbKlasseEnum.BD)
 				throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
 			List<DhDbKlasseEnum> vObjectTypesLijst = new List<DhDbKlasseEnum>();
-			vObjectTypesLijst.Add(DhDbKlasseEnum.ConstructieObject);
+			vObjectTypesLijst.Add(DhDbKlasseEnum.CON);
 			// The boolean flags are passed as true and true, the same as in the other Bouwdeel and
 			// Onderdeel lookups. Only relations that lead to ConstructieObject instances are
 			// returned.
@@ -87,10 +87,10 @@ namespace DhGebouwModel
 			DhInstantie vInstantie = mGebouwModel[BouwdeelId] as DhInstantie;
 			if (vInstantie == null)
 				throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
-			if (vInstantie.Klasse != DhDbKlasseEnum.Bouwdeel)
+			if (vInstantie.Klasse != DhDbKlasseEnum.BD)
 				throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
 			List<DhDbKlasseEnum> vObjectTypesLijst = new List<DhDbKlasseEnum>();
-			vObjectTypesLijst.Add(DhDbKlasseEnum.ConstructieObject);
+			vObjectTypesLijst.Add(DhDbKlasseEnum.CON);
 			// The same as the overload above, but this one uses the supplied relation id instead
 			// of mStandaardRelatie. The relation id is passed on without being checked against the
 			// bouwdeel.
@@ -122,11 +122,11 @@ namespace DhGebouwModel
 			DhInstantie vInstantie = mGebouwModel[BouwdeelId] as DhInstantie;
 			if (vInstantie == null)
 				throw new DhException("Object " + BouwdeelId.ToString() + " niet gevonden");
-			if (vInstantie.Klasse != DhDbKlasseEnum.Bouwdeel)
+			if (vInstantie.Klasse != DhDbKlasseEnum.BD)
 				throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
 			// The name-based overload passes one class and the relation name to a different
 			// GeefRelatiesTerug overload, and it has no type list.
-			return GeefRelatiesTerug(vInstantie, DhDbKlasseEnum.ConstructieObject, RelatieNaam);
+			return GeefRelatiesTerug(vInstantie, DhDbKlasseEnum.CON, RelatieNaam);
 		}
 		#endregion
 
@@ -164,29 +164,29 @@ namespace DhGebouwModel
 			DhBasisGuidLijst vGuidLijst = new DhBasisGuidLijst();
 			// A name that is not in the catalogue for this part class returns Guid.Empty, which is
 			// treated as not found.
-			Guid vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KnooplijnOnderdeelSoort, Soort);
+			Guid vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KLSO, Soort);
 			if (vDeelObjectId == Guid.Empty)
 				throw new DhException("Knooplijn Soort " + Soort + " niet gevonden");
 			vGuidLijst.Add(vDeelObjectId);
 
-			vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KnooplijnOnderdeelSoortType, SoortType);
+			vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KLST, SoortType);
 			if (vDeelObjectId == Guid.Empty)
 				throw new DhException("Knooplijn Soort type " + SoortType + " niet gevonden");
 			vGuidLijst.Add(vDeelObjectId);
 
-			vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KnooplijnOnderdeelOpbouwType, Opbouw);
+			vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KLOPB, Opbouw);
 			if (vDeelObjectId == Guid.Empty)
 				throw new DhException("Knooplijn Opbouw " + Opbouw + " niet gevonden");
 			vGuidLijst.Add(vDeelObjectId);
 
-			vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KnooplijnOnderdeelKenmerk, Kenmerk);
+			vDeelObjectId = ZoekDeelObject(DhDbKlasseEnum.KLKM, Kenmerk);
 			if (vDeelObjectId == Guid.Empty)
 				throw new DhException("Knooplijn Kenmerk " + Kenmerk + " niet gevonden");
 			vGuidLijst.Add(vDeelObjectId);
 			// The four part ids are added in a fixed order: soort, soort type, opbouw, kenmerk.
 			// ZoekBouwObject receives this list to find the catalogue knooplijn that has exactly
 			// these parts, and the same list is passed on to the new instance.
-			Guid vInstantieId = ZoekBouwObject(DhDbKlasseEnum.Knooplijn, vGuidLijst);
+			Guid vInstantieId = ZoekBouwObject(DhDbKlasseEnum.KL, vGuidLijst);
 			if (vInstantieId == Guid.Empty)
 				throw new DhException("Knooplijn met Soort " + Soort + " Soort type " + SoortType +
 					" Opbouw " + Opbouw + " Kenmerk " + Kenmerk + " niet gevonden");
@@ -242,7 +242,7 @@ namespace DhGebouwModel
 			// definition of the new instance.
 			if (vDbObject == null)
 				throw new DhException("Object " + BouwObjectId.ToString() + " niet gevonden");
-			if (vDbObject.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vDbObject.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException("Object " + BouwObjectId.ToString() + " is geen knooplijn");
 
 			DhBasisGuidLijst vGuidLijst = new DhBasisGuidLijst();
@@ -251,7 +251,7 @@ namespace DhGebouwModel
 			vDbObject = mGebouwModel[SoortId];
 			if (vDbObject == null)
 				throw new DhException("Object " + SoortId.ToString() + " niet gevonden");
-			if (vDbObject.Klasse != DhDbKlasseEnum.KnooplijnOnderdeelSoort)
+			if (vDbObject.Klasse != DhDbKlasseEnum.KLSO)
 				throw new DhException("Object " + SoortId.ToString() + " is geen knooplijn soort");
 			else
 				vGuidLijst.Add(SoortId);
@@ -259,7 +259,7 @@ namespace DhGebouwModel
 			vDbObject = mGebouwModel[SoortTypeId];
 			if (vDbObject == null)
 				throw new DhException("Object " + SoortTypeId.ToString() + " niet gevonden");
-			if (vDbObject.Klasse != DhDbKlasseEnum.KnooplijnOnderdeelSoortType)
+			if (vDbObject.Klasse != DhDbKlasseEnum.KLST)
 				throw new DhException("Object " + SoortTypeId.ToString() + " is geen knooplijn soort type");
 			else
 				vGuidLijst.Add(SoortTypeId);
@@ -267,7 +267,7 @@ namespace DhGebouwModel
 			vDbObject = mGebouwModel[OpbouwId];
 			if (vDbObject == null)
 				throw new DhException("Object " + OpbouwId.ToString() + " niet gevonden");
-			if (vDbObject.Klasse != DhDbKlasseEnum.KnooplijnOnderdeelOpbouwType)
+			if (vDbObject.Klasse != DhDbKlasseEnum.KLOPB)
 				throw new DhException("Object " + OpbouwId.ToString() + " is geen opbouw");
 			else
 				vGuidLijst.Add(OpbouwId);
@@ -275,7 +275,7 @@ namespace DhGebouwModel
 			vDbObject = mGebouwModel[KenmerkId];
 			if (vDbObject == null)
 				throw new DhException("Object " + KenmerkId.ToString() + " niet gevonden");
-			if (vDbObject.Klasse != DhDbKlasseEnum.KnooplijnOnderdeelKenmerk)
+			if (vDbObject.Klasse != DhDbKlasseEnum.KLKM)
 				throw new DhException("Object " + KenmerkId.ToString() + " is geen knooplijn kenmerk");
 			else
 				vGuidLijst.Add(KenmerkId);
@@ -320,17 +320,17 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vKnooplijn = vObject as DhInstantie;
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			DhInstantie vConstructieGat = mGebouwModel[ConstructieOfGatId] as DhInstantie;
 			if (vConstructieGat == null)
 				throw new DhException("Object " + ConstructieOfGatId.ToString() + " niet gevonden");
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			// Zoek de standaard relatie op
 			Guid vStandaardRelatie = GeefObjectTypeRelatieId(vConstructieGat.Klasse,
-				DhDbKlasseEnum.Knooplijn);
+				DhDbKlasseEnum.KL);
 			// Guid.Empty means the catalogue defines no relation for this pair. The link is
 			// refused instead of being made without a relation.
 			if (vStandaardRelatie == Guid.Empty)
@@ -366,13 +366,13 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vKnooplijn = vObject as DhInstantie;
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			DhInstantie vConstructieGat = mGebouwModel[ConstructieOfGatId] as DhInstantie;
 			if (vConstructieGat == null)
 				throw new DhException("Object " + ConstructieOfGatId.ToString() + " niet gevonden");
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			// Kijk of de aangeleverde relatie bestaat bij de constructie of gat
 
@@ -414,13 +414,13 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vConstructieGat = vObject as DhInstantie;
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			DhInstantie vKnooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
 			if (vKnooplijn == null)
 				throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			// Kijk of de relatie bestaat
 			DhItemOpbouw vRelatie = vConstructieGat.Items[RelatieNaam] as DhItemOpbouw;
@@ -459,17 +459,17 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vKnooplijn = vObject as DhInstantie;
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			DhInstantie vConstructieGat = mGebouwModel[ConstructieOfGatId] as DhInstantie;
 			if (vConstructieGat == null)
 				throw new DhException("Object " + ConstructieOfGatId.ToString() + " niet gevonden");
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			// Zoek de standaard relatie op
 			Guid vStandaardRelatie = GeefObjectTypeRelatieId(vConstructieGat.Klasse,
-				DhDbKlasseEnum.Knooplijn);
+				DhDbKlasseEnum.KL);
 			if (vStandaardRelatie == Guid.Empty)
 				throw new DhException("Relatie tussen constructie of gat en knooplijn ontbreekt");
 			// Verwijder de relatie tussen de knooplijn en constructie of gat
@@ -503,13 +503,13 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vConstructieGat = vObject as DhInstantie;
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			DhInstantie vKnooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
 			if (vKnooplijn == null)
 				throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			// Verwijder de relatie tussen de knooplijn en constructie of gat
 			VerwijderRelatie(vConstructieGat, RelatieId, vKnooplijn);
@@ -542,13 +542,13 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vConstructieGat = vObject as DhInstantie;
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			DhInstantie vKnooplijn = mGebouwModel[KnooplijnId] as DhInstantie;
 			if (vKnooplijn == null)
 				throw new DhException("Object " + KnooplijnId.ToString() + " niet gevonden");
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen Knooplijn");
 			// Kijk of de relatie bestaat
 			DhItemOpbouw vRelatie = vConstructieGat.Items[RelatieNaam] as DhItemOpbouw;
@@ -583,7 +583,7 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vKnooplijn = vObject as DhInstantie;
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			// The location property is replaced, or created if it does not exist yet. Element is
 			// passed on unchecked, so a null value goes to MaakLokatieEigenschap as it is.
@@ -614,7 +614,7 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vKnooplijn = vObject as DhInstantie;
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen Knooplijn");
 			DhItemEigenschap vEigenschap = GeefLokatieEigenschap(vKnooplijn);
 			// A knooplijn without a location property gives null instead of an error, for example
@@ -652,25 +652,25 @@ namespace DhGebouwModel
 			if (!(vObject is DhInstantie))
 				throw new DhException("Object is geen instantie in het gebouwmodel");
 			DhInstantie vKnooplijn = vObject as DhInstantie;
-			if (vKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+			if (vKnooplijn.Klasse != DhDbKlasseEnum.KL)
 				throw new DhException(KnooplijnId.ToString() + " is geen knooplijn");
 			// Every part class must occur exactly once. Both zero and more than one throw, even
 			// though the message only mentions that the part is missing.
-			DhDbObjectenLijst vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KnooplijnOnderdeelSoort);
+			DhDbObjectenLijst vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KLSO);
 			if (vDeelObjecten.Count != 1)
 				throw new DhException("Knooplijn instantie heeft geen soort");
 			// The out parameters are set one by one. When an exception is thrown partway, the
 			// caller gets no values.
 			Soort = vDeelObjecten[0].Naam;
-			vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KnooplijnOnderdeelSoortType);
+			vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KLST);
 			if (vDeelObjecten.Count != 1)
 				throw new DhException("Knooplijn instantie heeft geen soort type");
 			SoortType = vDeelObjecten[0].Naam;
-			vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KnooplijnOnderdeelOpbouwType);
+			vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KLOPB);
 			if (vDeelObjecten.Count != 1)
 				throw new DhException("Knooplijn instantie heeft geen opbouw");
 			Opbouw = vDeelObjecten[0].Naam;
-			vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KnooplijnOnderdeelKenmerk);
+			vDeelObjecten = vKnooplijn.GeefDeelObjecten(DhDbKlasseEnum.KLKM);
 			if (vDeelObjecten.Count != 1)
 				throw new DhException("Knooplijn instantie heeft geen kenmerk");
 			Kenmerk = vDeelObjecten[0].Naam;
@@ -706,13 +706,13 @@ namespace DhGebouwModel
 			DhInstantie vConstructieGat = mGebouwModel[ConstructieOfGatId] as DhInstantie;
 			if (vConstructieGat == null)
 				throw new DhException("Object " + ConstructieOfGatId.ToString() + " niet gevonden");
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			// The lookup uses mStandaardRelatie, not the catalogue relation that
 			// GeefObjectTypeRelatieId gives in KoppelKnooplijn. The two only match if
 			// mStandaardRelatie is that relation.
-			return GeefRelaties(vConstructieGat, DhDbKlasseEnum.Knooplijn, mStandaardRelatie);
+			return GeefRelaties(vConstructieGat, DhDbKlasseEnum.KL, mStandaardRelatie);
 		}
 
 
@@ -744,12 +744,12 @@ namespace DhGebouwModel
 			DhInstantie vConstructieGat = mGebouwModel[ConstructieOfGatId] as DhInstantie;
 			if (vConstructieGat == null)
 				throw new DhException("Object " + ConstructieOfGatId.ToString() + " niet gevonden");
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			// RelatieId is passed on without being checked against the items of the constructie or
 			// gat.
-			return GeefRelaties(vConstructieGat, DhDbKlasseEnum.Knooplijn, RelatieId);
+			return GeefRelaties(vConstructieGat, DhDbKlasseEnum.KL, RelatieId);
 		}
 
 		//<summary>
@@ -780,8 +780,8 @@ namespace DhGebouwModel
 			DhInstantie vConstructieGat = mGebouwModel[ConstructieOfGatId] as DhInstantie;
 			if (vConstructieGat == null)
 				throw new DhException("Object " + ConstructieOfGatId.ToString() + " niet gevonden");
-			if (vConstructieGat.Klasse != DhDbKlasseEnum.ConstructieObject
-				&& vConstructieGat.Klasse != DhDbKlasseEnum.GatObject)
+			if (vConstructieGat.Klasse != DhDbKlasseEnum.CON
+				&& vConstructieGat.Klasse != DhDbKlasseEnum.GAT)
 				throw new DhException(ConstructieOfGatId.ToString() + " is geen constructie of gat");
 			// Kijk of de relatie bestaat
 			DhItemOpbouw vRelatie = vConstructieGat.Items[RelatieNaam] as DhItemOpbouw;
@@ -790,7 +790,7 @@ namespace DhGebouwModel
 					RelatieNaam);
 			// The ObjectId of the named item is used, just as in the name-based KoppelKnooplijn,
 			// so the two agree.
-			return GeefRelaties(vConstructieGat, DhDbKlasseEnum.Knooplijn, vRelatie.ObjectId);
+			return GeefRelaties(vConstructieGat, DhDbKlasseEnum.KL, vRelatie.ObjectId);
 		}
 		#endregion
 
@@ -822,13 +822,13 @@ namespace DhGebouwModel
 				throw new DhException("Object " + BouwdeelOnderdeelMateriaalId.ToString() + " niet gevonden");
 			// Bouwdeel, Onderdeel and Materiaal are the only accepted classes. Any other instance
 			// class is refused before the relations are read.
-			if (vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Bouwdeel
-				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Onderdeel
-				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Materiaal)
+			if (vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.BD
+				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.OD
+				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.MAT)
 				throw new DhException(BouwdeelOnderdeelMateriaalId.ToString()
 						+ " is geen bouwdeel, onderdeel of materiaal");
 			List<DhDbKlasseEnum> vObjectTypesLijst = new List<DhDbKlasseEnum>();
-			vObjectTypesLijst.Add(DhDbKlasseEnum.Knooplijn);
+			vObjectTypesLijst.Add(DhDbKlasseEnum.KL);
 			// The list holds only Knooplijn, so relations that lead to other classes are left out
 			// of the result.
 			return GeefRelatiesTerug(vBouwdeelOnderdeelMateriaal, vObjectTypesLijst, mStandaardRelatie,
@@ -862,13 +862,13 @@ namespace DhGebouwModel
 			DhInstantie vBouwdeelOnderdeelMateriaal = mGebouwModel[BouwdeelOnderdeelMateriaalId] as DhInstantie;
 			if (vBouwdeelOnderdeelMateriaal == null)
 				throw new DhException("Object " + BouwdeelOnderdeelMateriaalId.ToString() + " niet gevonden");
-			if (vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Bouwdeel
-				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Onderdeel
-				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Materiaal)
+			if (vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.BD
+				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.OD
+				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.MAT)
 				throw new DhException(BouwdeelOnderdeelMateriaalId.ToString()
 						+ " is geen bouwdeel, onderdeel of materiaal");
 			List<DhDbKlasseEnum> vObjectTypesLijst = new List<DhDbKlasseEnum>();
-			vObjectTypesLijst.Add(DhDbKlasseEnum.Knooplijn);
+			vObjectTypesLijst.Add(DhDbKlasseEnum.KL);
 			return GeefRelatiesTerug(vBouwdeelOnderdeelMateriaal, vObjectTypesLijst, RelatieId,
 				true, true);
 		}
@@ -899,14 +899,14 @@ namespace DhGebouwModel
 			DhInstantie vBouwdeelOnderdeelMateriaal = mGebouwModel[BouwdeelOnderdeelMateriaalId] as DhInstantie;
 			if (vBouwdeelOnderdeelMateriaal == null)
 				throw new DhException("Object " + BouwdeelOnderdeelMateriaalId.ToString() + " niet gevonden");
-			if (vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Bouwdeel
-				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Onderdeel
-				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.Materiaal)
+			if (vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.BD
+				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.OD
+				&& vBouwdeelOnderdeelMateriaal.Klasse != DhDbKlasseEnum.MAT)
 				throw new DhException(BouwdeelOnderdeelMateriaalId.ToString()
 						+ " is geen bouwdeel, onderdeel of materiaal");
 			// The name-based overload uses the GeefRelatiesTerug overload that takes one class and
 			// a relation name, just as GeefBouwdeelConstructies does with a name.
-			return GeefRelatiesTerug(vBouwdeelOnderdeelMateriaal, DhDbKlasseEnum.Knooplijn, RelatieNaam);
+			return GeefRelatiesTerug(vBouwdeelOnderdeelMateriaal, DhDbKlasseEnum.KL, RelatieNaam);
 		}
 		#endregion
 		#endregion

@@ -30,27 +30,27 @@ namespace DhGebouwModel
             // The order Soort, SoortType, Vorm, Kenmerk is the list ZoekBouwObject matches against
             // and the list stored on the new instance; keep it the same as in the definitions.
             DhBasisGuidLijst opbouwObjecten = new DhBasisGuidLijst();
-            System.Guid deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GatSoort, Soort);
+            System.Guid deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GATSO, Soort);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Gat Soort " + Soort + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GatSoorttype, SoortType);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GATST, SoortType);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Gat Soort type " + SoortType + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GatVorm, Vorm);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GATVO, Vorm);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Gat Vorm " + Vorm + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GatKenmerk, Kenmerk);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.GATKM, Kenmerk);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Gat Kenmerk " + Kenmerk + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            System.Guid gatId = ZoekBouwObject(DhDbKlasseEnum.Gat, opbouwObjecten);
+            System.Guid gatId = ZoekBouwObject(DhDbKlasseEnum.GAT, opbouwObjecten);
             if (gatId == System.Guid.Empty)
                 throw new DhException("Gat met Soort " + Soort + " Soort type " + SoortType + " Vorm " + Vorm + " Kenmerk " + Kenmerk + " niet gevonden");
 
@@ -88,7 +88,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pConstructie = pConstructieDbObject as DhObject.DhInstantie;
-            if (pConstructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (pConstructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
@@ -98,14 +98,14 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + GatId.ToString() + " niet gevonden");
             }
-            if (pGat.Klasse != DhDbKlasseEnum.Gat)
+            if (pGat.Klasse != DhDbKlasseEnum.GAT)
             {
                 throw new DhException(GatId.ToString() + " is geen gat");
             }
 
             // The relation is looked up from the pair of classes, not passed in, so every
             // construction-opening link uses the same relation.
-            System.Guid relatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Constructie, DhDbKlasseEnum.Gat);
+            System.Guid relatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.CON, DhDbKlasseEnum.GAT);
             if (relatieId == System.Guid.Empty)
             {
                 throw new DhException("Relatie tussen constructie en gat ontbreekt");
@@ -129,7 +129,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pConstructie = pConstructieDbObject as DhObject.DhInstantie;
-            if (pConstructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (pConstructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
@@ -139,12 +139,12 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + GatId.ToString() + " niet gevonden");
             }
-            if (pGat.Klasse != DhDbKlasseEnum.Gat)
+            if (pGat.Klasse != DhDbKlasseEnum.GAT)
             {
                 throw new DhException(GatId.ToString() + " is geen gat");
             }
 
-            System.Guid relatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Constructie, DhDbKlasseEnum.Gat);
+            System.Guid relatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.CON, DhDbKlasseEnum.GAT);
             if (relatieId == System.Guid.Empty)
             {
                 throw new DhException("Relatie tussen constructie en gat ontbreekt");
@@ -170,7 +170,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pGat = pConstructieDbObject as DhObject.DhInstantie;
-            if (pGat.Klasse != DhDbKlasseEnum.Gat)
+            if (pGat.Klasse != DhDbKlasseEnum.GAT)
             {
                 throw new DhException(GatId.ToString() + " is geen gat");
             }
@@ -194,7 +194,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pGat = pGatDbObject as DhObject.DhInstantie;
-            if (pGat.Klasse != DhDbKlasseEnum.Gat)
+            if (pGat.Klasse != DhDbKlasseEnum.GAT)
             {
                 throw new DhException(GatId.ToString() + " is geen gat");
             }
@@ -224,29 +224,29 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pGat = pGatDbObject as DhObject.DhInstantie;
-            if (pGat.Klasse != DhDbKlasseEnum.Gat)
+            if (pGat.Klasse != DhDbKlasseEnum.GAT)
             {
                 throw new DhException(GatId.ToString() + " is geen gat");
             }
-            DhDbObjectenLijst gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GatSoort);
+            DhDbObjectenLijst gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GATSO);
             if (gatDeelObjecten.Count != 1)
             {
                 throw new DhException("Gat instantie heeft geen soort");
             }
             Soort = gatDeelObjecten[0].Naam;
-            gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GatSoorttype);
+            gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GATST);
             if (gatDeelObjecten.Count != 1)
             {
                 throw new DhException("Gat instantie heeft geen soort type");
             }
             SoortType = gatDeelObjecten[0].Naam;
-            gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GatVorm);
+            gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GATVO);
             if (gatDeelObjecten.Count != 1)
             {
                 throw new DhException("Gat instantie heeft geen vorm");
             }
             Vorm = gatDeelObjecten[0].Naam;
-            gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GatKenmerk);
+            gatDeelObjecten = pGat.GeefDeelObjecten(DhDbKlasseEnum.GATKM);
             if (gatDeelObjecten.Count != 1)
             {
                 throw new DhException("Gat instantie heeft geen kenmerk");
@@ -269,11 +269,11 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden");
             }
-            if (pConstructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (pConstructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
-            System.Guid relatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.Constructie, DhDbKlasseEnum.Gat);
+            System.Guid relatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.CON, DhDbKlasseEnum.GAT);
             if (relatieId == System.Guid.Empty)
             {
                 throw new DhException("Relatie tussen constructie en gat ontbreekt");
@@ -298,7 +298,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + ConstructieId.ToString() + " niet gevonden");
             }
-            if (pConstructie.Klasse != DhDbKlasseEnum.Constructie)
+            if (pConstructie.Klasse != DhDbKlasseEnum.CON)
             {
                 throw new DhException(ConstructieId.ToString() + " is geen constructie");
             }
@@ -321,9 +321,9 @@ namespace DhGebouwModel
                 // then for each opening its part-group sub-instances of the filling type. A part
                 // group reached through two openings is added twice, since no duplicate check is
                 // made.
-                foreach (var openingId in GeefInstantieSubInstanties(ConstructieId, DhDbKlasseEnum.Constructie, ifcOpeningElementTypeId).Cast<Guid>())
+                foreach (var openingId in GeefInstantieSubInstanties(ConstructieId, DhDbKlasseEnum.CON, ifcOpeningElementTypeId).Cast<Guid>())
                 {
-                    foreach (Guid bouwdeelGroepId in GeefInstantieSubInstanties(openingId, DhDbKlasseEnum.Bouwdeelgroep, constructionFillingTypeId).Cast<Guid>())
+                    foreach (Guid bouwdeelGroepId in GeefInstantieSubInstanties(openingId, DhDbKlasseEnum.BDG, constructionFillingTypeId).Cast<Guid>())
                     {
                         bouwdeelGroepenIds.Add(bouwdeelGroepId);
                     }
@@ -342,7 +342,7 @@ namespace DhGebouwModel
 
             // The result list is the one later extended with sub groups, so the returned list
             // holds direct and sub part groups in one flat sequence.
-            var relevantGuids = GeefRelaties(pConstructie, DhDbKlasseEnum.Bouwdeelgroep, relatie.ObjectId);
+            var relevantGuids = GeefRelaties(pConstructie, DhDbKlasseEnum.BDG, relatie.ObjectId);
 
             if (InclusiefSubBouwdeelGroepen)
             {
@@ -372,32 +372,32 @@ namespace DhGebouwModel
                 throw new DhException("Er is nog geen gebouwmodel geopend");
             }
             DhBasisGuidLijst opbouwObjecten = new DhBasisGuidLijst();
-            System.Guid deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BouwdeelSoort, Soort);
+            System.Guid deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BDSO, Soort);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Bouwdeel Soort " + Soort + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BouwdeelPatroon, Patroon);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BDPA, Patroon);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Bouwdeel Patroon " + Patroon + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BouwdeelOpbouw, Opbouw);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BDOPB, Opbouw);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Bouwdeel Opbouw " + Opbouw + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BouwdeelMerkserie, MerkSerie);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BDMS, MerkSerie);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Bouwdeel MerkSerie " + MerkSerie + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BouwdeelKenmerk, Kenmerk);
+            deelObjectId = ZoekDeelObject(DhDbKlasseEnum.BDKM, Kenmerk);
             if (deelObjectId == System.Guid.Empty)
                 throw new DhException("Bouwdeel Kenmerk " + Kenmerk + " niet gevonden");
             opbouwObjecten.Add(deelObjectId);
 
-            System.Guid bouwdeelId = ZoekBouwObject(DhDbKlasseEnum.Bouwdeel, opbouwObjecten);
+            System.Guid bouwdeelId = ZoekBouwObject(DhDbKlasseEnum.BD, opbouwObjecten);
             if (bouwdeelId == System.Guid.Empty)
                 throw new DhException("Bouwdeel met Soort " + Soort + " Patroon " + Patroon + " Opbouw " + Opbouw + " MerkSerie " + MerkSerie + " Kenmerk " + Kenmerk + " niet gevonden");
 
@@ -433,7 +433,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + BouwObjectId.ToString() + " niet gevonden");
             }
-            if (pBouwObject.Klasse != DhDbKlasseEnum.Bouwdeel)
+            if (pBouwObject.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException("Object " + BouwObjectId.ToString() + " is geen bouwdeel");
             }
@@ -443,7 +443,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + SoortId.ToString() + " niet gevonden");
             }
-            if (pBouwObject.Klasse != DhDbKlasseEnum.BouwdeelSoort)
+            if (pBouwObject.Klasse != DhDbKlasseEnum.BDSO)
             {
                 throw new DhException("Object " + SoortId.ToString() + " is geen bouwdeel soort");
             }
@@ -454,7 +454,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + PatroonId.ToString() + " niet gevonden");
             }
-            if (pBouwObject.Klasse != DhDbKlasseEnum.BouwdeelPatroon)
+            if (pBouwObject.Klasse != DhDbKlasseEnum.BDPA)
             {
                 throw new DhException("Object " + PatroonId.ToString() + " is geen patroon");
             }
@@ -465,7 +465,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + OpbouwId.ToString() + " niet gevonden");
             }
-            if (pBouwObject.Klasse != DhDbKlasseEnum.BouwdeelOpbouw)
+            if (pBouwObject.Klasse != DhDbKlasseEnum.BDOPB)
             {
                 throw new DhException("Object " + OpbouwId.ToString() + " is geen bouwdeel opbouw");
             }
@@ -476,7 +476,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + MerkSerieId.ToString() + " niet gevonden");
             }
-            if (pBouwObject.Klasse != DhDbKlasseEnum.BouwdeelMerkserie)
+            if (pBouwObject.Klasse != DhDbKlasseEnum.BDMS)
             {
                 throw new DhException("Object " + MerkSerieId.ToString() + " is geen bouwdeel merkserie");
             }
@@ -486,7 +486,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + KenmerkId.ToString() + " niet gevonden");
             }
-            if (pBouwObject.Klasse != DhDbKlasseEnum.BouwdeelKenmerk)
+            if (pBouwObject.Klasse != DhDbKlasseEnum.BDKM)
             {
                 throw new DhException("Object " + KenmerkId.ToString() + " is geen bouwdeel kenmerk");
             }
@@ -512,7 +512,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pBouwdeel = pBouwdeelDbObject as DhObject.DhInstantie;
-            if (pBouwdeel.Klasse != DhDbKlasseEnum.Bouwdeel)
+            if (pBouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
@@ -522,13 +522,13 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
             }
-            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Ruimte && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Constructie && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Gat && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.RU && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.CON && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.GAT && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
             }
             // The relation depends on the target's class, so one part can be linked to targets of
             // different classes through different relations.
-            System.Guid relatieId = GeefObjectTypeRelatieId(pRuimteOfConstructieOfGatOfKnooplijn.Klasse, DhDbKlasseEnum.Bouwdeel);
+            System.Guid relatieId = GeefObjectTypeRelatieId(pRuimteOfConstructieOfGatOfKnooplijn.Klasse, DhDbKlasseEnum.BD);
             if (relatieId == System.Guid.Empty)
             {
                 throw new DhException("Relatie tussen ruimte, constructie, gat of knooplijn en bouwdeel ontbreekt");
@@ -552,7 +552,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pBouwdeel = pBouwdeelDbObject as DhObject.DhInstantie;
-            if (pBouwdeel.Klasse != DhDbKlasseEnum.Bouwdeel)
+            if (pBouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
@@ -562,7 +562,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
             }
-            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Ruimte && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Constructie && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Gat && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.RU && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.CON && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.GAT && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
             }
@@ -589,7 +589,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pBouwdeel = pBouwdeelDbObject as DhObject.DhInstantie;
-            if (pBouwdeel.Klasse != DhDbKlasseEnum.Bouwdeel)
+            if (pBouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
@@ -599,7 +599,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
             }
-            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Ruimte && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Constructie && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Gat && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.RU && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.CON && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.GAT && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
             }
@@ -626,7 +626,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pBouwdeel = pBouwdeelDbObject as DhObject.DhInstantie;
-            if (pBouwdeel.Klasse != DhDbKlasseEnum.Bouwdeel)
+            if (pBouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
@@ -636,11 +636,11 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
             }
-            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Ruimte && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Constructie && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Gat && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.RU && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.CON && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.GAT && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
             }
-            System.Guid relatieId = GeefObjectTypeRelatieId(pRuimteOfConstructieOfGatOfKnooplijn.Klasse, DhDbKlasseEnum.Bouwdeel);
+            System.Guid relatieId = GeefObjectTypeRelatieId(pRuimteOfConstructieOfGatOfKnooplijn.Klasse, DhDbKlasseEnum.BD);
             if (relatieId == System.Guid.Empty)
             {
                 throw new DhException("Relatie tussen ruimte, constructie, gat of knooplijn en bouwdeel ontbreekt");
@@ -665,7 +665,7 @@ namespace DhGebouwModel
                 throw new DhException("Object is geen instantie in het gebouwmodel");
             }
             DhObject.DhInstantie pBouwdeel = pBouwdeelDbObject as DhObject.DhInstantie;
-            if (pBouwdeel.Klasse != DhDbKlasseEnum.Bouwdeel)
+            if (pBouwdeel.Klasse != DhDbKlasseEnum.BD)
             {
                 throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
             }
@@ -675,7 +675,7 @@ namespace DhGebouwModel
             {
                 throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
             }
-            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Ruimte && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Constructie && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Gat && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.Knooplijn)
+            if (pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.RU && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.CON && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.GAT && pRuimteOfConstructieOfGatOfKnooplijn.Klasse != DhDbKlasseEnum.KL)
             {
                 throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
             }

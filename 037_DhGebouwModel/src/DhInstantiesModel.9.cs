@@ -19,10 +19,10 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[BouwdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie bouwdeel = o as DhInstantie;
-      if (bouwdeel.Klasse != DhDbKlasseEnum.bouwdeel) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
+      if (bouwdeel.Klasse != DhDbKlasseEnum.BD) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
       DhInstantie obj = mGebouwModel[RuimteOfConstructieOfGatOfKnooplijnId] as DhInstantie;
       if (obj == null) throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.ruimteInstantie && obj.Klasse != DhDbKlasseEnum.constructie && obj.Klasse != DhDbKlasseEnum.open && obj.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
+      if (obj.Klasse != DhDbKlasseEnum.RU && obj.Klasse != DhDbKlasseEnum.CON && obj.Klasse != DhDbKlasseEnum.GAT && obj.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
 
       // The relation is looked up by name on the room, construction, opening or junction line, not
       // on the part, because the link is stored on that side.
@@ -37,7 +37,7 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[BouwdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie bouwdeel = o as DhInstantie;
-      if (bouwdeel.Klasse != DhDbKlasseEnum.bouwdeel) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
+      if (bouwdeel.Klasse != DhDbKlasseEnum.BD) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
       // Replaces or creates the location property of the part with the given element.
       MaakLokatieEigenschap(bouwdeel, Element);
     }
@@ -47,7 +47,7 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[BouwdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie bouwdeel = o as DhInstantie;
-      if (bouwdeel.Klasse != DhDbKlasseEnum.bouwdeel) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
+      if (bouwdeel.Klasse != DhDbKlasseEnum.BD) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
       // A part without a location property yields null instead of an error.
       DhItemEigenschap lokatie = GeefLokatieEigenschap(bouwdeel);
       if (lokatie == null) return null;
@@ -64,22 +64,22 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[BouwdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie bouwdeel = o as DhInstantie;
-      if (bouwdeel.Klasse != DhDbKlasseEnum.bouwdeel) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
+      if (bouwdeel.Klasse != DhDbKlasseEnum.BD) throw new DhException(BouwdeelId.ToString() + " is geen bouwdeel");
       // Each descriptive sub-object must occur exactly once; zero or several both raise the same
       // "has no" error.
-      DhDbObjectenLijst deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.bouwdeelSoort);
+      DhDbObjectenLijst deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.BDSO);
       if (deelObjects.Count != 1) throw new DhException("Bouwdeel instantie heeft geen soort");
       Soort = deelObjects[0].Naam;
-      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.bouwdeelPatroon);
+      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.BDPA);
       if (deelObjects.Count != 1) throw new DhException("Bouwdeel instantie heeft geen patroon");
       Patroon = deelObjects[0].Naam;
-      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.bouwdeelOpbouw);
+      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.BDOPB);
       if (deelObjects.Count != 1) throw new DhException("Bouwdeel instantie heeft geen opbouw");
       Opbouw = deelObjects[0].Naam;
-      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.bouwdeelMerkSerie);
+      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.BDMS);
       if (deelObjects.Count != 1) throw new DhException("Bouwdeel instantie heeft geen merkserie");
       MerkSerie = deelObjects[0].Naam;
-      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.bouwdeelKenmerk);
+      deelObjects = bouwdeel.GeefDeelObjecten(DhDbKlasseEnum.BDKM);
       if (deelObjects.Count != 1) throw new DhException("Bouwdeel instantie heeft geen kenmerk");
       Kenmerk = deelObjects[0].Naam;
     }
@@ -88,7 +88,7 @@ namespace DhGebouwModel {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhInstantie bouwdeel = mGebouwModel[BouwdeelId] as DhInstantie;
       if (bouwdeel == null) throw new DhException("Object is geen instantie in het gebouwmodel");
-      if (bouwdeel.Klasse != DhDbKlasseEnum.bouwdeel) throw new DhException("Object is geen bouwdeel in het gebouwmodel");
+      if (bouwdeel.Klasse != DhDbKlasseEnum.BD) throw new DhException("Object is geen bouwdeel in het gebouwmodel");
       DhDbObjectenLijst deelObjects = bouwdeel.GeefDeelObjecten(Klasse);
       // Exactly one sub-object of the requested class is required; zero or more than one both
       // throw.
@@ -101,7 +101,7 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[RuimteOfConstructieOfGatOfKnooplijnId];
       DhInstantie obj = o as DhInstantie;
       if (obj == null) throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.ruimteInstantie && obj.Klasse != DhDbKlasseEnum.constructie && obj.Klasse != DhDbKlasseEnum.open && obj.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
+      if (obj.Klasse != DhDbKlasseEnum.RU && obj.Klasse != DhDbKlasseEnum.CON && obj.Klasse != DhDbKlasseEnum.GAT && obj.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
       // In a type-instance model a construction also yields its bouwdeel and bouwdeelGroep
       // sub-instances; rooms, openings and junction lines get only the standard relations, as in
       // the other model type.
@@ -111,47 +111,47 @@ namespace DhGebouwModel {
         // are collected through this relation before the standard relations are added, so the
         // result lists those first.
         Guid faserenOpbouwId = new Guid("a4b6cc2d-25ac-47c5-9b77-a98e2f7661b8");
-        if (obj.Klasse == DhDbKlasseEnum.constructie) {
-          result.AddRange(GeefInstantieSubInstanties(obj.ObjectId, DhDbKlasseEnum.bouwdeel, faserenOpbouwId));
-          result.AddRange(GeefInstantieSubInstanties(obj.ObjectId, DhDbKlasseEnum.bouwdeelGroep, faserenOpbouwId));
+        if (obj.Klasse == DhDbKlasseEnum.CON) {
+          result.AddRange(GeefInstantieSubInstanties(obj.ObjectId, DhDbKlasseEnum.BD, faserenOpbouwId));
+          result.AddRange(GeefInstantieSubInstanties(obj.ObjectId, DhDbKlasseEnum.BDG, faserenOpbouwId));
         }
         // Added after any sub-instances; no duplicate check is made, so an id reachable both ways
         // appears twice.
-        result.AddRange(GeefRelaties(obj, DhDbKlasseEnum.bouwdeel, mStandaardRelatie));
+        result.AddRange(GeefRelaties(obj, DhDbKlasseEnum.BD, mStandaardRelatie));
         return result;
       }
       // Outside type-instance models only parts linked through the standard relation are returned.
-      return GeefRelaties(obj, DhDbKlasseEnum.bouwdeel, mStandaardRelatie);
+      return GeefRelaties(obj, DhDbKlasseEnum.BD, mStandaardRelatie);
     }
 
     public DhBasisGuidLijst GeefRuimteConstructieGatKnooplijnBouwdelen(Guid RuimteOfConstructieOfGatOfKnooplijnId, Guid RelatieId) {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhInstantie obj = mGebouwModel[RuimteOfConstructieOfGatOfKnooplijnId] as DhInstantie;
       if (obj == null) throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.ruimteInstantie && obj.Klasse != DhDbKlasseEnum.constructie && obj.Klasse != DhDbKlasseEnum.open && obj.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
-      return GeefRelaties(obj, DhDbKlasseEnum.bouwdeel, RelatieId);
+      if (obj.Klasse != DhDbKlasseEnum.RU && obj.Klasse != DhDbKlasseEnum.CON && obj.Klasse != DhDbKlasseEnum.GAT && obj.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
+      return GeefRelaties(obj, DhDbKlasseEnum.BD, RelatieId);
     }
 
     public DhBasisGuidLijst GeefRuimteConstructieGatKnooplijnBouwdelen(Guid RuimteOfConstructieOfGatOfKnooplijnId, string RelatieNaam) {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhInstantie obj = mGebouwModel[RuimteOfConstructieOfGatOfKnooplijnId] as DhInstantie;
       if (obj == null) throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.ruimteInstantie && obj.Klasse != DhDbKlasseEnum.constructie && obj.Klasse != DhDbKlasseEnum.open && obj.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
+      if (obj.Klasse != DhDbKlasseEnum.RU && obj.Klasse != DhDbKlasseEnum.CON && obj.Klasse != DhDbKlasseEnum.GAT && obj.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " is geen ruimte, constructie, gat of knoooplijn");
       // The name must match a relation item on the object; its id then selects which linked parts
       // are returned.
       DhItemOpbouw relatieObk = obj.Items[RelatieNaam] as DhItemOpbouw;
       if (relatieObk == null) throw new DhException("Object " + RuimteOfConstructieOfGatOfKnooplijnId.ToString() + " kent geen relatie " + RelatieNaam);
 
-      return GeefRelaties(obj, DhDbKlasseEnum.bouwdeel, relatieObk.ObjectId);
+      return GeefRelaties(obj, DhDbKlasseEnum.BD, relatieObk.ObjectId);
     }
 
     public DhBasisGuidLijst GeefOnderdeelBouwdelen(Guid OnderdeelId) {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhInstantie obj = mGebouwModel[OnderdeelId] as DhInstantie;
       if (obj == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (obj.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       List<DhDbKlasseEnum> lijst = new List<DhDbKlasseEnum>();
-      lijst.Add(DhDbKlasseEnum.bouwdeel);
+      lijst.Add(DhDbKlasseEnum.BD);
       // Parts are found by following relations backwards from the component, since the link is
       // stored on the part.
       return GeefRelatiesTerug(obj, lijst, mStandaardRelatie, true, true);
@@ -161,9 +161,9 @@ namespace DhGebouwModel {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhInstantie obj = mGebouwModel[OnderdeelId] as DhInstantie;
       if (obj == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (obj.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       List<DhDbKlasseEnum> lijst = new List<DhDbKlasseEnum>();
-      lijst.Add(DhDbKlasseEnum.bouwdeel);
+      lijst.Add(DhDbKlasseEnum.BD);
       return GeefRelatiesTerug(obj, lijst, RelatieId, true, true);
     }
 
@@ -171,9 +171,9 @@ namespace DhGebouwModel {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhInstantie obj = mGebouwModel[OnderdeelId] as DhInstantie;
       if (obj == null) throw new DhException("Object " + OnderdeelId.ToString() + " niet gevonden");
-      if (obj.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (obj.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       // Looks the relation up by name rather than by id, with no separate existence check here.
-      return GeefRelatiesTerug(obj, DhDbKlasseEnum.bouwdeel, RelatieNaam);
+      return GeefRelatiesTerug(obj, DhDbKlasseEnum.BD, RelatieNaam);
     }
 
     /// <summary>
@@ -183,26 +183,26 @@ namespace DhGebouwModel {
     public Guid VoegOnderdeelToe(string Soort, string Patroon, string Opbouw, string MerkSerie, string Kenmerk, IDhGeElement Volume) {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhBasisGuidLijst deelOntbrekend = new DhBasisGuidLijst();
-      Guid OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.onderdeelSoort, Soort);
+      Guid OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.ODSO, Soort);
       if (OmhullingsTypeId == Guid.Empty) throw new DhException("Onderdeel Soort " + Soort + " niet gevonden");
       deelOntbrekend.Add(OmhullingsTypeId);
-      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.onderdeelPatroon, Patroon);
+      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.ODPA, Patroon);
       if (OmhullingsTypeId == Guid.Empty) throw new DhException("Onderdeel Patroon " + Patroon + " niet gevonden");
       deelOntbrekend.Add(OmhullingsTypeId);
-      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.onderdeelOpbouw, Opbouw);
+      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.ODOPB, Opbouw);
       if (OmhullingsTypeId == Guid.Empty) throw new DhException("Onderdeel Opbouw " + Opbouw + " niet gevonden");
       deelOntbrekend.Add(OmhullingsTypeId);
-      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.onderdeelMerkSerie, MerkSerie);
+      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.ODMS, MerkSerie);
       if (OmhullingsTypeId == Guid.Empty) throw new DhException("Onderdeel MerkSerie " + MerkSerie + " niet gevonden");
       deelOntbrekend.Add(OmhullingsTypeId);
-      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.onderdeelKenmerk, Kenmerk);
+      OmhullingsTypeId = ZoekDeelObject(DhDbKlasseEnum.ODKM, Kenmerk);
       if (OmhullingsTypeId == Guid.Empty) throw new DhException("Onderdeel Kenmerk " + Kenmerk + " niet gevonden");
       deelOntbrekend.Add(OmhullingsTypeId);
 
       DhModel gebouwModel = mGebouwModel;
       // The class is found by its full set of five sub-objects; each name was already resolved, so
       // an empty id here means no class combines them.
-      Guid klasseId = ZoekBouwObject(DhDbKlasseEnum.onderdeel, deelOntbrekend);
+      Guid klasseId = ZoekBouwObject(DhDbKlasseEnum.OD, deelOntbrekend);
       if (klasseId == Guid.Empty) throw new DhException("Onderdeel met Soort " + Soort + " Patroon " + Patroon + " Opbouw " + Opbouw + " MerkSerie " + MerkSerie + " Kenmerk " + Kenmerk + " niet gevonden");
       // The definition is built from the five sub-object ids in the order soort, patroon, opbouw,
       // merkserie, kenmerk; that is the same order used to look up the class.
@@ -227,27 +227,27 @@ namespace DhGebouwModel {
       if (mGebouwModel == null) throw new DhException("Er is nog geen gebouwmodel geopend");
       DhDbObject o = mGebouwModel[BouwObjectId];
       if (o == null) throw new DhException("Object " + BouwObjectId.ToString() + " niet gevonden");
-      if (o.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException("Object " + BouwObjectId.ToString() + " is geen onderdeel");
+      if (o.Klasse != DhDbKlasseEnum.OD) throw new DhException("Object " + BouwObjectId.ToString() + " is geen onderdeel");
       DhBasisGuidLijst deelOntbrekend = new DhBasisGuidLijst();
       o = mGebouwModel[SoortId];
       if (o == null) throw new DhException("Object " + SoortId.ToString() + " niet gevonden");
-      if (o.Klasse != DhDbKlasseEnum.onderdeelSoort) throw new DhException("Object " + SoortId.ToString() + " is geen onderdeel soort");
+      if (o.Klasse != DhDbKlasseEnum.ODSO) throw new DhException("Object " + SoortId.ToString() + " is geen onderdeel soort");
       deelOntbrekend.Add(SoortId);
       o = mGebouwModel[PatroonId];
       if (o == null) throw new DhException("Object " + PatroonId.ToString() + " niet gevonden");
-      if (o.Klasse != DhDbKlasseEnum.onderdeelPatroon) throw new DhException("Object " + PatroonId.ToString() + " is geen patroon");
+      if (o.Klasse != DhDbKlasseEnum.ODPA) throw new DhException("Object " + PatroonId.ToString() + " is geen patroon");
       deelOntbrekend.Add(PatroonId);
       o = mGebouwModel[OpbouwId];
       if (o == null) throw new DhException("Object " + OpbouwId.ToString() + " niet gevonden");
-      if (o.Klasse != DhDbKlasseEnum.onderdeelOpbouw) throw new DhException("Object " + OpbouwId.ToString() + " is geen onderdeel opbouw");
+      if (o.Klasse != DhDbKlasseEnum.ODOPB) throw new DhException("Object " + OpbouwId.ToString() + " is geen onderdeel opbouw");
       deelOntbrekend.Add(OpbouwId);
       o = mGebouwModel[MerkSerieId];
       if (o == null) throw new DhException("Object " + MerkSerieId.ToString() + " niet gevonden");
-      if (o.Klasse != DhDbKlasseEnum.onderdeelMerkSerie) throw new DhException("Object " + MerkSerieId.ToString() + " is geen onderdeel merkserie");
+      if (o.Klasse != DhDbKlasseEnum.ODMS) throw new DhException("Object " + MerkSerieId.ToString() + " is geen onderdeel merkserie");
       deelOntbrekend.Add(MerkSerieId);
       o = mGebouwModel[KenmerkId];
       if (o == null) throw new DhException("Object " + KenmerkId.ToString() + " niet gevonden");
-      if (o.Klasse != DhDbKlasseEnum.onderdeelKenmerk) throw new DhException("Object " + KenmerkId.ToString() + " is geen onderdeel kenmerk");
+      if (o.Klasse != DhDbKlasseEnum.ODKM) throw new DhException("Object " + KenmerkId.ToString() + " is geen onderdeel kenmerk");
       deelOntbrekend.Add(KenmerkId);
       // Unlike the name overload, the class id is taken from the caller and only checked to be an
       // onderdeel; no lookup confirms that this class has these five sub-objects.
@@ -261,13 +261,13 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[OnderdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie onderdeel = o as DhInstantie;
-      if (onderdeel.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (onderdeel.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       DhInstantie laag = mGebouwModel[RuimteKnooplijnBouwdeelOfOnderdeelId] as DhInstantie;
       if (laag == null) throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " niet gevonden");
-      if (laag.Klasse != DhDbKlasseEnum.bouwdeel && laag.Klasse != DhDbKlasseEnum.onderdeel && laag.Klasse != DhDbKlasseEnum.ruimteInstantie && laag.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
+      if (laag.Klasse != DhDbKlasseEnum.BD && laag.Klasse != DhDbKlasseEnum.OD && laag.Klasse != DhDbKlasseEnum.RU && laag.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
       // The relation type follows from the pair of classes; an empty id means no relation is
       // defined between this class and onderdeel.
-      Guid relatieTypeId = GeefObjectTypeRelatieId(laag.Klasse, DhDbKlasseEnum.onderdeel);
+      Guid relatieTypeId = GeefObjectTypeRelatieId(laag.Klasse, DhDbKlasseEnum.OD);
       if (relatieTypeId == Guid.Empty) throw new DhException("Relatie tussen ruimte, knooplijn, bouwdeel of onderdeel en onderdeel ontbreekt");
 
       // The relation is stored on the target object, with the component as the linked item.
@@ -279,10 +279,10 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[OnderdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie onderdeel = o as DhInstantie;
-      if (onderdeel.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (onderdeel.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       DhInstantie laag = mGebouwModel[RuimteKnooplijnBouwdeelOfOnderdeelId] as DhInstantie;
       if (laag == null) throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " niet gevonden");
-      if (laag.Klasse != DhDbKlasseEnum.bouwdeel && laag.Klasse != DhDbKlasseEnum.onderdeel && laag.Klasse != DhDbKlasseEnum.ruimteInstantie && laag.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
+      if (laag.Klasse != DhDbKlasseEnum.BD && laag.Klasse != DhDbKlasseEnum.OD && laag.Klasse != DhDbKlasseEnum.RU && laag.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
       // The id must name a relation item the target object owns; only then is the link added under
       // that id.
       DhItemOpbouw relatieObk = laag.Items[RelatieId] as DhItemOpbouw;
@@ -296,10 +296,10 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[OnderdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie onderdeel = o as DhInstantie;
-      if (onderdeel.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (onderdeel.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       DhInstantie laag = mGebouwModel[RuimteKnooplijnBouwdeelOfOnderdeelId] as DhInstantie;
       if (laag == null) throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " niet gevonden");
-      if (laag.Klasse != DhDbKlasseEnum.bouwdeel && laag.Klasse != DhDbKlasseEnum.onderdeel && laag.Klasse != DhDbKlasseEnum.ruimteInstantie && laag.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
+      if (laag.Klasse != DhDbKlasseEnum.BD && laag.Klasse != DhDbKlasseEnum.OD && laag.Klasse != DhDbKlasseEnum.RU && laag.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
       DhItemOpbouw relatieObk = laag.Items[RelatieNaam] as DhItemOpbouw;
       if (relatieObk == null) throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " kent geen relatie " + RelatieNaam);
       // The name is turned into the relation id before linking, so a wrong name fails here instead
@@ -312,13 +312,13 @@ namespace DhGebouwModel {
       DhDbObject o = mGebouwModel[OnderdeelId];
       if (!(o is DhInstantie)) throw new DhException("Object is geen instantie in het gebouwmodel");
       DhInstantie onderdeel = o as DhInstantie;
-      if (onderdeel.Klasse != DhDbKlasseEnum.onderdeel) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
+      if (onderdeel.Klasse != DhDbKlasseEnum.OD) throw new DhException(OnderdeelId.ToString() + " is geen onderdeel");
       DhInstantie laag = mGebouwModel[RuimteKnooplijnBouwdeelOfOnderdeelId] as DhInstantie;
       if (laag == null) throw new DhException("Object " + RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " niet gevonden");
-      if (laag.Klasse != DhDbKlasseEnum.bouwdeel && laag.Klasse != DhDbKlasseEnum.onderdeel && laag.Klasse != DhDbKlasseEnum.ruimteInstantie && laag.Klasse != DhDbKlasseEnum.knooplijn) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
+      if (laag.Klasse != DhDbKlasseEnum.BD && laag.Klasse != DhDbKlasseEnum.OD && laag.Klasse != DhDbKlasseEnum.RU && laag.Klasse != DhDbKlasseEnum.KL) throw new DhException(RuimteKnooplijnBouwdeelOfOnderdeelId.ToString() + " is geen ruimte, knooplijn, bouwdeel of onderdeel");
       // Uses the same class-pair rule as linking, so unlinking removes the relation that the
       // two-argument link created.
-      Guid relatieTypeId = GeefObjectTypeRelatieId(laag.Klasse, DhDbKlasseEnum.onderdeel);
+      Guid relatieTypeId = GeefObjectTypeRelatieId(laag.Klasse, DhDbKlasseEnum.OD);
       if (relatieTypeId == Guid.Empty) throw new DhException("Relatie tussen ruimte, bouwdeel, knooplijn of onderdeel en onderdeel ontbreekt");
       // Only the link is removed; the component and the target remain in the model.
       VerwijderRelatie(laag, relatieTypeId, onderdeel);

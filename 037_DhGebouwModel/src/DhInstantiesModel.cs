@@ -167,7 +167,7 @@ namespace DhGebouwModel
                             databasePartitieId=ZPid;
                         } else
                         {
-                            databasePartitieId = mDatabase.DbId;
+                            databasePartitieId = ZPid;
                         }
                     
                     }   else
@@ -176,9 +176,8 @@ namespace DhGebouwModel
                     
                     }
                     // The partition id depends on the storage: with a separate database object it
-                    // is ZPid on SQL Server and that database's own DbId otherwise, and without
-                    // one it is the model's DatabaseId; the same id must be passed to the matching
-                    // close in the finally block.
+                    // is the opened partition (ZPid), and without one it is the model's DatabaseId;
+                    // the same id must be passed to the matching close in the finally block.
                     DhDbKluis2Manager.OpenPartitieMutatieReeks(databasePartitieId, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma, Guid.Empty);
                     DhDbDataManager.AccepteerDataMetVolgNummer = true;
 

@@ -223,11 +223,11 @@ namespace DhGebouwModelTolk
 			{
 				// Every number is followed by a space, so the text ends in a space; the reader
 				// drops empty entries.
-				s.Append(DhWaarde.WaardeToString(eItemWaardeType.Reëel,  Punten[i].x));
+				s.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble,  Punten[i].x));
 				s.Append(" ");
-				s.Append(DhWaarde.WaardeToString(eItemWaardeType.Reëel, Punten[i].y));
+				s.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, Punten[i].y));
 				s.Append(" ");
-				s.Append(DhWaarde.WaardeToString(eItemWaardeType.Reëel, Punten[i].z));
+				s.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, Punten[i].z));
 				s.Append(" ");
 			} 
 			GeometrieNode.InnerText = s.ToString();

@@ -515,15 +515,15 @@ namespace GalreLin
             // default branch throws.
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Building: return Property.BuildingName;
-                case DorviNo.DhDbKlasseEnum.Construct: return Property.ConstructionName;
-                case DorviNo.DhDbKlasseEnum.RoomGroup: return Property.RoomGroupName;
+                case DorviNo.DhDbKlasseEnum.GEB: return Property.BuildingName;
+                case DorviNo.DhDbKlasseEnum.CON: return Property.ConstructionName;
+                case DorviNo.DhDbKlasseEnum.RUG: return Property.RoomGroupName;
                 // Residence uses the room name property, not a separate residence name.
-                case DorviNo.DhDbKlasseEnum.Residence: return Property.RoomName;
-                case DorviNo.DhDbKlasseEnum.BuildingPartGroup: return Property.BuildingPartGroupName;
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartName;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartName;
-                case DorviNo.DhDbKlasseEnum.Joint: return Property.JointName;
+                case DorviNo.DhDbKlasseEnum.RU: return Property.RoomName;
+                case DorviNo.DhDbKlasseEnum.BDG: return Property.BuildingPartGroupName;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartName;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartName;
+                case DorviNo.DhDbKlasseEnum.KL: return Property.JointName;
                 default: throw new NotImplementedException();
             }
         }
@@ -536,10 +536,10 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Construct: return Property.ConstructionGeometry;
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartGeometry;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartGeometry;
-                case DorviNo.DhDbKlasseEnum.Joint: return Property.JointGeometry;
+                case DorviNo.DhDbKlasseEnum.CON: return Property.ConstructionGeometry;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartGeometry;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartGeometry;
+                case DorviNo.DhDbKlasseEnum.KL: return Property.JointGeometry;
                 default: throw new NotImplementedException();
             }
         }
@@ -551,7 +551,7 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartGeometry1;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartGeometry1;
                 default: throw new NotImplementedException();
             }
         }
@@ -564,9 +564,9 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Materiaal: return Property.MaterialSellingPrice;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartSellingPrice;
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartSellingPrice;
+                case DorviNo.DhDbKlasseEnum.MAT: return Property.MaterialSellingPrice;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartSellingPrice;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartSellingPrice;
                 default: throw new NotImplementedException();
             }
         }
@@ -579,10 +579,10 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Materiaal: return Property.MaterialUnit;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartUnit;
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartUnit;
-                case DorviNo.DhDbKlasseEnum.Activity: return Property.ActivityUnit;
+                case DorviNo.DhDbKlasseEnum.MAT: return Property.MaterialUnit;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartUnit;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartUnit;
+                case DorviNo.DhDbKlasseEnum.AKT: return Property.ActivityUnit;
                 default: throw new NotImplementedException();
             }
         }
@@ -594,9 +594,9 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Materiaal: return Property.MaterialThickness;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartThickness;
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartThickness;
+                case DorviNo.DhDbKlasseEnum.MAT: return Property.MaterialThickness;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartThickness;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartThickness;
                 default: throw new NotImplementedException();
             }
         }
@@ -609,9 +609,9 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Materiaal: return Property.MaterialHeight;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartHeight;
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartHeight;
+                case DorviNo.DhDbKlasseEnum.MAT: return Property.MaterialHeight;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartHeight;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartHeight;
                 default: throw new NotImplementedException();
             }
         }
@@ -623,8 +623,8 @@ namespace GalreLin
         {
             switch (instance.Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.BuildingPart: return Property.BuildingPartRcValue;
-                case DorviNo.DhDbKlasseEnum.Part: return Property.PartRcValue;
+                case DorviNo.DhDbKlasseEnum.BD: return Property.BuildingPartRcValue;
+                case DorviNo.DhDbKlasseEnum.OD: return Property.PartRcValue;
                 default: throw new NotImplementedException();
             }
         }
@@ -636,7 +636,7 @@ namespace GalreLin
         public static Guid Nx(DhObject.DhDbObject instance)
         {
             // alles is een constructie door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.Building)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.GEB)
                 return Property.ConstructionNx;
             else
                 return Property.BuildingNx;
@@ -649,7 +649,7 @@ namespace GalreLin
         public static Guid Ny(DhObject.DhDbObject instance)
         {
             // alles is een constructie door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.Building)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.GEB)
                 return Property.ConstructionNy;
             else
                 return Property.BuildingNy;
@@ -662,7 +662,7 @@ namespace GalreLin
         public static Guid Nz(DhObject.DhDbObject instance)
         {
             // alles is een constructie door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.Building)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.GEB)
                 return Property.ConstructionNz;
             else
                 return Property.BuildingNz;
@@ -675,7 +675,7 @@ namespace GalreLin
         public static Guid MeasurementsX(DhObject.DhDbObject instance)
         {
             // alles is een constructie door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.Building)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.GEB)
                 return Property.ConstructionMeasurementsX;
             else
                 return Property.BuildingMeasurementsX;
@@ -687,7 +687,7 @@ namespace GalreLin
         public static Guid MeasurementsY(DhObject.DhDbObject instance)
         {
             // alles is een constructie door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.Building)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.GEB)
                 return Property.ConstructionMeasurementsY;
             else
                 return Property.BuildingMeasurementsY;
@@ -699,7 +699,7 @@ namespace GalreLin
         public static Guid MeasurementsZ(DhObject.DhDbObject instance)
         {
             // alles is een constructie door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.Building)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.GEB)
                 return Property.ConstructionMeasurementsZ;
             else
                 return Property.BuildingMeasurementsZ;        
@@ -712,7 +712,7 @@ namespace GalreLin
         public static Guid GridLocation(DhObject.DhDbObject instance)
         {
             // alles is een part of buildingpart door de component architectuur.
-            if (instance.Klasse != DorviNo.DhDbKlasseEnum.BuildingPart)
+            if (instance.Klasse != DorviNo.DhDbKlasseEnum.BD)
                 return Property.PartGridLocation;
             else
                 return Property.BuildingPartGridLocation;
