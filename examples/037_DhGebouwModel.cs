@@ -5,6 +5,7 @@ using System.Linq;
 using DhDbData;
 using DhDbData.Kluis2;
 using DhDocument;
+using DhGeometrie;
 using DhObject;
 using DorviNo;
 using LorsaLin;
@@ -40,6 +41,14 @@ namespace Examples
             Vul(gm, ruimtes);
             try { gm.KoppelConstructie(gm.GeefAlleRuimtes()[0], gm.GeefAlleConstructies()[0]); }
             catch (DhException e) { Console.WriteLine("ruimte als constructie koppelen: " + e.Message.Substring(36)); }
+            string xml = Path.Combine(map, "gebouwmodel.xml");
+            Guid los = gm.VoegConstructieToe(Id("CON", "wand"), Id("CONSO", "Wand"), Id("CONST", "Binnenwand"), Id("CONVO", "Vlak"), Id("CONKM", "Standaard"));
+            gm.WijzigInstantieNaam(los, "wand zonder vlak");
+            gm.KoppelConstructie(los, gm.GeefAlleRuimtes()[0]);
+            var export = new DhGebouwModelTolk.DhGebouwModelXmlExport();
+            export.GebouwModel = gm;
+            Console.WriteLine("export: " + export.Exporteer(xml).Count + " meldingen");
+            Console.WriteLine(File.ReadAllText(xml));
             var wuids = gm.GeefAlleRuimtes().Cast<Guid>().Select(gm.BepaalInstantieWuid).ToList();
             wuids.Add(wuids[0]);
             var doc = new GM.DhGebouwModelDocument { BestandsNaam = project, Inhoud = info, MagazijnModel = magazijn };
@@ -89,30 +98,49 @@ namespace Examples
             Console.WriteLine("partitie zonder naam: " + Resultaat(new GM.DhGebouwModel().OpenDatabasePartitie(magazijn, db, Guid.Empty, true)));
             DhDbKluis2Manager.CloseDatabase(db.DbId);
             db = GM.DhGebouwModelDatabase.OpenSqlCe(mpMap, false, "gebouwmodellen");
-            foreach (Guid pid in pids)
-            {
-                gm = new GM.DhGebouwModel();
-                var r = gm.OpenDatabasePartitie(magazijn, db, pid);
-                Console.WriteLine("partitie geopend: " + (r.Resultaat ? "True" : Resultaat(r).Substring(0, 120)));
-                if (r.Resultaat) { Toon(gm); gm.Sluit(); }
-            }
+            gm = new GM.DhGebouwModel();
+            var open = gm.OpenDatabasePartitie(magazijn, db, pids[0]);
+            Console.WriteLine("partitie geopend: " + (open.Resultaat ? "True" : Resultaat(open).Substring(0, 120)));
+            if (open.Resultaat) { Toon(gm); gm.Sluit(); }
             DhDbKluis2Manager.CloseDatabase(db.DbId);
+            var doel = new GM.DhGebouwModel();
+            doel.Nieuw(magazijn);
+            var md = new GM.DhMetaModel("doel", doel);
+            GM.DhMetaModel mb = null;
+            foreach (string id in new[] { "A", "B" })
+            {
+                var deel = new GM.DhGebouwModel();
+                deel.Nieuw(magazijn);
+                Vul(deel, id == "A" ? ruimtes : ruimtes.Take(1).ToArray());
+                if (id == "B")
+                    foreach (Guid i in deel.GeefAlleInstanties()) deel.WijzigInstantieNaam(i, deel.GeefInstantieNaam(i).Replace(ruimtes[0], "Zolder"));
+                mb = new GM.DhMetaModel(id, deel);
+                mb.RegistreerAlles();
+                md.Merge(mb);
+                Console.WriteLine(id + " samengevoegd: " + Telling(doel));
+            }
+            try { mb.RegistreerInstantie(mb.GebouwModel.GeefAlleRuimtes()[0], "Zolder", false); }
+            catch (DhException e) { Console.WriteLine("dubbele naam: " + e.Message); }
             DhDbKluis2Manager.CloseDatabase(magazijn.DatabaseId);
         }
 
         /// <summary>Per name a room, a wall linked to it and a plaster layer in it.</summary>
         static void Vul(GM.DhGebouwModel gm, string[] ruimtes)
         {
-                foreach (string r in ruimtes)
-                {
-                    Guid ruimte = gm.VoegRuimteToe(Id("RU", r), Id("RUSO", "Verblijfsruimte"), Id("RUST", r), Id("RUOPB", ""), Id("RUKM", "Standaard"));
-                    gm.WijzigInstantieNaam(ruimte, r);
-                    Guid wand = gm.VoegConstructieToe(Id("CON", "wand"), Id("CONSO", "Wand"), Id("CONST", "Binnenwand"), Id("CONVO", "Vlak"), Id("CONKM", "Standaard"));
-                    gm.WijzigInstantieNaam(wand, "wand " + r);
-                    gm.KoppelConstructie(wand, ruimte);
-                    Guid gips = gm.VoegMateriaalToe(Id("MAT", "gips"), Id("MATSO", "Afwerking"), Id("MATGRS", "Gips"), Id("MATVO", "Plaat"), Id("MATMS", ""), Id("MATKM", "Standaard"));
-                    gm.KoppelMateriaal(gips, ruimte);
-                }
+            foreach (string r in ruimtes)
+            {
+                Guid ruimte = gm.VoegRuimteToe(Id("RU", r), Id("RUSO", "Verblijfsruimte"), Id("RUST", r), Id("RUOPB", ""), Id("RUKM", "Standaard"));
+                gm.WijzigInstantieNaam(ruimte, r);
+                Guid wand = gm.VoegConstructieToe(Id("CON", "wand"), Id("CONSO", "Wand"), Id("CONST", "Binnenwand"), Id("CONVO", "Vlak"), Id("CONKM", "Standaard"));
+                gm.WijzigInstantieNaam(wand, "wand " + r);
+                double x = 3000 * gm.GeefAlleRuimtes().Count;
+                var vlak = new DhGePolygoon(new DhGePunten { new DhGePunt(x, 0, 0), new DhGePunt(x + 3000, 0, 0), new DhGePunt(x + 3000, 0, 2600), new DhGePunt(x, 0, 2600) });
+                vlak.Sluit();
+                gm.WijzigConstructieLokatie(wand, new DhGe2DElement(new DhGeOppervlak(vlak), new DhGeSchaalSet(true)));
+                gm.KoppelConstructie(wand, ruimte);
+                Guid gips = gm.VoegMateriaalToe(Id("MAT", "gips"), Id("MATSO", "Afwerking"), Id("MATGRS", "Gips"), Id("MATVO", "Plaat"), Id("MATMS", ""), Id("MATKM", "Standaard"));
+                gm.KoppelMateriaal(gips, ruimte);
+            }
         }
 
         static GM.DhGebouwModelInfo Lees(string project, DhModel magazijn)
@@ -127,6 +155,8 @@ namespace Examples
         }
 
         static Guid Id(string klasse, string naam) { return mObjecten[(DhDbKlasseEnum)Enum.Parse(typeof(DhDbKlasseEnum), klasse) + "|" + naam].ObjectId; }
+
+        static string Telling(GM.DhGebouwModel gm) { return gm.GeefAlleRuimtes().Count + " ruimtes, " + gm.GeefAlleConstructies().Count + " constructies, " + gm.GeefAlleInstanties().Count + " instanties"; }
 
         static string Resultaat(IDhBasis.IDhResultaat r) { return r.Resultaat + " " + r.Melding; }
 
