@@ -28,7 +28,6 @@ namespace Examples
             catch (TargetInvocationException e)
             {
                 Console.Error.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
-                if (Environment.GetEnvironmentVariable("EX_STACK") != null) Console.Error.WriteLine(e.InnerException);
                 return 1;
             }
         }
