@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Regelgeving;
 using Regelgeving.NEN1068;
+using Formules = Regelgeving.NEN1068.Formules;
 
 namespace Examples
 {

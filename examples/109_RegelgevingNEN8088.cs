@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Regelgeving;
 using Regelgeving.NEN8088;
+using Formules = Regelgeving.NEN8088.Formules;
 
 namespace Examples
 {

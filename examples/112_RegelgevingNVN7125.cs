@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Regelgeving;
 using Regelgeving.NVN7125;
+using Formules = Regelgeving.NVN7125.Formules;
 
 namespace Examples
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving;
 using Regelgeving.NEN1068;
+using Formules = Regelgeving.NEN1068.Formules;
 using GebruiksfunctieEnum = Regelgeving.NEN1068.GebruiksfunctieEnum;
 
 namespace Dh.Tests.RegelgevingNEN1068

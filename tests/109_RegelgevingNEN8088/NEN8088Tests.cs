@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving;
 using Regelgeving.NEN8088;
+using Formules = Regelgeving.NEN8088.Formules;
 
 namespace Dh.Tests.RegelgevingNEN8088
 {

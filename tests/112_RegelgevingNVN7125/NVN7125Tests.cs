@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving;
 using Regelgeving.NVN7125;
+using Formules = Regelgeving.NVN7125.Formules;
 
 namespace Dh.Tests.RegelgevingNVN7125
 {
