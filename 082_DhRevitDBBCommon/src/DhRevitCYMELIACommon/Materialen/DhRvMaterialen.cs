@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhGeometrie;
 using ZenneZo;
 using SolbeDex;
@@ -13,7 +13,7 @@ using Autodesk.Revit.DB.Visual;
 using static ZenneZo.ProjectUtils;
 using LorsaLin;
 
-namespace DhRevitCYMELIACommon.Materialen
+namespace DhRevitDBBCommon.Materialen
 {
     /// <summary>
     /// Converts drawing style definitions into Revit materials and fill patterns, using temporary
@@ -680,7 +680,7 @@ namespace DhRevitCYMELIACommon.Materialen
                             {
                                 // Every other relative bitmap path is resolved against the
                                 // SolsaRen base path.
-                                BitmapNaam = Path.Combine(LorsaLin.DhConfiguratie.GeefSolsaRenPad(), BitmapNaam);
+                                BitmapNaam = Path.Combine(LorsaLin.DhConfiguratie.GeefAlgemeenProgrammaPad(), BitmapNaam);
                             }
                         }
 
