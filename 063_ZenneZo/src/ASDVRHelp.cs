@@ -62,7 +62,7 @@ namespace ZenneZo
 				}
 				// The download overwrites the local file; the backup lets an older list come back
 				// if the download leaves no file.
-				wc.DownloadFile(cHelpLinkUrl, LocalLinkBestand);
+				wc.DownloadFile(Environment.GetEnvironmentVariable("DH_HELPLINK_URL") ?? cHelpLinkUrl, LocalLinkBestand);
 			}
 			catch (Exception ex1)
 			{

@@ -821,7 +821,7 @@ namespace ZenneZo
             // is found there, it stays relative.
             if (!System.IO.Path.IsPathRooted(BitmapPad))
             {
-                string zoekinstyle = DhConfiguratie.GeefSolsaRenPad();
+                string zoekinstyle = DhConfiguratie.GeefDigiHuisPad();
                 string padStyle = System.IO.Path.Combine(zoekinstyle, this.BitmapPad);
                 if (DhBestandsSysteem.BestandBestaat(padStyle))
                     this.BitmapPad = padStyle;

@@ -511,7 +511,7 @@ namespace ZenneZo
          // The text keeps its raw Contents string, including any formatting codes it may hold.
          DhGeTekstElement tekst = new DhGeTekstElement( text.Contents, PP( text.Location ), VV( text.Direction ), VV( text.Normal ) );
          tekst.SchaalSet = new DhGeSchaalSet( true );
-         tekst.WeergaveStatus = WeergaveStatusType.Blank;
+         tekst.WeergaveStatus = WeergaveStatusType.Verplicht;
 
          DhGeTekstStijl tekstStijl = new DhGeTekstStijl();
          tekstStijl.AchtergrondWissen = true;
@@ -566,7 +566,7 @@ namespace ZenneZo
          maat.Add( punt1 );
          maat.Add( PP( maatvoering.XLine2Point ) );
          maat.SchaalSet = new DhGeSchaalSet( true );
-         maat.WeergaveStatus = WeergaveStatusType.Blank;
+         maat.WeergaveStatus = WeergaveStatusType.Verplicht;
 
          DhGeLijnStijl maatlijnStijl = new DhGeLijnStijl();
          maat.MaatlijnStijl = maatlijnStijl;

@@ -157,7 +157,13 @@ namespace Autodesk.Revit.DB
             for (int i = 0; i < mLagen.Count; i++) if (mLagen[i].Width < 0) fouten[i] = CompoundStructureError.InvalidLayerWidth;
             return fouten.Count == 0;
         }
-        internal CompoundStructure Kopie() => CreateSimpleCompoundStructure(mLagen);
+        internal CompoundStructure Kopie()
+        {
+            var c = CreateSimpleCompoundStructure(mLagen);
+            foreach (var s in mSchil) c.mSchil[s.Key] = s.Value;
+            c.StructuralMaterialIndex = StructuralMaterialIndex;
+            return c;
+        }
     }
 
     public enum CompoundStructureError { InvalidLayerWidth, CoreThickness, DuplicatedShellFunction, MembraneInWrapping, ZeroLayersBeforeStructural }

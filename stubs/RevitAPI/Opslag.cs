@@ -40,7 +40,8 @@ namespace Autodesk.Revit.DB
                 foreach (var e in d.Elementen)
                 {
                     if (e is Level n) r.Add("niveau; " + n.Name + "; " + Mm(n.Elevation));
-                    else if (e is WallType t) r.Add("wandtype; " + t.Name + "; " + Mm(t.Width));
+                    else if (e is WallType t) r.Add("wandtype; " + t.Name + "; " + string.Join("; ", t.GetCompoundStructure().GetLayers().Select(l => Mm(l.Width) + " " + l.Function + " " + d.GetElement(l.MaterialId)?.Name)));
+                    else if (e is Phase f) r.Add("fase; " + f.Name);
                     else if (e is Wall w && w.Location is LocationCurve c)
                         r.Add(string.Join("; ", new[] { "wand", d.GetElement(w.LevelId)?.Name, w.WallType?.Name, Punt(c.Curve.GetEndPoint(0)), Punt(c.Curve.GetEndPoint(1)), Mm(w.Hoogte) }
                             .Concat(w.mParameters.Where(p => p.Waarde != null && (p.Definition as InternalDefinition)?.BuiltInParameter != BuiltInParameter.WALL_USER_HEIGHT_PARAM && p.StorageType != StorageType.ElementId)
@@ -52,7 +53,9 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// Lines "soort; veld; ...", lengths in mm. A family: "categorie; OST_...", "parameter; NAAM; TYPE; INSTANTIE(0/1); [GUID]",
-        /// "type; NAAM[; PARAMETER=WAARDE]...". A project: "niveau; NAAM; HOOGTE", "wandtype; NAAM; DIKTE",
+        /// "type; NAAM[; PARAMETER=WAARDE]...". A project: "niveau; NAAM; HOOGTE", "fase; NAAM" (in the phases' order),
+        /// "wandtype; NAAM; DIKTE[ FUNCTIE[ MATERIAAL]][; ...]" (a layer a field, exterior first; function Structure by default,
+        /// the layers before and after the Structure layers the shells; a material is made when the name is new),
         /// "wand; NIVEAU; WANDTYPE; X1,Y1; X2,Y2; HOOGTE[; PARAMETER=WAARDE]...". Other lines are skipped.
         /// </summary>
         internal static Document Lees(Application app, string pad)
@@ -87,9 +90,18 @@ namespace Autodesk.Revit.DB
                         }
                     }
                     else if (r[0] == "niveau") Level.Create(d, Mm(r[2])).Naam = r[1];
+                    else if (r[0] == "fase") d.Voegtoe(new Phase { Naam = r[1] });
                     else if (r[0] == "wandtype")
-                        d.Voegtoe(new WallType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Walls) })
-                            .SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(new[] { new CompoundStructureLayer(Mm(r[2]), MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }));
+                    {
+                        var lagen = r.Skip(2).Select(l => l.Split(new[] { ' ' }, 3)).Select(l => new CompoundStructureLayer(Mm(l[0]),
+                            l.Length > 1 ? (MaterialFunctionAssignment)Enum.Parse(typeof(MaterialFunctionAssignment), l[1]) : MaterialFunctionAssignment.Structure,
+                            l.Length < 3 ? ElementId.InvalidElementId : d.Elementen.OfType<Material>().FirstOrDefault(m => m.Name == l[2])?.Id ?? Material.Create(d, l[2]))).ToList();
+                        var opbouw = CompoundStructure.CreateSimpleCompoundStructure(lagen);
+                        int kern = lagen.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
+                        if (kern > 0) opbouw.SetNumberOfShellLayers(ShellLayerType.Exterior, kern);
+                        if (kern >= 0) opbouw.SetNumberOfShellLayers(ShellLayerType.Interior, lagen.Count - 1 - lagen.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure));
+                        d.Voegtoe(new WallType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Walls) }).SetCompoundStructure(opbouw);
+                    }
                     else if (r[0] == "wand")
                     {
                         var niveau = d.Elementen.OfType<Level>().FirstOrDefault(n => n.Name == r[1]) ?? throw new Exceptions.ArgumentException("Unknown level " + r[1]);

@@ -181,13 +181,15 @@ namespace DhGeometrie
     }
     public int AddBoog(DhGePunt Eind, DhGePunt Middel, DhGeRichting Normaal) { return AddBoog(GeefEindPunt(), Eind, Middel, Normaal); }
     /// <summary>Boog vanaf het eindpunt rond Middel over Hoek (radialen) om Normaal.</summary>
-    public int AddBoog(DhGePunt Middel, double Hoek, DhGeRichting Normaal)
+    public int AddBoog(DhGePunt Middel, double Hoek, DhGeRichting Normaal) { return AddBoog(GeefEindPunt(), Middel, Hoek, Normaal); }
+    /// <summary>Boog vanaf Start rond Middel over Hoek (radialen) om Normaal.</summary>
+    public int AddBoog(DhGePunt Start, DhGePunt Middel, double Hoek, DhGeRichting Normaal)
     {
       DhGeTransformatie Rotatie = new DhGeTransformatie();
       Rotatie.Roteer(Normaal, Hoek, Middel);
-      DhGePunt Eind = new DhGePunt(GeefEindPunt());
+      DhGePunt Eind = new DhGePunt(Start);
       Rotatie.Transformeer(Eind);
-      return AddBoog(Eind, Middel, Normaal);
+      return AddBoog(Start, Eind, Middel, Normaal);
     }
     public int AddBoog(DhGePunt Start, DhGePunt Eind, DhGePunt Middel, DhGeRichting Normaal)
     {
