@@ -19,7 +19,7 @@ namespace DhStramien {
             mZ = 0;
         }
 
-        public DhStramienPunt (double _X, double _Y, double _Z) {
+        public DhStramienPunt (double _X, double _Y = 0, double _Z = 0) {
             mX = _X;
             mY = _Y;
             mZ = _Z;
@@ -40,9 +40,9 @@ namespace DhStramien {
             // At least three ';'-separated values are required, or indexing throws. Values past
             // the third are ignored.
             string [] StrGetallen = StrItem.Split(';');
-            mX = (int)DhWaarde.WaardeFromString(eItemWaardeType.Num,StrGetallen[0]);
-            mY = (int)DhWaarde.WaardeFromString(eItemWaardeType.Num,StrGetallen[1]);
-            mZ = (int)DhWaarde.WaardeFromString(eItemWaardeType.Num,StrGetallen[2]);
+            mX = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt,StrGetallen[0]);
+            mY = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt,StrGetallen[1]);
+            mZ = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt,StrGetallen[2]);
         }
 
         #endregion Constructors
