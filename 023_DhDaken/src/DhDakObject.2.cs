@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using LorsaLin;
-using DhBasis.TimerCalculator;
-using DhBasis.Utilities;
 using DhGebouwModel;
-using DhGebouwModel.DhDakModel;
 using DhGeometrie;
-using DhGeometrie.Boom;
 using DhObject;
 
 namespace DhDaken

@@ -9,7 +9,7 @@ using System.Globalization;
 
 namespace DhDaken
 {
-    public class DhDakObject : DhBasisObject
+    public partial class DhDakObject : DhBasisObject
     {
         public enum TemporaryFlags
         {
@@ -29,7 +29,9 @@ namespace DhDaken
         {
             Horizontaal = 32,
             Vertikaal = 64,
-            Haaks = 128
+            Haaks = 128,
+            Onbepaald = 0,
+            Goedweer = 256
         }
 
         public enum DakvoetType
@@ -911,7 +913,7 @@ namespace DhDaken
                 gootLijnData next = GootLijnen2.First();
 
                 GootLijnen2.Remove(next);
-                DhRoofInputData.LijnData Getekend = next.Getekend == gootLijnData.LijnData.goot ? DhRoofInputData.LijnData.voetlijn : DhRoofInputData.LijnData.nok;
+                DhRoofInputData.LijnData Getekend = next.Getekend == gootLijnData.LijnData.goot ? DhRoofInputData.LijnData.goot : DhRoofInputData.LijnData.nok;
                 roofinp.Add(new DhRoofSegmentInputData(next.Segment, next.Overstek, Getekend, next.Identifier));
 
                 while (GootLijnen2.Any())
@@ -966,7 +968,7 @@ namespace DhDaken
                         DhGeLijnSegment hs = new DhGeLijnSegment(eind, next.Segment.BeginPunt);
                         roofinp.Add(new DhRoofSegmentInputData(hs, 0, DhRoofInputData.LijnData.geen, ""));
                     }
-                    Getekend = next.Getekend == gootLijnData.LijnData.goot ? DhRoofInputData.LijnData.voetlijn : DhRoofInputData.LijnData.nok;
+                    Getekend = next.Getekend == gootLijnData.LijnData.goot ? DhRoofInputData.LijnData.goot : DhRoofInputData.LijnData.nok;
                     roofinp.Add(new DhRoofSegmentInputData(next.Segment, next.Overstek, Getekend, next.Identifier));
                 }
 
@@ -1567,7 +1569,7 @@ namespace DhDaken
 
                 GootLijnen2.Remove(next);
                 DhRoofInputData.LijnData Getekend = next.Getekend == gootLijnData.LijnData.goot
-                    ? DhRoofInputData.LijnData.voetlijn
+                    ? DhRoofInputData.LijnData.goot
                     : DhRoofInputData.LijnData.nok;
                 roofinp.Add(new DhRoofSegmentInputData(next.Segment, next.Overstek, Getekend, next.Identifier));
 
@@ -1655,7 +1657,7 @@ namespace DhDaken
                         DhGeLijnSegment hs = new DhGeLijnSegment(eind, next.Segment.BeginPunt);
                         roofinp.Add(new DhRoofSegmentInputData(hs, 0, DhRoofInputData.LijnData.geen, ""));
                     }
-                    Getekend = next.Getekend == gootLijnData.LijnData.goot ? DhRoofInputData.LijnData.voetlijn : DhRoofInputData.LijnData.nok;
+                    Getekend = next.Getekend == gootLijnData.LijnData.goot ? DhRoofInputData.LijnData.goot : DhRoofInputData.LijnData.nok;
                     roofinp.Add(new DhRoofSegmentInputData(next.Segment, next.Overstek, Getekend, next.Identifier));
                 }
 

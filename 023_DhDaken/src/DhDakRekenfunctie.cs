@@ -283,7 +283,7 @@ namespace DhDaken
                             var element = resultaat[cnt].Vorm;
 
                             var mergeObject = new DhGeBooleanOperation(mergeVorm, element,
-                              DhGeBooleanOperationType.Vereniging);
+                              DhGeBooleanOperationType.union);
                             if (mergeObject != null)
                             {
                                 mergeVorm = mergeObject;
@@ -494,7 +494,7 @@ namespace DhDaken
                                 DhGe2DLijnvormigePlaatsing schuine =
                                     new DhGe2DLijnvormigePlaatsing("knooplijn", new DhGePolylijn(d3DSegment),
                                         new DhGeSchaalSet(true));
-                                schuine.WeergaveStatus = WeergaveStatusType.Niet_Sturend;
+                                schuine.WeergaveStatus = WeergaveStatusType.Informatief;
 
                                 resultaat.Add(schuine);
 
@@ -539,7 +539,7 @@ namespace DhDaken
                             DhGe2DLijnvormigePlaatsing schuine =
                                 new DhGe2DLijnvormigePlaatsing("knooplijn", new DhGePolylijn(c),
                                     new DhGeSchaalSet(true));
-                            schuine.WeergaveStatus = WeergaveStatusType.Niet_Sturend;
+                            schuine.WeergaveStatus = WeergaveStatusType.Informatief;
 
                             resultaat.Add(schuine);
 
@@ -655,7 +655,7 @@ namespace DhDaken
                                 DhGe2DLijnvormigePlaatsing schuine =
                                     new DhGe2DLijnvormigePlaatsing("knooplijn", new DhGePolylijn(d3DSegment),
                                         new DhGeSchaalSet(true));
-                                schuine.WeergaveStatus = WeergaveStatusType.Niet_Sturend;
+                                schuine.WeergaveStatus = WeergaveStatusType.Informatief;
 
                                 resultaat.Add(schuine);
 
@@ -699,7 +699,7 @@ namespace DhDaken
                             DhGe2DLijnvormigePlaatsing schuine =
                                 new DhGe2DLijnvormigePlaatsing("knooplijn", new DhGePolylijn(c),
                                     new DhGeSchaalSet(true));
-                            schuine.WeergaveStatus = WeergaveStatusType.Niet_Sturend;
+                            schuine.WeergaveStatus = WeergaveStatusType.Informatief;
 
                             resultaat.Add(schuine);
 
@@ -1023,7 +1023,7 @@ namespace DhDaken
                         {
                             // Every visible face gets the input data of all edges whose input was
                             // ever set, not just its own edge.
-                            var dd = DakObject.Randen.Where(x => x.InputData.WasUserInput != DhConstructieStijl.InputValue.Nooit)
+                            var dd = DakObject.Randen.Where(x => x.InputData.WasUserInput != DhRoofInputData.LijnData.geen)
                                 .Select(y => y.InputData).ToList();
                             if (dd != null)
                             {
@@ -1070,7 +1070,7 @@ namespace DhDaken
 
                         if ((dakV.mType == CRoofVlak.faceTypes.Normaal) && (dakV.mIsVisible))
                         {
-                            var dd = DakObject.Randen.Where(x => x.InputData.WasUserInput != DhConstructieStijl.InputValue.Nooit)
+                            var dd = DakObject.Randen.Where(x => x.InputData.WasUserInput != DhRoofInputData.LijnData.geen)
                                 .Select(y => y.InputData).ToList();
                             if (dd != null)
                             {

@@ -194,7 +194,7 @@ namespace DhDaken
             foreach (var lijn in voorbeeld)
             {
                 DhGe2DLijnvormigePlaatsing pl = new DhGe2DLijnvormigePlaatsing("DakDefLijn", lijn.Item2, new DhGeSchaalSet(true));
-                pl.WeergaveStatus = WeergaveStatusType.Actief;
+                pl.WeergaveStatus = WeergaveStatusType.Verplicht;
                 pl.ZetTekstWaarde("Type", lijn.Item1);
                 geo.Model3D.Add(pl);
             }

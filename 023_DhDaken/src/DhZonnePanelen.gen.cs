@@ -256,7 +256,7 @@ namespace DhDaken
                 dhGeometry.Model3D.AddRange(cluster3DPaneel);
 
                 // Voeg de snedes elementen als eindverbruiker toe...
-                var allowedSnedes = new List<SnedeType> { SnedeType.Doorsnede };
+                var allowedSnedes = new List<SnedeType> { SnedeType.SnedeNaarOnder };
                 foreach (var currentSnede in hoofdPaneelElementen.Snedes)
                 {
                     var snedeType = DhGe2DModel.BasisVlakNaarSnede(currentSnede.SnedeVlak);

@@ -42,6 +42,9 @@ namespace DhGeometrie
             mCoordinaten[1] = y;
             mCoordinaten[2] = z;
         }
+        public DhGePunt(double x, double y) : this(x, y, 0)
+        {
+        }
 
         //-----------------------------------------------------------
         #endregion
