@@ -41,7 +41,7 @@ namespace DhGeometrieBewerkingen
             if (wallSplitCode[1] == 'z')
             {
               string kernCode = wallSplitCode.Substring(0, 1) + "Z" + wallSplitCode.Substring(2);
-              DhGeModelDefinitie md = geometrie.ModelDefinities[kernCode];
+              IDhGeModelDefinitie md = geometrie.ModelDefinities[kernCode];
 
               DhGe3DVormvastePlaatsing wall3DKopie = wall3DCodeDefinition2.Copy() as DhGe3DVormvastePlaatsing;
               ((DhGeModelPlaatsing)wall3DKopie).Code = kernCode;
@@ -91,7 +91,7 @@ namespace DhGeometrieBewerkingen
 
       // Element dat aangeeft op welke laag de het Element moet komen. Deze wordt gebruikt toegevoegd in de ModelLaag.
       DhGeAfbeeldInfo lAfbeeldInfo = new DhGeAfbeeldInfo();
-      lAfbeeldInfo.Kijkwijze = KijkwijzeType.Boven;
+      lAfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
 
       for (int i = 0; i < NieuweModel3D.Count; i++)
       {
@@ -290,7 +290,7 @@ namespace DhGeometrieBewerkingen
                 DhGeExtrudedPolygon part2 = new DhGeExtrudedPolygon(nieuweProfielLijnen[j].PolylijnPunten, hoogte);
                 // The loops are joined into one solid. Extruding them as one outline would leave
                 // the overlap as a hole.
-                booleanPart1 = new DhGeBooleanOperation(booleanPart1, part2, DhGeBooleanOperationType.Join);
+                booleanPart1 = new DhGeBooleanOperation(booleanPart1, part2, DhGeBooleanOperationType.union);
               }
             }
 
@@ -329,7 +329,7 @@ namespace DhGeometrieBewerkingen
               if (gaten.Count > 0)
               {
                 // All usable holes are cut out of the solid in one subtraction.
-                rdfConcept = new DhGeBooleanOperation(booleanPart1, gaten, DhGeBooleanOperationType.Subtract);
+                rdfConcept = new DhGeBooleanOperation(booleanPart1, gaten, DhGeBooleanOperationType.difference);
               }
             }
             else
@@ -499,7 +499,7 @@ namespace DhGeometrieBewerkingen
           }
 
           // The result is the block minus all the slope prisms in koker.
-          rdfConcept = new DhGeBooleanOperation(lb, koker, DhGeBooleanOperationType.Subtract);
+          rdfConcept = new DhGeBooleanOperation(lb, koker, DhGeBooleanOperationType.difference);
         }
         else
         {
@@ -589,7 +589,7 @@ namespace DhGeometrieBewerkingen
       for (int j = 0; j < gativelijnen.Count; j++)
       {
         DhGeExtrudedPolygon gativemodel = new DhGeExtrudedPolygon(gativelijnen[j].PolylijnPunten, richting.Lengte());
-        BoomTop = new DhGeBooleanOperation(BoomTop, gativemodel, DhGeBooleanOperationType.Subtract);
+        BoomTop = new DhGeBooleanOperation(BoomTop, gativemodel, DhGeBooleanOperationType.difference);
       }
       return VoegGatenToe(BoomTop, ++GatIndex, OrigineleExtrusie);
     }

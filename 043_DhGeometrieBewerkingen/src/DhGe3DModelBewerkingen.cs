@@ -178,7 +178,7 @@ namespace DhGeometrieBewerkingen
                         // the plain extrusion is used.
                         if (geometry.Count > 0)
                         {
-                            concept = new DhGeBooleanOperation(extrudedPolygon, geometry, DhGeBooleanOperationType.MinusOP);
+                            concept = new DhGeBooleanOperation(extrudedPolygon, geometry, DhGeBooleanOperationType.difference);
                         }
                         else
                         {
@@ -381,9 +381,9 @@ namespace DhGeometrieBewerkingen
                                     for (int j2 = 1; j2 < subsurfaces.Count; j2++)
                                     {
                                         DhGeExtrudedPolygon extrudedPolygoon2 = new DhGeExtrudedPolygon(subsurfaces[j2].PolylijnPunten, ext);
-                                        polygoonConcept = new DhGeBooleanOperation(polygoonConcept, extrudedPolygoon2, DhGeBooleanOperationType.PlusOP);
+                                        polygoonConcept = new DhGeBooleanOperation(polygoonConcept, extrudedPolygoon2, DhGeBooleanOperationType.union);
                                     }
-                                    polygoon2Concept = new DhGeBooleanOperation(polygoon2Concept, polygoonConcept, DhGeBooleanOperationType.MinusOP);
+                                    polygoon2Concept = new DhGeBooleanOperation(polygoon2Concept, polygoonConcept, DhGeBooleanOperationType.difference);
                                 }
                             }
                         }

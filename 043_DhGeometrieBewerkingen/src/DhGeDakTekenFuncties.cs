@@ -106,7 +106,7 @@ namespace DhGeometrieBewerkingen
 
                     var projecties = DhGeSnede.GeefPolygonenInVlak(new DhGeMassiefElement(el, el.AfbeeldInfo)
                     {
-                        Vorm = new DhGeBooleanOperation(el.Vorm, gatVolume, DhGeBooleanOperationType.Minus)
+                        Vorm = new DhGeBooleanOperation(el.Vorm, gatVolume, DhGeBooleanOperationType.difference)
                     }, snedevlak, opties);
                     // Only the first element of each group is drawn as section plus view; later
                     // elements give only the section outline, so lower elements are not shown in
@@ -138,7 +138,7 @@ namespace DhGeometrieBewerkingen
                 {
                     var vlak = (el.Item1.Projectie2D as DhGe2DElement).Oppervlak;
                     var vormPlaatsing = new DhGe2DVlakvormigePlaatsing(invulStijlsleutel, vlak)
-                    { StijlObjectId = aanzichtStijl.ObjectId, SchaalSet = new DhGeSchaalSet(true), AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Zichtbaar } };
+                    { StijlObjectId = aanzichtStijl.ObjectId, SchaalSet = new DhGeSchaalSet(true), AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Aanzicht } };
                     snedeHor.Add(vormPlaatsing);
                 }
 
@@ -185,7 +185,7 @@ namespace DhGeometrieBewerkingen
                             // with projection code "M" becomes "<MAB".
                             var ar = loadCode[0];
                             if (ar == '<' || ar == '>') isTilted = true;
-                            var projectieCode = DhGeCadCode.GeefProjectieTypeCode(SnedeType.Doorsnede, isTilted);
+                            var projectieCode = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarOnder, isTilted);
                             // Roof windows always use the "M" projection definition, whatever the
                             // tilt.
                             if (dakraam) projectieCode = "M";
@@ -212,7 +212,7 @@ namespace DhGeometrieBewerkingen
                                     var dakkapelGeom = ParametriseerDakKapel(gatCode, geom, gatLengte);
                                     if (dakkapelGeom != null)
                                     {
-                                        var dakkapelSnede = dakkapelGeom.Snedes[SnedeType.Doorsnede];
+                                        var dakkapelSnede = dakkapelGeom.Snedes[SnedeType.SnedeNaarOnder];
                                         if (dakkapelSnede != null)
                                         {
                                             dakkapelSnede.Transformeer(combiTransy);
@@ -246,7 +246,7 @@ namespace DhGeometrieBewerkingen
                                     // symbol is kept; a view part and a cut-off only apply when
                                     // the cut plane passes through it.
                                     if (oriSwepetIn3DPos.ZMax < hoogteSnede) continue;
-                                    projectieCode = DhGeCadCode.GeefProjectieTypeCode(SnedeType.Aanzicht, isTilted);
+                                    projectieCode = DhGeCadCode.GeefProjectieTypeCode(SnedeType.BovenAanzicht, isTilted);
                                     string gatCode2 = loadCode.Substring(0, 1) + projectieCode + loadCode.Substring(2);
                                     // For dormers the view definition does not have to exist,
                                     // because the type test below leaves the placement null when
@@ -368,7 +368,7 @@ namespace DhGeometrieBewerkingen
         {
             DhGeGeometrie target = new DhGeGeometrie();
             target.MergeDefinities(bronGeom);
-            var gat = new DhGe2DModel(SnedeType.Doorsnede);
+            var gat = new DhGe2DModel(SnedeType.SnedeNaarOnder);
             gat.AddRange(bronGeom.ModelDefinities[code].Elementen);
             target.Snedes.Add(gat);
 
@@ -380,8 +380,8 @@ namespace DhGeometrieBewerkingen
                 // but when it exists only the copy's value is overwritten.
                 if (swepetDakkapel.Parameters["horDrsnDiepte"] == null)
                 {
-                    swepetDakkapel.Parameters.Add(new DhGeParameter("horDrsnDiepte", eItemWaardeType.Double, lengte));
-                    target.Parameters.Add(new DhGeParameter("horDrsnDiepte", eItemWaardeType.Double, lengte));
+                    swepetDakkapel.Parameters.Add(new DhGeParameter("horDrsnDiepte", eItemWaardeType.DhDouble, lengte));
+                    target.Parameters.Add(new DhGeParameter("horDrsnDiepte", eItemWaardeType.DhDouble, lengte));
 
                 }
                 else if (swepetDakkapel.Parameters["horDrsnDiepte"] != null)
@@ -422,7 +422,7 @@ namespace DhGeometrieBewerkingen
                 // faces are collected.
                 for (CRoofVlak lstNextParent = ftr; lstNextParent != null; lstNextParent = lstNextParent.mNext)
                 {
-                    if (lstNextParent.mType == CRoofVlak.faceTypes.TYPE_FRONT)
+                    if (lstNextParent.mType == CRoofVlak.faceTypes.Normaal)
                     {
                         zuRVlak.Add(lstNextParent);
                     }

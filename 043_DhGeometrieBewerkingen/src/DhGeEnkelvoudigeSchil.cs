@@ -430,27 +430,27 @@ namespace DhGeometrieBewerkingen
       {
       // Maak parameters
       // D=de dikte
-      DhGeParameter Param = new DhGeParameter("D", eItemWaardeType.Double, mDikte);
+      DhGeParameter Param = new DhGeParameter("D", eItemWaardeType.DhDouble, mDikte);
       mDhgUit.Parameters.Add(Param);
       // ExtrusieX een richting, standaard x
       //   Omdat dit kan veranderen is een standaard parameter nodig dat het naar x wijst
-      Param = new DhGeParameter("ExtrusieX", eItemWaardeType.Double, 0.0);
+      Param = new DhGeParameter("ExtrusieX", eItemWaardeType.DhDouble, 0.0);
       mDhgUit.Parameters.Add(Param);
-      Param = new DhGeParameter("ExtrusieXtonen", eItemWaardeType.Double, 0.0);
+      Param = new DhGeParameter("ExtrusieXtonen", eItemWaardeType.DhDouble, 0.0);
       mDhgUit.Parameters.Add(Param);
       // ExtrusieY een richting, standaard y
-      Param = new DhGeParameter("ExtrusieY", eItemWaardeType.Double, 0.0);
+      Param = new DhGeParameter("ExtrusieY", eItemWaardeType.DhDouble, 0.0);
       mDhgUit.Parameters.Add(Param);
-      Param = new DhGeParameter("ExtrusieYtonen", eItemWaardeType.Double, 0.0);
+      Param = new DhGeParameter("ExtrusieYtonen", eItemWaardeType.DhDouble, 0.0);
       mDhgUit.Parameters.Add(Param);
       // GR_ID het id van de grondstof
-      Param = new DhGeParameter("GR_ID", eItemWaardeType.Text, "");
+      Param = new DhGeParameter("GR_ID", eItemWaardeType.DhString, "");
       mDhgUit.Parameters.Add(Param);
       // GR_CODE de cadcode van de grondstof
-      Param = new DhGeParameter("GR_CODE", eItemWaardeType.Text, "");
+      Param = new DhGeParameter("GR_CODE", eItemWaardeType.DhString, "");
       mDhgUit.Parameters.Add(Param);
       // This parameter is created but not added to the parameter list.
-      Param = new DhGeParameter("onbepaald(" + Guid.Empty.ToString() + ")", eItemWaardeType.Binair, null);
+      Param = new DhGeParameter("onbepaald(" + Guid.Empty.ToString() + ")", eItemWaardeType.DhOnbepaald, null);
       }
 
     private Guid MaakAfbeeldstijlDefinitie()
@@ -483,9 +483,9 @@ namespace DhGeometrieBewerkingen
 
         DhGeTekenStijlDefinitie TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
         TekenStijlDefinitie.ObjectId = new Guid("{003301F0-EF88-4487-925D-AF9BC72FB46C}");
-        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Ongemaakt] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Hoog] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Twee] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Technisch] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Snede] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
 
         DhGeSchaalLijnStijl LijnStijl = new DhGeSchaalLijnStijl();
         LijnStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -506,9 +506,9 @@ namespace DhGeometrieBewerkingen
 
         TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
         TekenStijlDefinitie.ObjectId = new Guid("{DF04F4DE-0DA5-45CC-B993-B2EA01183A04}");
-        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Ongemaakt] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Laag] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Twee] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Technisch] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Aanzicht] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
 
         LijnStijl = new DhGeSchaalLijnStijl();
         LijnStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -529,9 +529,9 @@ namespace DhGeometrieBewerkingen
 
         TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
         TekenStijlDefinitie.ObjectId = new Guid("{3CBAC64A-7B5C-45FF-95E6-409A7913D409}");
-        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Gemaakt] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Laag] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Twee] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Presentatie] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Aanzicht] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
 
         LijnStijl = new DhGeSchaalLijnStijl();
         LijnStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -597,9 +597,9 @@ namespace DhGeometrieBewerkingen
 
         TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
         TekenStijlDefinitie.ObjectId = new Guid("{06B5C837-8A58-42D3-B08C-40DDB1DAD033}");
-        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Gemaakt] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Hoog] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Twee] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Presentatie] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Snede] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
 
         LijnStijl = new DhGeSchaalLijnStijl();
         LijnStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -620,8 +620,8 @@ namespace DhGeometrieBewerkingen
 
         TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
         TekenStijlDefinitie.ObjectId = new Guid("{57AB3B70-4551-4FB3-A9AF-8800B584E527}");
-        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Ongemaakt] = false;
-        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.CAD] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Technisch] = false;
+        TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie3D] = false;
 
         VlakStijl = new DhGeVlakMassief();
         VlakStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -660,9 +660,9 @@ namespace DhGeometrieBewerkingen
 
       DhGeTekenStijlDefinitie TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
       TekenStijlDefinitie.ObjectId = new Guid("{37003357-B94B-40C5-85E7-7970ABC07577}");
-      TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Gemaakt] = false;
-      TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Laag] = false;
-      TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Twee] = false;
+      TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Presentatie] = false;
+      TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Aanzicht] = false;
+      TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
 
       DhGeSchaalLijnStijl LijnStijl = new DhGeSchaalLijnStijl();
       LijnStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -678,9 +678,9 @@ namespace DhGeometrieBewerkingen
 
       TekenStijlDefinitie = new DhGeTekenStijlDefinitie();
       TekenStijlDefinitie.ObjectId = new Guid("{B19099C6-722F-4812-AAEB-6996CF8CD637}");
-      TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Gemaakt] = false;
-      TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Hoog] = false;
-      TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Twee] = false;
+      TekenStijlDefinitie.AfbeeldInfoSet.GebruikerSmaakSet[GebruikerSmaakType.Presentatie] = false;
+      TekenStijlDefinitie.AfbeeldInfoSet.KijkwijzeSet[KijkwijzeType.Snede] = false;
+      TekenStijlDefinitie.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
 
       LijnStijl = new DhGeSchaalLijnStijl();
       LijnStijl.SchaalSet = new DhGeSchaalSet(true);
@@ -718,7 +718,7 @@ namespace DhGeometrieBewerkingen
       PrimitivesCollection.Add(ExtrudedPolygon, true);
       DhGeMassiefElement MassiefElement = new DhGeMassiefElement(new DhGeSchaalSet(true));
       MassiefElement.Vorm = PrimitivesCollection;
-      MassiefElement.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      MassiefElement.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       MassiefElement.MateriaalId = new DhGeObjectId(mGrondstofId);
       MassiefElement.StijlDefObjectId = StijlDefObjectId;
       // The material of the element may only be overridden when no stamp decides the material
@@ -727,7 +727,7 @@ namespace DhGeometrieBewerkingen
       MassiefElement.HoogteInfo = new DhGeHoogteInfo(0, 0);
 
       // Maak de MD
-      DhGe3DVormvasteDefinitie Vormvast = new DhGe3DVormvasteDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.DefHoog) + "|" + mWuid);
+      DhGe3DVormvasteDefinitie Vormvast = new DhGe3DVormvasteDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.ModelType3D) + "|" + mWuid);
       Vormvast.Elementen.Add(MassiefElement);
       mDhgUit.ModelDefinities.Add(Vormvast);
 
@@ -784,7 +784,7 @@ namespace DhGeometrieBewerkingen
       DhGe3DPiramide Piramide = new DhGe3DPiramide(Min, Max, Min, Max, new DhGePunt(maxGlas, 0, 0), HoogteInfo, DhGeRichting.ZAs());
       Piramide.SchaalSet = new DhGeSchaalSet(true);
       Piramide.AfbeeldenIn2D = false;
-      Piramide.AfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+      Piramide.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
       Piramide.Laag = new DhGeLaag("NLSfb 00.Standaard");
       Piramide.MateriaalId = new DhGeObjectId(mGrondstofId);
       Piramide.StijlDefObjectId = StijlDefObjectId;
@@ -793,7 +793,7 @@ namespace DhGeometrieBewerkingen
       // Maak de MD
       // Omdat alles in 3D wordt geplaatst, is het mogelijk om hier geen snede te maken, maar daken kan onderscheid maken.
       // Om dan in de tabel te corresponderen met de afbeelding, is hier wel een snede op de gangbare manier gemaakt.
-      DhGe3DVormvasteDefinitie Vormvast = new DhGe3DVormvasteDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.DefLaag) + "|" + mWuid);
+      DhGe3DVormvasteDefinitie Vormvast = new DhGe3DVormvasteDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.ModelType2D5) + "|" + mWuid);
       Vormvast.Elementen.Add(Piramide);
       mDhgUit.ModelDefinities.Add(Vormvast);
 
@@ -873,7 +873,7 @@ namespace DhGeometrieBewerkingen
       OffsetPlaatsingCompleet.OnderdrukRand = false;
       OffsetPlaatsingCompleet.AfbeeldenIn2D = false;
       OffsetPlaatsingCompleet.MateriaalId = new DhGeObjectId(mGrondstofId);
-      OffsetPlaatsingCompleet.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      OffsetPlaatsingCompleet.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       OffsetPlaatsingCompleet.StijlDefObjectId = StijlDefObjectId;
       OffsetPlaatsingCompleet.MateriaalOverschrijven = mAfbeeldDefinitieMetStempel3D == null;
       OffsetPlaatsingCompleet.Laag = new DhGeLaag("NLSfB 00");
@@ -884,16 +884,16 @@ namespace DhGeometrieBewerkingen
       OffsetPlaatsing.AfbeeldenIn2D5 = false;
       OffsetPlaatsing.AfbeeldenIn3D = false;
       OffsetPlaatsing.MateriaalId = new DhGeObjectId(mGrondstofId);
-      OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       OffsetPlaatsing.StijlDefObjectId = StijlDefObjectId;
       OffsetPlaatsing.MateriaalOverschrijven = mAfbeeldDefinitieMetStempel3D == null;
       OffsetPlaatsing.Laag = new DhGeLaag("NLSfB 00");
       OffsetPlaatsing.HoogteInfo = new DhGeHoogteInfo(0);
 
       // Maak de MD
-      string MateriaalCode = MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.Aanzicht);
+      string MateriaalCode = MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.VrijTekenenAanzichtArcering);
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieCompleet = new DhGe2DVlakvormigeDefinitie(MateriaalCode);
-      VlakvormigeDefinitieCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      VlakvormigeDefinitieCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       VlakvormigeDefinitieCompleet.Add(OffsetPlaatsingCompleet);
       VlakvormigeDefinitieCompleet.Add(OffsetPlaatsing);
       mDhgUit.ModelDefinities.Add(VlakvormigeDefinitieCompleet);
@@ -906,13 +906,13 @@ namespace DhGeometrieBewerkingen
       // Invulling voor dak, zodat de onderkant degene is waarop de elementen staan
       // De andere MD wordt in de tabel gekoppelt aan de puntaanzichten, zodat die zichtbaar zijn in de legenda.
 
-      DhGe2DOffsetPlaatsing OffsetPlaatsingSchil = new DhGe2DOffsetPlaatsing(MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.Aanzicht), 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
-      OffsetPlaatsingSchil.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      DhGe2DOffsetPlaatsing OffsetPlaatsingSchil = new DhGe2DOffsetPlaatsing(MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.VrijTekenenAanzichtArcering), 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
+      OffsetPlaatsingSchil.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       OffsetPlaatsingSchil.Laag = new DhGeLaag("NLSfB 00.Standaard");
       OffsetPlaatsingSchil.HoogteInfo = new DhGeHoogteInfo(-mDikte / 2, mDikte);
 
-      DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieSchil = new DhGe2DVlakvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Gemaakt) + "|" + mWuid);
-      VlakvormigeDefinitieSchil.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Bovenaanzicht);
+      DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieSchil = new DhGe2DVlakvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.VlakaanzichtSchil) + "|" + mWuid);
+      VlakvormigeDefinitieSchil.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BovenAanzicht);
       VlakvormigeDefinitieSchil.Add(OffsetPlaatsingSchil);
       mDhgUit.ModelDefinities.Add(VlakvormigeDefinitieSchil);
       }
@@ -922,28 +922,28 @@ namespace DhGeometrieBewerkingen
       DhGe2DOffsetPlaatsing OffsetPlaatsingCompleet = new DhGe2DOffsetPlaatsing("", 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
       OffsetPlaatsingCompleet.OnderdrukRand = true;
       OffsetPlaatsingCompleet.MateriaalId = new DhGeObjectId(mGrondstofId);
-      OffsetPlaatsingCompleet.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      OffsetPlaatsingCompleet.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       OffsetPlaatsingCompleet.StijlDefObjectId = StijlDefObjectId;
       OffsetPlaatsingCompleet.MateriaalOverschrijven = mAfbeeldDefinitieMetStempel3D == null;
       OffsetPlaatsingCompleet.Laag = new DhGeLaag("NLSfB 00");
       OffsetPlaatsingCompleet.HoogteInfo = new DhGeHoogteInfo(0);
 
       // Maak de MD
-      string MateriaalCode = MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.OmlijntOmhulling);
+      string MateriaalCode = MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.VrijTekenenAanzichtCompleet);
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieCompleet = new DhGe2DVlakvormigeDefinitie(MateriaalCode);
-      VlakvormigeDefinitieCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      VlakvormigeDefinitieCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       VlakvormigeDefinitieCompleet.Add(OffsetPlaatsingCompleet);
       mDhgUit.ModelDefinities.Add(VlakvormigeDefinitieCompleet);
 
       OffsetPlaatsingCompleet = new DhGe2DOffsetPlaatsing(MateriaalCode, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
-      OffsetPlaatsingCompleet.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+      OffsetPlaatsingCompleet.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
       OffsetPlaatsingCompleet.Laag = new DhGeLaag("NLSfB 00.Standaard");
       OffsetPlaatsingCompleet.HoogteInfo = new DhGeHoogteInfo(-mDikte / 2, mDikte);
 
       // The unoutlined view uses its own projection code with the wuid so it is not merged with
       // the made shell in MaakVlakAanzichtSchil.
-      DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieSchil = new DhGe2DVlakvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Ruimtelijk) + "|" + mWuid);
-      VlakvormigeDefinitieSchil.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Bovenaanzicht);
+      DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieSchil = new DhGe2DVlakvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.NietOmlijndAanzichtSchil) + "|" + mWuid);
+      VlakvormigeDefinitieSchil.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BovenAanzicht);
       VlakvormigeDefinitieSchil.Add(OffsetPlaatsingCompleet);
       mDhgUit.ModelDefinities.Add(VlakvormigeDefinitieSchil);
 
@@ -956,12 +956,12 @@ namespace DhGeometrieBewerkingen
       {
       // Met 2D model codering
 
-      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Gemaakt) + "|" + mWuid, 0, -maxGlas, Guid.Empty, new DhGeSchaalSet(true));
+      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.VlakaanzichtSchil) + "|" + mWuid, 0, -maxGlas, Guid.Empty, new DhGeSchaalSet(true));
       OffsetPlaatsing.OnderdrukRand = false;
 
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinition = new DhGe2DVlakvormigeDefinitie();
       VlakvormigeDefinition.Elementen.Clear();
-      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Vooraanzicht);
+      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht);
       VlakvormigeDefinition.SnedeNaam = "binnenaanzicht";
       VlakvormigeDefinition.Add(OffsetPlaatsing);
 
@@ -972,12 +972,12 @@ namespace DhGeometrieBewerkingen
       {
       // Met 2D model codering
 
-      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Gemaakt) + "|" + mWuid, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
+      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.VlakaanzichtSchil) + "|" + mWuid, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
       OffsetPlaatsing.OnderdrukRand = false;
 
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinition = new DhGe2DVlakvormigeDefinitie();
       VlakvormigeDefinition.Elementen.Clear();
-      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Buitenaanzicht);
+      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.AchterAanzicht);
       VlakvormigeDefinition.SnedeNaam = "buitenaanzicht";
       VlakvormigeDefinition.Add(OffsetPlaatsing);
 
@@ -990,7 +990,7 @@ namespace DhGeometrieBewerkingen
 
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinitie = new DhGe2DVlakvormigeDefinitie();
       VlakvormigeDefinitie.Elementen.Clear();
-      VlakvormigeDefinitie.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Buitenaanzicht);
+      VlakvormigeDefinitie.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.AchterAanzicht);
       VlakvormigeDefinitie.SnedeNaam = "niet omlijnd buitenaanzicht";
       VlakvormigeDefinitie.Add(OffsetPlaatsing);
 
@@ -1014,27 +1014,27 @@ namespace DhGeometrieBewerkingen
         OffsetPlaatsing.OnderdrukRand = false;
         OffsetPlaatsing.MateriaalId = new DhGeObjectId(mGrondstofId);
         OffsetPlaatsing.MateriaalOverschrijven = false;
-        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
         OffsetPlaatsing.StijlDefObjectId = LijnDefObjectId;
         OffsetPlaatsing.Laag = new DhGeLaag("NLSfB 00");
         OffsetPlaatsing.HoogteInfo = new DhGeHoogteInfo(0);
 
-        string OnttrekkingCode = CadCode.Substring(0, 3) + "--OT" + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.VrijTekenenEnum.Overig);
+        string OnttrekkingCode = CadCode.Substring(0, 3) + "--OT" + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.VrijTekenenEnum.VrijTekenenAanzichtLijn);
         LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(OnttrekkingCode);
-        LijnvormigeDefCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+        LijnvormigeDefCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
         LijnvormigeDefCompleet.Add(OffsetPlaatsing);
         mDhgUit.ModelDefinities.Add(LijnvormigeDefCompleet);
 
         OffsetPlaatsing = new DhGe2DOffsetPlaatsing(OnttrekkingCode, 0, 0, Guid.Empty, new DhGeSchaalSet(true));
         OffsetPlaatsing.OnderdrukRand = false;
-        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
         OffsetPlaatsing.Laag = new DhGeLaag("NLSfB 00.Standaard");
         OffsetPlaatsing.HoogteInfo = new DhGeHoogteInfo(0);
 
-        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Trace) + "|" + mWuid);
+        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.AanzichtSchil) + "|" + mWuid);
         LijnvormigeDefCompleet.HeeftHoekoplossingen = true;
         LijnvormigeDefCompleet.Inkortbaar = true;
-        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Vooraanzicht);
+        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht);
         LijnvormigeDefCompleet.Add(OffsetPlaatsing);
         mDhgUit.ModelDefinities.Add(LijnvormigeDefCompleet);
         }
@@ -1042,19 +1042,19 @@ namespace DhGeometrieBewerkingen
         {
         // The thick variant spans the full thickness from -Dikte/2 to Dikte/2, with click points
         // at both faces.
-        OffsetPlaatsing = new DhGe2DOffsetPlaatsing(MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.Aanzicht), -mDikte / 2, mDikte / 2, Guid.Empty, new DhGeSchaalSet(true));
+        OffsetPlaatsing = new DhGe2DOffsetPlaatsing(MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.VrijTekenenAanzichtArcering), -mDikte / 2, mDikte / 2, Guid.Empty, new DhGeSchaalSet(true));
         OffsetPlaatsing.OnderdrukRand = false;
-        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Laag;
+        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
         OffsetPlaatsing.Laag = new DhGeLaag("NLSfB 00.Standaard");
         OffsetPlaatsing.HoogteInfo = new DhGeHoogteInfo(0);
 
         DhGeAanklikPunt PuntBoven = new DhGeAanklikPunt(new DhGePunt(0, +mDikte / 2, 0), new DhGeSchaalSet(true));
         DhGeAanklikPunt PuntOnder = new DhGeAanklikPunt(new DhGePunt(0, -mDikte / 2, 0), new DhGeSchaalSet(true));
 
-        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Trace) + "|" + mWuid);
+        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.AanzichtSchil) + "|" + mWuid);
         LijnvormigeDefCompleet.HeeftHoekoplossingen = true;
         LijnvormigeDefCompleet.Inkortbaar = true;
-        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Vooraanzicht);
+        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht);
         LijnvormigeDefCompleet.Add(OffsetPlaatsing);
         LijnvormigeDefCompleet.Add(PuntBoven);
         LijnvormigeDefCompleet.Add(PuntOnder);
@@ -1095,27 +1095,27 @@ namespace DhGeometrieBewerkingen
         OffsetPlaatsing.OnderdrukRand = false;
         OffsetPlaatsing.MateriaalId = new DhGeObjectId(mGrondstofId);
         OffsetPlaatsing.MateriaalOverschrijven = false;
-        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         OffsetPlaatsing.StijlDefObjectId = LijnDefObjectId;
         OffsetPlaatsing.Laag = new DhGeLaag("NLSfB 00");
         OffsetPlaatsing.HoogteInfo = new DhGeHoogteInfo(0);
 
-        string OnttrekkingSnedeCode = CadCode.Substring(0, 3) + "--OT" + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.VrijTekenenEnum.Snede);
+        string OnttrekkingSnedeCode = CadCode.Substring(0, 3) + "--OT" + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.VrijTekenenEnum.VrijTekenenSnedeLijn);
         LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(OnttrekkingSnedeCode);
-        LijnvormigeDefCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        LijnvormigeDefCompleet.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         LijnvormigeDefCompleet.Add(OffsetPlaatsing);
         mDhgUit.ModelDefinities.Add(LijnvormigeDefCompleet);
 
         OffsetPlaatsing = new DhGe2DOffsetPlaatsing(OnttrekkingSnedeCode, 0, 0, Guid.Empty, new DhGeSchaalSet(true));
         OffsetPlaatsing.OnderdrukRand = false;
-        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        OffsetPlaatsing.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         OffsetPlaatsing.Laag = new DhGeLaag("NLSfB 00.Standaard");
         OffsetPlaatsing.HoogteInfo = new DhGeHoogteInfo(0);
 
-        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Basis) + "|" + mWuid);
+        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.SnedeSchil) + "|" + mWuid);
         LijnvormigeDefCompleet.HeeftHoekoplossingen = true;
         LijnvormigeDefCompleet.Inkortbaar = true;
-        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarLaag);
+        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarOnder);
         LijnvormigeDefCompleet.Add(OffsetPlaatsing);
         mDhgUit.ModelDefinities.Add(LijnvormigeDefCompleet);
         }
@@ -1126,7 +1126,7 @@ namespace DhGeometrieBewerkingen
         OffsetPlaatsingSnede.OnderdrukRand = false;
         OffsetPlaatsingSnede.AfbeeldenIn2D = false;
         OffsetPlaatsingSnede.MateriaalId = new DhGeObjectId(mGrondstofId);
-        OffsetPlaatsingSnede.AfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        OffsetPlaatsingSnede.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         OffsetPlaatsingSnede.StijlDefObjectId = StijlDefObjectId;
         OffsetPlaatsingSnede.MateriaalOverschrijven = mAfbeeldDefinitieMetStempel3D == null;
         OffsetPlaatsingSnede.Laag = new DhGeLaag("NLSfB 00");
@@ -1137,31 +1137,31 @@ namespace DhGeometrieBewerkingen
         OffsetPlaatsing2.AfbeeldenIn2D5 = false;
         OffsetPlaatsing2.AfbeeldenIn3D = false;
         OffsetPlaatsing2.MateriaalId = new DhGeObjectId(mGrondstofId);
-        OffsetPlaatsing2.AfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        OffsetPlaatsing2.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         OffsetPlaatsing2.StijlDefObjectId = StijlDefObjectId;
         OffsetPlaatsing2.MateriaalOverschrijven = mAfbeeldDefinitieMetStempel3D == null;
         OffsetPlaatsing2.Laag = new DhGeLaag("NLSfB 00");
         OffsetPlaatsing2.HoogteInfo = new DhGeHoogteInfo(0);
 
-        string MateriaalCode = MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.OmlijntSnede);
+        string MateriaalCode = MaakMateriaalCode(CadCode, DhGeCadCode.VrijTekenenEnum.VrijTekenenSnedeCompleet);
         DhGe2DVlakvormigeDefinitie VlakvormigeDefinitieSnede = new DhGe2DVlakvormigeDefinitie(MateriaalCode);
-        VlakvormigeDefinitieSnede.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        VlakvormigeDefinitieSnede.PlaatsAfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         VlakvormigeDefinitieSnede.Add(OffsetPlaatsingSnede);
         VlakvormigeDefinitieSnede.Add(OffsetPlaatsing2);
         mDhgUit.ModelDefinities.Add(VlakvormigeDefinitieSnede);
 
         OffsetPlaatsing2 = new DhGe2DOffsetPlaatsing(MateriaalCode, -mDikte / 2, mDikte / 2, Guid.Empty, new DhGeSchaalSet(true));
-        OffsetPlaatsing2.AfbeeldInfo.Kijkwijze = KijkwijzeType.Hoog;
+        OffsetPlaatsing2.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
         OffsetPlaatsing2.Laag = new DhGeLaag("NLSfB 00.Standaard");
         OffsetPlaatsing2.HoogteInfo = new DhGeHoogteInfo(0);
 
         DhGeAanklikPunt PuntBoven = new DhGeAanklikPunt(new DhGePunt(0, +mDikte / 2, 0), new DhGeSchaalSet(true));
         DhGeAanklikPunt PuntOnder = new DhGeAanklikPunt(new DhGePunt(0, -mDikte / 2, 0), new DhGeSchaalSet(true));
 
-        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Basis) + "|" + mWuid);
+        LijnvormigeDefCompleet = new DhGe2DLijnvormigeDefinitie(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.SnedeSchil) + "|" + mWuid);
         LijnvormigeDefCompleet.HeeftHoekoplossingen = true;
         LijnvormigeDefCompleet.Inkortbaar = true;
-        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarLaag);
+        LijnvormigeDefCompleet.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarOnder);
         LijnvormigeDefCompleet.Add(OffsetPlaatsing2);
         LijnvormigeDefCompleet.Add(PuntBoven);
         LijnvormigeDefCompleet.Add(PuntOnder);
@@ -1195,7 +1195,7 @@ namespace DhGeometrieBewerkingen
       LijnvormigeDefinition.HeeftHoekoplossingen = true;
       LijnvormigeDefinition.Inkortbaar = true;
       LijnvormigeDefinition.Elementen.Clear();
-      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Bovenaanzicht);
+      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BovenAanzicht);
       LijnvormigeDefinition.SnedeNaam = "aanzicht";
       LijnvormigeDefinition.Add(OffsetPlaatsing);
       mDhgUit.Snedes.Add(LijnvormigeDefinition);
@@ -1211,7 +1211,7 @@ namespace DhGeometrieBewerkingen
       LijnvormigeDefinition.HeeftHoekoplossingen = true;
       LijnvormigeDefinition.Inkortbaar = true;
       LijnvormigeDefinition.Elementen.Clear();
-      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BasisVlakNegatief);
+      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarBoven);
       LijnvormigeDefinition.SnedeNaam = "snede";
       LijnvormigeDefinition.Add(OffsetPlaatsing);
       mDhgUit.Snedes.Add(LijnvormigeDefinition);
@@ -1221,12 +1221,12 @@ namespace DhGeometrieBewerkingen
       {
       // Met 2D model codering
 
-      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Gemaakt) + "|" + mWuid, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
+      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.VlakaanzichtSchil) + "|" + mWuid, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
       OffsetPlaatsing.OnderdrukRand = false;
 
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinition = new DhGe2DVlakvormigeDefinitie();
       VlakvormigeDefinition.Elementen.Clear();
-      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Onderaanzicht);
+      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.OnderAanzicht);
       VlakvormigeDefinition.SnedeNaam = "onderaanzicht";
       VlakvormigeDefinition.Add(OffsetPlaatsing);
 
@@ -1244,7 +1244,7 @@ namespace DhGeometrieBewerkingen
       LijnvormigeDefinition.HeeftHoekoplossingen = true;
       LijnvormigeDefinition.Inkortbaar = true;
       LijnvormigeDefinition.Elementen.Clear();
-      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Vooraanzicht);
+      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht);
       LijnvormigeDefinition.SnedeNaam = "vooraanzicht";
       LijnvormigeDefinition.Add(OffsetPlaatsing);
       mDhgUit.Snedes.Add(LijnvormigeDefinition);
@@ -1254,12 +1254,12 @@ namespace DhGeometrieBewerkingen
       {
       // Met 2D model codering
 
-      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Gemaakt) + "|" + mWuid, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
+      DhGe2DOffsetPlaatsing OffsetPlaatsing = new DhGe2DOffsetPlaatsing(CadCode + DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.VlakaanzichtSchil) + "|" + mWuid, 0, maxGlas, Guid.Empty, new DhGeSchaalSet(true));
       OffsetPlaatsing.OnderdrukRand = false;
 
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinition = new DhGe2DVlakvormigeDefinitie();
       VlakvormigeDefinition.Elementen.Clear();
-      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Bovenaanzicht);
+      VlakvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BovenAanzicht);
       VlakvormigeDefinition.SnedeNaam = "bovenaanzicht";
       VlakvormigeDefinition.Add(OffsetPlaatsing);
 
@@ -1276,7 +1276,7 @@ namespace DhGeometrieBewerkingen
       LijnvormigeDefinition.HeeftHoekoplossingen = true;
       LijnvormigeDefinition.Inkortbaar = true;
       LijnvormigeDefinition.Elementen.Clear();
-      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarLaag);
+      LijnvormigeDefinition.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarOnder);
       LijnvormigeDefinition.SnedeNaam = "snede naar achter";
       LijnvormigeDefinition.Add(OffsetPlaatsing);
       mDhgUit.Snedes.Add(LijnvormigeDefinition);
@@ -1288,7 +1288,7 @@ namespace DhGeometrieBewerkingen
 
       DhGe2DVlakvormigeDefinitie VlakvormigeDefinitie = new DhGe2DVlakvormigeDefinitie();
       VlakvormigeDefinitie.Elementen.Clear();
-      VlakvormigeDefinitie.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Bovenaanzicht);
+      VlakvormigeDefinitie.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BovenAanzicht);
       VlakvormigeDefinitie.SnedeNaam = "niet omlijnd bovenaanzicht";
       VlakvormigeDefinitie.Add(OffsetPlaatsing);
 
@@ -1358,9 +1358,9 @@ namespace DhGeometrieBewerkingen
           // The projection type character sits at index 7, right after the seven-character CAD
           // code; the 3D high definition gets no extra info, the low (2,5D) one is marked as
           // having 3D info in section.
-          if (!(ModelDefinitie.Code.Substring(7, 1) == DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.DefHoog)))
+          if (!(ModelDefinitie.Code.Substring(7, 1) == DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.ModelType3D)))
             {
-            if (ModelDefinitie.Code.Substring(7, 1) == DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.DefLaag))
+            if (ModelDefinitie.Code.Substring(7, 1) == DhGeCadCode.GeefProjectieTypeCode(DhGe3DModelType.ModelType2D5))
               {
               ModelDefinitie.ZetInfo("Heeft3DInfoInSnede", "1");
               }
@@ -1374,7 +1374,7 @@ namespace DhGeometrieBewerkingen
         else
           {
           // Het lezen van Heeft3DInfoInSnede is lastig voordat dit is vertaalt
-          if (ModelDefinitie.Code.Substring(7, 1) == DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.VrijTekenenEnum.Aanzicht))
+          if (ModelDefinitie.Code.Substring(7, 1) == DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.VrijTekenenEnum.VrijTekenenAanzichtArcering))
             {
             ModelDefinitie.ZetInfo("SnedeMet3D", "1");
             }

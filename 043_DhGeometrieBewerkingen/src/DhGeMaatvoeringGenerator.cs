@@ -164,7 +164,7 @@ namespace DhGeometrieBewerkingen
             if (Welke.HasFlag(DhGeMaatvoeringTypen.Totaalmaat) || Welke.HasFlag(DhGeMaatvoeringTypen.Beukmaat) || 
                Welke.HasFlag(DhGeMaatvoeringTypen.Stramienmaat) || Welke.HasFlag(DhGeMaatvoeringTypen.Gatmaat))
             {
-               List<DhGeMaatDrager> HoofdmaatDragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.Hoofdmaat &&
+               List<DhGeMaatDrager> HoofdmaatDragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.HoofdmaatTrace &&
                   MD.Bestemming == Bestem).ToList();
                if (HoofdmaatDragers.Count > 0)
                {
@@ -180,7 +180,7 @@ namespace DhGeometrieBewerkingen
             // Snedematen.
             if (Welke.HasFlag(DhGeMaatvoeringTypen.Snedemaat))
             {
-               List<DhGeMaatDrager> Snededragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.Snedemaat &&
+               List<DhGeMaatDrager> Snededragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.SnedemaatTrace &&
                   MD.Bestemming == Bestem).ToList();
                if (Snededragers.Count > 0)
                {
@@ -193,7 +193,7 @@ namespace DhGeometrieBewerkingen
             // Binnenmaten.
             if (Welke.HasFlag(DhGeMaatvoeringTypen.Binnenmaat))
             {
-               List<DhGeMaatDrager> Binnendragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.Binnenmaat &&
+               List<DhGeMaatDrager> Binnendragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.BinnenmaatTrace &&
                   MD.Bestemming == Bestem).ToList();
                if (Binnendragers.Count > 0)
                {
@@ -307,8 +307,8 @@ namespace DhGeometrieBewerkingen
          #region Genereer binnenmaatvoering
          if (Welke.HasFlag(DhGeMaatvoeringTypen.Binnenmaat))
          {
-            List<DhGeMaatDrager> Ruimtedragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.Binnenmaat &&
-               MD.Bestemming == DhGeMaatDragerBestemming.Geen).ToList();
+            List<DhGeMaatDrager> Ruimtedragers = MaatDragers.Where(MD => MD.Soort == DhGeMaatDragerSoort.BinnenmaatTrace &&
+               MD.Bestemming == DhGeMaatDragerBestemming.Onbepaald).ToList();
             if (Ruimtedragers.Count > 0)
             {
                foreach (DhGePuntenTagged Ruimtegrenzen in GenereerBinnenmaten(Ruimtedragers, BuitenwandModel, BinnenwandModel))
@@ -380,7 +380,7 @@ namespace DhGeometrieBewerkingen
                case DhGeMaatDragerBestemming.Links:
                   TekstInfoMaatDrager += " ←";
                   break;
-               case DhGeMaatDragerBestemming.Geen:
+               case DhGeMaatDragerBestemming.Onbepaald:
                   TekstInfoMaatDrager += ", inw.";
                   break;
                default:
@@ -409,8 +409,8 @@ namespace DhGeometrieBewerkingen
             Tekst.Laag = Lg;
 
             // Laat het geheel in model geselecteerd zijn.
-            Drag.WeergaveStatus = WeergaveStatusType.Selected;
-            Tekst.WeergaveStatus = WeergaveStatusType.Selected;
+            Drag.WeergaveStatus = WeergaveStatusType.Markering;
+            Tekst.WeergaveStatus = WeergaveStatusType.Markering;
 
             Elementen.Add(Drag);
             Elementen.Add(Tekst);
@@ -819,7 +819,7 @@ namespace DhGeometrieBewerkingen
             return Maatlijnreeksen;
 
          DhGeMaatDragerBestemming BinnenmaatDragerBestemming = BinnenmaatDragers.First().Bestemming;
-         var LangsMaatlijn = BinnenmaatDragerBestemming == DhGeMaatDragerBestemming.Geen ? null : DhGeMaatDrager.BestemmingNaarRichting(BinnenmaatDragerBestemming);
+         var LangsMaatlijn = BinnenmaatDragerBestemming == DhGeMaatDragerBestemming.Onbepaald ? null : DhGeMaatDrager.BestemmingNaarRichting(BinnenmaatDragerBestemming);
          List<DhGe2DElement> WandModel = BuitenwandModel.Concat(BinnenwandModel).ToList();
 
          foreach (DhGeMaatDrager BinnenmaatDrager in BinnenmaatDragers)

@@ -44,6 +44,16 @@ namespace DhGeometrieBewerkingen
             }
         }
 
+        /// <summary>
+        /// De waarden van MaatlijnMargeBasis: waar de marge van de uitwendige maatlijnen vanaf telt.
+        /// </summary>
+        public static class MaatlijnMargeBasisType
+        {
+            public const int AlsModel = 0;
+            public const int AlsGebouw = 1;
+            public const int AlsMaatdragers = 2;
+        }
+
         private int mMaatlijnMargeBasis = 0;
         public int MaatlijnMargeBasis
         {
@@ -114,7 +124,7 @@ namespace DhGeometrieBewerkingen
         /// </summary>
         public double GeefMaatlijnMarge(DhGeMaatDragerBestemming Positie)
         {
-            if (Positie == DhGeMaatDragerBestemming.Geen)
+            if (Positie == DhGeMaatDragerBestemming.Onbepaald)
                 throw new DhException("Ongeldige positie aangeleverd.");
 
             double[] AlleMarges = null;
@@ -145,7 +155,7 @@ namespace DhGeometrieBewerkingen
         private static DhGeMaatElement MaakDefaultSjabloonUitwendigeMaten()
         {
             var Maat = new DhGeMaatElement();
-            Maat.WeergaveStatus = WeergaveStatusType.ZichtbaarGeforceerd;
+            Maat.WeergaveStatus = WeergaveStatusType.Verplicht;
             Maat.AfbeeldenIn2D = true;
             Maat.AfbeeldenIn2D5 = false;
             Maat.AfbeeldenIn3D = false;
@@ -159,7 +169,7 @@ namespace DhGeometrieBewerkingen
             Maat.TekstStijl.HoogteInMm = 1.8;
             Maat.TekstStijl.HoogteAbsoluut = true;
             Maat.TekstStijl.OnderstebovenMag = false;
-            Maat.SymboolType = MaatlijnSymboolType.Hoek;
+            Maat.SymboolType = MaatlijnSymboolType.Schuin;
             Maat.HorizontaleUitlijning = DhGeHorizontaleUitlijning.Links;
             Maat.VerticaleUitlijning = DhGeVerticaleUitlijning.Boven;
             return Maat;
@@ -168,7 +178,7 @@ namespace DhGeometrieBewerkingen
         private static DhGeMaatElement MaakDefaultSjabloonInwendigeMaten()
         {
             var Maat = new DhGeMaatElement();
-            Maat.WeergaveStatus = WeergaveStatusType.ZichtbaarGeforceerd;
+            Maat.WeergaveStatus = WeergaveStatusType.Verplicht;
             Maat.AfbeeldenIn2D = true;
             Maat.AfbeeldenIn2D5 = false;
             Maat.AfbeeldenIn3D = false;

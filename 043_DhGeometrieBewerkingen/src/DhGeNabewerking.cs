@@ -403,7 +403,7 @@ namespace DhGeometrieBewerkingen
       // Only decimal-valued parameters count, and values within HoekTolerantie of zero mean not
       // fixed; a missing direction entry is created so a fixed size also applies to a direction no
       // model reported as free.
-      if (ParamX != null && ParamX.WaardeType == eItemWaardeType.DhKommagetal)
+      if (ParamX != null && ParamX.WaardeType == eItemWaardeType.DhDouble)
       {
         double XWaarde = (double)ParamX.Waarde;
         if (Math.Abs(XWaarde) > DhGeRichting.HoekTolerantie)
@@ -418,7 +418,7 @@ namespace DhGeometrieBewerkingen
         }
       }
       DhGeParameter ParamXT = DhgBron.Parameters[XToonNaam];
-      if (ParamXT != null && ParamXT.WaardeType == eItemWaardeType.DhKommagetal)
+      if (ParamXT != null && ParamXT.WaardeType == eItemWaardeType.DhDouble)
       {
         double ToonWaarde = (double)ParamXT.Waarde;
         if (Math.Abs(ToonWaarde) > DhGeRichting.HoekTolerantie)
@@ -434,7 +434,7 @@ namespace DhGeometrieBewerkingen
       }
 
       DhGeParameter ParamY = DhgBron.Parameters[YNaam];
-      if (ParamY != null && ParamY.WaardeType == eItemWaardeType.DhKommagetal)
+      if (ParamY != null && ParamY.WaardeType == eItemWaardeType.DhDouble)
       {
         double YWaarde = (double)ParamY.Waarde;
         if (Math.Abs(YWaarde) > DhGeRichting.HoekTolerantie)
@@ -449,7 +449,7 @@ namespace DhGeometrieBewerkingen
         }
       }
       DhGeParameter ParamYT = DhgBron.Parameters[YToonNaam];
-      if (ParamYT != null && ParamYT.WaardeType == eItemWaardeType.DhKommagetal)
+      if (ParamYT != null && ParamYT.WaardeType == eItemWaardeType.DhDouble)
       {
         double ToonWaarde = (double)ParamYT.Waarde;
         if (Math.Abs(ToonWaarde) > DhGeRichting.HoekTolerantie)
@@ -465,7 +465,7 @@ namespace DhGeometrieBewerkingen
       }
 
       DhGeParameter ParamZ = DhgBron.Parameters[ZNaam];
-      if (ParamZ != null && ParamZ.WaardeType == eItemWaardeType.DhKommagetal)
+      if (ParamZ != null && ParamZ.WaardeType == eItemWaardeType.DhDouble)
       {
         double ZWaarde = (double)ParamZ.Waarde;
         if (Math.Abs(ZWaarde) > DhGeRichting.HoekTolerantie)
@@ -480,7 +480,7 @@ namespace DhGeometrieBewerkingen
         }
       }
       DhGeParameter ParamZT = DhgBron.Parameters[ZToonNaam];
-      if (ParamZT != null && ParamZT.WaardeType == eItemWaardeType.DhKommagetal)
+      if (ParamZT != null && ParamZT.WaardeType == eItemWaardeType.DhDouble)
       {
         double ToonWaarde = (double)ParamZT.Waarde;
         if (Math.Abs(ToonWaarde) > DhGeRichting.HoekTolerantie)
@@ -711,7 +711,7 @@ namespace DhGeometrieBewerkingen
 				Plaats.MateriaalOverschrijven = false;
 				Plaats.MateriaalId = new DhGeObjectId(mLuchtMateriaal);
 				Plaats.StijlDefObjectId = Guid.Empty;
-				Plaats.AfbeeldInfo.Kijkwijze = KijkwijzeType.DhAltijdBovenop;
+				Plaats.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
 				Plaats.HoogteInfo = new DhGeHoogteInfo(0.0);
 				GatModelDefinitie.Add(Plaats);
 				DhgBron.ModelDefinities.Add(GatModelDefinitie);
@@ -743,7 +743,7 @@ namespace DhGeometrieBewerkingen
 			DhGe2DVlakvormigePlaatsing Plaats2D5 = Plaats2D.Copy() as DhGe2DVlakvormigePlaatsing;
 			DhgBron.Model2D5.Add(Plaats2D5);
       // Snede naar onder
-      DhGe2DModel Model = DhgBron.Snedes[DhGeGeometrie.SnedeType.DhSnedeNaarOnder];
+      DhGe2DModel Model = DhgBron.Snedes[SnedeType.SnedeNaarOnder];
       if (Model != null)
       {
         DhGe2DVlakvormigePlaatsing PlaatsSnede = Plaats2D.Copy() as DhGe2DVlakvormigePlaatsing;
@@ -751,7 +751,7 @@ namespace DhGeometrieBewerkingen
       }
 
 			// Bovenaanzicht
-			Model = DhgBron.Snedes[DhGeGeometrie.SnedeType.DhAanzichtBoven];
+			Model = DhgBron.Snedes[SnedeType.BovenAanzicht];
 			if (Model != null)
 			{
 				DhGe2DVlakvormigePlaatsing PlaatsSnedeBoven = Plaats2D.Copy() as DhGe2DVlakvormigePlaatsing;
@@ -759,7 +759,7 @@ namespace DhGeometrieBewerkingen
 			}
 
 			// Snede naar achter
-			Model = DhgBron.Snedes[DhGeGeometrie.SnedeType.DhSnedeNaarAchter];
+			Model = DhgBron.Snedes[SnedeType.SnedeNaarAchter];
 			// Back and front views use X by Z for the rectangle and extrude from YMin over minus
 			// Hoogte.
 			if (Model != null)
@@ -781,7 +781,7 @@ namespace DhGeometrieBewerkingen
 			}
 
 			// Vooraanzicht
-			Model = DhgBron.Snedes[DhGeGeometrie.SnedeType.DhAanzichtVoor];
+			Model = DhgBron.Snedes[SnedeType.VoorAanzicht];
 			if (Model != null)
 			{
 				DhGePunten GatHoekPunten3D = new DhGePunten();
@@ -826,7 +826,7 @@ namespace DhGeometrieBewerkingen
 			Plaats.MateriaalOverschrijven = false;
 			Plaats.MateriaalId = new DhGeObjectId(mLuchtMateriaal);
 			Plaats.StijlDefObjectId = AfbeeldDefinitieLucht.ObjectId;
-			Plaats.AfbeeldInfo.Kijkwijze = KijkwijzeType.DhAltijdBovenop;
+			Plaats.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
 			Plaats.HoogteInfo = new DhGeHoogteInfo(0.0);
 			LuchtModelDefinitie.Add(Plaats);
 
@@ -842,7 +842,7 @@ namespace DhGeometrieBewerkingen
 			Plaats.MateriaalOverschrijven = false;
 			Plaats.MateriaalId = new DhGeObjectId(mLuchtMateriaal);
 			Plaats.StijlDefObjectId = AfbeeldDefinitieLucht.ObjectId;
-			Plaats.AfbeeldInfo.Kijkwijze = KijkwijzeType.DhAltijdBovenop;
+			Plaats.AfbeeldInfo.Kijkwijze = KijkwijzeType.Snede;
 			Plaats.HoogteInfo = new DhGeHoogteInfo(0.0);
 			LuchtModelDefinitie.Add(Plaats);
 
@@ -860,7 +860,7 @@ namespace DhGeometrieBewerkingen
 		{
 			// Model3D
 			DhGeModelInfo ModelInfo = ModellenInfo[0];
-      string S = Vul3DCadCodeAan(mCadCode, DhGe3DModelType.DhBouwkundigModel);
+      string S = Vul3DCadCodeAan(mCadCode, DhGe3DModelType.ModelType3D);
 			if (ModelInfo.Plaatsing == null)
 			{
 				if (ModelInfo.Elementen != null)
@@ -900,7 +900,7 @@ namespace DhGeometrieBewerkingen
 
       // Model2D5
 			ModelInfo = ModellenInfo[1];
-      S = Vul3DCadCodeAan(mCadCode, DhGe3DModelType.DhProjectiesModel);
+      S = Vul3DCadCodeAan(mCadCode, DhGe3DModelType.ModelType2D5);
 			if (ModelInfo.Plaatsing == null)
 			{
 				if (ModelInfo.Elementen != null)
@@ -999,7 +999,7 @@ namespace DhGeometrieBewerkingen
     String Vul3DCadCodeAan(string BasisCode, DhGe3DModelType ModelType3D)
     {
 			string Extra = "z";
-      if (ModelType3D == DhGe3DModelType.DhBouwkundigModel) Extra = "Z";
+      if (ModelType3D == DhGe3DModelType.ModelType3D) Extra = "Z";
 
       if (BasisCode.Length < 7) return "";
 
@@ -1023,38 +1023,38 @@ namespace DhGeometrieBewerkingen
 			{
 				switch (SnedeNaam.ToLower())
 				{
-					case "vooraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtVoor, true); break;
-					case "linkeraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtLinks, true); break;
-					case "rechteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtRechts, true); break;
-					case "achteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtAchter, true); break;
-					case "bovenaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtBoven, true); break;
-					case "onderaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtOnder, true); break;
+					case "vooraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.VoorAanzicht, true); break;
+					case "linkeraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.LinkerAanzicht, true); break;
+					case "rechteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.RechterAanzicht, true); break;
+					case "achteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.AchterAanzicht, true); break;
+					case "bovenaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.BovenAanzicht, true); break;
+					case "onderaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.OnderAanzicht, true); break;
 
-					case "snede naar onder": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarOnder, true); break;
-					case "snede naar links": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarLinks, true); break;
-					case "snede naar rechts": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarRechts, true); break;
-					case "snede naar achter": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarAchter, true); break;
-					case "snede naar voor": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarVoor, true); break;
-					case "snede naar boven": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarBoven, true); break;
+					case "snede naar onder": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarOnder, true); break;
+					case "snede naar links": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarLinks, true); break;
+					case "snede naar rechts": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarRechts, true); break;
+					case "snede naar achter": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarAchter, true); break;
+					case "snede naar voor": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarVoor, true); break;
+					case "snede naar boven": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarBoven, true); break;
 				}
 			}
 			else
 			{
 				switch (SnedeNaam.ToLower())
 				{
-					case "symbool": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSymbool); break;
-					case "vooraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtVoor); break;
-					case "linkeraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtLinks); break;
-					case "rechteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtRechts); break;
-					case "achteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtAchter); break;
-					case "bovenaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtBoven); break;
-					case "onderaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhAanzichtOnder); break;
-					case "snede naar onder": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarOnder); break;
-					case "snede naar links": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarLinks); break;
-					case "snede naar rechts": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarRechts); break;
-					case "snede naar achter": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarAchter); break;
-					case "snede naar voor": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarVoor); break;
-					case "snede naar boven": Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeNaarBoven); break;
+					case "symbool": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.Symbool); break;
+					case "vooraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.VoorAanzicht); break;
+					case "linkeraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.LinkerAanzicht); break;
+					case "rechteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.RechterAanzicht); break;
+					case "achteraanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.AchterAanzicht); break;
+					case "bovenaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.BovenAanzicht); break;
+					case "onderaanzicht": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.OnderAanzicht); break;
+					case "snede naar onder": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarOnder); break;
+					case "snede naar links": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarLinks); break;
+					case "snede naar rechts": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarRechts); break;
+					case "snede naar achter": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarAchter); break;
+					case "snede naar voor": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarVoor); break;
+					case "snede naar boven": Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.SnedeNaarBoven); break;
 				}
 			}
 
@@ -1065,7 +1065,7 @@ namespace DhGeometrieBewerkingen
 			{
 				if (VolgNummer < 5)
 				{
-					Extra = DhGeCadCode.GeefProjectieTypeCode(DhGeGeometrie.SnedeType.DhSnedeOnbekend, VolgNummer);
+					Extra = DhGeCadCode.GeefProjectieTypeCode(SnedeType.OnbekendeSnede, VolgNummer);
 					VolgNummer++;
 				}
 				else
@@ -1279,8 +1279,8 @@ namespace DhGeometrieBewerkingen
       }
 
       DhGe2DVormvasteDefinitie Sneden = new DhGe2DVormvasteDefinitie();
-      Sneden.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(DhGeGeometrie.SnedeType.DhVerzamelBladSnede);
-      Sneden.SnedeNaam = DhGe2DModel.SnedeNaarString(DhGeGeometrie.SnedeType.DhVerzamelBladSnede);
+      Sneden.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Verzamelblad);
+      Sneden.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Verzamelblad);
       DhgBron.Snedes.Add(Sneden);
       for (int i = 0; i < Celletjes.Count; i++)
       {
@@ -1532,7 +1532,7 @@ namespace DhGeometrieBewerkingen
 					else if (Math.Abs(CtrlPunt[i]) > DhGeRichting.HoekTolerantie && Math.Abs(ToonWaarden[i]) > DhGeRichting.HoekTolerantie)
 						CtrlPunt[i] = ToonWaarden[i];
 				}
-        if (Model3D.ModelType == DhGe3DModelType.DhBouwkundigModel)
+        if (Model3D.ModelType == DhGe3DModelType.ModelType3D)
         {
 					// The stretch point is half the control point, and its formulas hold the shift
 					// per axis, signed by the direction of the new point; it is added, used to

@@ -345,12 +345,12 @@ namespace DhGeometrieBewerkingen
             }
 
             DhGe2DSymboolDefinitie doelSymboolDefinitie = new DhGe2DSymboolDefinitie(DefaultPeilmaatSymboolNaam);
-            doelSymboolDefinitie.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Front);
+            doelSymboolDefinitie.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht);
 
             DhGeReferentiePunt doelReferentiePunt = new DhGeReferentiePunt(new DhGePunt(0.0, 0.0, 0.0)) ;
             doelReferentiePunt.SchaalSet = new DhGeSchaalSet(true);
             doelReferentiePunt.Kleur = System.Drawing.Color.FromArgb(255,0,0);
-            doelReferentiePunt.WeergaveStatus = WeergaveStatusType.ZowelAlsAanhaling;
+            doelReferentiePunt.WeergaveStatus = WeergaveStatusType.Informatief;
 
             DhGeDefinities aanhaalStijlDefinities = new DhGeDefinities();
             DhGeTekenStijlDefinitie aanhaalStijlDef = new DhGeTekenStijlDefinitie();
@@ -390,9 +390,9 @@ namespace DhGeometrieBewerkingen
             DhGeTekstElement doelTekstElement = new DhGeTekstElement(MaatVoeringFormatTekst,new DhGePunt(120.0, 300.0, 0.0));
             doelTekstElement.SchaalSet = new DhGeSchaalSet(true);
             doelTekstElement.HorizontaleUitlijning = DhGeHorizontaleUitlijning.Links;
-            doelTekstElement.VerticaleUitlijning = DhGeVerticaleUitlijning.OnderOptie;
+            doelTekstElement.VerticaleUitlijning = DhGeVerticaleUitlijning.Onder;
             doelTekstElement.Laag = LaagSymboolTeksten;
-            doelTekstElement.WeergaveStatus = WeergaveStatusType.ZowelAlsAanhaling;
+            doelTekstElement.WeergaveStatus = WeergaveStatusType.Informatief;
             doelTekstElement.TekstStijl.HoogteAbsoluut = true;
             doelTekstElement.TekstStijl.HoogteInMm = 1.8;
             doelTekstElement.TekstStijl.RegelAfstand = 2;

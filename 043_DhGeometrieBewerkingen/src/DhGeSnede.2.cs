@@ -141,7 +141,7 @@ namespace DhGeometrieBewerkingen
                         {
                             DhGe1DElement orthogonalCrossSectionTemp = new DhGe1DElement((item.Item2 as DhGe1DElement).Polylijn.Copy() as DhGePolylijn);
                             orthogonalCrossSectionTemp.AfbeeldenIn2D = true;
-                            orthogonalCrossSectionTemp.AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Voorzijde };
+                            orthogonalCrossSectionTemp.AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Snede };
                             orthogonalCrossSectionTemp.MateriaalId = DhGeElement.ZonderMateriaalId;
                             orthogonalCrossSectionTemp.SchaalSet = new DhGeSchaalSet(true);
                             orthogonalCrossSectionTemp.StijlObjectId = item.Item2.StijlObjectId;
@@ -214,7 +214,7 @@ namespace DhGeometrieBewerkingen
                         var fromFileTemp = new DhGe2DElement(new DhGeOppervlak(new DhGeBasisVlakPlat(), fromFileOuter))
                         {
                             StijlObjectId = defaultVlakstijl,
-                            AfbeeldInfo = new DhGeAfbeeldInfo { Kijkwijze = plaatsing.SnijdtSnedeVlak ? KijkwijzeType.Voorzijde : KijkwijzeType.Achterkant },
+                            AfbeeldInfo = new DhGeAfbeeldInfo { Kijkwijze = plaatsing.SnijdtSnedeVlak ? KijkwijzeType.Snede : KijkwijzeType.Aanzicht },
                             AfbeeldenIn2D = true,
                             MateriaalId = sfs.Item3,
                             SchaalSet = new DhGeSchaalSet(true)

@@ -143,10 +143,10 @@ namespace DhGeometrieBewerkingen
                 }
                 if (stijl.LijnStijl.Count > 0)
                 {
-                    result.Add(new DhGe1DElement(((oppervlak.Buitenkant).Copy() as DhGePolylijn)) { SchaalSet = new DhGeSchaalSet(true), HoogteInfo = plaatsing.HoogteInfo, StijlObjectId = stijl.ObjectId, AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.BovenAanzicht } });
+                    result.Add(new DhGe1DElement(((oppervlak.Buitenkant).Copy() as DhGePolylijn)) { SchaalSet = new DhGeSchaalSet(true), HoogteInfo = plaatsing.HoogteInfo, StijlObjectId = stijl.ObjectId, AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Aanzicht } });
                     foreach (var gat in oppervlak.Gaten)
                     {
-                        result.Add(new DhGe1DElement(gat.Copy() as DhGePolygoon) { SchaalSet = new DhGeSchaalSet(true), HoogteInfo = plaatsing.HoogteInfo, StijlObjectId = stijl.ObjectId, AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.BovenAanzicht } });
+                        result.Add(new DhGe1DElement(gat.Copy() as DhGePolygoon) { SchaalSet = new DhGeSchaalSet(true), HoogteInfo = plaatsing.HoogteInfo, StijlObjectId = stijl.ObjectId, AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Aanzicht } });
                     }
                 }
 

@@ -144,7 +144,7 @@ namespace DhGeometrieBewerkingen
                 {
                     // Each hole and loop remainder becomes a filled 2D element viewed from below,
                     // using the default surface style and no material.
-                    var resultElem = new DhGe2DElement(onderdeel) { AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Onder }, StijlObjectId = defaultVlakStijl, AfbeeldenIn2D = true, MateriaalId = DhGeElement.ZonderMateriaalId, SchaalSet = new DhGeSchaalSet(true) };
+                    var resultElem = new DhGe2DElement(onderdeel) { AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = KijkwijzeType.Aanzicht }, StijlObjectId = defaultVlakStijl, AfbeeldenIn2D = true, MateriaalId = DhGeElement.ZonderMateriaalId, SchaalSet = new DhGeSchaalSet(true) };
                     onderdelenUniek.Add(new Tuple<string, DhGeElement>(defaultCadCode, resultElem));
                 }
             }
@@ -266,7 +266,8 @@ namespace DhGeometrieBewerkingen
             DhGeBasisVlakPlat snedeVlak,
             DhGeSchaalSet schaalset,
             DoorsnedeOpties doorsnedeopties,
-            bool gebruikLagenUitMassieveElementen = false)
+            bool gebruikLagenUitMassieveElementen = false,
+            bool negeerUitgesloten = false)
         {
             var snedeOorsprong = snedeVlak.Oorsprong;
             var snedeNormaal = snedeVlak.Normaal;

@@ -63,7 +63,7 @@ namespace DhGeometrieBewerkingen
 		Doorsnede.Snedes.Add(Maak2DSnede(aanzichtElementen, doorsnedeElementen, blokSnedeVoor, DoorsnedeOpties.SnedeEnAanzicht));
 
 		// 3D-model met doorsneden
-		var Model3DDoorsnedeEnAanzicht = new DhGe3DModel(DhGe3DModelType.Doorsnedes);
+		var Model3DDoorsnedeEnAanzicht = new DhGe3DModel(DhGe3DModelType.ModelType3D);
 		foreach (var element in aanzichtElementen)
 		{
 		    // The subtracted part gets Snede viewing with the element's build status and parent.
@@ -73,14 +73,14 @@ namespace DhGeometrieBewerkingen
 		    afbeeldInfo.Parent = element.AfbeeldInfo.Parent;
 		    DhGeMassiefElement subtractElement = new DhGeMassiefElement(element, afbeeldInfo)
 		    {
-		        Vorm = new DhGeBooleanOperation(element.Vorm, BoundingBoxConcept, DhGeBooleanOperationType.Subtract)
+		        Vorm = new DhGeBooleanOperation(element.Vorm, BoundingBoxConcept, DhGeBooleanOperationType.difference)
 		    };
 		    Model3DDoorsnedeEnAanzicht.Add(subtractElement);
 		    if (metAanzicht)
 		    {
 		        DhGeMassiefElement intersectElement = new DhGeMassiefElement(element, element.AfbeeldInfo)
 		        {
-		            Vorm = new DhGeBooleanOperation(element.Vorm, blokSnedeAan, DhGeBooleanOperationType.Subtract)
+		            Vorm = new DhGeBooleanOperation(element.Vorm, blokSnedeAan, DhGeBooleanOperationType.difference)
 		        };
 		        Model3DDoorsnedeEnAanzicht.Add(intersectElement);
 		    }
@@ -182,7 +182,7 @@ namespace DhGeometrieBewerkingen
             {
                 var massiefElement = new DhGeMassiefElement(mE, mE.AfbeeldInfo)
                 {
-                    Vorm = new DhGeBooleanOperation(mE.Vorm, blokSnedeVoor, DhGeBooleanOperationType.Subtract)
+                    Vorm = new DhGeBooleanOperation(mE.Vorm, blokSnedeVoor, DhGeBooleanOperationType.difference)
                 };
                 projecties.AddRange(GeefPolygonenInVlak(massiefElement, Snedevlak, doorsnedeopties));
             }

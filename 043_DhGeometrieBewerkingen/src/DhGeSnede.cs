@@ -154,7 +154,7 @@ namespace DhGeometrieBewerkingen
 			foreach (Projectie projectie in geplaatsteElementenPostVerstekFix
 				.OrderBy(projectie => projectie.Projectie2D is DhGe1DElement)
 				.Where(elem => elem.Projectie2D is DhGe2DElement)
-				.Where(projectie => toonSnedeElementen || !projectie.PlaatsingsGegevens.SnijdtSnedeVlak || ((DhGeElement)(projectie.Projectie2D as DhGe2DElement)).AfbeeldInfo.Kijkwijze == KijkwijzeType.KijkwijzeSnede))
+				.Where(projectie => toonSnedeElementen || !projectie.PlaatsingsGegevens.SnijdtSnedeVlak || ((DhGeElement)(projectie.Projectie2D as DhGe2DElement)).AfbeeldInfo.Kijkwijze == KijkwijzeType.Snede))
 			{
 				// The Y mirror is applied to the projection itself, so every output element is
 				// mirrored exactly once in this loop.
@@ -182,7 +182,7 @@ namespace DhGeometrieBewerkingen
 					DhGe2DVlakvormigePlaatsing snedePlaatsing = new DhGe2DVlakvormigePlaatsing(cadCode, (projectie.Projectie2D as DhGe2DElement).Oppervlak)
 					{
 						SchaalSet = projectie.Projectie2D.SchaalSet,
-						AfbeeldInfo = new DhGeAfbeeldInfo { Kijkwijze = KijkwijzeType.KijkwijzeSnede },
+						AfbeeldInfo = new DhGeAfbeeldInfo { Kijkwijze = KijkwijzeType.Snede },
 						MateriaalId = projectie.Projectie2D.MateriaalId
 					};
 					snede.Add(snedePlaatsing);

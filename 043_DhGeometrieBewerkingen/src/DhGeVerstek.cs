@@ -76,7 +76,7 @@ namespace DhGeometrieBewerkingen
                     }
 
                     DhGeBooleanOperation boolean = new DhGeBooleanOperation();
-                    boolean.Type = DhGeBooleanOperationType.Verschil;
+                    boolean.Type = DhGeBooleanOperationType.difference;
                     boolean.EersteElement = buitenkant;
                     if (binnenkant.Count == 1) //Slechts één binnenkant in het polygoon, nemen we deze
                     {
@@ -160,7 +160,7 @@ namespace DhGeometrieBewerkingen
                 // HoogteInfo is cleared because the new Vorm already contains the cut.
                 element.HoogteInfo = null;
                 element.Vorm = new DhGePrimitivesCollection();
-                (element.Vorm as DhGePrimitivesCollection).Add(new DhGeBooleanOperation(massief.Vorm, schaarPolygon, DhGeBooleanOperationType.Verschil), true);
+                (element.Vorm as DhGePrimitivesCollection).Add(new DhGeBooleanOperation(massief.Vorm, schaarPolygon, DhGeBooleanOperationType.difference), true);
                 reactie.Add(element);
             }
 
@@ -322,7 +322,7 @@ namespace DhGeometrieBewerkingen
 
         public static DhGe3DModel VoegSamen(List<DhGe3DModel> geometrie)
         {
-            DhGe3DModel reactie = new DhGe3DModel(DhGe3DModelType.VoorNevenElementen);
+            DhGe3DModel reactie = new DhGe3DModel(DhGe3DModelType.ModelType3D);
 
             //De sleutel bestaat uit de object viewer info van de schaalSet en het materiaal.
             var dict = new Dictionary<KeyValuePair<string, Guid>, DhGeMassiefElement>();
@@ -353,7 +353,7 @@ namespace DhGeometrieBewerkingen
 
             foreach (var element in dict.Values)
             {
-                var bool1 = new DhGeBooleanOperation(element.Vorm, null, DhGeBooleanOperationType.Vereniging);
+                var bool1 = new DhGeBooleanOperation(element.Vorm, null, DhGeBooleanOperationType.union);
                 DhGePrimitivesCollection primitivesCollection = new DhGePrimitivesCollection();
                 primitivesCollection.Add(bool1, true);
                 element.Vorm = primitivesCollection;
@@ -443,7 +443,7 @@ namespace DhGeometrieBewerkingen
 
                     var nieuwMassief = new DhGeMassiefElement(massiefTeAfTeZagen, true);
 
-                    nieuwMassief.Vorm = new DhGeBooleanOperation((massiefTeAfTeZagen.Vorm as DhGeRDFEngineConcept).Copy() as DhGeRDFEngineConcept, afTeZagenVormen, DhGeBooleanOperationType.Verschil); //Opgeteld wordt gedaan op het niveau van het onderliggende primitief. Hierdoor is het mogelijk dat de vorm is opgebouwd uit 1 primitief (waardoor de collectie wegvalt) of uit een operatie (waardoor de collectie blijft bestaan).
+                    nieuwMassief.Vorm = new DhGeBooleanOperation((massiefTeAfTeZagen.Vorm as DhGeRDFEngineConcept).Copy() as DhGeRDFEngineConcept, afTeZagenVormen, DhGeBooleanOperationType.difference); //Opgeteld wordt gedaan op het niveau van het onderliggende primitief. Hierdoor is het mogelijk dat de vorm is opgebouwd uit 1 primitief (waardoor de collectie wegvalt) of uit een operatie (waardoor de collectie blijft bestaan).
                     nieuwMassief.SchaalSet = new DhGeSchaalSet(false);
                     nieuwMassief.SchaalSet[dict.ElementAt(0).Key] = true;
 

@@ -315,6 +315,13 @@ namespace DhGeometrie
         Element.KoppelId = new DhGeObjectId(Id);
       }
     }
+
+    /// <summary>Verwijder het element met dit object-id; false als het er niet in staat.</summary>
+    public bool Remove(DhGeObjectId Id)
+    {
+      DhGeElement Element = this.FirstOrDefault(E => Id.Equals(E.ObjectId));
+      return Element != null && Remove(Element);
+    }
     #endregion
 
     #region Modelplaatsingen
