@@ -10,6 +10,11 @@ namespace DhDaken
     {
         public const double kleinGetal = 1.0E-6;
         public const double grootGetal = 1.0E6;
+        /// <summary>
+        /// Richtingen die hoogstens zoveel (radialen) afwijken gelden als evenwijdig: getekende dak- en
+        /// nokranden liggen niet precies evenwijdig.
+        /// </summary>
+        public const double hoekTolerantie = 1.0E-2;
 
         public static double g2r(double graden)
         {
@@ -28,22 +33,23 @@ namespace DhDaken
 
         public static bool isParallelTo(DhGeRichting r1, DhGeRichting r2)
         {
-            return r1.IsParallel(r2);
+            return r1.Genormaliseerd().UitProduct(r2.Genormaliseerd()).Lengte() < hoekTolerantie;
         }
 
         public static bool isParallelTo(DhGeBasisVlakPlat v1, DhGeBasisVlakPlat v2)
         {
-            return v1.Normaal.IsParallel(v2.Normaal);
+            return isParallelTo(v1.Normaal, v2.Normaal);
         }
 
         public static bool isCodirectionalTo(DhGePunt r1, DhGePunt r2)
         {
-            return new DhGeRichting(r1).Equals(new DhGeRichting(r2));
+            DhGeRichting richting1 = new DhGeRichting(r1), richting2 = new DhGeRichting(r2);
+            return isParallelTo(richting1, richting2) && richting1.InProduct(richting2) > 0;
         }
 
         public static bool isCoplanarTo(DhGeBasisVlakPlat v1, DhGeBasisVlakPlat v2)
         {
-            return v1.Equals(v2);
+            return isParallelTo(v1, v2) && v1.PuntOp(v2.Oorsprong);
         }
 
         /// <summary>
@@ -51,19 +57,28 @@ namespace DhDaken
         /// </summary>
         public static bool isNoklijnHorizontal(DhGeRichting richting)
         {
-            return isAlmostZero(richting.Genormaliseerd().z);
+            return Math.Abs(richting.Genormaliseerd().z) < hoekTolerantie;
         }
 
+        /// <summary>
+        /// Het assenstelsel in het vlak: de x-as is horizontaal (z-as maal de normaal; bij een vrijwel
+        /// horizontaal vlak de y-as maal de normaal), de y-as is de normaal maal de x-as.
+        /// </summary>
         public static void getCoordSystem(DhGeBasisVlakPlat vlak, ref DhGePunt oorsprong, ref DhGeRichting xAs, ref DhGeRichting yAs)
         {
+            DhGeRichting normaal = vlak.Normaal.Genormaliseerd();
+            DhGeRichting hulpAs = Math.Abs(normaal.x) < 1.0 / 64 && Math.Abs(normaal.y) < 1.0 / 64 ? DhGeRichting.YAs() : DhGeRichting.ZAs();
             oorsprong = vlak.Oorsprong;
-            xAs = vlak.XAs;
-            yAs = vlak.YAs;
+            xAs = hulpAs.UitProduct(normaal).Genormaliseerd();
+            yAs = normaal.UitProduct(xAs).Genormaliseerd();
         }
 
         public static DhGeRichting YVec(DhGeBasisVlakPlat vlak)
         {
-            return vlak.YAs;
+            DhGePunt oorsprong = null;
+            DhGeRichting xAs = null, yAs = null;
+            getCoordSystem(vlak, ref oorsprong, ref xAs, ref yAs);
+            return yAs;
         }
 
         /// <summary>
