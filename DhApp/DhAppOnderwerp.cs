@@ -12,7 +12,7 @@ namespace DhApp
 	/// <summary>
 	/// Onderwerp van de documentvensters: de tekst- en webviewer, het openen van een
 	/// tekstbestand, een nieuw, geopend of opgeslagen bestek (BelroRiaDocument), een geopend of
-	/// opgeslagen afbeeldstijldocument en het laden en opslaan van een opstelling (.dho).
+	/// opgeslagen afbeeldstijldocument, een geopend geometriedocument en het laden en opslaan van een opstelling (.dho).
 	/// </summary>
 	public class DhAppOnderwerp : EldaRioOnderwerp
 	{
@@ -43,13 +43,14 @@ namespace DhApp
 
 		/// <summary>
 		/// Open het gekozen bestand als DhTekstbestandDocument, met het bestekfilter als
-		/// BelroRiaDocument of met het afbeeldstijlfilter als DhAfbeeldstijlDocument; de viewers tonen het.
+		/// BelroRiaDocument, met het afbeeldstijlfilter als DhAfbeeldstijlDocument of met het geometriefilter
+		/// als DhGeDocument; de viewers tonen het.
 		/// </summary>
 		private void BestandOpenen(DhCommando Commando)
 		{
 			OpenFileDialog OF = new OpenFileDialog();
 			OF.Filter = cTekstbestanden + "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek)
-				+ "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhAfbeeldStijl);
+				+ "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhAfbeeldStijl) + "|" + DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhGeometrie);
 			if (OF.ShowDialog() != DialogResult.OK)
 				return;
 			if (OF.FilterIndex == 3)
@@ -60,6 +61,11 @@ namespace DhApp
 			if (OF.FilterIndex == 4)
 			{
 				AfbeeldstijlOpenen(OF.FileName);
+				return;
+			}
+			if (OF.FilterIndex == 5)
+			{
+				GeometrieOpenen(OF.FileName);
 				return;
 			}
 			DhTekstbestandDocument Document = new DhTekstbestandDocument();
@@ -100,7 +106,20 @@ namespace DhApp
 
 		private void AfbeeldstijlOpenen(string Bestand)
 		{
-			DhAfbeeldstijlDocument Document = new DhAfbeeldstijlDocument();
+			DocumentOpenen(new DhAfbeeldstijlDocument(), Bestand);
+		}
+
+		/// <summary>
+		/// Een geometriebestand als DhGeDocument; zijn geometrie wordt de huidige DhGeGeometrie, die de
+		/// 2D-viewer van DhGeometrieUI toont.
+		/// </summary>
+		private void GeometrieOpenen(string Bestand)
+		{
+			DocumentOpenen(new DhGeometrie.DhGeDocument(), Bestand);
+		}
+
+		private void DocumentOpenen(DhBasisDocument Document, string Bestand)
+		{
 			Document.ForceerBestandsNaam(Bestand);
 			DhResultaat Resultaat = Document.Lezen();
 			if (!Resultaat.Resultaat)
@@ -108,6 +127,8 @@ namespace DhApp
 				MessageBox.Show(Resultaat.Melding);
 				return;
 			}
+			if (Document is DhGeometrie.DhGeDocument)
+				Dialoog.ZetHuidig("DhGeGeometrie", (Document.Inhoud as DhGeometrie.DhGeInhoud)?.Container);
 			DhAktieOpenen Openen = new DhAktieOpenen();
 			Openen.TeOpenen = Document;
 			HoofdDialoog.VoerAktieUit(Openen);

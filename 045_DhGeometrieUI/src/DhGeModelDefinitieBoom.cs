@@ -470,7 +470,7 @@ namespace DhGeometrieUI
             {
                 var exportDialoog = new SaveFileDialog
                 {
-                    Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.GeoDhgFile),
+                    Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhGeometrie),
                     CheckFileExists = false,
                     CheckPathExists = false,
                     OverwritePrompt = false
@@ -651,7 +651,7 @@ namespace DhGeometrieUI
             }
             else if (node.Tag is DhBasisObject)
             {
-                DhBasisKlembord.ClipboardWrite(node.Tag as DhBasisObject, eClipboardAktie.Kopieer);
+                DhBasisKlembord.ClipboardWrite(node.Tag as DhBasisObject, eClipboardAktie.DhKopieren);
             }
         }
         /// <summary> Knip het item naar het klembord </summary>

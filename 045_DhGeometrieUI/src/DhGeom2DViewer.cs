@@ -118,12 +118,12 @@ namespace DhGeometrieUI
       mHuidigProject = DhConfiguratie.HuidigProject;
       // Keep this list in the same order as the rebuilt list in ToonInViewer.
       Viewer2D.Paden = new string[] { 
-                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Gebruiker), 
-                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Gebruiker),
+                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro), 
+                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro),
                   DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Project),
                   DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Project),
-                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Basis),
-                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Basis)
+                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis),
+                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.DigiHuis)
                 };
 
       NaamObjectIn = "DhGeGeometrie";
@@ -367,12 +367,12 @@ namespace DhGeometrieUI
         mHuidigProject = DhConfiguratie.HuidigProject;
 
         Viewer2D.Paden = new string[] { 
-                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Gebruiker), 
-                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Gebruiker),
+                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro), 
+                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro),
                   DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Project), 
                   DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Project),
-                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Basis),
-                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Basis)
+                  DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis),
+                  DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.DigiHuis)
                 };
       }
       try
@@ -407,7 +407,7 @@ namespace DhGeometrieUI
     {
       if (GeoModel != null)
       {
-        DhGeInvalshoek oKijkInvalsHoek = new DhGeInvalshoek(DimensieType.ZweeD);
+        DhGeInvalshoek oKijkInvalsHoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
 
         if (GeoModel is DhGe2DModel)
         {
@@ -493,18 +493,18 @@ namespace DhGeometrieUI
       // Each checkbox toggles only its own bit in ElementFilter, leaving the other filter bits as
       // they are.
       if (MaatlijnCheckBox.Checked)
-        Viewer2D.ElementFilter |= FenleRex.ElementFilters.Maatlijn;
+        Viewer2D.ElementFilter |= FenleRex.ElementFilters.Maatelementen;
       else
-        Viewer2D.ElementFilter &= ~FenleRex.ElementFilters.Maatlijn;
+        Viewer2D.ElementFilter &= ~FenleRex.ElementFilters.Maatelementen;
       Viewer2D.ToonModel();
     }
 
     private void TekstenCheckBox_CheckedChanged(object sender, EventArgs e)
     {
       if (TekstenCheckBox.Checked)
-        Viewer2D.ElementFilter |= FenleRex.ElementFilters.Tekst;
+        Viewer2D.ElementFilter |= FenleRex.ElementFilters.Tekstelementen;
       else
-        Viewer2D.ElementFilter &= ~FenleRex.ElementFilters.Tekst;
+        Viewer2D.ElementFilter &= ~FenleRex.ElementFilters.Tekstelementen;
       Viewer2D.ToonModel();
     }
 
@@ -558,8 +558,8 @@ namespace DhGeometrieUI
       oGeo = this.ObjectIn as DhGeGeometrie;
       loSaveFileDialog = new SaveFileDialog();
 
-      loSaveFileDialog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhgXmlDoc);
-      loSaveFileDialog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Gebruiker);
+      loSaveFileDialog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhGeometrie);
+      loSaveFileDialog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Buro);
       lsBestand = "";
       if (oGeo != null)
       {

@@ -23,7 +23,7 @@ namespace DhGeometrieUI
       oCommando.VereistSeparator = false;
       oCommando.ParentMenu = "Instellingen";
       oCommando.ParentToolbar = "";
-      oCommando.Stijl = CommandoStijl.Icon;
+      oCommando.Stijl = CommandoStijl.Normaal;
       oCommando.ShortcutKey = System.Windows.Forms.Shortcut.None;
       return oCommando;
     }

@@ -161,6 +161,11 @@ namespace DhGeometrie
         return s.ToString();
       }
     }
+    /// <summary>De elementen, als takken in de boom van modeldefinities.</summary>
+    public override List<IDhGeBoomViewer> BoomViewerTakken
+    {
+      get { return this.Cast<IDhGeBoomViewer>().ToList(); }
+    }
     #endregion
 
     #region Info
