@@ -40,7 +40,7 @@ namespace DhGeometrieBewerkingen
 
 ////////////////////////////////////////////////////
 #region "Properties"
-		public DhGeGeometrie SourceGeometry
+		public DhGeGeometrie DhgIn
     {
       set { this.mDhgIn = value; }
     }
@@ -70,7 +70,7 @@ namespace DhGeometrieBewerkingen
       set { this.mFixeren = value; }
     }
 
-		public DhGeGeometrie ResultGeometry
+		public DhGeGeometrie DhgUit
 		{
 			get { return this.mDhgUit; }
 		}
@@ -81,7 +81,7 @@ namespace DhGeometrieBewerkingen
     }
   #endregion
 
-    public DhResultaat Execute()
+    public DhResultaat DoeHet()
 		{
 			DhGeGeometrie DhgBron;
 			DhResultaat DHRes = BepaalBronGeometrie(out DhgBron);

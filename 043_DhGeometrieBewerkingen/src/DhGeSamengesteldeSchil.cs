@@ -79,7 +79,7 @@ namespace DhGeometrieBewerkingen
             }
         }
 
-        public DhGeGeometrie OutputGeometry
+        public DhGeGeometrie DhgUit
         {
             get 
             { 

@@ -989,7 +989,7 @@ namespace FenteNia
                 TypeString = DhWaarde.TypeToString(T);
                 // A collection has no value type of its own. It would otherwise be reported with
                 // the GeenType name, so it gets "Verzameling" instead.
-                if (T == eItemWaardeType.GeenType && DhReVerzameling.IsVerzameling(Waarde))
+                if (T == eItemWaardeType.DhOnbepaald && DhReVerzameling.IsVerzameling(Waarde))
                 {
                     TypeString = "Verzameling";
                 }
@@ -1032,7 +1032,7 @@ namespace FenteNia
             // We hebben een Type[Eigenschap] operatie
             string Eigenschap = System.Text.RegularExpressions.Regex.Replace(InfoTypeString, "^Type\\[(?<eigenschap>.+)\\]$", "${eigenschap}");
 
-            eItemWaardeType ResultaatType = eItemWaardeType.GeenType;
+            eItemWaardeType ResultaatType = eItemWaardeType.DhOnbepaald;
 
             // A property that the object does not have gives a null item. That is reported as the
             // GeenType name rather than as a failure.

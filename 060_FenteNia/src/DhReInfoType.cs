@@ -864,7 +864,7 @@ namespace FenteNia
         // recorded.
         if (!(vItem is DhItemOpbouw) && GebruikteLijst != null)
         {
-          var vGebrekRef = new DhAbsoluteReferentie(vItem, eRefWaardeIndicatie.Gebonden);
+          var vGebrekRef = new DhAbsoluteReferentie(vItem, eRefWaardeIndicatie.WaardeIndicatie);
           GebruikteLijst.VoegReferentieEventueelToe(vGebrekRef);
         }
       }

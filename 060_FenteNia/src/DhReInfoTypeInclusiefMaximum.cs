@@ -52,7 +52,7 @@ namespace FenteNia
          object infoVarWaarde = InfoVar.Waarde;
          // A range variable that is still null gets a fresh interval and stores it back, so a
          // first Zet works without a prior setup step.
-         if ((infoVarWaarde == null) && (InfoVar.WaardeType == eItemWaardeType.Bereik)) {
+         if ((infoVarWaarde == null) && (InfoVar.WaardeType == eItemWaardeType.DhBereik)) {
             infoVarWaarde = new DhBereikInterval();
             InfoVar.Waarde = infoVarWaarde;
          }

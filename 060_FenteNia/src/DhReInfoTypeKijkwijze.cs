@@ -67,7 +67,7 @@ namespace FenteNia
          }
          if (infoVarWaarde is DhGeElement) {
             DhGeElement geElement = infoVarWaarde as DhGeElement;
-            KijkwijzeType kt = KijkwijzeType.Onbekend;
+            KijkwijzeType kt = KijkwijzeType.Onbepaald;
             // StartsWith accepts longer words too: "aanzichtlijn" maps to Aanzicht. Anything not
             // starting with one of the three words is rejected.
             if (waarde.StartsWith("snede")) {
@@ -77,7 +77,7 @@ namespace FenteNia
                kt = KijkwijzeType.Aanzicht;
             }
             else if (waarde.StartsWith("onbekend")) {
-               kt = KijkwijzeType.Onbekend;
+               kt = KijkwijzeType.Onbepaald;
             }
             else {
                r.Resultaat = false;

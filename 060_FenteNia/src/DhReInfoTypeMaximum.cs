@@ -9,7 +9,7 @@ namespace FenteNia
    /// <summary>
    /// Maximum:
    /// - is het bovengrens van het bereik.
-   /// De waarde ervan kan alle eItemWaardeType.ReceptItem waarden en eItemWaardeType.Onbekend hebben.
+   /// De waarde ervan kan alle eItemWaardeType.ReceptItem waarden en eItemWaardeType.DhOnbepaald hebben.
    /// </summary>
    class DhReInfoTypeMaximum : DhReInfoType
    {
@@ -59,7 +59,7 @@ namespace FenteNia
          object infoVarWaarde = InfoVar.Waarde;
          // A range variable that is still null gets a fresh interval and stores it back, so a
          // first Zet works without a prior setup step.
-         if ((infoVarWaarde == null) && (InfoVar.WaardeType == eItemWaardeType.Bereik)) {
+         if ((infoVarWaarde == null) && (InfoVar.WaardeType == eItemWaardeType.DhBereik)) {
             infoVarWaarde = new DhBereikInterval();
             InfoVar.Waarde = infoVarWaarde;
          }

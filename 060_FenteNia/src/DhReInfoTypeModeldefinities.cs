@@ -30,7 +30,7 @@ namespace FenteNia
          DhGeGeometrie geGeom = infoVarWaarde as DhGeGeometrie;
          // The result type is checked directly and Waarde is assigned, instead of going through
          // ControleerEnZetWaarde as the other types do.
-         if (ResultaatVar.WaardeType != eItemWaardeType.Tekenreeks) {
+         if (ResultaatVar.WaardeType != eItemWaardeType.DhString) {
             r.Resultaat = false;
             r.Melding = "Variabele " + ResultaatVar.Naam + " krijgt een niet-compatibele waarde";
             return r;

@@ -5,7 +5,7 @@ using LorsaLin;
 using DhObject;
 using DhGeometrie;
 using BelroRia;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 
 namespace FenteNia
 {

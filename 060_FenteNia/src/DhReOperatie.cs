@@ -347,7 +347,7 @@ namespace FenteNia
 				#pragma warning disable CS0618
                 // The stack trace entry is popped with the runtime result whether or not the step
                 // succeeds, so Push and Pop stay paired.
-                DhStackTrace.Push(DhStackTrace.LogFilter.Logf, this.GetType().Name, "");
+                DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, this.GetType().Name, "");
 				
 				// Debugging runs the step only once the start point has been reached; before that,
 				// steps are skipped and reported as successful.

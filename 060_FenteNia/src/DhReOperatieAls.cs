@@ -228,7 +228,7 @@ namespace FenteNia
 			VoerUit(DhReRuntimeRecept    RuntimeData)
 		{	
             #pragma warning disable CS0618
-            DhStackTrace.Push(DhStackTrace.LogFilter.Logf, this.Naam, this.Conditie);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, this.Naam, this.Conditie);
 		
 			bool	  UitTeVoeren = false;
 			// An evaluation error or a non-boolean result stops the recipe with the result already
@@ -270,7 +270,7 @@ namespace FenteNia
 		{	if (DebugInfo.BeginGevonden)
 			{	
                 #pragma warning disable CS0618
-                DhStackTrace.Push(DhStackTrace.LogFilter.Logf, this.Naam, this.Conditie);
+                DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, this.Naam, this.Conditie);
 				
 				DhReRuntimeRecept   RuntimeData = DebugInfo.CallStack.Last.RuntimeData;
 				bool	  UitTeVoeren = false;

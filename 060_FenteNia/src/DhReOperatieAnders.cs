@@ -207,7 +207,7 @@ namespace FenteNia
 			VoerUit(DhReRuntimeRecept    RuntimeData)
 		{	
             #pragma warning disable CS0618
-            DhStackTrace.Push(DhStackTrace.LogFilter.Logf, this.Naam, "");
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, this.Naam, "");
 		
 			// An else runs only if the preceding condition left this step on top of the runtime
 			// stack; otherwise it fails.
@@ -256,7 +256,7 @@ namespace FenteNia
 		{	if (DebugInfo.BeginGevonden)
 			{	
                 #pragma warning disable CS0618
-                DhStackTrace.Push(DhStackTrace.LogFilter.Logf, this.Naam, "");
+                DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, this.Naam, "");
 				
 				DhReRuntimeRecept   RuntimeData = DebugInfo.CallStack.Last.RuntimeData;
 				// Uses the same pairing rule as VoerUit while debugging; the marker is removed

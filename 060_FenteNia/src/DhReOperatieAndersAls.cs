@@ -102,7 +102,7 @@ namespace FenteNia
             // execution stops with a failed result.
             if (RuntimeData.TopOperatie() != this)            // Voorafgaande operatie is niet deze, zou een conditie moeten zijn
             {
-                DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, Conditie);
+                DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Conditie);
                 RuntimeData.Resultaat = new DhResultaat();
                 RuntimeData.Resultaat.Resultaat = false;
                 RuntimeData.Resultaat.Melding = "Alternatieve conditie zonder voorafgaande conditie";
@@ -160,12 +160,12 @@ namespace FenteNia
             // VoerUit, including the skip when an earlier branch ran.
             if (DebugInfo.BeginGevonden)
             {
-                DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, Conditie);
+                DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Conditie);
 
                 DhReRuntimeRecept RuntimeData = DebugInfo.CallStack.Last.RuntimeData;
                 if (RuntimeData.TopOperatie() != this)            // Voorafgaande operatie is niet deze, zou een conditie moeten zijn
                 {
-                    DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, Conditie);
+                    DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Conditie);
                     RuntimeData.Resultaat = new DhResultaat();
                     RuntimeData.Resultaat.Resultaat = false;
                     RuntimeData.Resultaat.Melding = "Alternatieve conditie zonder voorafgaande conditie";

@@ -500,7 +500,7 @@ namespace FenteNia
 		/// <param name="RuntimeData">Runtime gegevens van het recept.</param>
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
-			DhStackTrace.Push(DhStackTrace.LogFilter.RECEPT, Naam, "");
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, "");
 
 			// de goede regel opzoeken
 			DhReEval Eval = new DhReEval();
@@ -744,7 +744,7 @@ namespace FenteNia
 		/// <param name="Resultaten">Resultaten en paden van ZoekenVervangen komen aan deze lijst.</param>
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 		{
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 			{
 				string ZoekString = (string)ZoekenVervangenInfo.ZoekObject;
 				int StappenCount = 0;

@@ -286,7 +286,7 @@ namespace FenteNia
         /// </summary>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Verzameling);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mVerzameling);
             object Verz = RuntimeData.Variabelen.GeefWaarde(mVerzameling);
             // A variable without a value gets a new empty collection of its declared value type,
             // so adding to an unset collection works.
@@ -479,7 +479,7 @@ namespace FenteNia
             // Matches when the file expression or the collection is exactly the variable name; the
             // index expression is searched through the evaluator, so variables inside a larger
             // expression are found there only.
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string variabelenaam = (string)ZoekenVervangenInfo.ZoekObject;
                 DhReEval bestEval = new DhReEval();

@@ -342,7 +342,7 @@ namespace FenteNia
             // This pushes a trace entry under the StramienGeneratie filter, labelled with the
             // operation name and the current layout variable name. A rename through
             // ZoekenVervangen therefore shows up here.
-            DhStackTrace.Push(DhStackTrace.LogFilter.StramienGeneratie, Naam, cDhgIndelingVarNaam, null);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, cDhgIndelingVarNaam, null);
 
 
             // The event is static, so one handler registration serves every instance of this
@@ -468,7 +468,7 @@ namespace FenteNia
 
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 String Naam = (String)ZoekenVervangenInfo.ZoekObject;
 

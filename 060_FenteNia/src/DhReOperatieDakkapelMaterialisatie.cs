@@ -969,7 +969,7 @@ namespace FenteNia
     {
       // Searching stops at the first field that uses the variable. Each operation therefore adds
       // at most one result, however many fields match.
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string lv = (string)ZoekenVervangenInfo.ZoekObject;
 

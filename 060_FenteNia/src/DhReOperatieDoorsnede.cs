@@ -594,7 +594,7 @@ namespace FenteNia
 		{
 			// Every return path below pops this trace entry, including the error exits; a new
 			// early return needs its own Pop.
-			DhStackTrace.Push (DhStackTrace.LogFilter.Operaties, Naam, mDhgIn);
+			DhStackTrace.Push (DhStackTrace.LogFilter.Recepten, Naam, mDhgIn);
 			
 			// Each input is checked in two steps: first that the variable exists, then that its
 			// value has the right type, so the messages can tell the two apart.
@@ -834,7 +834,7 @@ namespace FenteNia
 		
 		public override void ZoekenVervangen (DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 		{
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 			{
 				string varNaam = (string) ZoekenVervangenInfo.ZoekObject;
 

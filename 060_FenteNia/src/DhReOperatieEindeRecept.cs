@@ -152,7 +152,7 @@ namespace FenteNia
 		/// </summary>
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
-			DhStackTrace.Push(DhStackTrace.LogFilter.Runtime, Naam, "");
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, "");
 
 			RuntimeData.ReceptEinde = true;
 

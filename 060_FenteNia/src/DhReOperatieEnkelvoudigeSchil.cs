@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using DhAfbeeldStijl.Interfaces;
 using LorsaLin;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
@@ -41,7 +40,7 @@ namespace FenteNia
             Wuid = "";
             StempelMateriaalObject = "";
             IsWand = false;
-            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.Binnenkant;
+            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.AchterOfBoven;
             PlaatsLaag = "";
             DhgUit = "";
         }
@@ -59,7 +58,7 @@ namespace FenteNia
             Wuid = "";
             StempelMateriaalObject = "";
             IsWand = false;
-            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.Binnenkant;
+            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.AchterOfBoven;
             PlaatsLaag = "";
             DhgUit = "";
         }
@@ -92,7 +91,7 @@ namespace FenteNia
             Wuid = "";
             StempelMateriaalObject = "";
             IsWand = false;
-            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.Binnenkant;
+            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.AchterOfBoven;
             PlaatsLaag = "";
             DhgUit = "";
         }
@@ -111,7 +110,7 @@ namespace FenteNia
             Wuid = "";
             StempelMateriaalObject = "";
             IsWand = false;
-            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.Binnenkant;
+            PlaatsingPuntType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.AchterOfBoven;
             PlaatsLaag = "";
             DhgUit = VarNaam;
             // The first 29 characters of the first line are dropped as the fixed lead-in of the
@@ -205,7 +204,7 @@ namespace FenteNia
             // literal; it is converted right away rather than kept as an expression, unlike the
             // string fields.
             string istr1 = Lezer.MaakVolledigeString(nLijst1);
-            bool nIsWand = (bool)DhWaarde.WaardeFromString(eItemWaardeType.BooleanType, istr1);
+            bool nIsWand = (bool)DhWaarde.WaardeFromString(eItemWaardeType.DhBool, istr1);
             mIsWand = nIsWand;
 
             splits = Lezer.ZoekKeyword(nLijst2, "; PlaatsLaag: ");
@@ -716,7 +715,7 @@ namespace FenteNia
         /// </summary>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, mCadCodeGrondstof);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mCadCodeGrondstof);
             //  Cadcodegrondstof
             string nCadCode = "";
             DhReEval nValue = new DhReEval();
@@ -1044,7 +1043,7 @@ namespace FenteNia
         {
             // Searching stops at the first field that uses the variable, so one match gives one
             // result per operation.
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.AlleenZoeken)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string nZoekObject = ((string) ZoekenVervangenInfo.ZoekObject);
                 DhReEval nValue = new DhReEval();

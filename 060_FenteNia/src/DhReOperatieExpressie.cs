@@ -1,4 +1,4 @@
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -191,7 +191,7 @@ namespace FenteNia
         }
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recept, Naam, Expressie);
+            LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recepten, Naam, Expressie);
             DhReEval Eval = new DhReEval();
 
             Eval.Expressie = mExpressie;
@@ -255,7 +255,7 @@ namespace FenteNia
                 LorsaLin.DhBereik Bereik = Eval.Uitkomst as LorsaLin.DhBereik;
                 // The category is changed on the evaluator's own object before copying, so the
                 // stored range is always treated as a string range.
-                Bereik.Kategorie = LorsaLin.eBereikKategorie.String;
+                Bereik.Kategorie = LorsaLin.eBereikKategorie.DhAbsoluut;
                 RuntimeData.Variabelen[mVarResultaat].Waarde = Bereik.Copy();
             }
             else if (Eval.Uitkomst is LorsaLin.DhBereikRegel)
@@ -341,7 +341,7 @@ namespace FenteNia
         }
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, LorsaLin.DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoek)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string ZoekVar = (string)ZoekenVervangenInfo.ZoekObject;
                 DhReEval Eval = new DhReEval();

@@ -537,7 +537,7 @@ namespace FenteNia
         /// <returns>Uitgevoerd</returns>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.Operation, Naam, VarGeometrie, null);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, VarGeometrie, null);
 
             // A missing value and a value of the wrong type each stop the operation with their own
             // message. Every exit pops the stack trace pushed above.

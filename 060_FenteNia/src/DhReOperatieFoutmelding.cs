@@ -183,7 +183,7 @@ namespace FenteNia
 		/// </summary>
 		public override Boolean VoerUit(DhReRuntimeRecept RuntimeData)
 			{
-			DhStackTrace.Push(DhStackTrace.LogFilter.ReceptContext, Naam, Expressie);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Expressie);
 			DhReEval Evaluator = new DhReEval();
 			Evaluator.Expressie = mExpressie;
 			Evaluator.Variabelen = RuntimeData.Variabelen;
@@ -225,7 +225,7 @@ namespace FenteNia
 
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 			{
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 				{
 				String ZoekVariabele = (String)ZoekenVervangenInfo.ZoekObject;
 				DhReEval Evaluator = new DhReEval();

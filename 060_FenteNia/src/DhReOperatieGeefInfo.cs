@@ -280,7 +280,7 @@ namespace FenteNia
       /// </summary>
       public override bool VoerUit(DhReRuntimeRecept RuntimeData)
       {
-         DhStackTrace.Push(DhStackTrace.LogFilter.File, Naam, InfoType + " van " + InfoVar);
+         DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, Naam, InfoType + " van " + InfoVar);
          if (RuntimeData.Variabelen[mResultaatVar] == null)
          {
             RuntimeData.Resultaat = new DhResultaat();
@@ -368,7 +368,7 @@ namespace FenteNia
       }
       public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
       {
-         if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+         if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
          {
             string ZoekVar = (string)ZoekenVervangenInfo.ZoekObject;
             DhReEval Eval = new DhReEval();

@@ -258,7 +258,7 @@ namespace FenteNia
 		/// </summary>
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
-			DhStackTrace.Push(DhStackTrace.LogFilter.Runtime, Naam, mGuidExpressie);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mGuidExpressie);
 
 			Guid ObjectId = Guid.Empty;
 
@@ -319,7 +319,7 @@ namespace FenteNia
 
 			// The target must be an object reference variable, since the value stored below is a
 			// model object.
-			if (Var.WaardeType != eItemWaardeType.ObjectReferentie)
+			if (Var.WaardeType != eItemWaardeType.DhBouwkundigObject)
 			{
 				RuntimeData.Resultaat = new DhResultaat();
 				RuntimeData.Resultaat.Resultaat = false;
@@ -381,7 +381,7 @@ namespace FenteNia
 
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 		{
-			if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+			if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 			{
 				string Zoek = (string) ZoekenVervangenInfo.ZoekObject;
 

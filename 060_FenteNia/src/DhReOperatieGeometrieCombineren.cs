@@ -9,7 +9,7 @@ using LorsaLin;
 using DhGeometrie;
 using DhDaken;
 using BelroRia;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhObject;
 using DhEval;
 
@@ -36,7 +36,7 @@ namespace FenteNia
 			mElementIn1 = "";
 			mElementIn2 = "";
 			mModelUit = "";
-			mCombinatieType = DhGeBooleanOperationType.Union;
+			mCombinatieType = DhGeBooleanOperationType.union;
 		}
 
 
@@ -46,7 +46,7 @@ namespace FenteNia
 			mElementIn1 = "";
 			mElementIn2 = "";
 			mModelUit = "";
-			mCombinatieType = DhGeBooleanOperationType.Union;
+			mCombinatieType = DhGeBooleanOperationType.union;
 		}
 
 
@@ -66,7 +66,7 @@ namespace FenteNia
 			mElementIn1 = "";
 			mElementIn2 = "";
 			mModelUit = "";
-			mCombinatieType = DhGeBooleanOperationType.Union;
+			mCombinatieType = DhGeBooleanOperationType.union;
 		}
 
 		public DhReOperatieGeometrieCombineren(DhReTekstOperatieLezer Lezer, List<string> VoorCommentaar)
@@ -74,7 +74,7 @@ namespace FenteNia
 			mElementIn1 = "";
 			mElementIn2 = "";
 			mModelUit = "";
-			mCombinatieType = DhGeBooleanOperationType.Union;
+			mCombinatieType = DhGeBooleanOperationType.union;
 
 			// Drops the first 10 characters of the first line, which is taken to be the leading
 			// keyword and its trailing space, so the keyword search below starts at the
@@ -226,13 +226,13 @@ namespace FenteNia
 			{
 				switch (CombinatieType)
 				{
-					case DhGeBooleanOperationType.Difference:
+					case DhGeBooleanOperationType.difference:
 						return "verschil";
 
-					case DhGeBooleanOperationType.Intersection:
+					case DhGeBooleanOperationType.intersection:
 						return "doorsnede";
 
-					case DhGeBooleanOperationType.Union:
+					case DhGeBooleanOperationType.union:
 						return "vereniging";
 					default:
 						throw new DhException("We hadden toch nog een vierde boolean operation");
@@ -242,15 +242,15 @@ namespace FenteNia
 			{
 				if (value == "doorsnede")
 				{
-					CombinatieType = DhGeBooleanOperationType.Intersection;
+					CombinatieType = DhGeBooleanOperationType.intersection;
 				}
 				else if (value == "vereniging")
 				{
-					CombinatieType = DhGeBooleanOperationType.Union;
+					CombinatieType = DhGeBooleanOperationType.union;
 				}
 				else if (value == "verschil")
 				{
-					CombinatieType = DhGeBooleanOperationType.Difference;
+					CombinatieType = DhGeBooleanOperationType.difference;
 				}
 				else
 				{
@@ -445,7 +445,7 @@ namespace FenteNia
 		/// </summary>
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
-			DhStackTrace.Push(DhStackTrace.LogFilter.Console, Naam, mModelUit);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mModelUit);
 
 			DhGeElement Element1 = RuntimeData.Variabelen.GeefWaarde(mElementIn1) as DhGeElement;
 			if (Element1 == null)
@@ -480,7 +480,7 @@ namespace FenteNia
 				DhGeMassiefElement UitvoerElement = new DhGeMassiefElement(Element1, Massief1.AfbeeldInfo);
 				UitvoerElement.Vorm = new DhGeBooleanOperation(Massief1.Vorm.Copy() as DhGeRDFEngineConcept, Massief2.Vorm.Copy() as DhGeRDFEngineConcept, mCombinatieType);
 
-				Uitvoer = new DhGe3DModel(DhGe3DModelType.Element);
+				Uitvoer = new DhGe3DModel(DhGe3DModelType.ModelType3D);
 				// The new model hangs under the parent of the first element's parent, so it sits
 				// next to that element's container rather than inside it.
 				Uitvoer.Parent = Massief1.Parent.Parent;
@@ -492,15 +492,15 @@ namespace FenteNia
 				DhGe2DOffsetPlaatsing OffsetPlaatsing1 = Element1 as DhGe2DOffsetPlaatsing;
 				DhGe2DOffsetPlaatsing OffsetPlaatsing2 = Element2 as DhGe2DOffsetPlaatsing;
 
-				if (mCombinatieType == DhGeBooleanOperationType.Difference)
+				if (mCombinatieType == DhGeBooleanOperationType.difference)
 				{
 					Uitvoer = OffsetPlaatsing1.BepaalVerschil(OffsetPlaatsing2);
 				}
-				else if (mCombinatieType == DhGeBooleanOperationType.Intersection)
+				else if (mCombinatieType == DhGeBooleanOperationType.intersection)
 				{
 					Uitvoer = OffsetPlaatsing1.BepaalDoorsnede(OffsetPlaatsing2);
 				}
-				else if (mCombinatieType == DhGeBooleanOperationType.Union)
+				else if (mCombinatieType == DhGeBooleanOperationType.union)
 				{
 					Uitvoer = OffsetPlaatsing1.BepaalVereniging(OffsetPlaatsing2);
 				}
@@ -550,18 +550,18 @@ namespace FenteNia
 				DhGeOppervlakken OppLijst = new DhGeOppervlakken();
 				// Difference subtracts the second surface from the first, so the order matters.
 				// Intersection and union take both surfaces as a list.
-				if (mCombinatieType == DhGeBooleanOperationType.Difference)
+				if (mCombinatieType == DhGeBooleanOperationType.difference)
 				{
 					OppLijst.Add(Opp2);
 					OppResultaat = DhGeOppervlak.BepaalVerschil(Opp1, OppLijst);
 				}
-				else if (mCombinatieType == DhGeBooleanOperationType.Intersection)
+				else if (mCombinatieType == DhGeBooleanOperationType.intersection)
 				{
 					OppLijst.Add(Opp1);
 					OppLijst.Add(Opp2);
 					OppResultaat = DhGeOppervlak.BepaalDoorsnede(OppLijst);
 				}
-				else if (mCombinatieType == DhGeBooleanOperationType.Union)
+				else if (mCombinatieType == DhGeBooleanOperationType.union)
 				{
 					OppLijst.Add(Opp1);
 					OppLijst.Add(Opp2);
@@ -680,7 +680,7 @@ namespace FenteNia
 		/// </summary>
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 		{
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 			{
 				string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
 				DhReEval Eval = new DhReEval();

@@ -528,7 +528,7 @@ namespace FenteNia
         {
             // Every exit path below must Pop this entry with the result; the success path does so
             // as well.
-            DhStackTrace.Push(DhStackTrace.LogFilter.Operatie, Naam, mDhgIn);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mDhgIn);
             DhGeGeometrie DhgIn = null;
             DhGeGeometrie DhgAbstract = null;
 
@@ -754,13 +754,13 @@ namespace FenteNia
                 // Either geometry having a Bekisting section is enough to switch the summary sheet
                 // off. The check on DhgAbstract can override an earlier result, but it only ever
                 // sets false.
-                if ((DhgIn != null) && (DhgIn.Snedes[SnedeType.Bekisting] != null))
+                if ((DhgIn != null) && (DhgIn.Snedes[SnedeType.Verzamelblad] != null))
                 {
                     HeeftVerzamelbladMaken = true;
                     VerzamelbladMaken = false;
                 }
 
-                if ((DhgAbstract != null) && (DhgAbstract.Snedes[SnedeType.Bekisting] != null))
+                if ((DhgAbstract != null) && (DhgAbstract.Snedes[SnedeType.Verzamelblad] != null))
                 {
                     HeeftVerzamelbladMaken = true;
                     VerzamelbladMaken = false;
@@ -916,7 +916,7 @@ namespace FenteNia
         {
             // Search stops at the first field that matches. Each match yields a single result per
             // operation, with ToString as its message.
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
                 DhReEval Uitdrukking = new DhReEval();

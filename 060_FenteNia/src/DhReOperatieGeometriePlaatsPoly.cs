@@ -473,7 +473,7 @@ namespace FenteNia
     public override Boolean VoerUit(DhReRuntimeRecept RuntimeData)
     {
       // Every exit path below must call Pop once to balance this Push.
-      DhStackTrace.Push(DhStackTrace.LogFilter.ReceptOperatiesGeometrie, Naam, GeometrieVan);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Geometrie, Naam, GeometrieVan);
 
       // The checks run in a fixed order (source, source cut, points, segment types, code, target,
       // target cut). The first failure sets Resultaat and stops, so at most one error is reported.
@@ -918,7 +918,7 @@ namespace FenteNia
     {
       // Variable names are compared with DhBasisVariabelen.Compare. Expressions are searched
       // through the evaluator, so a variable inside a cut or code expression is also found.
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoek) {
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele) {
         string Zoekobject = (string)ZoekenVervangenInfo.ZoekObject;
         DhReEval Eval = new DhReEval();
         bool GevondenObject = DhBasisVariabelen.Compare(Zoekobject, mGeometrieVan) == 0;
@@ -1104,7 +1104,7 @@ namespace FenteNia
 
       // Primitive collections are not placed as a definition. Instead, the profile of every
       // extrusion inside each solid element is replaced by the polygon.
-      if (BronModel is DhGe3DModel && (BronModel as DhGe3DModel).ModelType == DhGe3DModelType.PrimitivesCollection) {
+      if (BronModel is DhGe3DModel && (BronModel as DhGe3DModel).ModelType == DhGe3DModelType.ModelType3D) {
         foreach (var ele in ((BronModel.GeefAfbeeldModel()) as DhGe3DModel).Where((DhGeElement ele) => ele is DhGeMassiefElement)) {
           List<DhGeExtrudedPolygon> extrusies = new List<DhGeExtrudedPolygon>();
           DhGeMassiefElement massiefElement = ele as DhGeMassiefElement;
@@ -1133,7 +1133,7 @@ namespace FenteNia
                 gatExtrusie.ExtrusionLength = extrusie.ExtrusionLength;
                 gatenCollection.Add(gatExtrusie, false);
               }
-              DhGeBooleanOperation DifferenceOperation = new DhGeBooleanOperation(extrusie, gatenCollection, DhGeBooleanOperationType.Difference, profielVlak.NaarGlobaal);
+              DhGeBooleanOperation DifferenceOperation = new DhGeBooleanOperation(extrusie, gatenCollection, DhGeBooleanOperationType.difference, profielVlak.NaarGlobaal);
               if (extrusieParent is DhGePrimitivesCollection) {
                 //Wissel extrusie uit met DhGeBooleanOperation() van extrusie en gat
                 (extrusieParent as DhGePrimitivesCollection).Remove(extrusie);

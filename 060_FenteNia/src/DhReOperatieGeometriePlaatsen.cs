@@ -548,7 +548,7 @@ namespace FenteNia
 		{
 			// Every return path below must pop this trace entry once, on failure with the result
 			// set just before.
-			DhStackTrace.Push(DhStackTrace.LogFilter.Operatie, Naam, GeometrieVan);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, GeometrieVan);
 			// The source variable must exist and hold a geometry value; each failure sets a result
 			// naming this operation and returns false without changing any geometry.
 			if (RuntimeData.Variabelen[mGeometrieVan] == null) {
@@ -1062,7 +1062,7 @@ namespace FenteNia
 		{
 			// Searching stops at the first field that contains the variable and adds one result
 			// for this operation.
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken) {
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele) {
 				string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
 				//
 				//	Lokaal

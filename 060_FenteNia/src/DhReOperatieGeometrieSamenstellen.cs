@@ -387,7 +387,7 @@ namespace FenteNia
                 // mapping to fill.
                 DhReSnedeMappings LaatsteLijst = mSnedeMappings[mSnedeMappings.Count - 1];
                 SnedeType CurrentSD = DhGe2DModel.StringNaarSnede(RegelOnderdelen[0]);
-                if (CurrentSD == SnedeType.Onbekend)
+                if (CurrentSD == SnedeType.OnbekendeSnede)
                 {
                     res.Resultaat = false;
                     res.Melding = "Illegaal snedetype in Geometrie samenstellen operatie";
@@ -397,13 +397,13 @@ namespace FenteNia
                 // The fourth field is not read.
                 DhReSnedeMapping Mapping = LaatsteLijst[CurrentSD];
                 Mapping.Expressie = RegelOnderdelen[1];
-                res = DhWaarde.Check(eItemWaardeType.Boolean, RegelOnderdelen[2]);
+                res = DhWaarde.Check(eItemWaardeType.DhBool, RegelOnderdelen[2]);
                 if (!res.Resultaat)
                 {
                     return res;
                 }
 
-                Mapping.GebruikAanzicht = (bool)DhWaarde.WaardeFromString(eItemWaardeType.Boolean, RegelOnderdelen[2]);
+                Mapping.GebruikAanzicht = (bool)DhWaarde.WaardeFromString(eItemWaardeType.DhBool, RegelOnderdelen[2]);
             }
             else
             {
@@ -478,7 +478,7 @@ namespace FenteNia
         /// </summary>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.ExecutieVan, Naam, SamengesteldeGeometrie, null);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, SamengesteldeGeometrie, null);
 
             if (RuntimeData.Variabelen[mSamengesteldeGeometrie] == null)
             {
@@ -663,7 +663,7 @@ namespace FenteNia
         /// </summary>
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.VariabelenLijstVullen)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string VariabeleNaam = (string)ZoekenVervangenInfo.ZoekObject;
                 bool bGevonden = DhBasisVariabelen.Compare(VariabeleNaam, mSamengesteldeGeometrie) == 0;
@@ -751,7 +751,7 @@ namespace FenteNia
                 // The Empty section's VolgNummer acts as a flag: when it is non-zero, the whole
                 // 2.5D and 3D models of this part are merged in mapping order, ahead of any
                 // section processing.
-                if (mSnedeMappings[i][SnedeType.Empty].VolgNummer != 0)
+                if (mSnedeMappings[i][SnedeType.OnbekendeSnede].VolgNummer != 0)
                 {
 
                     if (RuntimeData.Variabelen[mSnedeMappings[i].GeometrieVariabele] == null)
@@ -802,7 +802,7 @@ namespace FenteNia
             // vul de resterende secties op volgorde van het bestaan van een mapping met volgnummer ongelijk 0
             foreach (SnedeType CurrentSD in Enum.GetValues(typeof(SnedeType)))
             {
-                if (CurrentSD != SnedeType.Onbekend && CurrentSD != SnedeType.Empty)
+                if (CurrentSD != SnedeType.OnbekendeSnede && CurrentSD != SnedeType.OnbekendeSnede)
                 {
                     List<int> SnedesOpVolgorde = new List<int>();
                     for (int i = 0; i < mSnedeMappings.Count; i++)
@@ -1099,7 +1099,7 @@ namespace FenteNia
                     // Unlike the 3D path, Empty is not excluded here and no ordering is applied:
                     // sections are composed per part in enum order whenever the number is
                     // non-zero, so only its sign-free presence matters.
-                    if (CurrentSD != DhGeometrie.SnedeType.Onbekend && mSnedeMappings[i][CurrentSD].VolgNummer != 0)
+                    if (CurrentSD != DhGeometrie.SnedeType.OnbekendeSnede && mSnedeMappings[i][CurrentSD].VolgNummer != 0)
                     {
                         DhGeometrie.SnedeType BronSnede = CurrentSD;
                         if (mSnedeMappings[i][CurrentSD].GebruikAanzicht)

@@ -482,7 +482,7 @@ namespace FenteNia
     {
       // The stack trace entry is pushed before the handler check, so even a failing call is logged
       // with the template name.
-      DhStackTrace.Push( DhStackTrace.LogFilter.LogAlways,
+      DhStackTrace.Push( DhStackTrace.LogFilter.Altijd,
         Naam, mDhgSjabloon, null as Guid? );
 
       // With no handler registered, the step fails loudly instead of reporting false.
@@ -593,7 +593,7 @@ namespace FenteNia
     /// </summary>
     public override void ZoekenVervangen( DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten )
     {
-      if ( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken )
+      if ( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele )
       {
         string ZoekNaam = ( string )( ZoekenVervangenInfo.ZoekObject );
 

@@ -281,7 +281,7 @@ namespace FenteNia
 		/// </summary>
 		public override Boolean VoerUit(DhReRuntimeRecept RuntimeData)
 			{
-			DhStackTrace.Push(DhStackTrace.LogFilter.ReceptContext, Naam, AantalKeer);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, AantalKeer);
 			// Starts with a fresh result so that a normal loop exit is not taken for a failure
 			// left over from an earlier operation.
 			RuntimeData.Resultaat = new DhResultaat();
@@ -365,7 +365,7 @@ namespace FenteNia
 
 			if (DebugInfo.BeginGevonden)
 				{
-				DhStackTrace.Push(DhStackTrace.LogFilter.ReceptContext, Naam, AantalKeer);
+				DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, AantalKeer);
 
 				// On the first entry it pushes new loop state starting at pass 1; when execution
 				// comes back to a paused loop this operation is already on top and its state is
@@ -430,7 +430,7 @@ namespace FenteNia
 
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 			{
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 				{
 				String ZoekVariabele = (String)ZoekenVervangenInfo.ZoekObject;
 				DhReEval Evaluator = new DhReEval();

@@ -1,6 +1,5 @@
 using LorsaLin;
 using DhDocument;
-using DhDocument.DhDakenLink;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -232,7 +231,7 @@ namespace FenteNia {
     }
 
     public override bool VoerUit(DhReRuntimeRecept RuntimeData) {
-      DhStackTrace.Push(DhStackTrace.LogFilter.Opdracht, Naam, IndexExpressie, null);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mIndexExpressie, null);
 
       // Each failure path below sets a failed result that names this step as its object and pops
       // the trace entry pushed above, so pushes and pops stay paired.
@@ -367,7 +366,7 @@ namespace FenteNia {
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten) {
       // SelecterenObject only reports this step when the name is found. The three places are tried
       // in turn, and the search stops at the first match.
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.SelecterenObject) {
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele) {
         string Zoek = (string)ZoekenVervangenInfo.ZoekObject;
         DhReEval IndexEval = new DhReEval();
         bool Gevonden = DhBasisVariabelen.Compare(Zoek, mVarResultaat) == 0;

@@ -314,7 +314,7 @@ namespace FenteNia {
     /// before returning false. A new early return must do the same, or the trace stays unbalanced.
     /// </summary>
     public override Boolean VoerUit(DhReRuntimeRecept RuntimeData) {
-      DhStackTrace.Push(DhStackTrace.LogFilter.Operatie, Naam, mDhgIn, null);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mDhgIn, null);
       // controleer of DhgIn bestaat
       if (RuntimeData.Variabelen[mDhgIn] == null) {
         RuntimeData.Resultaat = new DhResultaat();
@@ -452,7 +452,7 @@ namespace FenteNia {
     /// </summary>
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten) {
       switch (ZoekenVervangenInfo.Aktie) {
-        case eZoekenVervangenAktie.ZoekVariabele: {// Zoek naar een variabele
+        case eZoekenVervangenAktie.ZoekenVariabele: {// Zoek naar een variabele
             String Naam = (String)ZoekenVervangenInfo.ZoekObject;
             DhReEval EvalExpr = new DhReEval();
             // Search stops at the first field that matches, so each operation is reported at most
@@ -553,14 +553,14 @@ namespace FenteNia {
         Knip.Add(item.Vorm, true);
       }
 
-      DhGe3DModel dgm = new DhGe3DModel(DhGe3DModelType.D3);
+      DhGe3DModel dgm = new DhGe3DModel(DhGe3DModelType.ModelType3D);
       foreach (DhGeMassiefElement item in DhgIn.OfType<DhGeMassiefElement>()) {
         // Copies the element and its display info, then replaces the shape, so the original input
         // element is never changed.
         DhGeMassiefElement nieuw = new DhGeMassiefElement(item, item.AfbeeldInfo);
         nieuw.HoogteInfo = null;
         nieuw.Vorm = new DhGePrimitivesCollection();
-        (nieuw.Vorm as DhGePrimitivesCollection).Add(new DhGeBooleanOperation(item.Vorm, Knip, DhGeBooleanOperationType.Difference), true);
+        (nieuw.Vorm as DhGePrimitivesCollection).Add(new DhGeBooleanOperation(item.Vorm, Knip, DhGeBooleanOperationType.difference), true);
         dgm.Add(nieuw);
       }
       result.Model3D = dgm;

@@ -37,14 +37,14 @@ namespace FenteNia
         {
             mTeLezen = "";
             mVerzameling = "";
-            mBestandsType = eItemWaardeType.Geen;
+            mBestandsType = eItemWaardeType.DhOnbepaald;
         }
 
         public DhReOperatieLees(Guid ObjectId): base(ObjectId)
         {
             mTeLezen = "";
             mVerzameling = "";
-            mBestandsType = eItemWaardeType.Geen;
+            mBestandsType = eItemWaardeType.DhOnbepaald;
         }
 
         //copyConstructor
@@ -66,13 +66,13 @@ namespace FenteNia
             base.ContextReplace(Operatie);
             mTeLezen = "";
             mVerzameling = "";
-            mBestandsType = eItemWaardeType.Geen;
+            mBestandsType = eItemWaardeType.DhOnbepaald;
         }
 
         public DhReOperatieLees(DhReTekstOperatieLezer Lezer, string VarNaam, List<String> VoorCommentaar)
         {
             mTeLezen = "";
-            mBestandsType = eItemWaardeType.Geen;
+            mBestandsType = eItemWaardeType.DhOnbepaald;
             VoorCommentaar[0] = VoorCommentaar[0].Substring(5);
             mVerzameling = VarNaam;
 
@@ -231,23 +231,23 @@ namespace FenteNia
                 mTeLezen = "\"" + djDocument.Document.BestandsNaam + "\"";
                 if (djDocument.Document.ToString() == "DhGeometrie.DhGeDocument")
                 {
-                    mBestandsType = eItemWaardeType.Instantie;
+                    mBestandsType = eItemWaardeType.DhGeometrie;
                 }
                 else if (djDocument.Document.ToString() == "DhAlfaGeometrie.DhAlfaGeometrieDocument")
                 {
-                    mBestandsType = eItemWaardeType.AlfaInstantie;
+                    mBestandsType = eItemWaardeType.DhAlfaGeometrie;
                 }
                 else if (djDocument.Document.ToString() == "BelroRia.BelroRiaDocument")
                 {
-                    mBestandsType = eItemWaardeType.Bestek;
+                    mBestandsType = eItemWaardeType.DhBestek;
                 }
                 else if (djDocument.Document.ToString() == "DhCufDef.DhCuDefDocument")
                 {
-                    mBestandsType = eItemWaardeType.CufDef;
+                    mBestandsType = eItemWaardeType.DhCuf;
                 }
                 else
                 {
-                    mBestandsType = eItemWaardeType.Geen;
+                    mBestandsType = eItemWaardeType.DhOnbepaald;
                 }
                 mVerzameling = Bestand.ReadString(); 
             }
@@ -334,7 +334,7 @@ namespace FenteNia
         {
             // Every exit path below must pop this frame; once the second, "bestand" frame has been
             // pushed, the exits pop twice.
-            DhStackTrace.Push(DhStackTrace.LogFilter.Import, Naam, TeLezen, null);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, Naam, TeLezen, null);
             // The target variable must exist before the file expression is evaluated, so a missing
             // variable is reported first.
             DhReVariabele Variabele = RuntimeData.Variabelen[mVerzameling];
@@ -384,27 +384,27 @@ namespace FenteNia
 
             string BestandsNaam = (string)GebruiktBestand.Uitkomst;
 
-            DhStackTrace.Push(DhStackTrace.LogFilter.ImportDetail, "bestand", BestandsNaam, null);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, "bestand", BestandsNaam, null);
             DhBasisDocumentReferentie NieuwDocument = new DhBasisDocumentReferentie();
 
             DhExterneReferentieLijst ExterneLijst = new DhExterneReferentieLijst();
 
             // For a folder list no document is created; any other type without its own document
             // class gets a plain DhBasisDocument.
-            if (mBestandsType == eItemWaardeType.Instantie)
+            if (mBestandsType == eItemWaardeType.DhGeometrie)
                 NieuwDocument.Document = new DhGeDocument();
-            else if (mBestandsType == eItemWaardeType.AlfaInstantie)
+            else if (mBestandsType == eItemWaardeType.DhAlfaGeometrie)
                 NieuwDocument.Document = new DhAlfaGeometrieDocument();
-            else if (mBestandsType == eItemWaardeType.Bestek)
+            else if (mBestandsType == eItemWaardeType.DhBestek)
                 NieuwDocument.Document = new BelroRiaDocument();
-            else if (mBestandsType == eItemWaardeType.Afbeeldstijl)
+            else if (mBestandsType == eItemWaardeType.DhAfbeeldStijl)
                 NieuwDocument.Document = new DhAfbeeldstijlDocument();
-            else if (mBestandsType != eItemWaardeType.BestandsnaamLijst)
+            else if (mBestandsType != eItemWaardeType.DhBestanden)
                 NieuwDocument.Document = new DhBasisDocument();
 
             // A separator is appended so the path is treated as a folder. For example, "plannen"
             // becomes "plannen\" on Windows before it is made into a full path.
-            if (mBestandsType == eItemWaardeType.BestandsnaamLijst)
+            if (mBestandsType == eItemWaardeType.DhBestanden)
             {
                 if (!BestandsNaam.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                     BestandsNaam += System.IO.Path.DirectorySeparatorChar;
@@ -458,7 +458,7 @@ namespace FenteNia
                     // container is stored.
                     if (Inhoud is DhGeInhoud)           //maak een document geometrie en geef dit door
                     {
-                        if (WaardeType != eItemWaardeType.Instantie && WaardeType != eItemWaardeType.Geen && WaardeType != eItemWaardeType.Afbeeldstijl)
+                        if (WaardeType != eItemWaardeType.DhGeometrie && WaardeType != eItemWaardeType.DhOnbepaald && WaardeType != eItemWaardeType.DhAfbeeldStijl)
                         {
                             RuntimeData.Resultaat = new DhResultaat();
                             RuntimeData.Resultaat.Resultaat = false;
@@ -469,7 +469,7 @@ namespace FenteNia
                             return false;
                         }
                         DhGeInhoud GeInhoud = Inhoud as DhGeInhoud;
-                        if (mBestandsType == eItemWaardeType.Afbeeldstijl)
+                        if (mBestandsType == eItemWaardeType.DhAfbeeldStijl)
                         {
                             DhGeAfbeeldstijlDefinitie definitie = new DhGeAfbeeldstijlDefinitie(BestandsNaam, GeInhoud.Container.AfbeeldDefinities);
                             RuntimeData.Variabelen[mVerzameling].Waarde = definitie;
@@ -480,7 +480,7 @@ namespace FenteNia
                     else if (Inhoud is DhAlfaGeometrieContainer)
                     {
                         // Alfa geometry is stored as the loaded container itself, not as a copy.
-                        if (WaardeType != eItemWaardeType.Instantie && WaardeType != eItemWaardeType.Geen)
+                        if (WaardeType != eItemWaardeType.DhGeometrie && WaardeType != eItemWaardeType.DhOnbepaald)
                         {
                             RuntimeData.Resultaat = new DhResultaat();
                             RuntimeData.Resultaat.Resultaat = false;
@@ -496,7 +496,7 @@ namespace FenteNia
 
                     else if (Inhoud is DhBestekRegels)
                     {
-                        if (WaardeType != eItemWaardeType.Bestek && WaardeType != eItemWaardeType.Geen)
+                        if (WaardeType != eItemWaardeType.DhBestek && WaardeType != eItemWaardeType.DhOnbepaald)
                         {
                             RuntimeData.Resultaat = new DhResultaat();
                             RuntimeData.Resultaat.Resultaat = false;
@@ -591,7 +591,7 @@ namespace FenteNia
             for (int i = 0; i < SubBestandsNaam.Length; i++)
                 BestandsNaam += SubBestandsNaam[i];
 
-            if (mBestandsType == eItemWaardeType.BestandsnaamLijst)
+            if (mBestandsType == eItemWaardeType.DhBestanden)
             {
                 if (!BestandsNaam.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                     BestandsNaam += System.IO.Path.DirectorySeparatorChar;

@@ -11,7 +11,7 @@ using LorsaLin;
 using DhDocument;
 using DhObject;
 using TorleVel;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 
 namespace FenteNia
 {
@@ -1128,7 +1128,7 @@ namespace FenteNia
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
 			// Every exit path must call DhStackTrace.Pop to match this Push.
-			DhStackTrace.Push(DhStackTrace.LogFilter.Operatie, Naam, mVullingAfbeeldingen);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mVullingAfbeeldingen);
 
 			DhExterneReferentieLijst lVullingen = new DhExterneReferentieLijst();
 			ArrayList lVullingenLijst = new ArrayList();
@@ -1702,14 +1702,14 @@ namespace FenteNia
 					// references gives 1.5 each.
 					for (int i = 0; i < lVullingenLijst.Count; i += 2)
 					{
-						DhExterneReferentieLijst lReferenties = lVullingenLijst[i] as DhExterneReferentieLijst;
+						DhExterneReferentieLijst lVullingReferenties = lVullingenLijst[i] as DhExterneReferentieLijst;
 						double lGewichtGemiddeld = Convert.ToDouble(lVullingenLijst[i + 1]);
 						// References that do not lead to a valid image are skipped afterwards, but
 						// the division above still counts them.
-						lGewichtGemiddeld = lGewichtGemiddeld / (double)lReferenties.Count;
-						for (int j = 0; j < lReferenties.Count; j++)
+						lGewichtGemiddeld = lGewichtGemiddeld / (double)lVullingReferenties.Count;
+						for (int j = 0; j < lVullingReferenties.Count; j++)
 						{
-							DhBasisDocument lDocument = lReferenties[j].Document;
+							DhBasisDocument lDocument = lVullingReferenties[j].Document;
 							if (lDocument != null && DhReBitmap.IsGeldigeAfbeelding(lDocument.BestandsNaam))
 							{
 								Bitmap lVullingBitmap = DhReBitmap.LaadBitmap(lDocument.BestandsNaam);
@@ -2214,7 +2214,7 @@ namespace FenteNia
 		/// <param name="Resultaten">De DhFormulierResultaten waarbij nieuwe resultaten toegevoegd kunnen worden</param>
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 		{
-			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+			if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 			{
 				string lZoekWaarde = (string)ZoekenVervangenInfo.ZoekObject;
 				DhReEval lEval = new DhReEval();

@@ -343,7 +343,7 @@ namespace FenteNia
     public override bool VoerUit(DhReRuntimeRecept RuntimeData)
     {
       // Every return path below pops exactly once, so pushes and pops stay balanced.
-      DhStackTrace.Push(DhStackTrace.LogFilter.LOGREC, Naam, mX);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mX);
 
       double x = 0.0;
       bool convertie;
@@ -511,7 +511,7 @@ namespace FenteNia
     /// <param name="Resultaten">Resultaten worden hier aan toegevoegd</param>
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string zoek = (string)ZoekenVervangenInfo.ZoekObject;
         DhReEval eval_X = new DhReEval();

@@ -478,7 +478,7 @@ namespace FenteNia
     /// </summary>
     public override bool VoerUit( DhReRuntimeRecept RuntimeData )
     {
-      DhStackTrace.Push( DhStackTrace.LogFilter.Operatie, Naam, string.Format( "geometrie: {0}, cadcode: {1}, afbeeldstijl: {2}, materiaal: {3}", Geometrie, CadCodeExpressie, Afbeeldstijl, MateriaalExpressie ), null );
+      DhStackTrace.Push( DhStackTrace.LogFilter.Recepten, Naam, string.Format( "geometrie: {0}, cadcode: {1}, afbeeldstijl: {2}, materiaal: {3}", Geometrie, CadCodeExpressie, Afbeeldstijl, MateriaalExpressie ), null );
       // This checks whether the variable exists. The next check tests the type of its value.
       if ( RuntimeData.Variabelen[ mGeometrie ] == null )
       {

@@ -282,14 +282,14 @@ namespace FenteNia
       /// </summary>
       public override bool VoerUit(DhReRuntimeRecept RuntimeData)
       {
-         DhStackTrace.Push(DhStackTrace.LogFilter.File, Naam, Memo);
+         DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, Naam, Memo);
          bool Res = mOperaties.VoerUit(RuntimeData);
          DhStackTrace.Pop(RuntimeData.Resultaat);
          return Res;
       }
       public override bool Ontkever(DhReDebug DebugInfo)
       {
-         DhStackTrace.Push(DhStackTrace.LogFilter.File, Naam, Memo);
+         DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, Naam, Memo);
          bool Res = mOperaties.Ontkever(DebugInfo);
          // The result is taken from the innermost call-stack entry, where debugging of the
          // children leaves it.

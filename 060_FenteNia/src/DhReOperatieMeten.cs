@@ -684,7 +684,7 @@ namespace FenteNia
         /// </summary>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.Controle, Naam, mDhgIn);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mDhgIn);
             // The input must be an existing variable holding a geometry or an element collection.
             // Either failure stops the step before any search is done.
             if (RuntimeData.Variabelen[mDhgIn] == null)
@@ -980,7 +980,7 @@ namespace FenteNia
         /// </summary>
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 String aString = (String)ZoekenVervangenInfo.ZoekObject;
                 DhReEval aEval = new DhReEval();

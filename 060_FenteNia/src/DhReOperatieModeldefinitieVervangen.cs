@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 using System.IO;
 using LorsaLin;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhDaken;
 using DhDocument;
 using DhGeometrie;
@@ -607,7 +607,7 @@ namespace FenteNia
     public override Boolean VoerUit( DhReRuntimeRecept RuntimeData )
     {
       //**** Om in de logfile te kijken ****
-      DhStackTrace.Push( DhStackTrace.LogFilter.InfoMaximum, Naam, mDhg );
+      DhStackTrace.Push( DhStackTrace.LogFilter.Recepten, Naam, mDhg );
 
       // Zoek geometrie variabele en snede uit
       if ( RuntimeData.Variabelen[mDhg] == null ) // Snelle manier om te kijken of het bestaat
@@ -785,7 +785,7 @@ namespace FenteNia
         DhGeElementen rGe = rObject as DhGeElementen;
         // Definitions live in the container of the element set, so that container is the
         // destination while the renaming runs on the elements themselves.
-        DhGeContainer rTmp = rGe.NaarContainer();
+        DhGeGeometrie rTmp = rGe.NaarContainer();
         rGeDest = rTmp;
         rMogenOverschreven.Add( rGeDest );
         if ( !mOverschrijfDefinities && rGa != null )

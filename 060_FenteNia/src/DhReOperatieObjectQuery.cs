@@ -368,7 +368,7 @@ namespace FenteNia
     }
     public override bool VoerUit(DhReRuntimeRecept RuntimeData)
     {
-      DhStackTrace.Push(DhStackTrace.LogFilter.eFenteNia, Naam, DoelVariabele,
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, DoelVariabele,
         null);
       //haal Basis Variabele
       DhReVariabele BasisVar = RuntimeData.Variabelen[mBronVariabele];
@@ -421,7 +421,7 @@ namespace FenteNia
       }
       // The target must be a single-value variable; the list of objects is stored in it as that
       // value.
-      if (DoelVar.WaardeType != eItemWaardeType.eEnkelvoudig)
+      if (DoelVar.WaardeType != eItemWaardeType.DhOnbepaald)
       {
         RuntimeData.Resultaat = new DhResultaat
         {
@@ -490,8 +490,8 @@ namespace FenteNia
               DhTerugVerwijzingen TV = BasisTerug[BTI];
               // Only back references from build-up relations and sub-objects count; all other
               // reference types are skipped.
-              if (TV.VerwijzingsType == eVerwijzingsType.eTerugRelatieOpbouw ||
-              TV.VerwijzingsType == eVerwijzingsType.eTerugDeelObject)
+              if (TV.VerwijzingsType == eVerwijzingsType.DhOpbouw ||
+              TV.VerwijzingsType == eVerwijzingsType.DhDeelObject)
               {
                 //DeelObject of Relatie
                 for (int VI = 0; VI < TV.Verwijzers.Count; VI++)
@@ -725,7 +725,7 @@ namespace FenteNia
     public override void ZoekenVervangen(DhReZoekenVervangen
     ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string S = (string) ZoekenVervangenInfo.ZoekObject;
         DhReEval Ev = new DhReEval();
@@ -808,29 +808,29 @@ namespace FenteNia
       }
       switch (Item.WaardeType)
       {
-      case eItemWaardeType.eEnkelvoudig:
-      case eItemWaardeType.eVerzameling:
-      case eItemWaardeType.eWaardeLijst:
-      case eItemWaardeType.eOmschrijving:
-      case eItemWaardeType.eReal:
-      case eItemWaardeType.eEntiteit:
+      case eItemWaardeType.DhBool:
+      case eItemWaardeType.DhInt:
+      case eItemWaardeType.DhKleur:
+      case eItemWaardeType.DhString:
+      case eItemWaardeType.DhDouble:
+      case eItemWaardeType.DhDatum:
       {
         Var.WaardeType = Item.WaardeType;
         Var.Waarde = Item.Waarde;
         break;
       }
-      case eItemWaardeType.eEntiteitenLijst:
+      case eItemWaardeType.DhBouwkundigObject:
       {
         // An entity list is passed on as its text form, so the condition sees a description rather
         // than the list.
-        Var.WaardeType = eItemWaardeType.eOmschrijving;
+        Var.WaardeType = eItemWaardeType.DhString;
         Var.Waarde = DhWaarde.WaardeToString(Item.WaardeType, Item.Waarde);
         break;
       }
-      case eItemWaardeType.eRelatie:
-      case eItemWaardeType.eOmgekeerdeRelatie:
+      case eItemWaardeType.DhRelatie:
+      case eItemWaardeType.DhOpbouw:
       {
-        Var.WaardeType = eItemWaardeType.eOmschrijving;
+        Var.WaardeType = eItemWaardeType.DhString;
         DhRelatie Rel = Item.Waarde as DhRelatie;
         if (Rel == null)
         {

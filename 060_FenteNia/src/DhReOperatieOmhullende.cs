@@ -708,7 +708,7 @@ namespace FenteNia
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
 			// Every return path below pops this stack entry again, including the error exits.
-			DhStackTrace.Push( DhStackTrace.LogFilter.Recept, Naam, Geometrie);
+			DhStackTrace.Push( DhStackTrace.LogFilter.Recepten, Naam, Geometrie);
 
 			// An unknown geometry variable fails before its value is read.
 			if ( RuntimeData.Variabelen[mGeometrie] == null)
@@ -824,7 +824,7 @@ namespace FenteNia
 					DhReVariabele varXMin = RuntimeData.Variabelen[mVarMinX];
 					// A target variable must be of type Float or String. Any other type fails the
 					// whole operation. Variables assigned before this point keep their new values.
-					if ( varXMin.WaardeType != eItemWaardeType.Float && varXMin.WaardeType != eItemWaardeType.String)
+					if ( varXMin.WaardeType != eItemWaardeType.DhDouble && varXMin.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -847,7 +847,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varYMin = RuntimeData.Variabelen[mVarMinY];
-					if ( varYMin.WaardeType != eItemWaardeType.Float && varYMin.WaardeType != eItemWaardeType.String)
+					if ( varYMin.WaardeType != eItemWaardeType.DhDouble && varYMin.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -870,7 +870,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varZMin = RuntimeData.Variabelen[mVarMinZ];
-					if ( varZMin.WaardeType != eItemWaardeType.Float && varZMin.WaardeType != eItemWaardeType.String)
+					if ( varZMin.WaardeType != eItemWaardeType.DhDouble && varZMin.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -893,7 +893,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varXMax = RuntimeData.Variabelen[mVarMaxX];
-					if ( varXMax.WaardeType != eItemWaardeType.Float && varXMax.WaardeType != eItemWaardeType.String)
+					if ( varXMax.WaardeType != eItemWaardeType.DhDouble && varXMax.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -916,7 +916,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varYMax = RuntimeData.Variabelen[mVarMaxY];
-					if ( varYMax.WaardeType != eItemWaardeType.Float && varYMax.WaardeType != eItemWaardeType.String)
+					if ( varYMax.WaardeType != eItemWaardeType.DhDouble && varYMax.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -939,7 +939,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varZMax = RuntimeData.Variabelen[mVarMaxZ];
-					if ( varZMax.WaardeType != eItemWaardeType.Float && varZMax.WaardeType != eItemWaardeType.String)
+					if ( varZMax.WaardeType != eItemWaardeType.DhDouble && varZMax.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -962,7 +962,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varLenX = RuntimeData.Variabelen[mVarLenX];
-					if ( varLenX.WaardeType != eItemWaardeType.Float && varLenX.WaardeType != eItemWaardeType.String)
+					if ( varLenX.WaardeType != eItemWaardeType.DhDouble && varLenX.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -987,7 +987,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varLenY = RuntimeData.Variabelen[mVarLenY];
-					if ( varLenY.WaardeType != eItemWaardeType.Float && varLenY.WaardeType != eItemWaardeType.String)
+					if ( varLenY.WaardeType != eItemWaardeType.DhDouble && varLenY.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -1010,7 +1010,7 @@ namespace FenteNia
 						return false;
 					}
 					DhReVariabele varLenZ = RuntimeData.Variabelen[mVarLenZ];
-					if ( varLenZ.WaardeType != eItemWaardeType.Float && varLenZ.WaardeType != eItemWaardeType.String)
+					if ( varLenZ.WaardeType != eItemWaardeType.DhDouble && varLenZ.WaardeType != eItemWaardeType.DhString)
 					{
 						RuntimeData.Resultaat = new DhResultaat();
 						RuntimeData.Resultaat.Resultaat = false;
@@ -1137,7 +1137,7 @@ namespace FenteNia
 		/// <param name="Resultaten">De resultaten terugserver in deze lijst</param>
 		public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 		{
-			if ( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+			if ( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 			{
 				String zoekTekst = ZoekenVervangenInfo.ZoekObject as String;
 				DhReEval eval = new DhReEval();

@@ -9,7 +9,7 @@ using IFenteNia;
 using LorsaLin;
 using DhGeometrie;
 using DhObject;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using BelroRia;
 using DhDbData;
 using DhAlfaGeometrie;
@@ -437,7 +437,7 @@ public class DhReOperatieParametriseer : DhReOperatie, IDhReOperatieParametrisee
 	{
 		// Every return path below must call DhStackTrace.Pop exactly once so that it matches this
 		// Push. An added early return without a Pop leaves the trace unbalanced.
-		DhStackTrace.Push( DhStackTrace.LogFilter.Recept, Naam, VarInstantie);
+		DhStackTrace.Push( DhStackTrace.LogFilter.Recepten, Naam, VarInstantie);
 		
 		// kijk of doel geometrie bestaat en goed is
 		object DefObj = RuntimeData.Variabelen.GeefWaarde( mVarDefinitie);
@@ -502,7 +502,7 @@ public class DhReOperatieParametriseer : DhReOperatie, IDhReOperatieParametrisee
 			// A geometry value stored in a variable of the afbeeldstijl (drawing style) type is
 			// treated as a drawing style. It is wrapped in a new definition built from its
 			// AfbeeldDefinities, so the geometry itself is not parametrised.
-			if ( RuntimeData.Variabelen[ mVarDefinitie].WaardeType == eItemWaardeType.dhitAfbeeldstijl)
+			if ( RuntimeData.Variabelen[ mVarDefinitie].WaardeType == eItemWaardeType.DhAfbeeldStijl)
 			{
 				DhGeAfbeeldstijlDefinitie AfbeeldstijlDefinitie = 
 					new DhGeAfbeeldstijlDefinitie( "", (DefObj as DhGeGeometrie).AfbeeldDefinities);
@@ -641,7 +641,7 @@ public class DhReOperatieParametriseer : DhReOperatie, IDhReOperatieParametrisee
 	 */
 	public override void			ZoekenVervangen( DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
 	{
-		if ( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+		if ( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
 		{
 			// doe een zoek-opdracht
 			string Zoekstring = (string)ZoekenVervangenInfo.ZoekObject;
@@ -769,7 +769,7 @@ public class DhReOperatieParametriseer : DhReOperatie, IDhReOperatieParametrisee
 				// converted to a style definition, using the material id and code parameters of
 				// the new geometry. Those parameters are looked up before the loop, so they may be
 				// null.
-				if ( Param.WaardeType == eItemWaardeType.dhitAfbeeldstijl && ParamWaarde is DhDbObject)
+				if ( Param.WaardeType == eItemWaardeType.DhAfbeeldStijl && ParamWaarde is DhDbObject)
 				{
 					ParamWaarde = DhMethodeGeometrie.VanParameterNaarAfbeeldstijlDefinitie( ParamWaarde as DhDbObject, Param.Naam, MateriaalId, MateriaalCode);
 				}

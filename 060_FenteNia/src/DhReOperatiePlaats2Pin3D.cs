@@ -416,7 +416,7 @@ namespace FenteNia
         /// </summary>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.Operatie, Naam, mGeometrie, null);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mGeometrie, null);
             DhReEval lEval = new DhReEval();
             lEval.Expressie = mGeometrie;
             lEval.Variabelen = RuntimeData.Variabelen;
@@ -598,7 +598,7 @@ namespace FenteNia
         /// </summary>
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekVariabele)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string lZoekObject = (string)ZoekenVervangenInfo.ZoekObject;
                 DhReEval lEval = new DhReEval();

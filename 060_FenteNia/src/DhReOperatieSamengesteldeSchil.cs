@@ -11,7 +11,7 @@ using DhDaken;
 using DhObject;
 using DhAlfaGeometrie;
 using BelroRia;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 
 using DhEval;
 using DhGeometrieBewerkingen;
@@ -140,7 +140,7 @@ namespace FenteNia {
 			Lezer.SplitsOpKeyword( Rest, Index, "; DikteTotaal: ", VoorTeken, NaTeken );
 			// The text between "; IsWand: " and "; DikteTotaal: " is parsed as a Boolean, matching
 			// the {3} slot of Write( TextWriter, int ).
-			mIsWand = (bool)DhWaarde.WaardeFromString( eItemWaardeType.Boolean, Lezer.MaakVolledigeString( VoorTeken )   );
+			mIsWand = (bool)DhWaarde.WaardeFromString( eItemWaardeType.DhBool, Lezer.MaakVolledigeString( VoorTeken )   );
 
 			Index = Lezer.ZoekKeyword( NaTeken, "; LokatieBereik: " );
 			if( Index < 0 ) {
@@ -362,7 +362,7 @@ namespace FenteNia {
 		/// trace pushed at the start.
 		/// </summary>
 		public override bool VoerUit( DhReRuntimeRecept RuntimeData ) {
-			DhStackTrace.Push( DhStackTrace.LogFilter.ProgrammablokOperatie, Naam, mSchildelen );
+			DhStackTrace.Push( DhStackTrace.LogFilter.Recepten, Naam, mSchildelen );
 			object SchildObject = RuntimeData.Variabelen.GeefWaarde( mSchildelen );
 			if( !DhReVerzameling.IsVerzameling( SchildObject ) ) {
 				RuntimeData.Resultaat = new DhResultaat();
@@ -600,7 +600,7 @@ namespace FenteNia {
 			}
 		}
 		public override void ZoekenVervangen( DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten ) {
-			if( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken ) {
+			if( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele ) {
 				string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
 				DhReEval Eval = new DhReEval();
 				Eval.Expressie = mSchildelen;

@@ -318,7 +318,7 @@ namespace FenteNia
         {
             switch (ZoekenVervangenInfo.Aktie)
             {
-                case eZoekenVervangenAktie.Zoeken:
+                case eZoekenVervangenAktie.ZoekenVariabele:
                     {
                         string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
                         DhReEval TestEval = new DhReEval();

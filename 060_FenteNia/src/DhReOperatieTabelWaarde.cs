@@ -383,7 +383,7 @@ namespace FenteNia
         /// </summary>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.Operatie, Naam, TeLezen);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, TeLezen);
             // The target variable is checked first so no file is read for a step that cannot store
             // its result.
             DhReVariabele WaarVar = RuntimeData.Variabelen[mTabelWaarde];
@@ -467,7 +467,7 @@ namespace FenteNia
                 return false;
             }
             string BestandsNaam = Evaluator.Uitkomst as string;
-            DhStackTrace.Push(DhStackTrace.LogFilter.Geheugen, "bestand", BestandsNaam);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, "bestand", BestandsNaam);
 
             DhReTabelDocument TabelDoc = new DhReTabelDocument();
             TabelDoc.ScheidingsTeken = mScheidingsTeken;
@@ -618,13 +618,13 @@ namespace FenteNia
         /// </summary>
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Opzoeken)
+            if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string ZoekString = (string)ZoekenVervangenInfo.ZoekObject;
                 bool BijGevonden = false;                
                 DhReEval Evaluator = new DhReEval();
                 
-                BijGevonden = DhReVariabelen.Compare(ZoekString, mTabelWaarde) == 0;
+                BijGevonden = DhBasisVariabelen.Compare(ZoekString, mTabelWaarde) == 0;
                 if (!BijGevonden)
                 {
                     Evaluator.Expressie = mTeLezen;
@@ -655,7 +655,7 @@ namespace FenteNia
                 string NieuweNaam = (string)ZoekenVervangenInfo.VervangObject;
                 bool BijVervangen = false;
                 
-                if (DhReVariabelen.Compare(VariableNaam, mTabelWaarde) == 0)
+                if (DhBasisVariabelen.Compare(VariableNaam, mTabelWaarde) == 0)
                 {
                     mTabelWaarde = NieuweNaam;
                     BijVervangen = true;

@@ -10,7 +10,7 @@ using DhGeometrie;
 using DhDaken;
 using DhObject;
 using DhDocument;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using TorleVel;
 using DhAlfaGeometrie;
 using IFenteNia;
@@ -384,7 +384,7 @@ Ook rekpunten e.d. worden meeverplaatst dus later parametriseren is geen problee
         {
             XmlElement node = DhXml.XmlGetElement(Node);
             // The version is read and checked against 1 before any fields are read.
-            UInt32 versie = DhXml.XmlReadVersion(node, 1, DhReOperatieTransformeer.mKlasseNaam);
+            UInt32 versie = (UInt32)DhXml.XmlReadVersion(node, 1, DhReOperatieTransformeer.mKlasseNaam);
 
             if (versie >= 1)
             {
@@ -528,7 +528,7 @@ Ook rekpunten e.d. worden meeverplaatst dus later parametriseren is geen problee
         /// <returns>Het resultaat.</returns>
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            DhStackTrace.Push(DhStackTrace.LogFilter.ReceptOperaties,Naam, string.Format("as: {0}, hoek: {1}, spiegelvlak: {2}",
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten,Naam, string.Format("as: {0}, hoek: {1}, spiegelvlak: {2}",
                 RotatieAs, RotatieHoek, SpiegelVlak));
             // There are two separate failures to report: a name that is not a known variable, and
             // a variable that exists but has no value yet.
@@ -580,13 +580,13 @@ Ook rekpunten e.d. worden meeverplaatst dus later parametriseren is geen problee
                 // "Y" and "YZ" call SpiegelY, and "XY" calls SpiegelX. Controleer accepts exactly
                 // these five names, so the two lists must stay in step.
                 if (mSpiegelVlak == "X" || mSpiegelVlak == "XZ")
-                    transformatie.SpiegelZ();
+                    transformatie.SpiegelZ(0.0);
                 else 
                     if (mSpiegelVlak == "Y" || mSpiegelVlak == "YZ")
-                        transformatie.SpiegelY();
+                        transformatie.SpiegelY(0.0);
                 else
                     if (mSpiegelVlak == "XY")
-                        transformatie.SpiegelX();
+                        transformatie.SpiegelX(0.0);
                 else
                 {
                     RuntimeData.Resultaat = new DhResultaat();
@@ -906,7 +906,7 @@ Ook rekpunten e.d. worden meeverplaatst dus later parametriseren is geen problee
 
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 string zoek = (string)ZoekenVervangenInfo.ZoekObject;
                 DhReEval eval = new DhReEval();

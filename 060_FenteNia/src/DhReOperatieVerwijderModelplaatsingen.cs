@@ -329,7 +329,7 @@ public class DhReOperatieVerwijderModelplaatsingen : DhReOperatie
 
 	public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
-        DhStackTrace.Push(DhStackTrace.LogFilter.DhReOperatieVerwijderModelplaatsingen,Naam,mDhg);
+        DhStackTrace.Push(DhStackTrace.LogFilter.Recepten,Naam,mDhg);
 
 		// Each failure path sets a fresh or evaluator result, tags it with this operation and pops
 		// the stack trace before returning false, keeping the Push above balanced.
@@ -554,7 +554,7 @@ public class DhReOperatieVerwijderModelplaatsingen : DhReOperatie
 
 	public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo,DhResultaten Resultaten)
 		{
-		if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken) {
+		if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele) {
 			string Variabele = (string)ZoekenVervangenInfo.ZoekObject;
 			DhReEval test = new DhReEval();
 			// The search stops at the first field that mentions the variable, so one operation

@@ -26,7 +26,7 @@ namespace FenteNia
             // Defaults are an empty variable and expression, text values and a semicolon
             // separator.
             mVerzameling = "";
-            mWaardeType = LorsaLin.eItemWaardeType.TEKST;
+            mWaardeType = LorsaLin.eItemWaardeType.DhString;
             mVullingExpressie = "";
             mScheidingsTeken = ";";
         }
@@ -34,7 +34,7 @@ namespace FenteNia
             : base(ObjectId)
         {
             mVerzameling = "";
-            mWaardeType = LorsaLin.eItemWaardeType.TEKST;
+            mWaardeType = LorsaLin.eItemWaardeType.DhString;
             mVullingExpressie = "";
             mScheidingsTeken = ";";
         }
@@ -55,7 +55,7 @@ namespace FenteNia
             ObjectId = Operatie.ObjectId;
             base.ContextReplace(Operatie);
             mVerzameling = "";
-            mWaardeType = LorsaLin.eItemWaardeType.TEKST;
+            mWaardeType = LorsaLin.eItemWaardeType.DhString;
             mVullingExpressie = "";
             mScheidingsTeken = ";";
         }
@@ -68,7 +68,7 @@ namespace FenteNia
         public DhReOperatieVerzamelingMaken(DhReTekstOperatieLezer Lezer, List<string> VoorCommentaar)
         {
             mVerzameling = "";
-            mWaardeType = LorsaLin.eItemWaardeType.TEKST;
+            mWaardeType = LorsaLin.eItemWaardeType.DhString;
             mVullingExpressie = "";
             mScheidingsTeken = ";";
             // Assumes the first line starts with "Maak "; a shorter line makes Substring throw.
@@ -321,7 +321,7 @@ namespace FenteNia
         //-------------------------------------------------------recept aanroepen-----------------------------------
         public override bool VoerUit(DhReRuntimeRecept RuntimeData)
         {
-            LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.DEBUG, Naam, VullingExpressie);
+            LorsaLin.DhStackTrace.Push(LorsaLin.DhStackTrace.LogFilter.Recepten, Naam, VullingExpressie);
 
             object VerzamelingObject;
             // A missing value is not an error: the variable is filled with a new empty collection
@@ -445,7 +445,7 @@ namespace FenteNia
         {
             switch (ZoekenVervangenInfo.Aktie)
             {
-                case eZoekenVervangenAktie.Zoeken:
+                case eZoekenVervangenAktie.ZoekenVariabele:
                     {
                         string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
                         DhReEval TestEval = new DhReEval();

@@ -493,7 +493,7 @@ namespace FenteNia
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
 			// push de data op de stack
-			DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, "van: " + VanVerzameling + ", naar: " + NaarVerzameling, null);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, "van: " + VanVerzameling + ", naar: " + NaarVerzameling, null);
 			// haal de waarde op van de verzameling waar een object aan wordt toegevoegd of gecreeerd
 			object verzameling = RuntimeData.Variabelen.GeefWaarde(mNaarVerzameling);
 			// An unset target variable gets a new empty list of its declared type, so appending to

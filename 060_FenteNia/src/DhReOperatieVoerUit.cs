@@ -336,9 +336,9 @@ namespace FenteNia
 
       // The trace push is skipped when the filter is off, so every later Pop checks the same
       // filter to keep pushes and pops paired.
-      if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.ExterneOperatieInvoeren))
+      if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.Recepten))
       {
-        DhStackTrace.Push(DhStackTrace.LogFilter.ExterneOperatieInvoeren, Naam, receptNaam);
+        DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, receptNaam);
       }
 
       // On a missing recipe this returns before any Pop even though a Push may have happened
@@ -367,7 +367,7 @@ namespace FenteNia
         // The sub-recipe's result object is reused and relabelled with this operation and the
         // recipe name.
         RuntimeData.Resultaat.Melding += " in recept " + receptNaam;
-        if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.ExterneOperatieInvoeren))
+        if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.Recepten))
         {
           DhStackTrace.Pop(RuntimeData.Resultaat);
         }
@@ -377,13 +377,13 @@ namespace FenteNia
       result = VerwerkUitvoer(RuntimeData, runtimeRecept, receptNaam);
       if(!result)
       {
-        if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.ExterneOperatieInvoeren))
+        if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.Recepten))
         {
           DhStackTrace.Pop(RuntimeData.Resultaat);
         }
         return false;
       }
-      if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.ExterneOperatieInvoeren))
+      if (DhStackTrace.Filter.HasFlag(DhStackTrace.LogFilter.Recepten))
       {
         DhStackTrace.Pop(RuntimeData.Resultaat);
       }
@@ -457,7 +457,7 @@ namespace FenteNia
 
         DhReRecept receptTeUitvoeren = GeefRecept(ref receptNaam, resultaten);
 
-        DhStackTrace.Push(DhStackTrace.LogFilter.ExterneOperatieInvoeren, Naam,receptNaam);
+        DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam,receptNaam);
 
         if (receptTeUitvoeren == null)
         {
@@ -705,11 +705,11 @@ namespace FenteNia
         {
           // An input with unknown type takes the type of the passed value; if that is still
           // unknown, the type of a caller variable named exactly as the mapping text is used.
-          if (OnderRuntimeData.Variabelen[i].WaardeType == eItemWaardeType.Onbekend)
+          if (OnderRuntimeData.Variabelen[i].WaardeType == eItemWaardeType.DhOnbepaald)
           {
             OnderRuntimeData.Variabelen[i].WaardeType = DhWaarde.WaardeToType(waarde);
           }
-          if (OnderRuntimeData.Variabelen[i].WaardeType == eItemWaardeType.Onbekend)
+          if (OnderRuntimeData.Variabelen[i].WaardeType == eItemWaardeType.DhOnbepaald)
           {
             // Kijk naar runtimedata geheel
             string mapping = mVarMapping[OnderRuntimeData.Variabelen[i].Naam];

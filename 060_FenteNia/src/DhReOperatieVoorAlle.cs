@@ -252,7 +252,7 @@ namespace FenteNia
     public override bool VoerUit(DhReRuntimeRecept RuntimeData)
     {
       // Every return path below pops this trace entry, so Push and Pop stay paired.
-      DhStackTrace.Push(DhStackTrace.LogFilter.mblrasOperaties, Naam, Verzameling);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Verzameling);
       object obj = RuntimeData.Variabelen.GeefWaarde(mVerzameling);
       // A collection variable without a value is a run failure, not an empty loop.
       if (obj == null)
@@ -330,7 +330,7 @@ namespace FenteNia
       object obj = RuntimeData.Variabelen.GeefWaarde(mVerzameling);
       if (DebugInfo.BeginGevonden)
       {
-        DhStackTrace.Push(DhStackTrace.LogFilter.mblrasOperaties, "vooralle", "");
+        DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, "vooralle", "");
         if (obj == null)
         {
           RuntimeData.Resultaat = new DhResultaat();
@@ -419,7 +419,7 @@ namespace FenteNia
     }
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string zoekobject = (string)ZoekenVervangenInfo.ZoekObject;
         bool doeat = (DhBasisVariabelen.Compare(zoekobject, mIndexer) == 0);

@@ -324,7 +324,7 @@ namespace FenteNia
 		#region Operatie methodes
 		public override bool VoerUit(DhReRuntimeRecept RuntimeData)
 		{
-			DhStackTrace.Push(DhStackTrace.LogFilter.Full, Naam, mDhgIn);
+			DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mDhgIn);
 
 			// The input variable must exist and hold geometry. Each failure sets Resultaat and
 			// pops the stack trace before returning false, keeping Push and Pop balanced.
@@ -441,7 +441,7 @@ namespace FenteNia
 		{
 			switch (ZoekenVervangenInfo.Aktie)
 			{
-				case eZoekenVervangenAktie.Zoeken:
+				case eZoekenVervangenAktie.ZoekenVariabele:
 					{
 						string Naam = (string)ZoekenVervangenInfo.ZoekObject;
 
@@ -537,7 +537,7 @@ namespace FenteNia
 			Enumerable.Range(0, meetMassas.Count)
 				.SelectMany(x => Enumerable.Range(0, meetMassas.Count), (x, y) => new { x, y })
 				.Where(c => c.x != c.y)
-				.Where(c => HeeftBoolPolygonen(meetMassas[c.x].volume, meetMassas[c.y].volume, DhGeBooleanOperationType.Intersection))
+				.Where(c => HeeftBoolPolygonen(meetMassas[c.x].volume, meetMassas[c.y].volume, DhGeBooleanOperationType.intersection))
 				.Select(c => new { c.x, c.y, massa1 = meetMassas[c.x], massa2 = meetMassas[c.y] })
 				.ToList();
 

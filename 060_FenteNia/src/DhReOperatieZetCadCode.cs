@@ -379,7 +379,7 @@ namespace FenteNia
         {
             // Every return path after this Push must Pop exactly once, including the failure
             // paths.
-            DhStackTrace.Push(DhStackTrace.LogFilter.DhstInvoeren, Naam, CadCode);
+            DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, CadCode);
 
             // A variable that does not exist fails the step before its value is read.
             if (RuntimeData.Variabelen[mGeometrie] == null)
@@ -588,7 +588,7 @@ namespace FenteNia
         /// </summary>
         public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
         {
-            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+            if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
             {
                 String VariabeleNaam = (String)ZoekenVervangenInfo.ZoekObject;
 

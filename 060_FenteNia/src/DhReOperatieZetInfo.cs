@@ -336,7 +336,7 @@ namespace FenteNia
 		{
 			// Every return path below must pop this entry, with the result, to keep the trace
 			// balanced.
-			DhStackTrace.Push( DhStackTrace.LogFilter.Recept, Naam, InfoVar, null );
+			DhStackTrace.Push( DhStackTrace.LogFilter.Recepten, Naam, InfoVar, null );
 			// bereken nieuwe waarde
 			DhReEval Eval				= new DhReEval();
 			Eval.Expressie				= mWaardeExpressie;
@@ -437,7 +437,7 @@ namespace FenteNia
 		public override void ZoekenVervangen( DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten )
 		{
 			// Searching stops at the first place found, so one operation gives at most one result.
-			if( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken )
+			if( ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele )
 			{
 				bool Gevonden			= false;
 				string ZoekVar			= ( string ) ZoekenVervangenInfo.ZoekObject;

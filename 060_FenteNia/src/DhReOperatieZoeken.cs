@@ -406,7 +406,7 @@ public class DhReOperatieZoeken : DhReOperatie
     public override bool VoerUit(DhReRuntimeRecept RuntimeData)
     {
         // The trace entry is opened first. Every return below must pop it again.
-        DhStackTrace.Push(DhStackTrace.LogFilter.FenteNiaVerwerken, Naam,  ZoekExpressie);
+        DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam,  ZoekExpressie);
 
         // An unset collection variable is reported as a failed step instead of being passed to
         // DhReVerzameling.
@@ -536,7 +536,7 @@ public class DhReOperatieZoeken : DhReOperatie
     /// </summary>
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-        if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+        if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
         {
             string ZoekVariabele = (string)ZoekenVervangenInfo.ZoekObject;
             
@@ -565,7 +565,7 @@ public class DhReOperatieZoeken : DhReOperatie
                 Resultaat.Melding = ToString();
                 Resultaten.Add(Resultaat);
             }//if(Gevonden == true)
-        }//if(ZoekenVervangenInfo.Aktie ==  eZoekenVervangenAktie.Zoeken)
+        }//if(ZoekenVervangenInfo.Aktie ==  eZoekenVervangenAktie.ZoekenVariabele)
 
         
         else if(ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.VervangenVariabele)

@@ -292,7 +292,7 @@ namespace FenteNia
                         // overgegaan op stepin, behalve bij een VoerUit-operatie.
                         if (DebugInfo.BeginGevonden &&
                             !(this[i] is DhReOperatieVoerUit) && 
-                            DebugInfo.StepType == DhReDebugStepType.Run)
+                            DebugInfo.StepType == DhReDebugStepType.Continue)
                         {
                             DebugInfo.StepType = DhReDebugStepType.StepIn;
                         }
@@ -398,7 +398,7 @@ namespace FenteNia
                             Insert(i + 1, ToeTeVoegen);
                             break;
 
-                        case LorsaLin.InvoegMode.In:
+                        case LorsaLin.InvoegMode.Onder:
                             this[i].Operaties.Insert(0, ToeTeVoegen);
                             break;
                         default:
@@ -455,7 +455,7 @@ namespace FenteNia
                 {
                     if (i == 0)
                     {
-                        Waar = LorsaLin.InvoegMode.In;
+                        Waar = LorsaLin.InvoegMode.Onder;
                         OperatieTov = Papa;
                     }
                     else

@@ -281,14 +281,14 @@ namespace FenteNia
       // The prefix "Recepten tekstversie " is 21 characters, so the remainder is the version
       // number; a line of exactly 21 characters leaves an empty string for the check below.
       Regel = Regel.Substring(21);
-      Resultaat = DhWaarde.Check(eItemWaardeType.Geheel, Regel);
+      Resultaat = DhWaarde.Check(eItemWaardeType.DhInt, Regel);
       if (!Resultaat.Resultaat)
       {
         Tekst.Close();
         Resultaat.Melding +=  " bij versienummer";
         return Resultaat;
       }
-      int Versie = (int)DhWaarde.WaardeFromString(eItemWaardeType.Geheel, Regel);
+      int Versie = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt, Regel);
       // Only versions up to the current text version are accepted; older or negative numbers pass
       // this check and are handed on to the section readers.
       if (Versie > mTekstVersieNummer)
@@ -500,7 +500,7 @@ namespace FenteNia
       FenteNiaDocument Doc = (Ouder as FenteNiaDocument);
       string BestandNaam = "???";
       if (Doc != null) BestandNaam = Doc.BestandsNaam;
-      DhStackTrace.Push(DhStackTrace.LogFilter.UitvoerReceptdocument, "recept", DhBestandsSysteem.GeefVolledigPad(BestandNaam), null);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Bestanden, "recept", DhBestandsSysteem.GeefVolledigPad(BestandNaam), null);
       DhReRuntimeRecept RuntimeData = IRuntimeData as DhReRuntimeRecept;
       // Runtime values are reset before every run, so earlier runs leave nothing behind.
       RuntimeData.Variabelen.InitialiseerWaarden();
@@ -703,7 +703,7 @@ namespace FenteNia
       }
 
       // lengte te verwijderen deel
-      int Lengte = (DhBestandsSysteem.GeefRelatiefPad(DhConfiguratie.GeefPad(DhConfiguratie.NivoType.Gebruiker, DhConfiguratie.PadType.RecepData))).Length + 1;
+      int Lengte = (DhBestandsSysteem.GeefRelatiefPad(DhConfiguratie.GeefPad(DhConfiguratie.NivoType.DigiHuis, DhConfiguratie.PadType.Recepten))).Length + 1;
       ReceptNaam = ReceptNaam.Substring(Lengte, ReceptNaam.Length - Lengte);
 
       // Verwijderen extensie nodig
@@ -743,7 +743,7 @@ namespace FenteNia
         }
 
         // Uitvoervariabele, als het een uitvoerbestand is toevoegen aan SPOOR
-        if (Variabelen[i].IsUitvoer && Variabelen[i].WaardeType == eItemWaardeType.Tekst)
+        if (Variabelen[i].IsUitvoer && Variabelen[i].WaardeType == eItemWaardeType.DhString)
         {
           System.Xml.XmlNode Exit = Doc1.CreateElement("exit");
           Exit.InnerText = Variabelen[i].Naam;

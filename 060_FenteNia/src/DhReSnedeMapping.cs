@@ -24,7 +24,7 @@ namespace FenteNia
 			// depends on this order, because it matches entries by index.
 			foreach(SnedeType lsnedeType in Enum.GetValues(typeof(SnedeType)))
 			{
-				if (lsnedeType!=SnedeType.Geen)
+				if (lsnedeType!=SnedeType.OnbekendeSnede)
 				{
 					DhReSnedeMapping lSnedeMapping = new DhReSnedeMapping(lsnedeType);
 					this.Add(lSnedeMapping);
@@ -165,10 +165,10 @@ namespace FenteNia
 			// from the stream come first.
 			if (vers == 1)
 			{
-				DhReSnedeMapping lSnedeMapping = new DhReSnedeMapping(SnedeType.IVormig);
+				DhReSnedeMapping lSnedeMapping = new DhReSnedeMapping(SnedeType.Symbool);
 				this.Add(lSnedeMapping);
 
-				lSnedeMapping = new DhReSnedeMapping(SnedeType.LVormig);
+				lSnedeMapping = new DhReSnedeMapping(SnedeType.Verzamelblad);
 				this.Add(lSnedeMapping);
 			}
 
@@ -199,10 +199,10 @@ namespace FenteNia
 			// and LVormig entries appended after the stored ones.
 			if (vers == 1)
 			{
-				DhReSnedeMapping lSnedeMapping = new DhReSnedeMapping(SnedeType.IVormig);
+				DhReSnedeMapping lSnedeMapping = new DhReSnedeMapping(SnedeType.Symbool);
 				this.Add(lSnedeMapping);
 
-				lSnedeMapping = new DhReSnedeMapping(SnedeType.LVormig);
+				lSnedeMapping = new DhReSnedeMapping(SnedeType.Verzamelblad);
 				this.Add(lSnedeMapping);
 			}
 		}
@@ -367,7 +367,7 @@ namespace FenteNia
 
 		public DhReSnedeMapping()
 		{
-			mSnedeType = SnedeType.Geen;
+			mSnedeType = SnedeType.OnbekendeSnede;
 			// The expression defaults to the text "-1".
 			mExpressie = "-1";
 			mGebruikAanzicht = true;
@@ -380,7 +380,7 @@ namespace FenteNia
 			mExpressie = "-1";
 			// Only kinds up to and including WisselA use the view by default. This relies on the
 			// numeric order of the enum.
-			mGebruikAanzicht = (mSnedeType <= SnedeType.WisselA);
+			mGebruikAanzicht = (mSnedeType <= SnedeType.RechterAanzicht);
 			mVolgNummer = 0;
 		}
 

@@ -83,7 +83,7 @@ namespace FenteNia
         {
             mKolomKop = "";
             mNummer = 0;
-            mWaardeType = eItemWaardeType.String;
+            mWaardeType = eItemWaardeType.DhString;
         }
 
         public string KolomKop

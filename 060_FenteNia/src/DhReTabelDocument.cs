@@ -175,7 +175,7 @@ namespace FenteNia
                     tabel.ScheidingsTeken = mScheidingsTeken;
                     base.Inhoud = tabel as DhBasisObject;
                     // Freshly read content is not an edit, so the document is marked unchanged.
-                    WijzigStatus = eWijzigStatus.iswsUnchanged;
+                    WijzigStatus = eWijzigStatus.DhOnbepaald;
                 }
                 return res;
             }

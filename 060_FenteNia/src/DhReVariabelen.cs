@@ -353,7 +353,7 @@ namespace FenteNia
 					{
 						switch (this[Teller1].WaardeType)
 						{
-							case eItemWaardeType.geometrie:
+							case eItemWaardeType.DhGeometrie:
 								{
 									// Controleer of er getransformeerd moet worden
 									// -------------------------------------------
@@ -387,7 +387,7 @@ namespace FenteNia
 									}
 									break;
 								}
-							case eItemWaardeType.afbeeldstijlDefinities:
+							case eItemWaardeType.DhAfbeeldStijl:
 								{
 									// Controleer of deze getransformeerd moeten worden
 									// ------------------------------------------------
@@ -428,7 +428,7 @@ namespace FenteNia
 									}
 									break;
 								}
-							case eItemWaardeType.bestekRegels:
+							case eItemWaardeType.DhBestek:
 								{
 									// Controleer of deze getransformeerd moeten worden
 									// ------------------------------------------------
@@ -457,14 +457,14 @@ namespace FenteNia
 									}
 									break;
 								}
-							case eItemWaardeType.datetime:
+							case eItemWaardeType.DhDatum:
 								{
 									// Kopieer de waarde naar een string om de datum correct te laten meereizen
 									// ------------------------------------------------------------------------
-									Waarde = DhWaarde.WaardeToString(eItemWaardeType.datetime, Waarde);
+									Waarde = DhWaarde.WaardeToString(eItemWaardeType.DhDatum, Waarde);
 									break;
 								}
-							case eItemWaardeType.array:
+							case eItemWaardeType.DhOnbepaald:
 								{
 									// Controleer of deze getransformeerd moeten worden
 									// ------------------------------------------------
@@ -493,14 +493,14 @@ namespace FenteNia
 				{
 					switch (this[Teller1].WaardeType)
 					{
-						case eItemWaardeType.geometrie:
+						case eItemWaardeType.DhGeometrie:
 							{
 								// Maak een leeg geometriedocument
 								// -------------------------------
 								Waarde = new DhGeometrie.DhGeGeometrie();
 								break;
 							}
-						case eItemWaardeType.bestekRegels:
+						case eItemWaardeType.DhBestek:
 							{
 								// Maak een leeg bestekdocument
 								// ----------------------------

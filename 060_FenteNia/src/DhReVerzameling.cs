@@ -323,7 +323,7 @@ namespace FenteNia
                 case (LorsaLin.eItemWaardeType)15:
                     return new DhObject.DhExterneReferentieLijst();
                 case (LorsaLin.eItemWaardeType)19:
-                    return new LorsaLin.DhBereik(LorsaLin.eBereikKategorie.Ongebonden);
+                    return new LorsaLin.DhBereik(LorsaLin.eBereikKategorie.DhVoldoetNiet);
                 default:
                     return new System.Collections.ArrayList();
             }
@@ -420,7 +420,7 @@ namespace FenteNia
             if ((Object is string))
             {
                 DhObject.DhExterneReferentie Referentie = this.MaakNieuweExterneReferentie((Object as string));
-                System.String ReceptpArchiefNaam = LorsaLin.DhConfiguratie.GeefRelatiefPad(LorsaLin.DhConfiguratie.PadType.Archief);
+                System.String ReceptpArchiefNaam = LorsaLin.DhConfiguratie.GeefRelatiefPad(LorsaLin.DhConfiguratie.PadType.Recepten);
                 // The archive prefix is checked first and needs no file on disk, so a path inside
                 // the archive counts as valid even when the file is absent.
                 if (Referentie.Document.BestandsNaam.StartsWith(ReceptpArchiefNaam, System.StringComparison.CurrentCultureIgnoreCase))
@@ -794,7 +794,7 @@ namespace FenteNia
                     ModelCopy.Parent = Model.Parent;
                     // A 3D model is merged into one of the two fixed models chosen by its model
                     // type; it never adds a slot.
-                    if ((ModelCopy.ModelType == DhGeometrie.DhGe3DModelType.ModelType_3DModel))
+                    if ((ModelCopy.ModelType == DhGeometrie.DhGe3DModelType.ModelType3D))
                     {
                         Collectie.Model3D.AddRange(ModelCopy);
                     }
@@ -1204,7 +1204,7 @@ namespace FenteNia
                 naam = ReferentieString;
             }
             
-            retval.WaardeFromString(LorsaLin.eItemWaardeType.ExterneReferentie, naam);
+            retval.WaardeFromString(LorsaLin.eItemWaardeType.DhBestanden, naam);
             // The description is set only when present and when parsing gave a document; otherwise
             // the reference keeps no description.
             if (omschrijving != "" && retval.Document != null)

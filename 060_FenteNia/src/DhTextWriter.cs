@@ -17,7 +17,7 @@ namespace FenteNia
      */
     public static class DhReTextWriterExtensions
     {
-        public static void WriteTabs(this TextWriter tw, int Aantal, bool MultiRegelOperatie)
+        public static void WriteTabs(this TextWriter tw, int Aantal, bool MultiRegelOperatie = false)
         {
             for (int i = 0; i < Aantal; i++)
             {

@@ -181,7 +181,7 @@ namespace FenteNia
           DhBestandsSysteem.SchrijfBinair(Recept, Pad);
           HervatWachter();
           // The document only counts as unchanged after a binary write that did not throw.
-          WijzigStatus = eWijzigStatus.Ongewijzigd;
+          WijzigStatus = eWijzigStatus.DhOnbepaald;
           Result = new DhResultaat();
         } // else
       } // try
@@ -249,7 +249,7 @@ namespace FenteNia
           // Every other extension is read as a binary recipe.
           DhReRecept Config = new DhReRecept();
           DhBestandsSysteem.LeesBinair(Config, Pad);
-          WijzigStatus = eWijzigStatus.Ongewijzigd;
+          WijzigStatus = eWijzigStatus.DhOnbepaald;
           Inhoud = Config;
         } // if
 

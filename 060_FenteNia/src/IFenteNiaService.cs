@@ -88,13 +88,13 @@ namespace FenteNia
 			DhReOperatieGeometrieSamenstellen copydonguhdhd = (DhReOperatieGeometrieSamenstellen)waaraan.Copy();
 			//Gegenereerde regels voor snegetype
 			DhReSnedeMappings maaappp = new DhReSnedeMappings();			
-			// Each mapping gets expression "0", except those with SnedeType.Binnen, which get "1".
+			// Each mapping gets expression "0", except those with SnedeType.DrieD, which get "1".
 			// If a new DhReSnedeMappings is empty, the loop does nothing.
 			for (int i = 0; i < maaappp.Count; i++)
 			{
 				DhReSnedeMapping donguh = maaappp[i];
 				donguh.Expressie = "0";
-				if (donguh.Type == SnedeType.Binnen) donguh.Expressie = "1";
+				if (donguh.Type == SnedeType.DrieD) donguh.Expressie = "1";
 				// The element is written back through the indexer, so the change also sticks if
 				// DhReSnedeMapping is a value type.
 				maaappp[i] = donguh;

@@ -310,7 +310,7 @@ namespace FenteNia
     /// </summary>
     public override Boolean VoerUit(DhReRuntimeRecept RuntimeData)
     {
-      DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, VanVerzameling);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, VanVerzameling);
 
       object Waarde;
       Waarde = RuntimeData.Variabelen.GeefWaarde(mVanVerzameling);
@@ -497,7 +497,7 @@ namespace FenteNia
     /// </summary>
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string ZoekTekst = (string)ZoekenVervangenInfo.ZoekObject;
         // The collection field holds a bare variable name, so it is compared as a whole. The bound
@@ -803,7 +803,7 @@ namespace FenteNia
     /// </summary>
     public override Boolean VoerUit(DhReRuntimeRecept RuntimeData)
     {
-      DhStackTrace.Push(DhStackTrace.LogFilter.Recept, Naam, Kopie);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, Kopie);
 
       DhReVariabele VanVariabele = RuntimeData.Variabelen[mBron];
       if (VanVariabele == null)
@@ -880,7 +880,7 @@ namespace FenteNia
 
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string ZoekTekst = (string)ZoekenVervangenInfo.ZoekObject;
 

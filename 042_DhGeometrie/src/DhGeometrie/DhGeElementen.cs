@@ -406,6 +406,12 @@ namespace DhGeometrie
       VerwijderModelPlaatsingen();
       foreach (DhGeElement Element in this) Element.ModelPlaatsingId = new DhGeObjectId(Guid.Empty);
     }
+    /// <summary>Maakt de elementen van de gegeven modelplaatsing los van die plaatsing.</summary>
+    public void MaakElementenOnafhankelijk(DhGeObjectId ModelPlaatsingId)
+    {
+      foreach (DhGeElement Element in this)
+        if (Element.ModelPlaatsingId.Equals(ModelPlaatsingId)) Element.ModelPlaatsingId = new DhGeObjectId(Guid.Empty);
+    }
 
     public List<DhGeModelPlaatsing> GeefModelPlaatsingenMetCode(string ModelDefCode)
     {
