@@ -418,7 +418,7 @@ namespace Stramien.Geometrie
             var TekenStijl = DhGeometrieBewerking.MaakVlakTekenStijl(Geo, System.Drawing.Color.Blue, new DhGeSchaalSet(true));
             GeometrieBewerking.MaakBasisDefinitieVlakVormigePlaatsing(MarkeerCode, Geo, TekenStijl, null);
             var Plandak1 = new DhGe2DVlakvormigePlaatsing(MarkeerCode, Oppervlak, new DhGeSchaalSet(true));
-            Plandak1.WeergaveStatus = WeergaveStatusType.WitHelderontwerpzichtbaar;
+            Plandak1.WeergaveStatus = WeergaveStatusType.Markering;
             // Without a name no text values are written at all, not even the category or
             // identifiers.
             if (!String.IsNullOrEmpty(Naam))
@@ -442,7 +442,7 @@ namespace Stramien.Geometrie
             var MarkeerCode = "SMARKPNT";
             GeometrieBewerking.MaakBasisDefinitieVVPlaatsing(MarkeerCode, Geo, System.Drawing.Color.Blue);
             var Markering1 = new DhGe2DVormvastePlaatsing(MarkeerCode, Transformatie, new DhGeSchaalSet(true));
-            Markering1.WeergaveStatus = WeergaveStatusType.WitHelderontwerpzichtbaar;
+            Markering1.WeergaveStatus = WeergaveStatusType.Markering;
             if (!String.IsNullOrEmpty(Naam))
             {
                 Markering1.ZetTekstWaarde("Naam", Naam);

@@ -86,7 +86,7 @@ namespace Stramien.Geometrie
 				SymboolLabel1.TekstStijl.Kleur = Color.DarkOrange;
 				SymboolLabel1.HorizontaleUitlijning = DhGeHorizontaleUitlijning.Midden;
 				SymboolLabel1.VerticaleUitlijning = DhGeVerticaleUitlijning.Boven;
-				SymboolLabel1.WeergaveStatus = WeergaveStatusType.Afbeelden2DModel;
+				SymboolLabel1.WeergaveStatus = WeergaveStatusType.Verplicht;
 				SymboolLabel1.Laag = new DhGeLaag(" NLSfb CA.TekstSpecifiek");
 				SymboolLabel1.TekstStijl.HoogteAbsoluut = true;
 				SymboolLabel1.TekstStijl.HoogteInMm = 1.8;
@@ -105,7 +105,7 @@ namespace Stramien.Geometrie
 				SymboolLabel2.TekstStijl.AchtergrondWissen = false;
 				SymboolLabel2.HorizontaleUitlijning = DhGeHorizontaleUitlijning.Midden;
 				SymboolLabel2.VerticaleUitlijning = DhGeVerticaleUitlijning.Boven;
-				SymboolLabel2.WeergaveStatus = WeergaveStatusType.Afbeelden2DModel;
+				SymboolLabel2.WeergaveStatus = WeergaveStatusType.Verplicht;
 				SymboolLabel2.Laag = new DhGeLaag(" NLSfb CA.TekstSpecifiek");
 				SymboolLabel2.TekstStijl.HoogteAbsoluut = true;
 				SymboolLabel2.TekstStijl.HoogteInMm = 1.8;
@@ -203,8 +203,8 @@ namespace Stramien.Geometrie
 			DhGeTekstElement ruimteTekst2Dplan = new DhGeTekstElement("$1", new DhGePunt(0, 0, 0));
 			ruimteTekst2Dplan.TekstStijl.Kleur = Color.Black;
 			ruimteTekst2Dplan.HorizontaleUitlijning = DhGeHorizontaleUitlijning.Links;
-			ruimteTekst2Dplan.VerticaleUitlijning = DhGeVerticaleUitlijning.Midden;
-			ruimteTekst2Dplan.WeergaveStatus = WeergaveStatusType.Afbeelden2DModel;
+			ruimteTekst2Dplan.VerticaleUitlijning = DhGeVerticaleUitlijning.In;
+			ruimteTekst2Dplan.WeergaveStatus = WeergaveStatusType.Verplicht;
 			ruimteTekst2Dplan.Laag = new DhGeLaag(RuimteTekstLaagNaam);
 			ruimteTekst2Dplan.TekstStijl.HoogteAbsoluut = true;
 			ruimteTekst2Dplan.TekstStijl.RegelAfstand = 2;
@@ -380,7 +380,7 @@ namespace Stramien.Geometrie
 			if (geometrieItem != null)
 			{
 				geometrieItem.ResetMethodeCache();
-				geometrieItem.WaardeStatus = eItemWaardeStatus.Ongeldig;
+				geometrieItem.WaardeStatus = eItemWaardeStatus.DhHerbereken;
 			}
 		}
 
@@ -393,7 +393,7 @@ namespace Stramien.Geometrie
 		{
 			// A single 3D model view is used for all definitions and for Model3D, so styles are
 			// resolved as they would be for the 3D model view.
-			DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Model);
+			DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht);
 			foreach (IDhGeModelDefinitie modelDefinitie in ContainerVan.ModelDefinities)
 			{
 				DhAfbeeldDefinitieBeheerder.BepaalAfbeeldDefinities(modelDefinitie.Elementen, ContainerVan, invalshoek, model);
