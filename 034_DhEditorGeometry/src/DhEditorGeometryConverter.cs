@@ -204,9 +204,9 @@ namespace DhEditorGeometry
             DhEditorGeometryFixedElement fixedElement = new DhEditorGeometryFixedElement();
             FillElement(fixedElement, Inwendig);
 
-            // The fixed element's position is the grid point at its start (Van); the point's
+            // The fixed element's position is the grid point at its start (Van) plus its offset; the point's
             // fields are copied because Point has no setter.
-            var point = FromDhgPointToEditorPoint(Stramien.GeefStramienPuntLokatie(Inwendig.Van));
+            var point = FromDhgPointToEditorPoint(Stramien.GeefStramienPuntLokatie(Inwendig.Van) + Inwendig.VanOffset);
             fixedElement.Point.X = point.X;
             fixedElement.Point.Y = point.Y;
             fixedElement.Point.Z = point.Z;
