@@ -11,7 +11,8 @@ namespace AlbeNia
         Pixel,
         Centimeter,
         Millimeter = Mm, Millimeters = Mm, Milimeter = Mm,
-        Punt = Point, Punten = Point, PuntTypografisch = Point
+        Punt = Point, Punten = Point, PuntTypografisch = Point,
+        Graden = Mm
     }
 
     /// <summary>
@@ -21,7 +22,8 @@ namespace AlbeNia
     {
         Links,
         Midden,
-        Rechts
+        Rechts,
+        links = Links, midden = Midden, rechts = Rechts
     }
 
     /// <summary>
@@ -32,7 +34,7 @@ namespace AlbeNia
         Links,
         Midden,
         Rechts,
-        Middle = Midden
+        Middle = Midden, Middenvoor = Midden
     }
 
     /// <summary>
@@ -43,7 +45,7 @@ namespace AlbeNia
         Boven,
         Midden,
         Onder,
-        Middle = Midden
+        Middle = Midden, Bovenkant = Boven
     }
 
     /// <summary>
@@ -53,7 +55,8 @@ namespace AlbeNia
     {
         Links,
         Midden,
-        Rechts
+        Rechts,
+        midden = Midden
     }
 
     /// <summary>
@@ -64,7 +67,8 @@ namespace AlbeNia
         Boven,
         Midden,
         Onder,
-        Middle = Midden, OpHetMidden = Midden
+        Middle = Midden, OpHetMidden = Midden, midden = Midden,
+        Bovenkant = Boven, Onderkant = Onder
     }
 
     /// <summary>

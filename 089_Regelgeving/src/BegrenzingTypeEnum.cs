@@ -8,6 +8,6 @@ namespace Regelgeving
         Onbekend = -1,
         Binnen, BuitenLucht, BuitenWater, BuitenGrond, Kruipruimte,
         AOR, AOS, SterkGeventileerd,
-        Buren, Kelder
+        Buren, Kelder, Garage, Zolder
     }
 }

@@ -13,9 +13,9 @@ namespace Regelgeving.EPA
         {
             switch (Begrenzing)
             {
-                case BegrenzingTypeEnum.Buiten:
+                case BegrenzingTypeEnum.BuitenLucht:
                     return 0.04;
-                case BegrenzingTypeEnum.Serre:
+                case BegrenzingTypeEnum.AOS:
                     return 0.04;
                 case BegrenzingTypeEnum.Kruipruimte:
                     return 0.04;
@@ -23,7 +23,7 @@ namespace Regelgeving.EPA
                     return 0.13;
                 case BegrenzingTypeEnum.AOR:
                     return 0.13;
-                case BegrenzingTypeEnum.Grond:
+                case BegrenzingTypeEnum.BuitenGrond:
                     return 0.13;
                 case BegrenzingTypeEnum.Kelder:
                     return 0.13;

@@ -40,7 +40,7 @@ namespace Regelgeving.EPA
             // litres lies halfway between 2000 and 6500, so the factor is 0.72 + 0.5 × (0.90 −
             // 0.72) = 0.81. The last band uses a strict "<", so exactly 14000 litres and anything
             // above returns 1 directly.
-            return Formules.InterpoleerLineair(BrutoTapbehoefte, MinVerbruik, MaxVerbruik, MinFactor, MaxFactor);
+            return Regelgeving.Formules.InterpoleerLineair(BrutoTapbehoefte, MinVerbruik, MaxVerbruik, MinFactor, MaxFactor);
         }
         #endregion
     }

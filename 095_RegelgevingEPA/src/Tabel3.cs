@@ -54,13 +54,13 @@ namespace Regelgeving.EPA {
             mTabel.SetValue(0.85, Convert.ToInt16(OrientatieEnum.Zuid), Convert.ToInt16(HellingEnum.Graden_75));
             mTabel.SetValue(0.71, Convert.ToInt16(OrientatieEnum.Zuid), Convert.ToInt16(HellingEnum.Graden_90));
 
-            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_0));
-            mTabel.SetValue(0.93, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_15));
-            mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_30));
-            mTabel.SetValue(0.93, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_45));
-            mTabel.SetValue(0.87, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_60));
-            mTabel.SetValue(0.78, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_75));
-            mTabel.SetValue(0.66, Convert.ToInt16(OrientatieEnum.Zuidwest), Convert.ToInt16(HellingEnum.Graden_90));
+            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_0));
+            mTabel.SetValue(0.93, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_15));
+            mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_30));
+            mTabel.SetValue(0.93, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_45));
+            mTabel.SetValue(0.87, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_60));
+            mTabel.SetValue(0.78, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_75));
+            mTabel.SetValue(0.66, Convert.ToInt16(OrientatieEnum.ZuidWest), Convert.ToInt16(HellingEnum.Graden_90));
 
             mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.West), Convert.ToInt16(HellingEnum.Graden_0));
             mTabel.SetValue(0.86, Convert.ToInt16(OrientatieEnum.West), Convert.ToInt16(HellingEnum.Graden_15));
@@ -70,13 +70,13 @@ namespace Regelgeving.EPA {
             mTabel.SetValue(0.62, Convert.ToInt16(OrientatieEnum.West), Convert.ToInt16(HellingEnum.Graden_75));
             mTabel.SetValue(0.54, Convert.ToInt16(OrientatieEnum.West), Convert.ToInt16(HellingEnum.Graden_90));
 
-            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_0));
-            mTabel.SetValue(0.78, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_15));
-            mTabel.SetValue(0.67, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_30));
-            mTabel.SetValue(0.56, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_45));
-            mTabel.SetValue(0.48, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_60));
-            mTabel.SetValue(0.42, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_75));
-            mTabel.SetValue(0.37, Convert.ToInt16(OrientatieEnum.Noordwest), Convert.ToInt16(HellingEnum.Graden_90));
+            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_0));
+            mTabel.SetValue(0.78, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_15));
+            mTabel.SetValue(0.67, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_30));
+            mTabel.SetValue(0.56, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_45));
+            mTabel.SetValue(0.48, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_60));
+            mTabel.SetValue(0.42, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_75));
+            mTabel.SetValue(0.37, Convert.ToInt16(OrientatieEnum.NoordWest), Convert.ToInt16(HellingEnum.Graden_90));
 
             // Noord falls off fastest with tilt: from 0.88 flat down to 0.33 vertical.
             mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Noord), Convert.ToInt16(HellingEnum.Graden_0));
@@ -87,13 +87,13 @@ namespace Regelgeving.EPA {
             mTabel.SetValue(0.36, Convert.ToInt16(OrientatieEnum.Noord), Convert.ToInt16(HellingEnum.Graden_75));
             mTabel.SetValue(0.33, Convert.ToInt16(OrientatieEnum.Noord), Convert.ToInt16(HellingEnum.Graden_90));
 
-            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_0));
-            mTabel.SetValue(0.79, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_15));
-            mTabel.SetValue(0.68, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_30));
-            mTabel.SetValue(0.58, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_45));
-            mTabel.SetValue(0.50, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_60));
-            mTabel.SetValue(0.44, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_75));
-            mTabel.SetValue(0.38, Convert.ToInt16(OrientatieEnum.Noordoost), Convert.ToInt16(HellingEnum.Graden_90));
+            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_0));
+            mTabel.SetValue(0.79, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_15));
+            mTabel.SetValue(0.68, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_30));
+            mTabel.SetValue(0.58, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_45));
+            mTabel.SetValue(0.50, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_60));
+            mTabel.SetValue(0.44, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_75));
+            mTabel.SetValue(0.38, Convert.ToInt16(OrientatieEnum.NoordOost), Convert.ToInt16(HellingEnum.Graden_90));
 
             mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Oost), Convert.ToInt16(HellingEnum.Graden_0));
             mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Oost), Convert.ToInt16(HellingEnum.Graden_15));
@@ -103,13 +103,13 @@ namespace Regelgeving.EPA {
             mTabel.SetValue(0.66, Convert.ToInt16(OrientatieEnum.Oost), Convert.ToInt16(HellingEnum.Graden_75));
             mTabel.SetValue(0.57, Convert.ToInt16(OrientatieEnum.Oost), Convert.ToInt16(HellingEnum.Graden_90));
 
-            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_0));
-            mTabel.SetValue(0.94, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_15));
-            mTabel.SetValue(0.97, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_30));
-            mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_45));
-            mTabel.SetValue(0.90, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_60));
-            mTabel.SetValue(0.81, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_75));
-            mTabel.SetValue(0.69, Convert.ToInt16(OrientatieEnum.Zuidoost), Convert.ToInt16(HellingEnum.Graden_90));
+            mTabel.SetValue(0.88, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_0));
+            mTabel.SetValue(0.94, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_15));
+            mTabel.SetValue(0.97, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_30));
+            mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_45));
+            mTabel.SetValue(0.90, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_60));
+            mTabel.SetValue(0.81, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_75));
+            mTabel.SetValue(0.69, Convert.ToInt16(OrientatieEnum.ZuidOost), Convert.ToInt16(HellingEnum.Graden_90));
         }
         #endregion Constructor
         #region Public Methods

@@ -283,41 +283,41 @@ namespace Regelgeving.EPA
                mTabel = new double[9, 3];
 
                //Noord plat
-               mTabel.SetValue(1, Convert.ToInt16(OrientatieEnum.NoordPlat), ORIENTATIEGETAL);
-               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.NoordPlat), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.NoordPlat), ZRs);
-               mTabel.SetValue(1, Convert.ToInt16(OrientatieEnum.NoordPlat), ORIENTATIEGETAL);
-               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.NoordPlat), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.NoordPlat), ZRs);
+               mTabel.SetValue(1, Convert.ToInt16(OrientatieEnum.Noord), ORIENTATIEGETAL);
+               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.Noord), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.Noord), ZRs);
+               mTabel.SetValue(1, Convert.ToInt16(OrientatieEnum.Noord), ORIENTATIEGETAL);
+               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.Noord), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.Noord), ZRs);
 
                //Oost West helling <60 graden
-               mTabel.SetValue(0.85, Convert.ToInt16(OrientatieEnum.OostWestHelling), ORIENTATIEGETAL);
-               mTabel.SetValue(0.8, Convert.ToInt16(OrientatieEnum.OostWestHelling), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.68, Convert.ToInt16(OrientatieEnum.OostWestHelling), ZRs);
-               mTabel.SetValue(0.85, Convert.ToInt16(OrientatieEnum.WestOostHelling), ORIENTATIEGETAL);
-               mTabel.SetValue(0.8, Convert.ToInt16(OrientatieEnum.WestOostHelling), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.68, Convert.ToInt16(OrientatieEnum.WestOostHelling), ZRs);
+               mTabel.SetValue(0.85, Convert.ToInt16(OrientatieEnum.NoordOost), ORIENTATIEGETAL);
+               mTabel.SetValue(0.8, Convert.ToInt16(OrientatieEnum.NoordOost), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.68, Convert.ToInt16(OrientatieEnum.NoordOost), ZRs);
+               mTabel.SetValue(0.85, Convert.ToInt16(OrientatieEnum.NoordWest), ORIENTATIEGETAL);
+               mTabel.SetValue(0.8, Convert.ToInt16(OrientatieEnum.NoordWest), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.68, Convert.ToInt16(OrientatieEnum.NoordWest), ZRs);
 
                //Oost west plat
-               mTabel.SetValue(0.56, Convert.ToInt16(OrientatieEnum.OostPlat), ORIENTATIEGETAL);
-               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.OostPlat), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.5, Convert.ToInt16(OrientatieEnum.OostPlat), ZRs);
-               mTabel.SetValue(0.56, Convert.ToInt16(OrientatieEnum.WestPlat), ORIENTATIEGETAL);
-               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.WestPlat), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.5, Convert.ToInt16(OrientatieEnum.WestPlat), ZRs);
+               mTabel.SetValue(0.56, Convert.ToInt16(OrientatieEnum.Oost), ORIENTATIEGETAL);
+               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.Oost), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.5, Convert.ToInt16(OrientatieEnum.Oost), ZRs);
+               mTabel.SetValue(0.56, Convert.ToInt16(OrientatieEnum.West), ORIENTATIEGETAL);
+               mTabel.SetValue(0.9, Convert.ToInt16(OrientatieEnum.West), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.5, Convert.ToInt16(OrientatieEnum.West), ZRs);
 
                //Oost west steil
-               mTabel.SetValue(0.38, Convert.ToInt16(OrientatieEnum.OostSteil), ORIENTATIEGETAL);
-               mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.OostSteil), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.36, Convert.ToInt16(OrientatieEnum.OostSteil), ZRs);
-               mTabel.SetValue(0.38, Convert.ToInt16(OrientatieEnum.WestSteil), ORIENTATIEGETAL);
-               mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.WestSteil), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.36, Convert.ToInt16(OrientatieEnum.WestSteil), ZRs);
+               mTabel.SetValue(0.38, Convert.ToInt16(OrientatieEnum.ZuidOost), ORIENTATIEGETAL);
+               mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.ZuidOost), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.36, Convert.ToInt16(OrientatieEnum.ZuidOost), ZRs);
+               mTabel.SetValue(0.38, Convert.ToInt16(OrientatieEnum.ZuidWest), ORIENTATIEGETAL);
+               mTabel.SetValue(0.95, Convert.ToInt16(OrientatieEnum.ZuidWest), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.36, Convert.ToInt16(OrientatieEnum.ZuidWest), ZRs);
 
                //ZUID
-               mTabel.SetValue(0.33, Convert.ToInt16(OrientatieEnum.ZuidPlat), ORIENTATIEGETAL);
-               mTabel.SetValue(1, Convert.ToInt16(OrientatieEnum.ZuidPlat), BESCHADUWINGS_RECDUCTIE_FACTOR);
-               mTabel.SetValue(0.33, Convert.ToInt16(OrientatieEnum.ZuidPlat), ZRs);
+               mTabel.SetValue(0.33, Convert.ToInt16(OrientatieEnum.Zuid), ORIENTATIEGETAL);
+               mTabel.SetValue(1, Convert.ToInt16(OrientatieEnum.Zuid), BESCHADUWINGS_RECDUCTIE_FACTOR);
+               mTabel.SetValue(0.33, Convert.ToInt16(OrientatieEnum.Zuid), ZRs);
 
                //HORIZONTALE NEP ORIENTATIE
                mTabel.SetValue(0.89, HORIZONTALE_NEP_ORIENTATIE, ORIENTATIEGETAL);

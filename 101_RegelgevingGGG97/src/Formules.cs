@@ -13,7 +13,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         ///  Bepaal het indirecte verblijfsruimte binnenniveau
         /// </summary>
-        public static double Lbui(double LbuA, double Cbi, RegelgevingTrace trace)
+        public static double Lbui(double LbuA, double Cbi, RegelgevingTrace trace = null)
         { 
             double Resu = LbuA - Cbi;
 
@@ -26,7 +26,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         /// Bepaal het binnenniveau per oktaafband per gebouwdeel
         /// </summary>
-        public static double Lbuji(double Lbui, double CLj, double Cgji, RegelgevingTrace trace)
+        public static double Lbuji(double Lbui, double CLj, double Cgji, RegelgevingTrace trace = null)
         {
             double Resu = Lbui - CLj - Cgji;
 
@@ -40,7 +40,7 @@ namespace Regelgeving.GGG97
         /// Bepaal het direct binnenniveau per gebouwdeel
         /// per indirecte verbindign
         /// </summary>
-        public static double Lbinji(double Lbuji, double R, double S, double A, RegelgevingTrace trace)
+        public static double Lbinji(double Lbuji, double R, double S, double A, RegelgevingTrace trace = null)
         {
             // Log10 returns 0 when S / A is not positive, so a zero area leaves that term out
             // rather than giving -Infinity. A of zero gives S / A = +Infinity, which passes
@@ -59,7 +59,7 @@ namespace Regelgeving.GGG97
         /// geluidbron (buitenlucht) en geluidontvanger
         /// (verblijfsruimte)
         /// </summary>
-        public static double RA(List<double> R, List<double> Cb, RegelgevingTrace trace)
+        public static double RA(List<double> R, List<double> Cb, RegelgevingTrace trace = null)
         {
             double Resu = 0;
 
@@ -91,7 +91,7 @@ namespace Regelgeving.GGG97
         /// Bepaal het direct binnenniveau voor het gebouwdeel 'verblijfsruimte'
         /// van de deelberekening geluidisolatie luchtgeluid door buitenlucht
         /// </summary>
-        public static double Lbinji(double Lbuji, double Dne, double Csk1, double Csk2, double lsk, double A, RegelgevingTrace trace)
+        public static double Lbinji(double Lbuji, double Dne, double Csk1, double Csk2, double lsk, double A, RegelgevingTrace trace = null)
         {
 			// Suskast variant. The surface term is 10 * lsk against A. Csk1 and Csk2 lower the
 			// effective Dne.
@@ -106,7 +106,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         /// Bepaal de waarde voor Csk1
         /// </summary>
-        public static double Csk1(double H, double D, double DneA, RegelgevingTrace trace)
+        public static double Csk1(double H, double D, double DneA, RegelgevingTrace trace = null)
         {
             // bepaal DneA
             double DneA_KL = DneA;
@@ -130,7 +130,7 @@ namespace Regelgeving.GGG97
         /// Bepaal het direct binnenniveau voor gebouwdeel 'verblijfsruimte'
         /// voor de deelberekening luchtgeluiislolatie luchtgeluid door buitenlucht
         /// </summary>
-        public static double Lbinji(double Lbuji, double R1, double R2, double S1, double S2, double A2, double A, RegelgevingTrace trace)
+        public static double Lbinji(double Lbuji, double R1, double R2, double S1, double S2, double A2, double A, RegelgevingTrace trace = null)
         {
 			// Two paths in series: part 2 radiates into the room with absorption A, part 1 into
 			// the room with A2.
@@ -145,7 +145,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         /// Bepaal de waarde van A
         /// </summary>
-        public static double A(double Vr, double T0, RegelgevingTrace trace)
+        public static double A(double Vr, double T0, RegelgevingTrace trace = null)
         {
             // Example: Vr 60 with T0 0.5 gives 60 / 3 = 20. T0 of 0 gives Infinity.
             double Resu = Vr / (6 * T0);
@@ -159,7 +159,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         /// Somatie van alle Lbin per gebouwdeel voor de geluidisolatie luchtgeluid door buitenlucht op de verblijfsruimte
         /// </summary>
-        public static double LbinA(List<double> Lbin, RegelgevingTrace trace)
+        public static double LbinA(List<double> Lbin, RegelgevingTrace trace = null)
         {
             double Resu = 0;
 
@@ -184,7 +184,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         /// Bepaal de geluidwering van de kamer GAkr, onderdeel van de de deelberekening: nagalmtijd
         /// </summary>
-        public static double GAkr(double GAr, double Vr, double c, double T0, double Sur, RegelgevingTrace trace)
+        public static double GAkr(double GAr, double Vr, double c, double T0, double Sur, RegelgevingTrace trace = null)
         {
             // A non-positive argument makes Log10 return 0, leaving GAkr equal to GAr.
             double Resu = GAr - Log10((55.3 * Vr) / (c * T0 * Sur));
@@ -198,7 +198,7 @@ namespace Regelgeving.GGG97
         /// <summary>
         /// Bepaal de totale geluidwering van de kamer GAkg, onderdeel van de de deelberekening: nagalmtijd
         /// </summary>
-        public static double GAkg(List<double> Vr, double c, double T0, double Sutot, List<double> GAr, RegelgevingTrace trace)
+        public static double GAkg(List<double> Vr, double c, double T0, double Sutot, List<double> GAr, RegelgevingTrace trace = null)
         {
             double Resu = 0.0;
 

@@ -45,7 +45,7 @@ namespace Regelgeving.Circularity
         {
             // The null argument and the Required default of a single space keep the item from
             // being judged; an empty Required is not used here.
-            return new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, Description, "Circulariteit", Symbol, null, Required, Value);
+            return new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, Description, "Circulariteit", Symbol, null, Required, Value);
         }
         /// <summary>
         /// Creates a pdf report in which the results are added in table form.
