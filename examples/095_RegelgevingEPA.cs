@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Regelgeving.EPA;
+using Standaard = Regelgeving.EPA.Formules.Standaard;
 
 namespace Examples
 {
@@ -10,6 +11,8 @@ namespace Examples
     /// report (label, advice and appendix pages) of a sample dwelling with that index and the named measures
     /// (EnergieLabel.Maatregelen: VloerIsolatie, Dakisolatie, HRplusplusGlas, HR107CombiKetel, ...) saved as UIT.pdf.
     /// EPA re CONSTRUCTIE:BEGRENZING...: the surface resistance Re of table 10 (e.g. Gevel:Buiten, Vloer:Kruipruimte).
+    /// EPA ei QTOT AG DK:AK...: the energy index of a total use QTOT (MJ) on usable area AG against the loss areas (factor
+    /// DK times area AK each), rounded as Berekening rounds it, and its label.
     /// </summary>
     public static class EPA
     {
@@ -25,6 +28,15 @@ namespace Examples
                     }
                     catch (LorsaLin.DhException e) { Console.WriteLine($"{d[0]} aan {d[1]}: {e.Message}"); }
                 }
+                return;
+            }
+            if (args[0] == "ei")
+            {
+                var inv = CultureInfo.InvariantCulture;
+                double Averlies = args.Skip(3).Select(a => a.Split(':')).Sum(d => Standaard.Bereken_Averlies(double.Parse(d[0], inv), double.Parse(d[1], inv)));
+                double EI = Standaard.Bereken_EI(double.Parse(args[1], inv), double.Parse(args[2], inv), Averlies, out double Qtoelaatbaar);
+                double EIafgerond = global::Regelgeving.Extensions.AfrondenNaarBoven(Math.Truncate(EI * 1000) / 1000, 2);
+                Console.WriteLine($"Averlies {Averlies.ToString(inv)} m², Qtoelaatbaar {Qtoelaatbaar.ToString(inv)} MJ, EI {EIafgerond.ToString(inv)}: label {EnergieLabel.GeefLabel(EIafgerond)}");
                 return;
             }
             double index = double.Parse(args[1], CultureInfo.InvariantCulture);

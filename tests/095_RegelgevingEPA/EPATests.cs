@@ -4,6 +4,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 using PdfSharp.Pdf.IO;
 using Regelgeving;
 using Regelgeving.EPA;
+using Standaard = Regelgeving.EPA.Formules.Standaard;
 using ConstructieTypeEnum = Regelgeving.EPA.ConstructieTypeEnum;
 
 namespace Dh.Tests.RegelgevingEPA
@@ -32,6 +33,15 @@ namespace Dh.Tests.RegelgevingEPA
             Assert.AreEqual("B", EnergieLabel.GeefLabel(1.30));
             Assert.AreEqual("A++", EnergieLabel.GeefLabel(0.50));
             Assert.AreEqual(EnergieLabel.GeefLabelKleur(0.2), EnergieLabel.GeefLabelKleur(1.0));
+        }
+
+        [TestMethod]
+        public void Energieindex_TegenToelaatbaarGebruik_ZonderOppervlakGeweigerd()
+        {
+            double Averlies = Standaard.Bereken_Averlies(1, 120) + Standaard.Bereken_Averlies(0.5, 160);
+            Assert.AreEqual(60000 / (155 * 100 + 106 * 200 + 9560.0), Standaard.Bereken_EI(60000, 100, Averlies, out double Qtoelaatbaar), 1e-12);
+            Assert.AreEqual(46260, Qtoelaatbaar);
+            Assert.ThrowsException<LorsaLin.DhException>(() => Standaard.Bereken_EI(60000, 0, Averlies, out Qtoelaatbaar));
         }
 
         [TestMethod]
