@@ -44,7 +44,7 @@ namespace ZenmeRio
         {
         #region maak nieuwe family
         //Maak nieuwe family
-        String appDataPath = @"c:\temp\revit\";
+        String appDataPath = (Environment.GetEnvironmentVariable("DH_REVIT_TEMPMAP") ?? @"c:\temp\revit") + Path.DirectorySeparatorChar;
         var bestandsNaam = appDataPath + familyNaam + ".rfa";
         Document newDoc = null;
         FamilySymbol famSym;

@@ -303,6 +303,7 @@ namespace Autodesk.Revit.DB
         internal Categories(Document d) { mDoc = d; }
         public Category get_Item(BuiltInCategory c) => mDoc.Categorie(c);
         public Category get_Item(string naam) => Alle().FirstOrDefault(c => c.Name == naam);
+        public bool Contains(string naam) => get_Item(naam) != null;
         [System.Runtime.CompilerServices.IndexerName("Element")] public Category this[string naam] => get_Item(naam);
         [System.Runtime.CompilerServices.IndexerName("Element")] public Category this[BuiltInCategory c] => get_Item(c);
         public int Size => Alle().Count();

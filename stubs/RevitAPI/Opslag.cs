@@ -77,7 +77,7 @@ namespace Autodesk.Revit.DB
                     else if (r[0] == "parameter" && familie)
                     {
                         var type = (ParameterType)Enum.Parse(typeof(ParameterType), r[2]);
-                        Definition def = r.Length > 4 && r[4].Length > 0 ? new ExternalDefinition(r[1], type, new Guid(r[4]), null) : (Definition)new InternalDefinition(r[1], type);
+                        Definition def = r.Length > 4 && r[4].Length > 0 ? new ExternalDefinition(r[1], type, new Guid(r[4]), null) : Enum.TryParse(r[1], out BuiltInParameter b) ? new InternalDefinition(b, type) : new InternalDefinition(r[1], type);
                         d.FamilyManager.Voeg(new FamilyParameter(def, r[3] == "1"));
                     }
                     else if (r[0] == "type" && familie)
@@ -121,6 +121,7 @@ namespace Autodesk.Revit.DB
                 }
             }
             foreach (var n in d.Elementen.OfType<Level>().ToList()) ViewPlan.Create(d, ElementId.InvalidElementId, n.Id);
+            if (familie) View.Maak<ViewPlan>(d, "Ref. Level", ViewType.FloorPlan, ElementId.InvalidElementId).SketchPlane = SketchPlane.Create(d, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
             d.ActiveView = d.Elementen.OfType<View>().FirstOrDefault();
             t.Commit();
             d.IsModified = false;
