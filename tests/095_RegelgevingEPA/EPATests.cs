@@ -53,6 +53,8 @@ namespace Dh.Tests.RegelgevingEPA
             Assert.AreEqual(Tabel2.GeefOrientatieGetal(OrientatieEnum.Oost), Tabel2.GeefOrientatieGetal(OrientatieEnum.West));
             Assert.AreEqual(0.33, Tabel2.GeefOrientatieGetal(OrientatieEnum.Zuid));
             Assert.AreEqual(0.89, Tabel2.GeefOrientatieGetal());
+            Assert.AreEqual(0.81, Tabel25_2011.GeefCorrectiefactor(2, 4250), 1e-12);
+            Assert.AreEqual(1, Tabel25_2011.GeefCorrectiefactor(4, 14000));
         }
     }
 }
