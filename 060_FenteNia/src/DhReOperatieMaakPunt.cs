@@ -95,7 +95,7 @@ namespace FenteNia
       List<string> xStrings = new List<string>();
       List<string> restStrings = new List<string>();
       Lezer.SplitsOpKeyword(VoorCommentaar, commaPos, ",", xStrings, restStrings);
-      mX = Lezer.MaakVolledigeString(xStrings);
+      mX = Lezer.MaakVolledigeString(xStrings).Trim();
       int commaPos2 = Lezer.ZoekKeyword(restStrings, ",");
 		  if (commaPos2 < 0)
 		  {
@@ -105,7 +105,7 @@ namespace FenteNia
       List<string> yStrings = new List<string>();
       List<string> restStrings2 = new List<string>();
       Lezer.SplitsOpKeyword(restStrings, commaPos2, ",", yStrings, restStrings2);
-      mY = Lezer.MaakVolledigeString(yStrings);
+      mY = Lezer.MaakVolledigeString(yStrings).Trim();
       int closePos = Lezer.ZoekKeyword(restStrings2, ")");
 		  if (closePos < 0)
 		  {
@@ -115,7 +115,7 @@ namespace FenteNia
       List<string> zStrings = new List<string>();
       List<string> restStrings3 = new List<string>();
       Lezer.SplitsOpKeyword(restStrings2, closePos, ")", zStrings, restStrings3);
-      mZ = Lezer.MaakVolledigeString(zStrings);
+      mZ = Lezer.MaakVolledigeString(zStrings).Trim();
     }
 
 

@@ -1,0 +1,125 @@
+using System.IO;
+using DhGeometrie;
+using FenteNia;
+using LorsaLin;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Dh.Tests.FenteNia060
+{
+    [TestClass]
+    public class FenteNiaTests
+    {
+        const string Rij = "Recepten tekstversie 1\nRij\nEen rij\n<Variabelen>\nBreedte : In : Getal // breedte\nAantal : In : Geheel getal\n"
+            + "P : Uit : Punt\nTotaal : Uit : Getal\nBlok : In Uit : Geometrie\n</Variabelen>\nP := Punt (0, 0, 0)\nTotaal := Aantal * Breedte\n"
+            + "Herhaal Aantal maal \n\tTransformeer P\n\t\tVerplaatsing X: Breedte\nTransformeer Blok\n\tRotatiehoek: 90\n\tRotatie-as: Z\n\tVerplaatsing X: Totaal\n";
+
+        [ClassInitialize]
+        public static void Start(TestContext _) { IFenteNiaService.InitaliseerDhDll(); }
+
+        static string Bestand(string tekst)
+        {
+            string pad = Path.Combine(Path.GetTempPath(), "fentenia_" + System.Guid.NewGuid() + ".txt");
+            File.WriteAllText(pad, tekst);
+            return pad;
+        }
+
+        static DhResultaat Importeer(string tekst, out DhReRecept recept)
+        {
+            var doc = new FenteNiaDocument { BestandsNaam = Bestand(tekst) };
+            DhResultaat r = doc.Importeren();
+            recept = r.Resultaat ? (DhReRecept)doc.Inhoud : null;
+            return r;
+        }
+
+        static DhReRuntimeRecept Invoer(DhReRecept recept, double breedte, int aantal)
+        {
+            recept.Variabelen["Breedte"].Waarde = breedte;
+            recept.Variabelen["Aantal"].Waarde = aantal;
+            var g = new DhGeGeometrie();
+            g.Model3D.Add(new DhGe3DElement(new DhGePunt(), new DhGeRichting(1, 0, 0), new DhGeRichting(0, 2, 0), new DhGeRichting(0, 0, 3)));
+            recept.Variabelen["Blok"].Waarde = g;
+            return (DhReRuntimeRecept)recept.MaakRuntimeData();
+        }
+
+        [TestMethod]
+        public void VoerUit_HerhaaltEnTransformeertGeometrie()
+        {
+            Assert.IsTrue(Importeer(Rij, out DhReRecept recept).Resultaat);
+            DhReRuntimeRecept rt = Invoer(recept, 5.5, 3);
+            Assert.IsTrue(recept.VoerUit(rt), rt.Resultaat?.Melding);
+            Assert.AreEqual(16.5, ((DhGePunt)rt.Variabelen["P"].Waarde).x, 1e-9);
+            DhGeBoundingBox b = ((DhGeGeometrie)rt.Variabelen["Blok"].Waarde).Model3D[0].BoundingBox;
+            Assert.AreEqual(14.5, b.LinksOnderVoor.x, 1e-9);
+            Assert.AreEqual(16.5, b.RechtsBovenAchter.x, 1e-9);
+            Assert.AreEqual(1, b.RechtsBovenAchter.y, 1e-9);
+        }
+
+        [TestMethod]
+        public void Ontkever_StaptPerOperatieEnHoudtWaarden()
+        {
+            Importeer(Rij, out DhReRecept recept);
+            DhReRuntimeRecept rt = Invoer(recept, 2, 2);
+            rt.Variabelen.InitialiseerWaarden();
+            var debug = new DhReDebug { StepType = DhReDebugStepType.StepIn };
+            debug.Initialiseer(recept, rt);
+            int stappen = 0;
+            do
+            {
+                debug.BeginGevonden = false;
+                Assert.IsTrue(recept.Ontkever(debug));
+                if (++stappen == 2) Assert.AreEqual("Herhaal Aantal maal ", debug.EindOperatie.ToString());
+                if (debug.EindeGevonden) debug.ZetBeginOperatie(recept, debug.EindOperatie);
+            } while (debug.EindeGevonden);
+            Assert.AreEqual(6, stappen);
+            Assert.AreEqual(4.0, ((DhGePunt)rt.Variabelen["P"].Waarde).x, 1e-9);
+        }
+
+        [TestMethod]
+        public void TekstEnBinair_GevenHetzelfdeRecept()
+        {
+            Importeer(Rij, out DhReRecept recept);
+            string tekst = Path.ChangeExtension(Bestand(""), ".rt"), bin = Path.ChangeExtension(tekst, ".dhr");
+            recept.WriteText(tekst);
+            var terug = new DhReRecept();
+            Assert.IsTrue(terug.ReadText(tekst).Resultaat);
+            Assert.IsTrue(terug.ReceptEquals(recept));
+            var service = new IFenteNiaService();
+            Assert.IsTrue(service.SlaDitReceptOp(recept, bin));
+            Assert.IsTrue(service.LeesDitRecept(bin).ReceptEquals(recept));
+        }
+
+        [TestMethod]
+        public void Fouten_InTekstUitvoerenEnControle()
+        {
+            DhResultaat r = Importeer("Recepten tekstversie 1\nX\n\n<Variabelen>\nA : In : Getal\n</Variabelen>\n\t\tA := 1\n", out _);
+            Assert.AreEqual("Er wordt te diep ingesprongen in regel 7", r.Melding);
+            Assert.IsFalse(Importeer("Recepten tekstversie 2\nX\n", out _).Resultaat);
+            Assert.IsFalse(Importeer("X\n", out _).Resultaat);
+
+            Importeer(Rij.Replace("Transformeer Blok", "Transformeer Blokk"), out DhReRecept recept);
+            var controle = new DhResultaten();
+            recept.Controleer(controle);
+            Assert.AreEqual(2, controle.Count);
+            Assert.AreEqual("Blok variabele wordt niet gebruikt.", controle[1].Melding);
+            DhReRuntimeRecept rt = Invoer(recept, 1, 1);
+            Assert.IsFalse(recept.VoerUit(rt));
+            Assert.AreEqual("Blokk variabele bestaat niet bij transformatie", rt.Resultaat.Melding);
+        }
+
+        [TestMethod]
+        public void Bewerken_ToevoegenZoekenVerwijderen()
+        {
+            Importeer(Rij, out DhReRecept recept);
+            DhReOperatie herhaal = recept.Operaties[2];
+            var extra = new DhReOperatieExpressie { VarResultaat = "Totaal", Expressie = "Totaal + 1" };
+            recept.VoegOperatieToe(extra, InvoegMode.Onder, herhaal);
+            Assert.AreEqual(2, herhaal.Operaties.Count);
+            Assert.AreSame(extra, recept.ZoekOperatie(extra.ObjectId));
+            InvoegMode waar = InvoegMode.Voor;
+            Assert.AreSame(herhaal, recept.GeefOperatiePositie(extra, ref waar));
+            Assert.AreEqual(InvoegMode.Onder, waar);
+            recept.VerwijderOperatie(extra);
+            Assert.IsNull(recept.ZoekOperatie(extra.ObjectId));
+        }
+    }
+}
