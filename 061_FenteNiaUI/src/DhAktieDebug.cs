@@ -24,7 +24,7 @@ namespace FenteNiaUI
     /// </summary>
     public DhAktieDebug()
     {
-      mStepType = DhReDebugStepType.geen;
+      mStepType = DhReDebugStepType.StepOver;
       mResultaat = null;
       mOnderbrekingsOperatie = null;
     }

@@ -824,7 +824,7 @@ namespace FenteNiaUI
 			C.TooltipTekst = C.Tekst;
 			C.StatusbarTekst = "Onderbrekingspunt zetten in recept";
 			C.VereistSeparator = true;
-			C.Stijl = CommandoStijl.checked_onchecked;
+			C.Stijl = CommandoStijl.AanUit;
 			C.ParentMenu = "UitvoerenHoofd";
 			C.ParentToolbar = "UitvoerenHoofd";
 			return C;

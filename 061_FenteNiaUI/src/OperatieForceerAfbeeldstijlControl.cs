@@ -336,7 +336,7 @@ namespace FenteNiaUI
 
 							KolomBreedte = Convert.ToInt32(xmlIn.ReadElementString());
 							// Date-time columns always get width 20, whatever was saved.
-							if((VarMapping.GeefCelSoort(Index) == CelSoorten.DatumTijd))
+							if((VarMapping.GeefCelSoort(Index) == CelSoorten.Datum))
 							{
 								VarMapping.ZetKolomBreedte(Index, 20);
 							}

@@ -11,7 +11,7 @@ using FenteNia;
 using DhGeometrie;
 using DhAlfaGeometrie;
 using BelroRia;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 
 namespace FenteNiaUI
 {

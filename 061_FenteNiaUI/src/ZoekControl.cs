@@ -55,7 +55,7 @@ namespace FenteNiaUI
 
 			this.ResultatenGrid.Kop = "Gevonden operaties";
 			// The action stays eGeen until the Load handler selects the first entry.
-			mAktie = eZoekenVervangenAktie.eGeen;
+			mAktie = eZoekenVervangenAktie.Geen;
 		}
 
 		// verwijder de bestaande rijen uit het grid
@@ -72,7 +72,7 @@ namespace FenteNiaUI
 		{
 		switch (ZoekenVervangen.Aktie)
 		{
-			case eZoekenVervangenAktie.eZoeken:
+			case eZoekenVervangenAktie.ZoekenVariabele:
 				{
 					// These indexes follow the order in which ZoekControl_Load adds the actions: 0
 					// search variable, 1 search operation, 2 search memo, 3 rename variable.
@@ -89,7 +89,7 @@ namespace FenteNiaUI
 
 			// A rename only fills in the fields. The replacement name is left empty, so the user
 			// must type it and press the button.
-			case eZoekenVervangenAktie.eVervangen:
+			case eZoekenVervangenAktie.VervangenVariabele:
 				{
 					AktieComboBox.SelectedIndex = 3;
 					OperatieComboBox.SelectedIndex = -1;
@@ -98,7 +98,7 @@ namespace FenteNiaUI
 					VervangenTextBox.Text = "";
 				}
 				break;
-			case eZoekenVervangenAktie.eZoekenOperatie:
+			case eZoekenVervangenAktie.ZoekenOperatie:
 				{
 					AktieComboBox.SelectedIndex = 1;
 					// This matches on the operation's runtime type, not the instance. If no item
@@ -110,7 +110,7 @@ namespace FenteNiaUI
 					ZoekenButton_Click( this, new EventArgs() );
 				}
 				break;
-			case eZoekenVervangenAktie.eZoekMemoVoorObjectRecord:
+			case eZoekenVervangenAktie.ZoekenInMemo:
 				{
 					AktieComboBox.SelectedIndex = 2;
 					OperatieComboBox.SelectedIndex = -1;
@@ -207,28 +207,28 @@ namespace FenteNiaUI
 			switch ((string)this.AktieComboBox.SelectedItem)
 			{
 			case "Zoek variabele" :
-				mAktie = eZoekenVervangenAktie.eZoeken;
+				mAktie = eZoekenVervangenAktie.ZoekenVariabele;
 				break;
 
 			case "Zoek operatie" :
-				mAktie = eZoekenVervangenAktie.eZoekenOperatie;
+				mAktie = eZoekenVervangenAktie.ZoekenOperatie;
 				break;
 
 			case "Zoek in memo" :
-				mAktie = eZoekenVervangenAktie.eZoekMemoVoorObjectRecord;
+				mAktie = eZoekenVervangenAktie.ZoekenInMemo;
 				break;
 
 			case "Vervang variabele" :
-				mAktie = eZoekenVervangenAktie.eVervangen;
+				mAktie = eZoekenVervangenAktie.VervangenVariabele;
 				break;
 			}
 
-			OperatieComboBox.Visible = (mAktie == eZoekenVervangenAktie.eZoekenOperatie);
-			ZoekenTextBox.Visible = (mAktie == eZoekenVervangenAktie.eZoekMemoVoorObjectRecord) || (mAktie == eZoekenVervangenAktie.eZoeken) || (mAktie == eZoekenVervangenAktie.eVervangen);
-			VervangenTextBox.Visible = (mAktie == eZoekenVervangenAktie.eVervangen);
-			VervangenLabel.Visible = (mAktie == eZoekenVervangenAktie.eVervangen);
+			OperatieComboBox.Visible = (mAktie == eZoekenVervangenAktie.ZoekenOperatie);
+			ZoekenTextBox.Visible = (mAktie == eZoekenVervangenAktie.ZoekenInMemo) || (mAktie == eZoekenVervangenAktie.ZoekenVariabele) || (mAktie == eZoekenVervangenAktie.VervangenVariabele);
+			VervangenTextBox.Visible = (mAktie == eZoekenVervangenAktie.VervangenVariabele);
+			VervangenLabel.Visible = (mAktie == eZoekenVervangenAktie.VervangenVariabele);
 
-			if (mAktie == eZoekenVervangenAktie.eVervangen)
+			if (mAktie == eZoekenVervangenAktie.VervangenVariabele)
 			{
 				ZoekenButton.Text = "Vervangen";
 			}
@@ -245,22 +245,22 @@ namespace FenteNiaUI
 
 			switch (mAktie)
 			{
-				case eZoekenVervangenAktie.eZoekMemoVoorObjectRecord:
+				case eZoekenVervangenAktie.ZoekenInMemo:
 					AktieObject.ZoekObject = (object)ZoekenTextBox.Text;
 					break;
 
-				case eZoekenVervangenAktie.eZoekenOperatie :
+				case eZoekenVervangenAktie.ZoekenOperatie :
 					OperatieComboTag ComboTag = this.OperatieComboBox.SelectedItem as OperatieComboTag;
 					// With no operation selected, ZoekObject stays unset.
 					if (ComboTag != null)
 						AktieObject.ZoekObject = (object)ComboTag.Operatie;
 					break;
 
-				case eZoekenVervangenAktie.eZoeken:
+				case eZoekenVervangenAktie.ZoekenVariabele:
 					AktieObject.ZoekObject = (object)ZoekenTextBox.Text;
 					break;
 
-				case eZoekenVervangenAktie.eVervangen:
+				case eZoekenVervangenAktie.VervangenVariabele:
 					AktieObject.ZoekObject = (object)ZoekenTextBox.Text;
 					AktieObject.VervangObject = (object)VervangenTextBox.Text;
 					break;
@@ -272,7 +272,7 @@ namespace FenteNiaUI
 			{
 				DhResultaten EenRes = new DhResultaten();
 
-				if (mAktie == eZoekenVervangenAktie.eVervangen)
+				if (mAktie == eZoekenVervangenAktie.VervangenVariabele)
 				{
 					//we gaan ervan uit dat de naam van de te zoeken en vervangen variabelen
 					//niet leeg mogen zijn;
@@ -297,13 +297,13 @@ namespace FenteNiaUI
 
 				// The recipe is redisplayed and marked as changed only when the rename found at
 				// least one match.
-				if (( EenRes.Count > 0 )&& ( mAktie == eZoekenVervangenAktie.eVervangen ))
+				if (( EenRes.Count > 0 )&& ( mAktie == eZoekenVervangenAktie.VervangenVariabele ))
 				{
 					Dialoog.ZetHuidig( "DhReRecept", EenRecept );
 					Dialoog.Toon( "DhReRecept" );
 
 					// de volgende opdracht zet de wijzigstatus van het recept.
-					((DhBasisObject)EenRecept).WijzigStatus = eWijzigStatus.eGewijzigd;
+					((DhBasisObject)EenRecept).WijzigStatus = eWijzigStatus.DhGewijzigd;
 				}
 			}
 		}
@@ -313,7 +313,7 @@ namespace FenteNiaUI
 			if ((e.KeyChar == '\r') || (e.KeyChar == '\r'))
 			{
 				// Enter only starts a search. A rename needs the button.
-				if ( mAktie != eZoekenVervangenAktie.eVervangen )
+				if ( mAktie != eZoekenVervangenAktie.VervangenVariabele )
 				{
 					ZoekenButton_Click(sender, e);
 				}
