@@ -195,7 +195,7 @@ namespace CYMELIA
         }
       }
 
-      if (InformatieVlaggen != DhDbBedrijfVlaggenEnum.leegSet) // alleen gewenst indien er daadwerkelijk filters actief zijn
+      if (InformatieVlaggen != DhDbBedrijfVlaggenEnum.Niets) // alleen gewenst indien er daadwerkelijk filters actief zijn
       {
         // A company stays only if it has all the requested flags, e.g. filter A|B keeps Vlaggen
         // A|B|C but drops A; the abstract company is never removed here.

@@ -7,7 +7,7 @@ using System.Xml;
 using Regelgeving.Rapportage;
 //
 using DhAppDhInfoLos;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using LorsaLin;
 using DhBerichtenService;
 using DorviNo;
@@ -153,7 +153,7 @@ namespace CYMELIA
             // material list below both read it.
             DhGeGeometrie GeoView3D = BepaalGeoViewVoor3D(Geom, instantie);
             DhBerichtPlaatsingNaarRevit PostIt = new DhBerichtPlaatsingNaarRevit();
-            PostIt.Ontvanger = ePostAdres.Revit;
+            PostIt.Ontvanger = ePostAdres.DhRevit;
 
             PostIt.CoarseSchaal = RevitExportInstellingen.CoarseSchaalsetIndex;
             PostIt.MediumSchaal = RevitExportInstellingen.MediumSchaalsetIndex;
@@ -183,7 +183,7 @@ namespace CYMELIA
             if ((plaatsing == DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.Undefined)
                 || (plaatsing == DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.DefaultPlaatsingActie))
             {
-                plaatsing = DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom3D;
+                plaatsing = DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom;
             }
             PostIt.PlaatsingsActie = plaatsing;
 
@@ -192,7 +192,7 @@ namespace CYMELIA
             {
                 // A 2D conversion is only requested when the 3D view holds a Model2D section;
                 // otherwise both conversion flags are cleared.
-                if ((GeoView3D != null) && (GeoView3D.Snedes[SnedeType.Model2D] != null))
+                if ((GeoView3D != null) && (GeoView3D.Snedes[SnedeType.BovenAanzicht] != null))
                 {
                     PostIt.Is2DConversieGewenst = true;
                     if (RevitExportInstellingen.RevitConversie == eRevitConversie.Dh3Den2DDhg)
@@ -283,7 +283,7 @@ namespace CYMELIA
             #region StuurCYMELIA Eigenschappen
             // Eigenschappen exporteren... Deze gaan via OpbouwData (XmlNode) naar de Revit-Plugin!
             // Uiteindelijk gaan ze zo naar de Eigenschappen van REVIT..
-            DhApplicatie.GeefApplicatieNaam(DhApplicatieEnum.StuurCYMELIA);
+            DhApplicatie.GeefApplicatieNaam(DhApplicatieEnum.DhDBB);
 
             // Null results are not written, so the message keeps whatever BIMData or OpbouwData it
             // had.
@@ -433,7 +433,7 @@ namespace CYMELIA
                 #region Geometrie zoeken in instantie documenten
                 rfabestandsnaam = string.Empty;
                 rvtbestandsnaam = string.Empty;
-                foreach (DhItem item in instantie.GeefItemsVanType(eItemWaardeType.Geometrie))
+                foreach (DhItem item in instantie.GeefItemsVanType(eItemWaardeType.DhGeometrie))
                 {
                     string gafBestandsnaam = null;
                     var waarde = item.Waarde;
@@ -523,7 +523,7 @@ namespace CYMELIA
             // Returns the name without extension of the first existing geometry document whose
             // name does not contain "abstract", or an empty string.
             string dhgnaam = string.Empty;
-            foreach (DhItem item in instantie.GeefItemsVanType(eItemWaardeType.Geometrie))
+            foreach (DhItem item in instantie.GeefItemsVanType(eItemWaardeType.DhGeometrie))
             {
                 string gafBestandsnaam = null;
                 var waarde = item.Waarde;
@@ -577,7 +577,7 @@ namespace CYMELIA
         {
             // True only for geometry made by a recipe whose document exists and whose name does
             // not contain ALLE_OBJECTEN.
-            foreach (DhItem item in instantie.GeefItemsVanType(eItemWaardeType.Geometrie))
+            foreach (DhItem item in instantie.GeefItemsVanType(eItemWaardeType.DhGeometrie))
             {
                 string dhgbestandsnaam = null;
                 var waarde = item.Waarde;
@@ -632,7 +632,7 @@ namespace CYMELIA
         {
             DhGeGeometrie GeoView2D = BepaalGeoViewVoor2D(keuze, Geom, instantie);
             DhBerichtPlaatsingNaarRevit PostIt = new DhBerichtPlaatsingNaarRevit();
-            PostIt.Ontvanger = ePostAdres.Revit;
+            PostIt.Ontvanger = ePostAdres.DhRevit;
             PostIt.Inhoud = new DhGeInhoud();
             PostIt.Inhoud.Container = GeoView2D;
 
@@ -688,11 +688,11 @@ namespace CYMELIA
             {
                 // Free drawing is set by either the free-drawing materials part or a multi-symbol
                 // named "kleurvlak"; names are compared case-insensitively.
-                if (deelobj.Klasse == DBClassLib.DhDbMdlTekenMateriaal.DbKlasseEnum && deelobj.Naam.ToLower() == "vrij tekenen materialen")
+                if (deelobj.Klasse == DhDbKlasseEnum.MTE && deelobj.Naam.ToLower() == "vrij tekenen materialen")
                 {
                     PostIt.IsVrijTekenen = true; 
                 }
-                if (deelobj.Klasse == DBClassLib.DhDbMdlMultiSymbool.DbKlasseEnum && deelobj.Naam.ToLower() == "kleurvlak")
+                if (deelobj.Klasse == DhDbKlasseEnum.Symbool && deelobj.Naam.ToLower() == "kleurvlak")
                 {
                     PostIt.IsVrijTekenen = true;
                 }
@@ -741,7 +741,7 @@ namespace CYMELIA
             // BIM XML is built.
             VulMetRevitCatalogGegevens(instantie, PostIt, EigItems);
 
-            DhApplicatie.GeefApplicatieNaam(DhApplicatieEnum.StuurCYMELIA);
+            DhApplicatie.GeefApplicatieNaam(DhApplicatieEnum.DhDBB);
             byte[] bimGegevens = EigenschappenExport.MaakEigenschappenXml(EigItems, gebruikteGrondstoffenEigenschappen);
             if (bimGegevens != null)
             {
@@ -1010,7 +1010,7 @@ namespace CYMELIA
         {
             DhGeGeometrie GeoView3D = BepaalGeoViewVoor3D(Geom, instantie);
             DhBerichtPlaatsingNaarRevit PostIt = new DhBerichtPlaatsingNaarRevit();
-            PostIt.Ontvanger = ePostAdres.Revit;
+            PostIt.Ontvanger = ePostAdres.DhRevit;
 
             PostIt.CoarseSchaal = RevitExportInstellingen.CoarseSchaalsetIndex;
             PostIt.MediumSchaal = RevitExportInstellingen.MediumSchaalsetIndex;
@@ -1037,7 +1037,7 @@ namespace CYMELIA
             if ((plaatsing == DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.Undefined)
                || (plaatsing == DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.DefaultPlaatsingActie))
             {
-                plaatsing = DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom3D;
+                plaatsing = DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom;
             }
 
             // The door and window mapping runs after the Default-to-ExtrusieGeom3D step, so those
@@ -1048,7 +1048,7 @@ namespace CYMELIA
             if ((RevitExportInstellingen.RevitConversie == eRevitConversie.Dh3Den2DDetail)
                 || (RevitExportInstellingen.RevitConversie == eRevitConversie.Dh3Den2DDhg))
             {
-                if ((GeoView3D != null) && (GeoView3D.Snedes[SnedeType.Model2D] != null))
+                if ((GeoView3D != null) && (GeoView3D.Snedes[SnedeType.BovenAanzicht] != null))
                 {
                     PostIt.Is2DConversieGewenst = true;
                     if (RevitExportInstellingen.RevitConversie == eRevitConversie.Dh3Den2DDhg)
@@ -1068,7 +1068,7 @@ namespace CYMELIA
                 // action chosen above.
                 if (IsInstantieGeschiktVoorSchilPlaatsingInRevit(instantie, GeoView3D))
                 {
-                    PostIt.PlaatsingsActie = DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.PlacingReveals3D;
+                    PostIt.PlaatsingsActie = DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.PlacingReveals;
                 }
                 PostIt.Is2DConversieGewenst = false;
                 PostIt.Conversie2DUitDhg = false;
@@ -1166,7 +1166,7 @@ namespace CYMELIA
         {
             DhGeGeometrie GeoView3D = BepaalGeoViewVoor3D(Geom, instantie);
             DhBerichtPlaatsingNaarAlfa PostIt = new DhBerichtPlaatsingNaarAlfa();
-            PostIt.Ontvanger = ePostAdres.Alfa;
+            PostIt.Ontvanger = ePostAdres.DhALFA;
             PostIt.Inhoud = new DhGeInhoud();
             PostIt.Inhoud.Container = GeoView3D;
             PostIt.Importeer3DModel = true;
@@ -1201,7 +1201,7 @@ namespace CYMELIA
             PostIt.Inhoud = new DhGeInhoud();
             PostIt.Inhoud.Container = GeoView2D;
             // Only AutoCADDBB honours the caller's 3D choice; every other receiver gets 2D only.
-            if (plaatsingsPakket == ePostAdres.AutoCADDBB)
+            if (plaatsingsPakket == ePostAdres.DhACAD)
             {
                 PostIt.Importeer3DModel = importeer3dModel;
             }
@@ -1233,7 +1233,7 @@ namespace CYMELIA
             DhGeGeometrie GeoView2D = BepaalGeoViewVoor2D(keuze, Geom, instantie);
 
             DhBerichtPlaatsingNaarSOLRADEX PostIt = new DhBerichtPlaatsingNaarSOLRADEX();
-            PostIt.Ontvanger = ePostAdres.SOLRADEX;
+            PostIt.Ontvanger = ePostAdres.DhSOLRADEX;
             // Without 3D import the 2.5D and 3D models are cleared on the view itself. The view is
             // newly built from the export, so the caller's geometry keeps its models.
             if ((GeoView2D != null) && (importeer3dModel == false))
@@ -1281,7 +1281,7 @@ namespace CYMELIA
             }
 
             // Only article instances carry a free-drawing raw material id.
-            if (instantie.Klasse == DBClassLib.DhDbArtikelInstantie.DbKlasseEnum)
+            if (instantie.Klasse == DhDbKlasseEnum.Artikel)
             {
                 PostIt.GrondstofId = instantie.GeefVrijTekenenId();
             }
@@ -1296,11 +1296,11 @@ namespace CYMELIA
         /// <param name="BCBMagazijn">Het CYMELIA Magazijn met geometrische definities</param>
         /// <param name="InstantiesModel">Het instantiemodel</param>
         /// <returns>DhBericht</returns>
-        public static DhBericht VerwerkAfbeeldstijlVerzoek(DhBerichtAfbeeldstijlVerzoekNaarCYMELIA VerzoekPost, DhModel BCBMagazijn, DhInstantiesModel InstantiesModel)
+        public static DhBericht VerwerkAfbeeldstijlVerzoek(DhBerichtAfbeeldstijlVerzoekNaarDBB VerzoekPost, DhModel BCBMagazijn, DhInstantiesModel InstantiesModel)
         {
             DhDbObject Grondstof = BCBMagazijn[VerzoekPost.GrondstofId];
 
-            if (VerzoekPost.Afzender == ePostAdres.Revit)
+            if (VerzoekPost.Afzender == ePostAdres.DhRevit)
             {
                 DhBerichtPlaatsingNaarRevit Antwoord = new DhBerichtPlaatsingNaarRevit();
                 Antwoord.Ontvanger = VerzoekPost.Afzender;
@@ -1320,13 +1320,13 @@ namespace CYMELIA
 
                     DhItem geoItem = Grondstof.Items["geometrie"];
                     // This checks item, not geoItem, so it reads the material class item's value.
-                    if (item != null && item.Waarde != null && item.WaardeType == eItemWaardeType.Geometrie)
+                    if (item != null && item.Waarde != null && item.WaardeType == eItemWaardeType.DhGeometrie)
                     {
                         Antwoord.Inhoud.Container = item.Waarde as DhGeometrie.DhGeGeometrie;
                     }
 
                     DhItem styleItem = Grondstof.Items["afbeeldstijl"];
-                    if ((styleItem != null) && (styleItem.Waarde != null) && (styleItem.WaardeType == eItemWaardeType.ExterneLink))
+                    if ((styleItem != null) && (styleItem.Waarde != null) && (styleItem.WaardeType == eItemWaardeType.DhBestanden))
                     {
                         DhAfbeeldstijlDocument Afbeeldstijl = (styleItem.Waarde as DhExterneReferentie).Document as DhAfbeeldstijlDocument;
                         if (Afbeeldstijl != null)
@@ -1375,7 +1375,7 @@ namespace CYMELIA
                                     totaalGeometrie = item.Waarde as DhGeometrie.DhGeGeometrie;
                                     if (totaalGeometrie != null)
                                     {
-                                        gv = DataExtractor.MaakExportGeometrie(totaalGeometrie, In, GebruikerSmaakType.Dominant);
+                                        gv = DataExtractor.MaakExportGeometrie(totaalGeometrie, In, GebruikerSmaakType.Technisch);
                                     }
                                 }
                             }
@@ -1459,7 +1459,7 @@ namespace CYMELIA
                     string materiaalnaam = "";
                     // Only the first material part is checked; with none, the name stays empty, no
                     // keyword matches and no cap is applied.
-                    DhDbObjectenLijst ol = Inst.GeefDeelObjecten(DBClassLib.DhDbMateriaal.DbKlasseEnum);
+                    DhDbObjectenLijst ol = Inst.GeefDeelObjecten(DhDbKlasseEnum.MAT);
                     if (ol.Count > 0)
                     {
                         materiaalnaam = ol[0].Naam.ToLower();
@@ -1565,14 +1565,14 @@ namespace CYMELIA
             {
                 // Raw materials are looked up in the global search model, not in the instance's
                 // model.
-                DhDbObject grondstof = LorsaLin.Zoektocht.Model[guid];
+                DhDbObject grondstof = Zoektocht.Model[guid];
                 if (grondstof != null)
                 {
                     DhObject.DhItemEigenschap nameItem = new DhObject.DhItemEigenschap();
                     // Entry names are prefixed with the material GUID and "~", so names from
                     // several materials stay unique in the one property list.
                     nameItem.Naam = guid.ToString() + "~Naam";
-                    nameItem.WaardeType = LorsaLin.eItemWaardeType.TekstStreng;
+                    nameItem.WaardeType = LorsaLin.eItemWaardeType.DhString;
                     nameItem.Waarde = grondstof.Naam;
                     //
                     gebruikteGrondstoffenEigenschappenVerzamelingAlsGuidEigenschapLijst.Add(
@@ -1602,7 +1602,7 @@ namespace CYMELIA
                     // An unknown raw material still gets a "~Naam" entry with the GUID as its
                     // value, so the receiver can tell which material was used.
                     nameItem.Naam = guid.ToString() + "~Naam";
-                    nameItem.WaardeType = LorsaLin.eItemWaardeType.TekstStreng;
+                    nameItem.WaardeType = LorsaLin.eItemWaardeType.DhString;
                     nameItem.Waarde = guid.ToString();
                     //
                     gebruikteGrondstoffenEigenschappenVerzamelingAlsGuidEigenschapLijst.Add(
@@ -1628,9 +1628,9 @@ namespace CYMELIA
             if (Geom != null)
             {
                 Geom = BepaalEnZetNietGezetteDefaultWaardesNaarWaardes(Geom, instantie);
-                // The 3D view uses GebruikerSmaakType.Geslaagd, while the 2D view below uses
+                // The 3D view uses GebruikerSmaakType.Presentatie, while the 2D view below uses
                 // Dominant; this choice is the only difference between the two builders.
-                GeoView = DataExtractor.MaakExportGeometrie(Geom, instantie, GebruikerSmaakType.Geslaagd);
+                GeoView = DataExtractor.MaakExportGeometrie(Geom, instantie, GebruikerSmaakType.Presentatie);
             }
             return GeoView;
         }
@@ -1650,7 +1650,7 @@ namespace CYMELIA
             if (Geom != null)
             {
                 Geom = BepaalEnZetNietGezetteDefaultWaardesNaarWaardes(Geom, instantie);
-                GeoView = DataExtractor.MaakExportGeometrie(Geom, instantie, GebruikerSmaakType.Dominant);
+                GeoView = DataExtractor.MaakExportGeometrie(Geom, instantie, GebruikerSmaakType.Technisch);
             }
             return GeoView;
         }
@@ -1688,7 +1688,7 @@ namespace CYMELIA
             }
 
             DhItemClassificatie opgelegdeClassificatie = new DhItemClassificatie();
-            opgelegdeClassificatie[eItemClassificatieType.Vaststelling] = true;
+            opgelegdeClassificatie[eItemClassificatieType.DhAppRegelgeving] = true;
             // van toepassing op wanden: Amsterdamse wand en Spouwmuur
             // Alleen daar waar we een nieuwe plaatsing doen
 
@@ -1735,7 +1735,7 @@ namespace CYMELIA
                             // A default is copied into Waarde only when the status is
                             // MaximaalGecontroleerd, a default exists and no value is set, so a
                             // value the user already chose is never overwritten.
-                            if (eigenschap.WaardeStatus == eItemWaardeStatus.MaximaalGecontroleerd)
+                            if (eigenschap.WaardeStatus == eItemWaardeStatus.DhHerbereken)
                             {
                                 if (eigenschap.DefaultWaarde != null)
                                 {
@@ -1755,7 +1755,7 @@ namespace CYMELIA
                 // order the relations were stored in.
                 ol.SorteerOpId();
 
-                DhDbObjectType OT = DhDbDictionary.ObjectType(instantie.Klasse);
+                DhDbObjectType OT = AldeRenDictionary.ObjectType(instantie.Klasse);
                 for (int Inx = 0; Inx < ol.Count; Inx++)
                 {
                     // Free relations are skipped; only fixed opbouw relations pass defaults down
@@ -1770,7 +1770,7 @@ namespace CYMELIA
                                 DhInstantie ChildBaseObj2 = instantie.Model[nexOBJ2[Inx2]] as DhInstantie;
                                 if (ChildBaseObj2 != null)
                                 {
-                                    int ObjCode2 = DhDbDictionary.ObjectType(ChildBaseObj2.Klasse).KlasseIndex;
+                                    int ObjCode2 = AldeRenDictionary.ObjectType(ChildBaseObj2.Klasse).KlasseIndex;
                                     // A child is descended into only when the parent's object type
                                     // says that child class must travel along with the WUID.
                                     if(OT.OpbouwMoetMeeMetWuid(ObjCode2) == true)
@@ -1860,7 +1860,7 @@ namespace CYMELIA
             DhItem itemOffset = instantie.Items["Plaatsingspunt"];
             if (itemOffset != null)
             {
-                if (itemOffset.WaardeType == eItemWaardeType.Kommagetal)
+                if (itemOffset.WaardeType == eItemWaardeType.DhDouble)
                 {
                     if (itemOffset.Waarde != null)
                     {
@@ -2086,7 +2086,7 @@ namespace CYMELIA
                 return null;
             }
 
-            itemLijst = instantie.GeefItemsVanType(eItemWaardeType.Relatie);
+            itemLijst = instantie.GeefItemsVanType(eItemWaardeType.DhRelatie);
 
             EigenschappenExportDocument eigDoc = new EigenschappenExportDocument();
 

@@ -255,7 +255,7 @@ namespace CYMELIA
             DatumDataVersie = DateTime.MinValue;
             try
             {
-                string lLocalVersionPath = Path.Combine(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.BedrijfsNiveau), cLocalVersionFile);
+                string lLocalVersionPath = Path.Combine(DhConfiguratie.GeefDataPad(DhConfiguratie.NivoType.Buro), cLocalVersionFile);
                 // A missing file is not an error: the result is null and Versietekst stays null.
                 if (!File.Exists(lLocalVersionPath))
                     return null;
@@ -368,7 +368,7 @@ namespace CYMELIA
 
             //ga naar deelobjecten van deze instantie en bepaal of die items bevatten...
             DhItemLijst OpbouwItmLijst = Inst.GeefOpbouwItems();
-            DhDbObjectType lObjectType = DhDbDictionary.ObjectType(Inst.Klasse);
+            DhDbObjectType lObjectType = AldeRenDictionary.ObjectType(Inst.Klasse);
 
             foreach (DhItemOpbouw objItem in OpbouwItmLijst)
             {
@@ -712,7 +712,7 @@ namespace CYMELIA
                     // Only a priority below the best so far replaces it, so other item names are
                     // never chosen, and of two items with the same name the first wins.
                     int hoogstePrioriteit = 5;
-                    DhItemLijst ItmLijst = Inst.GeefItemsVanType(eItemWaardeType.Bestek);
+                    DhItemLijst ItmLijst = Inst.GeefItemsVanType(eItemWaardeType.DhBestek);
                     // The loop stops as soon as a priority-1 item is found, because nothing can
                     // beat it.
                     for (int i = 0; (hoogstePrioriteit > 1) && i < ItmLijst.Count; i++)
@@ -996,7 +996,7 @@ namespace CYMELIA
 
                 // nu eventuele CUF-data complementeren naast de algemene gegevens.
                 DhItem cufItem = instantie.GeefItem("CUF");
-                if (cufItem != null && cufItem.WaardeType == eItemWaardeType.CufInhoud)
+                if (cufItem != null && cufItem.WaardeType == eItemWaardeType.DhCuf)
                 {
                     DhCuInhoud cufInhoud = cufItem.Waarde as DhCuInhoud;
                     // Incomplete CUF content is ignored completely. Complete content enables the
@@ -1441,8 +1441,8 @@ namespace CYMELIA
                     // DataExtractor.Initieer is geweest, dus:
                     mMapper3D.Paden = new string[] 
                     { 
-                        DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.BedrijfsNiveau),
-                        DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.BedrijfsNiveau)
+                        DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro),
+                        DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro)
                     };
                 }
                 else
@@ -1487,7 +1487,7 @@ namespace CYMELIA
                 // zoom depend only on the product itself.
                 DhGeBoundingBox Box = AfbeeldModel.GeefBoundingBox(Schaal);
 
-                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Driedimensionaal);
+                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D);
                 Invalshoek.GebruikerSmaak = Smaak;
                 BepaalAfbeeldDefinities(AfbeeldModel, GeomContainer, Inst, Invalshoek);
 
@@ -1579,7 +1579,7 @@ namespace CYMELIA
             {
                 DhGe3DModel AfbeeldModel = GeomModel.GeefAfbeeldModel() as DhGe3DModel;
 
-                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Driedimensionaal);
+                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D);
                 Invalshoek.GebruikerSmaak = Smaak;
                 BepaalAfbeeldDefinities(AfbeeldModel, GeomContainer, Inst, Invalshoek);
                 Viewer.AfbeeldDefinities = GeomContainer.AfbeeldDefinities;
@@ -1722,8 +1722,8 @@ namespace CYMELIA
                     // DataExtractor.Initieer is geweest, dus:
                     mMapper2D.Paden = new string[]
                     { 
-                        DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.BedrijfsNiveau),
-                        DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.BedrijfsNiveau)
+                        DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro),
+                        DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro)
                     };
                 }
                 else
@@ -1740,7 +1740,7 @@ namespace CYMELIA
 
                 DhGe2DModel AfbeeldModel = GeomModel.GeefAfbeeldModel() as DhGe2DModel;
 
-                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Tweedimensionaal);
+                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
                 Invalshoek.GebruikerSmaak = Smaak;
                 // The viewing direction follows from the section plane, so the display definitions
                 // match the kind of view.
@@ -1802,7 +1802,7 @@ namespace CYMELIA
             {
                 DhGe2DModel AfbeeldModel = GeomSnede.GeefAfbeeldModel() as DhGe2DModel;
 
-                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Tweedimensionaal);
+                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
                 Invalshoek.GebruikerSmaak = Smaak;
                 SnedeType snedeType = DhGe2DModel.BasisVlakNaarSnede(GeomSnede.SnedeVlak);
                 Invalshoek.ZetKijkwijze(snedeType);
@@ -1839,8 +1839,8 @@ namespace CYMELIA
                 // DataExtractor.Initieer is geweest, dus:
                 lMapper.Paden = new string[] 
                     { 
-                        DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.BedrijfsNiveau),
-                        DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.BedrijfsNiveau)
+                        DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro),
+                        DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro)
                     };
 
                 lMapper.AchtergrondKleur = Achtergrondkleur;
@@ -1849,7 +1849,7 @@ namespace CYMELIA
 
                 DhGe2DModel AfbeeldModel = GeomModel.GeefAfbeeldModel() as DhGe2DModel;
 
-                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Tweedimensionaal);
+                DhGeInvalshoek Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
                 Invalshoek.GebruikerSmaak = Smaak;
                 SnedeType snedeType = DhGe2DModel.BasisVlakNaarSnede(GeomModel.SnedeVlak);
                 Invalshoek.ZetKijkwijze(snedeType);
@@ -2165,9 +2165,9 @@ namespace CYMELIA
                     if (SNEDE.Count > 0)
                     {
                         SnedeType TYPE = DhGe2DModel.BasisVlakNaarSnede(SNEDE.SnedeVlak);
-                        if ((TYPE != SnedeType.Model3D) && (
-                            (TYPE == SnedeType.Bovenaanzicht) || (TYPE == SnedeType.Linkerzijaanzicht) ||
-                            (TYPE == SnedeType.Rechterzijaanzicht) || (TYPE == SnedeType.Vooraanzicht)))
+                        if ((TYPE != SnedeType.DrieD) && (
+                            (TYPE == SnedeType.BovenAanzicht) || (TYPE == SnedeType.LinkerAanzicht) ||
+                            (TYPE == SnedeType.RechterAanzicht) || (TYPE == SnedeType.VoorAanzicht)))
                         {
                             // A line-shaped definition sets the flag, but a later parametric or
                             // surface-shaped section clears it and stops the search. The last
@@ -2198,7 +2198,7 @@ namespace CYMELIA
                 if (SNEDE.Count > 0)
                 {
                     SnedeType TYPE = DhGe2DModel.BasisVlakNaarSnede(SNEDE.SnedeVlak);
-                    if (TYPE != SnedeType.Model3D)
+                    if (TYPE != SnedeType.DrieD)
                     {
                         // The type names are compared case-insensitively. Any other filled section
                         // type makes the result false at once.
@@ -2304,7 +2304,7 @@ namespace CYMELIA
             for (int i = 0; i < Bron.Snedes.Count; i++)
             {
                 Geom.Snedes.Add(Bron.Snedes[i].Copy() as DhGe2DModel) ;
-                Invalshoek = new DhGeInvalshoek(DimensieType.Tweedimensionaal);
+                Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
                 Invalshoek.GebruikerSmaak = Smaak2D;
                 SnedeType TYPE = DhGe2DModel.BasisVlakNaarSnede(Bron.Snedes[i].SnedeVlak);
                 Invalshoek.ZetKijkwijze(TYPE);
@@ -2314,7 +2314,7 @@ namespace CYMELIA
             }
 
             // afbeelddefinities van de 3D modellen
-            Invalshoek = new DhGeInvalshoek(DimensieType.Driedimensionaal);
+            Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D);
             Invalshoek.GebruikerSmaak = Smaak3D;
 
             Geom.Model2D5 = Bron.Model2D5.Copy() as DhGe3DModel;
@@ -2323,11 +2323,11 @@ namespace CYMELIA
             BepaalAfbeeldDefinities(Geom.Model3D, Geom, Inst, Invalshoek);
 
             // afbeelddefinities van de modeldefinities
-            Invalshoek = new DhGeInvalshoek(DimensieType.Tweedimensionaal);
+            Invalshoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
             Invalshoek.GebruikerSmaak = Smaak2D;
             // Model definitions belong to no single view, so the viewing direction is left
             // undefined.
-            Invalshoek.Kijkwijze = KijkwijzeType.Ongedefinieerd;
+            Invalshoek.Kijkwijze = KijkwijzeType.Onbepaald;
             IDhGeModelDefinitie dfn = Geom.ModelDefinities.GetFirst();
             while (dfn != null)
             {
@@ -2508,7 +2508,7 @@ namespace CYMELIA
                 // even when a method is found.
                 switch (enuApplicatie)
                 {
-                    case DhApplicatieEnum.Revit:
+                    case DhApplicatieEnum.DhRevit:
                         Mapping = MethApp.Mapping; //de mapping wordt direct gekoppeld
                         break;
                 }

@@ -29,7 +29,7 @@ namespace CYMELIA
 		/// Public fields the wizard or host may fill in during the run; either can be null.
 		/// </summary>
 		public Action BreekWizardAf;
-		public Action<DhBerichtMeetResultaatNaarCYMELIA> VerwerkBerichtMetMeting;
+		public Action<DhBerichtMeetResultaatNaarDBB> VerwerkBerichtMetMeting;
 
 		
 		internal DhWzCommunicatie(string WizardNaam, Dictionary<string, object> WizardArgs, Gebouw.DhGebouwController GebouwCntrllr)

@@ -155,7 +155,7 @@ namespace CYMELIA
     /// A format other than "G" is used as a composite format string with one argument per
     /// NonKenmerkDO, in list order. For example "{0} - {1}" with two DOs prints both SysNaams.
     /// </summary>
-    public String ToString(String format, IFormatProvider formatProvider)
+    public String ToString(String format, IFormatProvider formatProvider = null)
     {
       // If the server provided a formatProvider, check if it has a custom format
       if (formatProvider != null)
@@ -364,7 +364,7 @@ namespace CYMELIA
         return EBOInfoString;
       }
 
-      public String ToString(String format, IFormatProvider formatProvider)
+      public String ToString(String format, IFormatProvider formatProvider = null)
       {
         // If the server provided a formatProvider, check if it has a custom format
         if (formatProvider != null)
@@ -425,7 +425,7 @@ namespace CYMELIA
     /// In de toepassing wordt voor het tonen van het specifieke object gekozen voor het eerste object in de lijst bouwdelen op het 
     /// eerste bron-niveau (Substituties hebben geen specifiek object) Onderstaande functie is hiervoor bedoelt.
     /// </summary>
-    public static EBOInfo KiesEersteEBOMetAfstandTotBron(List<EBOVerzInfo> EBOVerzs, int AfstandTotBron)
+    public static EBOInfo KiesEersteEBOMetAfstandTotBron(List<EBOVerzInfo> EBOVerzs, int AfstandTotBron = 0)
     {
       if (EBOVerzs == null)
       {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DhDbData.MemoryDb;
-using DhDbData.MySql;
-using Regelgeving.NEN7120Data.BORIS;
 using System.Windows.Forms;
 using Regelgeving.Rapportage;
 using DhAppDhInfoLos;

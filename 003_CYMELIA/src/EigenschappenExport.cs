@@ -123,7 +123,7 @@ namespace CYMELIA
                         // Nummer values are formatted with "n" and the current culture, so 1234.5
                         // becomes "1,234.50" in an English culture; the forfaitaire value is never
                         // used for this type.
-                        if(oEigenschap.WaardeType == eItemWaardeType.Nummer)
+                        if(oEigenschap.WaardeType == eItemWaardeType.DhInt)
                         {
                             string sWaarde = "";
                             if(oEigenschap.Waarde != null)
@@ -159,7 +159,7 @@ namespace CYMELIA
                                 sWaarde = "";
                             }
                             // Als het een getal is, dan conversie van eventuele komma naar een punt. 
-                            if (oEigenschap.WaardeType == LorsaLin.eItemWaardeType.Getal)
+                            if (oEigenschap.WaardeType == LorsaLin.eItemWaardeType.DhDouble)
                             {
                                 // Only Getal values are normalised, for example "3,25" becomes
                                 // "3.25"; Nummer values keep culture-specific separators.
@@ -177,7 +177,7 @@ namespace CYMELIA
                         // AltijdTonen is derived here from the Gelinkt_MS_project classification,
                         // not from the property's own AltijdTonen; a missing classification gives
                         // false.
-                        if ((oEigenschap.Classificatie == null) || (!oEigenschap.Classificatie[eItemClassificatieType.Gelinkt_MS_project]))
+                        if ((oEigenschap.Classificatie == null) || (!oEigenschap.Classificatie[eItemClassificatieType.DhFaseUitvoering]))
                         {
                             bAltijdTonen = false;
                         }

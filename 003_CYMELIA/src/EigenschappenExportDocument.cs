@@ -84,7 +84,7 @@ namespace CYMELIA
                                 // adding a second copy.
                                 oEigenschappenItm.AppendChild(oEigenschapElement);
 
-                                if (oEigenschap.WaardeType == eItemWaardeType.Nummer)
+                                if (oEigenschap.WaardeType == eItemWaardeType.DhInt)
                                 {
                                     string sWaarde = "";
                                     if (oEigenschap.Waarde != null)

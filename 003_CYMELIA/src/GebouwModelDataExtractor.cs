@@ -14,7 +14,7 @@ using Dh3DViewer;
 using Dh2DViewer;
 using BelvoRia;
 using DhDocument;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using Common.Logging;
 namespace CYMELIA
 {
@@ -1449,7 +1449,7 @@ namespace CYMELIA
             bool isRekenConstructie = false;
             switch (modelType)
             {
-                case InstantiesModelType.Gbt2008:
+                case InstantiesModelType.Klassiek:
                     {
                         if (opbouw == "conceptuele constructie" || opbouw == "stramien")
                         {
@@ -2537,7 +2537,7 @@ namespace CYMELIA
             // In a Gbt2008 model, rooms and constructions also reach parts through their "vulling"
             // part groups. Those parts are appended after the directly linked ones, and duplicates
             // are not removed.
-            if (gebouwModel.ModelType == InstantiesModelType.Gbt2008)
+            if (gebouwModel.ModelType == InstantiesModelType.Klassiek)
             {
                 DhInstantie instantie = gebouwModel.GeefInstantie(RuimteOfConstructieOfGatOfKnooplijnId);
                 if (instantie.Klasse == DhDbKlasseEnum.Ruimte)

@@ -99,7 +99,7 @@ namespace CYMELIA
 			List<DhDbInfoAlgObject> DOs = DhDbAlgObject.LeesLijst
 			(
 				DhDbDataManager.WildCardGuid,
-				DhDbAlgObjectType.Do,
+				DhDbAlgObjectType.Deelobject,
 				true,
 				false,
 				Zoektocht.DBProjectID,
@@ -151,7 +151,7 @@ namespace CYMELIA
 			if (DOTIDs == null || DOs == null)
 				throw new ArgumentNullException ("Null argument aangeleverd");
 
-			DhDbObjectType BOT = DhDbDictionary.ObjectType(mID);
+			DhDbObjectType BOT = AldeRenDictionary.ObjectType(mID);
 			if (BOT == null)
 				throw new Exception ("Onbekende BOT ID aangetroffen");
 
@@ -240,7 +240,7 @@ namespace CYMELIA
 			if (DOs == null)
 				throw new ArgumentNullException ("Null argument aangeleverd");
 
-			DhDbObjectType DOT = DhDbDictionary.ObjectType(mID);
+			DhDbObjectType DOT = AldeRenDictionary.ObjectType(mID);
 			if (DOT == null)
 				throw new Exception ("Onbekende DOT ID aangetroffen");
 
@@ -514,12 +514,12 @@ namespace CYMELIA
 		public static bool IsWaardetypeRelevant (eItemWaardeType WaardeType)
 		{
 			return
-				WaardeType == eItemWaardeType.Tabel ||
-				WaardeType == eItemWaardeType.Keuze ||
-				WaardeType == eItemWaardeType.Numeriek ||
-				WaardeType == eItemWaardeType.Tekst ||
-				WaardeType == eItemWaardeType.JaNee ||
-				WaardeType == eItemWaardeType.JaNeeOnbekend;
+				WaardeType == eItemWaardeType.DhBereik ||
+				WaardeType == eItemWaardeType.DhString ||
+				WaardeType == eItemWaardeType.DhDouble ||
+				WaardeType == eItemWaardeType.DhString ||
+				WaardeType == eItemWaardeType.DhBool ||
+				WaardeType == eItemWaardeType.DhBool;
 		}
 
 		public override string ToString()
@@ -578,12 +578,12 @@ namespace CYMELIA
 
 		public bool UitgebreidTonen
 		{
-			get { return (Vlaggen & DhDbBedrijfVlaggenEnum.AlleDoTypes) == DhDbBedrijfVlaggenEnum.AlleDoTypes; }
+			get { return (Vlaggen & DhDbBedrijfVlaggenEnum.UitgebreidTonen) == DhDbBedrijfVlaggenEnum.UitgebreidTonen; }
 		}
 
 		public bool HeeftProducten
 		{
-			get { return (Vlaggen & DhDbBedrijfVlaggenEnum.HasProducts) == DhDbBedrijfVlaggenEnum.HasProducts; }
+			get { return (Vlaggen & DhDbBedrijfVlaggenEnum.HeeftProducten) == DhDbBedrijfVlaggenEnum.HeeftProducten; }
 		}
 
 		/// <summary>

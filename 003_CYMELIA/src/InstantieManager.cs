@@ -30,7 +30,7 @@ namespace CYMELIA
         /// </summary>
         public static void PasPlusfilterToe(DhInstantie instantie, bool EboInBronDb)
         {
-            DhDbObjectType ot = DhDbDictionary.ObjectType(instantie.Klasse);
+            DhDbObjectType ot = AldeRenDictionary.ObjectType(instantie.Klasse);
             // vul plusfilter waarden in bij items op basis van bovenliggend knijpfilter
             {
                 foreach (DhItemOpbouw item in instantie.GeefOpbouwItems())
@@ -69,7 +69,7 @@ namespace CYMELIA
         /// Maakt instantie (instantieboom) op basis van DO-selectie
         /// </summary>
         /// <returns>Instantie</returns>
-        public static DhInstantie MaakInstantie(DhModel magazijnModel, EBOVerzInfo.EBOInfo EBO, DhInstantiesModel InstantiesModel, Guid knijpFilterPlusId, List<DOSel> PreSelectieDOs = null, DhInstantie bronInstantie = null, Guid? OpbouwDOID = null, Guid? OpbouwItemID = null)
+        public static DhInstantie MaakInstantie(DhModel magazijnModel, EBOVerzInfo.EBOInfo EBO, DhInstantiesModel InstantiesModel, Guid knijpFilterPlusId = default(Guid), List<DOSel> PreSelectieDOs = null, DhInstantie bronInstantie = null, Guid? OpbouwDOID = null, Guid? OpbouwItemID = null)
         {
             DhBasisGuidLijst DeelObjectenIds = new DhBasisGuidLijst();
             foreach (DOInfo doInfo in EBO.GeefDOs())
@@ -229,10 +229,10 @@ namespace CYMELIA
                                         // PropageerInstantieEigenschappen never copies it onward
                                         // to another instance.
                                         instItem.AutomatischGezet = true;
-                                        instItem.WaardeStatus = eItemWaardeStatus.Bewerkt;
+                                        instItem.WaardeStatus = eItemWaardeStatus.DhInvoer;
                                     }
 
-                                    instItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                    instItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                 }
 
                                 if (eig.HeeftEigenDynamischBereikMethode)
@@ -245,7 +245,7 @@ namespace CYMELIA
                                 if (eig.HeeftEigenForfaitaireWaarde)
                                 {
                                     instItem.ForfaitaireWaarde = DhWaarde.Copy(instItem.WaardeType, instKnijpItem.ForfaitaireWaarde);
-                                    instItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                    instItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                 }
 
                                 if (eig.HeeftEigenBouwkundigBereik)
@@ -280,7 +280,7 @@ namespace CYMELIA
                                     if (instItem.Waarde == null && instItem.DefaultWaarde == null)
                                     {
                                         instItem.DefaultWaarde = DhWaarde.Copy(instItem.WaardeType, eig.DefaultWaarde);
-                                        instItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                        instItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                         continue;
                                     }
                                     else if (instItem.DefaultWaarde != null)
@@ -294,7 +294,7 @@ namespace CYMELIA
                                             if (VoldoetWaardeAanBereik(BepaalDoorsnedeBereiken(instItem as DhItemEigenschap), instItem.WaardeType, eig.DefaultWaarde))
                                             {
                                                 instItem.DefaultWaarde = DhWaarde.Copy(instItem.WaardeType, eig.DefaultWaarde);
-                                                instItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                                instItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                             }
                                         }
                                         continue;
@@ -311,7 +311,7 @@ namespace CYMELIA
                                             if (CorrigeerdeWaarde != null)
                                             {
                                                 instItem.DefaultWaarde = DhWaarde.Copy(instItem.WaardeType, CorrigeerdeWaarde);
-                                                instItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                                instItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                             }
                                         }
                                     }
@@ -459,7 +459,7 @@ namespace CYMELIA
             // Check dynamisch bereik en daarna doelbereiktypen.
             bool DefVldEis = false;
             DhBereik dynBereik = null;
-            DhBereik dynBereikWaardeCriterium = new DhBereik(eBereikKategorie.DynamischBereik);
+            DhBereik dynBereikWaardeCriterium = new DhBereik(eBereikKategorie.DhDynamisch);
             dynBereikWaardeCriterium.Add(EigSelectie.Bereikcriterium);
 
             // Each range category is intersected with the criterion in turn. The building range's
@@ -475,7 +475,7 @@ namespace CYMELIA
             }
 
             DhBereik doelBereik = null;
-            DhBereik doelBereikWaardeCriterium = new DhBereik(eBereikKategorie.Bouwkundig);
+            DhBereik doelBereikWaardeCriterium = new DhBereik(eBereikKategorie.DhBouwkundig);
             doelBereikWaardeCriterium.Add(EigSelectie.Bereikcriterium);
 
             if ((eig.BouwkundigBereik != null) && (doelBereikWaardeCriterium.Count > 0))
@@ -488,7 +488,7 @@ namespace CYMELIA
             }
 
             DhBereik actBereik = null;
-            DhBereik doelActBereikWaardeCriterium = new DhBereik(eBereikKategorie.Courant);
+            DhBereik doelActBereikWaardeCriterium = new DhBereik(eBereikKategorie.DhCourant);
             doelActBereikWaardeCriterium.Add(EigSelectie.Bereikcriterium);
 
             if ((eig.CourantBereik != null) && (doelActBereikWaardeCriterium.Count > 0))
@@ -531,15 +531,15 @@ namespace CYMELIA
             if ((eig.DefaultWaarde != null) && !DefVldEis)
             {
                 eig.DefaultWaarde = DhWaarde.Copy(eig.WaardeType, NieuweWaardeDynamisch);
-                eig.WijzigStatus = eWijzigStatus.Gewijzigd;
+                eig.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
 
             // Only cast values are overwritten, and only when empty or for an exact search, so
             // values that were edited or filled in automatically are kept.
-            if ((eig.Waarde == null || gebruikVoorNuAlGezet) && (eig.WaardeStatus == eItemWaardeStatus.Gegoten) && !DhWaarde.Equals(eig.WaardeType, eig.Waarde, NieuweWaardeDynamisch))
+            if ((eig.Waarde == null || gebruikVoorNuAlGezet) && (eig.WaardeStatus == eItemWaardeStatus.DhVast) && !DhWaarde.Equals(eig.WaardeType, eig.Waarde, NieuweWaardeDynamisch))
             {
                 eig.Waarde = DhWaarde.Copy(eig.WaardeType, NieuweWaardeDynamisch);
-                eig.WijzigStatus = eWijzigStatus.Gewijzigd;
+                eig.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
         }
 
@@ -554,7 +554,7 @@ namespace CYMELIA
         {
             // Only amount, decimal and integer values are range-checked here; every other type
             // always passes.
-            if ((instantieItem.WaardeType != eItemWaardeType.Bedrag) && (instantieItem.WaardeType != eItemWaardeType.Decimal) && (instantieItem.WaardeType != eItemWaardeType.Integer))
+            if ((instantieItem.WaardeType != eItemWaardeType.DhDouble) && (instantieItem.WaardeType != eItemWaardeType.DhDouble) && (instantieItem.WaardeType != eItemWaardeType.DhInt))
             {
                 return true;
             }
@@ -575,11 +575,11 @@ namespace CYMELIA
         {
             // This single-range check also covers text and year values, which
             // VoldoetWaardeAanBereiken skips.
-            if (WaardeType != eItemWaardeType.Bedrag &&
-                WaardeType != eItemWaardeType.Decimal &&
-                WaardeType != eItemWaardeType.Integer &&
-                WaardeType != eItemWaardeType.Tekst &&
-                WaardeType != eItemWaardeType.Jaartal)
+            if (WaardeType != eItemWaardeType.DhDouble &&
+                WaardeType != eItemWaardeType.DhDouble &&
+                WaardeType != eItemWaardeType.DhInt &&
+                WaardeType != eItemWaardeType.DhString &&
+                WaardeType != eItemWaardeType.DhInt)
             {
                 return true;
             }
@@ -880,7 +880,7 @@ namespace CYMELIA
                             }
                             OpbouwItm.Relatie.Add(em.ObjectId);
                             OpbouwItm.Vastgelegd = true;
-                            OpbouwItm.WijzigStatus = eWijzigStatus.Nieuw;
+                            OpbouwItm.WijzigStatus = eWijzigStatus.DhNieuw;
                             Gekozen = true;
                         }
                     }
@@ -928,7 +928,7 @@ namespace CYMELIA
             OpbouwItm.Relatie.Add(OpbouwInstantie.ObjectId);
 
             OpbouwItm.Vastgelegd = true;
-            OpbouwItm.WijzigStatus = eWijzigStatus.Nieuw;
+            OpbouwItm.WijzigStatus = eWijzigStatus.DhNieuw;
 
             if (IsDefaultInstantie)
             {
@@ -1119,7 +1119,7 @@ namespace CYMELIA
         {
             // A single BO counts as a candidate only with exactly one EBO. During a search this is
             // asked of the database; otherwise it is derived from the deel objects.
-            if (BO.ObjectType == DhDbAlgObjectType.BouwObject)
+            if (BO.ObjectType == DhDbAlgObjectType.Bouwobject)
             {
                 if (Zoektocht.IsGeinitieerd)
                 {
@@ -1130,7 +1130,7 @@ namespace CYMELIA
                     return HeeftBouwObjectExact1Ebo(BO);
                 }
             }
-            else if (BO.ObjectType == DhDbAlgObjectType.KnijpFilter)
+            else if (BO.ObjectType == DhDbAlgObjectType.KnijpFilterBouwobject)
             {
                 return HeeftKnijpfilterExact1Ebo(BO as DhKnijpFilter);
             }
@@ -1174,7 +1174,7 @@ namespace CYMELIA
                         // cast nor edited.
                         if (!InstItm.HeeftEigenMethode)
                         {
-                            if (InstItm.WaardeStatus == eItemWaardeStatus.Gegoten || InstItm.WaardeStatus == eItemWaardeStatus.Bewerkt)
+                            if (InstItm.WaardeStatus == eItemWaardeStatus.DhVast || InstItm.WaardeStatus == eItemWaardeStatus.DhInvoer)
                             {
                                 KnfltrPlsDynamisch = BepaalDoorsnedeBereiken(EigKnfltrPls as DhItemEigenschap);
                                 KnfltrPlsBouwkundigBereik = BepaalDoorsnedeBereiken(InstItm as DhItemEigenschap);
@@ -1192,7 +1192,7 @@ namespace CYMELIA
                                         {
                                             // Colour values are never compared, so a colour in the
                                             // filter always passes.
-                                            if (InstItm.WaardeType != eItemWaardeType.Kleur)
+                                            if (InstItm.WaardeType != eItemWaardeType.DhKleur)
                                             {
                                                 VoldoetAanKnijpFilterPlus = DhWaarde.Equals(InstItm.WaardeType, waarde, InstItm.Waarde);
                                             }
@@ -1365,7 +1365,7 @@ namespace CYMELIA
             DhItemEigenschap Eig = new DhItemEigenschap();
             Eig.ObjectId = Guid.NewGuid();
             Eig.Naam = cBedrIDEigSysNaam;
-            Eig.WaardeType = eItemWaardeType.Tekst;
+            Eig.WaardeType = eItemWaardeType.DhString;
             Eig.Waarde = Bedr.BOID.ToString();
 
             Instantie.VoegItemToe(Eig);
@@ -1475,11 +1475,11 @@ namespace CYMELIA
                                 if (doelEigenschap.Waarde == null)
                                 {
                                     doelEigenschap.Waarde = DhWaarde.Copy(bronEigenschap.WaardeType, bronEigenschap.Waarde);
-                                    doelEigenschap.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                    doelEigenschap.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                     doelEigenschap.MeetFlexData = bronEigenschap.MeetFlexData;
                                     // The final status is Nieuw; the Gewijzigd set just before it
                                     // is overwritten.
-                                    doelEigenschap.WijzigStatus = eWijzigStatus.Nieuw;
+                                    doelEigenschap.WijzigStatus = eWijzigStatus.DhNieuw;
                                 }
                             }
                         }
@@ -1511,7 +1511,7 @@ namespace CYMELIA
                 }
             }
 
-            DhDbObjectType autocadlokatie = DhDbDictionary.ObjectType(bron.Klasse);
+            DhDbObjectType autocadlokatie = AldeRenDictionary.ObjectType(bron.Klasse);
 
             DhItem locatieItem = bron.Items[autocadlokatie.LokatieGuid];
             if (locatieItem != null)
@@ -1521,7 +1521,7 @@ namespace CYMELIA
                 {
                     DhItem doelLocatieItem = locatieItem.Copy() as DhItem;
                     doel.Items.Add(doelLocatieItem);
-                    doelLocatieItem.WijzigStatus = eWijzigStatus.Nieuw;
+                    doelLocatieItem.WijzigStatus = eWijzigStatus.DhNieuw;
                 }
             }
             DhItem relatieveLocatieItem = bron.Items[autocadlokatie.RelatieveLokatieGuid];
@@ -1532,7 +1532,7 @@ namespace CYMELIA
                 {
                     DhItem doelRelatieveLocatieItem = relatieveLocatieItem.Copy() as DhItem;
                     doel.Items.Add(doelRelatieveLocatieItem);
-                    doelRelatieveLocatieItem.WijzigStatus = eWijzigStatus.Nieuw;
+                    doelRelatieveLocatieItem.WijzigStatus = eWijzigStatus.DhNieuw;
                 }
             }
         }
@@ -1578,7 +1578,7 @@ namespace CYMELIA
             // An instance that other instances still refer to as a sub-instance is not deleted,
             // and false is returned.
             if (InstantiesModel.HeeftSubInstantieInstanties(InstantieID)) return false;
-            List<Guid> Boom = InstantiesModel.GeefInstantieBoom(InstantieID);
+            DhBasisGuidLijst Boom = InstantiesModel.GeefInstantieBoom(InstantieID);
             foreach (Guid GID in Boom)
             {
                 InstantiesModel.VerwijderInstantie(GID);

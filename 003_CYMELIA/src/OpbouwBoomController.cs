@@ -168,11 +168,11 @@ namespace CYMELIA
     /// </returns>
     public static bool MatchDisciplines(DhItemClassificatie A, DhItemClassificatie B)
     {
-      return MatchClassificatieType(A, B, eItemClassificatieType.Geometrie) ||
-        MatchClassificatieType(A, B, eItemClassificatieType.Bewerking) ||
-        MatchClassificatieType(A, B, eItemClassificatieType.Bouwkunde) ||
-        MatchClassificatieType(A, B, eItemClassificatieType.OpBouw) ||
-        MatchClassificatieType(A, B, eItemClassificatieType.Prijs);
+      return MatchClassificatieType(A, B, eItemClassificatieType.DhAppTekenen) ||
+        MatchClassificatieType(A, B, eItemClassificatieType.DhFaseUitwerking) ||
+        MatchClassificatieType(A, B, eItemClassificatieType.DhIntBouwtechnisch) ||
+        MatchClassificatieType(A, B, eItemClassificatieType.DhIntConstructie) ||
+        MatchClassificatieType(A, B, eItemClassificatieType.DhAppBegroten);
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ namespace CYMELIA
           (Itm.HeeftEigenWaarde && !Itm.HeeftEigenMethode))
       {
         // Niet bij een berekende of volgens bereik bepaalde waarde.
-        if (Itm.WaardeStatus != eItemWaardeStatus.Berekend && Itm.WaardeStatus != eItemWaardeStatus.DefaultVolgensBereik)
+        if (Itm.WaardeStatus != eItemWaardeStatus.DhBerekend && Itm.WaardeStatus != eItemWaardeStatus.DhOnbepaald)
         {
           return !IsNooitWijzigbaar;
         }
@@ -222,7 +222,7 @@ namespace CYMELIA
     {
       if (Instantie != null)
       {
-        DhStackTrace.Push(DhStackTrace.LogFilter.Algemeen, "OpbouwboomController verversen");
+        DhStackTrace.Push(DhStackTrace.LogFilter.Methoden, "OpbouwboomController verversen");
 
         Model = Instantie.Model;
 
@@ -292,9 +292,9 @@ namespace CYMELIA
       // Bouwkunde also switches on OpBouw, so opbouw-classified items match when building physics
       // is active. With no Discipline, this sets the flag on the shared ActieveClassificatie
       // object itself.
-      if (TestClassificatie[eItemClassificatieType.Bouwkunde])
+      if (TestClassificatie[eItemClassificatieType.DhIntBouwtechnisch])
       {
-        TestClassificatie[eItemClassificatieType.OpBouw] = true;
+        TestClassificatie[eItemClassificatieType.DhIntConstructie] = true;
       }
 
       // tree root
@@ -312,7 +312,7 @@ namespace CYMELIA
 
       RecsUitgeklapt = new List<OpbouwboomRecord>();
 
-      DhStackTrace.Push(DhStackTrace.LogFilter.Algemeen, "OpbouwBoom verversen");
+      DhStackTrace.Push(DhStackTrace.LogFilter.Methoden, "OpbouwBoom verversen");
 
       // opbouwitemtakken
       foreach (OpbouwTak T in Tak.InstantieOpbouwItms)
@@ -514,7 +514,7 @@ namespace CYMELIA
             if (Bereik != null)
             {
               // Colour values get 100 as the second argument; every other type gets -1.
-              string Tooltip = Bereik.BereikToString("waarde", B.EigItm.WaardeType == eItemWaardeType.Kleur ? 100 : -1);
+              string Tooltip = Bereik.BereikToString("waarde", B.EigItm.WaardeType == eItemWaardeType.DhKleur ? 100 : -1);
               Veld = MaakOpMetTooltip(Veld, Tooltip);
             }
           }
@@ -528,7 +528,7 @@ namespace CYMELIA
             var Html = "<img style='cursor: pointer;' alt='Meten' title='Meten' onclick='window.external.JavaScriptOnCelKlik(\"" + Rec.ID + "\", 2)' src='" + StyleInactief + "' />";
             Rec.Velden.Add(new OpbouwboomVeld(Html, false));
           }
-          else if (B.EigItm.WaardeType == eItemWaardeType.Kleur)
+          else if (B.EigItm.WaardeType == eItemWaardeType.DhKleur)
           {
             var Html = "";
 
@@ -702,7 +702,7 @@ namespace CYMELIA
         {
           if (IsBepalend(IEg, TestClassificatie) || !AlleenBepalende)
           {
-            if (IEg.WaardeStatus == eItemWaardeStatus.NietAanwezig)
+            if (IEg.WaardeStatus == eItemWaardeStatus.DhOnbepaald)
             {
               // The second part of this condition is already covered by the first, so in effect
               // any missing value counts as empty, even if a default is present.
@@ -727,9 +727,9 @@ namespace CYMELIA
     private bool BepaalAbstractItemMetBedrijf(eItemClassificatieType Discipline)
     {
       // Opbouw wordt beoordeeld als bouwkunde.
-      if (Discipline == eItemClassificatieType.OpBouw)
+      if (Discipline == eItemClassificatieType.DhIntConstructie)
       {
-        Discipline = eItemClassificatieType.Bouwkunde;
+        Discipline = eItemClassificatieType.DhIntBouwtechnisch;
       }
 
       // With an abstract company the result is always false. Otherwise the stored flag for the
@@ -757,7 +757,7 @@ namespace CYMELIA
         {
           var eClassDisc = (eItemClassificatieType)intClassDisc;
           // Uitvoer is skipped, since it has no calculation items of its own.
-          if (eClassDisc == eItemClassificatieType.Uitvoer)
+          if (eClassDisc == eItemClassificatieType.DhFaseUitvoering)
           {
             continue;
           }
@@ -882,7 +882,7 @@ namespace CYMELIA
     {
       var Res = new List<DhItemEigenschap>();
 
-      if (mOpbouwboom == null || (Discipline != eItemClassificatieType.Geometrie && Discipline != eItemClassificatieType.Bewerking && Discipline != eItemClassificatieType.Bouwkunde && Discipline != eItemClassificatieType.Prijs))
+      if (mOpbouwboom == null || (Discipline != eItemClassificatieType.DhAppTekenen && Discipline != eItemClassificatieType.DhFaseUitwerking && Discipline != eItemClassificatieType.DhIntBouwtechnisch && Discipline != eItemClassificatieType.DhAppBegroten))
       {
         return Res;
       }
@@ -1056,7 +1056,7 @@ namespace CYMELIA
       IsAbstract = null;
       switch (ClassifType)
       {
-        case eItemClassificatieType.Geometrie:
+        case eItemClassificatieType.DhAppTekenen:
           DhItem GeoItm = null;
           // First try the concrete geometry item, then the abstract one. It is only used if it has
           // a value and a method. Otherwise IsAbstract stays null, but a found item is still
@@ -1092,7 +1092,7 @@ namespace CYMELIA
           }
 
           break;
-        case eItemClassificatieType.Bewerking:
+        case eItemClassificatieType.DhFaseUitwerking:
           DhItemEigenschap Bewerking;
           bool AbstractItem;
           Bewerking = DataExtractor.BepaalBestekItm(Inst, mMethodenUitvoerenBijStatusBepaling, out AbstractItem) as DhItemEigenschap;
@@ -1110,7 +1110,7 @@ namespace CYMELIA
           }
 
           break;
-        case eItemClassificatieType.Bouwkunde:
+        case eItemClassificatieType.DhIntBouwtechnisch:
           List<DhItemEigenschap> BouwfysicaItems = DataExtractor.BepaalBouwfysicaItems(Inst);
           if (BouwfysicaItems != null && BouwfysicaItems.Count > 0)
           {
@@ -1118,7 +1118,7 @@ namespace CYMELIA
           }
 
           break;
-        case eItemClassificatieType.Prijs:
+        case eItemClassificatieType.DhAppBegroten:
           List<DhItemEigenschap> PrijsItems =
             DataExtractor.BepaalPrijsItms(Inst, mMethodenUitvoerenBijStatusBepaling);
           if (PrijsItems != null && PrijsItems.Count > 0)
@@ -1212,7 +1212,7 @@ namespace CYMELIA
         // "NL-SfB tabel 1" counts as determining for geometry only, whether or not a calculation
         // uses it.
         DhItem NL1 = Inst.Items["NL-SfB tabel 1"];
-        if (NL1 != null && classDisc == eItemClassificatieType.Geometrie)
+        if (NL1 != null && classDisc == eItemClassificatieType.DhAppTekenen)
         {
           BepalendeItems.Add(NL1);
         }
@@ -1467,7 +1467,7 @@ namespace CYMELIA
     private static bool ReferentieIsDynamischBereik(DhReferentie Ref)
     {
       var RelRef = Ref as DhRelatieveReferentie;
-      return RelRef != null && RelRef.Indicatie == eRefWaardeIndicatie.DynamischBereik;
+      return RelRef != null && RelRef.Indicatie == eRefWaardeIndicatie.DynamischBereikIndicatie;
     }
 
     /// <summary>
@@ -1563,7 +1563,7 @@ namespace CYMELIA
           if (waarde != null)
           {
             EigItem.DefaultWaarde = DhWaarde.Copy(EigItem.WaardeType, waarde);
-            ((DhBasisObject)EigItem).WijzigStatus = eWijzigStatus.Gewijzigd;
+            ((DhBasisObject)EigItem).WijzigStatus = eWijzigStatus.DhGewijzigd;
           }
         }
       }
@@ -1638,7 +1638,7 @@ namespace CYMELIA
           return true;
         }
 
-        if (EigItem.WaardeStatus == eItemWaardeStatus.Berekend)
+        if (EigItem.WaardeStatus == eItemWaardeStatus.DhBerekend)
         {
           return true;
         }
@@ -1684,11 +1684,11 @@ namespace CYMELIA
     /// <returns><c>Waar</c> als het bij een discipline hoort.</returns>
     private static bool MatchedEenDiscipline(DhItemEigenschap EigItem)
     {
-      return EigItem.Classificatie[eItemClassificatieType.Geometrie] ||
-        EigItem.Classificatie[eItemClassificatieType.Prijs] ||
-        EigItem.Classificatie[eItemClassificatieType.Bewerking] ||
-        EigItem.Classificatie[eItemClassificatieType.Bouwkunde] ||
-        EigItem.Classificatie[eItemClassificatieType.OpBouw];
+      return EigItem.Classificatie[eItemClassificatieType.DhAppTekenen] ||
+        EigItem.Classificatie[eItemClassificatieType.DhAppBegroten] ||
+        EigItem.Classificatie[eItemClassificatieType.DhFaseUitwerking] ||
+        EigItem.Classificatie[eItemClassificatieType.DhIntBouwtechnisch] ||
+        EigItem.Classificatie[eItemClassificatieType.DhIntConstructie];
     }
     #endregion  // Methods
 
@@ -1840,7 +1840,7 @@ namespace CYMELIA
         {
           // Without a value, the order of choice is: calculated prompt, flat-rate value, default
           // value, input prompt, calculated prompt.
-          if (WijzigbaarheidOnderdrukken || mEigItm.WaardeStatus == eItemWaardeStatus.Berekend || mEigItm.WaardeStatus == eItemWaardeStatus.TeChecken || mEigItm.WaardeStatus == eItemWaardeStatus.Verborgen)
+          if (WijzigbaarheidOnderdrukken || mEigItm.WaardeStatus == eItemWaardeStatus.DhBerekend || mEigItm.WaardeStatus == eItemWaardeStatus.DhHerbereken || mEigItm.WaardeStatus == eItemWaardeStatus.DhVast)
           {
             Res = cEigBerekendPrompt;
           }
@@ -1888,10 +1888,10 @@ namespace CYMELIA
         var Res = string.Empty;
         switch (waardeType)
         {
-          case eItemWaardeType.Referentie:
+          case eItemWaardeType.DhRelatie:
             Res = LorsaLin.DhWaarde.WaardeToString(waardeType, waarde);
             break;
-          case eItemWaardeType.Kleur:
+          case eItemWaardeType.DhKleur:
             if ((waarde is DhKleurverwijzing Verw) && !Verw.IsEmptyOrDisconnected())
             {
               Res = Verw.Kleur.Naam;
@@ -1901,15 +1901,15 @@ namespace CYMELIA
               Res = IsWijzigbaar ? cEigKeuzePrompt : cEigBerekendPrompt;
             }
             break;
-          case eItemWaardeType.Logisch:
+          case eItemWaardeType.DhBool:
             // Logical values are expected to be stored as bool; anything else throws when cast.
             Res = ((bool)waarde) ? "ja" : "nee";
             break;
-          case eItemWaardeType.Tekst:
+          case eItemWaardeType.DhString:
             Res = waarde as string;
             break;
-          case eItemWaardeType.Geheel:
-          case eItemWaardeType.Kommagetal:
+          case eItemWaardeType.DhInt:
+          case eItemWaardeType.DhDouble:
             Res = LorsaLin.DhWaarde.WaardeToString(waardeType, waarde);
             break;
           default:
@@ -2031,7 +2031,7 @@ namespace CYMELIA
           DhRelatie nieuweRelatie = VervangOpbouwRelatie(oudeInstantie, oudeOpbouwRelatie);
           OpbouwItm.Waarde = nieuweRelatie;
           OpbouwItm.Vastgelegd = true;
-          OpbouwItm.WijzigStatus = eWijzigStatus.Nieuw;
+          OpbouwItm.WijzigStatus = eWijzigStatus.DhNieuw;
 
           if (PropageerInstantieEigenschappen)
           {
@@ -2052,7 +2052,7 @@ namespace CYMELIA
               // verwijder eigen opbouw eigenschap
               ((DhItem)OpbouwItm).Waarde = null;
               OpbouwItm.Vastgelegd = false;
-              OpbouwItm.WijzigStatus = eWijzigStatus.Gewijzigd;
+              OpbouwItm.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             mIsUitgeklapt = false;
           }
@@ -2444,7 +2444,7 @@ namespace CYMELIA
         // The new branch goes right after the one it was copied from; tak.Ouder must not be null,
         // so the root cannot be duplicated.
         tak.Ouder.InstantieOpbouwItms.Insert(mOpbIdx + 1, nieuweTak);
-        opbouwRelatie.WijzigStatus = eWijzigStatus.Gewijzigd;
+        opbouwRelatie.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
         return nieuweTak;
       }
@@ -2564,7 +2564,7 @@ namespace CYMELIA
             return (OI1.VolgNummer < OI2.VolgNummer) ? -1 : (OI1.VolgNummer == OI2.VolgNummer) ? 0 : 1;
           });
 
-        DhDbObjectType lEnumObjType = DhDbDictionary.ObjectType(mInstantie.Klasse);
+        DhDbObjectType lEnumObjType = AldeRenDictionary.ObjectType(mInstantie.Klasse);
 
         foreach (DhItemOpbouw lOpbI in lOpbouwItms)
         {
@@ -2649,11 +2649,11 @@ namespace CYMELIA
       private bool IsBOEnkelvoudig(DhBouwObject BO)
       {
         // Only ebo and knijf types can be single; every other type is not.
-        if (BO.ObjectType == DhDbAlgObjectType.ebo)
+        if (BO.ObjectType == DhDbAlgObjectType.Bouwobject)
         {
           return DhDbZoekApi.BouwobjectHeeftExact1Ebo(BO.ObjectId, Zoektocht.DBProjectID, 0);
         }
-        else if (BO.ObjectType == DhDbAlgObjectType.knijf)
+        else if (BO.ObjectType == DhDbAlgObjectType.KnijpFilterBouwobject)
         {
           return InstantieManager.HeeftKnijpfilterExact1Ebo(BO as DhKnijpFilter);
         }

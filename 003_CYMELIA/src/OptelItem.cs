@@ -171,7 +171,7 @@ namespace CYMELIA
             var optelItemsGeometrie = DeserializeOptelItemsVanXML(xdoc, "geometrie", eigenschap, schaalFactor, teMetenWaarde, teMetenWaardeType);
             // Lokatie items always get Positie and GemeteneNormaalWaarde, whatever the meting node
             // holds. Only geometrie items use the stored group kind and type.
-            var optelItemslokatie = DeserializeOptelItemsVanXML(xdoc, "lokatie", eigenschap, schaalFactor, DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Positie, DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaardeType.GemeteneNormaalWaarde);
+            var optelItemslokatie = DeserializeOptelItemsVanXML(xdoc, "lokatie", eigenschap, schaalFactor, DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhLocatie, DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaardeType.DhGetal);
 
             return Tuple.Create(optelItemsGeometrie, optelItemslokatie);
         }

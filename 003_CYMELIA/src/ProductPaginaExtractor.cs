@@ -140,7 +140,7 @@ namespace CYMELIA
             {
                 // The cache is filled lazily on first use and without a lock, so concurrent first
                 // calls may each read it.
-                ms_ProductPaginaKoppelingenCache = DhPPHelpers.LeesProductKoppelingen(LorsaLin.DhConfiguratie.NivoType.Werk);
+                ms_ProductPaginaKoppelingenCache = DhPPHelpers.LeesProductKoppelingen(LorsaLin.DhConfiguratie.NivoType.Project);
             }
         }
 
@@ -299,7 +299,7 @@ namespace CYMELIA
                     {
                         foreach (DhPPItem item in itemSet)
                         {
-                            if (item.ItemType != DhPPItem.DhPPItemType.Logo)
+                            if (item.ItemType != DhPPItem.DhPPItemType.LogoGroot)
                             {
                                 continue;
                             }
@@ -378,7 +378,7 @@ namespace CYMELIA
                     {
                         foreach (DhPPItem item in itemSet)
                         {
-                            if (item.ItemType != DhPPItem.DhPPItemType.NieuwsItem)
+                            if (item.ItemType != DhPPItem.DhPPItemType.Nieuws)
                             {
                                 continue;
                             }
@@ -645,7 +645,7 @@ namespace CYMELIA
             {
                 foreach (DhPPItem nieuwsItem in sessie.NieuwsItemsPerType[nieuwsItemType].Keys)
                 {
-                    nieuwsLijst.Add(nieuwsItem.GeefBestandsDigihuisLokatie());
+                    nieuwsLijst.Add(nieuwsItem.GeefBestandsSolsarenLokatie());
                 }
             }
             return nieuwsLijst;
@@ -669,7 +669,7 @@ namespace CYMELIA
                 for (int volgorde = 0; volgorde < nieuwsDictionary.Count; volgorde++)
                 {
                     DhPPItem nieuwsItem = nieuwsDictionary.Keys.ToList()[volgorde];
-                    nieuwsLijst.Add(nieuwsItem.GeefBestandsDigihuisLokatie());
+                    nieuwsLijst.Add(nieuwsItem.GeefBestandsSolsarenLokatie());
                 }
             }
             return nieuwsLijst;
@@ -1074,7 +1074,7 @@ namespace CYMELIA
 
         public static List<DhPPItem> BepaalNieuwsItemsGroot(ProductPaginaSessie sessie)
         {
-            List<DhPPItem> nieuwsItemBestandsnamen = GeefNieuwsItems(sessie, DhPPItem.DhPPItemType.Grootnieuws);
+            List<DhPPItem> nieuwsItemBestandsnamen = GeefNieuwsItems(sessie, DhPPItem.DhPPItemType.Nieuws);
 
             // 1.1. GROOT
             // De afbeelding van het productpagina - item "Groot" van het abstracte bedrijf, moet rechtsboven in de achtergrond(1026x172) van de pagina worden ingezet.
@@ -1092,7 +1092,7 @@ namespace CYMELIA
                         {
                             // Het kan zijn dat er geen grootnieuws is maar wel bedrijvenplus, nieuwsitem of award.
                             List<DhPPItem> itemsBedrijf = ProductPaginaExtractor.GeefItemsBedrijf(deelObjects[i].ObjectId)
-                                .Where(item => item.ItemType == DhPPItem.DhPPItemType.Grootnieuws).ToList();
+                                .Where(item => item.ItemType == DhPPItem.DhPPItemType.Nieuws).ToList();
 
                             nieuwsItemBestandsnamen.AddRange(itemsBedrijf);
 
@@ -1109,8 +1109,8 @@ namespace CYMELIA
 
         public static void BepaalNieuwsItemsKlein(ProductPaginaSessie sessie, out DhPPItem.DhPPItemType ppItemType, out List<DhPPItem> itemsKlein)
         {
-            ppItemType = DhPPItem.DhPPItemType.KLEIN;
-            itemsKlein = ProductPaginaExtractor.GeefNieuwsItems(sessie, DhPPItem.DhPPItemType.KLEIN);
+            ppItemType = DhPPItem.DhPPItemType.NieuwsKlein;
+            itemsKlein = ProductPaginaExtractor.GeefNieuwsItems(sessie, DhPPItem.DhPPItemType.NieuwsKlein);
 
             // The same fallback as for large news, for small items.
             if (itemsKlein.Count == 0)
@@ -1127,7 +1127,7 @@ namespace CYMELIA
                         {
                             // Het kan zijn dat er geen klein is maar wel wel grootnieuws, bedrijvenplus, nieuwsitem of award.
                             List<DhPPItem> itemsBedrijf = ProductPaginaExtractor.GeefItemsBedrijf(deelObjects[i].ObjectId)
-                                .Where(item => item.ItemType == DhPPItem.DhPPItemType.KLEIN).ToList();
+                                .Where(item => item.ItemType == DhPPItem.DhPPItemType.NieuwsKlein).ToList();
 
                             itemsKlein.AddRange(itemsBedrijf);
 
@@ -1165,7 +1165,7 @@ namespace CYMELIA
                     nieuwsItems.AddRange(itemBedrijfNieuws);
 
                     // Op item '0', zie FOUND ID
-                    string logoPad = itemBedrijfNieuws[0].GeefBestandsDigihuisLokatie();
+                    string logoPad = itemBedrijfNieuws[0].GeefBestandsSolsarenLokatie();
                     // FOUND ID 
                     // Normaal is het zo dat een bedrijf één item aan zijn ouderitem heeft gekoppeld.
                     // Wanneer deze er niet is dan pakken we pakken we het logo van het bedrijf.
@@ -1200,11 +1200,11 @@ namespace CYMELIA
                 // The shortfall is counted from company groups, not from the items added. A
                 // company with several logos can still trigger a top-up, and a negative count
                 // leaves the list as it is.
-                List<DhPPItem> itemList = GeefAanvullendeItems(DhPPItem.DhPPItemType.Logo, minimaalAantalItems - itemsBedrijvenPlus.Count);
+                List<DhPPItem> itemList = GeefAanvullendeItems(DhPPItem.DhPPItemType.LogoGroot, minimaalAantalItems - itemsBedrijvenPlus.Count);
                 nieuwsItems.AddRange(itemList);
                 foreach (DhPPItem item in itemList)
                 {
-                    nieuwsItemBestandsnamen.Add(item.GeefBestandsDigihuisLokatie());
+                    nieuwsItemBestandsnamen.Add(item.GeefBestandsSolsarenLokatie());
                     // Top-up items are credited to the abstract company to keep both output lists
                     // the same length.
                     bedrijvenPlus.Add(BedrInfo.AbstractBedr);
@@ -1218,7 +1218,7 @@ namespace CYMELIA
             List<DhPPItem>  items = new List<DhPPItem>();
 
             // De afbeeldingen/banners van de bedrijven met de productpagina-itemset "BEDRIJVEN PLUS", komt o.b.v. volgorde in de "Bedrijven Plus banner". Aan de bedrijven worden kleine bedrijfslogo's toegevoegd als afwijkend aan de productpagina-itemset. Indien er geen logo's aangegeven in de productpagina, krijgen alle aangemelde bedrijven random een bedrijfslogo.
-            DhPPItem.DhPPItemType itemType = DhPPItem.DhPPItemType.NieuwsItem;
+            DhPPItem.DhPPItemType itemType = DhPPItem.DhPPItemType.Nieuws;
             // This returns at most cMaxBanners only in the random branch. Prioritised items are
             // returned without a cap.
             items = GeefNieuwsItems(sessie, itemType, cMaxBanners);
@@ -1228,7 +1228,7 @@ namespace CYMELIA
             {
                 foreach (DhPPItem item in items)
                 {
-                    string logoPad = item.GeefBestandsDigihuisLokatie();
+                    string logoPad = item.GeefBestandsSolsarenLokatie();
                     nieuwsItemBestandsnamen.Add(logoPad);
 
                     // ZoekBedrijfInfo can return null, so bedrijvenPremium may hold nulls beside
@@ -1252,7 +1252,7 @@ namespace CYMELIA
                     if (itemBedrijf.Count > 0)
                     {
                         items.AddRange(itemBedrijf);
-                        string logoPad = itemBedrijf[0].GeefBestandsDigihuisLokatie();
+                        string logoPad = itemBedrijf[0].GeefBestandsSolsarenLokatie();
                         // FOUND ID 
                         // Normaal is het zo dat een bedrijf één premiumitem aan zijn ouderitem heeft gekoppeld.
                         // Wanneer deze er niet is dan pakken we pakken we het logo van het bedrijf.
@@ -1281,11 +1281,11 @@ namespace CYMELIA
             // Aanvullen met willekeurige items
             if (items.Count < minimaalAantalItems)
             {
-                List<DhPPItem> itemList = GeefAanvullendeItems(DhPPItem.DhPPItemType.NieuwsItem, minimaalAantalItems - items.Count);
+                List<DhPPItem> itemList = GeefAanvullendeItems(DhPPItem.DhPPItemType.Nieuws, minimaalAantalItems - items.Count);
                 items.AddRange(itemList);
                 foreach (DhPPItem item in itemList)
                 {
-                    nieuwsItemBestandsnamen.Add(item.GeefBestandsDigihuisLokatie());
+                    nieuwsItemBestandsnamen.Add(item.GeefBestandsSolsarenLokatie());
                     // Each top-up banner is paired with the abstract company so both output lists
                     // keep equal length.
                     bedrijvenPremium.Add(BedrInfo.AbstractBedr);

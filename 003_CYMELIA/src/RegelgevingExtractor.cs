@@ -85,7 +85,7 @@ namespace CYMELIA
 			verwerkteSoorten.Add(soortId);
 
 			var productItemSet				= ProductPaginaExtractor.GeefProductItemSet(soortId);
-			List<DhPPItem> paginaItems		= ProductPaginaExtractor.GeefGeldigeItemsVanType(productItemSet, DhPPItem.DhPPItemType.PP_Bestand);
+			List<DhPPItem> paginaItems		= ProductPaginaExtractor.GeefGeldigeItemsVanType(productItemSet, DhPPItem.DhPPItemType.RegelgevingHtml);
 
 			if (paginaItems.Count > 0)
 			{
@@ -97,9 +97,9 @@ namespace CYMELIA
 				// niet via itemset naar itemset, dus we moeten nu terug via parent itemset....
 
 				//// haal de links op
-				links		= ProductPaginaExtractor.GeefGeldigeItemsVanType(new List<DhPPItemSet>() { (pagina.Ouder as DhPPItemSet) }, DhPPItem.DhPPItemType.PP_Link);
+				links		= ProductPaginaExtractor.GeefGeldigeItemsVanType(new List<DhPPItemSet>() { (pagina.Ouder as DhPPItemSet) }, DhPPItem.DhPPItemType.RegelgevingPagina);
 
-				return pagina.GeefBestandsDigihuisLokatie();
+				return pagina.GeefBestandsSolsarenLokatie();
 			}
 
 			return null;

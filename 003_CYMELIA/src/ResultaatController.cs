@@ -72,7 +72,7 @@ namespace CYMELIA
         {
           string instantieNaam = "";
           try { instantieNaam = value.Naam; } catch {}
-          DhStackTrace.Push(DhStackTrace.LogFilter.Zoeken, "Instantie", instantieNaam);
+          DhStackTrace.Push(DhStackTrace.LogFilter.Methoden, "Instantie", instantieNaam);
         }
 
         // Werk bij
@@ -257,7 +257,7 @@ namespace CYMELIA
       }
       catch (Exception e)
       {
-        throw new DBBException("Resultaatcontroller kon niet geïnitieerd worden.", e);
+        throw new CYMELIAException("Resultaatcontroller kon niet geïnitieerd worden.", e);
       }
     }
 
@@ -271,7 +271,7 @@ namespace CYMELIA
       }
       catch (Exception e)
       {
-        throw new DBBException("Resultaatcontroller kon niet afgesloten worden.", e);
+        throw new CYMELIAException("Resultaatcontroller kon niet afgesloten worden.", e);
       }
       finally
       {
@@ -498,7 +498,7 @@ namespace CYMELIA
       else
       {
         if ( selectieEig.Waardetype != DhWaarde.WaardeToType(Waarde) )
-          throw new DBBArgumentException("Ongeldige waarde voor het waardetype.");
+          throw new CYMELIAArgumentException("Ongeldige waarde voor het waardetype.");
       
         if (Waarde is Int32 || Waarde is double)
           bereik = new DhBereikInterval() { Minimum = Waarde, InclusiefMinimum = true };

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using LorsaLin;
 using TorleVel;
 using DhObject;
@@ -123,7 +123,7 @@ namespace CYMELIA
       this.SoortDOSelectedItems = new List<System.Tuple<System.Guid, int>>();
       this.MatchAlsSubString = false;
       // Only textual properties match as substring; every other value type compares whole values.
-      if (Eig.Waardetype == LorsaLin.eItemWaardeType.Textual)
+      if (Eig.Waardetype == LorsaLin.eItemWaardeType.DhString)
       {
         this.MatchAlsSubString = true;
       }
@@ -144,7 +144,7 @@ namespace CYMELIA
       this.MatchAlsSubString = false;
       // Only the first property decides substring matching; the others are assumed to share its
       // value type.
-      if (Eigs != null && Eigs.Count > 0 && Eigs[0].Waardetype == LorsaLin.eItemWaardeType.Textual) 
+      if (Eigs != null && Eigs.Count > 0 && Eigs[0].Waardetype == LorsaLin.eItemWaardeType.DhString) 
       {
         this.MatchAlsSubString = true;
       }
@@ -176,7 +176,7 @@ namespace CYMELIA
       // The substring flag is recomputed here, so the argument only takes effect for a textual
       // first property; for any other type it stays false.
       this.MatchAlsSubString = false;
-      if (Eigs != null && Eigs.Count > 0 && Eigs[0].Waardetype == LorsaLin.eItemWaardeType.Textual)
+      if (Eigs != null && Eigs.Count > 0 && Eigs[0].Waardetype == LorsaLin.eItemWaardeType.DhString)
       {
         this.MatchAlsSubString = MatchAlsSubString;
       }

@@ -100,14 +100,14 @@ namespace CYMELIA
             get
             {
                 if (string.IsNullOrEmpty(ID))
-                    throw new DBBArgumentException("ID is null of leeg.");
+                    throw new CYMELIAArgumentException("ID is null of leeg.");
 
                 return mStatsTable[ID] as Stat;
             }
             set
             {
                 if (string.IsNullOrEmpty(ID))
-                    throw new DBBArgumentException("ID is null of leeg.");
+                    throw new CYMELIAArgumentException("ID is null of leeg.");
 
 
                 // NULL-waarde betekent dat deze ID uit de hashtable verwijderd wordt
@@ -127,7 +127,7 @@ namespace CYMELIA
         public void Add(Stat AnyStat)
         {
             if (AnyStat == null)
-                throw new DBBArgumentNullException("Argument is null.");
+                throw new CYMELIAArgumentNullException("Argument is null.");
 
             // Forwarden naar de indexer
             this[AnyStat.ID] = AnyStat;
@@ -139,7 +139,7 @@ namespace CYMELIA
         public void Remove(Stat AnyStat)
         {
             if (AnyStat == null)
-                throw new DBBArgumentNullException("Argument is null.");
+                throw new CYMELIAArgumentNullException("Argument is null.");
 
             Remove(AnyStat.ID);
         }
@@ -150,7 +150,7 @@ namespace CYMELIA
         public void Remove(string ID)
         {
             if (string.IsNullOrEmpty(ID))
-                throw new DBBArgumentException("ID is null of leeg.");
+                throw new CYMELIAArgumentException("ID is null of leeg.");
 
             // Forwarden naar de indexer
             this[ID] = null;
@@ -162,7 +162,7 @@ namespace CYMELIA
         public bool Contains(Stat AnyStat)
         {
             if (AnyStat == null)
-                throw new DBBArgumentNullException("Argument is null.");
+                throw new CYMELIAArgumentNullException("Argument is null.");
 
             return Contains(AnyStat.ID);
         }
@@ -173,7 +173,7 @@ namespace CYMELIA
         public bool Contains(string ID)
         {
             if (string.IsNullOrEmpty(ID))
-                throw new DBBArgumentException("ID is null of leeg.");
+                throw new CYMELIAArgumentException("ID is null of leeg.");
 
             return mStatsTable.ContainsKey(ID);
         }
@@ -267,7 +267,7 @@ namespace CYMELIA
         protected Stat(string ID)
         {
             if (string.IsNullOrEmpty(ID))
-                throw new DBBArgumentException("ID is null of leeg.");
+                throw new CYMELIAArgumentException("ID is null of leeg.");
             mID = ID;
         }
 
@@ -390,7 +390,7 @@ namespace CYMELIA
         public void AddRange(List<string> Items)
         {
             if (Items == null)
-                throw new DBBArgumentNullException("Aangeleverde lijst is null.");
+                throw new CYMELIAArgumentNullException("Aangeleverde lijst is null.");
 
             foreach (string Item in Items)
                 Add(Item);
@@ -410,7 +410,7 @@ namespace CYMELIA
         public override XmlElement ToXml(XmlDocument Doc)
         {
             if (Doc == null)
-                throw new DBBArgumentNullException("Geen document aangeleverd.");
+                throw new CYMELIAArgumentNullException("Geen document aangeleverd.");
 
             XmlElement Stats = Doc.CreateElement(cStatElem);
             Stats.SetAttribute(cVersieAttr, cHuidigeVersie.ToString());

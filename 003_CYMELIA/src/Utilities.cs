@@ -159,7 +159,7 @@ namespace CYMELIA
         {
             if (Afb == null)
           {
-            throw new DBBArgumentNullException("Geen afbeelding aangeleverd.");
+            throw new CYMELIAArgumentNullException("Geen afbeelding aangeleverd.");
           }
             using (SaveFileDialog Opslaan = new SaveFileDialog())
             {
@@ -238,7 +238,7 @@ namespace CYMELIA
         {
             if (Afb == null)
           {
-            throw new DBBArgumentNullException("Geen afbeelding aangeleverd.");
+            throw new CYMELIAArgumentNullException("Geen afbeelding aangeleverd.");
           }
             int Breedte = Afb.Width;
             // A negative caption height is treated as 0; below 10 pixels in either direction
@@ -316,7 +316,7 @@ namespace CYMELIA
         {
             if (Afb == null)
           {
-            throw new DBBArgumentNullException("Geen afbeelding aangeleverd.");
+            throw new CYMELIAArgumentNullException("Geen afbeelding aangeleverd.");
           }
 
             int Breedte = Afb.Width;
@@ -498,7 +498,7 @@ namespace CYMELIA
         {
             // An app counts as active if any of its registered window handles is still a top-level
             // window.
-            IntPtr[] RegistrantenIntPtr = DhBericht.GeefRegistranten(Postadres);
+            IntPtr[] RegistrantenIntPtr = DhBericht.GeefRegistranten(Postadres).ToArray();
             foreach (IntPtr iIntPtr in RegistrantenIntPtr)
             {
                 if (IsAppActief(iIntPtr)) return true;
@@ -520,7 +520,7 @@ namespace CYMELIA
                 if (IsAppActief(iPostAdres))
                     return iPostAdres;
             }
-            return ePostAdres.apOnbekend;
+            return ePostAdres.DhOnbekend;
         }
         #endregion
     }

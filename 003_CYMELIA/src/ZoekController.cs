@@ -349,7 +349,7 @@ namespace CYMELIA
 
         #region Public methods
 
-        public static void Initieer(System.Collections.Specialized.StringCollection BOTEnumWaarden, GalreLin.DhDataLayerTypes.DhWzBundel Wizards = null, System.Collections.ObjectModel.ReadOnlyCollection<CYMELIA.Wizards.LegacyWizardInfo> LegacyWizards = null)
+        public static void Initieer(System.Collections.Specialized.StringCollection BOTEnumWaarden, DhWzBundel Wizards = null, System.Collections.ObjectModel.ReadOnlyCollection<CYMELIA.Wizards.LegacyWizardInfo> LegacyWizards = null)
             {
             if (mIsGeinitialiseerd) { return; }
             try
@@ -387,7 +387,7 @@ namespace CYMELIA
 
                     foreach (var dotInfo in botInfo.DOTs)
                         {
-                        DorviNo.DhDbObjectType dbObjectType = DorviNo.DhDbDictionary.ObjectType(dotInfo.KlasseEnum);
+                        DorviNo.DhDbObjectType dbObjectType = DorviNo.AldeRenDictionary.ObjectType(dotInfo.KlasseEnum);
                         int dotVolgNr = 0;
                         dotVolgNr = dbObjectType.VolgNrInBOT;
 
@@ -665,7 +665,7 @@ namespace CYMELIA
             return mTrmTbl.Match(Termdeel, ActieveDOs, ActieveEigs, ActieveBedrs, IncludeWizards, false, this.IsSingulier, this.IsOpbouwZoekController);
             }
 
-        public List<Dh.iDhDbDatabaseZoekResultaat> GeefEigInfoSub(DorviNo.DhDbKlasseEnum EigItemKlasseEnum, Guid EitItemId, List<Guid> SoortDoIds, bool PostReset)
+        public List<DhDbData.iDhDbDatabaseZoekResultaat> GeefEigInfoSub(DorviNo.DhDbKlasseEnum EigItemKlasseEnum, Guid EitItemId, List<Guid> SoortDoIds, bool PostReset)
             {
             return this.mZoektocht.GeefEigInfoSub(EigItemKlasseEnum, EitItemId, SoortDoIds, PostReset);
             }
@@ -676,7 +676,7 @@ namespace CYMELIA
 
             try
                 {
-                List<Dh.iDhDbDatabaseZoekResultaat> rv2 = this.GeefEigInfoSub(DOTKlasseEnum, eigenschapId, SoortDoIds, false);
+                List<DhDbData.iDhDbDatabaseZoekResultaat> rv2 = this.GeefEigInfoSub(DOTKlasseEnum, eigenschapId, SoortDoIds, false);
                 int aant = rv2.Count;
                 DhData.DhDbDatabaseEigenschapInfo dei = rv2.First() as DhData.DhDbDatabaseEigenschapInfo;
                 if (dei != null && dei.WaardenLijst != null && dei.WaardenLijst.Count > 0)
@@ -827,7 +827,7 @@ namespace CYMELIA
                 {
                     if (selectie is DOSel)
                     {
-                        if (this.ZijnZelfdeDOsAanwezig((selectie as DOSel).DOs.AsReadOnly(), SelectieDO))
+                        if (ZijnZelfdeDOsAanwezig((selectie as DOSel).DOs.AsReadOnly(), SelectieDO))
                         {
                             doToevoegen = false;
                             break;
@@ -1035,8 +1035,8 @@ namespace CYMELIA
                 {
                 return true;
                 }
-            Dh.ProductPagina pp = Productpagina.ProductPaginaExtractor.ToonProductPagina(this);
-            if (pp == Dh.ProductPagina.Termenbibliotheek)
+            ProductPaginaExtractor.ProductPaginaFlow pp = ProductPaginaExtractor.ToonProductPagina(this);
+            if (pp == ProductPaginaExtractor.ProductPaginaFlow.ToonProduct)
                 {
                 return true;
                 }

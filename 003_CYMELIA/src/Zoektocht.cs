@@ -14,6 +14,7 @@ using DhGebouwModel;
 using DhDocument;
 using static DhDbData.DhDbZoekApi;
 using DhDbData.MemoryDb;
+using MemoryDb = DhDbData.MemoryDb;
 
 namespace CYMELIA
 {
@@ -417,9 +418,9 @@ namespace CYMELIA
 					MsgBoxTonen,
 					LeesModus,
 					BerichtTonen,
-					DhDbKluis2Manager.DhDbDbPartitieType.DatabasePartitie,
+					DhDbKluis2Manager.DhDbDbPartitieType.Hoofd,
 					ZoekModus,
-					DhDbUpgradeAction.GetUpgradeStatus(Databasepad, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.Controleren),
+					DhDbUpgradeAction.GetUpgradeStatus(Databasepad, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden),
 					-1,
 					out NieuwProject,
 					out Overschrijven);
@@ -1089,7 +1090,7 @@ namespace CYMELIA
 			}
 		}
 
-		private void VerwerkZoekResultaten(List<DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat> zoekResultaten,
+		private void VerwerkZoekResultaten(List<DhDbData.iDhDbDatabaseZoekResultaat> zoekResultaten,
 			ref List<MemoryDb.DhDbZkBotZoekResultaat> BOTZoekresultaten,
 			ref List<MemoryDb.DhDbZkBoZoekResultaat> BOZoekresultaten,
 			ref List<MemoryDb.DhDbZkDoZoekResultaat> DOZoekresultaten,
@@ -1111,7 +1112,7 @@ namespace CYMELIA
 			}
 			for (int ResIndx = 0; ResIndx < zoekResultaten.Count; ResIndx++)
 			{
-				DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat WerkZoekres = zoekResultaten[ResIndx];
+				DhDbData.iDhDbDatabaseZoekResultaat WerkZoekres = zoekResultaten[ResIndx];
 
 				if (BOTZoekresultaten == null)
 				{
@@ -1293,7 +1294,7 @@ namespace CYMELIA
 						Opdrachten.Add(new DhDbGeefZoekResultaatZoekDeelOpdracht(GewensteBots, ZetInstanceIds, PropageerResultaten));
 						try
 						{
-							List<DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
+							List<DhDbData.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
 							this.VerwerkZoekResultaten(zoekResultaten, ref BOTZoekres, ref BOZoekres, ref DOZoekres, ref DOOuderZoekres, ref ItmZoekres, ref CorvesFiatIdVerzameling, ref bedrijvenPerDB, ref bedrijfsZoekresultaten);
 						}
 						catch (Exception e)
@@ -1384,7 +1385,7 @@ namespace CYMELIA
 						// Substring matching is only allowed for alphanumeric values. For other
 						// value types the flag on the selection is ignored.
 						bool MatchAlsSubString = false;
-						if (eig.Waardetype == eItemWaardeType.NRMalfanumeriekWaarde)
+						if (eig.Waardetype == eItemWaardeType.DhString)
 						{
 							MatchAlsSubString = Sel.MatchAlsSubString;
 						}
@@ -1399,7 +1400,7 @@ namespace CYMELIA
 				Opdrachten.Add(GeefZoekResultaat);
 				try
 				{
-					List<DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
+					List<DhDbData.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
 					this.VerwerkZoekResultaten(zoekResultaten, ref BOTZoekres, ref BOZoekres, ref DOZoekres, ref DOOuderZoekres, ref ItmZoekres, ref CorvesFiatIdVerzameling, ref bedrijvenPerDB, ref bedrijfsZoekresultaten);
 
 					List<int>[] AfstandTotBronBedrijvenPerDB = new List<int>[bedrijvenPerDB.GetLength(0)];
@@ -1423,7 +1424,7 @@ namespace CYMELIA
 			return true;
 		}
 
-		public List<DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat> GeefEigInfoSub(DhDbKlasseEnum EigItemKlasseEnum, Guid EitItemId, List<Guid> SoortDoIds, bool PostReset)
+		public List<DhDbData.iDhDbDatabaseZoekResultaat> GeefEigInfoSub(DhDbKlasseEnum EigItemKlasseEnum, Guid EitItemId, List<Guid> SoortDoIds, bool PostReset)
 		{
 			DhDbZoekApi.DhDbGeefEigenschapInfoZoekDeelOpdracht GeefEigInfoOpdracht = new DhDbZoekApi.DhDbGeefEigenschapInfoZoekDeelOpdracht(EigItemKlasseEnum, EitItemId, SoortDoIds, true);
 			var res = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, new iDhDbZoekDeelOpdracht[] { GeefEigInfoOpdracht });
@@ -1738,7 +1739,7 @@ namespace CYMELIA
 
 					try
 					{
-						List<DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
+						List<DhDbData.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
 							this.VerwerkZoekResultaten(zoekResultaten, ref BOTZoekres, ref BOZoekres, ref DOZoekres, ref DOOuderZoekres, ref ItmZoekres, ref CorvesFiatIdVerzameling, ref BedrijvenPerDB, ref bedrijfsZoekresultaten);
 					}
 					catch (Exception e)
@@ -1904,7 +1905,7 @@ namespace CYMELIA
 						List<DorviNo.DhDbKlasseEnum> GewensteBots = GeefGewensteBOTs();
 
 						Opdrachten.Add(new DhDbGeefGefilterdeProductenSetZoekDeelOpdracht(GewensteBots, BedrijfIDs));
-						List<DhDbData.DhDbZoekApi.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
+						List<DhDbData.iDhDbDatabaseZoekResultaat> zoekResultaten = DhDbZoekApi.VerwerkZoekDeelOpdrachten(mDBSessieID, Opdrachten);
 							this.VerwerkZoekResultaten(zoekResultaten, ref BOTZoekres, ref BOZoekres, ref DOZoekres, ref DOOuderZoekres, ref ItmZoekres, ref CorvesFiatIdVerzameling, ref BedrijvenPerDB, ref bedrijfsZoekresultaten);
 						mActieveEBOsMngr = new EBOsManager(BOTZoekres, BOZoekres, DOZoekres, CorvesFiatIdVerzameling);
 						// The build-up approval filter runs before the CYLEBEX filter. The CYLEBEX filter
@@ -2114,7 +2115,7 @@ namespace CYMELIA
 					}
 				}
 			}
-			if (InformatieVlaggen != DhDbBedrijfVlaggenEnum.Geen)
+			if (InformatieVlaggen != DhDbBedrijfVlaggenEnum.Niets)
 			{
 				GefilterdeBedrs.RemoveAll(
 					delegate (BedrInfo Bedr)

@@ -99,7 +99,7 @@ namespace CYMELIA
     {
       if (Instantie == null || Zoekgeschiedenis == null)
       {
-        throw new DBBArgumentNullException("Niet alle data aangeleverd.");
+        throw new CYMELIAArgumentNullException("Niet alle data aangeleverd.");
       }
 
       mInstantie = Instantie;
@@ -110,7 +110,7 @@ namespace CYMELIA
     {
       if (Instantie == null)
       {
-        throw new DBBArgumentNullException("Niet alle data aangeleverd.");
+        throw new CYMELIAArgumentNullException("Niet alle data aangeleverd.");
       }
 
       mInstantie = Instantie;
@@ -125,7 +125,7 @@ namespace CYMELIA
     {
       if (Bericht == null)
       {
-        throw new DBBArgumentNullException("Geen bericht aangeleverd.");
+        throw new CYMELIAArgumentNullException("Geen bericht aangeleverd.");
       }
 
       // Bouw- en deelonderdeel-id's ophalen

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Runtime.InteropServices;
 
@@ -23,6 +24,12 @@ namespace DhObject
         /// <summary>
         /// Sixteen flags, one per eItemClassificatieType member, all starting false.
         /// </summary>
+        /// <summary>
+        /// Every classification flag, in order.
+        /// </summary>
+        public static readonly System.Collections.ObjectModel.ReadOnlyCollection<eItemClassificatieType> DisciplineValues =
+            Array.AsReadOnly(((eItemClassificatieType[])Enum.GetValues(typeof(eItemClassificatieType))).Where(c => c != eItemClassificatieType.DhLaatste).ToArray());
+
         public DhItemClassificatie() : base(16, false)
         {
         }

@@ -28,7 +28,7 @@ namespace CYMELIA.Diversen
                 afbeeldstijl = new DhGeAfbeeldstijlDefinitie();
             }
             DhGeInvalshoek invalshoek = new DhGeInvalshoek();
-            invalshoek.Dimensie = DimensieType.Dim2D;
+            invalshoek.Dimensie = DimensieType.Dimensie2D;
             if (meetwaarde.Inhoud != null &&
                meetwaarde.Inhoud.Container.Model2D5.Count == 0 &&
                meetwaarde.Inhoud.Container.Snedes.Count > 0)
@@ -298,7 +298,7 @@ namespace CYMELIA.Diversen
             try
             {
                 var eigenschap = kozijnInstantie.Items["kozijnmerk"] as DhItemEigenschap;
-                if (eigenschap != null && eigenschap.WaardeType == eItemWaardeType.ALFANUMERIEK && eigenschap.Waarde != null)
+                if (eigenschap != null && eigenschap.WaardeType == eItemWaardeType.DhString && eigenschap.Waarde != null)
                 {
                     merk = eigenschap.Waarde as String;
                 }
@@ -411,7 +411,7 @@ namespace CYMELIA.Diversen
                                         {
                                             glasVelden = vrijstaandeonderdelenInbouw.Select(inbouwdeel =>
                                             {
-                                                var model = inbouwdeel.Item1.Container.Model2D5;
+                                                DhGeElementen model = inbouwdeel.Item1.Container.Model2D5;
                                                 // A model with a zero bounding-box length is treated
                                                 // as not yet built, and the first section's display
                                                 // model is used instead.
@@ -441,7 +441,7 @@ namespace CYMELIA.Diversen
                                         {
                                             glasVelden = vrijstaandeonderdelenInbouw.SelectMany(inbouwdeel =>
                                             {
-                                                var model = inbouwdeel.Item1.Container.Model2D5;
+                                                DhGeElementen model = inbouwdeel.Item1.Container.Model2D5;
                                                 if (model.BoundingBox.Lengte == 0)
                                                 {
                                                     model = inbouwdeel.Item1.Container.Snedes[0].GeefAfbeeldModel();
@@ -569,7 +569,7 @@ namespace CYMELIA.Diversen
                                                    item.Items[0].TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.BoxLengteMetHoogte)
                               .Select(item => lengte(item.Items[0], true) * item.Items[0].Inhoud.Container.Model2D5[0].HoogteInfo.ElementHoogte).Sum();
             }
-            else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Kozijn)
+            else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhKozijn)
             {
                 totaal1 += KozijnOppervlakte(optelItems);
             }
@@ -582,7 +582,7 @@ namespace CYMELIA.Diversen
                 totaal2 = optelItems.Where(item => item.Items.Count == 3).Select(item => lengte(item.Items[0], true) * lengte(item.Items[1], true) * lengte(item.Items[2], true)).Sum() +
                           optelItems.Where(item => item.Items.Count == 2).Select(item => oppervlakte(item.Items[0]) * lengte(item.Items[1], true)).Sum();
             }
-            else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Lengte ||
+            else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhLengte ||
                     teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.LengteMetHoogte)
             {
                 totaal1 = optelItems.SelectMany(optelItem => optelItem.Items, (optelItem, item) => new { optelItem, item }).Where(a => a.item.Inhoud != null).SelectMany(a => a.item.Inhoud.Container.Model2D5.AsEnumerable().OfType<DhGe1DElement>(), (a, elem) => elem.Polylijn.Lengte()).Sum();
@@ -738,7 +738,7 @@ namespace CYMELIA.Diversen
                 afbeeldstijl = new DhGeAfbeeldstijlDefinitie();
             }
             DhGeInvalshoek invalshoek = new DhGeInvalshoek();
-            invalshoek.Dimensie = DimensieType.Dim2D;
+            invalshoek.Dimensie = DimensieType.Dimensie2D;
             IEnumerable<DhGePunt> punten = geometrie.Descendants("punt").Select(p =>
                 new DhGePunt(Double.Parse(p.Descendants("x").First().Value),
                              Double.Parse(p.Descendants("y").First().Value),
@@ -898,7 +898,7 @@ namespace CYMELIA.Diversen
             {
                 totaal2 = 0;
             }
-            else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Lengte)
+            else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhLengte)
             {
                 totaal1 = optelItems.Where(item => item.Items.Count == 1 && item.Items.First().Inhoud != null).SelectMany(item => item.Items.First().Inhoud.Container.Model2D5.AsEnumerable().OfType<DhGe1DElement>(), (item, lijn) => new { item, lijn }).Sum(a => a.lijn.Polylijn.Lengte());
             }
@@ -925,7 +925,7 @@ namespace CYMELIA.Diversen
 
             // Kozijn is never handled by the branches above, so for Kozijn the typed-in values are
             // not added either.
-            if (teMetenWaarde != DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Kozijn)
+            if (teMetenWaarde != DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhKozijn)
             {
                 totaal2 += optelItems.Where(o =>
                 {
@@ -1058,7 +1058,7 @@ namespace CYMELIA.Diversen
                 Afzender = ePostAdres.MicroStation,
                 Ontvanger = ontvanger,
                 SessieID = Guid.NewGuid(),
-                ControleActie = DhBerichtControleOpdrachtNaarApplicatie.eControleActie.OplichtenNaarModelPositie,
+                ControleActie = DhBerichtControleOpdrachtNaarApplicatie.eControleActie.DhOplichten,
                 Bestandsnaam = bestandsNaam,
                 Metingen = meetwaarden.Where(meetwaarde => meetwaarde.PAIDs.Any()).Select(meetwaarde =>
                 {

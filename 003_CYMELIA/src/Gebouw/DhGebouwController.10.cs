@@ -396,11 +396,11 @@ namespace CYMELIA.Gebouw
             foreach (DhItemEigenschap itemEigenschap in itemEigenschappen)
             {
                 itemEigenschap.MeetFlexData = string.Empty;
-                itemEigenschap.WijzigStatus = eWijzigStatus.gewijzigd;
+                itemEigenschap.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 DhInstantie instantie = itemEigenschap.Ouder.Ouder as DhInstantie;
                 if (instantie != null)
                 {
-                    DhDbObjectType objectType = DhDbDictionary.ObjectType(instantie.Klasse);
+                    DhDbObjectType objectType = AldeRenDictionary.ObjectType(instantie.Klasse);
                     if (objectType != null)
                     {
                         Guid lokatieVanInstantie = objectType.LokatieGuid;

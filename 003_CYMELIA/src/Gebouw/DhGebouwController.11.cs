@@ -463,7 +463,7 @@ namespace CYMELIA.Gebouw
                                 GebouwModel.VerwijderInstantie(instantieIdVerwijderen);
                                 // The item is marked as changed only when at least one related
                                 // instance was really removed.
-                                item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                             }
                         }
                     }
@@ -584,7 +584,7 @@ namespace CYMELIA.Gebouw
                             UitstellenBerekening = false;
                             SuspendUpdateInstantieLijst = false;
                         }
-                        nieuwItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        nieuwItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         aanpassenGeaccepteerd = true;
                         //default aanpassen
                         ResetDefaultInstanties(nieuwItem.Ouder.Ouder as DhInstantie, instantie);
@@ -674,7 +674,7 @@ namespace CYMELIA.Gebouw
             // The value is always set, even when the items are not both DhItemEigenschap. In that
             // case only the MeetFlexData copy is skipped.
             doelItem.Waarde = nieuweWaardeBron;
-            doelItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+            doelItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
             var gewensteItem = doelItem as DhItemEigenschap;
             var srcItem = origineelItem as DhItemEigenschap;
@@ -706,7 +706,7 @@ namespace CYMELIA.Gebouw
             DhInstantie nieuweInstantie;
             var relatie = new DhRelatie();
             doelOpbouw.Vastgelegd = true;
-            doelOpbouw.WijzigStatus = eWijzigStatus.Nieuw;
+            doelOpbouw.WijzigStatus = eWijzigStatus.DhNieuw;
 
             nieuweInstantie = InstantieManager.MaakInstantie(Zoektocht.Model, bronInstantie, DhInstantiesModel.GeefInstantiesModel(bronInstantie));
             relatie.Add(nieuweInstantie.ObjectId);
@@ -762,10 +762,10 @@ namespace CYMELIA.Gebouw
                     foreach (var instantie in serieInstanties)
                     {
                         var itemNaam = instantie.Items["naam"] as DhItemEigenschap;
-                        if (itemNaam != null && itemNaam.WaardeType == eItemWaardeType.String)
+                        if (itemNaam != null && itemNaam.WaardeType == eItemWaardeType.DhString)
                         {
                             itemNaam.Waarde = nieuweSerieNaam;
-                            itemNaam.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            itemNaam.WijzigStatus = eWijzigStatus.DhGewijzigd;
                             // EigenschapVeranderd is called here without a null check, unlike in
                             // ZoekEnVervang.
                             EigenschapVeranderd(this.ActieveResultaatController, itemNaam);
@@ -784,7 +784,7 @@ namespace CYMELIA.Gebouw
         private static void BepaalSerieInstanties(Dictionary<string, List<DhInstantie>> instantieSeries, DhInstantie instantie)
         {
             var itemNaam = instantie.Items["naam"] as DhItemEigenschap;
-            if (itemNaam != null && itemNaam.WaardeType == eItemWaardeType.String && itemNaam.Waarde is string)
+            if (itemNaam != null && itemNaam.WaardeType == eItemWaardeType.DhString && itemNaam.Waarde is string)
             {
                 var naam = (string)itemNaam.Waarde;
                 if (!string.IsNullOrEmpty(naam))

@@ -6,7 +6,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using LorsaLin;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using DhAppDhInfoLos;
 using BelroRia;
 using DhCufDef;
@@ -164,7 +164,7 @@ namespace CYMELIA.Gebouw
                 DhItemEigenschap item = instantie.GeefItem( "naam" ) as DhItemEigenschap;
                 if ( item != null )
                 {
-                    if ( item.WaardeType == eItemWaardeType.String
+                    if ( item.WaardeType == eItemWaardeType.DhString
                     &&   item.Waarde is string )
                     {
                         string waarde = (string)item.Waarde;

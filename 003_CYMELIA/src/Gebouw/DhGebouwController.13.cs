@@ -5,8 +5,6 @@ using System.Linq;
 
 using CYMELIA.RegelgevingDienst;
 
-using DhAlgBasis = DhBasis.Algoritmes;
-using DhAlg3DGeo = DhGeometrie.Algoritmes3D;
 
 using DhGebouwModel;
 using GalreLin;
@@ -231,7 +229,7 @@ namespace CYMELIA.Gebouw
         {
             // Saving is skipped when nothing has changed. In that case no started or finished
             // events are raised either.
-            if (GebouwModelInfo.WijzigStatus == LorsaLin.eWijzigStatus.Opgeslagen)
+            if (GebouwModelInfo.WijzigStatus == LorsaLin.eWijzigStatus.DhOnbepaald)
             {
                 return;
             }
@@ -356,7 +354,7 @@ namespace CYMELIA.Gebouw
             }
 
             // The project is opened within the model search context.
-            LorsaLin.DhResultaat lResultaat = GebouwModelInfo.Open(GalreLin.Zoektocht.Model, false);
+            LorsaLin.DhResultaat lResultaat = GebouwModelInfo.Open(Zoektocht.Model, false);
 
             // The filters are only applied when opening succeeded. The finished event is raised in
             // both cases, so listeners must check the result themselves.

@@ -15,24 +15,12 @@ namespace CYMELIA.Gebouw {
     using DhGebouwModel;
     using DhGeometrie;
     using DhObject;
-    using DhIfc;
     using DhCufDef;
 
-    using CYMELIA.Gebouw.Data;
-    using CYMELIA.QueryModel;
-    using CYMELIA.WizardGenerator.Gebouw.Controller;
-    using CYMELIA.DhInfoLos;
     using CYMELIA.Diversen;
     using CYMELIA.Gebouwmodel.Controller;
-    using CYMELIA.Gebouwmodel.Operations;
     using CYMELIA.RegelgevingDienst;
-    using CYMELIA.Warehouse;
-    using CYMELIA.Warehouse.Data;
     using CYMELIA.Gebouwmodel;
-    using DhInfoLos;
-    using DhGebouwModelWizards;
-    using CYMELIA.Gebouw.DimensieOperatie;
-    using CYMELIA.Gebouw.DimensieOperatie.Boomstructuur;
 
     /// <summary>
     /// Bevat de functies die nodig en benodigd zijn op het dhgebouwmodel model.
@@ -89,7 +77,7 @@ namespace CYMELIA.Gebouw {
 
             // The measured area comes in mm2; dividing by 1e6 gives m2, e.g. 12,500,000 mm2
             // becomes 12.5 m2.
-            double totaalOmgezet = MeetUtils.TotaalWaarde(gemetenWaarden, DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Oppervlakte) / 1e6; // Gemeten waarde is in mm2, gewenst oppervlak is in m2.
+            double totaalOmgezet = MeetUtils.TotaalWaarde(gemetenWaarden, DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhOppervlakte) / 1e6; // Gemeten waarde is in mm2, gewenst oppervlak is in m2.
             // De via DimX geplaatste 3D-elementen worden naar een beheersbaar systeem omgezet in HDH.
             DhGe3DElement element3D;
             VerwerkGemetenGeometrie(gemetenInstantie, gemetenWaarden, out element3D);
@@ -268,7 +256,7 @@ namespace CYMELIA.Gebouw {
             // A new model info is made when there is none, or when no database is to be made at
             // once; unsaved changes to the open project are saved and closed first.
             if (this.GebouwModelInfo == null || maakDirectDatabaseAan == false) {
-                if (this.GebouwModelInfo != null && this.GebouwModelInfo.WijzigStatus != eWijzigStatus.Gelijk) {
+                if (this.GebouwModelInfo != null && this.GebouwModelInfo.WijzigStatus != eWijzigStatus.DhOnbepaald) {
                     this.GeopendProjectOpslaan();
                     this.GebouwModelInfo.Sluiten();
                 }
@@ -313,7 +301,7 @@ namespace CYMELIA.Gebouw {
             // no save prompt follows.
             if (initieelGebouwMakenViaWizard && ToonGebouwModelWizardDialog(this.GebouwModelInfo) != DialogResult.OK) {
                 result = true;
-                this.GebouwModel.ZetModelWijzigStatus(eWijzigStatus.Gelijk);
+                this.GebouwModel.ZetModelWijzigStatus(eWijzigStatus.DhOnbepaald);
                 this.GebouwModelInfo.GebouwType = default(DhGebouwModelInfo.GebouwTypeEnum);
             }
 
@@ -435,7 +423,7 @@ namespace CYMELIA.Gebouw {
                 DhGebouwModelInfo.KopieerProjectMap(oudeDbPath, nieuweDbPath);
                 this.GebouwModelInfo.ProjectPad = nieuwePad;
                 this.GebouwModelInfoOpenen(); // Openen van de nieuwe database locatie.
-                this.GebouwModelInfo.WijzigStatus = eWijzigStatus.Gelijk;
+                this.GebouwModelInfo.WijzigStatus = eWijzigStatus.DhOnbepaald;
             }
             else if (!IsTijdelijkProject(this.GebouwModelInfo.ProjectPad)) {
                 this.GebouwModelInfoOpslaan();

@@ -44,7 +44,7 @@ namespace CYMELIA.Gebouw
 							{
 								// Only the result of the last unlink is kept, so an earlier change
 								// can be reported as none.
-								wijziging = this.OntkoppelInstanties(this.GebouwModel, id, instantieId);
+								wijziging = OntkoppelInstanties(this.GebouwModel, id, instantieId);
 							}
 						}
 					}
@@ -221,14 +221,14 @@ namespace CYMELIA.Gebouw
 			else
 			{
 				DhItemEigenschap itemEigenschap = this.GebouwModel.GeefInstantieEigenschap(instantieId, "naam") as DhItemEigenschap;
-				if (itemEigenschap != null && itemEigenschap.WaardeType == eItemWaardeType.text)
+				if (itemEigenschap != null && itemEigenschap.WaardeType == eItemWaardeType.DhString)
 				{
 					value = itemEigenschap.Waarde;
 				}
 			}
 			if (value != null)
 			{
-				naamInstantie = DhWaarde.WaardeToString(eItemWaardeType.text, value);
+				naamInstantie = DhWaarde.WaardeToString(eItemWaardeType.DhString, value);
 				// An empty regulation name falls back to the model's own instance name.
 				if (String.IsNullOrEmpty(naamInstantie))
 				{
@@ -279,7 +279,7 @@ namespace CYMELIA.Gebouw
 			{
 				itemEigenschap = this.GebouwModel.GeefInstantieEigenschap(instantieId, naamItemId) as DhItemEigenschap;
 			}
-			if (itemEigenschap == null || itemEigenschap.WaardeType != eItemWaardeType.text)
+			if (itemEigenschap == null || itemEigenschap.WaardeType != eItemWaardeType.DhString)
 			{
 				return false;
 			}
@@ -300,7 +300,7 @@ namespace CYMELIA.Gebouw
 			if (naamItemId == Guid.Empty)
 			{
 				DhItemEigenschap itemEigenschap = this.GebouwModel.GeefInstantieEigenschap(instantieId, "naam") as DhItemEigenschap;
-				if (itemEigenschap != null && itemEigenschap.WaardeType == eItemWaardeType.text)
+				if (itemEigenschap != null && itemEigenschap.WaardeType == eItemWaardeType.DhString)
 				{
 					naamItemId = itemEigenschap.ObjectId;
 				}
@@ -721,7 +721,7 @@ namespace CYMELIA.Gebouw
 			else if (ge3DModel != null)
 			{
 				// Only this branch rounds; the extrusion fallback above stores the raw base level.
-				ruimteNiveau = this.GeefAfgerondeWaarde(ge3DModel.BoundingBox.ZMin, 2);
+				ruimteNiveau = GeefAfgerondeWaarde(ge3DModel.BoundingBox.ZMin, 2);
 			}
 			if (this.GebouwModel.WijzigInstantieEigenschapWaarde(gemetenInstantie.ObjectId, "vloerhoogte t.o.v. peil", ruimteNiveau))
 			{

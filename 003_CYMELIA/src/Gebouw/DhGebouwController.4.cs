@@ -265,8 +265,8 @@ namespace CYMELIA.Gebouw
             String positieXML = GebouwModel.GeefInstantieLokatieMeetData(instantieId);
             if ((positieXML != null) && (positieXML.Length > 0))
             {
-                Tuple<Int32, OptelItemCollectie> positieTuple = OptelItemSerializer.DeserializeGeometrieEnPositieVanXML(positieXML);
-                OptelItemCollectie optelItems = positieTuple.Item2;
+                var positieTuple = OptelItemSerializer.DeserializeGeometrieEnPositieVanXML(positieXML);
+                var optelItems = positieTuple.Item2;
                 foreach (OptelItem oi in optelItems)
                 {
                     DhMeetwaarde meetwaarde = oi.Items.First();

@@ -4,26 +4,18 @@ using System.Windows.Forms;
 
 using System.Linq;
 
-using DataObjectenClientTools;
 
 using LorsaLin;
 using DhObject;
 using DhDbData;
-using DhApp;
 using DhGebouwModel;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
+using DhBerichtenService;
 
-using bcw.cfg;
-using CYMELIA.Gebouw.Events;
-using CYMELIA.Gebouw.Model;
 
-using CYMELIA.AppDhInfoLos;
 using CYMELIA.Diversen;
-using CYMELIA.Product;
 
-using DhRafel;
-using CYMELIA.ApplicatieOndersteuningInterface;
 using DorviNo;
 
 
@@ -244,7 +236,7 @@ namespace CYMELIA.Gebouw
             }
 
 			// The model is marked as changed both after a copy and after a move.
-			GebouwModelInfo.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+			GebouwModelInfo.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
             return mLaatstToegevoegdeInstantie;
 		}
 
@@ -393,7 +385,7 @@ namespace CYMELIA.Gebouw
 
                 // The building items for common walls, facades, layouts and roofs are added only
                 // in a design model.
-                if (GebouwModel.ModelType == InstantiesModelType.Ontwerp)
+                if (GebouwModel.ModelType == InstantiesModelType.Klassiek)
                 {
                     DhInstantie instantie = GebouwModel.GeefInstantie(InstantieId);
 
@@ -539,7 +531,7 @@ namespace CYMELIA.Gebouw
             // for areas and becomes 1000000000 when an extrusion sets a volume, so an area of
             // 3,000,000 is reported as 3.
             int factor = 1000000;
-            DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde teMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Oppervlak;
+            DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde teMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhOppervlakte;
             meetwaardes.Add(meetwaarde);
 
             if (geometrie.Container != null)
@@ -586,7 +578,7 @@ namespace CYMELIA.Gebouw
                             vertex.Buitenkant.Add(toVertex.Oppervlak);
                             Oppervlakte = toVertex.Oppervlak.Oppervlakte();
                             factor = 1000000;
-                            teMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Oppervlak;
+                            teMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhOppervlakte;
                         }
                         else if (bestaandeMd[teller] is DhGe3DExtrusie)
                         {
@@ -612,7 +604,7 @@ namespace CYMELIA.Gebouw
                             }
 
                             factor = 1000000000;
-                            teMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Volume;
+                            teMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhInhoud;
                         }
                         else if (bestaandeMd[teller] is DhGeMassiefElement)
                         {
@@ -688,7 +680,7 @@ namespace CYMELIA.Gebouw
 
 
         private bool VerwerkOpbouwVervangen(OpbouwboomController.OpbouwTak opbouwTak, DhObject.DhInstantie teMetenInstantie, 
-                                            string grondstofDieIkZoek, DhObject.DhInstantie watZoekenWe)
+                                            string grondstofDieIkZoek, DhObject.DhInstantie watZoekenWe = null)
         {
             bool ok = false;
             

@@ -9,22 +9,17 @@ using DhGebouwModel;
 using DhObject;
 using DorviNo;
 
-using DhDb;
 
 using DhGeometrie;
 
 using DhBerichtenService;
-using DhBestek.Objects;
-using DhObjectBestek;
 
 #region ISSO toevoegen
 using Common.Logging;
 #endregion
 
 using CYMELIA.Diversen;
-using CYMELIA.Geometrie.GeometrieBuilders;
 using CYMELIA.RegelgevingDienst;
-using Regelgeving.Bestek;
 
 namespace CYMELIA.Gebouw
 {

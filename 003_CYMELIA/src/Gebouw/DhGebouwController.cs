@@ -131,7 +131,7 @@ namespace CYMELIA.Gebouw
                 if (GebouwModelInfo != null)
                 {
                     // Any status other than ongeladen counts as changed.
-                    return GebouwModelInfo.WijzigStatus != eWijzigStatus.ongeladen;
+                    return GebouwModelInfo.WijzigStatus != eWijzigStatus.DhOnbepaald;
                 }
                 else
                 { return false; }
@@ -143,12 +143,12 @@ namespace CYMELIA.Gebouw
                     // Only setting true raises the project-changed notification.
                     if (value)
                     {
-                        GebouwModelInfo.WijzigStatus = eWijzigStatus.gewijzigd;
+                        GebouwModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         OnProjectVeranderd();
                     }
                     else
                     {
-                        GebouwModelInfo.WijzigStatus = eWijzigStatus.gewijzigd;
+                        GebouwModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -577,7 +577,7 @@ namespace CYMELIA.Gebouw
                 // reads then use the local copy.
                 if (Directory.Exists(this.GebouwModelInfo.ProjectModelPad) && File.Exists(this.GebouwModelInfo.ProjectModelPad + Path.DirectorySeparatorChar + DhConfiguratie.ModelDatabaseNaam))
                 {
-                    string projectPadModel = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.project);
+                    string projectPadModel = DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.Project);
                     if (projectPadModel != this.GebouwModelInfo.ProjectModelPad)
                     {
                         DhGebouwModelInfo.KopieerProjectMap(this.GebouwModelInfo.ProjectModelPad, projectPadModel, false);
@@ -712,7 +712,7 @@ namespace CYMELIA.Gebouw
                     }
                     // This writes the status straight onto the info object, so the WijzigStatus
                     // property is bypassed and OnProjectVeranderd is not raised here.
-                    GebouwModelInfo.WijzigStatus = eWijzigStatus.gewijzigd; // zodat het project resav'd wordt bij sluiten of opslaan
+                    GebouwModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd; // zodat het project resav'd wordt bij sluiten of opslaan
                 }
                 this.EPGBestaandBuitenmaten = GebouwModelInfo.Buitenmaten;
                 this.NTA8800Nieuwbouw = GebouwModelInfo.NTA8800Nieuwbouw;

@@ -15,7 +15,6 @@ using DhObject;
 using FenteNia;
 
 using CYMELIA.RegelgevingDienst;
-using CYMELIA.Document;
 using CYMELIA.Wizards;
 
 
@@ -671,7 +670,7 @@ namespace CYMELIA.Gebouw
                             if (nieuweInstantie != null)
                             {
                                 // Marked as new so later storage treats it as an addition.
-                                nieuweInstantie.WijzigStatus = eWijzigStatus.Nieuw;
+                                nieuweInstantie.WijzigStatus = eWijzigStatus.DhNieuw;
                             }
                             else
                             {
@@ -718,7 +717,7 @@ namespace CYMELIA.Gebouw
                         }
                         if(eigenschap != null)
                         {
-                            if(eigenschap.WaardeType == eItemWaardeType.BoolType)
+                            if(eigenschap.WaardeType == eItemWaardeType.DhBool)
                             {
                                 bool waardeSet = false;
                                 // Only "ja" and "true", in any case, give true; every other text
@@ -729,7 +728,7 @@ namespace CYMELIA.Gebouw
                                 }
                                 eigenschap.Waarde = DhWaarde.Copy(eigenschap.WaardeType, waardeSet);
                             }
-                            else if(eigenschap.WaardeType == eItemWaardeType.StringType)
+                            else if(eigenschap.WaardeType == eItemWaardeType.DhString)
                             {
                                 eigenschap.Waarde = DhWaarde.Copy(eigenschap.WaardeType, waarde);
                             }
@@ -769,7 +768,7 @@ namespace CYMELIA.Gebouw
                     nieuweInstantie = wizard.Instantie;
                     if (nieuweInstantie != null)
                     {
-                        nieuweInstantie.WijzigStatus = eWijzigStatus.Nieuw;
+                        nieuweInstantie.WijzigStatus = eWijzigStatus.DhNieuw;
                     }
                     else
                     {
@@ -797,7 +796,7 @@ namespace CYMELIA.Gebouw
                 if (item != null)
                 {
                     item.Waarde = DhWaarde.Copy(item.WaardeType, standaardNaam);
-                    item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 else
                 {

@@ -142,7 +142,7 @@ namespace CYMELIA.Helpers
                     return new DetaileringsniveauKeuze[] { DNKeuze };
                 }
 
-                var RCFilters = ElementFilters.FiltersMassiefElementen;
+                var RCFilters = ElementFilters.Elementen3D;
 
                 // The blanked entries are removed here, so the previews line up with the choices
                 // that remain.
@@ -154,7 +154,7 @@ namespace CYMELIA.Helpers
                     // A preview is rendered for each choice at its own scale index, using only
                     // massive elements.
                     Bitmap Preview = DataExtractor.Bepaal3DModel(Geometrie.Model3D, Geometrie, Instantie, PreviewBreedte, PreviewHoogte,
-                        DNKeuze.Schaal, GebruikerSmaakType.Exterieur, PreviewAchtergrondKleur, RCFilters, null, null, true, true, VoorMultithreading);
+                        DNKeuze.Schaal, GebruikerSmaakType.Presentatie, PreviewAchtergrondKleur, RCFilters, null, null, true, true, VoorMultithreading);
 
                     DNKeuze.Preview = Preview;
                 }

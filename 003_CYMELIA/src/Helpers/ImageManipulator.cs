@@ -124,7 +124,7 @@ namespace CYMELIA.Helpers
         {
             ImageFlags flags = (ImageFlags)Img.Flags;
 
-            return (Img.PixelFormat == PixelFormat.Format32bppCmyk || flags.HasFlag(ImageFlags.ColorSpaceCmyk));
+            return (Img.PixelFormat == (PixelFormat)0x200F || flags.HasFlag(ImageFlags.ColorSpaceCmyk));
         }
     }
 }

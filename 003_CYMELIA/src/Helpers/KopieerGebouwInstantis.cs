@@ -66,7 +66,7 @@ namespace CYMELIA.Helpers
             // The instance is added to the model before its items are copied, because
             // KoppelInstantie links by id within doelModel.
             doelModel.VoegInstantieToe(doelInstantie, null);
-            doelInstantie.WijzigStatus = eWijzigStatus.Gewijzigd; // we moeten een geoptimaliseerde kopie hebben
+            doelInstantie.WijzigStatus = eWijzigStatus.DhGewijzigd; // we moeten een geoptimaliseerde kopie hebben
 
             doelInstantie.GeefOpbouwItems();
             bronInstantie.GeefOpbouwItems();
@@ -93,12 +93,12 @@ namespace CYMELIA.Helpers
                         {
                             DupliceerItemOpbouwVoorModel(cfg, doelModel, bronInstantie, gekopieerdeInstanties,
                                                          doelInstantie, itemopbouw);
-                            item.WijzigStatus = eWijzigStatus.Direct;
+                            item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                         else if (doelItem != null)
                         {
                             doelItem.Waarde = DhWaarde.Copy(item.WaardeType, item.Waarde);
-                            item.WijzigStatus = eWijzigStatus.Gewijzigd;
+                            item.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                         }
                     }
@@ -109,7 +109,7 @@ namespace CYMELIA.Helpers
                     {
                         if (doelItem != null)
                         {
-                            doelItem.BouwkundigBereik = DhWaarde.Copy(eItemWaardeType.Bereik, item.BouwkundigBereik) as DhBereik;
+                            doelItem.BouwkundigBereik = DhWaarde.Copy(eItemWaardeType.DhBereik, item.BouwkundigBereik) as DhBereik;
                         }
                     }
                 }
@@ -166,7 +166,7 @@ namespace CYMELIA.Helpers
                             doelItemOpbouw.VoegDefaultToe(doelRelatieInstantieId);
                         }
                         // kopieer de itemwaarde-status
-                        doelItemOpbouw.WijzigStatus = eWijzigStatus.Indirect;// indirect en geen nieuw omdat deze instantie in gebouwmodel wordt opgepikt
+                        doelItemOpbouw.WijzigStatus = eWijzigStatus.DhGewijzigd;// indirect en geen nieuw omdat deze instantie in gebouwmodel wordt opgepikt
                     }
                 }
             }

@@ -111,19 +111,19 @@ namespace CYMELIA.Helpers
                         DhGe2DModel gmodel2D = null;
                         // Prefer the Detail2D section. If scale 1:10 and 1:20 point to different
                         // objects, use 1:20; otherwise use 1:50.
-                        if (geom.Snedes[DhGeometrie.SnedeType.Detail2D] != null)
+                        if (geom.Snedes[DhGeometrie.SnedeType.BovenAanzicht] != null)
                         {
                             // The display model is copied, so removing dimensions and text below
                             // does not change the geometry's own sections.
-                            gmodel2D = (geom.Snedes[DhGeometrie.SnedeType.Detail2D] as DhGeElementen).GeefAfbeeldModel().Copy() as DhGe2DModel;
+                            gmodel2D = (geom.Snedes[DhGeometrie.SnedeType.BovenAanzicht] as DhGeElementen).GeefAfbeeldModel().Copy() as DhGe2DModel;
                         }
-                        else if (geom.Snedes[DhGeometrie.SnedeType.Schaal1_10] != geom.Snedes[DhGeometrie.SnedeType.Schaal1_20])
+                        else if (geom.Snedes[DhGeometrie.SnedeType.BovenAanzicht] != geom.Snedes[DhGeometrie.SnedeType.BovenAanzicht])
                         {
-                            gmodel2D = (geom.Snedes[DhGeometrie.SnedeType.Schaal1_20] as DhGeElementen).GeefAfbeeldModel().Copy() as DhGe2DModel;
+                            gmodel2D = (geom.Snedes[DhGeometrie.SnedeType.BovenAanzicht] as DhGeElementen).GeefAfbeeldModel().Copy() as DhGe2DModel;
                         }
                         else
                         {
-                            gmodel2D = (geom.Snedes[DhGeometrie.SnedeType.Schaal1_50] as DhGeElementen).GeefAfbeeldModel().Copy() as DhGe2DModel;
+                            gmodel2D = (geom.Snedes[DhGeometrie.SnedeType.BovenAanzicht] as DhGeElementen).GeefAfbeeldModel().Copy() as DhGe2DModel;
                         }
                         if (gmodel2D != null)
                         {
@@ -132,8 +132,8 @@ namespace CYMELIA.Helpers
                             var invals = new DhGeInvalshoek();
                             gmodel2D.ZetStijlObjectIdsUitDef(geom, invals);
                             mapper.Model = gmodel2D;
-                            invals.GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Instantie;
-                            invals.Kijkwijze = DhGeometrie.KijkwijzeType.GebruikerSmaak;
+                            invals.GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Technisch;
+                            invals.Kijkwijze = DhGeometrie.KijkwijzeType.Aanzicht;
                             DhAfbeeldDefinitieBeheerder.BepaalAfbeeldDefinities(gmodel2D, geom, invals, Model);
                             mapper.AfbeeldDefinities = geom.AfbeeldDefinities;
                             mapper.AchtergrondKleur = Color.White; // transparant lukt niet, blijft een probleem bij het water muurtje bijvoorbeeld
@@ -193,8 +193,8 @@ namespace CYMELIA.Helpers
                             }
                             mapper.Paden = new string[] { Path.Combine(digiPad),
                                                           Path.Combine(digiPad, "Data", "Texturen"),
-                                                          LorsaLin.DhConfiguratie.GeefBasisPad(LorsaLin.DhConfiguratie.NivoType.Standaard),
-                                                          LorsaLin.DhConfiguratie.GeefTexturesPad(LorsaLin.DhConfiguratie.NivoType.Standaard) };
+                                                          LorsaLin.DhConfiguratie.GeefBasisPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis),
+                                                          LorsaLin.DhConfiguratie.GeefTexturesPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis) };
                             mapper.AchtergrondKleur = AchtergrondKleur;
                             mapper.Schaal = 0;
 
@@ -207,8 +207,8 @@ namespace CYMELIA.Helpers
                                 DataExtractor.ZetStandaardBelichting(mapper.Belichting, spiegelKijkpositie);
                             }
 
-                            DhGeInvalshoek invals = new DhGeInvalshoek(DimensieType.Driedimensie);
-                            invals.GebruikerSmaak = GebruikerSmaakType.Specifiek;
+                            DhGeInvalshoek invals = new DhGeInvalshoek(DimensieType.Dimensie3D);
+                            invals.GebruikerSmaak = GebruikerSmaakType.Technisch;
                             DataExtractor.BepaalAfbeeldDefinities(gmodel3D, geom, Inst, invals);
 
                             // Bereken het zicht van het model van de geometrie.
@@ -632,9 +632,9 @@ namespace CYMELIA.Helpers
                         // The path is cut back to start at the plaatjes folder, trying the
                         // material folder first, and a leading backslash is dropped. If neither
                         // folder occurs in the path, the stored Pad is written unchanged.
-                        var pos = path.IndexOf(DhConfiguratie.GeefRelatiefPad(DhConfiguratie.PadType.VertexInstantiesMateriaalPlaatjes), StringComparison.OrdinalIgnoreCase);
+                        var pos = path.IndexOf(DhConfiguratie.GeefRelatiefPad(DhConfiguratie.PadType.ProductIcon), StringComparison.OrdinalIgnoreCase);
                         if (pos < 0)
-                            pos = path.IndexOf(DhConfiguratie.GeefRelatiefPad(DhConfiguratie.PadType.VertexInstantiesPlaatjes), StringComparison.OrdinalIgnoreCase);
+                            pos = path.IndexOf(DhConfiguratie.GeefRelatiefPad(DhConfiguratie.PadType.ProductIcon), StringComparison.OrdinalIgnoreCase);
                         if (pos >= 0)
                         {
                             if ((path)[pos] == '\\')

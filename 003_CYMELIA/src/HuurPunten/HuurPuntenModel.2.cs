@@ -424,8 +424,8 @@ namespace CYMELIA.HuurPunten
 			}
 
 			// bepaal lengte van aanrecht (in mm)
-			var lengteAanrecht = aantalMeterKeukenAanrecht >= 2000 ? HuurPuntenKeukenLengteAanrechtEnum.Meer_dan_2_meter :
-											(aantalMeterKeukenAanrecht >= 1000 ? HuurPuntenKeukenLengteAanrechtEnum.Een_tot_2_meter : HuurPuntenKeukenLengteAanrechtEnum.Tot_1_meter);
+			var lengteAanrecht = aantalMeterKeukenAanrecht >= 2000 ? HuurPuntenKeukenLengteAanrechtEnum.Een_meter_en_langer :
+											(aantalMeterKeukenAanrecht >= 1000 ? HuurPuntenKeukenLengteAanrechtEnum.Een_tot_2_meter : HuurPuntenKeukenLengteAanrechtEnum.Kleiner_dan_1_meter);
 			huurpuntenModel.Keuken.LengteAanrecht = lengteAanrecht;
 		}
 

@@ -71,7 +71,7 @@ namespace CYMELIA.Updater
                 {
                     // Wraps any failure with the zero-based line index and raw text so the faulty
                     // instruction can be found in the merge info.
-                    throw new DBBException("Het samenvoegen van storage file \"" + StorageFileBestand +
+                    throw new CYMELIAException("Het samenvoegen van storage file \"" + StorageFileBestand +
                         "\" met de storage file update \"" + DeltaStorageFileBestand + "\" faalde " +
                         string.Format("op regel {0} ({1}) uit bestand \"{2}\"", i, lInfo, cMergeInfoBestandsnaam), e);
                 }

@@ -11,15 +11,15 @@ namespace CYMELIA.Updater
     /// </summary>
     public class UpdateServer
     {
-        private const string cDataUpdateSiteUrl = "http://updates.example/dbb/data";
+        private static string cDataUpdateSiteUrl => Properties.Settings.Default.UpdateServerUrl + "/data";
         private const string cDataUpdateVersionFolder = "v37";
 
         private static string sUpdateSiteOverride;
        
-        private const string cSoftwareUpdateSiteUrl     = "http://updates.example/dbb/software";
+        private static string cSoftwareUpdateSiteUrl => Properties.Settings.Default.UpdateServerUrl + "/software";
         private const string cSoftwareUpdateVersionFolder = "v1";
 
-        private const string cSoftwareWebPlaatserUpdateSiteUrl = "http://updates.example/dbb/webplaatser";
+        private static string cSoftwareWebPlaatserUpdateSiteUrl => Properties.Settings.Default.UpdateServerUrl + "/webplaatser";
         private const string cSoftwareWebPlaatserUpdateVersionFolder = "v1";
 
         private const string cInternalUpdateTestFolder  = "updatertest";

@@ -1,4 +1,3 @@
-using DBC;
 using LorsaLin;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using System.Threading;
 
-using Common.Logging.Core;
 
 namespace CYMELIA.Updater
 {
@@ -130,7 +129,7 @@ namespace CYMELIA.Updater
 
                 // Must run before any DhDbData call in the update steps; the finally block closes
                 // it again.
-                DhDbData.DhDbDataManager.ApplicatieInit(DhDbData.DhDbDataManager.DhDbApplicatieType.DhDbGetApp);
+                DhDbData.DhDbDataManager.ApplicatieInit(DhDbData.DhDbDataManager.DhDbApplicatieType.DataUpdateApplicatie);
                 
                 for(Int32 lVersieIndex = 1; lVersieIndex < lWerkData.HuidigeEnNieuwereVersies.Count; lVersieIndex++)
                 {
@@ -231,8 +230,8 @@ namespace CYMELIA.Updater
             base.OnShown(e);
 
             // Bepaal de mappen voor de werkdata.
-            String lDataMap = LorsaLin.DhConfiguratie.GeefDataPad(LorsaLin.DhConfiguratie.NivoType.Applicatie);
-            String lMagazijnMap = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefModellenPad(LorsaLin.DhConfiguratie.NivoType.Applicatie), "Magazijn");
+            String lDataMap = LorsaLin.DhConfiguratie.GeefDataPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis);
+            String lMagazijnMap = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefModellenPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis), "Magazijn");
 
             // Werkerdata.
             WerkerData lWerkData = new WerkerData(this.mHuidigeEnNieuwereVersies, lDataMap, lMagazijnMap);
@@ -643,11 +642,11 @@ namespace CYMELIA.Updater
                                                                                                                  true, 
                                                                                                                  true, 
                                                                                                                  false, 
-                                                                                                                 DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.DhDbPartitie, 
+                                                                                                                 DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Hoofd, 
                                                                                                                  false,
                                                                                                                  DhGebouwModel.DhDbUpgradeAction.GetUpgradeStatus(
                                                                                                                      WerkData.Magazijnmap, 
-                                                                                                                     DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.eDhDbDatabaseUpgradenLegeLog), 
+                                                                                                                     DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden), 
                                                                                                                      -1, 
                                                                                                                      out lVersieVerschilInCHSettings, 
                                                                                                                      out lPartitieKanWordenGeupgrade);

@@ -55,7 +55,7 @@ namespace CYMELIA.WebPlaatser
         /// <param name="VerzoekPost"></param>
         /// <param name="UitgaandeBytes"></param>
         /// <returns></returns>
-        public static byte[] VerzoekPostNaarBytes(DhBerichtAfbeeldstijlVerzoekNaarCYMELIA VerzoekPost, byte[] UitgaandeBytes)
+        public static byte[] VerzoekPostNaarBytes(DhBerichtAfbeeldstijlVerzoekNaarDBB VerzoekPost, byte[] UitgaandeBytes)
         {
             using (MemoryStream fMS2 = new MemoryStream())
             {

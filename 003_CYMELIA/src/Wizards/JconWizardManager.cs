@@ -236,7 +236,7 @@ namespace CYMELIA.Wizards
     /// <returns>Een lijst met geldige wizards.</returns>
     private static List<LegacyWizardInfo> LeesWizardXML()
     {
-      var WizardMap = DhConfiguratie.GeefWizardsPad(DhConfiguratie.NivoType.Projecten);
+      var WizardMap = DhConfiguratie.GeefWizardsPad(DhConfiguratie.NivoType.Project);
       var WizxmlPad = Path.Combine(WizardMap, cWizardsXmlBestand);
 
       var WizardLijst = new List<LegacyWizardInfo>();

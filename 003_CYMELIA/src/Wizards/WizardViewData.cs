@@ -6,14 +6,13 @@ using System.IO;
 using System.Linq;
 
 #region DH
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using LorsaLin;
 using BelroRia;
 using DhCufDef;
 using DorviNo;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbData.Wuid;
 using DhDocument;
 using DhGebouwModel;
 using DhObject;
@@ -285,7 +284,7 @@ namespace CYMELIA.Wizards
                         {
                             if (item is DhItemEigenschap)
                             {
-                                if ((classificatieType == eItemClassificatieType.Alle) || item.Classificatie[classificatieType])
+                                if ((classificatieType == eItemClassificatieType.DhLaatste) || item.Classificatie[classificatieType])
                                 {
                                     var lijst = elementenIn.ToList<string>();
                                     lijst.Add(item.Naam);
@@ -353,7 +352,7 @@ namespace CYMELIA.Wizards
             IEnumerable<String> disciplinesInVerzameling = discipline.Split(new[] { '|' });
             foreach (String disciplineInLijst in disciplinesInVerzameling)
             {
-                eItemClassificatieType type = eItemClassificatieType.Tekenen;
+                eItemClassificatieType type = eItemClassificatieType.DhAppTekenen;
                 if (!String.IsNullOrEmpty(disciplineInLijst))
                 {
                     // Upper-cased so that the comparison ignores case.
@@ -362,27 +361,27 @@ namespace CYMELIA.Wizards
                     {
                         case "CAD":
                             {
-                                type = eItemClassificatieType.Tekenen;
+                                type = eItemClassificatieType.DhAppTekenen;
                             }
                             break;
                         case "BOUWFYSICA":
                             {
-                                type = eItemClassificatieType.Rekenen;
+                                type = eItemClassificatieType.DhAppBouwfysica;
                             }
                             break;
                         case "BESTEK":
                             {
-                                type = eItemClassificatieType.Bestekken;
+                                type = eItemClassificatieType.DhAppBestek;
                             }
                             break;
                         case "BEGROTEN":
                             {
-                                type = eItemClassificatieType.Begroten;
+                                type = eItemClassificatieType.DhAppBegroten;
                             }
                             break;
                         case "REGELGEVING":
                             {
-                                type = eItemClassificatieType.Normeren;
+                                type = eItemClassificatieType.DhAppRegelgeving;
                             }
                             break;
                     }
@@ -504,7 +503,7 @@ namespace CYMELIA.Wizards
 
         private static eItemClassificatieType BepaalWildcardClassificatie(string laatsteElement)
         {
-            eItemClassificatieType p = eItemClassificatieType.Alle;
+            eItemClassificatieType p = eItemClassificatieType.DhLaatste;
             eItemClassificatieType result;
             // A bare "*" means all classifications. "*X*" takes the text between the stars as an
             // enum name. An unknown name also falls back to all. Example: "*Rekenen*" gives
@@ -619,7 +618,7 @@ namespace CYMELIA.Wizards
             if ((ItemEigenschap != null) && (Eigenschapswaarde != null))
             {
                 Object o = ItemEigenschap.Waarde;
-                if (ItemEigenschap.WaardeType == eItemWaardeType.Integer)
+                if (ItemEigenschap.WaardeType == eItemWaardeType.DhInt)
                 {
                     int value;
                     // Integer and double values must arrive as strings. Another type throws
@@ -631,11 +630,11 @@ namespace CYMELIA.Wizards
                         ItemEigenschap.Waarde = value;
                     }
                 }
-                else if (ItemEigenschap.WaardeType == eItemWaardeType.String)
+                else if (ItemEigenschap.WaardeType == eItemWaardeType.DhString)
                 {
                     ItemEigenschap.Waarde = Eigenschapswaarde.ToString();
                 }
-                else if (ItemEigenschap.WaardeType == eItemWaardeType.Double)
+                else if (ItemEigenschap.WaardeType == eItemWaardeType.DhDouble)
                 {
                     double value;
                     if (Double.TryParse((String)Eigenschapswaarde, out value))
@@ -1005,9 +1004,9 @@ namespace CYMELIA.Wizards
                             GebruikerSmaakType smaak = GebruikerSmaakType.Presentatie;
                             if (presentatie == false)
                             {
-                                smaak = GebruikerSmaakType.Werk;
+                                smaak = GebruikerSmaakType.Technisch;
                             }
-                            b = DataExtractor.Bepaal2DModelMetHulplijn(geometrie.Snedes[snedeIndex], geometrie, Instantie, Breedte, Hoogte, schaal, smaak, KleurAchterMedium, ElementFilters.VolledigeVisueleDekking);
+                            b = DataExtractor.Bepaal2DModelMetHulplijn(geometrie.Snedes[snedeIndex], geometrie, Instantie, Breedte, Hoogte, schaal, smaak, KleurAchterMedium, ElementFilters.Alle);
                         }
                     }
                     if (b != null)
@@ -1046,7 +1045,7 @@ namespace CYMELIA.Wizards
                     }
                     if (model != null && model.Count > 0)
                     {
-                        b = DataExtractor.Bepaal3DModel(model, geometrie, Instantie, Width, Height, 0, GebruikerSmaakType.Presentatie, KleurAchterMedium, ElementFilters.VolledigeVisueleDekking, null, null, false, false, Opruimen);
+                        b = DataExtractor.Bepaal3DModel(model, geometrie, Instantie, Width, Height, 0, GebruikerSmaakType.Presentatie, KleurAchterMedium, ElementFilters.Alle, null, null, false, false, Opruimen);
                         geometrie.Snedes.Clear();
                     }
                     else if (geometrie.Snedes.Count > 0)
@@ -1060,9 +1059,9 @@ namespace CYMELIA.Wizards
                             GebruikerSmaakType smaak = GebruikerSmaakType.Presentatie;
                             if (presentatie == false)
                             {
-                                smaak = GebruikerSmaakType.Werk;
+                                smaak = GebruikerSmaakType.Technisch;
                             }
-                            b = DataExtractor.Bepaal2DModel(geometrie.Snedes[0], geometrie, Instantie, Width, Height, schaal, smaak, KleurAchterMedium, ElementFilters.VolledigeVisueleDekking, false, true);
+                            b = DataExtractor.Bepaal2DModel(geometrie.Snedes[0], geometrie, Instantie, Width, Height, schaal, smaak, KleurAchterMedium, ElementFilters.Alle, false, true);
                             geometrie.Snedes.RemoveRange(1, geometrie.Snedes.Count - 1);
                         }
                     }
@@ -1241,7 +1240,7 @@ namespace CYMELIA.Wizards
                 return;
             }
             // The instance is taken as given, not copied. Later changes affect it directly.
-            instantie.WijzigStatus = eWijzigStatus.ExternGewijzigd;
+            instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
             VoegToeAanWerkModel(instantie);
             mWerkInstantie = instantie;
         }
@@ -1502,27 +1501,27 @@ namespace CYMELIA.Wizards
                         testeigs.Add(eig2);
                         DhBereikRegel bereik = new DhBereikInterval();
 
-                        if (eig2.Waardetype == eItemWaardeType.Double)
+                        if (eig2.Waardetype == eItemWaardeType.DhDouble)
                         {
                             // The value is unboxed with a direct cast, so its runtime type must
                             // match the property's value type. An int for a double property
                             // throws.
                             bereik = MaakBereik((double)zoekGeavanceerdeItem.Item2, eig2);
                         }   
-                        else if (eig2.Waardetype == eItemWaardeType.Integer)
+                        else if (eig2.Waardetype == eItemWaardeType.DhInt)
                         {
                             bereik = MaakBereik((int)zoekGeavanceerdeItem.Item2, eig2);
                             
                         }
-                        else if (eig2.Waardetype == eItemWaardeType.String)
+                        else if (eig2.Waardetype == eItemWaardeType.DhString)
                         {
                             bereik = MaakBereik((string)zoekGeavanceerdeItem.Item2, eig2);
                         }
-                        else if (eig2.Waardetype == eItemWaardeType.Datum)
+                        else if (eig2.Waardetype == eItemWaardeType.DhDatum)
                         {
                             bereik = MaakBereik((DateTime)zoekGeavanceerdeItem.Item2, null, eig2);
                         }
-                        else if (eig2.Waardetype == eItemWaardeType.Kleur)
+                        else if (eig2.Waardetype == eItemWaardeType.DhKleur)
                         {
                             bereik = MaakBereik((DhKleur)zoekGeavanceerdeItem.Item2, eig2);
                         }
@@ -1566,7 +1565,7 @@ namespace CYMELIA.Wizards
                 catch (Exception ex)
                 {
                     info.Waarde = ex.Message;
-                    info.Type = eItemWaardeType.String;
+                    info.Type = eItemWaardeType.DhString;
                 }
 
                 resultaat.Add(info);
@@ -1599,7 +1598,7 @@ namespace CYMELIA.Wizards
                 var info = new WizardEigenschap();
                 info.Id = ebo.EBOID.ToString();
                 info.Naam = ebo.EBOID.ToString();
-                info.Type = eItemWaardeType.String;
+                info.Type = eItemWaardeType.DhString;
                 string waarden = "";
                 // A single match is encoded as "BOT:name|DO:type?name|KM:type?name|...", with KM
                 // marking kenmerk parts.
@@ -1629,7 +1628,7 @@ namespace CYMELIA.Wizards
                     var info = new WizardEigenschap();
                     info.Id = ebo.EBOID.ToString();
                     info.Naam = ebo.EBOID.ToString();
-                    info.Type = eItemWaardeType.String;
+                    info.Type = eItemWaardeType.DhString;
                     info.Waarde = ebo.ToString();
 
                     resultaat.Add(info);
@@ -1655,7 +1654,7 @@ namespace CYMELIA.Wizards
             // Assumes a current search with a project store exists. If the WUID does not yield an
             // instance, the next line throws.
             Zoektocht.ProjectMagazijn.VoegWuidStringToe(WuidString, out instantie);
-            instantie.WijzigStatus = eWijzigStatus.ExternGewijzigd;
+            instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
             VoegToeAanWerkModel(instantie);
             mWerkInstantie = instantie;
             return true;
@@ -2055,7 +2054,7 @@ namespace CYMELIA.Wizards
 
                 WizardOpbouwEigenschap lstelem = new WizardOpbouwEigenschap();
                 lstelem.Naam = opbouwItem.Naam;
-                lstelem.Type = eItemWaardeType.OpbouxWaarden;
+                lstelem.Type = eItemWaardeType.DhOpbouw;
                 lstelem.EBOs = new List<WizardEBO>();
                 lstelem.VolgNummer = opbouwItem.VolgNummer;
 
@@ -2112,7 +2111,7 @@ namespace CYMELIA.Wizards
 
                 WizardOpbouwEigenschap lstelem = new WizardOpbouwEigenschap();
                 lstelem.Naam = prefix + opbouwItem.Naam;
-                lstelem.Type = eItemWaardeType.OpbouxWaarden;
+                lstelem.Type = eItemWaardeType.DhOpbouw;
                 lstelem.EBOs = new List<WizardEBO>();
                 lstelem.VolgNummer = opbouwItem.VolgNummer;
                 lstelem.Id = instantie.Naam;
@@ -2270,7 +2269,7 @@ namespace CYMELIA.Wizards
 
                 opbouwEigenschap = new WizardOpbouwEigenschap();
                 opbouwEigenschap.Naam = opbouwItem.Naam;
-                opbouwEigenschap.Type = eItemWaardeType.OpbouxWaarden;
+                opbouwEigenschap.Type = eItemWaardeType.DhOpbouw;
                 opbouwEigenschap.EBOs = new List<WizardEBO>();
                 DhBasisGuidLijst alleDONonKenmerkLijst = new DhBasisGuidLijst();
                 foreach (EBOVerzInfo ebos in EBOsNietKenmerk)
@@ -2394,7 +2393,7 @@ namespace CYMELIA.Wizards
             WizardOpbouwEigenschap lstelem = new WizardOpbouwEigenschap();
             lstelem.Id = opbouwItem.ObjectId.ToString();
             lstelem.Naam = prefix + opbouwItem.Naam;
-            lstelem.Type = eItemWaardeType.OpbouxWaarden;
+            lstelem.Type = eItemWaardeType.DhOpbouw;
             lstelem.EBOs = new List<WizardEBO>();
             lstelem.VolgNummer = opbouwItem.VolgNummer;
             lstelem.MeerMag = opbouwItem.MeerMag;
@@ -2576,7 +2575,7 @@ namespace CYMELIA.Wizards
                                                     DhRelatie nieuweVerwijzing = VervangOpbouwRelatie(nieuweInstantie, oudeInstantie, OudeVerwijzing);
                                                     opbouwItem.Waarde = nieuweVerwijzing;
                                                     opbouwItem.Vastgelegd = true;
-                                                    opbouwItem.WijzigStatus = eWijzigStatus.IntewendigGewijzigd;
+                                                    opbouwItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                                     InstantieManager.PropageerInstantieEigenschappen(nieuweInstantie, oudeInstantie);
                                                 }
                                                 else
@@ -2589,7 +2588,7 @@ namespace CYMELIA.Wizards
                                                         {
                                                             opbouwItem.Waarde = null;
                                                             opbouwItem.Vastgelegd = false;
-                                                            opbouwItem.WijzigStatus = eWijzigStatus.ExternGewijzigd; 
+                                                            opbouwItem.WijzigStatus = eWijzigStatus.DhGewijzigd; 
                                                         }
                                                     }
                                                     
@@ -2720,7 +2719,7 @@ namespace CYMELIA.Wizards
             // Every created instance is marked as changed from outside and recorded in the
             // new-instance list.
             DhInstantie instantie = InstantieManager.MaakInstantie(Zoektocht.Model, ebo, instantiesModel, knijpFilterPlusId);
-            instantie.WijzigStatus = eWijzigStatus.ExternGewijzigd;
+            instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
             VoegToeAanWerkModel(instantie);
             return instantie;
         }
@@ -2731,7 +2730,7 @@ namespace CYMELIA.Wizards
                 instantiesModel = Zoektocht.ProjectMagazijn;
             }
             DhInstantie instantie = InstantieManager.MaakInstantie(Zoektocht.Model, ebo, instantiesModel, Guid.Empty);
-            instantie.WijzigStatus = eWijzigStatus.ExternGewijzigd;
+            instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
             VoegToeAanWerkModel(instantie);
             return instantie;
         }
@@ -2908,7 +2907,7 @@ namespace CYMELIA.Wizards
 
                 switch (ItemEigenschap.WaardeType)
                 {
-                    case eItemWaardeType.Integer:
+                    case eItemWaardeType.DhInt:
                         {
                             if ((t == typeof(int)) || (t == typeof(Int32)) || (t == typeof(Int64)) || (t == typeof(Int16)))
                             {
@@ -2942,7 +2941,7 @@ namespace CYMELIA.Wizards
                         }
                         break;
 
-                    case eItemWaardeType.Double:
+                    case eItemWaardeType.DhDouble:
                         {
                             if ((t == typeof(decimal)) || (t == typeof(double)) || (t == typeof(float)))
                             {
@@ -2973,7 +2972,7 @@ namespace CYMELIA.Wizards
                         }
                         break;
 
-                    case eItemWaardeType.String:
+                    case eItemWaardeType.DhString:
                         {
                             // The literal text "null" clears the value.
                             if ((Eigenschapswaarde != null) && (!Eigenschapswaarde.ToString().Equals("null")))
@@ -2988,7 +2987,7 @@ namespace CYMELIA.Wizards
                         }
                         break;
 
-                    case eItemWaardeType.Booleaans:
+                    case eItemWaardeType.DhBool:
                         {
                             if (t.IsPrimitive && (t == typeof(bool)))
                             {
@@ -3011,7 +3010,7 @@ namespace CYMELIA.Wizards
                         }
                         break;
 
-                    case eItemWaardeType.Kleur:
+                    case eItemWaardeType.DhKleur:
                         {
                             //De eigenschapswaarde is een naam waarvan we de index op moeten zoeken    
                             if (!String.IsNullOrEmpty(Eigenschapswaarde.ToString()))
@@ -3039,7 +3038,7 @@ namespace CYMELIA.Wizards
 
                     // An unknown or unlisted value type returns false and leaves the instance
                     // unchanged.
-                    case eItemWaardeType.Onbekend:
+                    case eItemWaardeType.DhOnbepaald:
                         {
                             System.Console.WriteLine("Niet ondersteund waardetype " + ItemEigenschap.WaardeType.ToString());
                         }
@@ -3047,7 +3046,7 @@ namespace CYMELIA.Wizards
                 }
                 if (bResultaat)
                 {
-                    ItemEigenschap.WijzigStatus = eWijzigStatus.ExternGewijzigd;
+                    ItemEigenschap.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     InstantieIsVeranderd();
                 }
                 return bResultaat;
@@ -3107,7 +3106,7 @@ namespace CYMELIA.Wizards
                             {
                                 DhRelatie relatie = (doelItem.Waarde as DhRelatie);
                                 doelItem.Waarde = DhWaarde.Copy(doelItem.WaardeType, (item.Waarde as DhRelatie));
-                                doelItem.WijzigStatus = eWijzigStatus.ExternGewijzigd;
+                                doelItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                 if ((relatie != null) && (relatie.Count == 1))
                                 {
                                     Guid instantieID = relatie[0];
@@ -3123,7 +3122,7 @@ namespace CYMELIA.Wizards
                         {
                             // Only property items marked as changed from outside are written back.
                             // Other items keep the target's value.
-                            if (item.WijzigStatus == eWijzigStatus.ExternGewijzigd)
+                            if (item.WijzigStatus == eWijzigStatus.DhGewijzigd)
                             {
                                 DhItem doelItem = GeefItem(doelInstantie, item.ObjectId);
                                 doelItem.Waarde = DhWaarde.Copy(doelItem.WaardeType, item.Waarde);
@@ -3475,7 +3474,7 @@ namespace CYMELIA.Wizards
                             lstelem.Waarde = GeefEigenschapAlsBestand(instantie, Item, outputPad, false, GebruikerSmaakType.Onbepaald);
                             break;
                         case GeometrieConversie.OpslaanExportTechnisch:
-                            lstelem.Waarde = GeefEigenschapAlsBestand(instantie, Item, outputPad, true, GebruikerSmaakType.Werk);
+                            lstelem.Waarde = GeefEigenschapAlsBestand(instantie, Item, outputPad, true, GebruikerSmaakType.Technisch);
                             break;
                         case GeometrieConversie.OpslaanExportPresentatie:
                             lstelem.Waarde = GeefEigenschapAlsBestand(instantie, Item, outputPad, true, GebruikerSmaakType.Presentatie);
@@ -3527,7 +3526,7 @@ namespace CYMELIA.Wizards
             // Editable when empty, or when it holds its own value without its own method, and its
             // status is not untrue or possibly untrue. An incorrect value is reported as
             // OnjuistGewijzigd.
-            if (((Item.Waarde == null) || ((Item.HeeftEigenWaarde) && (!Item.HeeftEigenMethode))) && (Item.WaardeStatus != eItemWaardeStatus.MogelijkOnwaar) && (Item.WaardeStatus != eItemWaardeStatus.Onwaar))
+            if (((Item.Waarde == null) || ((Item.HeeftEigenWaarde) && (!Item.HeeftEigenMethode))) && (Item.WaardeStatus != eItemWaardeStatus.DhHerbereken) && (Item.WaardeStatus != eItemWaardeStatus.DhOnberekenbaar))
             {
                 //leeg, ongewijzigd
                 bWijzigbaar = true;
@@ -3535,10 +3534,10 @@ namespace CYMELIA.Wizards
             else
             {
                 bWijzigbaar = false;
-                if (Item.WaardeStatus == eItemWaardeStatus.Onjuist)
+                if (Item.WaardeStatus == eItemWaardeStatus.DhOnberekenbaar)
                 {
                     //waarde foutief, ongewijzigd
-                    lstelem.WaardeStatus = eItemWaardeStatus.OnjuistGewijzigd;
+                    lstelem.WaardeStatus = eItemWaardeStatus.DhOnberekenbaar;
                 }
             }
 
@@ -3680,9 +3679,9 @@ namespace CYMELIA.Wizards
             OpbouwboomController gmgc = new OpbouwboomController();
             gmgc.Set(Instantie);
             instellingen.FamilyParametersReadOnly = true;
-            List<DhItemEigenschap> eigenschappen = gmgc.GeefEigItems(eItemClassificatieType.Tekenen, false);
+            List<DhItemEigenschap> eigenschappen = gmgc.GeefEigItems(eItemClassificatieType.DhAppTekenen, false);
 
-            DhBerichtPlaatsingNaarCAD berichtPlaatsing = BerichtenGenerator.Plaats3DCADRevit(waarde, instellingen, Instantie, eigenschappen, DhBerichtPlaatsingNaarCAD.eBouwStatus.Ontwerp, DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.Geselecteerd);
+            DhBerichtPlaatsingNaarCAD berichtPlaatsing = BerichtenGenerator.Plaats3DCADRevit(waarde, instellingen, Instantie, eigenschappen, DhBerichtPlaatsingNaarCAD.eBouwStatus.DhNormaal, DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.Geselecteerd);
 
             BerichtenGenerator.KopieerTijdelijkeBitmapsInBericht(berichtPlaatsing);
             // Needs ZoekuitkomstInfo from an earlier instance creation.

@@ -327,7 +327,7 @@ namespace LorsaLin
 			return GeefPad(Nivo, PadType.CAD);
 		}
 
-		public static String GeefRFAPad(NivoType Nivo)
+		public static String GeefRFAPad(NivoType Nivo = NivoType.DigiHuis)
 		{
 			return GeefPad(Nivo, PadType.RFA);
 		}
@@ -408,7 +408,7 @@ namespace LorsaLin
 			return GeefPad(Nivo, PadType.Help);
 		}
 
-		public static String GeefDataPad(NivoType Nivo)
+		public static String GeefDataPad(NivoType Nivo = NivoType.DigiHuis)
 		{
 			return GeefPad(Nivo, PadType.Data);
 		}

@@ -204,7 +204,7 @@ namespace LorsaLin
         /// <param name="filter">Het filter voor deze node.</param>
         /// <param name="naam">De naam voor deze node.</param>
         /// <param name="objectId">Optioneel de id van het gerelateerde object</param>
-        public static void Push( LogFilter filter, string type, string naam, Guid? objectId = null )
+        public static void Push( LogFilter filter, string type, string naam = null, Guid? objectId = null )
         {
             Huidig.StackPush( filter, type, naam, objectId );
         }

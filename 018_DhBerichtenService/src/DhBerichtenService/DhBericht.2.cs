@@ -19,7 +19,10 @@ public enum ePostAdres
 	DhACAD = 4,
 	DhALFA = 5,
 	DhSOLRADEX = 6,
-	DhRevit = 7
+	DhRevit = 7,
+	// the CAD packages and object browsers that 003 (CYMELIA) places into and measures in
+	Architect, Mercurius, HnsCadWerktekening, ArchiCad, VisioCAD, PakketMet3delenV2, PakketMet3delenV3, PakketMet20delen, PakketMet40delen,
+	Powerbuilder, MicroStation, apDHObjectBrowserMetCAD, apDHObjectBrowserMetKAD, apDHObjectBrowserMetProduct, apDHObjectBrowserMetWarehouse
 }
 /// <summary>
 /// Sequential layout with pointer-sized dwData and lpData mirrors the native COPYDATASTRUCT. cbData

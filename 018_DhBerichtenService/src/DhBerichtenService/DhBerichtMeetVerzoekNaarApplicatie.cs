@@ -61,10 +61,14 @@ namespace DhBerichtenService
             DhLocatie,
             DhPolylijn,
             DhPolylijnMetHoogte,
-            DhKozijn
+            DhKozijn,
+            // the measurements 003 (CYMELIA) asks for
+            Aantal, AnalytischSkyDome, BoxLengteMetHoogte, Gebied_X_Y, GeometrieEnOriëntatie, GeometrieEnPositie, GeometrieMetOriëntatie,
+            GeometrieMetPositie, GeselecteerdeInstantieEnSubInstanties, Hellend_dakvlak_hoeken, HoekInhoud, LengteMetHoogte, MetenVerspringing,
+            OppervlakteMetHoogte, OppervlakteMetOmtrek, Ruimte, hoogte_1D
         };
 
         [Guid("BC481B50-DD5A-457B-9945-57A22E4C2C6A")]
-        public enum eTeMetenWaardeType { DhGetal, DhTekst, DhGeometrie };
+        public enum eTeMetenWaardeType { DhGetal, DhTekst, DhGeometrie, BuitenBegrenzing, terugkoppeling };
     }
 }

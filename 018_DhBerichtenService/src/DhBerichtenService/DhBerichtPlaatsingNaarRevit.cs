@@ -2,6 +2,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 using LorsaLin;
 using IDhBerichtenService;
+using DhDocument;
+using DhObject;
 
 namespace DhBerichtenService
 {
@@ -24,8 +26,11 @@ namespace DhBerichtenService
             BeamPlacing,
             KozijnSparingFactory,
             RAM_RuimtePlaatsing,
-            Geselecteerd
+            Geselecteerd,
+            ExtrusieGeom2Ddh
         };
+
+        public enum eRevitNaamgevingSubcategory { };
 
         private byte[] mBIMData = new byte[0];
 
@@ -37,6 +42,23 @@ namespace DhBerichtenService
         public string Merk { get; set; }
         public string KeyNote { get; set; }
         public string RevitSysteemParamModelStr { get; set; }
+        public int CoarseSchaal { get; set; }
+        public int MediumSchaal { get; set; }
+        public int FineSchaal { get; set; }
+        public bool Is2DConversieGewenst { get; set; }
+        public bool FamilyRenameUtility { get; set; }
+        public bool SuppressLoadIntoProjectWarning { get; set; }
+        public bool FamilyParametersReadOnly { get; set; }
+        public eRevitNaamgevingSubcategory NaamgevingSubcategory { get; set; }
+        public string Soort { get; set; }
+        public string RfaBestandsnaam { get; set; }
+        public byte[] OpbouwData { get; set; }
+        /// <summary>
+        /// The family document and the raw material go along in memory only; across programs the
+        /// family travels by RfaBestandsnaam.
+        /// </summary>
+        public DhRfaDocument RfaData { get; set; }
+        public DhDbObject GrondstofData { get; set; }
 
         public DhBerichtPlaatsingNaarRevit()
         {
@@ -56,6 +78,18 @@ namespace DhBerichtenService
             Bestand.Write(Merk ?? "");
             Bestand.Write(KeyNote ?? "");
             Bestand.Write(RevitSysteemParamModelStr ?? "");
+            Bestand.Write(CoarseSchaal);
+            Bestand.Write(MediumSchaal);
+            Bestand.Write(FineSchaal);
+            Bestand.Write(Is2DConversieGewenst);
+            Bestand.Write(FamilyRenameUtility);
+            Bestand.Write(SuppressLoadIntoProjectWarning);
+            Bestand.Write(FamilyParametersReadOnly);
+            Bestand.Write((int)NaamgevingSubcategory);
+            Bestand.Write(Soort ?? "");
+            Bestand.Write(RfaBestandsnaam ?? "");
+            Bestand.Write(OpbouwData?.Length ?? 0);
+            Bestand.Write(OpbouwData ?? new byte[0]);
         }
 
         public override void Read(BinaryReader Bestand)
@@ -70,6 +104,17 @@ namespace DhBerichtenService
             Merk = Bestand.ReadString();
             KeyNote = Bestand.ReadString();
             RevitSysteemParamModelStr = Bestand.ReadString();
+            CoarseSchaal = Bestand.ReadInt32();
+            MediumSchaal = Bestand.ReadInt32();
+            FineSchaal = Bestand.ReadInt32();
+            Is2DConversieGewenst = Bestand.ReadBoolean();
+            FamilyRenameUtility = Bestand.ReadBoolean();
+            SuppressLoadIntoProjectWarning = Bestand.ReadBoolean();
+            FamilyParametersReadOnly = Bestand.ReadBoolean();
+            NaamgevingSubcategory = (eRevitNaamgevingSubcategory)Bestand.ReadInt32();
+            Soort = Bestand.ReadString();
+            RfaBestandsnaam = Bestand.ReadString();
+            OpbouwData = Bestand.ReadBytes(Bestand.ReadInt32());
         }
 
         public byte[] BIMData

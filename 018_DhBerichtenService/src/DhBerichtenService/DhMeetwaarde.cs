@@ -22,6 +22,10 @@ namespace DhBerichtenService
         [ComVisible(false)]
         public List<string> PAIDs { get; set; }
         public string WUID { get; set; }
+        /// <summary>
+        /// The version of the stored measurement (003's sums of measurements write it).
+        /// </summary>
+        public int Versie { get; set; } = 1;
 
         public DhMeetwaarde()
         {

@@ -61,6 +61,20 @@ namespace DhGeometrie
       set { base[Index] = value; }
     }
 
+    /// <summary>De index van het element met dit object-id, of -1.</summary>
+    public int IndexOf(DhGeObjectId Id)
+    {
+      for (int i = 0; i < Count; i++)
+        if (this[i].ObjectId != null && Id.Equals(this[i].ObjectId)) return i;
+      return -1;
+    }
+
+    public DhGeElement this[DhGeObjectId Id]
+    {
+      get { int i = IndexOf(Id); return i < 0 ? null : this[i]; }
+      set { this[IndexOf(Id)] = value; }
+    }
+
     /// <summary>Omhullende box van alle elementen met een box.</summary>
     public virtual DhGeBoundingBox BoundingBox
     {

@@ -1268,7 +1268,7 @@ namespace DhGeometrie
          return Elementen;
       }
 
-      private void KopieTekstwaardes(DhGe3DVormvastePlaatsing vormvast, DhStringMappings info = null)
+      internal static void KopieTekstwaardes(DhGe3DVormvastePlaatsing vormvast, DhStringMappings info = null)
       {
          // An explicit info passed by the caller wins over the placement's own text values. The
          // outer values are therefore not overwritten by nested ones.

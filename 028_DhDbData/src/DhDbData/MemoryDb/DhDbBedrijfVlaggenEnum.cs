@@ -16,5 +16,6 @@ namespace DhDbData.MemoryDb
         HeeftBrochure = 0x08,
         HeeftProducten = 0x10,
         HeeftBestekService = 0x20,
+        BedrijfInformatieMask = HeeftCad | HeeftBestek | HeeftBrochure | HeeftProducten | HeeftBestekService,
     }
 }
