@@ -49,13 +49,13 @@ namespace DhInvoegen
         {
             this.mGeometrieContainer = Container;
 
-            if (this.Geef3DDefinitie(DhGe3DModelType.Model3D) == null)
+            if (this.Geef3DDefinitie(DhGe3DModelType.ModelType3D) == null)
                 return false;
 
-            if (this.Geef3DDefinitie(DhGe3DModelType.Model2D5) == null)
+            if (this.Geef3DDefinitie(DhGe3DModelType.ModelType2D5) == null)
                 return false;
 
-            if (this.Geef2DDefinitie(SnedeType.LinkerOpname) == null)
+            if (this.Geef2DDefinitie(SnedeType.LinkerAanzicht) == null)
                 return false;
 
             return true;
@@ -84,7 +84,7 @@ namespace DhInvoegen
             DhGePunt aansluit = OplossingsPunten.GeefPunt(InvoegPuntType.BeginAftimmerlat);
 
             // place 3D model
-            DhGe2DVormvasteDefinitie def = this.Geef3DDefinitie(DhGe3DModelType.Model3D);
+            DhGe2DVormvasteDefinitie def = this.Geef3DDefinitie(DhGe3DModelType.ModelType3D);
 
             if (def == null)
                 throw new DhException("3D model van aftimmerlat heeft geen modelplaatsing");
@@ -105,7 +105,7 @@ namespace DhInvoegen
             Container.Model3D.Add(plts);
 
             // place 2D model
-            def = this.Geef3DDefinitie(DhGe3DModelType.Model2D5);
+            def = this.Geef3DDefinitie(DhGe3DModelType.ModelType2D5);
 
             if (def == null)
                 throw new DhException("2D5 model van aftimmerlat heeft geen modelplaatsing");
@@ -119,7 +119,7 @@ namespace DhInvoegen
             Container.Model2D5.Add(plts);
 
             // place cut
-            def = this.Geef2DDefinitie(SnedeType.LinkerOpname);
+            def = this.Geef2DDefinitie(SnedeType.LinkerAanzicht);
 
             if (def == null)
                 throw new DhException("Snede naar links van aftimmerlat heeft geen modelplaatsing");
@@ -127,10 +127,10 @@ namespace DhInvoegen
 
             // The section list is created when the container has none yet, so the first strip
             // added does not fail.
-            DhGe2DModel snede = Container.Snedes[SnedeType.LinkerOpname];
+            DhGe2DModel snede = Container.Snedes[SnedeType.LinkerAanzicht];
             if (snede == null)
             {
-                snede = new DhGe2DModel(SnedeType.LinkerOpname);
+                snede = new DhGe2DModel(SnedeType.LinkerAanzicht);
                 Container.Snedes.Add(snede);
             }
 
@@ -156,7 +156,7 @@ namespace DhInvoegen
         {
             string code = "";
             // get the definition list to be checked
-            DhGeElementen mdls = ModelType == DhGe3DModelType.Model2D5 ?
+            DhGeElementen mdls = ModelType == DhGe3DModelType.ModelType2D5 ?
                 this.mGeometrieContainer.Model2D5 : this.mGeometrieContainer.Model3D;
 
             // Only a list with exactly one element that is a DhGeModelPlaatsing counts; an empty

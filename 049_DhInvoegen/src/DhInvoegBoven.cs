@@ -110,7 +110,7 @@ namespace DhInvoegen
             DhInvoegPunten oplPts = this.BepaalBasisPunten(Invoeging);
             DhGeRichting lkAs = oplPts.LokaalStelsel.XAs;
 
-            if (this.Oplossing == DhInvoegOpl.Standaard)
+            if (this.Oplossing == OplossingsType.Bestaand)
             {
                 // gat wordt groter
                 DhGePunt bbPunt = oplPts.GeefPunt(InvoegPuntType.BinnenkantBuitenblad);
@@ -292,7 +292,7 @@ namespace DhInvoegen
             DhGePunt aanslV = lkAs.InProduct(aansl) * lkAs;
 
 
-            if (this.Oplossing == DhInvoegOpl.Standaard)
+            if (this.Oplossing == OplossingsType.Bestaand)
             {
             }
             else
@@ -482,7 +482,7 @@ namespace DhInvoegen
         public override void VoegGeometrieToe(DhGeGeometrie Container, DhInvoeging Invoeging, DhInvoegPunten OplossingPunten)
         {
             // The standard solution only widens the hole and adds no geometry.
-            if (Oplossing == DhInvoegOpl.Standaard)
+            if (Oplossing == OplossingsType.Bestaand)
                 return;
 
             if (this.mIntermediairBoven != null)

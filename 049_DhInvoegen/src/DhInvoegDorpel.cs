@@ -124,15 +124,15 @@ namespace DhInvoegen
         public bool ZetGeometrie(DhGeGeometrie Container)
         {
             mGeometrieContainer = Container;
-            if (Geef3DDefinitie(DhGe3DModelType.MaatModel) == null)
+            if (Geef3DDefinitie(DhGe3DModelType.ModelType3D) == null)
             {
                 return false;
             }
-            if (Geef3DDefinitie(DhGe3DModelType.Model2D5) == null)
+            if (Geef3DDefinitie(DhGe3DModelType.ModelType2D5) == null)
             {
                 return false;
             }
-            if (Geef2DDefinitie(SnedeType.Links) == null)
+            if (Geef2DDefinitie(SnedeType.LinkerAanzicht) == null)
             {
                 return false;
             }
@@ -201,7 +201,7 @@ namespace DhInvoegen
             // The definitions must be merged into the target before any placement that refers to
             // them by code is added.
             Container.MergeDefinities(mGeometrieContainer);
-            IDhGeModelDefinitie Definitie = Geef3DDefinitie(DhGe3DModelType.MaatModel);
+            IDhGeModelDefinitie Definitie = Geef3DDefinitie(DhGe3DModelType.ModelType3D);
             if (Definitie == null)
             {
                 throw new DhException("3D model van dorpel heeft geen modelplaatsing");
@@ -230,7 +230,7 @@ namespace DhInvoegen
             // geometry, and before the 2.5D model is added.
             bool Modelaangepast = PasHoogteBuitenbladAan(Plaatsing, Container, OplossingsPunten);
 
-            Definitie = Geef3DDefinitie(DhGe3DModelType.Model2D5);
+            Definitie = Geef3DDefinitie(DhGe3DModelType.ModelType2D5);
             if (Definitie == null)
             {
                 throw new DhException("2D5 model van dorpel heeft geen modelplaatsing");
@@ -253,15 +253,15 @@ namespace DhInvoegen
             {
                 PasHoogteBuitenbladAan(Plaatsing, Container, OplossingsPunten);
             }
-            Definitie = Geef2DDefinitie(SnedeType.Links);
+            Definitie = Geef2DDefinitie(SnedeType.LinkerAanzicht);
             if (Definitie == null)
             {
                 throw new DhException("Snede naar links van dorpel heeft geen modelplaatsing");
             }
-            DhGe2DModel Snede1 = Container.Snedes[SnedeType.Links];
+            DhGe2DModel Snede1 = Container.Snedes[SnedeType.LinkerAanzicht];
             if (Snede1 == null)
             {
-                Snede1 = new DhGe2DModel(SnedeType.Links);
+                Snede1 = new DhGe2DModel(SnedeType.LinkerAanzicht);
                 Container.Snedes.Add(Snede1);
             }
             Plaatsing = new DhGe2DVormvastePlaatsing(Definitie.Code, new DhGeTransformatie(), new DhGeSchaalSet(true));
@@ -286,7 +286,7 @@ namespace DhInvoegen
         {
             string Code = "";
             DhGeElementen Model;
-            if (ModelType == DhGe3DModelType.Model2D5)
+            if (ModelType == DhGe3DModelType.ModelType2D5)
             {
                 Model = mGeometrieContainer.Model2D5;
             }

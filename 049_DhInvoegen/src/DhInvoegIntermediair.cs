@@ -55,7 +55,7 @@ namespace DhInvoegen
             mStellat = false;
             mMetLood = false;
             mNaam = "";
-            mKozijnStijlType = DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlZonderAanslag;
+            mKozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag;
             mSchilType = SchilTypeEnum.Overig;
             mGeometrieContainer = null;
             mObjectIds = null;
@@ -174,7 +174,7 @@ namespace DhInvoegen
        
             DhGe2DObleroParametrischeDefinitie Definitie3D;
             DhGeTransformatie Transformatie3D;
-            Definitie3D = Geef3DDefinitie(DhGe3DModelType.Ge2D5, out Transformatie3D);
+            Definitie3D = Geef3DDefinitie(DhGe3DModelType.ModelType2D5, out Transformatie3D);
             if (Definitie3D == null)
             {
                 return false;
@@ -188,7 +188,7 @@ namespace DhInvoegen
                 return false;
             }
 
-            Definitie3D = Geef3DDefinitie(DhGe3DModelType.Ge3D, out Transformatie3D);
+            Definitie3D = Geef3DDefinitie(DhGe3DModelType.ModelType3D, out Transformatie3D);
             if (Definitie3D == null)
             {
                 // Neem de 2.5D versie over.
@@ -198,7 +198,7 @@ namespace DhInvoegen
                 Container.Model3D.AddRange(Container.Model2D5.Copy() as DhGeElementen);
             }
 
-            DhGe2DObleroParametrischeDefinitie Definitie2D = Geef2DDefinitie(SnedeType.UitSnedeInLinks);
+            DhGe2DObleroParametrischeDefinitie Definitie2D = Geef2DDefinitie(SnedeType.LinkerAanzicht);
             if (Definitie2D == null)
             {
                 return false;
@@ -257,7 +257,7 @@ namespace DhInvoegen
             DhGe2DObleroParametrischeDefinitie Definitie3D;
             // The out parameter overwrites the transformation created just above. Only the
             // returned one is used.
-            Definitie3D = Geef3DDefinitie(DhGe3DModelType.Ge3D, out Transformatie3D);
+            Definitie3D = Geef3DDefinitie(DhGe3DModelType.ModelType3D, out Transformatie3D);
             if (Definitie3D == null) 
             {
                 throw new DhException("3D model van intermediair heeft geen modelplaatsing");
@@ -307,7 +307,7 @@ namespace DhInvoegen
 
             // This reuses the control points already rewritten for the 3D model, so both models
             // share one shape.
-            Definitie3D = Geef3DDefinitie(DhGe3DModelType.Ge2D5, out Transformatie3D);
+            Definitie3D = Geef3DDefinitie(DhGe3DModelType.ModelType2D5, out Transformatie3D);
             if (Definitie3D == null) 
             {
                 throw new DhException("2D5 model van intermediair heeft geen modelplaatsing");
@@ -325,7 +325,7 @@ namespace DhInvoegen
             }
             Container.Model2D5.Add(ModelPlaatsing);
 
-            Definitie3D = Geef2DDefinitie(SnedeType.UitSnedeInLinks);
+            Definitie3D = Geef2DDefinitie(SnedeType.LinkerAanzicht);
             if (Definitie3D == null)
             {
                 throw new DhException("Snede naar links van intermediair heeft geen modelplaatsing");
@@ -333,10 +333,10 @@ namespace DhInvoegen
 
             // The section is created when the container has none yet, so the placement always has
             // a target.
-            DhGe2DModel snede = Container.Snedes[SnedeType.UitSnedeInLinks];
+            DhGe2DModel snede = Container.Snedes[SnedeType.LinkerAanzicht];
             if (snede == null)
             {
-                snede = new DhGe2DModel(SnedeType.UitSnedeInLinks);
+                snede = new DhGe2DModel(SnedeType.LinkerAanzicht);
                 Container.Snedes.Add(snede);
             }
 
@@ -686,7 +686,7 @@ namespace DhInvoegen
             string Definitie = "";
 
             DhGeElementen model;
-            if (ModelType == DhGe3DModelType.Ge2D5)
+            if (ModelType == DhGe3DModelType.ModelType2D5)
             {
                 model = mGeometrieContainer.Model2D5;
             }
@@ -772,7 +772,7 @@ namespace DhInvoegen
                 case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlRaam:    // 19-08-2013 Raam is stijl zynde een subtype
                     return new DhInvoegStatus();
 
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlNon:
+                case DhKozijnStijlInvoegTypeEnum.StijlInmetsel:
                 case DhKozijnStijlInvoegTypeEnum.InvoegKozijnAllGewoneStijlenCanBe:  //19-08-2013 Vervangen door AllGewoneStijlenCanbe
                 case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlEindStijl:
                     switch (SchilType)
@@ -793,7 +793,7 @@ namespace DhInvoegen
                             throw new DhException("Onverwacht schiltype in BepaalStatus");
                     }
 
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlMontageStijl:
+                case DhKozijnStijlInvoegTypeEnum.StijlMontage:
                     switch (SchilType)
                     {
                         case SchilTypeEnum.Overig:
@@ -812,7 +812,7 @@ namespace DhInvoegen
                             throw new DhException("Onverwacht schiltype in BepaalStatus");
                     }
 
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlOmklemmend:
+                case DhKozijnStijlInvoegTypeEnum.StijlOmklemmend:
                     switch (SchilType)
                     {
                         case SchilTypeEnum.Overig:
@@ -832,7 +832,7 @@ namespace DhInvoegen
                             throw new DhException("Onverwacht schiltype in BepaalStatus");
                     }
 
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlZonderAanslag:
+                case DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag:
                     switch (SchilType)
                     {
                         case SchilTypeEnum.Overig:

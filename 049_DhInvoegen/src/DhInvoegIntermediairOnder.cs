@@ -66,7 +66,7 @@ namespace DhInvoegen
 			{
 				return new DhInvoegStatus();
 			}
-			case DhKozijnStijlInvoegTypeEnum.Montage:
+			case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 			case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
 			{
 				SchilTypeEnum schilType = base.SchilType;
@@ -180,7 +180,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.ZonderAanslag:
+			case DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag:
 			{
 				SchilTypeEnum schilType1 = base.SchilType;
 				switch (schilType1)

@@ -33,7 +33,7 @@ namespace DhInvoegen
 			{
 				return new DhInvoegStatus();
 			}
-			case DhKozijnStijlInvoegTypeEnum.Montage:
+			case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 			case DhKozijnStijlInvoegTypeEnum.Montage2:
 			case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
 			{
@@ -119,7 +119,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.ZonderAanslag:
+			case DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag:
 			{
 				SchilTypeEnum schilType1 = base.SchilType;
 				switch (schilType1)

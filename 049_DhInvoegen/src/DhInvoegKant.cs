@@ -189,7 +189,7 @@ namespace DhInvoegen
 			this.mGelijkAan = null;
 			this.MaakAlleenGatOplossing();
 			this.mInvoegPunten = new DhInvoegPunten();
-			this.mKozijnStijlType = DhKozijnStijlInvoegTypeEnum.ZonderAanslag;
+			this.mKozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag;
 			this.mVerjonging = new DhInvoegVerjonging();
 			this.mComplicerendeKnoop = null;
 		}
@@ -332,7 +332,7 @@ namespace DhInvoegen
 			DhKozijnStijlInvoegTypeEnum dhKozijnStijlInvoegTypeEnum = this.mKozijnStijlType;
 			switch (dhKozijnStijlInvoegTypeEnum)
 			{
-				case DhKozijnStijlInvoegTypeEnum.Montage:
+				case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 				case DhKozijnStijlInvoegTypeEnum.Montage2:
 				case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
 				{
@@ -386,7 +386,7 @@ namespace DhInvoegen
 			if (!double.IsNaN(afstandVoorkantSpouwlatBuitenkantBinnenblad) && dhGePunt1 != null)
 			{
 				double y = dhGePunt1.y - afstandVoorkantSpouwlatBuitenkantBinnenblad;
-				if (Interval.VoldoetWaarde(y, eItemWaardeType.Loco))
+				if (Interval.VoldoetWaarde(y, eItemWaardeType.DhDouble))
 				{
 					num = y;
 				}

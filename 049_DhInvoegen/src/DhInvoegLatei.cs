@@ -169,7 +169,7 @@ namespace DhInvoegen
             mGeometrieContainer = Container;
 
             DhGeTransformatie transformatie2D5;
-            DhGe2DObleroParametrischeDefinitie parametrisch2D5 = Geef3DDefinitie(DhGe3DModelType.Model2D5, out transformatie2D5);
+            DhGe2DObleroParametrischeDefinitie parametrisch2D5 = Geef3DDefinitie(DhGe3DModelType.ModelType2D5, out transformatie2D5);
 
             if (parametrisch2D5 == null)
                 return false;
@@ -177,14 +177,14 @@ namespace DhInvoegen
             mInvoegPunten = new DhInvoegPunten(parametrisch2D5, transformatie2D5);
 
             DhGeTransformatie transformatie3D;
-            DhGe2DObleroParametrischeDefinitie parametrisch3D = Geef3DDefinitie(DhGe3DModelType.Model3D, out transformatie3D);
+            DhGe2DObleroParametrischeDefinitie parametrisch3D = Geef3DDefinitie(DhGe3DModelType.ModelType3D, out transformatie3D);
             if(parametrisch3D == null)
             {
                 // als geen 3d latei dan maar 2D5 als 3D neerzetten
                 Container.Model3D.Clear();
                 Container.Model3D.AddRange(Container.Model2D5.Copy() as DhGeElementen);
             }
-            DhGe2DObleroParametrischeDefinitie parametrischSnede = Geef2DDefinitie(SnedeType.LinkerSnede);
+            DhGe2DObleroParametrischeDefinitie parametrischSnede = Geef2DDefinitie(SnedeType.SnedeNaarLinks);
             if (parametrischSnede == null)
                 return false;
 
@@ -209,7 +209,7 @@ namespace DhInvoegen
             DhGePunt plaatsingsPunt = BepaalPlaatsingsPunt(OplossingsPunten, InvoegKant.KozijnStijlType);
 
             DhGeTransformatie transformatieDefinitie;
-            DhGe2DObleroParametrischeDefinitie parametrisch = Geef3DDefinitie(DhGe3DModelType.Model3D, out transformatieDefinitie);
+            DhGe2DObleroParametrischeDefinitie parametrisch = Geef3DDefinitie(DhGe3DModelType.ModelType3D, out transformatieDefinitie);
             if (parametrisch == null)
                 throw new DhException("3D model van latei heeft geen modelplaatsing");
 
@@ -242,7 +242,7 @@ namespace DhInvoegen
 
             // This fetches the 3D definition again, not the 2.5D one, so the 2.5D placement is
             // built from the same definition as the 3D one.
-            parametrisch = Geef3DDefinitie(DhGe3DModelType.Model3D, out transformatieDefinitie);
+            parametrisch = Geef3DDefinitie(DhGe3DModelType.ModelType3D, out transformatieDefinitie);
             if (parametrisch == null)
                 throw new DhException("2D5 model van latei heeft geen modelplaatsing");
 
@@ -268,15 +268,15 @@ namespace DhInvoegen
             Container.MergeDefinities(mGeometrieContainer);
             Container.Model2D5.Add(archykeyPlaatsing);
 
-            parametrisch = Geef2DDefinitie(SnedeType.LinkerSnede);
+            parametrisch = Geef2DDefinitie(SnedeType.SnedeNaarLinks);
             if (parametrisch == null)
                 throw new DhException("Snede naar links van latei heeft geen modelplaatsing");
 
             // The left section is created in the container when it does not exist yet.
-            DhGe2DModel snede = Container.Snedes[SnedeType.LinkerSnede];
+            DhGe2DModel snede = Container.Snedes[SnedeType.SnedeNaarLinks];
             if (snede == null)
             {
-                snede = new DhGe2DModel(SnedeType.LinkerSnede);
+                snede = new DhGe2DModel(SnedeType.SnedeNaarLinks);
                 Container.Snedes.Add(snede);
             }
 
@@ -327,7 +327,7 @@ namespace DhInvoegen
 
             DhGeElementen elementen;
 
-            if (ModelType == DhGe3DModelType.Model2D5)
+            if (ModelType == DhGe3DModelType.ModelType2D5)
                 elementen = mGeometrieContainer.Model2D5;
             else
                 elementen = mGeometrieContainer.Model3D;

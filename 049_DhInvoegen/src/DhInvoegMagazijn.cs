@@ -1479,7 +1479,7 @@ namespace DhInvoegen
             DhDbData.DhDbZoekApi.iDhDbZoekDeelOpdracht ZoekDeelOp3 = new DhDbData.DhDbZoekApi.DhDbResetZoekDeelOpdracht();
             ZoekDeelOpdrachten.Add(ZoekDeelOp3);
 
-            List<DhDbZoekApi.iDhDbDatabaseZoekResultaat> ResultaatLijst = DhDbZoekApi.VerwerkZoekDeelOpdrachten(QuerySessieID, ZoekDeelOpdrachten);
+            List<iDhDbDatabaseZoekResultaat> ResultaatLijst = DhDbZoekApi.VerwerkZoekDeelOpdrachten(QuerySessieID, ZoekDeelOpdrachten);
             DhDbKluis2Manager.CloseZoekSessie(QuerySessieID);
 
             DhDbObjectenLijst InstantieLijst = new DhDbObjectenLijst();

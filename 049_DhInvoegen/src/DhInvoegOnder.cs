@@ -151,7 +151,7 @@ namespace DhInvoegen
         /// <summary> update de muurafwerking om te passen bij de nieuwe plaatsing van de elementen</summary>
         public override void VerwerkOplossing(DhInvoeging Invoeging)
         {
-            if (Oplossing != OplossingsType.Standaard)
+            if (Oplossing != OplossingsType.Bestaand)
             {// niet standaard -> dus aangepast, dan ook een mogelijk andere dorpel selecteren
                 // eerst die van de oplossings punten, want na het verwijderen van de intermediair
                 // kloppen deze punten niet meer
@@ -200,7 +200,7 @@ namespace DhInvoegen
             // zal opnieuw moeten worden gecontroleerd of de ingestelde oplossing (met daarin nog steeds de afstand van 
             // de voorkant spouwlat tot het Referentievlak Kozijn) nog steeds geldig is of niet
             // dit gaan we hier dan ook eerst doen (kort door de bocht gezegd
-            if (Oplossing != OplossingsType.Standaard)
+            if (Oplossing != OplossingsType.Bestaand)
             {
                 DhBereikInterval VoorkantSpouwlatTotReferentieVlakKozijn = new DhBereikInterval();
                 BepaalVoorkantSpouwlat(Invoeging, out VoorkantSpouwlatTotReferentieVlakKozijn);
@@ -242,7 +242,7 @@ namespace DhInvoegen
             // In the standard solution the inner face of the outer leaf, the outer face of the
             // inner leaf and the end of the insulation each move back by the gap margin along x,
             // which cuts the corner; the latter two may be absent and are then skipped.
-            if (Oplossing == OplossingsType.Standaard)
+            if (Oplossing == OplossingsType.Bestaand)
             {// we gaan dan de hoek afslijpen
                 DhGePunt p = result.GeefPunt(InvoegPuntType.BinnenkantBuitenblad);
                 p -= GeefGatMarge() * xAs;
@@ -419,7 +419,7 @@ namespace DhInvoegen
             DhGePunt PtKozijn = result.GeefPunt(InvoegPuntType.AansluitingKozijn);
             DhGePunt AfstandVectorReferentie = XAs.InProduct(PtKozijn) * XAs;
 
-            if (Oplossing != OplossingsType.Standaard)
+            if (Oplossing != OplossingsType.Bestaand)
             {
                 // verwijzen obv PtKozijn
                 if (mIntermediairOnder != null && mIntermediairOnder.InvoegPunten != null)
@@ -506,7 +506,7 @@ namespace DhInvoegen
         public override void VoegGeometrieToe(DhGeometrie.DhGeGeometrie Container, DhInvoeging Invoeging, DhInvoegPunten OplossingPunten)
         {
             // The standard solution adds no extra geometry of its own.
-            if (Oplossing == OplossingsType.Standaard)
+            if (Oplossing == OplossingsType.Bestaand)
                 return;
 
 

@@ -104,7 +104,7 @@ namespace DhInvoegen
                     DhDbObject aObject = mSchilInstantie.Model[mEnkelvoudig.GrondstofId];
                     aBuilder.Append(aObject.Naam);
                     aBuilder.Append(" ");
-                    aBuilder.Append(DhWaarde.WaardeToString(eItemWaardeType.Kommagetal3Decimalen, mEnkelvoudig.Dikte));
+                    aBuilder.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, mEnkelvoudig.Dikte));
                 }
                 if (mSamengesteld != null)
                 {
@@ -117,7 +117,7 @@ namespace DhInvoegen
                         DhDbObject aObject = mSchilInstantie.Model[mSamengesteld.Schildelen[index].GrondstofId];
                         aBuilder.Append(aObject.Naam);
                         aBuilder.Append(" ");
-                        aBuilder.Append(DhWaarde.WaardeToString(eItemWaardeType.Kommagetal3Decimalen, mSamengesteld.Schildelen[index].Dikte));
+                        aBuilder.Append(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, mSamengesteld.Schildelen[index].Dikte));
                     }
                 }
                 return aBuilder.ToString();
@@ -285,7 +285,7 @@ namespace DhInvoegen
             {
                 if (mSamengesteld != null)
                 {
-                    return mSamengesteld.DhgUit;
+                    return mSamengesteld.OutputGeometry;
                 }
                 else
                 {
@@ -577,7 +577,7 @@ namespace DhInvoegen
             if (mEnkelvoudig != null)
             {
                 // muur of dak
-                mEnkelvoudig.OffsetType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.Midden;
+                mEnkelvoudig.OffsetType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.Halverwege;
                 // Both forms are forced to wall mode before MaakSchil, including for floors and
                 // roofs. The transformation itself is always a new default DhGeTransformatie.
                 mEnkelvoudig.IsWand = true;

@@ -323,7 +323,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -384,7 +384,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -457,7 +457,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -519,7 +519,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -564,7 +564,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 

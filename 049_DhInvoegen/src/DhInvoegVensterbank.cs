@@ -79,15 +79,15 @@ namespace DhInvoegen
 		{
 			mGeometrieContainer = Container;
 
-			if (Geef3DDefinitie(DhGeometrie.DhGe3DModelType.Model3) == null)
+			if (Geef3DDefinitie(DhGeometrie.DhGe3DModelType.ModelType3D) == null)
 			{
 				return false;
 			}
-			if (Geef3DDefinitie(DhGeometrie.DhGe3DModelType.Model2D5) == null)
+			if (Geef3DDefinitie(DhGeometrie.DhGe3DModelType.ModelType2D5) == null)
 			{
 				return false;
 			}
-			if (Geef2DDefinitie(DhGeometrie.SnedeType.VoorkantBinnenblad) == null)
+			if (Geef2DDefinitie(DhGeometrie.SnedeType.LinkerAanzicht) == null)
 			{
 				return false;
 			}
@@ -128,7 +128,7 @@ namespace DhInvoegen
 				sleutelPunt.y = buitenzijde.y;
 			}
 			// 3D vormvaste plaatsing
-			var model = Geef3DDefinitie(DhGeometrie.DhGe3DModelType.Model3);
+			var model = Geef3DDefinitie(DhGeometrie.DhGe3DModelType.ModelType3D);
 			if (model == null)
 			{
 				throw new LorsaLin.DhException("3D model van vensterbank heeft geen modelplaatsing");
@@ -151,7 +151,7 @@ namespace DhInvoegen
 			Container.Model3D.Add(modelPlaatsing);
 
 			// 2D vormvaste plaatsing
-			var model2D5 = Geef3DDefinitie(DhGeometrie.DhGe3DModelType.Model2D5);
+			var model2D5 = Geef3DDefinitie(DhGeometrie.DhGe3DModelType.ModelType2D5);
 			if (model2D5 == null)
 			{
 				throw new LorsaLin.DhException("2D5 model van vensterbank heeft geen modelplaatsing");
@@ -167,17 +167,17 @@ namespace DhInvoegen
 			Container.Model2D5.Add(modelPlaatsing);
 
 			// 2D modelplaatsing
-			var modelDef = Geef2DDefinitie(DhGeometrie.SnedeType.VoorkantBinnenblad);
+			var modelDef = Geef2DDefinitie(DhGeometrie.SnedeType.LinkerAanzicht);
 			if (modelDef == null)
 			{
 				throw new LorsaLin.DhException("Snede naar links van vensterbank heeft geen modelplaatsing");
 			}
 			// The front-inner-leaf section is created on demand when the target container lacks
 			// it.
-			var model2D = Container.Snedes[DhGeometrie.SnedeType.VoorkantBinnenblad];
+			var model2D = Container.Snedes[DhGeometrie.SnedeType.LinkerAanzicht];
 			if (model2D == null)
 			{
-				model2D = new DhGeometrie.DhGe2DModel(DhGeometrie.SnedeType.VoorkantBinnenblad);
+				model2D = new DhGeometrie.DhGe2DModel(DhGeometrie.SnedeType.LinkerAanzicht);
 				Container.Snedes.Add(model2D);
 			}
 
@@ -201,7 +201,7 @@ namespace DhInvoegen
 		{
 			var code = "";
 			DhGeometrie.DhGeElementen model3D;
-			if (ModelType == DhGeometrie.DhGe3DModelType.Model2D5)
+			if (ModelType == DhGeometrie.DhGe3DModelType.ModelType2D5)
 			{
 				model3D = mGeometrieContainer.Model2D5;
 			}

@@ -162,7 +162,7 @@ namespace DhInvoegen
 			// When the frame fits, the outer-leaf inner face, inner-leaf outer face and insulation
 			// end all move back by the opening margin along local X; the last two only when
 			// present.
-			if (Oplossing == DhInvoegStatusEnum.Past)
+			if (Oplossing == OplossingsType.AlleenGat)
 			{
 				var p = punten.GeefPunt(InvoegPuntType.BinnenkantBuitenblad);
 				p -= (DhGeometrie.DhGePunt)(GeefGatMarge() * richting);
@@ -287,7 +287,7 @@ namespace DhInvoegen
 			var richting = punten.LokaalStelsel.XAs;
 			var oAansluiting = punten.GeefPunt(InvoegPuntType.AansluitingKozijn);
 			DhGeometrie.DhGePunt p = (richting.InProduct(oAansluiting) * richting);
-			if (Oplossing != DhInvoegStatusEnum.Past)
+			if (Oplossing != OplossingsType.AlleenGat)
 			{
 				if (mIntermediairZijkant != null)
 				{
@@ -385,7 +385,7 @@ namespace DhInvoegen
 			DhInvoegPunten OplossingPunten)
 		{
 			// A fitting frame adds no side geometry.
-			if (Oplossing == DhInvoegStatusEnum.Past)
+			if (Oplossing == OplossingsType.AlleenGat)
 			{
 				return;
 			}

@@ -276,7 +276,7 @@ namespace DhInvoegen
             // user's choice survives recalculation as long as it stays valid.
             if (!double.IsNaN(mAfstandVoorkantSpouwlatTotReferentieVlakKozijn))
             {
-                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(mAfstandVoorkantSpouwlatTotReferentieVlakKozijn, eItemWaardeType.Verwerking))
+                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(mAfstandVoorkantSpouwlatTotReferentieVlakKozijn, eItemWaardeType.DhDouble))
                     return;
                 else
                     mAfstandVoorkantSpouwlatTotReferentieVlakKozijn = double.NaN;
@@ -285,7 +285,7 @@ namespace DhInvoegen
             // first one inside the interval wins.
             for (int i = 0; i < lAfstandenOnder.Count; i++)
             {
-                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(lAfstandenOnder[i], eItemWaardeType.Verwerking))
+                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(lAfstandenOnder[i], eItemWaardeType.DhDouble))
                 {
                     mAfstandVoorkantSpouwlatTotReferentieVlakKozijn = lAfstandenOnder[i];
                     return;
@@ -293,7 +293,7 @@ namespace DhInvoegen
             }
             for (int i = 0; i < lAfstandenBoven.Count; i++)
             {
-                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(lAfstandenBoven[i], eItemWaardeType.Verwerking))
+                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(lAfstandenBoven[i], eItemWaardeType.DhDouble))
                 {
                     mAfstandVoorkantSpouwlatTotReferentieVlakKozijn = lAfstandenBoven[i];
                     return;
@@ -301,7 +301,7 @@ namespace DhInvoegen
             }
             for (int i = 0; i < lAfstandenZijkanten.Count; i++)
             {
-                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(lAfstandenZijkanten[i], eItemWaardeType.Verwerking))
+                if (mIntervalVoorkantSpouwlatTotReferentieVlakKozijn.VoldoetWaarde(lAfstandenZijkanten[i], eItemWaardeType.DhDouble))
                 {
                     mAfstandVoorkantSpouwlatTotReferentieVlakKozijn = lAfstandenZijkanten[i];
                     return;
@@ -391,8 +391,8 @@ namespace DhInvoegen
         public DhGeGeometrie GeefTotaleGeometrie(bool FrameGesplitst = true)
         {
 
-            DhGeInvalshoek lInvalshoek = new DhGeInvalshoek(DimensieType.D3);
-            lInvalshoek.GebruikerSmaak = GebruikerSmaakType.Detail;
+            DhGeInvalshoek lInvalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D);
+            lInvalshoek.GebruikerSmaak = GebruikerSmaakType.Technisch;
 
             DhGeGeometrie Frame = GeefFrameGeometrie();
             // The default 1000-unit box is only used when there is no frame; with a frame the box
@@ -503,7 +503,7 @@ namespace DhInvoegen
         /// <summary>
         /// Zet de tekstwaarde van de plaatsing op de Code ObjectVerwijzingCode
         /// </summary>
-        public static void ZetTekstWaarde(DhGeModelPlaatsing Plaatsing, DhInstantie KnoopLijnInstantie, DhInstantie objectInstantie)
+        public static void ZetTekstWaarde(DhGeModelPlaatsing Plaatsing, DhInstantie KnoopLijnInstantie, DhInstantie objectInstantie = null)
         {
             // The node line takes precedence over the object instance; when both are null the
             // placement is left unchanged.
@@ -867,7 +867,7 @@ namespace DhInvoegen
                             DhGeBooleanOperation lOperation = null;
                             if (lCollectionPolygon == null)
                             {
-                                lOperation = new DhGeBooleanOperation(lNieuw, lGatExtrude, DhGeBooleanOperationType.Subtract);
+                                lOperation = new DhGeBooleanOperation(lNieuw, lGatExtrude, DhGeBooleanOperationType.difference);
                             }
                             else
                             {
@@ -878,7 +878,7 @@ namespace DhInvoegen
                                 DhGePrimitivesCollection lExtrudeCollection = lCollectionPolygon.Copy() as DhGePrimitivesCollection;
                                 lCollectionPolygon.Add(lNieuw, false);
                                 lExtrudeCollection.Add(lGatExtrude, false);
-                                lOperation = new DhGeBooleanOperation(lCollectionPolygon, lExtrudeCollection, DhGeBooleanOperationType.Subtract);
+                                lOperation = new DhGeBooleanOperation(lCollectionPolygon, lExtrudeCollection, DhGeBooleanOperationType.difference);
                             }
                             lMassiefElement.Vorm = lOperation;
                         }

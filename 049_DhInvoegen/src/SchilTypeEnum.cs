@@ -25,7 +25,11 @@ namespace DhInvoegen
 		/// <summary>
 		/// External wall insulation system.
 		/// </summary>
-		GevelisolatieSysteem
+		GevelisolatieSysteem,
+		HoutenScheidingsWandjeInSpouwMuur,
+		GaatZonderSchilOpGrens,
+		KniestukOfKap,
+		Funderingsmuurtje
 
 	}
 }

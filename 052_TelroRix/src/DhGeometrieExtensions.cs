@@ -54,12 +54,12 @@ namespace TelroRix
         /// Assigns display definitions to the elements of every model definition in the container
         /// and to its 3D model, always seen in 2D from the front.
         /// </summary>
-        public static void HackAfbeeldstijlenOpBCBManier(DhGeGeometrie ContainerVan, DhModel model)
+        public static void HackAfbeeldstijlenOpBCBManier(this DhGeGeometrie ContainerVan, DhModel model)
         {
             // BCB doet bij het afbeelden:
             //		- collectie afbeeldstijlen verzamelen
             //		- aan alle model definities in container afbeeldstijlen toewijzen
-            var invalsHoek = new DhGeInvalshoek(DimensieType.Dim2D, KijkwijzeType.VanVoren);
+            var invalsHoek = new DhGeInvalshoek(DimensieType.Dimensie2D, KijkwijzeType.Aanzicht);
             foreach (IDhGeModelDefinitie md in ContainerVan.ModelDefinities)
             {
                 DhAfbeeldDefinitieBeheerder.BepaalAfbeeldDefinities(md.Elementen, ContainerVan, invalsHoek, model);
@@ -505,13 +505,13 @@ namespace TelroRix
             tekstElement.Laag = laag;
 
             // Default Model. De laag aanpassen naar de juiste laag als DhGe2DModel.SnedeVlak = Bovenaanzicht
-            if (DhGe2DModel.BasisVlakNaarSnede(Snede.SnedeVlak) == SnedeType.Bovenaanzicht && laag.Naam == "117.3")
+            if (DhGe2DModel.BasisVlakNaarSnede(Snede.SnedeVlak) == SnedeType.BovenAanzicht && laag.Naam == "117.3")
             {
                 var nieuweLaag = "117.4";
                 tekstElement.Laag = new DhGeLaag(nieuweLaag);
             }
             tekstElement.SchaalSet = schaalset;
-            tekstElement.WeergaveStatus = WeergaveStatusType.NormaalNietBewerkbaar;
+            tekstElement.WeergaveStatus = WeergaveStatusType.Informatief;
 
             var vieropee = tekst.Split(' ');
 
@@ -520,7 +520,7 @@ namespace TelroRix
             if (vieropee.Length == 2 && Guid.TryParse(vieropee.FirstOrDefault(), out result))
             {
                 // Dangerous, modificatie!
-                tekstElement.WeergaveStatus = WeergaveStatusType.Bewerkbaar;
+                tekstElement.WeergaveStatus = WeergaveStatusType.Verplicht;
             }
 
             Snede.Add(tekstElement);
@@ -528,7 +528,7 @@ namespace TelroRix
         }
 
         public static DhGeTekstElement PlaatsMerkTekst(this DhGe2DModel Snede, string merk, DhGePunt punt,
-            DhGeLaag laag, DhGeSchaalSet schaalset, bool rechtsuitlijnen)
+            DhGeLaag laag, DhGeSchaalSet schaalset, bool rechtsuitlijnen = false)
         {
             return Snede.PlaatsTekst(merk, punt, laag, schaalset, rechtsuitlijnen, DhKozijnGeometrieHelper.ID_MERK_TEKST);
         }
@@ -577,7 +577,7 @@ namespace TelroRix
             maatLijn.Laag = laag;
 
             maatLijn.SchaalSet = schaalset;
-            maatLijn.WeergaveStatus = WeergaveStatusType.NormaalNietBewerkbaar;
+            maatLijn.WeergaveStatus = WeergaveStatusType.Informatief;
             // Inserting at index 0 puts the dimension line first in the section, beneath the other
             // elements.
             Snede.Insert(0, maatLijn); // lager plaatsen anders aanhef 

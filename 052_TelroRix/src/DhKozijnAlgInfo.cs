@@ -63,7 +63,7 @@ namespace TelroRix
                         this.mInbouwelementGlasDubbel = new DhKozijnInbouwElementPlaat(instantie);
 
                         DhGeGeometrie geometrie = DataExtractor.BepaalGeometrie(instantie);
-                        var invalshoek = new DhGeInvalshoek(DimensieType.ThreeD, KijkwijzeType.Isometrisch);
+                        var invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht);
                         // Display definitions use the 3D isometric view. They are set for each
                         // model definition's elements first, then for the combined 3D model.
                         foreach (var modelDefinitie in geometrie.ModelDefinities)

@@ -17,6 +17,7 @@ namespace TelroRix
     using DhGebouwModel;
 
     using DhGeometrie;
+    using DhGeometrie = global::DhGeometrie;
 
     using DhObject;
 
@@ -322,7 +323,7 @@ namespace TelroRix
                     if (BronInstantie != null)
                     {
                         var itemvolgnummer = BronInstantie.Items["volgnummer"];
-                        if (itemvolgnummer != null && itemvolgnummer.Waarde != null && itemvolgnummer.WaardeType == LorsaLin.eItemWaardeType.WTypReëelGetal)
+                        if (itemvolgnummer != null && itemvolgnummer.Waarde != null && itemvolgnummer.WaardeType == LorsaLin.eItemWaardeType.DhDouble)
                         {
                             try
                             {
@@ -842,7 +843,7 @@ namespace TelroRix
                     }
 
                     Color achtergrond = DhKozijnSessieFactory.Huidig().KleurSchema.KleurSnedeAchtergrond;
-                    ElementFilters filters = ElementFilters.efProfielen | ElementFilters.efGlas;
+                    ElementFilters filters = ElementFilters.Geometrisch | ElementFilters.Geometrisch;
                     // The copy is made so that viewer optimisation and missing-cut creation leave
                     // the cached geometry unchanged.
                     DhGeGeometrie geometrie = Geometrie.Copy() as DhGeGeometrie;
@@ -851,18 +852,18 @@ namespace TelroRix
                         snede.OptimaliseerVoorViewer();
                     }
 
-                    geometrie.MaakOntbrekendeSnede(SnedeType.stSnedeMidden);
+                    geometrie.MaakOntbrekendeSnede(SnedeType.SnedeNaarLinks);
                     SnedeType snedeType = Snedetype; // dit was altijd de sneden type die per kozijn object vastgezet was.
                     // The middle cut is used when it exists after creation, and otherwise the
                     // fixed cut type is used.
-                    if (geometrie.Snedes[SnedeType.stSnedeMidden] != null)
+                    if (geometrie.Snedes[SnedeType.SnedeNaarLinks] != null)
                     {
-                        snedeType = SnedeType.stSnedeMidden;
+                        snedeType = SnedeType.SnedeNaarLinks;
                     }
 
                     DhGe2DModel bron2D = geometrie.Snedes[snedeType];
 
-                    mSnede = DataExtractor.Bepaal2DModel(bron2D, Geometrie, Instantie, hoogte, breedte, marge, GebruikerSmaakType.gbsKleinRand, achtergrond, filters, false, true, null);
+                    mSnede = DataExtractor.Bepaal2DModel(bron2D, Geometrie, Instantie, hoogte, breedte, marge, GebruikerSmaakType.Presentatie, achtergrond, filters, false, true, null);
                 }
 
                 return mSnede;
@@ -889,12 +890,12 @@ namespace TelroRix
                     }
 
                     Color achtergrond = DhKozijnSessieFactory.Huidig().KleurSchema.KleurSnedeAchtergrond;
-                    ElementFilters filters = ElementFilters.efProfielen | ElementFilters.efGlas;
+                    ElementFilters filters = ElementFilters.Geometrisch | ElementFilters.Geometrisch;
                     var geometrie = Geometrie.Copy() as DhGeGeometrie;
-                    geometrie.MaakOntbrekendeSnede(SnedeType.stAanzicht);
-                    var aanzichtModel = geometrie.Snedes[SnedeType.stAanzicht];
+                    geometrie.MaakOntbrekendeSnede(SnedeType.VoorAanzicht);
+                    var aanzichtModel = geometrie.Snedes[SnedeType.VoorAanzicht];
                     aanzichtModel.OptimaliseerVoorViewer();
-                    mAanzicht = DataExtractor.Bepaal2DModel(aanzichtModel, Geometrie, Instantie, hoogte, breedte, marge, GebruikerSmaakType.gbsKleinRand, achtergrond, filters, false, true, null);
+                    mAanzicht = DataExtractor.Bepaal2DModel(aanzichtModel, Geometrie, Instantie, hoogte, breedte, marge, GebruikerSmaakType.Presentatie, achtergrond, filters, false, true, null);
                 }
 
                 return mAanzicht;
@@ -912,7 +913,7 @@ namespace TelroRix
             {
                 // This is always the end cut. Bounds, global transformations and the moved origin
                 // all depend on it.
-                DhGeometrie.SnedeType st = SnedeType.stSnedeEinde;
+                DhGeometrie.SnedeType st = SnedeType.SnedeNaarVoor;
 
                 return st;
             }
@@ -1607,7 +1608,7 @@ namespace TelroRix
                 {
                     // The moved origin is stored globally, so it is converted to the local frame
                     // of the end cut before being added to each point.
-                    DhGePunt verplaatsteOorsprong = this.Geometrie.Snedes[SnedeType.stSnedeEinde].TransformeerNaarLokaal(this.VerplaatsteOorsprong);
+                    DhGePunt verplaatsteOorsprong = this.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(this.VerplaatsteOorsprong);
                     punt += verplaatsteOorsprong;
                 }
 
@@ -1667,7 +1668,7 @@ namespace TelroRix
                     // A strictest range takes precedence. Otherwise a single stored angle must
                     // match within a tolerance of 2. With no item, or no range and no value, every
                     // angle is allowed.
-                    result = item.StrengsteBereik.VoldoetWaarde(hoek, eItemWaardeType.WTypReëelGetal, 1);
+                    result = item.StrengsteBereik.VoldoetWaarde(hoek, eItemWaardeType.DhDouble, 1);
                 }
                 else if (item.Waarde != null)
                 {
@@ -2023,7 +2024,7 @@ namespace TelroRix
                     zoekOpdrachten.Add(resetZoekOpdracht);
 
                     // Het gevraagde zoekresultaat eruit peuren.
-                    foreach (DhDbZoekApi.iDhDbDatabaseZoekResultaat zr in DhDbZoekApi.VerwerkZoekDeelOpdrachten(DhKozijnSessieFactory.Huidig().ZoekSessieId, zoekOpdrachten).ToArray())
+                    foreach (iDhDbDatabaseZoekResultaat zr in DhDbZoekApi.VerwerkZoekDeelOpdrachten(DhKozijnSessieFactory.Huidig().ZoekSessieId, zoekOpdrachten).ToArray())
                     {
                         var memoryZr = (DhDbData.MemoryDb.DhDbDatabaseZoekResultaat)zr;
                         // The cast on the line above throws rather than giving null when the

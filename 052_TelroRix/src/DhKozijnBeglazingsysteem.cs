@@ -256,7 +256,7 @@ namespace TelroRix
         {
             get
             {
-                return PasvormContra.Type == (PasvormContra.Type & DhKozijnPasvormTypeEnum.KB) ? "binnen" : "buiten";
+                return PasvormContra.Type == (PasvormContra.Type & DhKozijnPasvormTypeEnum.Binnen) ? "binnen" : "buiten";
             }
         }
         public double Totaalmaat
@@ -266,7 +266,7 @@ namespace TelroRix
             {
                 // Values outside the rebate range are silently ignored, and the defaults stay as
                 // they were.
-                if (Bereik.VoldoetWaarde(value, LorsaLin.eItemWaardeType.Dwangmaat))
+                if (Bereik.VoldoetWaarde(value, LorsaLin.eItemWaardeType.DhDouble))
                 {
                     mTotaalmaat = value;
                     BepaalDefaults(DefaultDikte);
@@ -346,7 +346,7 @@ namespace TelroRix
                             double glaslatmaat = glaslatmaat0
                                 - mGlaszettingsProfielenPZ[indexGzpProfiel].PasvormContraA.Ygewenst
                                 - mGlaszettingsProfielenGZ[indexGzpGz].PasvormContraA.Ygewenst;
-                            List<DhKozijnProfielGlaslat> glaslatten = mGlaslatten.Where(c => (c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.Dwangmaat) && c.HeeftGlaszettingsprofiel == false)).ToList();
+                            List<DhKozijnProfielGlaslat> glaslatten = mGlaslatten.Where(c => (c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.DhDouble) && c.HeeftGlaszettingsprofiel == false)).ToList();
                             // The lists are sorted by desired depth, so the first bead that fits
                             // is the shallowest.
                             DhKozijnProfielGlaslat glaslat = glaslatten.FirstOrDefault();
@@ -380,7 +380,7 @@ namespace TelroRix
                                     // Zoek naar glaslat passend bij glaszettingsprofiel
                                     List<DhKozijnProfielGlaslat> glaslatten = mGlaslatten.Where(c =>
                                         c.PasvormSponningA.Glaszetting == mGlaszettingsProfielenGZ[indexGzpGz].PasvormContraA.Naam
-                                        && c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.Dwangmaat)
+                                        && c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.DhDouble)
                                         && c.HeeftGlaszettingsprofiel == false)
                                         .ToList();
                                     // Among the beads that fit in the range scan, the one closest
@@ -410,7 +410,7 @@ namespace TelroRix
                             - mGlaszettingsProfielenPZ[indexGzpProfiel].PasvormContraA.Ygewenst;
                         // Only beads that carry their own seal are allowed here, because no
                         // bead-side seal is subtracted.
-                        List<DhKozijnProfielGlaslat> glaslatten = mGlaslatten.Where(c => (c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.Dwangmaat) && c.HeeftGlaszettingsprofiel == true)).ToList();
+                        List<DhKozijnProfielGlaslat> glaslatten = mGlaslatten.Where(c => (c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.DhDouble) && c.HeeftGlaszettingsprofiel == true)).ToList();
                         DhKozijnProfielGlaslat glaslat = glaslatten.FirstOrDefault();
                         if (glaslat != null)
                         {
@@ -506,7 +506,7 @@ namespace TelroRix
                             glaslatmaat = Math.Round(glaslatmaat, 1);
                             glaslatten = mGlaslatten.Where(c =>
                                 (c.HeeftGlaszettingsprofiel == false
-                                && (c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.Dwangmaat)))).ToList();
+                                && (c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.DhDouble)))).ToList();
                             if (glaslatten.Count > 0)
                             {
                                 // Each variant goes through the main constructor, so orientation,
@@ -521,7 +521,7 @@ namespace TelroRix
                     }
                     // Met glaszettingsprofiel
                     glaslatmaat = glaslatmaat0 - i;
-                    glaslatten = mGlaslatten.Where(c => (c.HeeftGlaszettingsprofiel == true && c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.Dwangmaat))).ToList();
+                    glaslatten = mGlaslatten.Where(c => (c.HeeftGlaszettingsprofiel == true && c.PasvormY.VoldoetWaarde(glaslatmaat, LorsaLin.eItemWaardeType.DhDouble))).ToList();
                     if (glaslatten.Count > 0)
                     {
                         DhKozijnBeglazingsysteem systeem = new DhKozijnBeglazingsysteem(PasvormContra, glaslatten,
@@ -729,8 +729,8 @@ namespace TelroRix
                     // A bead fits when the shape width lies in its building range or equals its
                     // desired width.
                     if (
-                        ( glsl.PasvormContraB.X.BouwkundigBereik != null && glsl.PasvormContraB.X.BouwkundigBereik.VoldoetWaarde(pasvorm.Xgewenst, LorsaLin.eItemWaardeType.Dwangmaat))
-                        || (DhWaarde.Equals(LorsaLin.eItemWaardeType.Dwangmaat, glsl.PasvormContraB.Xgewenst, pasvorm.Xgewenst))
+                        ( glsl.PasvormContraB.X.BouwkundigBereik != null && glsl.PasvormContraB.X.BouwkundigBereik.VoldoetWaarde(pasvorm.Xgewenst, LorsaLin.eItemWaardeType.DhDouble))
+                        || (DhWaarde.Equals(LorsaLin.eItemWaardeType.DhDouble, glsl.PasvormContraB.Xgewenst, pasvorm.Xgewenst))
                         )
                     {
                         glaslattenGevonden.Add(glsl);

@@ -18,7 +18,7 @@ namespace TelroRix
 
         public static string BasisConfiguratieFolder()
         {
-            return Path.Combine(DhConfiguratie.GeefWizardsPad(DhConfiguratie.NivoType.Basis), "Kozijnen");
+            return Path.Combine(DhConfiguratie.GeefWizardsPad(DhConfiguratie.NivoType.DigiHuis), "Kozijnen");
         }
 
         /// <summary>

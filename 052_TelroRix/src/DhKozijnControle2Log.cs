@@ -1429,7 +1429,7 @@ namespace TelroRix
                                 foreach (DhGeModelPlaatsing vak in mMarkeerVakken)
                                 {
                                     DhGeModelPlaatsing MIH = profielSnede[i] as DhGeModelPlaatsing;
-                                    DhStringMappingLijst SML = MIH.TekstWaardes;
+                                    DhStringMappings SML = MIH.TekstWaardes;
                                     DhGePunt GeP = MIH.Punt;
                                     // A placement is skipped when an earlier one has equal text
                                     // values and an equal point, so a marking drawn twice is
@@ -1452,7 +1452,7 @@ namespace TelroRix
                                 foreach (DhGeModelPlaatsing vak in mMarkeerPunten)
                                 {
                                     DhGeModelPlaatsing MIH = profielSnede[i] as DhGeModelPlaatsing;
-                                    DhStringMappingLijst SML = MIH.TekstWaardes;
+                                    DhStringMappings SML = MIH.TekstWaardes;
                                     DhGePunt GeP = MIH.Punt;
                                     if (vak.TekstWaardes.Equals(SML) && vak.Punt.Equals(GeP))
                                     {

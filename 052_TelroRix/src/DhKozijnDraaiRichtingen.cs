@@ -25,7 +25,7 @@ namespace TelroRix
             DhGePolylijn draaiLijn = new DhGePolylijn();
             // Elevation and section share one calculated line. Every other section type, including
             // plan, goes to Plattegrond, which calculates and draws in one pass.
-            if (type == SnedeType.Aanzicht || type == SnedeType.Doorsnede)
+            if (type == SnedeType.VoorAanzicht || type == SnedeType.SnedeNaarLinks)
             {
                 BerekenDraaiLijn(type, bounds, richting, draaiLijn);
                 AanzichtDraaiLijnTekenen(type, containerIn, Snede, richting, draaiLijn);
@@ -48,7 +48,7 @@ namespace TelroRix
         /// <param name="draaiLijn">Doorgegeven lege draailijn</param>
         public static void BerekenDraaiLijn(SnedeType type, DhGeBoundingBox bounds, DhKozijnVullingDraaiRichtingEnum richting, DhGePolylijn draaiLijn)
         {
-            if (type == SnedeType.Aanzicht || type == SnedeType.Doorsnede)
+            if (type == SnedeType.VoorAanzicht || type == SnedeType.SnedeNaarLinks)
             {
                 // The slide arrow shaft spans from one eighth to three eighths of the bounding box
                 // length. For a length of 800 that is x+100 to x+300.
@@ -228,7 +228,7 @@ namespace TelroRix
             // Outward directions pass this flag and inward ones pass its inverse. In elevation the
             // two groups therefore differ in line style, and in section the difference is
             // reversed.
-            bool aanzicht = (type == SnedeType.Aanzicht);
+            bool aanzicht = (type == SnedeType.VoorAanzicht);
 
             switch (richting)
             {

@@ -67,7 +67,7 @@ namespace TelroRix
         /// Constructor voor Kozijnen Foutmelding. Object gemarkeerd
         /// als debug informatie.
         /// </summary>
-        public DhKozijnError(DhKozijnErrorEnum status, string onderdeel, string omschrijving, string functie, string objectclass, object tag)
+        public DhKozijnError(DhKozijnErrorEnum status, string onderdeel, string omschrijving, string functie, string objectclass, object tag = null)
         {
             mStatus = status;
             mOnderdeel = onderdeel;

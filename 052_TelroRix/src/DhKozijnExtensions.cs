@@ -45,7 +45,7 @@ namespace TelroRix
         {
             return Math.Ceiling(100 * getal) / 100;
         }
-        public static bool EqualsMetTolerantie(this double d, double waarde, double tolerantie)
+        public static bool EqualsMetTolerantie(this double d, double waarde, double tolerantie = 1e-6)
         {
             if (d == waarde)
             {
@@ -138,7 +138,7 @@ namespace TelroRix
             return (true);
         }
 
-        public static DhBereik Knijp(this DhBereik bereik, Double? min, Double? max)
+        public static DhBereik Knijp(this DhBereik bereik, Double? min, Double? max = null)
         {
             // Works on a copy, so the caller's bereik is left unchanged; only the returned bereik
             // carries the clamped intervals and filtered lists.
@@ -225,13 +225,13 @@ namespace TelroRix
             // Decimal values are rounded before the check, so with aantalDecimalen 1 the value
             // 44.96 becomes 45.0 and is tested as 45.0. The waardeType argument is then ignored
             // and Decimaal is always used.
-            if (LorsaLin.DhWaarde.CheckType(eItemWaardeType.Decimaal, waarde))
+            if (LorsaLin.DhWaarde.CheckType(eItemWaardeType.DhDouble, waarde))
             {
                 Double val = Convert.ToDouble(waarde);
                 // Math.Round uses banker's rounding by default: 0.25 rounded to 1 decimal gives
                 // 0.2, not 0.3.
                 val = Math.Round(val, aantalDecimalen);
-                return bereik.VoldoetWaarde(val, eItemWaardeType.Decimaal);
+                return bereik.VoldoetWaarde(val, eItemWaardeType.DhDouble);
             }
             else
             {
@@ -303,9 +303,9 @@ namespace TelroRix
         public static void SnedenAanvullen(this DhGeGeometrie g)
         {
             // We vullen vanuit de 2D doorsnede
-            if (g.Snedes[SnedeType.Doorsnede2D] == null) return;
-            var doorsnede = g.Snedes[SnedeType.Doorsnede2D];
-            if (g.Snedes[SnedeType.Sectie2D] == null)
+            if (g.Snedes[SnedeType.SnedeNaarLinks] == null) return;
+            var doorsnede = g.Snedes[SnedeType.SnedeNaarLinks];
+            if (g.Snedes[SnedeType.SnedeNaarVoor] == null)
             {
                 var sectie = doorsnede.Copy() as DhGe2DModel;
                 // The three rotations are applied in this order. Changing the order gives a
@@ -317,7 +317,7 @@ namespace TelroRix
                 sectie.Transformeer(trans);
                 g.Snedes.Add(sectie);
             }
-            if (g.Snedes[SnedeType.Doorsnede3D] == null)
+            if (g.Snedes[SnedeType.SnedeNaarAchter] == null)
             {
                 // Uses the same rotation as Sectie2D, followed by a mirror in x, so the result is
                 // the mirror image of the derived Sectie2D.
@@ -330,7 +330,7 @@ namespace TelroRix
                 doorsnede3D.Transformeer(trans);
                 g.Snedes.Add(doorsnede3D);
             }
-            if (g.Snedes[SnedeType.Plattegrond2D] == null)
+            if (g.Snedes[SnedeType.SnedeNaarRechts] == null)
             {
                 var plattegrond = doorsnede.Copy() as DhGe2DModel;
                 var trans = new DhGeTransformatie();
@@ -358,18 +358,18 @@ namespace TelroRix
                 // Sectie2D/Doorsnede3D use x.
                 switch (tegenovergesteldeSnede)
                 {
-                    case DhGeometrie.SnedeType.Boven: trans.SpiegelZ(0); break;
-                    case DhGeometrie.SnedeType.Rechts: trans.SpiegelY(0); break;
-                    case DhGeometrie.SnedeType.Links: trans.SpiegelY(0); break;
-                    case DhGeometrie.SnedeType.Onder: trans.SpiegelZ(0); break;
-                    case DhGeometrie.SnedeType.Achteraanzicht: trans.SpiegelX(0); break;
-                    case DhGeometrie.SnedeType.Vooraanzicht: trans.SpiegelX(0); break;
-                    case DhGeometrie.SnedeType.Sectie2D: trans.SpiegelX(0); break;
-                    case DhGeometrie.SnedeType.Doorsnede2D: trans.SpiegelY(0); break;
-                    case DhGeometrie.SnedeType.Plattegrond2D: trans.SpiegelY(0); break;
-                    case DhGeometrie.SnedeType.Wand2D: trans.SpiegelZ(0); break;
-                    case DhGeometrie.SnedeType.Generiek: trans.SpiegelZ(0); break;
-                    case DhGeometrie.SnedeType.Doorsnede3D: trans.SpiegelX(0); break;
+                    case DhGeometrie.SnedeType.BovenAanzicht: trans.SpiegelZ(0); break;
+                    case DhGeometrie.SnedeType.RechterAanzicht: trans.SpiegelY(0); break;
+                    case DhGeometrie.SnedeType.LinkerAanzicht: trans.SpiegelY(0); break;
+                    case DhGeometrie.SnedeType.OnderAanzicht: trans.SpiegelZ(0); break;
+                    case DhGeometrie.SnedeType.AchterAanzicht: trans.SpiegelX(0); break;
+                    case DhGeometrie.SnedeType.VoorAanzicht: trans.SpiegelX(0); break;
+                    case DhGeometrie.SnedeType.SnedeNaarVoor: trans.SpiegelX(0); break;
+                    case DhGeometrie.SnedeType.SnedeNaarLinks: trans.SpiegelY(0); break;
+                    case DhGeometrie.SnedeType.SnedeNaarRechts: trans.SpiegelY(0); break;
+                    case DhGeometrie.SnedeType.SnedeNaarBoven: trans.SpiegelZ(0); break;
+                    case DhGeometrie.SnedeType.SnedeNaarOnder: trans.SpiegelZ(0); break;
+                    case DhGeometrie.SnedeType.SnedeNaarAchter: trans.SpiegelX(0); break;
                 }
                 andereZijde.Transformeer(trans);
                 // The copy keeps the snedes it already had. If the requested snede is still
@@ -385,18 +385,18 @@ namespace TelroRix
         /// <param name="g"></param>
         public static void MaakOntbrekendeSnede(this DhGeGeometrie g)
         {
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Onder);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Achteraanzicht);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Rechts);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Vooraanzicht);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Links);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Wand2D);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Doorsnede3D);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Doorsnede2D);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Sectie2D);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Plattegrond2D);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Generiek);
-            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.Boven);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.OnderAanzicht);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.AchterAanzicht);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.RechterAanzicht);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.VoorAanzicht);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.LinkerAanzicht);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.SnedeNaarBoven);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.SnedeNaarAchter);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.SnedeNaarLinks);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.SnedeNaarVoor);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.SnedeNaarRechts);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.SnedeNaarOnder);
+            g.MaakOntbrekendeSnede(DhGeometrie.SnedeType.BovenAanzicht);
         }
         #endregion
 
@@ -524,7 +524,7 @@ namespace TelroRix
                     (splits[i]).Parent = p.Parent;
                     // Only parts shown with the standard status are split further. Other parts
                     // stay as one placement in the result.
-                    if (splits[i].WeergaveStatus == WeergaveStatusType.Standaard)
+                    if (splits[i].WeergaveStatus == WeergaveStatusType.Verplicht)
                     {
                         var mpSplits = mp.SplitsPlat();
                         splits.RemoveAt(i);
@@ -1218,7 +1218,7 @@ namespace TelroRix
         /// <returns></returns>
         public static bool IsKozijn(this DhObject.DhInstantie inst)
         {
-            return inst.IsKozijnWizardInstantie();
+            return DataExtractor.IsKozijnWizardInstantie(inst);
         }
         /// <summary>
         /// Geeft aan of het object een ontwerp kozijn en niet een vrij kozijn is.
@@ -1321,30 +1321,30 @@ namespace TelroRix
             string s = string.Empty;
             // The flags are tested one by one and their texts joined without a separator. Binnen
             // together with Buiten gives "binnenbuiten".
-            if (PasvormTypeEnum.PasvormBinnen == (e & PasvormTypeEnum.PasvormBinnen))
+            if (DhKozijnPasvormTypeEnum.Binnen == (e & DhKozijnPasvormTypeEnum.Binnen))
             {
-                if (PasvormTypeEnum.PasvormOmkeerbaar == (e & PasvormTypeEnum.PasvormOmkeerbaar))
+                if (DhKozijnPasvormTypeEnum.Omkeerbaar == (e & DhKozijnPasvormTypeEnum.Omkeerbaar))
                     s += "binnen (en buiten)";
                 else
                     s += "binnen";
             }
-            if (PasvormTypeEnum.PasvormBuiten == (e & PasvormTypeEnum.PasvormBuiten))
+            if (DhKozijnPasvormTypeEnum.Buiten == (e & DhKozijnPasvormTypeEnum.Buiten))
             {
-                if (PasvormTypeEnum.PasvormOmkeerbaar == (e & PasvormTypeEnum.PasvormOmkeerbaar))
+                if (DhKozijnPasvormTypeEnum.Omkeerbaar == (e & DhKozijnPasvormTypeEnum.Omkeerbaar))
                     s += "buiten (en binnen)";
                 else
                     s += "buiten";
             }
-            if (PasvormTypeEnum.PasvormMidden == (e & PasvormTypeEnum.PasvormMidden))
+            if (DhKozijnPasvormTypeEnum.Midden == (e & DhKozijnPasvormTypeEnum.Midden))
             {
                 s += "midden";
-                if (PasvormTypeEnum.PasvormOmkeerbaar == (e & PasvormTypeEnum.PasvormOmkeerbaar))
+                if (DhKozijnPasvormTypeEnum.Omkeerbaar == (e & DhKozijnPasvormTypeEnum.Omkeerbaar))
                     s += " (omkeerbaar)";
             }
-            if (PasvormTypeEnum.PasvormVlak == (e & PasvormTypeEnum.PasvormVlak))
+            if (DhKozijnPasvormTypeEnum.Vlak == (e & DhKozijnPasvormTypeEnum.Vlak))
             {
                 s += "vlak";
-                if (PasvormTypeEnum.PasvormOmkeerbaar == (e & PasvormTypeEnum.PasvormOmkeerbaar))
+                if (DhKozijnPasvormTypeEnum.Omkeerbaar == (e & DhKozijnPasvormTypeEnum.Omkeerbaar))
                     s += " (omkeerbaar)";
             }
             // No flag set, including 0, gives "geen".
@@ -1528,18 +1528,18 @@ namespace TelroRix
         {
             switch (e)
             {
-                case SnedeType.Boven: return SnedeType.Onder;
-                case SnedeType.Rechts: return SnedeType.Links;
-                case SnedeType.Links: return SnedeType.Rechts;
-                case SnedeType.Onder: return SnedeType.Boven;
-                case SnedeType.Achteraanzicht: return SnedeType.Vooraanzicht;
-                case SnedeType.Vooraanzicht: return SnedeType.Achteraanzicht;
-                case SnedeType.Sectie2D: return SnedeType.Doorsnede3D;
-                case SnedeType.Doorsnede2D: return SnedeType.Plattegrond2D;
-                case SnedeType.Plattegrond2D: return SnedeType.Doorsnede2D;
-                case SnedeType.Wand2D: return SnedeType.Generiek;
-                case SnedeType.Generiek: return SnedeType.Wand2D;
-                case SnedeType.Doorsnede3D: return SnedeType.Sectie2D;
+                case SnedeType.BovenAanzicht: return SnedeType.OnderAanzicht;
+                case SnedeType.RechterAanzicht: return SnedeType.LinkerAanzicht;
+                case SnedeType.LinkerAanzicht: return SnedeType.RechterAanzicht;
+                case SnedeType.OnderAanzicht: return SnedeType.BovenAanzicht;
+                case SnedeType.AchterAanzicht: return SnedeType.VoorAanzicht;
+                case SnedeType.VoorAanzicht: return SnedeType.AchterAanzicht;
+                case SnedeType.SnedeNaarVoor: return SnedeType.SnedeNaarAchter;
+                case SnedeType.SnedeNaarLinks: return SnedeType.SnedeNaarRechts;
+                case SnedeType.SnedeNaarRechts: return SnedeType.SnedeNaarLinks;
+                case SnedeType.SnedeNaarBoven: return SnedeType.SnedeNaarOnder;
+                case SnedeType.SnedeNaarOnder: return SnedeType.SnedeNaarBoven;
+                case SnedeType.SnedeNaarAchter: return SnedeType.SnedeNaarVoor;
                 default:
                     throw new DhKozijnException("Ongeldig snedetype voor bepaling tegenovergestelde snede.");
             }
@@ -1554,12 +1554,12 @@ namespace TelroRix
         {
             switch (e)
             {
-                case SnedeType.Boven: return true;
-                case SnedeType.Rechts: return true;
-                case SnedeType.Links: return true;
-                case SnedeType.Onder: return true;
-                case SnedeType.Achteraanzicht: return true;
-                case SnedeType.Vooraanzicht: return true;
+                case SnedeType.BovenAanzicht: return true;
+                case SnedeType.RechterAanzicht: return true;
+                case SnedeType.LinkerAanzicht: return true;
+                case SnedeType.OnderAanzicht: return true;
+                case SnedeType.AchterAanzicht: return true;
+                case SnedeType.VoorAanzicht: return true;
                 default: return false;
             }
         }
@@ -1573,12 +1573,12 @@ namespace TelroRix
         {
             switch (e)
             {
-                case SnedeType.Sectie2D: return true;
-                case SnedeType.Doorsnede2D: return true;
-                case SnedeType.Plattegrond2D: return true;
-                case SnedeType.Wand2D: return true;
-                case SnedeType.Generiek: return true;
-                case SnedeType.Doorsnede3D: return true;
+                case SnedeType.SnedeNaarVoor: return true;
+                case SnedeType.SnedeNaarLinks: return true;
+                case SnedeType.SnedeNaarRechts: return true;
+                case SnedeType.SnedeNaarBoven: return true;
+                case SnedeType.SnedeNaarOnder: return true;
+                case SnedeType.SnedeNaarAchter: return true;
                 default: return false;
             }
         }

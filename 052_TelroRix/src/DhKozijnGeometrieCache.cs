@@ -6,7 +6,6 @@ using System.Threading;
 using System.ComponentModel;
 
 using DhObject;
-using DhObject.Collections;
 using DhGeometrie;
 using LorsaLin;
 using FenleRex;
@@ -338,7 +337,7 @@ namespace TelroRix
                     // A dummy with no geometry gets an empty detail section. Later lookups then
                     // find a cached entry and do not load it again.
                     var nieuw = new DhGeGeometrie() { };
-                    var snede = new DhGe2DModel(DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Detail)) { };
+                    var snede = new DhGe2DModel(DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarAchter)) { };
                     nieuw.Snedes.Add(snede);
                     CacheGeometrie(basisObject.Key, nieuw);
                 }
@@ -1174,13 +1173,13 @@ namespace TelroRix
                 definitieVrij.Model2D5 = definitieVrij.Model3D.Copy() as DhGe3DModel;
                 var gatVrij = new DhGeGeometrie();
                 gatVrij.MergeDefinities(bron);
-                gatVrij.Model2D5 = new DhGe3DModel(DhGe3DModelType.VormVrij);
+                gatVrij.Model2D5 = new DhGe3DModel(DhGe3DModelType.ModelType2D5);
                 var alternatieveVrij = new DhGeGeometrie();
                 alternatieveVrij.MergeDefinities(bron);
-                alternatieveVrij.Model2D5 = new DhGe3DModel(DhGe3DModelType.VormVrij);
+                alternatieveVrij.Model2D5 = new DhGe3DModel(DhGe3DModelType.ModelType2D5);
                 var alternatieveOnderkant = new DhGeGeometrie();
                 alternatieveOnderkant.MergeDefinities(bron);
-                alternatieveOnderkant.Model2D5 = new DhGe3DModel(DhGe3DModelType.VormVrij);
+                alternatieveOnderkant.Model2D5 = new DhGe3DModel(DhGe3DModelType.ModelType2D5);
 
                 var plaatsingen = definitieVrij.Model2D5.OfType<DhGe2DVlakvormigePlaatsing>().ToList();
                 foreach (var p in plaatsingen)
@@ -1527,7 +1526,7 @@ namespace TelroRix
             vrijDefinities.Model2D5 = vrijDefinities.Model3D.Copy() as DhGe3DModel;
             var Gat_Behouden_Definities = new DhGeGeometrie();
             Gat_Behouden_Definities.MergeDefinities(bron);
-            Gat_Behouden_Definities.Model2D5 = new DhGe3DModel(DhGe3DModelType.VormVrij);
+            Gat_Behouden_Definities.Model2D5 = new DhGe3DModel(DhGe3DModelType.ModelType2D5);
 
             var plaatsingen = vrijDefinities.Model2D5.OfType<DhGe2DVlakvormigePlaatsing>().ToList();
 

@@ -8,30 +8,6 @@ using DhGeometrie;
 namespace TelroRix
 {
     /// <summary>
-    /// Object dat getallen voorstelt die aangeven in welke rij en kolom van een <see cref="FrameGridCell"/> een gedefinieerd punt
-    /// moet komen te liggen.
-    /// </summary>
-    public class DhKozijnGridKnooppunt
-    {
-        public DhKozijnGridKnooppunt(int rij, int kolom)
-        {
-            Rij = rij;
-            Kolom = kolom;
-        }
-
-        /// <summary>
-        /// Rij van het knooppunt, van boven naar beneden beginnend bij 1
-        /// </summary>
-        public int Rij { get; private set; }
-
-        /// <summary>
-        /// Kolom van het knooppunt, beginnend bij 1
-        /// </summary>
-        public int Kolom { get; private set; }
-    }
-
-
-    /// <summary>
     /// Basisobject wat een Grid en dus ook kozijnvorm definieert.
     /// </summary>
     [System.Diagnostics.DebuggerDisplay("Rijen= {Rijen}; Kolommen= {Kolommen}")]
@@ -2539,7 +2515,7 @@ namespace TelroRix
                 {
                     gridVulling.Breedte = InvoerMaatInfo.DisplayBreedte.Value;
 
-                    if (InvoerMaatInfo.MeetMethodeBreedte == DhKozijnMeetMethode.HOH)
+                    if (InvoerMaatInfo.MeetMethodeBreedte == DhKozijnMeetMethode.HartOpHart)
                     {
                         // In HOH measuring mode, the entered size is converted by adding the
                         // difference between the HOH size and the dag size of the cell.
@@ -2582,7 +2558,7 @@ namespace TelroRix
                     {
                         gridVulling.Breedte = InvoerMaatInfo.DisplayBreedte.Value;
 
-                        if (InvoerMaatInfo.MeetMethodeBreedte == DhKozijnMeetMethode.HOH)
+                        if (InvoerMaatInfo.MeetMethodeBreedte == DhKozijnMeetMethode.HartOpHart)
                         {
                             gridVulling.Breedte += info.HohBreedte.Value - info.DagBreedte.Value;
                         }
@@ -2629,7 +2605,7 @@ namespace TelroRix
                 {
                     gridVulling.Hoogte = InvoerMaatInfo.DisplayHoogte.Value;
 
-                    if (InvoerMaatInfo.MeetMethodeHoogte == DhKozijnMeetMethode.HOH)
+                    if (InvoerMaatInfo.MeetMethodeHoogte == DhKozijnMeetMethode.HartOpHart)
                     {
                         gridVulling.Hoogte += info.HohHoogte.Value - info.DagHoogte.Value;
                     }
@@ -2670,7 +2646,7 @@ namespace TelroRix
                     {
                         gridVulling.Hoogte = InvoerMaatInfo.DisplayHoogte.Value;
 
-                        if (InvoerMaatInfo.MeetMethodeHoogte == DhKozijnMeetMethode.HOH)
+                        if (InvoerMaatInfo.MeetMethodeHoogte == DhKozijnMeetMethode.HartOpHart)
                         {
                             gridVulling.Hoogte += info.HohHoogte.Value - info.DagHoogte.Value;
                         }
@@ -2748,13 +2724,13 @@ namespace TelroRix
 
             for (int r = 0; r < rijenafmetingen.Length; r++)
             {
-                DhKozijnGridKolomRij kgkr= new DhKozijnGridKolomRij((double)DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhDecimalGetal, (rijenafmetingen.GetValue(r) as string), DhCultureInfo.Standaard));
+                DhKozijnGridKolomRij kgkr= new DhKozijnGridKolomRij((double)DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhDouble, (rijenafmetingen.GetValue(r) as string), DhCultureInfo.Standaard));
                 rd.Add(kgkr);
             }
             
             for (int r = 0; r < kolomafmetingen.Length; r++ )
             {
-                DhKozijnGridKolomRij kgkk = new DhKozijnGridKolomRij((double)DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhDecimalGetal, (kolomafmetingen.GetValue(r) as string), DhCultureInfo.Standaard));            
+                DhKozijnGridKolomRij kgkk = new DhKozijnGridKolomRij((double)DhWaarde.WaardeFromString(LorsaLin.eItemWaardeType.DhDouble, (kolomafmetingen.GetValue(r) as string), DhCultureInfo.Standaard));            
                 kd.Add(kgkk);
             }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DBB.EBOVerzInfo;
+using static CYMELIA.EBOVerzInfo;
 using LorsaLin;
 using DhDocument;
 using DhGebouwModel;
@@ -257,16 +257,16 @@ namespace TelroRix
             {
                 switch (waardeType)
                 {
-                    case eItemWaardeType.Bool:
+                    case eItemWaardeType.DhBool:
                         waarde = (item.Waarde != null ? Convert.ToBoolean(item.Waarde) : false);
                         break;
-                    case eItemWaardeType.Numeriek:
+                    case eItemWaardeType.DhDouble:
                         waarde = (item.Waarde != null ? Convert.ToDouble(item.Waarde) : 0);
                         break;
-                    case eItemWaardeType.Int:
+                    case eItemWaardeType.DhInt:
                         waarde = (item.Waarde != null ? Convert.ToInt32(item.Waarde) : 0);
                         break;
-                    case eItemWaardeType.Tekst:
+                    case eItemWaardeType.DhString:
                         waarde = (item.Waarde != null ? item.Waarde.ToString() : string.Empty);
                         break;
                     // Types without a case leave waarde null, so the call reports false even when
@@ -278,7 +278,7 @@ namespace TelroRix
             return waarde != null;
         }
 
-        public static void ZetEigenschapWaarde(DhInstantie instantie, Guid eigenschapId, object waarde, bool vast)
+        public static void ZetEigenschapWaarde(DhInstantie instantie, Guid eigenschapId, object waarde, bool vast = true)
         {
             // An unknown id is ignored here, while the string overload logs an error for the same
             // situation.
@@ -286,7 +286,7 @@ namespace TelroRix
             if (eigeschap == null) { return; }
             DhKozijnInstantieManager.ZetEigenschapWaarde(eigeschap, waarde, vast);
         }
-        public static void ZetEigenschapWaarde(DhInstantie instantie, string eigenschap, object waarde, bool vast)
+        public static void ZetEigenschapWaarde(DhInstantie instantie, string eigenschap, object waarde, bool vast = true)
         {
             DhKozijnInstantieManager.ZetEigenschapWaarde(instantie.Items[eigenschap], waarde, vast);
 
@@ -757,9 +757,9 @@ namespace TelroRix
                 {
                     // The value is always written, but it is only marked fixed when vast is true;
                     // the change status becomes Nieuw either way.
-                    item.WaardeStatus = eItemWaardeStatus.Vast;
+                    item.WaardeStatus = eItemWaardeStatus.DhVast;
                 }
-                (item as DhBasisObject).WijzigStatus = eWijzigStatus.Nieuw;
+                (item as DhBasisObject).WijzigStatus = eWijzigStatus.DhNieuw;
             }
             else
             {

@@ -22,7 +22,7 @@ namespace TelroRix
             get
             {
                 DhKozijnLayoutDoorsnede doorsnede = new DhKozijnLayoutDoorsnede();
-                doorsnede.Afstand = DhKozijnSessieFactory.Huidig().GebruikerInstellingen.AfstandDoorsnede;
+                doorsnede.Afstand = (double)DhKozijnSessieFactory.Huidig().GebruikerInstellingen.AfstandDoorsnede;
 
                 doorsnede.Tekst = new DhKozijnLayoutTekst();
                 doorsnede.Tekst.Voorvoegsel = string.Empty;

@@ -26,7 +26,7 @@ namespace TelroRix
             get
             {
                 DhKozijnLayoutPlattegrond plattegrond = new DhKozijnLayoutPlattegrond();
-                plattegrond.Afstand = DhKozijnSessieFactory.Huidig().GebruikerInstellingen.AfstandPlattegrond;
+                plattegrond.Afstand = (double)DhKozijnSessieFactory.Huidig().GebruikerInstellingen.AfstandPlattegrond;
 
                 plattegrond.Tekst = new DhKozijnLayoutTekst();
                 plattegrond.Tekst.Voorvoegsel = string.Empty;

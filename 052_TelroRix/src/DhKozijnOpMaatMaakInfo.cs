@@ -321,7 +321,7 @@ namespace TelroRix
 
                 // A centred (Midden) profile counts for half its Bounds2D length; any other
                 // alignment counts for its full length.
-                double aanslagOffSet = profielPlaatsing.Uitlijning.Uitlijning == DhKozijnUitlijningEnum.Midden ? profielPlaatsing.ProfielSet.Bounds2D.Lengte / 2 : profielPlaatsing.ProfielSet.Bounds2D.Lengte;
+                double aanslagOffSet = profielPlaatsing.Uitlijning.Uitlijning == DhKozijnProfielUitlijningEnum.Midden ? profielPlaatsing.ProfielSet.Bounds2D.Lengte / 2 : profielPlaatsing.ProfielSet.Bounds2D.Lengte;
                 // Shifts each outer edge inward along the Z axis by the profile's aanslag offset
                 // minus PasvormA.Xgewenst. With a centred profile 60 wide and Xgewenst 10, the
                 // offset is 30, so the edge moves by -(30 - 10) = -20.
@@ -350,11 +350,11 @@ namespace TelroRix
             double hoogte = 0;
             if (breedteBeperking != null && breedteBeperking.Count > 0)
             {
-                breedte = breedteBeperking.GeefMinimum();
+                breedte = Convert.ToDouble(breedteBeperking.GeefMinimum());
             }
             if (hoogteBeperking != null && hoogteBeperking.Count > 0)
             {
-                hoogte = hoogteBeperking.GeefMinimum();
+                hoogte = Convert.ToDouble(hoogteBeperking.GeefMinimum());
             }
 
             ZetWaardes(breedte, hoogte);

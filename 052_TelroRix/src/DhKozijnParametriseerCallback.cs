@@ -237,7 +237,7 @@ namespace TelroRix
         /// The value is written together with its status, which defaults to Uitgerekend, marking it
         /// as calculated rather than entered.
         /// </summary>
-        public static void ZetEigenschap(DhInstantie instantie, Guid eigenschapId, object waarde, eItemWaardeStatus waardeStatus = eItemWaardeStatus.Uitgerekend)
+        public static void ZetEigenschap(DhInstantie instantie, Guid eigenschapId, object waarde, eItemWaardeStatus waardeStatus = eItemWaardeStatus.DhBerekend)
         {
             DhItemEigenschap eigenschapItem = instantie.Items[eigenschapId] as DhItemEigenschap;
             if (eigenschapItem != null)

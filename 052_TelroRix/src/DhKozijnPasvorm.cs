@@ -86,7 +86,7 @@ namespace TelroRix
         /// </summary>
         /// <param name="ParentNode"></param>
         /// <param name="profiel"></param>
-        public DhKozijnPasvorm(System.Xml.XmlNode ParentNode, DhKozijnBasisObject profiel)
+        public DhKozijnPasvorm(System.Xml.XmlNode ParentNode, DhKozijnBasisObject profiel = null)
         {
             // XmlRead runs first and the parent is set afterwards. Nothing read from XML may need
             // the parent.
@@ -146,7 +146,7 @@ namespace TelroRix
                 DhGePunt ankerpunt = null;
                 if (this.Plaatsing == null)
                 {
-                    DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Profiel, "Ankerpunt", string.Format("Plaatsing ontbreekt voor {0} van {1}.", this.Pasvorm.ToString(), (this.Parent != null) ? this.Parent.Naam : "")));
+                    DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Ankerpunt", string.Format("Plaatsing ontbreekt voor {0} van {1}.", this.Pasvorm.ToString(), (this.Parent != null) ? this.Parent.Naam : "")));
                     return null;
                 }
                 // Corners are chosen from the placement box per fit and side. Mirroring in Y swaps
@@ -1155,7 +1155,7 @@ namespace TelroRix
         /// <param name="pasvorm"></param>
         /// <param name="profiel"></param>
         /// <returns></returns>
-        internal static DhKozijnPasvorm Maak(DhInstantie instantie, Guid naam, Guid type, Guid x, Guid y, Guid variant, DhKozijnPasvormSoortEnum soort, DhKozijnPasvormEnum pasvorm, DhKozijnBasisObject profiel)
+        internal static DhKozijnPasvorm Maak(DhInstantie instantie, Guid naam, Guid type, Guid x, Guid y, Guid variant, DhKozijnPasvormSoortEnum soort, DhKozijnPasvormEnum pasvorm, DhKozijnBasisObject profiel = null)
         {
             return Maak(instantie, naam, type, x, y, variant, Guid.Empty, soort, pasvorm, profiel);
         }
@@ -1810,7 +1810,7 @@ namespace TelroRix
                 {
                     // The structural range of Y is compared both before and after the value
                     // checks. The second comparison gives the same result as the first.
-                    if (DhWaarde.Equals(eItemWaardeType.BouwkundigBereik, Y.BouwkundigBereik, temp.Y.BouwkundigBereik) == false)
+                    if (DhWaarde.Equals(eItemWaardeType.DhBereik, Y.BouwkundigBereik, temp.Y.BouwkundigBereik) == false)
                     {
                         return false;
                     }
@@ -1826,7 +1826,7 @@ namespace TelroRix
                     {
                         return false;
                     }
-                    if (DhWaarde.Equals(eItemWaardeType.BouwkundigBereik, Y.BouwkundigBereik, temp.Y.BouwkundigBereik) == false)
+                    if (DhWaarde.Equals(eItemWaardeType.DhBereik, Y.BouwkundigBereik, temp.Y.BouwkundigBereik) == false)
                     {
                         return false;
                     }
@@ -1869,8 +1869,8 @@ namespace TelroRix
             // taken. The point is therefore relative to that cut.
             if (this.KanInvoegen)
             {
-                DhGePunt p0 = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.RechtsOnderVoor);
-                DhGePunt p2 = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
+                DhGePunt p0 = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.RechtsOnderVoor);
+                DhGePunt p2 = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
                 DhGePunt aggregaat = new DhGeLijnSegment(p0, p2).GeefTussenPunt();
                 return aggregaat;
             }
@@ -1894,15 +1894,15 @@ namespace TelroRix
                 switch ((this.Type | DhKozijnPasvormTypeEnum.Omkeerbaar) ^ DhKozijnPasvormTypeEnum.Omkeerbaar)
                 {
                     case DhKozijnPasvormTypeEnum.Binnen:
-                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.RechtsOnderVoor);
+                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.RechtsOnderVoor);
                         break;
                     case DhKozijnPasvormTypeEnum.Buiten:
-                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
+                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
                         break;
                     case DhKozijnPasvormTypeEnum.Vlak:
                     case DhKozijnPasvormTypeEnum.Midden:
-                        DhGePunt p0 = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.RechtsOnderVoor);
-                        DhGePunt p2 = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
+                        DhGePunt p0 = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.RechtsOnderVoor);
+                        DhGePunt p2 = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
                         aggregaat = (new DhGeLijnSegment(p0, p2)).GeefTussenPunt();
                         break;
                     default:
@@ -1920,7 +1920,7 @@ namespace TelroRix
         ///  Geeft het geaggregeerde invoegpunt van dit profiel, op de vensterbank geprojecteerd
         /// </summary>
         /// <param name="corrigeren">Geeft aan of de translatie op het scherm gecorrigeerd moet worden</param>
-        internal DhGePunt GeefInvoegpuntVensterbank(bool corrigeren)
+        internal DhGePunt GeefInvoegpuntVensterbank(bool corrigeren = false)
         {
             if (this.KanInvoegen)
             {
@@ -1928,7 +1928,7 @@ namespace TelroRix
                 switch ((this.Type | DhKozijnPasvormTypeEnum.Omkeerbaar) ^ DhKozijnPasvormTypeEnum.Omkeerbaar)
                 {
                     case DhKozijnPasvormTypeEnum.Binnen:
-                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
+                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.LinksOnderAchter);
                         break;
                     case DhKozijnPasvormTypeEnum.Buiten:
                         if (this.Parent is DhKozijnProfielFrame)
@@ -1978,7 +1978,7 @@ namespace TelroRix
         ///  Geeft het geaggregeerde invoegpunt van dit profiel, op de voorkant van de negge geprojecteerd
         /// </summary>
         /// <param name="corrigeren">Geeft aan of de translatie op het scherm gecorrigeerd moet worden</param>
-        internal DhGePunt GeefInvoegpuntVoorkantNegge(bool corrigeren)
+        internal DhGePunt GeefInvoegpuntVoorkantNegge(bool corrigeren = false)
         {
             if (this.KanInvoegen)
             {
@@ -1997,7 +1997,7 @@ namespace TelroRix
                         corrigeren = true;
                         break;
                     case DhKozijnPasvormTypeEnum.Buiten:
-                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.Snede_11].TransformeerNaarLokaal(this.Plaatsing.LinksOnderVoor);
+                        aggregaat = this.Parent.Geometrie.Snedes[SnedeType.SnedeNaarLinks].TransformeerNaarLokaal(this.Plaatsing.LinksOnderVoor);
                         break;
                     case DhKozijnPasvormTypeEnum.Vlak:
                     case DhKozijnPasvormTypeEnum.Midden:
@@ -2067,7 +2067,7 @@ namespace TelroRix
                 // angle, the fixed value is not tried.
                 if (this.ZelfstandigeHoek.BouwkundigBereik != null)
                 {
-                    if (this.ZelfstandigeHoek.BouwkundigBereik.VoldoetWaarde(hoek, eItemWaardeType.Hellingshoek))
+                    if (this.ZelfstandigeHoek.BouwkundigBereik.VoldoetWaarde(hoek, eItemWaardeType.DhDouble))
                     {
                         return true;
                     }

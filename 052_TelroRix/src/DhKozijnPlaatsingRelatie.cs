@@ -11,7 +11,6 @@ using DhDbData;
 using DhGeometrieBewerkingen;
 using System.Windows.Forms;
 using DhObject;
-using FenteNia;
 using DhOplosser;
 using Dh3DViewer;
 using Dh2DViewer;

@@ -70,7 +70,7 @@ namespace TelroRix
             {
                 bool heeftPasvorm = false;
 
-                if (PasvormSponningA != null && PasvormSponningA.Type != DhKozijnPasvormTypeEnum.geen && !String.IsNullOrEmpty(PasvormSponningA.Naam))
+                if (PasvormSponningA != null && PasvormSponningA.Type != DhKozijnPasvormTypeEnum.Geen && !String.IsNullOrEmpty(PasvormSponningA.Naam))
                 {
                     heeftPasvorm = true;
                 }
@@ -518,7 +518,7 @@ namespace TelroRix
             // Double.MinValue could not be told apart from no result.
             double result = Double.MinValue;
 
-            if (bouwkundig.VoldoetWaarde(huidig, eItemWaardeType.Double))
+            if (bouwkundig.VoldoetWaarde(huidig, eItemWaardeType.DhDouble))
             {
                 result = huidig;
             }
@@ -537,14 +537,14 @@ namespace TelroRix
                             {
                                 for (int j = 0; j < (courant[i] as DhBereikLijst).Waarden.Count; j++)
                                 {
-                                    if (bouwkundig.VoldoetWaarde((courant[i] as DhBereikLijst).Waarden[j], eItemWaardeType.Double))
+                                    if (bouwkundig.VoldoetWaarde((courant[i] as DhBereikLijst).Waarden[j], eItemWaardeType.DhDouble))
                                     {
                                         result = (double)(courant[i] as DhBereikLijst).Waarden[j];
                                         break;
                                     }
                                 }
                             }
-                            else if (courant[i] is DhBereikInterval && bouwkundig.VoldoetWaarde(courant[i].GeefMinimum(), eItemWaardeType.Double))
+                            else if (courant[i] is DhBereikInterval && bouwkundig.VoldoetWaarde(courant[i].GeefMinimum(), eItemWaardeType.DhDouble))
                             {
                                 result = (double)courant[i].GeefMinimum();
                                 break;
@@ -581,25 +581,25 @@ namespace TelroRix
                 {
                     // Copies are made so that later edits on either instance do not leak into the
                     // other.
-                    naarItem.BouwkundigBereik = DhWaarde.Copy(eItemWaardeType.Bereik, vanItem.BouwkundigBereik) as DhBereik;
-                    naarItem.WijzigStatus = eWijzigStatus.Mutatie;
+                    naarItem.BouwkundigBereik = DhWaarde.Copy(eItemWaardeType.DhBereik, vanItem.BouwkundigBereik) as DhBereik;
+                    naarItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 if (vanItem.CourantBereik != null)
                 {
-                    naarItem.CourantBereik = DhWaarde.Copy(eItemWaardeType.Bereik, vanItem.CourantBereik) as DhBereik;
-                    naarItem.WijzigStatus = eWijzigStatus.Mutatie;
+                    naarItem.CourantBereik = DhWaarde.Copy(eItemWaardeType.DhBereik, vanItem.CourantBereik) as DhBereik;
+                    naarItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 if (vanItem.Waarde != null)
                 {
                     // Value and default are copied as doubles, which assumes the source holds
                     // numeric values.
-                    naarItem.Waarde = DhWaarde.Copy(eItemWaardeType.Double, vanItem.Waarde);
-                    naarItem.WijzigStatus = eWijzigStatus.Mutatie;
+                    naarItem.Waarde = DhWaarde.Copy(eItemWaardeType.DhDouble, vanItem.Waarde);
+                    naarItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 if (vanItem.DefaultWaarde != null)
                 {
-                    naarItem.DefaultWaarde = DhWaarde.Copy(eItemWaardeType.Double, vanItem.DefaultWaarde);
-                    naarItem.WijzigStatus = eWijzigStatus.Mutatie;
+                    naarItem.DefaultWaarde = DhWaarde.Copy(eItemWaardeType.DhDouble, vanItem.DefaultWaarde);
+                    naarItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
             }
         }

@@ -58,7 +58,7 @@ namespace TelroRix
                 if (base.AanzichtSchematisch == null)
                 {
                     DhGeGeometrie geo = new DhGeGeometrie();
-                    DhGe2DModel snede = new DhGe2DModel(SnedeType.Bovenaanzicht);
+                    DhGe2DModel snede = new DhGe2DModel(SnedeType.BovenAanzicht);
                     geo.Snedes.Add(snede);
                     geo.AfbeeldDefinities.Add(Tekenstijl);
 
@@ -194,13 +194,13 @@ namespace TelroRix
                     // untransformed anchor.
                     double anker_y = anker.y;
                     anker = anker * TransformatieMatrix;
-                    anker = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Bovenaanzicht].TransformeerNaarLokaal(anker);
+                    anker = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.BovenAanzicht].TransformeerNaarLokaal(anker);
                     DhGePunt anker2 = ProfielSet.PasvormB.AnkerpuntGlaslat;
                     // Example: an own side-B anchor y of 8 and a mounting anchor y of -12 give a
                     // depth of 20, so the line is offset by -20 about Z.
                     double diepte =  anker2.y + Math.Abs(anker_y);
-                    DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.Compas].TransformeerNaarLokaal(anker);
-                    DhGePunt paspunt2 = ProfielSet.Geometrie.Snedes[SnedeType.Compas].TransformeerNaarLokaal(anker2);
+                    DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(anker);
+                    DhGePunt paspunt2 = ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(anker2);
                     offsetSegment = knipSegment.MaakOffset(DhGeRichting.ZAs(), -diepte);
                     // The height is the sum of both anchors' y in the compass section and is
                     // applied as a z shift.
@@ -237,7 +237,7 @@ namespace TelroRix
                             glass.y = glass.y * GeefSchuineFactor();
                             double sliderSize = Math.Abs(glass.y);
 
-                            DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.Compas].TransformeerNaarLokaal(glass);
+                            DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(glass);
 
                             knipSegment = montageSegment.MaakOffset(DhGeRichting.ZAs(), (-1.0 * sliderSize));
                             DhGeTransformatie hTransformatie = new DhGeTransformatie(new DhGePunt(0, 0, 0-paspunt.y));
@@ -245,8 +245,8 @@ namespace TelroRix
                         }
                         else
                         {
-                            DhKozijnProfielWissel WisselA = montageProfielPlaatsing.ProfielSet.WisselProfielenA;
-                            DhKozijnProfielWissel WisselB = montageProfielPlaatsing.ProfielSet.WisselProfielenB;
+                            DhKozijnProfielWissel WisselA = montageProfielPlaatsing.ProfielSet.WisselProfielenA.FirstOrDefault();
+                            DhKozijnProfielWissel WisselB = montageProfielPlaatsing.ProfielSet.WisselProfielenB.FirstOrDefault();
                             // Without a glazing point, an error is logged and the result is the
                             // unshifted mounting line.
                             sessie.Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Profiel = " + montageProfielPlaatsing.ToepassingOmschrijving, String.Format(" Profiel({0}) heeft geen glaszettingspunt. {1}-{2}", pasvorm.Parent.Naam, knipSegment.BeginPunt.x, knipSegment.BeginPunt.y)));
@@ -261,9 +261,9 @@ namespace TelroRix
                         DhGePunt glass = montageProfielPlaatsing.ProfielSet.PasvormA.GlaszettingPunt;
                         double glass_y = glass.y;
                         glass *= montageProfielPlaatsing.TransformatieMatrix;
-                        glass = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Bovenaanzicht].TransformeerNaarLokaal(glass);
+                        glass = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.BovenAanzicht].TransformeerNaarLokaal(glass);
                         DhGeSegment knipSegment2 = montageSegment.Copy() as DhGeSegment;
-                        DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.Compas].TransformeerNaarLokaal(glass);
+                        DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(glass);
                         offsetSegment = knipSegment2.MaakOffset(DhGeRichting.ZAs(), glass_y);
                         DhGeTransformatie hTransformatie = new DhGeTransformatie(new DhGePunt(0, 0, paspunt.y));
                         offsetSegment.Transformeer(hTransformatie);
@@ -285,7 +285,7 @@ namespace TelroRix
                         double anker_y = placeholder.y;
 
                         placeholder = placeholder * montageProfielPlaatsing.TransformatieMatrix;
-                        placeholder = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Bovenaanzicht].TransformeerNaarLokaal(placeholder);
+                        placeholder = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.BovenAanzicht].TransformeerNaarLokaal(placeholder);
 
                         DhGeSegment knipSegment = montageSegment.Copy() as DhGeSegment;
                         DhGeTransformatie sTransformatie = new DhGeTransformatie(placeholder);
@@ -295,13 +295,13 @@ namespace TelroRix
                         double anker2_y = anker.y;
 
                         anker = anker * montageProfielPlaatsing.TransformatieMatrix;
-                        anker = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Bovenaanzicht].TransformeerNaarLokaal(anker);
+                        anker = sessie.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.BovenAanzicht].TransformeerNaarLokaal(anker);
 
                         DhGeSegment knipSegment3 = knipSegment.Copy() as DhGeSegment;
                         double hoogte0 = montageProfielPlaatsing.ProfielSet.Bounds2D.Hoogte;
                         double hoogte = Math.Abs(anker2_y) + Math.Abs(anker_y);
-                        DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.Compas].TransformeerNaarLokaal(anker);
-                        DhGePunt paspunt2 = ProfielSet.Geometrie.Snedes[SnedeType.Compas].TransformeerNaarLokaal(placeholder);
+                        DhGePunt paspunt = montageProfielPlaatsing.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(anker);
+                        DhGePunt paspunt2 = ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(placeholder);
                         double hoogte2 = 0;
 
                         bool isHout = sessie.ActieveSerie.HoofdMateriaal == DhKozijnHoofdMateriaalEnum.Hout;

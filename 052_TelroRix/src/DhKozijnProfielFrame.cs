@@ -74,7 +74,7 @@ namespace TelroRix
                 // name.
                 bool oResultaat = false;
                 if (this.PasvormGat != null)
-                    if (this.PasvormGat.Type != DhKozijnPasvormEnum.Geen &&
+                    if (this.PasvormGat.Type != DhKozijnPasvormTypeEnum.Geen &&
                         !string.IsNullOrEmpty(this.PasvormGat.Naam))
                         oResultaat = true;
                 return oResultaat;

@@ -3,7 +3,6 @@ using DhGeometrie;
 using DhGeometrieBewerkingen;
 using TorleVel;
 using DhOplosser;
-using FenteNia;
 using FenleRex;
 using System;
 using System.Collections.Generic;

@@ -154,7 +154,7 @@ namespace TelroRix
                 bool oResultaat = false;
                 //buitenste constructie is wel aanwezig
                 if (PasvormContraB != null)
-                    if (PasvormContraB.Type != DhKozijnPasvormEnum.Geen &&
+                    if (PasvormContraB.Type != DhKozijnPasvormTypeEnum.Geen &&
                         !string.IsNullOrEmpty(PasvormContraB.Naam))
                         oResultaat = true;
                 return oResultaat;

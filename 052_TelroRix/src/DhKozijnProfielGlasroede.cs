@@ -5,13 +5,11 @@ using LorsaLin;
 using DorviNo;
 using DhDbData;
 using DhDbData.MemoryDb;
-using DhDbData.RemoteDb;
 using DhGeometrie;
 using DhObject;
 using DhOplosser;
 using System.Xml;
-using TelroRix.Warehouse;
-using DhDbData.DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 
 namespace TelroRix
 {
@@ -76,7 +74,7 @@ namespace TelroRix
                 // A rebate counts as present only when it exists, has a known type and a non-empty
                 // name.
                 if (PasvormSponningB != null &&
-                    PasvormSponningB.Type != DhKozijnPasvormEnum.Onbekend &&
+                    PasvormSponningB.Type != DhKozijnPasvormTypeEnum.Geen &&
                     !string.IsNullOrEmpty(PasvormSponningB.Naam))
                 {
                     retval = true;

@@ -78,7 +78,7 @@ namespace TelroRix
                 bool oResultaat = false;
                 //buitenste constructie is wel aanwezig
                 if (PasvormContraA != null)
-                    if (PasvormContraA.Type != DhKozijnPasvormEnum.Geen &&
+                    if (PasvormContraA.Type != DhKozijnPasvormTypeEnum.Geen &&
                         !string.IsNullOrEmpty(PasvormContraA.Naam))
                         oResultaat = true;
                 return oResultaat;

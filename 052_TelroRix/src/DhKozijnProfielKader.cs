@@ -584,7 +584,7 @@ namespace TelroRix
 				case null:
 					break;
 				default:
-					throw new DBBException("Ongeldige pasvormA bij kaderprofiel gevraagd.");
+					throw new CYMELIAException("Ongeldige pasvormA bij kaderprofiel gevraagd.");
 			}
 			switch (pasvormB?.Soort)
 			{
@@ -602,7 +602,7 @@ namespace TelroRix
 				case null:
 					break;
 				default:
-					throw new DBBException("Ongeldige pasvormB bij kaderprofiel gevraagd.");
+					throw new CYMELIAException("Ongeldige pasvormB bij kaderprofiel gevraagd.");
 			}
 			if (!resultaat && pasvormBOmkeerbaar && !gespiegeldY)
 				return this.HeeftPasvormen(pasvormB, pasvormA, true);
@@ -812,7 +812,7 @@ namespace TelroRix
 							// These must run in this order: the status is set to new and the
 							// values are passed on before the name is derived from the variable
 							// sizes.
-							profielKaderNieuw.Instantie.WijzigStatus = eWijzigStatus.Nieuw;
+							profielKaderNieuw.Instantie.WijzigStatus = eWijzigStatus.DhNieuw;
 							profielKaderNieuw.Instantie.WaardeDoorgeven();
 							profielKaderNieuw.BepaalNaamVariabeleAfmetingen();
 

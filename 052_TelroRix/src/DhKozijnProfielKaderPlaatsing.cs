@@ -7,6 +7,7 @@ namespace TelroRix
 
     using LorsaLin;
     using DhGeometrie;
+    using DhGeometrie = global::DhGeometrie;
     using DhInst = DhObject.DhInstantie;
     using System.Xml;
 
@@ -2194,7 +2195,7 @@ namespace TelroRix
                 p.y = 0;
             else
                 p.x = 0;
-            p = DhKozijnSessieFactory.Huidig().Aanzicht.AanzichtSchematisch.Snedes[DhGeometrie.SnedeType.Aanzicht].TransformeerNaarGlobaal(p);
+            p = DhKozijnSessieFactory.Huidig().Aanzicht.AanzichtSchematisch.Snedes[DhGeometrie.SnedeType.VoorAanzicht].TransformeerNaarGlobaal(p);
             List<DhKozijnInvoegPunt> invoegpunten = new List<DhKozijnInvoegPunt>();
             // Fit shapes that do not allow insertion give an empty list.
             if (!ProfielSet.PasvormB.KanInvoegen)
@@ -2218,28 +2219,28 @@ namespace TelroRix
             // placement matrix, and are offset by p; the order matters.
             if (pPunt3 == null && invDMV != null)
             {
-                invDMV = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.Schematisch].TransformeerNaarGlobaal(invDMV);
+                invDMV = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.VoorAanzicht].TransformeerNaarGlobaal(invDMV);
                 invDMV = invDMV * TransformatieMatrix;
                 invDMV = p + invDMV;
                 invoegpunten.Add(new DhKozijnInvoegPunt(invDMV, "ASDINV05", DhKozijnInvoegPuntTypeEnum.VormvastePlaatsing));
             }
             if (pPunt6 == null && invDAS != null)
             {
-                invDAS = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.Schematisch].TransformeerNaarGlobaal(invDAS);
+                invDAS = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.VoorAanzicht].TransformeerNaarGlobaal(invDAS);
                 invDAS = invDAS * TransformatieMatrix;
                 invDAS = p + invDAS;
                 invoegpunten.Add(new DhKozijnInvoegPunt(invDAS, "ASDINV06", DhKozijnInvoegPuntTypeEnum.VormvastePlaatsing));
             }
             if (pPunt11 == null && invVB != null)
             {
-                invVB = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.Schematisch].TransformeerNaarGlobaal(invVB);
+                invVB = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.VoorAanzicht].TransformeerNaarGlobaal(invVB);
                 invVB = invVB * TransformatieMatrix;
                 invVB = p + invVB;
                 invoegpunten.Add(new DhKozijnInvoegPunt(invVB, "ASDINV11", DhKozijnInvoegPuntTypeEnum.VormvastePlaatsing));
             }
             if (invBW != null)
             {
-                invBW = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.Schematisch].TransformeerNaarGlobaal(invBW);
+                invBW = ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.VoorAanzicht].TransformeerNaarGlobaal(invBW);
                 invBW = invBW * TransformatieMatrix;
                 invBW = p + invBW;
                 invoegpunten.Add(new DhKozijnInvoegPunt(invBW, "", DhKozijnInvoegPuntTypeEnum.DhInvoegPunt));

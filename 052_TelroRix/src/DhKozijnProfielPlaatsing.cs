@@ -245,7 +245,7 @@ namespace TelroRix
         {
           DhGeGeometrie g = new DhGeGeometrie();
           DhGe2DModel sg = new DhGe2DModel(
-            SnedeType.Doorsnede);
+            SnedeType.SnedeNaarLinks);
           g.Snedes.Add(sg);
           g.AfbeeldDefinities.Add(Tekenstijl);
           DhGe2DElement vl = GeefVlak();
@@ -277,10 +277,10 @@ namespace TelroRix
       {
         if (mBounds == null)
         {
-          var sn = SnedeType.SnedeOpBovenkant;
+          var sn = SnedeType.SnedeNaarOnder;
           if (IsVerticaal(true))
           {
-            sn = SnedeType.SnedeOpZijkant;
+            sn = SnedeType.SnedeNaarLinks;
           }
 
           // If the expected section is missing, the last section is used. The bounds are then
@@ -312,10 +312,10 @@ namespace TelroRix
         {
           omschrijving += " | "
                           + DhWaarde.WaardeToString(
-                            eItemWaardeType.Punt, Segment.BeginPunt)
+                            eItemWaardeType.DhPunt, Segment.BeginPunt)
                           + " | "
                           + DhWaarde.WaardeToString(
-                            eItemWaardeType.Punt, Segment.EindPunt);
+                            eItemWaardeType.DhPunt, Segment.EindPunt);
         }
 
         return omschrijving;
@@ -399,7 +399,7 @@ namespace TelroRix
                 // definition a code of its own. The code must therefore be at least two characters
                 // long.
                 elementCode = elementCode.Substring(0, 1) + "U" + elementCode.Substring(2);
-                DhGe2DElementen elementen = ((DhGe2DVormvastePlaatsing)g.Snedes[i].First()).SplitsPlat();
+                DhGeElementen elementen = ((DhGe2DVormvastePlaatsing)g.Snedes[i].First()).SplitsPlat();
 
                 DhGe2DSchaalbareDefinitie nieuweDefinitie = new DhGe2DSchaalbareDefinitie(elementCode);
                 // The control point at x = 1 sets the reference width of the scalable definition.
@@ -683,10 +683,10 @@ namespace TelroRix
     {
       get
       {
-        SnedeType sn = SnedeType.SnedeOpBovenkant;
+        SnedeType sn = SnedeType.SnedeNaarOnder;
         if (IsVerticaal(true))
         {
-          sn = SnedeType.SnedeOpZijkant;
+          sn = SnedeType.SnedeNaarLinks;
         }
 
         return Geometrie.Snedes[sn];
@@ -874,7 +874,7 @@ namespace TelroRix
           // If the geometry has a side or bottom section, the profile's own sections are
           // horizontal. When that disagrees with the cut direction, the transformation for
           // Richting2 is used instead of the cached TransformatieMatrix.
-          bool horz = geom.Snedes[SnedeType.SnedeOpZijkant] != null || geom.Snedes[SnedeType.SnedeOpOnderkant] != null;
+          bool horz = geom.Snedes[SnedeType.SnedeNaarLinks] != null || geom.Snedes[SnedeType.SnedeNaarBoven] != null;
           if (horizontaal != horz)
           {
             // Correctie op bovenkantsnede snede op de maataslijn van de bovenliggende 
@@ -1156,7 +1156,7 @@ namespace TelroRix
       project.WijzigInstantieLokatie(instantieDezeProfielSet.ObjectId,
                                      ModelLocatie());
 
-      instantieDezeProfielSet.WijzigStatus = eWijzigStatus.WijzigToegevoegd;
+      instantieDezeProfielSet.WijzigStatus = eWijzigStatus.DhNieuw;
       if (this is DhKozijnProfielGlasroedePlaatsing)
       {
         DhKozijnSessieFactory.Huidig().Aanzicht.ProfielKleuren.OpslaanInRoede(instantieDezeProfielSet);
@@ -1193,7 +1193,7 @@ namespace TelroRix
           project.KopieerInstantieBoom(basis.Instantie);
         project.WijzigInstantieLokatie(profInstantie.ObjectId,
                                        ModelLocatie());
-        profInstantie.WijzigStatus = eWijzigStatus.WijzigToegevoegd;
+        profInstantie.WijzigStatus = eWijzigStatus.DhNieuw;
         project.KoppelInstantie(profInstantie.ObjectId,
                                 profielporiefl.ObjectId,
                                 instantieDezeProfielSet.ObjectId);
@@ -1387,7 +1387,7 @@ namespace TelroRix
           object waarde = null;
           if (DhKozijnInstantieManager.LeesEigenschapWaarde(
             projectInstatie, new Guid("5b809369-9080-4cf8-bfbf-355516590940"),
-            eItemWaardeType.Tekst, out waarde))
+            eItemWaardeType.DhString, out waarde))
           {
             // Locatieinformatie mag plat worden opgeslagen  in een eigenschap met vast formaat. Het Standaard Open Model wordt hier niet gebruikt.
             // Locatieinformatie lijn:LOCATIE|LIJN#pc0|pc1   boog:LOCATIE|BOOG#pc0|pc1|pcMid|normal
@@ -1409,9 +1409,9 @@ namespace TelroRix
               }
 
               var p0 = new DhGePunt();
-              p0.WaardeFromString(eItemWaardeType.Punt, p[2]);
+              p0.WaardeFromString(eItemWaardeType.DhPunt, p[2]);
               var p1 = new DhGePunt();
-              p1.WaardeFromString(eItemWaardeType.Punt, p[3]);
+              p1.WaardeFromString(eItemWaardeType.DhPunt, p[3]);
               var lesegment = new DhGeLijnSegment(p0, p1);
 
               polylijn = new DhGePolylijn(lesegment);
@@ -1424,13 +1424,13 @@ namespace TelroRix
               }
 
               var p0 = new DhGePunt();
-              p0.WaardeFromString(eItemWaardeType.Punt, p[2]);
+              p0.WaardeFromString(eItemWaardeType.DhPunt, p[2]);
               var pe = new DhGePunt();
-              pe.WaardeFromString(eItemWaardeType.Punt, p[3]);
+              pe.WaardeFromString(eItemWaardeType.DhPunt, p[3]);
               var pm = new DhGePunt();
-              pm.WaardeFromString(eItemWaardeType.Punt, p[4]);
+              pm.WaardeFromString(eItemWaardeType.DhPunt, p[4]);
               var normaal = new DhGeRichting();
-              normaal.WaardeFromString(eItemWaardeType.Punt, p[5]);
+              normaal.WaardeFromString(eItemWaardeType.DhPunt, p[5]);
 
               var besegment = new DhGeBoogSegment(p0, pe, pm, normaal);
 

@@ -4,12 +4,10 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using CYMELIA;
-using DBBCommon;
 using LorsaLin;
 using DhGeometrie;
 using FenleRex;
 using GalreLin;
-using FenteNia;
 
 namespace TelroRix
 {
@@ -201,8 +199,8 @@ namespace TelroRix
                 {
                     DhGeGeometrie newGeo = new DhGeGeometrie();
 
-                    DhGe2DModel newSnede = new DhGe2DModel(SnedeType.Source);
-                    newSnede.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Source);
+                    DhGe2DModel newSnede = new DhGe2DModel(SnedeType.SnedeNaarVoor);
+                    newSnede.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.SnedeNaarVoor);
 
                     newGeo.Snedes.Add(newSnede);
 
@@ -406,7 +404,7 @@ namespace TelroRix
                     int marge = 1;
 
                     Color backgroundKleur = DhKozijnSessieFactory.Huidig().KleurSchema.KleurSnedeAchtergrond;
-                    var filter = ElementFilters.Profiel | ElementFilters.Tocht;
+                    var filter = ElementFilters.Geometrisch | ElementFilters.Geometrisch;
 
                     DhGe2DModel snede;
                     // The preview works on a copy, so removing elements below leaves the cached
@@ -447,17 +445,17 @@ namespace TelroRix
                     }
 
                     // Maak de snede aan indien deze niet aanwezig is
-                    DhKozijnExtensions.MaakOntbrekendeSnede(newPreview, SnedeType.Snede);
+                    DhKozijnExtensions.MaakOntbrekendeSnede(newPreview, SnedeType.SnedeNaarLinks);
                     // The Snede section is preferred. The Source section is used only when Snede
                     // is still absent after MaakOntbrekendeSnede.
-                    SnedeType snedeType = SnedeType.Source;
-                    if (newPreview.Snedes[SnedeType.Snede] != null)
+                    SnedeType snedeType = SnedeType.SnedeNaarVoor;
+                    if (newPreview.Snedes[SnedeType.SnedeNaarLinks] != null)
                     {
-                        snedeType = SnedeType.Snede;
+                        snedeType = SnedeType.SnedeNaarLinks;
                     }
                     snede = newPreview.Snedes[snedeType];
 
-                    mSnede = DataExtractor.Bepaal2DModel(snede, Geometrie, BasisProfiel.Instantie, width, height, marge, GebruikerSmaakType.Detail, backgroundKleur, filter, false, true, mMaximaleAfmetingen);
+                    mSnede = DataExtractor.Bepaal2DModel(snede, Geometrie, BasisProfiel.Instantie, width, height, marge, GebruikerSmaakType.Technisch, backgroundKleur, filter, false, true, mMaximaleAfmetingen);
                     // When nothing could be drawn, an empty transparent bitmap of the same size is
                     // used, so callers never get null.
                     if (mSnede == null)

@@ -98,7 +98,7 @@ namespace TelroRix
                     DhGeometrie.DhGeGeometrie geometrie = new DhGeometrie.DhGeGeometrie();
 
                     // Maak hiervoor een 2D snede
-                    DhGeometrie.DhGe2DModel snede = new DhGeometrie.DhGe2DModel(SnedeType.Algemeen2D);
+                    DhGeometrie.DhGe2DModel snede = new DhGeometrie.DhGe2DModel(SnedeType.VoorAanzicht);
                     geometrie.Snedes.Add(snede);
 
                     // Maak met behulp van een helper klasse de gecombineerde geometrie op basis van deze profielset
@@ -269,28 +269,28 @@ namespace TelroRix
                         // OR-ing in LinksBoven leaves the type unchanged only if that flag is
                         // already set. Every relevant pasvorm must therefore carry LinksBoven for
                         // the set to be reversible.
-                        if (((DhKozijnProfielWissel)obj).PasvormSponningA.Type != (((DhKozijnProfielWissel)obj).PasvormSponningA.Type | DhKozijnPasvormType.LinksBoven))
+                        if (((DhKozijnProfielWissel)obj).PasvormSponningA.Type != (((DhKozijnProfielWissel)obj).PasvormSponningA.Type | DhKozijnPasvormTypeEnum.Omkeerbaar))
                             return false;
 
-                        if (((DhKozijnProfielWissel)obj).PasvormContraB.Type != (((DhKozijnProfielWissel)obj).PasvormContraB.Type | DhKozijnPasvormType.LinksBoven))
+                        if (((DhKozijnProfielWissel)obj).PasvormContraB.Type != (((DhKozijnProfielWissel)obj).PasvormContraB.Type | DhKozijnPasvormTypeEnum.Omkeerbaar))
                             return false;
                     }
 
                     else if (obj is DhKozijnProfielKader)
                     {
-                        if (((DhKozijnProfielKader)obj).PasvormSponningA.Type != (((DhKozijnProfielKader)obj).PasvormSponningA.Type | DhKozijnPasvormType.LinksBoven))
+                        if (((DhKozijnProfielKader)obj).PasvormSponningA.Type != (((DhKozijnProfielKader)obj).PasvormSponningA.Type | DhKozijnPasvormTypeEnum.Omkeerbaar))
                             return false;
 
                         // A frame without side B adapters exposes its hole on side B, so the hole
                         // is checked instead of rebate B.
                         if (WisselProfielenB.Count > 0)
                         {
-                            if (((DhKozijnProfielKader)obj).PasvormSponningB.Type != (((DhKozijnProfielKader)obj).PasvormSponningB.Type | DhKozijnPasvormType.LinksBoven))
+                            if (((DhKozijnProfielKader)obj).PasvormSponningB.Type != (((DhKozijnProfielKader)obj).PasvormSponningB.Type | DhKozijnPasvormTypeEnum.Omkeerbaar))
                                 return false;
                         }
                         else
                         {
-                            if (((DhKozijnProfielKader)obj).PasvormGat.Type != (((DhKozijnProfielKader)obj).PasvormGat.Type | DhKozijnPasvormType.LinksBoven))
+                            if (((DhKozijnProfielKader)obj).PasvormGat.Type != (((DhKozijnProfielKader)obj).PasvormGat.Type | DhKozijnPasvormTypeEnum.Omkeerbaar))
                                 return false;
                         }
                     }
@@ -690,9 +690,9 @@ namespace TelroRix
                             // the running displacement.
                             if (Profielen[i].SpiegelY)
                             {
-                                DhGePunt verplaatstePuntB = Profielen[i].Geometrie.Snedes[SnedeType.Algemeen2D].TransformeerNaarLokaal(puntB);
+                                DhGePunt verplaatstePuntB = Profielen[i].Geometrie.Snedes[SnedeType.VoorAanzicht].TransformeerNaarLokaal(puntB);
                                 verplaatstePuntB *= Profielen[i].Transformatie2D;
-                                puntB = Profielen[i].Geometrie.Snedes[SnedeType.Algemeen2D].TransformeerNaarGlobaal(verplaatstePuntB);
+                                puntB = Profielen[i].Geometrie.Snedes[SnedeType.VoorAanzicht].TransformeerNaarGlobaal(verplaatstePuntB);
                             }
 
                             transformatie.Verplaats(puntA - puntB);

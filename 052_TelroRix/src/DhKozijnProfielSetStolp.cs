@@ -1,7 +1,6 @@
 using LorsaLin;
 using DhGeometrie;
 using TorleVel;
-using TelroRix.PostCode;
 using DhOplosser;
 using System.Collections.Generic;
 using System.Linq;

@@ -58,7 +58,7 @@ namespace TelroRix
                 if (mGeometrie == null)
                 {
                     DhGeGeometrie geo = new DhGeGeometrie();
-                    DhGe2DModel sna = new DhGe2DModel(SnedeType.SideXFront);
+                    DhGe2DModel sna = new DhGe2DModel(SnedeType.VoorAanzicht);
                     DhGe3DModel mod = new DhGe3DModel();
                     geo.Snedes.Add(sna);
                     geo.Model2D5 = mod;
@@ -291,8 +291,8 @@ namespace TelroRix
                         if (Profielen[i].SpiegelY)
                         {
                             DhGePunt ankerBTemp;
-                            ankerBTemp = Profielen[i].Geometrie.Snedes[SnedeType.SideXFront].TransformeerNaarLokaal(ankerB);
-                            ankerB = Profielen[i].Geometrie.Snedes[SnedeType.SideXFront].TransformeerNaarGlobaal(ankerBTemp);
+                            ankerBTemp = Profielen[i].Geometrie.Snedes[SnedeType.VoorAanzicht].TransformeerNaarLokaal(ankerB);
+                            ankerB = Profielen[i].Geometrie.Snedes[SnedeType.VoorAanzicht].TransformeerNaarGlobaal(ankerBTemp);
                         }
                         transformatieTemp.Verplaats(ankerA - ankerB);
 
@@ -300,8 +300,8 @@ namespace TelroRix
                         if (Profielen[i].SpiegelY)
                         {
                             DhGePunt ankerPuntTemp;
-                            ankerPuntTemp = Profielen[i].Geometrie.Snedes[SnedeType.SideXFront].TransformeerNaarLokaal(ankerPunt);
-                            ankerPunt = Profielen[i].Geometrie.Snedes[SnedeType.SideXFront].TransformeerNaarGlobaal(ankerPuntTemp);
+                            ankerPuntTemp = Profielen[i].Geometrie.Snedes[SnedeType.VoorAanzicht].TransformeerNaarLokaal(ankerPunt);
+                            ankerPunt = Profielen[i].Geometrie.Snedes[SnedeType.VoorAanzicht].TransformeerNaarGlobaal(ankerPuntTemp);
                         }
                         // Stores the accumulated offset on the profile itself, so the offset
                         // changes each time pasvorm B is asked for.

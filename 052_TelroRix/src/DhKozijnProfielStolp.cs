@@ -103,7 +103,7 @@ namespace TelroRix
                 bool heeft = false;
                 // A fitting counts as present only when it exists, is not of the Aanhechting type
                 // and has a non-empty name; an empty or null name means not assigned.
-                if (PasvormSponningB != null && (PasvormSponningB.Type != DhKozijnPasvormEnum.Aanhechting) && !string.IsNullOrEmpty(PasvormSponningB.Naam))
+                if (PasvormSponningB != null && (PasvormSponningB.Pasvorm != DhKozijnPasvormEnum.Aanhechting) && !string.IsNullOrEmpty(PasvormSponningB.Naam))
                 {
                     heeft = true;
                 }

@@ -39,7 +39,7 @@ namespace TelroRix
 				if (base.AanzichtSchematisch == null)
 				{
 					DhGeGeometrie geom = new DhGeGeometrie();
-					DhGe2DModel model = new DhGe2DModel(SnedeType.PlatSnede);
+					DhGe2DModel model = new DhGe2DModel(SnedeType.SnedeNaarRechts);
 
 					geom.Snedes.Add(model);
 
@@ -288,7 +288,7 @@ namespace TelroRix
 
 						// Haal basissprofiel op
 						DhKozijnProfielTocht basisTochtprofiel = kozijnSessie.ActieveSerie.Tochtprofielen
-							.Where(c => (c.PasvormSponningB.Y.HeeftBouwkundigBereik && c.PasvormSponningB.Y.BouwkundigBereik.VoldoetWaarde(dikte, LorsaLin.eItemWaardeType.DTOT)) || (c.PasvormSponningB.Ygewenst.EqualsMetTolerantie(dikte, DhGePunt.PuntTolerantie)))
+							.Where(c => (c.PasvormSponningB.Y.HeeftBouwkundigBereik && c.PasvormSponningB.Y.BouwkundigBereik.VoldoetWaarde(dikte, LorsaLin.eItemWaardeType.DhDouble)) || (c.PasvormSponningB.Ygewenst.EqualsMetTolerantie(dikte, DhGePunt.PuntTolerantie)))
 							.FirstOrDefault();
 						// The first series profile whose bouwkundig range accepts the thickness,
 						// or whose desired Y equals it within the point tolerance, is used. When
@@ -331,7 +331,7 @@ namespace TelroRix
 						}
 						else
 						{
-							kozijnSessie.Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Waarschuwing, "Tochtwering", $"Kan geen tochtprofiel vinden met dikte {dikte} op locatie {DhWaarde.WaardeToString(eItemWaardeType.LTOT, tochtpunt.Punt)}", "ProbeerPlaatsing", "DhKozijnProfielTochtPlaatsing", montageProfiel));
+							kozijnSessie.Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Waarschuwing, "Tochtwering", $"Kan geen tochtprofiel vinden met dikte {dikte} op locatie {DhWaarde.WaardeToString(eItemWaardeType.DhDouble, tochtpunt.Punt)}", "ProbeerPlaatsing", "DhKozijnProfielTochtPlaatsing", montageProfiel));
 						}
 					}
 				}

@@ -107,7 +107,7 @@ namespace TelroRix
             get
             {
                 bool heeft = false;
-                if (PasvormSponningB != null && (PasvormSponningB.Type != DhKozijnPasvormEnum.Aanhechting) && !string.IsNullOrEmpty(PasvormSponningB.Naam))
+                if (PasvormSponningB != null && (PasvormSponningB.Pasvorm != DhKozijnPasvormEnum.Aanhechting) && !string.IsNullOrEmpty(PasvormSponningB.Naam))
                 {
                     heeft = true;
                 }
@@ -128,7 +128,7 @@ namespace TelroRix
                 bool heeft = false;
                 // Same presence rule as SponningB: the fitting must exist, must not be Aanhechting
                 // and must have a non-empty name.
-                if (PasvormContraB != null && (PasvormContraB.Type != DhKozijnPasvormEnum.Aanhechting) && !string.IsNullOrEmpty(PasvormContraB.Naam))
+                if (PasvormContraB != null && (PasvormContraB.Pasvorm != DhKozijnPasvormEnum.Aanhechting) && !string.IsNullOrEmpty(PasvormContraB.Naam))
                 {
                     heeft = true;
                 }

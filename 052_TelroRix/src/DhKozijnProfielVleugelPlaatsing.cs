@@ -259,7 +259,7 @@ namespace TelroRix
 				 * 3D ruimte voor het berekenen van eventuele andere verschuivingen.
 				*/
 				verschuivingBeginPunt *= montageProfiel.TransformatieMatrix;
-				verschuivingBeginPunt = huidig.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Begin].TransformeerNaarLokaal(verschuivingBeginPunt);
+				verschuivingBeginPunt = huidig.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.VoorAanzicht].TransformeerNaarLokaal(verschuivingBeginPunt);
 
 				/* De pasvorm van B van de montageprofiel moet gecorrigeerd worden met zijn
 				 * eigen wisselprofielen. De ankerpunten van de
@@ -306,8 +306,8 @@ namespace TelroRix
 				// Het segment helemaal verplaatsen uit het hart
 				var verplaatsing = montage3DSegmentKopie.MaakOffset(DhGeRichting.ZAs(), -verplaatsingMontage);
 
-				var A = montageProfiel.ProfielSet.Geometrie.Snedes[SnedeType.Eind].TransformeerNaarLokaal(verschuivingBeginPunt);
-				var B = ProfielSet.Geometrie.Snedes[SnedeType.Eind].TransformeerNaarLokaal(ankerpuntMontageCorrectieB);
+				var A = montageProfiel.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(verschuivingBeginPunt);
+				var B = ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(ankerpuntMontageCorrectieB);
 
 				// The height offset is the sum of the mounting anchor and the sash anchor, each
 				// taken in its own end section.
@@ -406,7 +406,7 @@ namespace TelroRix
 				}
 
 				verschuivingBeginPunt.y *= GeefSchuineFactor();
-				var verschipgBegin = montageProfiel.ProfielSet.Geometrie.Snedes[SnedeType.Eind].TransformeerNaarLokaal(verschuivingBeginPunt);
+				var verschipgBegin = montageProfiel.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(verschuivingBeginPunt);
 
 				/* De werkelijke montagepasvorm wordt gemeten in de 3D positie
 				 * van de montageprofiel. De verschuiving is in de 2D toepassing
@@ -414,7 +414,7 @@ namespace TelroRix
 				 * 3D ruimte voor het berekenen van eventuele andere verschuivingen.
 				*/
 				verschuivingBeginPunt *= montageProfiel.TransformatieMatrix;
-				verschuivingBeginPunt = huidig.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Begin].TransformeerNaarLokaal(verschuivingBeginPunt);
+				verschuivingBeginPunt = huidig.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.VoorAanzicht].TransformeerNaarLokaal(verschuivingBeginPunt);
 
 
 				var montageSegmentVerschoven = montage3DSegmentKopie.Copy() as DhGeSegment;
@@ -461,16 +461,16 @@ namespace TelroRix
 				 * this is already done in segment method maar berekeningen van PasvormA/B zijn voor dat dingen al in 2D gedaan.
 				 * Hiervoor hebben we de 3D positie nodig.
 				 * */
-				montageProfiel.ProfielSet.Geometrie.Snedes[SnedeType.Eind].TransformeerNaarLokaal(ankerpuntCorrigeren);
+				montageProfiel.ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(ankerpuntCorrigeren);
 				// 2) Dan pas positie corrigeren naar de eigen profielpositie
-				var toegepasteVoorAchterwisselingen = ProfielSet.Geometrie.Snedes[SnedeType.Eind].TransformeerNaarLokaal(ankerpuntCorrigeren);
+				var toegepasteVoorAchterwisselingen = ProfielSet.Geometrie.Snedes[SnedeType.SnedeNaarVoor].TransformeerNaarLokaal(ankerpuntCorrigeren);
 				Verplaatsing = new DhGeTransformatie();
 				Verplaatsing.Verplaats(verschipgBegin + toegepasteVoorAchterwisselingen);
 
 				// het ankerpunt gecorrigeerd in 3D ruimte voor het bepalen
 				// van correctieverplaatsingen
 				ankerpuntCorrigeren *= TransformatieMatrix;
-				ankerpuntCorrigeren = huidig.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.Begin].TransformeerNaarLokaal(ankerpuntCorrigeren);
+				ankerpuntCorrigeren = huidig.Aanzicht.AanzichtSchematisch.Snedes[SnedeType.VoorAanzicht].TransformeerNaarLokaal(ankerpuntCorrigeren);
 
 
 				var segment3D = montageSegmentVerschoven.Copy() as DhGeSegment;

@@ -170,10 +170,10 @@ namespace TelroRix
             //  DhKozijnProfielWissel.IsOmkeerbaar
             //  DhKozijnProfielGat.IsOmkeerbaar
 
-            var bitWaarde = (DhKozijnPasvormTypeEnum)(DhKozijnPasvormTypeEnum.OmkeerbaarCombi
-                                                      & DhKozijnPasvormTypeEnum.OmkeerbaarGatB
-                                                      & DhKozijnPasvormTypeEnum.OmkeerbaarGatC
-                                                      & DhKozijnPasvormTypeEnum.OmkeerbaarUitwendig);
+            var bitWaarde = (DhKozijnPasvormTypeEnum)(DhKozijnPasvormTypeEnum.Omkeerbaar
+                                                      & DhKozijnPasvormTypeEnum.Omkeerbaar
+                                                      & DhKozijnPasvormTypeEnum.Omkeerbaar
+                                                      & DhKozijnPasvormTypeEnum.Omkeerbaar);
             // With AanKozijnprofiel set, Contra B and Sponning A must carry every bit of
             // bitWaarde. Otherwise Contra B and Contra A must.
             if (AanKozijnprofiel)
@@ -323,7 +323,7 @@ namespace TelroRix
                         break;
 
                     default:
-                        throw new DBBException("Ongeldige pasvormA bij wisselprofiel gevraagd.");
+                        throw new CYMELIAException("Ongeldige pasvormA bij wisselprofiel gevraagd.");
                 }
             }
             // On side B only a Sponning can fit, and only against Contra B. Contra and Gat always
@@ -346,7 +346,7 @@ namespace TelroRix
                         break;
 
                     default:
-                        throw new DBBException("Ongeldige pasvormB bij wisselprofiel gevraagd.");
+                        throw new CYMELIAException("Ongeldige pasvormB bij wisselprofiel gevraagd.");
                 }
             }
             // When the fittings fail, the check runs once more with A and B swapped, and only if

@@ -2,6 +2,7 @@ namespace TelroRix
 {
     using Dh2DViewer;
     using DhGeometrie;
+    using DhGeometrie = global::DhGeometrie;
 
     using DhGeometrieBewerkingen;
 
@@ -155,7 +156,7 @@ namespace TelroRix
             if (Grid == null)
                 return null;
 
-            List<DhKozijnVullingRelatie> rels = DhKozijnSessieFactory.Huidig().Aanzicht.Relaties;
+            DhKozijnPlaatsingRelaties rels = DhKozijnSessieFactory.Huidig().Aanzicht.Relaties;
 
             for (int i = 0; i < Selectie.Count; i++)
             {

@@ -5,11 +5,11 @@ using System.Linq;
 using CYMELIA;
 using LorsaLin;
 using DhDbData;
-using DhDbData.DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 using DhDbData.Info;
 using TelroRix;
 using DhObject;
-using Zoektocht = DBB.Zoektocht;
+using Zoektocht = CYMELIA.Zoektocht;
 
 namespace TelroRix
 {
@@ -713,7 +713,7 @@ namespace TelroRix
                                                     Wisselprofielen.Add(new DhKozijnProfielWissel(inst));
                                                     break;
                                                 case "8d565b7e-9f46-4f1d-bf4c-04899b0a6d05": //Vleugelprofiel
-                                                    VleugelDraaiProfielen.AddRange(DhKozijnProfielVleugel.Maak(inst, DhKozijnVullingDraaiSoortEnum.Schuifdeur)); //Vleugelprofiel voor schuifdeur
+                                                    VleugelDraaiProfielen.AddRange(DhKozijnProfielVleugel.Maak(inst, DhKozijnVullingDraaiSoortEnum.Deur)); //Vleugelprofiel voor schuifdeur
                                                     break;
                                                 case "1177983f-9ded-4c0c-a9eb-90452aa23031": //Deurprofiel
                                                     VleugelDraaiProfielen.AddRange(DhKozijnProfielVleugel.Maak(inst, DhKozijnVullingDraaiSoortEnum.Deur)); //Vleugelprofiel voor deur
@@ -740,7 +740,7 @@ namespace TelroRix
                                                     Tochtprofielen.Add(new DhKozijnProfielTocht(inst));
                                                     break;
                                                 case "1ebaa035-0b2f-452b-b84c-667919382eb4": //Rekkende rechthoek
-                                                    string uitvoering = inst.Items["uitvoering"].Waarde;
+                                                    string uitvoering = inst.Items["uitvoering"].Waarde as string;
                                                     List<DhKozijnRekkendeRechthoek> rs = DhKozijnRekkendeRechthoek.Maak(inst);
                                                     RekkendeRechthoeken.AddRange(rs);
                                                     break;
@@ -1012,7 +1012,7 @@ namespace TelroRix
                 {
                     if (vleugel.PasvormContraB != null &&
                         sponningen.Find(delegate(DhKozijnPasvorm c) { return c.EqualsUniek(vleugel.PasvormContraB); }) == null
-                        && vleugel.PasvormContraB.Type != DhKozijnPasvormTypeEnum.Rechthoek) // Een rechthoek is geen goede sponning.
+                        && vleugel.PasvormContraB.Type != DhKozijnPasvormTypeEnum.Vlak) // Een rechthoek is geen goede sponning.
                     {
                         sponningen.Add(vleugel.PasvormContraB);
                     }

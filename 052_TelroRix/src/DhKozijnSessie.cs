@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 
 using CYMELIA;
-using DBBCommon;
 using LorsaLin;
 using DorviNo;
 using DhDbData;
@@ -17,7 +16,6 @@ using DhGebouwModel;
 using TorleVel;
 using DhObject;
 using DhOplosser;
-using FenteNia;
 using GalreLin;
 
 namespace TelroRix
@@ -986,7 +984,7 @@ namespace TelroRix
         {
             mZoekSessieCount += 1;
             // Only the first start opens a database session; nested starts share it.
-            if (mZoekSessieKozijn == Guid.Empty) mZoekSessieKozijn = DhDbKluis2Manager.OpenZoekSessieInDbPartitieGroep("KozijnSessie", Zoektocht.DatabasePartitieGroepID);
+            if (mZoekSessieKozijn == Guid.Empty) mZoekSessieKozijn = DhDbKluis2Manager.OpenZoekSessieInDbPartitieGroep("KozijnSessie", Zoektocht.DatabasePartitieGroepID, false, false);
         }
 
         public void ResumeGeometrieLezen() { EindSerieInlezen(); }

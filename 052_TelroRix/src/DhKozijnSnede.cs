@@ -76,7 +76,7 @@ namespace TelroRix
                 return retval;
             }
         }
-        public SnedeType Type { get; protected set; } = SnedeType.XZsnede;
+        public SnedeType Type { get; protected set; } = SnedeType.SnedeNaarLinks;
         /// <summary>
         /// Vullingplaatsingen in deze snede
         /// </summary>
@@ -259,7 +259,7 @@ namespace TelroRix
         {
             DhGeGeometrie tmp = new DhGeGeometrie();
 
-            DhGe2DModel snedeOid = new DhGe2DModel(SnedeType.Doorsnede);
+            DhGe2DModel snedeOid = new DhGe2DModel(SnedeType.SnedeNaarLinks);
             tmp.Snedes.Add(snedeOid);
             DhGePunt oorsprong = snijlijn.GeefStartPunt();
             DhGePunt globaleOorsprong = tmp.Snedes.Last.TransformeerNaarGlobaal(oorsprong);
@@ -298,7 +298,7 @@ namespace TelroRix
                 DhGePunt rechtsOnder = box.RechtsOnderVoor;
                 // For an XZ section the text for the last profile is placed at the top-left corner
                 // instead of the bottom-right corner.
-                if (Type == SnedeType.XZsnede)
+                if (Type == SnedeType.SnedeNaarLinks)
                 {
                     rechtsOnder = box.LinksBovenVoor;
                 }
@@ -397,11 +397,11 @@ namespace TelroRix
                         if (x2 != null)
                         {
                             DhGeInvoegPunt invoegpunt = new DhGeInvoegPunt(mGeometrie.Snedes[Type].TransformeerNaarLokaal(x1.Punt), new DhGeSchaalSet(true));
-                            invoegpunt.WeergaveStatus = WeergaveStatusType.Onveranderd;
+                            invoegpunt.WeergaveStatus = WeergaveStatusType.Tekenhulp;
                             mGeometrie.Snedes[Type].Add(invoegpunt);
 
                             invoegpunt = new DhGeInvoegPunt(mGeometrie.Snedes[Type].TransformeerNaarLokaal(x2.Punt), new DhGeSchaalSet(true));
-                            invoegpunt.WeergaveStatus = WeergaveStatusType.Onveranderd;
+                            invoegpunt.WeergaveStatus = WeergaveStatusType.Tekenhulp;
                             mGeometrie.Snedes[Type].Add(invoegpunt);
                         }
                     }

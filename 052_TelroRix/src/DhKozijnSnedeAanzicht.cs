@@ -23,14 +23,14 @@ namespace TelroRix
         public DhKozijnSnedeAanzicht(DhKozijn kozijn, SnedeType type)
             : base(kozijn, 0, null)
         {
-            if (type == SnedeType.Plattegrond)
+            if (type == SnedeType.SnedeNaarRechts)
             {
-                Type = SnedeType.Plattegrond;
+                Type = SnedeType.SnedeNaarRechts;
                 KijkRichting = new DhGeRichting(0, 1, 0);
             }
             else
             {
-                Type = SnedeType.Aanzicht;
+                Type = SnedeType.VoorAanzicht;
                 KijkRichting = new DhGeRichting(0, -1, 0);
             }
         }
@@ -90,14 +90,14 @@ namespace TelroRix
                 DhGePunt oorsprong = null;
                 // The cutting plane sits 100 outside the model box: before it for elevation,
                 // behind it for plan, so the whole frame lies on one side.
-                if (Type == SnedeType.Aanzicht) 
+                if (Type == SnedeType.VoorAanzicht) 
                     oorsprong = new DhGePunt(0, Aanzicht.Geometrie3D.AfbeeldModel.BoundingBox.YMin - 100, 0);
                 else 
                     oorsprong = new DhGePunt(0, Aanzicht.Geometrie3D.AfbeeldModel.BoundingBox.YMax + 100, 0);
 
                 DhGeBasisVlakPlat basisShapePlat = new DhGeBasisVlakPlat(KijkRichting, oorsprong);
                 // In plan the Z axis becomes the drawing's vertical, so depth shows up on screen.
-                if (Type == SnedeType.Plattegrond) 
+                if (Type == SnedeType.SnedeNaarRechts) 
                     basisShapePlat.YAs = DhGeRichting.ZAs();
 
                 DhGeGeometrie snede = new DhGeGeometrie();
@@ -174,7 +174,7 @@ namespace TelroRix
         /// </summary>
         private void TekenDraaiRichtingen()
         {
-            bool isPlattegrond = Type == SnedeType.Plattegrond;
+            bool isPlattegrond = Type == SnedeType.SnedeNaarRechts;
             Geometrie.Snedes[Type].VerwijderDraaiRichtingen();
             DhGeTransformatie spiegelZ = new DhGeTransformatie();
             spiegelZ.SpiegelZ(Math.PI/2);
@@ -241,7 +241,7 @@ namespace TelroRix
 
             // In plan the horizontal points are negated so they match the mirrored plan
             // orientation; this changes the caller's lists in place.
-            if (Type == SnedeType.Plattegrond & horizontaal)
+            if (Type == SnedeType.SnedeNaarRechts & horizontaal)
             {
                 foreach (DhGePunten maatlijnPunten in maatlijnen)
                     for (int i = 0; i < maatlijnPunten.Count; i++) maatlijnPunten[i] = -maatlijnPunten[i];

@@ -14,7 +14,7 @@ namespace TelroRix
         public DhKozijnSnedeDoorsnede(DhKozijn kozijn, int index, DhGePolylijn snedelijn) : base(kozijn, index, snedelijn)
         {
             KijkRichting = new DhGeRichting(1,0,0);
-            Type = SnedeType.Doorsnede;
+            Type = SnedeType.SnedeNaarLinks;
         }
 
         public static DhGeRichting SnedeRichting => new DhGeRichting(1, 0, 0);
@@ -36,8 +36,8 @@ namespace TelroRix
                     {
                         DhGeGeometrie geometrie = new DhGeGeometrie();
                         
-                        DhGe2DModel model2DVerticaal = new DhGe2DModel(SnedeType.Verticaal);
-                        DhGe2DModel model2DHorizontaal = new DhGe2DModel(SnedeType.Doorsnede_Symbool);
+                        DhGe2DModel model2DVerticaal = new DhGe2DModel(SnedeType.SnedeNaarLinks);
+                        DhGe2DModel model2DHorizontaal = new DhGe2DModel(SnedeType.SnedeNaarRechts);
                         DhGe3DModel model3D = new DhGe3DModel();
                         
                         geometrie.Snedes.Add(model2DVerticaal);

@@ -19,7 +19,7 @@ namespace TelroRix
         public DhKozijnSnedePlattegrond(DhKozijn kozijn, int index, DhGePolylijn snedelijn) : base(kozijn, index, snedelijn)
         {
             KijkRichting = new DhGeRichting(0, 0, 1);
-            Type = SnedeType.Plattegrond;
+            Type = SnedeType.SnedeNaarRechts;
         }
 
         /// <summary>
@@ -52,8 +52,8 @@ namespace TelroRix
                     // Model 1 holds the original arrow and model 2 holds the shifted copy. They
                     // are added in this order, so index 0 is the white-hatched model and index 1
                     // is the black one.
-                    DhGe2DModel mod1 = new DhGe2DModel(SnedeType.WitArcering);
-                    DhGe2DModel mod2 = new DhGe2DModel(SnedeType.ZwartArcering);
+                    DhGe2DModel mod1 = new DhGe2DModel(SnedeType.SnedeNaarRechts);
+                    DhGe2DModel mod2 = new DhGe2DModel(SnedeType.SnedeNaarBoven);
                     DhGe3DModel mod3 = new DhGe3DModel();
                     geo.Snedes.Add(mod1);
                     geo.Snedes.Add(mod2);

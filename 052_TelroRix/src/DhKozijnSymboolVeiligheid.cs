@@ -2,7 +2,7 @@ using CYMELIA;
 using LorsaLin;
 using DorviNo;
 using DhDbData;
-using DhDbData.DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 using DhDbData.MemoryDb;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
@@ -69,10 +69,10 @@ namespace TelroRix
         public static void TekenBwSymbool(DhGeGeometrie containerIn, DhGe2DModel Snede, DhGeBoundingBox bounds, DhKozijnVullingDraaiRichtingEnum DraairichtingEnum)
         {
             // Zoek het juiste BWD-symbool op in de database
-            if (DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.LinksInwaarts
-                || DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.LinksInwaartsNiet
-                || DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.RechtsInwaarts
-                || DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.RechtsInwaartsNiet)
+            if (DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.DraaiBinnenLinks
+                || DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.DraaiBinnenLinksVal
+                || DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.DraaiBinnenRechts
+                || DraairichtingEnum == DhKozijnVullingDraaiRichtingEnum.DraaiBinnenRechtsVal)
             {
                 // The result is stored in a static field, so it stays available until the next
                 // call.
@@ -104,12 +104,12 @@ namespace TelroRix
                     // The CadCode of the plan section serves as the definition key. An existing
                     // definition with that key is reused, and a new one is added to the container
                     // only when its code is not yet present.
-                    string key = mGeoSymbool.Snedes[SnedeType.Plattegrond].GeefInfo("CadCode");
+                    string key = mGeoSymbool.Snedes[SnedeType.SnedeNaarRechts].GeefInfo("CadCode");
                     DhGe2DVormvasteDefinitie vasteDef = mGeoSymbool.ModelDefinities[key] as DhGe2DVormvasteDefinitie;
                     if (vasteDef == null)
                     {
                         vasteDef = new DhGe2DVormvasteDefinitie(key);
-                        vasteDef.AddRange(mGeoSymbool.Snedes[SnedeType.Plattegrond]);
+                        vasteDef.AddRange(mGeoSymbool.Snedes[SnedeType.SnedeNaarRechts]);
                         if (!containerIn.ModelDefinities.Cast<IDhGeModelDefinitie>().Any(def => def.Code == vasteDef.Code))
                         {
                             containerIn.ModelDefinities.Add(vasteDef);
@@ -117,7 +117,7 @@ namespace TelroRix
                     }
 
                     DhGe2DVormvastePlaatsing p = vasteDef.MaakPlaatsing() as DhGe2DVormvastePlaatsing;
-                    containerIn.Snedes[SnedeType.Plattegrond].Add(p);
+                    containerIn.Snedes[SnedeType.SnedeNaarRechts].Add(p);
 
                     // The symbol's definitions are merged in, so that definitions the placement
                     // refers to also exist in the container.

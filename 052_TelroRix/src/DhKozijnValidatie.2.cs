@@ -437,7 +437,7 @@ namespace TelroRix {
                     if (!basis.HeeftGeometrie) {
                         // Any exception while reading HeeftGeometrie is ignored, so the profile is
                         // then neither reported as missing geometry nor as failing.
-                        DhKozijnError error = new DhKozijnError(errorEnum: DhKozijnErrorEnum.Fout, item: "Profiel", omschrijving: $"{basis.Naam} heeft geen geometrie.", extraInformatie: "Geometrie aanwezig", filter: "Validatie", tag: basis);
+                        DhKozijnError error = new DhKozijnError(DhKozijnErrorEnum.Fout, "Profiel", $"{basis.Naam} heeft geen geometrie.", "Geometrie aanwezig", "Validatie", basis);
                         DhKozijnSessieFactory.Huidig().Errors.Add(error);
                     }
                 }
@@ -653,9 +653,9 @@ namespace TelroRix {
                 if (pasvorm.X.StrengsteBereik != null) {
                     // When a range is defined, the value is first tested exactly and then at
                     // ±0.05. It matches as soon as any of the three is inside the range.
-                    if (!pasvorm.X.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Hoogte, LorsaLin.eItemWaardeType.Doel)) {
-                        bool plus = pasvorm.X.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Hoogte - TOLERANTIE, LorsaLin.eItemWaardeType.Doel);
-                        bool min = pasvorm.X.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Hoogte + TOLERANTIE, LorsaLin.eItemWaardeType.Doel);
+                    if (!pasvorm.X.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Hoogte, LorsaLin.eItemWaardeType.DhDouble)) {
+                        bool plus = pasvorm.X.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Hoogte - TOLERANTIE, LorsaLin.eItemWaardeType.DhDouble);
+                        bool min = pasvorm.X.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Hoogte + TOLERANTIE, LorsaLin.eItemWaardeType.DhDouble);
                         if (!plus && !min) {
                             xmatch = false;
                         }
@@ -674,18 +674,18 @@ namespace TelroRix {
                     // compared, so negative ranges are checked against mirrored depths.
                     if ((double)pasvorm.Y.StrengsteBereik.GeefMinimum() >= 0) {
                         //geen - min - plus waarde
-                        if (!pasvorm.Y.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Diepte, LorsaLin.eItemWaardeType.Doel)) {
-                            bool plus = pasvorm.Y.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Diepte - TOLERANTIE, LorsaLin.eItemWaardeType.Doel);
-                            bool min = pasvorm.Y.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Diepte + TOLERANTIE, LorsaLin.eItemWaardeType.Doel);
+                        if (!pasvorm.Y.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Diepte, LorsaLin.eItemWaardeType.DhDouble)) {
+                            bool plus = pasvorm.Y.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Diepte - TOLERANTIE, LorsaLin.eItemWaardeType.DhDouble);
+                            bool min = pasvorm.Y.StrengsteBereik.VoldoetWaarde(pasvorm.Plaatsing.Diepte + TOLERANTIE, LorsaLin.eItemWaardeType.DhDouble);
                             if (!plus && !min) {
                                 ymatch = false;
                             }
                         }
                     }
                     else {
-                        if (!pasvorm.Y.StrengsteBereik.VoldoetWaarde(-pasvorm.Plaatsing.Diepte, LorsaLin.eItemWaardeType.Doel)
-                            && !pasvorm.Y.StrengsteBereik.VoldoetWaarde(-pasvorm.Plaatsing.Diepte + TOLERANTIE, LorsaLin.eItemWaardeType.Doel)
-                            && !pasvorm.Y.StrengsteBereik.VoldoetWaarde(-pasvorm.Plaatsing.Diepte - TOLERANTIE, LorsaLin.eItemWaardeType.Doel)
+                        if (!pasvorm.Y.StrengsteBereik.VoldoetWaarde(-pasvorm.Plaatsing.Diepte, LorsaLin.eItemWaardeType.DhDouble)
+                            && !pasvorm.Y.StrengsteBereik.VoldoetWaarde(-pasvorm.Plaatsing.Diepte + TOLERANTIE, LorsaLin.eItemWaardeType.DhDouble)
+                            && !pasvorm.Y.StrengsteBereik.VoldoetWaarde(-pasvorm.Plaatsing.Diepte - TOLERANTIE, LorsaLin.eItemWaardeType.DhDouble)
                             ) {
                             ymatch = false;
                         }

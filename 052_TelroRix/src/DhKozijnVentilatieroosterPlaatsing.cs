@@ -79,7 +79,7 @@ namespace TelroRix
                     //
                     // Haal het vlak op voor het ventilatierooster.
                     //
-                    var snede = new DhGe2DModel(SnedeType.Plat);
+                    var snede = new DhGe2DModel(SnedeType.SnedeNaarRechts);
                     aanzicht.Snedes.Add(snede);
                     aanzicht.AfbeeldDefinities.Add(Tekenstijl);
                     DhGe2DElement vlak = GeefVlak();
@@ -347,7 +347,7 @@ namespace TelroRix
             project.WijzigInstantieLokatie(nieuw.ObjectId, this.ModelLocatie());
             
             // Status is reset so the copied instance does not count as changed.
-            nieuw.WijzigStatus = eWijzigStatus.Niets;
+            nieuw.WijzigStatus = eWijzigStatus.DhOnbepaald;
             DhKozijnSessieFactory.Huidig().Aanzicht.ProfielKleuren.OpslaanIn(nieuw, this);
             project.KoppelInstantie(nieuw.ObjectId, opbouwrelatie.ObjectId, ouder.ObjectId);
             // Always reports success.

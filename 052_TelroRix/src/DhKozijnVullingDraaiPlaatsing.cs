@@ -82,7 +82,7 @@ namespace TelroRix
         if (base.AanzichtSchematisch == null)
         {
           var aanzicht = new DhGeometrie.DhGeGeometrie();
-          var snede = new DhGeometrie.DhGe2DModel(DhGeometrie.SnedeType.AanzichtSchematisch);
+          var snede = new DhGeometrie.DhGe2DModel(DhGeometrie.SnedeType.VoorAanzicht);
           aanzicht.Snedes.Add(snede);
           // A split placement draws its leaves and stop profile; its own sash profiles are not
           // drawn.
@@ -162,7 +162,7 @@ namespace TelroRix
               base.BewegingsKarakteristiek = value;
             }
           }
-          else if (base.BewegingsKarakteristiek == DhKozijnVullingDraaiRichtingEnum.Geen)
+          else if (base.BewegingsKarakteristiek == DhKozijnVullingDraaiRichtingEnum.NietVanToepassing)
           {
             base.BewegingsKarakteristiek = value;
           }
@@ -776,7 +776,7 @@ namespace TelroRix
                 {
                   // The front counter fit comes from the first found profile and the rear rebate
                   // fit from the last, so a changeover profile in front sets the counter side.
-                  var pasvormVrWrp = DhKozijnPasvorm.Maak(innerProfielenInclWissels.First().Instantie, new Guid("d5b34af9-d0d5-4f9b-890e-11bdb9e868ed"),
+                  DhKozijnPasvorm pasvormVrWrp = DhKozijnPasvorm.Maak(innerProfielenInclWissels.First().Instantie, new Guid("d5b34af9-d0d5-4f9b-890e-11bdb9e868ed"),
                                                                                         new Guid("5bdc8910-64d8-4c0e-bb59-19c1e945a745"),
                                                                                         new Guid("d016ead1-4c1b-44c8-aefc-21da59038b1a"),
                                                                                         new Guid("de4093a7-2a58-4381-b62c-1060716c67cf"),
@@ -988,7 +988,7 @@ namespace TelroRix
       this.Instantie.WijzigNaam(this.ToepassingOmschrijving);
       DhObject.DhInstantie vulling = project.KopieerInstantieBoom(this.Instantie);
       project.WijzigInstantieLokatie(vulling.ObjectId, this.ModelLocatie());
-      vulling.WijzigStatus = eWijzigStatus.Gewijzigd;
+      vulling.WijzigStatus = eWijzigStatus.DhGewijzigd;
       // The instance tree is copied, placed and linked to the parent before the sub objects, which
       // link under this copy.
       project.KoppelInstantie(vulling.ObjectId, opbouwrelatie.ObjectId, ouder.ObjectId);
@@ -1069,7 +1069,7 @@ namespace TelroRix
         bool tegenKlok = false;
         if (montageprofiel != null)
         {
-          var staandeSet = vleugelprofiel.ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.Doorsnede];
+          var staandeSet = vleugelprofiel.ProfielSet.Geometrie.Snedes[DhGeometrie.SnedeType.SnedeNaarLinks];
           var posMontageS = staandeSet.TransformeerNaarLokaal(montageprofiel.ProfielSet.PasvormA.Ankerpunt);
           if (montageprofiel.IsTussenPlaatsing == true)
           {
@@ -1143,7 +1143,7 @@ namespace TelroRix
                   DhGeometrie.DhGePunt puntcopy = (passiepunt.Punt as DhGeometrie.DhGeObject).Copy() as DhGeometrie.DhGePunt;
                   DhGeometrie.DhGePunt globalpunt = profPlaatsing.ProfielSet.BasisProfiel.Geometrie.Snedes[profPlaatsing.ProfielSet.BasisProfiel.Snedetype].TransformeerNaarGlobaal(puntcopy);
                   globalpunt = globalpunt * profPlaatsing.TransformatieMatrix;
-                  globalpunt = sessie.Aanzicht.AanzichtSchematisch.Snedes[DhGeometrie.SnedeType.AanzichtSchematisch].TransformeerNaarLokaal(globalpunt);
+                  globalpunt = sessie.Aanzicht.AanzichtSchematisch.Snedes[DhGeometrie.SnedeType.VoorAanzicht].TransformeerNaarLokaal(globalpunt);
                   transobj.Verplaats(globalpunt);
                   tochtlijn.Transformeer(transobj);
                   tochtProfielPlaatsing.ZetSegment3D(tochtlijn);

@@ -574,7 +574,7 @@ namespace TelroRix
             for (int i = 0; i < randprofielen.Count; i++)
             {
                 DhKozijnProfielPlaatsing profielPlaatsing = randprofielen[i];
-                DhKozijnPasvormTypeEnum gevraagdType = buitenSponning ? DhKozijnPasvormTypeEnum.OnderKantRuimte : DhKozijnPasvormTypeEnum.BovenKantRuimte;
+                DhKozijnPasvormTypeEnum gevraagdType = buitenSponning ? DhKozijnPasvormTypeEnum.Buiten : DhKozijnPasvormTypeEnum.Binnen;
                 // The rotation of the profile around the infill centre decides whether its A or B
                 // fit shape faces the infill.
                 DhKozijnPasvorm pasvorm = profielPlaatsing.IsTegenDeKlok(ankerPunt, normaal) ? profielPlaatsing.ProfielSet.PasvormB : profielPlaatsing.ProfielSet.PasvormA;
@@ -604,7 +604,7 @@ namespace TelroRix
             {
                 DhKozijnProfielPlaatsing profielPlaatsing = randprofielen[i];
                 DhKozijnPasvorm pasvorm = profielPlaatsing.IsTegenDeKlok(ankerPunt, normaal) ? profielPlaatsing.ProfielSet.PasvormB : profielPlaatsing.ProfielSet.PasvormA;
-                DhKozijnPasvormTypeEnum gevraagdType = buitenSponning ? DhKozijnPasvormTypeEnum.OnderKantRuimte : DhKozijnPasvormTypeEnum.BovenKantRuimte;
+                DhKozijnPasvormTypeEnum gevraagdType = buitenSponning ? DhKozijnPasvormTypeEnum.Buiten : DhKozijnPasvormTypeEnum.Binnen;
                 if (pasvorm.Type == gevraagdType)
                 {
                     return pasvorm.Copy();
@@ -872,12 +872,12 @@ namespace TelroRix
                 {
                     // The "Eigen" bounds cover only this infill. The plain bounds are widened
                     // below when a nested infill is added.
-                    mSnedeBoundsHorEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.StandaardPlusKerven);
+                    mSnedeBoundsHorEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.SnedeNaarRechts);
                     mSnedeBoundsHor = mSnedeBoundsHorEigen;
                 }
                 else
                 {
-                    mSnedeBoundsVerEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.StandaardProfielPlusBewegingsLijn);
+                    mSnedeBoundsVerEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.SnedeNaarLinks);
                     mSnedeBoundsVer = mSnedeBoundsVerEigen;
                 }
                 // A single nested infill is cut and merged after the own bounds are set, so those
@@ -891,11 +891,11 @@ namespace TelroRix
 
                     if (horRichting)
                     {
-                        mSnedeBoundsHor = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.StandaardPlusKerven);
+                        mSnedeBoundsHor = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.SnedeNaarRechts);
                     }
                     else
                     {
-                        mSnedeBoundsVer = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.StandaardProfielPlusBewegingsLijn);
+                        mSnedeBoundsVer = DhKozijnGeometrieHelper.BepaalBoundingBox(geometrie, SnedeType.SnedeNaarLinks);
                     }
                 }
                 // Opening symbols are drawn only on horizontal sections and never for fixed
@@ -1208,7 +1208,7 @@ namespace TelroRix
             }
             else
             {
-                if (geometrie.Snedes[SnedeType.StandaardPlusKerven] != null)
+                if (geometrie.Snedes[SnedeType.SnedeNaarRechts] != null)
                 {
                     var isLuchtdicht = false;
                     if (Vulling is DhKozijnVullingDraai vul)
@@ -1221,9 +1221,9 @@ namespace TelroRix
                         isLuchtdicht = vul2.Soort == DhKozijnVullingDraaiSoortEnum.Deur;
                     }
                     DhKozijnDraaiRichtingen.TekenDraaiRichting(
-                        SnedeType.StandaardPlusKerven,
+                        SnedeType.SnedeNaarRechts,
                         geometrie,
-                        geometrie.Snedes[SnedeType.StandaardPlusKerven],
+                        geometrie.Snedes[SnedeType.SnedeNaarRechts],
                         BoundingBoxSnedeHorizontaalEigen, BewegingsKarakteristiek, isLuchtdicht);
 
                     // A fire-resistance symbol is added when the frame has a fire-resistance
@@ -1232,7 +1232,7 @@ namespace TelroRix
                     {
                         DhKozijnSymboolVeiligheid.TekenBwSymbool(
                             geometrie,
-                            geometrie.Snedes[SnedeType.StandaardPlusKerven],
+                            geometrie.Snedes[SnedeType.SnedeNaarRechts],
                             BoundingBoxSnedeHorizontaalEigen,
                             BewegingsKarakteristiek);
                     }
@@ -1469,7 +1469,7 @@ namespace TelroRix
         {
             // Rebuilt from the drawing plane bounds and the movement direction.
             mDraaiLijnAanzicht = new DhGePolylijn();
-            DhKozijnDraaiRichtingen.BerekenDraaiLijn(SnedeType.Standaard, TekenVlak.BoundingBox, mBewegingsKarakteristiek, mDraaiLijnAanzicht);
+            DhKozijnDraaiRichtingen.BerekenDraaiLijn(SnedeType.VoorAanzicht, TekenVlak.BoundingBox, mBewegingsKarakteristiek, mDraaiLijnAanzicht);
         }
 
         #endregion Private methods

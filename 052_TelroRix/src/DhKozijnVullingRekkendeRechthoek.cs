@@ -9,8 +9,7 @@ using DhGeometrie;
 using DhOplosser;
 using DhObject;
 using System.Diagnostics;
-using TelroRix.Warehouse;
-using DhDbData.DhDbZoekApi;
+using static DhDbData.DhDbZoekApi;
 using DhDbData.MemoryDb;
 using System.Xml;
 
@@ -59,7 +58,7 @@ namespace TelroRix
                                 List<iDhDbZoekDeelOpdracht> zoek = new List<iDhDbZoekDeelOpdracht>();
                                 // Ga van het veld naar de geometrie
                                 DhDbZoekVanuitOpbouwZoekDeelOpdracht veld2object__opdracht = new DhDbZoekVanuitOpbouwZoekDeelOpdracht(deel_object, optellingVeld.ObjectId);
-                                DhDbGeefZoekResultaatZoekDeelOpdracht geefresultaat = new DhDbGeefZoekResultaatZoekDeelOpdracht();
+                                DhDbGeefZoekResultaatZoekDeelOpdracht geefresultaat = new DhDbGeefZoekResultaatZoekDeelOpdracht(null, false, false);
                                 DhDbResetZoekDeelOpdracht reset = new DhDbResetZoekDeelOpdracht();
 
                                 zoek.Add(veld2object__opdracht);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml;
-using DBBCommon;
 using LorsaLin;
 using DorviNo;
 using DhDbData;
@@ -260,8 +259,8 @@ namespace TelroRix
                 if (mGeometrie == null) {
                     var geometrie = new DhGeGeometrie();
 
-                    var snede2D   = new DhGe2DModel(SnedeType.Contourmaat);
-                    var snedeDag  = new DhGe2DModel(SnedeType.Dagmaat);
+                    var snede2D   = new DhGe2DModel(SnedeType.SnedeNaarLinks);
+                    var snedeDag  = new DhGe2DModel(SnedeType.SnedeNaarRechts);
                     var sneedef   = new DhGe2DModel(SnedeType.Symbool);
 
                     geometrie.Snedes.Add(snede2D);
@@ -274,9 +273,9 @@ namespace TelroRix
                         spiegel.SpiegelZ(0);
                     }
 
-                    DhKozijnGeometrieHelper.MaakGenestePlaatsing2D(geometrie, Rechthoek.Geometrie, SnedeType.Contourmaat,
+                    DhKozijnGeometrieHelper.MaakGenestePlaatsing2D(geometrie, Rechthoek.Geometrie, SnedeType.SnedeNaarLinks,
                                                                    null, null, Rechthoek.CadcodeVolgnummer);
-                    DhKozijnGeometrieHelper.MaakGenestePlaatsing2D(geometrie, Rechthoek.Geometrie, SnedeType.Dagmaat,
+                    DhKozijnGeometrieHelper.MaakGenestePlaatsing2D(geometrie, Rechthoek.Geometrie, SnedeType.SnedeNaarRechts,
                                                                    null, null, Rechthoek.CadcodeVolgnummer);
                     DhKozijnGeometrieHelper.MaakGenestePlaatsing2D(geometrie, Rechthoek.Geometrie, SnedeType.Symbool,
                                                                    null, null, Rechthoek.CadcodeVolgnummer);
@@ -487,7 +486,7 @@ namespace TelroRix
             get {
                 // A turning fitting on the left side means an inward rebate; every other fitting
                 // type counts as outward.
-                if ((Rechthoek.PasvormLinks.Type & PasvormTypeEnum.Draai) == PasvormTypeEnum.Draai) {
+                if ((Rechthoek.PasvormLinks.Type & DhKozijnPasvormTypeEnum.Binnen) == DhKozijnPasvormTypeEnum.Binnen) {
                     return DhKozijnVullingSponningTypeEnum.Binnen;
                 }
 
@@ -597,8 +596,8 @@ namespace TelroRix
         /// </summary>
         public override DhGePolygoon GeefContourmaat() {
             var loc  = ((DhGe2DElement) TekenVlak).BoundingBox.LinksOnderVoor;
-            var sponningSegmentKlein = this.Geometrie.Snedes[SnedeType.Dagmaat];
-            var sponningSegmentGroot = this.Geometrie.Snedes[SnedeType.Contourmaat];
+            var sponningSegmentKlein = this.Geometrie.Snedes[SnedeType.SnedeNaarRechts];
+            var sponningSegmentGroot = this.Geometrie.Snedes[SnedeType.SnedeNaarLinks];
 
             // Without the required sections an error is logged and a fixed 1000 by 2000 rectangle
             // is returned so callers always get a polygon.
@@ -636,8 +635,8 @@ namespace TelroRix
 
             var stelruimteZ = Rechthoek.StelruimteVrijezijde;
 
-            double lengteSegment = DhKozijnGeometrieHelper.BepaalBoundingBox(Geometrie, SnedeType.Dagmaat).Lengte;
-            double hoogteSegment = DhKozijnGeometrieHelper.BepaalBoundingBox(Geometrie, SnedeType.Contourmaat).Hoogte;
+            double lengteSegment = DhKozijnGeometrieHelper.BepaalBoundingBox(Geometrie, SnedeType.SnedeNaarRechts).Lengte;
+            double hoogteSegment = DhKozijnGeometrieHelper.BepaalBoundingBox(Geometrie, SnedeType.SnedeNaarLinks).Hoogte;
 
             DhGePolygoon contourmaat =
                 DhKozijnGeometrieHelper.MaakPolygoon(loc + offset, lengteSegment, hoogteSegment);
@@ -725,14 +724,14 @@ namespace TelroRix
                 // draws the swing direction; any other direction gives vertical bounds from the
                 // outer size.
                 if (richting.x > DhGePunt.PuntTolerantie) {
-                    mSnedeBoundsHorEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geoplatte, SnedeType.Dagmaat);
+                    mSnedeBoundsHorEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geoplatte, SnedeType.SnedeNaarRechts);
 
                     mSnedeBoundsHor = mSnedeBoundsHorEigen;
 
                     TekenDraairichting(geoplatte);
                 }
                 else {
-                    mSnedeBoundsVerEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geoplatte, SnedeType.Contourmaat);
+                    mSnedeBoundsVerEigen = DhKozijnGeometrieHelper.BepaalBoundingBox(geoplatte, SnedeType.SnedeNaarLinks);
 
                     mSnedeBoundsVer = mSnedeBoundsVerEigen;
                 }
@@ -829,7 +828,7 @@ namespace TelroRix
             DhInstantie rootInstant = project.KopieerInstantieBoom(Instantie);
 
             project.WijzigInstantieLokatie(rootInstant.ObjectId, ModelLocatie());
-            rootInstant.WijzigStatus = eWijzigStatus.NieuwGewijzigd;
+            rootInstant.WijzigStatus = eWijzigStatus.DhNieuw;
 
 
             project.KoppelInstantie(rootInstant.ObjectId, opbouwrelatie.ObjectId, ouder.ObjectId);
@@ -845,7 +844,7 @@ namespace TelroRix
 
 
             project.WijzigInstantieLokatie(rekkendeRechthoekInstantie.ObjectId, this.ModelLocatie());
-            rekkendeRechthoekInstantie.WijzigStatus = eWijzigStatus.NieuwGewijzigd;
+            rekkendeRechthoekInstantie.WijzigStatus = eWijzigStatus.DhNieuw;
 
 
             project.KoppelInstantie(rekkendeRechthoekInstantie.ObjectId, itemOpbouw.ObjectId, rootInstant.ObjectId);

@@ -48,7 +48,7 @@ namespace TelroRix
             {
                 // The mask test is true when Type carries no flags outside SponningBinnen,
                 // including zero, so any combined or unset type gives "buiten".
-                if (this.Beglazingsysteem.PasvormContra.Type == (this.Beglazingsysteem.PasvormContra.Type & DhKozijnPasvormTypeEnum.SponningBinnen))
+                if (this.Beglazingsysteem.PasvormContra.Type == (this.Beglazingsysteem.PasvormContra.Type & DhKozijnPasvormTypeEnum.Binnen))
                     return "binnen";
                 else return "buiten";
             }
@@ -59,9 +59,9 @@ namespace TelroRix
             {
                 // Unlike SponningNaam, this checks each flag separately and throws when neither
                 // rebate flag is set.
-                if (DhKozijnPasvormTypeEnum.SponningBinnen == (mBeglazingsysteem.PasvormContra.Type & DhKozijnPasvormTypeEnum.SponningBinnen))
+                if (DhKozijnPasvormTypeEnum.Binnen == (mBeglazingsysteem.PasvormContra.Type & DhKozijnPasvormTypeEnum.Binnen))
                     return DhKozijnVullingSponningTypeEnum.Binnen;
-                else if (DhKozijnPasvormTypeEnum.SponningBuiten == (mBeglazingsysteem.PasvormContra.Type & DhKozijnPasvormTypeEnum.SponningBuiten))
+                else if (DhKozijnPasvormTypeEnum.Buiten == (mBeglazingsysteem.PasvormContra.Type & DhKozijnPasvormTypeEnum.Buiten))
                     return DhKozijnVullingSponningTypeEnum.Buiten;
                 else throw new DhKozijnException("Ongeldig sponningtype voor vaste vulling.");
             }

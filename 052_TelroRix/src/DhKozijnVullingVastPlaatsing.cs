@@ -113,7 +113,7 @@ namespace TelroRix
                 if (base.AanzichtSchematisch == null)
                 {
                     DhGeGeometrie resultaat = new DhGeGeometrie();
-                    DhGe2DModel snede = new DhGe2DModel(SnedeType.Aanzicht);
+                    DhGe2DModel snede = new DhGe2DModel(SnedeType.VoorAanzicht);
                     resultaat.Snedes.Add(snede);
                     resultaat.AfbeeldDefinities.Add(Tekenstijl);
                     // VullingVlakken is rebuilt each time the schematic view is created. ObjectIds
@@ -1499,8 +1499,8 @@ namespace TelroRix
                     new DhGePolylijn(snijpunten);
                 }
 
-                var snedeHorizontaal = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Vooraanzicht); //horizontaal
-                var snedeVerticaal = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Zijaanzicht); // vertikaal
+                var snedeHorizontaal = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht); //horizontaal
+                var snedeVerticaal = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.LinkerAanzicht); // vertikaal
 
                 if (this.IsVerdeeld == false)
                 {
@@ -1670,7 +1670,7 @@ namespace TelroRix
                     // The type is taken from the element read out of the project. The element is
                     // then rebuilt as a glass instance made from the same instance.
                     DhKozijnInbouwElementPlaatType inbouwElementType = DhKozijnInbouwElementPlaatType.Onbekend;
-                    inbouwElementType = InbouwElement.IsDoorzichtig ? DhKozijnInbouwElementPlaatType.Doorzichtig : DhKozijnInbouwElementPlaatType.Ondoorzichtig;
+                    inbouwElementType = InbouwElement.IsDoorzichtig ? DhKozijnInbouwElementPlaatType.Glas : DhKozijnInbouwElementPlaatType.Paneel;
                     InbouwElement = new DhKozijnInbouwElementPlaat(DhKozijnInstantieManager.MaakInstantieGlas(inbouwInstantie));
 
                     // deze situatie komt voor wanneer de opdeelprofielen op een andere plek op het kozijn zit.
@@ -2225,7 +2225,7 @@ namespace TelroRix
             // the copy is linked into the project.
             var kopieInstantie = project.KopieerInstantieBoom(Instantie); // De instantie wordt gekopieerd vanwege Composities en opvragen relaties.
             project.WijzigInstantieLokatie(kopieInstantie.ObjectId, ModelLocatie());
-            kopieInstantie.WijzigStatus = eWijzigStatus.Toegevoegd;
+            kopieInstantie.WijzigStatus = eWijzigStatus.DhNieuw;
             project.KoppelInstantie(kopieInstantie.ObjectId, opbouwRelatie.ObjectId, ouder.ObjectId);
 
             DhItemOpbouw profielenItem = null;
@@ -2260,7 +2260,7 @@ namespace TelroRix
 
             var kopieInbouwelement = project.KopieerInstantieBoom(InbouwElement.Instantie);
             project.WijzigInstantieLokatie(kopieInbouwelement.ObjectId, ModelLocatie());
-            kopieInbouwelement.WijzigStatus = eWijzigStatus.Toegevoegd;
+            kopieInbouwelement.WijzigStatus = eWijzigStatus.DhNieuw;
             project.KoppelInstantie(kopieInbouwelement.ObjectId, inbouwelementItem.ObjectId, kopieInstantie.ObjectId);
             if (this.InbouwElement != null && this.InbouwElement.IsDoorzichtig == false)
             {
@@ -2769,11 +2769,11 @@ namespace TelroRix
                 DhKozijnInbouwElementPlaatType inbouwElementType = DhKozijnInbouwElementPlaatType.Onbekend;
                 if (InbouwElement.IsDoorzichtig)
                 {
-                    inbouwElementType = DhKozijnInbouwElementPlaatType.Doorzichtig;
+                    inbouwElementType = DhKozijnInbouwElementPlaatType.Glas;
                 }
                 else
                 {
-                    inbouwElementType = DhKozijnInbouwElementPlaatType.Ondoorzichtig;
+                    inbouwElementType = DhKozijnInbouwElementPlaatType.Paneel;
                 }
 
                 MaakPlaatsing(Relatie.BevatRandprofielen, inbouwElementType, InbouwElement.Dikte, InbouwElement);
@@ -2818,11 +2818,11 @@ namespace TelroRix
                         DhKozijnInbouwElementPlaatType inbouwElementType = DhKozijnInbouwElementPlaatType.Onbekend;
                         if (InbouwElement.IsDoorzichtig)
                         {
-                            inbouwElementType = DhKozijnInbouwElementPlaatType.Doorzichtig;
+                            inbouwElementType = DhKozijnInbouwElementPlaatType.Glas;
                         }
                         else
                         {
-                            inbouwElementType = DhKozijnInbouwElementPlaatType.Ondoorzichtig;
+                            inbouwElementType = DhKozijnInbouwElementPlaatType.Paneel;
                         }
 
                         MaakPlaatsing(Relatie.BevatRandprofielen, inbouwElementType, InbouwElement.Dikte, InbouwElement);
@@ -3264,7 +3264,7 @@ namespace TelroRix
             plaat.Transformeer(translatie);
 
             // Adds a lying section if none exists yet.
-            plaat.MaakOntbrekendeSnede(SnedeType.Liggend);
+            plaat.MaakOntbrekendeSnede(SnedeType.SnedeNaarRechts);
             return plaat;
         }
 

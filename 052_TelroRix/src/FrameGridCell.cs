@@ -438,7 +438,7 @@ namespace TelroRix
         DhGePolygonen snijlijnen = new DhGePolygonen();
         snijlijnen.Add(polyAndere);
         s.SnijEnSplits(snijlijnen);
-        DhGePolygonen samengesmolten = polyThis.GeefVereniging(polyAndere);
+        DhGePolygonen samengesmolten = polyThis.GeefVereniging(polyAndere, new DhGePolygonen());
         // Only a union that yields exactly one polygon counts as a merge; cells that only touch at
         // a corner or lie apart give more pieces and return false.
         if (samengesmolten.Count == 1)

@@ -94,7 +94,7 @@ namespace TelroRix
 
                     //vormvaste renderdata maken
                     string DefinitieGuid = Guid.NewGuid().ToString().Replace("-", "");
-                    DhGe3DVormvasteDefinitie model = DhKozijnGeometrieHelper.MaakVormvast3Dmodel(geo.Model2D5, sessie.Kozijn.BepaalCadcode(SnedeType.Verzamel, DefinitieGuid));
+                    DhGe3DVormvasteDefinitie model = DhKozijnGeometrieHelper.MaakVormvast3Dmodel(geo.Model2D5, sessie.Kozijn.BepaalCadcode(SnedeType.Verzamelblad, DefinitieGuid));
 
                     model.Transformeer(T);
 
@@ -112,7 +112,7 @@ namespace TelroRix
 
                     //3D
 
-                    model = DhKozijnGeometrieHelper.MaakVormvast3Dmodel(geo.Model3D, sessie.Kozijn.BepaalCadcode(SnedeType.Verzamel, DefinitieGuid));
+                    model = DhKozijnGeometrieHelper.MaakVormvast3Dmodel(geo.Model3D, sessie.Kozijn.BepaalCadcode(SnedeType.Verzamelblad, DefinitieGuid));
                     model.Transformeer(T);
 
                     geo.ModelDefinities.Add(model);
@@ -181,13 +181,13 @@ namespace TelroRix
                         geo.MergeDefinities(mTotaalComponent.Geometrie);
                         // The overall component, or an empty detail section named "verzamelblad",
                         // is always placed at index 0. The event below looks up
-                        // Snedes[SnedeType.Detail], so a detail section must always exist.
+                        // Snedes[SnedeType.SnedeNaarAchter], so a detail section must always exist.
                         geo.Snedes.Insert(0, mTotaalComponent.Model.Copy() as DhGe2DModel);
 
                     }
                     else
                     {
-                        DhGe2DModel detailModel = new DhGe2DModel(DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Detail));
+                        DhGe2DModel detailModel = new DhGe2DModel(DhGe2DModel.SnedeNaarBasisVlak(SnedeType.SnedeNaarAchter));
                         detailModel.SnedeNaam = "verzamelblad";
                         geo.Snedes.Insert(0, detailModel);
                     }
@@ -210,7 +210,7 @@ namespace TelroRix
 
                     if (MaakGeometrieCompleted != null)
                     {
-                        MaakGeometrieCompleted(this, new DhKozijnMaakGeometrieEventArgs(new DhKozijnGeometrie(mGeometrieCompleet, mGeometrieCompleet.Snedes[SnedeType.Detail], DhKozijnGeoModelEnum.Verzamel)));
+                        MaakGeometrieCompleted(this, new DhKozijnMaakGeometrieEventArgs(new DhKozijnGeometrie(mGeometrieCompleet, mGeometrieCompleet.Snedes[SnedeType.SnedeNaarAchter], DhKozijnGeoModelEnum.Verzamel)));
                     }
                 }
             }

@@ -12,8 +12,6 @@ using DhGeometrieBewerkingen;
 using TorleVel;
 using DhObject;
 using DhOplosser;
-using DhOplosser.Core;
-using FenteNia;
 
 namespace TelroRix
 {
@@ -499,8 +497,8 @@ namespace TelroRix
                 double lengte = bb.Lengte;
                 double hoogte = bb.Hoogte;
 
-                DhGeParameter brdepar = new DhGeParameter("BreedteTotaal", LorsaLin.eItemWaardeType.Afmeting, lengte);
-                DhGeParameter hghtepar = new DhGeParameter("HoogteTotaal", LorsaLin.eItemWaardeType.Afmeting, hoogte);
+                DhGeParameter brdepar = new DhGeParameter("BreedteTotaal", LorsaLin.eItemWaardeType.DhDouble, lengte);
+                DhGeParameter hghtepar = new DhGeParameter("HoogteTotaal", LorsaLin.eItemWaardeType.DhDouble, hoogte);
                 geo.Parameters.Add(brdepar);
                 geo.Parameters.Add(hghtepar);
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using LorsaLin;
-using DhBasis.Collections;
 using DhGeometrie;
-using DhGeometrie.Bewerkingen;
 using DhObject;
 
 namespace TelroRix
@@ -23,7 +21,7 @@ namespace TelroRix
         {
             DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
             sessie.Errors.Trace("Bepaal basisprofiel over segment " +
-                DhWaarde.WaardeToString(eItemWaardeType.Punt, segment.BeginPunt) + " - " + DhWaarde.WaardeToString(eItemWaardeType.Punt, segment.EindPunt) + ".");
+                DhWaarde.WaardeToString(eItemWaardeType.DhPunt, segment.BeginPunt) + " - " + DhWaarde.WaardeToString(eItemWaardeType.DhPunt, segment.EindPunt) + ".");
 
             DateTime tStart = DateTime.Now;
             basisProfiel = null;
@@ -187,8 +185,8 @@ namespace TelroRix
                 }
             }
             sessie.Errors.Trace("Basisprofiel over segment " +
-                DhWaarde.WaardeToString(eItemWaardeType.Punt, segment.BeginPunt) + " - " +
-                DhWaarde.WaardeToString(eItemWaardeType.Punt, segment.EindPunt) + " bepaald in " +
+                DhWaarde.WaardeToString(eItemWaardeType.DhPunt, segment.BeginPunt) + " - " +
+                DhWaarde.WaardeToString(eItemWaardeType.DhPunt, segment.EindPunt) + " bepaald in " +
                         (DateTime.Now - tStart).TotalMilliseconds.Afronden() + " ms.");
             return doUniekeVolgorde;
         }
@@ -259,7 +257,7 @@ namespace TelroRix
                     if (vulvast != null)
                     {
                         ie = vulvast.InbouwElement;
-                        ieType =  vulvast.InbouwElement.IsDoorzichtig ? DhKozijnInbouwElementPlaatType.Doorzichtig : DhKozijnInbouwElementPlaatType.Ondoorzichtig;
+                        ieType =  vulvast.InbouwElement.IsDoorzichtig ? DhKozijnInbouwElementPlaatType.Glas : DhKozijnInbouwElementPlaatType.Paneel;
                     }
                     else
                     {
@@ -271,7 +269,7 @@ namespace TelroRix
                             // catch turns that into false.
                             vulvast = draai.InnerVullingPlaatsing as DhKozijnVullingVastPlaatsing;
                             ie = vulvast.InbouwElement;
-                            ieType = vulvast.InbouwElement.IsDoorzichtig ? DhKozijnInbouwElementPlaatType.Doorzichtig : DhKozijnInbouwElementPlaatType.Ondoorzichtig;
+                            ieType = vulvast.InbouwElement.IsDoorzichtig ? DhKozijnInbouwElementPlaatType.Glas : DhKozijnInbouwElementPlaatType.Paneel;
                         }
                     }
                     DhKozijnPlaatsRequest req = new DhKozijnPlaatsRequest(new DhKozijnVullingKeuzeItem(nieuweVulling, nieuweProfielset, ie) { InbouwElementType = ieType }, old.BewegingsKarakteristiek, gridvlak, overrideAfmeting);
@@ -526,7 +524,7 @@ namespace TelroRix
         {
             // Requires mAanzichtSchematisch to be built. Calling this right after Herteken, before
             // the view is rebuilt, throws.
-            mAanzichtSchematisch.Snedes[SnedeType.Schematisch].VerwijderDraaiRichtingen();
+            mAanzichtSchematisch.Snedes[SnedeType.VoorAanzicht].VerwijderDraaiRichtingen();
             foreach (DhKozijnVullingPlaatsing vp in this.Vullingen)
             {
                 // A divided infill draws one swing line per inner infill, not one for the outer.
@@ -534,12 +532,12 @@ namespace TelroRix
                 {
                     foreach (DhKozijnVullingPlaatsing ivp in vp.InnerVullingPlaatsingen)
                     {
-                        DhKozijnDraaiRichtingen.AanzichtDraaiLijnTekenen(SnedeType.Schematisch, this.mAanzichtSchematisch, this.mAanzichtSchematisch.Snedes[SnedeType.Schematisch], ivp.BewegingsKarakteristiek, ivp.DraaiLijnAanzicht);
+                        DhKozijnDraaiRichtingen.AanzichtDraaiLijnTekenen(SnedeType.VoorAanzicht, this.mAanzichtSchematisch, this.mAanzichtSchematisch.Snedes[SnedeType.VoorAanzicht], ivp.BewegingsKarakteristiek, ivp.DraaiLijnAanzicht);
                     }
                 }
                 else
                 {
-                    DhKozijnDraaiRichtingen.AanzichtDraaiLijnTekenen(SnedeType.Schematisch, this.mAanzichtSchematisch, this.mAanzichtSchematisch.Snedes[SnedeType.Schematisch], vp.BewegingsKarakteristiek, vp.DraaiLijnAanzicht);
+                    DhKozijnDraaiRichtingen.AanzichtDraaiLijnTekenen(SnedeType.VoorAanzicht, this.mAanzichtSchematisch, this.mAanzichtSchematisch.Snedes[SnedeType.VoorAanzicht], vp.BewegingsKarakteristiek, vp.DraaiLijnAanzicht);
                 }
             }
         }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DBB.Berichten;
-using DBB.Object;
-using DBB.ObjectModel;
 using LorsaLin;
 using DorviNo;
 using DhDbData;

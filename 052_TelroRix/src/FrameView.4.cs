@@ -10,10 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using CommonModellen;
 using GalreLin;
-using KozijnenModellen;
-using CustomHerhaalKozijn;
 using Common.Logging;
 
 
@@ -272,7 +269,7 @@ namespace TelroRix
 					{
 						// A fill whose name contains "buiten" gives an outside rebate fit; all
 						// others give an inside one.
-						var uit = refKader.Item1.Naam.Contains("buiten") ? DhKozijnPasvormTypeEnum.PasBuitenHOS : DhKozijnPasvormTypeEnum.PasBinnenHOT;
+						var uit = refKader.Item1.Naam.Contains("buiten") ? DhKozijnPasvormTypeEnum.Buiten : DhKozijnPasvormTypeEnum.Binnen;
 						hoogteProfielA.Type = uit;
 					}
 					DhKozijnPasvorm hoogteProfielB = null;
@@ -303,14 +300,14 @@ namespace TelroRix
 						var refKaderRechts = vullingtegelocatie.Find(c => c.Item2 == refVlakken[1]);
 						if (refKaderRechts != null)
 						{
-							var uit = refKaderRechts.Item1.Naam.Contains("buiten") ? DhKozijnPasvormTypeEnum.PasBuitenHOS : DhKozijnPasvormTypeEnum.PasBinnenHOT;
+							var uit = refKaderRechts.Item1.Naam.Contains("buiten") ? DhKozijnPasvormTypeEnum.Buiten : DhKozijnPasvormTypeEnum.Binnen;
 							hoogteProfielB.Type = uit;
 						}
 						// Fit A is set again after the swap so it follows the fill of the first
 						// cell.
 						if (refKader != null)
 						{
-							var uit = refKader.Item1.Naam.Contains("buiten") ? DhKozijnPasvormTypeEnum.PasBuitenHOS : DhKozijnPasvormTypeEnum.PasBinnenHOT;
+							var uit = refKader.Item1.Naam.Contains("buiten") ? DhKozijnPasvormTypeEnum.Buiten : DhKozijnPasvormTypeEnum.Binnen;
 							hoogteProfielA.Type = uit;
 						}
 
@@ -385,7 +382,7 @@ namespace TelroRix
 							DhKozijnProfielStolp mtsStolp = stolpProfielen.Find(c => c.PasvormSponningA.VoldoetVoor(PasvormB));
 							if (mtsStolp == null)
 							{
-								var sponZijde = spon == DhKozijnVullingSponningTypeEnum.Binnen ? DhKozijnPasvormTypeEnum.PasBinnenHOT : DhKozijnPasvormTypeEnum.PasBuitenHOS;
+								var sponZijde = spon == DhKozijnVullingSponningTypeEnum.Binnen ? DhKozijnPasvormTypeEnum.Binnen : DhKozijnPasvormTypeEnum.Buiten;
 								mtsStolp = stolpProfielen.Find(c => c.PasvormSponningA.Type == sponZijde) ?? stolpProfielen[0];
 							}
 

@@ -383,7 +383,7 @@ namespace TelroRix
                 // The height is the y of the first point of the active section line, rounded to
                 // whole units for the text.
                 hoogte = plattegrond.Snedelijn.PolylijnPunten.First().y;
-                waarde = DhWaarde.WaardeToString(eItemWaardeType.Hoogte, Math.Round(hoogte, 0));
+                waarde = DhWaarde.WaardeToString(eItemWaardeType.DhDouble, Math.Round(hoogte, 0));
             }
 
             kader.ZetTekstWaarde("Hoogte Horizontale Snede", waarde);
@@ -416,10 +416,10 @@ namespace TelroRix
 
                         // Without a floor plan section nothing is laid out. The completed event
                         // then carries no model.
-                        if (geo.Snedes[DhGe.SnedeType.Plattegrond] != null)
+                        if (geo.Snedes[DhGe.SnedeType.SnedeNaarRechts] != null)
                         {
-                            DhGeElementen pr = geo.Snedes[DhGe.SnedeType.Plattegrond].Copy() as DhGeElementen;
-                            MaakEnPlaatsSnedeAlsModelDefinitie(totaalGeo, model, pr, sessie.Kozijn.BepaalCadcode(DhGe.SnedeType.Plattegrond, guiCode), 0, 0, false);
+                            DhGeElementen pr = geo.Snedes[DhGe.SnedeType.SnedeNaarRechts].Copy() as DhGeElementen;
+                            MaakEnPlaatsSnedeAlsModelDefinitie(totaalGeo, model, pr, sessie.Kozijn.BepaalCadcode(DhGe.SnedeType.SnedeNaarRechts, guiCode), 0, 0, false);
 
                             totaalGeo.Snedes.Add(model);
 
@@ -436,26 +436,26 @@ namespace TelroRix
                             else
                                 boundingBox = pr.GeefAfbeeldModel().BoundingBox;
 
-                            if (geo.Snedes[DhGe.SnedeType.Doorsnede] != null)
+                            if (geo.Snedes[DhGe.SnedeType.SnedeNaarLinks] != null)
                             {
                                 // The vertical section goes below the box by the user distance.
                                 // Example: box bottom y 0 and distance 500 give y -500, at x 0.
                                 double offset = !boundingBox.Empty ? boundingBox.LinksOnderVoor.y - afstand : 0;
                                 double xOffsetLinks = 0;
-                                DhGeElementen dsLeft = geo.Snedes[DhGe.SnedeType.Doorsnede].Copy() as DhGeElementen;
+                                DhGeElementen dsLeft = geo.Snedes[DhGe.SnedeType.SnedeNaarLinks].Copy() as DhGeElementen;
                                 dsLeft.Transformeer(spiegel);
-                                MaakEnPlaatsSnedeAlsModelDefinitie(totaalGeo, model, dsLeft, sessie.Kozijn.BepaalCadcode(DhGe.SnedeType.Doorsnede, guiCode), xOffsetLinks, offset, false);
+                                MaakEnPlaatsSnedeAlsModelDefinitie(totaalGeo, model, dsLeft, sessie.Kozijn.BepaalCadcode(DhGe.SnedeType.SnedeNaarLinks, guiCode), xOffsetLinks, offset, false);
                             }
 
-                            if (geo.Snedes[DhGe.SnedeType.XDoorsnede] != null)
+                            if (geo.Snedes[DhGe.SnedeType.SnedeNaarLinks] != null)
                             {
                                 double yOffsetRechts = 0;
                                 // The horizontal section goes to the right of the box. Example:
                                 // right x 2400 and distance 300 give x 2700, at y 0.
                                 double xOffsetRechts = !boundingBox.Empty ? boundingBox.RechtsOnderVoor.x + doorsnedeAfstand : 0;
-                                DhGeElementen dsRight = geo.Snedes[DhGe.SnedeType.XDoorsnede].Copy() as DhGeElementen;
+                                DhGeElementen dsRight = geo.Snedes[DhGe.SnedeType.SnedeNaarLinks].Copy() as DhGeElementen;
                                 dsRight.Transformeer(spiegel);
-                                MaakEnPlaatsSnedeAlsModelDefinitie(totaalGeo, model, dsRight, sessie.Kozijn.BepaalCadcode(DhGe.SnedeType.XDoorsnede, guiCode), xOffsetRechts, yOffsetRechts, true);
+                                MaakEnPlaatsSnedeAlsModelDefinitie(totaalGeo, model, dsRight, sessie.Kozijn.BepaalCadcode(DhGe.SnedeType.SnedeNaarLinks, guiCode), xOffsetRechts, yOffsetRechts, true);
                             }
 
                             // All placed sections are wrapped into one fixed-shape definition. The

@@ -785,7 +785,7 @@ namespace TelroRix
                                 // reused from the cache.
                                 DhKozijnSessieFactory.Huidig().Cache.Remove(cachekey);
                                 DhGeSegment kozijnrootsegment = kozijnkaderPlaatsing.Segment.Copy() as DhGeSegment;
-                                DhKozijnPlaatsingIndeling indeling = vullingPlaatsing2.GeefGridvlak().Indeling;
+                                string indeling = vullingPlaatsing2.GeefGridvlak().Indeling;
 
                                 // colecteer
                                 DhGeSegment roots = (DhGeSegment)kozijnkaderPlaatsing.geefSegmentVulling(vullingPlaatsing2);

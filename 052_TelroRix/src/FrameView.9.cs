@@ -357,8 +357,8 @@ namespace TelroRix
                         lGemergedeGeometrie.Snedes.Clear();
                     }
 
-                    DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.DRIELOOD);
-                    invalshoek.GebruikerSmaak = GebruikerSmaakType.Isometrie;
+                    DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D);
+                    invalshoek.GebruikerSmaak = GebruikerSmaakType.Presentatie;
                     lGemergedeGeometrie.Model2D5.ZetStijlObjectIdsUitDef(lGemergedeGeometrie, invalshoek);
                     lGemergedeGeometrie.Model3D.ZetStijlObjectIdsUitDef(lGemergedeGeometrie, invalshoek);
                     // The 3D geometry and the edited 3D geometry each get their own copy of the
@@ -428,7 +428,7 @@ namespace TelroRix
                     // Each one gets the default scale set before it is projected to 2.5D.
                     foreach (var elem in originalModel.AsEnumerable().Where(c => c.SchaalSet[5]).ToList())
                     {
-                        elem.SchaalSet = new DhGeSchaalSet(schaalstandaard: true);
+                        elem.SchaalSet = new DhGeSchaalSet(true);
                         target.Add(elem);
                     }
                     DhGe3DModel projectie = null;
@@ -479,7 +479,7 @@ namespace TelroRix
                 if (mSessie != null)
                     DhKozijnSessieFactory.ZetKozijnSessieFunctie(() => mSessie);
                 if (mSnedeAchteraanzicht == null)
-                    mSnedeAchteraanzicht = new DhKozijnSnedeAanzicht(DhKozijnSessieFactory.Huidig().Kozijn, SnedeType.Achter);
+                    mSnedeAchteraanzicht = new DhKozijnSnedeAanzicht(DhKozijnSessieFactory.Huidig().Kozijn, SnedeType.AchterAanzicht);
                 else
                     mSnedeAchteraanzicht.Herteken();
                 try
@@ -491,7 +491,7 @@ namespace TelroRix
                 }
                 catch (Exception lException)
                 {
-                    mAchteraanzicht = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.Achter), DhKozijnGeoModelEnum.Achteraanzicht);
+                    mAchteraanzicht = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.AchterAanzicht), DhKozijnGeoModelEnum.Achteraanzicht);
                     DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Achteraanzicht", "Fout bij het maken van achteraanzicht: " + lException.Message + "."));
                 }
             }
@@ -514,14 +514,14 @@ namespace TelroRix
                 // right after the plan cut is built. Every other cut and view made while it is 12
                 // would also use that segmentation.
                 DhGeRDFEngineConcept.SegmentatieDelen = 12;
-                mPlattegrond = new DhKozijnGeometrie(this.Plattegronden.Snede, Plattegronden.Snede.Snedes[SnedeType.PlattegrondLinks1], DhKozijnGeoModelEnum.Plattegrond);
+                mPlattegrond = new DhKozijnGeometrie(this.Plattegronden.Snede, Plattegronden.Snede.Snedes[SnedeType.SnedeNaarRechts], DhKozijnGeoModelEnum.Plattegrond);
                 DhGeRDFEngineConcept.SegmentatieDelen = lSegmentatieDelen;
             }
             catch (Exception lException)
             {
                 // On failure an empty plan view is stored, so callers always find a non-null
                 // mPlattegrond after this call.
-                mPlattegrond = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.PlattegrondLinks1), DhKozijnGeoModelEnum.Plattegrond);
+                mPlattegrond = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.SnedeNaarRechts), DhKozijnGeoModelEnum.Plattegrond);
                 DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Plattegrond", "Fout bij het maken van plattegrond: " + lException.Message + "."));
             }
         }
@@ -538,12 +538,12 @@ namespace TelroRix
                 // segmentation parts, and the earlier value is put back for everything that runs
                 // later.
                 DhGeRDFEngineConcept.SegmentatieDelen = 12;
-                this.mDoorsnede = new DhKozijnGeometrie(this.Doorsneden.Snede, Doorsneden.Snede.Snedes[SnedeType.DoorsnedeLinks], DhKozijnGeoModelEnum.Doorsnede);
+                this.mDoorsnede = new DhKozijnGeometrie(this.Doorsneden.Snede, Doorsneden.Snede.Snedes[SnedeType.SnedeNaarLinks], DhKozijnGeoModelEnum.Doorsnede);
                 DhGeRDFEngineConcept.SegmentatieDelen = lSegmentatieDelen;
             }
             catch (Exception lException)
             {
-                this.mDoorsnede = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.DoorsnedeLinks), DhKozijnGeoModelEnum.Doorsnede);
+                this.mDoorsnede = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.SnedeNaarLinks), DhKozijnGeoModelEnum.Doorsnede);
                 DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Doorsnede", "Fout bij het maken van doorsnede: " + lException.Message + "."));
             }
         }
@@ -555,7 +555,7 @@ namespace TelroRix
                 if (mSessie != null)
                     DhKozijnSessieFactory.ZetKozijnSessieFunctie(() => mSessie);
                 if (mSnedeVooraanzicht == null)
-                    mSnedeVooraanzicht = new DhKozijnSnedeAanzicht(DhKozijnSessieFactory.Huidig().Kozijn, SnedeType.Voor);
+                    mSnedeVooraanzicht = new DhKozijnSnedeAanzicht(DhKozijnSessieFactory.Huidig().Kozijn, SnedeType.VoorAanzicht);
                 else
                     mSnedeVooraanzicht.Herteken();
                 try
@@ -566,7 +566,7 @@ namespace TelroRix
                 }
                 catch (Exception lException)
                 {
-                    mVooraanzicht = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.Voor), DhKozijnGeoModelEnum.Vooraanzicht);
+                    mVooraanzicht = new DhKozijnGeometrie(new DhGeGeometrie(), new DhGe2DModel(SnedeType.VoorAanzicht), DhKozijnGeoModelEnum.Vooraanzicht);
                     DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Vooraanzicht", "Fout bij het maken van vooraanzicht: " + lException.Message + "."));
                 }
             }

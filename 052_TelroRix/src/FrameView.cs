@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Xml;
 using LorsaLin;
 using DorviNo;
-using DorviNo.Gebruikersvoorkeuren.DhBevestigingsdialoog;
 using DhGebouwModel;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
@@ -27,11 +26,6 @@ namespace TelroRix
     {
         private const string mKlasseNaam = "TelroRix.DhKozijnAanzicht";
         private const int mKlasseVersie = 1;
-
-        public delegate void MaakGeometrieCompletedDelegate(FrameView sender, bool succes);
-        public delegate void MaakGeometrieStartedDelegate(FrameView sender);
-        public delegate void MaakGeometrieAfgebrokenDelegate(FrameView sender);
-        public delegate void MaakGeometrieFailedDelegate(FrameView sender, System.Exception uitzondering);
 
         public event MaakGeometrieCompletedDelegate MaakGeometrieCompleted;
         public event MaakGeometrieStartedDelegate MaakGeometrieStarted;
@@ -142,7 +136,7 @@ namespace TelroRix
                 if (mAanzichtSchematisch == null || mAanzichtSchematischOpnieuw)
                 {
                     mAanzichtSchematisch = new DhGeGeometrie();
-                    DhGe2DModel model = new DhGe2DModel(SnedeType.Vooraanzicht);
+                    DhGe2DModel model = new DhGe2DModel(SnedeType.VoorAanzicht);
                     mAanzichtSchematisch.Snedes.Add(model);
 
                     foreach (DhKozijnProfielPlaatsing eenProfiel in Profielen)
@@ -156,7 +150,7 @@ namespace TelroRix
                         // Infills with a right rebate are inserted at the front of the model, and
                         // all others are appended after the profiles. Element order is drawing
                         // order, so the right-rebated ones are drawn first and lie underneath.
-                        if (eenVulling.SponningType == DhKozijnVulSponningTypeEnum.Rechts)
+                        if (eenVulling.SponningType == DhKozijnVullingSponningTypeEnum.Buiten)
                         {
                             model.InsertRange(0, eenVulling.AanzichtSchematisch.Snedes[0].GeefAfbeeldModel());
                         }
@@ -531,7 +525,7 @@ namespace TelroRix
                             mapper.Model = model3D;
                             DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(model3D, mGeometrie3DBewerkt.Geometrie, true, default(GebruikerSmaakType));
                             // The sky is filtered out so the icon has a plain white background.
-                            mapper.WeergaveFilter = mapper.WeergaveFilter & ~(WeergaveFilters.Hemel);
+                            mapper.WeergaveFilter = mapper.WeergaveFilter & ~(WeergaveFilters.Textuurvullingen);
                             mapper.AfbeeldDefinities = mGeometrie3DBewerkt.Geometrie.AfbeeldDefinities;
                             mapper.AchtergrondKleur = Color.White;
                             mapper.Camera.ZetKijkrichting(52 + 74, 360 - 347, 0);
@@ -559,7 +553,7 @@ namespace TelroRix
                         {
                             // A copy of the front-view model is rendered so that removing
                             // dimensions and texts leaves the cached front view untouched.
-                            DhGe2DModel model2D = Vooraanzicht.Geometrie.Snedes[SnedeType.Vooraanzicht].GeefAfbeeldModel().Copy() as DhGe2DModel;
+                            DhGe2DModel model2D = Vooraanzicht.Geometrie.Snedes[SnedeType.VoorAanzicht].GeefAfbeeldModel().Copy() as DhGe2DModel;
                             model2D.VerwijderMaatElementen();
                             model2D.VerwijderTekstElementen();
                             mapper.Model = model2D;
@@ -567,8 +561,8 @@ namespace TelroRix
                             // The filter is reset to 0 first, so only 2D elements and heritage
                             // elements are drawn.
                             mapper.ElementFilter = 0;
-                            mapper.ElementFilter |= ElementFilters._2DElementen;
-                            mapper.ElementFilter |= ElementFilters._2DErfgoed;
+                            mapper.ElementFilter |= ElementFilters.Elementen2D;
+                            mapper.ElementFilter |= ElementFilters.Elementen2D;
                             mapper.AfbeeldDefinities = Vooraanzicht.Geometrie.AfbeeldDefinities;
                             // Magenta serves as a key colour and is made transparent after
                             // rendering. Any magenta in the drawing itself becomes transparent
@@ -600,14 +594,14 @@ namespace TelroRix
                     {
                         using (Dh2DMapper.Dh2DMapper mapper = new Dh2DMapper.Dh2DMapper(width, height))
                         {
-                            DhGe2DModel model2D = Vooraanzicht.Geometrie.Snedes[SnedeType.Vooraanzicht].GeefAfbeeldModel().Copy() as DhGe2DModel;
+                            DhGe2DModel model2D = Vooraanzicht.Geometrie.Snedes[SnedeType.VoorAanzicht].GeefAfbeeldModel().Copy() as DhGe2DModel;
                             model2D.VerwijderMaatElementen();
                             model2D.VerwijderTekstElementen();
                             mapper.Model = model2D;
                             DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(model2D, Vooraanzicht.Geometrie, false, default(GebruikerSmaakType));
                             mapper.ElementFilter = 0;
-                            mapper.ElementFilter |= ElementFilters._2DElementen;
-                            mapper.ElementFilter |= ElementFilters._2DErfgoed;
+                            mapper.ElementFilter |= ElementFilters.Elementen2D;
+                            mapper.ElementFilter |= ElementFilters.Elementen2D;
                             mapper.AfbeeldDefinities = Vooraanzicht.Geometrie.AfbeeldDefinities;
                             mapper.AchtergrondKleur = Color.Magenta;
                             mapper.Schaal = 4;

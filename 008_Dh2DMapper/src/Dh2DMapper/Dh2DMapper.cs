@@ -18,7 +18,7 @@ namespace Dh2DMapper;
 /// </summary>
 [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "<Pending>")]
 [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "we houden naamgeving van de library aan")]
-public class Dh2DMapper : IFenleRexMapperViewer2D
+public class Dh2DMapper : IFenleRexMapperViewer2D, IDisposable
 {
 
     /// <inheritdoc/>

@@ -103,6 +103,18 @@ namespace BelvoRia
 			}
 		}
 
+		/// <summary>
+		/// Zet richting, helling en rolhoek (graden) in een keer.
+		/// </summary>
+		public void ZetKijkrichting(double richting, double helling, double rolhoek)
+		{
+			SuspendUpdate();
+			Richting = richting;
+			Helling = helling;
+			Rolhoek = rolhoek;
+			ResumeUpdate();
+		}
+
 		public virtual double ZoomSchaal
 		{
 			get { return mZoomSchaal; }
