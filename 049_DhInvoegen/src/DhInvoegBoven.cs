@@ -335,7 +335,7 @@ namespace DhInvoegen
 
                     if (KozijnStijlType != DhKozijnStijlInvoegTypeEnum.RenovatieHoutBetonGelijm)
                     {
-                        if (KozijnStijlType == DhKozijnStijlInvoegTypeEnum.RenovatieHoutPassiefhuis)
+                        if (KozijnStijlType == DhKozijnStijlInvoegTypeEnum.StijlRenovatie)
                         {
                             // Passive-house renovation aligns to the front of the cavity batten;
                             // other styles except glued concrete align to the frame position. Both

@@ -165,7 +165,7 @@ namespace DhInvoegen
             // mOndermaatTOVOnderkantKozijn above the frame placement, but never below
             // mBovenmaatTOVOnderkantSpouwlat.
             double DorpelHoogteOpening = mOndermaatTOVOnderkantSpouwlat;
-            if (InvoegKant.KozijnStijlType == DhKozijnStijlInvoegTypeEnum.Kozijn || InvoegKant.KozijnStijlType == DhKozijnStijlInvoegTypeEnum.Dagkant || InvoegKant.KozijnStijlType == DhKozijnStijlInvoegTypeEnum.Bovendorpel)
+            if (InvoegKant.KozijnStijlType == DhKozijnStijlInvoegTypeEnum.StijlInmetsel || InvoegKant.KozijnStijlType == DhKozijnStijlInvoegTypeEnum.StijlNBvT || InvoegKant.KozijnStijlType == DhKozijnStijlInvoegTypeEnum.StijlDeVries)
             {
                 double DorpelHoogte = VoorkantSpouwlat.z + DorpelHoogteOpening;
                 DhGePunt PlaatsingKozijn = OplossingsPunten.GeefPunt(InvoegPuntType.PlaatsingKozijn);

@@ -767,14 +767,14 @@ namespace DhInvoegen
             // throw, so any new enum value must be added here.
             switch (KozijnStijlType)
             {
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlUnknown:
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlDorpel:
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlRaam:    // 19-08-2013 Raam is stijl zynde een subtype
+                case DhKozijnStijlInvoegTypeEnum.StijlKoppel:
+                case DhKozijnStijlInvoegTypeEnum.StijlHoek:
+                case DhKozijnStijlInvoegTypeEnum.StijlVliesgevel:    // 19-08-2013 Raam is stijl zynde een subtype
                     return new DhInvoegStatus();
 
                 case DhKozijnStijlInvoegTypeEnum.StijlInmetsel:
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnAllGewoneStijlenCanBe:  //19-08-2013 Vervangen door AllGewoneStijlenCanbe
-                case DhKozijnStijlInvoegTypeEnum.InvoegKozijnStijlEindStijl:
+                case DhKozijnStijlInvoegTypeEnum.StijlNBvT:  //19-08-2013 Vervangen door AllGewoneStijlenCanbe
+                case DhKozijnStijlInvoegTypeEnum.StijlDeVries:
                     switch (SchilType)
                     {
                         case SchilTypeEnum.Overig:

@@ -60,14 +60,14 @@ namespace DhInvoegen
 			DhKozijnStijlInvoegTypeEnum kozijnStijlType = base.KozijnStijlType;
 			switch (kozijnStijlType)
 			{
-			case DhKozijnStijlInvoegTypeEnum.Profiel:
-			case DhKozijnStijlInvoegTypeEnum.Panelen:
-			case DhKozijnStijlInvoegTypeEnum.Kader:
+			case DhKozijnStijlInvoegTypeEnum.StijlKoppel:
+			case DhKozijnStijlInvoegTypeEnum.StijlVliesgevel:
+			case DhKozijnStijlInvoegTypeEnum.StijlHoek:
 			{
 				return new DhInvoegStatus();
 			}
-			case DhKozijnStijlInvoegTypeEnum.StijlMontage:
-			case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
+			case DhKozijnStijlInvoegTypeEnum.StijlInmetsel:
+			case DhKozijnStijlInvoegTypeEnum.StijlDeVries:
 			{
 				SchilTypeEnum schilType = base.SchilType;
 				switch (schilType)
@@ -96,7 +96,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.Montage2:
+			case DhKozijnStijlInvoegTypeEnum.StijlNBvT:
 			{
 				SchilTypeEnum schilTypeEnum = base.SchilType;
 				switch (schilTypeEnum)
@@ -125,7 +125,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.Montage2Stap:
+			case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 			{
 				SchilTypeEnum schilTypeEnum1 = base.SchilType;
 				switch (schilTypeEnum1)
@@ -154,7 +154,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.Zonder:
+			case DhKozijnStijlInvoegTypeEnum.StijlOmklemmend:
 			{
 				SchilTypeEnum schilTypeEnum2 = base.SchilType;
 				switch (schilTypeEnum2)

@@ -27,15 +27,15 @@ namespace DhInvoegen
 			DhKozijnStijlInvoegTypeEnum kozijnStijlType = base.KozijnStijlType;
 			switch (kozijnStijlType)
 			{
-			case DhKozijnStijlInvoegTypeEnum.Profiel:
-			case DhKozijnStijlInvoegTypeEnum.Panelen:
-			case DhKozijnStijlInvoegTypeEnum.Kader:
+			case DhKozijnStijlInvoegTypeEnum.StijlKoppel:
+			case DhKozijnStijlInvoegTypeEnum.StijlVliesgevel:
+			case DhKozijnStijlInvoegTypeEnum.StijlHoek:
 			{
 				return new DhInvoegStatus();
 			}
-			case DhKozijnStijlInvoegTypeEnum.StijlMontage:
-			case DhKozijnStijlInvoegTypeEnum.Montage2:
-			case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
+			case DhKozijnStijlInvoegTypeEnum.StijlInmetsel:
+			case DhKozijnStijlInvoegTypeEnum.StijlNBvT:
+			case DhKozijnStijlInvoegTypeEnum.StijlDeVries:
 			{
 				SchilTypeEnum schilType = base.SchilType;
 				switch (schilType)
@@ -64,7 +64,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.Montage2Stap:
+			case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 			{
 				SchilTypeEnum schilTypeEnum = base.SchilType;
 				switch (schilTypeEnum)
@@ -93,7 +93,7 @@ namespace DhInvoegen
 				}
 				}
 			}
-			case DhKozijnStijlInvoegTypeEnum.Zonder:
+			case DhKozijnStijlInvoegTypeEnum.StijlOmklemmend:
 			{
 				SchilTypeEnum schilTypeEnum1 = base.SchilType;
 				switch (schilTypeEnum1)

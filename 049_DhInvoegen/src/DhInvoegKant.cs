@@ -332,9 +332,9 @@ namespace DhInvoegen
 			DhKozijnStijlInvoegTypeEnum dhKozijnStijlInvoegTypeEnum = this.mKozijnStijlType;
 			switch (dhKozijnStijlInvoegTypeEnum)
 			{
-				case DhKozijnStijlInvoegTypeEnum.StijlMontage:
-				case DhKozijnStijlInvoegTypeEnum.Montage2:
-				case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
+				case DhKozijnStijlInvoegTypeEnum.StijlInmetsel:
+				case DhKozijnStijlInvoegTypeEnum.StijlNBvT:
+				case DhKozijnStijlInvoegTypeEnum.StijlDeVries:
 				{
 					// If the connection lies within 32 of the outer leaf, only the maximum is set,
 					// from the batten start less 22, and the minimum stays the same.
@@ -349,7 +349,7 @@ namespace DhInvoegen
 					}
 					break;
 				}
-				case DhKozijnStijlInvoegTypeEnum.Montage2Stap:
+				case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 				{
 					if (dhGePunt3.y + 40 > (double)Interval.Minimum)
 					{
@@ -367,7 +367,7 @@ namespace DhInvoegen
 			// MetDriehoek it is raised to 45 past the placement instead.
 			if (this.Intermediair.MetLood)
 			{
-				if (this.mKozijnStijlType != DhKozijnStijlInvoegTypeEnum.MetDriehoek)
+				if (this.mKozijnStijlType != DhKozijnStijlInvoegTypeEnum.StijlDeVries)
 				{
 					if ((double)Interval.Minimum < dhGePunt5.y + 30)
 					{

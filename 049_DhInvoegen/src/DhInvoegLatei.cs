@@ -302,7 +302,7 @@ namespace DhInvoegen
         public DhGePunt BepaalPlaatsingsPunt(DhInvoegPunten OplossingPunten, DhKozijnStijlInvoegTypeEnum KozijnStijlType)
         {
             DhGePunt plaatsingsPunt = new DhGePunt();
-            if(KozijnStijlType == DhKozijnStijlInvoegTypeEnum.Spouwlat)
+            if(KozijnStijlType == DhKozijnStijlInvoegTypeEnum.StijlMontage)
             {
                 DhGePunt VoorkantSpouwlat = OplossingPunten.GeefPunt(InvoegPuntType.VoorkantSpouwlat);
               

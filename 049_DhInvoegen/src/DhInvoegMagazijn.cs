@@ -111,6 +111,15 @@ namespace DhInvoegen
         /// </summary>
         private static Boolean mGebruikTestData = false; // False voor opleveren
 
+        /// <summary>
+        /// Of de catalogi uit DhInvoegTestData komen in plaats van uit de database; gelezen catalogi blijven staan.
+        /// </summary>
+        public static Boolean GebruikTestData
+        {
+            get { return mGebruikTestData; }
+            set { mGebruikTestData = value; }
+        }
+
         // constructor
         static DhInvoegMagazijn()
         {
@@ -1746,11 +1755,11 @@ namespace DhInvoegen
             switch( IntWaarde )
             {
                 case 1:
-                    return DhKozijnStijlInvoegTypeEnum.Deur;
+                    return DhKozijnStijlInvoegTypeEnum.StijlInmetsel;
                 case 2:
-                    return DhKozijnStijlInvoegTypeEnum.Vervaging;
+                    return DhKozijnStijlInvoegTypeEnum.StijlMontage;
                 case 3:
-                    return DhKozijnStijlInvoegTypeEnum.Schuifpui;
+                    return DhKozijnStijlInvoegTypeEnum.StijlOmklemmend;
                 case 10:
                     return DhKozijnStijlInvoegTypeEnum.Stalen_deur;
                 case 11:

@@ -155,11 +155,11 @@ namespace DhInvoegen
 
             if ((Zaad % 2) == 0)
             {
-                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.SpouwWering;
+                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlMontage;
             }
             else
             {
-                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.GeenVanBoven;
+                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag;
             }
 
             // All the P6-minus-P3 limits are 0, so every threshold starts at the same value.

@@ -304,7 +304,7 @@ namespace DhInvoegen
 					}
 				}
 
-				if (KozijnStijlType == TelroRix.DhKozijnStijlInvoegTypeEnum.Painse)
+				if (KozijnStijlType == TelroRix.DhKozijnStijlInvoegTypeEnum.StijlPainse)
 				{
 					var oPlaatsing = punten.GeefPunt(InvoegPuntType.PlaatsingKozijn);
 					var oBinnen = punten.GeefPunt(InvoegPuntType.BinnenkantBuitenblad);

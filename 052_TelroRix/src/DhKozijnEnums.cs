@@ -105,7 +105,8 @@ namespace TelroRix
     }
 
     /// <summary>
-    /// Invoegtype van een kozijnstijl; de waarde is de code van VanInvoegTypeNaarCode.
+    /// Invoegtype van een kozijnstijl; de waarde is de code van VanInvoegTypeNaarCode en van de
+    /// eigenschap kozijnstijltype van een intermediair (1 inmetsel, 2 montage, 3 omklemmend, ...).
     /// </summary>
     public enum DhKozijnStijlInvoegTypeEnum
     {
@@ -118,35 +119,13 @@ namespace TelroRix
         StijlVliesgevel = 6,
         StijlDeVries = 7,
         StijlNBvT = 8,
+        StijlPainse = 9,
+        Stalen_deur = 10,
+        Stalen_schuifpui = 11,
         StijlHoek = 13,
-        InvoegKozijnStijlUnknown = 100,
-        InvoegKozijnStijlDorpel,
-        InvoegKozijnStijlRaam,
-        InvoegKozijnAllGewoneStijlenCanBe,
-        InvoegKozijnStijlEindStijl,
-        Profiel,
-        Panelen,
-        Kader,
-        MetDriehoek,
-        Montage2,
-        Montage2Stap,
-        Zonder,
-        Kozijn,
-        Dagkant,
-        Bovendorpel,
-        Deur,
-        Vervaging,
-        Schuifpui,
-        Stalen_deur,
-        Stalen_schuifpui,
-        Skylight,
-        Sierpui,
-        SpouwWering,
-        GeenVanBoven,
-        Painse,
-        Spouwlat,
-        RenovatieHoutBetonGelijm,
-        RenovatieHoutPassiefhuis
+        Skylight = 21,
+        Sierpui = 22,
+        RenovatieHoutBetonGelijm = 23
     }
 
     /// <summary>
