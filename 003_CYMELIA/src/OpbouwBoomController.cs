@@ -756,8 +756,8 @@ namespace CYMELIA
         foreach (int intClassDisc in Enum.GetValues(typeof(eItemClassificatieType)))
         {
           var eClassDisc = (eItemClassificatieType)intClassDisc;
-          // Uitvoer is skipped, since it has no calculation items of its own.
-          if (eClassDisc == eItemClassificatieType.DhFaseUitvoering)
+          // Uitvoer is skipped, since it has no calculation items of its own, and so is the end marker.
+          if (eClassDisc == eItemClassificatieType.DhFaseUitvoering || eClassDisc == eItemClassificatieType.DhLaatste)
           {
             continue;
           }

@@ -78,7 +78,7 @@ namespace DhGebouwModelTolk
 				return null;
 			}
 			if (
-				!DhWaarde.Check(eItemWaardeType.Geheel, Versie.Value).Resultaat
+				!DhWaarde.Check(eItemWaardeType.DhInt, Versie.Value).Resultaat
 				)
 			{
 				Resultaten.Add(new DhResultaat("Versienummer is geen getal"));
@@ -86,7 +86,7 @@ namespace DhGebouwModelTolk
 			}
 			// Also rejects any later version, so files from a newer exporter are not read partly.
 			if (
-				(int)DhWaarde.WaardeFromString(eItemWaardeType.Geheel, Versie.Value) != 1
+				(int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt, Versie.Value) != 1
 				)
 			{
 				Resultaten.Add(new DhResultaat("Versienummer moet 1 zijn"));
@@ -274,9 +274,9 @@ namespace DhGebouwModelTolk
 			for (int i = 0; i < Array.Length / 3; i++)
 			{
 				var Punt = new DhGePunt();
-				Punt.x = (double)DhWaarde.WaardeFromString(eItemWaardeType.Reëel, Array[3*i]);
-				Punt.y = (double)DhWaarde.WaardeFromString(eItemWaardeType.Reëel, Array[3*i+1]);
-				Punt.z = (double)DhWaarde.WaardeFromString(eItemWaardeType.Reëel, Array[3*i+2]);
+				Punt.x = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, Array[3*i]);
+				Punt.y = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, Array[3*i+1]);
+				Punt.z = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, Array[3*i+2]);
 				Punten.Add(Punt);
 			}
 			return Punten;

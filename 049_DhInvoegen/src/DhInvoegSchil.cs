@@ -285,7 +285,7 @@ namespace DhInvoegen
             {
                 if (mSamengesteld != null)
                 {
-                    return mSamengesteld.OutputGeometry;
+                    return mSamengesteld.DhgUit;
                 }
                 else
                 {

@@ -71,6 +71,16 @@ namespace CYMELIA.Gebouwmodel.Controller
         }
 
         /// <summary>
+        /// Verwijder de meegegeven instantie via de transactie class
+        /// </summary>
+        public bool VerwijderInstantie(DhInstantie instantie)
+        {
+            if (instantie == null)
+                return false;
+            return Commit(new DhGebouwModelTransactieVerwijderInstantie(GebouwModel, instantie));
+        }
+
+        /// <summary>
         /// Koppel een instantie aan een andere instantie als deze nog niet gekoppeld is.
         /// </summary>
         /// <param name="instantieOnderId"></param>

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CYMELIA;
+using CYMELIA.Updater;
+using DhDbData;
+using DhGeometrie;
+using DhObject;
+using DorviNo;
+using Examples;
+using LorsaLin;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Dh.Tests.Cymelia003
+{
+    /// <summary>
+    /// A catalogue of three building parts (a frame built up from a door and a window) searched, instantiated and placed in a
+    /// building model as the example does; rent points and the updater against a local update server.
+    /// </summary>
+    [TestClass]
+    public class CymeliaTests
+    {
+        static readonly string Map = Path.Combine(Path.GetTempPath(), "cymelia_" + Guid.NewGuid().ToString("N"));
+
+        [ClassInitialize]
+        public static void Start(TestContext c)
+        {
+            Cymelia.MaakCatalogus(Path.Combine(Map, "catalogus"), new[] { "Deur:Deuren", "Raam:Ramen", "Kozijn:Ramen:Deur+Raam" });
+            Zoektocht.Initieer(Path.Combine(Map, "catalogus"), DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+        }
+
+        [ClassCleanup]
+        public static void Stop()
+        {
+            Zoektocht.Sluit();
+            try { Directory.Delete(Map, true); } catch (IOException) { }
+        }
+
+        static DhInstantie Instantie(string Naam, DhGebouwModel.DhInstantiesModel Model = null)
+        {
+            Guid Bo = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.BD).KlasseId, DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID)
+                .Select(I => I.Record).Single(A => A.Naam == Naam).Id;
+            var Delen = new DhBasisGuidLijst();
+            foreach (DhItem Item in ((DhBouwObject)Zoektocht.Model[Bo]).GeefDeelObjectItems())
+            { var R = (DhRelatie)Item.Waarde; for (int K = 0; K < R.Count; K++) Delen.Add(R[K]); }
+            return Model == null ? InstantieManager.MaakInstantie(Zoektocht.Model, Bo, Delen) : InstantieManager.MaakInstantie(Zoektocht.Model, Bo, Delen, Model);
+        }
+
+        [TestMethod]
+        public void ZoekenOpKlasseEnTerm()
+        {
+            ZoekController.Initieer(new System.Collections.Specialized.StringCollection { "BD" });
+            var Zoeker = new ZoekController();
+            string Alles = Cymelia.Keuzes(Zoeker).Single();
+            StringAssert.StartsWith(Alles, "Bouwdeel: ");
+            StringAssert.Contains(Alles, "Deuren, Kozijn BDMS");
+
+            var Gevonden = Zoeker.GeefTermen("ram", Zoeker.GeefActieveDOs(Zoeker.BOTLijst.Select(B => B.ID).ToList()), null, null, false);
+            Assert.AreEqual("Ramen", string.Join(",", Gevonden.Select(T => T.Term)));
+            Zoeker.SelecteerDO(new DOSel(((TermenTabel.DOTermenListItem)Gevonden[0]).DOs, "Ramen", false));
+            // a kind selected leaves the parts of its building parts only
+            string Na = Cymelia.Keuzes(Zoeker).Single();
+            Assert.IsFalse(Na.Contains("Deur"));
+            StringAssert.Contains(Na, "Kozijn BDMS");
+            Zoeker.Undo();
+            Assert.AreEqual(Alles, Cymelia.Keuzes(Zoeker).Single());
+            Assert.AreEqual(0, Zoeker.GeefTermen("xyz", Zoeker.GeefActieveDOs(Zoeker.BOTLijst.Select(B => B.ID).ToList()), null, null, false).Count);
+            Zoeker.SluitSessie();
+        }
+
+        [TestMethod]
+        public void OpbouwboomVanKozijn()
+        {
+            OpbouwboomController.Initieer();
+            var Boom = new OpbouwboomController();
+            Boom.Set(Instantie("Kozijn"));
+            var Regels = new List<string>();
+            Cymelia.ToonTak(Boom, Boom.Opbouwboom, "", Regels);
+            CollectionAssert.AreEqual(new[] { "Onderdelen |  |  | Deur +", "Onderdelen |  |  | Raam +" }, Regels);
+            Boom.Set(null);
+            Boom.VerversTak(Boom.Opbouwboom, null, false, true, out var Leeg, out _, out _);
+            Assert.IsNull(Leeg);
+        }
+
+        [TestMethod]
+        public void GebouwmodelMetUndo()
+        {
+            string Project = Path.Combine(Map, "project");
+            Directory.CreateDirectory(Path.Combine(Project, "model", "Data", "Modellen"));
+            var Controller = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
+            Assert.IsTrue(Controller.ProjectModelNieuw(false, true, Path.Combine(Project, "model.hdh"), true));
+            var Model = Controller.GebouwModel;
+            var Transacties = new CYMELIA.Gebouwmodel.Controller.DhGebouwModelTransacties(Model);
+            DhInstantie Deur = Instantie("Deur", Model), Raam = Instantie("Raam", Model);
+            Assert.IsTrue(Transacties.VoegInstantieToe(Deur) && Transacties.VoegInstantieToe(Raam));
+            Assert.IsTrue(Transacties.WijzigInstantieLokatie(Deur.ObjectId, new DhGe0DElement(new DhGePunt(500, 2500, 0))));
+            Assert.IsTrue(Transacties.VerwijderInstantie(Raam));
+            Assert.AreEqual("Deur @500,2500", Cymelia.Instanties(Model));
+            Assert.IsTrue(Transacties.Undo(2));
+            Assert.AreEqual("Deur; Raam", Cymelia.Instanties(Model));
+            Assert.IsFalse(Transacties.WijzigInstantieLokatie(Guid.NewGuid(), new DhGe0DElement()));
+            Assert.IsTrue(Transacties.Undo());
+            Assert.AreEqual("", Cymelia.Instanties(Model));
+            Controller.GebouwModelInfo.Sluiten();
+        }
+
+        [TestMethod]
+        public void Huurpunten()
+        {
+            int Punten(params string[] Gegevens)
+            {
+                var Model = new CYMELIA.HuurPunten.HuurPuntenModel();
+                Model.VulModel(Gegevens.ToList(), new List<WuidInformatie>(), null);
+                return Model.BepaalTotaalAantalHuurpunten();
+            }
+            int Standaard = Punten();
+            Assert.IsTrue(Punten("Energielabel.Energielabel=Label A", "Energielabel.HeeftEnergielabel=True", "WOZ_waarde.WOZwaardeWoning=250000") > Standaard + 30);
+            // a value that does not parse keeps the default
+            Assert.AreEqual(Standaard, Punten("WOZ_waarde.WOZwaardeWoning=veel"));
+        }
+
+        [TestMethod]
+        public void UpdatesVanDeServer()
+        {
+            string Server = Path.Combine(Map, "server"), Data = Path.Combine(Server, "data", "v37"), Lokaal = Path.Combine(Map, "lokaal");
+            Directory.CreateDirectory(Path.Combine(Data, "2.3"));
+            Directory.CreateDirectory(Path.Combine(Server, "webplaatser", "v1"));
+            Directory.CreateDirectory(Path.Combine(Lokaal, "Data"));
+            File.WriteAllText(Path.Combine(Data, "LaatsteVersie.txt"), "2.3");
+            File.WriteAllText(Path.Combine(Data, "AlleVersies.txt"), "2.1\r\n2.3\r\n");
+            File.WriteAllText(Path.Combine(Data, "2.3", "versie.dat"), "2.3");
+            File.WriteAllText(Path.Combine(Server, "webplaatser", "v1", "LaatsteVersie.txt"), "X");
+            File.WriteAllText(Path.Combine(Lokaal, "Data", "Versie.dat"), "2.1");
+            string Oud = Environment.GetEnvironmentVariable("DH_UPDATE_SERVER_URL");
+            using (var Host = new UpdateServer.UpdateServerHost(Server))
+            {
+                Environment.SetEnvironmentVariable("DH_UPDATE_SERVER_URL", Host.Url);
+                DhConfiguratie.ZetDigiHuisPad(Lokaal);
+                DhConfiguratie.ZetBuroPad(Lokaal);
+                try
+                {
+                    Assert.AreEqual(new Version(2, 3), CYMELIA.Updater.UpdateServer.BepaalRemoteLaatsteDataversie());
+                    CollectionAssert.AreEqual(new[] { new Version(2, 1), new Version(2, 3) }, CYMELIA.Updater.UpdateServer.BepaalRemoteAlleDataversies());
+                    Assert.AreEqual(1, Updater.CheckDataUpdate());
+                    // "X" is the server in maintenance: no update; no version file at all is an error
+                    Assert.AreEqual(0, Updater.CheckSoftwareUpdate(true));
+                    Assert.AreEqual(-1, Updater.CheckSoftwareUpdate());
+                    File.WriteAllText(Path.Combine(Data, "LaatsteVersie.txt"), "2.3\n");
+                    Assert.AreEqual(-1, Updater.CheckDataUpdate());
+                    CYMELIA.Updater.UpdateServer.DownloadFile("2.3", "versie.dat", Lokaal, null);
+                    Assert.AreEqual("2.3", File.ReadAllText(Path.Combine(Lokaal, "versie.dat")));
+                }
+                finally { Environment.SetEnvironmentVariable("DH_UPDATE_SERVER_URL", Oud); }
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using DhGeometrie;
+using DhInvoegen;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using TelroRix;
+
+namespace Dh.Tests.DhInvoegen049
+{
+    /// <summary>The strips of the sample catalogue (no database) that fit a frame in a cavity wall of 100 + 120 mm.</summary>
+    [TestClass]
+    public class InvoegTests
+    {
+        static DhInvoegPunten Wand(double Kozijn)
+        {
+            DhInvoegMagazijn.GebruikTestData = true;
+            var Punten = new DhInvoegPunten();
+            Punten.ZetPunt(InvoegPuntType.BuitenkantBuitenblad, new DhGePunt(0, 0, 0));
+            Punten.ZetPunt(InvoegPuntType.BinnenkantBuitenblad, new DhGePunt(0, 100, 0));
+            Punten.ZetPunt(InvoegPuntType.BuitenkantBinnenblad, new DhGePunt(0, 220, 0));
+            Punten.ZetPunt(InvoegPuntType.PlaatsingKozijn, new DhGePunt(0, Kozijn, 0));
+            Punten.ZetPunt(InvoegPuntType.AansluitingKozijn, new DhGePunt(0, Kozijn + 20, 0));
+            Punten.ZetPunt(InvoegPuntType.BeginAftimmerlat, new DhGePunt(0, Kozijn + 60, 0));
+            return Punten;
+        }
+
+        [TestMethod]
+        public void PassendeStrokenPerKant()
+        {
+            DhInvoegPunten Punten = Wand(40);
+            var Stijl = DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag;
+            List<DhInvoegStatus> Onder = DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Spouw, Stijl, Punten);
+            Assert.AreEqual(2, Onder.Count);
+            Assert.IsTrue(Onder.All(S => S.HoeftNietOmgezetTeWorden));
+            Assert.AreEqual(2, DhInvoegMagazijn.GeefGeschikteIntermediairsZijkant(SchilTypeEnum.Spouw, Stijl, Punten).Count);
+            // the sample strips are of two styles: none fits another style or another shell
+            Assert.AreEqual(0, DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Spouw, DhKozijnStijlInvoegTypeEnum.StijlInmetsel, Punten).Count);
+            Assert.AreEqual(0, DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Mono, Stijl, Punten).Count);
+        }
+
+        [TestMethod]
+        public void KozijnTeDiepMoetNaarBuiten()
+        {
+            DhInvoegStatus Status = DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Spouw, DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag, Wand(100))[0];
+            Assert.IsTrue(Status.OmzettenBuiten);
+            Assert.AreEqual(25, Status.MinimaleOmzetAfstandBuiten.Value, 1e-9);
+            Assert.AreEqual(85, Status.MaximaleOmzetAfstandBuiten.Value, 1e-9);
+            // behind the cavity nothing fits
+            Assert.AreEqual(0, DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Spouw, DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag, Wand(250)).Count);
+        }
+    }
+}
