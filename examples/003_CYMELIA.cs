@@ -29,6 +29,7 @@ namespace Examples
         {
             try
             {
+                if (args.Length > 1) DhDbFiler.SupportDirPad = Directory.CreateDirectory(args[1]).FullName;
                 switch (args[0])
                 {
                     case "model": Gebouwmodel(Path.GetFullPath(args[1]), args.Skip(2).ToList()); break;
@@ -49,7 +50,6 @@ namespace Examples
         {
             if (Directory.Exists(Map)) Directory.Delete(Map, true);
             Directory.CreateDirectory(Map);
-            DhDbFiler.SupportDirPad = Map;
             DhObject.DhDll.ApplicatieType = DhDbDataManager.DhDbApplicatieType.TestApplicatie01;
             DhObject.DhDll.Opstarten();
             DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((Pad, Lijst) => { });

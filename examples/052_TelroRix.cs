@@ -92,6 +92,7 @@ namespace Examples
 
         static void Sessie(DhKozijnSessie sessie, string map)
         {
+            DorviNo.DhDbFiler.SupportDirPad = Directory.CreateDirectory(map).FullName;
             Cymelia.MaakCatalogus(map, new[] { "kozijn:buitenkozijn" });
             Zoektocht.Initieer(map, DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             bool compleet = DhKozijnHealthChecks.BasisObjectenAanwezig(out var meldingen);

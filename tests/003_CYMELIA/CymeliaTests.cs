@@ -30,7 +30,7 @@ namespace Dh.Tests.Cymelia003
             Zoektocht.Initieer(Path.Combine(Map, "catalogus"), DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
         }
 
-        [ClassCleanup]
+        [ClassCleanup(ClassCleanupBehavior.EndOfClass)]
         public static void Stop()
         {
             Zoektocht.Sluit();
