@@ -189,7 +189,7 @@ namespace DhInvoegen
 			this.mGelijkAan = null;
 			this.MaakAlleenGatOplossing();
 			this.mInvoegPunten = new DhInvoegPunten();
-			this.mKozijnStijlType = DhKozijnStijlInvoegTypeEnum.ZonderAanslag;
+			this.mKozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag;
 			this.mVerjonging = new DhInvoegVerjonging();
 			this.mComplicerendeKnoop = null;
 		}
@@ -332,9 +332,9 @@ namespace DhInvoegen
 			DhKozijnStijlInvoegTypeEnum dhKozijnStijlInvoegTypeEnum = this.mKozijnStijlType;
 			switch (dhKozijnStijlInvoegTypeEnum)
 			{
-				case DhKozijnStijlInvoegTypeEnum.Montage:
-				case DhKozijnStijlInvoegTypeEnum.Montage2:
-				case DhKozijnStijlInvoegTypeEnum.MetDriehoek:
+				case DhKozijnStijlInvoegTypeEnum.StijlInmetsel:
+				case DhKozijnStijlInvoegTypeEnum.StijlNBvT:
+				case DhKozijnStijlInvoegTypeEnum.StijlDeVries:
 				{
 					// If the connection lies within 32 of the outer leaf, only the maximum is set,
 					// from the batten start less 22, and the minimum stays the same.
@@ -349,7 +349,7 @@ namespace DhInvoegen
 					}
 					break;
 				}
-				case DhKozijnStijlInvoegTypeEnum.Montage2Stap:
+				case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 				{
 					if (dhGePunt3.y + 40 > (double)Interval.Minimum)
 					{
@@ -367,7 +367,7 @@ namespace DhInvoegen
 			// MetDriehoek it is raised to 45 past the placement instead.
 			if (this.Intermediair.MetLood)
 			{
-				if (this.mKozijnStijlType != DhKozijnStijlInvoegTypeEnum.MetDriehoek)
+				if (this.mKozijnStijlType != DhKozijnStijlInvoegTypeEnum.StijlDeVries)
 				{
 					if ((double)Interval.Minimum < dhGePunt5.y + 30)
 					{
@@ -386,7 +386,7 @@ namespace DhInvoegen
 			if (!double.IsNaN(afstandVoorkantSpouwlatBuitenkantBinnenblad) && dhGePunt1 != null)
 			{
 				double y = dhGePunt1.y - afstandVoorkantSpouwlatBuitenkantBinnenblad;
-				if (Interval.VoldoetWaarde(y, eItemWaardeType.Loco))
+				if (Interval.VoldoetWaarde(y, eItemWaardeType.DhDouble))
 				{
 					num = y;
 				}
