@@ -1,4 +1,3 @@
-using Regelgeving.NTA8800Data.Dto;
 
 namespace Regelgeving.NTA8800
 {

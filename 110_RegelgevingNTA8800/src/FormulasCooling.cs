@@ -1,8 +1,5 @@
 using System;
 using System.Linq;
-using NTA8800Enums = Regelgeving.NTA8800Data.Enums;
-using Regelgeving.NTA8800Data.Dto;
-using Regelgeving.NTA8800Data.Helpers;
 
 
 namespace Regelgeving.NTA8800

@@ -1,6 +1,3 @@
-using Regelgeving.NTA8800Data.Dto;
-using Regelgeving.NTA8800Data.Helpers;
-using Regelgeving.NTA8800Data.Enums;
 
 
 namespace Regelgeving.NTA8800

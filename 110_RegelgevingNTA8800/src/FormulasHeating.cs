@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Regelgeving.NTA8800.Model;
 
 namespace Regelgeving.NTA8800
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Regelgeving.NEN1068.Data;
 using Regelgeving.NTA8800Data;
 using DhOplosser;
 using Regelgeving.NEN7120;

@@ -6,7 +6,7 @@ using System;
 using System.Linq;
 using Regelgeving.Common;
 using Regelgeving.CommonData;
-using static Regelgeving.CommonData.ValidatieResultaatEnum;
+using static Regelgeving.ValidatieResultaatEnum;
 
 namespace Regelgeving.NTA8800
 {

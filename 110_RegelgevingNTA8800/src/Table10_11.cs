@@ -1,5 +1,4 @@
 using Regelgeving.NTA8800;
-using DBBAppFrame;
 using Regelgeving.CommonData;
 namespace Regelgeving.NTA8800
 {

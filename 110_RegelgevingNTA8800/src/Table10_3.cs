@@ -1,4 +1,3 @@
-using DBBAppFrame;
 
 namespace Regelgeving.NTA8800
 {

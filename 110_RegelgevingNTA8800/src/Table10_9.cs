@@ -1,4 +1,3 @@
-using DBBAppFrame;
 using Regelgeving.NTA8800Data;
 
 namespace Regelgeving.NTA8800

@@ -1,4 +1,3 @@
-using CYMELIA.RegelgevingDienst;
 using Regelgeving.NTA8800Data;
 
 namespace Regelgeving.NTA8800

@@ -1,5 +1,4 @@
 using Regelgeving.NTA8800Data;
-using DBBAppFrame;
 
 namespace Regelgeving.NTA8800
 {

@@ -1,4 +1,3 @@
-using DBBAppFrame;
 namespace Regelgeving.NTA8800
 {
     internal static class Table9_31
