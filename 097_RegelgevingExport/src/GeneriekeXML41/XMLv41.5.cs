@@ -11,7 +11,7 @@ using Regelgeving.CommonData;
 
 namespace Regelgeving.Export.GeneriekeXML41
 {
-    internal static class XMLv41
+    internal static partial class XMLv41
     {
         private static Dictionary<Guid, uint> mZoneVentilationSystem;
         private static uint cOffsetVentilation;

@@ -11,7 +11,7 @@ using DhGebouwModel;
 
 namespace Regelgeving.Export.GeneriekeXML42
 {
-    internal static class XMLv42
+    internal static partial class XMLv42
     {
         #region Open private methods
         /// <summary>

@@ -14,7 +14,7 @@ namespace Regelgeving.NTA8800.Tests
     /// test composes a dwelling from these helpers.
     /// </summary>
     [TestClass]
-    public class GALTANEXWoningbouwTest
+    public partial class GALTANEXWoningbouwTest
     {
         /// <summary>
         /// Builds a 6 x 8 m two-storey intermediate dwelling with 96 m2 floor area and one climate
