@@ -106,6 +106,11 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary> A curtain panel; curtain grids do nothing here, so none is made. </summary>
+    public class Panel : FamilyInstance
+    {
+    }
+
     public class FamilyParameter
     {
         public bool IsReadOnly => false;

@@ -24,7 +24,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Document = Autodesk.Revit.DB.Document;
-using ErrorDialog = DRGV.Geometry.ErrorDialog;
 using LorsaLin;
 using DhGeometrie;
 using DhWzKozijnenUI.Dialogs;

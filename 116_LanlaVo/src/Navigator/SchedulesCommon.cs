@@ -24,7 +24,7 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Grid = Autodesk.Revit.DB.Grid;
-using RevitPath = Autodesk.Revit.DB.Path;
+using View = Autodesk.Revit.DB.View;
 
 using SOLRADEX;
 using SOLRADEX.BaseCommon;

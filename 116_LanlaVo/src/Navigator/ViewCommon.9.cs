@@ -545,9 +545,6 @@ namespace LanlaVo.Navigator
 
         // required in order to use Revit API
         // also see CallOutUpdater below
-        public List<Element> newCallOuts;
-        public List<Element> currentViews;
-        public Document doc { get; set; }
         /// <summary>
         /// Runs when the monitored command ends. Needs doc and currentViews filled beforehand;
         /// currentViews must be the view list taken before the command, or every view counts as

@@ -25,8 +25,8 @@ namespace LanlaVo.Navigator.UI
     using ZenneZo;
 
     using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
-    using FamilyCommon;
-    using SheetCommon;
+    using static FamilyCommon;
+    using static SheetCommon;
     using DhCenS.Windows.Forms.TreeViews;
     using DhDoc.Windows.Forms;
     using DhUBI.Windows.Forms.Forms;

@@ -51,6 +51,8 @@ namespace LanlaVo.Navigator.UI
             Elev = 2,
             Sect = 3,
             Deta = 4,
+            Axon = ThreeD,
+            Aanzicht = Elev,
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ namespace LanlaVo.Navigator.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenneZo;
-using RevitDBBImport.converteer;
+using static RevitDBBImport.converteer;
 using SharedParameters;
 using System;
 using System.Collections.Generic;

@@ -19,37 +19,13 @@ using Autodesk.Revit.DB;
 using LanlaVo.Properties;
 using SolsarenGereedschap;
 
-using T = LanlaVo.Basisgegevens.Tekst;
 using DH = DhRevitCommonUI.UIHelperFuncties;
-using DHTEK = DhRevitCommonUI.UIHelperRvtTekstFuncties;
 
 
 namespace LanlaVo.Navigator.UI
 {
     public partial class DockPage : Page
     {
-        private enum ViewModi
-        {
-            Invalid = 0,
-            Sect = (int)ViewCommon.ViewTypes.Section,
-            Plan = (int)ViewCommon.ViewTypes.Plan,
-            Elev = (int)ViewCommon.ViewTypes.Elevation,
-            Deta = (int)ViewCommon.ViewTypes.Detail,
-            Persp = 8
-        }
-
-        enum CommandMenuStatus
-        {
-            Stop = 0,
-            Tabellen = 1,
-            Aanz = 2,
-            Det = 3,
-            Drsn = 4,
-            Plg = 5,
-            DrieD = 6
-        }
-
-
         /// <summary>
         /// Overschrijven middels ListBox click met tabblad 1
         /// </summary>
@@ -126,7 +102,7 @@ namespace LanlaVo.Navigator.UI
                 case ViewModi.Plan:
                     GetPlattegrondenNaarComboBox();
                     break;
-                case ViewModi.Invalid:
+                case ViewModi.ThreeD:
                     GetThreeDNaarComboBox();
                     break;
                 case ViewModi.Deta:
@@ -298,7 +274,7 @@ namespace LanlaVo.Navigator.UI
             // coming from a 3D or perspective view while the last view type was detail and the
             // mode is unlocked), it is not rebuilt.
             if (((gotoViewMod == ViewModi.Deta) && m_Handler.ThreeDLockedMode) ||
-                (isdetail && ((eiviewmod == ViewModi.Invalid) || eiviewmod == ViewModi.Persp) && (!m_Handler.ThreeDLockedMode)))
+                (isdetail && ((eiviewmod == ViewModi.ThreeD) || eiviewmod == ViewModi.Persp) && (!m_Handler.ThreeDLockedMode)))
             {
                 WisselViewIndx = false;   // Geen actie in GetCurrentFromComboBox() bij DetEvent();
             }
@@ -314,7 +290,7 @@ namespace LanlaVo.Navigator.UI
             // Decides whether the stored detail index is reused or looked up again from the active
             // detail name.
             bool setviewindx = ((gotoViewMod == ViewModi.Deta)
-                || (isdetail && ((eiviewmod == ViewModi.Invalid) || (eiviewmod == ViewModi.Persp))
+                || (isdetail && ((eiviewmod == ViewModi.ThreeD) || (eiviewmod == ViewModi.Persp))
                 && (m_Handler.ThreeDLockedMode)))
                 ? true : false;
             gotoViewMod = ViewModi.Deta;

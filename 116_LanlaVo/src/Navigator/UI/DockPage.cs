@@ -717,8 +717,6 @@ namespace LanlaVo.Navigator.UI
             return added;
         }
 
-        private static string? m_NLRS;
-
         public static string? NLRS
         {
             get
