@@ -185,6 +185,8 @@ namespace Autodesk.Revit.Creation
         {
             if (s == null) throw new Exceptions.ArgumentNullException("symbol");
             var f = mDoc.Voegtoe(new FamilyInstance { Naam = s.Name, mTypeId = s.Id, Host = gastheer, LevelId = niveau?.Id ?? gastheer?.LevelId ?? ElementId.InvalidElementId, StructuralType = t, Category = s.Category, Location = new LocationPoint(p, 0) });
+            foreach (FamilyParameter fp in s.Family?.Bron?.FamilyManager.Parameters ?? new FamilyParameterSet())
+                if (fp.IsInstance) f.VoegParameterToe(fp.Definition, null);
             return f;
         }
         public FamilyInstance NewFamilyInstance(XYZ p, FamilySymbol s, StructuralType t) => Instantie(p, s, null, null, t);

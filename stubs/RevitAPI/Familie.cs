@@ -70,6 +70,7 @@ namespace Autodesk.Revit.DB
                 base.Name = value;
             }
         }
+        internal override GeometryElement Geometrie() { var g = Family?.Bron?.Elementen.Select(e => e.Geometrie()).Where(x => x != null).SelectMany(x => x).ToList(); return g?.Count > 0 ? new GeometryElement(g) : null; }
     }
 
     public class Instance : Element
@@ -219,6 +220,7 @@ namespace Autodesk.Revit.DB
         public void RenameParameter(FamilyParameter p, string naam)
         {
             string oud = p.Definition.Name;
+            if (naam != oud && get_Parameter(naam) != null) throw new Exceptions.ArgumentException("The name is already in use: " + naam);
             mDoc.Wijzig(() => p.Definition.Name = naam, () => p.Definition.Name = oud);
         }
         public FamilyType NewType(string naam)

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using FamilyBeheerTests;
@@ -16,6 +18,32 @@ namespace SelriVoTests
             Assert.AreEqual(Result.Succeeded, host.Start(typeof(SelriVo.CsAddPanel).Assembly.Location, "SelriVo.CsAddPanel"));
             return host;
         }
+
+        /// <summary> Acts in the command's modal dialog T once it shows. </summary>
+        static void InDialoog<T>(Action<T> doe) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (o, e) =>
+            {
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (f == null) return;
+                timer.Stop();
+                doe(f);
+            };
+            timer.Start();
+        }
+
+        static Extrusion Blok(Document doc, double x)
+        {
+            var lus = new CurveArray();
+            XYZ[] p = { new XYZ(x, 0, 0), new XYZ(x + 1, 0, 0), new XYZ(x + 1, 1, 0), new XYZ(x, 1, 0) };
+            for (int n = 0; n < 4; n++) lus.Append(Line.CreateBound(p[n], p[(n + 1) % 4]));
+            var profiel = new CurveArrArray();
+            profiel.Append(lus);
+            return doc.FamilyCreate.NewExtrusion(true, profiel, SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero)), 1);
+        }
+
+        static T Klik<T>(Form f, string knop) where T : Control => (T)f.Controls.Find(knop, true)[0];
 
         [TestMethod]
         public void ToolboxBouwtHetPaneelMetDeKnoppen()
@@ -38,15 +66,9 @@ namespace SelriVoTests
             ElementId grof = null;
             RevitBestanden.InTransactie(doc, () =>
             {
-                SketchPlane vlak = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
                 for (int i = 0; i < 2; i++)
                 {
-                    var profiel = new CurveArrArray();
-                    var lus = new CurveArray();
-                    XYZ[] p = { new XYZ(i, 0, 0), new XYZ(i + 1, 0, 0), new XYZ(i + 1, 1, 0), new XYZ(i, 1, 0) };
-                    for (int n = 0; n < 4; n++) lus.Append(Line.CreateBound(p[n], p[(n + 1) % 4]));
-                    profiel.Append(lus);
-                    Extrusion e = doc.FamilyCreate.NewExtrusion(true, profiel, vlak, 1);
+                    Extrusion e = Blok(doc, i);
                     e.SetVisibility(new FamilyElementVisibility(FamilyElementVisibilityType.Model) { IsShownInCoarse = i == 0 });
                     if (i == 0) grof = e.Id;
                 }
@@ -64,6 +86,98 @@ namespace SelriVoTests
             int voor = new FilteredElementCollector(doc).ToElements().Count;
             Assert.AreEqual(Result.Succeeded, host.Voer("Copy connector", out _));
             Assert.AreEqual(voor, new FilteredElementCollector(doc).ToElements().Count);
+        }
+
+        [TestMethod]
+        public void CopyConnectorKopieertDeConnectorMetZijnVormNaarDeGekozenFamilie()
+        {
+            string map = RevitBestanden.Map();
+            var host = Toolbox();
+            Document doel = host.Open(RevitBestanden.Familie(map, "Doel", "OST_GenericModel", "A"));
+            Document doc = host.Open(RevitBestanden.Familie(map, "Kast", "OST_GenericModel", "600"));
+            ConnectorElement conn = null;
+            RevitBestanden.InTransactie(doc, () =>
+            {
+                Blok(doc, 3);
+                Face vlak = ((Solid)Blok(doc, 0).get_Geometry(new Options { ComputeReferences = true }).First()).Faces[0];
+                conn = ConnectorElement.CreatePipeConnector(doc, Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType, vlak.Reference);
+            });
+            host.UiApp.ActiveUIDocument.Selection.SetElementIds(new[] { conn.Id });
+            InDialoog<SelriVo.SelecteerDocument>(d => Klik<Button>(d, "btOk").PerformClick());
+            Assert.AreEqual(Result.Succeeded, host.Voer("Copy connector", out _));
+            Assert.AreEqual(1, new FilteredElementCollector(doel).OfClass(typeof(Extrusion)).Count(), "only the solid that holds the connector");
+            Assert.AreEqual(Domain.DomainPiping, new FilteredElementCollector(doel).OfClass(typeof(ConnectorElement)).Cast<ConnectorElement>().Single().Domain);
+        }
+
+        [TestMethod]
+        public void FamilyGridPlaatstElkTypeMetZijnNaamInKolommen()
+        {
+            string map = RevitBestanden.Map();
+            var host = Toolbox();
+            Document fam = host.UiApp.Application.OpenDocumentFile(RevitBestanden.Familie(map, "Blok", "OST_GenericModel", "A", "B", "C"));
+            RevitBestanden.InTransactie(fam, () => Blok(fam, 0));
+            Document doc = RevitBestanden.Project(map, host);
+            RevitBestanden.InTransactie(doc, () => doc.LoadFamily(fam, null));
+            InDialoog<SelriVo.GridDialoog>(d =>
+            {
+                Klik<CheckedListBox>(d, "clbFamilies").SetItemChecked(0, true);
+                Klik<NumericUpDown>(d, "nudKolommen").Value = 2;
+                Klik<Button>(d, "btOk").PerformClick();
+            });
+            Assert.AreEqual(Result.Succeeded, host.Voer("Grid", out _));
+            var plekken = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Select(i => ((LocationPoint)i.Location).Point).ToList();
+            CollectionAssert.AreEqual(new[] { "0,0", "1.2,0", "0,-1.2" }, plekken.Select(p => Math.Round(p.X, 6) + "," + Math.Round(p.Y, 6)).ToList(), "cells of 1.2 times the largest type, two a row");
+            Assert.AreEqual(3, new FilteredElementCollector(doc).OfClass(typeof(TextNote)).Count());
+        }
+
+        [TestMethod]
+        public void KopieerPropZetDeAangevinkteParameterBijDeDoelen()
+        {
+            string map = RevitBestanden.Map();
+            var host = Toolbox();
+            string pad = Path.Combine(map, "Families", "Kast.rfa");
+            File.WriteAllText(pad, "#revit-standin family\nparameter; Merk; Text; 1\nparameter; Code; Text; 1\ntype; K\n");
+            Document doc = RevitBestanden.Project(map, host);
+            FamilyInstance[] kasten = new FamilyInstance[3];
+            RevitBestanden.InTransactie(doc, () =>
+            {
+                doc.LoadFamily(pad, out Family f);
+                var type = (FamilySymbol)doc.GetElement(f.GetFamilySymbolIds().First());
+                for (int i = 0; i < 3; i++) kasten[i] = doc.Create.NewFamilyInstance(new XYZ(i, 0, 0), type, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                kasten[0].LookupParameter("Merk").Set("M1");
+                kasten[0].LookupParameter("Code").Set("C1");
+            });
+            InDialoog<SelriVo.KopieerPropDialoog>(d =>
+            {
+                Klik<ComboBox>(d, "cbBron").SelectedIndex = 0;
+                Klik<CheckedListBox>(d, "clbParameters").SetItemChecked(0, true);
+                Klik<CheckedListBox>(d, "clbDoelen").SetItemChecked(2, true);
+                Klik<Button>(d, "btOk").PerformClick();
+            });
+            Assert.AreEqual(Result.Succeeded, host.Voer("CopyProp", out _));
+            Assert.AreEqual("M1", kasten[2].LookupParameter("Merk").AsString());
+            Assert.IsFalse(kasten[2].LookupParameter("Code").HasValue, "an unchecked parameter");
+            Assert.IsFalse(kasten[1].LookupParameter("Merk").HasValue, "an unchecked target");
+        }
+
+        [TestMethod]
+        public void ParameterbeheerVoertNaamEnSoortDoorEnDraaitEenFoutTerug()
+        {
+            string map = RevitBestanden.Map();
+            var host = Toolbox();
+            Document doc = host.Open(RevitBestanden.Familie(map, "Kast", "OST_GenericModel", "600"));
+            RevitBestanden.InTransactie(doc, () => doc.FamilyManager.AddParameter("Diepte", GroupTypeId.Geometry, SpecTypeId.Length, false));
+            InDialoog<SelriVo.ParamBeheer>(d =>
+            {
+                d.Parameters[0].Naam = "Diepte";
+                Assert.IsFalse(d.VoerDoor(), "a name that is taken");
+                d.Parameters[0].Naam = "Lengte";
+                d.Parameters[0].IsInstance = true;
+                Klik<Button>(d, "btOk").PerformClick();
+            });
+            Assert.AreEqual(Result.Succeeded, host.Voer("Parameter\nBeheer", out _));
+            Assert.IsTrue(doc.FamilyManager.get_Parameter("Lengte").IsInstance);
+            Assert.IsNull(doc.FamilyManager.get_Parameter("Breedte"));
         }
 
         [TestMethod]
