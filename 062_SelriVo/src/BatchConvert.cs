@@ -11,11 +11,13 @@ using System.IO;
 using DhDocument;
 using Autodesk.Revit.ApplicationServices;
 using System.Windows.Forms;
+using XmlUtility;
 using System.Drawing;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using RevitDBBImport;
 using AlroVik;
+using DhDataBasis;
 using DhRevitDBBCommon.Family;
 
 namespace SelriVo

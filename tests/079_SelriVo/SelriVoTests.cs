@@ -43,7 +43,7 @@ namespace SelriVoTests
             return doc.FamilyCreate.NewExtrusion(true, profiel, SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero)), 1);
         }
 
-        static T Klik<T>(Form f, string knop) where T : Control => (T)f.Controls.Find(knop, true)[0];
+        static T Veld<T>(Form f, string knop) where T : Control => (T)f.Controls.Find(knop, true)[0];
 
         [TestMethod]
         public void ToolboxBouwtHetPaneelMetDeKnoppen()
@@ -103,7 +103,7 @@ namespace SelriVoTests
                 conn = ConnectorElement.CreatePipeConnector(doc, Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType, vlak.Reference);
             });
             host.UiApp.ActiveUIDocument.Selection.SetElementIds(new[] { conn.Id });
-            InDialoog<SelriVo.SelecteerDocument>(d => Klik<Button>(d, "btOk").PerformClick());
+            InDialoog<SelriVo.SelecteerDocument>(d => Veld<Button>(d, "btOk").PerformClick());
             Assert.AreEqual(Result.Succeeded, host.Voer("Copy connector", out _));
             Assert.AreEqual(1, new FilteredElementCollector(doel).OfClass(typeof(Extrusion)).Count(), "only the solid that holds the connector");
             Assert.AreEqual(Domain.DomainPiping, new FilteredElementCollector(doel).OfClass(typeof(ConnectorElement)).Cast<ConnectorElement>().Single().Domain);
@@ -120,9 +120,9 @@ namespace SelriVoTests
             RevitBestanden.InTransactie(doc, () => doc.LoadFamily(fam, null));
             InDialoog<SelriVo.GridDialoog>(d =>
             {
-                Klik<CheckedListBox>(d, "clbFamilies").SetItemChecked(0, true);
-                Klik<NumericUpDown>(d, "nudKolommen").Value = 2;
-                Klik<Button>(d, "btOk").PerformClick();
+                Veld<CheckedListBox>(d, "clbFamilies").SetItemChecked(0, true);
+                Veld<NumericUpDown>(d, "nudKolommen").Value = 2;
+                Veld<Button>(d, "btOk").PerformClick();
             });
             Assert.AreEqual(Result.Succeeded, host.Voer("Grid", out _));
             var plekken = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Select(i => ((LocationPoint)i.Location).Point).ToList();
@@ -149,10 +149,10 @@ namespace SelriVoTests
             });
             InDialoog<SelriVo.KopieerPropDialoog>(d =>
             {
-                Klik<ComboBox>(d, "cbBron").SelectedIndex = 0;
-                Klik<CheckedListBox>(d, "clbParameters").SetItemChecked(0, true);
-                Klik<CheckedListBox>(d, "clbDoelen").SetItemChecked(2, true);
-                Klik<Button>(d, "btOk").PerformClick();
+                Veld<ComboBox>(d, "cbBron").SelectedIndex = 0;
+                Veld<CheckedListBox>(d, "clbParameters").SetItemChecked(0, true);
+                Veld<CheckedListBox>(d, "clbDoelen").SetItemChecked(2, true);
+                Veld<Button>(d, "btOk").PerformClick();
             });
             Assert.AreEqual(Result.Succeeded, host.Voer("CopyProp", out _));
             Assert.AreEqual("M1", kasten[2].LookupParameter("Merk").AsString());
@@ -173,7 +173,7 @@ namespace SelriVoTests
                 Assert.IsFalse(d.VoerDoor(), "a name that is taken");
                 d.Parameters[0].Naam = "Lengte";
                 d.Parameters[0].IsInstance = true;
-                Klik<Button>(d, "btOk").PerformClick();
+                Veld<Button>(d, "btOk").PerformClick();
             });
             Assert.AreEqual(Result.Succeeded, host.Voer("Parameter\nBeheer", out _));
             Assert.IsTrue(doc.FamilyManager.get_Parameter("Lengte").IsInstance);
