@@ -155,11 +155,11 @@ namespace DhInvoegen
 
             if ((Zaad % 2) == 0)
             {
-                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.SpouwWering;
+                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlMontage;
             }
             else
             {
-                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.GeenVanBoven;
+                Intermediair.KozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag;
             }
 
             // All the P6-minus-P3 limits are 0, so every threshold starts at the same value.
@@ -323,7 +323,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -384,7 +384,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -457,7 +457,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -519,7 +519,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 
@@ -564,7 +564,7 @@ namespace DhInvoegen
             Geometrie.Model3D.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
 
             //  Model-snede
-            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.SnedeVullingenEnKozijn);
+            DhGe2DModel ModelSnede = new DhGe2DModel(SnedeType.LinkerAanzicht);
             ModelSnede.Add(Plaatsing.Copy() as DhGeModelPlaatsing);
             Geometrie.Snedes.Add(ModelSnede);
 

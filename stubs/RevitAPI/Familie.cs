@@ -70,6 +70,7 @@ namespace Autodesk.Revit.DB
                 base.Name = value;
             }
         }
+        internal override GeometryElement Geometrie() { var g = Family?.Bron?.Elementen.Select(e => e.Geometrie()).Where(x => x != null).SelectMany(x => x).ToList(); return g?.Count > 0 ? new GeometryElement(g) : null; }
     }
 
     public class Instance : Element
@@ -104,6 +105,11 @@ namespace Autodesk.Revit.DB
             if (g == null || g.Count == 0) return Location is LocationPoint p ? new GeometryElement(new[] { Line.CreateBound(p.Point, p.Point + XYZ.BasisZ) }) : null;
             return new GeometryElement(new[] { new GeometryInstance { mSymbool = new GeometryElement(g), Transform = GetTransform() } });
         }
+    }
+
+    /// <summary> A curtain panel; curtain grids do nothing here, so none is made. </summary>
+    public class Panel : FamilyInstance
+    {
     }
 
     public class FamilyParameter
@@ -219,6 +225,7 @@ namespace Autodesk.Revit.DB
         public void RenameParameter(FamilyParameter p, string naam)
         {
             string oud = p.Definition.Name;
+            if (naam != oud && get_Parameter(naam) != null) throw new Exceptions.ArgumentException("The name is already in use: " + naam);
             mDoc.Wijzig(() => p.Definition.Name = naam, () => p.Definition.Name = oud);
         }
         public FamilyType NewType(string naam)
