@@ -26,7 +26,7 @@ namespace DhApp
 
 			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
 			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
-			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
+			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp() };
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
 			{
 				Onderwerp.Opstarten();
