@@ -13,7 +13,6 @@ namespace FenteNiaUI
 	/// </summary>
 	public class FenteNiaOnderwerp : EldaRioOnderwerp
 	{
-		private const string cDocument = "FenteNiaDocument";
 		private DhReDebug mDebug;
 
 		public override void Opstarten()
@@ -44,14 +43,10 @@ namespace FenteNiaUI
 			Commando.Add(this, Klik, Bijwerken);
 		}
 
-		/// <summary>Het recept van het huidige receptdocument, of null.</summary>
+		/// <summary>Het huidige recept, of null.</summary>
 		public DhReRecept Recept
 		{
-			get
-			{
-				FenteNiaDocument Document = Dialoog.GeefHuidig(cDocument) as FenteNiaDocument;
-				return Document == null ? null : Document.Inhoud as DhReRecept;
-			}
+			get { return Dialoog.GeefHuidig("DhReRecept") as DhReRecept; }
 		}
 
 		private void MetRecept(DhCommando Commando)
@@ -74,7 +69,11 @@ namespace FenteNiaUI
 			Document.BestandsNaam = Bestand;
 			DhResultaat Resultaat = Document.Importeren();
 			if (Resultaat.Resultaat)
+			{
 				HoofdDialoog.VoerAktieUit(new DhAktieOpenen { TeOpenen = Document });
+				Dialoog.ZetHuidig("DhReRecept", Document.Inhoud);
+				Dialoog.Toon("DhReRecept");
+			}
 			else
 				ToonResultaten(Resultaat);
 			return Resultaat;

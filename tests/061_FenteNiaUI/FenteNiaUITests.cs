@@ -67,6 +67,23 @@ namespace Dh.Tests.FenteNiaUI061
         }
 
         [TestMethod]
+        public void Zoeken_VariabeleEnOperatieInHetRecept()
+        {
+            using (DhWinForm Hoofd = Shell(out FenteNiaOnderwerp Onderwerp))
+            {
+                Onderwerp.OpenTekst(Bestand(Recept));
+                var Zoek = (ZoekControl)Hoofd.Dialoog.GetControl("Zoeken");
+                typeof(UserControl).GetMethod("OnLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Zoek, new object[] { System.EventArgs.Empty });
+                var Grid = Zoek.Controls.OfType<DhResultatenGrid>().Single();
+                Zoek.ZoekOfVervang(new DhReZoekenVervangen { Aktie = eZoekenVervangenAktie.ZoekenVariabele, ZoekObject = "B" });
+                Assert.AreEqual(2, Grid.AantalRecords);
+                Assert.IsInstanceOfType(Grid.GeefResultaat(0).Object, typeof(DhReOperatieExpressie));
+                Zoek.ZoekOfVervang(new DhReZoekenVervangen { Aktie = eZoekenVervangenAktie.ZoekenVariabele, ZoekObject = "C" });
+                Assert.AreEqual(0, Grid.AantalRecords);
+            }
+        }
+
+        [TestMethod]
         public void Fouten_InDeMeldingen()
         {
             using (DhWinForm Hoofd = Shell(out FenteNiaOnderwerp Onderwerp))
