@@ -93,7 +93,7 @@ namespace DhGebouwModel.Grid
 										// For a real balcony the prefab is placed at grid line Y 1
 										// with a bottom-left reference point.
 										DhStramienLokatie expressieY = GridConstructionCreator.SimpleGridLocation(0, 1, 0);
-										balconyInstance.SetGridPlacement(new DhStramien0DPlaatsing(expressieY, eReferentiePunt.LinksOnder, 0));
+										balconyInstance.SetGridPlacement(new DhStramien0DPlaatsing(expressieY, eReferentiePunt.LinksOnderVoor, 0));
 									}
 
 									// Width and depth come from the bounding box of the

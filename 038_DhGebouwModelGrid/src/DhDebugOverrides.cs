@@ -2,7 +2,6 @@ using LorsaLin;
 using DorviNo;
 using DhGeometrie;
 using DhObject;
-using DhStramien.v1.Intf;
 using GalreLin;
 using System;
 
@@ -25,6 +24,11 @@ namespace DhGebouwModel.Grid
             SolarPanel = solar;
         }
 
+        public DwellingConstructionRoofOverride(RoofOrientation orientation, DhInstantie sloopedDormerBuildingPart, bool isSkylightOnPartOfRoof, DhInstantie skylightBuildingPart, DhInstantie chimneyBuildingPart, DhInstantie solarPanelBuildingPart = null)
+            : this(orientation, sloopedDormerBuildingPart, isSkylightOnPartOfRoof, skylightBuildingPart, chimneyBuildingPart, null, solarPanelBuildingPart)
+        {
+        }
+
         public RoofOrientation RoofType { get; set; }
         public DhInstantie Dormer { get; set; }
         public bool DormerIsLarge { get; set; }
@@ -45,12 +49,12 @@ namespace DhGebouwModel.Grid
         public Double YDepth { get; }
         public Double ZHeight { get; }
 
-        public DwellingWithExpectedDimensions(DhInstantie instance, double xWidth, double yDepth, double zHeight)
+        public DwellingWithExpectedDimensions(DhInstantie instance, double width, double depth, double height)
         {
             this.Instance = instance;
-            this.XWidth = xWidth;
-            this.YDepth = yDepth;
-            this.ZHeight = zHeight;
+            this.XWidth = width;
+            this.YDepth = depth;
+            this.ZHeight = height;
         }
     }
 }

@@ -2,11 +2,10 @@ using LorsaLin;
 using DorviNo;
 using DhGeometrie;
 using DhObject;
-using DhStramien.Geometrie;
 using GalreLin;
 using System;
 using System.Linq;
-using static DhGebouwModel.ConstructionGeometry;
+using static DhGebouwModel.Grid.ConstructionGeometry;
 
 namespace DhGebouwModel.Grid
 {

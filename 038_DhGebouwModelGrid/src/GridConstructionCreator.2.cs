@@ -7,14 +7,9 @@ using DhObject;
 using GalreLin;
 using Common.Logging;
 using DhInvoegen;
-using DhGebouwModel.Bouw;
 using LorsaLin;
 using DhGeometrieBewerkingen;
 using System.Dynamic;
-using DhGebouwModel.Invoegobjecten;
-using DhGebouwModel.Woning;
-using DhGebouwModel.Construction_library;
-using DhGebouwModel.Form;
 using DhDaken;
 
 namespace DhGebouwModel.Grid

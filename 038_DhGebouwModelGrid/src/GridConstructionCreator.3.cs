@@ -1,18 +1,13 @@
-using DhBasis.Extensions.Collections.Observable;
 using DhDaken;
 using DorviNo;
 using DhEval;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrieBewerkingen.DhGeometrieInBasisvlak;
-using DhGeometrieBewerkingen.VerdiepingenAanmaken;
-using DhGeometrieBewerkingen.Vlakken;
 using DhInvoegen;
 using DhObject;
 using DhStramien;
 using Stramien.Geometrie;
 using TelroRix;
-using GalreLin.Extensions;
 using Common.Logging;
 
 using System;
@@ -264,7 +259,7 @@ namespace DhGebouwModel.Grid
             foreach (var roofLine in roofLines)
             {
                 var lPlaatsing = new DhGe2DLijnvormigePlaatsing("DakDefLijn", roofLine.Segment, new DhGeSchaalSet(true))
-                                     {WeergaveStatus = WeergaveStatusType.Pen1};
+                                     {WeergaveStatus = WeergaveStatusType.Verplicht};
                 lPlaatsing.ZetTekstWaarde("Type", roofLine.Type);
                 // The offset is stored as text using the current culture's number format.
                 lPlaatsing.ZetTekstWaarde("Overstek", roofLine.Offset.ToString());

@@ -1,5 +1,4 @@
 using CYMELIA;
-using DBBCommon;
 using LorsaLin;
 using DhDaken;
 using DorviNo;
@@ -16,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using Common.Logging;
-using DhGeometrieBewerkingen.Operations3DTo2D5;
 using static DhGeometrieBewerkingen.Dh3DNaar2D5Converter;
 using static GalreLin.Property;
 
@@ -155,7 +153,7 @@ namespace DhGebouwModel.Grid
             foreach (Guid instanceGuid in buildingModel.GeefInstantieBoomOngesorteerd(dwelling.ObjectId))
             {
                 DhInstantie joint = buildingModel.GeefInstantie(instanceGuid);
-                if (joint.Klasse == Klassen.Joint && !joint.GeefDeelObjectIds().Contains(KNSO.KnoopWandKozijn))
+                if (joint.Klasse == DhDbKlasseEnum.Joint && !joint.GeefDeelObjectIds().Contains(KNSO.KnoopWandKozijn))
                 {
                     DhGeGeometrie geom = joint.GeefEigenschapWaarde<DhGeGeometrie>(Property.JointGeometry);
                     if (geom == null || geom.Model3D.Count == 0)
@@ -200,7 +198,7 @@ namespace DhGebouwModel.Grid
             {
                 // A new section is always created as a floor-plan type and added to the geometry,
                 // so a second call with the same name finds it.
-                plnview = new DhGe2DModel(DhGeometrie.SnedeType.Plattegrond);
+                plnview = new DhGe2DModel(DhGeometrie.SnedeType.SnedeNaarOnder);
                 plnview.SnedeNaam = name;
                 dwellingGeometrie.Snedes.Add(plnview);
             }
@@ -437,7 +435,7 @@ namespace DhGebouwModel.Grid
             DhInstantie stair = DhInstanceCreator.InstantiateStairsBuildingPart(buildingModel, searchModel);
             // The stair is placed at grid location (1,1,0) using the averaged reference point and
             // a rotation of 0.
-            ConstructionGeometry.SetGridPlacement(stair, new DhStramien0DPlaatsing(SimpleGridLocation(1, 1, 0), eReferentiePunt.Gemiddelde, 0));
+            ConstructionGeometry.SetGridPlacement(stair, new DhStramien0DPlaatsing(SimpleGridLocation(1, 1, 0), eReferentiePunt.Midden, 0));
             InstanceTree.AddStructureItem(floor, StructureItem.ConstructionPhysicalObjects, stair);
 			
             return floor;
@@ -515,7 +513,7 @@ namespace DhGebouwModel.Grid
             m_Logger.Info("CreateBlindFacade: added facade building part to construction");
 
             // Opening joints are generated for the facade with the value 70 and the flag false.
-            var openingJoints = OpeningJointsManager.GenerateOpeningJoints(defaults, facade, buildingModel, searchModel, 70d, false);
+            OpeningJointsManager.GenerateOpeningJoints(defaults, facade, buildingModel, searchModel, 70d, false);
             m_Logger.Info("CreateBlindFacade: generated opening joints");
 
             return facade;

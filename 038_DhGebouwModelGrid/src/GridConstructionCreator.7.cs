@@ -223,7 +223,7 @@ namespace DhGebouwModel.Grid
 						var dist = wallOrigin.Afstand(doorOrigin);
 
 						// If a door looks 'left' then we must correct the offset, because DhGePunt.Afstand() works with distances so always returns the distance to the 'right' 
-						return door.Alignment == Alignment.Left ? dist - doorWidth : dist;
+						return door.Alignment == LayoutDoorAlignment.Left ? dist - doorWidth : dist;
 					}).ToList();
 
 				var localGridXCoords = new[] { 0.0 } // Add 0 to start of coordinate list
@@ -265,7 +265,7 @@ namespace DhGebouwModel.Grid
 			{
 				DhInstantie? stairsBp = null;
 				stairsBp = DhInstanceCreator.InstantiateStairsBuildingPart(buildingModel, searchModel);
-				ConstructionGeometry.SetGridPlacement(stairsBp!, new DhStramien0DPlaatsing(SimpleGridLocation(1.95, 2.2, 0), eReferentiePunt.Linksonder, 0));
+				ConstructionGeometry.SetGridPlacement(stairsBp!, new DhStramien0DPlaatsing(SimpleGridLocation(1.95, 2.2, 0), eReferentiePunt.LinksOnderVoor, 0));
 				InstanceTree.AddStructureItem(construction, StructureItem.ConstructionPhysicalObjects, stairsBp);
 			}
 
@@ -439,7 +439,7 @@ namespace DhGebouwModel.Grid
 				}
 				else
 				{
-					ConstructionGeometry.SetGridPlacement(chimneyPart, new DhStramien0DPlaatsing(SimpleGridLocation(xPlacement, yPlacement, 0), eReferentiePunt.Linksonder, 0));
+					ConstructionGeometry.SetGridPlacement(chimneyPart, new DhStramien0DPlaatsing(SimpleGridLocation(xPlacement, yPlacement, 0), eReferentiePunt.LinksOnderVoor, 0));
 					InstanceTree.AddStructureItem(roofConstruction, StructureItem.ConstructionPhysicalObjects, chimneyPart);
 				}
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LorsaLin;
 using DhDaken;
-using DhGebouwModel.Defaults;
 using DhGeometrie;
 using DhInvoegen;
 using DhStramien;
@@ -55,7 +54,7 @@ namespace DhGebouwModel.Grid
 						chimneyMoveHorizontally = 0.2;
 						chimneyMoveVertically = roofGrid.MatenY.Count - 0.2;
 					}
-					ConstructionGeometry.SetGridPlacement( chimney, new DhStramien0DPlaatsing( SimpleGridLocation( chimneyMoveHorizontally, chimneyMoveVertically, 0 ), eReferentiePunt.RP_LBV, 0 ) );
+					ConstructionGeometry.SetGridPlacement( chimney, new DhStramien0DPlaatsing( SimpleGridLocation( chimneyMoveHorizontally, chimneyMoveVertically, 0 ), eReferentiePunt.LinksOnderVoor, 0 ) );
 					InstanceTree.AddStructureItem( roofPlaneConstruction, StructureItem.ConstructionPhysicalObjects, chimney );
 
 				}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DhGebouwModel;
-using DhGebouwModel.ObjectModel;
 using DhObject;
 using GalreLin;
 using LorsaLin;
@@ -332,7 +331,7 @@ namespace DhGebouwModel.Grid
         {
             #region Implementation
 
-            instantie.WijzigStatus = eWijzigStatus.Geinstantieerd;
+            instantie.WijzigStatus = eWijzigStatus.DhGeinstantieerd;
 
             foreach (DhItemOpbouw opbouwItem in instantie.GeefOpbouwItems())
             {

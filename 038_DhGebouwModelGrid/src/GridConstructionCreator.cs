@@ -1,7 +1,7 @@
 using Common.Logging;
 using DhDaken;
 using DhGeometrie;
-using DhGeometrieBewerkingen.Dh3DNaar2D5Converter;
+using static DhGeometrieBewerkingen.Dh3DNaar2D5Converter;
 using TelroRix;
 using DhObject;
 using DhStramien;

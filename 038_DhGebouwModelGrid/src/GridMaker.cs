@@ -9,7 +9,7 @@ namespace DhGebouwModel.Grid
     internal class GridMaker
     {
         public static DhStramienObject MakeGrid(IEnumerable<IEnumerable<Tuple<string, DhGePolylijn>>> polylines,
-                                                double groundHeight, bool checkForStoreyHeight = true)
+                                                double groundHeight = 0, bool checkForStoreyHeight = true)
         {
             var rotation = GridRotation(polylines.SelectMany(roof => roof.Select(t => t.Item2)));
 
@@ -22,7 +22,7 @@ namespace DhGebouwModel.Grid
                 rotation.Value, checkForStoreyHeight);
         }
 
-        public static DhStramienObject MakeGrid(List<DhGeOppervlak> polylines, double groundHeight)
+        public static DhStramienObject MakeGrid(List<DhGeOppervlak> polylines, double groundHeight = 0)
         {
             var rotation = GridRotation(polylines.Select(x => x.Buitenkant));
             if (!rotation.HasValue) return null;

@@ -34,7 +34,7 @@ namespace DhGebouwModel.Grid
                 return false;
 
             instance.Items[propertyId].Waarde = value;
-            instance.Items[propertyId].WijzigStatus = eWijzigStatus.Gewijzigd;
+            instance.Items[propertyId].WijzigStatus = eWijzigStatus.DhGewijzigd;
             return true;
         }
     }

@@ -59,7 +59,7 @@ namespace DhGebouwModel.Grid
                         CopyPropertiesAndMoveStructureItems(newConstruction, instanceModel.GeefInstantie(oldConstructionObjectId));
 
                         collection[i] = newConstruction.ObjectId;
-                        collection.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        collection.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                         ReplaceConstructionInRooms(oldConstructionObjectId, newConstruction, instanceModel);
 
@@ -87,7 +87,7 @@ namespace DhGebouwModel.Grid
                                     CopyPropertiesAndMoveStructureItems(newConstruction, instanceModel.GeefInstantie(layoutCollection[j]));
 
                                     layoutCollection[j] = newConstruction.ObjectId;
-                                    layoutCollection.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                    layoutCollection.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                                     ReplaceConstructionInRooms(oldConstructionObjectId, newConstruction, instanceModel);
 
@@ -189,7 +189,7 @@ namespace DhGebouwModel.Grid
                 return;
 
             opbouw.Relatie.Clear();
-            opbouw.Relatie.WijzigStatus = eWijzigStatus.Gewijzigd;
+            opbouw.Relatie.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         public static DhInstantie GetParent(DhInstantie instance)
@@ -296,7 +296,7 @@ namespace DhGebouwModel.Grid
                 }
 
                 oldConstruction.GeefOpbouwItems()[structureItem].Waarde = null;
-                oldConstruction.GeefOpbouwItems()[structureItem].WijzigStatus = eWijzigStatus.Gewijzigd;
+                oldConstruction.GeefOpbouwItems()[structureItem].WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
 
             DhStramienPolygoon gridSurface = ConstructionGeometry.GetGridSurface(oldConstruction);

@@ -10,7 +10,7 @@ namespace DhGebouwModel.Grid
         /// Runs in quadratic time, since each item is compared with every item already grouped.
         /// Empty input gives an empty list.
         /// </summary>
-        public static List<List<T>> GroupBy<T>(IEnumerable<T> items, Func<T, T, bool> predicate)
+        public static List<List<T>> GroupBy<T>(this IEnumerable<T> items, Func<T, T, bool> predicate)
         {
             var groupedItems = new List<List<T>>();
 

@@ -4,14 +4,10 @@ using System.Linq;
 using GalreLin;
 using DhObject;
 using DhStramien;
-using DhGridPlacementCreators;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using LorsaLin;
-using DH.Common.DBBCommon;
-using DH.Common.DBBCommon.Utils.Logging;
 using DhEval;
-using Stramien.Geom;
 
 namespace DhGebouwModel.Grid
 {

@@ -9,10 +9,8 @@ using DhObject;
 using DhStramien;
 using GalreLin;
 using DhGebouwModel;
-using DhGebouwModel.Extensions;
 using DhGebouwModel.Grid;
 using static System.ValueTuple;
-using DhStramien.DhStramienLandschap.DhStramienConditie;
 
 namespace DhGebouwModel.Grid
 {
@@ -285,7 +283,7 @@ namespace DhGebouwModel.Grid
                 {
                     // Sides with no solution get the empty joint part instead of the bottom part;
                     // top and side sides follow the same rule below.
-                    DhInstantie newConnection = theKant.Oplossing == DhInvoegKant.OplossingsType.Geen
+                    DhInstantie newConnection = theKant.Oplossing == DhInvoegKant.OplossingsType.AlleenGat
                         ? defaults.OpeningJointEmpty.CreateInstance(buildingModel, searchModel)
                         : defaults.OpeningJointWindowBottom.CreateInstance(buildingModel, searchModel);
                     DhInvoegMagazijn.SchrijfInvoegOnder(theKant as DhInvoegOnder, newConnection);
@@ -294,7 +292,7 @@ namespace DhGebouwModel.Grid
                 }
                 else if (theKant is DhInvoegBoven)
                 {
-                    DhInstantie newConnection = theKant.Oplossing == DhInvoegKant.OplossingsType.Geen
+                    DhInstantie newConnection = theKant.Oplossing == DhInvoegKant.OplossingsType.AlleenGat
                         ? defaults.OpeningJointEmpty.CreateInstance(buildingModel, searchModel)
                         : defaults.OpeningJointWindowTop.CreateInstance(buildingModel, searchModel);
                     DhInvoegMagazijn.SchrijfInvoegBoven(theKant as DhInvoegBoven, newConnection);
@@ -303,7 +301,7 @@ namespace DhGebouwModel.Grid
                 }
                 else
                 {
-                    DhInstantie newConnection = theKant.Oplossing == DhInvoegKant.OplossingsType.Geen
+                    DhInstantie newConnection = theKant.Oplossing == DhInvoegKant.OplossingsType.AlleenGat
                         ? defaults.OpeningJointEmpty.CreateInstance(buildingModel, searchModel)
                         : defaults.OpeningJointWindowSide.CreateInstance(buildingModel, searchModel);
                     if (theKant.IsLinks)
@@ -336,7 +334,7 @@ namespace DhGebouwModel.Grid
             var Connections = FrameInstantie.Typed<IFrameBuildingPart>().Connections();
             foreach (var theConnection in Connections)
             {
-                var konLoc = theConnection.Instance.GeefEigenschapWaarde<string>(Property.PartJointLocation, "", bIsLookUp: true, bIsParent: true);
+                var konLoc = theConnection.Instance.GeefEigenschapWaarde<string>(Property.PartJointLocation, "", defaultMag: true, forfaitairMag: true);
                 int kantNr = Invoeging.ZoekKantIndexMetKnoopLokatie(konLoc);
                 if (kantNr >= 0)
                 {
@@ -462,7 +460,7 @@ namespace DhGebouwModel.Grid
             List<int> kantNummerList = new List<int>(Connections.Count);
             foreach (var connection in Connections)
             {
-                var connectionLocation = connection.Instance.GeefEigenschapWaarde<string>(Property.PartJointLocation, "", bIsLookUp: true, bIsParent: true);
+                var connectionLocation = connection.Instance.GeefEigenschapWaarde<string>(Property.PartJointLocation, "", defaultMag: true, forfaitairMag: true);
                 int kantNr = Invoeging.ZoekKantIndexMetKnoopLokatie(connectionLocation);
                 if (kantNr < 0)
                 {

@@ -1,6 +1,5 @@
 using LorsaLin;
 using DhDaken;
-using DhGebouwModel.Identifiers;
 using DhGeometrie;
 using DhInvoegen;
 using TelroRix;
@@ -12,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Stramien.Geometrie;
 using static LorsaLin.DhLogger;
-using DbbIds;
 
 namespace DhGebouwModel.Grid
 {
@@ -857,12 +855,12 @@ namespace DhGebouwModel.Grid
                     if (Knooplijn.Knooplijn == "Gootlijn")
                     {
                         lineResult = RoofPlaneUserInputData?.Where(x =>
-                            x.WasUserInput == DhRoofSegmentInputData.LijnData.Gootlijn).FirstOrDefault();
+                            x.WasUserInput == DhRoofSegmentInputData.LijnData.goot).FirstOrDefault();
                     }
                     else if (Knooplijn.Knooplijn == "Dakrand lessenaar" || Knooplijn.Knooplijn == "Nok")
                     {
                         lineResult = RoofPlaneUserInputData?.Where(x =>
-                            x.WasUserInput == DhRoofSegmentInputData.LijnData.Nok).FirstOrDefault();
+                            x.WasUserInput == DhRoofSegmentInputData.LijnData.nok).FirstOrDefault();
                     }
                     else if (Knooplijn.Knooplijn == "Dakrand plat")
                     {

@@ -241,17 +241,17 @@ namespace DhGebouwModel.Grid
             // lines 0 and 1, referenced at the object's bottom-left corner, with rotation 0.
             ConstructionGeometry.SetGridPlacement(piersWithBeamBuildingPart, new DhStramien0DPlaatsing(
                 new DhStramienLokatie(new DhStramienPunt(0.5, 0, 0)),
-                eReferentiePunt.LinksOnder,
+                eReferentiePunt.LinksOnderVoor,
                 0));
             // At 1.0 the pergola starts exactly on a grid line, unlike the fractional 0.5 and 2.5
             // of the two piers.
             ConstructionGeometry.SetGridPlacement(pergolaBuildingPart, new DhStramien0DPlaatsing(
                 new DhStramienLokatie(new DhStramienPunt(1.0, 0, 0)),
-                eReferentiePunt.LinksOnder,
+                eReferentiePunt.LinksOnderVoor,
                 0));
             ConstructionGeometry.SetGridPlacement(brickPierBuildingPart, new DhStramien0DPlaatsing(
                 new DhStramienLokatie(new DhStramienPunt(2.5, 0, 0)),
-                eReferentiePunt.LinksOnder,
+                eReferentiePunt.LinksOnderVoor,
                 0));
 
             return dwelling;

@@ -171,7 +171,8 @@ namespace LorsaLin
     DhNieuw,
     DhGewijzigd,
     DhGeinstantieerd,
-    DhVerwijderd
+    DhVerwijderd,
+    AansturingSoftware
     }
 
   [Guid("99999594-BC28-4910-BD9D-600C040871E6")]

@@ -470,6 +470,10 @@ namespace DhGeometrie
       DhGePunten Punten = Snij(Ander);
       foreach (DhGePunt Punt in Punten) SplitsSegment(Punt);
     }
+    public void SnijEnSplits(DhGeBasisVlak BasisVlak)
+    {
+      foreach (DhGePunt Punt in Snij(BasisVlak)) SplitsSegment(Punt);
+    }
     public void SnijEnSplits(DhGePolygonen Anderen)
     {
       foreach (DhGePolygoon Ander in Anderen) SnijEnSplits(Ander);

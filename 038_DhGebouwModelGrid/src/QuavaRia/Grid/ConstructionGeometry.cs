@@ -13,7 +13,7 @@ using System.Linq;
 using System.Xml;
 using Common.Logging;
 
-namespace QuavaRia.Grid {
+namespace DhGebouwModel.Grid {
     public class ConstructionGeometry {
         /// <summary>
         /// A stored surface XML takes priority. When there is none, the surface is computed from
@@ -29,7 +29,7 @@ namespace QuavaRia.Grid {
                 if (xml != null && xml.StartsWith("<DhGeOppervlak", StringComparison.InvariantCultureIgnoreCase)) {
                     var xmlDocument = new XmlDocument();
                     xmlDocument.LoadXml(xml);
-                    var element = xmlDocument.FirstChild.XmlGetElement();
+                    var element = DhXml.XmlGetElement(xmlDocument.FirstChild);
                     result.XmlRead(element.FirstChild);
                 }
             }
@@ -86,7 +86,7 @@ namespace QuavaRia.Grid {
                 throw new DhException("Deze instantie is geen constructie");
 
             var document = new XmlDocument();
-            var node = document.XmlCreateElement("DhGeOppervlak");
+            var node = DhXml.XmlCreateElement(document, "DhGeOppervlak");
             oppervlak.XmlWrite(node);
             instance.ZetEigenschap(Property.ConstructionWorldSurface, document.InnerXml);
         }
@@ -105,7 +105,7 @@ namespace QuavaRia.Grid {
                 throw new DhException("Deze instantie is geen constructie");
 
             instance.Items[Property.ConstructionGridPolygon].Waarde = polygon.XmlWriteString();
-            instance.Items[Property.ConstructionGridPolygon].WijzigStatus = eWijzigStatus.Gewijzigd;
+            instance.Items[Property.ConstructionGridPolygon].WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace QuavaRia.Grid {
             var globalLocation = ExecuteGridMethods(placement.AangrijpingsPunt, originalGlobalLocation, instanceModel);
 
             // Only the standard reference point is handled; any other value throws.
-            if (placement.ReferentiePunt != eReferentiePunt.StandaardReferentiePunt) {
+            if (placement.ReferentiePunt != eReferentiePunt.Standaard) {
                 throw new DhException("Momenteel worden alleen nog standaard-referentiepunten ondersteund");
             }
             var angleZ = placement.HoekZ;
@@ -146,7 +146,7 @@ namespace QuavaRia.Grid {
             if (instance.Items[gridLocationPropId] == null)
                 throw new DhException("Instantie heeft geen eigenschap stramienlocatie");
             instance.Items[gridLocationPropId].Waarde = placement?.XmlWriteString();
-            instance.Items[gridLocationPropId].WijzigStatus = eWijzigStatus.Gewijzigd;
+            instance.Items[gridLocationPropId].WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -383,7 +383,7 @@ namespace QuavaRia.Grid {
             if (instance.Items[Property.JointGridLine] == null)
                 throw new DhException("Deze instantie is geen knooplijn");
             instance.Items[Property.JointGridLine].Waarde = line.XmlWriteString();
-            instance.Items[Property.JointGridLine].WijzigStatus = eWijzigStatus.Gewijzigd;
+            instance.Items[Property.JointGridLine].WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace QuavaRia.Grid {
             };
             // The grass (50) sits with its top at gridHeight: from -150 to -100.
             greenfield.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, -soilGrassThickness + gridHeight)));
-            greenfield.ZetStijlObjectIdsUitDef(result, new DhGeInvalshoek(DimensieType.Element3D, KijkwijzeType.NietGedraaid));
+            greenfield.ZetStijlObjectIdsUitDef(result, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht));
             result.Model3D.Add(greenfield);
 
             var soilShape = new DhGeExtrudedPolygon(polyline, groundSoilThickness);
@@ -480,7 +480,7 @@ namespace QuavaRia.Grid {
             };
             // The soil (350) sits directly under the grass: from -500 to -150.
             soil.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, -(soilGrassThickness + groundSoilThickness) + gridHeight)));
-            soil.ZetStijlObjectIdsUitDef(result, new DhGeInvalshoek(DimensieType.Element3D, KijkwijzeType.NietGedraaid));
+            soil.ZetStijlObjectIdsUitDef(result, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht));
             result.Model3D.Add(soil);
 
 
@@ -935,7 +935,7 @@ namespace QuavaRia.Grid {
         private static DhBasisGuidLijst GetAllJoints(HashSet<Guid> processedInstances, DhInstantie instance) {
             var result = new DhBasisGuidLijst();
 
-            foreach (var opbouw in instance.GeefOpbouwItems()) {
+            foreach (DhItemOpbouw opbouw in instance.GeefOpbouwItems()) {
                 if (opbouw.Relatie == null) continue;
                 if (opbouw.ObjectId == StructureItem.ConstructionJoints) {
                     for (int i = 0; i < opbouw.Relatie.Count; i++) {
@@ -976,7 +976,7 @@ namespace QuavaRia.Grid {
                 SchaalFactorY = sizeInMm
             });
             var styleGroundDef = new DhGeTekenStijlDefinitie { TekenStijl = styleGround };
-            styleGroundDef.AfbeeldInfoSet.DimensieSet[DimensieType.Element2D] = false;
+            styleGroundDef.AfbeeldInfoSet.DimensieSet[DimensieType.Dimensie2D] = false;
             subStyle.Add(styleGroundDef);
             var compositeStyle = new DhGeAfbeeldstijlDefinitie(name, subStyle);
             return compositeStyle;

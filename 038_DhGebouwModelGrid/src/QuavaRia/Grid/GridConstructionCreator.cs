@@ -4,13 +4,11 @@ using System.Linq;
 using DhDaken;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrieBewerkingen.Offsets;
 using DhObject;
 using DhStramien;
-using DhStramien.Geometrie;
-using static QuavaRia.Grid.GridMaker;
+using static DhGebouwModel.Grid.GridMaker;
 
-namespace QuavaRia.Grid
+namespace DhGebouwModel.Grid
 {
     public partial class GridConstructionCreator
     {
