@@ -5,7 +5,7 @@ namespace Regelgeving.NTA8800Data
     /// climate. Numbers start at 0; the climate series start empty, which means the standard
     /// climate data of the calculation is used.
     /// </summary>
-    public class MWAData
+    public class MWAData : CYMELIA.RegelgevingDienst.IMWAData
     {
         public MWAData()
         {

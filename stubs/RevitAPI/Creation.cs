@@ -75,8 +75,8 @@ namespace Autodesk.Revit.DB
 
     public class Path3d
     {
-        internal CurveLoop Lus = new CurveLoop();
-        public CurveLoop get_CurveLoop(int i) => Lus;
+        internal CurveArray Lus = new CurveArray();
+        public CurveArray get_CurveLoop(int i) => Lus;
     }
     public class GeomCombinationSet : System.Collections.IEnumerable
     {

@@ -62,6 +62,7 @@ namespace Autodesk.Revit.DB
         public bool IsAlmostEqualTo(UV a) => DistanceTo(a) <= 1e-9;
         public static UV operator +(UV a, UV b) => a.Add(b);
         public static UV operator -(UV a, UV b) => a.Subtract(b);
+        public static UV operator /(UV a, double d) => new UV(a.U / d, a.V / d);
         public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000})", U, V);
     }
 
@@ -545,6 +546,7 @@ namespace Autodesk.Revit.DB
         public int Size => mLijst.Count;
         public bool IsEmpty => mLijst.Count == 0;
         public Edge get_Item(int i) => mLijst[i];
+        [System.Runtime.CompilerServices.IndexerName("Element")] public Edge this[int i] => mLijst[i];
         public IEnumerator GetEnumerator() => mLijst.GetEnumerator();
     }
 
@@ -554,6 +556,7 @@ namespace Autodesk.Revit.DB
         public int Size => mLijst.Count;
         public bool IsEmpty => mLijst.Count == 0;
         public EdgeArray get_Item(int i) => mLijst[i];
+        [System.Runtime.CompilerServices.IndexerName("Element")] public EdgeArray this[int i] => mLijst[i];
         public IEnumerator GetEnumerator() => mLijst.GetEnumerator();
     }
 

@@ -27,7 +27,13 @@ namespace DhBerichtenService
             KozijnSparingFactory,
             RAM_RuimtePlaatsing,
             Geselecteerd,
-            ExtrusieGeom2Ddh
+            ExtrusieGeom2Ddh,
+            ePlaatsingsActieAlsSysFamily,
+            ePlaatsingsActieAlsSymbool,
+            ePlaatsingsActieAlsAnnotatie,
+            ePlaatsingsActieAlsDetailLijn,
+            ePlaatsingsActieAlsStaalwerk,
+            ePlaatsingsActieAlsStructurelFamily
         };
 
         public enum eRevitNaamgevingSubcategory { };

@@ -20,7 +20,7 @@ namespace DhRevitDBBCommon
                 // flat surface from the start points of its segments.
                 GemetenWaarde = r.Area * 92903.04; // feet2 naar mm2
                 var boundarySegments = r.GetBoundarySegments(new SpatialElementBoundaryOptions());
-                var geoPolylijnen = boundarySegments.Select(segments => new DhGe2DElement(new DhGeOppervlak(new DhGeBasisVlakPlat(), new DhGePolygoon(segments.Select(segment => RevitVersieOndersteuning.getEndpoint(segment.GetCurve(), RevitVersieOndersteuning.Eindpunt.StartPunt).NaarPunt())))));
+                var geoPolylijnen = boundarySegments.Select(segments => new DhGe2DElement(new DhGeOppervlak(new DhGeBasisVlakPlat(), new DhGePolygoon(segments.Select(segment => RevitVersieOndersteuning.getEndpoint(segment.GetCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt())))));
                 return geoPolylijnen;
             }
             else if (element is FilledRegion)
@@ -33,7 +33,7 @@ namespace DhRevitDBBCommon
                 {
                     if (line is Line)
                     {
-                        point = RevitVersieOndersteuning.getEndpoint(line, RevitVersieOndersteuning.Eindpunt.StartPunt);
+                        point = RevitVersieOndersteuning.getEndpoint(line, RevitVersieOndersteuning.Eindpunt.kStartpunt);
                         // Points are appended to the caller's list. Anything already in it also
                         // becomes part of the polygon and the measured area.
                         AddedPoints.Add(point);
@@ -74,7 +74,7 @@ namespace DhRevitDBBCommon
                     // area, so the outer outline comes first.
                     var faces = solid.Faces.Cast<Face>().OrderByDescending(face => face.Area).ThenByDescending(face => face.EdgeLoops.Size)
                         .First().EdgeLoops.Cast<EdgeArray>();
-                    var polys = faces.Select(edgeloop => new DhGePolygoon(edgeloop.Cast<Edge>().Select(edge => RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.StartPunt).NaarPunt())))
+                    var polys = faces.Select(edgeloop => new DhGePolygoon(edgeloop.Cast<Edge>().Select(edge => RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt())))
                         .OrderByDescending(poly => poly.Oppervlakte())
                         .ToList();
                     var gevel = new DhGeOppervlak(new DhGeBasisVlakPlat(), polys.First());
@@ -181,8 +181,8 @@ namespace DhRevitDBBCommon
             // height.
             foreach (var segments in boundarySegments)
             {
-                var p = RevitVersieOndersteuning.getEndpoint(segments.First().GetCurve(), RevitVersieOndersteuning.Eindpunt.StartPunt).NaarPunt();
-                var g = new DhGeOppervlak(new DhGePolygoon(segments.Select(segment => RevitVersieOndersteuning.getEndpoint(segment.GetCurve(), RevitVersieOndersteuning.Eindpunt.StartPunt).NaarPunt())));
+                var p = RevitVersieOndersteuning.getEndpoint(segments.First().GetCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt();
+                var g = new DhGeOppervlak(new DhGePolygoon(segments.Select(segment => RevitVersieOndersteuning.getEndpoint(segment.GetCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt())));
                 var p2 = new DhGePunt(0, 0, 0);
                 var extrusieVector = new DhGeLijnSegment(new DhGeRichting(0, 0, hoogte.ToGeoLenUnits()));
                 var flats = new DhGeRichting(1, 0, 0);
@@ -227,7 +227,7 @@ namespace DhRevitDBBCommon
                                 var edge = edgeloop[n];
                                 if (edge != null)
                                 {
-                                    var endPnt = RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.StartPunt).NaarPunt();
+                                    var endPnt = RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt();
                                     if (lastPnt == null) lastPnt = endPnt;
                                     pnts.Add(endPnt);
                                 }
@@ -606,8 +606,8 @@ namespace DhRevitDBBCommon
                 // The thickness is returned in the unit that FToM gives. It stays 0 when the host
                 // is not a wall.
                 wanddikte = Utils.FToM(wall.Width);
-                var endPoint1 = RevitVersieOndersteuning.getEndpoint(wallCurve.Curve, RevitVersieOndersteuning.Eindpunt.StartPunt);
-                var endPoint2 = RevitVersieOndersteuning.getEndpoint(wallCurve.Curve, RevitVersieOndersteuning.Eindpunt.EindPunt);
+                var endPoint1 = RevitVersieOndersteuning.getEndpoint(wallCurve.Curve, RevitVersieOndersteuning.Eindpunt.kStartpunt);
+                var endPoint2 = RevitVersieOndersteuning.getEndpoint(wallCurve.Curve, RevitVersieOndersteuning.Eindpunt.kEindpunt);
                 var level = Doc.GetElement(kozijn.LevelId) as Autodesk.Revit.DB.Level;
                 if (level != null)
                 {

@@ -151,7 +151,7 @@ namespace DhRevitDBBCommon
                 FamilyManager famManager = famInstDoc.FamilyManager;
 
                 FilteredElementCollector fecFams = new FilteredElementCollector(famInstDoc);
-                List<Family> lstSegumenFams = fecFams.OfClass(typeof(Family)).Cast<Family>().ToList();
+                List<Autodesk.Revit.DB.Family> lstSegumenFams = fecFams.OfClass(typeof(Autodesk.Revit.DB.Family)).Cast<Autodesk.Revit.DB.Family>().ToList();
 
                 Parameter TypeParManager = famInstance.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM);
                 if (TypeParManager.Element != null)
@@ -597,12 +597,12 @@ namespace DhRevitDBBCommon
                                 lstMassiefElements[kvgrondstofDetailLevel].Vorm = new DhGePrimitivesCollection();
                                 lstMassiefElements[kvgrondstofDetailLevel].MateriaalId = doId;
                                 lstMassiefElements[kvgrondstofDetailLevel].MateriaalOverschrijven = true;
-                                lstMassiefElements[kvgrondstofDetailLevel].AfbeeldInfo.Kijkwijze = DhGeAfbeeldingsStandaarden.kVooraanzicht;
+                                lstMassiefElements[kvgrondstofDetailLevel].AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
 
                                 // Hidden elements keep their geometry but are marked not to be
                                 // displayed.
                                 if (kvgrondstofDetailLevel.Value == RevitDetailLevel.Invisible)
-                                    lstMassiefElements[kvgrondstofDetailLevel].WeergaveStatus = WeergaveStatusType.mVerbergen;
+                                    lstMassiefElements[kvgrondstofDetailLevel].WeergaveStatus = WeergaveStatusType.Markering;
                             }
                             (lstMassiefElements[kvgrondstofDetailLevel].Vorm as DhGePrimitivesCollection).Add(concept, true);
                         }
@@ -735,9 +735,9 @@ namespace DhRevitDBBCommon
                             // Voids always lead to a difference. Several solids without voids lead
                             // to a union, and a single solid is used as is.
                             if (lstHoles.Count > 0)
-                                deelConcept = new DhGeBooleanOperation(lstSolids, lstHoles, DhGeBooleanOperationType.Difference);
+                                deelConcept = new DhGeBooleanOperation(lstSolids, lstHoles, DhGeBooleanOperationType.difference);
                             else if (lstSolids.Count > 1)
-                                deelConcept = new DhGeBooleanOperation(lstSolids, null, DhGeBooleanOperationType.Union);
+                                deelConcept = new DhGeBooleanOperation(lstSolids, null, DhGeBooleanOperationType.union);
                             else
                                 deelConcept = lstSolids[0];
 
@@ -769,8 +769,8 @@ namespace DhRevitDBBCommon
                 if (AfbeeldingsStijl != null)
                 {
                     DhGeAfbeeldInfo niveau = new DhGeAfbeeldInfo();
-                    niveau.Kijkwijze = DhGeAfbeeldingsStandaarden.kVooraanzicht;
-                    DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.d3D, DhGeAfbeeldingsStandaarden.kVooraanzicht);
+                    niveau.Kijkwijze = KijkwijzeType.Aanzicht;
+                    DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht);
                     // The style definition found by file ID must exist. The cast result is
                     // dereferenced without a check.
                     DhGeTekenStijlDefinitie ts = (AfbeeldingsStijl.AfbeeldDefinities[StijlIndentificatie] as DhGeAfbeeldstijlDefinitie).ZoekTekenStijlDef(niveau, invalshoek);
@@ -1004,10 +1004,10 @@ namespace DhRevitDBBCommon
                                 lstMassiefElements[kvgrondstofDetailLevel].Vorm = new DhGePrimitivesCollection();
                                 lstMassiefElements[kvgrondstofDetailLevel].MateriaalId = doId;
                                 lstMassiefElements[kvgrondstofDetailLevel].MateriaalOverschrijven = true;
-                                lstMassiefElements[kvgrondstofDetailLevel].AfbeeldInfo.Kijkwijze = DhGeAfbeeldingsStandaarden.kVooraanzicht;
+                                lstMassiefElements[kvgrondstofDetailLevel].AfbeeldInfo.Kijkwijze = KijkwijzeType.Aanzicht;
 
                                 if (kvgrondstofDetailLevel.Value == RevitDetailLevel.Invisible)
-                                    lstMassiefElements[kvgrondstofDetailLevel].WeergaveStatus = WeergaveStatusType.mVerbergen;
+                                    lstMassiefElements[kvgrondstofDetailLevel].WeergaveStatus = WeergaveStatusType.Markering;
                             }
                             (lstMassiefElements[kvgrondstofDetailLevel].Vorm as DhGePrimitivesCollection).Add(concept, true);
                         }
@@ -1132,9 +1132,9 @@ namespace DhRevitDBBCommon
 
                             DhGeRDFEngineConcept deelConcept;
                             if (lstHoles.Count > 0)
-                                deelConcept = new DhGeBooleanOperation(lstSolids, lstHoles, DhGeBooleanOperationType.Difference);
+                                deelConcept = new DhGeBooleanOperation(lstSolids, lstHoles, DhGeBooleanOperationType.difference);
                             else if (lstSolids.Count > 1)
-                                deelConcept = new DhGeBooleanOperation(lstSolids, null, DhGeBooleanOperationType.Union);
+                                deelConcept = new DhGeBooleanOperation(lstSolids, null, DhGeBooleanOperationType.union);
                             else
                                 deelConcept = lstSolids[0];
 
@@ -1171,8 +1171,8 @@ namespace DhRevitDBBCommon
                         if (AfbeeldingsStijl != null)
                         {
                             DhGeAfbeeldInfo niveau = new DhGeAfbeeldInfo();
-                            niveau.Kijkwijze = DhGeAfbeeldingsStandaarden.kVooraanzicht;
-                            DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.d3D, DhGeAfbeeldingsStandaarden.kVooraanzicht);
+                            niveau.Kijkwijze = KijkwijzeType.Aanzicht;
+                            DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht);
                             //Dus altijd het 1ste object nu met ID d11464ee-b99c-43be-af70-84a2fd600e75 ifv issue #22334, in plaats van StijlIndentificatie toen 
                             StijlIndentificatie = new Guid("d11464ee-b99c-43be-af70-84a2fd600e75");
                             DhGeTekenStijlDefinitie ts = (AfbeeldingsStijl.AfbeeldDefinities[StijlIndentificatie] as DhGeAfbeeldstijlDefinitie).ZoekTekenStijlDef(niveau, invalshoek);
@@ -1413,7 +1413,7 @@ namespace DhRevitDBBCommon
                     double offsetX = GeoConv.ToGeoLenUnits(profFam.XOffset);
                     double offsetY = GeoConv.ToGeoLenUnits(profFam.YOffset);
                     bool isFlipped = profFam.IsFlipped;
-                    Family famInNestedFamily = profFam.Profile.Family;
+                    Autodesk.Revit.DB.Family famInNestedFamily = profFam.Profile.Family;
 
                     TransactionStatus transStatus = TransactionStatus.Uninitialized;
                     // The outer read transaction is committed before EditFamily, because a family
@@ -2036,7 +2036,7 @@ namespace DhRevitDBBCommon
 
             // check of losse void moet toegevoegd worden
             if (isLosseVoid)
-                concept = new DhGeBooleanOperation(null, concept, DhGeBooleanOperationType.Difference);
+                concept = new DhGeBooleanOperation(null, concept, DhGeBooleanOperationType.difference);
 
             return concept;
         }
@@ -2047,7 +2047,7 @@ namespace DhRevitDBBCommon
             DhAfbeeldstijlDocument mijnAfbeeldstijlDocument = new DhAfbeeldstijlDocument();
 
             if (TekenStijlenPad == "")
-                TekenStijlenPad = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.ntKantoor);
+                TekenStijlenPad = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.Buro);
 
             // A name without an extension is tried as .dha, then .dhg, then .xml. If none exists
             // it falls back to .dha, whose existence check then fails and gives null.
@@ -2160,23 +2160,23 @@ namespace DhRevitDBBCommon
                             // coincides with the face's bounding-box centre.
                             if (opp.BoundingBox.Midden.Equals(Pnt))
                             {
-                                DhGeometrie.ConnectorType ctType = DhGeometrie.ConnectorType.Overig;
+                                DhGeometrie.ConnectorType ctType = DhGeometrie.ConnectorType.CableTray;
                                 switch (elem.Domain)
                                 {
                                     case Domain.DomainCableTrayConduit:
                                         if (elem.Shape == ConnectorProfileType.Round)
-                                            ctType = DhGeometrie.ConnectorType.Datacom;
+                                            ctType = DhGeometrie.ConnectorType.Conduit;
                                         else
-                                            ctType = DhGeometrie.ConnectorType.Overig;
+                                            ctType = DhGeometrie.ConnectorType.CableTray;
                                         break;
                                     case Domain.DomainElectrical:
-                                        ctType = DhGeometrie.ConnectorType.Elektro;
+                                        ctType = DhGeometrie.ConnectorType.Electrical;
                                         break;
                                     case Domain.DomainHvac:
-                                        ctType = DhGeometrie.ConnectorType.Lucht;
+                                        ctType = DhGeometrie.ConnectorType.Duct;
                                         break;
                                     case Domain.DomainPiping:
-                                        ctType = DhGeometrie.ConnectorType.Hydraulika;
+                                        ctType = DhGeometrie.ConnectorType.Pipe;
                                         break;
                                 }
 

@@ -16,7 +16,7 @@ namespace DhRevitDBBCommon
 			dhBerichtenService.StartDBB();
 
 			var bericht = dhBerichtenService.NewDhBerichtZoekOpdrachtNaarDBB();
-			bericht.Afzender = ePostAdres.Revit;
+			bericht.Afzender = ePostAdres.DhRevit;
 			bericht.VoegZoektermToe(ZoekTerm);
 			if (!string.IsNullOrEmpty(Wuid))
 			{
@@ -36,7 +36,7 @@ namespace DhRevitDBBCommon
 			dhBerichtenService.StartDBB();
 
 			var bericht = dhBerichtenService.NewDhBerichtZoekOpdrachtNaarDBB();
-			bericht.Afzender = ePostAdres.Revit;
+			bericht.Afzender = ePostAdres.DhRevit;
 			foreach (var ZoekTerm in ZoekTermen)
 			{
 				bericht.VoegZoektermToe(ZoekTerm);
@@ -53,7 +53,7 @@ namespace DhRevitDBBCommon
 			dhBerichtenService.StartDBB();
 
 			var bericht = dhBerichtenService.newDhBerichtStartKozijnModuleOpdrachtNaarDBB();
-			bericht.Afzender = ePostAdres.Revit;
+			bericht.Afzender = ePostAdres.DhRevit;
 			bericht.Sjabloon = sjabloonAlsXml;
 			bericht.Verstuur();
 		}
@@ -66,7 +66,7 @@ namespace DhRevitDBBCommon
 		{
 			var dhBerichtenService = new DhBerichtenService.DhBerichtenService();
 			var bericht = dhBerichtenService.newDhBerichtStartKozijnModuleOpdrachtNaarDBB();
-			bericht.Afzender = ePostAdres.Revit;
+			bericht.Afzender = ePostAdres.DhRevit;
 			bericht.Sjabloon = sjabloonAlsXml;
 			return bericht;
 		}
@@ -79,7 +79,7 @@ namespace DhRevitDBBCommon
 		{
 			var dhBerichtenService = new DhBerichtenService.DhBerichtenService();
 			var bericht = dhBerichtenService.NewDhBerichtZoekOpdrachtNaarDBB();
-			bericht.Afzender = ePostAdres.Revit;
+			bericht.Afzender = ePostAdres.DhRevit;
 			bericht.VoegZoektermToe(ZoekTerm);
 			if (!string.IsNullOrEmpty(Wuid))
 			{
@@ -92,7 +92,7 @@ namespace DhRevitDBBCommon
 		{
 			var dhBerichtenService = new DhBerichtenService.DhBerichtenService();
 			var bericht = dhBerichtenService.NewDhBerichtZoekOpdrachtNaarDBB();
-			bericht.Afzender = ePostAdres.Revit;
+			bericht.Afzender = ePostAdres.DhRevit;
 			foreach (var ZoekTerm in ZoekTermen)
 			{
 				bericht.VoegZoektermToe(ZoekTerm);

@@ -203,7 +203,7 @@ namespace DhRevitDBBCommon
 			CadCode = string.Empty;
 			Result = DhRvGrondstofEigenschappen.GeefGrondstofEigBijMateriaalId(BCBGrondstoffenEigenschappen, MateriaalId);
 
-			var dhGeElementen = Geom.Model2D5;
+			DhGeElementen dhGeElementen = Geom.Model2D5;
 			// Once CadCode is set the loop stops; setting plaatsingIndex to -1 below restarts it
 			// at element 0 of a new definition list.
 			for (var plaatsingIndex = 0; dhGeElementen != null && plaatsingIndex < dhGeElementen.Count && string.IsNullOrEmpty(CadCode); plaatsingIndex++)
@@ -408,8 +408,8 @@ namespace DhRevitDBBCommon
 			if (curve is Line)
 			{
 				var line = curve as Line;
-				var p1 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(line, RevitVersieOndersteuning.Eindpunt.beginpunt));
-				var p2 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(line, RevitVersieOndersteuning.Eindpunt.eindpunt));
+				var p1 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(line, RevitVersieOndersteuning.Eindpunt.kStartpunt));
+				var p2 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(line, RevitVersieOndersteuning.Eindpunt.kEindpunt));
 				result = new DhGeLijnSegment(p1, p2);
 			}
 			else if (curve is Arc)
@@ -418,8 +418,8 @@ namespace DhRevitDBBCommon
 				var middelpunt = GeoConv.ToDhGePunt(arc.Center);
 				var straal = arc.Radius;
 				var richtingsvector = new DhGeRichting(arc.Normal.X, arc.Normal.Y, arc.Normal.Z);
-				var p1 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(arc, RevitVersieOndersteuning.Eindpunt.beginpunt));
-				var p2 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(arc, RevitVersieOndersteuning.Eindpunt.eindpunt));
+				var p1 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(arc, RevitVersieOndersteuning.Eindpunt.kStartpunt));
+				var p2 = GeoConv.ToDhGePunt(RevitVersieOndersteuning.getEndpoint(arc, RevitVersieOndersteuning.Eindpunt.kEindpunt));
 				result = new DhGeBoogSegment(p1, p2, middelpunt, richtingsvector);
 			}
 			else if (curve is Ellipse)

@@ -182,13 +182,13 @@ namespace DhRevitDBBCommon.Family
                         // The match ignores case, so the mapped names need not match exactly.
                         if (prop.Name.ToLower() == eigPropName.ToLower())
                         {
-                            if ((prop.PropertyType == typeof(string)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.TeksT)))
+                            if ((prop.PropertyType == typeof(string)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.DhString)))
                             {
                                 prop.SetValue(this, (string)EigWaarde);
                                 return;
                             }
                             else if ((prop.PropertyType == typeof(double))
-                                && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.Kommagetal)))
+                                && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.DhDouble)))
                             {
                                 NumberFormatInfo provider = new NumberFormatInfo();
                                 provider.CurrencyDecimalSeparator = ".";
@@ -203,7 +203,7 @@ namespace DhRevitDBBCommon.Family
                                 }
                             }
                             else if ((prop.PropertyType == typeof(int))
-                                && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.GeheelGetal)))
+                                && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.DhInt)))
                             {
 
                                 // Unlike the double path, a value that cannot be converted throws

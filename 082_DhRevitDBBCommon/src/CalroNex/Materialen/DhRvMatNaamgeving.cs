@@ -20,7 +20,7 @@ namespace DhRevitDBBCommon.Materialen
         /// <param name="naamgeving"> vroeger hardcoded: nlrsStd5Nlsfb_standaard</param>
         /// <param name="NLSfB"></param>
         /// <returns></returns>
-        public static string GeefSystematischeMateriaalNaam(Guid GrondstofId, string Omschrijving, MateriaalNaamgeving naamgeving, int NLSfB)
+        public static string GeefSystematischeMateriaalNaam(Guid GrondstofId, string Omschrijving, MateriaalNaamgeving naamgeving = MateriaalNaamgeving.BCB, int NLSfB = 0)
         {
             string systematischeMateriaalNaam = string.Empty;
 
@@ -28,7 +28,7 @@ namespace DhRevitDBBCommon.Materialen
             // prefix and no character filtering.
             switch (naamgeving)
             {
-                case MateriaalNaamgeving.Standaard:
+                case MateriaalNaamgeving.BCB:
                     // Omschrijving must not be null here; ToLowerInvariant on null throws.
                     systematischeMateriaalNaam = Omschrijving.ToLowerInvariant();
                     systematischeMateriaalNaam = Utils.VerwijderVerbodenKaraktersEnSpatie(systematischeMateriaalNaam);
@@ -37,10 +37,10 @@ namespace DhRevitDBBCommon.Materialen
 
                     return systematischeMateriaalNaam;
 
-                case MateriaalNaamgeving.NlsfbStandaard:
+                case MateriaalNaamgeving.RevitNLRS:
                     // Every "00" in the mapped name becomes the two-digit NLSfB code, so NLSfB 7
                     // gives "07". A name without "00" is returned unchanged.
-                    return MaterialMappingProvider.GeefMateriaalNaam(GrondstofId, MateriaalNaamgeving.NlsfbStandaard)
+                    return MaterialMappingProvider.GeefMateriaalNaam(GrondstofId, MateriaalNaamgeving.RevitNLRS)
                         .Replace("00", NLSfB.ToString("00"));
 
                 default:

@@ -43,7 +43,7 @@ namespace DhRevitDBBCommon.Materialen
             // Omdat we stijdef hebben, gaan we eerst 3D configuratie stijl configureren:
 
             DhGeometrie.DhGeAfbeeldInfo DeAfbeeldingInfo3D = new DhGeometrie.DhGeAfbeeldInfo();
-            DhGeometrie.DhGeInvalshoek DeInvalshoek3D = new DhGeometrie.DhGeInvalshoek { Dimensie = DhGeometrie.DimensieType.ZWaarde3D, GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Licht };
+            DhGeometrie.DhGeInvalshoek DeInvalshoek3D = new DhGeometrie.DhGeInvalshoek { Dimensie = DhGeometrie.DimensieType.Dimensie3D, GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Presentatie };
             DhGeometrie.DhGeTekenStijlDefinitie dhGeTekenStijlDefinitie = afbeeldstijlDef.ZoekTekenStijlDef(DeAfbeeldingInfo3D, DeInvalshoek3D);
             DhGeometrie.DhGeTekenStijl DeDhGeTekenStijl = null;
             if (dhGeTekenStijlDefinitie != null)
@@ -75,9 +75,9 @@ namespace DhRevitDBBCommon.Materialen
             if ((afbeeldstijlDef.Stempel3D == null || afbeeldstijlDef.Stempel3D.IsLeeg || !afbeeldstijlDef.Stempel3D.MaaktKleur) && (Stempel3DWeergave == null || Stempel3DWeergave.IsLeeg || !Stempel3DWeergave.MaaktKleur))
             {
                 DhGeometrie.DhGeAfbeeldInfo DeAfbeeldingInfo3DFicitief = new DhGeometrie.DhGeAfbeeldInfo();
-                DeAfbeeldingInfo3D.Kijkwijze = DhGeometrie.KijkwijzeType.Normaal;
-                DeAfbeeldingInfo3D.BouwStatus = DhGeometrie.BouwStatusType.Ficitief;
-                DhGeometrie.DhGeInvalshoek DeInvalshoek3DGeenStempel = new DhGeometrie.DhGeInvalshoek { Dimensie = DhGeometrie.DimensieType.Plat2D, GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Normaal, Kijkwijze = DhGeometrie.KijkwijzeType.Normaal };
+                DeAfbeeldingInfo3D.Kijkwijze = DhGeometrie.KijkwijzeType.Aanzicht;
+                DeAfbeeldingInfo3D.BouwStatus = DhGeometrie.BouwStatusType.Informatie;
+                DhGeometrie.DhGeInvalshoek DeInvalshoek3DGeenStempel = new DhGeometrie.DhGeInvalshoek { Dimensie = DhGeometrie.DimensieType.Dimensie2D, GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Technisch, Kijkwijze = DhGeometrie.KijkwijzeType.Aanzicht };
                 DhGeometrie.DhGeTekenStijlDefinitie dhGeTekenStijlDefinitieGeenStempel = DeStijDef2D.ZoekTekenStijlDef(DeAfbeeldingInfo3DFicitief, DeInvalshoek3DGeenStempel);
                 // If no flat style is found, the 3D style is used instead.
                 DeDhGeTekenstijl2DLicht = dhGeTekenStijlDefinitieGeenStempel != null ? dhGeTekenStijlDefinitieGeenStempel.TekenStijl : DeDhGeTekenStijl;
@@ -105,7 +105,7 @@ namespace DhRevitDBBCommon.Materialen
 
                 // The style definition id is stored in the material so the material can be traced
                 // back to it.
-                DhRvMatData.ZetBCBMateriaalIdInMaterial(werkDocument, elementMateriaal.Id, afbeeldstijlDef.ObjectId);
+                DhRvMatData.ZetBELNELORMateriaalIdInMaterial(werkDocument, elementMateriaal.Id, afbeeldstijlDef.ObjectId);
 
                 DhGeometrie.DhGeTekenStijl dhGeTekenStijlAanzicht = GeefTekenStijlAanzicht(DeStijDef2D);
 
@@ -165,12 +165,12 @@ namespace DhRevitDBBCommon.Materialen
                 // Kleur van het materiaal achter het arceerpatroon zetten:
                 if (BackroundCutColor != null)
                 {
-                    ZetMaterialBackgroundColor(werkDocument, ref elementMateriaal, BackroundCutColor, DhGeometrie.KijkwijzeType.Normaal);
+                    ZetMaterialBackgroundColor(werkDocument, ref elementMateriaal, BackroundCutColor, DhGeometrie.KijkwijzeType.Aanzicht);
                 }
 
                 if (SurfacePatternColor != null)
                 {
-                    ZetMaterialBackgroundColor(werkDocument, ref elementMateriaal, SurfacePatternColor, DhGeometrie.KijkwijzeType.Symbolisch);
+                    ZetMaterialBackgroundColor(werkDocument, ref elementMateriaal, SurfacePatternColor, DhGeometrie.KijkwijzeType.Snede);
                 }
             }
 
@@ -182,7 +182,7 @@ namespace DhRevitDBBCommon.Materialen
         /// </summary>
         private static DhGeometrie.DhGeTekenStijl GeefTekenStijlAanzicht(DhGeometrie.DhGeAfbeeldstijlDefinitie afbeeldstijlDef2D)
         {
-            DhGeometrie.DhGeTekenStijl dhGeTekenStijlAanzicht = GeefTekenStijlKijkwijze(afbeeldstijlDef2D, KijkwijzeType.Normaal);
+            DhGeometrie.DhGeTekenStijl dhGeTekenStijlAanzicht = GeefTekenStijlKijkwijze(afbeeldstijlDef2D, KijkwijzeType.Aanzicht);
             return dhGeTekenStijlAanzicht;
         }
 
@@ -191,7 +191,7 @@ namespace DhRevitDBBCommon.Materialen
         /// </summary>
         private static DhGeometrie.DhGeTekenStijl GeefTekenStijlSnede(DhGeometrie.DhGeAfbeeldstijlDefinitie afbeeldstijlDef2D)
         {
-            DhGeometrie.DhGeTekenStijl dhGeTekenStijlSnede = GeefTekenStijlKijkwijze(afbeeldstijlDef2D, KijkwijzeType.Symbolisch);
+            DhGeometrie.DhGeTekenStijl dhGeTekenStijlSnede = GeefTekenStijlKijkwijze(afbeeldstijlDef2D, KijkwijzeType.Snede);
             return dhGeTekenStijlSnede;
         }
         /// <summary>
@@ -200,8 +200,8 @@ namespace DhRevitDBBCommon.Materialen
         private static DhGeometrie.DhGeTekenStijl GeefTekenStijlKijkwijze(DhGeometrie.DhGeAfbeeldstijlDefinitie afbeeldstijlDef2D, DhGeometrie.KijkwijzeType kijkwijze)
         {
 
-            DhGeometrie.DhGeAfbeeldInfo afbeeldInfoAanzicht = new DhGeometrie.DhGeAfbeeldInfo { Kijkwijze = kijkwijze, BouwStatus = DhGeometrie.BouwStatusType.Ficitief };
-            DhGeometrie.DhGeInvalshoek invalsHoekAanzicht = new DhGeometrie.DhGeInvalshoek { Dimensie = DhGeometrie.DimensieType.Plat2D, Kijkwijze = afbeeldInfoAanzicht.Kijkwijze, GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Licht, BouwStatusInvalshoek = BouwStatusInvalshoekType.Gemiddeld };
+            DhGeometrie.DhGeAfbeeldInfo afbeeldInfoAanzicht = new DhGeometrie.DhGeAfbeeldInfo { Kijkwijze = kijkwijze, BouwStatus = DhGeometrie.BouwStatusType.Informatie };
+            DhGeometrie.DhGeInvalshoek invalsHoekAanzicht = new DhGeometrie.DhGeInvalshoek { Dimensie = DhGeometrie.DimensieType.Dimensie2D, Kijkwijze = afbeeldInfoAanzicht.Kijkwijze, GebruikerSmaak = DhGeometrie.GebruikerSmaakType.Presentatie, BouwStatusInvalshoek = BouwStatusInvalshoekType.Bouwen };
             return afbeeldstijlDef2D.ZoekTekenStijlDef(afbeeldInfoAanzicht, invalsHoekAanzicht).TekenStijl; ;
         }
 
@@ -254,7 +254,7 @@ namespace DhRevitDBBCommon.Materialen
 
                     if (DeVolVlakElem != null)
                     {
-                        if (kijkwijze == KijkwijzeType.Normaal)
+                        if (kijkwijze == KijkwijzeType.Aanzicht)
                         {
                             if (DeVolVlakElem != null)
                             {
@@ -263,7 +263,7 @@ namespace DhRevitDBBCommon.Materialen
 
                             elementMateriaal.SurfaceBackgroundPatternColor = BackgroundColor;
                         }
-                        else if (kijkwijze == KijkwijzeType.Symbolisch)
+                        else if (kijkwijze == KijkwijzeType.Snede)
                         {
                             if (DeVolVlakElem != null)
                             {
@@ -641,9 +641,9 @@ namespace DhRevitDBBCommon.Materialen
                     if (Stempel3DWeergave != null && string.IsNullOrEmpty(BitmapNaam))
                     {
                         BitmapNaam = Stempel3DWeergave.BestandsNaam;
-                        double BitmapSchaalX = Stempel3DWeergave.SchaalFactorX;
-                        double BitmapSchaalY = Stempel3DWeergave.SchaalFactorY;
-                        double BitmapHoek = Stempel3DWeergave.Hoek;
+                        double BitmapSchaalX = Stempel3DWeergave.SchaalFactorX ?? 0;
+                        double BitmapSchaalY = Stempel3DWeergave.SchaalFactorY ?? 0;
+                        double BitmapHoek = Stempel3DWeergave.Hoek ?? 0;
                     }
 
                     if (!string.IsNullOrEmpty(BitmapNaam))
@@ -1177,7 +1177,7 @@ namespace DhRevitDBBCommon.Materialen
                 }
 
                 ICollection<ElementId> verwijderdeElementIds = new List<ElementId>();
-                RevitVersieOndersteuning.delete(document, importInstance, ref verwijderdeElementIds);
+                RevitVersieOndersteuning.delete(document, importInstance, out verwijderdeElementIds);
 
                 if (DeTransactie != null)
                 {
@@ -1260,7 +1260,7 @@ namespace DhRevitDBBCommon.Materialen
                 }
 
                 ICollection<ElementId> verwijderdeElementIds = new List<ElementId>();
-                RevitVersieOndersteuning.delete(document, importInstance, ref verwijderdeElementIds);
+                RevitVersieOndersteuning.delete(document, importInstance, out verwijderdeElementIds);
 
                 if (DeTransactie != null)
                 {
@@ -1325,7 +1325,7 @@ namespace DhRevitDBBCommon.Materialen
             if (importInstance != null)
             {
                 ICollection<ElementId> verwijderdeElementIds = new List<ElementId>();
-                RevitVersieOndersteuning.delete(document, importInstance, ref verwijderdeElementIds);
+                RevitVersieOndersteuning.delete(document, importInstance, out verwijderdeElementIds);
             }
 
             deMateriaal = ZenneZo.Utils.GeefMateriaalMetNaam(document, conversieResultaat.MateriaalNaam);

@@ -22,7 +22,7 @@ namespace DhRevitDBBCommon.Annotation
         /// </summary>
         public static FilledRegionType GeefFilledRegionType(Document Doc, DhGeGeometrie Geo, DhGeElementen Modeldef, int Schaal, Dictionary<Guid, DhRvGrondstofEigenschappen> BCBGrondstofEigenschappen, string SoortNaam)
         {
-            KijkwijzeType kijkwijzeType = KijkwijzeType.Plattegrond;
+            KijkwijzeType kijkwijzeType = KijkwijzeType.Snede;
             Guid gevondenMateriaalId = Guid.Empty;
             Guid stijlId = Guid.Empty;
             bool isMateriaal = true;
@@ -117,7 +117,7 @@ namespace DhRevitDBBCommon.Annotation
             , out FillPatternTarget FillPatern
             , out bool DelenDoorSchaal)
         {
-            if (Kijkwijze == KijkwijzeType.Doorsnede)
+            if (Kijkwijze == KijkwijzeType.Snede)
             {
                 SchaalInNaam = true;
                 FillPatern = FillPatternTarget.Drafting;

@@ -73,7 +73,7 @@ namespace DhRevitDBBCommon.Annotation {
       DhGeModelPlaatsing modelPlaatsing = null;
       Guid tekenModeldefinitieId = Guid.Empty;
       Guid materiaalId = Guid.Empty;
-      KijkwijzeType KijkwijzeType = KijkwijzeType.Doorsnede;
+      KijkwijzeType KijkwijzeType = KijkwijzeType.Snede;
       DhGeElement LineModelPlaatsing = null;
       DhGeometrieHelpers.GeefMateriaalIdVrijTekenen(Geo, Modeldef, ref tekenModeldefinitieId, ref materiaalId, ref KijkwijzeType, ref IsMateriaal,ref MateriaalOverschrijven,ref LineModelPlaatsing);
       DhGeAfbeeldstijlDefinitie afbeeldStijlDef = Geo.AfbeeldDefinities[tekenModeldefinitieId]
@@ -100,10 +100,10 @@ namespace DhRevitDBBCommon.Annotation {
           // stay null for the style lookup below.
           if(modelPlaatsing.Code == "") {
             afbInfo = modelPlaatsing.AfbeeldInfo;
-            invalsHoek = new DhGeInvalshoek(DimensieType.Oppervlak,modelPlaatsing.AfbeeldInfo.Kijkwijze);
+            invalsHoek = new DhGeInvalshoek(DimensieType.Dimensie2D,modelPlaatsing.AfbeeldInfo.Kijkwijze);
 
-            invalsHoek.GebruikerSmaak = GebruikerSmaakType.Normaal;
-            invalsHoek.BouwStatusInvalshoek = BouwStatusInvalshoekType.Bestaand;
+            invalsHoek.GebruikerSmaak = GebruikerSmaakType.Technisch;
+            invalsHoek.BouwStatusInvalshoek = BouwStatusInvalshoekType.VoorDeBouw;
 
             // The material check uses the code of the definition before Code is overwritten with
             // the placement's own code.
@@ -287,7 +287,7 @@ namespace DhRevitDBBCommon.Annotation {
     public static CurveElement GeefLine(Document Doc, DhGeGeometrie Geo, DhGeElementen ModelDef,
                                              DhGeElement LijnPlaatsing, View V1, int Schaal, DhGeTekenStijl tekenStijl, Dictionary<Guid, Materialen.DhRvGrondstofEigenschappen> BCBGrondstofEigenschappen, BuiltInCategory BuiltInCat) {
       CurveElement revitLine = null;
-      DhGeometrie.DhGeSchaalLijnStijl gs;
+      global::DhGeometrie.DhGeSchaalLijnStijl gs;
       Geo.AfbeeldDefinities.ZoekStijl(tekenStijl.LijnStijl, Schaal, out gs);
       DhGePolylijn seg1 = null;
       if (LijnPlaatsing is DhGe2DLijnvormigePlaatsing)
@@ -418,7 +418,7 @@ namespace DhRevitDBBCommon.Annotation {
     /// </summary>
     public static Category GeefLijnCategoryVlak(Document Doc, DhGeGeometrie Geo, DhGeElementen Modeldef, int Schaal, Dictionary<Guid, Materialen.DhRvGrondstofEigenschappen> BCBGrondstofEigenschappen, BuiltInCategory builtinCat) {
       DhGeElement LijnElement = null;
-      var RevitElementId=Guid.Empty; var  BimObjectId = Guid.Empty; KijkwijzeType KijkwijzeType = KijkwijzeType.Doorsnede; bool IsMateriaal = true; bool MateriaalOverschrijven = true;
+      var RevitElementId=Guid.Empty; var  BimObjectId = Guid.Empty; KijkwijzeType KijkwijzeType = KijkwijzeType.Snede; bool IsMateriaal = true; bool MateriaalOverschrijven = true;
       var materiaalId = DhGeometrieHelpers.GeefMateriaalIdVrijTekenen(Geo, Modeldef,
         ref RevitElementId, ref BimObjectId, ref KijkwijzeType, ref IsMateriaal,  ref MateriaalOverschrijven,ref LijnElement);
 
@@ -469,7 +469,7 @@ namespace DhRevitDBBCommon.Annotation {
       // lookup below, which can overwrite them.
       var dhGeTekenStijl = GeefTekenStijlVanLijn(Doc, Geo, Modeldef, ref IsMateriaal, ref MateriaalOverschrijven);
 
-      Guid elementId = Guid.Empty; Guid BimObjectId = Guid.Empty; KijkwijzeType KijkwijzeType = KijkwijzeType.Doorsnede; DhGeElement LijnElement = null;
+      Guid elementId = Guid.Empty; Guid BimObjectId = Guid.Empty; KijkwijzeType KijkwijzeType = KijkwijzeType.Snede; DhGeElement LijnElement = null;
 
       var MateriaalObjectId= DhGeometrieHelpers.GeefMateriaalIdVrijTekenen(Geo, Modeldef,
                                                                            ref elementId,ref BimObjectId, ref KijkwijzeType,

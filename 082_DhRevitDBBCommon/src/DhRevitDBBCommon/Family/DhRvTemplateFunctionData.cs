@@ -790,7 +790,7 @@ namespace DhRevitDBBCommon.Family
             FamilySjabloonNaam = "BCB Algemeen Model";
             string tempPlaatsingsLaag = string.Empty;
             DhGeometrie.DhGeRichtingen richtingen = new DhGeometrie.DhGeRichtingen();
-            DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie revitActie = DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsElement;
+            DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie revitActie = DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom;
 
             if (bericht != null)
             {
@@ -814,7 +814,7 @@ namespace DhRevitDBBCommon.Family
 
                 revitActie = bericht.PlaatsingsActie;
                 {
-                    if (revitActie == DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsElement)
+                    if (revitActie == DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom)
                     {
                         switch (RevitCategory)
                         {
@@ -849,7 +849,7 @@ namespace DhRevitDBBCommon.Family
         /// name, so the reassignments on lines 782, 787 and 795 only redirect this switch and the
         /// message's RevitCategory. The instance's category is not changed.
         /// </summary>
-        public bool BepaalConversieFunctie(DhCategoryBenamingen DhCategoryNaam, string PlaatsingLaag, DhGeometrie.DhGeRichtingen VrijheidsRichtingen, DhBerichtenService.DhBerichtPlaatsingNaarRevit Bericht, DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie PlaatsingsActie = DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsElement)
+        public bool BepaalConversieFunctie(DhCategoryBenamingen DhCategoryNaam, string PlaatsingLaag, DhGeometrie.DhGeRichtingen VrijheidsRichtingen, DhBerichtenService.DhBerichtPlaatsingNaarRevit Bericht, DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie PlaatsingsActie = DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom)
 
         {
             bool result = true;
@@ -1067,7 +1067,7 @@ namespace DhRevitDBBCommon.Family
                             HostedPlaatsing = HostedPlaatsingsWijze.WorkplaneBased;
                         }
                     }
-                    else if ((PlaatsingsActie == DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsElement) && (ifcInvoerKlasse == "IFCPLATE"))
+                    else if ((PlaatsingsActie == DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom) && (ifcInvoerKlasse == "IFCPLATE"))
                     {
                         HostedPlaatsing = HostedPlaatsingsWijze.WorkplaneBased;
                     }
@@ -1408,7 +1408,7 @@ namespace DhRevitDBBCommon.Family
                     isExtrusie = false;
                 }
             }
-            else if (plaatsActie == DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsElement)
+            else if (plaatsActie == DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom)
             {
                 StringComparison sc = StringComparison.CurrentCulture;
                 sc = StringComparison.CurrentCultureIgnoreCase;

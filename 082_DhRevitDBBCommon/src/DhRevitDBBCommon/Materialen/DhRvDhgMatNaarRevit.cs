@@ -511,8 +511,7 @@ namespace DhRevitDBBCommon.Materialen
 
                 var grondstofId = Guid.Empty;
 
-                // ReSharper disable once UnusedVariable
-                var grondstofEigenschappen = DhRvMatData.GeefBCBGrondstofDataUitMaterial(Doc, elemMat, out grondstofId);
+                DhRvMatData.GeefBELNELORGrondstofDataUitMaterial(Doc, elemMat, ref grondstofId);
             }
             else
             {

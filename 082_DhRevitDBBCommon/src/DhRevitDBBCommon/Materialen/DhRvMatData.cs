@@ -166,7 +166,7 @@ namespace DhRevitDBBCommon.Materialen
             {
                 foreach (DhItem item in grondstof.Items)
                 {
-                    if (item.WaardeType == eItemWaardeType.Kleur)
+                    if (item.WaardeType == eItemWaardeType.DhKleur)
                     {
                         break;
                     }
@@ -203,11 +203,11 @@ namespace DhRevitDBBCommon.Materialen
             // uses it to pick integer, text or scaled number.
             if (unit == null || unit.Length <= 0)
             {
-                if (prop.WaardeType == eItemWaardeType.Integer)
+                if (prop.WaardeType == eItemWaardeType.DhInt)
                 {
                     unit = "=0"; // als het een geheel getal is dan hebben we geen engineering units
                 }
-                else if (prop.WaardeType == eItemWaardeType.String)
+                else if (prop.WaardeType == eItemWaardeType.DhString)
                 {
                     unit = "=2"; // als het een string is dan hebben we geen engineering units
                 }
@@ -217,7 +217,7 @@ namespace DhRevitDBBCommon.Materialen
                 }
             }
 
-            if (prop.WaardeType == eItemWaardeType.Subset)
+            if (prop.WaardeType == eItemWaardeType.DhBereik)
             {
                 double werkWaarde;
                 if (prop.Waarde != null)
@@ -243,7 +243,7 @@ namespace DhRevitDBBCommon.Materialen
                 // double.Parse must then read in the same culture.
                 valueString = string.Format("{0}{1}", werkWaarde.ToString("N2"), unit);
             }
-            else if (prop.WaardeType == eItemWaardeType.Integer)
+            else if (prop.WaardeType == eItemWaardeType.DhInt)
             {
                 if (prop.Waarde != null)
                 {
@@ -258,7 +258,7 @@ namespace DhRevitDBBCommon.Materialen
                     valueString = string.Format("{0}{1}", (int)prop.ForfaitaireWaarde, unit);
                 }
             }
-            else if (prop.WaardeType == eItemWaardeType.String)
+            else if (prop.WaardeType == eItemWaardeType.DhString)
             {
                 if (prop.Waarde != null)
                 {

@@ -94,8 +94,8 @@ namespace DhRevitDBBCommon.RoomArea
                         if ((Pinfo.CanRead) && (Pinfo.Name.ToLower() == PropName.ToLower()))
                         {
 
-                            if ((Pinfo.PropertyType == typeof(string)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.SJ_STRING))) Pinfo.SetValue(this, (string)EigWaarde);
-                            if ((Pinfo.PropertyType == typeof(double)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.SJ_DOUBLE)))
+                            if ((Pinfo.PropertyType == typeof(string)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.DhString))) Pinfo.SetValue(this, (string)EigWaarde);
+                            if ((Pinfo.PropertyType == typeof(double)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.DhDouble)))
                             {
                                 double tempetxt;
                                 System.Globalization.NumberFormatInfo provider = new System.Globalization.NumberFormatInfo();
@@ -106,7 +106,7 @@ namespace DhRevitDBBCommon.RoomArea
                                 bool lukt = double.TryParse((string)EigWaarde, System.Globalization.NumberStyles.Any, provider, out tempetxt);
                                 if (lukt) Pinfo.SetValue(this, tempetxt);
                             }
-                            if ((Pinfo.PropertyType == typeof(int)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.SJ_INT12)))
+                            if ((Pinfo.PropertyType == typeof(int)) && (EigWaardeType == DhWaarde.TypeToString(eItemWaardeType.DhInt)))
                             {
                                 // Convert.ToInt32 throws on text that is not a number, unlike the
                                 // double branch, which fails quietly.

@@ -40,7 +40,7 @@ namespace DhRevitDBBCommon.Family.UI
                         // holds no value.
                         result = elemType.FamilyName;
                         var paraFormaat = elemType.get_Parameter(
-                            (BuiltInParameter)DhEnumBuiltInParamID.FAM_KOZIJNCODE_ID);
+                            BuiltInParameter.ALL_MODEL_TYPE_MARK);
                         if (paraFormaat != null && paraFormaat.HasValue)
                             result = paraFormaat.AsString();
 
