@@ -218,7 +218,7 @@ namespace Stramien.Trap
 		/// </summary>
 		public static void HackAfbeeldstijlenOpBCBManier(DhGeGeometrie ContainerVan, DhModel model)
 		{
-			DhGeInvalshoek kijkhoek = new DhGeInvalshoek(DhGeometrie.DimensieType.d3D, DhGeometrie.KijkwijzeType.Afbeelden);
+			DhGeInvalshoek kijkhoek = new DhGeInvalshoek(DhGeometrie.DimensieType.Dimensie3D, DhGeometrie.KijkwijzeType.Aanzicht);
 			kijkhoek.GebruikerSmaak = default(GebruikerSmaakType);
 
 			// de Definities
@@ -236,27 +236,27 @@ namespace Stramien.Trap
 		/// </summary>
 		public DhGeGeometrie MaakSnedes(DhGeGeometrie ContainerNaar)
 		{
-			if (ContainerNaar.Snedes.IndexOf(SnedeType.Langsgevel) == -1)
+			if (ContainerNaar.Snedes.IndexOf(SnedeType.VoorAanzicht) == -1)
 			{
 				DhGe2DVormvasteDefinitie Langsgevel = new DhGe2DVormvasteDefinitie();
-				Langsgevel.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Langsgevel);
-				Langsgevel.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Langsgevel);
+				Langsgevel.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.VoorAanzicht);
+				Langsgevel.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.VoorAanzicht);
 				ContainerNaar.Snedes.Add(Langsgevel);
 			}
 
-			if (ContainerNaar.Snedes.IndexOf(SnedeType.Kopgevel) == -1)
+			if (ContainerNaar.Snedes.IndexOf(SnedeType.LinkerAanzicht) == -1)
 			{
 				DhGe2DVormvasteDefinitie Kopgevel = new DhGe2DVormvasteDefinitie();
-				Kopgevel.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Kopgevel);
-				Kopgevel.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Kopgevel);
+				Kopgevel.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.LinkerAanzicht);
+				Kopgevel.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.LinkerAanzicht);
 				ContainerNaar.Snedes.Add(Kopgevel);
 			}
 
-			if (ContainerNaar.Snedes.IndexOf(SnedeType.Bovenaanzicht) == -1)
+			if (ContainerNaar.Snedes.IndexOf(SnedeType.BovenAanzicht) == -1)
 			{
 				DhGe2DVormvasteDefinitie Bovenaanzicht = new DhGe2DVormvasteDefinitie();
-				Bovenaanzicht.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Bovenaanzicht);
-				Bovenaanzicht.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Bovenaanzicht);
+				Bovenaanzicht.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.BovenAanzicht);
+				Bovenaanzicht.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.BovenAanzicht);
 				ContainerNaar.Snedes.Add(Bovenaanzicht);
 			}
 
@@ -292,13 +292,13 @@ namespace Stramien.Trap
                     case SnedeType.Gevelrand:
                         // These section types are cut without MatchCADCodes; only the default
                         // branch matches CAD codes. Both branches cut only at scale index 6.
-                        snedemodel = DhGeometrieBewerkingen.DhGeSnede.Doorsnede(inputmodel, snedevlak, MaakSchaalSet(6, 6), DhGeSnede.DoorsnedeOpties.front2back, false);
+                        snedemodel = DhGeometrieBewerkingen.DhGeSnede.Doorsnede(inputmodel, snedevlak, MaakSchaalSet(6, 6), DhGeSnede.DoorsnedeOpties.SnedeEnAanzicht, false);
                         // Enables scale indices 0 to 14 on every resulting element; see
                         // ZetSchaalBereik.
                         ZetSchaalBereik(snedemodel, 0, 15);
                         break;
                     default:
-                        snedemodel = DhGeometrieBewerkingen.DhGeSnede.Doorsnede(inputmodel, snedevlak, MaakSchaalSet(6, 6), DhGeSnede.DoorsnedeOpties.front2back | DhGeSnede.DoorsnedeOpties.MatchCADCodes, false);
+                        snedemodel = DhGeometrieBewerkingen.DhGeSnede.Doorsnede(inputmodel, snedevlak, MaakSchaalSet(6, 6), DhGeSnede.DoorsnedeOpties.SnedeEnAanzicht, false);
                         ZetSchaalBereik(snedemodel, 0, 15);
                         break;
                 }
@@ -1131,7 +1131,7 @@ namespace Stramien.Trap
 			plaatsing.MateriaalId = matid;
 			plaatsing.MateriaalOverschrijven = true;
 			plaatsing.Laag = new DhGeLaag("NLSfb 00.Standaard");
-			plaatsing.AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = DhGeometrie.KijkwijzeType.Symboliseren, BouwStatus = DhGeometrie.BouwStatusType.Uitvoeren };
+			plaatsing.AfbeeldInfo = new DhGeAfbeeldInfo() { Kijkwijze = DhGeometrie.KijkwijzeType.Aanzicht, BouwStatus = DhGeometrie.BouwStatusType.Nieuwbouw };
 			if(info != null)
 				plaatsing.ZetTekstWaarde("trap", info);
 			plaatsing.Transformeer(mov);
@@ -1525,11 +1525,11 @@ namespace Stramien.Trap
             string wuid = mWuid;
             switch (snede)
             {
-                case SnedeType.Bovenaanzicht:
+                case SnedeType.BovenAanzicht:
                     return retval + "I" + wuid;
-                case SnedeType.Langsgevel:
+                case SnedeType.VoorAanzicht:
                     return retval + "J" + wuid;
-                case SnedeType.Kopgevel:
+                case SnedeType.LinkerAanzicht:
                     return retval + "K" + wuid;
                 case SnedeType.ProductPrincipe:
                     return retval + "L" + wuid;
@@ -1569,7 +1569,7 @@ namespace Stramien.Trap
 		{
 			try
 			{
-				DhGeGeometrieBewerkingen.DhGeNabewerking.MaakGatDefinitieWeergaves(geo);
+				DhGeometrieBewerkingen.DhGeNabewerking.MaakGatDefinitieWeergaves(geo);
 				DhGePunten poly = new DhGePunten();
 				poly.Add(new DhGePunt(0, 0, 0));
 				poly.Add(new DhGePunt(0, lengte, 0));
@@ -1583,7 +1583,7 @@ namespace Stramien.Trap
 				plaatsing.HoogteInfo = new DhGeHoogteInfo() { ReferentieHoogte = 0, ElementHoogte = Hoogte + 100 };
 				plaatsing.SchaalSet = new DhGeSchaalSet(true);
 				plaatsing.TekstWaardes = new LorsaLin.DhStringMappings() { { "trap", "gat" } };
-				plaatsing.WeergaveStatus = WeergaveStatusType.VoorgrondVriendelijk;
+				plaatsing.WeergaveStatus = WeergaveStatusType.Informatief;
 				plaatsing.ZetTekstWaarde("trap", "gat");
 				geo.Model2D5.Add(plaatsing);
 				//Plaatsing nog toevoegen aan model3D
@@ -1603,14 +1603,14 @@ namespace Stramien.Trap
 		{
 			try
 			{
-				DhGeGeometrieBewerkingen.DhGeNabewerking.MaakGatDefinitieWeergaves(geo);
+				DhGeometrieBewerkingen.DhGeNabewerking.MaakGatDefinitieWeergaves(geo);
 				var oppervlak = new DhGeOppervlak(new DhGeBasisVlakPlat(new DhGeRichting(0, 0, 1), new DhGePunt(0, 0, 0)), gat);
 				var plaatsing = new DhGe2DVlakvormigePlaatsing(DhGeCadCode.GatDefinitieCode, oppervlak);
 				plaatsing.Laag = new DhGeLaag() { Naam = "NLSfb ZB" };
 				plaatsing.HoogteInfo = new DhGeHoogteInfo() { ReferentieHoogte = 0, ElementHoogte = Hoogte + 100 };
 				plaatsing.SchaalSet = new DhGeSchaalSet(true);
 				plaatsing.TekstWaardes = new LorsaLin.DhStringMappings() { { "trap", "gat" } };
-				plaatsing.WeergaveStatus = WeergaveStatusType.VoorgrondVriendelijk;
+				plaatsing.WeergaveStatus = WeergaveStatusType.Informatief;
 				geo.Model2D5.Add(plaatsing);
 				//Plaatsing nog toevoegen aan model3D
 				geo.Model3D.Add(plaatsing.Copy() as DhGe2DVlakvormigePlaatsing);
@@ -1639,7 +1639,7 @@ namespace Stramien.Trap
 			else
 			{
 				Instantie.ZetEigenschap(eigenschap, geo);
-				Instantie.Items.OfType<DhItem>().FirstOrDefault(i => ((LorsaLin.DhBasisObject)i).ObjectId == eigenschap).WaardeStatus = eItemWaardeStatus.Handmatig;
+				Instantie.Items.OfType<DhItem>().FirstOrDefault(i => ((LorsaLin.DhBasisObject)i).ObjectId == eigenschap).WaardeStatus = eItemWaardeStatus.DhInvoer;
 			}
 		}
 
@@ -1661,7 +1661,7 @@ namespace Stramien.Trap
 				else
 				{
 					Instantie.ZetEigenschap(eigenschap, geo);
-					Instantie.Items.OfType<DhItem>().FirstOrDefault(c => ((LorsaLin.DhBasisObject)c).ObjectId == eigenschap).WaardeStatus = eItemWaardeStatus.Handmatig;
+					Instantie.Items.OfType<DhItem>().FirstOrDefault(c => ((LorsaLin.DhBasisObject)c).ObjectId == eigenschap).WaardeStatus = eItemWaardeStatus.DhInvoer;
 				}
 			}
 		}
@@ -1678,7 +1678,7 @@ namespace Stramien.Trap
 			else
 			{
 				Instantie.ZetEigenschap(eigenschap, knipgeo);
-				Instantie.Items.OfType<DhItem>().FirstOrDefault(c => ((LorsaLin.DhBasisObject)c).ObjectId == eigenschap).WaardeStatus = eItemWaardeStatus.Handmatig;
+				Instantie.Items.OfType<DhItem>().FirstOrDefault(c => ((LorsaLin.DhBasisObject)c).ObjectId == eigenschap).WaardeStatus = eItemWaardeStatus.DhInvoer;
 			}
 		}
 
@@ -1691,14 +1691,14 @@ namespace Stramien.Trap
 		{
 			try
 			{
-				DhGeGeometrieBewerkingen.DhGeNabewerking.MaakGatDefinitieWeergaves(geo);
+				DhGeometrieBewerkingen.DhGeNabewerking.MaakGatDefinitieWeergaves(geo);
 				var oppervlak = new DhGeOppervlak(new DhGeBasisVlakPlat(new DhGeRichting(0, 0, 1), new DhGePunt(0, 0, 0)), gat);
 				var plaatsing = new DhGe2DVlakvormigePlaatsing(DhGeCadCode.GatDefinitieCode, oppervlak);
 				plaatsing.Laag = new DhGeLaag() { Naam = "NLSfb ZB" };
 				plaatsing.HoogteInfo = new DhGeHoogteInfo() { ReferentieHoogte = 0, ElementHoogte = 1500 };
 				plaatsing.SchaalSet = new DhGeSchaalSet(true);
 				plaatsing.TekstWaardes = new LorsaLin.DhStringMappings() { { "trap", Info } };
-				plaatsing.WeergaveStatus = WeergaveStatusType.VoorgrondVriendelijk;
+				plaatsing.WeergaveStatus = WeergaveStatusType.Informatief;
 				geo.Model2D5.Add(plaatsing);
 				//Plaatsing nog toevoegen aan model3D
 				geo.Model3D.Add(plaatsing.Copy() as DhGe2DVlakvormigePlaatsing);

@@ -360,7 +360,7 @@ namespace Stramien.Trap
 
                     DhGeMassiefElement tr3D = maakExtrusie3D(pl3D, -tredeDikte, mov, materiaalId, iTrede, "trede");
                     BewerkTrede(tr3D);
-                    tr3D.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.DriDimensioneel, KijkwijzeType.Voor), ContainerNaar);
+                    tr3D.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht), ContainerNaar);
                     ContainerNaar.Model3D.Add(tr3D);
 
                     DhGe2DVlakvormigePlaatsing Sntrede2 = new DhGe2DVlakvormigePlaatsing("0H-----2", new DhGeOppervlak(new DhGeBasisVlakPlat(), pl3D), new DhGeSchaalSet(true));
@@ -371,7 +371,7 @@ namespace Stramien.Trap
                     Sntrede2.Laag = new DhGeLaag("NLSfb 00.Standaard");
 
                     Sntrede2.Transformeer(mov);
-                    Sntrede2.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.DriDimensioneel, KijkwijzeType.Voor), ContainerNaar);
+                    Sntrede2.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht), ContainerNaar);
                     ContainerNaar.Model2D5.Add(Sntrede2);
 
                     mov.Verplaats(new DhGePunt(0, 0, optrede));
@@ -402,7 +402,7 @@ namespace Stramien.Trap
                     DhGeMassiefElement tr3D = maakExtrusie3D(pl3D, -TredeDikte, mov, materiaalId, iTrede, "trede");
 
                     BewerkTrede(tr3D);
-                    tr3D.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.DriDimensioneel, KijkwijzeType.Voor), ContainerNaar);
+                    tr3D.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht), ContainerNaar);
                     ContainerNaar.Model3D.Add(tr3D);
                     DhGeElement tr2D5 = maakExtrusie2D5(pl3D, TredeDikte, mov, materiaalId, iTrede, "trede");
 
@@ -433,7 +433,7 @@ namespace Stramien.Trap
 
                 DhGeMassiefElement wel3D = maakExtrusie3D(plw3D, -TredeDikte, mov, materiaalId, iWeltrede, "weltrede");
                 BewerkTrede(wel3D);
-                wel3D.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.DriDimensioneel, KijkwijzeType.Voor), ContainerNaar);
+                wel3D.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht), ContainerNaar);
                 ContainerNaar.Model3D.Add(wel3D);
 
                 if (iStootbord != null && hasBordesPlaten)
@@ -464,10 +464,10 @@ namespace Stramien.Trap
 
                         DhGeMassiefElement stb3D_vb = maakExtrusie3D(pl3D_BPlankje, bordesPlaatDikte2, mov, materiaalId, iStootbord, "stootbord");
                         BewerkStootbord(stb3D_vb);
-                        stb3D_vb.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.DriDimensioneel, KijkwijzeType.Voor), ContainerNaar);
+                        stb3D_vb.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht), ContainerNaar);
                         ContainerNaar.Model3D.Add(stb3D_vb);
                         DhGeElement stb2D5_vb = maakExtrusie2D5(pl3D_BPlankje, bordesPlaatDikte2, mov, materiaalId, iStootbord, "stootbord");
-                        stb2D5_vb.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.DriDimensioneel, KijkwijzeType.Voor), ContainerNaar);
+                        stb2D5_vb.ZetStijlObjectIds(uit3d2, new DhGeInvalshoek(DimensieType.Dimensie3D, KijkwijzeType.Aanzicht), ContainerNaar);
                         ContainerNaar.Model2D5.Add(stb2D5_vb);
                         mov.Verplaats(new DhGePunt(0, 0, optrede));
 
@@ -2173,7 +2173,7 @@ namespace Stramien.Trap
             // Sneden aanmaken
             DhGeBoundingBox bb1c2 = ContainerNaar.Model3D.BoundingBox;
 
-            SnedeType zichtR_bz = SnedeType.Links;
+            SnedeType zichtR_bz = SnedeType.LinkerAanzicht;
 
             // Each cut plane is placed outside the 3D bounds, 1000 before the front or 100 beside
             // the sides, so every view sees the whole stair.
@@ -2187,7 +2187,7 @@ namespace Stramien.Trap
                 ContainerNaar.Snedes.Add(Sn2);
             }
 
-            SnedeType zichtO_en = SnedeType.Onder;
+            SnedeType zichtO_en = SnedeType.OnderAanzicht;
 
             // The plan seen from below is cut above the rail top, so nothing is sectioned. The
             // opening corners are added as snap points.
@@ -2244,7 +2244,7 @@ namespace Stramien.Trap
 
             }
 
-            SnedeType zichtO_bb44 = SnedeType.Achter;
+            SnedeType zichtO_bb44 = SnedeType.AchterAanzicht;
 
             DhGeBasisVlakPlat bvP_bb444 = new DhGeBasisVlakPlat(new DhGeRichting(-1, 0, 0), basisPt + new DhGePunt(bb1c2.XMin - 100, 0, 0));
 
@@ -2256,7 +2256,7 @@ namespace Stramien.Trap
                 ContainerNaar.Snedes.Add(SnB44444);
             }
 
-            SnedeType zichtO_bb = SnedeType.Rechts;
+            SnedeType zichtO_bb = SnedeType.RechterAanzicht;
 
             DhGeBasisVlakPlat bvP_bb = new DhGeBasisVlakPlat(new DhGeRichting(1, 0, 0), basisPt + new DhGePunt(bb1c2.XMax + 100, 0, 0));
 
@@ -2268,7 +2268,7 @@ namespace Stramien.Trap
                 ContainerNaar.Snedes.Add(SnB44);
             }
 
-            SnedeType zichtO_cb = SnedeType.Boven;
+            SnedeType zichtO_cb = SnedeType.BovenAanzicht;
 
             // The plan seen from above cuts at 1500. The walking line is split where it reaches
             // the cut run, so the part above the cut is not drawn.

@@ -2108,6 +2108,8 @@ namespace DhGeometrie
 					return ("verzamelblad");
 				case SnedeType.DrieD:
 					return ("3D");
+				case SnedeType.Dakrand:
+					return ("dakrand");
 
 				default:
 					throw(new DhException("Ongeldig snedetype"));

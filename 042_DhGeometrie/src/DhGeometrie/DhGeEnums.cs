@@ -275,7 +275,19 @@ namespace DhGeometrie
     SnedeNaarRechts,
     DrieD,
     Symbool,
-    Verzamelblad
+    Verzamelblad,
+    // the product drawings of a stair (129's CAD codes #L to #Z, #8)
+    ProductPrincipe,
+    Eindverwerking,
+    BasisPlaatsing,
+    Dakrand,
+    Gevelprincipe,
+    Gevelrand,
+    Afknikvolume,
+    Vrijverloop,
+    Gevelrandseg,
+    Beweegbaar,
+    MinipaneelKnoop
   }
   /// <summary>
   /// Bouwstatus.
