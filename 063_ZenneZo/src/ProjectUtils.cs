@@ -8,6 +8,15 @@ namespace ZenneZo
     /// </summary>
     public static partial class ProjectUtils
     {
+        /// <summary>
+        /// Whether the SOLRADEX voor Revit licence was found at start-up (and still is, by the add-in's timer); the
+        /// commands and docks refuse without it.
+        /// </summary>
+        public static bool SoftlockSOLRADEXVoorRevitBeschikbaar { get; set; }
+
+        /// <summary> The full path of the project file, empty for a project never saved. </summary>
+        public static string GeefProjectPad(Document doc) => doc?.PathName ?? string.Empty;
+
         /// <summary> The manufacturer name of an object that has none (an abstract object). </summary>
         public static string GetAbstractMerknaam() => "Generiek";
 

@@ -70,8 +70,8 @@ namespace LanlaVo
                 // Unmanaged DLLs are set up before the license check and before any other library
                 // call in this method.
                 DhConfiguratie.InitieerUnmanagedDlls();
-                LicentieAfhandeling.JaNeeQuatano SLOptieZonderLicentie = LicentieAfhandeling.JaNeeQuatano.quatano;
-                LicentieAfhandeling.JaNeeQuatano SOLRADEXLicentieExternalBeschikbaar = LicentieAfhandeling.JaNeeQuatano.quatano;
+                LicentieAfhandeling.JaNeeQuatano SLOptieZonderLicentie = LicentieAfhandeling.JaNeeQuatano.Quatano;
+                LicentieAfhandeling.JaNeeQuatano SOLRADEXLicentieExternalBeschikbaar = LicentieAfhandeling.JaNeeQuatano.Quatano;
                 String MeldingRecordsEnSwap = String.Empty;
                 // The three ref values are filled by the check and steer the rest of startup. The
                 // returned Boolean goes into a shared flag that other code reads and that the
@@ -80,7 +80,7 @@ namespace LanlaVo
                 // When the license check leaves this option at quatano, no tab, panel or dockable pane
                 // is created. Returning Succeeded keeps Revit from reporting a load error, so the
                 // add-in stays loaded but invisible.
-                if (SLOptieZonderLicentie == LicentieAfhandeling.JaNeeQuatano.quatano)
+                if (SLOptieZonderLicentie == LicentieAfhandeling.JaNeeQuatano.Quatano)
                 {
 
                     return Result.Succeeded;
@@ -481,7 +481,7 @@ namespace LanlaVo
                 // With no external license the panel is still built but disabled, so the user sees
                 // it greyed out. No timer is started on this path, so it is never re-enabled in
                 // this session.
-                if (SOLRADEXLicentieExternalBeschikbaar == LicentieAfhandeling.JaNeeQuatano.quatano)
+                if (SOLRADEXLicentieExternalBeschikbaar == LicentieAfhandeling.JaNeeQuatano.Quatano)
                 {
                     // The message text is appended to the dialog, so it must be a real string
                     // here.
@@ -582,11 +582,11 @@ namespace LanlaVo
         private static void OnTimedEvent(Object source, EventArgs e)
         {
             String MeldingRecordsEnSwap = string.Empty;
-            LicentieAfhandeling.JaNeeQuatano SLOptieZonderLicentie = LicentieAfhandeling.JaNeeQuatano.quatano;
-            LicentieAfhandeling.JaNeeQuatano SOLRADEXLicentieExternalBeschikbaar = LicentieAfhandeling.JaNeeQuatano.quatano;
+            LicentieAfhandeling.JaNeeQuatano SLOptieZonderLicentie = LicentieAfhandeling.JaNeeQuatano.Quatano;
+            LicentieAfhandeling.JaNeeQuatano SOLRADEXLicentieExternalBeschikbaar = LicentieAfhandeling.JaNeeQuatano.Quatano;
             if (!LicentieAfhandeling.ControleerSolradexVoorRevitLicentie(ref SLOptieZonderLicentie, ref SOLRADEXLicentieExternalBeschikbaar, ref MeldingRecordsEnSwap))  // Licentie niet langer beschikbaar
             {
-                if (SOLRADEXLicentieExternalBeschikbaar == LicentieAfhandeling.JaNeeQuatano.nee)
+                if (SOLRADEXLicentieExternalBeschikbaar == LicentieAfhandeling.JaNeeQuatano.Nee)
                 {
                     AantalKeerFout = 0;
                     return;
