@@ -1,6 +1,5 @@
 // Namespaces that 116's files bring in by using only: nothing of them is used by the files that build. Those of parts
 // not in the build yet (052 TelroRix, 075 TelroRixUI, 082 DhRevitDBBCommon, 118-120 RevitDBBImport) stand here empty too.
-namespace DH.Revit.Common { }
 namespace DRGV.Geometry { }
 namespace DRGV.Geometry.BCF { }
 namespace DhBasis.Applicatie { }
@@ -46,8 +45,6 @@ namespace LanlaVo.Browser.Helpers { }
 namespace LanlaVo.Browser.View { }
 namespace LanlaVo.Common { }
 namespace LanlaVo.Config { }
-namespace LanlaVo.DH.Classes { }
-namespace LanlaVo.DH.Dialogs { }
 namespace LanlaVo.G3D { }
 namespace LanlaVo.Helpers.Helpers { }
 namespace LanlaVo.Kozijnen.Helpers { }
@@ -55,9 +52,7 @@ namespace LanlaVo.Navigator.UI.Base { }
 namespace LanlaVo.Navigator.UI.Wizards { }
 namespace LanlaVo.Navigator.UI.Wizards.Controls { }
 namespace LanlaVo.Navigator.UI.Wizards.WizardsUitvoeren { }
-namespace LanlaVo.Navigator.Utils { }
 namespace LanlaVo.SOLRADEXModel { }
-namespace LanlaVo.Settings { }
 namespace LanlaVo.Toewijzing { }
 namespace LanlaVo.Transfer.Common { }
 namespace LanlaVo.UI { }
@@ -75,10 +70,6 @@ namespace RevitDBBImport.extstorage { }
 namespace RevitDBBImport.types { }
 namespace RevitDBBImport2023 { }
 namespace RevitRowSecChange { }
-namespace SOLRADEX { }
-namespace SOLRADEX.BaseCommon { }
-namespace SOLRADEX.RevitCommon { }
-namespace SOLRADEX.RevitSharedParameters { }
 namespace SOLRADEXImportDhData { }
 namespace SharedParameters2023 { }
 namespace SolbeDex2023 { }

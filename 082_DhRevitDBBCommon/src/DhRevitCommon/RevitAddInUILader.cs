@@ -1,5 +1,5 @@
 using System.Drawing;
-using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using DhRevitCommonUI;
 
 namespace ApplicatieLader
@@ -14,6 +14,6 @@ namespace ApplicatieLader
 
         public static string RevitVersionBuild { get; set; }
 
-        public static ImageSource getPngImage(Bitmap beeld) => UIHelperFuncties.getPngImage(beeld);
+        public static BitmapImage getPngImage(Bitmap beeld) => UIHelperFuncties.getPngImage(beeld);
     }
 }

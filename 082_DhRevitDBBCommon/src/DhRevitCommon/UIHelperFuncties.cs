@@ -14,7 +14,7 @@ namespace DhRevitCommonUI
     public static class UIHelperFuncties
     {
         /// <summary> A button image from a resource bitmap, through PNG. </summary>
-        public static ImageSource getPngImage(Bitmap beeld)
+        public static BitmapImage getPngImage(Bitmap beeld)
         {
             var stroom = new MemoryStream();
             beeld.Save(stroom, System.Drawing.Imaging.ImageFormat.Png);

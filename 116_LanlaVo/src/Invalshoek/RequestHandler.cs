@@ -8,7 +8,6 @@ using DhBasisCommon;
 using ZenneZo;
 using DhRevitDBBCommon.AppBijwerken;
 using LanlaVo.Navigator;
-using LanlaVo.Settings;
 using LanlaVo.Transfer.Common;
 using System;
 using System.Collections;

@@ -26,10 +26,6 @@ using Autodesk.Revit.UI.Selection;
 using Grid = Autodesk.Revit.DB.Grid;
 using View = Autodesk.Revit.DB.View;
 
-using SOLRADEX;
-using SOLRADEX.BaseCommon;
-using SOLRADEX.RevitCommon;
-using SOLRADEX.RevitSharedParameters;
 
 
 #endregion //Namespaces

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 using LanlaVo.Navigator.UI;
-using LanlaVo.Navigator.Utils;
 using System.Windows;
 using ExtensionMethods;
 using ApplicatieLader;

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI.Events;
 using ZenneZo.UI;
 using DhRevitCommonUI.Ribbon;
 using ImportDhData2023;
-using DH.Revit.Common;
 using LanlaVo.Navigator.UI.Base;
 using System;
 using System.Collections.Generic;
