@@ -17,6 +17,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Mechanical;
 using Document = Autodesk.Revit.DB.Document;
 using Category = Autodesk.Revit.DB.Category;
+using Dimension = Autodesk.Revit.DB.Dimension;
 using Autodesk.Revit.DB.Architecture;
 using ZenneZo;
 using DhRevitDBBCommon;

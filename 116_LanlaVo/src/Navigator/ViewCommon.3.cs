@@ -505,7 +505,7 @@ namespace LanlaVo.Navigator {
       }
     }
 
-    public static FilteredElementCollector ViewsCollectorInPhase(Document doc, ElementId phaseId) {
+    public static FilteredElementCollector ViewsCollectorInPhase(Document doc, ElementId phaseId = null) {
       if (doc != null) {
         //vanwege Family views
         if (phaseId != null && (doc.IsFamilyDocument == false)) {
