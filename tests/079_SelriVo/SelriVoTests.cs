@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -178,6 +179,48 @@ namespace SelriVoTests
             Assert.AreEqual(Result.Succeeded, host.Voer("Parameter\nBeheer", out _));
             Assert.IsTrue(doc.FamilyManager.get_Parameter("Lengte").IsInstance);
             Assert.IsNull(doc.FamilyManager.get_Parameter("Breedte"));
+        }
+
+        /// <summary> A workbook of one sheet with the rows as inline strings. </summary>
+        static string Werkblad(string pad, params string[][] regels)
+        {
+            using (var zip = new ZipArchive(File.Create(pad), ZipArchiveMode.Create))
+            {
+                void Schrijf(string naam, string xml) { using (var w = new StreamWriter(zip.CreateEntry(naam).Open())) w.Write(xml); }
+                Schrijf("xl/workbook.xml", "<workbook xmlns='http://schemas.openxmlformats.org/spreadsheetml/2006/main' xmlns:r='http://schemas.openxmlformats.org/officeDocument/2006/relationships'><sheets><sheet name='Blad1' sheetId='1' r:id='rId1'/></sheets></workbook>");
+                Schrijf("xl/_rels/workbook.xml.rels", "<Relationships xmlns='http://schemas.openxmlformats.org/package/2006/relationships'><Relationship Id='rId1' Type='http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet' Target='worksheets/sheet1.xml'/></Relationships>");
+                Schrijf("xl/worksheets/sheet1.xml", "<worksheet xmlns='http://schemas.openxmlformats.org/spreadsheetml/2006/main'><sheetData>"
+                    + string.Concat(regels.Select(r => "<row>" + string.Concat(r.Select(c => "<c t='inlineStr'><is><t>" + c + "</t></is></c>")) + "</row>")) + "</sheetData></worksheet>");
+            }
+            return pad;
+        }
+
+        [TestMethod]
+        public void NorlaRexMaaktDeDaktypesVanHetWerbladInHetTemplate()
+        {
+            string map = RevitBestanden.Map();
+            var host = Toolbox();
+            RevitBestanden.Project(map, host);
+            string template = Path.Combine(map, "template.rvt");
+            File.WriteAllText(template, "daktype; Basis; 22 Finish2 27_Tengels; 18 Structure 27_NorlaRex-Spaanplaat; 100 Finish2 27_NorlaRex-EPS\n");
+            string blad = Werkblad(Path.Combine(map, "dakplaten.xlsx"), new[] { "Type", "Opbouw" }, new[] { "SlimFix 100", "22;18;100;12" }, new[] { "SlimFix 200", "22;18;200;12" });
+            string info = null;
+            InDialoog<SelriVo.NorlaRexForm>(d =>
+            {
+                Veld<Control>(d, "tbExcelData").Text = Path.Combine(map, "ontbreekt.xlsx");
+                Veld<Control>(d, "tbTemplate").Text = template;
+                Veld<Control>(d, "tbSaveLocatie").Text = map;
+                Veld<Button>(d, "btOk").PerformClick();
+                Assert.AreEqual("", Veld<Label>(d, "lbSaveInfo").Text, "a sheet that is not there");
+                Veld<Control>(d, "tbExcelData").Text = blad;
+                Veld<Button>(d, "btOk").PerformClick();
+                info = Veld<Label>(d, "lbSaveInfo").Text;
+                d.Close();
+            });
+            Assert.AreEqual(Result.Succeeded, host.Voer("NorlaRex\nconvert", out _));
+            string bewaard = Path.Combine(map, "NorlaRex Dakstijlen.rvt");
+            Assert.AreEqual("2 types bewaard in " + bewaard, info);
+            CollectionAssert.Contains(File.ReadAllLines(bewaard), "daktype; SlimFix 200; 22 Finish2 27_Tengels; 18 Structure 27_NorlaRex-Spaanplaat; 200 Finish2 27_NorlaRex-EPS; 12 Finish1 27_NorlaRex-Spaanplaat");
         }
 
         [TestMethod]
