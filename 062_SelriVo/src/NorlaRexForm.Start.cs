@@ -33,7 +33,16 @@ namespace SelriVo
                 return;
             }
             bool dak = cbProduct.SelectedIndex == 0;
-            Document doc = mUIApp.Application.OpenDocumentFile(tbTemplate.Text);
+            Document doc;
+            try
+            {
+                doc = mUIApp.Application.OpenDocumentFile(tbTemplate.Text);
+            }
+            catch (Exception ex)
+            {
+                TaskDialog.Show("Fout", "Template niet te openen: " + ex.Message);
+                return;
+            }
             var basis = new FilteredElementCollector(doc).OfClass(dak ? typeof(RoofType) : typeof(WallType)).Cast<HostObjAttributes>().FirstOrDefault(t => t.GetCompoundStructure() != null);
             if (basis == null)
             {

@@ -196,7 +196,7 @@ namespace SelriVoTests
         }
 
         [TestMethod]
-        public void NorlaRexMaaktDeDaktypesVanHetWerbladInHetTemplate()
+        public void NorlaRexMaaktDeDaktypesVanHetWerkbladInHetTemplate()
         {
             string map = RevitBestanden.Map();
             var host = Toolbox();
