@@ -26,9 +26,8 @@ namespace DhApp
 
 			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
 			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
-			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
 			// Dh.dll heeft één onderwerp in DhRegistratie, het laatst geregistreerde: dat van het bestek, dat akties voorbereidt.
-			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
+			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
 			{
 				Onderwerp.Opstarten();
