@@ -76,7 +76,7 @@ namespace LanlaVo
                 // The three ref values are filled by the check and steer the rest of startup. The
                 // returned Boolean goes into a shared flag that other code reads and that the
                 // timer clears once the license is lost.
-                ZenneZo.ProjectUtils.SoftlockSOLRADEXVoorRevitBeschikbaar = LicentieAfhandeling.ControleerSolradexVoorRevitLicentie(ref SLOptieZonderLicentie, ref SOLRADEXLicentieExternalBeschikbaar, ref MeldingRecordsEnSwap);
+                ZenneZo.ProjectUtils.SoftlockSOLRADEXVoorRevitBeschikbaar = LicentieAfhandeling.ControleerSolradexVoorRevitLicentie(out SLOptieZonderLicentie, out SOLRADEXLicentieExternalBeschikbaar, out MeldingRecordsEnSwap);
                 // When the license check leaves this option at quatano, no tab, panel or dockable pane
                 // is created. Returning Succeeded keeps Revit from reporting a load error, so the
                 // add-in stays loaded but invisible.
@@ -584,7 +584,7 @@ namespace LanlaVo
             String MeldingRecordsEnSwap = string.Empty;
             LicentieAfhandeling.JaNeeQuatano SLOptieZonderLicentie = LicentieAfhandeling.JaNeeQuatano.Quatano;
             LicentieAfhandeling.JaNeeQuatano SOLRADEXLicentieExternalBeschikbaar = LicentieAfhandeling.JaNeeQuatano.Quatano;
-            if (!LicentieAfhandeling.ControleerSolradexVoorRevitLicentie(ref SLOptieZonderLicentie, ref SOLRADEXLicentieExternalBeschikbaar, ref MeldingRecordsEnSwap))  // Licentie niet langer beschikbaar
+            if (!LicentieAfhandeling.ControleerSolradexVoorRevitLicentie(out SLOptieZonderLicentie, out SOLRADEXLicentieExternalBeschikbaar, out MeldingRecordsEnSwap))  // Licentie niet langer beschikbaar
             {
                 if (SOLRADEXLicentieExternalBeschikbaar == LicentieAfhandeling.JaNeeQuatano.Nee)
                 {
