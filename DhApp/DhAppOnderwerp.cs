@@ -10,14 +10,12 @@ using DhAfbeeldstijl;
 namespace DhApp
 {
 	/// <summary>
-	/// Onderwerp van de documentvensters: de tekst- en webviewer, het openen van een
-	/// tekstbestand, een nieuw, geopend of opgeslagen bestek (BelroRiaDocument), een geopend of
-	/// opgeslagen afbeeldstijldocument, een geopend geometriedocument en het laden en opslaan van een opstelling (.dho).
+	/// Onderwerp van de documentvensters: de tekst- en webviewer en het openen van een tekstbestand,
+	/// een bestek (BelroRiaDocument), een afbeeldstijldocument of een geometriedocument daarin.
 	/// </summary>
 	public class DhAppOnderwerp : EldaRioOnderwerp
 	{
 		const string cTekstbestanden = "Alle ondersteunde bestanden (*.rtf; *.txt; *.asc; *.utxt; *.htm; *.html; *.xml; *.svg)|*.rtf;*.txt;*.asc;*.utxt;*.htm;*.html;*.xml;*.svg|Alle bestanden (*.*)|*.*";
-		const string cOpstellingen = "Opstellingen (*.dho)|*.dho";
 
 		/// <summary>
 		/// Het onderwerp hoort bij de bibliotheek waarin de documenten en viewers staan.
@@ -30,13 +28,11 @@ namespace DhApp
 		public override void InitialiseerDialoog(DhWinForm WinDialoog)
 		{
 			HoofdDialoog = WinDialoog;
-			HoofdMenu["Nieuw"].Add(this, new DhClickHandler(this.BestekNieuw), null);
+			// Bestand > Nieuw, Openen en Opslaan zijn van het documentonderwerp (DhDocumentUI); Openen opent hier
+			// een tekstbestand alleen als een venster van dit onderwerp de focus heeft.
 			HoofdMenu["Openen"].Add(this, new DhClickHandler(this.BestandOpenen), null);
-			HoofdMenu["Opslaan"].Add(this, new DhClickHandler(this.BestandOpslaan), new DhUpdateHandler(this.BestekOpslaanBijwerken));
-			HoofdMenu["Opstelling laden"].Add(this, new DhClickHandler(this.OpstellingLaden), null);
-			HoofdMenu["Opstelling laden"].Onderwerpen[this].ToolbarVisible = false;
-			HoofdMenu["Opstelling opslaan"].Add(this, new DhClickHandler(this.OpstellingOpslaan), null);
-			HoofdMenu["Opstelling opslaan"].Onderwerpen[this].ToolbarVisible = false;
+			HoofdMenu["Openen"].Onderwerpen[this].MenuVisible = false;
+			HoofdMenu["Openen"].Onderwerpen[this].ToolbarVisible = false;
 			Dialoog.AddControl("DhDocViewerUI.RichTextViewer", "TekstViewer", "Tekst viewer", this, null);
 			Dialoog.AddControl("DhDocViewerUI.WebViewer", "WebViewer", "Web viewer", this, null);
 		}
@@ -73,17 +69,6 @@ namespace DhApp
 			DhAktieOpenen Openen = new DhAktieOpenen();
 			Openen.TeOpenen = Document;
 			HoofdDialoog.VoerAktieUit(Openen);
-		}
-
-		/// <summary>
-		/// Een nieuw bestek onder de gekozen naam; een bestaand bestand met die naam vervalt.
-		/// </summary>
-		private void BestekNieuw(DhCommando Commando)
-		{
-			SaveFileDialog SF = new SaveFileDialog();
-			SF.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek);
-			if (SF.ShowDialog() == DialogResult.OK)
-				BestekOpenen(SF.FileName, true);
 		}
 
 		private void BestekOpenen(string Bestand, bool Nieuw)
@@ -132,55 +117,6 @@ namespace DhApp
 			DhAktieOpenen Openen = new DhAktieOpenen();
 			Openen.TeOpenen = Document;
 			HoofdDialoog.VoerAktieUit(Openen);
-		}
-
-		/// <summary>
-		/// Legt eerst de wijzigingen in het venster met de focus vast; slaat dan het geopende bestek
-		/// en het geopende afbeeldstijldocument op.
-		/// </summary>
-		private void BestandOpslaan(DhCommando Commando)
-		{
-			if (!Dialoog.MaakOpname())
-				return;
-			if (Dialoog.GeefHuidig("BelroRiaDocument") is BelroRiaDocument)
-				BestekOpslaan(Commando);
-			DhAfbeeldstijlDocument Stijl = Dialoog.GeefHuidig("DhAfbeeldstijlDocument") as DhAfbeeldstijlDocument;
-			if (Stijl == null)
-				return;
-			DhResultaat Resultaat = Stijl.Opslaan();
-			if (!Resultaat.Resultaat)
-				MessageBox.Show(Resultaat.Melding);
-		}
-
-		private void BestekOpslaan(DhCommando Commando)
-		{
-			BelroRiaDocument Document = Dialoog.GeefHuidig("BelroRiaDocument") as BelroRiaDocument;
-			DhResultaat Resultaat = Document.Opslaan();
-			Document.MoederBestandOpslaan();
-			if (!Resultaat.Resultaat)
-				MessageBox.Show(Resultaat.Melding);
-		}
-
-		private void BestekOpslaanBijwerken(DhCommando Commando)
-		{
-			Commando.Onderwerpen[this].Enabled = Dialoog.GeefHuidig("BelroRiaDocument") is BelroRiaDocument
-				|| Dialoog.GeefHuidig("DhAfbeeldstijlDocument") is DhAfbeeldstijlDocument;
-		}
-
-		private void OpstellingLaden(DhCommando Commando)
-		{
-			OpenFileDialog OF = new OpenFileDialog();
-			OF.Filter = cOpstellingen;
-			if (OF.ShowDialog() == DialogResult.OK)
-				Dialoog.Layout.Inlezen(OF.FileName);
-		}
-
-		private void OpstellingOpslaan(DhCommando Commando)
-		{
-			SaveFileDialog SF = new SaveFileDialog();
-			SF.Filter = cOpstellingen;
-			if (SF.ShowDialog() == DialogResult.OK)
-				Dialoog.Layout.Opslaan(SF.FileName);
 		}
 	}
 }

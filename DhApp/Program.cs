@@ -27,12 +27,16 @@ namespace DhApp
 			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
 			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
 			// Dh.dll heeft één onderwerp in DhRegistratie, het laatst geregistreerde: dat van het bestek, dat akties voorbereidt.
-			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
+			// Het documentonderwerp (Bestand > Nieuw, Openen, Opslaan, Opslaan als) komt daarom ervoor, en vóór dat van de geometrie, dat in zijn menu Instellingen komt.
+			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhDocumentUI.DhDocumentOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
 			{
 				Onderwerp.Opstarten();
 				Onderwerp.InitialiseerDialoog(Hoofd);
 			}
+			// Zoals het venster dat voor Bestand, Bewerken en Beeld doet: de menu's van meer onderwerpen blijven open.
+			foreach (string Id in new[] { "Instellingen", "Importeren", "Exporteren" })
+				Menu[Id].Add(Hoofd);
 			Hoofd.Dialoog.ShowAllControls();
 			Application.Run(Hoofd);
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)

@@ -122,7 +122,7 @@ namespace EldaRio {
 			Onderwerpen[HuidigOnderwerp].OnClick(this);
 		}
 
-		public void Add(object Onderwerp, DhClickHandler ClickHandler, DhUpdateHandler UpdateHandler) {
+		public void Add(object Onderwerp, DhClickHandler ClickHandler = null, DhUpdateHandler UpdateHandler = null) {
 			DhOnderwerpCommando oc = new DhOnderwerpCommando(Onderwerp);
 			if(ClickHandler != null) {
 				oc.ClickHandler += ClickHandler;

@@ -155,7 +155,7 @@ namespace EldaRio
         /// <summary>
         /// Methode <c>AddControl</c>
         /// </summary>
-        public void AddControl(string KlasseNaam, string Naam, string Titel, EldaRioOnderwerp Onderwerp, object Tag)
+        public void AddControl(string KlasseNaam, string Naam, string Titel, EldaRioOnderwerp Onderwerp, object Tag = null)
         //----------------------------------------------------------------------------------------
         {
             DhControlStub ctrlstub;

@@ -289,48 +289,48 @@ namespace DhDocumentUI
 
 			// The three switches differ only in category and target buttons. Keep them in step
 			// with the assignments in OKButton_Click.
-			switch (opties[eBereikKategorie.Absoluut].Terugkoppeling)
+			switch (opties[eBereikKategorie.DhAbsoluut].Terugkoppeling)
 			{
-				case eBereikTerugkoppeling.Weigeren:
+				case eBereikTerugkoppeling.DhWeigeren:
 					AbsoluutWeigerenRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.AktiefMelden:
+				case eBereikTerugkoppeling.DhAktief:
 					AbsoluutAktiefRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.PassiefMelden:
+				case eBereikTerugkoppeling.DhPassief:
 					AbsoluutPassiefRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.Toestaan:
+				case eBereikTerugkoppeling.DhToestaan:
 					AbsoluutToestaanRadio.Checked = true;
 					break;
 			}
-			switch (opties[eBereikKategorie.Bouwkundig].Terugkoppeling)
+			switch (opties[eBereikKategorie.DhBouwkundig].Terugkoppeling)
 			{
-				case eBereikTerugkoppeling.Weigeren:
+				case eBereikTerugkoppeling.DhWeigeren:
 					BouwkundigWeigerenRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.AktiefMelden:
+				case eBereikTerugkoppeling.DhAktief:
 					BouwkundigAktiefRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.PassiefMelden:
+				case eBereikTerugkoppeling.DhPassief:
 					BouwkundigPassiefRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.Toestaan:
+				case eBereikTerugkoppeling.DhToestaan:
 					BouwkundigToestaanRadio.Checked = true;
 					break;
 			}
-			switch (opties[eBereikKategorie.Courant].Terugkoppeling)
+			switch (opties[eBereikKategorie.DhCourant].Terugkoppeling)
 			{
-				case eBereikTerugkoppeling.Weigeren:
+				case eBereikTerugkoppeling.DhWeigeren:
 					CourantWeigerenRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.AktiefMelden:
+				case eBereikTerugkoppeling.DhAktief:
 					CourantAktiefRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.PassiefMelden:
+				case eBereikTerugkoppeling.DhPassief:
 					CourantPassiefRadio.Checked = true;
 					break;
-				case eBereikTerugkoppeling.Toestaan:
+				case eBereikTerugkoppeling.DhToestaan:
 					CourantToestaanRadio.Checked = true;
 					break;
 			}
@@ -345,59 +345,59 @@ namespace DhDocumentUI
 			// Writes into the option objects returned by the indexer of the global settings.
 			// Nothing is stored or saved beyond that here.
 			DhBereikOpties bereikopties = DhGlobaleInstellingen.BereikOpties;
-			DhBereikOptie opties = bereikopties[eBereikKategorie.Absoluut];
+			DhBereikOptie opties = bereikopties[eBereikKategorie.DhAbsoluut];
 			// If no button in a group is checked, that category keeps its existing value.
 			if (AbsoluutWeigerenRadio.Checked )
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.Weigeren;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhWeigeren;
 			}
 			else if (AbsoluutAktiefRadio.Checked )
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.AktiefMelden;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhAktief;
 			}
 			else if (AbsoluutPassiefRadio.Checked )
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.PassiefMelden;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhPassief;
 			}
 			else if (AbsoluutToestaanRadio.Checked )
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.Toestaan;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhToestaan;
 			}
 
-			opties = bereikopties[eBereikKategorie.Bouwkundig];
+			opties = bereikopties[eBereikKategorie.DhBouwkundig];
 			if (BouwkundigWeigerenRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.Weigeren;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhWeigeren;
 			}
 			else if (BouwkundigAktiefRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.AktiefMelden;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhAktief;
 			}
 			else if (BouwkundigPassiefRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.PassiefMelden;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhPassief;
 			}
 			else if (BouwkundigToestaanRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.Toestaan;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhToestaan;
 			}
 
-			opties = bereikopties[eBereikKategorie.Courant];
+			opties = bereikopties[eBereikKategorie.DhCourant];
 			if (CourantWeigerenRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.Weigeren;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhWeigeren;
 			}
 			else if (CourantAktiefRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.AktiefMelden;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhAktief;
 			}
 			else if (CourantPassiefRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.PassiefMelden;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhPassief;
 			}
 			else if (CourantToestaanRadio.Checked)
 			{
-				opties.Terugkoppeling = eBereikTerugkoppeling.Toestaan;
+				opties.Terugkoppeling = eBereikTerugkoppeling.DhToestaan;
 			}
 		}
 	}

@@ -50,7 +50,7 @@ namespace DhDocumentUI
         // Lookup order is the user's layout folder first, then the Huis-level layout folder. The
         // fallback path is used even if that file does not exist either.
         if (OpstellingenMap == "" || !File.Exists(fnaam))
-          fnaam = Path.Combine(DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.Huis), mOpstelling) + ".dho";
+          fnaam = Path.Combine(DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.DigiHuis), mOpstelling) + ".dho";
         HoofdDialoog.Dialoog.Layout.Inlezen(fnaam);
       }
     }
@@ -130,7 +130,7 @@ namespace DhDocumentUI
 
       // Model
       DhObjectDocument ObjectDocument = Context["DhObjectDocument"] as DhObjectDocument;
-      if (ObjectDocument != null && ObjectDocument.WijzigStatus == eWijzigStatus.Gewijzigd)
+      if (ObjectDocument != null && ObjectDocument.WijzigStatus == eWijzigStatus.DhGewijzigd)
       {
         // When only one document has changed, this holds its kind for the message. When several
         // have changed, only the count is shown, so the last kind written here is not used.
@@ -140,7 +140,7 @@ namespace DhDocumentUI
 
       // Geometrie
       DhGeDocument GeDocument = Context["DhGeDocument"] as DhGeDocument;
-      if (GeDocument != null && GeDocument.WijzigStatus == eWijzigStatus.Gewijzigd)
+      if (GeDocument != null && GeDocument.WijzigStatus == eWijzigStatus.DhGewijzigd)
       {
         WijzigingsString = "Geometrie";
         AantalGewijzigd++;
@@ -148,7 +148,7 @@ namespace DhDocumentUI
 
       // Recept
       FenteNiaDocument ReceptDocument = Context["FenteNiaDocument"] as FenteNiaDocument;
-      if (ReceptDocument != null && ReceptDocument.WijzigStatus == eWijzigStatus.Gewijzigd)
+      if (ReceptDocument != null && ReceptDocument.WijzigStatus == eWijzigStatus.DhGewijzigd)
       {
         WijzigingsString = "Recept";
         AantalGewijzigd++;
@@ -163,7 +163,7 @@ namespace DhDocumentUI
           FenteNiaDocument Document = Recepten[i].Ouder as FenteNiaDocument;
           // The recipe that is current in the context is also a member of the recipe collection;
           // excluding it here stops it from being counted twice.
-          if (Document != null && Document.WijzigStatus == eWijzigStatus.Gewijzigd && Document != ReceptDocument)
+          if (Document != null && Document.WijzigStatus == eWijzigStatus.DhGewijzigd && Document != ReceptDocument)
           {
             WijzigingsString = "Recept";
             AantalGewijzigd++;
@@ -173,7 +173,7 @@ namespace DhDocumentUI
 
       // Bestek
       BelroRiaDocument BestekDefDocument = Context["BelroRiaDocument"] as BelroRiaDocument;
-      if (BestekDefDocument != null && BestekDefDocument.WijzigStatus == eWijzigStatus.Gewijzigd)
+      if (BestekDefDocument != null && BestekDefDocument.WijzigStatus == eWijzigStatus.DhGewijzigd)
       {
         WijzigingsString = "Bestek";
         AantalGewijzigd++;
@@ -181,7 +181,7 @@ namespace DhDocumentUI
 
       // Afbeeldstijl
       DhAfbeeldstijlDocument AfbeeldstijlDocument = Context["DhAfbeeldstijlDocument"] as DhAfbeeldstijlDocument;
-      if (AfbeeldstijlDocument != null && AfbeeldstijlDocument.WijzigStatus == eWijzigStatus.Gewijzigd)
+      if (AfbeeldstijlDocument != null && AfbeeldstijlDocument.WijzigStatus == eWijzigStatus.DhGewijzigd)
       {
         WijzigingsString = "Afbeeldstijl";
         AantalGewijzigd++;
@@ -217,7 +217,7 @@ namespace DhDocumentUI
 
       // Recept
       FenteNiaDocument ReceptDocument = Context["FenteNiaDocument"] as FenteNiaDocument;
-      if (ReceptDocument != null && ReceptDocument.WijzigStatus == eWijzigStatus.Gewijzigd)
+      if (ReceptDocument != null && ReceptDocument.WijzigStatus == eWijzigStatus.DhGewijzigd)
       {
         AantalGewijzigd++;
       }
@@ -228,7 +228,7 @@ namespace DhDocumentUI
         for (int i = 0; i < Recepten.Count; i++)
         {
           FenteNiaDocument Document = Recepten[i].Ouder as FenteNiaDocument;
-          if (Document != null && Document.WijzigStatus == eWijzigStatus.Gewijzigd && Document != ReceptDocument)
+          if (Document != null && Document.WijzigStatus == eWijzigStatus.DhGewijzigd && Document != ReceptDocument)
           {
             AantalGewijzigd++;
           }
@@ -286,16 +286,16 @@ namespace DhDocumentUI
 
           //maak nieuwe database met partities aan.
           string DirName = Path.GetDirectoryName(ObjectDocument.BestandsNaam);
-          DhDbData.DhDbKluis2Manager.DhDbDbPartitieType DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.SpatialPartitieBestand;
+          DhDbData.DhDbKluis2Manager.DhDbDbPartitieType DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Project;
           // Creates a fresh single-partition "Magazijn" database in the model's folder. The -1 and
           // the upgrade status are passed through as they stand.
           var MagazijnDbId = DhDbData.DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie("Magazijn", DirName, DbPartitieType,
-                                DhGebouwModel.DhDbUpgradeAction.GetUpgradeStatus(DirName, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NieuweDatabaseMagID), -1);
+                                DhGebouwModel.DhDbUpgradeAction.GetUpgradeStatus(DirName, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GeheelUpgraden), -1);
 
           // Without partition-writer rights the new database cannot be written; the exception
           // aborts the rest of the creation, so the cursor stays on WaitCursor.
           if( !DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(MagazijnDbId,
-                MagazijnDbId, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Functioneel))
+                MagazijnDbId, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
           {
             throw new LorsaLin.DhException("Geen partitiewriter toegang verleend");
           }
@@ -753,7 +753,7 @@ namespace DhDocumentUI
           DhDocument.DhBasisDocument Doc = Object.Ouder as DhDocument.DhBasisDocument;
           if (Doc != null)
           {
-            if (Doc.WijzigStatus == eWijzigStatus.Onveranderd)
+            if (Doc.WijzigStatus == eWijzigStatus.DhOnbepaald)
             {
               // Object kan toch nog gebruikt worden
               if (Dialoog.Context.IndexOf(Doc) >= 0)
@@ -870,7 +870,7 @@ namespace DhDocumentUI
       }
       string OpstellingenMap = DhGebruikersInstellingen.OpstellingenMap;
       if (OpstellingenMap == "")
-        OpstellingenMap = DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.Huis);
+        OpstellingenMap = DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.DigiHuis);
       // Unlike the Opstelling setter, saving does not fall back to the Huis folder when the user's
       // layout folder is set but the file is not there yet.
       HoofdDialoog.Dialoog.Layout.Opslaan(OpstellingenMap + Path.DirectorySeparatorChar + mOpstelling + ".dho");
@@ -881,7 +881,7 @@ namespace DhDocumentUI
       SF.Title = "Bepaal de naam van de opstelling";
       SF.InitialDirectory = DhGebruikersInstellingen.OpstellingenMap;
       if (SF.InitialDirectory == "")
-        SF.InitialDirectory = DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.Huis);
+        SF.InitialDirectory = DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.DigiHuis);
       SF.Filter = "Opstellingen (*.dho)|*.dho";
       SF.FileName = mOpstelling;
       if (SF.ShowDialog() == DialogResult.OK && SF.FileName != "")
@@ -896,7 +896,7 @@ namespace DhDocumentUI
       OF.Title = "Selecteer een opstelling";
       OF.InitialDirectory = DhGebruikersInstellingen.OpstellingenMap;
       if (OF.InitialDirectory == "")
-        OF.InitialDirectory = DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.Huis);
+        OF.InitialDirectory = DhConfiguratie.GeefOpstellingenPad(DhConfiguratie.NivoType.DigiHuis);
       OF.Filter = "Opstellingen (*.dho)|*.dho";
       // The dialog result is not checked; a cancelled dialog leaves FileName empty, so nothing is
       // loaded.
@@ -1134,15 +1134,15 @@ namespace DhDocumentUI
 
           //maak nieuwe database met partities aan.
           string DirName = Path.GetDirectoryName(ObjectDocument.BestandsNaam);
-          DhDbData.DhDbKluis2Manager.DhDbDbPartitieType DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.SpatialPartitieBestand;
+          DhDbData.DhDbKluis2Manager.DhDbDbPartitieType DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Project;
           var MagazijnDbId = DhDbData.DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie("Magazijn",
                                 DirName, DbPartitieType,
-                                DhGebouwModel.DhDbUpgradeAction.GetUpgradeStatus(DirName, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NieuweDatabaseMagID), -1);
+                                DhGebouwModel.DhDbUpgradeAction.GetUpgradeStatus(DirName, DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GeheelUpgraden), -1);
 
           (oudeObjectModel).DatabaseId = MagazijnDbId;
 
           if (!DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(MagazijnDbId, MagazijnDbId, 
-            DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Functioneel))
+            DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
           {
             throw new LorsaLin.DhException("Geen partitiewriter toegang verleend");
           }
@@ -1397,7 +1397,7 @@ namespace DhDocumentUI
       Slot.LockVerkregenActie = () =>
             {
 
-              var DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.SpatialPartitieBestand;
+              var DbPartitieType = DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.Project;
               bool Gedeeld = false;
 
               // Local values are given names only to label the arguments of the call below;
@@ -1411,10 +1411,10 @@ namespace DhDocumentUI
 
               MagazijnDbId = DhDbData.DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie("Magazijn", Pad, Gedeeld,
                     BestandsDbWordtPartitieWriter, EnkelVoorConvertie, EnkelInEigenMap, DbPartitieType, false, DhGebouwModel.DhDbUpgradeAction.GetUpgradeStatus(Pad,
-                          DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NieuweDatabaseMagID), -1, out DbIsNieuw, out PktCoordsGewijzigd);
+                          DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.GeheelUpgraden), -1, out DbIsNieuw, out PktCoordsGewijzigd);
 
               if (!DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(MagazijnDbId, MagazijnDbId, 
-                    DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Functioneel))
+                    DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
               {
                 throw new LorsaLin.DhException("Geen partitiewriter toegang verleend");
               }
@@ -1433,7 +1433,7 @@ namespace DhDocumentUI
       ProjectWisselen.NieuweProjectNaam = DhConfiguratie.VanModelNaarProject(ObjectDocument.BestandsNaam);
       // These checks come after the database has been opened, so returning here leaves that
       // database open and the project unchanged.
-      if (!DhConfiguratie.IsProjectNaamValide(ProjectWisselen.NieuweProjectNaam, DhConfiguratie.NivoType.Huis))
+      if (!DhConfiguratie.IsProjectNaamValide(ProjectWisselen.NieuweProjectNaam, DhConfiguratie.NivoType.DigiHuis))
       {
         MessageBox.Show("Project pad mag niet gelijk zijn aan het syvenex pad");
         return;

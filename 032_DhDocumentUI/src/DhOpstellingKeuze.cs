@@ -678,6 +678,6 @@ public class DhOpstellingKeuze : EldaRio.DhWinControl
 		{
 			return;
 		}
-		((DhDocumentOnderwerp)LorsaLin.DhRegistratie.GeefOnderwerp(this)).Opstelling = text;
+		((DhDocumentOnderwerp)Onderwerp).Opstelling = text;
 	}
 }

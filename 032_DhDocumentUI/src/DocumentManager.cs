@@ -16,7 +16,6 @@ using DhGebouwModel;
 using FenteNia;
 using BelroRia;
 using DhAfbeeldstijl;
-using NetMag.Common.Ui;
 using DhAlfaGeometrie;
 
 namespace DhDocumentUI
@@ -1181,7 +1180,7 @@ namespace DhDocumentUI
                     // The project-path checks run in every mode except Opslaan. They compare the
                     // project path derived from the model name with the Dh and Buro levels.
                     string lProjectPad = DhConfiguratie.VanModelNaarProject(naamModel);
-                    if (!DhConfiguratie.IsProjectNaamValide(lProjectPad, DhConfiguratie.NivoType.Dh))
+                    if (!DhConfiguratie.IsProjectNaamValide(lProjectPad, DhConfiguratie.NivoType.DigiHuis))
                     {
                         MessageBox.Show("Project pad mag niet gelijk zijn aan het syvenex pad");
                         return false;
@@ -1592,7 +1591,7 @@ namespace DhDocumentUI
                 if (mMode != AktieMode.Opslaan)
                 {
                     string lProjectPad = DhConfiguratie.VanModelNaarProject(naamGebouwModel);
-                    if (!DhConfiguratie.IsProjectNaamValide(lProjectPad, DhConfiguratie.NivoType.Dh))
+                    if (!DhConfiguratie.IsProjectNaamValide(lProjectPad, DhConfiguratie.NivoType.DigiHuis))
                     {
                         MessageBox.Show("Project pad mag niet gelijk zijn aan het syvenex pad");
                         return false;
@@ -2070,7 +2069,7 @@ namespace DhDocumentUI
             {
                 System.Windows.Forms.SaveFileDialog Dialoog = new System.Windows.Forms.SaveFileDialog();
 
-                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.Geometrie);
+                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhGeometrie);
                 // The project CAD folder is the default start folder. It is replaced by the folder
                 // of fileName when that file or that folder exists.
                 Dialoog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Project);
@@ -2113,7 +2112,7 @@ namespace DhDocumentUI
 			{
 				OpenFileDialog Dialoog = new OpenFileDialog();
 
-				Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.Geometrie);
+				Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhGeometrie);
 				Dialoog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Project);
 				if (fileName != "") 
 				{
@@ -2261,7 +2260,7 @@ namespace DhDocumentUI
             {
                 System.Windows.Forms.SaveFileDialog Dialoog = new System.Windows.Forms.SaveFileDialog();
 
-                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.BestekDatabase);
+                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek);
                 Dialoog.InitialDirectory = DhConfiguratie.GeefBestekPad(DhConfiguratie.NivoType.Project);
                 if (fileName != "") 
                 {
@@ -2297,7 +2296,7 @@ namespace DhDocumentUI
 			{
 				OpenFileDialog Dialoog = new OpenFileDialog();
 
-                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.BestekDatabase);
+                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhBestek);
 				Dialoog.InitialDirectory = DhConfiguratie.GeefBestekPad(DhConfiguratie.NivoType.Project);
 				if (fileName != "") 
 				{
@@ -2355,7 +2354,7 @@ namespace DhDocumentUI
             {
                 System.Windows.Forms.SaveFileDialog Dialoog = new System.Windows.Forms.SaveFileDialog();
 
-                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.Afbeeldstijl);
+                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhAfbeeldStijl);
                 Dialoog.InitialDirectory = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.Project);
                 if (fileName != "") 
                 {
@@ -2391,7 +2390,7 @@ namespace DhDocumentUI
 			{
 				OpenFileDialog Dialoog = new OpenFileDialog();
 
-                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.Afbeeldstijl);
+                Dialoog.Filter = DhBasisDocument.GeefBestandenFilter(eItemWaardeType.DhAfbeeldStijl);
 				Dialoog.InitialDirectory = DhConfiguratie.GeefAfbeeldstijlenPad(DhConfiguratie.NivoType.Project);
                 if (fileName != "")
                 {
@@ -2437,7 +2436,7 @@ namespace DhDocumentUI
                 Dialoog.Filter = "XML voorportaal (*.xml)|*.xml|Alle bestanden (*.*)|*.*";
                 // This row starts in the CAD folder at Dh level, not at Project level as the
                 // geometry row does.
-                Dialoog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Dh);
+                Dialoog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.DigiHuis);
                 if (fileName != "") 
                 {
                     if (DhBestandsSysteem.BestandBestaat(fileName))
@@ -2473,7 +2472,7 @@ namespace DhDocumentUI
 				OpenFileDialog Dialoog = new OpenFileDialog();
 
                 Dialoog.Filter = "XML voorportaal (*.xml)|*.xml|All files (*.*)|*.*";
-				Dialoog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Dh);
+				Dialoog.InitialDirectory = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.DigiHuis);
                 if (fileName != "") 
                 {
                     if (DhBestandsSysteem.BestandBestaat(fileName))
