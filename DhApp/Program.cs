@@ -23,6 +23,9 @@ namespace DhApp
 			// Na Attach, zodat de opstelling de maat van het venster kent.
 			Hoofd.Size = new System.Drawing.Size(900, 650);
 			Hoofd.MaakStandaardMenu();
+			// Zoals het venster dat voor Bestand, Bewerken en Beeld doet, vóór de onderwerpen: de menu's van meer onderwerpen blijven open.
+			Menu["Importeren"].Add(Hoofd);
+			Menu["Exporteren"].Add(Hoofd);
 
 			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
 			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
@@ -34,9 +37,6 @@ namespace DhApp
 				Onderwerp.Opstarten();
 				Onderwerp.InitialiseerDialoog(Hoofd);
 			}
-			// Zoals het venster dat voor Bestand, Bewerken en Beeld doet: de menu's van meer onderwerpen blijven open.
-			foreach (string Id in new[] { "Instellingen", "Importeren", "Exporteren" })
-				Menu[Id].Add(Hoofd);
 			Hoofd.Dialoog.ShowAllControls();
 			Application.Run(Hoofd);
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)

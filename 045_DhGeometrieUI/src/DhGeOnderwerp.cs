@@ -18,9 +18,12 @@ namespace DhGeometrieUI
         public override void InitialiseerDialoog(DhWinForm WinDialoog)
         {
             HoofdDialoog = WinDialoog;
+            // Het menu Instellingen is van het documentonderwerp (032); zonder dat maakt dit onderwerp het.
             if (HoofdMenu["Instellingen"] == null)
+            {
                 HoofdMenu.Add(new DhCommando { Id = "Instellingen", Tekst = "Instellingen", TooltipTekst = "Instellingen", StatusbarTekst = "Instellingen menu" });
-            HoofdMenu["Instellingen"].Add(this, null, null);
+                HoofdMenu["Instellingen"].Add(this, null, null);
+            }
             DhCommando Commando = DhGeometrieCommandos.RDFEngine();
             HoofdMenu.Add(Commando);
             Commando.Add(this, RDFEngineClick, RDFEngineUpdate);
