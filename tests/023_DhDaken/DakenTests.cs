@@ -71,6 +71,18 @@ namespace Dh.Tests.DhDaken023
         }
 
         [TestMethod]
+        public void MaximaleNokhoogte_VerschaaltDeVlakken()
+        {
+            var dak = new DhDakObject { Hoek = DhDakUtils.g2r(45), NokHoogte = 3000 };
+            dak.ReadDhg(Lijnen(Goot.Replace(",3000", ",0")));
+            var r = new DhDakRekenfunctie(dak) { Oppervlak = dak.GeefOpperVlak() };
+            r.ZetMaximaleNokhoogte(3000);
+            Assert.IsTrue(r.Bereken());
+            Assert.AreEqual(DhDakObject.NokHoogteFlags.Verschalen, dak.AanpassingNokhoogte);
+            Assert.AreEqual(3000, r.DakvlakkenBoven.SelectMany(v => v.Punten).Max(p => p.z), 1);
+        }
+
+        [TestMethod]
         public void GeenGeslotenGoot_GeenGrondvlak()
         {
             var open = new DhDakObject();
