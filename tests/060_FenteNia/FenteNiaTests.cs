@@ -107,6 +107,21 @@ namespace Dh.Tests.FenteNia060
         }
 
         [TestMethod]
+        public void Configurator_GaatNaarDeStramienHandler()
+        {
+            Importeer("Recepten tekstversie 1\nC\n\n<Variabelen>\nConfigurator : Uit : Tekst\nInstantie : In : Tekst\nDhgUit : Uit : Geometrie\n</Variabelen>\nConfigurator := \"Gebouw\"\n", out DhReRecept recept);
+            var rt = (DhReRuntimeRecept)recept.MaakRuntimeData();
+            var gebouw = new DhGeGeometrie();
+            DhReOperatieConfigurator.VoerUitStramien handler = r => { r.Variabelen[DhReOperatieGebouw.DhgUit].Waarde = gebouw; return true; };
+            DhReOperatieGebouw.VoerUitStramienEvent += handler;
+            try { Assert.IsTrue(recept.VoerUit(rt)); }
+            finally { DhReOperatieGebouw.VoerUitStramienEvent -= handler; }
+            Assert.AreSame(gebouw, rt.Variabelen["DhgUit"].Waarde);
+            Importeer("Recepten tekstversie 1\nC\n\n<Variabelen>\nConfigurator : Uit : Tekst\n</Variabelen>\nConfigurator := \"Trap\"\n", out recept);
+            Assert.ThrowsException<DhException>(() => recept.VoerUit(recept.MaakRuntimeData()));
+        }
+
+        [TestMethod]
         public void Bewerken_ToevoegenZoekenVerwijderen()
         {
             Importeer(Rij, out DhReRecept recept);
