@@ -569,7 +569,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsRuimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string soort = "";
                 string type = "";
@@ -602,7 +602,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerblijfsruimte(DhInstantiesModel gebouwModel, Guid verblijfsruimteId)
         {
-            if (gebouwModel.GeefInstantieType(verblijfsruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(verblijfsruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -623,7 +623,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerblijfsruimteBedruimte(DhInstantiesModel gebouwModel, Guid VerblijfsruimteId)
         {
-            if (gebouwModel.GeefInstantieType(VerblijfsruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(VerblijfsruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -644,7 +644,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerblijfsruimteCel(DhInstantiesModel gebouwModel, Guid VerblijfsruimteId)
         {
-            if (gebouwModel.GeefInstantieType(VerblijfsruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(VerblijfsruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -662,7 +662,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerblijfsruimteLogiesverblijf(DhInstantiesModel gebouwModel, Guid VerblijfsruimteId)
         {
-            if (gebouwModel.GeefInstantieType(VerblijfsruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(VerblijfsruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -683,7 +683,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsOnbenoemdeRuimte(DhInstantiesModel gebouwModel, Guid RuimteId)
         {
-            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -708,7 +708,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBadruimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -734,7 +734,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBadruimteMetToilet(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string soort = "";
                 string type = "";
@@ -759,7 +759,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsSanitaireRuimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -779,7 +779,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsInstallatieRuimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -833,7 +833,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsAOR(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -850,7 +850,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsAOS(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -867,7 +867,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsKruipruimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -887,7 +887,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsOnverwarmdeZolder(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -907,7 +907,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsSterkGeventileerdeSerre(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -927,7 +927,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBuitenruimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -953,7 +953,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsLuchtBuitenBuitengeluid(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -976,7 +976,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBuiten(DhInstantiesModel gebouwModel, Guid RuimteId)
         {
-            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string Soort = "";
                 string Type = "";
@@ -1008,7 +1008,7 @@ namespace CYMELIA
             bool verwarmd = false;
 
             // Only instances of class Ruimte can be heated. Anything else always returns false.
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RU)
             {
                 // Lookup order is the entered value, then the fixed-rate value, then the default.
                 // The first non-null one that passes the type check decides.
@@ -1052,7 +1052,7 @@ namespace CYMELIA
         internal static bool GeefBinnenEigenschapRuimte(DhInstantie ruimte)
         {
             // Callers must pass a room. Any other class throws instead of returning false.
-            if (ruimte.Klasse != DhDbKlasseEnum.Ruimte)
+            if (ruimte.Klasse != DhDbKlasseEnum.RU)
             {
                 throw new DhException("Aangeboden instantie is geen ruimte");
             }
@@ -1107,7 +1107,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBergruimte(DhInstantiesModel gebouwModel, Guid RuimteId)
         {
-            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort = "";
                 string type = "";
@@ -1132,7 +1132,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBuitenberging(DhInstantiesModel gebouwModel, Guid RuimteId)
         {
-            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort = "";
                 string type = "";
@@ -1157,8 +1157,8 @@ namespace CYMELIA
         /// </summary>
         public static bool IsGebouw(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            // Alleen het ifcgebouw is een geometriegebouw (DhDbKlasseEnum.Gebouw)
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Gebouw)
+            // Alleen het ifcgebouw is een geometriegebouw (DhDbKlasseEnum.GEB)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.GEB)
             {
                 return true;
             }
@@ -1190,7 +1190,7 @@ namespace CYMELIA
         public static bool IsVertrek(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
             bool isVertrek = false;
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 if (IsRuimte(gebouwModel, ruimteId) ||
                     IsBadruimte(gebouwModel, ruimteId))
@@ -1235,7 +1235,7 @@ namespace CYMELIA
         public static bool IsOverigeRuimte(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
             bool isOverigeRuimte = false;
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 if (IsRuimte(gebouwModel, ruimteId) ||
                     IsBadruimte(gebouwModel, ruimteId))
@@ -1284,7 +1284,7 @@ namespace CYMELIA
         public static bool IsZolder(DhInstantiesModel gebouwModel, Guid ruimteId)
         {
             bool isZolder = false;
-            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(ruimteId) == DhDbKlasseEnum.RU)
             {
                 if (IsRuimte(gebouwModel, ruimteId) ||
                     IsBadruimte(gebouwModel, ruimteId))
@@ -1310,7 +1310,7 @@ namespace CYMELIA
             Guid constructieTypeEigenschap = new Guid("d39afe3a-0359-4bb1-b846-458705ee5de5"); // soortconstructie (classificatie)
             string mustType = string.Empty;
 
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Constructie)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.CON)
             {
                 // The classification value must pass the type check before it is cast to string.
                 // Otherwise an empty string is returned, never null.
@@ -1345,7 +1345,7 @@ namespace CYMELIA
             {
                 return false;
             }
-            if (gebouwModel.GeefInstantieType(ConstructieId) == DhDbKlasseEnum.Constructie)
+            if (gebouwModel.GeefInstantieType(ConstructieId) == DhDbKlasseEnum.CON)
             {
                 string Soort = "";
                 string Type = "";
@@ -1366,11 +1366,11 @@ namespace CYMELIA
         public static bool IsBuitenConstructie(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             bool isBuitenConstructie = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Constructie)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.CON)
             {
                 // Only rooms attached to the construction are considered; a construction with no
                 // such rooms is never an outside construction.
-                DhBasisGuidLijst ruimtens = gebouwModel.GeefSubInstantieInstanties(instantieId, DhDbKlasseEnum.Ruimte);
+                DhBasisGuidLijst ruimtens = gebouwModel.GeefSubInstantieInstanties(instantieId, DhDbKlasseEnum.RU);
                 isBuitenConstructie = false;
                 if (ruimtens.Count > 0)
                 {
@@ -1396,9 +1396,9 @@ namespace CYMELIA
         public static bool IsBinnenConstructie(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             bool isBinnenConstructie = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Constructie)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.CON)
             {
-                DhBasisGuidLijst ruimtens = gebouwModel.GeefSubInstantieInstanties(instantieId, DhDbKlasseEnum.Ruimte);
+                DhBasisGuidLijst ruimtens = gebouwModel.GeefSubInstantieInstanties(instantieId, DhDbKlasseEnum.RU);
                 // At least two rooms are needed. A construction bordering a single room never
                 // counts as inside, even if that room is heated.
                 if (ruimtens.Count > 1)
@@ -1427,7 +1427,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsRekenconstructie(DhInstantiesModel gebouwModel, Guid instantieId)
         {
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Constructie)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.CON)
             {
                 string Soort = "";
                 string Type = "";
@@ -1489,7 +1489,7 @@ namespace CYMELIA
         {
             Guid eigenschapId = new Guid("980778ba-73e6-4f99-9938-4d6e5916a661");
             bool isRuimteScheidendBouwdeel = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.BD)
             {
                 DhItemEigenschap eigenschap = gebouwModel.GeefInstantieEigenschap(instantieId, eigenschapId) as DhItemEigenschap;
                 if (eigenschap != null)
@@ -1564,7 +1564,7 @@ namespace CYMELIA
         {
             Guid OmgevingRuimteId = Guid.Empty;
 
-            if (gebouwModel.GeefInstantieType(bouwdeelId) != DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(bouwdeelId) != DhDbKlasseEnum.BD)
                 return OmgevingRuimteId;
 
             string Soort = "";
@@ -1634,7 +1634,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBuitenwand(DhInstantiesModel gebouwModel, Guid WandId)
         {
-            if (gebouwModel.GeefInstantieType(WandId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(WandId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1657,7 +1657,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsWand(DhInstantiesModel gebouwModel, Guid WandId)
         {
-            if (gebouwModel.GeefInstantieType(WandId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(WandId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1680,7 +1680,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsDak(DhInstantiesModel gebouwModel, Guid DakId)
         {
-            if (gebouwModel.GeefInstantieType(DakId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(DakId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1704,7 +1704,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVloer(DhInstantiesModel gebouwModel, Guid VloerId)
         {
-            if (gebouwModel.GeefInstantieType(VloerId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(VloerId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1727,7 +1727,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerdiepingsvloer(DhInstantiesModel gebouwModel, Guid VloerId)
         {
-            if (gebouwModel.GeefInstantieType(VloerId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(VloerId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1750,7 +1750,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBeganeGrondvloer(DhInstantiesModel gebouwModel, Guid VloerId)
         {
-            if (gebouwModel.GeefInstantieType(VloerId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(VloerId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1775,7 +1775,7 @@ namespace CYMELIA
         {
             try
             {
-                if (gebouwModel.GeefInstantieType(kozijnId) == DhDbKlasseEnum.Bouwdeel)
+                if (gebouwModel.GeefInstantieType(kozijnId) == DhDbKlasseEnum.BD)
                 {
                     string Soort = "";
                     string Patroon = "";
@@ -1799,7 +1799,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBCBKozijn(DhInstantiesModel gebouwModel, Guid kozijnId)
         {
-            if (gebouwModel.GeefInstantieType(kozijnId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(kozijnId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1893,7 +1893,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBinnendeurKozijn(DhInstantiesModel gebouwModel, Guid kozijnId)
         {
-            if (gebouwModel.GeefInstantieType(kozijnId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(kozijnId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -1974,7 +1974,7 @@ namespace CYMELIA
         public static bool IsBuitenKozijn(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             bool isBuitenBouwdeel = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.BD)
             {
                 if (IsKozijn(gebouwModel, instantieId))
                 {
@@ -1990,7 +1990,7 @@ namespace CYMELIA
         public static bool IsBinnenKozijn(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             bool isBinnenBouwdeel = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.BD)
             {
                 if (IsKozijn(gebouwModel, instantieId))
                 {
@@ -2046,7 +2046,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsSchil(DhInstantiesModel gebouwModel, Guid SchilId)
         {
-            if (gebouwModel.GeefInstantieType(SchilId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(SchilId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -2070,7 +2070,7 @@ namespace CYMELIA
         public static bool IsBuitenSchil(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             bool isBuitenSchil = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.BD)
             {
                 if (IsSchil(gebouwModel, instantieId))
                 {
@@ -2086,7 +2086,7 @@ namespace CYMELIA
         public static bool IsBinnenSchil(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             bool isBinnenSchil = false;
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.BD)
             {
                 if (IsSchil(gebouwModel, instantieId))
                 {
@@ -2260,12 +2260,12 @@ namespace CYMELIA
             DorviNo.DhDbKlasseEnum type = 0;
             DorviNo.DhDbKlasseEnum childType = gebouwModel.GeefInstantieType(childId);
             if (childType == DhDbKlasseEnum.Ruimtegroep) type = DhDbKlasseEnum.Ruimtegroep;
-            else if (childType == DhDbKlasseEnum.Ruimte) type = DhDbKlasseEnum.Ruimtegroep;
-            else if (childType == DhDbKlasseEnum.Bouwdeel) type = DhDbKlasseEnum.Ruimte;
-            else if (childType == DhDbKlasseEnum.Constructie) type = DhDbKlasseEnum.Ruimte;
-            else if (childType == DhDbKlasseEnum.Onderdeel) type = DhDbKlasseEnum.Bouwdeel;
-            else if (childType == DhDbKlasseEnum.Knooplijn) type = DhDbKlasseEnum.Onderdeel;
-            else if (childType == DhDbKlasseEnum.Gat) type = DhDbKlasseEnum.Constructie;
+            else if (childType == DhDbKlasseEnum.RU) type = DhDbKlasseEnum.Ruimtegroep;
+            else if (childType == DhDbKlasseEnum.BD) type = DhDbKlasseEnum.RU;
+            else if (childType == DhDbKlasseEnum.CON) type = DhDbKlasseEnum.RU;
+            else if (childType == DhDbKlasseEnum.OD) type = DhDbKlasseEnum.BD;
+            else if (childType == DhDbKlasseEnum.Knooplijn) type = DhDbKlasseEnum.OD;
+            else if (childType == DhDbKlasseEnum.Gat) type = DhDbKlasseEnum.CON;
             return type;
         }
 
@@ -2309,7 +2309,7 @@ namespace CYMELIA
         public static LorsaLin.DhBasisGuidLijst GeefAlleSubBCsOfVluchtroutesNaarBoven(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             DhBasisGuidLijst subBCOfVluchtroutes = new DhBasisGuidLijst();
-            if (gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.Ruimtegroep && gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.Ruimte)
+            if (gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.Ruimtegroep && gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.RU)
                 return subBCOfVluchtroutes;
 
             DhBasisGuidLijst ruimtecompartiments = new DhBasisGuidLijst();
@@ -2389,7 +2389,7 @@ namespace CYMELIA
         {
             DhBasisGuidLijst hResult = new DhBasisGuidLijst();
             DhBasisGuidLijst hConstructies = gebouwModel.GeefSubInstantieInstanties(instantieId
-                                                                                   , DorviNo.DhDbKlasseEnum.Constructie);
+                                                                                   , DorviNo.DhDbKlasseEnum.CON);
             for (int ndx = 0; ndx < hConstructies.Count; ndx++)
             {
                 hResult.Add(hConstructies[ndx]);
@@ -2409,7 +2409,7 @@ namespace CYMELIA
                 // not from the construction. Only results of class Ruimte are kept, each once.
                 foreach (Guid sRuimte in gebouwModel.GeefSubInstantieInstanties(item, GeefParentKlasseType(gebouwModel, instantieId)))
                 {
-                    if (gebouwModel.GeefInstantieType(sRuimte) == DhDbKlasseEnum.Ruimte && !hResult.Contains(sRuimte))
+                    if (gebouwModel.GeefInstantieType(sRuimte) == DhDbKlasseEnum.RU && !hResult.Contains(sRuimte))
                     {
                         hResult.Add(sRuimte);
                     }
@@ -2472,7 +2472,7 @@ namespace CYMELIA
             {
                 childlist.AddRange(GeefAlleRuimtegroepRuimtes(gebouwModel, ruimtegroeplist[ndx]));
             }
-            childlist.AddRange(gebouwModel.GeefInstantieSubInstanties(instantieId, DhDbKlasseEnum.Ruimte));
+            childlist.AddRange(gebouwModel.GeefInstantieSubInstanties(instantieId, DhDbKlasseEnum.RU));
             return childlist;
         }
 
@@ -2486,12 +2486,12 @@ namespace CYMELIA
             double? oppervlakteTemp = null;
             switch (gebouwModel.GeefInstantieType(instantieId))
             {
-                case DhDbKlasseEnum.Ruimte:
+                case DhDbKlasseEnum.RU:
                     // Rooms and space groups use only the building-regulation area. Constructions
                     // fall back to the plain area property.
                     oppervlakteTemp = gebouwModel.GeefInstantieEigenschapWaarde<double?>(instantieId, "bouwbesluit oppervlakte", null, false, false);
                     break;
-                case DhDbKlasseEnum.Constructie:
+                case DhDbKlasseEnum.CON:
                     oppervlakteTemp = gebouwModel.GeefInstantieEigenschapWaarde<double?>(instantieId, "bouwbesluit oppervlakte", null, false, false);
                     if (oppervlakteTemp == null)
                     {
@@ -2540,7 +2540,7 @@ namespace CYMELIA
             if (gebouwModel.ModelType == InstantiesModelType.Klassiek)
             {
                 DhInstantie instantie = gebouwModel.GeefInstantie(RuimteOfConstructieOfGatOfKnooplijnId);
-                if (instantie.Klasse == DhDbKlasseEnum.Ruimte)
+                if (instantie.Klasse == DhDbKlasseEnum.RU)
                 {
                     var GeefRuimteConstructieRelateLijst = gebouwModel.GeefRuimteConstructieGatKnooplijnBouwdelen(RuimteOfConstructieOfGatOfKnooplijnId).Cast<Guid>().ToList<Guid>();
                     // With alleenDirect set, the indirect parts reached through the part groups
@@ -2552,7 +2552,7 @@ namespace CYMELIA
                                                          select bdg2bdList).ToList<Guid>();
                     return GebouwModelDataExtractor.MaakBasisGuidLijst(GeefRuimteConstructieRelateLijst.Concat<Guid>(GeefRuimteConstructiesConstBD));
                 }
-                if (instantie.Klasse == DhDbKlasseEnum.Constructie)
+                if (instantie.Klasse == DhDbKlasseEnum.CON)
                 {
                     var GeefRuimteConstructieRelateLijst = gebouwModel.GeefRuimteConstructieGatKnooplijnBouwdelen(RuimteOfConstructieOfGatOfKnooplijnId).Cast<Guid>().ToList<Guid>();
                     if (alleenDirect) return GebouwModelDataExtractor.MaakBasisGuidLijst(GeefRuimteConstructieRelateLijst);
@@ -2700,7 +2700,7 @@ namespace CYMELIA
             // Guid.Empty, or a generator that is not a component, gives false without reading its
             // kind.
             Guid OpwekkerId = BepaalOpwekkerVerwarming(GebouwModel, SysteemId);
-            return (OpwekkerId != Guid.Empty) && (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.Onderdeel) && (IsLokaleOpwekker(GebouwModel, OpwekkerId));
+            return (OpwekkerId != Guid.Empty) && (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.OD) && (IsLokaleOpwekker(GebouwModel, OpwekkerId));
         }
 
         /// <summary>
@@ -2709,7 +2709,7 @@ namespace CYMELIA
         public static bool IsCentraleVerwarming(DhInstantiesModel GebouwModel, Guid SysteemId)
         {
             Guid OpwekkerId = BepaalOpwekkerVerwarming(GebouwModel, SysteemId);
-            if ((OpwekkerId != Guid.Empty) && (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.Onderdeel))
+            if ((OpwekkerId != Guid.Empty) && (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.OD))
             {
                 string Soort = "";
                 string Patroon = "";
@@ -2733,7 +2733,7 @@ namespace CYMELIA
         public static bool IsStadsVerwarming(DhInstantiesModel GebouwModel, Guid SysteemId)
         {
             Guid OpwekkerId = BepaalOpwekkerVerwarming(GebouwModel, SysteemId);
-            return (OpwekkerId != Guid.Empty) && (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.Onderdeel) && (IsExterneWarmtebron(GebouwModel, OpwekkerId));
+            return (OpwekkerId != Guid.Empty) && (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.OD) && (IsExterneWarmtebron(GebouwModel, OpwekkerId));
         }
 
         /// <summary>
@@ -2765,7 +2765,7 @@ namespace CYMELIA
         /// </summary>
         private static bool IsLokaleOpwekker(DhInstantiesModel GebouwModel, Guid OpwekkerId)
         {
-            if (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.Onderdeel)
+            if (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.OD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -2783,7 +2783,7 @@ namespace CYMELIA
         /// </summary>
         private static bool IsExterneWarmtebron(DhInstantiesModel GebouwModel, Guid OpwekkerId)
         {
-            if (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.Onderdeel)
+            if (GebouwModel.GeefInstantieType(OpwekkerId) == DhDbKlasseEnum.OD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -2935,7 +2935,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVentilatiesysteem(DhInstantiesModel GebouwModel, Guid BouwdeelId)
         {
-            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Type = "";
@@ -2956,7 +2956,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerwarmingssysteem(DhInstantiesModel GebouwModel, Guid BouwdeelId)
         {
-            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Type = "";
@@ -2974,7 +2974,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsTapwatersysteem(DhInstantiesModel GebouwModel, Guid BouwdeelId)
         {
-            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Type = "";
@@ -2992,7 +2992,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsPVsysteem(DhInstantiesModel GebouwModel, Guid BouwdeelId)
         {
-            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string Soort = "";
                 string Type = "";
@@ -3010,7 +3010,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsPVTsysteem(DhInstantiesModel GebouwModel, Guid OnderdeelId)
         {
-            if (GebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (GebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string Soort = "";
                 string Type = "";
@@ -3028,7 +3028,7 @@ namespace CYMELIA
         /// </summary>
         public static bool HeeftZonneEnergieSysteemVoorTapwater(DhInstantiesModel GebouwModel, Guid BouwdeelId)
         {
-            if ((GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel) && (HeeftRelatie(GebouwModel, BouwdeelId, cRelatieZonneEnergieSysteem)))
+            if ((GebouwModel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD) && (HeeftRelatie(GebouwModel, BouwdeelId, cRelatieZonneEnergieSysteem)))
             {
                 // Only the first linked solar component is checked. It must be a solar water
                 // heater or PVT system, and its build-up must mention tap water.
@@ -3061,7 +3061,7 @@ namespace CYMELIA
         public static bool IsGlasvlak(DhInstantiesModel gebouwModel, Guid OnderdeelId)
         {
             bool LTA_hogerdan0 = false;
-            if (gebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (gebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -3140,7 +3140,7 @@ namespace CYMELIA
                 // matching relations are appended, and a component reached twice appears twice.
                 if (item.Contains("glas") || item.Contains("beglazing") || item.Contains("raam") || item.Contains("deur"))
                 {
-                    var items = gebouwModel.GeefInstantieSubInstanties(KozijnId, DhDbKlasseEnum.Onderdeel, item);
+                    var items = gebouwModel.GeefInstantieSubInstanties(KozijnId, DhDbKlasseEnum.OD, item);
                     glasonderdeelIds.AddRange(items);
                     for (int ndx = 0; ndx < items.Count; ndx++)
                     {
@@ -3279,7 +3279,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsTappunt(DhInstantiesModel gebouwModel, Guid OnderdeelId)
         {
-            if (gebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (gebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string Soort = "";
                 string Patroon = "";
@@ -3298,7 +3298,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsPerimeterVloer(DhInstantiesModel gebouwModel, Guid OnderdeelId)
         {
-            if (gebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (gebouwModel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string Soort = "";
                 string Patroon = "";

@@ -1034,7 +1034,7 @@ namespace Regelgeving
             // Guid.Empty for every property.
             switch (Klasse)
             {
-                case DorviNo.DhDbKlasseEnum.Bouwdeel:
+                case DorviNo.DhDbKlasseEnum.BD:
                     switch (EType)
                     {
                         case DhBouwbesluitEigenschapType.RC:
@@ -1079,7 +1079,7 @@ namespace Regelgeving
                             break;
                     }
                     break;
-                case DorviNo.DhDbKlasseEnum.Ruimte:
+                case DorviNo.DhDbKlasseEnum.RU:
                     switch (EType)
                     {
                         case DhBouwbesluitEigenschapType.Oppervlakte:
@@ -1211,11 +1211,11 @@ namespace Regelgeving
                     break;
                 // Only Oppervlakte is returned for Ruimte, even though a GO id also exists for
                 // this class.
-                case DorviNo.DhDbKlasseEnum.Ruimte:
+                case DorviNo.DhDbKlasseEnum.RU:
                     var it2r = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Oppervlakte);
                     itemId.Add(it2r);
                     break;
-                case DorviNo.DhDbKlasseEnum.Bouwdeel:
+                case DorviNo.DhDbKlasseEnum.BD:
                     var it3r = GeefItemId(Klasse, DhBouwbesluitEigenschapType.RC);
                     itemId.Add(it3r);
                     break;

@@ -69,7 +69,7 @@ namespace Regelgeving
                 {
                     ret = MagRelatieVanRugBovenRug(OuderId, KindId);
                 }
-                else if (kindKlasse == DhDbKlasseEnum.Ruimte)
+                else if (kindKlasse == DhDbKlasseEnum.RU)
                 {
                     ret = MagRelatieVanRugBovenRu(OuderId, KindId);
                 }
@@ -86,10 +86,10 @@ namespace Regelgeving
                     ret = true;
                 }
             }
-            else if (parentKlasse == DhDbKlasseEnum.Ruimte)
+            else if (parentKlasse == DhDbKlasseEnum.RU)
             {
                 //mogelijke gevallen
-                if (kindKlasse == DhDbKlasseEnum.Constructie)
+                if (kindKlasse == DhDbKlasseEnum.CON)
                 {
                     // int.MinValue stands for "not supplied" and becomes 2. Other values, zero or
                     // negative ones included, are used as given, and zero or less means no
@@ -101,7 +101,7 @@ namespace Regelgeving
                     // Counts how many rooms the construction already sits under, not how many
                     // children the room has. With the default limit of 2, a construction shared by
                     // two rooms is refused a third.
-                    if (Gebouwmodel.GeefSubInstantieInstanties(KindId, DhDbKlasseEnum.Ruimte).Count < lMaxAantalKinderenToegestaan)
+                    if (Gebouwmodel.GeefSubInstantieInstanties(KindId, DhDbKlasseEnum.RU).Count < lMaxAantalKinderenToegestaan)
                     {
                         ret = true;
 
@@ -110,7 +110,7 @@ namespace Regelgeving
                         // construction with no building parts skips the check and stays allowed.
                         if (GebouwModelDataExtractor.IsBuiten(Gebouwmodel, OuderId))
                         {
-                            DhBasisGuidLijst lijst = Gebouwmodel.GeefInstantieSubInstanties(KindId, DhDbKlasseEnum.Bouwdeel);
+                            DhBasisGuidLijst lijst = Gebouwmodel.GeefInstantieSubInstanties(KindId, DhDbKlasseEnum.BD);
                             if (lijst.Count > 0)
                             {
                                 //Kijken of hij onderhorend is aan de buitenruimte
@@ -126,7 +126,7 @@ namespace Regelgeving
                         }
                     }
                 }
-                else if (kindKlasse == DhDbKlasseEnum.Bouwdeel)
+                else if (kindKlasse == DhDbKlasseEnum.BD)
                 {
                     // An installation room may not hold building parts directly.
                     if (GebouwModelDataExtractor.IsInstallatieRuimte(Gebouwmodel, OuderId))
@@ -138,7 +138,7 @@ namespace Regelgeving
                         ret = true;
                     }
                 }
-                else if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                else if (kindKlasse == DhDbKlasseEnum.OD)
                 {
                     ret = true;
                 }
@@ -147,10 +147,10 @@ namespace Regelgeving
                     ret = true;
                 }
             }
-            else if (parentKlasse == DhDbKlasseEnum.Constructie)
+            else if (parentKlasse == DhDbKlasseEnum.CON)
             {
                 //mogelijke gevallen
-                if (kindKlasse == DhDbKlasseEnum.Bouwdeel)
+                if (kindKlasse == DhDbKlasseEnum.BD)
                 {
                     ret = true;
 
@@ -172,10 +172,10 @@ namespace Regelgeving
                     ret = true;
                 }
             }
-            else if (parentKlasse == DhDbKlasseEnum.Bouwdeel)
+            else if (parentKlasse == DhDbKlasseEnum.BD)
             {
                 //mogelijke gevallen
-                if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                if (kindKlasse == DhDbKlasseEnum.OD)
                 {
                     ret = true;
                 }
@@ -183,7 +183,7 @@ namespace Regelgeving
             else if (parentKlasse == DhDbKlasseEnum.Knooplijn)
             {
                 //mogelijke gevallen
-                if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                if (kindKlasse == DhDbKlasseEnum.OD)
                 {
                     ret = true;
                 }
@@ -754,7 +754,7 @@ namespace Regelgeving
                 //Probeer eerst determistisch
 
                 //mogelijkheid-9 (doorkoppeling)
-                if (parentKlasse == DhDbKlasseEnum.Gebouw && kindKlasse == DhDbKlasseEnum.Ruimtegroep)
+                if (parentKlasse == DhDbKlasseEnum.GEB && kindKlasse == DhDbKlasseEnum.Ruimtegroep)
                 {
                     Gebouwmodel.KoppelRuimtegroep(childId, parentId);
                     ret = true;
@@ -768,7 +768,7 @@ namespace Regelgeving
                         Gebouwmodel.KoppelRuimtegroep(childId, parentId);
                         ret = true;
                     }
-                    else if (kindKlasse == DhDbKlasseEnum.Ruimte)
+                    else if (kindKlasse == DhDbKlasseEnum.RU)
                     {
                         Gebouwmodel.KoppelRuimte(childId, parentId);
                         ret = true;
@@ -788,20 +788,20 @@ namespace Regelgeving
                         ret = true;
                     }
                 }
-                else if (parentKlasse == DhDbKlasseEnum.Ruimte)
+                else if (parentKlasse == DhDbKlasseEnum.RU)
                 {
                     //mogelijke gevallen 3
-                    if (kindKlasse == DhDbKlasseEnum.Constructie)
+                    if (kindKlasse == DhDbKlasseEnum.CON)
                     {
                         Gebouwmodel.KoppelConstructie(childId, parentId);
                         ret = true;
                     }
-                    else if (kindKlasse == DhDbKlasseEnum.Bouwdeel)
+                    else if (kindKlasse == DhDbKlasseEnum.BD)
                     {
                         Gebouwmodel.KoppelBouwdeel(childId, parentId);
                         ret = true;
                     }
-                    else if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                    else if (kindKlasse == DhDbKlasseEnum.OD)
                     {
                         Gebouwmodel.KoppelOnderdeel(childId, parentId);
                         ret = true;
@@ -819,10 +819,10 @@ namespace Regelgeving
                         ret = true;
                     }
                 }
-                else if (parentKlasse == DhDbKlasseEnum.Constructie)
+                else if (parentKlasse == DhDbKlasseEnum.CON)
                 {
                     //mogelijke gevallen 4
-                    if (kindKlasse == DhDbKlasseEnum.Bouwdeel)
+                    if (kindKlasse == DhDbKlasseEnum.BD)
                     {
                         Gebouwmodel.KoppelBouwdeel(childId, parentId);
                         ret = true;
@@ -846,7 +846,7 @@ namespace Regelgeving
                 else if (parentKlasse == DhDbKlasseEnum.Gat)
                 {
                     //mogelijke gevallen 5
-                    if (kindKlasse == DhDbKlasseEnum.Bouwdeel)
+                    if (kindKlasse == DhDbKlasseEnum.BD)
                     {
                         Gebouwmodel.KoppelBouwdeel(childId, parentId);
                         ret = true;
@@ -860,18 +860,18 @@ namespace Regelgeving
                 else if (parentKlasse == DhDbKlasseEnum.Knooplijn)
                 {
                     //mogelijke gevallen 6
-                    if (kindKlasse == DhDbKlasseEnum.Bouwdeel)
+                    if (kindKlasse == DhDbKlasseEnum.BD)
                     {
                         Gebouwmodel.KoppelBouwdeel(childId, parentId);
                         ret = true;
                     }
-                    else if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                    else if (kindKlasse == DhDbKlasseEnum.OD)
                     {
                         Gebouwmodel.KoppelOnderdeel(childId, parentId);
                         ret = true;
                     }
                 }
-                else if (parentKlasse == DhDbKlasseEnum.Onderdeel)
+                else if (parentKlasse == DhDbKlasseEnum.OD)
                 {
                     //mogelikjke gevallen 7
                     if (kindKlasse == DhDbKlasseEnum.Materiaal)
@@ -879,16 +879,16 @@ namespace Regelgeving
                         Gebouwmodel.KoppelMateriaal(childId, parentId);
                         ret = true;
                     }
-                    else if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                    else if (kindKlasse == DhDbKlasseEnum.OD)
                     {
                         Gebouwmodel.KoppelOnderdeel(childId, parentId);
                         ret = true;
                     }
                 }
-                else if (parentKlasse == DhDbKlasseEnum.Bouwdeel)
+                else if (parentKlasse == DhDbKlasseEnum.BD)
                 {
                     //mogelijke gevallen 8
-                    if (kindKlasse == DhDbKlasseEnum.Onderdeel)
+                    if (kindKlasse == DhDbKlasseEnum.OD)
                     {
                         Gebouwmodel.KoppelOnderdeel(childId, parentId);
                         ret = true;

@@ -416,11 +416,11 @@ namespace Regelgeving
 
             switch (gebouwmodel.GeefInstantieType(InstantieId))
             {
-                case DhDbKlasseEnum.Ruimte:
+                case DhDbKlasseEnum.RU:
                 case DhDbKlasseEnum.Ruimtegroep:
                     result = RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(gebouwmodel, InstantieId, "bouwbesluit oppervlakte", out Oppervlakte, Opmerkingen);
                     break;
-                case DhDbKlasseEnum.Constructie:
+                case DhDbKlasseEnum.CON:
                     // A construction tries three sources in turn: "bouwbesluit oppervlakte", then
                     // "oppervlakte", then the geometry. Each failed property read adds its own
                     // error to Opmerkingen, so up to two errors can be recorded even when the
@@ -967,7 +967,7 @@ namespace Regelgeving
 
             // A building part collects the spaces of all its constructions. A construction uses
             // its own spaces. Any other type leaves the list empty and returns Guid.Empty.
-            if (gebouwmodel.GeefInstantieType(ConstructieOfBouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(ConstructieOfBouwdeelId) == DhDbKlasseEnum.BD)
             {
                 DhBasisGuidLijst Cids = gebouwmodel.GeefBouwdeelConstructies(ConstructieOfBouwdeelId);
                 for (int j = 0; j < Cids.Count; j++)
@@ -975,7 +975,7 @@ namespace Regelgeving
                     RmIds.AddRange(gebouwmodel.GeefConstructieRuimtes(Cids[j]));
                 }
             }
-            else if (gebouwmodel.GeefInstantieType(ConstructieOfBouwdeelId) == DhDbKlasseEnum.Constructie)
+            else if (gebouwmodel.GeefInstantieType(ConstructieOfBouwdeelId) == DhDbKlasseEnum.CON)
             {
                 RmIds = gebouwmodel.GeefConstructieRuimtes(ConstructieOfBouwdeelId);
             }
@@ -1232,18 +1232,18 @@ namespace Regelgeving
                     ids.AddRange(gebouwmodel.GeefInstantieSubInstanties(cid, DhDbKlasseEnum.Object));
                 }
             }
-            else if(gebouwmodel.ModelType == default(InstantiesModelType) && gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.Ruimte)
+            else if(gebouwmodel.ModelType == default(InstantiesModelType) && gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.RU)
             {
                 ids = gebouwmodel.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Object);
             }
-            else if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.Ruimte)
+            else if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.RU)
             {
                 foreach (var cstId in gebouwmodel.GeefRuimteConstructies(InstantieId))
                 {
                     // In this path, obstructions and overhangs are read from their own structure
                     // items and added without a type test. They are not added to ids, so the
                     // classification loop below does not see them.
-                    foreach(var openingId in gebouwmodel.GeefInstantieSubInstanties(cstId, DhDbKlasseEnum.Constructie, StructureItem.ConstructionOpenings))
+                    foreach(var openingId in gebouwmodel.GeefInstantieSubInstanties(cstId, DhDbKlasseEnum.CON, StructureItem.ConstructionOpenings))
                     {
                         var belemmeringIds = gebouwmodel.GeefInstantieSubInstanties(openingId, DhDbKlasseEnum.Object, StructureItem.ConstructionObstructions);
                         Belemmeringen.AddRange(belemmeringIds);
@@ -1253,7 +1253,7 @@ namespace Regelgeving
                     }
                 }   // foreach csts
             }
-            else if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.Constructie)
+            else if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.CON)
             {
                 ids = gebouwmodel.GeefInstantieSubInstanties(InstantieId, DhDbKlasseEnum.Object);
             }
@@ -1792,7 +1792,7 @@ namespace Regelgeving
 
         internal static Boolean IsHybrideSysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -1879,7 +1879,7 @@ namespace Regelgeving
 
         public static Boolean IsKlimaatsysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -1926,7 +1926,7 @@ namespace Regelgeving
             // soort or opbouw that differs in case does not match.
             return
                 (
-                gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel &&
+                gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD &&
                 (
                 gebouwmodel.GeefInstantieDeelObjectNaam(BouwdeelId, DhDbKlasseEnum.Soort) == Soort &&
                 gebouwmodel.GeefInstantieDeelObjectNaam(BouwdeelId, DhDbKlasseEnum.Opbouw) == Opbouw
@@ -1936,7 +1936,7 @@ namespace Regelgeving
 
         public static Boolean IsVentilatiesysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -1965,7 +1965,7 @@ namespace Regelgeving
 
         public static Boolean IsKlimaatsysteemZelfInvullen(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -1988,7 +1988,7 @@ namespace Regelgeving
 
         public static Boolean IsVerwarmingssysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2014,7 +2014,7 @@ namespace Regelgeving
 
         public static Boolean IsKoelsysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2040,7 +2040,7 @@ namespace Regelgeving
 
         public static Boolean IsTapwatersysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2066,7 +2066,7 @@ namespace Regelgeving
 
         public static Boolean HeeftLuchtbehandelingskast(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2130,7 +2130,7 @@ namespace Regelgeving
 
         public static Boolean HeeftZonneEnergieSysteemVoorTapwater(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel &&
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD &&
                 RegelgevingDataExtractor.HeeftRelatie(gebouwmodel, BouwdeelId, RegelgevingDataExtractor.cRelatieZonneEnergieSysteem))
             {
                 DhBasisGuidLijst ids = gebouwmodel.GeefBouwdeelOnderdelen(BouwdeelId,
@@ -2158,7 +2158,7 @@ namespace Regelgeving
 
         public static Boolean HeeftZonneEnergieSysteemVoorVerwarmenEnTapwater(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel &&
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD &&
                 RegelgevingDataExtractor.HeeftRelatie(gebouwmodel, BouwdeelId, RegelgevingDataExtractor.cRelatieZonneEnergieSysteem))
             {
                 DhBasisGuidLijst ids = gebouwmodel.GeefBouwdeelOnderdelen(BouwdeelId,
@@ -2186,7 +2186,7 @@ namespace Regelgeving
 
         public static Boolean HeeftZonneEnergieSysteemVoorVerwarmen(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel &&
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD &&
                 RegelgevingDataExtractor.HeeftRelatie(gebouwmodel, BouwdeelId, RegelgevingDataExtractor.cRelatieZonneEnergieSysteem))
             {
                 DhBasisGuidLijst ids = gebouwmodel.GeefBouwdeelOnderdelen(BouwdeelId,
@@ -2219,7 +2219,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsPVsysteem(DhInstantiesModel gebouwmodel, Guid BouwdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2419,7 +2419,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsToiletruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -2438,7 +2438,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLuchtBuitenBuitengeluid(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -2536,7 +2536,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsBinnenwand(DhInstantiesModel gebouwmodel, Guid WandId)
         {
-            if (gebouwmodel.GeefInstantieType(WandId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(WandId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2564,7 +2564,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKelderwand(DhInstantiesModel gebouwmodel, Guid WandId)
         {
-            if (gebouwmodel.GeefInstantieType(WandId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(WandId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2584,7 +2584,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKeldervloer(DhInstantiesModel gebouwmodel, Guid VloerId)
         {
-            if (gebouwmodel.GeefInstantieType(VloerId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(VloerId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2604,7 +2604,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKruipruimtewand(DhInstantiesModel gebouwmodel, Guid WandId)
         {
-            if (gebouwmodel.GeefInstantieType(WandId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(WandId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2624,7 +2624,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKruipruimtevloer(DhInstantiesModel gebouwmodel, Guid VloerId)
         {
-            if (gebouwmodel.GeefInstantieType(VloerId) == DhDbKlasseEnum.Bouwdeel)
+            if (gebouwmodel.GeefInstantieType(VloerId) == DhDbKlasseEnum.BD)
             {
                 string soort;
                 string soortType;
@@ -2935,7 +2935,7 @@ namespace Regelgeving
             {
                 gebouwmodel.GeefOnderdeelDeelObjecten(OnderdeelId, out soort, out soortType, out opbouw, out merkserie, out kenmerk);
             }
-            else if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Bouwdeel)
+            else if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.BD)
             {
                 gebouwmodel.GeefBouwdeelDeelObjecten(OnderdeelId, out soort, out soortType, out opbouw, out merkserie, out kenmerk);
             }
@@ -3688,7 +3688,7 @@ namespace Regelgeving
 
         public static Boolean IsFunctieruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3709,7 +3709,7 @@ namespace Regelgeving
 
         public static Boolean IsMeterruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 String soort;
                 String soortType;
@@ -3725,7 +3725,7 @@ namespace Regelgeving
 
         public static Boolean IsTechnischeRuimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3742,7 +3742,7 @@ namespace Regelgeving
 
         public static Boolean IsVerkeersruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3758,7 +3758,7 @@ namespace Regelgeving
 
         public static Boolean IsBeslotenVerkeersruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte &&
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU &&
                 RegelgevingDataExtractor.IsVerkeersruimte(gebouwmodel, RuimteId))
             {
                 Boolean binnen = true;
@@ -3783,7 +3783,7 @@ namespace Regelgeving
 
         public static Boolean IsNietBeslotenVerkeersruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte &&
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU &&
                 RegelgevingDataExtractor.IsVerkeersruimte(gebouwmodel, RuimteId))
             {
                 Boolean binnen = true;
@@ -3809,7 +3809,7 @@ namespace Regelgeving
 
         public static Boolean IsTrappenhuis(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3825,7 +3825,7 @@ namespace Regelgeving
 
         public static Boolean IsBuitenruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3841,7 +3841,7 @@ namespace Regelgeving
 
         public static Boolean IsBuiten(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3857,7 +3857,7 @@ namespace Regelgeving
 
         public static Boolean IsBuitenLucht(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3873,7 +3873,7 @@ namespace Regelgeving
 
         public static Boolean IsBuitenBodem(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3889,7 +3889,7 @@ namespace Regelgeving
 
         public static Boolean IsBuitenWater(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3905,7 +3905,7 @@ namespace Regelgeving
 
         public static Boolean IsAansluitendTerrein(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3921,7 +3921,7 @@ namespace Regelgeving
 
         public static Boolean IsOverigeruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3937,7 +3937,7 @@ namespace Regelgeving
 
         public static Boolean IsBalkon(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3953,7 +3953,7 @@ namespace Regelgeving
 
         public static Boolean IsKruipruimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3969,7 +3969,7 @@ namespace Regelgeving
 
         public static Boolean IsOnverwarmdeSerre(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -3985,7 +3985,7 @@ namespace Regelgeving
 
         public static Boolean IsOnverwarmdeRuimte(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -4001,7 +4001,7 @@ namespace Regelgeving
 
         public static Boolean IsOnverwarmdeZolder(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -4017,7 +4017,7 @@ namespace Regelgeving
 
         public static Boolean IsBuren(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
@@ -4033,7 +4033,7 @@ namespace Regelgeving
 
         public static Boolean IsBurenBoven(DhInstantiesModel gebouwmodel, Guid RuimteId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Ruimte)
+            if (gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string soort;
                 string soortType;
