@@ -31,6 +31,9 @@ namespace Dh.Tests.Regelgeving088
                 foreach (var r in new[] { ("Woonkamer", "Verblijfsruimte", "Woonkamer"), ("Slaapkamer", "Verblijfsruimte", "Slaapkamer"), ("Buitenlucht", "Buiten", "Lucht") })
                     Bo(m, K.RU, r.Item1, (K.RUSO, r.Item2), (K.RUST, r.Item3), (K.RUOPB, ""), (K.RUKM, "Standaard"));
                 Bo(m, K.CON, "wand", (K.CONSO, "Wand"), (K.CONST, "Binnenwand"), (K.CONVO, "Vlak"), (K.CONKM, "Standaard"));
+                Bo(m, K.BD, "blad", (K.BDSO, "Buitenwand"), (K.BDPA, ""), (K.BDOPB, ""), (K.BDMS, ""), (K.BDKM, "Standaard"));
+                Item(m, K.CONKM, "Standaard", Guid.NewGuid(), "oppervlakte");
+                Item(m, K.BDKM, "Standaard", Regelgeving.CommonData.PropertyIds.BuildingPartRc, "Rc");
             });
             mGm = new DhGebouwModel.DhGebouwModel();
             Directory.CreateDirectory(Path.Combine(map, "model"));
@@ -42,6 +45,10 @@ namespace Dh.Tests.Regelgeving088
                 Guid wand = mInst[w.Item1] = mGm.VoegConstructieToe(Id(K.CON, "wand"), Id(K.CONSO, "Wand"), Id(K.CONST, "Binnenwand"), Id(K.CONVO, "Vlak"), Id(K.CONKM, "Standaard"));
                 foreach (string r in new[] { w.Item2, w.Item3 }.Where(r => r != null)) mGm.KoppelConstructie(wand, mInst[r]);
             }
+            Assert.IsTrue(mGm.WijzigInstantieEigenschapWaarde(mInst["gevel"], "oppervlakte", 12.5));
+            Guid blad = mGm.VoegInstantieToe(Id(K.BD, "blad"), new LorsaLin.DhBasisGuidLijst { Id(K.BDSO, "Buitenwand"), Id(K.BDPA, ""), Id(K.BDOPB, ""), Id(K.BDMS, ""), Id(K.BDKM, "Standaard") });
+            Assert.IsTrue(mGm.WijzigInstantieEigenschapWaarde(blad, Regelgeving.CommonData.PropertyIds.BuildingPartRc, 3.5));
+            mGm.KoppelBouwdeel(blad, mInst["gevel"]);
         }
 
         static void Bo(DhModel m, K klasse, string naam, params (K klasse, string naam)[] delen)
@@ -60,6 +67,16 @@ namespace Dh.Tests.Regelgeving088
             o.WijzigStatus = eWijzigStatus.DhNieuw;
             mIds[(int)klasse + naam] = o.ObjectId;
             return o;
+        }
+
+        static void Item(DhModel m, K klasse, string naam, Guid id, string eigenschap)
+        {
+            var item = new DhItemEigenschap(id) { Naam = eigenschap, WaardeType = eItemWaardeType.DhDouble };
+            m.GeefItemContainer(klasse).Items.Add(item);
+            item.WijzigStatus = eWijzigStatus.DhNieuw;
+            DhItem i = item.MaakAfhankelijkItem(item);
+            m[Id(klasse, naam)].Items.Add(i);
+            i.WijzigStatus = eWijzigStatus.DhNieuw;
         }
 
         static Guid Id(K klasse, string naam) => mIds[(int)klasse + naam];
@@ -81,6 +98,20 @@ namespace Dh.Tests.Regelgeving088
             CollectionAssert.AreEqual(new[] { mInst["Buitenlucht"] }, RegelgevingDataExtractor.GeefAangrenzendeBuitenRuimtes(mGm, mInst["Woonkamer"]).Cast<Guid>().ToList());
             Assert.AreEqual(mInst["Woonkamer"], RegelgevingDataExtractor.GeefAangrenzendeRuimte(mGm, mInst["Slaapkamer"], mInst["binnenwand"]));
             Assert.AreEqual(Guid.Empty, RegelgevingDataExtractor.GeefAangrenzendeRuimte(mGm, mInst["Slaapkamer"], mInst["los"]));
+        }
+    
+
+        [TestMethod]
+        public void Schildelen_GevelMetBouwdeel_GeeftOppervlakRcEnU()
+        {
+            var delen = global::Regelgeving.Common.Analysis.CollectEnvelopeParts(mGm, mInst["Woonkamer"]);
+            Assert.AreEqual(1, delen.Count);
+            var gevel = delen[0];
+            Assert.AreEqual(BegrenzingTypeEnum.BuitenLucht, gevel.AdjacentTo);
+            Assert.AreEqual(12.5, gevel.A, 1e-9);
+            Assert.AreEqual(3.5, gevel.Rc, 1e-9);
+            global::Regelgeving.Common.Analysis.DetermineHeatTransferValues(gevel, false);
+            Assert.AreEqual(1 / (3.5 + 0.1 + 0.04), gevel.U, 1e-9);
         }
     }
 }
