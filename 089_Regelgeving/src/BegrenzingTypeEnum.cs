@@ -8,6 +8,10 @@ namespace Regelgeving
         Onbekend = -1,
         Binnen, BuitenLucht, BuitenWater, BuitenGrond, Kruipruimte,
         AOR, AOS, SterkGeventileerd,
-        Buren, Kelder, Garage, Zolder
+        Buren, Kelder, Garage, Zolder,
+        Exterior = BuitenLucht, Buitenlucht = BuitenLucht, OutsideAir = SterkGeventileerd, OutsideSpace = BuitenGrond,
+        Inside = Binnen, Ruimte = Binnen, UnheatedSurroundingRoom = AOR, Algemene_Ruimte = AOR, UnheatedExterior = AOS,
+        UnheatedExteriorCrawlspace = Kruipruimte, Buiten = BuitenLucht, Scherm = SterkGeventileerd, OnverwarmdeRuimte = AOS,
+        AangrenzendPand = AOR, Bodem = BuitenGrond, ToOutside = BuitenLucht, ToOutsideSub = AOR, ToInsideSub = Binnen, ToInsideNonHeat = AOR
     }
 }

@@ -6,6 +6,8 @@ namespace Regelgeving
     public enum OrientatieEnum
     {
         Onbekend = -1,
-        Noord, NoordOost, Oost, ZuidOost, Zuid, ZuidWest, West, NoordWest
+        Noord, NoordOost, Oost, ZuidOost, Zuid, ZuidWest, West, NoordWest,
+        Unknown = Onbekend, North = Noord, Northeast = NoordOost, East = Oost, Southeast = ZuidOost,
+        South = Zuid, Southwest = ZuidWest, Northwest = NoordWest
     }
 }

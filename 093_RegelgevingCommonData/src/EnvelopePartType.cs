@@ -17,6 +17,7 @@ namespace Regelgeving.CommonData
         Door,
         Panel,
         Frame,
-        Roof
+        Roof,
+        Vloer = Floor, GevelOfDeurPaneel = Wall, Vloer_Plafond = Ceiling, Deur = Door, Wand = Wall
     }
 }

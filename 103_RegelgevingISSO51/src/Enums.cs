@@ -47,7 +47,8 @@ namespace Regelgeving.ISSO51
         Conservatory = 11,
         Crawlspace = 12,
         Outside = 13,
-        Other = 14
+        Other = 14,
+        Toilet = 15
     }
 
     public enum RoomVentilationAirType

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Security.Policy;
 
 namespace Regelgeving.ISSO51 {
     public class ISSO51Calculation {
@@ -176,8 +174,8 @@ namespace Regelgeving.ISSO51 {
                     case BegrenzingTypeEnum.Exterior:
                     case BegrenzingTypeEnum.OutsideAir:
                         T_adj = T_e;
-                        if(EnvelopePart.PartType == EnvelopePartType.Floor || (EnvelopePart.PartType == EnvelopePartType.Roof && EnvelopePart.Inclination <= 15)) {
-                            DT2 = EnvelopePart.PartType == EnvelopePartType.Floor ? Room.DT2 : (EnvelopePart.PartType == EnvelopePartType.Roof && EnvelopePart.Inclination <= 15) ? Room.DT1 : 0;
+                        if(EnvelopePart.PartType == EnvelopePartType.Floor || (EnvelopePart.PartType == EnvelopePartType.Ceiling || EnvelopePart.PartType == EnvelopePartType.Roof && EnvelopePart.Inclination <= 15)) {
+                            DT2 = EnvelopePart.PartType == EnvelopePartType.Floor ? Room.DT2 : (EnvelopePart.PartType == EnvelopePartType.Ceiling || EnvelopePart.PartType == EnvelopePartType.Roof && EnvelopePart.Inclination <= 15) ? Room.DT1 : 0;
                         }
                         break;
                     case BegrenzingTypeEnum.Inside:
@@ -673,8 +671,8 @@ namespace Regelgeving.ISSO51 {
                 case BegrenzingTypeEnum.Exterior:
                 case BegrenzingTypeEnum.OutsideAir:
                     f = 1;
-                    if(Part.PartType == EnvelopePartType.Floor || (Part.PartType == EnvelopePartType.Roof && Part.Inclination <= 15)) {
-                        double correction_DT = Part.PartType == EnvelopePartType.Floor ? Room.DT2 : (Part.PartType == EnvelopePartType.Roof && Part.Inclination <= 15) ? Room.DT1 : 0;
+                    if(Part.PartType == EnvelopePartType.Floor || (Part.PartType == EnvelopePartType.Ceiling || Part.PartType == EnvelopePartType.Roof && Part.Inclination <= 15)) {
+                        double correction_DT = Part.PartType == EnvelopePartType.Floor ? Room.DT2 : (Part.PartType == EnvelopePartType.Ceiling || Part.PartType == EnvelopePartType.Roof && Part.Inclination <= 15) ? Room.DT1 : 0;
                         f = (T_i + correction_DT - T_e) / (T_i - T_e);
                     }
                     break;

@@ -1,5 +1,3 @@
-using WELNORIA.Rapportage.VASTGOED;
-using Soltario.ObjectCore;
 
 using System;
 using System.Linq;
