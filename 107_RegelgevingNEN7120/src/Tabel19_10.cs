@@ -282,7 +282,7 @@ namespace Regelgeving.NEN7120
 			}
 			double waardeOnder = Convert.ToDouble(mtabel.GetValue(rij, kolom));
 			double waardeBoven = Convert.ToDouble(mtabel.GetValue(rij, kolom + 1));
-			return Convert.ToDouble(Formules.InterpoleerLineair(Q_dis_an, ondergrens, bovengrens, waardeOnder, waardeBoven));
+			return Convert.ToDouble(Regelgeving.Formules.InterpoleerLineair(Q_dis_an, ondergrens, bovengrens, waardeOnder, waardeBoven));
 		}
 	}
 }

@@ -630,7 +630,7 @@ namespace Regelgeving.NEN7120
         /// given tilt. The orientation is cast to int and used as a column index, so it must lie
         /// within the range the tables were sized for.
         /// </summary>
-        public static double l_sol(int maand, double hellingshoek, OrientatieEnum orientatie)
+        public static double l_sol(int maand, double hellingshoek, OrientatieEnum orientatie = OrientatieEnum.Onbekend)
         {
             double a = 0;
             double b = 0;
@@ -712,7 +712,7 @@ namespace Regelgeving.NEN7120
             // b=45, f_a=47.0 and f_b=54.0; the result is 47.0 + (40−30)/(45−30)·(54.0−47.0) ≈
             // 51.67, assuming InterpoleerLineair is the usual straight-line formula between (a,
             // f_a) and (b, f_b).
-            return Formules.InterpoleerLineair(hellingshoek, a, b, f_a, f_b);
+            return Regelgeving.Formules.InterpoleerLineair(hellingshoek, a, b, f_a, f_b);
         }
 
         /// <summary>
