@@ -329,6 +329,7 @@ namespace Autodesk.Revit.DB
         public FillPatternTarget Target { get; set; }
         public bool IsSolidFill { get; internal set; }
         public void SetFillGrids(IList<FillGrid> r) => mRaster = r.ToList();
+        public IList<FillGrid> GetFillGrids() => mRaster;
         List<FillGrid> mRaster = new List<FillGrid>();
     }
 

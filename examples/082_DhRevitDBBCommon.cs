@@ -1,0 +1,74 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using DhGeometrie;
+using DhRevitDBBCommon;
+using DhRevitDBBCommon.Materialen;
+using DhRevitDBBCommon.Wanden;
+using ZenneZo;
+
+namespace Examples
+{
+    /// <summary>
+    /// RevitDBBCommon wanden PROJECT: 082's Revit-to-Dhg conversion of each wall of a project opened in the host (RevitHost.Open):
+    /// its volume (DhRvRevitToDhg.VolumeGeometrie: footprint and extrusion, mm) and its location line and the line across its
+    /// thickness from its layers (DhRvWanden.MaakLocatieLijn on ElementMetLagen.GeefOpbouw).
+    /// RevitDBBCommon patroon PROJECT PATROON.pat NAAM...: per NAAM a BCB material (DhRvMatNaamgeving) made in the project and given the
+    /// hatch pattern of the .pat text (DhRvMaterialen.ZetArceerPatroonOpMateriaal); the fill patterns of the project are listed.
+    /// RevitDBBCommon codes CODE...: what BCBCodering makes of each code.
+    /// </summary>
+    public static class RevitDBBCommon
+    {
+        static readonly CultureInfo C = CultureInfo.InvariantCulture;
+        static string P(DhGePunt p) => string.Format(C, "{0:0.#},{1:0.#},{2:0.#}", p.x, p.y, p.z);
+
+        public static void Run(string[] args)
+        {
+            switch (args[0])
+            {
+                case "wanden": Wanden(new RevitHost().Open(args[1])); break;
+                case "patroon": Patroon(new RevitHost().Open(args[1]), File.ReadAllText(args[2]), args.Skip(3).ToArray()); break;
+                case "codes":
+                    foreach (var code in args.Skip(1))
+                        Console.WriteLine(code + ": BOT " + BCBCodering.AFIsHDHBOTCode(code) + ", geometrie " + BCBCodering.IsHDHGeometrieCode(code)
+                            + ", zelf tekenen " + BCBCodering.IsZelfTekenen(code) + ", schil " + BCBCodering.IsSchilCode(code) + ", HDH-schil " + BCBCodering.IsHDHSchilCode(code));
+                    break;
+                default: throw new ArgumentException("wanden, patroon of codes");
+            }
+        }
+
+        public static void Wanden(Autodesk.Revit.DB.Document doc)
+        {
+            foreach (Wall wand in new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>())
+            {
+                foreach (var extrusie in DhRvRevitToDhg.VolumeGeometrie(wand))
+                    Console.WriteLine("wand " + wand.Id + " volume: " + string.Join(" ", extrusie.Basis.Buitenkant.PolylijnPunten.Cast<DhGePunt>().Select(P))
+                        + " extrusie " + P(extrusie.Pad.GeefStartPunt()) + " -> " + P(extrusie.Pad.GeefEindPunt()));
+                DhGeLijnSegment dwars = null;
+                var lijn = DhRvWanden.MaakLocatieLijn(doc, wand, null, ElementMetLagen.GeefOpbouw(doc, wand), wand.Location as LocationCurve, null, ref dwars);
+                Console.WriteLine("  locatielijn " + P(lijn.GeefStartPunt()) + " -> " + P(lijn.GeefEindPunt()) + ", dwars " + P(dwars.BeginPunt) + " -> "
+                    + P(dwars.EindPunt) + " (" + dwars.Lengte().ToString("0.#", C) + " mm)");
+            }
+        }
+
+        public static void Patroon(Autodesk.Revit.DB.Document doc, string patroon, string[] namen)
+        {
+            foreach (var naam in namen)
+            {
+                string materiaalNaam = DhRvMatNaamgeving.GeefSystematischeMateriaalNaam(Guid.Empty, naam);
+                Material materiaal;
+                using (var t = new Transaction(doc, "materiaal"))
+                {
+                    t.Start();
+                    materiaal = doc.GetElement(Material.Create(doc, materiaalNaam)) as Material;
+                    t.Commit();
+                }
+                DhRvMaterialen.ZetArceerPatroonOpMateriaal(doc, materiaal, patroon, naam == namen[0] ? "" : naam);
+                var fpe = doc.GetElement(materiaal.SurfaceForegroundPatternId) as FillPatternElement;
+                Console.WriteLine("materiaal " + materiaal.Name + ": patroon " + (fpe == null ? "(geen)" : fpe.Name + ", " + string.Join("; ", fpe.GetFillPattern().GetFillGrids().Select(g => string.Format(C, "{0:0.#} graden, afstand {1:0.#} mm", g.Angle * 180 / Math.PI, Utils.FToM(g.Offset))))));
+            }
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using DhGeometrie;
+using DhRevitDBBCommon;
+using DhRevitDBBCommon.Materialen;
+using DhRevitDBBCommon.Wanden;
+using Examples;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using ZenneZo;
+
+namespace RevitDBBCommonTests
+{
+    [TestClass]
+    public class RevitDBBCommonTests
+    {
+        static Document Project(params string[] regels)
+        {
+            string pad = Path.Combine(Path.GetTempPath(), "dbbcommon-" + Guid.NewGuid() + ".txt");
+            File.WriteAllLines(pad, new[] { "niveau; BG; 0" }.Concat(regels));
+            return new RevitHost().Open(pad);
+        }
+
+        const string Patroon = "; kruis\n*KRUIS, kruisarcering\n45, 0,0, 0,3\n135, 0,0, 0,3, 2,-1\n";
+
+        [TestMethod]
+        public void WandenNaarDhgVolumeEnLocatielijn()
+        {
+            Document doc = Project("wandtype; Spouw; 100 Finish1 Baksteen; 120 Insulation Wol; 100 Structure Kalkzandsteen", "wandtype; Binnen; 100 Structure Kalkzandsteen",
+                "wand; BG; Spouw; 0,0; 6000,0; 2700", "wand; BG; Binnen; 0,0; 0,4000; 2600");
+            var wanden = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().ToList();
+            var volume = DhRvRevitToDhg.VolumeGeometrie(wanden[0]).Single();
+            CollectionAssert.AreEqual(new[] { -160.0, -160, 160, 160, -160 }, volume.Basis.Buitenkant.PolylijnPunten.Cast<DhGePunt>().Select(p => Math.Round(p.y, 6)).ToList());
+            Assert.AreEqual(2700, volume.Pad.GeefEindPunt().z, 1e-6);
+            Assert.AreEqual(0, DhRvRevitToDhg.VolumeGeometrie(null).Count(), "no wall, no volume");
+
+            foreach (var (wand, dikte) in new[] { (wanden[0], 320.0), (wanden[1], 100.0) })
+            {
+                DhGeLijnSegment dwars = null;
+                var lijn = DhRvWanden.MaakLocatieLijn(doc, wand, null, ElementMetLagen.GeefOpbouw(doc, wand), wand.Location as LocationCurve, null, ref dwars);
+                Assert.AreEqual(dikte, dwars.Lengte(), 1e-6);
+                Assert.AreEqual(wand == wanden[0] ? 6000 : 4000, lijn.GeefStartPunt().Afstand(lijn.GeefEindPunt()), 1e-6);
+            }
+        }
+
+        static FillPatternElement ArceerMateriaal(Document doc, string naam, string patroon, string patroonNaam)
+        {
+            Material m;
+            using (var t = new Transaction(doc, "m")) { t.Start(); m = (Material)doc.GetElement(Material.Create(doc, naam)); t.Commit(); }
+            DhRvMaterialen.ZetArceerPatroonOpMateriaal(doc, m, patroon, patroonNaam);
+            return doc.GetElement(m.SurfaceForegroundPatternId) as FillPatternElement;
+        }
+
+        [TestMethod]
+        public void ArceerpatroonUitPatTekstOpMateriaal()
+        {
+            Document doc = Project();
+            var fpe = ArceerMateriaal(doc, "bcb_baksteen", Patroon, "");
+            Assert.AreEqual("BCB_KRUIS", fpe.Name, "the name of the .pat header, with the BCB prefix");
+            var grids = fpe.GetFillPattern().GetFillGrids();
+            CollectionAssert.AreEqual(new[] { 45.0, 135 }, grids.Select(g => Math.Round(g.Angle * 180 / Math.PI, 6)).ToList());
+            Assert.AreEqual(3, Utils.FToM(grids[1].Offset), 1e-9);
+            Assert.AreEqual("NLRS_Kruis", ArceerMateriaal(doc, "nlrs", Patroon, "NLRS_Kruis").Name, "an NLRS name keeps its name");
+            Assert.IsNull(ArceerMateriaal(doc, "glas", "*LEEG, zonder lijnen\n", ""), "a pattern without line families sets none");
+        }
+
+        [TestMethod]
+        public void BcbMateriaalnaam()
+        {
+            Assert.AreEqual("bcb_kalk_zandsteen", DhRvMatNaamgeving.GeefSystematischeMateriaalNaam(Guid.Empty, "Kalk Zandsteen"));
+            Assert.AreEqual("Kalk Zandsteen", DhRvMatNaamgeving.GeefSystematischeMateriaalNaam(Guid.Empty, "Kalk Zandsteen", MateriaalNaamgeving.RevitGG));
+        }
+
+        [TestMethod]
+        public void BcbCodes()
+        {
+            Assert.IsTrue(BCBCodering.IsZelfTekenen("01811430"));
+            Assert.IsFalse(BCBCodering.IsHDHGeometrieCode("018114!"), "a geometry code has 8 characters");
+            Assert.IsFalse(BCBCodering.IsHDHGeometrieCode("a1811430"));
+            Assert.IsTrue(BCBCodering.IsSchilCode("+1234567"));
+            Assert.IsTrue(BCBCodering.IsSchilCode("0181143!"));
+            Assert.IsFalse(BCBCodering.IsSchilCode("01811438"));
+            Assert.IsTrue(BCBCodering.IsHDHSchilCode("01811438"), "an HDH shell also has 8 or G at position 7");
+            Assert.AreEqual("abc", BCBCodering.GeefWuidUitCode("018114|abc|x"));
+            Assert.IsTrue(BCBCodering.AFIsHDHBOTCode("=" + new string('1', 37)));
+            Assert.IsFalse(BCBCodering.AFIsHDHBOTCode("=" + new string('1', 36)), "a BOT code has at least 38 characters");
+        }
+    }
+}
