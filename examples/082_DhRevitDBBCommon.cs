@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using DhGeometrie;
+using DhBerichtenService;
 using DhRevitDBBCommon;
+using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
 using DhRevitDBBCommon.Wanden;
 using ZenneZo;
@@ -18,6 +20,8 @@ namespace Examples
     /// RevitDBBCommon patroon PROJECT PATROON.pat NAAM...: per NAAM a BCB material (DhRvMatNaamgeving) made in the project and given the
     /// hatch pattern of the .pat text (DhRvMaterialen.ZetArceerPatroonOpMateriaal); the fill patterns of the project are listed.
     /// RevitDBBCommon codes CODE...: what BCBCodering makes of each code.
+    /// RevitDBBCommon plaatsing CATEGORIE:ACTIE...: how a library placement message of that Revit category and placement action
+    /// (eRevitPlaatsingsActie) becomes a Revit element (DhRvTemplateFunctionData): conversion, family template, system family, hosting.
     /// </summary>
     public static class RevitDBBCommon
     {
@@ -35,7 +39,16 @@ namespace Examples
                         Console.WriteLine(code + ": BOT " + BCBCodering.AFIsHDHBOTCode(code) + ", geometrie " + BCBCodering.IsHDHGeometrieCode(code)
                             + ", zelf tekenen " + BCBCodering.IsZelfTekenen(code) + ", schil " + BCBCodering.IsSchilCode(code) + ", HDH-schil " + BCBCodering.IsHDHSchilCode(code));
                     break;
-                default: throw new ArgumentException("wanden, patroon of codes");
+                case "plaatsing":
+                    foreach (var regel in args.Skip(1).Select(a => a.Split(':')))
+                    {
+                        var bericht = new DhBerichtPlaatsingNaarRevit { RevitCategory = regel[0], PlaatsingsActie = (DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie)Enum.Parse(typeof(DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie), regel[1]) };
+                        var d = new DhRvTemplateFunctionData(bericht, null, "", regel[0], "", "", false, false);
+                        Console.WriteLine(string.Join(":", regel) + ": " + (d.InvoerOk ? "" : "niet ") + "bepaald, " + d.DhCategoryNaam + ", " + d.ConversieFunctie + ", sjabloon '"
+                            + d.FamilySjabloonNaam + "'" + (d.IsSystemFamily ? ", systeemfamilie" : "") + ", " + d.HostedPlaatsing);
+                    }
+                    break;
+                default: throw new ArgumentException("wanden, patroon, codes of plaatsing");
             }
         }
 

@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using DhGeometrie;
+using DhBerichtenService;
 using DhRevitDBBCommon;
+using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
 using DhRevitDBBCommon.Wanden;
 using Examples;
@@ -63,6 +65,31 @@ namespace RevitDBBCommonTests
             Assert.AreEqual(3, Utils.FToM(grids[1].Offset), 1e-9);
             Assert.AreEqual("NLRS_Kruis", ArceerMateriaal(doc, "nlrs", Patroon, "NLRS_Kruis").Name, "an NLRS name keeps its name");
             Assert.IsNull(ArceerMateriaal(doc, "glas", "*LEEG, zonder lijnen\n", ""), "a pattern without line families sets none");
+        }
+
+        static DhRvTemplateFunctionData Plaatsing(string categorie, DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie actie, DhGeGeometrie container = null)
+        {
+            var bericht = new DhBerichtPlaatsingNaarRevit { RevitCategory = categorie, PlaatsingsActie = actie };
+            if (container != null)
+                bericht.Inhoud.Container = container;
+            return new DhRvTemplateFunctionData(bericht, null, "", categorie, "", "", false, false);
+        }
+
+        [TestMethod]
+        public void PlaatsingsberichtNaarRevitElement()
+        {
+            var sys = Plaatsing("Walls", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsSysFamily);
+            Assert.IsTrue(sys.InvoerOk && sys.IsSystemFamily);
+            Assert.AreEqual("", sys.FamilySjabloonNaam, "a system family needs no template");
+            Assert.AreEqual("BCB Algemeen Model", Plaatsing("Walls", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom).FamilySjabloonNaam, "a wall without a flat shell is a loadable family");
+            var schil = new DhGeGeometrie();
+            var vlak = new DhGe2DVlakvormigeDefinitie("wand");
+            vlak.Add(new DhGe2DElement(new DhGeOppervlak(new DhGePolygoon(new DhGePunten { new DhGePunt(0, 0, 0), new DhGePunt(1000, 0, 0), new DhGePunt(1000, 1000, 0), new DhGePunt(0, 0, 0) }))));
+            schil.Snedes.Add(vlak);
+            Assert.IsTrue(Plaatsing("Walls", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom, schil).IsSystemFamily, "a flat shell placed as an element becomes a system wall");
+            Assert.AreEqual("BCB Ligger", Plaatsing("Structural Framing", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsStaalwerk).FamilySjabloonNaam);
+            Assert.AreEqual("BCB Kolom", Plaatsing("Structural Framing", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsStructurelFamily).FamilySjabloonNaam);
+            Assert.AreEqual(DhRvTemplateFunctionData.HostedPlaatsingsWijze.WallBased, Plaatsing("Doors", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom).HostedPlaatsing);
         }
 
         [TestMethod]
