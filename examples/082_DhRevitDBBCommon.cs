@@ -6,9 +6,11 @@ using Autodesk.Revit.DB;
 using DhGeometrie;
 using DhBerichtenService;
 using DhRevitDBBCommon;
+using DhRevitDBBCommon.Annotation;
 using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
 using DhRevitDBBCommon.Wanden;
+using SolbeDex;
 using ZenneZo;
 
 namespace Examples
@@ -20,6 +22,8 @@ namespace Examples
     /// RevitDBBCommon patroon PROJECT PATROON.pat NAAM...: per NAAM a BCB material (DhRvMatNaamgeving) made in the project and given the
     /// hatch pattern of the .pat text (DhRvMaterialen.ZetArceerPatroonOpMateriaal); the fill patterns of the project are listed.
     /// RevitDBBCommon codes CODE...: what BCBCodering makes of each code.
+    /// RevitDBBCommon lijnen X,Y;X,Y[;X,Y]...: each Dhg segment of the line (three points with "boog:" in front: an arc through the
+    /// middle one) as a Revit curve (DhRvLines.MaakCurve, each starting where the previous ended); a segment too short for Revit is skipped.
     /// RevitDBBCommon plaatsing CATEGORIE:ACTIE...: how a library placement message of that Revit category and placement action
     /// (eRevitPlaatsingsActie) becomes a Revit element (DhRvTemplateFunctionData): conversion, family template, system family, hosting.
     /// </summary>
@@ -39,6 +43,22 @@ namespace Examples
                         Console.WriteLine(code + ": BOT " + BCBCodering.AFIsHDHBOTCode(code) + ", geometrie " + BCBCodering.IsHDHGeometrieCode(code)
                             + ", zelf tekenen " + BCBCodering.IsZelfTekenen(code) + ", schil " + BCBCodering.IsSchilCode(code) + ", HDH-schil " + BCBCodering.IsHDHSchilCode(code));
                     break;
+                case "lijnen":
+                    XYZ vorige = null;
+                    foreach (var lijn in args.Skip(1))
+                    {
+                        var p = lijn.Replace("boog:", "").Split(';').Select(xy => xy.Split(',').Select(double.Parse).ToArray()).Select(xy => new DhGePunt(xy[0], xy[1], 0)).ToList();
+                        var segmenten = lijn.StartsWith("boog:") ? new DhGeSegment[] { new DhGeBoogSegment(p[0], p[1], p[2]) }
+                            : p.Skip(1).Select((q, i) => (DhGeSegment)new DhGeLijnSegment(p[i], q)).ToArray();
+                        foreach (var segment in segmenten)
+                        {
+                            var curve = DhRvLines.MaakCurve(segment, -1, vorige);
+                            Console.WriteLine(curve == null ? "te kort: " + segment.Lengte().ToString("0.###", C) + " mm" : curve.GetType().Name + " " + P(GeoConv.ToDhGePunt(curve.GetEndPoint(0)))
+                                + " -> " + P(GeoConv.ToDhGePunt(curve.GetEndPoint(1))) + ", " + Utils.FToM(curve.Length).ToString("0.#", C) + " mm");
+                            vorige = curve?.GetEndPoint(1) ?? vorige;
+                        }
+                    }
+                    break;
                 case "plaatsing":
                     foreach (var regel in args.Skip(1).Select(a => a.Split(':')))
                     {
@@ -48,7 +68,7 @@ namespace Examples
                             + d.FamilySjabloonNaam + "'" + (d.IsSystemFamily ? ", systeemfamilie" : "") + ", " + d.HostedPlaatsing);
                     }
                     break;
-                default: throw new ArgumentException("wanden, patroon, codes of plaatsing");
+                default: throw new ArgumentException("wanden, patroon, codes, lijnen of plaatsing");
             }
         }
 

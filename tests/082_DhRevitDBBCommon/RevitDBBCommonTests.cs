@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using DhGeometrie;
 using DhBerichtenService;
 using DhRevitDBBCommon;
+using DhRevitDBBCommon.Annotation;
 using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
 using DhRevitDBBCommon.Wanden;
@@ -90,6 +91,20 @@ namespace RevitDBBCommonTests
             Assert.AreEqual("BCB Ligger", Plaatsing("Structural Framing", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsStaalwerk).FamilySjabloonNaam);
             Assert.AreEqual("BCB Kolom", Plaatsing("Structural Framing", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ePlaatsingsActieAlsStructurelFamily).FamilySjabloonNaam);
             Assert.AreEqual(DhRvTemplateFunctionData.HostedPlaatsingsWijze.WallBased, Plaatsing("Doors", DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.ExtrusieGeom).HostedPlaatsing);
+        }
+
+        [TestMethod]
+        public void DhgSegmentenNaarRevitCurves()
+        {
+            var lijn = DhRvLines.MaakCurve(new DhGeLijnSegment(new DhGePunt(0, 0, 0), new DhGePunt(3048, 0, 0)));
+            Assert.AreEqual(10, lijn.Length, 1e-9, "mm to feet");
+            Assert.IsNull(DhRvLines.MaakCurve(new DhGeLijnSegment(new DhGePunt(3048, 0, 0), new DhGePunt(3048, 0.5, 0))), "too short for Revit");
+            var volgende = DhRvLines.MaakCurve(new DhGeLijnSegment(new DhGePunt(3048, 0.5, 0), new DhGePunt(3048, 3048, 0)), -1, lijn.GetEndPoint(1));
+            Assert.IsTrue(volgende.GetEndPoint(0).IsAlmostEqualTo(lijn.GetEndPoint(1)), "starts where the previous curve ended");
+            Assert.IsNull(DhRvLines.MaakCurve(new DhGeLijnSegment(new DhGePunt(0, 0, 0), new DhGePunt(5, 0, 0)), 10), "shorter than the minimum asked");
+            var boog = DhRvLines.MaakCurve(new DhGeBoogSegment(new DhGePunt(1000, 0, 0), new DhGePunt(0, 1000, 0), new DhGePunt(-1000, 0, 0)));
+            Assert.IsInstanceOfType(boog, typeof(Arc));
+            Assert.AreEqual(Math.PI * 1000, Utils.FToM(boog.Length), 1e-6);
         }
 
         [TestMethod]
