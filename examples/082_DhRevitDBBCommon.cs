@@ -22,6 +22,8 @@ namespace Examples
     /// RevitDBBCommon patroon PROJECT PATROON.pat NAAM...: per NAAM a BCB material (DhRvMatNaamgeving) made in the project and given the
     /// hatch pattern of the .pat text (DhRvMaterialen.ZetArceerPatroonOpMateriaal); the fill patterns of the project are listed.
     /// RevitDBBCommon codes CODE...: what BCBCodering makes of each code.
+    /// RevitDBBCommon arcering PROJECT SCHAAL HOEK:AFSTAND[:abs]...: a Dh drawing style with these hatches (degrees, mm; relative
+    /// spacings are divided by SCHAAL, absolute ones kept) made into a Revit drafting fill pattern (DhRvMaterialen.TekenStijlNaarArceerPatroonElem).
     /// RevitDBBCommon lijnen X,Y;X,Y[;X,Y]...: each Dhg segment of the line (three points with "boog:" in front: an arc through the
     /// middle one) as a Revit curve (DhRvLines.MaakCurve, each starting where the previous ended); a segment too short for Revit is skipped.
     /// RevitDBBCommon plaatsing CATEGORIE:ACTIE...: how a library placement message of that Revit category and placement action
@@ -43,6 +45,7 @@ namespace Examples
                         Console.WriteLine(code + ": BOT " + BCBCodering.AFIsHDHBOTCode(code) + ", geometrie " + BCBCodering.IsHDHGeometrieCode(code)
                             + ", zelf tekenen " + BCBCodering.IsZelfTekenen(code) + ", schil " + BCBCodering.IsSchilCode(code) + ", HDH-schil " + BCBCodering.IsHDHSchilCode(code));
                     break;
+                case "arcering": Arcering(new RevitHost().Open(args[1]), double.Parse(args[2], C), args.Skip(3).ToArray()); break;
                 case "lijnen":
                     XYZ vorige = null;
                     foreach (var lijn in args.Skip(1))
@@ -68,7 +71,7 @@ namespace Examples
                             + d.FamilySjabloonNaam + "'" + (d.IsSystemFamily ? ", systeemfamilie" : "") + ", " + d.HostedPlaatsing);
                     }
                     break;
-                default: throw new ArgumentException("wanden, patroon, codes, lijnen of plaatsing");
+                default: throw new ArgumentException("wanden, patroon, arcering, codes, lijnen of plaatsing");
             }
         }
 
@@ -102,6 +105,27 @@ namespace Examples
                 var fpe = doc.GetElement(materiaal.SurfaceForegroundPatternId) as FillPatternElement;
                 Console.WriteLine("materiaal " + materiaal.Name + ": patroon " + (fpe == null ? "(geen)" : fpe.Name + ", " + string.Join("; ", fpe.GetFillPattern().GetFillGrids().Select(g => string.Format(C, "{0:0.#} graden, afstand {1:0.#} mm", g.Angle * 180 / Math.PI, Utils.FToM(g.Offset))))));
             }
+        }
+
+        public static FillPatternElement Arcering(Autodesk.Revit.DB.Document doc, double schaal, string[] arceringen)
+        {
+            var stijl = new DhGeTekenStijl();
+            foreach (var a in arceringen.Select(a => a.Split(':')))
+                stijl.VlakStijl.Add(new DhGeVlakArcering(new DhGeSchaalSet(true))
+                {
+                    Hoek = DhGeRichting.GradNaarRad(double.Parse(a[0], C)), RepeteerLoodrecht = double.Parse(a[1], C), AfstandAbsoluut = a.Length > 2,
+                    LijnStijl = { new DhGeSchaalLijnStijl(System.Drawing.Color.Blue) }
+                });
+            FillPatternElement patroon;
+            using (var t = new Transaction(doc, "arcering"))
+            {
+                t.Start();
+                DhRvMaterialen.TekenStijlNaarArceerPatroonElem(doc, stijl, "BCB_arcering", FillPatternTarget.Drafting, 0, schaal, out patroon, out Color kleur);
+                t.Commit();
+            }
+            Console.WriteLine(patroon == null ? "geen arceerpatroon" : patroon.Name + ": " + string.Join("; ", patroon.GetFillPattern().GetFillGrids().Select(g =>
+                string.Format(C, "{0:0.#} graden, afstand {1:0.###} mm", g.Angle * 180 / Math.PI, Utils.FToM(g.Offset)))));
+            return patroon;
         }
     }
 }

@@ -108,6 +108,27 @@ namespace RevitDBBCommonTests
         }
 
         [TestMethod]
+        public void ArceringenVanTekenstijlNaarVulpatroon()
+        {
+            Document doc = Project();
+            var stijl = new DhGeTekenStijl();
+            foreach (var (hoek, afstand, absoluut) in new[] { (45.0, 100.0, false), (0.0, 2.0, true) })
+                stijl.VlakStijl.Add(new DhGeVlakArcering(new DhGeSchaalSet(true)) { Hoek = DhGeRichting.GradNaarRad(hoek), RepeteerLoodrecht = afstand, AfstandAbsoluut = absoluut, LijnStijl = { new DhGeSchaalLijnStijl(System.Drawing.Color.Blue) } });
+            stijl.VlakStijl.Add(new DhGeVlakMassief(System.Drawing.Color.Red, new DhGeSchaalSet(true)));
+            FillPatternElement patroon, leeg;
+            using (var t = new Transaction(doc, "a"))
+            {
+                t.Start();
+                DhRvMaterialen.TekenStijlNaarArceerPatroonElem(doc, stijl, "BCB_a", FillPatternTarget.Drafting, 0, 50, out patroon, out Color kleur);
+                Assert.AreEqual(255, (int)kleur.Blue);
+                DhRvMaterialen.TekenStijlNaarArceerPatroonElem(doc, new DhGeTekenStijl(), "BCB_b", FillPatternTarget.Drafting, 0, 50, out leeg, out kleur);
+                t.Commit();
+            }
+            CollectionAssert.AreEqual(new[] { 2.0, 2.0 }, patroon.GetFillPattern().GetFillGrids().Select(g => Math.Round(Utils.FToM(g.Offset), 9)).ToList(), "relative spacing divided by the scale, absolute kept; the solid fill is no grid");
+            Assert.IsNull(leeg, "a style without hatches makes no pattern");
+        }
+
+        [TestMethod]
         public void BcbMateriaalnaam()
         {
             Assert.AreEqual("bcb_kalk_zandsteen", DhRvMatNaamgeving.GeefSystematischeMateriaalNaam(Guid.Empty, "Kalk Zandsteen"));
