@@ -19,7 +19,8 @@ namespace Examples
     /// RevitDBBCommon wanden PROJECT: 082's Revit-to-Dhg conversion of each wall of a project opened in the host (RevitHost.Open):
     /// its volume (DhRvRevitToDhg.VolumeGeometrie: footprint and extrusion, mm) and its location line and the line across its
     /// thickness from its layers (DhRvWanden.MaakLocatieLijn on ElementMetLagen.GeefOpbouw).
-    /// RevitDBBCommon patroon PROJECT PATROON.pat NAAM...: per NAAM a BCB material (DhRvMatNaamgeving) made in the project and given the
+    /// RevitDBBCommon patroon PROJECT PATROON.pat NAAM...: per NAAM a BCB material (DhRvMatNaamgeving) made in the project, a new raw-material
+    /// id stored in it and read back (DhRvMatData, extensible storage), and given the
     /// hatch pattern of the .pat text (DhRvMaterialen.ZetArceerPatroonOpMateriaal); the fill patterns of the project are listed.
     /// RevitDBBCommon codes CODE...: what BCBCodering makes of each code.
     /// RevitDBBCommon arcering PROJECT SCHAAL HOEK:AFSTAND[:abs]...: a Dh drawing style with these hatches (degrees, mm; relative
@@ -99,11 +100,14 @@ namespace Examples
                 {
                     t.Start();
                     materiaal = doc.GetElement(Material.Create(doc, materiaalNaam)) as Material;
+                    DhRvMatData.ZetBELNELORMateriaalIdInMaterial(doc, materiaal.Id, Guid.NewGuid());
                     t.Commit();
                 }
+                Guid id = Guid.Empty;
+                DhRvMatData.GeefBELNELORGrondstofDataUitMaterial(doc, materiaal, ref id);
                 DhRvMaterialen.ZetArceerPatroonOpMateriaal(doc, materiaal, patroon, naam == namen[0] ? "" : naam);
                 var fpe = doc.GetElement(materiaal.SurfaceForegroundPatternId) as FillPatternElement;
-                Console.WriteLine("materiaal " + materiaal.Name + ": patroon " + (fpe == null ? "(geen)" : fpe.Name + ", " + string.Join("; ", fpe.GetFillPattern().GetFillGrids().Select(g => string.Format(C, "{0:0.#} graden, afstand {1:0.#} mm", g.Angle * 180 / Math.PI, Utils.FToM(g.Offset))))));
+                Console.WriteLine("materiaal " + materiaal.Name + " (grondstof " + id + "): patroon " + (fpe == null ? "(geen)" : fpe.Name + ", " + string.Join("; ", fpe.GetFillPattern().GetFillGrids().Select(g => string.Format(C, "{0:0.#} graden, afstand {1:0.#} mm", g.Angle * 180 / Math.PI, Utils.FToM(g.Offset))))));
             }
         }
 

@@ -129,6 +129,27 @@ namespace RevitDBBCommonTests
         }
 
         [TestMethod]
+        public void GrondstofIdInMateriaal()
+        {
+            Document doc = Project();
+            Guid grondstof = Guid.NewGuid(), gelezen = Guid.Empty, ander = Guid.NewGuid();
+            Material met, zonder;
+            using (var t = new Transaction(doc, "m"))
+            {
+                t.Start();
+                met = (Material)doc.GetElement(Material.Create(doc, "bcb_a"));
+                zonder = (Material)doc.GetElement(Material.Create(doc, "bcb_b"));
+                DhRvMatData.ZetBELNELORMateriaalIdInMaterial(doc, met.Id, grondstof);
+                DhRvMatData.ZetBELNELORMateriaalIdInMaterial(doc, zonder.Id, Guid.Empty);
+                t.Commit();
+            }
+            DhRvMatData.GeefBELNELORGrondstofDataUitMaterial(doc, met, ref gelezen);
+            Assert.AreEqual(grondstof, gelezen);
+            DhRvMatData.GeefBELNELORGrondstofDataUitMaterial(doc, zonder, ref ander);
+            Assert.AreNotEqual(Guid.Empty, ander, "an empty id is not stored, and nothing stored leaves the id as it was");
+        }
+
+        [TestMethod]
         public void BcbMateriaalnaam()
         {
             Assert.AreEqual("bcb_kalk_zandsteen", DhRvMatNaamgeving.GeefSystematischeMateriaalNaam(Guid.Empty, "Kalk Zandsteen"));
