@@ -177,7 +177,7 @@ namespace LantaLio
                     object waarde;
                     // Editability is only taken from Dikte; when the Hoogte fallback is used for
                     // floors and roofs its own editability overwrites that result.
-                    if (LeesEigWaarde(materiaalInstantie, "Dikte", eItemWaardeType.itFloat, out waarde, out eigWaardeIsEditable))
+                    if (LeesEigWaarde(materiaalInstantie, "Dikte", eItemWaardeType.DhDouble, out waarde, out eigWaardeIsEditable))
                     {
                         double dDikte = Convert.ToDouble(waarde);
                         dikte = dDikte.ToString();
@@ -185,31 +185,31 @@ namespace LantaLio
                     else if (Naam.Contains("vloer") || Naam.Contains("dak"))
                     {
                         // hoogte i.p.v. dikte
-                        if (LeesEigWaarde(materiaalInstantie, "Hoogte", eItemWaardeType.itFloat, out waarde, out eigWaardeIsEditable))
+                        if (LeesEigWaarde(materiaalInstantie, "Hoogte", eItemWaardeType.DhDouble, out waarde, out eigWaardeIsEditable))
                         {
                             double dHoogte = Convert.ToDouble(waarde);
                             dikte = dHoogte.ToString();
                         }
                     }
-                    if (LeesEigWaarde(materiaalInstantie, "NL-SfB tabel 1", eItemWaardeType.itString, out waarde))
+                    if (LeesEigWaarde(materiaalInstantie, "NL-SfB tabel 1", eItemWaardeType.DhString, out waarde))
                     {
                         // The table value is shown in the Tabel1 column; the name rc_waarde does
                         // not match it.
                         rc_waarde = waarde.ToString();
                     }
-                    if (LeesEigWaarde(materiaalInstantie, "R-waarde", eItemWaardeType.itFloat, out waarde))
+                    if (LeesEigWaarde(materiaalInstantie, "R-waarde", eItemWaardeType.DhDouble, out waarde))
                     {
                         double d_rW_waarde = Convert.ToDouble(waarde);
                         rW_waarde = d_rW_waarde.ToString();
                     }
                     // Functie ophalen. 
-                    if (LeesEigWaarde(materiaalInstantie, new Guid("c1a1ec02-1a50-474c-8efa-4a6fb3b7f79a"), eItemWaardeType.itString, out waarde))
+                    if (LeesEigWaarde(materiaalInstantie, new Guid("c1a1ec02-1a50-474c-8efa-4a6fb3b7f79a"), eItemWaardeType.DhString, out waarde))
                     {
                         functie = waarde.ToString();
                     }
 
                     // Materiaal lambdaCalc ophalen.
-                    if (LeesEigWaarde(materiaalInstantie, "GR_ID", eItemWaardeType.itString, out waarde))
+                    if (LeesEigWaarde(materiaalInstantie, "GR_ID", eItemWaardeType.DhString, out waarde))
                     {
                         try
                         {
@@ -225,7 +225,7 @@ namespace LantaLio
                                     DhItem lmdItem = materiaalObj.Items["lambda calc"];
                                     if (lmdItem != null)
                                     {
-                                        if (LeesEigWaarde(lmdItem, eItemWaardeType.itFloat, out waarde))
+                                        if (LeesEigWaarde(lmdItem, eItemWaardeType.DhDouble, out waarde))
                                         {
                                             double dLmd = Convert.ToDouble(waarde);
                                             lambda = dLmd.ToString();
@@ -268,7 +268,7 @@ namespace LantaLio
                         DhGeGeometrie geom = geomItem.Waarde as DhGeGeometrie;
                         if (geom != null)
                         {
-                            DhGe2DModel model = geom.Snedes[SnedeType.Voorkant];
+                            DhGe2DModel model = geom.Snedes[SnedeType.VoorAanzicht];
                             if (model == null)
                             {
                                 model = geom.Snedes[SnedeType.Detail];
@@ -295,12 +295,12 @@ namespace LantaLio
 
             // dikte and rW_waarde still hold the last layer's values; if the instance itself lacks
             // these properties the result shows that layer's values.
-            if (LeesEigWaarde(Instantie, "Dikte", eItemWaardeType.itFloat, out eigWaarde))
+            if (LeesEigWaarde(Instantie, "Dikte", eItemWaardeType.DhDouble, out eigWaarde))
             {
                 double dDikte = Convert.ToDouble(eigWaarde);
                 dikte = dDikte.ToString();
             }
-            if (LeesEigWaarde(Instantie, (new Guid("{7A7CC816-B219-40D8-B5D8-9363554A1A4C}")), eItemWaardeType.itFloat, out eigWaarde))
+            if (LeesEigWaarde(Instantie, (new Guid("{7A7CC816-B219-40D8-B5D8-9363554A1A4C}")), eItemWaardeType.DhDouble, out eigWaarde))
             {
                 rW_waarde = Convert.ToDouble(eigWaarde).ToString();
             }
@@ -330,7 +330,7 @@ namespace LantaLio
         {
             DhItem item = instantie.Items[eigenschap];
             // Only a value owned by the item itself counts as editable.
-            if (item != null && item.WaardeStatus == eItemWaardeStatus.isEigendom)
+            if (item != null && item.WaardeStatus == eItemWaardeStatus.DhInvoer)
             {
                 Wijzigbaar = true;
             }
@@ -390,28 +390,28 @@ namespace LantaLio
                 }
                 switch (waardeType)
                 {
-                    case eItemWaardeType.itBoolean:
+                    case eItemWaardeType.DhBool:
                         waarde = (item.Waarde != null ? Convert.ToBoolean(item.Waarde) : false);
                         if (item.Waarde == null)
                         {
                             waarde = (item.DefaultWaarde != null ? Convert.ToBoolean(item.DefaultWaarde) : false);
                         }
                         break;
-                    case eItemWaardeType.itFloat:
+                    case eItemWaardeType.DhDouble:
                         waarde = (item.Waarde != null ? Convert.ToDouble(item.Waarde) : 0.0);
                         if (item.Waarde == null)
                         {
                             waarde = (item.DefaultWaarde != null ? Convert.ToDouble(item.DefaultWaarde) : 0.0);
                         }
                         break;
-                    case eItemWaardeType.itInteger:
+                    case eItemWaardeType.DhInt:
                         waarde = (item.Waarde != null ? Convert.ToInt32(item.Waarde) : 0);
                         if (item.Waarde == null)
                         {
                             waarde = (item.DefaultWaarde != null ? Convert.ToInt32(item.DefaultWaarde) : 0);
                         }
                         break;
-                    case eItemWaardeType.itString:
+                    case eItemWaardeType.DhString:
                         waarde = (item.Waarde != null ? item.Waarde.ToString() : "");
                         if (item.Waarde == null)
                         {
@@ -444,16 +444,16 @@ namespace LantaLio
             {
                 switch (waardeType)
                 {
-                    case eItemWaardeType.itBoolean:
+                    case eItemWaardeType.DhBool:
                         item.Waarde = waarde;
                         break;
-                    case eItemWaardeType.itFloat:
+                    case eItemWaardeType.DhDouble:
                         item.Waarde = waarde;
                         break;
-                    case eItemWaardeType.itInteger:
+                    case eItemWaardeType.DhInt:
                         item.Waarde = waarde;
                         break;
-                    case eItemWaardeType.itString:
+                    case eItemWaardeType.DhString:
                         item.Waarde = waarde;
                         break;
                 }
@@ -505,7 +505,7 @@ namespace LantaLio
             get
             {
                 Object coreStrObj;
-                 if (LeesEigWaarde(Instantie, (new Guid("{1161a084-c76a-48b4-b079-c4bf63126db3}")), eItemWaardeType.itString, out coreStrObj))
+                 if (LeesEigWaarde(Instantie, (new Guid("{1161a084-c76a-48b4-b079-c4bf63126db3}")), eItemWaardeType.DhString, out coreStrObj))
                  {
                     if (coreStrObj != null)
                         return coreStrObj.ToString();
@@ -516,7 +516,7 @@ namespace LantaLio
             }
             set
             {
-                SchrijfEigWaarde(Instantie, (new Guid("{1161a084-c76a-48b4-b079-c4bf63126db3}")), eItemWaardeType.itString, value);
+                SchrijfEigWaarde(Instantie, (new Guid("{1161a084-c76a-48b4-b079-c4bf63126db3}")), eItemWaardeType.DhString, value);
             }
         }
 
@@ -747,18 +747,18 @@ namespace LantaLio
                         {
                             theModel.VerwijderMaatElementen();
                             theModel.VerwijderTekstElementen();
-                            DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Beeld);
+                            DhGeInvalshoek invalshoek = new DhGeInvalshoek(DimensieType.Dimensie2D);
                             theModel.ZetStijlObjectIdsUitDef(geometrie, invalshoek);
                             theMapper.Model = theModel;
-                            invalshoek.GebruikerSmaak = GebruikerSmaakType.Deel;
-                            invalshoek.Kijkwijze = KijkwijzeType.Voorkant;
+                            invalshoek.GebruikerSmaak = GebruikerSmaakType.Technisch;
+                            invalshoek.Kijkwijze = KijkwijzeType.Aanzicht;
                             DhModel model = new DhModel();
                             DhAfbeeldDefinitieBeheerder.BepaalAfbeeldDefinities(theModel, geometrie, invalshoek, model);
                             theMapper.AfbeeldDefinities = geometrie.AfbeeldDefinities;
                             theMapper.AchtergrondKleur = Color.White;
                             theMapper.Schaal = 5;
                             theMapper.ZetZichtStandaard();
-                            theMapper.ElementFilter = ElementFilters.efLijn | ElementFilters.efVlak;
+                            theMapper.ElementFilter = ElementFilters.Elementen1D | ElementFilters.Elementen2D;
                             theMapper.ToonModel(out bitmap);
 
                         }

@@ -64,7 +64,7 @@ namespace LantaLio
             if (retValue == null)
             {
 
-                foreach (var det in Instantie.GeefDeelObjecten())
+                foreach (DhDbObject det in Instantie.GeefDeelObjecten())
                 {
                     // The type follows from the first kind object whose name contains a keyword,
                     // checked case-insensitively in the order wand, vloer, dak.

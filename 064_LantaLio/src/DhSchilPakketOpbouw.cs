@@ -913,7 +913,7 @@ namespace LantaLio
             {
                 // When any sub-object is a material, the material property set replaces the part
                 // property set. The height fallback below is not switched.
-                if (deelObject.Klasse == DhKlasse.Materiaal_Index)
+                if (deelObject.Klasse == DorviNo.DhDbKlasseEnum.MAT)
                 {
                     cPartThickness = Property.MaterialThickness;
                     cPartMateriaalCode = Property.MaterialMaterialCode;

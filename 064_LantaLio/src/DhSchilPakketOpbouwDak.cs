@@ -1,4 +1,3 @@
-using DBBCommon;
 using GalreLin;
 using System.Collections.Generic;
 using System.Linq;

@@ -165,7 +165,7 @@ namespace LantaLio
         /// </summary>
         private DOInfo ZoekDOInfo(string naam, string BOT = null)
         {
-            foreach (var e in CYMELIA.DOInfo.DOBijDOID.Values)
+            foreach (DOInfo e in CYMELIA.DOInfo.DOBijDOID.Values)
             {
                 if (e.SysNaam == naam)
                 {
@@ -268,7 +268,7 @@ namespace LantaLio
 
             var bel = CYMELIA.InstantieManager.MaakInstantie(Zoektocht.Model, ebo, model, Guid.Empty);
             // Marked as changed so the new element counts as modified.
-            bel.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            bel.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 
             return new DhSchil(bel);
         }

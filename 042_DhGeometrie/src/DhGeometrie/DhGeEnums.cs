@@ -287,7 +287,9 @@ namespace DhGeometrie
     Vrijverloop,
     Gevelrandseg,
     Beweegbaar,
-    MinipaneelKnoop
+    MinipaneelKnoop,
+    // the detail section 064 falls back on when a build-up has no front view
+    Detail
   }
   /// <summary>
   /// Bouwstatus.
