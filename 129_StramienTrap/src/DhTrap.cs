@@ -1516,7 +1516,7 @@ namespace Stramien.Trap
 
         /// <summary>
         /// The code is "#", a letter per section type, then this instance's written wuid. Types
-        /// without a case get just "#".
+        /// without a case get their number instead of a letter, so the sections of one stair get distinct codes.
         /// </summary>
         internal string BepaalCadcode(SnedeType snede)
 		{
@@ -1555,7 +1555,7 @@ namespace Stramien.Trap
                     return retval + "8" + wuid;
 
             }
-			return code;
+			return code + (int)snede + wuid;
 		}
 
 
