@@ -24,12 +24,8 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Grid = Autodesk.Revit.DB.Grid;
-using RevitPath = Autodesk.Revit.DB.Path;
+using View = Autodesk.Revit.DB.View;
 
-using SOLRADEX;
-using SOLRADEX.BaseCommon;
-using SOLRADEX.RevitCommon;
-using SOLRADEX.RevitSharedParameters;
 
 
 #endregion //Namespaces
