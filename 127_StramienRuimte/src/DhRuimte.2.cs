@@ -656,7 +656,7 @@ namespace Stramien.Ruimte
                     // parsing.
                     document.XmlResolver = null;
                     document.LoadXml(content);
-                    var element = document.FirstChild.XmlGetElement();
+                    var element = DhXml.XmlGetElement(document.FirstChild);
                     // The areas sit in the first child of the document's first element.
                     oppervlakken.XmlRead(element.FirstChild);
                 }

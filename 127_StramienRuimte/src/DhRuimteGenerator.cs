@@ -290,7 +290,7 @@ namespace Stramien.Ruimte
                 //eerst maar eens de huidige indeling beschouwen
                 //In de scans wordt uitgegaan van de onderkant, dus dan is het Indelingen[i].Basisvlak
                 DhRuimteIndeling Indeling = Indelingen[i];                
-                DhGeOppervlak Oppervlak = Indeling.Basisvlak;                
+                DhGeBasisVlakPlat Oppervlak = Indeling.Basisvlak;                
                 for (int j = 0; j < Indeling.GrondVlakken.Count; j++)
                 {
                     //Elke indeling bevat meerdere (of nul) grondvlakjes. Voor elk van deze grondvlakjes kunnen we

@@ -2,6 +2,8 @@ namespace Stramien.Ruimte
 {
   using Stramien.Geometrie;
   using DhGeometrie;
+  using DhGeometrie = global::DhGeometrie;
+  using DhGebouwModel = global::DhGebouwModel;
   using DhGebouwModel.Grid;
   using DhObject;
   using System.Collections.Generic;

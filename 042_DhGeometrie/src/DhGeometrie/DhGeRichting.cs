@@ -538,6 +538,8 @@ namespace DhGeometrie
         /// <param name="Hoek">De te normaliseren hoek</param>
         /// <param name="Basis">Ondergrens van het bereik</param>
         /// <returns>De genormaliseerde hoek</returns>
+        public static double NormaliseerHoek(double Hoek) => NormaliseerHoek(Hoek, 0);
+
         public static double NormaliseerHoek(double Hoek, double Basis)
         {
             var verschil = Math.Abs(Hoek - Basis);
