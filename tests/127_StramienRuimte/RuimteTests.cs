@@ -1,0 +1,30 @@
+using DhGeometrie;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Stramien.Ruimte;
+
+namespace Dh.Tests.StramienRuimte127
+{
+    [TestClass]
+    public class RuimteTests
+    {
+        static string Label(string naam, double x, double y)
+        {
+            var p = new DhGePunten { new DhGePunt(1000, 0, 0), new DhGePunt(1000 + x, 0, 0), new DhGePunt(1000 + x, y, 0), new DhGePunt(1000, y, 0) };
+            var plan = new DhGe2DModel();
+            var geo = new DhGeGeometrie();
+            DhRuimteGeometrie.CreateRoomTexts(geo, plan, null, new DhGeOppervlak(new DhGePolygoon(p)), naam);
+            var label = (DhGe2DObleroParametrischePlaatsing)plan[0];
+            Assert.IsNotNull(geo.ModelDefinities[label.Code]);
+            Assert.AreEqual(1000, label.Transformatie.GeefVeld(0, 3));
+            return label.GeefTekstWaarde("$1");
+        }
+
+        [TestMethod]
+        public void RuimteTekstMetNaamEnOppervlak()
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.AreEqual("\nKeuken\n7.5 m2", Label("Keuken", 3000, 2500));
+            Assert.AreEqual("\n10 m2", Label(null, 3333, 3000));
+        }
+    }
+}
