@@ -747,7 +747,7 @@ namespace DhGebouwModel
         /// </summary>
         /// <param name="InstantieId">InstantieId in het gebouwmodel</param>
         /// <param name="InclusiefInstantieZelf">Met true wordt de instantie zelf ook verwijderd, anders enkel de subinstanties.</param>
-        public void VerwijderInstantieBoom(Guid InstantieId, bool InclusiefInstantieZelf)
+        public void VerwijderInstantieBoom(Guid InstantieId, bool InclusiefInstantieZelf = true)
         {
             // als het gebouwmodel niet is opgestart, dan kan niets verwijderd worden
             if (!BestaatGebouwmodel()) return;

@@ -23,6 +23,10 @@ namespace DhGebouwModel.Grid
 
         public static List<DhInstantie> GetParents(this DhInstantie instance) => InstanceTree.GetParents(instance);
 
+        public static DhInstantie GetParent(this DhInstantie instance) => InstanceTree.GetParent(instance);
+
+        public static double GetWallAreaMinusOpeningsInSquareMeters(this DhInstantie instance) => DhInstanceQueryGrid.GetWallAreaMinusOpeningsInSquareMeters(instance);
+
         public static DhStramienObject GetGrid(this DhInstantie instance) => ConstructionGeometry.GetGrid(instance);
 
         public static DhStramienPolygoon GetGridSurface(this DhInstantie instance) => ConstructionGeometry.GetGridSurface(instance);

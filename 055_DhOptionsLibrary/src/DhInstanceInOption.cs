@@ -3,8 +3,6 @@ using GalreLin;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
 using LorsaLin;
-using Stramien.Gevel;
-using Stramien.Indeling;
 
 using DhOptionsLibrary.Helpers;
 

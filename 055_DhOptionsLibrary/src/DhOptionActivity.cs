@@ -26,15 +26,15 @@ namespace DhOptionsLibrary
         /// <summary>
         /// VAT defaults to the high rate unless the caller passes another tax type.
         /// </summary>
-        internal void AddActivity(EfficacyType material, decimal pricePerQuantity, string unit, decimal quantity, TaxType taxType = TaxType.High)
+        internal void AddActivity(EfficacyType material, decimal MateriaalLevering, string Eenheid, decimal Hoeveelheid, TaxType Belasting = TaxType.High)
         {
             DhOptionEfficacyLine l = new DhOptionEfficacyLine
             {
                 CostType = material,
-                PricePerQuantity = pricePerQuantity,
-                Unit = unit,
-                Quantity = quantity,
-                TaxType = taxType
+                PricePerQuantity = MateriaalLevering,
+                Unit = Eenheid,
+                Quantity = Hoeveelheid,
+                TaxType = Belasting
             };
             mLines.Add(l);
         }

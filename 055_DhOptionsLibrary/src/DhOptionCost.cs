@@ -24,12 +24,12 @@ namespace DhOptionsLibrary
         /// </summary>
         public void AddAttribute(string name, double value)
         {
-            Attributes.Add(new DhOptionAttribute(name, LorsaLin.eItemWaardeType.Decimaal, value));
+            Attributes.Add(new DhOptionAttribute(name, LorsaLin.eItemWaardeType.DhDouble, value));
         }
 
         internal void AddAttribute(string name, string value)
         {
-            Attributes.Add(new DhOptionAttribute(name, LorsaLin.eItemWaardeType.String, value));
+            Attributes.Add(new DhOptionAttribute(name, LorsaLin.eItemWaardeType.DhString, value));
         }
     }
 }

@@ -6,6 +6,8 @@ namespace DhOptionsLibrary
     public enum SolutionTypes
     {
         CurrentStatus,
-        NewStatus
+        NewStatus,
+        Advice,
+        ExistingStatus = CurrentStatus
     }
 }

@@ -655,10 +655,10 @@ namespace DhOptionsLibrary.Facade
         /// a variable softwood batten that is planed on four sides. The result is the first match
         /// found, or null when none is found.
         /// </summary>
-        private DhInstantie InsulatedAlternativeMaterial(EBOInfoCache ebo, DhInstantie inst, double thickness)
+        private DhInstantie InsulatedAlternativeMaterial(EBOInfoCache eboFilling, DhInstantie inst, double thickness)
         {
             // Vervang het materiaal van het instance met die in de template
-            DhInstantie instOrig = Helper.CreateInstanceFromEboAndTemplate(ebo, inst);
+            DhInstantie instOrig = Helper.CreateInstanceFromEboAndTemplate(eboFilling, inst);
 
             var materialisations = Helper.GetEbosFromItem(instOrig, StructureItem.BuildingPartBattening);
             foreach (var materialisation in materialisations)

@@ -165,7 +165,7 @@ namespace DhOptionsLibrary.Helpers
             }
 
             // Haal alle items op waar bestaand in voorkomt
-            DhTerugVerwijzingen terugVerwijzingen = bestaand.Model.GeefTerugVerwijzingen(bestaand, eVerwijzingsType.Relatie);
+            DhTerugVerwijzingen terugVerwijzingen = bestaand.Model.GeefTerugVerwijzingen(bestaand, eVerwijzingsType.DhOpbouw);
             if (terugVerwijzingen == null)
             { return 0; }
             // The back references are copied into a list first, because rewriting relations below
@@ -189,7 +189,7 @@ namespace DhOptionsLibrary.Helpers
                     {
                         // The relation is marked as changed before the slot is rewritten, so the
                         // change is picked up as a modification.
-                        relatie.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        relatie.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                         // Every occurrence is replaced, so a relation that lists the old object
                         // twice is rewritten in both places.
@@ -554,7 +554,7 @@ namespace DhOptionsLibrary.Helpers
             }
           
             (d.Waarde as DhRelatie).Add(relation.ObjectId);
-            (d.Waarde as DhRelatie).WijzigStatus = eWijzigStatus.Gewijzigd;
+            (d.Waarde as DhRelatie).WijzigStatus = eWijzigStatus.DhGewijzigd;
             return true;
         }
 

@@ -108,7 +108,7 @@ namespace DhOptionsLibrary.Helpers
 
         private DOSel SearchPartObjectSelection(Guid guid)
         {
-            foreach (var l in DOInfo.DOBijDOID.Values)
+            foreach (DOInfo l in DOInfo.DOBijDOID.Values)
             {
                 if (l.ID == guid)
                 {
@@ -125,7 +125,7 @@ namespace DhOptionsLibrary.Helpers
         /// </summary>
         private DOSel SearchPartObjectSelection(string name, string BOT = null)
         {
-            foreach (var l in DOInfo.DOBijDOID.Values)
+            foreach (DOInfo l in DOInfo.DOBijDOID.Values)
             {
                 bool check = l.SysNaam == (name);
                 if (BOT != null && check)

@@ -10,7 +10,6 @@ using DhGebouwModel.Grid;
 using CYMELIA;
 using DorviNo;
 using DhGebouwModel;
-using DhOptionsLibrary.Costs;
 
 namespace DhOptionsLibrary.Installations
 {
