@@ -79,6 +79,7 @@ namespace Dh.Tests.DhDocumentUI032
             {
                 Klik(hoofd, onderwerp, "Openen", dm => { Zet(dm, "Geometrie", "a.dhg"); Zet(dm, "Bestek", "b.xml"); });
                 Assert.IsInstanceOfType(hoofd.Dialoog.Context["DhGeDocument"], typeof(DhGeDocument));
+                Assert.IsInstanceOfType(hoofd.Dialoog.GeefHuidig("DhGeGeometrie"), typeof(DhGeGeometrie));
                 Assert.IsInstanceOfType(hoofd.Dialoog.Context["BelroRiaDocument"], typeof(BelroRiaDocument));
             }
         }

@@ -95,6 +95,12 @@ namespace BelroRiaUI
 						Document.Inhoud = new DhBestekRegels();
 					Dialoog.ZetHuidig("DhBestekRegels", Document.Inhoud);
 				}
+				// Dh.dll heeft één onderwerp in DhRegistratie: een geometriedocument of recept dat het documentonderwerp
+				// opent, wordt hier de huidige geometrie (de 2D viewer) of het huidige recept.
+				if (Openen.TeOpenen is DhGeometrie.DhGeDocument Ge && Ge.Inhoud is DhGeometrie.DhGeInhoud GeInhoud)
+					Dialoog.ZetHuidig("DhGeGeometrie", GeInhoud.Container);
+				if (Openen.TeOpenen is FenteNia.FenteNiaDocument Recept && Recept.Inhoud != null)
+					Dialoog.ZetHuidig("DhReRecept", Recept.Inhoud);
 				return;
 			}
 
