@@ -289,7 +289,7 @@ namespace DalleNex
 
             ResultaatController resultaatController = new ResultaatController();
             ZoekController zoekController = new ZoekController(Opbouw.OpbouwDO.ID, Opbouw.OpbouwItm.ObjectId, new List<DOSel>(), false);
-            using (CYMELIA.Opbouw.OpbouwForm opbouwForm = new CYMELIA.Opbouw.OpbouwForm(zoekController, resultaatController, resultaatController.Model.InstantiesModel as DhGebouwModel.DhInstantiesModel, eItemClassificatieType.Bouwdeel))
+            using (CYMELIA.Opbouw.OpbouwForm opbouwForm = new CYMELIA.Opbouw.OpbouwForm(zoekController, resultaatController, resultaatController.Model.InstantiesModel as DhGebouwModel.DhInstantiesModel, eItemClassificatieType.DhIntBouwtechnisch))
             {
                 opbouwForm.Text = opbouwForm.Text + " - " + Opbouw.OpbouwItm.Naam;
                 opbouwForm.IsWisbaar = Opbouw.IsWisbaar;
@@ -411,7 +411,7 @@ namespace DalleNex
 
                 // Only items marked Invoerbaar open the dialog. Other thickness items ignore the
                 // double-click.
-                if (item != null && item.WaardeStatus == eItemWaardeStatus.Invoerbaar)  // bij user items gebruiken we waardestatus invoerbaar zodat via formWaarde de juiste (input!) waarde kan worden overgriffen. 
+                if (item != null && item.WaardeStatus == eItemWaardeStatus.DhInvoer)  // bij user items gebruiken we waardestatus invoerbaar zodat via formWaarde de juiste (input!) waarde kan worden overgriffen. 
                 {
                     using (FormEigWaarde frm = FormEigWaarde.WaardewijzigingDialoog(item))
                     {

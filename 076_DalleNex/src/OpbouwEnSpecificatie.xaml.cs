@@ -153,7 +153,7 @@ namespace DalleNex
 
         private void OnHelp(object sender, RoutedEventArgs e)
         {
-            TelteNor.BCBHelp.ToonHelp(SchillenViewModel.GeefHelpNummer(2));
+            TelteNor.BELNELORHelp.ToonHelp(SchillenViewModel.GeefHelpNummer(2));
         }
 
         private void CtrlOpbEnSpecs_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

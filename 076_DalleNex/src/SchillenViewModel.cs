@@ -82,13 +82,13 @@ namespace DalleNex
             int HlpNummer = 26;
             switch (WatVoorSchillen)
             {
-                case WatVoorSchillen.isPlafond:
+                case WatVoorSchillen.Plafonds:
                     HlpNummer = 28;
                     break;
-                case WatVoorSchillen.isVloer:
+                case WatVoorSchillen.Vloeren:
                     HlpNummer = 27;
                     break;
-                case WatVoorSchillen.isRest:
+                case WatVoorSchillen.Wanden:
                     HlpNummer = 26;
                     break;
                 default:

@@ -9,7 +9,7 @@ namespace LorsaLin
     /// Forwards log lines to a separate logger window; while no window handle is known, every log
     /// call does nothing.
     /// </summary>
-    public static class DhLogger
+    public static partial class DhLogger
         {
         static private IntPtr ptrWnd = IntPtr.Zero;
 
