@@ -77,7 +77,7 @@ namespace DhTestProgramma {
             StringCollection ZoekPadCollection = DBBCommonUI.Properties.Settings.Default.StartBOTs;
             // Zoektocht is initialised first because DataExtractor takes its Model and the later
             // queries use its DBProjectID.
-            Zoektocht.Initieer(MagazijnZoekPad, DhDbDataManager.DhDbApplicatieType.TestFramework);
+            Zoektocht.Initieer(MagazijnZoekPad, DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             ZoekController.Initieer(ZoekPadCollection, null, null);
             DataExtractor.Initieer(Zoektocht.Model);
 
@@ -176,12 +176,12 @@ namespace DhTestProgramma {
 
             // Both Bouwkundig and EZIE objects are read, so an id found under either type counts
             // as present.
-            var zoekresultaatAlgemeen = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Bouwkundig, false, false, Zoektocht.DBProjectID, 0);
+            var zoekresultaatAlgemeen = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID, 0);
             foreach (DhDbData.Info.DhDbInfoAlgObject item in zoekresultaatAlgemeen) {
                 ZoekLijst.Add(item.Record.Id);
             }
 
-            var zoekresultaatEZIE = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.EZIE, false, false, Zoektocht.DBProjectID, 0);
+            var zoekresultaatEZIE = DhDbAlgObject.LeesLijst(DhDbDataManager.WildCardGuid, DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID, 0);
             foreach (DhDbData.Info.DhDbInfoAlgObject item in zoekresultaatEZIE) {
                 ZoekLijst.Add(item.Record.Id);
             }
@@ -263,11 +263,11 @@ namespace DhTestProgramma {
 
                 if (DeelObjectIds.Count == 6) {
                     result = true;
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Attribuut).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutBool).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutDouble).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutInt).DeelobjectItemGuid, DeelObjectIds[4], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutSelectie).DeelobjectItemGuid, DeelObjectIds[5], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Attribuut).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutBool).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutDouble).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutInt).DeelobjectItemGuid, DeelObjectIds[4], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.AttribuutSelectie).DeelobjectItemGuid, DeelObjectIds[5], Zoektocht.DBProjectID, 0);
                 }
             // Fornuis / Oven / Koelkast / Vaatwasser / Wasmachine / Wasdroger / Televisie / Computer / Waterbed / Zwembad / Sauna / Zonnebank / Aquarium / Compressiekoelmachine / ElektrischeRadiator / Plafondlamp / Toiletcombinatie / DoucheMetBak / DouchekopLuxe / DouchekopStandaard / DouchekopWaterbesparend / Bad //
             } else if (Klasse == DorviNo.DhDbKlasseEnum.Voorwerp) {
@@ -277,11 +277,11 @@ namespace DhTestProgramma {
                 // check.
                 if (DeelObjectIds.Count == 6) {
                     result = true;
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Model).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Gebruik).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PassendeUitrusting).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Geometrie).DeelobjectItemGuid, DeelObjectIds[4], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.ModelPakket).DeelobjectItemGuid, DeelObjectIds[5], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Model).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Gebruik).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PassendeUitrusting).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Geometrie).DeelobjectItemGuid, DeelObjectIds[4], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.ModelPakket).DeelobjectItemGuid, DeelObjectIds[5], Zoektocht.DBProjectID, 0);
                 }
             // Aktiviteit Wonen //
             } else if (Klasse == DorviNo.DhDbKlasseEnum.Activiteit) {
@@ -290,8 +290,8 @@ namespace DhTestProgramma {
                 // sub-objects.
                 if (DeelObjectIds.Count == 3) {
                     result = true;
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.EnergieAanwezig).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.EnergieAanwezigProfiel).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.EnergieAanwezig).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.EnergieAanwezigProfiel).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
                 }
             // Apparaat //
             } else if (Klasse == DorviNo.DhDbKlasseEnum.Apparaat) {
@@ -300,11 +300,11 @@ namespace DhTestProgramma {
                 // Tapprofiel, Waterleidingproductie.
                 if (DeelObjectIds.Count == 6) {
                     result = true;
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.TapprofielInfo).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Warmteterugwinunit).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Eisen).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Tapprofiel).DeelobjectItemGuid, DeelObjectIds[4], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Waterleidingproductie).DeelobjectItemGuid, DeelObjectIds[5], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.TapprofielInfo).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Warmteterugwinunit).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Eisen).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Tapprofiel).DeelobjectItemGuid, DeelObjectIds[4], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.Waterleidingproductie).DeelobjectItemGuid, DeelObjectIds[5], Zoektocht.DBProjectID, 0);
                 }
             // Persoon //
             } else if (Klasse == DorviNo.DhDbKlasseEnum.Persoon) {
@@ -313,9 +313,9 @@ namespace DhTestProgramma {
                 // PersoonLeeftijd.
                 if (DeelObjectIds.Count == 4) {
                     result = true;
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PersoonAanwezigheid).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PersoonGedrag).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
-                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.DhDbDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PersoonLeeftijd).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PersoonAanwezigheid).DeelobjectItemGuid, DeelObjectIds[1], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PersoonGedrag).DeelobjectItemGuid, DeelObjectIds[2], Zoektocht.DBProjectID, 0);
+                    result &= DhDbData.DhDbDeelobjectRelatie.Bestaat(DeelObjectIds[0], DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.PersoonLeeftijd).DeelobjectItemGuid, DeelObjectIds[3], Zoektocht.DBProjectID, 0);
                 }
             }
 

@@ -7,7 +7,7 @@ using DhObject;
 using DhGeometrie;
 using TorleVel;
 using System.Drawing;
-using DhAfbeeldStijl;
+using DhAfbeeldstijl;
 using System.Drawing.Imaging;
 using CYMELIA;
 using System.IO;
@@ -16,9 +16,7 @@ using DorviNo;
 using TelroRix;
 using System.Text.RegularExpressions;
 using CYMELIA.Helpers;
-using DBBCommon.Extensions;
 using Color = System.Drawing.Color;
-using DBB.Data;
 
 namespace DhTestProgramma
 {

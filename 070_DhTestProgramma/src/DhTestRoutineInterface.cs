@@ -328,7 +328,7 @@ namespace DhTestProgramma
             SchrijfVoortgang(string.Format("Database {0} laden...", dbpad));
             System.Collections.Specialized.StringCollection debug = DBBCommonUI.Properties.Settings.Default.StartBOTs;
 
-            CYMELIA.Zoektocht.Initieer(dbpad, DhDbData.DhDbDataManager.DhDbApplicatieType.kITest);
+            CYMELIA.Zoektocht.Initieer(dbpad, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
 
             CYMELIA.ZoekController.Initieer(debug, null, null);
 
