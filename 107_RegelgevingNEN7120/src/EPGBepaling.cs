@@ -14,7 +14,6 @@ using AlbeNia;
 using Regelgeving.Rapportage;
 using Regelgeving.ISSO51;
 using Regelgeving.CommonData;
-using DorviNo.Database;
 using Regelgeving.Ventilatie;
 
 namespace Regelgeving.NEN7120
