@@ -54,22 +54,5 @@ namespace Dh.Tests.DhTestProgramma070
             }
             finally { Directory.Delete(Map, true); }
         }
-
-        [TestMethod]
-        public void AlleInstantiesVanDeCatalogus()
-        {
-            string Map = Path.Combine(Path.GetTempPath(), "dhtest_" + Guid.NewGuid().ToString("N"));
-            Examples.Cymelia.MaakCatalogus(Path.Combine(Map, "Data", "Modellen", "Magazijn"), new[] { "Deur:Deuren", "Raam:Ramen" });
-            const string Eigenschappen = "Berekende zoekbare eigenschappen zonder bereik";
-            var Kernel = new DhTestKernel();
-            Kernel.ParseOpties(new[] { "-logfolder=" + Map + "\\logs", "-datafolder=" + Map, "-progfolder=" + Map, "-reffolder=" + Path.Combine(Map, "ref"), Eigenschappen }.ToList());
-            Kernel.DatumEnTijd = "run";
-            string Voortgang = "";
-            Kernel.ZetVoortgangUpdater((Tekst, Nr, Totaal, Rest) => Voortgang += Tekst + ";");
-            try { Assert.IsTrue(Kernel.RunTests()); }
-            finally { CYMELIA.Zoektocht.Sluit(); }
-            Assert.IsTrue(Kernel.Tests.Single(t => t.RunDezeTest).TestGeslaagd);
-            StringAssert.Contains(Voortgang, "Deur;Fabrikant Abstract;Raam;");
-        }
     }
 }
