@@ -1,0 +1,36 @@
+using DhOptionsLibrary;
+using DhOptionsLibrary.Installations;
+using DhOptionsLibrary.Roof;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace DhTests.DhOptionsLibrary
+{
+    /// <summary>The renovation options' own rules that hold without a catalogue: dwelling/roof type checks, copies, costs without a choice.</summary>
+    [TestClass]
+    public class OptiesTests
+    {
+        [TestMethod]
+        public void Ketel_GroeperingenEnKopie_OnbekendDakWordtGeweigerdAlsPlatDakNietMag()
+        {
+            var ketel = new DhOptionReplaceBoilerWithCombiBoiler { ValidForFlatRoof = false };
+            CollectionAssert.AreEqual(new[] { 5, 7 }, ketel.GroupCollection.ConvertAll(g => g.Groups.Count));
+            var onbekend = new DhInstanceInOption();
+            Assert.IsNull(ketel.TryApplyToInstance(onbekend, SolutionTypes.NewStatus));
+            DhOptionDefinition kopie = ketel.Copy();
+            Assert.IsNull(kopie.TryApplyToInstance(onbekend, SolutionTypes.NewStatus));
+            Assert.AreEqual(ketel.Name, kopie.Name);
+            ketel.ValidForFlatRoof = true;
+            ketel.Enabled = false;
+            Assert.IsNull(ketel.TryApplyToInstance(onbekend, SolutionTypes.NewStatus));
+        }
+
+        [TestMethod]
+        public void Kosten_ZonderGekozenOplossing_ZijnLeeg()
+        {
+            DhOptionCost kosten = new DhOptionInsulationFlatRoofExterior().CalculateCosts(new DhInstanceInOptionGroup());
+            Assert.AreEqual(0, kosten.Activities.Count);
+            Assert.AreEqual(0m, kosten.TotalCosts);
+            Assert.AreEqual(500m, new DhOptionEfficacyLine { Quantity = 10, PricePerQuantity = 50 }.GetTotalCosts());
+        }
+    }
+}
