@@ -1,4 +1,3 @@
-using BelroRia.Definities;
 using JalviRix.ViewModel;
 using JalviRix.ViewModel.Events;
 

@@ -1,9 +1,6 @@
 using CYMELIA;
 using LorsaLin;
-using DhBasis.MvvmModel;
 using JalviRix.BouwModel;
-using JalviRix.BouwModel.Recepten;
-using JalviRix.OpbouwLaag;
 using JalviRix.Properties;
 using JalviRix.Support;
 using JalviRix.ViewModel.Events;

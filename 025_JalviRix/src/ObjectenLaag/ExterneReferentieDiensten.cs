@@ -1,6 +1,5 @@
 using LorsaLin;
 using JalviRix.BouwModel;
-using JalviRix.SyveNexXMLLaag;
 using JalviRix.ViewModel.Events;
 using DhDocument;
 using DhObject;

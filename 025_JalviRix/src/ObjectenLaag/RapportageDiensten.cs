@@ -1,10 +1,9 @@
-using BeheerDiensten;
+using static JalviRix.ObjectenLaag.BeheerDiensten;
 using CYMELIA;
 using LorsaLin;
 using DhBasisUI;
 using BelroRia;
 using JalviRix.BouwModel;
-using JalviRix.App.Helper;
 using JalviRix.Properties;
 using DorviNo;
 using DhDbData;

@@ -16,7 +16,6 @@ using JalviRix.ViewModel.Dialogen;
 using GalaSoft.MvvmLight.Messaging;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Gedeeld;
-using JalviRix.Support.Dialogen;
 using System.Text;
 using static JalviRix.BouwModel.BouwObject;
 

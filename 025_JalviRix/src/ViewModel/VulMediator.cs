@@ -10,7 +10,6 @@ using JalviRix.BouwModel;
 using JalviRix.ViewModel.Events;
 using JalviRix.Properties;
 using System.Linq.Expressions;
-using JalviRix.ViewModel.Report;
 
 namespace JalviRix.ViewModel
 {

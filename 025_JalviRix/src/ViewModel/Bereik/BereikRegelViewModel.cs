@@ -7,8 +7,6 @@ using TorleVel;
 using JalviRix.ViewModel.Events;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Command;
-using JalviRix.ViewModel.Voorkeuren;
-using JalviRix.ViewModel.VullenMenu;
 using DhObject;
 
 namespace JalviRix.ViewModel.Bereik

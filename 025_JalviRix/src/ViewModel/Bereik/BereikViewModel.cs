@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight;
 using LorsaLin;
 using GalaSoft.MvvmLight.Command;
 using DhObject;
-using JalviRix.ViewModel.VullenMenu;
 using TorleVel;
 using JalviRix.ViewModel.Waarde;
 using JalviRix.ViewModel.Events;

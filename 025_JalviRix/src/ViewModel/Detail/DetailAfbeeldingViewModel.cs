@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using JalviRix.ObjectenLaag;
-using JalviRix.ViewModel.Items.Maat;
 using DhDocument;
 
 namespace JalviRix.ViewModel.Detail

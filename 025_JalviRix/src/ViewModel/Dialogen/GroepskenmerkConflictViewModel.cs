@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LorsaLin;
 using DhBasisUI;
-using JalviRix.Assistent;
-using JalviRix.BasisData;
 using JalviRix.BouwModel;
 using DhGebouwModel;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using JalviRix.BouwModel;
-using JalviRix.Mapping;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Main;

@@ -18,6 +18,7 @@ using JalviRix.ViewModel.Events;
 using JalviRix.Support;
 using JalviRix.ViewModel.Items.WaardeProvider;
 using JalviRix.ViewModel.Dialogen.Opbouw;
+using JalviRix.ViewModel.Items;
 
 namespace JalviRix.ViewModel.Dialogen
 {

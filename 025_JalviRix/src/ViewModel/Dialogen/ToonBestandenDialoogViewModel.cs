@@ -2,7 +2,7 @@ using DhObject;
 using System.Collections.Generic;
 using System.Linq;
 using JalviRix.ViewModel.Items.WaardeProvider;
-using JalviRix.Support.VullenConfiguratie;
+using static JalviRix.Support.VullenConfiguratie;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Events;
 using LorsaLin;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using TorleVel;
 using JalviRix.BouwModel;
-using JalviRix.BouwModel.Item;
+using static JalviRix.BouwModel.Item;
 using System.Windows;
 using JalviRix.ViewModel.Waarde;
 

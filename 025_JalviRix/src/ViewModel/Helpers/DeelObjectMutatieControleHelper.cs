@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Events;
-using JalviRix.ViewModel.Helper;
 
 
 namespace JalviRix.ViewModel.Helpers

@@ -1,7 +1,6 @@
 namespace JalviRix.ViewModel.Infrastructuur
 {
     using System;
-    using JalviRix.Model;
 
     public interface IDataService
     {

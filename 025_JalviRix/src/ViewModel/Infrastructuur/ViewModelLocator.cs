@@ -1,4 +1,3 @@
-using Microsoft.Practices.ServiceLocation;
 
 using JalviRix.Design;
 using JalviRix.ViewModel.Main;

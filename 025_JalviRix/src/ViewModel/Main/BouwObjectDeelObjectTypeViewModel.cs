@@ -1,10 +1,8 @@
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
-using JalviRix.ViewModel.Blokken;
 using JalviRix.ViewModel.DeelObjectLijst;
 using System;
 using System.Collections.Generic;
-using ViewModelHelpers;
 
 namespace JalviRix.ViewModel.Main
 {

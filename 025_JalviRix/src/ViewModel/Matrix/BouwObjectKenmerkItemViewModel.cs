@@ -3,24 +3,14 @@ using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Linq;
 using LorsaLin;
-using DhBasisUI.Support;
 using JalviRix.BouwModel;
 using DhObject;
-using JalviRix.BouwModel.LuikRecept;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.ViewModel.Items;
-using JalviRix.ViewModel.Items.BaseViewModel;
 using JalviRix.ViewModel.Items.WaardeProvider;
 using JalviRix.ViewModel.Waarde;
-using JalviRix.ViewModel.Waarde.Editor;
-using JalviRix.ViewModel.Waarde.Toolbox;
-using JalviRix.ViewModel.Waarde.Toolbox.Afbeelding;
-using JalviRix.ViewModel.Waarde.Toolbox.Andersom;
-using JalviRix.ViewModel.Waarde.Toolbox.Bereik;
-using JalviRix.ViewModel.Waarde.Toolbox.Periodeproduct;
-using JalviRix.ViewModel.Waarde.Toolbox.Producten;
 using JalviRix.Support;
 using GalaSoft.MvvmLight.Command;
 
@@ -97,7 +87,7 @@ namespace JalviRix.ViewModel.Matrix
 
 		}
 
-		private WaardeProvider.WaardeProvider MaakProvider(Item item, ItemEigenschap eigenschap)
+		private Items.WaardeProvider.WaardeProvider MaakProvider(Item item, ItemEigenschap eigenschap)
 		{
 			WaardeItemProvider provider;
 			if (this.DeelObject is Kenmerk)

@@ -3,7 +3,6 @@ using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Dialogen;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.ProductPagina;
-using JalviRix.ViewModel.Preview;
 using GalaSoft.MvvmLight.Command;
 using System.Collections.Generic;
 using System.Windows.Input;

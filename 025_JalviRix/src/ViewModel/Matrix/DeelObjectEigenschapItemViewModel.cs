@@ -3,7 +3,6 @@ using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.ViewModel.Items;
 using JalviRix.ViewModel.Waarde;
-using JalviRix.ViewModel.Waarde.Waarden;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,6 +1,5 @@
 using JalviRix.BouwModel;
 using JalviRix.Controls;
-using JalviRix.ViewModel.Options;
 using DhGebouwModel;
 using System;
 using System.Collections.Generic;

@@ -2,11 +2,10 @@ using System.Collections.Generic;
 using LorsaLin;
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
-using JalviRix.ObjectenLaag.BeheerDiensten;
+using static JalviRix.ObjectenLaag.BeheerDiensten;
 using JalviRix.ViewModel.Dialogen;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Items;
-using JalviRix.ViewModel.Options;
 using DhGebouwModel;
 using GalaSoft.MvvmLight.Command;
 

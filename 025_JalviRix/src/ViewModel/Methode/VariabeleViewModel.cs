@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LorsaLin;
 using JalviRix.BouwModel;
-using JalviRix.ItemData.Bewerking;
 using DhObject;
 using GalaSoft.MvvmLight.Command;
 

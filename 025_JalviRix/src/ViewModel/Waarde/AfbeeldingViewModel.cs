@@ -1,27 +1,19 @@
 using System;
-using ObjectDataLaag;
-using BesteksTypes;
 using System.Windows.Media.Imaging;
 using System.IO;
 using DhObject;
-using BouwDataLaag;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.Support;
 using GalaSoft.MvvmLight.Messaging;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Items.WaardeProvider;
 using System.Windows.Threading;
-using DhStreams;
 using JalviRix.ObjectenLaag;
 using JalviRix.Properties;
 using DhBasisUI;
-using DhAfbeeldStijl;
 using LorsaLin;
 using JalviRix.BouwModel;
-using JalviRix.ViewModel.Dialogen.Gebruiker;
-using JalviRix.ObjectenLaag.Extensions;
 using DhDocument;
-using DhDocument.Extensions;
 using Xaml = System.Windows.Markup.XamlWriter;
 
 namespace JalviRix.ViewModel.Waarde

@@ -1,7 +1,5 @@
-using BouwDataLaag;
 using LorsaLin;
 using GalaSoft.MvvmLight.Command;
-using BesteksTypes;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Items.WaardeProvider;
 

@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
-using BouwDataLaag;
 using LorsaLin;
 using GalaSoft.MvvmLight.Command;
-using BesteksTypes;
 using JalviRix.ObjectenLaag;
 using JalviRix.BouwModel;
 using DhObject;
-using BouwbeschrijvingObject;
 using System.Linq;
 using JalviRix.ViewModel.Gedeeld;
 using Stramien.Indeling.DataModel.Objecten;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Dialogen;
-using ObjectDataLaag;
-using BouwDataLaag.ObjectModelHulp;
 
 namespace JalviRix.ViewModel.Waarde
 {

@@ -1,12 +1,8 @@
-using ObjectDataLaag;
-using BouwDataLaag;
-using BesteksTypes;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Gedeeld;
 using DhDocument;
 using DhObject;
 using GalaSoft.MvvmLight.Command;
-using DhAfbeeldStijl;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using JalviRix.ViewModel.Events;

@@ -1,7 +1,4 @@
-using ObjectDataLaag;
-using BesteksTypes;
 using DhObject;
-using BouwDataLaag;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.Support;
 using JalviRix.Properties;
@@ -10,8 +7,6 @@ using LorsaLin;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Events;
 using JalviRix.BouwModel;
-using JalviRix.ObjectenLaag.Extensions;
-using DhDocument.Extensions;
 using Xaml = System.Windows.Markup.XamlWriter;
 
 namespace JalviRix.ViewModel.Waarde

@@ -1,9 +1,6 @@
 using System;
-using ObjectDataLaag;
-using BesteksTypes;
 using DhObject;
 using System.Collections.Generic;
-using BouwDataLaag;
 using JalviRix.ViewModel.Gedeeld;
 using System.Linq;
 using JalviRix.ObjectenLaag;
@@ -11,7 +8,6 @@ using GalaSoft.MvvmLight.Command;
 using JalviRix.BouwModel;
 using JalviRix.Support;
 using JalviRix.ViewModel.Dialogen;
-using JalviRix.ObjectenLaag.Extensions;
 
 namespace JalviRix.ViewModel.Waarde
 {

@@ -1,13 +1,9 @@
-using ObjectDataLaag;
-using BouwDataLaag;
-using BesteksTypes;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Gedeeld;
 using DhDocument;
 using System.Collections.Generic;
 using DhObject;
 using GalaSoft.MvvmLight.Command;
-using DhAfbeeldStijl;
 using Xaml = System.Windows.Markup.XamlWriter;
 
 namespace JalviRix.ViewModel.Waarde

@@ -1,8 +1,5 @@
 using System;
-using ObjectDataLaag;
-using BesteksTypes;
 using DhObject;
-using BouwDataLaag;
 using LorsaLin;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.ViewModel.Items.WaardeProvider;
@@ -11,7 +8,6 @@ using System.Windows.Threading;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using JalviRix.BouwModel;
-using JalviRix.ObjectenLaag.Extensions;
 
 namespace JalviRix.ViewModel.Waarde
 {

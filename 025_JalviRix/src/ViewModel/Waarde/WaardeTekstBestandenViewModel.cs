@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using JalviRix.ObjectenLaag;
-using JalviRix.Support.VullenConfiguratie;
+using static JalviRix.Support.VullenConfiguratie;
 using JalviRix.ViewModel.Gedeeld;
 using DhObject;
 using GalaSoft.MvvmLight.Command;

@@ -2,7 +2,6 @@ using LorsaLin;
 
 using JalviRix.BouwModel;
 using JalviRix.ViewModel.Events;
-using JalviRix.ViewModel.Items.ViewModelProviders;
 using JalviRix.ViewModel.Matrix;
 
 using DhObject;
