@@ -59,7 +59,7 @@ namespace Examples
             DhDbKluis2Manager.CloseDatabase(magazijn.DatabaseId);
         }
 
-        static DhModel Magazijn(string map)
+        internal static DhModel Magazijn(string map)
         {
             Guid db = DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie("catalogus", map, DhDbKluis2Manager.DhDbDbPartitieType.Hoofd, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden, 0);
             DhDbKluis2Manager.ZetPartitieWriterGroep(db, db, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma);
