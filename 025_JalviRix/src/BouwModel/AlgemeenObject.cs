@@ -86,7 +86,7 @@ namespace JalviRix.BouwModel
             set
             {
                 DhDbObject.NaamTaalRegel = value;
-                DhDbObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                DhDbObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 Ververs();
                 RaisePropertyChanged("TaalRegel");
             }
@@ -133,7 +133,7 @@ namespace JalviRix.BouwModel
 
         public void ZetGewijzigd()
         {
-            DhDbObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+            DhDbObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         public int Populariteit
@@ -241,7 +241,7 @@ namespace JalviRix.BouwModel
             Context.InvokeSyncObjectDocument(() =>
             {
                 DhDbObject.Naam = value;
-                DhDbObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                DhDbObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 // The name is read back from the database object, since its setter may store a
                 // different value than given.
                 _Naam = DhDbObject.Naam;

@@ -20,7 +20,7 @@ namespace JalviRix.ObjectenLaag
 
       switch (categorie)
       {
-        case LorsaLin.eBereikKategorie.eBereikCategorieAbsoluut:
+        case LorsaLin.eBereikKategorie.DhAbsoluut:
           {
             // With alleenEigenBereik set, a range the property does not define itself gives null
             // instead of the range it would otherwise return.
@@ -29,21 +29,21 @@ namespace JalviRix.ObjectenLaag
             else
               return eigenschap.AbsoluutBereik;
           }
-        case LorsaLin.eBereikKategorie.eBereikCategorieBouwkundig:
+        case LorsaLin.eBereikKategorie.DhBouwkundig:
           {
             if (alleenEigenBereik == true && eigenschap.HeeftEigenBouwkundigBereik == false)
               return null;
             else
               return eigenschap.BouwkundigBereik;
           }
-        case LorsaLin.eBereikKategorie.eBereikCategorieCourant:
+        case LorsaLin.eBereikKategorie.DhCourant:
           {
             if (alleenEigenBereik == true && eigenschap.HeeftEigenCourantBereik == false)
               return null;
             else
               return eigenschap.CourantBereik;
           }
-        case LorsaLin.eBereikKategorie.eBereikCategorieDynamisch:
+        case LorsaLin.eBereikKategorie.DhDynamisch:
           {
             if (alleenEigenBereik == true && eigenschap.HeeftEigenDynamischBereik == false)
               return null;

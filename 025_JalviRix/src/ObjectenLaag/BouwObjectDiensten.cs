@@ -441,7 +441,7 @@ namespace JalviRix.ObjectenLaag
                 dhbo.ObjectType = DhDbAlgObjectType.Filter;
             }
             DienstenBasis.Model.Objecten.Add(dhbo);
-            dhbo.WijzigStatus = eWijzigStatus.Nieuw;
+            dhbo.WijzigStatus = eWijzigStatus.DhNieuw;
 
             BouwObject bouwobject = BouwObject.MaakNieuw(dhbo);
             return bouwobject;
@@ -459,8 +459,8 @@ namespace JalviRix.ObjectenLaag
                     if (!bouwobject.DhBouwObject.HeeftDeelObject(deelobject.DhDeelObject))
                     {
                         bouwobject.DhBouwObject.VoegDeelObjectToe(deelobject.DhDeelObject);
-                        bouwobject.DhBouwObject.Items[dot.DhObjectType.DeelobjectItemGuid].WijzigStatus = eWijzigStatus.Gewijzigd;
-                        bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        bouwobject.DhBouwObject.Items[dot.DhObjectType.DeelobjectItemGuid].WijzigStatus = eWijzigStatus.DhGewijzigd;
+                        bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         bouwobject.DeelObjecten[deelobject.DeelObjectType].Add(deelobject);
                     }
                     else
@@ -480,8 +480,8 @@ namespace JalviRix.ObjectenLaag
                     if (bouwobject.DhBouwObject.HeeftDeelObject(deelobject.DhDeelObject))
                     {
                         bouwobject.DhBouwObject.VerwijderDeelObject(deelobject.DhDeelObject);
-                        bouwobject.DhBouwObject.Items[dot.DhObjectType.DeelobjectItemGuid].WijzigStatus = eWijzigStatus.Gewijzigd;
-                        bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        bouwobject.DhBouwObject.Items[dot.DhObjectType.DeelobjectItemGuid].WijzigStatus = eWijzigStatus.DhGewijzigd;
+                        bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         bouwobject.DeelObjecten[deelobject.DeelObjectType].Remove(deelobject);
                     }
                 }
@@ -595,7 +595,7 @@ namespace JalviRix.ObjectenLaag
         {
             // Only objects that are new and not referenced anywhere are removed outright;
             // everything else is marked for removal.
-            bool checkFilter = bouwobject.DhBouwObject.WijzigStatus == eWijzigStatus.Nieuw;
+            bool checkFilter = bouwobject.DhBouwObject.WijzigStatus == eWijzigStatus.DhNieuw;
             if (checkFilter)
             {
                 checkFilter = !ObjectWordtGebruikt(bouwobject);
@@ -604,13 +604,13 @@ namespace JalviRix.ObjectenLaag
             {
                 // deze is nieuw, nog niet opgeslagen maar alleen toegevoegd en gewijzigd, dan wordt het opgeruimt
                 DienstenBasis.Model.Objecten.Remove(bouwobject.DhBouwObject.ObjectId);
-                DienstenBasis.Model.WijzigStatus = eWijzigStatus.Gewijzigd;
+                DienstenBasis.Model.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             else
             {
                 // populariteit wordt naar verwijderen gezet, dan komt hij in de opbouw programma bij de te verwijderen-lijst (95)
                 bouwobject.DhBouwObject.Populariteit = 95;
-                bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.Gewijzigd;
+                bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             // Always true; both paths count as success.
             return true;
@@ -660,7 +660,7 @@ namespace JalviRix.ObjectenLaag
             DhKnijpFilter dhKnijpFilter = new DhKnijpFilter(geknepenBouwobj.Klasse);
             dhKnijpFilter.GeknepenBouwObjectId = geknepenBouwobj.ObjectId;
             DienstenBasis.Model.Objecten.Add(dhKnijpFilter);
-            dhKnijpFilter.WijzigStatus = eWijzigStatus.Nieuw;
+            dhKnijpFilter.WijzigStatus = eWijzigStatus.DhNieuw;
             BouwObject bouwObject = BouwObject.MaakNieuw(dhKnijpFilter);
             KoppelDeelObjectenLijst(bouwObject, dictionary);
             return bouwObject;
@@ -765,7 +765,7 @@ namespace JalviRix.ObjectenLaag
         internal static List<BouwObject> GeefKnijpfiltersNaarBouwObject(BouwObject bouwobject)
         {
             List<BouwObject> bouwobjectMynIds = new List<BouwObject>();
-            DhTerugVerwijzingen dterug = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(bouwobject.DhDbObject, eVerwijzingsType.KnijpPiepPijl);
+            DhTerugVerwijzingen dterug = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(bouwobject.DhDbObject, eVerwijzingsType.DhKnijpfilter);
             if (dterug != null)
             {
                 for (int i = 0; i < dterug.Verwijzers.Count; i++)
@@ -781,7 +781,7 @@ namespace JalviRix.ObjectenLaag
         internal static List<Item> GeefItemsOpbouwNaarBouwObject(BouwObject bouwobject)
         {
             List<Item> items = new List<Item>();
-            DhTerugVerwijzingen dterug = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(bouwobject.DhDbObject, eVerwijzingsType.OpbouwPijl);
+            DhTerugVerwijzingen dterug = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(bouwobject.DhDbObject, eVerwijzingsType.DhOpbouw);
             if (dterug != null)
             {
                 for (int i = 0; i < dterug.Verwijzers.Count; i++)
@@ -881,7 +881,7 @@ namespace JalviRix.ObjectenLaag
                     item.DhItem.Waarde = null;
                     item.DhItem.DefaultWaarde = null;
                     item.DhItem.ForfaitaireWaarde = null;
-                    item.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
             }
         }
@@ -962,7 +962,7 @@ namespace JalviRix.ObjectenLaag
                     if (bouwobjectVerwijderd)
                     {
                         DienstenBasis.Model.VerwijderObject(bouwobject.DhBouwObject.ObjectId);
-                        DienstenBasis.Model.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        DienstenBasis.Model.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     // omdat ik ook het huidige bouwobject verwijderen verander ik tijdens de loop de collectie... 
                     // met een to list() er omheen maak ik een kopie en kan ik op de kopie iterateren - er kan natuurlijk wel iets missen
@@ -1110,13 +1110,13 @@ namespace JalviRix.ObjectenLaag
                     {
                         switch (terugverwijzingen.VerwijzingsType)
                         {
-                            case eVerwijzingsType.BoomPijl:
+                            case eVerwijzingsType.DhBoom:
                                 traceer("BOOM", "Bouwobject wordt nog gebruikt in een boomstructuur", false);
                                 return false;
-                            case eVerwijzingsType.DeelObjectPijl:
+                            case eVerwijzingsType.DhDeelObject:
                                 traceer("DEELOBJECT", "Bouwobject wordt nog gebruikt in een deelobject", false);
                                 return false;
-                            case eVerwijzingsType.OpbouwPijl:
+                            case eVerwijzingsType.DhOpbouw:
                                 DhReferentieLijst opbouwelijst = terugverwijzingen.Verwijzers;
                                 for (int j = 0; j < opbouwelijst.Count; j++)
                                 {
@@ -1207,13 +1207,13 @@ namespace JalviRix.ObjectenLaag
                     {
                         switch (terugverwijzingen.VerwijzingsType)
                         {
-                            case eVerwijzingsType.BoomPijl:
+                            case eVerwijzingsType.DhBoom:
                                 traceer("KNIJP_BOOM", "Knijpfilter wordt nog gebruikt in een boomstructuur (?)", false);
                                 return false;
-                            case eVerwijzingsType.DeelObjectPijl:
+                            case eVerwijzingsType.DhDeelObject:
                                 traceer("KNIJP_DEELOBJECT", "Knijpfilter wordt nog gebruikt in een deelobject (?)", false);
                                 return false;
-                            case eVerwijzingsType.OpbouwPijl:
+                            case eVerwijzingsType.DhOpbouw:
                                 traceer("KNIJP_OPBOUW", "Knijpfilter wordt nog gebruikt in een opbouwitem", true);
                                 DhReferentieLijst opbouwelijst = terugverwijzingen.Verwijzers;
                                 for (int j = 0; j < opbouwelijst.Count; j++)
@@ -1308,7 +1308,7 @@ namespace JalviRix.ObjectenLaag
                 {
                     foreach (DhTerugVerwijzingen terugvwz in SyveNexBouwModel.Instantie.Model.GeefAlleTerugVerwijzingen(guid).OfType<DhTerugVerwijzingen>().ToList())
                     {
-                        if (terugvwz.VerwijzingsType == eVerwijzingsType.OpbouwPijl)
+                        if (terugvwz.VerwijzingsType == eVerwijzingsType.DhOpbouw)
                         {
                             DhReferentieLijst verwLijst = terugvwz.Verwijzers;
                             for (int i = 0; i < verwLijst.Count; i++)
@@ -1345,7 +1345,7 @@ namespace JalviRix.ObjectenLaag
         private static string ZoekCommandoBouwobjecten(DhModel model, DhDeelObject deelObject)
         {
             string res = "";
-            DhTerugVerwijzingen reverwijzing = model.GeefTerugVerwijzingen(deelObject, eVerwijzingsType.DeelObjectPijl);
+            DhTerugVerwijzingen reverwijzing = model.GeefTerugVerwijzingen(deelObject, eVerwijzingsType.DhDeelObject);
             if (reverwijzing != null)
             {
                 for (int i = 0; i < reverwijzing.Verwijzers.Count; i++)
@@ -1419,7 +1419,7 @@ namespace JalviRix.ObjectenLaag
         internal static List<BouwObject> GeefBouwObjectenNaarDeelObject(DeelObject deelobject, bool inclusiefKnijpfilters, bool inclusiefFilters)
         {
             List<BouwObject> bouwObjectListNaarDeelObject = new List<BouwObject>();
-            DhTerugVerwijzingen knijppijlBouwobject = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(deelobject.DhDbObject, eVerwijzingsType.DeelObjectPijl);
+            DhTerugVerwijzingen knijppijlBouwobject = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(deelobject.DhDbObject, eVerwijzingsType.DhDeelObject);
             if (knijppijlBouwobject != null)
             {
                 for (int i = 0; i < knijppijlBouwobject.Verwijzers.Count; i++)

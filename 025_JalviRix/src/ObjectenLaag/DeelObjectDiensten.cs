@@ -42,7 +42,7 @@ namespace JalviRix.ObjectenLaag
             DhDeelObject dhDeelObject = DhModel.MaakObject(DhDbDictionary.ObjectType(ouder.DhDeelObject.KlasseId).KlasseEnum) as DhDeelObject;
             dhDeelObject.Populariteit = 98;
             Model.Objecten.Add(dhDeelObject);
-            dhDeelObject.WijzigStatus = eWijzigStatus.New;
+            dhDeelObject.WijzigStatus = eWijzigStatus.DhNieuw;
 
             // An item container is never stored as BoomOuder, so a child of the container stays a
             // root; GeefDeelObjecten treats a BoomOuder equal to the container id, or Guid.Empty,
@@ -116,8 +116,8 @@ namespace JalviRix.ObjectenLaag
             dhDeelObject.Naam = Naam;
             dhDeelObject.Populariteit = populariteit;
             Model.Objecten.Add(dhDeelObject);
-            dhDeelObject.WijzigStatus = eWijzigStatus.New;
-            Model.WijzigStatus = eWijzigStatus.Changed;
+            dhDeelObject.WijzigStatus = eWijzigStatus.DhNieuw;
+            Model.WijzigStatus = eWijzigStatus.DhGewijzigd;
             if (ouder != null)
                 dhDeelObject.BoomOuder = ouder.ObjectId;
             return dhDeelObject;
@@ -233,10 +233,10 @@ namespace JalviRix.ObjectenLaag
             // verwijder de onderliggende class
             DhItem it1 = bouwobject.DhBouwObject.Items[teVerwijderen.DeelObjectType.DhObjectType.DeelobjectItemGuid];
             bouwobject.DhBouwObject.VerwijderDeelObject(teVerwijderen.DhDeelObject);
-            it1.WijzigStatus = eWijzigStatus.Changed;
+            it1.WijzigStatus = eWijzigStatus.DhGewijzigd;
             Model.Objecten.Remove(teVerwijderen.DhDeelObject);
     
-            bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.Changed;
+            bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
             bouwobject.DeelObjecten[teVerwijderen.DeelObjectType].Remove(teVerwijderen);
             
             DirtyEvent.Stuur();
@@ -254,7 +254,7 @@ namespace JalviRix.ObjectenLaag
             DhKenmerk k = DhModel.MaakObject(bouwobject.BouwObjectType.KenmerkType.DhObjectType.KlasseEnum) as DhKenmerk;
             k.Populariteit = 98;
             Model.Objecten.Add(k);
-            k.WijzigStatus = eWijzigStatus.New;
+            k.WijzigStatus = eWijzigStatus.DhNieuw;
             if (ouder!=null)
                 k.BoomOuder = ouder.DhDeelObject.ObjectId;
             // It is added only when the BouwObject allows it and does not already hold it, so a
@@ -263,8 +263,8 @@ namespace JalviRix.ObjectenLaag
             {
                 bouwobject.DhBouwObject.VoegDeelObjectToe(k, false);
             }
-            bouwobject.DhBouwObject.Items[bo.KenmerkRelatie].WijzigStatus = eWijzigStatus.Changed;
-            bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.Changed;
+            bouwobject.DhBouwObject.Items[bo.KenmerkRelatie].WijzigStatus = eWijzigStatus.DhGewijzigd;
+            bouwobject.DhBouwObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
             DirtyEvent.Stuur();
             Kenmerk nieuwKenmerk = Kenmerk.MaakOfZoekKenmerk(k);
@@ -546,7 +546,7 @@ namespace JalviRix.ObjectenLaag
         internal static void VerhangDeelObject(DeelObject kenmerk, DeelObject papa)
         {
             kenmerk.DhDeelObject.BoomOuder = papa.DhDeelObject.ObjectId;
-            kenmerk.DhDeelObject.WijzigStatus = eWijzigStatus.Changed;
+            kenmerk.DhDeelObject.WijzigStatus = eWijzigStatus.DhGewijzigd;
             if (kenmerk.Ouder != null)
             {
                 kenmerk.Ouder.Kinderen.Remove(kenmerk);

@@ -211,7 +211,7 @@ namespace JalviRix.ObjectenLaag
                             item.DhItem.BouwkundigBereik = null;
                             item.DhItem.CourantBereik = null;
                             item.DhItem.DynamischBereik = null;
-                            item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                            item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 
                             // verwijder de item als hij nergens voor in gebruikt wordt
                             if (item.DhItem.IsZelfstandig == false)
@@ -321,8 +321,8 @@ namespace JalviRix.ObjectenLaag
                     if (vanWaardeType == SubWaardeType.SubBouwkundigBereik)
                     {
                         doelItem.DhItem.BouwkundigBereik = bronItem.DhItem.BouwkundigBereik.Copy() as LorsaLin.DhBereik;
-                        doelItem.DhItem.BouwkundigBereik.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-                        doelItem.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                        doelItem.DhItem.BouwkundigBereik.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+                        doelItem.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                         return MaakKopieerInfo(doelDeelobject, "Bouwkundig bereik is gekopieerd");
                     }
                     else
@@ -346,17 +346,17 @@ namespace JalviRix.ObjectenLaag
                         // A structural range copied into a standard range gets the standard
                         // category, so the copy is not left marked as structural.
                         doelItem.DhItem.CourantBereik = bronItem.DhItem.BouwkundigBereik.Copy() as LorsaLin.DhBereik;
-                        doelItem.DhItem.CourantBereik.Kategorie = LorsaLin.eBereikKategorie.Courant;
-                        doelItem.DhItem.CourantBereik.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-                        doelItem.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                        doelItem.DhItem.CourantBereik.Kategorie = LorsaLin.eBereikKategorie.DhCourant;
+                        doelItem.DhItem.CourantBereik.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+                        doelItem.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 
                         return MaakKopieerInfo(doelDeelobject, "Bouwkundig bereik is gekopieerd naar courant bereik");
                     }
                     else if (vanWaardeType == SubWaardeType.SubCourantBereik)
                     {
                         doelItem.DhItem.CourantBereik = bronItem.DhItem.CourantBereik.Copy() as LorsaLin.DhBereik;
-                        doelItem.DhItem.CourantBereik.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
-                        doelItem.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+                        doelItem.DhItem.CourantBereik.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+                        doelItem.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 
                         return MaakKopieerInfo(doelDeelobject, "Courant bereik is gekopieerd");
                     }

@@ -688,13 +688,13 @@ namespace JalviRix.ObjectenLaag
 							stringWaarde += ", ";
 						}
 
-						stringWaarde += ExterneReferentieNaarString(waardetype == eItemWaardeType.Geometrie, referentie, detail);
+						stringWaarde += ExterneReferentieNaarString(waardetype == eItemWaardeType.DhGeometrie, referentie, detail);
 					}
 
 				}
 				else if (waarde is DhExterneReferentie )
 				{
-					stringWaarde = ExterneReferentieNaarString(waardetype == eItemWaardeType.Geometrie, waarde as DhExterneReferentie, detail);
+					stringWaarde = ExterneReferentieNaarString(waardetype == eItemWaardeType.DhGeometrie, waarde as DhExterneReferentie, detail);
 				}
 				else if (waarde is double)
 				{
@@ -1668,20 +1668,20 @@ namespace JalviRix.ObjectenLaag
 		{
 			switch(waardetype)
 			{
-				case eItemWaardeType.Afbeeldingen: return "Afbeeldingen";
-				case eItemWaardeType.JaNee: return "Ja/Nee";
-				case eItemWaardeType.Getal: return "Getal";
-				case eItemWaardeType.Tekst: return "Tekst";
-				case eItemWaardeType.Punt: return "Punt";
-				case eItemWaardeType.Geometrie: return "Geometrie";
-				case eItemWaardeType.Bestek: return "Bestek";
-				case eItemWaardeType.Afbeeldstijl: return "Afbeeldstijl";
-				case eItemWaardeType.Kleur: return "Kleur";
-				case eItemWaardeType.Datum: return "Datum";
-				case eItemWaardeType.Tekstbestanden: return "Tekstbestanden";
-				case eItemWaardeType.Bestanden: return "Bestanden";
-				case eItemWaardeType.Interval: return "Interval";
-				case eItemWaardeType.Bereik: return "Bereik";
+				case eItemWaardeType.DhAfbeeldingen: return "Afbeeldingen";
+				case eItemWaardeType.DhBool: return "Ja/Nee";
+				case eItemWaardeType.DhDouble: return "Getal";
+				case eItemWaardeType.DhString: return "Tekst";
+				case eItemWaardeType.DhPunt: return "Punt";
+				case eItemWaardeType.DhGeometrie: return "Geometrie";
+				case eItemWaardeType.DhBestek: return "Bestek";
+				case eItemWaardeType.DhAfbeeldStijl: return "Afbeeldstijl";
+				case eItemWaardeType.DhKleur: return "Kleur";
+				case eItemWaardeType.DhDatum: return "Datum";
+				case eItemWaardeType.DhTekstBestanden: return "Tekstbestanden";
+				case eItemWaardeType.DhBestanden: return "Bestanden";
+				case eItemWaardeType.DhInterval: return "Interval";
+				case eItemWaardeType.DhBereik: return "Bereik";
 				case eItemWaardeType.Kosten: return "Kosten";
 			}
 

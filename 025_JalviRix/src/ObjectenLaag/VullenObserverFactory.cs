@@ -681,7 +681,7 @@ namespace JalviRix.ObjectenLaag
             }
 
             // Only Gewijzigd counts; any other status gives false.
-            return ((SyveNexObjectDocument.Document.WijzigStatus == eWijzigStatus.Gewijzigd));
+            return ((SyveNexObjectDocument.Document.WijzigStatus == eWijzigStatus.DhGewijzigd));
         }
 
 

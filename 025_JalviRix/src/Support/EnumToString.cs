@@ -21,33 +21,33 @@ namespace JalviRix.Support
 			// own name, so new values still show something.
 			switch (type)
 			{
-				case eItemWaardeType.Tekst:
+				case eItemWaardeType.DhString:
 					return "Tekst";
-				case eItemWaardeType.Getal:
+				case eItemWaardeType.DhDouble:
 					return "Getal";
-				case LorsaLin.eItemWaardeType.Kleur:
+				case LorsaLin.eItemWaardeType.DhKleur:
 					return "kleur";
-				case eItemWaardeType.Geometrie:
+				case eItemWaardeType.DhGeometrie:
 					return "Geometrie";
-				case eItemWaardeType.Bestek:
+				case eItemWaardeType.DhBestek:
 					return "Bestek";
-				case eItemWaardeType.AfbeeldStijl:
+				case eItemWaardeType.DhAfbeeldStijl:
 					return "Afbeeldstijl";
-				case eItemWaardeType.Afbeelding:
+				case eItemWaardeType.DhAfbeeldingen:
 					return "Afbeeldingen";
-				case eItemWaardeType.Opbouw:
+				case eItemWaardeType.DhOpbouw:
 					return "Opbouw";
 				case eItemWaardeType.Bestand:
 					return "Bestanden";
-				case eItemWaardeType.Datum:
+				case eItemWaardeType.DhDatum:
 					return "Datum";
-				case eItemWaardeType.JaNee:
+				case eItemWaardeType.DhBool:
 					return "Ja/Nee";
-				case eItemWaardeType.Integer:
+				case eItemWaardeType.DhInt:
 					return "Geheel getal";
 				case eItemWaardeType.Stream:
 					return "Tekstbestanden";
-				case eItemWaardeType.Onbepaald:
+				case eItemWaardeType.DhOnbepaald:
 					return "Onbepaald";
 				default:
 					return type.ToString();

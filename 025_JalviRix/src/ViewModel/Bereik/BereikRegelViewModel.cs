@@ -40,8 +40,8 @@ namespace JalviRix.ViewModel.Bereik
             get
             {
                 if (ReadOnly) { return false;  }
-                return (m_Categorie == eBereikKategorie.Bouwkundig
-                    || m_Categorie == eBereikKategorie.Courant);
+                return (m_Categorie == eBereikKategorie.DhBouwkundig
+                    || m_Categorie == eBereikKategorie.DhCourant);
             }
         }
 
@@ -79,7 +79,7 @@ namespace JalviRix.ViewModel.Bereik
             else if (Type == 1)
             {
                 // Verbodslijst, kleurverbod heeft geen tekst
-                if (BereikViewModel.WaardeType != eItemWaardeType.Kleur)
+                if (BereikViewModel.WaardeType != eItemWaardeType.DhKleur)
                 {
                     WaardeViewModel vm = HulpWaardeConvertor.MaakWaardeViewModelLos(BereikViewModel.WaardeType);
                     // Lines are split on CR and LF separately with empty entries dropped, so both
@@ -123,7 +123,7 @@ namespace JalviRix.ViewModel.Bereik
             else if (Type == 1)
             {
                 // Verbodslijst
-                if (BereikViewModel.WaardeType == eItemWaardeType.Kleur)
+                if (BereikViewModel.WaardeType == eItemWaardeType.DhKleur)
                 {
                     for (int i = 0; i < KleurLijst.Count; i++)
                     {
@@ -174,10 +174,10 @@ namespace JalviRix.ViewModel.Bereik
             {
                 switch (m_Categorie)
                 {
-                    case eBereikKategorie.Absoluut: return "Absoluut";
-                    case eBereikKategorie.Bouwkundig: return "Bouwkundig";
-                    case eBereikKategorie.Courant: return "Courant";
-                    case eBereikKategorie.Dynamisch: return "Dynamisch";
+                    case eBereikKategorie.DhAbsoluut: return "Absoluut";
+                    case eBereikKategorie.DhBouwkundig: return "Bouwkundig";
+                    case eBereikKategorie.DhCourant: return "Courant";
+                    case eBereikKategorie.DhDynamisch: return "Dynamisch";
                     default: return "";
                 }
             }
@@ -209,7 +209,7 @@ namespace JalviRix.ViewModel.Bereik
                 // For colour lists a flag is used instead of a text comparison. Maak sets the flag
                 // while loading, so a loaded colour list with at least one colour already reports
                 // itself as changed.
-                if (BereikViewModel.WaardeType == eItemWaardeType.Kleur)
+                if (BereikViewModel.WaardeType == eItemWaardeType.DhKleur)
                 {
                     if (m_KleurLijstGewijzigd)
                         return true;
@@ -254,7 +254,7 @@ namespace JalviRix.ViewModel.Bereik
                 {
                     DhBereikLijst lijst = regel as DhBereikLijst;
                     vm.Type = 1;
-                    if (bereikViewModel.WaardeType != eItemWaardeType.Kleur)
+                    if (bereikViewModel.WaardeType != eItemWaardeType.DhKleur)
                     {
                         WaardeViewModel item = HulpWaardeConvertor.MaakWaardeViewModelLos(bereikViewModel.WaardeType);
                         foreach (Object o in lijst.Waarden)
@@ -414,7 +414,7 @@ namespace JalviRix.ViewModel.Bereik
             else if (Type == 1)
             {
                 DhBereikLijst regel = new DhBereikLijst();
-                if (BereikViewModel.WaardeType == eItemWaardeType.Kleur)
+                if (BereikViewModel.WaardeType == eItemWaardeType.DhKleur)
                 {
                     foreach (BereikLijstItem item in KleurLijst)
                     {

@@ -64,15 +64,15 @@ namespace JalviRix.ViewModel.Bereik
         /// </summary>
         public IEnumerable<eBereikKategorie> AlleWijzigbareBereikenEnums()
         {
-            yield return eBereikKategorie.Bouwkundig;
-            yield return eBereikKategorie.Courant;
+            yield return eBereikKategorie.DhBouwkundig;
+            yield return eBereikKategorie.DhCourant;
         }
         public IEnumerable<eBereikKategorie> AlleBereikenEnums()
         {
-            yield return eBereikKategorie.Absoluut;
-            yield return eBereikKategorie.Bouwkundig;
-            yield return eBereikKategorie.Courant;
-            yield return eBereikKategorie.Dynamisch;
+            yield return eBereikKategorie.DhAbsoluut;
+            yield return eBereikKategorie.DhBouwkundig;
+            yield return eBereikKategorie.DhCourant;
+            yield return eBereikKategorie.DhDynamisch;
         }
         public IEnumerable<DhBereik> AlleBereiken(Item item)
         {
@@ -88,7 +88,7 @@ namespace JalviRix.ViewModel.Bereik
         {
             get
             {
-                return WaardeType == eItemWaardeType.Kleur;
+                return WaardeType == eItemWaardeType.DhKleur;
             }
         }
         public bool IntervalToegestaan
@@ -98,7 +98,7 @@ namespace JalviRix.ViewModel.Bereik
                 if (ReadOnly)
                     return false;
                 return (WaardeType == eItemWaardeType.Numeriek
-                    || WaardeType == eItemWaardeType.Geheel);
+                    || WaardeType == eItemWaardeType.DhInt);
             }
         }
         public bool CourantIntervalToegestaan
@@ -130,10 +130,10 @@ namespace JalviRix.ViewModel.Bereik
             vm.ReadOnly = readOnly;
             vm.CourantToegestaan = ondersteundCourant;
             vm.BereikRegels = new ObservableCollectionEx<BereikRegelViewModel>();
-            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.Absoluut, alleenEigenBereik);
-            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.Bouwkundig, alleenEigenBereik);
-            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.Courant, alleenEigenBereik);
-            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.Dynamisch, alleenEigenBereik);
+            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.DhAbsoluut, alleenEigenBereik);
+            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.DhBouwkundig, alleenEigenBereik);
+            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.DhCourant, alleenEigenBereik);
+            vm.MaakBereikCategorie(geefBereikItem, vm.BereikRegels, eBereikKategorie.DhDynamisch, alleenEigenBereik);
             if (vm.BereikRegels.Count > 0)
                 vm.GekozenBereik = vm.BereikRegels[0];
 
@@ -238,14 +238,14 @@ namespace JalviRix.ViewModel.Bereik
                 {
 
                     DhBereik nieuw = MaakNieuwBereik(cat, GeefRegels(cat));
-                    if (cat == eBereikKategorie.Bouwkundig)
+                    if (cat == eBereikKategorie.DhBouwkundig)
                         item.DhItem.BouwkundigBereik = nieuw;
-                    else if (cat == eBereikKategorie.Courant)
+                    else if (cat == eBereikKategorie.DhCourant)
                         item.DhItem.CourantBereik = nieuw;
                 }
 
             }
-            item.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+            item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         private void MaakBereikCategorie(System.Func<eBereikKategorie, Item> geefBereikItem, IList<BereikRegelViewModel> regels, LorsaLin.eBereikKategorie categorie, bool alleenEigenBereik)
@@ -333,7 +333,7 @@ namespace JalviRix.ViewModel.Bereik
                 return new RelayCommand(
                     () =>
                     {
-                        Voegtoe(eBereikKategorie.Bouwkundig, BereikViewModel.TypeEnum.Interval);
+                        Voegtoe(eBereikKategorie.DhBouwkundig, BereikViewModel.TypeEnum.Interval);
                     });
             }
         }
@@ -344,7 +344,7 @@ namespace JalviRix.ViewModel.Bereik
                 return new RelayCommand(
                     () =>
                     {
-                        Voegtoe(eBereikKategorie.Bouwkundig, BereikViewModel.TypeEnum.Lijst);
+                        Voegtoe(eBereikKategorie.DhBouwkundig, BereikViewModel.TypeEnum.Lijst);
                         // Only list rules ask the view to move focus, so the user can start typing
                         // values right away.
                         if (FocusTextBox != null)
@@ -360,7 +360,7 @@ namespace JalviRix.ViewModel.Bereik
                 return new RelayCommand(
                     () =>
                     {
-                        Voegtoe(eBereikKategorie.Courant, BereikViewModel.TypeEnum.Interval);
+                        Voegtoe(eBereikKategorie.DhCourant, BereikViewModel.TypeEnum.Interval);
                     });
             }
         }
@@ -371,7 +371,7 @@ namespace JalviRix.ViewModel.Bereik
                 return new RelayCommand(
                    () =>
                    {
-                       Voegtoe(eBereikKategorie.Courant, BereikViewModel.TypeEnum.Lijst);
+                       Voegtoe(eBereikKategorie.DhCourant, BereikViewModel.TypeEnum.Lijst);
                        if (FocusTextBox != null)
                            FocusTextBox(this);
                    }
@@ -467,9 +467,9 @@ namespace JalviRix.ViewModel.Bereik
         {
             // Een DhItemEigenschap is een browsable versie van een DhItem
             DhItemEigenschap item = new DhItemEigenschap();
-            item.AbsoluutBereik = MaakNieuwBereik(eBereikKategorie.Absoluut, GeefRegels(eBereikKategorie.Absoluut));
-            item.BouwkundigBereik = MaakNieuwBereik(eBereikKategorie.Bouwkundig, GeefRegels(eBereikKategorie.Bouwkundig));
-            item.CourantBereik = MaakNieuwBereik(eBereikKategorie.Courant, GeefRegels(eBereikKategorie.Courant));
+            item.AbsoluutBereik = MaakNieuwBereik(eBereikKategorie.DhAbsoluut, GeefRegels(eBereikKategorie.DhAbsoluut));
+            item.BouwkundigBereik = MaakNieuwBereik(eBereikKategorie.DhBouwkundig, GeefRegels(eBereikKategorie.DhBouwkundig));
+            item.CourantBereik = MaakNieuwBereik(eBereikKategorie.DhCourant, GeefRegels(eBereikKategorie.DhCourant));
             return item.IsBereikConsistent();
         }
 

@@ -99,8 +99,8 @@ namespace JalviRix.ViewModel.Dialogen
             beschikbareEigenschappen.Sort(
                 (a, b) =>
                 {
-                    bool opbouw1 = a.GeefWaardeType() == eItemWaardeType.Opbouw;
-                    bool opbouw2 = b.GeefWaardeType() == eItemWaardeType.Opbouw;
+                    bool opbouw1 = a.GeefWaardeType() == eItemWaardeType.DhOpbouw;
+                    bool opbouw2 = b.GeefWaardeType() == eItemWaardeType.DhOpbouw;
                     if (opbouw1 != opbouw2)
                     {
                         // Comparing the second to the first puts true first, so structure

@@ -176,7 +176,7 @@ namespace JalviRix.ViewModel.Dialogen
                 }
 
                 item.DhItem.Waarde = lijst;
-                item.DhItem.WijzigStatus = eWijzigStatus.wsGewijzigd;
+                item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             else
             {

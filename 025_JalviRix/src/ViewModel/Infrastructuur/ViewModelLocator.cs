@@ -1,3 +1,4 @@
+using CommonServiceLocator;
 
 using JalviRix.Design;
 using JalviRix.ViewModel.Main;

@@ -73,10 +73,10 @@ namespace JalviRix.ViewModel.Items
 
             bvm.Categorien = new List<ItemBereikViewModel>();
 
-            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.Absoluut, "Absoluut", "A"));
-            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.Bouwkundig, "Bouwkundig", "B"));
-            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.Courant, "Courant", "C"));
-            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.Dynamisch, "Dynamisch", "D"));
+            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.DhAbsoluut, "Absoluut", "A"));
+            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.DhBouwkundig, "Bouwkundig", "B"));
+            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.DhCourant, "Courant", "C"));
+            bvm.Categorien.Add(bvm.MaakBereikCategorie(bvm, eBereikKategorie.DhDynamisch, "Dynamisch", "D"));
 
             return bvm;
         }
@@ -109,7 +109,7 @@ namespace JalviRix.ViewModel.Items
         /// <summary>
         /// The absolute category never counts as changeable, even when set.
         /// </summary>
-        public bool HeeftWijzigbaarBereik { get { return Categorien.Any(v => v.Categorie != eBereikKategorie.Absoluut && v.IsGezet); } }
+        public bool HeeftWijzigbaarBereik { get { return Categorien.Any(v => v.Categorie != eBereikKategorie.DhAbsoluut && v.IsGezet); } }
 
         public string BereikTekst
         {

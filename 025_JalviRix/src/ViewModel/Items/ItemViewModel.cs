@@ -491,7 +491,7 @@ namespace JalviRix.ViewModel.Items
           case LorsaLin.eItemWaardeType.DeelObject:
           case LorsaLin.eItemWaardeType.VijfInts:
           case LorsaLin.eItemWaardeType.Formule:
-          case LorsaLin.eItemWaardeType.Getal:
+          case LorsaLin.eItemWaardeType.DhDouble:
             return true;
         }
         return false;
@@ -567,7 +567,7 @@ namespace JalviRix.ViewModel.Items
                                 {
                                   // Copies the method of the shadow item, not of the displayed
                                   // item.
-                                  DhBasisKlembord.ClipboardWrite(WaardeProvider.GeefSchaduwItem().DhItem.Methode, eClipboardAktie.Kopieren);
+                                  DhBasisKlembord.ClipboardWrite(WaardeProvider.GeefSchaduwItem().DhItem.Methode, eClipboardAktie.DhKopieren);
                                 });
       }
     }
@@ -591,7 +591,7 @@ namespace JalviRix.ViewModel.Items
                                         i =>
                                         {
                                           i.DhItem.Methode = KlembordMethode.Copy() as DhMethode;
-                                          i.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                          i.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                           i.DhItem.BepaalWaardeStatus();
                                         }, null, JalviRix.BouwModel.Item.DeelWaarde.ItemWaarde);
                                       succes = true;
@@ -698,10 +698,10 @@ namespace JalviRix.ViewModel.Items
                                                              {
                                                                if (dynamischBereik)
                                                                {
-                                                                 DhBasisKlembord.ClipboardWrite(i.DhItem.DynamischBereikMethode, eClipboardAktie.Kopieren);
+                                                                 DhBasisKlembord.ClipboardWrite(i.DhItem.DynamischBereikMethode, eClipboardAktie.DhKopieren);
                                                                  return;
                                                                }
-                                                               DhBasisKlembord.ClipboardWrite(i.DhItem.Methode, eClipboardAktie.Kopieren);
+                                                               DhBasisKlembord.ClipboardWrite(i.DhItem.Methode, eClipboardAktie.DhKopieren);
                                                              });
                                                              eerste = false;
                                                            }

@@ -73,7 +73,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				// For the dynamic category an item with its own dynamic range method is enough,
 				// even when it holds no range.
-				if (categorie == eBereikKategorie.Dynamisch)
+				if (categorie == eBereikKategorie.DhDynamisch)
 				{
 					var ditem = i.DhItem as DhItemEigenschap;
 					if(ditem != null && ditem.HeeftEigenDynamischBereikMethode)
@@ -175,10 +175,10 @@ namespace JalviRix.ViewModel.Matrix
 			Item waardeitem = this.WaardeProvider.GeefItem();
 			Item schaduwItem = this.WaardeProvider.GeefSchaduwItem();
 
-			Item bereikitem = this.GeefBereikItem(eBereikKategorie.Bouwkundig);
-			Item courantitem = this.GeefBereikItem(eBereikKategorie.Courant);
+			Item bereikitem = this.GeefBereikItem(eBereikKategorie.DhBouwkundig);
+			Item courantitem = this.GeefBereikItem(eBereikKategorie.DhCourant);
 			Item prognoseitem = this.GeefBereikItem(eBereikKategorie.Prognose);
-			Item dynamischitem = this.GeefBereikItem(eBereikKategorie.Dynamisch);
+			Item dynamischitem = this.GeefBereikItem(eBereikKategorie.DhDynamisch);
 			bool isKenmerkItem = waardeitem.Eigenaar is Kenmerk || waardeitem.Eigenaar is GroepsKenmerk;
 			bool isPersoonlijkKenmerkItem = waardeitem.Eigenaar is Kenmerk;
 
@@ -214,7 +214,7 @@ namespace JalviRix.ViewModel.Matrix
 					}
 					else
 					{
-						if(waardeitem.GeefWaardeType() == eItemWaardeType.Geo)
+						if(waardeitem.GeefWaardeType() == eItemWaardeType.DhGeometrie)
 						{
 							itemOpties.Add(new MenuItem("Wijzig geometrie") { Command = WijzigMethodeCommand });
 						}
@@ -822,7 +822,7 @@ namespace JalviRix.ViewModel.Matrix
 				if(!this.WaardeViewModel.DubbelKlik(voorBereik))
 				{
 					//dubbelklik op geo object
-					if(this.WaardeProvider.GeefWaardeType() == eItemWaardeType.Geo)
+					if(this.WaardeProvider.GeefWaardeType() == eItemWaardeType.DhGeometrie)
 					{
 						this.WijzigMethode(false, false, false, false);
 						return;

@@ -293,7 +293,7 @@ namespace JalviRix.ViewModel.Matrix
                             if (item.ItemEigenschap.Naam.Equals(split[0], StringComparison.CurrentCultureIgnoreCase))
                             {
                                 string s = (string)split[1];
-                                if (item.ItemEigenschap.GeefWaardeType() == LorsaLin.eItemWaardeType.Decimaal)
+                                if (item.ItemEigenschap.GeefWaardeType() == LorsaLin.eItemWaardeType.DhDouble)
                                 {
                                     double val;
                                     // A value that does not parse for a numeric type is dropped
@@ -305,7 +305,7 @@ namespace JalviRix.ViewModel.Matrix
                                     VoerVulReceptUitZetWaarde(item, val);
                                     break;
                                 }
-                                else if (item.ItemEigenschap.GeefWaardeType() == LorsaLin.eItemWaardeType.Geheel)
+                                else if (item.ItemEigenschap.GeefWaardeType() == LorsaLin.eItemWaardeType.DhInt)
                                 {
                                     int val;
                                     if (!int.TryParse(s, out val))
@@ -313,7 +313,7 @@ namespace JalviRix.ViewModel.Matrix
                                     VoerVulReceptUitZetWaarde(item, val);
                                     break;
                                 }
-                                else if (item.ItemEigenschap.GeefWaardeType() == LorsaLin.eItemWaardeType.Tekst)
+                                else if (item.ItemEigenschap.GeefWaardeType() == LorsaLin.eItemWaardeType.DhString)
                                 {
                                     VoerVulReceptUitZetWaarde(item, s);
                                     break;

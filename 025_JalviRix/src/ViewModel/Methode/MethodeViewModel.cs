@@ -452,7 +452,7 @@ namespace JalviRix.ViewModel.Methode
         {
             get
             {
-                return WaardeProvider.GeefWaardeType() == LorsaLin.eItemWaardeType.wtBestek;
+                return WaardeProvider.GeefWaardeType() == LorsaLin.eItemWaardeType.DhBestek;
             }
         }
         public bool GeometrieActief
@@ -470,7 +470,7 @@ namespace JalviRix.ViewModel.Methode
         {
             get
             {
-                return WaardeProvider.GeefWaardeType() == LorsaLin.eItemWaardeType.wtCuf;
+                return WaardeProvider.GeefWaardeType() == LorsaLin.eItemWaardeType.DhCuf;
             }
         }
         public bool VariabelenActief

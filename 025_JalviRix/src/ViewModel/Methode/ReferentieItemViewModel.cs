@@ -59,7 +59,7 @@ namespace JalviRix.ViewModel.Methode
         /// </summary>
         private ReferentieItemViewModel()
         {
-            WaardeType = eItemWaardeType.Onbekend;
+            WaardeType = eItemWaardeType.DhOnbepaald;
             BotNaam = "";
         }
 
@@ -132,7 +132,7 @@ namespace JalviRix.ViewModel.Methode
                 // unchanged.
                 DhRelatieveReferentie referentie = m_ObjectViewModel.GeefRelatieveReferentie().DhReferentie.Copy() as DhRelatieveReferentie;
                 referentie.ItemId = Item.DhItem.ObjectId;
-                eItemWaardeType waardeType = eItemWaardeType.Onbekend;
+                eItemWaardeType waardeType = eItemWaardeType.DhOnbepaald;
                 DhItem dhItem=null;
                 // The value is read from the object that the object view model chooses for value
                 // lookup.

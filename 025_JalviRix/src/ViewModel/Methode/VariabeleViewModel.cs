@@ -261,7 +261,7 @@ namespace JalviRix.ViewModel.Methode
                 if (methode.Mapping[Naam] != null)
                 {
                     methode.Mapping.RemoveAt(Naam);
-                    methode.Mapping.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    methode.Mapping.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
 
                 if (methode.Variabelen[Naam] == null)
@@ -269,7 +269,7 @@ namespace JalviRix.ViewModel.Methode
                     DhBasisVariabele v = new DhBasisVariabele();
                     v.Ouder = methode.Variabelen;
                     v.Naam = Naam;
-                    methode.Variabelen.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    methode.Variabelen.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     methode.Variabelen.Add(v);
                 }
             }
@@ -313,16 +313,16 @@ namespace JalviRix.ViewModel.Methode
                         DhBasisVariabele v = new DhBasisVariabele();
                         v.Ouder = methode.Variabelen;
                         v.Naam = Naam;
-                        methode.Variabelen.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        methode.Variabelen.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         methode.Variabelen.Add(v);
                     }
                 }
             }
-            methode.Variabelen.WijzigStatus = eWijzigStatus.Gewijzigd;
+            methode.Variabelen.WijzigStatus = eWijzigStatus.DhGewijzigd;
             // The value is cleared so that an error held from an earlier method is not carried
             // over.
             methode.Variabelen[Naam].Waarde = null; // Bij import kan een error op deze variabele staan uit de vorige methode
-            methode.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+            methode.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
         }
 
         public ReferentieObjectViewModel GeefReferentieObject()

@@ -27,55 +27,55 @@ namespace JalviRix.ViewModel.Waarde
       WaardeViewModel vm = null;
       switch (itemType)
       {
-        case eItemWaardeType.String:
+        case eItemWaardeType.DhString:
           vm = WaardeStringViewModel.Maak();
           break;
-        case eItemWaardeType.Geometrie:
+        case eItemWaardeType.DhGeometrie:
           vm = WaardeGeometrieViewModel.Maak();
           break;
-        case eItemWaardeType.Logisch:
+        case eItemWaardeType.DhBool:
           vm = WaardeLogischViewModel.Maak();
           break;
-        case eItemWaardeType.Int32:
+        case eItemWaardeType.DhInt:
           vm = WaardeGetalViewModel.Maak();
           break;
-        case eItemWaardeType.Double:
+        case eItemWaardeType.DhDouble:
           vm = WaardeGetalViewModel.Maak();
           break;
-        case eItemWaardeType.Opbouw:
+        case eItemWaardeType.DhOpbouw:
           vm = WaardeOpbouwViewModel.Maak();
           break;
-        case eItemWaardeType.Afbeelding:
+        case eItemWaardeType.DhAfbeeldingen:
           vm = WaardeAfbeeldingenViewModel.Maak();
           break;
-        case eItemWaardeType.TekstBestanden:
+        case eItemWaardeType.DhTekstBestanden:
           vm = WaardeTekstBestandenViewModel.Maak();
           break;
-        case eItemWaardeType.Bestanden:
+        case eItemWaardeType.DhBestanden:
           vm = WaardeBestandenViewModel.Maak();
           break;
-        case eItemWaardeType.Kleur:
+        case eItemWaardeType.DhKleur:
           vm = WaardeKleurViewModel.Maak();
           break;
-        case eItemWaardeType.Datum:
+        case eItemWaardeType.DhDatum:
           vm = WaardeDatumViewModel.Maak();
           break;
-        case eItemWaardeType.Bestek:
+        case eItemWaardeType.DhBestek:
           vm = WaardeBestekViewModel.Maak();
           break;
-        case eItemWaardeType.AfbeeldStijl:
+        case eItemWaardeType.DhAfbeeldStijl:
           vm = WaardeAfbeeldStijlViewModel.Maak();
           break;
-        case eItemWaardeType.Cuf:
+        case eItemWaardeType.DhCuf:
           vm = WaardeCufViewModel.Maak();
           break;
-        case eItemWaardeType.Point:
+        case eItemWaardeType.DhPunt:
           vm = WaardePuntViewModel.Maak();
           break;
         case eItemWaardeType.KnijpWaarde:
         case eItemWaardeType.LijstItem:
         case eItemWaardeType.GridTemplate:
-        case eItemWaardeType.Range:
+        case eItemWaardeType.DhBereik:
         case eItemWaardeType.Geen:
           vm = null;
           break;

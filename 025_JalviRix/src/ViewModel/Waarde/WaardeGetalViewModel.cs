@@ -83,11 +83,11 @@ namespace JalviRix.ViewModel.Waarde
       object waarde = null;
       if (s.Length > 0)
       {
-        if (Provider.GeefWaardeType() == eItemWaardeType.Int32)
+        if (Provider.GeefWaardeType() == eItemWaardeType.DhInt)
         {
           waarde = Convert.ToInt32(s);
         }
-        else if (Provider.GeefWaardeType() == eItemWaardeType.Double)
+        else if (Provider.GeefWaardeType() == eItemWaardeType.DhDouble)
         {
           s = s.Replace(".", ",");
           waarde = Convert.ToDouble(s);

@@ -42,10 +42,10 @@ namespace JalviRix.ViewModel.Waarde
         {
             // Checks the text before converting it, so an invalid range text yields null with
             // result false instead of a conversion error.
-            if (DhWaarde.Check(eItemWaardeType.Logisch, s).Resultaat)
+            if (DhWaarde.Check(eItemWaardeType.DhBool, s).Resultaat)
             {
                 result = true;
-                return LorsaLin.DhWaarde.WaardeFromString(eItemWaardeType.Logisch, s);
+                return LorsaLin.DhWaarde.WaardeFromString(eItemWaardeType.DhBool, s);
             }
 
             result = false;

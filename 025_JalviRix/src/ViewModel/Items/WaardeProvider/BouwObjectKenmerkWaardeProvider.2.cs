@@ -39,7 +39,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 				{
 					if (m_DeelWaarde == Item.DeelWaarde.ItemWaarde)
 					{
-						if (GeefWaardeType() == LorsaLin.eItemWaardeType.Opbouw)
+						if (GeefWaardeType() == LorsaLin.eItemWaardeType.DhOpbouw)
 						{
 							// Only logged; the write still goes ahead for an Opbouw value type.
 							Console.WriteLine("ZetWaarde met Opbouw?");
@@ -76,7 +76,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 						item.DhItem.ForfaitaireWaarde = null;
 					}
 
-					item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+					item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 					// Cache is dropped so Refresh reads the value just written.
 					m_Cache = null;
 					Refresh(false, false);

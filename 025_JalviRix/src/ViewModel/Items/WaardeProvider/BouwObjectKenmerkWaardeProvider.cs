@@ -88,7 +88,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                 //wordt de Par.context eerst berkeend, daarna pas de methode.
                 if(item.DhItem == null)
                 {
-                    status = eItemWaardeStatus.OngeldigeBerekening;
+                    status = eItemWaardeStatus.DhOnberekenbaar;
                     errormelding = "Geen DhItem aanwezig??";
                     return null;
                 }
@@ -109,7 +109,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
             {
                 Context.Log("Exceptie bij het uitvoeren van een waarde: " + e.ToString());
                 errormelding = "Exceptie " + e.ToString();
-                status = eItemWaardeStatus.OngeldigeBerekening;
+                status = eItemWaardeStatus.DhOnberekenbaar;
                 return null;
             }
         }
@@ -173,7 +173,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                     i.DhItem.ForfaitaireWaarde = null;
                     i.DhItem.BouwkundigBereik = null;
                     i.DhItem.CourantBereik = null;
-                    i.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                    i.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 };
 
@@ -184,7 +184,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
             {
                 if (m_DeelWaarde == Item.DeelWaarde.ItemWaarde)
                 {
-                    if (GeefWaardeType() == eItemWaardeType.Opbouw)
+                    if (GeefWaardeType() == eItemWaardeType.DhOpbouw)
                     {
                         Console.WriteLine("ZetWaarde met Opbouw?");
                     }
@@ -211,7 +211,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                     item.DhItem.ForfaitaireWaarde = null;
                 }
 
-                item.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 // Drop the cached value before refreshing so the refresh recalculates instead of
                 // showing the old value.
                 m_Cache = null;

@@ -28,7 +28,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
             // the item stored.
             m_Item.DhItem.Waarde = waarde;
             m_Cache = m_Item.DhItem.Waarde;
-            m_Item.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+            m_Item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
             DirtyEvent.Stuur();
             return true;
         }

@@ -36,7 +36,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
             {
                 if (m_DeelWaarde == Item.DeelWaarde.ItemWaarde)
                 {
-                    if (GeefWaardeType() == eItemWaardeType.Opbouw)
+                    if (GeefWaardeType() == eItemWaardeType.DhOpbouw)
                     {
                         Console.WriteLine("ZetWaarde met Opbouw?");
                     }
@@ -60,7 +60,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                     item.DhItem.ForfaitaireWaarde = null;
                 }
 
-                item.DhItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 m_Cache = null;
                 this.Refresh(false, false);
 

@@ -89,7 +89,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 					if (item.DhItem != null && LorsaLin.DhWaarde.MoetBerekend(item.DhItem.WaardeStatus))
 					{
 						errormelding = "Waarde moet berekend worden, maar rekenen staat uit.";						
-						waardestatus = eItemWaardeStatus.Ongedefinieerd;
+						waardestatus = eItemWaardeStatus.DhOnbepaald;
 						return null;
 					}
 				}
@@ -162,7 +162,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 			catch (Exception e)
 			{
 				errormelding = "exceptie" + e.ToString();
-				waardestatus = LorsaLin.eItemWaardeStatus.Ongedefinieerd;
+				waardestatus = LorsaLin.eItemWaardeStatus.DhOnbepaald;
 				Context.Log("WaardeItemProvider:BerekenMethodeWaarde exceptie " + e.ToString());
 				return null;
 			}
@@ -209,7 +209,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 							if (waarde != w)
 							{
 								m_CacheMelding = "Meerdere items hebben verschillende waarden\n" + waarde_melding;
-								m_CacheStatus = LorsaLin.eItemWaardeStatus.Ongedefinieerd;
+								m_CacheStatus = LorsaLin.eItemWaardeStatus.DhOnbepaald;
 								return;
 							}
 						}
@@ -219,7 +219,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 				catch(Exception ex)
 				{
 					m_CacheMelding = "Exceptie bij meerdere items: " + ex.ToString();
-					m_CacheStatus = LorsaLin.eItemWaardeStatus.Ongedefinieerd;
+					m_CacheStatus = LorsaLin.eItemWaardeStatus.DhOnbepaald;
 				}
 				
 			}

@@ -65,7 +65,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 
         internal virtual eItemWaardeStatus GeefWaardeStatus()
         {
-            return eItemWaardeStatus.Ongedefinieerd;
+            return eItemWaardeStatus.DhOnbepaald;
         }
 
         internal virtual bool IsWijzigbaarVanuitModel()
