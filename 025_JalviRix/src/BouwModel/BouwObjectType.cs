@@ -58,10 +58,10 @@ namespace JalviRix.BouwModel
         {
             var bouwObjectType = new BouwObjectType { DhObjectType = objType };
             BouwModel.HuidigModel.BouwObjectTypeDictionary[objType.KlasseId] = bouwObjectType;
-            var dots = DhDbDictionary.GeefDOTsVanBOT(objType.KlasseIndex);
+            var dots = AldeRenDictionary.GeefDOTsVanBOT(objType.KlasseIndex);
             foreach (var ibTeller in dots)
             {
-                var objType2 = DhDbDictionary.ObjectType(ibTeller);
+                var objType2 = AldeRenDictionary.ObjectType(ibTeller);
                 var deelObjectType = DeelObjectType.Maak(bouwObjectType, objType2);
                 bouwObjectType.DeelObjectTypen.Add(deelObjectType);
                 // If several part types share a kind, the last one wins as characteristic or

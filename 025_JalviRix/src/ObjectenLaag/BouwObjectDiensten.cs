@@ -751,9 +751,9 @@ namespace JalviRix.ObjectenLaag
         internal static bool KanBedrijfOpbouwenNaarBot(BouwObjectType bouwObjectType)
         {
             var bot = BouwObjectType.GeefViaNaam("Bedrijf/Instantie");
-            foreach (int dotIndex in DhDbDictionary.GeefOpbouwDOTsNaarBOT(bouwObjectType.DhObjectType.KlasseIndex))
+            foreach (int dotIndex in AldeRenDictionary.GeefOpbouwDOTsNaarBOT(bouwObjectType.DhObjectType.KlasseIndex))
             {
-                if (DhDbDictionary.ObjectType(dotIndex).BOTIndex == bot.DhObjectType.KlasseIndex)
+                if (AldeRenDictionary.ObjectType(dotIndex).BOTIndex == bot.DhObjectType.KlasseIndex)
                 {
                     return true;
                 }

@@ -39,7 +39,7 @@ namespace JalviRix.ObjectenLaag
         /// </summary>
         public static DeelObject MaakDeelObject(DeelObject ouder)
         {
-            DhDeelObject dhDeelObject = DhModel.MaakObject(DhDbDictionary.ObjectType(ouder.DhDeelObject.KlasseId).KlasseEnum) as DhDeelObject;
+            DhDeelObject dhDeelObject = DhModel.MaakObject(AldeRenDictionary.ObjectType(ouder.DhDeelObject.KlasseId).KlasseEnum) as DhDeelObject;
             dhDeelObject.Populariteit = 98;
             Model.Objecten.Add(dhDeelObject);
             dhDeelObject.WijzigStatus = eWijzigStatus.DhNieuw;

@@ -437,7 +437,7 @@ namespace JalviRix.ObjectenLaag
 
             foreach (int index in dot.DhObjectType.OpbouwBOTIndexen)
             {
-                BouwObjectType bot = BouwObjectType.Geef(DhDbDictionary.ObjectType(index).KlasseId);
+                BouwObjectType bot = BouwObjectType.Geef(AldeRenDictionary.ObjectType(index).KlasseId);
                 result.Add(bot);
             }
             return result;

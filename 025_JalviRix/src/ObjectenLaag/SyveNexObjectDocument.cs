@@ -58,10 +58,10 @@ namespace JalviRix.ObjectenLaag
             List<BouwObjectType> list = new List<BouwObjectType>();
             // The type list is rebuilt from the dictionary on every document change, one type per
             // returned id.
-            List<int> lijstNaamID = DorviNo.DhDbDictionary.GeefAlleBOTs();
+            List<int> lijstNaamID = DorviNo.AldeRenDictionary.GeefAlleBOTs();
             foreach (int structelvoorkomenID in lijstNaamID)
             {
-                BouwObjectType bot = BouwObjectType.Maak(DorviNo.DhDbDictionary.ObjectType(structelvoorkomenID));
+                BouwObjectType bot = BouwObjectType.Maak(DorviNo.AldeRenDictionary.ObjectType(structelvoorkomenID));
                 list.Add(bot);
             }
             // Assigned only after the full list is built, so readers never see a half-filled list.

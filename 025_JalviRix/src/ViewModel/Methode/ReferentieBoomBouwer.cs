@@ -111,7 +111,7 @@ namespace JalviRix.ViewModel.Methode
                     DhBOTReferentie botR = pad.ObjectPad[0] as DhBOTReferentie;
                     if (botR != null)
                     {
-                        DhDbObjectType ot = DhDbDictionary.ObjectTypeOpDeelItemGuid(botR.ObjectId);
+                        DhDbObjectType ot = AldeRenDictionary.ObjectTypeOpDeelItemGuid(botR.ObjectId);
                         if ((ot != null) && (ot.DbKlasseType == DhDbKlasseType.Vlak))
                         {
                             // vlakken alleen toevoegen als deze gevonden worden in de lijst
