@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using JalviRix.Design;
 using JalviRix.ViewModel.Main;

@@ -1,8 +1,5 @@
 using System;
-using ObjectDataLaag;
-using BesteksTypes;
 using DhObject;
-using BouwDataLaag;
 using LorsaLin;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.ViewModel.Items.WaardeProvider;
@@ -11,7 +8,6 @@ using System.Windows.Threading;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using JalviRix.BouwModel;
-using JalviRix.ObjectenLaag.Extensions;
 
 namespace JalviRix.ViewModel.Waarde
 {
@@ -87,11 +83,11 @@ namespace JalviRix.ViewModel.Waarde
       object waarde = null;
       if (s.Length > 0)
       {
-        if (Provider.GeefWaardeType() == eItemWaardeType.Int32)
+        if (Provider.GeefWaardeType() == eItemWaardeType.DhInt)
         {
           waarde = Convert.ToInt32(s);
         }
-        else if (Provider.GeefWaardeType() == eItemWaardeType.Double)
+        else if (Provider.GeefWaardeType() == eItemWaardeType.DhDouble)
         {
           s = s.Replace(".", ",");
           waarde = Convert.ToDouble(s);

@@ -2,7 +2,6 @@ using LorsaLin;
 
 using JalviRix.BouwModel;
 using JalviRix.ViewModel.Events;
-using JalviRix.ViewModel.Items.ViewModelProviders;
 using JalviRix.ViewModel.Matrix;
 
 using DhObject;
@@ -40,7 +39,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 				{
 					if (m_DeelWaarde == Item.DeelWaarde.ItemWaarde)
 					{
-						if (GeefWaardeType() == LorsaLin.eItemWaardeType.Opbouw)
+						if (GeefWaardeType() == LorsaLin.eItemWaardeType.DhOpbouw)
 						{
 							// Only logged; the write still goes ahead for an Opbouw value type.
 							Console.WriteLine("ZetWaarde met Opbouw?");
@@ -77,7 +76,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 						item.DhItem.ForfaitaireWaarde = null;
 					}
 
-					item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+					item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 					// Cache is dropped so Refresh reads the value just written.
 					m_Cache = null;
 					Refresh(false, false);
