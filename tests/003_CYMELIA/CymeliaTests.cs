@@ -26,7 +26,18 @@ namespace Dh.Tests.Cymelia003
         [ClassInitialize]
         public static void Start(TestContext c)
         {
+            // another test class may have left a search open or started the libraries without an application type;
+            // each library logs the user in when it starts, so they start one by one with nobody logged in
+            Zoektocht.Sluit();
+            DhDbDataManager.ApplicatieInit(DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            DhObject.DhDll.ApplicatieType = DhGebouwModel.DhDll.ApplicatieType = DhDbDataManager.DhDbApplicatieType.TestApplicatie01;
+            foreach (Action Opstarten in new Action[] { DhObject.DhDll.Opstarten, DhGebouwModel.DhDll.Opstarten })
+            {
+                if (DhDbData.Kluis2.DhDbUser2.ErIsUser) DhDbKluis2Manager.LogUitUser();
+                Opstarten();
+            }
             Cymelia.MaakCatalogus(Path.Combine(Map, "catalogus"), new[] { "Deur:Deuren", "Raam:Ramen", "Kozijn:Ramen:Deur+Raam" });
+            if (!DhDbData.Kluis2.DhDbUser2.ErIsUser) DhDbKluis2Manager.LoginUser(Environment.UserName);
             Zoektocht.Initieer(Path.Combine(Map, "catalogus"), DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
         }
 
