@@ -153,7 +153,7 @@ namespace DhGebouwModel.Grid
             foreach (Guid instanceGuid in buildingModel.GeefInstantieBoomOngesorteerd(dwelling.ObjectId))
             {
                 DhInstantie joint = buildingModel.GeefInstantie(instanceGuid);
-                if (joint.Klasse == DhDbKlasseEnum.Joint && !joint.GeefDeelObjectIds().Contains(KNSO.KnoopWandKozijn))
+                if (joint.Klasse == DhDbKlasseEnum.KL && !joint.GeefDeelObjectIds().Contains(KNSO.KnoopWandKozijn))
                 {
                     DhGeGeometrie geom = joint.GeefEigenschapWaarde<DhGeGeometrie>(Property.JointGeometry);
                     if (geom == null || geom.Model3D.Count == 0)

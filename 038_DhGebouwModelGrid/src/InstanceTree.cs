@@ -152,7 +152,7 @@ namespace DhGebouwModel.Grid
             // proportional to the model size.
             IEnumerable<Guid> instanceIds = instanceModel.GeefAlleInstanties().Cast<Guid>();
             List<DhInstantie> instances = instanceIds.Select(new Func<Guid, DhInstantie>(instanceModel.GeefInstantie)).ToList();
-            IEnumerable<DhInstantie> rooms = instances.Where(instance => instance.Klasse == DhDbKlasseEnum.Room).ToList();
+            IEnumerable<DhInstantie> rooms = instances.Where(instance => instance.Klasse == DhDbKlasseEnum.RU).ToList();
 
             foreach (DhInstantie room in rooms)
             {
@@ -273,12 +273,12 @@ namespace DhGebouwModel.Grid
 
         public static DhInstantie GetTopBuilding(DhInstantie instance)
         {
-            return GetTopAncestor(instance, DhDbKlasseEnum.Building);
+            return GetTopAncestor(instance, DhDbKlasseEnum.GEB);
         }
 
         public static DhInstantie GetTopConstruction(DhInstantie instance)
         {
-            return GetTopAncestor(instance, DhDbKlasseEnum.Construction);
+            return GetTopAncestor(instance, DhDbKlasseEnum.CON);
         }
 
         /// <summary>

@@ -279,7 +279,7 @@ namespace Regelgeving
         /// Haal de lengte van een element in meter uit een element
         /// </summary>
         public static Boolean GeefLengteInMeter(DhInstantiesModel gebouwmodel, Guid ObjectId, out double Lengte,
-            RegelgevingValidatie Opmerkingen)
+            RegelgevingValidatie Opmerkingen = null)
         {
             // Length is read with both default and fixed values allowed, and is converted to
             // metres.
@@ -290,7 +290,7 @@ namespace Regelgeving
         /// Haal de afstand van een element in meter uit een element
         /// </summary>
         public static Boolean GeefAfstandInMeter(DhInstantiesModel gebouwmodel, Guid ObjectId, string Eigenschap, out double Lengte,
-            RegelgevingValidatie Opmerkingen)
+            RegelgevingValidatie Opmerkingen = null)
         {
             return GeefAfstandInMeter(gebouwmodel, ObjectId, Eigenschap, true, true, out Lengte, Opmerkingen);
         }

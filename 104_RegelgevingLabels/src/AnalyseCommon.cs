@@ -227,7 +227,7 @@ namespace Regelgeving.Labels
 
         public static OrientatieEnum GeefBouwdeelOrientatie(DhInstantiesModel model, Guid bouwdeel)
         {
-            OrientatieEnum orientatie = OrientatieEnum.None;
+            OrientatieEnum orientatie = OrientatieEnum.Onbekend;
             var constructies = model.GeefBouwdeelConstructies(bouwdeel);
             // With zero constructions, or more than one, the orientation cannot be pinned down and
             // stays None.

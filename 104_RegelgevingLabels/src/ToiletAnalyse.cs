@@ -107,7 +107,7 @@ namespace Regelgeving.Labels
 				.SelectMany(
 					constructieId => mModel.GeefInstantieSubInstanties(constructieId, DhDbKlasseEnum.Bouwdeel).Cast<Guid>(),
 					(constructieId, bouwdeelId) => new { constructieId, bouwdeelId })
-				.Where(a => mModel.GeefBouwdeelDeelObjectNaam(a.bouwdeelId).Contains("binnendeurkozijn"))
+				.Where(a => mModel.GeefBouwdeelDeelObjectNaam(a.bouwdeelId, DhDbKlasseEnum.BDSO).Contains("binnendeurkozijn"))
 				.Select(a => mModel.GeefInstantie(a.constructieId))
 				.FirstOrDefault();
 		}

@@ -180,8 +180,8 @@ namespace DhGebouwModel.Grid {
         /// </summary>
         public static DhInstantie GetGridParent(DhInstantie instance) {
             var instanceModel = instance.Model.InstantiesModel as DhInstantiesModel;
-            if (instance.Klasse == DhDbKlasseEnum.Joint) {
-                var childInstances = instanceModel.GeefSubInstantieInstanties(instance.ObjectId, DhDbKlasseEnum.Construction, Guid.Empty).Cast<Guid>().Select(instanceModel.GeefInstantie).Where(candidate => !(candidate.GeefDeelObjectIds()).Contains(CONSO.RekenConstructie)).ToList();
+            if (instance.Klasse == DhDbKlasseEnum.KL) {
+                var childInstances = instanceModel.GeefSubInstantieInstanties(instance.ObjectId, DhDbKlasseEnum.CON, Guid.Empty).Cast<Guid>().Select(instanceModel.GeefInstantie).Where(candidate => !(candidate.GeefDeelObjectIds()).Contains(CONSO.RekenConstructie)).ToList();
                 // Every containing construction must have a parent, or this throws.
                 if (childInstances.Any(construction => GetGridParent(construction) == null))
                     throw new DhException("Constructions should have a parent");
@@ -192,11 +192,11 @@ namespace DhGebouwModel.Grid {
                 if (candidateA != null) {
                     return candidateA;
                 }
-                return childInstances.Select(GetGridParent).FirstOrDefault(p => p.Klasse == DhDbKlasseEnum.Construction);
+                return childInstances.Select(GetGridParent).FirstOrDefault(p => p.Klasse == DhDbKlasseEnum.CON);
             }
             // For other classes the first non-calculation parent is taken, trying Construction,
             // then Building, then Level in that order.
-            var klassen = new[] { DhDbKlasseEnum.Construction, DhDbKlasseEnum.Building, DhDbKlasseEnum.Level };
+            var klassen = new[] { DhDbKlasseEnum.CON, DhDbKlasseEnum.GEB, DhDbKlasseEnum.Level };
             foreach (var klasse in klassen) {
                 var list = instanceModel.GeefSubInstantieInstanties(instance.ObjectId, klasse, Guid.Empty).Cast<Guid>().Select(instanceModel.GeefInstantie).Where(candidate => !(candidate.GeefDeelObjectIds()).Contains(CONSO.RekenConstructie)).ToList();
                 if (list.Count > 0) {
@@ -872,11 +872,11 @@ namespace DhGebouwModel.Grid {
         public static string GeometricHash(DhInstantie instance) {
             (DhGePunt worldLocation, DhInstantie worldInstance) = Origin(instance);
             if (worldLocation == null) { return null; }
-            if (worldInstance.Klasse == DhDbKlasseEnum.Building)
+            if (worldInstance.Klasse == DhDbKlasseEnum.GEB)
                 return InstanceExtensions.Get<string>(worldInstance, Property.BuildingName);
 
             var layout = 1;
-            if (InstanceTree.GetParent(worldInstance).Klasse == DhDbKlasseEnum.Building && ReferenceEquals(instance, worldInstance)) {
+            if (InstanceTree.GetParent(worldInstance).Klasse == DhDbKlasseEnum.GEB && ReferenceEquals(instance, worldInstance)) {
                 return $"{layout} {Hash(worldLocation)}";
             }
             // Other elements are hashed after applying the top construction's plane transform to
@@ -907,7 +907,7 @@ namespace DhGebouwModel.Grid {
             var parentInstance = InstanceTree.GetParent(instance);
             if (parentInstance == null)
                 return (null, null);
-            if (parentInstance.Klasse == DhDbKlasseEnum.Building)
+            if (parentInstance.Klasse == DhDbKlasseEnum.GEB)
                 return (null, parentInstance);
             return Origin(parentInstance);
         }
