@@ -4,14 +4,15 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Regelgeving.ISSO51;
+using Regelgeving.Rapportage;
 
 namespace Examples
 {
     /// <summary>
-    /// ISSO51 INVOER.txt [T_e]: the heat loss per room and the required heating capacity of a dwelling after
+    /// ISSO51 INVOER.txt [T_e] [UIT.pdf]: the heat loss per room and the required heating capacity of a dwelling after
     /// ISSO 51. INVOER lines: `gebouw EIGENSCHAP=WAARDE...` (ISSO51Building), `ruimte NAAM EIGENSCHAP=WAARDE...`
     /// (ISSO51Room), `deel RUIMTE EIGENSCHAP=WAARDE... [naar=RUIMTE]` (ISSO51EnvelopePart of RUIMTE, next to
-    /// the room named by naar). Without T_e the design outdoor temperature follows from the building.
+    /// the room named by naar). Without T_e the design outdoor temperature follows from the building. UIT.pdf: the ISSO 51 report.
     /// </summary>
     public static class ISSO51
     {
@@ -41,15 +42,23 @@ namespace Examples
                 }
             }
             var calculation = new ISSO51Calculation(building);
-            double? T_e = args.Length > 1 ? double.Parse(args[1], inv) : (double?)null;
+            string pdf = args.FirstOrDefault(a => a.EndsWith(".pdf"));
+            double? T_e = args.Length > 1 && args[1] != pdf ? double.Parse(args[1], inv) : (double?)null;
             double Phi = calculation.CalculateBuildingHeatingCapacity(T_e);
             Console.WriteLine($"T_e {building.T_e.ToString("F1", inv)} °C");
-            foreach (var n in ids.Keys.Where(n => building.Rooms.ContainsKey(n == null ? Guid.Empty : ids[n])))
+            foreach (var n in ids.Keys.Where(n => building.Rooms.ContainsKey(ids[n])))
             {
                 ISSO51Room r = building.Rooms[ids[n]];
                 Console.WriteLine($"{n}: T_i {r.T_i.ToString("F1", inv)} A_u {r.A_u.ToString("F2", inv)} Phi_T {r.Phi_T.ToString("F1", inv)} Phi_V {r.Phi_V.ToString("F1", inv)} Phi_hu {r.Phi_hu.ToString("F1", inv)} Phi_HL {r.Phi_HL.ToString("F1", inv)} W");
             }
             Console.WriteLine($"Phi_ven {building.Phi_ven.ToString("F1", inv)} W, aansluitvermogen {Phi.ToString("F1", inv)} W");
+            if (pdf != null)
+            {
+                var rapport = new RegelgevingRapport();
+                new Report(building).GenerateISSO51Report(rapport);
+                rapport.OpslaanAlsPdf(pdf);
+                Console.WriteLine($"{pdf}: {new FileInfo(pdf).Length} bytes");
+            }
         }
     }
 }
