@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 
-using DhRevitDBBCommon2022.BcbMetISOUuid2Revit;
 using DhBerichtenService;
 
 namespace RevitDBBImport

@@ -15,11 +15,10 @@ using DhBerichtenService;
 using ZenneZo;
 using DhRevitCommonUI;
 using DhRevitDBBCommon;
-using converteer;
 
-using ExtensionMethods = DhRevitCommon.ExtensionMethods;
+using ExtensionMethods = ZenneZo.ExtensionMethods;
 using Utils = DhRevitCommon.Utils;
-using DBBTransaction = DhRevitCommon.DBBTransaction;
+using DBBTransaction = ZenneZo.DBBTransaction;
 using LorsaLin;
 
 namespace RevitDBBImport

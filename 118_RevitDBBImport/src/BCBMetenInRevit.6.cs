@@ -8,7 +8,6 @@ using DhRevitDBBCommon;
 using SolbeDex;
 using FamilyBeheer;
 using AlroVik;
-using ImportDhData.Bestandssoorten;
 using SharedParameters;
 using System;
 using System.Collections.Generic;

@@ -8,20 +8,11 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using DhGeometrie;
-using DhHyperlinking;
-using DhInfo;
-using DhMeetWaarde;
 using DhRevitAlgemeen;
 using ZenneZo;
 using DhRevitDBBCommon;
-using DhTeken;
 using SolbeDex;
-using AppDhInfo.General;
 using LorsaLin;
-using ImportDhData.Algemeen;
-using ImportDhData.IfcMeetData;
-using AppDhInfo.Mapinformatie;
-using DhAlgemeneUtils;
 using Autodesk.Revit.UI.Events;
 
 namespace RevitDBBImport

@@ -15,18 +15,12 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.UI.Selection;
-using TelteNor.Geo;
 using DhGeometrie;
 using SolbeDex;
-using SolbeDex.Types;
-using RevitDBBCommon;
-using GARNOVO.RevitDBBImport;
 using ZenneZo;
-using DhRevitCommon.RevitVersieOndersteuning;
 using Point = DhGeometrie.DhGePunt;
 using Polyline = DhGeometrie.DhGePolygoon;
 using CurveArrayIterator = System.Collections.IEnumerator;
-using PolyLine = TelteNor.Geo.PolyLine;
 using SD = System.Drawing;
 
 

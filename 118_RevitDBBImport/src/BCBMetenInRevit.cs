@@ -4,20 +4,16 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
 using System.Collections.Generic;
-using RevitDBBCommon;
 using DhGeometrie;
 using System;
 using System.Windows;
 using System.Windows.Forms;
 using System.Drawing;
 using DhRevitCommonUI;
-using TelteNor;
 using DhBerichtenService;
 using IDhBerichtenService;
 using ZenneZo;
 using System.Linq;
-using DhObjecten;
-using DhSerialisation;
 using View = Autodesk.Revit.DB.View;
 
 namespace RevitDBBImport {

@@ -21,15 +21,8 @@ using System.Windows;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using TorleVel;
-using DhRevitAlgemeen.Algemeen;
-using DhRevitCommon.BeheerObj;
-using DhRevitDBBCommon.BeheerObj;
-using DhRevitDBBCommon.DbData;
-using DhRevitDBBCommon.DbData.eigenschappen;
 using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
-using DhRevitDBBCommon.Merk;
-using DhRevitDBBCommon.Plaatsing;
 using ZenneZo;
 
 namespace RevitDBBImport

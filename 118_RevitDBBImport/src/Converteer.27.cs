@@ -5,7 +5,6 @@ using DhBerichtenService;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using ZenneZo;
-using DhRevitDBBCommon.Datum;
 using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
 using SolbeDex;

@@ -18,6 +18,7 @@ namespace RevitDBBImport
 	using DhRevitDBBCommon.Annotation;
 	using DhRevitDBBCommon;
 	using System.IO;
+	using DhGeometrie = global::DhGeometrie;
 
 	[Transaction(TransactionMode.Manual)]
 	public class DHGToRevit : Autodesk.Revit.UI.IExternalCommand

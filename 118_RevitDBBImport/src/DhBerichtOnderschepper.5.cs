@@ -12,7 +12,6 @@ using DhGeometrie;
 using DhGeometrieBewerkingen;
 using DhRevitAlgemeen;
 using DhRevitCommonUI;
-using DhRevitDBBCommon.Kolomkap;
 using DhRevitDBBCommon.Annotation;
 using Element = Autodesk.Revit.DB.Element;
 using Rectangle = System.Drawing.Rectangle;

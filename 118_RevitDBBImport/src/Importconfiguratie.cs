@@ -1,10 +1,8 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using DhRevitDBBCommon.CaseUtil;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
 using AlroVik;
-using DhExportSetting.Properties;
 
 namespace RevitDBBImport
 {

@@ -1,12 +1,9 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using DhRevitDBBCommon.CaseUtil;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
-using ImportDhData.Import;
 using AlroVik;
 using DhRevitDBBCommon.Materialen;
-using DhExportSetting.Properties;
 
 namespace RevitDBBImport
 {

@@ -1,11 +1,9 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using DhRevitDBBCommon.CaseUtil;
 using Autodesk.Revit.UI;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SP = DhRevitDBBCommon.SharedParameters;
 using AlroVik;
 
 namespace RevitDBBImport

@@ -1,12 +1,10 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using DhRevitDBBCommon.CaseUtil;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using SP = DhRevitDBBCommon.SharedParameters;
 using FamilyBeheer;
 using AlroVik;
 

@@ -1,12 +1,10 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using DhRevitDBBCommon.CaseUtil;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System;
 using System.IO;
 using System.Linq;
-using SP = DhRevitDBBCommon.SharedParameters;
 using FamilyBeheer;
 
 namespace RevitDBBImport

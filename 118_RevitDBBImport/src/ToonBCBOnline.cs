@@ -1,10 +1,8 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using DhRevitDBBCommon.CaseUtil;
 using Autodesk.Revit.UI;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ImportDhData.Import;
 using AlroVik;
 
 namespace RevitDBBImport

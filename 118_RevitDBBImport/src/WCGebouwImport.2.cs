@@ -4,18 +4,12 @@ using System.Linq;
 using System.Text;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DBBCommon;
-using DhRevitDBBCommon2022;
-using SolbeDex2022;
 using ZenneZo;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 using SharedParameters;
 using DhRevitAlgemeen;
-using Solsaren.ApplicatieLader;
-using FamilyBeheer2022;
-using DhRevitCommonUI2022;
 
 namespace RevitDBBImport
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
-using CYMELIA;
 using AlroVik;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using System.Linq;
 using Autodesk.Revit.Attributes;
 using ZenneZo;
-using DhRevitCommon.Family;
 using DhRevitDBBCommon.Family;
 using LorsaLin;
 using System.IO;

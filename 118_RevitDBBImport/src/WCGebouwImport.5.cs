@@ -13,19 +13,13 @@ using System.Linq;
 using System.Windows.Forms;
 
 using ZenneZo;
-using DhRevitDBBCommon.CreateQuantities;
 using DhBerichtenService;
 using LorsaLin;
 using DhAppDhInfoLos;
-using DhAppDhInfoLos.Infolocaties;
-using DhApplConstanten;
 
-using Txt = DhRevitCommonLib.Teksten.ClientTeksten;
 using DhRevitDBBCommon.Annotation;
-using TelteNor;
 using DhGeometrie;
 using TorleVel;
-using TelteNor.Bewerkingen;
 using static DhRevitDBBCommon.Family.DhRvTemplateFunctionData;
 using Autodesk.Revit.UI.Events;
 

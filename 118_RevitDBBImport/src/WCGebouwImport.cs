@@ -9,12 +9,10 @@ using DhRevitCommonUI;
 using DhGeometrie;
 using DhRevitDBBCommon;
 using DhRevitDBBCommon.Annotation;
-using DhRevitDBBCommon.Opbouw;
 using R22 = Autodesk.Revit.DB;
 using DB = Autodesk.Revit.DB;
 using System.Windows;
 using DhGeometrieBewerkingen;
-using BCBWindow;
 
 namespace RevitDBBImport
 {

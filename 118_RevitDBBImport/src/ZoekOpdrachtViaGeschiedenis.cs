@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System.Windows.Forms;
 using AlroVik;
-using ImportDhData.Import;
 
 namespace RevitDBBImport
 {

@@ -1,19 +1,11 @@
 namespace RevitDBBImport {
-    using ApplicatieLader;
-    using ApplicatieLader.DataAccess;
-    using BCBClassificatie;
-    using DhB;
     using DhBerichtenService;
     using DhGeometrie;
-    using DhG;
-    using DhG.DhGe;
     using DhRevitAlgemeen;
     using ZenneZo;
     using DhRevitDBBCommon;
     using DhRevitDBBCommon.Family;
     using AlroVik;
-    using ImportDhDataWpf;
-    using MEPFamily;
     using System;
     using System.IO;
     using System.Linq;
@@ -22,7 +14,6 @@ namespace RevitDBBImport {
     using Autodesk.Revit.DB.Mechanical;
     using Autodesk.Revit.DB.Structure;
     using Autodesk.Revit.UI;
-    using DhAppLadenIfc;
     using System.Windows.Forms;
 
     public partial class converteer {

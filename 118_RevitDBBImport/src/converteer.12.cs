@@ -4,7 +4,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using ApplicatieLader;
 using Forms = System.Windows.Forms;
 
 using System;

@@ -8,9 +8,7 @@ using DhRevitAlgemeen;
 using ZenneZo;
 using DhRevitDBBCommon;
 using DhRevitDBBCommon.Materialen;
-using DhRevitDBBCommon.Geometrie;
 using AlroVik;
-using DhGeometrieTransformatie;
 using DhObject;
 using TorleVel;
 using Autodesk.Revit.Attributes;
@@ -20,17 +18,8 @@ using SolbeDex;
 using DhRevitDBBCommon.Family;
 using System.IO;
 using DhBerichtenService;
-using DhUpdateVanuitBcb;
-using DhGeometrieRevitDB;
 using DhRevitDBBCommon.OpbouwPakket;
-using DhRevitDBBCommon.Tooltip;
-using DhRevitDBBCommon.Meerwaardeberekening;
-using DhRevitCommon.Structuurprogramma;
-using DhUpdateVanuitBcb.Data;
-using DhRevitAlgemeen.Xml;
-using DhRevitDBBCommonUi;
 using SharedParameters;
-using DhWebServices;
 using BladOpbouw = DhRevitDBBCommon.OpbouwPakket.DhRvOpbouwPakketToRevit.BladOpbouw;
 
 namespace RevitDBBImport

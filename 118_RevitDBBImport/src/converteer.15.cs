@@ -4,7 +4,6 @@ using DhBerichtenService;
 using DhRevitCommonUI;
 using DhGeometrie;
 
-using RalvoTiaExtension;
 using DhRevitDBBCommon;
 using DhRevitDBBCommon.Family;
 using AlroVik;

@@ -7,7 +7,6 @@ using ZenneZo;
 using DhRevitDBBCommon;
 using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.OpbouwPakket;
-using DhRevitDBBCommon.OpbouwPakketExtension;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -5,35 +5,18 @@ using DhBerichtenService;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using TorleVel;
-using DhRevitAlgemeen2022.FamilyHandler.FamilyInfo;
-using DhRevitAlgemeen2022.Tekst;
 using ZenneZo;
-using DhRevitCommon.Lading;
-using DhRevitCommon.Materialen;
-using DhRevitCommon.OpbouwPakket;
-using DhRevitCommon.Wijzigingen;
 using DhRevitCommonUI;
 using DhRevitDBBCommon;
-using DhRevitDBBCommon.Wijzigingen;
 using AlroVik;
 using Microsoft.Win32;
 using RevitDBBImport.Properties;
-using RevitDBBImport.RevitElementen;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using XmlUtils;
-using static DhRevitDBBCommon.DBBProjectEigenschappen;
-using static DhRevitDBBCommon.DElementPlaatsing;
 using static DhRevitDBBCommon.OpbouwPakket.DhRvOpbouwPakketToRevit;
-using static DhRevitDBBCommon.Platformen;
-using static RevitDBBImport.DhRevitDBBInstellingFunctions;
-using DhRevitDBBCommon.Eigenschappen;
-using DhRevitCommonUI.Controls;
-using DhBerichtenService.Helpers;
-using DhRevitAlgemeen2022;
 
 namespace RevitDBBImport
 {

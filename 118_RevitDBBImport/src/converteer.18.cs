@@ -9,7 +9,6 @@ namespace RevitDBBImport
     using DhBerichtenService;
     using DhGeometrie;
     using System.IO;
-    using TelteNor;
     using DhGeometrieBewerkingen;
     using Microsoft.CSharp.RuntimeBinder;
     using Autodesk.Revit.UI;

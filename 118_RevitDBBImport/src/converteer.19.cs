@@ -9,7 +9,6 @@ using RevitDBBImport.Properties;
 using DhRevitDBBCommon;
 using Autodesk.Revit.DB;
 using DhAppDhInfoLos;
-using DhBasis.ExtensionMethods;
 using Autodesk.Revit.Attributes;
 using DhRevitDBBCommon.Family;
 using DhGeometrieBewerkingen;
@@ -19,7 +18,6 @@ using SharedParameters;
 using FamilyBeheer;
 using DhRevitAlgemeen;
 using DhBerichtenService;
-using DhRevitDBBCommon.Materialen.ReadStd4; 
 
 
 namespace RevitDBBImport

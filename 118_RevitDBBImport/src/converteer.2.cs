@@ -10,10 +10,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 
-using DhAppDhInfoLosCode;                       // definities van lookup service enz...
 using DhBerichtenService;
 using DhGeometrieBewerkingen;
-using BCBGeometrieInRevitGeometrie;             // ten behoeve van geometrie
 using DhRevitCommonUI;
 using ZenneZo;
 using DhRevitAlgemeen;
@@ -21,7 +19,6 @@ using DhRevitDBBCommon;
 using AlroVik;
 using DhGeometrie;
 
-using BroncodeFamilyPiW_2022;                   // voor converteren die geaggregeerd is naar een niet system family deel
 
 /// <summary>
 /// RevitDBBImport component verzorgt het converteren van een structuur zoals die bij importer is ontstaan naar het Revit-formaat.

@@ -12,15 +12,9 @@ using FamilyBeheer;
 using ZenneZo;
 using DhRevitDBBCommon.Family;
 using Level = Autodesk.Revit.DB.Level;
-using Region = Autodesk.Revit.DB.Region;
 using DhGeometrie;
 using DhBerichtenService;
-using DhSharedParameters;
 using DhRevitDBBCommon;
-using DhRevitDBBCommon.Permissions;
-using DhLogging;
-using DhRevitCommon.Exceptions;
-using DhOpslag;
 
 namespace RevitDBBImport
 {

@@ -8,23 +8,12 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using DhBerichtenService;
 using Dh_RevitCommon = ZenneZo;
-using Dh_Materialen = DhRevitCommon.Materialen;
-using Dh_FGSettings = DhRevitCommon.FGSettings;
-using Dh_RevitObjecten = DhRevitCommon.FuncteDh.RevitObjects;
-using Dh_RevitFamilyUtils = DhRevitCommon.FuncteDh.FamilyUtils;
 using Utils = DhRevitCommon.Utils;
-using DB_RevitManagerInterfaces = DhRevitCommon.Interfaces.RevitManagerInterfaces;
 using Dh_Basis = LorsaLin;
 using AlroVik;
-using Dh_RevitVersieOndersteuning = DhRevitCommon.RevitVersieOndersteuning;
-using Dh_colors = DhKleuren.Kleuren;
-using Dh_Plat = DhKleuren.Platformen;
-using Dh_IFC = DhRevitCommon.FamilyStructureSettings;
-using static DhRevitDBBCommon.SchaalToewijzing;
+using Dh_RevitVersieOndersteuning = ZenneZo.RevitVersieOndersteuning;
 using DhRevitDBBCommon.Family;
 using DhRevitDBBCommon.Materialen;
-using DhRevitDBBCommon.Voorwaarden;
-using Dh_Kleuren = DhKleuren.Kleuren;
 
 
 namespace RevitDBBImport

@@ -9,17 +9,13 @@ using SolbeDex;
 using ZenneZo;
 using DhRevitDBBCommon.Annotation;
 using DhRevitDBBCommon.Family;
-using DhRevitDBBCommon.Familiebeheer;
-using DhRevitDBBCommon.Gegevens;
-using DhRevitDBBCommon.Gegevens.Tabel;
-using DhRevitDBBCommon.Huisstijl;
 using DhRevitDBBCommon.Materialen;
-using DhRevitDBBCommon.Ontwerp;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
 
 // Uitleg: http://help.autodesk.com/view/RVT/2013/ENU/?guid=GUID-83E2DBFC-7437-483B-BA30-FD2B4F805461
 namespace RevitDBBImport

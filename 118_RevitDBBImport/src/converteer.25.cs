@@ -10,30 +10,21 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 using System.Reflection;
 using FamilyBeheer;
-using FamilyBeheer.ImportManager;
-using FamilyBeheer.SharedParameters;
 using LorsaLin;
-using DhObjecten;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using ZenneZo;
-using DhRevitCommon.CommandSelectie;
 using DhRevitCommonUI;
 using DhRevitDBBCommon;
 using AlroVik;
 using System.ComponentModel;
 using Autodesk.Revit.UI.Selection;
 using System.Security.Policy;
-using SolbeDex2022;
-using TelteNor;
-using TelteNor.Logging;
 using Autodesk.Revit.Exceptions;
 using System.Collections;
-using DbbConfigNs;
 using Autodesk.Revit.DB.Structure.StructConnections;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Autodesk.Revit.DB.Analysis;
-using SharedParameters2022;
 
 
 namespace RevitDBBImport

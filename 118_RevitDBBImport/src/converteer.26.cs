@@ -13,27 +13,19 @@ using System.Windows.Forms;
 using DhGeometrie;
 
 using DhRevitDBBCommon;
-using DhRevitDBBCommon.Module;
-using DhRevitDBBCommon.Plaatsing;
 using DhRevitDBBCommon.Family;
-using DhRevitDBBCommon.Annotaties;
 
 using ZenneZo;
 
 using AlroVik;
-using DhSchemaLijst;
-using DhBestandLezen;
 
-using DhMeldingsBuilder;
 
 using Autodesk.Revit.Exceptions;
 
-using DhLadenExtensions;
 
 using Microsoft.CSharp;
 using System.Resources;
 using global::DhAppDhInfoLos;
-using DhCommands;
 using System.Windows.Media.TextFormatting;
 
 namespace RevitDBBImport

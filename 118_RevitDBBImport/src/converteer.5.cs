@@ -4,14 +4,12 @@ using DhDocument;
 using TorleVel;
 using ZenneZo;
 using ZenneZo.UI;
-using DhRevitDBBCommon.Uitvoering;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using DhUtils = DhRevitDBBCommon.Family.DhRvFamData;
-using ApplicatieLader;
 
 namespace RevitDBBImport
 {

@@ -12,29 +12,12 @@ using DhRevitCommonUI;
 using FamilyBeheer;
 using DhBerichtenService;
 using ZenneZo;
-using DhRevitCommonUI.Resources.Strings;
-using DhRevitDBBImport.Importinstellingen;
 using TorleVel;
 using DhRevitAlgemeen;
 using DhDocument;
-using DhRevitCommonUI.UI;
-using DhRevitCommonUI.Controls;
 using System.Windows.Forms;
 using SolbeDex;
 using DhRevitDBBCommon;
-using DhTransformaties2D3DConverters;
-using DhRevitDBBCommon.BCBPrefabFunction;
-using DhFamilyManager;
-using TelteNor.Utilities;
-using BES2;
-using BES2.Model;
-using DHGeometry;
-using DhRevitDBBCommon.Templates;
-using DhRevitDBBCommon.Helpers;
-using DhRevitCommon.DhParameterHelpers.SchemaHelper;
-using DhRevitCommonUI.Dns;
-using static DhRevitDBBImport.Functies.Diversen;
-using DhRevitDBBCommon.Family.Parameters;
 
 namespace RevitDBBImport
 {

@@ -3,26 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using RevitDBBImport;
 using DhGeometrie;
-using RevitDBBImportUI;
 using DhRevitCommonUI;
 using LorsaLin;
 using RevitDBBImport.Properties;
 using AlroVik;
-using ImportStlData;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 using DhBerichtenService;
-using SharedParameters2022;
-using TelteNor.Data;
 using ZenneZo;
 using FamilyBeheer;
-using RevitDBBImport.SimpleGeometry;
 using Autodesk.Revit.Exceptions;
-using DhRevitCommon.Family;
-using DhRevitCommon.Family.Containers;
-using DhRevitCommon.Family.Geometry;
-using DhRevitDBBCommon.Parameter;
 using static DhRevitDBBCommon.Family.DhRvTemplateFunctionData;
 
 

@@ -12,7 +12,6 @@ using DhBerichtenService;
 using DhGeometrie;
 using ZenneZo;
 using DhRevitDBBCommon.Materialen;
-using DhRevitDBBCommon.Opzoeken;
 using SolbeDex;
 using Line = Autodesk.Revit.DB.Line;
 using Transaction = Autodesk.Revit.DB.Transaction;

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using AlroVik;
 using DhGeometrie;
 using DhRevitDBBCommon.Family;
-using DhRevitCommon.ImportExport;
 using DhGeometrieBewerkingen;
 using DhObject;
 

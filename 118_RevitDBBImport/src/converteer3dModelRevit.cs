@@ -1,6 +1,5 @@
 using PN = Autodesk.Revit.DB.BuiltInParameter;
 using UnitUtils = Autodesk.Revit.DB.UnitUtils;
-using UnitType = Autodesk.Revit.DB.UnitType;
 using Autodesk.Revit.DB.Visual;
 using Autodesk.Revit.DB.Structure;
 using DhGeometrie;
@@ -10,12 +9,9 @@ using DhRevitDBBCommon.Family;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DhRevitDBBCommon.CaseUtil;
 using FamilyBeheer;
 using Autodesk.Revit.DB;
 using AlroVik;
-using ImportDhData.Import;
-using DhExportSetting.Properties;
 
 namespace RevitDBBImport
 {

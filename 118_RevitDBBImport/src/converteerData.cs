@@ -5,16 +5,11 @@ using SolbeDex;
 #if REVIT2023 || REVIT2024 || REVIT2025 || REVIT2026
 using DhRevitCommon.Family.SharedParameters;
 #else
-using DhRevitCommon.Family.SharedParameters;
 #endif
 using DhBerichtenService;
 using DhGeometrie;
-using DhGeometrieBewerkingen.DhGePolygoon;
-using DhGeometrieBewerkingen.DhGePolyvlak;
-using DhGeometrieBewerkingen.DhGePolyvlak.Plat;
 using ZenneZo;
 using DhRevitDBBCommon.Family;
-using DhRevitDBBCommon.Utils;
 using TorleVel;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using DBB.Common.Utillities;
 using LorsaLin;
 using DhGeometrie;
 using DhObject;

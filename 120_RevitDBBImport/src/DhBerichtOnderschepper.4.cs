@@ -10,7 +10,6 @@ using DhBerichtenService;
 using DhDocument;
 using ZenneZo;
 using DhRevitDBBCommon;
-using ImportDhData2024;
 
 namespace RevitDBBImport
 {

@@ -6,22 +6,17 @@ using LorsaLin;
 using DhObject;
 using DhGeometrie;
 using AlroVik;
-using DhRevitCommon.Utils;
 using TorleVel;
 using DhGeometrieBewerkingen;
-using ImportDhData2024.DhUI;
 using DhRevitDBBCommon;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using eActieVanFormulier = DhBasis.eActieVanFormulier;
 using DhAppDhInfoLos;
 using DhBerichtenService;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
 using RevitDBBImport;
 using DhRevitDBBCommon.Family;
-using DhRevitDBBCommon.Utils;
-using DhRevitCommon.BCBIndeling;
 using DhRevitAlgemeen;
 
 namespace RevitDBBImport

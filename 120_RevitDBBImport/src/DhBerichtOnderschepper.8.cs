@@ -6,7 +6,6 @@ using LorsaLin;
 using System.Runtime.InteropServices;
 
 using System.Drawing;
-using DBBCommon;
 using AlroVik;
 
 
@@ -17,12 +16,6 @@ namespace RevitDBBImport
     {
         public static Autodesk.Revit.DB.ElementId entLastID = null;
         private static ConversieResultaat m_LastConvRslt = null;
-        private enum eNabehandeling
-        {
-            nbNone,
-            nbZichtbaarHoogte,
-            nbWasmiddel
-        }
         private static eNabehandeling m_NabehandelingsOpdracht = eNabehandeling.nbNone;
         private static System.Collections.Generic.Dictionary<string, object> m_KozijnTypeParameters = new System.Collections.Generic.Dictionary<string, object>();
 

@@ -4,11 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System.Collections;
 using Autodesk.Revit.UI;
-using DH.Berichten;
-using DH.Basis;
-using DH.Revit.Common;
-using DH.Revit.DB.Common;
-using DH.Revit.DB.Common.Helpers;
 using Autodesk.Revit.UI.Selection;
 
 namespace RevitDBBImport

@@ -7,11 +7,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 using ZenneZo;
-using DhRevitCommon.UserInterface;
-using ImportDhData2022;
 using RVT = Autodesk.Revit.DB;
 using System.Windows.Interop;
-using DhShared.Data;
 using static RevitDBBImport.DhBerichtOnderschepper;
 using Line = Autodesk.Revit.DB.Line;
 using Point = System.Drawing.Point;
@@ -125,7 +122,7 @@ namespace RevitDBBImport
             return typeParms;
         }
 
-        public static bool ZetTypeParameters(RVT.UI.UIDocument uidoc, ElementId SourceId, Dictionary<string, object> typeParm)
+        public static bool ZetTypeParameters(UIDocument uidoc, ElementId SourceId, Dictionary<string, object> typeParm)
         {
             if (uidoc == null || uidoc.IsValidObject == false) return false;
             RVT.Document doc = uidoc.Document;

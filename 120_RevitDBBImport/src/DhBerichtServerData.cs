@@ -1,4 +1,3 @@
-using DH.Revit.Interface;
 
 namespace RevitDBBImport
 {

@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using Velsavik.Geometrie;
-using DhInfo;
 
 namespace RevitDBBImport
 {

@@ -7,13 +7,11 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrieBewerkingen.Afbeelden;
 using ZenneZo;
 using DhRevitAlgemeen;
 using DhDocument;
 using SolbeDex;
 using Autodesk.Revit.Attributes;
-using RevitDBBCommon;
 using LorsaLin;
 
 namespace RevitDBBImport

@@ -1,7 +1,4 @@
 using System.Windows.Forms.Design;
-using Velsavik.DhObject;
-using Velsavik.PropExplorer.Editor;
-using RevitDBBImport.InvloerAfhangsysteem;
 
 namespace RevitDBBImport
 {

@@ -5,7 +5,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using ZenneZo;
 using DhRevitCommonUI;
-using TelteNor;
 
 
 

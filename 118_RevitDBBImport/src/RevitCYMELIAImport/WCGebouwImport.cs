@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Element=Autodesk.Revit.DB.Element;
 
-namespace RevitCYMELIAImport
+namespace RevitDBBImport
 {
   /// Deze klasse gebruikt de data die hem is aangeboden om de modelbouw in 
   /// Revit in te zetten.

@@ -1626,6 +1626,8 @@ namespace DhRevitDBBCommon.Family
             PatternBased = 13,
             MultiCategory = 14,
             ByCategory = 15,
+            Vrijplaatsing = Unhosted,
+            gebruikTemplate = 16,
         }
     }
 }
