@@ -95,7 +95,7 @@ namespace FenteNia
       List<string> xStrings = new List<string>();
       List<string> restStrings = new List<string>();
       Lezer.SplitsOpKeyword(VoorCommentaar, commaPos, ",", xStrings, restStrings);
-      mX = Lezer.MaakVolledigeString(xStrings);
+      mX = Lezer.MaakVolledigeString(xStrings).Trim();
       int commaPos2 = Lezer.ZoekKeyword(restStrings, ",");
 		  if (commaPos2 < 0)
 		  {
@@ -105,7 +105,7 @@ namespace FenteNia
       List<string> yStrings = new List<string>();
       List<string> restStrings2 = new List<string>();
       Lezer.SplitsOpKeyword(restStrings, commaPos2, ",", yStrings, restStrings2);
-      mY = Lezer.MaakVolledigeString(yStrings);
+      mY = Lezer.MaakVolledigeString(yStrings).Trim();
       int closePos = Lezer.ZoekKeyword(restStrings2, ")");
 		  if (closePos < 0)
 		  {
@@ -115,7 +115,7 @@ namespace FenteNia
       List<string> zStrings = new List<string>();
       List<string> restStrings3 = new List<string>();
       Lezer.SplitsOpKeyword(restStrings2, closePos, ")", zStrings, restStrings3);
-      mZ = Lezer.MaakVolledigeString(zStrings);
+      mZ = Lezer.MaakVolledigeString(zStrings).Trim();
     }
 
 
@@ -343,7 +343,7 @@ namespace FenteNia
     public override bool VoerUit(DhReRuntimeRecept RuntimeData)
     {
       // Every return path below pops exactly once, so pushes and pops stay balanced.
-      DhStackTrace.Push(DhStackTrace.LogFilter.LOGREC, Naam, mX);
+      DhStackTrace.Push(DhStackTrace.LogFilter.Recepten, Naam, mX);
 
       double x = 0.0;
       bool convertie;
@@ -511,7 +511,7 @@ namespace FenteNia
     /// <param name="Resultaten">Resultaten worden hier aan toegevoegd</param>
     public override void ZoekenVervangen(DhReZoekenVervangen ZoekenVervangenInfo, DhResultaten Resultaten)
     {
-      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.Zoeken)
+      if (ZoekenVervangenInfo.Aktie == eZoekenVervangenAktie.ZoekenVariabele)
       {
         string zoek = (string)ZoekenVervangenInfo.ZoekObject;
         DhReEval eval_X = new DhReEval();

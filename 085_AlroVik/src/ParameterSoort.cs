@@ -8,6 +8,9 @@ namespace AlroVik
         Shared,
         NLRSShared,
         Family,
-        Onbepaald
+        Onbepaald,
+        Type,
+        Instantie,
+        Exemplaar
     }
 }

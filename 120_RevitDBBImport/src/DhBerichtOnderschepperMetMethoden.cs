@@ -899,9 +899,9 @@ namespace RevitDBBImport
                     if (wuidParam != null)
                     {
                         string con = wuidParam.AsString();
-                        if (string.IsNullOrEmpty(con) == false && con.StartsWith("https://bcb-online.nl?WUID="))
+                        if (string.IsNullOrEmpty(con) == false && con.StartsWith(BcbOnlineWuidUrl))
                         {
-                            wuid = con.Remove(0, "https://bcb-online.nl?WUID=".Length);
+                            wuid = con.Remove(0, BcbOnlineWuidUrl.Length);
                         }
                     }
                 }

@@ -75,8 +75,8 @@ namespace Autodesk.Revit.DB
 
     public class Path3d
     {
-        internal CurveLoop Lus = new CurveLoop();
-        public CurveLoop get_CurveLoop(int i) => Lus;
+        internal CurveArray Lus = new CurveArray();
+        public CurveArray get_CurveLoop(int i) => Lus;
     }
     public class GeomCombinationSet : System.Collections.IEnumerable
     {
@@ -185,6 +185,8 @@ namespace Autodesk.Revit.Creation
         {
             if (s == null) throw new Exceptions.ArgumentNullException("symbol");
             var f = mDoc.Voegtoe(new FamilyInstance { Naam = s.Name, mTypeId = s.Id, Host = gastheer, LevelId = niveau?.Id ?? gastheer?.LevelId ?? ElementId.InvalidElementId, StructuralType = t, Category = s.Category, Location = new LocationPoint(p, 0) });
+            foreach (FamilyParameter fp in s.Family?.Bron?.FamilyManager.Parameters ?? new FamilyParameterSet())
+                if (fp.IsInstance) f.VoegParameterToe(fp.Definition, null);
             return f;
         }
         public FamilyInstance NewFamilyInstance(XYZ p, FamilySymbol s, StructuralType t) => Instantie(p, s, null, null, t);

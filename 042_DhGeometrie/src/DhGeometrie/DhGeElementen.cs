@@ -61,6 +61,20 @@ namespace DhGeometrie
       set { base[Index] = value; }
     }
 
+    /// <summary>De index van het element met dit object-id, of -1.</summary>
+    public int IndexOf(DhGeObjectId Id)
+    {
+      for (int i = 0; i < Count; i++)
+        if (this[i].ObjectId != null && Id.Equals(this[i].ObjectId)) return i;
+      return -1;
+    }
+
+    public DhGeElement this[DhGeObjectId Id]
+    {
+      get { int i = IndexOf(Id); return i < 0 ? null : this[i]; }
+      set { this[IndexOf(Id)] = value; }
+    }
+
     /// <summary>Omhullende box van alle elementen met een box.</summary>
     public virtual DhGeBoundingBox BoundingBox
     {
@@ -160,6 +174,11 @@ namespace DhGeometrie
         for (int i = 0; i < mInfo.Count; i++) s.AppendLine().Append(mInfo[i].Bron).Append(": ").Append(mInfo[i].Doel);
         return s.ToString();
       }
+    }
+    /// <summary>De elementen, als takken in de boom van modeldefinities.</summary>
+    public override List<IDhGeBoomViewer> BoomViewerTakken
+    {
+      get { return this.Cast<IDhGeBoomViewer>().ToList(); }
     }
     #endregion
 
@@ -315,6 +334,13 @@ namespace DhGeometrie
         Element.KoppelId = new DhGeObjectId(Id);
       }
     }
+
+    /// <summary>Verwijder het element met dit object-id; false als het er niet in staat.</summary>
+    public bool Remove(DhGeObjectId Id)
+    {
+      DhGeElement Element = this.FirstOrDefault(E => Id.Equals(E.ObjectId));
+      return Element != null && Remove(Element);
+    }
     #endregion
 
     #region Modelplaatsingen
@@ -398,6 +424,12 @@ namespace DhGeometrie
       PlaatsAfhankelijkeElementen();
       VerwijderModelPlaatsingen();
       foreach (DhGeElement Element in this) Element.ModelPlaatsingId = new DhGeObjectId(Guid.Empty);
+    }
+    /// <summary>Maakt de elementen van de gegeven modelplaatsing los van die plaatsing.</summary>
+    public void MaakElementenOnafhankelijk(DhGeObjectId ModelPlaatsingId)
+    {
+      foreach (DhGeElement Element in this)
+        if (Element.ModelPlaatsingId.Equals(ModelPlaatsingId)) Element.ModelPlaatsingId = new DhGeObjectId(Guid.Empty);
     }
 
     public List<DhGeModelPlaatsing> GeefModelPlaatsingenMetCode(string ModelDefCode)

@@ -8,13 +8,10 @@ using ImportDhData2023.BladBegins;
 using ImportDhData2023.TekenafspraakenExporter;
 using LanlaVo.Browser.Helpers;
 using LanlaVo.Browser.View;
-using LanlaVo.DH.Classes;
-using LanlaVo.DH.Dialogs;
 using LanlaVo.Helpers.Helpers;
 using LanlaVo.Navigator.UI.Wizards;
 using LanlaVo.Navigator.UI.Wizards.Controls;
 using LanlaVo.Navigator.UI.Wizards.WizardsUitvoeren;
-using LanlaVo.Settings;
 using RevitCommon2023;
 using RevitDBBCommon2023;
 using RevitDBBImport2023;
@@ -51,6 +48,8 @@ namespace LanlaVo.Navigator.UI
             Elev = 2,
             Sect = 3,
             Deta = 4,
+            Axon = ThreeD,
+            Aanzicht = Elev,
         }
 
         /// <summary>
