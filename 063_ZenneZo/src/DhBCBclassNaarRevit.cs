@@ -74,7 +74,11 @@ namespace ZenneZo
             Plaatje,
             ComplexElement,
             AccesoireVisueel,
-            AlgemeenWorkPlaneBased
+            AlgemeenWorkPlaneBased,
+            PlaatsOprechtZichtbaar,
+            PlaatsInPunt,
+            PlaatsLigger,
+            PlaatsKolom
         }
 
         /// <summary>

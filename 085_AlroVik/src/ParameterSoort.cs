@@ -11,6 +11,8 @@ namespace AlroVik
         Onbepaald,
         Type,
         Instantie,
-        Exemplaar
+        Exemplaar,
+        // the kinds 118-120 name
+        Simpel, Normaal, Text, Tekst, tekst, String, RLong, ElementId, MenselijkLeesbare, BASISPARAM, Met, trueofleeg
     }
 }

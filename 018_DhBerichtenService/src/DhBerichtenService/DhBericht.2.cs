@@ -22,7 +22,8 @@ public enum ePostAdres
 	DhRevit = 7,
 	// the CAD packages and object browsers that 003 (CYMELIA) places into and measures in
 	Architect, Mercurius, HnsCadWerktekening, ArchiCad, VisioCAD, PakketMet3delenV2, PakketMet3delenV3, PakketMet20delen, PakketMet40delen,
-	Powerbuilder, MicroStation, apDHObjectBrowserMetCAD, apDHObjectBrowserMetKAD, apDHObjectBrowserMetProduct, apDHObjectBrowserMetWarehouse
+	Powerbuilder, MicroStation, apDHObjectBrowserMetCAD, apDHObjectBrowserMetKAD, apDHObjectBrowserMetProduct, apDHObjectBrowserMetWarehouse,
+	Revit = DhRevit, dhaRevit = DhRevit, CAD = DhRevit
 }
 /// <summary>
 /// Sequential layout with pointer-sized dwData and lpData mirrors the native COPYDATASTRUCT. cbData

@@ -23,7 +23,8 @@ namespace DhBerichtenService
             /// Success is 100, not 2, so only the numbers shown here are valid. The value is cast
             /// from an int without any check.
             /// </summary>
-            DhMetingGelukt     =     100
+            DhMetingGelukt     =     100,
+            JA = DhMetingGelukt, Ok = DhMetingGelukt, metingGelukt = DhMetingGelukt, NEE = DhKanNietsMeten
         }
         [Guid("ADDC479B-36AC-46E2-AECB-D59498189DCE")]
         public enum eMetingImporteerVoortgang

@@ -33,7 +33,15 @@ namespace DhBerichtenService
             ePlaatsingsActieAlsAnnotatie,
             ePlaatsingsActieAlsDetailLijn,
             ePlaatsingsActieAlsStaalwerk,
-            ePlaatsingsActieAlsStructurelFamily
+            ePlaatsingsActieAlsStructurelFamily,
+            // the names 118-120 use
+            eSystemFamily = ePlaatsingsActieAlsSysFamily, Ligger = BeamPlacing,
+            AlleenFamilieGeometrie, AlleenFamilieMaken, Detail, Doorn, Extension, GenerieksKozijnPlaatsing, GenerieksMeubilairEnInrichting,
+            GenerieksPlaatsing, KiesOntwerpInSession, MaakConstructieLaag, Maken, NieuwPlaatsen, PaalAlsVliesgevelpaal, PlaatsElement,
+            PlaatsableOpbouwen, PlaatsingsActieFamily, PlaatsingsActieStructureals, PlaatsingsActieWanden, Staaf, Tekenen, UitSchildVasttekenen,
+            UitSchildVasttekenenDichteVloerOfDak, UitSchildVasttekenenZonderHost, VasttekenenZonderHostDichteVloerOfDak, Veranderen,
+            WandEnPaneelKozijnen, ZetNaam, eDetailComponent, eFamilyUitCatalogus, ePlacementOptional, eSpatialSpace, eSpatialZone,
+            eStructBeamSystem, eStructColumn, eStructPointLoad, new_placement, plaats
         };
 
         public enum eRevitNaamgevingSubcategory { };

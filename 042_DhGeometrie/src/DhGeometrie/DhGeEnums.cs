@@ -250,7 +250,10 @@ namespace DhGeometrie
     /// </summary>
     union,
     difference,
-    intersection = 3
+    intersection = 3,
+    Union = union,
+    Difference = difference,
+    Intersection = intersection
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
   public
@@ -274,6 +277,7 @@ namespace DhGeometrie
     SnedeNaarLinks,
     SnedeNaarRechts,
     DrieD,
+    Driedimensionaal = DrieD,
     Symbool,
     Verzamelblad,
     // the product drawings of a stair (129's CAD codes #L to #Z, #8)

@@ -1628,6 +1628,13 @@ namespace DhRevitDBBCommon.Family
             ByCategory = 15,
             Vrijplaatsing = Unhosted,
             gebruikTemplate = 16,
+            // the names 118-120 use for the ways above
+            Onbekend = Invalid, none = None, NietGehost = Unhosted, NietHosted = Unhosted, geenHost = Unhosted, Standalone = Unhosted,
+            OpWerkvlak = WorkplaneBased, WerkvlakGebaseerd = WorkplaneBased, workplane = WorkplaneBased, Face = FaceBased, OpElement = FaceBased,
+            plafondHost = CeilingBased, floorBased = FloorBased, Vloer = FloorBased, Wand = WallBased, Wall = WallBased, wandHost = WallBased,
+            WandGehost = WallBased, WallKozijn = WallBased, Lijnvormig = LineBased, LijnVormigeFamily = LineBased,
+            // and the ways only they name
+            VlakOfLineair = 17, Dialoog = 18, FullHosted = 19, Host = 20, Muursweep = 21, Daklijst = 22, enkelLagen = 23,
         }
     }
 }
