@@ -11,27 +11,10 @@ namespace RevitDBBImport
     private DhGeGeometrie mGeom;
     private DhGe3DModel mGedaan;
     private Transaction mTransaction;
-
-    /// <summary>
-    /// Waarschuwingen worden verwijderd, fouten opgelost: geen dialoog houdt de import op.
-    /// </summary>
-    public class warning : IFailuresPreprocessor
-    {
-      public FailureProcessingResult PreprocessFailures(FailuresAccessor a)
-      {
-        bool opgelost = false;
-        foreach (FailureMessageAccessor f in a.GetFailureMessages())
-        {
-          if (f.GetSeverity() == FailureSeverity.Warning)
-            a.DeleteWarning(f);
-          else
-          {
-            a.ResolveFailure(f);
-            opgelost = true;
-          }
-        }
-        return opgelost ? FailureProcessingResult.ProceedWithCommit : FailureProcessingResult.Continue;
-      }
-    }
   }
+
+  /// <summary>
+  /// De foutafhandeling van de transacties van import en conversie: ZenneZo's, onder de naam die de aanroepers gebruiken.
+  /// </summary>
+  public class warning : ZenneZo.FoutEnWaarschuwingAfhandeling { }
 }
