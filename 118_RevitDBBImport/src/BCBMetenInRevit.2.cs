@@ -100,7 +100,7 @@ namespace RevitDBBImport
                             if (controleMeting.TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.lineairpointdirection)
                             {
                                 double wd = 0;
-                                polylijn = new DhGePolylijn(DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(UIApplication.ActiveUIDocument.Document, window, ref wd));
+                                polylijn = new DhGePolylijn(DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(UIApplication.ActiveUIDocument.Document, window, out wd));
                                 DhGe1DElement lijn = new DhGe1DElement(polylijn);
 
                                 lijn.Laag.Naam = $"wd={wd}";
@@ -128,7 +128,7 @@ namespace RevitDBBImport
 
                                 // The WUID stored on the family is tried first. The shared
                                 // parameter on the type is only read when no stored WUID is found.
-                                DhIdData.GeefStoredIdData(documentFamily, ChangedElement.Symbol.Family, ref family, ref WUID, ref id);
+                                DhIdData.GeefStoredIdData(documentFamily, ChangedElement.Symbol.Family, out family, out WUID, out id);
                                 if (string.IsNullOrEmpty(WUID))
                                 {
                                     bcbWUIDSharedParameter = Utils.BCBLookupParameter(ChangedElement.Symbol, "BCB WUID");

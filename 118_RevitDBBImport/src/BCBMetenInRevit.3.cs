@@ -330,14 +330,14 @@ namespace RevitDBBImport
 				if (xmlMeetDatum == null)
 				{
 					DhGePolygoon hartlijn = null;
-					xmlMeetDatum = DhRvRevitToDhg.KozijnAlsXML(doc, fi, ref hartlijn);
+					xmlMeetDatum = DhRvRevitToDhg.KozijnAlsXML(doc, fi, out hartlijn);
 				}
 				// meetWaarde was just created here, so this branch runs only if the DhMeetwaarde
 				// constructor defaults to Richtingen.
 				if (meetWaarde.TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Richtingen)
 				{
 					double hoogte = 0;
-					List<DhGePunt> hoekpunten = DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(doc, fi, ref hoogte);
+					List<DhGePunt> hoekpunten = DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(doc, fi, out hoogte);
 					DhGePolylijn pl = new DhGePolylijn(hoekpunten);
 					DhGe1DElement ge1d = new DhGe1DElement(pl);
 					// The layer name carries the height found for the frame, e.g. "wd=2.4".
@@ -358,7 +358,7 @@ namespace RevitDBBImport
 					string logEntry = string.Empty;
 					string bronId   = string.Empty;
 					FamilyInstance FI = omhullend as FamilyInstance;
-					DhIdData.GeefStoredIdData(doc, FI.Symbol.Family, ref logEntry, ref WUID, ref bronId);
+					DhIdData.GeefStoredIdData(doc, FI.Symbol.Family, out logEntry, out WUID, out bronId);
 					if (string.IsNullOrEmpty(WUID))
 					{
 						//Fallback om te kijken of er een xsr parameter met BCB WUID aanwezig is
@@ -702,7 +702,7 @@ namespace RevitDBBImport
 				string logEntry = string.Empty;
 				string bronId   = string.Empty;
 				IDictionary<int, string> adreslijn = null;
-				DhRevitDBBCommon.DhIdData.GeefStoredIdData(doc, omhullend, ref logEntry, ref WUID, ref bronId, ref adreslijn);
+				DhRevitDBBCommon.DhIdData.GeefStoredIdData(doc, omhullend, out logEntry, out WUID, out bronId, out adreslijn);
 				// The WUID is taken from stored id data first. The "BCB WUID" parameter is read
 				// only when that yields nothing. Any failure here leaves the WUID unset but does
 				// not stop the measurement.

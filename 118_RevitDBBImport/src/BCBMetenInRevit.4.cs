@@ -317,7 +317,7 @@ namespace RevitDBBImport {
                     // instead.
                     if (element.elem is Wall) {
                         Wall wall = element.elem as Wall;
-                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, wall.WallType, ref Modelnaam, ref BCBIdData);
+                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, wall.WallType, out Modelnaam, out BCBIdData);
                         if (string.IsNullOrEmpty(BCBIdData)) {
                             wuid = Utils.BCBLookupParameter(wall.WallType, "BCB WUID");
                             if (wuid != null) {
@@ -326,7 +326,7 @@ namespace RevitDBBImport {
                         }
                     } else if (element.elem is Floor) {
                         Floor floor = element.elem as Floor;
-                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, floor.FloorType, ref Modelnaam, ref BCBIdData);
+                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, floor.FloorType, out Modelnaam, out BCBIdData);
                         if (string.IsNullOrEmpty(BCBIdData)) {
                             wuid = Utils.BCBLookupParameter(floor.FloorType, "BCB WUID");
                             if (wuid != null) {
@@ -335,7 +335,7 @@ namespace RevitDBBImport {
                         }
                     } else if (element.elem is RoofBase) {
                         RoofBase roof = element.elem as RoofBase;
-                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, roof.RoofType, ref Modelnaam, ref BCBIdData);
+                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, roof.RoofType, out Modelnaam, out BCBIdData);
                         if (string.IsNullOrEmpty(BCBIdData)) {
                             wuid = Utils.BCBLookupParameter(roof.RoofType, "BCB WUID");
                             if (wuid != null) {
@@ -348,7 +348,7 @@ namespace RevitDBBImport {
                         // system, not from the beam family.
                         if (famInst.Host is BeamSystem) {
                             IDictionary<int, string> Families = null;
-                            DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, famInst.Host, ref Modelnaam, ref BCBIdData, ref Script, ref Families);
+                            DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, famInst.Host, out Modelnaam, out BCBIdData, out Script, out Families);
                             if (string.IsNullOrEmpty(BCBIdData)) {
                                 wuid = Utils.BCBLookupParameter(famInst.Host, "BCB WUID");
                                 if (wuid != null) {
@@ -357,7 +357,7 @@ namespace RevitDBBImport {
                             }
                         } else {
                             IDictionary<int, string> Families = null;
-                            DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, famInst.Symbol.Family, ref Modelnaam, ref BCBIdData, ref Script, ref Families);
+                            DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, famInst.Symbol.Family, out Modelnaam, out BCBIdData, out Script, out Families);
                             if (string.IsNullOrEmpty(BCBIdData)) {
                                 wuid = Utils.BCBLookupParameter(famInst.Symbol, "BCB WUID");
                                 if (wuid != null) {
@@ -367,7 +367,7 @@ namespace RevitDBBImport {
                         }
                     } else {
                         IDictionary<int, string> Families = null;
-                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, element.elem, ref Modelnaam, ref BCBIdData, ref Script, ref Families);
+                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(document, element.elem, out Modelnaam, out BCBIdData, out Script, out Families);
                         if (string.IsNullOrEmpty(BCBIdData)) {
                             wuid = Utils.BCBLookupParameter(element.elem, "BCB WUID");
                             if (wuid != null) { BCBIdData = wuid.AsString(); }

@@ -414,7 +414,7 @@ namespace RevitDBBImport
 				if (kozData == null)
 				{
 					DhGePolygoon needRect = null;
-					kozData = DhRvRevitToDhg.KozijnAlsXML(this.UIApplication.ActiveUIDocument.Document, this.AddedElements.First<BCBMetenInRevit.ElementMeetWaarde>().elem as FamilyInstance, ref needRect);
+					kozData = DhRvRevitToDhg.KozijnAlsXML(this.UIApplication.ActiveUIDocument.Document, this.AddedElements.First<BCBMetenInRevit.ElementMeetWaarde>().elem as FamilyInstance, out needRect);
 				}
 				this.m_GemetenWaardeAlsString = kozData.OuterXml;
 			}

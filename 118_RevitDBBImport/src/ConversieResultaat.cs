@@ -26,6 +26,7 @@ namespace RevitDBBImport
             RoomData,
             AreaData,
             ElementType,
+            Familytype = FamilySymbol,
         }
 
 
@@ -43,6 +44,8 @@ namespace RevitDBBImport
         /// A null family symbol gives a failed result whose type is still FamilySymbol. The
         /// identifiers and catalogue strings are then left empty.
         /// </summary>
+        public ConversieResultaat(Autodesk.Revit.DB.FamilySymbol famSym, string Wuid) : this(famSym, Wuid, string.Empty, string.Empty, string.Empty) { }
+
         public ConversieResultaat(Autodesk.Revit.DB.FamilySymbol famSym, string Wuid,
             string RevitTypeCatalogName, string RevitTypeEntry, string RevitTypeContent)
         {
@@ -228,7 +231,7 @@ namespace RevitDBBImport
         /// <summary>
         /// Same storage as the room result: the area name goes into RevitTypeContent.
         /// </summary>
-        public ConversieResultaat(AreaData val, string Wuid, Autodesk.Revit.DB.Level nivo, string naam)
+        public ConversieResultaat(AreaData val, string Wuid, Autodesk.Revit.DB.Level nivo, string naam = "")
         {
             this.m_ConversieGelukt = !m_ConversieGeannuleerd;
             if (this.m_ConversieGelukt)
@@ -308,6 +311,7 @@ namespace RevitDBBImport
                 return ct;
             }
         }
+        public Autodesk.Revit.DB.ToposolidType ToposolidType => et as Autodesk.Revit.DB.ToposolidType;
         public Autodesk.Revit.DB.ElementType ElementType
         {
             get

@@ -533,7 +533,7 @@ namespace RevitDBBImport
                 foreach (CurveElement elt in ZenneZo.Utils.GetElementsOfType(fqd2, typeof(CurveElement)))
                 {
                     ICollection<ElementId> dels = null;
-                    ZenneZo.RevitVersieOndersteuning.delete(fqd2, elt, ref dels);
+                    ZenneZo.RevitVersieOndersteuning.delete(fqd2, elt, out dels);
                 }
 
                 // The new curves are drawn as detail curves in the first ViewPlan of the profile

@@ -309,7 +309,7 @@ namespace RevitDBBImport
       {
         // pls is passed uninitialised and is expected to be filled by delete. Otherwise the Count
         // check would throw.
-        RevitVersieOndersteuning.delete(FamDocument, ci, ref pls);
+        RevitVersieOndersteuning.delete(FamDocument, ci, out pls);
         if (pls.Count > 0)
           itemverwijderd = true;
       }

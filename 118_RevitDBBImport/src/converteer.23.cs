@@ -46,7 +46,7 @@ namespace RevitDBBImport
                         if (currentFormElement != null)
                         {
                             ICollection<ElementId> relDeletedElems = null;
-                            Dh_RevitVersieOndersteuning.delete(famDocument, currentFormElement, ref relDeletedElems);
+                            Dh_RevitVersieOndersteuning.delete(famDocument, currentFormElement, out relDeletedElems);
                         }
                     }
 

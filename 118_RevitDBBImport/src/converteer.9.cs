@@ -265,14 +265,14 @@ namespace RevitDBBImport
             ICollection<ElementId> deleteset = default;
             foreach (var ge in Utils.GetElementsOfType(famDocument, typeof(GenericForm)))
             {
-                RevitVersieOndersteuning.delete(famDocument, ge, ref deleteset);
+                RevitVersieOndersteuning.delete(famDocument, ge, out deleteset);
                 if (deleteset.Count > 0)
                     harde = true;
             }
 
             foreach (var c in del)
             {
-                RevitVersieOndersteuning.delete(famDocument, c, ref deleteset);
+                RevitVersieOndersteuning.delete(famDocument, c, out deleteset);
                 if (deleteset.Count > 0)
                     harde = true;
             }
@@ -521,7 +521,7 @@ namespace RevitDBBImport
             foreach (var ge in Utils.GetElementsOfType(doc2, typeof(CurveElement)))
             {
                 ICollection<ElementId> setOfIDs = null;
-                RevitVersieOndersteuning.delete(doc2, ge, ref setOfIDs);
+                RevitVersieOndersteuning.delete(doc2, ge, out setOfIDs);
             }
 
             var view1 = new FilteredElementCollector(doc2).OfClass(typeof(ViewPlan)).FirstElement() as View;
