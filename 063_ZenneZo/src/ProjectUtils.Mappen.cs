@@ -10,8 +10,8 @@ namespace ZenneZo
     /// </summary>
     public static partial class ProjectUtils
     {
-        public enum ConfigNivo { Project, SolsaRen, PROJECT = Project, Projecten = Project, SubMap = Project, ConfigUser, gebruiker = ConfigUser, CGeometrieBewerkingen }
-        public enum ConfigMap { Map, TexturesPdf, Data, DATA = Data, data = Data, IFCMap, TemplateLibrary, Export }
+        public enum ConfigNivo { Project, SolsaRen, PROJECT = Project, Projecten = Project, SubMap = Project, ConfigUser, gebruiker = ConfigUser, CGeometrieBewerkingen, Local }
+        public enum ConfigMap { Map, TexturesPdf, Data, DATA = Data, data = Data, IFCMap, TemplateLibrary, Export, TmpFamiliesMap, Modellen }
 
         static string mProject = string.Empty;
 

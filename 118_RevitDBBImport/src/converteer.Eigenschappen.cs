@@ -7,6 +7,9 @@ namespace RevitDBBImport
 {
     public partial class converteer
     {
+        /// <summary> De eigenschappen van het ontwerpmodel: dezelfde als de BCB-eigenschappen. </summary>
+        public static EigenschapVanDh BELNELOREigenschappen => BCBEigenschappen;
+
         /// <summary>
         /// De eigenschap met deze naam (Naam of NaamEx, hoofdletters tellen niet) uit de BCB-eigenschappen, of uit bron.
         /// </summary>

@@ -36,6 +36,7 @@ namespace RevitDBBImport
         private bool mIsPlaatsverzoekVanSOLRADEX;
         private static bool m_OpslaanberichtInFamilyGedaan;
         private List<ElementId> m_added_element_ids = new List<ElementId>();
+        private readonly Dictionary<Guid, DhBerichtPlaatsingNaarRevit> afbeeldstijlCache = new Dictionary<Guid, DhBerichtPlaatsingNaarRevit>();
         private DhRevitCommonUI.PlaatsInstantieUtils.VerwerkInstantiesDelegate mDoVerwerkInstantiesFunctie;
 
         /// <summary>

@@ -86,6 +86,9 @@ namespace DhGeometrie
     /// Dimensie 3D
     /// </summary>
     Dimensie3D,
+    Dim2 = Dimensie2D,
+    Dim3 = Dimensie3D,
+    D3 = Dimensie3D,
     /// <summary>
     /// Onbepaald and Laatste come after the real values. Laatste marks the end of the list, so new
     /// values belong before these two.
@@ -115,6 +118,7 @@ namespace DhGeometrie
     Snede,
     // Getekend op een aanzichtvlak
     Aanzicht,
+    Horizontaal = Snede,
     /// <summary>
     /// Onbepaald and Laatste close the list; new views go above them.
     /// </summary>

@@ -1511,6 +1511,16 @@ namespace DhRevitDBBCommon.Family
             Ruimte = 19,
             Oppervlak = 20,
             End = 21,
+            // the names 118-120 use for the functions above
+            Generiek = Algemeen, CreateGenericModel = Algemeen, MaakWand = Wand, CreateWall = Wand, isgFamAlgemeenMuur = Wand,
+            MaakDak = Dak, CreateRoof = Dak, MaakVloer = Vloer, CreateFloor = Vloer, isgFamAlgemeenVloer = Vloer,
+            MaakToposolid = Terrein, CreateToposolid = Terrein, MaakPlafond = Plafond, CreateCeiling = Plafond, MaakDeur = Deur,
+            MaakKozijn = Kozijn, MaakDakOpening = DakOpening, MaakWandOpening = WandOpening, MaakKolom = Kolom, MaakLigger = Ligger,
+            MaakVormMetSymbool = VormMetSymbool, MaakSymbool = Symbool, MaakDetail = Detail, MaakAlgemeenLijnvormig = AlgemeenLijnvormig,
+            // and the functions only they name
+            AlgemeenHelling = 22, AlgemeenTopoVlak, ConFamilyLijnPlaatsing2DAnnotatie, ConFamilyPlaatsing2DBalk, ConFamilyPlaatsing2DKolom,
+            ConFamilyPlaatsing3DGeneriek, CreateRevitFamilie, DrafthulpPositie, FamilieGeometryFromRftGeometry, IsHekwerk, IsTussenschot,
+            NaarBeginData, NaarFamilyData, OpeningFamily, SweepFamilyMaken, ToonDialogDikteEnZwaartepunt, ToonDialogVrijTekenen,
         }
 
         /// <summary>
@@ -1520,6 +1530,7 @@ namespace DhRevitDBBCommon.Family
         public enum DhCategoryBenamingen
         {
             None = 0,
+            DhCatNone = None,
             DhSweep = 1,
             DhDetail_Items = 2,
             DhWalls = 3,
@@ -1635,6 +1646,7 @@ namespace DhRevitDBBCommon.Family
             WandGehost = WallBased, WallKozijn = WallBased, Lijnvormig = LineBased, LijnVormigeFamily = LineBased,
             // and the ways only they name
             VlakOfLineair = 17, Dialoog = 18, FullHosted = 19, Host = 20, Muursweep = 21, Daklijst = 22, enkelLagen = 23,
+            Indirecte_heterogeen = 24, Van_de_Wand = 25, Van_de_Wand_en_Dak = 26, OP_de_Wand = 27, OP_het_Dak = 28,
         }
     }
 }
