@@ -371,8 +371,8 @@ namespace RevitDBBImport
                     {
                         DhGeInvalshoek invalshoek = new DhGeInvalshoek
                         {
-                            Dimensie = me.AfbeeldenIn3D ? DimensieType.Dim3 : DimensieType.Dim2,
-                            Kijkwijze = KijkwijzeType.Horizontaal
+                            Dimensie = me.AfbeeldenIn3D ? DimensieType.Dimensie3D : DimensieType.Dimensie2D,
+                            Kijkwijze = KijkwijzeType.Snede
                         };
 
                         DhGeTekenStijlDefinitie tekenstijldef = def.ZoekTekenStijlDef(me.AfbeeldInfo, invalshoek);

@@ -98,7 +98,7 @@ namespace RevitDBBImport
                             {
                                 DhGeAfbeeldInfo afbeeldInfo = new DhGeAfbeeldInfo();
                                 DhGeInvalshoek invalshoek = new DhGeInvalshoek();
-                                invalshoek.Dimensie = DimensieType.D3;
+                                invalshoek.Dimensie = DimensieType.Dimensie3D;
                                 invalshoek.GebruikerSmaak = GebruikerSmaakType.Neutraal;
                                 DhGeTekenStijl TekenStijl = styleDef.ZoekTekenStijlDef(afbeeldInfo, invalshoek).TekenStijl;
                                 originStamp = new DhGeAfbeeldStempel3D();

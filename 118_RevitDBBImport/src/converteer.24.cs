@@ -337,7 +337,7 @@ namespace RevitDBBImport
             DhGe2DModel geselecteerdeSnede = null;
             for (int i = 0; i < Bericht.Inhoud.Container.Snedes.Count; i++)
             {
-                if (DhGe2DModel.StringNaarSnede(Bericht.Inhoud.Container.Snedes[i].SnedeNaam) == SnedeType.Driedimensionaal)
+                if (DhGe2DModel.StringNaarSnede(Bericht.Inhoud.Container.Snedes[i].SnedeNaam) == SnedeType.DrieD)
                 {
                     geselecteerdeSnede = Bericht.Inhoud.Container.Snedes[i];
                     break;
@@ -360,7 +360,7 @@ namespace RevitDBBImport
         private EDraairichting GeefDraairichtingUit2DPolylijn(DhGe2DModel Model)
         {
             EDraairichting ed = EDraairichting.ENotDefined;
-            bool isdriedimensionaal = DhGe2DModel.StringNaarSnede(Model.SnedeNaam) == SnedeType.Driedimensionaal;
+            bool isdriedimensionaal = DhGe2DModel.StringNaarSnede(Model.SnedeNaam) == SnedeType.DrieD;
             DhGeElementen elems = Model.GeefAfbeeldModel();
             for (int ei = 0; ei < elems.Count; ei++)
             {
@@ -438,7 +438,7 @@ namespace RevitDBBImport
         /// <returns>De gemaakte lijnen</returns>
         public ArrayList Teken2DPolylijnen(Document doelDocument, View V1, DhGe2DModel Model)
         {
-            bool isdriedimensionaal = DhGe2DModel.StringNaarSnede(Model.SnedeNaam) == SnedeType.Driedimensionaal;
+            bool isdriedimensionaal = DhGe2DModel.StringNaarSnede(Model.SnedeNaam) == SnedeType.DrieD;
             DhGeElementen elems = Model.GeefAfbeeldModel();
             ArrayList als = new ArrayList();
             for (int ei = 0; ei < elems.Count; ei++)

@@ -235,7 +235,7 @@ namespace RevitDBBImport
 
                 //hier filteren wil je nu dat DBB revit template-name override meegeeft. Maar dat vertroebelt alleen de diverse oude bestanden
                 if (myRevitTemplateFunctionData != null &&
-                    myRevitTemplateFunctionData.DhCategoryNaam != DhRevitDBBCommon.Family.DhRvTemplateFunctionData.DhCategoryBenamingen.DhCatNone &&
+                    myRevitTemplateFunctionData.DhCategoryNaam != DhRevitDBBCommon.Family.DhRvTemplateFunctionData.DhCategoryBenamingen.None &&
                     myRevitTemplateFunctionData.FamilySjabloonNaam != HetConverteerUI.SjabloonEnFunctieData.FamilySjabloonNaam &&
                     !HetConverteerUI.SjabloonEnFunctieData.FamilySjabloonNaam.Equals("BCB Algemeen Model", StringComparison.CurrentCultureIgnoreCase))
                 {

@@ -86,9 +86,6 @@ namespace DhGeometrie
     /// Dimensie 3D
     /// </summary>
     Dimensie3D,
-    Dim2 = Dimensie2D,
-    Dim3 = Dimensie3D,
-    D3 = Dimensie3D,
     /// <summary>
     /// Onbepaald and Laatste come after the real values. Laatste marks the end of the list, so new
     /// values belong before these two.
@@ -118,7 +115,6 @@ namespace DhGeometrie
     Snede,
     // Getekend op een aanzichtvlak
     Aanzicht,
-    Horizontaal = Snede,
     /// <summary>
     /// Onbepaald and Laatste close the list; new views go above them.
     /// </summary>
@@ -281,7 +277,6 @@ namespace DhGeometrie
     SnedeNaarLinks,
     SnedeNaarRechts,
     DrieD,
-    Driedimensionaal = DrieD,
     Symbool,
     Verzamelblad,
     // the product drawings of a stair (129's CAD codes #L to #Z, #8)

@@ -1530,7 +1530,6 @@ namespace DhRevitDBBCommon.Family
         public enum DhCategoryBenamingen
         {
             None = 0,
-            DhCatNone = None,
             DhSweep = 1,
             DhDetail_Items = 2,
             DhWalls = 3,
