@@ -65,10 +65,13 @@ namespace DhBerichtenService
             // the measurements 003 (CYMELIA) asks for
             Aantal, AnalytischSkyDome, BoxLengteMetHoogte, Gebied_X_Y, GeometrieEnOriëntatie, GeometrieEnPositie, GeometrieMetOriëntatie,
             GeometrieMetPositie, GeselecteerdeInstantieEnSubInstanties, Hellend_dakvlak_hoeken, HoekInhoud, LengteMetHoogte, MetenVerspringing,
-            OppervlakteMetHoogte, OppervlakteMetOmtrek, Ruimte, hoogte_1D
+            OppervlakteMetHoogte, OppervlakteMetOmtrek, Ruimte, hoogte_1D,
+            // and those 118-120 (RevitDBBImport) measure
+            DAKRAND, GOOT, INWENDIGE_DAKTOPPEN, KOZIJNENMETEN, KOZIJNLOCATIE, LENGTE, OPPERVLAKTE, Richtingen, TekenPC, TekenVerticaleVlakken,
+            TekenVlakken, VOLUME, lineair, lineairhorizontaal, lineairpoint, lineairpointdirection, lineairverticaal, oppervlakte, positie, volume
         };
 
         [Guid("BC481B50-DD5A-457B-9945-57A22E4C2C6A")]
-        public enum eTeMetenWaardeType { DhGetal, DhTekst, DhGeometrie, BuitenBegrenzing, terugkoppeling };
+        public enum eTeMetenWaardeType { DhGetal, DhTekst, DhGeometrie, BuitenBegrenzing, terugkoppeling, Inhoud, getal };
     }
 }
