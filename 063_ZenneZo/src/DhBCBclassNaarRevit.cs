@@ -78,7 +78,12 @@ namespace ZenneZo
             PlaatsOprechtZichtbaar,
             PlaatsInPunt,
             PlaatsLigger,
-            PlaatsKolom
+            PlaatsKolom,
+            Grond, PlaatsAltiJdZichtbaar, PlaatsDakTegenDagvlak, PlaatsEvenredigSchalenMetSchaalfactorNonRef,
+            PlaatsEvenredigSchalenMetSchaalfactorTopografie, PlaatsEvenredigSchalenMetSchaalfactorTotaalDagvlak,
+            PlaatsEvenredigSchalenMetSchaalfactorTotaalDagvlakInNonRef, PlaatsInMuur, PlaatsOprechtInfundering, PlaatsOprechtZichtbaarInNonRef,
+            PlaatsSanitairInPunt, PlaatsTegenDagvlakInNonRef, PlaatsTegenDagvlakWPB, PlaatsTegenMuur, PlaatsTegenPictogram,
+            PlaatsTegenSchaalbaarNavulling, PlaatsTrapTegenDagvlak, PlaatsVloerTegenDagvlak
         }
 
         /// <summary>

@@ -18,7 +18,8 @@ namespace DhBerichtenService
             DhControleren,                    // controleren op grondstoffen en relaties
             DhControlerenNaImporteren,        // controleren op grondstoffen en relaties na import van een IFC bestand. PAIDS is dan leeg
             DhOplichten,                      // controleren op grondstoffen en planfases
-            DhVerwijderen                     // Verwijder de planfase met het PAID in PAIDs
+            DhVerwijderen,                    // Verwijder de planfase met het PAID in PAIDs
+            STARTGEBOUWMODEL_EXPORT, EXPORT_BC, SELECTEER_ELEMENT_IN_MODEL
         };
 
         public string           Bestandsnaam { get; set; }

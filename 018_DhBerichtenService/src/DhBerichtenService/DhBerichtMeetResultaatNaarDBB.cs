@@ -31,7 +31,8 @@ namespace DhBerichtenService
         {
             DhGeenImporteerMeting = 0,
             DhMetingVoortgangMeer = 1,
-            DhMetingVoortgangKlaar = 2
+            DhMetingVoortgangKlaar = 2,
+            STARTGEGEVENS = 3
         }
 
         public string Bestandsnaam { get; set; }

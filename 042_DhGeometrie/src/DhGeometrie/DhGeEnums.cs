@@ -253,6 +253,8 @@ namespace DhGeometrie
     intersection = 3,
     Union = union,
     Difference = difference,
+    Subtract = difference,
+    Aftrekken = difference,
     Intersection = intersection
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
