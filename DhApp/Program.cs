@@ -23,11 +23,15 @@ namespace DhApp
 			// Na Attach, zodat de opstelling de maat van het venster kent.
 			Hoofd.Size = new System.Drawing.Size(900, 650);
 			Hoofd.MaakStandaardMenu();
+			// Zoals het venster dat voor Bestand, Bewerken en Beeld doet, vóór de onderwerpen: de menu's van meer onderwerpen blijven open.
+			Menu["Importeren"].Add(Hoofd);
+			Menu["Exporteren"].Add(Hoofd);
 
 			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
 			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
 			// Dh.dll heeft één onderwerp in DhRegistratie, het laatst geregistreerde: dat van het bestek, dat akties voorbereidt.
-			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
+			// Het documentonderwerp (Bestand > Nieuw, Openen, Opslaan, Opslaan als) komt daarom ervoor, en vóór dat van de geometrie, dat in zijn menu Instellingen komt.
+			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhDocumentUI.DhDocumentOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
 			foreach (EldaRioOnderwerp Onderwerp in Onderwerpen)
 			{
 				Onderwerp.Opstarten();

@@ -3,24 +3,14 @@ using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Linq;
 using LorsaLin;
-using DhBasisUI.Support;
 using JalviRix.BouwModel;
 using DhObject;
-using JalviRix.BouwModel.LuikRecept;
 using JalviRix.ObjectenLaag;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Gedeeld;
 using JalviRix.ViewModel.Items;
-using JalviRix.ViewModel.Items.BaseViewModel;
 using JalviRix.ViewModel.Items.WaardeProvider;
 using JalviRix.ViewModel.Waarde;
-using JalviRix.ViewModel.Waarde.Editor;
-using JalviRix.ViewModel.Waarde.Toolbox;
-using JalviRix.ViewModel.Waarde.Toolbox.Afbeelding;
-using JalviRix.ViewModel.Waarde.Toolbox.Andersom;
-using JalviRix.ViewModel.Waarde.Toolbox.Bereik;
-using JalviRix.ViewModel.Waarde.Toolbox.Periodeproduct;
-using JalviRix.ViewModel.Waarde.Toolbox.Producten;
 using JalviRix.Support;
 using GalaSoft.MvvmLight.Command;
 
@@ -83,7 +73,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				// For the dynamic category an item with its own dynamic range method is enough,
 				// even when it holds no range.
-				if (categorie == eBereikKategorie.Dynamisch)
+				if (categorie == eBereikKategorie.DhDynamisch)
 				{
 					var ditem = i.DhItem as DhItemEigenschap;
 					if(ditem != null && ditem.HeeftEigenDynamischBereikMethode)
@@ -97,7 +87,7 @@ namespace JalviRix.ViewModel.Matrix
 
 		}
 
-		private WaardeProvider.WaardeProvider MaakProvider(Item item, ItemEigenschap eigenschap)
+		private Items.WaardeProvider.WaardeProvider MaakProvider(Item item, ItemEigenschap eigenschap)
 		{
 			WaardeItemProvider provider;
 			if (this.DeelObject is Kenmerk)
@@ -185,10 +175,10 @@ namespace JalviRix.ViewModel.Matrix
 			Item waardeitem = this.WaardeProvider.GeefItem();
 			Item schaduwItem = this.WaardeProvider.GeefSchaduwItem();
 
-			Item bereikitem = this.GeefBereikItem(eBereikKategorie.Bouwkundig);
-			Item courantitem = this.GeefBereikItem(eBereikKategorie.Courant);
+			Item bereikitem = this.GeefBereikItem(eBereikKategorie.DhBouwkundig);
+			Item courantitem = this.GeefBereikItem(eBereikKategorie.DhCourant);
 			Item prognoseitem = this.GeefBereikItem(eBereikKategorie.Prognose);
-			Item dynamischitem = this.GeefBereikItem(eBereikKategorie.Dynamisch);
+			Item dynamischitem = this.GeefBereikItem(eBereikKategorie.DhDynamisch);
 			bool isKenmerkItem = waardeitem.Eigenaar is Kenmerk || waardeitem.Eigenaar is GroepsKenmerk;
 			bool isPersoonlijkKenmerkItem = waardeitem.Eigenaar is Kenmerk;
 
@@ -224,7 +214,7 @@ namespace JalviRix.ViewModel.Matrix
 					}
 					else
 					{
-						if(waardeitem.GeefWaardeType() == eItemWaardeType.Geo)
+						if(waardeitem.GeefWaardeType() == eItemWaardeType.DhGeometrie)
 						{
 							itemOpties.Add(new MenuItem("Wijzig geometrie") { Command = WijzigMethodeCommand });
 						}
@@ -832,7 +822,7 @@ namespace JalviRix.ViewModel.Matrix
 				if(!this.WaardeViewModel.DubbelKlik(voorBereik))
 				{
 					//dubbelklik op geo object
-					if(this.WaardeProvider.GeefWaardeType() == eItemWaardeType.Geo)
+					if(this.WaardeProvider.GeefWaardeType() == eItemWaardeType.DhGeometrie)
 					{
 						this.WijzigMethode(false, false, false, false);
 						return;
