@@ -74,7 +74,16 @@ namespace ZenneZo
             Plaatje,
             ComplexElement,
             AccesoireVisueel,
-            AlgemeenWorkPlaneBased
+            AlgemeenWorkPlaneBased,
+            PlaatsOprechtZichtbaar,
+            PlaatsInPunt,
+            PlaatsLigger,
+            PlaatsKolom,
+            Grond, PlaatsAltiJdZichtbaar, PlaatsDakTegenDagvlak, PlaatsEvenredigSchalenMetSchaalfactorNonRef,
+            PlaatsEvenredigSchalenMetSchaalfactorTopografie, PlaatsEvenredigSchalenMetSchaalfactorTotaalDagvlak,
+            PlaatsEvenredigSchalenMetSchaalfactorTotaalDagvlakInNonRef, PlaatsInMuur, PlaatsOprechtInfundering, PlaatsOprechtZichtbaarInNonRef,
+            PlaatsSanitairInPunt, PlaatsTegenDagvlakInNonRef, PlaatsTegenDagvlakWPB, PlaatsTegenMuur, PlaatsTegenPictogram,
+            PlaatsTegenSchaalbaarNavulling, PlaatsTrapTegenDagvlak, PlaatsVloerTegenDagvlak
         }
 
         /// <summary>

@@ -8,6 +8,11 @@ namespace AlroVik
         Shared,
         NLRSShared,
         Family,
-        Onbepaald
+        Onbepaald,
+        Type,
+        Instantie,
+        Exemplaar,
+        // the kinds 118-120 name
+        Simpel, Normaal, Text, Tekst, tekst, String, RLong, ElementId, MenselijkLeesbare, BASISPARAM, Met, trueofleeg
     }
 }

@@ -13,19 +13,13 @@ using System.Linq;
 using System.Windows.Forms;
 
 using ZenneZo;
-using DhRevitDBBCommon.CreateQuantities;
 using DhBerichtenService;
 using LorsaLin;
 using DhAppDhInfoLos;
-using DhAppDhInfoLos.Infolocaties;
-using DhApplConstanten;
 
-using Txt = DhRevitCommonLib.Teksten.ClientTeksten;
 using DhRevitDBBCommon.Annotation;
-using TelteNor;
 using DhGeometrie;
 using TorleVel;
-using TelteNor.Bewerkingen;
 using static DhRevitDBBCommon.Family.DhRvTemplateFunctionData;
 using Autodesk.Revit.UI.Events;
 
@@ -539,7 +533,7 @@ namespace RevitDBBImport
                 foreach (CurveElement elt in ZenneZo.Utils.GetElementsOfType(fqd2, typeof(CurveElement)))
                 {
                     ICollection<ElementId> dels = null;
-                    ZenneZo.RevitVersieOndersteuning.delete(fqd2, elt, ref dels);
+                    ZenneZo.RevitVersieOndersteuning.delete(fqd2, elt, out dels);
                 }
 
                 // The new curves are drawn as detail curves in the first ViewPlan of the profile

@@ -6,7 +6,6 @@ using LorsaLin;
 using System.Runtime.InteropServices;
 
 using System.Drawing;
-using DBBCommon;
 using AlroVik;
 
 
@@ -17,12 +16,6 @@ namespace RevitDBBImport
     {
         public static Autodesk.Revit.DB.ElementId entLastID = null;
         private static ConversieResultaat m_LastConvRslt = null;
-        private enum eNabehandeling
-        {
-            nbNone,
-            nbZichtbaarHoogte,
-            nbWasmiddel
-        }
         private static eNabehandeling m_NabehandelingsOpdracht = eNabehandeling.nbNone;
         private static System.Collections.Generic.Dictionary<string, object> m_KozijnTypeParameters = new System.Collections.Generic.Dictionary<string, object>();
 
@@ -242,7 +235,7 @@ namespace RevitDBBImport
 
                 //hier filteren wil je nu dat DBB revit template-name override meegeeft. Maar dat vertroebelt alleen de diverse oude bestanden
                 if (myRevitTemplateFunctionData != null &&
-                    myRevitTemplateFunctionData.DhCategoryNaam != DhRevitDBBCommon.Family.DhRvTemplateFunctionData.DhCategoryBenamingen.DhCatNone &&
+                    myRevitTemplateFunctionData.DhCategoryNaam != DhRevitDBBCommon.Family.DhRvTemplateFunctionData.DhCategoryBenamingen.None &&
                     myRevitTemplateFunctionData.FamilySjabloonNaam != HetConverteerUI.SjabloonEnFunctieData.FamilySjabloonNaam &&
                     !HetConverteerUI.SjabloonEnFunctieData.FamilySjabloonNaam.Equals("BCB Algemeen Model", StringComparison.CurrentCultureIgnoreCase))
                 {
