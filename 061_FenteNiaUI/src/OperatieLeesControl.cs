@@ -39,12 +39,12 @@ namespace FenteNiaUI
 			InitializeComponent();
 
 			// The order fixes the meaning of the indexes; index 0, a plain file, is the default.
-			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.WtBestand ) );
-			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.WtAlfaGeometrieBestand ) );
-			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.WtBestekBestand ) );
-			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.WtAfbeeldStijlBestand ) );
+			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.DhGeometrie ) );
+			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.DhAlfaGeometrie ) );
+			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.DhBestek ) );
+			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.DhAfbeeldStijl ) );
 			
-			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.WtVerzameling ) );
+			BestandsTypecomboBox.Items.Add( DhWaarde.TypeToString( eItemWaardeType.DhBestanden ) );
 
 			BestandsTypecomboBox.SelectedIndex = 0;
 		}
@@ -223,13 +223,13 @@ namespace FenteNiaUI
 
 			// A collection type reads a whole folder, so a folder dialog is shown instead of the
 			// document dialog.
-			if( BestandsTypecomboBox.SelectedItem.ToString() == DhWaarde.TypeToString( eItemWaardeType.WtVerzameling ) )
+			if( BestandsTypecomboBox.SelectedItem.ToString() == DhWaarde.TypeToString( eItemWaardeType.DhBestanden ) )
 			{
 				FolderBrowserDialog FolderDialog = new FolderBrowserDialog();
 
 				FolderDialog.ShowNewFolderButton = false;
 				FolderDialog.Description = "Selecteer de directory";
-				FolderDialog.SelectedPath = DhConfiguratie.GeefDataPad( DhConfiguratie.NivoType.Document );
+				FolderDialog.SelectedPath = DhConfiguratie.GeefDataPad( DhConfiguratie.NivoType.Project );
 				if( FolderDialog.ShowDialog() == DialogResult.OK )
 				{
 					// The path is stored relative to the data folder and quoted, because the field
@@ -258,7 +258,7 @@ namespace FenteNiaUI
 				if( GeoDocument != null )
 				{
 					BestandsNaamTextBox.Text = '"' + GeoDocument.BestandsNaam + '"';
-					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString( eItemWaardeType.WtBestand );
+					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString( eItemWaardeType.DhGeometrie );
 				}
 
 				// Document alfa , set het pad en het type
@@ -266,7 +266,7 @@ namespace FenteNiaUI
 				if( AlfaGeoDocument != null )
 				{
 					BestandsNaamTextBox.Text = '"' + AlfaGeoDocument.BestandsNaam + '"';
-					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString( eItemWaardeType.WtAlfaGeometrieBestand );
+					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString( eItemWaardeType.DhAlfaGeometrie );
 				}
 
 				// Bestek document, set het pad en het type
@@ -274,7 +274,7 @@ namespace FenteNiaUI
 				if (BestDocument != null)
 				{
 					BestandsNaamTextBox.Text = '"' + BestDocument.BestandsNaam + '"';
-					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString( eItemWaardeType.WtBestekBestand );
+					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString( eItemWaardeType.DhBestek );
 				}
 
 				// Document afbeeldstijl, set het pad en het type
@@ -282,7 +282,7 @@ namespace FenteNiaUI
 				if (AfbDocument != null)
 				{
 					BestandsNaamTextBox.Text = '"' + AfbDocument.BestandsNaam + '"';
-					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString(eItemWaardeType.WtAfbeeldStijlBestand);
+					BestandsTypecomboBox.SelectedItem = DhWaarde.TypeToString(eItemWaardeType.DhAfbeeldStijl);
 				}
 
 				// Ander document mag niet doorkomen dus niet vervangen

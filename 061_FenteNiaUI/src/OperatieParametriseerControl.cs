@@ -511,7 +511,7 @@ namespace FenteNiaUI
               int lBreedte = Convert.ToInt32(xmlIn.ReadElementString());
               // Checkbox columns always get width 20, whatever width was stored. Other columns
               // take the stored width.
-              if (VarMapping.GeefCelSoort(m) == CelSoorten.Aankruisvak)
+              if (VarMapping.GeefCelSoort(m) == CelSoorten.Vink)
                 VarMapping.ZetKolomBreedte(m, 20);
               else
                 VarMapping.ZetKolomBreedte(m, lBreedte);

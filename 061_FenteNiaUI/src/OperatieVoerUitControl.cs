@@ -358,7 +358,7 @@ namespace FenteNiaUI
                             int KolomBreedte = Convert.ToInt32(xmlIn.ReadElementString());
 
                             // Bitmap columns always get width 20 and the stored value is ignored.
-                            if (VarMapping.GeefCelSoort(i) == DhGrid.CelSoorten.bmp)
+                            if (VarMapping.GeefCelSoort(i) == DhGrid.CelSoorten.Afbeelding)
                             {
                                 VarMapping.ZetDefaultKolomBreedte(i, 20);    //image
                             }
