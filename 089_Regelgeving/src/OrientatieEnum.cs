@@ -7,7 +7,7 @@ namespace Regelgeving
     {
         Onbekend = -1,
         Noord, NoordOost, Oost, ZuidOost, Zuid, ZuidWest, West, NoordWest,
-        Unknown = Onbekend, North = Noord, Northeast = NoordOost, East = Oost, Southeast = ZuidOost,
+        Unknown = Onbekend, Ongedefinieerd = Onbekend, North = Noord, Northeast = NoordOost, East = Oost, Southeast = ZuidOost,
         South = Zuid, Southwest = ZuidWest, Northwest = NoordWest,
         N = Noord, NO = NoordOost, O = Oost, ZO = ZuidOost, Z = Zuid, ZW = ZuidWest, W = West, NW = NoordWest
     }

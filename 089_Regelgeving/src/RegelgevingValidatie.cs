@@ -63,7 +63,8 @@ namespace Regelgeving
         OK,
         Informatie,
         Waarschuwing,
-        Fout
+        Fout,
+        INFORMATIE = Informatie, VALIDATIE_FOUT = Fout
     }
 
     public class RegelgevingValidatieItem

@@ -878,7 +878,7 @@ namespace Regelgeving.GGG97
 		private double BepaalNagalmtijd(GebruiksfunctieEnum Gebruiksfunctie)
 		{
 			// Education uses a reverberation time of 0.8 s, every other function 0.5 s.
-			if (Gebruiksfunctie == GebruiksfunctieEnum.Onderwijs) return 0.8;
+			if (Gebruiksfunctie == GebruiksfunctieEnum.Onderwijsfunctie) return 0.8;
 			return 0.5;		}
 
 		/// <summary>
