@@ -64,7 +64,7 @@ namespace Regelgeving
         Informatie,
         Waarschuwing,
         Fout,
-        INFORMATIE = Informatie, VALIDATIE_FOUT = Fout
+        INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout
     }
 
     public class RegelgevingValidatieItem

@@ -1980,7 +1980,7 @@ namespace Regelgeving.Gebieden
                 {
                     // The value goes through a number-to-text conversion first, so stored text or
                     // boxed numbers both end up as double.
-                    breedte = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Getal, breedteWaarde));
+                    breedte = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, breedteWaarde));
                     if (breedteOmg.GeefInfo("Eenheid") == "m")
                     {
                         breedte *= 1000;
@@ -2005,7 +2005,7 @@ namespace Regelgeving.Gebieden
                 object hoogteWaarde = hoogteOmg.Waarde;
                 if (hoogteWaarde != null)
                 {
-                    hoogte = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Getal, hoogteWaarde));
+                    hoogte = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, hoogteWaarde));
                     if (hoogteOmg.GeefInfo("Eenheid") == "m")
                     {
                         hoogte *= 1000;
@@ -2028,7 +2028,7 @@ namespace Regelgeving.Gebieden
             var gemv = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(verblijfsgebiedId, itemId, null, false, false);
             if (gemv != null)
             {
-                gemeenschappelijkVerblijfsgebied = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, gemv);
+                gemeenschappelijkVerblijfsgebied = DhWaarde.WaardeToString(eItemWaardeType.DhBool, gemv);
             }
             return gemeenschappelijkVerblijfsgebied;
         }
@@ -2041,7 +2041,7 @@ namespace Regelgeving.Gebieden
             var gemv = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(verblijfsruimteId, itemId, null, false, false);
             if (gemv != null)
             { 
-                gemeenschappelijkeVerblijfsruimte = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, gemv); 
+                gemeenschappelijkeVerblijfsruimte = DhWaarde.WaardeToString(eItemWaardeType.DhBool, gemv); 
             }
 
             return gemeenschappelijkeVerblijfsruimte; 
@@ -2056,7 +2056,7 @@ namespace Regelgeving.Gebieden
             var eigenschap = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(ruimteId, "gezamenlijk", null, false, false);
             if (eigenschap != null)
             { 
-                eigenschapGezamenlijkRuimte = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, eigenschap); 
+                eigenschapGezamenlijkRuimte = DhWaarde.WaardeToString(eItemWaardeType.DhBool, eigenschap); 
             }
 
             return eigenschapGezamenlijkRuimte;
@@ -2071,7 +2071,7 @@ namespace Regelgeving.Gebieden
             var opstelplaatsKooktoestel = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(verblijfsgebiedId, itemId, null, false, false);
             if (opstelplaatsKooktoestel != null)
             {
-                result = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, opstelplaatsKooktoestel);
+                result = DhWaarde.WaardeToString(eItemWaardeType.DhBool, opstelplaatsKooktoestel);
             }
 
             return result;
@@ -2085,7 +2085,7 @@ namespace Regelgeving.Gebieden
             var opstelplaatsAanrecht = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(verblijfsgebiedId, itemId, null, false, false);
             if (opstelplaatsAanrecht != null)
             {
-                result = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, opstelplaatsAanrecht);
+                result = DhWaarde.WaardeToString(eItemWaardeType.DhBool, opstelplaatsAanrecht);
             }
 
             return result;
@@ -2101,7 +2101,7 @@ namespace Regelgeving.Gebieden
             var opstelplaatsKooktoestel = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(verblijfsgebiedId, itemId, null, false, false);
             if (opstelplaatsKooktoestel != null)
             {
-                result = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, opstelplaatsKooktoestel);
+                result = DhWaarde.WaardeToString(eItemWaardeType.DhBool, opstelplaatsKooktoestel);
             }
 
             return result;
@@ -2115,7 +2115,7 @@ namespace Regelgeving.Gebieden
             var opstelplaatsAanrecht = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(verblijfsgebiedId, itemId, null, false, false);
             if (opstelplaatsAanrecht != null)
             {
-                result = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, opstelplaatsAanrecht);
+                result = DhWaarde.WaardeToString(eItemWaardeType.DhBool, opstelplaatsAanrecht);
             }
 
             return result;
@@ -2225,7 +2225,7 @@ namespace Regelgeving.Gebieden
                 object waarde = omghn.Waarde;
                 if (waarde != null)
                 {
-                    hoogte = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.Getal, waarde));
+                    hoogte = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, waarde));
                     if (omghn.GeefInfo("Eenheid") == "m")
                     {
                         hoogte *= 1000;
@@ -2289,7 +2289,7 @@ namespace Regelgeving.Gebieden
             var instantie = Gebouwmodel.GeefInstantieEigenschapWaarde<Nullable<bool>>(ruimteId, "gelegen in toegankelijkheidssector", null, false, false);
             if (instantie != null)
             { 
-                integraalToeganlijk = DhWaarde.WaardeToString(eItemWaardeType.Ja_Nee, instantie); 
+                integraalToeganlijk = DhWaarde.WaardeToString(eItemWaardeType.DhBool, instantie); 
             }
 
             return integraalToeganlijk;
@@ -3283,26 +3283,23 @@ namespace Regelgeving.Gebieden
         {
             switch (usi)
             {
-                case GebruiksfunctieEnum.BouwwerkGeenGebouwZijnde:
-                case GebruiksfunctieEnum.IndustriefunctieLicht:
-                case GebruiksfunctieEnum.OverigGebruik:
+                case GebruiksfunctieEnum.OverigeGebruiksfunctie:
                     return 0;
 
                 case GebruiksfunctieEnum.Celfunctie:
-                case GebruiksfunctieEnum.Logiesfunctie:
+                case GebruiksfunctieEnum.LogiesfunctieLogiesgebouw: case GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw:
                 case GebruiksfunctieEnum.Winkelfunctie:
                     return 4;
-                case GebruiksfunctieEnum.Bijeenkomstfunctie:
-                case GebruiksfunctieEnum.Gezondheidszorgfunctie:
+                case GebruiksfunctieEnum.BijeenkomstVoorKinderopvang: case GebruiksfunctieEnum.BijeenkomstOverig:
+                case GebruiksfunctieEnum.GezondheidszorgMetBedgebied: case GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied:
                 case GebruiksfunctieEnum.Kantoorfunctie:
                 case GebruiksfunctieEnum.Onderwijsfunctie:
-                case GebruiksfunctieEnum.Sportfunctie:
+                case GebruiksfunctieEnum.SportfunctieMatigVerwarmd: case GebruiksfunctieEnum.SportfunctieAndersDanMatigVerwarmd: case GebruiksfunctieEnum.SportfunctieZwembad:
 
                 case GebruiksfunctieEnum.Woonfunctie:
-                case GebruiksfunctieEnum.IndustriefunctieZwaar:
-                case GebruiksfunctieEnum.Overig:
+                case GebruiksfunctieEnum.Industriefunctie:
                 case GebruiksfunctieEnum.Gemeenschappelijk:
-                case GebruiksfunctieEnum.Woongebouw:
+                case GebruiksfunctieEnum.WoonfunctieWoonwagen:
                     return 5;
                 default:
                     throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
