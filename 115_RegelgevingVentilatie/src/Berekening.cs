@@ -728,7 +728,7 @@ namespace Regelgeving.Ventilatie
           string vOpmerking = "Voor een ventilatiebalans moet er nog " +
                               (rTotaalToevoer - rTotaalAfvoerMaxOverloop).ToString("F1") +
                               " dm3/s direct naar buiten afgevoerd worden";
-          RegelgevingValidatieItem vItem = new RegelgevingValidatieItem(ValidatieResultaatEnum.TeVeel,
+          RegelgevingValidatieItem vItem = new RegelgevingValidatieItem(ValidatieResultaatEnum.Waarschuwing,
                                                                               vOpmerking,
                                                                               cBerekeningNaam,
                                                                               cOnderdeelAlgemeen,
@@ -933,15 +933,13 @@ namespace Regelgeving.Ventilatie
     /// <returns></returns>
     private static double BepaalPercentageVanBuiten(GebruiksfunctieEnum Functie)
     {
-      // A 50% outside share applies only to the four functions listed. Every other function must
+      // A 50% outside share applies only to the two dwelling functions listed. Every other function must
       // take all its air from outside.
       double rPercentageBuiten = 100;
       switch (Functie)
       {
-        case GebruiksfunctieEnum.Apparaten:
-        case GebruiksfunctieEnum.Utiliteitsbouw:
         case GebruiksfunctieEnum.Woonfunctie:
-        case GebruiksfunctieEnum.WoonwagenWoonschip:
+        case GebruiksfunctieEnum.WoonfunctieWoonwagen:
           rPercentageBuiten = 50.0;
           break;
       }
@@ -1104,11 +1102,11 @@ namespace Regelgeving.Ventilatie
       foreach (Guid vConstructieId in
               this.Gebouwmodel.GeefRuimteConstructies(RuimteId))
       {
-        // Only constructions whose boundary type is NietBegrenzendVullingKozijn are searched for
+        // Only constructions whose boundary type is BuitenLucht are searched for
         // grilles through their frames.
         if (RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel,
                                                       RuimteId, vConstructieId) ==
-          BegrenzingTypeEnum.NietBegrenzendVullingKozijn)
+          BegrenzingTypeEnum.BuitenLucht)
         {
           foreach (Guid vGatKnoopLijnId in
                     this.Gebouwmodel.GeefRuimteConstructieGatKnooplijnBouwdelen(vConstructieId))
@@ -1290,7 +1288,7 @@ namespace Regelgeving.Ventilatie
       // For dwelling functions the requirement follows floor area. If the area value cannot be
       // read, the requirement stays 0 before the room-type minimums below.
       if (Functie == GebruiksfunctieEnum.Woonfunctie ||
-        Functie == GebruiksfunctieEnum.WoonwagenWoonschip)
+        Functie == GebruiksfunctieEnum.WoonfunctieWoonwagen)
       {
         if (RegelgevingDataExtractor.IsVerblijfsgebied(this.Gebouwmodel, ObjectId) ||
           RegelgevingDataExtractor.IsVerblijfsruimte(this.Gebouwmodel, ObjectId))
