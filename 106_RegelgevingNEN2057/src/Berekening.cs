@@ -212,12 +212,12 @@ namespace Regelgeving.NEN2057
 
         private void BerekenDaglicht(RegelgevingValidatie Opmerkingen)
         {
-            List<Guid> lFuncties = RegelgevingDataExtractor.GeefGebruiksfuncties(Gebouwmodel, GebouwId);
+            DhBasisGuidLijst lFuncties = RegelgevingDataExtractor.GeefGebruiksfuncties(Gebouwmodel, GebouwId);
 
             foreach (Guid lFunctieId in lFuncties)
             {
                 GebruiksfunctieEnum lGebruiksfunctie = RegelgevingDataExtractor.BepaalGebruiksfunctie(Gebouwmodel, lFunctieId);
-                if (lGebruiksfunctie != GebruiksfunctieEnum.None)
+                if (lGebruiksfunctie != GebruiksfunctieEnum.Onbekend)
                 {
                     Double lGebruiksoppervlakte = 0;
                     //eis 90% voor woningbouw
@@ -245,7 +245,7 @@ namespace Regelgeving.NEN2057
                     if (lAreqPerc > 0 || lWoonfunctievoorcondominium)
                     {
                         //Per functie de verblijfsgebieden uitzoeken
-                        List<Guid> lVerblijfsgebieden = RegelgevingDataExtractor.GeefVerblijfsgebieden(Gebouwmodel, lFunctieId);
+                        DhBasisGuidLijst lVerblijfsgebieden = RegelgevingDataExtractor.GeefVerblijfsgebieden(Gebouwmodel, lFunctieId);
                         foreach (Guid lGebiedId in lVerblijfsgebieden)
                         {
                             Boolean lDoorgaan = true;
@@ -253,7 +253,7 @@ namespace Regelgeving.NEN2057
                             if (lGebruiksfunctie == GebruiksfunctieEnum.Utiliteitsbouw)
                             {
                                 Boolean lAllemaalBedruimtes = true;
-                                List<Guid> lRuimtes = RegelgevingDataExtractor.GeefVerblijfsruimtes(Gebouwmodel, lGebiedId);
+                                DhBasisGuidLijst lRuimtes = RegelgevingDataExtractor.GeefVerblijfsruimtes(Gebouwmodel, lGebiedId);
                                 foreach (Guid lRuimteId in lRuimtes)
                                 {
                                     if (!RegelgevingDataExtractor.IsVerblijfsruimteBedruimte(Gebouwmodel, lRuimteId)) lAllemaalBedruimtes = false;
@@ -292,7 +292,7 @@ namespace Regelgeving.NEN2057
             //Per gebruiksgebied worden de verblijfsruimtes uitgezocht en berekend
             RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, GebiedId, "naam", out lGebiedNaam, null);
 
-            List<Guid> lRuimtes = Gebouwmodel.GeefRuimtegroepRuimtes(GebiedId);
+            DhBasisGuidLijst lRuimtes = Gebouwmodel.GeefRuimtegroepRuimtes(GebiedId);
             foreach (Guid lRuimteId in lRuimtes)
             {
                 // Unnamed spaces add to the area's Ae but get no room row of their own.
@@ -602,7 +602,7 @@ namespace Regelgeving.NEN2057
                 String lBetaTekst = Betas.Count == 1 ? Extensions.ToString(Betas[0], 0) : "-";
                 
                 String lInvulling = String.Format("α={0}°, β={1}°", lAlfaTekst, lBetaTekst);
-                RegelgevingValidatieItem lMessage = new RegelgevingValidatieItem(ValidatieResultaatEnum.Notice, lMelding, cBerekeningNaam, cOnderdeelKozijn, KozijnId, " ", lInvulling);
+                RegelgevingValidatieItem lMessage = new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, lMelding, cBerekeningNaam, cOnderdeelKozijn, KozijnId, " ", lInvulling);
                 Opmerkingen.Items.Add(lMessage);
             }
         }
