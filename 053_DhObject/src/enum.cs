@@ -65,6 +65,7 @@ namespace DhObject
     {
         Klassiek,
         Stramien,
-        IfcModelType
+        IfcModelType,
+        BasisModel = Klassiek
     }
 }

@@ -12,6 +12,7 @@ namespace Regelgeving
         Exterior = BuitenLucht, Buitenlucht = BuitenLucht, OutsideAir = SterkGeventileerd, OutsideSpace = BuitenGrond,
         Inside = Binnen, Ruimte = Binnen, UnheatedSurroundingRoom = AOR, Algemene_Ruimte = AOR, UnheatedExterior = AOS,
         UnheatedExteriorCrawlspace = Kruipruimte, Buiten = BuitenLucht, Scherm = SterkGeventileerd, OnverwarmdeRuimte = AOS,
-        AangrenzendPand = AOR, Bodem = BuitenGrond, ToOutside = BuitenLucht, ToOutsideSub = AOR, ToInsideSub = Binnen, ToInsideNonHeat = AOR
+        AangrenzendPand = AOR, Bodem = BuitenGrond, ToOutside = BuitenLucht, ToOutsideSub = AOR, ToInsideSub = Binnen, ToInsideNonHeat = AOR,
+        Water = BuitenWater, AVR = BuitenGrond, UW = Binnen
     }
 }

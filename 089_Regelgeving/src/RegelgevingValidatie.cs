@@ -63,7 +63,8 @@ namespace Regelgeving
         OK,
         Informatie,
         Waarschuwing,
-        Fout
+        Fout,
+        Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing
     }
 
     public class RegelgevingValidatieItem

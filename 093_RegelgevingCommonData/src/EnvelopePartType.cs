@@ -18,6 +18,6 @@ namespace Regelgeving.CommonData
         Panel,
         Frame,
         Roof,
-        Vloer = Floor, GevelOfDeurPaneel = Wall, Vloer_Plafond = Ceiling, Deur = Door, Wand = Wall
+        Vloer = Floor, GevelOfDeurPaneel = Wall, Vloer_Plafond = Ceiling, Deur = Door, Wand = Wall, Glass = Window
     }
 }

@@ -43,6 +43,28 @@ namespace Regelgeving.ISSO51
         }
 
         /// <summary>
+        /// Specifieke infiltratie [m³/(s.m²)] uit het specifieke luchtlek en de correctiefactoren
+        /// </summary>
+        public static double q_is(double f_wind, double f_type, double f_inf, double q_i_spec)
+        {
+            return f_wind * f_type * f_inf * q_i_spec;
+        }
+
+        /// <summary>
+        /// Equivalente U-waarde [W/(m².K)] van een vloer (of wand) tegen de grond (NEN-EN-ISO 13370, lambda grond 2,0 W/(m.K))
+        /// uit de karakteristieke maat B' = 2·A/P [m], de diepte z [m], de U-waarde van de constructie en de koudebrugtoeslag
+        /// </summary>
+        public static double U_equiv(double B, double z, double U, double DU, bool floor)
+        {
+            const double lambda = 2.0;
+            double d = lambda / (U + DU);
+            if (!floor)
+                return z > 0 ? 2 * lambda / (System.Math.PI * z) * (1 + 0.5 * d / (d + z)) * System.Math.Log(z / d + 1) : 3 * lambda / (System.Math.PI * d);
+            double d_t = d + 0.5 * z;
+            return d_t < B ? 2 * lambda / (System.Math.PI * B + d_t) * System.Math.Log(System.Math.PI * B / d_t + 1) : lambda / (0.457 * B + d_t);
+        }
+
+        /// <summary>
         /// Specifiek warmteverlies door infiltratie [W/K]
         /// </summary>
         public static double H_i(double z, double q_i, double f_v)

@@ -12,6 +12,11 @@ namespace Regelgeving.ISSO51
             f_gw = 1;
         }
 
+        public ISSO51EnvelopePart(EnvelopePart Source) : base(Source)
+        {
+            f_gw = 1;
+        }
+
         /// <summary>
         /// Toeslag voor warmtebruggen op de U-waarde [W/(m².K)]
         /// </summary>

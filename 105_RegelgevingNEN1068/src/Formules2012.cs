@@ -184,7 +184,7 @@ namespace Regelgeving.NEN1068
         /// <param name="U_C_ntr">Vector der hetzelfde gecorrigeerde U waarden</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De koudebrugtoeslag</returns>
-        public static double D_U_for(List<double> A_T_ntr, List<double> U_C_ntr, RegelgevingTrace trace)
+        public static double D_U_for(List<double> A_T_ntr, List<double> U_C_ntr, RegelgevingTrace trace = null)
         {
             double D_U_for = 0;
 

@@ -773,7 +773,7 @@ namespace Regelgeving.NEN8088
 
         }
 
-        public static double f_wind(double L, double B, double H, RegelgevingTrace trace)
+        public static double f_wind(double L, double B, double H, RegelgevingTrace trace = null)
         {
             double result = 0;
 
