@@ -64,6 +64,7 @@ namespace Regelgeving
         Informatie,
         Waarschuwing,
         Fout,
+        INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout,
         Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing
     }
 
