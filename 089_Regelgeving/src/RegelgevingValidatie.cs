@@ -64,7 +64,8 @@ namespace Regelgeving
         Informatie,
         Waarschuwing,
         Fout,
-        INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout
+        INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout,
+        Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing
     }
 
     public class RegelgevingValidatieItem
