@@ -11,7 +11,7 @@ namespace Regelgeving.NEN7120
     /// back to the enum identifier, so an enum value added later still shows up, only as its raw
     /// name.
     /// </summary>
-    public static class Extensions
+    public static partial class Extensions
     {
         /// <summary>
         /// Unlisted values, including integers cast to the enum, fall through to the identifier
@@ -124,20 +124,20 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case EnergiedragerEnum.Aardgas:
+                case EnergiedragerEnum.Gas:
                 case EnergiedragerEnum.Diesel:
                 case EnergiedragerEnum.Elektriciteit:
                 case EnergiedragerEnum.Stookolie:
                     // Elektriciteit is included in the lower-case group because its identifier is
                     // the Dutch word itself.
                     return e.ToString().ToLower();
-                case EnergiedragerEnum.ExterneKoudelevering: return "externe koudelevering";
-                case EnergiedragerEnum.ExterneWarmtelevering: return "externe warmtelevering";
+                case EnergiedragerEnum.ExterneKoudeLevering: return "externe koudelevering";
+                case EnergiedragerEnum.ExterneWarmteLevering: return "externe warmtelevering";
                 case EnergiedragerEnum.OpHetEigenPerceelOpgewekteKoude: return "op het eigen perceel opgewekte koude";
                 case EnergiedragerEnum.OpHetEigenPerceelOpgewekteWarmte: return "op het eigen perceel opgewekte warmte";
-                case EnergiedragerEnum.Biomassa_stookinstallaties_activiteitenbesluit: return "biomassa, activiteitenbesluit";
-                case EnergiedragerEnum.Biomassa_stookinstallaties_bijlage_O: return "biomassa, bijlage O";
-                case EnergiedragerEnum.Biomassa_stookinstallaties_overig: return "biomassa, overig";
+                case EnergiedragerEnum.BiomassaActiviteitenbesluit: return "biomassa, activiteitenbesluit";
+                case EnergiedragerEnum.BiomassaBijlageO: return "biomassa, bijlage O";
+                case EnergiedragerEnum.BiomassaOverig: return "biomassa, overig";
 
             }
 

@@ -11,7 +11,7 @@ namespace Regelgeving.NEN7120
     /// <summary>
     /// Tabel 5.5 t/m 21.10
     /// </summary>
-    public static class Formules
+    public static partial class Formules
     {
         /// <summary>
         /// EP zie 5.3.1
@@ -5135,7 +5135,7 @@ namespace Regelgeving.NEN7120
         {
             // Each part is converted back from primary to final energy with its own factor, and a
             // negative total is clamped to 0.
-            double result = (E_P_exp_el / 3.6 / Tabel5_4.f_P_exp(EnergiedragerEnum.elektriciteit) + (E_P_pr_us_el / 3.6 - ProductieEigenGebruik) / Tabel5_4.f_P_pr_us(EnergiedragerEnum.elektriciteit));
+            double result = (E_P_exp_el / 3.6 / Tabel5_4.f_P_exp(EnergiedragerEnum.Elektriciteit) + (E_P_pr_us_el / 3.6 - ProductieEigenGebruik) / Tabel5_4.f_P_pr_us(EnergiedragerEnum.Elektriciteit));
             if (result < 0)
                 result = 0;
             if (trace != null)

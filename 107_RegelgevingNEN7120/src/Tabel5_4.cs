@@ -14,7 +14,7 @@ namespace Regelgeving.NEN7120
             mtabel = new double[Enum.GetValues(typeof(EnergiedragerEnum)).Length];
 
             mtabel.SetValue(2.56, EnergiedragerEnum.NogTNT.Index());
-            mtabel.SetValue(1.0, EnergiedragerEnum.Aardgas.Index());
+            mtabel.SetValue(1.0, EnergiedragerEnum.Gas.Index());
             mtabel.SetValue(1.0, EnergiedragerEnum.AardgasGroenGas5pct.Index());
             mtabel.SetValue(1.0, EnergiedragerEnum.AardgasGroenGas100pct.Index());
             mtabel.SetValue(1.0, EnergiedragerEnum.Stookolie.Index());

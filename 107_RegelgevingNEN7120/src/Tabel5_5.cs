@@ -42,7 +42,7 @@ namespace Regelgeving.NEN7120
             // instead of throwing.
             switch (ci)
             {
-                case EnergiedragerEnum.Aardgas:
+                case EnergiedragerEnum.Gas:
                     {
                         ret = K_CO2(BrandstofsoortEnum.Aardgas);
                         break;

@@ -11,6 +11,12 @@ namespace Regelgeving.NEN7120Data
         Pelletkachel = 2,
         AccumulerendToestel = 3,
         HandgestookteKetel = 4,
-        AutomatischGestookteKetel = 5
+        AutomatischGestookteKetel = 5,
+        D = 6,
+        DCond = 7,
+        HRKetel = 8,
+        HRKetelCond = 9,
+        TL = 10,
+        TLCond = 11
     }
 }

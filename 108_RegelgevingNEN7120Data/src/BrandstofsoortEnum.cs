@@ -14,6 +14,19 @@ namespace Regelgeving.NEN7120Data
         HoutLokaal = 4,
         BiomassaActiviteitenbesluit = 5,
         BiomassaBijlageO = 6,
-        BiomassaOverig = 7
+        BiomassaOverig = 7,
+        Biomassa_stookinstallaties_activiteitenbesluit = BiomassaActiviteitenbesluit,
+        Biomassa_stookinstallaties_bijlage_O = BiomassaBijlageO,
+        Biomassa_stookinstallaties_overig = BiomassaOverig,
+        ExterneWarmteLevering_kolen_olie_gevoed = ExterneWarmteLeveringMetKolenOlieGevoed,
+        Hout_lokaal = HoutLokaal,
+        AardgasGroenGas5pct = 8,
+        AardgasGroenGas100pct = 9,
+        Diesel = 10,
+        Houtkachel = 11,
+        Propaan = 12,
+        Stadsverwarming = 13,
+        Steenkool = 14,
+        Stookolie = 15
     }
 }

@@ -12,6 +12,15 @@ namespace Regelgeving.NEN7120Data
         CW3 = 3,
         CW4 = 4,
         CW5 = 5,
-        CW6 = 6
+        CW6 = 6,
+        CW1_plus = CW1plus,
+        Geen = 7,
+        A_plus = 8,
+        A_plusplus = 9,
+        A_plusplusplus = 10,
+        A_plusplusplusplus = 11,
+        A_plusplusplusplusplus = 12,
+        A_plusplusplusplusplusplus = 13,
+        A_plusplusplusplusplusplusplus = 14
     }
 }

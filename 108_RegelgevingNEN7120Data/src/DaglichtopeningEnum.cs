@@ -8,6 +8,12 @@ namespace Regelgeving.NEN7120Data
         Onbekend = -1,
         BlankEnkelGlas = 0,
         BlankDubbelGlasOfEnkelGlasMetVoorzetRaam = 1,
-        WarmtereflecterendNietZonwerendDubbelGlas = 2
+        WarmtereflecterendNietZonwerendDubbelGlas = 2,
+        EnkelGlas = BlankEnkelGlas,
+        dubbelGlas = BlankDubbelGlasOfEnkelGlasMetVoorzetRaam,
+        DubbelGlasWarmteReflecterend = WarmtereflecterendNietZonwerendDubbelGlas,
+        afwezig = 3,
+        aanwezig_enkelvoudig = 4,
+        aanwezig_meerlagig_of_beschermd = 5
     }
 }

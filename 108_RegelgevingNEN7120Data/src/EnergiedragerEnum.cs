@@ -18,6 +18,16 @@ namespace Regelgeving.NEN7120Data
         BiomassaOverig = 8,
         OpHetEigenPerceelOpgewekteWarmte = 9,
         OpHetEigenPerceelOpgewekteKoude = 10,
-        GroenGas = 11
+        GroenGas = 11,
+        AardgasGroenGas5pct = 12,
+        AardgasGroenGas100pct = 13,
+        Diesel = 14,
+        Houtkachel = 15,
+        LPG = 16,
+        NogTNT = 17,
+        Propaan = 18,
+        Restwarmte = 19,
+        Stadsverwarming = 20,
+        Steenkool = 21
     }
 }

@@ -9,6 +9,14 @@ namespace Regelgeving.NEN7120Data
         Enkelglas = 0,
         DubbelBlankGlas = 1,
         DrievoudigGlas = 2,
-        ZonwerendGlas = 3
+        ZonwerendGlas = 3,
+        EnkelGlas = Enkelglas,
+        DubbelBlankGlasAlDanNietFolieEnOfMetWarmtewerendeCoating = DubbelBlankGlas,
+        DrievoudigBlankGlas = DrievoudigGlas,
+        Zonwerend = ZonwerendGlas,
+        HR = 4,
+        HR_plus = 5,
+        HR_jaloezieën = 6,
+        molgatvormig_glas = 7
     }
 }

@@ -13,6 +13,22 @@ namespace Regelgeving.NEN7120Data
         AbsorptieExterneWarmtelevering = 4,
         AbsorptieWKK = 5,
         KoudeOpslagBodemKoeling = 6,
-        DauwpuntKoeling = 7
+        DauwpuntKoeling = 7,
+        AbsorptiekoelmachineOpExterneWarmteLevering = AbsorptieExterneWarmtelevering,
+        GasAangedrevenAbsorptiekoeling = AbsorptieGas,
+        AbsorptiekoelmachineOpWKK = AbsorptieWKK,
+        ElektrischAangedrevenKoelmachine = CompressieElektrisch,
+        AangedrevenGasmotorAangedrevenCompressiekoelmachine = CompressieGas,
+        KoudeopslagOfBodemkoelingZonderInzetKoelmachine = KoudeOpslagBodemKoeling,
+        GeaardWarmteuitwisselaarMetBodembron = 8,
+        WarmtebronOppervlakteWater = 9,
+        Compressor = 10,
+        Absorptie = 11,
+        HybrideAbsorptie = 12,
+        DampcompressorSeparaat = 13,
+        DampcompressorGecombineerd = 14,
+        Freecoolingcompressor = 15,
+        Freecoolingabsorptie = 16,
+        Veren = 17
     }
 }

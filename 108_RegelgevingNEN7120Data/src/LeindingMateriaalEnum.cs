@@ -12,6 +12,16 @@ namespace Regelgeving.NEN7120Data
         PEX_AL = 3,
         PVC_C = 4,
         PPR = 5,
-        PB = 6
+        PB = 6,
+        PE_polyethyleen = PE,
+        PEX_PEMetKruisverbindingenInDePolymeerStructuur = PEX,
+        PEX_AL_PEXMetEenTussenlaagVanAluminium = PEX_AL,
+        PPR_polypropyleen = PPR,
+        PB_polybutyleen = PB,
+        NietVanToepassing = 7,
+        PVC = 8,
+        PP = 9,
+        HDPE = 10,
+        LDPE = 11
     }
 }

@@ -12,6 +12,17 @@ namespace Regelgeving.NEN7120Data
         CentraalAanUit = 2,
         Daglichtschakeling = 3,
         VertrekschakelingGevelzoneAfzonderlijk = 4,
-        VeegpulsschakelingInCombinatieMetDaglichtschakeling = 5
+        VeegpulsschakelingInCombinatieMetDaglichtschakeling = 5,
+        CentraalAanOf = CentraalAanUit,
+        VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen = VertrekschakelingGevelzoneAfzonderlijk,
+        CentraalAanOf_Hoofdzakelijk = 6,
+        VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen_Hoofdzakelijk = 7,
+        VeegpulsschakelingInCombinatieMetDaglichtschakeling_Hoofdzakelijk = 8,
+        HF_centraal_uit = 9,
+        HF_timer = 10,
+        HF_aanwezigheidsdetector = 11,
+        HFDALI_timer = 12,
+        HFDALI_aanwezigheidsdetector = 13,
+        HFDALI_constante_lichtstroom = 14
     }
 }

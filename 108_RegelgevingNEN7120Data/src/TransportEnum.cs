@@ -9,6 +9,14 @@ namespace Regelgeving.NEN7120Data
         quatano = 0,
         water = 1,
         lucht = 2,
-        waterenlucht = 3
+        waterenlucht = 3,
+        onbekend = Onbekend,
+        _quatano = quatano,
+        WaterEnLucht = waterenlucht,
+        geen = 4,
+        vloeistof = 5,
+        koudedrager = 6,
+        Warmte = 7,
+        Koude = 8
     }
 }

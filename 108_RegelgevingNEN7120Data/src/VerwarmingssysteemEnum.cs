@@ -12,6 +12,24 @@ namespace Regelgeving.NEN7120Data
         IndividueelLucht = 3,
         Collectief = 4,
         WarmteleveringOpAfstand = 5,
-        Overig = 6
+        Overig = 6,
+        LokaleVerwarming = Lokaal,
+        ElektrischeStralingsverwarming = ElektrischeStraling,
+        Individuele1waterverwarming = IndividueelWater,
+        Individuele1luchtverwarming = IndividueelLucht,
+        CollectieveVerwarming = Collectief,
+        GebouwgebondenWarmteleveringOpAfstand = WarmteleveringOpAfstand,
+        GeenVerwarmingssysteem = 7,
+        Elektrisch = 8,
+        CVketel_LT = 9,
+        CVketel_MT = 10,
+        CVketel_HR = 11,
+        HRketel = 12,
+        CAZ = 13,
+        GEEN = 14,
+        HT = 15,
+        LT_GAS = 16,
+        LT_WP = 17,
+        BOILER_ALLEEN = 18
     }
 }

@@ -13,6 +13,25 @@ namespace Regelgeving.NEN7120Data
         HR107 = 4,
         WPelektrisch = 5,
         WPgas = 6,
-        WKK = 7
+        WKK = 7,
+        HR_100 = HR100,
+        HR_104 = HR104,
+        HR_107 = HR107,
+        ElektrischeWarmtepomp = WPelektrisch,
+        GasaangedrevenWarmtepomp = WPgas,
+        ElektrischeRadiator = 8,
+        RadiatorHR_100 = 9,
+        Ca = 10,
+        CaCo2CoPe = 11,
+        CON = 12,
+        HR0 = 13,
+        HR1 = 14,
+        HR3 = 15,
+        HR4 = 16,
+        Radiator = 17,
+        Convector = 18,
+        Vloerverwarming = 19,
+        LuchtverwamingOndersteund = 20,
+        LuchtverwarmingNietOndersteund = 21
     }
 }

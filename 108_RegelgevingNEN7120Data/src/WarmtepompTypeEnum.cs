@@ -10,6 +10,14 @@ namespace Regelgeving.NEN7120Data
         Grondwater = 1,
         Buitenlucht = 2,
         Retourlucht = 3,
-        Oppervlaktewater = 4
+        Oppervlaktewater = 4,
+        BuitenluchtAlsWarmtebron = Buitenlucht,
+        Retourafvoerlucht = Retourlucht,
+        AardwarmtepompWater_water = 5,
+        AardwarmtepompLucht_water = 6,
+        StilstaandeEnTemperatuurgeregeldeKoudemachinesVoorkoelingVanGebouwen = 7,
+        Monovalent = 8,
+        Bivalent = 9,
+        Hybride = 10
     }
 }

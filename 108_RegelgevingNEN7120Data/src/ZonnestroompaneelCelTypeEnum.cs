@@ -11,6 +11,16 @@ namespace Regelgeving.NEN7120Data
         Amorf = 2,
         MultiJunctie = 3,
         KoperIndium = 4,
-        Cadmiumtelluride = 5
+        Cadmiumtelluride = 5,
+        c_Si = Monokristallijn,
+        p_Si = Multikristallijn,
+        a_Si = Amorf,
+        AmorfSiliciumZonnecelMetEnkelvoudigeJunctie = Amorf,
+        MultiJunctieOpAmorfSiliciumGebaseerdeZonnecellen = MultiJunctie,
+        CIS = KoperIndium,
+        KoperIndium_GalliumDiSelenide = KoperIndium,
+        CdTee = Cadmiumtelluride,
+        CadmiumTelluride = Cadmiumtelluride,
+        GaAs = 6
     }
 }
