@@ -66,6 +66,7 @@ namespace DhObject
         Klassiek,
         Stramien,
         IfcModelType,
-        BasisModel = Klassiek
+        BasisModel = Klassiek,
+        Classic = Klassiek
     }
 }

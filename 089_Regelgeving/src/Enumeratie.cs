@@ -149,7 +149,7 @@ namespace Regelgeving
         /// Accepts the one- or two-letter abbreviation or the full Dutch name in any case. Anything
         /// else, including surrounding spaces, gives Onbekend, and null throws at ToLower.
         /// </summary>
-        public static OrientatieEnum VanStringNaarOrientatie(string OrientatieStr)
+        public static OrientatieEnum VanStringNaarOrientatie(this string OrientatieStr)
         {
             OrientatieEnum orientatie = OrientatieEnum.Onbekend;
             OrientatieStr = OrientatieStr.ToLower();

@@ -65,7 +65,7 @@ namespace Regelgeving
         Waarschuwing,
         Fout,
         INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout,
-        Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing
+        Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing, Afwijkend = Fout, Onvolledig = Waarschuwing
     }
 
     public class RegelgevingValidatieItem
