@@ -7,6 +7,8 @@ namespace ZenneZo
 	{
 		BCB,
 		RevitGG,
-		RevitNLRS
+		RevitNLRS,
+		// the naming schemes 118's conversion chooses from
+		Nieuw, solradex20
 	}
 }

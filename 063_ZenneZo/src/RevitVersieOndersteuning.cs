@@ -17,7 +17,7 @@ namespace ZenneZo
         /// The values are the endpoint indexes that Curve.GetEndPoint expects: 0 is the start
         /// point, 1 is the end point.
         /// </summary>
-        public enum Eindpunt { kStartpunt = 0, kEindpunt = 1, Start = kStartpunt, Begin = kStartpunt, Eerste = kStartpunt, End = kEindpunt, Einde = kEindpunt, Tweede = kEindpunt };
+        public enum Eindpunt { kStartpunt = 0, kEindpunt = 1, Start = kStartpunt, Begin = kStartpunt, Eerste = kStartpunt, End = kEindpunt, Einde = kEindpunt, Tweede = kEindpunt, Eind = kEindpunt, start = kStartpunt, end = kEindpunt };
 
         public RevitVersieOndersteuning()
         {

@@ -39,5 +39,20 @@ namespace ZenneZo
     {
         public static long GetIdValue(this ElementId id) => Utils.GetIdValue(id);
         public static Material GeefMateriaalMetNaam(this Document doc, string naam) => Utils.GeefMateriaalMetNaam(doc, naam);
+        public static double MToF(this double mm) => Utils.MToF(mm);
+        public static double DToR(this double graden) => Utils.DToR(graden);
+        public static string Quoted(this string tekst) => Utils.Quoted(tekst);
+        public static Parameter BCBLookupParameter(this Element element, string naam) => Utils.BCBLookupParameter(element, naam);
+        public static XYZ getEndpoint(this Curve curve, RevitVersieOndersteuning.Eindpunt pos) => RevitVersieOndersteuning.getEndpoint(curve, pos);
+        public static XYZ getEndpoint(this Curve curve, int index) => curve.GetEndPoint(index);
+        public static Level getLevelOfElement(this Element element) => RevitVersieOndersteuning.getLevelOfElement(element);
+        public static DhGeometrie.DhGeSegment CreateSegment(this Curve curve) => DhRevitDBBCommon.DhGeometrieHelpers.CreateSegment(curve);
+        public static void SelectionElementsClear(this Autodesk.Revit.UI.UIDocument uidoc) => uidoc.Selection.SetElementIds(new List<ElementId>());
+        public static void SelectionElementsAdd(this Autodesk.Revit.UI.UIDocument uidoc, Element element, bool alleen = false)
+        {
+            var ids = alleen ? new List<ElementId>() : uidoc.Selection.GetElementIds().ToList();
+            ids.Add(element.Id);
+            uidoc.Selection.SetElementIds(ids);
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace ZenneZo
         /// resultaat (LastReeksRequestResult) is het object dat nu wordt geplaatst.
         /// </summary>
         public static CommonRequest Request { get; } = new CommonRequest();
+        public static Autodesk.Revit.UI.ExternalEvent ExEvent { get => Request.ExEvent; set => Request.ExEvent = value; }
 
         /// <summary>
         /// Versies van de NLRS naamgeving, oplopend.

@@ -53,6 +53,12 @@ namespace ZenneZo
         public static bool IsNumeric(string tekst) => double.TryParse(tekst?.Trim().Replace(',', '.'), NumberStyles.Float, Inv, out _);
         /// <summary> Een getal, of een tekst met een getal; iets anders geeft een FormatException. </summary>
         public static double ConvertToDouble(object waarde) => waarde is string s ? doubleParse(s) : Convert.ToDouble(waarde, Inv);
+        /// <summary> Als ConvertToDouble; wat geen getal is geeft 0 en gelukt false. </summary>
+        public static double ConvertToDouble(object waarde, ref bool gelukt)
+        {
+            try { double d = ConvertToDouble(waarde); gelukt = true; return d; }
+            catch (Exception) { gelukt = false; return 0; }
+        }
         /// <summary> Een registerwaarde of antwoord dat "ja" betekent: ja, j, yes, true of 1. </summary>
         public static bool AntwoordIsJa(object antwoord)
         {

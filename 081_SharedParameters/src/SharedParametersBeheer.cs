@@ -20,7 +20,8 @@ namespace SharedParameters
             SPF_BCB = 2,
             SPF_BCB_HIDDEN = 3,
             SPF_TREE = 4,
-            SPF_NLRS = 11
+            SPF_NLRS = 11,
+            Tijdelijk = 12
         }
 
         private static SharedParamFileType m_SharedParamsType = SharedParamFileType.SPF_Invalid;

@@ -60,7 +60,7 @@ namespace AlroVik
         #endregion
 
         #region Constructors
-        public EigenschapDh(string naam, string waardetype, object waarde, string geldigvoor, bool isinstantie, ParameterSoort parametersoort, bool altijdtonen, string eenheid, bool koppel = false)
+        public EigenschapDh(string naam, string waardetype, object waarde, string geldigvoor, bool isinstantie, ParameterSoort parametersoort, bool altijdtonen, string eenheid = "", bool koppel = false)
         {
             m_Waarde = waarde;
             m_Naam = naam;

@@ -1469,7 +1469,7 @@ namespace AlroVik
         /// <param name="eig">Te verwerken eigenschap.</param>
         /// <param name="dimList">De lijst met parameters die worden ge-update door Revit en daarom liever niet per ongeluk gewijzigd moeten worden.</param>
         /// <returns></returns>
-        public static bool ZetParameterWaarde(Document projDoc, Document famDoc, FamilyManager famMgr, FamilyParameter FamParam, EigenschapDh eig, List<FamilyParameter> dimList)
+        public static bool ZetParameterWaarde(Document projDoc, Document famDoc, FamilyManager famMgr, FamilyParameter FamParam, EigenschapDh eig, List<FamilyParameter> dimList = null)
         {
             bool ParameterIngelezen = false;
             if (famMgr == null)

@@ -28,7 +28,7 @@ namespace RevitDBBImport
         /// Cache keyed by element id value. An element found from several rooms (a shared wall, for
         /// example) keeps the same objects and numbers, and is numbered only once.
         /// </summary>
-        private readonly Dictionary<int, List<IDhModelObject>> mModelobjecten = new Dictionary<int, List<IDhModelObject>>();
+        private readonly Dictionary<long, List<IDhModelObject>> mModelobjecten = new Dictionary<long, List<IDhModelObject>>();
 
         private DhGeGeometrie testgeom;
         private Guid stijlobjectId;
@@ -45,11 +45,11 @@ namespace RevitDBBImport
         public BCBGebouwmodel()
         {
             testgeom = new DhGeGeometrie();
-            DhGeVlakMassief vlakStijl = new DhGeVlakMassief(Color.Silver, new DhGeSchaalSet(true));
+            DhGeVlakMassief vlakStijl = new DhGeVlakMassief(System.Drawing.Color.Silver, new DhGeSchaalSet(true));
             DhGeTekenStijl stijl = new DhGeTekenStijl();
             stijl.VlakStijl.Add(vlakStijl);
             DhGeLijnStijl lijnStijl = new DhGeLijnStijl();
-            DhGeSchaalLijnStijl schaalLijnStijl = new DhGeSchaalLijnStijl(Color.Black, new DhGeSchaalSet(true));
+            DhGeSchaalLijnStijl schaalLijnStijl = new DhGeSchaalLijnStijl(System.Drawing.Color.Black, new DhGeSchaalSet(true));
             schaalLijnStijl.LijnType = DashStyle.Solid;
             lijnStijl.Add(schaalLijnStijl);
             stijl.LijnStijl = lijnStijl;

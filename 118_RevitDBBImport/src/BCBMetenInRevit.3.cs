@@ -337,7 +337,7 @@ namespace RevitDBBImport
 				if (meetWaarde.TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.Richtingen)
 				{
 					double hoogte = 0;
-					List<DhGePunt> hoekpunten = DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(doc, fi, out hoogte);
+					List<DhGePunt> hoekpunten = DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(doc, fi, out hoogte).ToList();
 					DhGePolylijn pl = new DhGePolylijn(hoekpunten);
 					DhGe1DElement ge1d = new DhGe1DElement(pl);
 					// The layer name carries the height found for the frame, e.g. "wd=2.4".
@@ -557,7 +557,7 @@ namespace RevitDBBImport
 			}
 
 			string s_element_naam = omhullend.Name;
-			FamilyNameOpbouw naamOpbouw = new FamilyNameOpbouw()
+			converteer.FamilyNameOpbouw naamOpbouw = new converteer.FamilyNameOpbouw()
 			{
 				FamilyName = s_element_naam
 			};

@@ -441,7 +441,7 @@ namespace RevitDBBImport {
 
             System.Windows.Forms.Form form = new System.Windows.Forms.Form();
             Label label = new Label();
-            TextBox textBox = new TextBox();
+            System.Windows.Forms.TextBox textBox = new System.Windows.Forms.TextBox();
             Button button1 = new Button();
             Button button2 = new Button();
             Button button3 = new Button();

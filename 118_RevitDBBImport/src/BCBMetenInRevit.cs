@@ -411,10 +411,10 @@ namespace RevitDBBImport {
 
     #region helperfuncties
     private void frmDialoogImporteerNaargebouwModel_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e) {
-      BCBHelpToetsing.ToonHelp(10);
+      TelteNor.BELNELORHelpToetsing.ToonHelp(10);
     }
     private void frmDialoogImporteerNaargebouwModel_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent) {
-      BCBHelpToetsing.ToonHelp(10);
+      TelteNor.BELNELORHelpToetsing.ToonHelp(10);
     }
 
     /// <summary>

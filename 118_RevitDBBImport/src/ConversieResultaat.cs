@@ -147,7 +147,7 @@ namespace RevitDBBImport
         /// FamilySymbol, because the type is only chosen after the null check.
         /// </summary>
         public ConversieResultaat(Autodesk.Revit.DB.ElementType val, string Wuid,
-            string RevitTypeCatalogName, string RevitTypeEntry, string RevitTypeContent)
+            string RevitTypeCatalogName = "", string RevitTypeEntry = "", string RevitTypeContent = "")
         {
             this.m_ConversieGelukt = !m_ConversieGeannuleerd;
             if (this.m_ConversieGelukt)

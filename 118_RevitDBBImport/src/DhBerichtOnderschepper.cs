@@ -192,10 +192,10 @@ namespace RevitDBBImport
                 case RvTemplateFunctionData.ConverteerFunctie.ToonDialogVrijTekenen:
                 {
                     cr = new ConversieResultaat();
-                    DhBerichtenService.DhBerichtPlaatsingNaarRevit berCont = converteerInterface.Bericht as
+                    berCont = converteerInterface.Bericht as
                         DhBerichtenService.DhBerichtPlaatsingNaarRevit;
-                    bool ITBC_bericht = berCont.IsVrijTekenen;
-                    bool converteer_parm = converteerInterface.IsVrijTekenenMetDikte;
+                    ITBC_bericht = berCont.IsVrijTekenen;
+                    converteer_parm = converteerInterface.IsVrijTekenenMetDikte;
                     if (!ITBC_bericht)
                     {
                         var vrijheid = berCont.Inhoud.Container.GeefVrijheidsRichtingen();

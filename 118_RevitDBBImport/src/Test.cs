@@ -64,7 +64,7 @@ namespace RevitDBBImport
             Document docFam = doc.EditFamily(myFam);
             Transaction ftrans = new Transaction(docFam);
             ftrans.Start("editfamily");
-            FamilyParameter famPar = ParameterBeheer.FamMgrAddParameter(docFam.FamilyManager, "testparam", BuiltInParameterGroup.INVALID, "Text", false);
+            FamilyParameter famPar = ParameterBeheer.FamMgrAddParameter(docFam.FamilyManager, "testparam", BuiltInParameterGroup.INVALID, ParameterType.Text, false);
             docFam.FamilyManager.Set(famPar, "testvalue");
             ftrans.Commit();
  

@@ -5,6 +5,7 @@ using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
+using CYMELIA;
 using AlroVik;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -87,7 +88,7 @@ namespace RevitDBBImport
                     {
                         GeometrieConstruct = eigenschap.Waarde as DhGeGeometrie;
                         DhBerichtOnderschepper.VoorbereidingDhgNaarRevit(GeometrieConstruct, true, false, 
-                            coarseSchaal:6, mediumSchaal:3, fineSchaal:0);
+                            CoarseSchaal:6, MediumSchaal:3, FineSchaal:0);
                     }
                     else
                     {
@@ -135,10 +136,10 @@ namespace RevitDBBImport
                 conv.FamilyTypeNaam = revitFamilyTypeNaam;
 
                 ConversieResultaat resultaat = conv.MaakNieuweFamily(mProjDoc, conv.FamilyNaam, conv.FamilyTypeNaam, null, null);
-                // Placement only continues when the family was found in the stored catalogue; any
-                // other successful result creates nothing here.
+                // Placement only continues when the result is a family type; any other successful
+                // result creates nothing here.
                 if (resultaat.ConversieGelukt &&
-                    resultaat.type == AanmakenFamilyGevondenInType.GevondenInBCBOpslag)
+                    resultaat.type == ConversieResultaat.ResultaatType.FamilySymbol)
                 {
                     FamilySymbol fs = resultaat.FamilySymbol;
                     Family family = resultaat.FamilySymbol.Family;
@@ -467,7 +468,7 @@ namespace RevitDBBImport
                     "", false, false, "", mRevitCategory, false, false);
 
                 string REVITVersie = this.mProjDoc.Application.VersionNumber;
-                string pad = DhConfiguratie.GeefSolsaRenPad() + "\\Revit\\" + REVITVersie + "\\Family Templates\\";
+                string pad = DhConfiguratie.GeefDigiHuisPad() + "\\Revit\\" + REVITVersie + "\\Family Templates\\";
 
                 string TemplateFileName = Path.Combine(pad, revitFamilyTypeBasis);
 
@@ -488,7 +489,7 @@ namespace RevitDBBImport
                 // the family holds exactly one type.
                 if (famManager.CurrentType != null)
                 {
-                    FamilyType newType = famManager.RenameCurrentType(familyNaam);
+                    famManager.RenameCurrentType(familyNaam);
                 }
                 else
                 {

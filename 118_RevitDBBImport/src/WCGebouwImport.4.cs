@@ -237,7 +237,7 @@ namespace RevitDBBImport
                 con.Bericht = bericht;
                 con.NlSfbCode = "32";
                 con.Bericht = bericht;
-                con.LoggingVoorWoonConnect = con.IModelleer.LoggingVoorWoonConnect = true;
+                con.LoggingVoorWoonConnect = con.IModelleer.LoggingVoorRalviTia = true;
                 fs = con.MaakDeur();             
                 if (con.IModelleer.ErrorLog.Count > 0) //toevoegen loggings van converteerpaneel
                 {

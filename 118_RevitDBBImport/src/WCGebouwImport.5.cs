@@ -119,7 +119,7 @@ namespace RevitDBBImport
             if (fam == null)
             {
                 string currAppVersion = mProjDoc.Application.VersionNumber;
-                string pCuratedSubPath = Path.Combine(DhConfiguratie.GeefSolsaRenPad() + @"\Revit\" + currAppVersion + @"\Family Templates\", @"BCB Kozijn.rft");
+                string pCuratedSubPath = Path.Combine(DhConfiguratie.GeefDigiHuisPad() + @"\Revit\" + currAppVersion + @"\Family Templates\", @"BCB Kozijn.rft");
                 Autodesk.Revit.DB.Document projs = mApplication.NewFamilyDocument(pCuratedSubPath);
                 if (projs == null)
                 {

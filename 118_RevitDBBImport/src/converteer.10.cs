@@ -260,7 +260,7 @@ namespace RevitDBBImport
 			// The family transaction has to be closed before Genereer3DGegevens builds the 3D
 			// body. The same transaction object is started again afterwards for the symbol work.
 			stat = transaction.Commit();
-			buildDocument = Genereer3DGegevens(viewBasedForm3D, doc, BelnelorGeometrie, movZ, -1);
+			buildDocument = Genereer3DGegevens(viewBasedForm3D, doc, BcbGeometrie, movZ, -1);
 			if( buildDocument != null) {
 				// Errors from closing the build document are ignored, so the rest of the family
 				// build continues.
@@ -294,7 +294,7 @@ namespace RevitDBBImport
 					}
 					bool gelukt = true;
 					foreach(FamBewegingskarakteristiek meerijdend in symboolBewegings) {
-						if( ! meerijdend.ZetParameters(BelnelorGeometrie, omschr, draairichting)) {
+						if( ! meerijdend.ZetParameters(BcbGeometrie, omschr, draairichting)) {
 							gelukt = false;
 						}
 					}
@@ -620,7 +620,7 @@ namespace RevitDBBImport
 			if( ! bericht.Contains("tourniquet")) {
 				index = Bericht.Inhoud.Container.Snedes.IndexOf(DhGeometrie.SnedeType.SNEDE_geopend);
 			}			
-			buildDocument = Genereer3DGegevens(viewBasedForm3D, doc, BelnelorGeometrie, movZ, index);
+			buildDocument = Genereer3DGegevens(viewBasedForm3D, doc, BcbGeometrie, movZ, index);
 			if( buildDocument != null) {
 				if( buildDocument.IsValidObject) {
 					try {

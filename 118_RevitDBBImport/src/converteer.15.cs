@@ -607,7 +607,7 @@ namespace RevitDBBImport
             {
                 templatePad = templatePad + ".rft";
             }
-            string sTemplateMap = LorsaLin.DhConfiguratie.GeefSolsaRenPad() + "\\Revit\\" + ProjectDocument.Application.VersionNumber + "\\Family Templates\\";
+            string sTemplateMap = LorsaLin.DhConfiguratie.GeefDigiHuisPad() + "\\Revit\\" + ProjectDocument.Application.VersionNumber + "\\Family Templates\\";
             return File.Exists(Path.Combine(sTemplateMap, templatePad));
         }
 

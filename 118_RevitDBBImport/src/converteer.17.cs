@@ -134,7 +134,7 @@ namespace RevitDBBImport
 
                     // This call can replace materiaalId, the style ids, originStamp and
                     // masterstijl through ref. Everything after it uses the replaced values.
-                    DhRvGrondstofEigenschappen grondstofEigenschappen = DhGeometrieHelpers.GeefOrigineleGrondstofVoorSchil(
+                    DhRevitDBBCommon.Materialen.DhRvGrondstofEigenschappen grondstofEigenschappen = DhGeometrieHelpers.GeefOrigineleGrondstofVoorSchil(
                         BcbGeometrie, model3d[i], i, BCBGrondstoffenEigenschappen, ref materiaalId,
                         ref origineelStijlDefObjectId, ref masterStijlDefObjectId, ref originStamp, ref masterstijl);
 

@@ -132,7 +132,7 @@ namespace RevitDBBImport
       }
       return IsGezet;
     }
-    private bool ZetProfileFlipped(Document famDocument, Sweep sweep, bool flip)
+    private bool ZetProfileFlipped(Document famDocument, Sweep sweep, bool flip = false)
     {
       bool KoppelingGelukt = false;
       try
@@ -164,7 +164,7 @@ namespace RevitDBBImport
 
       return KoppelingGelukt;
     }
-    private bool KoppelProfielEnOmschrijving(Document famDocument, Family profileFam, Sweep sweep, bool WijzigProfileNaam, string omschrijving, ref int Volgnr, bool flip)
+    private bool KoppelProfielEnOmschrijving(Document famDocument, Family profileFam, Sweep sweep, bool WijzigProfileNaam, string omschrijving, ref int Volgnr, bool flip = false)
     {
       bool KoppelingGelukt = false;
       try

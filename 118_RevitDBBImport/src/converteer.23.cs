@@ -539,7 +539,7 @@ namespace RevitDBBImport
         /// Geef aan dat er een materiaal parameter gezet is op de elementen in het familiedocument. Deze instantieparameter wordt gevuld met
         /// een materiaal op basis van het get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM)
         /// </summary>
-        public  static bool zetMateriaalInFamily(Element newElem, converteer converteerInterface, Document ProjectDocument, Document FamilyDocument, Material ElemMateriaal = null)
+        public  static bool zetMateriaalInFamily(Element newElem, converteer converteerInterface, Document ProjectDocument, Document FamilyDocument = null, Material ElemMateriaal = null)
         {            
             bool result = false;
             // The static flag makes this a one-shot. Once a material has been applied, later calls

@@ -558,7 +558,7 @@ namespace RevitDBBImport
                 // requested region folder wins and is cut back to the folder above the region.
                 if (string.IsNullOrEmpty(general_datalocation) && mProjectDocument != null && mProjectDocument.IsValidObject)
                 {
-                    IDictionary<int, string> paths = mProjectDocument.Application.GetLibraryPaths();
+                    IDictionary<string, string> paths = mProjectDocument.Application.GetLibraryPaths();
                     foreach (string str2 in paths.Values)
                     {
                         if (string.IsNullOrEmpty(deflocation) && str2.Contains("\\Autodesk\\Libraries"))

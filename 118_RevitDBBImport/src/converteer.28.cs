@@ -594,7 +594,7 @@ namespace RevitDBBImport
         {
             //Parameter Type
             FamilyParameter famParam = null;
-            famParam = FamilyBeheer.ParameterBeheer.GeefFamilyParameter(FamDoc, famMgr, ParameterNameBCBWUID, BuiltInParameterGroup.INVALID, SpecTypeId.String.Text, false);
+            famParam = FamilyBeheer.ParameterBeheer.GeefFamilyParameter(FamDoc, famMgr, ParameterNameBCBWUID, BuiltInParameterGroup.INVALID, ParameterType.Text, false);
 
             if (famParam != null)
             {

@@ -45,7 +45,7 @@ namespace RevitDBBImport
         /// <param name="Merk">De parameter op het tabblad Fabrikant</param>
         /// <returns>Een indicator (true bij geslaagd)</returns>
 
-        public static bool KoppelFamilyParameters(string WUIDAlsString, converteer conversieData, Document FamDoc, bool readOnly, string Merk, string ModelStr, bool InclAanmakenEnFormules)
+        public static bool KoppelFamilyParameters(string WUIDAlsString, converteer conversieData, Document FamDoc, bool readOnly, string Merk = "", string ModelStr = "", bool InclAanmakenEnFormules = true)
         {
             bool retVal = false;
             using (PerfTimer tim = new PerfTimer("KoppelFamilyParameters"))

@@ -930,7 +930,7 @@ namespace RevitDBBImport
                                                     if (famDoc != null)
                                                     {
                                                         famMgr = famDoc.FamilyManager;
-                                                        IList<FamilyParameter> familyParams = famMgr.Parameters;
+                                                        IList<FamilyParameter> familyParams = famMgr.GetParameters();
                                                         foreach (FamilyParameter pf in familyParams)
                                                         {
                                                             // Add throws on a duplicate parameter name, which

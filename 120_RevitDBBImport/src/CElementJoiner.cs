@@ -321,7 +321,7 @@ namespace RevitDBBImport
             XYZ normal = new XYZ(0, 0, 1);
             XYZ ne = new XYZ(0, 0, -1);
             XYZ origin = new XYZ(0, 0, 0);
-            Plane topplane = RevitVersieOndersteuning.CreateNewPlane(normal, origin);
+            Plane topplane = ZenneZo.RevitVersieOndersteuning.CreateNewPlane(normal, origin);
             Face tfc = null;
             Face bfc = null;
 
@@ -364,7 +364,7 @@ namespace RevitDBBImport
                     origin = (bfc.Evaluate(new UV()));
                 }
             }
-            return RevitVersieOndersteuning.CreateNewPlane(normal, origin);
+            return ZenneZo.RevitVersieOndersteuning.CreateNewPlane(normal, origin);
         }
 
         public Solid getSolid()

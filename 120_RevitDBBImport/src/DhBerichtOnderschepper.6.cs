@@ -127,7 +127,7 @@ namespace RevitDBBImport
             #endregion
 
             #region Extensions
-            ObjectEnElements objEnElements = GeefObjectEnElementsVoorSpecifiekeParams();
+            Utils.ObjectEnElements objEnElements = GeefObjectEnElementsVoorSpecifiekeParams();
             if (objEnElements != null)
             {
                 // Specific parameters and the type function are only set when this returns an
@@ -195,7 +195,7 @@ namespace RevitDBBImport
             #endregion
 
             #region Extensions
-            ObjectEnElements objEnElements = GeefObjectEnElementsVoorSpecifiekeParams();
+            Utils.ObjectEnElements objEnElements = GeefObjectEnElementsVoorSpecifiekeParams();
             if (objEnElements != null)
             {
                 ZetSpecifiekeParameters(wt);

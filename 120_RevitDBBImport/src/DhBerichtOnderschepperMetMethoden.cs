@@ -403,7 +403,7 @@ namespace RevitDBBImport
                             {
                                 // Once the type values have been written, the cache is cleared
                                 // after each element, so the next element reads its own values.
-                                if (DhBerichtOnderschepper.converteer.KozijnTypeParametersVerwerkt)
+                                if (converteer.KozijnTypeParametersVerwerkt)
                                 {
                                     DhBerichtOnderschepper.KozijnTypeParameters.Clear();
                                 }
@@ -610,7 +610,7 @@ namespace RevitDBBImport
                             DBBTransaction.Commit();
                             // Tells PlaatsOfVervang that the cached type values have been written,
                             // so it clears the cache after this element.
-                            DhBerichtOnderschepper.converteer.KozijnTypeParametersVerwerkt = true;
+                            converteer.KozijnTypeParametersVerwerkt = true;
                         }
                         else
                             DBBTransaction.RollBack();

@@ -154,7 +154,7 @@ namespace RevitDBBImport
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             Autodesk.Revit.DB.Document doc = commandData.Application.ActiveUIDocument.Document;
-            return ImporteerDhGeometrie(doc, overRulePath, commandData.Application );
+            return ImporteerDhGeometrieWwerkt(doc, overRulePath, commandData.Application );
 
         }
         /// <summary>

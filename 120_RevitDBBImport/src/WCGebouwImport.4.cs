@@ -158,7 +158,7 @@ namespace RevitDBBImport
 						externePerimeter.Transformeer(plaatsing);
 
 						DhGeOppervlak oppervlak = new DhGeOppervlak(externePerimeter);
-						DhGeTransformatie projectietransform = ((DhGeObject)oppervlak.BasisVlak.NaarGlobaal).Copy() as DhGeTransformatie;
+						DhGeTransformatie projectietransform = ((DhGeObject)((DhGeBasisVlakPlat)oppervlak.BasisVlak).NaarGlobaal).Copy() as DhGeTransformatie;
 						// The frame is shifted along its third column, the face normal, before
 						// extruding 300 in the negative direction, so the solid reaches through
 						// the roof on both sides of the face.

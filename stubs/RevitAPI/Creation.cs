@@ -232,7 +232,8 @@ namespace Autodesk.Revit.Creation
             return r;
         }
         public Area NewArea(ViewPlan v, UV p) => mDoc.Voegtoe(new Area { Naam = "Area", LevelId = v.LevelId, Location = new LocationPoint(new XYZ(p.U, p.V, 0), 0), Category = mDoc.Categorie(BuiltInCategory.OST_Areas) });
-        public ModelCurve NewAreaBoundaryLine(SketchPlane s, Curve c, ViewPlan v) => NewModelCurve(c, s);
+        public AreaBoundaryLine NewAreaBoundaryLine(SketchPlane s, Curve c, ViewPlan v) => CurveElement.Maak<AreaBoundaryLine>(mDoc, c, s, BuiltInCategory.OST_Lines);
+        public ReferencePlane NewReferencePlane2(XYZ bel, XYZ vrij, XYZ derde, View v) => mDoc.Voegtoe(new ReferencePlane { mBel = bel, mVrij = vrij, mRichting = derde - bel, Naam = "Reference Plane" });
         public ExtrusionRoof NewExtrusionRoof(CurveArray profiel, ReferencePlane vlak, Level niveau, RoofType t, double begin, double einde) =>
             mDoc.Voegtoe(new ExtrusionRoof { Naam = t.Name, mTypeId = t.Id, LevelId = niveau.Id, Category = mDoc.Categorie(BuiltInCategory.OST_Roofs) });
     }

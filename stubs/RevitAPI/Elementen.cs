@@ -89,6 +89,7 @@ namespace Autodesk.Revit.DB
     {
         public FloorType FloorType { get => Document.GetElement(mTypeId) as FloorType; set => ChangeTypeId(value.Id); }
         internal IList<CurveLoop> Omtrek = new List<CurveLoop>();
+        public static Floor Create(Document d, IList<CurveLoop> omtrek, ElementId type, ElementId niveau, bool constructief, Line helling, double hoek) => Create(d, omtrek, type, niveau);
         public static Floor Create(Document d, IList<CurveLoop> omtrek, ElementId type, ElementId niveau)
         {
             var f = d.Voegtoe(new Floor { Naam = "Floor", LevelId = niveau, mTypeId = type, Omtrek = omtrek, Category = d.Categorie(BuiltInCategory.OST_Floors) });
@@ -180,6 +181,7 @@ namespace Autodesk.Revit.DB
     public class Grid : Element
     {
         public Curve Curve { get; internal set; }
+        public static Grid Create(Document d, Line l) => d.Voegtoe(new Grid { Curve = l, Naam = (d.Elementen.OfType<Grid>().Count() + 1).ToString(), Category = d.Categorie(BuiltInCategory.OST_Grids) });
     }
 
     public class Phase : Element { }

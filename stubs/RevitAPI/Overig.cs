@@ -540,6 +540,33 @@ namespace Autodesk.Revit.DB
                 .Where(f => f.FaceNormal.DotProduct(o) * (zijde == ShellLayerType.Exterior ? 1 : -1) > 0.999)
                 .Select(f => new Reference(h) { Vlak = f }).ToList();
         }
+        public static IList<Reference> GetTopFaces(HostObject h) => Vlakken(h, 1);
+        public static IList<Reference> GetBottomFaces(HostObject h) => Vlakken(h, -1);
+        static IList<Reference> Vlakken(HostObject h, int zijde) =>
+            h.get_Geometry(new Options()).OfType<Solid>().SelectMany(s => s.mVlakken).Where(f => f.FaceNormal.Z * zijde > 0.001).Select(f => new Reference(h) { Vlak = f }).ToList();
+    }
+
+    public enum BooleanOperationsType { Union, Difference, Intersect }
+
+    /// <summary>Plain: a union takes the faces of the second solid into the first; difference and intersection leave it as it was.</summary>
+    public static class BooleanOperationsUtils
+    {
+        public static void ExecuteBooleanOperationModifyingOriginalSolid(Solid origineel, Solid ander, BooleanOperationsType soort)
+        {
+            if (soort == BooleanOperationsType.Union) origineel.mVlakken.AddRange(ander.mVlakken);
+        }
+    }
+
+    /// <summary>Plain: the cuts are remembered per element; the geometry stays.</summary>
+    public static class SolidSolidCutUtils
+    {
+        internal static readonly List<Tuple<ElementId, ElementId>> Sneden = new List<Tuple<ElementId, ElementId>>();
+        public static void AddCutBetweenSolids(Document d, Element gesneden, Element snijder) => Sneden.Add(Tuple.Create(gesneden.Id, snijder.Id));
+    }
+
+    public static class InstanceVoidCutUtils
+    {
+        public static void AddInstanceVoidCut(Document d, Element gesneden, Element snijder) => SolidSolidCutUtils.AddCutBetweenSolids(d, gesneden, snijder);
     }
 
     public static class PartUtils
@@ -550,7 +577,11 @@ namespace Autodesk.Revit.DB
 
     public static class BuiltInFailures
     {
-        public static class JoinElementsFailures { public static FailureDefinitionId CannotJoinElementsWarn { get; } = new FailureDefinitionId { Guid = new Guid("4a4b1e4c-1f0e-4c39-a4c6-6b6f2d2d9a01") }; }
+        public static class JoinElementsFailures
+        {
+            public static FailureDefinitionId CannotJoinElementsWarn { get; } = new FailureDefinitionId { Guid = new Guid("4a4b1e4c-1f0e-4c39-a4c6-6b6f2d2d9a01") };
+            public static FailureDefinitionId JoiningDisjointWarn { get; } = new FailureDefinitionId { Guid = new Guid("4a4b1e4c-1f0e-4c39-a4c6-6b6f2d2d9a02") };
+        }
     }
 }
 

@@ -348,6 +348,9 @@ namespace Autodesk.Revit.UI
         public string HelpPath { get; }
     }
 
+    public enum FaceBasedPlacementType { Default, PlaceOnFace, PlaceOnVerticalFace, PlaceOnWorkPlane }
+    public class PromptForFamilyInstancePlacementOptions { public FaceBasedPlacementType FaceBasedPlacementType { get; set; } }
+
     public class UIDocument
     {
         public UIDocument(Document d) { Document = d; Selection = new Selection.Selection(d); }
@@ -363,6 +366,7 @@ namespace Autodesk.Revit.UI
         public void ShowElements(ICollection<ElementId> ids) { }
         public void ShowElements(Element e) { }
         public void PromptForFamilyInstancePlacement(FamilySymbol s) => throw new Exceptions.OperationCanceledException("The placement was cancelled.");
+        public void PromptForFamilyInstancePlacement(FamilySymbol s, PromptForFamilyInstancePlacementOptions opties) => PromptForFamilyInstancePlacement(s);
         public void PostRequestForElementTypePlacement(ElementType t) { }
     }
 
@@ -443,7 +447,7 @@ namespace Autodesk.Revit.UI
         public static RevitCommandId LookupPostableCommandId(PostableCommand c) => new RevitCommandId("ID_" + c);
     }
 
-    public enum PostableCommand { AreaPlan, ArchitecturalFloor, BrowserOrganizationSheets, CalloutRectangular, Camera, Default3DView, DefaultThreeDView, DraftingView, DuplicateAsDependent, DuplicateSchedule, DuplicateView, DuplicateWithDetailing, EditGroup, Elevation, ExportLayout, FloorPlan, KeynoteLegend, Legend, MaterialTakeOff, ModelLine, Modify, NewSheet, NoteBlock, ProjectInformation, ProjectPhases, ReflectedCeilingPlan, Schedule, Section, SelectByIsolateCategories, SheetList, StructuralPlan, ViewList, Wall }
+    public enum PostableCommand { AreaPlan, ArchitecturalFloor, BrowserOrganizationSheets, CalloutRectangular, Camera, Default3DView, DefaultThreeDView, DraftingView, DuplicateAsDependent, DuplicateSchedule, DuplicateView, DuplicateWithDetailing, EditGroup, Elevation, ExportLayout, FloorPlan, KeynoteLegend, Legend, MaterialTakeOff, ModelLine, Modify, NewSheet, NoteBlock, ProjectInformation, ProjectPhases, ReflectedCeilingPlan, Schedule, Section, SelectByIsolateCategories, SheetList, StructuralPlan, ViewList, Wall, Room }
 
     public class DockablePaneId
     {

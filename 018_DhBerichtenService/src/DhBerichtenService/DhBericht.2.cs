@@ -23,7 +23,9 @@ public enum ePostAdres
 	// the CAD packages and object browsers that 003 (CYMELIA) places into and measures in
 	Architect, Mercurius, HnsCadWerktekening, ArchiCad, VisioCAD, PakketMet3delenV2, PakketMet3delenV3, PakketMet20delen, PakketMet40delen,
 	Powerbuilder, MicroStation, apDHObjectBrowserMetCAD, apDHObjectBrowserMetKAD, apDHObjectBrowserMetProduct, apDHObjectBrowserMetWarehouse,
-	Revit = DhRevit, dhaRevit = DhRevit, CAD = DhRevit
+	Revit = DhRevit, dhaRevit = DhRevit, CAD = DhRevit,
+	// the senders and receivers that 118's conversion and measuring name
+	afCAD = DhACAD, afDhRevitDBBImport = DhRevit, CADCoordinator, AutocadAddInApplicatie, STABU_Assemblage, _PpsPostAdres, dpLabelBijKoppelVlak
 }
 /// <summary>
 /// Sequential layout with pointer-sized dwData and lpData mirrors the native COPYDATASTRUCT. cbData

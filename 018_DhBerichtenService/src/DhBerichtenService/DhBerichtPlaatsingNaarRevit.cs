@@ -72,7 +72,7 @@ namespace DhBerichtenService
         /// family travels by RfaBestandsnaam.
         /// </summary>
         public DhRfaDocument RfaData { get; set; }
-        public DhDbObject GrondstofData { get; set; }
+        public DhDeelObject GrondstofData { get; set; }
 
         public DhBerichtPlaatsingNaarRevit()
         {
@@ -150,6 +150,13 @@ namespace DhBerichtenService
         {
             DhByteArray ret = new DhByteArray();
             ret.AddRange(mBIMData);
+            return ret;
+        }
+
+        public DhByteArray GeefOpbouwDataAlsByteArray()
+        {
+            DhByteArray ret = new DhByteArray();
+            ret.AddRange(OpbouwData ?? new byte[0]);
             return ret;
         }
 

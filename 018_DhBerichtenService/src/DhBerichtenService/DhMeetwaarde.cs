@@ -22,6 +22,7 @@ namespace DhBerichtenService
         [ComVisible(false)]
         public List<string> PAIDs { get; set; }
         public string WUID { get; set; }
+        public string Naam { get; set; }
         /// <summary>
         /// The version of the stored measurement (003's sums of measurements write it).
         /// </summary>

@@ -105,7 +105,8 @@ namespace DhGeometrie
     Technisch,
     Presentatie,
     Onbepaald,
-    Laatste
+    Laatste,
+    Neutraal = Onbepaald
   }
   [System.Runtime.InteropServices.Guid("7DF58346-9578-4FBB-9C75-DF059305CB3B")]
   public
@@ -140,7 +141,9 @@ namespace DhGeometrie
     Optioneel,
     Informatief,
     Tekenhulp,
-    Markering
+    Markering,
+    // the states 118's conversion leaves out of a family
+    Onzichtbaar, BeeldSchermUit, Niet, Wit
   }
   [System.Runtime.InteropServices.Guid("3D38282A-45C0-4E30-9BDE-BE0B093317A5")]
   public
@@ -255,7 +258,8 @@ namespace DhGeometrie
     Difference = difference,
     Subtract = difference,
     Aftrekken = difference,
-    Intersection = intersection
+    Intersection = intersection,
+    Exclusion = difference
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
   public
@@ -294,7 +298,9 @@ namespace DhGeometrie
     Beweegbaar,
     MinipaneelKnoop,
     // the detail section 064 falls back on when a build-up has no front view
-    Detail
+    Detail,
+    // the frame sections and views 118's conversion looks up
+    Hoofdsnede, SNEDE_open, SNEDE_geopend, kozijn, Plattegrond, Dwarsdoorsnede
   }
   /// <summary>
   /// Bouwstatus.

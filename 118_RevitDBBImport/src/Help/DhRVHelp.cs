@@ -20,7 +20,7 @@ namespace RevitDBBImport.Help
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             // Always reports success, even if showing help fails silently.
-            TelteNor.BCBHelp.ToonHelp(1);
+            TelteNor.BELNELORHelp.ToonHelp(1);
             return Result.Succeeded;
         }
     }

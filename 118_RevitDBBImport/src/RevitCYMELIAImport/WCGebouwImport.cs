@@ -48,7 +48,7 @@ namespace RevitDBBImport
         {
           DhGeLaag laag = maat.Laag;
           DhGeTekstStijl tekstStijl = maat.TekstStijl;
-          DhGeMaatlijnStijl maatlijnStijl = maat.MaatlijnStijl;
+          DhGeLijnStijl maatlijnStijl = maat.MaatlijnStijl;
           int punten = maat.Count;
           DhGePunt pStart = maat.GeefStartPunt();
           bool heeftRepInfo = maat.HeeftRepetitieInfo;

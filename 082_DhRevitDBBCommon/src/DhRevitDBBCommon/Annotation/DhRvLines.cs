@@ -129,7 +129,7 @@ namespace DhRevitDBBCommon.Annotation {
     /// Maakt Revit Curve vanuit DHG segment
     /// </summary>
     /// <param name="minlengte">De lengte in millimeters, -1 voor superkort</param>
-    public static Curve MaakCurve(Document doelDocument, DhGeSegment segment, double minlengte, double offset = 0) {
+    public static Curve MaakCurve(Document doelDocument, DhGeSegment segment, double minlengte = -1, double offset = 0) {
       // Lengths here are in millimetres. A negative minimum falls back to the smallest Revit curve
       // length, which is kept in feet and converted with 304.8.
       double segLen = segment.Lengte();

@@ -38,7 +38,7 @@ namespace DhRevitDBBCommon.Family
         /// the conversion typing (which may change Bericht), then the system-family shortcut, and
         /// only then the template override.
         /// </summary>
-        public DhRvTemplateFunctionData(DhBerichtenService.DhBerichtPlaatsingNaarRevit Bericht, Autodesk.Revit.DB.Document ProjDoc, string overrideNaam, string RevitCategory, string Omschrijving, string BCBWizardKeuze, bool BCBPlaatsoptieSOLRADEXLijnvormig, bool VanDialoogPlaatsingsnopties)
+        public DhRvTemplateFunctionData(DhBerichtenService.DhBerichtPlaatsingNaarRevit Bericht, Autodesk.Revit.DB.Document ProjDoc, string overrideNaam, string RevitCategory, string Omschrijving, string BCBWizardKeuze, bool BCBPlaatsoptieSOLRADEXLijnvormig, bool VanDialoogPlaatsingsnopties = false)
         {
             InvoerOk = true;
 
@@ -1612,6 +1612,7 @@ namespace DhRevitDBBCommon.Family
             DhStructural_Trusses = 80,
             DhTelephone_Devices = 81,
             DhWires = 82,
+            Kozijn = DhWindows,
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace DhRevitDBBCommon.Materialen
         public static Material MaakMaterialVanDhg(Document doelDocument, Guid elementMateriaalId, 
                                                   DhGeGeometrie Geom, Guid StijlDefObjectId, Guid StijlObjectId,
                                                   DhGeAfbeeldStempel3D stempel3DWeergave, DhRvGrondstofEigenschappen GrondstofEigenschappen,
-                                                  Guid StijlDefObjectId2D, string OverrideArceerPatroonSurface,
+                                                  Guid StijlDefObjectId2D = default(Guid), string OverrideArceerPatroonSurface = null,
                                                   bool forceerTekenstijlDef = false)
         {
             // Stays null when either document or Geom is null, and the caller then gets null back.
