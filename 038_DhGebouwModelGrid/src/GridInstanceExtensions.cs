@@ -35,6 +35,16 @@ namespace DhGebouwModel.Grid
 
         public static DhStramienSegment GetGridLine(this DhInstantie instance) => ConstructionGeometry.GetGridLine(instance);
 
+        public static DhGeOppervlak GetWorldSurface(this DhInstantie instance) => ConstructionGeometry.GetWorldSurface(instance);
+
+        public static DhGeSegment GetWorldLine(this DhInstantie instance) => ConstructionGeometry.GetWorldLine(instance);
+
+        public static DhGeTransformatie GetWorldPlacement(this DhInstantie instance) => ConstructionGeometry.GetWorldPlacement(instance);
+
+        public static DhInstantie GetGridParent(this DhInstantie instance) => ConstructionGeometry.GetGridParent(instance);
+
+        public static void FillGridProperties(this DhInstantie instance, DhStramienObject grid, DhInstantiesModel buildModel = null) => GridConstructionCreator.FillGridProperties(instance, grid, buildModel);
+
         public static void SetGridLine(this DhInstantie instance, DhStramienSegment line) => ConstructionGeometry.SetGridLine(instance, line);
 
         public static void SetGridPlacement(this DhInstantie instance, DhStramien0DPlaatsing placement) => ConstructionGeometry.SetGridPlacement(instance, placement);

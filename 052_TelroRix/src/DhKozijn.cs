@@ -412,6 +412,21 @@ namespace TelroRix
             return !string.IsNullOrEmpty(grid);
         }
 
+
+        /// <summary>
+        /// Verzekert dat een kozijn-instantie een kozijn is dat uit zijn geometrie te lezen valt: het grid wordt uit
+        /// de geometrie gelezen (bij een ontwerpkozijn alleen als alsOntwerpKozijn). DhException als de instantie
+        /// geen kozijn is of geen geometrie heeft.
+        /// </summary>
+        public static DhKozijnGrid VerzekerKozijnVanGeometrie(DhInstantie instantie, bool alsOntwerpKozijn = true)
+        {
+            if (instantie == null || !instantie.IsKozijn()) throw new DhException("Geen kozijn");
+            if (IsOntwerpKozijn(instantie) && !alsOntwerpKozijn) return null;
+            DhGeGeometrie geometrie = instantie.GeefEigenschapWaarde<DhGeGeometrie>(GalreLin.Property.BuildingPartGeometry, null);
+            if (geometrie == null) throw new DhException("Kozijn " + instantie.Naam + " heeft geen geometrie");
+            return DhKozijnGrid.Lees(geometrie);
+        }
+
         #endregion
     }
 }

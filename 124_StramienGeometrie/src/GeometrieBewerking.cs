@@ -11,6 +11,25 @@ namespace Stramien.Geometrie
 
 	public class GeometrieBewerking
 	{
+		/// <summary>
+		/// Het eerste massieve element in de elementen; in een modelplaatsing wordt in de definitie gezocht en komt
+		/// het gevonden element met de plaatsing mee. Null als er geen is.
+		/// </summary>
+		public static DhGeElement GeefMassiefElementUitModel3D(DhGeGeometrie geometrie, DhGeElementen elementen)
+		{
+			foreach (DhGeElement element in elementen)
+			{
+				if (element is DhGeMassiefElement) return element;
+				DhGeElementen definitie = (element as DhGeModelPlaatsing) == null ? null : geometrie.ModelDefinities[(element as DhGeModelPlaatsing).Code] as DhGeElementen;
+				DhGeElement gevonden = definitie == null ? null : GeefMassiefElementUitModel3D(geometrie, definitie);
+				if (gevonden == null) continue;
+				DhGeElement kopie = gevonden.Copy() as DhGeElement;
+				kopie.Transformeer((element as DhGeModelPlaatsing).NaarGlobaal);
+				return kopie;
+			}
+			return null;
+		}
+
 		public static string RuimteTekstComponentCode = "ATEKST29";
 
 		public const string VlakMarkeringCode = "SMARK-T4";

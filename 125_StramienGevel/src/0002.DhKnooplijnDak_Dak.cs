@@ -240,7 +240,7 @@ namespace Stramien.Gevel
                 DhGeometrie.DhGeLijnSegment stramienKnooplijn3D = new DhGeometrie.DhGeLijnSegment(StramienKnooplijn);
                 DhGeometrie.DhGe2DLijnvormigePlaatsing stramienPlaatsing3d = new DhGeometrie.DhGe2DLijnvormigePlaatsing("lijnsegment",
                     new DhGeometrie.DhGePolylijn(stramienKnooplijn3D), new DhGeometrie.DhGeSchaalSet(true));
-                stramienPlaatsing3d.WeergaveStatus = DhGeometrie.WeergaveStatusType.Weergeven;
+                stramienPlaatsing3d.WeergaveStatus = DhGeometrie.WeergaveStatusType.Verplicht;
                 doelGeometrie.Model3D.Add((DhGeometrie.DhGe0DElement)stramienPlaatsing3d);
             }
         }

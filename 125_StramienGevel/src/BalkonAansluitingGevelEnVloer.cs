@@ -97,7 +97,7 @@ namespace Stramien.Gevel
                     punten.Add(new DhGePunt(-1, 0, -1000));
 
                     DhGe2DLijnvormigePlaatsing LinePart1 = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(punten), new DhGeSchaalSet());
-                    LinePart1.WeergaveStatus = WeergaveStatusType.Inactief; //Lijnsegment niet weergeven
+                    LinePart1.WeergaveStatus = WeergaveStatusType.Tekenhulp; //Lijnsegment niet weergeven
                     Model.Add(LinePart1);
                 }
                 Model.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, 0)));

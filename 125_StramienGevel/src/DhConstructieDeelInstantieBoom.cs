@@ -243,7 +243,7 @@ namespace Stramien.Gevel
 					if (oldToReplaceConstruction.Items[keyVal] != null && oldToReplaceConstruction.Items[keyVal].Waarde != null)
 					{
 						instantieVanGeneratedLayout.Items[keyVal].Waarde = oldToReplaceConstruction.Items[keyVal].Waarde;
-						instantieVanGeneratedLayout.Items[keyVal].WijzigStatus = LorsaLin.eWijzigStatus.Gewijzigd;
+						instantieVanGeneratedLayout.Items[keyVal].WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
 					}
 				}
 			}
@@ -380,7 +380,7 @@ namespace Stramien.Gevel
 					else
 					{
 						kozijndeel0D.SetGridPlacement(new DhStramien0DPlaatsing(
-							new DhStramienLokatie(plaatsing0D.Van, plaatsing0D.VanOffset), eReferentiePunt.Linksonder, plaatsing0D.HoekZ));
+							new DhStramienLokatie(plaatsing0D.Van, plaatsing0D.VanOffset), eReferentiePunt.LinksOnderVoor, plaatsing0D.HoekZ));
 						layout.AddStructureItem(StructureItem.ConstructionPhysicalObjects, kozijndeel0D);
 					}
 				}

@@ -1,5 +1,5 @@
-using Ruimte;
-using DH_Stramien;
+using Stramien.Ruimte;
+using DhStramien;
 namespace Stramien.Gevel
 {
     /// <summary>

@@ -4,13 +4,13 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using LorsaLin;
 using DhGebouwModel.Grid;
-using DhGebouwModel.Wand;
-using DhGebouwModel.Wand.Interfaces;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using DhInvoegen;
 using DhObject;
-using FenteNia.Opbouw;
+using FenteNia;
 using LantaLio;
 using GalreLin;
 using Stramien.Geometrie;
@@ -342,7 +342,7 @@ namespace Stramien.Gevel {
             DhGe2DVlakvormigePlaatsing plaatsing = new DhGe2DVlakvormigePlaatsing("dakvlak", new DhGeOppervlak(oppervlak), new DhGeSchaalSet(true))
             {
                 HoogteInfo = new DhGeHoogteInfo(0, -lengte),
-                WeergaveStatus = WeergaveStatusType.AltijdWeergeven
+                WeergaveStatus = WeergaveStatusType.Verplicht
             };
 
             // Verwijder de BCB correctie

@@ -1,7 +1,7 @@
 using System.Linq;
 using LorsaLin;
-using DhGebouwModel.Wand;
-using DhGebouwModel.Wand.Interfaces;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhObject;
 using GalreLin;

@@ -52,7 +52,7 @@ namespace Stramien.Gevel {
                 new DhGeOppervlak(oppervlak), new DhGeSchaalSet(true))
             {
                 HoogteInfo = new DhGeHoogteInfo(0, 0),
-                WeergaveStatus = WeergaveStatusType.AltijdWeergeven
+                WeergaveStatus = WeergaveStatusType.Verplicht
             };
             plaatsingVlak.Transformeer(trans);
             doelGeometrie.Model3D.Add(plaatsingVlak);

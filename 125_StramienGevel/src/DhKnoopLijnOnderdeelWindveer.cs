@@ -1,5 +1,5 @@
-using DhGebouwModel.Wand;
-using DhGebouwModel.Wand.Interfaces;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhObject;
 

@@ -57,7 +57,7 @@ namespace Stramien.Gevel
         /// Reads "aantal constructies" and then the items "bouwdeel soort 1" up to "bouwdeel soort
         /// n". When the list count already equals n, nothing is read again.
         /// </summary>
-        protected bool Analyseer()
+        protected internal bool Analyseer()
         {
             if (mInstantie == null) return false;
             var count = (int)Instantie.Items["aantal constructies"].Waarde;
@@ -399,7 +399,7 @@ namespace Stramien.Gevel
                     var overstek = Instantie.GeefEigenschap("overstekmaat", ref isAanwezig);
                     if (isAanwezig)
                     {
-                        var overstekWaarde = overstek.ObjectToDouble(out isAanwezig);
+                        var overstekWaarde = DhWaarde.ObjectToDouble(overstek, out isAanwezig);
                         DhGeTransformatie corr = null;
                         if (Instantie.Naam.ToLower().Contains("nok"))
                         {

@@ -1,5 +1,5 @@
 using Stramien.Geometrie;
-using DhGebouwModel.Basis;
+using DhGebouwModel;
 using DhGeometrie;
 using GalreLin;
 using DhGebouwModel;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Stramien.Geometrie;
-using DhGebouwModel.Basis;
+using DhGebouwModel;
 using DhGeometrie;
 using GalreLin;
 

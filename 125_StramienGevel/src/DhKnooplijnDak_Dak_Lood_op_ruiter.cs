@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using DhGebouwModel.BeheerFuncties;
-using DhGebouwModel.Objecten.Constructies;
-using DhGebouwModel.Schei;
-using DhGebouwModel.SchillenBeheer;
-using DhGebouwModel.Stramien;
+using DhGebouwModel;
+using DhGebouwModel;
+using DhGebouwModel;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhObject;
 using GalreLin;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using DhGebouwModel.BeheerFuncties;
-using DhGebouwModel.Objecten.Constructies;
-using DhGebouwModel.Stramien;
+using DhGebouwModel;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhObject;
 using GalreLin;

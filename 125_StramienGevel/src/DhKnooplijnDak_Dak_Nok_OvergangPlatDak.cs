@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DhGebouwModel.Stramien;
-using DhGebouwModel.TekenSymbolen;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhObject;
 using GalreLin;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DhGebouwModel.BeheerFuncties;
-using DhGebouwModel.Stramien;
+using DhGebouwModel;
+using DhGebouwModel;
 using DhGeometrie;
 using DhObject;
 using GalreLin;

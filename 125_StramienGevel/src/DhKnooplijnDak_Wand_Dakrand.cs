@@ -6,7 +6,7 @@ using DhGebouwModel;
 using LorsaLin;
 using FenteNia;
 using Stramien.Ruimte;
-using Stramien.Schillen;
+using Stramien.Geometrie;
 
 namespace Stramien.Gevel
 {

@@ -66,7 +66,7 @@ namespace Stramien.Gevel
 				return true;
 			}
 
-			foreach (var opb in samenstelling.GeefOpbouwItems ()) {
+			foreach (DhItemOpbouw opb in samenstelling.GeefOpbouwItems ()) {
 				// Only the first relation of a build-up item is used; a later item with the same
 				// id replaces an earlier connection.
 				if (opb.Relatie != null && opb.Relatie.Count != 0 ) {

@@ -3,6 +3,7 @@ namespace Stramien.Gevel {
     using System;
     using System.Collections.Generic;
     using DhGeometrie;
+    using DhGeometrie = global::DhGeometrie;
     using DhObject;
     using GalreLin;
 

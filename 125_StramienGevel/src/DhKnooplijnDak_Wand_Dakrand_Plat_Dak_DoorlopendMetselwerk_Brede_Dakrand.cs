@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DhBasisKnoopLijnen;
-using Stramien.Referenties;
+using Stramien.Geometrie;
+using Stramien.Geometrie;
 using DhObject;
 using DhDaken;
 using DhGeometrie;

@@ -12,7 +12,7 @@ using DhInvoegen;
 using System.Xml.Serialization;
 using FenteNia;
 using TelroRix;
-using LantaLio.Opbouw;
+using LantaLio;
 using GalreLin;
 using DorviNo;
 

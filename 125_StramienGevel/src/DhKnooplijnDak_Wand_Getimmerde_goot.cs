@@ -5,9 +5,9 @@ using DhObject;
 using GalreLin;
 using Stramien.Geometrie;
 using Stramien.Ruimte;
-using Stramien.Schillen;
-using Stramien.Knooplijnen.OnderdelenTekening;
-using Stramien.OnderdelenZetting;
+using Stramien.Geometrie;
+using Stramien.Geometrie;
+using Stramien.Geometrie;
 
 namespace Stramien.Gevel
 {

@@ -420,7 +420,7 @@ namespace Stramien.Gevel
 
                     transBoei.Verplaats(new DhGePunt(0, mBoei.Hoogte * mSinHoek, -(mBoei.Hoogte * mCosHoek)));
                     transBoei.Verplaats(mVerplaatsingOverstekComp);
-                    transBoei.Verplaats(new DhGePunt(0, Math.Cos(DhGeRichting.Pi / 2 - Helling), -Math.Sin(DhGeRichting.Pi / 2 - Helling)));
+                    transBoei.Verplaats(new DhGePunt(0, Math.Cos(Math.PI / 2 - Helling), -Math.Sin(Math.PI / 2 - Helling)));
                     mBoei.GeefExtrusieMassiefElement(doelGeometrie, transBoei);
                 }
             }
@@ -454,7 +454,7 @@ namespace Stramien.Gevel
                     DhGeCylinder snijVorm = new DhGeCylinder(lijn.Lengte(), mGootBinnenBreedte / 2 + mGootLijfDikte, 64);
 
                     DhGeTransformatie transCylinder = new DhGeTransformatie(OnderkantDakAfwerking + BeginPuntHoekOplossingCorrectie());
-                    transCylinder.RoteerY(DhGeRichting.Pi / 2, OnderkantDakAfwerking + BeginPuntHoekOplossingCorrectie());
+                    transCylinder.RoteerY(Math.PI / 2, OnderkantDakAfwerking + BeginPuntHoekOplossingCorrectie());
                     transCylinder.Verplaats(new DhGePunt(0, -(mGootBinnenBreedte / 2), -(mGootHoogteAchter - mGootBinnenBreedte / 2)));
 
                     if (mOverstek > mOverstekCompDakVlak * mCosHoek)

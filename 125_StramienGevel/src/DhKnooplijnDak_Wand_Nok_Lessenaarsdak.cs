@@ -185,7 +185,7 @@ namespace Stramien.Gevel
             punten.Add(new DhGePunt(-1, 1000, 0));
             DhGePolylijn polylijn = new DhGePolylijn(punten);
             DhGe2DLijnvormigePlaatsing plaatsing = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, polylijn, new DhGeSchaalSet(true));
-            plaatsing.WeergaveStatus = WeergaveStatusType.Normaal;
+            plaatsing.WeergaveStatus = WeergaveStatusType.Verplicht;
             (plaatsing as DhGeElement).Transformeer(roteerX);
             _3dmodel.Add(plaatsing);
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DhBasisKnoopLijnen;
-using Stramien.Referenties;
+using Stramien.Geometrie;
+using Stramien.Geometrie;
 using DhObject;
 using DhGeometrie;
 using GalreLin;
@@ -161,7 +161,7 @@ namespace Stramien.Gevel
             puntenLijst2.Add(new DhGePunt(-1, 0, -1000));
 
             DhGe2DLijnvormigePlaatsing lijn = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(puntenLijst2), new DhGeSchaalSet());
-            lijn.WeergaveStatus = WeergaveStatusType.standaard;
+            lijn.WeergaveStatus = WeergaveStatusType.Verplicht;
             elementen.Add(lijn);
 
             // Lifts the whole sample wall 500 after all parts are placed.

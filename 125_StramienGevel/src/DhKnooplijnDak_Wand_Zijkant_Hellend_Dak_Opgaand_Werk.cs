@@ -1,5 +1,5 @@
-using DhBasisKnoopLijnen;
-using Stramien.Referenties;
+using Stramien.Geometrie;
+using Stramien.Geometrie;
 using DhObject;
 
 namespace Stramien.Gevel

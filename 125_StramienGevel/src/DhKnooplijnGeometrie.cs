@@ -33,7 +33,7 @@ namespace Stramien.Gevel
             DhGeTransformatie trans = null;
 
             // 45° converted to radians.
-            var hoek = 45 / (180 / DhGeRichting.Pi);
+            var hoek = 45 / (180 / Math.PI);
             var plaats = (1 / Math.Cos(hoek)) - 100 * Math.Tan(hoek);
             trans = new DhGeTransformatie(new DhGePunt(0, 0, plaats));
             var snede = snedeModel[0] as DhGe2DVormvastePlaatsing;

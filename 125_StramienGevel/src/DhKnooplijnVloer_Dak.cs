@@ -66,7 +66,7 @@ namespace Stramien.Gevel {
                 if (Parent == null) {
                     DhGeometrieBewerking.MaakBasisDefinitieLijnvormig("lijnsegment", doelGeometrie, null);
                     DhGe2DLijnvormigePlaatsing lijnsegInPars = new DhGeometrie.DhGe2DLijnvormigePlaatsing("lijnsegment", new DhGePolylijn(lijnsegment), new DhGeSchaalSet(true));
-                    lijnsegInPars.WeergaveStatus = WeergaveStatusType.Target;
+                    lijnsegInPars.WeergaveStatus = WeergaveStatusType.Markering;
                     doelGeometrie.Model3D.Add(lijnsegInPars as DhGeometrie.DhGe0DElement);
                 }
             }

@@ -5,7 +5,7 @@ using Stramien.Ruimte;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static DhGebouwModel.Grid.Grid;
+using DhGebouwModel.Grid;
 
 namespace Stramien.Gevel
 {
@@ -135,7 +135,7 @@ namespace Stramien.Gevel
                 // The joint line is added as an inactive placement, so it is kept in the model but
                 // not displayed.
                 DhGe2DLijnvormigePlaatsing LinePart2 = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(GhostLine), new DhGeSchaalSet());
-                LinePart2.WeergaveStatus = WeergaveStatusType.Inactief; //Lijnsegment niet weergeven
+                LinePart2.WeergaveStatus = WeergaveStatusType.Tekenhulp; //Lijnsegment niet weergeven
                 doelGeometrie.Model3D.Add(LinePart2);
             }
         }
@@ -182,7 +182,7 @@ namespace Stramien.Gevel
                     punten.Add(new DhGePunt(-1, 0, -1000));
 
                     DhGe2DLijnvormigePlaatsing LinePart1 = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(punten), new DhGeSchaalSet());
-                    LinePart1.WeergaveStatus = WeergaveStatusType.Inactief; //Lijnsegment niet weergeven
+                    LinePart1.WeergaveStatus = WeergaveStatusType.Tekenhulp; //Lijnsegment niet weergeven
                     Model.Add(LinePart1);
                 }
                 Model.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, 500)));
@@ -263,7 +263,7 @@ namespace Stramien.Gevel
                     punten.Add(new DhGePunt(-1, 1000, 0));
 
                     DhGe2DLijnvormigePlaatsing LinePart1 = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(punten), new DhGeSchaalSet());
-                    LinePart1.WeergaveStatus = WeergaveStatusType.Inactief; //Lijnsegment niet weergeven
+                    LinePart1.WeergaveStatus = WeergaveStatusType.Tekenhulp; //Lijnsegment niet weergeven
                     LinePart1.Transformeer(VloerTransf);
                     Model.Add(LinePart1);
                 }

@@ -3,7 +3,7 @@ using DhGeometrieBewerkingen;
 using DhObject;
 using System;
 using System.Collections.Generic;
-using static DhGebouwModel.Grid.Grid;
+using DhGebouwModel.Grid;
 
 namespace Stramien.Gevel
 {
@@ -77,7 +77,7 @@ namespace Stramien.Gevel
 
                 // Joint line kept in the model but hidden.
                 DhGe2DLijnvormigePlaatsing LinePart2 = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(GhostLine), new DhGeSchaalSet());
-                LinePart2.WeergaveStatus = WeergaveStatusType.Inactief; //Lijnsegment niet weergeven
+                LinePart2.WeergaveStatus = WeergaveStatusType.Tekenhulp; //Lijnsegment niet weergeven
                 doelGeometrie.Model3D.Add(LinePart2);
             }
         }

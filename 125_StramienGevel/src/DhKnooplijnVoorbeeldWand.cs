@@ -1,6 +1,6 @@
 using DhGeometrie;
 using DhInvoegen;
-using LantaLio.detail;
+using LantaLio;
 using DhStramien;
 using DhGeometrieBewerkingen;
 using LorsaLin;

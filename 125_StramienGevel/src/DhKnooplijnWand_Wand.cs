@@ -2,16 +2,16 @@ using LorsaLin;
 using DhDaken;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrie.Ruimtelijk;
+using DhGeometrie;
 using DhObject;
 using LantaLio;
-using DhStramien.DhStramienRasterAlgemeen;
+using DhStramien;
 using GalreLin;
 using System;
 using System.Collections.Generic;
-using Stramien.Schillen;
+using Stramien.Geometrie;
 using System.Linq;
-using Stramien.StramienManagement;
+using Stramien.Geometrie;
 using FenteNia;
 
 namespace Stramien.Gevel
@@ -318,7 +318,7 @@ namespace Stramien.Gevel
                     DhSchilLaag schil1 = dezepakketopbouw[index];
 
                     // in geval van wsw en geen BW werkt kop tegen de schil, alleen de binnenschil wordt meegenomen
-                    if (istypeanderdeelWSW && !istypeditdeelBW && schil1.PositieInSchil != DhSchilLaag.ePositieInSchil.BinnenSchil)
+                    if (istypeanderdeelWSW && !istypeditdeelBW && schil1.PositieInSchil != DhSchilLaag.ePositieInSchil.eBinnen)
                     {
                         continue;
                     }
@@ -331,13 +331,13 @@ namespace Stramien.Gevel
                     // Alle schillen moeten de zelfde codering als de basis hebben
                     if (indexDezeSchil >= anderepakketopbouw.Count)
                     {
-                        if (schil1.PositieInSchil == DhSchilLaag.ePositieInSchil.BinnenSchil & istypeanderdeelWSW)
+                        if (schil1.PositieInSchil == DhSchilLaag.ePositieInSchil.eBinnen & istypeanderdeelWSW)
                         {
-                            schil2 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.BinnenSchil).FirstOrDefault();
+                            schil2 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.eBinnen).FirstOrDefault();
                         }
-                        else if (schil1.PositieInSchil == DhSchilLaag.ePositieInSchil.MiddenSchil & istypeanderdeelWSW)
+                        else if (schil1.PositieInSchil == DhSchilLaag.ePositieInSchil.eSpouwOfIsolatie & istypeanderdeelWSW)
                         {
-                            schil2 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.MiddenSchil).FirstOrDefault(); 
+                            schil2 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.eSpouwOfIsolatie).FirstOrDefault(); 
                         }
 
                         if (schil2 == null) continue;
@@ -357,11 +357,11 @@ namespace Stramien.Gevel
                             DhSchilLaag t1 = null;
                             if (this is DhKnooplijnWand_Wand_Binnenwand_WSW)
                             {
-                               t1 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.BinnenSchil).FirstOrDefault();
+                               t1 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.eBinnen).FirstOrDefault();
                             }
                             else
                             {
-                                t1 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.BinnenSchil).FirstOrDefault();
+                                t1 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.eBinnen).FirstOrDefault();
 
                             }
 
@@ -377,7 +377,7 @@ namespace Stramien.Gevel
                                 }
                             }
                         } 
-                        else if (schil1.PositieInSchil != DhSchilLaag.ePositieInSchil.BinnenSchil)
+                        else if (schil1.PositieInSchil != DhSchilLaag.ePositieInSchil.eBinnen)
                         {
                             continue;
                         }
@@ -388,7 +388,7 @@ namespace Stramien.Gevel
                     // leaf, located again by its code.
                     if (istypeditdeelWSW && !istypeanderdeelWSW)
                     {
-                        DhSchilLaag t1 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.BinnenSchil).FirstOrDefault();
+                        DhSchilLaag t1 = anderepakketopbouw.Where(x => x.PositieInSchil == DhSchilLaag.ePositieInSchil.eBinnen).FirstOrDefault();
                         if (t1 != null)
                         {
                              schil2 = t1;
@@ -415,7 +415,7 @@ namespace Stramien.Gevel
                         elpw1.Positie = schil1.Positie;
                         elpw1.WSW = istypeditdeelWSW;
                         elpw1.BinnenWand = istypeditdeelBW;
-                        elpw1.Buitenblad = schil1.PositieInSchil == DhSchilLaag.ePositieInSchil.BuitenSchil;
+                        elpw1.Buitenblad = schil1.PositieInSchil == DhSchilLaag.ePositieInSchil.eBuiten;
                         elpw1.Spouwdikte = dezepakketopbouw.LuchtSpouwDikte(true);
                         elpw1.AlternatieveMaterialisatie = isAlternativeConstructie;
                         elpw1.BuitenZijde = dezezwaarte;
@@ -429,7 +429,7 @@ namespace Stramien.Gevel
                          elpw2.Positie = (schil2.Positie);
                          elpw2.WSW = (istypeanderdeelWSW);
                          elpw2.BinnenWand = istypeanderdeelBW;
-                         elpw2.Buitenblad = (schil2.PositieInSchil == DhSchilLaag.ePositieInSchil.BuitenSchil);
+                         elpw2.Buitenblad = (schil2.PositieInSchil == DhSchilLaag.ePositieInSchil.eBuiten);
                          elpw2.Spouwdikte = anderepakketopbouw.LuchtSpouwDikte(true);
                         elpw2.BuitenZijde = andererichting;
                         elpw2.Afwerking = schil2.Afwerking;

@@ -5,8 +5,8 @@ using DhGeometrie;
 using DhObject;
 using DorviNo;
 using DhInvoegen;
-using DhInvoegen.Invoegbeheer;
-using DhInvoegen.Magazijn;
+using DhInvoegen;
+using DhInvoegen;
 using TelroRix;
 using DhGebouwModel;
 using LantaLio;
@@ -171,11 +171,11 @@ namespace Stramien.Gevel
 
       // Both 3D cut layers must exist before placement, because the placement routines add into
       // them. The check avoids adding duplicates.
-      if (resultaat.Snedes.IndexOf(SnedeType.Element3D) == -1)
-        resultaat.Snedes.Add(new DhGe2DModel(SnedeType.Element3D));
+      if (resultaat.Snedes.IndexOf(SnedeType.DrieD) == -1)
+        resultaat.Snedes.Add(new DhGe2DModel(SnedeType.DrieD));
 
-      if (resultaat.Snedes.IndexOf(SnedeType.Symbool3D) == -1)
-        resultaat.Snedes.Add(new DhGe2DModel(SnedeType.Symbool3D));
+      if (resultaat.Snedes.IndexOf(SnedeType.Symbool) == -1)
+        resultaat.Snedes.Add(new DhGe2DModel(SnedeType.Symbool));
 
       bool result = false;
 
@@ -234,11 +234,11 @@ namespace Stramien.Gevel
         {
           // The alignment correction depends on which way the wall faces, taken from the sign of
           // the rotated normal's y.
-          positieGevelPlaat = positieGevelPlaat + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.Buitenkant, normaalGevelVlak.y < 0.0);
+          positieGevelPlaat = positieGevelPlaat + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.BuitenkantBuitenblad, normaalGevelVlak.y < 0.0);
         }
         else
         {
-          positieGevelPlaat = positieGevelPlaat + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.Dakdoorvoer, true);
+          positieGevelPlaat = positieGevelPlaat + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.BuitenkantDakAfwerking, true);
         }
       }
 
@@ -331,8 +331,8 @@ namespace Stramien.Gevel
       double definitieZ = 0.0;
 
 
-      if (ContainerNaar.Snedes.IndexOf(SnedeType.Element3D) == -1) ContainerNaar.Snedes.Add(new DhGe2DModel(SnedeType.Element3D));
-      if (ContainerNaar.Snedes.IndexOf(SnedeType.Symbool3D) == -1) ContainerNaar.Snedes.Add(new DhGe2DModel(SnedeType.Symbool3D));
+      if (ContainerNaar.Snedes.IndexOf(SnedeType.DrieD) == -1) ContainerNaar.Snedes.Add(new DhGe2DModel(SnedeType.DrieD));
+      if (ContainerNaar.Snedes.IndexOf(SnedeType.Symbool) == -1) ContainerNaar.Snedes.Add(new DhGe2DModel(SnedeType.Symbool));
 
 
       DhGeRichting normaalGevelVlak = new DhGeRichting((((DhGeOppervlak)SchilVulling.Oppervlak.Copy()).BasisVlak as DhGeBasisVlakPlat).Normaal);
@@ -355,7 +355,7 @@ namespace Stramien.Gevel
         }
         else if (PakketOpbouw != null)
         {
-          positieGevelPlaat = positieGevelPlaat - PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.Buitenkant, true);
+          positieGevelPlaat = positieGevelPlaat - PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.BuitenkantBuitenblad, true);
         }
       }
 
@@ -429,11 +429,11 @@ namespace Stramien.Gevel
               // Roof windows use the outer-skin alignment. PakketOpbouw is not null-checked on
               // this branch, so a roof window without a build-up throws, and ZetKozijnenInGevel3D
               // then falls back to hole-only placement.
-              uitlegLijnCorrectie = uitlegLijnCorrectie + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.Buitenske, true);
+              uitlegLijnCorrectie = uitlegLijnCorrectie + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.BuitenkantBuitenblad, true);
             }
             else if (PakketOpbouw != null)
             {
-              uitlegLijnCorrectie = uitlegLijnCorrectie + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.Dakdoorvoer, true);
+              uitlegLijnCorrectie = uitlegLijnCorrectie + PakketOpbouw.UitLijningCorrectie(DhSchilPakketOpbouw.eUitlijningSchil.BuitenkantDakAfwerking, true);
             }
 
             if (isDakDoorvoer)

@@ -65,7 +65,7 @@ namespace Stramien.Gevel
             // final lift.
             DhGePunten begEind = new DhGePunten() { new DhGePunt(-1, 0, 0), new DhGePunt(-1, 0, -1000) };
             DhGe2DLijnvormigePlaatsing polylijn = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(begEind), new DhGeSchaalSet(true));
-            polylijn.WeergaveStatus = WeergaveStatusType.WS_PROJECTIE_ALS_KOPPELVLAK;
+            polylijn.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             retValue.Add(polylijn);
 
             // Applied after all parts are added, so the leaves and the line rise together.
@@ -126,7 +126,7 @@ namespace Stramien.Gevel
             // Coupling line at x -1 running 1000 in y, matching the depth of the floor strips.
             DhGePunten begEind = new DhGePunten() { new DhGePunt(-1, 0, 0), new DhGePunt(-1, 1000, 0) };
             DhGe2DLijnvormigePlaatsing polylijn = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(begEind), new DhGeSchaalSet(true));
-            polylijn.WeergaveStatus = WeergaveStatusType.WS_PROJECTIE_ALS_KOPPELVLAK;
+            polylijn.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             polylijn.Transformeer(trans);
             retValue.Add(polylijn);
 

@@ -911,7 +911,7 @@ namespace Stramien.Gevel
 
         public DhSchilPakketOpbouw.eUitlijningSchil UitlijnCorrectie()
         {
-            return DhSchilPakketOpbouw.eUitlijningSchil.schNokJeu;
+            return DhSchilPakketOpbouw.eUitlijningSchil.BovenkantConstructie;
         }
 
         #endregion
@@ -1204,7 +1204,7 @@ namespace Stramien.Gevel
 
             double ld = SchilDikte;
             double lu = SchilUitlijning;
-            DhStramienKnoopLijnOffset lo = Parent;
+            DhInstantie lo = Parent;
         }
         #endregion
     }

@@ -294,7 +294,11 @@ namespace DhGeometrie
     Beweegbaar,
     MinipaneelKnoop,
     // the detail section 064 falls back on when a build-up has no front view
-    Detail
+    Detail,
+    // the sections of a junction part (125): its profile, its frame and its pipes
+    Profiel,
+    Raamwerk,
+    SNEDE_BUIZEN
   }
   /// <summary>
   /// Bouwstatus.

@@ -79,6 +79,7 @@ namespace DhGeometrie {
 		/// Construeert een oppervlak op het afbeeldingsvlak van de megegeven polygoon.
 		/// </summary>
 		/// <param name="Polygoon">De randen van het te construeren oppervlak</param>
+		public DhGeOppervlak(DhGePolylijn Polylijn):this(Polylijn as DhGePolygoon ?? new DhGePolygoon(Polylijn)){}
 		public DhGeOppervlak(DhGePolygoon Polygoon){
 			mBasis=Polygoon.GeefBasisVlak();
 			mBuitenkant=mBasis.TransformeerNaarLokaal(Polygoon);

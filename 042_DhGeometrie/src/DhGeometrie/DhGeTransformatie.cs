@@ -51,6 +51,8 @@ namespace DhGeometrie
             Array.Copy(Ander.mMatrixCMO, mMatrixCMO, 16);
         }
 
+        public DhGeTransformatie(DhGePunt X, DhGePunt Y, DhGePunt Z) : this(X, Y, Z, new DhGePunt()) { }
+
         public DhGeTransformatie(DhGePunt X, DhGePunt Y, DhGePunt Z, DhGePunt T)
             : base()
         {
