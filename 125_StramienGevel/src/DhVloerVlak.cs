@@ -7,6 +7,9 @@ namespace Stramien.Gevel
     /// </summary>
     public class DhVloerVlak : DhConstructieDeel
     {
-        public DhVloerVlak(DhInstantie instantie) : base(instantie) { }
+        public DhVloerVlak(DhInstantie instantie) : base(instantie)
+        {
+            mConstructieDeelGeometrie = new DhConstructieDeelVloerVlakGeometrie(this);
+        }
     }
 }

@@ -184,7 +184,7 @@ namespace Stramien.Schoorsteen
             DhGe2DVlakvormigePlaatsing loodslabPlaatsing = new DhGe2DVlakvormigePlaatsing(LoodSlabNaam, new DhGeOppervlak(voorkant, gaten), new DhGeSchaalSet(true))
             {
                 HoogteInfo = new DhGeHoogteInfo(1.0, 0.0),
-                WeergaveStatus = WeergaveStatusType.AlTijdWeergeven
+                WeergaveStatus = WeergaveStatusType.Verplicht
             };
             DhGe2DVlakvormigePlaatsing sectieVlak = loodslabPlaatsing;
             doelGeometrie.Model3D.Add(sectieVlak);

@@ -96,14 +96,14 @@ namespace Stramien.Schoorsteen
             var lood1 = new DhGe2DVlakvormigePlaatsing(LoodSlabNaam, new DhGeOppervlak(schild), new DhGeSchaalSet(true))
             {
                 HoogteInfo = new DhGeHoogteInfo(1, 0),
-                WeergaveStatus = WeergaveStatusType.Show,
+                WeergaveStatus = WeergaveStatusType.Verplicht,
             };
             doelGeometrie.Model3D.Add(lood1);
 
             var lood2 = new DhGe2DVlakvormigePlaatsing(LoodSlabNaam, new DhGeOppervlak(schild2), new DhGeSchaalSet(true))
             {
                 HoogteInfo = new DhGeHoogteInfo(1, 0),
-                WeergaveStatus = WeergaveStatusType.Show
+                WeergaveStatus = WeergaveStatusType.Verplicht
             };
             doelGeometrie.Model3D.Add(lood2);
             return doelGeometrie;

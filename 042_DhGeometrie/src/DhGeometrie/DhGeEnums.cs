@@ -295,10 +295,11 @@ namespace DhGeometrie
     MinipaneelKnoop,
     // the detail section 064 falls back on when a build-up has no front view
     Detail,
-    // the sections of a junction part (125): its profile, its frame and its pipes
+    // the sections of a junction part (125): its profile, its frame and its pipes; a chimney's transparent section (128)
     Profiel,
     Raamwerk,
-    SNEDE_BUIZEN
+    SNEDE_BUIZEN,
+    SnedeTransparantence
   }
   /// <summary>
   /// Bouwstatus.

@@ -9,7 +9,7 @@ using LantaLio;
 using GalreLin;
 using Stramien.Gevel;
 using Stramien.Ruimte;
-using static LorsaLin.DhAlgemeneFuncties;
+using LorsaLin;
 
 namespace Stramien.Indeling.NEN2580
 {
