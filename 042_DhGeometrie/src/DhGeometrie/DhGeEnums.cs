@@ -300,7 +300,12 @@ namespace DhGeometrie
     // the detail section 064 falls back on when a build-up has no front view
     Detail,
     // the frame sections and views 118's conversion looks up
-    Hoofdsnede, SNEDE_open, SNEDE_geopend, kozijn, Plattegrond, Dwarsdoorsnede
+    Hoofdsnede, SNEDE_open, SNEDE_geopend, kozijn, Plattegrond, Dwarsdoorsnede,
+    // the sections of a junction part (125): its profile, its frame and its pipes; a chimney's transparent section (128)
+    Profiel,
+    Raamwerk,
+    SNEDE_BUIZEN,
+    SnedeTransparantence
   }
   /// <summary>
   /// Bouwstatus.
