@@ -12,6 +12,7 @@ using DhObject;
 using AlbeNia;
 using Regelgeving.NEN7120Data;
 using Regelgeving.NEN8088;
+using BouwtypeEnum = Regelgeving.NEN7120Data.BouwtypeEnum;
 
 namespace Regelgeving.NEN7120
 {

@@ -23,12 +23,8 @@ namespace Regelgeving.NEN7120
 
     public partial class Berekening
     {
-        private EPGResultaat mResultaat;
 
-        private Dictionary<Guid, EPGRekenzone> mRekenzones;
-        private Dictionary<Guid, EBuddyRekenzone> mEBuddyRekenzones;
 
-        private EzieInvoer mEzieInput;
 
         /// <summary>
         /// Maakt van de berekeningsresultaten een Ezieuitvoer voor de erfgoedstaffel

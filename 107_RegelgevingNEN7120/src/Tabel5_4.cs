@@ -13,7 +13,7 @@ namespace Regelgeving.NEN7120
         {
             mtabel = new double[Enum.GetValues(typeof(EnergiedragerEnum)).Length];
 
-            mtabel.SetValue(2.56, EnergiedragerEnum.NogTNT.Index());
+            mtabel.SetValue(2.56, EnergiedragerEnum.Elektriciteit.Index());
             mtabel.SetValue(1.0, EnergiedragerEnum.Gas.Index());
             mtabel.SetValue(1.0, EnergiedragerEnum.AardgasGroenGas5pct.Index());
             mtabel.SetValue(1.0, EnergiedragerEnum.AardgasGroenGas100pct.Index());
@@ -42,20 +42,20 @@ namespace Regelgeving.NEN7120
         /// <returns>Factor</returns>
         public static double f_P_pr_us(EnergiedragerEnum ci)
         {
-            // Only NogTNT has a value (2.56); every other carrier throws.
+            // Only Elektriciteit has a value (2.56); every other carrier throws.
             switch (ci)
             {
-                case EnergiedragerEnum.NogTNT: return 2.56;
+                case EnergiedragerEnum.Elektriciteit: return 2.56;
             }
             throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
         }
 
         public static double f_P_exp(EnergiedragerEnum ci)
         {
-            // Only NogTNT has a value (2); every other carrier throws.
+            // Only Elektriciteit has a value (2); every other carrier throws.
             switch (ci)
             {
-                case EnergiedragerEnum.NogTNT: return 2;
+                case EnergiedragerEnum.Elektriciteit: return 2;
             }
             throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
         }

@@ -32,7 +32,7 @@ namespace Regelgeving.NEN7120
 
         /// <summary>
         /// Maps an energy carrier onto a fuel-type row. The mapping is not one-to-one: LPG and
-        /// Stookolie share a row, and NogTNT, Houtkachel and Propaan each read a row with a
+        /// Stookolie share a row, and Elektriciteit, Houtkachel and Propaan each read a row with a
         /// different name.
         /// </summary>
         public static double K_CO2(EnergiedragerEnum ci)
@@ -47,7 +47,7 @@ namespace Regelgeving.NEN7120
                         ret = K_CO2(BrandstofsoortEnum.Aardgas);
                         break;
                     }
-                case EnergiedragerEnum.NogTNT:
+                case EnergiedragerEnum.Elektriciteit:
                     {
                         ret = K_CO2(BrandstofsoortEnum.Propaan);
                         break;

@@ -24,10 +24,9 @@ namespace Regelgeving.NEN7120Data
         Diesel = 14,
         Houtkachel = 15,
         LPG = 16,
-        NogTNT = 17,
-        Propaan = 18,
-        Restwarmte = 19,
-        Stadsverwarming = 20,
-        Steenkool = 21
+        Propaan = 17,
+        Restwarmte = 18,
+        Stadsverwarming = 19,
+        Steenkool = 20
     }
 }

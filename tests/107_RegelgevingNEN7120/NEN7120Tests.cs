@@ -1,6 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving;
 using Regelgeving.NEN7120;
+using Regelgeving.NEN7120Data;
+using Formules = Regelgeving.NEN7120.Formules;
+using Extensions = Regelgeving.NEN7120.Extensions;
 
 namespace Dh.Tests.RegelgevingNEN7120
 {
@@ -23,6 +29,53 @@ namespace Dh.Tests.RegelgevingNEN7120
             double mid = (Tabel21_2.l_sol(7, 0) + Tabel21_2.l_sol(7, 30, OrientatieEnum.Z)) / 2;
             Assert.AreEqual(mid, Tabel21_2.l_sol(7, 15, OrientatieEnum.Zuid), 1e-9);
             Assert.ThrowsException<RegelgevingArgumentException>(() => Tabel21_2.l_sol(13, 0));
+        }
+        [TestMethod]
+        public void EpcEnEnergieIndexVanEenWoning()
+        {
+            // 90 m2, 160 m2 loss area, one dwelling: 30000 MJ gas and 9000 MJ electricity, as Berekening_7120 joins chapter 5
+            var trace = new RegelgevingTrace();
+            double E_P_tot = Formules.E_P_tot(Formules.E_P_del(30000, Tabel5_4.f_P_del(EnergiedragerEnum.Gas), trace)
+                + Formules.E_P_del(9000, Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit), trace), 0, 0, 0, trace);
+            Assert.AreEqual(53040, E_P_tot, 1e-6);
+            double c = Formules.CEPC_EPCreq(new List<double> { 90 }, new List<double> { 1 }, new List<double> { 0.4 }, trace);
+            double EPC = Formules.EPC_usi(E_P_tot, Formules.E_P_adm_tot_nb(310, 90, 85, 160, 9000, 1, c, trace), 0.4, trace);
+            Assert.AreEqual(53040 / ((310 * 90 + 85 * 160 + 9000) * 0.4) * 0.4, EPC, 1e-9);
+            double EI = Formules.EI_usi(E_P_tot, Formules.E_P_adm_tot_bb(248, 90, 87, 160, 5844, 1, trace), 0.84, trace);
+            Assert.AreEqual("A", TabelEnergielabel.LabelKlasseNV(EI));
+            Assert.AreEqual(590, Formules.EP(E_P_tot, 90, trace));
+            Assert.ThrowsException<RegelgevingDelenDoorNulException>(() => Formules.EP(E_P_tot, 0, trace));
+        }
+
+        [TestMethod]
+        public void PrimaireFactorenPerEnergiedrager()
+        {
+            Assert.AreEqual(2.56, Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit));
+            Assert.AreEqual(2.56, Tabel5_4.f_P_pr_us(EnergiedragerEnum.Elektriciteit));
+            Assert.AreEqual(2, Tabel5_4.f_P_exp(EnergiedragerEnum.Elektriciteit));
+            Assert.ThrowsException<RegelgevingArgumentException>(() => Tabel5_4.f_P_del(EnergiedragerEnum.Stadsverwarming));
+            Assert.ThrowsException<RegelgevingArgumentException>(() => Tabel5_4.f_P_exp(EnergiedragerEnum.Gas));
+            // every carrier in the list is a declared member, so the tables sized by the enum can index it
+            Assert.IsTrue(Regelgeving.NEN7120Data.Enumeratie.Energiedragers().All(e => Enum.IsDefined(typeof(EnergiedragerEnum), e)));
+        }
+
+        [TestMethod]
+        public void OpwekkingsrendementWordtAfgekapt()
+        {
+            // 4.40 * 0.75 is 3.2999.. in doubles: the correction keeps it at 3.30 before truncating to 0.05
+            Assert.AreEqual(3.30, Tabel14_13.n_gen(VerwarmingssysteemEnum.HRketel, VerwarmingstoestelEnum.CaCo2CoPe, WarmtepompTypeEnum.Monovalent, true,
+                OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35, 0.75), 1e-9);
+            Assert.AreEqual(1.0, Tabel14_13.n_gen(VerwarmingssysteemEnum.Elektrisch, VerwarmingstoestelEnum.Onbekend, WarmtepompTypeEnum.Onbekend, false,
+                OntwerpaanvoertemperatuurEnum.Onbekend, 1));
+        }
+
+        [TestMethod]
+        public void OmschrijvingenVanDeRekenwaarden()
+        {
+            Assert.AreEqual("externe warmtelevering", EnergiedragerEnum.ExterneWarmteLevering.ToStringNL());
+            Assert.AreEqual("gas", EnergiedragerEnum.Gas.ToStringNL());
+            Assert.AreEqual("CW-1+", Extensions.ToStringNL(CWklasseEnum.CW1plus));
+            Assert.AreEqual("convectorverwarming voor een raam met stralingsscherm", WarmteAfgifteEnum.ConvectorRaamMetStralingsscherm.ToStringNL());
         }
     }
 }

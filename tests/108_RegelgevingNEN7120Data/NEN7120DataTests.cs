@@ -13,7 +13,7 @@ namespace Dh.Tests.RegelgevingNEN7120Data
             var dragers = Enumeratie.Energiedragers();
             Assert.AreEqual(EnergiedragerEnum.Elektriciteit, dragers.Last());
             Assert.AreEqual(EnergiedragerEnum.Gas, dragers.First());
-            Assert.AreEqual(11, dragers.Count);
+            Assert.AreEqual(20, dragers.Count);
             Assert.IsFalse(dragers.Contains(EnergiedragerEnum.GroenGas) || dragers.Contains(EnergiedragerEnum.Onbekend));
         }
     }
