@@ -417,7 +417,7 @@ namespace Regelgeving
             switch (gebouwmodel.GeefInstantieType(InstantieId))
             {
                 case DhDbKlasseEnum.RU:
-                case DhDbKlasseEnum.Ruimtegroep:
+                case DhDbKlasseEnum.RUG:
                     result = RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(gebouwmodel, InstantieId, "bouwbesluit oppervlakte", out Oppervlakte, Opmerkingen);
                     break;
                 case DhDbKlasseEnum.CON:
@@ -1161,7 +1161,7 @@ namespace Regelgeving
                     // provisions.
                     if (s.ToLower().Contains("ventilatie"))
                     {
-                        LuchtvoorzieningIds = Gebouwmodel.GeefInstantieSubInstanties(BouwdeelId, DhDbKlasseEnum.OfBestaand, s);
+                        LuchtvoorzieningIds = Gebouwmodel.GeefInstantieSubInstanties(BouwdeelId, DhDbKlasseEnum.OD, s);
                         for (int i = 0; i < LuchtvoorzieningIds.Count; i++)
                         {
                             if (RegelgevingDataExtractor.IsVoorzieningLuchtverversing(Gebouwmodel, LuchtvoorzieningIds[i]) && RegelgevingDataExtractor.BepaalVentilatieCapaciteit(Gebouwmodel, LuchtvoorzieningIds[i]) > 0)
@@ -1187,7 +1187,7 @@ namespace Regelgeving
             if (RegelgevingDataExtractor.HeeftRelatie(Gebouwmodel, VullingId, "roosters"))
             {
                 DhBasisGuidLijst LuchtvoorzieningIds = Gebouwmodel.GeefInstantieSubInstanties(VullingId,
-                    DhDbKlasseEnum.OfBestaand, "roosters");
+                    DhDbKlasseEnum.OD, "roosters");
                 for (int i = 0; i < LuchtvoorzieningIds.Count; i++)
                 {
                     if (RegelgevingDataExtractor.IsVoorzieningLuchtverversing(Gebouwmodel, LuchtvoorzieningIds[i]) && RegelgevingDataExtractor.BepaalVentilatieCapaciteit(Gebouwmodel, LuchtvoorzieningIds[i]) > 0)
@@ -1200,7 +1200,7 @@ namespace Regelgeving
             if (RegelgevingDataExtractor.HeeftRelatie(Gebouwmodel, VullingId, "vullingen"))
             {
                 // Recursieve aanroep voor sub-vullingen
-                DhBasisGuidLijst vullingIds = Gebouwmodel.GeefInstantieSubInstanties(VullingId, DhDbKlasseEnum.OfBestaand, "vullingen");
+                DhBasisGuidLijst vullingIds = Gebouwmodel.GeefInstantieSubInstanties(VullingId, DhDbKlasseEnum.OD, "vullingen");
                 foreach (Guid vulId in vullingIds)
                 {
                     result.AddRange(RegelgevingDataExtractor.BepaalRoostersBijVulling(Gebouwmodel, vulId));
@@ -1693,7 +1693,7 @@ namespace Regelgeving
 
         internal static Boolean IsHoofdcirculatiepomp(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -1713,7 +1713,7 @@ namespace Regelgeving
 
         internal static Boolean IsAanvullendeCirculatiepomp(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2089,7 +2089,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean HeeftAfleverset(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2111,7 +2111,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean HeeftCirculatieleidingen(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2240,7 +2240,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsPVTsysteem(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2261,7 +2261,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWarmtepompboiler(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2283,7 +2283,7 @@ namespace Regelgeving
         public static Boolean IsBoosterwarmtepomp(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
             // An empty id is rejected before the model is queried.
-            if (OnderdeelId != Guid.Empty && gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (OnderdeelId != Guid.Empty && gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2482,7 +2482,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsBrandslanghaspel(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2668,7 +2668,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsPerimeterVloer(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2693,7 +2693,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLineaireKoudebrug(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2724,7 +2724,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsRaam(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2745,7 +2745,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsPaneel(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2766,7 +2766,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsPaneelverdeling(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2787,7 +2787,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsDeur(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2807,7 +2807,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsIsolatie(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2827,7 +2827,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLuchtspouw(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2847,7 +2847,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKozijnprofiel(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2868,7 +2868,7 @@ namespace Regelgeving
         public static Boolean IsGlasvlak(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
             Boolean result = false;
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2899,7 +2899,7 @@ namespace Regelgeving
         public static Boolean IsLichtKoepel(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
             Boolean result = false;
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2931,7 +2931,7 @@ namespace Regelgeving
             string opbouw;
             string merkserie;
             string kenmerk;
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 gebouwmodel.GeefOnderdeelDeelObjecten(OnderdeelId, out soort, out soortType, out opbouw, out merkserie, out kenmerk);
             }
@@ -2955,7 +2955,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsEnkelGlas(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2975,7 +2975,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsAfzuigkap(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -2995,7 +2995,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsAfvoerVentilator(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -3015,7 +3015,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsSuskastOfRooster(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -3035,7 +3035,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsSuskast(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -3055,7 +3055,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsZelfregelendRooster(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 Boolean resultaat = false;
                 // Decided only by the "zelfregelend" property. A missing property gives false.
@@ -3070,7 +3070,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKierNaadOfRand(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -3090,7 +3090,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsVoorzieningLuchtverversing(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -3110,7 +3110,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsSpuivoorziening(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 Double hoek = 0;
                 Double oppervlak = 0;
@@ -3132,7 +3132,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsVerlichting(DhInstantiesModel gebouwmodel, Guid OnderdeelId)
         {
-            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -3179,7 +3179,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsEnergiePrestatieGroep(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3198,7 +3198,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsRekenzone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3217,7 +3217,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsVerlichtingszone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3236,7 +3236,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKlimatiseringszone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3255,7 +3255,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsOnverwarmdeZone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3295,7 +3295,7 @@ namespace Regelgeving
 
         public static Boolean IsVluchtrouteSubBrandcompartiment(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3322,7 +3322,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLoopafstandGecorrigeerd(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3341,7 +3341,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLoopafstandWerkelijk(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3360,7 +3360,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsGemeenschappelijkeFunctie(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3379,7 +3379,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWoonfunctieVoorParticulierEigendom(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3398,7 +3398,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWoonfunctieVoorStudenten(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3417,7 +3417,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWoonfunctieVoorZorg(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3433,7 +3433,7 @@ namespace Regelgeving
 
         public static Boolean IsWoonfunctieVoorKamerGewijzeVerhuur(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3475,7 +3475,7 @@ namespace Regelgeving
 
         public static Boolean IsWoonfunctieVanEenWoonwagen(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3491,7 +3491,7 @@ namespace Regelgeving
 
         public static Boolean IsWoonfunctieGelegenInWoongebouw(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3511,7 +3511,7 @@ namespace Regelgeving
 
         public static Boolean IsLogiesfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3527,7 +3527,7 @@ namespace Regelgeving
 
         public static Boolean IsLogiesfunctieGelegenInLogiesGebouw(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3548,7 +3548,7 @@ namespace Regelgeving
 
         public static Boolean IsBijeenkomstfunctieVoorAlcoholgebruik(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3564,7 +3564,7 @@ namespace Regelgeving
 
         public static Boolean IsKantoorfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3585,7 +3585,7 @@ namespace Regelgeving
 
         public static Boolean IsSportfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3601,7 +3601,7 @@ namespace Regelgeving
 
         public static Boolean IsWinkelfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3650,7 +3650,7 @@ namespace Regelgeving
 
         public static Boolean IsBijeenkomstfunctieKinderopvangMetBed(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3670,7 +3670,7 @@ namespace Regelgeving
 
         public static Boolean IsFunctiegebied(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4064,7 +4064,7 @@ namespace Regelgeving
 
         public static Boolean IsWoongebouw(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4080,7 +4080,7 @@ namespace Regelgeving
 
         public static Boolean IsCombinatiegebouw(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4096,7 +4096,7 @@ namespace Regelgeving
 
         public static Boolean IsGBO(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4112,7 +4112,7 @@ namespace Regelgeving
 
         public static Boolean IsBVO(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4999,7 +4999,7 @@ namespace Regelgeving
         // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
         Boolean result = false;
 
-        if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+        if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
         {
             string soort;
             string soortType;
@@ -5042,7 +5042,7 @@ namespace Regelgeving
         {
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5068,7 +5068,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5091,7 +5091,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5114,7 +5114,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5137,7 +5137,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5162,7 +5162,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5186,7 +5186,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5211,7 +5211,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5235,7 +5235,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5259,7 +5259,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5287,7 +5287,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5311,7 +5311,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5334,7 +5334,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5357,7 +5357,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5380,7 +5380,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5403,7 +5403,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5428,7 +5428,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5454,7 +5454,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5479,7 +5479,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5515,7 +5515,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5535,7 +5535,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5555,7 +5555,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5575,7 +5575,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5595,7 +5595,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5615,7 +5615,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5635,7 +5635,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5655,7 +5655,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5698,7 +5698,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5739,7 +5739,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5760,7 +5760,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5781,7 +5781,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5802,7 +5802,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5823,7 +5823,7 @@ namespace Regelgeving
             // Onderdelen die geen Apparaat zijn kunnen geen Apparaat bevatten, dus redundant om deze eerst te testen.
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5843,7 +5843,7 @@ namespace Regelgeving
         {
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;
@@ -5863,7 +5863,7 @@ namespace Regelgeving
         {
             Boolean result = false;
 
-            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OfBestaand)
+            if (gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 string soort;
                 string soortType;

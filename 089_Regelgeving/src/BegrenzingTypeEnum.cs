@@ -13,6 +13,6 @@ namespace Regelgeving
         Inside = Binnen, Ruimte = Binnen, UnheatedSurroundingRoom = AOR, Algemene_Ruimte = AOR, UnheatedExterior = AOS,
         UnheatedExteriorCrawlspace = Kruipruimte, Buiten = BuitenLucht, Scherm = SterkGeventileerd, OnverwarmdeRuimte = AOS,
         AangrenzendPand = AOR, Bodem = BuitenGrond, ToOutside = BuitenLucht, ToOutsideSub = AOR, ToInsideSub = Binnen, ToInsideNonHeat = AOR,
-        Water = BuitenWater, AVR = BuitenGrond, UW = Binnen
+        Water = BuitenWater, AVR = BuitenGrond, UW = Binnen, NaarBuiten = BuitenLucht
     }
 }

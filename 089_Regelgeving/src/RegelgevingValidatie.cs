@@ -65,7 +65,8 @@ namespace Regelgeving
         Waarschuwing,
         Fout,
         INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout,
-        Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing
+        Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing,
+        HeeftFouten = Fout, VoldoetAanEisen = OK, GeefInformatie = Informatie
     }
 
     public class RegelgevingValidatieItem

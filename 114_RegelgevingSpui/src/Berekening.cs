@@ -791,7 +791,7 @@ namespace Regelgeving.Spui
                         }
 
                         // de deuren en vullingen erin kunnen ook openslaan...
-                        DhBasisTekstLijst namen = Gebouwmodel.GeefInstantieRelatieNamen(kozijnlocaties[iLoc]);
+                        List<string> namen = Gebouwmodel.GeefInstantieRelatieNamen(kozijnlocaties[iLoc]);
                         foreach (string naam in namen)
                         {
                             // The relation names are matched with Contains, so any name holding
@@ -802,7 +802,7 @@ namespace Regelgeving.Spui
                             if (naam.Contains("raam") || naam.Contains("deur") || naam.Contains("vullingen"))
                             {
                                 onderdelen = Gebouwmodel.GeefInstantieSubInstanties(kozijnlocaties[iLoc],
-                                                                                            DhDbKlasseEnum.Bouwdeel, naam);
+                                                                                            DhDbKlasseEnum.BD, naam);
                                 for (int iKozijn = 0; iKozijn < onderdelen.Count; iKozijn++)
                                 {
                                     if (IsSpuivoorziening(onderdelen[iKozijn], Opmerkingen))
@@ -874,13 +874,13 @@ namespace Regelgeving.Spui
             GebruiksfunctieEnum functieEnum = RegelgevingDataExtractor.BepaalGebruiksfunctie(Gebouwmodel, FunctieId);
 
             // Alle bijeenkomstfuncties, gezondheidszorgfuncties en woonfuncties
-            if ((functieEnum == GebruiksfunctieEnum.Bijeenkomst) ||
-                (functieEnum == GebruiksfunctieEnum.Gezondheidszorg) ||
-                (functieEnum == GebruiksfunctieEnum.Woning))
+            if ((functieEnum == GebruiksfunctieEnum.BijeenkomstVoorKinderopvang) || (functieEnum == GebruiksfunctieEnum.BijeenkomstOverig) ||
+                (functieEnum == GebruiksfunctieEnum.GezondheidszorgMetBedgebied) || (functieEnum == GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied) ||
+                (functieEnum == GebruiksfunctieEnum.Woonfunctie) || (functieEnum == GebruiksfunctieEnum.WoonfunctieWoonwagen))
             {
                 resultaat = true;
             }
-            else if (functieEnum == GebruiksfunctieEnum.EnkeleRuimte)
+            else if (functieEnum == GebruiksfunctieEnum.Onderwijsfunctie)
             {
                 // de enkele ruimte wordt getest of deze wordt gebruikt voor het basisonderwijs
                 string ruimtegroep = "";
