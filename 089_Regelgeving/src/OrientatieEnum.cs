@@ -9,6 +9,7 @@ namespace Regelgeving
         Noord, NoordOost, Oost, ZuidOost, Zuid, ZuidWest, West, NoordWest,
         Unknown = Onbekend, Ongedefinieerd = Onbekend, North = Noord, Northeast = NoordOost, East = Oost, Southeast = ZuidOost,
         South = Zuid, Southwest = ZuidWest, Northwest = NoordWest,
-        N = Noord, NO = NoordOost, O = Oost, ZO = ZuidOost, Z = Zuid, ZW = ZuidWest, W = West, NW = NoordWest
+        N = Noord, NO = NoordOost, O = Oost, ZO = ZuidOost, Z = Zuid, ZW = ZuidWest, W = West, NW = NoordWest,
+        NE = NoordOost, E = Oost, SE = ZuidOost, S = Zuid, SW = ZuidWest
     }
 }

@@ -37,12 +37,11 @@ namespace Regelgeving.NTA8800Data
             // orientation. Indexing it by any defined OrientatieEnum member therefore always
             // succeeds.
             Q_sol_or = new Dictionary<OrientatieEnum, double[]>();
-            // Enum.GetValues returns one entry per declared member. If two members of
-            // OrientatieEnum ever share a numeric value, Add gets the same key twice and throws
-            // ArgumentException, which would break construction.
+            // Enum.GetValues returns one entry per declared member, synonyms included; they share
+            // one key.
             foreach (OrientatieEnum orientatie in Enum.GetValues(typeof(OrientatieEnum)))
             {
-                Q_sol_or.Add(orientatie, new double[12]);
+                Q_sol_or[orientatie] = new double[12];
             }
 
             Q_sol = new double[12]; Q_sol_ztu = new double[12]; Q_sol_wi = new double[12]; Q_sol_op = new double[12];

@@ -15,10 +15,9 @@ namespace Regelgeving.NTA8800Data {
 
             foreach (OrientatieEnum Or in Enum.GetValues(typeof(OrientatieEnum)))
             {
-                // Uses Add, which would throw on a duplicate key; this is fine on a fresh
-                // dictionary. Pre-filling allows callers to use += on any orientation.
-                H_D_or.Add(Or, 0);
-                H_D_or_conservatories.Add(Or, 0);
+                // Synonyms share one key. Pre-filling allows callers to use += on any orientation.
+                H_D_or[Or] = 0;
+                H_D_or_conservatories[Or] = 0;
             }
         }
         public double[] H_trans { get; set; }
