@@ -32,6 +32,7 @@ namespace ZenneZo
 		StijlDoorgaand,
 		StijlWissen,
 		KozijnGrid,
-        PlaatsSjabloon
+        PlaatsSjabloon,
+        AutofillUit
     }
 }

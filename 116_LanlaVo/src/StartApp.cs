@@ -163,7 +163,7 @@ namespace LanlaVo
                 if (LanlaVo.Properties.Settings.Default.showKozijnen)
                 {
                     PushButtonData thisbutton = new PushButtonData("KozijnenDock", "Ontwerp\nKozijnen", thisAssemblyPath,
-                    " LanlaVo.Kozijnen.KozijnenDockCommand");
+                    "LanlaVo.Kozijnen.KozijnenDockCommand");
                     thisbutton.LargeImage = UIHelperFuncties.getPngImage(LanlaVo.Properties.Resources.Sluit_kozijn);
                     thisbutton.ToolTip = "Voor het maken en wijzigen van een ontwerpkozijn.";
                     thisbutton.LongDescription = "Een ontwerpkozijn kan geplaatst worden in het model als een Revit Curtain Wall. De onderdelen zoals profielen en vullingen zijn met deze functie eenvoudig aan te passen. Een ontwerpkozijn in het model kan geselecteerd worden en om te zetten naar een BCB kozijn. Daarmee wordt het een vormvast Revit Window of Door family en het worden opgenomen in uittrekstaten.";
@@ -173,7 +173,7 @@ namespace LanlaVo
                 else
                 {
                     PushButtonData thisbutton = new PushButtonData("KozijnenDock", "Ontwerp\nKozijnen", thisAssemblyPath,
-                    " LanlaVo.Kozijnen.KozijnenDockCommand");
+                    "LanlaVo.Kozijnen.KozijnenDockCommand");
                     thisbutton.LargeImage = UIHelperFuncties.getPngImage(LanlaVo.Properties.Resources.Open_kozijn);
                     thisbutton.ToolTip = "Voor het maken en wijzigen van een ontwerpkozijn.";
                     thisbutton.LongDescription = "Een ontwerpkozijn kan geplaatst worden in het model als een Revit Curtain Wall. De onderdelen zoals profielen en vullingen zijn met deze functie eenvoudig aan te passen. Een ontwerpkozijn in het model kan geselecteerd worden en om te zetten naar een BCB kozijn. Daarmee wordt het een vormvast Revit Window of Door family en het worden opgenomen in uittrekstaten.";

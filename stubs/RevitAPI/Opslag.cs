@@ -306,6 +306,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Entity(Guid g) : this(Schema.Lookup(g)) { }
         public Schema Schema { get; }
         public bool IsValid() => Schema != null;
+        public bool RecognizedField(Field f) => f != null && Schema?.GetField(f.FieldName) != null;
         Field Veld(string naam) => Schema?.GetField(naam) ?? throw new Exceptions.ArgumentException("The schema has no field " + naam);
         public void Set<T>(string naam, T w) => Set(Veld(naam), w);
         public void Set<T>(Field f, T w)

@@ -451,6 +451,15 @@ namespace Autodesk.Revit.UI
         public Guid Guid { get; }
     }
 
+    public static class DockablePanes
+    {
+        public static class BuiltInDockablePanes
+        {
+            public static readonly DockablePaneId ProjectBrowser = new DockablePaneId(new Guid("b6b8e2a1-0c35-4d8e-9f3b-3c1f6f0a0001"));
+            public static readonly DockablePaneId PropertiesPalette = new DockablePaneId(new Guid("b6b8e2a1-0c35-4d8e-9f3b-3c1f6f0a0002"));
+        }
+    }
+
     public interface IDockablePaneProvider
     {
         void SetupDockablePane(DockablePaneProviderData data);

@@ -154,7 +154,7 @@ namespace LanlaVo.Kozijnen
 
             if (e != null && e.PaneId.Guid == DockConstants.Id)
             {
-                PushButton kozijnButton = uiApp.GetRibbonItem<PushButton>("BELNELOR", "SOLRADEX", "KozijnenDock");
+                PushButton kozijnButton = uiApp.GetRibbonItem<PushButton>("BCB", "SOLRADEX", "KozijnenDock");
                 if (e.DockableFrameShown == false)
                 {
                     kozijnButton.ItemText = "Ontwerp\nKozijnen";

@@ -55,7 +55,7 @@ namespace LanlaVo.Kozijnen
             // Cached fields live per instance, so the lookups rerun for every new command object.
             if (kozijnButton == null)
             {
-                kozijnButton = uiApp.GetRibbonItem<PushButton>("BELNELOR", "SOLRADEX", "KozijnenDock");
+                kozijnButton = uiApp.GetRibbonItem<PushButton>("BCB", "SOLRADEX", "KozijnenDock");
             }
             // If the pane was never registered the button is disabled and the saved state reset,
             // so the command cannot be pressed again this session.

@@ -825,7 +825,7 @@ namespace LanlaVo.Kozijnen
 					}
 				}
 
-				TelroRix.DhKozijnVullingDraaiRichtingEnum karaktr = TelroRix.DhKozijnVullingDraaiRichtingEnum.Default;
+				TelroRix.DhKozijnVullingDraaiRichtingEnum karaktr = TelroRix.DhKozijnVullingDraaiRichtingEnum.NietVanToepassing;
 				// The variable named binnen is true when the name contains "buiten";
 				// getKarakteristiek receives it as its buiten argument.
 				bool binnen = name.Contains("buiten");
@@ -975,7 +975,7 @@ namespace LanlaVo.Kozijnen
 			}
 
 			type = "Vast";
-			TelroRix.DhKozijnVullingDraaiRichtingEnum karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.Default;
+			TelroRix.DhKozijnVullingDraaiRichtingEnum karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.NietVanToepassing;
 			karakteristiek = (int)karakter;
 			PragmaXml ph = null;
 			if (PragmaXml.getXData(elem, out ph))
@@ -995,38 +995,38 @@ namespace LanlaVo.Kozijnen
 		/// </summary>
 		public int getKarakteristiek(bool buiten, bool links, bool rechts, bool uitzet, bool val, bool draaikiep)
 		{
-			TelroRix.DhKozijnVullingDraaiRichtingEnum karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.Default;
+			TelroRix.DhKozijnVullingDraaiRichtingEnum karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.NietVanToepassing;
 			if (draaikiep & links)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.LinksDraaikiep;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBinnenLinksVal;
 			}
 			else if (draaikiep & rechts)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.RechtsDraaikiep;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBinnenRechtsVal;
 			}
 			else if (links & buiten)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.LinksBuiten;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBuitenLinks;
 			}
 			else if (links && !buiten)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.LinksBinnen;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBinnenLinks;
 			}
 			else if (rechts & buiten)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.RechtsBuiten;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBuitenRechts;
 			}
 			else if (rechts && !buiten)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.RechtsBinnen;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBinnenRechts;
 			}
 			else if (uitzet)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.Uitzet;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBuitenUitzet;
 			}
 			else if (val)
 			{
-				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.Val;
+				karakter = TelroRix.DhKozijnVullingDraaiRichtingEnum.DraaiBinnenVal;
 			}
 			return (int)karakter;
 		}

@@ -126,12 +126,12 @@ namespace LanlaVo.Kozijnen
             // chain stops after this request.
             bool bRaisedByToken = false;
 
-            ZenneZo.CommonRequestId request = ZenneZo.CommonRequestId.ExitHandler;
+            ZenneZo.CommonRequestId request = ZenneZo.CommonRequestId.None;
 
             // ExitHandler is the default. Anything the local queue returns overrides it, so the
             // shared queue is only asked when the local one is empty.
             request = data.Request.Take();
-            if (request == ZenneZo.CommonRequestId.ExitHandler)
+            if (request == ZenneZo.CommonRequestId.None)
             {
                 request = ZenneZo.Utils.Request.Take();
             }
@@ -141,7 +141,7 @@ namespace LanlaVo.Kozijnen
             {
                 switch (request)
                 {
-                    case ZenneZo.CommonRequestId.MaakVormvastKozijn:
+                    case ZenneZo.CommonRequestId.MaakBCBKozijn:
                         {
                             MaakBCBKozijn(uiapp);
                             break;
@@ -150,7 +150,7 @@ namespace LanlaVo.Kozijnen
                     // replaced elements, then collects the curtain walls into XMLWalls and queues
                     // only the first untreated record. Each later record is queued from
                     // ProcessReeksStarted after the one before it succeeds.
-                    case ZenneZo.CommonRequestId.ConvertToKozijnen:
+                    case ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnen:
                         {
                             data.Request.Clear();
                             ZenneZo.Utils.Request.Clear();
@@ -192,9 +192,9 @@ namespace LanlaVo.Kozijnen
                                             {
                                                 // The same record is pushed to both queues, so
                                                 // whichever queue Execute reads next returns it.
-                                                data.Request.Push(ZenneZo.CommonRequestId.ProcessReeksStarted, obj);
+                                                data.Request.Push(ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks, obj);
 
-                                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ProcessReeksStarted, obj);
+                                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks, obj);
 
                                                 bRequestStarted = true;
                                                 // Only one record is queued per call. The next one
@@ -211,9 +211,9 @@ namespace LanlaVo.Kozijnen
                             // the progress dialog are still cleaned up.
                             if (!bRequestStarted)
                             {
-                                data.Request.Push(ZenneZo.CommonRequestId.AsyncProcessDone, null);
+                                data.Request.Push(ZenneZo.CommonRequestId.NaarBCBKozijnUitReeksAfronden, null);
 
-                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.AsyncProcessDone, null);
+                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.NaarBCBKozijnUitReeksAfronden, null);
 
                             }
                             // This must be set on every path through this case; otherwise the
@@ -226,7 +226,7 @@ namespace LanlaVo.Kozijnen
                     // This converts one record of the series and then queues the next untreated
                     // record. It only runs once ReeksRequestResult has been set, either directly
                     // or by the finally block of the previous call.
-                    case ZenneZo.CommonRequestId.ProcessReeksStarted:
+                    case ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks:
                         {
                             if (ReeksRequestResult != null)
                             {
@@ -242,14 +242,14 @@ namespace LanlaVo.Kozijnen
                                     object obj;
 
                                     data.Request.Pull(out dummy, out obj);
-                                    if (dummy != ZenneZo.CommonRequestId.ProcessReeksStarted ||
+                                    if (dummy != ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks ||
                                         obj == null)
                                     {
 
                                         ZenneZo.Utils.Request.Pull(out dummy, out obj);
                                     }
 
-                                    if (dummy == ZenneZo.CommonRequestId.ProcessReeksStarted &&
+                                    if (dummy == ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks &&
                                         obj != null)
                                     {
                                         ReeksRequestResult = obj as XMLenWalls;
@@ -294,8 +294,8 @@ namespace LanlaVo.Kozijnen
                                             object obj = XMLWRec as object;
                                             if (obj != null)
                                             {
-                                                data.Request.Push(ZenneZo.CommonRequestId.ProcessReeksStarted, obj);
-                                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ProcessReeksStarted, obj);
+                                                data.Request.Push(ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks, obj);
+                                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks, obj);
 
                                                 bRequestStarted = true;
                                                 break; // volgende tijdens ProcessReeksStarted
@@ -308,9 +308,9 @@ namespace LanlaVo.Kozijnen
                                 // queued and the finally block raises it.
                                 if (!bRequestStarted)
                                 {
-                                    data.Request.Push(ZenneZo.CommonRequestId.AsyncProcessDone, null);
+                                    data.Request.Push(ZenneZo.CommonRequestId.NaarBCBKozijnUitReeksAfronden, null);
 
-                                    ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.AsyncProcessDone, null);
+                                    ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.NaarBCBKozijnUitReeksAfronden, null);
 
                                     bRaisedByToken = true;
                                 }
@@ -326,7 +326,7 @@ namespace LanlaVo.Kozijnen
                     // Closes the series. It deletes the temporary XML files, empties both queues
                     // and closes the progress dialog, then regenerates the document inside a
                     // transaction of its own so the converted frames show their final state.
-                    case ZenneZo.CommonRequestId.AsyncProcessDone:
+                    case ZenneZo.CommonRequestId.NaarBCBKozijnUitReeksAfronden:
                         {
                             // The XML files written during collection are only deleted here, after
                             // every record has been converted, because records can still read
@@ -362,7 +362,7 @@ namespace LanlaVo.Kozijnen
                             bRaisedByToken = true;
                         }
                         break;
-                    case ZenneZo.CommonRequestId.SelectPanel:
+                    case ZenneZo.CommonRequestId.KozijnSelectVulling:
                         {
                             SelecteerVulling();
                         }
@@ -377,7 +377,7 @@ namespace LanlaVo.Kozijnen
                             ZoekKozijn();
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatGlasVulling:
+                    case ZenneZo.CommonRequestId.KozijnVulVast:
                         {
                             string suskast = data.suskast;
                             actionName = "BCB_Glas";
@@ -390,7 +390,7 @@ namespace LanlaVo.Kozijnen
                             plaatsVulling(actionName);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatPaneelVulling:
+                    case ZenneZo.CommonRequestId.KozijnVulPaneel:
                         {
                             actionName = "BCB_Paneel";
                             if (!string.IsNullOrEmpty(data.suskast))
@@ -400,7 +400,7 @@ namespace LanlaVo.Kozijnen
                             plaatsVulling(actionName);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatRabatVulling:
+                    case ZenneZo.CommonRequestId.KozijnVulRabat:
                         {
                             actionName = "BCB_Rabatdeel Horizontaal";
                             if (!string.IsNullOrEmpty(data.suskast))
@@ -410,7 +410,7 @@ namespace LanlaVo.Kozijnen
                             plaatsVulling(actionName);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatRaamVulling:
+                    case ZenneZo.CommonRequestId.KozijnVulRaam:
                         {
                             // Maps the chosen opening direction to a window family name. Any value
                             // not listed falls back to "BCB_Raam Binnen Links".
@@ -454,7 +454,7 @@ namespace LanlaVo.Kozijnen
                             plaatsVulling(actionName);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatDeurModel:
+                    case ZenneZo.CommonRequestId.KozijnVulDeur:
                         {
                             string str = String.Empty;
                             // Deur1..Deur5 select the door model word that goes into the family
@@ -513,7 +513,7 @@ namespace LanlaVo.Kozijnen
                             plaatsVulling(actionName);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.MaakOverzichtBlad:
+                    case ZenneZo.CommonRequestId.OverzichtBlad:
                         {
                             MaakKozijnenBlad(uiapp);
                         }
@@ -535,12 +535,12 @@ namespace LanlaVo.Kozijnen
                             System.Windows.MessageBox.Show("Request StijlSegment");
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatCurtainWall:
+                    case ZenneZo.CommonRequestId.PlaatsKozijn:
                         {
                             plaatsCurtainWall(uidoc, data);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.PlaatSjabloon:
+                    case ZenneZo.CommonRequestId.PlaatsSjabloon:
                         {
                             plaatsSjabloon(uidoc, data);
 
@@ -551,17 +551,17 @@ namespace LanlaVo.Kozijnen
                             System.Windows.MessageBox.Show("Request StijlWissen");
                         }
                         break;
-                    case ZenneZo.CommonRequestId.WijzigStijl:
+                    case ZenneZo.CommonRequestId.KozijnStijl:
                         {
                             wijzigWandStijl(uidoc, data);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.WijzigKozijnBreedte:
+                    case ZenneZo.CommonRequestId.KozijnBreedte:
                         {
                             wijzigKozijnBreedte(uidoc, data);
                         }
                         break;
-                    case ZenneZo.CommonRequestId.WijzigKozijnHoogte:
+                    case ZenneZo.CommonRequestId.KozijnHoogte:
                         {
                             wijzigKozijnHoogte(uidoc, data);
                         }
@@ -599,11 +599,11 @@ namespace LanlaVo.Kozijnen
                     // While the local queue still holds work, the shared event is raised. Once the
                     // local queue is empty, a request left at the end of the shared array of
                     // requests is served with its own ExternalEvent instead.
-                    if (request != ZenneZo.CommonRequestId.ExitHandler)
+                    if (request != ZenneZo.CommonRequestId.None)
                     {
                         ZenneZo.Utils.Request.Raise();
                     }
-                    else if (ZenneZo.Utils.Request.PullEndOfArrayRequest(ref exEvent) != ZenneZo.CommonRequestId.ExitHandler &&
+                    else if (ZenneZo.Utils.Request.PullEndOfArrayRequest(ref exEvent) != ZenneZo.CommonRequestId.None &&
                         exEvent != null)
                     {
                         // The shared ExEvent is replaced with the event that came with the pulled

@@ -42,7 +42,7 @@ namespace LanlaVo.Invalshoek.Commands
         {
             if (_button == null)
             {
-                _button = uiApp.GetRibbonItem<PushButton>("BELNELOR", "SOLRADEX", "InvalshoekDock");
+                _button = uiApp.GetRibbonItem<PushButton>("BCB", "SOLRADEX", "InvalshoekDock");
             }
 
                          

@@ -160,7 +160,7 @@ namespace LanlaVo.Kozijnen.UI
                 return;
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.EditKozijnWidth,
+                requestID = CommonRequestId.KozijnBreedte,
                 kozijnBreedte = tmp
             };
             MakeRequest(data);
@@ -176,7 +176,7 @@ namespace LanlaVo.Kozijnen.UI
                 return;
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.EditKozijnHeight,
+                requestID = CommonRequestId.KozijnHoogte,
                 kozijnHoogte = tmp
             };
             MakeRequest(data);
@@ -235,7 +235,7 @@ namespace LanlaVo.Kozijnen.UI
             {
                 kozijnData data = new kozijnData()
                 {
-                    requestID = CommonRequestId.Kozijnen_VullingChange
+                    requestID = CommonRequestId.KozijnSelectVulling
                 };
                 MakeRequest(data);
             }
@@ -278,12 +278,12 @@ namespace LanlaVo.Kozijnen.UI
                 if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
                     data = new kozijnData()
                     {
-                        requestID = CommonRequestId.Kozijnen_ConverteerSelectie
+                        requestID = CommonRequestId.MaakBCBKozijn
                     };
                 else
                     data = new kozijnData()
                     {
-                        requestID = CommonRequestId.Kozijnen_Converteer
+                        requestID = CommonRequestId.ConverteerNaarBCBKozijnen
                     };
 
                 if (data != null)
@@ -302,7 +302,7 @@ namespace LanlaVo.Kozijnen.UI
                 kozijnData data = null;
                 data = new kozijnData()
                 {
-                    requestID = CommonRequestId.Kozijnen_ConverteerSelectie
+                    requestID = CommonRequestId.MaakBCBKozijn
                 };
 
                 if (data != null)
@@ -318,7 +318,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_Zoek
+                requestID = CommonRequestId.ZoekKozijn
             };
             MakeRequest(data);
         }
@@ -330,7 +330,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_OverzichtBlad
+                requestID = CommonRequestId.OverzichtBlad
             };
             MakeRequest(data);
         }
@@ -339,7 +339,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_VastGlas,
+                requestID = CommonRequestId.KozijnVulVast,
                 suskast = kmRooster.IsChecked == true ? "Suskast" : "",
                 SponningBinnen = kmSponningVast.IsChecked == true
             };
@@ -351,7 +351,7 @@ namespace LanlaVo.Kozijnen.UI
             System.Windows.Controls.RadioButton rb = sender as System.Windows.Controls.RadioButton;
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_Paneel,
+                requestID = CommonRequestId.KozijnVulPaneel,
                 param = rb.CommandParameter.ToString(),
                 suskast = kmRooster.IsChecked == true ? "Suskast" : "",
                 SponningBinnen = kmSponningVast.IsChecked == true
@@ -364,7 +364,7 @@ namespace LanlaVo.Kozijnen.UI
             System.Windows.Controls.RadioButton rb = sender as System.Windows.Controls.RadioButton;
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_RabatHor,
+                requestID = CommonRequestId.KozijnVulRabat,
                 param = rb.CommandParameter.ToString(),
                 suskast = kmRooster.IsChecked == true ? "Suskast" : "",
                 SponningBinnen = kmSponningVast.IsChecked == true
@@ -385,7 +385,7 @@ namespace LanlaVo.Kozijnen.UI
 
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_Raammodel,
+                requestID = CommonRequestId.KozijnVulRaam,
                 mDraaiRichting = draairichting(rbDraai.CommandParameter.ToString()),
             };
             MakeRequest(data);
@@ -406,7 +406,7 @@ namespace LanlaVo.Kozijnen.UI
             // Voor een deur moet ook nog het deursmodel worden toegepast.
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_Deurmodel,
+                requestID = CommonRequestId.KozijnVulDeur,
                 mDeurType = rbDraai.CommandParameter.ToString(),
                 mDraaiRichting = draairichting(rbDraai.CommandParameter.ToString()),
                 mDeurModel = rbType.CommandParameter.ToString()
@@ -450,7 +450,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_PlaatsDoorgaandeStijl
+                requestID = CommonRequestId.StijlDoorgaand
             };
             MakeRequest(data);
         }
@@ -461,7 +461,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_StijlSegment
+                requestID = CommonRequestId.StijlSegment
             };
             MakeRequest(data);
         }
@@ -472,7 +472,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_WisStijl
+                requestID = CommonRequestId.StijlWissen
             };
             MakeRequest(data);
         }
@@ -489,7 +489,7 @@ namespace LanlaVo.Kozijnen.UI
         {
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_CurtainWall
+                requestID = CommonRequestId.KozijnGrid
             };
             MakeRequest(data);
         }
@@ -510,7 +510,7 @@ namespace LanlaVo.Kozijnen.UI
 
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_PlaatsKozijn,
+                requestID = CommonRequestId.PlaatsKozijn,
                 kozijnHoogte = hoogte,
                 kozijnBreedte = breedte,
                 wt = kozijnStijl
@@ -530,7 +530,7 @@ namespace LanlaVo.Kozijnen.UI
 
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_UpdateStijlInfo,
+                requestID = CommonRequestId.KozijnStijl,
                 wt = kozijnStijl
             };
             MakeRequest(data);
@@ -571,7 +571,7 @@ namespace LanlaVo.Kozijnen.UI
             {
                 kozijnData data = new kozijnData
                 {
-                    requestID = CommonRequestId.EditKozijnWidth,
+                    requestID = CommonRequestId.KozijnBreedte,
                     kozijnBreedte = B,
                     kozijnHoogte = H
                 };
@@ -602,7 +602,7 @@ namespace LanlaVo.Kozijnen.UI
             {
                 kozijnData data = new kozijnData
                 {
-                    requestID = CommonRequestId.EditKozijnHeight,
+                    requestID = CommonRequestId.KozijnHoogte,
                     kozijnBreedte = B,
                     kozijnHoogte = H
                 };
@@ -691,7 +691,7 @@ namespace LanlaVo.Kozijnen.UI
 
             kozijnData data = new kozijnData()
             {
-                requestID = CommonRequestId.Kozijnen_PlaatsSjabloon,
+                requestID = CommonRequestId.PlaatsSjabloon,
                 wt = kozijnStijl
 
             };
