@@ -35,6 +35,8 @@ namespace ZenneZo
         #region eenheden
         public static double MToF(double mm) => mm / Feet;
         public static double FToM(double voet) => voet * Feet;
+        public static XYZ MToF(XYZ p) => p.Divide(Feet);
+        public static XYZ FToM(XYZ p) => p.Multiply(Feet);
         public static double M2ToF2(double mm2) => mm2 / (Feet * Feet);
         public static double M3ToF3(double mm3) => mm3 / (Feet * Feet * Feet);
         public static double DToR(double graden) => graden * Math.PI / 180;

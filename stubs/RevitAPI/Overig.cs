@@ -411,7 +411,13 @@ namespace Autodesk.Revit.DB
         public System.Collections.IEnumerator GetEnumerator() => new List<PaperSize>().GetEnumerator();
     }
 
-    public class DWGExportOptions
+    public class BaseExportOptions
+    {
+        // the stand-in's documents hold no named export setups
+        public static IList<string> GetPredefinedSetupNames(Document d) => new List<string>();
+    }
+
+    public class DWGExportOptions : BaseExportOptions
     {
         public ExportColorMode Colors { get; set; }
         public SolidGeometry ExportOfSolids { get; set; }
@@ -551,6 +557,7 @@ namespace Autodesk.Revit.DB
     public static class BuiltInFailures
     {
         public static class JoinElementsFailures { public static FailureDefinitionId CannotJoinElementsWarn { get; } = new FailureDefinitionId { Guid = new Guid("4a4b1e4c-1f0e-4c39-a4c6-6b6f2d2d9a01") }; }
+        public static class CopyPasteFailures { public static FailureDefinitionId CannotCopyDuplicates { get; } = new FailureDefinitionId { Guid = new Guid("4a4b1e4c-1f0e-4c39-a4c6-6b6f2d2d9a02") }; }
     }
 }
 

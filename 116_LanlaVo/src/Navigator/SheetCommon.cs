@@ -2906,11 +2906,11 @@ namespace LanlaVo.Navigator
 
                         if (PaperLandscape)
                         {
-                            page.Put(PdfName.ROTATE, new PdfNumber(pageRotation + 90));
+                            page.Put(PdfName.Rotate, new PdfNumber(pageRotation + 90));
                         }
                         else
                         {
-                            page.Put(PdfName.ROTATE, new PdfNumber(pageRotation - 90));
+                            page.Put(PdfName.Rotate, new PdfNumber(pageRotation - 90));
                         }
 
                         gelukt = true;
@@ -3006,7 +3006,7 @@ namespace LanlaVo.Navigator
                     rectangle = new PdfRectangle(left, bottom, right, top);
                 }
 
-                reader.GetPageN(i).Put(PdfName.CROPBOX, rectangle);
+                reader.GetPageN(i).Put(PdfName.Cropbox, rectangle);
                 // The stamper and reader are closed inside the loop, so only the first page is
                 // handled before the reader is closed.
                 PdfStamper stamper = new PdfStamper(reader, new FileStream(outputFile, FileMode.Create, FileAccess.Write));
@@ -3067,7 +3067,7 @@ namespace LanlaVo.Navigator
                             gelukt = true;
                         }
 
-                        PRAcroForm form = reader.AcroForm;
+                        PrAcroForm form = reader.AcroForm;
                         if (form != null)
                         {
                             writer.CopyAcroForm(reader);
