@@ -1572,8 +1572,8 @@ namespace RevitDBBImport
 			// An element is drawn only when 2D display is on and its status is neither invisible
 			// nor screen-off.
 			if (Ele.AfbeeldenIn2D
-				&& Ele.WeergaveStatus != WeergaveStatusType.Onzichtbaar
-				&& Ele.WeergaveStatus != WeergaveStatusType.BeeldSchermUit)
+				&& Ele.WeergaveStatus.ToString() != "Onzichtbaar"
+				&& Ele.WeergaveStatus.ToString() != "BeeldSchermUit")
 			{
 				return true;
 			}
