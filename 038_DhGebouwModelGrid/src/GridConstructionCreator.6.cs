@@ -206,7 +206,7 @@ namespace DhGebouwModel.Grid
             return plnview;
         }
 
-        public static void AddPlanViewWallGeometry(DhGeGeometrie dwellingGeometry, DhInstantie structureItem, DhGeGeometrie geom, DhInstantiesModel buildingModel)
+        public static void AddPlanViewWallGeometry(DhGeGeometrie dwellingGeometry, DhInstantie structureItem, DhGeGeometrie geom, DhInstantiesModel buildingModel = null)
         {
             if (geom == null)
                 return;

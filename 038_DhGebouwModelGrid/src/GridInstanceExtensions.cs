@@ -35,6 +35,10 @@ namespace DhGebouwModel.Grid
 
         public static DhStramienSegment GetGridLine(this DhInstantie instance) => ConstructionGeometry.GetGridLine(instance);
 
+        public static void RemoveStructureItem(this DhInstantie instance, Guid structureRelationId, DhInstantie structureItem) => InstanceTree.RemoveStructureItem(instance, structureRelationId, structureItem);
+
+        public static DhStramien0DPlaatsing GetGridPlacement(this DhInstantie instance) => ConstructionGeometry.GetGridPlacement(instance);
+
         public static DhGeOppervlak GetWorldSurface(this DhInstantie instance) => ConstructionGeometry.GetWorldSurface(instance);
 
         public static DhGeSegment GetWorldLine(this DhInstantie instance) => ConstructionGeometry.GetWorldLine(instance);

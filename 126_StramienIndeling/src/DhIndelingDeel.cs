@@ -545,7 +545,7 @@ namespace Stramien.Indeling
                         CheckOpBoundingBox = false,
                         IsDoorsnedeAanzicht = true
                     };
-                    aanzichtConverter.ZetAanzichtRichting(SnedeType.SnedeHor);
+                    aanzichtConverter.ZetAanzichtRichting(SnedeType.BovenAanzicht);
                     aanzichtConverter.SnedeHoogte = cuttingPlane;
                     var planModel = aanzichtConverter.CreateSnedeModel(naam);
                     // The storey level is written as text on the plan model. It is repeated for

@@ -320,7 +320,7 @@ namespace Stramien.Indeling
                     DoelGeo.MergeDefinities(TrapGeometrie);
 
                     // Archicad export bug: Get trap model part for boundingbox;
-                    DhGe2DModel TrapSnede = TrapGeometrie.Snedes[DhGeGeometrie.SnedeType.Plattegrond];
+                    DhGe2DModel TrapSnede = TrapGeometrie.Snedes[SnedeType.BovenAanzicht];
 
                     DhGe3DModel TrapModel = new DhGe3DModel();
                     TrapSnede.PlaatsAfhankelijkeElementen(TrapModel);
@@ -799,7 +799,7 @@ namespace Stramien.Indeling
                 {
                     string GebruikFrameNaam = FrameNaam;
 
-                    DhGeCadCode.SchillenEnum wijer = DhGeCadCode.SchillenEnum.Wijer;
+                    DhGeCadCode.SchillenEnum wijer = DhGeCadCode.SchillenEnum.AanzichtSchil;
 
                    
                     int pos = GebruikFrameNaam.IndexOf('|');
@@ -865,8 +865,8 @@ namespace Stramien.Indeling
 
                 if (par.Parameters["breedte"] == null)
                 {
-                    par.Parameters.Add(new DhGeParameter("breedte", eItemWaardeType.Waarde, Lengte));
-                    Sjabloon.Parameters.Add(new DhGeParameter("breedte", eItemWaardeType.Waarde, Lengte));
+                    par.Parameters.Add(new DhGeParameter("breedte", eItemWaardeType.DhDouble, Lengte));
+                    Sjabloon.Parameters.Add(new DhGeParameter("breedte", eItemWaardeType.DhDouble, Lengte));
                 }
                 else if (par.Parameters["breedte"] != null)
                 {
@@ -877,8 +877,8 @@ namespace Stramien.Indeling
 
                 if (par.Parameters["hoogte"] == null)
                 {
-                    par.Parameters.Add(new DhGeParameter("hoogte", eItemWaardeType.Waarde, Hoogte));
-                    Sjabloon.Parameters.Add(new DhGeParameter("hoogte", eItemWaardeType.Waarde, Hoogte));
+                    par.Parameters.Add(new DhGeParameter("hoogte", eItemWaardeType.DhDouble, Hoogte));
+                    Sjabloon.Parameters.Add(new DhGeParameter("hoogte", eItemWaardeType.DhDouble, Hoogte));
                 }
                 else if (par.Parameters["hoogte"] != null)
                 {
@@ -1277,7 +1277,7 @@ namespace Stramien.Indeling
                                                 MeterkastIetKotItem.Waarde = Breedte;
                                                 // Marking the item as changed lets the object model
                                                 // pick up the new width.
-                                                MeterkastIetKotItem.WijzigStatus = eWijzigStatus.Gewijzigd;
+                                                MeterkastIetKotItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                                             }
 
                                             DhItem MeterkastItem = ObjectOpbouw.Items[GalreLin.Property.Geometry(ObjectOpbouw)];

@@ -188,7 +188,7 @@ namespace Stramien.Indeling
 								}
 
 								s.GrondstofId = Guid.Empty;
-								s.OffsetType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.VanBuitenKant;
+								s.OffsetType = DhGeEnkelvoudigeSchil.OffsetTypeEnum.VoorOfOnder;
 								s.PlaatsLaag = ((DhGeModelPlaatsing)e).Laag.Naam;
 								s.Wuid = g.WuidPart();
 								var afbeelddefinitie = GeoIn.AfbeeldDefinities[e.StijlDefObjectId] as DhGeAfbeeldstijlDefinitie;

@@ -421,7 +421,7 @@ namespace Stramien.Indeling
             foreach (var plaatsing in IndelingStramien.Plaatsingen0D)
             {
                 var construction = GridConstructionCreator.InstantiateWuid(plaatsing.Wuid, buildingModel);
-                construction.SetGridPlacement(new DhStramien0DPlaatsing(new DhStramienLokatie(plaatsing.Van, plaatsing.VanOffset), eReferentiePunt.rpMiddenVoor, plaatsing.HoekZ));
+                construction.SetGridPlacement(new DhStramien0DPlaatsing(new DhStramienLokatie(plaatsing.Van, plaatsing.VanOffset), eReferentiePunt.MiddenVoor, plaatsing.HoekZ));
                 layout.AddStructureItem(StructureItem.ConstructionPhysicalObjects, construction);
             }
 
@@ -563,7 +563,7 @@ namespace Stramien.Indeling
             var StoreyOrigin = Matrix.GeefKolommen().Last();
             StoreyLevel = StoreyOrigin.z;
 
-            var type = DhDbDictionary.ObjectType(instantieBoom.Klasse);
+            var type = AldeRenDictionary.ObjectType(instantieBoom.Klasse);
             // The class must be known to find the location property; otherwise reading stops here.
             if (type == null) throw new DhException("Onbekend objecttype bij bepalen van lokatie");
             var lokatieGuid = type.LokatieGuid;

@@ -578,7 +578,7 @@ namespace Stramien.Indeling
             DhGe2DVlakvormigePlaatsing Vlak = new DhGe2DVlakvormigePlaatsing("SMARK-T4", Oppervlak, new DhGeSchaalSet(true));
             Vlak.StijlObjectId = TekenStijl.ObjectId;
             Vlak.MateriaalOverschrijven = false;
-            Vlak.WeergaveStatus = WeergaveStatusType.Gelijk;
+            Vlak.WeergaveStatus = WeergaveStatusType.Verplicht;
             if (!string.IsNullOrEmpty(Naam))
             {
                 Vlak.ZetTekstWaarde("Naam", Naam);

@@ -11,7 +11,7 @@ namespace Stramien.Ruimte
     /// </summary>
     public class DhRuimteConstructie
     {
-        public enum ConstructieType { Binnenwand, Dak, Indeling, Buitenwand, MogelijkeBinnenwand };
+        public enum ConstructieType { Binnenwand, Dak, Indeling, Buitenwand, MogelijkeBinnenwand, kastwand, Hoofdconstructie };
         private ConstructieType mType;
         private Guid mInstantieId;
         private Guid mIndelingId;

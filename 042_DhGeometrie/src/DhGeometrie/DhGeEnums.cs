@@ -13,7 +13,13 @@ namespace DhGeometrie
     Rechts,
     Onder,
     Links,
-    Inwendig
+    Inwendig,
+    // the dimension lines of a layout (126)
+    Midden,
+    Lijn,
+    LijnBuiten,
+    BuitenBuiten,
+    BuitenBuitenVerder
   }
 
   /// <summary>
@@ -25,7 +31,11 @@ namespace DhGeometrie
     Onbepaald,
     HoofdmaatTrace,
     SnedemaatTrace,
-    BinnenmaatTrace
+    BinnenmaatTrace,
+    // the dimension lines of a layout (126)
+    Lineair,
+    Hulplijn,
+    Horizontale
   }
 
   /// <summary>

@@ -59,9 +59,9 @@ namespace DhGeometrie
 		/// <summary>
 		///     Constructor met neutrale waarde
 		/// </summary>
-		/// <param name="Waarde">Neutrale waarde</param>
-		public DhGeSchaalSet(bool Waarde)
-			: base(mMaxSchaalSet, Waarde)
+		/// <param name="schaalAfhankelijk">Neutrale waarde</param>
+		public DhGeSchaalSet(bool schaalAfhankelijk)
+			: base(mMaxSchaalSet, schaalAfhankelijk)
 		{
 		}
 

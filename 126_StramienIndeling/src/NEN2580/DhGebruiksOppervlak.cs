@@ -6,6 +6,7 @@ namespace Stramien.Indeling.NEN2580
     using DhGebouwModel;
     using DhGebouwModel.Grid;
     using DhGeometrie;
+    using DhGeometrie = global::DhGeometrie;
     using DhObject;
     using Stramien.Geometrie;
     using Stramien.Ruimte;

@@ -236,7 +236,7 @@ namespace Stramien.Indeling.NEN2580
             private DhGeOppervlakken GeefDragendeWandenOppervlakken(DhInstantie layout)
         {
             // Bereken het hoogste punt van de constructie
-            double hoogVerdiep = ConstructionGeometry.GetTopLevelConstructionTransformation(layout).GeefKolommen().Last().z;
+            double hoogVerdiep = ConstructionGeometry.GetTopLevelConstructionTransformation(layout, false).GeefKolommen().Last().z;
 
             // Initialiseer de lijst om polygonen op te slaan
             DhGeOppervlakken dhSchachten = new DhGeOppervlakken();

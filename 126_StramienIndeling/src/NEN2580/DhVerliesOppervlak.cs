@@ -60,7 +60,7 @@ namespace Stramien.Indeling.NEN2580
             // An opening that lies wholly inside the room becomes a hole as it is. Otherwise only
             // the first piece of the overlap is used, so any further overlapping pieces are
             // dropped.
-            if (constructieVloer.IsIngeslotenDoor(BinnenOppervlak.GlobaleBuitenkant))
+            if (constructieVloer.IsIngeslotenDoor(BinnenOppervlak.GlobaleBuitenkant, true))
             {
               ConstructieOverlapt = true;
             }
