@@ -58,7 +58,7 @@ namespace Examples
 
         static readonly string[] mDelen = { "cf748f3f-034c-4618-9170-859acfec323e", "97338239-283e-4841-bf61-286f7c3e3894", "f8413521-f673-4ada-b758-6709cb63bbff" };
 
-        static DhItem Def(DhModel model, Guid id, string naam, eItemWaardeType? type)
+        internal static DhItem Def(DhModel model, Guid id, string naam, eItemWaardeType? type)
         {
             var container = model.GeefItemContainer(DorviNo.DhDbKlasseEnum.BDSO).Items;
             var def = container[id] as DhItem;
@@ -67,7 +67,7 @@ namespace Examples
             return def;
         }
 
-        static DhInstantie Instantie(DhModel model, string naam, params DhItem[] defs)
+        internal static DhInstantie Instantie(DhModel model, string naam, params DhItem[] defs)
         {
             var bo = (DhBouwObject)Nieuw(model, DorviNo.DhDbKlasseEnum.BD, naam);
             DhDbObject soort = Nieuw(model, DorviNo.DhDbKlasseEnum.BDSO, "soort " + naam);
@@ -84,7 +84,7 @@ namespace Examples
             return i;
         }
 
-        static void Deel(DhModel model, DhInstantie trap, string id, string naam, Guid maat, double waarde)
+        internal static void Deel(DhModel model, DhInstantie trap, string id, string naam, Guid maat, double waarde)
         {
             DhInstantie deel = Instantie(model, naam, Def(model, maat, null, eItemWaardeType.DhDouble), Def(model, Guid.Parse("00000000-0000-0000-0000-0000000000a1"), "geometrie", eItemWaardeType.DhGeometrie),
                 Def(model, Guid.Parse("00000000-0000-0000-0000-0000000000a2"), "afbeeldstijl", eItemWaardeType.DhAfbeeldStijl));
@@ -98,7 +98,7 @@ namespace Examples
             ((DhItemOpbouw)trap.Items[new Guid(id)]).Relatie = r;
         }
 
-        static DhDbObject Nieuw(DhModel model, DorviNo.DhDbKlasseEnum klasse, string naam)
+        internal static DhDbObject Nieuw(DhModel model, DorviNo.DhDbKlasseEnum klasse, string naam)
         {
             DhDbObject o = DhModel.MaakObject(klasse);
             o.NaamTaalRegel = "";
