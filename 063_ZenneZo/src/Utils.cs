@@ -35,6 +35,8 @@ namespace ZenneZo
         #region eenheden
         public static double MToF(double mm) => mm / Feet;
         public static double FToM(double voet) => voet * Feet;
+        public static XYZ MToF(XYZ p) => p.Divide(Feet);
+        public static XYZ FToM(XYZ p) => p.Multiply(Feet);
         public static double M2ToF2(double mm2) => mm2 / (Feet * Feet);
         public static double M3ToF3(double mm3) => mm3 / (Feet * Feet * Feet);
         public static double DToR(double graden) => graden * Math.PI / 180;
@@ -53,6 +55,12 @@ namespace ZenneZo
         public static bool IsNumeric(string tekst) => double.TryParse(tekst?.Trim().Replace(',', '.'), NumberStyles.Float, Inv, out _);
         /// <summary> Een getal, of een tekst met een getal; iets anders geeft een FormatException. </summary>
         public static double ConvertToDouble(object waarde) => waarde is string s ? doubleParse(s) : Convert.ToDouble(waarde, Inv);
+        /// <summary> Als ConvertToDouble; wat geen getal is geeft 0 en gelukt false. </summary>
+        public static double ConvertToDouble(object waarde, ref bool gelukt)
+        {
+            try { double d = ConvertToDouble(waarde); gelukt = true; return d; }
+            catch (Exception) { gelukt = false; return 0; }
+        }
         /// <summary> Een registerwaarde of antwoord dat "ja" betekent: ja, j, yes, true of 1. </summary>
         public static bool AntwoordIsJa(object antwoord)
         {
