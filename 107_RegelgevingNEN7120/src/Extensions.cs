@@ -49,7 +49,7 @@ namespace Regelgeving.NEN7120
             {
                 case BouwtypeEnum.TraditioneelGemengdZwaar: return "traditioneel, gemengd zwaar";
                 case BouwtypeEnum.GemengdLicht: return "gemengd licht";
-                case BouwtypeEnum.VolledigHouttskeletbouw: return "volledig houtskeletbouw";
+                case BouwtypeEnum.VolledigHoutskeletbouw: return "volledig houtskeletbouw";
             }
 
             return e.ToString();
@@ -69,11 +69,11 @@ namespace Regelgeving.NEN7120
                     // ToLower uses the current culture. The shown identifiers are plain ASCII, so
                     // the result here does not depend on it.
                     return e.ToString().ToLower();
-                case BrandstofsoortEnum.ExterneWarmteLevering_kolen_olie_gevoed: return "externe warmtelevering met kolen/olie gevoed";
-                case BrandstofsoortEnum.Hout_lokaal: return "hout, lokaal";
-                case BrandstofsoortEnum.Biomassa_stookinstallaties_activiteitenbesluit: return "biomassa, activiteitenbesluit";
-                case BrandstofsoortEnum.Biomassa_stookinstallaties_bijlage_O: return "biomassa, bijlage O";
-                case BrandstofsoortEnum.Biomassa_stookinstallaties_overig: return "biomassa, overig";
+                case BrandstofsoortEnum.ExterneWarmteLeveringMetKolenOlieGevoed: return "externe warmtelevering met kolen/olie gevoed";
+                case BrandstofsoortEnum.HoutLokaal: return "hout, lokaal";
+                case BrandstofsoortEnum.BiomassaActiviteitenbesluit: return "biomassa, activiteitenbesluit";
+                case BrandstofsoortEnum.BiomassaBijlageO: return "biomassa, bijlage O";
+                case BrandstofsoortEnum.BiomassaOverig: return "biomassa, overig";
             }
 
             return e.ToString();
@@ -83,7 +83,7 @@ namespace Regelgeving.NEN7120
             switch (e)
             {
                 case CWklasseEnum.CW1: return "CW-1";
-                case CWklasseEnum.CW1_plus: return "CW-1+";
+                case CWklasseEnum.CW1plus: return "CW-1+";
                 case CWklasseEnum.CW2: return "CW-2";
                 case CWklasseEnum.CW3: return "CW-3";
                 case CWklasseEnum.CW4: return "CW-4";
@@ -97,9 +97,9 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case DaglichtopeningEnum.EnkelGlas: return "blank enkel glas";
-                case DaglichtopeningEnum.dubbelGlas: return "blank dubbel glas of enkel glas met voorzetraam";
-                case DaglichtopeningEnum.DubbelGlasWarmteReflecterend: return "warmtereflecterend, niet-zonwerend dubbel glas";
+                case DaglichtopeningEnum.BlankEnkelGlas: return "blank enkel glas";
+                case DaglichtopeningEnum.BlankDubbelGlasOfEnkelGlasMetVoorzetRaam: return "blank dubbel glas of enkel glas met voorzetraam";
+                case DaglichtopeningEnum.WarmtereflecterendNietZonwerendDubbelGlas: return "warmtereflecterend, niet-zonwerend dubbel glas";
             }
 
             return e.ToString();
@@ -108,9 +108,9 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case DWTWAansluitEnum.IndividueleDWTWUnitDwt_wKoudepoortMengkraanOmdat_tiCold: return "individuele DWTW-unit aangesloten op alleen de koudepoort van de douche-mengkraan";
-                case DWTWAansluitEnum.IndividueleDWTWUnitDwt_wKoudepoortMengkraanEn_tiColdIn: return "individuele DWTW-unit aangesloten op zowel de koudepoort van de douche-mengkraan als de inlaat van het toestel";
-                case DWTWAansluitEnum.IndividueleDWTWUnitOmdat_tiColdIn: return "individuele DWTW-unit aangesloten op alleen de inlaat van het toestel";
+                case DWTWAansluitEnum.Mengkraan: return "individuele DWTW-unit aangesloten op alleen de koudepoort van de douche-mengkraan";
+                case DWTWAansluitEnum.MengkraanEnToestel: return "individuele DWTW-unit aangesloten op zowel de koudepoort van de douche-mengkraan als de inlaat van het toestel";
+                case DWTWAansluitEnum.Toestel: return "individuele DWTW-unit aangesloten op alleen de inlaat van het toestel";
             }
 
             return e.ToString();
@@ -147,10 +147,10 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case GlassoortEnum.DrievoudigBlankGlas: return "drievouding blank glas";
-                case GlassoortEnum.DubbelBlankGlasAlDanNietFolieEnOfMetWarmtewerendeCoating: return "dubbel blank glas al dan niet met een warmtewerende coating";
-                case GlassoortEnum.EnkelGlas: return "enkel glas";
-                case GlassoortEnum.Zonwerend: return "zonwerend glas";
+                case GlassoortEnum.DrievoudigGlas: return "drievouding blank glas";
+                case GlassoortEnum.DubbelBlankGlas: return "dubbel blank glas al dan niet met een warmtewerende coating";
+                case GlassoortEnum.Enkelglas: return "enkel glas";
+                case GlassoortEnum.ZonwerendGlas: return "zonwerend glas";
             }
 
             return e.ToString();
@@ -159,22 +159,22 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case KlimatiseringssysteemEnum.KoelingEnVerwarmingMetAlleenCentraalGekoeldeVerwardeLuchtZonderRadiatorenNaverwarmersEd: return "koeling en verwarming met alleen centraal gekoelde/verwarde lucht, zonder radiatoren, naverwarmers e.d.";
-                case KlimatiseringssysteemEnum.CentraleKoelingVanVentilatieluchtEnVerwarmingDoorRadiatorenOfNaverwarmers_topkoeling_VAVSysteem_: return "centrale koeling van ventilatielucht en verwarming door radiatoren of naverwarmers (topkoeling, VAV-systeem)";
-                case KlimatiseringssysteemEnum.GeenKoelingVerwarmingAlleenMetCentraalVerwarmdeLuchtZonderRadiatorenOfNaverwarmers: return "geen koeling, verwarming alleen met centaal verwarmde lucht, zonder radiatoren of naverwarmers";
-                case KlimatiseringssysteemEnum.GeenKoelingVerwwarmingAlleenMetRadiatorenOfNaverwarmers: return "geen koeling, verwwarming alleen met radiatoren of naverwarmers";
+                case KlimatiseringssysteemEnum.CentraleKoelingVerwarming: return "koeling en verwarming met alleen centraal gekoelde/verwarde lucht, zonder radiatoren, naverwarmers e.d.";
+                case KlimatiseringssysteemEnum.CentraleKoelingVerwarmingRadiatoren: return "centrale koeling van ventilatielucht en verwarming door radiatoren of naverwarmers (topkoeling, VAV-systeem)";
+                case KlimatiseringssysteemEnum.GeenKoelingCentaalVerwarmdeLucht: return "geen koeling, verwarming alleen met centaal verwarmde lucht, zonder radiatoren of naverwarmers";
+                case KlimatiseringssysteemEnum.GeenKoelingRadiatoren: return "geen koeling, verwwarming alleen met radiatoren of naverwarmers";
                 case KlimatiseringssysteemEnum.Radiatorverwarming: return "radiatorverwarming";
-                case KlimatiseringssysteemEnum.SplitsysteemVoorVerwarmingEnKoeling: return "splitsysteem voor verwarming en koeling";
-                case KlimatiseringssysteemEnum.SplitsysteemVoorVerwarmingEnKoeling_incombinatieMetAlleenCentraalVerwarmdeLucht: return "splitsysteem voor verwarming en koeling, in combinatie met alleen centraal verwarmde lucht";
-                case KlimatiseringssysteemEnum.SplitsysteemVoorVerwarmingEnKoeling_incombinatieMetCentraalVerwarmdeEnVoorgekoeldeEnOntvochtigdeLucht: return "splitsysteem voor verwarming en koeling, in combinatie met centraal verwarmde en voorgekoelde en ontvochtigde lucht";
-                case KlimatiseringssysteemEnum._2PijpsInductiesysteemNietWisselend_nonChanging_Over_: return "2-pijps-inductiesysteem, niet-wisselend ('non change-over')";
-                case KlimatiseringssysteemEnum._2PijpsInductiesysteemWisselend_changeOver_: return "2-pijps-inductiesysteem, wisselend ('change-over')";
-                case KlimatiseringssysteemEnum.VentilatoreenheidFancoilUnity_OfKoelplafondVoorKoelingVerwarmingDoorRadiatorenNaverwarmerOfVentilatoreenheidZonderCentraalVoorgekoeldeEnOntvochtigdeLuchttoevoer: return "ventilatoreenheid ('fancoil unit') of koelplafond voor koeling, verwarming door radiatoren, naverwarmer of ventilatoreenheid zonder centraal voorgekoelde en ontvochtigde luchttoevoer";
-                case KlimatiseringssysteemEnum.VentilatoreenheidFancoilUnity_OfKoelplafondVoorKoelingVerwarmingDoorRadiatorenOfVentilatoreenheid: return "ventilatoreenheid ('fancoil unit') of koelplafond voor koeling, verwarming door radiatoren of ventilatoreenheid";
-                case KlimatiseringssysteemEnum._4PijpsInductiesysteemOf4PijpsVentilatoreenheden_fancoilUnits_MetCentraalVoorgekoeldeEnOntvochtigdeLucht: return "4-pijps-inductiesysteem of 4-pijps-ventilatoreenheden ('fancoil units') met centraal voorgekoelde en ontvochtigde lucht";
-                case KlimatiseringssysteemEnum.WatervoerendePlafondsEnOfVloerenInCombinatieMetAlleenCentraalVerwarmdeLucht: return "watervoerende plafonds en/of vloeren in combinatie met alleen centraal verwarmde lucht";
-                case KlimatiseringssysteemEnum.WatervoerendePlafondsEnOfVloerenInCombinatieMetAlleenCentraalVerwarmdeEnVoorgekoeldeEnOntvochtigdeLucht: return "watervoerende plafonds en/of vloeren in combinatie met alleen centraal verwarmde en voorgekoelde en ontvochtigde lucht";
-                case KlimatiseringssysteemEnum.WatervoerendePlafondsEnOfVloerenInCombinatieMetCentraalVerwarmdeEnVoorgekoeldeEnOntvochtigdeLuchtEnRadiatorenOfNaverwarmers: return "watervoerende plafonds en/of vloeren in combinatie met centraal verwarmde en voorgekoelde en ontvochtigde lucht en radiatoren of naverwarmers";
+                case KlimatiseringssysteemEnum.Splitsysteem: return "splitsysteem voor verwarming en koeling";
+                case KlimatiseringssysteemEnum.SplitsysteemCentraalVerwarmdeLucht: return "splitsysteem voor verwarming en koeling, in combinatie met alleen centraal verwarmde lucht";
+                case KlimatiseringssysteemEnum.SplitsysteemCentraalVerwarmdeVoorgekoeldeLucht: return "splitsysteem voor verwarming en koeling, in combinatie met centraal verwarmde en voorgekoelde en ontvochtigde lucht";
+                case KlimatiseringssysteemEnum.TweePijpsSysteemNietWisselend: return "2-pijps-inductiesysteem, niet-wisselend ('non change-over')";
+                case KlimatiseringssysteemEnum.TweePijpsSysteemWisselend: return "2-pijps-inductiesysteem, wisselend ('change-over')";
+                case KlimatiseringssysteemEnum.VentilatoreenheidKoelingRadiatorVerwarmingNietCentraalVoorgekoeld: return "ventilatoreenheid ('fancoil unit') of koelplafond voor koeling, verwarming door radiatoren, naverwarmer of ventilatoreenheid zonder centraal voorgekoelde en ontvochtigde luchttoevoer";
+                case KlimatiseringssysteemEnum.VentilatoreenheidOfKoelplafond: return "ventilatoreenheid ('fancoil unit') of koelplafond voor koeling, verwarming door radiatoren of ventilatoreenheid";
+                case KlimatiseringssysteemEnum.VierPijpsSysteem: return "4-pijps-inductiesysteem of 4-pijps-ventilatoreenheden ('fancoil units') met centraal voorgekoelde en ontvochtigde lucht";
+                case KlimatiseringssysteemEnum.WatervoerendCentraalVerwarmd: return "watervoerende plafonds en/of vloeren in combinatie met alleen centraal verwarmde lucht";
+                case KlimatiseringssysteemEnum.WatervoerendCentraalVerwarmdVoorgekoeld: return "watervoerende plafonds en/of vloeren in combinatie met alleen centraal verwarmde en voorgekoelde en ontvochtigde lucht";
+                case KlimatiseringssysteemEnum.WatervoerendCentraalVerwarmdVoorgekoeldRadiatoren: return "watervoerende plafonds en/of vloeren in combinatie met centraal verwarmde en voorgekoelde en ontvochtigde lucht en radiatoren of naverwarmers";
             }
 
             return e.ToString();
@@ -187,14 +187,14 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case KoelsysteemEnum.AbsorptiekoelmachineOpExterneWarmteLevering: return "absorptiekoelmachine op externe warmtelevering";
-                case KoelsysteemEnum.GasAangedrevenAbsorptiekoeling: return "met gas aangedreven absorptiekoeling";
-                case KoelsysteemEnum.AbsorptiekoelmachineOpWKK: return "absorptiekoelmachine op WKK";
-                case KoelsysteemEnum.ElektrischAangedrevenKoelmachine: return "elektrisch aangedreven koelmachine";
-                case KoelsysteemEnum.AangedrevenGasmotorAangedrevenCompressiekoelmachine: return "met een gasmotor aangedreven compressiekoelmachine";
+                case KoelsysteemEnum.AbsorptieExterneWarmtelevering: return "absorptiekoelmachine op externe warmtelevering";
+                case KoelsysteemEnum.AbsorptieGas: return "met gas aangedreven absorptiekoeling";
+                case KoelsysteemEnum.AbsorptieWKK: return "absorptiekoelmachine op WKK";
+                case KoelsysteemEnum.CompressieElektrisch: return "elektrisch aangedreven koelmachine";
+                case KoelsysteemEnum.CompressieGas: return "met een gasmotor aangedreven compressiekoelmachine";
                 case KoelsysteemEnum.GeaardWarmteuitwisselaarMetBodembron: return KoelsysteemEnum.GeaardWarmteuitwisselaarMetBodembron.ToString();
                 case KoelsysteemEnum.WarmtebronOppervlakteWater: return KoelsysteemEnum.WarmtebronOppervlakteWater.ToString();
-                case KoelsysteemEnum.KoudeopslagOfBodemkoelingZonderInzetKoelmachine: return "koudeopslag / bodemkoeling (zonder inzet koelmachine)";
+                case KoelsysteemEnum.KoudeOpslagBodemKoeling: return "koudeopslag / bodemkoeling (zonder inzet koelmachine)";
             }
 
             return e.ToString();
@@ -209,9 +209,9 @@ namespace Regelgeving.NEN7120
             switch (e)
             {
                 case LeidingDiameterEnum.NietVanToepassing: return "";
-                case LeidingDiameterEnum.DiameterKleinerOfGelijk8MM: return "diameter <= 8mm";
-                case LeidingDiameterEnum.Diameter_Groter8EnKleiner_GelijkMM_10: return "8 < diameter <= 10mm";
-                case LeidingDiameterEnum.DiameterGroterDan10MM: return "diameter > 10mm";
+                case LeidingDiameterEnum.KleinerGelijk8: return "diameter <= 8mm";
+                case LeidingDiameterEnum.KleinerGelijk10: return "8 < diameter <= 10mm";
+                case LeidingDiameterEnum.GroterDan10: return "diameter > 10mm";
             }
 
             return e.ToString();
@@ -225,11 +225,11 @@ namespace Regelgeving.NEN7120
             switch (e)
             {
                 case LeindingMateriaalEnum.NietVanToepassing: return e.ToString();
-                case LeindingMateriaalEnum.PB_polybutyleen: return "PB - polybutyleen";
-                case LeindingMateriaalEnum.PE_polyethyleen: return "PE - polyethyleen";
-                case LeindingMateriaalEnum.PEX_PEMetKruisverbindingenInDePolymeerStructuur: return "PEX - PE met kruisverbindingen in de polymeer structuur";
-                case LeindingMateriaalEnum.PEX_AL_PEXMetEenTussenlaagVanAluminium: return "PEX-AL - PEX met een tussenlaag van aluminium";
-                case LeindingMateriaalEnum.PPR_polypropyleen: return "PPR - polypropyleen";
+                case LeindingMateriaalEnum.PB: return "PB - polybutyleen";
+                case LeindingMateriaalEnum.PE: return "PE - polyethyleen";
+                case LeindingMateriaalEnum.PEX: return "PEX - PE met kruisverbindingen in de polymeer structuur";
+                case LeindingMateriaalEnum.PEX_AL: return "PEX-AL - PEX met een tussenlaag van aluminium";
+                case LeindingMateriaalEnum.PPR: return "PPR - polypropyleen";
                 case LeindingMateriaalEnum.PVC_C: return "PVC-C";
             }
 
@@ -243,12 +243,12 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case OntwerpaanvoertemperatuurEnum.KleinerGelijkAan30: return "kleiner gelijk aan 30";
-                case OntwerpaanvoertemperatuurEnum.Groter30_KleinerGelijk35: return "groter dan 30 en kleiner gelijk aan 35";
-                case OntwerpaanvoertemperatuurEnum.Groter35_KleinerGelijk40: return "groter dan 35 en kleiner gelijk aan 40";
-                case OntwerpaanvoertemperatuurEnum.Groter40_KleinerGelijk45: return "groter dan 40 en kleiner gelijk aan 45";
-                case OntwerpaanvoertemperatuurEnum.Groter45_KleinerGelijk50: return "groter dan 45 en kleiner gelijk aan 50";
-                case OntwerpaanvoertemperatuurEnum.Groter50_KleinerGelijk55: return "groter dan 50 en kleiner gelijk aan 55";
+                case OntwerpaanvoertemperatuurEnum.KleinerGelijk30: return "kleiner gelijk aan 30";
+                case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35: return "groter dan 30 en kleiner gelijk aan 35";
+                case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40: return "groter dan 35 en kleiner gelijk aan 40";
+                case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45: return "groter dan 40 en kleiner gelijk aan 45";
+                case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50: return "groter dan 45 en kleiner gelijk aan 50";
+                case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55: return "groter dan 50 en kleiner gelijk aan 55";
             }
 
             return e.ToString();
@@ -262,12 +262,12 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case OntwerpaanvoertemperatuurEnum.KleinerGelijkAan30: return "<= 30";
-                case OntwerpaanvoertemperatuurEnum.Groter30_KleinerGelijk35: return "30 < T <= 35";
-                case OntwerpaanvoertemperatuurEnum.Groter35_KleinerGelijk40: return "35 < T <= 40";
-                case OntwerpaanvoertemperatuurEnum.Groter40_KleinerGelijk45: return "40 < T <= 45";
-                case OntwerpaanvoertemperatuurEnum.Groter45_KleinerGelijk50: return "45 < T <= 50";
-                case OntwerpaanvoertemperatuurEnum.Groter50_KleinerGelijk55: return "50 < T <= 55";
+                case OntwerpaanvoertemperatuurEnum.KleinerGelijk30: return "<= 30";
+                case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35: return "30 < T <= 35";
+                case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40: return "35 < T <= 40";
+                case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45: return "40 < T <= 45";
+                case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50: return "45 < T <= 50";
+                case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55: return "50 < T <= 55";
             }
 
             return e.ToString();
@@ -282,8 +282,8 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case RegelsysteemVerlichtingEnum.CentraalAanOf: return "centraal aan/uit";
-                case RegelsysteemVerlichtingEnum.VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen: return RegelsysteemVerlichtingEnum.VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen.ToString();
+                case RegelsysteemVerlichtingEnum.CentraalAanUit: return "centraal aan/uit";
+                case RegelsysteemVerlichtingEnum.VertrekschakelingGevelzoneAfzonderlijk: return RegelsysteemVerlichtingEnum.VertrekschakelingGevelzoneAfzonderlijk.ToString();
                 case RegelsysteemVerlichtingEnum.VeegpulsschakelingInCombinatieMetDaglichtschakeling: return RegelsysteemVerlichtingEnum.VeegpulsschakelingInCombinatieMetDaglichtschakeling.ToString();
                 case RegelsysteemVerlichtingEnum.CentraalAanOf_Hoofdzakelijk: return RegelsysteemVerlichtingEnum.CentraalAanOf_Hoofdzakelijk.ToString();
                 case RegelsysteemVerlichtingEnum.VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen_Hoofdzakelijk: return "vertrekschakeling met mogelijkheid om gevelzone afzonderlijk aan- of uit te schakelen";
@@ -300,10 +300,10 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case TransportEnum._quatano: return "n.v.t.";
+                case TransportEnum.quatano: return "n.v.t.";
                 case TransportEnum.Warmte: return TransportEnum.Warmte.ToString();
                 case TransportEnum.Koude: return TransportEnum.Koude.ToString();
-                case TransportEnum.WaterEnLucht: return "water en lucht";
+                case TransportEnum.waterenlucht: return "water en lucht";
             }
 
             return e.ToString();
@@ -312,12 +312,12 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case VerwarmingssysteemEnum.CollectieveVerwarming: return "collectieve verwarming";
-                case VerwarmingssysteemEnum.ElektrischeStralingsverwarming: return "elektrische stralingsverwarming";
-                case VerwarmingssysteemEnum.Individuele1luchtverwarming: return "individuele luchtverwarming";
-                case VerwarmingssysteemEnum.Individuele1waterverwarming: return "individuele waterverwarming";
-                case VerwarmingssysteemEnum.LokaleVerwarming: return "lokale verwarming";
-                case VerwarmingssysteemEnum.GebouwgebondenWarmteleveringOpAfstand: return "gebouwgebonden warmtelevering op afstand";
+                case VerwarmingssysteemEnum.Collectief: return "collectieve verwarming";
+                case VerwarmingssysteemEnum.ElektrischeStraling: return "elektrische stralingsverwarming";
+                case VerwarmingssysteemEnum.IndividueelLucht: return "individuele luchtverwarming";
+                case VerwarmingssysteemEnum.IndividueelWater: return "individuele waterverwarming";
+                case VerwarmingssysteemEnum.Lokaal: return "lokale verwarming";
+                case VerwarmingssysteemEnum.WarmteleveringOpAfstand: return "gebouwgebonden warmtelevering op afstand";
             }
 
             return e.ToString();
@@ -331,12 +331,12 @@ namespace Regelgeving.NEN7120
             switch (e)
             {
                 case VerwarmingstoestelEnum.ElektrischeRadiator: return e.ToString();
-                case VerwarmingstoestelEnum.HR_100: return "HR 100";
-                case VerwarmingstoestelEnum.HR_104: return "HR 104";
-                case VerwarmingstoestelEnum.HR_107: return "HR 107";
+                case VerwarmingstoestelEnum.HR100: return "HR 100";
+                case VerwarmingstoestelEnum.HR104: return "HR 104";
+                case VerwarmingstoestelEnum.HR107: return "HR 107";
                 case VerwarmingstoestelEnum.RadiatorHR_100: return e.ToString();
-                case VerwarmingstoestelEnum.ElektrischeWarmtepomp: return "elektrische warmtepomp";
-                case VerwarmingstoestelEnum.GasaangedrevenWarmtepomp: return "gas aangedreven warmtepomp";
+                case VerwarmingstoestelEnum.WPelektrisch: return "elektrische warmtepomp";
+                case VerwarmingstoestelEnum.WPgas: return "gas aangedreven warmtepomp";
             }
 
             return e.ToString();
@@ -349,21 +349,21 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case WarmteAfgifteEnum.BetonkeractiveringGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesRCInM2k_wGelijkAanOfGroterDan2_5: return "betonkeractivering gemiddelde warmteweerstand van de uitwendige scheidingsconstructies, RC in m2K/W, gelijk aan of groter dan 2,5";
-                case WarmteAfgifteEnum.BetonkeractiveringGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesRCInM2k_wKleinerDan2_5: return "betonkeractivering gemiddelde warmteweerstand van de uitwendige scheidingsconstructies, RC in m2K/W, kleiner dan 2,5";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenRaamMetStralingsscherm: return "convectorverwarming voor een raam met stralingsscherm";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenRaamZonderStralingsscherm: return "convectorverwarming voor een raam zonder stralingsscherm";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeConvectorenRCInM2k_wGelijkAanOfGroterDan2_5: return "convectorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de convectoren, RC in m2K/W, gelijk aan of groter dan 2,5";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeConvectorenRCInM2k_wKleinerDan2_5: return "convectorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de convectoren, RC in m2K/W, kleiner dan 2,5";
+                case WarmteAfgifteEnum.BetonkernactiveringRCGroterGelijkTweeEnHalf: return "betonkeractivering gemiddelde warmteweerstand van de uitwendige scheidingsconstructies, RC in m2K/W, gelijk aan of groter dan 2,5";
+                case WarmteAfgifteEnum.BetonkernactiveringRCKleinerDanTweeEnHalf: return "betonkeractivering gemiddelde warmteweerstand van de uitwendige scheidingsconstructies, RC in m2K/W, kleiner dan 2,5";
+                case WarmteAfgifteEnum.ConvectorRaamMetStralingsscherm: return "convectorverwarming voor een raam met stralingsscherm";
+                case WarmteAfgifteEnum.ConvectorRaamZonderStralingsscherm: return "convectorverwarming voor een raam zonder stralingsscherm";
+                case WarmteAfgifteEnum.ConvectorRCGroterGelijkTweeEnHalf: return "convectorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de convectoren, RC in m2K/W, gelijk aan of groter dan 2,5";
+                case WarmteAfgifteEnum.ConvectorRCKleinerDanTweeEnHalf: return "convectorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de convectoren, RC in m2K/W, kleiner dan 2,5";
                 case WarmteAfgifteEnum.Luchtverwarming: return "luchtverwarming";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenRaamMetStralingsscherm: return "radiatorverwarming voor een raam met stralingsscherm";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenRaamZonderStralingsscherm: return "radiatorverwarming voor een raam zonder stralingsscherm";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeRadiatorenRCInM2k_wGelijkAanOfGroterDan2_5: return "radiatorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de radiatoren, RC in m2K/W, gelijk aan of groter dan 2,5";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeRadiatorenRCInM2k_wKleinerDan2_5: return "radiatorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de radiatoren, RC in m2K/W, kleiner dan 2,5";
-                case WarmteAfgifteEnum.VloerverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesOnderDeVloerverwaringRCInM2k_wGelijkAanOfGroterDan2_5: return "vloerverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies onder de vloerverwaring, RC in m2K/W, gelijk aan of groter dan 2,5";
-                case WarmteAfgifteEnum.VloerverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesOnderDeVloerverwaringRCInM2k_wKleinerDan2_5: return "vloerverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies onder de vloerverwaring, RC in m2K/W, kleiner dan 2,5";
-                case WarmteAfgifteEnum.WandverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesAchterDeWandverwaringRCInM2k_wGelijkAanOfGroterDan2_5: return "wandverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies achter de wandverwaring, RC in m2K/W, gelijk aan of groter dan 2,5";
-                case WarmteAfgifteEnum.WandverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesAchterDeWandverwaringRCInM2k_wKleinderDan2_5: return "wandverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies achter de wandverwaring, RC in m2K/W, kleinder dan 2,5";
+                case WarmteAfgifteEnum.RadiatorRaamMetStralingsscherm: return "radiatorverwarming voor een raam met stralingsscherm";
+                case WarmteAfgifteEnum.RadiatorRaamZonderStralingsscherm: return "radiatorverwarming voor een raam zonder stralingsscherm";
+                case WarmteAfgifteEnum.RadiatorRCGroterGelijkTweeEnHalf: return "radiatorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de radiatoren, RC in m2K/W, gelijk aan of groter dan 2,5";
+                case WarmteAfgifteEnum.RadiatorRCKleinerDanTweeEnHalf: return "radiatorverwarming voor een wand gemiddelde warmteweerstand van de uitwendige scheidingsconstructies ter plaatse van de radiatoren, RC in m2K/W, kleiner dan 2,5";
+                case WarmteAfgifteEnum.VloerRCGroterGelijkTweeEnHalf: return "vloerverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies onder de vloerverwaring, RC in m2K/W, gelijk aan of groter dan 2,5";
+                case WarmteAfgifteEnum.VloerRCKleinerDanTweeEnHalf: return "vloerverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies onder de vloerverwaring, RC in m2K/W, kleiner dan 2,5";
+                case WarmteAfgifteEnum.WandRCGroterGelijkTweeEnHalf: return "wandverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies achter de wandverwaring, RC in m2K/W, gelijk aan of groter dan 2,5";
+                case WarmteAfgifteEnum.WandRCKleinerDanTweeEnHalf: return "wandverwarming gemiddelde warmteweerstand van de uitwendige scheidingsconstructies achter de wandverwaring, RC in m2K/W, kleinder dan 2,5";
                 // visueel and the fallback are lower-cased, in line with the other labels of this
                 // enum.
                 case WarmteAfgifteEnum.visueel: return WarmteAfgifteEnum.visueel.ToString().ToLower();
@@ -380,21 +380,21 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case WarmteAfgifteEnum.BetonkeractiveringGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesRCInM2k_wGelijkAanOfGroterDan2_5: return "betonkeractivering, RC >= 2,5";
-                case WarmteAfgifteEnum.BetonkeractiveringGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesRCInM2k_wKleinerDan2_5: return "betonkeractivering, RC < 2,5";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenRaamMetStralingsscherm: return "convector voor een raam met stralingsscherm";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenRaamZonderStralingsscherm: return "convector voor een raam zonder stralingsscherm";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeConvectorenRCInM2k_wGelijkAanOfGroterDan2_5: return "convector voor een wand, RC >= 2,5";
-                case WarmteAfgifteEnum.ConvectorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeConvectorenRCInM2k_wKleinerDan2_5: return "convector voor een wand, RC < 2,5";
+                case WarmteAfgifteEnum.BetonkernactiveringRCGroterGelijkTweeEnHalf: return "betonkeractivering, RC >= 2,5";
+                case WarmteAfgifteEnum.BetonkernactiveringRCKleinerDanTweeEnHalf: return "betonkeractivering, RC < 2,5";
+                case WarmteAfgifteEnum.ConvectorRaamMetStralingsscherm: return "convector voor een raam met stralingsscherm";
+                case WarmteAfgifteEnum.ConvectorRaamZonderStralingsscherm: return "convector voor een raam zonder stralingsscherm";
+                case WarmteAfgifteEnum.ConvectorRCGroterGelijkTweeEnHalf: return "convector voor een wand, RC >= 2,5";
+                case WarmteAfgifteEnum.ConvectorRCKleinerDanTweeEnHalf: return "convector voor een wand, RC < 2,5";
                 case WarmteAfgifteEnum.Luchtverwarming: return "luchtverwarming";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenRaamMetStralingsscherm: return "radiator voor een raam met stralingsscherm";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenRaamZonderStralingsscherm: return "radiator voor een raam zonder stralingsscherm";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeRadiatorenRCInM2k_wGelijkAanOfGroterDan2_5: return "radiator voor een wand, RC >= 2,5";
-                case WarmteAfgifteEnum.RadiatorverwarmingVoorEenWandGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesTerPlaatseVanDeRadiatorenRCInM2k_wKleinerDan2_5: return "radiator voor een wand, RC < 2,5";
-                case WarmteAfgifteEnum.VloerverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesOnderDeVloerverwaringRCInM2k_wGelijkAanOfGroterDan2_5: return "vloerverwarming, RC >= 2,5";
-                case WarmteAfgifteEnum.VloerverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesOnderDeVloerverwaringRCInM2k_wKleinerDan2_5: return "vloerverwarming, RC < 2,5";
-                case WarmteAfgifteEnum.WandverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesAchterDeWandverwaringRCInM2k_wGelijkAanOfGroterDan2_5: return "wandverwarming, RC >= 2,5";
-                case WarmteAfgifteEnum.WandverwarmingGemiddeldeWarmteweerstandVanDeUitwendigeScheidingsconstructiesAchterDeWandverwaringRCInM2k_wKleinderDan2_5: return "wandverwarming, RC < 2,5";
+                case WarmteAfgifteEnum.RadiatorRaamMetStralingsscherm: return "radiator voor een raam met stralingsscherm";
+                case WarmteAfgifteEnum.RadiatorRaamZonderStralingsscherm: return "radiator voor een raam zonder stralingsscherm";
+                case WarmteAfgifteEnum.RadiatorRCGroterGelijkTweeEnHalf: return "radiator voor een wand, RC >= 2,5";
+                case WarmteAfgifteEnum.RadiatorRCKleinerDanTweeEnHalf: return "radiator voor een wand, RC < 2,5";
+                case WarmteAfgifteEnum.VloerRCGroterGelijkTweeEnHalf: return "vloerverwarming, RC >= 2,5";
+                case WarmteAfgifteEnum.VloerRCKleinerDanTweeEnHalf: return "vloerverwarming, RC < 2,5";
+                case WarmteAfgifteEnum.WandRCGroterGelijkTweeEnHalf: return "wandverwarming, RC >= 2,5";
+                case WarmteAfgifteEnum.WandRCKleinerDanTweeEnHalf: return "wandverwarming, RC < 2,5";
                 case WarmteAfgifteEnum.visueel: return WarmteAfgifteEnum.visueel.ToString().ToLower();
             }
 
@@ -411,8 +411,8 @@ namespace Regelgeving.NEN7120
             {
                 case WarmtepompTypeEnum.AardwarmtepompLucht_water: return e.ToString();
                 case WarmtepompTypeEnum.AardwarmtepompWater_water: return e.ToString();
-                case WarmtepompTypeEnum.BuitenluchtAlsWarmtebron: return e.ToString();
-                case WarmtepompTypeEnum.Retourafvoerlucht: return "warmte uit retour-/afvoer lucht";
+                case WarmtepompTypeEnum.Buitenlucht: return e.ToString();
+                case WarmtepompTypeEnum.Retourlucht: return "warmte uit retour-/afvoer lucht";
                 case WarmtepompTypeEnum.StilstaandeEnTemperatuurgeregeldeKoudemachinesVoorkoelingVanGebouwen: return e.ToString();
             }
 
@@ -425,11 +425,11 @@ namespace Regelgeving.NEN7120
         {
             switch (e)
             {
-                case ZonnestroompaneelCelTypeEnum.AmorfSiliciumZonnecelMetEnkelvoudigeJunctie: return "amorf silicium zonnecel met enkelvoudige junctie";
-                case ZonnestroompaneelCelTypeEnum.CadmiumTelluride: return "cadmiumtelluride";
-                case ZonnestroompaneelCelTypeEnum.KoperIndium_GalliumDiSelenide: return "koper-indium/gallium-diselenide";
+                case ZonnestroompaneelCelTypeEnum.Amorf: return "amorf silicium zonnecel met enkelvoudige junctie";
+                case ZonnestroompaneelCelTypeEnum.Cadmiumtelluride: return "cadmiumtelluride";
+                case ZonnestroompaneelCelTypeEnum.KoperIndium: return "koper-indium/gallium-diselenide";
                 case ZonnestroompaneelCelTypeEnum.Monokristallijn: return "monokristallijn silicium";
-                case ZonnestroompaneelCelTypeEnum.MultiJunctieOpAmorfSiliciumGebaseerdeZonnecellen: return "multi-junctie op amorf silicium gebaseerde zonnecellen";
+                case ZonnestroompaneelCelTypeEnum.MultiJunctie: return "multi-junctie op amorf silicium gebaseerde zonnecellen";
                 case ZonnestroompaneelCelTypeEnum.Multikristallijn: return "multikristallijn silicium";
             }
 

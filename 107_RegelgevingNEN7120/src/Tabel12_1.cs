@@ -21,13 +21,13 @@ namespace Regelgeving.NEN7120
             // such as an undefined cast integer, throws.
             switch (bt)
             {
-                case BouwtypeEnum.licht:
+                case BouwtypeEnum.VolledigHoutskeletbouw:
                     return 350;
 
-                case BouwtypeEnum.midden:
+                case BouwtypeEnum.GemengdLicht:
                     return 450;
 
-                case BouwtypeEnum.zwaar:
+                case BouwtypeEnum.TraditioneelGemengdZwaar:
                     return 80;
             }
             throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);

@@ -54,24 +54,24 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Monovalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                                 // Example: c_source 1.0 gives 4.55. c_source 0.9
                                                 // gives 4.095, which is truncated to 4.05 below.
                                                 net = 4.55 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                                 net = 4.40 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                                 net = 4.25 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 4.10 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                                 net = 3.90 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 // -1 is returned as a marker, not as an efficiency,
                                                 // and it bypasses rounding. Callers must test for it
                                                 // before they use the result in a product or
@@ -88,22 +88,22 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Bivalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                                 net = 5.20 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                                 net = 5.00 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                                 net = 4.80 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 4.60 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                                 net = 4.40 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return -1;//Op basis van NPR 2024
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -118,17 +118,17 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Hybride:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                                 return 3.95;
-                                            case OntwerpaanvoertemperatuurEnum._35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                                 return 3.80;
-                                            case OntwerpaanvoertemperatuurEnum._40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                                 return 3.65;
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 return 3.50;
-                                            case OntwerpaanvoertemperatuurEnum._50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                                 return 3.30;
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return -1;//Op basis van NPR 2024
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -150,22 +150,22 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Monovalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                                 net = 4.00 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                                 net = 3.80 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                                 net = 3.60 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 3.40 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                                 net = 3.20 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return -1;//Op basis van NPR 2024
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -178,22 +178,22 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Bivalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                                 net = 4.70 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                                 net = 4.50 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                                 net = 4.30 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 4.10 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                                 net = 3.90 * c_source;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return -1;//Op basis van NPR 2024
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -206,17 +206,17 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Hybride:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                                 return 3.90;
-                                            case OntwerpaanvoertemperatuurEnum._35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                                 return 3.70;
-                                            case OntwerpaanvoertemperatuurEnum._40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                                 return 3.50;
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 return 3.30;
-                                            case OntwerpaanvoertemperatuurEnum._50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                                 return 3.10;
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return -1;//Op basis van NPR 2024
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -234,26 +234,26 @@ namespace Regelgeving.NEN7120
                                 case WarmtepompTypeEnum.Monovalent:
                                     switch (T_sup)
                                     {
-                                        case OntwerpaanvoertemperatuurEnum._30:
+                                        case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                             // Example: c_source 0.9 gives 1.215, which truncates
                                             // to 1.2 on the 0.025 grid. A 0.05 grid would give the
                                             // same here, but 1.30 * 0.9 = 1.17 gives 1.15 on
                                             // either grid.
                                             net = 1.35 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._35:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                             net = 1.30 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._40:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                             net = 1.25 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._45:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                             net = 1.20 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._50:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                             net = 1.15 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._55:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                             net = 1.10 * c_source;
                                             break;
                                         default:
@@ -269,22 +269,22 @@ namespace Regelgeving.NEN7120
                                 case WarmtepompTypeEnum.Bivalent:
                                     switch (T_sup)
                                     {
-                                        case OntwerpaanvoertemperatuurEnum._30:
+                                        case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                             net = 1.35 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._35:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                             net = 1.30 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._40:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                             net = 1.25 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._45:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                             net = 1.20 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._50:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                             net = 1.15 * c_source;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._55:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                             net = 1.10 * c_source;
                                             break;
                                         default:
@@ -299,17 +299,17 @@ namespace Regelgeving.NEN7120
                                 case WarmtepompTypeEnum.Hybride:
                                     switch (T_sup)
                                     {
-                                        case OntwerpaanvoertemperatuurEnum._30:
+                                        case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
                                             return 1.25;
-                                        case OntwerpaanvoertemperatuurEnum._35:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
                                             return 1.20;
-                                        case OntwerpaanvoertemperatuurEnum._40:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
                                             return 1.15;
-                                        case OntwerpaanvoertemperatuurEnum._45:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                             return 1.10;
-                                        case OntwerpaanvoertemperatuurEnum._50:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
                                             return 1.05;
-                                        case OntwerpaanvoertemperatuurEnum._55:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                             return 1;
                                         default:
                                             throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -365,14 +365,14 @@ namespace Regelgeving.NEN7120
                                             // These four temperatures deliberately share one
                                             // value. Adding an enum member between them needs its
                                             // own case, or it throws.
-                                            case OntwerpaanvoertemperatuurEnum._30:
-                                            case OntwerpaanvoertemperatuurEnum._35:
-                                            case OntwerpaanvoertemperatuurEnum._40:
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 4.1;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 net = 3.9;
                                                 break;
                                             default:
@@ -386,14 +386,14 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Bivalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
-                                            case OntwerpaanvoertemperatuurEnum._35:
-                                            case OntwerpaanvoertemperatuurEnum._40:
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 4.6;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 net = 4.4;
                                                 break;
                                             default:
@@ -409,13 +409,13 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Hybride:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
-                                            case OntwerpaanvoertemperatuurEnum._35:
-                                            case OntwerpaanvoertemperatuurEnum._40:
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 return 3.5;
-                                            case OntwerpaanvoertemperatuurEnum._50:
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return 3.3;
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -434,14 +434,14 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Monovalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
-                                            case OntwerpaanvoertemperatuurEnum._35:
-                                            case OntwerpaanvoertemperatuurEnum._40:
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 3.4;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 net = 3.2;
                                                 break;
                                             default:
@@ -455,14 +455,14 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Bivalent:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
-                                            case OntwerpaanvoertemperatuurEnum._35:
-                                            case OntwerpaanvoertemperatuurEnum._40:
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 net = 4.1;
                                                 break;
-                                            case OntwerpaanvoertemperatuurEnum._50:
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 net = 3.9;
                                                 break;
                                             default:
@@ -476,13 +476,13 @@ namespace Regelgeving.NEN7120
                                     case WarmtepompTypeEnum.Hybride:
                                         switch (T_sup)
                                         {
-                                            case OntwerpaanvoertemperatuurEnum._30:
-                                            case OntwerpaanvoertemperatuurEnum._35:
-                                            case OntwerpaanvoertemperatuurEnum._40:
-                                            case OntwerpaanvoertemperatuurEnum._45:
+                                            case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                                 return 3.3;
-                                            case OntwerpaanvoertemperatuurEnum._50:
-                                            case OntwerpaanvoertemperatuurEnum._55:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                            case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                                 return 3.1;
                                             default:
                                                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
@@ -500,14 +500,14 @@ namespace Regelgeving.NEN7120
                                 case WarmtepompTypeEnum.Monovalent:
                                     switch (T_sup)
                                     {
-                                        case OntwerpaanvoertemperatuurEnum._30:
-                                        case OntwerpaanvoertemperatuurEnum._35:
-                                        case OntwerpaanvoertemperatuurEnum._40:
-                                        case OntwerpaanvoertemperatuurEnum._45:
+                                        case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                             net = 1.2;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._50:
-                                        case OntwerpaanvoertemperatuurEnum._55:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                             net = 1.15;
                                             break;
                                         default:
@@ -521,14 +521,14 @@ namespace Regelgeving.NEN7120
                                 case WarmtepompTypeEnum.Bivalent:
                                     switch (T_sup)
                                     {
-                                        case OntwerpaanvoertemperatuurEnum._30:
-                                        case OntwerpaanvoertemperatuurEnum._35:
-                                        case OntwerpaanvoertemperatuurEnum._40:
-                                        case OntwerpaanvoertemperatuurEnum._45:
+                                        case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                             net = 1.2;
                                             break;
-                                        case OntwerpaanvoertemperatuurEnum._50:
-                                        case OntwerpaanvoertemperatuurEnum._55:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                             net = 1.15;
                                             break;
                                         default:
@@ -542,13 +542,13 @@ namespace Regelgeving.NEN7120
                                 case WarmtepompTypeEnum.Hybride:
                                     switch (T_sup)
                                     {
-                                        case OntwerpaanvoertemperatuurEnum._30:
-                                        case OntwerpaanvoertemperatuurEnum._35:
-                                        case OntwerpaanvoertemperatuurEnum._40:
-                                        case OntwerpaanvoertemperatuurEnum._45:
+                                        case OntwerpaanvoertemperatuurEnum.KleinerGelijk30:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan30KleinerGelijk35:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan35KleinerGelijk40:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan40KleinerGelijk45:
                                             return 1.1;
-                                        case OntwerpaanvoertemperatuurEnum._50:
-                                        case OntwerpaanvoertemperatuurEnum._55:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan45KleinerGelijk50:
+                                        case OntwerpaanvoertemperatuurEnum.GroterDan50KleinerGelijk55:
                                             return 1.05;
                                         default:
                                             throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);

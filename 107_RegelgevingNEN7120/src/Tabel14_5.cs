@@ -266,14 +266,14 @@ namespace Regelgeving.NEN7120
             switch (warmtetransport)
             {
                 // Unknown heat transport maps to row 0 whatever the cold medium is.
-                case TransportEnum.onbekend:
+                case TransportEnum.Onbekend:
                     resultaat = 0;
                     break;
                 case TransportEnum.lucht:
                 case TransportEnum.koudedrager:
                     switch (koeltransport)
                     {
-                        case TransportEnum.onbekend:
+                        case TransportEnum.Onbekend:
                             resultaat = 1;
                             break;
                         case TransportEnum.lucht:
@@ -292,7 +292,7 @@ namespace Regelgeving.NEN7120
                 case TransportEnum.vloeistof:
                     switch (koeltransport)
                     {
-                        case TransportEnum.onbekend:
+                        case TransportEnum.Onbekend:
                             resultaat = 5;
                             break;
                         case TransportEnum.lucht:

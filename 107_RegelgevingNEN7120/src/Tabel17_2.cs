@@ -78,14 +78,14 @@ namespace Regelgeving.NEN7120
             switch (warmtetransport)
             {
                 case TransportEnum.geen:
-                case TransportEnum.onbekend:
+                case TransportEnum.Onbekend:
                     return 0;
                 case TransportEnum.lucht:
                 case TransportEnum.koudedrager:
                     switch (koeltransport)
                     {
                         case TransportEnum.geen:
-                        case TransportEnum.onbekend:
+                        case TransportEnum.Onbekend:
                             return 1;
                         case TransportEnum.lucht:
                             return 2;
@@ -100,7 +100,7 @@ namespace Regelgeving.NEN7120
                     switch (koeltransport)
                     {
                         case TransportEnum.geen:
-                        case TransportEnum.onbekend:
+                        case TransportEnum.Onbekend:
                             return 5;
                         case TransportEnum.lucht:
                             return 6;

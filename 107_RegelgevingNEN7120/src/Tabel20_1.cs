@@ -15,13 +15,13 @@ namespace Regelgeving.NEN7120
         {
             switch (integratie)
             {
-                case BouwintegratieZonnestroompanelenEnum.Weinig:
+                case BouwintegratieZonnestroompanelenEnum.NietGeventileerd:
                     return 0.7;
 
-                case BouwintegratieZonnestroompanelenEnum.Normaal:
+                case BouwintegratieZonnestroompanelenEnum.MatigGeventileerd:
                     return 0.75;
 
-                case BouwintegratieZonnestroompanelenEnum.Hoog:
+                case BouwintegratieZonnestroompanelenEnum.SterkGeventileerd:
                     return 0.8;
 
                 default:

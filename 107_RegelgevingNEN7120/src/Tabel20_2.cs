@@ -15,22 +15,22 @@ namespace Regelgeving.NEN7120
         {
             switch (celtype)
             {
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.c_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Monokristallijn:
                     return 16;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.p_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Multikristallijn:
                     return 15;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.a_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Amorf:
                     return 6;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.CdTee:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Cadmiumtelluride:
                     return 7;
 
                 case NEN7120Data.ZonnestroompaneelCelTypeEnum.GaAs:
                     return 11;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.CIS:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.KoperIndium:
                     return 10;
 
                 default:
@@ -45,22 +45,22 @@ namespace Regelgeving.NEN7120
         {
             switch (celtype)
             {
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.c_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Monokristallijn:
                     return 0.85;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.p_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Multikristallijn:
                     return 0.85;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.a_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Amorf:
                     return 0.9;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.CdTee:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Cadmiumtelluride:
                     return 0.9;
 
                 case NEN7120Data.ZonnestroompaneelCelTypeEnum.GaAs:
                     return 0.9;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.CIS:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.KoperIndium:
                     return 0.9;
 
                 // Each of the three lookups throws for a cell type without a case, so a new type
@@ -77,22 +77,22 @@ namespace Regelgeving.NEN7120
         {
             switch (celtype)
             {
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.c_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Monokristallijn:
                     return 135;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.p_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Multikristallijn:
                     return 125;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.a_Si:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Amorf:
                     return 55;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.CdTee:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.Cadmiumtelluride:
                     return 65;
 
                 case NEN7120Data.ZonnestroompaneelCelTypeEnum.GaAs:
                     return 100;
 
-                case NEN7120Data.ZonnestroompaneelCelTypeEnum.CIS:
+                case NEN7120Data.ZonnestroompaneelCelTypeEnum.KoperIndium:
                     return 90;
 
                 default:

@@ -8,9 +8,6 @@ namespace Regelgeving.NEN7120Data
         Onbekend = -1,
         NietGeventileerd = 0,
         MatigGeventileerd = 1,
-        SterkGeventileerd = 2,
-        Weinig = NietGeventileerd,
-        Normaal = MatigGeventileerd,
-        Hoog = SterkGeventileerd
+        SterkGeventileerd = 2
     }
 }

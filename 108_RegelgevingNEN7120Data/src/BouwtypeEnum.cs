@@ -8,10 +8,6 @@ namespace Regelgeving.NEN7120Data
         Onbekend = -1,
         TraditioneelGemengdZwaar = 0,
         GemengdLicht = 1,
-        VolledigHoutskeletbouw = 2,
-        VolledigHouttskeletbouw = VolledigHoutskeletbouw,
-        zwaar = TraditioneelGemengdZwaar,
-        midden = GemengdLicht,
-        licht = VolledigHoutskeletbouw
+        VolledigHoutskeletbouw = 2
     }
 }

@@ -13,7 +13,6 @@ namespace Regelgeving.NEN7120Data
         CW4 = 4,
         CW5 = 5,
         CW6 = 6,
-        CW1_plus = CW1plus,
         Geen = 7,
         A_plus = 8,
         A_plusplus = 9,

@@ -9,9 +9,6 @@ namespace Regelgeving.NEN7120Data
         MengkraanEnToestel = 0,
         Mengkraan = 1,
         Toestel = 2,
-        IndividueleDWTWUnitDwt_wKoudepoortMengkraanOmdat_tiCold = Mengkraan,
-        IndividueleDWTWUnitDwt_wKoudepoortMengkraanEn_tiColdIn = MengkraanEnToestel,
-        IndividueleDWTWUnitOmdat_tiColdIn = Toestel,
         individueel = 3,
         gecentraliseerd = 4,
         collectief = 5

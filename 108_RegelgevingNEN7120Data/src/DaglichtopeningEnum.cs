@@ -9,9 +9,6 @@ namespace Regelgeving.NEN7120Data
         BlankEnkelGlas = 0,
         BlankDubbelGlasOfEnkelGlasMetVoorzetRaam = 1,
         WarmtereflecterendNietZonwerendDubbelGlas = 2,
-        EnkelGlas = BlankEnkelGlas,
-        dubbelGlas = BlankDubbelGlasOfEnkelGlasMetVoorzetRaam,
-        DubbelGlasWarmteReflecterend = WarmtereflecterendNietZonwerendDubbelGlas,
         afwezig = 3,
         aanwezig_enkelvoudig = 4,
         aanwezig_meerlagig_of_beschermd = 5

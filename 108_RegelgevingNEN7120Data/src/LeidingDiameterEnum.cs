@@ -9,9 +9,6 @@ namespace Regelgeving.NEN7120Data
         KleinerGelijk8 = 0,
         KleinerGelijk10 = 1,
         GroterDan10 = 2,
-        DiameterKleinerOfGelijk8MM = KleinerGelijk8,
-        Diameter_Groter8EnKleiner_GelijkMM_10 = KleinerGelijk10,
-        DiameterGroterDan10MM = GroterDan10,
         NietVanToepassing = 3,
         LessOrSmallerThan50mm = 4,
         Between50mmAnd100mm = 5

@@ -13,8 +13,6 @@ namespace Regelgeving.NEN7120Data
         Daglichtschakeling = 3,
         VertrekschakelingGevelzoneAfzonderlijk = 4,
         VeegpulsschakelingInCombinatieMetDaglichtschakeling = 5,
-        CentraalAanOf = CentraalAanUit,
-        VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen = VertrekschakelingGevelzoneAfzonderlijk,
         CentraalAanOf_Hoofdzakelijk = 6,
         VertrekschakelingMetMogelijkheidOmGevelzoneAfzonderlijkAanOfUitTeSchakelen_Hoofdzakelijk = 7,
         VeegpulsschakelingInCombinatieMetDaglichtschakeling_Hoofdzakelijk = 8,

@@ -11,8 +11,6 @@ namespace Regelgeving.NEN7120Data
         Buitenlucht = 2,
         Retourlucht = 3,
         Oppervlaktewater = 4,
-        BuitenluchtAlsWarmtebron = Buitenlucht,
-        Retourafvoerlucht = Retourlucht,
         AardwarmtepompWater_water = 5,
         AardwarmtepompLucht_water = 6,
         StilstaandeEnTemperatuurgeregeldeKoudemachinesVoorkoelingVanGebouwen = 7,

@@ -12,15 +12,6 @@ namespace Regelgeving.NEN7120Data
         MultiJunctie = 3,
         KoperIndium = 4,
         Cadmiumtelluride = 5,
-        c_Si = Monokristallijn,
-        p_Si = Multikristallijn,
-        a_Si = Amorf,
-        AmorfSiliciumZonnecelMetEnkelvoudigeJunctie = Amorf,
-        MultiJunctieOpAmorfSiliciumGebaseerdeZonnecellen = MultiJunctie,
-        CIS = KoperIndium,
-        KoperIndium_GalliumDiSelenide = KoperIndium,
-        CdTee = Cadmiumtelluride,
-        CadmiumTelluride = Cadmiumtelluride,
         GaAs = 6
     }
 }
