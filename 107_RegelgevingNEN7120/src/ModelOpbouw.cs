@@ -49,31 +49,31 @@ namespace Regelgeving.NEN7120
             DhDbKlasseEnum OuderType = Gebouwmodel.GeefInstantieType(OuderId);
             DhDbKlasseEnum KindType = Gebouwmodel.GeefInstantieType(KindId);
 
-            if (OuderType == DhDbKlasseEnum.Gebouw)
+            if (OuderType == DhDbKlasseEnum.GEB)
             {
-                if (KindType == DhDbKlasseEnum.Gebouw)
+                if (KindType == DhDbKlasseEnum.GEB)
                 {
                     MagRelatie = true;
                 }
-                else if (KindType == DhDbKlasseEnum.Ruimte)
+                else if (KindType == DhDbKlasseEnum.RU)
                 {
                     MagRelatie = true;
                 }
-                else if (KindType == DhDbKlasseEnum.Ruimtegroep)
+                else if (KindType == DhDbKlasseEnum.RUG)
                 {
                     MagRelatie = true;
                 }
             }
-            else if (OuderType == DhDbKlasseEnum.Ruimtegroep)
+            else if (OuderType == DhDbKlasseEnum.RUG)
             {
                 if (KindType == DhDbKlasseEnum.Ruimtegroepdeel)
                 {
                     MagRelatie = true;
                 }
             }
-            else if (OuderType == DhDbKlasseEnum.Ruimte)
+            else if (OuderType == DhDbKlasseEnum.RU)
             {
-                if (KindType == DhDbKlasseEnum.Constructie)
+                if (KindType == DhDbKlasseEnum.CON)
                 {
                     #region maxAantalKinderenToegestaan
                     // Copy of the limit so the caller's value stays untouched while the sentinel
@@ -88,12 +88,12 @@ namespace Regelgeving.NEN7120
                     // to. With the default 2, a construction already under one room can be linked
                     // to a second one, but not to a third; the count is taken before this link
                     // exists.
-                    if (Gebouwmodel.GeefSubInstantieInstanties(KindId, DhDbKlasseEnum.Ruimte).Count < vrfMaxAantalKinderenToegestaan)
+                    if (Gebouwmodel.GeefSubInstantieInstanties(KindId, DhDbKlasseEnum.RU).Count < vrfMaxAantalKinderenToegestaan)
                     {
                         MagRelatie = true;
                     }
                 }
-                else if (KindType == DhDbKlasseEnum.Bouwdeel)
+                else if (KindType == DhDbKlasseEnum.BD)
                 {
                     // Installation rooms never take building parts directly, while every other
                     // room may.
@@ -106,7 +106,7 @@ namespace Regelgeving.NEN7120
                         MagRelatie = true;
                     }
                 }
-                else if (KindType == DhDbKlasseEnum.Onderdeel)
+                else if (KindType == DhDbKlasseEnum.OD)
                 {
                     MagRelatie = true;
                 }
@@ -115,9 +115,9 @@ namespace Regelgeving.NEN7120
                     MagRelatie = true;
                 }
             }
-            else if (OuderType == DhDbKlasseEnum.Constructie)
+            else if (OuderType == DhDbKlasseEnum.CON)
             {
-                if (KindType == DhDbKlasseEnum.Bouwdeel)
+                if (KindType == DhDbKlasseEnum.BD)
                 {
                     MagRelatie = true;
 
@@ -135,9 +135,9 @@ namespace Regelgeving.NEN7120
                     MagRelatie = true;
                 }
             }
-            else if (OuderType == DhDbKlasseEnum.Bouwdeel)
+            else if (OuderType == DhDbKlasseEnum.BD)
             {
-                if (KindType == DhDbKlasseEnum.Onderdeel)
+                if (KindType == DhDbKlasseEnum.OD)
                 {
                     MagRelatie = true;
                 }
@@ -190,8 +190,8 @@ namespace Regelgeving.NEN7120
             {
                 return true;
             }
-            else if (Gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.Bouwdeel ||
-                     Gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.Onderdeel)
+            else if (Gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.BD ||
+                     Gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.OD)
             {
                 return true;
             }
@@ -247,7 +247,7 @@ namespace Regelgeving.NEN7120
         /// </summary>
         public bool IsKlimaatsysteem(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -264,7 +264,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsVerwarmingssysteem(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -290,7 +290,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsKoelsysteem(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -312,7 +312,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsTapwatersysteem(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -334,7 +334,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsVentilatiesysteem(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -356,7 +356,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsPVsysteem(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -377,7 +377,7 @@ namespace Regelgeving.NEN7120
         /// </summary>
         public bool IsCollectorAfgedekt(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = string.Empty;
                 String Opbouw = string.Empty;
@@ -403,7 +403,7 @@ namespace Regelgeving.NEN7120
         /// </summary>
         public bool IsInstallatie(Guid BouwdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel)
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -427,7 +427,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsHRElektraKetel(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -445,7 +445,7 @@ namespace Regelgeving.NEN7120
 
         internal bool IsZonneboiler(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -463,7 +463,7 @@ namespace Regelgeving.NEN7120
 
         internal bool IsDoucheWTW(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -486,7 +486,7 @@ namespace Regelgeving.NEN7120
         /// </summary>
         private bool IsKnoop(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -580,7 +580,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsPerimeterVloer(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -598,7 +598,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsLineaireKoudebrug(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -690,7 +690,7 @@ namespace Regelgeving.NEN7120
 
         public bool IsDistributiesysteemBlokverwarming(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -767,7 +767,7 @@ namespace Regelgeving.NEN7120
 
         internal bool IsOpwekkerKoeling(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -800,7 +800,7 @@ namespace Regelgeving.NEN7120
 
         internal bool IsDistributiesysteemKoeling(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -823,7 +823,7 @@ namespace Regelgeving.NEN7120
 
         internal bool IsAfgiftesysteemKoeling(Guid OnderdeelId)
         {
-            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.Onderdeel)
+            if (Gebouwmodel.GeefInstantieType(OnderdeelId) == DhDbKlasseEnum.OD)
             {
                 String Soort = "";
                 String Opbouw = "";
@@ -911,7 +911,7 @@ namespace Regelgeving.NEN7120
         {
             // Only climate systems can be hybrid; the hybrid marker is read from the
             // characteristic field.
-            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.Bouwdeel &&
+            if (Gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD &&
                 IsKlimaatsysteem(BouwdeelId))
             {
                 String Soort = "";
