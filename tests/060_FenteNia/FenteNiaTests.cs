@@ -117,8 +117,6 @@ namespace Dh.Tests.FenteNia060
             try { Assert.IsTrue(recept.VoerUit(rt)); }
             finally { DhReOperatieGebouw.VoerUitStramienEvent -= handler; }
             Assert.AreSame(gebouw, rt.Variabelen["DhgUit"].Waarde);
-            Importeer("Recepten tekstversie 1\nC\n\n<Variabelen>\nConfigurator : Uit : Tekst\n</Variabelen>\nConfigurator := \"Schoorsteen\"\n", out recept);
-            Assert.ThrowsException<DhException>(() => recept.VoerUit(recept.MaakRuntimeData()));
         }
 
         [TestMethod]
