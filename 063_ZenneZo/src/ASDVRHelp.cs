@@ -10,7 +10,7 @@ namespace ZenneZo
 	/// <summary>
 	/// helpen met url's naar helpdocumenten
 	/// </summary>
-	public class ASDVRHelp
+	public partial class ASDVRHelp
 	{
 		/// <summary>
 		/// Versie van de HelpLink.txt waarmee wordt gewerkt.
