@@ -603,7 +603,7 @@ namespace LanlaVo.Kozijnen
                     {
                         ZenneZo.Utils.Request.Raise();
                     }
-                    else if (ZenneZo.Utils.Request.PullEndOfArrayRequest(ref exEvent) != ZenneZo.CommonRequestId.None &&
+                    else if (ZenneZo.Utils.Request.PullEndOfArrayRequest(out exEvent) != ZenneZo.CommonRequestId.None &&
                         exEvent != null)
                     {
                         // The shared ExEvent is replaced with the event that came with the pulled
@@ -674,7 +674,7 @@ namespace LanlaVo.Kozijnen
                     if (config != null && !string.IsNullOrEmpty(config.GeefSjabloonFolder()))
                     {
                         // xml sjablonen op work
-                        map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.CommonNivo), config.GeefSjabloonFolder());
+                        map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis), config.GeefSjabloonFolder());
                         //naar folder fabrikant substructuur
                         string tempmap = System.IO.Path.Combine(map, sessie.ActieveSerie.Naam);
                         // Inside the supplier folder, a subfolder named after the series is tried
@@ -698,13 +698,13 @@ namespace LanlaVo.Kozijnen
                     // This also covers a supplier configuration without a template folder.
                     if (string.IsNullOrEmpty(map))
                     {
-                        map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.CommonNivo),
+                        map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis),
                             DhKozijnSjabloon.KozijnSjablonenSubFolder());
                     }
                     break;
                 case DhKozijnSjabloon.BibliotheekOorsprong.Projectbieb:
                     // xml sjablonen op projectdir
-                    map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.ProjectNivo), DhKozijnSjabloon.KozijnSjablonenSubFolder());
+                    map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.Project), DhKozijnSjabloon.KozijnSjablonenSubFolder());
                     break;
                 case DhKozijnSjabloon.BibliotheekOorsprong.Lokaal:
                     // Weet niet door wie en waar het sjabloon lokaal op schijf is opgeslagen.
