@@ -434,7 +434,7 @@ namespace LanlaVo.Invalshoek
                 SOLRADEXProjectUtils.updateInvalshoekSlot(ApplicationDoc, newInvalshoekSlot);
             }
 
-            if (!Loskoppelen && (null != ApplicationCommand.thisApp) && (null != ApplicationCommand.thisApp.handler) && ApplicationCommand.thisApp.handler.WerkbladMode)
+            if (!Loskoppelen && (null != Navigator.ApplicationCommand.thisApp) && (null != Navigator.ApplicationCommand.thisApp.handler) && Navigator.ApplicationCommand.thisApp.handler.WerkbladMode)
             {
                 Loskoppelen = true;
             }
