@@ -81,6 +81,3 @@ namespace TelroRix.Curtain { }
 namespace TelroRix.Kozijn { }
 namespace TelroRixUI { }
 namespace UICommonData { }
-namespace FamilyCommon { }
-namespace SchedulesCommon { }
-namespace ExtensionMethods { }

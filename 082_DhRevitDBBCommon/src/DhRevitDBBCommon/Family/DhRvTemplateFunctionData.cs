@@ -1646,6 +1646,9 @@ namespace DhRevitDBBCommon.Family
             // and the ways only they name
             VlakOfLineair = 17, Dialoog = 18, FullHosted = 19, Host = 20, Muursweep = 21, Daklijst = 22, enkelLagen = 23,
             Indirecte_heterogeen = 24, Van_de_Wand = 25, Van_de_Wand_en_Dak = 26, OP_de_Wand = 27, OP_het_Dak = 28,
+            // the names 116 uses (a family without host and not on a work plane is a flat wall placement), and its profiles and railings
+            PlatteWandPlaatsing = Unhosted, GebaseerdPlatteWand = WorkplaneBased, Plafond = CeilingBased, Dakvlak = RoofBased,
+            FaceBasedFamilietype = FaceBased, MulticategorieTag = MultiCategory, CategorieTag = ByCategory, Profiel = 29, Railing = 30,
         }
     }
 }

@@ -3,7 +3,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 using LanlaVo.Navigator.UI;
 using System.Windows;
-using ExtensionMethods;
 using ApplicatieLader;
 
 namespace LanlaVo.Navigator.Commands
