@@ -37,7 +37,7 @@ namespace ZenneZo
     /// <summary> De hulpfuncties van Utils die als methode van een Revit-object aangeroepen worden. </summary>
     public static class UtilsExtensies
     {
-        public static long GetIdValue(this ElementId id) => Utils.GetIdValue(id);
+        public static int GetIdValue(this ElementId id) => Utils.GetIdValue(id);
         public static Material GeefMateriaalMetNaam(this Document doc, string naam) => Utils.GeefMateriaalMetNaam(doc, naam);
     }
 }

@@ -244,7 +244,7 @@ namespace ZenneZo
         #endregion
 
         #region elementen
-        public static long GetIdValue(ElementId id) => id?.Value ?? -1;
+        public static int GetIdValue(ElementId id) => (int)(id?.Value ?? -1);
         public static List<Element> GetElementsOfType(Document doc, Type type) => new FilteredElementCollector(doc).OfClass(type).ToList();
         public static ICollection<ElementId> GetElementIdsOfType(Document doc, Type type) => new FilteredElementCollector(doc).OfClass(type).ToElementIds();
         public static IEnumerable<T> GetElements<T>(Document doc) where T : Element => new FilteredElementCollector(doc).OfClass(typeof(T)).Cast<T>();
