@@ -304,7 +304,7 @@ namespace LanlaVo.Navigator.UI
         /// Activating is forced on for the duration, because SetViewNameComboBoxSelection only
         /// changes the selection while it is set, and its previous value is put back at the end.
         /// </summary>
-        public void GetThreeDNaarComboBox(ComboBox comboBox, View ActieveView)
+        public void GetThreeDNaarComboBox(ComboBox comboBox = null, View ActieveView = null)
         {
             bool wasActivating = Activating;
             Activating = true;
@@ -460,7 +460,7 @@ namespace LanlaVo.Navigator.UI
         /// or reselects the combo box like the 3D variant. The plan list is read even when the
         /// combo box is hidden.
         /// </summary>
-        public void GetPlattegrondenNaarComboBox(ComboBox comboBox, View ActieveView = null)
+        public void GetPlattegrondenNaarComboBox(ComboBox comboBox = null, View ActieveView = null)
         {
             DoGetHandlers();
             ViewCommon viewLijst = m_Handler.ViewLijst;
@@ -638,7 +638,7 @@ namespace LanlaVo.Navigator.UI
         /// Fills the combo box with elevations like the 3D variant. With ReadList false the stored
         /// list is reused unless it is null or empty, which saves a document read.
         /// </summary>
-        public void GetAanzichtenNaarComboBox(ComboBox comboBox, View ActieveView = null, bool ReadList = true)
+        public void GetAanzichtenNaarComboBox(ComboBox comboBox = null, View ActieveView = null, bool ReadList = true)
         {
             DoGetHandlers();
             ViewCommon viewLijst = m_Handler.ViewLijst;
@@ -765,7 +765,7 @@ namespace LanlaVo.Navigator.UI
         /// <summary>
         /// Fills the combo box with sections; ReadList works as in the elevation variant.
         /// </summary>
-        public void GetDoorsnedenNaarComboBox(ComboBox comboBox, View ActieveView = null, bool ReadList = true)
+        public void GetDoorsnedenNaarComboBox(ComboBox comboBox = null, View ActieveView = null, bool ReadList = true)
         {
             DoGetHandlers();
             ViewCommon viewLijst = m_Handler.ViewLijst;
@@ -860,7 +860,7 @@ namespace LanlaVo.Navigator.UI
         /// <summary>
         /// Fills the combo box with detail views, which are always read again from the document.
         /// </summary>
-        public void GetDetailsNaarComboBox(ComboBox comboBox, View ActieveView = null)
+        public void GetDetailsNaarComboBox(ComboBox comboBox = null, View ActieveView = null)
         {
             DoGetHandlers();
             ViewCommon viewLijst = m_Handler.ViewLijst;
