@@ -476,7 +476,7 @@ namespace LanlaVo.Navigator
                     // source element. The two duplicate follow-ups are handled right here and
                     // reset to None. Any other request is re-raised and runs in a later Execute
                     // call.
-                    m_request.Pull(out rqRequest, out pdiSourceId, ApplicationCommand.thisApp.uiDoc);
+                    m_request.Pull(ref rqRequest, ref pdiSourceId, ApplicationCommand.thisApp.uiDoc);
                     if (rqRequest == RequestId.DupliceerAfdrukbladAfhandeling)
                     {
                         DupliceerAfdrukbladAfhandeling("Dupliceer afdrukblad");

@@ -629,7 +629,7 @@ namespace LanlaVo.Navigator
                 pgtypes.Add(ActieveViewTypeString);
 
                 // An Unknown plan type falls back to a floor plan.
-                if (ActiefPlanType == ViewCommon.ViewTypes.Unknown)
+                if (ActiefPlanType == ViewCommon.ViewTypes.None)
                 {
                     ActieveViewType = ViewCommon.ViewTypes.FloorPlan;
                 }

@@ -238,7 +238,7 @@ namespace LanlaVo.Navigator.UI
             if ( viewIndx < 0 )
             {
                 CurrentPlgIndx = SetViewIndx(
-                                        Current: CurrentPlgIndx,
+                                        CurrentIndx: CurrentPlgIndx,
                                         ViewModGelijk: gotoPlan,
                                         Voorkeuze: m_Handler.ActievePlattegrond);
             }
