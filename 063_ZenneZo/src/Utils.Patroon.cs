@@ -54,5 +54,11 @@ namespace ZenneZo
             ids.Add(element.Id);
             uidoc.Selection.SetElementIds(ids);
         }
+        public static void SelectionElementsAddId(this Autodesk.Revit.UI.UIDocument uidoc, ElementId id, bool alleen = false)
+        {
+            var ids = alleen ? new List<ElementId>() : uidoc.Selection.GetElementIds().ToList();
+            ids.Add(id);
+            uidoc.Selection.SetElementIds(ids);
+        }
     }
 }

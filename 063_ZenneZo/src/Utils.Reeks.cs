@@ -9,7 +9,7 @@ namespace ZenneZo
         /// Het verzoek dat de add-ins delen: een reeks objecten die via een ExternalEvent wordt afgehandeld; het laatste
         /// resultaat (LastReeksRequestResult) is het object dat nu wordt geplaatst.
         /// </summary>
-        public static CommonRequest Request { get; } = new CommonRequest();
+        public static CommonRequest Request { get; set; } = new CommonRequest();
         public static Autodesk.Revit.UI.ExternalEvent ExEvent { get => Request.ExEvent; set => Request.ExEvent = value; }
 
         /// <summary>
