@@ -13,7 +13,13 @@ namespace DhGeometrie
     Rechts,
     Onder,
     Links,
-    Inwendig
+    Inwendig,
+    // the dimension lines of a layout (126)
+    Midden,
+    Lijn,
+    LijnBuiten,
+    BuitenBuiten,
+    BuitenBuitenVerder
   }
 
   /// <summary>
@@ -25,7 +31,11 @@ namespace DhGeometrie
     Onbepaald,
     HoofdmaatTrace,
     SnedemaatTrace,
-    BinnenmaatTrace
+    BinnenmaatTrace,
+    // the dimension lines of a layout (126)
+    Lineair,
+    Hulplijn,
+    Horizontale
   }
 
   /// <summary>
@@ -141,9 +151,7 @@ namespace DhGeometrie
     Optioneel,
     Informatief,
     Tekenhulp,
-    Markering,
-    // the states 118's conversion leaves out of a family
-    Onzichtbaar, BeeldSchermUit, Niet, Wit
+    Markering
   }
   [System.Runtime.InteropServices.Guid("3D38282A-45C0-4E30-9BDE-BE0B093317A5")]
   public
