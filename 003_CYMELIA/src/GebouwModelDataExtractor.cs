@@ -83,7 +83,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsGebruiksfunctie(DhInstantiesModel gebouwModel, Guid ruimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -124,7 +124,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsWoonfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -146,7 +146,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBijeenkomstfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -164,7 +164,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBijeenkomstfunctieKinderopvang(DhInstantiesModel gebouwModel, Guid RuimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -188,7 +188,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsCelfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -207,7 +207,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsCelfunctieGelegenInCellenGebouw(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -225,7 +225,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsGezondheidszorgfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -245,7 +245,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsGezondheidszorgfunctieMetBedgebied(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -263,7 +263,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsOnderwijsfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -281,7 +281,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsOnderwijsfunctieBasisonderwijs(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -299,7 +299,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsKantoorfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -318,7 +318,7 @@ namespace CYMELIA
 
         public static bool IsLichteIndustiefunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -340,7 +340,7 @@ namespace CYMELIA
 
         public static bool IsOverigegebruiksfunctie(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -362,7 +362,7 @@ namespace CYMELIA
 
         public static bool IsBouwwerkGeenGebouwZijnde(DhInstantiesModel gebouwModel, Guid gebruiksfunctieId)
         {
-            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -384,7 +384,7 @@ namespace CYMELIA
 
         public static bool IsOmgeving(DhInstantiesModel gebouwModel, Guid instantieId)
         {
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort = "";
                 string type = "";
@@ -407,7 +407,7 @@ namespace CYMELIA
 
         public static bool IsOmgevingBuitenPerceel(DhInstantiesModel gebouwModel, Guid instantieId)
         {
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort = "";
                 string type = "";
@@ -429,7 +429,7 @@ namespace CYMELIA
 
         public static bool IsGBO(DhInstantiesModel gebouwModel, Guid instantieId)
         {
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort = "";
                 string type = "";
@@ -455,7 +455,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsKlimatiseringszone(DhInstantiesModel gebouwModel, Guid instantieId)
         {
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -480,7 +480,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsRekenzone(DhInstantiesModel gebouwModel, Guid instantieId)
         {
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -507,7 +507,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVerblijfsgebied(DhInstantiesModel gebouwModel, Guid verblijfsgebiedId)
         {
-            if (gebouwModel.GeefInstantieType(verblijfsgebiedId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(verblijfsgebiedId) == DhDbKlasseEnum.RUG)
             {
                 string Soort, Type, Kenmerk, Opbouw = "";
 
@@ -528,7 +528,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsRestgebied(DhInstantiesModel gebouwModel, Guid verblijfsgebiedId)
         {
-            if (gebouwModel.GeefInstantieType(verblijfsgebiedId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(verblijfsgebiedId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string Type = "";
@@ -799,7 +799,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsEnergiegebouw(DhInstantiesModel gebouwModel, Guid ruimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string Type = "";
@@ -816,7 +816,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsOnverwarmdeZone(DhInstantiesModel gebouwModel, Guid ruimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string Type = "";
@@ -1162,7 +1162,7 @@ namespace CYMELIA
             {
                 return true;
             }
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -2259,8 +2259,8 @@ namespace CYMELIA
             // Zero means no known parent class. Classes not listed here fall back to it.
             DorviNo.DhDbKlasseEnum type = 0;
             DorviNo.DhDbKlasseEnum childType = gebouwModel.GeefInstantieType(childId);
-            if (childType == DhDbKlasseEnum.Ruimtegroep) type = DhDbKlasseEnum.Ruimtegroep;
-            else if (childType == DhDbKlasseEnum.RU) type = DhDbKlasseEnum.Ruimtegroep;
+            if (childType == DhDbKlasseEnum.RUG) type = DhDbKlasseEnum.RUG;
+            else if (childType == DhDbKlasseEnum.RU) type = DhDbKlasseEnum.RUG;
             else if (childType == DhDbKlasseEnum.BD) type = DhDbKlasseEnum.RU;
             else if (childType == DhDbKlasseEnum.CON) type = DhDbKlasseEnum.RU;
             else if (childType == DhDbKlasseEnum.OD) type = DhDbKlasseEnum.BD;
@@ -2309,11 +2309,11 @@ namespace CYMELIA
         public static LorsaLin.DhBasisGuidLijst GeefAlleSubBCsOfVluchtroutesNaarBoven(DhInstantiesModel gebouwModel, Guid instantieId)
         {
             DhBasisGuidLijst subBCOfVluchtroutes = new DhBasisGuidLijst();
-            if (gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.Ruimtegroep && gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.RU)
+            if (gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.RUG && gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.RU)
                 return subBCOfVluchtroutes;
 
             DhBasisGuidLijst ruimtecompartiments = new DhBasisGuidLijst();
-            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
                 ruimtecompartiments.AddRange(gebouwModel.GeefSubRuimtegroepRuimtegroepen(instantieId));
             else
                 ruimtecompartiments.AddRange(gebouwModel.GeefRuimteRuimtegroepen(instantieId));
@@ -2463,11 +2463,11 @@ namespace CYMELIA
         public static LorsaLin.DhBasisGuidLijst GeefAlleRuimtegroepRuimtes(DhGebouwModel.DhInstantiesModel gebouwModel, Guid instantieId)
         {
             DhBasisGuidLijst childlist = new DhBasisGuidLijst();
-            if (gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(instantieId) != DhDbKlasseEnum.RUG)
                 return childlist;
             // Depth-first: the rooms of the subgroups come first, then the group's own rooms. A
             // non-group id returns an empty list.
-            DhBasisGuidLijst ruimtegroeplist = gebouwModel.GeefInstantieSubInstanties(instantieId, DhDbKlasseEnum.Ruimtegroep);
+            DhBasisGuidLijst ruimtegroeplist = gebouwModel.GeefInstantieSubInstanties(instantieId, DhDbKlasseEnum.RUG);
             for (int ndx = 0; ndx < ruimtegroeplist.Count; ndx++)
             {
                 childlist.AddRange(GeefAlleRuimtegroepRuimtes(gebouwModel, ruimtegroeplist[ndx]));
@@ -2498,7 +2498,7 @@ namespace CYMELIA
                         oppervlakteTemp = gebouwModel.GeefInstantieEigenschapWaarde<double?>(instantieId, "oppervlakte", null, false, false);
                     }
                     break;
-                case DhDbKlasseEnum.Ruimtegroep:
+                case DhDbKlasseEnum.RUG:
                     oppervlakteTemp = gebouwModel.GeefInstantieEigenschapWaarde<double?>(instantieId, "bouwbesluit oppervlakte", null, false, false);
                     break;
             }
@@ -3318,7 +3318,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBrandcompartiment(DhInstantiesModel gebouwModel, Guid ruimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -3340,7 +3340,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsSubBrandcompartiment(DhInstantiesModel gebouwModel, Guid ruimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -3358,7 +3358,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsBeschermdSubBrandcompartiment(DhInstantiesModel gebouwModel, Guid ruimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(ruimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -3385,7 +3385,7 @@ namespace CYMELIA
         /// </summary>
         public static bool IsVluchtroute(DhInstantiesModel gebouwModel, Guid RuimtegroepId)
         {
-            if (gebouwModel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwModel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Soort = "";
                 string SoortType = "";
@@ -3428,7 +3428,7 @@ namespace CYMELIA
                 {
                     // A group may land in more than one output list if its kind matches more than
                     // one test. In practice each kind matches only one.
-                    if (gebouwModel.GeefSubInstantieInstanties(ruimtegroepen[ndx], DhDbKlasseEnum.Ruimtegroep).Count == 0) doorgaan = false;
+                    if (gebouwModel.GeefSubInstantieInstanties(ruimtegroepen[ndx], DhDbKlasseEnum.RUG).Count == 0) doorgaan = false;
                 }
 
                 if (doorgaan)

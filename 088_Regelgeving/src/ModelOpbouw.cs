@@ -62,10 +62,10 @@ namespace Regelgeving
 
             // Group under group and room under group are not decided by class alone; the private
             // helpers look at what kind of group or room each one is.
-            if (parentKlasse == DhDbKlasseEnum.Ruimtegroep)
+            if (parentKlasse == DhDbKlasseEnum.RUG)
             {
                 //mogelijke gevallen
-                if (kindKlasse == DhDbKlasseEnum.Ruimtegroep)
+                if (kindKlasse == DhDbKlasseEnum.RUG)
                 {
                     ret = MagRelatieVanRugBovenRug(OuderId, KindId);
                 }
@@ -754,16 +754,16 @@ namespace Regelgeving
                 //Probeer eerst determistisch
 
                 //mogelijkheid-9 (doorkoppeling)
-                if (parentKlasse == DhDbKlasseEnum.GEB && kindKlasse == DhDbKlasseEnum.Ruimtegroep)
+                if (parentKlasse == DhDbKlasseEnum.GEB && kindKlasse == DhDbKlasseEnum.RUG)
                 {
                     Gebouwmodel.KoppelRuimtegroep(childId, parentId);
                     ret = true;
                 }
 
                 //mogelijke gevallen 1
-                if (parentKlasse == DhDbKlasseEnum.Ruimtegroep)
+                if (parentKlasse == DhDbKlasseEnum.RUG)
                 {
-                    if (kindKlasse == DhDbKlasseEnum.Ruimtegroep)
+                    if (kindKlasse == DhDbKlasseEnum.RUG)
                     {
                         Gebouwmodel.KoppelRuimtegroep(childId, parentId);
                         ret = true;

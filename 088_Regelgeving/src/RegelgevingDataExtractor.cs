@@ -417,7 +417,7 @@ namespace Regelgeving
             switch (gebouwmodel.GeefInstantieType(InstantieId))
             {
                 case DhDbKlasseEnum.RU:
-                case DhDbKlasseEnum.Ruimtegroep:
+                case DhDbKlasseEnum.RUG:
                     result = RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(gebouwmodel, InstantieId, "bouwbesluit oppervlakte", out Oppervlakte, Opmerkingen);
                     break;
                 case DhDbKlasseEnum.CON:
@@ -3179,7 +3179,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsEnergiePrestatieGroep(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3198,7 +3198,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsRekenzone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3217,7 +3217,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsVerlichtingszone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3236,7 +3236,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsKlimatiseringszone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3255,7 +3255,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsOnverwarmdeZone(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3295,7 +3295,7 @@ namespace Regelgeving
 
         public static Boolean IsVluchtrouteSubBrandcompartiment(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3322,7 +3322,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLoopafstandGecorrigeerd(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3341,7 +3341,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsLoopafstandWerkelijk(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3360,7 +3360,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsGemeenschappelijkeFunctie(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3379,7 +3379,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWoonfunctieVoorParticulierEigendom(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3398,7 +3398,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWoonfunctieVoorStudenten(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3417,7 +3417,7 @@ namespace Regelgeving
         /// </summary>
         public static Boolean IsWoonfunctieVoorZorg(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3433,7 +3433,7 @@ namespace Regelgeving
 
         public static Boolean IsWoonfunctieVoorKamerGewijzeVerhuur(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3475,7 +3475,7 @@ namespace Regelgeving
 
         public static Boolean IsWoonfunctieVanEenWoonwagen(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3491,7 +3491,7 @@ namespace Regelgeving
 
         public static Boolean IsWoonfunctieGelegenInWoongebouw(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3511,7 +3511,7 @@ namespace Regelgeving
 
         public static Boolean IsLogiesfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3527,7 +3527,7 @@ namespace Regelgeving
 
         public static Boolean IsLogiesfunctieGelegenInLogiesGebouw(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3548,7 +3548,7 @@ namespace Regelgeving
 
         public static Boolean IsBijeenkomstfunctieVoorAlcoholgebruik(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3564,7 +3564,7 @@ namespace Regelgeving
 
         public static Boolean IsKantoorfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3585,7 +3585,7 @@ namespace Regelgeving
 
         public static Boolean IsSportfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3601,7 +3601,7 @@ namespace Regelgeving
 
         public static Boolean IsWinkelfunctie(DhInstantiesModel gebouwmodel, Guid gebruiksfunctieId)
         {
-            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(gebruiksfunctieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3650,7 +3650,7 @@ namespace Regelgeving
 
         public static Boolean IsBijeenkomstfunctieKinderopvangMetBed(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -3670,7 +3670,7 @@ namespace Regelgeving
 
         public static Boolean IsFunctiegebied(DhInstantiesModel gebouwmodel, Guid RuimtegroepId)
         {
-            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4064,7 +4064,7 @@ namespace Regelgeving
 
         public static Boolean IsWoongebouw(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4080,7 +4080,7 @@ namespace Regelgeving
 
         public static Boolean IsCombinatiegebouw(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4096,7 +4096,7 @@ namespace Regelgeving
 
         public static Boolean IsGBO(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;
@@ -4112,7 +4112,7 @@ namespace Regelgeving
 
         public static Boolean IsBVO(DhInstantiesModel gebouwmodel, Guid instantieId)
         {
-            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.Ruimtegroep)
+            if (gebouwmodel.GeefInstantieType(instantieId) == DhDbKlasseEnum.RUG)
             {
                 string soort;
                 string soortType;

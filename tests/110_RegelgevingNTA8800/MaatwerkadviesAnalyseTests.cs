@@ -1,76 +1,45 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using DhObject;
 using DhTests.Gebouwmodel;
-using GalreLin;
-using LorsaLin;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving;
 using Regelgeving.NTA8800;
 using Regelgeving.NTA8800Data;
-using K = DorviNo.DhDbKlasseEnum;
 
 namespace Dh.Tests.RegelgevingNTA8800
 {
-    /// <summary>The custom-advice parameters of a building model (MaatwerkadviesAnalysis) and the zone results it hands on.</summary>
+    /// <summary>The custom-advice parameters of a building model (MaatwerkadviesAnalysis, model of examples/110) and the zone results.</summary>
     [TestClass]
     public class MaatwerkadviesAnalyseTests
     {
-        static readonly Dictionary<string, Guid> mIds = new Dictionary<string, Guid>();
-
-        static DhGebouwModel.DhGebouwModel Model()
+        static MWAData Analyse(out RegelgevingValidatie res, params string[] zones)
         {
             GebouwModelTests.Init();
-            string map = Path.Combine(GebouwModelTests.Basis, "nta8800");
-            Directory.CreateDirectory(Path.Combine(map, "model"));
-            var magazijn = GebouwModelTests.MaakMagazijn(map, m =>
-            {
-                // the building is a room group of the building kind
-                var geb = (DhBouwObject)Nieuw(m, K.RUG, "Woning", Guid.NewGuid());
-                geb.VoegDeelObjectToe((DhDeelObject)Nieuw(m, K.RUGSO, "Gebouw", Regelgeving.DeelObjectIds.GebouwType));
-                geb.VoegDeelObjectToe((DhDeelObject)Nieuw(m, K.RUGKM, "Standaard", Guid.NewGuid()));
-                foreach (var p in new[] { Property.RoomGroupMWADeltaHeatResistance, Property.RoomGroupMWAReductionFactorAOR })
-                {
-                    var item = new DhItemEigenschap(p) { Naam = p.ToString(), WaardeType = eItemWaardeType.DhDouble };
-                    m.GeefItemContainer(K.RUGKM).Items.Add(item);
-                    item.WijzigStatus = eWijzigStatus.DhNieuw;
-                    DhItem i = item.MaakAfhankelijkItem(item);
-                    m[mIds["RUGKM"]].Items.Add(i);
-                    i.WijzigStatus = eWijzigStatus.DhNieuw;
-                }
-            });
-            var gm = new DhGebouwModel.DhGebouwModel();
-            Assert.IsTrue(gm.Open(magazijn, Path.Combine(map, "model", "Opslag.sdf"), true).Resultaat);
-            Guid woning = gm.VoegInstantieToe(mIds["RUG"], new DhBasisGuidLijst { mIds["RUGSO"], mIds["RUGKM"] });
-            Assert.IsTrue(gm.WijzigInstantieEigenschapWaarde(woning, Property.RoomGroupMWADeltaHeatResistance, 0.3));
-            Assert.IsTrue(gm.WijzigInstantieEigenschapWaarde(woning, Property.RoomGroupMWAReductionFactorAOR, 0.8));
-            return gm;
-        }
-
-        static DhDbObject Nieuw(DhModel m, K klasse, string naam, Guid id)
-        {
-            DhDbObject o = DhModel.MaakObject(klasse);
-            o.ObjectId = id;
-            o.NaamTaalRegel = "";
-            o.Naam = naam;
-            m.Objecten.Add(o);
-            o.WijzigStatus = eWijzigStatus.DhNieuw;
-            mIds[klasse.ToString()] = id;
-            return o;
+            var model = Examples.Maatwerkadvies.Model(Path.Combine(GebouwModelTests.Basis, "nta8800_" + Guid.NewGuid().ToString("N")), zones);
+            return MaatwerkadviesAnalysis.AnalyseParametersMWA(model, new NTA8800Building(), out res);
         }
 
         [TestMethod]
-        public void Maatwerkadvies_GebouwParametersGelezen_ZonderRekenzoneFout()
+        public void Maatwerkadvies_GebouwZoneEnFunctieGelezen()
         {
-            MWAData mwa = MaatwerkadviesAnalysis.AnalyseParametersMWA(Model(), new NTA8800Building(), out RegelgevingValidatie res);
+            MWAData mwa = Analyse(out RegelgevingValidatie res, "20.5:42");
             Assert.AreEqual(0.3, mwa.DeltaHeatResistance, 1e-9);
             Assert.AreEqual(0.8, mwa.CorrectionFactorAOR, 1e-9);
-            Assert.AreEqual("Geen rekenzone gevonden", res.Items.Cast<RegelgevingValidatieItem>().Single().Melding);
+            Assert.AreEqual(20.5, mwa.SetpointHeating, 1e-9);
+            Assert.AreEqual(42, mwa.GasUseCooking, 1e-9);
+            Assert.AreEqual(0, res.Items.Count);
+        }
 
+        [TestMethod]
+        public void Maatwerkadvies_ZoneWaardenAlleenBijEenRekenzone()
+        {
+            MWAData mwa = Analyse(out RegelgevingValidatie res, "20.5:42", "19:40");
+            Assert.AreEqual(0.3, mwa.DeltaHeatResistance, 1e-9);
+            Assert.AreEqual(0, mwa.SetpointHeating);
+            Assert.AreEqual("Meer dan één rekenzone aangetroffen", res.Items.Single().Melding);
             Assert.IsNull(MaatwerkadviesAnalysis.AnalyseParametersMWA(null, new NTA8800Building(), out res));
-            Assert.AreEqual(ValidatieResultaatEnum.Fout, res.Items.Cast<RegelgevingValidatieItem>().Single().Resultaat);
+            Assert.AreEqual(ValidatieResultaatEnum.Fout, res.Items.Single().Resultaat);
         }
 
         [TestMethod]
