@@ -17,10 +17,10 @@ using K = DorviNo.DhDbKlasseEnum;
 namespace Examples
 {
     /// <summary>
-    /// Maatwerkadvies MAP THERMOSTAAT:KOOKGAS... : a building model in MAP with a building (R_c increase 0.3, AOR factor 0.8),
-    ///                                  its usable area, one climate zone and per argument a calculation zone (thermostat
-    ///                                  setting) holding a dwelling (gas for cooking); the custom-advice parameters
-    ///                                  (MaatwerkadviesAnalysis) and the messages. Zone values are read only for exactly one zone.
+    /// Maatwerkadvies MAP THERMOSTAAT:KOOKGAS[:FUNCTIE]... : a building model in MAP with a building (R_c increase 0.3, AOR
+    ///                                  factor 0.8), its usable area, one climate zone and per argument a calculation zone
+    ///                                  (thermostat setting) holding a usage function (Woonfunctie or Kantoorfunctie; gas for
+    ///                                  cooking); the custom-advice parameters (MaatwerkadviesAnalysis) and the messages.
     /// </summary>
     public static class Maatwerkadvies
     {
@@ -48,7 +48,7 @@ namespace Examples
             var m = new DhModel { DatabaseId = db };
             Nieuw(m, K.RUG, "", Guid.NewGuid());
             Nieuw(m, K.RUGSO, "Gebouw", DeelObjectIds.GebouwType);
-            foreach (string s in new[] { "Oppervlakte NEN 2580", "Energieprestatiegroep", "Woonfunctie" }) Nieuw(m, K.RUGSO, s, Guid.NewGuid());
+            foreach (string s in new[] { "Oppervlakte NEN 2580", "Energieprestatiegroep", "Woonfunctie", "Kantoorfunctie" }) Nieuw(m, K.RUGSO, s, Guid.NewGuid());
             foreach (string s in new[] { "", "Klimatiseringszone", "Rekenzone" }) Nieuw(m, K.RUGST, s, Guid.NewGuid());
             Nieuw(m, K.RUGOPB, "", Guid.NewGuid());
             Nieuw(m, K.RUGKM, "", Guid.NewGuid());
@@ -76,7 +76,7 @@ namespace Examples
                 string[] w = z.Split(':');
                 Guid zone = Groep(gm, "Energieprestatiegroep", "Rekenzone", klimaat);
                 gm.WijzigInstantieEigenschapWaarde(zone, Property.RoomGroupThermostatSetting, double.Parse(w[0], System.Globalization.CultureInfo.InvariantCulture));
-                gm.WijzigInstantieEigenschapWaarde(Groep(gm, "Woonfunctie", "", zone), Property.RoomGroupMWAGasUseCooking, double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+                gm.WijzigInstantieEigenschapWaarde(Groep(gm, w.Length > 2 ? w[2] : "Woonfunctie", "", zone), Property.RoomGroupMWAGasUseCooking, double.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
             }
             return gm;
         }

@@ -29,6 +29,8 @@ namespace Dh.Tests.RegelgevingNTA8800
             Assert.AreEqual(20.5, mwa.SetpointHeating, 1e-9);
             Assert.AreEqual(42, mwa.GasUseCooking, 1e-9);
             Assert.AreEqual(0, res.Items.Count);
+            // gas for cooking counts for dwellings only
+            Assert.AreEqual(0, Analyse(out res, "20.5:42:Kantoorfunctie").GasUseCooking);
         }
 
         [TestMethod]
