@@ -72,6 +72,28 @@ namespace Regelgeving
         vergaderfunctie,
         winkelfunctie_met_bakkerij,
         winkelfunctie_met_supermarkt,
-        winkelfunctie_met_warenna_hal
+        winkelfunctie_met_warenna_hal,
+        // the rows of 110's NTA 8800 tables
+        BijeenkomstfunctieInHetAlgemeen,
+        BijeenkomstfunctieKinderdagverblijf,
+        BijeenkomstfunctieLogiesfunctie,
+        BijeenkomstfunctieOntmoetingsfunctieAlsSamenstelling,
+        BijeenkomstfunctieOntmoetingsfunctieAlsSamenstellingKinderdagverblijf,
+        BijeenkomstfunctieTheaterfunctie,
+        SportfunctieInHetAlgemeen,
+        WinkelfunctieSamenstelling,
+        WinkelfunctieHorecafunctieSamenstelling,
+        WinkelfunctieBijeenkomstfunctieKinderdagverblijfSamenstelling,
+        WoonfunctieInHetAlgemeen,
+        WoonfunctieAlsHetRekenmodelWordtToegepastOpEenWoongebouwMetGebouwkenmerkEenWoning,
+        WoonfunctieAlsHetRekenmodelWordtToegepastOpEenWoongebouwMetGebouwkenmerkMeergezinswoning,
+        Horecafunctie,
+        Gezondheidsfunctie,
+        Logiesgebouw,
+        Logiesfunctie_in_gebouw_met_meerdere_gebruiksfuncties,
+        Overige_gebruiksfunctie,
+        Utiliteitsgebouw,
+        Zelfstandige_Eenheid,
+        Begane_Grondlaag
     }
 }

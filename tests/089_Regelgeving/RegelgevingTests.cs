@@ -61,8 +61,8 @@ namespace Dh.Tests.Regelgeving089
         {
             var lijst = Enumeratie.GeefEnumLijst<GebruiksfunctieEnum>();
             Assert.IsFalse(lijst.Contains(GebruiksfunctieEnum.Onbekend));
-            Assert.AreEqual(66, lijst.Count);
-            Assert.AreEqual(66, Enumeratie.Gebruiksfuncties().Count);
+            Assert.AreEqual(87, lijst.Count);
+            Assert.AreEqual(87, Enumeratie.Gebruiksfuncties().Count);
             Assert.AreEqual(GebruiksfunctieEnum.WoonfunctieWoonwagen, Enumeratie.VanDigiHuisNaarGebruiksfunctie("Woonfunctie", "Woonwagen"));
             Assert.AreEqual(GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied, Enumeratie.VanDigiHuisNaarGebruiksfunctie("Gezondheidszorgfunctie", "zonder"));
             Assert.AreEqual(GebruiksfunctieEnum.Onbekend, Enumeratie.VanDigiHuisNaarGebruiksfunctie("Schuur", ""));
