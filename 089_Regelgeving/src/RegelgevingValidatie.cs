@@ -66,7 +66,7 @@ namespace Regelgeving
         Fout,
         INFORMATIE = Informatie, VALIDATIE_FOUT = Fout, Rapportage = Informatie, Warning = Waarschuwing, Error = Fout,
         Juist = OK, Onjuist = Fout, MoetVerbeteren = Waarschuwing,
-        HeeftFouten = Fout, VoldoetAanEisen = OK, GeefInformatie = Informatie
+        HeeftFouten = Fout, VoldoetAanEisen = OK, GeefInformatie = Informatie, Voldoet = OK, Opmerking = Waarschuwing
     }
 
     public class RegelgevingValidatieItem

@@ -401,16 +401,16 @@ namespace Regelgeving.Brand
                 // Special case: an assembly function whose only other functions are secondary ones
                 // from the list below. The compartment is then limited by the assembly table value
                 // alone, and the per-function loop is skipped.
-                if (BCFunctieSoorten.Contains(GebruiksfunctieEnum.Bijeenkomst))
+                if (BCFunctieSoorten.Contains(GebruiksfunctieEnum.BijeenkomstOverig))
                 {
-                    GebruiksfunctieEnum HoofdfunctieEnum = GebruiksfunctieEnum.Bijeenkomst;
+                    GebruiksfunctieEnum HoofdfunctieEnum = GebruiksfunctieEnum.BijeenkomstOverig;
                     List<GebruiksfunctieEnum> NevenfunctieEnums = new List<GebruiksfunctieEnum>();
-                    NevenfunctieEnums.Add(GebruiksfunctieEnum.Kantoor);
-                    NevenfunctieEnums.Add(GebruiksfunctieEnum.BijeenkomstKinderopvangMetBed);
-                    NevenfunctieEnums.Add(GebruiksfunctieEnum.SportBijeenkomst);
-                    NevenfunctieEnums.Add(GebruiksfunctieEnum.Cel);
-                    NevenfunctieEnums.Add(GebruiksfunctieEnum.Overig);
-                    NevenfunctieEnums.Add(GebruiksfunctieEnum.Logiesverblijf);
+                    NevenfunctieEnums.Add(GebruiksfunctieEnum.Kantoorfunctie);
+                    NevenfunctieEnums.Add(GebruiksfunctieEnum.BijeenkomstVoorKinderopvang);
+                    NevenfunctieEnums.Add(GebruiksfunctieEnum.SportfunctieMatigVerwarmd);
+                    NevenfunctieEnums.Add(GebruiksfunctieEnum.Celfunctie);
+                    NevenfunctieEnums.Add(GebruiksfunctieEnum.OverigeGebruiksfunctie);
+                    NevenfunctieEnums.Add(GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw);
                     double HoofdfunctieGO = 0;
                     double NevenfunctieGO = 0;
                     double AndereGO = 0;
@@ -463,8 +463,8 @@ namespace Regelgeving.Brand
                             GebruiksfunctieEnum GbrsFnktie = RegelgevingDataExtractor.BepaalGebruiksfunctie(Gebouwmodel, Subkameren[k]);
                             // Verblijf and Industrie are counted together as the residential-type
                             // functions for the rule below.
-                            if (GbrsFnktie == GebruiksfunctieEnum.Verblijf ||
-                                GbrsFnktie == GebruiksfunctieEnum.Industrie)
+                            if (GbrsFnktie == GebruiksfunctieEnum.Woonfunctie ||
+                                GbrsFnktie == GebruiksfunctieEnum.Industriefunctie)
                             {
                                 totaalAantalVR++;
                             }
@@ -540,7 +540,7 @@ namespace Regelgeving.Brand
                                         ObjectInOneindigheidExtens = RegelgevingDataExtractor.IsWoonfunctieVoorZorg(Gebouwmodel, FuncRuimtegroepen[f]);
                                             
                                         bool BedIsAanwezig = false;
-                                        if (GbrsFnktie == GebruiksfunctieEnum.BijeenkomstKinderopvangMetBed)
+                                        if (GbrsFnktie == GebruiksfunctieEnum.BijeenkomstVoorKinderopvang)
                                         {
                                             // The bed-area check looks at the whole
                                             // sub-compartment, not at the single use function.
@@ -705,7 +705,7 @@ namespace Regelgeving.Brand
                     // For health care, one fire compartment may cover at most 77 % of the summed
                     // floor area of the groups above it. Example: 1000 m² in total allows 770 m²,
                     // so 800 m² gives an error.
-                    if (BCFunctieSoorten.Contains(GebruiksfunctieEnum.Gezondheidszorg))
+                    if (BCFunctieSoorten.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied))
                     {
                         double gbo = 0;
                         // The total is taken from the parent groups that are recognised as GBO;
@@ -728,10 +728,10 @@ namespace Regelgeving.Brand
                             string TotEis = Extensions.ToStringOpp(0.77 * gbo);
                             string TotGebr = oppervlakte.ToStringOpp();
                             ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Fout;
-                            Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekstOpp, cBerekeningNaam, BCNaam, BrandCompartimentIds[c], TotEis, TotGebr, GebruiksfunctieEnum.Gezondheidszorg.ToStringNL()));
+                            Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekstOpp, cBerekeningNaam, BCNaam, BrandCompartimentIds[c], TotEis, TotGebr, GebruiksfunctieEnum.GezondheidszorgMetBedgebied.ToStringNL()));
                         }
                     }
-                    if (BCFunctieSoorten.Contains(GebruiksfunctieEnum.Onderwijs))
+                    if (BCFunctieSoorten.Contains(GebruiksfunctieEnum.Onderwijsfunctie))
                     {
                         double gbo = 0;
                         DhBasisGuidLijst Ids = Gebouwmodel.GeefSubRuimtegroepRuimtegroepen(BrandCompartimentIds[c]);
@@ -756,11 +756,11 @@ namespace Regelgeving.Brand
                                 string TotEis = Extensions.ToStringOpp(0.77 * gbo);
                                 string TotGebr = oppervlakte.ToStringOpp();
                                 ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Fout;
-                                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekstOpp, cBerekeningNaam, BCNaam, BrandCompartimentIds[c], TotEis, TotGebr, GebruiksfunctieEnum.Onderwijs.ToStringNL()));
+                                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekstOpp, cBerekeningNaam, BCNaam, BrandCompartimentIds[c], TotEis, TotGebr, GebruiksfunctieEnum.Onderwijsfunctie.ToStringNL()));
                             }
                             else
                             {
-                                Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Opmerking, tekstOpp, cBerekeningNaam, BCNaam, BrandCompartimentIds[c], " ", " ", GebruiksfunctieEnum.Onderwijs.ToStringNL()));
+                                Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Opmerking, tekstOpp, cBerekeningNaam, BCNaam, BrandCompartimentIds[c], " ", " ", GebruiksfunctieEnum.Onderwijsfunctie.ToStringNL()));
                             }
                         }
                     }
@@ -802,15 +802,15 @@ namespace Regelgeving.Brand
             List<GebruiksfunctieEnum> BrandCompartimentFunctieIds = GeefGebruiksfunctiesCompartiment(BCId);
             // Logies only adds fixed remarks that the user has to verify; nothing here is
             // measured.
-            if (BrandCompartimentFunctieIds.Contains(GebruiksfunctieEnum.Logies))
+            if (BrandCompartimentFunctieIds.Contains(GebruiksfunctieEnum.LogiesfunctieLogiesgebouw))
             {
                 string tekst = "Een logiesverblijf is zowel een afzonderlijk subbrandcompartiment als een afzonderlijk beschermd subbrandcompartiment";
                 ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Opmerking;
-                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekst, cBerekeningNaam, cOnderdeelCompartiment, BCId, " ", " ", GebruiksfunctieEnum.Logies.ToStringNL(), cArtikelGrootteSubBC));
+                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekst, cBerekeningNaam, cOnderdeelCompartiment, BCId, " ", " ", GebruiksfunctieEnum.LogiesfunctieLogiesgebouw.ToStringNL(), cArtikelGrootteSubBC));
                 tekst = "Vanaf de uitgang van het subbrandcompartiment begint een extra beschermde vluchtroute tenzij die uitgang direct aan het aansluitend terrein grenst";
-                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekst, cBerekeningNaam, cOnderdeelCompartiment, BCId, " ", " ", GebruiksfunctieEnum.Logies.ToStringNL(), cArtikelGrootteSubBC));
+                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekst, cBerekeningNaam, cOnderdeelCompartiment, BCId, " ", " ", GebruiksfunctieEnum.LogiesfunctieLogiesgebouw.ToStringNL(), cArtikelGrootteSubBC));
                 tekst = "Een extra beschermde vluchtroute ligt niet in een brandcompartiment";
-                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekst, cBerekeningNaam, cOnderdeelCompartiment, BCId, " ", " ", GebruiksfunctieEnum.Logies.ToStringNL(), cArtikelGrootteSubBC));
+                Opmerkingen.Items.Add(new RegelgevingValidatieItem(Resultaat, tekst, cBerekeningNaam, cOnderdeelCompartiment, BCId, " ", " ", GebruiksfunctieEnum.LogiesfunctieLogiesgebouw.ToStringNL(), cArtikelGrootteSubBC));
             }
             DhBasisGuidLijst SubBCIds = Gebouwmodel.GeefRuimtegroepSubRuimtegroepen(BCId);
             for (int sb = 0; sb < SubBCIds.Count; sb++)
@@ -836,11 +836,11 @@ namespace Regelgeving.Brand
                     {
                         if (!BSubBcRuimteIds.Contains(Ids[i]))
                         {
-                            if (SubCompartimentFunctieIds.Contains(GebruiksfunctieEnum.Verblijf) &&
+                            if (SubCompartimentFunctieIds.Contains(GebruiksfunctieEnum.Woonfunctie) &&
                                 RegelgevingDataExtractor.IsVerblijfsruimte(Gebouwmodel, Ids[i]))
                             {
                                 string tekstV = "Een verblijfsruimte moet in een beschermd subbrandcompatiment gelegen zijn";
-                                RegelgevingValidatieItem item = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, tekstV, cBerekeningNaam, cOnderdeelCompartiment, Ids[i], " ", " ", GebruiksfunctieEnum.Verblijf.ToStringNL(), cArtikelGrootteSubBC);
+                                RegelgevingValidatieItem item = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, tekstV, cBerekeningNaam, cOnderdeelCompartiment, Ids[i], " ", " ", GebruiksfunctieEnum.Woonfunctie.ToStringNL(), cArtikelGrootteSubBC);
                                 Opmerkingen.Items.Add(item);
                             }
 
@@ -1063,7 +1063,7 @@ namespace Regelgeving.Brand
                             }
                             // Swing-direction and door-count rules are not applied to
                             // residential-type and industry functions.
-                            if (functieEnum != GebruiksfunctieEnum.Verblijf && functieEnum != GebruiksfunctieEnum.Industrie)
+                            if (functieEnum != GebruiksfunctieEnum.Woonfunctie && functieEnum != GebruiksfunctieEnum.Industriefunctie)
                             {
                                 Vluchtroute.DraairichtingEis = BepaalDraairichtingEis(SubBrandCompartimentIds[j], AantalPersonen, Vluchtroute.Kozijnen.Count);
                                 Vluchtroute.VluchtdeurEis = BepaalVluchtdeurEis(SubBrandCompartimentIds[j], FunctieId, AantalPersonen);
@@ -1503,7 +1503,7 @@ namespace Regelgeving.Brand
             {
                 // Parking, residential-type and industry functions skip the per-door checks, so
                 // their total stays 0 in the report.
-                if (functieEnum != GebruiksfunctieEnum.Parkeren && functieEnum != GebruiksfunctieEnum.Verblijf && functieEnum != GebruiksfunctieEnum.Industrie)
+                if (functieEnum != GebruiksfunctieEnum.OverigeGebruiksfunctie && functieEnum != GebruiksfunctieEnum.Woonfunctie && functieEnum != GebruiksfunctieEnum.Industriefunctie)
                 {
                     double VDb = BepaalVrijeBreedte(KozijnIds[k]);
                     double vrEis = 0.85;
@@ -1535,7 +1535,7 @@ namespace Regelgeving.Brand
                 Opmerkingen.Items.Add(item);
             }
 
-            if (functieEnum != GebruiksfunctieEnum.Parkeren && functieEnum != GebruiksfunctieEnum.Verblijf && functieEnum != GebruiksfunctieEnum.Industrie)
+            if (functieEnum != GebruiksfunctieEnum.OverigeGebruiksfunctie && functieEnum != GebruiksfunctieEnum.Woonfunctie && functieEnum != GebruiksfunctieEnum.Industriefunctie)
             {
                 DhBasisGuidLijst RuimteIds = Gebouwmodel.GeefRuimtegroepRuimtes(SubBCId);
                 for (int i = 0; i < RuimteIds.Count; i++)
@@ -1645,7 +1645,7 @@ namespace Regelgeving.Brand
                         string SubBCNaam = RegelgevingDataExtractor.GeefInstantieNaam(Gebouwmodel, SubBrandCompartimentIds[j]);
                         // For health care the route has to end in another fire compartment instead
                         // of on the adjoining ground.
-                        bool LoopFunctieInt = SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Gezondheidszorg);
+                        bool LoopFunctieInt = SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied);
                         
                         ModelOpbouw model = new ModelOpbouw(Gebouwmodel);
                         List<double> Drempelhoogten = new List<double>();
@@ -1755,12 +1755,12 @@ namespace Regelgeving.Brand
                                 // route is enough. Up to 150: one extra-protected route. Above
                                 // that: one safety route.
                                 if (AantalPersonen <= 37 && !bijZorgfunctieMetBedgebied &&
-                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Onderwijs) &&
-                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Gezondheidszorg) &&
-                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Logies) &&
-                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesGroepsverband) &&
-                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Verblijf) &&
-                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Industrie))
+                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Onderwijsfunctie) &&
+                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied) &&
+                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesfunctieLogiesgebouw) &&
+                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw) &&
+                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Woonfunctie) &&
+                                    !SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Industriefunctie))
                                 {
                                     Resultaat = ValidatieResultaatEnum.Fout;
                                     tekstOnderdeel = "Geen vluchtroute gevonden; 1 beschermde vluchtroute is voldoende";
@@ -1870,8 +1870,8 @@ namespace Regelgeving.Brand
                             // a safety route when it is an enclosed space climbing more than 12.5
                             // m. For other functions it is noted only above 8 m. These are
                             // remarks, not errors.
-                            if (SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Logies) || 
-                                SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesGroepsverband))
+                            if (SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesfunctieLogiesgebouw) || 
+                                SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw))
                             {
                                 if (hoogteVerschil > 12.5 && RegelgevingDataExtractor.IsBeslotenVerkeersruimte(Gebouwmodel, TrappenhuisIds[i1]))
                                 {
@@ -1887,19 +1887,19 @@ namespace Regelgeving.Brand
                             }
                         }
 
-                        if (SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Kantoor) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.BijeenkomstKinderopvangMetBed) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Gezondheidszorg) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Winkel) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Onderwijs) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.SportBijeenkomst) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Logies) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesGroepsverband) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Cel) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.IndustrieLicht) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Sport) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.GezondheidszorgOverig) ||
-                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Overig))
+                        if (SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Kantoorfunctie) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.BijeenkomstVoorKinderopvang) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Winkelfunctie) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Onderwijsfunctie) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.SportfunctieMatigVerwarmd) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesfunctieLogiesgebouw) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Celfunctie) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.Industriefunctie) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.SportfunctieAndersDanMatigVerwarmd) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied) ||
+                            SubBCGebruiksfuncties.Contains(GebruiksfunctieEnum.OverigeGebruiksfunctie))
                         {
                             // The climb from a sleeping space floor to the nearest escape-door
                             // threshold may be at most 4 m. 1000 marks that nothing was measured,
@@ -1962,7 +1962,7 @@ namespace Regelgeving.Brand
         private string BepaalVluchtrouteStatus(Guid RuimteId)
         {
             string retval = string.Empty;
-            if (RuimteId != Guid.Empty && Gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Kamer)
+            if (RuimteId != Guid.Empty && Gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 retval = "geen";
                 if (IsBeschermdeVluchtroute(RuimteId))
@@ -2273,7 +2273,7 @@ namespace Regelgeving.Brand
                         DhBasisGuidLijst AndereHaspelIds = new DhBasisGuidLijst();
                         for (int f1 = 0; f1 < FunctieRuimtesgroepen.Count; f1++)
                         {
-                            if (RegelgevingDataExtractor.BepaalGebruiksfunctie(Gebouwmodel, FunctieRuimtesgroepen[f1]) == GebruiksfunctieEnum.Parkeren)
+                            if (RegelgevingDataExtractor.BepaalGebruiksfunctie(Gebouwmodel, FunctieRuimtesgroepen[f1]) == GebruiksfunctieEnum.OverigeGebruiksfunctie)
                             {
                                 // Reels of a parking function are kept, so they can also serve the
                                 // other functions in the same part.
@@ -2290,26 +2290,26 @@ namespace Regelgeving.Brand
                             // above 500 m², and assembly above 1000 m². Care housing needs one
                             // above 500 m².
                             if ((RegelgevingDataExtractor.IsWoonfunctieVoorZorg(Gebouwmodel, FunctieRuimtesgroepen[f]) && oppervlakte > 500) ||
-                                functieEnum == GebruiksfunctieEnum.BijeenkomstKinderopvangMetBed ||
-                                functieEnum == GebruiksfunctieEnum.Gezondheidszorg ||
-                                functieEnum == GebruiksfunctieEnum.Onderwijs ||
-                                functieEnum == GebruiksfunctieEnum.Logies ||
-                                functieEnum == GebruiksfunctieEnum.Cel)
+                                functieEnum == GebruiksfunctieEnum.BijeenkomstVoorKinderopvang ||
+                                functieEnum == GebruiksfunctieEnum.GezondheidszorgMetBedgebied ||
+                                functieEnum == GebruiksfunctieEnum.Onderwijsfunctie ||
+                                functieEnum == GebruiksfunctieEnum.LogiesfunctieLogiesgebouw ||
+                                functieEnum == GebruiksfunctieEnum.Celfunctie)
                             {
                                 isBEV = true;
                             }
-                            else if ((functieEnum == GebruiksfunctieEnum.Kantoor ||
-                                functieEnum == GebruiksfunctieEnum.Winkel ||
-                                functieEnum == GebruiksfunctieEnum.SportBijeenkomst ||
-                                functieEnum == GebruiksfunctieEnum.LogiesGroepsverband ||
-                                functieEnum == GebruiksfunctieEnum.IndustrieLicht ||
-                                functieEnum == GebruiksfunctieEnum.Sport ||
-                                functieEnum == GebruiksfunctieEnum.GezondheidszorgOverig ||
-                                functieEnum == GebruiksfunctieEnum.Overig) && oppervlakte > 500)
+                            else if ((functieEnum == GebruiksfunctieEnum.Kantoorfunctie ||
+                                functieEnum == GebruiksfunctieEnum.Winkelfunctie ||
+                                functieEnum == GebruiksfunctieEnum.SportfunctieMatigVerwarmd ||
+                                functieEnum == GebruiksfunctieEnum.LogiesfunctieNietLogiesgebouw ||
+                                functieEnum == GebruiksfunctieEnum.Industriefunctie ||
+                                functieEnum == GebruiksfunctieEnum.SportfunctieAndersDanMatigVerwarmd ||
+                                functieEnum == GebruiksfunctieEnum.GezondheidszorgAndersDanMetBedgebied ||
+                                functieEnum == GebruiksfunctieEnum.OverigeGebruiksfunctie) && oppervlakte > 500)
                             {
                                 isBEV = true;
                             }
-                            else if (functieEnum == GebruiksfunctieEnum.Bijeenkomst && oppervlakte > 1000)
+                            else if (functieEnum == GebruiksfunctieEnum.BijeenkomstOverig && oppervlakte > 1000)
                             {
                                 isBEV = true;
                             }
@@ -2902,7 +2902,7 @@ namespace Regelgeving.Brand
         /// </summary>
         private bool IsLiftschacht(Guid RuimteId)
         {
-            if (Gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.Kamer)
+            if (Gebouwmodel.GeefInstantieType(RuimteId) == DhDbKlasseEnum.RU)
             {
                 string Groep = "";
                 string Obj = "";
@@ -2921,7 +2921,7 @@ namespace Regelgeving.Brand
         /// </summary>
         private bool IsVeiligheidsvluchtroute(Guid RuimtegroepId)
         {
-            if (Gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (Gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Groep = "";
                 string Obj = "";
@@ -2935,7 +2935,7 @@ namespace Regelgeving.Brand
 
         private bool IsExtraBeschermdeVluchtroute(Guid RuimtegroepId)
         {
-            if (Gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (Gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Groep = "";
                 string Obj = "";
@@ -2949,7 +2949,7 @@ namespace Regelgeving.Brand
 
         private bool IsBeschermdeVluchtroute(Guid RuimtegroepId)
         {
-            if (Gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.Ruimtegroep)
+            if (Gebouwmodel.GeefInstantieType(RuimtegroepId) == DhDbKlasseEnum.RUG)
             {
                 string Groep = "";
                 string Obj = "";
@@ -3054,7 +3054,7 @@ namespace Regelgeving.Brand
                         string Naam1 = "60";
                         string Naam2 = "30, onder voorwaarden";
                         string Naam3 = "2";
-                        if (c.Functies.Contains(GebruiksfunctieEnum.Gezondheidszorg) || c.Functies.Contains(GebruiksfunctieEnum.Onderwijs))
+                        if (c.Functies.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied) || c.Functies.Contains(GebruiksfunctieEnum.Onderwijsfunctie))
                         {
                             Naam2 = "geen";
                         }
@@ -3071,12 +3071,12 @@ namespace Regelgeving.Brand
                     {
                         string Naam1 = "60";
                         string Naam2 = "30, onder voorwaarden";
-                        if (c.Functies.Contains(GebruiksfunctieEnum.Verblijf))
+                        if (c.Functies.Contains(GebruiksfunctieEnum.Woonfunctie))
                         {
                             Naam1 = "30";
                             Naam2 = " ";
                         }
-                        else if (c.Functies.Contains(GebruiksfunctieEnum.Gezondheidszorg) || c.Functies.Contains(GebruiksfunctieEnum.Onderwijs))
+                        else if (c.Functies.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied) || c.Functies.Contains(GebruiksfunctieEnum.Onderwijsfunctie))
                         {
                             Naam2 = "geen";
                         }
@@ -3109,7 +3109,7 @@ namespace Regelgeving.Brand
                         string Naam1 = "60";
                         string Naam2 = "30, onder voorwaarden";
                         string Naam3 = "1 vanuit BC";
-                        if (c.Functies.Contains(GebruiksfunctieEnum.Verblijf) || c.Functies.Contains(GebruiksfunctieEnum.Gezondheidszorg) || c.Functies.Contains(GebruiksfunctieEnum.Onderwijs))
+                        if (c.Functies.Contains(GebruiksfunctieEnum.Woonfunctie) || c.Functies.Contains(GebruiksfunctieEnum.GezondheidszorgMetBedgebied) || c.Functies.Contains(GebruiksfunctieEnum.Onderwijsfunctie))
                         {
                             Naam2 = "geen";
                         }

@@ -10,17 +10,69 @@ using Regelgeving;
 using Regelgeving.Rapportage;
 using Regelgeving.Spui;
 using K = DorviNo.DhDbKlasseEnum;
+using static Dh.Tests.RegelgevingSpui.RegelgevingModel;
 
 namespace Dh.Tests.RegelgevingSpui
 {
-    /// <summary>The purge-ventilation check run on a small dwelling model.</summary>
-    [TestClass]
-    public class BerekeningTests
+    /// <summary>A store with the building objects VUL makes and a building model on it, for the regulation checks.</summary>
+    internal static class RegelgevingModel
     {
         static readonly Dictionary<string, Guid> mIds = new Dictionary<string, Guid>();
         static readonly Dictionary<string, DhBasisGuidLijst> mDelen = new Dictionary<string, DhBasisGuidLijst>();
         internal static readonly Dictionary<string, Guid> Inst = new Dictionary<string, Guid>();
 
+        internal static DhGebouwModel.DhGebouwModel Maak(string naam, Action<DhModel> vul)
+        {
+            GebouwModelTests.Init();
+            string map = Path.Combine(GebouwModelTests.Basis, naam);
+            Directory.CreateDirectory(Path.Combine(map, "model"));
+            mIds.Clear(); mDelen.Clear(); Inst.Clear();
+            var gm = new DhGebouwModel.DhGebouwModel();
+            Assert.IsTrue(gm.Open(GebouwModelTests.MaakMagazijn(map, vul), Path.Combine(map, "model", "Opslag.sdf"), true).Resultaat);
+            return gm;
+        }
+
+        /// <summary>An instance of the building object NAAM (with its parts), kept in Inst under ALS (default NAAM).</summary>
+        internal static Guid Nieuw(DhGebouwModel.DhGebouwModel gm, string naam, string als = null) => Inst[als ?? naam] = gm.VoegInstantieToe(mIds[naam], mDelen[naam]);
+
+        internal static void Bo(DhModel m, K klasse, string naam, params (K klasse, string naam)[] delen)
+        {
+            var bo = (DhBouwObject)Object(m, klasse, naam);
+            mIds[naam] = bo.ObjectId;
+            mDelen[naam] = new DhBasisGuidLijst();
+            foreach (var d in delen) { var o = (DhDeelObject)Object(m, d.klasse, d.naam); bo.VoegDeelObjectToe(o); mDelen[naam].Add(o.ObjectId); }
+        }
+
+        /// <summary>The store object of KLASSE named NAAM, made once (with the id ID when given).</summary>
+        internal static DhDbObject Object(DhModel m, K klasse, string naam, Guid id = default(Guid))
+        {
+            if (mIds.TryGetValue((int)klasse + naam, out Guid bestaand)) return m[bestaand];
+            DhDbObject o = DhModel.MaakObject(klasse);
+            if (id != Guid.Empty) o.ObjectId = id;
+            o.NaamTaalRegel = "";
+            o.Naam = naam;
+            m.Objecten.Add(o);
+            o.WijzigStatus = eWijzigStatus.DhNieuw;
+            mIds[(int)klasse + naam] = o.ObjectId;
+            return o;
+        }
+
+        /// <summary>A property of the part object "Standaard" of KLASSE.</summary>
+        internal static void Item(DhModel m, K klasse, string eigenschap, eItemWaardeType type = eItemWaardeType.DhDouble)
+        {
+            var item = new DhItemEigenschap(Guid.NewGuid()) { Naam = eigenschap, WaardeType = type };
+            m.GeefItemContainer(klasse).Items.Add(item);
+            item.WijzigStatus = eWijzigStatus.DhNieuw;
+            DhItem i = item.MaakAfhankelijkItem(item);
+            m[mIds[(int)klasse + "Standaard"]].Items.Add(i);
+            i.WijzigStatus = eWijzigStatus.DhNieuw;
+        }
+    }
+
+    /// <summary>The purge-ventilation check run on a small dwelling model.</summary>
+    [TestClass]
+    public class BerekeningTests
+    {
         /// <summary>
         /// Building, GBO, a dwelling function and a school function that is no primary school; a living area (GEBIED m2)
         /// with the rooms KAMERS (Woonkamer of 20 m2, any other of 12 m2), each with a wall to outside air (south); a frame in the
@@ -28,11 +80,7 @@ namespace Dh.Tests.RegelgevingSpui
         /// </summary>
         internal static DhGebouwModel.DhGebouwModel MaakModel(string naam, double gebied, params string[] kamers)
         {
-            GebouwModelTests.Init();
-            string map = Path.Combine(GebouwModelTests.Basis, naam);
-            Directory.CreateDirectory(Path.Combine(map, "model"));
-            mIds.Clear(); mDelen.Clear();
-            var magazijn = GebouwModelTests.MaakMagazijn(map, m =>
+            var gm = RegelgevingModel.Maak(naam, m =>
             {
                 foreach (var g in new[] { ("gebouw", "Bouwwerk", ""), ("gbo", "Oppervlakte NEN 2580", "Gebruiksoppervlakte NEN 2580"), ("wonen", "Woonfunctie", ""), ("school", "Onderwijsfunctie", "Voor voortgezet onderwijs"), ("gebied", "Bouwbesluitgebied", "Verblijfsgebied") })
                     Bo(m, K.RUG, g.Item1, (K.RUGSO, g.Item2), (K.RUGST, g.Item3), (K.RUGOPB, ""), (K.RUGKM, "Standaard"));
@@ -44,10 +92,8 @@ namespace Dh.Tests.RegelgevingSpui
                 foreach (var k in new[] { K.RUGKM, K.RUKM }) { Item(m, k, "vloeroppervlakte"); Item(m, k, "naam", eItemWaardeType.DhString); }
                 Item(m, K.ODKM, "oppervlakte"); Item(m, K.ODKM, "hoek"); Item(m, K.CONKM, "oriëntatie", eItemWaardeType.DhString);
             });
-            var gm = new DhGebouwModel.DhGebouwModel();
-            Assert.IsTrue(gm.Open(magazijn, Path.Combine(map, "model", "Opslag.sdf"), true).Resultaat);
             foreach (string i in new[] { "gebouw", "gbo", "wonen", "school", "gebied", "Buitenlucht", "kozijn", "raam" }.Concat(kamers))
-                Inst[i] = gm.VoegInstantieToe(mIds[i], mDelen[i]);
+                Nieuw(gm, i);
             gm.KoppelRuimtegroep(Inst["gbo"], Inst["gebouw"]);
             gm.KoppelRuimtegroep(Inst["wonen"], Inst["gbo"]);
             gm.KoppelRuimtegroep(Inst["school"], Inst["gbo"]);
@@ -59,7 +105,7 @@ namespace Dh.Tests.RegelgevingSpui
                 gm.WijzigInstantieEigenschapWaarde(Inst[r], "vloeroppervlakte", r == "Woonkamer" ? 20.0 : 12.0);
                 gm.KoppelRuimte(Inst[r], Inst["gebied"]);
                 gm.WijzigInstantieEigenschapWaarde(Inst[r], "naam", r);
-                Guid gevel = Inst["gevel " + r] = gm.VoegInstantieToe(mIds["gevel"], mDelen["gevel"]);
+                Guid gevel = Nieuw(gm, "gevel", "gevel " + r);
                 gm.KoppelConstructie(gevel, Inst[r]);
                 gm.KoppelConstructie(gevel, Inst["Buitenlucht"]);
                 gm.WijzigInstantieEigenschapWaarde(gevel, "oriëntatie", "Z");
@@ -69,36 +115,6 @@ namespace Dh.Tests.RegelgevingSpui
             gm.WijzigInstantieEigenschapWaarde(Inst["raam"], "oppervlakte", 1.0);
             gm.WijzigInstantieEigenschapWaarde(Inst["raam"], "hoek", 90.0);
             return gm;
-        }
-
-        static void Bo(DhModel m, K klasse, string naam, params (K klasse, string naam)[] delen)
-        {
-            var bo = (DhBouwObject)Nieuw(m, klasse, naam);
-            mIds[naam] = bo.ObjectId;
-            mDelen[naam] = new DhBasisGuidLijst();
-            foreach (var d in delen) { var o = (DhDeelObject)Nieuw(m, d.klasse, d.naam); bo.VoegDeelObjectToe(o); mDelen[naam].Add(o.ObjectId); }
-        }
-
-        static DhDbObject Nieuw(DhModel m, K klasse, string naam)
-        {
-            if (mIds.TryGetValue((int)klasse + naam, out Guid id)) return m[id];
-            DhDbObject o = DhModel.MaakObject(klasse);
-            o.NaamTaalRegel = "";
-            o.Naam = naam;
-            m.Objecten.Add(o);
-            o.WijzigStatus = eWijzigStatus.DhNieuw;
-            mIds[(int)klasse + naam] = o.ObjectId;
-            return o;
-        }
-
-        static void Item(DhModel m, K klasse, string eigenschap, eItemWaardeType type = eItemWaardeType.DhDouble)
-        {
-            var item = new DhItemEigenschap(Guid.NewGuid()) { Naam = eigenschap, WaardeType = type };
-            m.GeefItemContainer(klasse).Items.Add(item);
-            item.WijzigStatus = eWijzigStatus.DhNieuw;
-            DhItem i = item.MaakAfhankelijkItem(item);
-            m[mIds[(int)klasse + "Standaard"]].Items.Add(i);
-            i.WijzigStatus = eWijzigStatus.DhNieuw;
         }
 
         static string[] Fouten(Berekening b, bool voldoet)

@@ -105,7 +105,8 @@ namespace DhGeometrie
     Technisch,
     Presentatie,
     Onbepaald,
-    Laatste
+    Laatste,
+    ExportLMedium4mm = Technisch
   }
   [System.Runtime.InteropServices.Guid("7DF58346-9578-4FBB-9C75-DF059305CB3B")]
   public
