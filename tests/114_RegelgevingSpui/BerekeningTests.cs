@@ -147,5 +147,15 @@ namespace Dh.Tests.RegelgevingSpui
             b.Gebouwmodel.WijzigInstantieEigenschapWaarde(Inst["raam"], "hoek", 0.0);
             Assert.AreEqual("Er is geen raam aanwezig in Woonkamer", Fouten(b, false)[1]);
         }
+
+        [TestMethod]
+        public void ModelOpbouw_EigenschappenPerSoort()
+        {
+            var opbouw = new Regelgeving.Spui.ModelOpbouw(MaakModel("spui3", 15, "Woonkamer"));
+            Assert.AreEqual("vloeroppervlakte|gebruiksoppervlakte|vloeroppervlakte|vloeroppervlakte|", string.Join("|", new[] { "gbo", "wonen", "gebied", "Woonkamer", "Buitenlucht" }.Select(i => string.Join(",", opbouw.GeefRelevanteEigenschappen(Inst[i])))));
+            Assert.AreEqual("oppervlakte,oriëntatie,hoek", string.Join(",", opbouw.GeefRelevanteEigenschappen(Inst["raam"])));
+            // a frame in a wall to outside air counts; outside air itself has nothing that counts
+            Assert.IsTrue(opbouw.IsBepalend(Inst["kozijn"]) && opbouw.IsBepalend(Inst["gebied"]) && !opbouw.IsBepalend(Inst["Buitenlucht"]));
+        }
     }
 }
