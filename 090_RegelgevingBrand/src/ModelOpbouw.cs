@@ -59,7 +59,7 @@ namespace Regelgeving.Brand
 			// turned into false here; only linking failures are.
 			try
 			{
-				if (parentType == DhDbKlasseEnum.Ruimte && childType == DhDbKlasseEnum.Deur)
+				if (parentType == DhDbKlasseEnum.RU && childType == DhDbKlasseEnum.BD)
 				{
 					// A door of a room inside a sub fire compartment gets the sub-compartment
 					// relation instead of the room relation, so GeefVluchtdeurenSubBC finds it
@@ -101,7 +101,7 @@ namespace Regelgeving.Brand
             {
                 // Unlike KoppelInstantiesSubBC, a room-door pair here always gets the plain room
                 // relation, whatever compartment the room lies in.
-                if (parentType == DhDbKlasseEnum.Ruimte && childType == DhDbKlasseEnum.Deur)
+                if (parentType == DhDbKlasseEnum.RU && childType == DhDbKlasseEnum.BD)
                 {
                     Gebouwmodel.KoppelBouwdeel(childId, cRelatieVluchtdeurRuimte, parentId);
                     result = true;
@@ -274,8 +274,8 @@ namespace Regelgeving.Brand
 		{
 			int relatieCount = 0;
 
-			// Only door instances can count; any other type yields false.
-			if (Gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.Deur)
+			// Only building parts (a door is one) can count; any other type yields false.
+			if (Gebouwmodel.GeefInstantieType(InstantieId) == DhDbKlasseEnum.BD)
 			{
 				relatieCount += Gebouwmodel.GeefBouwdeelRuimtes(InstantieId, cRelatieVluchtdeurRuimte).Count;
 				relatieCount += Gebouwmodel.GeefBouwdeelRuimtes(InstantieId, cRelatieVluchtdeurSubBC).Count;
