@@ -303,7 +303,7 @@ namespace Regelgeving.Brand
             if (ViewData.WizardMaakInstantie(pad, tekenPijlnamen, tekenPijlwaarden, false, false) != null)
             {
                 DhInstantie CirkelTekening = ViewData.Instantie;
-                DhGeGeometrie g = DataExtractor.MaakExportGeometrie(DataExtractor.BepaalGeometrie(CirkelTekening), CirkelTekening, GebruikerSmaakType.ExportLMedium4mm);
+                DhGeGeometrie g = DataExtractor.MaakExportGeometrie(DataExtractor.BepaalGeometrie(CirkelTekening), CirkelTekening, GebruikerSmaakType.Technisch);
                 // The instance exists only to produce geometry and is removed at once, so it never
                 // stays in the model.
                 InstantieManager.WisInstantie(ViewData.Instantie.ObjectId);
