@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DhDbData;
+using DhDbData.Kluis2;
+using DhDocument;
+using DhObject;
+using DorviNo;
+using GalreLin;
+using LorsaLin;
+
+namespace DhGebouwModel.Grid
+{
+    /// <summary>
+    /// The store (search model) that InstanceDefaults.HardcodedDefaults and the grid builders make their parts from
+    /// through GalreLin.DhInstanceCreator. The program opens it from its catalogue database, which is not in the code;
+    /// this is its plainest working form: a store database with the items of GalreLin.Property and GalreLin.StructureItem
+    /// (each on the class that the beginning of its name names), and in memory an object for every id of GalreLin's
+    /// object classes, whose kind carries the items of its class.
+    /// </summary>
+    public static class InstanceDefaultsStore
+    {
+        /// <summary>
+        /// Makes the store as a database in map, fills and saves it, and opens it as the program opens its store.
+        /// </summary>
+        public static DhModel Create(string map)
+        {
+            Guid db = DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie("magazijn", map, DhDbKluis2Manager.DhDbDbPartitieType.Hoofd, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden, 0);
+            DhDbKluis2Manager.ZetPartitieWriterGroep(db, db, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma);
+            var model = new DhModel { DatabaseId = db };
+            var items = Items(model);
+            DhResultaat r = new DhObjectDocument { DatabaseId = db, BestandsNaam = Path.Combine(map, "magazijn.xml"), Inhoud = model }.Opslaan();
+            if (!r.Resultaat)
+                throw new DhException(r.Melding);
+            var magazijn = new DhModel { DatabaseId = db, DatabaseGroepId = db };
+            magazijn.LezenIncompleet(false);
+            Objecten(magazijn, items);
+            return magazijn;
+        }
+
+        /// <summary>
+        /// The class whose building objects carry the items whose names begin so (the longest beginning counts).
+        /// </summary>
+        static readonly Dictionary<string, DhDbKlasseEnum> mKlasseVanNaam = new Dictionary<string, DhDbKlasseEnum>
+        {
+            ["Building"] = DhDbKlasseEnum.GEB, ["BuildingPart"] = DhDbKlasseEnum.BD, ["BuildingPartGroup"] = DhDbKlasseEnum.BDG,
+            ["Composition"] = DhDbKlasseEnum.BDG, ["SolarPanels"] = DhDbKlasseEnum.BDG, ["Construction"] = DhDbKlasseEnum.CON,
+            ["Layout"] = DhDbKlasseEnum.CON, ["Opening"] = DhDbKlasseEnum.BDG, ["Joint"] = DhDbKlasseEnum.KL, ["Part"] = DhDbKlasseEnum.OD,
+            ["Panels"] = DhDbKlasseEnum.OD, ["Inverter"] = DhDbKlasseEnum.OD, ["Stair"] = DhDbKlasseEnum.BD, ["Room"] = DhDbKlasseEnum.RU,
+            ["NetRoom"] = DhDbKlasseEnum.RU, ["RoomGroup"] = DhDbKlasseEnum.RUG, ["Material"] = DhDbKlasseEnum.MAT, ["Activity"] = DhDbKlasseEnum.AKT,
+        };
+
+        /// <summary>
+        /// The structure items that DhInstanceCreator fills in their first place, which the part's catalogue defaults give.
+        /// </summary>
+        static readonly Guid[] mMetStandaard =
+        {
+            StructureItem.BuildingPartFloorCovering, StructureItem.BuildingPartHeaterPreferential, StructureItem.BuildingPartHeatingDistribution,
+            StructureItem.BuildingPartHeatingRelease, StructureItem.BuildingPartOuterLeaf, StructureItem.BuildingPartRoofCovering,
+            StructureItem.BuildingPartWaterDistribution, StructureItem.BuildingPartWaterRelease, StructureItem.PartDuct, StructureItem.PartRoofTile,
+        };
+
+        static Dictionary<DhDbKlasseEnum, List<DhItem>> Items(DhModel model)
+        {
+            var items = new Dictionary<DhDbKlasseEnum, List<DhItem>>();
+            foreach (var veld in Velden(typeof(Property)).Concat(Velden(typeof(StructureItem))).GroupBy(v => v.Value).Select(g => g.First()))
+            {
+                string naam = veld.Key.Name;
+                var klassen = mKlasseVanNaam.Where(k => naam.StartsWith(k.Key)).OrderByDescending(k => k.Key.Length).Select(k => k.Value).Take(1).ToList();
+                // alles is een constructie door de component architectuur (Property.Nx)
+                if (naam.StartsWith("Construction"))
+                    klassen.AddRange(mKlasseVanNaam.Values.Distinct().Where(k => k != DhDbKlasseEnum.GEB && k != DhDbKlasseEnum.CON));
+                // alles is een part of buildingpart (Property.GridLocation)
+                if (naam == "PartGridLocation")
+                    klassen.AddRange(mKlasseVanNaam.Values.Distinct().Where(k => k != DhDbKlasseEnum.BD && k != DhDbKlasseEnum.OD));
+                if (klassen.Count == 0)
+                    continue;
+                DhItem item = veld.Key.DeclaringType == typeof(StructureItem) ? (DhItem)new DhItemOpbouw(veld.Value) { MeerMag = true }
+                    : new DhItemEigenschap(veld.Value) { WaardeType = naam.Contains("Geometr") ? eItemWaardeType.DhGeometrie : eItemWaardeType.DhString };
+                item.Naam = naam;
+                model.GeefItemContainer(klassen[0]).Items.Add(item);
+                item.WijzigStatus = eWijzigStatus.DhNieuw;
+                // the items of a class stand on its kind, the part object by which the store searches its properties
+                foreach (var soort in klassen.Select(k => AldeRenDictionary.ObjectType(k).SoortDotVoorEigZoeken))
+                    (items.TryGetValue(soort, out var l) ? l : items[soort] = new List<DhItem>()).Add(item);
+            }
+            return items;
+        }
+
+        static void Objecten(DhModel model, Dictionary<DhDbKlasseEnum, List<DhItem>> items)
+        {
+            foreach (Type t in typeof(Property).Assembly.GetTypes().Where(t => t.Namespace == "GalreLin").OrderBy(t => t.Name))
+            {
+                // GalreLin's joint classes KN, KNSO, ... are the dictionary's KL, KLSO, ...
+                string naam = t.Name.StartsWith("KN") ? "KL" + t.Name.Substring(2) : t.Name;
+                if (!Enum.TryParse(naam, out DhDbKlasseEnum klasse) || AldeRenDictionary.ObjectType(klasse) == null)
+                    Enum.TryParse(naam.Replace("PAT", "PA"), out klasse);
+                if (AldeRenDictionary.ObjectType(klasse) == null)
+                    continue;
+                foreach (var veld in Velden(t))
+                {
+                    if (model[veld.Value] != null)
+                        continue;
+                    DhDbObject o = DhModel.MaakObject(klasse);
+                    o.ObjectId = veld.Value;
+                    o.NaamTaalRegel = "";
+                    o.Naam = veld.Key.Name;
+                    model.Objecten.Add(o);
+                    o.WijzigStatus = eWijzigStatus.DhNieuw;
+                    if (items.TryGetValue(klasse, out var l))
+                        foreach (DhItem d in l)
+                        {
+                            DhItem i = d.MaakAfhankelijkItem(d);
+                            o.Items.Add(i);
+                            i.WijzigStatus = eWijzigStatus.DhNieuw;
+                            if (mMetStandaard.Contains(d.ObjectId))
+                            {
+                                var standaard = new DhRelatie();
+                                standaard.Add(Guid.Empty);
+                                i.Waarde = standaard;
+                            }
+                        }
+                }
+            }
+        }
+
+        static IEnumerable<KeyValuePair<FieldInfo, Guid>> Velden(Type t) =>
+            t.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(Guid)).Select(f => new KeyValuePair<FieldInfo, Guid>(f, (Guid)f.GetValue(null)));
+    }
+}
