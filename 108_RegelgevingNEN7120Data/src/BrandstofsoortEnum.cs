@@ -14,6 +14,14 @@ namespace Regelgeving.NEN7120Data
         HoutLokaal = 4,
         BiomassaActiviteitenbesluit = 5,
         BiomassaBijlageO = 6,
-        BiomassaOverig = 7
+        BiomassaOverig = 7,
+        AardgasGroenGas5pct = 8,
+        AardgasGroenGas100pct = 9,
+        Diesel = 10,
+        Houtkachel = 11,
+        Propaan = 12,
+        Stadsverwarming = 13,
+        Steenkool = 14,
+        Stookolie = 15
     }
 }

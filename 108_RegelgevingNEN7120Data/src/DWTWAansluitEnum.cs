@@ -8,6 +8,9 @@ namespace Regelgeving.NEN7120Data
         Onbekend = -1,
         MengkraanEnToestel = 0,
         Mengkraan = 1,
-        Toestel = 2
+        Toestel = 2,
+        individueel = 3,
+        gecentraliseerd = 4,
+        collectief = 5
     }
 }

@@ -23,6 +23,20 @@ namespace Regelgeving.NEN7120Data
         WatervoerendCentraalVerwarmdVoorgekoeldRadiatoren = 12,
         VentilatoreenheidKoelingRadiatorVerwarmingNietCentraalVoorgekoeld = 13,
         SplitsysteemCentraalVerwarmdeLucht = 14,
-        SplitsysteemCentraalVerwarmdeVoorgekoeldeLucht = 15
+        SplitsysteemCentraalVerwarmdeVoorgekoeldeLucht = 15,
+        geen = 16,
+        overig = 17,
+        individuele_airco = 18,
+        hygienische_ventilatie = 19,
+        hygienische_ventilatie_en_procesventilatie = 20,
+        luchtverwarming_2 = 21,
+        luchtverwarming_proc_ventilatie = 22,
+        luchtverwarming_procesventilatie_binnenmilieuklasse_3 = 23,
+        recirculatie_5 = 24,
+        zonering_2 = 25,
+        VAV_comfortventilatie = 26,
+        VAV_AFO_comfortventilatie = 27,
+        VAV_proc_ventilatie = 28,
+        VAV_proc_ventilatie_met_afzuiging = 29
     }
 }

@@ -8,6 +8,9 @@ namespace Regelgeving.NEN7120Data
         Onbekend = -1,
         KleinerGelijk8 = 0,
         KleinerGelijk10 = 1,
-        GroterDan10 = 2
+        GroterDan10 = 2,
+        NietVanToepassing = 3,
+        LessOrSmallerThan50mm = 4,
+        Between50mmAnd100mm = 5
     }
 }

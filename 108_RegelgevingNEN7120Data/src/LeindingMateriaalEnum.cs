@@ -12,6 +12,11 @@ namespace Regelgeving.NEN7120Data
         PEX_AL = 3,
         PVC_C = 4,
         PPR = 5,
-        PB = 6
+        PB = 6,
+        NietVanToepassing = 7,
+        PVC = 8,
+        PP = 9,
+        HDPE = 10,
+        LDPE = 11
     }
 }

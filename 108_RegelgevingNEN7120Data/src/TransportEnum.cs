@@ -9,6 +9,11 @@ namespace Regelgeving.NEN7120Data
         quatano = 0,
         water = 1,
         lucht = 2,
-        waterenlucht = 3
+        waterenlucht = 3,
+        geen = 4,
+        vloeistof = 5,
+        koudedrager = 6,
+        Warmte = 7,
+        Koude = 8
     }
 }

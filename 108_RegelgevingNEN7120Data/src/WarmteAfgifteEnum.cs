@@ -22,6 +22,23 @@ namespace Regelgeving.NEN7120Data
         WandRCKleinerDanTweeEnHalf = 12,
         BetonkernactiveringRCKleinerDanTweeEnHalf = 13,
         Luchtverwarming = 14,
-        Stralingsverwarming = 15
+        Stralingsverwarming = 15,
+        visueel = 16,
+        GEEN = 17,
+        KACHEL = 18,
+        CONVECTOR = 19,
+        PLINTRADIATOR = 20,
+        PANTRTHEERM = 21,
+        RADIATOR_LT = 22,
+        PANEELRADIATOR_LT = 23,
+        PANEELRADIATORHOOGTEMPERATUUR = 24,
+        DUBBELE_RADIATOR_LT_FOLIE_ENF = 25,
+        DUBBELE_RADIATOR_CV_FOLIE_ENF = 26,
+        DUBBELE_RADIATOR_HOOGTETEMPERATUUR = 27,
+        DUBBELE_RADIATOR_HOOGTEMPERATUUR_FOLIE_ENF = 28,
+        VLOERVERWARMING = 29,
+        TEGELVERWARMING = 30,
+        VERSMUISVLOER = 31,
+        LUCHTVERWARMING_OGUNIE = 32
     }
 }

@@ -11,6 +11,7 @@ namespace Regelgeving.NEN7120Data
         Amorf = 2,
         MultiJunctie = 3,
         KoperIndium = 4,
-        Cadmiumtelluride = 5
+        Cadmiumtelluride = 5,
+        GaAs = 6
     }
 }

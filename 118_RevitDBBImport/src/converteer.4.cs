@@ -171,7 +171,7 @@ namespace RevitDBBImport
                                                         (Utils.AantalBlokhakenInString(subData) <= 2) &&
                                                         EigenschapDh.IsNLRS(Utils.NaamInBlokhaken(subData)))
                                                     {
-                                                        sTest = Utils.GeefGeblokkeerdeParameterWaarde(p, LorsaLin.eItemWaardeType.IfImages, subData);
+                                                        sTest = Utils.GeefGeblokkeerdeParameterWaarde(p, LorsaLin.eItemWaardeType.DhAfbeeldingen, subData);
                                                         bEnErrorOpgetreden = Utils.FormuleHeeftSpecialIfStatement(sTest);
                                                     }
                                                     // Text parameters get the value as a quoted literal;
@@ -930,7 +930,7 @@ namespace RevitDBBImport
                                                     if (famDoc != null)
                                                     {
                                                         famMgr = famDoc.FamilyManager;
-                                                        IList<FamilyParameter> familyParams = famMgr.Parameters;
+                                                        IList<FamilyParameter> familyParams = famMgr.GetParameters();
                                                         foreach (FamilyParameter pf in familyParams)
                                                         {
                                                             // Add throws on a duplicate parameter name, which

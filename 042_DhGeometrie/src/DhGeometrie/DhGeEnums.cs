@@ -13,7 +13,13 @@ namespace DhGeometrie
     Rechts,
     Onder,
     Links,
-    Inwendig
+    Inwendig,
+    // the dimension lines of a layout (126)
+    Midden,
+    Lijn,
+    LijnBuiten,
+    BuitenBuiten,
+    BuitenBuitenVerder
   }
 
   /// <summary>
@@ -25,7 +31,11 @@ namespace DhGeometrie
     Onbepaald,
     HoofdmaatTrace,
     SnedemaatTrace,
-    BinnenmaatTrace
+    BinnenmaatTrace,
+    // the dimension lines of a layout (126)
+    Lineair,
+    Hulplijn,
+    Horizontale
   }
 
   /// <summary>
@@ -105,7 +115,8 @@ namespace DhGeometrie
     Technisch,
     Presentatie,
     Onbepaald,
-    Laatste
+    Laatste,
+    Neutraal = Onbepaald
   }
   [System.Runtime.InteropServices.Guid("7DF58346-9578-4FBB-9C75-DF059305CB3B")]
   public
@@ -255,7 +266,8 @@ namespace DhGeometrie
     Difference = difference,
     Subtract = difference,
     Aftrekken = difference,
-    Intersection = intersection
+    Intersection = intersection,
+    Exclusion = difference
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
   public
@@ -294,7 +306,14 @@ namespace DhGeometrie
     Beweegbaar,
     MinipaneelKnoop,
     // the detail section 064 falls back on when a build-up has no front view
-    Detail
+    Detail,
+    // the frame sections and views 118's conversion looks up
+    Hoofdsnede, SNEDE_open, SNEDE_geopend, kozijn, Plattegrond, Dwarsdoorsnede,
+    // the sections of a junction part (125): its profile, its frame and its pipes; a chimney's transparent section (128)
+    Profiel,
+    Raamwerk,
+    SNEDE_BUIZEN,
+    SnedeTransparantence
   }
   /// <summary>
   /// Bouwstatus.

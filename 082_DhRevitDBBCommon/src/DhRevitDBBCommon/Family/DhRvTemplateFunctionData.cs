@@ -38,7 +38,7 @@ namespace DhRevitDBBCommon.Family
         /// the conversion typing (which may change Bericht), then the system-family shortcut, and
         /// only then the template override.
         /// </summary>
-        public DhRvTemplateFunctionData(DhBerichtenService.DhBerichtPlaatsingNaarRevit Bericht, Autodesk.Revit.DB.Document ProjDoc, string overrideNaam, string RevitCategory, string Omschrijving, string BCBWizardKeuze, bool BCBPlaatsoptieSOLRADEXLijnvormig, bool VanDialoogPlaatsingsnopties)
+        public DhRvTemplateFunctionData(DhBerichtenService.DhBerichtPlaatsingNaarRevit Bericht, Autodesk.Revit.DB.Document ProjDoc, string overrideNaam, string RevitCategory, string Omschrijving, string BCBWizardKeuze, bool BCBPlaatsoptieSOLRADEXLijnvormig, bool VanDialoogPlaatsingsnopties = false)
         {
             InvoerOk = true;
 
@@ -1612,6 +1612,7 @@ namespace DhRevitDBBCommon.Family
             DhStructural_Trusses = 80,
             DhTelephone_Devices = 81,
             DhWires = 82,
+            Kozijn = DhWindows,
         }
 
         /// <summary>
@@ -1646,6 +1647,9 @@ namespace DhRevitDBBCommon.Family
             // and the ways only they name
             VlakOfLineair = 17, Dialoog = 18, FullHosted = 19, Host = 20, Muursweep = 21, Daklijst = 22, enkelLagen = 23,
             Indirecte_heterogeen = 24, Van_de_Wand = 25, Van_de_Wand_en_Dak = 26, OP_de_Wand = 27, OP_het_Dak = 28,
+            // the names 116 uses (a family without host and not on a work plane is a flat wall placement), and its profiles and railings
+            PlatteWandPlaatsing = Unhosted, GebaseerdPlatteWand = WorkplaneBased, Plafond = CeilingBased, Dakvlak = RoofBased,
+            FaceBasedFamilietype = FaceBased, MulticategorieTag = MultiCategory, CategorieTag = ByCategory, Profiel = 29, Railing = 30,
         }
     }
 }
