@@ -14,14 +14,22 @@ namespace Dh.Tests.DhGebouwModelGrid038
     [TestClass]
     public class GevelTests
     {
-        [TestMethod]
-        public void AsciiGevelKrijgtMuurRaamEnDeurOpHunStramienvlak()
+        static DhModel magazijn;
+        static DhProjectMagazijn model;
+
+        [ClassInitialize]
+        public static void Start(TestContext _)
         {
             GebouwModelTests.Init();
             DhGeometrie.DhDll.Opstarten();
-            var magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(GebouwModelTests.Basis, "woning")).FullName);
-            var model = new DhProjectMagazijn();
+            magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(GebouwModelTests.Basis, "woning")).FullName);
+            model = new DhProjectMagazijn();
             model.Nieuw(magazijn);
+        }
+
+        [TestMethod]
+        public void AsciiGevelKrijgtMuurRaamEnDeurOpHunStramienvlak()
+        {
             var gevel = new GridConstructionCreator().CreateAsciiFacade(InstanceDefaults.HardcodedDefaults, ".....\n.w.d.\n...d.\n",
                 new[] { 500.0, 1200, 700, 1000, 500 }, new[] { 900.0, 1300, 400 }, model, magazijn);
             Assert.AreEqual(BD.OngeisoleerdeSpouwmuur, gevel.GetSubInstances(StructureItem.ConstructionFillings).Single().BronVerwijzing);
@@ -31,6 +39,17 @@ namespace Dh.Tests.DhGebouwModelGrid038
             CollectionAssert.AreEqual(new[] { 3.0, 0, 4, 2 }, Hoeken(gaten[3]));
             CollectionAssert.AreEqual(new[] { 1.0, 1, 2, 2 }, Hoeken(gaten[1]));
             Assert.AreEqual(BDG.CylebexBuitenkozijnMetFrame, gaten[1].GetSubInstances(StructureItem.ConstructionFillings).Single().BronVerwijzing);
+        }
+
+        [TestMethod]
+        public void StramienAlleenOpConstructiesMetStramien()
+        {
+            var gevel = DhInstanceCreator.InstantiateFacadeConstruction(model, magazijn);
+            Assert.IsNull(gevel.GetGrid());
+            var woning = InstanceDefaults.HardcodedDefaults.Building.CreateInstance(model, magazijn);
+            GridConstructionCreator.FillGridProperties(woning, GridConstructionCreator.Grid(new[] { 5700.0 }, new[] { 8000.0 }, new[] { 2600.0 }));
+            Assert.AreEqual(8000, woning.GetGrid().MatenY[0].Waarde);
+            Assert.ThrowsException<LorsaLin.DhException>(() => woning.SetGridSurface(new DhStramien.DhStramienPolygoon()));
         }
 
         static double[] Hoeken(DhInstantie gat)
