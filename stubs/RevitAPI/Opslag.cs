@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB
                 foreach (var e in d.Elementen)
                 {
                     if (e is Level n) r.Add("niveau; " + n.Name + "; " + Mm(n.Elevation));
-                    else if (e is HostObjAttributes t && t.GetCompoundStructure() != null) r.Add((t is RoofType ? "daktype; " : "wandtype; ") + t.Name + "; " + string.Join("; ", t.GetCompoundStructure().GetLayers().Select(l => Mm(l.Width) + " " + l.Function + " " + d.GetElement(l.MaterialId)?.Name)));
+                    else if (e is HostObjAttributes t && t.GetCompoundStructure() != null) r.Add((t is RoofType ? "daktype; " : t is FloorType ? "vloertype; " : "wandtype; ") + t.Name + "; " + string.Join("; ", t.GetCompoundStructure().GetLayers().Select(l => Mm(l.Width) + " " + l.Function + " " + d.GetElement(l.MaterialId)?.Name)));
                     else if (e is Phase f) r.Add("fase; " + f.Name);
                     else if (e is Wall w && w.Location is LocationCurve c)
                         r.Add(string.Join("; ", new[] { "wand", d.GetElement(w.LevelId)?.Name, w.WallType?.Name, Punt(c.Curve.GetEndPoint(0)), Punt(c.Curve.GetEndPoint(1)), Mm(w.Hoogte) }
@@ -54,7 +54,7 @@ namespace Autodesk.Revit.DB
         /// <summary>
         /// Lines "soort; veld; ...", lengths in mm. A family: "categorie; OST_...", "parameter; NAAM; TYPE; INSTANTIE(0/1); [GUID]",
         /// "type; NAAM[; PARAMETER=WAARDE]...". A project: "niveau; NAAM; HOOGTE", "fase; NAAM" (in the phases' order),
-        /// "wandtype|daktype; NAAM; DIKTE[ FUNCTIE[ MATERIAAL]][; ...]" (a layer a field, exterior first; function Structure by default,
+        /// "wandtype|daktype|vloertype; NAAM; DIKTE[ FUNCTIE[ MATERIAAL]][; ...]" (a layer a field, exterior first; function Structure by default,
         /// the layers before and after the Structure layers the shells; a material is made when the name is new),
         /// "wand; NIVEAU; WANDTYPE; X1,Y1; X2,Y2; HOOGTE[; PARAMETER=WAARDE]...". Other lines are skipped.
         /// </summary>
@@ -91,7 +91,7 @@ namespace Autodesk.Revit.DB
                     }
                     else if (r[0] == "niveau") Level.Create(d, Mm(r[2])).Naam = r[1];
                     else if (r[0] == "fase") d.Voegtoe(new Phase { Naam = r[1] });
-                    else if (r[0] == "wandtype" || r[0] == "daktype")
+                    else if (r[0] == "wandtype" || r[0] == "daktype" || r[0] == "vloertype")
                     {
                         var lagen = r.Skip(2).Select(l => l.Split(new[] { ' ' }, 3)).Select(l => new CompoundStructureLayer(Mm(l[0]),
                             l.Length > 1 ? (MaterialFunctionAssignment)Enum.Parse(typeof(MaterialFunctionAssignment), l[1]) : MaterialFunctionAssignment.Structure,
@@ -100,7 +100,7 @@ namespace Autodesk.Revit.DB
                         int kern = lagen.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
                         if (kern > 0) opbouw.SetNumberOfShellLayers(ShellLayerType.Exterior, kern);
                         if (kern >= 0) opbouw.SetNumberOfShellLayers(ShellLayerType.Interior, lagen.Count - 1 - lagen.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure));
-                        d.Voegtoe(r[0] == "daktype" ? new RoofType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Roofs) } : (HostObjAttributes)new WallType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Walls) }).SetCompoundStructure(opbouw);
+                        d.Voegtoe(r[0] == "daktype" ? new RoofType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Roofs) } : r[0] == "vloertype" ? new FloorType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Floors) } : (HostObjAttributes)new WallType { Naam = r[1], Category = d.Categorie(BuiltInCategory.OST_Walls) }).SetCompoundStructure(opbouw);
                     }
                     else if (r[0] == "wand")
                     {

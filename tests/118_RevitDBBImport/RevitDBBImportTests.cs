@@ -1,0 +1,90 @@
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using DhGeometrie;
+using FamilyBeheerTests;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Examples;
+using RevitDBBImport;
+
+namespace RevitDBBImportTests
+{
+    [TestClass]
+    public class RevitDBBImportTests
+    {
+        static Document Familie(Document project)
+        {
+            string sjabloon = Path.Combine(Path.GetDirectoryName(project.PathName), "sjabloon.rft");
+            File.WriteAllText(sjabloon, "#revit-standin family\ncategorie; OST_GenericModel\n");
+            return project.Application.NewFamilyDocument(sjabloon);
+        }
+
+        static DhGe2DElement Vlak(double b, double h, string laag, DhGeSchaalSet schalen)
+        {
+            var p = new DhGePolygoon(new[] { new DhGePunt(0, 0, 0), new DhGePunt(b, 0, 0), new DhGePunt(b, h, 0), new DhGePunt(0, h, 0) });
+            return new DhGe2DElement(new DhGeOppervlak(p), schalen) { Laag = new DhGeLaag(laag) };
+        }
+
+        [TestMethod]
+        public void DhgNaarFamilyGeeftEenVormPerElementInZijnDetailniveaus()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            Document fam = Familie(RevitBestanden.Project(RevitBestanden.Map()));
+            var geom = new DhGeGeometrie();
+            geom.Model3D.Add(new DhGe3DElement(new DhGePunt(0, 0, 0), new DhGeRichting(600, 0, 0), new DhGeRichting(0, 400, 0), new DhGeRichting(0, 0, 2000)));
+            var fijn = new DhGeSchaalSet(false);
+            fijn[1] = true;
+            geom.Model3D.Add(new DhGe3DElement(new DhGePunt(0, 0, 2000), new DhGeRichting(1200, 0, 0), new DhGeRichting(0, 300, 0), new DhGeRichting(0, 0, 20)) { SchaalSet = fijn });
+            geom.Model3D.Add(new DhGe3DElement(new DhGePunt(0, 0, 0), new DhGeRichting(100, 0, 0), new DhGeRichting(0, 100, 0), new DhGeRichting(0, 0, 1)));
+            bool gelukt;
+            RevitBestanden.InTransactie(fam, () => gelukt = new DHGToRevit().ImportFromGeometrie(geom, fam));
+            var vormen = new FilteredElementCollector(fam).OfClass(typeof(Extrusion)).Cast<Extrusion>().ToList();
+            Assert.AreEqual(2, vormen.Count, "a shape thinner than 1.6 mm is left out");
+            Assert.AreEqual(2000, vormen[0].get_BoundingBox(null).Max.Z * 304.8, 0.01);
+            FamilyElementVisibility v = vormen[1].GetVisibility();
+            Assert.IsTrue(v.IsShownInFine && !v.IsShownInMedium && !v.IsShownInCoarse);
+        }
+
+        [TestMethod]
+        public void DhgZonderVormenOfInEenProjectLuktNiet()
+        {
+            Document project = RevitBestanden.Project(RevitBestanden.Map());
+            var geom = new DhGeGeometrie();
+            geom.Model3D.Add(new DhGe3DElement(new DhGePunt(0, 0, 0), new DhGeRichting(600, 0, 0), new DhGeRichting(0, 400, 0), new DhGeRichting(0, 0, 2000)));
+            Assert.IsFalse(new ImporteerDhg3Data().ImportFromGeometrie(geom, project, out _), "only a family document takes shapes");
+            Assert.IsFalse(new ImporteerDhg3Data().ImportFromGeometrie(new DhGeGeometrie(), Familie(project), out _));
+        }
+
+        [TestMethod]
+        public void ProfielenGecentreerdGespiegeldEnPerSchaal()
+        {
+            var model = new DhGe3DModel();
+            model.Add(Vlak(200, 100, "28", new DhGeSchaalSet(true)));
+            model.Add(Vlak(400, 100, "28", new DhGeSchaalSet(false)));
+            var profielen = new converteer(null, "Profiel").GeefProfielPolygonen(model, null, true, true, 0, 0);
+            Assert.AreEqual(2, profielen.Count);
+            var punten = profielen.SelectMany(p => p.Value).SelectMany(p => p.Cast<DhGeSegment>()).Select(s => s.BeginPunt).ToList();
+            Assert.AreEqual(-200, punten.Min(p => p.x), 1e-6, "centred on both profiles, then mirrored");
+            Assert.AreEqual(200, punten.Max(p => p.x), 1e-6);
+            Assert.AreEqual(-50, punten.Min(p => p.y), 1e-6);
+            Assert.ThrowsException<System.InvalidOperationException>(() => new converteer(null, "Profiel").GeefProfielPolygonen(new DhGe3DModel(), null, false, false, 0, 0));
+        }
+
+        [TestMethod]
+        public void GebouwImportPlaatstDeVloerOpZijnLaag()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            var host = new RevitHost();
+            string pad = Path.Combine(RevitBestanden.Map(), "gebouw.txt");
+            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "vloertype; Vloer; 200 Structure Default" });
+            Document doc = host.Open(pad);
+            var geom = new DhGeGeometrie();
+            var vloer = Vlak(6000, 4000, "X 23 vloeren", new DhGeSchaalSet(true));
+            vloer.HoogteInfo = new DhGeHoogteInfo(0, 200);
+            geom.Model3D.Add(vloer);
+            var import = new WCGebouwImport();
+            import.ImportVanGeometrie(host.UiApp, geom);
+            Assert.AreEqual(1, new FilteredElementCollector(doc).OfClass(typeof(Floor)).Count(), string.Join("\n", import.ErrorLog));
+        }
+    }
+}
