@@ -68,6 +68,7 @@ namespace DhObject
         Klassiek,
         Stramien,
         IfcModelType,
-        BasisModel = Klassiek
+        BasisModel = Klassiek,
+        Classic = Klassiek
     }
 }
