@@ -1048,7 +1048,7 @@ namespace SelriVo
       {
         DhGeRichting pRichting = new DhGeRichting(extrusie.Pad.PolylijnPunten[0], extrusie.Pad.PolylijnPunten[1]);
         double ExtrHoogte = pRichting.Lengte();
-        DhGeTransformatie pTransform = extrusie.Buitenkant.Oppervlakken[0].BasisVlak.NaarGlobaal;
+        DhGeTransformatie pTransform = ((DhGeBasisVlakPlat)extrusie.Buitenkant.Oppervlakken[0].BasisVlak).NaarGlobaal;
         DhGeTransformatie pNewTransform;
         // This matrix mirrors in the X axis. It is used on the profile and folded into the
         // placement, so the final shape is not mirrored twice.

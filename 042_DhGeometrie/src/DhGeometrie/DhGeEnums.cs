@@ -259,7 +259,7 @@ namespace DhGeometrie
     Subtract = difference,
     Aftrekken = difference,
     Intersection = intersection,
-    Exclusion = difference
+    Exclusion = difference, Verschil = difference, Bind = union
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
   public

@@ -1521,6 +1521,7 @@ namespace DhRevitDBBCommon.Family
             AlgemeenHelling = 22, AlgemeenTopoVlak, ConFamilyLijnPlaatsing2DAnnotatie, ConFamilyPlaatsing2DBalk, ConFamilyPlaatsing2DKolom,
             ConFamilyPlaatsing3DGeneriek, CreateRevitFamilie, DrafthulpPositie, FamilieGeometryFromRftGeometry, IsHekwerk, IsTussenschot,
             NaarBeginData, NaarFamilyData, OpeningFamily, SweepFamilyMaken, ToonDialogDikteEnZwaartepunt, ToonDialogVrijTekenen,
+            RFA_Rookkanaal_Generiek,
         }
 
         /// <summary>
