@@ -58,9 +58,7 @@ namespace DhObject
         /// <summary>
         /// Keeps the count of classifications; new members go before it.
         /// </summary>
-        DhLaatste,         // Hou deze altijd als laatste
-        // the classification names 120 writes as property names
-        ifc2x3, nlsfb
+        DhLaatste         // Hou deze altijd als laatste
     };
 
     public enum InstantiesModelType

@@ -1569,11 +1569,11 @@ namespace RevitDBBImport
 		/// <returns>True als gehele element moet worden weergegeven in een Revit detail (Generic Annotation).</returns>
 		private bool BeeldAfIn2DDetail(DhGeometrie.DhGeElement Ele)
 		{
-			// An element is drawn only when 2D display is on and its status is neither invisible
-			// nor screen-off.
+			// An element is drawn only when 2D display is on and its status is neither a marking
+			// (not shown) nor a drawing aid (on screen only).
 			if (Ele.AfbeeldenIn2D
-				&& Ele.WeergaveStatus != WeergaveStatusType.Onzichtbaar
-				&& Ele.WeergaveStatus != WeergaveStatusType.BeeldSchermUit)
+				&& Ele.WeergaveStatus != WeergaveStatusType.Markering
+				&& Ele.WeergaveStatus != WeergaveStatusType.Tekenhulp)
 			{
 				return true;
 			}

@@ -799,8 +799,8 @@ namespace RevitDBBImport
             {
                 if (Element.Laag.Naam.ToLower().Contains("symbool"))
                 {
-                    if (Element.WeergaveStatus != WeergaveStatusType.Niet)
-                        if (Element.WeergaveStatus != WeergaveStatusType.Wit)
+                    if (Element.WeergaveStatus != WeergaveStatusType.Markering)
+                        if (Element.WeergaveStatus != WeergaveStatusType.Tekenhulp)
                            isSymbolic = true;
 
                 }

@@ -171,7 +171,7 @@ namespace RevitDBBImport
                                                         (Utils.AantalBlokhakenInString(subData) <= 2) &&
                                                         EigenschapDh.IsNLRS(Utils.NaamInBlokhaken(subData)))
                                                     {
-                                                        sTest = Utils.GeefGeblokkeerdeParameterWaarde(p, LorsaLin.eItemWaardeType.IfImages, subData);
+                                                        sTest = Utils.GeefGeblokkeerdeParameterWaarde(p, LorsaLin.eItemWaardeType.DhAfbeeldingen, subData);
                                                         bEnErrorOpgetreden = Utils.FormuleHeeftSpecialIfStatement(sTest);
                                                     }
                                                     // Text parameters get the value as a quoted literal;

@@ -564,7 +564,7 @@ namespace RevitDBBImport
                                                             inProjectExcelfield.IsFormula = true;
                                                             try
                                                             {
-                                                                gelukt = AlroVik.ImportNaarDh.ZetFormulaInParameter(famMgr, fp, inProjectExcelfield, LorsaLin.eItemWaardeType.Onbekend, waardeVoorParidee, waardeVoorParidee);
+                                                                gelukt = AlroVik.ImportNaarDh.ZetFormulaInParameter(famMgr, fp, inProjectExcelfield, LorsaLin.eItemWaardeType.DhOnbepaald, waardeVoorParidee, waardeVoorParidee);
                                                             }
                                                             catch (Exception exc)
                                                             {

@@ -335,7 +335,7 @@ namespace RevitDBBImport
                         var horizontaleSnedeHoogteInMm = 400.0;
                         var value = gatDef.GeefTekstWaarde("Hoogte Horizontale Snede");
                         if (!string.IsNullOrWhiteSpace(value))
-                            horizontaleSnedeHoogteInMm = (double)DhWaarde.WaardeFromString(eItemWaardeType.Getal, value);
+                            horizontaleSnedeHoogteInMm = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble, value);
 
                         var level1 = new FilteredElementCollector(prjDoc).OfClass(typeof(ViewPlan))
                             .FirstOrDefault(c => c.Name == "Ref. Level");

@@ -600,8 +600,8 @@ namespace RevitDBBImport
                 return false;
             }
             bc.VoegEigenschapToe("alle eigenschappen");
-            bc.VoegEigenschapToe(DhObject.eItemClassificatieType.ifc2x3.ToString());
-            bc.VoegEigenschapToe(DhObject.eItemClassificatieType.nlsfb.ToString());
+            bc.VoegEigenschapToe("ifc2x3");
+            bc.VoegEigenschapToe("nlsfb");
             bc.VoegEigenschapToe(CYMELIA.BerichtenGenerator.RevitCategoryItemNaam);
             bc.VoegEigenschapToe(CYMELIA.BerichtenGenerator.InstantieNaamItem);
             if (MetGeometrie)

@@ -141,9 +141,7 @@ namespace DhGeometrie
     Optioneel,
     Informatief,
     Tekenhulp,
-    Markering,
-    // the states 118's conversion leaves out of a family
-    Onzichtbaar, BeeldSchermUit, Niet, Wit
+    Markering
   }
   [System.Runtime.InteropServices.Guid("3D38282A-45C0-4E30-9BDE-BE0B093317A5")]
   public
