@@ -1083,7 +1083,7 @@ namespace SelriVo
           if (pFirstHole.PolylijnPunten.Count > 3) // kleine graafjes erin knippen geeft rare uitkomsten.
           {
             DhGeExtrudedPolygon pHole = new DhGeExtrudedPolygon(pFirstHole, pRichting.Lengte());
-            DhGeBooleanOperation pOpp = new DhGeBooleanOperation(pPolygon1, pHole, DhGeBooleanOperationType.Verschil);
+            DhGeBooleanOperation pOpp = new DhGeBooleanOperation(pPolygon1, pHole, DhGeBooleanOperationType.difference);
             // The first hole sits at the bottom of the tree. The other holes are added recursively
             // from index 1.
             pReturn = VoegGatenToe(pOpp, 1, extrusie);
@@ -1108,7 +1108,7 @@ namespace SelriVo
       if (pHole.PolylijnPunten.Count > 3) // kleine graafjes erin knippen geeft rare uitkomsten.
       {
         DhGeExtrudedPolygon pExtr = new DhGeExtrudedPolygon(pHole, pRichting.Lengte());
-        BoomTop = new DhGeBooleanOperation(BoomTop, pExtr, DhGeBooleanOperationType.Verschil);
+        BoomTop = new DhGeBooleanOperation(BoomTop, pExtr, DhGeBooleanOperationType.difference);
       }
 
       // The index is raised before the call, so each hole is visited exactly once.
@@ -1118,7 +1118,7 @@ namespace SelriVo
     private GeomCombination CreateGeomCombination(DhGeBooleanOperation boolOp, CombinableElementArray elementArray, DhGeTransformatie transformatie, FamilyElementVisibility visibility)
     {
       // basis der recursie
-      if (boolOp.Type == DhGeBooleanOperationType.Verschil)
+      if (boolOp.Type == DhGeBooleanOperationType.difference)
       {
         transformatie *= boolOp.Transformatie;
         if (boolOp.EersteElement is DhGeBooleanOperation)
@@ -1151,7 +1151,7 @@ namespace SelriVo
           
         }
       }
-      else if (boolOp.Type == DhGeBooleanOperationType.Bind)
+      else if (boolOp.Type == DhGeBooleanOperationType.union)
       {
         transformatie *= boolOp.Transformatie;
         if (boolOp.EersteElement is DhGeBooleanOperation)

@@ -163,8 +163,8 @@ namespace RevitDBBImport {
         #endregion
 
         public Autodesk.Revit.UI.Result meetFilledRegion(FilledRegion fr, DhBerichtMeetVerzoekNaarCAD MetenBericht) {
-            this.meetResultaat.Afzender = ePostAdres.afCAD;
-            this.meetResultaat.Ontvanger = ePostAdres.afDhRevitDBBImport;
+            this.meetResultaat.Afzender = ePostAdres.DhACAD;
+            this.meetResultaat.Ontvanger = ePostAdres.DhRevit;
             this.meetResultaat.SessieID = MetenBericht.SessieID;
             AddedElements.Clear();
             Result returnCode = Result.Failed;

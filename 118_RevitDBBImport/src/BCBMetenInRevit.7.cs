@@ -165,7 +165,7 @@ namespace RevitDBBImport
                 {
                     string projectSubMap = ProjectUtils.GeefMap(ProjectUtils.ConfigNivo.SubMap, ProjectUtils.ConfigMap.IFCMap);
                     string rvtMap = Path.Combine(projectSubMap, ProjectUtils.GeefRvtBestandNaam());
-                    string cadMap = Path.Combine(rvtMap, DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Eigen));
+                    string cadMap = Path.Combine(rvtMap, DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Buro));
 
                     //bekijk eerst in huidige projectmap
                     string meetgegevensPad = GetPadMeetgegevens(cadMap, modelNaam);
@@ -219,7 +219,7 @@ namespace RevitDBBImport
                             rvtMap = Path.Combine(projectSubMap, submap);
                             if (!rvtMap.Contains("HDH Backup"))
                             {
-                                cadMap = Path.Combine(rvtMap, DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Eigen));
+                                cadMap = Path.Combine(rvtMap, DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.Buro));
 
                                 //bekijk eerst in huidige projectmap
                                 meetgegevensPad = GetPadMeetgegevens(cadMap, modelNaam);

@@ -109,7 +109,7 @@ namespace RevitDBBImport {
       // foutmelding gebeurt binnen de functie wanneer nodig
 
       // Roep de juiste functie aan voor het uitleesverzoek
-      if (MetenBericht.MeetActie == DhBerichtMeetVerzoekNaarCAD.eMeetActie.MeetEenElement) {
+      if (MetenBericht.MeetActie == DhBerichtMeetVerzoekNaarCAD.eMeetActie.DhSelecteren) {
 
         // laat gebruiker een element selecteren
         switch (MetenBericht.TeMetenWaarde) {
@@ -192,7 +192,7 @@ namespace RevitDBBImport {
 
       // pak de gemeten waarde om op te sturen
       this.meetResultaat.MetenGelukt = (tekenEnMeetRes == Result.Succeeded) ? DhBerichtMeetResultaatNaarDBB.eMetingGelukt.JA :
-                                     ((tekenEnMeetRes == Result.Failed) ? DhBerichtMeetResultaatNaarDBB.eMetingGelukt.NEE : DhBerichtMeetResultaatNaarDBB.eMetingGelukt.ANDERE);
+                                     ((tekenEnMeetRes == Result.Failed) ? DhBerichtMeetResultaatNaarDBB.eMetingGelukt.NEE : DhBerichtMeetResultaatNaarDBB.eMetingGelukt.DhAfgebroken);
       // Results other than Succeeded, or a success that added no elements, send the message
       // without measured values; AddedElements.Count < 1 guards against reading values that are
       // not there.

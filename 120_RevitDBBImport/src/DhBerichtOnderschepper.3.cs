@@ -195,7 +195,7 @@ namespace RevitDBBImport
                     if (!isEenKozijnOmschrijving)
                     {
                         var kozijnOpdracht =
-                            new DhRvTemplateFunctionData().GeefDhCategoryNaam(bericht.RevitCategory) == DhRvTemplateFunctionData.DhCategoryBenamingen.Kozijn
+                            new DhRvTemplateFunctionData().GeefDhCategoryNaam(bericht.RevitCategory) == DhRvTemplateFunctionData.DhCategoryBenamingen.DhWindows
                             &&
                             bericht.Omschrijving.EndsWith(converteer.KozijnVolgensCAD);
                         isEenKozijnOmschrijving = kozijnOpdracht;

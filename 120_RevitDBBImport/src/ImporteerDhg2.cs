@@ -279,7 +279,7 @@ namespace RevitDBBImport
                         // Exclusion is first minus second. A failed difference places the second
                         // solid as its own element. When only the second solid exists, it is
                         // returned as the result.
-                        case DhGeBooleanOperationType.Exclusion:                            
+                        case DhGeBooleanOperationType.difference:                            
                             operation.EersteElement.Transformatie = operation.EersteElement.Transformatie * operation.Transformatie;
                             s1 = MaakKozijnUnion(doc, cat, vis, operation.EersteElement);
                             operation.TweedeElement.Transformatie = operation.TweedeElement.Transformatie * operation.Transformatie;
@@ -760,7 +760,7 @@ namespace RevitDBBImport
 
                         // Difference: first minus second. A failed difference adds the second
                         // solid as a separate element instead of cutting it away.
-                        case DhGeBooleanOperationType.Exclusion:    //difference
+                        case DhGeBooleanOperationType.difference:    //difference
                             operation.EersteElement.Transformatie = operation.EersteElement.Transformatie * operation.Transformatie;
                             s1 = MaakUnion(doc, cat, vis, operation.EersteElement);
                             operation.TweedeElement.Transformatie = operation.TweedeElement.Transformatie * operation.Transformatie;

@@ -38,7 +38,7 @@ namespace LorsaLin
 		/// de geconfigureerde mappenstructuur.
 		/// </summary>
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public enum NivoType { Onbepaald = -1, DigiHuis = 0, Buro, Project, Eigen = Buro }
+		public enum NivoType { Onbepaald = -1, DigiHuis = 0, Buro, Project }
 
 		/// <summary>
 		/// Het pad type is een enumeratie met mappen die binnen iedere map(structuur) 

@@ -24,7 +24,7 @@ namespace DhBerichtenService
             /// from an int without any check.
             /// </summary>
             DhMetingGelukt     =     100,
-            JA = DhMetingGelukt, Ok = DhMetingGelukt, metingGelukt = DhMetingGelukt, NEE = DhKanNietsMeten, ANDERE = DhAfgebroken
+            JA = DhMetingGelukt, Ok = DhMetingGelukt, metingGelukt = DhMetingGelukt, NEE = DhKanNietsMeten
         }
         [Guid("ADDC479B-36AC-46E2-AECB-D59498189DCE")]
         public enum eMetingImporteerVoortgang

@@ -21,8 +21,7 @@ namespace DhBerichtenService
             DhSelecteren = 0,           // Tijdens tekenen selecteren
             DhVrijTekenen = 1,          // Tijdens vrij tekenen. bvb wand/plaat
             DhImporteerStart = 2,       // Server wordt ter beschikking gesteld en als het goed is gaat aanroepende applicatie importeren
-            DhImporteerVervolg = 3,     // Server is beschikbaar, melden aan DBB zodradat het importeren is voltooid middels IDhApplicatie.MeetResultaatTerugmelden
-            MeetEenElement = DhSelecteren
+            DhImporteerVervolg = 3      // Server is beschikbaar, melden aan DBB zodradat het importeren is voltooid middels IDhApplicatie.MeetResultaatTerugmelden
         }
 
         // Groep MeetParameters

@@ -105,8 +105,7 @@ namespace DhGeometrie
     Technisch,
     Presentatie,
     Onbepaald,
-    Laatste,
-    Neutraal = Onbepaald
+    Laatste
   }
   [System.Runtime.InteropServices.Guid("7DF58346-9578-4FBB-9C75-DF059305CB3B")]
   public
@@ -256,8 +255,7 @@ namespace DhGeometrie
     Difference = difference,
     Subtract = difference,
     Aftrekken = difference,
-    Intersection = intersection,
-    Exclusion = difference, Verschil = difference, Bind = union
+    Intersection = intersection
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
   public

@@ -1613,7 +1613,6 @@ namespace DhRevitDBBCommon.Family
             DhStructural_Trusses = 80,
             DhTelephone_Devices = 81,
             DhWires = 82,
-            Kozijn = DhWindows,
         }
 
         /// <summary>
