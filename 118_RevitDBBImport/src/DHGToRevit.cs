@@ -1569,11 +1569,11 @@ namespace RevitDBBImport
 		/// <returns>True als gehele element moet worden weergegeven in een Revit detail (Generic Annotation).</returns>
 		private bool BeeldAfIn2DDetail(DhGeometrie.DhGeElement Ele)
 		{
-			// An element is drawn only when 2D display is on and its status is neither a marking
-			// (not shown) nor a drawing aid (on screen only).
+			// An element is drawn only when 2D display is on and its status is neither invisible
+			// nor screen-off.
 			if (Ele.AfbeeldenIn2D
-				&& Ele.WeergaveStatus != WeergaveStatusType.Markering
-				&& Ele.WeergaveStatus != WeergaveStatusType.Tekenhulp)
+				&& Ele.WeergaveStatus.ToString() != "Onzichtbaar"
+				&& Ele.WeergaveStatus.ToString() != "BeeldSchermUit")
 			{
 				return true;
 			}
