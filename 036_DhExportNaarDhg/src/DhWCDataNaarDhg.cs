@@ -69,17 +69,17 @@ namespace DhExportNaarDhg
                 // Bouw, and any other state falls through to Sloop.
                 switch (ZenneZo.Phases.PhaseStatus(doc, DePhaseElementId))
                 {
-                    case Phases.PhaseStates.Nieuw:
-                        DhAfbeeldInfo.BouwStatus = BouwStatusType.Bouw;
+                    case ZenneZo.Phases.PhaseStates.Nieuw:
+                        DhAfbeeldInfo.BouwStatus = BouwStatusType.Nieuwbouw;
                         break;
-                    case Phases.PhaseStates.Onbekend:
-                        DhAfbeeldInfo.BouwStatus = BouwStatusType.Bouw;
+                    case ZenneZo.Phases.PhaseStates.None:
+                        DhAfbeeldInfo.BouwStatus = BouwStatusType.Nieuwbouw;
                         break;
-                    case Phases.PhaseStates.Sloop:
+                    case ZenneZo.Phases.PhaseStates.Aangepast:
                         DhAfbeeldInfo.BouwStatus = BouwStatusType.Sloop;
                         break;
-                    case Phases.PhaseStates.Verplaatst:
-                        DhAfbeeldInfo.BouwStatus = BouwStatusType.Bouw;
+                    case ZenneZo.Phases.PhaseStates.Renvooi:
+                        DhAfbeeldInfo.BouwStatus = BouwStatusType.Nieuwbouw;
                         break;
                     default:
                         DhAfbeeldInfo.BouwStatus = BouwStatusType.Sloop;

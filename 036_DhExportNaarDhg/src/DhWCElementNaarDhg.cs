@@ -16,6 +16,7 @@ using System.Xml;
 using Transform = Autodesk.Revit.DB.Transform;
 using Wall = Autodesk.Revit.DB.Wall;
 using static ZenneZo.ElementMetLagen;
+using wandData = ZenneZo.ElementMetLagen.wandData;
 
 namespace DhExportNaarDhg
 {
@@ -25,7 +26,7 @@ namespace DhExportNaarDhg
     /// instance holds the HostGaten map between calls, so frame placements recorded by
     /// BCBKozijnNaarDhg are available to later opening steps.
     /// </summary>
-    public class DhWCElementNaarDhg
+    public partial class DhWCElementNaarDhg
     {
         /// <summary>
         /// Built-in parameters are addressed by raw negative enum values instead of named members.
@@ -269,7 +270,7 @@ namespace DhExportNaarDhg
                             {
                                 // The top section gives height1/height2. The plan section gives
                                 // the width, with depth1/depth2.
-                                if (ModSnede is DhGe2DLijnvormigeDefinitie && ModSnede.SnedeNaam == DhGe2DModel.SnedeNaarString(SnedeType.Boven))
+                                if (ModSnede is DhGe2DLijnvormigeDefinitie && ModSnede.SnedeNaam == DhGe2DModel.SnedeNaarString(SnedeType.BovenAanzicht))
                                 {
                                     (ModSnede as DhGe2DLijnvormigeDefinitie).VoorspelDikte(out height1, out height2);
                                 }
@@ -545,7 +546,7 @@ namespace DhExportNaarDhg
                     // eindpunt van de polylijn is de plaatsing
                     double HoogteVanKozijnOponderdorpel = 0;
                     // HoogteVanKozijnOponderdorpel is filled by this call but not used after it.
-                    DhGePolylijn polylijnVanKozijn = new DhGePolylijn(DhRevitDBBCommon.DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(doc, FamInst, ref HoogteVanKozijnOponderdorpel));
+                    DhGePolylijn polylijnVanKozijn = new DhGePolylijn(DhRevitDBBCommon.DhRvRevitToDhg.GeefRichtingPuntenVanKozijn(doc, FamInst, out HoogteVanKozijnOponderdorpel));
                     // Taking the point at the full length gives the last point of the polyline.
                     DhGePunt dhEindPt = polylijnVanKozijn.GeefPunt(polylijnVanKozijn.Lengte());
                     dhGeKozijnTrans.Verplaats(dhEindPt);
@@ -747,7 +748,7 @@ namespace DhExportNaarDhg
                     new List<DhGePunt>
                     {
                                 GeoConv.ToDhGePunt(RvLijn.Origin),
-                                GeoConv.ToDhGePunt(ZenneZo.RevitVersieOndersteuning.getEndpoint(RvLijn, ZenneZo.RevitVersieOndersteuning.Eindpunt.EindPunt))
+                                GeoConv.ToDhGePunt(ZenneZo.RevitVersieOndersteuning.getEndpoint(RvLijn, ZenneZo.RevitVersieOndersteuning.Eindpunt.kEindpunt))
                     });
 
                 DhElementen.Add(new DhGe1DElement(DhPolyLijn) { SchaalSet = dhSchaalSet, StijlObjectId = DhStijl.ObjectId });
@@ -962,7 +963,7 @@ namespace DhExportNaarDhg
             List<DhGePunt> polylijnPunten = new List<DhGePunt>();
             Func<Curve, int, XYZ> getPoint = (Curve curve, int i) =>
             {
-                return ZenneZo.RevitVersieOndersteuning.getEndpoint(curve, i == 0 ? ZenneZo.RevitVersieOndersteuning.Eindpunt.StartPunt : ZenneZo.RevitVersieOndersteuning.Eindpunt.EindPunt);
+                return ZenneZo.RevitVersieOndersteuning.getEndpoint(curve, i == 0 ? ZenneZo.RevitVersieOndersteuning.Eindpunt.kStartpunt : ZenneZo.RevitVersieOndersteuning.Eindpunt.kEindpunt);
             };
             Action<Curve, int> addPoint = (Curve curve, int i) =>
             {
@@ -1285,7 +1286,7 @@ namespace DhExportNaarDhg
                         // element model bevat elementen van (massieve) 3d tekeningen
                         DhGe3DModel ElHulp = GeomMetTeVergelijkenDefinities.Model3D;
 
-                        if (ElHulp != null && ElHulp.ModelType == DhGe3DModelType.Tekening3D)
+                        if (ElHulp != null && ElHulp.ModelType == DhGe3DModelType.ModelType3D)
                         {
                             DhGe3DModel ModelParGev = (ElHulp.GeefAfbeeldModel() as DhGe3DModel);
 
@@ -1456,9 +1457,9 @@ namespace DhExportNaarDhg
                         }
                     }
                     // ModelVanWand is met splitsingen
-                    ModelVanWand = new DhGe3DModel(DhGe3DModelType.Tekening3D);
+                    ModelVanWand = new DhGe3DModel(DhGe3DModelType.ModelType3D);
                     ModelVanWand.Parent = ModelPlacement.Parent;
-                    ModelVanGat = new DhGe3DModel(DhGe3DModelType.Tekening3D);
+                    ModelVanGat = new DhGe3DModel(DhGe3DModelType.ModelType3D);
                     ModelVanGat.Parent = ModelPlacement.Parent;
 
                     wand1.Parent = ModelPlacement.Parent;
@@ -1536,7 +1537,7 @@ namespace DhExportNaarDhg
 
                                 // The wall extrusion minus the opening profile, extruded over the
                                 // wall thickness.
-                                DhGeBooleanOperation hb = new DhGeBooleanOperation(C, clipper, DhGeBooleanOperationType.Verschil);
+                                DhGeBooleanOperation hb = new DhGeBooleanOperation(C, clipper, DhGeBooleanOperationType.Difference);
 
                                 // creëer massief element met de uitgesneden vorm
                                 DhGeMassiefElement Gatenklopper = new DhGeMassiefElement();
@@ -1578,7 +1579,7 @@ namespace DhExportNaarDhg
                 DhGeGeometrie GeomMetTeVergelijkenDefinities = GeometrieviaWuid(Wuid);
                 if (GeomMetTeVergelijkenDefinities != null)
                 {
-                    string vorm = DhGe2DModel.SnedeNaarString(SnedeType.Boven);
+                    string vorm = DhGe2DModel.SnedeNaarString(SnedeType.BovenAanzicht);
                     DhGe2DModelDefinitie ReVitModeldefinitie = RevitGeoNaarDhg.SchilNaarDhg(Geom, GeomMetTeVergelijkenDefinities, vorm, ref ItemNaam);
                 }
             }
@@ -1703,7 +1704,7 @@ namespace DhExportNaarDhg
                 DhGeGeometrie GeomMetTeVergelijkenDefinities = GeometrieviaWuid(Wuid);
                 if (GeomMetTeVergelijkenDefinities != null)
                 {
-                    string vorm = DhGe2DModel.SnedeNaarString(SnedeType.Boven);
+                    string vorm = DhGe2DModel.SnedeNaarString(SnedeType.BovenAanzicht);
                     DhGe2DModelDefinitie ReVitModeldefinitie = RevitGeoNaarDhg.SchilNaarDhg(Geom, GeomMetTeVergelijkenDefinities, vorm, ref ItemNaam);
                 }
             }
@@ -1838,7 +1839,7 @@ namespace DhExportNaarDhg
                     // grInfo is always null, so no style request is made.
                     if (grInfo != null)
                     {
-                        vb.AfbeeldstijlVerzoekNaarDBB(new Guid(grInfo.GrondstofId), ref grondstof, ref lib);
+                        vb.AfbeeldstijlVerzoekNaarDBB(new Guid(grInfo.GrondstofId), out grondstof, out lib);
                     }
 
                     DhGe3DExtrusie ext = new DhGe3DExtrusie
@@ -1877,7 +1878,7 @@ namespace DhExportNaarDhg
                 if (GeomMetModelDefinities != null)
                 {
                     int aantalModelPlaatsingen = 0;
-                    DhGe2DModel BezettingSnede = GeomMetModelDefinities.Snedes[SnedeType.Bezetting];
+                    DhGe2DModel BezettingSnede = GeomMetModelDefinities.Snedes[SnedeType.Plattegrond];
                     if (BezettingSnede != null)
                     {
                         foreach (DhGeElement el in BezettingSnede)
@@ -2071,7 +2072,7 @@ namespace DhExportNaarDhg
                                         {
                                             // Further sloped faces are intersected with the
                                             // earlier clip, so every slope trims the same solid.
-                                            clipElement.Vorm = new DhGeBooleanOperation(clipElement.Vorm, clipping, DhGeBooleanOperationType.Doorsnede);
+                                            clipElement.Vorm = new DhGeBooleanOperation(clipElement.Vorm, clipping, DhGeBooleanOperationType.Intersection);
                                         }
 
                                         DhGeTekenStijl clipStijl = new DhGeTekenStijl();
@@ -2337,11 +2338,11 @@ namespace DhExportNaarDhg
                 {
                     if (symboolNaam.Contains("open"))
                     {
-                        MaatElement.SymboolType = MaatlijnSymboolType.OpenPijl;
+                        MaatElement.SymboolType = MaatlijnSymboolType.PijlOpen;
                     }
                     else
                     {
-                        MaatElement.SymboolType = MaatlijnSymboolType.GeslotenPijl;
+                        MaatElement.SymboolType = MaatlijnSymboolType.PijlGesloten;
                     }
                 }
                 else if (symboolNaam.Contains("square") || symboolNaam.Contains("vierkant"))
@@ -2350,11 +2351,11 @@ namespace DhExportNaarDhg
                 }
                 else if (symboolNaam.Contains("bol"))
                 {
-                    MaatElement.SymboolType = MaatlijnSymboolType.Bol;
+                    MaatElement.SymboolType = MaatlijnSymboolType.Cirkel;
                 }
                 else if (symboolNaam.Contains("diagonaal"))
                 {
-                    MaatElement.SymboolType = MaatlijnSymboolType.Diagonaal;
+                    MaatElement.SymboolType = MaatlijnSymboolType.Schuin;
                 }
                 else if (symboolNaam.Contains("ruit"))
                 {
@@ -2366,7 +2367,7 @@ namespace DhExportNaarDhg
                 }
                 else
                 {
-                    MaatElement.SymboolType = MaatlijnSymboolType.Geen;
+                    MaatElement.SymboolType = MaatlijnSymboolType.Kaal;
                 }
             }
 
@@ -2453,7 +2454,7 @@ namespace DhExportNaarDhg
             {
                 DeTekstStijl.FontNaam = parFont.AsString();
             }
-            DeTekstStijl.ZetFontBron(FontBronnen.Windows);
+            DeTekstStijl.ZetFontBron(FontBronnen.TrueType);
             // The size parameter is converted to length units and multiplied by 100 before it is
             // stored as the mm height.
             double TekstHoogte = GeoConv.ToGeoLenUnits(TypeMetTekst.get_Parameter(ParTekstGrootte).AsDouble()) * 100;
@@ -2507,7 +2508,7 @@ namespace DhExportNaarDhg
         /// </summary>
         private static bool VerticalTextAlignmentNaarDh(VerticalTextAlignment vertAlign, IDhGeTekstOndersteunendElement tekstOndersteunendElement)
         {
-            DhGeVerticaleUitlijning Uitlijning = DhGeVerticaleUitlijning.Basislijn;
+            DhGeVerticaleUitlijning Uitlijning = DhGeVerticaleUitlijning.Op;
             switch (vertAlign)
             {
                 case VerticalTextAlignment.Top:
@@ -2517,7 +2518,7 @@ namespace DhExportNaarDhg
                     Uitlijning = DhGeVerticaleUitlijning.Onder;
                     break;
                 case VerticalTextAlignment.Middle:
-                    Uitlijning = DhGeVerticaleUitlijning.Midden;
+                    Uitlijning = DhGeVerticaleUitlijning.In;
                     break;
             }
             tekstOndersteunendElement.VerticaleUitlijning = Uitlijning;

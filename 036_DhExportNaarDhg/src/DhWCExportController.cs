@@ -34,9 +34,9 @@ namespace DhExportNaarDhg
             {
                 // Logging opens a node for each file and closes it at the end of the loop body, so
                 // the Push and Pop calls must stay paired.
-                DhStackTrace.StartLoggen(DhStackTrace.LogFilter.Debug, "Exporteer dhg");
+                DhStackTrace.StartLoggen(DhStackTrace.LogFilter.Geometrie, "Exporteer dhg");
                 DhStackTrace.ZetWaardeActieveNode(dhgExportData.GeGeometrie);
-                DhStackTrace.Push(DhStackTrace.LogFilter.Debug, "dhg", dhgExportData.dhgNaam);
+                DhStackTrace.Push(DhStackTrace.LogFilter.Geometrie, "dhg", dhgExportData.dhgNaam);
                 DhStackTrace.ZetWaardeActieveNode(dhgExportData.GeGeometrie);
 
                 DhWCNaarDhgConverter dhWCNaarDhgConverter = new DhWCNaarDhgConverter();
@@ -75,7 +75,7 @@ namespace DhExportNaarDhg
                 {
                     if (!dhWCNaarDhgConverter.Resultaten[i].Resultaat)
                     {
-                        DhStackTrace.Push(DhStackTrace.LogFilter.Debug, dhWCNaarDhgConverter.Resultaten[i].Melding, (dhWCNaarDhgConverter.Resultaten[i].Object as Element).Name);
+                        DhStackTrace.Push(DhStackTrace.LogFilter.Geometrie, dhWCNaarDhgConverter.Resultaten[i].Melding, (dhWCNaarDhgConverter.Resultaten[i].Object as Element).Name);
                         DhStackTrace.ZetWaardeActieveNode(ExportData.TeTonenGeometrie);
                         DhStackTrace.Pop(dhWCNaarDhgConverter.Resultaten[i]);
                     }

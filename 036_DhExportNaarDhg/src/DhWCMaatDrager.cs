@@ -114,7 +114,7 @@ namespace DhExportNaarDhg
         /// </summary>
         public static DhGeMaatDragerBestemming GeefMaatdragerBestemming(Document Doc, Element MaatDragerElement)
         {
-            DhGeMaatDragerBestemming Bestemming = DhGeMaatDragerBestemming.BestemmingMidden;
+            DhGeMaatDragerBestemming Bestemming = DhGeMaatDragerBestemming.Midden;
 
             FamilyInstance FamInst = MaatDragerElement as FamilyInstance;
 
@@ -126,23 +126,23 @@ namespace DhExportNaarDhg
                 // them.
                 if (IsWCBestemmingBematingBoven(SoortBemating))
                 {
-                    Bestemming = DhGeMaatDragerBestemming.BestemmingOnder;
+                    Bestemming = DhGeMaatDragerBestemming.Onder;
                 }
                 else if (IsWCBestemmingBematingLinks(SoortBemating))
                 {
-                    Bestemming = DhGeMaatDragerBestemming.BestemmingRechts;
+                    Bestemming = DhGeMaatDragerBestemming.Rechts;
                 }
                 else if (IsWCBestemmingBematingRechts(SoortBemating))
                 {
-                    Bestemming = DhGeMaatDragerBestemming.BestemmingLinks;
+                    Bestemming = DhGeMaatDragerBestemming.Links;
                 }
                 else if (IsWCBestemmingBematingOnder(SoortBemating))
                 {
-                    Bestemming = DhGeMaatDragerBestemming.BestemmingMidden;
+                    Bestemming = DhGeMaatDragerBestemming.Midden;
                 }
                 else if (IsWCBestemmingBematingInwendig(SoortBemating))
                 {
-                    Bestemming = DhGeMaatDragerBestemming.BestemmingInwendig;
+                    Bestemming = DhGeMaatDragerBestemming.Inwendig;
                 }
             }
 
@@ -155,7 +155,7 @@ namespace DhExportNaarDhg
         /// </summary>
         public static DhGeMaatDragerSoort GeefMaatdragerSoort(Element MaatDragerElement)
         {
-            DhGeMaatDragerSoort Soort = DhGeMaatDragerSoort.SoortBuitenMaat;
+            DhGeMaatDragerSoort Soort = DhGeMaatDragerSoort.SnedemaatTrace;
 
             FamilyInstance FamInst = MaatDragerElement as FamilyInstance;
 
@@ -163,15 +163,15 @@ namespace DhExportNaarDhg
             {
                 if (IsWCMaatDragerHoofdMaat(FamInst))
                 {
-                    Soort = DhGeMaatDragerSoort.SoortHoofdMaat;
+                    Soort = DhGeMaatDragerSoort.HoofdmaatTrace;
                 }
                 else if (IsWCMaatDragerBinnenMaat(FamInst))
                 {
-                    Soort = DhGeMaatDragerSoort.SoortBinnenMaat;
+                    Soort = DhGeMaatDragerSoort.BinnenmaatTrace;
                 }
                 else if (IsWCMaatDragerSnedeMaat(FamInst))
                 {
-                    Soort = DhGeMaatDragerSoort.SoortBuitenMaat;
+                    Soort = DhGeMaatDragerSoort.SnedemaatTrace;
                 }
             }
 

@@ -77,12 +77,12 @@ namespace DhExportNaarDhg
                             double uu = 0.0;
                             if (double.TryParse(tw, NumberStyles.Any, nfi, out uu))
                             {
-                                parameter.WaardeType = eItemWaardeType.Doubleprecisie;
+                                parameter.WaardeType = eItemWaardeType.DhDouble;
                                 parameter.Waarde = uu;
                             }
                             else
                             {
-                                parameter.WaardeType = eItemWaardeType.Tekst;
+                                parameter.WaardeType = eItemWaardeType.DhString;
                                 parameter.Waarde = tw;
                             }
                         }
@@ -223,12 +223,12 @@ namespace DhExportNaarDhg
                         // may not parse as 2.5.
                         if (double.TryParse(th, NumberStyles.Any, nfi, out ParamDouble))
                         {
-                            Parameter.WaardeType = eItemWaardeType.Doubleprecisie;
+                            Parameter.WaardeType = eItemWaardeType.DhDouble;
                             Parameter.Waarde = ParamDouble;
                         }
                         else
                         {
-                            Parameter.WaardeType = eItemWaardeType.Tekst;
+                            Parameter.WaardeType = eItemWaardeType.DhString;
                             Parameter.Waarde = th;
                         }
                     }

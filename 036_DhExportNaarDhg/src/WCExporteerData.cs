@@ -191,9 +191,9 @@ namespace DhExportNaarDhg
             // Standaard snede gezet
             // de principe snedes
             WCTeGenererenSnedes.Add( SnedeType.Plattegrond );
-            WCTeGenererenSnedes.Add(SnedeType.PlattegrondBoveg1); // boveng1
-            WCTeGenererenSnedes.Add(SnedeType.Aanzicht);
-            WCTeGenererenSnedes.Add(SnedeType.Aanzicht180); // 180 gedraaide aanzicht
+            WCTeGenererenSnedes.Add(SnedeType.Plattegrond); // boveng1
+            WCTeGenererenSnedes.Add(SnedeType.VoorAanzicht);
+            WCTeGenererenSnedes.Add(SnedeType.AchterAanzicht); // 180 gedraaide aanzicht
             WCTeGenererenSnedes.Add(SnedeType.Dwarsdoorsnede); // dwarsdoorsnede
 
         }

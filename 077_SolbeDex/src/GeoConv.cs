@@ -90,12 +90,12 @@ namespace SolbeDex
             return new DhGeometrie.DhGeRichting(ToGeoLenUnits(Richting.X), ToGeoLenUnits(Richting.Y), ToGeoLenUnits(Richting.Z));
         }
 
-        public static DhGeometrie.DhGeRichting ToDhGeRichtingGeenGeoLenUnits(XYZ Richting)
+        public static DhGeometrie.DhGeRichting ToDhGeRichtingGeenGeoLenUnits(this XYZ Richting)
         {
             return new DhGeometrie.DhGeRichting(Richting.X, Richting.Y, Richting.Z);
         }
 
-        public static DhGeometrie.DhGePunt ToDhGePunt(XYZ punt)
+        public static DhGeometrie.DhGePunt ToDhGePunt(this XYZ punt)
         {
             return new DhGePunt(GeoConv.ToGeoLenUnits(punt.X), GeoConv.ToGeoLenUnits(punt.Y), GeoConv.ToGeoLenUnits(punt.Z));
         }

@@ -452,3 +452,14 @@ namespace Autodesk.Revit.DB.Architecture
     }
     public class RoomTagType : ElementType { }
 }
+
+namespace Autodesk.Revit.DB
+{
+    public class ParameterFilterElement : Element
+    {
+        ElementFilter mFilter;
+        public static ParameterFilterElement Create(Document d, string naam, ICollection<ElementId> categorieen) => d.Voegtoe(new ParameterFilterElement { Naam = naam });
+        public void SetElementFilter(ElementFilter f) => mFilter = f;
+        public ElementFilter GetElementFilter() => mFilter;
+    }
+}

@@ -47,7 +47,7 @@ namespace DhExportNaarDhg.SolidExport
 
                 Guid grondstofId = Guid.Empty;
                 // The Guid filled in here is not used further.
-                DhRvMatData.GeefBCBGrondstofDataUitMaterial(Doc, currentMaterial, ref grondstofId);
+                DhRvMatData.GeefBELNELORGrondstofDataUitMaterial(Doc, currentMaterial, ref grondstofId);
             }
             else if (element.Category != null && element.Category.Material != null)
             {

@@ -20,6 +20,7 @@ namespace DhGeometrie
 
         public DhGeParameterRekPunt() : base() { }
         public DhGeParameterRekPunt(DhGePunt Punt) : base(Punt) { }
+        public DhGeParameterRekPunt(DhGePunt Punt, DhGeSchaalSet SchaalSet) : base(Punt, SchaalSet) { }
         public DhGeParameterRekPunt(DhGeParameterRekPunt Object) : base(Object)
         {
             mXFormule = Object.mXFormule; mYFormule = Object.mYFormule; mZFormule = Object.mZFormule;

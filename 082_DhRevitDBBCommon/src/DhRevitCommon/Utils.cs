@@ -7,5 +7,11 @@ namespace DhRevitCommon
     public class Utils : ZenneZo.Utils
     {
         protected Utils() { }
+
+        /// <summary> Het eerste opgeslagen filter met deze naam, of null. </summary>
+        public static Autodesk.Revit.DB.ParameterFilterElement GetFirstParameterFilterElementNamed(Autodesk.Revit.DB.Document doc, string naam)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<Autodesk.Revit.DB.ParameterFilterElement>(new Autodesk.Revit.DB.FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.ParameterFilterElement))), f => f.Name == naam);
+        }
     }
 }
