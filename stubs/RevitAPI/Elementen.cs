@@ -93,6 +93,9 @@ namespace Autodesk.Revit.DB
         public static Floor Create(Document d, IList<CurveLoop> omtrek, ElementId type, ElementId niveau)
         {
             var f = d.Voegtoe(new Floor { Naam = "Floor", LevelId = niveau, mTypeId = type, Omtrek = omtrek, Category = d.Categorie(BuiltInCategory.OST_Floors) });
+            // height above the level and the level's elevation, under the numbers 036 reads them by
+            f.VoegParameterToe(new InternalDefinition((BuiltInParameter)(-1001951), ParameterType.Length), 0.0);
+            f.VoegParameterToe(new InternalDefinition((BuiltInParameter)(-1001900), ParameterType.Length), (d.GetElement(niveau) as Level)?.Elevation ?? 0);
             return f;
         }
         internal override GeometryElement Geometrie()

@@ -466,8 +466,11 @@ namespace Autodesk.Revit.DB
             {
                 double opp = lus.Normaal().GetLength();
                 s.Volume += (lus.IsCounterclockwise(richting) ? 1 : -1) * opp * afstand * Math.Abs(lus.Normaal().Normalize().DotProduct(richting.Normalize()));
-                s.mVlakken.Add(new PlanarFace(lus));
-                s.mVlakken.Add(new PlanarFace(CurveLoop.CreateViaTransform(lus, Transform.CreateTranslation(v))));
+                // the caps face outward: the start cap against the extrusion, the end cap along it
+                CurveLoop begin = CurveLoop.CreateViaCopy(lus), eind = CurveLoop.CreateViaCopy(lus);
+                if (begin.Normaal().DotProduct(richting) > 0) begin.Flip(); else eind.Flip();
+                s.mVlakken.Add(new PlanarFace(begin));
+                s.mVlakken.Add(new PlanarFace(CurveLoop.CreateViaTransform(eind, Transform.CreateTranslation(v))));
                 foreach (var c in lus)
                 {
                     XYZ a = c.GetEndPoint(0), b = c.GetEndPoint(1);

@@ -1,0 +1,57 @@
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using DhExportNaarDhg;
+using DhGeometrie;
+using Examples;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace DhExportNaarDhgTests
+{
+    [TestClass]
+    public class DhExportNaarDhgTests
+    {
+        [TestMethod]
+        public void TweeWandenEnEenVloerNaarDhgEnTerug()
+        {
+            DhDll.Opstarten();
+            string map = Path.Combine(Path.GetTempPath(), "b33-036-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(map);
+            string pad = Path.Combine(map, "project.txt");
+            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "wandtype; Buitenwand; 300", "vloertype; Vloer; 200",
+                "wand; Begane grond; Buitenwand; 0,0; 6000,0; 2700", "wand; Begane grond; Buitenwand; 6000,0; 6000,4000; 2700" });
+            Document doc = new RevitHost().Open(pad);
+            double mm = 1 / 304.8;
+            XYZ[] hoeken = { new XYZ(0, 0, 0), new XYZ(6000 * mm, 0, 0), new XYZ(6000 * mm, 4000 * mm, 0), new XYZ(0, 4000 * mm, 0) };
+            using (var t = new Transaction(doc, "vloer"))
+            {
+                t.Start();
+                Floor.Create(doc, new[] { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(hoeken[i], hoeken[(i + 1) % 4])).ToList()) },
+                    new FilteredElementCollector(doc).OfClass(typeof(FloorType)).FirstElementId(), new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId());
+                t.Commit();
+            }
+            var elementen = new FilteredElementCollector(doc).WherePasses(new LogicalOrFilter(new ElementFilter[] { new ElementClassFilter(typeof(Wall)), new ElementClassFilter(typeof(Floor)) })).ToElements();
+            Assert.AreEqual(3, elementen.Count);
+
+            var geom = new DhGeGeometrie();
+            var omzetter = new DhWCNaarDhgConverter();
+            omzetter.WCNaarDhg(doc, elementen, new Element[0], geom, geom.Model3D);
+            string dhg = Path.Combine(map, "export.dhg");
+            var uit = new DhGeDocument();
+            uit.ForceerBestandsNaam(dhg);
+            uit.Inhoud = new DhGeInhoud { Container = geom };
+            Assert.IsTrue(uit.Opslaan().Resultaat);
+            var terug = new DhGeDocument();
+            terug.ForceerBestandsNaam(dhg);
+            Assert.IsTrue(terug.Lezen().Resultaat);
+            DhGeGeometrie g = ((DhGeInhoud)terug.Inhoud).Container;
+            Assert.AreEqual(3, omzetter.Resultaten.Count);
+            // the walls' types carry no catalogue wuid, so only the floor is placed
+            Assert.AreEqual(1, g.ModelDefinities.Count);
+            var vloer = (DhGe2DVlakvormigePlaatsing)g.Model3D[0];
+            Assert.AreEqual(1, g.Model3D.Count);
+            Assert.IsNotNull(g.ModelDefinities[vloer.Code]);
+            Assert.AreEqual(6000 * 4000, vloer.Oppervlak.Oppervlakte(), 1);
+        }
+    }
+}
