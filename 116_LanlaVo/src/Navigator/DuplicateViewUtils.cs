@@ -172,6 +172,8 @@ namespace LanlaVo.Navigator
 		/// <param name="document"></param>
 		/// <param name="AnnotatieDependet"></param>
 		/// <returns></returns>
+		public enum DuplicateViewOption { Duplicate, DuplicateWithDetailing, DuplicateAsDependent }
+		public static Result DuplicateActiveView(Document document, DuplicateViewOption optie) => DuplicateActiveView(document, (int)optie);
 		public static Result DuplicateActiveView(Document document, int AnnotatieDependet)
 		{
 			//Validation

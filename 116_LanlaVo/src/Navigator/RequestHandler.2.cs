@@ -495,7 +495,7 @@ namespace LanlaVo.Navigator
 
                                     if (!String.IsNullOrEmpty(kozijnMerk))
                                     {
-                                        if (ZenneZo.Utils.FamilyIsBCBKozijn(family))
+                                        if (DhRevitDBBCommon.RevitBCBFilters.IsBCBKozijnFam(family))
                                         {
                                             ZenneZo.Utils.SetKozijnmerkInFamily(ApplicationDoc, family, kozijnMerk);
                                         }

@@ -962,7 +962,7 @@ namespace LanlaVo.Navigator
 
                 if (placeholderview == null)
                 {
-                    List<View> opl_views = ViewsCollectorInPhase(doc, null);
+                    List<View> opl_views = ViewsCollectorInPhase(doc, null).Cast<View>().ToList();
                     // The loop does not break, so the last view that qualifies is kept, not the
                     // first.
                     foreach (View item in opl_views)

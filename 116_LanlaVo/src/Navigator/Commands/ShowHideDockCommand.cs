@@ -78,7 +78,7 @@ namespace LanlaVo.Navigator.Commands
                 // If it doesn't exist yet, there is an issue in that another addin is doing something 
                 // dodgy behind our back that results in our dock pane not being registered with the framework.
                 LanlaVo.Properties.Settings.Default.showNavigator = false;
-                LanlaVo.Commands.ApplicationCommand.showNavigator = false;
+                LanlaVo.Navigator.ApplicationCommand.showNavigator = false;
                 _button.Enabled = false;
                 return;
             }
@@ -96,7 +96,7 @@ namespace LanlaVo.Navigator.Commands
             // matches what Revit actually shows.
             _state = _pane.IsShown();
             LanlaVo.Properties.Settings.Default.showNavigator = _state;
-            LanlaVo.Commands.ApplicationCommand.showNavigator = _state;
+            LanlaVo.Navigator.ApplicationCommand.showNavigator = _state;
         }
         /// <summary>
         /// Hides the pane only if the last toggle showed it, and resets the button text and image.
@@ -110,7 +110,7 @@ namespace LanlaVo.Navigator.Commands
                 _pane.Hide();
                 _button.ItemText = "Navigator";
                 _button.LargeImage = RevitAddInUILader.getPngImage(LanlaVo.Properties.Resources.Open_navigator);
-                LanlaVo.Commands.ApplicationCommand.showNavigator = _state;
+                LanlaVo.Navigator.ApplicationCommand.showNavigator = _state;
                 _state = false;
             }
 

@@ -475,7 +475,7 @@ namespace LanlaVo.Navigator.UI
 
             string omschrijving = this.New_Family.Omschrijving;
             // KOZIJN
-            if (ZenneZo.Utils.FamilyIsBCBKozijn(this.m_RevitFam))
+            if (DhRevitDBBCommon.RevitBCBFilters.IsBCBKozijnFam(this.m_RevitFam))
             {
                 string kozijnnaam = GeefKozijnTypeMark(this.m_RevitDoc, this.m_RevitFam);
                 if (!string.IsNullOrEmpty(kozijnnaam))
