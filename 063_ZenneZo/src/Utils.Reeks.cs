@@ -16,6 +16,8 @@ namespace ZenneZo
         /// Versies van de NLRS naamgeving, oplopend.
         /// </summary>
         public enum NLRSVersie { Onbekend, V3_2, NLRS2023 }
+        /// <summary> Het nummer van de nieuwste NLRS-versie, die de conversie van de Navigator toepast (NLRS2023). </summary>
+        public static string NLRSVersienummer() => NLRSVersie.NLRS2023.ToString().Substring("NLRS".Length);
 
         /// <summary>
         /// Een object uit een reeks met de elementen die het vervangt en de eigenschappen die bij plaatsing gezet worden.
