@@ -8,7 +8,7 @@ namespace RevitDBBImport
     public partial class converteer
     {
         /// <summary> De eigenschappen van het ontwerpmodel: dezelfde als de BCB-eigenschappen. </summary>
-        public static EigenschapVanDh BELNELOREigenschappen => BCBEigenschappen;
+        public static EigenschapVanDh BELNELOREigenschappen { get => BCBEigenschappen; set => BCBEigenschappen = value; }
 
         /// <summary>
         /// De eigenschap met deze naam (Naam of NaamEx, hoofdletters tellen niet) uit de BCB-eigenschappen, of uit bron.

@@ -222,7 +222,7 @@ namespace LanlaVo.Hulpfuncties
                       inclNLRSContentParm, CamelCaseToUnderscore, Upgrade2023_4))
                   {
                       Family newFamily;
-                      newFamily = famdoc.LoadFamily(doc, new UtilsLoadOptions());
+                      newFamily = famdoc.LoadFamily(doc, new myLoadOptions());
 
                       if (newFamily != null && newFamily.IsValidObject)
                       {
@@ -727,7 +727,7 @@ namespace LanlaVo.Hulpfuncties
 
                // Only the result of the last parameter is kept here, so a rename earlier in the
                // loop can be overwritten by a later false.
-               SharedParameterToegevoegd = HernoemParameter(doc, famMgr, famParam, pardef, ref hernoemdeNaam, prefixen);
+               SharedParameterToegevoegd = HernoemParameter(doc, famMgr, famParam, pardef, out hernoemdeNaam, prefixen);
             }
 
 
