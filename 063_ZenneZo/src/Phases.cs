@@ -94,7 +94,7 @@ namespace ZenneZo
     /// <summary>
     /// De status van de fase
     /// </summary>
-    public enum PhaseStates { None, Renvooi, RenvooiSlopen, Bestaand, Aangepast, Nieuw, AsBuilt, User, User0 = 10, User1, User2, User3, User4, User5, User6, User7, User8, User9 };
+    public enum PhaseStates { None, Renvooi, RenvooiSlopen, Bestaand, Aangepast, Nieuw, AsBuilt, User, User0 = 10, User1, User2, User3, User4, User5, User6, User7, User8, User9, Gesloopt, NIB, Smederij };
 
     #region NLRS specifieke routines
 

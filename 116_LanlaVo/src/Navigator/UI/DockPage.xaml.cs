@@ -56,7 +56,7 @@ namespace LanlaVo.Navigator.UI
     int m_CurrentDetIndx = 0;
     bool m_activating = false;
     private bool m_CancelAction = false;
-    private LastStatusId m_LastStatus = LastStatusId.BestaandKDoos;
+    private LastStatusId m_LastStatus = LastStatusId.None;
     private int m_MouseListBoxItemIndex = -1;
     private bool StapHeen = true;
 
