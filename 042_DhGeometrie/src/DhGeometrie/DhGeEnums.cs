@@ -313,7 +313,9 @@ namespace DhGeometrie
     Profiel,
     Raamwerk,
     SNEDE_BUIZEN,
-    SnedeTransparantence
+    SnedeTransparantence,
+    // the sections and views of a dormer (024)
+    ModelHoek, NulPunt, Wand, Dak, VleugelHellingen, VleugelHellingenRechts, VleugelVoorRechtsdraaiend, Doorsnede, KapPlint, KapPlintRechts, OmtrekLijn
   }
   /// <summary>
   /// Bouwstatus.

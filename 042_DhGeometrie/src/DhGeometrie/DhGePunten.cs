@@ -15,6 +15,9 @@ namespace DhGeometrie
     [ClassInterface(ClassInterfaceType.None)]
     public class DhGePunten : DhGeObjecten<DhGePunt>, IDhGeometrie.IDhGePunten
     {
+        // 024 adds a point with +=
+        public static DhGePunten operator +(DhGePunten Punten, DhGePunt Punt) { Punten.Add(Punt); return Punten; }
+
         #region Constructoren
 
         /// <summary>

@@ -1,6 +1,6 @@
 using DhDaken;
 using DhGeometrie;
-using Norletro.Ruimte;
+using Stramien.Ruimte;
 using TelroRix;
 using DhObject;
 using LantaLio;
@@ -12,9 +12,10 @@ using System.Drawing;
 using GalreLin;
 using LorsaLin;
 using FenteNia;
-using Norletro.Gevel;
+using Stramien.Gevel;
+using DhDakVlak = Stramien.Gevel.DhDakVlak;
 
-namespace Norletro.Dakkapel
+namespace Stramien.Dakkapel
 {
     public partial class DhDakkapel
     {
@@ -275,11 +276,11 @@ namespace Norletro.Dakkapel
                         {
                             // The copy is shifted by the Y of the source part. verplaatsPositieveX
                             // picks the sign, so mirrored sides can share one source.
-                            doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(plaatsing.Punt.y)));
+                            doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(plaatsing.Punt.y, 0)));
                         }
                         else
                         {
-                            doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(-plaatsing.Punt.y)));
+                            doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(-plaatsing.Punt.y, 0)));
                         }
                         doelGeometerie.Model3D.Add(doelPlaatsing);
                     }
@@ -312,10 +313,10 @@ namespace Norletro.Dakkapel
                     int index = nieuweCode.IndexOf('|');
                     if (index > 0)
                     {
-                        string hulp = DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Direct);
+                        string hulp = DhGeCadCode.GeefProjectieTypeCode(DhGeCadCode.SchillenEnum.Geen);
                         var tail = nieuweCode.Substring(index);
                         // The character before '|' is replaced by the projection code for
-                        // SchillenEnum.Direct. Without a '|' past position 0, doelCode stays empty
+                        // SchillenEnum.Geen. Without a '|' past position 0, doelCode stays empty
                         // and the part is skipped.
                         var rest = nieuweCode.Substring(0, index - 1);
                         doelCode = rest + hulp + tail;
@@ -330,11 +331,11 @@ namespace Norletro.Dakkapel
                             {
                                 // Shifted by the source Y, with the sign chosen by
                                 // verplaatsPositieveX, as for flat placements.
-                                doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(plaatsing.Punt.y)));
+                                doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(plaatsing.Punt.y, 0)));
                             }
                             else
                             {
-                                doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(-plaatsing.Punt.y)));
+                                doelPlaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(-plaatsing.Punt.y, 0)));
                             }
 
                             // The placement goes into the given section, not into Model3D.
@@ -347,7 +348,7 @@ namespace Norletro.Dakkapel
 
         private void MaakParameterPuntHorDrsnvlak(DhGePunt punt, DhGeGeometrie NieuweGeometrie, double maat)
         {
-            DhGeParameterRekPunt Pnt = new DhGeParameterRekPunt(new DhGePunt(punt), new DhGeSchaalSet(true));
+            DhGeParameterRekPunt Pnt = new DhGeParameterRekPunt(new DhGePunt(punt));
             // The Y becomes a formula: the depth parameter minus maat, formatted with m_NumberFI.
             // With a maat of 50 the formula reads "<depth parameter>-50".
             Pnt.YFormule = String.Format("{0}-{1}", DiepteParameterString, maat.ToString(m_NumberFI));
@@ -355,7 +356,7 @@ namespace Norletro.Dakkapel
             NieuweGeometrie.Snedes[SnedeType.NulPunt].Add(Pnt);
 
             // The depth parameter starts at the Y of the given point.
-            NieuweGeometrie.Parameters.Add(new DhGeParameter(DiepteParameterString, eItemWaardeType.Number, punt.y));
+            NieuweGeometrie.Parameters.Add(new DhGeParameter(DiepteParameterString, eItemWaardeType.DhDouble, punt.y));
         }
 
         private double BepaalSchilDikte(DhGeGeometrie Geo)

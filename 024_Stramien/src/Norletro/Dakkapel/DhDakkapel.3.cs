@@ -5,11 +5,11 @@ using DhDaken;
 using LantaLio;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using Norletro.Ruimte;
-using Norletro.Gevel;
+using Stramien.Ruimte;
+using Stramien.Gevel;
 using FenteNia;
 
-namespace Norletro.Dakkapel
+namespace Stramien.Dakkapel
 {
     public partial class DhDakkapel
     {

@@ -4,16 +4,16 @@ using DhGeometrie;
 using DhGeometrieBewerkingen;
 using LantaLio;
 using TelroRix;
-using Norletro.Gevel;
-using Norletro.Geometrie;
-using Norletro.Dakkapel;
+using Stramien.Gevel;
+using Stramien.Geometrie;
+using Stramien.Dakkapel;
 using DhObject;
-using Norletro.Ruimte;
+using Stramien.Ruimte;
 using LorsaLin;
 using GalreLin;
 using System.Windows.Media.Media3D;
 
-namespace Norletro.Dakkapel
+namespace Stramien.Dakkapel
 {
     public partial class DhDakkapel
     {
@@ -106,6 +106,7 @@ namespace Norletro.Dakkapel
             Plat = 0,
             Sleep = 1,
             Zadel = 2,
+            Puntdak = 3,
         }
 
 
@@ -145,7 +146,7 @@ namespace Norletro.Dakkapel
             DhGeOppervlak OpLinksVerlies = new DhGeOppervlak(new DhGePolygoon(PolyLinksVerlies));
             DhGe2DVlakvormigePlaatsing ELVL = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpLinksVerlies, new DhGeSchaalSet(true));
             ELVL.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-            ELVL.WeergaveStatus = WeergaveStatusType.Normaal;
+            ELVL.WeergaveStatus = WeergaveStatusType.Verplicht;
             Geo.Model3D.Add(ELVL);
 
 
@@ -162,7 +163,7 @@ namespace Norletro.Dakkapel
                 DhGeOppervlak OpRechtsVerlies = new DhGeOppervlak(new DhGePolygoon(PolyRechtsVerlies));
                 DhGe2DVlakvormigePlaatsing ELRV = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpRechtsVerlies, new DhGeSchaalSet(true));
                 ELRV.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-                ELRV.WeergaveStatus = WeergaveStatusType.Normaal;
+                ELRV.WeergaveStatus = WeergaveStatusType.Verplicht;
                 Geo.Model3D.Add(ELRV);
             // Onder
             DhGePunten OnderVerlies = new DhGePunten();
@@ -177,7 +178,7 @@ namespace Norletro.Dakkapel
             DhGeOppervlak OpBovenverlies = new DhGeOppervlak(new DhGePolygoon(PolyOnderVerlies));
             DhGe2DVlakvormigePlaatsing ELBV = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpBovenverlies, new DhGeSchaalSet(true));
             ELBV.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-            ELBV.WeergaveStatus = WeergaveStatusType.Normaal;
+            ELBV.WeergaveStatus = WeergaveStatusType.Verplicht;
             Geo.Model3D.Add(ELBV);
 
 
@@ -193,7 +194,7 @@ namespace Norletro.Dakkapel
             DhGeOppervlak OpSluitstukVerlies = new DhGeOppervlak(new DhGePolygoon(PolySluitstukVerlies));
             DhGe2DVlakvormigePlaatsing ELSV = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpSluitstukVerlies, new DhGeSchaalSet(true));
             ELSV.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-            ELSV.WeergaveStatus = WeergaveStatusType.Normaal;
+            ELSV.WeergaveStatus = WeergaveStatusType.Verplicht;
             // The loss code ties the surface to a dormer part by its object id; without an
             // instance the surface is still added, only unlabelled.
             if (DakkapelWandLinks.Instantie != null)
@@ -212,7 +213,7 @@ namespace Norletro.Dakkapel
             DhGeOppervlak OpSluitstukVerliesR = new DhGeOppervlak(new DhGePolygoon(PolySluitstukVerliesR));
             DhGe2DVlakvormigePlaatsing ELSVR = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpSluitstukVerliesR, new DhGeSchaalSet(true));
             ELSVR.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-            ELSVR.WeergaveStatus = WeergaveStatusType.Normaal;
+            ELSVR.WeergaveStatus = WeergaveStatusType.Verplicht;
             if (DakkapelWandRechts.Instantie != null)
             {
                 ELSVR.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelWandRechts.Instantie.ObjectId.ToString());
@@ -256,7 +257,7 @@ namespace Norletro.Dakkapel
 
             DhGe2DVlakvormigePlaatsing ELGV = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpGeveldeelVerlies, new DhGeSchaalSet(true));
             ELGV.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-            ELGV.WeergaveStatus = WeergaveStatusType.Normaal;
+            ELGV.WeergaveStatus = WeergaveStatusType.Verplicht;
             if (DakkapelGeveldeel.Instantie != null)
             {
                 ELGV.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelGeveldeel.Instantie.ObjectId.ToString());
@@ -265,7 +266,7 @@ namespace Norletro.Dakkapel
 
             DhGe2DVlakvormigePlaatsing ELGFV = new DhGe2DVlakvormigePlaatsing(CAD_MODUS, OpGevelFrameVerlies, new DhGeSchaalSet(true));
             ELGFV.HoogteInfo = new DhGeHoogteInfo(0.0, 0.0);
-            ELGFV.WeergaveStatus = WeergaveStatusType.Normaal;
+            ELGFV.WeergaveStatus = WeergaveStatusType.Verplicht;
             if (DakkapelGeveldeelFrame.Instantie != null)
             {
                 ELGFV.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelGeveldeelFrame.Instantie.ObjectId.ToString());
@@ -287,7 +288,7 @@ namespace Norletro.Dakkapel
         /// the "InstantieDakkapel" variable and writes the geometry to the output variable. Returns
         /// false with a message in RuntimeData.Resultaat on failure.
         /// </summary>
-        internal static bool VoerUitNorletroEvent(FenteNia.DhReRuntimeRecept RuntimeData)
+        internal static bool VoerUitStramienEvent(FenteNia.DhReRuntimeRecept RuntimeData)
         {
             DhDakkapel D = new DhDakkapel();
             {

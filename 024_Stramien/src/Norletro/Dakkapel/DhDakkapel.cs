@@ -7,12 +7,12 @@ using GalreLin;
 using DhObject;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using Norletro.Geometrie;
+using Stramien.Geometrie;
 using FenteNia;
 using System.IO;
 using System.Windows;
 
-namespace Norletro.Dakkapel
+namespace Stramien.Dakkapel
 {
     public partial class DhDakkapel
     {
@@ -359,11 +359,11 @@ namespace Norletro.Dakkapel
                 wnd.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Plattegrond);
                 geo.Snedes.Add(wnd);
             }
-            if (geo.Snedes.IndexOf(SnedeType.DwarseSnede) == -1)
+            if (geo.Snedes.IndexOf(SnedeType.Dwarsdoorsnede) == -1)
             {
                 DhGe2DVormvasteDefinitie wnd = new DhGe2DVormvasteDefinitie();
-                wnd.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.DwarseSnede);
-                wnd.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.DwarseSnede);
+                wnd.SnedeVlak = DhGe2DModel.SnedeNaarBasisVlak(SnedeType.Dwarsdoorsnede);
+                wnd.SnedeNaam = DhGe2DModel.SnedeNaarString(SnedeType.Dwarsdoorsnede);
                 geo.Snedes.Add(wnd);
             }
 
@@ -412,7 +412,7 @@ namespace Norletro.Dakkapel
                     // missing cross section raises DhException, which leaves the geometry as it
                     // is.
                     gattrans.Verplaats(new DhGePunt(-DakkapelWandLinks.SchilDikte, 0, 0));
-                    foreach (DhGeElement item in geo.Snedes[SnedeType.DwarseSnede])
+                    foreach (DhGeElement item in geo.Snedes[SnedeType.Dwarsdoorsnede])
                     {
                         item.Transformeer(gattrans);
                     }

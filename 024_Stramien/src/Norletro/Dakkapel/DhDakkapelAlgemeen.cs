@@ -2,7 +2,7 @@ using System;
 using LorsaLin;
 using DhObject;
 
-namespace Norletro.Dakkapel
+namespace Stramien.Dakkapel
 {
     /// <summary>
     /// Holds the overall dormer sizes and settings read from the instance items, with defaults for

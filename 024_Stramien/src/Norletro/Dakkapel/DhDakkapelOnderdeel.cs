@@ -1,11 +1,11 @@
 using LorsaLin;
 using DhGeometrie;
 using DhObject;
-using Norletro.Geometrie;
+using Stramien.Geometrie;
 using LantaLio;
 
 
-namespace Norletro.Dakkapel
+namespace Stramien.Dakkapel
 {
     /// <summary>
     /// Base for dormer parts: keeps the instance, its id text and the shell thickness from the
@@ -137,9 +137,9 @@ namespace Norletro.Dakkapel
             // Both CAD parts are read from the organisation-level recipe folder under
             // Bouwdeelgroepen\CAD.
             string CladFileMastiek = System.IO.Path.Combine(DhConfiguratie.GeefReceptenPad(
-                DhConfiguratie.NivoType.Organisatie), "Bouwdeelgroepen\\CAD" + "\\vurenhouten mastiekhoek driehoek 55x45mm.dhg");
+                DhConfiguratie.NivoType.Buro), "Bouwdeelgroepen\\CAD" + "\\vurenhouten mastiekhoek driehoek 55x45mm.dhg");
             string CladFile = System.IO.Path.Combine(DhConfiguratie.GeefReceptenPad(
-                 DhConfiguratie.NivoType.Organisatie), "Bouwdeelgroepen\\CAD" + "\\bitumen dakbedekking.dhg");
+                 DhConfiguratie.NivoType.Buro), "Bouwdeelgroepen\\CAD" + "\\bitumen dakbedekking.dhg");
 
             MastiekRib = new DhGeGeometrie();
             MastiekRib.Read(CladFileMastiek);

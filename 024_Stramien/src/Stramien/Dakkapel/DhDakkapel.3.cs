@@ -76,8 +76,8 @@ namespace Stramien.Dakkapel
                 // Transform steps run in this order: turn -90 about Z, stand up 90 about X, tilt
                 // by the wall slope, then move by the first point. Reordering changes the final
                 // pose.
-                TransformPlaats.RoteerZ(toRad(-90));
-                TransformPlaats.RoteerX(toRad(90));
+                TransformPlaats.RoteerZ(DhGeRichting.GradNaarRad(-90));
+                TransformPlaats.RoteerX(DhGeRichting.GradNaarRad(90));
                 TransformPlaats.RoteerX(mHoekXL);
                 TransformPlaats.Verplaats(-PuntX1in);
                 VoegBoeiboordToe(GeoBoeiboord, PolylijnBoeiboordX, TransformPlaats);
@@ -111,10 +111,10 @@ namespace Stramien.Dakkapel
                 DhGeTransformatie TransformPlaats = new DhGeTransformatie
                     (new DhGePunt(0, rareVasteCorrectieWaarde, 0));
 
-                TransformPlaats.RoteerZ(toRad(-90));
+                TransformPlaats.RoteerZ(DhGeRichting.GradNaarRad(-90));
                 // The right board stands up with -90 instead of 90 about X, mirroring the left
                 // board.
-                TransformPlaats.RoteerX(toRad(-90));
+                TransformPlaats.RoteerX(DhGeRichting.GradNaarRad(-90));
                 // mHoekXL is only set by the left block, so with no left overhang the right board
                 // gets no tilt beyond the fixed -90 degree turn.
                 TransformPlaats.RoteerX(mHoekXL);
@@ -177,8 +177,8 @@ namespace Stramien.Dakkapel
                         new DhGePunt(0, rareVasteCorrectieWaarde, 0)
                     );
 
-                    TransformPlaats.RoteerZ(toRad(-90));
-                    TransformPlaats.RoteerX(toRad(90));
+                    TransformPlaats.RoteerZ(DhGeRichting.GradNaarRad(-90));
+                    TransformPlaats.RoteerX(DhGeRichting.GradNaarRad(90));
                     TransformPlaats.RoteerX(mHoekXL);
                     // Uses the same outward shift as the left side board so the front board lines
                     // up with it.
@@ -287,7 +287,7 @@ namespace Stramien.Dakkapel
                         (
                         new DhGePunt(0, rareVasteCorrectieWaarde, 0)
                         );
-            TransformPlaatsXZ.RoteerY(toRad(-90));
+            TransformPlaatsXZ.RoteerY(DhGeRichting.GradNaarRad(-90));
             // The left half turns by the negative slope and the right half by the positive slope,
             // so the two boards meet at the ridge.
             TransformPlaatsXZ.RoteerY(-mHoekVXZ);
@@ -310,7 +310,7 @@ namespace Stramien.Dakkapel
                         (
                         new DhGePunt(0, rareVasteCorrectieWaarde, 0)
                         );
-            TransformPlaatsXZ.RoteerY(toRad(-90));
+            TransformPlaatsXZ.RoteerY(DhGeRichting.GradNaarRad(-90));
             TransformPlaatsXZ.RoteerY(mHoekVXZ);
             TransformPlaatsXZ.Verplaats(PntL);
             VoegBoeiboordToe(GeoBoeiboord, BordXA, TransformPlaatsXZ);
@@ -342,7 +342,7 @@ namespace Stramien.Dakkapel
                         (
                         new DhGePunt(0, rareVasteCorrectieWaarde, 0)
                         );
-            TransformPlaatsXZ.RoteerY(toRad(-90));
+            TransformPlaatsXZ.RoteerY(DhGeRichting.GradNaarRad(-90));
             TransformPlaatsXZ.RoteerY(-mHoekVXZ);
             TransformPlaatsXZ.Verplaats(PntL);
             VoegBoeiboordToe(GeoBoeiboord, Borda, TransformPlaatsXZ);
@@ -370,7 +370,7 @@ namespace Stramien.Dakkapel
                         (
                         new DhGePunt(0, rareVasteCorrectieWaarde, 0)
                         );
-            TransformPlaatsXZ.RoteerY(toRad(-90));
+            TransformPlaatsXZ.RoteerY(DhGeRichting.GradNaarRad(-90));
             TransformPlaatsXZ.RoteerY(mHoekVXZ);
             TransformPlaatsXZ.Verplaats(PntL);
             VoegBoeiboordToe(GeoBoeiboord, BordxZB, TransformPlaatsXZ);

@@ -12,6 +12,7 @@ namespace Stramien.Dakkapel
     using DhObject;
     using LantaLio;
     using Stramien.Gevel;
+    using DhDakVlak = DhDaken.DhDakVlak;
     using Stramien.Ruimte;
 
     /// <summary>
@@ -405,7 +406,7 @@ namespace Stramien.Dakkapel
                     EindPunt = p1,
                     Bulge = 0.0,
                     mAantal = 1,
-                    InputData = new DhRoofSegmentInputData(seg, 0, DhRoofInputData.LijnData.Lijn, string.Empty),
+                    InputData = new DhRoofSegmentInputData(seg, 0, DhRoofInputData.LijnData.geen, string.Empty),
                     GootHoogte = this.DakkapelAlgemeen.GootHoogte + vakBeh,
                     Overstek = DakOverstekL,
                     DikteDakPakket = dakDikteLocal,
@@ -457,7 +458,7 @@ namespace Stramien.Dakkapel
             // same count. A mismatch is reported and the geometry is returned without roof layers.
             if (dakvlakkenBoven.Count != dakvlakken.Count)
             {
-                System.Windows.MessageBox.Show(string.Format("Error: Aantal contour punten:  onder = {0}, boven = {1}", dakvlakkenBoven.Count, dakvlakken.Count));
+                System.Windows.Forms.MessageBox.Show(string.Format("Error: Aantal contour punten:  onder = {0}, boven = {1}", dakvlakkenBoven.Count, dakvlakken.Count));
                 return geo;
             }
 

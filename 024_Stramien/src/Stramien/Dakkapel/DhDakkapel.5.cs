@@ -214,9 +214,9 @@ namespace Stramien.Dakkapel
       // The top fascia line is offset by the tile layer thickness and the bottom one by 30. The
       // sideways offset is divided by the cosine of the edge angle, so the horizontal distance
       // comes out as frame thickness plus right overhang.
-      this.MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList1[0] as DhGeLijnSegment, this.mDiktePannenLaag, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / local5, out lSegment1);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList1[0] as DhGeLijnSegment, this.mDiktePannenLaag, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / local5, out lSegment1);
       DhGeLijnSegment lSegment2;
-      this.MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList2[0] as DhGeLijnSegment, 30.0, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / local5, out lSegment2);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList2[0] as DhGeLijnSegment, 30.0, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / local5, out lSegment2);
       // Both fascia lines move forward by the frame thickness plus the front overhang.
       DhGeTransformatie dhGeTransformatie2 = new DhGeTransformatie(new DhGePunt(0.0, -dakFrameSchilDikte - this.DakkapelAlgemeen.OverstekVoor, 0.0));
       lSegment1.Transformeer((DhGeTransformatie) dhGeTransformatie2);
@@ -231,12 +231,12 @@ namespace Stramien.Dakkapel
       DhGeLijnSegment dhGeLijnSegment2 = new DhGeLijnSegment(dhGeSegmentList1[1] as DhGeLijnSegment);
       dhGeLijnSegment2.DraaiOm();
       DhGeLijnSegment lSegment3;
-      this.MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment2, this.mDiktePannenLaag, (double) (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / local5, out lSegment3);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment2, this.mDiktePannenLaag, (double) (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / local5, out lSegment3);
       lSegment3.DraaiOm();
       DhGeLijnSegment dhGeLijnSegment3 = new DhGeLijnSegment(dhGeSegmentList2[1] as DhGeLijnSegment);
       dhGeLijnSegment3.DraaiOm();
       DhGeLijnSegment lSegment4;
-      this.MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment3, 30.0, (double) (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / local5, out lSegment4);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment3, 30.0, (double) (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / local5, out lSegment4);
       lSegment4.DraaiOm();
       lSegment3.Transformeer((DhGeTransformatie) dhGeTransformatie2);
       lSegment4.Transformeer((DhGeTransformatie) dhGeTransformatie2);
@@ -277,7 +277,7 @@ namespace Stramien.Dakkapel
       // further is stored.
       if (dakvlakkenBoven1.Count != dakvlakken.Count)
       {
-        MessageBox.Show(string.Format("Error: Aantal contour punten:  onder = {0}, boven = {1}", (object) dakvlakken.Count, (object) dakvlakkenBoven1.Count));
+        System.Windows.Forms.MessageBox.Show(string.Format("Error: Aantal contour punten:  onder = {0}, boven = {1}", (object) dakvlakken.Count, (object) dakvlakkenBoven1.Count));
       }
       else
       {

@@ -114,7 +114,7 @@ namespace Stramien.Dakkapel
 
             if (DakkapelAlgemeen.DakkapelType != TypeDakkapel.Zadel)
             {
-                Kopieer3DModelAlsVlakvormigePlaatsing(resultaat, DakkapelWandLinks.Geometrie, vlakvormigePlaatsing1);
+                Kopieer3DModelAlsVlakvormigePlaatsing(resultaat, DakkapelWandLinks.Geometrie, vlakvormigePlaatsing1, false);
             }
 
             VoegVlakvormigePlaatsingToeAanSnede(vlakvormigePlaatsing1, resultaat.Snedes[SnedeType.KapPlint]);
@@ -246,7 +246,7 @@ namespace Stramien.Dakkapel
 
             // When the template file exists and holds the definition, that definition is merged
             // and used; otherwise a plain flat definition is built under the name "LoodSlab".
-            string naamcadFile = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefCADPad(), "CYLEBEX_dakkapel_zink_slab.dhg");
+            string naamcadFile = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefCADPad(LorsaLin.DhConfiguratie.NivoType.Buro), "CYLEBEX_dakkapel_zink_slab.dhg");
             bool building = false;
 
             if (File.Exists(naamcadFile))

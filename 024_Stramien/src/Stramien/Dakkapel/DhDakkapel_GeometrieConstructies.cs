@@ -208,7 +208,7 @@ namespace Stramien.Dakkapel
                 DhGeOppervlak TransOpVlak = new DhGeOppervlak(OpVlak.Value);
                 TransOpVlak.Transformeer(Trans);
 
-                DhRuimteConstructie CK = new DhRuimteConstructie(DhRuimteConstructie.ConstructieType.Gevel, OpVlak.Key, TransOpVlak);
+                DhRuimteConstructie CK = new DhRuimteConstructie(DhRuimteConstructie.ConstructieType.Buitenwand, OpVlak.Key, TransOpVlak);
                 RuimteConstructies.Add(CK);
             }
         }
@@ -269,7 +269,7 @@ namespace Stramien.Dakkapel
 
             DhGe2DVlakvormigePlaatsing DakVlakPlaatsing = new DhGe2DVlakvormigePlaatsing(KleurCode, DakVlak, new DhGeSchaalSet(true));
             DakVlakPlaatsing.HoogteInfo = new DhGeHoogteInfo (0, 0);
-            DakVlakPlaatsing.WeergaveStatus = WeergaveStatusType.Nooit;
+            DakVlakPlaatsing.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             // An untagged placement is still added when the instance is null; only the
             // loss-surface code is left out.
             if (DakvlakInstantie.Instantie != null)
@@ -293,7 +293,7 @@ namespace Stramien.Dakkapel
 
             DhGe2DVlakvormigePlaatsing WandOppervlakPlaatsinglinks = new DhGe2DVlakvormigePlaatsing(KleurCode, WandLinks1, new DhGeSchaalSet(true));
             WandOppervlakPlaatsinglinks.HoogteInfo = new DhGeHoogteInfo (0, 0);
-            WandOppervlakPlaatsinglinks.WeergaveStatus = WeergaveStatusType.Nooit;
+            WandOppervlakPlaatsinglinks.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             if(DakkapelWandLinks.Instantie != null)
             {
                 WandOppervlakPlaatsinglinks.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelWandLinks.Instantie.ObjectId.ToString());
@@ -314,7 +314,7 @@ namespace Stramien.Dakkapel
 
             DhGe2DVlakvormigePlaatsing WandOppervlakPlaatsingRechts = new DhGe2DVlakvormigePlaatsing(KleurCode, WandRechts1, new DhGeSchaalSet(true));
             WandOppervlakPlaatsingRechts.HoogteInfo = new DhGeHoogteInfo (0, 0);
-            WandOppervlakPlaatsingRechts.WeergaveStatus = WeergaveStatusType.Nooit;
+            WandOppervlakPlaatsingRechts.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             if(DakkapelWandRechts.Instantie != null)
                 WandOppervlakPlaatsingRechts.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelWandRechts.Instantie.ObjectId.ToString());
             Geometrie.Model3D.Add(WandOppervlakPlaatsingRechts);
@@ -350,14 +350,14 @@ namespace Stramien.Dakkapel
 
             DhGe2DVlakvormigePlaatsing GevelPlaatsing = new DhGe2DVlakvormigePlaatsing(KleurCode, GeevelOppervlak1, new DhGeSchaalSet(true));
             GevelPlaatsing.HoogteInfo = new DhGeHoogteInfo (0, 0);
-            GevelPlaatsing.WeergaveStatus = WeergaveStatusType.Nooit;
+            GevelPlaatsing.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             if (DakkapelGeveldeel.Instantie != null)
                 GevelPlaatsing.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelGeveldeel.Instantie.ObjectId.ToString());
             Geometrie.Model3D.Add(GevelPlaatsing);
 
             DhGe2DVlakvormigePlaatsing FramePlaatsing = new DhGe2DVlakvormigePlaatsing(KleurCode, frameOppervlak, new DhGeSchaalSet(true));
             FramePlaatsing.HoogteInfo = new DhGeHoogteInfo (0, 0);
-            FramePlaatsing.WeergaveStatus = WeergaveStatusType.Nooit;
+            FramePlaatsing.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             if (DakkapelGeveldeelFrame.Instantie != null)
                 FramePlaatsing.ZetTekstWaarde(DhGeCadCode.VerliesOppervlakCode, DakkapelGeveldeelFrame.Instantie.ObjectId.ToString());
             Geometrie.Model3D.Add(FramePlaatsing);

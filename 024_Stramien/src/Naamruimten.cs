@@ -1,0 +1,3 @@
+// Namespaces that 024's files bring in by using only: nothing of them is used.
+namespace DhBasis.DhHulpObjecten { }
+namespace Stramien.Gevel.RuimteBron { }
