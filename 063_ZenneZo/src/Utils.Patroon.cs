@@ -37,7 +37,7 @@ namespace ZenneZo
     /// <summary> De hulpfuncties van Utils die als methode van een Revit-object aangeroepen worden. </summary>
     public static class UtilsExtensies
     {
-        public static long GetIdValue(this ElementId id) => Utils.GetIdValue(id);
+        public static int GetIdValue(this ElementId id) => Utils.GetIdValue(id);
         public static Material GeefMateriaalMetNaam(this Document doc, string naam) => Utils.GeefMateriaalMetNaam(doc, naam);
         public static double MToF(this double mm) => Utils.MToF(mm);
         public static double DToR(this double graden) => Utils.DToR(graden);
@@ -52,6 +52,12 @@ namespace ZenneZo
         {
             var ids = alleen ? new List<ElementId>() : uidoc.Selection.GetElementIds().ToList();
             ids.Add(element.Id);
+            uidoc.Selection.SetElementIds(ids);
+        }
+        public static void SelectionElementsAddId(this Autodesk.Revit.UI.UIDocument uidoc, ElementId id, bool alleen = false)
+        {
+            var ids = alleen ? new List<ElementId>() : uidoc.Selection.GetElementIds().ToList();
+            ids.Add(id);
             uidoc.Selection.SetElementIds(ids);
         }
     }

@@ -9,7 +9,7 @@ using DocumentUi;
 using DocumentUi.DocumentUi;
 using DRGV.Geometry;
 using DRGV.Geometry.BCF;
-using FamilyCommon;
+using static LanlaVo.Navigator.FamilyCommon;
 using FileDirEntryCommon;
 using AlroVik;
 using LanlaVo.Bedrijven;
@@ -18,7 +18,7 @@ using LanlaVo.Hulpfuncties;
 using LanlaVo.Invalshoek;
 using LanlaVo.Navigator;
 using LanlaVo.Transfer.Common;
-using SchedulesCommon;
+using static LanlaVo.Navigator.SchedulesCommon;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -629,7 +629,7 @@ namespace LanlaVo.Navigator
                 pgtypes.Add(ActieveViewTypeString);
 
                 // An Unknown plan type falls back to a floor plan.
-                if (ActiefPlanType == ViewCommon.ViewTypes.Unknown)
+                if (ActiefPlanType == ViewCommon.ViewTypes.None)
                 {
                     ActieveViewType = ViewCommon.ViewTypes.FloorPlan;
                 }
