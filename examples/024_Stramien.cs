@@ -13,11 +13,18 @@ namespace Examples
     /// face, each 50 thick, read by Stramien.Dakkapel.DhDakkapel.GeefVerliesOppervlakken as a room model does; prints the
     /// heat-loss surfaces (area, corner points) of the dormer in a roof face of pitch HELLING
     /// (a zadel dormer's eaves at GOOTHOOGTE).
+    /// Dakkapel recept SOORT: the same dormer (2000 x 1500 x 1200, pitch 45) through the recipe step DakkapelMaterialisatie.
     /// </summary>
     public static class Dakkapel
     {
         public static void Run(string[] args)
         {
+            if (args[0] == "recept")
+            {
+                var r = Voer(Maak(args[1], 2000, 1500, 1200, 45, 600), args[1]);
+                Console.WriteLine("uitgevoerd: " + r.Resultaat?.Resultaat + " " + r.Resultaat?.Melding + " " + ((r.Variabelen[global::FenteNia.DhReOperatieDakkapelMaterialisatie.DhgUit]?.Waarde as DhGeGeometrie)?.Model3D.Count));
+                return;
+            }
             double[] m = args.Skip(1).Select(a => double.Parse(a, CultureInfo.InvariantCulture)).ToArray();
             var vlakken = new DhGeOppervlakken();
             new global::Stramien.Dakkapel.DhDakkapel().GeefVerliesOppervlakken(Maak(args[0], m[0], m[1], m[2], m[3], m.Length > 4 ? m[4] : 0), vlakken, new DhGeTransformatie());
@@ -50,6 +57,19 @@ namespace Examples
             return kapel;
         }
 
+        /// <summary>The recipe step DakkapelMaterialisatie on KAPEL of kind SOORT, with its handler from Stramien.Dakkapel.DhDll.</summary>
+        public static global::FenteNia.DhReRuntimeRecept Voer(DhInstantie kapel, string soort)
+        {
+            global::Stramien.Dakkapel.DhDll.Opstarten();
+            DorviNo.DhDbLog.SetLogFileDir(Path.Combine(Path.GetTempPath(), "dakkapel"), "LOG", "_VB");
+            var recept = new global::FenteNia.DhReRuntimeRecept { Variabelen = new global::FenteNia.DhReVariabelen() };
+            recept.Variabelen.Add(new global::FenteNia.DhReVariabele { Naam = "InstantieDakkapel", Waarde = kapel });
+            recept.Variabelen.Add(new global::FenteNia.DhReVariabele { Naam = global::FenteNia.DhReOperatieDakkapelMaterialisatie.TypeDakkapel, Waarde = soort, WaardeType = eItemWaardeType.DhString });
+            recept.Variabelen.Add(new global::FenteNia.DhReVariabele { Naam = global::FenteNia.DhReOperatieDakkapelMaterialisatie.DhgUit, WaardeType = eItemWaardeType.DhGeometrie });
+            new global::FenteNia.DhReOperatieDakkapelMaterialisatie().VoerUit(recept);
+            return recept;
+        }
+
         // the front frame's build-up: bottom, right, left and top connection
         static readonly string[] mFrame = { "4764cfa6-5c43-42b7-9031-42df4842a639", "a0100dbb-3571-46ed-9068-ea7930b8684d", "918beb76-94b9-4ff7-991f-74dcfde51c7a", "7f3e1db6-4b2a-4a52-b070-495a798d2064" };
 
@@ -57,8 +77,10 @@ namespace Examples
         static void Deel(DhModel model, DhInstantie ouder, string id, string[] delen)
         {
             DhInstantie deel = Trap.Instantie(model, "deel", delen.Select(d => Trap.Def(model, new Guid(d), null, null))
-                .Append(Trap.Def(model, Guid.Parse("00000000-0000-0000-0000-0000000000d1"), "dikte", eItemWaardeType.DhDouble)).ToArray());
+                .Append(Trap.Def(model, Guid.Parse("00000000-0000-0000-0000-0000000000d1"), "dikte", eItemWaardeType.DhDouble))
+                .Append(Trap.Def(model, Guid.Parse("00000000-0000-0000-0000-0000000000a1"), "geometrie", eItemWaardeType.DhGeometrie)).ToArray());
             deel.Items["dikte"].Waarde = 50.0;
+            deel.Items["geometrie"].Waarde = new DhGeGeometrie();
             foreach (string d in delen) Deel(model, deel, d, new string[0]);
             var r = new DhRelatie();
             r.Add(deel.ObjectId);

@@ -2110,6 +2110,15 @@ namespace DhGeometrie
 					return ("3D");
 				case SnedeType.Dakrand:
 					return ("dakrand");
+				// the sections a dormer (024) draws in
+				case SnedeType.Wand:
+					return ("wand");
+				case SnedeType.Dak:
+					return ("dak");
+				case SnedeType.Dwarsdoorsnede:
+					return ("dwarsdoorsnede");
+				case SnedeType.Plattegrond:
+					return ("plattegrond");
 
 				default:
 					throw(new DhException("Ongeldig snedetype"));
