@@ -2924,7 +2924,7 @@ namespace Regelgeving
         {
             Boolean result = false;
 
-            // The soort starts empty, so an instance that is neither OfBestaand nor Bouwdeel
+            // The soort starts empty, so an instance that is neither an onderdeel (OD) nor a bouwdeel (BD)
             // returns false.
             string soort = "";
             string soortType;
