@@ -151,7 +151,7 @@ namespace DhObject
         {
             get
             {
-                return DorviNo.DhDbKlasseType.Bo;
+                return DorviNo.DhDbKlasseType.Bouwobject;
             }
         }
         public virtual bool IsEnkelvoudig

@@ -26,7 +26,7 @@ namespace DhObject
         private const string mKlasseNaam = "DhObject.DhDbObject";
 
         private string mNaam;
-        private DhDbKlasseEnum mKlasse = DhDbKlasseEnum.Onbekend;
+        private DhDbKlasseEnum mKlasse = DhDbKlasseEnum.Onbepaald;
         private string mNaamTaalRegel;
         private string mSynoniemen;
         private string mSynoniemenTaalRegel;
@@ -45,7 +45,7 @@ namespace DhObject
             : base()
         {
             mNaam = "<Nieuw>";
-            mKlasse = DhDbKlasseEnum.Onbekend;
+            mKlasse = DhDbKlasseEnum.Onbepaald;
             mNaamTaalRegel = "";
             mSynoniemen = "";
             mSynoniemenTaalRegel = "";
@@ -97,7 +97,7 @@ namespace DhObject
             : base(id)
         {
             mNaam = "<Nieuw>";
-            mKlasse = DhDbKlasseEnum.Onbekend;
+            mKlasse = DhDbKlasseEnum.Onbepaald;
             mNaamTaalRegel = "";
             mSynoniemen = "";
             mSynoniemenTaalRegel = "";
@@ -115,7 +115,7 @@ namespace DhObject
             : base(id)
         {
             mNaam = Naam;
-            mKlasse = DhDbKlasseEnum.Onbekend;
+            mKlasse = DhDbKlasseEnum.Onbepaald;
             mNaamTaalRegel = "";
             mSynoniemen = "";
             mSynoniemenTaalRegel = "";
@@ -176,7 +176,7 @@ namespace DhObject
             }
             set
             {
-                if (mKlasse == DhDbKlasseEnum.Onbekend)
+                if (mKlasse == DhDbKlasseEnum.Onbepaald)
                 {
                     mKlasse = value;
                     mNaamTaalRegel = GeefStandaardTaalregel();
@@ -1194,16 +1194,16 @@ namespace DhObject
             DhDbObjectType c = AldeRenDictionary.ObjectType(mKlasse);
             if (c == null)
             {
-                return DhDbKlasseEnum.Onbekend;
+                return DhDbKlasseEnum.Onbepaald;
             }
             DhDbObjectType d = AldeRenDictionary.ObjectTypeOpDeelItemGuid(DeelGuid);
             if (d == null)
             {
-                return DhDbKlasseEnum.Onbekend;
+                return DhDbKlasseEnum.Onbepaald;
             }
             if (d.BOTIndex != c.KlasseIndex)
             {
-                return DhDbKlasseEnum.Onbekend;
+                return DhDbKlasseEnum.Onbepaald;
             }
             return d.KlasseEnum;
         }

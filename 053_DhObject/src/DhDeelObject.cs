@@ -175,7 +175,7 @@ namespace DhObject
         {
             get
             {
-                return DhDbKlasseType.DhDeelObject;
+                return DhDbKlasseType.Deelobject;
             }
         }
 

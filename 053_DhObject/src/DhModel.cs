@@ -2041,11 +2041,11 @@ namespace DhObject
 
             switch (ObjectType.DbKlasseType)
             {
-                case DhDbKlasseType.BouwObject:
+                case DhDbKlasseType.Bouwobject:
                     return new DhBouwObject(KlasseEnum);
-                case DhDbKlasseType.DeelObject:
+                case DhDbKlasseType.Deelobject:
                     return MaakObject(KlasseEnum, ObjectType.DbDeelobjectType);
-                case DhDbKlasseType.ModelInfo:
+                case DhDbKlasseType.Modelinfo:
                     return new DhModelInfo();
                 default:
                     throw new DhException("Object van onverwachte klasse");
@@ -2134,13 +2134,13 @@ namespace DhObject
         {
             switch (DeelObjectType)
             {
-                case DhDbDeelobjectType.DeelObject:
+                case DhDbDeelobjectType.Deelobject:
                     return new DhDeelObject(KlasseEnum);
                 case DhDbDeelobjectType.GroepsKenmerk:
                     return new DhGroepsKenmerk(KlasseEnum);
                 case DhDbDeelobjectType.Kenmerk:
                     return new DhKenmerk(KlasseEnum);
-                case DhDbDeelobjectType.OpbouwObject:
+                case DhDbDeelobjectType.Opbouw:
                     return new DhOpbouwObject(KlasseEnum);
                 default:
                     throw new DhException("Object van onverwacht deelobjecttypetype");

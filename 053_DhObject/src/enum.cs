@@ -65,8 +65,6 @@ namespace DhObject
     {
         Klassiek,
         Stramien,
-        IfcModelType,
-        BasisModel = Klassiek,
-        Classic = Klassiek
+        IfcModelType
     }
 }

@@ -276,7 +276,7 @@ namespace TelroRixUI
 
 				this.viewer.AfbeeldDefinities = geometrie.AfbeeldDefinities;
 				DhGe2DModel model = ((DhGeElementen)geometrie.Snedes[SnedeType.HorizontaleSnede]).GeefAfbeeldModel() as DhGe2DModel;
-				DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(model, geometrie, false, GebruikerSmaakType.Neutraal);
+				DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(model, geometrie, false, GebruikerSmaakType.Onbepaald);
 
 				this.viewer.Model = model;
 				List<DhGeLaag> alleLagen = FenleRexToolForms.LagenForm.VerzamelLagen(model).ToList();

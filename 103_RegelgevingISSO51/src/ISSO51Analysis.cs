@@ -1030,7 +1030,7 @@ namespace Regelgeving.ISSO51
             {
                 myRoomType = RoomType.Other;
             }
-            else if (BuildingModel.ModelType == InstantiesModelType.BasisModel)
+            else if (BuildingModel.ModelType == InstantiesModelType.Klassiek)
             {
                 DhBasisGuidLijst DeelObjecten = ((DhBouwObject)BuildingModel.GeefInstantie(RoomId)).GeefDeelObjectIds();
 

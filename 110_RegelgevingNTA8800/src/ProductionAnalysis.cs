@@ -25,7 +25,7 @@ namespace Regelgeving.NTA8800
         {
             // Classic models take panels from the system relations; all other model types take
             // panels grouped per construction.
-            if (Model.ModelType == InstantiesModelType.Classic)
+            if (Model.ModelType == InstantiesModelType.Klassiek)
             {
                 return CollectProductionSystemClassic(Model, SystemIds, Result);
             }

@@ -163,7 +163,7 @@ namespace RevitDBBImport {
         #endregion
 
         public Autodesk.Revit.UI.Result meetFilledRegion(FilledRegion fr, DhBerichtMeetVerzoekNaarCAD MetenBericht) {
-            this.meetResultaat.Afzender = ePostAdres.afCAD;
+            this.meetResultaat.Afzender = ePostAdres.DhACAD;
             this.meetResultaat.Ontvanger = ePostAdres.afDhRevitDBBImport;
             this.meetResultaat.SessieID = MetenBericht.SessieID;
             AddedElements.Clear();

@@ -99,7 +99,7 @@ namespace RevitDBBImport
                                 DhGeAfbeeldInfo afbeeldInfo = new DhGeAfbeeldInfo();
                                 DhGeInvalshoek invalshoek = new DhGeInvalshoek();
                                 invalshoek.Dimensie = DimensieType.Dimensie3D;
-                                invalshoek.GebruikerSmaak = GebruikerSmaakType.Neutraal;
+                                invalshoek.GebruikerSmaak = GebruikerSmaakType.Onbepaald;
                                 DhGeTekenStijl TekenStijl = styleDef.ZoekTekenStijlDef(afbeeldInfo, invalshoek).TekenStijl;
                                 originStamp = new DhGeAfbeeldStempel3D();
                                 DhGeVlakTexture texture;

@@ -45,7 +45,7 @@ namespace DhTests.DhDbData
 
             public Guid Container(DhDbKlasseEnum Klasse)
             {
-                bool IsBot = AldeRenDictionary.ObjectType(Klasse).DbKlasseType == DhDbKlasseType.Entiteit;
+                bool IsBot = AldeRenDictionary.ObjectType(Klasse).DbKlasseType == DhDbKlasseType.Bouwobject;
                 return Ao(Klasse, "IC " + Klasse, IsBot ? DhDbAlgObjectType.ItemContainerBouwobject : DhDbAlgObjectType.ItemContainerDeelobject);
             }
 

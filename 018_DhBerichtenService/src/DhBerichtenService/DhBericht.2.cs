@@ -25,7 +25,7 @@ public enum ePostAdres
 	Powerbuilder, MicroStation, apDHObjectBrowserMetCAD, apDHObjectBrowserMetKAD, apDHObjectBrowserMetProduct, apDHObjectBrowserMetWarehouse,
 	Revit = DhRevit, dhaRevit = DhRevit, CAD = DhRevit,
 	// the senders and receivers that 118's conversion and measuring name
-	afCAD = DhACAD, afDhRevitDBBImport = DhRevit, CADCoordinator, AutocadAddInApplicatie, STABU_Assemblage, _PpsPostAdres, dpLabelBijKoppelVlak
+	afDhRevitDBBImport = DhRevit, CADCoordinator = apDHObjectBrowserMetWarehouse + 1, AutocadAddInApplicatie, STABU_Assemblage, _PpsPostAdres, dpLabelBijKoppelVlak
 }
 /// <summary>
 /// Sequential layout with pointer-sized dwData and lpData mirrors the native COPYDATASTRUCT. cbData

@@ -34,7 +34,7 @@ namespace JalviRix.BouwModel
         {
             get
             {
-                return DhObjectType.DbDeelobjectType == DhDbDeelobjectType.Groepskenmerk;
+                return DhObjectType.DbDeelobjectType == DhDbDeelobjectType.GroepsKenmerk;
             }
         }
 

@@ -428,7 +428,7 @@ namespace DhDbData
           DhDbKlasseRec KlasseRec = AoRec.GeefKlasseRec();
           // Selected company building objects go before all other objects. Their processing is the
           // start point, and products are pulled along with them.
-          if (AoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject && KlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.Bedrijf)
+          if (AoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject && KlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED)
             {
             TeMergenBronAlgObjecten.Add(new DhDbAlgObjectInfo(AoRec, true, i.ToString())); // Bedrijf-BOs eerst
             }
@@ -900,7 +900,7 @@ namespace DhDbData
 
             DhDbAlgObjectRec BronBoAoRec;
             DhDbKlasseRec    BronBoKlasseRec;
-            if (BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.CustomisableLeaf)
+            if (BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
               {
               // Ga uit van TP, vind bijbehorende DO, vind bijbehorende BO
               DhDbLog.LogAssert(BronProdKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.Bedrijfsproduct, "DBMERGETL_VEVWBBP_DOTNOTBEDNM");
@@ -916,13 +916,13 @@ namespace DhDbData
             else
               {
               // Ga uit van BBP = TP
-              DhDbLog.LogAssert(BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.TpLeaf, "DBMERGETL_VEVWBBP_NOTBOT");
+              DhDbLog.LogAssert(BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject, "DBMERGETL_VEVWBBP_NOTBOT");
               BronBoKlasseRec = BronProdKlasseRec;
               BronBoAoRec     = BronProdAoRec;
               }
 
             // Bedrijf-BO
-            DhDbLog.LogAssert(BronBoKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.Bedrijf, "DBMERGETL_VEVWBBP_BOTNOTBED");
+            DhDbLog.LogAssert(BronBoKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED, "DBMERGETL_VEVWBBP_BOTNOTBED");
             DhDbLog.LogAssert(BronBoAoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject, "DBMERGETL_VEVWBBP_NOTBO");
 
             // 7) Verwerk bedrijfs-BO, behalve als het startpunt zelf het betreft

@@ -197,7 +197,7 @@ namespace DhDbData
             DhDbKlasseType dbKlasseType = dhObject.DbKlasseType;
             // A class of type Eenheid is checked through its BOT entry instead, and that entry
             // must be an Entiteit.
-            bool flag3 = dbKlasseType != DhDbKlasseType.Eenheid;
+            bool flag3 = dbKlasseType != DhDbKlasseType.Deelobject;
             if (!flag3)
             {
                 int key = dhObject.BOTIndex;
@@ -207,7 +207,7 @@ namespace DhDbData
                     throw new DhDbException("ITEM_CONCONS_KLASSE2", DhDbLogSeverity.Error, string.Concat(new object[] { "Item [", this.Naam, "]{", this.Id.ToString(), "} heeft onbekende Bot: nr=", key.ToString() }), null);
                 }
             }
-            DhDbLog.LogAssert(dhObject.DbKlasseType == DhDbKlasseType.Entiteit, "ITEM_CONCONS_KLASSETP1");
+            DhDbLog.LogAssert(dhObject.DbKlasseType == DhDbKlasseType.Bouwobject, "ITEM_CONCONS_KLASSETP1");
             if (flag3)
             {
                 // A class that is not an Eenheid may only carry Eigenschap, Eis, Opbouw or

@@ -172,7 +172,7 @@ namespace DhDbData
 				
 				// Starts at the value after K00, which matches bit 0 under the n-1 mapping.
 				// Example: bits 0b101 print as "|<value 1>|<value 3>|".
-				DhDbKlasseEnum CurBotEnum= DhDbKlasseEnum.K00_LayerKlasse + 1;
+				DhDbKlasseEnum CurBotEnum= DhDbKlasseEnum.Onbepaald + 1;
 				string BotVerzamelingStr= "|";
 				uint Tmp= this.BotVerzameling;
 				do
@@ -1605,7 +1605,7 @@ namespace DhDbData
 			DhDbKlasseBasisRec CurBasisKlasseRec= DhDbKlasseSet.VerzamelingBasis[(int) DoCriterium.DotKlasseEnum];
 
 			DhDbLog.LogAssert(CurBasisKlasseRec != null, "ZOEKAPI_PDOZKCT_NOTKLAS");
-			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.DEEL, "ZOEKAPI_PDOZKCT_NOTDOT");
+			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.Deelobject, "ZOEKAPI_PDOZKCT_NOTDOT");
 
 			// A first criterion on a Virgin session must be positive. Positive criteria are not
 			// accepted once negative criteria are active.
@@ -1640,12 +1640,12 @@ namespace DhDbData
 					// Bedrijf mode stays possible only while every criterion belongs to the
 					// bedrijf type. One criterion on another type turns it off for the next virgin
 					// propagation.
-					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.K04_Bedrijf)
+					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.BED)
 						ZoekSessie.VoerVirginPropagatieUitInBedrijfModus= false;
 					break;
 
 				case DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.VirginMetCriteria:
-					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.K04_Bedrijf)
+					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.BED)
 						ZoekSessie.VoerVirginPropagatieUitInBedrijfModus= false;
 					break;
 
@@ -1677,7 +1677,7 @@ namespace DhDbData
 			DhDbKlasseBasisRec CurBasisKlasseRec= DhDbKlasseSet.VerzamelingBasis[(int) NegDoCriterium.DotKlasseEnum];
 
 			DhDbLog.LogAssert(CurBasisKlasseRec != null, "ZOEKAPI_PNDOZKCT_NOTKLAS");
-			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.DEEL, "ZOEKAPI_PNDOZKCT_NOTDOT");
+			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.Deelobject, "ZOEKAPI_PNDOZKCT_NOTDOT");
 
 			// Negative criteria are accepted only on a propagated session or on one that already
 			// has negative criteria.
@@ -1760,9 +1760,9 @@ namespace DhDbData
 			DhDbKlasseBasisRec CurEigBasisKlasseRec;
 			// A property on a deelobject class is attributed to that class's bouwobject type. A
 			// property on a bouwobject class is attributed to the class itself.
-			if (BasisKlasseRecTmp.KlasseType == DhDbKlasseType.BOUW)
+			if (BasisKlasseRecTmp.KlasseType == DhDbKlasseType.Bouwobject)
 				CurEigBasisKlasseRec= BasisKlasseRecTmp;
-			else if (BasisKlasseRecTmp.KlasseType == DhDbKlasseType.DEEL)
+			else if (BasisKlasseRecTmp.KlasseType == DhDbKlasseType.Deelobject)
 				CurEigBasisKlasseRec= BasisKlasseRecTmp.BotKlasseBasisRec;
 			else
 			{
@@ -1771,7 +1771,7 @@ namespace DhDbData
 			}
 
 			// Used below. Only bedrijf properties keep bedrijf-mode propagation possible.
-			bool IsBedrijfEigItem= (CurEigBasisKlasseRec.KlasseEnum == DhDbKlasseEnum.K04_Bedrijf);
+			bool IsBedrijfEigItem= (CurEigBasisKlasseRec.KlasseEnum == DhDbKlasseEnum.BED);
 
 			if (CurEigItemKlasseEnum != DhDbKlasseEnum.K67_MatGroep)
 				ZoekSessie.ErWasNonMatgrsCriterium= true;
@@ -1861,7 +1861,7 @@ namespace DhDbData
 						if (CurKlasseRec == null)
 							throw new DhDbException("ZOEKAPI_GFZKRS_NOKLAS", DhDbLogSeverity.Warning, "Bouwobjecttype onbekend: " +CurBouwobjectType.ToString(), null);
 
-						if (CurKlasseRec.KlasseBasisRec.KlasseType != DhDbKlasseType.BOUW)
+						if (CurKlasseRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Bouwobject)
 							throw new DhDbException("ZOEKAPI_GFZKRS_NOBOT", DhDbLogSeverity.Warning, "Bouwobjecttype fout: " +CurBouwobjectType.ToString() +" " +CurKlasseRec.KlasseBasisRec.KlasseType.ToString(), null);
 					}
 				}
@@ -1884,7 +1884,7 @@ namespace DhDbData
 			DhDbKlasseEnum DotKlasseEnum= GeefDoInfoZoekDeelOpdracht.DotKlasseEnum;
 			DhDbKlasseBasisRec CurBasisKlasseRec= DhDbKlasseSet.VerzamelingBasis[(int) DotKlasseEnum];
 			DhDbLog.LogAssert(CurBasisKlasseRec != null, "ZOEKAPI_GFDOINFO_NOTKLAS");
-			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.DEEL, "ZOEKAPI_GFDOINFO_NOTDOT");
+			DhDbLog.LogAssert(CurBasisKlasseRec.KlasseType == DhDbKlasseType.Deelobject, "ZOEKAPI_GFDOINFO_NOTDOT");
 
 			// DO info is meaningful only after propagation. The assert logs but execution
 			// continues.
@@ -2004,9 +2004,9 @@ namespace DhDbData
 				DhDbLog.LogAssert(CurBasisKlasseRec != null, "ZOEKAPI_GSDSVEI_NOTKLAS");
 
 				DhDbKlasseBasisRec CurEigBasisKlasseRec;
-				if (CurBasisKlasseRec.KlasseType == DhDbKlasseType.BOUW)
+				if (CurBasisKlasseRec.KlasseType == DhDbKlasseType.Bouwobject)
 					CurEigBasisKlasseRec= CurBasisKlasseRec;
-				else if (CurBasisKlasseRec.KlasseType == DhDbKlasseType.DEEL)
+				else if (CurBasisKlasseRec.KlasseType == DhDbKlasseType.Deelobject)
 					CurEigBasisKlasseRec= CurBasisKlasseRec.BotKlasseBasisRec;
 				else
 				{

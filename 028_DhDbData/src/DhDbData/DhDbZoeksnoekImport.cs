@@ -211,8 +211,8 @@ namespace DhDbData
                     int ItemIxx = (int)ItemIndexHash[ItemRec.Naam];
                     DhDbKlasseRec DotKlasseRec = ItemRec.HoortBijKlasse;
                     DhDbLog.LogAssert(DotKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject, "ZOSNIMP_IDUZST_NOTDOT");
-                    DhDbLog.LogAssert(DotKlasseRec.KlasseBasisRec.DeelobjectType != DhDbDeelobjectType.Nietconstructief, "ZOSNIMP_IDUZST_KNMRDOT");
-                    DhDbLog.LogAssert(DotKlasseRec.KlasseBasisRec.DeelobjectType != DhDbDeelobjectType.GeklonteNietconstructief, "ZOSNIMP_IDUZST_GKNMRDOT");
+                    DhDbLog.LogAssert(DotKlasseRec.KlasseBasisRec.DeelobjectType != DhDbDeelobjectType.Kenmerk, "ZOSNIMP_IDUZST_KNMRDOT");
+                    DhDbLog.LogAssert(DotKlasseRec.KlasseBasisRec.DeelobjectType != DhDbDeelobjectType.GroepsKenmerk, "ZOSNIMP_IDUZST_GKNMRDOT");
                     DhDbKlasseRec BotKlasseRec = DotKlasseRec.BouwobjectKlasse;
                     DhDbLog.LogAssert(BotKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject, "ZOSNIMP_IDUZST_NOTBOT");
                     DhDbLog.QTrace("BOT=" + BotKlasseRec.KlasseBasisRec.NaamAfkorting + " DOT=" + DotKlasseRec.KlasseBasisRec.NaamAfkorting + " ITEM=[" + ItemRec.Naam + "]");

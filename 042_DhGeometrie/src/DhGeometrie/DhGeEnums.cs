@@ -115,8 +115,7 @@ namespace DhGeometrie
     Technisch,
     Presentatie,
     Onbepaald,
-    Laatste,
-    Neutraal = Onbepaald
+    Laatste
   }
   [System.Runtime.InteropServices.Guid("7DF58346-9578-4FBB-9C75-DF059305CB3B")]
   public

@@ -401,7 +401,7 @@ namespace DhDbData.HealthChecks
       int[] dotpos = new int[DhDbKlasseSet.MaxAantDotsInBots];
       DhDbAlgObjectRec[] MappedDOTobjecten = new DhDbAlgObjectRec[DhDbKlasseSet.MaxAantDotsInBots];
 
-      DhDbKlasseTypeRec KlTpRec = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.SysteemelementKlasse];
+      DhDbKlasseTypeRec KlTpRec = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.Bouwobject];
       foreach (DhDbKlasseRec KlasseRec in KlTpRec.RelatieKlasseType2KlasseRec)
       {
         int AantDOTs = KlasseRec.KlasseBasisRec.AantDeelobjectTypen;

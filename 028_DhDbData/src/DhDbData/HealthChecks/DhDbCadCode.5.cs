@@ -36,8 +36,8 @@ namespace DhDbData.HealthChecks
             if (HC.MemDbpManager.ZOEKMODUS)
             { throw new DhDbException("CADCODE_CHKXPGRDB_MEMDBZKMOD", DhDbLogSeverity.Minor, "Test mag niet als MemoryDatabase-zoekmodus actief is voor DB",null); }
 
-            DhDbKlasseRec DotRec = GetKlasseRec(DhDbKlasseEnum.Dot, DhDbKlasseType.eigenschap);
-            DhDbKlasseRec DotMatRec = GetKlasseRec(DhDbKlasseEnum.DotMat, DhDbKlasseType.eigenschap);
+            DhDbKlasseRec DotRec = GetKlasseRec(DhDbKlasseEnum.Dot, DhDbKlasseType.Deelobject);
+            DhDbKlasseRec DotMatRec = GetKlasseRec(DhDbKlasseEnum.DotMat, DhDbKlasseType.Deelobject);
             DhDbItemRec MatGrsSteenachtig = null;
 			DhDbItemRec MatGrsCadCode = null;
 			DhDbItemRec MatGrsAlfaCode = null;

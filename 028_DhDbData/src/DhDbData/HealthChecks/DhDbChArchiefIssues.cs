@@ -42,10 +42,10 @@ namespace DhDbData.HealthChecks
             int bedPopOpbouwExtraInRange = 10;
             int bedPopExtValMax = Int32.MinValue;
 
-            DhDbKlasseRec BotBedRec   = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BedrijfBO];
+            DhDbKlasseRec BotBedRec   = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BED];
             DhDbLog.LogAssert(BotBedRec.KenmerkDot == null,      "CHARCHISU_CHARCHISU_BEDKDOT");
             DhDbLog.LogAssert(BotBedRec.GroepsKenmerkDot == null, "CHARCHISU_CHARCHISU_BEDGDOT");
-            DhDbKlasseRec BotBedNmRec = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BedrijfNMDO];
+            DhDbKlasseRec BotBedNmRec = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BEDNM];
             int           BedNmDotInBotIndex = BotBedNmRec.KlasseBasisRec.DotInBotItemIdVolgNr;
             DhDbLog.LogAssert(BotBedNmRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Bednm, "CHARCHISU_CHARCHISU_BEDNMDOTDOTP");
             foreach (var DotRec in BotBedRec.OmvatDeelobjectKlassen)
@@ -93,11 +93,11 @@ namespace DhDbData.HealthChecks
                     {
                     DhDbKlasseEnum bot = eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseEnum;
                     DhDbAlgObjectType itemCO;
-                    if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.KC_SO)
+                    if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject)
                         {
                         itemCO = DhDbAlgObjectType.ItemContainerBouwobject;
                         }
-                    else if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.KC_DO)
+                    else if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
                         {
                         itemCO = DhDbAlgObjectType.ItemContainerDeelobject;
                         }
@@ -155,7 +155,7 @@ namespace DhDbData.HealthChecks
                         }
                     }
                 }
-            DhDbKlasseTypeRec SoKtRec = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.KC_SO];
+            DhDbKlasseTypeRec SoKtRec = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.Bouwobject];
             for (int i = 0; i < SoKtRec.RelatieKlasseType2KlasseRec.Length; i++)
                 {
                 DhDbKlasseRec SoKlRec  = SoKtRec.RelatieKlasseType2KlasseRec[i];
@@ -172,7 +172,7 @@ namespace DhDbData.HealthChecks
                     DhDbKlasseEnAoTypeRec kdEnBoKlAoRec = SoKlRec.GeefKlasseEnAoTypeRec(BoAoTypeRec);
                     if (kdEnBoKlAoRec.QOmvatAlgObjecten != null)
                         {
-                        bool isKlasseBedrijf = SoKlRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BedrijfBO;
+                        bool isKlasseBedrijf = SoKlRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED;
 
                         DhDbItemRec maArchDatItemRec = arrBotMaArchDatItemRow[(int)(SoKlRec.KlasseBasisRec.KlasseEnum) - klasseNrReduktieOpItemArrayIndex];
                         string bo1MoetArchDatEigHebbenStr = null;
@@ -260,7 +260,7 @@ namespace DhDbData.HealthChecks
                                             }
                                         /// testen: DOT-fiat met tenminste 1 DO
                                         ///////////////////////////
-                                        if (maArchDatItemRec.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.KC_DO)
+                                        if (maArchDatItemRec.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
                                             {
                                             int CoDotInBotIdVolgNr = maArchDatItemRec.HoortBijKlasse.KlasseBasisRec.DotInBotItemIdVolgNr;
                                             DhDbDeelobjectItemRelatieRec doItemRel0 = BoRec.DeelobjectItemRelatieRow[CoDotInBotIdVolgNr];

@@ -41,7 +41,7 @@ internal void CheckBedrijfsvlaggen(string HcNaam,ref int AantError,ref string Ex
 			 DhDbLog.LogError("CHBEDVLG_CHBEDVLAG_KLASERR1",DhDbLogSeverity.Severe,
 			 	"Item "+ItemStr+" gekoppeld aan foute klasse: "+KlRc.KlasseBasisRec.KlasseEnum.ToString());
 			}
-		 DhDbLog.LogAssert(KlRc.KlasseBasisRec.KlasseType==DhDbKlasseType.Eigenschap,"CHBEDVLG_CHBEDVLAG_NOTDOT");
+		 DhDbLog.LogAssert(KlRc.KlasseBasisRec.KlasseType==DhDbKlasseType.Deelobject,"CHBEDVLG_CHBEDVLAG_NOTDOT");
 		 DhDbLog.LogAssert(KlRc.KlasseBasisRec.DeelobjectType==DhDbDeelobjectType.Bedrijfsvlag,"CHBEDVLG_CHBEDVLAG_NOTOPBDOT");
 		 // The queue is circular: walking starts at Next and stops when it returns to QHead, so an
 		 // empty queue runs no iterations.

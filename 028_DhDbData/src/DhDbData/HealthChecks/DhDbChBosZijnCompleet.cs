@@ -47,7 +47,7 @@ internal void CheckBouwobjectenZijnCompleet(string HcNaam,ref int AantError,ref 
 					 	 AantError++;
 						}
 					 DhDbKlasseRec KlasRec=AlgRc.GeefKlasseRec(); 
-					 DhDbLog.LogAssert(KlasRec.KlasseBasisRec.KlasseType==DhDbKlasseType.Bouwobjecttype,"CHBOSCMPLT_CHBOZC_NOTBOT");
+					 DhDbLog.LogAssert(KlasRec.KlasseBasisRec.KlasseType==DhDbKlasseType.Bouwobject,"CHBOSCMPLT_CHBOZC_NOTBOT");
 					 // Bouwobjecttypen kunnen in systemen enkel bestaan en uitgegeven worden, 
 					 // wanneer ze KOMPLEET zijn, d.w.z. 
 					 // Alle gekoppelde Items zijn compleet, d.w.z.

@@ -54,7 +54,7 @@ namespace DhDbData.HealthChecks
           for (DhDbQueueItem AlgosBwQueueItem=KlasseEnAoTypeRec.QOmvatAlgObjecten.Next;  AlgosBwQueueItem!=AlgosBwQueueItem.QHead; AlgosBwQueueItem=AlgosBwQueueItem.Next) {
             DhDbAlgObjectRec BoSjRec = (DhDbAlgObjectRec)AlgosBwQueueItem.Data;
             DhDbKlasseRec KlasseRec = BoSjRec.GeefKlasseRec();
-            DhDbLog.LogAssert(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Algemeen, "CHOVTOPBEIG_CHOVRTLOE_NOTDOT");
+            DhDbLog.LogAssert(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject, "CHOVTOPBEIG_CHOVRTLOE_NOTDOT");
             // Objects whose class is of deelobject type Objekt are skipped entirely.
             if (KlasseRec.KlasseBasisRec.DeelobjectType != DhDbDeelobjectType.Objekt) {
               bool HebIkEenDTB = (KlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Deeltekening);

@@ -52,7 +52,7 @@ namespace DhDbData.HealthChecks
                         {
                             DhDbAlgObjectRec BoAoRec = (DhDbAlgObjectRec)Qi.Data;
                             DhDbKlasseRec BoKgRec = BoAoRec.GeefKlasseRec();
-                            DhDbLog.LogAssert((BoKgRec.KlasseBasisRec.KlasseType == DhDbKlasseType.AoType), "CHTVKMOPBBO_COTKEOBO_NOTBOT"); // zou in check Bouwobjecttypen al afgegeven gaat worden
+                            DhDbLog.LogAssert((BoKgRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject), "CHTVKMOPBBO_COTKEOBO_NOTBOT"); // zou in check Bouwobjecttypen al afgegeven gaat worden
 
                             // in BoKgRec zitten alle Items van het Bouwobject, dus het aantal Kolommen, even als in de BO!
                             int AantDoirCol = BoKgRec.KlasseBasisRec.AantDeelobjectTypen;

@@ -70,9 +70,9 @@ namespace DhDbData.HealthChecks
                     clsRecBovenObject = BovenAoRec.GeefKlasseRec();
                     // The owner class and the item class are asserted to be top-object classes. An
                     // assert failure does not stop the check.
-                    DhDbLog.LogAssert(clsRecBovenObject.KlasseBasisRec.KlasseType == DhDbKlasseType.BovenObject, "DEFLTOPBW_CHDFTOPB_BOVENKLS");
+                    DhDbLog.LogAssert(clsRecBovenObject.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject, "DEFLTOPBW_CHDFTOPB_BOVENKLS");
                     clsRecOpbouwItem = itemRec.HoortBijKlasse;
-                    DhDbLog.LogAssert(clsRecOpbouwItem.KlasseBasisRec.KlasseType == DhDbKlasseType.BovenObject, "DEFLTOPBW_CHDFTOPB_ITEMKLS");
+                    DhDbLog.LogAssert(clsRecOpbouwItem.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject, "DEFLTOPBW_CHDFTOPB_ITEMKLS");
 
                     DhDbKlasseRec BovenBotKlasse = clsRecBovenObject.BouwobjectKlasse;
                     DhDbKlasseRec OpbouwBotKlasse = clsRecOpbouwItem.BouwobjectKlasse;

@@ -307,7 +307,7 @@ namespace DhDbData.HealthChecks
 
             DhDbKlasseRec BotRec_VBOTVIATKRL = ItemRec.HoortBijKlasse;
 
-            DhDbLog.LogAssert(BotRec_VBOTVIATKRL.KlasseBasisRec.KlasseType == DhDbKlasseType.Terminaal, "EIGSVBOS_RAPEGITVBO_NOTDOT");
+            DhDbLog.LogAssert(BotRec_VBOTVIATKRL.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject, "EIGSVBOS_RAPEGITVBO_NOTDOT");
             DhDbLog.LogAssert((BotRec_VBOTVIATKRL.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.BasisDO) || (BotRec_VBOTVIATKRL.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepsKenmerkDO) || (BotRec_VBOTVIATKRL.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.KenmerkDO), "EIGSVBOS_RAPEGITVBO_DOTTP");
             // The property's class must be a terminal sub-part class that belongs to the same
             // object class as the product.

@@ -257,9 +257,9 @@ namespace DhDbData.MemoryDb
             bool[] AlgObjectTypenVerwerkt = new bool[this.Verzameling.Length];
             // Each type may belong to one family only; InitSub asserts this through
             // AlgObjectTypenVerwerkt, so listing a type in two families fails here.
-            this.InitSub(AlgObjectTypenInBoFamilie, DorviNo.DhDbKlasseType.Bo, AlgObjectTypenVerwerkt, KlasseTypeSet);
-            this.InitSub(AlgObjectTypenInDoFamilie, DorviNo.DhDbKlasseType.Do, AlgObjectTypenVerwerkt, KlasseTypeSet);
-            this.InitSub(AlgObjectTypenInModFamilie, DorviNo.DhDbKlasseType.Mod, AlgObjectTypenVerwerkt, KlasseTypeSet);
+            this.InitSub(AlgObjectTypenInBoFamilie, DorviNo.DhDbKlasseType.Bouwobject, AlgObjectTypenVerwerkt, KlasseTypeSet);
+            this.InitSub(AlgObjectTypenInDoFamilie, DorviNo.DhDbKlasseType.Deelobject, AlgObjectTypenVerwerkt, KlasseTypeSet);
+            this.InitSub(AlgObjectTypenInModFamilie, DorviNo.DhDbKlasseType.Modelinfo, AlgObjectTypenVerwerkt, KlasseTypeSet);
 
 
             //

@@ -613,7 +613,7 @@ namespace DhDbData.MemoryDb
 						DhDbAlgObjectRec DoRec;
 						MemDbpManager.AlgObjectSet.DHash.TryGetValue(DeelobjectId, out DoRec);
 						DhDbKlasseRec DoTRec = (DoRec == null) ? null : DoRec.GeefKlasseRec();
-						if (DoTRec == null || DoTRec.KlasseBasisRec.KlasseType != DhDbKlasseType.DeelobjectType) 
+						if (DoTRec == null || DoTRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Deelobject) 
 						{
 							DhDbInfoDoRelList = new List<DhDbInfoDeelobjectRelatie>(1);
 						}

@@ -181,7 +181,7 @@ namespace DhDbData.MemoryDb
 			if (mEigRec == null) return false;
 
 			DhDbKlasseRec KlasseRec = ((DhDbAlgObjectRec)mEigRec.QHoortBijAlgObject.QHead.Data).GeefKlasseRec();
-			return KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Obj && KlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Eig;
+			return KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject && KlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kenmerk;
     }
         
     internal bool HeeftWaarde

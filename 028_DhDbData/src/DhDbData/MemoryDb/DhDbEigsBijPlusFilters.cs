@@ -758,7 +758,7 @@ namespace DhDbData.MemoryDb
                     if ((ItemRec.Mark & ITEM_MARKS_KFBO_EIG) != 0)
                         {
                         DhDbKlasseRec BotRec = ItemRec.HoortBijKlasse;
-                        if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.SamengesteldeKlasse)
+                        if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Bouwobject)
                             { AantKfboBasisEigsAanBo += 1; }
                         }
                     }
@@ -1572,7 +1572,7 @@ namespace DhDbData.MemoryDb
                 DhDbKlasseRec BotRec = EigItemRec.HoortBijKlasse;
                 // Only DOT-item EIGs mark a DOT. EIGs on the BOT itself are checked per BO through
                 // BotKfboEigTeller.
-                if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Basisklasse)
+                if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Deelobject)
                     {
                     KfboHeeftFilterendeDotEig = true;
                     // Sets the mark with plain assignment. This runs before
@@ -1585,7 +1585,7 @@ namespace DhDbData.MemoryDb
             private void UpdateKfboEigTellers(DhDbItemRec EigItemRec)
                 {
                 DhDbKlasseRec BotRec = EigItemRec.HoortBijKlasse;
-                if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Basisklasse)
+                if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Deelobject)
                     {
                     // The DOT index of the item's class is the same index used for
                     // DeelobjectItemRelatieRow and DotMarkRow.
@@ -1860,7 +1860,7 @@ namespace DhDbData.MemoryDb
                 if ((ItemRec.Mark & ITEM_MARKS_KFBO_EIG) != 0)
                     {
                     DhDbKlasseRec BotRec = ItemRec.HoortBijKlasse;
-                    if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Basisklasse)
+                    if (BotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Deelobject)
                         {
                         // Only items of the DOT being checked count. KFBO-EIGs on other DOTs are
                         // ignored here.

@@ -298,7 +298,7 @@ namespace DhDbData.MemoryDb
            // Items of a class layered above a building-object type are checked against the
            // building-object class underneath it. That underlying class must itself be a
            // Bouwobject.
-           IsEenBotItem = (HbKlasse.KlasseBasisRec.KlasseType != DhDbKlasseType.GelaagdBovenBot);
+           IsEenBotItem = (HbKlasse.KlasseBasisRec.KlasseType != DhDbKlasseType.Deelobject);
 
            if (!IsEenBotItem) 
               HbKlasse = HbKlasse.BouwobjectKlasse;
@@ -453,7 +453,7 @@ namespace DhDbData.MemoryDb
           {
            DhDbKlasseRec Bot = HoortBijKlasse;
 
-           if (Bot.KlasseBasisRec.KlasseType == DhDbKlasseType.GelaagdBovenBot)
+           if (Bot.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
               Bot = Bot.BouwobjectKlasse;
 
            return Bot;

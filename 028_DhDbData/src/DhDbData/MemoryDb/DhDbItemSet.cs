@@ -816,7 +816,7 @@ namespace DhDbData.MemoryDb
 				{
 					DhDbKlasseRec kr = ir.HoortBijKlasse;
 					DhDbKlasseRec BotKRec;
-					if (kr.KlasseBasisRec.KlasseType == DhDbKlasseType.DOT)
+					if (kr.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
 					{
 						BotKRec = kr.BouwobjectKlasse;
 					}
@@ -1134,7 +1134,7 @@ namespace DhDbData.MemoryDb
 			}
 			DhDbKlasseRec kr = ir.HoortBijKlasse;
 			DhDbKlasseRec BotKRec;
-			if (kr.KlasseBasisRec.KlasseType == DhDbKlasseType.BOT)
+			if (kr.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject)
 			{
 				DhDbLog.LogAssert(ir.ItemType != DhDbItemType.Deelobject, "MDBITEMST_GFDOTBOT_ITMKLTP1");
 				BotKRec = kr;
@@ -1460,7 +1460,7 @@ namespace DhDbData.MemoryDb
 			{
 				DhDbItemRec ir = ItemSetIn[i];
 				DhDbKlasseRec kr = ir.HoortBijKlasse;
-				if (kr.KlasseBasisRec.KlasseType == DhDbKlasseType.DOT)
+				if (kr.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
 				{
 					kr = kr.BouwobjectKlasse;
 				}

@@ -270,7 +270,7 @@ namespace DhDbData.MemoryDb
             // A Did record links itself into its Bot. The Bot KlasseRec must already exist in
             // KlasseSet and must have its arrays allocated, so every Bot has to be constructed
             // before its Dids.
-            if (KlasseType == DhDbKlasseType.Did) // Bot: pointers beheren
+            if (KlasseType == DhDbKlasseType.Deelobject) // Bot: pointers beheren
             {
                 //Vul ook de Pull-pointer naar de bot/eigenschapklasse, waarvan deze dot deel van uitmaakt.
                 DhDbDeelobjectType       DotType   = KlasseBRec.DeelobjectType;
@@ -320,7 +320,7 @@ namespace DhDbData.MemoryDb
 
             // Only a Bot gets the two arrays, both sized by AantDots. For all other types
             // OmvatDeelobjectKlassenEboEvalOrder is never assigned and stays null.
-            if (KlasseType == DhDbKlasseType.Bot)
+            if (KlasseType == DhDbKlasseType.Bouwobject)
             {
                 OmvatDeelobjectKlassen               = new DhDbKlasseRec [AantDots];
                 OmvatDeelobjectKlassenEboEvalOrder   = new DhDbKlasseRec [AantDots];
@@ -364,7 +364,7 @@ namespace DhDbData.MemoryDb
             // het aantal DEELOBJECT_TYPES verlaagd.
             // als (not Toevoegen) SUBOBJECT_INSTANTIES
 
-            DhDbLog.LogAssert (KlasseBasisRec.KlasseType == DhDbKlasseType.Did, "MDBKLASRC_CODTDOIR_KLASTP");
+            DhDbLog.LogAssert (KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject, "MDBKLASRC_CODTDOIR_KLASTP");
 
             // On removal the count drops first and on adding it rises last, so the zero test below
             // is true for the first Doir added or the last one removed. Example: count 0, add
@@ -439,7 +439,7 @@ namespace DhDbData.MemoryDb
 
             if
             (
-                klasseType == DhDbKlasseType.Bot
+                klasseType == DhDbKlasseType.Bouwobject
             )
             {
                 // klasseEnum is written twice, first as its number and then as its enum name.
@@ -454,7 +454,7 @@ namespace DhDbData.MemoryDb
             }
             else if
             (
-                klasseType == DhDbKlasseType.Did
+                klasseType == DhDbKlasseType.Deelobject
             )
             {
                 lijn =

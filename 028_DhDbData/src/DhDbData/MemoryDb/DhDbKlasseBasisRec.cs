@@ -94,7 +94,7 @@ namespace DhDbData.MemoryDb
 						BotKlasseBasisRec.DotPermutatieKmEerst[ 0 ] = DotInBotItemIdVolgNr;
 					}
 				}
-				else if ( DeelobjectType == DhDbDeelobjectType.Groepskenmerk )
+				else if ( DeelobjectType == DhDbDeelobjectType.GroepsKenmerk )
 				{
 					DhDbLog.LogAssert( BotKlasseBasisRec.GroepsKenmerkDot == null, "MDBKLASBRC_CTROBJTP_BOT2GDOTS" );
 					BotKlasseBasisRec.GroepsKenmerkDot = this;
@@ -108,17 +108,17 @@ namespace DhDbData.MemoryDb
 			}
 			else
 			{
-				DeelobjectType = DhDbDeelobjectType.Geen;
+				DeelobjectType = DhDbDeelobjectType.Onbepaald;
 				DotInBotItemIdVolgNr = 255;
 				VolgNrInBotVoorTonen = 255;
 
-				BotKlasseEnum = DhDbKlasseEnum.Geen;
+				BotKlasseEnum = DhDbKlasseEnum.Onbepaald;
 				BotKlasseBasisRec = null;
 			}
 
 			// The arrays are sized from AantalDots, so DotInBotItemIdVolgNr values of the DOTs
 			// must be below it.
-			if ( KlasseType == DhDbKlasseType.Bureauobject )
+			if ( KlasseType == DhDbKlasseType.Bouwobject )
 			{
 				AantDeelobjectTypen = ( byte )Klas.AantalDots;
 				OmvatDeelobjectBasisKlassen = new DhDbKlasseBasisRec[ AantDeelobjectTypen ];

@@ -81,13 +81,13 @@ namespace DhDbData.MemoryDb
 
         // Only Bouw and Deel classes have a "without container" counter; any other class type
         // leaves both counts unchanged.
-        if (KlasRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouw)
+        if (KlasRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject)
         {
           KlasRec.KlasseTypeRec.MemDbpManager.KlasseSet.AantalBotsZonderIcBo--;
         }
         else
         {
-          if (KlasRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deel)
+          if (KlasRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
           {
             KlasRec.KlasseTypeRec.MemDbpManager.KlasseSet.AantalDotsZonderIcDo--;
           }

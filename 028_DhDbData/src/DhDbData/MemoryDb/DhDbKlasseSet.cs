@@ -151,7 +151,7 @@ private void InitDmvDictionary(
 		//	We gaan alleen de Bo's en Bi's gelijk in werking zetten. De Doe's moeten wachten tot na de Bo's.
 		//	Ook de basis klassenrecords klaar zetten.
 		//----------------------------------------------------------------------------------------------------------
-		if (DmvRij.DbKlasseType == DhDbKlasseType.Bo)
+		if (DmvRij.DbKlasseType == DhDbKlasseType.Bouwobject)
 		{
 			// Bo records are made in this first pass with their real Dot count. Every non-Bo
 			// record is only made in the second pass below, after all Bo's exist.
@@ -228,7 +228,7 @@ private void InitDmvDictionary(
 
 	// The company Bot must end up with no upward transitions. IsZoekOvergangToegestaanUpNaarBotBed
 	// and IsZoekOvergangMogelijkUpNaarBedrijvenEnOfProducten treat it as the top as well.
-	DhDbLog.LogAssert(VerzamelingBasis[(int)DhDbKlasseEnum.BedrijfsBot].BotNaarBotZoekOvergangenUp.IsLeeg(),		"MDBKLASST_INITDCT_BEDUPPROP");
+	DhDbLog.LogAssert(VerzamelingBasis[(int)DhDbKlasseEnum.BED].BotNaarBotZoekOvergangenUp.IsLeeg(),		"MDBKLASST_INITDCT_BEDUPPROP");
 
 
 	// Second pass: everything that is not a Bo. It runs after the Bo pass and the hierarchy links,
@@ -236,7 +236,7 @@ private void InitDmvDictionary(
 	for (int i=0; i<S_Dmv.Count; i++)
 	{
 		DhDbObjectType				DmvRij		= AldeRenDictionary.ObjectType(i);
-		if (DmvRij.DbKlasseType == DhDbKlasseType.Bo)
+		if (DmvRij.DbKlasseType == DhDbKlasseType.Bouwobject)
 		{
 			continue;			// Was zojuist gedaan
 		}
@@ -247,7 +247,7 @@ private void InitDmvDictionary(
 									//------ 0: De Do's bestaan hier toch nog niet...
 
 		if (MaakOokDeDoItems &&
-			DmvRij.DbKlasseType == DhDbKlasseType.Do)
+			DmvRij.DbKlasseType == DhDbKlasseType.Deelobject)
 		{
 			// The item and the class record point to each other. Items are only made for Do's, and
 			// only when the caller asks for them.
@@ -310,30 +310,30 @@ private void InitDmvDictionary(
 	DotTpKanLeenOirsHebben			= new bool[AantDeelobjectTypen];
 
 
-	DotTpKanEigsHebben[(int)DhDbDeelobjectType.ScalairT]				= true;
-	DotTpKanEigsHebben[(int)DhDbDeelobjectType.GekwalificeerdT]			= true;
-	DotTpKanEigsHebben[(int)DhDbDeelobjectType.BasisrelatieT]			= true;
-	DotTpKanEigsHebben[(int)DhDbDeelobjectType.AfgeleideRelatieT]		= true;
+	DotTpKanEigsHebben[(int)DhDbDeelobjectType.Deelobject]				= true;
+	DotTpKanEigsHebben[(int)DhDbDeelobjectType.Opbouw]			= true;
+	DotTpKanEigsHebben[(int)DhDbDeelobjectType.Kenmerk]			= true;
+	DotTpKanEigsHebben[(int)DhDbDeelobjectType.GroepsKenmerk]		= true;
 
 	// Own properties are only on ScalairT and GekwalificeerdT. Borrowed ones (Leen) are only on
 	// the two relation types. Together they give exactly the four types in DotTpKanEigsHebben.
-	DotTpKanEigenEigsHebben[(int)DhDbDeelobjectType.ScalairT]			= true;
-	DotTpKanEigenEigsHebben[(int)DhDbDeelobjectType.GekwalificeerdT]	= true;
+	DotTpKanEigenEigsHebben[(int)DhDbDeelobjectType.Deelobject]			= true;
+	DotTpKanEigenEigsHebben[(int)DhDbDeelobjectType.Opbouw]	= true;
 
-	DotTpKanLeenEigsHebben[(int)DhDbDeelobjectType.BasisrelatieT]		= true;
-	DotTpKanLeenEigsHebben[(int)DhDbDeelobjectType.AfgeleideRelatieT]	= true;
+	DotTpKanLeenEigsHebben[(int)DhDbDeelobjectType.Kenmerk]		= true;
+	DotTpKanLeenEigsHebben[(int)DhDbDeelobjectType.GroepsKenmerk]	= true;
 
-	DotTpKanOirsHebben[(int)DhDbDeelobjectType.ScalairT]				= true;
-	DotTpKanOirsHebben[(int)DhDbDeelobjectType.GekwalificeerdT]			= true;
-	DotTpKanOirsHebben[(int)DhDbDeelobjectType.BasisrelatieT]			= true;
-	DotTpKanOirsHebben[(int)DhDbDeelobjectType.AfgeleideRelatieT]		= true;
+	DotTpKanOirsHebben[(int)DhDbDeelobjectType.Deelobject]				= true;
+	DotTpKanOirsHebben[(int)DhDbDeelobjectType.Opbouw]			= true;
+	DotTpKanOirsHebben[(int)DhDbDeelobjectType.Kenmerk]			= true;
+	DotTpKanOirsHebben[(int)DhDbDeelobjectType.GroepsKenmerk]		= true;
 
 	// Own Oir's are limited to GekwalificeerdT, while ScalairT can have Oir's without them being
 	// own or borrowed.
-	DotTpKanEigenOirsHebben[(int)DhDbDeelobjectType.GekwalificeerdT]	= true;
+	DotTpKanEigenOirsHebben[(int)DhDbDeelobjectType.Opbouw]	= true;
 
-	DotTpKanLeenOirsHebben[(int)DhDbDeelobjectType.BasisrelatieT]		= true;
-	DotTpKanLeenOirsHebben[(int)DhDbDeelobjectType.AfgeleideRelatieT]	= true;
+	DotTpKanLeenOirsHebben[(int)DhDbDeelobjectType.Kenmerk]		= true;
+	DotTpKanLeenOirsHebben[(int)DhDbDeelobjectType.GroepsKenmerk]	= true;
 
 }
 //==============================================================================================================
@@ -383,13 +383,13 @@ private void InitUitBasis(
 		//	Normale don's ed worden nu in de Verzameling gezet. Zonder items zodat EBO nog niet in werking treedt
 		//	wat voor de EBOS niet zonder problemen zou gaan.
 		//----------------------------------------------------------------------------------------------------------
-		if (KlassBasisRec.KlasseType != DhDbKlasseType.Bo)
+		if (KlassBasisRec.KlasseType != DhDbKlasseType.Bouwobject)
 		{
 			DhDbKlasseRec				KlassenRec			= VoegToe(KlassBasisRec, 0);
 										//------ 0: De Do's bestaan hier toch nog niet...
 
 			if (MaakOokDeDoItems &&
-				KlassBasisRec.KlasseType == DhDbKlasseType.Do)
+				KlassBasisRec.KlasseType == DhDbKlasseType.Deelobject)
 			{
 				DhDbItemRec				DeelobjItem		= MemDbpManager.ItemSet.VoegToe(KlassBasisRec);
 				KlassenRec.DeelobjectItem				= DeelobjItem;
@@ -546,7 +546,7 @@ private void VulSpecifiekeDotRollenEnEboEvalOrder(
 		}
 
 
-		if (OmvattendeKlasRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GekwalificeerdT)
+		if (OmvattendeKlasRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Opbouw)
 		{
 			BotRec.OmvatDeelobjectKlassenEboEvalOrder[o]		= OmvattendeKlasRec;
 			if (OokVoorBasisKlassen)
@@ -557,7 +557,7 @@ private void VulSpecifiekeDotRollenEnEboEvalOrder(
 			o++;
 		}
 		else
-		if (OmvattendeKlasRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.ScalairT)
+		if (OmvattendeKlasRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Deelobject)
 		{
 			BotRec.OmvatDeelobjectKlassenEboEvalOrder[p]		= OmvattendeKlasRec;
 			if (OokVoorBasisKlassen)
@@ -606,7 +606,7 @@ internal void CheckRelaties(
 			}
 		}
 
-		if (KlassRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bo)
+		if (KlassRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject)
 		{
 			DhDbKlasseRec			BotRec		= KlassRec;
 			DhDbLog.LogAssert(BotRec.OmvatDeelobjectKlassen != null,		"MDBKLASST_CHKRELS_DOTARR");
@@ -661,13 +661,13 @@ internal DhDbKlasseRec VoegToe(
 	//	Ik ga de Bo's nu verwerken, omdat ze "aan" zijn ("aan" = minimaal 1 Item).
 	//	De Do's kunnen nog niet in zicht zijn, dat komt na de Bo's, gelet op volgordelijkheid EBO's.
 	//--------------------------------------------------------------------------------------------------------------
-	if (KlasseBRec.KlasseType == DhDbKlasseType.Bo)
+	if (KlasseBRec.KlasseType == DhDbKlasseType.Bouwobject)
 	{
 		// Counters start for every Bo and Do. Nothing here lowers them.
 		AantalBotsZonderIcBo++;
 	}
 	else
-	if (KlasseBRec.KlasseType == DhDbKlasseType.Do)
+	if (KlasseBRec.KlasseType == DhDbKlasseType.Deelobject)
 	{
 		AantalDotsZonderIcDo++;
 	}
@@ -906,7 +906,7 @@ internal DhDbMemDbpZoekSessie.DhDbPropagatieUpModus IsZoekOvergangToegestaanUpNa
 	DhDbKlasseEnum				OnderBotKlasseEnum)				// E
 {
 	DhDbMemDbpZoekSessie.DhDbPropagatieUpModus		 PropagatieModusUp		= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.Geen;
-	if (OnderBotKlasseEnum != DhDbKlasseEnum.BedrijfsBot)
+	if (OnderBotKlasseEnum != DhDbKlasseEnum.BED)
 	{
 		// Without a MerkEigItem, a Bot may search up to an abstract company. With one, only an
 		// explicit Bot-to-company link allows going up.
@@ -915,7 +915,7 @@ internal DhDbMemDbpZoekSessie.DhDbPropagatieUpModus IsZoekOvergangToegestaanUpNa
 			PropagatieModusUp	|= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.UpNaarAbstractBedrijf;
 		}
 		else
-		if (VerzamelingBasis[(int)OnderBotKlasseEnum].BotNaarBotZoekOvergangenUp.GetBot(DhDbKlasseEnum.BedrijfsBot))
+		if (VerzamelingBasis[(int)OnderBotKlasseEnum].BotNaarBotZoekOvergangenUp.GetBot(DhDbKlasseEnum.BED))
 		{
 			PropagatieModusUp	|= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.UpViaOpbouw;
 		}
@@ -939,7 +939,7 @@ internal DhDbMemDbpZoekSessie.DhDbPropagatieUpModus IsZoekOvergangMogelijkUpNaar
 	DhDbMemDbpZoekSessie.DhDbPropagatieUpModus		 PropagatieModusUp		= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.Geen;
 
 	// The company Bot is the top and never gets an upward mode.
-	if (OnderBotKlasseEnum != DhDbKlasseEnum.BedrijfsBot)
+	if (OnderBotKlasseEnum != DhDbKlasseEnum.BED)
 	{
 		if (!VerzamelingBasis[(int)OnderBotKlasseEnum].BotNaarBotZoekOvergangenUp.IsLeeg())
 		{

@@ -73,23 +73,23 @@ namespace DhDbData.MemoryDb
               for (int ListIndex = 0; ListIndex < CurItemContKlasseRec.OmvatDeelobjectKlassen.Length; ListIndex++)
               {
                 DhDbKlasseRec CurCheckDoKlasseRec = CurItemContKlasseRec.OmvatDeelobjectKlassen[ListIndex];
-                if (CurCheckDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kerndeelobject)
+                if (CurCheckDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kenmerk)
                 {
                   DhDbLog.LogAssert(CurItemContKdoKlasseRec == null, "MDBPMAN_DMPEIGITS_XXX1a");
                   CurItemContKdoKlasseRec = CurCheckDoKlasseRec;
                 }
-                else if (CurCheckDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepDeelobject)
+                else if (CurCheckDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepsKenmerk)
                 {
                   DhDbLog.LogAssert(CurItemContGdoKlasseRec == null, "MDBPMAN_DMPEIGITS_XXX1b");
                   CurItemContGdoKlasseRec = CurCheckDoKlasseRec;
                 }
               }
-              if (CurItemContDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kerndeelobject)
+              if (CurItemContDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kenmerk)
               {
                 CurSrt = 2;
                 DhDbLog.LogAssert(CurItemContKdoKlasseRec == CurItemContDoKlasseRec, "MDBPMAN_DMPEIGITS_XXX1c");
               }
-              else if (CurItemContDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepDeelobject)
+              else if (CurItemContDoKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepsKenmerk)
               {
                 CurSrt = 3;
                 DhDbLog.LogAssert(CurItemContGdoKlasseRec == CurItemContDoKlasseRec, "MDBPMAN_DMPEIGITS_XXX1d");
@@ -141,12 +141,12 @@ namespace DhDbData.MemoryDb
                 }
                 else if (CurOomvatObjKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
                 {
-                  if (CurOomvatObjKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kerndeelobject)
+                  if (CurOomvatObjKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kenmerk)
                   {
                     DhDbLog.LogAssert(CurOomvatObjKlasseRec == CurItemContKdoKlasseRec, "MDBPMAN_DMPEIGITS_XXX4a");
                     CurAantKdo++;
                   }
-                  else if (CurOomvatObjKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepDeelobject)
+                  else if (CurOomvatObjKlasseRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepsKenmerk)
                   {
                     DhDbLog.LogAssert(CurOomvatObjKlasseRec == CurItemContGdoKlasseRec, "MDBPMAN_DMPEIGITS_XXX4b");
                     CurAantGdo++;

@@ -450,14 +450,14 @@ namespace DhDbData.MemoryDb
 			{
 				int objZonderIcObjTeller3 = 0;
 				DhDbLog.LogAssert(KlasseSet.AantalBotsZonderIcBo > 0, "MDBPMAN_CHDBPVICS_NICBO1");
-				CheckDbpVoorBotDotItemContainers(DhDbKlasseType.BottomRange, "BOT", ref num, ref objZonderIcObjTeller3);
+				CheckDbpVoorBotDotItemContainers(DhDbKlasseType.Bouwobject, "BOT", ref num, ref objZonderIcObjTeller3);
 				DhDbLog.LogAssert(objZonderIcObjTeller3 == KlasseSet.AantalBotsZonderIcBo, "MDBPMAN_CHDBPVICS_NICBO2");
 			}
 			if (KlasseSet.AantalDotsZonderIcDo != 0)
 			{
 				int objZonderIcObjTeller4 = 0;
 				DhDbLog.LogAssert(KlasseSet.AantalDotsZonderIcDo > 0, "MDBPMAN_CHDBPVICS_NICDO1");
-				CheckDbpVoorBotDotItemContainers(DhDbKlasseType.DekObject, "DOT", ref num, ref objZonderIcObjTeller4);
+				CheckDbpVoorBotDotItemContainers(DhDbKlasseType.Deelobject, "DOT", ref num, ref objZonderIcObjTeller4);
 				DhDbLog.LogAssert(objZonderIcObjTeller4 == KlasseSet.AantalDotsZonderIcDo, "MDBPMAN_CHDBPVICS_NICDO2");
 			}
 			// A missing ModelInfo is only a fault when the partition holds objects; an empty

@@ -656,11 +656,11 @@ namespace DhDbData.MemoryDb
             DorviNo.DhDbKlasseEnum BotKlasEnum;
             // For a concrete property the Bot is the owning top-level type. For every other item
             // type the item's own class enum is used as the Bot index.
-            if (EigItemKlaBasRec.KlasseType == DorviNo.DhDbKlasseType.EigenschapConcreet)
+            if (EigItemKlaBasRec.KlasseType == DorviNo.DhDbKlasseType.Deelobject)
             {
                 BotKlasEnum = EigItemKlaBasRec.BotKlasseBasisRec.KlasseEnum;
             }
-            else // dus ieder ander ding is KlasseType = DorviNo.DhDbKlasseType.DeelObject
+            else // dus ieder ander ding is KlasseType = DorviNo.DhDbKlasseType.Deelobject
             {
                 BotKlasEnum = EigItemKlaBasRec.KlasseEnum;
             }

@@ -42,7 +42,7 @@ namespace DhDbData.MemoryDb
             {
                 DhDbAlgObjectRec DoRec = OirBoRec;
                 DhDbKlasseRec topperDotRec = OirTopperItemRec.HoortBijKlasse;
-                DhDbLog.LogAssert(topperDotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Dot, "MEMDBZS_EZUOIRUP_OITMKLTP");
+                DhDbLog.LogAssert(topperDotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Deelobject, "MEMDBZS_EZUOIRUP_OITMKLTP");
 
                 //Eventueel kan een DO bij meerdere BONen horen,
                 //en de zoekorirs kunnen bij meerdere of zelfs alle 
@@ -178,7 +178,7 @@ namespace DhDbData.MemoryDb
                     DhDbKlasseRec DotRec = OirTopperItemRec.HoortBijKlasse;
                     // A Fiat topper class adds every EBO of the BO without filtering DOs. The EBOs
                     // are numbered from 0 to GeefAantalEbo(false) minus 1.
-                    if (DotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Fiat)
+                    if (DotRec.KlasseTypeRec.KlasseType == DhDbKlasseType.Bouwobject)
                     {
                         DhDbZkBoRec ZkBoRec = PakOfMaakZkBoRec(botBoRec, DotRec.KlasseBasisRec.KlasseEnum);
                         int aantalEbosInEboLszBo = botBoRec.GeefAantalEbo(false);

@@ -27,7 +27,7 @@ namespace DhDbData.MemoryDb
          {
             int LLoggingIndex = 0;
             bool LLoggingIfNogMogelijk = LOG_DELETED_EBOS_BIJ_ZOEKEN;
-            var LKlasseEnum = DhDbKlasseEnum.DhDbKlasseInvalid;
+            var LKlasseEnum = DhDbKlasseEnum.Onbepaald;
             DhDbMemDbpZoekSessieBot LMemDbpZoekSessieBot = null;
             while (LZkEboRec != null)
             {
@@ -165,7 +165,7 @@ namespace DhDbData.MemoryDb
          {
             int LLoggingIndex = 0;
             bool LLoggingIfNogMogelijk = LOG_DELETED_EBOS_BIJ_ZOEKEN;
-            var LKlasseEnum = DhDbKlasseEnum.DhDbKlasseInvalid;
+            var LKlasseEnum = DhDbKlasseEnum.Onbepaald;
             DhDbMemDbpZoekSessieBot LMemDbpZoekSessieBot = null;
             while (LZkEboRec != null)
             {
@@ -543,16 +543,16 @@ namespace DhDbData.MemoryDb
                      uint LDoMark;
                      switch (LDoType)
                      {
-                        case DhDbDeelobjectType.DhDbDtEig:
-                        case DhDbDeelobjectType.DhDbDtEigOnt:
+                        case DhDbDeelobjectType.Kenmerk:
+                        case DhDbDeelobjectType.GroepsKenmerk:
                            LDoMark = DhDbAlgObjectRec.MZ_GKDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
                            // Only property DOs are counted. Element DOs receive the ebo mark,
                            // which later puts them in the extra bucket of
                            // GroepeerDosPerBotInDoList.
                            LNodigeKaleDontTellerVoorInvoerAntwoorden++;
                            break;
-                        case DhDbDeelobjectType.DhDbDtElm:
-                        case DhDbDeelobjectType.DhDbDtElmEig:
+                        case DhDbDeelobjectType.Deelobject:
+                        case DhDbDeelobjectType.Opbouw:
                            LDoMark = DhDbAlgObjectRec.MZ_BDO_IN_NLSFB_CRITERIUM_GEBRUIKT;
                            break;
                         default:

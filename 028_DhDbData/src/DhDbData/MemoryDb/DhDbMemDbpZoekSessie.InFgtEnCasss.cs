@@ -20,7 +20,7 @@ namespace DhDbData.MemoryDb
       ref string ZoekPartStr)
     {
       DhDbKlasseEnum BotKlasse;
-      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.EigRec)
+      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.Deelobject)
         BotKlasse = EigItemKlaBasRec.BotKlasseBasisRec.KlasseEnum;
       else
         BotKlasse = EigItemKlaBasRec.KlasseEnum;
@@ -214,7 +214,7 @@ namespace DhDbData.MemoryDb
 
       // A property on the building-object class itself has no base part type. The value -1 tells
       // the collectors to use the building object as the base.
-      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.BouwobjectKlasse) {
+      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.Bouwobject) {
         BotKlaBasRec = EigItemKlaBasRec;
         DotInBotItemIdVolgNr = -1;
       }
@@ -495,7 +495,7 @@ namespace DhDbData.MemoryDb
           // Once construction search has started, each object result also records where its
           // approver entries begin.
           if (ZoekSessie.BegonnenMetOpbouwZoeken) {
-            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.DzclBedrijvenVestiging) {
+            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED) {
               DhDbZkBedEboRec BedEboRec = (DhDbZkBedEboRec)CurZkEboRec;
               // Each object result stores the current DoZoekRes and FiatteerdersRes counts as the
               // start offsets of its own entries, which are added next. For this to work, results
@@ -513,7 +513,7 @@ namespace DhDbData.MemoryDb
             }
           }
           else {
-            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.DzclBedrijvenVestiging) {
+            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED) {
               DhDbZkBedEboRec BedEboRec = (DhDbZkBedEboRec)CurZkEboRec;
               DhDbZkBedEboZoekResultaat ZkBedEboZoekRes = new DhDbZkBedEboZoekResultaat(BoRec.Id, BedEboRec.Id,
                 BoRec.Populariteit, (byte)DbPartitieIndex, DatabaseZoekResultaat.DoZoekRes.Count,

@@ -242,7 +242,7 @@ namespace DhDbData.MemoryDb
 
       BoStr = BoRec.MaakAlgObjStrMetType() ;
       BotRec = BoRec.GeefKlasseRec();
-      if (BotRec.KlasseBasisRec.KlasseType != DhDbKlasseType.B)
+      if (BotRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Bouwobject)
         throw new DhDbException( "MEMDBZS_ANZKOMVPRB_NOTBO", DhDbLogSeverity.Hoog, "Is geen BO: " + BoStr);
 
       if (!BoRec.KanEbosHebben())
@@ -322,7 +322,7 @@ namespace DhDbData.MemoryDb
             string DoStr = DoRec.MaakAlgObjStrMetType() ;
             ZoekStr += DoStr ; 
             DhDbKlasseRec DotRec = DoRec.GeefKlasseRec();
-            if (DotRec.KlasseBasisRec.KlasseType != DhDbKlasseType.D)
+            if (DotRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Deelobject)
               throw new DhDbException( "MEMDBZS_ANZKOMVPRDI_NOTDO", DhDbLogSeverity.Hoog, $"Is geen DO: {DoStr}");
 
             // Each DO must belong to a DOT of this same BOT; comparison is by identity of the

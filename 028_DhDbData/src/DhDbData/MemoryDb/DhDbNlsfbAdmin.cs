@@ -371,7 +371,7 @@ namespace DhDbData.MemoryDb
         }
 
         DhDbKlasseBasisRec KlasseEigBr = SpecItem.HoortBijKlasse.KlasseBasisRec;
-        DhDbLog.LogAssert(KlasseEigBr.KlasseType == DhDbKlasseType.SpecialeItem, "NLFSBADM_VNLSFBT_KLTPITEM");
+        DhDbLog.LogAssert(KlasseEigBr.KlasseType == DhDbKlasseType.Deelobject, "NLFSBADM_VNLSFBT_KLTPITEM");
         DhDbLog.LogAssert(KlasseEigBr.DeelobjectType == DhDbDeelobjectType.Kenmerk || KlasseEigBr.DeelobjectType == DhDbDeelobjectType.GroepsKenmerk, "NLFSBADM_VNLSFBT_DOTPITEM");
         // Only this item lets MaakNlsfbInfo accept invalid characters instead of reporting them.
         Boolean isDirectKenmerk = (SpecItVolgNr == DhDbSpecialeItemsEnum.SFN_NLSfBtabel1);
@@ -389,7 +389,7 @@ namespace DhDbData.MemoryDb
             DhDbKlasseRec MyKl = MyAoRec.GeefKlasseRec();
             Boolean pastMyEigBr = KlasseEigBr == MyKl.KlasseBasisRec;
             if (!pastMyEigBr) {
-              if (!(MyKl.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.KlasseItem || MyKl.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.KlasseItemContainer)) {
+              if (!(MyKl.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Kenmerk || MyKl.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepsKenmerk)) {
                 ++AantError;
                 String s = MyAoRec.MaakAlgObjStrMetType();
                 DhDbLog.LogError("NLFSBADM_VNLSFBT_BASISDOT", DhDbLogSeverity.Error, "DO in foute DOT heeft NL-SfB-code:" + s + ", zou DOT " + KlasseEigBr.KlasseEnum.ToString() + " of (groeps)kenmerk moeten zijn");

@@ -96,7 +96,7 @@ namespace DhDbData.HealthChecks
             DhDbAlgObjectRec[] EboDoRecRowREUSE = new DhDbAlgObjectRec[DhDbKlasseSet.MaxAantDotsInBots];
 
             DhDbAlgObjectTypeRec BoAlgObjType = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)DhDbAlgObjectType.Bouwobject];
-            DhDbKlasseTypeRec BotKlasseType = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.Bot];
+            DhDbKlasseTypeRec BotKlasseType = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.Bouwobject];
 
             //******* hier gaan we!!! *******
 
@@ -473,7 +473,7 @@ namespace DhDbData.HealthChecks
                                 DhDbItemRec ItemRec = OpbouwItemRecList[k];
 
                                 DhDbKlasseRec ItemRecKlasseRec = ItemRec.HoortBijKlasse;
-                                DhDbLog.LogAssert(ItemRecKlasseRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Bot, "CCPEREBO_RALLEBO_BOTMTOPB");
+                                DhDbLog.LogAssert(ItemRecKlasseRec.KlasseBasisRec.KlasseType != DhDbKlasseType.Bouwobject, "CCPEREBO_RALLEBO_BOTMTOPB");
                                 DhDbLog.LogAssert(ItemRecKlasseRec.KlasseBasisRec.DeelobjectType != DhDbDeelobjectType.Kenmerkdeelobject, "CCPEREBO_RALLEBO_KDOTMTOPB");
 
                                 DhDbKlasseRec KenmerkDPRec = ItemRecKlasseRec.KenmerkDot;

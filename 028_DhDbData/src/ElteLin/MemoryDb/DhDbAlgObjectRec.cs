@@ -1204,7 +1204,7 @@ internal class DhDbAlgObjectRec
 		else
 		{
 			DhDbKlasseRec VanKlasseRec = this.GeefKlasseRec();
-			DorviNo.DhDbLog.LogAssert(VanKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Filter, "MDBAOBJRC_GFBOT1_DOTERR");
+			DorviNo.DhDbLog.LogAssert(VanKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject, "MDBAOBJRC_GFBOT1_DOTERR");
 			KlasseRec = VanKlasseRec.BouwobjectKlasse;
 		}
 		DorviNo.DhDbLog.LogAssert(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject, "MDBAOBJRC_GFBOT1_BOTERR");
@@ -1213,7 +1213,7 @@ internal class DhDbAlgObjectRec
 	internal DhDbKlasseRec GeefBot()
 	{
 		DhDbKlasseRec KlasseRec = this.GeefKlasseRec();
-		if(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Filter)
+		if(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
 		{
 			KlasseRec = KlasseRec.BouwobjectKlasse;
 		}
@@ -2237,7 +2237,7 @@ internal class DhDbAlgObjectRec
 				KladBlok.DoirMarksRow[DapkIndex] = DhDbKladblokVoorSorterenDoirsBinnenBo.MARK_DOR_IS_BASISDOTREFERENTIE;
 				BasisTelIndexTmp = (int) DapkIndex;
 			}
-			else if(DoirBasisDotRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GkKnippen)
+			else if(DoirBasisDotRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.GroepsKenmerk)
 			{
 				if(AantDot > 1)
 				{

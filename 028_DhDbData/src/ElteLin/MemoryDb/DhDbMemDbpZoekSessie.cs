@@ -536,7 +536,7 @@ namespace DhDbData.MemoryDb
        */
 
       DhDbKlasseEnum PivotKlasseEnum;
-      if (PivotKlaBasRec.KlasseType == DhDbKlasseType.Bot)
+      if (PivotKlaBasRec.KlasseType == DhDbKlasseType.Bouwobject)
       {
         PivotKlasseEnum = PivotKlaBasRec.BotKlasseBasisRec.KlasseEnum;
       }

@@ -114,15 +114,15 @@ namespace DhDbData.Opdrachten.Klasse
 				for(int i = 0; i < aant; i++)
 				{
 					DhDbKlasseType EnumKey = (DhDbKlasseType) Enum.ToObject(typeof(DhDbKlasseType), i);
-					if(EnumKey == DhDbKlasseType.BO)
+					if(EnumKey == DhDbKlasseType.Onbepaald)
 						{ continue; }
-					if(EnumKey == DhDbKlasseType.DT)
+					if(EnumKey == DhDbKlasseType.Deelobject)
 					{ continue; }
 					klasType[j] = EnumKey;
 					j++;
 				}
 				// Dan toevoegen de DT-klassen
-				klasType[j] = DhDbKlasseType.DT;
+				klasType[j] = DhDbKlasseType.Deelobject;
 
 				int Teller1 = 0;
 				int Teller2 = 0;
@@ -137,7 +137,7 @@ namespace DhDbData.Opdrachten.Klasse
 						// A DT display name is stored with its building-object class name in
 						// front, as "BO|DT"; this needs BouwobjectKlasse to be non-null for DT
 						// classes.
-						if(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.DT)
+						if(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
 						{
 							DhDbKlasseRec BoKlasseRec = KlasseRec.BouwobjectKlasse;
 							CommandVoegAlleToe.Parameters[1].Value = BoKlasseRec.KlasseBasisRec.AfbeeldNaam + "|" + KlasseRec.KlasseBasisRec.AfbeeldNaam;
@@ -160,7 +160,7 @@ namespace DhDbData.Opdrachten.Klasse
 						int Offset = 5;
 						if(IsMultiPartitieDb)
 						{
-							if(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.DT)
+							if(KlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
 								{ CommandVoegAlleToe.Parameters[Offset].Value = KlasseRec.KlasseBasisRec.DeelobjectItemGuid; }
 							else
 								{ CommandVoegAlleToe.Parameters[Offset].Value = DBNull.Value; }
