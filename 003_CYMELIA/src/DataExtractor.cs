@@ -451,7 +451,7 @@ namespace CYMELIA
             if (deelObjectBedrijf != null)
             {
                 // The companies are looked up in the current Model, not in the part's own model.
-                DhBasisGuidLijst bedrijven = Model.GeefObjecten(deelObjectBedrijf, DhDbKlasseEnum.BED);
+                DhBasisGuidLijst bedrijven = Model.GeefObjecten(deelObjectBedrijf, DhDbKlasseEnum.Bedrijf);
                 if (bedrijven.Count > 0)
                     bedrijf = BedrInfo.BedrBijBOID[bedrijven[0]] as BedrInfo;
             }
@@ -489,7 +489,7 @@ namespace CYMELIA
 
             if (BedrBO == null)
                 return;
-            if (BedrBO.Klasse != DhDbKlasseEnum.BED)
+            if (BedrBO.Klasse != DhDbKlasseEnum.Bedrijf)
                 throw new CYMELIAArgumentException("Argument is geen bedrijfinstantie.");
 
             Naam = BedrBO.Naam;
@@ -633,7 +633,7 @@ namespace CYMELIA
         {
             if (BedrBO == null)
                 return null;
-            if (BedrBO.Klasse != DhDbKlasseEnum.BED)
+            if (BedrBO.Klasse != DhDbKlasseEnum.Bedrijf)
                 throw new CYMELIAArgumentException("Argument is geen bedrijfinstantie.");
 
             string logoPad = null;
@@ -676,7 +676,7 @@ namespace CYMELIA
         {
             if (BedrBO == null)
                 return null;
-            if (BedrBO.Klasse != DhDbKlasseEnum.BED)
+            if (BedrBO.Klasse != DhDbKlasseEnum.Bedrijf)
                 throw new CYMELIAArgumentException("Argument is geen bedrijfinstantie.");
 
             string url = null;

@@ -1342,7 +1342,7 @@ namespace CYMELIA
                 {
                     if (DO.Klasse == DhDbKlasseEnum.BZWB)
                     {
-                        DhBasisGuidLijst BOIDs = Zoektocht.Model.GeefObjecten(DO, DhDbKlasseEnum.BED);
+                        DhBasisGuidLijst BOIDs = Zoektocht.Model.GeefObjecten(DO, DhDbKlasseEnum.Bedrijf);
                         if (BOIDs.Count > 0)
                         {
                             // Only the first company linked to the first BZWB object is used.

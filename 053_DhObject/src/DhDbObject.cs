@@ -26,7 +26,7 @@ namespace DhObject
         private const string mKlasseNaam = "DhObject.DhDbObject";
 
         private string mNaam;
-        private DhDbKlasseEnum mKlasse = DhDbKlasseEnum.Onbepaald;
+        private DhDbKlasseEnum mKlasse = DhDbKlasseEnum.Onbekend;
         private string mNaamTaalRegel;
         private string mSynoniemen;
         private string mSynoniemenTaalRegel;
@@ -45,7 +45,7 @@ namespace DhObject
             : base()
         {
             mNaam = "<Nieuw>";
-            mKlasse = DhDbKlasseEnum.Onbepaald;
+            mKlasse = DhDbKlasseEnum.Onbekend;
             mNaamTaalRegel = "";
             mSynoniemen = "";
             mSynoniemenTaalRegel = "";
@@ -97,7 +97,7 @@ namespace DhObject
             : base(id)
         {
             mNaam = "<Nieuw>";
-            mKlasse = DhDbKlasseEnum.Onbepaald;
+            mKlasse = DhDbKlasseEnum.Onbekend;
             mNaamTaalRegel = "";
             mSynoniemen = "";
             mSynoniemenTaalRegel = "";
@@ -115,7 +115,7 @@ namespace DhObject
             : base(id)
         {
             mNaam = Naam;
-            mKlasse = DhDbKlasseEnum.Onbepaald;
+            mKlasse = DhDbKlasseEnum.Onbekend;
             mNaamTaalRegel = "";
             mSynoniemen = "";
             mSynoniemenTaalRegel = "";
@@ -176,7 +176,7 @@ namespace DhObject
             }
             set
             {
-                if (mKlasse == DhDbKlasseEnum.Onbepaald)
+                if (mKlasse == DhDbKlasseEnum.Onbekend)
                 {
                     mKlasse = value;
                     mNaamTaalRegel = GeefStandaardTaalregel();
@@ -1194,16 +1194,16 @@ namespace DhObject
             DhDbObjectType c = AldeRenDictionary.ObjectType(mKlasse);
             if (c == null)
             {
-                return DhDbKlasseEnum.Onbepaald;
+                return DhDbKlasseEnum.Onbekend;
             }
             DhDbObjectType d = AldeRenDictionary.ObjectTypeOpDeelItemGuid(DeelGuid);
             if (d == null)
             {
-                return DhDbKlasseEnum.Onbepaald;
+                return DhDbKlasseEnum.Onbekend;
             }
             if (d.BOTIndex != c.KlasseIndex)
             {
-                return DhDbKlasseEnum.Onbepaald;
+                return DhDbKlasseEnum.Onbekend;
             }
             return d.KlasseEnum;
         }

@@ -606,7 +606,7 @@ namespace JalviRix.ObjectenLaag
                 // every other linked object counts as a product kind.
                 if (deelObj.Klasse == DhDbKlasseEnum.BCBCatalogus)
                 {
-                    DhBasisGuidLijst objectList = DhBouwModel.Model.GeefObjecten(deelObj, DhDbKlasseEnum.BED);
+                    DhBasisGuidLijst objectList = DhBouwModel.Model.GeefObjecten(deelObj, DhDbKlasseEnum.Bedrijf);
                     for(int i=0;i<objectList.Count;i++)
                     {
                         DhBouwObject o = DhBouwModel.Model[objectList[i]] as DhBouwObject;

@@ -428,7 +428,7 @@ namespace DhDbData
           DhDbKlasseRec KlasseRec = AoRec.GeefKlasseRec();
           // Selected company building objects go before all other objects. Their processing is the
           // start point, and products are pulled along with them.
-          if (AoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject && KlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED)
+          if (AoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject && KlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.Bedrijf)
             {
             TeMergenBronAlgObjecten.Add(new DhDbAlgObjectInfo(AoRec, true, i.ToString())); // Bedrijf-BOs eerst
             }
@@ -922,7 +922,7 @@ namespace DhDbData
               }
 
             // Bedrijf-BO
-            DhDbLog.LogAssert(BronBoKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED, "DBMERGETL_VEVWBBP_BOTNOTBED");
+            DhDbLog.LogAssert(BronBoKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.Bedrijf, "DBMERGETL_VEVWBBP_BOTNOTBED");
             DhDbLog.LogAssert(BronBoAoRec.AlgObjectType == DhDbAlgObjectType.Bouwobject, "DBMERGETL_VEVWBBP_NOTBO");
 
             // 7) Verwerk bedrijfs-BO, behalve als het startpunt zelf het betreft

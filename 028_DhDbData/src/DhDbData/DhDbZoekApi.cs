@@ -172,7 +172,7 @@ namespace DhDbData
 				
 				// Starts at the value after K00, which matches bit 0 under the n-1 mapping.
 				// Example: bits 0b101 print as "|<value 1>|<value 3>|".
-				DhDbKlasseEnum CurBotEnum= DhDbKlasseEnum.Onbepaald + 1;
+				DhDbKlasseEnum CurBotEnum= DhDbKlasseEnum.K00_LayerKlasse + 1;
 				string BotVerzamelingStr= "|";
 				uint Tmp= this.BotVerzameling;
 				do
@@ -1640,12 +1640,12 @@ namespace DhDbData
 					// Bedrijf mode stays possible only while every criterion belongs to the
 					// bedrijf type. One criterion on another type turns it off for the next virgin
 					// propagation.
-					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.BED)
+					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.K04_Bedrijf)
 						ZoekSessie.VoerVirginPropagatieUitInBedrijfModus= false;
 					break;
 
 				case DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.VirginMetCriteria:
-					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.BED)
+					if (CurBasisKlasseRec.BotKlasseEnum != DhDbKlasseEnum.K04_Bedrijf)
 						ZoekSessie.VoerVirginPropagatieUitInBedrijfModus= false;
 					break;
 
@@ -1771,7 +1771,7 @@ namespace DhDbData
 			}
 
 			// Used below. Only bedrijf properties keep bedrijf-mode propagation possible.
-			bool IsBedrijfEigItem= (CurEigBasisKlasseRec.KlasseEnum == DhDbKlasseEnum.BED);
+			bool IsBedrijfEigItem= (CurEigBasisKlasseRec.KlasseEnum == DhDbKlasseEnum.K04_Bedrijf);
 
 			if (CurEigItemKlasseEnum != DhDbKlasseEnum.K67_MatGroep)
 				ZoekSessie.ErWasNonMatgrsCriterium= true;

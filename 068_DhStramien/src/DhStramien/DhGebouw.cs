@@ -58,7 +58,7 @@ namespace DhStramien
          }
 
          // haal de lijst met stramienen op
-         DhDbObjectenLijst StramienLijst = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.GEBSTR);
+         DhDbObjectenLijst StramienLijst = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.StramienDeelObject);
          mStramienDeelObjecten = new List<DhStramienObject>(StramienLijst.Count);
 
          // alle stramienen ophalen en opslaan in deze lijst.

@@ -120,14 +120,14 @@ namespace DhStramien
         /// </summary>
         public static DhDbObject VoegConstructieToe(DhModel Model, DhStramienConstructie StramienConstructie)
         {
-            DhDeelObject rechthoekDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.CONVO, "stramienrechthoek");
-            DhDeelObject kenmerkDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.CONSO, StramienConstructie.Groep.Naam);
-            DhDeelObject bouwGelaagdeelDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.CONST, " ");
-            DhKenmerk kenmerk2 = new DhKenmerk(DhDbKlasseEnum.CONKM);
+            DhDeelObject rechthoekDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.StramienRechthoek, "stramienrechthoek");
+            DhDeelObject kenmerkDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.KenmerkenGroep, StramienConstructie.Groep.Naam);
+            DhDeelObject bouwGelaagdeelDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.BouwGelaagdeel, " ");
+            DhKenmerk kenmerk2 = new DhKenmerk(DhDbKlasseEnum.KenmerkStramien);
             kenmerk2.Naam = StramienConstructie.Naam;
             kenmerk2.WijzigStatus = eWijzigStatus.DhNieuw;
             Model.VoegObjectToe(kenmerk2);
-            DhBouwObject objekt = new DhBouwObject(DhDbKlasseEnum.CON);
+            DhBouwObject objekt = new DhBouwObject(DhDbKlasseEnum.StramienConstructie);
             objekt.NaamTaalRegel = "";
             objekt.Naam = StramienConstructie.Naam;
             // Same popularity value as in VoegKnooplijnToe.
@@ -147,14 +147,14 @@ namespace DhStramien
         /// </summary>
         public static DhDbObject VoegKnooplijnToe(DhModel Model, DhStramienKnooplijn StramienKnooplijn)
         {
-            DhDeelObject herkomstDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.CONVO, " ");
-            DhDeelObject uitbreidingDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.CONST, " ");
-            DhDeelObject normaalDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.CONSO, " ");
-            DhKenmerk kenmerk2 = new DhKenmerk(DhDbKlasseEnum.CONKM);
+            DhDeelObject herkomstDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.StramienHerkomst, " ");
+            DhDeelObject uitbreidingDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.StramienUitbreiding, " ");
+            DhDeelObject normaalDeelObject = ZekerDeelObject(Model, DhDbKlasseEnum.StramienNormaal, " ");
+            DhKenmerk kenmerk2 = new DhKenmerk(DhDbKlasseEnum.KenmerkKnooplijn);
             kenmerk2.Naam = StramienKnooplijn.Naam;
             kenmerk2.WijzigStatus = eWijzigStatus.DhNieuw;
             Model.VoegObjectToe(kenmerk2);
-            DhBouwObject objekt = new DhBouwObject(DhDbKlasseEnum.CON);
+            DhBouwObject objekt = new DhBouwObject(DhDbKlasseEnum.StramienKnooplijn);
             objekt.NaamTaalRegel = "";
             objekt.Naam = StramienKnooplijn.Naam;
             objekt.Populariteit = 0x62;

@@ -58,12 +58,12 @@ namespace DhStramien
 				mInstantie = null;
 			}
 
-			DhDbObjectenLijst l = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONKM);
+			DhDbObjectenLijst l = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhKenmerk);
 			// The first characteristic and the first sub-object are taken; a database object
 			// without them fails here.
 			mKenmerk = l[0] as DhKenmerk;
 
-			DhDbObject d = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONSO)[0] as DhDeelObject;
+			DhDbObject d = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhDeelObject)[0] as DhDeelObject;
 
 			DhDbObject	g;
 			DhDbObject	h;
@@ -217,10 +217,10 @@ namespace DhStramien
 				mInstantie = null;
 			}
 
-			DhDbObjectenLijst l = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONKM);
+			DhDbObjectenLijst l = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhKenmerk);
 			mKenmerk = l[0] as DhKenmerk;
 
-			DhDbObject d = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONSO)[0] as DhDeelObject;
+			DhDbObject d = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhDeelObject)[0] as DhDeelObject;
 
 			DhDbObject	g;
 			DhDbObject	h;

@@ -83,11 +83,11 @@ namespace DhStramien
         }
 
       // Haal het eerste kenmerk op
-      DhDbObjectenLijst kenmerken = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONKM);
+      DhDbObjectenLijst kenmerken = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhKenmerk);
       mKenmerk = kenmerken[0] as DhKenmerk;
 
       // Haal het eerste deelobject op
-      DhDbObjectenLijst deelObjecten = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONSO);
+      DhDbObjectenLijst deelObjecten = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhDeelObject);
       mSoort = deelObjecten[0] as DhDeelObject;
 
       // Constructie bestaat uit van punt, normaal, naam, groep
@@ -329,10 +329,10 @@ namespace DhStramien
 
       // Het _DbObject zowel voor de instantie als het bouwobject
       // haal het eerste kenmerk op
-      DhDbObjectenLijst kenmerken = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONKM);
+      DhDbObjectenLijst kenmerken = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhKenmerk);
       mKenmerk = kenmerken[0] as DhKenmerk;
 
-      DhDbObjectenLijst deelObjecten = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.CONSO);
+      DhDbObjectenLijst deelObjecten = _DbObject.GeefDeelObjecten(DhDbKlasseEnum.DhDeelObject);
       mSoort = deelObjecten[0] as DhDeelObject;
 
       // Constructie bestaat uit van punt, normaal, naam, groep

@@ -86,7 +86,7 @@ namespace DhStramien
             mSubstramienRelaties = new List<DhSubstramienRelatie>();
             mDeelObject = null;
             mInstantie = null;
-            mKlasseEnum = DhDbKlasseEnum.GEBSTR;
+            mKlasseEnum = DhDbKlasseEnum.db_stramien;
         }
         /// <summary>
         /// Same empty start as the parameterless constructor, but with a chosen database class.
@@ -1435,7 +1435,7 @@ namespace DhStramien
             if (DatabaseObject is DhInstantie)
             {
                 mInstantie = DatabaseObject as DhInstantie;
-                mDeelObject =  mInstantie.GeefDeelObjecten(DhDbKlasseEnum.GEBSTR)[0] as DhDeelObject;
+                mDeelObject =  mInstantie.GeefDeelObjecten(DhDbKlasseEnum.db_stramien)[0] as DhDeelObject;
             }
             else
             {

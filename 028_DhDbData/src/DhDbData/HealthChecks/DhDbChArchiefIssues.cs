@@ -42,10 +42,10 @@ namespace DhDbData.HealthChecks
             int bedPopOpbouwExtraInRange = 10;
             int bedPopExtValMax = Int32.MinValue;
 
-            DhDbKlasseRec BotBedRec   = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BED];
+            DhDbKlasseRec BotBedRec   = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BedrijfBO];
             DhDbLog.LogAssert(BotBedRec.KenmerkDot == null,      "CHARCHISU_CHARCHISU_BEDKDOT");
             DhDbLog.LogAssert(BotBedRec.GroepsKenmerkDot == null, "CHARCHISU_CHARCHISU_BEDGDOT");
-            DhDbKlasseRec BotBedNmRec = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BEDNM];
+            DhDbKlasseRec BotBedNmRec = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BedrijfNMDO];
             int           BedNmDotInBotIndex = BotBedNmRec.KlasseBasisRec.DotInBotItemIdVolgNr;
             DhDbLog.LogAssert(BotBedNmRec.KlasseBasisRec.DeelobjectType == DhDbDeelobjectType.Bednm, "CHARCHISU_CHARCHISU_BEDNMDOTDOTP");
             foreach (var DotRec in BotBedRec.OmvatDeelobjectKlassen)
@@ -172,7 +172,7 @@ namespace DhDbData.HealthChecks
                     DhDbKlasseEnAoTypeRec kdEnBoKlAoRec = SoKlRec.GeefKlasseEnAoTypeRec(BoAoTypeRec);
                     if (kdEnBoKlAoRec.QOmvatAlgObjecten != null)
                         {
-                        bool isKlasseBedrijf = SoKlRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED;
+                        bool isKlasseBedrijf = SoKlRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BedrijfBO;
 
                         DhDbItemRec maArchDatItemRec = arrBotMaArchDatItemRow[(int)(SoKlRec.KlasseBasisRec.KlasseEnum) - klasseNrReduktieOpItemArrayIndex];
                         string bo1MoetArchDatEigHebbenStr = null;

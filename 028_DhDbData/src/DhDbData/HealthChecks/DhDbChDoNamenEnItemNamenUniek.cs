@@ -349,7 +349,7 @@ namespace DhDbData.HealthChecks
                 DhDbZoekApi.sDhDbBotVerzameling Bots = (DhDbZoekApi.sDhDbBotVerzameling)DE1.Value;
                 // Walks the BOT enum range from Enwrd to Ventltn; BOTs outside that range are
                 // never compared here.
-                for (DhDbKlasseEnum KlasEnWaarde = DhDbKlasseEnum.AW; KlasEnWaarde <= DhDbKlasseEnum.SFN; KlasEnWaarde++)
+                for (DhDbKlasseEnum KlasEnWaarde = DhDbKlasseEnum.Enwrd; KlasEnWaarde <= DhDbKlasseEnum.Ventltn; KlasEnWaarde++)
                 {
                     if (Bots.GetBot(KlasEnWaarde))
                     {

@@ -84,7 +84,7 @@ namespace DhDbData.HealthChecks
 
 
             {
-                DhDbKlasseEnAoTypeRec BedRec = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BED].GeefKlasseEnAoTypeRec(BedAOTPRec);
+                DhDbKlasseEnAoTypeRec BedRec = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.FixBedrijf].GeefKlasseEnAoTypeRec(BedAOTPRec);
 
                 if (BedRec.QOmvatAlgObjecten != null)
                 {
@@ -157,7 +157,7 @@ namespace DhDbData.HealthChecks
                     }
 
 
-                    DhDbLog.LogAssert(BedrKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED, "CHMZUEB_CHMZUEB_BEDICEIGKL");
+                    DhDbLog.LogAssert(BedrKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.FixBedrijf, "CHMZUEB_CHMZUEB_BEDICEIGKL");
                     continue;
                 }
 
@@ -165,7 +165,7 @@ namespace DhDbData.HealthChecks
 
                 if (BedrijfRec.AlgObjectType == DhDbAlgObjectType.Deelobject)
                 {
-                    if (BedrKlasseRec.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BED)
+                    if (BedrKlasseRec.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.FixBedrijf)
                     {
                         DhDbLog.LogError("CHMZUEB_CHMZUEB_BEDMRKDOT", DhDbLogSeverity.ErrorPermanent, "AlgObject " + BedStr + " in verkeerde DOT heeft bedrijfmerk-eigenschap");
                         AantError++;
@@ -680,7 +680,7 @@ namespace DhDbData.HealthChecks
 
                     if (BedOfDosAlgObjRec.AlgObjectType == DhDbAlgObjectType.ItemContainerDeelobject)
                     {
-                        DhDbLog.LogAssert(BedrijfOfDotKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED, "CHMZUEB_CHMZUEB_OPBICDOT");
+                        DhDbLog.LogAssert(BedrijfOfDotKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.FixBedrijf, "CHMZUEB_CHMZUEB_OPBICDOT");
                         // The item-container level only declares the relation, so it must not have
                         // its own build relations.
                         DhDbLog.LogAssert(DhDbQueueItem.TelAantalQItemsInQueue(OpbouwItemBedr2ProdRecOitR.QOmvatOpbouwRelaties) == 0, "CHMZUEB_CHMZUEB_OPBICMTORS");
@@ -690,7 +690,7 @@ namespace DhDbData.HealthChecks
                     if (BedOfDosAlgObjRec.AlgObjectType == DhDbAlgObjectType.Deelobject)
                     {
 
-                        if (BedrijfOfDotKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED)
+                        if (BedrijfOfDotKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.FixBedrijf)
                         {
 
                             // ------------------------------------------

@@ -217,7 +217,7 @@ namespace DhDbData.HealthChecks
 				{
 					DhDbAlgObjInfo AoInfo = DoEnBoList[AoIndx];
 
-					if(AoInfo.KlasseEnum != DhDbKlasseEnum.BEDNM)
+					if(AoInfo.KlasseEnum != DhDbKlasseEnum.BEDRIJF_DO_BEDNM)
 					{
 						AoInfo.Vlaggen = eDhDbVlaggen.Geen;
 					}
@@ -774,7 +774,7 @@ namespace DhDbData.HealthChecks
 			DhDbAlgObjectRec BedNmDoRec = (DhDbAlgObjectRec) OirRec.QHoortBijBovenObject.QHead.Data;
 			DhDbKlasseRec BedNmDo = BedNmDoRec.GeefKlasseRec();
 			bool DoorGaanMet = true;
-			if(BedNmDo.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BEDNM)
+			if(BedNmDo.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BEDRIJF_DO_BEDNM)
 			{
 				DoorGaanMet = false;
 				AantError++;
@@ -1145,7 +1145,7 @@ namespace DhDbData.HealthChecks
 						
 						// Hot-ness of removed BEDNMs comes straight from the hot list, since they
 						// have no DB record.
-						if (ErIsEenBedNmHotList && ExistingAoInfo.KlasseEnum == DhDbKlasseEnum.BEDNM &&
+						if (ErIsEenBedNmHotList && ExistingAoInfo.KlasseEnum == DhDbKlasseEnum.BEDRIJF_DO_BEDNM &&
 								HotBedNmDHash.ContainsKey(Id))
 						{
 							ExistingAoInfo.Vlaggen = eDhDbVlaggen.Hot;
@@ -1615,7 +1615,7 @@ namespace DhDbData.HealthChecks
 
 				// Clears the hot marks set by the Ebo pass so the next set starts clean. BEDNM
 				// flags stay because they come from the hot list.
-				if(AoInfo.KlasseEnum != DhDbKlasseEnum.BEDNM)
+				if(AoInfo.KlasseEnum != DhDbKlasseEnum.BEDRIJF_DO_BEDNM)
 				{
 					AoInfo.Vlaggen = eDhDbVlaggen.Geen;
 				}
@@ -2235,7 +2235,7 @@ namespace DhDbData.HealthChecks
 				{
 					Row = ProductBoTellers;
 				}
-				else if(KlasseEnum == DhDbKlasseEnum.BEDNM)
+				else if(KlasseEnum == DhDbKlasseEnum.BEDRIJF_DO_BEDNM)
 				{
 					Row = BedNmDoTellers;
 				}
@@ -2454,12 +2454,12 @@ namespace DhDbData.HealthChecks
 				{
 					MutatieStatus = eDhDbMutatieStatus.Skip;
 					
-					if(KlasseEnum != DhDbKlasseEnum.BEDNM)
+					if(KlasseEnum != DhDbKlasseEnum.BEDRIJF_DO_BEDNM)
 					{
 						string PrintableString = MaakPrintableString(InStr);
 						throw new DhDbException("RPFPDAOINF_CTR2_NOTBEDNM", DhDbLogSeverity.Error,
 							string.Format("File {0}: DOT/BOT {1} zou {2} moeten zijn in regel [{3}]",
-							Filenaam, KlasseEnum, DhDbKlasseEnum.BEDNM, PrintableString), null);
+							Filenaam, KlasseEnum, DhDbKlasseEnum.BEDRIJF_DO_BEDNM, PrintableString), null);
 					}
 				}
 			}

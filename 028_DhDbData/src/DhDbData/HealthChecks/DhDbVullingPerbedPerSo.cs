@@ -38,7 +38,7 @@ namespace DhDbData.HealthChecks
             Dictionary<Guid, DhDbSoortDo> HashSoortDo = new Dictionary<Guid, DhDbSoortDo>();
             Dictionary<DhDbGuidsHashRecord, DhDbBedrijfSoortDoRelatie> HashBedrijfSoortDoRelatie = new Dictionary<DhDbGuidsHashRecord, DhDbBedrijfSoortDoRelatie>();
 
-            int AantDeelObjTypBot = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BED].KlasseBasisRec.AantDeelobjectTypen;
+            int AantDeelObjTypBot = HC.MemDbpManager.KlasseSet.Verzameling[(int)DhDbKlasseEnum.BEDRF].KlasseBasisRec.AantDeelobjectTypen;
 
             DhDbAlgObjectTypeRec AoTypeRec_Do = HC.MemDbpManager.AlgObjectTypeSet.Verzameling[(int)DhDbAlgObjectType.Deelobject];
 
@@ -354,7 +354,7 @@ namespace DhDbData.HealthChecks
             // ZK2 NietVirgin aan bedrijven
             //---------------------------
             List<DhDbKlasseEnum> bedrLst = new List<DhDbKlasseEnum>(1);
-            bedrLst.Add(DhDbKlasseEnum.BED);
+            bedrLst.Add(DhDbKlasseEnum.BEDRF);
 
 
             //---------------------------

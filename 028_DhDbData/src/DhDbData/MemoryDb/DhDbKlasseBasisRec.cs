@@ -112,7 +112,7 @@ namespace DhDbData.MemoryDb
 				DotInBotItemIdVolgNr = 255;
 				VolgNrInBotVoorTonen = 255;
 
-				BotKlasseEnum = DhDbKlasseEnum.Onbepaald;
+				BotKlasseEnum = DhDbKlasseEnum.Geen;
 				BotKlasseBasisRec = null;
 			}
 

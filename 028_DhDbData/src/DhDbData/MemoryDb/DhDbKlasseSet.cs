@@ -228,7 +228,7 @@ private void InitDmvDictionary(
 
 	// The company Bot must end up with no upward transitions. IsZoekOvergangToegestaanUpNaarBotBed
 	// and IsZoekOvergangMogelijkUpNaarBedrijvenEnOfProducten treat it as the top as well.
-	DhDbLog.LogAssert(VerzamelingBasis[(int)DhDbKlasseEnum.BED].BotNaarBotZoekOvergangenUp.IsLeeg(),		"MDBKLASST_INITDCT_BEDUPPROP");
+	DhDbLog.LogAssert(VerzamelingBasis[(int)DhDbKlasseEnum.BedrijfsBot].BotNaarBotZoekOvergangenUp.IsLeeg(),		"MDBKLASST_INITDCT_BEDUPPROP");
 
 
 	// Second pass: everything that is not a Bo. It runs after the Bo pass and the hierarchy links,
@@ -906,7 +906,7 @@ internal DhDbMemDbpZoekSessie.DhDbPropagatieUpModus IsZoekOvergangToegestaanUpNa
 	DhDbKlasseEnum				OnderBotKlasseEnum)				// E
 {
 	DhDbMemDbpZoekSessie.DhDbPropagatieUpModus		 PropagatieModusUp		= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.Geen;
-	if (OnderBotKlasseEnum != DhDbKlasseEnum.BED)
+	if (OnderBotKlasseEnum != DhDbKlasseEnum.BedrijfsBot)
 	{
 		// Without a MerkEigItem, a Bot may search up to an abstract company. With one, only an
 		// explicit Bot-to-company link allows going up.
@@ -915,7 +915,7 @@ internal DhDbMemDbpZoekSessie.DhDbPropagatieUpModus IsZoekOvergangToegestaanUpNa
 			PropagatieModusUp	|= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.UpNaarAbstractBedrijf;
 		}
 		else
-		if (VerzamelingBasis[(int)OnderBotKlasseEnum].BotNaarBotZoekOvergangenUp.GetBot(DhDbKlasseEnum.BED))
+		if (VerzamelingBasis[(int)OnderBotKlasseEnum].BotNaarBotZoekOvergangenUp.GetBot(DhDbKlasseEnum.BedrijfsBot))
 		{
 			PropagatieModusUp	|= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.UpViaOpbouw;
 		}
@@ -939,7 +939,7 @@ internal DhDbMemDbpZoekSessie.DhDbPropagatieUpModus IsZoekOvergangMogelijkUpNaar
 	DhDbMemDbpZoekSessie.DhDbPropagatieUpModus		 PropagatieModusUp		= DhDbMemDbpZoekSessie.DhDbPropagatieUpModus.Geen;
 
 	// The company Bot is the top and never gets an upward mode.
-	if (OnderBotKlasseEnum != DhDbKlasseEnum.BED)
+	if (OnderBotKlasseEnum != DhDbKlasseEnum.BedrijfsBot)
 	{
 		if (!VerzamelingBasis[(int)OnderBotKlasseEnum].BotNaarBotZoekOvergangenUp.IsLeeg())
 		{

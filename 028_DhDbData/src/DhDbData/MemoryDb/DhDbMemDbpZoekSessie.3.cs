@@ -98,7 +98,7 @@ namespace DhDbData.MemoryDb
                                 }
 
                                 DhDbKlasseRec klasseRec = algObj.GeefKlasseRec();
-                                if (klasseRec.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BED)
+                                if (klasseRec.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BuildingProductCatalog)
                                 {
                                     string typeStr = algObj.MaakAlgObjStrMetType();
                                     throw new DhDbException("MEMDBZS_GFFILTPRS_BOBOTBED", DorviNo.DhDbLogSeverity.BugOrCorruption,
@@ -186,7 +186,7 @@ namespace DhDbData.MemoryDb
                             // company BOT, and it must also either carry a brand property, have
                             // the abstract company taking part, or run with no company filter at
                             // all.
-                            if (botRec.KlasseBasisRec.KlasseEnum != DorviNo.DhDbKlasseEnum.BED
+                            if (botRec.KlasseBasisRec.KlasseEnum != DorviNo.DhDbKlasseEnum.BuildingProductCatalog
                                 && (botRec.MerkEigItem != null
                                     || doetAbstractBedrijfMee
                                     || GeenBedrijfRowFilteringInGebruik)
@@ -227,7 +227,7 @@ namespace DhDbData.MemoryDb
 
                         // The company BOT itself may never be asked for as a product column;
                         // requesting it counts as corruption, not as an empty result.
-                        if (botKlasseEnum == DhDbKlasseEnum.BED)
+                        if (botKlasseEnum == DhDbKlasseEnum.BuildingProductCatalog)
                         {
                             throw new DhDbException("MEMDBZS_GFFILTPRS_BOTBED", DorviNo.DhDbLogSeverity.BugOrCorruption,
                                 "Bouwobjecttype is bedrijven-BOT, mag niet" + DbpStr);
@@ -453,7 +453,7 @@ namespace DhDbData.MemoryDb
                 // A shared dummy root EBO is used; the asserts require it to come in with no type
                 // and no children, and it is put back in that state after the descent.
                 DhDbZkEboRec rootZkEboRec = DhDbZkEboRec.OpbouwZoekenDummyZkEboRec;
-                DorviNo.DhDbLog.LogAssert(rootZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.Onbepaald, "MEMDBZS_ZKVUOPB_DUMBOBOT");
+                DorviNo.DhDbLog.LogAssert(rootZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.NoType, "MEMDBZS_ZKVUOPB_DUMBOBOT");
                 DorviNo.DhDbLog.LogAssert(rootZkEboRec.OnderFiatSet.Count == 0, "MEMDBZS_ZKVUOPB_DUMEBOFTS");
 
                 //
@@ -486,7 +486,7 @@ namespace DhDbData.MemoryDb
                 }
 
                 rootZkEboRec.OnderFiatSet.Clear();
-                rootZkEboRec.ZkBoRec.KlasseEnum = DhDbKlasseEnum.Onbepaald;
+                rootZkEboRec.ZkBoRec.KlasseEnum = DhDbKlasseEnum.NoType;
 
                 // The work-list size before propagation is the baseline for the EBO growth figure
                 // logged below.
@@ -610,7 +610,7 @@ namespace DhDbData.MemoryDb
                 // This shares the same dummy root and the same rules: no type and no children on
                 // entry, reset on exit.
                 DhDbZkEboRec rootZkEboRec = DhDbZkEboRec.OpbouwZoekenDummyZkEboRec;
-                DorviNo.DhDbLog.LogAssert(rootZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.Onbepaald, "MEMDBZS_ZKVUOPBP_DUMBOBOT");
+                DorviNo.DhDbLog.LogAssert(rootZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.NoType, "MEMDBZS_ZKVUOPBP_DUMBOBOT");
                 DorviNo.DhDbLog.LogAssert(rootZkEboRec.OnderFiatSet.Count == 0, "MEMDBZS_ZKVUOPBP_DUMEBOFTS");
 
                 //
@@ -639,7 +639,7 @@ namespace DhDbData.MemoryDb
                 }
 
                 rootZkEboRec.OnderFiatSet.Clear();
-                rootZkEboRec.ZkBoRec.KlasseEnum = DhDbKlasseEnum.Onbepaald;
+                rootZkEboRec.ZkBoRec.KlasseEnum = DhDbKlasseEnum.NoType;
 
                 int AantalEboOphopNodesNuInWorkList = PropagZkEboWorkList.Count;
 

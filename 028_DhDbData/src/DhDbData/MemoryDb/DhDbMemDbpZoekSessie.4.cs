@@ -254,7 +254,7 @@ namespace DhDbData.MemoryDb
             // These static work lists and dummy records are shared across sessions. They must be
             // empty before the next search, since an exception can leave them half filled.
             PropagZkEboWorkList.Clear();
-            DhDbZkBoRec.OpbouwZoekenDummyZkBoRec.KlasseEnum = DorviNo.DhDbKlasseEnum.Onbepaald;
+            DhDbZkBoRec.OpbouwZoekenDummyZkBoRec.KlasseEnum = DorviNo.DhDbKlasseEnum.Geen;
             DhDbZkEboRec.ZkEboKandidaatListREUSE.Clear();
             DhDbZkEboRec.ZkEboFamilieDownListREUSE.Clear();
             DhDbZkEboRec.ZkEboPassieveBronListREUSE.Clear();
@@ -348,7 +348,7 @@ namespace DhDbData.MemoryDb
                 }
                 else
                 {
-                    DhDbKlasseEnum LastKlasseEnum = DhDbKlasseEnum.Onbepaald;
+                    DhDbKlasseEnum LastKlasseEnum = DhDbKlasseEnum.Geen;
                     bool LastKlasseEnumZoekOvergangMogelijk = false;
                     while (CurMemZkEboRec != null)
                     {

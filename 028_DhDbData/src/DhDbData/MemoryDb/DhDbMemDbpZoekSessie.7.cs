@@ -27,7 +27,7 @@ namespace DhDbData.MemoryDb
          {
             int LLoggingIndex = 0;
             bool LLoggingIfNogMogelijk = LOG_DELETED_EBOS_BIJ_ZOEKEN;
-            var LKlasseEnum = DhDbKlasseEnum.Onbepaald;
+            var LKlasseEnum = DhDbKlasseEnum.DhDbKlasseInvalid;
             DhDbMemDbpZoekSessieBot LMemDbpZoekSessieBot = null;
             while (LZkEboRec != null)
             {
@@ -165,7 +165,7 @@ namespace DhDbData.MemoryDb
          {
             int LLoggingIndex = 0;
             bool LLoggingIfNogMogelijk = LOG_DELETED_EBOS_BIJ_ZOEKEN;
-            var LKlasseEnum = DhDbKlasseEnum.Onbepaald;
+            var LKlasseEnum = DhDbKlasseEnum.DhDbKlasseInvalid;
             DhDbMemDbpZoekSessieBot LMemDbpZoekSessieBot = null;
             while (LZkEboRec != null)
             {

@@ -526,13 +526,13 @@ namespace DhDbData.MemoryDb
       ZkEboRec.OnderFiatSet.Test1OpNOp1Relatie(ZkEboRec, 602);
       ZkEboRec.BovenFiatSet.Test1OpNOp1Relatie(ZkEboRec, 601);
 
-      bool MijnZkBoRecIsEenProduct = ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED && ZkEboRec.ZkBoRec.BoRec.Id != DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID;
+      bool MijnZkBoRecIsEenProduct = ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.Bedrijf && ZkEboRec.ZkBoRec.BoRec.Id != DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID;
       for (int i = 0; i < ZkEboRec.OnderFiatSet.Count; i++)
       {
         // The owner of a lower link is always a search record here, so the cast holds.
         DhDbZkEboRec OnderZkEboRec = (DhDbZkEboRec)((AldeRenZkFiatRec)ZkEboRec.OnderFiatSet.MemberRow[i]).OwnerOnderEbo.Owner; // NB: De Owner kan hier alleen een ZkEbo zijn.
         DhDbLog.LogAssert(OnderZkEboRec != null, "MEMDBZS_TSTCZKGRE_ONDREBO");
-        DhDbLog.LogAssert(OnderZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.BED, "MEMDBZS_TSTCZKGRE_ONDERBED");
+        DhDbLog.LogAssert(OnderZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.Bedrijf, "MEMDBZS_TSTCZKGRE_ONDERBED");
 
         if (ProductenVanBedrijvenZijnGemarkeerd && MijnZkBoRecIsEenProduct)
         {
@@ -548,7 +548,7 @@ namespace DhDbData.MemoryDb
         if (BovenZkEboRec == null)
         {
           DhDbLog.LogAssert(ZoekSessie.BegonnenMetOpbouwZoeken, "MEMDBZS_TSTCZKGRE_OPBZK");
-          DhDbLog.LogAssert(ZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.BED, "MEMDBZS_TSTCZKGRE_BOTBED1");
+          DhDbLog.LogAssert(ZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.Bedrijf, "MEMDBZS_TSTCZKGRE_BOTBED1");
           DhDbLog.LogAssert((ZkEboRec.Mark & DhDbEboMark.OpbouwBaselijstMarkering) != 0, "MEMDBZS_TSTCZKGRE_OPBBASEBO1");
         }
         else
@@ -563,7 +563,7 @@ namespace DhDbData.MemoryDb
             }
           }
 
-          if (ProductenVanBedrijvenZijnGemarkeerd && BovenZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED && BovenZkEboRec.ZkBoRec.BoRec.Id != DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID)
+          if (ProductenVanBedrijvenZijnGemarkeerd && BovenZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.Bedrijf && BovenZkEboRec.ZkBoRec.BoRec.Id != DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID)
           {
             DhDbLog.LogAssert((ZkEboRec.Mark & DhDbEboMark.FabrikantlijstMarkering) != 0, "MEMDBZS_TSTCZKGRE_FABRMARK2");
           }
@@ -571,7 +571,7 @@ namespace DhDbData.MemoryDb
       }
 
       // Company records sit at the top, so they may have no upper links.
-      if (ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED)
+      if (ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.Bedrijf)
       {
         DhDbLog.LogAssert(ZkEboRec.BovenFiatSet.Count == 0, "MEMDBZS_TSTCZKGRE_BOVENBED");
       }

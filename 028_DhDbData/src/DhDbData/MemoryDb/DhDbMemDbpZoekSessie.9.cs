@@ -30,7 +30,7 @@ namespace DhDbData.MemoryDb
                 else
                 {
                     DhDbZkUpOirRec              ZkUpOirRec = null;
-                    DhDbKlasseEnum              ZkBoKlasseEnum = DhDbKlasseEnum.Onbepaald;
+                    DhDbKlasseEnum              ZkBoKlasseEnum = DhDbKlasseEnum.Onbekend;
                     DhDbKlasseRec               BotKlasseRec = null;
                     DhDbPropagatieUpModus       PropagatieUpModus = DhDbPropagatieUpModus.Geen;
                     DhDbPropagatieWorkListCursor Cursor;
@@ -83,7 +83,7 @@ namespace DhDbData.MemoryDb
             // The main-list count is used as the capacity, since exactly one entry is added per
             // record. A duplicate Id would make Add throw before the try block.
             EboNestingHash = new Dictionary<System.Guid, DhDbEboNestingInfo>(Shortage);
-            const DhDbKlasseEnum BedrijfKlasseEnum = DhDbKlasseEnum.BED;
+            const DhDbKlasseEnum BedrijfKlasseEnum = DhDbKlasseEnum.Bedrijf;
 
             {
                 DhDbZkEboRec ZkEboRec;
@@ -257,7 +257,7 @@ namespace DhDbData.MemoryDb
         private bool MaakEbosInBotsBronVoorBedrijfModus()
         {
             DhDbLog.LogAssert(this.AantActieveBot == 1, "MEMDBZS_MEIBBVBM_NACTBOT");
-            DhDbLog.LogAssert(this.ActieveBotRow[0].BotRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED, "MEMDBZS_MEIBBVBM_NQBOTBED");
+            DhDbLog.LogAssert(this.ActieveBotRow[0].BotRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.AbstractBedrijf, "MEMDBZS_MEIBBVBM_NQBOTBED");
             DhDbLog.LogAssert(this.ActieveBotRow[0].MainZkEboRecList.Count != 0, "MEMDBZS_MEIBBVBM_NBOTEBO");
 
             bool Result = false;
@@ -265,7 +265,7 @@ namespace DhDbData.MemoryDb
             {
                 DhDbMemDbpZoekSessieBot MemDbpZoekSessieBot = this.MemDbpZoekSessieBotRow[i];
                 DhDbZkEboRec MemDbZoekSessieBotEboRec;
-                if (MemDbpZoekSessieBot.MainZkEboRecList.Count != 0 && MemDbpZoekSessieBot.BotRec.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BED)
+                if (MemDbpZoekSessieBot.MainZkEboRecList.Count != 0 && MemDbpZoekSessieBot.BotRec.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.AbstractBedrijf)
                 {
                     Result = true;
                     // There is no bounds check here. ActieveBotRow must have room for every
@@ -316,7 +316,7 @@ namespace DhDbData.MemoryDb
         /// </summary>
         private DhDbPropagatieUpModus IsZoekOvergangToegestaanUp(DhDbKlasseEnum OnderBotKlasseEnum, DhDbPropagatieModus PropagatieModus)
         {
-            if (OnderBotKlasseEnum == DhDbKlasseEnum.BED) return DhDbPropagatieUpModus.Geen;
+            if (OnderBotKlasseEnum == DhDbKlasseEnum.AbstractBedrijf) return DhDbPropagatieUpModus.Geen;
             if ((PropagatieModus & DhDbPropagatieModus.UpNaarProductBots) == 0)
             {
                 return MemDbpManager.KlasseSet.IsZoekOvergangToegestaanUpNaarBotBed(OnderBotKlasseEnum);

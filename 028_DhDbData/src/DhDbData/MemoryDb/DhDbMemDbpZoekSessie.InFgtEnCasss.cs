@@ -495,7 +495,7 @@ namespace DhDbData.MemoryDb
           // Once construction search has started, each object result also records where its
           // approver entries begin.
           if (ZoekSessie.BegonnenMetOpbouwZoeken) {
-            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED) {
+            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.DzclBedrijvenVestiging) {
               DhDbZkBedEboRec BedEboRec = (DhDbZkBedEboRec)CurZkEboRec;
               // Each object result stores the current DoZoekRes and FiatteerdersRes counts as the
               // start offsets of its own entries, which are added next. For this to work, results
@@ -513,7 +513,7 @@ namespace DhDbData.MemoryDb
             }
           }
           else {
-            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED) {
+            if (CurZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.DzclBedrijvenVestiging) {
               DhDbZkBedEboRec BedEboRec = (DhDbZkBedEboRec)CurZkEboRec;
               DhDbZkBedEboZoekResultaat ZkBedEboZoekRes = new DhDbZkBedEboZoekResultaat(BoRec.Id, BedEboRec.Id,
                 BoRec.Populariteit, (byte)DbPartitieIndex, DatabaseZoekResultaat.DoZoekRes.Count,

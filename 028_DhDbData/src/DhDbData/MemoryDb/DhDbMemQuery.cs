@@ -76,7 +76,7 @@ namespace DhDbData.MemoryDb {
 			DhDbZkEboRec NewEboRec;
 			// Product-class objects get the subclass that can hold linked product BOT sets. Every
 			// other class gets the plain record.
-			if ( KlasseEnum == DhDbKlasseEnum.BED )
+			if ( KlasseEnum == DhDbKlasseEnum.ProdukttKlasse )
 				NewEboRec = new DhDbZkBedEboRec( this, EboNr );
 			else
 				NewEboRec = new DhDbZkEboRec( this, EboNr );
@@ -87,7 +87,7 @@ namespace DhDbData.MemoryDb {
 		/// This shared placeholder has a null BoRec. Any member that reads BoRec, such as
 		/// VoegToeEbo or MaakZoekDump, will throw on it.
 		/// </summary>
-		internal static DhDbZkBoRec OpbouwZoekenDummyZkBoRec = new DhDbZkBoRec( null,DhDbKlasseEnum.Onbepaald );
+		internal static DhDbZkBoRec OpbouwZoekenDummyZkBoRec = new DhDbZkBoRec( null,DhDbKlasseEnum.Geen );
 
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace DhDbData.MemoryDb {
 		public bool EboVoldoet( DhDbZkEboRec ZkEboRec ) {
 			// A product variant never qualifies. The same applies to a variant carrying mark bit
 			// 0x0800.
-			if ( ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED ) return false;
+			if ( ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.ProdukttKlasse ) return false;
 			if ( ( ZkEboRec.Mark & 0x0800 ) != 0 ) return false;
 			bool HeeftBovenProduct = false;						
 			// Every parent variant that is present must be of the product class, and a single
@@ -304,7 +304,7 @@ namespace DhDbData.MemoryDb {
 				var ZkBovenFiat = ( AldeRenZkFiatRec ) ZkEboRec.BovenFiatSet.MemberRow[i];
 				var ZkBovenEbo = ( DhDbZkEboRec ) ZkBovenFiat.OwnerBovenEbo.Owner;
 				if ( ZkBovenEbo != null ) {
-					if ( !( ZkBovenEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED ) ) return false; ;
+					if ( !( ZkBovenEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.ProdukttKlasse ) ) return false; ;
 					HeeftBovenProduct = true;
 				}
 			}
@@ -320,7 +320,7 @@ namespace DhDbData.MemoryDb {
 		private DhDbProductOnderbladEboDiscriminatorRec_OLD() { }
 		internal static DhDbProductOnderbladEboDiscriminatorRec_OLD ProductOnderbladEboDiscriminatorRec = new DhDbProductOnderbladEboDiscriminatorRec_OLD();
 		public bool EboVoldoet( DhDbZkEboRec ZkEboRec ) {
-			if ( ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED ) return false;
+			if ( ZkEboRec.ZkBoRec.KlasseEnum == DhDbKlasseEnum.ProdukttKlasse ) return false;
 			if ( ( ZkEboRec.Mark & 0x0400 ) != 0 ) return false;
 			// The variant qualifies only when it has no child links and does not carry mark bit
 			// 0x0400.
@@ -331,7 +331,7 @@ namespace DhDbData.MemoryDb {
 				for ( int i = 0; i < ZkEboRec.BovenFiatSet.Count; i++ ) {
 					var ZkBovenFiat = ( AldeRenZkFiatRec ) ZkEboRec.BovenFiatSet.MemberRow[i];
 					var ZkBovenEbo = ( DhDbZkEboRec ) ZkBovenFiat.OwnerBovenEbo.Owner;
-					if ( ZkBovenEbo != null  && ZkBovenEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.BED ) {
+					if ( ZkBovenEbo != null  && ZkBovenEbo.ZkBoRec.KlasseEnum == DhDbKlasseEnum.ProdukttKlasse ) {
 						HeeftOnderProduct = true;
 						break;
 					}

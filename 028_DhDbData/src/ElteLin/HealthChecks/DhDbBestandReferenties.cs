@@ -1999,7 +1999,7 @@ namespace DhDbData.HealthChecks
                     string ItemStr_Local = ItemRec_Local.MaakItemStr(false, true);
                     DhDbLog.LogError("CHBESTREF_BEPBDNMIT_NOTEIGIT", DhDbLogSeverity.High, "Item " + ItemStr_Local + " is geen EIG-ITEM");
                     }
-                else if (ItemRec_Local.HoortBijKlasse.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BEDNM)
+                else if (ItemRec_Local.HoortBijKlasse.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BedNm)
                     {
                     AantError += 1;
                     string ItemStr_Local = ItemRec_Local.MaakItemStr(false, true);
@@ -2036,12 +2036,12 @@ namespace DhDbData.HealthChecks
 
             DhDbAlgObjectRec DoRec_Local = (DhDbAlgObjectRec)EigRec.QHoortBijAlgObject.QHead.Data;
             DhDbKlasseRec KlasseRec_Local = DoRec_Local.GeefKlasseRec();
-            if (KlasseRec_Local.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BEDNM)
+            if (KlasseRec_Local.KlasseBasisRec.KlasseEnum != DhDbKlasseEnum.BedNm)
                 {
                 AantError += 1;
                 string DoStr_Local = DoRec_Local.MaakAlgObjStrMetType();
                 string ItemStr_Local = ItemRec_Local.MaakItemStr(false, true);
-                DhDbLog.LogError("CHBESTREF_CBNEEMDO_KLAS", DhDbLogSeverity.High, "EIG " + ItemStr_Local + " zit in AlgObject " + DoStr_Local + " met foute klasse " + KlasseRec_Local.KlasseBasisRec.KlasseEnum.ToString() + " ipv klasse " + DhDbKlasseEnum.BEDNM.ToString());
+                DhDbLog.LogError("CHBESTREF_CBNEEMDO_KLAS", DhDbLogSeverity.High, "EIG " + ItemStr_Local + " zit in AlgObject " + DoStr_Local + " met foute klasse " + KlasseRec_Local.KlasseBasisRec.KlasseEnum.ToString() + " ipv klasse " + DhDbKlasseEnum.BedNm.ToString());
                 return;
                 }
 

@@ -68,7 +68,7 @@ namespace DhDbData.MemoryDb
             if (FiatteerdersRes == null || (ZkEboRec.Mark & 16) == 0)
                 return;
             DhDbLog.LogAssert(ZkEboRec.BovenFiatSet.Count != 0, "MEMDBZS_LBOZRES_BOVFIAT");
-            DhDbLog.LogAssert(ZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.BED, "MEMDBZS_LBOZRES_BOTISBED");
+            DhDbLog.LogAssert(ZkEboRec.ZkBoRec.KlasseEnum != DhDbKlasseEnum.BedrijfHistorie, "MEMDBZS_LBOZRES_BOTISBED");
             DhDbAlgObjectRec boZkFiatRec1 = (DhDbAlgObjectRec) null;
             DhDbAlgObjectRec boZkFiatRec2 = (DhDbAlgObjectRec) null;
             // Only links whose upper entry has no owner count as candidate approvers. At most one
@@ -685,7 +685,7 @@ namespace DhDbData.MemoryDb
                 // candidates. All others are filtered by the discriminator.
                 if (actieveBot.MainZkEboRecList.Count == 0)
                     actieveBot.BotZoekStatus = DhDbMemDbpZoekSessieBot.DhDbBotZoekStatusEnum.Leeg;
-                else if (actieveBot.BotRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BED)
+                else if (actieveBot.BotRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.BedrijfHistorie)
                     this.MaakEbosInBotKandidaat(false, actieveBot);
                 else
                     this.VerwerkEboCriteriumNaPropagatie(actieveBot, EboDiscriminatorRec);
