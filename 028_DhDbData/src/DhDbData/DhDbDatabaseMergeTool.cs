@@ -900,7 +900,7 @@ namespace DhDbData
 
             DhDbAlgObjectRec BronBoAoRec;
             DhDbKlasseRec    BronBoKlasseRec;
-            if (BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.CustomisableLeaf)
+            if (BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
               {
               // Ga uit van TP, vind bijbehorende DO, vind bijbehorende BO
               DhDbLog.LogAssert(BronProdKlasseRec.KlasseBasisRec.KlasseEnum == DhDbKlasseEnum.Bedrijfsproduct, "DBMERGETL_VEVWBBP_DOTNOTBEDNM");
@@ -916,7 +916,7 @@ namespace DhDbData
             else
               {
               // Ga uit van BBP = TP
-              DhDbLog.LogAssert(BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.TpLeaf, "DBMERGETL_VEVWBBP_NOTBOT");
+              DhDbLog.LogAssert(BronProdKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject, "DBMERGETL_VEVWBBP_NOTBOT");
               BronBoKlasseRec = BronProdKlasseRec;
               BronBoAoRec     = BronProdAoRec;
               }

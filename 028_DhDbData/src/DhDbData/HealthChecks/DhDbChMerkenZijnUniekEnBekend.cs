@@ -313,7 +313,7 @@ namespace DhDbData.HealthChecks
                 }
 
                 DhDbKlasseRec ItemContainerDeelobjectKlasseRec = ProductMerkItemRec.HoortBijKlasse;
-                DhDbLog.LogAssert(ItemContainerDeelobjectKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.ItemContainerDeelobject, "CHMZUEB_CHMZUEB_BDOTNODOT");
+                DhDbLog.LogAssert(ItemContainerDeelobjectKlasseRec.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject, "CHMZUEB_CHMZUEB_BDOTNODOT");
 
 
                 DhDbKlasseRec BouwobjectKlasseRec = ItemContainerDeelobjectKlasseRec.BouwobjectKlasse;
