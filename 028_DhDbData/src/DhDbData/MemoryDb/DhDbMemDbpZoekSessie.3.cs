@@ -219,7 +219,7 @@ namespace DhDbData.MemoryDb
                                 "Bouwobjecttype onbekend: " + botKlasseEnum.ToString() + DbpStr);
                         }
 
-                        if (klasseRec.KlasseBasisRec.KlasseType != DorviNo.DhDbKlasseType.BuildingContainer)
+                        if (klasseRec.KlasseBasisRec.KlasseType != DorviNo.DhDbKlasseType.Bouwobject)
                         {
                             throw new DhDbException("MEMDBZS_GFFILTPRS_NOBOT", DorviNo.DhDbLogSeverity.BugOrCorruption,
                                 "Bouwobjecttype fout: " + botKlasseEnum.ToString() + " " + klasseRec.KlasseBasisRec.KlasseType.ToString() + DbpStr);
