@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DhGeometrie;
+using DorviNo;
 using DhObject;
 using DhStramien;
 
@@ -24,6 +25,8 @@ namespace DhGebouwModel.Grid
         public static List<DhInstantie> GetParents(this DhInstantie instance) => InstanceTree.GetParents(instance);
 
         public static DhInstantie GetParent(this DhInstantie instance) => InstanceTree.GetParent(instance);
+
+        public static DhInstantie GetAncestor(this DhInstantie instance, DhDbKlasseEnum type) => InstanceTree.GetAncestor(instance, type);
 
         public static double GetWallAreaMinusOpeningsInSquareMeters(this DhInstantie instance) => DhInstanceQueryGrid.GetWallAreaMinusOpeningsInSquareMeters(instance);
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using DhDaken;
 using DhGeometrie;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
@@ -35,6 +36,24 @@ namespace Stramien.Gevel
                 if (!InstanceTree.GetSubInstances(pvSystem, StructureItem.Panels).Any(p => p.ObjectId == panelLayout.ObjectId))
                     buildingModel.KoppelInstantie(panelLayout.ObjectId, StructureItem.Panels, pvSystem.ObjectId);
             }
+        }
+
+        /// <summary>
+        /// Zet een nieuwe paneelverdeling met het paneel, de verdeling en het te vullen vlak op de eerste vulling
+        /// van het dakvlak (of op het dakvlak zelf zonder vulling); een bestaande paneelverdeling daar wordt ontkoppeld.
+        /// </summary>
+        public void ZetOppervlakVoorZonnepanelen(DhInstantie paneel, DhZonnepaneelVlakVerdeling verdeling, DhGeOppervlak oppervlak, DhInstantiesModel buildingModel, DhModel searchModel)
+        {
+            DhInstantie vulling = InstanceTree.GetSubInstances(Instantie, StructureItem.ConstructionFillings).FirstOrDefault() ?? Instantie;
+            foreach (DhInstantie oud in InstanceTree.GetSubInstances(vulling, StructureItem.SolarPanels).ToList())
+                buildingModel.OntkoppelInstantie(oud.ObjectId, StructureItem.SolarPanels, vulling.ObjectId);
+            DhInstantie layout = DhInstanceCreator.InstantiatePVSystemPanelLayoutPart(buildingModel, searchModel);
+            buildingModel.KoppelInstantie(layout.ObjectId, StructureItem.SolarPanels, vulling.ObjectId);
+            foreach (DhInstantie oud in InstanceTree.GetSubInstances(layout, StructureItem.PartPanel).ToList())
+                buildingModel.OntkoppelInstantie(oud.ObjectId, StructureItem.PartPanel, layout.ObjectId);
+            buildingModel.KoppelInstantie(paneel.ObjectId, StructureItem.PartPanel, layout.ObjectId);
+            verdeling.SchrijfEigenschappen(layout);
+            DhZonnePanelen.SchrijfPanelenLocatie(oppervlak, layout);
         }
     }
 }
