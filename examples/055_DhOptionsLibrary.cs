@@ -15,7 +15,7 @@ namespace Examples
     /// <summary>
     /// Opties MAP SOORT...: per SOORT (as Instanties: gevel, binnenwand, dak, ...) an instance in a project store on the
     /// catalogue of 072's example; per instance its dwelling and roof type and which renovation options apply (TryApplyToInstance
-    /// of every option definition built; the register waits for 125/126), and the costs of each without a chosen solution.
+    /// of every option definition built), and the costs of each without a chosen solution.
     /// </summary>
     public static class Opties
     {

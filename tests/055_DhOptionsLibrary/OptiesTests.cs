@@ -32,5 +32,14 @@ namespace DhTests.DhOptionsLibrary
             Assert.AreEqual(0m, kosten.TotalCosts);
             Assert.AreEqual(500m, new DhOptionEfficacyLine { Quantity = 10, PricePerQuantity = 50 }.GetTotalCosts());
         }
+
+        [TestMethod]
+        public void Zonnepanelen_InHetRegister_UitvoerenZonderOplossingFaalt()
+        {
+            var register = new DhOptionsRegister();
+            DhOptionDefinition zon = register.AllOptionDefinitions.Find(o => o is DhOptionSolarPanels);
+            Assert.IsNotNull(zon);
+            Assert.ThrowsException<LorsaLin.DhException>(() => zon.Execute(new DhInstanceInOption()));
+        }
     }
 }

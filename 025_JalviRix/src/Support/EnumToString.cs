@@ -1,7 +1,6 @@
 using DhObject;
 using System;
 using LorsaLin;
-using Stramien.Gebouw;
 
 namespace JalviRix.Support
 {

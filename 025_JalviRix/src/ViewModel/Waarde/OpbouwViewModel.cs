@@ -7,7 +7,6 @@ using JalviRix.BouwModel;
 using DhObject;
 using System.Linq;
 using JalviRix.ViewModel.Gedeeld;
-using Stramien.Indeling.DataModel.Objecten;
 using JalviRix.ViewModel.Events;
 using JalviRix.ViewModel.Dialogen;
 
