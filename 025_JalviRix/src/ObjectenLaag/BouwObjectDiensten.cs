@@ -142,7 +142,7 @@ namespace JalviRix.ObjectenLaag
             }
 
             // Pinch filters only show up when explicitly requested.
-            if (!ookKnijpfilters && Equals(dhbouwobject.ObjectType, DhDbAlgObjectType.KnijpPiepFilter)) // dhbouwobject is KnijpPiep
+            if (!ookKnijpfilters && Equals(dhbouwobject.ObjectType, DhDbAlgObjectType.KnijpFilterBouwobject)) // dhbouwobject is KnijpPiep
             {
                 return false;
             }
@@ -244,7 +244,7 @@ namespace JalviRix.ObjectenLaag
                 Guid boId = bouwobjectIds[i];
                 DhBouwObject dhbo = DienstenBasis.Model.Objecten[boId] as DhBouwObject;
                 // Stops at the second real object; filters and pinch filters do not count.
-                if (!dhbo.IsFilter && !Equals(dhbo.ObjectType, DhDbAlgObjectType.KnijpPiepFilter))
+                if (!dhbo.IsFilter && !Equals(dhbo.ObjectType, DhDbAlgObjectType.KnijpFilterBouwobject))
                 {
                     ++aantalZonderFilters;
                     if (aantalZonderFilters > 1)
@@ -438,7 +438,7 @@ namespace JalviRix.ObjectenLaag
             dhbo.Populariteit = populariteit;
             if (isFilter)
             {
-                dhbo.ObjectType = DhDbAlgObjectType.Filter;
+                dhbo.ObjectType = DhDbAlgObjectType.FilterBouwobject;
             }
             DienstenBasis.Model.Objecten.Add(dhbo);
             dhbo.WijzigStatus = eWijzigStatus.DhNieuw;
@@ -811,7 +811,7 @@ namespace JalviRix.ObjectenLaag
             {
                 Guid boId = bouwobjectIds[i];
                 DhBouwObject dhbo = DienstenBasis.Model.Objecten[boId] as DhBouwObject;
-                if (!dhbo.IsFilter && !Equals(dhbo.ObjectType, DhDbAlgObjectType.KnijpPiepFilter))
+                if (!dhbo.IsFilter && !Equals(dhbo.ObjectType, DhDbAlgObjectType.KnijpFilterBouwobject))
                 {
                     bouwObjectListNaarDeelObject.Add(dhbo);
                 }

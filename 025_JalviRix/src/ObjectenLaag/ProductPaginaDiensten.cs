@@ -99,7 +99,7 @@ namespace JalviRix.ObjectenLaag
             string htmlPlaatjeNaam = KopieerBestandVoorItem(itemset, htmlPlaatje);
             if (htmlPlaatjeNaam == null) return null;
 
-            DhPPItem Item = MaakHTMLPaginas(DhPPItem.DhPPItemType.HtmlGroot, itemset, Bestandsnaam, titel);
+            DhPPItem Item = MaakHTMLPaginas(DhPPItem.DhPPItemType.Nieuws, itemset, Bestandsnaam, titel);
             if (Item != null)
             {
                 Item.HTMLPlaatjeBestandsnaam = htmlPlaatjeNaam;
@@ -111,7 +111,7 @@ namespace JalviRix.ObjectenLaag
 
         internal static DhPPItem MaakHTMLPaginaKlein(DhPPItemSet itemset, string Bestandsnaam, string titel)
         {
-            DhPPItem Item = MaakHTMLPaginas(DhPPItem.DhPPItemType.HTMLKlein, itemset, Bestandsnaam, titel);
+            DhPPItem Item = MaakHTMLPaginas(DhPPItem.DhPPItemType.NieuwsKlein, itemset, Bestandsnaam, titel);
             if (Item != null)
             {
                 itemset.Add(Item);
@@ -121,7 +121,7 @@ namespace JalviRix.ObjectenLaag
 
         internal static DhPPItem MaakHTMLPaginaRegelgeving(DhPPItemSet itemset, string Bestandsnaam, string titel)
         {
-            DhPPItem Item = MaakHTMLPaginas(DhPPItem.DhPPItemType.Regelgeving, itemset, Bestandsnaam, titel);
+            DhPPItem Item = MaakHTMLPaginas(DhPPItem.DhPPItemType.RegelgevingHtml, itemset, Bestandsnaam, titel);
             if (Item != null)
             {
                 itemset.Add(Item);
@@ -175,7 +175,7 @@ namespace JalviRix.ObjectenLaag
             }
 
             // Bij regelgeving hebben we alleen een location bestand
-            if (itemType != DhPPItem.DhPPItemType.Regelgeving && ItemSetBevatBestand(itemset, htmluitgebreidbestand))
+            if (itemType != DhPPItem.DhPPItemType.RegelgevingHtml && ItemSetBevatBestand(itemset, htmluitgebreidbestand))
             {
                 GebruikerBerichtEvent.Stuur("Er bestaat al een item met dit bestand");
                 return null;
@@ -183,13 +183,13 @@ namespace JalviRix.ObjectenLaag
             // The empty HTML files are written before the item exists; the caller adds the item to
             // the set, and the set is not saved here.
             MaakHTMLPaginaIO(itemset as DhPPItemSet, htmlbestand);
-            if (itemType != DhPPItem.DhPPItemType.Regelgeving)
+            if (itemType != DhPPItem.DhPPItemType.RegelgevingHtml)
                 MaakHTMLPaginaIO(itemset as DhPPItemSet, htmluitgebreidbestand);
 
 
             DhPPItem Item = new DhPPItem(itemType);
             Item.Bestandsnaam = htmlbestand;
-            if (itemType != DhPPItem.DhPPItemType.Regelgeving)
+            if (itemType != DhPPItem.DhPPItemType.RegelgevingHtml)
                 Item.HTMLLeesMeerBestandsnaam = htmluitgebreidbestand;
             Item.HTMLTitel = titel;
 
@@ -266,7 +266,7 @@ namespace JalviRix.ObjectenLaag
 
         internal static DhPPItem MaakLinkItem(DhPPItemSet itemset, string Bestandsnaam, DhPPItem.DhPPItemType type)
         {
-            if (type != DhPPItem.DhPPItemType.Vragen)
+            if (type != DhPPItem.DhPPItemType.VragenPagina)
             {
                 throw new ApplicationException("Link maken kan alleen met vragen pagina");
             }
@@ -510,7 +510,7 @@ namespace JalviRix.ObjectenLaag
             if (bestandsnaam == null) return null;
             // Large and small HTML items keep their image as a picture next to the page; other
             // item types are the file itself.
-            if (m_Item.ItemType == DhPPItem.DhPPItemType.HtmlGroot || m_Item.ItemType == DhPPItem.DhPPItemType.HTMLKlein)
+            if (m_Item.ItemType == DhPPItem.DhPPItemType.Nieuws || m_Item.ItemType == DhPPItem.DhPPItemType.NieuwsKlein)
                 m_Item.HTMLPlaatjeBestandsnaam = bestandsnaam;
             else
                 m_Item.Bestandsnaam = bestandsnaam;
@@ -588,7 +588,7 @@ namespace JalviRix.ObjectenLaag
             {
                 // The cast assumes every child of a set is a DhPPItem; any other child type throws
                 // InvalidCastException here.
-                if (((DhPPItem)item).ItemType == DhPPItem.DhPPItemType.Vragen)
+                if (((DhPPItem)item).ItemType == DhPPItem.DhPPItemType.VragenPagina)
                 {
                     vragenPagina = true;
                 }

@@ -468,7 +468,7 @@ namespace JalviRix.ObjectenLaag
 
                 DhCheckDatabasePath.CheckNetworkPathForDebugger(pad);
 
-                DhProductPagina.DhPPHelpers.LeesProductKoppelingen(DhConfiguratie.NivoType.project);
+                DhProductPagina.DhPPHelpers.LeesProductKoppelingen(DhConfiguratie.NivoType.Project);
                 // The document's file name is fixed to the Opslag database path before anything is
                 // read.
                 doc.ForceerBestandsNaam(OpslagDatabasePad(pad, "sdf"));
@@ -530,17 +530,17 @@ namespace JalviRix.ObjectenLaag
 
                         MeldingActie("Inlezen kleuren");
 
-                        string pad_kleur = LorsaLin.DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.project);
+                        string pad_kleur = LorsaLin.DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Project);
 
                         // Errors in the colour setup are shown to the user but do not stop the
                         // project from opening.
                         try
                         {
-                            TorleVel.DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.project, pad_kleur);
+                            TorleVel.DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Project, pad_kleur);
                                 
                             TorleVel.KleurbeheerDialoog.DefaultNiveausBeschikbaar =
                                 new List<DhConfiguratie.NivoType>(new DhConfiguratie.NivoType[]
-                                    {DhConfiguratie.NivoType.project});
+                                    {DhConfiguratie.NivoType.Project});
                             TorleVel.KleurbeheerDialoog.DefaultNiveausWijzigbaar =
                                 TorleVel.KleurbeheerDialoog.DefaultNiveausBeschikbaar;
                                 TorleVel.KleurbeheerDialoog.ZetFilters(

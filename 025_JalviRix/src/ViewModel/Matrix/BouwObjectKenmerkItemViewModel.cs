@@ -430,7 +430,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				return new RelayCommand(() =>
 				                        {
-					                        this.Context.SubmitObjectDocument(() =>
+					                        Context.SubmitObjectDocument(() =>
 					                                                          {
 						                                                          // With no value, the event reports the invalid part,
 						                                                          // so listeners treat the change as a removal.
@@ -482,7 +482,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				return new RelayCommand(() =>
 				                        {
-					                        this.Context.SubmitObjectDocument(() =>
+					                        Context.SubmitObjectDocument(() =>
 					                                                          {
 						                                                          Item.DeelWaarde aDeelWaarde =
 							                                                          Item.DeelWaarde.ItemBereik;
@@ -571,7 +571,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				return new RelayCommand(() =>
 				                        {
-					                        this.Context.SubmitObjectDocument(() =>
+					                        Context.SubmitObjectDocument(() =>
 					                                                 {
 						                                                 // Removes the property from every characteristic,
 						                                                 // this one included, and sends one change event per
@@ -600,7 +600,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				return new RelayCommand(() =>
 				                        {
-					                        this.Context.SubmitObjectDocument(() =>
+					                        Context.SubmitObjectDocument(() =>
 					                                                 {
 						                                                 if (this.WaardeProvider.GeefItem() != null)
 						                                                 {
@@ -617,7 +617,7 @@ namespace JalviRix.ViewModel.Matrix
 			{
 				return new RelayCommand(() =>
 				                        {
-					                        this.Context.SubmitObjectDocument(() =>
+					                        Context.SubmitObjectDocument(() =>
 					                                                 {
 						                                                 // Only the structural and current ranges are
 						                                                 // cleared; forecast and dynamic ranges stay.

@@ -62,7 +62,7 @@ namespace JalviRix.ViewModel.Matrix
                     List<BouwObjectKenmerkViewModel> models = BouwObjectKenmerkWaarden.ToList();
                     // The recipes run in the document context and report progress one row per
                     // step.
-                    this.Context.SubmitObjectDocumentOrNow(() =>
+                    Context.SubmitObjectDocumentOrNow(() =>
                     {
                         VulMediator.Instantie.VoerVoortgangUit(models.Count, "Zetten van recept waarden", (int i) =>
                         {
@@ -86,7 +86,7 @@ namespace JalviRix.ViewModel.Matrix
                 Bedrijf = bedrijven[0];
                 if (bedrijven.Count > 1)
                 {
-                    this.Context.Log("Meerdere bedrijven gevonden bij 1 bouwobject");
+                    Context.Log("Meerdere bedrijven gevonden bij 1 bouwobject");
                 }
             }
             MatrixKrijgtFocus = new RelayCommand(() =>
@@ -104,7 +104,7 @@ namespace JalviRix.ViewModel.Matrix
             m_GeselecteerdEvents.Throttle(TimeSpan.FromMilliseconds(200)).SubscribeOn(Scheduler.Immediate).Subscribe(s =>
             {
                 // Puntje van kritiek
-                this.Context.SubmitObjectDocument(() =>
+                Context.SubmitObjectDocument(() =>
                 { 
                     UpdateItemDetailSchermen();
                 });
@@ -393,9 +393,9 @@ namespace JalviRix.ViewModel.Matrix
                     BouwObjectKenmerkWaarden.Add(vm);
                     // The "item added" event is posted at low UI priority, after the grid has
                     // taken in the new row.
-                    this.Context.SubmitUIPrioLow(() =>
+                    Context.SubmitUIPrioLow(() =>
                     {
-                        this.Context.Messenger.Send<BouwObjectMatrixItemToegevoegdEvent>(new BouwObjectMatrixItemToegevoegdEvent());
+                        Context.Messenger.Send<BouwObjectMatrixItemToegevoegdEvent>(new BouwObjectMatrixItemToegevoegdEvent());
                     });
                     BouwObject.HerberekenNaam();
 
@@ -474,9 +474,9 @@ namespace JalviRix.ViewModel.Matrix
 
                     BouwObjectKenmerkWaarden.Add(vm);
 
-                    this.Context.SubmitUIPrioLow(() =>
+                    Context.SubmitUIPrioLow(() =>
                     {
-                        this.Context.Messenger.Send<BouwObjectMatrixItemToegevoegdEvent>(new BouwObjectMatrixItemToegevoegdEvent());
+                        Context.Messenger.Send<BouwObjectMatrixItemToegevoegdEvent>(new BouwObjectMatrixItemToegevoegdEvent());
                     });
                     BouwObject.HerberekenNaam();
 
@@ -581,7 +581,7 @@ namespace JalviRix.ViewModel.Matrix
                     {
                         if (result)
                         {
-                            this.Context.SubmitObjectDocument(() =>
+                            Context.SubmitObjectDocument(() =>
                             {
                                 // Columns are replaced inside the document context. Each row
                                 // updates its visibility first. The column list is then rebuilt
@@ -610,7 +610,7 @@ namespace JalviRix.ViewModel.Matrix
             {
                 return new RelayCommand(() =>
                 {
-                    this.Context.SubmitObjectDocument(() =>
+                    Context.SubmitObjectDocument(() =>
                     {
                         VoegToeRij(m_GeselecteerdKenmerk);
                     });
@@ -624,7 +624,7 @@ namespace JalviRix.ViewModel.Matrix
             {
                 return new RelayCommand(() =>
                 {
-                    this.Context.SubmitObjectDocument(() =>
+                    Context.SubmitObjectDocument(() =>
                     {
                         VerwijderRij(m_GeselecteerdKenmerk);
                     });
@@ -638,7 +638,7 @@ namespace JalviRix.ViewModel.Matrix
             {
                 return new RelayCommand(() =>
                 {
-                    this.Context.SubmitObjectDocument(() =>
+                    Context.SubmitObjectDocument(() =>
                     {
                         DupliceerRij(m_GeselecteerdKenmerk);
                     });
@@ -652,7 +652,7 @@ namespace JalviRix.ViewModel.Matrix
             {
                 return new RelayCommand(() =>
                 {
-                    this.Context.SubmitObjectDocument(() =>
+                    Context.SubmitObjectDocument(() =>
                     {
                         VervangRij(m_GeselecteerdKenmerk);
                     });

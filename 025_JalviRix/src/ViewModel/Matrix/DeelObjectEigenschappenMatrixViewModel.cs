@@ -140,7 +140,7 @@ namespace JalviRix.ViewModel.Matrix
             {
                 return false;
             }
-            if (this.Context.Doorrekenen == false)
+            if (Context.Doorrekenen == false)
             {
                 return false;
             }

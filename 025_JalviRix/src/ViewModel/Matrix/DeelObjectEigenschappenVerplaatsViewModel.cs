@@ -175,7 +175,7 @@ namespace JalviRix.ViewModel.Matrix
             BeheerDialoogEvent dlg = new BeheerDialoogEvent();
             dlg.Titel = "Verplaatsen resultaat";
             dlg.DataContext = dlgVM;
-            this.Context.Messenger.Send(dlg);
+            Context.Messenger.Send(dlg);
         }
 
         private static string GeefDeelObjectTypeNaam(KopieerDeelobjectWaardeNaarKenmerkenDienst.KopieerResultaat a)

@@ -54,7 +54,7 @@ namespace JalviRix.ViewModel.ProductPagina
 			{
 				DhPPItem item = itemset[i];
 
-				if (item.ItemType == DhPPItem.DhPPItemType.item_type_vraag)
+				if (item.ItemType == DhPPItem.DhPPItemType.VragenPagina)
 				{
 					// Set the field directly, not the VragenPagina property, because the setter
 					// would create or delete a question item and save during loading.
@@ -211,12 +211,12 @@ namespace JalviRix.ViewModel.ProductPagina
 
 					if (m_HeeftVragenPagina)
 					{
-						ProductPaginaDiensten.MaakLinkItem(m_ItemSet, Bestandsnaam, DhPPItem.DhPPItemType.item_type_vraag);
+						ProductPaginaDiensten.MaakLinkItem(m_ItemSet, Bestandsnaam, DhPPItem.DhPPItemType.VragenPagina);
 						ProductPaginaDiensten.Opslaan(m_ItemSet);
 					}
 					else
 					{
-						ProductPaginaDiensten.VerwijderItem(m_ItemSet, DhPPItem.DhPPItemType.item_type_vraag);
+						ProductPaginaDiensten.VerwijderItem(m_ItemSet, DhPPItem.DhPPItemType.VragenPagina);
 						ProductPaginaDiensten.Opslaan(m_ItemSet);
 					}
 				}
@@ -340,7 +340,7 @@ namespace JalviRix.ViewModel.ProductPagina
 					return;
 				}
 
-				DhPPItem item = ProductPaginaDiensten.MaakBestandItem(m_ItemSet, this.Bestandsnaam, DhPPItem.DhPPItemType.item_type_regelgeving, bestand, true);
+				DhPPItem item = ProductPaginaDiensten.MaakBestandItem(m_ItemSet, this.Bestandsnaam, DhPPItem.DhPPItemType.RegelgevingPagina, bestand, true);
 				if (item != null)
 				{
 					var itemvm = ProductPaginaItemViewModel.Maak(this, item);

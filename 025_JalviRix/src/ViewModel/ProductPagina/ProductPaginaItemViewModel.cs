@@ -58,7 +58,7 @@ namespace JalviRix.ViewModel.ProductPagina
 
 				// Regulation HTML has no "read more" page; other HTML types get one created on
 				// demand when its file name is null.
-				if (m_Item.ItemType != DhPPItem.DhPPItemType.item_type_html_regelgeving)
+				if (m_Item.ItemType != DhPPItem.DhPPItemType.RegelgevingHtml)
 				{
 					if (m_Item.HTMLLeesMeerBestandsnaam == null)
 					{
@@ -78,11 +78,11 @@ namespace JalviRix.ViewModel.ProductPagina
 		private string ZetUriVanItem()
 		{
 			string filename = null;
-			if (m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_plain)
+			if (m_Item.ItemType == DhPPItem.DhPPItemType.Nieuws)
 			{
 				filename = m_Item.GeefHTMLPlaatjeSolsarenLokatie();
 			}
-			else if ((m_Item.ItemType == DhPPItem.DhPPItemType.item_type_banner) || (m_Item.ItemType == DhPPItem.DhPPItemType.item_type_logo_groot))
+			else if ((m_Item.ItemType == DhPPItem.DhPPItemType.Banner) || (m_Item.ItemType == DhPPItem.DhPPItemType.LogoGroot))
 			{
 				filename = m_Item.GeefBestandsSolsarenLokatie();
 			}
@@ -119,7 +119,7 @@ namespace JalviRix.ViewModel.ProductPagina
 		{
 			get
 			{
-				if (m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_plain_groot)
+				if (m_Item.ItemType == DhPPItem.DhPPItemType.NieuwsKlein)
 				{
 					return false;
 				}
@@ -349,10 +349,10 @@ namespace JalviRix.ViewModel.ProductPagina
 		{
 			get
 			{
-				return m_Item.ItemType == DhPPItem.DhPPItemType.item_type_banner ||
-					   m_Item.ItemType == DhPPItem.DhPPItemType.item_type_logo_groot ||
-					   m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_plain ||
-					   m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_plain_groot;
+				return m_Item.ItemType == DhPPItem.DhPPItemType.Banner ||
+					   m_Item.ItemType == DhPPItem.DhPPItemType.LogoGroot ||
+					   m_Item.ItemType == DhPPItem.DhPPItemType.Nieuws ||
+					   m_Item.ItemType == DhPPItem.DhPPItemType.NieuwsKlein;
 			}
 		}
 
@@ -407,30 +407,30 @@ namespace JalviRix.ViewModel.ProductPagina
 				return false;
 			}
 
-			return m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_plain ||
-				   m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_plain_groot ||
-				   m_Item.ItemType == DhPPItem.DhPPItemType.item_type_html_regelgeving;
+			return m_Item.ItemType == DhPPItem.DhPPItemType.Nieuws ||
+				   m_Item.ItemType == DhPPItem.DhPPItemType.NieuwsKlein ||
+				   m_Item.ItemType == DhPPItem.DhPPItemType.RegelgevingHtml;
 		}
 
 		private string TypeToNaam(DhPPItem.DhPPItemType itemType)
 		{
 			switch (itemType)
 			{
-				case DhPPItem.DhPPItemType.item_type_error:
+				case DhPPItem.DhPPItemType.Ongeldig:
 					return "Ongeldig";
-				case DhPPItem.DhPPItemType.item_type_html_plain:
+				case DhPPItem.DhPPItemType.Nieuws:
 					return "Nieuws";
-				case DhPPItem.DhPPItemType.item_type_html_plain_groot:
+				case DhPPItem.DhPPItemType.NieuwsKlein:
 					return "Nieuws klein";
-				case DhPPItem.DhPPItemType.item_type_banner:
+				case DhPPItem.DhPPItemType.Banner:
 					return "Banner";
-				case DhPPItem.DhPPItemType.item_type_regelgeving:
+				case DhPPItem.DhPPItemType.RegelgevingPagina:
 					return "Regelgevingpagina";
-				case DhPPItem.DhPPItemType.item_type_vraag:
+				case DhPPItem.DhPPItemType.VragenPagina:
 					return "Vragenpagina";
-				case DhPPItem.DhPPItemType.item_type_logo_groot:
+				case DhPPItem.DhPPItemType.LogoGroot:
 					return "Logo groot";
-				case DhPPItem.DhPPItemType.item_type_html_regelgeving:
+				case DhPPItem.DhPPItemType.RegelgevingHtml:
 					return "Regelgeving HTML";
 			}
 			return "Onbekend";
@@ -446,7 +446,7 @@ namespace JalviRix.ViewModel.ProductPagina
 
         public bool IsLink()
         {
-			return m_Item.ItemType == DhPPItem.DhPPItemType.item_type_regelgeving;
+			return m_Item.ItemType == DhPPItem.DhPPItemType.RegelgevingPagina;
         }
     }
 }

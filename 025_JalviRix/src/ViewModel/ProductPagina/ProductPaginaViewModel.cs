@@ -382,7 +382,7 @@ namespace JalviRix.ViewModel.ProductPagina
                 return new RelayCommand(
                     () =>
                     {
-                        VoegBestandToe(DhPPItem.DhPPItemType.KOP_BANNER);
+                        VoegBestandToe(DhPPItem.DhPPItemType.Banner);
                     });
             }
         }
@@ -394,7 +394,7 @@ namespace JalviRix.ViewModel.ProductPagina
                 return new RelayCommand(
                     () =>
                     {
-                        VoegBestandToe(DhPPItem.DhPPItemType.LOGO_GROOT);
+                        VoegBestandToe(DhPPItem.DhPPItemType.LogoGroot);
                     });
             }
         }

@@ -67,7 +67,7 @@ namespace JalviRix.ViewModel.Waarde
       ToonBestandenDialoogViewModel resultVm = ToonBestandenDialoogViewModel.Maak(Provider);
       mEvent.ViewModel = resultVm;
 
-      this.Context.Messenger.Send(mEvent);
+      Context.Messenger.Send(mEvent);
     }
 
     public RelayCommand BestandenDialoog

@@ -261,7 +261,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                 ToonDialoogEvent.Stuur("GroepsKenmerkConflictDialoogView", "LET OP: Merk/serie conflict", vm, true, (a) =>
                 {
                     //Ingediend kan zijn
-                    if(vm.Oplossing == GroepskenmerkConflictViewModel.GroepskenmerkConflictOplossing.NietsDoen)
+                    if(vm.Oplossing == GroepskenmerkConflictViewModel.GroepskenmerkConflictOplossing.Annuleren)
                     {
                         // Cancelling still sends a change event, flagged false, so the screen can
                         // restore the shown value.
@@ -618,7 +618,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                 {
                     // Doing nothing sends no change event at all, unlike the cancel branch in
                     // VoorIederItem.
-                    if (vm.Oplossing == GroepskenmerkConflictViewModel.GroepskenmerkConflictOplossing.NietsDoen)
+                    if (vm.Oplossing == GroepskenmerkConflictViewModel.GroepskenmerkConflictOplossing.Annuleren)
                     {
                         return;
                     }
