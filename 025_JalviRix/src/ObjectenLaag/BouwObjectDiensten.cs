@@ -1416,7 +1416,7 @@ namespace JalviRix.ObjectenLaag
             return itemsNaarKnijpfilters;
         }
 
-        internal static List<BouwObject> GeefBouwObjectenNaarDeelObject(DeelObject deelobject, bool inclusiefKnijpfilters, bool inclusiefFilters)
+        internal static List<BouwObject> GeefBouwObjectenNaarDeelObject(DeelObject deelobject, bool inclusiefKnijpfilters = false, bool inclusiefFilters = false)
         {
             List<BouwObject> bouwObjectListNaarDeelObject = new List<BouwObject>();
             DhTerugVerwijzingen knijppijlBouwobject = SyveNexObjectDocument.Model.GeefTerugVerwijzingen(deelobject.DhDbObject, eVerwijzingsType.DhDeelObject);

@@ -2240,7 +2240,7 @@ namespace JalviRix.ObjectenLaag
 
 		}
 
-		public static void GenereerAlleEboRapporten(string DoelPad, BeheerResultaat reportingInterface, bool skipBestaande)
+		public static void GenereerAlleEboRapporten(string DoelPad, BeheerResultaat reportingInterface, bool skipBestaande = false)
 		{
 			// Controleer steeds of we door moeten
 			var allDeelObjecten = new List<DeelObject>();

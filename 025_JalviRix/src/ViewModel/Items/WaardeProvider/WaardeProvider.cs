@@ -43,7 +43,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
         public abstract bool ZetWaarde(object waarde);
         public abstract void VerwijderWaarde();
 
-        public abstract void VoorIederItem(Func<Item, Feedback> magItem, Func<Item, Feedback> magOnderliggendItem, Action<Item> itemFunctie, Action<Item> onderliggendItemFunctie, Item.DeelWaarde waarde, bool kopieerBestaandeWaarde);
+        public abstract void VoorIederItem(Func<Item, Feedback> magItem, Func<Item, Feedback> magOnderliggendItem, Action<Item> itemFunctie, Action<Item> onderliggendItemFunctie = null, Item.DeelWaarde waarde = Item.DeelWaarde.ItemWaarde, bool kopieerBestaandeWaarde = false);
         public abstract object GeefWaarde();
         public abstract eItemWaardeType GeefWaardeType();
         public abstract void ZetNieuwItem(Item nieuwItem, bool trace);
