@@ -45,7 +45,7 @@ namespace JalviRix.ViewModel.Main
             Context.Messenger.Register<MediatorToestandEvent>(this, Mediator_ToestandGewijzigd_HeaderViewModel);
             Context.Messenger.Register<MediatorBouwObjectToestandEvent>(this, Mediator_BouwObjectToestandGewijzigd);
 
-            ProductPaginaButtonZichtbaar = VullenViewModelBase.ProductPaginaActief;
+            ProductPaginaButtonZichtbaar = Context.ProductPaginaActief;
         }
 
         /// <summary>

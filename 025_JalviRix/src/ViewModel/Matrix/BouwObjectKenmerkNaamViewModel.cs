@@ -88,7 +88,7 @@ namespace JalviRix.ViewModel.Matrix
             bool heeftTitelRegel = BouwObjectKenmerkViewModel.IsKenmerk;
             mijnMenuOpties.Add(new Gedeeld.MenuItem("Wijzig naam / taalregel") { Command = this.WijzigDefinitie });
 
-            if (VullenViewModelBase.BeheerFunctieActief)
+            if (Context.BeheerFunctieActief)
             {
                 mijnMenuOpties.Add(new Gedeeld.MenuItem("Repareer waardestatus") { Command = RepareerWaardeStatus });
             }

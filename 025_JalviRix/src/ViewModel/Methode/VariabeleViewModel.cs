@@ -218,7 +218,7 @@ namespace JalviRix.ViewModel.Methode
                 }
                 if (alleenWaarde)
                 {
-                    IndicatieIndex = IndicatieLijst.IndexOf(DhRelatieveReferentie.WaardeIndicatieNaarString(eRefWaardeIndicatie.Waarde));
+                    IndicatieIndex = IndicatieLijst.IndexOf(DhRelatieveReferentie.WaardeIndicatieNaarString(eRefWaardeIndicatie.WaardeIndicatie));
                     if (IndicatieIndex == -1)
                     {
                         IndicatieIndex = 0;

@@ -84,7 +84,7 @@ namespace JalviRix.ViewModel.ProductPagina
 			{
 				ProductPaginaObjectViewModel deelobjectvm = null;
 
-				DhObject.DhDbObject obj = DhBouwModel.Model[koppeling.ObjectId];
+				DhObject.DhDbObject obj = vm.DhBouwModel.Model[koppeling.ObjectId];
 				if (obj != null)
 				{
 					DeelObjectType type = DeelObjectType.Geef(obj.KlasseId);
