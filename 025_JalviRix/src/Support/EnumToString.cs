@@ -63,37 +63,37 @@ namespace JalviRix.Support
 			// Unlisted classification types fall back to the enum name, like WaardeTypeToString.
 			switch (type)
 			{
-				case DhObject.eItemClassificatieType.FaseOntwerp:
+				case DhObject.eItemClassificatieType.DhFaseOntwerp:
 					return "Fase Ontwerp";
-				case DhObject.eItemClassificatieType.FaseUitwerking:
+				case DhObject.eItemClassificatieType.DhFaseUitwerking:
 					return "Fase uitwerking";
-				case DhObject.eItemClassificatieType.FaseUitvoering:
+				case DhObject.eItemClassificatieType.DhFaseUitvoering:
 					return "Fase uitvoering";
-				case DhObject.eItemClassificatieType.AppTekenen:
+				case DhObject.eItemClassificatieType.DhAppTekenen:
 					return "App tekenen";
-				case DhObject.eItemClassificatieType.AppBegroten:
+				case DhObject.eItemClassificatieType.DhAppBegroten:
 					return "App begroten";
-				case DhObject.eItemClassificatieType.AppBestek:
+				case DhObject.eItemClassificatieType.DhAppBestek:
 					return "App bestek";
-				case DhObject.eItemClassificatieType.AppBouwfysica:
+				case DhObject.eItemClassificatieType.DhAppBouwfysica:
 					return "App bouwfysica";
-				case DhObject.eItemClassificatieType.AppRegelgeving:
+				case DhObject.eItemClassificatieType.DhAppRegelgeving:
 					return "App regelgeving";
-				case DhObject.eItemClassificatieType.IntEsthetiek:
+				case DhObject.eItemClassificatieType.DhIntEsthetiek:
 					return "Int esthetiek";
-				case DhObject.eItemClassificatieType.IntBouwtechnisch:
+				case DhObject.eItemClassificatieType.DhIntBouwtechnisch:
 					return "Int bouwtechnisch";
-				case DhObject.eItemClassificatieType.IntConstructie:
+				case DhObject.eItemClassificatieType.DhIntConstructie:
 					return "Int constructie";
-				case DhObject.eItemClassificatieType.IntBouwfysica:
+				case DhObject.eItemClassificatieType.DhIntBouwFysica:
 					return "Int bouwfysica";
-				case DhObject.eItemClassificatieType.BestekStabu:
+				case DhObject.eItemClassificatieType.DhHoortBijStabu:
 					return "Hoort bij stabu";
-				case DhObject.eItemClassificatieType.BestekVrbest:
+				case DhObject.eItemClassificatieType.DhHoortBijVrijBestek:
 					return "Hoort bij vrij bestek";
-				case DhObject.eItemClassificatieType.HoortBijNBD:
+				case DhObject.eItemClassificatieType.DhHoortBijNBD:
 					return "Hoort bij NBD";
-				case DhObject.eItemClassificatieType.HoortBijNBDOok:
+				case DhObject.eItemClassificatieType.DhHoortOokBijNBD:
 					return "Hoort ook bij NBD";
 				default:
 					return type.ToString();

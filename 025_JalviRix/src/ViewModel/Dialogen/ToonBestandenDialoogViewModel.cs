@@ -198,7 +198,7 @@ namespace JalviRix.ViewModel.Dialogen
                 return new RelayCommand(() =>
                 {
                     // The path type follows the value type; other types use PadGeen.
-                    VullenConfiguratie.SelecteerPaden(GeefPadType(), this.SelecteerPadenCallBack, null, true, false);
+                    SelecteerPaden(GeefPadType(), this.SelecteerPadenCallBack, null, true, false);
                 });
             }
         }

@@ -139,7 +139,7 @@ namespace JalviRix.ViewModel.Main
             }
             else
             {
-                VulMediator.Instantie.ZetBouwObjectToestand(consistent ? MediatorBouwObjectToestandEvent.VulMediatorBouwObjectToestand.BouwObjectDeelObjecten_Klaar : MediatorBouwObjectToestandEvent.VulMediatorBouwObjectToestand.BouwObjectDeelObjecten_Leeg);
+                VulMediator.Instantie.ZetBouwObjectToestand(consistent ? MediatorBouwObjectToestandEvent.VulMediatorBouwObjectToestand.Consistent : MediatorBouwObjectToestandEvent.VulMediatorBouwObjectToestand.DeelObjectSamenstellingInconsistent);
             }
 
         }

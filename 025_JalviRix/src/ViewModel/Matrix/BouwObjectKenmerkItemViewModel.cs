@@ -492,7 +492,7 @@ namespace JalviRix.ViewModel.Matrix
 						                                                          // absent.
 						                                                          Item teKopierenItem = this
 							                                                          .GeefBereikItem(eBereikKategorie
-								                                                                          .Bouwkundig);
+								                                                                          .DhBouwkundig);
 						                                                          if (teKopierenItem != null &&
 						                                                              !(teKopierenItem.Eigenaar is Kenmerk))
 						                                                          {
@@ -502,7 +502,7 @@ namespace JalviRix.ViewModel.Matrix
 						                                                          {
 							                                                          teKopierenItem = this
 								                                                          .GeefBereikItem(eBereikKategorie
-									                                                          .Courant);
+									                                                          .DhCourant);
 							                                                          if (teKopierenItem != null &&
 							                                                              !(teKopierenItem.Eigenaar is
 								                                                              Kenmerk))
@@ -526,7 +526,7 @@ namespace JalviRix.ViewModel.Matrix
 						                                                          {
 							                                                          teKopierenItem = this
 								                                                          .GeefBereikItem(eBereikKategorie
-									                                                          .Dynamisch);
+									                                                          .DhDynamisch);
 							                                                          if (teKopierenItem != null &&
 							                                                              !(teKopierenItem.Eigenaar is
 								                                                              Kenmerk))

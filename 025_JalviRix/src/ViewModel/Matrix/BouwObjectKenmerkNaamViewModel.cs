@@ -176,7 +176,7 @@ namespace JalviRix.ViewModel.Matrix
 						BouwObjectKenmerkViewModel.DeelObject, bouwobjecten);
 					ToonDialoogEvent.Stuur("GroepsKenmerkConflictDialoogView", "LET OP: Merk/serie conflict", vm, true, (antw) =>
 						{
-							if (vm.Oplossing == GroepskenmerkConflictViewModel.GpkOplossing.Annuleren)
+							if (vm.Oplossing == GroepskenmerkConflictViewModel.GroepskenmerkConflictOplossing.Annuleren)
 							{
 								return;
 							}

@@ -83,7 +83,7 @@ namespace JalviRix.ViewModel.Matrix
 				{
 					foreach (eItemClassificatieType et in Enum.GetValues(typeof(eItemClassificatieType)))
 					{
-						if (et != eItemClassificatieType.Onbekend && i.Classificatie[et])
+						if (et != eItemClassificatieType.DhLaatste && i.Classificatie[et])
 						{
 							if (s.Length > 0)
 							{

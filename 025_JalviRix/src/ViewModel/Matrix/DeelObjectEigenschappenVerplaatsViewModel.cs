@@ -170,7 +170,7 @@ namespace JalviRix.ViewModel.Matrix
             BeheerResultaat report = dlgVM.MaakUIReporting();
             // Each copied sub-object becomes one log line at Waarschuwing or Ok level, labelled
             // with its type name and name, with the remark as text.
-            Resultaat.ForEach(a => report.Log(a.waarschuwing ? RapportageNiveau.Waarschuwing : RapportageNiveau.Ok,"KOPIEER",GeefDeelObjectTypeNaam(a)+ " " +a.deelobject.Naam,a.opmerking));
+            Resultaat.ForEach(a => report.Log(a.waarschuwing ? RapportageNiveau.Waarschuwing : RapportageNiveau.Normaal,"KOPIEER",GeefDeelObjectTypeNaam(a)+ " " +a.deelobject.Naam,a.opmerking));
 
             BeheerDialoogEvent dlg = new BeheerDialoogEvent();
             dlg.Titel = "Verplaatsen resultaat";

@@ -235,7 +235,7 @@ namespace JalviRix.ViewModel.Methode
                 return new RelayCommand(() =>
                 {
                     var huidigItem = WaardeProvider.GeefSchaduwItem();
-                    DhBasisUI.DhBasisKlembord.ClipboardWrite(GeefMethodeVanItem(huidigItem.DhItem), eClipboardAktie.caKopie);
+                    DhBasisUI.DhBasisKlembord.ClipboardWrite(GeefMethodeVanItem(huidigItem.DhItem), eClipboardAktie.DhKopieren);
                 });
             }
         }
