@@ -36,7 +36,7 @@ namespace JalviRix.Support
 					return "Afbeeldingen";
 				case eItemWaardeType.DhOpbouw:
 					return "Opbouw";
-				case eItemWaardeType.Bestand:
+				case eItemWaardeType.DhBestanden:
 					return "Bestanden";
 				case eItemWaardeType.DhDatum:
 					return "Datum";
@@ -44,7 +44,7 @@ namespace JalviRix.Support
 					return "Ja/Nee";
 				case eItemWaardeType.DhInt:
 					return "Geheel getal";
-				case eItemWaardeType.Stream:
+				case eItemWaardeType.DhTekstBestanden:
 					return "Tekstbestanden";
 				case eItemWaardeType.DhOnbepaald:
 					return "Onbepaald";

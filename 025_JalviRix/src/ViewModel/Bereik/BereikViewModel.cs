@@ -97,7 +97,7 @@ namespace JalviRix.ViewModel.Bereik
             {
                 if (ReadOnly)
                     return false;
-                return (WaardeType == eItemWaardeType.Numeriek
+                return (WaardeType == eItemWaardeType.DhDouble
                     || WaardeType == eItemWaardeType.DhInt);
             }
         }

@@ -86,9 +86,9 @@ namespace JalviRix.ViewModel.Dialogen
         {
             eItemWaardeType type = Provider.GeefWaardeType();
 
-            if (type == eItemWaardeType.wtTekening) return PadTypen.PadAfbeeldingen;
-            else if (type == eItemWaardeType.wtWordBestand) return PadTypen.PadBestand;
-            else if (type == eItemWaardeType.wtTekstBestand) return PadTypen.PadTekstBestanden;
+            if (type == eItemWaardeType.DhAfbeeldingen) return PadTypen.PadAfbeeldingen;
+            else if (type == eItemWaardeType.DhBestanden) return PadTypen.PadBestand;
+            else if (type == eItemWaardeType.DhTekstBestanden) return PadTypen.PadTekstBestanden;
             else return PadTypen.PadGeen;
         }
 

@@ -191,11 +191,11 @@ namespace JalviRix.ViewModel.Matrix
             {
                 switch (m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaardeType())
                 {
-                    case eItemWaardeType.FILE:
+                    case eItemWaardeType.DhGeometrie:
                         m.Geometrie = m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaarde();
                         m.GeometrieItem = m_GeselecteerdKenmerkItem.ItemEigenschap.Naam;
                         break;
-                    case eItemWaardeType.TEXTFILE:
+                    case eItemWaardeType.DhBestek:
                         m.Bestek = m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaarde();
                         m.BestekItem = m_GeselecteerdKenmerkItem.ItemEigenschap.Naam;
                         break;
@@ -203,7 +203,7 @@ namespace JalviRix.ViewModel.Matrix
                         m.HTML = m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaarde();
                         m.HTMLItem = m_GeselecteerdKenmerkItem.ItemEigenschap.Naam;
                         break;
-                    case eItemWaardeType.MULTIPLE_FILES:
+                    case eItemWaardeType.DhAfbeeldingen:
                         m.Plaatjes = m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaarde();
                         m.PlaatjesItem = m_GeselecteerdKenmerkItem.ItemEigenschap.Naam;
                         break;

@@ -373,7 +373,7 @@ namespace JalviRix.ViewModel.Methode
             else
             {
                 ReferentieWaarde = "";
-                Type = DhWaarde.TypeToString(eItemWaardeType.Leeg);
+                Type = DhWaarde.TypeToString(eItemWaardeType.DhOnbepaald);
                 ReferentieNaamBasis = "";
             }
 

@@ -76,7 +76,7 @@ namespace JalviRix.ViewModel.Waarde
         case eItemWaardeType.LijstItem:
         case eItemWaardeType.GridTemplate:
         case eItemWaardeType.DhBereik:
-        case eItemWaardeType.Geen:
+        case eItemWaardeType.DhOnbepaald:
           vm = null;
           break;
       }
