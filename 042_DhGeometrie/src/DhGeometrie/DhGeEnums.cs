@@ -115,8 +115,7 @@ namespace DhGeometrie
     Technisch,
     Presentatie,
     Onbepaald,
-    Laatste,
-    Neutraal = Onbepaald
+    Laatste
   }
   [System.Runtime.InteropServices.Guid("7DF58346-9578-4FBB-9C75-DF059305CB3B")]
   public
@@ -266,8 +265,7 @@ namespace DhGeometrie
     Difference = difference,
     Subtract = difference,
     Aftrekken = difference,
-    Intersection = intersection,
-    Exclusion = difference
+    Intersection = intersection
   }
   [System.Runtime.InteropServices.Guid("5441CB9B-4B39-4828-AEBC-33E91683E6AE")]
   public
@@ -313,7 +311,9 @@ namespace DhGeometrie
     Profiel,
     Raamwerk,
     SNEDE_BUIZEN,
-    SnedeTransparantence
+    SnedeTransparantence,
+    // the sections and views of a dormer (024)
+    ModelHoek, NulPunt, Wand, Dak, VleugelHellingen, VleugelHellingenRechts, VleugelVoorRechtsdraaiend, Doorsnede, KapPlint, KapPlintRechts, OmtrekLijn
   }
   /// <summary>
   /// Bouwstatus.

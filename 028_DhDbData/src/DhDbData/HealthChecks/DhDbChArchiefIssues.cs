@@ -93,11 +93,11 @@ namespace DhDbData.HealthChecks
                     {
                     DhDbKlasseEnum bot = eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseEnum;
                     DhDbAlgObjectType itemCO;
-                    if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.KC_SO)
+                    if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.Bouwobject)
                         {
                         itemCO = DhDbAlgObjectType.ItemContainerBouwobject;
                         }
-                    else if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.KC_DO)
+                    else if (eigItmRc.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
                         {
                         itemCO = DhDbAlgObjectType.ItemContainerDeelobject;
                         }
@@ -155,7 +155,7 @@ namespace DhDbData.HealthChecks
                         }
                     }
                 }
-            DhDbKlasseTypeRec SoKtRec = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.KC_SO];
+            DhDbKlasseTypeRec SoKtRec = HC.MemDbpManager.KlasseTypeSet.Verzameling[(int)DhDbKlasseType.Bouwobject];
             for (int i = 0; i < SoKtRec.RelatieKlasseType2KlasseRec.Length; i++)
                 {
                 DhDbKlasseRec SoKlRec  = SoKtRec.RelatieKlasseType2KlasseRec[i];
@@ -260,7 +260,7 @@ namespace DhDbData.HealthChecks
                                             }
                                         /// testen: DOT-fiat met tenminste 1 DO
                                         ///////////////////////////
-                                        if (maArchDatItemRec.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.KC_DO)
+                                        if (maArchDatItemRec.HoortBijKlasse.KlasseBasisRec.KlasseType == DhDbKlasseType.Deelobject)
                                             {
                                             int CoDotInBotIdVolgNr = maArchDatItemRec.HoortBijKlasse.KlasseBasisRec.DotInBotItemIdVolgNr;
                                             DhDbDeelobjectItemRelatieRec doItemRel0 = BoRec.DeelobjectItemRelatieRow[CoDotInBotIdVolgNr];
