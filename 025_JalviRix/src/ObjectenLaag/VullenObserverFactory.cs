@@ -504,7 +504,7 @@ namespace JalviRix.ObjectenLaag
 
                                 // The upgrade status is worked out first and passed into the open
                                 // call.
-                                DhDbUpgradeAction.eDhDbUpgradeStatus UpgradeStatus =
+                                DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie UpgradeStatus =
                                     DhDbUpgradeAction.GetUpgradeStatus(OpslagMagazijnPath,
                                                                        default(DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie));
                                 DbId = DhDbData.DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie("Magazijn",
@@ -514,14 +514,14 @@ namespace JalviRix.ObjectenLaag
                                                                                                                 DoeDatabaseBackup,
                                                                                                                 AchteruitConverterenMogelijk,
                                                                                                                 DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.
-                                                                                                                    Algemeen,
+                                                                                                                    Hoofd,
                                                                                                                 false,UpgradeStatus, -1,
                                                                                                                 out DoeLogging,
                                                                                                                 out ExclusieveToegang);
                                 // Without partition-writer rights for the Gebruiker group, opening
                                 // stops with a DhException. Colours are then not read and
                                 // ms_Verbonden stays false.
-                                if (! DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DbId, DbId, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Gebruiker))
+                                if (! DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DbId, DbId, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
                                 {
                                     throw new DhException("Geen partitiewriter toegang verleend");
                                 }
