@@ -468,7 +468,7 @@ namespace JalviRix.ObjectenLaag
 
                 DhCheckDatabasePath.CheckNetworkPathForDebugger(pad);
 
-                DhProductPagina.DhPPHelpers.LeesProductKoppelingen(DhConfiguratie.NivoType.project);
+                DhProductPagina.DhPPHelpers.LeesProductKoppelingen(DhConfiguratie.NivoType.Project);
                 // The document's file name is fixed to the Opslag database path before anything is
                 // read.
                 doc.ForceerBestandsNaam(OpslagDatabasePad(pad, "sdf"));
@@ -504,7 +504,7 @@ namespace JalviRix.ObjectenLaag
 
                                 // The upgrade status is worked out first and passed into the open
                                 // call.
-                                DhDbUpgradeAction.eDhDbUpgradeStatus UpgradeStatus =
+                                DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie UpgradeStatus =
                                     DhDbUpgradeAction.GetUpgradeStatus(OpslagMagazijnPath,
                                                                        default(DhDbData.DhDbKluis2Manager.eDhDbDatabaseUpgradenActie));
                                 DbId = DhDbData.DhDbKluis2Manager.OpenBestaandeSinglePartitieDatabaseEnPartitie("Magazijn",
@@ -514,14 +514,14 @@ namespace JalviRix.ObjectenLaag
                                                                                                                 DoeDatabaseBackup,
                                                                                                                 AchteruitConverterenMogelijk,
                                                                                                                 DhDbData.DhDbKluis2Manager.DhDbDbPartitieType.
-                                                                                                                    Algemeen,
+                                                                                                                    Hoofd,
                                                                                                                 false,UpgradeStatus, -1,
                                                                                                                 out DoeLogging,
                                                                                                                 out ExclusieveToegang);
                                 // Without partition-writer rights for the Gebruiker group, opening
                                 // stops with a DhException. Colours are then not read and
                                 // ms_Verbonden stays false.
-                                if (! DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DbId, DbId, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.Gebruiker))
+                                if (! DhDbData.DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DbId, DbId, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
                                 {
                                     throw new DhException("Geen partitiewriter toegang verleend");
                                 }
@@ -530,17 +530,17 @@ namespace JalviRix.ObjectenLaag
 
                         MeldingActie("Inlezen kleuren");
 
-                        string pad_kleur = LorsaLin.DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.project);
+                        string pad_kleur = LorsaLin.DhConfiguratie.GeefDatabasePad(DhConfiguratie.NivoType.Project);
 
                         // Errors in the colour setup are shown to the user but do not stop the
                         // project from opening.
                         try
                         {
-                            TorleVel.DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.project, pad_kleur);
+                            TorleVel.DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Project, pad_kleur);
                                 
                             TorleVel.KleurbeheerDialoog.DefaultNiveausBeschikbaar =
                                 new List<DhConfiguratie.NivoType>(new DhConfiguratie.NivoType[]
-                                    {DhConfiguratie.NivoType.project});
+                                    {DhConfiguratie.NivoType.Project});
                             TorleVel.KleurbeheerDialoog.DefaultNiveausWijzigbaar =
                                 TorleVel.KleurbeheerDialoog.DefaultNiveausBeschikbaar;
                                 TorleVel.KleurbeheerDialoog.ZetFilters(

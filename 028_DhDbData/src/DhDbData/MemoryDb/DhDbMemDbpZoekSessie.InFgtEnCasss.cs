@@ -20,7 +20,7 @@ namespace DhDbData.MemoryDb
       ref string ZoekPartStr)
     {
       DhDbKlasseEnum BotKlasse;
-      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.EigRec)
+      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.Deelobject)
         BotKlasse = EigItemKlaBasRec.BotKlasseBasisRec.KlasseEnum;
       else
         BotKlasse = EigItemKlaBasRec.KlasseEnum;
@@ -214,7 +214,7 @@ namespace DhDbData.MemoryDb
 
       // A property on the building-object class itself has no base part type. The value -1 tells
       // the collectors to use the building object as the base.
-      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.BouwobjectKlasse) {
+      if (EigItemKlaBasRec.KlasseType == DhDbKlasseType.Bouwobject) {
         BotKlaBasRec = EigItemKlaBasRec;
         DotInBotItemIdVolgNr = -1;
       }
