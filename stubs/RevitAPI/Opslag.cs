@@ -123,6 +123,7 @@ namespace Autodesk.Revit.DB
             foreach (var n in d.Elementen.OfType<Level>().ToList()) ViewPlan.Create(d, ElementId.InvalidElementId, n.Id);
             if (familie) View.Maak<ViewPlan>(d, "Ref. Level", ViewType.FloorPlan, ElementId.InvalidElementId).SketchPlane = SketchPlane.Create(d, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
             d.ActiveView = d.Elementen.OfType<View>().FirstOrDefault();
+            if (!familie) d.Voegtoe(new ProjectInfo { Naam = d.Title, Category = d.Categorie(BuiltInCategory.OST_ProjectInformation) });
             t.Commit();
             d.IsModified = false;
             return d;

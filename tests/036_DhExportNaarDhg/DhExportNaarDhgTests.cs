@@ -30,22 +30,15 @@ namespace DhExportNaarDhgTests
                     new FilteredElementCollector(doc).OfClass(typeof(FloorType)).FirstElementId(), new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId());
                 t.Commit();
             }
-            var elementen = new FilteredElementCollector(doc).WherePasses(new LogicalOrFilter(new ElementFilter[] { new ElementClassFilter(typeof(Wall)), new ElementClassFilter(typeof(Floor)) })).ToElements();
-            Assert.AreEqual(3, elementen.Count);
-
-            var geom = new DhGeGeometrie();
-            var omzetter = new DhWCNaarDhgConverter();
-            omzetter.WCNaarDhg(doc, elementen, new Element[0], geom, geom.Model3D);
-            string dhg = Path.Combine(map, "export.dhg");
-            var uit = new DhGeDocument();
-            uit.ForceerBestandsNaam(dhg);
-            uit.Inhoud = new DhGeInhoud { Container = geom };
-            Assert.IsTrue(uit.Opslaan().Resultaat);
+            var export = new DhWCExportController { ExportData = new WCExporteerData(doc, map) };
+            // the geometry document takes its content before its name, which a configured root resolves
+            LorsaLin.DhConfiguratie.HuidigProject = map;
+            try { export.ExporteerNaarDhgs(doc); }
+            finally { LorsaLin.DhConfiguratie.HuidigProject = null; }
             var terug = new DhGeDocument();
-            terug.ForceerBestandsNaam(dhg);
+            terug.ForceerBestandsNaam(Path.Combine(map, "RalviTiaWerkData", "project.Dhg"));
             Assert.IsTrue(terug.Lezen().Resultaat);
             DhGeGeometrie g = ((DhGeInhoud)terug.Inhoud).Container;
-            Assert.AreEqual(3, omzetter.Resultaten.Count);
             // the walls' types carry no catalogue wuid, so only the floor is placed
             Assert.AreEqual(1, g.ModelDefinities.Count);
             var vloer = (DhGe2DVlakvormigePlaatsing)g.Model3D[0];
