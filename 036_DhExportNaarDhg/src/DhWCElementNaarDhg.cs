@@ -1118,6 +1118,7 @@ namespace DhExportNaarDhg
                         // The unit square and the X axis serve as the reference surface for the
                         // layer extrusions.
                         CompoundStructureNaarDh(doc, WandenData, Geom, mod2DLijn, false, geBuitenContour, DefOpp, OrigineBasisVlak, DhGeRichting.XAs());
+                        Geom.ModelDefinities.Add(mod2DLijn);
                     }
 
                     IDhGeModelDefinitie mod2DLijnDef = Geom.ModelDefinities[ItemNaam];

@@ -39,10 +39,9 @@ namespace DhExportNaarDhgTests
             terug.ForceerBestandsNaam(Path.Combine(map, "RalviTiaWerkData", "project.Dhg"));
             Assert.IsTrue(terug.Lezen().Resultaat);
             DhGeGeometrie g = ((DhGeInhoud)terug.Inhoud).Container;
-            // the walls' types carry no catalogue wuid, so only the floor is placed
+            // the walls' type carries no catalogue wuid, so only the floor is placed
             Assert.AreEqual(1, g.ModelDefinities.Count);
-            var vloer = (DhGe2DVlakvormigePlaatsing)g.Model3D[0];
-            Assert.AreEqual(1, g.Model3D.Count);
+            var vloer = (DhGe2DVlakvormigePlaatsing)g.Model3D.Single();
             Assert.IsNotNull(g.ModelDefinities[vloer.Code]);
             Assert.AreEqual(6000 * 4000, vloer.Oppervlak.Oppervlakte(), 1);
         }
