@@ -427,6 +427,19 @@ namespace TelroRix
             return DhKozijnGrid.Lees(geometrie);
         }
 
+        /// <summary>
+        /// Rekt het kozijn van een instantie op naar breedte en hoogte en slaat het weer in de instantie op; met
+        /// metVullingen worden ook de vullingen en posities van de gewijzigde vlakken verwerkt.
+        /// </summary>
+        public static void Oprekken(DhInstantie instantie, double breedte, double hoogte, DhInstantiesModel model, bool metVullingen)
+        {
+            DhKozijn kozijn = new DhKozijn(0, instantie);
+            kozijn.Lees(instantie, model as DhGebouwModel.DhGebouwModel, false);
+            if (kozijn.ActiefSegment == null) return;
+            kozijn.kozijn_Oprekken(kozijn.ActiefSegment.Grid, DhKozijnSessieFactory.Huidig(), breedte, hoogte, true, true, !metVullingen);
+            kozijn.OpslaanIn(model, out DhKozijnDocument document, out DhInstantie opgeslagen, false);
+        }
+
         #endregion
     }
 }

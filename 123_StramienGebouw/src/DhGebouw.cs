@@ -210,7 +210,7 @@ namespace Stramien.Gebouw
 					    DhIndelingDeel layoutDepartment = DhConstructieDeelCreator.MaakConstructieDeel(layout, true) as DhIndelingDeel;
 					    DhGeGeometrie deelGeo = (layoutDepartment.Geometrie().Copy() as DhGeGeometrie);
 					     var geo2d = new DhGeGeometrie();
-                        GridConstructionCreator.AddConstructionGeometry(geo2d, layout, deelGeo, null);
+                        GridConstructionCreator.AddConstructionGeometry(geo2d, layout, deelGeo, null, false);
                         var deepGeometry = layoutDepartment.CreatePlanView(geo2d, snedenVanLayouts.ElementAt(j).Value.SnijvlakHoogte, snedenVanLayouts.ElementAt(j).Value.ReferentieHoogte, snedenVanLayouts.ElementAt(j).Value.Naam);
                         GridConstructionCreator.AddPlanViewLayoutGeometry(output, layout, deepGeometry, snedenVanLayouts.ElementAt(j).Value.Naam);
 				    }
@@ -251,7 +251,7 @@ namespace Stramien.Gebouw
 								{
 									var deepGeometry = (DhConstructieDeelCreator.MaakConstructieDeel(instance, true) as DhDakVlak).Geometrie();
 									 var roofPlanView = DhDakVlak.CreateRoofPlanViewsFromGeometrie(instance, deepGeometry.Copy() as DhGeGeometrie, snedenVanLayouts.ElementAt(j).Value.SnijvlakHoogte, roofTlt, snedenVanLayouts.ElementAt(j).Value.Naam);
-									GridConstructionCreator.AddPlanViewRoofGeometry(output, instance, roofPlanView);
+									GridConstructionCreator.AddPlanViewRoofGeometry(output, instance, roofPlanView, null);
 								}
 							}
                         }
@@ -320,10 +320,10 @@ namespace Stramien.Gebouw
                     SnedeNaambasis = snedenVanLayouts.ElementAt(i).Value.Naam,
                     SnedeNaam = snedenVanLayouts.ElementAt(i).Value.Naam + "BVO",
                     SchaalSet = new DhGeSchaalSet(true),
-                    TypeGeometrie = GeometrieVisualization2D.GeometrieType.vlak,
+                    TypeGeometrie = GeometrieVisualization2D.GeometrieType.Kleur,
                     Kleur = Color.Blue,
                     Transparantie = 66,
-                    TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.Bruto,
+                    TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.BrutoVloerOppervlak,
                 };
 
                 geometrieVisualizations2D.Add(geometrieVisualization);
@@ -346,8 +346,8 @@ namespace Stramien.Gebouw
                 // Overlays after the gross one use RuimteLijst instead of BVORuimteLijst, so the
                 // gross area comes from a different set of rooms than the net, usable and rentable
                 // ones.
-                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.PerRuimte;
-                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.vlak;
+                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.Ruimtes;
+                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.Kleur;
                 geometrieVisualization2D.Kleur = Color.Red;
                 geometrieVisualization2D.SnedeNaam = geometrieVisualization2D.SnedeNaambasis + "RuimteKleurtjes";
             }
@@ -362,8 +362,8 @@ namespace Stramien.Gebouw
 
 			foreach (var geometrieVisualization2D in geometrieVisualizations2D)
             {
-                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.Netto;
-                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.vlak;
+                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.NettoVloerOppervlak;
+                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.Kleur;
                 geometrieVisualization2D.Kleur = Color.Yellow;
                 geometrieVisualization2D.SnedeNaam = geometrieVisualization2D.SnedeNaambasis + "NVO";
             }
@@ -378,8 +378,8 @@ namespace Stramien.Gebouw
 
 			foreach (var geometrieVisualization2D in geometrieVisualizations2D)
             {
-                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.PerGebruiksOppervlak;
-                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.vlak;
+                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.GebruiksOppervlak;
+                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.Kleur;
                 geometrieVisualization2D.Kleur = Color.LightBlue;
                 geometrieVisualization2D.SnedeNaam = geometrieVisualization2D.SnedeNaambasis + "Gebruiks";
             }
@@ -396,7 +396,7 @@ namespace Stramien.Gebouw
 			// The same holds for the building regulation region.
 			foreach (var geometrieVisualization2D in geometrieVisualizations2D)
             {
-                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.PerVerhuurbaarOppervlak;
+                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.VerhuurbaarVloerOppervlak;
                 geometrieVisualization2D.Kleur = Color.DarkBlue;
                 geometrieVisualization2D.SnedeNaam = geometrieVisualization2D.SnedeNaambasis + "Verhuurbaar";
             }
@@ -411,7 +411,7 @@ namespace Stramien.Gebouw
 
 			foreach (var geometrieVisualization2D in geometrieVisualizations2D)
             {
-                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.Bouwbesluit;
+                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.BouwbesluitOppervlak;
                 geometrieVisualization2D.Kleur = Color.Brown;
                 geometrieVisualization2D.SnedeNaam = geometrieVisualization2D.SnedeNaambasis + "Bouwbesluit";
             }
@@ -428,8 +428,8 @@ namespace Stramien.Gebouw
 			// unique name, so it does not reuse a section filled by an earlier overlay.
 			foreach (var geometrieVisualization2D in geometrieVisualizations2D)
             {
-                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.PerRuimte;
-                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.lijn;
+                geometrieVisualization2D.TypeVanOpvragen = GeometrieVisualization2D.OpvraagType.Ruimtes;
+                geometrieVisualization2D.TypeGeometrie = GeometrieVisualization2D.GeometrieType.VrijTekenen;
                 geometrieVisualization2D.Kleur = Color.Red;
                 geometrieVisualization2D.SnedeNaam = geometrieVisualization2D.SnedeNaambasis + "RuimteVrijTekenen";
             }
@@ -475,7 +475,7 @@ namespace Stramien.Gebouw
                     }
                 } // verdiepingentekening waar nog geen bijbehorende SnedeNaam Is gevonden.
 
-                if (geometrieVisualization2D.TypeVanOpvragen == GeometrieVisualization2D.OpvraagType.PerRuimte)
+                if (geometrieVisualization2D.TypeVanOpvragen == GeometrieVisualization2D.OpvraagType.Ruimtes)
                 {
                     DhRuimteManager.PlanViewRooms(dwelling, output, PlanTekening, geometrieVisualization2D.Level, Rooms, geometrieVisualization2D);
                 }
@@ -505,20 +505,20 @@ namespace Stramien.Gebouw
 
                     switch (geometrieVisualization.TypeVanOpvragen)
                     {
-                        case GeometrieVisualization2D.OpvraagType.Netto:
+                        case GeometrieVisualization2D.OpvraagType.NettoVloerOppervlak:
                             {
                                 vloer = ruimte.NettoVloerOppervlakken.Count > 0 ? ruimte.NettoVloerOppervlakken[0] : ruimte.Oppervlak;
                                 VrijTekenenGeo = ruimte.NVOVrijtekenenGeo;
                             }
 
                             break;
-                        case GeometrieVisualization2D.OpvraagType.Bruto:
+                        case GeometrieVisualization2D.OpvraagType.BrutoVloerOppervlak:
                             {
                                 vloer = ruimte.BrutoVloerOppervlak;
                                 VrijTekenenGeo = ruimte.BVOVrijtekenenGeo;
                             }
                             break;
-                        case GeometrieVisualization2D.OpvraagType.PerGebruiksOppervlak:
+                        case GeometrieVisualization2D.OpvraagType.GebruiksOppervlak:
                             {
                                 // The usable case never sets vloer, so the per-room drawing below
                                 // is skipped for it, and its surfaces are only gathered into
@@ -527,7 +527,7 @@ namespace Stramien.Gebouw
                                 VrijTekenenGeo = ruimte.VrijtekenenGeo;
                             }
                             break;
-                        case GeometrieVisualization2D.OpvraagType.PerVerhuurbaarOppervlak:
+                        case GeometrieVisualization2D.OpvraagType.VerhuurbaarVloerOppervlak:
                             {
                                 // Unlike the other cases there is no fallback to ruimte.Oppervlak
                                 // here: a room without a rentable surface gets vloer = null and is
@@ -536,13 +536,13 @@ namespace Stramien.Gebouw
                                 VrijTekenenGeo = ruimte.VrijtekenenGeo;
                             }
                             break;
-                        case GeometrieVisualization2D.OpvraagType.DominantOppervlak:
+                        case GeometrieVisualization2D.OpvraagType.VloerOppervlak:
                             {
                                 vloer = ruimte.VloerOppervlakken.Count > 0 ? ruimte.VloerOppervlakken[0] : ruimte.Oppervlak;
                                 VrijTekenenGeo = ruimte.VrijtekenenGeo;
                             }
                             break;
-                        case GeometrieVisualization2D.OpvraagType.Bouwbesluit:
+                        case GeometrieVisualization2D.OpvraagType.BouwbesluitOppervlak:
                             {
                                 vloer = ruimte.BouwbesluitOppervlakken.Count > 0 ? ruimte.BouwbesluitOppervlakken[0] : ruimte.Oppervlak;
                                 VrijTekenenGeo = ruimte.VrijtekenenGeo;
@@ -560,11 +560,11 @@ namespace Stramien.Gebouw
                     {
                         switch (geometrieVisualization.TypeGeometrie)
                         {
-                            case GeometrieVisualization2D.GeometrieType.lijn:
+                            case GeometrieVisualization2D.GeometrieType.VrijTekenen:
                                 AddVrijTekenenOppervlak(DoelGeo, PlanView, vloer, VrijTekenenGeo, geometrieVisualization);
                                 break;
 
-                            case GeometrieVisualization2D.GeometrieType.vlak:
+                            case GeometrieVisualization2D.GeometrieType.Kleur:
                                 GeometrieVisualization2D.VisualizeArea(DoelGeo, PlanView, vloer, geometrieVisualization);
                                 DhRuimteGeometrie.CreateRoomTexts(DoelGeo, PlanView, ruimte, vloer);
                                 break;
@@ -575,7 +575,7 @@ namespace Stramien.Gebouw
             // Usable areas are collected over all rooms of this level and merged first, and are
             // drawn only when the union comes out as exactly one surface. With zero or several
             // separate surfaces nothing is drawn for this level.
-            if (geometrieVisualization.TypeVanOpvragen == GeometrieVisualization2D.OpvraagType.PerGebruiksOppervlak)
+            if (geometrieVisualization.TypeVanOpvragen == GeometrieVisualization2D.OpvraagType.GebruiksOppervlak)
             {
                 var merged = DhGeOppervlak.BepaalVereniging(Visuals);
                 // When merged, VrijTekenenGeo holds the value set by the last room handled on this
@@ -584,10 +584,10 @@ namespace Stramien.Gebouw
                 {
                     switch (geometrieVisualization.TypeGeometrie)
                     {
-                        case GeometrieVisualization2D.GeometrieType.lijn:
+                        case GeometrieVisualization2D.GeometrieType.VrijTekenen:
                             AddVrijTekenenOppervlak(DoelGeo, PlanView, merged[0], VrijTekenenGeo, geometrieVisualization);
                             break;
-                        case GeometrieVisualization2D.GeometrieType.vlak:
+                        case GeometrieVisualization2D.GeometrieType.Kleur:
                             GeometrieVisualization2D.VisualizeArea(DoelGeo, PlanView, merged[0], geometrieVisualization);
                             DhRuimteGeometrie.CreateRoomTexts(DoelGeo, PlanView,null, merged[0]);
                             break;

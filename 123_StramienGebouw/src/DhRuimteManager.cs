@@ -273,7 +273,7 @@ namespace Stramien.Gebouw
                         // drawn instead, once for every empty floor surface.
                         if (!opp.Empty)
                         {
-                            if (geometrieVisualization2D.TypeGeometrie != GeometrieVisualization2D.GeometrieType.structuur)
+                            if (geometrieVisualization2D.TypeGeometrie != GeometrieVisualization2D.GeometrieType.VrijTekenen)
                             {
                                 DhRuimteGeometrie.GeefRuimteEenKleurtje(Geom, PlanView, opp, geometrieVisualization2D.SchaalSet, colorList[j % colorList.Count]);
                                 DhRuimteGeometrie.CreateRoomTexts(Geom, PlanView, ruimte, opp);
@@ -288,7 +288,7 @@ namespace Stramien.Gebouw
                         {
                             if (!ruimte.Oppervlak.Empty)
                             {
-                                if (geometrieVisualization2D.TypeGeometrie != GeometrieVisualization2D.GeometrieType.structuur)
+                                if (geometrieVisualization2D.TypeGeometrie != GeometrieVisualization2D.GeometrieType.VrijTekenen)
                                 {
                                     DhRuimteGeometrie.GeefRuimteEenKleurtje(Geom, PlanView, ruimte.Oppervlak, geometrieVisualization2D.SchaalSet, colorList[j % colorList.Count]);
                                     DhRuimteGeometrie.CreateRoomTexts(Geom, PlanView, ruimte, ruimte.Oppervlak);
@@ -329,7 +329,7 @@ namespace Stramien.Gebouw
                         DhInstantie instantie = dwelling.Model[dhGebouw.BuildingLayers[j].LayoutId] as DhInstantie;
                         DhIndelingDeel dhIndelingDeel = DhConstructieDeelCreator.MaakConstructieDeel(instantie) as DhIndelingDeel;
                         DhGeGeometrie dhGeGeometrie = dhIndelingDeel!.GeometrieHoofdMaterialisatie();
-                        GridConstructionCreator.AddConstructionGeometry(dwellingGeometrie, instantie!, dhGeGeometrie);
+                        GridConstructionCreator.AddConstructionGeometry(dwellingGeometrie, instantie!, dhGeGeometrie, null, false);
                         DhGeGeometrie dhGeGeometriePlanView = dhIndelingDeel.CreatePlanViewHoofdMaterialisatie((dwellingGeometrie.Copy() as DhGeGeometrie)!, cuttingPlanes.ElementAt(i).Value.SnijvlakHoogte, cuttingPlanes.ElementAt(i).Value.ReferentieHoogte, cuttingPlanes.ElementAt(i).Value.Naam);
                         DhGe2DModel dhGe2DModel = GridConstructionCreator.FindOrCreatePlanView(dwellingGeometrie, cuttingPlanes.ElementAt(i).Value.Naam);
                         DhIndelingDeel.CreateMaatDragers(instantie, dhGe2DModel);
@@ -370,7 +370,7 @@ namespace Stramien.Gebouw
                                 var dakVlak = DhConstructieDeelCreator.MaakConstructieDeel(facade) as DhDakVlak;
                                 DhGeGeometrie dakGeometrie = dakVlak!.Create3DGeometryHoofdMaterialisatie();
                                 DhGeGeometrie dhGeGeometrieOpenGevel = DhDakVlak.CreateRoofPlanViewsFromGeometrie(facade, (dakGeometrie.Copy() as DhGeGeometrie)!, cuttingPlanes.ElementAt(j).Value.SnijvlakHoogte, constructionInverseTransformation, cuttingPlanes.ElementAt(j).Value.Naam);
-                                GridConstructionCreator.AddPlanViewRoofGeometry(dwellingGeometrie, facade, dhGeGeometrieOpenGevel);
+                                GridConstructionCreator.AddPlanViewRoofGeometry(dwellingGeometrie, facade, dhGeGeometrieOpenGevel, null);
                             }
                         }
                     }
@@ -381,7 +381,7 @@ namespace Stramien.Gebouw
                 DhGe2DModel dhGe2DModel = GridConstructionCreator.FindOrCreatePlanView(dwellingGeometrie, cuttingPlanes.ElementAt(i).Value.Naam);
                 // Dimensions are generated per plan view and copied into DhgUit, but only those of
                 // the last plan are returned.
-                layoutMeasurement = DhGeMaatvoeringGenerator.GenereerMaatvoering(dhGe2DModel, 5, DhGeMaatvoeringTypen.Raamwerkmaatvoering);
+                layoutMeasurement = DhGeMaatvoeringGenerator.GenereerMaatvoering(dhGe2DModel, 5, DhGeMaatvoeringTypen.Hoofdmaten);
                 dhGe2DModel.AddRange(layoutMeasurement);
                 GridConstructionCreator.FindOrCreatePlanView(DhgUit, cuttingPlanes.ElementAt(i).Value.Naam).AddRange(layoutMeasurement);
             }
@@ -689,7 +689,7 @@ namespace Stramien.Gebouw
 
                     Opp!.Transformeer(Transformatie);
 
-                    roomFaceConstruction.SetWorldSurface(Opp);
+                    ConstructionGeometry.SetWorldSurface(roomFaceConstruction, Opp);
                 }
             }
 
@@ -969,7 +969,7 @@ namespace Stramien.Gebouw
 
                         OldRuimteLijst.Add(ruimte);
 
-                        if (ruimte.RuimteType == DhRuimteMagazijn.RuimteType.rtNettoGebruiksoppervlak)
+                        if (ruimte.RuimteType == DhRuimteMagazijn.RuimteType.Verblijf)
                         {
                             if (!bvoBovenlaagBasis.ContainsKey(ruimte.Bouwlaag))
                                 bvoBovenlaagBasis.Add(ruimte.Bouwlaag, new DhGeOppervlakken());
@@ -1223,7 +1223,7 @@ namespace Stramien.Gebouw
 
                 // koppel de ruimtes aan de ruimtegroepen.
 
-                var existingParents = roomInstance.GetParents(
+                var existingParents = roomInstance.GetParents().Where(p => p.Klasse ==
             DorviNo.DhDbKlasseEnum.GrensvoorwaardenRekenconstructie).ToList();
 
                 foreach (var parent in existingParents)
@@ -1233,7 +1233,7 @@ namespace Stramien.Gebouw
 
 
                 //koppel aan het gebouw
-                if (ruimte.RuimteType == DhRuimteMagazijn.RuimteType.rtNettoGebruiksoppervlak)
+                if (ruimte.RuimteType == DhRuimteMagazijn.RuimteType.Verblijf)
                 {
                     // koppel de ruimte aan het model
                     buildingModel.KoppelInstantie(ruimte.InstantieId, verblijfsFunctieRuimteGroep!.ObjectId);
@@ -1243,7 +1243,7 @@ namespace Stramien.Gebouw
                 {
                     // An adjacent unheated room is linked to the unheated zone only when the
                     // instance carries that type as well; otherwise it is not linked to any group.
-                    if (ruimte.RuimteType == DhRuimteMagazijn.RuimteType.rtAangrenzendOnverwarmdeRuimte
+                    if (ruimte.RuimteType == DhRuimteMagazijn.RuimteType.Geen
                     && roomInstance.GeefDeelObjectIds().Contains(RUST.AangrenzendOnverwarmdeRuimte))
                     {
                         buildingModel.KoppelInstantie(ruimte.InstantieId, onverwarmdeRuimtegroep!.Instance!.ObjectId);
@@ -1253,8 +1253,8 @@ namespace Stramien.Gebouw
                         // The room types that lie strictly between net usage area and adjacent
                         // unheated room go to the misc area and count toward TotalMiscArea. This
                         // relies on the order of the enum values.
-                        if (ruimte.RuimteType > DhRuimteMagazijn.RuimteType.rtNettoGebruiksoppervlak
-                         && ruimte.RuimteType < DhRuimteMagazijn.RuimteType.rtAangrenzendOnverwarmdeRuimte)
+                        if (ruimte.RuimteType > DhRuimteMagazijn.RuimteType.Verblijf
+                         && ruimte.RuimteType < DhRuimteMagazijn.RuimteType.Geen)
                         {
                             buildingModel.KoppelInstantie(ruimte.InstantieId, restgebiedFunctieRuimteGroep!.ObjectId);
                             TotalMiscArea += ruimte.GebruiksOppervlakte;
@@ -1508,7 +1508,7 @@ namespace Stramien.Gebouw
                                                             IEnumerable<DhInstantie> LossePlaatsingen, IEnumerable<DhInstantie> TrapGaten,
                                                             ref string DefaultRuimteNaam, int BouwLaag)
         {
-            return DhRuimteMagazijn.RuimteType.rtNettoGebruiksoppervlak;
+            return DhRuimteMagazijn.RuimteType.Verblijf;
         }
 
         private DhGePolylijn CorrigeerVoorRichtingEnBuiten(DhGePolylijn pl, DhGeRichting buiten)

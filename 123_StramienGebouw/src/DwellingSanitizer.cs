@@ -38,7 +38,7 @@ namespace Stramien.Gebouw
     /// </param>
     public static void UpdateDwelling(DhInstantie dwelling, DhInstantiesModel buildingModel, DhModel searchModel, DhGeGeometrie DhgUit = null)
     {
-      if (buildingModel.ModelType == InstantiesModelType.RecordRelaties)
+      if (buildingModel.ModelType == InstantiesModelType.Klassiek)
       {
         return;
       }
@@ -498,7 +498,7 @@ namespace Stramien.Gebouw
     {
       foreach (DhInstantie roofConstruction in dwelling.Typed<IBuilding>().Roofs().Instances())
       {
-        DhDakVlak.UpdateChimneyFrames(roofConstruction, buildingModel, searchModel);
+        Stramien.Gevel.DhDakVlak.UpdateChimneyFrames(roofConstruction, buildingModel, searchModel);
       }
     }
 
@@ -530,7 +530,7 @@ namespace Stramien.Gebouw
       IEnumerable<int> updatedMeasurements = measurements.Select(measurement => (int)Math.Round(measurement * size / currentSize));
       item.Waarde = string.Join(";", updatedMeasurements.Select(measurement => measurement.ToString()));
       // The item is marked as changed so that the new value is picked up as modified.
-      item.WijzigStatus = eWijzigStatus.Gewijzigd;
+      item.WijzigStatus = eWijzigStatus.DhGewijzigd;
     }
 
     /// <summary>
@@ -902,8 +902,8 @@ namespace Stramien.Gebouw
     {
       foreach (ITypedInstance<IConstruction> facade in dwelling.Typed<IBuilding>().Facades())
       {
-        DhGebouwModel.Grid.OpeningJointsManager.GenerateOpeningJoints(
-          DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults,
+        global::DhGebouwModel.Grid.OpeningJointsManager.GenerateOpeningJoints(
+          global::DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults,
           facade.Instance, buildingModel, searchModel, 70d, false);
       }
 

@@ -19,17 +19,17 @@ namespace Stramien.Gebouw
         public static void RemoveLayouts(DhInstantie building, DhInstantiesModel BuildingModel)
         {
 
-            foreach (var instance in DhGebouwModel.Grid.InstanceTree.GetSubInstances(building, StructureItem.BuildingLayouts).ToList())
+            foreach (var instance in global::DhGebouwModel.Grid.InstanceTree.GetSubInstances(building, StructureItem.BuildingLayouts).ToList())
             {
                  BuildingModel.VerwijderInstantieBoom(instance.ObjectId);
             }
 
         }
 
-        public static int AddLayouts(DhGebouwModel.Grid.InstanceDefaults defaults, DhInstantie building, DhInstantiesModel BuildingModel, DhModel MagazijnModel, LayoutConfiguratieDwellingEnum ConfigurationType = LayoutConfiguratieDwellingEnum.OneRoom)
+        public static int AddLayouts(global::DhGebouwModel.Grid.InstanceDefaults defaults, DhInstantie building, DhInstantiesModel BuildingModel, DhModel MagazijnModel, LayoutConfiguratieDwellingEnum ConfigurationType = LayoutConfiguratieDwellingEnum.OneRoom)
         {
             int expectedNumberOfRooms = 0;
-            var constructionGrid = DhGebouwModel.Grid.ConstructionGeometry.GetGrid(building);
+            var constructionGrid = global::DhGebouwModel.Grid.ConstructionGeometry.GetGrid(building);
 
             double totalWidth = constructionGrid.GeefTotaalMaatX(null);
             double totalDepth = constructionGrid.GeefTotaalMaatY(null);
@@ -55,7 +55,7 @@ namespace Stramien.Gebouw
                 // The first argument is true only for the ground storey. The storey's bottom level
                 // is handed over as text made by double.ToString, so it follows the current
                 // culture's number format.
-                var layout = DhGebouwModel.Grid.GridConstructionCreator.CreateAsciiLayout(i == 0,
+                var layout = global::DhGebouwModel.Grid.GridConstructionCreator.CreateAsciiLayout(i == 0,
                     defaults, configurations[i].AsciiLayout, configurations[i].xMeasurements, configurations[i].yMeasurements, configurations[i].zMeasurements, buildingHeights[i].ToString(), BuildingModel, MagazijnModel, false);
                 // Only the ground storey gets a perimeter, and it is linked to the first filling
                 // of that layout. First() throws if the new layout has no fillings.
@@ -71,7 +71,7 @@ namespace Stramien.Gebouw
                 foreach (var layoutInstance in subInstance)
                 {
                     // Last() throws when the top-level transformation has no columns.
-                    var layoutTopHeight = ConstructionGeometry.GetTopLevelConstructionTransformation(layoutInstance).GeefKolommen().Last().z;
+                    var layoutTopHeight = ConstructionGeometry.GetTopLevelConstructionTransformation(layoutInstance, false).GeefKolommen().Last().z;
                     if (buildingHeights[i] == layoutTopHeight)
                     {
                         prevLayout = layoutInstance;
@@ -194,7 +194,7 @@ namespace Stramien.Gebouw
                 // beside the existing ones.
                 if (prevLayout is object)
                 {
-                    DhGebouwModel.Grid.InstanceTree.ReplaceConstruction(prevLayout.ObjectId, layout, building, BuildingModel);
+                    global::DhGebouwModel.Grid.InstanceTree.ReplaceConstruction(prevLayout.ObjectId, layout, building, BuildingModel);
                 }
                 else
                 {
@@ -426,7 +426,7 @@ namespace Stramien.Gebouw
                                 Asciilayoutgridandwalls layout = FillLayoutGridAndWalls(LayoutConfiguratieEnum.FourRooms, Width, Depth, StoreyHeights[i]);
                                 resultConfiguration.Add(layout);
 
-                                DhStramien0DPlaatsing firstfloorBath = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2, 0.5, 0.9)), eReferentiePunt.RechtsBoven, Math.PI / 2);
+                                DhStramien0DPlaatsing firstfloorBath = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2, 0.5, 0.9)), eReferentiePunt.RechtsBovenMidden, Math.PI / 2);
                                 layout.LossePlaatsingen.Add("bad", firstfloorBath);
 
                                 List<DhStramienPolygoon> cabWalls = new List<DhStramienPolygoon>();
@@ -496,13 +496,13 @@ namespace Stramien.Gebouw
         /// </summary>
         public static DhGeGeometrie RoomGeometry(DhInstantie Dwelling, DhGeGeometrie DisplayGeom, DhGeGeometrie Geom2D, List<DhRuimte> newRooms)
         {
-            IEnumerable<LayoutSack> allPlanViewLevels = ConstructionGeometry.GetAllPlanviewLevels(Dwelling);
+            var allPlanViewLevels = ConstructionGeometry.GetAllPlanviewLevels(Dwelling);
             DhRuimteManager instance = new DhRuimteManager(Dwelling);
             DisplayGeom.ModelDefinities.Merge(Geom2D.ModelDefinities);
             DisplayGeom.AfbeeldDefinities.Merge(Geom2D.AfbeeldDefinities);
             foreach (DhGe2DModel element in Geom2D.Snedes)
             {
-                DhGebouwModel.Grid.GridConstructionCreator.FindOrCreatePlanView(DisplayGeom, element.SnedeNaam).AddRange(element);
+                global::DhGebouwModel.Grid.GridConstructionCreator.FindOrCreatePlanView(DisplayGeom, element.SnedeNaam).AddRange(element);
             }
 
             DhGeGeometrie dhGeGeometrie = instance.RoomGeometry(newRooms);
@@ -542,14 +542,14 @@ namespace Stramien.Gebouw
                     DhGeSchaalSet set = new DhGeSchaalSet();
                     DhRuimteGeometrie.RuimteConstructiesZichtbaarMakenInGeo(Geom, ruimteGenerator.RuimteConstructions, set);
                     DhGeSchaalSet set2 = new DhGeSchaalSet();
-                    DhRuimteGeometrie.RuimteVlakkenZichtbaarMakenInGeo(Geom, ruimteGenerator.RuimteVlakkenLijst, WeergaveStatusType.Vrijheid, set2);
+                    DhRuimteGeometrie.RuimteVlakkenZichtbaarMakenInGeo(Geom, ruimteGenerator.RuimteVlakkenLijst, WeergaveStatusType.Optioneel, set2);
                     Geom.Toon("geometrie");
                 }
                 else
                 {
                     DhGeSchaalSet set2 = new DhGeSchaalSet();
                     set2[EGebied.Lusten] = true;
-                    DhRuimteGeometrie.RuimteVlakkenZichtbaarMakenInGeo(Geom, ruimteGenerator.RuimteVlakkenLijst, WeergaveStatusType.Interieur, set2);
+                    DhRuimteGeometrie.RuimteVlakkenZichtbaarMakenInGeo(Geom, ruimteGenerator.RuimteVlakkenLijst, WeergaveStatusType.Informatief, set2);
                 }
                 
                 // Clearing the list keeps a partly generated set of rooms from reaching newRooms.
@@ -564,7 +564,7 @@ namespace Stramien.Gebouw
                 DhOppervlakNEN2580 dhOppervlakNEN = new DhOppervlakNEN2580(ruimteGenerator.RuimteMagazijn);
                 // The area calculation regenerates the room spaces, so it runs after the rooms
                 // have been copied out.
-                dhOppervlakNEN.BerekenOppervlakken(dwelling, BuildingModel, MagazijnModel, regenerateRoomSpaces: true, ruimteGenerator.RuimteMagazijn.RuimteLijst, ruimteGenerator.RuimteVlakkenLijst);
+                dhOppervlakNEN.BerekenOppervlakken(dwelling, BuildingModel, MagazijnModel, Update: true, ruimteGenerator.RuimteMagazijn.RuimteLijst, ruimteGenerator.RuimteVlakkenLijst);
             }
             catch
             {
@@ -648,16 +648,16 @@ namespace Stramien.Gebouw
                         result.yMeasurements = new double[] { Depth / 10 * 2, Depth - Depth / 10 * 5, Depth / 10 * 3 };
                         result.zMeasurements = new double[] { Heigth };
                         DhRuimte room1 = new DhRuimte();
-                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijfsruimte;
+                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijf;
                         result.ExpectedRooms.Add(room1);
                         DhRuimte room2 = new DhRuimte();
-                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room2);
                         DhRuimte room3 = new DhRuimte();
-                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Onbekend;
+                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Geen;
                         result.ExpectedRooms.Add(room3);
                         DhRuimte room4 = new DhRuimte();
-                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Onbekend;
+                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Geen;
                         result.ExpectedRooms.Add(room4);
                     }
                     break;
@@ -672,10 +672,10 @@ namespace Stramien.Gebouw
                         result.yMeasurements = new double[] { Depth / 3 * 2, Depth / 3 };
                         result.zMeasurements = new double[] { Heigth };
                         DhRuimte room1 = new DhRuimte();
-                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Onbekend;
+                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Geen;
                         result.ExpectedRooms.Add(room1);
                         DhRuimte room2 = new DhRuimte();
-                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room2);
                     }
                     break;
@@ -700,22 +700,22 @@ namespace Stramien.Gebouw
                         result.yMeasurements = new double[] { 2000, 3800, 1000, Depth - 6800 };
                         result.zMeasurements = new double[] { Heigth };
                         DhRuimte room1 = new DhRuimte();
-                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijfsruimte;
+                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijf;
                         result.ExpectedRooms.Add(room1);
                         DhRuimte room2 = new DhRuimte();
-                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room2);
                         DhRuimte room3 = new DhRuimte();
-                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room3);
                         DhRuimte room4 = new DhRuimte();
-                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Onbekend;
+                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Geen;
                         result.ExpectedRooms.Add(room4);
                         // The stair key is the plain "stair", so AddLayouts gives this storey the
                         // generic sized stair.
-                        DhStramien0DPlaatsing stairPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(1.75, 1.2, 0)), eReferentiePunt.RechtsBoven, 0);
+                        DhStramien0DPlaatsing stairPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(1.75, 1.2, 0)), eReferentiePunt.RechtsBovenMidden, 0);
                         result.LossePlaatsingen.Add("stair", stairPlacement);
-                        DhStramien0DPlaatsing toiletPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2.5, 0.9, 0.2)), eReferentiePunt.RechtsBoven, 0);
+                        DhStramien0DPlaatsing toiletPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2.5, 0.9, 0.2)), eReferentiePunt.RechtsBovenMidden, 0);
                         result.LossePlaatsingen.Add("toilet", toiletPlacement);
                     }
                     break;
@@ -738,22 +738,22 @@ namespace Stramien.Gebouw
                         result.yMeasurements = new double[] { 2000, 3800, 1000, Depth - 6800 };
                         result.zMeasurements = new double[] { Heigth };
                         DhRuimte room1 = new DhRuimte();
-                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijfsruimte;
+                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijf;
                         result.ExpectedRooms.Add(room1);
                         DhRuimte room2 = new DhRuimte();
-                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room2);
                         DhRuimte room3 = new DhRuimte();
-                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room3);
                         DhRuimte room4 = new DhRuimte();
-                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Onbekend;
+                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Geen;
                         result.ExpectedRooms.Add(room4);
-                        DhStramien0DPlaatsing stairPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(1.75, 1.2, 0)), eReferentiePunt.RechtsBoven, 0);
+                        DhStramien0DPlaatsing stairPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(1.75, 1.2, 0)), eReferentiePunt.RechtsBovenMidden, 0);
                         // Appending the enum name makes AddLayouts choose the closed, left-turning
                         // stair for this storey.
                         result.LossePlaatsingen.Add("stair" + BD.DichteTrapMetOnderkwartLinksDraaiend.ToString(), stairPlacement);
-                        DhStramien0DPlaatsing toiletPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2.5, 0.9, 0.2)), eReferentiePunt.RechtsBoven, 0);
+                        DhStramien0DPlaatsing toiletPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2.5, 0.9, 0.2)), eReferentiePunt.RechtsBovenMidden, 0);
                         result.LossePlaatsingen.Add("toilet", toiletPlacement);
                     }
                     break;
@@ -791,7 +791,7 @@ namespace Stramien.Gebouw
                         Math.Abs(Depth * 1 / 10),
                         Depth - Math.Abs(Depth * 6 / 10) };
                         result.zMeasurements = new double[] { Heigth };
-                        DhStramien0DPlaatsing bathPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2, 0.5, 0.9)), eReferentiePunt.RechtsBoven, Math.PI / 2);
+                        DhStramien0DPlaatsing bathPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2, 0.5, 0.9)), eReferentiePunt.RechtsBovenMidden, Math.PI / 2);
                         result.LossePlaatsingen.Add("bad", bathPlacement);
                         // cabinetSegments is never stored under "builtincabinet", so AddLayouts
                         // builds no cabinet walls for this storey.
@@ -807,16 +807,16 @@ namespace Stramien.Gebouw
                         DhStramienLijnSegment rightWall = new DhStramienLijnSegment(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(0.9, 0, 0)), new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(0.9, 0.2, 0)));
                         cabinetSegments.Add(rightWall);
                         DhRuimte room1 = new DhRuimte();
-                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijfsruimte;
+                        room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijf;
                         result.ExpectedRooms.Add(room1);
                         DhRuimte room2 = new DhRuimte();
-                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room2.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room2);
                         DhRuimte room3 = new DhRuimte();
-                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Verkeersruimte;
+                        room3.RuimteType = DhRuimteMagazijn.RuimteType.Verkeer;
                         result.ExpectedRooms.Add(room3);
                         DhRuimte room4 = new DhRuimte();
-                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Onbekend;
+                        room4.RuimteType = DhRuimteMagazijn.RuimteType.Geen;
                         result.ExpectedRooms.Add(room4);
                     }
                     break;

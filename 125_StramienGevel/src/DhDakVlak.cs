@@ -3,6 +3,8 @@ using DhDaken;
 using DhGeometrie;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
+using DhGeometrieBewerkingen;
+using Stramien.Geometrie;
 using DhObject;
 using GalreLin;
 
@@ -54,6 +56,35 @@ namespace Stramien.Gevel
             buildingModel.KoppelInstantie(paneel.ObjectId, StructureItem.PartPanel, layout.ObjectId);
             verdeling.SchrijfEigenschappen(layout);
             DhZonnePanelen.SchrijfPanelenLocatie(oppervlak, layout);
+        }
+
+        /// <summary>
+        /// Zet de helling van het dakvlak op de schoorstenen erin, zodat hun frames de dakhoek volgen.
+        /// </summary>
+        public static void UpdateChimneyFrames(DhInstantie roof, DhInstantiesModel buildingModel, DhModel searchModel)
+        {
+            if (roof.Items[Property.ConstructionInclination] == null) return;
+            double helling = roof.GeefEigenschapWaarde(Property.ConstructionInclination, 0.0, true, true);
+            foreach (DhInstantie schoorsteen in InstanceTree.GetSubInstances(roof, StructureItem.ConstructionPhysicalObjects))
+                if (schoorsteen.Items[StructureItem.BuildingPartChimneyFrame] != null)
+                    schoorsteen.Set(Property.BuildingPartInclination, helling);
+        }
+
+        /// <summary>
+        /// Brengt de dakgeometrie met de transformatie naar de woning en snijdt die op snijvlakHoogte tot de
+        /// plattegrond naam. Null als de update geen sneden vraagt.
+        /// </summary>
+        public static DhGeGeometrie CreateRoofPlanViewsFromGeometrie(DhInstantie roof, DhGeGeometrie geometrie, double snijvlakHoogte, DhGeTransformatie transformatie, string naam)
+        {
+            var update = DhUpdateContext.Top();
+            if (update != null && !update.CreateSectionsAndViews) return null;
+            foreach (DhGeElement e in geometrie.Model3D)
+                e.Transformeer(transformatie);
+            var converter = new Dh3DNaar2DAanzichtConverter(geometrie) { IsDoorsnedeAanzicht = true };
+            converter.ZetAanzichtRichting(SnedeType.BovenAanzicht);
+            converter.SnedeHoogte = snijvlakHoogte;
+            converter.CreatePlanView(GridConstructionCreator.FindOrCreatePlanView(geometrie, naam), true);
+            return geometrie;
         }
     }
 }

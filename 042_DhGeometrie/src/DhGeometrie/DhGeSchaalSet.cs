@@ -14,7 +14,7 @@ namespace DhGeometrie
     /// </summary>
     [Guid("48C7CE7C-92EA-43D8-9EB6-C0B0F4C397C0")]
 	[ClassInterface(ClassInterfaceType.None)]
-	public class DhGeSchaalSet : DhGeSet, IDhGeSchaalSet
+	public partial class DhGeSchaalSet : DhGeSet, IDhGeSchaalSet
 	{
         #region Eigenschappen
 
