@@ -31,7 +31,7 @@ namespace CylaZo.WoonConnectGraph.NodeEvaluators
 
         internal void ZetVariabele(string varnaam, double waarde)
         {
-            ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.Getal);
+            ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DhDouble);
         }
 
         internal void ZetVariabele(string varnaam, int waarde)
