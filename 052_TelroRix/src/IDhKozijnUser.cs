@@ -18,6 +18,7 @@ namespace TelroRix
         bool MaakOntwerpKozijn { get; set; }
         bool MaakProfielGaten { get; set; }
         bool ProfielSamensmelten3D { get; set; }
+        string MerkVoorvoegsel { get; set; }
         void LeesInstellingen();
         void SchrijfInstellingen();
     }

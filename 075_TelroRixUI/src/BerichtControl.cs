@@ -11,7 +11,7 @@ namespace TelroRixUI
     /// Gates the border drawn in OnPaint; true only while a notice is shown.
     /// </summary>
     private bool mZichtbaar;
-    private DhKozijnErrorEnum mStatus = DhKozijnErrorEnum.Mededeling;
+    private DhKozijnErrorEnum mStatus = DhKozijnErrorEnum.Melding;
     private List<BerichtControlItem> mItems = new List<BerichtControlItem>();
 
     public BerichtControl()
@@ -77,7 +77,7 @@ namespace TelroRixUI
         case DhKozijnErrorEnum.Waarschuwing:
           this.panel1.BackColor = System.Drawing.Color.FromArgb(255, 253, 155);
           break;
-        case DhKozijnErrorEnum.Mededeling:
+        case DhKozijnErrorEnum.Melding:
           this.panel1.BackColor = System.Drawing.Color.FromArgb(196, 252, 255);
           break;
       }
@@ -109,7 +109,7 @@ namespace TelroRixUI
           case DhKozijnErrorEnum.Waarschuwing:
             b = System.Drawing.Brushes.Yellow;
             break;
-          case DhKozijnErrorEnum.Mededeling:
+          case DhKozijnErrorEnum.Melding:
             b = System.Drawing.Brushes.Blue;
             break;
         }

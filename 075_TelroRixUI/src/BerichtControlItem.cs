@@ -12,7 +12,7 @@ namespace TelroRixUI
     {
       get { return mOnthouden; }
     }
-    private DhKozijnErrorEnum mStatus = DhKozijnErrorEnum.Mededeling;
+    private DhKozijnErrorEnum mStatus = DhKozijnErrorEnum.Melding;
     public DhKozijnErrorEnum Status
     {
       get { return this.mStatus; }

@@ -1,9 +1,7 @@
 using System;
 
-using CBC;
 using CYMELIA;
 using LorsaLin;
-using DhBasis.Middelen;
 using TorleVel;
 using TelroRix;
 using DhObject;

@@ -1,7 +1,6 @@
 using CYMELIA;
 using DhGebouwModel;
 using DhGeometrie;
-using DhGeometrie.Voxels;
 using TelroRix;
 using DhObject;
 using FenleRex;

@@ -1,3 +1,4 @@
+using TelroRix;
 using System;
 namespace TelroRixUI
 {

@@ -1,3 +1,4 @@
+using TelroRix;
 using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace TelroRixUI

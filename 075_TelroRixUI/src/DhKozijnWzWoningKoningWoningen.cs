@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using CYMELIA;
-using DBBCommon;
 using DBBCommonUI;
 using LorsaLin;
-using DhBasis.Middelen;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
 using DhGeometrie;
-using DhGeometrie.Voxels;
-using DhGeometrie2DViewer;
 using TelroRix;
 using DhObject;
 using FenleRex;
 using GalreLin;
-using GalreLin.ThreeDWPFViewer;
 using Stramien.Gebouw;
 
 namespace TelroRixUI

@@ -110,9 +110,9 @@ namespace TelroRixUI
           image1 = DhKozijnError.GeefIcoon(DhKozijnErrorEnum.Waarschuwing);
           break;
 
-        case DhKozijnErrorEnum.Mededeling:
-          text = "Er zijn " + errors.Aantal(DhKozijnErrorEnum.Mededeling).ToString() + " mededelingen.";
-          image1 = DhKozijnError.GeefIcoon(DhKozijnErrorEnum.Mededeling);
+        case DhKozijnErrorEnum.Melding:
+          text = "Er zijn " + errors.Aantal(DhKozijnErrorEnum.Melding).ToString() + " mededelingen.";
+          image1 = DhKozijnError.GeefIcoon(DhKozijnErrorEnum.Melding);
           break;
       }
       this.pict_errors.Image = image1;

@@ -80,7 +80,7 @@ namespace TelroRixUI
 			{
 				// The chosen sizes are applied to the original profile, not to the preview copy.
 				// The method returns true only on OK.
-				DhKozijnSessieFactory.Huidig().Kozijn.ParametriseerProfielen(profiel, Breedte, Hoogte, KopieMaken, OverigeProfielenAanpassen);
+				DhKozijnSessieFactory.Huidig().Kozijn.ParametriseerProfielen(profiel as DhKozijnProfiel, Breedte, Hoogte, KopieMaken, OverigeProfielenAanpassen);
 				result = true;
 			}
 			return result;
@@ -275,7 +275,7 @@ namespace TelroRixUI
 				DhGeGeometrie geometrie = this.NieuwProfiel.Geometrie;
 
 				this.viewer.AfbeeldDefinities = geometrie.AfbeeldDefinities;
-				DhGe2DModel model = ((DhGeElementen)geometrie.Snedes[SnedeType.HorizontaleSnede]).GeefAfbeeldModel() as DhGe2DModel;
+				DhGe2DModel model = ((DhGeElementen)geometrie.Snedes[SnedeType.SnedeNaarRechts]).GeefAfbeeldModel() as DhGe2DModel;
 				DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(model, geometrie, false, GebruikerSmaakType.Onbepaald);
 
 				this.viewer.Model = model;
@@ -297,7 +297,7 @@ namespace TelroRixUI
 			{
 				// Any failure while building the preview is logged as a session error, and the
 				// viewer is cleared instead of showing a stale model.
-				DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.SessieError, "Afbeelden", "Er is een fout opgetreden bij het afbeelden van een snede of aanzicht."));
+				DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Afbeelden", "Er is een fout opgetreden bij het afbeelden van een snede of aanzicht."));
 				this.viewer.Model = null;
 				this.viewer.ToonModel();
 			}
@@ -339,7 +339,7 @@ namespace TelroRixUI
 		/// </summary>
 		private bool ValideerProfielBreedte()
 		{
-			bool isBreedteValid = this.BestaandProfiel.VariabeleBreedte.VoldoetWaarde((double)this.numProfielBreedte.Value);
+			bool isBreedteValid = this.BestaandProfiel.VariabeleBreedte.VoldoetWaarde((double)this.numProfielBreedte.Value, eItemWaardeType.DhDouble);
 			if (!this.BestaandProfiel.VariabeleBreedteDefaults.VoldoetWaarde((double)this.numProfielBreedte.Value) && this.cmbProfielBreedte.Items.Count > 0)
 			{
 				this.cmbProfielBreedte.SelectedItem = this.cmbProfielBreedte.Items[0];
@@ -348,7 +348,7 @@ namespace TelroRixUI
 		}
 		private bool ValideerProfielHoogte()
 		{
-			bool isHoogteValid = this.BestaandProfiel.VariabeleHoogte.VoldoetWaarde((double)this.numProfielDiepte.Value);
+			bool isHoogteValid = this.BestaandProfiel.VariabeleHoogte.VoldoetWaarde((double)this.numProfielDiepte.Value, eItemWaardeType.DhDouble);
 			if (!this.BestaandProfiel.VariabeleHoogteDefaults.VoldoetWaarde((double)this.numProfielDiepte.Value) && this.cmbProfielDiepte.Items.Count > 0)
 			{
 				this.cmbProfielDiepte.SelectedItem = this.cmbProfielDiepte.Items[0];

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using DhGebouwModel;
 using TelroRix;
 using TorleVel;
-using FenleRex.UI;
 using GalreLin;
 
 
@@ -130,7 +129,7 @@ namespace TelroRixUI
         public void Toon()
         {
             treeView1.Nodes.Clear();
-            DhKozijnAanzicht aanzicht = DhKozijnSessieFactory.Huidig().Aanzicht;
+            FrameView aanzicht = DhKozijnSessieFactory.Huidig().Aanzicht;
 
             if (aanzicht is null == false)
             {

@@ -55,10 +55,10 @@ namespace TelroRixUI
             treeGrid1.ZetLetterTypeInhoud("MS Sans Serif", "8.25pt", false, cKleurTekst);
 
             dh2DViewer1.AchtergrondKleur = System.Drawing.Color.White;
-            dh2DViewer1.ElementFilter = FenleRex.ElementFilters.Model;
+            dh2DViewer1.ElementFilter = FenleRex.ElementFilters.Alle;
             dh2DViewer1.SelectieKleur = settings.KleurHilite;
-            dh2DViewer1.Paden = new string[] { DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Basis), DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Basis) };
-            dh2DViewer1.Schaal = 1.0;
+            dh2DViewer1.Paden = new string[] { DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis), DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.DigiHuis) };
+            dh2DViewer1.Schaal = 1;
         }
 
         /// <summary>
@@ -189,12 +189,12 @@ namespace TelroRixUI
 
                 // snede false gives Doorsnede. snede true gives Verticaal when verticaal is set,
                 // else Horizontaal.
-                SnedeType gekozenSnede = SnedeType.Horizontaal;
+                SnedeType gekozenSnede = SnedeType.SnedeNaarRechts;
 
                 if (snede)
                 {
                     if (verticaal)
-                        gekozenSnede = SnedeType.Verticaal;
+                        gekozenSnede = SnedeType.SnedeNaarLinks;
                 }
                 else
                 {
@@ -209,13 +209,13 @@ namespace TelroRixUI
                     var groot2DModel = SBase2D.GeefAfbeeldModel() as DhGe2DModel;
                     // Copies the geometry's display definitions onto the model before it is handed
                     // to the viewer.
-                    TelroRix.DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(groot2DModel, geometrie);
+                    TelroRix.DhKozijnGeometrieHelper.BepaalAfbeeldDefinities(groot2DModel, geometrie, true, GebruikerSmaakType.Onbepaald);
                     dh2DViewer1.Model = groot2DModel;
                 }
 
                 // After each new object the view is reset to zoom mode and zoomed to fit the whole
                 // model.
-                dh2DViewer1.Tools.MuisModus = MuisModi.Zoom;
+                dh2DViewer1.Tools.MuisModus = MuisModi.Zoomen;
                 dh2DViewer1.ZetZoomGeheel();
             }
             dh2DViewer1.ToonModel();            
@@ -235,7 +235,7 @@ namespace TelroRixUI
             foreach (var profiel in profielen)
             {
                 List<Record> veldLijst = new List<Record>();
-                foreach (var item in profiel.Instantie.Items)
+                foreach (DhItem item in profiel.Instantie.Items)
                 {
                     if (item.Zoekbaar)
                     {

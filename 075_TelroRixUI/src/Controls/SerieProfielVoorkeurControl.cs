@@ -272,15 +272,15 @@ namespace TelroRixUI.Controls
             this.flowLayoutPanel1.Controls.Clear();
 
             // vast binnen/buiten
-            var vastBinnen = this.mSerie.VullingVast.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.BuitenZijde).ToList();
-            var vastSponBinnen = this.mSerie.VullingVast.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.BinnenZijde).ToList();
-            var vleugelBinnen = this.mSerie.VullingVleugelRaam.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.BuitenZijde).ToList();
-            var vleugelBuiten = this.mSerie.VullingVleugelRaam.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.BinnenZijde).ToList();
-            var deurBinnen = this.mSerie.VullingVleugelDeur.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.BuitenZijde).ToList();
-            var deurBuiten = this.mSerie.VullingVleugelDeur.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.BinnenZijde).ToList();
+            var vastBinnen = this.mSerie.VullingVast.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.Buiten).ToList();
+            var vastSponBinnen = this.mSerie.VullingVast.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.Binnen).ToList();
+            var vleugelBinnen = this.mSerie.VullingVleugelRaam.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.Buiten).ToList();
+            var vleugelBuiten = this.mSerie.VullingVleugelRaam.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.Binnen).ToList();
+            var deurBinnen = this.mSerie.VullingVleugelDeur.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.Buiten).ToList();
+            var deurBuiten = this.mSerie.VullingVleugelDeur.Where(c => c.SponningType == DhKozijnVullingSponningTypeEnum.Binnen).ToList();
 
             // Read from the active segment of the session, not from the series passed to Laad.
-            DhKozijnProfielSet koProfielSet = sessie.Kozijn.ActiefSegment.Serie.Kozijnprofielen;
+            var koProfielSet = sessie.Kozijn.ActiefSegment.Serie.Kozijnprofielen;
 
             // Ga op zoek naar de onderdorpel
             var onderdorpel = sessie.Aanzicht.AlleProfielen;
