@@ -13,7 +13,7 @@ namespace TelroRix
     /// Het kozijn: een of meer tekensegmenten (grid, aanzicht en serie) met de gegevens van het
     /// kozijn als bouwdeel (naam, merk, binnen of buiten) en de instantie waarin het is opgeslagen.
     /// </summary>
-    public class DhKozijn : DhBasisObject
+    public partial class DhKozijn : DhBasisObject
     {
         private const string mKlasseNaam = "TelroRix.DhKozijn";
         private const int mKlasseVersie = 1;

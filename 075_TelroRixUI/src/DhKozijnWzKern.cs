@@ -34,6 +34,14 @@ namespace TelroRix
         }
 
         /// <summary>
+        /// Haalt het projectmodel op of maakt het.
+        /// </summary>
+        public static void GeefOfMaakProjectModel()
+        {
+            DhKozijnSessieFactory.Huidig().Project.Forceer();
+        }
+
+        /// <summary>
         /// The frame editor form that these wizards open is not in the code: the start reports it
         /// and is aborted.
         /// </summary>
