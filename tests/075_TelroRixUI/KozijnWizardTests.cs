@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using CYMELIA;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using TelroRix;
+using TelroRixUI;
+
+namespace Dh.Tests.TelroRixUI075
+{
+    [TestClass]
+    public class KozijnWizardTests
+    {
+        static readonly Type[] Entrees = typeof(DhKozijnWzBasis).Assembly.GetTypes().Where(t => t.Namespace == "TelroRixUI" && t.Name.StartsWith("DhKozijnWz")).ToArray();
+
+        [TestMethod]
+        public void TestWizardsAlleenMetDebugOpties()
+        {
+            try
+            {
+                DhKozijnWzKern.DebugOpties = false;
+                DhWzBundel bundel = DhWzBundel.Create(Entrees);
+                CollectionAssert.AreEquivalent(new[] { "Kozijn", "Kozijn geavanceerd", "Kozijnprofielen", "Plaats Kozijn" }, bundel.Namen.ToArray());
+                DhKozijnWzKern.DebugOpties = true;
+                bundel = DhWzBundel.Create(Entrees);
+                Assert.IsTrue(bundel.Exists("KozijnDataControle") && bundel.Exists("Kozijn MaakCompleet") && bundel.Exists("Kozijn Validatie Regressie"));
+            }
+            finally
+            {
+                DhKozijnWzKern.DebugOpties = false;
+            }
+        }
+
+        [TestMethod]
+        public void KozijnInfoSteltVrijMerkVoor()
+        {
+            var sessie = new DhKozijnSessie();
+            DhKozijnSessieFactory.ZetKozijnSessieFunctie(() => sessie);
+            sessie.ZetUserInstellingenValidatie();
+            sessie.Project = new DhKozijnProject(DhKozijnGebouwmodelCommunicator.Maak(new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0))));
+            sessie.Kozijn = new DhKozijn(1, null);
+            using (var form = new FormKozijnInfo())
+            {
+                form.Show();
+                var merk = (System.Windows.Forms.TextBox)typeof(FormKozijnInfo).GetField("edit_merk", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                Assert.AreEqual("1", merk.Text);
+            }
+            sessie.Kozijn.MerkCode = "7";
+            Assert.IsTrue(sessie.Kozijn.IsKozijnMerkGeldig);
+            Assert.IsFalse(DhKozijn.BestaatKozijnMerk("7"));
+        }
+    }
+}
