@@ -80,24 +80,32 @@ namespace TelroRix
         /// Replaces every other instance whose mark equals the new instance's name with the new
         /// instance, then deletes the old one, so only one instance per mark remains.
         /// </summary>
+        /// <summary>
+        /// The frames in play: those of the active frame project, which takes precedence, or else the top
+        /// instances of the opened project store. If neither is open the list is empty and the model null.
+        /// </summary>
+        internal static DhInstantiesModel GeefKozijnInstanties(out DhBasisGuidLijst instLijst)
+        {
+            instLijst = new DhBasisGuidLijst();
+            if (DhKozijnSessieFactory.Huidig().Project.IsActief)
+            {
+                DhInstantiesModel model = DhKozijnSessieFactory.Huidig().Project.Model;
+                instLijst = model.GeefAlleInstanties(DhKozijnConst.DeelobjectIdsKozijn);
+                return model;
+            }
+            if (CYMELIA.DhProjectMagazijnManager.IsGeopend)
+            {
+                instLijst = CYMELIA.DhProjectMagazijnManager.GeefAlleTopInstanties();
+                return CYMELIA.DhProjectMagazijnManager.ProjectMagazijn;
+            }
+            return null;
+        }
+
         public void VerwijderKozijnMerkInstanties(DhInstantie toeTeVoegenInstantie)
         {
             string code = toeTeVoegenInstantie.Naam;
 
-            DhBasisGuidLijst instLijst = new DhBasisGuidLijst();
-            DhInstantiesModel model = null;
-            // An active frame project takes precedence over an opened project store; if neither is
-            // open the list stays empty and model stays null, so the loop below never runs.
-            if (DhKozijnSessieFactory.Huidig().Project.IsActief)
-            {
-                model = DhKozijnSessieFactory.Huidig().Project.Model;
-                instLijst = model.GeefAlleInstanties(DhKozijnConst.DeelobjectIdsKozijn);
-            }
-            else if (CYMELIA.DhProjectMagazijnManager.IsGeopend)
-            {
-                model = CYMELIA.DhProjectMagazijnManager.ProjectMagazijn;
-                instLijst = CYMELIA.DhProjectMagazijnManager.GeefAlleTopInstanties();
-            }
+            DhInstantiesModel model = GeefKozijnInstanties(out DhBasisGuidLijst instLijst);
 
             // The new instance itself must be excluded, otherwise it would be replaced by itself
             // and deleted.

@@ -50,18 +50,7 @@ namespace TelroRix
         private static HashSet<string> GeefMerken(Guid eigen)
         {
             HashSet<string> merken = new HashSet<string>();
-            DhInstantiesModel model = null;
-            DhBasisGuidLijst instLijst = null;
-            if (DhKozijnSessieFactory.Huidig().Project.IsActief)
-            {
-                model = DhKozijnSessieFactory.Huidig().Project.Model;
-                instLijst = model.GeefAlleInstanties(DhKozijnConst.DeelobjectIdsKozijn);
-            }
-            else if (CYMELIA.DhProjectMagazijnManager.IsGeopend)
-            {
-                model = CYMELIA.DhProjectMagazijnManager.ProjectMagazijn;
-                instLijst = CYMELIA.DhProjectMagazijnManager.GeefAlleTopInstanties();
-            }
+            DhInstantiesModel model = DhKozijnGebouwmodelCommunicator.GeefKozijnInstanties(out DhBasisGuidLijst instLijst);
             if (model == null)
                 return merken;
             Guid merkId = new Guid(DhKozijnConst.Bouwdeel.Eigenschap.KozijnMerk);
