@@ -368,11 +368,10 @@ namespace JalviRix.BouwModel
         {
             switch (eItemWaardeType)
             {
-                case eItemWaardeType.dhItemWaardeBoolean:
-                case eItemWaardeType.dhItemWaardeDatum:
-                case eItemWaardeType.dhItemWaardeGetal:
-                case eItemWaardeType.dhItemWaardeTekst:
-                case eItemWaardeType.dhItemWaardeTimespan:
+                case eItemWaardeType.DhBool:
+                case eItemWaardeType.DhDatum:
+                case eItemWaardeType.DhInt: case eItemWaardeType.DhDouble:
+                case eItemWaardeType.DhString:
                     return true;
             }
             return false;

@@ -392,8 +392,8 @@ namespace JalviRix.ObjectenLaag
         private static int CompareEigenschap(ItemEigenschap a, ItemEigenschap b)
         {
             // Calculated (formula) properties sort first, then required ones, then by name.
-            bool berekend_a = a.GeefWaardeType() == eItemWaardeType.Formule;
-            bool berekend_b = b.GeefWaardeType() == eItemWaardeType.Formule;
+            bool berekend_a = a.DhItem.Methode != null;
+            bool berekend_b = b.DhItem.Methode != null;
 
             if (berekend_a != berekend_b)
             {
@@ -518,7 +518,7 @@ namespace JalviRix.ObjectenLaag
                 {
                     // Only standalone items are copied, old GUID items excepted; dependent items
                     // are made afterwards from the linked sub-objects.
-                    if ((dhItem.DbItemType != DhDbItemType.GuidOud) && dhItem.IsZelfstandig)
+                    if (dhItem.IsZelfstandig)
                     {
                         DhItem dhCopy = dhItem.Copy() as DhItem;
                         dhCopy.Ouder = instantieBouwobject.Items;
@@ -544,7 +544,7 @@ namespace JalviRix.ObjectenLaag
                     deelobjectGuids.Add(deelobj.DhDeelObject.ObjectId);
                 }
 
-                Instantie inst = InstantieManager.MaakInstantie(SyveNexObjectDocument.Model, bo.ObjectId, deelobjectGuids, tijdelijkModel);
+                DhInstantie inst = InstantieManager.MaakInstantie(SyveNexObjectDocument.Model, bo.ObjectId, deelobjectGuids, tijdelijkModel);
                 boi = BouwObjectInstantie.MaakInstantie(inst, bo);
             }
             return boi;

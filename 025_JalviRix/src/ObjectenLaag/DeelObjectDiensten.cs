@@ -175,9 +175,9 @@ namespace JalviRix.ObjectenLaag
                         // still has referrers throws instead of returning false.
                         switch (r.VerwijzingsType)
                         {
-                            case eVerwijzingsType.Standaard:
-                            case eVerwijzingsType.ItemContainerDeelObject:
-                            case eVerwijzingsType.ItemContainerHuisObject:
+                            case eVerwijzingsType.DhBoom:
+                            case eVerwijzingsType.DhDeelObject:
+                            case eVerwijzingsType.DhOpbouw:
                                 return false;
                             default:
                                 throw new DhException("Illegaal verwijzingstype in DhModel.VerwijderObject");
@@ -224,7 +224,7 @@ namespace JalviRix.ObjectenLaag
             foreach (Item it in teVerwijderen.Items.Values)
             {
                 // Link items are rebuilt with an empty link list before the object goes away.
-                if (it.GeefWaardeType() == eItemWaardeType.Koppeling)
+                if (it.GeefWaardeType() == eItemWaardeType.DhOpbouw)
                 {
                     OpbouwDiensten.OpbouwKoppelenLijst(it, new List<OpbouwDiensten.OpbouwKoppeling>());
                 }

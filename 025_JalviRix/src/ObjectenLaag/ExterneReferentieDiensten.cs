@@ -18,18 +18,18 @@ namespace JalviRix.ObjectenLaag
         private static void VoegReferentieToe(Item item, DhExterneReferentie externeReferentie)
         {
             var lijst = ItemDiensten.GeefDhItemWaarde(item.DhItem, "VoegReferentieToe") as DhExterneReferentieLijst;
-            externeReferentie.WijzigStatus = eWijzigStatus.GewijzigdExterneReferentie;
+            externeReferentie.WijzigStatus = eWijzigStatus.DhGewijzigd;
             // Alleen nieuwe referentie dan nog geen lijst
             if (lijst == null)
             {
                 // maak de nieuwe lijst aan
                 lijst = new DhExterneReferentieLijst();
                 item.DhItem.Waarde = lijst;
-                lijst.WijzigStatus = eWijzigStatus.GewijzigdExterneReferentie;
+                lijst.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             else
             {
-                lijst.WijzigStatus = eWijzigStatus.GewijzigdExterneReferentieLijst;
+                lijst.WijzigStatus = eWijzigStatus.DhGewijzigd;
             }
             lijst.Add(externeReferentie);
             // Parent is set after adding so the reference points at the list that now holds it.
@@ -60,7 +60,7 @@ namespace JalviRix.ObjectenLaag
             // Looks up by ObjectId; if the reference is absent the index is not found and RemoveAt
             // fails.
             var index = lijst.IndexOf(referentie.ObjectId);
-            lijst.WijzigStatus = eWijzigStatus.GewijzigdExterneReferentieLijst;
+            lijst.WijzigStatus = eWijzigStatus.DhGewijzigd;
             lijst.RemoveAt(index);
             DirtyEvent.Stuur();
         }
@@ -72,7 +72,7 @@ namespace JalviRix.ObjectenLaag
         public static DhExterneReferentie MaakHTML()
         {
             var referentie = new DhExterneReferentie();
-            var map = DhConfiguratie.GeefTekstenPad(DhConfiguratie.NivoType.Fabrikant);
+            var map = DhConfiguratie.GeefTekstenPad(DhConfiguratie.NivoType.DigiHuis);
             var naam = referentie.ObjectId.ToString();
             referentie.Document = new DhBasisDocument();
             referentie.Document.MaakUniekBestand(map, naam, ".html");

@@ -28,7 +28,7 @@ namespace JalviRix.ObjectenLaag
                 {
                     // Version and part entries in the item list are not properties, so they never
                     // get an Item.
-                    if (item.DbItemType == DhDbItemType.Versie || item.DbItemType == DhDbItemType.Deelobject)
+                    if (item.DbItemType == DhDbItemType.Deelobject)
                     {
                         continue;
                     }
@@ -226,7 +226,7 @@ namespace JalviRix.ObjectenLaag
             }
 
             // The target is always marked as changed, even when nothing was copied.
-            dhDoelItem.WijzigStatus = eWijzigStatus.gewijzigd_intern;
+            dhDoelItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         private static void KopieerWaarde(DhItem dhDoelItem, DhItem dhBronItem)
@@ -279,8 +279,8 @@ namespace JalviRix.ObjectenLaag
                 // list. The copy is then marked for insertion and the list as changed.
                 sourceItemCopy.Ouder = dhDbDeelobject.Items;
                 dhDbDeelobject.Items.Add(sourceItemCopy);
-                dhDbDeelobject.Items.WijzigStatus = LorsaLin.eWijzigStatus.gewijzigd_intern;
-                sourceItemCopy.WijzigStatus = eWijzigStatus.ToTe_Voegen_aan_JAAR;
+                dhDbDeelobject.Items.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+                sourceItemCopy.WijzigStatus = eWijzigStatus.DhNieuw;
 
                 // The copied relation still points at the source's filters. They are replaced here
                 // by fresh copies.
@@ -325,7 +325,7 @@ namespace JalviRix.ObjectenLaag
                 {
                     relatieNieuw = new DhRelatie();
 
-                    foreach (var cItem in relatie)
+                    foreach (var cItem in Enumerable.Range(0, relatie.Count).Select(n => relatie[n]))
                     {
                         DhKnijpFilter cKnijpfilter = DienstenBasis.Model.Objecten[cItem] as DhKnijpFilter;
                         if (cKnijpfilter == null)
@@ -433,8 +433,8 @@ namespace JalviRix.ObjectenLaag
                 item1.BronItem = (itemcontainer.Items)[dhBronItem.ObjectId];
                 item1.Ouder = dhDbDeelobject.Items;
                 dhDbDeelobject.Items.Add(item1);
-                dhDbDeelobject.Items.WijzigStatus = LorsaLin.eWijzigStatus.gewijzigd_intern;
-                item1.WijzigStatus = eWijzigStatus.ToTe_Voegen_aan_JAAR;
+                dhDbDeelobject.Items.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
+                item1.WijzigStatus = eWijzigStatus.DhNieuw;
 
                 if (deelobject is Kenmerk || deelobject is GroepsKenmerk)
                 {
@@ -488,7 +488,7 @@ namespace JalviRix.ObjectenLaag
             {
                 doelItem.DhItem.Waarde = bronItem.DhItem.Waarde;
             }
-            doelItem.DhItem.WijzigStatus = eWijzigStatus.gewijzigd_intern;
+            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace JalviRix.ObjectenLaag
                 VerwijderDeelObjectWaarde(bronItem);
 
                 dhDbDeelobject.VerwijderItem(dhBronItem);
-                dhDbDeelobject.WijzigStatus = LorsaLin.eWijzigStatus.gewijzigd_intern;
+                dhDbDeelobject.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                 deelobject.Items.Remove(bronItem.Eigenschap);
             }
             else

@@ -35,7 +35,7 @@ namespace JalviRix.ObjectenLaag
                     if (dhItemOpbouw.Relatie.IndexOf(bouwobject.DhBouwObject.ObjectId) < 0)
                     {
                         dhItemOpbouw.Relatie.Add(bouwobject.DhBouwObject.ObjectId);
-                        dhItemOpbouw.Relatie.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                        dhItemOpbouw.Relatie.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -51,8 +51,8 @@ namespace JalviRix.ObjectenLaag
                     {
                         Model.VerwijderObject(bouwobject.DhBouwObject.ObjectId);
                     }
-                    dhItemOpbouw.Relatie.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
-                    dhItemOpbouw.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                    dhItemOpbouw.Relatie.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                    dhItemOpbouw.WijzigStatus = eWijzigStatus.DhGewijzigd;
                 }
                 // Only items owned by a DeelObject can be dropped. The empty check runs even when
                 // the id was not linked.
@@ -66,7 +66,7 @@ namespace JalviRix.ObjectenLaag
             }
             // The item is always marked as changed and DirtyEvent is always sent, even when
             // nothing was added or removed.
-            item.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+            item.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
 
             DirtyEvent.Stuur();
         }
@@ -347,19 +347,19 @@ namespace JalviRix.ObjectenLaag
                     if (doelItem.HeeftEigenMethode && methode == null)
                     {
                         doelItem.DhItem.Methode = null;
-                        doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                        doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     if (doelItem.HeeftEigenWaarde && waarde == null)
                     {
                         doelItem.DhItem.Waarde = null;
-                        doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                        doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     if (waarde != null)
                     {
                         if (!DhWaarde.Equals(doelItem.GeefWaardeType(), doelItem.DhItem.Waarde, waarde))
                         {
                             doelItem.DhItem.Waarde = DhWaarde.Copy(doelItem.GeefWaardeType(), waarde);
-                            doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     if (methode != null)
@@ -367,7 +367,7 @@ namespace JalviRix.ObjectenLaag
                         if (doelItem.DhItem.Methode != methode)
                         {
                             doelItem.DhItem.Methode = methode.Copy() as DhMethode;
-                            doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
 
@@ -376,7 +376,7 @@ namespace JalviRix.ObjectenLaag
                         if (doelItem.HeeftEigenDefaultWaarde)
                         {
                             doelItem.DhItem.DefaultWaarde = null;
-                            doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     else
@@ -385,7 +385,7 @@ namespace JalviRix.ObjectenLaag
                         // whether they are equal, so the status is set whenever the source has its
                         // own value.
                         doelItem.DhItem.DefaultWaarde = DhWaarde.Copy(doelItem.GeefWaardeType(), item.DhItem.DefaultWaarde);
-                        doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                        doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
 
                     if (!item.HeeftEigenForfaitaireWaarde)
@@ -393,13 +393,13 @@ namespace JalviRix.ObjectenLaag
                         if (doelItem.HeeftEigenForfaitaireWaarde)
                         {
                             doelItem.DhItem.ForfaitaireWaarde = null;
-                            doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     else
                     {
                         doelItem.DhItem.ForfaitaireWaarde = DhWaarde.Copy(doelItem.GeefWaardeType(), item.DhItem.ForfaitaireWaarde);
-                        doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                        doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
 
                     if (!item.DhItem.HeeftEigenBouwkundigBereik)
@@ -407,7 +407,7 @@ namespace JalviRix.ObjectenLaag
                         if (doelItem.DhItem.HeeftEigenBouwkundigBereik)
                         {
                             doelItem.DhItem.BouwkundigBereik = null;
-                            doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     else if(doelItem.DhItem.HeeftEigenBouwkundigBereik)
@@ -415,13 +415,13 @@ namespace JalviRix.ObjectenLaag
                         if (!(doelItem.DhItem.BouwkundigBereik.Equals(item.DhItem.BouwkundigBereik)))
                         {
                             doelItem.DhItem.BouwkundigBereik = item.DhItem.BouwkundigBereik.Copy() as DhBereik;
-                            doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                            doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                         }
                     }
                     else
                     {
                         doelItem.DhItem.BouwkundigBereik = item.DhItem.BouwkundigBereik.Copy() as DhBereik;
-                        doelItem.DhItem.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+                        doelItem.DhItem.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -504,7 +504,7 @@ namespace JalviRix.ObjectenLaag
             DhItemOpbouw itemOpbouw = item.DhItem as DhItemOpbouw;
             Guid guid = defaultBO.ObjectId;
             itemOpbouw.VoegDefaultToe(guid);
-            itemOpbouw.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+            itemOpbouw.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         internal static void OpbouwVerwijderDefault(Item item, BouwObject defaultBO)
@@ -512,7 +512,7 @@ namespace JalviRix.ObjectenLaag
             DhItemOpbouw itemOpbouw = item.DhItem as DhItemOpbouw;
             Guid guid = defaultBO.ObjectId;
             itemOpbouw.VerwijderDefault(guid);
-            itemOpbouw.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+            itemOpbouw.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace JalviRix.ObjectenLaag
             }
             itemOpbouw.VerwijderDefaults();
             itemOpbouw.VoegDefaultToe(guid);
-            itemOpbouw.WijzigStatus = eWijzigStatus.GewijzigdDoorVaststellen;
+            itemOpbouw.WijzigStatus = eWijzigStatus.DhGewijzigd;
         }
 
         public class OpbouwKoppeling

@@ -44,7 +44,7 @@ namespace JalviRix.ObjectenLaag
         }
         private static string GeefAbsoluutSolsarenPad(string strPad)
         {
-            return Path.Combine(DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Solsaren), strPad);
+            return Path.Combine(DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis), strPad);
         }
 
         private static string BepaalProductPaginaDirectory()

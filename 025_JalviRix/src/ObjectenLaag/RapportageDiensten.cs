@@ -478,14 +478,9 @@ namespace JalviRix.ObjectenLaag
 			{
 				foreach (DhItem itemGuid in this.Instantie.Items)
 				{
-					if (itemGuid.DbItemType == DhDbItemType.Berekening)
-					{
-						continue;
-					}
 					var item = itemGuid;
 					// Follows BronItem up to the root item, so that derived copies of the same
-					// property collapse into one ItemEigenschap. Calculation items are skipped
-					// entirely.
+					// property collapse into one ItemEigenschap.
 					while (item.BronItem != null)
 					{
 						item = item.BronItem;
@@ -521,7 +516,7 @@ namespace JalviRix.ObjectenLaag
 					var bereik = "";
 					TraceItem(item);
 
-					if (item.WaardeStatus == eItemWaardeStatus.Ok)
+					if (item.WaardeStatus == eItemWaardeStatus.DhBerekend)
 					{
 						var waarde = item.Waarde;
 						if (waarde != null)
@@ -529,7 +524,7 @@ namespace JalviRix.ObjectenLaag
 							result = WaardeNaarString(eigenschap, item.WaardeType, waarde, detail);
 						}
 					}
-					else if (item.WaardeStatus == eItemWaardeStatus.Indeterminate)
+					else if (item.WaardeStatus == eItemWaardeStatus.DhOnberekenbaar)
 					{
 						result = "Onberekenbaar";
 					}
@@ -1487,8 +1482,8 @@ namespace JalviRix.ObjectenLaag
 			foreach (var i in instanties)
 			{
 				// Each instance is removed from the model it was created in.
-				var model = i.Model as DhInstantiesModel;
-				model.VerwijderObject(i.ObjectId);
+				var model = DhInstantiesModel.GeefInstantiesModel(i);
+				model.VerwijderInstantie(i.ObjectId);
 			}
 		}
 
@@ -1682,7 +1677,6 @@ namespace JalviRix.ObjectenLaag
 				case eItemWaardeType.DhBestanden: return "Bestanden";
 				case eItemWaardeType.DhInterval: return "Interval";
 				case eItemWaardeType.DhBereik: return "Bereik";
-				case eItemWaardeType.Kosten: return "Kosten";
 			}
 
 			return "";

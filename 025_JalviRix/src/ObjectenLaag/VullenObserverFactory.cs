@@ -442,7 +442,7 @@ namespace JalviRix.ObjectenLaag
             LorsaLin.DhDll.Opstarten();
             
             // Must be set before DhObject.DhDll.Opstarten below.
-            DhObject.DhDll.ApplicatieType = DhDbDataManager.DhDbApplicatieType.Vorm_positionering_dialoog;
+            DhObject.DhDll.ApplicatieType = DhDbDataManager.DhDbApplicatieType.DataVuller;
 
             DhObject.DhDll.Opstarten();
             FenteNia.DhDll.Opstarten();
@@ -630,7 +630,7 @@ namespace JalviRix.ObjectenLaag
                     {
                         status = "Behouden";
                     }
-                    if ((obj.Ouder is DhBasisDocument) && ((obj.Ouder as DhBasisDocument).WijzigStatus != eWijzigStatus.Origineel))
+                    if ((obj.Ouder is DhBasisDocument) && ((obj.Ouder as DhBasisDocument).WijzigStatus != eWijzigStatus.DhOnbepaald))
                     {
                         status = "Gewijzigd";
                     }

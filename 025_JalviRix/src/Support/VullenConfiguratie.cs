@@ -36,7 +36,7 @@ namespace JalviRix.Support
 
 		#region Velden
 
-		private static readonly LorsaLin.DhConfiguratie.NivoType NIVO = LorsaLin.DhConfiguratie.NivoType.Vullen;
+		private static readonly LorsaLin.DhConfiguratie.NivoType NIVO = LorsaLin.DhConfiguratie.NivoType.DigiHuis;
 
 
 		#endregion Velden

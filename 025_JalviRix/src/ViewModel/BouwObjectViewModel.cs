@@ -56,7 +56,7 @@ namespace JalviRix.ViewModel
                         if (newVm == null)
                             return;
                         ToonDialoogEvent.Stuur("SplitsBouwObjectWizardView", 
-                            "Splits bouwobject", newVm, vernieuwOpFocus:false);
+                            "Splits bouwobject", newVm);
                     }
                     );
             }
@@ -157,7 +157,7 @@ namespace JalviRix.ViewModel
                                             var uiReporting = vm.MaakUIReporting();
                                             RapportageDiensten.MaakBedrijfEBOLijst(dialog.SelectedPath,
                                                                                    BouwObject, uiReporting,
-                                                                                   alleSubObjecten: false);
+                                                                                   alleenDeelObjecten: false);
                                             // The completion message is routed back through
                                             // SubmitUI, because the generation runs in the
                                             // submitted document work.
@@ -248,8 +248,8 @@ namespace JalviRix.ViewModel
                             BouwObjectDiensten.VerwijderBouwObjectBeheer(BouwObject,
                                                                          ((s1, s2, b1) =>
                                                                           melding = melding + s1 + " " + s2 + "\n"),
-                                                                         filterOverSoort: dot => dot.IsKenmerk, forceer: true, forceerOpbouw: inclusiefOpbouw, 
-                                                                         leidOpDict:leidendeBouwObjecten);
+                                                                         verwijderDOT: dot => dot.IsKenmerk, aggressief: true, aggresiefKnijpfilterWeggooien: inclusiefOpbouw, 
+                                                                         alleKnijpersDict:leidendeBouwObjecten, ontkoppelbedrijf: false);
                             if (melding.Length > 0)
                                 GebruikerBerichtEvent.Stuur("Trace: " + melding);
                             // Both fields are cleared so every getter afterwards takes its

@@ -93,7 +93,7 @@ namespace JalviRix.ViewModel
                 if (refs.Count > 0)
                 {
                     string name = refs[0].Document.BestandsNaam;
-                    string path = DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Bouwdeel) + "\\" + name;
+                    string path = DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis) + "\\" + name;
                     if (System.IO.File.Exists(path))
                     {
                         HTMLSource = new Uri(path);

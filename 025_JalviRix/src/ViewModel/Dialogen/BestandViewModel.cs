@@ -36,7 +36,7 @@ namespace JalviRix.ViewModel.Dialogen
 			string volledigPad = DhBestandsSysteem.GeefVolledigPad(BestandsNaam);
 			// A preview is only offered for path values whose file exists; otherwise BitmapImage
 			// stays null.
-			if (ouder.Provider.GeefWaardeType() == eItemWaardeType.PAD && File.Exists(volledigPad))
+			if (ouder.Provider.GeefWaardeType() == eItemWaardeType.DhAfbeeldingen && File.Exists(volledigPad))
 			{
 				m_uri = new Uri(volledigPad);
 			}

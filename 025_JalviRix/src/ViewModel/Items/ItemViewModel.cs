@@ -157,11 +157,7 @@ namespace JalviRix.ViewModel.Items
         {
           switch (WaardeProvider.GeefWaardeType())
           {
-            case LorsaLin.eItemWaardeType.Kenmerk:
-            case LorsaLin.eItemWaardeType.GroepsKenmerk:
-            case LorsaLin.eItemWaardeType.DeelObject:
-            case LorsaLin.eItemWaardeType.VijfInts:
-            case LorsaLin.eItemWaardeType.Formule:
+            case LorsaLin.eItemWaardeType.DhRelatie:
               {
 
                 m_DeelWaardeMenuGroep = new MenuGroep("Waarde");
@@ -486,11 +482,7 @@ namespace JalviRix.ViewModel.Items
       {
         switch (WaardeProvider.GeefWaardeType())
         {
-          case LorsaLin.eItemWaardeType.Kenmerk:
-          case LorsaLin.eItemWaardeType.GroepsKenmerk:
-          case LorsaLin.eItemWaardeType.DeelObject:
-          case LorsaLin.eItemWaardeType.VijfInts:
-          case LorsaLin.eItemWaardeType.Formule:
+          case LorsaLin.eItemWaardeType.DhRelatie:
           case LorsaLin.eItemWaardeType.DhDouble:
             return true;
         }
@@ -510,10 +502,9 @@ namespace JalviRix.ViewModel.Items
         }
 
         var wt = WaardeProvider.GeefWaardeType();
-        return (wt == LorsaLin.eItemWaardeType.GeomPoints ||
-              wt == LorsaLin.eItemWaardeType.GeomLines ||
-              wt == LorsaLin.eItemWaardeType.GeomAreas ||
-              wt == LorsaLin.eItemWaardeType.AttribuutSet);
+        return (wt == LorsaLin.eItemWaardeType.DhPunt ||
+              wt == LorsaLin.eItemWaardeType.DhGeometrie ||
+              wt == LorsaLin.eItemWaardeType.DhAlfaGeometrie);
       }
     }
 

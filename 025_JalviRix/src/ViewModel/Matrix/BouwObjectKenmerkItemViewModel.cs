@@ -177,7 +177,7 @@ namespace JalviRix.ViewModel.Matrix
 
 			Item bereikitem = this.GeefBereikItem(eBereikKategorie.DhBouwkundig);
 			Item courantitem = this.GeefBereikItem(eBereikKategorie.DhCourant);
-			Item prognoseitem = this.GeefBereikItem(eBereikKategorie.Prognose);
+			Item prognoseitem = this.GeefBereikItem(eBereikKategorie.DhAbsoluut);
 			Item dynamischitem = this.GeefBereikItem(eBereikKategorie.DhDynamisch);
 			bool isKenmerkItem = waardeitem.Eigenaar is Kenmerk || waardeitem.Eigenaar is GroepsKenmerk;
 			bool isPersoonlijkKenmerkItem = waardeitem.Eigenaar is Kenmerk;
@@ -514,7 +514,7 @@ namespace JalviRix.ViewModel.Matrix
 						                                                          {
 							                                                          teKopierenItem = this
 								                                                          .GeefBereikItem(eBereikKategorie
-									                                                          .Prognose);
+									                                                          .DhAbsoluut);
 							                                                          if (teKopierenItem != null &&
 							                                                              !(teKopierenItem.Eigenaar is
 								                                                              Kenmerk))
@@ -917,7 +917,7 @@ namespace JalviRix.ViewModel.Matrix
 
 				// Even an editable type is only edited in the grid when its status is correct;
 				// every other status returns false.
-				if(this.WaardeStatus == eItemWaardeStatus.Juist)
+				if(this.WaardeStatus == eItemWaardeStatus.DhInvoer)
 				{
 					//waarde is ingevuld; kan waarde editen in grid
 					return true;

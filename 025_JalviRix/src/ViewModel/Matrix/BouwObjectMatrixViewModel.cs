@@ -199,7 +199,7 @@ namespace JalviRix.ViewModel.Matrix
                         m.Bestek = m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaarde();
                         m.BestekItem = m_GeselecteerdKenmerkItem.ItemEigenschap.Naam;
                         break;
-                    case eItemWaardeType.HTML:
+                    case eItemWaardeType.DhTekstBestanden:
                         m.HTML = m_GeselecteerdKenmerkItem.WaardeProvider.GeefWaarde();
                         m.HTMLItem = m_GeselecteerdKenmerkItem.ItemEigenschap.Naam;
                         break;
@@ -446,7 +446,7 @@ namespace JalviRix.ViewModel.Matrix
                     // is refreshed.
                     int status = DeelObject.GeefStatusPopulariteit(DeelObject.DeelObjectStatus.TeVerwijderen);
                     kenmerkViewModel.DeelObject.Populariteit = status;
-                    ((DhBasisObject)kenmerkViewModel.DeelObject.DhDeelObject).WijzigStatus = eWijzigStatus.ZetWaarde;
+                    ((DhBasisObject)kenmerkViewModel.DeelObject.DhDeelObject).WijzigStatus = eWijzigStatus.DhGewijzigd;
 
                     BouwObject.HerberekenNaam();
                     kenmerkViewModel.KenmerkNaamViewModel.UpdateUI();
@@ -837,7 +837,7 @@ namespace JalviRix.ViewModel.Matrix
                     // Ook relevante referenties
                     foreach (var eigenschap in m_Kolommen.Keys)
                     {
-                        if (eigenschap.GeefWaardeType() == eItemWaardeType.REFERENCE)
+                        if (eigenschap.GeefWaardeType() == eItemWaardeType.DhRelatie)
                         {
                             autoFilter.Add(eigenschap);
                         }

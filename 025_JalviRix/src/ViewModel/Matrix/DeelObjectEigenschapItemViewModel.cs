@@ -50,7 +50,7 @@ namespace JalviRix.ViewModel.Matrix
         {
             // Action-type values get the value view model's own menu items plus, when editable,
             // method and recalculation commands.
-            if (WaardeProvider.GeefWaardeType() == eItemWaardeType.Actie)
+            if (WaardeProvider.GeefWaardeType() == eItemWaardeType.DhCuf)
             {
                 List<MenuItem> acties = new List<MenuItem>(base.MijnMenuOpties());
                 List<MenuItem> actieslinks=WaardeViewModel.MijnMenuOpties();

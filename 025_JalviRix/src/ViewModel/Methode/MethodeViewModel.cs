@@ -141,7 +141,7 @@ namespace JalviRix.ViewModel.Methode
 
             // An item of external-reference type with no method still shows the geometry file it
             // holds as its value.
-            if (vm.m_Methode == null && vm.WaardeProvider.GeefWaardeType()== LorsaLin.eItemWaardeType.wtExterneReferentie)
+            if (vm.m_Methode == null && vm.WaardeProvider.GeefWaardeType()== LorsaLin.eItemWaardeType.DhGeometrie)
             {
                 ZetExterneReferentie(vm);
             }
@@ -367,11 +367,11 @@ namespace JalviRix.ViewModel.Methode
                     // kopieer geo file
                     MethodeFunctiesUitObjectUiBouwMethode.KopieerGeometrieFile(comp.GeometrieFileNaam,
                                                     System.IO.Path.GetDirectoryName(DhBestandsSysteem.GeefVolledigPad(df.BestandsNaam)),
-                                                            comp.GeometrieDirectory, LorsaLin.DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.ntRepro));
+                                                            comp.GeometrieDirectory, LorsaLin.DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.DigiHuis));
 
                     // gekoppelde file openen om variabelen uit te lezen
                     DhGeDocument bef = new DhGeDocument();
-                    bef.BestandsNaam = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.ntRepro) + System.IO.Path.DirectorySeparatorChar + comp.GeometrieFileNaam;
+                    bef.BestandsNaam = DhConfiguratie.GeefCADPad(DhConfiguratie.NivoType.DigiHuis) + System.IO.Path.DirectorySeparatorChar + comp.GeometrieFileNaam;
                     bef.Lezen();
 
                     // referentie naar genereerde file
@@ -463,7 +463,7 @@ namespace JalviRix.ViewModel.Methode
         {
             get
             {
-                return WaardeProvider.GeefWaardeType() == LorsaLin.eItemWaardeType.wtExterneReferentie;
+                return WaardeProvider.GeefWaardeType() == LorsaLin.eItemWaardeType.DhGeometrie;
             }
         }
         public bool CufMogelijk
@@ -948,7 +948,7 @@ namespace JalviRix.ViewModel.Methode
         private void MaakReferentieBoom()
         {
             m_RootReferentieObjectViewModel = ReferentieBoomBouwer.MaakRootReferentieLijst(WaardeProvider);
-            var l = ReferentieBoomBouwer.VerbouwVoorTonen(m_RootReferentieObjectViewModel.Kinderen.ToList());
+            var l = m_RootReferentieObjectViewModel.Kinderen.ToList();
             ReferentieBoom = new ObservableCollectionEx<ReferentieObjectViewModel>(l);
         }
 
@@ -1052,13 +1052,13 @@ namespace JalviRix.ViewModel.Methode
             //Controleer de uitzonderingsituatie van een geometrievariabele.
             if (OngeparametriseerdKoppelen == true && MethodeType == MethodeTypeEnum.Geometrie && GekoppeldBestand != null && GekoppeldBestand.Length > 0)
             {
-                item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.wsAltijdOpslaan;
+                item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                 if (item.HeeftEigenMethode == true)
                     ZetMethodeVanItem(item.DhItem, null);
                 // The waarde status is set both before and after the value is assigned, once after
                 // the method is removed and once for the new value.
                 item.DhItem.BepaalWaardeStatus();
-                item.DhItem.Waarde = LorsaLin.DhWaarde.WaardeFromString(eItemWaardeType.wtExterneReferentie, GekoppeldBestand);
+                item.DhItem.Waarde = LorsaLin.DhWaarde.WaardeFromString(eItemWaardeType.DhGeometrie, GekoppeldBestand);
                 item.DhItem.BepaalWaardeStatus();
                 return;
             }
@@ -1072,7 +1072,7 @@ namespace JalviRix.ViewModel.Methode
             }
             else
             {
-                item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.wsAltijdOpslaan;// deze was wsWijzigStatus [aanvullen, overschrijven of wissen] maar is nu altijd opslaan mits gewijzigd
+                item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;// deze was wsWijzigStatus [aanvullen, overschrijven of wissen] maar is nu altijd opslaan mits gewijzigd
                 if (m_Methode == null)
                     ZetMethodeVanItem(item.DhItem, null);
                 else
@@ -1098,7 +1098,7 @@ namespace JalviRix.ViewModel.Methode
                     if (!gevonden)
                     {
                         methode.Mapping.RemoveAt(i);
-                        methode.WijzigStatus = LorsaLin.eWijzigStatus.wsAltijdOpslaan;
+                        methode.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                     }
                 }
                 for (int i = methode.Variabelen.Count - 1; i >= 0; i--)
@@ -1109,7 +1109,7 @@ namespace JalviRix.ViewModel.Methode
                     if (!gevonden)
                     {
                         methode.Variabelen.RemoveAt(i);
-                        methode.WijzigStatus = LorsaLin.eWijzigStatus.wsAltijdOpslaan;
+                        methode.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                     }
                 }
             }
@@ -1123,7 +1123,7 @@ namespace JalviRix.ViewModel.Methode
                     if ((GeefMethodeVanItem(item.DhItem) as DhObject.DhMethodeEval).Expressie != Expressie)
                     {
                         (GeefMethodeVanItem(item.DhItem) as DhObject.DhMethodeEval).Expressie = Expressie;
-                        item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.wsAltijdOpslaan;
+                        item.DhItem.WijzigStatus = LorsaLin.eWijzigStatus.DhGewijzigd;
                     }
                     break;
                 case MethodeTypeEnum.Bestek:
@@ -1196,7 +1196,7 @@ namespace JalviRix.ViewModel.Methode
             }
 
             // bestandsnaam bepalen
-            string nieuwpad = DhConfiguratie.GeefCUFPad(DhConfiguratie.NivoType.ntRepro);
+            string nieuwpad = DhConfiguratie.GeefCUFPad(DhConfiguratie.NivoType.DigiHuis);
             DhCuDocument document = new DhCuDocument();
             // Only null gets a fresh unique file. An empty GekoppeldBestand, which
             // GeefExterneReferentieBestandsNaam returns when no document is linked, is used as the

@@ -194,7 +194,7 @@ namespace JalviRix.ViewModel.Methode
                 eItemWaardeType wt = var.WaardeType;
             }
 
-            IndicatieLijst = DhRelatieveReferentie.GeefIndicatieStrings(eItemWaardeType.Any, !IsInvoer);
+            IndicatieLijst = DhRelatieveReferentie.GeefIndicatieStrings(eItemWaardeType.DhOnbepaald, !IsInvoer);
             if (prmReferentie != null)
             {
                 ReferentieNaamBasis = prmReferentie.Naam;
@@ -343,7 +343,7 @@ namespace JalviRix.ViewModel.Methode
         public void ZetGeselecteerdeReferentie(ReferentieItemViewModel refItem)
         {
             m_GeselecteerdItem = refItem;
-            eItemWaardeType eis = eItemWaardeType.Any;
+            eItemWaardeType eis = eItemWaardeType.DhOnbepaald;
 
             if (m_GeselecteerdItem != null)
             {

@@ -72,9 +72,6 @@ namespace JalviRix.ViewModel.Waarde
         case eItemWaardeType.DhPunt:
           vm = WaardePuntViewModel.Maak();
           break;
-        case eItemWaardeType.KnijpWaarde:
-        case eItemWaardeType.LijstItem:
-        case eItemWaardeType.GridTemplate:
         case eItemWaardeType.DhBereik:
         case eItemWaardeType.DhOnbepaald:
           vm = null;
