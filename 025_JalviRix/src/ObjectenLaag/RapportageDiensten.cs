@@ -478,9 +478,14 @@ namespace JalviRix.ObjectenLaag
 			{
 				foreach (DhItem itemGuid in this.Instantie.Items)
 				{
+					if (itemGuid.DbItemType == DhDbItemType.Deelobject)
+					{
+						continue;
+					}
 					var item = itemGuid;
 					// Follows BronItem up to the root item, so that derived copies of the same
-					// property collapse into one ItemEigenschap.
+					// property collapse into one ItemEigenschap. Part-object items are skipped
+					// entirely.
 					while (item.BronItem != null)
 					{
 						item = item.BronItem;

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using DhObject;
+using DhTests.Gebouwmodel;
+using JalviRix;
+using JalviRix.BouwModel;
+using JalviRix.ObjectenLaag;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace DhTests.JalviRix
+{
+    /// <summary>The filling program's services on 072's catalogue, handed on as MainViewModel's connection hands on its store.</summary>
+    [TestClass]
+    public class VullenTests
+    {
+        [TestMethod]
+        public void Bouwobjecten_ZoekenNieuwKoppelen_EnEboLijst()
+        {
+            GebouwModelTests.Init();
+            string pad = Path.Combine(GebouwModelTests.Basis, "vullen");
+            string magazijn = DocumentDiensten.OpslagMagazijnPad(pad);
+            Directory.CreateDirectory(magazijn);
+            var document = new DhObjectDocument { DatabaseId = Examples.Instanties.Magazijn(magazijn).DatabaseId, BestandsNaam = magazijn };
+            document.Lezen();
+            LorsaLin.DhConfiguratie.HuidigProject = pad;
+            Context.SetUiDispatcher();
+            SyveNexObjectDocument.MaakInstantie();
+            BouwModel.MaakNieuwModel(pad);
+            SyveNexObjectDocument.Instantie.ZetDocument(document);
+
+            BouwObjectType bot = SyveNexObjectDocument.Instantie.BouwObjectTypen.Single(t => t.Naam == "Constructie");
+            var objecten = BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false);
+            Assert.AreEqual(3, objecten.Count);
+            CollectionAssert.AreEqual(objecten.Select(o => o.Naam).OrderBy(n => n, StringComparer.Ordinal).ToList(), objecten.Select(o => o.Naam).ToList());
+
+            DeelObject[] delen = objecten[0].DeelObjecten.Values.SelectMany(l => l).ToArray();
+            string ebo = Path.Combine(pad, "ebo.txt");
+            // the later lists add the root part object of each other part type, which this small catalogue lacks
+            try { RapportageDiensten.MaakDeelobjectEBOLijst(ebo, delen[0], false, () => false); } catch (ApplicationException) { }
+            string[] regels = File.ReadAllLines(ebo);
+            StringAssert.StartsWith(regels[0], "Deelobject " + delen[0].Naam);
+            Assert.AreEqual(1 + 3, regels.Single(r => r.StartsWith("BouwObjectID")).Split('\t').Length);
+
+            BouwObject nieuw = BouwObjectDiensten.MaakNieuwBouwObject(bot, false, 1);
+            foreach (DeelObject deel in delen.Concat(delen))
+                BouwObjectDiensten.KoppelDeelObjecten(nieuw, deel, DienstenBasis.KoppelEnum.KoppelAan);
+            Assert.AreEqual(delen.Length, nieuw.DeelObjecten.Values.Sum(l => l.Count));
+            Assert.AreEqual(4, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false).Count);
+            Assert.AreEqual(2, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, delen.Where(d => d.DeelObjectType.Naam == "Soort type").ToList(), false).Count);
+        }
+    }
+}
