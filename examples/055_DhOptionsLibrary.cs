@@ -53,3 +53,36 @@ namespace Examples
         }
     }
 }
+
+namespace Examples
+{
+    /// <summary>
+    /// OptiesWizard MAP NAAM:SOORT...: 003's catalogue of building parts in MAP/catalogus opened by the search (Zoektocht), where
+    /// WizardTestRun finds its models; per building part an instance in the search's project store, and WizardTestRun.Run over it
+    /// (the combi-boiler option on every group it finds: first solution, costs, executed); the store's instances before and after.
+    /// </summary>
+    public static class OptiesWizard
+    {
+        public static void Run(string[] args)
+        {
+            string map = Path.Combine(Path.GetFullPath(args[0]), "catalogus");
+            DhDbFiler.SupportDirPad = Directory.CreateDirectory(args[0]).FullName;
+            Cymelia.MaakCatalogus(map, args.Skip(1));
+            CYMELIA.Zoektocht.Initieer(map, DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            DhOptionsLibrary.DhDll.Opstarten();
+            DhModel catalogus = CYMELIA.Zoektocht.Model;
+            var project = CYMELIA.Zoektocht.ProjectMagazijn;
+            foreach (Guid bo in DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.BD).KlasseId, DhDbAlgObjectType.Bouwobject, false, false, CYMELIA.Zoektocht.DBProjectID).Select(i => i.Record.Id))
+            {
+                var delen = new DhBasisGuidLijst();
+                foreach (DhItem item in ((DhBouwObject)catalogus[bo]).GeefDeelObjectItems())
+                    { var r = (DhRelatie)item.Waarde; for (int k = 0; k < r.Count; k++) delen.Add(r[k]); }
+                DhInstantie i = CYMELIA.InstantieManager.MaakInstantie(catalogus, bo, delen, project);
+                int voor = project.GeefAlleInstanties().Count;
+                new DhOptionsLibrary.Helpers.WizardTestRun().Run(i);
+                Console.WriteLine(i.Naam + ": instanties voor " + voor + ", na " + project.GeefAlleInstanties().Count);
+            }
+            CYMELIA.Zoektocht.Sluit();
+        }
+    }
+}

@@ -2,7 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using DhObject;
-using DhTests.Gebouwmodel;
+using DhDbData;
+using DhDbData.Kluis2;
 using JalviRix;
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
@@ -17,8 +18,13 @@ namespace DhTests.JalviRix
         [TestMethod]
         public void Bouwobjecten_ZoekenNieuwKoppelen_EnEboLijst()
         {
-            GebouwModelTests.Init();
-            string pad = Path.Combine(GebouwModelTests.Basis, "vullen");
+            string pad = Path.Combine(Path.GetTempPath(), "vullen_" + Guid.NewGuid().ToString("N"));
+            DhDbDataManager.ApplicatieInit(DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            if (DhDbUser2.ErIsUser) DhDbKluis2Manager.LogUitUser();
+            // after another test's Zoektocht.Sluit a restart finds the info module's applications still registered
+            try { DhObject.DhDll.Opstarten(); } catch (LorsaLin.DhException) { }
+            if (!DhDbUser2.ErIsUser) DhDbKluis2Manager.LoginUser(Environment.UserName);
+            DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((p, l) => { });
             string magazijn = DocumentDiensten.OpslagMagazijnPad(pad);
             Directory.CreateDirectory(magazijn);
             var document = new DhObjectDocument { DatabaseId = Examples.Instanties.Magazijn(magazijn).DatabaseId, BestandsNaam = magazijn };
