@@ -6,18 +6,22 @@ using DhDbData.Kluis2;
 using DorviNo;
 using DhDocument;
 using DhObject;
+using DhProductPagina;
 using JalviRix;
+using LorsaLin;
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
 
 namespace Examples
 {
     /// <summary>
-    /// Vullen MAP: the filling program's object database in MAP (MAP/Data/Modellen/Magazijn, with 072's catalogue)
+    /// Vullen MAP [PAGINA...]: the filling program's object database in MAP (MAP/Data/Modellen/Magazijn, with 072's catalogue)
     /// as MainViewModel's connection hands it on (the document and the building model; the connection itself waits on WPF's
     /// dispatcher, which Mono lacks); per
     /// building-object type with objects its objects, the EBO list of the first one's first part object (MAP/ebo.txt), and a
-    /// new object linked to the first one's part objects (naming it waits on the object thread's dispatcher).
+    /// new object linked to the first one's part objects (naming it waits on the object thread's dispatcher); per PAGINA a
+    /// product page set (MAP as the program's base folder) with a small news page and a regulations page, saved, and the sets
+    /// read back.
     /// </summary>
     public static class Vullen
     {
@@ -31,7 +35,7 @@ namespace Examples
             Directory.CreateDirectory(magazijn);
             var document = new DhObjectDocument { DatabaseId = Instanties.Magazijn(magazijn).DatabaseId, BestandsNaam = magazijn };
             document.Lezen();
-            LorsaLin.DhConfiguratie.HuidigProject = pad;
+            DhConfiguratie.HuidigProject = pad;
             Context.SetUiDispatcher();
             SyveNexObjectDocument.MaakInstantie();
             BouwModel.MaakNieuwModel(pad);
@@ -53,6 +57,19 @@ namespace Examples
                 Console.WriteLine("  nieuw met " + string.Join(", ", nieuw.DeelObjecten.Values.SelectMany(l => l).Select(d => d.Naam))
                     + "; nu " + BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false).Count + " objecten");
             }
+            DhConfiguratie.ZetDigiHuisPad(pad);
+            foreach (string pagina in args.Skip(1))
+            {
+                DhPPItemSet set = ProductPaginaDiensten.MaakProductPaginaItemSet(pagina);
+                if (set == null)
+                    continue;
+                ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "Nieuws van " + pagina);
+                ProductPaginaDiensten.MaakHTMLPaginaRegelgeving(set, "regels", "Regels");
+                Console.WriteLine("nogmaals nieuws: " + (ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "") == null ? "geweigerd" : "toegevoegd"));
+                ProductPaginaDiensten.Opslaan(set);
+            }
+            foreach (string pagina in ProductPaginaDiensten.GeefPaginas())
+                Console.WriteLine("productpagina " + pagina + ": " + string.Join(", ", ProductPaginaDiensten.GeefPaginaDefinitie(pagina).OfType<DhPPItem>().Select(i => i.ItemType + " " + i.Bestandsnaam)));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using DhObject;
+using DhProductPagina;
 using DhDbData;
 using DhDbData.Kluis2;
 using JalviRix;
@@ -54,6 +55,22 @@ namespace DhTests.JalviRix
             Assert.AreEqual(delen.Length, nieuw.DeelObjecten.Values.Sum(l => l.Count));
             Assert.AreEqual(4, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false).Count);
             Assert.AreEqual(2, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, delen.Where(d => d.DeelObjectType.Naam == "Soort type").ToList(), false).Count);
+        }
+
+        [TestMethod]
+        public void Productpagina_NieuweSetMetPaginas_DubbelGeweigerd_OpgeslagenEnTeruggelezen()
+        {
+            string basis = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp_" + Guid.NewGuid().ToString("N"))).FullName;
+            LorsaLin.DhConfiguratie.ZetDigiHuisPad(basis);
+            LorsaLin.DhConfiguratie.HuidigProject = basis;
+            DhPPItemSet set = ProductPaginaDiensten.MaakProductPaginaItemSet("Deuren");
+            Assert.IsNotNull(ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "Nieuws"));
+            Assert.IsNull(ProductPaginaDiensten.MaakHTMLPaginaRegelgeving(set, "nieuws", "Regels"));
+            ProductPaginaDiensten.Opslaan(set);
+            Assert.IsNull(ProductPaginaDiensten.MaakProductPaginaItemSet("Deuren"));
+            CollectionAssert.AreEqual(new[] { "Deuren" }, ProductPaginaDiensten.GeefPaginas().ToArray());
+            DhPPItem nieuws = ProductPaginaDiensten.GeefPaginaDefinitie("Deuren").OfType<DhPPItem>().Single();
+            Assert.AreEqual("nieuws_uitgebreid.htm", nieuws.HTMLLeesMeerBestandsnaam);
         }
     }
 }
