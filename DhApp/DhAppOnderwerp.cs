@@ -6,6 +6,7 @@ using DhObject;
 using DhDocument;
 using BelroRia;
 using DhAfbeeldstijl;
+using CYMELIA;
 
 namespace DhApp
 {
@@ -35,6 +36,20 @@ namespace DhApp
 			HoofdMenu["Openen"].Onderwerpen[this].ToolbarVisible = false;
 			Dialoog.AddControl("DhDocViewerUI.RichTextViewer", "TekstViewer", "Tekst viewer", this, null);
 			Dialoog.AddControl("DhDocViewerUI.WebViewer", "WebViewer", "Web viewer", this, null);
+			// De wizards die DhWzBundel in de programmamap vindt (DhWz*.dll), elk een commando onder Wizards.
+			if (DhConfiguratie.GeefAlgemeenProgrammaPad() == "")
+				DhConfiguratie.ZetAlgemeenProgrammaPad(Application.StartupPath);
+			DhWzBundel.Default = DhWzBundel.Create();
+			if (DhWzBundel.Default == null)
+				return;
+			HoofdMenu.Add(new DhCommando { Id = "Wizards", Tekst = "Wizards" });
+			HoofdMenu["Wizards"].Add(this);
+			foreach (IDhWzLader Lader in DhWzBundel.Default.WizardLaders)
+			{
+				DhCommando Commando = new DhCommando { Id = "Wizard " + Lader.Naam, Tekst = Lader.Naam, ParentMenu = "Wizards" };
+				HoofdMenu.Add(Commando);
+				Commando.Add(this, C => Lader.Execute(), null);
+			}
 		}
 
 		/// <summary>

@@ -10,7 +10,8 @@ namespace Dh.Tests.TelroRixUI075
     [TestClass]
     public class KozijnWizardTests
     {
-        static readonly Type[] Entrees = typeof(DhKozijnWzBasis).Assembly.GetTypes().Where(t => t.Namespace == "TelroRixUI" && t.Name.StartsWith("DhKozijnWz")).ToArray();
+        /// <summary>The wizard libraries beside the program, as DhWzBundel.Create() finds them.</summary>
+        static readonly string[] Entrees = System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll");
 
         [TestMethod]
         public void TestWizardsAlleenMetDebugOpties()
