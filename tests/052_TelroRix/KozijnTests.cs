@@ -11,7 +11,7 @@ namespace Dh.Tests.TelroRix052
     [TestClass]
     public class KozijnTests
     {
-        const string Sjabloon = @"<Merk><Naam>2x2</Naam><Geometrie>
+        internal const string Sjabloon = @"<Merk><Naam>2x2</Naam><Geometrie>
   <Vlak type='Spouw'><Base><Profielen>
     <Profiel><Punt aan='begin'>0,0,0</Punt></Profiel><Profiel><Punt aan='begin'>1800,0,0</Punt></Profiel>
     <Profiel><Punt aan='begin'>1800,1500,0</Punt></Profiel><Profiel><Punt aan='begin'>0,1500,0</Punt></Profiel></Profielen></Base></Vlak>

@@ -49,5 +49,33 @@ namespace Dh.Tests.TelroRixUI075
             Assert.IsTrue(sessie.Kozijn.IsKozijnMerkGeldig);
             Assert.IsFalse(DhKozijn.BestaatKozijnMerk("7"));
         }
+    
+        [TestMethod]
+        public void SerieKeuzeInfoNeemtMatenVanSjabloon()
+        {
+            var sessie = new DhKozijnSessie();
+            DhKozijnSessieFactory.ZetKozijnSessieFunctie(() => sessie);
+            sessie.ZetUserInstellingenValidatie();
+            var xml = new System.Xml.XmlDocument();
+            xml.LoadXml(Dh.Tests.TelroRix052.KozijnTests.Sjabloon);
+            var sjabloon = new DhKozijnSjabloon(new System.Xml.XmlDocument(), false);
+            sjabloon.leesBestand(xml);
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var info = new global::TelroRixUI.Controls.SerieKeuzeInfoControl();
+                form.Controls.Add(info);
+                form.Show();
+                bool? geldig = null;
+                info.GeldigheidVeranderd += (s, e) => geldig = e.IsGeldig;
+                info.Sjabloon = sjabloon;
+                Assert.AreEqual(1800, info.Breedte);
+                info.Hoogte = 1200;
+                info.ValideerSerie();
+                Assert.IsTrue(info.IsGeldig && geldig == true);
+                DhKozijnSjabloonKeuze keuzes = info.GeefKeuzes();
+                Assert.AreEqual(1200, keuzes.Hoogte);
+                Assert.AreEqual(1800, keuzes.Breedte);
+            }
+        }
     }
 }
