@@ -110,6 +110,7 @@ namespace Autodesk.Revit.DB
     /// <summary> A curtain panel; curtain grids do nothing here, so none is made. </summary>
     public class Panel : FamilyInstance
     {
+        public void GetRefGridLines(ref ElementId u, ref ElementId v) { u = ElementId.InvalidElementId; v = ElementId.InvalidElementId; }
     }
 
     public class FamilyParameter

@@ -660,7 +660,7 @@ namespace LanlaVo.Kozijnen
             // yields just "<naam>.xml".
             switch (kozijnSjabloon.bibliotheek)
             {
-                case DhKozijnSjabloon.BibliotheekOorsprong.Leverancier:
+                case DhKozijnSjabloon.BibliotheekOorsprong.kBCBBibliotheek:
                     DhKozijnConfiguratie config = null;
                     DhKozijnSessie sessie = null;
                     // The supplier's own folder is only available while a frame session is active.
@@ -702,14 +702,14 @@ namespace LanlaVo.Kozijnen
                             DhKozijnSjabloon.KozijnSjablonenSubFolder());
                     }
                     break;
-                case DhKozijnSjabloon.BibliotheekOorsprong.Projectbieb:
+                case DhKozijnSjabloon.BibliotheekOorsprong.kProjectBibliotheek:
                     // xml sjablonen op projectdir
                     map = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefWizardsPad(LorsaLin.DhConfiguratie.NivoType.Project), DhKozijnSjabloon.KozijnSjablonenSubFolder());
                     break;
-                case DhKozijnSjabloon.BibliotheekOorsprong.Lokaal:
+                case DhKozijnSjabloon.BibliotheekOorsprong.kGeen:
                     // Weet niet door wie en waar het sjabloon lokaal op schijf is opgeslagen.
                     break;
-                case DhKozijnSjabloon.BibliotheekOorsprong.DConfigDir:
+                case DhKozijnSjabloon.BibliotheekOorsprong.kBuroBibliotheek:
                     //vanuit de DConfig locatie
                     map = DhKozijnSjabloon.DefaultSjabloonPad();
                     break;

@@ -20,11 +20,22 @@ namespace RevitDBBImport
         public static string GeefSjabloonMap(Document doc) =>
             Path.Combine(LorsaLin.DhConfiguratie.GeefDigiHuisPad() + @"\Revit\" + doc.Application.VersionNumber, "Family Templates");
 
+        /// <summary> Het sjabloon (naam, zonder .rft) dat de kozijnconversie van SOLRADEX voor elk kozijn vooraf kiest: dan wordt
+        /// er niet gevraagd en volgt het materiaal per categorie MaterialByCategory. </summary>
+        public static string GebruikSjabloon { get; set; }
+        public static string GebruikSjabloonBU { get; set; }
+        public static bool MaterialByCategory { get; set; }
+
         /// <summary> De naam van het gekozen sjabloon (met .rft), leeg als er geen is of de keuze geannuleerd is. </summary>
         public static string ToonDialoogFamilyTemplates(Document doc, string titel, out bool gelukt, string standaard, object bericht,
             string filter, List<string> categorieNamen, List<string> patronen, int maxAantal)
         {
             gelukt = false;
+            if (!string.IsNullOrEmpty(GebruikSjabloon))
+            {
+                gelukt = MaterialByCategory;
+                return GebruikSjabloon + ".rft";
+            }
             string map = GeefSjabloonMap(doc);
             if (!Directory.Exists(map))
                 return string.Empty;
