@@ -1490,13 +1490,13 @@ namespace RevitDBBImport
                         if (string.IsNullOrEmpty(FamilyName) == false)
                         {
                             string tmp = HostedWijzeCode;
+                            // The lookup uses the code as it was before HerbouwFamilyName runs, and comes first: the
+                            // rebuild reads HostedWijze again, which would rebuild again while it is still Onbekend.
+                            m_HostedWijze = DhRevitDBBCommon.Family.DhRvTemplateFunctionData.GetHostedWijze(tmp, FamilyCategory);
                             if (string.IsNullOrEmpty(tmp) || tmp == "_")
                             {
                                 HerbouwFamilyName(false, true);
                             }
-                            // tmp was read before the rebuild, so the lookup uses the code as it
-                            // was before HerbouwFamilyName ran.
-                            m_HostedWijze = DhRevitDBBCommon.Family.DhRvTemplateFunctionData.GetHostedWijze(tmp, FamilyCategory);
                         }
                     }
                     return m_HostedWijze;

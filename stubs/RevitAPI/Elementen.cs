@@ -48,6 +48,8 @@ namespace Autodesk.Revit.DB
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.WALL_USER_HEIGHT_PARAM, ParameterType.Length), hoogte);
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.WALL_BASE_OFFSET, ParameterType.Length), verschuiving);
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.WALL_BASE_CONSTRAINT, ParameterType.FamilyType), niveau);
+            w.VoegParameterToe(new InternalDefinition(BuiltInParameter.WALL_HEIGHT_TYPE, ParameterType.FamilyType), ElementId.InvalidElementId);
+            w.VoegParameterToe(new InternalDefinition(BuiltInParameter.WALL_TOP_OFFSET, ParameterType.Length), 0.0);
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, ParameterType.Length), 0.0);
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.ALL_MODEL_MARK, ParameterType.Text), "");
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ParameterType.Text), "");
