@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     [DebuggerDisplay("{Gebouwdeel.Naam} = {Keuze.Naam}")]
     public class BuurReferentie : INotifyPropertyChanged

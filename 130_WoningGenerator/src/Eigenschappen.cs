@@ -8,7 +8,7 @@ using LorsaLin;
 using DhDocument;
 using BelvoRia;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     [DebuggerDisplay("{Relatie} ({NabewerkingsRecept})")]
     public class Relaties

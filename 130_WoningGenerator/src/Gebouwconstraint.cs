@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using System.Diagnostics;
 using System.Collections.Specialized;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     [DebuggerDisplay("Gebouwconstraint: {Naam}")]
     public class Gebouwconstraint : Gebouwbrok

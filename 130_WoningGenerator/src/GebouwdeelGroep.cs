@@ -7,7 +7,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
 	[DebuggerDisplay("{" + nameof(Naam) + "}")]
 	public class GebouwdeelGroep : INotifyPropertyChanged, IExtensibleDataObject

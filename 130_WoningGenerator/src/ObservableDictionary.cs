@@ -4,7 +4,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Collections.ObjectModel;
 
-namespace WoningGenerator {
+namespace CylaZo.BlokDefinitie {
     /// <summary>
     /// An observable version of a dictionary, using an observable collection for easy databinding.
     /// For some reason still not implimented in .net Framework:

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
 
-namespace WoningGenerator {
+namespace CylaZo.BlokDefinitie {
 	/// <summary>
 	/// Een key value pair die INotifyPropertyChanged ondersteund
 	/// </summary>

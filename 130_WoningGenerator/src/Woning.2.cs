@@ -16,7 +16,7 @@ using System.Diagnostics.Eventing.Reader;
 using DBBCommon.Bouwfysica;
 
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

@@ -14,7 +14,7 @@ using DhGebouwModel;
 using DBBCommon;
 using System.Security.Cryptography;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

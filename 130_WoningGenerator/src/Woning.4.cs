@@ -24,7 +24,7 @@ using FlexCel.Report;
 using FenleRex.WeergaveDocument;
 using FenleRex.Primitives;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

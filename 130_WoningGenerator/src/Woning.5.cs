@@ -21,7 +21,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using WoningGenerator.Bestanden;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

@@ -19,7 +19,7 @@ using FlexCel.Core;
 using FlexCel.Report;
 using FenleRex;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

@@ -10,7 +10,7 @@ using LorsaLin;
 using DhGebouwModel;
 using FenteNia;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

@@ -1,4 +1,4 @@
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     using System;
     using System.Collections.Generic;

@@ -10,7 +10,6 @@ using CylaZo.Deliverable;
 using CylaZo.Geometrie;
 using CylaZo.WoningInstantie;
 using CylaZo.WoningScaffold;
-using QuickGraph.Graphviz.Dot;
 
 namespace CylaZo.Analyse
 {

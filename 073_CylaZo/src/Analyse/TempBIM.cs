@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DhGeometrie;
-using QuickGraph;
+using QuikGraph;
 
 namespace CylaZo.Analyse
 {

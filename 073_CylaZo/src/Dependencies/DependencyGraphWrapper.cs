@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using LorsaLin;
 using DhEval;
 using Common.Logging;
-using WoningGenerator;
 using System.Globalization;
 using CylaZo.BlokDefinitie;
 
