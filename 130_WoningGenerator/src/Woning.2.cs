@@ -8,12 +8,10 @@ using System.Windows.Media.Media3D;
 using DhGebouwModel;
 using FenleRex;
 using FenteNia;
-using FenleRex.Platformonafhankelijk;
 using LorsaLin;
 using DhEval;
 using DhGeometrie;
 using System.Diagnostics.Eventing.Reader;
-using DBBCommon.Bouwfysica;
 
 
 namespace CylaZo.BlokDefinitie

@@ -11,7 +11,6 @@ using DhGeometrie;
 using FenteNia;
 using System.Text.RegularExpressions;
 using DhGebouwModel;
-using DBBCommon;
 using System.Security.Cryptography;
 
 namespace CylaZo.BlokDefinitie

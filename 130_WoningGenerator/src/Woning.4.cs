@@ -9,20 +9,14 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using CYMELIACommon;
 using DhEval;
 using FenleRex;
-using FenleRex.Model;
 using Common.Logging;
 using DhGebouwModel;
-using DhDocument.Instructies;
-using DhDocument.Weergaven;
 using DhDocument;
 
 using FlexCel.Render;
 using FlexCel.Report;
-using FenleRex.WeergaveDocument;
-using FenleRex.Primitives;
 
 namespace CylaZo.BlokDefinitie
 {

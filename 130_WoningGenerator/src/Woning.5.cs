@@ -1,13 +1,7 @@
 using Common.Logging;
-using DBBCommon;
 using BelvoRia;
-using BelvoRia.Fysisch;
-using DhAfbeeldStijl;
-using DhAfbeeldStijl.Basis;
 using DhGeometrie;
-using DhGeometrie.Basis;
 using FenteNia;
-using ExtensionMethods;
 using FlexCel.Core;
 using FlexCel.Render;
 using FlexCel.XlsAdapter;
@@ -19,7 +13,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using WoningGenerator.Bestanden;
 
 namespace CylaZo.BlokDefinitie
 {

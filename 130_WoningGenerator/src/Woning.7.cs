@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using DhAfbeeldStijl;
 using LorsaLin;
 using DhGebouwModel;
 using FenteNia;

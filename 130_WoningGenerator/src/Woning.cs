@@ -6,14 +6,7 @@ namespace CylaZo.BlokDefinitie
     using System.ComponentModel;
     using System.Linq;
     using Common.Logging;
-    using DHB.Materiaal;
-    using DHE.Eval;
-    using DHG.Geometrie;
-    using DHW.Woning.Visueel;
     using Dh3DViewer;
-    using DhDocument.Control;
-    using DhDocument.Visitors;
-    using BelvoRia.Shading;
 
     public partial class Woning : INotifyPropertyChanged
     {

@@ -8,7 +8,6 @@ using DhStramien;
 using System.Xml;
 using DhObject;
 using CYMELIA;
-using CylaZo.Model;
 using NLog;
 
 namespace CylaZo.Analyse

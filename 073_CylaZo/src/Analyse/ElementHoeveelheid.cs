@@ -6,7 +6,6 @@ using DhGebouwModel;
 using DhObject;
 using LorsaLin;
 using CylaZo.Sessie;
-using CylaZo.Model;
 using NLog;
 
 namespace CylaZo.Analyse

@@ -8,7 +8,6 @@ using DhGeometrieBewerkingen;
 using DhObject;
 using Common.Logging;
 using TelroRix;
-using PelveNor.GeoReferencing;
 using System.IO;
 using LorsaLin;
 using PelveNor;

@@ -12,7 +12,6 @@ using TelroRix;
 using FenteNia;
 using Common.Logging;
 using GalreLin;
-using PelveNor.IFC4Interfaces;
 using Regelgeving;
 
 namespace CylaZo.Analyse

@@ -8,7 +8,6 @@ using CylaZo.BlokDefinitie;
 using CylaZo.Geometrie;
 using CylaZo.Geometrie.Pijplijn;
 using CylaZo.Sessie;
-using CylaZo.Utils;
 using CylaZo.WoningInstantie;
 using System.Text.RegularExpressions;
 using DhObject;

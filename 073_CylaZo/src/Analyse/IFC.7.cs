@@ -2,7 +2,6 @@ using Common.Logging;
 using LorsaLin;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrieBewerkingen.Tekening;
 using PelveNor;
 using DhObject;
 using CylaZo.BlokDefinitie;

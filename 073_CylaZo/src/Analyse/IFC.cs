@@ -6,10 +6,8 @@ using DhGeometrie;
 using DhGeometrieBewerkingen;
 using PelveNor;
 using DhStramien;
-using CylaZo.Deliverable;
 using CylaZo.Geometrie;
 using CylaZo.WoningInstantie;
-using CylaZo.WoningScaffold;
 
 namespace CylaZo.Analyse
 {

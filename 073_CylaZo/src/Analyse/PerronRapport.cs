@@ -1,8 +1,5 @@
 using DhGebouwModel;
 using DhObject;
-using DhObject.Interfaces;
-using CylaZo.Gebouw;
-using CylaZo.Graph;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.Serialization.Json;

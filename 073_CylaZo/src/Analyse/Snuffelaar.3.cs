@@ -12,7 +12,6 @@ using DhDocument;
 using GalreLin;
 using ElriTra;
 using Regelgeving.Labels;
-using WoningGenerator.Algemeen;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using CYMELIA;
 using LorsaLin;
 using DhGeometrie;
-using DhGeometrieBewerkingen.Bewerkingen;
 using DhGebouwModel;
 using CylaZo.BlokDefinitie;
 using CylaZo.WoningInstantie;

@@ -5,24 +5,12 @@ using DhGebouwModel;
 using CylaZo;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrie.Extensions;
-using DhGeometrie.Io;
 using FenleRex;
-using FenleRex.Factories;
 using TelroRix;
-using TelroRix.Models;
-using FenteNia.Berekenen;
 using DhStramien;
 using DhEval;
-using DhEval.Finance;
-using CylaZo.WttvFeatures;
-using CylaZo.Databases;
-using CylaZo.Rapporteren.Oplevering;
-using CylaZo.Rapporteren.Oplevering.LaTeX;
-using CylaZo.Modellen.Labels;
 using DhDocument;
 using ElriTra;
-using CylaZo.Utils;
 
 namespace CylaZo.Analyse
 {

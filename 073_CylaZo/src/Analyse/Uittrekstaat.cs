@@ -19,7 +19,6 @@ using System.Diagnostics;
 using System.IO;
 using DhAppDhInfoLos;
 using CylaZo.Geometrie.Pijplijn;
-using Snuffelaar;
 
 namespace CylaZo.Analyse
 {

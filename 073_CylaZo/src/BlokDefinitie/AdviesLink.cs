@@ -1,4 +1,3 @@
-using DhGebouwModel.Datatypen;
 
 namespace CylaZo.BlokDefinitie
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using DhObject;
-using CylaZo.Basis;
 using NLog;
 
 namespace CylaZo.BlokDefinitie

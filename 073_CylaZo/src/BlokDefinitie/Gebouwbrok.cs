@@ -1,8 +1,4 @@
 using CylaZo.Dependencies;
-using BravoDorLegacyConverter;
-using BravoDor.Archive;
-using BravoDor.Enums.BINC;
-using BravoDorLegacyConverter.Gebouw;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using FenteNia;
 using CylaZo.Dependencies;
 using CylaZo.Serializatie;
-using CylaZo.Validatie;
 using CylaZo.WoningInstantie;
 
 namespace CylaZo.BlokDefinitie

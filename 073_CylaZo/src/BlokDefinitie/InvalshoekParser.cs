@@ -3,9 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using System.Drawing;
-using CYMELIA.Gebouwmodel.Configureren;
 using DhGeometrie;
-using CYMELIA.Gebouwreceptuur;
 using CYMELIA.Gebouwmodel;
 using Sprache;
 

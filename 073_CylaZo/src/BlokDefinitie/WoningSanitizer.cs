@@ -1,10 +1,8 @@
-using DhGebouwModel.Gebouw;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.IO;
-using DhGebouwModel.Invalshoek;
 using Common.Logging;
 using CylaZo.Dependencies;
 using System.Collections.Specialized;

@@ -7,12 +7,7 @@ namespace CylaZo.DataProject
     using System.Linq;
     using System.Xml.Serialization;
     using Common.Logging;
-    using DhBasis.Datatypen;
-    using DhGebouwModel.Datatypen;
     using CylaZo;
-    using CylaZo.DataStandaard;
-    using CylaZo.Importeurs;
-    using CylaZo.Properties;
     using Monitor.Core.Rules;
     using Monitor.Core.Utilities;
  

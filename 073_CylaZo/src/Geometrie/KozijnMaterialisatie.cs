@@ -2,7 +2,6 @@ namespace CylaZo.Geometrie
 {
     using CYMELIA;
     using CYMELIA.Wizards;
-    using DhAfbeeldStijl;
     using LorsaLin;
     using DhDbData;
     using DhGebouwModel;

@@ -6,7 +6,6 @@ using System.Linq;
 using LorsaLin;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrieBewerkingen.Extensies;
 
 namespace CylaZo.Geometrie
 {

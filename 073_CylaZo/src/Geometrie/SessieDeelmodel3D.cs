@@ -6,22 +6,15 @@ using LorsaLin;
 
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using DhGeometrieBewerkingen.Extensies;
 
 using DhObject;
 
 using FenleRex;
 
 using CylaZo.BlokDefinitie;
-using CylaZo.DLL.StabiliteitTypes;
 using CylaZo.Geometrie;
 using CylaZo.Sessie;
-using CylaZo.Visueel.Exporteer;
-using CylaZo.Visueel.Geometrie;
-using CylaZo.Visueel.Objecten;
-using CylaZo.Warehouse;
 
-using ElriTra.Frames.Visualizers;
 
 namespace CylaZo.Geometrie
 {

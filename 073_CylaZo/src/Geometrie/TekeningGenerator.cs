@@ -1,10 +1,7 @@
 using LorsaLin;
-using DhBasis.Sharpen;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
 using TelroRix;
-using DhWoningGenerator;
-using DhWoningGenerator.Algemeen;
 using Sprache;
 using System;
 using System.Collections.Generic;

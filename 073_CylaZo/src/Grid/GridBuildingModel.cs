@@ -1,6 +1,5 @@
 using CYMELIA.Gebouw;
 using CYMELIA.Gebouwmodel.Controller;
-using DBB.Zoektocht;
 using LorsaLin;
 using DorviNo;
 using DhDbData;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
-using DhObject.Logging;
 
 namespace CylaZo.Performance
 {

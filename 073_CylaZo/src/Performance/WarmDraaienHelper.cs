@@ -1,15 +1,11 @@
-using DB_B.InGeometry;
 using DhEval;
 using DhGeometrie;
 using DhObject;
 using FenteNia;
 using CylaZo.BlokDefinitie;
-using CylaZo.ConstructiePakket;
 using CylaZo.Dependencies;
 using CylaZo.Geometrie;
-using CylaZo.Regelgeving.Stramienen;
 using CylaZo.Sessie;
-using CylaZo.Validation;
 using CylaZo.WoningInstantie;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using CylaZo.BlokDefinitie;
-using CylaZo.BlokDefinitie.Materiaal;
 using CylaZo.WoonConnectGraph.NodeEvaluators;
-using CylaZo.WoonConnectGraph.NodeSets;
 using ElriTra;
 
 namespace CylaZo.WoonConnectGraph

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CylaZo.BlokDefinitie;
-using CylaZo.BlokDefinitie.Materiaal;
 using CylaZo.WoonConnectGraph.Helpers;
 
 namespace CylaZo.WoonConnectGraph

@@ -1,6 +1,5 @@
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using CylaZo.Geometrie.Uittrekstaat;
 using CylaZo.Performance;
 using CylaZo.Sessie;
 using CylaZo.WoningInstantie;

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Common.Logging;
 using LorsaLin;
 using DhGeometrie;
-using CylaZo.Analyse.Snuffelaar;
 using CylaZo.BlokDefinitie;
 using CylaZo.Geometrie.Vervangers;
 using CylaZo.Performance;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElriTra;
-using ElriTra.Edge;
 
 namespace CylaZo.WoonConnectGraph.Helpers
 {

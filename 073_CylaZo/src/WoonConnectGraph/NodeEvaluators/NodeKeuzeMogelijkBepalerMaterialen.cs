@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using LorsaLin;
-using DhDbData.Kern;
 using CylaZo.BlokDefinitie;
 
 namespace CylaZo.WoonConnectGraph.NodeEvaluators
