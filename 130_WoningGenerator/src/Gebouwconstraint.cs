@@ -75,7 +75,7 @@ namespace CylaZo.BlokDefinitie
             OnPropertyChanged("Gevolgen");
         }
 
-        public override Gebouwbrok Copy(IEnumerable<CameraStandpunt> cameraStandpunten = null, IEnumerable<Typologie> typologieen = null, IEnumerable<MateriaalSet> materiaalSets = null)
+        public override Gebouwbrok Copy(IEnumerable<CameraStandpunt> cameraStandpunten = null, IEnumerable<Typologie> typologieen = null, IEnumerable<MateriaalSet> materiaalSets = null, IEnumerable<Bouwlaag> bouwlagen = null)
         {
 
             return new Gebouwconstraint
@@ -92,7 +92,7 @@ namespace CylaZo.BlokDefinitie
         {
             return new[]
             {
-                new PropertyWithDependency(Conditie, true),
+                new PropertyWithDependency(Conditie, DependencyType.Vereist),
             };
         }
     }

@@ -36,10 +36,6 @@ namespace CylaZo.BlokDefinitie
         private int mUpdateDiepte;
         private bool mBezigMetBatchUpdate;
         private List<Gebouwbrok> mAllegebouwbrokkenCache;
-        private string mStandaardLettertype;
-        private bool mBPTHeeftWoonFunctie;
-        private string mSubMap;
-        private ToegestaanCache mToegestaanCache;
         private static MateriaalSet mRALKleuren;
 
         #endregion
