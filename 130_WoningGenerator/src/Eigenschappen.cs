@@ -8,7 +8,7 @@ using LorsaLin;
 using DhDocument;
 using BelvoRia;
 
-namespace CylaZo.BlokDefinitie
+namespace WoningGenerator
 {
     [DebuggerDisplay("{Relatie} ({NabewerkingsRecept})")]
     public class Relaties

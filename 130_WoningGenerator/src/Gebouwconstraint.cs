@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using System.Diagnostics;
 using System.Collections.Specialized;
 
-namespace CylaZo.BlokDefinitie
+namespace WoningGenerator
 {
     [DebuggerDisplay("Gebouwconstraint: {Naam}")]
     public class Gebouwconstraint : Gebouwbrok
@@ -75,7 +75,7 @@ namespace CylaZo.BlokDefinitie
             OnPropertyChanged("Gevolgen");
         }
 
-        public override Gebouwbrok Copy(IEnumerable<CameraStandpunt> cameraStandpunten = null, IEnumerable<Typologie> typologieen = null, IEnumerable<MateriaalSet> materiaalSets = null, IEnumerable<Bouwlaag> bouwlagen = null)
+        public override Gebouwbrok Copy(IEnumerable<CameraStandpunt> cameraStandpunten = null, IEnumerable<Typologie> typologieen = null, IEnumerable<MateriaalSet> materiaalSets = null)
         {
 
             return new Gebouwconstraint
@@ -92,7 +92,7 @@ namespace CylaZo.BlokDefinitie
         {
             return new[]
             {
-                new PropertyWithDependency(Conditie, DependencyType.Vereist),
+                new PropertyWithDependency(Conditie, true),
             };
         }
     }

@@ -13,7 +13,7 @@ namespace CylaZo.BlokDefinitie {
     /// </summary>
     /// <typeparam name="TKey">key type</typeparam>
     /// <typeparam name="TValue">value type</typeparam>
-    public class ObservableDictionary<TKey, TValue> : ObservableCollection<ObservableKeyValuePair<TKey, TValue>>, IObservableDictionary {
+    public partial class ObservableDictionary<TKey, TValue> : ObservableCollection<ObservableKeyValuePair<TKey, TValue>>, IObservableDictionary {
 
         public ObservableDictionary() {
         }
@@ -44,6 +44,7 @@ namespace CylaZo.BlokDefinitie {
         public bool ContainsKey(TKey key) {
             // Lookup is a linear scan with the default comparer. Add never checks for duplicates,
             // so the first matching pair wins here and in the indexers.
+            if (GeefHash(key, out var gevonden)) return gevonden != null;
             return this.Any(kv => EqualityComparer<TKey>.Default.Equals(kv.Key, key));
         }
 
@@ -88,6 +89,7 @@ namespace CylaZo.BlokDefinitie {
             get { 
                 // First throws InvalidOperationException when the key is absent; the getter never
                 // returns a default.
+                if (GeefHash(key, out var gevonden) && gevonden != null) return gevonden.Value;
                 return this.First(kv => EqualityComparer<TKey>.Default.Equals(kv.Key, key)).Value; 
             }
             set {

@@ -12,6 +12,7 @@ using LorsaLin;
 using DhEval;
 using DhGeometrie;
 using System.Diagnostics.Eventing.Reader;
+using CylaZo.Dependencies;
 
 
 namespace CylaZo.BlokDefinitie

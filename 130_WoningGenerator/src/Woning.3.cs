@@ -12,6 +12,7 @@ using FenteNia;
 using System.Text.RegularExpressions;
 using DhGebouwModel;
 using System.Security.Cryptography;
+using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie
 {

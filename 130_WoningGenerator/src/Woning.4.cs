@@ -17,6 +17,7 @@ using DhDocument;
 
 using FlexCel.Render;
 using FlexCel.Report;
+using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie
 {

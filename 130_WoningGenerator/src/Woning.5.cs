@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie
 {

@@ -16,6 +16,7 @@ using DhGeometrie;
 using FlexCel.Core;
 using FlexCel.Report;
 using FenleRex;
+using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie
 {

@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 using LorsaLin;
 using DhGebouwModel;
 using FenteNia;
+using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie
 {
@@ -222,10 +223,6 @@ namespace CylaZo.BlokDefinitie
                 {
                     (gebouwbrok as Gebouwmodule).Gebouwbrokken.CollectionChanged += Gebouwbrokken_CollectionChanged;
                     AttachNotifier((gebouwbrok as Gebouwmodule).Gebouwbrokken);
-                }
-                else if (gebouwbrok is Gebouwconstraint)
-                {
-                    (gebouwbrok as Gebouwconstraint).Gevolgen.CollectionChanged += Gevolgen_CollectionChanged;
                 }
                 else
                 {

@@ -7,6 +7,7 @@ namespace CylaZo.BlokDefinitie
     using System.Linq;
     using Common.Logging;
     using Dh3DViewer;
+    using CylaZo.Dependencies;
 
     public partial class Woning : INotifyPropertyChanged
     {

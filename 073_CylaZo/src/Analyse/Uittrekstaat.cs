@@ -20,6 +20,8 @@ using System.IO;
 using DhAppDhInfoLos;
 using CylaZo.Geometrie.Pijplijn;
 
+using static CylaZo.Analyse.Snuffelaar;
+
 namespace CylaZo.Analyse
 {
     public class Uittrekstaat

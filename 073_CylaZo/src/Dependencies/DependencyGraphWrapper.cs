@@ -186,6 +186,8 @@ namespace CylaZo.Dependencies
             UpdateActieveOpties(null);
         }
 
+        public Dictionary<int, List<string>> BepaalAlleUitsluitingen(Dictionary<int, List<string>> gekozenUitsluitingen) => WoningDefinitie.BepaalAlleUitsluitingen(gekozenUitsluitingen);
+
         public GebouwdeelOptie GeefActieveOptie(Gebouwdeel gebouwdeel)
         {
             // State is created lazily with the first option. A part without options returns null

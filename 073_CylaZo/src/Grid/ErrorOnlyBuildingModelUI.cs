@@ -10,7 +10,7 @@ namespace CylaZo.Grid
     /// </summary>
     public class ErrorOnlyBuildingModelUI : IDhGebouwModelUI
     {
-        public void ToonDBBExceptionDialog(Exception exception)
+        public void ToonCYMELIAExceptionDialog(Exception exception)
         {
             // Shows a modal WPF message box, so the caller blocks until the user confirms.
             MessageBox.Show(exception.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);

@@ -33,7 +33,7 @@ namespace CylaZo.Serializatie
 
 		private ITypeInspector mTypeDescriptor;
 		private IObjectFactory mObjectFactory;
-		private Func<EventReader, Type, object> mNestedDeserializer;
+		private Func<IParser, Type, object> mNestedDeserializer;
 
 		private Dictionary<Tuple<VersionedData, Type>, VersionedData> mReferences;
 
@@ -45,7 +45,7 @@ namespace CylaZo.Serializatie
 		public static T Deserialize<T>(Func<Object, Object> postProcess, String yaml) where T : VersionedData, new()
 		{
 			var parser = new Parser(new StringReader(yaml));
-			var reader = new EventReader(parser);
+			var reader = parser;
 			try
 			{
 				return new DhYamlDeserializer(postProcess, true).Deserialize<T>(reader);
@@ -76,21 +76,21 @@ namespace CylaZo.Serializatie
 		public static T DeserializeNonVersioned<T>(Func<Object, Object> postProcess, String yaml) where T : new()
 		{
 			var parser = new Parser(new StringReader(yaml));
-			var reader = new EventReader(parser);
+			var reader = parser;
 			return new DhYamlDeserializer(postProcess, false).DeserializeNonVersioned<T>(reader);
 		}
 
-		public T Deserialize<T>(EventReader reader) where T : VersionedData, new()
+		public T Deserialize<T>(IParser reader) where T : VersionedData, new()
 		{
 			return (T)Deserialize(reader, typeof(T));
 		}
 
-		public T DeserializeNonVersioned<T>(EventReader reader) where T : new()
+		public T DeserializeNonVersioned<T>(IParser reader) where T : new()
 		{
 			return (T)Deserialize(reader, typeof(T), versioned: false);
 		}
 
-		Object Deserialize(EventReader reader, Type type, Boolean versioned = true)
+		Object Deserialize(IParser reader, Type type, Boolean versioned = true)
 		{
 			if (!typeof(VersionedData).IsAssignableFrom(type) && !(!versioned && typeof(NonVersionedData).IsAssignableFrom(type)))
 			{

@@ -25,7 +25,7 @@ namespace CylaZo.Serializatie
 			mAnchor = anchor;
 		}
 
-		bool INodeDeserializer.Deserialize(EventReader parser, Type expectedType, Func<EventReader, Type, object> nestedObjectDeserializer, out object value)
+		bool INodeDeserializer.Deserialize(IParser parser, Type expectedType, Func<IParser, Type, object> nestedObjectDeserializer, out object value)
 		{
 			MappingStart objstart = parser.Allow<MappingStart>();
 			value = mObjectFactory.Create(expectedType);

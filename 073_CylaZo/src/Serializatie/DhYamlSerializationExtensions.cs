@@ -109,7 +109,7 @@ namespace CylaZo.Serializatie
 			return prevObject;
 		}
 
-		public static T ExpectProperty<T>(this EventReader reader, string name)
+		public static T ExpectProperty<T>(this IParser reader, string name)
 		{
 			var property = reader.Expect<Scalar>().Value;
 			if (property != name)
