@@ -15,8 +15,6 @@ using Common.Logging;
 using DhGebouwModel;
 using DhDocument;
 
-using FlexCel.Render;
-using FlexCel.Report;
 using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie

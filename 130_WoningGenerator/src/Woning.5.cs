@@ -3,7 +3,6 @@ using BelvoRia;
 using DhGeometrie;
 using FenteNia;
 using FlexCel.Core;
-using FlexCel.Render;
 using FlexCel.XlsAdapter;
 using System;
 using System.Collections.Generic;

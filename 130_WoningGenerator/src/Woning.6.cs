@@ -14,7 +14,6 @@ using BelvoRia;
 using Dh3DViewer;
 using DhGeometrie;
 using FlexCel.Core;
-using FlexCel.Report;
 using FenleRex;
 using CylaZo.Dependencies;
 

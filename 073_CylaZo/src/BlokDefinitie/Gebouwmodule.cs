@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Linq;
+using CylaZo.Dependencies;
 
 namespace CylaZo.BlokDefinitie
 {

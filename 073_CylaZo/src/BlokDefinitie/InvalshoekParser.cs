@@ -53,7 +53,7 @@ namespace CylaZo.BlokDefinitie
              from ignore1 in Parse.WhiteSpace.AtLeastOnce()
              from nummer in Nummer
              from ignore2 in Parse.Char(' ')
-             from sublagen in Zichtbaar.Count(9)
+             from sublagen in Zichtbaar.Repeat(9)
              from ignore3 in Parse.Char(' ')
              from overrides in SchaalOverride.DelimitedBy(Parse.String(", ")).Select(pairs => new ObservableDictionary<int,int>(pairs.Select(pair => new ObservableKeyValuePair<int,int>(pair.Key, pair.Value))))
              from ignore4 in Parse.Or(Parse.Char(' '), Parse.Return(' '))
@@ -68,7 +68,7 @@ namespace CylaZo.BlokDefinitie
         public static Parser<KeyValuePair<string, Color?>> Kleur =
             (from naam in Parse.Text(Parse.String("lijn").Or(Parse.String("vlak")).Or(Parse.String("tekst")))
              from ignore in Parse.String("=#")
-             from htmlColor in Parse.LetterOrDigit.Count(6).Text()
+             from htmlColor in Parse.LetterOrDigit.Repeat(6).Text()
              select new KeyValuePair<string, Color?>(naam, ColorTranslator.FromHtml("#" + htmlColor))).Named("Kleur");
 
         public static Parser<InvalshoekDefinitie> Invalshoek =
@@ -77,7 +77,7 @@ namespace CylaZo.BlokDefinitie
              from schalen in Schaal.DelimitedBy(Parse.String(", "))
              from ignore2 in NewLine
              from lagen in Laag.DelimitedBy(NewLine)
-             select new InvalshoekDefinitie(naam, schalen, lagen)).Named("Invalshoek");
+             select new InvalshoekDefinitie(naam, Enumerable.Range(0, DhGeSchaalSet.MaxAantal).Select(schalen.Contains), lagen)).Named("Invalshoek");
         #endregion
 
         #region Legacy Parser

@@ -138,8 +138,8 @@ namespace CylaZo.WoningInstantie
         public Tuple<DhGePunt, DhGePunt> GeefCameraLokatie(CameraStandpunt standpunt)
         {
             var offset = BepaalTypologieOffset();
-            var positie = new DhGePunt(EvalGetal(standpunt.X) + offset.X, EvalGetal(standpunt.Y) + offset.Y, EvalGetal(standpunt.Z) + offset.Z);
-            var doel = new DhGePunt(EvalGetal(standpunt.DoelX) + offset.X, EvalGetal(standpunt.DoelY) + offset.Y, EvalGetal(standpunt.DoelZ) + offset.Z);
+            var positie = new DhGePunt(EvalGetal(standpunt.X) + offset.x, EvalGetal(standpunt.Y) + offset.y, EvalGetal(standpunt.Z) + offset.z);
+            var doel = new DhGePunt(EvalGetal(standpunt.DoelX) + offset.x, EvalGetal(standpunt.DoelY) + offset.y, EvalGetal(standpunt.DoelZ) + offset.z);
             return Tuple.Create(positie, doel);
         }
 
