@@ -9,7 +9,6 @@ using CylaZo.WoningInstantie;
 using CylaZo.Serializatie;
 using System.Runtime.Serialization;
 using System.Collections.ObjectModel;
-using Sharpen;
 
 namespace CylaZo.BlokDefinitie
 {

@@ -8,8 +8,6 @@ namespace CylaZo.DataProject
     using System.Xml.Serialization;
     using Common.Logging;
     using CylaZo;
-    using Monitor.Core.Rules;
-    using Monitor.Core.Utilities;
  
     public class PushResult
     {

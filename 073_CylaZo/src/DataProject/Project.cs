@@ -1,6 +1,5 @@
 using Common.Logging;
 using Ionic.Zip;
-using Monitor.Core.Utilities;
 using NGit;
 using NGit.Revwalk;
 using NGit.Treewalk;

@@ -91,19 +91,68 @@ namespace CylaZo.WoningInstantie
                 rechterBuurTypologie, rechterbuurChanges, stramienChanges);
         }
 
-        public Either<string, bool> IsToegestaan(GebouwdeelOptie optie, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(optie, geschiedenis);
+        public bool BPTHeeftWoonFunctie => Definitie.BPTHeeftWoonFunctie;
 
-        public Either<string, bool> IsToegestaan(MateriaalbrokOptie optie, bool negeerParentToegestaan = false, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(optie, negeerParentToegestaan, geschiedenis);
+        public bool BPTHeeftUtiliteitFunctie => Definitie.BPTHeeftUtiliteitFunctie;
 
-        public Either<string, bool> IsToegestaan(Gebouwmodule gebouwmodule, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(gebouwmodule, geschiedenis);
+        public void UpdateActieveOpties(Gebouwbrok bron) => DependencyGraphWrapper.UpdateActieveOpties(bron);
 
-        public Either<string, bool> IsToegestaan(Materiaalbrok materiaalbrok, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(materiaalbrok, geschiedenis);
+        /// <summary>
+        /// A failed check counts as not allowed.
+        /// </summary>
+        public bool IsToegestaan(GebouwdeelOptie optie, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(optie, geschiedenis).Or(_ => false, b => b);
 
-        public Either<string, bool> IsToegestaan(Gebouwdeel gebouwdeel, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(gebouwdeel, geschiedenis);
+        public bool IsToegestaan(MateriaalbrokOptie optie, bool negeerParentToegestaan = false, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(optie, negeerParentToegestaan, geschiedenis).Or(_ => false, b => b);
 
-        public Either<string, object> Eval(string expressie, Gebouwbrok gebouwbrokMetExpressie = null, GebouwdeelOptie optieReferentie = null, bool isVereist = false)
+        public bool IsToegestaan(Gebouwmodule gebouwmodule, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(gebouwmodule, geschiedenis).Or(_ => false, b => b);
+
+        public bool IsToegestaan(Materiaalbrok materiaalbrok, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(materiaalbrok, geschiedenis).Or(_ => false, b => b);
+
+        public bool IsToegestaan(Gebouwdeel gebouwdeel, HashSet<string> geschiedenis = null) => DependencyGraphWrapper.IsToegestaan(gebouwdeel, geschiedenis).Or(_ => false, b => b);
+
+        public Either<string, object> Eval(string expressie, Gebouwbrok gebouwbrokMetExpressie = null, GebouwdeelOptie optieReferentie = null, bool isVereist = false,
+            HashSet<string> geschiedenis = null, bool negeerWarningsVoorExpressiesZonderBlokhaken = false)
         {
-            return DependencyGraphWrapper.Eval(PostProcess(expressie), gebouwbrokMetExpressie, optieReferentie, isVereist);
+            return DependencyGraphWrapper.Eval(PostProcess(expressie), gebouwbrokMetExpressie, optieReferentie, isVereist, geschiedenis, negeerWarningsVoorExpressiesZonderBlokhaken);
+        }
+
+        /// <summary>
+        /// Every site reference of the definition gets a value, kept where it has one: the first
+        /// choice of a choice reference, else empty.
+        /// </summary>
+        public void InitialiseerSiteReferentieWaardes(Woning definitie)
+        {
+            foreach (var siteReferentie in definitie.BijzondereReferenties.SiteReferenties)
+            {
+                if (!SiteReferentieWaardes.ContainsKey(siteReferentie))
+                    SiteReferentieWaardes.Add(siteReferentie, new SiteReferentieWaarde { ActieveKeuze = siteReferentie.Keuzes.FirstOrDefault(), TekstWaarde = "" });
+            }
+        }
+
+        /// <summary>
+        /// The image name for the active typology, else the fallback.
+        /// </summary>
+        public string GeefAfbeeldNaam(ObservableDictionary<Typologie, string> afbeeldnamenPerTypologie, Gebouwbrok gebouwbrok, string fallback)
+        {
+            var typologie = ActieveTypologie;
+            if (typologie != null && afbeeldnamenPerTypologie != null && afbeeldnamenPerTypologie.ContainsKey(typologie) && !string.IsNullOrEmpty(afbeeldnamenPerTypologie[typologie]))
+                return afbeeldnamenPerTypologie[typologie];
+            return fallback;
+        }
+
+        /// <summary>
+        /// A second house on the same definition with the same choices, typology and site values.
+        /// </summary>
+        public WoningInstantie Copy()
+        {
+            var kopie = new WoningInstantie(Id, Definitie);
+            kopie.ActieveTypologie = ActieveTypologie;
+            kopie.SiteReferentieWaardes = new ObservableDictionary<SiteReferentie, SiteReferentieWaarde>(SiteReferentieWaardes.Select(kv => new ObservableKeyValuePair<SiteReferentie, SiteReferentieWaarde>(kv.Key, kv.Value)));
+            kopie.StramienParameterWaardes = new ObservableDictionary<string, int>(StramienParameterWaardes.Select(kv => new ObservableKeyValuePair<string, int>(kv.Key, kv.Value)));
+            kopie.ZetActieveToestanden(new ObservableDictionary<Gebouwbrok, ActieveToestand>(GeefActieveToestanden().Select(kv => new ObservableKeyValuePair<Gebouwbrok, ActieveToestand>(kv.Key, kv.Value))));
+            kopie.LinkerBuur = LinkerBuur;
+            kopie.RechterBuur = RechterBuur;
+            return kopie;
         }
 
         /// <summary>
@@ -183,14 +232,14 @@ namespace CylaZo.WoningInstantie
         }
 
         /// <summary>
-        /// The relation and the post-processing recipes of each visible active geometry part, the
-        /// first part of a name only.
+        /// The relation and the post-processing recipes of each visible active geometry part, by
+        /// the part's Id.
         /// </summary>
-        public Dictionary<string, Relaties> VulRelatiesIn()
+        public Dictionary<int, Relaties> VulRelatiesIn()
         {
             return ActieveGebouwdelen.Where(gebouwdeel => GeefActieveOptie(gebouwdeel).Functie.Naam == FunctieStatus.Geometrie && gebouwdeel.Zichtbaar)
-                .GroupBy(gebouwdeel => gebouwdeel.Naam).Select(groep => groep.First()).ToDictionary(
-                gebouwdeel => gebouwdeel.Naam,
+                .GroupBy(gebouwdeel => gebouwdeel.Id).Select(groep => groep.First()).ToDictionary(
+                gebouwdeel => gebouwdeel.Id,
                 gebouwdeel =>
                 {
                     var optie = GeefActieveOptie(gebouwdeel);

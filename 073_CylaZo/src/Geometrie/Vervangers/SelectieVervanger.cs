@@ -3,9 +3,7 @@ using DhGeometrieBewerkingen;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static DhGeometrie.DhGeometrieExtensies;
 using static DhGeometrieBewerkingen.DhGeExtensies;
-using static DhGeometrieBewerkingen.DhGeSnijden;
 
 namespace CylaZo.Geometrie.Vervangers
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using DhGeometrie;
 using DhGeometrieBewerkingen;
-using static DhGeometrieBewerkingen.DhGeSnijden;
 using static DhGeometrieBewerkingen.DhGeExtensies;
 
 namespace CylaZo.Geometrie.Vervangers
