@@ -1045,7 +1045,7 @@ namespace CylaZo.Analyse
                         naam = naam.Substring(0, naam.Length - 1);
                         ratioToepassen = true;
                         naamEigenschap.Waarde = naam;
-                        naamEigenschap.WijzigStatus = eWijzigStatus.Gewijzigd;
+                        naamEigenschap.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     }
                     try
                     {

@@ -381,7 +381,7 @@ namespace CylaZo.Analyse
         /// </summary>
         private void ZetInstantieEnKinderenOpGeinstantieerd(DhInstantie instantie)
         {
-            instantie.WijzigStatus = eWijzigStatus.Geïnstantieerd;
+            instantie.WijzigStatus = eWijzigStatus.DhGeinstantieerd;
             var ai = (DhBasisObjectenLijst)instantie.GeefOpbouwItems();
             foreach (DhItemOpbouw item in ai)
             {

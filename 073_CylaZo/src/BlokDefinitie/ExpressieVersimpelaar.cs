@@ -30,7 +30,7 @@ namespace CylaZo.BlokDefinitie
                 foreach (DhEvalNode element in termenLijst.Skip(1)) {
                     // A negated term already prints its own minus sign, so no "+" is inserted
                     // before it.
-                    if (element is DhEvalUnaryNode && (element as DhEvalUnaryNode).Operatie == DhUnaryOperationEnum.DotTypeNegate)
+                    if (element is DhEvalUnaryNode && (element as DhEvalUnaryNode).Operatie == DhUnaryOperationEnum.Minus)
                     {
                         resultaat += element.ToString();
                     }
@@ -54,7 +54,7 @@ namespace CylaZo.BlokDefinitie
             DhEvalUnaryNode unaryTerm = evalBoom as DhEvalUnaryNode;
             DhEvalBinaryNode binaryTerm = evalBoom as DhEvalBinaryNode;
 
-            if (unaryTerm != null && unaryTerm.Operatie == DhUnaryOperationEnum.DotTypeNegate)
+            if (unaryTerm != null && unaryTerm.Operatie == DhUnaryOperationEnum.Minus)
             {
                 return BepaalTermen(unaryTerm.Node, !negate);
             }
@@ -66,7 +66,7 @@ namespace CylaZo.BlokDefinitie
                return BepaalTermen(binaryTerm.NodeLeft, negate).Concat(BepaalTermen(binaryTerm.NodeRight, negate2));
             }
 
-            if (binaryTerm != null && binaryTerm.Operatie == DhBinaryOperationEnum.MultiPlication)
+            if (binaryTerm != null && binaryTerm.Operatie == DhBinaryOperationEnum.Times)
             {
                 DhEvalNode left = binaryTerm.NodeLeft;
                 DhEvalNode right = binaryTerm.NodeRight;
@@ -80,7 +80,7 @@ namespace CylaZo.BlokDefinitie
                 if (IsNumber(left))
                 {
                     return new DhEvalBinaryNode[] {
-                        new DhEvalBinaryNode(DhBinaryOperationEnum.MultiPlication, negate?Negate(left):left) { NodeRight = right }
+                        new DhEvalBinaryNode(DhBinaryOperationEnum.Times, negate?Negate(left):left) { NodeRight = right }
                     };
                 }
                 else
@@ -88,7 +88,7 @@ namespace CylaZo.BlokDefinitie
                     // A product without a numeric operand is kept whole as the factor, with
                     // coefficient 1 or -1.
                     return new DhEvalBinaryNode[] {
-                        new DhEvalBinaryNode(DhBinaryOperationEnum.MultiPlication, negate?Negate(mEen):mEen) { NodeRight = binaryTerm }
+                        new DhEvalBinaryNode(DhBinaryOperationEnum.Times, negate?Negate(mEen):mEen) { NodeRight = binaryTerm }
                     };
                 }
             }
@@ -99,13 +99,13 @@ namespace CylaZo.BlokDefinitie
                 // A plain number becomes the coefficient with factor 1, so all constants land in
                 // the group keyed "1".
                 return new DhEvalBinaryNode[] {
-                    new DhEvalBinaryNode(DhBinaryOperationEnum.MultiPlication, negate?Negate(evalBoom):evalBoom) { NodeRight = mEen }
+                    new DhEvalBinaryNode(DhBinaryOperationEnum.Times, negate?Negate(evalBoom):evalBoom) { NodeRight = mEen }
                 };
             }
 
             // overige termen krijgen factor 1:
             return new DhEvalBinaryNode[] {
-                 new DhEvalBinaryNode(DhBinaryOperationEnum.MultiPlication, negate?Negate(mEen):mEen) { NodeRight = evalBoom }
+                 new DhEvalBinaryNode(DhBinaryOperationEnum.Times, negate?Negate(mEen):mEen) { NodeRight = evalBoom }
             };
         }
 
@@ -134,7 +134,7 @@ namespace CylaZo.BlokDefinitie
                     evalboom.Parse(string.Join("+", gcombineerdeTerm.Select(elem => elem.NodeLeft.ToString())));
 
                     yield return new DhEvalBinaryNode(
-                        DhBinaryOperationEnum.MultiPlication,
+                        DhBinaryOperationEnum.Times,
                     new DhEvalValueNode(evalboom.Execute())) { NodeRight = gcombineerdeTerm.First().NodeRight };
                 }
             }
@@ -146,7 +146,7 @@ namespace CylaZo.BlokDefinitie
             {
                 // Anything that is not a product is dropped; terms from the earlier steps are
                 // always products.
-                if (!(term is DhEvalBinaryNode && ((DhEvalBinaryNode)term).Operatie == DhBinaryOperationEnum.MultiPlication))
+                if (!(term is DhEvalBinaryNode && ((DhEvalBinaryNode)term).Operatie == DhBinaryOperationEnum.Times))
                 {
                     continue;
                 }
@@ -188,7 +188,7 @@ namespace CylaZo.BlokDefinitie
 
         private static DhEvalNode Negate(DhEvalNode node)
         {
-            return new DhEvalUnaryNode(DhUnaryOperationEnum.DotTypeNegate)
+            return new DhEvalUnaryNode(DhUnaryOperationEnum.Minus)
             {
                 Node = node
             };
@@ -204,7 +204,7 @@ namespace CylaZo.BlokDefinitie
                 return true;
             }
 
-            if (node is DhEvalUnaryNode && (node as DhEvalUnaryNode).Operatie == DhUnaryOperationEnum.DotTypeNegate)
+            if (node is DhEvalUnaryNode && (node as DhEvalUnaryNode).Operatie == DhUnaryOperationEnum.Minus)
             {
                 return (node as DhEvalUnaryNode)?.Node is DhEvalValueNode;
             }
@@ -223,7 +223,7 @@ namespace CylaZo.BlokDefinitie
                 return true;
             }
 
-            if (node is DhEvalUnaryNode && (node as DhEvalUnaryNode).Operatie == DhUnaryOperationEnum.DotTypeNegate)
+            if (node is DhEvalUnaryNode && (node as DhEvalUnaryNode).Operatie == DhUnaryOperationEnum.Minus)
             {
                 return ((node as DhEvalUnaryNode)?.Node as DhEvalValueNode)?.ValueAsString == (-number).ToString();
             }

@@ -910,11 +910,11 @@ namespace CylaZo.BlokDefinitie
 			bool allesIsAlsDouble = !allesIsAlsInt && Opties.All(optie => Double.TryParse((optie.Naam ?? "").Replace(",", "."), NumberStyles.Any, CultureInfo.InvariantCulture, out doubleWaarde));
 
 			if (allesIsAlsInt)
-				ReceptVariabele = new DhReVariabele() { Naam = this.Naam, WaardeType = LorsaLin.eItemWaardeType.Integer };
+				ReceptVariabele = new DhReVariabele() { Naam = this.Naam, WaardeType = LorsaLin.eItemWaardeType.DhInt };
 			else if(allesIsAlsDouble)
-				ReceptVariabele = new DhReVariabele() { Naam = this.Naam, WaardeType = LorsaLin.eItemWaardeType.Double };
+				ReceptVariabele = new DhReVariabele() { Naam = this.Naam, WaardeType = LorsaLin.eItemWaardeType.DhDouble };
 			else
-				ReceptVariabele = new DhReVariabele() { Naam = this.Naam, WaardeType = LorsaLin.eItemWaardeType.String };
+				ReceptVariabele = new DhReVariabele() { Naam = this.Naam, WaardeType = LorsaLin.eItemWaardeType.DhString };
 		}
 
 		protected override IEnumerable<PropertyWithDependency> GetPropertiesWithDependencies()

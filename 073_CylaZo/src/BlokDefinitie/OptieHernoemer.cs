@@ -243,7 +243,7 @@ namespace CylaZo.BlokDefinitie
                             UpdateVergelijkingWaarde(op, new DhEvalValueNode(nieuweNaam));
                         }
                     }
-                    else if (waarde.CheckTypes(null, null) == eItemWaardeType.tNumeriek)
+                    else if (waarde.CheckTypes(null, null) == eItemWaardeType.DhDouble)
                     {
                         // Het Gebouwdeel is bekend, controleren of de optie bij het
                         // gebouwdeel hoort
@@ -262,7 +262,7 @@ namespace CylaZo.BlokDefinitie
                             }
                         }
                     }
-                    else if (waarde.CheckTypes(null, null) != eItemWaardeType.tNumeriek)
+                    else if (waarde.CheckTypes(null, null) != eItemWaardeType.DhDouble)
                     {
                         var alleenAlfabetischeOpties = gebouwdeel.Opties.Any((optie) => { return !optie.IsNumeriekeOptie(); });
                         if (alleenAlfabetischeOpties)

@@ -186,8 +186,6 @@ namespace CylaZo.Dependencies
             UpdateActieveOpties(null);
         }
 
-        public Dictionary<int, List<string>> BepaalAlleUitsluitingen(Dictionary<int, List<string>> gekozenUitsluitingen) => WoningDefinitie.BepaalAlleUitsluitingen(gekozenUitsluitingen);
-
         public GebouwdeelOptie GeefActieveOptie(Gebouwdeel gebouwdeel)
         {
             // State is created lazily with the first option. A part without options returns null
@@ -1036,7 +1034,7 @@ namespace CylaZo.Dependencies
                 var deel = (referentie.Gebouwbrok as Gebouwdeel);
                 // A numeric part only gets a value when its active option's name parses as an int.
                 // Otherwise the variable stays unset.
-                if (deel.ReceptVariabele.WaardeType == eItemWaardeType.NUMERICAL)
+                if (deel.ReceptVariabele.WaardeType == eItemWaardeType.DhInt)
                 {
                     int value = 0;
                     if (int.TryParse(GeefActieveOptie(deel).Naam, out value))
@@ -1047,7 +1045,7 @@ namespace CylaZo.Dependencies
                         }
                     }
                 }
-                else if (deel.ReceptVariabele.WaardeType == eItemWaardeType.DECIMAL)
+                else if (deel.ReceptVariabele.WaardeType == eItemWaardeType.DhDouble)
                 {
                     // Decimal option names accept a comma or a dot, so "2,5" and "2.5" both give
                     // 2.5. A name that is not a number throws. Neither this method nor Eval
@@ -1188,7 +1186,7 @@ namespace CylaZo.Dependencies
                 // Requirement expressions only see Vereisten and Cad dependencies. A reference
                 // through any other dependency type is not bound and stays null.
                 if (isVereist)
-                    dependencies = new HashSet<PadDependency>(dependencies.Where(dep => dep.DependencyType == Gebouwbrok.DependencyType.Vereisten || dep.DependencyType == Gebouwbrok.DependencyType.Cad)); //Sommige huidige brokken> cad: kunnen veralgemeend worden met meer vereist verbindingen
+                    dependencies = new HashSet<PadDependency>(dependencies.Where(dep => dep.DependencyType == Gebouwbrok.DependencyType.Vereist || dep.DependencyType == Gebouwbrok.DependencyType.Cad)); //Sommige huidige brokken> cad: kunnen veralgemeend worden met meer vereist verbindingen
                 foreach (var dep in dependencies)
                 {
                     var gebouwdeel = dep.Doel as Gebouwdeel;
@@ -1433,7 +1431,7 @@ namespace CylaZo.Dependencies
                         if (v.Naam.Equals(evalVariabele.Naam, StringComparison.InvariantCultureIgnoreCase))
                         {
                             v.Waarde = evalVariabele.Waarde;
-                            v.WaardeType = eItemWaardeType.NUMERICAL;
+                            v.WaardeType = eItemWaardeType.DhInt;
                         }
                     }
                 }
@@ -1441,17 +1439,17 @@ namespace CylaZo.Dependencies
 
             internal void ZetVariabele(string varnaam, double waarde)
             {
-                ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DECIMAL);
+                ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DhDouble);
             }
 
             internal void ZetVariabele(string varnaam, int waarde)
             {
-                ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.NUMERICAL);
+                ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DhInt);
             }
 
             internal void ZetVariabele(string varnaam, string waarde)
             {
-                ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.STRING);
+                ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DhString);
             }
 
             private void ZetVariabeleMetType(string varnaam, object waarde, eItemWaardeType wt)

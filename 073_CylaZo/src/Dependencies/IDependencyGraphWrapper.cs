@@ -73,7 +73,6 @@ namespace CylaZo.Dependencies
         void VerlaagToegestaanCacheNivo();
         void MaakDefaultsActief();
 
-        Dictionary<int, List<string>> BepaalAlleUitsluitingen(Dictionary<int, List<string>> gekozenUitsluitingen);
 
         /// <summary>
         /// The history set holds what is already being evaluated; the string side of the result

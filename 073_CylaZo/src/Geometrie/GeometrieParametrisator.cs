@@ -44,7 +44,7 @@ namespace CylaZo.Geometrie
                     if (parametrisatieKeuzes.ContainsKey(naamVoorkomen))
                     {
                         // We parametriseren op de oorspronkelijke naam van de parameter.
-                        if (voorkomen.WaardeType == eItemWaardeType.String)
+                        if (voorkomen.WaardeType == eItemWaardeType.DhString)
                         {
                             geometrieParameters.Parameters.Add(new DhGeParameter(voorkomen.Naam, voorkomen.WaardeType, parametrisatieKeuzes[naamVoorkomen].ToString()));
                         }

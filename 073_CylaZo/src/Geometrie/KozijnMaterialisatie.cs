@@ -196,7 +196,7 @@ namespace CylaZo.Geometrie
             foreach (var element in geometrie.ModelDefinities.SelectMany(definitie => definitie.Elementen))
             {
                 var tekenStijlDefinitie = (geometrie.AfbeeldDefinities[element.StijlDefObjectId] as DhGeAfbeeldstijlDefinitie)
-                        ?.ZoekTekenStijlDef(element.AfbeeldInfo, new DhGeInvalshoek(DimensieType.Pseudo3D, Kijkwijze.Vooraanzicht)
+                        ?.ZoekTekenStijlDef(element.AfbeeldInfo, new DhGeInvalshoek(DimensieType.Pseudo3D, Kijkwijze.Aanzicht)
                         {
                             GebruikerSmaak = GebruikerSmaakType.Aangepast
                         });

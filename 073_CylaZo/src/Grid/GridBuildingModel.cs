@@ -327,7 +327,7 @@ namespace CylaZo.Grid
         /// </summary>
         private static void RecursivelySetChangeStatus(DhInstantie instantie)
         {
-            instantie.WijzigStatus = eWijzigStatus.wsVeranderd;
+            instantie.WijzigStatus = eWijzigStatus.DhGewijzigd;
             foreach (DhItemOpbouw o in instantie.GeefOpbouwItems())
             {
                 if (o.Relatie != null)

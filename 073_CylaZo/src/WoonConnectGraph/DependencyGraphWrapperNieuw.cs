@@ -656,9 +656,6 @@ namespace CylaZo.WoonConnectGraph
 			return GeefHuidigeOfEerstToegestaneMateriaal(materiaalbrok, GraphInstantieId);
 		}
 
-		public Dictionary<int, List<string>> BepaalAlleUitsluitingen(Dictionary<int, List<string>> gekozenUitsluitingen) => WoningDefinitie.BepaalAlleUitsluitingen(gekozenUitsluitingen);
-
-
 		public GebouwdeelOptie GeefActieveOptie(Gebouwdeel gebouwdeel)
 		{
 			return GeefHuidigeOfEerstToegestaneOptie(gebouwdeel, GraphInstantieId);

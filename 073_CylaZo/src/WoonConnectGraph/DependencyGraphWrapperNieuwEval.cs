@@ -239,7 +239,7 @@ namespace CylaZo.WoonConnectGraph
 
                 var gebouwdeel = referentie.Gebouwbrok as Gebouwdeel;
 
-                if (gebouwdeel.ReceptVariabele.WaardeType == LorsaLin.eItemWaardeType.HeleGetal)
+                if (gebouwdeel.ReceptVariabele.WaardeType == LorsaLin.eItemWaardeType.DhInt)
                 {
                     foreach (var variabeleNaam in variabeleNamen)
                     {
@@ -248,7 +248,7 @@ namespace CylaZo.WoonConnectGraph
                         evalVariabelen.ZetVariabele(variabeleNaam, int.Parse(wrapper.GeefActieveOptie(gebouwdeel).Naam));
                     }
                 }
-                else if (gebouwdeel.ReceptVariabele.WaardeType == LorsaLin.eItemWaardeType.Kommagetal)
+                else if (gebouwdeel.ReceptVariabele.WaardeType == LorsaLin.eItemWaardeType.DhDouble)
                 {
                     foreach (var variabeleNaam in variabeleNamen)
                     {

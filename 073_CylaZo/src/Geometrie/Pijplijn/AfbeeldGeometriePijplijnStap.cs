@@ -520,7 +520,7 @@ namespace CylaZo.Geometrie.Pijplijn
             foreach (var element in afbeeldSnede.ToList())
             {
                 // Elements are removed when they are drawing aids or reference points.
-                if (element.WeergaveStatus == WeergaveStatusType.TekenHulp || element is DhGeReferentiePunt)
+                if (element.WeergaveStatus == WeergaveStatusType.Tekenhulp || element is DhGeReferentiePunt)
                 {
                     afbeeldSnede.Remove(element.ObjectId);
                 }

@@ -77,7 +77,7 @@ namespace CylaZo.Geometrie.Pijplijn
 			{
 				var params2 = (geometrie ?? new DhGeGeometrie()).Parameters;
 				// Parameters of type eBestand are excluded from the recorded names.
-				var params3 = params2.Cast<DhGeParameter>().Where(parameter => parameter.WaardeType != eItemWaardeType.eBestand);
+				var params3 = params2.Cast<DhGeParameter>().Where(parameter => parameter.WaardeType != eItemWaardeType.DhBestanden);
 				var naams = params3.Select(parameter => parameter.Naam).ToList();
 				m_Logger.Trace($"Gevonden parameters voor {verzoek.Relatie}: {string.Join(", ", naams)}");
 				SessieManager.GeometrieParameters.TryAdd(verzoek.Key(SessieManager), naams);

@@ -36,12 +36,12 @@ namespace CylaZo.WoonConnectGraph.NodeEvaluators
 
         internal void ZetVariabele(string varnaam, int waarde)
         {
-            ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.Geheel);
+            ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DhInt);
         }
 
         internal void ZetVariabele(string varnaam, string waarde)
         {
-            ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.Tekst);
+            ZetVariabeleMetType(varnaam, waarde, eItemWaardeType.DhString);
         }
 
         /// <summary>
