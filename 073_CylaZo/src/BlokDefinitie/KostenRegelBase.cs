@@ -84,19 +84,20 @@ namespace CylaZo.BlokDefinitie
 	}
 
 	/// <summary>
-	/// A cost line of an element: its price is split over the dwellings by a distribution key,
-	/// it has an investment price beside the running price, and sub-lines of its own.
+	/// A cost line of an element: its price is split over the dwellings by a named distribution
+	/// key, it has an investment price beside the running price, and sub-lines of its own.
 	/// </summary>
 	public class NieuweKostenRegel : KostenRegelBase
 	{
 		private string mInvesteringsprijs;
 		private string mGehanteerdeInvesteringsPrijs;
-		private Verdeelsleutel mVerdeelsleutel;
+		private StringWrapper mVerdeelsleutel;
 		private ObservableCollection<SubKostenRegel> mSubKostenRegels = new ObservableCollection<SubKostenRegel>();
 
 		public string Investeringsprijs { get => mInvesteringsprijs; set => Zet(ref mInvesteringsprijs, value, nameof(Investeringsprijs)); }
 		public string GehanteerdeInvesteringsPrijs { get => mGehanteerdeInvesteringsPrijs; set => Zet(ref mGehanteerdeInvesteringsPrijs, value, nameof(GehanteerdeInvesteringsPrijs)); }
-		public Verdeelsleutel Verdeelsleutel { get => mVerdeelsleutel; set => Zet(ref mVerdeelsleutel, value, nameof(Verdeelsleutel)); }
+		/// <summary>The name of the distribution key, one of ElementenLijst.Verdeelsleutels.</summary>
+		public StringWrapper Verdeelsleutel { get => mVerdeelsleutel; set => Zet(ref mVerdeelsleutel, value, nameof(Verdeelsleutel)); }
 		public ObservableCollection<SubKostenRegel> SubKostenRegels { get => mSubKostenRegels; set => Zet(ref mSubKostenRegels, value, nameof(SubKostenRegels)); }
 
 		public NieuweKostenRegel()
@@ -113,7 +114,6 @@ namespace CylaZo.BlokDefinitie
 			kopie.Subsidies = new ObservableCollection<Subsidie>(Subsidies.Select(subsidie => subsidie.Copy()));
 			kopie.Leningen = new ObservableCollection<Lening>(Leningen.Select(lening => lening.Copy()));
 			kopie.mSubKostenRegels = new ObservableCollection<SubKostenRegel>(SubKostenRegels.Select(regel => regel.Copy(gebouwbrokken)));
-			kopie.mVerdeelsleutel = Verdeelsleutel?.Copy();
 			kopie.mMutaties = new ObservableCollection<Mutatie>(Mutaties.Select(mutatie => (gebouwbrokken.FirstOrDefault(gebouwbrok => gebouwbrok.Id == mutatie.Gebouwdeel.Id) as Gebouwdeel)?.Mutaties.FirstOrDefault(m => m.PersistenceId == mutatie.PersistenceId)).Where(mutatie => mutatie != null));
 			return kopie;
 		}

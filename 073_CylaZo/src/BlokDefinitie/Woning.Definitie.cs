@@ -1,3 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using CylaZo.Dependencies;
 using CylaZo.Serializatie;
 
 namespace CylaZo.BlokDefinitie
@@ -10,6 +17,12 @@ namespace CylaZo.BlokDefinitie
     /// </summary>
     public partial class Woning : VersionedData
     {
+        /// <summary>
+        /// Raised when a building piece changed in a way that the choices made on it must be
+        /// checked again.
+        /// </summary>
+        public event Action<Gebouwbrok> UpdateActieveOptiesNodig;
+
         private bool mTypologieOverridesOpAlleNiveaus;
         private int mHoogsteGebouwbrokId;
         private ElementenLijst mElementenLijst = new ElementenLijst();
@@ -45,6 +58,121 @@ namespace CylaZo.BlokDefinitie
         public string GeefGebouwbrokPad(Gebouwbrok gebouwbrok)
         {
             return "\\" + string.Join("\\", gebouwbrok.GeefPad());
+        }
+
+        /// <summary>
+        /// The typology that counts for a piece under the given parent: typology overrides hold
+        /// on the top level only, unless TypologieOverridesOpAlleNiveaus; below it the standard
+        /// typology counts.
+        /// </summary>
+        public Typologie GeefTypologieOverride(Typologie typologie, Gebouwbrok parent)
+        {
+            if (TypologieOverridesOpAlleNiveaus || parent == null)
+                return typologie;
+            return Typologieen.FirstOrDefault(t => t.IsStandaard) ?? typologie;
+        }
+
+        public void Sanitize(string woningPad, BtwOverrides btwOverrides, bool editMode = false)
+        {
+            WoningSanitizer.Sanitize(this, woningPad, btwOverrides, editMode);
+        }
+
+        /// <summary>
+        /// Adds (or removes) a favourite for each module, by its path; the list stays sorted.
+        /// </summary>
+        public void UpdateFavorieten(IEnumerable<Gebouwmodule> modules, NotifyCollectionChangedAction actie)
+        {
+            foreach (var module in modules)
+            {
+                var favoriet = new Favoriet(module.GeefPad());
+                if (actie == NotifyCollectionChangedAction.Add && !Favorieten.Contains(favoriet))
+                    Favorieten.Add(favoriet);
+                else if (actie == NotifyCollectionChangedAction.Remove)
+                    Favorieten.Remove(favoriet);
+            }
+            SorteerFavorieten();
+        }
+
+        public void SorteerFavorieten()
+        {
+            Favorieten = new ObservableCollection<Favoriet>(Favorieten.OrderBy(favoriet => favoriet));
+        }
+
+        /// <summary>
+        /// Groups keep only pieces of this definition; a group left empty goes.
+        /// </summary>
+        public void SanitizeGebouwdeelGroepen()
+        {
+            var alle = new HashSet<Gebouwbrok>(AlleGebouwbrokken);
+            foreach (var groep in GebouwdeelGroepen.ToList())
+            {
+                foreach (var brok in groep.Gebouwbrokken.Where(brok => !alle.Contains(brok)).ToList())
+                    groep.Gebouwbrokken.Remove(brok);
+                if (!groep.Gebouwbrokken.Any())
+                    GebouwdeelGroepen.Remove(groep);
+            }
+        }
+
+        public void UpdateReferenties(List<string> oudPad, string nieuweNaam, bool isSiteReferentie)
+        {
+            new GebouwbrokHernoemer(this).UpdateReferenties(oudPad, nieuweNaam, isSiteReferentie, false);
+        }
+
+        private void Gebouwbrokken_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            mAllegebouwbrokkenCache = null;
+            if (e.NewItems != null)
+                AttachNotifier(e.NewItems.OfType<Gebouwbrok>());
+            OnPropertyChanged("Gebouwbrokken");
+        }
+
+        private void gebouwbrok_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            UpdateActieveOptiesNodig?.Invoke(sender as Gebouwbrok);
+            OnPropertyChanged("Gebouwbrokken");
+        }
+
+        private void Opties_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            OnPropertyChanged("Gebouwbrokken");
+        }
+
+        private void MateriaalOpties_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            OnPropertyChanged("Gebouwbrokken");
+        }
+
+        private void CameraStandpunten_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+                AttachCameraNotifiers(e.NewItems.OfType<CameraStandpunt>());
+            OnPropertyChanged("CameraStandpunten");
+        }
+
+        private void MateriaalSets_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+                AttachMateriaalSetNotifiers(e.NewItems.OfType<MateriaalSet>());
+            OnPropertyChanged("MateriaalSets");
+        }
+
+        private void KostenHoofdstukken_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+                AttachKostenHoofdstukNotifiers(e.NewItems.OfType<KostenRegelHoofdstuk>());
+            OnPropertyChanged("KostenHoofdstukken");
+        }
+
+        private void GebouwdeelGroepen_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+                AttachGroepNotifiers(e.NewItems.OfType<GebouwdeelGroep>());
+            OnPropertyChanged("GebouwdeelGroepen");
+        }
+
+        private void gebouwdeelGroep_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            OnPropertyChanged("GebouwdeelGroepen");
         }
     }
 }
