@@ -24,7 +24,7 @@ namespace CylaZo.BlokDefinitie
         private string mSubMap = "";
         private ObservableCollection<Favoriet> mFavorieten = new ObservableCollection<Favoriet>();
         private BouwlaagDefinities mBouwlaagDefinities = new BouwlaagDefinities(
-            0, new[] { new Bouwlaag("Begane grond", 0, 0, 2600,200) });
+            0, new[] { new Bouwlaag("Begane grond", 0, "0", "2600", "200") });
         private ToegestaanCache mToegestaanCache = new ToegestaanCache();
         public Woning()
         {
@@ -109,7 +109,7 @@ namespace CylaZo.BlokDefinitie
             get
             {
                 if (mDependencyGraph == null)
-                    mDependencyGraph = new DependencyGraph().MaakGraaf(Gebouwbrokken);
+                    mDependencyGraph = (DependencyGraph)new DependencyGraph().MaakGraaf(this);
                 return mDependencyGraph;
             }
         }
@@ -212,7 +212,7 @@ namespace CylaZo.BlokDefinitie
             // is therefore not an item in copy.Typologieen.
             copy.mActieveTypologie = ActieveTypologie;
 
-            copy.mBijzondereReferenties = BijzondereReferenties.Copy(copy.AlleGebouwdelen, copy.Typologieen);
+            copy.mBijzondereReferenties = BijzondereReferenties.Copy(copy.AlleGebouwdelen);
             copy.mBijzondereReferenties.PropertyChanged += copy.BijzondereReferenties_PropertyChanged;
 
             // The hosting collections are filled directly through the fields, so the property
