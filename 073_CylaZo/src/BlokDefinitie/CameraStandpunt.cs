@@ -342,13 +342,13 @@ namespace CylaZo.BlokDefinitie
             if(viewer3D.Camera is FirmamentCamera)
             {
                 (viewer3D.Camera as FirmamentCamera).Centrum = doelPositie;
-                viewer3D.Tools.MuisModus = MuisModi.FirmamentKijk;
+                viewer3D.Tools.MuisModus = MuisModi.Draaien;
             }
             else
             {
                 viewer3D.Camera.ZoomSchaal = ZoomSchaal;
                 (viewer3D.Camera as TerreinCamera).Positie = positie;
-                viewer3D.Tools.MuisModus = MuisModi.KijkIn;
+                viewer3D.Tools.MuisModus = MuisModi.Wandelen;
             }
         }
 

@@ -52,7 +52,7 @@ namespace CylaZo.BlokDefinitie
 				case DhStramienPlaatsing.OrientatieEnumType.Rechts:
 					transformatie.RoteerZ(-System.Math.PI / 2);
 					break;
-				case DhStramienPlaatsing.OrientatieEnumType.Omgekeerd:
+				case DhStramienPlaatsing.OrientatieEnumType.Achter:
 					transformatie.RoteerZ(System.Math.PI / 2);
 					break;
 				case DhStramienPlaatsing.OrientatieEnumType.Links:

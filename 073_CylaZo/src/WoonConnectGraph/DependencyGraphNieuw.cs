@@ -101,7 +101,7 @@ namespace CylaZo.WoonConnectGraph
 				}
 
 				mGraph = new ElriTra.WcGrGraph(Id, Tag,
-					WcGrGraph.eWcGrGraphMutatieFrequentieNaCondenseren.GeenFrequenteMutaties, persistanceDir, persistanceFile, fingerprint,
+					WcGrGraph.eWcGrGraphMutatieFrequentieNaCondenseren.VrijwelNul, persistanceDir, persistanceFile, fingerprint,
 					wcGrNodeSpecificaties, wcGrEdgeSpecificaties);
 
 				// Must run after the WcGrGraph constructor, which settles the final node and edge
@@ -135,7 +135,7 @@ namespace CylaZo.WoonConnectGraph
 			try
 			{
 				mGraph = new ElriTra.WcGrGraph(Id, Tag, maxLevel,
-					WcGrGraph.eWcGrGraphMutatieFrequentieNaCondenseren.GeenFrequenteMutaties);
+					WcGrGraph.eWcGrGraphMutatieFrequentieNaCondenseren.VrijwelNul);
 			}
 			catch (Exception e)
 			{

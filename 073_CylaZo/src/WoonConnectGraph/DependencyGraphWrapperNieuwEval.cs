@@ -213,7 +213,7 @@ namespace CylaZo.WoonConnectGraph
                             // MateriaalSet never count, so a material with only such options is
                             // skipped.
                             if (!(referentie.Gebouwbrok as Materiaalbrok).Opties.Where(optie => optie.MateriaalSet != null && optie.MateriaalSet.Materialen.Contains(wrapper.GeefActiefMateriaal(referentie.Gebouwbrok as Materiaalbrok)))
-                                .Any(optie => wrapper.IsToegestaan(optie, isVereist: false, geschiedenis: geschiedenis).Or(_ => false, b => b)))
+                                .Any(optie => wrapper.IsToegestaan(optie, negeerParentToegestaan: false, geschiedenis: geschiedenis).Or(_ => false, b => b)))
                                 continue;
                         }
                     }
@@ -307,7 +307,7 @@ namespace CylaZo.WoonConnectGraph
                 // For a required expression only Material and Cad dependencies count, so other
                 // dependency types are never resolved here.
                 if (isVereist)
-                    deps = new HashSet<PadDependency>(deps.Where(dep => dep.DependencyType == Gebouwbrok.DependencyType.Material || dep.DependencyType == Gebouwbrok.DependencyType.Cad));
+                    deps = new HashSet<PadDependency>(deps.Where(dep => dep.DependencyType == Gebouwbrok.DependencyType.Vereist || dep.DependencyType == Gebouwbrok.DependencyType.Cad));
                 foreach (var dependency in deps)
                 {
                     var gebouwdeel = dependency.Doel as Gebouwdeel;

@@ -37,7 +37,7 @@ namespace CylaZo.WoonConnectGraph.EdgesCreator
                         // Every parent found in the map gets its path target set, even when its
                         // dependency is not Aggregate and no edge is drawn.
                         parent.Pad.Doel = mApplicatieNodeIds[parent.Id].Gebouwbrok;
-                        if (parent.DependencyType == PadDependency.eDependencyType.Aggregate)
+                        if (parent.DependencyType == Gebouwbrok.DependencyType.Vereist)
                         {
                             var parentWcGrNode = mApplicatieNodeIds[parent.Id];
                             var childWcGrNode = mApplicatieNodeIds[nextInQueue.Gebouwbrok.Id];
@@ -225,19 +225,19 @@ namespace CylaZo.WoonConnectGraph.EdgesCreator
             {
                 if (BevatReferentieInVereistregel("rechterbuur", zoekNaam, vereistRegel))
                 {
-                    flags |= WcGrBuurRelatie.eWcGrBuurManFlags.RechtsLevelsVerschil;
+                    flags |= WcGrBuurRelatie.eWcGrBuurManFlags.Rechts;
                 }
 
                 if (BevatReferentieInVereistregel("linkerbuur", zoekNaam, vereistRegel))
                 {
-                    flags |= WcGrBuurRelatie.eWcGrBuurManFlags.LinksLevelsVerschil;
+                    flags |= WcGrBuurRelatie.eWcGrBuurManFlags.Links;
                 }
 
                 // This pattern excludes ':' before the name, so a neighbour reference such as
                 // "[rechterbuur:x]" does not also count as a general one.
                 if (BevatInVereistregel(zoekNaam, vereistRegel))
                 {
-                    flags |= WcGrBuurRelatie.eWcGrBuurManFlags.AlgemeenLevelVerschil;
+                    flags |= WcGrBuurRelatie.eWcGrBuurManFlags.Eigen;
                 }
             }
 

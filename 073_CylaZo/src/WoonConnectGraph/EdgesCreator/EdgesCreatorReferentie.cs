@@ -134,7 +134,7 @@ namespace CylaZo.WoonConnectGraph.EdgesCreator
                             // The site-reference node goes in as the first id, and the building
                             // part's node as the second.
                             VoegToeEdge(childNodeId, parentNodeId, ApplicatieEdgesListElement.EdgeType.SiteRefEdge,                                
-                                WcGrBuurRelatie.eWcGrBuurManFlags.BuurmanFlag_Parent);
+                                WcGrBuurRelatie.eWcGrBuurManFlags.Eigen);
                         }
                     }
                 }

@@ -37,7 +37,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="gebouwdeel"></param>
         /// <param name="index"></param>
         /// <returns></returns>
-        public static GebouwdeelOptie GeefOptieObvIndexInGebouwdeel(Gebouwdeel gebouwdeel, int index)
+        public static GebouwdeelOptie GeefOptieObvIndexInGebouwdeel(this Gebouwdeel gebouwdeel, int index)
         {
             var res = (GebouwdeelOptie)null;
             // Out-of-range index, including negative, returns null instead of throwing.
@@ -88,7 +88,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="materiaalbrok"></param>
         /// <param name="index"></param>
         /// <returns></returns>
-        public static Materiaal GeefMateriaalObvIndexInMateriaalbrok(Materiaalbrok materiaalbrok, int index)
+        public static Materiaal GeefMateriaalObvIndexInMateriaalbrok(this Materiaalbrok materiaalbrok, int index)
         {
             Materiaal res = null;
             List<Materiaal> materialen = materiaalbrok.AlleMaterialenCached;
@@ -120,7 +120,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="materiaalbrok"></param>
         /// <param name="materiaal"></param>
         /// <returns></returns>
-        public static byte GeefByteWaardeVanMateriaalInMateriaalbrok(Materiaalbrok materiaalbrok, Materiaal materiaal)
+        public static byte GeefByteWaardeVanMateriaalInMateriaalbrok(this Materiaalbrok materiaalbrok, Materiaal materiaal)
         {
             // Index -1 for an absent material gives byte 0; an index of 255 or more wraps, e.g.
             // 255 + 1 = 256 becomes 0.
@@ -146,7 +146,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="gebouwdeel"></param>
         /// <param name="optie"></param>
         /// <returns></returns>
-        public static byte GeefByteWaardeVanOptieInGebouwdeel(Gebouwdeel gebouwdeel, GebouwdeelOptie optie)
+        public static byte GeefByteWaardeVanOptieInGebouwdeel(this Gebouwdeel gebouwdeel, GebouwdeelOptie optie)
         {
             // Same +1 mapping as for materials: not found gives 0, and it wraps at 256.
             return (byte)(GeefIndexObvOptieInGebouwdeel(gebouwdeel, optie) + 1);
@@ -173,7 +173,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
             return res;
         }
 
-        public static byte GeefByteWaardeVanKeuzeInSitereferentie(SiteReferentie siteReferentie, string keuze)
+        public static byte GeefByteWaardeVanKeuzeInSitereferentie(this SiteReferentie siteReferentie, string keuze)
         {
             return (byte)(GeefIndexObvKeuzeInSitereferentie(siteReferentie, keuze) + 1);   
         }
@@ -184,7 +184,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="siteReferentie"></param>
         /// <param name="index"></param>
         /// <returns></returns>
-        public static string GeefsiteReferentieWaardeObvKeuzeIndexInSiteReferentie(SiteReferentie siteReferentie, int index)
+        public static string GeefsiteReferentieWaardeObvKeuzeIndexInSiteReferentie(this SiteReferentie siteReferentie, int index)
         {
             if (siteReferentie.IsNumeriekeOptie || siteReferentie.IsTekstOptie)
             {
@@ -201,7 +201,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="gebouwdeelOpties"></param>
         /// <param name="optie"></param>
         /// <returns></returns>
-        public static uint GeefOptiebit(System.Collections.ObjectModel.Collection<GebouwdeelOptie> gebouwdeelOpties, GebouwdeelOptie optie)
+        public static uint GeefOptiebit(this System.Collections.ObjectModel.Collection<GebouwdeelOptie> gebouwdeelOpties, GebouwdeelOptie optie)
         {
             return GeefOptiebit(gebouwdeelOpties.IndexOf(optie));
 
@@ -213,7 +213,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         /// <param name="materiaalbrokOpties"></param>
         /// <param name="optie"></param>
         /// <returns></returns>
-        public static uint GeefOptiebit(System.Collections.ObjectModel.Collection<MateriaalbrokOptie> materiaalbrokOpties, MateriaalbrokOptie optie)
+        public static uint GeefOptiebit(this System.Collections.ObjectModel.Collection<MateriaalbrokOptie> materiaalbrokOpties, MateriaalbrokOptie optie)
         {
             return GeefOptiebit(materiaalbrokOpties.IndexOf(optie));
             
@@ -232,7 +232,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
             return (uint)1 << (index + 1);
         }
 
-        public static void LogGraphException(Exception e, Logger logger, string location)
+        public static void LogGraphException(this Exception e, Logger logger, string location)
         {
             string tag = "";
             // Adds the tag only for DhDbException, so log lines look like "...tijdens X|tag=T|".
@@ -242,7 +242,7 @@ namespace CylaZo.WoonConnectGraph.Helpers
         }
 
 
-        public static bool BevatMateriaal(Materiaalbrok materiaalbrok, Materiaal materiaal)
+        public static bool BevatMateriaal(this Materiaalbrok materiaalbrok, Materiaal materiaal)
         {
             // A null material returns false rather than throwing.
             return materiaal != null && materiaalbrok.AlleMaterialenCached.Any(m => m.Naam == materiaal.Naam);

@@ -482,9 +482,9 @@ namespace CylaZo.WoonConnectGraph.Sessies
                         toestantNode.MogelijkeWaarden = toestantsNodeCompact.MogelijkeWaarden;
                         // In the compact snapshot a node in Read mode has no usable value and is
                         // reported as invalid.
-                        toestantNode.WaardeInvalid = (toestantsNodeCompact.InstantieNodeToestandModus == WcGrSessie.eWcGrInstantieNodeToestandModus.Read);
+                        toestantNode.WaardeInvalid = (toestantsNodeCompact.InstantieNodeToestandModus == WcGrSessie.eWcGrInstantieNodeToestandModus.WaardeInvalid);
 
-                        if (toestantsNodeCompact.InstantieNodeToestandModus == WcGrSessie.eWcGrInstantieNodeToestandModus.Inactief)
+                        if (toestantsNodeCompact.InstantieNodeToestandModus == WcGrSessie.eWcGrInstantieNodeToestandModus.IsGeenNode)
                         {
                             throw new ApplicationException("Ongeldige node opgevraagd");
                         }
