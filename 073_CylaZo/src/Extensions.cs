@@ -102,7 +102,7 @@ namespace CylaZo
         /// "Ag" and does not end in '}' or ']'. When such a part does not begin with "Ag", its
         /// first two characters are dropped. Returns null when no part qualifies.
         /// </summary>
-        public static string WuidPart(string code)
+        public static string WuidPart(this string code)
         {
             var wuidPart = code.Split('|', ' ')
                 .FirstOrDefault(part =>
@@ -118,7 +118,7 @@ namespace CylaZo
             return wuidPart;
         }
 
-        public static bool IsWuid(string code)
+        public static bool IsWuid(this string code)
         {
             return !string.IsNullOrEmpty(WuidPart(code));
         }
@@ -135,7 +135,7 @@ namespace CylaZo
                 || IsErikKozijn(definitie.Code);
         }
 
-        public static bool IsErikKozijn(string code)
+        public static bool IsErikKozijn(this string code)
         {
             return !string.IsNullOrEmpty(code)
                 && code.StartsWith(">");
