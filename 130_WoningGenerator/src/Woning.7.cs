@@ -5,12 +5,12 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using DhAfbeeldStijl;
 using LorsaLin;
 using DhGebouwModel;
 using FenteNia;
+using CylaZo.Dependencies;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {
@@ -223,10 +223,6 @@ namespace WoningGenerator
                 {
                     (gebouwbrok as Gebouwmodule).Gebouwbrokken.CollectionChanged += Gebouwbrokken_CollectionChanged;
                     AttachNotifier((gebouwbrok as Gebouwmodule).Gebouwbrokken);
-                }
-                else if (gebouwbrok is Gebouwconstraint)
-                {
-                    (gebouwbrok as Gebouwconstraint).Gevolgen.CollectionChanged += Gevolgen_CollectionChanged;
                 }
                 else
                 {
