@@ -312,7 +312,7 @@ namespace Regelgeving.NEN7120.Xml
             return Waarde.ToString("f2", new System.Globalization.CultureInfo("en"));
         }
 
-        private static string MaakStringVanDouble(double Waarde, int AantalDecimalen)
+        private static string MaakStringVanDouble(double Waarde, int AantalDecimalen = 0)
         {
             // AantalDecimalen builds the format, for example 2 gives "F2". With 0 decimals, 34.6
             // gives "35".

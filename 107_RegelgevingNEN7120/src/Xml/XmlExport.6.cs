@@ -84,12 +84,12 @@ namespace Regelgeving.NEN7120.Xml
                 {
                     switch (VentSysResult.Type)
                     {
-                        case VentilatiesysteemEnum.A:
-                        case VentilatiesysteemEnum.C:
+                        case NEN8088.VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer:
+                        case NEN8088.VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer:
                             vs.qveInst1a = rekenZones[RzId].q_vInst;
                             break;
-                        case VentilatiesysteemEnum.B:
-                        case VentilatiesysteemEnum.D:
+                        case NEN8088.VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer:
+                        case NEN8088.VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer:
                             vs.qveInst1c = rekenZones[RzId].q_vInst;
                             break;
                     }
@@ -374,7 +374,7 @@ namespace Regelgeving.NEN7120.Xml
             VentilatievariantEnumeration Resultaat = VentilatievariantEnumeration.VentilatiesysteemA;
             switch (VentSysResult.Type)
             {
-                case VentilatiesysteemEnum.A:
+                case NEN8088.VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer:
                     Resultaat = VentilatievariantEnumeration.VentilatiesysteemA;
                     if (VentSysResult.Toevoer == VentilatieregelsysteemEnum.Volumestroming)
                     {
@@ -395,7 +395,7 @@ namespace Regelgeving.NEN7120.Xml
                         }
                     }
                     break;
-                case VentilatiesysteemEnum.B:
+                case NEN8088.VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer:
                     Resultaat = VentilatievariantEnumeration.VentilatiesysteemBalansB;
                     if (VentSysResult.Toevoer == VentilatieregelsysteemEnum.ActiefUitblazend)
                     {
@@ -406,7 +406,7 @@ namespace Regelgeving.NEN7120.Xml
                         Resultaat = VentilatievariantEnumeration.VentilatiesysteemD;
                     }
                     break;
-                case VentilatiesysteemEnum.C:
+                case NEN8088.VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer:
                     Resultaat = VentilatievariantEnumeration.VentilatiesysteemCn7;
                     switch (VentSysResult.Afvoer)
                     {
@@ -462,7 +462,7 @@ namespace Regelgeving.NEN7120.Xml
                     }
                     break;
 
-                case VentilatiesysteemEnum.D:
+                case NEN8088.VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer:
                     Resultaat = VentilatievariantEnumeration.VentilatiesysteemCn17;
                     // Zoning is checked first, so in a zoned system the exhaust alone decides the
                     // variant. Heat recovery units are only considered for unzoned systems whose
@@ -509,7 +509,7 @@ namespace Regelgeving.NEN7120.Xml
 
                     }
                     break;
-                case VentilatiesysteemEnum.E:
+                case NEN8088.VentilatiesysteemEnum.Ander:
                     Resultaat = VentilatievariantEnumeration.WarmteterugwinIIN12;
                     break;
             }
