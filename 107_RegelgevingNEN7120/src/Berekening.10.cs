@@ -130,7 +130,7 @@ namespace Regelgeving.NEN7120
                         KookGas += KookGasJaar;
                     }
                     Opmerkingen.Items.Add(new RegelgevingValidatieItem(
-                          ValidatieResultaatEnum.Rood,
+                          ValidatieResultaatEnum.Fout,
                           "Kookapparaat",
                           Vermogen.ToString(2),
                           "specifiek",
@@ -271,7 +271,7 @@ namespace Regelgeving.NEN7120
                     Elektra += ApparaatElektra;
 
                     Opmerkingen.Items.Add(new RegelgevingValidatieItem(
-                      ValidatieResultaatEnum.Rood,
+                      ValidatieResultaatEnum.Fout,
                       ApparaatType.ToString(),
                       VermogenApparaat.ToString(2),
                       "specifiek",
@@ -448,7 +448,7 @@ namespace Regelgeving.NEN7120
             Elektra += (OverigColdkitchen + OverigRest);
 
             Opmerkingen.Items.Add(new RegelgevingValidatieItem(
-                          ValidatieResultaatEnum.Rood,
+                          ValidatieResultaatEnum.Fout,
                           "Overig keuken",
                           " ",
                           "specifiek",
@@ -456,7 +456,7 @@ namespace Regelgeving.NEN7120
                           OverigColdkitchen.ToString(2),
                           " "));
             Opmerkingen.Items.Add(new RegelgevingValidatieItem(
-                          ValidatieResultaatEnum.Rood,
+                          ValidatieResultaatEnum.Fout,
                           "Overig",
                           " ",
                           "specifiek",

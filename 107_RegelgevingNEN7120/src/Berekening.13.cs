@@ -505,7 +505,7 @@ namespace Regelgeving.NEN7120
                 {
                     lBericht = string.Format("Er wordt gerekend met renovatiejaar {0}", Renovatiejaar);
                 }
-                RegelgevingValidatieItem lItem = new RegelgevingValidatieItem(ValidatieResultaatEnum.vrInformatie, lBericht, GeefEpgNaam(true), "Algemeen", InstantieId, " ", " ");
+                RegelgevingValidatieItem lItem = new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, lBericht, GeefEpgNaam(true), "Algemeen", InstantieId, " ", " ");
                 // Several zones can lead to the same building, and an identical message is added
                 // to the remarks only once.
                 if (mOpmerkingen.Items.Where(item => item.Melding == lBericht).Count() <= 0)
@@ -614,18 +614,18 @@ namespace Regelgeving.NEN7120
                             if (!lVerwarmingsSysteemAanwezig)
                             {
                                 string lBericht = "Er is geen geldig verwarmingssyteem aanwezig";
-                                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.vrFout, lBericht, GeefEpgNaam(true), "Algemeen", lKlimatiseringszones[k], " ", " "));
+                                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, lBericht, GeefEpgNaam(true), "Algemeen", lKlimatiseringszones[k], " ", " "));
                                 lVerzamelGegevens = false;
                             }
                             if (!lTapwatersysteemAanwezig)
                             {
                                 string lBericht = "Er is geen tapwatersysteem aanwezig";
-                                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.vrInformatie, lBericht, GeefEpgNaam(true), "Algemeen", lKlimatiseringszones[k], " ", " "));
+                                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, lBericht, GeefEpgNaam(true), "Algemeen", lKlimatiseringszones[k], " ", " "));
                             }
                             if (!lVentilatieSysteemAanwezig)
                             {
                                 string lBericht = "Er is geen geldig ventilatiesysteem aanwezig";
-                                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.vrFout, lBericht, GeefEpgNaam(true), "Algemeen", lKlimatiseringszones[k], " ", " "));
+                                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, lBericht, GeefEpgNaam(true), "Algemeen", lKlimatiseringszones[k], " ", " "));
                                 lVerzamelGegevens = false;
                             }
 
@@ -671,7 +671,7 @@ namespace Regelgeving.NEN7120
                 if (!lVloerAanwezig)
                 {
                     string lBericht = "Er is geen vloer aanwezig";
-                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.vrInformatie, lBericht, GeefEpgNaam(true), "Algemeen", lGebouwen[i], " ", " "));
+                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, lBericht, GeefEpgNaam(true), "Algemeen", lGebouwen[i], " ", " "));
                 }
             }
             return lVerzamelGegevens;
@@ -785,7 +785,7 @@ namespace Regelgeving.NEN7120
                     else
                     {
                         string lBericht = "De opgegeven waarde voor f;reg is groter dan forfaitair, er wordt forfaitair gerekend";
-                        mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.vrInformatie, lBericht, GeefEpgNaam(true), " ", SysteemId));
+                        mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, lBericht, GeefEpgNaam(true), " ", SysteemId));
                     }
                 }
                 return lf_reg;

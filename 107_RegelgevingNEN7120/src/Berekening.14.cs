@@ -501,7 +501,7 @@ namespace Regelgeving.NEN7120
         /// </summary>
         private void VoegUitgangspuntToe(string Omschrijving, string Onderdeel)
         {
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvInfo, Omschrijving, "uitgangspunten", Onderdeel));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, Omschrijving, "uitgangspunten", Onderdeel));
         }
 
         /// <summary>
@@ -549,7 +549,7 @@ namespace Regelgeving.NEN7120
                 if (CYMELIA.GebouwModelDataExtractor.IsBouwwerkGeenGebouwZijnde(Gebouwmodel, Ruimtegroepen[C]))
                 {
                     var Omschrijving = RegelgevingDataExtractor.GeefInstantieNaam(Gebouwmodel, Ruimtegroepen[C]) + " mag niet in een rekenzone liggen";
-                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvOngeldig, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", Ruimtegroepen[C], " ", " "));
+                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", Ruimtegroepen[C], " ", " "));
                     ok = false;
                 }
                 // gebruiksfunctie and woningbouw
@@ -563,7 +563,7 @@ namespace Regelgeving.NEN7120
                         @GebruiksfunctieEnum.Gbfkantoor, @GebruiksfunctieEnum.Gbfcel}.Contains(gebruiksfunctie))
                     {
                         var Omschrijving = RegelgevingDataExtractor.GeefInstantieNaam(Gebouwmodel, Ruimtegroepen[C]) + " mag niet in een rekenzone liggen";
-                        mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvOngeldig, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", Ruimtegroepen[C], " ", " "));
+                        mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", Ruimtegroepen[C], " ", " "));
                         ok = false;
                     }
 
@@ -648,7 +648,7 @@ namespace Regelgeving.NEN7120
             if (!controleP2_2_2)
             {
                 var Omschrijving = "Woonfunctie / logiesfunctie niet in logiesgebouw mag niet met een andere gebruiksfunctie in 1 rekenzone";
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvOngeldig, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
             }
 
             // setpoint verschil
@@ -665,12 +665,12 @@ namespace Regelgeving.NEN7120
             else
             {
                 var Omschrijving = "Rekenzone heeft geen oppervlakte";
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvOngeldig, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
             }
             if (!controleP2_2)
             {
                 var Omschrijving = "Het verschil in setpointtemperatuur tussen twee gebruiksfuncties in 1 rekenzone mag niet groter zijn dan 4K";
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvOngeldig, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
             }
 
             // Specifieke ventilatiecapaciteit verschil
@@ -678,7 +678,7 @@ namespace Regelgeving.NEN7120
             {
                 // This is only a warning and does not change the return value.
                 var Omschrijving = "De specifieke ventilatiecapaciteit van twee gebruiksfuncties in 1 rekenzone mag niet meer dan een factor 4 verschillen, tenzij de verblijfsgebieden in open verbinding staan met elkaar of indien over meer dan 80% van vloeroppervlak VG's in die rekenzone dezelfde ventilatiecapaciteit is vereist";
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.rvWaarschuwing, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Waarschuwing, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", RekenzoneId, " ", " "));
             }
 
             // The ventilation-ratio warning is left out of the result; only invalid parts, the

@@ -154,7 +154,7 @@ namespace Regelgeving.NEN7120
                 {
                     // A missing crawl-space wall against the ground is not an error. U_bw stays 0
                     // and only an informational remark is recorded.
-                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Geen kruipruimtewanden grenzend aan grond aanwezig",
+                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Geen kruipruimtewanden grenzend aan grond aanwezig",
                         GeefEpgNaam(true), "Warmteverlies vloer", null, " ", " "));
                 }
 

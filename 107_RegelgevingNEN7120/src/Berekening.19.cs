@@ -77,7 +77,7 @@ namespace Regelgeving.NEN7120
             if (EnergiedragerStr.ToLower().Contains("externe warmtelevering"))
                 return EnergiedragerEnum.Extern;
             if (EnergiedragerStr.ToLower().Contains("extern"))
-                return EnergiedragerEnum.ExterneKoude;
+                return EnergiedragerEnum.ExterneKoudeLevering;
             if (EnergiedragerStr.ToLower().Contains("gas"))
                 return EnergiedragerEnum.Gas;
             // Any drive text not matched above, including an empty or missing property, counts as
@@ -452,7 +452,7 @@ namespace Regelgeving.NEN7120
                 EnergiedragerEnum energiedrager = VanStringNaarEnergiedrager(EnergiedragerStr);
                 // A cv boiler counts as a biomass boiler only for these three carriers. Otherwise
                 // it stays Null.
-                if (energiedrager == EnergiedragerEnum.Biomassahout
+                if (energiedrager == EnergiedragerEnum.Hout
                     || energiedrager == EnergiedragerEnum.Biomassa
                     || energiedrager == EnergiedragerEnum.Biomassapellets)
                     Toestel = BioToestelTypeEnum.Ketel;
@@ -472,7 +472,7 @@ namespace Regelgeving.NEN7120
             }
             else if (verwarming.ToLower() == "pelletkachel")
             {
-                Toestel = BioToestelTypeEnum.PelletKachel;
+                Toestel = BioToestelTypeEnum.Pelletkachel;
             }
             else if (verwarming.ToLower().Contains("accumulerend toestel"))
             {

@@ -26,28 +26,28 @@ namespace Regelgeving.NEN7120
 
             // A row with blank fields acts as a visual separator between the EPC remarks and the
             // Ezie totals below.
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, " ", " ", " ", null, " ", " ", " ")); // lege regel
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "E;nEPus;el [MJ]", "Ezie", " ", null, " ", Totalen.Elektriciteit[0].E_nEPus_el.ToString(0), TOTAALNAAM));
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Water [m3]", "Ezie", " ", null, " ", Totalen.Water[0].ToString(0), TOTAALNAAM));
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Aardgas [m3]", "Ezie", " ", null, " ", Totalen.Aardgas[0].Gas_tot_m3.ToString(0), TOTAALNAAM));
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Elektriciteit [kWh]", "Ezie", " ", null, " ", Totalen.Elektriciteit[0].Elek_tot_kWh.ToString(0), TOTAALNAAM));
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Stookolie [l]", "Ezie", " ", null, " ", Totalen.Stookolie[0].Olie_tot_l.ToString(0), TOTAALNAAM));
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Biomassa/hout [kg]", "Ezie", " ", null, " ", Totalen.BiomassaHout[0].Bio_tot_kg.ToString(0), TOTAALNAAM));
-            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Externe energie [MJ]", "Ezie", " ", null, " ", Totalen.ExterneEnergie[0].EL_tot.ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, " ", " ", " ", null, " ", " ", " ")); // lege regel
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "E;nEPus;el [MJ]", "Ezie", " ", null, " ", Totalen.Elektriciteit[0].E_nEPus_el.ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Water [m3]", "Ezie", " ", null, " ", Totalen.Water[0].ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Aardgas [m3]", "Ezie", " ", null, " ", Totalen.Aardgas[0].Gas_tot_m3.ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Elektriciteit [kWh]", "Ezie", " ", null, " ", Totalen.Elektriciteit[0].Elek_tot_kWh.ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Stookolie [l]", "Ezie", " ", null, " ", Totalen.Stookolie[0].Olie_tot_l.ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Biomassa/hout [kg]", "Ezie", " ", null, " ", Totalen.BiomassaHout[0].Bio_tot_kg.ToString(0), TOTAALNAAM));
+            Opmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Externe energie [MJ]", "Ezie", " ", null, " ", Totalen.ExterneEnergie[0].EL_tot.ToString(0), TOTAALNAAM));
 
             // The remarks from building the totals come after the summary rows, so the totals
             // appear first in the list.
             Opmerkingen.Items.AddRange(lOpmerkingen.Items);
 
             // Bereken CO2tot 
-            double Aardgas = Totalen.Aardgas[0].Gas_tot * Tabel5_5.K_CO2(EnergiedragerEnum.Aardgas);
+            double Aardgas = Totalen.Aardgas[0].Gas_tot * Tabel5_5.K_CO2(EnergiedragerEnum.Gas);
             // Only electricity is converted with the delivered primary-energy factor before its
             // CO2 factor is applied. The other carriers take their CO2 factor directly on the
             // total.
-            double Electriciteit = Totalen.Elektriciteit[0].Elek_tot * Tabel5_4.f_P_del(EnergiedragerEnum.Electriciteit) * Tabel5_5.K_CO2(EnergiedragerEnum.Electriciteit);
+            double Electriciteit = Totalen.Elektriciteit[0].Elek_tot * Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit) * Tabel5_5.K_CO2(EnergiedragerEnum.Elektriciteit);
             double Extern = Totalen.ExterneEnergie[0].EL_tot * Tabel5_5.K_CO2(EnergiedragerEnum.ExternWarmteKoude);
             double Stookolie = Totalen.Stookolie[0].Olie_tot * Tabel5_5.K_CO2(EnergiedragerEnum.Stookolie);
-            double Biomassa = Totalen.BiomassaHout[0].Bio_tot * Tabel5_5.K_CO2(EnergiedragerEnum.BiomassaHout);
+            double Biomassa = Totalen.BiomassaHout[0].Bio_tot * Tabel5_5.K_CO2(EnergiedragerEnum.Hout);
 
             CO2tot = (Aardgas + Electriciteit + Extern + Stookolie); // per saldo CO2 uitstoot van biomassa is = 0.
 
@@ -185,7 +185,7 @@ namespace Regelgeving.NEN7120
             double lTotaalZonderKoeling = 1.0;
 
             #region energieDragersLus
-            foreach (EnergiedragerEnum lCi in Enumeratie.Energiedragers())
+            foreach (EnergiedragerEnum lCi in NEN7120Data.Enumeratie.Energiedragers())
             {
                 #region energie drager variabelen
                 double[] lW_Hmi = new double[12];
@@ -269,7 +269,7 @@ namespace Regelgeving.NEN7120
 
                 // Summer comfort is electric only, and it is skipped once cooling covers
                 // everything (uncovered fraction 0 or less).
-                if (lCi == EnergiedragerEnum.Electriciteit)
+                if (lCi == EnergiedragerEnum.Elektriciteit)
                 {
                     if (lTotaalZonderKoeling > 0.0)
                     {
@@ -285,7 +285,7 @@ namespace Regelgeving.NEN7120
                 lW_aux_tot += Formules.W_aux_tot(lW_H_aux, lW_hum_aux, lW_C_aux, lW_dhum_aux, lW_W_aux,Trace);
 
                 #region elektriciteitsgebruik
-                if (lCi == EnergiedragerEnum.Electriciteit)
+                if (lCi == EnergiedragerEnum.Elektriciteit)
                 {
                     lE_V_mi = BepaalEnergiegebruikVentilatie(out lW_Vmi, Trace);
                     lE_L_mi = BepaalEnergiegebruikVerlichting(out lW_Lmi, Trace);
@@ -294,7 +294,7 @@ namespace Regelgeving.NEN7120
 
                 double lE_EPus = Formules.E_EPus(lW_EP, lE_EP, lE_V_mi, lE_L_mi, (lE_cool_mi + lE_SC), lE_ovoc_mi, lW_W, 0.0,Trace);
 
-                if (lCi == EnergiedragerEnum.Electriciteit)
+                if (lCi == EnergiedragerEnum.Elektriciteit)
                 {
                     // lEP collects the electric end use of the building services. It is needed
                     // later to split PV production between building-related and other use.
@@ -312,7 +312,7 @@ namespace Regelgeving.NEN7120
                 // humidification are booked under that carrier, not under lCi.
                 if (lCi_H_npref != (EnergiedragerEnum)(-1)) // alleen als zijn er twee energiedragers
                 {
-                    if (lCi_H_npref == EnergiedragerEnum.Electriciteit)
+                    if (lCi_H_npref == EnergiedragerEnum.Elektriciteit)
                     {
                         // Electricity supplied as a second carrier also counts toward the electric
                         // use that PV can offset.
@@ -345,7 +345,7 @@ namespace Regelgeving.NEN7120
 
                 if (lCi_W_npref != (EnergiedragerEnum)(-1)) // alleen als zijn er twee energiedragers
                 {
-                    if (lCi_W_npref == EnergiedragerEnum.Electriciteit)
+                    if (lCi_W_npref == EnergiedragerEnum.Elektriciteit)
                     {
                         lEP += lW_W_npref;
                     }
@@ -384,13 +384,13 @@ namespace Regelgeving.NEN7120
                 // current carrier is. FindIndex returns -1 when no row exists, and the loop below
                 // does not check for that. So every monthly list must already hold a row for every
                 // carrier, or the indexer throws.
-                int lFIndexH_aux_mi = mResultaat.Verwarming.W_H_aux_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == EnergiedragerEnum.Electriciteit; });
+                int lFIndexH_aux_mi = mResultaat.Verwarming.W_H_aux_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == EnergiedragerEnum.Elektriciteit; });
 
                 int lFIndexW_W_mi = mResultaat.Tapwater.E_W_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == lCi; });
-                int lFIndexW_aux_mi = mResultaat.Tapwater.W_W_aux_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == EnergiedragerEnum.Electriciteit; });
+                int lFIndexW_aux_mi = mResultaat.Tapwater.W_W_aux_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == EnergiedragerEnum.Elektriciteit; });
 
                 int lFIndexC_E_mi = mResultaat.Koeling.E_C_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == lCi; });
-                int lFIndexC_aux_mi = mResultaat.Koeling.W_C_aux_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == EnergiedragerEnum.Electriciteit; });
+                int lFIndexC_aux_mi = mResultaat.Koeling.W_C_aux_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == EnergiedragerEnum.Elektriciteit; });
                 int lFIndexC_SC_mi = mResultaat.Koeling.E_SC_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == lCi; });
 
                 int lFIndexV_mi = mResultaat.Ventilatie.E_V_mi.FindIndex((EPGResultaatMaandWaardes x) => { return x.Energiedrager == lCi; });
@@ -443,7 +443,7 @@ namespace Regelgeving.NEN7120
                 mResultaat.Hulpenergie.W_aux_tot.Add(lW_H_aux + lW_hum_aux + lW_C_aux + lW_dhum_aux + lW_W_aux);
                 // Auxiliary energy is electric, so it is weighted with the electricity factor even
                 // when lCi is another carrier.
-                double lPdelung = Tabel5_4.f_P_del(EnergiedragerEnum.Electriciteit);
+                double lPdelung = Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit);
                 mResultaat.Verwarming.E_P_H += Formules.E_P_del(lW_H_aux, lPdelung,Trace);
                 mResultaat.Bevochtiging.E_P_hum += Formules.E_P_del(lW_hum_aux, lPdelung,Trace);
                 mResultaat.Koeling.E_P_C += Formules.E_P_del(lW_C_aux, lPdelung,Trace);
@@ -455,7 +455,7 @@ namespace Regelgeving.NEN7120
             // Primary auxiliary energy is added to the electricity total after the loop (see
             // below). If that is done before PV is subtracted, the order of the subtraction
             // changes nothing, but it must happen only once.
-            double lE_pr_aux = Formules.E_P_del(lW_aux_tot, Tabel5_4.f_P_del(EnergiedragerEnum.Electriciteit), Trace);
+            double lE_pr_aux = Formules.E_P_del(lW_aux_tot, Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit), Trace);
             lE_pr += lE_pr_aux;
 
             // This is the sum of delivered use over all carriers that had use above 0, taken from
@@ -484,7 +484,7 @@ namespace Regelgeving.NEN7120
                 double lE_nEPaan = Formules.E_nEPus_el(lE_nEPus_el, lA_g_us,Trace);
                 double lE_pr_us = Formules.E_pr_us_el(lEnergieGebruiksDragerLevering, lEnergieGebruiksDragerGebruik, lEP, lE_nEPaan,Trace);
 
-                double lP_exp = Tabel5_4.f_P_exp(EnergiedragerEnum.Electriciteit);
+                double lP_exp = Tabel5_4.f_P_exp(EnergiedragerEnum.Elektriciteit);
 
                 foreach (double lEnergieGebruikDrager in lEnergieGebruiksDragerGebruik)
                 {
@@ -507,7 +507,7 @@ namespace Regelgeving.NEN7120
                 }
                 double E_EPdel2 = Formules.E_EPdel_el(lEP, lE_EP_el, Trace);
 
-                double lP_pr_us = Tabel5_4.f_P_pr_us(EnergiedragerEnum.Electriciteit);
+                double lP_pr_us = Tabel5_4.f_P_pr_us(EnergiedragerEnum.Elektriciteit);
 
                 lE_pr_nEP = Formules.E_P_pr_nEPus(lE_nEP_el, lP_pr_us, Trace);
                 lE_pr_EP = lP_pr_us * lE_EP_el;
@@ -522,7 +522,7 @@ namespace Regelgeving.NEN7120
                 // Only the PV share credited to building-related use lowers the primary total and
                 // the electricity share. The other share is handled in E_P_tot.
                 lE_pr -= lE_pr_EP;
-                mResultaat.EP_tot_ci[(int)EnergiedragerEnum.Electriciteit] -= lE_pr_EP;
+                mResultaat.EP_tot_ci[(int)EnergiedragerEnum.Elektriciteit] -= lE_pr_EP;
             }
 
             double lE_pr_tot = Formules.E_P_tot(lE_pr, lE_P_overig, lE_P_exp, lE_pr_nEP, Trace);
@@ -531,23 +531,23 @@ namespace Regelgeving.NEN7120
             #region rapport
             // Primary auxiliary energy lands in the electricity total only here, because it was
             // computed outside the carrier loop.
-            mResultaat.EP_tot_ci[(int)EnergiedragerEnum.Electriciteit] += lE_pr_aux;
+            mResultaat.EP_tot_ci[(int)EnergiedragerEnum.Elektriciteit] += lE_pr_aux;
 
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "ENERGIEGEBRUIK", " ", " ", null, " ", " ", " "));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "ENERGIEGEBRUIK", " ", " ", null, " ", " ", " "));
 
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Verwarming, E;H;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Verwarming.E_P_H.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Warm tapwater, E;W;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Tapwater.E_P_W.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Koeling, E;C;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Koeling.E_P_C.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Zomercomfort, E;SC;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Koeling.E_P_SC.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Bevochtiging, E;hum;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Bevochtiging.E_P_hum.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Ontvochtiging, E;dhum;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Ontvochtiging.E_P_dhum.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Ventilatoren, E;V;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Ventilatie.E_P_V.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Verlichting, E;L;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Verlichting.E_P_L.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Verwarming, E;H;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Verwarming.E_P_H.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Warm tapwater, E;W;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Tapwater.E_P_W.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Koeling, E;C;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Koeling.E_P_C.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Zomercomfort, E;SC;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Koeling.E_P_SC.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Bevochtiging, E;hum;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Bevochtiging.E_P_hum.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Ontvochtiging, E;dhum;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Ontvochtiging.E_P_dhum.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Ventilatoren, E;V;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Ventilatie.E_P_V.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Verlichting, E;L;P", GeefEpgNaam(true), EPCNAAM, null, " ", mResultaat.Verlichting.E_P_L.ToString(0), TOTAALNAAM));
 
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "TOTAAL", " ", " ", null, " ", " ", " "));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Elektriciteitsproductie, E;P;pr;EPus;el", GeefEpgNaam(true), EPCNAAM, null, " ", lE_pr_EP.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Elektriciteitsproductie niet epg, E;P;pr;nEPus;el", GeefEpgNaam(true), EPCNAAM, null, " ", lE_pr_nEP.ToString(0), TOTAALNAAM));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Ok, "Geëxporteerde elektriciteit, E;P;exp;el", GeefEpgNaam(true), EPCNAAM, null, " ", lE_P_exp.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "TOTAAL", " ", " ", null, " ", " ", " "));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Elektriciteitsproductie, E;P;pr;EPus;el", GeefEpgNaam(true), EPCNAAM, null, " ", lE_pr_EP.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Elektriciteitsproductie niet epg, E;P;pr;nEPus;el", GeefEpgNaam(true), EPCNAAM, null, " ", lE_pr_nEP.ToString(0), TOTAALNAAM));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.OK, "Geëxporteerde elektriciteit, E;P;exp;el", GeefEpgNaam(true), EPCNAAM, null, " ", lE_P_exp.ToString(0), TOTAALNAAM));
 
             #endregion
             return lE_pr_tot;

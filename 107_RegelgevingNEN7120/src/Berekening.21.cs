@@ -133,13 +133,13 @@ namespace Regelgeving.NEN7120
         {
             EnergiedragerEnum Energiedrager = EnergiedragerEnum.NietBepaalbaar;
             if (EnergiedragerStr == "gas") Energiedrager = EnergiedragerEnum.Gas;
-            else if (EnergiedragerStr == "elektrisch" || EnergiedragerStr == "elektriciteit") Energiedrager = EnergiedragerEnum.Elektra;
-            else if (EnergiedragerStr == "olie" || EnergiedragerStr == "vloeibare brandstof") Energiedrager = EnergiedragerEnum.VloeibareBrandstof_olie;
+            else if (EnergiedragerStr == "elektrisch" || EnergiedragerStr == "elektriciteit") Energiedrager = EnergiedragerEnum.Elektriciteit;
+            else if (EnergiedragerStr == "olie" || EnergiedragerStr == "vloeibare brandstof") Energiedrager = EnergiedragerEnum.Stookolie;
             else if (EnergiedragerStr.Contains("biomassa"))
             {
-                if (EnergiedragerStr.Contains("activiteitenbesluit")) Energiedrager = EnergiedragerEnum.Biomassa_vloeibaar_Activiteitenbesluit;
-                else if (EnergiedragerStr.Contains("bijlage O")) Energiedrager = EnergiedragerEnum.Biomassa_vloeibaar_ActiviteitenbesluitBijlageO;
-                else Energiedrager = EnergiedragerEnum.Biomassa_algemeen;
+                if (EnergiedragerStr.Contains("activiteitenbesluit")) Energiedrager = EnergiedragerEnum.BiomassaActiviteitenbesluit;
+                else if (EnergiedragerStr.Contains("bijlage O")) Energiedrager = EnergiedragerEnum.BiomassaBijlageO;
+                else Energiedrager = EnergiedragerEnum.BiomassaOverig;
             }
             else if (EnergiedragerStr == "hout") Energiedrager = EnergiedragerEnum.Hout;
             else if (EnergiedragerStr == "warmte") Energiedrager = EnergiedragerEnum.Warmte;
@@ -150,13 +150,13 @@ namespace Regelgeving.NEN7120
         private CWklasseEnum VanStringNaarCWKlasse(String CWKlasseStr)
         {
             CWklasseEnum CWKlasse = CWklasseEnum.NietBepaalbaar;
-            if (CWKlasseStr == "CW1") CWKlasse = CWklasseEnum.Cwwaarde1;
-            else if (CWKlasseStr == "CW1+") CWKlasse = CWklasseEnum.CWwaarde1plus;
-            else if (CWKlasseStr == "CW2") CWKlasse = CWklasseEnum.Cwwaarde2;
-            else if (CWKlasseStr == "CW3") CWKlasse = CWklasseEnum.Cwwaarde3;
-            else if (CWKlasseStr == "CW4") CWKlasse = CWklasseEnum.Cwwaarde4;
-            else if (CWKlasseStr == "CW5") CWKlasse = CWklasseEnum.Cwwaarde5;
-            else if (CWKlasseStr == "CW6") CWKlasse = CWklasseEnum.Cwwaarde6;
+            if (CWKlasseStr == "CW1") CWKlasse = CWklasseEnum.CW1;
+            else if (CWKlasseStr == "CW1+") CWKlasse = CWklasseEnum.CW1plus;
+            else if (CWKlasseStr == "CW2") CWKlasse = CWklasseEnum.CW2;
+            else if (CWKlasseStr == "CW3") CWKlasse = CWklasseEnum.CW3;
+            else if (CWKlasseStr == "CW4") CWKlasse = CWklasseEnum.CW4;
+            else if (CWKlasseStr == "CW5") CWKlasse = CWklasseEnum.CW5;
+            else if (CWKlasseStr == "CW6") CWKlasse = CWklasseEnum.CW6;
             return CWKlasse;
         }
 
@@ -188,7 +188,7 @@ namespace Regelgeving.NEN7120
             else if (RegelStr == "daglichtschakeling") Regelsysteem = RegelsysteemVerlichtingEnum.Daglichtschakeling;
             else if (RegelStr == "vertrekschakeling") Regelsysteem = RegelsysteemVerlichtingEnum.Vertrekschakeling;
             else if (RegelStr == "vetrekschakeling met aparte gevelzone schakeling" || RegelStr=="vertrekschakeling met aparte gevelzone schakeling") Regelsysteem = RegelsysteemVerlichtingEnum.VertrekschakelingAparteGevelzoneschakeling;
-            else if (RegelStr == "centraal aan/uit") Regelsysteem = RegelsysteemVerlichtingEnum.CentraalAanuit;
+            else if (RegelStr == "centraal aan/uit") Regelsysteem = RegelsysteemVerlichtingEnum.CentraalAanUit;
             return Regelsysteem;
         }
 

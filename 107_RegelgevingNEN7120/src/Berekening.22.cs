@@ -49,7 +49,7 @@ namespace Regelgeving.NEN7120
             // A class missing or unrecognised on the preferred generator falls back to the
             // non-preferred one; with an empty non-preferred id the class stays ONBEKEND and the
             // interpolation branch below is used.
-            if (CW_klasse_id == CWklasseEnum.ONBEKEND && NietPreferentId != Guid.Empty)
+            if (CW_klasse_id == CWklasseEnum.Onbekend && NietPreferentId != Guid.Empty)
             {
                 RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, NietPreferentId, "CW-klasse", out CW_klasse);
                 CW_klasse_id = VanStringNaarCWKlasse(CW_klasse);
@@ -86,7 +86,7 @@ namespace Regelgeving.NEN7120
                     warmtepomp = false;
                 }
                 double Q_prod_nren_spec = 0;
-                if (CW_klasse_id != CWklasseEnum.ONBEKEND)
+                if (CW_klasse_id != CWklasseEnum.Onbekend)
                 {
                     if (CW_klasse_id == CWklasseEnum.VCWK_A_23)
                     {
@@ -116,8 +116,8 @@ namespace Regelgeving.NEN7120
                 { // opzoeken in looptijden
                     double Q_gen_rekenwaarde1 = 0;
                     double Q_gen_rekenwaarde2 = 0;
-                    CWklasseEnum CW_klasse_1 = CWklasseEnum.ONBEKEND;
-                    CWklasseEnum CW_klasse_2 = CWklasseEnum.ONBEKEND;
+                    CWklasseEnum CW_klasse_1 = CWklasseEnum.Onbekend;
+                    CWklasseEnum CW_klasse_2 = CWklasseEnum.Onbekend;
                     // Without a known class, the two classes bracketing the gross demand are
                     // looked up and the result is interpolated between their reference demands;
                     // e.g. demands 2000 and 3000 with values 0.6 and 0.8 give 0.7 at 2500.
@@ -172,7 +172,7 @@ namespace Regelgeving.NEN7120
             else
             {
                 // afronden op 0,05 (liefst op 0,025) (5%, soms hogere precisie worden opgeslagen)
-                if (Energiedrager_id == EnergiedragerEnum.aardgas)
+                if (Energiedrager_id == EnergiedragerEnum.Gas)
                     n_gen = (n_gen + cTolerantie).AfrondenOpVeelVoudNaarOnder(0.05, cTolerantie);
                 else
                     n_gen = (n_gen + cTolerantie).AfrondenOpVeelVoudNaarOnder(0.025, cTolerantie);

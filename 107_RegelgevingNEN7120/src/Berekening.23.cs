@@ -310,7 +310,7 @@ namespace Regelgeving.NEN7120
                     }
                     else if (TransportSoort == TransportEnum.Leeg ||
                         TransportFractie == TransportEnum.Leeg ||
-                        TransportFractie == TransportEnum.Geen)
+                        TransportFractie == TransportEnum.geen)
                     {
                         f_dhum = 0;
                     }

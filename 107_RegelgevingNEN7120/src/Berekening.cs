@@ -55,10 +55,10 @@ namespace Regelgeving.NEN7120
 			mKlimaatData.Inlezen();
 
 			if (mNEN1068_2012 == false)
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovOpmerking, "LET OP: Er wordt gerekend volgens NEN1068:2001!", GeefEpgNaam(true), EPCNAAM, null, " ", " "));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Waarschuwing, "LET OP: Er wordt gerekend volgens NEN1068:2001!", GeefEpgNaam(true), EPCNAAM, null, " ", " "));
 
 			if (mVersie7120 > 0)
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovOpmerking, "Er wordt gerekend volgens de eisen vanaf 1 januari 2015", GeefEpgNaam(true), EPCNAAM, null, " ", " "));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Waarschuwing, "Er wordt gerekend volgens de eisen vanaf 1 januari 2015", GeefEpgNaam(true), EPCNAAM, null, " ", " "));
 
 			// Without valid zone data no area or energy can be computed, so the method returns
 			// false with only the remarks gathered so far.
@@ -203,8 +203,8 @@ namespace Regelgeving.NEN7120
 					// gives 0.95 and passes.
 					bVoldoetEPC = (E_P_tot / E_P_adm_tot_nb_gebouw <= 1);
 
-					mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Karakteristiek energiegebruik, E;P;tot", GeefEpgNaam(true), EPNAAM, null, " ", E_P_tot.ToString(0), TOTAALNAAM));
-					mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Toelaatbaar energiegebruik, E;P;adm;tot;nb", GeefEpgNaam(true), EPNAAM, null, " ", E_P_adm_tot_nb_gebouw.ToString(0), TOTAALNAAM));
+					mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Karakteristiek energiegebruik, E;P;tot", GeefEpgNaam(true), EPNAAM, null, " ", E_P_tot.ToString(0), TOTAALNAAM));
+					mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Toelaatbaar energiegebruik, E;P;adm;tot;nb", GeefEpgNaam(true), EPNAAM, null, " ", E_P_adm_tot_nb_gebouw.ToString(0), TOTAALNAAM));
 
 					// With one use type the EPC is expressed against that type's own requirement.
 					// It is reported twice, rounded up to three and to two decimals, and the
@@ -215,11 +215,11 @@ namespace Regelgeving.NEN7120
 						double EPC_eis_value = Formules.EPC_usi(E_P_tot, E_P_adm_tot_nb_gebouw, EPC_eis, trace);
 						string functie = gebrFuncties[0].ToStringNL();
 
-						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "EPC", GeefEpgNaam(true), EPCNAAM, null, EPC_eis.ToString(2), EPC_eis_value.AfrondenNaarBovenMetTolerantie(3, cTolerantie).ToString(3), functie, cArtikelNr));
-						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "EPC", GeefEpgNaam(true), EPCNAAM, null, EPC_eis.ToString(2), EPC_eis_value.AfrondenNaarBovenMetTolerantie(2, cTolerantie).ToString(2), functie, cArtikelNr));
+						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "EPC", GeefEpgNaam(true), EPCNAAM, null, EPC_eis.ToString(2), EPC_eis_value.AfrondenNaarBovenMetTolerantie(3, cTolerantie).ToString(3), functie, cArtikelNr));
+						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "EPC", GeefEpgNaam(true), EPCNAAM, null, EPC_eis.ToString(2), EPC_eis_value.AfrondenNaarBovenMetTolerantie(2, cTolerantie).ToString(2), functie, cArtikelNr));
 
 						if (bVoldoetEPC == false)
-							mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovNietGehaald, "De EPC voldoet niet aan de eis uit het Bouwbesluit", GeefEpgNaam(true), EPCNAAM, null, EPC_eis.ToString(2), EPC_eis_value.AfrondenNaarBovenMetTolerantie(2, cTolerantie).ToString(2), functie, cArtikelNr));
+							mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "De EPC voldoet niet aan de eis uit het Bouwbesluit", GeefEpgNaam(true), EPCNAAM, null, EPC_eis.ToString(2), EPC_eis_value.AfrondenNaarBovenMetTolerantie(2, cTolerantie).ToString(2), functie, cArtikelNr));
 
 						mResultaat.EPC = EPC_eis_value.AfrondenNaarBovenMetTolerantie(2, cTolerantie);
 						mResultaat.EPCeis = EPC_eis;
@@ -233,29 +233,29 @@ namespace Regelgeving.NEN7120
  						mResultaat.EPCeis = 1;
 
 						if (bVoldoetEPC == false)
-							mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovNietGehaald, "E;P;tot / E;P;adm;tot;nb voldoet niet aan de eis uit het Bouwbesluit", GeefEpgNaam(true), EPNAAM, null, mResultaat.EPCeis, mResultaat.EPC, TOTAALNAAM, cArtikelNr));
+							mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "E;P;tot / E;P;adm;tot;nb voldoet niet aan de eis uit het Bouwbesluit", GeefEpgNaam(true), EPNAAM, null, mResultaat.EPCeis, mResultaat.EPC, TOTAALNAAM, cArtikelNr));
 
-						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "E;P;tot / E;P;adm;tot;nb", GeefEpgNaam(true), EPNAAM, null, mResultaat.EPCeis, mResultaat.EPC, TOTAALNAAM, cArtikelNr));
+						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "E;P;tot / E;P;adm;tot;nb", GeefEpgNaam(true), EPNAAM, null, mResultaat.EPCeis, mResultaat.EPC, TOTAALNAAM, cArtikelNr));
 					}
 				}
 				else
 				{
-					mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovNietGehaald, "Het toelaatbare karakteristieke energiegebruik kan niet bepaald worden", GeefEpgNaam(true), EPNAAM, null, " ", " ", TOTAALNAAM));
+					mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "Het toelaatbare karakteristieke energiegebruik kan niet bepaald worden", GeefEpgNaam(true), EPNAAM, null, " ", " ", TOTAALNAAM));
 				}
 
 				double ag_all = AGWoon + AGUtil;
 
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, " ", " ", " ", null, " ", " ", " "));
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "INFORMATIEF", " ", " ", null, " ", " ", " "));
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Gebruiksoppervlakte, Ag [m²]", GeefEpgNaam(true), EPNAAM, null, " ", ag_all.ToStringOpp(), TOTAALNAAM));
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Verliesoppervlakte, Als [m²]", GeefEpgNaam(true), EPNAAM, null, " ", (ALWoon + ALUtil).ToStringOpp(), TOTAALNAAM));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, " ", " ", " ", null, " ", " ", " "));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "INFORMATIEF", " ", " ", null, " ", " ", " "));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Gebruiksoppervlakte, Ag [m²]", GeefEpgNaam(true), EPNAAM, null, " ", ag_all.ToStringOpp(), TOTAALNAAM));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Verliesoppervlakte, Als [m²]", GeefEpgNaam(true), EPNAAM, null, " ", (ALWoon + ALUtil).ToStringOpp(), TOTAALNAAM));
 
 				double CO2Aardgas;
 				double CO2Elektriciteit;
 				double CO2ExterneWarmte;
 
 				double CO2tot = BepaalCO2emissie(out CO2Aardgas, out CO2Elektriciteit, out CO2ExterneWarmte);
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Totale CO2-uitstoot [kg/jaar]", GeefEpgNaam(true), EPNAAM, null, " ", CO2tot.ToString("f0"), TOTAALNAAM));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Totale CO2-uitstoot [kg/jaar]", GeefEpgNaam(true), EPNAAM, null, " ", CO2tot.ToString("f0"), TOTAALNAAM));
 
 				// The near-zero-energy indicators are only computed for purely residential
 				// buildings with a positive usable area; this matches the condition inside
@@ -267,16 +267,16 @@ namespace Regelgeving.NEN7120
 					double Beng3 = 0;
 					if (BepaalBengIndicatoren(out Beng1, out Beng2, out Beng3, trace))
 					{
-						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Energiebehoefte gebouw [kWh/m²]", BENGNAAM, BENG1NAAM, null, " ", Beng1.ToString("f2"), TOTAALNAAM));
-						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Primair energiegebruik [kWh/m²]", BENGNAAM, BENG2NAAM, null, " ", Beng2.ToString("f2"), TOTAALNAAM));
-						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovInformatie, "Aandeel hernieuwbare energie [%]", BENGNAAM, BENG3NAAM, null, " ", Beng3.ToString("f0"), TOTAALNAAM));
+						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energiebehoefte gebouw [kWh/m²]", BENGNAAM, BENG1NAAM, null, " ", Beng1.ToString("f2"), TOTAALNAAM));
+						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Primair energiegebruik [kWh/m²]", BENGNAAM, BENG2NAAM, null, " ", Beng2.ToString("f2"), TOTAALNAAM));
+						mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Aandeel hernieuwbare energie [%]", BENGNAAM, BENG3NAAM, null, " ", Beng3.ToString("f0"), TOTAALNAAM));
 					}
 				}
 
 			}
 			else
 			{
-				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.ovNietGehaald, "Er zijn geen gebruiksfuncties aangegeven", GeefEpgNaam(true), EPNAAM, null, " ", " "));
+				mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "Er zijn geen gebruiksfuncties aangegeven", GeefEpgNaam(true), EPNAAM, null, " ", " "));
 			}
 
 			Opmerkingen.Items.AddRange(mOpmerkingen.Items);
@@ -357,14 +357,14 @@ namespace Regelgeving.NEN7120
 				double EPC = mResultaat.Koeling.E_P_C + mResultaat.Koeling.E_P_SC;
 				double EPV = mResultaat.Ventilatie.E_P_V;
 
-				double f_P_del_el = Tabel5_4.f_P_del(EnergiedragerEnum.eElektriciteit);
-				int index = mResultaat.Hulpenergie.Energiedrager.IndexOf(EnergiedragerEnum.eElektriciteit);
+				double f_P_del_el = Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit);
+				int index = mResultaat.Hulpenergie.Energiedrager.IndexOf(EnergiedragerEnum.Elektriciteit);
 				// Electric auxiliary energy is taken from the slot of the auxiliary carrier list
 				// that holds electricity. If electricity is absent from that list, IndexOf returns
 				// -1 and the indexing throws.
-				double E_P_H_el = Formules.E_P_del(mResultaat.Verwarming.E_H[EnergiedragerEnum.eElektriciteit.Index()] + mResultaat.Hulpenergie.W_H_aux[index], f_P_del_el, Trace);
-				double E_P_W_el = Formules.E_P_del(mResultaat.Tapwater.E_W[EnergiedragerEnum.eElektriciteit.Index()] + mResultaat.Hulpenergie.W_W_aux[index], f_P_del_el, Trace);
-				double E_P_C_el = Formules.E_P_del(mResultaat.Koeling.E_C[EnergiedragerEnum.eElektriciteit.Index()] + mResultaat.Koeling.E_SC[EnergiedragerEnum.eElektriciteit.Index()] + mResultaat.Hulpenergie.W_C_aux[index], f_P_del_el, Trace);
+				double E_P_H_el = Formules.E_P_del(mResultaat.Verwarming.E_H[EnergiedragerEnum.Elektriciteit.Index()] + mResultaat.Hulpenergie.W_H_aux[index], f_P_del_el, Trace);
+				double E_P_W_el = Formules.E_P_del(mResultaat.Tapwater.E_W[EnergiedragerEnum.Elektriciteit.Index()] + mResultaat.Hulpenergie.W_W_aux[index], f_P_del_el, Trace);
+				double E_P_C_el = Formules.E_P_del(mResultaat.Koeling.E_C[EnergiedragerEnum.Elektriciteit.Index()] + mResultaat.Koeling.E_SC[EnergiedragerEnum.Elektriciteit.Index()] + mResultaat.Hulpenergie.W_C_aux[index], f_P_del_el, Trace);
 				double E_P_V_el = mResultaat.Ventilatie.E_P_V;
 				double EP_exp_el = mResultaat.Productie.EP_exp_el;
 				double E_P_pr_us_el = Formules.E_P_del(mResultaat.Productie.E_pr_us_el, f_P_del_el, Trace);
@@ -375,7 +375,7 @@ namespace Regelgeving.NEN7120
 
 				Beng2 = Formules.Beng2(EPH, EPW, EPC, EPV, ag, E_us, E_ov, Trace);
 
-				double f_P_exp_el = Tabel5_4.f_P_exp(EnergiedragerEnum.eElektriciteit);
+				double f_P_exp_el = Tabel5_4.f_P_exp(EnergiedragerEnum.Elektriciteit);
 				double eta_H_OPWt_ALL = E_P_pr_us_el / f_P_del_el + EP_exp_el / f_P_exp_el - mResultaat.Productie.E_pr_us_el_nren;
 
 				double Q_H_ndu = 0;
@@ -472,9 +472,9 @@ namespace Regelgeving.NEN7120
             if (mResultaat != null)
             {
 				TotaalVerbruik = mResultaat.Totaal;
-				VerbruikGas = mResultaat.EP_tot_ci[EnergiedragerEnum.eGas.Index()] / 35.17;
-				VerbruikElektra = mResultaat.EP_tot_ci[EnergiedragerEnum.eElektriciteit.Index()] / Tabel5_4.f_P_del(EnergiedragerEnum.eElektriciteit) / 3.6;
-				VerbruikWarmte = mResultaat.EP_tot_ci[EnergiedragerEnum.eExternWarmte.Index()] / 1000.0;
+				VerbruikGas = mResultaat.EP_tot_ci[EnergiedragerEnum.Gas.Index()] / 35.17;
+				VerbruikElektra = mResultaat.EP_tot_ci[EnergiedragerEnum.Elektriciteit.Index()] / Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit) / 3.6;
+				VerbruikWarmte = mResultaat.EP_tot_ci[EnergiedragerEnum.ExterneWarmteLevering.Index()] / 1000.0;
 
 				double CO2Aardgas;
 				double CO2Elektriciteit;
@@ -504,9 +504,9 @@ namespace Regelgeving.NEN7120
 			if (mResultaat != null)
 			{
 				double TotaalVerbruikAll = mResultaat.Totaal;
-				double VerbruikGasAll = mResultaat.EP_tot_ci[EnergiedragerEnum.eGas.Index()] / 35.17;
-				double VerbruikElektraAll = mResultaat.EP_tot_ci[EnergiedragerEnum.eElektriciteit.Index()] / Tabel5_4.f_P_del(EnergiedragerEnum.eElektriciteit) / 3.6;
-				double VerbruikWarmteAll = mResultaat.EP_tot_ci[EnergiedragerEnum.eExternWarmte.Index()] / 1000.0;
+				double VerbruikGasAll = mResultaat.EP_tot_ci[EnergiedragerEnum.Gas.Index()] / 35.17;
+				double VerbruikElektraAll = mResultaat.EP_tot_ci[EnergiedragerEnum.Elektriciteit.Index()] / Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit) / 3.6;
+				double VerbruikWarmteAll = mResultaat.EP_tot_ci[EnergiedragerEnum.ExterneWarmteLevering.Index()] / 1000.0;
 
 				double CO2Aardgas;
 				double CO2Elektriciteit;
@@ -575,8 +575,8 @@ namespace Regelgeving.NEN7120
 			{
                 // Production is reported in kWh of delivered electricity, found by dividing out
                 // the primary factor and converting MJ to kWh.
-                ProductieEPG = mResultaat.Productie.EP_pr_EP_el / Tabel5_4.f_P_del(EnergiedragerEnum.eElektriciteit) / 3.6;
-				ProductieNietEPG = mResultaat.Productie.EP_pr_nEP_el / Tabel5_4.f_P_del(EnergiedragerEnum.eElektriciteit) / 3.6;
+                ProductieEPG = mResultaat.Productie.EP_pr_EP_el / Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit) / 3.6;
+				ProductieNietEPG = mResultaat.Productie.EP_pr_nEP_el / Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit) / 3.6;
 				opgewVertruik = ProductieEPG + ProductieNietEPG;
 			}
 			return opgewVertruik;
@@ -601,8 +601,8 @@ namespace Regelgeving.NEN7120
 			{
 				EPC = mResultaat.EPC;
 				EPtot = mResultaat.Totaal;
-				Aardgas = mResultaat.EP_tot_ci[EnergiedragerEnum.eGas.Index()] / 35.17;
-				Elektriciteit = (mResultaat.EP_tot_ci[EnergiedragerEnum.eElektriciteit.Index()] + mResultaat.E_nEPus_el - mResultaat.Productie.EP_pr_nEP_el) / Tabel5_4.f_P_del(EnergiedragerEnum.eElektriciteit) / 3.6;
+				Aardgas = mResultaat.EP_tot_ci[EnergiedragerEnum.Gas.Index()] / 35.17;
+				Elektriciteit = (mResultaat.EP_tot_ci[EnergiedragerEnum.Elektriciteit.Index()] + mResultaat.E_nEPus_el - mResultaat.Productie.EP_pr_nEP_el) / Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit) / 3.6;
 
 				double CO2Aardgas;
 				double CO2Elektriciteit;
@@ -643,9 +643,9 @@ namespace Regelgeving.NEN7120
 
 			if (mResultaat != null)
 			{
-				CO2Aardgas = mResultaat.EP_tot_ci[EnergiedragerEnum.eGas.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.eGas);
-				CO2Elektriciteit = mResultaat.EP_tot_ci[EnergiedragerEnum.eElektriciteit.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.eElektriciteit);
-				CO2ExterneWarmte = mResultaat.EP_tot_ci[EnergiedragerEnum.eExternWarmte.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.eExternWarmte);
+				CO2Aardgas = mResultaat.EP_tot_ci[EnergiedragerEnum.Gas.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.Gas);
+				CO2Elektriciteit = mResultaat.EP_tot_ci[EnergiedragerEnum.Elektriciteit.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.Elektriciteit);
+				CO2ExterneWarmte = mResultaat.EP_tot_ci[EnergiedragerEnum.ExterneWarmteLevering.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.ExterneWarmteLevering);
 			}
 			return CO2Aardgas + CO2Elektriciteit + CO2ExterneWarmte;
 		}
@@ -659,10 +659,10 @@ namespace Regelgeving.NEN7120
 
 			if (mResultaat != null)
 			{
-				CO2Aardgas = mResultaat.EP_tot_ci[EnergiedragerEnum.eGas.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.eGas);
-				CO2Elektriciteit = mResultaat.EP_tot_ci[EnergiedragerEnum.eElektriciteit.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.eElektriciteit);
-				CO2Elektriciteit_nEP = mResultaat.E_nEPus_el * Tabel5_5.K_CO2(EnergiedragerEnum.eElektriciteit);
-				CO2ExterneWarmte = mResultaat.EP_tot_ci[EnergiedragerEnum.eExternWarmte.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.eExternWarmte);
+				CO2Aardgas = mResultaat.EP_tot_ci[EnergiedragerEnum.Gas.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.Gas);
+				CO2Elektriciteit = mResultaat.EP_tot_ci[EnergiedragerEnum.Elektriciteit.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.Elektriciteit);
+				CO2Elektriciteit_nEP = mResultaat.E_nEPus_el * Tabel5_5.K_CO2(EnergiedragerEnum.Elektriciteit);
+				CO2ExterneWarmte = mResultaat.EP_tot_ci[EnergiedragerEnum.ExterneWarmteLevering.Index()] * Tabel5_5.K_CO2(EnergiedragerEnum.ExterneWarmteLevering);
 			}
 			return CO2Aardgas + CO2Elektriciteit + CO2Elektriciteit_nEP + CO2ExterneWarmte;
 		}
@@ -677,7 +677,7 @@ namespace Regelgeving.NEN7120
 
             if (mResultaat != null)
 			{
-				foreach (EnergiedragerEnum ed in Enumeratie.Energiedragers())
+				foreach (EnergiedragerEnum ed in NEN7120Data.Enumeratie.Energiedragers())
 				{
 					mResultaat.CO2_tot_ci[ed.Index()] = mResultaat.EP_tot_ci[ed.Index()] * Tabel5_5.K_CO2(ed);
 				}

@@ -506,47 +506,47 @@ namespace Regelgeving.NEN7120
             if ( rookgaskanaal.ToLower() == "afvoerloze geiser" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Afvoerloze_geiser;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "afvoerloos sfeertoestel" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Afvoerloos_sfeertoestel;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "badgeiser" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Badgeiser;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "gasboiler" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Gasboiler;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "cv ketel" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.CV_ketel;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "open haard" )
             {
-                verbrandingstoestel = VerbrandingstoestelEnum.Open_haard;
-                Brandstof = BrandstofEnum.Gas;
+                verbrandingstoestel = VerbrandingstoestelEnum.OpenHaard;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "sfeerhaard natuurlijk type 1" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Sfeerhaard_natuurlijk_type_1;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "sfeerhaard natuurlijk type 2" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Sfeerhaard_natuurlijk_type_2;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "sfeerhaard mechanisch type 2" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Sfeerhaard_mechanisch_type_2;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower().Contains( "kachel" ) )
             {
@@ -554,7 +554,7 @@ namespace Regelgeving.NEN7120
 
                 if ( rookgaskanaal.ToLower().Contains( "gas" ) )
                 {
-                    Brandstof = BrandstofEnum.Gas;
+                    Brandstof = BrandstofEnum.Aardgas;
                 }
                 else if ( rookgaskanaal.ToLower().Contains( "olie" ) )
                 {

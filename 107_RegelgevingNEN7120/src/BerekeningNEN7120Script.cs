@@ -295,7 +295,7 @@ namespace Regelgeving.NEN7120
                     // Converts the gas energy in MJ to cubic metres by dividing by 35.17 MJ per
                     // m³; for example 35170 MJ gives 1000 m³.
                     rij.Add((mResultaat.EP_tot_ci[1] / 35.17).ToString(0) + " m³");
-                    rij.Add(Tabel5_5.K_CO2(EnergiedragerEnum.Aardgas).ToString(4));
+                    rij.Add(Tabel5_5.K_CO2(EnergiedragerEnum.Gas).ToString(4));
                     rij.Add(co2_aardgas.ToString(0));
                     Rapport.NieuweTabelRij(rij);
                     // A new list is started after each added row so the next carrier, or the total
@@ -321,7 +321,7 @@ namespace Regelgeving.NEN7120
                     rij.Add(mResultaat.EP_tot_ci[4].ToString(0));
                     // Converts MJ to GJ by dividing by 1000; for example 5000 MJ is shown as 5 GJ.
                     rij.Add((mResultaat.EP_tot_ci[4] / 1000f).ToString(0) + " GJ");
-                    rij.Add(Tabel5_5.K_CO2(EnergiedragerEnum.Externe_warmtelevering).ToString(4));
+                    rij.Add(Tabel5_5.K_CO2(EnergiedragerEnum.ExterneWarmteLevering).ToString(4));
                     rij.Add(co2_warmte.ToString(0));
                     Rapport.NieuweTabelRij(rij);
                     rij = new List<string>();

@@ -112,10 +112,10 @@ namespace Regelgeving.NEN7120
             uitvoer.Aardgas.Add(gas);
 
             //per maand:
-            int H_mi_ind = mResultaat.Verwarming.E_H_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Aardgas);
-            int H_H_aux_mi_ind = mResultaat.Verwarming.E_H_aux_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Aardgas);
-            int W_mi_ind = mResultaat.Tapwater.E_W_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Aardgas);
-            int C_mi_ind = mResultaat.Koeling.E_C_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Aardgas);
+            int H_mi_ind = mResultaat.Verwarming.E_H_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Gas);
+            int H_H_aux_mi_ind = mResultaat.Verwarming.E_H_aux_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Gas);
+            int W_mi_ind = mResultaat.Tapwater.E_W_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Gas);
+            int C_mi_ind = mResultaat.Koeling.E_C_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.Gas);
 
             for (int i = 0; i < 12; i++)
             {
@@ -218,9 +218,9 @@ namespace Regelgeving.NEN7120
             uitvoer.ExterneEnergie.Add(ext);
 
             //per maand:
-            H_mi_ind = mResultaat.Verwarming.E_H_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.ExterneWarmte);
-            W_mi_ind = mResultaat.Tapwater.E_W_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.ExterneWarmte);
-            C_mi_ind = mResultaat.Koeling.E_C_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.ExterneWarmte);
+            H_mi_ind = mResultaat.Verwarming.E_H_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.ExterneWarmteLevering);
+            W_mi_ind = mResultaat.Tapwater.E_W_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.ExterneWarmteLevering);
+            C_mi_ind = mResultaat.Koeling.E_C_mi.FindIndex(x => x.Energiedrager == EnergiedragerEnum.ExterneWarmteLevering);
 
             for (int i = 0; i < 12; i++)
             {

@@ -247,7 +247,7 @@ namespace Regelgeving.NEN7120
             // MJ is converted to kWh by dividing by 3.6, then by the delivery factor for
             // electricity from Tabel5_4. For example, 3600 MJ with a factor of 2.5 shows as 400
             // kWh.
-            MaakTabelRij(projectTabel, ++r, new List<string> { "gebouwgebonden installaties", "", (epRes.EP_tot_ci[EnergiedragerEnum.Elektra.Index()] / 3.6 / Tabel5_4.f_P_del(EnergiedragerEnum.Elektra)).ToString(0), "kWh" }, cStyleRow);
+            MaakTabelRij(projectTabel, ++r, new List<string> { "gebouwgebonden installaties", "", (epRes.EP_tot_ci[EnergiedragerEnum.Elektriciteit.Index()] / 3.6 / Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit)).ToString(0), "kWh" }, cStyleRow);
             MaakTabelRij(projectTabel, ++r, new List<string> { "niet-gebouwgebonden apparatuur", "", "", "kWh" }, cStyleRow);
             MaakTabelRij(projectTabel, ++r, new List<string> { "op eigen perceel opgewekte en verbruikte elektriciteit", "", "", "kWh" }, cStyleRow);
             MaakTabelRij(projectTabel, ++r, new List<string> { "geëxporteerde elektriciteit", "", "", "kWh" }, cStyleRow);

@@ -44,7 +44,7 @@ namespace Regelgeving.NEN7120
 			{
 				// Only the first PV system is shown on the form; any further systems are ignored.
 				EPGResultaatPVSysteem pvsysteem = ResultaatEpg.Productie.PVSystemen[0];
-				cristallijn = (pvsysteem.Celtype == ZonnestroompaneelCelTypeEnum.MonoKristallijn) || (pvsysteem.Celtype == ZonnestroompaneelCelTypeEnum.PolyKristallijn);
+				cristallijn = (pvsysteem.Celtype == ZonnestroompaneelCelTypeEnum.Monokristallijn) || (pvsysteem.Celtype == ZonnestroompaneelCelTypeEnum.Multikristallijn);
 				// A cell type that is neither crystalline nor organic is classed by S_PV: above
 				// 120 it counts as crystalline, otherwise as amorphous.
 				if (!cristallijn && (pvsysteem.Celtype != ZonnestroompaneelCelTypeEnum.Organisch))

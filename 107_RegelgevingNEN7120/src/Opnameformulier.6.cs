@@ -85,7 +85,7 @@ namespace Regelgeving.NEN7120
 			// item and ePGResultaatVerwarmingOpwekker are dereferenced from here on without a null
 			// check, so this method needs at least one heating system whose generators include at
 			// least one non-additional one.
-			bool systeemType = item.SysteemType == VerwarmingssysteemEnum.Centraal && (ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Gas || ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Olie);
+			bool systeemType = item.SysteemType == VerwarmingssysteemEnum.Centraal && (ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Gas || ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Stookolie);
 			List<string> strs = new List<string>()
 			{
 				this.MaakKeuzeTekst(systeemType, "Lokale gas of oliekachel")

@@ -620,7 +620,7 @@ namespace Regelgeving.NEN7120
                     {
                         if (Maand == 1)
                         {
-                            this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.RekenfoutOpgetreden, "Ongeldig distributiesysteem voor verwarming", GeefEpgNaam(true), "Energiegebruik verwarming", SysteemId, " ", " "));
+                            this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "Ongeldig distributiesysteem voor verwarming", GeefEpgNaam(true), "Energiegebruik verwarming", SysteemId, " ", " "));
                         }
 
                         return 0;
@@ -883,7 +883,7 @@ namespace Regelgeving.NEN7120
                     }
                     else
                     {
-                        this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.RekenfoutOpgetreden, "Het opslagvatvolume voor naverwarming is even groot of groter dan het totale buffervatvolume", GeefEpgNaam(true), "Bijdrage zonne-energie", SysteemId, " ", " "));
+                        this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "Het opslagvatvolume voor naverwarming is even groot of groter dan het totale buffervatvolume", GeefEpgNaam(true), "Bijdrage zonne-energie", SysteemId, " ", " "));
                     }
 
                     double f_PVT_Htot = 1; // 14.4.6.2.3
@@ -955,7 +955,7 @@ namespace Regelgeving.NEN7120
                 }
                 else
                 {
-                    this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.RekenfoutOpgetreden, "Niet genoeg gegevens beschikbaar om de bijdrage van thermische zonne-energie volgens methode b te bepalen", GeefEpgNaam(true), "Bijdrage zonne-energie", SysteemId, " ", " "));
+                    this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "Niet genoeg gegevens beschikbaar om de bijdrage van thermische zonne-energie volgens methode b te bepalen", GeefEpgNaam(true), "Bijdrage zonne-energie", SysteemId, " ", " "));
                 }
             }
 

@@ -578,7 +578,7 @@ namespace Regelgeving.NEN7120.Xml
                 case Regelgeving.NEN7120Data.TransportEnum.Warmtepomp:
                     ret = WarmteKoudeTransportEnumeration.Warmtepomp;
                     break;
-                case Regelgeving.NEN7120Data.TransportEnum.Geen:
+                case Regelgeving.NEN7120Data.TransportEnum.geen:
                     ret = WarmteKoudeTransportEnumeration.Geen;
                     break;
             }

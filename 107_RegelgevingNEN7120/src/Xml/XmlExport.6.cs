@@ -223,7 +223,7 @@ namespace Regelgeving.NEN7120.Xml
             EnergiedragerEnumeration Resultaat = EnergiedragerEnumeration.Elektriciteit;
             switch (Brandstof)
             {
-                case BrandstofEnum.AARDGAS:
+                case BrandstofEnum.Aardgas:
                     Resultaat = EnergiedragerEnumeration.Aardgas;
                     break;
                 case BrandstofEnum.BIO:

@@ -157,18 +157,18 @@ namespace Regelgeving.NEN7120.Xml
                     switch (waterVerwarmingsToestel.Klasse)
                     {
                         case CWklasseEnum.CwKlasse0:
-                        case CWklasseEnum.CwKlasse1:
+                        case CWklasseEnum.CW1:
                             tapwaterOpwekker.CWklasse = CWKlasseEnumeration.CWKlasseCwKlasse1;
                             break;
-                        case CWklasseEnum.CwKlasse2:
+                        case CWklasseEnum.CW2:
                             tapwaterOpwekker.CWklasse = CWKlasseEnumeration.CWKlasseCwKlasse2;
                             break;
-                        case CWklasseEnum.CwKlasse3:
+                        case CWklasseEnum.CW3:
                             tapwaterOpwekker.CWklasse = CWKlasseEnumeration.CWKlasseCwKlasse3;
                             break;
-                        case CWklasseEnum.CwKlasse4:
-                        case CWklasseEnum.CwKlasse5:
-                        case CWklasseEnum.CwKlasse6:
+                        case CWklasseEnum.CW4:
+                        case CWklasseEnum.CW5:
+                        case CWklasseEnum.CW6:
                             tapwaterOpwekker.CWklasse = CWKlasseEnumeration.CWKlasseCwKlasse4;
                             break;
                     

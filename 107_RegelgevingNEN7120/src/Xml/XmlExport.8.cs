@@ -562,7 +562,7 @@ namespace Regelgeving.NEN7120.Xml
                 case ZonnestroompaneelCelTypeEnum.Amorf:
                     celtype = PaneeltypeEnum.Amorf;
                     break;
-                case ZonnestroompaneelCelTypeEnum.Polykristallijn:
+                case ZonnestroompaneelCelTypeEnum.Multikristallijn:
                     celtype = PaneeltypeEnum.Polykristallijn;
                     break;
                 case ZonnestroompaneelCelTypeEnum.Monokristallijn:
@@ -614,10 +614,10 @@ namespace Regelgeving.NEN7120.Xml
                 case OrientatieEnum.Noord:
                     orientatie = OrientatieEnumeration.N;
                     break;
-                case OrientatieEnum.Noordoost:
+                case OrientatieEnum.NoordOost:
                     orientatie = OrientatieEnumeration.NO;
                     break;
-                case OrientatieEnum.Noordwest:
+                case OrientatieEnum.NoordWest:
                     orientatie = OrientatieEnumeration.NW;
                     break;
                 case OrientatieEnum.Oost:
@@ -626,10 +626,10 @@ namespace Regelgeving.NEN7120.Xml
                 case OrientatieEnum.Zuid:
                     orientatie = OrientatieEnumeration.Z;
                     break;
-                case OrientatieEnum.Zuidoost:
+                case OrientatieEnum.ZuidOost:
                     orientatie = OrientatieEnumeration.ZO;
                     break;
-                case OrientatieEnum.Zuidwest:
+                case OrientatieEnum.ZuidWest:
                     orientatie = OrientatieEnumeration.ZW;
                     break;
                 case OrientatieEnum.West:
@@ -653,14 +653,14 @@ namespace Regelgeving.NEN7120.Xml
             EnergiedragerEnumeration ed = EnergiedragerEnumeration.warmtenet;
             switch (EnergiedragerEPG)
             {
-                case EnergiedragerEnum.Aardgas:
+                case EnergiedragerEnum.Gas:
                     ed = EnergiedragerEnumeration.aardgas;
                     break;
                 case EnergiedragerEnum.Elektriciteit:
                 case EnergiedragerEnum.HoogwaardigeElektriciteit:
                     ed = EnergiedragerEnumeration.elektriciteit;
                     break;
-                case EnergiedragerEnum.Warmtelevering:
+                case EnergiedragerEnum.ExterneWarmteLevering:
                 case EnergiedragerEnum.HoogwaardigeWarmtelevering:
                     ed = EnergiedragerEnumeration.warmtenetwerk;
                     break;

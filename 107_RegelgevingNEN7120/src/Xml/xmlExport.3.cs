@@ -58,7 +58,7 @@ namespace Regelgeving.NEN7120.Xml
                 EnergieResultatenEnergiedrager.type = EnergiedragerEnumeration.E1;
                 // This value holds the CO2 figure, computed from the produced primary electricity
                 // times the E1 CO2 factor, even though the name says PEF.
-                var PEF = resultaatEPG.Productie.EP_pr_EP_el * EnergiedragerEnum.E1.K_CO2();
+                var PEF = resultaatEPG.Productie.EP_pr_EP_el * Tabel5_5.K_CO2(EnergiedragerEnum.Elektriciteit);
                 EnergieResultatenEnergiedrager.Primair = resultaatEPG.Productie.EP_pr_EP_el.Afronden2();
                 EnergieResultatenEnergiedrager.Systeem = resultaatEPG.Productie.E_pr_us_el.Afronden2();
                 EnergieResultatenEnergiedrager.CO2 = PEF.Afronden2();
@@ -79,10 +79,10 @@ namespace Regelgeving.NEN7120.Xml
             // The totals array has one entry for every carrier in Enumeratie.Energiedragers(),
             // including carriers whose total is zero. The per-function sections below list only
             // carriers with a positive value.
-            TotaalResultaten.Energiedrager = new EnergieResultatenEnergiedrager[Enumeratie.Energiedragers().Count];
-            for (int i = 0; i < Enumeratie.Energiedragers().Count; i++)
+            TotaalResultaten.Energiedrager = new EnergieResultatenEnergiedrager[NEN7120Data.Enumeratie.Energiedragers().Count];
+            for (int i = 0; i < NEN7120Data.Enumeratie.Energiedragers().Count; i++)
             {
-                var energiedrager = Enumeratie.Energiedragers()[i];
+                var energiedrager = NEN7120Data.Enumeratie.Energiedragers()[i];
                 var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                 EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                 // Per-carrier system energy summed over heating, hot water, cooling, summer
@@ -97,7 +97,7 @@ namespace Regelgeving.NEN7120.Xml
                     resultaatEPG.Ventilatie.E_V[energiedrager.Index()] +
                     resultaatEPG.Verlichting.E_L[energiedrager.Index()];
                 // Alleen bij elektriciteit kan er sprake zijn van hulpenergie
-                if (energiedrager == EnergiedragerEnum.E1)
+                if (energiedrager == EnergiedragerEnum.Elektriciteit)
                 {
                     // Auxiliary energy is counted only under electricity (E1), so the electricity
                     // total here is the sum of all seven functions plus the summed auxiliary
@@ -107,8 +107,8 @@ namespace Regelgeving.NEN7120.Xml
                 // Primary energy is system energy times the carrier's delivered factor, and CO2 is
                 // taken from the primary value. For example, 1000 system with f_P_del 2 gives 2000
                 // primary, and with K_CO2 0.5 gives 1000 CO2.
-                var energiePrimair = energie * energiedrager.f_P_del();
-                var CO2 = energiePrimair * energiedrager.K_CO2();
+                var energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                 EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                 EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                 EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -170,15 +170,15 @@ namespace Regelgeving.NEN7120.Xml
                 // positie advances only for written entries, so the output keeps the carrier order
                 // of Enumeratie.Energiedragers() without gaps.
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Verwarming.E_H[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Verwarming.E_H[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -199,7 +199,7 @@ namespace Regelgeving.NEN7120.Xml
             primairGeheel = 0;
             // Auxiliary energy is always reported as electricity, so only the E1 entry of the
             // monthly auxiliary list is looked up.
-            EnergiedragerEnum DragerHulpenergie = EnergiedragerEnum.E1; // altijd electriciteit
+            EnergiedragerEnum DragerHulpenergie = EnergiedragerEnum.Elektriciteit; // altijd electriciteit
             var index = resultaatEPG.Verwarming.W_H_aux_mi.FindIndex(x => x.Energiedrager == DragerHulpenergie);
             if (resultaatEPG.Verwarming.W_H_aux_mi[index].Maandwaardes.Count() > 0)
             {
@@ -218,8 +218,8 @@ namespace Regelgeving.NEN7120.Xml
                     var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                     EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(DragerHulpenergie);
                     var energie = totaal;
-                    var energiePrimair = energie * DragerHulpenergie.f_P_del();
-                    var CO2 = energiePrimair * DragerHulpenergie.K_CO2();
+                    var energiePrimair = energie * Tabel5_4.f_P_del(DragerHulpenergie);
+                    var CO2 = energiePrimair * Tabel5_5.K_CO2(DragerHulpenergie);
                     EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                     EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                     EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -240,15 +240,15 @@ namespace Regelgeving.NEN7120.Xml
             {
                 WarmtapwaterResultaten.Energiedrager = new EnergieResultatenEnergiedrager[AantalDragers];
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Tapwater.E_W[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Tapwater.E_W[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -279,8 +279,8 @@ namespace Regelgeving.NEN7120.Xml
                     var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                     EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(DragerHulpenergie);
                     var energie = totaal;
-                    var energiePrimair = energie * DragerHulpenergie.f_P_del();
-                    var CO2 = energiePrimair * DragerHulpenergie.K_CO2();
+                    var energiePrimair = energie * Tabel5_4.f_P_del(DragerHulpenergie);
+                    var CO2 = energiePrimair * Tabel5_5.K_CO2(DragerHulpenergie);
                     EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                     EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                     EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -311,15 +311,15 @@ namespace Regelgeving.NEN7120.Xml
             {
                 KoelingResultaten.Energiedrager = new EnergieResultatenEnergiedrager[AantalDragers];
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Koeling.E_C[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Koeling.E_C[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -337,13 +337,13 @@ namespace Regelgeving.NEN7120.Xml
             // electricity entry. The block stays empty when the sum is not positive.
             if (resultaatEPG.Koeling.W_C_aux.Sum() > 0)
             {
-                var energieDrager = EnergiedragerEnum.E1; // hulpenergie wordt aangeduid in electriciteit
+                var energieDrager = EnergiedragerEnum.Elektriciteit; // hulpenergie wordt aangeduid in electriciteit
                 KoelingHulpenergieResultaten.Energiedrager = new EnergieResultatenEnergiedrager[1];
                 var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                 EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energieDrager);
                 var energie = resultaatEPG.Koeling.W_C_aux.Sum();
-                var energiePrimair = energie * energieDrager.f_P_del();
-                var CO2 = energiePrimair * energieDrager.K_CO2();
+                var energiePrimair = energie * Tabel5_4.f_P_del(energieDrager);
+                var CO2 = energiePrimair * Tabel5_5.K_CO2(energieDrager);
                 EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                 EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                 EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -369,15 +369,15 @@ namespace Regelgeving.NEN7120.Xml
             {
                 ZomercomfortResultaten.Energiedrager = new EnergieResultatenEnergiedrager[AantalDragers];
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Koeling.E_SC[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Koeling.E_SC[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -400,15 +400,15 @@ namespace Regelgeving.NEN7120.Xml
             {
                 BevochtigingResultaten.Energiedrager = new EnergieResultatenEnergiedrager[AantalDragers];
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Bevochtiging.E_hum[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Bevochtiging.E_hum[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -431,15 +431,15 @@ namespace Regelgeving.NEN7120.Xml
             {
                 VentilatorenResultaten.Energiedrager = new EnergieResultatenEnergiedrager[AantalDragers];
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Ventilatie.E_V[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Ventilatie.E_V[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
@@ -460,15 +460,15 @@ namespace Regelgeving.NEN7120.Xml
             {
                 VerlichtingResultaten.Energiedrager = new EnergieResultatenEnergiedrager[AantalDragers];
                 int positie = 0;
-                foreach (var energiedrager in Enumeratie.Energiedragers())
+                foreach (var energiedrager in NEN7120Data.Enumeratie.Energiedragers())
                 {
                     if (resultaatEPG.Verlichting.E_L[energiedrager.Index()] > 0)
                     {
                         var EnergieResultatenEnergiedrager = new EnergieResultatenEnergiedrager();
                         EnergieResultatenEnergiedrager.type = VertaalEnergiedrager(energiedrager);
                         double energie = resultaatEPG.Verlichting.E_L[energiedrager.Index()];
-                        double energiePrimair = energie * energiedrager.f_P_del();
-                        var CO2 = energiePrimair * energiedrager.K_CO2();
+                        double energiePrimair = energie * Tabel5_4.f_P_del(energiedrager);
+                        var CO2 = energiePrimair * Tabel5_5.K_CO2(energiedrager);
                         EnergieResultatenEnergiedrager.Primair = energiePrimair.Afronden2();
                         EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                         EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
