@@ -134,7 +134,7 @@ namespace Regelgeving.NEN1068
         /// <param name="P">De omtrek van de vloer</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>Het resultaat</returns>
-        public static double H_g_for(double A_T_fl, double U_fl, double P, RegelgevingTrace trace)
+        public static double H_g_for(double A_T_fl, double U_fl, double P, RegelgevingTrace trace = null)
         {
             double H_g_for = 0;
 
@@ -161,7 +161,7 @@ namespace Regelgeving.NEN1068
         /// <param name="D_U_for">Thermal bridge coefficient</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>Het resultaat</returns>
-        public static double H_g_for(double A_T_fl, double U_fl, double P, double A_T_bw, double U_bw, double D_U_for, RegelgevingTrace trace)
+        public static double H_g_for(double A_T_fl, double U_fl, double P, double A_T_bw, double U_bw, double D_U_for, RegelgevingTrace trace = null)
         {
             double H_g_for = 0;
 
@@ -854,7 +854,7 @@ namespace Regelgeving.NEN1068
         /// <param name="A_bf">Het oppervlak van de kruipruimtevloer excl. opgaande muren boven het gemiddelde maaiveld</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De warmtedoorgangscoefficient van de kruipruimte</returns>
-        public static double U_g(double U_bf, double A_bw, double U_bw, double A_bf, RegelgevingTrace trace)
+        public static double U_g(double U_bf, double A_bw, double U_bw, double A_bf, RegelgevingTrace trace = null)
         {
             double U_g = 0;
 
@@ -886,7 +886,7 @@ namespace Regelgeving.NEN1068
         /// <param name="d_bf_eq">Equivalente dikte van de kruipruimtebodem</param>
         /// <param name="trace">Het traceobject</param>
         /// <returns>De U waarde van de kruipruimtewand</returns>
-        public static double U_bw(double l_gr, double z, double d_bw_eq, double d_bf_eq, RegelgevingTrace trace)
+        public static double U_bw(double l_gr, double z, double d_bw_eq, double d_bf_eq, RegelgevingTrace trace = null)
         {
             double U_bw = 0;
             double ds = 0;

@@ -19,7 +19,7 @@ namespace Regelgeving.NEN7120
         /// value derived from dwelling type, roof, storey and construction year, and false is
         /// returned.
         /// </summary>
-        private bool Bepaal_q_v10_spec(Guid RekenzoneId, Regelgeving.NEN8088.WoningtypeEnum Uitvoering, Regelgeving.NEN8088.DaktypeEnum Dak, Regelgeving.NEN8088.VerdiepingEnum Verdieping, int Bouwjaar, out double q_v10_spec, RegelgevingTrace Trace)
+        private bool Bepaal_q_v10_spec(Guid RekenzoneId, Regelgeving.NEN8088.WoningtypeEnum Uitvoering, Regelgeving.NEN8088.DaktypeEnum Dak, Regelgeving.NEN8088.VerdiepingEnum Verdieping, int Bouwjaar, out double q_v10_spec, RegelgevingTrace Trace = null)
         {
             q_v10_spec = 0;
             RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, RekenzoneId, "specifieke luchtdoorlatendheid", out q_v10_spec, null);

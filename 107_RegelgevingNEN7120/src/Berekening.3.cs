@@ -703,7 +703,7 @@ namespace Regelgeving.NEN7120
         /// calling twice for the same month counts double. Shading factors are written back to the
         /// items as a side effect.
         /// </summary>
-        private double Bereken_Som_F_sol(List<EPGDaglichtopening> Daglichtopeningen, List<EPGConstructie> Constructies, int Maand, bool Koeling, bool Utiliteit, bool Serre, double AandeelTransparant, double f_zonwering, bool ResultaatBewaren, RegelgevingTrace Trace)
+        private double Bereken_Som_F_sol(List<EPGDaglichtopening> Daglichtopeningen, List<EPGConstructie> Constructies, int Maand, bool Koeling, bool Utiliteit, bool Serre, double AandeelTransparant, double f_zonwering, bool ResultaatBewaren, RegelgevingTrace Trace = null)
         {
             // In Ezie mode cooling is computed with the heating path by recursion, so cooling
             // results are written into the heating arrays when results are saved.

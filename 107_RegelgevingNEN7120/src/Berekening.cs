@@ -335,7 +335,7 @@ namespace Regelgeving.NEN7120
 		/// and no non-residential area. It depends on the results of VoldoetEPC already being in
 		/// mResultaat.
 		/// </summary>
-		public Boolean BepaalBengIndicatoren(out double Beng1, out double Beng2, out double Beng3, RegelgevingTrace Trace)
+		public Boolean BepaalBengIndicatoren(out double Beng1, out double Beng2, out double Beng3, RegelgevingTrace Trace = null)
 		{
 			Beng1 = 0;
 			Beng2 = 0;

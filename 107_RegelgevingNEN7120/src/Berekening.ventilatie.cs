@@ -797,7 +797,7 @@ namespace Regelgeving.NEN7120
             return luchtdichtheidsklasse;
         }
 
-        private double Bereken_q_ve_inf( Guid RekenzoneId, VentilatiesysteemEnum Systeem, out bool Meerlaags, RegelgevingTrace Trace )
+        private double Bereken_q_ve_inf( Guid RekenzoneId, VentilatiesysteemEnum Systeem, out bool Meerlaags, RegelgevingTrace Trace = null )
         {
             double q_ve_inf = 0.0;
 

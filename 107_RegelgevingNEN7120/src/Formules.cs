@@ -959,7 +959,7 @@ namespace Regelgeving.NEN7120
         /// <param name="F_int"></param>
         /// <param name="t"></param>
         /// <returns></returns>
-        public static double Q_int(double F_int, double t, RegelgevingTrace trace)
+        public static double Q_int(double F_int, double t, RegelgevingTrace trace = null)
         {
             double result = F_int * t;
             if (trace != null)
@@ -1682,7 +1682,7 @@ namespace Regelgeving.NEN7120
         /// <param name="D_m"></param>
         /// <param name="A_g_zi"></param>
         /// <returns></returns>
-        public static double C_m(double D_m, double A_g_zi, RegelgevingTrace trace)
+        public static double C_m(double D_m, double A_g_zi, RegelgevingTrace trace = null)
         {
             double result = D_m * A_g_zi;
             if (trace != null)
