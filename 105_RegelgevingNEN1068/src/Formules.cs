@@ -101,7 +101,7 @@ namespace Regelgeving.NEN1068
         /// <param name="R_se"></param>
         /// <param name="trace"></param>
         /// <returns></returns>
-        public static double U(double Rc, double R_si, double R_se, RegelgevingTrace trace)
+        public static double U(double Rc, double R_si, double R_se, RegelgevingTrace trace = null)
         {
             double U = 0d;
 
@@ -233,7 +233,7 @@ namespace Regelgeving.NEN1068
         /// <param name="R_se"></param>
         /// <param name="trace"></param>
         /// <returns></returns>
-        public static double U_vlgr_U(double U_vl, double h_kr, double R_se, RegelgevingTrace trace)
+        public static double U_vlgr_U(double U_vl, double h_kr, double R_se, RegelgevingTrace trace = null)
         {
             double U = 0d;
 

@@ -675,7 +675,7 @@ namespace Regelgeving.NEN7120
             else
             {
                 // Without NEN 1068 2012, the older formula is used and no rounding is applied.
-                U = Formules.U(Rc, Rsi, Rse);
+                U = NEN1068.Formules.U(Rc, Rsi, Rse);
             }
             return U;
         }

@@ -176,8 +176,8 @@ namespace Regelgeving.NEN7120{
 					Vloer.Rsi=0.13;
 					Vloer.Rse=0.13;
 				}
-				Vloer.Umidden=Formules.U(Rc, Vloer.Rsi, Vloer.Rse);
-				Vloer.Uvl_gr=Formules.U_vlgr_U(Vloer.Umidden, dKruipruimte, Vloer.Rse);
+				Vloer.Umidden=NEN1068.Formules.U(Rc, Vloer.Rsi, Vloer.Rse);
+				Vloer.Uvl_gr=NEN1068.Formules.U_vlgr_U(Vloer.Umidden, dKruipruimte, Vloer.Rse);
 			}
 			Vloer.Rc=Rc;
 
@@ -354,7 +354,7 @@ namespace Regelgeving.NEN7120{
 							RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, OnderdeelIds[j], "U-waarde", out paU);
 						}
 						if(paU<=0){
-							paU=Formules.U(Rc_paneel, Rsi, Rse);
+							paU=NEN1068.Formules.U(Rc_paneel, Rsi, Rse);
 						}
 						if (paU>U_paneel){
 							U_paneel=paU;
@@ -378,7 +378,7 @@ namespace Regelgeving.NEN7120{
 							RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, OnderdeelIds[j], "U-waarde", out dU);
 						}
 						if (dU<=0){
-							dU=Formules.U(Rc_deur, Rsi, Rse);
+							dU=NEN1068.Formules.U(Rc_deur, Rsi, Rse);
 						}
 						if (dU>U_deur){
 							U_deur=dU;

@@ -186,7 +186,7 @@ namespace Regelgeving.NEN7120
               }
               if (mU <= 0 && mRcPaneel > 0)
               {
-                mU = Formules.U(mRcPaneel, mRsi, mRso, null);
+                mU = NEN1068.Formules.U(mRcPaneel, mRsi, mRso, null);
               }
               if (mU > mUgrensPaneel)
               {
@@ -221,7 +221,7 @@ namespace Regelgeving.NEN7120
               }
               if (mU <= 0 && mRcDeur > 0)
               {
-                mU = Formules.U(mRcDeur, mRsi, mRso, null);
+                mU = NEN1068.Formules.U(mRcDeur, mRsi, mRso, null);
               }
               if (mU > mUgrensDeur)
               {

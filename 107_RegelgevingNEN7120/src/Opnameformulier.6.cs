@@ -649,14 +649,14 @@ namespace Regelgeving.NEN7120
 			TabelInhoud.Cellen.RemoveAt( Rij, 0);
 		}
 
-		private string MaakKeuzeTekst( bool Aangevinkt,  string Tekst)
+		private string MaakKeuzeTekst( bool Aangevinkt,  string Tekst = null)
 		{
 			// A filled circle means ticked and an open circle unticked; the space is left out for
 			// blank text, so the result is just the symbol.
 			return string.Format("{0}{1}{2}", (Aangevinkt ? "●" : "○"), (string.IsNullOrWhiteSpace(Tekst) ? "" : " "), Tekst);
 		}
 
-		private void ZetOpmaakTabelRij( TabelElement Tabel,  int Rij,  TabelCelStijl StijlHeader,  TabelCelStijl StijlKolom1,  TabelCelStijl StijlKolom2,  TabelCelStijl StijlKolom3)
+		private void ZetOpmaakTabelRij( TabelElement Tabel,  int Rij,  TabelCelStijl StijlHeader,  TabelCelStijl StijlKolom1,  TabelCelStijl StijlKolom2,  TabelCelStijl StijlKolom3 = null)
 		{
 			// Row count guards the column index here, not the column count, so a table needs more
 			// rows than the highest column that is styled.
