@@ -172,8 +172,8 @@ namespace Regelgeving.NEN7120
 
         public static BouwtypeEnum VanStringNaarBouwtype(String BouwtypeStr)
         {
-            BouwtypeEnum Bouwtype = BouwtypeEnum.NietBepaalbaar;
-            if (BouwtypeStr == "traditioneel gemengd zwaar") Bouwtype = BouwtypeEnum.TraditioneelGeemndZwaar;
+            BouwtypeEnum Bouwtype = BouwtypeEnum.Onbekend;
+            if (BouwtypeStr == "traditioneel gemengd zwaar") Bouwtype = BouwtypeEnum.TraditioneelGemengdZwaar;
             else if (BouwtypeStr == "gemengd licht") Bouwtype = BouwtypeEnum.GemengdLicht;
             else if (BouwtypeStr == "volledig houtskeletbouw") Bouwtype = BouwtypeEnum.VolledigHoutskeletbouw;
             return Bouwtype;

@@ -133,7 +133,7 @@ namespace Regelgeving.NEN7120
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(this.Gebouwmodel, PaneelIds[iPaneel], "hellingshoek", out HellingZonnestraling);
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(this.Gebouwmodel, PaneelIds[iPaneel], "geïntegreerd", out isGeintegreerd);
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(this.Gebouwmodel, PaneelIds[iPaneel], "uitvoering", out UitvoeringIntegratie);
-                    OrientatieEnum OrientatieTeGebruiken = Enumeratie.VanStringNaarOrientatie(OrientatieZonnestraling);
+                    OrientatieEnum OrientatieTeGebruiken = Regelgeving.Enumeratie.VanStringNaarOrientatie(OrientatieZonnestraling);
 
                     // controleer aantal en bepaal totale apertuuroppervlakte
                     if (StuksPerPaneel > 1)

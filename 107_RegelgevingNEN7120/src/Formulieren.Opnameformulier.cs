@@ -130,11 +130,11 @@ namespace Regelgeving.NEN7120
 			MaakTabelRij(TabelAlgVlakdelen, RijNummer++, "Renovatiejaar", mProjectGegevens.GebouwGegevens.Renovatiejaar);
 			// The first column spans the three construction-type options. Other Bouwtype values
 			// leave all three unmarked.
-			MaakTabelRij(TabelAlgVlakdelen, RijNummer, "Opname: Bouwtype", MaakKeuzeTekst(Rekenzone.Bouwtype == BouwtypeEnum.Zwaar, "Traditioneel/gemengd zwaar"));
+			MaakTabelRij(TabelAlgVlakdelen, RijNummer, "Opname: Bouwtype", MaakKeuzeTekst(Rekenzone.Bouwtype == NEN7120Data.BouwtypeEnum.TraditioneelGemengdZwaar, "Traditioneel/gemengd zwaar"));
 			TabelAlgVlakdelen.Cellen[RijNummer, 0].RowSpan = 3;
 			RijNummer++;
-			MaakTabelRij(TabelAlgVlakdelen, RijNummer++, "", MaakKeuzeTekst(Rekenzone.Bouwtype == BouwtypeEnum.GemengdLicht, "Gemengd licht"));
-			MaakTabelRij(TabelAlgVlakdelen, RijNummer++, "", MaakKeuzeTekst(Rekenzone.Bouwtype == BouwtypeEnum.HoutskeletHuis, "Volledig houtskelet"));
+			MaakTabelRij(TabelAlgVlakdelen, RijNummer++, "", MaakKeuzeTekst(Rekenzone.Bouwtype == NEN7120Data.BouwtypeEnum.GemengdLicht, "Gemengd licht"));
+			MaakTabelRij(TabelAlgVlakdelen, RijNummer++, "", MaakKeuzeTekst(Rekenzone.Bouwtype == NEN7120Data.BouwtypeEnum.VolledigHoutskeletbouw, "Volledig houtskelet"));
 
 			// Types 4 through 8 count as apartments here, so type 6 is included too.
 			var iAppartement =
