@@ -32,7 +32,7 @@ namespace Regelgeving.NEN7120
         /// <returns>Wat is de aanwezigheid van isolatie (wel = 1, niet = 0, onbekend = -1).</returns>
         private IsolatieAanwezigEnum BepaalAanwezigheidIsolatie(Guid BouwdeelId, out double IsolatieDikte, out Boolean Luchtspouw)
         {
-            IsolatieAanwezigEnum IsolatieAanwezig = IsolatieAanwezigEnum.NietBekend;
+            IsolatieAanwezigEnum IsolatieAanwezig = IsolatieAanwezigEnum.Onbekend;
             IsolatieDikte = 0;
             Luchtspouw = false;
 
@@ -50,7 +50,7 @@ namespace Regelgeving.NEN7120
             {
                 // The result becomes Niet only when there is at least one part to inspect. A
                 // building part without parts or sub-instances keeps NietBekend.
-                IsolatieAanwezig = IsolatieAanwezigEnum.Niet;
+                IsolatieAanwezig = IsolatieAanwezigEnum.Nee;
                 foreach (Guid OnderdeelId in OnderdelenLijst)
                 {
                     if (RegelgevingDataExtractor.IsIsolatie(Gebouwmodel, OnderdeelId))
@@ -62,7 +62,7 @@ namespace Regelgeving.NEN7120
                         // holding the value from the last one visited.
                         if (IsolatieDikte > 0.0 + 1.1)
                         {
-                            IsolatieAanwezig = IsolatieAanwezigEnum.Wel;
+                            IsolatieAanwezig = IsolatieAanwezigEnum.Ja;
                         }
                         else
                         {

@@ -269,7 +269,7 @@ namespace Regelgeving.NEN7120
       if (mUkozijn > 1.65)
       {
         string mOmschrijving = "De U-waarde van kozijn " + mInstantieNaam + " is hoger dan de maximaal toegestane waarde";
-        mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuren, mOmschrijving, GeefEpgNaam(true), "Algemeen", BouwdeelId, 1.65.ToString(2), mUkozijn.ToString(2)));
+        mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, mOmschrijving, GeefEpgNaam(true), "Algemeen", BouwdeelId, 1.65.ToString(2), mUkozijn.ToString(2)));
       }
 
       // Sum of all counted areas. The remaining frame area, gross minus this sum, is shared over

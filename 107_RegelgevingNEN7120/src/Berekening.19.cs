@@ -467,7 +467,7 @@ namespace Regelgeving.NEN7120
                 else
                 {
                     // Vrijstaande houtkachel
-                    Toestel = BioToestelTypeEnum.VrijstaandeKachel;
+                    Toestel = BioToestelTypeEnum.VrijstaandeHoutkachel;
                 }
             }
             else if (verwarming.ToLower() == "pelletkachel")
@@ -477,7 +477,7 @@ namespace Regelgeving.NEN7120
             else if (verwarming.ToLower().Contains("accumulerend toestel"))
             {
                 // accumulerende kachel
-                Toestel = BioToestelTypeEnum.AccumulerendeKachel;
+                Toestel = BioToestelTypeEnum.AccumulerendToestel;
             }
             else if(Warmtetransport.ToLower().Contains("automatisch"))
             {
@@ -509,7 +509,7 @@ namespace Regelgeving.NEN7120
             if (nominaalvermogen <= 0)
             {
                 string opmerking = "Het nominale vermogen kan niet bepaald worden";
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Invoer_ontbreekt_verplicht, opmerking, GeefEpgNaam(true), "Hulpgebruik verwarming",
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, opmerking, GeefEpgNaam(true), "Hulpgebruik verwarming",
                     OpwekkerId, " ", " "));
             }
             return nominaalvermogen;

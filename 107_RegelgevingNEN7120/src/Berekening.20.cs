@@ -384,7 +384,7 @@ namespace Regelgeving.NEN7120
 			}
 			else if (Bediening.ToLower().Contains("winddruksturing toevoer"))
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
 				RegelingAfvoer = VentilatieregelsysteemEnum.Geen;
 				// "<= 10" must be tested before "<= 1", because a text containing "<= 10" also
 				// contains "<= 1". These comparisons use the original text, not the lower-cased
@@ -427,8 +427,8 @@ namespace Regelgeving.NEN7120
 			}
 			else if (Bediening.ToLower() == "tijdsturing toe- en afvoer")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
-				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
+				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 			}
 			else if (Bediening.ToLower() == "tijdsturing")
 			{
@@ -436,40 +436,40 @@ namespace Regelgeving.NEN7120
 				// side.
 				if (Systeem == VentilatiesysteemEnum.MechToevoerNatAfvoer)
 				{
-					RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
+					RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 					RegelingAfvoer = VentilatieregelsysteemEnum.Geen;
 				}
 				else if (Systeem == VentilatiesysteemEnum.NatToevoerMechAfvoer)
 				{
 					RegelingToevoer = VentilatieregelsysteemEnum.Geen;
-					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 				}
 				else
 				{
-					RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
-					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+					RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
+					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 				}
 			}
 			else if (Bediening.ToLower() == "winddruk(toevoer)sturing met tijdsturing afvoer")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
-				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
+				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 			}
 			else if (Bediening.ToLower() == "winddruk(toevoer)sturing met co2-sturing afvoer per vr")
 			{
 				// NAT2012, per verblijfsruimte
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
 				RegelingAfvoer = VentilatieregelsysteemEnum.VentilatieGedragAanwezigheid;
 			}
 			else if (Bediening.ToLower() == "winddruk(toevoer)sturing met co2-sturing afvoer")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
 				RegelingAfvoer = VentilatieregelsysteemEnum.VentilatieGedragGebruik;
 			}
 			else if (Bediening.ToLower() == "tijdsturing (2 of meer zones)")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
-				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
+				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 				Zonering = true;
 			}
 			else if (Bediening.ToLower() == "co2-sturing (2 of meer zones)" || Bediening.ToLower() == "c02-sturing (2 of meer zones)")

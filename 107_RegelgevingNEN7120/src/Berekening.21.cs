@@ -163,10 +163,10 @@ namespace Regelgeving.NEN7120
         public static LuchtdichtheidsklasseEnum VanStringNaarLuchtdichtheidsklasse(String LuchtdichtheidsklasseStr)
         {
             LuchtdichtheidsklasseEnum Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.NietBepaalbaar;
-            if (LuchtdichtheidsklasseStr == "A") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.A;
-            else if (LuchtdichtheidsklasseStr == "B") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.B;
-            else if (LuchtdichtheidsklasseStr == "C") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.C;
-            else if (LuchtdichtheidsklasseStr == "D") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.D;
+            if (LuchtdichtheidsklasseStr == "A") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.KlasseA;
+            else if (LuchtdichtheidsklasseStr == "B") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.KlasseB;
+            else if (LuchtdichtheidsklasseStr == "C") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.KlasseC;
+            else if (LuchtdichtheidsklasseStr == "D") Luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.KlasseD;
             return Luchtdichtheidsklasse;
         }
 
@@ -183,11 +183,11 @@ namespace Regelgeving.NEN7120
         {
             RegelsysteemVerlichtingEnum Regelsysteem = RegelsysteemVerlichtingEnum.Onbekend;
             // Both spellings are accepted as the same switch type.
-            if (RegelStr == "veegpulsschakeling" || RegelStr == "veegvulsschakeling") Regelsysteem = RegelsysteemVerlichtingEnum.Veegvulsschakeling;
-            else if (RegelStr == "veegpulsschakeling met daglichtregeling") Regelsysteem= RegelsysteemVerlichtingEnum.VeegvulsschakelingDaglichtregeling;
+            if (RegelStr == "veegpulsschakeling" || RegelStr == "veegvulsschakeling") Regelsysteem = RegelsysteemVerlichtingEnum.Veegpulsschakeling;
+            else if (RegelStr == "veegpulsschakeling met daglichtregeling") Regelsysteem= RegelsysteemVerlichtingEnum.VeegpulsschakelingInCombinatieMetDaglichtschakeling;
             else if (RegelStr == "daglichtschakeling") Regelsysteem = RegelsysteemVerlichtingEnum.Daglichtschakeling;
             else if (RegelStr == "vertrekschakeling") Regelsysteem = RegelsysteemVerlichtingEnum.Vertrekschakeling;
-            else if (RegelStr == "vetrekschakeling met aparte gevelzone schakeling" || RegelStr=="vertrekschakeling met aparte gevelzone schakeling") Regelsysteem = RegelsysteemVerlichtingEnum.VertrekschakelingAparteGevelzoneschakeling;
+            else if (RegelStr == "vetrekschakeling met aparte gevelzone schakeling" || RegelStr=="vertrekschakeling met aparte gevelzone schakeling") Regelsysteem = RegelsysteemVerlichtingEnum.VertrekschakelingGevelzoneAfzonderlijk;
             else if (RegelStr == "centraal aan/uit") Regelsysteem = RegelsysteemVerlichtingEnum.CentraalAanUit;
             return Regelsysteem;
         }

@@ -102,7 +102,7 @@ namespace Regelgeving.NEN7120
                         // back to 0.
                         if (Q_prod_nren_spec < 0)
                         {
-                            RegelgevingValidatieItem item = new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeur, "De jaarlijkse bruto warmtebehoefte is te groot voor de gekozen warmtepomp", GeefEpgNaam(true), "Opwekkingsrendement warm tapwater", PreferentId);
+                            RegelgevingValidatieItem item = new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, "De jaarlijkse bruto warmtebehoefte is te groot voor de gekozen warmtepomp", GeefEpgNaam(true), "Opwekkingsrendement warm tapwater", PreferentId);
                             mOpmerkingen.Items.Add(item);
                             Q_prod_nren_spec = 0;
                         }

@@ -315,7 +315,7 @@ namespace Regelgeving.NEN7120
                             {
                                 // For housing, only air, ground and water sources get a table
                                 // value. Any other source leaves n_gen at 0.
-                                if (warmtebron == WarmtepompTypeEnum.LuchtAlsBron || warmtebron == WarmtepompTypeEnum.BodemAlsBron || warmtebron == WarmtepompTypeEnum.WaterAlsBron)
+                                if (warmtebron == WarmtepompTypeEnum.Buitenlucht || warmtebron == WarmtepompTypeEnum.Bodem || warmtebron == WarmtepompTypeEnum.WaterAlsBron)
                                 {
                                     //woningbouw
                                     bool warmtepompkeur_certificaat = false;
@@ -449,7 +449,7 @@ namespace Regelgeving.NEN7120
 
                     var opmerking = "Voor onderbouwing van het opwekkingsrendement verwarming is een gelijkwaardigheidsverklaring nodig";
                     var opmerkingItem = new RegelgevingValidatieItem(
-                        ValidatieResultaatEnum.Melding,
+                        ValidatieResultaatEnum.Informatie,
                         opmerking,
                         GeefEpgNaam(),
                         "Opwekkingsrendement verwarming",
@@ -502,7 +502,7 @@ namespace Regelgeving.NEN7120
 
                 var opmerking = "Voor onderbouwing van het opwekkingsrendement verwarming is een gelijkwaardigheidsverklaring nodig";
                 var opmerkingItem = new RegelgevingValidatieItem(
-                    ValidatieResultaatEnum.Melding,
+                    ValidatieResultaatEnum.Informatie,
                     opmerking,
                     GeefEpgNaam(),
                     "Opwekkingsrendement verwarming",

@@ -815,13 +815,13 @@ namespace Regelgeving.NEN7120
 
             // Any floor type other than single-storey counts as multi-storey. The floor type is
             // then reset by whether the zone has floors.
-            Meerlaags = (verdiepingType != VerdiepingEnum.Eenlaags);
+            Meerlaags = (verdiepingType != VerdiepingEnum.Enkellaags);
 
             if ( Meerlaags )
             {
                 if ( mRekenzones[RekenzoneId].Vloeren.Count > 0 )
                 {
-                    verdiepingType = VerdiepingEnum.Tussenverdieping;
+                    verdiepingType = VerdiepingEnum.Tussen;
                 }
                 else
                 {

@@ -550,14 +550,14 @@ namespace Regelgeving.NEN7120
                 }
                 else
                 {
-                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuring,
+                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                                                                         "Het toelaatbare karakteristieke energiegebruik kan niet bepaald worden",
                                                                          GeefEpgNaam(true),EPNAAM, null, " ", " ", TOTAALNAAM));
                 }
             }
             else
             {
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuring,
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                                                                     "Er zijn geen gebruiksfuncties aangegeven",
                                                                     GeefEpgNaam(true),EPNAAM, null, " ", " "));
             }
@@ -804,7 +804,7 @@ namespace Regelgeving.NEN7120
                     }
                     else
                     {
-                        tempOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuring,
+                        tempOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                             "Onvoldoende gegevens bekend om aantal PV-panelen uit te rekenen", GeefEpgNaam(true),EPNAAM, null, " ", " ", TOTAALNAAM));
                     }
 
@@ -874,7 +874,7 @@ namespace Regelgeving.NEN7120
                         // next to it.
                         if (E_P_del / E_P_adm_tot_nb > 1)
                         {
-                            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuring,
+                            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                                                                                 "De EPC voldoet niet aan de eis uit het Bouwbesluit", GeefEpgNaam(true),EPCNAAM, null, EPCReq.ToString(2), 
                                                                                 EPCuSI.AfrondenNaarBovenMetTolerantie(2, cTolerantie).ToString(2), EPCfunctie, cArtikelNr));
                         }
@@ -898,14 +898,14 @@ namespace Regelgeving.NEN7120
                 }
                 else
                 {
-                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuring,
+                    mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                                                                         "Het toelaatbare karakteristieke energiegebruik kan niet bepaald worden",
                                                                          GeefEpgNaam(true),EPNAAM, null, " ", " ", TOTAALNAAM));
                 }
             }
             else
             {
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Afkeuring,
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout,
                                                                     "Er zijn geen gebruiksfuncties aangegeven",
                                                                     GeefEpgNaam(true),EPNAAM, null, " ", " "));
             }

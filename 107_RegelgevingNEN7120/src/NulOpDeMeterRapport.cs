@@ -29,9 +29,9 @@ namespace Regelgeving.NEN7120
         private static Eenheid cNulMM = new Eenheid(0, EenheidTypeEnum.Mm);
         private static Eenheid cVijfMM = new Eenheid(5, EenheidTypeEnum.Mm);
         private static Eenheid cTienMM = new Eenheid(10, EenheidTypeEnum.Mm);
-        private TabelCelStijl cCelStijlHeader = new TabelCelStijl(CelStijlUitlijningHorizontaalEnum.Links, CelStijlUitlijningVerticaalEnum.Gecentreerd, cNulMM);
-        private TabelCelStijl cCelStijlLinks = new TabelCelStijl(CelStijlUitlijningHorizontaalEnum.Links, CelStijlUitlijningVerticaalEnum.Gecentreerd, cNulMM);
-        private TabelCelStijl cCelStijlRechts = new TabelCelStijl(CelStijlUitlijningHorizontaalEnum.Rechts, CelStijlUitlijningVerticaalEnum.Gecentreerd, cNulMM);
+        private TabelCelStijl cCelStijlHeader = new TabelCelStijl(CelStijlUitlijningHorizontaalEnum.Links, CelStijlUitlijningVerticaalEnum.Midden, cNulMM);
+        private TabelCelStijl cCelStijlLinks = new TabelCelStijl(CelStijlUitlijningHorizontaalEnum.Links, CelStijlUitlijningVerticaalEnum.Midden, cNulMM);
+        private TabelCelStijl cCelStijlRechts = new TabelCelStijl(CelStijlUitlijningHorizontaalEnum.Rechts, CelStijlUitlijningVerticaalEnum.Midden, cNulMM);
 
         public NulOpDeMeterRapport()
         {

@@ -174,12 +174,12 @@ namespace Regelgeving.NEN7120
                 }
 
                 mTabel.Cellen[mHuidigeRij, 0].Inhoud = new TekstElement(mOpening.Naam, cFontStandaardKlein);
-                mTabel.Cellen[mHuidigeRij, 1].Inhoud = new TekstElement(MaakKeuzeTekst(mRuimteLeefvertrek), cFontStandaard, HorizontaleUitlijningEnum.Center);
-                mTabel.Cellen[mHuidigeRij, 2].Inhoud = new TekstElement(MaakKeuzeTekst(mRuimteSlaapvertrek), cFontStandaard, HorizontaleUitlijningEnum.Center);
-                mTabel.Cellen[mHuidigeRij, 3].Inhoud = new TekstElement(MaakKeuzeTekst(!mRuimteLeefvertrek && !mRuimteSlaapvertrek), cFontStandaard, HorizontaleUitlijningEnum.Center);
-                mTabel.Cellen[mHuidigeRij, 1].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Center;
-                mTabel.Cellen[mHuidigeRij, 2].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Center;
-                mTabel.Cellen[mHuidigeRij, 3].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Center;
+                mTabel.Cellen[mHuidigeRij, 1].Inhoud = new TekstElement(MaakKeuzeTekst(mRuimteLeefvertrek), cFontStandaard, HorizontaleUitlijningEnum.Midden);
+                mTabel.Cellen[mHuidigeRij, 2].Inhoud = new TekstElement(MaakKeuzeTekst(mRuimteSlaapvertrek), cFontStandaard, HorizontaleUitlijningEnum.Midden);
+                mTabel.Cellen[mHuidigeRij, 3].Inhoud = new TekstElement(MaakKeuzeTekst(!mRuimteLeefvertrek && !mRuimteSlaapvertrek), cFontStandaard, HorizontaleUitlijningEnum.Midden);
+                mTabel.Cellen[mHuidigeRij, 1].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Midden;
+                mTabel.Cellen[mHuidigeRij, 2].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Midden;
+                mTabel.Cellen[mHuidigeRij, 3].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Midden;
                 mTabel.Cellen[mHuidigeRij, 1].Stijl.UitlijningVerticaal = CelStijlUitlijningVerticaalEnum.Middle;
                 mTabel.Cellen[mHuidigeRij, 2].Stijl.UitlijningVerticaal = CelStijlUitlijningVerticaalEnum.Middle;
                 mTabel.Cellen[mHuidigeRij, 3].Stijl.UitlijningVerticaal = CelStijlUitlijningVerticaalEnum.Middle;
@@ -209,12 +209,12 @@ namespace Regelgeving.NEN7120
                 // A single space rather than an empty string is used in the name column, in line
                 // with the other blank cells on the form.
                 mTabel.Cellen[mHuidigeRij, 0].Inhoud = new TekstElement(" ", cFontStandaardKlein);
-                mTabel.Cellen[mHuidigeRij, 1].Inhoud = new TekstElement(MaakKeuzeTekst(false), cFontStandaard, HorizontaleUitlijningEnum.Center);
-                mTabel.Cellen[mHuidigeRij, 2].Inhoud = new TekstElement(MaakKeuzeTekst(false), cFontStandaard, HorizontaleUitlijningEnum.Center);
-                mTabel.Cellen[mHuidigeRij, 3].Inhoud = new TekstElement(MaakKeuzeTekst(false), cFontStandaard, HorizontaleUitlijningEnum.Center);
-                mTabel.Cellen[mHuidigeRij, 1].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Center;
-                mTabel.Cellen[mHuidigeRij, 2].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Center;
-                mTabel.Cellen[mHuidigeRij, 3].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Center;
+                mTabel.Cellen[mHuidigeRij, 1].Inhoud = new TekstElement(MaakKeuzeTekst(false), cFontStandaard, HorizontaleUitlijningEnum.Midden);
+                mTabel.Cellen[mHuidigeRij, 2].Inhoud = new TekstElement(MaakKeuzeTekst(false), cFontStandaard, HorizontaleUitlijningEnum.Midden);
+                mTabel.Cellen[mHuidigeRij, 3].Inhoud = new TekstElement(MaakKeuzeTekst(false), cFontStandaard, HorizontaleUitlijningEnum.Midden);
+                mTabel.Cellen[mHuidigeRij, 1].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Midden;
+                mTabel.Cellen[mHuidigeRij, 2].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Midden;
+                mTabel.Cellen[mHuidigeRij, 3].Stijl.UitlijningHorizontaal = CelStijlUitlijningHorizontaalEnum.Midden;
                 mTabel.Cellen[mHuidigeRij, 1].Stijl.UitlijningVerticaal = CelStijlUitlijningVerticaalEnum.Middle;
                 mTabel.Cellen[mHuidigeRij, 2].Stijl.UitlijningVerticaal = CelStijlUitlijningVerticaalEnum.Middle;
                 mTabel.Cellen[mHuidigeRij, 3].Stijl.UitlijningVerticaal = CelStijlUitlijningVerticaalEnum.Middle;

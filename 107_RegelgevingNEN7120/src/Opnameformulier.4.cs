@@ -185,10 +185,10 @@ namespace Regelgeving.NEN7120
 			var titel = new TekstElement("Ventilatie type", cFontKop3);
 			MaakTabelRij(tabel, rij++, titel);
 			// A1 and A2 split natural ventilation on whether supply is wind-pressure controlled.
-			bool keuze = ventsysteem == VentilatiesysteemEnum.Natuurlijk && toevoerregelsysteem != VentilatieregelsysteemEnum.Winddruk;
+			bool keuze = ventsysteem == VentilatiesysteemEnum.Natuurlijk && toevoerregelsysteem != VentilatieregelsysteemEnum.Winddrukgestuurd;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "A1 Volledig natuurlijke ventilatie") }, stijlVeld, cFontStandaardExtraKlein);
-			keuze = ventsysteem == VentilatiesysteemEnum.Natuurlijk && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddruk;
+			keuze = ventsysteem == VentilatiesysteemEnum.Natuurlijk && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddrukgestuurd;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "A2 Volledig natuurlijke ventilatie met winddruk gestuurde toevoer roosters") }, stijlVeld,
 					cFontStandaardExtraKlein);
@@ -206,7 +206,7 @@ namespace Regelgeving.NEN7120
 			// last data row. The year bands below then follow in rows as <= 1980, 1980–1985,
 			// 1985–1990, 1990–1998 and > 1998.
 			tabel.Cellen[rij - 1, 1].RowSpan = 8;
-			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.Tijd);
+			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.Tijdgestuurd);
 			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar > 1980 && laagsteBouwjaar <= 1985;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "C3 Natuurlijke toever/mechanische afvoer, tijdsturing"),
@@ -218,7 +218,7 @@ namespace Regelgeving.NEN7120
 			// column, so those rows must pass "" placeholders in those positions.
 			tabel.Cellen[rij - 1, 3].RowSpan = 7;
 			tabel.Cellen[rij - 1, 4].RowSpan = 2;
-			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.CO2 || afvoerregelsysteem == VentilatieregelsysteemEnum.RF);
+			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.CO2gestuurd || afvoerregelsysteem == VentilatieregelsysteemEnum.RF);
 			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar > 1985 && laagsteBouwjaar <= 1990;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "C4 Natuurlijke toever/mechanische afvoer, CO2-sturing"),
@@ -256,7 +256,7 @@ namespace Regelgeving.NEN7120
 					cFontStandaardExtraKlein);
 			tabel.Cellen[rij - 1, 2].RowSpan = 4;
 			tabel.Cellen[rij - 1, 5].RowSpan = 4;
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && (toevoerregelsysteem == VentilatieregelsysteemEnum.Tijd || toevoerregelsysteem == VentilatieregelsysteemEnum.CO2 || toevoerregelsysteem == VentilatieregelsysteemEnum.RF);
+			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && (toevoerregelsysteem == VentilatieregelsysteemEnum.Tijdgestuurd || toevoerregelsysteem == VentilatieregelsysteemEnum.CO2gestuurd || toevoerregelsysteem == VentilatieregelsysteemEnum.RF);
 			keuzewtw = ventsysteem == VentilatiesysteemEnum.TypeD && WTWaanwezig && !tegenstroom;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "D4b Centrale mechanische toevoer en mechanische afvoer met tijdsturing, of CO2-sturing voor 2 of meer zones"),
@@ -267,7 +267,7 @@ namespace Regelgeving.NEN7120
 					"",
 					MaakKeuzeTekst(keuzewtw, "Twee elementen warmtewisselaar") }, stijlWTW, cFontStandaardExtraKlein);
 			tabel.Cellen[rij - 1, 6].RowSpan = 3;
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddruk;
+			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddrukgestuurd;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze,"D5b Decentrale mechanische toevoer en mechanische afvoer, vraaggestuurd"),
 					"",

@@ -72,7 +72,7 @@ namespace Regelgeving.NEN7120
                 // The quality declaration cell holds a sub-table with the Rc value. Zero padding
                 // lets that sub-table fill the cell.
                 tabel.Cellen[RijIndex, 6].Inhoud = MaakSubTabelRc(constructie.Rc.ToString(), constructie.Naam);
-                tabel.Cellen[RijIndex, 6].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Px);
+                tabel.Cellen[RijIndex, 6].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
             }
             // This steps past the last data row. With no constructions RijIndex goes from 1 to 2,
             // so filling starts right under the header.
@@ -91,7 +91,7 @@ namespace Regelgeving.NEN7120
                 tabel.Cellen[RijIndex, 5].Inhoud = new TekstElement(" ", cFontStandaardKlein);
                 // An empty sub-table keeps the quality declaration layout the same on blank rows.
                 tabel.Cellen[RijIndex, 6].Inhoud = MaakSubTabelRc("", "");
-                tabel.Cellen[RijIndex, 6].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Px);
+                tabel.Cellen[RijIndex, 6].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
             }
 
             // Voetnoot
@@ -160,7 +160,7 @@ namespace Regelgeving.NEN7120
                 // footnote.
                 tabel.Cellen[RijIndex, 7].Inhoud = new TekstElement(constructie.IsRietenDak.ToStringNL().ToLower(), cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 8].Inhoud = MaakSubTabelRc(constructie.Rc.ToString(), constructie.Naam);
-                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Px);
+                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
             }
             RijIndex += 1;
             for (; RijIndex < 6; RijIndex++) // vullen als er minder dan 4 constructies zijn
@@ -175,7 +175,7 @@ namespace Regelgeving.NEN7120
                 tabel.Cellen[RijIndex, 6].Inhoud = new TekstElement(" ", cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 7].Inhoud = new TekstElement(" ", cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 8].Inhoud = MaakSubTabelRc("", "");
-                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Px);
+                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
             }
 
             // Voetnoot
@@ -268,7 +268,7 @@ namespace Regelgeving.NEN7120
                 tabel.Cellen[RijIndex, 6].Inhoud = new TekstElement(Spouw.ToStringNL(), cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 7].Inhoud = new TekstElement(GeefAfkortingBegrenzing(constructie.Begrenzing, ConstructieTypeEnum.Dak), cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 8].Inhoud = MaakSubTabelRc(constructie.Rc.ToString(), constructie.Naam);
-                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Px);
+                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
                 RijIndex++;
             }
             for (; RijIndex < 6; RijIndex++) // vullen als er minder dan 4 constructies zijn
@@ -283,7 +283,7 @@ namespace Regelgeving.NEN7120
                 tabel.Cellen[RijIndex, 6].Inhoud = new TekstElement(" ", cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 7].Inhoud = new TekstElement(" ", cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 8].Inhoud = MaakSubTabelRc("", "");
-                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Px);
+                tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
             }
 
             // Voetnoot

@@ -198,7 +198,7 @@ namespace Regelgeving.NEN7120.Xml
                             case WarmtepompTypeEnum.Grondwater:
                                 opwekker.BronWarmtepomp = BronWarmtepompEnumeration.grondwater;
                                 break;
-                            case WarmtepompTypeEnum.SchoonOppervlaktewater:
+                            case WarmtepompTypeEnum.Oppervlaktewater:
                                 opwekker.BronWarmtepomp = BronWarmtepompEnumeration.oppervlaktewater;
                                 break;
                             case WarmtepompTypeEnum.Bodemlus:
