@@ -560,7 +560,7 @@ namespace Regelgeving.NEN7120
                     // Offices and cells are rejected here outright, not only in combination with
                     // other usage functions.
                     if (new GebruiksfunctieEnum[]{
-                        @GebruiksfunctieEnum.Gbfkantoor, @GebruiksfunctieEnum.Gbfcel}.Contains(gebruiksfunctie))
+                        @GebruiksfunctieEnum.Kantoorfunctie, @GebruiksfunctieEnum.Celfunctie}.Contains(gebruiksfunctie))
                     {
                         var Omschrijving = RegelgevingDataExtractor.GeefInstantieNaam(Gebouwmodel, Ruimtegroepen[C]) + " mag niet in een rekenzone liggen";
                         mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, Omschrijving, GeefEpgNaam(true), "Controle rekenzone", Ruimtegroepen[C], " ", " "));

@@ -556,7 +556,7 @@ namespace Regelgeving.NEN7120
                                 // the wall, not for the wall part itself, so all walls in one
                                 // construction share it.
                                 BegrenzingTypeEnum wand_begrenzing = RegelgevingDataExtractor.BepaalBegrenzing(Gebouwmodel, RuimteId, constructie2);
-                                if (wand_begrenzing == BegrenzingTypeEnum.Buitenomgeving)
+                                if (wand_begrenzing == BegrenzingTypeEnum.BuitenLucht)
                                 {
                                     double wand_opp;
                                     RegelgevingDataExtractor.GeefBouwbesluitOppervlakte(Gebouwmodel, constructie2, out wand_opp);

@@ -398,7 +398,7 @@ namespace Regelgeving.NEN7120
 
                     // A boundary that cannot be determined from this room's side is retried from
                     // the adjacent room's side, but only in the room-separating case.
-                    if (RuimteHeeftRuimteScheidendeConstructies && Begrenzing == BegrenzingTypeEnum.NietBekend)
+                    if (RuimteHeeftRuimteScheidendeConstructies && Begrenzing == BegrenzingTypeEnum.Onbekend)
                     {
                         Guid AangrenzendeRuimteId = RegelgevingDataExtractor.GeefAangrenzendeRuimte(Gebouwmodel, RuimteLijst[i], Id);
                         if (AangrenzendeRuimteId != Guid.Empty)
@@ -440,10 +440,10 @@ namespace Regelgeving.NEN7120
                                 {
                                     // Lineaire betonnen kolommen in opgaande wanden ProefonderdeelTestmodel1BC1
                                     if ((RuimteHeeftRuimteScheidendeConstructies) &&
-                                        ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.Grond)) ||
-                                        ((!IsOnverwarmdeSerreVanRuimte) && (!RuimteHeeftRuimteScheidendeConstructies) && (Begrenzing != BegrenzingTypeEnum.Grond) &&
+                                        ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.BuitenGrond)) ||
+                                        ((!IsOnverwarmdeSerreVanRuimte) && (!RuimteHeeftRuimteScheidendeConstructies) && (Begrenzing != BegrenzingTypeEnum.BuitenGrond) &&
                                         (!IsOnverwarmdeRuimteVanRuimte) && (!RuimteHeeftRuimteScheidendeConstructies) && (Begrenzing != BegrenzingTypeEnum.Onverwarmd)) ||
-                                        ((IsOnverwarmdeSerreVanRuimte || IsOnverwarmdeRuimteVanRuimte) && (Begrenzing != BegrenzingTypeEnum.NietBekend)))
+                                        ((IsOnverwarmdeSerreVanRuimte || IsOnverwarmdeRuimteVanRuimte) && (Begrenzing != BegrenzingTypeEnum.Onbekend)))
                                     {
                                         // This applies when one of three cases holds. The first is
                                         // the room-separating case where the boundary is unheated
@@ -702,7 +702,7 @@ namespace Regelgeving.NEN7120
                 {
                     Rsi = 0.17;
                     Rse = 0.04;
-                    if ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.NietBekend) || (Begrenzing == BegrenzingTypeEnum.Grond) || (Begrenzing == BegrenzingTypeEnum.ExterieurWaarbijTijdelijkBinnenklimaatWordtGerealiseerd))
+                    if ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.Onbekend) || (Begrenzing == BegrenzingTypeEnum.BuitenGrond) || (Begrenzing == BegrenzingTypeEnum.ExterieurWaarbijTijdelijkBinnenklimaatWordtGerealiseerd))
                     {
                         // For a floor against an unheated space, an unknown boundary, ground or a
                         // temporary-climate exterior, a slope of at most 30 gives 0.10 for both
@@ -735,7 +735,7 @@ namespace Regelgeving.NEN7120
                     {
                         Rsi = 0.10;
                         Rse = 0.04;
-                        if ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.NietBekend) || (Begrenzing == BegrenzingTypeEnum.Grond) || (Begrenzing == BegrenzingTypeEnum.ExterieurWaarbijTijdelijkBinnenklimaatWordtGerealiseerd) || (Begrenzing == BegrenzingTypeEnum.Kruipruimte))
+                        if ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.Onbekend) || (Begrenzing == BegrenzingTypeEnum.BuitenGrond) || (Begrenzing == BegrenzingTypeEnum.ExterieurWaarbijTijdelijkBinnenklimaatWordtGerealiseerd) || (Begrenzing == BegrenzingTypeEnum.Kruipruimte))
                         {
                             Rse = 0.10;
                             return;
@@ -745,7 +745,7 @@ namespace Regelgeving.NEN7120
                     {
                         Rsi = 0.13;
                         Rse = 0.04;
-                        if ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.NietBekend) || (Begrenzing == BegrenzingTypeEnum.Grond) || (Begrenzing == BegrenzingTypeEnum.ExterieurWaarbijTijdelijkBinnenklimaatWordtGerealiseerd) || (Begrenzing == BegrenzingTypeEnum.Kruipruimte))
+                        if ((Begrenzing == BegrenzingTypeEnum.Onverwarmd) || (Begrenzing == BegrenzingTypeEnum.Onbekend) || (Begrenzing == BegrenzingTypeEnum.BuitenGrond) || (Begrenzing == BegrenzingTypeEnum.ExterieurWaarbijTijdelijkBinnenklimaatWordtGerealiseerd) || (Begrenzing == BegrenzingTypeEnum.Kruipruimte))
                         {
                             Rse = 0.13;
                             return;

@@ -34,7 +34,7 @@ namespace Regelgeving.NEN7120{
 				ValidatieResultaatEnum RetValType=ValidatieResultaatEnum.Waarschuwing;
 				// A missing perimeter is only a warning, except under NEN 1068 (2012) with a
 				// boundary other than a room or undefined, where it becomes an error.
-				if (mNEN1068_2012 && Begrenzing!=BegrenzingTypeEnum.Ruimte && Begrenzing!=BegrenzingTypeEnum.Undefined){
+				if (mNEN1068_2012 && Begrenzing!=BegrenzingTypeEnum.Ruimte && Begrenzing!=BegrenzingTypeEnum.Onbekend){
 					RetValType=ValidatieResultaatEnum.Fout;
 				}
 				this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(RetValType, Melding, GeefEpgNaam(true), "Algemeen", BouwdeelId, " ", " "));
@@ -97,7 +97,7 @@ namespace Regelgeving.NEN7120{
 										Vloer.Kruipruimte_Rc_WandLucht=ComponentRc;
 									}
 								}
-								if (bg==BegrenzingTypeEnum.Grond){
+								if (bg==BegrenzingTypeEnum.BuitenGrond){
 									double A=0;
 									double ComponentRc=0;
 									double Helling=0;
@@ -117,7 +117,7 @@ namespace Regelgeving.NEN7120{
 								}
 							}
 							else if(RegelgevingDataExtractor.IsVloer(Gebouwmodel, bs)||RegelgevingDataExtractor.IsBeganeGrondvloer(Gebouwmodel, bs)||RegelgevingDataExtractor.IsVerdiepingsvloer(Gebouwmodel, bs)){
-								if(bg==BegrenzingTypeEnum.Grond){
+								if(bg==BegrenzingTypeEnum.BuitenGrond){
 									double A=0;
 									double ComponentRc=0;
 									RegelgevingDataExtractor.GeefBouwbesluitOppervlakte(Gebouwmodel, gk, out A);

@@ -124,7 +124,7 @@ namespace Regelgeving.NEN7120
                     for (int i =0; i < fids.Count; i++)
                     {
                         GebruiksfunctieEnum gf = BepaalGebruiksfunctie(fids[i]);
-                        if (gf == GebruiksfunctieEnum.Kantoorruimte || gf == GebruiksfunctieEnum.Cel || gf == GebruiksfunctieEnum.Gezondheidszorgfunctie)
+                        if (gf == GebruiksfunctieEnum.Kantoorfunctie || gf == GebruiksfunctieEnum.Celfunctie || gf == GebruiksfunctieEnum.Gezondheidszorgfunctie)
                         {
                             A_g_dagl += BepaalGebruiksfunctieOppervlakte(fids[i]);
                         }
@@ -192,7 +192,7 @@ namespace Regelgeving.NEN7120
                             }
                             double t_N_i = Tabel16_1.t_N(gf) * correctie_i;
                             double F_A_mi = 0.5;
-                            if ((gf == GebruiksfunctieEnum.Kantoorruimte || gf == GebruiksfunctieEnum.Cel ||
+                            if ((gf == GebruiksfunctieEnum.Kantoorfunctie || gf == GebruiksfunctieEnum.Celfunctie ||
                                 gf == GebruiksfunctieEnum.Gezondheidszorgfunctie) && UseF_hulp)
                             {
                                 F_A_mi = 0.8;

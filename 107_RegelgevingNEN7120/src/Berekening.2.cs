@@ -145,7 +145,7 @@ namespace Regelgeving.NEN7120
             string lOppervlakte = "gebruiksopp. incl. gemeenschappelijk";
             GebruiksfunctieEnum lGebruiksfunctie = BepaalGebruiksfunctie(GebruiksfunctieId);
 
-            if (!mHeeftGemeenschappelijk || lGebruiksfunctie == GebruiksfunctieEnum.Woning || lGebruiksfunctie == GebruiksfunctieEnum.Winkel)
+            if (!mHeeftGemeenschappelijk || lGebruiksfunctie == GebruiksfunctieEnum.Woonfunctie || lGebruiksfunctie == GebruiksfunctieEnum.Winkel)
             {
                 lOppervlakte = "gebruiksoppervlakte";
             }

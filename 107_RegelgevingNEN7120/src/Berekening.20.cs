@@ -41,19 +41,19 @@ namespace Regelgeving.NEN7120
 				// the label matches none of the five known texts, compared case-insensitively.
 				if (sVentilatiesysteem.ToLower() == "nat. toevoer, nat. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.NatToevoerNatAfvoer;
+					Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "nat. toevoer, mech. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.NatToevoerMechAfvoer;
+					Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "mech. toevoer, nat. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.MechToevoerNatAfvoer;
+					Systeem = VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "mech. toevoer, mech. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.MechToevoerMechAfvoer;
+					Systeem = VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "gecombineerd systeem")
 				{
@@ -73,15 +73,15 @@ namespace Regelgeving.NEN7120
 					// mechanical exhaust is classified as natural supply with natural exhaust.
 					if (bNatToe && bNatAf)
 					{
-						Systeem = VentilatiesysteemEnum.NatToevoerNatAfvoer;
+						Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer;
 					}
 					else if (bNatToe && bMechAf)
 					{
-						Systeem = VentilatiesysteemEnum.NatToevoerMechAfvoer;
+						Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer;
 					}
 					else if (bMechToe && bNatAf)
 					{
-						Systeem = VentilatiesysteemEnum.MechToevoerNatAfvoer;
+						Systeem = VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer;
 					}
 					else if (bMechToe && bMechAf && bMechWTWDecentraal)
 					{
@@ -89,7 +89,7 @@ namespace Regelgeving.NEN7120
 					}
 					else if (bMechToe && bMechAf || bMechWTWCentraal)
 					{
-						Systeem = VentilatiesysteemEnum.MechToevoerMechAfvoer;
+						Systeem = VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer;
 					}
 					else
 					{
@@ -124,7 +124,7 @@ namespace Regelgeving.NEN7120
 			// Heat recovery is only looked up for the two system types that have mechanical supply
 			// and exhaust. For the others, WTWIds stays empty and no heat-recovery units are
 			// reported.
-			if ((Systeem == VentilatiesysteemEnum.MechToevoerMechAfvoer) || (Systeem == VentilatiesysteemEnum.GecombineerdSysteem))
+			if ((Systeem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer) || (Systeem == VentilatiesysteemEnum.GecombineerdSysteem))
 			{
 				WTWIds = BepaalEigenschappenWTW(SysteemId, out Bypassaandeel, out WTWRendement, out IsCentraal);
 			}
@@ -180,7 +180,7 @@ namespace Regelgeving.NEN7120
 						LuchtdichtheidsklasseEnum distributieLuchtdichtheidsklasseB = LuchtdichtheidsklasseEnum.EisMaximaal;
 						// A natural-supply, natural-exhaust system always reports EisMaximaal,
 						// whatever air-tightness class is stored on the duct system.
-						if (Systeem != VentilatiesysteemEnum.NatToevoerNatAfvoer)
+						if (Systeem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer)
 						{
 							distributieLuchtdichtheidsklasseB = VanStringNaarLuchtdichtheidsklasse(distributieLuchtdichtheidsklasse);
 						}
@@ -407,7 +407,7 @@ namespace Regelgeving.NEN7120
 				// CO2 control is placed on the side that depends on the system type. Fully
 				// mechanical systems put it on the exhaust, combined systems on both sides, and
 				// all others on the supply only.
-				if (Systeem == VentilatiesysteemEnum.MechToevoerMechAfvoer)
+				if (Systeem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer)
 				{
 					// NAT 2012
 					RegelingToevoer = VentilatieregelsysteemEnum.Geen;
@@ -434,12 +434,12 @@ namespace Regelgeving.NEN7120
 			{
 				// For single-sided mechanical systems, time control only applies to the mechanical
 				// side.
-				if (Systeem == VentilatiesysteemEnum.MechToevoerNatAfvoer)
+				if (Systeem == VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer)
 				{
 					RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 					RegelingAfvoer = VentilatieregelsysteemEnum.Geen;
 				}
-				else if (Systeem == VentilatiesysteemEnum.NatToevoerMechAfvoer)
+				else if (Systeem == VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer)
 				{
 					RegelingToevoer = VentilatieregelsysteemEnum.Geen;
 					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;

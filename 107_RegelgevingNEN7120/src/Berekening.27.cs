@@ -604,7 +604,7 @@ namespace Regelgeving.NEN7120
                         // part (wall to ground, wall to air, crawl-space floor) is listed only
                         // when its area is above zero, so a ground floor with all areas zero still
                         // gets the "kruipruimte" label row with nothing under it.
-                        if (vloer.Begrenzing == BegrenzingTypeEnum.grond)
+                        if (vloer.Begrenzing == BegrenzingTypeEnum.BuitenGrond)
                         {
                             Rapport.NieuweTabelRij("kruipruimte");
                             if (vloer.Kruipruimte_A_WandGrond > 0)

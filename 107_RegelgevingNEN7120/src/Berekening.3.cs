@@ -587,7 +587,7 @@ namespace Regelgeving.NEN7120
                                     {
                                         BegrenzingTypeEnum Begrenzing = RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel, RuimteIdGuid, ConstructieIdGuid);
                                         double factor = 0;
-                                        if (Begrenzing == BegrenzingTypeEnum.GrenstAanBuitenlucht ||
+                                        if (Begrenzing == BegrenzingTypeEnum.BuitenLucht ||
                                             Begrenzing == BegrenzingTypeEnum.GrenstAanVrijeRuimte ||
                                             Begrenzing == BegrenzingTypeEnum.DaktransparantOfLICHTKOEPEL)
                                         {
@@ -596,12 +596,12 @@ namespace Regelgeving.NEN7120
                                         else if (!VoorSerre)
                                         {
                                             if (Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeRuimte ||
-                                                Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeZolder)
+                                                Begrenzing == BegrenzingTypeEnum.Zolder)
                                             {
                                                 factor = 1;
                                             }
-                                            else if (Begrenzing == BegrenzingTypeEnum.GrenstAanGrond ||
-                                                     Begrenzing == BegrenzingTypeEnum.GrenstAanWater)
+                                            else if (Begrenzing == BegrenzingTypeEnum.BuitenGrond ||
+                                                     Begrenzing == BegrenzingTypeEnum.BuitenWater)
                                             {
                                                 factor = 0.7;
                                             }
@@ -639,7 +639,7 @@ namespace Regelgeving.NEN7120
                                         {
                                             BegrenzingTypeEnum Begrenzing = RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel, RuimteIdGuid, ConstructieIdGuid);
                                             double factor = 0;
-                                            if (Begrenzing == BegrenzingTypeEnum.GrenstAanBuitenlucht ||
+                                            if (Begrenzing == BegrenzingTypeEnum.BuitenLucht ||
                                                 Begrenzing == BegrenzingTypeEnum.GrenstAanVrijeRuimte ||
                                                 Begrenzing == BegrenzingTypeEnum.DaktransparantOfLICHTKOEPEL)
                                             {
@@ -648,12 +648,12 @@ namespace Regelgeving.NEN7120
                                             else if (!VoorSerre)
                                             {
                                                 if (Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeRuimte ||
-                                                    Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeZolder)
+                                                    Begrenzing == BegrenzingTypeEnum.Zolder)
                                                 {
                                                     factor = 1;
                                                 }
-                                                else if (Begrenzing == BegrenzingTypeEnum.GrenstAanGrond ||
-                                                         Begrenzing == BegrenzingTypeEnum.GrenstAanWater)
+                                                else if (Begrenzing == BegrenzingTypeEnum.BuitenGrond ||
+                                                         Begrenzing == BegrenzingTypeEnum.BuitenWater)
                                                 {
                                                     factor = 0.7;
                                                 }
@@ -870,7 +870,7 @@ namespace Regelgeving.NEN7120
             foreach (EPGConstructie Constructie in Constructies)
             {
                 // Only opaque constructions bordering outside air contribute.
-                if (Constructie.Begrenzing == BegrenzingTypeEnum.GrenstAanBuitenlucht)
+                if (Constructie.Begrenzing == BegrenzingTypeEnum.BuitenLucht)
                 {
                     if ((Constructie.Helling > 0 && Constructie.Helling < 180 && Constructie.Orientatie != OrientatieEnum.Onbekend)
                          || (Constructie.Helling <= 0) || Constructie.Helling == 180)

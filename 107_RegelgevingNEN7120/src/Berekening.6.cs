@@ -328,7 +328,7 @@ namespace Regelgeving.NEN7120
                                 double f_deel = 0;
 
                                 double deltaU_dak = 0.0;
-                                if (Begrenzing == BegrenzingTypeEnum.Scheidingsconstructie_buitenlucht)
+                                if (Begrenzing == BegrenzingTypeEnum.BuitenLucht)
                                 {
                                     // Constructions bordering outside air get 0.1 added to U; this
                                     // also applies to windows and walls, not just roofs.
@@ -380,7 +380,7 @@ namespace Regelgeving.NEN7120
                                     // Constructions steeper than 15° and flatter than 165° count
                                     // as walls with f 1; near-horizontal parts and all water
                                     // boundaries go through Bepaal_f.
-                                    if (Begrenzing != BegrenzingTypeEnum.Scheidingsconstructie_water && Constructie.Helling > 15 && Constructie.Helling < 165)
+                                    if (Begrenzing != BegrenzingTypeEnum.BuitenWater && Constructie.Helling > 15 && Constructie.Helling < 165)
                                     {
                                         f_deel = 1;
                                     }
@@ -388,7 +388,7 @@ namespace Regelgeving.NEN7120
                                     {
                                         _f = 3;
                                         _f_wind = 0;
-                                        if (Begrenzing == BegrenzingTypeEnum.Scheidingsconstructie_water)
+                                        if (Begrenzing == BegrenzingTypeEnum.BuitenWater)
                                         {
                                             _f = 0;
                                         }
@@ -427,7 +427,7 @@ namespace Regelgeving.NEN7120
                                     A_deel = EstricheVloer.Amidden;
                                     U_deel = EstricheVloer.Umidden;
 
-                                    if (Begrenzing == BegrenzingTypeEnum.Scheidingsconstructie_grond)
+                                    if (Begrenzing == BegrenzingTypeEnum.BuitenGrond)
                                     {
                                         // For floors on ground the adjacent temperature is fixed
                                         // at 9 °C, replacing the room temperature read above for
@@ -530,7 +530,7 @@ namespace Regelgeving.NEN7120
                     //Z-factor bepalen aan de hand van de orientaties van de constructies grenzend aan de buitenlucht
                     foreach (Guid ConstructieId in ((DhGebouwModel.DhInstantiesModel)this.Gebouwmodel).GeefRuimteConstructies(RuimteId))
                     {
-                        if (RegelgevingDataExtractor.IsRekenconstructie(this.Gebouwmodel, ConstructieId) && RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel, RuimteId, ConstructieId) == BegrenzingTypeEnum.Scheidingsconstructie_buitenlucht)
+                        if (RegelgevingDataExtractor.IsRekenconstructie(this.Gebouwmodel, ConstructieId) && RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel, RuimteId, ConstructieId) == BegrenzingTypeEnum.BuitenLucht)
                         {
                             ISSO51_meerder_bouwlagen = true;
                             OrientatieEnum ConstructieOrientatie = GeefOrientatie(ConstructieId);
@@ -707,7 +707,7 @@ namespace Regelgeving.NEN7120
             List<OrientatieEnum> EpgOrientaties = new List<OrientatieEnum>();
             foreach (EPGConstructie EpgConstructie in EpgConstructies)
             {
-                if (EpgConstructie.Begrenzing == BegrenzingTypeEnum.Scheidingsconstructie_buitenlucht)
+                if (EpgConstructie.Begrenzing == BegrenzingTypeEnum.BuitenLucht)
                 {
                     //Oriëntatieklasse verzamelen
                     if (!EpgOrientaties.Contains(EpgConstructie.Orientatie))

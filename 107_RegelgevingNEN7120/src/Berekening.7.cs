@@ -93,11 +93,11 @@ namespace Regelgeving.NEN7120
                     // zero, so the method returns 0 for every boundary type.
                     retValue = (Ti + DTonder - Ta) / (Ti - Te);
                 }
-                else if (Begrenzing == BegrenzingTypeEnum.UnheatedCrawlspace)
+                else if (Begrenzing == BegrenzingTypeEnum.Kruipruimte)
                 {
                     retValue = (Ti + DTboven - (Ta + DTonder)) / (Ti - Te);
                 }
-                else if (Begrenzing == BegrenzingTypeEnum.OpenAir || Begrenzing == BegrenzingTypeEnum.PolderDike)
+                else if (Begrenzing == BegrenzingTypeEnum.BuitenLucht || Begrenzing == BegrenzingTypeEnum.PolderDike)
                 {
                     retValue = 1;
                     // For floors and roofs on open air, the vertical temperature correction is
@@ -473,7 +473,7 @@ namespace Regelgeving.NEN7120
                     // De rand van 10 cm breedte wordt 'normaal' berekend.
                     L_S = L_S + NEN1068.Formules.L_S(a, vl.Arand, vl.Urand, vl.Amidden, vl.Uvl_gr, Lengte, -0.1, 0, 0, Trace);
                 }
-                else if (vl.Begrenzing == BegrenzingTypeEnum.OpenAir)
+                else if (vl.Begrenzing == BegrenzingTypeEnum.BuitenLucht)
                 {
                     List<double> oppervlakten = new List<double>();
                     List<double> respweerstanden = new List<double>();
@@ -498,7 +498,7 @@ namespace Regelgeving.NEN7120
             {
                 // Floors on open air or on a polder dike are skipped, because they are handled by
                 // H_D.
-                if (vloer.Begrenzing != BegrenzingTypeEnum.OpenAir && vloer.Begrenzing != BegrenzingTypeEnum.PolderDike)
+                if (vloer.Begrenzing != BegrenzingTypeEnum.BuitenLucht && vloer.Begrenzing != BegrenzingTypeEnum.PolderDike)
                 {
                     double H_g = vloer.H_g;
                     // The return value of d_f_eq is not used, so this call does not change H_g_mi.
@@ -516,7 +516,7 @@ namespace Regelgeving.NEN7120
                     double mu = 0;
                     double b = 1;
                     // Ground floors get b = 0; every other enclosed boundary keeps b = 1.
-                    if (vloer.Begrenzing == BegrenzingTypeEnum.Ground)
+                    if (vloer.Begrenzing == BegrenzingTypeEnum.BuitenGrond)
                     {
                         b = 0;
                     }
@@ -627,7 +627,7 @@ namespace Regelgeving.NEN7120
                         {
                             // Only floors on open air or on a polder dike are counted here; ground
                             // floors go through the ground calculation.
-                            if ((vloer.Begrenzing == BegrenzingTypeEnum.OpenAir) || (vloer.Begrenzing == BegrenzingTypeEnum.PolderDike))
+                            if ((vloer.Begrenzing == BegrenzingTypeEnum.BuitenLucht) || (vloer.Begrenzing == BegrenzingTypeEnum.PolderDike))
                             {
                                 oppervlakten.Add(vloer.Amidden);
                                 respweerstanden.Add(vloer.Umidden);

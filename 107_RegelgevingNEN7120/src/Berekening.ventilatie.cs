@@ -450,7 +450,7 @@ namespace Regelgeving.NEN7120
         {
             // Natural systems add no combustion flow. For all other systems each listed appliance
             // contributes only when both the type and the table lookup are recognised.
-            if ( Systeem == VentilatiesysteemEnum.Natuurlijk || Systeem == VentilatiesysteemEnum.Natuurlijk_gecombineerd_met_infiltratie )
+            if ( Systeem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer || Systeem == VentilatiesysteemEnum.Natuurlijk_gecombineerd_met_infiltratie )
                 return 0.0;
 
             double f_spui_verbr = 1.0;
@@ -767,13 +767,13 @@ namespace Regelgeving.NEN7120
             // Natural systems always get class 1. Existing buildings get class 4 or 3 by system,
             // and new buildings read the class from the natural-ventilation component; if that is
             // absent it stays Onbekend.
-            if ( systeem == VentilatiesysteemEnum.Natuurlijk )
+            if ( systeem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer )
             {
                 luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.Klasse1;
             }
             else if ( mBestaandeBouw )
             {
-                if ( systeem == VentilatiesysteemEnum.Natuurlijk || systeem == VentilatiesysteemEnum.Mechanische_toevoer )
+                if ( systeem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer || systeem == VentilatiesysteemEnum.Mechanische_toevoer )
                 {
                     luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.Klasse4;
                 }

@@ -26,7 +26,7 @@ namespace Regelgeving.NEN7120
                                                                    !x.Naam.ToLower().Contains("deur") &&
                                                                    x.Begrenzing != cEnums.BegrenzingTypeEnum.KelderDakVloer &&
                                                                    x.Begrenzing != cEnums.BegrenzingTypeEnum.KruipruimteVloer &&
-                                                                   x.Begrenzing != cEnums.BegrenzingTypeEnum.Grond &&
+                                                                   x.Begrenzing != cEnums.BegrenzingTypeEnum.BuitenGrond &&
                                                                    x.Begrenzing != cEnums.BegrenzingTypeEnum.AanliggendGebouw);
 
             // Row count: 1 title row, 1 column header row, at least 6 body rows, and 2 footnote
@@ -126,7 +126,7 @@ namespace Regelgeving.NEN7120
             // Filter de wanden (geen daken) met een oppervlakte die aan de grond grenzen
             var lijstMetWanden = Rekenzone.Constructies.Where(x => !(x.IsDak) &&
                                                                     x.A > 0 &&
-                                                                    x.Begrenzing == cEnums.BegrenzingTypeEnum.Grond);
+                                                                    x.Begrenzing == cEnums.BegrenzingTypeEnum.BuitenGrond);
 
             // Row count: 2 header rows, at least 4 body rows, and 1 footnote row. For example, 4
             // walls gives 4 + 3 = 7 rows. The minimum of 4 must match the padding limit of 6

@@ -162,7 +162,7 @@ namespace Regelgeving.NEN7120
 				// Fan data are only read for mechanical systems. For natural or missing
 				// ventilation, laagsteBouwjaar stays 0 and ventStroom stays true, and every
 				// fan-related tick below is suppressed by its own Natuurlijk check.
-				if (ventsysteem != (VentilatiesysteemEnum)(-1) && ventsysteem != VentilatiesysteemEnum.Natuurlijk)
+				if (ventsysteem != (VentilatiesysteemEnum)(-1) && ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer)
 				{
 					// Min throws if a mechanical system has no provision marked IsVentilator.
 					// All() returns true on an empty set.
@@ -185,41 +185,41 @@ namespace Regelgeving.NEN7120
 			var titel = new TekstElement("Ventilatie type", cFontKop3);
 			MaakTabelRij(tabel, rij++, titel);
 			// A1 and A2 split natural ventilation on whether supply is wind-pressure controlled.
-			bool keuze = ventsysteem == VentilatiesysteemEnum.Natuurlijk && toevoerregelsysteem != VentilatieregelsysteemEnum.Winddrukgestuurd;
+			bool keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && toevoerregelsysteem != VentilatieregelsysteemEnum.Winddrukgestuurd;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "A1 Volledig natuurlijke ventilatie") }, stijlVeld, cFontStandaardExtraKlein);
-			keuze = ventsysteem == VentilatiesysteemEnum.Natuurlijk && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddrukgestuurd;
+			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddrukgestuurd;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "A2 Volledig natuurlijke ventilatie met winddruk gestuurde toevoer roosters") }, stijlVeld,
 					cFontStandaardExtraKlein);
 
-			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.Hand || afvoerregelsysteem == VentilatieregelsysteemEnum.Onbekend);
+			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.Hand || afvoerregelsysteem == VentilatieregelsysteemEnum.Onbekend);
 			// This relies on the earlier step: with no ventilation system, laagsteBouwjaar is 0,
 			// which is not Natuurlijk and is <= 1980. In that case this box is ticked.
-			bool keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar <= 1980;
+			bool keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && laagsteBouwjaar <= 1980;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "C1 Natuurlijke toever/mechanische afvoer, handmatige bediening"),
 					"Installatie- jaar",
 					MaakKeuzeTekst(keuzebouwjaar, "<= 1980"),
-					MaakKeuzeTekst(ventsysteem != VentilatiesysteemEnum.Natuurlijk && !ventStroom, "Wisselstroom") }, stijlVeld, cFontStandaardExtraKlein);
+					MaakKeuzeTekst(ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && !ventStroom, "Wisselstroom") }, stijlVeld, cFontStandaardExtraKlein);
 			// Column 1 holds the "Installatie- jaar" label, and its span of 8 runs down to the
 			// last data row. The year bands below then follow in rows as <= 1980, 1980–1985,
 			// 1985–1990, 1990–1998 and > 1998.
 			tabel.Cellen[rij - 1, 1].RowSpan = 8;
-			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.Tijdgestuurd);
-			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar > 1980 && laagsteBouwjaar <= 1985;
+			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.Tijdgestuurd);
+			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && laagsteBouwjaar > 1980 && laagsteBouwjaar <= 1985;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "C3 Natuurlijke toever/mechanische afvoer, tijdsturing"),
 					"",
 					MaakKeuzeTekst(keuzebouwjaar, "1980 < J <= 1985"),
-					MaakKeuzeTekst(ventsysteem != VentilatiesysteemEnum.Natuurlijk && ventStroom, "Gelijkstroom"),
+					MaakKeuzeTekst(ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && ventStroom, "Gelijkstroom"),
 					"" }, stijlVeld, cFontStandaardExtraKlein);
 			// These spans merge the empty cells under the AC/DC choice and under the C-rows' blank
 			// column, so those rows must pass "" placeholders in those positions.
 			tabel.Cellen[rij - 1, 3].RowSpan = 7;
 			tabel.Cellen[rij - 1, 4].RowSpan = 2;
-			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkMechAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.CO2gestuurd || afvoerregelsysteem == VentilatieregelsysteemEnum.RF);
-			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar > 1985 && laagsteBouwjaar <= 1990;
+			keuze = ventsysteem == VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer && (afvoerregelsysteem == VentilatieregelsysteemEnum.CO2gestuurd || afvoerregelsysteem == VentilatieregelsysteemEnum.RF);
+			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && laagsteBouwjaar > 1985 && laagsteBouwjaar <= 1990;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "C4 Natuurlijke toever/mechanische afvoer, CO2-sturing"),
 					"",
@@ -227,37 +227,37 @@ namespace Regelgeving.NEN7120
 					"",
 					"" }, stijlVeld, cFontStandaardExtraKlein);
 
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && toevoerregelsysteem == VentilatieregelsysteemEnum.Hand;
-			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar > 1990 && laagsteBouwjaar <= 1998;
+			keuze = ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && toevoerregelsysteem == VentilatieregelsysteemEnum.Hand;
+			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && laagsteBouwjaar > 1990 && laagsteBouwjaar <= 1998;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "D1 Mechanische toe- en afvoer, handmatige bediening (in hele woning)"),
 					"",
 					MaakKeuzeTekst(keuzebouwjaar, "1990 < J <= 1998"),
 					"",
 					"WTW",
-					MaakKeuzeTekst(ventsysteem == VentilatiesysteemEnum.TypeD && !WTWaanwezig, "Geen WTW") }, stijlWTW,
+					MaakKeuzeTekst(ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && !WTWaanwezig, "Geen WTW") }, stijlWTW,
 					cFontStandaardExtraKlein);
 			// Column 4 holds the "WTW" label for the five remaining rows. Columns 2 and 5 are
 			// merged from the next row onward.
 			tabel.Cellen[rij - 1, 4].RowSpan = 5;
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && WTWaanwezig;
-			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.Natuurlijk && laagsteBouwjaar > 1998;
+			keuze = ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && WTWaanwezig;
+			keuzebouwjaar = ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer && laagsteBouwjaar > 1998;
 			// A present heat-recovery unit is ticked as counterflow or as a two-element exchanger.
 			// Which one depends only on the tegenstroom flag.
-			bool keuzewtw = ventsysteem == VentilatiesysteemEnum.TypeD && WTWaanwezig && tegenstroom;
+			bool keuzewtw = ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && WTWaanwezig && tegenstroom;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "D2 WTW-installatie zonder zonering en zonder sturing, handmatige bediening"),
 					"",
 					MaakKeuzeTekst(keuzebouwjaar, "> 1998"),
 					"",
 					"",
-					MaakKeuzeTekst(ventsysteem == VentilatiesysteemEnum.TypeD && WTWaanwezig, "WTW aanwezig"),
+					MaakKeuzeTekst(ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && WTWaanwezig, "WTW aanwezig"),
 					MaakKeuzeTekst(keuzewtw, "Tegenstroom warmtewisselaar (HR-WTW)") }, stijlWTW,
 					cFontStandaardExtraKlein);
 			tabel.Cellen[rij - 1, 2].RowSpan = 4;
 			tabel.Cellen[rij - 1, 5].RowSpan = 4;
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && (toevoerregelsysteem == VentilatieregelsysteemEnum.Tijdgestuurd || toevoerregelsysteem == VentilatieregelsysteemEnum.CO2gestuurd || toevoerregelsysteem == VentilatieregelsysteemEnum.RF);
-			keuzewtw = ventsysteem == VentilatiesysteemEnum.TypeD && WTWaanwezig && !tegenstroom;
+			keuze = ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && (toevoerregelsysteem == VentilatieregelsysteemEnum.Tijdgestuurd || toevoerregelsysteem == VentilatieregelsysteemEnum.CO2gestuurd || toevoerregelsysteem == VentilatieregelsysteemEnum.RF);
+			keuzewtw = ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && WTWaanwezig && !tegenstroom;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "D4b Centrale mechanische toevoer en mechanische afvoer met tijdsturing, of CO2-sturing voor 2 of meer zones"),
 					"",
@@ -267,7 +267,7 @@ namespace Regelgeving.NEN7120
 					"",
 					MaakKeuzeTekst(keuzewtw, "Twee elementen warmtewisselaar") }, stijlWTW, cFontStandaardExtraKlein);
 			tabel.Cellen[rij - 1, 6].RowSpan = 3;
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeD && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddrukgestuurd;
+			keuze = ventsysteem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer && toevoerregelsysteem == VentilatieregelsysteemEnum.Winddrukgestuurd;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze,"D5b Decentrale mechanische toevoer en mechanische afvoer, vraaggestuurd"),
 					"",
@@ -276,7 +276,7 @@ namespace Regelgeving.NEN7120
 					"",
 					"",
 					"" }, stijlWTW, cFontStandaardExtraKlein);
-			keuze = ventsysteem == VentilatiesysteemEnum.TypeE;
+			keuze = ventsysteem == VentilatiesysteemEnum.Ander;
 			MaakTabelRij(tabel, rij++, new List<string> {
 					MaakKeuzeTekst(keuze, "E1 Natuurlijke toevoer en mechanische afvoer in combinatie met decentrale mechanische toe- en afvoer met WTW en CO2-sturing"),
 					"",

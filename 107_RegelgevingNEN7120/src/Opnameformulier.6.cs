@@ -430,7 +430,7 @@ namespace Regelgeving.NEN7120
 				""
 			};
 			this.MaakTabelRij(tabelElement, (num = num + 1), strs, tabelCelStijls2);
-			systeemType = item.SysteemType == VerwarmingssysteemEnum.Warmtelevering;
+			systeemType = item.SysteemType == VerwarmingssysteemEnum.WarmteleveringOpAfstand;
 			strs = new List<string>()
 			{
 				this.MaakKeuzeTekst(systeemType, "Warmtelevering derden")

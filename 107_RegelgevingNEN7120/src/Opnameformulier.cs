@@ -190,7 +190,7 @@ namespace Regelgeving.NEN7120
                     }
                 case BegrenzingTypeEnum.Sokkel:
                     return "SA";
-                case BegrenzingTypeEnum.Grond:
+                case BegrenzingTypeEnum.BuitenGrond:
                     return "G";
                 // A neighbouring home and a neighbouring building share the same code.
                 case BegrenzingTypeEnum.NaastLiggendeWoning:        
