@@ -63,6 +63,7 @@ namespace Examples
             DhObject.DhDll.Opstarten();
             DhDbData.DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
             DhGeometrie.DhDll.Opstarten();
+            CYMELIA.InstantieManager.InitieerGebouwModelHook();
             var magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "woning" + Guid.NewGuid().ToString("N"))).FullName);
             var model = new DhGebouwModel.DhProjectMagazijn();
             model.Nieuw(magazijn);
@@ -77,8 +78,13 @@ namespace Examples
             {
                 var woning = maker.CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[1]));
                 if (woning == null) { Console.WriteLine("geen woning"); return; }
+                // a loggia in the front facade, half the width and a fifth of the depth, up to the first floor
+                LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
                 foreach (var r in new[] { GalreLin.StructureItem.BuildingFacades, GalreLin.StructureItem.BuildingCommonWalls, GalreLin.StructureItem.BuildingLayouts, GalreLin.StructureItem.BuildingRoofs })
-                    Console.WriteLine(model.GeefInstantieNaam(woning.ObjectId) + " " + string.Join(", ", woning.GetSubInstances(r).Select(c => model.GeefInstantieNaam(c.ObjectId) + " " + Stramien(c))));
+                    Console.WriteLine(model.GeefInstantieNaam(woning.ObjectId) + " " + string.Join(", ", woning.GetSubInstances(r).Select(c => model.GeefInstantieNaam(c.ObjectId) + " " + Stramien(c) + " [" + Delen(c) + "]")));
+                var geometrie = maker.DwellingGeometry(woning, model);
+                var box = geometrie.GeefBoundingBox(false, false, false, null);
+                Console.WriteLine("geometrie: " + geometrie.Model3D.Count + " elementen, " + Punt(box.LinksOnderVoor) + " - " + Punt(box.RechtsBovenAchter));
             }
             catch (Exception e)
             {
@@ -86,6 +92,8 @@ namespace Examples
                     + string.Join(", ", model.GeefAlleConstructies().Cast<Guid>().Select(model.GeefInstantieNaam).GroupBy(n => n).Select(n => n.Count() + "x " + n.Key)));
             }
         }
+
+        static string Punt(DhGeometrie.DhGePunt p) => "(" + Math.Round(p.x) + "," + Math.Round(p.y) + "," + Math.Round(p.z) + ")";
 
         static string Delen(DhObject.DhInstantie c) => string.Join(", ", c.GetSubInstances(GalreLin.StructureItem.ConstructionFillings).Select(d => d.Klasse + " " + d.Naam));
 

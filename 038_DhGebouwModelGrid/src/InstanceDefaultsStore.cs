@@ -34,6 +34,9 @@ namespace DhGebouwModel.Grid
             DhResultaat r = new DhObjectDocument { DatabaseId = db, BestandsNaam = Path.Combine(map, "magazijn.xml"), Inhoud = model }.Opslaan();
             if (!r.Resultaat)
                 throw new DhException(r.Melding);
+            // the database keeps a text; the catalogue's value types are not in the code, so the objects' properties take any value
+            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString))
+                e.WaardeType = eItemWaardeType.DhOnbepaald;
             var magazijn = new DhModel { DatabaseId = db, DatabaseGroepId = db };
             magazijn.LezenIncompleet(false);
             Objecten(magazijn, items);
@@ -65,6 +68,9 @@ namespace DhGebouwModel.Grid
         static Dictionary<DhDbKlasseEnum, List<DhItem>> Items(DhModel model)
         {
             var items = new Dictionary<DhDbKlasseEnum, List<DhItem>>();
+            // a property whose id the dictionary gives to the structure between two classes is that structure
+            var typen = mKlasseVanNaam.Values.Distinct().Select(AldeRenDictionary.ObjectType).ToList();
+            var opbouw = new HashSet<Guid>(typen.SelectMany(a => typen.Select(b => a.GeefInstantieOpbouwGuid(b.KlasseIndex))));
             foreach (var veld in Velden(typeof(Property)).Concat(Velden(typeof(StructureItem))).GroupBy(v => v.Value).Select(g => g.First()))
             {
                 string naam = veld.Key.Name;
@@ -77,7 +83,7 @@ namespace DhGebouwModel.Grid
                     klassen.AddRange(mKlasseVanNaam.Values.Distinct().Where(k => k != DhDbKlasseEnum.BD && k != DhDbKlasseEnum.OD));
                 if (klassen.Count == 0)
                     continue;
-                DhItem item = veld.Key.DeclaringType == typeof(StructureItem) ? (DhItem)new DhItemOpbouw(veld.Value) { MeerMag = true }
+                DhItem item = veld.Key.DeclaringType == typeof(StructureItem) || opbouw.Contains(veld.Value) ? (DhItem)new DhItemOpbouw(veld.Value) { MeerMag = true }
                     : new DhItemEigenschap(veld.Value) { WaardeType = naam.Contains("Geometr") ? eItemWaardeType.DhGeometrie : eItemWaardeType.DhString };
                 item.Naam = naam;
                 model.GeefItemContainer(klassen[0]).Items.Add(item);
@@ -91,6 +97,12 @@ namespace DhGebouwModel.Grid
 
         static void Objecten(DhModel model, Dictionary<DhDbKlasseEnum, List<DhItem>> items)
         {
+            // the part that a structure item holds by default, which DhInstanceCreator replaces by its own
+            DhDbObject deel = DhModel.MaakObject(DhDbKlasseEnum.OD);
+            deel.NaamTaalRegel = "";
+            deel.Naam = "Standaard";
+            model.Objecten.Add(deel);
+            deel.WijzigStatus = eWijzigStatus.DhNieuw;
             foreach (Type t in typeof(Property).Assembly.GetTypes().Where(t => t.Namespace == "GalreLin").OrderBy(t => t.Name))
             {
                 // GalreLin's joint classes KN, KNSO, ... are the dictionary's KL, KLSO, ...
@@ -118,12 +130,17 @@ namespace DhGebouwModel.Grid
                             if (mMetStandaard.Contains(d.ObjectId))
                             {
                                 var standaard = new DhRelatie();
-                                standaard.Add(Guid.Empty);
+                                standaard.Add(deel.ObjectId);
                                 i.Waarde = standaard;
                             }
                         }
                 }
             }
+            // every combination of a building object with the part objects of its class is valid
+            var delen = model.Objecten.OfType<DhDeelObject>().ToList();
+            foreach (DhBouwObject bo in model.Objecten.OfType<DhBouwObject>().Where(b => b != deel).ToList())
+                foreach (DhDeelObject d in delen.Where(d => AldeRenDictionary.ObjectType(d.Klasse).BOTIndex == AldeRenDictionary.ObjectType(bo.Klasse).KlasseIndex))
+                    bo.VoegDeelObjectToe(d);
         }
 
         static IEnumerable<KeyValuePair<FieldInfo, Guid>> Velden(Type t) =>

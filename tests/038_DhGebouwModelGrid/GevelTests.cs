@@ -22,6 +22,7 @@ namespace Dh.Tests.DhGebouwModelGrid038
         {
             GebouwModelTests.Init();
             DhGeometrie.DhDll.Opstarten();
+            CYMELIA.InstantieManager.InitieerGebouwModelHook();
             magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(GebouwModelTests.Basis, "woning")).FullName);
             model = new DhProjectMagazijn();
             model.Nieuw(magazijn);
@@ -50,6 +51,39 @@ namespace Dh.Tests.DhGebouwModelGrid038
             GridConstructionCreator.FillGridProperties(woning, GridConstructionCreator.Grid(new[] { 5700.0 }, new[] { 8000.0 }, new[] { 2600.0 }));
             Assert.AreEqual(8000, woning.GetGrid().MatenY[0].Waarde);
             Assert.ThrowsException<LorsaLin.DhException>(() => woning.SetGridSurface(new DhStramien.DhStramienPolygoon()));
+        }
+
+        [TestMethod]
+        public void WoningUitDaklijnenKrijgtGevelsVloerenDakenEnEenLoggia()
+        {
+            var maker = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { });
+            var woning = maker.CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            Assert.AreEqual("2 2", woning.GetSubInstances(StructureItem.BuildingCommonWalls).Count() + " " + woning.GetSubInstances(StructureItem.BuildingRoofs).Count());
+            // each floor has its part from the catalogue defaults, whose covering DhInstanceCreator replaces
+            var vloeren = woning.GetSubInstances(StructureItem.BuildingLayouts).Select(v => v.GetSubInstances(StructureItem.ConstructionFillings).Single()).ToList();
+            CollectionAssert.AreEqual(new[] { BD.BeganeGrondvloerOngeïsoleerdeVrijdragendeVloerMetKruipruimteSysteemvloer240mm, BD.VerdiepingsvloerOngeisoleerdeVloer240mm, BD.VerdiepingsvloerOngeisoleerdeVloer240mm },
+                vloeren.Select(v => v.BronVerwijzing).ToArray());
+            Assert.AreEqual(OD.VloerAfwerkingParketHout, model.GeefInstantie(((DhRelatie)vloeren[0].Items[StructureItem.BuildingPartFloorCovering].Waarde)[0]).BronVerwijzing);
+            LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0),
+                GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
+            // two facades close the loggia, which is an opening in the constructions it cuts
+            var gevels = new[] { StructureItem.BuildingFacades, StructureItem.BuildingCommonWalls, StructureItem.BuildingLayouts }.SelectMany(woning.GetSubInstances).ToList();
+            Assert.AreEqual("4 2", woning.GetSubInstances(StructureItem.BuildingFacades).Count() + " " + gevels.SelectMany(g => g.GetSubInstances(StructureItem.ConstructionOpenings)).Count(o => o.BronVerwijzing == CON.CylebexGatConstructieLoggia));
+        }
+
+        [TestMethod]
+        public void OpenOmtrekGeeftGeenWoning()
+        {
+            var goot = new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500).Take(1).ToArray() };
+            Assert.IsNull(new GridConstructionCreator().CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, goot));
+        }
+
+        [TestMethod]
+        public void AsciiIndelingKrijgtBinnenwandEnTrapMaarGeenStramienZonderCellen()
+        {
+            var indeling = GridConstructionCreator.CreateAsciiLayout(true, InstanceDefaults.HardcodedDefaults, "+--+--+\n|..|..|\n+--+--+", new[] { 3000.0, 2700 }, new[] { 8000.0 }, new[] { 2600.0 }, "bg", model, magazijn, addStair: true);
+            Assert.AreEqual("1 1", indeling.GetSubInstances(StructureItem.LayoutConstructions).Count() + " " + indeling.GetSubInstances(StructureItem.ConstructionPhysicalObjects).Count());
+            Assert.ThrowsException<InvalidOperationException>(() => GridConstructionCreator.CreateAsciiLayout(true, InstanceDefaults.HardcodedDefaults, "   \n   ", new double[0], new double[0], new[] { 2600.0 }, "leeg", model, magazijn));
         }
 
         static double[] Hoeken(DhInstantie gat)

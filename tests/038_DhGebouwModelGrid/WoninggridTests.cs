@@ -13,7 +13,7 @@ namespace Dh.Tests.DhGebouwModelGrid038
         [ClassInitialize]
         public static void Start(TestContext _) { DhGeometrie.DhDll.Opstarten(); }
 
-        static DhRoofPolylineInputData[] Zadeldak(double x0, double x1, double goot, double nok) => new[]
+        internal static DhRoofPolylineInputData[] Zadeldak(double x0, double x1, double goot, double nok) => new[]
         {
             new DhRoofPolylineInputData("goot", new DhGePolylijn(new[] { new DhGePunt(x0, 0, goot), new DhGePunt(x1, 0, goot) })),
             new DhRoofPolylineInputData("nok", new DhGePolylijn(new[] { new DhGePunt(x0, 5000, nok), new DhGePunt(x1, 5000, nok) })),
