@@ -141,7 +141,7 @@ namespace Regelgeving.Circularity
                         var mrpiAttributes = ExtractMRPIAttributes(Analysis.ReadPropertyString(BuildingModel, objectId, PropertyIds.BuildingPartMRPI, ""));
                         var weight2Area = Analysis.ReadPropertyDouble(BuildingModel, objectId,
                             PropertyIds.BuildingPartWeightPerM2, 0, true);
-                        theObject.soort = BuildingModel.GeefBouwdeelDeelObjectNaam(objectId, DhDbKlasseEnum.Bouwdeelsoort);
+                        theObject.soort = BuildingModel.GeefBouwdeelDeelObjectNaam(objectId, DhDbKlasseEnum.BDSO);
                         theObject.layer = BrandLayer.getLayer(Analysis.ReadPropertyString(BuildingModel,
                             objectId, PropertyIds.BuildingPartNLSfB, ""));
                         // The area is only set when a weight per m² is known. For other parts the
@@ -203,14 +203,14 @@ namespace Regelgeving.Circularity
                         foreach (var id in productIds)
                         {
                             // Parts whose kind is "geen" are not treated as products.
-                            if (!BuildingModel.GeefInstantieDeelObjectNaam(id, DhDbKlasseEnum.Onderdeelsoort).Equals("geen"))
+                            if (!BuildingModel.GeefInstantieDeelObjectNaam(id, DhDbKlasseEnum.ODSO).Equals("geen"))
                             // only 'onderdelen' with a 'onderdeelsoort' are regarded as products
                             {
                                 TheProduct theProduct = new TheProduct
                                 {
                                     naam = BuildingModel.GeefInstantieNaam(id),
                                     soort = BuildingModel.GeefInstantieDeelObjectNaam(id,
-                                        DhDbKlasseEnum.Onderdeelsoort),
+                                        DhDbKlasseEnum.ODSO),
                                     MCI = Analysis.ReadPropertyDouble(BuildingModel, id, PropertyIds.SubPartMCI, 0, true),
                                     PCI = Analysis.ReadPropertyDouble(BuildingModel, id, PropertyIds.SubPartPCI, 0, true),
                                     DP = Analysis.ReadPropertyDouble(BuildingModel, id, PropertyIds.SubPartDP, 0, true),
@@ -308,7 +308,7 @@ namespace Regelgeving.Circularity
                     else if (instance.TypeNaam == "Onderdeel")
                     {
                         theObject.soort = BuildingModel.GeefInstantieDeelObjectNaam(objectId,
-                            DhDbKlasseEnum.Onderdeelsoort);
+                            DhDbKlasseEnum.ODSO);
                         theObject.layer = BrandLayer.getLayer(
                             Analysis.ReadPropertyString(BuildingModel, objectId,
                                 PropertyIds.SubPartNLSfB, ""));
