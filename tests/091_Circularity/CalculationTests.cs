@@ -6,6 +6,7 @@ using LorsaLin;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Regelgeving.Circularity;
 using Regelgeving.CommonData;
+using WUIDService;
 using K = DorviNo.DhDbKlasseEnum;
 using static Dh.Tests.RegelgevingSpui.RegelgevingModel;
 
@@ -25,7 +26,7 @@ namespace Dh.Tests.Circularity091
             i.WijzigStatus = eWijzigStatus.DhNieuw;
         }
 
-        /// <summary>Installations NAME:OCIt:DP:WEIGHT, each with one product of MCI 0.6, 20 kg a piece, 50 % recycled input.</summary>
+        /// <summary>Installations NAME:OCIt:DP:WEIGHT[:NLSFB], each with one product of MCI 0.6, 20 kg a piece, 50 % recycled input.</summary>
         static Calculation Woning(string naam, params string[] installaties)
         {
             var gm = Maak(naam, m =>
@@ -41,7 +42,7 @@ namespace Dh.Tests.Circularity091
                 Bo(m, K.BD, "toestel", (K.BDSO, "Toestel"), (K.BDPA, ""), (K.BDOPB, ""), (K.BDMS, ""), (K.BDKM, "Standaard"));
                 Bo(m, K.OD, "pomp", (K.ODSO, "Pomp"), (K.ODPA, ""), (K.ODOPB, ""), (K.ODMS, ""), (K.ODKM, "Standaard"));
                 foreach (var p in new[] { PropertyIds.BuildingPartOCIt, PropertyIds.BuildingPartDP }) Eigenschap(m, K.BDKM, p);
-                Eigenschap(m, K.BDKM, PropertyIds.BuildingPartMRPI, eItemWaardeType.DhString);
+                Eigenschap(m, K.BDKM, PropertyIds.BuildingPartMRPI, eItemWaardeType.DhString); Eigenschap(m, K.BDKM, PropertyIds.BuildingPartNLSfB, eItemWaardeType.DhString);
                 foreach (var p in new[] { PropertyIds.SubPartMCI, PropertyIds.SubPartWeightPerPiece, PropertyIds.SubPartBronGerecycled }) Eigenschap(m, K.ODKM, p);
             });
             foreach (var (onder, boven) in new[] { ("bouwwerk", "woning"), ("gbo", "bouwwerk"), ("energie", "gbo"), ("zone", "energie") })
@@ -60,6 +61,7 @@ namespace Dh.Tests.Circularity091
                 gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartOCIt, double.Parse(i[1]));
                 gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartDP, double.Parse(i[2]));
                 gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartMRPI, "Weight: " + i[3] + "; Schaduwkosten: 2");
+                if (i.Length > 4) gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartNLSfB, i[4]);
                 gm.WijzigInstantieEigenschapWaarde(od, PropertyIds.SubPartMCI, 0.6);
                 gm.WijzigInstantieEigenschapWaarde(od, PropertyIds.SubPartWeightPerPiece, 20.0);
                 gm.WijzigInstantieEigenschapWaarde(od, PropertyIds.SubPartBronGerecycled, 50.0);
@@ -70,7 +72,14 @@ namespace Dh.Tests.Circularity091
         [TestMethod]
         public void CalculateCircularityScore_WeegtPerGewicht_OngemaptEnHerbruikbaarApart()
         {
-            var r = Woning("circulariteit", "ketel:0.5:70:100", "wtw:0.9:40:300", "kraan:0:90:5").CalculateCircularityScore();
+            Results r;
+            using (var host = new WUIDServiceHost())
+            {
+                host.VertrouwCertificaat();
+                Environment.SetEnvironmentVariable("DH_WUID_SERVICE_URL", host.Eindpunt);
+                r = Woning("circulariteit", "ketel:0.5:70:100:" + new string('5', 700), "wtw:0.9:40:300", "kraan:0:90:5").CalculateCircularityScore();
+                Environment.SetEnvironmentVariable("DH_WUID_SERVICE_URL", null);
+            }
             // no NL-SfB table: every mapped object is "Other"; the tap has no OCIt and is not mapped
             Assert.AreEqual(2, r.NrObjects);
             Assert.AreEqual("kraan", r.NonMapped.Single().naam);
@@ -81,6 +90,9 @@ namespace Dh.Tests.Circularity091
             // the boiler (DP 70) reaches the threshold of 60, the heat recovery (40) does not
             Assert.AreEqual("ketel", r.Reusable.Cast<TheObject>().Single().naam);
             StringAssert.Contains(r.JsonOutput, "\"OverallMCI\":0.8");
+            // a link over 1500 characters (the long NL-SfB code is in the WUID) is shortened by the service
+            StringAssert.StartsWith(r.Other.objects.Single(o => o.naam == "ketel").bcblink, "https://building-portal.example/s/");
+            StringAssert.StartsWith(r.Other.objects.Single(o => o.naam == "wtw").bcblink, "https://building-portal.example/?WUID=");
         }
     }
 }
