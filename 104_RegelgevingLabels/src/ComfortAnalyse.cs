@@ -1314,7 +1314,7 @@ namespace Regelgeving.Labels
                     }
                 }
             }
-            huurPuntenModel.VulModel(model, wuidInformaties, Zoektocht.ProjectMagazijn);
+            huurPuntenModel.VulModel((global::DhGebouwModel.DhGebouwModel)model, wuidInformaties, Zoektocht.ProjectMagazijn);
 
             huurPuntenModel.BepaalTotaalAantalHuurpunten();
 
@@ -1349,7 +1349,7 @@ namespace Regelgeving.Labels
         {
             var berekening = new Regelgeving.Spui.Berekening
             { 
-                Gebouwmodel = model
+                Gebouwmodel = (global::DhGebouwModel.DhGebouwModel)model
             };
 
             RegelgevingValidatie validatie;
@@ -1468,7 +1468,7 @@ namespace Regelgeving.Labels
         {
             var berekening = new Berekening
             {
-                Gebouwmodel = model
+                Gebouwmodel = (global::DhGebouwModel.DhGebouwModel)model
             };
 
             RegelgevingValidatie validatie = null;

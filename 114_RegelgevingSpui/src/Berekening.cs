@@ -765,7 +765,7 @@ namespace Regelgeving.Spui
         /// <param name="RuimteId"></param>
         /// <param name="Opmerkingen"></param>
         /// <returns></returns>
-        public DhBasisGuidLijst GeefSpuivoorzieningen(Guid RuimteId, RegelgevingValidatie Opmerkingen)
+        public DhBasisGuidLijst GeefSpuivoorzieningen(Guid RuimteId, RegelgevingValidatie Opmerkingen = null)
         {
             DhBasisGuidLijst spui = new DhBasisGuidLijst();
             // begrenzende constructies van de te controleren ruimte...
