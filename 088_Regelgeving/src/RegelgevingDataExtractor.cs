@@ -339,7 +339,7 @@ namespace Regelgeving
         /// Haal het vermogen van een element in Watt uit een element
         /// </summary>
         public static Boolean GeefVermogenInWatt(DhInstantiesModel gebouwmodel, Guid ObjectId, string Eigenschap, out double Vermogen,
-            RegelgevingValidatie Opmerkingen)
+            RegelgevingValidatie Opmerkingen = null)
         {
             // Returns true only for "kW" and "W", compared case-sensitively. Other units give
             // false.

@@ -156,16 +156,16 @@ namespace Regelgeving.EPA
             mResultaat.CO2Totaal = mResultaat.CO2Gas + mResultaat.CO2Elektra + mResultaat.CO2Warmte;
             mResultaat.QprimToelaatbaar = qprim_toelaatbaar;
             mResultaat.EnergieIndex = EIafgerond;
-            mResultaat.EnergieLabel = TabelEnergielabel.LabelKlasse(EIafgerond);
+            mResultaat.EnergieLabel = global::Regelgeving.EPA.EnergieLabel.GeefLabel(EIafgerond);
             Label = "Label " + mResultaat.EnergieLabel;
 
             double EIafgerond4 = (Math.Truncate(EI * Math.Pow(10, 4)) / Math.Pow(10, 4));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Gebruiksoppervlakte, Ag", cEpaNorm, cEpaNaam, null, " ", Ag.ToStringOpp(), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Verliesoppervlakte, Averlies", cEpaNorm, cEpaNaam, null, " ", totVerlies.ToStringOpp(), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Qtot / Ag", cEpaNorm, cEpaNaam, null, " ", (Qtot / Ag).ToString(0), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Energie index, EI", cEpaNorm, cEpaNaam, null, " ", EIafgerond4.ToString(4), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Energie index, EI", cEpaNorm, cEpaNaam, null, " ", EIafgerond.ToString(2), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Energielabel", cEpaNorm, cEpaNaam, null, " ", mResultaat.EnergieLabel, cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Gebruiksoppervlakte, Ag", cEpaNorm, cEpaNaam, null, " ", Ag.ToStringOpp(), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Verliesoppervlakte, Averlies", cEpaNorm, cEpaNaam, null, " ", totVerlies.ToStringOpp(), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Qtot / Ag", cEpaNorm, cEpaNaam, null, " ", (Qtot / Ag).ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energie index, EI", cEpaNorm, cEpaNaam, null, " ", EIafgerond4.ToString(4), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energie index, EI", cEpaNorm, cEpaNaam, null, " ", EIafgerond.ToString(2), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energielabel", cEpaNorm, cEpaNaam, null, " ", mResultaat.EnergieLabel, cEpaTotaal));
 
             Opmerkingen.Items.AddRange(mOpmerkingen.Items);
 
@@ -205,31 +205,31 @@ namespace Regelgeving.EPA
             // therefore be zero or negative, in which case line 212 leaves it out of the notes.
             mResultaat.VerbruikElektra = mResultaat.Verwarming.VerbruikElektra + mResultaat.Tapwater.VerbruikElektra + mResultaat.Hulpenergie.VerbruikElektra + mResultaat.Verlichting.VerbruikElektra - mResultaat.Fotovoltaisch.BijdrageElektra - mResultaat.Wkk.BijdrageElektra;
 
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "ENERGIEGEBRUIK", " ", " ", null, " ", " "));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Ruimteverwarming, Q;rv", cEpaNorm, cEpaNaam, null, " ", Qrv.ToString(0), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Warm tapwater, Q;tap", cEpaNorm, cEpaNaam, null, " ", Qtap_kj.ToString(0), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Hulpenergie, Q;hulp", cEpaNorm, cEpaNaam, null, " ", Qhulp.ToString(0), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Verlichting, Q;verl", cEpaNorm, cEpaNaam, null, " ", Qverl.ToString(0), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Bijdrage pv-systeem, Q;pv", cEpaNorm, cEpaNaam, null, " ", PV.ToString(0), cEpaTotaal));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Bijdrage micro wkk, Q;wkk", cEpaNorm, cEpaNaam, null, " ", wkk.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "ENERGIEGEBRUIK", " ", " ", null, " ", " "));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Ruimteverwarming, Q;rv", cEpaNorm, cEpaNaam, null, " ", Qrv.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Warm tapwater, Q;tap", cEpaNorm, cEpaNaam, null, " ", Qtap_kj.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Hulpenergie, Q;hulp", cEpaNorm, cEpaNaam, null, " ", Qhulp.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Verlichting, Q;verl", cEpaNorm, cEpaNaam, null, " ", Qverl.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Bijdrage pv-systeem, Q;pv", cEpaNorm, cEpaNaam, null, " ", PV.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Bijdrage micro wkk, Q;wkk", cEpaNorm, cEpaNaam, null, " ", wkk.ToString(0), cEpaTotaal));
             if (mResultaat.Verwarming.BesparingSerre > 0)
             {
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Besparing serre, Q;serre", cEpaNorm, cEpaNaam, null, " ", mResultaat.Verwarming.BesparingSerre.ToString(0), cEpaTotaal));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Besparing serre, Q;serre", cEpaNorm, cEpaNaam, null, " ", mResultaat.Verwarming.BesparingSerre.ToString(0), cEpaTotaal));
             }
 
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "TOTAAL", " ", " ", null, " ", " "));
-            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Totaal energiegebruik, Q;tot", cEpaNorm, cEpaNaam, null, " ", Qtot.ToString(0), cEpaTotaal));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "TOTAAL", " ", " ", null, " ", " "));
+            mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Totaal energiegebruik, Q;tot", cEpaNorm, cEpaNaam, null, " ", Qtot.ToString(0), cEpaTotaal));
             if (mResultaat.VerbruikGas > 0)
             {
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Energiegebruik gas [m³]", cEpaNorm, cEpaNaam, null, " ", mResultaat.VerbruikGas.ToString(0), cEpaTotaal));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energiegebruik gas [m³]", cEpaNorm, cEpaNaam, null, " ", mResultaat.VerbruikGas.ToString(0), cEpaTotaal));
             }
             if (mResultaat.VerbruikWarmte > 0)
             {
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Energiegebruik warmte [GJ]", cEpaNorm, cEpaNaam, null, " ", mResultaat.VerbruikWarmte.ToString(0), cEpaTotaal));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energiegebruik warmte [GJ]", cEpaNorm, cEpaNaam, null, " ", mResultaat.VerbruikWarmte.ToString(0), cEpaTotaal));
             }
             if (mResultaat.VerbruikElektra > 0)
             {
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Info, "Energiegebruik elektrisch [kWh]", cEpaNorm, cEpaNaam, null, " ", mResultaat.VerbruikElektra.ToString(0), cEpaTotaal));
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie, "Energiegebruik elektrisch [kWh]", cEpaNorm, cEpaNaam, null, " ", mResultaat.VerbruikElektra.ToString(0), cEpaTotaal));
             }
 
             return Qtot;
@@ -737,7 +737,7 @@ namespace Regelgeving.EPA
                             List<double> Uwaarde_deel = new List<double>();
                             List<Boolean> BevatGlas = new List<bool>();
                             int tel = 0;
-                            if (begrenzing == BegrenzingTypeEnum.Grond)
+                            if (begrenzing == BegrenzingTypeEnum.BuitenGrond)
                             {
                                 Guid zolderId = RegelgevingDataExtractor.GeefOnverwarmdeZolder(Gebouwmodel, Ruimte, ConstructieId);
                                 // Each unheated attic is counted once, even when several rooms
@@ -844,7 +844,7 @@ namespace Regelgeving.EPA
                     }
                     else if (RegelgevingDataExtractor.IsVerdiepingsvloer(Gebouwmodel, BouwdeelId) || RegelgevingDataExtractor.IsVloer(Gebouwmodel, BouwdeelId))
                     {
-                        if (begrenzing == BegrenzingTypeEnum.Grond)
+                        if (begrenzing == BegrenzingTypeEnum.BuitenGrond)
                         {
                             opp_dak_plat += opp;
                             U_dak_plat += opp * U;
@@ -885,7 +885,7 @@ namespace Regelgeving.EPA
                 constructie.Oppervlakte = Oppervlakte;
                 constructie.Uwaarde = UWaarde;
                 constructie.Begrenzing = "onverwarmde zolder";
-                constructie.BegrenzingType = BegrenzingTypeEnum.OnverwarmdeZolder;
+                constructie.BegrenzingType = BegrenzingTypeEnum.Zolder;
                 mResultaat.Constructies.Add(constructie);
 
                 return 1;
@@ -920,7 +920,7 @@ namespace Regelgeving.EPA
                 double Aglas = 0;
                 String orientatieStr;
                 RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, ConstructieId, "oriëntatie", out orientatieStr);
-                OrientatieEnum orientatie = Enumeratie.VanStringNaarOrientatie(orientatieStr);
+                OrientatieEnum orientatie = global::Regelgeving.Enumeratie.VanStringNaarOrientatie(orientatieStr);
 
                 if (RegelgevingDataExtractor.IsKozijn(Gebouwmodel, BouwdeelId))
                 {
@@ -1078,9 +1078,9 @@ namespace Regelgeving.EPA
                 double Re = 0;
                 // For a ground boundary reached through an unheated attic, the attic's surface
                 // resistance is used instead of the ground one.
-                if (Begrenzing == BegrenzingTypeEnum.Grond && IsOnverwarmdeZolder)
+                if (Begrenzing == BegrenzingTypeEnum.BuitenGrond && IsOnverwarmdeZolder)
                 {
-                    Re = Tabel10.GeefRe(BegrenzingTypeEnum.OnverwarmdeZolder);
+                    Re = Tabel10.GeefRe(BegrenzingTypeEnum.Zolder);
                 }
                 else
                 {
@@ -1311,7 +1311,7 @@ namespace Regelgeving.EPA
                         String orientatieStr = String.Empty;
                         RegelgevingDataExtractor.GeefBouwbesluitOppervlakte(Gebouwmodel, Constructie, out opp);
                         RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, Constructie, "oriëntatie", out orientatieStr);
-                        OrientatieEnum orientatie = Enumeratie.VanStringNaarOrientatie(orientatieStr);
+                        OrientatieEnum orientatie = global::Regelgeving.Enumeratie.VanStringNaarOrientatie(orientatieStr);
                         double Zreductiefactor = 0;
                         if (orientatie != OrientatieEnum.Onbekend)
                         {
@@ -1475,7 +1475,7 @@ namespace Regelgeving.EPA
                 {
                     String orientatie_str = string.Empty;
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, bgconstructie, "oriëntatie", out orientatie_str);
-                    OrientatieEnum oriënt = Enumeratie.VanStringNaarOrientatie(orientatie_str);
+                    OrientatieEnum oriënt = global::Regelgeving.Enumeratie.VanStringNaarOrientatie(orientatie_str);
                     if (oriënt != OrientatieEnum.Onbekend)
                     {
                         double oppTemp = 0;
@@ -1726,7 +1726,7 @@ namespace Regelgeving.EPA
                 {
                     String HRlabell = "";
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, OpwekkerId, "HR-label", out HRlabell);
-                    opwekker = (HRlabell.ToLower() == "107" ? VerwarmingToestelEnum.HR107 : (HRlabell.ToLower() == "104" ? VerwarmingToestelEnum.HR104 : VerwarmingToestelEnum.HRketel));
+                    opwekker = (HRlabell.ToLower() == "107" ? VerwarmingToestelEnum.HR107ketel : (HRlabell.ToLower() == "104" ? VerwarmingToestelEnum.HR104ketel : VerwarmingToestelEnum.HR100ketel));
                 }
                 else if (opwekkerEnergie.ToLower().Contains("vr"))
                 {
@@ -2092,7 +2092,7 @@ namespace Regelgeving.EPA
                             RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, zonnecollector, "oriëntatie", out orientatieStr);
                             RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, zonnecollector, "zonnekeur certificaat", out Zonnekeur);
                             HellingKlasse = Enumeratie.VanDoubleNaarHelling(Helling);
-                            Orientatie = Enumeratie.VanStringNaarOrientatie(orientatieStr);
+                            Orientatie = global::Regelgeving.Enumeratie.VanStringNaarOrientatie(orientatieStr);
                             string omschrijving = Gebouwmodel.GeefInstantieDeelObjectNaam(zonnesystemen[0], DhDbKlasseEnum.ZonneSysteemType);
                             if (omschrijving.ToLower() == "voor tapwater")
                             {
@@ -2459,7 +2459,7 @@ namespace Regelgeving.EPA
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, cel, "oriëntatie", out orientatiestr);
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, cel, "hellingshoek", out hellingshoek);
                     helling = Enumeratie.VanDoubleNaarHelling(hellingshoek);
-                    orientatie = Enumeratie.VanStringNaarOrientatie(orientatiestr);
+                    orientatie = global::Regelgeving.Enumeratie.VanStringNaarOrientatie(orientatiestr);
                     if (helling != HellingEnum.Onbekend && orientatie != OrientatieEnum.Onbekend)
                     {
                         double Zpv_Rpv = Tabel4.GeefZze_PV_Rze_PV(orientatie, helling);
@@ -2764,7 +2764,7 @@ namespace Regelgeving.EPA
             kolomtitels.Add("ZTA-waarde\n ");
             kolomtitels.Add("U-waarde\n[W/m²K]");
             Rapport.NieuweTabel("Schillen", kolomtitels);
-            foreach (OrientatieEnum Orientatie in Enumeratie.GeefCompleteEnumLijst<OrientatieEnum>())
+            foreach (OrientatieEnum Orientatie in global::Regelgeving.Enumeratie.GeefCompleteEnumLijst<OrientatieEnum>())
             {
                 IEnumerable<EPAResultaatConstructie> lijstConstructies = mResultaat.Constructies.Where(x => x.Orientatie == Orientatie);
                 IEnumerable<EPAResultaatKozijn> lijstKozijnen = mResultaat.Kozijnen.Where(x => x.Orientatie == Orientatie);
