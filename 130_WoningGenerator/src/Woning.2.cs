@@ -8,15 +8,14 @@ using System.Windows.Media.Media3D;
 using DhGebouwModel;
 using FenleRex;
 using FenteNia;
-using FenleRex.Platformonafhankelijk;
 using LorsaLin;
 using DhEval;
 using DhGeometrie;
 using System.Diagnostics.Eventing.Reader;
-using DBBCommon.Bouwfysica;
+using CylaZo.Dependencies;
 
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {
@@ -25,7 +24,7 @@ namespace WoningGenerator
         private string mSubMap = "";
         private ObservableCollection<Favoriet> mFavorieten = new ObservableCollection<Favoriet>();
         private BouwlaagDefinities mBouwlaagDefinities = new BouwlaagDefinities(
-            0, new[] { new Bouwlaag("Begane grond", 0, 0, 2600,200) });
+            0, new[] { new Bouwlaag("Begane grond", 0, "0", "2600", "200") });
         private ToegestaanCache mToegestaanCache = new ToegestaanCache();
         public Woning()
         {
@@ -110,7 +109,7 @@ namespace WoningGenerator
             get
             {
                 if (mDependencyGraph == null)
-                    mDependencyGraph = new DependencyGraph().MaakGraaf(Gebouwbrokken);
+                    mDependencyGraph = (DependencyGraph)new DependencyGraph().MaakGraaf(this);
                 return mDependencyGraph;
             }
         }
@@ -213,7 +212,7 @@ namespace WoningGenerator
             // is therefore not an item in copy.Typologieen.
             copy.mActieveTypologie = ActieveTypologie;
 
-            copy.mBijzondereReferenties = BijzondereReferenties.Copy(copy.AlleGebouwdelen, copy.Typologieen);
+            copy.mBijzondereReferenties = BijzondereReferenties.Copy(copy.AlleGebouwdelen);
             copy.mBijzondereReferenties.PropertyChanged += copy.BijzondereReferenties_PropertyChanged;
 
             // The hosting collections are filled directly through the fields, so the property

@@ -1,15 +1,8 @@
 using Common.Logging;
-using DBBCommon;
 using BelvoRia;
-using BelvoRia.Fysisch;
-using DhAfbeeldStijl;
-using DhAfbeeldStijl.Basis;
 using DhGeometrie;
-using DhGeometrie.Basis;
 using FenteNia;
-using ExtensionMethods;
 using FlexCel.Core;
-using FlexCel.Render;
 using FlexCel.XlsAdapter;
 using System;
 using System.Collections.Generic;
@@ -19,9 +12,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using WoningGenerator.Bestanden;
+using CylaZo.Dependencies;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {
