@@ -4,7 +4,7 @@ using System.Linq;
 using DhObject;
 using DhProductPagina;
 using DhDbData;
-using DhDbData.Kluis2;
+using DhTests.Gebouwmodel;
 using JalviRix;
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
@@ -19,58 +19,70 @@ namespace DhTests.JalviRix
         [TestMethod]
         public void Bouwobjecten_ZoekenNieuwKoppelen_EnEboLijst()
         {
-            string pad = Path.Combine(Path.GetTempPath(), "vullen_" + Guid.NewGuid().ToString("N"));
-            DhDbDataManager.ApplicatieInit(DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
-            if (DhDbUser2.ErIsUser) DhDbKluis2Manager.LogUitUser();
-            // after another test's Zoektocht.Sluit a restart finds the info module's applications still registered
-            try { DhObject.DhDll.Opstarten(); } catch (LorsaLin.DhException) { }
-            if (!DhDbUser2.ErIsUser) DhDbKluis2Manager.LoginUser(Environment.UserName);
-            DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((p, l) => { });
+            GebouwModelTests.Init();
+            string pad = Path.Combine(GebouwModelTests.Basis, "vullen"), vorigProject = LorsaLin.DhConfiguratie.HuidigProject;
             string magazijn = DocumentDiensten.OpslagMagazijnPad(pad);
             Directory.CreateDirectory(magazijn);
             var document = new DhObjectDocument { DatabaseId = Examples.Instanties.Magazijn(magazijn).DatabaseId, BestandsNaam = magazijn };
             document.Lezen();
             LorsaLin.DhConfiguratie.HuidigProject = pad;
-            Context.SetUiDispatcher();
-            SyveNexObjectDocument.MaakInstantie();
-            BouwModel.MaakNieuwModel(pad);
-            SyveNexObjectDocument.Instantie.ZetDocument(document);
+            try
+            {
+                Context.SetUiDispatcher();
+                SyveNexObjectDocument.MaakInstantie();
+                BouwModel.MaakNieuwModel(pad);
+                SyveNexObjectDocument.Instantie.ZetDocument(document);
 
-            BouwObjectType bot = SyveNexObjectDocument.Instantie.BouwObjectTypen.Single(t => t.Naam == "Constructie");
-            var objecten = BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false);
-            Assert.AreEqual(3, objecten.Count);
-            CollectionAssert.AreEqual(objecten.Select(o => o.Naam).OrderBy(n => n, StringComparer.Ordinal).ToList(), objecten.Select(o => o.Naam).ToList());
+                BouwObjectType bot = SyveNexObjectDocument.Instantie.BouwObjectTypen.Single(t => t.Naam == "Constructie");
+                var objecten = BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false);
+                Assert.AreEqual(3, objecten.Count);
+                CollectionAssert.AreEqual(objecten.Select(o => o.Naam).OrderBy(n => n, StringComparer.Ordinal).ToList(), objecten.Select(o => o.Naam).ToList());
 
-            DeelObject[] delen = objecten[0].DeelObjecten.Values.SelectMany(l => l).ToArray();
-            string ebo = Path.Combine(pad, "ebo.txt");
-            // the later lists add the root part object of each other part type, which this small catalogue lacks
-            try { RapportageDiensten.MaakDeelobjectEBOLijst(ebo, delen[0], false, () => false); } catch (ApplicationException) { }
-            string[] regels = File.ReadAllLines(ebo);
-            StringAssert.StartsWith(regels[0], "Deelobject " + delen[0].Naam);
-            Assert.AreEqual(1 + 3, regels.Single(r => r.StartsWith("BouwObjectID")).Split('\t').Length);
+                DeelObject[] delen = objecten[0].DeelObjecten.Values.SelectMany(l => l).ToArray();
+                string ebo = Path.Combine(pad, "ebo.txt");
+                // the later lists add the root part object of each other part type, which this small catalogue lacks
+                try { RapportageDiensten.MaakDeelobjectEBOLijst(ebo, delen[0], false, () => false); } catch (ApplicationException) { }
+                string[] regels = File.ReadAllLines(ebo);
+                StringAssert.StartsWith(regels[0], "Deelobject " + delen[0].Naam);
+                Assert.AreEqual(1 + 3, regels.Single(r => r.StartsWith("BouwObjectID")).Split('\t').Length);
 
-            BouwObject nieuw = BouwObjectDiensten.MaakNieuwBouwObject(bot, false, 1);
-            foreach (DeelObject deel in delen.Concat(delen))
-                BouwObjectDiensten.KoppelDeelObjecten(nieuw, deel, DienstenBasis.KoppelEnum.KoppelAan);
-            Assert.AreEqual(delen.Length, nieuw.DeelObjecten.Values.Sum(l => l.Count));
-            Assert.AreEqual(4, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false).Count);
-            Assert.AreEqual(2, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, delen.Where(d => d.DeelObjectType.Naam == "Soort type").ToList(), false).Count);
+                BouwObject nieuw = BouwObjectDiensten.MaakNieuwBouwObject(bot, false, 1);
+                foreach (DeelObject deel in delen.Concat(delen))
+                    BouwObjectDiensten.KoppelDeelObjecten(nieuw, deel, DienstenBasis.KoppelEnum.KoppelAan);
+                Assert.AreEqual(delen.Length, nieuw.DeelObjecten.Values.Sum(l => l.Count));
+                Assert.AreEqual(4, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, null, false).Count);
+                Assert.AreEqual(2, BouwObjectDiensten.GeefBouwObjectenGesorteerdAlsLijst("", bot, delen.Where(d => d.DeelObjectType.Naam == "Soort type").ToList(), false).Count);
+            }
+            finally
+            {
+                LorsaLin.DhConfiguratie.HuidigProject = vorigProject;
+                DhDbKluis2Manager.CloseDatabase(document.DatabaseId);
+            }
         }
 
         [TestMethod]
         public void Productpagina_NieuweSetMetPaginas_DubbelGeweigerd_OpgeslagenEnTeruggelezen()
         {
             string basis = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp_" + Guid.NewGuid().ToString("N"))).FullName;
+            string vorigDigiHuis = LorsaLin.DhConfiguratie.GeefDigiHuisPad(), vorigProject = LorsaLin.DhConfiguratie.HuidigProject;
             LorsaLin.DhConfiguratie.ZetDigiHuisPad(basis);
             LorsaLin.DhConfiguratie.HuidigProject = basis;
-            DhPPItemSet set = ProductPaginaDiensten.MaakProductPaginaItemSet("Deuren");
-            Assert.IsNotNull(ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "Nieuws"));
-            Assert.IsNull(ProductPaginaDiensten.MaakHTMLPaginaRegelgeving(set, "nieuws", "Regels"));
-            ProductPaginaDiensten.Opslaan(set);
-            Assert.IsNull(ProductPaginaDiensten.MaakProductPaginaItemSet("Deuren"));
-            CollectionAssert.AreEqual(new[] { "Deuren" }, ProductPaginaDiensten.GeefPaginas().ToArray());
-            DhPPItem nieuws = ProductPaginaDiensten.GeefPaginaDefinitie("Deuren").OfType<DhPPItem>().Single();
-            Assert.AreEqual("nieuws_uitgebreid.htm", nieuws.HTMLLeesMeerBestandsnaam);
+            try
+            {
+                DhPPItemSet set = ProductPaginaDiensten.MaakProductPaginaItemSet("Deuren");
+                Assert.IsNotNull(ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "Nieuws"));
+                Assert.IsNull(ProductPaginaDiensten.MaakHTMLPaginaRegelgeving(set, "nieuws", "Regels"));
+                ProductPaginaDiensten.Opslaan(set);
+                Assert.IsNull(ProductPaginaDiensten.MaakProductPaginaItemSet("Deuren"));
+                CollectionAssert.AreEqual(new[] { "Deuren" }, ProductPaginaDiensten.GeefPaginas().ToArray());
+                DhPPItem nieuws = ProductPaginaDiensten.GeefPaginaDefinitie("Deuren").OfType<DhPPItem>().Single();
+                Assert.AreEqual("nieuws_uitgebreid.htm", nieuws.HTMLLeesMeerBestandsnaam);
+            }
+            finally
+            {
+                LorsaLin.DhConfiguratie.ZetDigiHuisPad(vorigDigiHuis);
+                LorsaLin.DhConfiguratie.HuidigProject = vorigProject;
+            }
         }
     }
 }

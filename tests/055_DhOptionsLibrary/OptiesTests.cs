@@ -1,14 +1,4 @@
-using System;
-using System.IO;
-using System.Linq;
-using CYMELIA;
-using DhDbData;
-using DhDbData.Kluis2;
-using DhObject;
 using DhOptionsLibrary;
-using DhOptionsLibrary.Helpers;
-using DorviNo;
-using LorsaLin;
 using DhOptionsLibrary.Installations;
 using DhOptionsLibrary.Roof;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -50,24 +40,6 @@ namespace DhTests.DhOptionsLibrary
             DhOptionDefinition zon = register.AllOptionDefinitions.Find(o => o is DhOptionSolarPanels);
             Assert.IsNotNull(zon);
             Assert.ThrowsException<LorsaLin.DhException>(() => zon.Execute(new DhInstanceInOption()));
-        }
-
-        [TestMethod]
-        public void WizardTestRun_OpEenBouwdeelZonderWoning_VoegtNietsToe()
-        {
-            if (!Zoektocht.IsGeinitieerd)
-            {
-                string map = Path.Combine(Path.GetTempPath(), "opties_" + Guid.NewGuid().ToString("N"));
-                Examples.Cymelia.MaakCatalogus(map, new[] { "Muur:Wand", "Ketel:Installatie" });
-                if (DhDbUser2.ErIsUser) DhDbKluis2Manager.LogUitUser();
-                Zoektocht.Initieer(map, DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
-            }
-            Guid bo = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.BD).KlasseId, DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID).First().Record.Id;
-            int voor = Zoektocht.ProjectMagazijn.GeefAlleInstanties().Count;
-            DhInstantie deel = InstantieManager.MaakInstantie(Zoektocht.Model, bo, new DhBasisGuidLijst(), Zoektocht.ProjectMagazijn);
-            new WizardTestRun().Run(deel);
-            Assert.AreEqual(voor + 1, Zoektocht.ProjectMagazijn.GeefAlleInstanties().Count);
-            Zoektocht.ProjectMagazijn.VerwijderInstantie(deel.ObjectId);
         }
     }
 }

@@ -370,7 +370,8 @@ namespace JalviRix.BouwModel
             {
                 case eItemWaardeType.DhBool:
                 case eItemWaardeType.DhDatum:
-                case eItemWaardeType.DhInt: case eItemWaardeType.DhDouble:
+                case eItemWaardeType.DhInt:
+                case eItemWaardeType.DhDouble:
                 case eItemWaardeType.DhString:
                     return true;
             }
