@@ -62,7 +62,10 @@ namespace Examples
             {
                 DhPPItemSet set = ProductPaginaDiensten.MaakProductPaginaItemSet(pagina);
                 if (set == null)
+                {
+                    Console.WriteLine(pagina + ": bestaat al");
                     continue;
+                }
                 ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "Nieuws van " + pagina);
                 ProductPaginaDiensten.MaakHTMLPaginaRegelgeving(set, "regels", "Regels");
                 Console.WriteLine("nogmaals nieuws: " + (ProductPaginaDiensten.MaakHTMLPaginaKlein(set, "nieuws", "") == null ? "geweigerd" : "toegevoegd"));
