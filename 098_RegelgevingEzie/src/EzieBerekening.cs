@@ -333,22 +333,22 @@ namespace Regelgeving.Ezie
 				foreach (EzieInvoerConstructiedeel Constructie in mInvoer.Gebouw.Constructiedelen) {
 					Guid RekenconstructieId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Rekenconstructie, null);
 					mProjectModel.GebouwModel.KoppelConstructie(RekenconstructieId, VerblijfsruimteId);
-					if (Constructie.Begrenzing == EzieBegrenzing.Buitenlucht) {
+					if (Constructie.Begrenzing == EzieBegrenzing.Buiten) {
 						mProjectModel.GebouwModel.KoppelConstructie(RekenconstructieId, BuitenLuchtId);
 					} else if (Constructie.Begrenzing == EzieBegrenzing.Kruipruimte) {
 						mProjectModel.GebouwModel.KoppelConstructie(RekenconstructieId, KruipruimteId);
-					} else if (Constructie.Begrenzing == EzieBegrenzing.Buitenbodem) {
+					} else if (Constructie.Begrenzing == EzieBegrenzing.Grond) {
 						mProjectModel.GebouwModel.KoppelConstructie(RekenconstructieId, BuitenBodemId);
-					} else if (Constructie.Begrenzing == EzieBegrenzing.SterkGeventileerdeSerre) {
+					} else if (Constructie.Begrenzing == EzieBegrenzing.SterkGeventileerdeRuimte) {
 						mProjectModel.GebouwModel.KoppelConstructie(RekenconstructieId, SterkGeventileerdeSerreId);
-					} else if (Constructie.Begrenzing == EzieBegrenzing.Buitenwater) {
+					} else if (Constructie.Begrenzing == EzieBegrenzing.Water) {
 						mProjectModel.GebouwModel.KoppelConstructie(RekenconstructieId, BuitenWaterId);
 					}
 					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(RekenconstructieId, "naam", Constructie.Omschrijving);
 					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(RekenconstructieId, "oppervlakte", Constructie.Oppervlakte);
 					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(RekenconstructieId, "hoek lokaal", Constructie.Orientatie.ToHoekLokaal());
 
-					if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Gevelelement) {
+					if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Wand) {
 						Guid WandId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Wand);
 						// The first wall is remembered, and all linear cold bridges are attached
 						// to it further down.
@@ -363,7 +363,7 @@ namespace Regelgeving.Ezie
 							Opp75_105 = Opp75_105 + Constructie.Oppervlakte;
 						}
 						OppTotaal = OppTotaal + Constructie.Oppervlakte;
-					} else if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Raamelement) {
+					} else if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Raam) {
 						Guid KozijnId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Kozijn);
 						mProjectModel.GebouwModel.KoppelBouwdeel(KozijnId, RekenconstructieId);
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(KozijnId, "naam", Constructie.Omschrijving);
@@ -388,7 +388,7 @@ namespace Regelgeving.Ezie
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(GlasId, "daglichtoppervlakte", Constructie.OppervlakteGlas);
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(GlasId, "ZTA waarde", Constructie.Ggl);
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(GlasId, "U-waarde", Constructie.UWaarde);
-					} else if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Dakelement) {
+					} else if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Dak) {
 						Guid DakId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Dak);
 						mProjectModel.GebouwModel.KoppelBouwdeel(DakId, RekenconstructieId);
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(DakId, "naam", Constructie.Omschrijving);
@@ -400,7 +400,7 @@ namespace Regelgeving.Ezie
 							Opp0_5 = Opp0_5 + Constructie.Oppervlakte;
 						}
 						OppTotaal = OppTotaal + Constructie.Oppervlakte;
-					} else if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Vloerelement) {
+					} else if (Constructie.ConstructiedeelType == EzieConstructiedeelType.Vloer) {
 						Guid VloerId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Vloer);
 						mProjectModel.GebouwModel.KoppelBouwdeel(VloerId, RekenconstructieId);
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(VloerId, "naam", Constructie.Omschrijving);
@@ -705,11 +705,11 @@ namespace Regelgeving.Ezie
 						// template solar system is unlinked or simply not linked.
 						if (mInvoer.Installaties.Tapwater.Zonnecollector != null) {
 							Guid ZonneenergiesysteemId = Guid.Empty;
-							if (mInvoer.Installaties.Tapwater.Zonnecollector.Naverwarmer == EzieNaverwarmerType.Los) {
+							if (mInvoer.Installaties.Tapwater.Zonnecollector.Naverwarmer == EzieNaverwarmerType.Voorverwarmer) {
 								ZonneenergiesysteemId = EzieInstantieIds.ZonneboilerNaverwarmerLos;
-							} else if (mInvoer.Installaties.Tapwater.Zonnecollector.Naverwarmer == EzieNaverwarmerType.Elektrisch) {
+							} else if (mInvoer.Installaties.Tapwater.Zonnecollector.Naverwarmer == EzieNaverwarmerType.NaverwarmingElektriciteit) {
 								ZonneenergiesysteemId = EzieInstantieIds.ZonneboilerNaverwarmerElektrisch;
-							} else if (mInvoer.Installaties.Tapwater.Zonnecollector.Naverwarmer == EzieNaverwarmerType.Gasgestookt) {
+							} else if (mInvoer.Installaties.Tapwater.Zonnecollector.Naverwarmer == EzieNaverwarmerType.NaverwarmingGas) {
 								ZonneenergiesysteemId = EzieInstantieIds.ZonneboilerNaverwarmerGas;
 							}
 							if (ZonneenergiesysteemId != Guid.Empty) {
@@ -872,20 +872,20 @@ namespace Regelgeving.Ezie
 				Guid KoelsysteemId = Guid.Empty;
 				if (mInvoer.Installaties.Koeling != null) {
 					switch (mInvoer.Installaties.Koeling.SysteemType) {
-						case EzieKoelSysteemType.Absorptiekoelsysteem:
+						case EzieKoelSysteemType.Absorptiekoeling:
 							KoelsysteemId = EzieInstantieIds.KoelsysteemAbsorptie;
 							break;
-						case EzieKoelSysteemType.Compressiekoelsysteem:
+						case EzieKoelSysteemType.Compressiekoeling:
 							if (mInvoer.Installaties.Koeling.Brandstof == EzieBrandstof.Elektriciteit) {
 								KoelsysteemId = EzieInstantieIds.KoelsysteemCompressieElektrisch;
 							} else {
 								KoelsysteemId = EzieInstantieIds.KoelsysteemCompressieGas;
 							}
 							break;
-						case EzieKoelSysteemType.Dampcompressie_met_condensor_en_compressor_opgesplitst:
+						case EzieKoelSysteemType.Dauwpuntkoeling:
 							KoelsysteemId = EzieInstantieIds.KoelsysteemDauwpunt;
 							break;
-						case EzieKoelSysteemType.Externe_koudelevering:
+						case EzieKoelSysteemType.ExterneKoudelevering:
 							KoelsysteemId = EzieInstantieIds.KoelsysteemExterneKoudelevering;
 							break;
 					}
@@ -942,7 +942,7 @@ namespace Regelgeving.Ezie
 				foreach (EzieInvoerApparaat EzieApparaat in mInvoer.Gebruik.Apparaten) {
 					Guid ApparaatId = Guid.Empty;
 					switch (EzieApparaat.ApparaatType) {
-						case EzieApparaatType.Koelapparaat:
+						case EzieApparaatType.Koelkast:
 							ApparaatId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Koelkast);
 							break;
 						case EzieApparaatType.Wasmachine:
@@ -951,7 +951,7 @@ namespace Regelgeving.Ezie
 						case EzieApparaatType.Wasdroger:
 							ApparaatId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Wasdroger);
 							break;
-						case EzieApparaatType.Televisietoestel:
+						case EzieApparaatType.Televisie:
 							ApparaatId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Televisie);
 							break;
 						case EzieApparaatType.Computer:
@@ -965,12 +965,12 @@ namespace Regelgeving.Ezie
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(ApparaatId, "vermogen", EzieApparaat.VerbruikElektriciteit / 1000);
 						// Only these three type and frequency combinations set a usage count.
 						// Other combinations keep the template default.
-						if (EzieApparaat.GebruikType == EzieGebruikType.Menselijke_activiteit && EzieApparaat.GebruikFrequentie == EzieGebruikFrequentie.Aantal_keer_per_jaar) {
+						if (EzieApparaat.GebruikType == EzieGebruikType.Menselijke_activiteit && EzieApparaat.GebruikFrequentie == EzieGebruikFrequentie.Jaarlijks) {
 							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(ApparaatId, "jaarlijks gebruik", EzieApparaat.GebruikAantal);
-						} else if (EzieApparaat.GebruikType == EzieGebruikType.Onbeheerd && EzieApparaat.GebruikFrequentie == EzieGebruikFrequentie.Aantal_keer_per_week) {
+						} else if (EzieApparaat.GebruikType == EzieGebruikType.Onbeheerd && EzieApparaat.GebruikFrequentie == EzieGebruikFrequentie.Wekelijks) {
 							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(ApparaatId, "wekelijks gebruik", EzieApparaat.GebruikAantal);
 						}
-						if (EzieApparaat.GebruikType == EzieGebruikType.Menselijke_activiteit && EzieApparaat.GebruikFrequentie == EzieGebruikFrequentie.Aantal_keer_per_dag) {
+						if (EzieApparaat.GebruikType == EzieGebruikType.Menselijke_activiteit && EzieApparaat.GebruikFrequentie == EzieGebruikFrequentie.Dagelijks) {
 							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(ApparaatId, "dagelijks gebruik", EzieApparaat.GebruikAantal);
 						}
 					}
