@@ -133,7 +133,7 @@ namespace Regelgeving.NEN7120
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(this.Gebouwmodel, PaneelIds[iPaneel], "hellingshoek", out HellingZonnestraling);
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(this.Gebouwmodel, PaneelIds[iPaneel], "geïntegreerd", out isGeintegreerd);
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(this.Gebouwmodel, PaneelIds[iPaneel], "uitvoering", out UitvoeringIntegratie);
-                    OrientatieEnum OrientatieTeGebruiken = Enumeratie.VanStringNaarOrientatie(OrientatieZonnestraling);
+                    OrientatieEnum OrientatieTeGebruiken = Regelgeving.Enumeratie.VanStringNaarOrientatie(OrientatieZonnestraling);
 
                     // controleer aantal en bepaal totale apertuuroppervlakte
                     if (StuksPerPaneel > 1)
@@ -587,7 +587,7 @@ namespace Regelgeving.NEN7120
                                     {
                                         BegrenzingTypeEnum Begrenzing = RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel, RuimteIdGuid, ConstructieIdGuid);
                                         double factor = 0;
-                                        if (Begrenzing == BegrenzingTypeEnum.GrenstAanBuitenlucht ||
+                                        if (Begrenzing == BegrenzingTypeEnum.BuitenLucht ||
                                             Begrenzing == BegrenzingTypeEnum.GrenstAanVrijeRuimte ||
                                             Begrenzing == BegrenzingTypeEnum.DaktransparantOfLICHTKOEPEL)
                                         {
@@ -596,12 +596,12 @@ namespace Regelgeving.NEN7120
                                         else if (!VoorSerre)
                                         {
                                             if (Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeRuimte ||
-                                                Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeZolder)
+                                                Begrenzing == BegrenzingTypeEnum.Zolder)
                                             {
                                                 factor = 1;
                                             }
-                                            else if (Begrenzing == BegrenzingTypeEnum.GrenstAanGrond ||
-                                                     Begrenzing == BegrenzingTypeEnum.GrenstAanWater)
+                                            else if (Begrenzing == BegrenzingTypeEnum.BuitenGrond ||
+                                                     Begrenzing == BegrenzingTypeEnum.BuitenWater)
                                             {
                                                 factor = 0.7;
                                             }
@@ -639,7 +639,7 @@ namespace Regelgeving.NEN7120
                                         {
                                             BegrenzingTypeEnum Begrenzing = RegelgevingDataExtractor.BepaalBegrenzing(this.Gebouwmodel, RuimteIdGuid, ConstructieIdGuid);
                                             double factor = 0;
-                                            if (Begrenzing == BegrenzingTypeEnum.GrenstAanBuitenlucht ||
+                                            if (Begrenzing == BegrenzingTypeEnum.BuitenLucht ||
                                                 Begrenzing == BegrenzingTypeEnum.GrenstAanVrijeRuimte ||
                                                 Begrenzing == BegrenzingTypeEnum.DaktransparantOfLICHTKOEPEL)
                                             {
@@ -648,12 +648,12 @@ namespace Regelgeving.NEN7120
                                             else if (!VoorSerre)
                                             {
                                                 if (Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeRuimte ||
-                                                    Begrenzing == BegrenzingTypeEnum.GrenstAanOnverwarmdeZolder)
+                                                    Begrenzing == BegrenzingTypeEnum.Zolder)
                                                 {
                                                     factor = 1;
                                                 }
-                                                else if (Begrenzing == BegrenzingTypeEnum.GrenstAanGrond ||
-                                                         Begrenzing == BegrenzingTypeEnum.GrenstAanWater)
+                                                else if (Begrenzing == BegrenzingTypeEnum.BuitenGrond ||
+                                                         Begrenzing == BegrenzingTypeEnum.BuitenWater)
                                                 {
                                                     factor = 0.7;
                                                 }
@@ -703,7 +703,7 @@ namespace Regelgeving.NEN7120
         /// calling twice for the same month counts double. Shading factors are written back to the
         /// items as a side effect.
         /// </summary>
-        private double Bereken_Som_F_sol(List<EPGDaglichtopening> Daglichtopeningen, List<EPGConstructie> Constructies, int Maand, bool Koeling, bool Utiliteit, bool Serre, double AandeelTransparant, double f_zonwering, bool ResultaatBewaren, RegelgevingTrace Trace)
+        private double Bereken_Som_F_sol(List<EPGDaglichtopening> Daglichtopeningen, List<EPGConstructie> Constructies, int Maand, bool Koeling, bool Utiliteit, bool Serre, double AandeelTransparant, double f_zonwering, bool ResultaatBewaren, RegelgevingTrace Trace = null)
         {
             // In Ezie mode cooling is computed with the heating path by recursion, so cooling
             // results are written into the heating arrays when results are saved.
@@ -870,7 +870,7 @@ namespace Regelgeving.NEN7120
             foreach (EPGConstructie Constructie in Constructies)
             {
                 // Only opaque constructions bordering outside air contribute.
-                if (Constructie.Begrenzing == BegrenzingTypeEnum.GrenstAanBuitenlucht)
+                if (Constructie.Begrenzing == BegrenzingTypeEnum.BuitenLucht)
                 {
                     if ((Constructie.Helling > 0 && Constructie.Helling < 180 && Constructie.Orientatie != OrientatieEnum.Onbekend)
                          || (Constructie.Helling <= 0) || Constructie.Helling == 180)

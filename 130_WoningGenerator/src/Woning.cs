@@ -1,4 +1,4 @@
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     using System;
     using System.Collections.Generic;
@@ -6,14 +6,8 @@ namespace WoningGenerator
     using System.ComponentModel;
     using System.Linq;
     using Common.Logging;
-    using DHB.Materiaal;
-    using DHE.Eval;
-    using DHG.Geometrie;
-    using DHW.Woning.Visueel;
     using Dh3DViewer;
-    using DhDocument.Control;
-    using DhDocument.Visitors;
-    using BelvoRia.Shading;
+    using CylaZo.Dependencies;
 
     public partial class Woning : INotifyPropertyChanged
     {
@@ -43,10 +37,6 @@ namespace WoningGenerator
         private int mUpdateDiepte;
         private bool mBezigMetBatchUpdate;
         private List<Gebouwbrok> mAllegebouwbrokkenCache;
-        private string mStandaardLettertype;
-        private bool mBPTHeeftWoonFunctie;
-        private string mSubMap;
-        private ToegestaanCache mToegestaanCache;
         private static MateriaalSet mRALKleuren;
 
         #endregion
