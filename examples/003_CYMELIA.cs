@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using CYMELIA;
 using DhDbData;
+using DhDbData.MemoryDb;
 using DorviNo;
 using LorsaLin;
 using DhDocument;
@@ -56,9 +57,10 @@ namespace Examples
             Guid Db = DhDbKluis2Manager.OpenNieuweSinglePartitieFileDatabaseEnPartitie("cymelia", Map, DhDbKluis2Manager.DhDbDbPartitieType.Hoofd, DhDbKluis2Manager.eDhDbDatabaseUpgradenActie.NietUpgraden, 0);
             DhDbKluis2Manager.ZetPartitieWriterGroep(Db, Db, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma);
             var Model = new DhModel { DatabaseId = Db };
-            DhDbObject Nieuw(DhDbKlasseEnum Klasse, string Naam)
+            DhDbObject Nieuw(DhDbKlasseEnum Klasse, string Naam, Guid Id = default)
             {
                 DhDbObject O = DhModel.MaakObject(Klasse);
+                if (Id != Guid.Empty) O.ObjectId = Id;
                 O.NaamTaalRegel = "";
                 O.Naam = Naam;
                 Model.Objecten.Add(O);
@@ -103,10 +105,17 @@ namespace Examples
                 Item.Relatie = new DhRelatie();
                 foreach (string Onder in Deel.Split(':')[2].Split('+')) { Item.Relatie.Add(Bos[Onder].ObjectId); Item.VoegDefaultToe(Bos[Onder].ObjectId); }
             }
-            // the abstract manufacturer, which the search expects among the companies
-            var Bedrijf = (DhBouwObject)Nieuw(DhDbKlasseEnum.BED, "Fabrikant Abstract");
+            // the abstract manufacturer, which the search expects among the companies, under the fixed ids the search knows; the
+            // assortment build-up of its name part makes it the supplier of every product without a brand
+            var Bedrijf = (DhBouwObject)Nieuw(DhDbKlasseEnum.BED, "Fabrikant Abstract", DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_BO_ID);
             foreach (var Dot in new[] { DhDbKlasseEnum.BEDFNC, DhDbKlasseEnum.BEDNM, DhDbKlasseEnum.BEDSO })
-                Bedrijf.VoegDeelObjectToe((DhDeelObject)Nieuw(Dot, "abstract " + Dot));
+                Bedrijf.VoegDeelObjectToe((DhDeelObject)Nieuw(Dot, "abstract " + Dot, Dot == DhDbKlasseEnum.BEDNM ? DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_DO_BEDNM_ID : default));
+            var Assortiment = new DhItemOpbouw(DhDbMemDbpZoekLib.OPBOUW_ITEM_ID_BED_2_PROD) { Naam = "Assortiment" };
+            Model.GeefItemContainer(DhDbKlasseEnum.BEDNM).Items.Add(Assortiment);
+            Assortiment.WijzigStatus = eWijzigStatus.DhNieuw;
+            DhItem Producten = Assortiment.MaakAfhankelijkItem(Assortiment);
+            ((DhDeelObject)Model[DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_DO_BEDNM_ID]).Items.Add(Producten);
+            Producten.WijzigStatus = eWijzigStatus.DhNieuw;
             DhResultaat R = new DhObjectDocument { DatabaseId = Db, BestandsNaam = Path.Combine(Map, "catalogus.xml"), Inhoud = Model }.Opslaan();
             if (!R.Resultaat) throw new Exception(R.Melding);
             DhDbKluis2Manager.CloseDatabase(Db);

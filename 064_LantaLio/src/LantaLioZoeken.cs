@@ -64,29 +64,29 @@ namespace LantaLio
                 {
                     foreach (var d in ebo.GeefDOs())
                     {
-                        if (d.DOT.KlasseEnum == DhDbKlasseEnum.Merk || d.DOT.KlasseEnum == DhDbKlasseEnum.MerkSerie)
+                        if (d.DOT.KlasseEnum == DhDbKlasseEnum.Merk || d.DOT.KlasseEnum == DhDbKlasseEnum.BDMS)
                         {
                             // An object can occur in many entries; Contains keeps each option in
                             // the list once.
                             if (!mMerken.Contains(d))
                                 mMerken.Add(d);
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Kenmerk || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenRedenering)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDKM || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenRedenering)
                         {
                             if (!mKenmerken.Contains(d))
                                 mKenmerken.Add(d);
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Soort || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenSoort)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDSO || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenSoort)
                         {
                             if (!mSoorten.Contains(d))
                                 mSoorten.Add(d);
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Patroon || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenPatroon)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDPA || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenPatroon)
                         {
                             if (!mPatronen.Contains(d))
                                 mPatronen.Add(d);
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Opbouw || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenOpbouw)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDOPB || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenOpbouw)
                         {
                             if (!mOpbouwen.Contains(d))
                                 mOpbouwen.Add(d);
@@ -125,29 +125,29 @@ namespace LantaLio
                         // well.
                         if (!plaatsen)
                             break;
-                        if (d.DOT.KlasseEnum == DhDbKlasseEnum.Merk || d.DOT.KlasseEnum == DhDbKlasseEnum.MerkSerie)
+                        if (d.DOT.KlasseEnum == DhDbKlasseEnum.Merk || d.DOT.KlasseEnum == DhDbKlasseEnum.BDMS)
                         {
                             // An entry that has no object of a filtered class is still kept; only
                             // a differing name excludes it.
                             if (MerkSerie != null && d.SysNaam != MerkSerie)
                                 plaatsen = false;
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Kenmerk || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenRedenering)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDKM || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenRedenering)
                         {
                             if (Kenmerk != null && d.SysNaam != Kenmerk)
                                 plaatsen = false;
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Soort || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenSoort)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDSO || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenSoort)
                         {
                             if (Soort != null && d.SysNaam != Soort)
                                 plaatsen = false;
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Patroon || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenPatroon)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDPA || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenPatroon)
                         {
                             if (Patroon != null && d.SysNaam != Patroon)
                                 plaatsen = false;
                         }
-                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.Opbouw || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenOpbouw)
+                        else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDOPB || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenOpbouw)
                         {
                             if (Opbouw != null && d.SysNaam != Opbouw)
                                 plaatsen = false;

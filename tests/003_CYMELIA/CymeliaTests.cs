@@ -70,8 +70,10 @@ namespace Dh.Tests.Cymelia003
             var Gevonden = Zoeker.GeefTermen("ram", Zoeker.GeefActieveDOs(Zoeker.BOTLijst.Select(B => B.ID).ToList()), null, null, false);
             Assert.AreEqual("Ramen", string.Join(",", Gevonden.Select(T => T.Term)));
             Zoeker.SelecteerDO(new DOSel(((TermenTabel.DOTermenListItem)Gevonden[0]).DOs, "Ramen", false));
-            // a kind selected leaves the parts of its building parts only
-            string Na = Cymelia.Keuzes(Zoeker).Single();
+            // a kind selected leaves the parts of its building parts only, and brings in their supplier
+            var NaLijst = Cymelia.Keuzes(Zoeker);
+            string Na = NaLijst.Single(K => K.StartsWith("Bouwdeel: "));
+            StringAssert.StartsWith(NaLijst.Single(K => K != Na), "Bedrijf/Instantie: ");
             Assert.IsFalse(Na.Contains("Deur"));
             StringAssert.Contains(Na, "Kozijn BDMS");
             Zoeker.Undo();

@@ -619,7 +619,7 @@ namespace DhDbData.MemoryDb
     }
 
     /// <summary>
-    /// Alle complete bedrijf-BO's (behalve het abstracte bedrijf) met hun DO's; DoIndex wijst naar het eerste DO van
+    /// Alle complete bedrijf-BO's (ook het abstracte bedrijf) met hun DO's; DoIndex wijst naar het eerste DO van
     /// het bedrijf in DoResLst. Beide lijsten worden afgesloten met een leeg element.
     /// </summary>
     internal static void GeefInitieleBedrijvenSet(DhDbMemDbpManager MemDbpManager, out List<DhDbZkInitieleBedrijfInfo> BedBoResLst, out List<DhDbZkDoZoekResultaat> DoResLst)
@@ -634,7 +634,7 @@ namespace DhDbData.MemoryDb
         for (DhDbQueueItem Qi = BoKlasRec.QOmvatAlgObjecten.Next; Qi != Qi.QHead; Qi = Qi.Next)
         {
           DhDbAlgObjectRec BedBoRec = (DhDbAlgObjectRec)Qi.Data;
-          if (BedBoRec.Id == ABSTRACT_BEDRIJF_BO_ID || BedBoRec.GeefAantalEbo(false) == 0) continue;
+          if (BedBoRec.GeefAantalEbo(false) == 0) continue;
           string VerkorteNaam = GeefEigenschapWaardeInBoOfDos(MemDbpManager, BedBoRec, VerkorteNaamItem);
           BedBoResLst.Add(new DhDbZkInitieleBedrijfInfo(BedBoRec, VerkorteNaam, DoResLst.Count));
           foreach (DhDbDeelobjectItemRelatieRec DoirRec in BedBoRec.DeelobjectItemRelatieRow)
