@@ -85,7 +85,7 @@ namespace Regelgeving.NEN7120
 			// item and ePGResultaatVerwarmingOpwekker are dereferenced from here on without a null
 			// check, so this method needs at least one heating system whose generators include at
 			// least one non-additional one.
-			bool systeemType = item.SysteemType == VerwarmingssysteemEnum.Centraal && (ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Gas || ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Olie);
+			bool systeemType = item.SysteemType == VerwarmingssysteemEnum.Centraal && (ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Gas || ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Stookolie);
 			List<string> strs = new List<string>()
 			{
 				this.MaakKeuzeTekst(systeemType, "Lokale gas of oliekachel")
@@ -430,7 +430,7 @@ namespace Regelgeving.NEN7120
 				""
 			};
 			this.MaakTabelRij(tabelElement, (num = num + 1), strs, tabelCelStijls2);
-			systeemType = item.SysteemType == VerwarmingssysteemEnum.Warmtelevering;
+			systeemType = item.SysteemType == VerwarmingssysteemEnum.WarmteleveringOpAfstand;
 			strs = new List<string>()
 			{
 				this.MaakKeuzeTekst(systeemType, "Warmtelevering derden")
@@ -649,14 +649,14 @@ namespace Regelgeving.NEN7120
 			TabelInhoud.Cellen.RemoveAt( Rij, 0);
 		}
 
-		private string MaakKeuzeTekst( bool Aangevinkt,  string Tekst)
+		private string MaakKeuzeTekst( bool Aangevinkt,  string Tekst = null)
 		{
 			// A filled circle means ticked and an open circle unticked; the space is left out for
 			// blank text, so the result is just the symbol.
 			return string.Format("{0}{1}{2}", (Aangevinkt ? "●" : "○"), (string.IsNullOrWhiteSpace(Tekst) ? "" : " "), Tekst);
 		}
 
-		private void ZetOpmaakTabelRij( TabelElement Tabel,  int Rij,  TabelCelStijl StijlHeader,  TabelCelStijl StijlKolom1,  TabelCelStijl StijlKolom2,  TabelCelStijl StijlKolom3)
+		private void ZetOpmaakTabelRij( TabelElement Tabel,  int Rij,  TabelCelStijl StijlHeader,  TabelCelStijl StijlKolom1,  TabelCelStijl StijlKolom2,  TabelCelStijl StijlKolom3 = null)
 		{
 			// Row count guards the column index here, not the column count, so a table needs more
 			// rows than the highest column that is styled.
