@@ -55,19 +55,11 @@ namespace DhTests.DhOptionsLibrary
         [TestMethod]
         public void WizardTestRun_OpEenBouwdeelZonderWoning_VoegtNietsToe()
         {
-            if (!Zoektocht.IsGeinitieerd)
-            {
-                string map = Path.Combine(Path.GetTempPath(), "opties_" + Guid.NewGuid().ToString("N"));
-                Examples.Cymelia.MaakCatalogus(map, new[] { "Muur:Wand", "Ketel:Installatie" });
-                if (DhDbUser2.ErIsUser) DhDbKluis2Manager.LogUitUser();
-                Zoektocht.Initieer(map, DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
-            }
-            Guid bo = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.BD).KlasseId, DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID).First().Record.Id;
-            int voor = Zoektocht.ProjectMagazijn.GeefAlleInstanties().Count;
-            DhInstantie deel = InstantieManager.MaakInstantie(Zoektocht.Model, bo, new DhBasisGuidLijst(), Zoektocht.ProjectMagazijn);
-            new WizardTestRun().Run(deel);
-            Assert.AreEqual(voor + 1, Zoektocht.ProjectMagazijn.GeefAlleInstanties().Count);
-            Zoektocht.ProjectMagazijn.VerwijderInstantie(deel.ObjectId);
+            string map = Path.Combine(Path.GetTempPath(), "opties_" + Guid.NewGuid().ToString("N"));
+            string uit = Dh.Tests.Voorbeeld.Draai("OptiesWizard \"" + map + "\" Muur:Wand Ketel:Installatie");
+            try { Directory.Delete(map, true); } catch (IOException) { }
+            StringAssert.Contains(uit, "Muur: instanties voor 1, na 1" + Environment.NewLine);
+            StringAssert.Contains(uit, "Ketel: instanties voor 2, na 2" + Environment.NewLine);
         }
     }
 }

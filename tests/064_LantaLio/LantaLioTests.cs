@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using LantaLio;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -27,15 +26,8 @@ namespace Dh.Tests.LantaLio064
         [TestMethod]
         public void CatalogusZoekenVanafLagenStapelen()
         {
-            // the example runs in its own process: once a catalogue is closed, this process can't start the libraries again
-            // (015 registers its applications a second time)
             string Map = Path.Combine(Path.GetTempPath(), "lantalio_" + Guid.NewGuid().ToString("N"));
-            string Exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/bin/Debug/net48/Examples.exe"));
-            string Args = "LantaLio \"" + Map + "\" \"Muur:lagen stapelen:Steen\" \"Vloer:lagen stapelen\" Steen:steen Deur:Deuren -- \"Opbouw=Muur BDOPB\" \"Patroon=bestaat niet\"";
-            bool Mono = Type.GetType("Mono.Runtime") != null;
-            var Start = new ProcessStartInfo(Mono ? "mono" : Exe, (Mono ? "\"" + Exe + "\" " : "") + Args) { UseShellExecute = false, RedirectStandardOutput = true };
-            string Uit;
-            using (var P = Process.Start(Start)) { Uit = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
+            string Uit = Dh.Tests.Voorbeeld.Draai("LantaLio \"" + Map + "\" \"Muur:lagen stapelen:Steen\" \"Vloer:lagen stapelen\" Steen:steen Deur:Deuren -- \"Opbouw=Muur BDOPB\" \"Patroon=bestaat niet\"");
             try { Directory.Delete(Map, true); } catch (IOException) { }
             StringAssert.Contains(Uit, "catalogus: lagen stapelen/Muur BDMS/Muur BDOPB/Muur BDPA, lagen stapelen/Vloer BDMS/Vloer BDOPB/Vloer BDPA" + Environment.NewLine);
             // a name that is not among the catalogue's options is not taken

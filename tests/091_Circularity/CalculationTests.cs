@@ -58,8 +58,8 @@ namespace Dh.Tests.Circularity091
                 gm.WijzigInstantieNaam(bd, i[0]);
                 gm.KoppelBouwdeel(bd, Inst["installatie"]);
                 gm.KoppelOnderdeel(od, bd);
-                gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartOCIt, double.Parse(i[1]));
-                gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartDP, double.Parse(i[2]));
+                gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartOCIt, double.Parse(i[1], System.Globalization.CultureInfo.InvariantCulture));
+                gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartDP, double.Parse(i[2], System.Globalization.CultureInfo.InvariantCulture));
                 gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartMRPI, "Weight: " + i[3] + "; Schaduwkosten: 2");
                 if (i.Length > 4) gm.WijzigInstantieEigenschapWaarde(bd, PropertyIds.BuildingPartNLSfB, i[4]);
                 gm.WijzigInstantieEigenschapWaarde(od, PropertyIds.SubPartMCI, 0.6);
