@@ -13,6 +13,7 @@ namespace ZenneZo
         /// commands and docks refuse without it.
         /// </summary>
         public static bool SoftlockSOLRADEXVoorRevitBeschikbaar { get; set; }
+        public static bool SoftlockRalviTiaVoorRevitBeschikbaar { get; set; }
 
         /// <summary> The full path of the project file, empty for a project never saved. </summary>
         public static string GeefProjectPad(Document doc) => doc?.PathName ?? string.Empty;

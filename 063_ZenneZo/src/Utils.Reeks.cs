@@ -11,6 +11,8 @@ namespace ZenneZo
         /// </summary>
         public static CommonRequest Request { get; set; } = new CommonRequest();
         public static Autodesk.Revit.UI.ExternalEvent ExEvent { get => Request.ExEvent; set => Request.ExEvent = value; }
+        /// <summary> Of een BCB-conversie (121) loopt. </summary>
+        public static bool BCBConversieHasStarted { get; set; }
 
         /// <summary>
         /// Versies van de NLRS naamgeving, oplopend.
@@ -33,6 +35,7 @@ namespace ZenneZo
             public bool IsExternal;
             public bool IsLoadBearing;
             public string NlSfb = string.Empty;
+            public BoundingBoxXYZ Box;
         }
     }
 }

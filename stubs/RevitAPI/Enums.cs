@@ -60,6 +60,7 @@ namespace Autodesk.Revit.DB
         PG_PLUMBING, PG_STRUCTURAL, PG_STRUCTURAL_ANALYSIS, PG_TEXT, PG_VISIBILITY
     }
 
+    public enum WallLocationLine { WallCenterline, CoreCenterline, FinishFaceExterior, FinishFaceInterior, CoreExterior, CoreInterior }
     public enum ParameterType { Invalid, Text, Integer, Number, Length, Area, Volume, Angle, URL, Material, YesNo, Slope, FamilyType }
 
     public static class GroupTypeId

@@ -92,10 +92,10 @@ namespace RevitRalviTia
                 }
                 // Full geometry, frame, floor plan and site plan outputs are requested for the
                 // selection.
-                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.FULLGEOMTYPE);
-                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.FRAMETYPE);
-                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.ETAGE_PLAN_BXML);
-                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.SITEPLAN_PLAN_BXML);
+                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.DrieD);
+                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.Raamwerk);
+                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.Plattegrond);
+                dataVoorDhg.TeGenererenSnedeTypes.Add(SnedeType.BovenAanzicht);
 
                 WCController.ExportData.WCTeExporterenDhgs.Add(dataVoorDhg);
 
@@ -109,7 +109,7 @@ namespace RevitRalviTia
                 {
                     WCController.ExportData.ProjectPad = paramProjectFolder.AsString();
                 }
-                string model_pad = ProjectUtils.GeefMap(ProjectUtils.ConfigNivo.INPROJECT, ProjectUtils.ConfigMap.MODEL_CODE);
+                string model_pad = ProjectUtils.GeefMap(ProjectUtils.ConfigNivo.Project, ProjectUtils.ConfigMap.Modellen);
                 string project_naam = ProjectUtils.GeefRvtBestandNaam();
                 string model_FullName = Path.Combine(model_pad, project_naam);
                 WCController.ExportData.ProjModPad = model_pad;

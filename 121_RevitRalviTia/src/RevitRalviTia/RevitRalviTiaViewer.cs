@@ -19,7 +19,7 @@ namespace RevitRalviTia
             InitializeComponent();
 
             // Default trace filter until a checkbox in the options group changes it.
-            DhStackTrace.Filter = DhStackTrace.LogFilter.AlleStappen | DhStackTrace.LogFilter.Basisklassen | DhStackTrace.LogFilter.BasisNamenruimten | DhStackTrace.LogFilter.Waarden;
+            DhStackTrace.Filter = DhStackTrace.LogFilter.Alles;
 
             DhStackTrace.TraceCompleet += DhStackTrace_TraceCompleet;
         }

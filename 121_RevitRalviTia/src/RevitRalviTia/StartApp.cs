@@ -7,7 +7,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenneZo;
-using DhRevitCommon.Utils;
+using static DhRevitCommon.Utils;
 using ZenneZo.Helpers;
 using System.Windows.Forms;
 using DhRevitCommonUI;
@@ -59,7 +59,7 @@ namespace RevitRalviTia
                 string OnderdeelMelding = String.Empty;
                 // The two ref values carry more than the return value: LicBewaarA decides whether
                 // the panel is built at all, LicFloatingA whether the timer is started.
-                ProjectUtils.SoftlockRalviTiaVoorRevitBeschikbaar = ControleerCYLEBEXVoorRevitLicentie(ref LicBewaarA, ref LicFloatingA, ref OnderdeelMelding);
+                ProjectUtils.SoftlockRalviTiaVoorRevitBeschikbaar = ControleerCYLEBEXVoorRevitLicentie(out LicBewaarA, out LicFloatingA, out OnderdeelMelding);
 
                 // With no result for LicBewaarA no ribbon is created at all, yet startup still
                 // reports success so Revit keeps the add-in loaded.
@@ -295,7 +295,7 @@ namespace RevitRalviTia
             string OnderdeelMelding = string.Empty;
             JaNeeQuatano LicBewaarA = JaNeeQuatano.Quatano;
             JaNeeQuatano LicFloatingA = JaNeeQuatano.Quatano;
-            if (!LicentieAfhandeling.ControleerCYLEBEXVoorRevitLicentie(ref LicBewaarA, ref LicFloatingA, ref OnderdeelMelding))
+            if (!LicentieAfhandeling.ControleerCYLEBEXVoorRevitLicentie(out LicBewaarA, out LicFloatingA, out OnderdeelMelding))
             {
                 // A failed check with a floating result of Ja is still counted as OK and clears
                 // the failure counter.

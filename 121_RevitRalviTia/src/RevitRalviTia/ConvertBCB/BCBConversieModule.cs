@@ -3,6 +3,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenneZo;
 using static ZenneZo.Utils;
+using RevitWoonConnect.ConvertBCB;
+using RevitWoonConnect.ConvertBELNELOR;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -163,7 +165,7 @@ namespace RevitRalviTia.ConvertBCB
 
         public void VervangObjectUitReeks(UIApplication uiapp, ZenneZo.Utils.ObjectEnElements ObjElemRec)
         {
-            convutil.ConverteerObjectVoorBCBObject(uiapp, ObjElemRec);
+            convutil.ConverteerObjectVoorBELNELORObject(uiapp, ObjElemRec);
         }
 
         public void Nabehandeling(UIApplication uiapp)

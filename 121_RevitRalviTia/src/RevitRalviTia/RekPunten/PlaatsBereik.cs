@@ -2,7 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using LorsaLin;
-using DhRevitCommon.Utils;
+using static DhRevitCommon.Utils;
 
 namespace RevitRalviTia.Rekpunten
 {

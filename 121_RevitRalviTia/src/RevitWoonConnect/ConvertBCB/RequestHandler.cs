@@ -5,6 +5,8 @@ using System.Linq;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using RevitWoonConnect.ConvertBELNELOR;
+using RevitRalviTia.ConvertBCB;
 
 
 namespace RevitWoonConnect.ConvertBCB
@@ -93,7 +95,7 @@ namespace RevitWoonConnect.ConvertBCB
             {
                 switch (request)
                 {
-                    case ZenneZo.CommonRequestId.VanafOperatiesObjecten:
+                    case ZenneZo.CommonRequestId.ConvertBCBNaarBCBObjecten:
                         // The queue is cleared before refilling, so requests left from an earlier
                         // run are not handled twice.
                         ZenneZo.Utils.Request.Clear();
@@ -117,7 +119,7 @@ namespace RevitWoonConnect.ConvertBCB
                                             // Every untreated object is pushed here, but the
                                             // finally block pulls only one request per run. The
                                             // rest wait for later runs.
-                                            ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNaarBCBObject, x);
+                                            ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNaarBCBObjectUitReeks, x);
                                             vulRequest = true;
                                         }
                                     }
@@ -126,20 +128,20 @@ namespace RevitWoonConnect.ConvertBCB
                                 // so the sequence still ends with writing and closing.
                                 if (vulRequest == false)
                                 {
-                                    ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNabehandeling, null);
+                                    ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBConversieAfronden, null);
                                 }
                                 raiseForNext = true;
                             }
                             else
                             {
-                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNabehandeling, null);
+                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBConversieAfronden, null);
                                 raiseForNext = true;
 
                             }
                         }
                         break;
 
-                    case ZenneZo.CommonRequestId.ConvertBCBNaarBCBObject:
+                    case ZenneZo.CommonRequestId.ConvertBCBNaarBCBObjectUitReeks:
                         // The object was placed here by the previous run's Pull, not read from the
                         // current request.
                         ReeksRequestResult = ZenneZo.Utils.Request.LastReeksRequestResult as ZenneZo.Utils.ObjectEnElements;
@@ -172,7 +174,7 @@ namespace RevitWoonConnect.ConvertBCB
                                         object x = objEl as object;
                                         if (x != null)
                                         {
-                                            ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNaarBCBObject, x);
+                                            ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNaarBCBObjectUitReeks, x);
                                             vulRequest = true;
                                             // Only the next untreated object is pushed, so each
                                             // run converts exactly one object.
@@ -184,7 +186,7 @@ namespace RevitWoonConnect.ConvertBCB
 
                             if (vulRequest == false)
                             {
-                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBNabehandeling, null);
+                                ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBConversieAfronden, null);
                                 raiseForNext = true;
                             }
                             else
@@ -198,7 +200,7 @@ namespace RevitWoonConnect.ConvertBCB
 
                         break;
 
-                    case ZenneZo.CommonRequestId.ConvertBCBNabehandeling:
+                    case ZenneZo.CommonRequestId.ConvertBCBConversieAfronden:
                         // Clearing first means no leftover object request can run after the
                         // buildings are written and the conversion is closed.
                         ZenneZo.Utils.Request.Clear();
@@ -249,7 +251,7 @@ namespace RevitWoonConnect.ConvertBCB
                         // When the normal queue is empty, a request may still be waiting at the
                         // end of an array together with its own external event. That event then
                         // becomes the one to raise.
-                        ZenneZo.CommonRequestId reqa = ZenneZo.Utils.Request.PullEndOfArrayRequest(ref ev);
+                        ZenneZo.CommonRequestId reqa = ZenneZo.Utils.Request.PullEndOfArrayRequest(out ev);
                         if (reqa != ZenneZo.CommonRequestId.None && ev != null)
                         {
                             ZenneZo.Utils.Request.ExEvent = ev;

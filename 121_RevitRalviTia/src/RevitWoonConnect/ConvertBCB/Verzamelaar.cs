@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenneZo;
+using RevitWoonConnect.ConvertBELNELOR;
+using RevitRalviTia.ConvertBCB;
 
 namespace RevitWoonConnect.ConvertBCB
 {

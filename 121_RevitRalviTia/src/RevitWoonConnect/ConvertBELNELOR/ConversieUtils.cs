@@ -11,8 +11,9 @@ using System.Windows.Interop;
 
 using ZenneZo;
 using LanlaVo.Kozijnen;
-using RevitDBBImport.StartApp;
+using static RevitDBBImport.StartApp;
 using LanlaVo.DB;
+using RevitWoonConnect.ConvertBCB;
 
 using Application = Autodesk.Revit.ApplicationServices.Application;
 
@@ -332,7 +333,7 @@ namespace RevitWoonConnect.ConvertBELNELOR
 
       if (thisApp.dockPage != null)
       {
-        thisApp.dockPage.StartConversieNaarBELNELORKozijnen();
+        thisApp.dockPage.StartConversieNaarBCBKozijnen();
       }
     }
     #endregion

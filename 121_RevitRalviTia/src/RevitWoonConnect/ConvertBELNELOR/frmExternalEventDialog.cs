@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
+using RevitWoonConnect.ConvertBCB;
 
 namespace RevitWoonConnect.ConvertBELNELOR
 {
