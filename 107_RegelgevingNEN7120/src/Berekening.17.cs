@@ -34,7 +34,7 @@ namespace Regelgeving.NEN7120{
 				ValidatieResultaatEnum RetValType=ValidatieResultaatEnum.Waarschuwing;
 				// A missing perimeter is only a warning, except under NEN 1068 (2012) with a
 				// boundary other than a room or undefined, where it becomes an error.
-				if (mNEN1068_2012 && Begrenzing!=BegrenzingTypeEnum.Ruimte && Begrenzing!=BegrenzingTypeEnum.Undefined){
+				if (mNEN1068_2012 && Begrenzing!=BegrenzingTypeEnum.Ruimte && Begrenzing!=BegrenzingTypeEnum.Onbekend){
 					RetValType=ValidatieResultaatEnum.Fout;
 				}
 				this.mOpmerkingen.Items.Add(new RegelgevingValidatieItem(RetValType, Melding, GeefEpgNaam(true), "Algemeen", BouwdeelId, " ", " "));
@@ -97,7 +97,7 @@ namespace Regelgeving.NEN7120{
 										Vloer.Kruipruimte_Rc_WandLucht=ComponentRc;
 									}
 								}
-								if (bg==BegrenzingTypeEnum.Grond){
+								if (bg==BegrenzingTypeEnum.BuitenGrond){
 									double A=0;
 									double ComponentRc=0;
 									double Helling=0;
@@ -117,7 +117,7 @@ namespace Regelgeving.NEN7120{
 								}
 							}
 							else if(RegelgevingDataExtractor.IsVloer(Gebouwmodel, bs)||RegelgevingDataExtractor.IsBeganeGrondvloer(Gebouwmodel, bs)||RegelgevingDataExtractor.IsVerdiepingsvloer(Gebouwmodel, bs)){
-								if(bg==BegrenzingTypeEnum.Grond){
+								if(bg==BegrenzingTypeEnum.BuitenGrond){
 									double A=0;
 									double ComponentRc=0;
 									RegelgevingDataExtractor.GeefBouwbesluitOppervlakte(Gebouwmodel, gk, out A);
@@ -176,8 +176,8 @@ namespace Regelgeving.NEN7120{
 					Vloer.Rsi=0.13;
 					Vloer.Rse=0.13;
 				}
-				Vloer.Umidden=Formules.U(Rc, Vloer.Rsi, Vloer.Rse);
-				Vloer.Uvl_gr=Formules.U_vlgr_U(Vloer.Umidden, dKruipruimte, Vloer.Rse);
+				Vloer.Umidden=NEN1068.Formules.U(Rc, Vloer.Rsi, Vloer.Rse);
+				Vloer.Uvl_gr=NEN1068.Formules.U_vlgr_U(Vloer.Umidden, dKruipruimte, Vloer.Rse);
 			}
 			Vloer.Rc=Rc;
 
@@ -354,7 +354,7 @@ namespace Regelgeving.NEN7120{
 							RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, OnderdeelIds[j], "U-waarde", out paU);
 						}
 						if(paU<=0){
-							paU=Formules.U(Rc_paneel, Rsi, Rse);
+							paU=NEN1068.Formules.U(Rc_paneel, Rsi, Rse);
 						}
 						if (paU>U_paneel){
 							U_paneel=paU;
@@ -378,7 +378,7 @@ namespace Regelgeving.NEN7120{
 							RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, OnderdeelIds[j], "U-waarde", out dU);
 						}
 						if (dU<=0){
-							dU=Formules.U(Rc_deur, Rsi, Rse);
+							dU=NEN1068.Formules.U(Rc_deur, Rsi, Rse);
 						}
 						if (dU>U_deur){
 							U_deur=dU;

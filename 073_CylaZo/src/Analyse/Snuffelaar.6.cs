@@ -5,7 +5,6 @@ using System.Linq;
 using Common.Logging;
 using CYMELIA;
 using LorsaLin;
-using DhBasisCommon.Extensions;
 using DorviNo;
 using DhGebouwModel;
 using DhGeometrie;
@@ -13,13 +12,8 @@ using DhObject;
 using EvviFen;
 using BelvoRia;
 using DhStramien;
-using CylaZo.Extensions;
-using CylaZo.Orientaties;
 using CylaZo.Sessie;
 using FenleRex;
-using FenleRex.Beheer;
-using FenleRex.BinderView3DVisueel;
-using FenleRex.Extensions;
 using CylaZo.Performance;
 using Regelgeving.Labels;
 
@@ -387,7 +381,7 @@ namespace CylaZo.Analyse
         /// </summary>
         private void ZetInstantieEnKinderenOpGeinstantieerd(DhInstantie instantie)
         {
-            instantie.WijzigStatus = eWijzigStatus.Geïnstantieerd;
+            instantie.WijzigStatus = eWijzigStatus.DhGeinstantieerd;
             var ai = (DhBasisObjectenLijst)instantie.GeefOpbouwItems();
             foreach (DhItemOpbouw item in ai)
             {
