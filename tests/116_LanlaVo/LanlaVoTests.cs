@@ -56,5 +56,29 @@ namespace LanlaVoTests
             CollectionAssert.AreEqual(new double[] { 100, 120, 100, 100 }, wanden.Select(w => Math.Round(w.Width * 304.8)).ToList());
             Assert.IsTrue(wanden.All(w => w.WallType.GetCompoundStructure().GetLayers().Count == 1));
         }
+
+        [TestMethod]
+        public void SplitsVloerenGeeftElkeLaagEenVloer()
+        {
+            Licentie();
+            var host = new Examples.RevitHost();
+            host.Start(typeof(LanlaVo.Splitsen.SplitsVloeren).Assembly.Location, "LanlaVo.Splitsen.SplitsVloeren");
+            string pad = Path.Combine(RevitBestanden.Map(), "vloer.txt");
+            File.WriteAllLines(pad, new[] { "niveau; BG; 0", "vloertype; Vloer; 50 Finish1 Tegel; 200 Structure Beton" });
+            Document doc = host.Open(pad);
+            double mm = 1 / 304.8;
+            XYZ[] h = { XYZ.Zero, new XYZ(6000 * mm, 0, 0), new XYZ(6000 * mm, 4000 * mm, 0), new XYZ(0, 4000 * mm, 0) };
+            using (var t = new Transaction(doc, "vloer"))
+            {
+                t.Start();
+                Floor.Create(doc, new[] { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(h[i], h[(i + 1) % 4])).ToList()) },
+                    new FilteredElementCollector(doc).OfClass(typeof(FloorType)).FirstElementId(), new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId());
+                t.Commit();
+            }
+            host.UiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).OfClass(typeof(Floor)).ToElementIds());
+            Assert.AreEqual(Result.Succeeded, host.Voer("SplitsVloeren", out _));
+            var vloeren = new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().ToList();
+            CollectionAssert.AreEquivalent(new double[] { 50, 200 }, vloeren.Select(v => Math.Round(v.FloorType.GetCompoundStructure().GetWidth() * 304.8)).ToList());
+        }
     }
 }
