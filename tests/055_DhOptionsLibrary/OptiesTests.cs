@@ -1,4 +1,14 @@
+using System;
+using System.IO;
+using System.Linq;
+using CYMELIA;
+using DhDbData;
+using DhDbData.Kluis2;
+using DhObject;
 using DhOptionsLibrary;
+using DhOptionsLibrary.Helpers;
+using DorviNo;
+using LorsaLin;
 using DhOptionsLibrary.Installations;
 using DhOptionsLibrary.Roof;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -40,6 +50,16 @@ namespace DhTests.DhOptionsLibrary
             DhOptionDefinition zon = register.AllOptionDefinitions.Find(o => o is DhOptionSolarPanels);
             Assert.IsNotNull(zon);
             Assert.ThrowsException<LorsaLin.DhException>(() => zon.Execute(new DhInstanceInOption()));
+        }
+
+        [TestMethod]
+        public void WizardTestRun_OpEenBouwdeelZonderWoning_VoegtNietsToe()
+        {
+            string map = Path.Combine(Path.GetTempPath(), "opties_" + Guid.NewGuid().ToString("N"));
+            string uit = Dh.Tests.Voorbeeld.Draai("OptiesWizard \"" + map + "\" Muur:Wand Ketel:Installatie");
+            try { Directory.Delete(map, true); } catch (IOException) { }
+            StringAssert.Contains(uit, "Muur: instanties voor 1, na 1" + Environment.NewLine);
+            StringAssert.Contains(uit, "Ketel: instanties voor 2, na 2" + Environment.NewLine);
         }
     }
 }
