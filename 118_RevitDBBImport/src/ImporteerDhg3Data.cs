@@ -43,6 +43,9 @@ namespace RevitDBBImport
             materiaal = GeefHoofdmateriaal(doc);
             if (geom?.Model3D == null || doc == null || !doc.IsFamilyDocument)
                 return false;
+            // de aanroepers (batch conversie, bericht, EditFamily) geven het document zonder open transactie
+            Transaction eigen = doc.IsModifiable ? null : new Transaction(doc, "Dhg importeren");
+            eigen?.Start();
             int gemaakt = 0;
             foreach (DhGeElement element in Elementen(geom.Model3D.Cast<DhGeElement>()))
             {
@@ -54,6 +57,7 @@ namespace RevitDBBImport
                     vorm.LookupParameter("Material")?.Set(materiaal.Id);
                 gemaakt++;
             }
+            eigen?.Commit();
             return gemaakt > 0;
         }
 

@@ -130,7 +130,7 @@ namespace RevitDBBImport
             DhBerichtPlaatsingNaarCAD bericht = PlaatsBerichten[0];
             PlaatsBerichten.RemoveAt(0);
             GelezenBericht = bericht as DhBerichtPlaatsingNaarRevit;
-            AfhandelenDhgNaarRfaBericht(app, bericht, string.Empty);
+            AfhandelenBerichtVanBCB(app);
             if (PlaatsBerichten.Count > 0)
                 mPlaatsEvent.Raise();
         }

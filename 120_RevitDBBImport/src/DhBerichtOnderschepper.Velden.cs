@@ -22,11 +22,13 @@ namespace RevitDBBImport
         /// <summary> Het balktype van de balkenlaag die getekend wordt. </summary>
         private FamilySymbol drawBeam;
 
-        [DllImport("user32.dll")]
-        private static extern bool SetForegroundWindow(IntPtr hWnd);
+        private static bool SetForegroundWindow(IntPtr hWnd) => WindowEnumerator.SetForegroundWindow(hWnd);
 
-        [DllImport("user32.dll")]
-        private static extern IntPtr SetFocus(IntPtr hWnd);
+        // user32 is er alleen onder Windows; elders heeft het Revit venster geen focus te krijgen
+        private static IntPtr SetFocus(IntPtr hWnd) => WindowEnumerator.OpWindows ? NativeSetFocus(hWnd) : IntPtr.Zero;
+
+        [DllImport("user32.dll", EntryPoint = "SetFocus")]
+        private static extern IntPtr NativeSetFocus(IntPtr hWnd);
     }
 
     /// <summary> Het hoofdvenster van Revit (het proces waarin de add-in draait) naar voren halen. </summary>
@@ -34,7 +36,11 @@ namespace RevitDBBImport
     {
         public static IntPtr LookupRevitHandle() => System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
 
-        [DllImport("user32.dll")]
-        public static extern bool SetForegroundWindow(IntPtr hWnd);
+        internal static bool OpWindows => Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+        public static bool SetForegroundWindow(IntPtr hWnd) => OpWindows && NativeSetForegroundWindow(hWnd);
+
+        [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
+        private static extern bool NativeSetForegroundWindow(IntPtr hWnd);
     }
 }

@@ -136,7 +136,8 @@ namespace Autodesk.Revit.UI
     {
         public UIApplication(Application app) { Application = app; }
         public Application Application { get; }
-        public UIDocument ActiveUIDocument { get; set; }
+        UIDocument mActief;
+        public UIDocument ActiveUIDocument { get => mActief; set { mActief = value; if (value != null) value.Application = this; } }
         public bool IsValidObject => true;
         public IntPtr MainWindowHandle => IntPtr.Zero;
         public AddInId ActiveAddInId => Application.ActiveAddInId;
@@ -367,7 +368,9 @@ namespace Autodesk.Revit.UI
         public void ShowElements(Element e) { }
         public void PromptForFamilyInstancePlacement(FamilySymbol s) => throw new Exceptions.OperationCanceledException("The placement was cancelled.");
         public void PromptForFamilyInstancePlacement(FamilySymbol s, PromptForFamilyInstancePlacementOptions opties) => PromptForFamilyInstancePlacement(s);
-        public void PostRequestForElementTypePlacement(ElementType t) { }
+        /// <summary> Stand-in only: the type last posted for placement (Revit then waits for the user's click). </summary>
+        public ElementType PlaatsingsVerzoek { get; private set; }
+        public void PostRequestForElementTypePlacement(ElementType t) => PlaatsingsVerzoek = t;
     }
 
     public class UIView

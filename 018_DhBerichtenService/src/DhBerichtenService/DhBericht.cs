@@ -759,6 +759,11 @@ namespace DhBerichtenService
 		}
 		#endregion
 		#region Windows procedures voor zoeken window handles
+		// Mono leest de naam van een proces alleen zolang het loopt (Windows houdt hem uit de momentopname): sla de beeindigde over
+		private static IEnumerable<Process> Processen()
+		{
+			foreach (Process p in Process.GetProcesses()) { try { if (p.ProcessName == null) continue; } catch (InvalidOperationException) { continue; } yield return p; }
+		}
 		/// <summary>
 		/// <para>Zoekt het eerste process met de opgegeven naam.</para>
 		/// <para>Hierbij bepaalt namen niet gebruikmaakt van wildchars.</para>
@@ -767,7 +772,7 @@ namespace DhBerichtenService
 		{
 			IntPtr foundWindow = System.IntPtr.Zero;
 			// Loop through the local machine's process collection.
-			foreach (Process theProcess in Process.GetProcesses())
+			foreach (Process theProcess in Processen())
 			{
 				// If the specified process is running...
 				if (theProcess.ProcessName.ToUpper() == strProcessName)
@@ -789,7 +794,7 @@ namespace DhBerichtenService
 		{
 			IntPtr foundWindow = System.IntPtr.Zero;
 			// Loop through the local machine's process collection.
-			foreach (Process theProcess in Process.GetProcesses())
+			foreach (Process theProcess in Processen())
 			{
 				// If the specified process is running...
 				if (theProcess.ProcessName.ToUpper() == strProcessName)
@@ -824,7 +829,7 @@ namespace DhBerichtenService
 			IntPtr foundWindow = System.IntPtr.Zero;
 
 			// Loop through the local machine's process collection.
-			foreach (Process theProcess in Process.GetProcesses())
+			foreach (Process theProcess in Processen())
 			{
 				// If the specified process is running...
 				if (theProcess.ProcessName.ToUpper() == strProcessName && theProcess.MainWindowTitle == strProcessTitle)
