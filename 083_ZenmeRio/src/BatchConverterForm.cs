@@ -70,7 +70,7 @@ namespace ZenmeRio
             cbSchrijfLog.Checked = false;
             cbCheckSubcategory.Checked = false;
 
-            txtPath.Text = "N:\\Afdeling\\CAD\\SluisMuis";
+            txtPath.Text = Environment.GetEnvironmentVariable("DH_SLUISMUIS_MAP") ?? "N:\\Afdeling\\CAD\\SluisMuis";
             txtFamiliesPath.Text = @"\\fileserver.example\Gedeeld\Projecten\Revit 3D\CAD\KoppelSokkelCAD";
             txtOutputPath.Text = @"N:\Afdeling\CAD\Voorportaal";
             txtLogPath.Text = @"N:\Afdeling\CAD\ConversieLog";
@@ -746,7 +746,7 @@ namespace ZenmeRio
                                 Solidconverter.checkSubCat = cbCheckSubcategory.Checked;
                                 string WarningString = string.Empty;
                                 // Warnings are recorded only when the export reports failure.
-                                if (!Solidconverter.ExportToGeometrie(SolidFamily, OrgDhgGeo, ref WarningString))
+                                if (!Solidconverter.ExportToGeometrie(SolidFamily, OrgDhgGeo, out WarningString))
                                 {
                                     if (!string.IsNullOrWhiteSpace(WarningString))
                                         VoegToeAanLogMeldingen(ref LogMeldingen, LogSluisMuisRec, "Rfa naar model3D: " + WarningString);
@@ -1176,7 +1176,7 @@ namespace ZenmeRio
                     string DhgWarningMessage = string.Empty;
                     DhRvRevitToSolidDhg Solidconverter = new DhRvRevitToSolidDhg();
                     Solidconverter.checkSubCat = cbCheckSubcategory.Checked;
-                    if (Solidconverter.ExportToGeometrie(SolidFamily, NewDhGeo, ref DhgWarningMessage))
+                    if (Solidconverter.ExportToGeometrie(SolidFamily, NewDhGeo, out DhgWarningMessage))
                     {
                         NewDhGeo.Write(dhg3dName);
                         aantalConverties++;

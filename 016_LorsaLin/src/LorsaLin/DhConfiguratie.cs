@@ -58,6 +58,8 @@ namespace LorsaLin
 
 		[DllImport("kernel32.dll", SetLastError = true)]
 		static extern bool SetDllDirectory(string lpPathName);
+		// kernel32 is er alleen onder Windows; elders telt het als mislukt en gaat de map in PATH
+		static bool ZetDllDirectory(string Pad) { try { return SetDllDirectory(Pad); } catch (EntryPointNotFoundException) { return false; } catch (DllNotFoundException) { return false; } }
 
 		#endregion
 
@@ -632,7 +634,7 @@ namespace LorsaLin
 			string lAlgemeenProgrammaPad = GeefAlgemeenProgrammaPad();
 			// If SetDllDirectory fails, the folder is added to the PATH of this process only, and
 			// only when it is not already there, so repeated calls do not keep lengthening PATH.
-			if (!SetDllDirectory(lAlgemeenProgrammaPad))
+			if (!ZetDllDirectory(lAlgemeenProgrammaPad))
 			{
 				string lPathEVstring = Environment.GetEnvironmentVariable("PATH", EnvironmentVariableTarget.Process);
 				// The Contains check is an exact, case-sensitive match, so the same folder written
