@@ -77,7 +77,7 @@ namespace Regelgeving.NEN7120
             if (EnergiedragerStr.ToLower().Contains("externe warmtelevering"))
                 return EnergiedragerEnum.Extern;
             if (EnergiedragerStr.ToLower().Contains("extern"))
-                return EnergiedragerEnum.ExterneKoude;
+                return EnergiedragerEnum.ExterneKoudeLevering;
             if (EnergiedragerStr.ToLower().Contains("gas"))
                 return EnergiedragerEnum.Gas;
             // Any drive text not matched above, including an empty or missing property, counts as
@@ -452,7 +452,7 @@ namespace Regelgeving.NEN7120
                 EnergiedragerEnum energiedrager = VanStringNaarEnergiedrager(EnergiedragerStr);
                 // A cv boiler counts as a biomass boiler only for these three carriers. Otherwise
                 // it stays Null.
-                if (energiedrager == EnergiedragerEnum.Biomassahout
+                if (energiedrager == EnergiedragerEnum.Hout
                     || energiedrager == EnergiedragerEnum.Biomassa
                     || energiedrager == EnergiedragerEnum.Biomassapellets)
                     Toestel = BioToestelTypeEnum.Ketel;
@@ -467,17 +467,17 @@ namespace Regelgeving.NEN7120
                 else
                 {
                     // Vrijstaande houtkachel
-                    Toestel = BioToestelTypeEnum.VrijstaandeKachel;
+                    Toestel = BioToestelTypeEnum.VrijstaandeHoutkachel;
                 }
             }
             else if (verwarming.ToLower() == "pelletkachel")
             {
-                Toestel = BioToestelTypeEnum.PelletKachel;
+                Toestel = BioToestelTypeEnum.Pelletkachel;
             }
             else if (verwarming.ToLower().Contains("accumulerend toestel"))
             {
                 // accumulerende kachel
-                Toestel = BioToestelTypeEnum.AccumulerendeKachel;
+                Toestel = BioToestelTypeEnum.AccumulerendToestel;
             }
             else if(Warmtetransport.ToLower().Contains("automatisch"))
             {
@@ -509,7 +509,7 @@ namespace Regelgeving.NEN7120
             if (nominaalvermogen <= 0)
             {
                 string opmerking = "Het nominale vermogen kan niet bepaald worden";
-                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Invoer_ontbreekt_verplicht, opmerking, GeefEpgNaam(true), "Hulpgebruik verwarming",
+                mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Fout, opmerking, GeefEpgNaam(true), "Hulpgebruik verwarming",
                     OpwekkerId, " ", " "));
             }
             return nominaalvermogen;

@@ -41,19 +41,19 @@ namespace Regelgeving.NEN7120
 				// the label matches none of the five known texts, compared case-insensitively.
 				if (sVentilatiesysteem.ToLower() == "nat. toevoer, nat. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.NatToevoerNatAfvoer;
+					Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "nat. toevoer, mech. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.NatToevoerMechAfvoer;
+					Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "mech. toevoer, nat. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.MechToevoerNatAfvoer;
+					Systeem = VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "mech. toevoer, mech. afvoer")
 				{
-					Systeem = VentilatiesysteemEnum.MechToevoerMechAfvoer;
+					Systeem = VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer;
 				}
 				else if (sVentilatiesysteem.ToLower() == "gecombineerd systeem")
 				{
@@ -73,15 +73,15 @@ namespace Regelgeving.NEN7120
 					// mechanical exhaust is classified as natural supply with natural exhaust.
 					if (bNatToe && bNatAf)
 					{
-						Systeem = VentilatiesysteemEnum.NatToevoerNatAfvoer;
+						Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer;
 					}
 					else if (bNatToe && bMechAf)
 					{
-						Systeem = VentilatiesysteemEnum.NatToevoerMechAfvoer;
+						Systeem = VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer;
 					}
 					else if (bMechToe && bNatAf)
 					{
-						Systeem = VentilatiesysteemEnum.MechToevoerNatAfvoer;
+						Systeem = VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer;
 					}
 					else if (bMechToe && bMechAf && bMechWTWDecentraal)
 					{
@@ -89,7 +89,7 @@ namespace Regelgeving.NEN7120
 					}
 					else if (bMechToe && bMechAf || bMechWTWCentraal)
 					{
-						Systeem = VentilatiesysteemEnum.MechToevoerMechAfvoer;
+						Systeem = VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer;
 					}
 					else
 					{
@@ -124,7 +124,7 @@ namespace Regelgeving.NEN7120
 			// Heat recovery is only looked up for the two system types that have mechanical supply
 			// and exhaust. For the others, WTWIds stays empty and no heat-recovery units are
 			// reported.
-			if ((Systeem == VentilatiesysteemEnum.MechToevoerMechAfvoer) || (Systeem == VentilatiesysteemEnum.GecombineerdSysteem))
+			if ((Systeem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer) || (Systeem == VentilatiesysteemEnum.GecombineerdSysteem))
 			{
 				WTWIds = BepaalEigenschappenWTW(SysteemId, out Bypassaandeel, out WTWRendement, out IsCentraal);
 			}
@@ -180,7 +180,7 @@ namespace Regelgeving.NEN7120
 						LuchtdichtheidsklasseEnum distributieLuchtdichtheidsklasseB = LuchtdichtheidsklasseEnum.EisMaximaal;
 						// A natural-supply, natural-exhaust system always reports EisMaximaal,
 						// whatever air-tightness class is stored on the duct system.
-						if (Systeem != VentilatiesysteemEnum.NatToevoerNatAfvoer)
+						if (Systeem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer)
 						{
 							distributieLuchtdichtheidsklasseB = VanStringNaarLuchtdichtheidsklasse(distributieLuchtdichtheidsklasse);
 						}
@@ -384,7 +384,7 @@ namespace Regelgeving.NEN7120
 			}
 			else if (Bediening.ToLower().Contains("winddruksturing toevoer"))
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
 				RegelingAfvoer = VentilatieregelsysteemEnum.Geen;
 				// "<= 10" must be tested before "<= 1", because a text containing "<= 10" also
 				// contains "<= 1". These comparisons use the original text, not the lower-cased
@@ -407,7 +407,7 @@ namespace Regelgeving.NEN7120
 				// CO2 control is placed on the side that depends on the system type. Fully
 				// mechanical systems put it on the exhaust, combined systems on both sides, and
 				// all others on the supply only.
-				if (Systeem == VentilatiesysteemEnum.MechToevoerMechAfvoer)
+				if (Systeem == VentilatiesysteemEnum.MechanischeToevoerMechanischeAfvoer)
 				{
 					// NAT 2012
 					RegelingToevoer = VentilatieregelsysteemEnum.Geen;
@@ -427,49 +427,49 @@ namespace Regelgeving.NEN7120
 			}
 			else if (Bediening.ToLower() == "tijdsturing toe- en afvoer")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
-				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
+				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 			}
 			else if (Bediening.ToLower() == "tijdsturing")
 			{
 				// For single-sided mechanical systems, time control only applies to the mechanical
 				// side.
-				if (Systeem == VentilatiesysteemEnum.MechToevoerNatAfvoer)
+				if (Systeem == VentilatiesysteemEnum.MechanischeToevoerNatuurlijkeAfvoer)
 				{
-					RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
+					RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 					RegelingAfvoer = VentilatieregelsysteemEnum.Geen;
 				}
-				else if (Systeem == VentilatiesysteemEnum.NatToevoerMechAfvoer)
+				else if (Systeem == VentilatiesysteemEnum.NatuurlijkeToevoerMechanischeAfvoer)
 				{
 					RegelingToevoer = VentilatieregelsysteemEnum.Geen;
-					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 				}
 				else
 				{
-					RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
-					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+					RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
+					RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 				}
 			}
 			else if (Bediening.ToLower() == "winddruk(toevoer)sturing met tijdsturing afvoer")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
-				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
+				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 			}
 			else if (Bediening.ToLower() == "winddruk(toevoer)sturing met co2-sturing afvoer per vr")
 			{
 				// NAT2012, per verblijfsruimte
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
 				RegelingAfvoer = VentilatieregelsysteemEnum.VentilatieGedragAanwezigheid;
 			}
 			else if (Bediening.ToLower() == "winddruk(toevoer)sturing met co2-sturing afvoer")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Winddruksturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Winddrukgestuurd;
 				RegelingAfvoer = VentilatieregelsysteemEnum.VentilatieGedragGebruik;
 			}
 			else if (Bediening.ToLower() == "tijdsturing (2 of meer zones)")
 			{
-				RegelingToevoer = VentilatieregelsysteemEnum.Tijdsturing;
-				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdsturing;
+				RegelingToevoer = VentilatieregelsysteemEnum.Tijdgestuurd;
+				RegelingAfvoer = VentilatieregelsysteemEnum.Tijdgestuurd;
 				Zonering = true;
 			}
 			else if (Bediening.ToLower() == "co2-sturing (2 of meer zones)" || Bediening.ToLower() == "c02-sturing (2 of meer zones)")

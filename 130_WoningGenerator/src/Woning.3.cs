@@ -11,10 +11,10 @@ using DhGeometrie;
 using FenteNia;
 using System.Text.RegularExpressions;
 using DhGebouwModel;
-using DBBCommon;
 using System.Security.Cryptography;
+using CylaZo.Dependencies;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {

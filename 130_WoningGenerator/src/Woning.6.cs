@@ -11,15 +11,13 @@ using FenteNia;
 using System.Windows;
 using System.ComponentModel;
 using BelvoRia;
-using BelvoRia.DataInterfaceEisen;
 using Dh3DViewer;
-using WoningGenerator.Visualisatie;
 using DhGeometrie;
 using FlexCel.Core;
-using FlexCel.Report;
 using FenleRex;
+using CylaZo.Dependencies;
 
-namespace WoningGenerator
+namespace CylaZo.BlokDefinitie
 {
     public partial class Woning : INotifyPropertyChanged
     {
