@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Examples;
 using FamilyBeheerTests;
@@ -11,6 +13,25 @@ namespace RevitDBBImportTests
     [TestClass]
     public class PlaatsingTests
     {
+        readonly List<string> mDialogen = new List<string>();
+        Timer mSluiter;
+
+        // a modal dialog (such as the import's error dialog) is closed and noted, so the test fails instead of waiting
+        [TestInitialize]
+        public void Begin()
+        {
+            mSluiter = new Timer { Interval = 200 };
+            mSluiter.Tick += (o, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { mDialogen.Add(f.Text); f.Close(); } };
+            mSluiter.Start();
+        }
+
+        [TestCleanup]
+        public void Einde()
+        {
+            mSluiter.Dispose();
+            CollectionAssert.AreEqual(new string[0], mDialogen);
+        }
+
         static Document Project(RevitHost host)
         {
             DhGeometrie.DhDll.Opstarten();
