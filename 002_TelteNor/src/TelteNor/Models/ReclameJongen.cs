@@ -81,12 +81,12 @@ namespace TelteNor.Models
 
             // Vervang de banneritems.
             DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VERVANGITEMS2", DhDbLogSeverity.Info, "Vervang Banner.");
-            DhPPItem.DhPPItemType PP = DhPPItem.DhPPItemType.eItemStream;
+            DhPPItem.DhPPItemType PP = DhPPItem.DhPPItemType.Banner;
             VervangAfbeeldingenPerType(PP);
 
             DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VERVANGITEMS3", DhDbLogSeverity.Info, "Vervang Logos groot.");
             // Vervang de logo items.
-            PP = DhPPItem.DhPPItemType.eItemIkenKamerJijIk;
+            PP = DhPPItem.DhPPItemType.LogoGroot;
             VervangAfbeeldingenPerType(PP);
 
         }
@@ -94,11 +94,11 @@ namespace TelteNor.Models
         public void VolgendeReclameBlok()
         {
             DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VOLGENDERECLAMEBLOK1", DhDbLogSeverity.Info, "Vervang Banner.");
-            mBanner = VervangAfbeeldingen(DhPPItem.DhPPItemType.eItemStream, BannerSerie);
+            mBanner = VervangAfbeeldingen(DhPPItem.DhPPItemType.Banner, BannerSerie);
 
             DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VOLGENDERECLAMEBLOK2", DhDbLogSeverity.Info, "Vervang Logo1 en logo2.");
-            mLogo1 = VervangAfbeeldingen(DhPPItem.DhPPItemType.eItemIkenKamerJijIk, Logo1Serie);
-            mLogo2 = VervangAfbeeldingen(DhPPItem.DhPPItemType.eItemIkenKamerJijIk, Logo2Serie);
+            mLogo1 = VervangAfbeeldingen(DhPPItem.DhPPItemType.LogoGroot, Logo1Serie);
+            mLogo2 = VervangAfbeeldingen(DhPPItem.DhPPItemType.LogoGroot, Logo2Serie);
 
             DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VOLGENDERECLAMEBLOK3", DhDbLogSeverity.Info, "Plaatje ophogen.");
             PlaatjeOphogen();
@@ -114,7 +114,7 @@ namespace TelteNor.Models
 
             switch (ppItemType)
             {
-                case DhPPItem.DhPPItemType.eItemStream:
+                case DhPPItem.DhPPItemType.Banner:
                     // The list is reset before filling, but the banner shown is built from the
                     // file names and company list, not from this list.
                     BannerSerie.nieuwsItems = new List<DhPPItem>();
@@ -130,7 +130,7 @@ namespace TelteNor.Models
                     mBanner = VervangAfbeeldingen(ppItemType, BannerSerie);
                     break;
 
-                case DhPPItem.DhPPItemType.eItemIkenKamerJijIk:
+                case DhPPItem.DhPPItemType.LogoGroot:
 
                     // Logo1 and Logo2 have separate try blocks, so a failure for the large logos
                     // still lets the basic logos load.
@@ -235,7 +235,7 @@ namespace TelteNor.Models
                 DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VERVANGAFBEELDINGEN2", DhDbLogSeverity.Info, "ResolveReclamePad .");
                 // HuidigPlaatje indexes both lists, so they must have at least that many entries
                 // and match by position.
-                byte[] pad = ResolveReclamePad(nieuwsSerie.nieuwsItemBestandNamen[nieuwsSerie.HuidigPlaatje], ppItemType == DhPPItem.DhPPItemType.eItemStream);
+                byte[] pad = ResolveReclamePad(nieuwsSerie.nieuwsItemBestandNamen[nieuwsSerie.HuidigPlaatje], ppItemType == DhPPItem.DhPPItemType.Banner);
 
                 DhDbLog.LogTrace("BCBPLAAT_RECLAMEJONGEN_VERVANGAFBEELDINGEN4", DhDbLogSeverity.Info, "nieuwsSerie .");
 

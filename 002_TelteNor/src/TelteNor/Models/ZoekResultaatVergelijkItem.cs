@@ -1,8 +1,5 @@
-using TelteNor.Constanten;
 using System.Collections.Generic;
-using DBB = DBBCommon.Operations.Werkboek;
-using DhObject = DhObject.Operations;
-using DhBasis = DhBasis.Operations;
+using DBB = CYMELIA;
 
 namespace TelteNor.Models
 {

@@ -244,8 +244,8 @@ namespace TelteNor.Models
             ZoekResultaatItem.Plaatje3dEerst = this.ZoekResultaatItemPlaatjeEerst();
             AbstractAlsLaatsteTonen = true;
 
-            this.ProductIconPad = DhConfiguratie.GeefProductIconPad(DhConfiguratie.NivoType.DB);
-            this.PlaatjesPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DB);
+            this.ProductIconPad = DhConfiguratie.GeefProductIconPad(DhConfiguratie.NivoType.DigiHuis);
+            this.PlaatjesPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DigiHuis);
             this.mZoekTermBox = new ZoekTermBox();
 
             DhDbLog.LogTrace("BCBPLAAT_ZOEKSESSIE_ZOEKSESSIE11", DhDbLogSeverity.Debug, "ZoekTermBox gemaakt.");
@@ -260,7 +260,7 @@ namespace TelteNor.Models
             this.AfbeeldenAlsTegels = true;
 
             this.mZoekboomStructuur = new ZoekboomStructuur();
-            this.mZoekboomStructuur.XMLPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DB);
+            this.mZoekboomStructuur.XMLPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DigiHuis);
             this.mZoekboomStructuur.WizardsTonen = false;
             DhDbLog.LogTrace("BCBPLAAT_ZOEKSESSIE_ZOEKSESSIE14", DhDbLogSeverity.Debug, "new ZoekboomStructuur.");
             this.mRsCntrllr = new ResultaatController();
@@ -301,9 +301,9 @@ namespace TelteNor.Models
             ZoekResultaatItem.Plaatje3dEerst = true;
             this.mZoekboomStructuur = new ZoekboomStructuur();
             this.mZoekboomStructuur.WizardsTonen = true;
-            this.mZoekboomStructuur.XMLPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DB);
-            this.ProductIconPad = DhConfiguratie.GeefProductIconPad(DhConfiguratie.NivoType.DB);
-            this.PlaatjesPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DB);
+            this.mZoekboomStructuur.XMLPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DigiHuis);
+            this.ProductIconPad = DhConfiguratie.GeefProductIconPad(DhConfiguratie.NivoType.DigiHuis);
+            this.PlaatjesPad = DhConfiguratie.GeefZoekboomPad(DhConfiguratie.NivoType.DigiHuis);
 
             DhDbLog.LogTrace("BCBPLAAT_ZOEKSESSIE_ZOEKSESSIE23", DhDbLogSeverity.Debug, "new ZoekboomStructuur.");
             DhDbLog.LogTrace("BCBPLAAT_ZOEKSESSIE_ZOEKSESSIE24", DhDbLogSeverity.Debug, "new ResultaatController.");
@@ -1349,9 +1349,9 @@ namespace TelteNor.Models
                                     else
                                         switch (eigItem.WaardeType)
                                         {
-                                            case LorsaLin.eItemWaardeType.Binair:
+                                            case LorsaLin.eItemWaardeType.DhBool:
                                                 break;
-                                            case LorsaLin.eItemWaardeType.Decimaal:
+                                            case LorsaLin.eItemWaardeType.DhDouble:
                                                 eigItem.Waarde = (double)lMin + 1d;
                                                 break;
                                             default:
@@ -1366,9 +1366,9 @@ namespace TelteNor.Models
                                     else
                                         switch (eigItem.WaardeType)
                                         {
-                                            case LorsaLin.eItemWaardeType.Binair:
+                                            case LorsaLin.eItemWaardeType.DhBool:
                                                 break;
-                                            case LorsaLin.eItemWaardeType.Decimaal:
+                                            case LorsaLin.eItemWaardeType.DhDouble:
                                                 eigItem.Waarde = (double)lMax - 1d;
                                                 break;
                                             default:
@@ -2520,7 +2520,7 @@ namespace TelteNor.Models
             }
             // In the online version, materials from the active DOs are listed with a count of 0,
             // so they can be shown as filters.
-            var lK35Klasse = DhDbDictionary.ObjectType(DhDbKlasseEnum.DmatMaterialen);
+            var lK35Klasse = AldeRenDictionary.ObjectType(DhDbKlasseEnum.DmatMaterialen);
             List<CYMELIA.DOInfo> lDOLijstVanK67 = this.mController.GeefActieveDOs(lK35Klasse.KlasseId);
             if (this.mGestartDoor != Applicatie.BCB_PRO)
             {
@@ -2907,7 +2907,7 @@ namespace TelteNor.Models
                             if (lbbbPathToInstance.ToLower().Contains(lPlaatpad)) lbbbPathToInstance = lbbbPathToInstance.Substring(lPlaatpad.Length);
                             // The path is cut to start at the relative data folder, so it resolves
                             // on this machine.
-                            var hEbb = lbbbPathToInstance.IndexOf(DhConfiguratie.GeefRelatiefPad(DhConfiguratie.PadType.DBBasisApplicationData), StringComparison.OrdinalIgnoreCase);
+                            var hEbb = lbbbPathToInstance.IndexOf(DhConfiguratie.GeefRelatiefPad(DhConfiguratie.PadType.Data), StringComparison.OrdinalIgnoreCase);
                             if (hEbb != -1)
                             {
                                 lbbbPathToInstance = lbbbPathToInstance.Substring(hEbb);

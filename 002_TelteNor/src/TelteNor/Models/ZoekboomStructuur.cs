@@ -10,7 +10,7 @@ namespace TelteNor.Models
     public class ZoekboomStructuur
     {
         private bool mWizardsTonen = false;
-        private string mXMLPad = Path.Combine(LorsaLin.DhConfiguratie.GeefZoekboomPad(LorsaLin.DhConfiguratie.NivoType.BcbPortaal), "Zoekboom.xml");
+        private string mXMLPad = Path.Combine(LorsaLin.DhConfiguratie.GeefZoekboomPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis), "Zoekboom.xml");
         private List<ZoekboomItem> zoekboomGroepen;
         private DateTime LaatstGelezen;
         public ZoekboomStructuur()

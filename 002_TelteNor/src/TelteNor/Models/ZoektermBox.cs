@@ -246,7 +246,7 @@ namespace TelteNor.Models
             }
             else
             {
-                throw new CYMELIA.DBBException("Onbekend item type");
+                throw new CYMELIA.CYMELIAException("Onbekend item type");
             }
         }
 
