@@ -93,7 +93,14 @@ namespace Examples
         static void Sessie(DhKozijnSessie sessie, string map)
         {
             DorviNo.DhDbFiler.SupportDirPad = Directory.CreateDirectory(map).FullName;
-            Cymelia.MaakCatalogus(map, new[] { "kozijn:buitenkozijn" });
+            // and a building part with the parts the session's series search asks for: the kind "Bouwdeel" and the kenmerk "public"
+            Cymelia.MaakCatalogus(map, new[] { "kozijn:buitenkozijn" }, Nieuw =>
+            {
+                var serie = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "kozijnserie", Guid.Empty);
+                foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "95b22055-1b43-4856-b9c8-647bf47d56f3"), (DorviNo.DhDbKlasseEnum.BDKM, "e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"),
+                    (DorviNo.DhDbKlasseEnum.BDMS, null), (DorviNo.DhDbKlasseEnum.BDOPB, null), (DorviNo.DhDbKlasseEnum.BDPA, null) })
+                    serie.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijnserie " + dot, id == null ? Guid.Empty : new Guid(id)));
+            });
             Zoektocht.Initieer(map, DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             bool compleet = DhKozijnHealthChecks.BasisObjectenAanwezig(out var meldingen);
             Console.WriteLine("basisobjecten van kozijnen in het magazijn: " + (compleet ? "compleet" : meldingen.Count + " ontbreken, bijvoorbeeld " + meldingen[0]));

@@ -636,9 +636,9 @@ namespace TelroRix
                     List<iDhDbZoekDeelOpdracht> opdrachten = new List<iDhDbZoekDeelOpdracht>();
                     // The search combines three criteria: the Soort deelobjects, the Opbouw
                     // deelobjects and the series' own deelobject.
-                    DhDbDeelObjectCriteriumZoekDeelOpdracht vindSoortVanDeelobjecten = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DorviNo.DhDbKlasseEnum.Soort, true, GeefSoortDeelobjecten().ToArray());
-                    DhDbDeelObjectCriteriumZoekDeelOpdracht vindOpbouwVanDeelobjecten = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DorviNo.DhDbKlasseEnum.Opbouw, true, GeefOpbouwDeelobjecten().ToArray());
-                    DhDbDeelObjectCriteriumZoekDeelOpdracht vindDeelobjecten = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DorviNo.DhDbKlasseEnum.Deelobject, true, new Guid[] { this.Id });
+                    DhDbDeelObjectCriteriumZoekDeelOpdracht vindSoortVanDeelobjecten = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DorviNo.DhDbKlasseEnum.ODSO, true, GeefSoortDeelobjecten().ToArray());
+                    DhDbDeelObjectCriteriumZoekDeelOpdracht vindOpbouwVanDeelobjecten = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DorviNo.DhDbKlasseEnum.ODOPB, true, GeefOpbouwDeelobjecten().ToArray());
+                    DhDbDeelObjectCriteriumZoekDeelOpdracht vindDeelobjecten = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DorviNo.DhDbKlasseEnum.BDMS, true, new Guid[] { this.Id });
                     // The result is requested before the reset. The reset comes last so that the
                     // search session does not keep these criteria for the next query.
                     DhDbGeefZoekResultaatZoekDeelOpdracht geefResultaat = new DhDbGeefZoekResultaatZoekDeelOpdracht(null, false, false);
@@ -702,7 +702,7 @@ namespace TelroRix
                                         // An instance is sorted by each of its Soort deelobjects.
                                         // If it carries several known soorten, it is added to
                                         // several profile lists.
-                                        foreach (DhDeelObject dodo in ((DhBouwObject)inst).GeefDeelObjecten(DorviNo.DhDbKlasseEnum.Soort))
+                                        foreach (DhDeelObject dodo in ((DhBouwObject)inst).GeefDeelObjecten(DorviNo.DhDbKlasseEnum.ODSO))
                                         {
                                             switch (dodo.ObjectId.ToString())
                                             {

@@ -677,7 +677,7 @@ namespace TelroRix
             sessie.Aanzicht.Gespiegeld = wasgespiegeld;
 
 			mStartVulling = null;
-			DhDbObjectenLijst merkseries = instantie.GeefDeelObjecten(DhDbKlasseEnum.DmsMerk);
+			DhDbObjectenLijst merkseries = instantie.GeefDeelObjecten(DhDbKlasseEnum.BDMS);
 			// A series is only set in advance when the instance has exactly one brand series, so
 			// there is no ambiguity.
 			if (merkseries.Count == 1)
@@ -1308,8 +1308,8 @@ namespace TelroRix
 		{
 			List<DhKozijnVullingRekkendeRechthoek> varianten = new List<DhKozijnVullingRekkendeRechthoek>();
 			List<iDhDbZoekDeelOpdracht> opdrachten = new List<iDhDbZoekDeelOpdracht>();
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterVastInbouw = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsDeelObjectToepassingsGebied, true, BuitendeurStomp);
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterKozijnPaneel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsMerk, true, new Guid("df97e305-246c-453b-9f6b-a255994329a7"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterVastInbouw = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.ODSO, true, BuitendeurStomp);
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterKozijnPaneel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.ODMS, true, new Guid("df97e305-246c-453b-9f6b-a255994329a7"));
 			DhDbGeefZoekResultaatZoekDeelOpdracht geefDeelFilter = new DhDbGeefZoekResultaatZoekDeelOpdracht(null, false, false);
 			DhDbResetZoekDeelOpdracht reset = new DhDbResetZoekDeelOpdracht();
 			opdrachten.Add(filterVastInbouw);
@@ -1382,8 +1382,8 @@ namespace TelroRix
 				return mGlasSeries;
 			}
 			List<iDhDbZoekDeelOpdracht> opdrachten = new List<iDhDbZoekDeelOpdracht>();
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterMateriaal = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsDeelObjectToepassingsGebied, true, new Guid("9d5053ab-5b3b-449f-9f32-197d43e4c6e5"));
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterKozijnPaneel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsMerk, true, new Guid("df97e305-246c-453b-9f6b-a255994329a7"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterMateriaal = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.ODSO, true, new Guid("9d5053ab-5b3b-449f-9f32-197d43e4c6e5"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterKozijnPaneel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.ODMS, true, new Guid("df97e305-246c-453b-9f6b-a255994329a7"));
 			DhDbGeefZoekResultaatZoekDeelOpdracht geefDeelFilter = new DhDbGeefZoekResultaatZoekDeelOpdracht(null, false, false);
 			DhDbResetZoekDeelOpdracht reset = new DhDbResetZoekDeelOpdracht();
 			opdrachten.Add(filterMateriaal);
@@ -1487,8 +1487,8 @@ namespace TelroRix
 				return mPaneelSeries;
 			}
 			List<iDhDbZoekDeelOpdracht> opdrachten = new List<iDhDbZoekDeelOpdracht>();
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterMateriaal = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsDeelObjectToepassingsGebied, true, new Guid("600e3a76-3420-4d87-a074-2ce968c10a7f"));
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterKozijnPaneel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsMerk, true, new Guid("df97e305-246c-453b-9f6b-a255994329a7"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterMateriaal = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.ODSO, true, new Guid("600e3a76-3420-4d87-a074-2ce968c10a7f"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterKozijnPaneel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.ODMS, true, new Guid("df97e305-246c-453b-9f6b-a255994329a7"));
 			DhDbGeefZoekResultaatZoekDeelOpdracht geefDeelFilter = new DhDbGeefZoekResultaatZoekDeelOpdracht(null, false, false);
 			DhDbResetZoekDeelOpdracht reset = new DhDbResetZoekDeelOpdracht();
 			opdrachten.Add(filterMateriaal);
@@ -1559,8 +1559,8 @@ namespace TelroRix
 			if ((mKozijnSeries != null && mKozijnSeries.Count > 0)) return;
 			mKozijnSeries = new List<DhKozijnSerie>();
 			List<iDhDbZoekDeelOpdracht> opdrachten = new List<iDhDbZoekDeelOpdracht>();
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterBouwdeel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsDeelObjectToepassingsGebied, true, new Guid("95b22055-1b43-4856-b9c8-647bf47d56f3"));
-			DhDbDeelObjectCriteriumZoekDeelOpdracht filterPublic = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.DmsServiceProvider, true, new Guid("e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterBouwdeel = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.BDSO, true, new Guid("95b22055-1b43-4856-b9c8-647bf47d56f3"));
+			DhDbDeelObjectCriteriumZoekDeelOpdracht filterPublic = new DhDbDeelObjectCriteriumZoekDeelOpdracht(DhDbKlasseEnum.BDKM, true, new Guid("e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"));
 			DhDbGeefZoekResultaatZoekDeelOpdracht geefDeelFilter = new DhDbGeefZoekResultaatZoekDeelOpdracht(null, false, false);
 			DhDbResetZoekDeelOpdracht reset = new DhDbResetZoekDeelOpdracht();
 			opdrachten.Add(filterBouwdeel);

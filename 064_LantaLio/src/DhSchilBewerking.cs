@@ -68,7 +68,7 @@ namespace LantaLio
                 {
                     // The type follows from the first kind object whose name contains a keyword,
                     // checked case-insensitively in the order wand, vloer, dak.
-                    if (det.Klasse == DorviNo.DhDbKlasseEnum.Soort)
+                    if (det.Klasse == DorviNo.DhDbKlasseEnum.BDSO)
                     {
                         var naam = det.Naam.ToLower();
                         // A name holding more than one keyword takes the first in this order, so

@@ -1928,8 +1928,8 @@ namespace Regelgeving
                 (
                 gebouwmodel.GeefInstantieType(BouwdeelId) == DhDbKlasseEnum.BD &&
                 (
-                gebouwmodel.GeefInstantieDeelObjectNaam(BouwdeelId, DhDbKlasseEnum.Soort) == Soort &&
-                gebouwmodel.GeefInstantieDeelObjectNaam(BouwdeelId, DhDbKlasseEnum.Opbouw) == Opbouw
+                gebouwmodel.GeefInstantieDeelObjectNaam(BouwdeelId, DhDbKlasseEnum.BDSO) == Soort &&
+                gebouwmodel.GeefInstantieDeelObjectNaam(BouwdeelId, DhDbKlasseEnum.BDOPB) == Opbouw
                 )
                 );
         }

@@ -156,5 +156,16 @@ namespace Dh.Tests.TelroRix052
             Assert.AreEqual(0, totaal[0].x);
             Assert.AreEqual(1800, totaal[1].x);
         }
+
+        [TestMethod]
+        public void SessieOpDeCatalogusLeestDeSeries()
+        {
+            // the series search finds the catalogue's part with the kind and kenmerk it asks for; it is no product, so no series
+            string map = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kozijnsessie_" + Guid.NewGuid().ToString("N"));
+            string uit = Dh.Tests.Voorbeeld.Draai("Kozijn sessie \"" + map + "\"");
+            try { System.IO.Directory.Delete(map, true); } catch (System.IO.IOException) { }
+            StringAssert.Contains(uit, "basisobjecten van kozijnen in het magazijn: 59 ontbreken");
+            StringAssert.Contains(uit, "sessie gestart, series: 0" + Environment.NewLine);
+        }
     }
 }
