@@ -58,15 +58,7 @@ namespace Examples
     {
         public static void Run(string[] args)
         {
-            DhObject.DhDll.ApplicatieType = DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01;
-            DorviNo.DhDbFiler.SupportDirPad = Path.GetTempPath();
-            DhObject.DhDll.Opstarten();
-            DhDbData.DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
-            DhGeometrie.DhDll.Opstarten();
-            CYMELIA.InstantieManager.InitieerGebouwModelHook();
-            var magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "woning" + Guid.NewGuid().ToString("N"))).FullName);
-            var model = new DhGebouwModel.DhProjectMagazijn();
-            model.Nieuw(magazijn);
+            var (model, magazijn) = Start();
             var maker = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { });
             string[] gevel = File.ReadAllLines(args[0]);
             Func<string, double[]> maten = r => r.Split(' ').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
@@ -76,15 +68,12 @@ namespace Examples
                 Console.WriteLine("  opening " + model.GeefInstantieNaam(o.ObjectId) + ": " + Delen(o) + " " + Stramien(o));
             try
             {
-                var woning = maker.CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[1]));
+                var woning = Maak(model, magazijn, args[1]);
                 if (woning == null) { Console.WriteLine("geen woning"); return; }
-                // a loggia in the front facade, half the width and a fifth of the depth, up to the first floor
-                LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
                 foreach (var r in new[] { GalreLin.StructureItem.BuildingFacades, GalreLin.StructureItem.BuildingCommonWalls, GalreLin.StructureItem.BuildingLayouts, GalreLin.StructureItem.BuildingRoofs })
-                    Console.WriteLine(model.GeefInstantieNaam(woning.ObjectId) + " " + string.Join(", ", woning.GetSubInstances(r).Select(c => model.GeefInstantieNaam(c.ObjectId) + " " + Stramien(c) + " [" + Delen(c) + "]")));
-                var geometrie = maker.DwellingGeometry(woning, model);
-                var box = geometrie.GeefBoundingBox(false, false, false, null);
-                Console.WriteLine("geometrie: " + geometrie.Model3D.Count + " elementen, " + Punt(box.LinksOnderVoor) + " - " + Punt(box.RechtsBovenAchter));
+                    foreach (var c in woning.GetSubInstances(r))
+                        Console.WriteLine(model.GeefInstantieNaam(c.ObjectId) + " " + Stramien(c) + ", " + Math.Round(ConstructionGeometry.GetWorldSurface(c).Oppervlakte() / 1e6, 2) + " m2 [" + Delen(c)
+                            + "] " + string.Join(", ", c.GetSubInstances(GalreLin.StructureItem.ConstructionOpenings).Select(o => model.GeefInstantieNaam(o.ObjectId))));
             }
             catch (Exception e)
             {
@@ -93,7 +82,29 @@ namespace Examples
             }
         }
 
-        static string Punt(DhGeometrie.DhGePunt p) => "(" + Math.Round(p.x) + "," + Math.Round(p.y) + "," + Math.Round(p.z) + ")";
+        /// <summary>The store in a temporary folder and a project on it, with 003's creation hook as Zoektocht.Initieer sets it.</summary>
+        internal static (DhGebouwModel.DhProjectMagazijn, DhObject.DhModel) Start()
+        {
+            DhObject.DhDll.ApplicatieType = DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01;
+            DorviNo.DhDbFiler.SupportDirPad = Path.GetTempPath();
+            DhObject.DhDll.Opstarten();
+            DhDbData.DhDbDataManager.ZetCallbackGeefGebruikteBestandenInRecept((pad, lijst) => { });
+            DhGeometrie.DhDll.Opstarten();
+            CYMELIA.InstantieManager.InitieerGebouwModelHook();
+            var magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "woning" + Guid.NewGuid().ToString("N"))).FullName);
+            var model = new DhGebouwModel.DhProjectMagazijn();
+            model.Nieuw(magazijn);
+            return (model, magazijn);
+        }
+
+        /// <summary>The dwelling from the roof lines in the file dak, with a loggia in the left half of the front, a fifth deep, up to the first floor.</summary>
+        internal static DhObject.DhInstantie Maak(DhGebouwModel.DhProjectMagazijn model, DhObject.DhModel magazijn, string dak)
+        {
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(dak));
+            if (woning != null)
+                LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
+            return woning;
+        }
 
         static string Delen(DhObject.DhInstantie c) => string.Join(", ", c.GetSubInstances(GalreLin.StructureItem.ConstructionFillings).Select(d => d.Klasse + " " + d.Naam));
 

@@ -65,6 +65,15 @@ namespace DhGebouwModel.Grid
             StructureItem.BuildingPartWaterDistribution, StructureItem.BuildingPartWaterRelease, StructureItem.PartDuct, StructureItem.PartRoofTile,
         };
 
+        /// <summary>
+        /// The names by which the code reads the items (Items["breedte"]), by the end of their name in GalreLin.Property.
+        /// </summary>
+        static readonly Dictionary<string, string> mNamen = new Dictionary<string, string>
+        {
+            ["Name"] = "naam", ["Height"] = "hoogte", ["Width"] = "breedte", ["Length"] = "lengte", ["Thickness"] = "dikte", ["Inclination"] = "hellingshoek",
+            ["Geometry"] = "geometrie", ["Geometry1"] = "geometrie 1", ["SourceGeometry"] = "brongeometrie",
+        };
+
         static Dictionary<DhDbKlasseEnum, List<DhItem>> Items(DhModel model)
         {
             var items = new Dictionary<DhDbKlasseEnum, List<DhItem>>();
@@ -85,7 +94,8 @@ namespace DhGebouwModel.Grid
                     continue;
                 DhItem item = veld.Key.DeclaringType == typeof(StructureItem) || opbouw.Contains(veld.Value) ? (DhItem)new DhItemOpbouw(veld.Value) { MeerMag = true }
                     : new DhItemEigenschap(veld.Value) { WaardeType = naam.Contains("Geometr") ? eItemWaardeType.DhGeometrie : eItemWaardeType.DhString };
-                item.Naam = naam;
+                string rest = naam.Substring(mKlasseVanNaam.Keys.Where(naam.StartsWith).Max(k => k.Length));
+                item.Naam = mNamen.TryGetValue(rest, out string nl) ? nl : naam;
                 model.GeefItemContainer(klassen[0]).Items.Add(item);
                 item.WijzigStatus = eWijzigStatus.DhNieuw;
                 // the items of a class stand on its kind, the part object by which the store searches its properties

@@ -14,18 +14,29 @@ namespace Dh.Tests.DhGebouwModelGrid038
     [TestClass]
     public class GevelTests
     {
-        static DhModel magazijn;
-        static DhProjectMagazijn model;
+        internal static DhModel magazijn;
+        internal static DhProjectMagazijn model;
 
         [ClassInitialize]
         public static void Start(TestContext _)
         {
+            Haak();
+            if (magazijn != null) return;
             GebouwModelTests.Init();
             DhGeometrie.DhDll.Opstarten();
-            CYMELIA.InstantieManager.InitieerGebouwModelHook();
             magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(GebouwModelTests.Basis, "woning")).FullName);
             model = new DhProjectMagazijn();
             model.Nieuw(magazijn);
+        }
+
+        [ClassCleanup]
+        public static void Stop() => Haak(false);
+
+        /// <summary>003's creation hook, once, as the program sets it when it opens its catalogue (Zoektocht.Initieer).</summary>
+        internal static void Haak(bool aan = true)
+        {
+            DhInstantiesModel.MaakInstantieEvent -= CYMELIA.DhInstantieManagerMaakInstantieCallback.MaakInstatieProcedure;
+            if (aan) CYMELIA.InstantieManager.InitieerGebouwModelHook();
         }
 
         [TestMethod]

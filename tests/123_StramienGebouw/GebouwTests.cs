@@ -1,0 +1,30 @@
+using System.Linq;
+using Dh.Tests.DhGebouwModelGrid038;
+using DhGebouwModel.Grid;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Stramien.Gebouw;
+
+namespace Dh.Tests.StramienGebouw123
+{
+    /// <summary>The building layers that DhGebouw reads from a dwelling made from roof lines.</summary>
+    [TestClass]
+    public class GebouwTests
+    {
+        [ClassInitialize]
+        public static void Start(TestContext c) => GevelTests.Start(c);
+
+        [ClassCleanup]
+        public static void Stop() => GevelTests.Haak(false);
+
+        [TestMethod]
+        public void WoningHeeftEenLaagPerVerdiepingVanOnderAf()
+        {
+            // a lower extension: its layouts lie between the main house's, and the layers are sorted by height
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500), WoninggridTests.Zadeldak(5700, 8700, 3000, 5000) });
+            var lagen = new DhGebouw(woning).BuildingLayers;
+            CollectionAssert.AreEqual(new[] { 0, 1, 2 }, lagen.Select(l => l.BuildingLayerNumber).ToArray());
+            CollectionAssert.AreEqual(new[] { 0.0, 3000, 6000 }, lagen.Select(l => l.StoreyLevel).ToArray());
+        }
+    }
+}
