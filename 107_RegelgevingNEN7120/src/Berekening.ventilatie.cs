@@ -450,7 +450,7 @@ namespace Regelgeving.NEN7120
         {
             // Natural systems add no combustion flow. For all other systems each listed appliance
             // contributes only when both the type and the table lookup are recognised.
-            if ( Systeem == VentilatiesysteemEnum.Natuurlijk || Systeem == VentilatiesysteemEnum.Natuurlijk_gecombineerd_met_infiltratie )
+            if ( Systeem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer || Systeem == VentilatiesysteemEnum.Natuurlijk_gecombineerd_met_infiltratie )
                 return 0.0;
 
             double f_spui_verbr = 1.0;
@@ -506,47 +506,47 @@ namespace Regelgeving.NEN7120
             if ( rookgaskanaal.ToLower() == "afvoerloze geiser" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Afvoerloze_geiser;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "afvoerloos sfeertoestel" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Afvoerloos_sfeertoestel;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "badgeiser" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Badgeiser;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "gasboiler" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Gasboiler;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "cv ketel" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.CV_ketel;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "open haard" )
             {
-                verbrandingstoestel = VerbrandingstoestelEnum.Open_haard;
-                Brandstof = BrandstofEnum.Gas;
+                verbrandingstoestel = VerbrandingstoestelEnum.OpenHaard;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "sfeerhaard natuurlijk type 1" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Sfeerhaard_natuurlijk_type_1;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "sfeerhaard natuurlijk type 2" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Sfeerhaard_natuurlijk_type_2;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower() == "sfeerhaard mechanisch type 2" )
             {
                 verbrandingstoestel = VerbrandingstoestelEnum.Sfeerhaard_mechanisch_type_2;
-                Brandstof = BrandstofEnum.Gas;
+                Brandstof = BrandstofEnum.Aardgas;
             }
             else if ( rookgaskanaal.ToLower().Contains( "kachel" ) )
             {
@@ -554,7 +554,7 @@ namespace Regelgeving.NEN7120
 
                 if ( rookgaskanaal.ToLower().Contains( "gas" ) )
                 {
-                    Brandstof = BrandstofEnum.Gas;
+                    Brandstof = BrandstofEnum.Aardgas;
                 }
                 else if ( rookgaskanaal.ToLower().Contains( "olie" ) )
                 {
@@ -767,13 +767,13 @@ namespace Regelgeving.NEN7120
             // Natural systems always get class 1. Existing buildings get class 4 or 3 by system,
             // and new buildings read the class from the natural-ventilation component; if that is
             // absent it stays Onbekend.
-            if ( systeem == VentilatiesysteemEnum.Natuurlijk )
+            if ( systeem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer )
             {
                 luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.Klasse1;
             }
             else if ( mBestaandeBouw )
             {
-                if ( systeem == VentilatiesysteemEnum.Natuurlijk || systeem == VentilatiesysteemEnum.Mechanische_toevoer )
+                if ( systeem == VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer || systeem == VentilatiesysteemEnum.Mechanische_toevoer )
                 {
                     luchtdichtheidsklasse = LuchtdichtheidsklasseEnum.Klasse4;
                 }
@@ -797,7 +797,7 @@ namespace Regelgeving.NEN7120
             return luchtdichtheidsklasse;
         }
 
-        private double Bereken_q_ve_inf( Guid RekenzoneId, VentilatiesysteemEnum Systeem, out bool Meerlaags, RegelgevingTrace Trace )
+        private double Bereken_q_ve_inf( Guid RekenzoneId, VentilatiesysteemEnum Systeem, out bool Meerlaags, RegelgevingTrace Trace = null )
         {
             double q_ve_inf = 0.0;
 
@@ -815,13 +815,13 @@ namespace Regelgeving.NEN7120
 
             // Any floor type other than single-storey counts as multi-storey. The floor type is
             // then reset by whether the zone has floors.
-            Meerlaags = (verdiepingType != VerdiepingEnum.Eenlaags);
+            Meerlaags = (verdiepingType != VerdiepingEnum.Enkellaags);
 
             if ( Meerlaags )
             {
                 if ( mRekenzones[RekenzoneId].Vloeren.Count > 0 )
                 {
-                    verdiepingType = VerdiepingEnum.Tussenverdieping;
+                    verdiepingType = VerdiepingEnum.Tussen;
                 }
                 else
                 {

@@ -19,7 +19,8 @@ using System.Diagnostics;
 using System.IO;
 using DhAppDhInfoLos;
 using CylaZo.Geometrie.Pijplijn;
-using Snuffelaar;
+
+using static CylaZo.Analyse.Snuffelaar;
 
 namespace CylaZo.Analyse
 {
