@@ -206,7 +206,7 @@ namespace DhGebouwModel.Grid
 
         public static List<DhInstantie> GetParents(DhInstantie instance)
         {
-            return GetParents(instance, DhDbKlasseEnum.Default);
+            return GetParents(instance, DhDbKlasseEnum.Onbepaald);
         }
 
         public static List<DhInstantie> GetParents(DhInstantie instance, DhDbKlasseEnum type)

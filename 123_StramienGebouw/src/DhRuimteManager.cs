@@ -1194,12 +1194,12 @@ namespace Stramien.Gebouw
 
             var mandatoryBoundaryConditions = allConstructions.Where(instance =>
             {
-                return instance.Klasse == DorviNo.DhDbKlasseEnum.Grensvoorwaarden;
+                return instance.Klasse == DorviNo.DhDbKlasseEnum.RU;
             }).ToList();
 
             var relatedBoundaryConditionCalculations = allConstructions.Where(instance =>
             {
-                return instance.Klasse == DorviNo.DhDbKlasseEnum.GrensvoorwaardenRekenconstructie;
+                return instance.Klasse == DorviNo.DhDbKlasseEnum.RUG;
             }).ToList();
 
             // First throws when the model has no own-property or adjacent-property boundary
