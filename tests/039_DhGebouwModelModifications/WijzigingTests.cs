@@ -25,7 +25,12 @@ namespace Dh.Tests.DhGebouwModelModifications039
                 new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
             GevelTests.model.WijzigInstantieEigenschapWaarde(woning.GetSubInstances(StructureItem.BuildingFacades).First().ObjectId, Property.ConstructionName, "voorgevel");
             var wijziger = new BuildingModelModifier(GevelTests.model, GevelTests.magazijn);
-            var ids = wijziger.ApplyModification(new UpdateDwellingModification(woning.ObjectId, new AutomatedTrigger()));
+            // on a grid model the update (123's DwellingSanitizer) gives the windows their obstructions and overhangs
+            GevelTests.model.ModelType = DhObject.InstantiesModelType.Stramien;
+            LorsaLin.DhBasisGuidLijst ids;
+            try { ids = wijziger.ApplyModification(new UpdateDwellingModification(woning.ObjectId, new AutomatedTrigger())); }
+            finally { GevelTests.model.ModelType = DhObject.InstantiesModelType.Klassiek; }
+            Assert.IsTrue(GevelTests.model.GeefAlleInstanties().Cast<System.Guid>().Select(GevelTests.model.GeefInstantie).Any(i => i.Klasse == DorviNo.DhDbKlasseEnum.SFN));
             Assert.AreEqual(woning.ObjectId, ids.Cast<System.Guid>().Single());
             var xml = new XmlDocument();
             wijziger.History.XmlWrite(xml.AppendChild(xml.CreateElement("wijzigingen")));
