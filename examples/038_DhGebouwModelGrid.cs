@@ -48,7 +48,7 @@ namespace Examples
 namespace Examples
 {
     /// <summary>
-    /// Woning GEVEL.txt DAK.txt : the store of InstanceDefaults' parts (InstanceDefaultsStore, in a temporary folder); a facade from the
+    /// Woning GEVEL.txt DAK.txt [schoorsteen] : the store of InstanceDefaults' parts (InstanceDefaultsStore, in a temporary folder); a facade from the
     /// picture in GEVEL.txt (first line: column widths, second line: row heights, then one character a cell: . wall, w window, d door)
     /// through CreateAsciiFacade, printed as its parts and openings; then the whole dwelling from the roof lines in DAK.txt
     /// (as Woninggrid reads them) through CreateDwellingFromRooflines, printed as its facades, common walls, floors and roofs, or
@@ -68,7 +68,7 @@ namespace Examples
                 Console.WriteLine("  opening " + model.GeefInstantieNaam(o.ObjectId) + ": " + Delen(o) + " " + Stramien(o));
             try
             {
-                var woning = Maak(model, magazijn, args[1]);
+                var woning = Maak(model, magazijn, args[1], args.Length > 2);
                 if (woning == null) { Console.WriteLine("geen woning"); return; }
                 foreach (var r in new[] { GalreLin.StructureItem.BuildingFacades, GalreLin.StructureItem.BuildingCommonWalls, GalreLin.StructureItem.BuildingLayouts, GalreLin.StructureItem.BuildingRoofs })
                     foreach (var c in woning.GetSubInstances(r))
@@ -97,10 +97,12 @@ namespace Examples
             return (model, magazijn);
         }
 
-        /// <summary>The dwelling from the roof lines in the file dak, with a loggia in the left half of the front, a fifth deep, up to the first floor.</summary>
-        internal static DhObject.DhInstantie Maak(DhGebouwModel.DhProjectMagazijn model, DhObject.DhModel magazijn, string dak)
+        /// <summary>The dwelling from the roof lines in the file dak (with a chimney in each sloped roof plane), with a loggia in the left half of the front, a fifth deep, up to the first floor.</summary>
+        internal static DhObject.DhInstantie Maak(DhGebouwModel.DhProjectMagazijn model, DhObject.DhModel magazijn, string dak, bool schoorsteen = false)
         {
-            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(dak));
+            var over = !schoorsteen ? null : new[] { RoofOrientation.Front, RoofOrientation.Rear, RoofOrientation.Left, RoofOrientation.Right }
+                .Select(o => new DwellingConstructionRoofOverride(o, null, false, null, InstanceDefaults.HardcodedDefaults.Chimney.CreateInstance(model, magazijn), null)).ToList();
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(dak), over);
             if (woning != null)
                 LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
             return woning;

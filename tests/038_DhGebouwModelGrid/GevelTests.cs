@@ -83,6 +83,15 @@ namespace Dh.Tests.DhGebouwModelGrid038
         }
 
         [TestMethod]
+        public void SchoorsteenKrijgtEenDakdoorvoerInElkDakvlak()
+        {
+            var over = new[] { RoofOrientation.Front, RoofOrientation.Rear }.Select(o => new DwellingConstructionRoofOverride(o, null, false, null, InstanceDefaults.HardcodedDefaults.Chimney.CreateInstance(model, magazijn), null));
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) }, over);
+            CollectionAssert.AreEqual(new[] { CON.CylebexGatConstructieDakdoorvoer, CON.CylebexGatConstructieDakdoorvoer },
+                woning.GetSubInstances(StructureItem.BuildingRoofs).Select(d => d.GetSubInstances(StructureItem.ConstructionOpenings).Single().BronVerwijzing).ToArray());
+        }
+
+        [TestMethod]
         public void OpenOmtrekGeeftGeenWoning()
         {
             var goot = new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500).Take(1).ToArray() };
