@@ -18,7 +18,8 @@ namespace DhGebouwModel.Grid
     /// through GalreLin.DhInstanceCreator. The program opens it from its catalogue database, which is not in the code;
     /// this is its plainest working form: a store database with the items of GalreLin.Property and GalreLin.StructureItem
     /// (each on the class that the beginning of its name names), and in memory an object for every id of GalreLin's
-    /// object classes, whose kind carries the items of its class.
+    /// object classes, whose kind carries the items of its class, each building object listing the part objects of its class.
+    /// Instances get the store's defaults through 003's creation hook (CYMELIA.InstantieManager.InitieerGebouwModelHook).
     /// </summary>
     public static class InstanceDefaultsStore
     {
