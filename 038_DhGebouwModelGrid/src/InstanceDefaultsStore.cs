@@ -18,7 +18,8 @@ namespace DhGebouwModel.Grid
     /// through GalreLin.DhInstanceCreator. The program opens it from its catalogue database, which is not in the code;
     /// this is its plainest working form: a store database with the items of GalreLin.Property and GalreLin.StructureItem
     /// (each on the class that the beginning of its name names), and in memory an object for every id of GalreLin's
-    /// object classes, whose kind carries the items of its class.
+    /// object classes, whose kind carries the items of its class, each building object listing the part objects of its class.
+    /// Instances get the store's defaults through 003's creation hook (CYMELIA.InstantieManager.InitieerGebouwModelHook).
     /// </summary>
     public static class InstanceDefaultsStore
     {
@@ -65,6 +66,15 @@ namespace DhGebouwModel.Grid
             StructureItem.BuildingPartWaterDistribution, StructureItem.BuildingPartWaterRelease, StructureItem.PartDuct, StructureItem.PartRoofTile,
         };
 
+        /// <summary>
+        /// The names by which the code reads the items (Items["breedte"]), by the end of their name in GalreLin.Property.
+        /// </summary>
+        static readonly Dictionary<string, string> mNamen = new Dictionary<string, string>
+        {
+            ["Name"] = "naam", ["Height"] = "hoogte", ["Width"] = "breedte", ["Length"] = "lengte", ["Thickness"] = "dikte", ["Inclination"] = "hellingshoek",
+            ["Geometry"] = "geometrie", ["Geometry1"] = "geometrie 1", ["SourceGeometry"] = "brongeometrie",
+        };
+
         static Dictionary<DhDbKlasseEnum, List<DhItem>> Items(DhModel model)
         {
             var items = new Dictionary<DhDbKlasseEnum, List<DhItem>>();
@@ -85,7 +95,8 @@ namespace DhGebouwModel.Grid
                     continue;
                 DhItem item = veld.Key.DeclaringType == typeof(StructureItem) || opbouw.Contains(veld.Value) ? (DhItem)new DhItemOpbouw(veld.Value) { MeerMag = true }
                     : new DhItemEigenschap(veld.Value) { WaardeType = naam.Contains("Geometr") ? eItemWaardeType.DhGeometrie : eItemWaardeType.DhString };
-                item.Naam = naam;
+                string rest = naam.Substring(mKlasseVanNaam.Keys.Where(naam.StartsWith).Max(k => k.Length));
+                item.Naam = mNamen.TryGetValue(rest, out string nl) ? nl : naam;
                 model.GeefItemContainer(klassen[0]).Items.Add(item);
                 item.WijzigStatus = eWijzigStatus.DhNieuw;
                 // the items of a class stand on its kind, the part object by which the store searches its properties

@@ -14,18 +14,29 @@ namespace Dh.Tests.DhGebouwModelGrid038
     [TestClass]
     public class GevelTests
     {
-        static DhModel magazijn;
-        static DhProjectMagazijn model;
+        internal static DhModel magazijn;
+        internal static DhProjectMagazijn model;
 
         [ClassInitialize]
         public static void Start(TestContext _)
         {
+            Haak();
+            if (magazijn != null) return;
             GebouwModelTests.Init();
             DhGeometrie.DhDll.Opstarten();
-            CYMELIA.InstantieManager.InitieerGebouwModelHook();
             magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(GebouwModelTests.Basis, "woning")).FullName);
             model = new DhProjectMagazijn();
             model.Nieuw(magazijn);
+        }
+
+        [ClassCleanup]
+        public static void Stop() => Haak(false);
+
+        /// <summary>003's creation hook, once, as the program sets it when it opens its catalogue (Zoektocht.Initieer).</summary>
+        internal static void Haak(bool aan = true)
+        {
+            DhInstantiesModel.MaakInstantieEvent -= CYMELIA.DhInstantieManagerMaakInstantieCallback.MaakInstatieProcedure;
+            if (aan) CYMELIA.InstantieManager.InitieerGebouwModelHook();
         }
 
         [TestMethod]
@@ -69,6 +80,15 @@ namespace Dh.Tests.DhGebouwModelGrid038
             // two facades close the loggia, which is an opening in the constructions it cuts
             var gevels = new[] { StructureItem.BuildingFacades, StructureItem.BuildingCommonWalls, StructureItem.BuildingLayouts }.SelectMany(woning.GetSubInstances).ToList();
             Assert.AreEqual("4 2", woning.GetSubInstances(StructureItem.BuildingFacades).Count() + " " + gevels.SelectMany(g => g.GetSubInstances(StructureItem.ConstructionOpenings)).Count(o => o.BronVerwijzing == CON.CylebexGatConstructieLoggia));
+        }
+
+        [TestMethod]
+        public void SchoorsteenKrijgtEenDakdoorvoerInElkDakvlak()
+        {
+            var over = new[] { RoofOrientation.Front, RoofOrientation.Rear }.Select(o => new DwellingConstructionRoofOverride(o, null, false, null, InstanceDefaults.HardcodedDefaults.Chimney.CreateInstance(model, magazijn), null));
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) }, over);
+            CollectionAssert.AreEqual(new[] { CON.CylebexGatConstructieDakdoorvoer, CON.CylebexGatConstructieDakdoorvoer },
+                woning.GetSubInstances(StructureItem.BuildingRoofs).Select(d => d.GetSubInstances(StructureItem.ConstructionOpenings).Single().BronVerwijzing).ToArray());
         }
 
         [TestMethod]
