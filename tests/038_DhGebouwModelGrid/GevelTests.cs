@@ -65,7 +65,7 @@ namespace Dh.Tests.DhGebouwModelGrid038
         }
 
         [TestMethod]
-        public void WoningUitDaklijnenKrijgtGevelsVloerenDakenEnEenLoggia()
+        public void TussenEnVrijstaandeWoningUitDaklijnenKrijgenGevelsVloerenDakenEnEenLoggia()
         {
             var maker = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { });
             var woning = maker.CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
@@ -80,6 +80,11 @@ namespace Dh.Tests.DhGebouwModelGrid038
             // two facades close the loggia, which is an opening in the constructions it cuts
             var gevels = new[] { StructureItem.BuildingFacades, StructureItem.BuildingCommonWalls, StructureItem.BuildingLayouts }.SelectMany(woning.GetSubInstances).ToList();
             Assert.AreEqual("4 2", woning.GetSubInstances(StructureItem.BuildingFacades).Count() + " " + gevels.SelectMany(g => g.GetSubInstances(StructureItem.ConstructionOpenings)).Count(o => o.BronVerwijzing == CON.CylebexGatConstructieLoggia));
+            // terraced: the walls on the end grid lines are common walls, each bordering a neighbour; detached: all walls are facades
+            Assert.AreEqual(2, woning.GetSubInstances(StructureItem.BuildingCommonWalls).SelectMany(InstanceTree.GetParents).Where(p => p.BronVerwijzing == RU.Buren).Distinct().Count());
+            maker.DebugOverrides.CommonWallAsFacade = true;
+            var vrijstaand = maker.CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            Assert.AreEqual("4 0", vrijstaand.GetSubInstances(StructureItem.BuildingFacades).Count() + " " + vrijstaand.GetSubInstances(StructureItem.BuildingCommonWalls).Count());
         }
 
         [TestMethod]
