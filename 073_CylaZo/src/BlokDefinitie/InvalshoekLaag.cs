@@ -43,9 +43,13 @@ namespace CylaZo.BlokDefinitie
             return new InvalshoekLaag(nummer, true, Enumerable.Repeat(true, AantalSublagen), null, null, null, new ObservableDictionary<int, int>());
         }
 
+        /// <summary>
+        /// A visible layer without colours or scale overrides; its sublayers do not count, so a
+        /// definition does not write such a layer.
+        /// </summary>
         public bool IsDefault()
         {
-            return Zichtbaar && Sublagen.All(sublaag => sublaag) && LijnKleur == null && VlakKleur == null && TekstKleur == null
+            return Zichtbaar && LijnKleur == null && VlakKleur == null && TekstKleur == null
                 && SchaalOverrides.All(kv => kv.Key == kv.Value);
         }
 
