@@ -133,7 +133,7 @@ namespace CylaZo.Analyse
             var tempPunt = firstSplit.EindPunt;
             firstSplit = firstSplit.Splits(punten[1]) ?? new DhGeLijnSegment(tempPunt, tempPunt);
 
-            return new DhGePolygoon(foundSegment.EindPunt, sortedNegge.BeginPunt, sortedNegge.EindPunt, firstSplit.BeginPunt);
+            return new DhGePolygoon(new[] { foundSegment.EindPunt, sortedNegge.BeginPunt, sortedNegge.EindPunt, firstSplit.BeginPunt });
         }
 
         private static List<DhGeSegment> GeefKozijnSegmenten(List<DhGe3DElement> kozijnConstructieGeometrieen)
