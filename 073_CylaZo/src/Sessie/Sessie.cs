@@ -1384,12 +1384,12 @@ namespace CylaZo.Sessie
             {
                 map.Paden = new string[]
                                   {
-                                      DhConfiguratie.GeefBasisPad(),
-                                      DhConfiguratie.GeefTexturesPad(),
-                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Gemeente),
-                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Gemeente),
-                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Woning),
-                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Woning)
+                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis),
+                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.DigiHuis),
+                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro),
+                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro),
+                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Project),
+                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Project)
                                   };
                 var result = WoningInstantie.GeefCameraLokatie(bestCameraStandpunt);
                 DhGePunt cameraLokatie = result.Item1;
@@ -1417,12 +1417,12 @@ namespace CylaZo.Sessie
             {
                 map.Paden = new string[]
                                   {
-                                      DhConfiguratie.GeefBasisPad(),
-                                      DhConfiguratie.GeefTexturesPad(),
-                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Gemeente),
-                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Gemeente),
-                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Woning),
-                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Woning)
+                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.DigiHuis),
+                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.DigiHuis),
+                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Buro),
+                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Buro),
+                                      DhConfiguratie.GeefBasisPad(DhConfiguratie.NivoType.Project),
+                                      DhConfiguratie.GeefTexturesPad(DhConfiguratie.NivoType.Project)
                                   };
                 DhGeBoundingBox boundingBox = new DhGeBoundingBox();
 
