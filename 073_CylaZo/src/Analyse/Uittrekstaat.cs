@@ -117,7 +117,7 @@ namespace CylaZo.Analyse
             }).Select(a => new
             {
                 a,
-                verzoek = new HerkleurdGeometrieVerzoek(Woning, invalshoek, relativePath: a.relativePath, parametrisatieKeuzes: transformaties)
+                verzoek = new HerkleurdGeometrieVerzoek(Woning, invalshoek, gebouwdeel: null, relatie: a.relativePath, parametrisatieKeuzes: transformaties, behoud2Den3D: false)
             }).Select(a => new
             {
                 a,
@@ -156,7 +156,7 @@ namespace CylaZo.Analyse
                 }).Select(a => new
                 {
                     a,
-                    verzoek = new HerkleurdGeometrieVerzoek(woningInstantie, invalshoek, a.a.a.gebouwdeel, relativePath: a.a.a.kv.Value.Relatie, parametrisatieKeuzes: parametrisatieKeuzes)
+                    verzoek = new HerkleurdGeometrieVerzoek(woningInstantie, invalshoek, a.a.a.gebouwdeel, relatie: a.a.a.kv.Value.Relatie, parametrisatieKeuzes: parametrisatieKeuzes, behoud2Den3D: false)
                 })
                 .Select(a => new
                 {
