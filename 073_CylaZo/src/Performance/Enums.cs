@@ -13,7 +13,9 @@ namespace CylaZo.Performance
         Stats,
         CacheHit,
         CacheHitDisk,
-        BlokOperatieCacheDisk
+        BlokOperatieCacheDisk,
+        CacheMiss,
+        NoCache
     }
 
     /// <summary>

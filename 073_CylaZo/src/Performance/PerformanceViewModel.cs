@@ -43,9 +43,9 @@ namespace CylaZo.Performance
       Patroon = 10;
       SessieMax = 50;
       Seed = 1;
-      Simulatoren = new DispatchingObservableCollection<IRunViewModel>();
+      Simulatoren = new ObservableCollectionEx<IRunViewModel>();
 
-      BlokOperaties = new DispatchingObservableCollection<BlokOperatie>();
+      BlokOperaties = new ObservableCollectionEx<BlokOperatie>();
       // Every logged operation except cache logs is listed. Cache hits, misses and no-cache
       // entries are left out by ToonBlok.
       MetriekenManager.Subscribe((BlokOperatie blok, object o) => 
@@ -62,7 +62,7 @@ namespace CylaZo.Performance
         // The first 40 duration samples of each type are left out of the statistics.
         m.TijdsduurSamplesOverslaan = 40;
         this.Statistieken.Add(m);
-        if (m.OperatieType == BlokOperatieType.Draaien)
+        if (m.OperatieType == BlokOperatieType.Totaal)
         {
           TotaalVerzamelMetriek = m;
           m.BerekenHistogram = true;

@@ -148,11 +148,11 @@ namespace CylaZo.Performance
         internal void Notify(BlokOperatie blok, object subject)
         {
             // Only cache hits and misses count; any other log type leaves every total unchanged.
-            if (blok.LogType != LogType.CacheHit && blok.LogType != LogType.Miss) return;
+            if (blok.LogType != LogType.CacheHit && blok.LogType != LogType.CacheMiss) return;
 
             if (blok.LogType == LogType.CacheHit)
                 Hits++;
-            else if (blok.LogType == LogType.Miss)
+            else if (blok.LogType == LogType.CacheMiss)
                 Misses++;
 
             TotaalGeheugen += blok.Geheugen;
