@@ -570,10 +570,10 @@ namespace CylaZo.Analyse
                     continue;
                 }
 
-                int[] dots = DhDbDictionary.GeefDOTsVanBOT(instantie.Klasse);
+                int[] dots = AldeRenDictionary.GeefDOTsVanBOT(instantie.Klasse);
                 foreach (int dot in dots)
                 {
-                    DhDbObjectType dbObjectType = DhDbDictionary.ObjectType(dot);
+                    DhDbObjectType dbObjectType = AldeRenDictionary.ObjectType(dot);
                     Guid deelobjectguid = dbObjectType.DeelobjectItemGuid;
                     DhDbObjectenLijst deelobjecten = instantie.GeefDeelObjecten(deelobjectguid);
 

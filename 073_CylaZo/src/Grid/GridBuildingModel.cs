@@ -1,3 +1,4 @@
+using CYMELIA;
 using CYMELIA.Gebouw;
 using CYMELIA.Gebouwmodel.Controller;
 using LorsaLin;
@@ -359,7 +360,7 @@ namespace CylaZo.Grid
 
         private static DhBouwObject GetBuildingBuildingObject()
         {
-            var buildingObjects = DhDbAlgObject.LeesLijst(DhDbDictionary.ObjectType(DhDbKlasseEnum.dk_Gebouw).KlasseId, DhDbAlgObjectType.ishMetSubKlasse,
+            var buildingObjects = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.dk_Gebouw).KlasseId, DhDbAlgObjectType.ishMetSubKlasse,
                 true, false, Zoektocht.Model.DatabaseId, 0);
             return Zoektocht.Model[buildingObjects[1].Record.Id] as DhBouwObject;
         }
