@@ -570,7 +570,7 @@ namespace CylaZo.Analyse
                     continue;
                 }
 
-                int[] dots = AldeRenDictionary.GeefDOTsVanBOT(instantie.Klasse);
+                int[] dots = AldeRenDictionary.GeefDOTsVanBOT(instantie.Klasse).ToArray();
                 foreach (int dot in dots)
                 {
                     DhDbObjectType dbObjectType = AldeRenDictionary.ObjectType(dot);

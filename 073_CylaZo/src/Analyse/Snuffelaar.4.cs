@@ -193,7 +193,7 @@ namespace CylaZo.Analyse
 
 			string melding;
 
-			var gebouwModel = MaakGebouwModel.Instantie.MaakGebouwModelFunctie(mSessieManager.ProjectDir, subMap, doelGebouwmodel, relaties, stopwatchService, abort, out melding);
+			var gebouwModel = Analyse.MaakGebouwModel.Instantie.MaakGebouwModelFunctie(mSessieManager.ProjectDir, subMap, doelGebouwmodel, relaties, stopwatchService, abort, out melding);
 
 			var eindeMaken = DateTime.Now;
 
@@ -210,7 +210,7 @@ namespace CylaZo.Analyse
 
 			var controleStopwatch = stopwatchService.StartStopwatch("ControleerGebouwmodel");
 
-			MaakGebouwModel.ControleerGebouwModel(gebouwModel, "Merge");
+			Analyse.MaakGebouwModel.ControleerGebouwModel(gebouwModel, "Merge");
 
 			controleStopwatch.Stop();
 
@@ -228,7 +228,7 @@ namespace CylaZo.Analyse
 			{
 				snuffelInformatie = Snuffel(gebouwModel, berekenTransmissie, opgegevenLinkerbuur, opgegevenRechterbuur, geefWuidEigenschappen, stopwatchService, out koppelingen);
 
-				MaakGebouwModel.ControleerGebouwModel(gebouwModel, "Snuffel");
+				Analyse.MaakGebouwModel.ControleerGebouwModel(gebouwModel, "Snuffel");
 			}
 			catch (Exception ex)
 			{
