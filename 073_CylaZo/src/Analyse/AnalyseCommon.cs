@@ -8,6 +8,8 @@ using DhStramien;
 using System.Xml;
 using DhObject;
 using CYMELIA;
+using DhAppDhInfoLos;
+using DorviNo;
 using NLog;
 
 namespace CylaZo.Analyse
