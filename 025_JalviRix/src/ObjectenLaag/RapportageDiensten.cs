@@ -478,13 +478,13 @@ namespace JalviRix.ObjectenLaag
 			{
 				foreach (DhItem itemGuid in this.Instantie.Items)
 				{
-					if (itemGuid.DbItemType == DhDbItemType.Berekening)
+					if (itemGuid.DbItemType == DhDbItemType.Deelobject)
 					{
 						continue;
 					}
 					var item = itemGuid;
 					// Follows BronItem up to the root item, so that derived copies of the same
-					// property collapse into one ItemEigenschap. Calculation items are skipped
+					// property collapse into one ItemEigenschap. Part-object items are skipped
 					// entirely.
 					while (item.BronItem != null)
 					{
@@ -521,7 +521,7 @@ namespace JalviRix.ObjectenLaag
 					var bereik = "";
 					TraceItem(item);
 
-					if (item.WaardeStatus == eItemWaardeStatus.Ok)
+					if (item.WaardeStatus == eItemWaardeStatus.DhBerekend)
 					{
 						var waarde = item.Waarde;
 						if (waarde != null)
@@ -529,7 +529,7 @@ namespace JalviRix.ObjectenLaag
 							result = WaardeNaarString(eigenschap, item.WaardeType, waarde, detail);
 						}
 					}
-					else if (item.WaardeStatus == eItemWaardeStatus.Indeterminate)
+					else if (item.WaardeStatus == eItemWaardeStatus.DhOnberekenbaar)
 					{
 						result = "Onberekenbaar";
 					}
@@ -1487,8 +1487,8 @@ namespace JalviRix.ObjectenLaag
 			foreach (var i in instanties)
 			{
 				// Each instance is removed from the model it was created in.
-				var model = i.Model as DhInstantiesModel;
-				model.VerwijderObject(i.ObjectId);
+				var model = DhInstantiesModel.GeefInstantiesModel(i);
+				model.VerwijderInstantie(i.ObjectId);
 			}
 		}
 
@@ -1682,7 +1682,6 @@ namespace JalviRix.ObjectenLaag
 				case eItemWaardeType.DhBestanden: return "Bestanden";
 				case eItemWaardeType.DhInterval: return "Interval";
 				case eItemWaardeType.DhBereik: return "Bereik";
-				case eItemWaardeType.Kosten: return "Kosten";
 			}
 
 			return "";
