@@ -46,7 +46,7 @@ namespace CylaZo.Geometrie
 
             // One VervangMatrix per space that holds calculation nodes, each built from the node
             // instances of that space with the names "frame" and "hoogte".
-            Matrices = ruimteInstantieLists.Select(instantieSet => new VervangMatrix(instantieSet, "frame", "hoogte")).ToList();
+            Matrices = ruimteInstantieLists.Select(instantieSet => new VervangMatrix(instantieSet, new[] { "frame", "hoogte" })).ToList();
         }
 
         public List<VervangMatrix> Matrices { get; }

@@ -58,7 +58,7 @@ namespace CylaZo.Geometrie.Pijplijn
             foreach (var elem in perimeterGeometrie.Model3D)
             {
                 elem.StijlDefObjectId = perimeterStijlDef.ObjectId;
-                elem.WeergaveStatus = WeergaveStatusType.Zichtbaar;
+                elem.WeergaveStatus = WeergaveStatusType.Verplicht;
                 // The reference height is kept, 0 when missing, and the second value is set to 1
                 // for every perimeter.
                 elem.HoogteInfo = new DhGeHoogteInfo(elem.HoogteInfo == null ? 0d : elem.HoogteInfo.ReferentieHoogte, 1d);

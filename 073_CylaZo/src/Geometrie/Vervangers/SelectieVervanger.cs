@@ -98,7 +98,7 @@ namespace CylaZo.Geometrie.Vervangers
         {
             // Selectable elements reset only part of their transformation and get their placement
             // back through GeefTransformatie; non-selectable ones reset everything.
-            var geometrie = GeometrieSplitser.ExtraheerElement(element, selecteerbaar ? GeometrieSplitser.ResetTransformatie.ResetZaken : GeometrieSplitser.ResetTransformatie.ResetAlles, false);
+            var geometrie = GeometrieSplitser.ExtraheerElement(element, selecteerbaar ? GeometrieSplitser.ResetTransformatie.ResetTransformatie : GeometrieSplitser.ResetTransformatie.ResetTransformatieEnHoogteInfo, false);
             return new Mesh(GeefKey(element), geometrie, kanDoorgesnedenWorden: true, selecteerbaar: selecteerbaar, transformaties: (new[] { GeefTransformatie(element, selecteerbaar) }).ToList());
         }
 
