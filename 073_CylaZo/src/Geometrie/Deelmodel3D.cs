@@ -63,13 +63,14 @@ namespace CylaZo.Geometrie
 	/// </summary>
 	public class Deelmodel2D : Deelmodel
 	{
-		public DhGeElementen Model { get; }
+		public DhGe2DModel Model { get; }
 		public bool IsAanzicht { get; }
 
+		/// <summary>The model must be a section (DhGe2DModel); callers may hold it as elements.</summary>
 		public Deelmodel2D(string key, int gebouwdeelId, string gebouwdeelNaam, DhGeTransformatie transformatie, DhGeElementen model, bool isAanzicht)
 			: base(key, gebouwdeelId, gebouwdeelNaam, transformatie)
 		{
-			Model = model;
+			Model = (DhGe2DModel)model;
 			IsAanzicht = isAanzicht;
 		}
 	}

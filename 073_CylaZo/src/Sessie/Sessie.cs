@@ -201,7 +201,7 @@ namespace CylaZo.Sessie
 				ReceptInvoer invoer = new ReceptInvoer(
 					recept.Variabelen
 						  .Cast<DhReVariabele>()
-						  .Where(variabele => variabele.TypeVariabele == DhBasisTypeVariabele.Textueel)
+						  .Where(variabele => variabele.WaardeType == eItemWaardeType.DhString)
 						  .ToList()
 						  .Select(variabele => variabele.Naam)
 					);
