@@ -218,8 +218,8 @@ namespace CylaZo.Geometrie
             // database, the data version and the search controller.
             if (!Zoektocht.IsGeinitieerd)
             {
-                Zoektocht.Initieer(Path.Combine(DhConfiguratie.GeefModellenPad(), "Magazijn"), DhDbDataManager.DhDbApplicatieType.Standalone);
-                DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.Locaal, Path.Combine(DhConfiguratie.GeefDigiHuisPad(), "Data", "Database"));
+                Zoektocht.Initieer(Path.Combine(DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.DigiHuis), "Magazijn"), DhDbDataManager.DhDbApplicatieType.WoonConnect);
+                DhKleurenManager.SetDatabaseFolder(DhConfiguratie.NivoType.DigiHuis, Path.Combine(DhConfiguratie.GeefDigiHuisPad(), "Data", "Database"));
                 string version;
                 DataExtractor.GeefDataVersie(out version);
                 Zoektocht.Model.BCBDataVersieInfo = version;
