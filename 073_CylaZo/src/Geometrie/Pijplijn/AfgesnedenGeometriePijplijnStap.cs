@@ -202,7 +202,7 @@ namespace CylaZo.Geometrie.Pijplijn
                                             Vorm = new DhGeBooleanOperation(
                                                 massief.Vorm.Copy() as DhGeRDFEngineConcept,
                                                 negatief,
-                                                DhGeBooleanOperationType.DIFFERENCE)
+                                                DhGeBooleanOperationType.difference)
                                         };
             // The "KomIkUitWuid" marker is set again explicitly, so it stays on the cut element.
             if (massief.GeefInfo("KomIkUitWuid") == "ja")

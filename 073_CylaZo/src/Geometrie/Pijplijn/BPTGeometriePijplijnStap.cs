@@ -48,7 +48,7 @@ namespace CylaZo.Geometrie.Pijplijn
             // below.
             var geometrie = nabewerkteGeometrie.Copy() as DhGeGeometrie;
 
-            var relevant = new DhGe3DModel(DhGe3DModelType.REAL_OBJECT) { Parent = geometrie.Model3D.Parent };
+            var relevant = new DhGe3DModel(DhGe3DModelType.ModelType3D) { Parent = geometrie.Model3D.Parent };
 
             // This static flag is switched on only around the placement steps and switched off
             // afterwards; an exception in between leaves it on.
@@ -75,7 +75,7 @@ namespace CylaZo.Geometrie.Pijplijn
 
         private static void PlaatsKozijnGaten(DhGeGeometrie koppelGeometrie, DhGe3DModel relevant)
         {
-            var relevanteTransformaties = new DhGe3DModel(DhGe3DModelType.REAL_OBJECT)
+            var relevanteTransformaties = new DhGe3DModel(DhGe3DModelType.ModelType3D)
                                               { Parent = koppelGeometrie.Model3D.Parent };
             koppelGeometrie.Model3D.PlaatsAfhankelijkeElementenPartieel(
                 relevanteTransformaties,
