@@ -60,7 +60,7 @@ namespace CylaZo.Analyse
                 return SnuffelInformatie.Mislukt;
             }
 
-            var omgeving = bouwMuurInstanties.First(x => x.GetObjectNaam() == "omgeving");
+            var omgeving = bouwMuurInstanties.First(x => x.Naam == "omgeving");
 
             if (omgeving == null)
             {
@@ -68,7 +68,7 @@ namespace CylaZo.Analyse
                 return SnuffelInformatie.Mislukt;
             }
 
-            var buitenLucht = gebouwModel.GeefRuimtegroepRuimtes(omgeving.ObjectId).Cast<Guid>().Select(gebouwModel.GeefInstantie).FirstOrDefault(x => x.GetObjectNaam() == "BuitenLucht");
+            var buitenLucht = gebouwModel.GeefRuimtegroepRuimtes(omgeving.ObjectId).Cast<Guid>().Select(gebouwModel.GeefInstantie).FirstOrDefault(x => x.Naam == "BuitenLucht");
 
             if (buitenLucht == null)
             {
@@ -76,7 +76,7 @@ namespace CylaZo.Analyse
                 return SnuffelInformatie.Mislukt;
             }
 
-            var buitenBodem = gebouwModel.GeefRuimtegroepRuimtes(omgeving.ObjectId).Cast<Guid>().Select(gebouwModel.GeefInstantie).FirstOrDefault(x => x.GetObjectNaam() == "BuitenBodem");
+            var buitenBodem = gebouwModel.GeefRuimtegroepRuimtes(omgeving.ObjectId).Cast<Guid>().Select(gebouwModel.GeefInstantie).FirstOrDefault(x => x.Naam == "BuitenBodem");
 
             if (buitenBodem == null)
             {
@@ -217,7 +217,7 @@ namespace CylaZo.Analyse
 
 
             var standaardRuimtebeschrijving = gebouwModel.GeefRuimtegroepRuimtes(restGebiedSchillen.ObjectId).Cast<Guid>()
-                .Select(gebouwModel.GeefInstantie).FirstOrDefault(x => x.GetObjectNaam() == "bouwbesluitruimte energieprestatie-uitwerking");
+                .Select(gebouwModel.GeefInstantie).FirstOrDefault(x => x.Naam == "bouwbesluitruimte energieprestatie-uitwerking");
 
             if (standaardRuimtebeschrijving == null)
             {
@@ -225,30 +225,30 @@ namespace CylaZo.Analyse
                 return SnuffelInformatie.Mislukt;
             }
 
-            var kruipruimte = allInstanties.FirstOrDefault(x => x.instantie.GetObjectNaam() == "kruipruimte");
+            var kruipruimte = allInstanties.FirstOrDefault(x => x.instantie.Naam == "kruipruimte");
 
             // The outer shell is the set of building parts of every construction of the standard
             // room description.
             var buitenschil = gebouwModel.GeefRuimteConstructies(standaardRuimtebeschrijving.ObjectId).Cast<Guid>().Select(gebouwModel.GeefInstantie).ToList()
                                 .SelectMany(x => gebouwModel.GeefConstructieBouwdelen(x.ObjectId).Cast<Guid>()).Select(gebouwModel.GeefInstantie).ToList();
 
-            var bouwdeelUiterlijk = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil UiterlijkeBegrenzingBouwdeel");
+            var bouwdeelUiterlijk = buitenschil.FirstOrDefault(x => x.Naam == "schil UiterlijkeBegrenzingBouwdeel");
 
-            var bouwdeelKleinsteGebouwdeel = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil KleinsteGebouwdeel");
+            var bouwdeelKleinsteGebouwdeel = buitenschil.FirstOrDefault(x => x.Naam == "schil KleinsteGebouwdeel");
 
-            var bouwdeelLichtstePunt = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil KleinsteGebouwdeel met Lichtstepunt");
+            var bouwdeelLichtstePunt = buitenschil.FirstOrDefault(x => x.Naam == "schil KleinsteGebouwdeel met Lichtstepunt");
 
-            var bouwdeelErker = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil Erker");
+            var bouwdeelErker = buitenschil.FirstOrDefault(x => x.Naam == "schil Erker");
 
-            var bouwdeelTuimeldak = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil Tuimeldakkapel");
+            var bouwdeelTuimeldak = buitenschil.FirstOrDefault(x => x.Naam == "schil Tuimeldakkapel");
 
-            var bouwdeelZijErker = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil zijErker");
+            var bouwdeelZijErker = buitenschil.FirstOrDefault(x => x.Naam == "schil zijErker");
 
-            var bouwdeelUitbouw = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil Uitbouw");
+            var bouwdeelUitbouw = buitenschil.FirstOrDefault(x => x.Naam == "schil Uitbouw");
 
-            var bouwdeelAanbouw = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil Aanbouw");
+            var bouwdeelAanbouw = buitenschil.FirstOrDefault(x => x.Naam == "schil Aanbouw");
 
-            var bouwdeelKelder = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil Kelder");
+            var bouwdeelKelder = buitenschil.FirstOrDefault(x => x.Naam == "schil Kelder");
 
 
             // At least one general shell is needed because it is the last resort for attaching
@@ -353,7 +353,7 @@ namespace CylaZo.Analyse
                             // contains "erker".
                             if (koppeling.Naam.StartsWith("perimeter"))
                             {
-                                var perimeterBouwdeel = buitenschil.FirstOrDefault(x => x.GetObjectNaam() == "schil PerimeterBouwdeel");
+                                var perimeterBouwdeel = buitenschil.FirstOrDefault(x => x.Naam == "schil PerimeterBouwdeel");
                                 if (perimeterBouwdeel == null)
                                 {
                                     KoppelInstantie(gebouwModel, knoop.ObjectId, bouwdeelUiterlijk.ObjectId);
@@ -592,7 +592,7 @@ namespace CylaZo.Analyse
                                 //Bepaal hoek met de algemene vector; dit is makkelijker dan het vlak te vragen wat 
                                 //zijn hoek is.
 
-                                DhGeRichting generalNormal = polygon.Segmenten.OrderBy(x => x.GeefStartPunt().y).Last().GeefStartRichting().Genormaliseerd();
+                                DhGeRichting generalNormal = polygon.Segmenten.OrderBy(x => x.BeginPunt.y).Last().GeefStartRichting().Genormaliseerd();
 
                                 if (generalNormal.z > 0)
                                 {
@@ -663,7 +663,7 @@ namespace CylaZo.Analyse
                                     // ground plane.
                                     if (Math.Abs(vlak.vlakMetDikte.Vlak.GeefBasisVlak().Normaal.z) < DhGePunt.PuntTolerantie)
                                     {
-                                        DhGeSegment belangrijkstSegment =  vlak.vlakMetDikte.Vlak.Segmenten.OrderBy(x => x.GeefStartPunt().y).Last();
+                                        DhGeSegment belangrijkstSegment =  vlak.vlakMetDikte.Vlak.Segmenten.OrderBy(x => x.BeginPunt.y).Last();
 
                                         DhGeRichting normaal = vlak.vlakMetDikte.Vlak.GeefBasisVlak().Normaal * vlak.vlakMetDikte.Dikte;
 
@@ -778,7 +778,7 @@ namespace CylaZo.Analyse
                                         //Koppel dit aan de juiste kruipruimte
                                         if (match.Success)
                                         {
-                                            var ruimte = allInstanties.FirstOrDefault(x => x.instantie.GetObjectNaam().TrimEnd() == match.Groups[2].Value);
+                                            var ruimte = allInstanties.FirstOrDefault(x => x.instantie.Naam.TrimEnd() == match.Groups[2].Value);
                                             if (ruimte != null)
                                             {
                                                 koppelGeslaagd = true;
@@ -1655,9 +1655,9 @@ namespace CylaZo.Analyse
                     };
                 }).GroupBy(x => new { x.orientatieHoek, x.hellingsHoek }).ToList();
 
-                var paneelSystemen = allInstanties.Where(x => x.instantie.GetObjectNaam().Contains("zonnestroom")).OrderBy(x => x.instantie.GetObjectNaam()).ToList();
+                var paneelSystemen = allInstanties.Where(x => x.instantie.Naam.Contains("zonnestroom")).OrderBy(x => x.instantie.Naam).ToList();
 
-                var energieGebouwInstantie = allInstanties.FirstOrDefault(x => x.instantie.GetObjectNaam() == "energieprestatiegroep energiegebouw");
+                var energieGebouwInstantie = allInstanties.FirstOrDefault(x => x.instantie.Naam == "energieprestatiegroep energiegebouw");
 
                 if (energieGebouwInstantie != null)
                 {
