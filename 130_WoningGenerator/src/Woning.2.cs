@@ -296,7 +296,7 @@ namespace CylaZo.BlokDefinitie
                     mToegestaanCache.VerhoogCacheNivo();
                     // A null active option counts as allowed and stays unchanged. An error from
                     // the evaluation counts as not allowed.
-                    if (IsToegestaan(gebouwdeel.ActieveOptie).Or(_=>false, b=>b))
+                    if (IsToegestaan(Keuzes.GeefActieveOptie(gebouwdeel)).Or(_=>false, b=>b))
                     {
                         mToegestaanCache.VerlaagCacheNivo();
                         continue;
@@ -308,7 +308,7 @@ namespace CylaZo.BlokDefinitie
                     // being set to null.
                     if (eersteToegestaneOptie != null)
                     {
-                        gebouwdeel.ActieveOptie = eersteToegestaneOptie;
+                        Keuzes.ZetActieveOptie(gebouwdeel, eersteToegestaneOptie, false);
                     }
                 }
                 else if (iCheckGebouwbrok is Materiaalbrok)
@@ -317,7 +317,7 @@ namespace CylaZo.BlokDefinitie
                     mToegestaanCache.VerhoogCacheNivo();
                     // A material is still valid when any allowed option has it in its set, so the
                     // active material does not have to belong to the first option.
-                    if (materiaalbrok.Opties.Any(optie => optie.MateriaalSet != null && optie.MateriaalSet.Materialen.Contains(materiaalbrok.ActiefMateriaal) && IsToegestaan(optie).Or(_=>false, b=>b)))
+                    if (materiaalbrok.Opties.Any(optie => optie.MateriaalSet != null && optie.MateriaalSet.Materialen.Contains(Keuzes.GeefActiefMateriaal(materiaalbrok)) && IsToegestaan(optie).Or(_=>false, b=>b)))
                     {
                         mToegestaanCache.VerlaagCacheNivo();
                         continue; // Actieve optie is nog steeds toegestaan
@@ -328,10 +328,10 @@ namespace CylaZo.BlokDefinitie
                     if (eersteToegestaneOptie != null)
                     {
                         // An option without a material set clears the active material.
-                        materiaalbrok.ActiefMateriaal =
+                        Keuzes.ZetActiefMateriaal(materiaalbrok,
                             eersteToegestaneOptie.MateriaalSet == null
                                 ? null
-                                : GeefDefaultOfEersteMateriaal(eersteToegestaneOptie);
+                                : GeefDefaultOfEersteMateriaal(eersteToegestaneOptie), false);
                     }
                 }
             }
@@ -393,7 +393,7 @@ namespace CylaZo.BlokDefinitie
             }
 
             // ReSharper disable once AccessToModifiedClosure
-            var toegestaan = Eval(optie.Vereist, optie.Parent, optie, allowExceptions:true, 
+            var toegestaan = Eval(optie.Vereist, optie.Parent, optie, isVereist:true, 
                     geschiedenis: new HashSet<string>(
                         (geschiedenis ?? new HashSet<string>()).Append(optie.Parent.Naam + ", optie " + optie.Naam)))
                 .FMap(obj => obj != null ? (bool)obj : false);
@@ -437,7 +437,7 @@ namespace CylaZo.BlokDefinitie
                 return Either<string, bool>.Right(true);
             }
 
-            var toegestaan = Eval(optie.Vereist, optie.Parent, allowExceptions: true, geschiedenis:geschiedenis)
+            var toegestaan = Eval(optie.Vereist, optie.Parent, isVereist: true, geschiedenis:geschiedenis)
                 .FMap(obj => obj != null ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(optie, toegestaan.Or(_ => false, b => b));
@@ -468,7 +468,7 @@ namespace CylaZo.BlokDefinitie
                 return Either<string, bool>.Right(true);
             }
 
-            var toegestaan = Eval(gebouwmodule.Vereist, gebouwmodule, allowExceptions: true, geschiedenis:geschiedenis)
+            var toegestaan = Eval(gebouwmodule.Vereist, gebouwmodule, isVereist: true, geschiedenis:geschiedenis)
                 .FMap(obj => obj != null ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(gebouwmodule, toegestaan.Or(_ => false, b => b));
@@ -500,7 +500,7 @@ namespace CylaZo.BlokDefinitie
                 return Either<string, bool>.Right(true);
             }
 
-            var toegestaan = Eval(materiaalbrok.Vereist, materiaalbrok, allowExceptions:true, geschiedenis:geschiedenis)
+            var toegestaan = Eval(materiaalbrok.Vereist, materiaalbrok, isVereist:true, geschiedenis:geschiedenis)
                 .FMap(obj => obj != null ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(materiaalbrok, toegestaan.Or(_ => false, b => b));
@@ -529,7 +529,7 @@ namespace CylaZo.BlokDefinitie
 
             // Only here does a result that is not a bool count as false instead of making the cast
             // throw.
-            var toegestaan = Eval(gebouwdeel.Vereist, gebouwdeel, allowExceptions: true, geschiedenis:geschiedenis)
+            var toegestaan = Eval(gebouwdeel.Vereist, gebouwdeel, isVereist: true, geschiedenis:geschiedenis)
                 .FMap(obj => obj is bool ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(gebouwdeel, toegestaan.Or(_ => false, b => b));

@@ -58,19 +58,19 @@ namespace CylaZo.BlokDefinitie
                     mToegestaanCache.VerhoogCacheNivo();
                     // Only a Boolean true counts as allowed; the other outcome of the result is
                     // mapped to false.
-                    if (IsToegestaan(gebouwdeel.ActieveOptie, null).Or(_ => false, b => b))
+                    if (IsToegestaan(Keuzes.GeefActieveOptie(gebouwdeel), null).Or(_ => false, b => b))
                     {
                         mToegestaanCache.VerlaagCacheNivo();
                         continue;
                     }
 
-                    var vorigeOptie = gebouwdeel.ActieveOptie;
+                    var vorigeOptie = Keuzes.GeefActieveOptie(gebouwdeel);
                     // vind een toegestane optie
                     var tweedeKeus = gebouwdeel.Opties
                         .FirstOrDefault(optie => IsToegestaan(optie, null).Or(_ => false, b => b))
-                        ?? gebouwdeel.ActieveOptie;
+                        ?? Keuzes.GeefActieveOptie(gebouwdeel);
                     mToegestaanCache.VerlaagCacheNivo();
-                    gebouwdeel.ActieveOptie = tweedeKeus;
+                    Keuzes.ZetActieveOptie(gebouwdeel, tweedeKeus, false);
                     // UpdateActieveOpties is only called when the option really changed; it can
                     // end the batch, so the flag is set back because this loop is still part of
                     // the batch.

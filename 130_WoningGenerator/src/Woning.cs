@@ -127,7 +127,7 @@ namespace CylaZo.BlokDefinitie
                 {
                     // A part is active only when both the part and its current option are allowed.
                     // A part with no active option is always left out.
-                    if (g.ActieveOptie != null && this.IsToegestaan(g.ActieveOptie, null).Or(_ => false, b => b))
+                    if (Keuzes.GeefActieveOptie(g) != null && this.IsToegestaan(Keuzes.GeefActieveOptie(g), null).Or(_ => false, b => b))
                     {
                         yield return g;
                     }

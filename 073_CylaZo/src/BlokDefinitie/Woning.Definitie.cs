@@ -23,6 +23,17 @@ namespace CylaZo.BlokDefinitie
         /// </summary>
         public event Action<Gebouwbrok> UpdateActieveOptiesNodig;
 
+        private DependencyGraphWrapper mKeuzes;
+
+        /// <summary>
+        /// The choices of the definition itself (130's editor reads and checks them here; 073 keeps
+        /// a house's choices in its WoningInstantie).
+        /// </summary>
+        private DependencyGraphWrapper Keuzes => mKeuzes ?? (mKeuzes = new DependencyGraphWrapper(0, this));
+
+        private Either<string, object> Eval(string expressie, Gebouwbrok gebouwbrok, GebouwdeelOptie optie = null, bool isVereist = false, HashSet<string> geschiedenis = null)
+            => Keuzes.Eval(expressie, gebouwbrok, optie, isVereist, geschiedenis);
+
         private bool mTypologieOverridesOpAlleNiveaus;
         private int mHoogsteGebouwbrokId;
         private ElementenLijst mElementenLijst = new ElementenLijst();
