@@ -939,7 +939,7 @@ namespace CylaZo.Analyse
                         m_Logger.InfoFormat("Open gebouwmodel {0}/{1}, {2}", modelpath, ReadOnlyGebouwmodellen ? "Readonly" : "ReadWrite", GeefExecutieContext());
                         // This assumes Open returns a DhResultaat; any other type gives a null
                         // res, and res.Resultaat then throws.
-                        var res = deelgebouwmodel.Open(Zoektocht.Model, modelpath, createbackup: false, readonlymodel: ReadOnlyGebouwmodellen, converteerReadOnly: false, uiName: "GebouwModel") as DhResultaat;
+                        var res = deelgebouwmodel.Open(Zoektocht.Model, modelpath, ReadOnly: ReadOnlyGebouwmodellen, Naam: "GebouwModel") as DhResultaat;
 
                         ControleerGebouwModel(deelgebouwmodel, "Lezen " + modeldir);
 

@@ -65,7 +65,7 @@ namespace CylaZo.Analyse
                     a.deelObjecten,
                     a.soort,
                     toestelType = TappuntSoorten.Contains(a.soort.Naam) ? NegeerKoudwaterTappunt(a.deelObjecten) :
-                                  OpwekkingsToestelSoorten.Contains(a.soort.Naam) ? ToestelType.Opwekker :
+                                  OpwekkingsToestelSoorten.Contains(a.soort.Naam) ? ToestelType.Opwekking :
                                   ToestelType.GeenToestel
                 })
                 .Where(a => !geefAlleenToestellen || a.toestelType != ToestelType.GeenToestel ||

@@ -50,7 +50,7 @@ namespace CylaZo.Geometrie
             var module = afbeeldGeometrie.Model3D.OfType<DhGeMassiefElement>().Where(elem => null != elem.ModelPlaatsingStack).ToList();
             foreach (var een3demodule in module)
             {
-                var definitie = oorspronkelijkeGeometrie.Model3D;
+                DhGeElementen definitie = oorspronkelijkeGeometrie.Model3D;
                 foreach (var plaatsingsInfo in een3demodule.ModelPlaatsingStack)
                 {
                     if (plaatsingsInfo.Code.IsWuid())

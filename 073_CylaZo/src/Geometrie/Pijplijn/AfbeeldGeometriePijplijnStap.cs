@@ -224,7 +224,7 @@ namespace CylaZo.Geometrie.Pijplijn
                     VerwijderControlePunten(afbeeldGeometrie: afbeeldGeometrie);
                     // Labels are taken from the source geom, which still holds the model before
                     // the display conversion.
-                    GeometrieLabelaar.NeemLabelsOver(van: geom, naar: afbeeldGeometrie);
+                    GeometrieLabelaar.NeemLabelsOver(oorspronkelijkeGeometrie: geom, afbeeldGeometrie: afbeeldGeometrie);
                     tekeningen = MaakTekeningen(geom: geom, tekeningNaam: verzoek.TekeningNaam, relatieVoorFoutmelding: verzoek.Relatie);
                 }
             }

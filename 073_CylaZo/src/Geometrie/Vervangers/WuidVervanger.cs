@@ -82,7 +82,7 @@ namespace CylaZo.Geometrie.Vervangers
 		{
 			if (!this.Vervangingen.Any())
 				return new List<Mesh> { mesh };
-			var afbeeldModel3D = mesh.Geometrie.Model3D.GeefAfbeeldModel(true, false, true) as DhGe3DModel;
+			var afbeeldModel3D = DhGeometrieBewerkingen.DhGe3DModelBewerkingen.GeefAfbeeldModel(mesh.Geometrie.Model3D, true, false, true) as DhGe3DModel;
 			var afbeeldModellen2D = mesh.Geometrie.Snedes.Select(snede => snede.GeefAfbeeldModel() as DhGe2DModel).ToList();
 			// Each placement goes to the first swap, in list order, whose original id occurs in
 			// the mesh key and whose region overlaps the placed 3D model or any placed section;
