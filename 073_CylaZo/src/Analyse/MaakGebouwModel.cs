@@ -490,7 +490,7 @@ namespace CylaZo.Analyse
             {
                 buropad = temakensamenstelling.projectdir;
             }
-            DhConfiguratie.ZetBuroPad(buropad, addoffline: false);
+            DhConfiguratie.ZetBuroPad(buropad);
             m_Logger.TraceFormat("Buropad gezet op {0}", buropad);
         }
 

@@ -1046,9 +1046,9 @@ namespace CylaZo.Analyse
                             // strictly on one side of the frame plane. The checks use the signed
                             // distance of the frame midpoint minus each corner along the frame
                             // normal, with PuntTolerantie slack.
-                            if (!allePunten.Select(x => (middenPunt - x) * normaal).ToList().Any(x => x > -DhGePunt.PuntTolerantie)) continue;
+                            if (!allePunten.Select(x => normaal.InProduct(middenPunt - x)).ToList().Any(x => x > -DhGePunt.PuntTolerantie)) continue;
 
-                            if (!allePunten.Select(x => (middenPunt - x) * normaal).ToList().Any(x => x < DhGePunt.PuntTolerantie)) continue;
+                            if (!allePunten.Select(x => normaal.InProduct(middenPunt - x)).ToList().Any(x => x < DhGePunt.PuntTolerantie)) continue;
 
                             // A frame whose midpoint lies inside the obstruction's volume is not
                             // treated as obstructed by it.

@@ -609,7 +609,7 @@ namespace CylaZo.Analyse
                     double extent = 15;
                     var gatElement = new DhGe2DElement(gatVlak)
                     {
-                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(aantekening: true),
+                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(schaalAfhankelijk: true),
                         Parent = conversiePlaatsing.Parent
 ,
                         StijlObjectId = debugRood.ObjectId
@@ -647,7 +647,7 @@ namespace CylaZo.Analyse
                         double extent = 10;
                         var constructieElement = new DhGe2DElement(constructieVlak)
                         {
-                            HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(aantekening: true),
+                            HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(schaalAfhankelijk: true),
                             Parent = plaatsing.Parent
 ,
                             StijlObjectId = debugWit.ObjectId
@@ -668,7 +668,7 @@ namespace CylaZo.Analyse
                     double extent = 10;
                     var constructieElement = new DhGe2DElement((plaatsing as DhGe2DVlakvormigePlaatsing).Oppervlak.Copy() as DhGeOppervlak)
                     {
-                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(aantekening: true),
+                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(schaalAfhankelijk: true),
                         Parent = plaatsing.Parent
 ,
                         StijlObjectId = debugWit.ObjectId

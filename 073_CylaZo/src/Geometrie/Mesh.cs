@@ -42,7 +42,7 @@ namespace CylaZo.Geometrie
         /// </summary>
         public bool Selecteerbaar { get; }
 
-        public Mesh(string key, DhGeGeometrie geometrie, bool kanDoorgesnedenWorden, bool selecteerbaar, List<DhGeTransformatie> transformaties = null)
+        public Mesh(string key, DhGeGeometrie geometrie, bool kanDoorgesnedenWorden = true, bool selecteerbaar = false, List<DhGeTransformatie> transformaties = null)
         {
             Key = key;
             Geometrie = geometrie;

@@ -61,14 +61,14 @@ namespace CylaZo.Geometrie.Pijplijn
             else if (verzoek.GeometrieType == GeometrieType.Invalshoek)
             {
                 var invalshoekGeometrieVerzoek = verzoek.MaakInvalshoekGeometrieVerzoek();
-                var invalshoekMesh = new Mesh(key: invalshoekGeometrieVerzoek.Key(this.SessieManager), geometry: mInvalshoekGeometriePijplijnStap.GeefGeometrie(invalshoekGeometrieVerzoek));
+                var invalshoekMesh = new Mesh(key: invalshoekGeometrieVerzoek.Key(this.SessieManager), geometrie: mInvalshoekGeometriePijplijnStap.GeefGeometrie(invalshoekGeometrieVerzoek));
                 return new[] { invalshoekMesh }.ToList();
             }
             else if (verzoek.GeometrieType == GeometrieType.Uittrekstaat)
             {
                 var herkleurdGeometrieVerzoek = verzoek.MaakHerkleurdGeometrieVerzoek();
                 var uittrekstaatMesh = new Mesh(key: herkleurdGeometrieVerzoek.Key(this.SessieManager),
-                                                geometry: mUittrekstaatGeometriePijplijnStap.GeefGeometrie(herkleurdGeometrieVerzoek));
+                                                geometrie: mUittrekstaatGeometriePijplijnStap.GeefGeometrie(herkleurdGeometrieVerzoek));
                 // Uittrekstaat elements get their KoppelId as ObjectId, so display ids follow the
                 // coupling ids.
                 return new[] { uittrekstaatMesh }.ToList().MapGeometry(KopieerKoppelIdNaarObjectId);

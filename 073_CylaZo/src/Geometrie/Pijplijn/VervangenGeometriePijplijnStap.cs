@@ -179,7 +179,7 @@ namespace CylaZo.Geometrie.Pijplijn
                 }
 
                 return false;
-            }, filterStapelOk: null, filterModelDefinitieOverslaan: null, bestePlaatsing: null, parametrisatieKeuzes: null);
+            });
 
             var geometrieStukken = new List<KeyValuePair<string, DhGeGeometrie>>();
 
