@@ -205,7 +205,7 @@ namespace CylaZo.Geometrie.Pijplijn
 
                 // Frames get a thickness of 200 and walls 100.
                 double knoopDikte = isKozijn ? 200 : 100;
-                var vlakMetDikte = plaatsing.MaakVlakVanT4(isKozijn, new Koppeling(plaatsing.Code, gebouwdeel, relatie, null, false, "", new List<DhGeModelPlaatsing>()));
+                var vlakMetDikte = Analyse.Snuffelaar.MaakVlakVanT4(plaatsing, isKozijn, new Analyse.Snuffelaar.Koppeling(plaatsing.Code, gebouwdeel, relatie, null, false, "", new List<DhGeModelPlaatsing>()));
 
                 var vlakNormaal = vlakMetDikte.Vlak.PolylijnPunten.BerekenNormaal().Genormaliseerd();
                 // The base plane is moved back along the normal by half the thickness, so the
