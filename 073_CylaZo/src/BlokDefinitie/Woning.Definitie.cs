@@ -23,6 +23,9 @@ namespace CylaZo.BlokDefinitie
         /// </summary>
         public event Action<Gebouwbrok> UpdateActieveOptiesNodig;
 
+        // Every definition starts with the RAL colour set (130's constructor); the code base holds no RAL colours, so it is empty.
+        static Woning() { mRALKleuren = new MateriaalSet { Naam = "RAL" }; }
+
         private DependencyGraphWrapper mKeuzes;
 
         /// <summary>
@@ -86,6 +89,9 @@ namespace CylaZo.BlokDefinitie
         public void Sanitize(string woningPad, BtwOverrides btwOverrides, bool editMode = false)
         {
             WoningSanitizer.Sanitize(this, woningPad, btwOverrides, editMode);
+            // 130's setters built the dependency graph while the pieces were still being read: it is built anew from the sanitized pieces.
+            mDependencyGraph = null;
+            mKeuzes = null;
         }
 
         /// <summary>
