@@ -46,5 +46,13 @@ namespace Dh.Tests.CylaZo
             CollectionAssert.AreEqual(new[] { "Dak" }, woning.ActieveGebouwdelen.Select(d => d.Naam).ToArray());
             Assert.AreEqual("Parsen mislukt", woning.Eval("[Dak] = = \"Plat\"").Or(f => f, w => "value"));
         }
+
+        [TestMethod]
+        public void KapotteYaml_GeeftDhExceptionMetVersies()
+        {
+            var fout = Assert.ThrowsException<LorsaLin.DhException>(() => DhYamlDeserializer.Deserialize<Woning>(WoonConnectDeserialize.WoonConnectPostProcessEditMode, "# Softwareversie: 2019.1.0\nGebouwbrokken: [\n"));
+            StringAssert.Contains(fout.Message, "versie 2019.1.0");
+            Assert.IsNotNull(fout.InnerException);
+        }
     }
 }
