@@ -47,7 +47,7 @@ namespace Examples
         }
 
         /// <summary>A catalogue of building parts (BD) with a Soort part each and one shared kenmerk, saved as an object model in a new database in Map.</summary>
-        public static void MaakCatalogus(string Map, IEnumerable<string> Delen)
+        public static void MaakCatalogus(string Map, IEnumerable<string> Delen, Action<DhModel, Func<DhDbKlasseEnum, string, Guid, DhDbObject>> Meer = null)
         {
             if (Directory.Exists(Map)) Directory.Delete(Map, true);
             Directory.CreateDirectory(Map);
@@ -116,6 +116,7 @@ namespace Examples
             DhItem Producten = Assortiment.MaakAfhankelijkItem(Assortiment);
             ((DhDeelObject)Model[DhDbMemDbpZoekLib.ABSTRACT_BEDRIJF_DO_BEDNM_ID]).Items.Add(Producten);
             Producten.WijzigStatus = eWijzigStatus.DhNieuw;
+            Meer?.Invoke(Model, Nieuw);
             DhResultaat R = new DhObjectDocument { DatabaseId = Db, BestandsNaam = Path.Combine(Map, "catalogus.xml"), Inhoud = Model }.Opslaan();
             if (!R.Resultaat) throw new Exception(R.Melding);
             DhDbKluis2Manager.CloseDatabase(Db);

@@ -53,13 +53,15 @@ namespace DhTests.DhOptionsLibrary
         }
 
         [TestMethod]
-        public void WizardTestRun_OpEenBouwdeelZonderWoning_VoegtNietsToe()
+        public void WizardTestRun_VervangtDeKetelVanHetKlimaatsysteemMetKosten_EnLaatDeMuur()
         {
             string map = Path.Combine(Path.GetTempPath(), "opties_" + Guid.NewGuid().ToString("N"));
-            string uit = Dh.Tests.Voorbeeld.Draai("OptiesWizard \"" + map + "\" Muur:Wand Ketel:Installatie");
+            string uit = Dh.Tests.Voorbeeld.Draai("OptiesWizard \"" + map + "\" Muur:Wand");
             try { Directory.Delete(map, true); } catch (IOException) { }
-            StringAssert.Contains(uit, "Muur: instanties voor 1, na 1" + Environment.NewLine);
-            StringAssert.Contains(uit, "Ketel: instanties voor 2, na 2" + Environment.NewLine);
+            StringAssert.Contains(uit, "Vervangen ketel door combiketel: 1 instantie(s), 1 oplossing(en) HR-combiketel; kosten HR-combiketel 2178");
+            StringAssert.Contains(uit, " st x 1450, Labour 1 st x 350)");
+            StringAssert.Contains(uit, "verwarmer voor VR-ketel, na HR-combiketel" + Environment.NewLine);
+            StringAssert.Matches(uit, new System.Text.RegularExpressions.Regex(@"Muur: instanties voor (\d+), na \1\r?\n"));
         }
     }
 }

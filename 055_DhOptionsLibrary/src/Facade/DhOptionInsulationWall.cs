@@ -44,7 +44,7 @@ namespace DhOptionsLibrary.Facade
                 return null;
 
             var instance = InstanceInOption.Instance;
-            if (instance.Klasse != DhDbKlasseEnum.BouwObject) return null;
+            if (instance.Klasse != DhDbKlasseEnum.BD) return null;
 
             // Relevant voor gevel met consruktennaam 300.... of 310....
 

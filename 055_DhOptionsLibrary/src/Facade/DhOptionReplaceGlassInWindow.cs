@@ -83,7 +83,7 @@ namespace DhOptionsLibrary.Facade
                 return null;
 
             var instance = InstanceInOption.Instance;
-            if (instance.Klasse != DhDbKlasseEnum.BouwObject) return null;
+            if (instance.Klasse != DhDbKlasseEnum.BD) return null;
 
             // Get current object inside window. The "vulling"
             var guids = (instance as DhBouwObject).GeefDeelObjectIds();

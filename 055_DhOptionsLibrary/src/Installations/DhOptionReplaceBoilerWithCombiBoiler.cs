@@ -99,7 +99,7 @@ namespace DhOptionsLibrary.Installations
       if (base.TryApplyToInstance(InstanceInOption, solutionTypes) == null)
         return null;
 
-      if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.Installatie)
+      if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BD)
         return null;
 
       if (!InstanceInOption.Instance.GeefDeelObjectIds().Contains(BDSO.Klimaatsysteem))
@@ -148,7 +148,7 @@ namespace DhOptionsLibrary.Installations
         if (lEboAndPartHRLst.NonKenmerkDOs.Single(nk => nk.DOT.IsGroepsKenmerk).SysNaam.Length > 0)
           continue;
 
-        CYMELIA.DOInfo lInfo = lEboAndPartHRLst.NonKenmerkDOs.Single(nk => nk.DOT.KlasseEnum == DhDbKlasseEnum.Instantietype);
+        CYMELIA.DOInfo lInfo = lEboAndPartHRLst.NonKenmerkDOs.Single(nk => nk.DOT.KlasseEnum == DhDbKlasseEnum.ODSO);
         if (lInfo.ID != ODSO.CvKetel &&
            lInfo.ID != ODSO.CvCombiketel)
           continue;
@@ -175,7 +175,7 @@ namespace DhOptionsLibrary.Installations
             continue;
 
           DhOptionSolution lSolution = new DhOptionSolution(lNewPart);
-          DhDbObjectenLijst lOpbouwPrt = lNewPart.GeefDeelObjecten(DhDbKlasseEnum.ToegepastOnderdeel);
+          DhDbObjectenLijst lOpbouwPrt = lNewPart.GeefDeelObjecten(DhDbKlasseEnum.ODOPB);
           // Boiler-type grouping by CR/VR/HR build-up happens only for the existing status; an HR
           // boiler whose label is not 100, 104 or 107 gets no boiler-type group.
           switch (solutionTypes)

@@ -65,7 +65,7 @@ namespace DhOptionsLibrary.Installations
       if (base.TryApplyToInstance(InstanceInOption, solutionTypes) == null)
         return null;
 
-      if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.Installatie)
+      if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BD)
         return null;
 
       if (!InstanceInOption.Instance.GeefDeelObjectIds().Contains(BDSO.Klimaatsysteem))
@@ -108,7 +108,7 @@ namespace DhOptionsLibrary.Installations
         if (lEboAndPartHRLst.NonKenmerkDOs.Single(nk => nk.DOT.IsGroepsKenmerk).SysNaam.Length > 0)
           continue;
 
-        CYMELIA.DOInfo lInfo = lEboAndPartHRLst.NonKenmerkDOs.Single(nk => nk.DOT.KlasseEnum == DhDbKlasseEnum.Instantietype);
+        CYMELIA.DOInfo lInfo = lEboAndPartHRLst.NonKenmerkDOs.Single(nk => nk.DOT.KlasseEnum == DhDbKlasseEnum.ODSO);
         if (lInfo.ID != ODSO.Warmtepomp &&
            lInfo.ID != ODSO.Combiwarmtepomp)
           continue;
@@ -121,9 +121,9 @@ namespace DhOptionsLibrary.Installations
 
           DhInstantie lNewPart = Helper.CreateInstanceFromEbo(lEben);
           DhOptionSolution lSolution = new DhOptionSolution(lNewPart);
-          DhDbObjectenLijst lOpbouwPrt = lNewPart.GeefDeelObjecten(DhDbKlasseEnum.ToegepastOnderdeel);
+          DhDbObjectenLijst lOpbouwPrt = lNewPart.GeefDeelObjecten(DhDbKlasseEnum.ODOPB);
 
-          DhDbObjectenLijst lToepPrt = lNewPart.GeefDeelObjecten(DhDbKlasseEnum.Instantietype);
+          DhDbObjectenLijst lToepPrt = lNewPart.GeefDeelObjecten(DhDbKlasseEnum.ODSO);
 
           // Only combi heat pumps are grouped; a plain heat pump is still added as a candidate but
           // belongs to no heat-pump group.
@@ -157,7 +157,7 @@ namespace DhOptionsLibrary.Installations
       // Stays Guid.Empty when the build-up is neither air-to-water nor ground-to-water; labour and
       // explanation are then skipped and only material is costed.
       var lId_mAktVervangCvKetel = new Guid();
-      DhDbObjectenLijst lOpbouwPrt = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.ToegepastOnderdeel);
+      DhDbObjectenLijst lOpbouwPrt = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.ODOPB);
       String lCombiHeatPump = "";
 
       if (lOpbouwPrt[0].ObjectId == ODOPB.Lucht_water)
