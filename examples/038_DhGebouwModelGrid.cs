@@ -48,7 +48,7 @@ namespace Examples
 namespace Examples
 {
     /// <summary>
-    /// Woning GEVEL.txt DAK.txt : the store of InstanceDefaults' parts (InstanceDefaultsStore, in a temporary folder); a facade from the
+    /// Woning GEVEL.txt DAK.txt [schoorsteen] : the store of InstanceDefaults' parts (InstanceDefaultsStore, in a temporary folder); a facade from the
     /// picture in GEVEL.txt (first line: column widths, second line: row heights, then one character a cell: . wall, w window, d door)
     /// through CreateAsciiFacade, printed as its parts and openings; then the whole dwelling from the roof lines in DAK.txt
     /// (as Woninggrid reads them) through CreateDwellingFromRooflines, printed as its facades, common walls, floors and roofs, or
@@ -57,6 +57,33 @@ namespace Examples
     public static class Woning
     {
         public static void Run(string[] args)
+        {
+            var (model, magazijn) = Start();
+            var maker = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { });
+            string[] gevel = File.ReadAllLines(args[0]);
+            Func<string, double[]> maten = r => r.Split(' ').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            var g1 = maker.CreateAsciiFacade(InstanceDefaults.HardcodedDefaults, string.Join("\n", gevel.Skip(2)), maten(gevel[0]), maten(gevel[1]), model, magazijn);
+            Console.WriteLine("gevel " + Delen(g1) + ", stramien " + g1.GetGrid().NX + "x" + g1.GetGrid().NY);
+            foreach (var o in g1.GetSubInstances(GalreLin.StructureItem.ConstructionOpenings))
+                Console.WriteLine("  opening " + model.GeefInstantieNaam(o.ObjectId) + ": " + Delen(o) + " " + Stramien(o));
+            try
+            {
+                var woning = Maak(model, magazijn, args[1], args.Length > 2);
+                if (woning == null) { Console.WriteLine("geen woning"); return; }
+                foreach (var r in new[] { GalreLin.StructureItem.BuildingFacades, GalreLin.StructureItem.BuildingCommonWalls, GalreLin.StructureItem.BuildingLayouts, GalreLin.StructureItem.BuildingRoofs })
+                    foreach (var c in woning.GetSubInstances(r))
+                        Console.WriteLine(model.GeefInstantieNaam(c.ObjectId) + " " + Stramien(c) + ", " + Math.Round(ConstructionGeometry.GetWorldSurface(c).Oppervlakte() / 1e6, 2) + " m2 [" + Delen(c)
+                            + "] " + string.Join(", ", c.GetSubInstances(GalreLin.StructureItem.ConstructionOpenings).Select(o => model.GeefInstantieNaam(o.ObjectId))));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("woning gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name + "; zo ver: "
+                    + string.Join(", ", model.GeefAlleConstructies().Cast<Guid>().Select(model.GeefInstantieNaam).GroupBy(n => n).Select(n => n.Count() + "x " + n.Key)));
+            }
+        }
+
+        /// <summary>The store in a temporary folder and a project on it, with 003's creation hook as Zoektocht.Initieer sets it.</summary>
+        internal static (DhGebouwModel.DhProjectMagazijn, DhObject.DhModel) Start()
         {
             DhObject.DhDll.ApplicatieType = DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01;
             DorviNo.DhDbFiler.SupportDirPad = Path.GetTempPath();
@@ -67,33 +94,19 @@ namespace Examples
             var magazijn = InstanceDefaultsStore.Create(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "woning" + Guid.NewGuid().ToString("N"))).FullName);
             var model = new DhGebouwModel.DhProjectMagazijn();
             model.Nieuw(magazijn);
-            var maker = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { });
-            string[] gevel = File.ReadAllLines(args[0]);
-            Func<string, double[]> maten = r => r.Split(' ').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-            var g1 = maker.CreateAsciiFacade(InstanceDefaults.HardcodedDefaults, string.Join("\n", gevel.Skip(2)), maten(gevel[0]), maten(gevel[1]), model, magazijn);
-            Console.WriteLine("gevel " + Delen(g1) + ", stramien " + g1.GetGrid().NX + "x" + g1.GetGrid().NY);
-            foreach (var o in g1.GetSubInstances(GalreLin.StructureItem.ConstructionOpenings))
-                Console.WriteLine("  opening " + model.GeefInstantieNaam(o.ObjectId) + ": " + Delen(o) + " " + Stramien(o));
-            try
-            {
-                var woning = maker.CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[1]));
-                if (woning == null) { Console.WriteLine("geen woning"); return; }
-                // a loggia in the front facade, half the width and a fifth of the depth, up to the first floor
-                LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
-                foreach (var r in new[] { GalreLin.StructureItem.BuildingFacades, GalreLin.StructureItem.BuildingCommonWalls, GalreLin.StructureItem.BuildingLayouts, GalreLin.StructureItem.BuildingRoofs })
-                    Console.WriteLine(model.GeefInstantieNaam(woning.ObjectId) + " " + string.Join(", ", woning.GetSubInstances(r).Select(c => model.GeefInstantieNaam(c.ObjectId) + " " + Stramien(c) + " [" + Delen(c) + "]")));
-                var geometrie = maker.DwellingGeometry(woning, model);
-                var box = geometrie.GeefBoundingBox(false, false, false, null);
-                Console.WriteLine("geometrie: " + geometrie.Model3D.Count + " elementen, " + Punt(box.LinksOnderVoor) + " - " + Punt(box.RechtsBovenAchter));
-            }
-            catch (Exception e)
-            {
-                Console.WriteLine("woning gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name + "; zo ver: "
-                    + string.Join(", ", model.GeefAlleConstructies().Cast<Guid>().Select(model.GeefInstantieNaam).GroupBy(n => n).Select(n => n.Count() + "x " + n.Key)));
-            }
+            return (model, magazijn);
         }
 
-        static string Punt(DhGeometrie.DhGePunt p) => "(" + Math.Round(p.x) + "," + Math.Round(p.y) + "," + Math.Round(p.z) + ")";
+        /// <summary>The dwelling from the roof lines in the file dak (with a chimney in each sloped roof plane), with a loggia in the left half of the front, a fifth deep, up to the first floor.</summary>
+        internal static DhObject.DhInstantie Maak(DhGebouwModel.DhProjectMagazijn model, DhObject.DhModel magazijn, string dak, bool schoorsteen = false)
+        {
+            var over = !schoorsteen ? null : new[] { RoofOrientation.Front, RoofOrientation.Rear, RoofOrientation.Left, RoofOrientation.Right }
+                .Select(o => new DwellingConstructionRoofOverride(o, null, false, null, InstanceDefaults.HardcodedDefaults.Chimney.CreateInstance(model, magazijn), null)).ToList();
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(dak), over);
+            if (woning != null)
+                LoggiaMaker.AddLoggia(InstanceDefaults.HardcodedDefaults, new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(0.5, 0.2, 0)), 1, woning, model, magazijn);
+            return woning;
+        }
 
         static string Delen(DhObject.DhInstantie c) => string.Join(", ", c.GetSubInstances(GalreLin.StructureItem.ConstructionFillings).Select(d => d.Klasse + " " + d.Naam));
 

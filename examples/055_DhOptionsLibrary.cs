@@ -106,8 +106,9 @@ namespace Examples
         static string Verwarmer(DhInstantie i) => i.GeefItem(StructureItem.BuildingPartHeaterPreferential) is DhItemOpbouw o && o.Relatie?.Count > 0 ? i.Model[o.Relatie[0]]?.Naam : null;
 
         /// <summary>The climate system Cv (fixed part ids that the boiler option reads), its boiler and the activity of replacing it.</summary>
-        static void Ketel(DhModel model, Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw)
+        static void Ketel(Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw)
         {
+            DhModel model = null;
             DhItem Item(DhItem definitie, DhDbKlasseEnum klasse, DhDbObject o, object waarde)
             {
                 if (definitie.Ouder == null) { model.GeefItemContainer(klasse).Items.Add(definitie); definitie.WijzigStatus = eWijzigStatus.DhNieuw; }
@@ -123,7 +124,7 @@ namespace Examples
                 foreach (DhDeelObject d in delen) bo.VoegDeelObjectToe(d);
                 return bo;
             }
-            DhDbObject Do(DhDbKlasseEnum klasse, string naam, Guid id = default) => nieuw(klasse, naam, id);
+            DhDbObject Do(DhDbKlasseEnum klasse, string naam, Guid id = default) { DhDbObject o = nieuw(klasse, naam, id); model = o.Model; return o; }
             var prijs = new DhItemEigenschap(Property.PartSellingPrice) { Naam = "PartSellingPrice", WaardeType = eItemWaardeType.DhDouble };
             var kenmerk = Do(DhDbKlasseEnum.ODKM, "CW4");
             Item(prijs, DhDbKlasseEnum.ODKM, kenmerk, 1450.0);
