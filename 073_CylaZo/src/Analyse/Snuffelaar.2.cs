@@ -44,7 +44,7 @@ namespace CylaZo.Analyse
             IStopwatch snuffelAnalyseWatch = stopwatchService.StartStopwatch("SnuffelAnalyse");
 
             var allInstanties = gebouwModel.GeefAlleInstanties().Cast<Guid>().Select(x => gebouwModel.GeefInstantie(x)).ToList()
-                .Where(x => x != null).Select(x => new GebouwModelInstantie(x)).ToList();
+                .Where(x => x != null).Select(x => GebouwModelInstantie.Maak(x, x.Naam)).ToList();
 
 
             var bouwMuurInstanties = gebouwModel.GeefAlleInstanties(Regelgeving.DhBouwbesluitGlobaal.GeefDeelObjectIds("gebouw")).Cast<Guid>().Select(gebouwModel.GeefInstantie);

@@ -43,7 +43,7 @@ namespace CylaZo.Analyse
 
 			DateTime startTweedeKoppelingen = DateTime.Now;
 			// The same gebouwModel is passed as both gebouwmodel and instantiesmodel.
-			var gevondenKoppelingenInWuid = GeefWuidKoppelingen(plaatsingenInWoning, woning: true, gebouwmodel: gebouwModel, instantiesmodel: gebouwModel, stopwatchService: stopwatchService);
+			var gevondenKoppelingenInWuid = GeefWuidKoppelingen(plaatsingenInWoning, geefAlleenToestellen: true, gebouwModel: gebouwModel, instantiesmodel: gebouwModel, stopwatchService: stopwatchService);
 			DateTime eindTweedeKoppelingen = DateTime.Now;
 			DhGeModelPlaatsingInfo.PlaatsingInfoBijhouden = false;
 

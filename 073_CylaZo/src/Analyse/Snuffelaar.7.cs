@@ -126,6 +126,7 @@ namespace CylaZo.Analyse
 
             public bool IsVerblijfsgebied { get; set; }
             public string Type { get; set; }
+            public bool Gemapped => m_Instantie != null;
 
             public List<DhGeModelPlaatsing> Plaatsingen { get; set; }
             public Snuffelaar.ToestelType ToestelType { get; set; }

@@ -31,6 +31,7 @@ namespace CylaZo.BlokDefinitie
             StramienId = stramienId;
             DefinitieBestandsnaam = definitieBestandsnaam;
             Definitie = definitie;
+            definitie.Stramien = this;
 
             // Throws if the store holds no grid with this id, so the id must exist in the given
             // store.

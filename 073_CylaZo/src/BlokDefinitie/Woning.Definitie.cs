@@ -67,6 +67,12 @@ namespace CylaZo.BlokDefinitie
         }
 
         /// <summary>
+        /// The block definition whose grid this house stands on (its constructor hands itself on); stored apart as XML.
+        /// </summary>
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public BlokDefinitie Stramien { get; set; }
+
+        /// <summary>
         /// The absolute path of a building piece, e.g. "\Woning\Gevel".
         /// </summary>
         public string GeefGebouwbrokPad(Gebouwbrok gebouwbrok)

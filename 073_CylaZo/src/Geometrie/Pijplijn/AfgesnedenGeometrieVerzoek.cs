@@ -72,9 +72,9 @@ namespace CylaZo.Geometrie.Pijplijn
 
         public AfbeeldGeometrieVerzoek MaakAfbeeldGeometrieVerzoek()
         {
-            // Split geometry asks for the upper building layer type; otherwise the normal type is
-            // used. No drawing name is passed on.
-            GeometrieType geometrieType = SplitsGeometrie ? GeometrieType.BovenBouwLaag : GeometrieType.Normaal;
+            // Split geometry asks for the type split for selection (the session splits for that type);
+            // otherwise the normal type is used. No drawing name is passed on.
+            GeometrieType geometrieType = SplitsGeometrie ? GeometrieType.GesplitstVoorSelectie : GeometrieType.Normaal;
             return new AfbeeldGeometrieVerzoek(WoningInstantie, Invalshoek, Gebouwdeel, Relatie, ParametrisatieKeuzes, Vervanger, MaterialisatieKeuzes, Transformatie, geometrieType);
         }
 
