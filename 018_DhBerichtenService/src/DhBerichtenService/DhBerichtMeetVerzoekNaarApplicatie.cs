@@ -68,10 +68,12 @@ namespace DhBerichtenService
             OppervlakteMetHoogte, OppervlakteMetOmtrek, Ruimte, hoogte_1D,
             // and those 118-120 (RevitDBBImport) measure
             DAKRAND, GOOT, INWENDIGE_DAKTOPPEN, KOZIJNENMETEN, KOZIJNLOCATIE, LENGTE, OPPERVLAKTE, Richtingen, TekenPC, TekenVerticaleVlakken,
-            TekenVlakken, VOLUME, lineair, lineairhorizontaal, lineairpoint, lineairpointdirection, lineairverticaal, oppervlakte, positie, volume
+            TekenVlakken, VOLUME, lineair, lineairhorizontaal, lineairpoint, lineairpointdirection, lineairverticaal, oppervlakte, positie, volume,
+            // and the first measurement 073 (CylaZo) records
+            InitieelObject
         };
 
         [Guid("BC481B50-DD5A-457B-9945-57A22E4C2C6A")]
-        public enum eTeMetenWaardeType { DhGetal, DhTekst, DhGeometrie, BuitenBegrenzing, terugkoppeling, Inhoud, getal };
+        public enum eTeMetenWaardeType { DhGetal, DhTekst, DhGeometrie, BuitenBegrenzing, terugkoppeling, Inhoud, getal, Ieder }; // Ieder: any kind (073)
     }
 }

@@ -46,6 +46,19 @@ namespace CylaZo.Analyse
                 this.Inhoud = inhoud;
                 this.Extrusie = extrusie;
             }
+
+            public DhGePolygoon Vlak { get; }
+
+            // A part read from a flat placement: its global outline, extruded from the reference height over the element height.
+            public RuimteOfRuimteGroepDeel(DhGe2DVlakvormigePlaatsing plaatsing) {
+                this.Vlak = plaatsing.Oppervlak.BasisVlak.TransformeerNaarGlobaal(plaatsing.Oppervlak.Buitenkant);
+                this.Vlak.Transformeer(plaatsing.NaarGlobaal);
+                this.ReferentieHoogte = plaatsing.HoogteInfo?.ReferentieHoogte ?? 0;
+                this.ElementHoogte = plaatsing.HoogteInfo?.ElementHoogte ?? 0;
+                this.Oppervlakte = this.Vlak.Oppervlakte();
+                this.Inhoud = this.Oppervlakte * this.ElementHoogte;
+                this.Extrusie = new DhGe3DExtrusie(new DhGeOppervlak(new DhGeBasisVlakPlat(), this.Vlak), new DhGePunt(), new DhGeLijnSegment(new DhGePunt(0, 0, this.ReferentieHoogte), new DhGePunt(0, 0, this.ReferentieHoogte + this.ElementHoogte)), DhGeRichting.XAs());
+            }
         }
 
         /// <summary>

@@ -309,9 +309,9 @@ namespace CylaZo.Geometrie.Pijplijn
             {
                 if (tekeningNaam == null)
                 {
-                    // Without a drawing name, every drawing is generated and reclustered. Only the
+                    // Without a drawing name, every drawing is generated, the reordered copy included. Only the
                     // "Volgorde aangepast" drawing is used afterwards.
-                    return TekeningGenerator.MaakAlleTekeningen(geom, Array.Empty<TekeningGegevens>(), pHerclusteren: true);
+                    return TekeningGenerator.MaakAlleTekeningen(geom, Array.Empty<TekeningGegevens>(), inclusiefSnedes: true);
                 }
                 else
                 {
