@@ -49,7 +49,7 @@ namespace CylaZo.Analyse
 
             public DhGePolygoon Vlak { get; }
 
-            // A part read from a flat placement: its global outline, extruded from the reference height over the element height.
+            // A part read from a flat placement: its global outline, extruded from its level plus the reference height over the element height.
             public RuimteOfRuimteGroepDeel(DhGe2DVlakvormigePlaatsing plaatsing) {
                 this.Vlak = plaatsing.Oppervlak.BasisVlak.TransformeerNaarGlobaal(plaatsing.Oppervlak.Buitenkant);
                 this.Vlak.Transformeer(plaatsing.NaarGlobaal);
@@ -57,7 +57,10 @@ namespace CylaZo.Analyse
                 this.ElementHoogte = plaatsing.HoogteInfo?.ElementHoogte ?? 0;
                 this.Oppervlakte = this.Vlak.Oppervlakte();
                 this.Inhoud = this.Oppervlakte * this.ElementHoogte;
-                this.Extrusie = new DhGe3DExtrusie(new DhGeOppervlak(new DhGeBasisVlakPlat(), this.Vlak), new DhGePunt(), new DhGeLijnSegment(new DhGePunt(0, 0, this.ReferentieHoogte), new DhGePunt(0, 0, this.ReferentieHoogte + this.ElementHoogte)), DhGeRichting.XAs());
+                var onder = this.Vlak.BoundingBox.ZMin + this.ReferentieHoogte;
+                var profiel = new DhGePolygoon(this.Vlak);
+                profiel.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, -this.Vlak.BoundingBox.ZMin)));
+                this.Extrusie = new DhGe3DExtrusie(new DhGeOppervlak(new DhGeBasisVlakPlat(), profiel), new DhGePunt(), new DhGeLijnSegment(new DhGePunt(0, 0, onder), new DhGePunt(0, 0, onder + this.ElementHoogte)), DhGeRichting.XAs());
             }
         }
 
