@@ -16,6 +16,7 @@ namespace CYMELIA
 		{
 			protected TermenListItem(string Term) { this.Term = Term; }
 			public string Term { get; private set; }
+			public virtual int IcoonIndex { get { return 0; } }
 			public override string ToString() { return Term; }
 		}
 
@@ -35,6 +36,35 @@ namespace CYMELIA
 		{
 			public EigTermenListItem(string Term, List<EigInfo> Eigs) : base(Term) { this.Eigs = Eigs; }
 			public List<EigInfo> Eigs { get; private set; }
+			public override int IcoonIndex { get { return 1; } }
+		}
+
+		/// <summary>
+		/// A company's name standing for its part objects.
+		/// </summary>
+		public class BedrijfsDOTermenListItem : DOTermenListItem
+		{
+			public BedrijfsDOTermenListItem(string Term, List<DOInfo> DOs) : base(Term, DOs) { }
+			public override int IcoonIndex { get { return 2; } }
+		}
+
+		public class NLSfBCodeTermenListItem : TermenListItem
+		{
+			public NLSfBCodeTermenListItem(NLSfBInfo NLSfBInfo) : base(NLSfBInfo.Code) { this.NLSfBInfo = NLSfBInfo; }
+			public NLSfBInfo NLSfBInfo { get; private set; }
+			public override int IcoonIndex { get { return 3; } }
+		}
+
+		public class WzTermenListItem : TermenListItem
+		{
+			public WzTermenListItem(string Term) : base(Term) { }
+			public override int IcoonIndex { get { return 4; } }
+		}
+
+		public class LegacyWizardTermenListItem : TermenListItem
+		{
+			public LegacyWizardTermenListItem(string Term) : base(Term) { }
+			public override int IcoonIndex { get { return 4; } }
 		}
 
 		private readonly List<DOInfo> mDOs;
@@ -62,6 +92,8 @@ namespace CYMELIA
 				termen.Add(new DOTermenListItem(groep.First().SysNaam, groep.ToList()));
 			foreach (var groep in (ActieveEigs ?? new List<EigInfo>()).Where(e => Past(e.SysNaam, deel)).GroupBy(e => e.SysNaam, StringComparer.OrdinalIgnoreCase))
 				termen.Add(new EigTermenListItem(groep.First().SysNaam, groep.ToList()));
+			foreach (var bedr in (ActieveBedrs ?? new List<BedrInfo>()).Where(b => Past(b.Naam, deel)))
+				termen.Add(new BedrijfsDOTermenListItem(bedr.Naam, (ActieveDOs ?? new List<DOInfo>()).Where(d => bedr.DOIDs != null && bedr.DOIDs.Contains(d.ID)).ToList()));
 			return termen.OrderBy(t => t.Term.StartsWith(deel, StringComparison.OrdinalIgnoreCase) ? 0 : 1)
 				.ThenBy(t => t.Term, StringComparer.OrdinalIgnoreCase).ToList();
 		}

@@ -566,7 +566,7 @@ namespace TelteNor.Helpers
             // The setting is switched off only for this fetch and put back right after, so the
             // properties needed for OSF are returned without changing the user's setting.
             tmpOpbouwController.AltijdAlleEigenschappenTonen = false;
-            List<DhObject.DhItemEigenschap> tmpEigenschappen = tmpOpbouwController.GeefEigItems(DhObject.eItemClassificatieType.Gereedschapseigenschappen, false);
+            List<DhObject.DhItemEigenschap> tmpEigenschappen = tmpOpbouwController.GeefEigItems(DhObject.eItemClassificatieType.DhFaseUitwerking, false);
             tmpOpbouwController.AltijdAlleEigenschappenTonen = tmpAltijdAlleEigenschappen;
 
 

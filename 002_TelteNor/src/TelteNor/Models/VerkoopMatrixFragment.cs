@@ -32,7 +32,7 @@ namespace TelteNor.Models
             CYMELIA.OpbouwboomController opboomController = SessieHelper.ZoekSessie.OpbouwController;
             if (opboomController.Opbouwboom == null) return;
             // Leaves mEigenSchappen null when there is no tree, so later calls must expect that.
-            opboomController.VerversTak(opboomController.Opbouwboom, eItemClassificatieType.eEigenschapType, false, false, out List<CYMELIA.OpbouwboomController.OpbouwboomRecord> eigenRecords, out List<CYMELIA.OpbouwboomController.OpbouwboomRecord> opbouwRecords, out mOpbouwOfEigItemBijID);
+            opboomController.VerversTak(opboomController.Opbouwboom, eItemClassificatieType.DhAppTekenen, false, false, out List<CYMELIA.OpbouwboomController.OpbouwboomRecord> eigenRecords, out List<CYMELIA.OpbouwboomController.OpbouwboomRecord> opbouwRecords, out mOpbouwOfEigItemBijID);
             mEigenSchappen = eigenRecords.ConvertAll<EigenschapItem>(convRec =>
             {
                 // The first field is taken as the property name and the last as its value; a
@@ -287,7 +287,7 @@ namespace TelteNor.Models
                             }
                             else
                             {
-                                if (item.WaardeStatus == eItemWaardeStatus.eParameters)
+                                if (item.WaardeStatus == eItemWaardeStatus.DhInvoer)
                                 {
                                     if (item.AbsoluutBereik != null)
 
