@@ -704,7 +704,7 @@ namespace TelteNor.Models
                     try
                     {
                         DOSel lDosel = item as DOSel;
-                        if (lDosel.DOs.First().DOT.KlasseEnum != DorviNo.DhDbKlasseEnum.DmatMaterialen) continue;
+                        if (lDosel.DOs.First().DOT.KlasseEnum != DorviNo.DhDbKlasseEnum.MATGRS) continue;
 
                         var lNaam = item.ToString();
 
@@ -2226,7 +2226,7 @@ namespace TelteNor.Models
                 {
                     // Materials are always recorded. Other variants with popularity 90 or more are
                     // skipped unless CYLEBEX is searchable.
-                    if (lei.BOT.KlasseEnum == DorviNo.DhDbKlasseEnum.DmatMaterialen)
+                    if (lei.BOT.KlasseEnum == DorviNo.DhDbKlasseEnum.MAT)
                     {
                         if (!this.mMateriaalLijst.ContainsKey(lei.ToString().ToLower()))
                         {
@@ -2365,7 +2365,7 @@ namespace TelteNor.Models
                                     this.mOpbouwLijst[lCategorie.ToString()] = lCategorieToName;
                                 }
                             }
-                            else if (lDominoLink.DOT.KlasseEnum == DorviNo.DhDbKlasseEnum.DmatMaterialen)
+                            else if (lDominoLink.DOT.KlasseEnum == DorviNo.DhDbKlasseEnum.MATGRS)
                             {
                                 if (!this.mMateriaalLijst.ContainsKey(lCategorie.ToString()))
                                 {
@@ -2520,7 +2520,7 @@ namespace TelteNor.Models
             }
             // In the online version, materials from the active DOs are listed with a count of 0,
             // so they can be shown as filters.
-            var lK35Klasse = AldeRenDictionary.ObjectType(DhDbKlasseEnum.DmatMaterialen);
+            var lK35Klasse = AldeRenDictionary.ObjectType(DhDbKlasseEnum.MATGRS);
             List<CYMELIA.DOInfo> lDOLijstVanK67 = this.mController.GeefActieveDOs(lK35Klasse.KlasseId);
             if (this.mGestartDoor != Applicatie.BCB_PRO)
             {
