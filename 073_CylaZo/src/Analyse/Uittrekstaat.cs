@@ -117,7 +117,7 @@ namespace CylaZo.Analyse
             }).Select(a => new
             {
                 a,
-                verzoek = new HerkleurdGeometrieVerzoek(Woning, invalshoek, relativePath: a.relativePath, parametrisatieKeuzes: transformaties)
+                verzoek = new HerkleurdGeometrieVerzoek(Woning, invalshoek, gebouwdeel: null, relatie: a.relativePath, parametrisatieKeuzes: transformaties, behoud2Den3D: false)
             }).Select(a => new
             {
                 a,
@@ -156,7 +156,7 @@ namespace CylaZo.Analyse
                 }).Select(a => new
                 {
                     a,
-                    verzoek = new HerkleurdGeometrieVerzoek(woningInstantie, invalshoek, a.a.a.gebouwdeel, relativePath: a.a.a.kv.Value.Relatie, parametrisatieKeuzes: parametrisatieKeuzes)
+                    verzoek = new HerkleurdGeometrieVerzoek(woningInstantie, invalshoek, a.a.a.gebouwdeel, relatie: a.a.a.kv.Value.Relatie, parametrisatieKeuzes: parametrisatieKeuzes, behoud2Den3D: false)
                 })
                 .Select(a => new
                 {
@@ -609,7 +609,7 @@ namespace CylaZo.Analyse
                     double extent = 15;
                     var gatElement = new DhGe2DElement(gatVlak)
                     {
-                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(aantekening: true),
+                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(schaalAfhankelijk: true),
                         Parent = conversiePlaatsing.Parent
 ,
                         StijlObjectId = debugRood.ObjectId
@@ -647,7 +647,7 @@ namespace CylaZo.Analyse
                         double extent = 10;
                         var constructieElement = new DhGe2DElement(constructieVlak)
                         {
-                            HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(aantekening: true),
+                            HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(schaalAfhankelijk: true),
                             Parent = plaatsing.Parent
 ,
                             StijlObjectId = debugWit.ObjectId
@@ -668,7 +668,7 @@ namespace CylaZo.Analyse
                     double extent = 10;
                     var constructieElement = new DhGe2DElement((plaatsing as DhGe2DVlakvormigePlaatsing).Oppervlak.Copy() as DhGeOppervlak)
                     {
-                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(aantekening: true),
+                        HoogteInfo = new DhGeHoogteInfo(-extent, extent * 2), SchaalSet = new DhGeSchaalSet(schaalAfhankelijk: true),
                         Parent = plaatsing.Parent
 ,
                         StijlObjectId = debugWit.ObjectId
