@@ -53,15 +53,15 @@ namespace DhTests.DhOptionsLibrary
         }
 
         [TestMethod]
-        public void WizardTestRun_OpEenBouwdeelZonderWoning_VoegtNietsToe()
+        public void WizardTestRun_VervangtDeKetelVanHetKlimaatsysteemMetKosten_EnLaatDeMuur()
         {
             string map = Path.Combine(Path.GetTempPath(), "opties_" + Guid.NewGuid().ToString("N"));
-            string uit = Dh.Tests.Voorbeeld.Draai("OptiesWizard \"" + map + "\" Muur:Wand Ketel:Installatie");
+            string uit = Dh.Tests.Voorbeeld.Draai("OptiesWizard \"" + map + "\" Muur:Wand");
             try { Directory.Delete(map, true); } catch (IOException) { }
-            // per building part its instance, to which WizardTestRun adds nothing (the order of the parts is the store's)
-            var regels = System.Text.RegularExpressions.Regex.Matches(uit, @"(Muur|Ketel): instanties voor (\d+), na (\d+)");
-            Assert.AreEqual(2, regels.Count, uit);
-            foreach (System.Text.RegularExpressions.Match m in regels) Assert.AreEqual(m.Groups[2].Value, m.Groups[3].Value, uit);
+            StringAssert.Contains(uit, "Vervangen ketel door combiketel: 1 instantie(s), 1 oplossing(en) HR-combiketel; kosten HR-combiketel 2178");
+            StringAssert.Contains(uit, " st x 1450, Labour 1 st x 350)");
+            StringAssert.Contains(uit, "verwarmer voor VR-ketel, na HR-combiketel" + Environment.NewLine);
+            StringAssert.Matches(uit, new System.Text.RegularExpressions.Regex(@"Muur: instanties voor (\d+), na \1\r?\n"));
         }
     }
 }

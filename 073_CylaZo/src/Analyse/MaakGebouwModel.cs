@@ -490,7 +490,7 @@ namespace CylaZo.Analyse
             {
                 buropad = temakensamenstelling.projectdir;
             }
-            DhConfiguratie.ZetBuroPad(buropad, addoffline: false);
+            DhConfiguratie.ZetBuroPad(buropad);
             m_Logger.TraceFormat("Buropad gezet op {0}", buropad);
         }
 
@@ -570,10 +570,10 @@ namespace CylaZo.Analyse
                     continue;
                 }
 
-                int[] dots = DhDbDictionary.GeefDOTsVanBOT(instantie.Klasse);
+                int[] dots = AldeRenDictionary.GeefDOTsVanBOT(instantie.Klasse).ToArray();
                 foreach (int dot in dots)
                 {
-                    DhDbObjectType dbObjectType = DhDbDictionary.ObjectType(dot);
+                    DhDbObjectType dbObjectType = AldeRenDictionary.ObjectType(dot);
                     Guid deelobjectguid = dbObjectType.DeelobjectItemGuid;
                     DhDbObjectenLijst deelobjecten = instantie.GeefDeelObjecten(deelobjectguid);
 
@@ -939,7 +939,7 @@ namespace CylaZo.Analyse
                         m_Logger.InfoFormat("Open gebouwmodel {0}/{1}, {2}", modelpath, ReadOnlyGebouwmodellen ? "Readonly" : "ReadWrite", GeefExecutieContext());
                         // This assumes Open returns a DhResultaat; any other type gives a null
                         // res, and res.Resultaat then throws.
-                        var res = deelgebouwmodel.Open(Zoektocht.Model, modelpath, createbackup: false, readonlymodel: ReadOnlyGebouwmodellen, converteerReadOnly: false, uiName: "GebouwModel") as DhResultaat;
+                        var res = deelgebouwmodel.Open(Zoektocht.Model, modelpath, ReadOnly: ReadOnlyGebouwmodellen, Naam: "GebouwModel") as DhResultaat;
 
                         ControleerGebouwModel(deelgebouwmodel, "Lezen " + modeldir);
 

@@ -46,6 +46,22 @@ namespace CylaZo.Analyse
                 this.Inhoud = inhoud;
                 this.Extrusie = extrusie;
             }
+
+            public DhGePolygoon Vlak { get; }
+
+            // A part read from a flat placement: its global outline, extruded from its level plus the reference height over the element height.
+            public RuimteOfRuimteGroepDeel(DhGe2DVlakvormigePlaatsing plaatsing) {
+                this.Vlak = plaatsing.Oppervlak.BasisVlak.TransformeerNaarGlobaal(plaatsing.Oppervlak.Buitenkant);
+                this.Vlak.Transformeer(plaatsing.NaarGlobaal);
+                this.ReferentieHoogte = plaatsing.HoogteInfo?.ReferentieHoogte ?? 0;
+                this.ElementHoogte = plaatsing.HoogteInfo?.ElementHoogte ?? 0;
+                this.Oppervlakte = this.Vlak.Oppervlakte();
+                this.Inhoud = this.Oppervlakte * this.ElementHoogte;
+                var onder = this.Vlak.BoundingBox.ZMin + this.ReferentieHoogte;
+                var profiel = new DhGePolygoon(this.Vlak);
+                profiel.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, -this.Vlak.BoundingBox.ZMin)));
+                this.Extrusie = new DhGe3DExtrusie(new DhGeOppervlak(new DhGeBasisVlakPlat(), profiel), new DhGePunt(), new DhGeLijnSegment(new DhGePunt(0, 0, onder), new DhGePunt(0, 0, onder + this.ElementHoogte)), DhGeRichting.XAs());
+            }
         }
 
         /// <summary>
@@ -126,6 +142,7 @@ namespace CylaZo.Analyse
 
             public bool IsVerblijfsgebied { get; set; }
             public string Type { get; set; }
+            public bool Gemapped => m_Instantie != null;
 
             public List<DhGeModelPlaatsing> Plaatsingen { get; set; }
             public Snuffelaar.ToestelType ToestelType { get; set; }

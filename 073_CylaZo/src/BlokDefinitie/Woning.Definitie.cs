@@ -23,6 +23,20 @@ namespace CylaZo.BlokDefinitie
         /// </summary>
         public event Action<Gebouwbrok> UpdateActieveOptiesNodig;
 
+        // Every definition starts with the RAL colour set (130's constructor); the code base holds no RAL colours, so it is empty.
+        static Woning() { mRALKleuren = new MateriaalSet { Naam = "RAL" }; }
+
+        private DependencyGraphWrapper mKeuzes;
+
+        /// <summary>
+        /// The choices of the definition itself (130's editor reads and checks them here; 073 keeps
+        /// a house's choices in its WoningInstantie).
+        /// </summary>
+        private DependencyGraphWrapper Keuzes => mKeuzes ?? (mKeuzes = new DependencyGraphWrapper(0, this));
+
+        private Either<string, object> Eval(string expressie, Gebouwbrok gebouwbrok, GebouwdeelOptie optie = null, bool isVereist = false, HashSet<string> geschiedenis = null)
+            => Keuzes.Eval(expressie, gebouwbrok, optie, isVereist, geschiedenis);
+
         private bool mTypologieOverridesOpAlleNiveaus;
         private int mHoogsteGebouwbrokId;
         private ElementenLijst mElementenLijst = new ElementenLijst();
@@ -53,6 +67,12 @@ namespace CylaZo.BlokDefinitie
         }
 
         /// <summary>
+        /// The block definition whose grid this house stands on (its constructor hands itself on); stored apart as XML.
+        /// </summary>
+        [System.Runtime.Serialization.IgnoreDataMember]
+        public BlokDefinitie Stramien { get; set; }
+
+        /// <summary>
         /// The absolute path of a building piece, e.g. "\Woning\Gevel".
         /// </summary>
         public string GeefGebouwbrokPad(Gebouwbrok gebouwbrok)
@@ -75,6 +95,9 @@ namespace CylaZo.BlokDefinitie
         public void Sanitize(string woningPad, BtwOverrides btwOverrides, bool editMode = false)
         {
             WoningSanitizer.Sanitize(this, woningPad, btwOverrides, editMode);
+            // 130's setters built the dependency graph while the pieces were still being read: it is built anew from the sanitized pieces.
+            mDependencyGraph = null;
+            mKeuzes = null;
         }
 
         /// <summary>

@@ -61,14 +61,14 @@ namespace CylaZo.Geometrie.Pijplijn
             else if (verzoek.GeometrieType == GeometrieType.Invalshoek)
             {
                 var invalshoekGeometrieVerzoek = verzoek.MaakInvalshoekGeometrieVerzoek();
-                var invalshoekMesh = new Mesh(key: invalshoekGeometrieVerzoek.Key(this.SessieManager), geometry: mInvalshoekGeometriePijplijnStap.GeefGeometrie(invalshoekGeometrieVerzoek));
+                var invalshoekMesh = new Mesh(key: invalshoekGeometrieVerzoek.Key(this.SessieManager), geometrie: mInvalshoekGeometriePijplijnStap.GeefGeometrie(invalshoekGeometrieVerzoek));
                 return new[] { invalshoekMesh }.ToList();
             }
             else if (verzoek.GeometrieType == GeometrieType.Uittrekstaat)
             {
                 var herkleurdGeometrieVerzoek = verzoek.MaakHerkleurdGeometrieVerzoek();
                 var uittrekstaatMesh = new Mesh(key: herkleurdGeometrieVerzoek.Key(this.SessieManager),
-                                                geometry: mUittrekstaatGeometriePijplijnStap.GeefGeometrie(herkleurdGeometrieVerzoek));
+                                                geometrie: mUittrekstaatGeometriePijplijnStap.GeefGeometrie(herkleurdGeometrieVerzoek));
                 // Uittrekstaat elements get their KoppelId as ObjectId, so display ids follow the
                 // coupling ids.
                 return new[] { uittrekstaatMesh }.ToList().MapGeometry(KopieerKoppelIdNaarObjectId);
@@ -224,7 +224,7 @@ namespace CylaZo.Geometrie.Pijplijn
                     VerwijderControlePunten(afbeeldGeometrie: afbeeldGeometrie);
                     // Labels are taken from the source geom, which still holds the model before
                     // the display conversion.
-                    GeometrieLabelaar.NeemLabelsOver(van: geom, naar: afbeeldGeometrie);
+                    GeometrieLabelaar.NeemLabelsOver(oorspronkelijkeGeometrie: geom, afbeeldGeometrie: afbeeldGeometrie);
                     tekeningen = MaakTekeningen(geom: geom, tekeningNaam: verzoek.TekeningNaam, relatieVoorFoutmelding: verzoek.Relatie);
                 }
             }
@@ -309,9 +309,9 @@ namespace CylaZo.Geometrie.Pijplijn
             {
                 if (tekeningNaam == null)
                 {
-                    // Without a drawing name, every drawing is generated and reclustered. Only the
+                    // Without a drawing name, every drawing is generated, the reordered copy included. Only the
                     // "Volgorde aangepast" drawing is used afterwards.
-                    return TekeningGenerator.MaakAlleTekeningen(geom, Array.Empty<TekeningGegevens>(), pHerclusteren: true);
+                    return TekeningGenerator.MaakAlleTekeningen(geom, Array.Empty<TekeningGegevens>(), inclusiefSnedes: true);
                 }
                 else
                 {
