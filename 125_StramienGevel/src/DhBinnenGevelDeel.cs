@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using DhGeometrie;
 using DhObject;
+using Stramien.Ruimte;
 
 namespace Stramien.Gevel
 {
@@ -8,5 +11,13 @@ namespace Stramien.Gevel
     public class DhBinnenGevelDeel : DhConstructieDeel
     {
         public DhBinnenGevelDeel(DhInstantie instantie) : base(instantie) { }
+
+        /// <summary>Its room constructions bound rooms as an inner wall of its layout.</summary>
+        public override List<DhRuimteConstructie> GeefRuimteConstructies(DhGeTransformatie Trans = null)
+        {
+            var lijst = base.GeefRuimteConstructies(Trans);
+            lijst?.ForEach(r => r.Type = DhRuimteConstructie.ConstructieType.Binnenwand);
+            return lijst;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using DhGebouwModel.Grid;
 using DhObject;
 
 namespace Stramien.Gevel
@@ -7,6 +8,10 @@ namespace Stramien.Gevel
     /// </summary>
     public class DhBuitenGevelDeel : DhConstructieDeel
     {
-        public DhBuitenGevelDeel(DhInstantie instantie) : base(instantie) { }
+        /// <summary>Its surface is the world surface of its instance, as the NEN 2580 areas read it.</summary>
+        public DhBuitenGevelDeel(DhInstantie instantie) : base(instantie)
+        {
+            if (instantie.GetGridParent() != null) Oppervlak = instantie.GetWorldSurface();
+        }
     }
 }

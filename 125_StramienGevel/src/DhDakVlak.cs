@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DhDaken;
 using DhGeometrie;
@@ -7,6 +8,7 @@ using DhGeometrieBewerkingen;
 using Stramien.Geometrie;
 using DhObject;
 using GalreLin;
+using Stramien.Ruimte;
 
 namespace Stramien.Gevel
 {
@@ -16,6 +18,14 @@ namespace Stramien.Gevel
     public class DhDakVlak : DhConstructieDeel
     {
         public DhDakVlak(DhInstantie instantie) : base(instantie) { }
+
+        /// <summary>Its room constructions bound rooms as a roof.</summary>
+        public override List<DhRuimteConstructie> GeefRuimteConstructies(DhGeTransformatie Trans = null)
+        {
+            var lijst = base.GeefRuimteConstructies(Trans);
+            lijst?.ForEach(r => r.Type = DhRuimteConstructie.ConstructieType.Dak);
+            return lijst;
+        }
 
         public DhGeOppervlak GeefOppervlakVoorZonnepanelen()
         {

@@ -26,5 +26,17 @@ namespace Dh.Tests.StramienGebouw123
             CollectionAssert.AreEqual(new[] { 0, 1, 2 }, lagen.Select(l => l.BuildingLayerNumber).ToArray());
             CollectionAssert.AreEqual(new[] { 0.0, 3000, 6000 }, lagen.Select(l => l.StoreyLevel).ToArray());
         }
+
+        [TestMethod]
+        public void RuimteManagerMaaktEenRuimtePerVerdiepingOpDeVloer()
+        {
+            // the rooms' side faces lie on walls whose grid corners are a hair off (roof-plane sums): 042 still finds the overlap
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            var manager = new DhRuimteManager();
+            manager.UpdateRooms(woning, GevelTests.model, GevelTests.magazijn);
+            CollectionAssert.AreEqual(new[] { 0.0, 3000, 6000 }, manager.RuimteLijst.Select(r => r.StoreyLevel).ToArray());
+            Assert.IsTrue(manager.RuimteLijst.All(r => System.Math.Abs(r.Oppervlak.Oppervlakte() / 1e6 - 57) < 0.01 && GevelTests.model.GeefInstantie(r.InstantieId).Klasse == DorviNo.DhDbKlasseEnum.RU));
+        }
     }
 }

@@ -464,11 +464,11 @@ namespace DhGeometrie
       Punten.Sort(Lengtes);
     }
 
-    /// <summary>Splitst de segmenten van deze lijn in de snijpunten met de andere lijn.</summary>
+    /// <summary>Splitst de segmenten van deze lijn en van de andere lijn in hun snijpunten.</summary>
     public void SnijEnSplits(DhGePolylijn Ander)
     {
       DhGePunten Punten = Snij(Ander);
-      foreach (DhGePunt Punt in Punten) SplitsSegment(Punt);
+      foreach (DhGePunt Punt in Punten) { SplitsSegment(Punt); Ander.SplitsSegment(Punt); }
     }
     public void SnijEnSplits(DhGeBasisVlak BasisVlak)
     {
