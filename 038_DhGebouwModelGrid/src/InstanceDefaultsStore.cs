@@ -35,8 +35,9 @@ namespace DhGebouwModel.Grid
             DhResultaat r = new DhObjectDocument { DatabaseId = db, BestandsNaam = Path.Combine(map, "magazijn.xml"), Inhoud = model }.Opslaan();
             if (!r.Resultaat)
                 throw new DhException(r.Melding);
-            // the database keeps a text; the catalogue's value types are not in the code, so the objects' properties take any value
-            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString))
+            // the database keeps a text; the catalogue's value types are not in the code, so the objects' properties take any value,
+            // but the world surface, an XML text that ConstructionGeometry.SetWorldSurface sets as a text (ZetEigenschap takes no other)
+            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString && e.ObjectId != Property.ConstructionWorldSurface))
                 e.WaardeType = eItemWaardeType.DhOnbepaald;
             var magazijn = new DhModel { DatabaseId = db, DatabaseGroepId = db };
             magazijn.LezenIncompleet(false);

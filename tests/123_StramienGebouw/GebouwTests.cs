@@ -37,6 +37,9 @@ namespace Dh.Tests.StramienGebouw123
             manager.UpdateRooms(woning, GevelTests.model, GevelTests.magazijn);
             CollectionAssert.AreEqual(new[] { 0.0, 3000, 6000 }, manager.RuimteLijst.Select(r => r.StoreyLevel).ToArray());
             Assert.IsTrue(manager.RuimteLijst.All(r => System.Math.Abs(r.Oppervlak.Oppervlakte() / 1e6 - 57) < 0.01 && GevelTests.model.GeefInstantie(r.InstantieId).Klasse == DorviNo.DhDbKlasseEnum.RU));
+            // NEN 2580 (126): net floor and usage area where the room is 1.5 m high, so the attic under the gable roof loses its sides
+            CollectionAssert.AreEqual(new[] { 57, 57, 32.57, 57, 57, 32.57 }, manager.RuimteLijst.Select(r => r.NettoVloerOppervlakte)
+                .Concat(manager.RuimteLijst.Select(r => r.GebruiksOppervlakte)).Select(a => System.Math.Round(a, 2)).ToArray());
         }
     }
 }
