@@ -198,7 +198,7 @@ namespace LorsaLin
     DhBouwkundigObject,
     DhInterval,
     DhBereik,
-    DhCuf,
+    DhCuf
     }
 
   [Guid("0A64ADEA-4D0B-49EB-A342-D2C7AE8D3D0A")]
