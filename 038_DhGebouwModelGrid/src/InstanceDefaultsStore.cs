@@ -35,15 +35,51 @@ namespace DhGebouwModel.Grid
             DhResultaat r = new DhObjectDocument { DatabaseId = db, BestandsNaam = Path.Combine(map, "magazijn.xml"), Inhoud = model }.Opslaan();
             if (!r.Resultaat)
                 throw new DhException(r.Melding);
-            // the database keeps a text; the catalogue's value types are not in the code, so the objects' properties take any value,
-            // but the world surface, an XML text that ConstructionGeometry.SetWorldSurface sets as a text (ZetEigenschap takes no other)
-            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString && e.ObjectId != Property.ConstructionWorldSurface))
-                e.WaardeType = eItemWaardeType.DhOnbepaald;
+            // the database keeps a text; in memory a property has the type that its callers read and write it as, and takes any value when none does
+            var typen = new Dictionary<Guid, eItemWaardeType>();
+            foreach (var t in mTypen)
+                foreach (string n in t.Value.Split(' '))
+                    typen[(Guid)typeof(Property).GetField(n).GetValue(null)] = t.Key;
+            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString))
+                e.WaardeType = typen.TryGetValue(e.ObjectId, out var type) ? type : eItemWaardeType.DhOnbepaald;
             var magazijn = new DhModel { DatabaseId = db, DatabaseGroepId = db };
             magazijn.LezenIncompleet(false);
             Objecten(magazijn, items);
             return magazijn;
         }
+
+        /// <summary>
+        /// The value types of the properties, as their callers read them (GeefEigenschapWaarde&lt;double&gt;, (int)Items[..].Waarde, a
+        /// fallback 0.0) and write them (ZetEigenschap, which takes a number only in a number item, WijzigInstantieEigenschapWaarde).
+        /// </summary>
+        static readonly Dictionary<eItemWaardeType, string> mTypen = new Dictionary<eItemWaardeType, string>
+        {
+            [eItemWaardeType.DhDouble] = "ActivityMinimumPrice ActivityPrice ActivityQuantity BuildingHeight BuildingLength BuildingWidth BuildingGrossVolume " +
+                "BuildingPartDaylightHeight BuildingPartDaylightWidth BuildingPartHeight BuildingPartInclination BuildingPartInstallationHeight " +
+                "BuildingPartInstallationLength BuildingPartInstallationWidth BuildingPartLength BuildingPartParapetHeight BuildingPartPlacementPoint " +
+                "BuildingPartRekenen1 BuildingPartRelativeWidthObstruction BuildingPartThickness BuildingPartWattPeakPower BuildingPartWidth " +
+                "BuildingPartRcValue PartRcValue MaterialSellingPrice PartSellingPrice BuildingPartSellingPrice MaterialThickness PartThickness " +
+                "MaterialHeight PartHeight ConstructionAlignmentOffset ConstructionArea ConstructionBuildingRegulationArea ConstructionInclination " +
+                "ConstructionLocalAngle JointLength JointOverhang JointSlopeX MaterialLambdaDry PartDepth PartDiameter PartLength PartLocalAngle " +
+                "PartMaxDCPrimaryPower PartNumberOfParts PartNumberOfPartsPerMeter PartOmgezetteMaat PartPanelLayoutBreedteBelemmering " +
+                "PartPanelLayoutBreedteRand PartPanelLayoutLintvoeg PartPanelLayoutStootvoeg PartPitch PartWattPeakPerM2 PartWidth " +
+                "RoomBuildingRegulationArea RoomFloorArea RoomFloorHeightRelativeToLevel RoomGroupBuildingRegulationArea RoomGroupFloorArea " +
+                "RoomGroupHeight RoomGroupLength RoomGroupNorthDirection RoomGroupNumberOfVerticalDucts RoomGroupUsageArea " +
+                "RoomGroupUsageAreaIncludingCommunal RoomGroupWidth RoomHeight RoomRentalPointsArea RoomUsageArea NetRoomFloorArea StairLengthLower StairLengthUpper",
+            [eItemWaardeType.DhInt] = "BuildingNx BuildingNy BuildingNz ConstructionNx ConstructionNy ConstructionNz PartPanelLayoutMaxAantal " +
+                "PartPanelLayoutNumberOfColumns PartPanelLayoutNumberOfRows RoomGroupNumberOfUnits",
+            [eItemWaardeType.DhBool] = "BuildingPartSeperatingRoom PartWithinEPCLimits PartHRwwLabel PartSharedChimney RoomSpaceForCookingAppliance RoomSpaceForCounter",
+            [eItemWaardeType.DhDatum] = "ActivityDateRegistration ActivityDateVisit",
+            [eItemWaardeType.DhString] = "ActivityJobDescription ActivityLevelSurvey ActivityReasonSubmit ActivitySourceBuildingData ActivityUnit " +
+                "BuildingBAGIDBuilding BuildingBAGIDResidence BuildingNumber BuildingNumberExtension BuildingNumberLetter BuildingPlace " +
+                "BuildingProjectName BuildingStreetName BuildingZipCode BuildingPartUnit MaterialUnit PartUnit BuildingMeasurementsX " +
+                "BuildingMeasurementsY BuildingMeasurementsZ ConstructionMeasurementsX ConstructionMeasurementsY ConstructionMeasurementsZ " +
+                "ConstructionAlignment ConstructionGridPolygon ConstructionOrientation ConstructionWorldSurface JointGridLine JointType " +
+                "BuildingName ConstructionName RoomGroupName RoomName BuildingPartGroupName BuildingPartName PartName JointName " +
+                "MaterialMaterialId PartCWKlasse PartHRLabel PartType PartJointLocation PartGridLocation BuildingPartGridLocation " +
+                "PartPanelLayoutAlignmentHorizontal PartPanelLayoutAlignmentVertical PartPanelLayoutOrientatie PartPanelLayoutGridPolygon " +
+                "PartHeatSource PartTemtemperatureClassHeating PartTemperatureClassHeating PartInsulationValves PartDiameterDuctKitchenSink",
+        };
 
         /// <summary>
         /// The class whose building objects carry the items whose names begin so (the longest beginning counts).

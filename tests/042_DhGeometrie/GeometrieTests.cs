@@ -83,6 +83,18 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
+        public void OntleedSplitstDeGedeeldeRandInElkaarsHoekpunten()
+        {
+            // one rectangle twice, once with a corner on an edge (a room's side face on a wall): the overlap is all of it
+            var A = new DhGeOppervlak(Veelhoek(0, 0, 0, -3, 4, -3, 4, 0, 1, 0));
+            var B = new DhGeOppervlak(Veelhoek(0, 0, 4, 0, 4, -3, 0, -3));
+            var Overlap = new DhGeOppervlakken();
+            A.Ontleed(B, Overlap, new DhGeOppervlakken(), new DhGeOppervlakken());
+            Assert.AreEqual(12, Overlap.Sum(o => o.Oppervlakte()), 1e-9);
+            Assert.IsTrue(A.Empty && B.Empty);
+        }
+
+        [TestMethod]
         public void VerschilMetIngeslotenPolygoonGeeftGat()
         {
             DhGePolygoon Buiten = Veelhoek(0, 0, 10, 0, 10, 10, 0, 10), Binnen = Veelhoek(2, 2, 4, 2, 4, 4, 2, 4);

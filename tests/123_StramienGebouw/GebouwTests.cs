@@ -41,5 +41,23 @@ namespace Dh.Tests.StramienGebouw123
             CollectionAssert.AreEqual(new[] { 57, 57, 32.57, 57, 57, 32.57 }, manager.RuimteLijst.Select(r => r.NettoVloerOppervlakte)
                 .Concat(manager.RuimteLijst.Select(r => r.GebruiksOppervlakte)).Select(a => System.Math.Round(a, 2)).ToArray());
         }
+
+        [TestMethod, Timeout(300000)]
+        public void RuimteManagerMaaktDeRuimtesTussenDeBinnenwandenMetHunHoogteEnOppervlakken()
+        {
+            // 038's dwelling with inner walls: a room's side face lies on a wall that another room shares, drawn the other way round
+            var woning = TestDwellings.Test07_Fuutlaan21_WithInteriorWalls(InstanceDefaults.HardcodedDefaults, new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }), GevelTests.model, GevelTests.magazijn).Instance;
+            var manager = new DhRuimteManager();
+            manager.UpdateRooms(woning, GevelTests.model, GevelTests.magazijn);
+            var lagen = manager.RuimteLijst.GroupBy(r => r.StoreyLevel).ToList();
+            CollectionAssert.AreEqual(new[] { "0 5 57.61", "2700 5 51.52", "5400 2 51.52" }, lagen.Select(l => l.Key + " " + l.Count() + " " + System.Math.Round(l.Sum(r => r.Oppervlak.Oppervlakte()) / 1e6, 2)).ToArray());
+            var ruimte = manager.RuimteLijst[5];
+            var kamer = GevelTests.model.GeefInstantie(ruimte.InstantieId);
+            Assert.AreEqual(16.19, kamer.GeefEigenschapWaarde<double>(GalreLin.Property.RoomBuildingRegulationArea));
+            // a room read with its height (127 writes back the height it read)
+            ruimte.Height = 2600;
+            Stramien.Ruimte.DhRuimteMagazijn.ZetEigenschappenRuimte(ruimte, kamer, GevelTests.model);
+            Assert.AreEqual(2600, kamer.GeefEigenschapWaarde<double>(GalreLin.Property.RoomHeight));
+        }
     }
 }

@@ -464,10 +464,11 @@ namespace DhGeometrie
       Punten.Sort(Lengtes);
     }
 
-    /// <summary>Splitst de segmenten van deze lijn en van de andere lijn in hun snijpunten.</summary>
+    /// <summary>Splitst de segmenten van deze lijn en van de andere lijn in hun snijpunten en in elkaars hoekpunten.</summary>
     public void SnijEnSplits(DhGePolylijn Ander)
     {
       DhGePunten Punten = Snij(Ander);
+      VoegUniekToe(Punten, new DhGePunten(this.Concat(Ander).Select(s => s.BeginPunt)));
       foreach (DhGePunt Punt in Punten) { SplitsSegment(Punt); Ander.SplitsSegment(Punt); }
     }
     public void SnijEnSplits(DhGeBasisVlak BasisVlak)
