@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using TelroRix;
 
-using FenleRex = FenleRex;
+using FenleRex;
 using DhGeometrie;
 using System.Collections.Generic;
 using DhKozijnWzKern = TelroRix.DhKozijnWzKern;
@@ -339,7 +339,7 @@ namespace TelroRixUI
             if ((tmi.Tag != null) && (tmi.Tag is DhKozijnVullingKeuzeItem))
             {
                 DhKozijnVullingKeuzeItem vullingitem = tmi.Tag as DhKozijnVullingKeuzeItem;
-                PlaatsVulling(vullingitem, DhKozijnVullingDraaiRichtingEnum.Geen, shift);
+                PlaatsVulling(vullingitem, DhKozijnVullingDraaiRichtingEnum.NietVanToepassing, shift);
             }
         }
 
@@ -767,12 +767,12 @@ namespace TelroRixUI
 
         private void dbbSplitsVullingHorizontaal_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.VerticaalSplitsing);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsVertikaal);
         }
 
         private void dbbSplitsVullingVerticaal_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.HorizontaalSplitsing);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsHorizontaal);
         }
 
         private void cmenu_spiegel_Click(object sender, EventArgs e)
@@ -811,7 +811,7 @@ namespace TelroRixUI
 
                 // Panels are gathered from both the parents of selected fillings and directly
                 // selected grid panels, so a shape can be set on either.
-                List<DhKozijnGridVlak> gridVlakken = Segment.SelectieVullingenParents.Select(c => c.GeefGridvlak()).ToList();
+                List<FrameGridCell> gridVlakken = Segment.SelectieVullingenParents.Select(c => c.GeefGridvlak()).ToList();
                 gridVlakken.AddRange(Segment.SelectieGridVlakken);
 
                 for (int i = 0; i < gridVlakken.Count; i++)
@@ -820,7 +820,7 @@ namespace TelroRixUI
                     // refilled.
                     int vormDat = -1;
 
-                    DhKozijnGridVlak gridVlak = gridVlakken[i];
+                    FrameGridCell gridVlak = gridVlakken[i];
 
                     if (gridVlak != null)
                     {

@@ -63,7 +63,7 @@ namespace TelroRixUI
                     {
                         // Any exception from loading or starting the session is recorded as a UI
                         // error rather than rethrown, so the dialog closes quietly.
-                        sessie.Errors.Add(new DhKozijnError(DhKozijnErrorEnum.UI, "Lees Wuid", "Geen geldige WUID"));
+                        sessie.Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Lees Wuid", "Geen geldige WUID"));
                     }
                 }
             }

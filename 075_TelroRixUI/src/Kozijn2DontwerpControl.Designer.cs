@@ -466,7 +466,7 @@ namespace TelroRixUI
             this.cymeliaSplitsVullingHorizontaal.Text = "Nieuw";
             this.toolTip1.SetToolTip(this.cymeliaSplitsVullingHorizontaal, "Splits Vulling Horizontaal (H)");
             this.cymeliaSplitsVullingHorizontaal.UseVisualStyleBackColor = true;
-            this.cymeliaSplitsVullingHorizontaal.Click += new System.EventHandler(this.cymeliaSplitsVullingHorizontaal_Click);
+            this.cymeliaSplitsVullingHorizontaal.Click += new System.EventHandler(this.dbbSplitsVullingHorizontaal_Click);
             // 
             // cymeliaSplitsVullingVerticaal
             // 
@@ -482,7 +482,7 @@ namespace TelroRixUI
             this.cymeliaSplitsVullingVerticaal.Text = "Nieuw";
             this.toolTip1.SetToolTip(this.cymeliaSplitsVullingVerticaal, "Splits Vulling Verticaal (K)");
             this.cymeliaSplitsVullingVerticaal.UseVisualStyleBackColor = true;
-            this.cymeliaSplitsVullingVerticaal.Click += new System.EventHandler(this.cymeliaSplitsVullingVerticaal_Click);
+            this.cymeliaSplitsVullingVerticaal.Click += new System.EventHandler(this.dbbSplitsVullingVerticaal_Click);
             // 
             // btn_grid_min
             // 
@@ -1460,5 +1460,110 @@ namespace TelroRixUI
     }
 
     #endregion
+
+    private System.ComponentModel.IContainer components;
+    private System.Windows.Forms.ContextMenuStrip cmenu_ventilatieroosters;
+    private System.Windows.Forms.ImageList img_acties;
+    private System.Windows.Forms.ImageList img_draai;
+    private System.Windows.Forms.ContextMenuStrip cmenu_verwijder;
+    private System.Windows.Forms.ContextMenuStrip cmenu_stolp;
+    private System.Windows.Forms.ContextMenuStrip cmenu_nieuw;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_nieuw_leeg;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_open_kozijn;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_nieuw_sjabloon;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_opslaan_sjabloon;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator6;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_spiegel_kozijn;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_nieuw_gat;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_gridvlak_vormen;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Recht;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Links;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Rechts;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Schuin_Rechts_Onder;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Schuin_Links_Onder;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator8;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Renden_Boog_Links_Boven;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Boog_Rechts_Boven;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Boog_Rects_Onder;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Rand_Boog_Links_Onder;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator9;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_Boog_Boven;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_maak_gat;
+    private System.Windows.Forms.ContextMenuStrip cmenu_vervang;
+    private System.Windows.Forms.ToolTip toolTip1;
+    private System.Windows.Forms.CheckBox chkAlsEenVulling;
+    private CYMELIACommonUI.CYMELIAIconButton cymeliaSplitsVullingHorizontaal;
+    private CYMELIACommonUI.CYMELIAIconButton cymeliaSplitsVullingVerticaal;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_grid_min;
+    private System.Windows.Forms.ContextMenuStrip cmenu_grid_min;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_min_links;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_min_rechts;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_min_boven;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_min_onder;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_grid_plus;
+    private System.Windows.Forms.ContextMenuStrip cmenu_grid_plus;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_plus_links;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_plus_rechts;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_plus_boven;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_plus_onder;
+    private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_plus_splits_kolom;
+    private System.Windows.Forms.ToolStripMenuItem cmenu_grid_plus_splits_rij;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_rooster;
+    private CYMELIACommonUI.CYMELIAIconButton btn_redo;
+    private CYMELIACommonUI.CYMELIAIconButton btn_undo;
+    private CYMELIACommonUI.CYMELIAIconButton btn_info;
+    private CYMELIACommonUI.CYMELIAIconButton btn_zoom;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_resetgrid;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_verwijder;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_stolp;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_vlakverdeling;
+    private CYMELIACommonUI.CYMELIAIconButton btn_grid_crop;
+    private CYMELIACommonUI.CYMELIAIconButton btn_grid_splits;
+    private CYMELIACommonUI.CYMELIAIconButton btn_grid_samenvoegen;
+    private CYMELIACommonUI.CYMELIAIconButton btn_vervang;
+    private CYMELIACommonUI.CYMELIAIconDropDownButton btn_nieuw;
+    private TelroRixUI.SerieKeuzeControl serieKeuzeControl1;
+    private System.Windows.Forms.CheckBox checkBox1;
+    private System.Windows.Forms.ImageList img_draai_24;
+    private System.Windows.Forms.SplitContainer splitContainer1;
+    private System.Windows.Forms.Panel pan_actie;
+    private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
+    private System.Windows.Forms.RadioButton vulDeur;
+    private System.Windows.Forms.ImageList imageList1;
+    private System.Windows.Forms.RadioButton vuRaam;
+    private System.Windows.Forms.RadioButton vulVast;
+    private System.Windows.Forms.TabControl tabVullingen;
+    private System.Windows.Forms.TabPage tabVast;
+    private System.Windows.Forms.TreeView tree_vulVast;
+    private System.Windows.Forms.TabPage tabRaam;
+    private System.Windows.Forms.TreeView tree_vulRaam;
+    private System.Windows.Forms.TabPage tabDeur;
+    private System.Windows.Forms.TreeView tree_vulDeur;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai08;
+    private System.Windows.Forms.TreeView tree_vullingen;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai07;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai06;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai05;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai04;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai03;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai02;
+    private CYMELIACommonUI.CYMELIAIconButton btn_draai01;
+    private TelroRixUI.Controls.GroepHeader groepHeader4;
+    private TelroRixUI.Controls.GroepHeader groepHeader3;
+    private TelroRixUI.Controls.GroepHeader groepHeader2;
+    private TelroRixUI.Controls.GroepHeader groepHeader1;
+    private Dh2DViewer.Dh2DViewer dh2DViewer1;
+    private TelroRixUI.Controls.KozijnVullingMaat kozijnVullingMaat1;
+    private System.Windows.Forms.ImageList img_vullingen;
+    private System.Windows.Forms.ImageList img_Randen;
+    private System.Windows.Forms.ColorDialog colorDialog1;
+    private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
+    private System.Windows.Forms.ToolStripMenuItem leesWUIDMenuItem;
   }
 }

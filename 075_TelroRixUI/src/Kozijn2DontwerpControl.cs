@@ -544,7 +544,7 @@ namespace TelroRixUI
             // A button Tag is either a bare direction, with no split so punt stays 1, or a
             // (direction, split count) tuple.
             int punt = 1;
-            DhKozijnVullingDraaiRichtingEnum richting = DhKozijnVullingDraaiRichtingEnum.Geen;
+            DhKozijnVullingDraaiRichtingEnum richting = DhKozijnVullingDraaiRichtingEnum.NietVanToepassing;
             DBBIconButton ddl = sender as DBBIconButton;
             if (ddl.Tag is DhKozijnVullingDraaiRichtingEnum)
             {
@@ -574,7 +574,7 @@ namespace TelroRixUI
                     // This changes the item that lives in the tree itself. With punt 3 it gets
                     // Verdeling 3x1; with punt 1 any earlier division is cleared. Glazing bars are
                     // always reset.
-                    def.Verdeling = punt > 1 ? new DhKozijnSize(punt, 1) : null;
+                    def.Verdeling = punt > 1 ? new FrameSize(punt, 1) : null;
                     def.GlasRoedes = System.Drawing.Size.Empty;
                 }
             }
@@ -634,11 +634,11 @@ namespace TelroRixUI
         }
         private void cmenu_grid_plus_splits_kolom_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.VerticaalSplits);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsVertikaal);
         }
         private void cmenu_grid_plus_splits_rij_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.HorizontaalSplits);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsHorizontaal);
         }
         #endregion
     }
