@@ -13,6 +13,11 @@ namespace TelroRix
     [System.Diagnostics.DebuggerDisplay("Rijen= {Rijen}; Kolommen= {Kolommen}")]
     public class DhKozijnGrid
     {
+        /// <summary>
+        /// De vorm van een gridvlak (MaakVorm): recht, een schuine of gebogen zijde bij de genoemde hoek, of een boog boven.
+        /// </summary>
+        public enum RandType { Rechthoek, SchuinLB, SchuinRB, SchuinLO, SchuinRO, BoogLB, BoogRB, BoogLO, BoogRO, BoogB }
+
         private const string mKlasseNaam = "TelroRix.DhKozijnGrid";
         private const int mKlasseVersie = 1;
         private const double SNEDE_OVERLAP = 1000d;

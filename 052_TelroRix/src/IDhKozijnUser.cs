@@ -19,6 +19,7 @@ namespace TelroRix
         bool MaakProfielGaten { get; set; }
         bool ProfielSamensmelten3D { get; set; }
         string MerkVoorvoegsel { get; set; }
+        bool AutoMergeGridVlakken { get; set; }
         void LeesInstellingen();
         void SchrijfInstellingen();
     }

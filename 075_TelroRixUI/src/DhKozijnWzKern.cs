@@ -42,13 +42,21 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// The frame editor form that these wizards open is not in the code: the start reports it
-        /// and is aborted.
+        /// Start de kozijnsessie op het doel (zonder doel een nieuw kozijn) en opent de kozijn
+        /// editor; na OK wordt het kozijn in het doel of een nieuwe instantie opgeslagen.
         /// </summary>
         public virtual DhWzResultaat Start(DhInstantie Target, DhWzCommunicatie Communicatie)
         {
-            ToonMelding("De kozijn editor is niet beschikbaar.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return DhWzResultaat.MaakAfgebrokenResultaat();
+            DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
+            sessie.StartSessie(Target, false);
+            using (var editor = new TelroRixUI.FormKozijnEditor())
+            {
+                if (editor.ShowDialog() != DialogResult.OK)
+                    return DhWzResultaat.MaakGeannuleerdResultaat();
+            }
+            if (!sessie.Kozijn.OpslaanAls(Target, null, out DhKozijnDocument document, out DhInstantie instantie))
+                return DhWzResultaat.MaakGefaaldResultaat();
+            return DhWzResultaat.MaakGeslaagdResultaat(true, instantie, true);
         }
     }
 }

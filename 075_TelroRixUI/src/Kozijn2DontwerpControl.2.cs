@@ -11,19 +11,15 @@ using GalreLin;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
-using TypeConverter;
 using System.Xml;
 using System.ComponentModel;
 using DBBCommonUI;
 using CYMELIA;
 using TelroRixUI.Controls;
 using BelnoNor;
-using BelnoNor.GlassReport;
 using DhGebouwModel.Grid;
 using DhGebouwModel;
 using System.Drawing.Printing;
-using DhGeometrie.CoordinateSystem;
-using DBBCommon;
 using TorleVel;
 using DhBerichtenService;
 
@@ -201,17 +197,17 @@ namespace TelroRixUI
             DhBerichtMeetVerzoekNaarCAD bm = new DhBerichtMeetVerzoekNaarCAD();
             bm.Ontvanger = CYMELIA.Utilities.BepaalActiefPakket();
             bm.IsKoppeling = false;
-            bm.Afzender = DhBerichtenService.ePostAdres.PakketAutoCAD;
+            bm.Afzender = DhBerichtenService.ePostAdres.DhACAD;
             // Every request gets a fresh session id, so each answer can be matched to its own
             // request.
             bm.SessieID = Guid.NewGuid();
 
-            bm.TeMetenWaarde = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.UitsnedeAfmetingen;
-            bm.TeMetenWaardeType = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaardeType.Buitenwerk;
+            bm.TeMetenWaarde = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhPolylijn;
+            bm.TeMetenWaardeType = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaardeType.BuitenBegrenzing;
 
 
             bm.PlaatsingsLaag = "30";
-            bm.MeetActie = DhBerichtMeetVerzoekNaarCAD.eMeetActie.uitsnede;
+            bm.MeetActie = DhBerichtMeetVerzoekNaarCAD.eMeetActie.DhSelecteren;
 
             bm.Inhoud = null;
             // Window iets geven dat in de voorgrond mag (gekozen om main window te gebruiken)
@@ -727,7 +723,7 @@ namespace TelroRixUI
             DhGeObjectIds aanzSel = GeefSelectieAanzicht(Selectie);
             if (aanzSel.Count > 0)
             {
-                ReadOnlyCollection<DhKozijnVullingPlaatsing> vpl = DhKozijnSessieFactory.Huidig().Aanzicht.GeefVullingplaatsingen(aanzSel);
+                List<DhKozijnVullingPlaatsing> vpl = DhKozijnSessieFactory.Huidig().Aanzicht.GeefVullingplaatsingen(aanzSel);
                 foreach (DhKozijnVullingPlaatsing vulling in vpl)
                 {
                     DhGePolygoon dagmaat = vulling.GeefDagmaat();

@@ -1,20 +1,14 @@
 using System;
 using System.Windows.Forms;
-using DbBase;
-using DhBrieven;
 using DhDocument;
 using Dh2DViewer;
 using DhGebouwModel;
 using DhGeometrie;
-using DhGeometrie2D;
-using DhGeometrie3D;
 using TelroRix;
 using TorleVel;
 using DhKleurenUI;
 using DhObject;
-using DhObject.Maatvoering;
 using FenleRex;
-using FenleRex.UI;
 using GalreLin;
 
 namespace TelroRixUI

@@ -2,18 +2,12 @@ using DBBCommonUI;
 using DhBerichtenService;
 using DhGeometrie;
 using TelroRix;
-using TelroRixUI.Tools.Kozijn2D.Dh2DControls;
-using TelroRixUI.Tools.Opdrachten;
-using TelroRixUI.Tools.Opdrachten.Dialoog;
-using TelroRixUI.Tools.Profiel.Dh2D;
-using TelroRixUI.Tools.Stramien;
 using FenleRex;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static TelroRix.DhKozijnHoek;
 
 namespace TelroRixUI
 {

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using TelroRix;
+
+namespace TelroRixUI.Controls
+{
+  /// <summary>
+  /// Toont de maten van de selectie in het ontwerp: van de gekozen vullingen, van de gekozen
+  /// gridvlakken, de kolommen en rijen van het grid (IsGridMaten) of de maat van het kozijn.
+  /// </summary>
+  public class KozijnVullingMaat : UserControl
+  {
+    private readonly TextBox mMaten = new TextBox { Dock = DockStyle.Fill };
+
+    public KozijnVullingMaat()
+    {
+      this.Controls.Add(mMaten);
+    }
+
+    public DhKozijnGrid Grid { get; set; }
+    public List<FrameGridCell> GridVlakken { get; set; }
+    public bool IsGridMaten { get; set; }
+    public List<FrameGridCell> SelectedGridVlakken { get; set; }
+    public List<DhKozijnVullingPlaatsing> SelectedVullingen { get; set; }
+
+    public bool Editable
+    {
+      get { return !mMaten.ReadOnly; }
+      set { mMaten.ReadOnly = !value; }
+    }
+
+    public string Maten
+    {
+      get { return mMaten.Text; }
+    }
+
+    public void Clear()
+    {
+      Grid = null;
+      GridVlakken = null;
+      SelectedGridVlakken = null;
+      SelectedVullingen = null;
+      mMaten.Text = string.Empty;
+    }
+
+    public void Toon()
+    {
+      List<FrameGridCell> vlakken = SelectedVullingen?.Select(v => v.GeefGridvlak()).Where(v => v != null).ToList() ?? SelectedGridVlakken ?? GridVlakken;
+      if (vlakken != null)
+        mMaten.Text = string.Join("  ", vlakken.Select(v => Maat(v.Bounds().Lengte, v.Bounds().Hoogte)));
+      else if (Grid != null && IsGridMaten)
+        mMaten.Text = "kolommen " + string.Join(" ", Grid.KolomDefinities.Select(k => k.Afmeting.ToString("0"))) + "  rijen " + string.Join(" ", Grid.RijDefinities.Select(r => r.Afmeting.ToString("0")));
+      else if (Grid != null)
+        mMaten.Text = Maat(Grid.Breedte, Grid.Hoogte);
+    }
+
+    private static string Maat(double breedte, double hoogte)
+    {
+      return breedte.ToString("0") + " x " + hoogte.ToString("0");
+    }
+  }
+}

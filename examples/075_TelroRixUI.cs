@@ -1,0 +1,103 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DhGeometrie;
+using TelroRix;
+using TelroRixUI;
+
+namespace Examples
+{
+    /// <summary>
+    /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
+    /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
+    /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell); after each step the
+    /// cells, the fillings and the measure panel; a PNG path saves the window.
+    /// </summary>
+    public static class KozijnOntwerp
+    {
+        const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public static void Run(string[] args)
+        {
+            DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
+            sessie.ZetUserInstellingenValidatie();
+            sessie.GebruikerInstellingen.Kolommen = int.Parse(args[2]);
+            sessie.GebruikerInstellingen.Rijen = int.Parse(args[3]);
+            sessie.SerieLicentie = DhKozijnSerieLicentie.Lees();
+            sessie.Kozijn = new DhKozijn(1, null);
+            sessie.Kozijn.kozijn_Oprekken(sessie.Kozijn.ActiefSegment.Grid, sessie, double.Parse(args[0]), double.Parse(args[1]), true, true, false);
+            using (var editor = new FormKozijnEditor())
+            {
+                editor.Show();
+                Application.DoEvents();
+                Kozijn2DontwerpControl ontwerp = editor.Ontwerp;
+                Console.WriteLine("serie: " + (ontwerp.Segment.Serie?.Naam ?? "geen") + "; " + Toon(ontwerp));
+                foreach (string stap in args.Skip(4).Where(a => !a.EndsWith(".png")))
+                {
+                    string[] s = stap.Split('=');
+                    if (s.Length > 1)
+                        Selecteer(ontwerp, s[1].Split('+').Select(int.Parse).ToArray());
+                    switch (s[0])
+                    {
+                        case "kolom": Roep(ontwerp, "cmenu_grid_plus_splits_kolom_Click"); break;
+                        case "rij": Roep(ontwerp, "cmenu_grid_plus_splits_rij_Click"); break;
+                        case "samen": Roep(ontwerp, "btn_grid_samenvoegen_Click"); break;
+                        case "splits": Roep(ontwerp, "btn_grid_splits_Click"); break;
+                        case "vast":
+                            Roep(ontwerp, "vulVast_CheckedChanged", Veld<RadioButton>(ontwerp, "vulVast"));
+                            TreeView boom = Veld<TreeView>(ontwerp, "tree_vulVast");
+                            Console.WriteLine("vaste vullingen in de boom: " + boom.Nodes.Cast<TreeNode>().Sum(n => n.Nodes.Count));
+                            Roep(ontwerp, "btn_draai_Click", Veld<Button>(ontwerp, "btn_draai01"));
+                            break;
+                    }
+                    Console.WriteLine(stap + ": " + Toon(ontwerp));
+                }
+                string png = args.FirstOrDefault(a => a.EndsWith(".png"));
+                if (png != null)
+                    using (var bmp = new Bitmap(editor.Width, editor.Height))
+                    {
+                        Application.DoEvents();
+                        using (Graphics g = Graphics.FromImage(bmp))
+                            g.CopyFromScreen(editor.Location, Point.Empty, bmp.Size);
+                        bmp.Save(png);
+                    }
+            }
+            foreach (DhKozijnError fout in sessie.Errors.List())
+                Console.WriteLine("melding " + fout.Status + " (" + fout.Onderdeel + "): " + fout.Omschrijving);
+        }
+
+        /// <summary>Selects the grid cells in the viewer, as a click does, and lets the designer take the selection.</summary>
+        static void Selecteer(Kozijn2DontwerpControl ontwerp, int[] cellen)
+        {
+            var ids = new DhGeObjectIds();
+            foreach (int c in cellen)
+                ids.Add(ontwerp.Segment.Grid.Vlakken[c].TekenVlak.KoppelId);
+            var viewer = Veld<Dh2DViewer.Dh2DViewer>(ontwerp, "dh2DViewer1");
+            viewer.Selectie = ids;
+            Roep(ontwerp, "dh2DViewer1_SelectieVeranderd", viewer, new FenleRex.SelectieVeranderdEventArgs(ids));
+        }
+
+        static T Veld<T>(object o, string naam) => (T)o.GetType().GetField(naam, Prive).GetValue(o);
+
+        static void Roep(Kozijn2DontwerpControl ontwerp, string handler, object sender = null, object e = null)
+        {
+            try
+            {
+                typeof(Kozijn2DontwerpControl).GetMethod(handler, Prive | BindingFlags.Public).Invoke(ontwerp, new[] { sender ?? ontwerp, e ?? EventArgs.Empty });
+            }
+            catch (TargetInvocationException fout)
+            {
+                Console.WriteLine(handler + ": " + fout.InnerException);
+            }
+        }
+
+        static string Toon(Kozijn2DontwerpControl ontwerp)
+        {
+            DhKozijnGrid grid = ontwerp.Segment.Grid;
+            return grid.Kolommen + "x" + grid.Rijen + " cellen " + string.Join(" ", grid.Vlakken.Select(c => c.Indeling + ":" + Math.Round(c.Bounds().Lengte) + "x" + Math.Round(c.Bounds().Hoogte)))
+                + "; vullingen " + ontwerp.Segment.Aanzicht.Vullingen.Count + "; maten '" + Veld<TelroRixUI.Controls.KozijnVullingMaat>(ontwerp, "kozijnVullingMaat1").Maten + "'";
+        }
+    }
+}
