@@ -10,6 +10,8 @@ using TelroRixUI;
 namespace Examples
 {
     /// <summary>
+    /// KozijnOntwerp wizard MAP STAP... ok|annuleren: on a new example catalogue in MAP, the same steps in the editor that the "Kozijn"
+    /// wizard opens (DhApp's Wizards menu), then OK (the frame saved as an instance) or Annuleren.
     /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
     /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
     /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell); after each step the
@@ -23,37 +25,58 @@ namespace Examples
         {
             DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
             sessie.ZetUserInstellingenValidatie();
+            sessie.SerieLicentie = DhKozijnSerieLicentie.Lees();
+            if (args[0] == "wizard")
+                Wizard(sessie, System.IO.Path.GetFullPath(args[1]), args.Skip(2).ToArray());
+            else
+                Ontwerp(sessie, args);
+            foreach (DhKozijnError fout in sessie.Errors.List())
+                Console.WriteLine("melding " + fout.Status + " (" + fout.Onderdeel + "): " + fout.Omschrijving);
+        }
+
+        /// <summary>The "Kozijn" wizard as DhApp's Wizards menu starts it; once its editor shows, the steps run and the last one
+        /// (ok or annuleren) closes it.</summary>
+        static void Wizard(DhKozijnSessie sessie, string map, string[] stappen)
+        {
+            DorviNo.DhDbFiler.SupportDirPad = System.IO.Directory.CreateDirectory(map).FullName;
+            // with the building part the series search asks for, as example Kozijn sessie makes it
+            Cymelia.MaakCatalogus(map, new[] { "kozijn:buitenkozijn" }, Nieuw =>
+            {
+                var serie = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "kozijnserie", Guid.Empty);
+                foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "95b22055-1b43-4856-b9c8-647bf47d56f3"), (DorviNo.DhDbKlasseEnum.BDKM, "e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"),
+                    (DorviNo.DhDbKlasseEnum.BDMS, null), (DorviNo.DhDbKlasseEnum.BDOPB, null), (DorviNo.DhDbKlasseEnum.BDPA, null) })
+                    serie.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijnserie " + dot, id == null ? Guid.Empty : new Guid(id)));
+            });
+            CYMELIA.Zoektocht.Initieer(map, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            sessie.StartZoekSessie();
+            CYMELIA.DhWzBundel bundel = CYMELIA.DhWzBundel.Create(System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll"));
+            bundel.PostExecute = (naam, res, arg) => Console.WriteLine("wizard " + naam + ": " + (res == null ? "geen resultaat" : res.Afloop + (res.Target == null ? "" : ", kozijn " + res.Target.Naam)));
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                FormKozijnEditor editor = Application.OpenForms.OfType<FormKozijnEditor>().FirstOrDefault();
+                if (editor == null) return;
+                timer.Stop();
+                Console.WriteLine("editor: " + Toon(editor.Ontwerp));
+                Stappen(editor.Ontwerp, stappen.Take(stappen.Length - 1));
+                editor.DialogResult = stappen.Last() == "ok" ? DialogResult.OK : DialogResult.Cancel;
+            };
+            timer.Start();
+            bundel.WizardLaders.First(l => l.Naam == "Kozijn").Execute();
+        }
+
+        static void Ontwerp(DhKozijnSessie sessie, string[] args)
+        {
             sessie.GebruikerInstellingen.Kolommen = int.Parse(args[2]);
             sessie.GebruikerInstellingen.Rijen = int.Parse(args[3]);
-            sessie.SerieLicentie = DhKozijnSerieLicentie.Lees();
             sessie.Kozijn = new DhKozijn(1, null);
             sessie.Kozijn.kozijn_Oprekken(sessie.Kozijn.ActiefSegment.Grid, sessie, double.Parse(args[0]), double.Parse(args[1]), true, true, false);
             using (var editor = new FormKozijnEditor())
             {
                 editor.Show();
                 Application.DoEvents();
-                Kozijn2DontwerpControl ontwerp = editor.Ontwerp;
-                Console.WriteLine("serie: " + (ontwerp.Segment.Serie?.Naam ?? "geen") + "; " + Toon(ontwerp));
-                foreach (string stap in args.Skip(4).Where(a => !a.EndsWith(".png")))
-                {
-                    string[] s = stap.Split('=');
-                    if (s.Length > 1)
-                        Selecteer(ontwerp, s[1].Split('+').Select(int.Parse).ToArray());
-                    switch (s[0])
-                    {
-                        case "kolom": Roep(ontwerp, "cmenu_grid_plus_splits_kolom_Click"); break;
-                        case "rij": Roep(ontwerp, "cmenu_grid_plus_splits_rij_Click"); break;
-                        case "samen": Roep(ontwerp, "btn_grid_samenvoegen_Click"); break;
-                        case "splits": Roep(ontwerp, "btn_grid_splits_Click"); break;
-                        case "vast":
-                            Roep(ontwerp, "vulVast_CheckedChanged", Veld<RadioButton>(ontwerp, "vulVast"));
-                            TreeView boom = Veld<TreeView>(ontwerp, "tree_vulVast");
-                            Console.WriteLine("vaste vullingen in de boom: " + boom.Nodes.Cast<TreeNode>().Sum(n => n.Nodes.Count));
-                            Roep(ontwerp, "btn_draai_Click", Veld<Button>(ontwerp, "btn_draai01"));
-                            break;
-                    }
-                    Console.WriteLine(stap + ": " + Toon(ontwerp));
-                }
+                Console.WriteLine("serie: " + (editor.Ontwerp.Segment.Serie?.Naam ?? "geen") + "; " + Toon(editor.Ontwerp));
+                Stappen(editor.Ontwerp, args.Skip(4).Where(a => !a.EndsWith(".png")));
                 string png = args.FirstOrDefault(a => a.EndsWith(".png"));
                 if (png != null)
                     using (var bmp = new Bitmap(editor.Width, editor.Height))
@@ -64,8 +87,30 @@ namespace Examples
                         bmp.Save(png);
                     }
             }
-            foreach (DhKozijnError fout in sessie.Errors.List())
-                Console.WriteLine("melding " + fout.Status + " (" + fout.Onderdeel + "): " + fout.Omschrijving);
+        }
+
+        static void Stappen(Kozijn2DontwerpControl ontwerp, System.Collections.Generic.IEnumerable<string> stappen)
+        {
+            foreach (string stap in stappen)
+            {
+                string[] s = stap.Split('=');
+                if (s.Length > 1)
+                    Selecteer(ontwerp, s[1].Split('+').Select(int.Parse).ToArray());
+                switch (s[0])
+                {
+                    case "kolom": Roep(ontwerp, "cmenu_grid_plus_splits_kolom_Click"); break;
+                    case "rij": Roep(ontwerp, "cmenu_grid_plus_splits_rij_Click"); break;
+                    case "samen": Roep(ontwerp, "btn_grid_samenvoegen_Click"); break;
+                    case "splits": Roep(ontwerp, "btn_grid_splits_Click"); break;
+                    case "vast":
+                        Roep(ontwerp, "vulVast_CheckedChanged", Veld<RadioButton>(ontwerp, "vulVast"));
+                        TreeView boom = Veld<TreeView>(ontwerp, "tree_vulVast");
+                        Console.WriteLine("vaste vullingen in de boom: " + boom.Nodes.Cast<TreeNode>().Sum(n => n.Nodes.Count));
+                        Roep(ontwerp, "btn_draai_Click", Veld<Button>(ontwerp, "btn_draai01"));
+                        break;
+                }
+                Console.WriteLine(stap + ": " + Toon(ontwerp));
+            }
         }
 
         /// <summary>Selects the grid cells in the viewer, as a click does, and lets the designer take the selection.</summary>

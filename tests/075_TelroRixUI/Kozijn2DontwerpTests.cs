@@ -73,6 +73,16 @@ namespace Dh.Tests.TelroRixUI075
         }
 
         [TestMethod]
+        public void WizardOpentHetOntwerp()
+        {
+            string map = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kozijnwizard" + Guid.NewGuid().ToString("N"));
+            string uit = Voorbeeld.Draai("KozijnOntwerp wizard " + map + " rij=0 ok");
+            StringAssert.Contains(uit, "rij=0: 3x3 ");
+            // the example catalogue lacks the frame's base objects, so saving the frame fails
+            StringAssert.Contains(uit, "wizard Kozijn: Gefaald");
+        }
+
+        [TestMethod]
         public void SamenvoegenEnSplitsenVanGridvlakken()
         {
             using (FormKozijnEditor editor = Editor(3, 1))
