@@ -28,10 +28,18 @@ namespace TelroRix
             var sessie = new DhKozijnAPISessie(gebouwModel);
             DhKozijnSessieFactory.ZetKozijnSessieFunctie(() => sessie);
             sessie.ZetUserInstellingen(gebruiker);
-            sessie.StartSessie(kozijn, false);
-            var glas = new List<DhKozijnInbouwElementPlaat>();
-            sessie.GeefMogelijkGlas(ref glas);
-            return glas.Select(g => g.Naam).ToList();
+            sessie.StartZoekSessie();
+            try
+            {
+                sessie.StartSessie(kozijn, false);
+                var glas = new List<DhKozijnInbouwElementPlaat>();
+                sessie.GeefMogelijkGlas(ref glas);
+                return glas.Select(g => g.Naam).ToList();
+            }
+            finally
+            {
+                sessie.SluitZoekSessie();
+            }
         }
 
         /// <summary>

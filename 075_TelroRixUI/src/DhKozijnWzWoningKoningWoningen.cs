@@ -42,7 +42,7 @@ namespace TelroRixUI
 
 			var gebouwModel = model.GebouwModel;
 			// Marked as a concept model before the test dwelling is built into it.
-			gebouwModel.ModelType = InstantiesModelType.ConceptModel;
+			gebouwModel.ModelType = InstantiesModelType.Stramien;
 
 			var testForm = new FormWoningKoningTest();
 
@@ -108,7 +108,7 @@ namespace TelroRixUI
 					instance,
 					gebouwModel,
 					Zoektocht.Model,
-					LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum.WoonkamerEnKeuken);
+					LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum.FrontBackRoom);
 
 				// Sanitizing after adding layouts writes its extra geometry into rim for display
 				// below.
@@ -142,7 +142,7 @@ namespace TelroRixUI
 			DhInstantiesModel buildingModel,
 			DhModel searchModel)
 		{
-			Assembly segLib = Assembly.Load("DhGebouwmodel.Grid");
+			Assembly segLib = typeof(TestDwellings).Assembly;
 			var types = segLib.GetTypes();
 
 			foreach (var t in types)
