@@ -1,12 +1,12 @@
 using System;
-using System.Linq;
-using System.Windows.Forms;
-using CYMELIA;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using DhGeometrie;
 using TelroRix;
 using TelroRixUI;
+using CYMELIA;
 
 namespace Examples
 {
@@ -32,6 +32,7 @@ namespace Examples
             DhKozijnSessieFactory.Huidig().ZetUserInstellingenValidatie();
             bundel.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
             bundel.PostExecute = (naam, res, arg) => Console.WriteLine(naam + ": " + (res == null ? "geen resultaat" : res.Afloop.ToString()));
+            KozijnHulp.SluitDialogen();
             Console.WriteLine("gestart: " + bundel.Find(args[1])?.Execute());
         }
     }
@@ -47,11 +48,7 @@ namespace Examples
             sessie.GebruikerInstellingen.Rijen = int.Parse(args[4]);
             sessie.Kozijn = new DhKozijn(1, null) { Naam = "voorbeeld", MerkCode = "3" };
             sessie.Kozijn.kozijn_Oprekken(sessie.Kozijn.ActiefSegment.Grid, sessie, double.Parse(args[1]), double.Parse(args[2]), true, true, false);
-            Bedien(f =>
-            {
-                Console.WriteLine("  " + f.Text + ": " + string.Join(" | ", f.Controls.OfType<Control>().Select(c => c is ListBox l ? string.Join(", ", l.Items.Cast<object>()) : c.Text).Where(t => t != "")));
-                f.Close();
-            });
+            SluitDialogen();
             using (var hulp = new FormHulp())
             {
                 hulp.Show();
@@ -70,15 +67,22 @@ namespace Examples
             Console.WriteLine("matrix: " + matrix?.OuterXml);
         }
 
-        /// <summary>Plays the user: each form that opens modally is handed to doe once the program waits for input.</summary>
-        static void Bedien(Action<Form> doe)
+        /// <summary>Plays the user: each form that opens modally is printed and closed once the program waits for input.</summary>
+        internal static void SluitDialogen()
         {
             var gezien = new System.Collections.Generic.HashSet<Form>();
             Application.Idle += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && gezien.Add(f)).ToList())
-                    doe(f);
+                {
+                    Console.WriteLine("  " + f.Text + ": " + string.Join(" | ", f.Controls.OfType<Control>().Select(c => c is ListBox l ? string.Join(", ", l.Items.Cast<object>()) : c.Text).Where(t => t != "")));
+                    f.Close();
+                }
             };
+        }
+    }
+
+    /// <summary>
     /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
     /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
     /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell); after each step the
