@@ -18,4 +18,27 @@ namespace Examples
                 Console.WriteLine("laag " + laag.BuildingLayerNumber + " op " + laag.StoreyLevel + ": " + model.GeefInstantieNaam(laag.LayoutId));
         }
     }
+
+    /// <summary>
+    /// Knooplijnen DAK.txt : the dwelling of Woning from DAK.txt (without loggia) through 123's DhGebouw.VoerUitStramien; per joint line of a roof its
+    /// junction class (125's DhKnooplijnManager) and its length, or where it stops.
+    /// </summary>
+    public static class Knooplijnen
+    {
+        public static void Run(string[] args)
+        {
+            var (model, magazijn) = Woning.Start();
+            var woning = new DhGebouwModel.Grid.GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[0]));
+            try { Console.WriteLine("geometrie: " + DhGebouw.VoerUitStramien(null, woning).Model3D.Count + " elementen"); }
+            catch (Exception e) { e = e.GetBaseException(); Console.WriteLine("gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name); }
+            var im = (DhGebouwModel.DhInstantiesModel)woning.Model.InstantiesModel;
+            foreach (var k in im.GeefInstantieBoomOngesorteerd(woning.ObjectId).Cast<Guid>().Select(im.GeefInstantie).Where(k => k.Klasse == DorviNo.DhDbKlasseEnum.KL))
+            {
+                var knoop = global::Stramien.Gevel.DhKnooplijnManager.GeefKnoopLijn(k);
+                if (knoop is global::Stramien.Gevel.DhKnooplijnDak_Wand || knoop is global::Stramien.Gevel.DhKnooplijnDak_Dak)
+                    Console.WriteLine(k.Naam + ": " + knoop.GetType().Name + ", lengte " + Math.Round(DhGebouwModel.Grid.ConstructionGeometry.GetWorldLine(k).Lengte())
+                        + ", helling " + Math.Round(knoop.HellingGrad, 2) + " (dak " + knoop.HeeftParent + "), knooplijn " + Math.Round(knoop.StramienKnooplijn.Lengte()) + ", " + knoop.Geometrie().Model3D.Count + " elementen");
+            }
+        }
+    }
 }

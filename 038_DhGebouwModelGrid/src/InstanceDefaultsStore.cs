@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using DhDbData;
 using DhDbData.Kluis2;
 using DhDocument;
@@ -82,7 +83,7 @@ namespace DhGebouwModel.Grid
             // a property whose id the dictionary gives to the structure between two classes is that structure
             var typen = mKlasseVanNaam.Values.Distinct().Select(AldeRenDictionary.ObjectType).ToList();
             var opbouw = new HashSet<Guid>(typen.SelectMany(a => typen.Select(b => a.GeefInstantieOpbouwGuid(b.KlasseIndex))));
-            foreach (var veld in Velden(typeof(Property)).Concat(Velden(typeof(StructureItem))).GroupBy(v => v.Value).Select(g => g.First()))
+            foreach (var veld in Velden(typeof(Property)).Concat(Velden(typeof(StructureItem))).GroupBy(v => v.Value).Select(g => g.OrderBy(v => v.Key.DeclaringType != typeof(StructureItem)).First()))
             {
                 string naam = veld.Key.Name;
                 var klassen = mKlasseVanNaam.Where(k => naam.StartsWith(k.Key)).OrderByDescending(k => k.Key.Length).Select(k => k.Value).Take(1).ToList();
@@ -103,6 +104,14 @@ namespace DhGebouwModel.Grid
                 // the items of a class stand on its kind, the part object by which the store searches its properties
                 foreach (var soort in klassen.Select(k => AldeRenDictionary.ObjectType(k).SoortDotVoorEigZoeken))
                     (items.TryGetValue(soort, out var l) ? l : items[soort] = new List<DhItem>()).Add(item);
+            }
+            // the constructions that a joint joins, on its kind (KnoopDak_wand: dak, wand), which 125's DhKnooplijn reads by name
+            foreach (string naam in new[] { "aantal constructies", "bouwdeel soort 1", "bouwdeel soort 2", "bouwdeel soort 3" })
+            {
+                DhItem item = new DhItemEigenschap(Guid.NewGuid()) { Naam = naam, WaardeType = naam[0] == 'a' ? eItemWaardeType.DhInt : eItemWaardeType.DhString };
+                model.GeefItemContainer(DhDbKlasseEnum.KL).Items.Add(item);
+                item.WijzigStatus = eWijzigStatus.DhNieuw;
+                items[DhDbKlasseEnum.KLSO].Add(item);
             }
             return items;
         }
@@ -146,6 +155,11 @@ namespace DhGebouwModel.Grid
                                 i.Waarde = standaard;
                             }
                         }
+                    string[] soorten = klasse == DhDbKlasseEnum.KLSO ? Regex.Split(o.Naam.Substring(5), "_|(?<=.)(?=[A-Z])") : new string[0];
+                    for (int n = 0; n < soorten.Length; n++)
+                        o.Items["bouwdeel soort " + (n + 1)].Waarde = soorten[n].ToLower();
+                    if (klasse == DhDbKlasseEnum.KLSO)
+                        o.Items["aantal constructies"].Waarde = soorten.Length;
                 }
             }
             // every combination of a building object with the part objects of its class is valid

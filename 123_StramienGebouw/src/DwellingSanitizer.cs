@@ -885,7 +885,7 @@ namespace Stramien.Gebouw
         DhInstantie Instance = buildingModel.GeefInstantie(dwellingGuid);
         // Wall-to-frame joints are skipped here; openings get their joints from
         // UpdateWindowInsertions.
-        if (Instance.Klasse == DhDbKlasseEnum.DhsKNoL
+        if (Instance.Klasse == DhDbKlasseEnum.KL
             && !Instance.GeefDeelObjectIds().Contains(KNSO.KnoopWandKozijn)
             )
         {

@@ -2119,6 +2119,8 @@ namespace DhGeometrie
 					return ("dwarsdoorsnede");
 				case SnedeType.Plattegrond:
 					return ("plattegrond");
+				case SnedeType.SNEDE_BUIZEN:
+					return ("buizen");
 
 				default:
 					throw(new DhException("Ongeldig snedetype"));
