@@ -29,6 +29,7 @@ namespace Examples
         {
             var (model, magazijn) = Woning.Start();
             var woning = new DhGebouwModel.Grid.GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[0]));
+            if (woning == null) { Console.WriteLine("geen woning"); return; }
             try { Console.WriteLine("geometrie: " + DhGebouw.VoerUitStramien(null, woning).Model3D.Count + " elementen"); }
             catch (Exception e) { e = e.GetBaseException(); Console.WriteLine("gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name); }
             var im = (DhGebouwModel.DhInstantiesModel)woning.Model.InstantiesModel;
