@@ -10,7 +10,7 @@ namespace DhGeometrieBewerkingen
     /// op elkaar aansluiten (zelfde definitie, hoogte, spiegeling en laag) worden één plaatsing met één
     /// polylijn; een wand die daarvoor omgedraaid wordt, verschuift zo dat zijn band op dezelfde plek blijft.
     /// </summary>
-    public static class DhGeKnoopOplosser
+    public static partial class DhGeKnoopOplosser
     {
         /// <param name="Geometrie">De geometrie met de wanden in Model3D.</param>
         /// <param name="Kopie">Werk op een kopie; anders wordt Geometrie zelf aangepast.</param>

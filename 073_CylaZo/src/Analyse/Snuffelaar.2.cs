@@ -287,8 +287,8 @@ namespace CylaZo.Analyse
 
             DateTime discardKoppelingenStart = DateTime.Now;
 
-            Log(new[] { "", "Gebruikte dhg's:" }.Concat(koppelingen.Select(x => x.Gebouwdeel.ConstructieTypeCode).OrderBy(x => x)));
-            Log(new[] { "", "Gevonden koppelingen:" }.Concat(koppelingen.Select(x => $"{x.Naam} ({x.Type}) {x.Gebouwdeel.ConstructieTypeCode} {x.Gebouwdeel.Naam} {x.Gebouwdeel.ConstructieBeschrijving}")));
+            Log(new[] { "", "Gebruikte dhg's:" }.Concat(koppelingen.Select(x => x.Gebouwdeel.StramienConstructie).OrderBy(x => x)));
+            Log(new[] { "", "Gevonden koppelingen:" }.Concat(koppelingen.Select(x => $"{x.Naam} ({x.Type}) {x.Gebouwdeel.StramienConstructie} {x.Gebouwdeel.Naam} {x.Gebouwdeel.BeschrijvendeTekst}")));
 
             DateTime maakKoppelingenStart = DateTime.Now;
 
@@ -684,7 +684,7 @@ namespace CylaZo.Analyse
                                     }
 
                                     //Let op, gesloopte kozijnen zitten ook in de lijst. Teveel werk om die eruit te filteren.
-                                    foreach (var kozijnje in kozijnen.Where(x => x.GebouwdeelType == DhGebouwdeelType.GevelGebouwdeel || x.GebouwdeelType == DhGebouwdeelType.DakGebouwdeel).ToList())
+                                    foreach (var kozijnje in kozijnen.ToList())
                                     {
 
                                         var kozijnSegment = kozijnje.Polygoon.Segmenten[0];
@@ -918,7 +918,7 @@ namespace CylaZo.Analyse
                                     // Because this runs over the whole canvas, earlier faces of
                                     // the same instance also lose any overlap with this frame.
                                     var zonderOpening = DhGeExtensies.FromList<DhGeOppervlak, DhGeOppervlakken>(new DhGeOppervlakken(),
-                                        canvas.Buitenkant.Oppervlakken.SelectMany(vlak => vlak.Disjuncteer(DhGeArceringSoort.Geen,
+                                        canvas.Buitenkant.Oppervlakken.SelectMany(vlak => DhGeOppervlak.BepaalVerschil(vlak, 
                                             DhGeExtensies.FromList<DhGeOppervlak, DhGeOppervlakken>(new DhGeOppervlakken(), new List<DhGeOppervlak> { kozijn.opening })).OfType<DhGeOppervlak>()));
                                     canvas.Buitenkant.Oppervlakken.Clear();
                                     canvas.Buitenkant.Oppervlakken.AddRange(zonderOpening);
@@ -1191,7 +1191,7 @@ namespace CylaZo.Analyse
                         // part type code equals this placement's warehouse type. When there is
                         // none, all unmapped couplings are used, and with no unmapped couplings at
                         // all the distance stays 0.
-                        var prioriteitKoppelingen = onMappedKoppelingen.Where(x => x.Gebouwdeel.ConstructieTypeCode == plaatsing.WarehouseType.ToString()).ToList();
+                        var prioriteitKoppelingen = onMappedKoppelingen.Where(x => x.Gebouwdeel.StramienConstructie == plaatsing.Code).ToList();
 
                         if (!prioriteitKoppelingen.Any())
                         {
@@ -1209,7 +1209,7 @@ namespace CylaZo.Analyse
                             // The distance is the 3D straight-line distance including reference
                             // heights, rounded to 2 decimals, and is stored as "lengte tot
                             // opwekking".
-                            hoogte = Math.Round(prioriteitKoppelingen.Select(x => x.Gebouwdeel.GetCanvasPositie()).Select(x => x.Punt + new DhGePunt(0, 0, x.HoogteInfo == null ? 0 : x.HoogteInfo.ReferentieHoogte)).Select(x => (toestelPositie - x).Lengte()).ToList().Min(), 2);
+                            hoogte = Math.Round(prioriteitKoppelingen.Select(x => x.Plaatsingen.First()).Select(x => x.Punt + new DhGePunt(0, 0, x.HoogteInfo == null ? 0 : x.HoogteInfo.ReferentieHoogte)).Select(x => (toestelPositie - x).Afstand()).ToList().Min(), 2);
                         }
 
 
@@ -1570,7 +1570,7 @@ namespace CylaZo.Analyse
                 }).ToList().Select(x => new
                 {
                     x.koppeling,
-                    vlakken = x.vlakken.SelectMany(vlak => vlak.Disjuncteer(DhGeArceringSoort.Geen, DhGeExtensies.FromList<DhGeOppervlak, DhGeOppervlakken>(new DhGeOppervlakken(),
+                    vlakken = x.vlakken.SelectMany(vlak => DhGeOppervlak.BepaalVerschil(vlak, DhGeExtensies.FromList<DhGeOppervlak, DhGeOppervlakken>(new DhGeOppervlakken(),
                         zijVlakkenLinkerBuurman.Linkerzijvlakken.Concat(zijVlakkenLinkerBuurman.Rechterzijvlakken).Select(y =>
                         {
                             var translatie = new DhGeTransformatie();
@@ -1595,7 +1595,7 @@ namespace CylaZo.Analyse
                 rechterZijvlakken = rechterZijvlakken.Select(x => new
                 {
                     x.koppeling,
-                    vlakken = x.vlakken.SelectMany(vlak => vlak.Disjuncteer(DhGeArceringSoort.Geen, DhGeExtensies.FromList<DhGeOppervlak, DhGeOppervlakken>(new DhGeOppervlakken(),
+                    vlakken = x.vlakken.SelectMany(vlak => DhGeOppervlak.BepaalVerschil(vlak, DhGeExtensies.FromList<DhGeOppervlak, DhGeOppervlakken>(new DhGeOppervlakken(),
                         zijVlakkenRechterBuurman.Linkerzijvlakken.Concat(zijVlakkenRechterBuurman.Rechterzijvlakken).Select(y =>
                         {
                             var translatie = new DhGeTransformatie();
@@ -1619,7 +1619,7 @@ namespace CylaZo.Analyse
                     var nieuweZijVlakVormer = new Koppeling(zijvlak.koppeling.Naam,
                         zijvlak.koppeling.Gebouwdeel, "", zijvlak.koppeling.Instantie,
                         zijvlak.koppeling.IsVerblijfsgebied, zijvlak.koppeling.Type,
-                        zijvlak.vlakken.Select(x => (DhGeModelPlaatsing)new DhGe2DVlakvormigePlaatsing(x)).ToList());
+                        zijvlak.vlakken.Select(x => (DhGeModelPlaatsing)new DhGe2DVlakvormigePlaatsing("", x)).ToList());
 
                     koppelingen.Add(nieuweZijVlakVormer);
 

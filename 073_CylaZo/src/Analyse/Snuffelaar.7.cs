@@ -72,6 +72,7 @@ namespace CylaZo.Analyse
             public DhGePolygoon Polygoon { get; }
             public double Onder { get; }
             public double Boven { get; }
+            public string Konstruktie { get; set; }
 
             public Ruimte(DhInstantie instantie, DhGePolygoon polygoon, double onder, double boven) {
                 this.Instantie = instantie;

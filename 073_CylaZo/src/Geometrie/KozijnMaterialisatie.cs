@@ -196,9 +196,9 @@ namespace CylaZo.Geometrie
             foreach (var element in geometrie.ModelDefinities.SelectMany(definitie => definitie.Elementen))
             {
                 var tekenStijlDefinitie = (geometrie.AfbeeldDefinities[element.StijlDefObjectId] as DhGeAfbeeldstijlDefinitie)
-                        ?.ZoekTekenStijlDef(element.AfbeeldInfo, new DhGeInvalshoek(DimensieType.Pseudo3D, Kijkwijze.Aanzicht)
+                        ?.ZoekTekenStijlDef(element.AfbeeldInfo, new DhGeInvalshoek(DimensieType.Dimensie3D, Kijkwijze.Aanzicht)
                         {
-                            GebruikerSmaak = GebruikerSmaakType.Aangepast
+                            GebruikerSmaak = GebruikerSmaakType.Presentatie
                         });
                 if (tekenStijlDefinitie?.TekenStijl != null)
                 {

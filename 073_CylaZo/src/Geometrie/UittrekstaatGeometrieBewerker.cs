@@ -25,11 +25,11 @@ namespace CylaZo.Geometrie
             DhGeModelPlaatsingInfo.PlaatsingInfoBijhouden = true;
             var uitvoerGeometrie = invoerGeometrie.Copy() as DhGeGeometrie;
 
-            var uitvoerModel = new DhGe3DModel(DhGe3DModelType.DdStramienelement) { Parent = uitvoerGeometrie.Model3D.Parent };
+            var uitvoerModel = new DhGe3DModel(DhGe3DModelType.ModelType3D) { Parent = uitvoerGeometrie.Model3D.Parent };
             var invoerModel = uitvoerGeometrie.Model3D;
             SplitsGroepen(invoerModel, uitvoerModel);
 
-            var dupliceerUitvoerModel = new DhGe3DModel(DhGe3DModelType.DdStramienelement) { Parent = uitvoerGeometrie.Model3D.Parent };
+            var dupliceerUitvoerModel = new DhGe3DModel(DhGe3DModelType.ModelType3D) { Parent = uitvoerGeometrie.Model3D.Parent };
             // The output of the split step is the input of the opening step, so this order must be
             // kept.
             var dupliceerInvoerModel = uitvoerModel;
@@ -109,7 +109,7 @@ namespace CylaZo.Geometrie
                             // An element is kept only if its display model has a solid made of a
                             // single primitive that is not an extrusion of length zero. A failing
                             // conversion is logged and the element dropped.
-                            subModel = DhGeometrieBewerkingen.DhGe3DModelBewerkingen.GeefAfbeeldModel(subModel, true, true) as DhGe3DModel;
+                            subModel = DhGeometrieBewerkingen.DhGe3DModelBewerkingen.GeefAfbeeldModel(subModel, true, true, false) as DhGe3DModel;
                         }
                         catch (Exception e)
                         {
@@ -161,7 +161,7 @@ namespace CylaZo.Geometrie
                    a.isGat.Punt.z,
                    a.geconverteerd)).ToList();
 
-            var geconverteerdeGatenDefinities = new DhGe3DModel(DhGe3DModelType.DdStramienelement) { Parent = modelDefinities.Parent };
+            var geconverteerdeGatenDefinities = new DhGe3DModel(DhGe3DModelType.ModelType3D) { Parent = modelDefinities.Parent };
             // Opening definitions are converted into a separate model so that they can be added to
             // the same list.
             DhGeometrieBewerkingen.DhGeKnoopOplosser.ConverteerDhGatDefinities(invoer, geconverteerdeGatenDefinities);

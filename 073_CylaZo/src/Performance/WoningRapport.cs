@@ -141,7 +141,7 @@ namespace CylaZo.Performance
                             for (int i = 0; i < geometrie.Snedes.Count(); i++)
                             {
                                 var bitmap = DataExtractor.Bepaal2DModel(geometrie.Snedes[i], geometrie, null, 200, 200, 5, 
-                                    GebruikerSmaakType.DefaultWerkscherm, Color.Black, ElementFilters.HulpAlleen | ElementFilters.OnzichtbaarAlleen, false, true, null);
+                                    GebruikerSmaakType.Technisch, Color.Black, ElementFilters.Alle, false, true, null);
 
                                 // Images are named per building part and section index, so two
                                 // parts with the same name overwrite each other's images.

@@ -200,7 +200,7 @@ namespace CylaZo.Geometrie.Pijplijn
 
                 // Objects are not renumbered for the perimeter viewpoint. All other viewpoints
                 // renumber, so each one gets fresh ObjectIds.
-                afbeeldGeometrie.Model3D = geom.Model3D.GeefAfbeeldModel(pHernummerObjecten: !isPerimetersInvalshoek, pCompact: false, pResolvePrimitiefMassief: true) as DhGe3DModel;
+                afbeeldGeometrie.Model3D = geom.Model3D.GeefAfbeeldModel() as DhGe3DModel;
                 if (isPerimetersInvalshoek)
                 {
                     // The perimeter viewpoint keeps only extrusions and returns early. It gets no
@@ -237,18 +237,14 @@ namespace CylaZo.Geometrie.Pijplijn
             // sections as well.
             MaakAfbeeldSnedes(verzoek.GeometrieType, verzoek.WoningInstantie.Definitie.StandaardLettertype, tekeningen, afbeeldGeometrie, verzoek.Invalshoek);
 
-            afbeeldGeometrie = SessieManager.Versimpelaar.VersimpelGeometrie(afbeeldGeometrie: afbeeldGeometrie,
-                                                                             invalshoekNaam: verzoek.Invalshoek,
-                                                                             anoniemeBlokkenTekenen: true,
-                                                                             plafondGeometrieTekenen: true,
-                                                                             bijplaatsingenOverplaatsPunten: true);
+            afbeeldGeometrie = SessieManager.Versimpelaar.VersimpelGeometrie(afbeeldGeometrie, verzoek.Invalshoek, true);
 
             // Verborgen elementen mogen niet getekend worden
             foreach (var sneedOfModel in afbeeldGeometrie.Snedes.Cast<DhGeElementen>().Append(afbeeldGeometrie.Model3D))
             {
                 foreach (var element in sneedOfModel.ToList())
                 {
-                    if (element.WeergaveStatus == WeergaveStatusType.Verberg)
+                    if (!element.IsZichtbaar(sneedOfModel, false))
                     {
                         sneedOfModel.Remove(element);
                     }
@@ -329,7 +325,7 @@ namespace CylaZo.Geometrie.Pijplijn
         {
             var cadCodes = geom.ModelDefinities.SelectMany((definitie) => definitie.Elementen.OfType<DhGeModelPlaatsing>())
                                .Concat(geom.Model3D.OfType<DhGeModelPlaatsing>()).ToList().Select((plaatsing) => plaatsing.Code).Distinct().ToList();
-            afbeeldGeometrie.Parameters.Add(new DhGeParameter("Gebruikte CADcodes", eItemWaardeType.StringList, cadCodes));
+            afbeeldGeometrie.Parameters.Add(new DhGeParameter("Gebruikte CADcodes", eItemWaardeType.DhString, string.Join(";", cadCodes)));
         }
 
         private void MaakAfbeeldSnedes(GeometrieType geometrieType, string standaardLettertype, List<Tuple<string, DhGeGeometrie>> tekeningen, DhGeGeometrie afbeeldGeometrie, string invalshoekNaam)

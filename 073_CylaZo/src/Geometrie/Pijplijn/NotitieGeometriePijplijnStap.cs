@@ -127,7 +127,7 @@ namespace CylaZo.Geometrie.Pijplijn
         private static void Voeg3DSmarkpuntenToe(Mesh mesh, DhGeGeometrie notitieGeometrie)
         {
             var meshPuntenSnede =
-                new DhGe3DModel(DhGe3DModelType.Snede)
+                new DhGe3DModel(DhGe3DModelType.ModelType3D)
                 {
                     Parent = mesh.Geometrie.Model3D.Parent
                 };

@@ -37,7 +37,7 @@ namespace CylaZo.Geometrie.Pijplijn
             // as is.
             var perimeterGeometrie = geometrie.Copy() as DhGeGeometrie;
             var perimetersSnede =
-               new DhGe3DModel(DhGe3DModelType.Snede)
+               new DhGe3DModel(DhGe3DModelType.ModelType3D)
                {
                    Parent = perimeterGeometrie.Model3D.Parent
                };

@@ -63,7 +63,7 @@ namespace CylaZo.Geometrie.Vervangers
 			geometrie.Model3D = geometrie.Model3D.GeefAfbeeldModel() as DhGe3DModel;
 			geometrie.Model3D.MaakElementenOnafhankelijk();
 			DhGeModelPlaatsingInfo.PlaatsingInfoBijhouden = false;
-			var invalshoek = new DhGeInvalshoek(DimensieType.Dim180Graden);
+			var invalshoek = new DhGeInvalshoek(DimensieType.Dimensie3D);
 			// A supplied override geometry is taken as complete, so display definitions are only
 			// derived for geometry read from the new component.
 			if (vervanging.GeometrieOverride == null)
