@@ -4,31 +4,32 @@ using TelroRix;
 namespace TelroRixUI
 {
     /// <summary>
-    /// Toont de actieve serie van de kozijnsessie: naam, fabrikant en wat zij aan profielen en
-    /// vullingen kent.
+    /// Toont de gegevens van de actieve serie van de kozijn sessie.
     /// </summary>
     public class FormSerieInfo : Form
     {
+        private readonly TextBox mInfo = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
+
         public FormSerieInfo()
         {
             this.Text = "Serie informatie";
             this.Width = 400;
             this.Height = 300;
+            this.Controls.Add(mInfo);
             DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
             DhKozijnSerie serie = sessie.ActieveSerie;
-            this.Controls.Add(new TextBox
+            mInfo.Lines = serie == null ? new[] { "Er is geen actieve serie." } : new[]
             {
-                Dock = DockStyle.Fill,
-                Multiline = true,
-                ReadOnly = true,
-                Text = serie == null ? "Geen serie gekozen." : string.Join("\r\n",
-                    "Serie: " + serie.Naam,
-                    "Fabrikant: " + sessie.ActieveFabrikant,
-                    "Kozijnprofielen: " + serie.Kozijnprofielen.Count,
-                    "Vaste vullingen: " + serie.VullingVast.Count,
-                    "Ramen: " + serie.VullingVleugelRaam.Count,
-                    "Deuren: " + serie.VullingVleugelDeur.Count)
-            });
+                "Serie: " + serie.Naam,
+                "Merk: " + serie.InfoMerk.Record.Waarde,
+                "Grondstof: " + serie.KenmerkendeGrondstof,
+                "Laag: " + serie.Laag,
+                "U-waarde: " + serie.Uwaarde,
+                "Kozijnprofielen: " + serie.Kozijnprofielen.Count,
+                "Vleugelprofielen: " + serie.VleugelDraaiProfielen.Count,
+                "Beglazingsystemen: " + serie.BeglazingsystemenVast.Count,
+                "Licentie: " + (sessie.SerieLicentie.HeeftLicentie(serie) ? "ja" : "nee"),
+            };
         }
     }
 }
