@@ -186,7 +186,7 @@ namespace Examples
             }
         }
 
-        /// <summary>Selects the grid cells in the viewer, as a click does, and lets the designer take the selection.</summary>
+        /// <summary>Selects the grid cells in the viewer and raises its selection event, as a click does.</summary>
         static void Selecteer(Kozijn2DontwerpControl ontwerp, int[] cellen)
         {
             var ids = new DhGeObjectIds();
@@ -194,7 +194,7 @@ namespace Examples
                 ids.Add(ontwerp.Segment.Grid.Vlakken[c].TekenVlak.KoppelId);
             var viewer = Veld<Dh2DViewer.Dh2DViewer>(ontwerp, "dh2DViewer1");
             viewer.Selectie = ids;
-            Roep(ontwerp, "dh2DViewer1_SelectieVeranderd", viewer, new FenleRex.SelectieVeranderdEventArgs(ids));
+            typeof(Dh2DViewer.Dh2DViewer).GetMethod("gdictrlAanzicht_SelectieVeranderd", Prive).Invoke(viewer, new object[] { viewer, new FenleRex.SelectieVeranderdEventArgs(ids) });
         }
 
         static T Veld<T>(object o, string naam) => (T)o.GetType().GetField(naam, Prive).GetValue(o);

@@ -21,6 +21,9 @@ namespace TelroRixUI
         public Kozijn2DontwerpControl()
         {
             InitializeComponent();
+            dh2DViewer1.SelectieVeranderend += dh2DViewer1_SelectieVeranderend;
+            dh2DViewer1.SelectieVeranderd += dh2DViewer1_SelectieVeranderd;
+            serieKeuzeControl1.SelectedItemChanged += serieKeuzeControl1_SelectedItemChanged;
         }
 
         public event KozijnGewijzigdDelegate KozijnGewijzigd;

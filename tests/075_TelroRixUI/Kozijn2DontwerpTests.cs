@@ -34,14 +34,15 @@ namespace Dh.Tests.TelroRixUI075
         static void Roep(Kozijn2DontwerpControl o, string handler, object sender = null, object e = null) =>
             typeof(Kozijn2DontwerpControl).GetMethod(handler, Prive | BindingFlags.Public).Invoke(o, new[] { sender ?? o, e ?? EventArgs.Empty });
 
-        /// <summary>Selects grid cells in the viewer as a click does.</summary>
+        /// <summary>Selects grid cells in the viewer and raises its selection event, as a click does.</summary>
         static void Selecteer(Kozijn2DontwerpControl o, params int[] cellen)
         {
             var ids = new DhGeObjectIds();
             foreach (int c in cellen)
                 ids.Add(o.Segment.Grid.Vlakken[c].TekenVlak.KoppelId);
-            Veld<Dh2DViewer.Dh2DViewer>(o, "dh2DViewer1").Selectie = ids;
-            Roep(o, "dh2DViewer1_SelectieVeranderd", null, new FenleRex.SelectieVeranderdEventArgs(ids));
+            var viewer = Veld<Dh2DViewer.Dh2DViewer>(o, "dh2DViewer1");
+            viewer.Selectie = ids;
+            typeof(Dh2DViewer.Dh2DViewer).GetMethod("gdictrlAanzicht_SelectieVeranderd", Prive).Invoke(viewer, new object[] { viewer, new FenleRex.SelectieVeranderdEventArgs(ids) });
         }
 
         static string Cellen(DhKozijnGrid grid) => Cellen(grid.Vlakken);
