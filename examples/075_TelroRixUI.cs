@@ -29,6 +29,7 @@ namespace Examples
             DhKozijnSessieFactory.Huidig().ZetUserInstellingenValidatie();
             bundel.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
             bundel.PostExecute = (naam, res, arg) => Console.WriteLine(naam + ": " + (res == null ? "geen resultaat" : res.Afloop.ToString()));
+            KozijnHulp.SluitDialogen();
             Console.WriteLine("gestart: " + bundel.Find(args[1])?.Execute());
         }
     }
@@ -44,11 +45,7 @@ namespace Examples
             sessie.GebruikerInstellingen.Rijen = int.Parse(args[4]);
             sessie.Kozijn = new DhKozijn(1, null) { Naam = "voorbeeld", MerkCode = "3" };
             sessie.Kozijn.kozijn_Oprekken(sessie.Kozijn.ActiefSegment.Grid, sessie, double.Parse(args[1]), double.Parse(args[2]), true, true, false);
-            Bedien(f =>
-            {
-                Console.WriteLine("  " + f.Text + ": " + string.Join(" | ", f.Controls.OfType<Control>().Select(c => c is ListBox l ? string.Join(", ", l.Items.Cast<object>()) : c.Text).Where(t => t != "")));
-                f.Close();
-            });
+            SluitDialogen();
             using (var hulp = new FormHulp())
             {
                 hulp.Show();
@@ -67,14 +64,17 @@ namespace Examples
             Console.WriteLine("matrix: " + matrix?.OuterXml);
         }
 
-        /// <summary>Plays the user: each form that opens modally is handed to doe once the program waits for input.</summary>
-        static void Bedien(Action<Form> doe)
+        /// <summary>Plays the user: each form that opens modally is printed and closed once the program waits for input.</summary>
+        internal static void SluitDialogen()
         {
             var gezien = new System.Collections.Generic.HashSet<Form>();
             Application.Idle += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && gezien.Add(f)).ToList())
-                    doe(f);
+                {
+                    Console.WriteLine("  " + f.Text + ": " + string.Join(" | ", f.Controls.OfType<Control>().Select(c => c is ListBox l ? string.Join(", ", l.Items.Cast<object>()) : c.Text).Where(t => t != "")));
+                    f.Close();
+                }
             };
         }
     }
