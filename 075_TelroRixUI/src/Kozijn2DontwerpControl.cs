@@ -2,18 +2,12 @@ using DBBCommonUI;
 using DhBerichtenService;
 using DhGeometrie;
 using TelroRix;
-using TelroRixUI.Tools.Kozijn2D.Dh2DControls;
-using TelroRixUI.Tools.Opdrachten;
-using TelroRixUI.Tools.Opdrachten.Dialoog;
-using TelroRixUI.Tools.Profiel.Dh2D;
-using TelroRixUI.Tools.Stramien;
 using FenleRex;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static TelroRix.DhKozijnHoek;
 
 namespace TelroRixUI
 {
@@ -544,7 +538,7 @@ namespace TelroRixUI
             // A button Tag is either a bare direction, with no split so punt stays 1, or a
             // (direction, split count) tuple.
             int punt = 1;
-            DhKozijnVullingDraaiRichtingEnum richting = DhKozijnVullingDraaiRichtingEnum.Geen;
+            DhKozijnVullingDraaiRichtingEnum richting = DhKozijnVullingDraaiRichtingEnum.NietVanToepassing;
             DBBIconButton ddl = sender as DBBIconButton;
             if (ddl.Tag is DhKozijnVullingDraaiRichtingEnum)
             {
@@ -574,7 +568,7 @@ namespace TelroRixUI
                     // This changes the item that lives in the tree itself. With punt 3 it gets
                     // Verdeling 3x1; with punt 1 any earlier division is cleared. Glazing bars are
                     // always reset.
-                    def.Verdeling = punt > 1 ? new DhKozijnSize(punt, 1) : null;
+                    def.Verdeling = punt > 1 ? new FrameSize(punt, 1) : null;
                     def.GlasRoedes = System.Drawing.Size.Empty;
                 }
             }
@@ -634,11 +628,11 @@ namespace TelroRixUI
         }
         private void cmenu_grid_plus_splits_kolom_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.VerticaalSplits);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsVertikaal);
         }
         private void cmenu_grid_plus_splits_rij_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.HorizontaalSplits);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsHorizontaal);
         }
         #endregion
     }
