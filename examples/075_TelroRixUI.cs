@@ -1,0 +1,221 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DhGeometrie;
+using TelroRix;
+using TelroRixUI;
+using CYMELIA;
+
+namespace Examples
+{
+    /// <summary>
+    /// KozijnWizard lijst             : the frame wizards that 003's DhWzBundel finds in the DhWz*.dll files beside the program, with DebugOpties.
+    /// KozijnWizard start NAAM        : runs the wizard NAAM through the bundel on a new building controller (no project open, no catalogue)
+    ///                                  and prints how it ended.
+    /// KozijnHulp MAP B H K R TOOL... : the frame session on a new store in MAP (as Kozijn sessie), a frame of B x H with K columns and R rows,
+    ///                                  the help tools form (FormHulp) with the tools it lists, each TOOL run through its button; the forms and
+    ///                                  messages it opens are printed and closed; then the session's messages and the frame's matrix.
+    /// </summary>
+    public static class KozijnWizard
+    {
+        public static void Run(string[] args)
+        {
+            DhKozijnWzKern.DebugOpties = true;
+            DhWzBundel bundel = DhWzBundel.Create(System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll"));
+            if (args[0] == "lijst")
+            {
+                Console.WriteLine(string.Join(Environment.NewLine, bundel.Namen));
+                return;
+            }
+            DhKozijnSessieFactory.Huidig().ZetUserInstellingenValidatie();
+            bundel.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
+            bundel.PostExecute = (naam, res, arg) => Console.WriteLine(naam + ": " + (res == null ? "geen resultaat" : res.Afloop.ToString()));
+            KozijnHulp.SluitDialogen();
+            Console.WriteLine("gestart: " + bundel.Find(args[1])?.Execute());
+        }
+    }
+
+    public static class KozijnHulp
+    {
+        public static void Run(string[] args)
+        {
+            DhKozijnWzKern.DebugOpties = true;
+            Kozijn.Run(new[] { "sessie", args[0] });
+            DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
+            sessie.GebruikerInstellingen.Kolommen = int.Parse(args[3]);
+            sessie.GebruikerInstellingen.Rijen = int.Parse(args[4]);
+            sessie.Kozijn = new DhKozijn(1, null) { Naam = "voorbeeld", MerkCode = "3" };
+            sessie.Kozijn.kozijn_Oprekken(sessie.Kozijn.ActiefSegment.Grid, sessie, double.Parse(args[1]), double.Parse(args[2]), true, true, false);
+            SluitDialogen();
+            using (var hulp = new FormHulp())
+            {
+                hulp.Show();
+                ListBox lijst = hulp.Controls.OfType<ListBox>().Single();
+                Console.WriteLine("tools: " + string.Join(", ", lijst.Items.Cast<string>()));
+                foreach (string tool in args.Skip(5))
+                {
+                    Console.WriteLine(tool + ":");
+                    lijst.SelectedItem = tool;
+                    hulp.Controls.OfType<Button>().Single().PerformClick();
+                }
+            }
+            foreach (DhKozijnError fout in sessie.Errors.List())
+                Console.WriteLine("melding " + fout.Status + ": " + fout.Omschrijving);
+            System.Xml.XmlDocument matrix = sessie.Kozijn.XmlMatrixWrite();
+            Console.WriteLine("matrix: " + matrix?.OuterXml);
+        }
+
+        /// <summary>Plays the user: each form that opens modally is printed and closed once the program waits for input.</summary>
+        internal static void SluitDialogen()
+        {
+            var gezien = new System.Collections.Generic.HashSet<Form>();
+            Application.Idle += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && gezien.Add(f)).ToList())
+                {
+                    Console.WriteLine("  " + f.Text + ": " + string.Join(" | ", f.Controls.OfType<Control>().Select(c => c is ListBox l ? string.Join(", ", l.Items.Cast<object>()) : c.Text).Where(t => t != "")));
+                    f.Close();
+                }
+            };
+        }
+    }
+
+    /// <summary>
+    /// KozijnOntwerp wizard MAP STAP... ok|annuleren: on a new example catalogue in MAP, the same steps in the editor that the "Kozijn"
+    /// wizard opens (DhApp's Wizards menu), then OK (the frame saved as an instance) or Annuleren.
+    /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
+    /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
+    /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell); after each step the
+    /// cells, the fillings and the measure panel; a PNG path saves the window.
+    /// </summary>
+    public static class KozijnOntwerp
+    {
+        const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public static void Run(string[] args)
+        {
+            DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
+            sessie.ZetUserInstellingenValidatie();
+            sessie.SerieLicentie = DhKozijnSerieLicentie.Lees();
+            if (args[0] == "wizard")
+                Wizard(sessie, System.IO.Path.GetFullPath(args[1]), args.Skip(2).ToArray());
+            else
+                Ontwerp(sessie, args);
+            foreach (DhKozijnError fout in sessie.Errors.List())
+                Console.WriteLine("melding " + fout.Status + " (" + fout.Onderdeel + "): " + fout.Omschrijving);
+        }
+
+        /// <summary>The "Kozijn" wizard as DhApp's Wizards menu starts it; once its editor shows, the steps run and the last one
+        /// (ok or annuleren) closes it.</summary>
+        static void Wizard(DhKozijnSessie sessie, string map, string[] stappen)
+        {
+            DorviNo.DhDbFiler.SupportDirPad = System.IO.Directory.CreateDirectory(map).FullName;
+            // with the building part the series search asks for, as example Kozijn sessie makes it
+            Cymelia.MaakCatalogus(map, new[] { "kozijn:buitenkozijn" }, Nieuw =>
+            {
+                var serie = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "kozijnserie", Guid.Empty);
+                foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "95b22055-1b43-4856-b9c8-647bf47d56f3"), (DorviNo.DhDbKlasseEnum.BDKM, "e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"),
+                    (DorviNo.DhDbKlasseEnum.BDMS, null), (DorviNo.DhDbKlasseEnum.BDOPB, null), (DorviNo.DhDbKlasseEnum.BDPA, null) })
+                    serie.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijnserie " + dot, id == null ? Guid.Empty : new Guid(id)));
+            });
+            CYMELIA.Zoektocht.Initieer(map, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            sessie.StartZoekSessie();
+            CYMELIA.DhWzBundel bundel = CYMELIA.DhWzBundel.Create(System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll"));
+            bundel.PostExecute = (naam, res, arg) => Console.WriteLine("wizard " + naam + ": " + (res == null ? "geen resultaat" : res.Afloop + (res.Target == null ? "" : ", kozijn " + res.Target.Naam)));
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                FormKozijnEditor editor = Application.OpenForms.OfType<FormKozijnEditor>().FirstOrDefault();
+                if (editor == null) return;
+                timer.Stop();
+                Console.WriteLine("editor: " + Toon(editor.Ontwerp));
+                Stappen(editor.Ontwerp, stappen.Take(stappen.Length - 1));
+                editor.DialogResult = stappen.Last() == "ok" ? DialogResult.OK : DialogResult.Cancel;
+            };
+            timer.Start();
+            bundel.WizardLaders.First(l => l.Naam == "Kozijn").Execute();
+        }
+
+        static void Ontwerp(DhKozijnSessie sessie, string[] args)
+        {
+            sessie.GebruikerInstellingen.Kolommen = int.Parse(args[2]);
+            sessie.GebruikerInstellingen.Rijen = int.Parse(args[3]);
+            sessie.Kozijn = new DhKozijn(1, null);
+            sessie.Kozijn.kozijn_Oprekken(sessie.Kozijn.ActiefSegment.Grid, sessie, double.Parse(args[0]), double.Parse(args[1]), true, true, false);
+            using (var editor = new FormKozijnEditor())
+            {
+                editor.Show();
+                Application.DoEvents();
+                Console.WriteLine("serie: " + (editor.Ontwerp.Segment.Serie?.Naam ?? "geen") + "; " + Toon(editor.Ontwerp));
+                Stappen(editor.Ontwerp, args.Skip(4).Where(a => !a.EndsWith(".png")));
+                string png = args.FirstOrDefault(a => a.EndsWith(".png"));
+                if (png != null)
+                    using (var bmp = new Bitmap(editor.Width, editor.Height))
+                    {
+                        Application.DoEvents();
+                        using (Graphics g = Graphics.FromImage(bmp))
+                            g.CopyFromScreen(editor.Location, Point.Empty, bmp.Size);
+                        bmp.Save(png);
+                    }
+            }
+        }
+
+        static void Stappen(Kozijn2DontwerpControl ontwerp, System.Collections.Generic.IEnumerable<string> stappen)
+        {
+            foreach (string stap in stappen)
+            {
+                string[] s = stap.Split('=');
+                if (s.Length > 1)
+                    Selecteer(ontwerp, s[1].Split('+').Select(int.Parse).ToArray());
+                switch (s[0])
+                {
+                    case "kolom": Roep(ontwerp, "cmenu_grid_plus_splits_kolom_Click"); break;
+                    case "rij": Roep(ontwerp, "cmenu_grid_plus_splits_rij_Click"); break;
+                    case "samen": Roep(ontwerp, "btn_grid_samenvoegen_Click"); break;
+                    case "splits": Roep(ontwerp, "btn_grid_splits_Click"); break;
+                    case "vast":
+                        Roep(ontwerp, "vulVast_CheckedChanged", Veld<RadioButton>(ontwerp, "vulVast"));
+                        TreeView boom = Veld<TreeView>(ontwerp, "tree_vulVast");
+                        Console.WriteLine("vaste vullingen in de boom: " + boom.Nodes.Cast<TreeNode>().Sum(n => n.Nodes.Count));
+                        Roep(ontwerp, "btn_draai_Click", Veld<Button>(ontwerp, "btn_draai01"));
+                        break;
+                }
+                Console.WriteLine(stap + ": " + Toon(ontwerp));
+            }
+        }
+
+        /// <summary>Selects the grid cells in the viewer and raises its selection event, as a click does.</summary>
+        static void Selecteer(Kozijn2DontwerpControl ontwerp, int[] cellen)
+        {
+            var ids = new DhGeObjectIds();
+            foreach (int c in cellen)
+                ids.Add(ontwerp.Segment.Grid.Vlakken[c].TekenVlak.KoppelId);
+            var viewer = Veld<Dh2DViewer.Dh2DViewer>(ontwerp, "dh2DViewer1");
+            viewer.Selectie = ids;
+            typeof(Dh2DViewer.Dh2DViewer).GetMethod("gdictrlAanzicht_SelectieVeranderd", Prive).Invoke(viewer, new object[] { viewer, new FenleRex.SelectieVeranderdEventArgs(ids) });
+        }
+
+        static T Veld<T>(object o, string naam) => (T)o.GetType().GetField(naam, Prive).GetValue(o);
+
+        static void Roep(Kozijn2DontwerpControl ontwerp, string handler, object sender = null, object e = null)
+        {
+            try
+            {
+                typeof(Kozijn2DontwerpControl).GetMethod(handler, Prive | BindingFlags.Public).Invoke(ontwerp, new[] { sender ?? ontwerp, e ?? EventArgs.Empty });
+            }
+            catch (TargetInvocationException fout)
+            {
+                Console.WriteLine(handler + ": " + fout.InnerException);
+            }
+        }
+
+        static string Toon(Kozijn2DontwerpControl ontwerp)
+        {
+            DhKozijnGrid grid = ontwerp.Segment.Grid;
+            return grid.Kolommen + "x" + grid.Rijen + " cellen " + string.Join(" ", grid.Vlakken.Select(c => c.Indeling + ":" + Math.Round(c.Bounds().Lengte) + "x" + Math.Round(c.Bounds().Hoogte)))
+                + "; vullingen " + ontwerp.Segment.Aanzicht.Vullingen.Count + "; maten '" + Veld<TelroRixUI.Controls.KozijnVullingMaat>(ontwerp, "kozijnVullingMaat1").Maten + "'";
+        }
+    }
+}
