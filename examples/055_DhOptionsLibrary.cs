@@ -105,26 +105,34 @@ namespace Examples
 
         static string Verwarmer(DhInstantie i) => i.GeefItem(StructureItem.BuildingPartHeaterPreferential) is DhItemOpbouw o && o.Relatie?.Count > 0 ? i.Model[o.Relatie[0]]?.Naam : null;
 
+        static Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw;
+        static DhModel model;
+
+        internal static void Init(Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw) => OptiesWizard.nieuw = nieuw;
+
+        internal static DhItem Item(DhItem definitie, DhDbKlasseEnum klasse, DhDbObject o, object waarde)
+        {
+            if (definitie.Ouder == null) { model.GeefItemContainer(klasse).Items.Add(definitie); definitie.WijzigStatus = eWijzigStatus.DhNieuw; }
+            DhItem i = definitie.MaakAfhankelijkItem(definitie);
+            o.Items.Add(i);
+            i.WijzigStatus = eWijzigStatus.DhNieuw;
+            i.Waarde = waarde;
+            return i;
+        }
+
+        internal static DhBouwObject Bo(DhDbKlasseEnum klasse, string naam, Guid id, params DhDbObject[] delen)
+        {
+            var bo = (DhBouwObject)nieuw(klasse, naam, id);
+            foreach (DhDeelObject d in delen) bo.VoegDeelObjectToe(d);
+            return bo;
+        }
+
+        internal static DhDbObject Do(DhDbKlasseEnum klasse, string naam, Guid id = default) { DhDbObject o = nieuw(klasse, naam, id); model = o.Model; return o; }
+
         /// <summary>The climate system Cv (fixed part ids that the boiler option reads), its boiler and the activity of replacing it.</summary>
         static void Ketel(Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw)
         {
-            DhModel model = null;
-            DhItem Item(DhItem definitie, DhDbKlasseEnum klasse, DhDbObject o, object waarde)
-            {
-                if (definitie.Ouder == null) { model.GeefItemContainer(klasse).Items.Add(definitie); definitie.WijzigStatus = eWijzigStatus.DhNieuw; }
-                DhItem i = definitie.MaakAfhankelijkItem(definitie);
-                o.Items.Add(i);
-                i.WijzigStatus = eWijzigStatus.DhNieuw;
-                i.Waarde = waarde;
-                return i;
-            }
-            DhBouwObject Bo(DhDbKlasseEnum klasse, string naam, Guid id, params DhDbObject[] delen)
-            {
-                var bo = (DhBouwObject)nieuw(klasse, naam, id);
-                foreach (DhDeelObject d in delen) bo.VoegDeelObjectToe(d);
-                return bo;
-            }
-            DhDbObject Do(DhDbKlasseEnum klasse, string naam, Guid id = default) { DhDbObject o = nieuw(klasse, naam, id); model = o.Model; return o; }
+            Init(nieuw);
             var prijs = new DhItemEigenschap(Property.PartSellingPrice) { Naam = "PartSellingPrice", WaardeType = eItemWaardeType.DhDouble };
             var kenmerk = Do(DhDbKlasseEnum.ODKM, "CW4");
             Item(prijs, DhDbKlasseEnum.ODKM, kenmerk, 1450.0);
@@ -143,6 +151,114 @@ namespace Examples
             Item(new DhItemEigenschap(Property.ActivityUnit) { Naam = "ActivityUnit", WaardeType = eItemWaardeType.DhString }, DhDbKlasseEnum.AKTKM, akt, "st");
             Item(new DhItemEigenschap(Property.ActivityJobDescription) { Naam = "ActivityJobDescription", WaardeType = eItemWaardeType.DhString }, DhDbKlasseEnum.AKTKM, akt, "oude ketel eruit, combiketel aansluiten");
             Bo(DhDbKlasseEnum.AKT, "vervangen cv-ketel", AKT.VervangenCVketel, Do(DhDbKlasseEnum.AKTSO, "combiketel compleet", AKTSO.VervangenCVCombiketelCompleet), akt);
+        }
+    }
+}
+
+namespace Examples
+{
+    /// <summary>
+    /// OptiesIsolatie MAP DAK.txt: 038's dwelling from the roof lines in DAK.txt (as Woning) on the store InstanceDefaultsStore,
+    /// whose outer wall kind holds an air cavity of 50 and mineral wool (a price per m2) and whose activity of filling a cavity has
+    /// a price per m2; then the search (Zoektocht) on a catalogue of the post-insulated cavity wall (its build-up named as the
+    /// option looks for it) and the wool; the dwelling's option groups (all registered options), per group its solutions, costs
+    /// and execution; the facades' walls before and after.
+    /// </summary>
+    public static class OptiesIsolatie
+    {
+        static readonly Guid nageisoleerd = new Guid("5b1c6a10-8f0e-4d52-9a49-2c0a8e6f7d31");
+
+        public static void Run(string[] args)
+        {
+            string map = Path.GetFullPath(args[0]);
+            var (project, magazijn) = Woning.Start();
+            DhDbObject Nieuw(DhDbKlasseEnum klasse, string naam, Guid id)
+            {
+                DhDbObject o = DhModel.MaakObject(klasse);
+                o.ObjectId = id;
+                o.NaamTaalRegel = "";
+                o.Naam = naam;
+                magazijn.Objecten.Add(o);
+                return o;
+            }
+            // a building object of the store without its part objects, with a kind of its own holding the values
+            DhBouwObject Object(DhDbKlasseEnum klasse, string naam, Guid id, params (Guid, object)[] waarden)
+            {
+                var o = (DhBouwObject)(magazijn[id] ?? Nieuw(klasse, naam, id));
+                foreach (DhItem i in o.GeefDeelObjectItems()) i.Waarde = new DhRelatie();
+                if (waarden.Length == 0) return o;
+                DhDbObject soort = Nieuw(AldeRenDictionary.ObjectType(klasse).SoortDotVoorEigZoeken, naam, Guid.NewGuid());
+                foreach (var (eigenschap, waarde) in waarden)
+                {
+                    DhItem d = magazijn.Objecten.Cast<DhDbObject>().Select(b => b.Items[eigenschap]).First(b => b != null);
+                    d = d.MaakAfhankelijkItem(d);
+                    soort.Items.Add(d);
+                    d.Waarde = waarde;
+                }
+                o.VoegDeelObjectToe((DhDeelObject)soort);
+                // (a new object's part list starts as a copy of its class's, which holds the store's kinds)
+                foreach (DhItem i in o.GeefDeelObjectItems()) { var r = new DhRelatie(); r.Add(soort.ObjectId); i.Waarde = r; }
+                return o;
+            }
+            DhItemOpbouw Plaats(Guid item, Guid deel) { var r = new DhRelatie(); r.Add(deel); var p = (DhItemOpbouw)magazijn[BDSO.Buitenwand].Items[item]; p.Waarde = r; return p; }
+            Plaats(StructureItem.BuildingPartAirCavity, Object(DhDbKlasseEnum.OD, "luchtspouw", Guid.NewGuid(), (Property.PartThickness, 50.0)).ObjectId);
+            Plaats(StructureItem.BuildingPartInsulation, Object(DhDbKlasseEnum.OD, "minerale wol", Guid.NewGuid(), (Property.PartSellingPrice, 12.5), (Property.PartUnit, "m2")).ObjectId);
+            var akt = Object(DhDbKlasseEnum.AKT, "spouw vullen", AKT.InsulatingTheCavityComplete, (Property.ActivityPrice, 9.0), (Property.ActivityUnit, "m2"), (Property.ActivityJobDescription, "spouw vullen met korrels"));
+            akt.VoegDeelObjectToe((DhDeelObject)Nieuw(DhDbKlasseEnum.AKTKM, "per m2", Guid.NewGuid()));
+            var muur = Object(DhDbKlasseEnum.BD, "spouwmuur nageïsoleerd", nageisoleerd);
+            foreach (Guid d in Delen) muur.VoegDeelObjectToe((DhDeelObject)magazijn[d]);
+            DhInstantie woning = new DhGebouwModel.Grid.GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { })
+                .CreateDwellingFromRooflines(DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults, project, magazijn, Woninggrid.Daken(args[1]));
+            if (woning == null) { Console.WriteLine("geen woning"); return; }
+            Console.WriteLine("muren voor: " + Muren(woning));
+            onderdelen = magazijn[BDSO.Buitenwand].Items.OfType<DhItemOpbouw>().Where(i => i.Waarde is DhRelatie r && r.Count > 0).Select(i => magazijn[((DhRelatie)i.Waarde)[0]]).Distinct().ToArray();
+            DhGebouwModel.DhInstantiesModel.MaakInstantieEvent -= CYMELIA.DhInstantieManagerMaakInstantieCallback.MaakInstatieProcedure;
+            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new string[0], Catalogus);
+            CYMELIA.Zoektocht.Initieer(Path.Combine(map, "catalogus"), DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            CYMELIA.ZoekController.Initieer(new System.Collections.Specialized.StringCollection { "BD", "OD" });
+            DhOptionsLibrary.DhDll.Opstarten();
+            CYMELIA.DataExtractor.Initieer(CYMELIA.Zoektocht.Model);
+            var systeem = new DhOptionsSystem();
+            systeem.AddInstanceTree(new DhOptionsRegister(), woning, magazijn, project, SolutionTypes.NewStatus);
+            foreach (var groep in systeem.OptionGroups)
+            {
+                Console.Write(groep.OptionDefinition.Name + ": " + groep.Instances.Count + " instantie(s)");
+                try
+                {
+                    var oplossingen = groep.OptionDefinition.GetSolutionCandidates(groep, SolutionTypes.NewStatus);
+                    groep.OptionDefinition.SolutionInstance = oplossingen.FirstOrDefault();
+                    DhOptionCost kosten = groep.OptionDefinition.CalculateCosts(groep);
+                    Console.Write(", " + oplossingen.Count + " oplossing(en); kosten " + kosten.Name + " " + kosten.TotalCosts.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " ("
+                        + string.Join("; ", kosten.Activities.Select(a => a.Explanation + ": " + string.Join(", ", a.Lines.Select(l => l.CostType + " " + l.Quantity.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " " + l.Unit + " x " + l.PricePerQuantity)))) + ")");
+                    Console.WriteLine();
+                }
+                catch (Exception e) { Console.WriteLine(": " + e.GetType().Name + " " + e.Message); }
+            }
+            // the cavity wall filling, executed (it replaces the walls that the other facade groups hold too)
+            systeem.OptionGroups.First(g => g.OptionDefinition is DhOptionsLibrary.Facade.DhOptionInsulationWall).Execute();
+            Console.WriteLine("muren na: " + Muren(woning));
+            CYMELIA.Zoektocht.Sluit();
+        }
+
+        /// <summary>The part objects of the post-insulated cavity wall: 072's facade wall's, with the post-insulated build-up.</summary>
+        static readonly Guid[] Delen = { BDSO.Buitenwand, BDOPB.NageïsoleerdeSpouwmuur, BDPAT.LagenStapelen, BDMS.Kalkzandsteen, BDKM.EmptyOngeisoleerdeSpouwmuur };
+
+        static string Muren(DhInstantie woning) => string.Join(", ", DhGebouwModel.Grid.InstanceTree.GetSubInstances(woning, StructureItem.BuildingFacades).SelectMany(g => DhGebouwModel.Grid.InstanceTree.GetSubInstances(g, StructureItem.ConstructionFillings)).Select(m => m.Naam));
+
+        static DhDbObject[] onderdelen;
+
+        /// <summary>The search's catalogue: the post-insulated cavity wall and the parts of an outer wall under the store's ids (the build-up named as the option looks for it).</summary>
+        static void Catalogus(Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw)
+        {
+            var bo = (DhBouwObject)nieuw(DhDbKlasseEnum.BD, "spouwmuur nageïsoleerd", nageisoleerd);
+            foreach (var (klasse, id) in new[] { DhDbKlasseEnum.BDSO, DhDbKlasseEnum.BDOPB, DhDbKlasseEnum.BDPA, DhDbKlasseEnum.BDMS, DhDbKlasseEnum.BDKM }.Zip(Delen, (k, d) => (k, d)))
+                bo.VoegDeelObjectToe((DhDeelObject)nieuw(klasse, klasse == DhDbKlasseEnum.BDOPB ? "nageïsoleerde spouwmuur" : klasse.ToString(), id));
+            foreach (DhDbObject deel in onderdelen)
+            {
+                bo = (DhBouwObject)nieuw(DhDbKlasseEnum.OD, deel.Naam, deel.ObjectId);
+                foreach (var klasse in new[] { DhDbKlasseEnum.ODSO, DhDbKlasseEnum.ODOPB, DhDbKlasseEnum.ODPA, DhDbKlasseEnum.ODMS, DhDbKlasseEnum.ODKM })
+                    bo.VoegDeelObjectToe((DhDeelObject)nieuw(klasse, klasse.ToString(), Guid.Empty));
+            }
         }
     }
 }

@@ -20,10 +20,10 @@ namespace DhGebouwModel.Grid
         /// </summary>
         public static double GetWallAreaMinusOpeningsInSquareMeters(DhInstantie instance)
         {
-            // A building part (Typegebouwdeel_Basis) is resolved to its grid parent; a
+            // A building part (BD) is resolved to its grid parent; a
             // construction is used as is; any other class yields null and is rejected below.
-            var wallInstance = instance.Klasse == DhDbKlasseEnum.Typegebouwdeel_Basis ? ConstructionGeometry.GetGridParent(instance) :
-                instance.Klasse == DhDbKlasseEnum.Typeconstructie_Basis ? instance : null;
+            var wallInstance = instance.Klasse == DhDbKlasseEnum.BD ? ConstructionGeometry.GetGridParent(instance) :
+                instance.Klasse == DhDbKlasseEnum.CON ? instance : null;
 
             // A construction used as facade or common wall sits under a further grid parent, so
             // one more step up is needed to reach the wall that owns the surface and openings.

@@ -40,7 +40,8 @@ namespace DhGebouwModel.Grid
             foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString && e.ObjectId != Property.ConstructionWorldSurface))
                 e.WaardeType = eItemWaardeType.DhOnbepaald;
             var magazijn = new DhModel { DatabaseId = db, DatabaseGroepId = db };
-            magazijn.LezenIncompleet(false);
+            // read completely: its objects live in memory only, where their relations are then found when one changes
+            magazijn.Lezen();
             Objecten(magazijn, items);
             return magazijn;
         }

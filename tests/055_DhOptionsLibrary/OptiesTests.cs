@@ -63,5 +63,19 @@ namespace DhTests.DhOptionsLibrary
             StringAssert.Contains(uit, "verwarmer voor VR-ketel, na HR-combiketel" + Environment.NewLine);
             StringAssert.Matches(uit, new System.Text.RegularExpressions.Regex(@"Muur: instanties voor (\d+), na \1\r?\n"));
         }
+
+        [TestMethod]
+        public void Spouwmuurisolatie_OpDeGevelsVanEenWoning_MetKosten_VervangtDeMuren()
+        {
+            string map = Path.Combine(Path.GetTempPath(), "isolatie_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(map);
+            File.WriteAllText(Path.Combine(map, "dak.txt"), "goot 0,0,6000 5700,0,6000\nnok 0,5000,9500 5700,5000,9500\ngoot 0,10000,6000 5700,10000,6000\n");
+            string uit = Dh.Tests.Voorbeeld.Draai("OptiesIsolatie \"" + map + "\" \"" + Path.Combine(map, "dak.txt") + "\"");
+            try { Directory.Delete(map, true); } catch (IOException) { }
+            StringAssert.Contains(uit, "muren voor: OngeisoleerdeSpouwmuur, OngeisoleerdeSpouwmuur");
+            // two facades (5.7 x 6 m) less their windows and doors, labour and wool per m2 with 21% VAT
+            StringAssert.Contains(uit, "Spouwmuurisolatie: 2 instantie(s), 1 oplossing(en); kosten minerale wol 1217.76 (spouw vullen met korrels: Labour 46.81 m2 x 9, Material 46.81 m2 x 12.5)");
+            StringAssert.Matches(uit, new System.Text.RegularExpressions.Regex("muren na: spouwmuur nage.+, spouwmuur nage"));
+        }
     }
 }
