@@ -161,8 +161,10 @@ namespace Examples
     /// OptiesIsolatie MAP DAK.txt: 038's dwelling from the roof lines in DAK.txt (as Woning) on the store InstanceDefaultsStore,
     /// whose outer wall kind holds an air cavity of 50 and mineral wool (a price per m2) and whose activity of filling a cavity has
     /// a price per m2; then the search (Zoektocht) on a catalogue of the post-insulated cavity wall (its build-up named as the
-    /// option looks for it) and the wool; the dwelling's option groups (all registered options), per group its solutions, costs
-    /// and execution; the facades' walls before and after.
+    /// option looks for it) and the wool; the ground floor's foil (a price per m2, in the floor kind's insulation place), the
+    /// insulated floor and the activity of fitting the foil; the dwelling's option groups (all registered options) and those of
+    /// a pitched roof of its own, per group its solutions and costs; the cavity wall and ground floor options executed, the
+    /// facades' walls and the ground floor before and after.
     /// </summary>
     public static class OptiesIsolatie
     {
@@ -207,10 +209,26 @@ namespace Examples
             akt.VoegDeelObjectToe((DhDeelObject)Nieuw(DhDbKlasseEnum.AKTKM, "per m2", Guid.NewGuid()));
             var muur = Object(DhDbKlasseEnum.BD, "spouwmuur nageïsoleerd", nageisoleerd);
             foreach (Guid d in Delen) muur.VoegDeelObjectToe((DhDeelObject)magazijn[d]);
+            // the ground floor: its build-up named as the option reads it, foil with a price in its insulation place, the insulated floor, the activity
+            magazijn[BDOPB.OngeïsoleerdeVrijdragendeVloerMetKruipruimte].Naam = "ongeïsoleerde vrijdragende vloer";
+            magazijn[BDOPB.GeïsoleerdeVrijdragendeVloer].Naam = "geïsoleerde vrijdragende vloer";
+            magazijn[ODSO.Isolatiefolie].Items[Property.PartSellingPrice].Waarde = 4.5;
+            magazijn[ODSO.Isolatiefolie].Items[Property.PartUnit].Waarde = "m2";
+            kopieen = new[] { Object(DhDbKlasseEnum.BD, "begane grondvloer geïsoleerd", Guid.NewGuid()), Object(DhDbKlasseEnum.OD, "isolatiefolie", Guid.NewGuid()) };
+            foreach (Guid d in GeisoleerdeVloer) kopieen[0].VoegDeelObjectToe((DhDeelObject)magazijn[d]);
+            foreach (Guid d in Folie) kopieen[1].VoegDeelObjectToe((DhDeelObject)magazijn[d]);
+            { var r = new DhRelatie(); r.Add(kopieen[1].ObjectId); magazijn[BDSO.BeganeGrondvloer].Items[StructureItem.BuildingPartInsulation].Waarde = r; }
+            akt = Object(DhDbKlasseEnum.AKT, "folie aanbrengen", AKT.VloerisolatiePURSpuitenOnderzijdeVloerCompleet, (Property.ActivityPrice, 6.0), (Property.ActivityUnit, "m2"), (Property.ActivityJobDescription, "folie onder de vloer nieten"));
+            akt.VoegDeelObjectToe((DhDeelObject)Nieuw(DhDbKlasseEnum.AKTKM, "per m2", Guid.NewGuid()));
+            // the pitched roof, named as the roof options read it, with a roof construction (the inside option asks for one)
+            magazijn[BD.CylebexOngeisoleerdDak].Naam = "ongeïsoleerd dak";
+            { var r = new DhRelatie(); r.Add(Object(DhDbKlasseEnum.OD, "houten kap", Guid.NewGuid()).ObjectId); magazijn[BDSO.HellendDak].Items[StructureItem.BuildingPartRoofConstruction].Waarde = r; }
             DhInstantie woning = new DhGebouwModel.Grid.GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { })
                 .CreateDwellingFromRooflines(DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults, project, magazijn, Woninggrid.Daken(args[1]));
             if (woning == null) { Console.WriteLine("geen woning"); return; }
-            Console.WriteLine("muren voor: " + Muren(woning));
+            Console.WriteLine("muren voor: " + Muren(woning) + "; vloer voor: " + Vloer(woning));
+            // a pitched roof of its own: the dwelling's roof faces are building part groups (Dakvlak) without a roof building part
+            DhInstantie dak = DhInstanceCreator.InstantiateRoofBuildingPart(project, magazijn);
             onderdelen = magazijn[BDSO.Buitenwand].Items.OfType<DhItemOpbouw>().Where(i => i.Waarde is DhRelatie r && r.Count > 0).Select(i => magazijn[((DhRelatie)i.Waarde)[0]]).Distinct().ToArray();
             DhGebouwModel.DhInstantiesModel.MaakInstantieEvent -= CYMELIA.DhInstantieManagerMaakInstantieCallback.MaakInstatieProcedure;
             Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new string[0], Catalogus);
@@ -220,6 +238,7 @@ namespace Examples
             CYMELIA.DataExtractor.Initieer(CYMELIA.Zoektocht.Model);
             var systeem = new DhOptionsSystem();
             systeem.AddInstanceTree(new DhOptionsRegister(), woning, magazijn, project, SolutionTypes.NewStatus);
+            systeem.AddInstanceTree(new DhOptionsRegister(), dak, magazijn, project, SolutionTypes.NewStatus);
             foreach (var groep in systeem.OptionGroups)
             {
                 Console.Write(groep.OptionDefinition.Name + ": " + groep.Instances.Count + " instantie(s)");
@@ -237,6 +256,8 @@ namespace Examples
             // the cavity wall filling, executed (it replaces the walls that the other facade groups hold too)
             systeem.OptionGroups.First(g => g.OptionDefinition is DhOptionsLibrary.Facade.DhOptionInsulationWall).Execute();
             Console.WriteLine("muren na: " + Muren(woning));
+            systeem.OptionGroups.First(g => g.OptionDefinition is DhOptionsLibrary.Floor.DhOptionInsulationGroundFloorBottom).Execute();
+            Console.WriteLine("vloer na: " + Vloer(woning));
             CYMELIA.Zoektocht.Sluit();
         }
 
@@ -245,7 +266,18 @@ namespace Examples
 
         static string Muren(DhInstantie woning) => string.Join(", ", DhGebouwModel.Grid.InstanceTree.GetSubInstances(woning, StructureItem.BuildingFacades).SelectMany(g => DhGebouwModel.Grid.InstanceTree.GetSubInstances(g, StructureItem.ConstructionFillings)).Select(m => m.Naam));
 
+        static readonly Guid[] GeisoleerdeVloer = { BDSO.BeganeGrondvloer, BDOPB.GeïsoleerdeVrijdragendeVloer, BDPAT.LagenStapelen, BDMS.Empty, BDKM.SysteemvloerVrijdragendeVloerMetkruipruimte };
+        static readonly Guid[] Folie = { ODSO.Isolatiefolie, ODOPB.Geisoleerd, ODPAT.Thermokussens, ODMS.Empty, ODKM.Empty };
+
+        static string Vloer(DhInstantie woning)
+        {
+            var ids = new System.Collections.Generic.HashSet<Guid>();
+            woning.VerzamelInstantieIDs(ids, woning.Model, null);
+            return string.Join(", ", ids.Select(i => woning.Model[i] as DhInstantie).Where(i => i != null && i.GeefDeelObjectIds().Contains(BDSO.BeganeGrondvloer)).Select(i => i.Naam));
+        }
+
         static DhDbObject[] onderdelen;
+        static DhBouwObject[] kopieen;
 
         /// <summary>The search's catalogue: the post-insulated cavity wall and the parts of an outer wall under the store's ids (the build-up named as the option looks for it).</summary>
         static void Catalogus(Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw)
@@ -259,6 +291,20 @@ namespace Examples
                 foreach (var klasse in new[] { DhDbKlasseEnum.ODSO, DhDbKlasseEnum.ODOPB, DhDbKlasseEnum.ODPA, DhDbKlasseEnum.ODMS, DhDbKlasseEnum.ODKM })
                     bo.VoegDeelObjectToe((DhDeelObject)nieuw(klasse, klasse.ToString(), Guid.Empty));
             }
+            // the pitched roof's kind, without an insulated roof: the roof options' solutions read classes (OSO, LO, ProfileOrComposite, Accessory) no dictionary class is known for
+            nieuw(DhDbKlasseEnum.BDSO, "HellendDak", BDSO.HellendDak);
+            // the insulated floor and the foil, with the store's parts
+            OptiesWizard.Init(nieuw);
+            foreach (var (k, delen) in new[] { (kopieen[0], GeisoleerdeVloer), (kopieen[1], Folie) })
+            {
+                bo = (DhBouwObject)nieuw(k.Klasse, k.Naam, k.ObjectId);
+                foreach (DhDbObject d in delen.Select(d => k.Model[d])) bo.VoegDeelObjectToe((DhDeelObject)(bo.Model.Objecten.Cast<DhDbObject>().FirstOrDefault(o => o.ObjectId == d.ObjectId) ?? OptiesWizard.Do(d.Klasse, d.Naam, d.ObjectId)));
+            }
+            // the floor kind's insulation place, holding the foil, where the search finds it
+            var plaats = (DhItemOpbouw)OptiesWizard.Item(new DhItemOpbouw(StructureItem.BuildingPartInsulation) { Naam = "BuildingPartInsulation" }, DhDbKlasseEnum.BDSO,
+                bo.Model.Objecten.Cast<DhDbObject>().First(o => o.ObjectId == BDSO.BeganeGrondvloer), new DhRelatie());
+            plaats.Relatie.Add(bo.ObjectId);
+            plaats.VoegDefaultToe(bo.ObjectId);
         }
     }
 }

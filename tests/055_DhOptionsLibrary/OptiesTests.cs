@@ -67,15 +67,38 @@ namespace DhTests.DhOptionsLibrary
         [TestMethod]
         public void Spouwmuurisolatie_OpDeGevelsVanEenWoning_MetKosten_VervangtDeMuren()
         {
+            string uit = Isolatie();
+            StringAssert.Contains(uit, "muren voor: OngeisoleerdeSpouwmuur, OngeisoleerdeSpouwmuur;");
+            // two facades (5.7 x 6 m) less their windows and doors, labour and wool per m2 with 21% VAT
+            StringAssert.Contains(uit, "Spouwmuurisolatie: 2 instantie(s), 1 oplossing(en); kosten minerale wol 1217.76 (spouw vullen met korrels: Labour 46.81 m2 x 9, Material 46.81 m2 x 12.5)");
+            StringAssert.Matches(uit, new System.Text.RegularExpressions.Regex("muren na: spouwmuur nage.+, spouwmuur nage"));
+        }
+
+        static string Isolatie()
+        {
             string map = Path.Combine(Path.GetTempPath(), "isolatie_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(map);
             File.WriteAllText(Path.Combine(map, "dak.txt"), "goot 0,0,6000 5700,0,6000\nnok 0,5000,9500 5700,5000,9500\ngoot 0,10000,6000 5700,10000,6000\n");
             string uit = Dh.Tests.Voorbeeld.Draai("OptiesIsolatie \"" + map + "\" \"" + Path.Combine(map, "dak.txt") + "\"");
             try { Directory.Delete(map, true); } catch (IOException) { }
-            StringAssert.Contains(uit, "muren voor: OngeisoleerdeSpouwmuur, OngeisoleerdeSpouwmuur");
-            // two facades (5.7 x 6 m) less their windows and doors, labour and wool per m2 with 21% VAT
-            StringAssert.Contains(uit, "Spouwmuurisolatie: 2 instantie(s), 1 oplossing(en); kosten minerale wol 1217.76 (spouw vullen met korrels: Labour 46.81 m2 x 9, Material 46.81 m2 x 12.5)");
-            StringAssert.Matches(uit, new System.Text.RegularExpressions.Regex("muren na: spouwmuur nage.+, spouwmuur nage"));
+            return uit;
+        }
+
+        [TestMethod]
+        public void BeganeGrondvloerisolatie_OpDeWoning_MetKosten_VervangtDeVloer()
+        {
+            string uit = Isolatie();
+            // the floor (5.7 x 10 m): foil and labour per m2 with 21% VAT
+            StringAssert.Contains(uit, "Onderzijde begane grondvloer isoleren: 1 instantie(s), 1 oplossing(en); kosten isolatiefolie 724.19 (folie onder de vloer nieten: Material 57.00 m2 x 4.5, Labour 57.00 m2 x 6)");
+            StringAssert.Contains(uit, "vloer na: begane grondvloer geïsoleerd");
+        }
+
+        [TestMethod]
+        public void HellendDakisolatie_VindtHetOngeisoleerdeDak()
+        {
+            string uit = Isolatie();
+            StringAssert.Contains(uit, "Hellend dak isoleren binnenzijde: 1 instantie(s)");
+            StringAssert.Contains(uit, "Hellend dak isoleren buitenzijde: 1 instantie(s)");
         }
     }
 }

@@ -69,15 +69,15 @@ namespace DhOptionsLibrary.Floor
             // controleer specifieke condities
 
             // begane grondvloer?
-            if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BeganeGrondVloer)
+            if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BD)
                 return null;
             //begane grondvloer mag niet al geïosleerd zijn
             if (!InstanceInOption.Instance.GeefDeelObjectIds().Contains(BDSO.BeganeGrondvloer))
                 return null;
             //alle bodemplaten moeten vrijdragend en ongeïsoleerd zijn
-            DhBasisObjectenLijst subInstances = InstanceInOption.Instance.GeefDeelObjecten(DhDbKlasseEnum.Blad);
-            // Every Blad part must have both "vrijdragend" and "ongeïsoleerd" in its name. A floor
-            // with no Blad parts passes this check.
+            DhBasisObjectenLijst subInstances = InstanceInOption.Instance.GeefDeelObjecten(DhDbKlasseEnum.BDOPB);
+            // Every build-up part must have both "vrijdragend" and "ongeïsoleerd" in its name. A floor
+            // with no build-up parts passes this check.
             foreach (DhDeelObject onderdeel in subInstances)
             {
                 if (!onderdeel.Naam.Contains("vrijdragend") || !onderdeel.Naam.Contains("ongeïsoleerd"))
@@ -113,7 +113,7 @@ namespace DhOptionsLibrary.Floor
                 // Single throws unless exactly one non-kenmerk DO matches. A second or missing
                 // match is an exception, not a skip.
                 DOInfo nonKenmerkDoWithDoct = ebo.NonKenmerkDOs.Single(nk => nk.DOT.IsOpbouw);
-                if (ebo.NonKenmerkDOs.Single(nk => nk.DOT.KlasseEnum == DhDbKlasseEnum.DOOpbouwt).ID != ODSO.Isolatiefolie &&
+                if (ebo.NonKenmerkDOs.Single(nk => nk.DOT.KlasseEnum == DhDbKlasseEnum.ODSO).ID != ODSO.Isolatiefolie &&
                    nonKenmerkDoWithDoct.ID != ODOPB.Isolatieschuim)
                     continue;
 
@@ -126,9 +126,9 @@ namespace DhOptionsLibrary.Floor
                     if (solutionTypes == SolutionTypes.NewStatus && sellingPrice == 0)
                         continue;
                     DhOptionSolution newOption = new DhOptionSolution(newInstance);
-                    DhDbObjectenLijst parts = newInstance.GeefDeelObjecten(DhDbKlasseEnum.Artikel);
-                    DhDbObjectenLijst subParts = newInstance.GeefDeelObjecten(DhDbKlasseEnum.Materiaal);
-                    // This reads the first Artikel and Materiaal part, so each new instance needs
+                    DhDbObjectenLijst parts = newInstance.GeefDeelObjecten(DhDbKlasseEnum.ODPA);
+                    DhDbObjectenLijst subParts = newInstance.GeefDeelObjecten(DhDbKlasseEnum.ODMS);
+                    // This reads the first pattern and material-series part, so each new instance needs
                     // at least one of each. A candidate that is neither Thermokussens nor PUR is
                     // still added, but without a group.
                     if (parts[0].ObjectId == ODPAT.Thermokussens)
@@ -162,11 +162,11 @@ namespace DhOptionsLibrary.Floor
         private EBOInfoCache FindEboFloor(DhInstantie instance, List<EBOVerzInfoCache> list)
         {
             HelperFindSimilarEbo helper = Helper.CreateHelperFindSimilarEbo();
-            // Blad parts must match by their insulated name, Isodrager parts by name, and all
+            // Build-up parts must match by their insulated name, Isodrager parts by name, and all
             // other parts by ID.
             helper.MatchPartObject = (eboPartObject, instancePartObject) =>
             {
-                if (instancePartObject.Klasse == DhDbKlasseEnum.Blad)
+                if (instancePartObject.Klasse == DhDbKlasseEnum.BDOPB)
                 {
                     // For example "ongeïsoleerde X" becomes "geïsoleerde X". A name without that
                     // prefix fails the match.
@@ -219,8 +219,8 @@ namespace DhOptionsLibrary.Floor
             Guid akt = Guid.Empty;
             // Both lists are read at index 0, so the solution must contain at least one part of
             // each class.
-            DhDbObjectenLijst isoType = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.ONODrager);
-            DhDbObjectenLijst isoKwaliteit = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.DOOpbouwt);
+            DhDbObjectenLijst isoType = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.ODOPB);
+            DhDbObjectenLijst isoKwaliteit = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.ODSO);
 
             if (isoType[0].ObjectId == ODOPB.Isolatieschuim)
                 akt = AKT.VloerisolatieAanbrengenThermokussensCompleet;

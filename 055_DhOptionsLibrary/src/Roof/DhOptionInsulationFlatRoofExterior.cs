@@ -86,9 +86,9 @@ namespace DhOptionsLibrary.Roof
 			if (base.TryApplyToInstance(InstanceInOption, solutionTypes) == null)
 				return null;
 
-			// Only aggregate roof elements whose parts include a flat roof qualify; anything else
+			// Only roof building parts whose parts include a flat roof qualify; anything else
 			// yields null so the option is not offered.
-			if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.AggregateLink)
+			if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BD)
 				return null;
 
 			if (!InstanceInOption.Instance.GeefDeelObjectIds().Contains(BDSO.VlakDak))

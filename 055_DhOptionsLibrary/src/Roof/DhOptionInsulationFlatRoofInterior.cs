@@ -81,7 +81,7 @@ namespace DhOptionsLibrary.Roof
 			if (base.TryApplyToInstance(InstanceInOption, solutionTypes) == null)
 				return null;
 
-			if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.AggregateLink)
+			if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BD)
 				return null;
 
 			// The option stays on offer only while the roof construction has no insulation part of

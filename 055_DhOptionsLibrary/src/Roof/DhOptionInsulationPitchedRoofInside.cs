@@ -81,10 +81,10 @@ namespace DhOptionsLibrary.Roof
 			if (base.TryApplyToInstance(InstanceInOption, solutionTypes) == null)
 				return null;
 
-			if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.AggregateLink)
+			if (InstanceInOption.Instance.Klasse != DhDbKlasseEnum.BD)
 				return null;
 
-			// Only aggregate elements with a pitched-roof part are accepted; the Rc and
+			// Only building parts with a pitched-roof part are accepted; the Rc and
 			// existing-insulation checks follow.
 			if (!InstanceInOption.Instance.GeefDeelObjectIds().Contains(BDSO.HellendDak))
 				return null;
