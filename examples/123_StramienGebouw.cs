@@ -1,12 +1,17 @@
 using System;
 using System.Linq;
+using DhGebouwModel.Grid;
+using GalreLin;
 using Stramien.Gebouw;
+using Stramien.Indeling;
 
 namespace Examples
 {
     /// <summary>
-    /// Verdiepingen DAK.txt : the dwelling of Woning from the roof lines in DAK.txt, read by 123's DhGebouw: its building layers
-    /// (a layout each, from the lowest up) with their storey level.
+    /// Verdiepingen DAK.txt [SJABLOON] : the dwelling of Woning from the roof lines in DAK.txt, read by 123's DhGebouw: its building layers
+    /// (a layout each, from the lowest up) with their storey level. SJABLOON (a LayoutConfiguratieDwellingEnum name, e.g. FrontBackRoom) first gives
+    /// each storey its layout from that template, as 075's dwelling wizard does (LayoutCreatorForTestDwelling.AddLayouts); per layer then its grid
+    /// cells, the layout's walls, objects and openings and what 126's DhIndelingDeel reads of it.
     /// </summary>
     public static class Verdiepingen
     {
@@ -14,8 +19,22 @@ namespace Examples
         {
             var (model, magazijn) = Woning.Start();
             var woning = Woning.Maak(model, magazijn, args[0]);
+            if (args.Length > 1)
+                Console.WriteLine("verwachte ruimtes " + LayoutCreatorForTestDwelling.AddLayouts(InstanceDefaults.HardcodedDefaults, woning, model, magazijn,
+                    (LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum)Enum.Parse(typeof(LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum), args[1])));
             foreach (var laag in new DhGebouw(woning).BuildingLayers)
+            {
                 Console.WriteLine("laag " + laag.BuildingLayerNumber + " op " + laag.StoreyLevel + ": " + model.GeefInstantieNaam(laag.LayoutId));
+                if (args.Length < 2) continue;
+                var indeling = model.GeefInstantie(laag.LayoutId);
+                var grid = indeling.GetGrid();
+                Console.WriteLine("  cellen " + string.Join(" x ", new[] { grid.MatenX, grid.MatenY }.Select(m => string.Join("+", m.Select(w => w.Waarde)))));
+                foreach (var s in new[] { StructureItem.LayoutConstructions, StructureItem.ConstructionPhysicalObjects, StructureItem.ConstructionOpenings })
+                    foreach (var c in indeling.GetSubInstances(s))
+                        Console.WriteLine("  " + model.GeefInstantieNaam(c.ObjectId) + " " + (s == StructureItem.ConstructionPhysicalObjects ? Woninggrid.Polygoon(new DhStramien.DhStramienPolygoon(new[] { c.GetGridPlacement().AangrijpingsPunt }.ToList()))
+                            : Woninggrid.Polygoon(c.GetGridSurface())));
+                Console.WriteLine("  126: " + string.Join(", ", new DhIndelingDeel(indeling).IndelingMagazijn.ConceptueleConstructies.GroupBy(c => c.InterneConstructieVerwijzing?.GetType().Name).Select(g => g.Count() + "x " + g.Key)));
+            }
         }
     }
 }

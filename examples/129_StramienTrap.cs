@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using DhGebouwModel.Grid;
 using DhGeometrie;
 using DhObject;
 using FenteNia;
@@ -13,6 +14,8 @@ namespace Examples
     /// top tread and stringer parts run through the recipe operation Trap (DhReOperatieTrap, handled by 129 after Stramien.Trap.DhDll.Opstarten):
     /// the geometry in the variable DhgUit, its sections and definitions. EIGENSCHAP: aantrede, hoogte, optreden, breedte, draairichting (l/r).
     /// -zonderuit leaves the variable DhgUit out of the recipe.
+    /// Trap woning DAK.txt [EIGENSCHAP=WAARDE...]: a straight and a quarter-turn stair so in the ground floor of Woning's dwelling (see InWoning):
+    /// per stair its treads (a step per rise) and rise, and the stair openings that the dwelling's update puts in the floors.
     /// </summary>
     public static class Trap
     {
@@ -22,6 +25,20 @@ namespace Examples
 
         public static void Run(string[] args)
         {
+            if (args[0] == "woning")
+            {
+                var (model, woning, recepten) = InWoning(args[1], args.Skip(2).ToArray());
+                foreach (var r in recepten)
+                {
+                    var trap = (DhInstantie)r.Variabelen[DhReOperatieTrap.Instantie].Waarde;
+                    Console.WriteLine(trap.Naam + ": " + (!r.Resultaat.Resultaat ? r.Resultaat.Melding
+                        : Treden(r) + " treden, optrede " + Math.Round((trap.GeefEigenschapWaarde<double?>(mIds[1], null) ?? 2900) / Treden(r), 1)));
+                }
+                foreach (var laag in new global::Stramien.Gebouw.DhGebouw(woning).BuildingLayers)
+                    foreach (var gat in model.GeefInstantie(laag.LayoutId).GetSubInstances(GalreLin.StructureItem.ConstructionOpenings))
+                        Console.WriteLine("laag " + laag.BuildingLayerNumber + ": " + model.GeefInstantieNaam(gat.ObjectId) + " " + Woninggrid.Polygoon(gat.GetGridSurface()));
+                return;
+            }
             DhReRuntimeRecept recept = Voer(args[0], !args.Contains("-zonderuit"), args.Skip(1).Where(a => a != "-zonderuit").ToArray());
             Console.WriteLine("uitgevoerd: " + (recept.Resultaat?.Resultaat ?? false) + " " + recept.Resultaat?.Melding);
             var geo = recept.Variabelen[DhReOperatieGebouw.DhgUit]?.Waarde as DhGeGeometrie;
@@ -36,9 +53,71 @@ namespace Examples
         {
             global::Stramien.Trap.DhDll.Opstarten();
             var model = new DhModel();
+            return Voer(Uitrusten(model, Instantie(model, naam, Defs(model)), eigenschappen), uit);
+        }
+
+        /// <summary>
+        /// The dwelling of Woning from DAK.txt with a straight and a quarter-turn stair of the store (whose kind holds 129's items) on the ground floor,
+        /// each run through the operation Trap, whose geometry becomes the stair's (as the catalogue's recipe on it would make it); then the
+        /// dwelling's update (DwellingSanitizer), which opens the floor above each stair.
+        /// </summary>
+        public static (DhGebouwModel.DhProjectMagazijn, DhInstantie, DhReRuntimeRecept[]) InWoning(string dak, params string[] eigenschappen)
+        {
+            var (model, magazijn) = Woning.Start();
+            global::Stramien.Trap.DhDll.Opstarten();
+            DhDbObject soort = magazijn[GalreLin.BDSO.Trap];
+            DhItem stijl = Def(magazijn, Guid.Parse("00000000-0000-0000-0000-0000000000a2"), "afbeeldstijl", eItemWaardeType.DhAfbeeldStijl);
+            foreach (DhItem def in Defs(magazijn).Append(stijl))
+                if (soort.Items[def.ObjectId] == null) soort.Items.Add(def.MaakAfhankelijkItem(def));
+            var woning = Woning.Maak(model, magazijn, dak);
+            model.ModelType = InstantiesModelType.Stramien;
+            var onder = model.GeefInstantie(new global::Stramien.Gebouw.DhGebouw(woning).BuildingLayers[0].LayoutId);
+            var trappen = new[] { GalreLin.DhInstanceCreator.InstantiateBuildingPart(new DhBasisGuidLijst { GalreLin.BD.DichteTrapRechteSteektrapHoutVariabel, GalreLin.BDSO.Trap,
+                GalreLin.BDOPB.DichteTrap, GalreLin.BDPAT.Empty, GalreLin.BDMS.Empty, GalreLin.BDKM.HoutVariabel }, model, magazijn, "rechte steektrap"),
+                GalreLin.DhInstanceCreator.InstantiateStairsClosedLowerQuarterTurningLeft(model, magazijn, "trap met onderkwart") };
+            var recepten = trappen.Select((trap, k) =>
+            {
+                // the material (drawing style) of the stair is its building object's
+                DhDbObject bo = trap.Model[trap.BronVerwijzing];
+                if (bo.Items["afbeeldstijl"] == null) bo.Items.Add(stijl.MaakAfhankelijkItem(stijl));
+                bo.Items["afbeeldstijl"].Waarde = trap.Items["afbeeldstijl"].Waarde = new DhGeAfbeeldstijlDefinitie();
+                trap.Naam = k == 0 ? "rechte steektrap" : "trap met onderkwart";
+                DhReRuntimeRecept r = Voer(Uitrusten(trap.Model, trap, eigenschappen), true);
+                trap.ZetEigenschap(GalreLin.Property.BuildingPartGeometry, r.Variabelen[DhReOperatieGebouw.DhgUit].Waarde);
+                trap.SetGridPlacement(new DhStramien.DhStramien0DPlaatsing(DhGebouwModel.Grid.GridConstructionCreator.SimpleGridLocation(0.05 + 0.9 * k, 0.3 + 0.2 * k, 0), DhStramien.eReferentiePunt.Standaard, 0));
+                onder.AddStructureItem(GalreLin.StructureItem.ConstructionPhysicalObjects, trap);
+                return r;
+            }).ToArray();
+            global::Stramien.Gebouw.DwellingSanitizer.UpdateDwelling(woning, model, magazijn);
+            return (model, woning, recepten);
+        }
+
+        /// <summary>The number of treads, the top tread included (a step per rise), in the stair's geometry from the recipe r.</summary>
+        public static int Treden(DhReRuntimeRecept r) => ((DhGeGeometrie)r.Variabelen[DhReOperatieGebouw.DhgUit].Waarde).ModelDefinities
+            .Cast<IDhGeModelDefinitie>().Single(d => d.Code.StartsWith("#Z")).Elementen.OfType<DhGeMassiefElement>().Count(e => e.GeefInfo("trap") == "trede");
+
+        /// <summary>The recipe operation Trap on the stair trap.</summary>
+        public static DhReRuntimeRecept Voer(DhInstantie trap, bool uit)
+        {
+            var recept = new DhReRuntimeRecept { Variabelen = new DhReVariabelen() };
+            recept.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieTrap.Instantie, Waarde = trap });
+            if (uit)
+                recept.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieGebouw.DhgUit, WaardeType = eItemWaardeType.DhGeometrie });
+            new DhReOperatieTrap().VoerUit(recept);
+            return recept;
+        }
+
+        /// <summary>The items that 129 reads of a stair, as the catalogue's stair kind holds them.</summary>
+        internal static DhItem[] Defs(DhModel model)
+        {
             var typen = new[] { eItemWaardeType.DhDouble, eItemWaardeType.DhDouble, eItemWaardeType.DhInt, eItemWaardeType.DhDouble, eItemWaardeType.DhString };
-            DhInstantie trap = Instantie(model, naam, mIds.Select((id, k) => Def(model, id, null, typen[k])).Concat(mDelen.Select(d => Def(model, new Guid(d), null, null)))
-                .Concat(new[] { "ccdee6a9-110e-4977-a224-e17036a04807", "56dc6e89-90fb-4fbc-a256-4b6a62c1d52f" }.Select(g => Def(model, new Guid(g), null, eItemWaardeType.DhGeometrie))).ToArray());
+            return mIds.Select((id, k) => Def(model, id, null, typen[k])).Concat(mDelen.Select(d => Def(model, new Guid(d), null, null)))
+                .Concat(new[] { "ccdee6a9-110e-4977-a224-e17036a04807", "56dc6e89-90fb-4fbc-a256-4b6a62c1d52f" }.Select(g => Def(model, new Guid(g), null, eItemWaardeType.DhGeometrie))).ToArray();
+        }
+
+        /// <summary>The values and parts (tread, top tread, stringer) that 129 reads, as the catalogue's stair kind gives them, on trap.</summary>
+        public static DhInstantie Uitrusten(DhModel model, DhInstantie trap, params string[] eigenschappen)
+        {
             foreach (var a in eigenschappen.Select(a => a.Split('=')))
             {
                 int k = Array.IndexOf(mNamen, a[0]);
@@ -47,13 +126,7 @@ namespace Examples
             Deel(model, trap, mDelen[0], "trede", GalreLin.Property.PartThickness, 40);
             Deel(model, trap, mDelen[1], "weltrede", GalreLin.Property.PartDepth, 250);
             Deel(model, trap, mDelen[2], "boom", GalreLin.Property.PartThickness, 40);
-
-            var recept = new DhReRuntimeRecept { Variabelen = new DhReVariabelen() };
-            recept.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieTrap.Instantie, Waarde = trap });
-            if (uit)
-                recept.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieGebouw.DhgUit, WaardeType = eItemWaardeType.DhGeometrie });
-            new DhReOperatieTrap().VoerUit(recept);
-            return recept;
+            return trap;
         }
 
         static readonly string[] mDelen = { "cf748f3f-034c-4618-9170-859acfec323e", "97338239-283e-4841-bf61-286f7c3e3894", "f8413521-f673-4ada-b758-6709cb63bbff" };

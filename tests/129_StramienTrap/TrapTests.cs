@@ -26,6 +26,17 @@ namespace Dh.Tests.StramienTrap129
         }
 
         [TestMethod]
+        public void RechteEnKwartTrapInWoningOpenenDeVloerErboven()
+        {
+            var uit = Voorbeeld.Draai("Trap woning \"" + StramienIndeling126.IndelingTests.Dak() + "\" aantrede=230 hoogte=3000 optreden=14").Split('\n');
+            CollectionAssert.AreEqual(new[] { "rechte steektrap: 14 treden, optrede 214.3", "trap met onderkwart: 14 treden, optrede 214.3" }, uit.Take(2).ToArray());
+            // each stair opens the floor above it: the straight one 923 x 3220 mm over its flight, the quarter-turn one over its upper flight along x
+            CollectionAssert.AreEqual(new[] { "laag 1: CylebexGatConstructieTrapgat (0.048,0.3,0) (0.048,0.622,0) (0.21,0.622,0) (0.21,0.3,0)",
+                "laag 1: CylebexGatConstructieTrapgat (0.79,0.5,0) (0.79,0.499,0) (0.351,0.499,0) (0.351,0.591,0) (0.952,0.591,0) (0.952,0.5,0)" },
+                uit.Where(r => r.Contains("Trapgat")).ToArray());
+        }
+
+        [TestMethod]
         public void ZonderUitvoervariabele()
         {
             DhReRuntimeRecept r = Examples.Trap.Voer("rechte steektrap", false, "aantrede=230", "hoogte=2700", "optreden=13");

@@ -1,0 +1,40 @@
+using System.IO;
+using System.Linq;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Dh.Tests.StramienIndeling126
+{
+    /// <summary>Layout templates applied to the storeys of a gable-roof dwelling (example Verdiepingen), as 075's dwelling wizard applies them.</summary>
+    [TestClass]
+    public class IndelingTests
+    {
+        internal static string Dak()
+        {
+            string pad = Path.Combine(Path.GetTempPath(), "zadeldak5700.txt");
+            File.WriteAllText(pad, "goot 0,0,6000 5700,0,6000\nnok 0,5000,9500 5700,5000,9500\ngoot 0,10000,6000 5700,10000,6000\n");
+            return pad;
+        }
+
+        static string[] Lagen(string sjabloon) => Voorbeeld.Draai("Verdiepingen \"" + Dak() + "\" " + sjabloon).Split(new[] { "laag " }, System.StringSplitOptions.None);
+
+        [TestMethod]
+        public void VoorEnAchterkamerOpElkeVerdieping()
+        {
+            var lagen = Lagen("FrontBackRoom");
+            StringAssert.StartsWith(lagen[0], "verwachte ruimtes 6");
+            // each storey: the depth split 2:1 by one inner wall on grid line y 1, which 126's layout part reads as an inner wall part
+            Assert.AreEqual(3, lagen.Skip(1).Count(l => l.Contains("cellen 5700 x 6667+3333\n  CylebexVerticaalVlakBinnenwand (0,1,0) (1,1,0) (1,1,1) (0,1,1)\n  126: 1x DhIndelingDeel, 1x DhBinnenGevelDeel")));
+        }
+
+        [TestMethod]
+        public void BeganeGrondMetTrapRestEenRuimte()
+        {
+            var lagen = Lagen("GroundFloorWithStair");
+            StringAssert.Contains(lagen[1], "cellen 3350+1500+850 x 2000+3800+1000+3200");
+            Assert.AreEqual(6, lagen[1].Split('\n').Count(r => r.Contains("CylebexVerticaalVlakBinnenwand")));
+            StringAssert.Contains(lagen[1], "DichteTrapMetOnderkwartLinksDraaiend (1.75,1.2,0)");
+            StringAssert.Contains(lagen[1], "126: 1x DhIndelingDeel, 6x DhBinnenGevelDeel, 3x DhInstantieDefinitie");
+            StringAssert.Contains(lagen[2], "cellen 5700 x 10000\n  126: 1x DhIndelingDeel");
+        }
+    }
+}
