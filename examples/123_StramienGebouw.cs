@@ -8,17 +8,18 @@ using Stramien.Indeling;
 namespace Examples
 {
     /// <summary>
-    /// Verdiepingen DAK.txt [SJABLOON] : the dwelling of Woning from the roof lines in DAK.txt, read by 123's DhGebouw: its building layers
+    /// Verdiepingen DAK.txt [SJABLOON] : the dwelling from the roof lines in DAK.txt (as Woning makes it, without the loggia), read by 123's DhGebouw: its building layers
     /// (a layout each, from the lowest up) with their storey level. SJABLOON (a LayoutConfiguratieDwellingEnum name, e.g. FrontBackRoom) first gives
     /// each storey its layout from that template, as 075's dwelling wizard does (LayoutCreatorForTestDwelling.AddLayouts); per layer then its grid
-    /// cells, the layout's walls, objects and openings and what 126's DhIndelingDeel reads of it.
+    /// cells, the layout's walls, objects and openings and what 126's DhIndelingDeel reads of it; then the rooms that 123's DhRuimteManager
+    /// generates from them, with their area and NEN 2580 net floor area (126), or where that stops.
     /// </summary>
     public static class Verdiepingen
     {
         public static void Run(string[] args)
         {
             var (model, magazijn) = Woning.Start();
-            var woning = Woning.Maak(model, magazijn, args[0]);
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[0]));
             if (args.Length > 1)
                 Console.WriteLine("verwachte ruimtes " + LayoutCreatorForTestDwelling.AddLayouts(InstanceDefaults.HardcodedDefaults, woning, model, magazijn,
                     (LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum)Enum.Parse(typeof(LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum), args[1])));
@@ -35,6 +36,12 @@ namespace Examples
                             : Woninggrid.Polygoon(c.GetGridSurface())));
                 Console.WriteLine("  126: " + string.Join(", ", new DhIndelingDeel(indeling).IndelingMagazijn.ConceptueleConstructies.GroupBy(c => c.InterneConstructieVerwijzing?.GetType().Name).Select(g => g.Count() + "x " + g.Key)));
             }
+            if (args.Length < 2) return;
+            var manager = new DhRuimteManager();
+            try { manager.UpdateRooms(woning, model, magazijn); }
+            catch (Exception e) { Console.WriteLine("ruimtes gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name); }
+            foreach (var r in manager.RuimteLijst)
+                Console.WriteLine("ruimte op " + r.StoreyLevel + ": " + Math.Round(r.Oppervlak.Oppervlakte() / 1e6, 2) + " m2, netto " + Math.Round(r.NettoVloerOppervlakte, 2));
         }
     }
 }

@@ -24,6 +24,9 @@ namespace Dh.Tests.StramienIndeling126
             StringAssert.StartsWith(lagen[0], "verwachte ruimtes 6");
             // each storey: the depth split 2:1 by one inner wall on grid line y 1, which 126's layout part reads as an inner wall part
             Assert.AreEqual(3, lagen.Skip(1).Count(l => l.Contains("cellen 5700 x 6667+3333\n  CylebexVerticaalVlakBinnenwand (0,1,0) (1,1,0) (1,1,1) (0,1,1)\n  126: 1x DhIndelingDeel, 1x DhBinnenGevelDeel")));
+            // the rooms generated from it: a front room of 38 and a back room of 19 m2 a storey; under the gable roof NEN 2580 nets them where 1.5 m high
+            CollectionAssert.AreEqual(new[] { "ruimte op 0: 38 m2, netto 38", "ruimte op 0: 19 m2, netto 19", "ruimte op 3000: 38 m2, netto 38", "ruimte op 3000: 19 m2, netto 19",
+                "ruimte op 6000: 19 m2, netto 6.78", "ruimte op 6000: 38 m2, netto 25.79" }, lagen[3].Split('\n').Where(r => r.StartsWith("ruimte")).ToArray());
         }
 
         [TestMethod]
