@@ -83,6 +83,15 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
+        public void SamenvallendeRandMetHoekpuntOpDeAndereRand()
+        {
+            // an L (a room) in its bounding rectangle, its top edge in two pieces along the rectangle's: both are split at that corner
+            DhGePolygoon L = Veelhoek(4, 2, 4, 6, 3, 6, 0, 6, 0, 0, 3, 0, 3, 2), R = Veelhoek(0, 0, 4, 0, 4, 6, 0, 6);
+            L.SnijEnSplits(R);
+            Assert.AreEqual(22, L.GeefDoorsnede(R).Sum(p => p.Oppervlakte()), 1e-9);
+        }
+
+        [TestMethod]
         public void VerschilMetIngeslotenPolygoonGeeftGat()
         {
             DhGePolygoon Buiten = Veelhoek(0, 0, 10, 0, 10, 10, 0, 10), Binnen = Veelhoek(2, 2, 4, 2, 4, 4, 2, 4);

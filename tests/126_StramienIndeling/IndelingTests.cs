@@ -38,6 +38,9 @@ namespace Dh.Tests.StramienIndeling126
             StringAssert.Contains(lagen[1], "DichteTrapMetOnderkwartLinksDraaiend (1.75,1.2,0)");
             StringAssert.Contains(lagen[1], "126: 1x DhIndelingDeel, 6x DhBinnenGevelDeel, 3x DhInstantieDefinitie");
             StringAssert.Contains(lagen[2], "cellen 5700 x 10000\n  126: 1x DhIndelingDeel");
+            // the ground floor's rooms, the L-shaped one (whose outline meets its bounding box in split edges) with its NEN 2580 net area too
+            CollectionAssert.AreEqual(new[] { "ruimte op 0: 1.7 m2, netto 1.7", "ruimte op 0: 11.93 m2, netto 11.93", "ruimte op 0: 0.85 m2, netto 0.85", "ruimte op 0: 42.52 m2, netto 42.52" },
+                lagen[3].Split('\n').Where(r => r.StartsWith("ruimte op 0")).ToArray());
         }
     }
 }

@@ -464,11 +464,12 @@ namespace DhGeometrie
       Punten.Sort(Lengtes);
     }
 
-    /// <summary>Splitst de segmenten van deze lijn en van de andere lijn in hun snijpunten.</summary>
+    /// <summary>Splitst de segmenten van deze lijn en van de andere lijn in hun snijpunten en waar een hoekpunt van de een op de ander
+    /// ligt (ook de einden van samenvallende stukken, die Snij niet geeft), zodat samenvallende randen segment voor segment gelijk zijn.</summary>
     public void SnijEnSplits(DhGePolylijn Ander)
     {
       DhGePunten Punten = Snij(Ander);
-      foreach (DhGePunt Punt in Punten) { SplitsSegment(Punt); Ander.SplitsSegment(Punt); }
+      foreach (DhGePunt Punt in Punten.Concat(Ander.PolylijnPunten).Concat(PolylijnPunten).ToList()) { SplitsSegment(Punt); Ander.SplitsSegment(Punt); }
     }
     public void SnijEnSplits(DhGeBasisVlak BasisVlak)
     {
