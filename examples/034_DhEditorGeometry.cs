@@ -16,8 +16,29 @@ namespace Examples
     {
         public static void Run(string[] args)
         {
+            DhGeGeometrie geo = DhEditorGeometryConverter.FromEditorToDhg(Lees(args[0]));
+            Console.WriteLine("geometrie: " + geo.Model3D.Count + " elementen, definities " + string.Join(", ", geo.ModelDefinities.Cast<IDhGeModelDefinitie>().Select(d => d.Code)));
+            foreach (var g in geo.Model3D.OfType<DhGeModelPlaatsing>().GroupBy(e => e.Code))
+                Console.WriteLine("  " + g.Key + ": " + g.Count());
+
+            DhEditorGeometryContainer terug = DhEditorGeometryConverter.FromDhgToEditor(geo);
+            var r = terug.Grid;
+            Console.WriteLine($"raster terug: NX {r.NX} NY {r.NY} NZ {r.NZ}, maten X {string.Join(",", r.XSizes)} Y {string.Join(",", r.YSizes)} Z {string.Join(",", r.ZSizes)}");
+            foreach (var con in terug.Constructions)
+            {
+                Console.WriteLine($"constructie {con.Name} ({con.Category}): {Veelhoek(con.Polygon)}");
+                foreach (var o in con.Openings)
+                    Console.WriteLine($"  opening {o.Name} ({o.Category}): {Veelhoek(o.Polygon)}");
+            }
+            foreach (var f in terug.FixedElements)
+                Console.WriteLine($"vast {f.Name} ({f.Category}): ({f.Point.X}, {f.Point.Y}, {f.Point.Z}) hoek {f.RotationAroundNormal:0.###}");
+        }
+
+        /// <summary>The editor layout in the file pad.</summary>
+        internal static DhEditorGeometryContainer Lees(string pad)
+        {
             var c = new DhEditorGeometryContainer();
-            foreach (var regel in File.ReadAllLines(args[0]).Where(r => r.Trim() != ""))
+            foreach (var regel in File.ReadAllLines(pad).Where(r => r.Trim() != ""))
             {
                 string soort = regel.Split(' ')[0];
                 string[] v = regel.Substring(soort.Length + 1).Split(';');
@@ -48,23 +69,7 @@ namespace Examples
                         break;
                 }
             }
-
-            DhGeGeometrie geo = DhEditorGeometryConverter.FromEditorToDhg(c);
-            Console.WriteLine("geometrie: " + geo.Model3D.Count + " elementen, definities " + string.Join(", ", geo.ModelDefinities.Cast<IDhGeModelDefinitie>().Select(d => d.Code)));
-            foreach (var g in geo.Model3D.OfType<DhGeModelPlaatsing>().GroupBy(e => e.Code))
-                Console.WriteLine("  " + g.Key + ": " + g.Count());
-
-            DhEditorGeometryContainer terug = DhEditorGeometryConverter.FromDhgToEditor(geo);
-            var r = terug.Grid;
-            Console.WriteLine($"raster terug: NX {r.NX} NY {r.NY} NZ {r.NZ}, maten X {string.Join(",", r.XSizes)} Y {string.Join(",", r.YSizes)} Z {string.Join(",", r.ZSizes)}");
-            foreach (var con in terug.Constructions)
-            {
-                Console.WriteLine($"constructie {con.Name} ({con.Category}): {Veelhoek(con.Polygon)}");
-                foreach (var o in con.Openings)
-                    Console.WriteLine($"  opening {o.Name} ({o.Category}): {Veelhoek(o.Polygon)}");
-            }
-            foreach (var f in terug.FixedElements)
-                Console.WriteLine($"vast {f.Name} ({f.Category}): ({f.Point.X}, {f.Point.Y}, {f.Point.Z}) hoek {f.RotationAroundNormal:0.###}");
+            return c;
         }
 
         static void Vul(DhEditorGeometryElement e, string[] v, DhEditorGeometryPolygon veelhoek)

@@ -10,7 +10,8 @@ namespace Examples
     /// <summary>
     /// Verdiepingen DAK.txt [SJABLOON] : the dwelling from the roof lines in DAK.txt (as Woning makes it, without the loggia), read by 123's DhGebouw: its building layers
     /// (a layout each, from the lowest up) with their storey level. SJABLOON (a LayoutConfiguratieDwellingEnum name, e.g. FrontBackRoom) first gives
-    /// each storey its layout from that template, as 075's dwelling wizard does (LayoutCreatorForTestDwelling.AddLayouts); per layer then its grid
+    /// each storey its layout from that template, as 075's dwelling wizard does (LayoutCreatorForTestDwelling.AddLayouts); SJABLOON a file: a grid
+    /// template in the layout editor's form (see EditorGeometrie) becomes the ground floor's layout through 126; per layer then its grid
     /// cells, the layout's walls, objects and openings and what 126's DhIndelingDeel reads of it; then the rooms that 123's DhRuimteManager
     /// generates from them, with their area and NEN 2580 net floor area (126), or where that stops.
     /// </summary>
@@ -20,7 +21,14 @@ namespace Examples
         {
             var (model, magazijn) = Woning.Start();
             var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[0]));
-            if (args.Length > 1)
+            if (args.Length > 1 && System.IO.File.Exists(args[1]))
+            {
+                // a grid template drawn in the layout editor (034) becomes the ground floor's layout through 126
+                var indeling = DhIndelingDeel.SjabloonGeoNaarInstantieBoom(model, magazijn, DhEditorGeometry.DhEditorGeometryConverter.FromEditorToDhg(EditorGeometrie.Lees(args[1])));
+                InstanceTree.ReplaceConstruction(new DhGebouw(woning).BuildingLayers[0].LayoutId, indeling, woning, model);
+                indeling.SetGridSurface(new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(1, 1, 0)));
+            }
+            else if (args.Length > 1)
                 Console.WriteLine("verwachte ruimtes " + LayoutCreatorForTestDwelling.AddLayouts(InstanceDefaults.HardcodedDefaults, woning, model, magazijn,
                     (LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum)Enum.Parse(typeof(LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum), args[1])));
             foreach (var laag in new DhGebouw(woning).BuildingLayers)

@@ -375,8 +375,8 @@ namespace Stramien.Indeling
                                 }
                             }
                             // Same check for the end point, with the line running from level 0 up
-                            // to the end point.
-                            gridLine = new DhStramienLijnSegment(GridConstructionCreator.SimpleGridLocation(plaatsing.Tot.x, plaatsing.Tot.y, 0.0), new DhStramienLokatie(plaatsing.Tot));
+                            // the wall's top at its end point (one level up when the placement has no height).
+                            gridLine = new DhStramienLijnSegment(GridConstructionCreator.SimpleGridLocation(plaatsing.Tot.x, plaatsing.Tot.y, 0.0), new DhStramienLokatie(extrusionTo));
                             if (joints.FindAll(x => x.GetGridLine().IsGelijkOfOmgedraaid(gridLine)).Count == 0)
                             {
                                 foreach (DhInstantie joint in ConstructionGeometry.GetJointInstanceWithTheseCredentials(JointCredentials.InteriorWallWall, gridLine, NieuweKopConstructies, buildingModel, searchModel, true))

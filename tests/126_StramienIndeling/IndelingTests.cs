@@ -30,6 +30,17 @@ namespace Dh.Tests.StramienIndeling126
         }
 
         [TestMethod]
+        public void SjabloonUitDeIndelingseditorOpDeBeganeGrond()
+        {
+            // the wall's placement has no height in the template: its end joint still runs up a storey (a point gave no world line)
+            string sjabloon = Path.Combine(Path.GetTempPath(), "sjabloon6000.txt");
+            File.WriteAllText(sjabloon, "raster 2850,2850 6000,4000 3000\nconstructie Binnenwand;binnenwand;0,6000,0 5700,6000,0 5700,6000,3000 0,6000,3000\n");
+            var lagen = Lagen("\"" + sjabloon + "\"");
+            StringAssert.Contains(lagen[1], "cellen 2850+2850 x 6000+4000\n  CylebexVerticaalVlakBinnenwand (0,1,0) (2,1,0) (2,1,1) (0,1,1)\n  126: 1x DhBinnenGevelDeel");
+            CollectionAssert.AreEqual(new[] { "ruimte op 0: 34.2 m2, netto 34.2", "ruimte op 0: 22.8 m2, netto 22.8" }, lagen[3].Split('\n').Where(r => r.StartsWith("ruimte op 0")).ToArray());
+        }
+
+        [TestMethod]
         public void BeganeGrondMetTrapRestEenRuimte()
         {
             var lagen = Lagen("GroundFloorWithStair");
