@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using CylaZo.Analyse;
 using CylaZo.BlokDefinitie;
 using CylaZo.Serializatie;
 using Instantie = CylaZo.WoningInstantie.WoningInstantie;
@@ -10,12 +12,13 @@ namespace Examples
 {
     /// <summary>
     /// 073: a dwelling definition of parts with options (a dormer needs a pitched roof) is written as YAML, read back and
-    /// configured as one house. Examples.exe CylaZoWoning [file.yaml]
+    /// configured as one house. Examples.exe CylaZoWoning [file.yaml]; Examples.exe CylaZoWoning uittrekstaat MAP (below)
     /// </summary>
     public static class CylaZoWoning
     {
         public static void Run(string[] args)
         {
+            if (args.Length > 1 && args[0] == "uittrekstaat") { Uittrekstaat(Path.GetFullPath(args[1])); return; }
             var definitie = new Definitie();
             var dak = Deel(definitie, 1, "Dak", "", "Plat", "Schuin");
             var dakkapel = Deel(definitie, 2, "Dakkapel", "[Dak] = \"Schuin\"", "Geen", "Breed");
@@ -42,6 +45,99 @@ namespace Examples
             woning.ZetActieveOptie(leesDak, leesDak.Opties[0]);
             Console.WriteLine("Flat roof again:"); toon();
             Console.WriteLine("Expression with a slip: " + woning.Eval("[Dak] = = \"Plat\"").Or(f => "error: " + f, w => "value " + w));
+        }
+
+        /// <summary>
+        /// Examples.exe CylaZoWoning uittrekstaat MAP: a data project in MAP (the block definition as YAML, each option's geometry as
+        /// a .dhg in MAP/CAD, the NL-SfB table) with a facade with an opening, a roof and a dormer, configured (pitched roof, wide
+        /// dormer); its bill of quantities (Uittrekstaat) from the sessions' geometry pipeline, made into its BIM and exported
+        /// to Excel in MAP.
+        /// </summary>
+        static void Uittrekstaat(string map)
+        {
+            // the bill of quantities cuts the openings out of the faces in a building model on the search's catalogue
+            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new[] { "wand:buitenwand" });
+            CYMELIA.Zoektocht.Initieer(Path.Combine(map, "catalogus"), DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            Common.Logging.LogManager.Adapter = new Common.Logging.Simple.ConsoleOutLoggerFactoryAdapter(Common.Logging.LogLevel.Warn, false, false, true, null);
+            // the NL-SfB and material tables that describe the layers and codes in the bill of quantities
+            DhAppDhInfoLos.DhLagenDbInfo.DatabasePad = Directory.CreateDirectory(Path.Combine(map, "Database")).FullName;
+            new DhAppDhInfoLos.DhGrondstoffenDbInfo().ZetDatabasePad(DhAppDhInfoLos.DhLagenDbInfo.DatabasePad);
+            File.WriteAllText(Path.Combine(map, "Database", "DhLagen.txt"), "nl-sfb\tomschrijving\tsolradex\t\n01\tGaten\t1\t\n21\tBuitenwanden\t2\t\n27\tDaken\t3\t\n");
+            File.WriteAllText(Path.Combine(map, "Database", "DhGrondstoffen_Materialen.txt"), "doid\tdonaam\tdot\talfacode\tsteenachtig\n{M1}\tBaksteen\tD1\t7\tTRUE\n");
+            string cad = Directory.CreateDirectory(Path.Combine(map, "CAD")).FullName;
+            Dhg(cad, "gevel", new[] { "NLSfb 21.Standaard" }, 0, new[] { 0.0, 0, 5400, 0 }, new[] { 5400.0, 0, 5400, 9000 });
+            Dhg(cad, "dak_plat", new[] { "NLSfb 27.Standaard" }, 2700, new[] { 0.0, 0, 5400, 0, 5400, 9000 });
+            Dhg(cad, "dak_schuin", new[] { "NLSfb 27.StandaardSpecifiek" }, 2700, new[] { 0.0, 0, 5400, 0 }, new[] { 0.0, 9000, 5400, 9000 });
+            // the slip: the dormer's cheek is drawn on a layer without an NL-SfB code, which the bill of quantities leaves out
+            Dhg(cad, "dakkapel_breed", new[] { "NLSfb 27.Standaard", "Dakkapel" }, 4000, new[] { 1000.0, 4000, 3000, 4000 }, new[] { 1000.0, 4000, 1000, 5500 });
+
+            var definitie = new Definitie();
+            var gevel = Deel(definitie, 1, "Gevel", "", "Baksteen");
+            gevel.Relatie = "gevel";
+            var dak = Deel(definitie, 2, "Dak", "", "Plat", "Schuin");
+            dak.Opties[0].RelatieOverride = "dak_plat";
+            dak.Opties[1].RelatieOverride = "dak_schuin";
+            var dakkapel = Deel(definitie, 3, "Dakkapel", "[Dak] = \"Schuin\"", "Geen", "Breed");
+            dakkapel.Opties[1].RelatieOverride = "dakkapel_breed";
+            foreach (var deel in new[] { gevel, dak, dakkapel }) definitie.Gebouwbrokken.Add(deel);
+            // the data project's block definition, as YAML, read back as the project is opened
+            string yaml = Path.Combine(map, "woning.yaml");
+            File.WriteAllText(yaml, WoningYamlSerializer.SerializeWoningDefinitie(definitie));
+            definitie = DhYamlDeserializer.Deserialize<Definitie>(WoonConnectDeserialize.WoonConnectPostProcessEditMode, File.ReadAllText(yaml));
+            definitie.Sanitize(yaml, BtwOverrides.Tarief2019, false);
+            var woning = new Instantie(1, definitie);
+            woning.MaakDefaultsActief();
+            dak = (Gebouwdeel)definitie.GeefGebouwbrok("Dak");
+            dakkapel = (Gebouwdeel)definitie.GeefGebouwbrok("Dakkapel");
+            woning.ZetActieveOptie(dak, dak.Opties[1]);
+            woning.ZetActieveOptie(dakkapel, dakkapel.Opties[1]);
+            Console.WriteLine("configured: " + string.Join(", ", woning.ActieveGebouwdelen.Select(d => d.Naam + "=" + woning.GeefActieveOptie(d)?.Naam + " (" + woning.VulRelatieIn(woning.GeefActieveOptie(d), d) + ")")));
+
+            // The pipeline counts each cache hit in a WPF metric (a PointCollection), which Mono cannot load: each job gets a
+            // session of its own, and the relations' parameters are cached first (CacheAlleMateriaalsleutelsEnParameters), so
+            // that every step computes each request once.
+            string cache = Directory.CreateDirectory(Path.Combine(map, "cache")).FullName;
+            var invalshoeken = CylaZo.Geometrie.GeometrieVersimpelaar.DefaultInvalshoeken;
+            invalshoeken.Add(new Invalshoek(new InvalshoekDefinitie("3D Uittrekstaat", Enumerable.Repeat(true, DhGeometrie.DhGeSchaalSet.MaxAantal), new List<InvalshoekLaag>()), 1));
+            Func<bool, CylaZo.Sessie.Sessie> sessie = alleenLezen => new CylaZo.Sessie.Sessie(woning, new CylaZo.Sessie.SessieManager(map, invalshoeken, null,
+                new List<Tuple<CylaZo.Performance.BlokOperatieType, string, bool>> { Tuple.Create(CylaZo.Performance.BlokOperatieType.KnopenOplossen, cache, alleenLezen) }));
+            sessie(false).SessieManager.CacheAlleMateriaalsleutelsEnParameters();
+            Console.WriteLine("parameters cached: " + string.Join(", ", Directory.GetFiles(cache, "*.params.txt").Select(Path.GetFileName)));
+            var rapport = sessie(true).Uittrekstaat.BepaalUittrekstaat();
+            Console.WriteLine($"bill of quantities: {rapport.Items.Count} items");
+            var bimSessie = sessie(true);
+            var bim = CylaZo.Analyse.Uittrekstaat.MaakBIM(rapport, woning, bimSessie, bimSessie.SessieManager);
+            Console.WriteLine($"BIM: {bim.Nodes.Count()} nodes");
+            foreach (var node in bim.Nodes.Where(n => n.Type.StartsWith("Plaatsing")))
+                Console.WriteLine($"  {node["GebouwdeelNaam"]}: {node["CadCode"]}, layer {node["Laag"]}, length {node["Lengte"]} m, area {node["Oppervlakte"] ?? "-"} m2");
+            string xlsx = Path.Combine(map, "uittrekstaat.xlsx");
+            ExcelUittrekstaatExporter.ExporteerExcelUittrekstaat(bim.Nodes.Where(n => n.Type.StartsWith("Plaatsing")).ToList(), xlsx, ExcelUittrekstaatExporter.LaadExcelUittrekstaatOpties(map));
+            Console.WriteLine($"Excel: {xlsx}, {new FileInfo(xlsx).Length} bytes");
+        }
+
+        // A part's .dhg: one placement of a group whose definition holds walls of 300 (a shell code: 8 characters ending in 6)
+        // on the given layers in turn and, in the facade, an opening "SOLRADEX--GAT" of 1000 x 1500 at 800.
+        static void Dhg(string cad, string naam, string[] lagen, double hoogte, params double[][] muren)
+        {
+            var geometrie = new DhGeometrie.DhGeGeometrie();
+            var muur = new DhGeometrie.DhGe2DLijnvormigeDefinitie("21MUUR06") { HeeftHoekoplossingen = true, Inkortbaar = true };
+            muur.Add(new DhGeometrie.DhGe2DOffsetPlaatsing("", -150, 150, Guid.Empty, new DhGeometrie.DhGeSchaalSet(true)));
+            var groep = new DhGeometrie.DhGe3DVormvasteDefinitie(naam.ToUpperInvariant());
+            geometrie.ModelDefinities.Add(muur);
+            geometrie.ModelDefinities.Add(groep);
+            foreach (var (m, n) in muren.Select((m, n) => (m, n)))
+                groep.Add(new DhGeometrie.DhGe2DLijnvormigePlaatsing("21MUUR06", new DhGeometrie.DhGePolylijn(Enumerable.Range(0, m.Length / 2).Select(i => new DhGeometrie.DhGePunt(m[2 * i], m[2 * i + 1], hoogte)).ToList()), new DhGeometrie.DhGeSchaalSet(true))
+                    { HoogteInfo = new DhGeometrie.DhGeHoogteInfo(0, 2600), Laag = new DhGeometrie.DhGeLaag(lagen[n % lagen.Length]) });
+            if (naam == "gevel")
+            {
+                var gat = new DhGeometrie.DhGe2DObleroParametrischeDefinitie("SOLRADEX--GAT") { HeeftHoekoplossingen = true };
+                gat.Add(new DhGeometrie.DhGeControlePunt(new DhGeometrie.DhGePunt(1000, 0, 0), new DhGeometrie.DhGeSchaalSet(true)));
+                geometrie.ModelDefinities.Add(gat);
+                groep.Add(new DhGeometrie.DhGe2DObleroParametrischePlaatsing("SOLRADEX--GAT", new DhGeometrie.DhGeTransformatie(new DhGeometrie.DhGePunt(1000, 0, 0)),
+                    new DhGeometrie.DhGePunten { new DhGeometrie.DhGePunt(2000, 0, 0) }, new DhGeometrie.DhGeSchaalSet(true)) { HoogteInfo = new DhGeometrie.DhGeHoogteInfo(800, 1500), Laag = new DhGeometrie.DhGeLaag("NLSfb 01.Standaard") });
+            }
+            geometrie.Model3D.Add(new DhGeometrie.DhGe3DVormvastePlaatsing(groep.Code, new DhGeometrie.DhGeTransformatie(), new DhGeometrie.DhGeSchaalSet(true)));
+            geometrie.Write(Path.Combine(cad, naam + ".dhg"));
         }
 
         private static Gebouwdeel Deel(Definitie definitie, int id, string naam, string vereist, params string[] opties)

@@ -5,16 +5,19 @@ using DhGeometrie;
 namespace DhGeometrieBewerkingen
 {
     /// <summary>
-    /// Gaten (openingen) in schillen. Een gat is de gatdefinitie zelf (code <see cref="DhGeCadCode.GatDefinitieCode"/>)
-    /// of een plaatsing waarvan de definitie zo'n gatdefinitie draagt, zoals een kozijn.
+    /// Gaten (openingen) in schillen: het CAD-gat "SOLRADEX--GAT", een omgezet gat ("Conversie van gat ...": een rekbare
+    /// plaatsing van zijn punt tot zijn eerste controlepunt, hoog als zijn hoogte-info, zoals de uittrekstaat het uitzaagt)
+    /// en de gatdefinitie (<see cref="DhGeCadCode.GatDefinitieCode"/>).
     /// </summary>
     public static partial class DhGeKnoopOplosser
     {
+        private const string ConversieCode = "Conversie van gat ";
+
         private static bool IsGatCode(string code) => string.Equals(code, DhGeCadCode.GatDefinitieCode, StringComparison.OrdinalIgnoreCase);
 
         public static bool IsGat(DhGeModelPlaatsing plaatsing)
         {
-            return IsGatCode(plaatsing.Code) || (plaatsing.ZoekModelDefinitie()?.Elementen.OfType<DhGeModelPlaatsing>().Any(p => IsGatCode(p.Code)) ?? false);
+            return plaatsing.Code == "SOLRADEX--GAT" || (plaatsing.Code?.StartsWith(ConversieCode.Trim()) ?? false) || IsGatCode(plaatsing.Code);
         }
 
         public static bool IsSchil(DhGeModelPlaatsing plaatsing) => plaatsing.Code != null && DhGeExtensies.IsSchilCode(plaatsing.Code);
@@ -31,7 +34,7 @@ namespace DhGeometrieBewerkingen
         {
             var punten = gat.GeefInvoegPunten(gat.ZoekModelDefinitie());
             if (punten.Count < 2) return null;
-            return MaakGat(gat.Code, punten[0], punten[punten.Count - 1], gat);
+            return MaakGat(ConversieCode + gat.Code, punten[0], punten[punten.Count - 1], gat);
         }
 
         /// <summary>
@@ -46,7 +49,7 @@ namespace DhGeometrieBewerkingen
                 var omtrek = vlak.Oppervlak.BasisVlak.TransformeerNaarGlobaal(vlak.Oppervlak.Buitenkant);
                 omtrek.Transformeer(vlak.NaarGlobaal);
                 var box = omtrek.BoundingBox;
-                var gat = MaakGat(DhGeCadCode.GatDefinitieCode, new DhGePunt(box.XMin, box.YMin, box.ZMin), new DhGePunt(box.XMax, box.YMax, box.ZMin), vlak);
+                var gat = MaakGat(ConversieCode + DhGeCadCode.GatDefinitieCode, new DhGePunt(box.XMin, box.YMin, box.ZMin), new DhGePunt(box.XMax, box.YMax, box.ZMin), vlak);
                 gat.HoogteInfo = new DhGeHoogteInfo(0, Math.Max(box.ZMax - box.ZMin, vlak.HoogteInfo?.ElementHoogte ?? 0));
                 uitvoer.Add(gat);
             }
@@ -56,7 +59,7 @@ namespace DhGeometrieBewerkingen
         {
             var gat = new DhGe2DObleroParametrischePlaatsing(code, new DhGeTransformatie(begin), new DhGePunten { eind }, new DhGeSchaalSet(true));
             gat.Laag = bron.Laag;
-            gat.HoogteInfo = bron.HoogteInfo == null ? null : new DhGeHoogteInfo(bron.HoogteInfo);
+            gat.HoogteInfo = bron.HoogteInfo == null ? new DhGeHoogteInfo() : new DhGeHoogteInfo(bron.HoogteInfo);
             return gat;
         }
     }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using DhGeometrie;
 using CylaZo.BlokDefinitie;
 using CylaZo.Serializatie;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -53,6 +54,39 @@ namespace Dh.Tests.CylaZo
             var fout = Assert.ThrowsException<LorsaLin.DhException>(() => DhYamlDeserializer.Deserialize<Woning>(WoonConnectDeserialize.WoonConnectPostProcessEditMode, "# Softwareversie: 2019.1.0\nGebouwbrokken: [\n"));
             StringAssert.Contains(fout.Message, "versie 2019.1.0");
             Assert.IsNotNull(fout.InnerException);
+        }
+
+        [TestMethod]
+        public void Uittrekstaat_VanGeconfigureerdeWoning_NaarExcel()
+        {
+            string map = Path.Combine(Path.GetTempPath(), "cylazo-uittrekstaat");
+            if (Directory.Exists(map)) Directory.Delete(map, true);
+            string uit = Dh.Tests.Voorbeeld.Draai("CylaZoWoning uittrekstaat \"" + map + "\"");
+            StringAssert.Contains(uit, "bill of quantities: 6 items");
+            StringAssert.Contains(uit, "Gevel: SOLRADEX--GAT, layer 01 (Gaten), length 1 m, area 1.5 m2");
+            StringAssert.Contains(uit, "Gevel: 21MUUR06, layer 21 (Buitenwanden), length 9 m, area 23.4 m2");
+            StringAssert.Contains(uit, "Dakkapel: 21MUUR06, layer 27 (Daken), length 2 m");
+            Assert.AreEqual(1, uit.Split('\n').Count(r => r.StartsWith("  Dakkapel:")), uit);
+            Assert.IsTrue(File.Exists(Path.Combine(map, "uittrekstaat.xlsx")), uit);
+        }
+
+        [TestMethod]
+        public void PlaatsPartieel_HoudtToegelatenPlaatsingenEnPlaatstDeRest()
+        {
+            var geometrie = new DhGeGeometrie();
+            var muur = new DhGe2DLijnvormigeDefinitie("MUUR");
+            muur.Add(new DhGe2DOffsetPlaatsing("", -50, 50, System.Guid.Empty, new DhGeSchaalSet(true)));
+            var groep = new DhGe3DVormvasteDefinitie("GROEP");
+            groep.Add(new DhGe2DLijnvormigePlaatsing("MUUR", new DhGePolylijn(new[] { new DhGePunt(0, 0, 0), new DhGePunt(1000, 0, 0) }.ToList()), new DhGeSchaalSet(true)) { Laag = new DhGeLaag("NLSfb 21.Standaard") });
+            geometrie.ModelDefinities.Add(muur);
+            geometrie.ModelDefinities.Add(groep);
+            geometrie.Model3D.Add(new DhGe3DVormvastePlaatsing("GROEP", new DhGeTransformatie(new DhGePunt(0, 500, 0)), new DhGeSchaalSet(true)));
+            var uit = new DhGe3DModel { Parent = geometrie };
+            geometrie.Model3D.PlaatsAfhankelijkeElementenPartieel(uit, (e, p) => e is DhGe2DLijnvormigePlaatsing);
+            var wand = uit.OfType<DhGe2DLijnvormigePlaatsing>().Single();
+            Assert.AreEqual(500, wand.GlobalePolylijn.GeefStartPunt().y, 1e-6);
+            Assert.IsTrue(DhGeometrieBewerkingen.DhGeKnoopOplosser.IsGat(new DhGe2DObleroParametrischePlaatsing { Code = "SOLRADEX--GAT" }));
+            Assert.IsFalse(DhGeometrieBewerkingen.DhGeKnoopOplosser.IsGat(wand));
         }
     }
 }

@@ -359,8 +359,8 @@ namespace DhGeometrie
     }
 
     /// <summary>
-    /// Zet de elementen van de plaatsingen in Model, alleen voor de combinaties element/plaatsing
-    /// die Filter toelaat.
+    /// Zet de elementen die Filter toelaat in Model, te beginnen met die van deze lijst zelf (de plaatsing is dan null);
+    /// een plaatsing die Filter niet toelaat wordt één niveau geplaatst en haar elementen worden zo verder bekeken.
     /// </summary>
     public void PlaatsAfhankelijkeElementenPartieel(DhGeElementen Model, Func<DhGeElement, DhGeModelPlaatsing, bool> Filter)
     {
@@ -369,14 +369,21 @@ namespace DhGeometrie
     /// <summary>Idem, alleen voor de plaatsingen die PlaatsingFilter toelaat.</summary>
     public void PlaatsAfhankelijkeElementenPartieel(DhGeElementen Model, Func<DhGeElement, DhGeModelPlaatsing, bool> Filter, Func<DhGeModelPlaatsing, bool> PlaatsingFilter)
     {
-      foreach (DhGeModelPlaatsing Plaatsing in Plaatsingen.Where(PlaatsingFilter))
-      {
-        DhGeElementen Geplaatst = (DhGeElementen)CopyElementloos();
-        Geplaatst.Parent = Parent;
-        Plaatsing.PlaatsAfhankelijkeElementen(Geplaatst);
-        foreach (DhGeElement Element in Geplaatst.ToList())
-          if (Filter(Element, Plaatsing)) Model.Add(Element);
-      }
+      foreach (DhGeElement Element in this.ToList())
+        if (Filter(Element, null)) Model.Add((DhGeElement)Element.Copy());
+        else if (Element is DhGeModelPlaatsing Plaatsing && PlaatsingFilter(Plaatsing)) PlaatsPartieel(Plaatsing, Model, Filter);
+    }
+    private void PlaatsPartieel(DhGeModelPlaatsing Plaatsing, DhGeElementen Model, Func<DhGeElement, DhGeModelPlaatsing, bool> Filter)
+    {
+      IDhGeModelDefinitie Definitie = Plaatsing.Code == "" ? null : Plaatsing.ZoekModelDefinitie();
+      if (Definitie == null) return;
+      DhGeElementen Geplaatst = (DhGeElementen)CopyElementloos();
+      Geplaatst.Parent = Parent;
+      // Eenmalig: de geneste plaatsingen komen als plaatsing terug, zodat Filter ze kan houden.
+      Definitie.PlaatsAfhankelijkeElementen(Plaatsing, Geplaatst, Plaatsing.ObjectId, true, null);
+      foreach (DhGeElement Element in Geplaatst.ToList())
+        if (Filter(Element, Plaatsing)) Model.Add(Element);
+        else if (Element is DhGeModelPlaatsing Genest) PlaatsPartieel(Genest, Model, Filter);
     }
 
     /// <summary>Verwijdert de elementen die door een modelplaatsing zijn gezet.</summary>
