@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using TelroRix;
 
-using FenleRex = FenleRex;
+using FenleRex;
 using DhGeometrie;
 using System.Collections.Generic;
 using DhKozijnWzKern = TelroRix.DhKozijnWzKern;
@@ -11,19 +11,15 @@ using GalreLin;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
-using TypeConverter;
 using System.Xml;
 using System.ComponentModel;
 using DBBCommonUI;
 using CYMELIA;
 using TelroRixUI.Controls;
 using BelnoNor;
-using BelnoNor.GlassReport;
 using DhGebouwModel.Grid;
 using DhGebouwModel;
 using System.Drawing.Printing;
-using DhGeometrie.CoordinateSystem;
-using DBBCommon;
 using TorleVel;
 using DhBerichtenService;
 
@@ -201,17 +197,17 @@ namespace TelroRixUI
             DhBerichtMeetVerzoekNaarCAD bm = new DhBerichtMeetVerzoekNaarCAD();
             bm.Ontvanger = CYMELIA.Utilities.BepaalActiefPakket();
             bm.IsKoppeling = false;
-            bm.Afzender = DhBerichtenService.ePostAdres.PakketAutoCAD;
+            bm.Afzender = DhBerichtenService.ePostAdres.DhACAD;
             // Every request gets a fresh session id, so each answer can be matched to its own
             // request.
             bm.SessieID = Guid.NewGuid();
 
-            bm.TeMetenWaarde = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.UitsnedeAfmetingen;
-            bm.TeMetenWaardeType = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaardeType.Buitenwerk;
+            bm.TeMetenWaarde = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhPolylijn;
+            bm.TeMetenWaardeType = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaardeType.BuitenBegrenzing;
 
 
             bm.PlaatsingsLaag = "30";
-            bm.MeetActie = DhBerichtMeetVerzoekNaarCAD.eMeetActie.uitsnede;
+            bm.MeetActie = DhBerichtMeetVerzoekNaarCAD.eMeetActie.DhSelecteren;
 
             bm.Inhoud = null;
             // Window iets geven dat in de voorgrond mag (gekozen om main window te gebruiken)
@@ -339,7 +335,7 @@ namespace TelroRixUI
             if ((tmi.Tag != null) && (tmi.Tag is DhKozijnVullingKeuzeItem))
             {
                 DhKozijnVullingKeuzeItem vullingitem = tmi.Tag as DhKozijnVullingKeuzeItem;
-                PlaatsVulling(vullingitem, DhKozijnVullingDraaiRichtingEnum.Geen, shift);
+                PlaatsVulling(vullingitem, DhKozijnVullingDraaiRichtingEnum.NietVanToepassing, shift);
             }
         }
 
@@ -727,7 +723,7 @@ namespace TelroRixUI
             DhGeObjectIds aanzSel = GeefSelectieAanzicht(Selectie);
             if (aanzSel.Count > 0)
             {
-                ReadOnlyCollection<DhKozijnVullingPlaatsing> vpl = DhKozijnSessieFactory.Huidig().Aanzicht.GeefVullingplaatsingen(aanzSel);
+                List<DhKozijnVullingPlaatsing> vpl = DhKozijnSessieFactory.Huidig().Aanzicht.GeefVullingplaatsingen(aanzSel);
                 foreach (DhKozijnVullingPlaatsing vulling in vpl)
                 {
                     DhGePolygoon dagmaat = vulling.GeefDagmaat();
@@ -767,12 +763,12 @@ namespace TelroRixUI
 
         private void dbbSplitsVullingHorizontaal_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.VerticaalSplitsing);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsVertikaal);
         }
 
         private void dbbSplitsVullingVerticaal_Click(object sender, EventArgs e)
         {
-            this.Uitbreiden(DhKozijnRichtingEnum.HorizontaalSplitsing);
+            this.Uitbreiden(DhKozijnRichtingEnum.SplitsHorizontaal);
         }
 
         private void cmenu_spiegel_Click(object sender, EventArgs e)
@@ -811,7 +807,7 @@ namespace TelroRixUI
 
                 // Panels are gathered from both the parents of selected fillings and directly
                 // selected grid panels, so a shape can be set on either.
-                List<DhKozijnGridVlak> gridVlakken = Segment.SelectieVullingenParents.Select(c => c.GeefGridvlak()).ToList();
+                List<FrameGridCell> gridVlakken = Segment.SelectieVullingenParents.Select(c => c.GeefGridvlak()).ToList();
                 gridVlakken.AddRange(Segment.SelectieGridVlakken);
 
                 for (int i = 0; i < gridVlakken.Count; i++)
@@ -820,7 +816,7 @@ namespace TelroRixUI
                     // refilled.
                     int vormDat = -1;
 
-                    DhKozijnGridVlak gridVlak = gridVlakken[i];
+                    FrameGridCell gridVlak = gridVlakken[i];
 
                     if (gridVlak != null)
                     {
