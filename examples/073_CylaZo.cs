@@ -103,6 +103,16 @@ namespace Examples
                 new List<Tuple<CylaZo.Performance.BlokOperatieType, string, bool>> { Tuple.Create(CylaZo.Performance.BlokOperatieType.KnopenOplossen, cache, alleenLezen) }));
             sessie(false).SessieManager.CacheAlleMateriaalsleutelsEnParameters();
             Console.WriteLine("parameters cached: " + string.Join(", ", Directory.GetFiles(cache, "*.params.txt").Select(Path.GetFileName)));
+            // each active part evaluated to its 3D display geometry
+            var sessie3D = sessie(true);
+            foreach (var relatie in woning.VulRelatiesIn())
+            {
+                var deel = woning.ActieveGebouwdelen.First(d => d.Id == relatie.Key);
+                var model = sessie3D.SessieManager.GeometriePijplijn.BepaalAfbeeldGeometrie(new CylaZo.Geometrie.Pijplijn.AfbeeldGeometrieVerzoek(woning, invalshoeken[1].Naam, deel,
+                    relatie.Value.Relatie, sessie3D.GeefParametrisatieKeuzes(woning), sessie3D.Vervanger, new Dictionary<string, string>(), new DhGeometrie.DhGeTransformatie())).Single().Geometrie.Model3D;
+                var solids = model.OfType<DhGeometrie.DhGeMassiefElement>().ToList();
+                Console.WriteLine($"3D {deel.Naam}: {solids.Count} solids, {solids.Sum(m => (m.Vorm as DhGeometrie.DhGePrimitivesCollection)?.OfType<DhGeometrie.DhGeExtrudedPolygon>().Sum(p => p.Profiel.Oppervlakte() * p.ExtrusionLength) ?? 0) / 1e9:0.00} m3 extruded");
+            }
             var rapport = sessie(true).Uittrekstaat.BepaalUittrekstaat();
             Console.WriteLine($"bill of quantities: {rapport.Items.Count} items");
             var bimSessie = sessie(true);

@@ -62,6 +62,7 @@ namespace Dh.Tests.CylaZo
             string map = Path.Combine(Path.GetTempPath(), "cylazo-uittrekstaat");
             if (Directory.Exists(map)) Directory.Delete(map, true);
             string uit = Dh.Tests.Voorbeeld.Draai("CylaZoWoning uittrekstaat \"" + map + "\"");
+            StringAssert.Contains(uit, "3D Gevel: 2 solids, 11.23 m3 extruded");
             StringAssert.Contains(uit, "bill of quantities: 6 items");
             StringAssert.Contains(uit, "Gevel: SOLRADEX--GAT, layer 01 (Gaten), length 1 m, area 1.5 m2");
             StringAssert.Contains(uit, "Gevel: 21MUUR06, layer 21 (Buitenwanden), length 9 m, area 23.4 m2");

@@ -200,7 +200,7 @@ namespace CylaZo.Geometrie.Pijplijn
 
                 // Objects are not renumbered for the perimeter viewpoint. All other viewpoints
                 // renumber, so each one gets fresh ObjectIds.
-                afbeeldGeometrie.Model3D = geom.Model3D.GeefAfbeeldModel() as DhGe3DModel;
+                afbeeldGeometrie.Model3D = DhGe3DModelBewerkingen.GeefAfbeeldModel(geom.Model3D, SolidGeometrieIn2D5: true, ElementenGroeperen: false, Behoud2DElementen: true) as DhGe3DModel;
                 if (isPerimetersInvalshoek)
                 {
                     // The perimeter viewpoint keeps only extrusions and returns early. It gets no
