@@ -50,8 +50,8 @@ namespace Examples
         /// <summary>
         /// Examples.exe CylaZoWoning uittrekstaat MAP: a data project in MAP (the block definition as YAML, each option's geometry as
         /// a .dhg in MAP/CAD, the NL-SfB table) with a facade with an opening, a roof and a dormer, configured (pitched roof, wide
-        /// dormer); its bill of quantities (Uittrekstaat) from the sessions' geometry pipeline, made into its BIM and exported
-        /// to Excel in MAP.
+        /// dormer); a session evaluates it to 3D geometry and its bill of quantities (Uittrekstaat), made into its BIM and
+        /// exported to Excel in MAP.
         /// </summary>
         static void Uittrekstaat(string map)
         {
@@ -93,30 +93,19 @@ namespace Examples
             woning.ZetActieveOptie(dakkapel, dakkapel.Opties[1]);
             Console.WriteLine("configured: " + string.Join(", ", woning.ActieveGebouwdelen.Select(d => d.Naam + "=" + woning.GeefActieveOptie(d)?.Naam + " (" + woning.VulRelatieIn(woning.GeefActieveOptie(d), d) + ")")));
 
-            // The pipeline counts each cache hit in a WPF metric (a PointCollection), which Mono cannot load: each job gets a
-            // session of its own, and the relations' parameters are cached first (CacheAlleMateriaalsleutelsEnParameters), so
-            // that every step computes each request once.
-            string cache = Directory.CreateDirectory(Path.Combine(map, "cache")).FullName;
+            // a session on the data project, with the bill of quantities' view besides the default ones
             var invalshoeken = CylaZo.Geometrie.GeometrieVersimpelaar.DefaultInvalshoeken;
             invalshoeken.Add(new Invalshoek(new InvalshoekDefinitie("3D Uittrekstaat", Enumerable.Repeat(true, DhGeometrie.DhGeSchaalSet.MaxAantal), new List<InvalshoekLaag>()), 1));
-            Func<bool, CylaZo.Sessie.Sessie> sessie = alleenLezen => new CylaZo.Sessie.Sessie(woning, new CylaZo.Sessie.SessieManager(map, invalshoeken, null,
-                new List<Tuple<CylaZo.Performance.BlokOperatieType, string, bool>> { Tuple.Create(CylaZo.Performance.BlokOperatieType.KnopenOplossen, cache, alleenLezen) }));
-            sessie(false).SessieManager.CacheAlleMateriaalsleutelsEnParameters();
-            Console.WriteLine("parameters cached: " + string.Join(", ", Directory.GetFiles(cache, "*.params.txt").Select(Path.GetFileName)));
-            // each active part evaluated to its 3D display geometry
-            var sessie3D = sessie(true);
-            foreach (var relatie in woning.VulRelatiesIn())
+            var manager = new CylaZo.Sessie.SessieManager(map, invalshoeken);
+            var sessie = new CylaZo.Sessie.Sessie(woning, manager);
+            foreach (var deel in sessie.BepaalWoningGeometrie3D(invalshoeken[1].Naam).Deelmodellen3D)
             {
-                var deel = woning.ActieveGebouwdelen.First(d => d.Id == relatie.Key);
-                var model = sessie3D.SessieManager.GeometriePijplijn.BepaalAfbeeldGeometrie(new CylaZo.Geometrie.Pijplijn.AfbeeldGeometrieVerzoek(woning, invalshoeken[1].Naam, deel,
-                    relatie.Value.Relatie, sessie3D.GeefParametrisatieKeuzes(woning), sessie3D.Vervanger, new Dictionary<string, string>(), new DhGeometrie.DhGeTransformatie())).Single().Geometrie.Model3D;
-                var solids = model.OfType<DhGeometrie.DhGeMassiefElement>().ToList();
-                Console.WriteLine($"3D {deel.Naam}: {solids.Count} solids, {solids.Sum(m => (m.Vorm as DhGeometrie.DhGePrimitivesCollection)?.OfType<DhGeometrie.DhGeExtrudedPolygon>().Sum(p => p.Profiel.Oppervlakte() * p.ExtrusionLength) ?? 0) / 1e9:0.00} m3 extruded");
+                var solids = deel.Model.OfType<DhGeometrie.DhGeMassiefElement>().ToList();
+                Console.WriteLine($"3D {deel.GebouwdeelNaam}: {solids.Count} solids, {solids.Sum(m => (m.Vorm as DhGeometrie.DhGePrimitivesCollection)?.OfType<DhGeometrie.DhGeExtrudedPolygon>().Sum(p => p.Profiel.Oppervlakte() * p.ExtrusionLength) ?? 0) / 1e9:0.00} m3 extruded");
             }
-            var rapport = sessie(true).Uittrekstaat.BepaalUittrekstaat();
+            var rapport = sessie.Uittrekstaat.BepaalUittrekstaat();
             Console.WriteLine($"bill of quantities: {rapport.Items.Count} items");
-            var bimSessie = sessie(true);
-            var bim = CylaZo.Analyse.Uittrekstaat.MaakBIM(rapport, woning, bimSessie, bimSessie.SessieManager);
+            var bim = CylaZo.Analyse.Uittrekstaat.MaakBIM(rapport, woning, sessie, manager);
             Console.WriteLine($"BIM: {bim.Nodes.Count()} nodes");
             foreach (var node in bim.Nodes.Where(n => n.Type.StartsWith("Plaatsing")))
                 Console.WriteLine($"  {node["GebouwdeelNaam"]}: {node["CadCode"]}, layer {node["Laag"]}, length {node["Lengte"]} m, area {node["Oppervlakte"] ?? "-"} m2");
