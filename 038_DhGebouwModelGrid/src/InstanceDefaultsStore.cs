@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using DhDbData;
 using DhDbData.Kluis2;
 using DhDocument;
@@ -35,15 +36,52 @@ namespace DhGebouwModel.Grid
             DhResultaat r = new DhObjectDocument { DatabaseId = db, BestandsNaam = Path.Combine(map, "magazijn.xml"), Inhoud = model }.Opslaan();
             if (!r.Resultaat)
                 throw new DhException(r.Melding);
-            // the database keeps a text; the catalogue's value types are not in the code, so the objects' properties take any value,
-            // but the world surface, an XML text that ConstructionGeometry.SetWorldSurface sets as a text (ZetEigenschap takes no other)
-            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString && e.ObjectId != Property.ConstructionWorldSurface))
-                e.WaardeType = eItemWaardeType.DhOnbepaald;
+            // the database keeps a text; in memory a property has the type that its callers read and write it as, and takes any value when none does
+            var typen = new Dictionary<Guid, eItemWaardeType>();
+            foreach (var t in mTypen)
+                foreach (string n in t.Value.Split(' '))
+                    typen[(Guid)typeof(Property).GetField(n).GetValue(null)] = t.Key;
+            foreach (var e in items.Values.SelectMany(l => l).OfType<DhItemEigenschap>().Where(e => e.WaardeType == eItemWaardeType.DhString))
+                e.WaardeType = typen.TryGetValue(e.ObjectId, out var type) ? type : eItemWaardeType.DhOnbepaald;
             var magazijn = new DhModel { DatabaseId = db, DatabaseGroepId = db };
-            magazijn.LezenIncompleet(false);
+            // read completely: its objects live in memory only, where their relations are then found when one changes
+            magazijn.Lezen();
             Objecten(magazijn, items);
             return magazijn;
         }
+
+        /// <summary>
+        /// The value types of the properties, as their callers read them (GeefEigenschapWaarde&lt;double&gt;, (int)Items[..].Waarde, a
+        /// fallback 0.0) and write them (ZetEigenschap, which takes a number only in a number item, WijzigInstantieEigenschapWaarde).
+        /// </summary>
+        static readonly Dictionary<eItemWaardeType, string> mTypen = new Dictionary<eItemWaardeType, string>
+        {
+            [eItemWaardeType.DhDouble] = "ActivityMinimumPrice ActivityPrice ActivityQuantity BuildingHeight BuildingLength BuildingWidth BuildingGrossVolume " +
+                "BuildingPartDaylightHeight BuildingPartDaylightWidth BuildingPartHeight BuildingPartInclination BuildingPartInstallationHeight " +
+                "BuildingPartInstallationLength BuildingPartInstallationWidth BuildingPartLength BuildingPartParapetHeight BuildingPartPlacementPoint " +
+                "BuildingPartRekenen1 BuildingPartRelativeWidthObstruction BuildingPartThickness BuildingPartWattPeakPower BuildingPartWidth " +
+                "BuildingPartRcValue PartRcValue MaterialSellingPrice PartSellingPrice BuildingPartSellingPrice MaterialThickness PartThickness " +
+                "MaterialHeight PartHeight ConstructionAlignmentOffset ConstructionArea ConstructionBuildingRegulationArea ConstructionInclination " +
+                "ConstructionLocalAngle JointLength JointOverhang JointSlopeX MaterialLambdaDry PartDepth PartDiameter PartLength PartLocalAngle " +
+                "PartMaxDCPrimaryPower PartNumberOfParts PartNumberOfPartsPerMeter PartOmgezetteMaat PartPanelLayoutBreedteBelemmering " +
+                "PartPanelLayoutBreedteRand PartPanelLayoutLintvoeg PartPanelLayoutStootvoeg PartPitch PartWattPeakPerM2 PartWidth " +
+                "RoomBuildingRegulationArea RoomFloorArea RoomFloorHeightRelativeToLevel RoomGroupBuildingRegulationArea RoomGroupFloorArea " +
+                "RoomGroupHeight RoomGroupLength RoomGroupNorthDirection RoomGroupNumberOfVerticalDucts RoomGroupUsageArea " +
+                "RoomGroupUsageAreaIncludingCommunal RoomGroupWidth RoomHeight RoomRentalPointsArea RoomUsageArea NetRoomFloorArea StairLengthLower StairLengthUpper",
+            [eItemWaardeType.DhInt] = "BuildingNx BuildingNy BuildingNz ConstructionNx ConstructionNy ConstructionNz PartPanelLayoutMaxAantal " +
+                "PartPanelLayoutNumberOfColumns PartPanelLayoutNumberOfRows RoomGroupNumberOfUnits",
+            [eItemWaardeType.DhBool] = "BuildingPartSeperatingRoom PartWithinEPCLimits PartHRwwLabel PartSharedChimney RoomSpaceForCookingAppliance RoomSpaceForCounter",
+            [eItemWaardeType.DhDatum] = "ActivityDateRegistration ActivityDateVisit",
+            [eItemWaardeType.DhString] = "ActivityJobDescription ActivityLevelSurvey ActivityReasonSubmit ActivitySourceBuildingData ActivityUnit " +
+                "BuildingBAGIDBuilding BuildingBAGIDResidence BuildingNumber BuildingNumberExtension BuildingNumberLetter BuildingPlace " +
+                "BuildingProjectName BuildingStreetName BuildingZipCode BuildingPartUnit MaterialUnit PartUnit BuildingMeasurementsX " +
+                "BuildingMeasurementsY BuildingMeasurementsZ ConstructionMeasurementsX ConstructionMeasurementsY ConstructionMeasurementsZ " +
+                "ConstructionAlignment ConstructionGridPolygon ConstructionOrientation ConstructionWorldSurface JointGridLine JointType " +
+                "BuildingName ConstructionName RoomGroupName RoomName BuildingPartGroupName BuildingPartName PartName JointName " +
+                "MaterialMaterialId PartCWKlasse PartHRLabel PartType PartJointLocation PartGridLocation BuildingPartGridLocation " +
+                "PartPanelLayoutAlignmentHorizontal PartPanelLayoutAlignmentVertical PartPanelLayoutOrientatie PartPanelLayoutGridPolygon " +
+                "PartHeatSource PartTemtemperatureClassHeating PartTemperatureClassHeating PartInsulationValves PartDiameterDuctKitchenSink",
+        };
 
         /// <summary>
         /// The class whose building objects carry the items whose names begin so (the longest beginning counts).
@@ -82,7 +120,7 @@ namespace DhGebouwModel.Grid
             // a property whose id the dictionary gives to the structure between two classes is that structure
             var typen = mKlasseVanNaam.Values.Distinct().Select(AldeRenDictionary.ObjectType).ToList();
             var opbouw = new HashSet<Guid>(typen.SelectMany(a => typen.Select(b => a.GeefInstantieOpbouwGuid(b.KlasseIndex))));
-            foreach (var veld in Velden(typeof(Property)).Concat(Velden(typeof(StructureItem))).GroupBy(v => v.Value).Select(g => g.First()))
+            foreach (var veld in Velden(typeof(Property)).Concat(Velden(typeof(StructureItem))).GroupBy(v => v.Value).Select(g => g.OrderBy(v => v.Key.DeclaringType != typeof(StructureItem)).First()))
             {
                 string naam = veld.Key.Name;
                 var klassen = mKlasseVanNaam.Where(k => naam.StartsWith(k.Key)).OrderByDescending(k => k.Key.Length).Select(k => k.Value).Take(1).ToList();
@@ -103,6 +141,14 @@ namespace DhGebouwModel.Grid
                 // the items of a class stand on its kind, the part object by which the store searches its properties
                 foreach (var soort in klassen.Select(k => AldeRenDictionary.ObjectType(k).SoortDotVoorEigZoeken))
                     (items.TryGetValue(soort, out var l) ? l : items[soort] = new List<DhItem>()).Add(item);
+            }
+            // the constructions that a joint joins, on its kind (KnoopDak_wand: dak, wand), which 125's DhKnooplijn reads by name
+            foreach (string naam in new[] { "aantal constructies", "bouwdeel soort 1", "bouwdeel soort 2", "bouwdeel soort 3" })
+            {
+                DhItem item = new DhItemEigenschap(Guid.NewGuid()) { Naam = naam, WaardeType = naam[0] == 'a' ? eItemWaardeType.DhInt : eItemWaardeType.DhString };
+                model.GeefItemContainer(DhDbKlasseEnum.KL).Items.Add(item);
+                item.WijzigStatus = eWijzigStatus.DhNieuw;
+                items[DhDbKlasseEnum.KLSO].Add(item);
             }
             return items;
         }
@@ -146,6 +192,11 @@ namespace DhGebouwModel.Grid
                                 i.Waarde = standaard;
                             }
                         }
+                    string[] soorten = klasse == DhDbKlasseEnum.KLSO ? Regex.Split(o.Naam.Substring(5), "_|(?<=.)(?=[A-Z])") : new string[0];
+                    for (int n = 0; n < soorten.Length; n++)
+                        o.Items["bouwdeel soort " + (n + 1)].Waarde = soorten[n].ToLower();
+                    if (klasse == DhDbKlasseEnum.KLSO)
+                        o.Items["aantal constructies"].Waarde = soorten.Length;
                 }
             }
             // every combination of a building object with the part objects of its class is valid

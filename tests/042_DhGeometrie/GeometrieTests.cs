@@ -83,12 +83,15 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
-        public void SamenvallendeRandMetHoekpuntOpDeAndereRand()
+        public void OntleedSplitstDeGedeeldeRandInElkaarsHoekpunten()
         {
-            // an L (a room) in its bounding rectangle, its top edge in two pieces along the rectangle's: both are split at that corner
-            DhGePolygoon L = Veelhoek(4, 2, 4, 6, 3, 6, 0, 6, 0, 0, 3, 0, 3, 2), R = Veelhoek(0, 0, 4, 0, 4, 6, 0, 6);
-            L.SnijEnSplits(R);
-            Assert.AreEqual(22, L.GeefDoorsnede(R).Sum(p => p.Oppervlakte()), 1e-9);
+            // one rectangle twice, once with a corner on an edge (a room's side face on a wall): the overlap is all of it
+            var A = new DhGeOppervlak(Veelhoek(0, 0, 0, -3, 4, -3, 4, 0, 1, 0));
+            var B = new DhGeOppervlak(Veelhoek(0, 0, 4, 0, 4, -3, 0, -3));
+            var Overlap = new DhGeOppervlakken();
+            A.Ontleed(B, Overlap, new DhGeOppervlakken(), new DhGeOppervlakken());
+            Assert.AreEqual(12, Overlap.Sum(o => o.Oppervlakte()), 1e-9);
+            Assert.IsTrue(A.Empty && B.Empty);
         }
 
         [TestMethod]
