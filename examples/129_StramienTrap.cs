@@ -14,8 +14,8 @@ namespace Examples
     /// top tread and stringer parts run through the recipe operation Trap (DhReOperatieTrap, handled by 129 after Stramien.Trap.DhDll.Opstarten):
     /// the geometry in the variable DhgUit, its sections and definitions. EIGENSCHAP: aantrede, hoogte, optreden, breedte, draairichting (l/r).
     /// -zonderuit leaves the variable DhgUit out of the recipe.
-    /// Trap woning DAK.txt [EIGENSCHAP=WAARDE...]: a straight and a quarter-turn stair so in the ground floor of Woning's dwelling (see InWoning):
-    /// per stair its treads (a step per rise) and rise, and the stair openings that the dwelling's update puts in the floors.
+    /// Trap woning DAK.txt [-boven] [EIGENSCHAP=WAARDE...]: a straight and a quarter-turn stair so in the ground floor (-boven: the top storey) of
+    /// Woning's dwelling (see InWoning): per stair its treads (a step per rise) and rise, and the stair openings that the dwelling's update puts in the floors.
     /// </summary>
     public static class Trap
     {
@@ -27,7 +27,7 @@ namespace Examples
         {
             if (args[0] == "woning")
             {
-                var (model, woning, recepten) = InWoning(args[1], args.Skip(2).ToArray());
+                var (model, woning, recepten) = InWoning(args[1], args.Contains("-boven"), args.Skip(2).Where(a => a != "-boven").ToArray());
                 foreach (var r in recepten)
                 {
                     var trap = (DhInstantie)r.Variabelen[DhReOperatieTrap.Instantie].Waarde;
@@ -61,7 +61,7 @@ namespace Examples
         /// each run through the operation Trap, whose geometry becomes the stair's (as the catalogue's recipe on it would make it); then the
         /// dwelling's update (DwellingSanitizer), which opens the floor above each stair.
         /// </summary>
-        public static (DhGebouwModel.DhProjectMagazijn, DhInstantie, DhReRuntimeRecept[]) InWoning(string dak, params string[] eigenschappen)
+        public static (DhGebouwModel.DhProjectMagazijn, DhInstantie, DhReRuntimeRecept[]) InWoning(string dak, bool boven, params string[] eigenschappen)
         {
             var (model, magazijn) = Woning.Start();
             global::Stramien.Trap.DhDll.Opstarten();
@@ -71,7 +71,8 @@ namespace Examples
                 if (soort.Items[def.ObjectId] == null) soort.Items.Add(def.MaakAfhankelijkItem(def));
             var woning = Woning.Maak(model, magazijn, dak);
             model.ModelType = InstantiesModelType.Stramien;
-            var onder = model.GeefInstantie(new global::Stramien.Gebouw.DhGebouw(woning).BuildingLayers[0].LayoutId);
+            var lagen = new global::Stramien.Gebouw.DhGebouw(woning).BuildingLayers;
+            var onder = model.GeefInstantie((boven ? lagen.Last() : lagen[0]).LayoutId);
             var trappen = new[] { GalreLin.DhInstanceCreator.InstantiateBuildingPart(new DhBasisGuidLijst { GalreLin.BD.DichteTrapRechteSteektrapHoutVariabel, GalreLin.BDSO.Trap,
                 GalreLin.BDOPB.DichteTrap, GalreLin.BDPAT.Empty, GalreLin.BDMS.Empty, GalreLin.BDKM.HoutVariabel }, model, magazijn, "rechte steektrap"),
                 GalreLin.DhInstanceCreator.InstantiateStairsClosedLowerQuarterTurningLeft(model, magazijn, "trap met onderkwart") };

@@ -37,6 +37,14 @@ namespace Dh.Tests.StramienTrap129
         }
 
         [TestMethod]
+        public void TrapOpDeBovensteVerdiepingOpentGeenVloer()
+        {
+            var uit = Voorbeeld.Draai("Trap woning \"" + StramienIndeling126.IndelingTests.Dak() + "\" -boven aantrede=230 hoogte=3500 optreden=16");
+            StringAssert.Contains(uit, "trap met onderkwart: 16 treden, optrede 218.8");
+            Assert.IsFalse(uit.Contains("Trapgat"));
+        }
+
+        [TestMethod]
         public void ZonderUitvoervariabele()
         {
             DhReRuntimeRecept r = Examples.Trap.Voer("rechte steektrap", false, "aantrede=230", "hoogte=2700", "optreden=13");
