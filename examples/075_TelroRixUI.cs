@@ -14,6 +14,9 @@ namespace Examples
     /// KozijnWizard lijst             : the frame wizards that 003's DhWzBundel finds in the DhWz*.dll files beside the program, with DebugOpties.
     /// KozijnWizard start NAAM        : runs the wizard NAAM through the bundel on a new building controller (no project open, no catalogue)
     ///                                  and prints how it ended.
+    /// KozijnWizard start NAAM MAP [WONING]: the same on a catalogue in MAP and a new project MAP/project.hdh with a door, saved; the
+    ///                                  program's project dialogs (ProjectDialoog) answer that path, so the wizard reopens it; the test
+    ///                                  dwelling dialog gets OK (with WONING); then the project's instances.
     /// KozijnHulp MAP B H K R TOOL... : the frame session on a new store in MAP (as Kozijn sessie), a frame of B x H with K columns and R rows,
     ///                                  the help tools form (FormHulp) with the tools it lists, each TOOL run through its button; the forms and
     ///                                  messages it opens are printed and closed; then the session's messages and the frame's matrix.
@@ -30,11 +33,58 @@ namespace Examples
                 return;
             }
             DhKozijnSessieFactory.Huidig().ZetUserInstellingenValidatie();
-            bundel.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
+            bundel.GebouwController = args.Length > 2 ? Project(args[2]) : new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
             bundel.PostExecute = (naam, res, arg) => Console.WriteLine(naam + ": " + (res == null ? "geen resultaat" : res.Afloop.ToString()));
+            if (args.Length > 2)
+                Application.Idle += (s, e) =>
+                {
+                    // the test dwelling's dialog gets OK, with the dwelling named after MAP (by default its first)
+                    foreach (FormWoningKoningTest f in Application.OpenForms.OfType<FormWoningKoningTest>().Where(f => f.Modal && f.DialogResult == DialogResult.None).ToList())
+                    {
+                        if (args.Length > 3) f.Controls.OfType<ComboBox>().Single().Text = args[3];
+                        Console.WriteLine("  " + f.Text + ": " + f.TestWoningName());
+                        f.DialogResult = DialogResult.OK;
+                    }
+                };
             KozijnHulp.SluitDialogen();
             Console.WriteLine("gestart: " + bundel.Find(args[1])?.Execute());
+            if (args.Length > 2)
+                Console.WriteLine("project " + bundel.GebouwController.GebouwModelInfo?.ProjectPad + ": " + Cymelia.Instanties(bundel.GebouwController.GebouwModel));
         }
+
+        /// <summary>A catalogue in MAP and a new project saved as MAP/project.hdh, as the program's project dialogs (ProjectDialoog) answer.</summary>
+        static CYMELIA.Gebouw.DhGebouwController Project(string map)
+        {
+            map = System.IO.Path.GetFullPath(map);
+            DorviNo.DhDbFiler.SupportDirPad = System.IO.Directory.CreateDirectory(map).FullName;
+            Cymelia.MaakCatalogus(System.IO.Path.Combine(map, "catalogus"), new[] { "Deur:Deuren" });
+            Zoektocht.Initieer(System.IO.Path.Combine(map, "catalogus"), DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            string pad = System.IO.Path.Combine(map, "project.hdh");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(map, "project", "Data", "Modellen"));
+            var controller = new CYMELIA.Gebouw.DhGebouwController(new ProjectDialoog { Pad = pad }, new Version(1, 0));
+            Console.WriteLine("nieuw project: " + controller.ProjectModelNieuw(false, true, pad, false));
+            // saving asks the regulation service (102, not built) for the EPG version when the project has none
+            controller.EPGVersieNummer = "4.1";
+            Guid deur = DhDbData.DhDbAlgObject.LeesLijst(DorviNo.AldeRenDictionary.ObjectType(DorviNo.DhDbKlasseEnum.BD).KlasseId, DhDbData.DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID).Select(i => i.Record).First(a => a.Naam == "Deur").Id;
+            var delen = new LorsaLin.DhBasisGuidLijst();
+            foreach (DhObject.DhItem item in ((DhObject.DhBouwObject)Zoektocht.Model[deur]).GeefDeelObjectItems())
+                for (int k = 0; k < ((DhObject.DhRelatie)item.Waarde).Count; k++) delen.Add(((DhObject.DhRelatie)item.Waarde)[k]);
+            Console.WriteLine("deur: " + new CYMELIA.Gebouwmodel.Controller.DhGebouwModelTransacties(controller.GebouwModel).VoegInstantieToe(InstantieManager.MaakInstantie(Zoektocht.Model, deur, delen, controller.GebouwModel)));
+            controller.ProjectModelOpslaan();
+            Console.WriteLine("opgeslagen: " + controller.GebouwModelInfo.ProjectPad + " " + System.IO.File.Exists(controller.GebouwModelInfo.ProjectPad));
+            return controller;
+        }
+    }
+
+    /// <summary>Plays the user in the program's project dialogs: open and save answer Pad, the rest is cancelled.</summary>
+    public class ProjectDialoog : CYMELIA.Gebouwmodel.Controller.IDhGebouwModelUI
+    {
+        public string Pad;
+        public DialogResult ToonZoekEnVervangDialoog(string kandidaatTekst, string vervangTekst) => DialogResult.Cancel;
+        public DialogResult ToonGebouwModelWizard(DhGebouwModel.DhGebouwModelInfo GebouwModelProject) => DialogResult.Cancel;
+        public string ToonProjectOpenDialoog(string laatsteGebouwModelProject) => Pad;
+        public string ToonProjectOpslaanDialoog(bool opslaanAls, string voorstelProjectNaam) => Pad;
+        public void ToonCYMELIAExceptionDialog(Exception exception) => Console.WriteLine("fout: " + exception);
     }
 
     public static class KozijnHulp

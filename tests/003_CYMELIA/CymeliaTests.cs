@@ -118,6 +118,23 @@ namespace Dh.Tests.Cymelia003
             Controller.GebouwModelInfo.Sluiten();
         }
 
+        /// <summary>A new project with a door saved and reopened as the frame wizard "Woning koning test" opens it (example KozijnWizard).</summary>
+        [TestMethod]
+        public void ProjectNieuwOpslaanHeropenen()
+        {
+            // the example's temporary folder lies beside the project, which under it would count as temporary and go when closed
+            string Project = Path.Combine(Map, "wizard"), Oud = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("TMPDIR", Directory.CreateDirectory(Path.Combine(Project, "tmp")).FullName);
+            try
+            {
+                string Uit = Dh.Tests.Voorbeeld.Draai("KozijnWizard start \"Woning koning test\" \"" + Project + "\"");
+                StringAssert.Contains(Uit, "opgeslagen: " + Path.Combine(Project, "project.hdh") + " True");
+                StringAssert.Contains(Uit, "project " + Path.Combine(Project, "project.hdh") + ": Deur");
+                Assert.IsFalse(Uit.Contains("fout:"), Uit);
+            }
+            finally { Environment.SetEnvironmentVariable("TMPDIR", Oud); }
+        }
+
         [TestMethod]
         public void Huurpunten()
         {
