@@ -19,6 +19,7 @@ namespace Examples
         public static void Run(string[] args)
         {
             if (args.Length > 1 && args[0] == "uittrekstaat") { Uittrekstaat(Path.GetFullPath(args[1])); return; }
+            if (args.Length > 0 && args[0] == "verliesoppervlak") { Verliesoppervlak(args.Contains("fout")); return; }
             var definitie = new Definitie();
             var dak = Deel(definitie, 1, "Dak", "", "Plat", "Schuin");
             var dakkapel = Deel(definitie, 2, "Dakkapel", "[Dak] = \"Schuin\"", "Geen", "Breed");
@@ -112,6 +113,33 @@ namespace Examples
             string xlsx = Path.Combine(map, "uittrekstaat.xlsx");
             ExcelUittrekstaatExporter.ExporteerExcelUittrekstaat(bim.Nodes.Where(n => n.Type.StartsWith("Plaatsing")).ToList(), xlsx, ExcelUittrekstaatExporter.LaadExcelUittrekstaatOpties(map));
             Console.WriteLine($"Excel: {xlsx}, {new FileInfo(xlsx).Length} bytes");
+        }
+
+        /// <summary>
+        /// Examples.exe CylaZoWoning verliesoppervlak [fout]: a storey of 2600 with three rooms (code 9..., name in text value $1),
+        /// two across a wall of 300 and a third facing the second over part of a wall of 100; the heat-loss analysis widens them
+        /// to meet halfway and lists each surface. "fout" adds a room code drawn as a line, which is no room.
+        /// </summary>
+        static void Verliesoppervlak(bool fout)
+        {
+            var geometrie = new DhGeometrie.DhGeGeometrie();
+            var ruimte = new DhGeometrie.DhGe2DVlakvormigeDefinitie("9-BJ---5");
+            ruimte.Add(new DhGeometrie.DhGe2DOffsetPlaatsing("", 0, 500, Guid.Empty, new DhGeometrie.DhGeSchaalSet(true)));
+            geometrie.ModelDefinities.Add(ruimte);
+            foreach (var (naam, x0, y0, x1, y1) in new[] { ("Woonkamer", 0, 50, 5400, 7950), ("Keuken", 5700, 2050, 11100, 9950), ("Berging", 3000, 10050, 8000, 13050) })
+            {
+                var vlak = new DhGeometrie.DhGeOppervlak(new DhGeometrie.DhGeBasisVlakPlat(), new DhGeometrie.DhGePolygoon(new[] {
+                    new DhGeometrie.DhGePunt(x0, y0, 0), new DhGeometrie.DhGePunt(x1, y0, 0), new DhGeometrie.DhGePunt(x1, y1, 0), new DhGeometrie.DhGePunt(x0, y1, 0) }));
+                var plaatsing = new DhGeometrie.DhGe2DVlakvormigePlaatsing(ruimte.Code, vlak, new DhGeometrie.DhGeSchaalSet(true)) { HoogteInfo = new DhGeometrie.DhGeHoogteInfo(0, 2600) };
+                plaatsing.ZetTekstWaarde("$1", naam);
+                geometrie.Model3D.Add(plaatsing);
+            }
+            if (fout)
+                geometrie.Model3D.Add(new DhGeometrie.DhGe2DLijnvormigePlaatsing(ruimte.Code, new DhGeometrie.DhGePolylijn(new DhGeometrie.DhGePunt(0, 0, 0), new DhGeometrie.DhGePunt(1000, 0, 0)), new DhGeometrie.DhGeSchaalSet(true)));
+            var oppervlakken = VerliesoppervlakAnalysis.DetermineVerliesOppervlakken(geometrie, null);
+            Console.WriteLine($"{oppervlakken.Count} heat-loss surfaces:");
+            foreach (var oppervlak in oppervlakken)
+                Console.WriteLine($"  {oppervlak.Surface.BoundingBox.DebugInfo}  {oppervlak.Surface.Oppervlakte() / 1e6:0.00} m2, loss {oppervlak.IsVerlies}");
         }
 
         // A part's .dhg: one placement of a group whose definition holds walls of 300 (a shell code: 8 characters ending in 6)
