@@ -5,6 +5,8 @@ using System.Linq;
 using CylaZo.Analyse;
 using CylaZo.BlokDefinitie;
 using CylaZo.Serializatie;
+using DhObject;
+using DorviNo;
 using Instantie = CylaZo.WoningInstantie.WoningInstantie;
 using Definitie = CylaZo.BlokDefinitie.Woning;
 
@@ -52,12 +54,12 @@ namespace Examples
         /// Examples.exe CylaZoWoning uittrekstaat MAP: a data project in MAP (the block definition as YAML, each option's geometry as
         /// a .dhg in MAP/CAD, the NL-SfB table) with a facade with an opening, a roof and a dormer, configured (pitched roof, wide
         /// dormer); a session evaluates it to 3D geometry and its bill of quantities (Uittrekstaat), made into its BIM and
-        /// exported to Excel in MAP.
+        /// exported to Excel in MAP; the building model the BIM step asks for, with rooms, as the HTML debug page in MAP.
         /// </summary>
         static void Uittrekstaat(string map)
         {
             // the bill of quantities cuts the openings out of the faces in a building model on the search's catalogue
-            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new[] { "wand:buitenwand" });
+            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new[] { "wand:buitenwand" }, Ruimtes);
             CYMELIA.Zoektocht.Initieer(Path.Combine(map, "catalogus"), DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             Common.Logging.LogManager.Adapter = new Common.Logging.Simple.ConsoleOutLoggerFactoryAdapter(Common.Logging.LogLevel.Warn, false, false, true, null);
             // the NL-SfB and material tables that describe the layers and codes in the bill of quantities
@@ -81,6 +83,7 @@ namespace Examples
             var dakkapel = Deel(definitie, 3, "Dakkapel", "[Dak] = \"Schuin\"", "Geen", "Breed");
             dakkapel.Opties[1].RelatieOverride = "dakkapel_breed";
             foreach (var deel in new[] { gevel, dak, dakkapel }) definitie.Gebouwbrokken.Add(deel);
+            definitie.BouwlaagDefinities.Bouwlagen.Add(new Bouwlaag("Verdieping", 1, "2900", "2600", "200"));
             // the data project's block definition, as YAML, read back as the project is opened
             string yaml = Path.Combine(map, "woning.yaml");
             File.WriteAllText(yaml, WoningYamlSerializer.SerializeWoningDefinitie(definitie));
@@ -113,6 +116,34 @@ namespace Examples
             string xlsx = Path.Combine(map, "uittrekstaat.xlsx");
             ExcelUittrekstaatExporter.ExporteerExcelUittrekstaat(bim.Nodes.Where(n => n.Type.StartsWith("Plaatsing")).ToList(), xlsx, ExcelUittrekstaatExporter.LaadExcelUittrekstaatOpties(map));
             Console.WriteLine($"Excel: {xlsx}, {new FileInfo(xlsx).Length} bytes");
+
+            // the building model that the BIM step asks for (the merged partial models of the parts; this house has none), its
+            // debug page (the HTML export) first without a building, then with the building and a room per part of the plan on
+            // two storeys, with its areas and outline as the snuffler sets them for a room of 2600 high
+            var gm = MaakGebouwModel.Instantie.MaakGebouwModelFunctie(map, definitie.SubMap, null, new List<KeyValuePair<string, string>>(), new CylaZo.Performance.DummyStopwatchService(), () => false, out string _);
+            string html = Path.Combine(map, "gebouwmodel.html");
+            GebouwModelDebugger.DebugGebouwModel(gm, html, woning);
+            Console.WriteLine("HTML without a building: " + File.Exists(html));
+            Guid gebouw = gm.VoegRuimtegroepToe(mIds[DhDbKlasseEnum.RUG], mIds[DhDbKlasseEnum.RUGSO], mIds[DhDbKlasseEnum.RUGST], mIds[DhDbKlasseEnum.RUGOPB], mIds[DhDbKlasseEnum.RUGKM]);
+            foreach (var (naam, y0, y1, z) in new[] { ("Woonkamer", 0, 5000, 0), ("Keuken", 5000, 9000, 0), ("Zolder", 0, 9000, 2900) })
+            {
+                Guid ruimte = gm.VoegRuimteToe(mIds[DhDbKlasseEnum.RU], mIds[DhDbKlasseEnum.RUSO], mIds[DhDbKlasseEnum.RUST], mIds[DhDbKlasseEnum.RUOPB], mIds[DhDbKlasseEnum.RUKM]);
+                gm.KoppelRuimte(ruimte, gebouw);
+                gm.WijzigInstantieEigenschapWaarde(ruimte, "naam", naam);
+                var vloer = new DhGeometrie.DhGeOppervlak(new DhGeometrie.DhGeBasisVlakPlat(), new DhGeometrie.DhGePolygoon(new[] { new DhGeometrie.DhGePunt(0, y0, 0), new DhGeometrie.DhGePunt(5400, y0, 0), new DhGeometrie.DhGePunt(5400, y1, 0), new DhGeometrie.DhGePunt(0, y1, 0) }));
+                var extrusie = new DhGeometrie.DhGe3DExtrusie(vloer, new DhGeometrie.DhGePunt(), new DhGeometrie.DhGeLijnSegment(new DhGeometrie.DhGePunt(), new DhGeometrie.DhGePunt(0, 0, 2600)), DhGeometrie.DhGeRichting.XAs());
+                extrusie.Transformeer(new DhGeometrie.DhGeTransformatie(new DhGeometrie.DhGePunt(0, 0, z)));
+                var ruimte3D = new DhGeometrie.DhGe3DElement();
+                ruimte3D.Buitenkant.Oppervlakken.AddRange(extrusie.Buitenkant.Oppervlakken);
+                gm.WijzigRuimteLokatie(ruimte, ruimte3D);
+                foreach (var eigenschap in new[] { GalreLin.Property.RoomFloorArea, GalreLin.Property.RoomRentalPointsArea, GalreLin.Property.RoomBuildingRegulationArea })
+                    gm.WijzigInstantieEigenschapWaarde(ruimte, eigenschap, vloer.Oppervlakte() / 1e6);
+                AnalyseCommon.UpdateGeometrischeOppervlakte(gm, ruimte, GalreLin.Property.RoomBuildingRegulationArea, new[] { extrusie });
+            }
+            GebouwModelDebugger.DebugGebouwModel(gm, html, woning);
+            Console.WriteLine($"HTML: {html}, {new FileInfo(html).Length} bytes");
+            foreach (var regel in File.ReadLines(html).Where(r => r.Contains("<h1>") || r.Contains("<h2>") || r.Contains("m²") || r.Contains("<polygon") || r.Contains("<text")))
+                Console.WriteLine("  " + regel.Trim());
         }
 
         /// <summary>
@@ -165,6 +196,35 @@ namespace Examples
             }
             geometrie.Model3D.Add(new DhGeometrie.DhGe3DVormvastePlaatsing(groep.Code, new DhGeometrie.DhGeTransformatie(), new DhGeometrie.DhGeSchaalSet(true)));
             geometrie.Write(Path.Combine(cad, naam + ".dhg"));
+        }
+
+        static readonly Dictionary<DhDbKlasseEnum, Guid> mIds = new Dictionary<DhDbKlasseEnum, Guid>();
+
+        // The catalogue's building (a room group of the building kind, named "woning") and room, each with its parts; the room
+        // kind carries the properties that a room takes: its name and its three areas.
+        static void Ruimtes(Func<DhDbKlasseEnum, string, Guid, DhDbObject> nieuw)
+        {
+            DhBouwObject bo = null;
+            DhDbObject soort = null;
+            foreach (var (klasse, naam, id) in new[] { (DhDbKlasseEnum.RUG, "woning", Guid.Empty), (DhDbKlasseEnum.RUGSO, "gebouw", global::Regelgeving.DeelObjectIds.GebouwType),
+                (DhDbKlasseEnum.RUGST, "woning", Guid.Empty), (DhDbKlasseEnum.RUGOPB, "", Guid.Empty), (DhDbKlasseEnum.RUGKM, "standaard", Guid.Empty), (DhDbKlasseEnum.RU, "ruimte", Guid.Empty),
+                (DhDbKlasseEnum.RUSO, "verblijfsruimte", Guid.Empty), (DhDbKlasseEnum.RUST, "verblijfsruimte", Guid.Empty), (DhDbKlasseEnum.RUOPB, "", Guid.Empty), (DhDbKlasseEnum.RUKM, "standaard", Guid.Empty) })
+            {
+                var o = nieuw(klasse, naam, id);
+                mIds[klasse] = o.ObjectId;
+                if (o is DhDeelObject deel) bo.VoegDeelObjectToe(deel); else bo = (DhBouwObject)o;
+                if (klasse == DhDbKlasseEnum.RUSO) soort = o;
+            }
+            foreach (var (id, naam, type) in new[] { (Guid.NewGuid(), "naam", LorsaLin.eItemWaardeType.DhString), (GalreLin.Property.RoomFloorArea, "vloeroppervlakte", LorsaLin.eItemWaardeType.DhDouble),
+                (GalreLin.Property.RoomRentalPointsArea, "huurpunten oppervlakte", LorsaLin.eItemWaardeType.DhDouble), (GalreLin.Property.RoomBuildingRegulationArea, "bouwbesluit oppervlakte", LorsaLin.eItemWaardeType.DhDouble) })
+            {
+                var eigenschap = new DhItemEigenschap(id) { Naam = naam, WaardeType = type };
+                soort.Model.GeefItemContainer(DhDbKlasseEnum.RUSO).Items.Add(eigenschap);
+                eigenschap.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
+                var item = eigenschap.MaakAfhankelijkItem(eigenschap);
+                soort.Items.Add(item);
+                item.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
+            }
         }
 
         private static Gebouwdeel Deel(Definitie definitie, int id, string naam, string vereist, params string[] opties)

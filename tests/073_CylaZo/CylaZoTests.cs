@@ -72,6 +72,18 @@ namespace Dh.Tests.CylaZo
         }
 
         [TestMethod]
+        public void GebouwModelDebugger_RuimtesPerBouwlaagNaarHtml()
+        {
+            string map = Path.Combine(Path.GetTempPath(), "cylazo-html");
+            if (Directory.Exists(map)) Directory.Delete(map, true);
+            string uit = Dh.Tests.Voorbeeld.Draai("CylaZoWoning uittrekstaat \"" + map + "\"");
+            StringAssert.Contains(uit, "HTML without a building: False");
+            string html = File.ReadAllText(Path.Combine(map, "gebouwmodel.html"));
+            StringAssert.Matches(html, new System.Text.RegularExpressions.Regex("<h1>Begane grond</h1>.*<text x=\"2700\" y=\"2000\">Keuken</text>.*<h2>Keuken</h2>.*21.6 m².*<h2>Woonkamer</h2>.*27 m².*<h1>Verdieping</h1>.*<h2>Zolder</h2>.*48.6 m²", System.Text.RegularExpressions.RegexOptions.Singleline));
+            StringAssert.Contains(html, "<polygon points=\"0,4000 5400,4000 5400,0 0,0 0,4000\">");
+        }
+
+        [TestMethod]
         public void PlaatsPartieel_HoudtToegelatenPlaatsingenEnPlaatstDeRest()
         {
             var geometrie = new DhGeGeometrie();
