@@ -139,7 +139,7 @@ namespace Examples
             geometrie.Write(Path.Combine(cad, naam + ".dhg"));
         }
 
-        private static Gebouwdeel Deel(Definitie definitie, int id, string naam, string vereist, params string[] opties)
+        internal static Gebouwdeel Deel(Definitie definitie, int id, string naam, string vereist, params string[] opties)
         {
             var deel = new Gebouwdeel { Id = id, Naam = naam, Vereist = vereist };
             for (int i = 0; i < opties.Length; i++)
@@ -149,6 +149,98 @@ namespace Examples
                 deel.Opties.Add(optie);
             }
             return deel;
+        }
+    }
+
+    /// <summary>
+    /// 073's git data projects: Examples.exe CylaZoProject [MAP]. The central archive MAP/server holds a TEMPLATE (a bare git
+    /// repository with the block definition as YAML in Data/); a new project is made from it and cloned to MAP/lokaal, the
+    /// definition is changed and committed (status, history, push); a second copy in MAP/lokaal2 changes it too and pushes first,
+    /// so the merge conflicts until the conflict is resolved with "my version".
+    /// </summary>
+    public static class CylaZoProject
+    {
+        public static void Run(string[] args)
+        {
+            var map = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "cylazoproject-" + Guid.NewGuid().ToString("N")));
+            var definitie = new Definitie();
+            definitie.Gebouwbrokken.Add(CylaZoWoning.Deel(definitie, 1, "Dak", "", "Plat", "Schuin"));
+            MaakTemplate(Path.Combine(map, "server", CylaZo.DataProject.Project.TemplateFolder), WoningYamlSerializer.SerializeWoningDefinitie(definitie));
+
+            var beheer = new CylaZo.DataProject.ProjectManager();
+            beheer.ZetDatamap(Path.Combine(map, "lokaal"), Path.Combine(map, "server"), true);
+            Console.WriteLine("New project: " + (beheer.MaakNieuwProject("Woning1", "w1", "") ?? "ok"));
+            var project = beheer.Projecten.Single();
+            project.Logger = s => Console.WriteLine("  git: " + s);
+            Toon(project);
+
+            var yaml = Path.Combine(project.LokaleRepositoryFolder, "Data", "woning.yaml");
+            definitie.Gebouwbrokken.Add(CylaZoWoning.Deel(definitie, 2, "Dakkapel", "[Dak] = \"Schuin\"", "Geen", "Breed"));
+            File.WriteAllText(yaml, WoningYamlSerializer.SerializeWoningDefinitie(definitie));
+            File.WriteAllText(Path.Combine(project.LokaleRepositoryFolder, "Data", "notities.txt"), "dakkapel erbij");
+            project.UpdateGit();
+            Toon(project);
+            foreach (var b in project.GewijzigdeProjectBestanden) b.Doorvoeren = true;
+            project.Commit("Dakkapel toegevoegd");
+            project.PushRepository();
+            Toon(project);
+
+            // a colleague's copy changes the same file and sends it first
+            var beheer2 = new CylaZo.DataProject.ProjectManager();
+            beheer2.ZetDatamap(Path.Combine(map, "lokaal2"), Path.Combine(map, "server"), true);
+            var collega = beheer2.Projecten.Single();
+            Console.WriteLine("Colleague connects: " + (collega.Koppel(beheer2, false) ?? "ok") + ", short name " + collega.KorteNaam);
+            File.AppendAllText(Path.Combine(collega.LokaleRepositoryFolder, "Data", "woning.yaml"), "# collega\n");
+            collega.UpdateGit();
+            collega.GewijzigdeProjectBestanden.Single().Doorvoeren = true;
+            collega.Commit("Opmerking collega");
+            collega.PushRepository();
+
+            File.AppendAllText(yaml, "# eigen opmerking\n");
+            project.UpdateGit();
+            project.GewijzigdeProjectBestanden.Single().Doorvoeren = true;
+            project.Commit("Eigen opmerking");
+            project.Fetch();
+            Toon(project);
+            project.MergeRemote();
+            Console.WriteLine("Conflicts: " + string.Join(", ", project.MergeConflicten.Select(c => c.Bestandsnaam)));
+            Toon(project);
+            project.MergeConflicten.Single().MergeOplossingOnzeVersie = true;
+            project.MergeRemote();
+            project.PushRepository();
+            Console.WriteLine("Conflicts after choosing my version: " + project.MergeConflicten.Count);
+            Toon(project);
+            Console.WriteLine("Archive of the last commit: " + string.Join(", ", Directory.GetFiles(MaakArchief(project, map), "*", SearchOption.AllDirectories).Select(f => f.Substring(map.Length + 1))));
+        }
+
+        private static string MaakArchief(CylaZo.DataProject.Project project, string map)
+        {
+            var doel = Path.Combine(map, "archief");
+            project.MaakArchief(project.CommitBerichten.First().ID, doel, "Data");
+            return doel;
+        }
+
+        private static void Toon(CylaZo.DataProject.Project project)
+        {
+            Console.WriteLine($"[{project.Naam}] status '{project.ProjectStatus}', send {project.KanVersturen}, fetch {project.KanOphalen}, merge {project.MoetMergen}; changed: "
+                + string.Join(", ", project.GewijzigdeProjectBestanden.Select(b => b.Bestandsnaam + " " + b.Status)));
+            foreach (var c in project.CommitBerichten) Console.WriteLine($"  {c.ID.Substring(0, 7)} {c.Auteur}: {c.Bericht.Trim()}");
+        }
+
+        /// <summary>The central archive's project template: a bare repository on master with Data/woning.yaml and a Website folder.</summary>
+        internal static void MaakTemplate(string pad, string yaml)
+        {
+            LibGit2Sharp.Repository.Init(pad, true);
+            using (var repo = new LibGit2Sharp.Repository(pad))
+            {
+                var boom = new LibGit2Sharp.TreeDefinition();
+                foreach (var (naam, tekst) in new[] { ("Data/woning.yaml", yaml), ("Website/index.html", "<html></html>") })
+                    boom.Add(naam, repo.ObjectDatabase.CreateBlob(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(tekst))), LibGit2Sharp.Mode.NonExecutableFile);
+                var wie = new LibGit2Sharp.Signature("beheer", "beheer@example.org", DateTimeOffset.Now);
+                var commit = repo.ObjectDatabase.CreateCommit(wie, wie, "Template", repo.ObjectDatabase.CreateTree(boom), new LibGit2Sharp.Commit[0], true);
+                repo.Refs.Add("refs/heads/master", commit.Id);
+                repo.Refs.UpdateTarget("HEAD", "refs/heads/master");
+            }
         }
     }
 }

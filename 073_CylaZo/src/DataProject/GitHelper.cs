@@ -84,7 +84,7 @@ namespace CylaZo.DataProject
         {
             GitRepo gitRepo = MaakGit();
             Log("Versturen van lokaal archief naar centraal archief (Push)");
-            foreach(PushResult pr in gitRepo.Git.Push().Call())
+            foreach(NGit.Transport.PushResult pr in gitRepo.Git.Push().Call())
             {
                 foreach(RemoteRefUpdate rfu in pr.GetRemoteUpdates())
                 {

@@ -170,7 +170,7 @@ namespace CylaZo.DataProject
                     loader.CopyTo(str);
                     // Rewinds to the start so the zip reads the content that was just copied in.
                     str.Seek(0, SeekOrigin.Begin);
-                    zip.AddFileStream(filename, dirname, str);
+                    zip.AddEntry(Path.Combine(dirname, filename), str);
                 }
                 Repo.Close();
                 zip.Save();

@@ -478,7 +478,7 @@ namespace CylaZo.DataProject
         {
             try
             {
-                KoppelJunctionpoint(manager, "Data", manager.DatamapBaseDigihuis, Naam);
+                KoppelJunctionpoint(manager, "Data", manager.DatamapBaseSolsaren, Naam);
                 KoppelJunctionpoint(manager, "Website", manager.DatamapBaseWebsite, KorteNaam);
                 string webFolder = this.DigihuisNaam;
                 // Only null falls back to KorteNaam; an empty DigihuisNaam is used as it is.
