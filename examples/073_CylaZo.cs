@@ -210,14 +210,12 @@ namespace Examples
             project.PushRepository();
             Console.WriteLine("Conflicts after choosing my version: " + project.MergeConflicten.Count);
             Toon(project);
-            Console.WriteLine("Archive of the last commit: " + string.Join(", ", Directory.GetFiles(MaakArchief(project, map), "*", SearchOption.AllDirectories).Select(f => f.Substring(map.Length + 1))));
-        }
-
-        private static string MaakArchief(CylaZo.DataProject.Project project, string map)
-        {
-            var doel = Path.Combine(map, "archief");
-            project.MaakArchief(project.CommitBerichten.First().ID, doel, "Data");
-            return doel;
+            var laatste = project.CommitBerichten.First().ID;
+            Console.WriteLine($"Version of the last commit: {project.MaakVersieNummer(laatste, "1")}, again: {project.MaakVersieNummer(laatste, "1")}, its commit: {project.GeefCommitVanVersie("1.0.0").Substring(0, 7)}; short name on the server: {project.GeefKorteNaam()}");
+            var doel = Directory.CreateDirectory(Path.Combine(map, "archief")).FullName;
+            project.MaakArchief(laatste, doel, "Data");
+            project.MaakArchief(laatste, doel, "Data", true);
+            Console.WriteLine("Archives of Data: " + string.Join(", ", Directory.GetFiles(doel, "*", SearchOption.AllDirectories).Select(f => f.Substring(doel.Length + 1))));
         }
 
         private static void Toon(CylaZo.DataProject.Project project)
