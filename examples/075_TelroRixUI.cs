@@ -137,7 +137,8 @@ namespace Examples
     /// wizard opens (DhApp's Wizards menu), then OK (the frame saved as an instance) or Annuleren.
     /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
     /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
-    /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell); after each step the
+    /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell, maat=CEL:BREEDTE: that
+    /// width typed into the measure panel and confirmed with Enter); after each step the
     /// cells, the fillings and the measure panel; a PNG path saves the window.
     /// </summary>
     public static class KozijnOntwerp
@@ -218,13 +219,19 @@ namespace Examples
             {
                 string[] s = stap.Split('=');
                 if (s.Length > 1)
-                    Selecteer(ontwerp, s[1].Split('+').Select(int.Parse).ToArray());
+                    Selecteer(ontwerp, s[1].Split(':')[0].Split('+').Select(int.Parse).ToArray());
                 switch (s[0])
                 {
                     case "kolom": Roep(ontwerp, "cmenu_grid_plus_splits_kolom_Click"); break;
                     case "rij": Roep(ontwerp, "cmenu_grid_plus_splits_rij_Click"); break;
                     case "samen": Roep(ontwerp, "btn_grid_samenvoegen_Click"); break;
                     case "splits": Roep(ontwerp, "btn_grid_splits_Click"); break;
+                    case "maat":
+                        // the new width typed over the panel's first width, confirmed with Enter
+                        TextBox tekst = Veld<TelroRixUI.Controls.KozijnVullingMaat>(ontwerp, "kozijnVullingMaat1").Controls.OfType<TextBox>().Single();
+                        tekst.Text = s[1].Split(':')[1] + " x" + tekst.Text.Split(new[] { 'x' }, 2)[1];
+                        typeof(TextBox).GetMethod("OnKeyDown", Prive).Invoke(tekst, new object[] { new KeyEventArgs(Keys.Enter) });
+                        break;
                     case "vast":
                         Roep(ontwerp, "vulVast_CheckedChanged", Veld<RadioButton>(ontwerp, "vulVast"));
                         TreeView boom = Veld<TreeView>(ontwerp, "tree_vulVast");

@@ -24,6 +24,7 @@ namespace TelroRixUI
             dh2DViewer1.SelectieVeranderend += dh2DViewer1_SelectieVeranderend;
             dh2DViewer1.SelectieVeranderd += dh2DViewer1_SelectieVeranderd;
             serieKeuzeControl1.SelectedItemChanged += serieKeuzeControl1_SelectedItemChanged;
+            kozijnVullingMaat1.MaatGewijzigd += MaatWijziging;
         }
 
         public event KozijnGewijzigdDelegate KozijnGewijzigd;

@@ -74,6 +74,22 @@ namespace Dh.Tests.TelroRixUI075
         }
 
         [TestMethod]
+        public void MaatpaneelWijzigtDeKolom()
+        {
+            using (FormKozijnEditor editor = Editor(2, 1))
+            {
+                Kozijn2DontwerpControl ontwerp = editor.Ontwerp;
+                Selecteer(ontwerp, 0);
+                TextBox maten = Veld<TelroRixUI.Controls.KozijnVullingMaat>(ontwerp, "kozijnVullingMaat1").Controls.OfType<TextBox>().Single();
+                maten.Text = "600 x 1200";
+                typeof(TextBox).GetMethod("OnKeyDown", Prive).Invoke(maten, new object[] { new KeyEventArgs(Keys.Enter) });
+                Assert.AreEqual("600x1200 900x1200", Cellen(ontwerp.Segment.Grid));
+                Assert.AreEqual(1500, Math.Round(ontwerp.Segment.Grid.Breedte));
+                Assert.AreEqual("kolommen 600 900  rijen 1200", maten.Text);
+            }
+        }
+
+        [TestMethod]
         public void WizardOpentHetOntwerp()
         {
             string map = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kozijnwizard" + Guid.NewGuid().ToString("N"));
