@@ -20,8 +20,8 @@ namespace Examples
     }
 
     /// <summary>
-    /// Knooplijnen DAK.txt : the dwelling of Woning from DAK.txt (without loggia) through 123's DhGebouw.VoerUitStramien; per joint line of a roof its
-    /// junction class (125's DhKnooplijnManager) and its length, or where it stops.
+    /// Knooplijnen DAK.txt [stramien] : the dwelling of Woning from DAK.txt (without loggia) through 123's DhGebouw.VoerUitStramien (its plan views
+    /// with their elements, or where it stops; "stramien" makes it a grid model); per joint line of a roof its junction class (125's DhKnooplijnManager) and its length.
     /// </summary>
     public static class Knooplijnen
     {
@@ -30,7 +30,8 @@ namespace Examples
             var (model, magazijn) = Woning.Start();
             var woning = new DhGebouwModel.Grid.GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(DhGebouwModel.Grid.InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[0]));
             if (woning == null) { Console.WriteLine("geen woning"); return; }
-            try { Console.WriteLine("geometrie: " + DhGebouw.VoerUitStramien(null, woning).Model3D.Count + " elementen"); }
+            if (args.Length > 1) model.ModelType = DhObject.InstantiesModelType.Stramien;
+            try { var g = DhGebouw.VoerUitStramien(null, woning); Console.WriteLine("geometrie: " + g.Model3D.Count + " elementen; " + string.Join(", ", g.Snedes.Cast<DhGeometrie.DhGe2DModel>().Select(s => s.SnedeNaam + ": " + string.Join(" ", s.Cast<object>().GroupBy(e => e.GetType().Name).Select(e => e.Count() + " " + e.Key))))); }
             catch (Exception e) { e = e.GetBaseException(); Console.WriteLine("gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name); }
             var im = (DhGebouwModel.DhInstantiesModel)woning.Model.InstantiesModel;
             foreach (var k in im.GeefInstantieBoomOngesorteerd(woning.ObjectId).Cast<Guid>().Select(im.GeefInstantie).Where(k => k.Klasse == DorviNo.DhDbKlasseEnum.KL))

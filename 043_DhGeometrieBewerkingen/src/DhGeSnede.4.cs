@@ -272,6 +272,7 @@ namespace DhGeometrieBewerkingen
             var snedeOorsprong = snedeVlak.Oorsprong;
             var snedeNormaal = snedeVlak.Normaal;
             var modelBBox = model.BoundingBox;
+            if (modelBBox.Empty) return new DhGe2DModel();
             // Largest sum of absolute extents over the three axes. For example, X from -5 to 20
             // gives 25. This size is used to make the cutting block larger than the model.
             var massieveModelMaxAfmeting = new[] { Math.Abs(modelBBox.XMin) + Math.Abs(modelBBox.XMax), Math.Abs(modelBBox.YMin) + Math.Abs(modelBBox.YMax), Math.Abs(modelBBox.ZMin) + Math.Abs(modelBBox.ZMax) }.Max();

@@ -598,7 +598,7 @@ namespace Stramien.Gevel
         if (gat.Instantie != null && gat.Instantie.GeefDeelObjectIds().Contains(kozijnVastGat))
         {
           DhGeGeometrie gatGeometrie = gat.Geometrie;
-          if (gatGeometrie.Snedes[SnedeType.BovenAanzicht] == null)
+          if (gatGeometrie != null && gatGeometrie.Snedes[SnedeType.BovenAanzicht] == null)
           {
             // we kunnen controleren of de code van het 3D ding overeenkomt met de source code
             // zoniet dan een nieuw 2D stuk uit het 3d materialiseren

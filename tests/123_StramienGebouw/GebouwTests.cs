@@ -41,5 +41,24 @@ namespace Dh.Tests.StramienGebouw123
             CollectionAssert.AreEqual(new[] { 57, 57, 32.57, 57, 57, 32.57 }, manager.RuimteLijst.Select(r => r.NettoVloerOppervlakte)
                 .Concat(manager.RuimteLijst.Select(r => r.GebruiksOppervlakte)).Select(a => System.Math.Round(a, 2)).ToArray());
         }
+
+        [TestMethod]
+        public void VoerUitStramienGeeftPlattegrondenPerVerdieping()
+        {
+            // its facades' frames have no geometry and are skipped; facades without source geometry (a catalogue recipe's) cut to nothing
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            var typ = GevelTests.model.ModelType;
+            GevelTests.model.ModelType = DhObject.InstantiesModelType.Stramien;
+            try
+            {
+                var g = DhGebouw.VoerUitStramien(null, woning);
+                var n = new[] { "Begane grond", "Verdieping 1", "Verdieping 2" };
+                // the storey plans are empty, the room view has a room face per storey
+                CollectionAssert.AreEqual(new[] { 0, 0, 0, 1, 1, 1 }, n.Concat(n.Select(s => s + "RuimteKleurtjes"))
+                    .Select(s => g.Snedes.Single(v => v.SnedeNaam == s).OfType<DhGeometrie.DhGe2DVlakvormigePlaatsing>().Count()).ToArray());
+            }
+            finally { GevelTests.model.ModelType = typ; }
+        }
     }
 }
