@@ -1,21 +1,55 @@
 using System;
 using System.Linq;
+using DhGebouwModel.Grid;
+using GalreLin;
 using Stramien.Gebouw;
+using Stramien.Indeling;
 
 namespace Examples
 {
     /// <summary>
-    /// Verdiepingen DAK.txt : the dwelling of Woning from the roof lines in DAK.txt, read by 123's DhGebouw: its building layers
-    /// (a layout each, from the lowest up) with their storey level.
+    /// Verdiepingen DAK.txt [SJABLOON] : the dwelling from the roof lines in DAK.txt (as Woning makes it, without the loggia), read by 123's DhGebouw: its building layers
+    /// (a layout each, from the lowest up) with their storey level. SJABLOON (a LayoutConfiguratieDwellingEnum name, e.g. FrontBackRoom) first gives
+    /// each storey its layout from that template, as 075's dwelling wizard does (LayoutCreatorForTestDwelling.AddLayouts); SJABLOON a file: a grid
+    /// template in the layout editor's form (see EditorGeometrie) becomes the ground floor's layout through 126; per layer then its grid
+    /// cells, the layout's walls, objects and openings and what 126's DhIndelingDeel reads of it; then the rooms that 123's DhRuimteManager
+    /// generates from them, with their area and NEN 2580 net floor area (126), or where that stops.
     /// </summary>
     public static class Verdiepingen
     {
         public static void Run(string[] args)
         {
             var (model, magazijn) = Woning.Start();
-            var woning = Woning.Maak(model, magazijn, args[0]);
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, Woninggrid.Daken(args[0]));
+            if (args.Length > 1 && System.IO.File.Exists(args[1]))
+            {
+                // a grid template drawn in the layout editor (034) becomes the ground floor's layout through 126
+                var indeling = DhIndelingDeel.SjabloonGeoNaarInstantieBoom(model, magazijn, DhEditorGeometry.DhEditorGeometryConverter.FromEditorToDhg(EditorGeometrie.Lees(args[1])));
+                InstanceTree.ReplaceConstruction(new DhGebouw(woning).BuildingLayers[0].LayoutId, indeling, woning, model);
+                indeling.SetGridSurface(new DhStramien.DhStramienPolygoon(GridConstructionCreator.SimpleGridLocation(0, 0, 0), GridConstructionCreator.SimpleGridLocation(1, 1, 0)));
+            }
+            else if (args.Length > 1)
+                Console.WriteLine("verwachte ruimtes " + LayoutCreatorForTestDwelling.AddLayouts(InstanceDefaults.HardcodedDefaults, woning, model, magazijn,
+                    (LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum)Enum.Parse(typeof(LayoutCreatorForTestDwelling.LayoutConfiguratieDwellingEnum), args[1])));
             foreach (var laag in new DhGebouw(woning).BuildingLayers)
+            {
                 Console.WriteLine("laag " + laag.BuildingLayerNumber + " op " + laag.StoreyLevel + ": " + model.GeefInstantieNaam(laag.LayoutId));
+                if (args.Length < 2) continue;
+                var indeling = model.GeefInstantie(laag.LayoutId);
+                var grid = indeling.GetGrid();
+                Console.WriteLine("  cellen " + string.Join(" x ", new[] { grid.MatenX, grid.MatenY }.Select(m => string.Join("+", m.Select(w => w.Waarde)))));
+                foreach (var s in new[] { StructureItem.LayoutConstructions, StructureItem.ConstructionPhysicalObjects, StructureItem.ConstructionOpenings })
+                    foreach (var c in indeling.GetSubInstances(s))
+                        Console.WriteLine("  " + model.GeefInstantieNaam(c.ObjectId) + " " + (s == StructureItem.ConstructionPhysicalObjects ? Woninggrid.Polygoon(new DhStramien.DhStramienPolygoon(new[] { c.GetGridPlacement().AangrijpingsPunt }.ToList()))
+                            : Woninggrid.Polygoon(c.GetGridSurface())));
+                Console.WriteLine("  126: " + string.Join(", ", new DhIndelingDeel(indeling).IndelingMagazijn.ConceptueleConstructies.GroupBy(c => c.InterneConstructieVerwijzing?.GetType().Name).Select(g => g.Count() + "x " + g.Key)));
+            }
+            if (args.Length < 2) return;
+            var manager = new DhRuimteManager();
+            try { manager.UpdateRooms(woning, model, magazijn); }
+            catch (Exception e) { Console.WriteLine("ruimtes gestopt: " + e.GetType().Name + " in " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name); }
+            foreach (var r in manager.RuimteLijst)
+                Console.WriteLine("ruimte op " + r.StoreyLevel + ": " + Math.Round(r.Oppervlak.Oppervlakte() / 1e6, 2) + " m2, netto " + Math.Round(r.NettoVloerOppervlakte, 2));
         }
     }
 
