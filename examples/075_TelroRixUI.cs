@@ -170,11 +170,32 @@ namespace Examples
                 foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "95b22055-1b43-4856-b9c8-647bf47d56f3"), (DorviNo.DhDbKlasseEnum.BDKM, "e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"),
                     (DorviNo.DhDbKlasseEnum.BDMS, null), (DorviNo.DhDbKlasseEnum.BDOPB, null), (DorviNo.DhDbKlasseEnum.BDPA, null) })
                     serie.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijnserie " + dot, id == null ? Guid.Empty : new Guid(id)));
+                // and the frame's base objects that saving it reads (DhKozijnInstantieManager.MaakInstantieBuitenKozijn), its kind
+                // with the mark and the size the save writes
+                var kozijn = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "Kozijn", new Guid("b236a044-c86a-482c-9d58-044f7a7bbf7c"));
+                foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "00a12e4b-b5b5-4a41-bbc3-2de84a406fd4"), (DorviNo.DhDbKlasseEnum.BDPA, "c5ccc252-8108-4960-bfbd-b2eb882c847e"),
+                    (DorviNo.DhDbKlasseEnum.BDOPB, "83e880b5-c322-440d-8843-19ba7582161f"), (DorviNo.DhDbKlasseEnum.BDMS, "34631c61-9d9e-471f-9f4e-f903e7a97fd4"), (DorviNo.DhDbKlasseEnum.BDKM, "c33197ca-fd72-426e-95ae-b602874794a6") })
+                    kozijn.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijn " + dot, new Guid(id)));
+                DhObject.DhDbObject soort = kozijn.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.BDSO)[0];
+                foreach (var (id, naam, type) in new[] { (DhKozijnConst.Bouwdeel.Eigenschap.KozijnMerk, "Merk", LorsaLin.eItemWaardeType.DhString),
+                    (DhKozijnConst.Bouwdeel.Eigenschap.Breedte, "Breedte", LorsaLin.eItemWaardeType.DhDouble), (DhKozijnConst.Bouwdeel.Eigenschap.Hoogte, "Hoogte", LorsaLin.eItemWaardeType.DhDouble) })
+                {
+                    var eigenschap = new DhObject.DhItemEigenschap(new Guid(id)) { Naam = naam, WaardeType = type };
+                    soort.Model.GeefItemContainer(DorviNo.DhDbKlasseEnum.BDSO).Items.Add(eigenschap);
+                    eigenschap.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
+                    DhObject.DhItem item = eigenschap.MaakAfhankelijkItem(eigenschap);
+                    soort.Items.Add(item);
+                    item.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
+                }
             });
             CYMELIA.Zoektocht.Initieer(map, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            // the saved frame goes along as a document, under the program's data folder
+            LorsaLin.DhConfiguratie.ZetDigiHuisPad(map);
             sessie.StartZoekSessie();
             CYMELIA.DhWzBundel bundel = CYMELIA.DhWzBundel.Create(System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll"));
-            bundel.PostExecute = (naam, res, arg) => Console.WriteLine("wizard " + naam + ": " + (res == null ? "geen resultaat" : res.Afloop + (res.Target == null ? "" : ", kozijn " + res.Target.Naam)));
+            bundel.PostExecute = (naam, res, arg) => Console.WriteLine("wizard " + naam + ": " + (res == null ? "geen resultaat" : res.Afloop + (res.Target == null ? "" : ", kozijn " + res.Target.Naam
+                + " merk " + Waarde(res.Target, DhKozijnConst.Bouwdeel.Eigenschap.KozijnMerk) + ", " + Waarde(res.Target, DhKozijnConst.Bouwdeel.Eigenschap.Breedte) + " x " + Waarde(res.Target, DhKozijnConst.Bouwdeel.Eigenschap.Hoogte)
+                + ", in het model: " + (sessie.KozijnModel?.GeefInstantie(res.Target.ObjectId) == res.Target))));
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
@@ -188,6 +209,8 @@ namespace Examples
             timer.Start();
             bundel.WizardLaders.First(l => l.Naam == "Kozijn").Execute();
         }
+
+        static object Waarde(DhObject.DhInstantie instantie, string id) => instantie.Items[new Guid(id)]?.Waarde;
 
         static void Ontwerp(DhKozijnSessie sessie, string[] args)
         {

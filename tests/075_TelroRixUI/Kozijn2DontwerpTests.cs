@@ -95,8 +95,8 @@ namespace Dh.Tests.TelroRixUI075
             string map = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kozijnwizard" + Guid.NewGuid().ToString("N"));
             string uit = Voorbeeld.Draai("KozijnOntwerp wizard " + map + " rij=0 ok");
             StringAssert.Contains(uit, "rij=0: 3x3 ");
-            // the example catalogue lacks the frame's base objects, so saving the frame fails
-            StringAssert.Contains(uit, "wizard Kozijn: Gefaald");
+            // with the frame's base objects in the catalogue, OK saves the frame as an instance of the session's model
+            StringAssert.Contains(uit, "wizard Kozijn: Geslaagd, kozijn Kozijn merk , 2000 x 3000, in het model: True");
         }
 
         [TestMethod]

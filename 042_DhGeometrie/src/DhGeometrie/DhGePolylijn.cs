@@ -35,11 +35,12 @@ namespace DhGeometrie
       mTypes = new List<int>();
       mZichtbaar = new List<bool>();
     }
+    /// <summary>Kopie; zonder bron (het gat van een kozijn zonder vullingen) een lege polylijn.</summary>
     public DhGePolylijn(DhGePolylijn Object) : base(Object)
     {
-      mPunten = new DhGePunten(Object.mPunten);
-      mTypes = new List<int>(Object.mTypes);
-      mZichtbaar = new List<bool>(Object.mZichtbaar);
+      mPunten = Object == null ? new DhGePunten() : new DhGePunten(Object.mPunten);
+      mTypes = new List<int>(Object?.mTypes ?? new List<int>());
+      mZichtbaar = new List<bool>(Object?.mZichtbaar ?? new List<bool>());
     }
     public DhGePolylijn(DhGePunt Start, DhGePunt Eind) : this(Start, Eind, true) { }
     public DhGePolylijn(DhGePunt Start, DhGePunt Eind, bool IsZichtbaar) : this()
