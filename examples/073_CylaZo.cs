@@ -46,6 +46,9 @@ namespace Examples
             woning.ZetActieveOptie(leesDak, leesDak.Opties[0]);
             Console.WriteLine("Flat roof again:"); toon();
             Console.WriteLine("Expression with a slip: " + woning.Eval("[Dak] = = \"Plat\"").Or(f => "error: " + f, w => "value " + w));
+            var boom = new CylaZo.WoningInstantie.ExpressionTreeEvaluator(woning.DependencyGraphWrapper);
+            Console.WriteLine("Expression tree:\n" + CylaZo.WoningInstantie.ExpressionTreeFormatter.ToText(boom.EvalTree("[Dak] = \"Plat\" Or Len([Dakkapel]) > 3", null, null, false)));
+            Console.WriteLine("Tree of a slip: " + (boom.EvalTree("[Dak] = = 1", null, null, false)?.Expression ?? "null"));
         }
 
         /// <summary>

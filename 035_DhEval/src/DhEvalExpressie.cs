@@ -72,7 +72,10 @@ namespace DhEval
 		Upper,
 		Lower,
 		Match,
-		Als
+		Als,
+		// calls of a method of the model (073's expression trees leave them out); the parser makes none
+		ModelMethode,
+		ModelMethodeLijst
 	}
 
 	/// <summary>

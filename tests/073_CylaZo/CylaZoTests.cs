@@ -49,6 +49,21 @@ namespace Dh.Tests.CylaZo
         }
 
         [TestMethod]
+        public void ExpressieBoom_ToontDeelwaardenZonderConstanten()
+        {
+            var definitie = new Woning();
+            var dak = Deel(definitie, 1, "Dak", "", "Plat", "Schuin");
+            definitie.Gebouwbrokken.Add(dak);
+            definitie.Sanitize(Path.Combine(Path.GetTempPath(), "cylazo-boom.yaml"), BtwOverrides.Tarief2019);
+            var woning = new Instantie(1, definitie);
+            woning.ZetActieveOptie(dak, dak.Opties[1]);
+            var boom = new global::CylaZo.WoningInstantie.ExpressionTreeEvaluator(woning.DependencyGraphWrapper);
+            Assert.AreEqual("[Dak] == \"Plat\" OR LEN([Dak]) > 5 => True\r\n    [Dak] == \"Plat\" => False\r\n        [Dak] => Schuin\r\n    LEN([Dak]) > 5 => True\r\n        LEN([Dak]) => 6\r\n            [Dak] => Schuin",
+                global::CylaZo.WoningInstantie.ExpressionTreeFormatter.ToText(boom.EvalTree("[Dak] = \"Plat\" Or Len([Dak]) > 5", null, null, false)));
+            Assert.IsNull(boom.EvalTree("[Dak] = = 1", null, null, false));
+        }
+
+        [TestMethod]
         public void KapotteYaml_GeeftDhExceptionMetVersies()
         {
             var fout = Assert.ThrowsException<LorsaLin.DhException>(() => DhYamlDeserializer.Deserialize<Woning>(WoonConnectDeserialize.WoonConnectPostProcessEditMode, "# Softwareversie: 2019.1.0\nGebouwbrokken: [\n"));

@@ -50,7 +50,7 @@ namespace CylaZo.Grid
             if (location != null)
                 buildingModel.Opslaan();
             // The model type is set only after the optional save.
-            buildingModel.ModelType = DhObject.InstantiesModelType.VrijModel;
+            buildingModel.ModelType = DhObject.InstantiesModelType.Stramien;
 
             return buildingModel;
         }
@@ -360,7 +360,7 @@ namespace CylaZo.Grid
 
         private static DhBouwObject GetBuildingBuildingObject()
         {
-            var buildingObjects = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.dk_Gebouw).KlasseId, DhDbAlgObjectType.ishMetSubKlasse,
+            var buildingObjects = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.dk_Gebouw).KlasseId, DhDbAlgObjectType.Bouwobject,
                 true, false, Zoektocht.Model.DatabaseId, 0);
             return Zoektocht.Model[buildingObjects[1].Record.Id] as DhBouwObject;
         }
