@@ -19,6 +19,7 @@ namespace Examples
         public static void Run(string[] args)
         {
             if (args.Length > 1 && args[0] == "uittrekstaat") { Uittrekstaat(Path.GetFullPath(args[1])); return; }
+            if (args.Length > 1 && args[0] == "grid") { Grid(Path.GetFullPath(args[1])); return; }
             if (args.Length > 0 && args[0] == "verliesoppervlak") { Verliesoppervlak(args.Contains("fout")); return; }
             var definitie = new Definitie();
             var dak = Deel(definitie, 1, "Dak", "", "Plat", "Schuin");
@@ -168,6 +169,22 @@ namespace Examples
             }
             geometrie.Model3D.Add(new DhGeometrie.DhGe3DVormvastePlaatsing(groep.Code, new DhGeometrie.DhGeTransformatie(), new DhGeometrie.DhGeSchaalSet(true)));
             geometrie.Write(Path.Combine(cad, naam + ".dhg"));
+        }
+
+        /// <summary>
+        /// Examples.exe CylaZoWoning grid MAP: a grid of 2 x 1 x 1 cells made into a building model by GridBuildingModel, with 003's example
+        /// catalogue in MAP; its instances, or where it stops.
+        /// </summary>
+        static void Grid(string map)
+        {
+            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new[] { "Deur:Deuren" });
+            CYMELIA.Zoektocht.Initieer(Path.Combine(map, "catalogus"), DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            DhStramien.DhDll.Opstarten();
+            var grid = new DhStramien.DhStramienObject { Naam = "Raster", NX = 3, NY = 2, NZ = 2 };
+            grid.BerekenMaten(null);
+            try { Console.WriteLine("building model: " + Cymelia.Instanties(CylaZo.Grid.GridBuildingModel.CreateBuildingModel(grid))); }
+            catch (Exception e) { for (Exception x = e; x != null; x = x.InnerException) Console.WriteLine(x.GetType().Name + ": " + x.Message + " (" + x.TargetSite?.DeclaringType?.Name + "." + x.TargetSite?.Name + ")"); }
+            CYMELIA.Zoektocht.Sluit();
         }
 
         internal static Gebouwdeel Deel(Definitie definitie, int id, string naam, string vereist, params string[] opties)
