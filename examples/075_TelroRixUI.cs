@@ -138,7 +138,8 @@ namespace Examples
     /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
     /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
     /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell, maat=CEL:BREEDTE: that
-    /// width typed into the measure panel and confirmed with Enter); after each step the
+    /// width typed into the measure panel and confirmed with Enter, info: the info form through its button, its proposed mark
+    /// accepted with OK); after each step the
     /// cells, the fillings and the measure panel; a PNG path saves the window.
     /// </summary>
     public static class KozijnOntwerp
@@ -193,6 +194,7 @@ namespace Examples
             LorsaLin.DhConfiguratie.ZetDigiHuisPad(map);
             sessie.StartZoekSessie();
             CYMELIA.DhWzBundel bundel = CYMELIA.DhWzBundel.Create(System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll"));
+            bundel.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
             bundel.PostExecute = (naam, res, arg) => Console.WriteLine("wizard " + naam + ": " + (res == null ? "geen resultaat" : res.Afloop + (res.Target == null ? "" : ", kozijn " + res.Target.Naam
                 + " merk " + Waarde(res.Target, DhKozijnConst.Bouwdeel.Eigenschap.KozijnMerk) + ", " + Waarde(res.Target, DhKozijnConst.Bouwdeel.Eigenschap.Breedte) + " x " + Waarde(res.Target, DhKozijnConst.Bouwdeel.Eigenschap.Hoogte)
                 + ", in het model: " + (sessie.KozijnModel?.GeefInstantie(res.Target.ObjectId) == res.Target))));
@@ -254,6 +256,20 @@ namespace Examples
                         TextBox tekst = Veld<TelroRixUI.Controls.KozijnVullingMaat>(ontwerp, "kozijnVullingMaat1").Controls.OfType<TextBox>().Single();
                         tekst.Text = s[1].Split(':')[1] + " x" + tekst.Text.Split(new[] { 'x' }, 2)[1];
                         typeof(TextBox).GetMethod("OnKeyDown", Prive).Invoke(tekst, new object[] { new KeyEventArgs(Keys.Enter) });
+                        break;
+                    case "info":
+                        // the info form as its button opens it; the proposed mark is accepted with OK
+                        EventHandler ok = null;
+                        ok = (o, e) =>
+                        {
+                            FormKozijnInfo info = Application.OpenForms.OfType<FormKozijnInfo>().FirstOrDefault();
+                            if (info == null) return;
+                            Application.Idle -= ok;
+                            Console.WriteLine("info: merk " + Veld<TextBox>(info, "edit_merk").Text);
+                            typeof(FormKozijnInfo).GetMethod("btn_ok_Click", Prive).Invoke(info, new object[] { info, EventArgs.Empty });
+                        };
+                        Application.Idle += ok;
+                        Roep(ontwerp, "btn_info_Click");
                         break;
                     case "vast":
                         Roep(ontwerp, "vulVast_CheckedChanged", Veld<RadioButton>(ontwerp, "vulVast"));

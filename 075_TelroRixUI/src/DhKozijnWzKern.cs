@@ -42,12 +42,14 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// Start de kozijnsessie op het doel (zonder doel een nieuw kozijn) en opent de kozijn
+        /// Start de kozijnsessie op het doel (zonder doel een nieuw kozijn), met het project van de
+        /// gebouwcontroller van de wizard, en opent de kozijn
         /// editor; na OK wordt het kozijn in het doel of een nieuwe instantie opgeslagen.
         /// </summary>
         public virtual DhWzResultaat Start(DhInstantie Target, DhWzCommunicatie Communicatie)
         {
             DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
+            sessie.Project = new DhKozijnProject(DhKozijnGebouwmodelCommunicator.Maak(Communicatie.GebouwController));
             sessie.StartSessie(Target, false);
             using (var editor = new TelroRixUI.FormKozijnEditor())
             {

@@ -93,10 +93,11 @@ namespace Dh.Tests.TelroRixUI075
         public void WizardOpentHetOntwerp()
         {
             string map = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kozijnwizard" + Guid.NewGuid().ToString("N"));
-            string uit = Voorbeeld.Draai("KozijnOntwerp wizard " + map + " rij=0 ok");
+            string uit = Voorbeeld.Draai("KozijnOntwerp wizard " + map + " rij=0 info ok");
             StringAssert.Contains(uit, "rij=0: 3x3 ");
-            // with the frame's base objects in the catalogue, OK saves the frame as an instance of the session's model
-            StringAssert.Contains(uit, "wizard Kozijn: Geslaagd, kozijn Kozijn merk , 2000 x 3000, in het model: True");
+            // the info form (with the wizard's project) proposes the first free mark; OK saves the frame with it as an instance of the session's model
+            StringAssert.Contains(uit, "info: merk 1");
+            StringAssert.Contains(uit, "wizard Kozijn: Geslaagd, kozijn Kozijn merk 1, 2000 x 3000, in het model: True");
         }
 
         [TestMethod]
