@@ -36,12 +36,13 @@ namespace DhApp
 			HoofdMenu["Openen"].Onderwerpen[this].ToolbarVisible = false;
 			Dialoog.AddControl("DhDocViewerUI.RichTextViewer", "TekstViewer", "Tekst viewer", this, null);
 			Dialoog.AddControl("DhDocViewerUI.WebViewer", "WebViewer", "Web viewer", this, null);
-			// De wizards die DhWzBundel in de programmamap vindt (DhWz*.dll), elk een commando onder Wizards.
+			// De wizards die DhWzBundel in de programmamap vindt (DhWz*.dll), elk een commando onder Wizards, met de gebouwcontroller van het programma.
 			if (DhConfiguratie.GeefAlgemeenProgrammaPad() == "")
 				DhConfiguratie.ZetAlgemeenProgrammaPad(Application.StartupPath);
 			DhWzBundel.Default = DhWzBundel.Create();
 			if (DhWzBundel.Default == null)
 				return;
+			DhWzBundel.Default.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version());
 			HoofdMenu.Add(new DhCommando { Id = "Wizards", Tekst = "Wizards" });
 			HoofdMenu["Wizards"].Add(this);
 			foreach (IDhWzLader Lader in DhWzBundel.Default.WizardLaders)
