@@ -208,7 +208,12 @@ namespace Examples
         /// </summary>
         static void Grid(string map)
         {
-            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new[] { "Deur:Deuren" });
+            Cymelia.MaakCatalogus(Path.Combine(map, "catalogus"), new[] { "Deur:Deuren" }, nieuw => { foreach (var naam in new[] { "gebouw", "woning" })
+            {
+                var gebouw = (DhBouwObject)nieuw(DhDbKlasseEnum.GEB, naam, Guid.Empty);
+                foreach (var deel in new[] { DhDbKlasseEnum.GEBKM, DhDbKlasseEnum.GEBTYP, DhDbKlasseEnum.GEBFNC, DhDbKlasseEnum.GEBOPB })
+                    gebouw.VoegDeelObjectToe((DhDeelObject)nieuw(deel, naam + " " + deel, Guid.Empty));
+            } });
             CYMELIA.Zoektocht.Initieer(Path.Combine(map, "catalogus"), DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             DhStramien.DhDll.Opstarten();
             var grid = new DhStramien.DhStramienObject { Naam = "Raster", NX = 3, NY = 2, NZ = 2 };

@@ -57,9 +57,9 @@ namespace CylaZo.Grid
 
         public static void PostProcessForEnergyCalculation(DhGebouwModelInfo buildingModelInfo, double usageArea)
         {
-            // If the model holds no dk_Gebouw instance, nothing is post-processed and the method
+            // If the model holds no GEB (Gebouw) instance, nothing is post-processed and the method
             // returns without error.
-            DhInstantie building = buildingModelInfo.GebouwModel.GeefAlleInstanties().Instances(buildingModelInfo.GebouwModel).FirstOrDefault(instance => instance.Klasse == DhDbKlasseEnum.dk_Gebouw);
+            DhInstantie building = buildingModelInfo.GebouwModel.GeefAlleInstanties().Instances(buildingModelInfo.GebouwModel).FirstOrDefault(instance => instance.Klasse == DhDbKlasseEnum.GEB);
             if (building == null)
                 return;
             // The order matters. Empty constructions are removed before they are marked exterior,
@@ -360,7 +360,7 @@ namespace CylaZo.Grid
 
         private static DhBouwObject GetBuildingBuildingObject()
         {
-            var buildingObjects = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.dk_Gebouw).KlasseId, DhDbAlgObjectType.Bouwobject,
+            var buildingObjects = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.GEB).KlasseId, DhDbAlgObjectType.Bouwobject,
                 true, false, Zoektocht.Model.DatabaseId, 0);
             return Zoektocht.Model[buildingObjects[1].Record.Id] as DhBouwObject;
         }
