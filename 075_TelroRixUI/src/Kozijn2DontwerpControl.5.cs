@@ -154,7 +154,7 @@ namespace TelroRixUI
         /// </summary>
         private DhGeObjectIds GeefSelectieGrid(DhGeObjectIds selectie)
         {
-            return Filter(selectie, true);
+            return selectie * Segment.Grid.ObjectIds;
         }
 
         /// <summary>
@@ -162,22 +162,7 @@ namespace TelroRixUI
         /// </summary>
         private DhGeObjectIds GeefSelectieAanzicht(DhGeObjectIds selectie)
         {
-            return Filter(selectie, false);
-        }
-
-        private DhGeObjectIds Filter(DhGeObjectIds selectie, bool grid)
-        {
-            var res = new DhGeObjectIds();
-            DhGeObjectIds gridIds = Segment.Grid.ObjectIds;
-            for (int i = 0; i < selectie.Count; i++)
-            {
-                bool inGrid = false;
-                for (int j = 0; j < gridIds.Count && !inGrid; j++)
-                    inGrid = gridIds[j].Id == selectie[i].Id;
-                if (inGrid == grid)
-                    res.Add(selectie[i]);
-            }
-            return res;
+            return selectie - Segment.Grid.ObjectIds;
         }
 
         private void Uitbreiden(DhKozijnRichtingEnum richting)
