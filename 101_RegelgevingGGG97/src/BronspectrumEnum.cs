@@ -1,7 +1,7 @@
 namespace Regelgeving.GGG97
 {
 	/// <summary>
-	/// The values are the column indexes into Tabel2. Onbekend at -1 must be rejected before any
+	/// The values are the row indexes into Tabel2. Onbekend at -1 must be rejected before any
 	/// lookup.
 	/// </summary>
 	public enum BronspectrumEnum

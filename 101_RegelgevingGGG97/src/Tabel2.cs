@@ -10,8 +10,8 @@ namespace Regelgeving.GGG97
 
         static Tabel2()
         {
-            // Rows are octave bands 0..6 (63 to 4000 Hz) and columns are BronspectrumEnum indexes
-            // 0..6. Values of 999 mark band and source combinations without a table value.
+            // Rows are BronspectrumEnum indexes 0..6 and columns are octave bands 0..6 (63 to 4000 Hz).
+            // Values of 999 mark source and band combinations without a table value.
             mSpectrum = new double[,]{  { 999.0, 14.0, 10.00, 6.0, 5.0, 7.0, 999.0 },
                                         { 999.0, 14.0, 10.00, 6.0, 5.0, 7.0, 999.0 },
                                         { 999.0, 27.0, 17.00, 9.0, 4.0, 4.0, 999.0 },
@@ -31,7 +31,7 @@ namespace Regelgeving.GGG97
             if (Oktaafband == OktaafbandEnum.Onbekend || Bronspectrum == BronspectrumEnum.Onbekend)
                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
 
-            return mSpectrum[Oktaafband.Index(), Bronspectrum.Index()];
+            return mSpectrum[Bronspectrum.Index(), Oktaafband.Index()];
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Regelgeving.GGG97
             if (OktaafbandIndex < 0 || OktaafbandIndex > 6 || Bronspectrum == BronspectrumEnum.Onbekend)
                 throw new RegelgevingArgumentException(RegelgevingArgumentException.ONGELDIGE_TABEL_INDEX);
 
-            return mSpectrum[OktaafbandIndex, Bronspectrum.Index()];
+            return mSpectrum[Bronspectrum.Index(), OktaafbandIndex];
         }
     }
 }

@@ -27,6 +27,13 @@ namespace Dh.Tests.RegelgevingGGG97
         }
 
         [TestMethod]
+        public void Tabel2_RijPerBronKolomPerOktaafband()
+        {
+            Assert.AreEqual(10, Tabel2.Cbi(OktaafbandEnum.Frequentie250Hz, BronspectrumEnum.Wegverkeer));
+            Assert.AreEqual(10, Tabel2.Cbi(2, BronspectrumEnum.Wegverkeer));
+        }
+
+        [TestMethod]
         public void RA_EnGAkg_OngelijkeLijstenWordenGeweigerd()
         {
             Assert.AreEqual(-10 * System.Math.Log10(2e-3), Formules.RA(new List<double> { 20, 25 }, new List<double> { 10, 5 }), 1e-9);
