@@ -90,9 +90,23 @@ namespace PelveNor
             return mInstances[node].Instance;
         }
 
+        /// <summary>
+        /// IFC's compressed form of a new GUID: its 128 bits, in the byte order of its hex string, as
+        /// 1 character of the top 2 bits and 21 characters of 6 bits over IFC's 64 characters.
+        /// </summary>
         private string CreateCompressedGuidString()
         {
-            return "ABCDEF";
+            const string tekens = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz_$";
+            string hex = Guid.NewGuid().ToString("N");
+            ulong hoog = Convert.ToUInt64(hex.Substring(0, 16), 16), laag = Convert.ToUInt64(hex.Substring(16), 16);
+            var uit = new char[22];
+            for (int i = 21; i >= 0; i--)
+            {
+                uit[i] = tekens[(int)(laag & 63)];
+                laag = (laag >> 6) | (hoog << 58);
+                hoog >>= 6;
+            }
+            return new string(uit);
         }
 
         public void SetProperty(long ifcInstance, string propertyName, DhIfcValue propertyValue, Dictionary<string, DhIfcAggregation> aggregationReferences)

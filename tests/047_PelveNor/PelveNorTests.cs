@@ -59,6 +59,11 @@ namespace Dh.Tests.PelveNor047
             Assert.AreEqual(2, Extent(terug, "IFCPROPERTYSET").Length);
             Assert.AreEqual(1, Extent(terug, "IFCPROPERTYSINGLEVALUE").Length, "een long is geen eigenschapswaarde");
             Assert.AreEqual("Nederland", DhIfcDll.sdaiGetStringAttrBN(Extent(terug, "IFCPOSTALADDRESS").Single(), "Country"));
+            var ids = new[] { "IFCPROJECT", "IFCSITE", "IFCBUILDING", "IFCBUILDINGSTOREY", "IFCWALL", "IFCRELAGGREGATES", "IFCPROPERTYSET" }
+                .SelectMany(k => Extent(terug, k)).Select(i => DhIfcDll.sdaiGetStringAttrBN(i, "GlobalId")).ToList();
+            Assert.AreEqual(10, ids.Distinct().Count());
+            const string tekens = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz_$";
+            Assert.IsTrue(ids.All(id => id.Length == 22 && id[0] <= '3' && id.All(c => tekens.IndexOf(c) >= 0)), string.Join(" ", ids));
         }
 
         [TestMethod]
