@@ -62,7 +62,8 @@ namespace GarraVio
             foreach (Zoekresultaat zr in zoekresultaat)
             {
                 if (this.zoekFilter.BouwStatus == BouwStatusEnum.Alle
-                    || zr.BouwStatusId == (int)this.zoekFilter.BouwStatus)
+                    || zr.BouwStatusId == (int)this.zoekFilter.BouwStatus
+                    || zr.BouwStatusId == (int)BouwStatusEnum.Alle)
                 {
 
                     List<String> padroute = new List<string>();

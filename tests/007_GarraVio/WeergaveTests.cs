@@ -62,5 +62,11 @@ namespace Dh.Tests.GarraVio007
             Assert.IsFalse(Zoek("wind", BouwStatusEnum.BestaandeBouw).Contains("Bouwbesluit"), "2.2a is for new construction");
             Assert.AreEqual("Geen vermelding gevonden.", Zoek("constructie fundering", BouwStatusEnum.Alle));
         }
+
+        [TestMethod]
+        public void Zoekresultaat_NieuwbouwVindtArtikelenVoorBeide()
+        {
+            StringAssert.Contains(Zoek("etage", BouwStatusEnum.Nieuwbouw), "<li><b>§2.3</b></li><ul><li><a href=\"r/bb/2.10.htm\">");
+        }
     }
 }
