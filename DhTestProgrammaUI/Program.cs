@@ -31,8 +31,8 @@ namespace DhTestProgrammaUI
             bool ok;
             try
             {
-                // the kernel finds the overview above the log folder by its last '\'; Mono (MONO_IOMAP=all) takes that form
-                kernel.LogRootFolder = kernel.GenereerLogFolder(kernel.LogRootFolder).Replace(Path.DirectorySeparatorChar, '\\');
+                // the kernel finds the overview above the log folder by its last '\'; Mono (MONO_IOMAP=all) takes that form of a full path
+                kernel.LogRootFolder = kernel.GenereerLogFolder(Path.GetFullPath(kernel.LogRootFolder)).Replace(Path.DirectorySeparatorChar, '\\');
                 ok = kernel.RunTests();
             }
             catch (Exception e)
