@@ -33,7 +33,7 @@ namespace Examples
             {
                 Registratie.Default.WCFUrl = server.Eindpunt;
                 Console.WriteLine("OnStartup: " + host.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RevitRalviTia.dll"), "RevitRalviTia.StartApp"));
-                // Under Mono StartApp stops before its licence check (SetDllDirectory is Windows'): the check as it makes it
+                // StartApp makes its licence check but prints nothing of it: the same check again, to print its answer
                 global::ZenneZo.ProjectUtils.SoftlockRalviTiaVoorRevitBeschikbaar = global::ZenneZo.Helpers.LicentieAfhandeling.ControleerCYLEBEXVoorRevitLicentie(out var heeft, out var hier, out string bericht);
                 Console.WriteLine("licentie: " + global::ZenneZo.ProjectUtils.SoftlockRalviTiaVoorRevitBeschikbaar + ", licentie " + heeft + ", op deze pc " + hier + " - " + bericht);
             }
