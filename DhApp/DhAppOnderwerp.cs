@@ -43,6 +43,8 @@ namespace DhApp
 			if (DhWzBundel.Default == null)
 				return;
 			DhWzBundel.Default.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version());
+			// De kozijnsessie van de wizards krijgt de standaardinstellingen van de gebruiker, zoals het testprogramma ze zet.
+			TelroRix.DhKozijnSessieFactory.Huidig().ZetUserInstellingenValidatie();
 			HoofdMenu.Add(new DhCommando { Id = "Wizards", Tekst = "Wizards" });
 			HoofdMenu["Wizards"].Add(this);
 			foreach (IDhWzLader Lader in DhWzBundel.Default.WizardLaders)

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
+using CYMELIA;
 using EldaRio;
+using LorsaLin;
 
 namespace DhApp
 {
@@ -29,6 +32,10 @@ namespace DhApp
 
 			// De instellingen van de gebruiker (onder meer de map van de STABU-catalogus).
 			LorsaLin.DhGebruikersInstellingen.LeesInstellingen();
+			// De catalogus (het magazijn) in de modellenmap van DigiHuis, waarin de wizards zoeken; zonder magazijn start het programma zonder.
+			string Magazijn = Path.Combine(DhConfiguratie.GeefModellenPad(DhConfiguratie.NivoType.DigiHuis), "Magazijn");
+			if (Directory.Exists(Magazijn))
+				Zoektocht.Initieer(Magazijn, DhDbData.DhDbDataManager.DhDbApplicatieType.WoonConnect);
 			// Dh.dll heeft één onderwerp in DhRegistratie, het laatst geregistreerde: dat van het bestek, dat akties voorbereidt.
 			// Het documentonderwerp (Bestand > Nieuw, Openen, Opslaan, Opslaan als) komt daarom ervoor, en vóór dat van de geometrie, dat in zijn menu Instellingen komt.
 			EldaRioOnderwerp[] Onderwerpen = new EldaRioOnderwerp[] { new DhAppOnderwerp(), new DhDocumentUI.DhDocumentOnderwerp(), new DhGeometrieUI.DhGeOnderwerp(), new DhAfbeeldstijlUI.DhAfbeeldstijlOnderwerp(), new FenteNiaUI.FenteNiaOnderwerp(), new BelroRiaUI.BelroRiaOnderwerp() };
@@ -43,6 +50,7 @@ namespace DhApp
 			{
 				Onderwerp.Afsluiten();
 			}
+			Zoektocht.Sluit();
 		}
 	}
 }

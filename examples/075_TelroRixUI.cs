@@ -14,9 +14,9 @@ namespace Examples
     /// KozijnWizard lijst             : the frame wizards that 003's DhWzBundel finds in the DhWz*.dll files beside the program, with DebugOpties.
     /// KozijnWizard start NAAM        : runs the wizard NAAM through the bundel on a new building controller (no project open, no catalogue)
     ///                                  and prints how it ended.
-    /// KozijnWizard start NAAM MAP [WONING]: the same on a catalogue in MAP and a new project MAP/project.hdh with a door, saved; the
-    ///                                  program's project dialogs (ProjectDialoog) answer that path, so the wizard reopens it; the test
-    ///                                  dwelling dialog gets OK (with WONING); then the project's instances.
+    /// KozijnWizard start NAAM MAP [WONING]: the same on a catalogue in MAP (with the frame's base objects) and a new project MAP/project.hdh
+    ///                                  with a door, saved; the program's project dialogs (ProjectDialoog) answer that path, so the wizard
+    ///                                  reopens it; the test dwelling dialog (with WONING) and the frame editor get OK; then the project's instances.
     /// KozijnHulp MAP B H K R TOOL... : the frame session on a new store in MAP (as Kozijn sessie), a frame of B x H with K columns and R rows,
     ///                                  the help tools form (FormHulp) with the tools it lists, each TOOL run through its button; the forms and
     ///                                  messages it opens are printed and closed; then the session's messages and the frame's matrix.
@@ -45,6 +45,9 @@ namespace Examples
                         Console.WriteLine("  " + f.Text + ": " + f.TestWoningName());
                         f.DialogResult = DialogResult.OK;
                     }
+                    // the frame editor of the Kozijn wizards gets OK, which saves the frame
+                    foreach (FormKozijnEditor f in Application.OpenForms.OfType<FormKozijnEditor>().Where(f => f.Modal && f.DialogResult == DialogResult.None).ToList())
+                        f.DialogResult = DialogResult.OK;
                 };
             KozijnHulp.SluitDialogen();
             Console.WriteLine("gestart: " + bundel.Find(args[1])?.Execute());
@@ -57,7 +60,9 @@ namespace Examples
         {
             map = System.IO.Path.GetFullPath(map);
             DorviNo.DhDbFiler.SupportDirPad = System.IO.Directory.CreateDirectory(map).FullName;
-            Cymelia.MaakCatalogus(System.IO.Path.Combine(map, "catalogus"), new[] { "Deur:Deuren" });
+            // with the frame's base objects, and the data folder under which a saved frame goes along as a document
+            Cymelia.MaakCatalogus(System.IO.Path.Combine(map, "catalogus"), new[] { "Deur:Deuren", "kozijn:buitenkozijn" }, KozijnOntwerp.KozijnDelen);
+            LorsaLin.DhConfiguratie.ZetDigiHuisPad(map);
             Zoektocht.Initieer(System.IO.Path.Combine(map, "catalogus"), DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             string pad = System.IO.Path.Combine(map, "project.hdh");
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(map, "project", "Data", "Modellen"));
@@ -133,13 +138,14 @@ namespace Examples
     }
 
     /// <summary>
-    /// KozijnOntwerp wizard MAP STAP... ok|annuleren: on a new example catalogue in MAP, the same steps in the editor that the "Kozijn"
-    /// wizard opens (DhApp's Wizards menu), then OK (the frame saved as an instance) or Annuleren.
+    /// KozijnOntwerp wizard MAP STAP... ok|annuleren: on a new example catalogue in MAP/Data/Modellen/Magazijn (MAP as the DigiHuis folder,
+    /// where DhApp opens it), the same steps in the editor that the "Kozijn" wizard opens (DhApp's Wizards menu), then OK (the frame
+    /// saved as an instance) or Annuleren.
     /// KozijnOntwerp B H K R STAP... [PNG]: the frame editor (FormKozijnEditor with the 2D designer) on a frame of B x H with K columns
     /// and R rows, driven through the designer's own handlers step by step (kolom=CEL: a column division in that cell, rij=CEL: a row
     /// division, samen=CEL+CEL, splits=CEL, vast=CEL: the first fixed filling of the series' tree in that cell, maat=CEL:BREEDTE: that
     /// width typed into the measure panel and confirmed with Enter, info: the info form through its button, its proposed mark
-    /// accepted with OK); after each step the
+    /// accepted with OK, only with wizard, which gives the session its project); after each step the
     /// cells, the fillings and the measure panel; a PNG path saves the window.
     /// </summary>
     public static class KozijnOntwerp
@@ -164,35 +170,12 @@ namespace Examples
         static void Wizard(DhKozijnSessie sessie, string map, string[] stappen)
         {
             DorviNo.DhDbFiler.SupportDirPad = System.IO.Directory.CreateDirectory(map).FullName;
-            // with the building part the series search asks for, as example Kozijn sessie makes it
-            Cymelia.MaakCatalogus(map, new[] { "kozijn:buitenkozijn" }, Nieuw =>
-            {
-                var serie = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "kozijnserie", Guid.Empty);
-                foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "95b22055-1b43-4856-b9c8-647bf47d56f3"), (DorviNo.DhDbKlasseEnum.BDKM, "e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"),
-                    (DorviNo.DhDbKlasseEnum.BDMS, null), (DorviNo.DhDbKlasseEnum.BDOPB, null), (DorviNo.DhDbKlasseEnum.BDPA, null) })
-                    serie.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijnserie " + dot, id == null ? Guid.Empty : new Guid(id)));
-                // and the frame's base objects that saving it reads (DhKozijnInstantieManager.MaakInstantieBuitenKozijn), its kind
-                // with the mark and the size the save writes
-                var kozijn = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "Kozijn", new Guid("b236a044-c86a-482c-9d58-044f7a7bbf7c"));
-                foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "00a12e4b-b5b5-4a41-bbc3-2de84a406fd4"), (DorviNo.DhDbKlasseEnum.BDPA, "c5ccc252-8108-4960-bfbd-b2eb882c847e"),
-                    (DorviNo.DhDbKlasseEnum.BDOPB, "83e880b5-c322-440d-8843-19ba7582161f"), (DorviNo.DhDbKlasseEnum.BDMS, "34631c61-9d9e-471f-9f4e-f903e7a97fd4"), (DorviNo.DhDbKlasseEnum.BDKM, "c33197ca-fd72-426e-95ae-b602874794a6") })
-                    kozijn.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijn " + dot, new Guid(id)));
-                DhObject.DhDbObject soort = kozijn.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.BDSO)[0];
-                foreach (var (id, naam, type) in new[] { (DhKozijnConst.Bouwdeel.Eigenschap.KozijnMerk, "Merk", LorsaLin.eItemWaardeType.DhString),
-                    (DhKozijnConst.Bouwdeel.Eigenschap.Breedte, "Breedte", LorsaLin.eItemWaardeType.DhDouble), (DhKozijnConst.Bouwdeel.Eigenschap.Hoogte, "Hoogte", LorsaLin.eItemWaardeType.DhDouble) })
-                {
-                    var eigenschap = new DhObject.DhItemEigenschap(new Guid(id)) { Naam = naam, WaardeType = type };
-                    soort.Model.GeefItemContainer(DorviNo.DhDbKlasseEnum.BDSO).Items.Add(eigenschap);
-                    eigenschap.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
-                    DhObject.DhItem item = eigenschap.MaakAfhankelijkItem(eigenschap);
-                    soort.Items.Add(item);
-                    item.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
-                }
-            });
-            CYMELIA.Zoektocht.Initieer(map, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
-            // the saved frame goes along as a document, under the program's data folder
+            // MAP is the program's DigiHuis folder: the catalogue stands where DhApp opens it, and the saved frame goes along
+            // as a document under its data folder
             LorsaLin.DhConfiguratie.ZetDigiHuisPad(map);
-            sessie.StartZoekSessie();
+            string magazijn = System.IO.Path.Combine(LorsaLin.DhConfiguratie.GeefModellenPad(LorsaLin.DhConfiguratie.NivoType.DigiHuis), "Magazijn");
+            Cymelia.MaakCatalogus(magazijn, new[] { "kozijn:buitenkozijn" }, KozijnDelen);
+            CYMELIA.Zoektocht.Initieer(magazijn, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
             CYMELIA.DhWzBundel bundel = CYMELIA.DhWzBundel.Create(System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "DhWz*.dll"));
             bundel.GebouwController = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
             bundel.PostExecute = (naam, res, arg) => Console.WriteLine("wizard " + naam + ": " + (res == null ? "geen resultaat" : res.Afloop + (res.Target == null ? "" : ", kozijn " + res.Target.Naam
@@ -210,6 +193,33 @@ namespace Examples
             };
             timer.Start();
             bundel.WizardLaders.First(l => l.Naam == "Kozijn").Execute();
+        }
+
+        /// <summary>The series building part that the series search asks for (as example Kozijn sessie makes it), and the frame's
+        /// base objects that saving it reads.</summary>
+        internal static void KozijnDelen(Func<DorviNo.DhDbKlasseEnum, string, Guid, DhObject.DhDbObject> Nieuw)
+        {
+            var serie = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "kozijnserie", Guid.Empty);
+            foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "95b22055-1b43-4856-b9c8-647bf47d56f3"), (DorviNo.DhDbKlasseEnum.BDKM, "e7c4eaf9-1232-4be5-ac54-7ad15ec1e5a4"),
+                (DorviNo.DhDbKlasseEnum.BDMS, null), (DorviNo.DhDbKlasseEnum.BDOPB, null), (DorviNo.DhDbKlasseEnum.BDPA, null) })
+                serie.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijnserie " + dot, id == null ? Guid.Empty : new Guid(id)));
+            // and the frame's base objects that saving it reads (DhKozijnInstantieManager.MaakInstantieBuitenKozijn), its kind
+            // with the mark and the size the save writes
+            var kozijn = (DhObject.DhBouwObject)Nieuw(DorviNo.DhDbKlasseEnum.BD, "Kozijn", new Guid("b236a044-c86a-482c-9d58-044f7a7bbf7c"));
+            foreach (var (dot, id) in new[] { (DorviNo.DhDbKlasseEnum.BDSO, "00a12e4b-b5b5-4a41-bbc3-2de84a406fd4"), (DorviNo.DhDbKlasseEnum.BDPA, "c5ccc252-8108-4960-bfbd-b2eb882c847e"),
+                (DorviNo.DhDbKlasseEnum.BDOPB, "83e880b5-c322-440d-8843-19ba7582161f"), (DorviNo.DhDbKlasseEnum.BDMS, "34631c61-9d9e-471f-9f4e-f903e7a97fd4"), (DorviNo.DhDbKlasseEnum.BDKM, "c33197ca-fd72-426e-95ae-b602874794a6") })
+                kozijn.VoegDeelObjectToe((DhObject.DhDeelObject)Nieuw(dot, "kozijn " + dot, new Guid(id)));
+            DhObject.DhDbObject soort = kozijn.GeefDeelObjecten(DorviNo.DhDbKlasseEnum.BDSO)[0];
+            foreach (var (id, naam, type) in new[] { (DhKozijnConst.Bouwdeel.Eigenschap.KozijnMerk, "Merk", LorsaLin.eItemWaardeType.DhString),
+                (DhKozijnConst.Bouwdeel.Eigenschap.Breedte, "Breedte", LorsaLin.eItemWaardeType.DhDouble), (DhKozijnConst.Bouwdeel.Eigenschap.Hoogte, "Hoogte", LorsaLin.eItemWaardeType.DhDouble) })
+            {
+                var eigenschap = new DhObject.DhItemEigenschap(new Guid(id)) { Naam = naam, WaardeType = type };
+                soort.Model.GeefItemContainer(DorviNo.DhDbKlasseEnum.BDSO).Items.Add(eigenschap);
+                eigenschap.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
+                DhObject.DhItem item = eigenschap.MaakAfhankelijkItem(eigenschap);
+                soort.Items.Add(item);
+                item.WijzigStatus = LorsaLin.eWijzigStatus.DhNieuw;
+            }
         }
 
         static object Waarde(DhObject.DhInstantie instantie, string id) => instantie.Items[new Guid(id)]?.Waarde;

@@ -42,7 +42,7 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// Start de kozijnsessie op het doel (zonder doel een nieuw kozijn), met het project van de
+        /// Start de zoeksessie en de kozijnsessie op het doel (zonder doel een nieuw kozijn), met het project van de
         /// gebouwcontroller van de wizard, en opent de kozijn
         /// editor; na OK wordt het kozijn in het doel of een nieuwe instantie opgeslagen.
         /// </summary>
@@ -50,15 +50,23 @@ namespace TelroRix
         {
             DhKozijnSessie sessie = DhKozijnSessieFactory.Huidig();
             sessie.Project = new DhKozijnProject(DhKozijnGebouwmodelCommunicator.Maak(Communicatie.GebouwController));
-            sessie.StartSessie(Target, false);
-            using (var editor = new TelroRixUI.FormKozijnEditor())
+            sessie.StartZoekSessie();
+            try
             {
-                if (editor.ShowDialog() != DialogResult.OK)
-                    return DhWzResultaat.MaakGeannuleerdResultaat();
+                sessie.StartSessie(Target, false);
+                using (var editor = new TelroRixUI.FormKozijnEditor())
+                {
+                    if (editor.ShowDialog() != DialogResult.OK)
+                        return DhWzResultaat.MaakGeannuleerdResultaat();
+                }
+                if (!sessie.Kozijn.OpslaanAls(Target, null, out DhKozijnDocument document, out DhInstantie instantie))
+                    return DhWzResultaat.MaakGefaaldResultaat();
+                return DhWzResultaat.MaakGeslaagdResultaat(true, instantie, true);
             }
-            if (!sessie.Kozijn.OpslaanAls(Target, null, out DhKozijnDocument document, out DhInstantie instantie))
-                return DhWzResultaat.MaakGefaaldResultaat();
-            return DhWzResultaat.MaakGeslaagdResultaat(true, instantie, true);
+            finally
+            {
+                sessie.SluitZoekSessie();
+            }
         }
     }
 }
