@@ -28,7 +28,7 @@ namespace Examples
     /// ZenneZo dhg TEKENING.dwg / ZenneZo materiaal MAP BITMAP NAAM [SCHAAL]: a DWG of the stand-in to .dhg; a material DWG from a bitmap, beside it and in MAP
     /// (MAP/Temp receives the copy of the bitmap) with a texture of that scale.
     /// ZenneZo licentie: LicentieAfhandeling's checks against the refusing licence server stand-in.
-    /// ZenneZo help LINKS.txt NR... (under xvfb-run -a): serves LINKS.txt (lines NR TAB TAAL TAB URL) on 127.0.0.1 as HelpLink.txt,
+    /// ZenneZo help LINKS.txt NR... (under xvfb-run -a): serves LINKS.txt (lines NR TAB TAAL TAB URL, NR zero-padded to 8 digits) on 127.0.0.1 as HelpLink.txt,
     /// points DH_HELPLINK_URL at it (unless set), fetches it (ASDVRHelp), prints each link and runs the update check
     /// (VersionUpdate; its dialog, when shown, is listed and closed).
     /// </summary>
