@@ -28,7 +28,7 @@ namespace Examples
     /// RevitDBBCommon lijnen X,Y;X,Y[;X,Y]...: each Dhg segment of the line (three points with "boog:" in front: an arc through the
     /// middle one) as a Revit curve (DhRvLines.MaakCurve, each starting where the previous ended); a segment too short for Revit is skipped.
     /// RevitDBBCommon plaatsing CATEGORIE:ACTIE...: how a library placement message of that Revit category and placement action
-    /// (eRevitPlaatsingsActie) becomes a Revit element (DhRvTemplateFunctionData): conversion, family template, system family, hosting.
+    /// (eRevitPlaatsingsActie), with an empty key note, becomes a Revit element (DhRvTemplateFunctionData): conversion, family template, system family, hosting.
     /// </summary>
     public static class RevitDBBCommon
     {
@@ -66,7 +66,7 @@ namespace Examples
                 case "plaatsing":
                     foreach (var regel in args.Skip(1).Select(a => a.Split(':')))
                     {
-                        var bericht = new DhBerichtPlaatsingNaarRevit { RevitCategory = regel[0], PlaatsingsActie = (DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie)Enum.Parse(typeof(DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie), regel[1]) };
+                        var bericht = new DhBerichtPlaatsingNaarRevit { RevitCategory = regel[0], KeyNote = "", PlaatsingsActie = (DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie)Enum.Parse(typeof(DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie), regel[1]) };
                         var d = new DhRvTemplateFunctionData(bericht, null, "", regel[0], "", "", false, false);
                         Console.WriteLine(string.Join(":", regel) + ": " + (d.InvoerOk ? "" : "niet ") + "bepaald, " + d.DhCategoryNaam + ", " + d.ConversieFunctie + ", sjabloon '"
                             + d.FamilySjabloonNaam + "'" + (d.IsSystemFamily ? ", systeemfamilie" : "") + ", " + d.HostedPlaatsing);

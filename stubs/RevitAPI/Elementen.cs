@@ -23,6 +23,7 @@ namespace Autodesk.Revit.DB
     public enum WallKind { Unknown = -1, Basic, Curtain, Stacked }
     public class WallType : HostObjAttributes
     {
+        internal WallType() => VoegParameterToe(new InternalDefinition(BuiltInParameter.FUNCTION_PARAM, ParameterType.Integer), 1);
         public WallKind Kind { get; internal set; } = WallKind.Basic;
         public double Width => GetCompoundStructure()?.GetWidth() ?? (get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM)?.AsDouble() ?? 0);
     }
@@ -53,6 +54,7 @@ namespace Autodesk.Revit.DB
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM, ParameterType.Length), 0.0);
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.ALL_MODEL_MARK, ParameterType.Text), "");
             w.VoegParameterToe(new InternalDefinition(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, ParameterType.Text), "");
+            w.VoegParameterToe(new InternalDefinition(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING, ParameterType.YesNo), 1);
             return w;
         }
         public static Wall Create(Document d, IList<Curve> profiel, ElementId type, ElementId niveau, bool constructief)

@@ -71,20 +71,26 @@ namespace RevitDBBImportTests
         }
 
         [TestMethod]
-        public void GebouwImportPlaatstDeVloerOpZijnLaag()
+        public void GebouwImportPlaatstVloerEnWandOpHunLaag()
         {
             DhGeometrie.DhDll.Opstarten();
             var host = new RevitHost();
             string pad = Path.Combine(RevitBestanden.Map(), "gebouw.txt");
-            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "vloertype; Vloer; 200 Structure Default" });
+            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "vloertype; Vloer; 200 Structure Default", "wandtype; Wand; 300 Structure Beton" });
             Document doc = host.Open(pad);
             var geom = new DhGeGeometrie();
             var vloer = Vlak(6000, 4000, "X 23 vloeren", new DhGeSchaalSet(true));
             vloer.HoogteInfo = new DhGeHoogteInfo(0, 200);
             geom.Model3D.Add(vloer);
+            var definitie = new DhGe2DLijnvormigeDefinitie("MUUR");
+            definitie.Add(new DhGe2DOffsetPlaatsing("", -150, 150, System.Guid.Empty, new DhGeSchaalSet(true)));
+            geom.ModelDefinities.Add(definitie);
+            geom.Model3D.Add(new DhGe2DLijnvormigePlaatsing("MUUR", new DhGePolylijn(new DhGePunt(0, 0, 0), new DhGePunt(6000, 0, 0)), new DhGeSchaalSet(true)) { Laag = new DhGeLaag("X 21 wanden"), HoogteInfo = new DhGeHoogteInfo(0, 2700) });
             var import = new WCGebouwImport();
             import.ImportVanGeometrie(host.UiApp, geom);
             Assert.AreEqual(1, new FilteredElementCollector(doc).OfClass(typeof(Floor)).Count(), string.Join("\n", import.ErrorLog));
+            Wall wand = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().Single();
+            StringAssert.StartsWith(wand.WallType.Name, "21_BCB_");
         }
     }
 }
