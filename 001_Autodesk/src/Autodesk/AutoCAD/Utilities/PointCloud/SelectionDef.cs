@@ -75,6 +75,7 @@ namespace Autodesk.AutoCAD.Utilities.PointCloud
             {
                 Module1.DestructSelectionDef(ptr);
                 Module1.FreeMemory(ptr);
+                this.m_imp = null;
             }
         }        
 
