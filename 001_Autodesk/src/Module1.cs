@@ -313,15 +313,21 @@ internal partial class Module1
 			string srcFile = new string(srcfile);
 			BaseExport obj = ProcessList.Find(text) as BaseExport;
 			flag = obj != null;
-			if (flag)
+			try
 			{
-				flag = obj.ConvertFile(srcFile, text);
+				if (flag)
+				{
+					flag = obj.ConvertFile(srcFile, text);
+				}
 			}
-			if (!async)
+			finally
 			{
-				// Removal also runs when conversion failed, so a synchronous export never leaves
-				// an entry behind.
-				ProcessList.Remove(text);
+				if (!async)
+				{
+					// Removal also runs when conversion failed, so a synchronous export never leaves
+					// an entry behind.
+					ProcessList.Remove(text);
+				}
 			}
 		}
 		catch (BaseException ex)
@@ -1004,13 +1010,19 @@ internal partial class Module1
 			string text = new string(dstfile);
 			Reprojector obj = ProcessList.Find(text) as Reprojector;
 			flag = obj != null;
-			if (flag)
+			try
 			{
-				flag = obj.Reproject(line, text, epsgCode);
+				if (flag)
+				{
+					flag = obj.Reproject(line, text, epsgCode);
+				}
 			}
-			if (!async)
+			finally
 			{
-				ProcessList.Remove(text);
+				if (!async)
+				{
+					ProcessList.Remove(text);
+				}
 			}
 		}
 		catch (BaseException ex)

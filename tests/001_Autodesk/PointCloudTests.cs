@@ -115,6 +115,20 @@ namespace Dh.Tests.Autodesk001
         }
 
         [TestMethod]
+        public void MisluktSynchroonExportGeeftDeNaamVrij()
+        {
+            string raster = Pad(".isd"), tif = Pad(".tif");
+            File.WriteAllLines(raster, new[] { "ISD R 0 1", "1 2 3 0 0" });
+            fixed (char* s = raster, t = tif)
+            {
+                Assert.AreEqual(PCE_Error.PCE_Error_NONE, Module1.PrepareExportFile(s, t));
+                Assert.AreNotEqual(PCE_Error.PCE_Error_NONE, Module1.Export(s, t, false));
+                Assert.AreEqual(PCE_Error.PCE_Error_NONE, Module1.PrepareExportFile(s, t), "dezelfde bestemming opnieuw voorbereiden");
+                Assert.IsTrue(Module1.ProcessRemove(t));
+            }
+        }
+
+        [TestMethod]
         public void TaggenVoegtToeOpOmschrijvingEnSlaatOp()
         {
             string isd = Isd(0, "0 0 1 10 2", "1 0 2 20 2", "2 0 3 30 6", "3 0 9 40 6");
