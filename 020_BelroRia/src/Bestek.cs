@@ -1353,11 +1353,11 @@ namespace BelroRia
                         // Builds the specification key from: post, sequence character, ".S", the
                         // code padded to two digits, the format version, and the variant split
                         // into 7+3+3 characters, followed by the first three characters of Versie.
-                        // Variant must be at least 13 characters and Versie at least 3, otherwise
-                        // Substring throws.
+                        // Variant must be at least 13 characters and a non-empty Versie at least 3,
+                        // otherwise Substring throws.
                         VolgendGetal = VorigeKT + ((char)nr) + ".S" + BestekRegel.Code.Replace(".", "").PadLeft(2, '0') + "." + onderdeel + "."
                             + BestekRegel.Variant.Substring(0, 7) + "." + BestekRegel.Variant.Substring(7, 3) + "." + BestekRegel.Variant.Substring(10, 3)
-                            + "." + BestekRegel.Versie.Substring(0, 3);
+                            + "." + (BestekRegel.Versie.Length == 0 ? "   " : BestekRegel.Versie.Substring(0, 3));
                         // Variants that contain a "9" also carry their free text on the key line.
                         // Other variants are written as the key only.
                         if ((BestekRegel.Variant.IndexOf("9") >= 0)) { SUFBestekTekst += VolgendGetal + " " + BestekRegel.Tekst + crlf; }
@@ -1376,7 +1376,7 @@ namespace BelroRia
                                     + onderdeel + "."
                                         + BestekRegel.Variant.Substring(0, 7) + "."
                                         + BestekRegel.Variant.Substring(7, 3) + "."
-                                        + BestekRegel.Variant.Substring(10, 3) + "." + BestekRegel.Versie.Substring(0, 3);
+                                        + BestekRegel.Variant.Substring(10, 3) + "." + (BestekRegel.Versie.Length == 0 ? "   " : BestekRegel.Versie.Substring(0, 3));
                         if ((BestekRegel.Variant.IndexOf("9") >= 0)) { SUFBestekTekst += VolgendGetal + " " + BestekRegel.Tekst + crlf; }
                         else { SUFBestekTekst += VolgendGetal + crlf; }
                     }

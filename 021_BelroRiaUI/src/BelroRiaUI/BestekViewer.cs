@@ -383,8 +383,9 @@ namespace BelroRiaUI
                         {
                             // Only selected SP variants are exported. Dots are removed from Code
                             // and it is padded to two digits ("1.2" becomes "12", "3" becomes
-                            // "03"). Variant needs at least 13 characters and Versie at least 3.
-                            SuftekstVariant = Hoofdstuk + Convert.ToChar(Subcode) + ".S" + Bestekregel.Code.Replace(".", "").PadLeft(2, '0') + "." + Versie + "." + Bestekregel.Variant.Substring(0, 7) + "." + Bestekregel.Variant.Substring(7, 3) + "." + Bestekregel.Variant.Substring(10, 3) + "." + Bestekregel.Versie.Substring(0, 3);
+                            // "03"). Variant needs at least 13 characters and a non-empty Versie at
+                            // least 3.
+                            SuftekstVariant = Hoofdstuk + Convert.ToChar(Subcode) + ".S" + Bestekregel.Code.Replace(".", "").PadLeft(2, '0') + "." + Versie + "." + Bestekregel.Variant.Substring(0, 7) + "." + Bestekregel.Variant.Substring(7, 3) + "." + Bestekregel.Variant.Substring(10, 3) + "." + (Bestekregel.Versie.Length == 0 ? "   " : Bestekregel.Versie.Substring(0, 3));
                             if (Bestekregel.Variant.IndexOf("9") >= 0)
                                 SufVoltooid = SufVoltooid + SuftekstVariant + " " + Bestekregel.Tekst + SufCrLf;
                             else
@@ -400,7 +401,7 @@ namespace BelroRiaUI
                     {
                         // BD lines are exported whether or not they are selected. SuftekstVariant
                         // is kept as the prefix for the text lines that follow.
-                        SuftekstVariant = Hoofdstuk + Convert.ToChar(Subcode) + ".B" + Bestekregel.Code.Replace(".", "").PadLeft(2, '0') + "." + Versie + "." + Bestekregel.Variant.Substring(0, 7) + "." + Bestekregel.Variant.Substring(7, 3) + "." + Bestekregel.Variant.Substring(10, 3) + "." + Bestekregel.Versie.Substring(0, 3);
+                        SuftekstVariant = Hoofdstuk + Convert.ToChar(Subcode) + ".B" + Bestekregel.Code.Replace(".", "").PadLeft(2, '0') + "." + Versie + "." + Bestekregel.Variant.Substring(0, 7) + "." + Bestekregel.Variant.Substring(7, 3) + "." + Bestekregel.Variant.Substring(10, 3) + "." + (Bestekregel.Versie.Length == 0 ? "   " : Bestekregel.Versie.Substring(0, 3));
                         if (Bestekregel.Variant.IndexOf("9") >= 0)
                             SufVoltooid = SufVoltooid + SuftekstVariant + " " + Bestekregel.Tekst + SufCrLf;
                         else

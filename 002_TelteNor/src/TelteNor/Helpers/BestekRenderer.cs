@@ -452,7 +452,7 @@ namespace TelteNor.Helpers
                         _spt = _huid_sp + ((char)_cnt).ToString() + ".S" +
                                     regel.Code.Replace(".", "").PadLeft(2, '0') + "." + _vast + "." +
                                     regel.Variant.Substring(0, 7) + "." + regel.Variant.Substring(7, 3) + "." +
-                                    regel.Variant.Substring(10, 3) + "." + regel.Versie.Substring(0, 3);
+                                    regel.Variant.Substring(10, 3) + "." + (regel.Versie.Length == 0 ? "   " : regel.Versie.Substring(0, 3));
 
                         suf = suf + _spt + Environment.NewLine;
                     }
@@ -464,7 +464,7 @@ namespace TelteNor.Helpers
                         _spt = _huid_sp + ((char)_cnt).ToString() + ".B" +
                                     regel.Code.Replace(".", "").PadLeft(2, '0') + "." + _vast + "." +
                                     regel.Variant.Substring(0, 7) + "." + regel.Variant.Substring(7, 3) + "." +
-                                    regel.Variant.Substring(10, 3) + "." + regel.Versie.Substring(0, 3);
+                                    regel.Variant.Substring(10, 3) + "." + (regel.Versie.Length == 0 ? "   " : regel.Versie.Substring(0, 3));
 
                         suf = suf + _spt + Environment.NewLine;
                     }
