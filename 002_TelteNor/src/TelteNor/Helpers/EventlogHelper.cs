@@ -33,6 +33,8 @@ namespace TelteNor.Helpers
                 tekst = tekst.Substring(0, tekst.LastIndexOf("Aangepaste gebeurtenisdetails:\r\n\r"));
             }
 
+            tekst = System.Net.WebUtility.HtmlEncode(tekst);
+
             foreach (string header in mMogelijkeHeaders)
             {
                 // Headers are bolded before the general newline swap, because this match needs the
