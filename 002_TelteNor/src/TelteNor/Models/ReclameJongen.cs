@@ -139,7 +139,7 @@ namespace TelteNor.Models
                         Logo1Serie.nieuwsItems = CYMELIA.ProductPaginaExtractor.BepaalLogoGroot(mZoekController, Logo1Serie.nieuwsItemBestandNamen, Logo1Serie.mBedrijvenLijst);
                         mLogo1 = VervangAfbeeldingen(ppItemType, Logo1Serie);
                     }
-                    catch (InvalidOperationException e)
+                    catch (Exception e)
                     {
                         DhDbLog.LogError("BCBPLAAT_RECLAMEJONGEN_VERVANGAFBEELDINGENPERTYPE2A", DhDbLogSeverity.Critical, "LogoGroot-VervangAfbeeldingen." + ExceptieNaarASCII(e.Message));
                     }
