@@ -240,7 +240,7 @@ namespace TelteNor.Models
 
             var gezochteEigenschap = eigenschap.Replace("(mm)", "").Replace("(min)", "").Replace("(W/m²·K)", "").Trim();
 
-            foreach (var eigenschapItem in mEigenSchappen)
+            foreach (var eigenschapItem in mEigenSchappen ?? new List<EigenschapItem>())
             {
                 string naam = eigenschapItem.Naam;
                 naam = naam.Replace("(mm)", "");
@@ -251,11 +251,11 @@ namespace TelteNor.Models
                 int s = naam.IndexOf("<span");
                 if (s > -1)
                 {
-                    int e = naam.IndexOf(">");
+                    int e = naam.IndexOf(">", s);
                     if (e > -1)
                     {
-                        // Keeps the text from "<span" up to the first ">", not the text after the
-                        // tag, and only when ">" comes after "<span".
+                        // Keeps the text from "<span" up to the first ">" after it, not the text
+                        // after the tag.
                         naam = naam.Substring(s, e - s);
                     }
                 }
@@ -329,17 +329,20 @@ namespace TelteNor.Models
         private string OpschonenZonderHtmlOpmaak(string invoer)
         {
             string uitvoer = invoer;
-            // Repeats while a "<span" remains; if no ">" is left, only trimming happens and the
-            // loop never ends.
+            // Repeats while a "<span" remains; stops when no ">" follows it.
             while (true)
             {
                 int s = uitvoer.IndexOf("<span");
                 if (s > -1)
                 {
-                    int e = uitvoer.IndexOf(">");
+                    int e = uitvoer.IndexOf(">", s);
                     if (e > -1)
                     {
                         uitvoer = uitvoer.Remove(s, (e + 1 - s));
+                    }
+                    else
+                    {
+                        break;
                     }
                     uitvoer = uitvoer.Trim();
                 }
@@ -367,7 +370,7 @@ namespace TelteNor.Models
                     int s = naam.IndexOf("<span");
                     if (s > -1)
                     {
-                        int e = naam.IndexOf(">");
+                        int e = naam.IndexOf(">", s);
                         if (e > -1)
                         {
                             naam = naam.Substring(s, e - s);
@@ -385,8 +388,8 @@ namespace TelteNor.Models
         public void RuimOp()
         {
             ProductAfbeeldingenBestandsRef.Clear();
-            // Throws when the constructor found no tree and mEigenSchappen stayed null.
-            mEigenSchappen.Clear();
+            // mEigenSchappen stays null when the constructor found no tree.
+            mEigenSchappen?.Clear();
             mInstantie = null;
             mOpbouwOfEigItemBijID = null;
         }
@@ -482,7 +485,7 @@ namespace TelteNor.Models
                 int s = naam.IndexOf("<span");
                 if (s > -1)
                 {
-                    int e = naam.IndexOf(">");
+                    int e = naam.IndexOf(">", s);
                     if (e > -1)
                     {
                         naam = naam.Substring(s, e - s);
