@@ -246,8 +246,8 @@ namespace CYMELIA
 		private static bool IsWizardType(System.Type TestWzType)
 		{
 			System.Type WzInterface = typeof(IDhWzEntree);
-			// Only types that implement IDhWzEntree count; the interface itself does not.
-			if (WzInterface.IsAssignableFrom(TestWzType) && (WzInterface != TestWzType))
+			// Only concrete types that implement IDhWzEntree count; interfaces and abstract classes do not.
+			if (WzInterface.IsAssignableFrom(TestWzType) && (WzInterface != TestWzType) && !TestWzType.IsAbstract)
 				return true;
 			else
 				return false;
