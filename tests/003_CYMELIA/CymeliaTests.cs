@@ -184,5 +184,15 @@ namespace Dh.Tests.Cymelia003
                 finally { Environment.SetEnvironmentVariable("DH_UPDATE_SERVER_URL", Oud); }
             }
         }
+
+        [TestMethod]
+        public void MeettotaalVanGetypteLengte()
+        {
+            // a length with height typed in without a drawing counts as its own value in an area-with-perimeter total
+            var Omtrek = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.OppervlakteMetOmtrek;
+            var Lengte = new DhBerichtenService.DhMeetwaarde { TeMetenWaarde = DhBerichtenService.DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.BoxLengteMetHoogte };
+            var Item = new OptelItem { Items = new List<DhBerichtenService.DhMeetwaarde> { Lengte }, Waarde = 12, TeMetenWaarde = Omtrek };
+            Assert.AreEqual(12, CYMELIA.Diversen.MeetUtils.TotaalWaarde(new[] { Item }, Omtrek));
+        }
     }
 }

@@ -86,7 +86,7 @@ namespace CYMELIA.Diversen
                         {
                             DhGeElement newelement = new DhGe1DElement(plaatsing.Polylijn);
                             DhGeTransformatie transformatie = new DhGeTransformatie();
-                            transformatie.Verplaats(new DhGePunt(0, 0, p.HoogteInfo.ReferentieHoogte));
+                            transformatie.Verplaats(new DhGePunt(0, 0, p.HoogteInfo != null ? p.HoogteInfo.ReferentieHoogte : 0));
                             newelement.Transformeer(transformatie);
                             return newelement;
                         }
@@ -119,7 +119,7 @@ namespace CYMELIA.Diversen
                         {
                             DhGeElement newelement = new DhGe1DElement(new DhGePolylijn(new DhGePunt[] { transformatieOrigin, controlePunt }));
                             DhGeTransformatie transformatie = new DhGeTransformatie();
-                            transformatie.Verplaats(new DhGePunt(0, 0, p.HoogteInfo.ReferentieHoogte));
+                            transformatie.Verplaats(new DhGePunt(0, 0, p.HoogteInfo != null ? p.HoogteInfo.ReferentieHoogte : 0));
                             newelement.Transformeer(transformatie);
                             return newelement;
                         }
@@ -397,7 +397,7 @@ namespace CYMELIA.Diversen
                             }
 
 #pragma warning disable S109 // Magic numbers should not be used
-                            if (elementen.Any())
+                            if (j == 0 && elementen.Any())
                             {
                                 if (opbouwItem.Naam.ToLower() == "raam" || opbouwItem.Naam.ToLower() == "deur")
                                 {
@@ -566,7 +566,8 @@ namespace CYMELIA.Diversen
                                                     item.TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.OppervlakteMetHoogte) && item.Items.Count > 1)
                               .Select(item => lengte(item.Items[0], true) * lengte(item.Items[1], true)).Sum() +
                           optelItems.Where(item => item.TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.OppervlakteMetOmtrek && item.Items.Count == 1 &&
-                                                   item.Items[0].TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.BoxLengteMetHoogte)
+                                                   item.Items[0].TeMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.BoxLengteMetHoogte &&
+                                                   item.Items[0].Inhoud != null && item.Items[0].Inhoud.Container.Model2D5.Count > 0)
                               .Select(item => lengte(item.Items[0], true) * item.Items[0].Inhoud.Container.Model2D5[0].HoogteInfo.ElementHoogte).Sum();
             }
             else if (teMetenWaarde == DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.DhKozijn)
