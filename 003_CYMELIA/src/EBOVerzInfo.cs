@@ -325,12 +325,11 @@ namespace CYMELIA
       }
 
       /// <summary>
-      /// This keeps reference hashing, so two instances that are equal under Equals usually land in
-      /// different hash buckets.
+      /// Hashes EBOID and BOID, which Equals requires to match, so equal instances share a hash.
       /// </summary>
       public override int GetHashCode()
       {
-        return base.GetHashCode();
+        return mEBOID.GetHashCode() ^ (mBOID.GetHashCode() * 397);
       }
 
       /// <summary>
