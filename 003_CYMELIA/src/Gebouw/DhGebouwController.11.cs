@@ -766,9 +766,10 @@ namespace CYMELIA.Gebouw
                         {
                             itemNaam.Waarde = nieuweSerieNaam;
                             itemNaam.WijzigStatus = eWijzigStatus.DhGewijzigd;
-                            // EigenschapVeranderd is called here without a null check, unlike in
-                            // ZoekEnVervang.
-                            EigenschapVeranderd(this.ActieveResultaatController, itemNaam);
+                            // EigenschapVeranderd is called here only when a handler is
+                            // subscribed, as in ZoekEnVervang.
+                            if (EigenschapVeranderd != null)
+                                EigenschapVeranderd(this.ActieveResultaatController, itemNaam);
                         }
                     }
                 }
