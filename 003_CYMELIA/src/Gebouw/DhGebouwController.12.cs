@@ -464,7 +464,8 @@ namespace CYMELIA.Gebouw
 						DhGeOppervlakken oppervlakken = new DhGeOppervlakken();
 
 						// DaglichtOppervlakken ophalen van Raam
-						DhItemEigenschap itemDaglichtoppervlakte = GeefOpbouwInstantie(kozijnInstantie.ObjectId, "raam").Items["daglichtoppervlakte"] as DhItemEigenschap;
+						DhInstantie raamInstantie = GeefOpbouwInstantie(kozijnInstantie.ObjectId, "raam");
+						DhItemEigenschap itemDaglichtoppervlakte = raamInstantie != null ? raamInstantie.Items["daglichtoppervlakte"] as DhItemEigenschap : null;
 
 						if ( itemDaglichtoppervlakte != null && !string.IsNullOrEmpty( itemDaglichtoppervlakte.MeetFlexData ) )
 						{
@@ -577,7 +578,8 @@ namespace CYMELIA.Gebouw
 									// Each usage function contributes its persons in proportion to
 									// the overlapped share of its floor area; 30 m² of overlap on
 									// a 120 m² area with 40 persons adds 10.
-									som += ( overlappingsOppervlak / gfGebiedOppervlak ) * aantalPersonen;
+									if ( gfGebiedOppervlak > 0 )
+										som += ( overlappingsOppervlak / gfGebiedOppervlak ) * aantalPersonen;
 									isGewijzigd = true;
 								}
 							}
