@@ -548,7 +548,10 @@ namespace CYMELIA.Gebouw
         private BouwbesluitTypeEnum GeefBouwbesluitType(string bouwbesluitType)
         {
             BouwbesluitTypeEnum tmp = BouwbesluitTypeEnum.Gebouw;
-            Enum.TryParse<BouwbesluitTypeEnum>(bouwbesluitType, true, out tmp);
+            if (!Enum.TryParse<BouwbesluitTypeEnum>(bouwbesluitType, true, out tmp))
+            {
+                tmp = BouwbesluitTypeEnum.Gebouw;
+            }
             return tmp;
         }
 
