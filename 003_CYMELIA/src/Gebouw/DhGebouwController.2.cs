@@ -166,8 +166,9 @@ namespace CYMELIA.Gebouw {
                         gemeenschappelijkeFunctieGuid = gemetenInstantie.ObjectId;
                     } else {
                         DhBasisGuidLijst aatGfProcessen = GeefGboObjecten(gemetenInstantie.ObjectId);
-                        // Takes the first GBO object; this assumes the list is not empty.
-                        gemeenschappelijkeFunctieGuid = GeefGemeenschappelijkFunctie(aatGfProcessen[0]);
+                        // Takes the first GBO object; without one there is no shared function.
+                        if (aatGfProcessen.Count > 0)
+                            gemeenschappelijkeFunctieGuid = GeefGemeenschappelijkFunctie(aatGfProcessen[0]);
                     }
                     if (gemeenschappelijkeFunctieGuid != Guid.Empty && VerwerkGemeenschappelijkeFunctie(gemeenschappelijkeFunctieGuid)) {
                         result = true;
@@ -609,8 +610,8 @@ namespace CYMELIA.Gebouw {
             bool isVerwerkt = false;
 
             DhBasisGuidLijst epGebieden = GeefGboObjecten(instantie.ObjectId);
-            // Only the first GBO object is used; the list is indexed at 0 without a check.
-            if (GebouwModel.BestaatInstantie(epGebieden[0])) {
+            // Only the first GBO object is used; an empty list means nothing is processed.
+            if (epGebieden.Count > 0 && GebouwModel.BestaatInstantie(epGebieden[0])) {
                 isVerwerkt = VerwerkDoorsnedeGORuimtegroepen(instantie, element3D, epGebieden[0]);
 
                 // Koppel de gebruiksfuncties van het bijbehorende GBO automatisch.
@@ -634,7 +635,7 @@ namespace CYMELIA.Gebouw {
             bool isVerwerkt = false;
 
             DhBasisGuidLijst brandComps = GeefGboObjecten(instantie.ObjectId);
-            if (GebouwModel.BestaatInstantie(brandComps[0])) {
+            if (brandComps.Count > 0 && GebouwModel.BestaatInstantie(brandComps[0])) {
                 isVerwerkt = VerwerkDoorsnedeGORuimtegroepen(instantie, element3D, brandComps[0]);
 
                 // Het aantal personen van het brandcompartiment volgt uit de automatisch gekoppelde gebruiksfuncties.
@@ -723,7 +724,7 @@ namespace CYMELIA.Gebouw {
             bool isVerwerkt = false;
 
             DhBasisGuidLijst gboVerblijfsGebieden = GeefGboObjecten(gebiedId);
-            if (GebouwModel.BestaatInstantie(gboVerblijfsGebieden[0])) {
+            if (gboVerblijfsGebieden.Count > 0 && GebouwModel.BestaatInstantie(gboVerblijfsGebieden[0])) {
                 DhBasisGuidLijst brandCompartimentInstantieIds = GeefBrandCompartimenten(gboVerblijfsGebieden[0]);
                 isVerwerkt = AutomatischKoppelenGebiedAanBC(gebiedId, element3DGebied, isExtrusieElement, brandCompartimentInstantieIds);
             }
@@ -878,7 +879,7 @@ namespace CYMELIA.Gebouw {
         public bool VerwerkRuimte(Guid ruimteId) {
             bool isVerwerkt = false;
             DhBasisGuidLijst gbo = GeefGboObjecten(ruimteId);
-            if (GebouwModel.BestaatInstantie(gbo[0])) {
+            if (gbo.Count > 0 && GebouwModel.BestaatInstantie(gbo[0])) {
                 DhBasisGuidLijst bcs = GeefBrandCompartimenten(gbo[0]);
                 // A room is checked against both the fire compartments and the escape routes of
                 // its GBO.

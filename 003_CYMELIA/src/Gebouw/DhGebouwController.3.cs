@@ -69,8 +69,8 @@ namespace CYMELIA.Gebouw
 		{
 			bool wijziging = false;
 			DhBasisGuidLijst gboObjecten = this.GeefGboObjecten(instantie.ObjectId);
-			// Only the first GBO object is checked; an empty list makes the indexing throw.
-			if (this.GebouwModel.BestaatInstantie(gboObjecten[0]))
+			// Only the first GBO object is checked; an empty list means nothing is processed.
+			if (gboObjecten.Count > 0 && this.GebouwModel.BestaatInstantie(gboObjecten[0]))
 			{
 				DhBasisGuidLijst gebruiksfunctieIds = this.GeefGebruiksfunctieIds(gboObjecten[0]);
 				int aantal = 0;
@@ -127,7 +127,7 @@ namespace CYMELIA.Gebouw
 		{
 			bool wijziging = false;
 			DhBasisGuidLijst gboObjecten = this.GeefGboObjecten(instantie.ObjectId);
-			if (this.GebouwModel.BestaatInstantie(gboObjecten[0]))
+			if (gboObjecten.Count > 0 && this.GebouwModel.BestaatInstantie(gboObjecten[0]))
 			{
 				wijziging = this.VerwerkDoorsnedeGORuimtegroepen(instantie, element3D, gboObjecten[0]);
 			}
@@ -500,7 +500,11 @@ namespace CYMELIA.Gebouw
 			bool wijziging = false;
 			DhBasisGuidLijst gboObjecten = this.GeefGboObjecten(gemetenInstantieId);
 			// Only the first GBO object is used; GeefGboObjecten can return an empty list, and
-			// indexing it then throws.
+			// then nothing changes.
+			if (gboObjecten.Count == 0)
+			{
+				return wijziging;
+			}
 			DhBasisGuidLijst gebruiksfuncties = this.GeefGebruiksfunctieIds(gboObjecten[0]);
 
 			double alleGebruiksoppervlakteWaarden = 0;
@@ -543,7 +547,7 @@ namespace CYMELIA.Gebouw
 						// Shared area is spread in proportion to each function's own area; with
 						// own areas 60 and 40 and a shared area of 20, the first gets 60 +
 						// 60/100*20 = 72 and the second 40 + 40/100*20 = 48.
-						double waarde = oppervlaktePlusAandeelGemeenschappelijkeFunctieOpp + (oppervlaktePlusAandeelGemeenschappelijkeFunctieOpp / alleGebruiksoppervlakteWaarden * gemeenschappelijkeFunctieGebruiksoppervlakte);
+						double waarde = oppervlaktePlusAandeelGemeenschappelijkeFunctieOpp + (alleGebruiksoppervlakteWaarden > 0 ? oppervlaktePlusAandeelGemeenschappelijkeFunctieOpp / alleGebruiksoppervlakteWaarden * gemeenschappelijkeFunctieGebruiksoppervlakte : 0);
 						// geen gemeenschappelijke oppervlakte bij woningen
 						if (GebouwModelDataExtractor.IsWoonfunctie(this.GebouwModel, gebruiksfuncties[i]))
 						{
