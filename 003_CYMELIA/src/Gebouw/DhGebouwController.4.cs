@@ -328,9 +328,10 @@ namespace CYMELIA.Gebouw
                     Cancel = true;
                 }
             }
-            // The change flag is cleared on Yes, on No and on Cancel alike, and also when there is
-            // no project path.
-            WijzigStatus = false;
+            // The change flag is cleared on Yes and on No but kept on Cancel, and it is also
+            // cleared when there is no project path.
+            if (!Cancel)
+                WijzigStatus = false;
             return Cancel;
         }
 
