@@ -143,10 +143,10 @@ namespace CYMELIA.Gebouw
                     if (opbouwTakRaam != null && kd != null)
                     {
                         // The colour key is taken from the glass code, from "HR" up to the next
-                        // space. For example "dubbel HR++ glas" gives "hr++". If "HR" is at index
-                        // 0 or absent, the code is skipped, because the test is > 0.
+                        // space. For example "dubbel HR++ glas" gives "hr++". If "HR" is absent,
+                        // the code is skipped.
                         int begin = kd.GlasCode.IndexOf("HR");
-                        if (begin > 0)
+                        if (begin >= 0)
                         {
                             string kleur = kd.GlasCode.Substring(begin);
                             begin = kleur.IndexOf(" ");
@@ -159,10 +159,11 @@ namespace CYMELIA.Gebouw
                                 if (VerwerkOpbouwVervangen(opbouwTakRaam, teMetenInstantie, kleur.ToLower()))
                                 {
                                     gedaan = true;
-                                    // After a successful window replacement, glass is marked as
-                                    // handled so no separate glazing replacement or default reset
-                                    // follows.
+                                    // After a successful window replacement, window and glass are
+                                    // marked as handled so no separate glazing replacement or
+                                    // default reset follows.
                                     opbouwTakGlas = null;
+                                    opbouwTakRaam = null;
                                 }
                             }
                         }
