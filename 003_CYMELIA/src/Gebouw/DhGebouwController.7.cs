@@ -73,7 +73,7 @@ namespace CYMELIA.Gebouw
                         // An item with no filter gets an empty part list. OppervlakteElementen
                         // then yields nothing, and the instance location is reset to an empty 0D
                         // element.
-                        var meetonderdelen = typeFilters.ContainsKey(opbouwItem.Naam) ? gemetenWaarden.SelectMany(waarde => waarde.Items)
+                        var meetonderdelen = typeFilters.ContainsKey(opbouwItem.Naam) && gemetenWaarden != null ? gemetenWaarden.SelectMany(waarde => waarde.Items)
                             .SelectMany(meetwaarde => MeetUtils.KozijnOnderdelen(meetwaarde.GemetenWaardeAlsString, typeFilters[opbouwItem.Naam]))
                             .Where(onderdeel => onderdeel.Item1 != null).ToList() : [];
 
