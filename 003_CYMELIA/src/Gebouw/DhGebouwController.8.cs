@@ -521,7 +521,7 @@ namespace CYMELIA.Gebouw
 					}
 					else
 					{
-						constructieSoort = "buiten wand";
+						constructieSoort = "buiten vloer";
 					}
 				}
 				else if (hellingshoek < 80 && hellingshoek > 10)   // dak constructies
