@@ -78,7 +78,8 @@ namespace CYMELIA.Gebouw
                         if (optelItem.Items[1].Inhoud != null && optelItem.Items[1].Inhoud.Container.Model2D5.Count > 0)
                         {
                             DhGe1DElement element12 = optelItem.Items[1].Inhoud.Container.Model2D5[0] as DhGe1DElement;
-                            andereLengteElement = element12.Polylijn.Lengte();
+                            if (element12 != null)
+                                andereLengteElement = element12.Polylijn.Lengte();
                         }
 
                         DhGeOppervlak patchAfgeleid = new DhGeOppervlak(new DhGePolygoon(new DhGePunt[] { 
