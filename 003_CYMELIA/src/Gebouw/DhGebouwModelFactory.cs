@@ -651,7 +651,7 @@ namespace CYMELIA.Gebouw
                         DhBasisGuidLijst doIds = new DhBasisGuidLijst();
                         // Haal Id van het (root)bouwobject en de deelobjecten op (i.e. DOIDs)
                         regelgevingDienst.GeefBouwobjectEnDeelobjecten(
-                            bouwbesluitInstantieType,
+                            type,
                             out boId,
                             out doIds);
 
@@ -980,6 +980,7 @@ namespace CYMELIA.Gebouw
                             mGebouwmodelTypen.Add(typeEnum, gebouwType);
                             LeesInstantieBomen(gebouwType, nodeGebouwType);
                             LeesGebruiksfuncties(gebouwType, nodeGebouwType);
+                            LeesStandaardNodes(gebouwType, nodeGebouwType);
                         }
                     }
                 }
