@@ -292,8 +292,7 @@ namespace CYMELIA.Gebouw
             }
             DhItem itemU = null;
             // A missing or empty U or ZTA value becomes 0, falling back to DefaultWaarde first.
-            // Without a nested filling a (0, 0) pair is still added, and because it sorts first it
-            // can decide the written U-value.
+            // Without a nested filling no pair is added.
             double UWaaarde = 0;
             // itemU is always null at this point, so only genesteVulling decides whether the
             // lookup happens.
@@ -325,7 +324,10 @@ namespace CYMELIA.Gebouw
             {
                 ZTAWaaarde = (double)itemZTA.DefaultWaarde;
             }
-            wegSchrijfItem.UenZtaWaarde.Add(Tuple.Create(UWaaarde, ZTAWaaarde));
+            if (genesteVulling != null)
+            {
+                wegSchrijfItem.UenZtaWaarde.Add(Tuple.Create(UWaaarde, ZTAWaaarde));
+            }
         }
     }
 }
