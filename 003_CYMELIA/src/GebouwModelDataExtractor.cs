@@ -333,7 +333,7 @@ namespace CYMELIA
 
         private static bool IsLichteIndustiefunctie(string soort, string type, string kenmerk)
         {
-            return soort.ToLower() == "industriefunctie" || type.ToLower().Contains("lichte industrie");
+            return soort.ToLower() == "industriefunctie" && type.ToLower().Contains("lichte industrie");
         }
 
         // ----------------------------------------------------------------------------------------
@@ -355,7 +355,7 @@ namespace CYMELIA
 
         private static bool IsOverigegebruiksfunctie(string soort, string type, string kenmerk)
         {
-            return soort.ToLower() == "overigefunctie";
+            return soort.ToLower() == "overige gebruiksfunctie";
         }
 
         // ----------------------------------------------------------------------------------------
@@ -2031,11 +2031,11 @@ namespace CYMELIA
             bool isBinnenBouwdeel = false;
             DhBasisGuidLijst esobboukundigeConstructies = GeefAlleConstructiesNaarBoven(gebouwModel, instantieId);
 
-            // The inside test runs on the part itself. IsBinnenConstructie returns false for
-            // anything that is not of class Constructie, so a Bouwdeel id gives false here.
-            if (esobboukundigeConstructies.Count > 0)
+            // The inside test runs on the constructions of the part. The part counts as inside
+            // when one of those constructions is an inside construction.
+            for (int ndx = 0; ndx < esobboukundigeConstructies.Count && !isBinnenBouwdeel; ndx++)
             {
-                isBinnenBouwdeel = IsBinnenConstructie(gebouwModel, instantieId);
+                isBinnenBouwdeel = IsBinnenConstructie(gebouwModel, esobboukundigeConstructies[ndx]);
             }
 
             return isBinnenBouwdeel;
