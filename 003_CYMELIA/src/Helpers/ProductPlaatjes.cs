@@ -494,6 +494,7 @@ namespace CYMELIA.Helpers
                             //De kaderprofielen gebruiken de plato profielen als 3d geometrie. Dat is niet de bedoeling en moet in gestart worden.
                             //Daarvoor gingen deze profielen gewoon naar de 2d geometrie pakken
                             //Plaatje verwijderen dus maar
+                            myBitmap?.Dispose();
                             myBitmap = null;
                         }
 
@@ -517,6 +518,7 @@ namespace CYMELIA.Helpers
                                 Utilities.TekenAbstractWatermerk(myBitmap, 0, false);
                         }
 
+                        using (myBitmap)
                         using (Bitmap sizedBitmap = new Bitmap(bitmapMaat, bitmapMaat)) // we werken hier met vierkant formaat afbeeldingen.
                                                                                         // maar als myBitmap anders is wordt het bitmapje gecrochted
                         {
