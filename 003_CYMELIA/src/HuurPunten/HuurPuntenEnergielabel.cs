@@ -132,7 +132,7 @@ namespace CYMELIA.HuurPunten
             // above.
             if (HeeftEnergielabel.HasValue)
             {
-                if (HeeftEnergielabel.Value)
+                if (HeeftEnergielabel.Value && Energielabel.HasValue)
                 {
                     // Eengezinswoning
                     if (model.SoortWoning.SoortWoningType != null && model.SoortWoning.SoortWoningType == HuurPuntenSoortWoningEnum.Eengezinswoning)
