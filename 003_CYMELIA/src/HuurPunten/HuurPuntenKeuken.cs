@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace CYMELIA.HuurPunten
@@ -223,7 +224,7 @@ namespace CYMELIA.HuurPunten
         /// <summary>
         /// Cache key lines for this part, in the form "Keuken.&lt;name&gt;=&lt;value&gt;". The
         /// counter length is written only when it has a value, and each feature gets its own line,
-        /// so duplicates stay duplicates. The tile areas are not part of the key.
+        /// so duplicates stay duplicates. The tile areas are written only when they have a value.
         /// </summary>
         public List<string> MaakSleutel()
         {
@@ -236,6 +237,10 @@ namespace CYMELIA.HuurPunten
             {
                 retval.Add($"Keuken.ExtraVoorziening={ev.ToString()}");
             }
+            if (this.ExtraWandBetegelingPer2m2.HasValue)
+                retval.Add($"Keuken.ExtraWandBetegelingPer2m2={ExtraWandBetegelingPer2m2.Value.ToString("R", CultureInfo.InvariantCulture)}");
+            if (this.VloertegelsPer2m2.HasValue)
+                retval.Add($"Keuken.VloertegelsPer2m2={VloertegelsPer2m2.Value.ToString("R", CultureInfo.InvariantCulture)}");
             return retval;
         }
 
@@ -257,6 +262,22 @@ namespace CYMELIA.HuurPunten
                 HuurPuntenKeukenLengteAanrechtEnum veld;
                 if (Enum.TryParse(lijn[0].Split('=')[1], out veld))
                     this.LengteAanrecht = veld;
+            }
+
+            lijn = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("keuken.extrawandbetegelingper2m2=")).ToList();
+            if (lijn.Count > 0)
+            {
+                double waarde;
+                if (double.TryParse(lijn[0].Split('=')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out waarde))
+                    this.ExtraWandBetegelingPer2m2 = waarde;
+            }
+
+            lijn = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("keuken.vloertegelsper2m2=")).ToList();
+            if (lijn.Count > 0)
+            {
+                double waarde;
+                if (double.TryParse(lijn[0].Split('=')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out waarde))
+                    this.VloertegelsPer2m2 = waarde;
             }
 
             lijn = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("keuken.extravoorziening=")).ToList();

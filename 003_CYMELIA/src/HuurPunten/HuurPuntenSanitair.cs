@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace CYMELIA.HuurPunten
@@ -227,8 +228,8 @@ namespace CYMELIA.HuurPunten
         }
 
         /// <summary>
-        /// Cache key lines for this part. The number of basins and the tile area are not written,
-        /// so they are not restored from the cache.
+        /// Cache key lines for this part. The number of basins is not written, so it is not
+        /// restored from the cache. The tile area is written only when it has a value.
         /// </summary>
         public List<string> MaakSleutel()
         {
@@ -258,6 +259,9 @@ namespace CYMELIA.HuurPunten
             {
                 retval.Add($"Sanitair.ExtraVoorziening={e2.ToString()}");
             }
+
+            if (this.ExtraWandBetegelingPer2m2.HasValue)
+                retval.Add($"Sanitair.ExtraWandBetegelingPer2m2={ExtraWandBetegelingPer2m2.Value.ToString("R", CultureInfo.InvariantCulture)}");
 
             return retval;
         }
@@ -306,6 +310,14 @@ namespace CYMELIA.HuurPunten
                 int veld;
                 if (Int32.TryParse(lijn[0].Split('=')[1], out veld))
                     this.AantalVoorzieningen2 = veld;
+            }
+
+            lijn = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("sanitair.extrawandbetegelingper2m2=")).ToList();
+            if (lijn.Count > 0)
+            {
+                double waarde;
+                if (double.TryParse(lijn[0].Split('=')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out waarde))
+                    this.ExtraWandBetegelingPer2m2 = waarde;
             }
 
             lijn = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("sanitair.extravoorziening=")).ToList();
