@@ -332,7 +332,7 @@ namespace CYMELIA.HuurPunten
 
 					// A cupboard counts as double when its "type" property contains "dubbel" in
 					// any case; any other value counts as single.
-					if (GeefWuidEigenschap(wuidInfo, "type", instantiesmodel, zoekController).Waarde.ToString().ToLower().Contains("dubbel"))
+					if (IsDubbeleKast(wuidInfo, instantiesmodel, zoekController))
 						AantalKastenBoven2X++;
 					else
 						AantalKastenBoven1X++;
@@ -344,7 +344,7 @@ namespace CYMELIA.HuurPunten
 					if (zoekController == null)
 						zoekController = new ZoekController();
 
-					if (GeefWuidEigenschap(wuidInfo, "type", instantiesmodel, zoekController).Waarde.ToString().ToLower().Contains("dubbel"))
+					if (IsDubbeleKast(wuidInfo, instantiesmodel, zoekController))
 						AantalKastenOnder2X++;
 					else
 						AantalKastenOnder1X++;
@@ -427,6 +427,12 @@ namespace CYMELIA.HuurPunten
 			var lengteAanrecht = aantalMeterKeukenAanrecht >= 2000 ? HuurPuntenKeukenLengteAanrechtEnum.Een_meter_en_langer :
 											(aantalMeterKeukenAanrecht >= 1000 ? HuurPuntenKeukenLengteAanrechtEnum.Een_tot_2_meter : HuurPuntenKeukenLengteAanrechtEnum.Kleiner_dan_1_meter);
 			huurpuntenModel.Keuken.LengteAanrecht = lengteAanrecht;
+		}
+
+		private bool IsDubbeleKast(WuidInformatie wuidInfo, DhGebouwModel.DhInstantiesModel instantiesmodel, ZoekController zoekController)
+		{
+			var eigenschap = GeefWuidEigenschap(wuidInfo, "type", instantiesmodel, zoekController);
+			return eigenschap != null && eigenschap.Waarde != null && eigenschap.Waarde.ToString().ToLower().Contains("dubbel");
 		}
 
 		private DhObject.DhInstantie RepareerInstantieIndienNodigTijdelijk(DhObject.DhInstantie instantie, string WUID, ZoekController zoekController, DhGebouwModel.DhInstantiesModel model)
