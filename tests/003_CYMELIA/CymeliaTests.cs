@@ -194,5 +194,25 @@ namespace Dh.Tests.Cymelia003
             var Item = new OptelItem { Items = new List<DhBerichtenService.DhMeetwaarde> { Lengte }, Waarde = 12, TeMetenWaarde = Omtrek };
             Assert.AreEqual(12, CYMELIA.Diversen.MeetUtils.TotaalWaarde(new[] { Item }, Omtrek));
         }
+
+        /// <summary>Answers written to the cache by MaakSleutel come back when the model is filled from it (example Cymelia huurpunten).</summary>
+        [TestMethod]
+        public void HuurpuntenUitDeCache()
+        {
+            int Punten(params string[] Gegevens)
+            {
+                var Model = new CYMELIA.HuurPunten.HuurPuntenModel();
+                Model.VulModel(Gegevens.ToList(), new List<WuidInformatie>(), null);
+                return Model.BepaalTotaalAantalHuurpunten();
+            }
+            // a flat scores 4 points less for label A than a single-family home
+            string[] Label = { "Energielabel.Energielabel=Label A", "Energielabel.HeeftEnergielabel=True" };
+            Assert.AreEqual(Punten(Label) - 4, Punten(Label.Concat(new[] { "SoortWoningType=Meergezinswoning" }).ToArray()));
+            // 8 m² of extra wall tiles in the kitchen: 2 points
+            string[] Keuken = { "Keuken.LengteAanrecht=Een_meter_en_langer", "Keuken.ExtraVoorziening=Extra_wandbetegeling_per_m2" };
+            Assert.AreEqual(Punten(Keuken) + 2, Punten(Keuken.Concat(new[] { "Keuken.ExtraWandBetegelingPer2m2=8" }).ToArray()));
+            // a carport: 2 points
+            Assert.AreEqual(Punten("Buitenruimte.PriveBuitenruimte=30") + 2, Punten("Buitenruimte.PriveBuitenruimte=30", "Buitenruimte.HeeftCarport=True"));
+        }
     }
 }

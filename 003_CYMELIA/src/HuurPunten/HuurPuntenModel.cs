@@ -230,14 +230,25 @@ namespace CYMELIA.HuurPunten
         public void VulVanuitCache(List<string> HuurPuntenCachedData)
         {
             // The match is a case-insensitive prefix on the key. Only the first matching entry is
-            // used, and its value goes through ZetSoortWoning's substring rules instead of an enum
-            // parse.
+            // used. Its value is parsed as an enum name, and otherwise goes through
+            // ZetSoortWoning's substring rules.
             List<string> val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("soortwoningtype")).ToList();
             string value;
             if (val.Count > 0)
             {
                 value = val[0].Split('=')[1];
-                ZetSoortWoning(value);
+                HuurPuntenSoortWoningEnum soort;
+                if (Enum.TryParse(value, true, out soort))
+                    SoortWoningType = soort;
+                else
+                    ZetSoortWoning(value);
+            }
+
+            val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("soortsubwoning")).ToList();
+            HuurPuntenSoortSubWoningEnum subSoort;
+            if (val.Count > 0 && Enum.TryParse(val[0].Split('=')[1], true, out subSoort))
+            {
+                SoortSubWoning = subSoort;
             }
 
             // Only "True" or "False" in any casing is accepted. Any other value leaves
@@ -279,8 +290,9 @@ namespace CYMELIA.HuurPunten
         public void BerekenPunten(HuurPuntenModel model)
         {
             TotaalAantalPunten = 0;
-            // Vertrekken must not be null. When the list is empty, TotaalAantalPunten stays 0 and
-            // SomOppervlakten keeps its previous value.
+            // Vertrekken must not be null. When the list is empty, TotaalAantalPunten and
+            // SomOppervlakten stay 0.
+            SomOppervlakten = 0;
             if (Vertrekken.Count > 0)
             {
                 double somOppervlakten = 0;
@@ -399,6 +411,7 @@ namespace CYMELIA.HuurPunten
         {
             TotaalAantalPunten = 0;
             double somMinPunten = 0;
+            SomOppervlakten = 0;
             if (OverigeRuimtes.Count > 0)
             {
                 double somOppervlakten = 0;
@@ -453,7 +466,7 @@ namespace CYMELIA.HuurPunten
                 SomOppervlakten = Math.Round(somOppervlakten, 0);
             }
             // This line sits outside the Count check. When OverigeRuimtes is empty,
-            // SomOppervlakten is not reset and keeps the value it had before. The net result is
+            // SomOppervlakten has been reset to 0 above. The net result is
             // 0.75 points per m² of the rounded summed area, minus somMinPunten. Example: rooms of
             // 4 m² and 6 m² with no penalty give round(10) * 0.75 - 0 = 7.5.
             TotaalAantalPunten = TotaalAantalPunten + (SomOppervlakten * cPuntenPerM2) - somMinPunten;  // somMinPunten is het aantal verloren punten na het aftrekken van $cPuntenPerM2 per m2.
@@ -686,50 +699,45 @@ namespace CYMELIA.HuurPunten
                     GedeeldAantalPuntenGemeenschappelijkeBuitenruimte = Math.Round(AantalPuntenGemeenschappelijkeBuitenruimte / AantalWoningen.Value);
                 }
                 TotaalAantalPunten = TotaalAantalPunten + GedeeldAantalPuntenGemeenschappelijkeBuitenruimte;
+            }
 
-                // The carport bonus, the penalty for no outdoor space and both caps are applied
-                // only when GemeenschappelijkeBuitenruimte has a value. When it is null, the total
-                // is the private points alone.
+            // The carport bonus, the penalty for no outdoor space and both caps are applied
+            // whether or not GemeenschappelijkeBuitenruimte has a value.
+            if (HeeftCarport.HasValue)
+            {
+                if (HeeftCarport.Value)
+                {
+                    this.TotaalAantalPunten += 2;
+                }
+            }
+            if (HeeftGeenEnkeleBuitenruimte.HasValue)
+            {
+                if (HeeftGeenEnkeleBuitenruimte.Value)
+                {
+                    // This can make the total negative. Example: 0 private points and 0 shared
+                    // points with this answer true gives -5.
+                    this.TotaalAantalPunten -= 5;
+                }
+            }
+
+            // The cap of 15 applies when HeeftCarport is false or null.
+            if (TotaalAantalPunten > 15) //Niet tellen met carport
+            {
+                if (HeeftCarport != true)
+                {
+                    this.TotaalAantalPunten = 15;
+                }
+            }
+
+            // With a carport the cap is 17, which is 15 plus the 2 carport points. Example: 15
+            // private + 2 shared + 2 carport = 19, which becomes 17.
+            if (TotaalAantalPunten > 17) //Wel tellen met carport
+            {
                 if (HeeftCarport.HasValue)
                 {
                     if (HeeftCarport.Value)
                     {
-                        this.TotaalAantalPunten += 2;
-                    }
-                }
-                if (HeeftGeenEnkeleBuitenruimte.HasValue)
-                {
-                    if (HeeftGeenEnkeleBuitenruimte.Value)
-                    {
-                        // This can make the total negative. Example: 0 private points and 0 shared
-                        // points with this answer true gives -5.
-                        this.TotaalAantalPunten -= 5;
-                    }
-                }
-
-                // The cap of 15 applies only when HeeftCarport is explicitly false. With
-                // HeeftCarport null, nothing caps the total.
-                if (TotaalAantalPunten > 15) //Niet tellen met carport
-                {
-                    if (HeeftCarport.HasValue)
-                    {
-                        if (!HeeftCarport.Value)
-                        {
-                            this.TotaalAantalPunten = 15;
-                        }
-                    }
-                }
-
-                // With a carport the cap is 17, which is 15 plus the 2 carport points. Example: 15
-                // private + 2 shared + 2 carport = 19, which becomes 17.
-                if (TotaalAantalPunten > 17) //Wel tellen met carport
-                {
-                    if (HeeftCarport.HasValue)
-                    {
-                        if (HeeftCarport.Value)
-                        {
-                            this.TotaalAantalPunten = 17;
-                        }
+                        this.TotaalAantalPunten = 17;
                     }
                 }
             }
@@ -763,8 +771,7 @@ namespace CYMELIA.HuurPunten
 
         internal void VulVanuitCache(List<string> HuurPuntenCachedData)
         {
-            // Only the private outdoor area is restored from the cache here. The other
-            // Buitenruimte keys written by MaakSleutel are not read back.
+            // All Buitenruimte keys written by MaakSleutel are restored from the cache here.
             List<string> val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("buitenruimte.privebuitenruimte")).ToList();
             double bval;
             // Split('=')[1] throws when an entry that matches the prefix has no '='.
@@ -773,6 +780,32 @@ namespace CYMELIA.HuurPunten
             if (val.Count > 0 && double.TryParse(val[0].Split('=')[1], out bval))
             {
                 this.PriveBuitenruimte = bval;
+            }
+
+            val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("buitenruimte.gemeenschappelijkebuitenruimte")).ToList();
+            if (val.Count > 0 && double.TryParse(val[0].Split('=')[1], out bval))
+            {
+                this.GemeenschappelijkeBuitenruimte = bval;
+            }
+
+            val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("buitenruimte.aantalwoningen")).ToList();
+            int ival;
+            if (val.Count > 0 && int.TryParse(val[0].Split('=')[1], out ival))
+            {
+                this.AantalWoningen = ival;
+            }
+
+            val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("buitenruimte.heeftcarport")).ToList();
+            bool boolval;
+            if (val.Count > 0 && bool.TryParse(val[0].Split('=')[1], out boolval))
+            {
+                this.HeeftCarport = boolval;
+            }
+
+            val = HuurPuntenCachedData.Where(s => s.ToLower().StartsWith("buitenruimte.heeftgeenenkelebuitenruimte")).ToList();
+            if (val.Count > 0 && bool.TryParse(val[0].Split('=')[1], out boolval))
+            {
+                this.HeeftGeenEnkeleBuitenruimte = boolval;
             }
         }
 
