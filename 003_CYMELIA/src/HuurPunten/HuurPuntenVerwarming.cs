@@ -81,6 +81,12 @@ namespace CYMELIA.HuurPunten
                     AantalPuntenVerwarmdeOverigeRuimtes = AantalVerwarmdeOverigeRuimtes.Value * 0.75;
                 }
             }
+            else
+            {
+                AantalPuntenVertrekkenVerwarmd = 0;
+                AantalPuntenOverigeRuimtesVerwarmd = 0;
+                AantalPuntenVerwarmdeOverigeRuimtes = 0;
+            }
 
             if (SoortVerwarming.HasValue)
             {
