@@ -1097,15 +1097,15 @@ namespace CYMELIA
                 MagazijnIsZoektochtMagazijn = magazijnModel == Zoektocht.Model;
             }
             // The default fails only when a fiatteerder was found with a valid basis and
-            // ControleerFiatteerder returns true; otherwise it counts as conforming.
+            // ControleerFiatteerder returns false; otherwise it counts as conforming.
             Guid OpbouwItmKnijpFltrPlusId = DhDbZoekApi.GeefFiatteerderVanEboInOpbouw(OpbouwDO.ID, OpbouwItm.ObjectId, OpbouwItemInstantieBronId, DeelObjectIds, MagazijnIsZoektochtMagazijn, out bool WasGrondslagOk, magazijnModel.DatabaseId);
 
             if (WasGrondslagOk && OpbouwItmKnijpFltrPlusId != Guid.Empty)
             {
                 // ControleerFiatteerder returns true when the filter is satisfied, so this result
-                // is negated, which reports the default as failing exactly when it satisfies the
-                // filter.
-                Retour = !ControleerFiatteerder(OpbouwItemInstantieBronId, deelobjectIds, new Dictionary<Guid, DhBouwObject>(), OpbouwItmKnijpFltrPlusId);
+                // is used as it is, which reports the default as failing exactly when it does not
+                // satisfy the filter.
+                Retour = ControleerFiatteerder(OpbouwItemInstantieBronId, deelobjectIds, new Dictionary<Guid, DhBouwObject>(), OpbouwItmKnijpFltrPlusId);
             }
             return Retour;
         }
