@@ -384,7 +384,7 @@ namespace CYMELIA
             }
           }
 
-          Veld = T.ItemwaardeToString;
+          Veld = HttpUtility.HtmlEncode(T.ItemwaardeToString);
           Veld = IsDefaultInstantie ? MaakOpAlsDefault(Veld) : Veld;
           if (!AlleenLezen)
           {
@@ -1251,10 +1251,14 @@ namespace CYMELIA
             DhItemEigenschap IEgBrongeoZnd = null;
             DhItemEigenschap IEgBrongeoFzt = null;
             // Every item added from PrevCount on is cast to a property; an opbouw item in this
-            // range gives null and its Naam access throws.
+            // range gives null and is skipped.
             for (int I = PrevCount; I < BepalendeItems.Count; I++)
             {
               var itm = BepalendeItems[I] as DhItemEigenschap;
+              if (itm == null)
+              {
+                continue;
+              }
               if (itm.Naam.ToLower() == "brongeometrie")
               {
                 IEgBrongeoZnd = itm;
@@ -2045,8 +2049,11 @@ namespace CYMELIA
           {
             // Clearing the choice removes the old instance from the relation. When none remain,
             // the item value itself is cleared and the item is no longer fixed. With no old
-            // instance this line throws.
-            OpbouwKeuze.Remove(oudeInstantie.ObjectId);
+            // instance nothing is removed.
+            if (oudeInstantie != null)
+            {
+              OpbouwKeuze.Remove(oudeInstantie.ObjectId);
+            }
             if (OpbouwKeuze.Count == 0)
             {
               // verwijder eigen opbouw eigenschap
