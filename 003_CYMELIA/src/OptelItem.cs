@@ -310,7 +310,7 @@ namespace CYMELIA
                 }
                 else if (optelItem.Items.Count == 2)
                 {
-                    optelItem.Items[0].TeMetenWaarde = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.GeometrieEnPositie;
+                    optelItem.Items[0].TeMetenWaarde = DhBerichtMeetVerzoekNaarApplicatie.eTeMetenWaarde.GeometrieMetOriëntatie;
                 }
             }
         }
