@@ -947,12 +947,12 @@ namespace CYMELIA
 
             List<DhPPItemSet> prods = new List<DhPPItemSet>();
 
-            // The helper may return null for an unknown name, and that null is then added to the
-            // list.
+            // The helper may return null for an unknown name; such names are skipped.
             foreach (var itemSetNaam in ms_ProductPaginaKoppelingenCache.GeefItemSets(DoId))
             {
                 DhPPItemSet prod = DhPPHelpers.GeefProductItemSet(itemSetNaam);
-                prods.Add(prod);
+                if (prod != null)
+                    prods.Add(prod);
             }
 
             return prods;
