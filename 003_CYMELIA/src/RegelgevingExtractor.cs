@@ -184,7 +184,7 @@ namespace CYMELIA
 
 			string regelgeving = DhBestandsSysteem.LeesTekst(xmlBestand);
 
-			MemoryStream stream1 = new MemoryStream(System.Text.Encoding.ASCII.GetBytes(regelgeving));
+			MemoryStream stream1 = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(regelgeving));
 
 			StringBuilder resultaat = new StringBuilder();
 
