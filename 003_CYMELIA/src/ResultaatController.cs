@@ -84,7 +84,7 @@ namespace CYMELIA
         OnInstantieVeranderd();
 
         // Evt. oude instantie uit het projectmodel verwijderen
-        if (instantieOud != null && instantieOud.Model != null)
+        if (instantieOud != null && instantieOud != value && instantieOud.Model != null)
         {
           if (WisOudeProjectInstanties ||
               instantieOud.Model.ObjectId == Zoektocht.Model.ObjectId)
