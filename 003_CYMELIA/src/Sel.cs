@@ -189,9 +189,8 @@ namespace CYMELIA
       this.mEigs = new List<EigInfo>(EigInfo.NLSfBEigs);
       mTerm = "NL-SfB";
       DhBereikLijst BL = new DhBereikLijst();
-      // The whole list is added as a single element, so Waarden holds one entry that is itself a
-      // List of strings.
-      BL.Waarden.Add(Waarden);
+      // Each value is added as its own element, so Waarden holds one string entry per value.
+      BL.Waarden.AddRange(Waarden);
       this.mBereikcriterium = BL;
       MatchAlsSubString = false;
     }
@@ -211,8 +210,7 @@ namespace CYMELIA
         {
           var Vergelijker = "=";
           var ele = BL.Waarden[i];
-          // Any value type not handled below throws, including the nested List that the NL-SfB
-          // constructor stores.
+          // Any value type not handled below throws.
           string Ele; if (ele is bool) Ele = (bool)ele ? "JA" : "NEE";
           else if (ele is string)
           {
