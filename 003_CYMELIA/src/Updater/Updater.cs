@@ -94,6 +94,10 @@ namespace CYMELIA.Updater
                             {
                                 throw new UpdaterException("De data-update is afgebroken.", frmUpdater.UpdateError);
                             }
+                            if (frmUpdater.DialogResult == DialogResult.Cancel)
+                            {
+                                return UpdaterResultaat.Gestaakt;
+                            }
                         }
 
                     }

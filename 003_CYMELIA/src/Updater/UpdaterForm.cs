@@ -156,6 +156,13 @@ namespace CYMELIA.Updater
                         // The original exception stays as inner exception.
                         throw new UpdaterException(lFoutTekst, dle);
                     }
+
+                    if (lUpdateGedownload == false)
+                    {
+                        // Later updates build on this version, so the run stops here.
+                        e.Cancel = true;
+                        break;
+                    }
                     
                     try
                     {
