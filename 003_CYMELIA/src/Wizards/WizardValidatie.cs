@@ -48,14 +48,14 @@ namespace CYMELIA.Wizards
       bestandsnaam = "DOMElementen.txt";
       uitvoerBestandsPad = uitvoerBestand;
       // Cuts off the file name, using whichever separator comes last. An output path with no
-      // separator gives -1, and Substring then throws.
+      // separator gives -1 and leaves an empty directory part.
       var i = uitvoerBestandsPad.LastIndexOf('\\');
       var j = uitvoerBestandsPad.LastIndexOf('/');
       if (j > i)
       {
         i = j;
       }
-      uitvoerBestandsPad = uitvoerBestandsPad.Substring(0, i);
+      uitvoerBestandsPad = i >= 0 ? uitvoerBestandsPad.Substring(0, i) : "";
       JSDOMElementenBestand = Path.Combine(uitvoerBestandsPad, bestandsnaam);
 
       i = uitvoerBestandsPad.IndexOf("dhtest", StringComparison.OrdinalIgnoreCase);
