@@ -62,17 +62,17 @@ namespace CYMELIA
 
         public override bool Equals(object obj)
         {
-            // Two instances are equal when their Wuid hash codes match, so Naam, properties and
-            // materials are not compared. Two different Wuids that share a hash code also count as
-            // equal.
-            if (obj is WuidInformatie && obj.GetHashCode() == GetHashCode()) return true;
+            // Two instances are equal when their Wuid strings match, so Naam, properties and
+            // materials are not compared.
+            var other = obj as WuidInformatie;
+            if (other != null && string.Equals(other.Wuid, Wuid)) return true;
             return false;
         }
 
         public override int GetHashCode()
         {
             // Throws when Wuid is null, for example after the parameterless constructor. Keep this
-            // consistent with Equals, which relies on it.
+            // consistent with Equals.
             return Wuid.GetHashCode();
         }
     }
@@ -84,13 +84,16 @@ namespace CYMELIA
     public class WuidGebruik
     {
         /// <summary>
-        /// These members have no DataMember attribute, so a DataContract serialiser leaves them out
-        /// and they come back as defaults.
+        /// These members have a DataMember attribute, so a DataContract serialiser keeps them.
         /// </summary>
+        [DataMember]
         public bool GebruiktIn3D { get; set; }
+        [DataMember]
         public bool GebruiktIn2D { get; set; }
 
+        [DataMember]
         public List<string> Bestanden { get; set; } = new List<string>();
+        [DataMember]
         public List<string> CadCodes{ get; set; } = new List<string>();
 
         /// <summary>
