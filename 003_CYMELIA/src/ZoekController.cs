@@ -529,6 +529,8 @@ namespace CYMELIA
             DOInfo bron_do = null;
             if (bronItem.DbObject != null)
                 bron_do = DOInfo.DOBijDOID[bronItem.DbObject.ObjectId] as DOInfo;
+            if (bron_do == null)
+                return new List<EBOVerzInfo>();
 
             Zoektocht zoekht = new Zoektocht(bron_do.ID, opbouwId, false);
             List<BOTInfo> teGebruikenBOTInfos = new List<BOTInfo>(BOTInfo.BOTDOTDOBoom);
@@ -1751,9 +1753,9 @@ namespace CYMELIA
                 throw new CYMELIAArgumentNullException("Geen EBO's aangeleverd.");
                 }
 
-            // Same ordering as the collection sort, except that status entries are compared only
-            // by popularity. Two entries with the same status value both return 1, so the comparer
-            // is not symmetric for them. Selection matches are counted against only the first DO
+            // Same ordering as the collection sort, except that status entries are compared by
+            // popularity, and entries with the same status value fall back to natural order.
+            // Selection matches are counted against only the first DO
             // of each DOSel, and the final tiebreak is natural (numeric-aware) order.
             EBOs.Sort((x, y) =>
             {
@@ -1806,6 +1808,10 @@ namespace CYMELIA
                         }
                     else
                         {
+                        if (x_Populariteit == y_Populariteit)
+                            {
+                            return this.CompareNatural(x, y);
+                            }
                         if (x_Populariteit >= y_Populariteit)
                             {
                             return 1;
