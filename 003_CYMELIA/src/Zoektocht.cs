@@ -1798,12 +1798,13 @@ namespace CYMELIA
 			{
 				System.Diagnostics.Trace.Fail(
 					"Fout bij DO-selectie.", e.Message);
+				return false;
 			}
 			mActieveDOsMngr = new DOsManager(BOTZoekres, BOZoekres, DOZoekres, DOOuderZoekres);
 			mActieveEigsMngr = new EigsManager(ItmZoekres);
 			// SetState is called again here. The supplier manager below is only rebuilt after it,
-			// so SetState still sees the previous suppliers. If the search failed, BedrijvenPerDB
-			// is null and the indexing throws.
+			// so SetState still sees the previous suppliers. A failed search has already returned
+			// false above.
 			ResultaatVanBerekening = SetState();
 			UpdateActieveBedrijven(bedrijfsZoekresultaten, BedrijvenPerDB, AfstandTotBronBedrijvenPerDB);
 			mActieveBedrsMngr = new BedrsManager(BedrijvenPerDB[0], AfstandTotBronBedrijvenPerDB);
@@ -2040,7 +2041,7 @@ namespace CYMELIA
 							{
 								GoedInd = (BOZoekres[BOIndx] as MemoryDb.DhDbZkBoMetFiatZoekResultaat).FiatIndex;
 							}
-							if (BOZoekres[BOIndx] is MemoryDb.DhDbZkBoMetFiatZoekResultaat)
+							if (BOZoekres[BOIndx+1] is MemoryDb.DhDbZkBoMetFiatZoekResultaat)
 							{
 								FouInd = (BOZoekres[BOIndx+1] as MemoryDb.DhDbZkBoMetFiatZoekResultaat).FiatIndex;
 							}
