@@ -54,7 +54,7 @@ namespace GarraVio
                 GarraVio.Model.Hoofdgebruiksfunctie hfd = (GarraVio.Model.Hoofdgebruiksfunctie)n.Tag;
 
                 TreeNode tn = gebruiksfunctiesTreeView.Nodes.Add(hfd.Naam);
-                // Name is the key used by ContainsKey and parsed by NodeSorter, and Tag is what
+                // Name is the key used by ContainsKey, and Tag is what NodeSorter parses and
                 // GeefSelectie reports. The h, s and v prefixes keep main, sub and room ids apart.
                 tn.Name = "h" + hfd.HoofdgebruiksfunctieId;
                 tn.Tag = "h" + hfd.HoofdgebruiksfunctieId;
@@ -367,8 +367,9 @@ namespace GarraVio
         }
 
         /// <summary>
-        /// Orders nodes by the number after the one-letter prefix of Name, so "h2" sorts before
-        /// "h12"; a null node counts as 0.
+        /// Orders nodes by the number after the one-letter prefix of Tag, so "h2" sorts before
+        /// "h12"; a null node counts as 0. A node added by key is sorted before its Tag is set,
+        /// so its Name is used then.
         /// </summary>
         public class NodeSorter : System.Collections.IComparer
         {
@@ -380,7 +381,7 @@ namespace GarraVio
                 int nx;
                 if (tnx != null)
                 {
-                    nx = Convert.ToInt32(tnx.Name.Substring(1));
+                    nx = Convert.ToInt32((tnx.Tag ?? tnx.Name).ToString().Substring(1));
                 }
                 else
                 {
@@ -390,7 +391,7 @@ namespace GarraVio
                 int ny;
                 if (tny != null)
                 {
-                    ny = Convert.ToInt32(tny.Name.Substring(1));
+                    ny = Convert.ToInt32((tny.Tag ?? tny.Name).ToString().Substring(1));
                 }
                 else
                 {

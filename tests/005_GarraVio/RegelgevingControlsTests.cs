@@ -47,6 +47,14 @@ namespace Dh.Tests.GarraVio005
         }
 
         [TestMethod]
+        public void GebruiksfunctiesBoom_RuimtenSorterenOpId()
+        {
+            var sorteerder = new GebruiksfunctiesBoom.NodeSorter();
+            // Room nodes carry only a Tag.
+            Assert.AreEqual(1, sorteerder.Compare(new TreeNode("b") { Tag = "v12" }, new TreeNode("a") { Tag = "v2" }));
+        }
+
+        [TestMethod]
         public void RegelgevingBoom_OpzoekenSelecteertDocumentEnJsonBevatDeBoom()
         {
             using (Form form = new Form())
