@@ -132,7 +132,7 @@ namespace GarraVio
 					pad = a.Pad;
 				}
 
-				sb.Append("\"title\":\"" + tak.Text + "\", \"key\":\"" + pad + "\"");
+				sb.Append("\"title\":\"" + JSONTekst(tak.Text) + "\", \"key\":\"" + JSONTekst(pad) + "\"");
 
 				if (pad == "-")
 				{
@@ -155,6 +155,27 @@ namespace GarraVio
 			}
 
 			return null;
+		}
+
+		private static string JSONTekst(string s)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (char c in s ?? "")
+			{
+				if (c == '\\' || c == '"')
+				{
+					sb.Append('\\').Append(c);
+				}
+				else if (c < ' ')
+				{
+					sb.Append("\\u" + ((int)c).ToString("x4"));
+				}
+				else
+				{
+					sb.Append(c);
+				}
+			}
+			return sb.ToString();
 		}
 		#endregion
 
