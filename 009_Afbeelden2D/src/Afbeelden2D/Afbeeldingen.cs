@@ -842,6 +842,7 @@ namespace Afbeelden2D
                 LijnAfbeelding NieuwLijn = new LijnAfbeelding(LijnSegment);
                 {
                     NieuwLijn.StiftOngeselecteerd = StiftOngeselecteerd;
+                    NieuwLijn.StiftGeselecteerd = StiftGeselecteerd;
                 }
                 NieuwElementAfb.Add(NieuwLijn);
             }
