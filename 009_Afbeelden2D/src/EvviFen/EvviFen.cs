@@ -554,11 +554,10 @@ namespace EvviFen {
               // Genereer het model in het symbool-element met een passende viewBox.
               Rectangle ModelRect = new Rectangle(0, 0, ConversieV1.Breedte, ConversieV1.Hoogte);
               symbol.AddAttribute(new ViewBoxAttribute(ModelRect));
-              // This sets the outer instance's flag, not that of ConversieV1, which generates the
-              // symbol.
-              mIsAanklikbaar = true;
+              // This sets the flag of ConversieV1, which generates the symbol.
+              ConversieV1.mIsAanklikbaar = true;
               ConversieV1.Genereer(Doc, symbol);
-              mIsAanklikbaar = false;
+              ConversieV1.mIsAanklikbaar = false;
               if (symbol.SelectNodes("child::*").Count == 0) {
                 continue;
               }
