@@ -106,6 +106,19 @@ namespace FenleRexToolFormsTests
         }
 
         [TestMethod]
+        public void HulpknoppenNaastVerborgenMuismodi()
+        {
+            var balk = new Tool3DControl();
+            balk.BeschikbareMuisModi = new ReadOnlyCollection<MuisModi>(new[] { MuisModi.Zoomen });
+            balk.AddButton(new ToolBarButton(), (s, e) => { }, null);
+            Assert.AreEqual(1, balk.CountButtons());
+            balk.RemoveAllButtons();
+            Assert.AreEqual(0, balk.CountButtons());
+            balk.BeschikbareMuisModi = null;
+            Assert.AreEqual(5, balk.Controls.OfType<ToolBar>().Single().Buttons.Cast<ToolBarButton>().Count(k => k.Visible));
+        }
+
+        [TestMethod]
         public void LampenToevoegenTotHetMaximumEnVerwijderen()
         {
             using (var dialoog = new LampenForm(new System.Collections.Generic.List<Lamp> { new Lamp() }))

@@ -363,8 +363,8 @@ namespace FenleRexToolControls
         /// <param name="Index"></param>
         public void RemoveButtonAt(int Index)
         {
-            // Indices below the mode count, or past the end, are ignored without error.
-            if (Index < BeschikbareMuisModi.Count || Index > tbTools.Buttons.Count - 1)
+            // Indices of the five fixed mode buttons, or past the end, are ignored without error.
+            if (Index < 5 || Index > tbTools.Buttons.Count - 1)
                 return;
 
             var Knop = tbTools.Buttons[Index];
@@ -398,14 +398,14 @@ namespace FenleRexToolControls
         public void RemoveAllButtons()
         {
             //Hulpknoppen eerst, zodat de plaatjes ook netjes worden verwijderd.
-            for (int i = tbTools.Buttons.Count - 1; i >= BeschikbareMuisModi.Count; i--)
+            for (int i = tbTools.Buttons.Count - 1; i >= 5; i--)
                 RemoveButtonAt(i);
         }
 
         /// <summary>
         /// Geeft het aantal knoppen van deze werkbalk terug, bij behoren bij werkbalk die geen muismodus instelt.
         /// </summary>
-        public int CountButtons() => tbTools.Buttons.Count - BeschikbareMuisModi.Count;
+        public int CountButtons() => tbTools.Buttons.Count - 5;
 
         #endregion
     }
