@@ -81,6 +81,7 @@ namespace FenleRexToolForms {
             set {
                 if(value != mSpiegelen) {
                     mSpiegelen = value;
+                    BepaalAfmetingen();
                     this.Refresh();
                 }
             }
