@@ -234,8 +234,8 @@ namespace FenleRexToolForms
             if (mAltijdDecimalen) {
                 tekst = mWaarde.ToString(String.Format("f{0}", mAantalDecimalen.ToString()), mNumberFormat);
                 // The fixed-point text is parsed back to see whether decimals were cut off; this
-                // parse uses the current culture, not mNumberFormat.
-                if (mToonVerborgenDecimalenSymbool && (double.Parse(tekst) != mWaarde)) { tekst = tekst + mVerborgenDecimalenSymbool; }
+                // parse uses mNumberFormat, the same format the text was written with.
+                if (mToonVerborgenDecimalenSymbool && (double.Parse(tekst, mNumberFormat) != mWaarde)) { tekst = tekst + mVerborgenDecimalenSymbool; }
             }
             else {
                 // Without AltijdDecimalen the value is rounded and printed with only its
