@@ -772,10 +772,13 @@ namespace OGLViewControl
 					}
 					else
 					{
-						// Ctrl-drag zooms out: the scale shrinks by the smaller ratio, and the
-						// shift has the opposite sign.
-						double s = Math.Min((double)schermAfmeting.Width / Width,
-											(double)schermAfmeting.Height / Height);
+						// Ctrl-drag zooms out: the scale shrinks by the smaller ratio (a side
+						// within the click tolerance is left out), and the shift has the
+						// opposite sign.
+						double rb = (double)schermAfmeting.Width / Width;
+						double rh = (double)schermAfmeting.Height / Height;
+						double s = schermAfmeting.Width < cKlikTolerantie ? rh :
+								   schermAfmeting.Height < cKlikTolerantie ? rb : Math.Min(rb, rh);
 						Camera.ZoomSchaal = Camera.ZoomSchaal * s;
 
 						Camera.Verschuif(+0.5*(mMuisNeerPositie.X + e.X - Width),
