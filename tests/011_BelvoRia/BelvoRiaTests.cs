@@ -78,6 +78,15 @@ namespace BelvoRiaTests
         }
 
         [TestMethod]
+        public void ZonnestandBijMiddernachtzon()
+        {
+            // At 66 N (the highest latitude used) the sun does not set in June.
+            Belichting.BerekenZonnestand(new DateTime(2021, 6, 21, 11, 0, 0, DateTimeKind.Utc), 66, 15.6,
+                out DateTime op, out DateTime onder, out double noord, out double hoogte);
+            Assert.AreEqual(24, (onder - op).TotalHours, 0.1);
+        }
+
+        [TestMethod]
         public void WandelenBinnenDeRestrictie()
         {
             var camera = new TerreinCamera { Positie = new DhGePunt(0, 0, 1700) };

@@ -392,7 +392,7 @@ namespace BelvoRia
            
             // The half-day arc is in degrees, so ×4 gives minutes. Sunrise is 720 − 4·HA − Toffset
             // minutes after midnight, and sunset is 720 + 4·HA − Toffset.
-            double  HA_deg  = Math.Acos(Cos_HA) * cVanRadNaarDeg;
+            double  HA_deg  = Math.Acos(Math.Max(-1.0, Math.Min(1.0, Cos_HA))) * cVanRadNaarDeg;
             double  Toffset = (4 * Longitude) + Eqtime - TijdOffset;
 
             double  TSunrise = (720 - (HA_deg * 4)) - Toffset;
