@@ -973,18 +973,21 @@ namespace BelvoRia
                                 // Tangents are only derived for flat base planes; other base plane
                                 // types give null here.
                                 var basisVlakPlat = subOppervlak.BasisVlak as DhGeBasisVlakPlat;
-                                uvXas = new DhGeRichting(basisVlakPlat.Oorsprong, basisVlakPlat.TransformeerNaarGlobaal(uvXas));
-                                uvYas = new DhGeRichting(basisVlakPlat.Oorsprong, basisVlakPlat.TransformeerNaarGlobaal(uvYas));
-                                uvXas.Normaliseer();
-                                uvYas.Normaliseer();
+                                if (basisVlakPlat != null)
+                                {
+                                    uvXas = new DhGeRichting(basisVlakPlat.Oorsprong, basisVlakPlat.TransformeerNaarGlobaal(uvXas));
+                                    uvYas = new DhGeRichting(basisVlakPlat.Oorsprong, basisVlakPlat.TransformeerNaarGlobaal(uvYas));
+                                    uvXas.Normaliseer();
+                                    uvYas.Normaliseer();
 
-                                tangentNormaalBlokken = uvXas.ToDoubleArray();
-                                bitangentNormaalBlokken = uvYas.ToDoubleArray();
+                                    tangentNormaalBlokken = uvXas.ToDoubleArray();
+                                    bitangentNormaalBlokken = uvYas.ToDoubleArray();
+                                }
                             }
 
                             mVlakkenBuffer.Add(opgepakteVertexCoor, uvCoor, normaal, tangentNormaalBlokken, bitangentNormaalBlokken,
                                 VullingOpmaak.IsOpaak, VullingOpmaak.KleurIndex, VullingOpmaak.SchitteringMateriaal,
-                                VullingOpmaak.TextuurIndexTableau, VullingOpmaak.TextuurIndexBumpmap,
+                                VullingOpmaak.TextuurIndexTableau, tangentNormaalBlokken != null ? VullingOpmaak.TextuurIndexBumpmap : -1,
                                 VullingOpmaak.MengKleurIndex);
                         }
                     }
@@ -1189,8 +1192,8 @@ namespace BelvoRia
             else
             {
                 double[] lijnpatroon = schaalLijnStijl.LijnPatroon;
-                // An absolute pattern is multiplied by the scale factor; this changes the style's
-                // own array in place, so a second call scales it again.
+                // An absolute pattern is multiplied by the scale factor; LijnPatroon returns a
+                // copy, so the style's own array keeps its values.
                 if (schaalLijnStijl.AfstandAbsoluut)
                 {
                     double factor = DhGeSchaalSet.GeefSchaal(Schaal);
@@ -2018,7 +2021,7 @@ namespace BelvoRia
                     int aantSplitInd = firstSplitTriAant * 3;
                     // The first part always takes exactly 65536 vertices; with stride 8 that is
                     // 524288 floats.
-                    int aantSplitVert = firstSplitTriAant > 0 ? 65536 * stride : 0;
+                    int aantSplitVert = 65536 * stride;
 
                     if (firstSplitTriAant > 0)
                     {
