@@ -112,6 +112,12 @@ namespace BelvoRia
             mLampen.Clear();
             mLampen.CollectionChanged -= Lampen_CollectionChanged;
 
+            mModelAfbeeldingenImpl.ModelVeranderd -= ModelAfbeeldingen_ModelVeranderd;
+            mModelAfbeeldingenImpl.SchaalVeranderd -= ModelAfbeeldingen_SchaalVeranderd;
+            mModelAfbeeldingenImpl.FilteringVeranderd -= ModelAfbeeldingen_FilteringVeranderd;
+            mCamera.CameraVeranderd -= Camera_CameraVeranderd;
+            mBelichting.BelichtingVeranderd -= Belichting_BelichtingVeranderd;
+
             if (mOrientatieBufferNamen != null && mOrientatieBufferNamen.Length > 0) {
                 GL.glDeleteBuffers(mOrientatieBufferNamen);
                 mOrientatieBufferNamen = null;
