@@ -116,6 +116,7 @@ namespace BelvoRia
                 if (value != mRadiusHoek)
                 {
                     mRadiusHoek       = value;
+                    mAfzwakHoek       = Math.Min(mAfzwakHoek, mRadiusHoek);
                     mCosBuitenHoek  = (float)Math.Cos(mRadiusHoek * Math.PI / 180);
                     mCosBinnenHoek  = (float)Math.Cos((mRadiusHoek - AfzwakHoek) * Math.PI / 180);
                     OnLampVeranderd();
