@@ -587,7 +587,7 @@ namespace BelvoRia
         }
 
         /// <summary>
-        /// Uses the sum of the cross product's components, compared with a fixed limit of 0.001, as
+        /// Uses the summed absolute cross product components, compared with a fixed limit of 0.001, as
         /// its parallel test. Because the vectors are not normalised, this limit depends on the
         /// segment lengths.
         /// </summary>
@@ -600,9 +600,9 @@ namespace BelvoRia
             double vyB = EindpuntB.y - BeginpuntB.y;
             double vzB = EindpuntB.z - BeginpuntB.z;
             double determinant = 0.0;
-            determinant += vyA * vzB - vzA * vyB;
-            determinant += vzA * vxB - vxA * vzB;
-            determinant += vxA * vyB - vyA * vxB;
+            determinant += Math.Abs(vyA * vzB - vzA * vyB);
+            determinant += Math.Abs(vzA * vxB - vxA * vzB);
+            determinant += Math.Abs(vxA * vyB - vyA * vxB);
             determinant = Math.Abs(determinant);
             double tolerantie = .001;
             return determinant < tolerantie;
