@@ -272,8 +272,8 @@ namespace DhAfbeeldstijlUI
 			{
 				int RijNummer = mKnoppenRijen.Count;
 				// Each row is one pixel taller than a button, plus a one-pixel top margin; with
-				// mKnopHoogte 16, row 2 starts at Y = 2 * 17 + 1 = 35.
-				int nY = RijNummer * (mKnopHoogte + 1) + 1;
+				// mKnopHoogte 16, row 2 starts at Y = 2 * 17 + 1 = 35 when the panel is not scrolled.
+				int nY = RijNummer * (mKnopHoogte + 1) + 1 + panel1.AutoScrollPosition.Y;
 				KnoppenRij rij = new KnoppenRij();
 				// Voeg de RadioButton toe.
 				System.Windows.Forms.RadioButton radioButton = new System.Windows.Forms.RadioButton();
@@ -426,11 +426,11 @@ namespace DhAfbeeldstijlUI
 					Point P = ((CheckBox)KRij.mKnoppenRij[Boxt]).Location;
 					// Same spacing formula as VoegRegelToe, so shifted rows sit where newly added
 					// rows would.
-					P.Y = Rijt * (mKnopHoogte + 1) + 1;
+					P.Y = Rijt * (mKnopHoogte + 1) + 1 + panel1.AutoScrollPosition.Y;
 					((CheckBox)KRij.mKnoppenRij[Boxt]).Location = P;
 				}
 				Point P2 = KRij.mRadio.Location;
-				P2.Y = Rijt * (mKnopHoogte + 1) + 1;
+				P2.Y = Rijt * (mKnopHoogte + 1) + 1 + panel1.AutoScrollPosition.Y;
 				KRij.mRadio.Location = P2;
 				// Keeps the Tag equal to the new index so the events report the row's current
 				// position.
