@@ -350,7 +350,9 @@ namespace DhAlfaGeometrie
             AcGeMatrix3d mat = new AcGeMatrix3d(Bron.Transformatie);
             // The source's transformation goes to the plug-in as a matrix and is then reset to
             // identity, because the merge has already built it into the target block.
-            new DhAlfaErrorStatus(DhAlfaParamAPI.dhGeAlfaStelSamen(BlockNaam, Bron.BlockNaam, ref mat));
+            DhAlfaErrorStatus err = new DhAlfaErrorStatus(DhAlfaParamAPI.dhGeAlfaStelSamen(BlockNaam, Bron.BlockNaam, ref mat));
+            if (!err.IsOk())
+                throw new InvalidOperationException(err.ToString());
             Bron.Transformatie = new DhGeTransformatie();
         }
     }
