@@ -229,9 +229,9 @@ namespace DhAppDhInfoLos
                 {
                   p2=EntryRegel.IndexOf('\t', p1);
                   ++i;
-                  // The last column has no closing tab, so the end of the line stands in for it.
+                  // The last value on the line has no closing tab, so the end of the line stands in for it.
                   // For "a\tb" with two headers, "b" is still read.
-                  if(i==HeaderNamen.Length-1 && p2 <0)
+                  if(i<HeaderNamen.Length && p2 <0)
                   {p2=EntryRegel.Length;}
                 }
                 else

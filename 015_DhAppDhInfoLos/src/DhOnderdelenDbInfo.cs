@@ -254,11 +254,11 @@ namespace DhAppDhInfoLos
                                     indxNext = LineTekst.IndexOf('\t', indx);
                                     TabCharreeksNr++;
 
-                                    // Only the last header column may lack a trailing tab; an
-                                    // earlier column with no tab ends the loop and the remaining
-                                    // fields stay empty.
+                                    // The last value on the line has no closing tab, so the end
+                                    // of the line stands in for it, also on a line with fewer
+                                    // values than header columns.
                                     if (
-                                        (TabCharreeksNr == (KopRegel.Length - 1)) &&
+                                        (TabCharreeksNr < KopRegel.Length) &&
                                         (indxNext < 0))
                                     {
                                         indxNext = LineTekst.Length;

@@ -229,11 +229,11 @@ namespace DhAppDhInfoLos
                                     indxNext = LineTekst.IndexOf('\t', indx);
                                     TabCharreeksNr++;
 
-                                    // Lets the final header column end at the end of the line;
-                                    // e.g. "{S}\tVloer" with two headers yields "Vloer" as
-                                    // omschrijving.
+                                    // Lets the last value on the line end at the end of the line;
+                                    // e.g. "{S}\tVloer" with two or more headers yields "Vloer"
+                                    // as omschrijving.
                                     if (
-                                        (TabCharreeksNr == (KopRegel.Length - 1)) &&
+                                        (TabCharreeksNr < KopRegel.Length) &&
                                         (indxNext < 0))
                                     {
                                         indxNext = LineTekst.Length;

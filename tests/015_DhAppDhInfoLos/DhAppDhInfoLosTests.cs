@@ -108,6 +108,16 @@ namespace DhAppDhInfoLosTests
         }
 
         [TestMethod]
+        public void TextTables_ShortLineKeepsItsLastValue()
+        {
+            string db = Map("soort.txt", "soort_id\tomschrijving\tcadcode_soort\tafbeeldstijl\n{A}\tVloer\n",
+                "onderdeel.txt", "onderdeel_id\tomschrijving\tcadcode_vrijtekenen\tafbeeldstijl\n{O}\tBout\n");
+            Assert.AreEqual("Vloer", ((DhBouwdeelInfo)DhBouwdelenDbInfo.LeesAlsTekst(Path.Combine(db, "soort.txt"))["{A}"]).Omschrijving);
+            Assert.AreEqual("Vloer", ((DhSfeerInfo)DhSferenDbInfo.LeesAlsTekst(Path.Combine(db, "soort.txt"))["{A}"]).Omschrijving);
+            Assert.AreEqual("Bout", ((DhOnderdeelInfo)DhOnderdelenDbInfo.LeesAlsTekst(Path.Combine(db, "onderdeel.txt"))["{O}"]).Omschrijving);
+        }
+
+        [TestMethod]
         public void PriorityRules_ReadGroupsAndNeedTwo()
         {
             string oud = DhGrondstoffenDbInfo.DatabasePad;
