@@ -261,8 +261,8 @@ namespace LorsaLin
         /// <param name="ParentNode">Node waaronder de instantie geplaatst moet worden</param>
         public virtual void XmlWrite(XmlNode ParentNode)
         {
-            // The element name is this class name, not the runtime type, while XmlCheck compares
-            // with the runtime type name.
+            // The element name is this class name, not the runtime type; XmlCheck accepts this
+            // name for a plain DhBasisObject.
             XmlElement Node = DhXml.XmlCreateElement(ParentNode, DhBasisObject.mKlasseNaam);
             DhXml.XmlWriteVersion(Node, 1);
             DhXml.XmlWriteAttribute(Node, "Guid", mObjectId);
@@ -323,7 +323,8 @@ namespace LorsaLin
         /// <param name="Node"></param>
         public bool XmlCheck(XmlNode Node)
         {
-            return DhXml.XmlGetElement(Node).Name == this.GetType().FullName;
+            string Naam = DhXml.XmlGetElement(Node).Name;
+            return Naam == this.GetType().FullName || (this.GetType() == typeof(DhBasisObject) && Naam == DhBasisObject.mKlasseNaam);
         }
 
         /// <summary>
