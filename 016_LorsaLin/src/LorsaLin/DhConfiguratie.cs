@@ -538,7 +538,7 @@ namespace LorsaLin
 		{
 			String lProjectPad = Path.GetDirectoryName(ModelBestandsNaam);
 
-			String lThePath = lProjectPad.ToLower();
+			String lThePath = lProjectPad.ToLower() + Path.DirectorySeparatorChar;
 
 			// The search is case-insensitive, so for c:\proj\data\modellen\x\opslag.sdf it finds
 			// \data\modellen\ and the project path becomes c:\proj. A path that starts with the
