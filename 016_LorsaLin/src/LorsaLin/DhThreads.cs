@@ -51,10 +51,9 @@ namespace LorsaLin
 
 		private string mHuidigProject;
         /// <summary>
-        /// Static: one value shared by all DhThread instances, so setting it through any instance
-        /// changes it for all.
+        /// Per instance: each DhThread holds its own value; a new DhThread copies it from its source.
         /// </summary>
-        private static string mOverrideBuroPad;
+        private string mOverrideBuroPad;
 		private string mNaam;
 		private bool mKlaar;
 	}
