@@ -1557,7 +1557,7 @@ namespace LorsaLin
             do
             {
                 char Huidig = HuidigeCode[index];
-                char Nieuw = '-';
+                char Nieuw = Huidig;
                 // A true result means this position wrapped to the first character of Codes. Only
                 // then does the loop continue to the next position on the left.
                 overflow = GeefOpvolgendeChar(Codes, Huidig, ref Nieuw);
