@@ -662,13 +662,13 @@ namespace DhBasisUI
 
 
 		/// <summary>
-		/// Rows are only built when every size is positive, including RijAfstand. With RijAfstand 0
-		/// no rows are made at all, the row lists stay empty and index-based calls on them fail.
+		/// Rows are only built when every size is positive; RijAfstand may also be 0. With a negative
+		/// RijAfstand no rows are made at all, the row lists stay empty and index-based calls on them fail.
 		/// Returns the Y position for the next row, one row pitch further down.
 		/// </summary>
 		protected Point RijAanmaken(Point BeginPos)
 		{
-			if( !mOpnieuwIndelen || mAantalKolommen <= 0 || mRijHoogte <= 0 || mKolomBreedte <= 0 || mRijAfstand <= 0 )
+			if( !mOpnieuwIndelen || mAantalKolommen <= 0 || mRijHoogte <= 0 || mKolomBreedte <= 0 || mRijAfstand < 0 )
 			{
 				return BeginPos;
 			}
@@ -1289,7 +1289,7 @@ namespace DhBasisUI
 		#endregion
 
 		/// <summary>
-		/// Rows are walked up to AantalRijen, so the cell lists must match that count.
+		/// Rows are walked over the cell lists that were actually built.
 		/// </summary>
 		private void DhSchuifControl_EnabledChanged( object sender, System.EventArgs e )
 		{
@@ -1298,7 +1298,7 @@ namespace DhBasisUI
 				((LabelVerticaal)mKolHeaders[i]).Enabled = Enabled;
 				((LabelVerticaal)mKolHeaders[i]).Invalidate();
 			}
-			for( int Rij = 0; Rij < this.AantalRijen; Rij++ )
+			for( int Rij = 0; Rij < this.mVakjesOpEenRegel.Count; Rij++ )
 			{
 				ArrayList r = (ArrayList)mVakjesOpEenRegel[Rij];
 				for( int Kolom = 0; Kolom < r.Count; Kolom++ )

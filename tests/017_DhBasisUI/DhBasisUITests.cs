@@ -47,5 +47,17 @@ namespace Dh.Tests.DhBasisUI017
                 Assert.AreEqual(-1, schuif.GeefSelectie(0, 2));
             }
         }
+
+        [TestMethod]
+        public void SchuifControl_ZonderRijAfstand()
+        {
+            using (var schuif = new DhSchuifControl())
+            {
+                schuif.RijAfstand = 0;
+                Assert.IsTrue(schuif.ZetSelectie(0, 1, 2));
+                Assert.AreEqual(1, schuif.GeefSelectie(0, 2));
+                schuif.Enabled = false;
+            }
+        }
     }
 }
