@@ -29,7 +29,7 @@ namespace Examples
         public static IntPtr Verpak(byte[] body, Func<int, IntPtr> reserveer)
         {
             byte[] data = DhBerichtAPI.Handtekening.ToByteArray().Concat(body).ToArray();
-            var cd = new KopieData { cbData = data.Length + 1, lpData = reserveer(data.Length + 1) };
+            var cd = new KopieData { cbData = data.Length, lpData = reserveer(data.Length) };
             Marshal.Copy(data, 0, cd.lpData, data.Length);
             IntPtr p = reserveer(Marshal.SizeOf(cd));
             Marshal.StructureToPtr(cd, p, false);

@@ -22,7 +22,7 @@ namespace Dh.Tests.DhBerichtenService018
         static IntPtr Verpak(byte[] body, byte[] handtekening = null)
         {
             byte[] data = (handtekening ?? DhBerichtAPI.Handtekening.ToByteArray()).Concat(body).ToArray();
-            var cd = new KopieData { cbData = data.Length + 1, lpData = Marshal.AllocHGlobal(data.Length + 1) };
+            var cd = new KopieData { cbData = data.Length, lpData = Marshal.AllocHGlobal(data.Length) };
             Marshal.Copy(data, 0, cd.lpData, data.Length);
             IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(cd));
             Marshal.StructureToPtr(cd, p, false);

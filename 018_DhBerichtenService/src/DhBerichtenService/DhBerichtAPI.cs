@@ -324,9 +324,9 @@ namespace DhBerichtenService
 		    // Create a COPYDATASTRUCT struct with the new byte array.
 		    COPYDATASTRUCT copy_data_struct;
 		    copy_data_struct.dwData = new IntPtr(0);
-		    // cbData is one larger than the buffer copied into lpData, so the receiver reads one
-		    // byte past the copied data; for a 36-byte buffer cbData is 37.
-		    copy_data_struct.cbData = test.Length + 1;		// Add 1 - to make size work.
+		    // cbData equals the size of the buffer copied into lpData; for a 36-byte buffer
+		    // cbData is 36.
+		    copy_data_struct.cbData = test.Length;
 		    copy_data_struct.lpData = Marshal.AllocCoTaskMem(test.Length);
 		    // Copies exactly dataLength bytes, which equals test.Length, so the allocation is
 		    // always large enough for this copy.
