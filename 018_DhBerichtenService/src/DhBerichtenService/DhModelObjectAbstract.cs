@@ -74,7 +74,7 @@ namespace DhBerichtenService
         public void Write(BinaryWriter Bestand)
         {
             Bestand.Write(Nummer);
-            Bestand.Write(Beschrijving);
+            Bestand.Write(Beschrijving ?? string.Empty);
             Bestand.Write(Eigenschappen.Keys.Count);
             foreach (var sleutel in Eigenschappen.Keys)
             {
