@@ -85,6 +85,20 @@ namespace Dh.Tests.DhBerichtenService018
         }
 
         [TestMethod]
+        public void Model_NieuweObjectenZonderTypeEnBeschrijving()
+        {
+            var service = new DhBerichtenService.DhBerichtenService();
+            var model = service.NewDhBerichtModelNaarDBB();
+            var specifiek = service.NewDhModelObjectSpecifiek();
+            specifiek.OpbouwItems["laag"] = service.NewDhModelObjectAbstract();
+            model.VoegObjectToe(specifiek);
+            model.VoegObjectToe(service.NewDhModelObjectAbstract());
+            var terug = (DhBerichtModelNaarDBB)Ontvang(model);
+            Assert.AreEqual("", ((DhModelObjectSpecifiek)terug.Objecten[0]).BouwObjectType);
+            Assert.AreEqual("", ((DhModelObjectAbstract)terug.Objecten[1]).Beschrijving);
+        }
+
+        [TestMethod]
         public void VreemdeBerichten_WordenNietGelezen()
         {
             var service = new DhBerichtenService.DhBerichtenService();

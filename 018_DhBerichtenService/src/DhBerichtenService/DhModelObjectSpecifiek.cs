@@ -45,7 +45,7 @@ namespace DhBerichtenService
         public void Write(BinaryWriter Bestand)
         {
             Bestand.Write(Nummer);
-            Bestand.Write(BouwObjectType);
+            Bestand.Write(BouwObjectType ?? string.Empty);
 
             Bestand.Write(DeelObjecten.Keys.Count);
             foreach (string sleutel in DeelObjecten.Keys)
