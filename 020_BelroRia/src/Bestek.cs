@@ -1166,16 +1166,16 @@ namespace BelroRia
             if (Kopie == null) { return; }
             if (Kopie.Count == 0) { return; }
 
-            // A pasted group gets the next group number (the count of "GR" lines plus 1), so it
+            // A pasted group gets the next group number (the highest "GR" group number plus 1), so it
             // does not clash with existing groups.
             if (Kopie[0].Soort == "GR")
             {
                 int VolgendGetal = 0;
                 foreach (DhBestekRegel MijnRegel in Regels)
                 {
-                    if (MijnRegel.Soort == "GR")
+                    if (MijnRegel.Soort == "GR" && MijnRegel.Groep > VolgendGetal)
                     {
-                        VolgendGetal += 1;
+                        VolgendGetal = MijnRegel.Groep;
                     }
                 }
                 VolgendGetal += 1;
@@ -1267,9 +1267,9 @@ namespace BelroRia
 
             if (!String.IsNullOrEmpty(SUFBestekTekst))
             {
-                // The file is opened for appending in UTF-16 (Encoding.Unicode), so exporting
-                // twice to the same name concatenates two complete documents.
-                using (StreamWriter sw = new StreamWriter(SUFBestandsnaam, true, System.Text.Encoding.Unicode))
+                // The file is opened for overwriting in UTF-16 (Encoding.Unicode), so exporting
+                // twice to the same name replaces the earlier document.
+                using (StreamWriter sw = new StreamWriter(SUFBestandsnaam, false, System.Text.Encoding.Unicode))
                 {
                     // The text is built with "\n" only. Splitting and calling WriteLine turns each
                     // line into CRLF. The trailing "\n" yields one extra empty line at the end.
@@ -1429,7 +1429,7 @@ namespace BelroRia
             }
             // The last open component gets its closing "-END" line here, because the loop only
             // writes one when the next level-1 "KT" line arrives.
-            if (spSchrijven == true && VorigeKT.Length > 0)
+            if (VorigeKT.Length > 0)
             {
                 SUFBestekTekst += VorigeKT + ((char)nr) + "." + onderdeel + "-END" + crlf + crlf;
             }

@@ -213,6 +213,22 @@ namespace Dh.Tests.BelroRia020
         }
 
         [TestMethod]
+        public void SchrijfSUFBestand_TweemaalMetSpecificatieAanHetEinde()
+        {
+            var Regels = Maak("214101:2141011111001");
+            var Spec = new DhBestekRegels();
+            Bestek.SpecificatieToevoegen("2141011111002", "", null, Regels, Spec);
+            foreach (DhBestekRegel Regel in Spec)
+                Regels.Add(Regel);
+            string Bestand = Path.Combine(Map(), "bestek.s01");
+            Bestek.SchrijfSUFBestand(Regels, Bestand, "1.0", "STABU");
+            Bestek.SchrijfSUFBestand(Regels, Bestand, "1.0", "STABU");
+            string[] Suf = File.ReadAllLines(Bestand);
+            Assert.AreEqual(1, Suf.Count(r => r == "@ST_BEGIN:"));
+            CollectionAssert.Contains(Suf, "214101a.004-END");
+        }
+
+        [TestMethod]
         public void OSF_TitlesAndExport()
         {
             string DigiHuis = Map();
