@@ -99,7 +99,9 @@ namespace BelroRia
             if (versie.Length == 0)
                 return false;
 
-            if (Snk.SNK_Init(stabupad + "stabusdb." + versie.ToString()))
+            if (mSnk == null)
+                mSnk = new STB2SNKLib.StabuSnoekServerClass();
+            if (mSnk.SNK_Init(stabupad + "stabusdb." + versie.ToString()))
             {
                 // Only after the engine has initialised can SnkAlg pass requests to it and Sluiten
                 // close it.
@@ -286,6 +288,8 @@ namespace BelroRia
             {
                 if (mConnection == null)
                 {
+                    Sluiten();
+                    mStabuOfflineBestaat = false;
                     mSnk = new STB2SNKLib.StabuSnoekServerClass();
                     Openen();
                 }
