@@ -84,9 +84,8 @@ namespace BelroRia
       get
       {
         Int32 lIndex = IndexOf(Id);
-        // Index 0 is treated as not found as well, so the first line cannot be reached or replaced
-        // by Guid.
-        if (lIndex <= 0)
+        // A negative index means the Guid is not in the list.
+        if (lIndex < 0)
           return null;
         else
           return this[lIndex];
@@ -95,7 +94,7 @@ namespace BelroRia
       set
       {
         Int32 lIndex = IndexOf(Id);
-        if (lIndex <= 0)
+        if (lIndex < 0)
           throw new DhException("Illegale guid in DhBestekRegels");
         this[lIndex] = value;
 
@@ -125,9 +124,9 @@ namespace BelroRia
     {
       base.AddRange(objs);
 
-      // Parent is set through objs, so the added lines point to this list only if base.AddRange
-      // stores the same objects.
-      objs.ZetOuder();
+      // Parent is set through this list, so all lines, including the added ones, point to this
+      // list.
+      ZetOuder();
       mVariabelen = null;
     }
 
@@ -144,7 +143,7 @@ namespace BelroRia
       // The last argument is objs.Count - 1, computed here from the source count.
       base.InsertRange(Index, objs, 0, objs.Count - 1);
 
-      objs.ZetOuder();
+      ZetOuder();
       mVariabelen = null;
     }
 
@@ -576,7 +575,7 @@ namespace BelroRia
               string lLijst = "@@";
               foreach (XmlNode lNodeInLijst in lNode.ChildNodes)
                 lLijst += lNodeInLijst.InnerText + "@@";
-              Voorwaarde = Voorwaarde.Replace("{" + lLijstNaam + "}", "\"" + lLijst + "\"");
+              Voorwaarde = Voorwaarde.Replace(lTekst.Substring(0, lTekst.IndexOf("}") + 1), "\"" + lLijst + "\"");
             }
             else
               lStart = Voorwaarde.IndexOf("{", lStart) + 1;
