@@ -17,14 +17,14 @@ namespace BelroRia
         {
             List<string> results = new List<string>(0);
 
-            // A 7-character key is treated as an item code; any other length is read as a
+            // A 7- or 13-character key is treated as an item code; any other length is read as a
             // building-part key, whose characters 2 to 7 are used, so the key needs at least 8
             // characters.
-            if (Key.Length == 7)
+            if (Key.Length == 7 || Key.Length == 13)
             {
                 WebserviceWrapperStabu2OSF.StabuWebserviceRef.GetGerelateerdePostenResult GerelateerdePosten;
 
-                GerelateerdePosten = Catalogus.WebserviceStabu2OSF.Get_GerelateerdePosten(Key);
+                GerelateerdePosten = Catalogus.WebserviceStabu2OSF.Get_GerelateerdePosten(Key.Substring(0, 7));
 
                 if (GerelateerdePosten != null)
                 {
