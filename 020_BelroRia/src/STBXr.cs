@@ -30,7 +30,7 @@ namespace BelroRia
 
                 SpecVar = Catalogus.WebserviceStabu2OSF.Get_SpecificatieVarianten(sSpecGrp, WebserviceWrapperStabu2OSF.StabuWebserviceRef.VERSIE_FILTER.GEEN_FILTER);
                 
-                if (SpecVar.Specificaties != null)
+                if (SpecVar != null && SpecVar.Specificaties != null)
                 {
                     foreach (WebserviceWrapperStabu2OSF.StabuWebserviceRef.Specificatie itemSpecVar in SpecVar.Specificaties)
                     {
