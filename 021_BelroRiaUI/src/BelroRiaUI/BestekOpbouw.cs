@@ -565,8 +565,8 @@ namespace BelroRiaUI
 							sg3Bestek[ir, icol].Tag = 0;
 							sg3Bestek[ir, icol].Image = imlGrid.Images[0];
 						}
-						ZetBehavior(ir);
 					}
+					ZetBehavior(ir);
 				}
 			}
 			if (Row == 0) sg3Bestek.SetFocusCell(sg3Bestek[R, 3]);
