@@ -104,7 +104,7 @@ namespace BelroRiaUI
             BelroRiaDocument BestekDefDocument = new BelroRiaDocument();
             BestekDefDocument.ForceerBestandsNaam(Filename);
             // Inhoud gives null when it is not a DhBestekRegels. ToonBestekDef then leaves the
-            // grid as it was, and Ga naar does nothing.
+            // grid with only its header, and Ga naar does nothing.
             BestekRegels = BestekDefDocument.Inhoud as DhBestekRegels;
             ToonBestekDef(BestekRegels);     
         }
@@ -114,6 +114,8 @@ namespace BelroRiaUI
             // The grid stays hidden while rows are added, and every exit must make it visible
             // again, including the null case below.
             sg3Bestek.Visible = false;
+            // Rows of an earlier definition are removed; the header row 0 stays.
+            sg3Bestek.Rows.RemoveRange(1, sg3Bestek.Rows.Count - 1);
             if (BestekRegels == null)
             {
                 sg3Bestek.Visible = true;
