@@ -128,6 +128,7 @@ namespace BelroRiaUI
 			Gewijzigd = false;
 			string Tekst = BestekRegel.Tekst;
 
+			mUpperCase = false;
 			rtfTekst.Text = Tekst;
 			rtfTekst.Enabled = false;
 			if (BestekRegel == null)
