@@ -312,6 +312,8 @@ namespace BelroRiaUI
                         // Event versturen
                         DhAktieEventArgs a = new DhAktieEventArgs(new DhAktieBestekregelVoorwaardeBewerken() { HuidigeRegel = mHuidigeRegel, Voorwaarde = Voorwaarde });
                         OnAktie(this, a);
+                        mHuidigeVoorwaarde = Voorwaarde;
+                        Gewijzigd = false;
                     }
                 }
                 // Cleared so a later call does not send the same change a second time.
@@ -637,7 +639,9 @@ namespace BelroRiaUI
         /// </summary>
         private void Voorwaarden2_VisibleChanged(object sender, EventArgs e)
         {
+            DhBestekRegel Regel = mHuidigeRegel;
             BewaarVoorwaarde();
+            mHuidigeRegel = Regel;
         }
     }
 }
