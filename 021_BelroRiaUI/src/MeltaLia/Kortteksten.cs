@@ -1003,8 +1003,8 @@ namespace MeltaLia
               frmParent.RetValue = NodeSelect.Tag.ToString().Substring(1);
               frmParent.RetValue2 = "";
               frmParent.RetValue3 = "";
-              if (cboZoekGebied.SelectedItem.ToString().CompareTo("Trefwoorden") != 0)
-                frmParent.RetValue2 = tvZoeken.SelectedNode.Parent.Tag.ToString();
+              if (NodeSelect.TreeView == tvZoeken && cboZoekGebied.SelectedItem.ToString().CompareTo("Trefwoorden") != 0)
+                frmParent.RetValue2 = NodeSelect.Parent.Tag.ToString();
               frmParent.Hide();
             }
           }
