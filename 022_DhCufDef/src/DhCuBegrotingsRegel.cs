@@ -85,8 +85,8 @@ namespace DhCufDef
          get
          {
             int i = IndexOf(Id);
-            // Position 0 is treated as not found, as in DhCuBundeling.
-            if (i <= 0)
+            // A negative position is treated as not found.
+            if (i < 0)
                return null;
             else
                return this[i];
@@ -94,7 +94,7 @@ namespace DhCufDef
          set
          {
             int i = IndexOf(Id);
-            if (i <= 0)
+            if (i < 0)
                throw new DhException("Illegale guid in DhCuBegrotingsRegel");
             else
                this[i] = value;
@@ -116,7 +116,7 @@ namespace DhCufDef
       public void AddRange(DhCuBegrotingsRegel objs)
       {
          base.AddRange(objs);
-         objs.ZetOuder();
+         ZetOuder();
       }
 
       /// <summary>
@@ -133,10 +133,9 @@ namespace DhCufDef
       /// </summary>
       public void InsertRange(int Index, DhCuBegrotingsRegel objs)
       {
-         // As in DhCuBundeling, the range passed is 0 to Count - 1 and the source's children are
-         // re-pointed.
+         // As in DhCuBundeling, the range passed is 0 to Count - 1.
          base.InsertRange(Index, objs, 0, objs.Count - 1);
-         objs.ZetOuder();
+         ZetOuder();
       }
 
       /// <summary>
@@ -229,8 +228,8 @@ namespace DhCufDef
          double hoeveelheid = BerekendeHoeveelheid;
          GenereerCufOpgesomdeXmlVeld(XElemBundeling, "LOONKOSTEN", loonkosten);
          GenereerCufOpgesomdeXmlVeld(XElemBundeling, "ONDERAANNEMING", onderaanneming);
-         GenereerCufOpgesomdeXmlVeld(XElemBundeling, "LOONKOSTEN", loonkosten);
-         GenereerCufOpgesomdeXmlVeld(XElemBundeling, "ONDERAANNEMING", onderaanneming);
+         GenereerCufOpgesomdeXmlVeld(XElemBundeling, "MATERIAALKOSTEN", materiaalkosten);
+         GenereerCufOpgesomdeXmlVeld(XElemBundeling, "MATERIEELKOSTEN", materieelkosten);
          // The totals are divided by the quantity to give a per-unit price. With a quantity of 0,
          // the double division gives infinity or NaN rather than throwing.
          GenereerCufOpgesomdeXmlVeld(XElemBundeling, "MATERIAALPRIJS", materiaalkosten / hoeveelheid);
