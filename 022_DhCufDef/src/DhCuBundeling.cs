@@ -89,9 +89,8 @@ namespace DhCufDef
          get
          {
             int i = IndexOf(Id);
-            // Only an index above zero counts as found, so the element at position 0 is never
-            // returned through its Id and yields null.
-            if (i <= 0)
+            // A negative index means the Id is not found, which yields null.
+            if (i < 0)
                return null;
             else
                return this[i];
@@ -99,8 +98,8 @@ namespace DhCufDef
          set
          {
             int i = IndexOf(Id);
-            // Position 0 is treated like a missing Id, so setting it by Id throws.
-            if (i <= 0)
+            // A missing Id makes setting it by Id throw.
+            if (i < 0)
                throw new DhException("Illegale guid in DhCuBundeling");
             else
                this[i] = value;
@@ -124,9 +123,8 @@ namespace DhCufDef
       public void AddRange(DhCuBundeling objs)
       {
          base.AddRange(objs);
-         // ZetOuder runs on the source container, so it re-points children that container still
-         // holds, not the ones just added to this list.
-         objs.ZetOuder();
+         // ZetOuder runs on this container, so the children just added point at this bundling.
+         ZetOuder();
       }
 
       /// <summary>
@@ -146,7 +144,7 @@ namespace DhCufDef
          // The range passed is 0 to Count - 1 of the source; for an empty source this becomes 0 to
          // -1.
          base.InsertRange(Index, objs, 0, objs.Count - 1);
-         objs.ZetOuder();
+         ZetOuder();
       }
 
 
