@@ -86,9 +86,8 @@ namespace DhCufDef
 			get
 			{
 				int Index = IndexOf(Id);
-				// An index of 0 is treated as "not found" here, so the first bundle can never be
-				// read or replaced by Guid.
-				if (Index <= 0)
+				// A negative index means "not found".
+				if (Index < 0)
 				{
 					return null;
 				}
@@ -100,7 +99,7 @@ namespace DhCufDef
 			set
 			{
 				int Index = IndexOf(Id);
-				if (Index <= 0)
+				if (Index < 0)
 				{
 					throw new DhException("Illegale guid in DhCuInhoud");
 				}
@@ -119,10 +118,9 @@ namespace DhCufDef
 		}
 		public void AddRange(DhCuInhoud objs)
 		{
-			// The added bundles get this list as parent only if ZetOuder on objs reassigns the
-			// entries now shared with this list.
+			// The added bundles get this list as parent.
 			base.AddRange(objs);
-			objs.ZetOuder();
+			ZetOuder();
 			mVariabelen = null;
 		}
 		public void Insert(int Index, DhCuBundeling obj)
@@ -136,7 +134,7 @@ namespace DhCufDef
 			// The span passed ends at Count - 1, so it covers one element fewer than objs holds;
 			// an empty objs gives -1.
 			base.InsertRange(Index, objs, 0, objs.Count - 1);
-			objs.ZetOuder();
+			ZetOuder();
 			mVariabelen = null;
 		}
 
