@@ -103,8 +103,8 @@ namespace DhCufDef
 		}
 
 		/// <summary>
-		/// Uurloon × UurNorm × quantity of the parent line, for example 40 × 0.5 × 10 = 200. The
-		/// quantity falls back to 1 when the parent has no quantity of its own.
+		/// Uurloon × UurNorm × BerekendeHoeveelheid of this line, for example 40 × 0.5 × 10 = 200,
+		/// so the cost equals Uren × Uurloon.
 		/// </summary>
 		public double Loonkosten
 		{
@@ -115,14 +115,9 @@ namespace DhCufDef
 				{
 					double uurloon = mUurloon.GeefNumeriekeWaarde(0);
 					double uurnorm = mUurNorm.GeefNumeriekeWaarde(0);
-					double hoeveelheid = 1;
-					DhCuBegrotingsRegel bundeling = Ouder as DhCuBegrotingsRegel;
-					if (bundeling != null && bundeling.Hoeveelheid.HeeftWaarde())
-					{
-						hoeveelheid = bundeling.BerekendeHoeveelheid;
-					}
-					// Uses the quantity of the parent bundle, not BerekendeHoeveelheid of this
-					// line, so an explicit Hoeveelheid on a labour line does not affect its cost.
+					double hoeveelheid = BerekendeHoeveelheid;
+					// Uses BerekendeHoeveelheid of this line, so an explicit Hoeveelheid or a
+					// per-unit amount on a labour line is taken into account, as in Uren.
 					return uurloon * uurnorm * hoeveelheid;
 				}
 				else

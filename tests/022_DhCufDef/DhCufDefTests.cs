@@ -83,6 +83,17 @@ namespace DhCufDefTests
         }
 
         [TestMethod]
+        public void EstimateLine_WritesItsOwnCostTotals()
+        {
+            var definitie = Definitie();
+            V(definitie[0][0][0].HoeveelheidPerEenheid, "2");
+            var regels = Genereer(definitie, "Opp", 10.0, "Steiger", 1, "Prijs", "850").GenereerCufXml(out double som).GetElementsByTagName("BEGROTINGSREGEL");
+            // labour at 2 units per m2 costs 45 x 0.5 x 2 x 10, as its 10 hours at 45
+            Assert.AreEqual("450 315", string.Join(" ", new[] { "LOONKOSTEN", "MATERIAALKOSTEN" }.Select(((XmlElement)regels[0]).GetAttribute)));
+            Assert.AreEqual("250", ((XmlElement)regels[1]).GetAttribute("MATERIEELKOSTEN"));
+        }
+
+        [TestMethod]
         public void Fields_ParseByType()
         {
             Assert.IsFalse(new DhCuVeld<int>().ParseOk("2.5"));
