@@ -22,7 +22,7 @@ namespace DhCufDef
 		public override string ToString()
 			{
 			Type varType = typeof( T );
-			bool isVoorzien = (m_Variabele.Length > 0);
+			bool isVoorzien = !string.IsNullOrEmpty( m_Variabele );
 			string res = "DhCuVeld<" + varType.ToString() + ">(";
 			if( isVoorzien )
 				{
