@@ -212,11 +212,11 @@ namespace DhDaken
             if (!mVlak.Normaal.Equals(vlak.mVlak.Normaal))
                 return false;
 
-            // The distance along the normal to the origin tells parallel planes apart; both the
-            // normal and the distance must be exactly equal.
+            // The distance along the normal to the origin tells parallel planes apart; the
+            // normal must be equal and the distances must agree within the point tolerance.
             var dist1 = mVlak.Normaal.InProduct(mVlak.Oorsprong);
             var dist2 = vlak.mVlak.Normaal.InProduct(vlak.mVlak.Oorsprong);
-            if (dist1.Equals(dist2))
+            if (Math.Abs(dist1 - dist2) <= DhGePunt.PuntTolerantie)
                 return true;
 
             return false;
@@ -304,13 +304,13 @@ namespace DhDaken
                 if (b == -1) return false;
                 a = b;
 
-                // The edge ps-pe must be a neighbour pair in mPoints; if pe comes before ps, b
-                // steps back so a is always the higher index. No wrap-around is done, so ps at
-                // index 0 or at the last index reads outside the list.
-                if (pe.Equals(mPoints[b + 1]))
-                    a = b + 1;
-                else if (pe.Equals(mPoints[b - 1]))
-                    --b;
+                // The edge ps-pe must be a neighbour pair in mPoints, the last and first point
+                // counting as neighbours; if pe comes before ps, b steps back, so a follows b
+                // around the face.
+                if (pe.Equals(mPoints[(b + 1) % mPoints.Count]))
+                    a = (b + 1) % mPoints.Count;
+                else if (pe.Equals(mPoints[(b + mPoints.Count - 1) % mPoints.Count]))
+                    b = (b + mPoints.Count - 1) % mPoints.Count;
                 else
                     return false;
             }
@@ -322,8 +322,8 @@ namespace DhDaken
             }
 
             // krijg de splitsingspunten
-            var pbelow = new DhGeLijnSegment(mPoints[b], mPoints[b - 1]);
-            var pup = new DhGeLijnSegment(mPoints[a], mPoints[a + 1]);
+            var pbelow = new DhGeLijnSegment(mPoints[b], mPoints[(b + mPoints.Count - 1) % mPoints.Count]);
+            var pup = new DhGeLijnSegment(mPoints[a], mPoints[(a + 1) % mPoints.Count]);
 
             // When the lower edge runs against the other face's normal, the trim plane may miss
             // it, so points are removed one by one until an edge crosses the plane; otherwise only
@@ -353,7 +353,7 @@ namespace DhDaken
             }
             else
             {
-                pbelow = new DhGeLijnSegment(mPoints[b], mPoints[b - 1]);
+                pbelow = new DhGeLijnSegment(mPoints[b], mPoints[(b + mPoints.Count - 1) % mPoints.Count]);
                 var store = pbelow.Snij(y);
                 if (store.Count == 1)
                     mPoints[b] = store[0];
@@ -382,7 +382,7 @@ namespace DhDaken
             }
             else
             {
-                pup = new DhGeLijnSegment(mPoints[a], mPoints[a + 1]);
+                pup = new DhGeLijnSegment(mPoints[a], mPoints[(a + 1) % mPoints.Count]);
                 var pstore = pup.Snij(y);
                 if (pstore.Count > 0)
                     mPoints[a] = pstore[0];
@@ -479,7 +479,7 @@ namespace DhDaken
             }
 
             /// maximale z-waarde bepalen
-            mMaxZvalue = mPoints.Max(c => c.z);
+            mMaxZvalue = mPoints.Count > 0 ? mPoints.Max(c => c.z) : mMaxZvalue;
 
             /// een vlak kan minimaal uit 3 punten bestaan
             if (mPoints.Count < 3)
