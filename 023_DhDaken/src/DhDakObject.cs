@@ -408,9 +408,9 @@ namespace DhDaken
             if (!Randen.Any()) return null;
             var OverstekAfstanden = new List<double>();
 
-            // The chain starts at the end of the stored ground outline. This throws when
-            // mGrondvlakDak is empty even though Randen is not.
-            DhGePunt prevEind = mGrondvlakDak.Segmenten.Last().EindPunt;
+            // The chain starts at the end of the stored ground outline. When no outline is
+            // stored, the end of the last edge is used.
+            DhGePunt prevEind = mGrondvlakDak.Segmenten.Any() ? mGrondvlakDak.Segmenten.Last().EindPunt : Randen.Last().EindPunt;
 
             foreach (DhDakVoetlijn dakRand in Randen)
             {
@@ -697,7 +697,7 @@ namespace DhDaken
                 double ang = 0;
                 DhGeRichting dir = null;
 
-                if (nokLijnen.Any())
+                if (nokLijnen.Any() && pnp1 != null)
                 {
                     DhGeSegment s1 = new DhGeLijnSegment(p1, p2);
                     dist = s1.Projecteer(pnp1).Afstand(pnp1);
@@ -734,6 +734,7 @@ namespace DhDaken
                     p2 = pnp2;
                     pnp1 = zoekNokPuntParallel(nokLijnen, p1, r1);
                     pnp2 = zoekNokPuntParallel(nokLijnen, p2, r1);
+                    if (pnp1 == null) break;
                     DhGeSegment s1 = new DhGeLijnSegment(p1, p2);
                     dist = s1.Projecteer(pnp1).Afstand(pnp1);
                     dir = new DhGeRichting(p1, pnp1).Genormaliseerd();
@@ -834,6 +835,7 @@ namespace DhDaken
                 foreach (gootLijnData gd in GootData)
                 {
                     DhGeLijnSegment ls2 = gd.Segment as DhGeLijnSegment;
+                    if (ls2 == null) continue;
                     DhGeRichting lsdir2 = ls2.GeefStartRichting().Genormaliseerd();
                     // Only gutters within about 25 degrees of parallel to the ridge, with |cos| of
                     // at least 0.9, are paired with it.
@@ -1840,9 +1842,9 @@ namespace DhDaken
                     dvl.Bulge = DhDakUtils.arcBulge2(p1, p2, a.MiddelPunt);
                     dvl.mAantal = 6;
                 }
-                // Only edges whose input type is goot get an overhang and ridge-based slope
+                // Only edges whose input type is not geen get an overhang and ridge-based slope
                 // styles. Bridges and closing edges do not.
-                bool userInput = roofseg.WasUserInput == DhRoofInputData.LijnData.goot;
+                bool userInput = roofseg.WasUserInput != DhRoofInputData.LijnData.geen;
 
                 if (userInput) dvl.Overstek = (double)roofseg.Offset;
                 List<DhDakZijdeStijl> stijl = new List<DhDakZijdeStijl> { };
@@ -1974,9 +1976,9 @@ namespace DhDaken
                 }
                 else
                 {
-                    // An edge without a face becomes a gable end. The value passed here is the
-                    // pack thickness argument of VlakStijl, not an angle.
-                    dvl.mVorm = VlakStijl(DhGeRichting.GradNaarRad(90));
+                    // An edge without a face becomes a gable end with a vertical, invisible
+                    // face.
+                    dvl.mVorm = this.VlakStijlKop();
                     dvl.Kopgevel = true;
 
                 }
