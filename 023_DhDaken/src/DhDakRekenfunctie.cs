@@ -976,7 +976,7 @@ namespace DhDaken
                 // A first pass measures the highest point. The factor is the requested height
                 // divided by that height (3000/4000 gives 0.75), and the upper faces are then
                 // built again with it.
-                DakObject.NokFactor = DakObject.NokHoogte.Value / oogst;
+                DakObject.NokFactor = mMaxNokHoogte / oogst;
                 mTopFaces.Clear();
                 mTopEdges.Clear();
 
@@ -1010,7 +1010,7 @@ namespace DhDaken
                             Punten = dakV.mPoints,
                             Knooplijnen = GeefKnooplijnen(dakV, mBottomEdges),
                             KopGevel = false,
-                            Overstek = DakObject.Randen[dakV.mZijde].Overstek.Value,
+                            Overstek = DakObject.Randen[dakV.mZijde].OverstekGezet() ? DakObject.Randen[dakV.mZijde].Overstek.Value : DakObject.Overstek,
                             Oppervlak = buitenkant,
                             Zijde = r.mZijde,
                             Normaal = (buitenkant.BasisVlak as DhGeBasisVlakPlat).Normaal,
@@ -1060,7 +1060,7 @@ namespace DhDaken
                             Punten = dakV.mPoints,
                             Knooplijnen = GeefKnooplijnen(dakV, mTopEdges),
                             KopGevel = false,
-                            Overstek = DakObject.Randen[dakV.mZijde].Overstek.Value,
+                            Overstek = DakObject.Randen[dakV.mZijde].OverstekGezet() ? DakObject.Randen[dakV.mZijde].Overstek.Value : DakObject.Overstek,
                             Oppervlak = buitenkant,
                             Zijde = vlak.mZijde,
                             Normaal = (buitenkant.BasisVlak as DhGeBasisVlakPlat).Normaal,
@@ -1584,7 +1584,7 @@ namespace DhDaken
 
                         MaakVlakkenVoorZijde(vlakken, bBovenVlak, ref faceNr, i, pz3, tangentiaalV,
                             dakObjectRand,
-                            dakRandHoogte, 1.0, overstek);
+                            dakRandHoogte, nokFactor, overstek);
                     }
                 }
             }
@@ -2175,7 +2175,8 @@ namespace DhDaken
             DhGeBasisVlakPlat vlak = null;
             double overhang = 0;
 
-            double slopeAngle = sideData.Hoek.Value;
+            double slopeAngle = sideData.HoekGezet() ? sideData.Hoek.Value
+                : (DakObject.HoekGezet() ? DakObject.Hoek.Value : sideData.mVorm[0].mAng);
             double rand = DakObject.DikteDakPakket;
             if (sideData.DakdikteGezet())
             {
