@@ -35,7 +35,7 @@ public class DhKeperLijst {
 
 	/// <summary>
 	/// Returns at the first crossing found, so segment order decides the result. The tolerances are
-	/// tightened for the loop and put back only when no crossing is found.
+	/// tightened for the loop and put back on both exits.
 	/// </summary>
 	public bool IntersectWithVlak(DhKeperLijst kp) {
 		double lenA = 0.0, lenB = 0.0;
@@ -50,13 +50,16 @@ public class DhKeperLijst {
 		foreach (DhKeperSegment k in mKepers) {
 			if (!k.mStartPoint.Equals(k.mIntersect)) {
 				lineZ = new DhGeLijnSegment(k.mStartPoint, k.mIntersect);
+				lenB = 0.0;
 				foreach (var kk in kp.mKepers) {
 					if (!kk.mStartPoint.Equals(kk.mIntersect)) {
 						DhGeLijnSegment lx = new DhGeLijnSegment(k.mStartPoint, k.mDir);
 						lineX = new DhGeLijnSegment(kk.mStartPoint, kk.mIntersect);
 						DhGeLijnSegment lz = new DhGeLijnSegment(k.mStartPoint, k.mIntersect);
 
-						if (lx.Snij(kk.mVlakNext.mVlak).Count == 1 && lz.PuntOp(pu)) {
+						DhGePunten sn = lx.Snij(kk.mVlakNext.mVlak);
+						pu = sn.Count == 1 ? sn[0] : null;
+						if (pu != null && lz.PuntOp(pu)) {
 							// Bit 128 on a segment whose start is the crossing means the crossing
 							// is ignored. For this chain that skips the rest of kp; for kp it
 							// moves on to the next kk.
@@ -80,6 +83,8 @@ public class DhKeperLijst {
 								kp.mSnKeper = kk;
 								kp.mLengte = lenB;
 								}
+							DhGePunt.PuntTolerantie = tol;
+							DhGeRichting.HoekTolerantie = tol2;
 							return true;
 							}
 						lenB += lineX.Lengte();
@@ -446,16 +451,16 @@ public class DhKeperSegment {
 				DhDakUtils.getCoordSystem(mVlakNext.mVlak, ref pd, ref rdn, ref rdy);
 				DhGeBasisVlak bpd = new DhGeBasisVlakPlat(pd, (DhGePunt)rdn, (DhGePunt)mVlakNext.mVlak.Normaal);
 				var pnts = line.Snij(bpd);
-				// Unlike the other three checks, this one does not use PuntOp, so a crossing
-				// beyond the line's extent is also taken.
-				if (pnts.Count == 1 && !mStartPoint.Equals(pintsa)) {
+				// Like the other three checks, PuntOp keeps the crossing within the line's
+				// extent.
+				if (pnts.Count == 1 && line.PuntOp(pnts[0]) && !mStartPoint.Equals(pintsa)) {
 					ok = true;
 					pintsa = pnts[0];
 					}
 				}
 			else {
 				var pnts = line.Snij(mVlakNext.mPrev.mVlak);
-				if (pnts.Count == 1 && !mVlakNext.mPrev.mVlak.PuntOp(mStartPoint)) {
+				if (pnts.Count == 1 && line.PuntOp(pnts[0]) && !mVlakNext.mPrev.mVlak.PuntOp(mStartPoint)) {
 					ok = true;
 					pintsa = pnts[0];
 					}
