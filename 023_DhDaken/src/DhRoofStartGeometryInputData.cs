@@ -68,7 +68,7 @@ namespace DhDaken
             }
             else if (s.StartsWith("wuid:"))
             {
-                mWuid = s.Substring(5);
+                mWuid = s.Substring(5).TrimStart();
                 result = true;
             }
             else if (s.StartsWith("presets"))
@@ -196,7 +196,7 @@ namespace DhDaken
         {
             // Matching is case-sensitive, and any text that does not start with "wuid:" gives an
             // empty string.
-            if (optie.StartsWith("wuid:")) return optie.Substring(5);
+            if (optie.StartsWith("wuid:")) return optie.Substring(5).TrimStart();
             return "";
         }
         public static DhBasisGuidLijst ParseIdsFromString(string input)
