@@ -217,6 +217,8 @@ namespace DhDaken
                             if (isRotated)
                             {
                                 subStructTransformation.RoteerZ(-Math.PI / 2);
+                                var adjustedPosition = paneelData.Lengte + position.y;
+                                subStructTransformation.Verplaats(new DhGePunt(-adjustedPosition, breedteP, 0));
                             }
                             else
                             {
@@ -294,7 +296,9 @@ namespace DhDaken
                                 // drawings line up with the model.
                                 v.Transformeer(hoofdpaneelTransformatie);
                                 v.Transformeer(paneelTransformatie);
-                                v.Transformeer(new DhGeTransformatie(node + ((TeVerdelenVlak.BasisVlak as DhGeBasisVlakPlat).Oorsprong)));
+                                var snedeNode = node + ((TeVerdelenVlak.BasisVlak as DhGeBasisVlakPlat).Oorsprong);
+                                snedeNode.z += position.z;
+                                v.Transformeer(new DhGeTransformatie(snedeNode));
                                 mySnede.AddRange(v);
                             }
                         }
