@@ -358,8 +358,8 @@ namespace DhDaken
 			DhGeTransformatie scanLijnVerplaats = new DhGeTransformatie(new DhGePunt(0, offsetY));
 
 			// Runs cols + 1 times because each band of panels needs a scan line at its bottom and
-			// its top. Only lines that cut the outline in exactly two points are kept, so a band
-			// is lost where the outline is concave across that height.
+			// its top. Lines that do not cut the outline in exactly two points leave an empty
+			// entry, so a band is lost where the outline is concave across that height.
 			for (double j = 0; j < cols + 1; j++)
 			{
 				//snij met de scanlijn
@@ -368,6 +368,10 @@ namespace DhDaken
 				{
 					DhGeLijnSegment lijnSegment = new DhGeLijnSegment(snijpunten[0], snijpunten[1]);
 					kolommen.Add(lijnSegment);
+				}
+				else
+				{
+					kolommen.Add(null);
 				}
 				scanLijn.Transformeer(scanLijnVerplaats);
 
@@ -387,6 +391,8 @@ namespace DhDaken
 			{
 				DhGeLijnSegment l1 = kolommen[k - 1];
 				DhGeLijnSegment l2 = kolommen[k];
+				if (l1 == null || l2 == null)
+					continue;
 
 				for (int i = 0; i < rows; i++)
 				{
@@ -434,6 +440,7 @@ namespace DhDaken
 			// no corner falls inside the other shape.
 			foreach (var gat in gaten)
 			{
+				(gat as DhGePolygoon).Transformeer(naarLokaal);
 				DhGePolylijn offsetGat = (gat as DhGePolygoon).MaakOffset(-DhGeRichting.ZAs(), AfstandTotBelemmering);
 				DhGeBoundingBox boxOffsetGat = offsetGat.BoundingBox;
 

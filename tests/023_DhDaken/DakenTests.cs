@@ -139,6 +139,12 @@ namespace Dh.Tests.DhDaken023
             var posities = DhZonnePanelen.GeefPositiesVoorZonnepanelen(new DhZonnepaneelData(1000, 1650, 38, 0), new DhZonnepaneelVlakVerdeling { AfstandTotRand = 100 }, vlak);
             Assert.AreEqual(10, posities.Count);
             Assert.IsTrue(posities.All(p => p.x >= 100 && p.x + 1000 <= 5100 && p.y >= 100 && p.y + 1650 <= 3500));
+            // a notch in the bottom edge (x 2000-3200, up to 1400): the band whose scan line crosses it gets no panels, the bands above keep their place
+            var inkeping = new DhGeOppervlak(new DhGePolygoon(new[] { new DhGePunt(0, 0, 0), new DhGePunt(2000, 0, 0), new DhGePunt(2000, 1400, 0), new DhGePunt(3200, 1400, 0),
+                new DhGePunt(3200, 0, 0), new DhGePunt(5200, 0, 0), new DhGePunt(5200, 5400, 0), new DhGePunt(0, 5400, 0) }));
+            posities = DhZonnePanelen.GeefPositiesVoorZonnepanelen(new DhZonnepaneelData(1000, 1650, 38, 0), new DhZonnepaneelVlakVerdeling { AfstandTotRand = 100 }, inkeping);
+            Assert.AreEqual(10, posities.Count);
+            Assert.IsTrue(posities.All(p => p.y >= 1750));
         }
     }
 }
