@@ -123,6 +123,7 @@ namespace Stramien.Dakkapel
             }
 
             var lijstje = Elementen.Where(x => x is DhGe3DVormvastePlaatsing).ToList();
+            bool geplaatst = false;
             foreach (var plaatsing in Objecten)
             {
                 string nieuweCode = "";
@@ -157,10 +158,14 @@ namespace Stramien.Dakkapel
                         if (nieuweDefinitie != null)
                         {
                             nieuweDefinitie.Add(geplacht);
-                            DhGe2DVlakvormigePlaatsing doelPlaatsing = vorm.Copy() as DhGe2DVlakvormigePlaatsing;
-                            doelPlaatsing.Code = nieuweDefinitie.Code;
-                            doelPlaatsing.Code = vorm.Code;
-                            doelGeometerie.Model3D.Add(doelPlaatsing);
+                            if (!geplaatst)
+                            {
+                                DhGe2DVlakvormigePlaatsing doelPlaatsing = vorm.Copy() as DhGe2DVlakvormigePlaatsing;
+                                doelPlaatsing.Code = nieuweDefinitie.Code;
+                                doelPlaatsing.Code = vorm.Code;
+                                doelGeometerie.Model3D.Add(doelPlaatsing);
+                                geplaatst = true;
+                            }
                         }
                     }
                 }
@@ -193,6 +198,7 @@ namespace Stramien.Dakkapel
             }
 
             var lijstje = Elementen.Where(x => x is DhGe3DVormvastePlaatsing).ToList();
+            bool geplaatst = false;
 
             foreach (var plaatsing in Objecten)
             {
@@ -228,10 +234,14 @@ namespace Stramien.Dakkapel
                         if (nieuweDefinitie != null)
                         {
                             nieuweDefinitie.Add(geplacht);
-                            DhGe2DVlakvormigePlaatsing doelPlaatsing = vorm.Copy() as DhGe2DVlakvormigePlaatsing;
-                            doelPlaatsing.Code = nieuweDefinitie.Code;
-                            doelPlaatsing.Code = vorm.Code;
-                            doelGeometerie.Model3D.Add(doelPlaatsing);
+                            if (!geplaatst)
+                            {
+                                DhGe2DVlakvormigePlaatsing doelPlaatsing = vorm.Copy() as DhGe2DVlakvormigePlaatsing;
+                                doelPlaatsing.Code = nieuweDefinitie.Code;
+                                doelPlaatsing.Code = vorm.Code;
+                                doelGeometerie.Model3D.Add(doelPlaatsing);
+                                geplaatst = true;
+                            }
                         }
                     }
                 }
@@ -393,7 +403,7 @@ namespace Stramien.Dakkapel
             // is below 100. Every other case returns DakkapelAlgemeen.Hoogte unchanged.
             if (mKapelType == TypeDakkapel.Puntdak && DakkapelAlgemeen.Hoogte < 100.0)
             {
-                DhGeRichting dakVlak = new DhGeRichting(-Math.Cos(DhGeRichting.GradNaarRad(mDakHoek)) * 1000, 0, Math.Sin(DhGeRichting.GradNaarRad(mDakHoek)) * 0);
+                DhGeRichting dakVlak = new DhGeRichting(-Math.Cos(DhGeRichting.GradNaarRad(mDakHoek)) * 1000, 0, Math.Sin(DhGeRichting.GradNaarRad(mDakHoek)) * 1000);
                 DhGeLijnSegment dakSegment = new DhGeLijnSegment(new DhGePunt(), dakVlak);
                 // The vertical cut line stands at the dormer depth minus the front overhang,
                 // measured from the origin along X.
