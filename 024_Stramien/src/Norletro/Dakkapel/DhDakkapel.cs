@@ -75,6 +75,7 @@ namespace Stramien.Dakkapel
 
         public DhDakkapel(DhInstantie Instantie,TypeDakkapel tiepke)
         {
+            KapelType = tiepke;
             Analyseer(Instantie);
 
         }
