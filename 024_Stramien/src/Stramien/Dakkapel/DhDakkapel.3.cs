@@ -115,9 +115,10 @@ namespace Stramien.Dakkapel
                 // The right board stands up with -90 instead of 90 about X, mirroring the left
                 // board.
                 TransformPlaats.RoteerX(DhGeRichting.GradNaarRad(-90));
-                // mHoekXL is only set by the left block, so with no left overhang the right board
-                // gets no tilt beyond the fixed -90 degree turn.
-                TransformPlaats.RoteerX(mHoekXL);
+                // Tilt of the right board from the slope of the right wall edge between LAB and
+                // LVB, computed the same way as for the left board.
+                double mHoekXR = Math.Atan((PuntX1Rin.z - PuntX2Rin.z) / (PuntX1Rin.y - PuntX2Rin.y));
+                TransformPlaats.RoteerX(mHoekXR);
                 TransformPlaats.Verplaats(new DhGePunt(PuntX1Rin.x, 0, -PuntX2Rin.z));
                 VoegBoeiboordToe(GeoBoeiboord, PolylijnBoeiboord, TransformPlaats);
             }
@@ -130,18 +131,18 @@ namespace Stramien.Dakkapel
                     PntLin = new DhGePunt(PuntXLuit);
                 else
                     PntLin = new DhGePunt(m_PuntenWangLinks.LVB.y,
-                       m_PuntenWangLinks.LVB.x, m_PuntenWangLinks.LVB.z) + PuntUsrz;
+                       m_PuntenWangLinks.LVB.x, -m_PuntenWangLinks.LVB.z) + PuntUsrz;
 
                 DhGePunt PntRin;
                 if (PuntXRuit != null)
                     PntRin = new DhGePunt(PuntXRuit);
                 else
                     PntRin = new DhGePunt(m_PuntenWangRechts.LVB.y,
-                            m_PuntenWangRechts.LVB.x, m_PuntenWangRechts.LVB.z) + PuntUsrz;
-                // PuntXLuit is only set by the left overhang block, so a front overhang without a
-                // left overhang dereferences null here; the same holds for the later uses of
-                // PuntXLuit, PuntXRin and PuntXRuit.
-                DhGeLijnSegment LijnUWL = new DhGeLijnSegment(new DhGePunt(0, PuntXLuit.y, -PuntXLuit.z), new DhGePunt(0, m_PuntenDakvlak.LVO.x, m_PuntenDakvlak.LVO.z));
+                            m_PuntenWangRechts.LVB.x, -m_PuntenWangRechts.LVB.z) + PuntUsrz;
+                // PuntXLuit and PuntXRuit are only set by the side overhang blocks, so PntLin and
+                // PntRin (z negated like those points) are used here and in the second branch; the
+                // first branch still needs both side overhangs.
+                DhGeLijnSegment LijnUWL = new DhGeLijnSegment(new DhGePunt(0, PntLin.y, -PntLin.z), new DhGePunt(0, m_PuntenDakvlak.LVO.x, m_PuntenDakvlak.LVO.z));
                 // Front board length is the distance from the outer left wall point to the roof
                 // front corner, plus assembly space, less finishing space.
                 double aa1 = LijnUWL.Lengte() + DakkapelDakFrame.MontageRuimte - mAftimmerRuimte;
@@ -197,11 +198,11 @@ namespace Stramien.Dakkapel
                     // The board top lies a full shell thickness below the outer wall point but
                     // only half a thickness below the roof front point, so the board follows the
                     // slope with a half thickness step.
-                    DhGePunt Pnt1X = new DhGePunt(PuntXLuit.x, -PuntXLuit.y, -PuntXLuit.z - dBordHoog);
-                    DhGePunt Pnt2X = new DhGePunt(PuntXLuit.x, -m_PuntenDakvlak.LVO.x, m_PuntenDakvlak.LVO.z - dBordHoog / 2);
+                    DhGePunt Pnt1X = new DhGePunt(PntLin.x, -PntLin.y, -PntLin.z - dBordHoog);
+                    DhGePunt Pnt2X = new DhGePunt(PntLin.x, -m_PuntenDakvlak.LVO.x, m_PuntenDakvlak.LVO.z - dBordHoog / 2);
 
-                    DhGePunt Pnt1Xr = new DhGePunt(PuntXRuit.x, -PuntXRuit.y, -PuntXRuit.z - dBordHoog);
-                    DhGePunt Pnt2Xr = new DhGePunt(PuntXRuit.x, -m_PuntenDakvlak.LVO.x, m_PuntenDakvlak.LVO.z - dBordHoog / 2);
+                    DhGePunt Pnt1Xr = new DhGePunt(PntRin.x, -PntRin.y, -PntRin.z - dBordHoog);
+                    DhGePunt Pnt2Xr = new DhGePunt(PntRin.x, -m_PuntenDakvlak.LVO.x, m_PuntenDakvlak.LVO.z - dBordHoog / 2);
 
                     DhGePunten PuntenX = new DhGePunten
                     {
