@@ -567,9 +567,9 @@ namespace Stramien.Dakkapel
                     double snedePositie = pakketDikteOpbouw.Positie - (pakketDikteOpbouw.Dikte * 0.5);
 
                     // geefPolylijnSnede moves the polygon passed as polyBoven in place by the
-                    // package thickness on every call. With bBuiten passed for each layer, that
-                    // shift adds up across the layers.
-                    DhGePolygoon MassBuitenkant = geefPolylijnSnede(diktePakket, bInnen, bBuiten, snedePositie);
+                    // package thickness on every call, so each layer passes its own copy of
+                    // bBuiten.
+                    DhGePolygoon MassBuitenkant = geefPolylijnSnede(diktePakket, bInnen, bBuiten.Copy() as DhGePolygoon, snedePositie);
 
                     // Each solid is a blend between this layer's cut outline and the previous one.
                     // The first layer starts from the upper outline itself.
