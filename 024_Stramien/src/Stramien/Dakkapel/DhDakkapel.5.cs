@@ -53,6 +53,8 @@ namespace Stramien.Dakkapel
       this.m_PuntenZadelDak.RVOpGootHoogte = new DhGePunt(this.m_PuntenWangRechts.LVB);
       this.m_PuntenZadelDak.LVOpGootHoogte = new DhGePunt(this.m_PuntenWangLinks.LVB);
       this.BepaalExtrapPuntenZadeldak();
+      if (this.m_PuntenZadelDak.Dakvlakken == null || this.m_PuntenZadelDak.Dakvlakken.Count == 0)
+        return;
       DhGeOppervlak dakvlak1 = this.m_PuntenZadelDak.Dakvlakken[0];
       DhGePolygoon buitenkant = dakvlak1.Buitenkant;
       DhGePolygoon globaleBuitenkant = dakvlak1.GlobaleBuitenkant;
@@ -205,7 +207,7 @@ namespace Stramien.Dakkapel
       System.Collections.Generic.List<DhGeSegment> dhGeSegmentList1 = this.BepaalPolyRandDakvlak(dkVlk1);
       // Horizontal run of the first sloped gable edge.
       double local3 = Math.Abs(dhGeSegmentList1[0].BeginPunt.x - dhGeSegmentList1[0].EindPunt.x);
-      double local4 = DhGeRichting.RadNaarGrad(Math.Tan(Math.Abs(dhGeSegmentList1[0].BeginPunt.z - dhGeSegmentList1[0].EindPunt.z) / local3));
+      double local4 = DhGeRichting.RadNaarGrad(Math.Atan(Math.Abs(dhGeSegmentList1[0].BeginPunt.z - dhGeSegmentList1[0].EindPunt.z) / local3));
       System.Collections.Generic.List<DhGeSegment> dhGeSegmentList2 = this.BepaalPolyRandDakvlak(dkVlk2);
       double dakFrameSchilDikte = this.DakkapelDakFrame.SchilDikte;
       DhGeLijnSegment first = new DhGeLijnSegment(new DhGePunt(dhGeSegmentList1[1].BeginPunt), new DhGePunt(dhGeSegmentList2[1].BeginPunt));
@@ -267,9 +269,9 @@ namespace Stramien.Dakkapel
       this.m_PuntenBoeiboordRechts.RB = new DhGePunt(this.m_PuntenBoeiboordVoor.RB + dhGePunt5);
       this.m_PuntenBoeiboordRechts.RO = new DhGePunt(this.m_PuntenBoeiboordVoor.RO + dhGePunt5);
       this.m_PuntenBoeiboordRechts.LB = new DhGePunt(this.m_PuntenBoeiboordVoor.RB + dhGePunt5);
-      this.m_PuntenBoeiboordRechts.LB.y = dhGePunten1[0].y;
+      this.m_PuntenBoeiboordRechts.LB.y = dhGePunten3[0].y;
       this.m_PuntenBoeiboordRechts.LO = new DhGePunt(this.m_PuntenBoeiboordVoor.RO + dhGePunt5);
-      this.m_PuntenBoeiboordRechts.LO.y = dhGePunten2[0].y;
+      this.m_PuntenBoeiboordRechts.LO.y = dhGePunten4[0].y;
       // Without upper or lower faces the roof surfaces, ridge and opening are not updated.
       if (dakvlakkenBoven1.Count == 0 || dakvlakken.Count == 0)
         return;
