@@ -188,7 +188,7 @@ namespace Stramien.Dakkapel
                 DhGeTransformatie t4 = new DhGeTransformatie();
                 t4.Verplaats(new DhGePunt(-DakkapelWandRechts.SchilDikte / 2, 0, 0));
                 geo.Transformeer(t4);
-                geo.Transformeer(new DhGeTransformatie(new DhGePunt(-aansluitingRechts, 0, 0)));
+                geo.Transformeer(new DhGeTransformatie(new DhGePunt(aansluitingRechts, 0, 0)));
 
                 resultaat.MergeDefinities(geo);
 
