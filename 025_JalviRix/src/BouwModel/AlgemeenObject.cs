@@ -105,8 +105,8 @@ namespace JalviRix.BouwModel
                 if (DhDbObject.Synoniemen != value)
                 {
                     DhDbObject.Synoniemen = value;
-                    // The raised property name is TaalRegel, not Synoniemen.
-                    RaisePropertyChanged("TaalRegel");
+                    // The raised property name is Synoniemen.
+                    RaisePropertyChanged("Synoniemen");
                     ZetGewijzigd();
                 }
             }
