@@ -839,7 +839,7 @@ namespace JalviRix.ObjectenLaag
 
         private static bool GroepskenmerkIsGevuld(DeelObject serieDeelObject)
         {
-            foreach (Item item in serieDeelObject.Items.Keys)
+            foreach (Item item in serieDeelObject.Items.Values)
             {
                 if (item.Naam != "merk" && item.Naam != "serie" && item.Naam != "type")
                 {
