@@ -134,11 +134,13 @@ namespace JalviRix.ObjectenLaag
             if (bot.KenmerkType == null)
                 return null;
 
-            DeelObject deelObject = GeefRootDeelObjectMetNaam(bot.KenmerkType, hoofdKenmerk);
+            DeelObject? deelObject = GeefRootDeelObjectMetNaam(bot.KenmerkType, hoofdKenmerk);
 
             // An empty subKenmerk asks for the root itself.
             if (subKenmerk == "")
                 return deelObject;
+            if (deelObject == null)
+                return null;
 
             List<DeelObject> lijst = GeefDeelObjecten(deelObject.DeelObjectType, deelObject);
             DeelObject? sub = null;
@@ -626,7 +628,7 @@ namespace JalviRix.ObjectenLaag
         public static void VerplaatsNietGefiatteerdeEigenschappen(BouwObject bouwObject, DeelObject serieDeelObject,
             List<string> uitzonderingen)
         {
-            List<ItemEigenschap> nietGefiatteerdEigenschappen = GeefNietGefiatteerdeEigenschappen(bouwObject, serieDeelObject, uitzonderingen).ToList();
+            List<ItemEigenschap> nietGefiatteerdEigenschappen = GeefNietGefiatteerdeEigenschappen(bouwObject, serieDeelObject, uitzonderingen).Distinct().ToList();
             List<BouwObject> bouwobjecten = BouwObjectDiensten.GeefBouwObjectenNaarDeelObject(serieDeelObject, false, false).Distinct().ToList();
 
             foreach (ItemEigenschap which in nietGefiatteerdEigenschappen)
