@@ -75,8 +75,8 @@ namespace JalviRix.ObjectenLaag
         {
             // DispatcherTimer setup
             m_Timer.Interval = TimeSpan.FromMilliseconds(50);
-            // Each call adds another handler, so repeated SetRunning sends the event several times
-            // per tick.
+            // The handler is removed first, so repeated SetRunning keeps a single handler.
+            m_Timer.Tick -= new EventHandler(DispatchTimerEventHandler);
             m_Timer.Tick += new EventHandler(DispatchTimerEventHandler);
             m_Timer.Start();
         }
