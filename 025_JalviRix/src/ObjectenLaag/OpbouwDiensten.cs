@@ -211,11 +211,10 @@ namespace JalviRix.ObjectenLaag
                 }
             }
 
-            // The filtered sets are derived as everything minus the plain ones. This relies on the
-            // comparer, so entries with a plus fall into both groups the same way they would in a
-            // direct filter.
-            List<OpbouwKoppeling> huidigeGeknepenBouwObjecten = huidigeKoppelingen.Except(huidigeNietGeknepenBouwObjecten, comparer).ToList();
-            List<OpbouwKoppeling> toevoegGeknepenBouwObjecten = nieuweKoppelingen.Except(toevoegNietGeknepenBouwObjecten, comparer).ToList();
+            // The filtered sets are selected directly on filter kind, so an entry with a plus
+            // falls into exactly one group.
+            List<OpbouwKoppeling> huidigeGeknepenBouwObjecten = huidigeKoppelingen.Where(o => o.IsEenKnijpFilter()).ToList();
+            List<OpbouwKoppeling> toevoegGeknepenBouwObjecten = nieuweKoppelingen.Where(o => o.IsEenKnijpFilter()).ToList();
             List<OpbouwKoppeling> toevoegNieuweGeknepenBouwObjecten = toevoegGeknepenBouwObjecten.Except(huidigeGeknepenBouwObjecten, comparer).ToList();
             List<OpbouwKoppeling> verwijderGeknepenBouwObjecten = huidigeGeknepenBouwObjecten.Except(toevoegGeknepenBouwObjecten, comparer).ToList();
 
@@ -240,7 +239,7 @@ namespace JalviRix.ObjectenLaag
 
                     if (toevoeglijstItem.WasDefault)
                     {
-                        knijpDefaultBouwObject = toevoeglijstItem.BouwObject;
+                        knijpDefaultBouwObject = lijstItem.BouwObject;
                     }
                     if (lijstItem.WasDefault)
                     {
