@@ -497,9 +497,10 @@ namespace JalviRix.ObjectenLaag
 
         internal static void VerwijderItem(DhPPItemSet dhPPItemSet, DhPPItem.DhPPItemType dhPPItemType)
         {
-            // Removes the first item of the given type; with no such item, VerwijderItem gets
-            // null.
-            VerwijderItem(dhPPItemSet.OfType<DhPPItem>().FirstOrDefault(p=>p.ItemType == dhPPItemType));
+            // Removes the first item of the given type; with no such item, nothing is removed.
+            DhPPItem item = dhPPItemSet.OfType<DhPPItem>().FirstOrDefault(p=>p.ItemType == dhPPItemType);
+            if (item != null)
+                VerwijderItem(item);
         }
 
         internal static string VervangPlaatje(DhPPItem m_Item, string bestand)
