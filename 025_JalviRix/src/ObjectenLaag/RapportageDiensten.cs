@@ -460,7 +460,8 @@ namespace JalviRix.ObjectenLaag
 			{
 				// ORs together the schaalset bitsets of every element in the afbeeldmodel. Each
 				// set bit i then yields one schaalset entry with index i.
-				var alleScaleSets = geo.Model3D.GeefAfbeeldModel().AsEnumerable().Select(element => element.SchaalSet).Aggregate(new DhGeSchaalSet(), (gebruikt, schaalset) => 
+				var afbeeldModel = prefix == "2D5" ? geo.Model2D5.GeefAfbeeldModel() : geo.Model3D.GeefAfbeeldModel();
+				var alleScaleSets = afbeeldModel.AsEnumerable().Select(element => element.SchaalSet).Aggregate(new DhGeSchaalSet(), (gebruikt, schaalset) => 
 				gebruikt.Or(schaalset) as DhGeSchaalSet
 				);
 
