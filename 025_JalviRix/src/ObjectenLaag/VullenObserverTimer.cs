@@ -164,8 +164,8 @@ namespace JalviRix.ObjectenLaag
         }
 
         /// <summary>
-        /// With a CleanupAction the list is not cleared here; entries stay until
-        /// HaalUitOnderwegLijst or a reset removes them.
+        /// In-transit objects are handed to CleanupAction, if set, and the list is then
+        /// cleared.
         /// </summary>
         private void CleanupOnderwegnaarUI()
         {
@@ -178,7 +178,7 @@ namespace JalviRix.ObjectenLaag
                         CleanupAction(d);
                     }
                 }
-                else m_OnderwegNaarUI.Clear();
+                m_OnderwegNaarUI.Clear();
             }
         }
 
