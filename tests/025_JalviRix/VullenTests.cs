@@ -61,6 +61,21 @@ namespace DhTests.JalviRix
         }
 
         [TestMethod]
+        public void Wizards_ZonderNaam_ZoekenEnOpslaan()
+        {
+            // a wizard with an empty name is saved without a Naam element
+            string pad = Path.Combine(Path.GetTempPath(), "wizards_" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(pad, "<Wizards><Wizard><Naam>Deur</Naam></Wizard><Wizard><Entrypoint>Leeg</Entrypoint></Wizard><Wizard><Naam>Kozijn</Naam></Wizard></Wizards>");
+            WizardsXMLEditViewModel vm = WizardsXMLEditViewModel.Maak(pad);
+            vm.ZoekTekst = "kozijn";
+            Assert.AreEqual("Kozijn", vm.WizardObject_selected.Naam);
+            vm.CloseDialogOverride = b => { };
+            vm.CloseDialog();
+            Assert.IsTrue(vm.DialogOk);
+            StringAssert.Contains(File.ReadAllText(pad), "<Entrypoint>Leeg</Entrypoint>");
+        }
+
+        [TestMethod]
         public void Productpagina_NieuweSetMetPaginas_DubbelGeweigerd_OpgeslagenEnTeruggelezen()
         {
             string basis = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp_" + Guid.NewGuid().ToString("N"))).FullName;
@@ -84,5 +99,6 @@ namespace DhTests.JalviRix
                 LorsaLin.DhConfiguratie.HuidigProject = vorigProject;
             }
         }
+
     }
 }

@@ -230,7 +230,7 @@ namespace JalviRix.ObjectenLaag
                 }
                 for (int i = ibegin + 1; i < iantalRecords; i++)
                 {
-                    if (WizardObjectList[i].Naam.ToLower().Contains(zoekstring.ToLower()))
+                    if (WizardObjectList[i].Naam != null && WizardObjectList[i].Naam.ToLower().Contains(zoekstring.ToLower()))
                     {
                         WizardObject_selected = WizardObjectList[i];
                         RaisePropertyChanged("WizardObject_selected");
@@ -240,7 +240,7 @@ namespace JalviRix.ObjectenLaag
                 // indien niets gevonden vanaf de cursor positie begin vanaf het begin     
                 for (int i = 0; i < ibegin; i++)
                 {
-                    if (WizardObjectList[i].Naam.ToLower().Contains(zoekstring.ToLower()))
+                    if (WizardObjectList[i].Naam != null && WizardObjectList[i].Naam.ToLower().Contains(zoekstring.ToLower()))
                     {
                         WizardObject_selected = WizardObjectList[i];
                         RaisePropertyChanged("WizardObject_selected");
@@ -504,6 +504,7 @@ namespace JalviRix.ObjectenLaag
             
             foreach (WizardObjectViewModel VVWizardObject in WizardObjectList)
             {
+                if (VVWizardObject.Naam == null) continue;
                 if (hashTable.ContainsKey(VVWizardObject.Naam))
                 {
                     return VVWizardObject.Naam;
