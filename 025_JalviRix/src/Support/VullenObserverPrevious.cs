@@ -132,12 +132,12 @@ namespace JalviRix.Support
 					bouwobjecten.OnCompleted();
 				};
 
-			// Objects are produced on the object dispatcher, while the subscription below runs on
-			// a background worker.
-			Context.ObjectDispatcher.BeginInvoke(oia, DispatcherPriority.DataBind);
-
+			// Objects are produced on the object dispatcher once the subscription below, which
+			// runs on a background worker, is in place.
 			Action submitAction = () =>
 			{
+				ManualResetEvent voltooid = new ManualResetEvent(false);
+
 				//Subscribe to the observable stream
 				bouwobjecten.ObserveOn(Scheduler.Immediate).Subscribe(
 					p =>
@@ -163,11 +163,14 @@ namespace JalviRix.Support
 								}
 							}
 						}
-					});
+					},
+					() => voltooid.Set());
 
-				// The subscription sees every item before this, since Scheduler.Immediate delivers
-				// on the calling thread of OnNext; KlaarAction runs only after the remaining queue
-				// is handed off.
+				Context.ObjectDispatcher.BeginInvoke(oia, DispatcherPriority.DataBind);
+				voltooid.WaitOne();
+
+				// The subscription has seen every item before this, since the stream has completed;
+				// KlaarAction runs only after the remaining queue is handed off.
 				RunQueue(runQueue, iteratie);
 				if (KlaarAction != null)
 					Context.UiDispatcher.Invoke(KlaarAction);
