@@ -328,9 +328,10 @@ namespace JalviRix.ViewModel
 
                 if (GewenstObject)
                 {
-                    // The file name is the name with slashes replaced, then the id, for example
+                    // The file name is the name with slashes and other characters that are invalid
+                    // in file names replaced, then the id, for example
                     // "a/b" with id G gives "a_b_G.txt". The id keeps duplicate names apart.
-                    RapportageDiensten.MaakDeelobjectEBOLijst(directory + @"\" + deelobject.Naam.Replace('/', '_').Replace('\\', '_') + "_" + deelobject.ObjectId.ToString() + ".txt", deelobject, rekenen, () => { return true; });
+                    RapportageDiensten.MaakDeelobjectEBOLijst(directory + @"\" + string.Join("_", deelobject.Naam.Replace('/', '_').Replace('\\', '_').Split(System.IO.Path.GetInvalidFileNameChars())) + "_" + deelobject.ObjectId.ToString() + ".txt", deelobject, rekenen, () => { return true; });
                     Console.WriteLine("Verwerkt " + deelobject.Naam);
                     pi.LogInfo("VERWERKT", deelobject.Naam, "");
                     int unloaddeelObjectten;
@@ -621,9 +622,16 @@ namespace JalviRix.ViewModel
                 // Items arrive from the observer in the background after a search may already be
                 // active. Applying the current search before adding keeps late arrivals consistent
                 // with the rest of the tree. The same three-character threshold as FilterBakEvents
-                // applies, and selection is not changed.
+                // applies, text that parses as a Guid is an id search as in FilterBak, and a name
+                // search does not change selection.
                 if (_ZoekString.Length > 2)
-                    b.Filter(_ZoekString, false);
+                {
+                    Guid id = JalviRix.Support.Parse.ParseGuid(_ZoekString);
+                    if (id != Guid.Empty)
+                        b.FilterGuid(id);
+                    else
+                        b.Filter(_ZoekString, false);
+                }
                 DeelObjecten.Add(b);
             };
 
@@ -686,6 +694,8 @@ namespace JalviRix.ViewModel
                     // the view-model tree. If the parent's view model is not in the tree, f is
                     // null here.
                     var f = ZoekDeelObject(deelObject.Ouder);
+                    if (f == null)
+                        return;
                     var d = new DeelObjectTypeBakDeelObjectViewModel(this, f, deelObject);
                     VoegInLijst(f.Kinderen, d);
                 }
@@ -701,6 +711,8 @@ namespace JalviRix.ViewModel
             if (deelObject.Ouder != null)
             {
                 var omk = ZoekDeelObject(deelObject.Ouder);
+                if (omk == null)
+                    return null;
                 return omk.Kinderen.FirstOrDefault(v => v.GeefDeelObject() == deelObject);
             }
             else
