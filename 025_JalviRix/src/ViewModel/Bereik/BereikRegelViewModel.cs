@@ -193,7 +193,7 @@ namespace JalviRix.ViewModel.Bereik
                 return true;
             if (m_BereikRegel is DhBereikInterval)
             {
-                bool changed = false;
+                bool changed = Type != 2;
                 DhBereikInterval interval = m_BereikRegel as DhBereikInterval;
                 // Interval bounds are compared after parsing, so whitespace-only edits of a bound
                 // do not count as a change.
@@ -206,6 +206,8 @@ namespace JalviRix.ViewModel.Bereik
             }
             else
             {
+                if (Type != 1)
+                    return true;
                 // For colour lists a flag is used instead of a text comparison. Maak sets the flag
                 // while loading, so a loaded colour list with at least one colour already reports
                 // itself as changed.
