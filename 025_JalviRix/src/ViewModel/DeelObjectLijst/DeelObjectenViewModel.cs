@@ -170,7 +170,7 @@ namespace JalviRix.ViewModel.DeelObjectLijst
                     {
                         if (Configuratie.DirectWijzigen)
                         {
-                            BouwObjectDiensten.KoppelDeelObjecten(m_bo, item.GeefDeelObject(), DienstenBasis.KoppelEnum.KoppelAf);
+                            BouwObjectDiensten.KoppelDeelObjecten(m_bo, item.GeefDeelObject(), (Configuratie.ToonVerwijderde && item.Verwijderd) ? DienstenBasis.KoppelEnum.KoppelAan : DienstenBasis.KoppelEnum.KoppelAf);
                             isEenVerwijderd = true;
                         }
                         if (Configuratie.ToonVerwijderde)
@@ -322,7 +322,7 @@ namespace JalviRix.ViewModel.DeelObjectLijst
                     BouwObjectDiensten.KoppelDeelObjecten(m_bo, deelobject, DienstenBasis.KoppelEnum.KoppelAan);
                 }
 
-                BouwObjectDeelObjectTypeDeelObjectViewModel vm = new BouwObjectDeelObjectTypeDeelObjectViewModel(deelobject, m_bo, false, null);
+                BouwObjectDeelObjectTypeDeelObjectViewModel vm = new BouwObjectDeelObjectTypeDeelObjectViewModel(deelobject, m_bo, false, () => { VerversDeelObjectenDoorGroepsKenmerkWijziging(); });
                 DeelObjecten.Add(vm);
                 if (Configuratie.DirectWijzigen)
                 {
@@ -503,8 +503,7 @@ namespace JalviRix.ViewModel.DeelObjectLijst
                     ToonDialoogEvent.Stuur("MerkSerieWijzigen", "Merk/serie vervangen", vm, false, b =>
                     {
                         // After a confirmed dialog, the owning list is rebuilt through the
-                        // callback. When that callback is null, as for rows added through
-                        // VoegDeelObjectToe, the call throws.
+                        // callback.
                         if (b) { m_OnVerwijderDeelObjectSamenstelling(); }
                     });
                 });
