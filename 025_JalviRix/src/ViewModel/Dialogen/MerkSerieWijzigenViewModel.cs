@@ -136,12 +136,16 @@ namespace JalviRix.ViewModel.Dialogen
 		/// </summary>
 		private void BerekenOk()
 		{
-			if (string.IsNullOrEmpty(Merk) || string.IsNullOrEmpty(Serie))
+			// A series may stay empty (a brand alone, or "Abstract"); a brand is needed unless an
+			// object was picked in the list.
+			if (m_GekozenNieuweMerkSerie == null && string.IsNullOrEmpty(Merk))
 			{
 				KanOk = false;
 			}
-
-			KanOk = true;
+			else
+			{
+				KanOk = true;
+			}
 			RaisePropertyChanged("KanVerwijderen");
 
 			bool KanVerplaatsen = false;
