@@ -214,9 +214,8 @@ namespace JalviRix.ViewModel.Dialogen.Methode
             {
                 m_MethodeViewModel.CufRegels.RemoveAt(index);
                 // After this row is removed, its child rows have moved up to the same index. Rows
-                // are removed until the next estimate line, so a row of that type must follow the
-                // group.
-                while(m_MethodeViewModel.CufRegels[index].RegelType != CufRegelType.CufBegrotingsregel)
+                // are removed until the next row that is not a cost line, or the end of the list.
+                while(index < m_MethodeViewModel.CufRegels.Count && m_MethodeViewModel.CufRegels[index].RegelType == CufRegelType.CufMamo)
                 {
                     m_MethodeViewModel.CufRegels.RemoveAt(index);
                 }
@@ -225,8 +224,8 @@ namespace JalviRix.ViewModel.Dialogen.Methode
             {
                 m_MethodeViewModel.CufRegels.RemoveAt(index);
                 // Everything up to the next bundle is removed, including the bundle's estimate
-                // lines and cost lines. A later bundle row must exist for the loop to stop.
-                while (m_MethodeViewModel.CufRegels[index].RegelType != CufRegelType.CufBundeling)
+                // lines and cost lines. The loop stops at the next bundle or at the end of the list.
+                while (index < m_MethodeViewModel.CufRegels.Count && m_MethodeViewModel.CufRegels[index].RegelType != CufRegelType.CufBundeling)
                 {
                     m_MethodeViewModel.CufRegels.RemoveAt(index);
                 }
