@@ -117,7 +117,7 @@ namespace JalviRix.ViewModel.Dialogen
                 if (!relatie.IsDefaultRelatie())
                 {
                     // Zoek op kenmerken die gekopieerd moeten worden voor deze relatie
-                    var kopier = m_Kenmerken.Where(f => f.GekozenMogelijkheid.Actie == SplitsBouwObjectKenmerkMogelijkheidViewModel.SplitsActie.Kopieer && f.RelatieGekozen(relatie));
+                    var kopier = m_Kenmerken.Where(f => f.GekozenMogelijkheid != null && f.GekozenMogelijkheid.Actie == SplitsBouwObjectKenmerkMogelijkheidViewModel.SplitsActie.Kopieer && f.RelatieGekozen(relatie));
 
                     // Als er kenmerken zijn die gekopieerd moeten worden en het bouwobject precies bij 1 bouwobject hoort
                     // Dan moet de relatie naar 1 bouwobject default gezet worden
@@ -387,6 +387,9 @@ namespace JalviRix.ViewModel.Dialogen
 
                         LogEvent.StuurEvent(vm.Naam + " => Nieuwe opbouw naar nieuw bouwobject " + logKnijpKenmerkenLijst(nieuwBouwObjectKnijplijst));
                     }
+
+                    // Koppel aan het bouwobject
+                    OpbouwDiensten.OpbouwKoppelenLijst(vm.Item, nieuweKoppelingen);
                     
                     #endregion
                 }
