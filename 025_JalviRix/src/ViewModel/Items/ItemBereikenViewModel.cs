@@ -142,6 +142,7 @@ namespace JalviRix.ViewModel.Items
                 // Starts as set; only a missing range below clears it, so a collection always
                 // stays set.
                 vm.IsGezet = true;
+                vm.IsMeerdere = false;
 
                 // A collection means several items with possibly different ranges, so no text or
                 // origin is taken for this row.
