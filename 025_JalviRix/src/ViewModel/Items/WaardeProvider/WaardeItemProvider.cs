@@ -202,11 +202,11 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
 						{
 							waarde = w;
 							m_CacheStatus = i.DhItem.WaardeStatus;
+							eerste_waarde = false;
 						}
 						else
 						{
-							// Reference comparison, so equal boxed values count as a mismatch.
-							if (waarde != w)
+							if (!Equals(waarde, w))
 							{
 								m_CacheMelding = "Meerdere items hebben verschillende waarden\n" + waarde_melding;
 								m_CacheStatus = LorsaLin.eItemWaardeStatus.DhOnbepaald;
