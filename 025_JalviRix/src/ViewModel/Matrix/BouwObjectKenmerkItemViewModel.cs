@@ -179,8 +179,8 @@ namespace JalviRix.ViewModel.Matrix
 			Item courantitem = this.GeefBereikItem(eBereikKategorie.DhCourant);
 			Item prognoseitem = this.GeefBereikItem(eBereikKategorie.DhAbsoluut);
 			Item dynamischitem = this.GeefBereikItem(eBereikKategorie.DhDynamisch);
-			bool isKenmerkItem = waardeitem.Eigenaar is Kenmerk || waardeitem.Eigenaar is GroepsKenmerk;
-			bool isPersoonlijkKenmerkItem = waardeitem.Eigenaar is Kenmerk;
+			bool isKenmerkItem = waardeitem != null && (waardeitem.Eigenaar is Kenmerk || waardeitem.Eigenaar is GroepsKenmerk);
+			bool isPersoonlijkKenmerkItem = waardeitem != null && waardeitem.Eigenaar is Kenmerk;
 
 			if(this.KanBereikHebben || this.HeeftWijzigbaarBereik)
 			{
@@ -363,11 +363,10 @@ namespace JalviRix.ViewModel.Matrix
 			int i2 = 0;
 			foreach (BouwObjectKenmerkViewModel viewmodel in viewmodels)
 			{
-				// More characteristic rows than clipboard rows reach this point; the message is
-				// sent and pasting stops without touching the remaining rows.
+				// More characteristic rows than clipboard rows reach this point; pasting stops
+				// without touching the remaining rows.
 				if (i2 >= cellen.Count)
 				{
-					GebruikerBerichtEvent.Stuur("Rij nummer " + i2.ToString() + ": geen kenmerken meer aanwezig om waarden in op te slaan", null);
 					break;
 				}
 				var rij = cellen[i2];
@@ -409,6 +408,10 @@ namespace JalviRix.ViewModel.Matrix
 
 				}
 				i2++;
+			}
+			if (i2 < cellen.Count)
+			{
+				GebruikerBerichtEvent.Stuur("Rij nummer " + i2.ToString() + ": geen kenmerken meer aanwezig om waarden in op te slaan", null);
 			}
 		}
 
