@@ -256,7 +256,7 @@ namespace JalviRix.ViewModel.Matrix
                     int i = 0;
                     foreach (BouwObjectKenmerkViewModel vm in BouwObjectKenmerkWaarden)
                     {
-                        if (vm.DeelObject != null)
+                        if (vm.DeelObject != null && !vm.IsGroepsKenmerk)
                         {
                             if (vm.DeelObject.GeefDeelObjectStatus() != DeelObject.DeelObjectStatus.TeVerwijderen)
                             {
@@ -361,7 +361,7 @@ namespace JalviRix.ViewModel.Matrix
             // source part object, the parent stays null.
             if (ouder == null)
             {
-                if (kenmerkViewModel.DeelObject != null)
+                if (kenmerkViewModel != null && kenmerkViewModel.DeelObject != null)
                 {
                     ouder = kenmerkViewModel.DeelObject.Ouder;
                 }
@@ -916,7 +916,7 @@ namespace JalviRix.ViewModel.Matrix
         public bool ToonAlles
         {
             get { return m_ToonAlles; }
-            set { if (m_ToonAlles != value) { m_ToonAlles = value; RaisePropertyChanged("ToonAlles"); m_BouwObjectKenmerkKolommen = null; RaisePropertyChanged("BouwObjectKenmerkKolommen"); } }
+            set { if (m_ToonAlles != value) { m_ToonAlles = value; RaisePropertyChanged("ToonAlles"); m_HuidigeKolommen = MaakKolommenSelectie(); foreach (BouwObjectKenmerkViewModel vm in BouwObjectKenmerkWaarden.ToList()) { vm.UpdateZichtbaar(m_HuidigeKolommen); } m_BouwObjectKenmerkKolommen = null; RaisePropertyChanged("BouwObjectKenmerkKolommen"); } }
         }
 
         public override void Cleanup()
