@@ -130,14 +130,13 @@ namespace JalviRix.ViewModel.Methode
             vm.MaakReferentieBoom();
             vm.m_Methode = vm.BepaalMethode(provider,  templateEersteKenmerk);
 
-            // GeefSchaduwItem is used here without a null check, although ControleerGewijzigd
-            // allows it to be null. The source item, when there is one, decides whether an
-            // unparametrised link is allowed.
-            DhObject.DhItem potentieleEigenaarItem = provider.GeefSchaduwItem().DhItem;
-            if (potentieleEigenaarItem.BronItem != null)
+            // GeefSchaduwItem may be null, as ControleerGewijzigd also allows. The source item,
+            // when there is one, decides whether an unparametrised link is allowed.
+            DhObject.DhItem potentieleEigenaarItem = provider.GeefSchaduwItem()?.DhItem;
+            if (potentieleEigenaarItem != null && potentieleEigenaarItem.BronItem != null)
                 potentieleEigenaarItem = potentieleEigenaarItem.BronItem;
             // prop: OngeparametriseerdMag
-            vm.OngeparametriseerdMag = !potentieleEigenaarItem.HeeftEigenMethode;
+            vm.OngeparametriseerdMag = potentieleEigenaarItem == null || !potentieleEigenaarItem.HeeftEigenMethode;
 
             // An item of external-reference type with no method still shows the geometry file it
             // holds as its value.
@@ -160,7 +159,7 @@ namespace JalviRix.ViewModel.Methode
 
         private static void ZetExterneReferentie(MethodeViewModel vm)
         {
-            DhObject.DhExterneReferentie externeReferentie = vm.WaardeProvider.GeefSchaduwItem().DhItem.Waarde as DhObject.DhExterneReferentie;
+            DhObject.DhExterneReferentie externeReferentie = vm.WaardeProvider.GeefSchaduwItem()?.DhItem.Waarde as DhObject.DhExterneReferentie;
             if (externeReferentie != null)
             {
                 vm.ZetMethodeType(MethodeTypeEnum.Geometrie);
@@ -1198,16 +1197,16 @@ namespace JalviRix.ViewModel.Methode
             // bestandsnaam bepalen
             string nieuwpad = DhConfiguratie.GeefCUFPad(DhConfiguratie.NivoType.DigiHuis);
             DhCuDocument document = new DhCuDocument();
-            // Only null gets a fresh unique file. An empty GekoppeldBestand, which
-            // GeefExterneReferentieBestandsNaam returns when no document is linked, is used as the
-            // file name as it is.
-            if(GekoppeldBestand == null)
+            // A CUF method without a linked document gets a fresh unique file; otherwise its own
+            // linked file is overwritten.
+            string cufBestand = GeefExterneReferentieBestandsNaam(cufMethode.Referentie);
+            if(string.IsNullOrEmpty(cufBestand))
             {
                 document.MaakUniekBestand(nieuwpad, Guid.NewGuid().ToString(), ".cuf");
             }
             else
             {
-                document.BestandsNaam = GekoppeldBestand;
+                document.BestandsNaam = cufBestand;
             }
             document.Inhoud = cuf;
             
