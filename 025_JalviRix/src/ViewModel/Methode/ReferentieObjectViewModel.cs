@@ -255,13 +255,13 @@ namespace JalviRix.ViewModel.Methode
         }
 
         /// <summary>
-        /// Returns null only when the items were never loaded, which is the case for the root. An
-        /// empty item list would throw on index 0.
+        /// Returns null when the items were never loaded, which is the case for the root, or when
+        /// the item list is empty.
         /// </summary>
         public ReferentieItemViewModel GeefDefaultItem()
         {
             LaadItems();
-            return ReferentieItems == null ? null : ReferentieItems[0];
+            return ReferentieItems == null || ReferentieItems.Count == 0 ? null : ReferentieItems[0];
         }
 
         /// <summary>
