@@ -57,7 +57,7 @@ namespace JalviRix.ViewModel
                     IEnumerable<MenuItem> onderl = OuderMenu.MenuOpties;
                     // Parent items come first, then own items; with no own items the parent list
                     // is returned as is. If both are missing the result is null.
-                    return (oppervl == null) ? onderl : new List<MenuItem>(onderl).Concat(oppervl);
+                    return (oppervl == null) ? onderl : (onderl == null) ? oppervl : new List<MenuItem>(onderl).Concat(oppervl);
                 }
                 else 
                 {
