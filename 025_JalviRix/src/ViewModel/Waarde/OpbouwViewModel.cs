@@ -175,10 +175,12 @@ namespace JalviRix.ViewModel.Waarde
               {
                 // The existing build-ups are kept and one new default pinch filter is appended,
                 // built on the underlying object when this build-up is itself a pinch filter.
+                DhItemOpbouw opbouwItem = m_WaardeOpbouwViewModel.Provider.GeefItem().DhItem as DhItemOpbouw;
                 List<OpbouwDiensten.OpbouwKoppeling> bouwobjecten = m_WaardeOpbouwViewModel.OpbouwItems.Select(
                 obvm => new OpbouwDiensten.OpbouwKoppeling()
                 {
-                  BouwObject = obvm.BouwObject
+                  BouwObject = obvm.BouwObject,
+                  WasDefault = (opbouwItem != null) && opbouwItem.IsDefault(obvm.BouwObject.ObjectId)
                 }).ToList();
 
                 BouwObject teKnijpen = BouwObject;
