@@ -8,6 +8,9 @@ using DhTests.Gebouwmodel;
 using JalviRix;
 using JalviRix.BouwModel;
 using JalviRix.ObjectenLaag;
+using JalviRix.ViewModel.Items.WaardeProvider;
+using JalviRix.ViewModel.Waarde;
+using LorsaLin;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace DhTests.JalviRix
@@ -100,5 +103,14 @@ namespace DhTests.JalviRix
             }
         }
 
+        [TestMethod]
+        public void Bereikwaarde_TeGrootGetal_Ongeldig()
+        {
+            WaardeViewModel getal = WaardeGetalViewModel.Maak();
+            getal.ZetProvider(LosseProvider.Maak(eItemWaardeType.DhInt, null));
+            bool gelukt;
+            Assert.IsNull(getal.VanBereikString("99999999999", out gelukt));
+            Assert.IsFalse(gelukt);
+        }
     }
 }

@@ -32,6 +32,11 @@ namespace JalviRix.ViewModel.Waarde
         result = false;
         return null;
       }
+      catch (OverflowException)
+      {
+        result = false;
+        return null;
+      }
     }
 
     public override string NaarBereikString(object o)
