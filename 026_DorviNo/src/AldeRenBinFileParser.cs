@@ -84,10 +84,30 @@ namespace DorviNo
         }
         else
         {
-          ZoekPointers[i] = 0;
+          ZoekPointers[i] = Terugval(i, CurByte);
         }
       }
       return -1;
+    }
+    /// <summary>
+    /// Returns the length of the longest marker prefix that ends with the current byte after a mismatch.
+    /// </summary>
+    private byte Terugval(int i, byte CurByte)
+    {
+      int p = ZoekPointers[i];
+      for (int k = p; k > 0; k--)
+      {
+        bool Past = ZoekBytes[i][k - 1] == CurByte;
+        for (int j = 0; Past && j < k - 1; j++)
+        {
+          Past = ZoekBytes[i][p - k + 1 + j] == ZoekBytes[i][j];
+        }
+        if (Past)
+        {
+          return (byte)k;
+        }
+      }
+      return 0;
     }
     public string ZoekString(int IndexNr)
     {

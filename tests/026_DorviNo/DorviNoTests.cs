@@ -197,5 +197,12 @@ namespace DorviNoTests
             Assert.AreEqual("COMRELMMST_ADD1N1_NTWEES", Fout(() => DhDbRelaties.Add1OpNOp1Relatie(new Knoop(), 0, l, 0)).Tag);
             Assert.AreEqual("COMRELMMST_REM1N1I_IDXBIG", Fout(() => DhDbRelaties.Remove1OpNOp1RelatieOwner(e, 0, 1, 0)).Tag);
         }
+
+        [TestMethod]
+        public void BinFileParserVindtMerkNaValseStart()
+        {
+            var p = new AldeRenBinFileParser(false, "ABAC");
+            CollectionAssert.AreEqual(new[] { -1, -1, -1, -1, -1, 0 }, "ABABAC".Select(c => p.Add((byte)c)).ToArray());
+        }
     }
 }
