@@ -548,8 +548,25 @@ namespace DorviNo
       #endregion
       public void VerwijderUitList(AldeRenManagerRec ManagerRec)
       {
-        this.Next.Prev = this.Prev;
-        this.Prev.Next = this.Next;
+        if(this.Next != null)
+        {
+          this.Next.Prev = this.Prev;
+        }
+        if(this.Prev != null)
+        {
+          this.Prev.Next = this.Next;
+        }
+        if(ManagerRec != null && !ManagerRec.IsGesloten)
+        {
+          if(object.ReferenceEquals(ManagerRec.Next, this))
+          {
+            ManagerRec.Next = ManagerRec.Count == 1 ? null : this.Next;
+          }
+          if(object.ReferenceEquals(ManagerRec.Prev, this))
+          {
+            ManagerRec.Prev = ManagerRec.Count == 1 ? null : this.Prev;
+          }
+        }
         this.Prev = null;
         this.Next = null;
         if(ManagerRec!=null)
