@@ -55,8 +55,8 @@ this.ItemLabel = ItemLabel;
 FlushModus = DhDbLog.CurTraceLevel >= DhDbLogSeverity.FullTrace;
 if (FlushModus)
 	{
-	// The -1 count is a sentinel for "no previous measurement".
-	PrevMeting = new sAldeRenTijdMeting(null!, -1, TimeSpan.MinValue);
+	// A zero count at time zero stands for "no previous measurement".
+	PrevMeting = new sAldeRenTijdMeting(null!, 0, TimeSpan.Zero);
 	}
 else
 	{
