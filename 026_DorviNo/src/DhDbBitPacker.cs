@@ -512,6 +512,16 @@ namespace DorviNo
                 if (WritePntrRestoreActiefNivo > 0)
                 {
                     //Restore WritePntr naar het begin van de lopende samengestelde schrijfactie
+                    int WisEind = (WritePntr + 7) >> 3;
+                    int WisByteN = WritePntrRestore >> 3;
+                    if (WisByteN < WisEind)
+                    {
+                        BufferRow[WisByteN] &= (byte)((1 << (WritePntrRestore & 7)) - 1);
+                    }
+                    for (int i = WisByteN + 1; i < WisEind; i++)
+                    {
+                        BufferRow[i] = 0;
+                    }
                     WritePntr = WritePntrRestore;
                     ResetWritePntrRestore(true);
                 }
