@@ -643,6 +643,10 @@ public static class DhDbFiler
 		try {
 			FileInfo Fileinfo = new FileInfo(Pad);
 			Fileinfo.Refresh();			// LastWriteTime is anders cached en dan ook niet up-to-date
+			if (!Fileinfo.Exists) {
+				Timestamp = DateTime.MinValue;
+				return false;
+			}
 			Timestamp = Fileinfo.LastWriteTime;
 		} catch (Exception exc) {
 			// The exception is only constructed, not thrown; the return value false signals the
@@ -1745,7 +1749,7 @@ public static class DhDbFiler
 		try {
 			// Fewer than AantBytes may be read from a short file. Unread positions stay 0, so a
 			// file of fewer than 3 bytes is never seen as having a UTF-8 BOM.
-			OpenStream = new FileStream(Pad,FileMode.Open);
+			OpenStream = new FileStream(Pad,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 			OpenStream.Read(Buffer,0,AantBytes);
 		} catch (Exception exc) {
 			throw new DhDbException("COMFIL_LS1EBTSVFL_OPNFL",DhDbLogSeverity.Exception,"Kan file niet openen voor lezen 1e bytes: ["+Pad+"]",exc);
@@ -1772,9 +1776,11 @@ public static class DhDbFiler
 		if (BomBuffer[0] == 0xEF && BomBuffer[1] == 0xBB && BomBuffer[2] == 0xBF) {
 			Encoding = System.Text.Encoding.UTF8;
 		} else if (BomBuffer[0] == 0xFE && BomBuffer[1] == 0xFF) {
-			Encoding = System.Text.Encoding.Unicode;
+			Encoding = System.Text.Encoding.BigEndianUnicode;
+		} else if (BomBuffer[0] == 0xFF && BomBuffer[1] == 0xFE) {
+			Encoding = (BomBuffer[2] == 0x00 && BomBuffer[3] == 0x00) ? System.Text.Encoding.UTF32 : System.Text.Encoding.Unicode;
 		} else if (BomBuffer[0] == 0x00 && BomBuffer[1] == 0x00 && BomBuffer[2] == 0xFE && BomBuffer[3] == 0xFF) {
-			Encoding = System.Text.Encoding.UTF32;
+			Encoding = new System.Text.UTF32Encoding(true, true);
 		} else if (BomBuffer[0] == 0x2B && BomBuffer[1] == 0x2F && BomBuffer[2] == 0x76) {
 			Encoding = System.Text.Encoding.UTF7;    
 		} else {

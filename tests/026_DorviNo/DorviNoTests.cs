@@ -204,5 +204,16 @@ namespace DorviNoTests
             var p = new AldeRenBinFileParser(false, "ABAC");
             CollectionAssert.AreEqual(new[] { -1, -1, -1, -1, -1, 0 }, "ABABAC".Select(c => p.Add((byte)c)).ToArray());
         }
+
+        [TestMethod]
+        public void FilerTimestampEnBomVanBestand()
+        {
+            Assert.AreEqual("?", DhDbFiler.GetFileTimestamp(Path.Combine(Map, "bestaat-niet.txt")));
+            string pad = Path.Combine(Map, "bom.txt");
+            File.WriteAllBytes(pad, new byte[] { 0xFE, 0xFF, 0, 0x41 });
+            Assert.AreEqual(System.Text.Encoding.BigEndianUnicode, DhDbFiler.GetFileEncoding(pad));
+            File.WriteAllBytes(pad, new byte[] { 0xFF, 0xFE, 0x41, 0 });
+            Assert.AreEqual(System.Text.Encoding.Unicode, DhDbFiler.GetFileEncoding(pad));
+        }
     }
 }
