@@ -127,11 +127,20 @@ namespace DorviNo
           }
           catch (Exception exc)
           {
+            mLogFileOpen = false;
             throw new DhException("Kan directory voor logfile niet aanmaken: " + Pad + ",COMLOG_SETLOG_NMKDIR", exc);
           }
 
           // logfile openen met timestamp
-          OpenLogFilePermanent(false);
+          try
+          {
+            OpenLogFilePermanent(false);
+          }
+          catch
+          {
+            mLogFileOpen = false;
+            throw;
+          }
 
           // oude logfiles weggooien
           int AantWeg;
