@@ -703,8 +703,12 @@ namespace DorviNo
                     }
                     else
                     {
-                        IdxStart = 0;
-                        IdxLimiet = CountA;
+                        IdxStart = Count - CountA;
+                        IdxLimiet = Count;
+                        if (CountA != 0)
+                        {
+                            System.Array.Copy(ElementRow, CountA, ElementRow, 0, IdxStart);
+                        }
                         Count -= CountA;
                         CountA = 0;
                     }

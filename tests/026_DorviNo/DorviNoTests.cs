@@ -215,5 +215,15 @@ namespace DorviNoTests
             File.WriteAllBytes(pad, new byte[] { 0xFF, 0xFE, 0x41, 0 });
             Assert.AreEqual(System.Text.Encoding.Unicode, DhDbFiler.GetFileEncoding(pad));
         }
+
+        [TestMethod]
+        public void AbSetHoudtSetBBijLegenVanSetA()
+        {
+            var s = new DhDbRelaties.sDhDbR1NAbElementSet<string>();
+            s.Initialiseer1OpNAbRelatie(new[] { "a0", "a1", "b0" }, 2, 1);
+            Assert.IsTrue(s.Remove1OpNAbRelatieAlles(true, false));
+            Assert.AreEqual(1, s.Count);
+            CollectionAssert.AreEqual(new[] { "b0", null, null }, s.ElementRow);
+        }
     }
 }
