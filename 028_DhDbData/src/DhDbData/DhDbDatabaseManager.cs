@@ -1020,6 +1020,9 @@ namespace DhDbData
 			KluisDatabase.DisposeAlleReusableDbCommands();
 
 			if (KluisDatabase.DbConnection == null) {
+				if (UnlockPLock) {
+					ProcesUnlock();
+				}
 				return;
 			}
 
@@ -1251,7 +1254,7 @@ namespace DhDbData
 				}
 			} catch (Exception E) {
 				string KluisObjectNrTag = Database.KluisObjectNrTagDefault;
-				new DhDbException("DTDBMAN_GETSSDBAPLCK_EXCEP", DhDbLogSeverity.E, KluisObjectNrTag + " GetSsDbAppLock faalt", E);
+				throw new DhDbException("DTDBMAN_GETSSDBAPLCK_EXCEP", DhDbLogSeverity.E, KluisObjectNrTag + " GetSsDbAppLock faalt", E);
 			}
 		}
 		private void ReleaseSsDbAppLock(string LockName, DbCommand Command) {
