@@ -448,7 +448,7 @@ namespace DhDbData
                                   string.Format("CYLEBEX-INFO moet in beide aan- of afwezig zijn: bron={0} doel={1}", BronDbp.MemDbpManager.CylebexInfoAanwezig, DoelDbp.MemDbpManager.CylebexInfoAanwezig));
 
         // Probeer PartitieWriter te worden
-        if (!IsDryRun && !VERHINDER_MUTEREN_DOELDBP)
+        if (!DoeAlleenDryRun && !VERHINDER_MUTEREN_DOELDBP)
           if (!DhDbKluis2Manager.ProbeerDbPartitieWriterTeWorden_MWA(DoelDbp.Database.Id, DoelDbp.HPid, DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma))
             throw new DhDbException("DBMERGETL_MRGDBEFL_NOTPARTWRIT", DhDbLogSeverity.Stop, "Ik kan niet PartitieWriter worden in de Doel-DBP");
 
