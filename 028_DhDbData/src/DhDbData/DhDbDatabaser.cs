@@ -677,6 +677,8 @@ namespace DhDbData
     /// 
     public void Close(Boolean CheckLockFile, Boolean MagCompacten, Boolean CompactAlleenAlsWijzigingGemarkeerd)
     {
+      try
+      {
       // Database wordt close()'ed
       this.CloseDb(CheckLockFile, MagCompacten, CompactAlleenAlsWijzigingGemarkeerd);
 
@@ -758,8 +760,11 @@ namespace DhDbData
             }
         }
       }
-
-      ProcesUnlock(true);
+      }
+      finally
+      {
+        ProcesUnlock(true);
+      }
     }
 
     #endregion
