@@ -1053,10 +1053,15 @@ namespace DhDbData
                 var OrgForceVlag = DhDbGlobals.MUTATIEREEKS_GEFORCEERD_OPENEN;
                 DhDbGlobals.MUTATIEREEKS_GEFORCEERD_OPENEN = true;
 
-                OpenPartitieMutatieReeks(ZPid, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma,
-                                            Guid.Empty);
-
-                DhDbGlobals.MUTATIEREEKS_GEFORCEERD_OPENEN = OrgForceVlag;
+                try
+                {
+                    OpenPartitieMutatieReeks(ZPid, DhDbData.Kluis2.DhDbDBPartitieWriterInfo.eDhDbDBPartitieWriterGroep.VulProgramma,
+                                                Guid.Empty);
+                }
+                finally
+                {
+                    DhDbGlobals.MUTATIEREEKS_GEFORCEERD_OPENEN = OrgForceVlag;
+                }
             } // lock
         }
 
