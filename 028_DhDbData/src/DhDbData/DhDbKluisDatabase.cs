@@ -144,9 +144,8 @@ namespace DhDbData
         }
         /// <summary>
         /// Ends the transaction only when the context matches the one that started it, so nested
-        /// callers cannot end someone else's transaction. If Commit or Rollback throws, mTransactie
-        /// and the context stay set; the next BeginTransactie clears them through
-        /// RuimOudeTransactieOp.
+        /// callers cannot end someone else's transaction. If Commit or Rollback throws, the
+        /// transaction is disposed and the context cleared before the exception leaves.
         /// </summary>
         private void EindeTransactie(bool IsCommit, eDhDbTransactieContext TransactieContext, eDhDbTransactieConditie TransactieConditie, bool TbvOpruimen)
         {
@@ -191,7 +190,17 @@ namespace DhDbData
                             }
                             catch (Exception Ex)
                             {
-                                throw new DhDbException("DTKLUDB_ENDTRANS_ENDTRANS", DhDbLogSeverity.Fatal, objnrtag + " " + iscommit + " faalt voor context=" + mTransactieContext + " en conditie=" + TransactieConditie, Ex);
+                                eDhDbTransactieContext ctxt = mTransactieContext;
+                                if (CommandMetTransactie != null)
+                                {
+                                    CommandMetTransactie.Transaction = null;
+                                    CommandMetTransactie = null;
+                                }
+                                DbTransaction trans = mTransactie;
+                                mTransactie = null;
+                                mTransactieContext = eDhDbTransactieContext.Geen;
+                                trans.Dispose();
+                                throw new DhDbException("DTKLUDB_ENDTRANS_ENDTRANS", DhDbLogSeverity.Fatal, objnrtag + " " + iscommit + " faalt voor context=" + ctxt + " en conditie=" + TransactieConditie, Ex);
                             }
 
                             // The command is detached so a later run without a transaction does
