@@ -36,7 +36,8 @@ namespace DhDbData
                 } 
                 else 
                 {
-                    // InDefaultNivo is left untouched on this path, so it keeps its prior value.
+                    // The record is always present at the default level on this path as well.
+                    InDefaultNivo = true;
                     InAlternatiefNivo = DhDbInDbNivo.True;
                 }        
             } 
