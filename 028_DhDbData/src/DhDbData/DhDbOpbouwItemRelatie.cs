@@ -87,7 +87,7 @@ namespace DhDbData
     /// <summary>
     /// Interne rekenveld met vlaggen voor dit object
     /// </summary>
-    internal Byte OirVlaggen = 0xFF;
+    internal Byte OirVlaggen = 0;
 
 
     /// <summary>
@@ -114,9 +114,8 @@ namespace DhDbData
       this.BovenObjectId = BovenObjectId;
       this.OpbouwItemId = OpbouwItemId;
       this.PresentatieVolgnummer = PresentatieVolgnummer;
-      // This reset is needed because the field initialiser sets every bit. Without it, a false
-      // argument would still leave its flag set. Example: all four false gives 0, all true gives
-      // 0x0F.
+      // This reset makes the flag byte depend on the arguments only. Example: all four false
+      // gives 0, all true gives 0x0F.
       this.OirVlaggen = 0;
       if (VerplichtBijSamenstellen)
         this.OirVlaggen |= VLAGBIT_VERPLICHTBIJSAMENSTELLEN;
