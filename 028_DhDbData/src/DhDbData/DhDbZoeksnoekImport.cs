@@ -279,6 +279,7 @@ namespace DhDbData
                 // The walk below goes over all properties that belong to the zoeksnoekID item.
                 // Each property belongs to one object of that BOT or of one of its DOs.
                 DhDbItemRec ZoeksnoekIdItemRec = BotItemRecs[ZoeksnoekIdItemIndex];
+                if (ZoeksnoekIdItemRec == null) { continue; }
                 DhDbItemRec ProductOmschrItemRec = BotItemRecs[ProductOmschrItemIndex];
                 DhDbQueueItem EigQItem = ZoeksnoekIdItemRec.QOmvatObjecten.Next;
                 // Same circular-queue walk as above. It stops on reaching QHead again.
@@ -529,7 +530,7 @@ namespace DhDbData
                             {
                                 // The zoeksnoekID item itself is left out, so at most Length - 1
                                 // items are checked, which is 5.
-                                if (I != ZoeksnoekIdItemIndex)
+                                if (I != ZoeksnoekIdItemIndex && BotItemRecs[I] != null)
                                 {
                                     DhDbItemRec ItemRec = BotItemRecs[I];
                                     DhDbEigenschapKeyRec EigKeyRec = new DhDbEigenschapKeyRec(AoRec.Id, ItemRec.Id);
@@ -736,7 +737,7 @@ namespace DhDbData
                 List<DhDbFileReferentie> FileReferentieLijst = FileReferenties[Ixx];
                 // Items without references get no property, and the counters are not raised for
                 // them.
-                if (FileReferentieLijst.Count != 0)
+                if (FileReferentieLijst.Count != 0 && SpecItemRecs[Ixx] != null)
                 {
                     // The counters are raised whether or not the property is really stored, so
                     // they count built properties, not saved ones.
