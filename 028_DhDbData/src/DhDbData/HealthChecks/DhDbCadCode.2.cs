@@ -225,6 +225,7 @@ namespace DhDbData.HealthChecks
                                     if (FoundInICs != 1)
                                     {
                                         pCadCodeSpecLus.AantError += 1;
+                                        AantError = AantError + 1;
                                         DorviNo.DhDbLog.LogError("CADCODE_CHUNKCADMC_AANTIC", DorviNo.DhDbLogSeverity.Warning, pItemStr + " zit in " + FoundInICs.ToString() + " ItemContainers");
                                     }
                                 }
