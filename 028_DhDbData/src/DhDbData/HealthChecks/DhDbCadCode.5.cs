@@ -231,7 +231,7 @@ namespace DhDbData.HealthChecks
 						// The check requires the image-style value to be strictly longer than the
 						// folder prefix and to contain no TAB, so a value of exactly the prefix
 						// length passes here but exports an empty image-style field.
-						if (eigenschapAfbeeldstijl != null) if (eigenschapAfbeeldstijl.Waarde.Length >= AfbeeldstijlPadLen)
+						if (eigenschapAfbeeldstijl != null) if (eigenschapAfbeeldstijl.Waarde != null && eigenschapAfbeeldstijl.Waarde.Length >= AfbeeldstijlPadLen)
 						{ afbeeldStrCrt = eigenschapAfbeeldstijl.Waarde.Substring(AfbeeldstijlPadLen); afbeeldStrCrt = afbeeldStrCrt.Replace('\t', ' '); }
 
 						DhDbEigenschapKeyRec eigenschapKey = new DhDbEigenschapKeyRec(aoRec.Id, MatGrsSteenachtig.Id);
@@ -372,9 +372,9 @@ namespace DhDbData.HealthChecks
 		private static void VerwerkNietUitTeDelenCodesInBezettingen(CadCodeSpecificatie Spec)
 		{
 			// Each code that may not be handed out must already map to a word index. MaakBezet
-			// returns false for an index that is not newly occupied, and the assert at the end
-			// expects the occupied-word count to have grown by exactly the number of successful
-			// calls.
+			// returns the old taken state, so false means the index is newly occupied, and the
+			// assert at the end expects the occupied-word count to have grown by exactly the
+			// number of such calls.
 			DhDbLog.LogAssert(!Spec.MerkModus, "CADCODE_VNUDCIB_MRKMOD");
 			DhDbLog.LogAssert(Spec.NietUitTeDelenCodes != null, "CADCODE_VNUDCIB_DATAAFW");
 			int AantalBezR = Spec.WoordenAdmin.AantalBezetteWoordenNormaal;
@@ -390,8 +390,8 @@ namespace DhDbData.HealthChecks
 				if (!gelukt) {AantalBezO++;}
 			}
 			DhDbLog.LogTrace("CADCODE_VNUDCIB_STAT", DhDbLogSeverity.Trace, "Niet-uitdeelbare codes: "+Spec.DotGroepTag+"[<quatano>] #="+Spec.NietUitTeDelenCodes.Length.ToString()+" #woord="+AantalBezR.ToString()+"+"+AantalBezO.ToString()+"="+Spec.WoordenAdmin.AantalBezetteWoordenNormaal.ToString()+" #cluster="+Spec.ClusterAdmin.AantalBezetteWoordenNormaal.ToString());
-			// For example, with 10 words occupied before and 3 codes of which 1 fails, AantalBezO
-			// is 1 and the assert expects 11.
+			// For example, with 10 words occupied before and 3 codes of which 1 was already taken,
+			// AantalBezO is 2 and the assert expects 12.
 			DhDbLog.LogAssert(AantalBezR + AantalBezO == Spec.WoordenAdmin.AantalBezetteWoordenNormaal, "CADCODE_VNUDCIB_NDLTWRD");
 		}
 	}
