@@ -610,7 +610,7 @@ namespace DhDbData.HealthChecks
 
 			internal bool IsVrij(int Nr)
 			{
-				return !DoeVanAllesMetStatus(Nr,
+				return !DoeVanAllesMetStatus(Nr - WoordOffset,
 					DhDbStatusActie.Opvragen,
 					DhDbStatusActieReturnInfo.WasBezet);
 			}
@@ -671,7 +671,7 @@ namespace DhDbData.HealthChecks
 
 			internal bool GeefVrij(int Nr)
 			{
-				return DoeVanAllesMetStatus(Nr,
+				return DoeVanAllesMetStatus(Nr - WoordOffset,
 					DhDbStatusActie.ZetOpFalse,
 					DhDbStatusActieReturnInfo.WasBezet);
 			}
