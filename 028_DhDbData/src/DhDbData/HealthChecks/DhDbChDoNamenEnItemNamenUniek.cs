@@ -487,7 +487,7 @@ namespace DhDbData.HealthChecks
                                         // name.
                                         if (StrippedSynoTag == LoweredStrippedDoTag)
                                         {
-                                            if (SynoTag != LoweredStrippedDoTag)
+                                            if (SynoTag != StripSoftCharsEnMaakEvtLowercase(DoNaam, false))
                                                 ContVerwerkingSyno = false;
                                             if (SynoTag == DoNaam)
                                                 ContVerwerkingSyno = false;
