@@ -173,11 +173,11 @@ namespace DhDbData.HealthChecks
                                 for (DhDbQueueItem QE2 = BoRec.QOmvatEigenschappen.Next; QE2 != QE2.QHead; QE2 = QE2.Next)
                                 {
                                     DhDbItemRec EigItemRec2 = (DhDbItemRec)((DhDbEigenschapRec)QE2.Data).QHoortBijItem.QHead.Data;
-                                    // Add throws on a duplicate key, so this relies on each object
-                                    // carrying a property item at most once. Properties from the
+                                    // The indexer is used because the map is shared by all objects
+                                    // of this category. Properties from the
                                     // parts below use the indexer, because they may repeat items
                                     // already collected.
-                                    Eig_onder_tot_en_met_bdd_map.Add(EigItemRec2.Id, EigItemRec2);
+                                    Eig_onder_tot_en_met_bdd_map[EigItemRec2.Id] = EigItemRec2;
                                 }
                             }
                             if (BoRec.QOmvatOpbouwItemRelaties != null)
@@ -189,7 +189,7 @@ namespace DhDbData.HealthChecks
                                     // itself. On parts, the type is asserted instead of filtered.
                                     if (OpbItemRec.ItemType == DhDbItemType.Opbouw)
                                     {
-                                        Beforfaitering_map.Add(OpbItemRec.Id, OpbItemRec);
+                                        Beforfaitering_map[OpbItemRec.Id] = OpbItemRec;
                                     }
                                 }
                             }
