@@ -86,6 +86,8 @@ namespace DhDbData.HealthChecks
                     Encoding.Default);
             }
 
+            try
+            {
             foreach (KeyValuePair<iDhDbEigenschapKeyRec, DhDbEigenschapRec> EigPair in HC.MemDbpManager.EigenschapSet.DHash)
             {
                 // These lengths equal the search strings below; VindFlexDataTag uses them to skip
@@ -233,11 +235,15 @@ namespace DhDbData.HealthChecks
                 }
             }
 
-            // sw is null in check-only mode. It is not closed if an exception leaves the loop
-            // early.
+            }
+            finally
+            {
+            // sw is null in check-only mode. It is closed as well when an exception leaves the
+            // loop early.
             if (sw != null)
             {
                 sw.Close();
+            }
             }
 
             // Any database change forces a restart through ForceerCrash, because the in-memory
