@@ -283,5 +283,33 @@ namespace DhTests.DhDbData
             Assert.AreEqual(2, fouten.Length, string.Join("\n", fouten));
             StringAssert.Contains(fouten[0], "[kleur EIG BD] wijkt in zoekbaarheid af");
         }
+
+        static int Sql(string map, string sql, object pid = null)
+        {
+            using (var con = new SqlCeConnection("Data Source=" + Path.Combine(map, "Opslag.sdf")))
+            {
+                con.Open();
+                var cmd = con.CreateCommand();
+                cmd.CommandText = sql;
+                if (pid != null) cmd.Parameters.AddWithValue("@pid", pid);
+                return Convert.ToInt32(cmd.ExecuteScalar());
+            }
+        }
+
+        [TestMethod]
+        public void KloonNaarMultipartitieDatabase_KrijgtVolgNrAdminVanDePartitie()
+        {
+            Sluit(Nieuw("kloonbron"));
+            Sql(Pad("kloonbron"), "INSERT INTO VolgNrAdmin (VolgNrHwmAlgObject, VolgNrHwmItem, VolgNrLock) VALUES (0, 0, 1)");
+            Guid zp = Open("kloonbron", true);
+            string map = Path.Combine(Basis, "kloonmp");
+            Directory.CreateDirectory(map);
+            Guid hp;
+            DhDbGlobals.VERHINDER_SSCE_MPDB = false;
+            try { DhDbKluis2Manager.KloonPartitieNaarNieuweDatabase(zp, false, new DhDbKluis2Manager.DhDbSingleFileDatabaseSpec(map, DhDbKluis2Manager.DATABASE_SOORT_SPEC_SSCE_RW, true, false, "kloonmp"), "k", "k", true, out Guid _, out hp); }
+            finally { DhDbGlobals.VERHINDER_SSCE_MPDB = true; }
+            Assert.AreEqual(1, Sql(map, "SELECT COUNT(*) FROM VolgNrAdmin WHERE Pid = @pid", hp));
+            Assert.AreEqual(Sql(Pad("kloonbron"), "SELECT COUNT(*) FROM AlgObject"), Sql(map, "SELECT COUNT(*) FROM AlgObject"));
+        }
     }
 }

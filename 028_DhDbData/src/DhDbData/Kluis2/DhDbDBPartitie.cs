@@ -862,7 +862,7 @@ namespace DhDbData.Kluis2
                     command.CommandText = string.Format(
                         "INSERT INTO {0}({1},{2},{3},{4}) ",
                         adminTabel.Naam,
-                        vnrAdminKolHPid,
+                        vnrAdminKolHPid.Naam,
                         vnrAdminKolDefVnr.Naam, vnrAdminKolGecVnr.Naam, vnrAdminKolVolVnr.Naam) +
                         string.Format(
                         "VALUES('{{{0}}}', 0, 0, 1);",
@@ -1148,6 +1148,10 @@ namespace DhDbData.Kluis2
                         exceptieBijAfhandelingException = new DhDbException("DTKLDBP_KLPRTNNPRT_CLOSDBCON", DhDbLogSeverity.FatalError,
                             "Kan DatabaseConnectie niet closen in exceptie-afhandeling",
                             exceptieBijAfhandelingException);
+                        if (gelukt)
+                        {
+                            throw exceptieBijAfhandelingException;
+                        }
                     }
                 }
             }

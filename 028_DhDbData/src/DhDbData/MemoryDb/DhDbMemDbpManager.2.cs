@@ -299,10 +299,7 @@ namespace DhDbData.MemoryDb
                     String RecordInsertCommandText;
                     if (IsMultiPartitieDb)
                     {
-                        // The first placeholder receives the field object itself, not its Naam as
-                        // the other columns do, so the column text depends on that object's
-                        // ToString.
-                        String Kolommen = String.Format("({0},{1},{2},{3})", HpidVeld, EigVolgNrVeld.Naam, ItemVolgNrVeld.Naam, LVeld.Naam);
+                        String Kolommen = String.Format("({0},{1},{2},{3})", HpidVeld.Naam, EigVolgNrVeld.Naam, ItemVolgNrVeld.Naam, LVeld.Naam);
                         RecordInsertCommandText = "INSERT INTO " + VolgNrTabel.Naam + Kolommen + " ";
                         Command.CommandText = RecordInsertCommandText +
                             "VALUES(" + HPidStr + ", " + VljWaarden + ", 1);";
