@@ -1727,8 +1727,8 @@ namespace DhDbData.MemoryDb
 				Int32 XStride	= BepaalStride(out StepCount);
 
 				// This is the number of anchors needed for M+1 points at this stride, rounded up.
-				// If BepaalStride returned Int32.MaxValue, M+XStride overflows.
-				Int32 AantalAankers		= (Int32)(M+XStride)/XStride;
+				// The sum is divided as Int64, so Int32.MaxValue from BepaalStride gives one anchor.
+				Int32 AantalAankers		= (Int32)((M+XStride)/XStride);
 				Int32 YStride			= (Int32)(M+AantalAankers)/AantalAankers;
 
 				Int32[] Anker			= new Int32[AantalAankers];
