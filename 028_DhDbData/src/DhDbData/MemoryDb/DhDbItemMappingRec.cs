@@ -139,13 +139,16 @@ namespace DhDbData.MemoryDb
     } // internal DhDbItemMappingRec
 
     /// <summary>
-    /// Unlinks from both queues, so both must have been set; a record loaded from a bin file
-    /// without VulMapEigenschapRef has no Map queue entry yet.
+    /// Unlinks from the Hoofd queue and, when it is set, from the Map queue; a record loaded from a
+    /// bin file without VulMapEigenschapRef has no Map queue entry yet.
     /// </summary>
     internal void Verwijder()
     {
       QHoortBijHoofdEigenschap.VerwijderUitQ();
-      QHoortBijMapEigenschap.VerwijderUitQ();
+      if (QHoortBijMapEigenschap != null)
+      { // Alleen als er een MapEigenschap-queue is.
+        QHoortBijMapEigenschap.VerwijderUitQ();
+      } // if
     } // internal void Verwijder
 
     /// <summary>
