@@ -123,7 +123,7 @@ namespace DhDbData.MemoryDb
 			// both sets are initialised empty so they are never left unset.
 			if (!MemDbZoekModus && DhDbGlobals.LEES_ITEMMAPPING_OBJECTMAPPINGS)
 			{
-				DhDbItemMappingSet.Init((int)BinFileBoekhouding.NObjectMappings);
+				DhDbItemMappingSet.Init((int)BinFileBoekhouding.NItemMappings);
 			}
 			else
 			{
@@ -132,9 +132,9 @@ namespace DhDbData.MemoryDb
 
 			if (!MemDbZoekModus && DhDbGlobals.LEES_ITEMMAPPING_OBJECTMAPPINGS)
 			{
-				// Passes NItemMappings to the object-mapping set, and line 120 passes
-				// NObjectMappings to the item-mapping set.
-				DhDbObjectMappingSet.Init((int)BinFileBoekhouding.NItemMappings);
+				// Passes NObjectMappings to the object-mapping set, and the item-mapping set
+				// gets NItemMappings.
+				DhDbObjectMappingSet.Init((int)BinFileBoekhouding.NObjectMappings);
 			}
 			else
 			{
