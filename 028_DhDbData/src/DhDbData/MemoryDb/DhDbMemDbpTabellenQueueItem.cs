@@ -276,9 +276,8 @@ namespace DhDbData.MemoryDb
             }
 
             DhDbQueueItem QHeadNew = MaakQHead(EigenaarNew);
-            // The walk stops at the item whose QHead is itself, so this relies on every member's
-            // QHead pointing to the old head.
-            for (DhDbQueueItem QItem = QHeadOld.Next; QItem != QItem.QHead; QItem = QItem.Next)
+            // The walk stops when it reaches the old head again.
+            for (DhDbQueueItem QItem = QHeadOld.Next; QItem != QHeadOld; QItem = QItem.Next)
             {   Object Data = QItem.Data;
                 QHeadNew.VoegAanQToe(Data);
             }
