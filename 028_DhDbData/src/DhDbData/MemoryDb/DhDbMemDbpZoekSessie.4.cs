@@ -499,8 +499,11 @@ namespace DhDbData.MemoryDb
                     continue;
                 }
 
-                ItemRec.Markeer(1);
-                AantItemsMarked++;
+                if ((ItemRec.Mark & 1) == 0)
+                {
+                    ItemRec.Markeer(1);
+                    AantItemsMarked++;
+                }
             }
         }
 
