@@ -690,7 +690,7 @@ namespace DhDbData.MemoryDb
             // ------------------------
             // Vul per EBO het type en de afstandsstring.
             // ------------------------
-            if ( ToonRelatiesBijEbosKort )
+            if ( ToonRelatiesBijEbosKort && ToonVolgNummersInZoekDump )
             {
               DorviNo.DhDbKlasseEnum  ZkBoType = ZkEboRec.ZkBoRec.KlasseEnum ;
               ZkBoTypeRow[ZkEboVolgNr] = ZkBoType ;
@@ -783,7 +783,7 @@ namespace DhDbData.MemoryDb
         // * * * ***************
         // Schrijf de input-sets
         // * * * ***************
-          if ( metKnopen )
+          if ( metKnopen && ToonVolgNummersInZoekDump )
           {
             DhDbKlasseEnum PreviousDbKlasseType    = DhDbKlasseEnum.X ;
 
