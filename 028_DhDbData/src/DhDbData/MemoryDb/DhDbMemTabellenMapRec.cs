@@ -115,7 +115,9 @@ namespace DhDbData.MemoryDb
             QHoortBijEigenschap.VerwijderUitQ();
 
             // Verwijder ObjectMapping record uit MapAlgObjectRec QOmvatObjectMappings-queue:
-            QHoortBijAlgObject.VerwijderUitQ();
+            if (QHoortBijAlgObject != null)
+            {   QHoortBijAlgObject.VerwijderUitQ();
+            }
         }
 
         /// <summary>
@@ -247,7 +249,7 @@ namespace DhDbData.MemoryDb
                 if (ObjMapRec.MapAlgObjectId != Guid.Empty)
                 {   DhDbAlgObjectRec PAlgObj;
                     // A record whose Map id is Guid.Empty gets no Map queue link, and Verwijder on
-                    // it will then fail.
+                    // it then skips that queue.
                     MemDbpManager.AlgObjectSet.DHash.TryGetValue(ObjMapRec.MapAlgObjectId, out PAlgObj);
 
                     DhDbLog.LogAssert(PAlgObj != null, "MDBOMAPST_VULMAPAO_NOTEXST");
