@@ -253,8 +253,8 @@ namespace DhDbData.MemoryDb
     private void SorteerAlgObjectenPerIcode(Boolean LeesTabellenOnGesorteerdIn)
     //-----------------------------------------------------------------------
     {
-      // With unsorted reading the objects per ICode come in database order; they are sorted by id
-      // inside each group. The bin-file merges compare object ids in order.
+      // As in the other sets, the objects per ICode are sorted by id inside each group when the
+      // flag is false (sorted reading requested). The bin-file merges compare object ids in order.
       if (!LeesTabellenOnGesorteerdIn) {
         DhDbCompareAlgObjectsOpId Sorterer = new DhDbCompareAlgObjectsOpId();
         List<DhDbAlgObjectRec> TmpLijst = new List<DhDbAlgObjectRec>(this.AlgObjectenMetNlsfb.Length);
@@ -705,7 +705,7 @@ namespace DhDbData.MemoryDb
             MyBoRec.OnMarkeer(DorviNo.DhDbMarkering.Alternatieve_markering_1);
 
             DhDbDeelobjectItemRelatieRec Oir = MyBoRec.DeelobjectItemRelatieRow[KlasseDotBgDotVolgNr];
-            for (Int32 j = 0; j < Oir.QDeelobjectRelatieMemberSet.Count; j++) {
+            for (Int32 j = 0; Oir != null && j < Oir.QDeelobjectRelatieMemberSet.Count; j++) {
               DhDbAlgObjectRec MyDoRec = (DhDbAlgObjectRec)((DhDbDeelobjectRelatieRec)Oir.QDeelobjectRelatieMemberSet.MemberRow[j]).QHoortBijDeelobject.QHead.Data;
               // Lead character is still in front; KijkNaarVerkrappingBinnenDotInBo accounts for
               // it.
