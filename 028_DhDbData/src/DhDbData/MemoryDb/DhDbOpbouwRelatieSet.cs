@@ -147,17 +147,15 @@ namespace DhDbData.MemoryDb
 
 
     /// <summary>
-    /// Orders relations by their onderbouwobject's Id with Guid.CompareTo. Each relation must
-    /// already hang in its onderbouwobject queue, as VulOnderBouwobjectRef arranges.
+    /// Orders relations by their onderbouwobject's Id with Guid.CompareTo. It uses only the
+    /// record's own OnderBouwobjectId, so it works before VulOnderBouwobjectRef has run.
     /// </summary>
     private static Int32 CompareOrQItemsOpOnderBoId (DhDbQueueItem QI1, DhDbQueueItem QI2)
     {
       AldeRenOpbouwRelatieRec Or1 = (AldeRenOpbouwRelatieRec)QI1.Data;
       AldeRenOpbouwRelatieRec Or2 = (AldeRenOpbouwRelatieRec)QI2.Data;
 
-      DhDbAlgObjectRec OrOb1 = (DhDbAlgObjectRec)Or1.QHoortBijOnderBouwobject.QHead.Data;
-      DhDbAlgObjectRec OrOb2 = (DhDbAlgObjectRec)Or2.QHoortBijOnderBouwobject.QHead.Data;
-      return OrOb1.Id.CompareTo(OrOb2.Id);
+      return Or1.OnderBouwobjectId.CompareTo(Or2.OnderBouwobjectId);
     }
 
 
