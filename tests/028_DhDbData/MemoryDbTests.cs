@@ -273,5 +273,23 @@ namespace DhTests.DhDbData
             Assert.IsTrue(DhDbMemDbpZoekLib.EvalPFilterEigOpWaarde(Interval, null, false, "15", eItemWaardeType.DhInt));
             Assert.IsFalse(DhDbMemDbpZoekLib.EvalPFilterEigOpWaarde(Interval, 25, false, null, eItemWaardeType.DhInt));
         }
+
+        [TestMethod]
+        public void VerenigdBereik_OverlappendeIntervallenVanMeerdereEbosWordenSamengevoegd()
+        {
+            var Totaal = new DhDbVerenigdBereik(eItemWaardeType.DhInt, false);
+            var Ebo = new DhDbVerenigdBereik(eItemWaardeType.DhInt, false);
+            foreach (var Interval in new[] { new DhBereikInterval(0, 20), new DhBereikInterval(100, 200), new DhBereikInterval(150, 300) })
+            {
+                var Bereik = new DhBereik();
+                Bereik.Add(Interval);
+                Ebo.AddBereikVoorEbo(Bereik);
+                DhDbVerenigdBereik.VoegEboVerenigdBereikToeAanTotaalVerenigdBereik(Ebo, Totaal);
+            }
+            Totaal.MergeIntervallenInTotaalVerenigdBereik();
+            Totaal.VerzamelResultaat(out var Waarden, out DhBereik Intervallen, true);
+            CollectionAssert.AreEqual(new[] { "0-20", "100-300" },
+                Enumerable.Range(0, Intervallen.Count).Select(i => (DhBereikInterval)Intervallen[i]).Select(I => I.Minimum + "-" + I.Maximum).ToArray());
+        }
     }
 }

@@ -86,11 +86,12 @@ namespace DhDbData.MemoryDb {
         for (CurQI = PivotQI.Next; CurQI != IntervalSetQHead; ) {
           CurIntervalRec = (DhDbIntervalBereikElement)CurQI.Data;
 
-          // Cur lies fully above the pivot. The loop moves on without changing the pivot, which
-          // stays the first interval.
+          // Cur lies fully above the pivot. Cur becomes the new pivot and the loop moves on.
           if (DhDbIntervalBereikElement.MinBIsGroterDanMaxA(WaardeType, 
                                                             PivotIntervalRec.Interval,
                                                             CurIntervalRec.Interval)) {
+            PivotQI          = CurQI;
+            PivotIntervalRec = CurIntervalRec;
             CurQI = CurQI.Next;
           } else {
             // Hier: maximum van pivot vergeleken met maximum van CurIntervalRec
