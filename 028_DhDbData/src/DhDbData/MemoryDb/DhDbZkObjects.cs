@@ -557,10 +557,9 @@ namespace DhDbData.MemoryDb
         public static int GeefBotIndexInBotMap(Guid BotId, List<DhDbZkBotZoekMap> BotMap)
         {
             DhDbLog.LogAssert(BotMap != null, "ZKFILTBZM_GBIIBM_NOBOTMAP");
-            // The loop stops at Count - 1, so the last entry of BotMap is never compared and a
-            // BotId found only there ends in the exception below; a map with zero or one entries
-            // always throws.
-            for (int IndexBot = 0; IndexBot < BotMap.Count - 1; IndexBot++)
+            // Every entry of BotMap is compared; a BotId not found ends in the exception below,
+            // so an empty map always throws.
+            for (int IndexBot = 0; IndexBot < BotMap.Count; IndexBot++)
             {
                 if (BotMap[IndexBot].BotId == BotId)
                 {
