@@ -651,19 +651,19 @@ namespace DhDbData.Opdrachten.AlgObject
 
                     if (cylebexInfoMeenemen && curMemDbRec.CYLEBEX_datum != DhDbAlgObject.CYLEBEX_DATUM_QUATANO) {
                         rec.SetDateTime(14 + referentieColumnOffset, curMemDbRec.CYLEBEX_datum);
-                    } else {
+                    } else if (cylebexInfoMeenemen) {
                         rec.SetValue(14 + referentieColumnOffset, DBNull.Value);
                     }
 
                     if (cylebexInfoMeenemen && curMemDbRec.CYLEBEX_gebruiker != null) {
                         rec.SetString(15 + referentieColumnOffset, curMemDbRec.CYLEBEX_gebruiker);
-                    } else {
+                    } else if (cylebexInfoMeenemen) {
                         rec.SetValue(15 + referentieColumnOffset, DBNull.Value);
                     }
 
                     if (cylebexInfoMeenemen && curMemDbRec.CYLEBEX_opmerking != null) {
                         rec.SetString(16 + referentieColumnOffset, curMemDbRec.CYLEBEX_opmerking);
-                    } else {
+                    } else if (cylebexInfoMeenemen) {
                         rec.SetValue(16 + referentieColumnOffset, DBNull.Value);
                     }
 
@@ -781,10 +781,10 @@ namespace DhDbData.Opdrachten.AlgObject
                             // While inside block 1, each row is expected to be the record inserted
                             // shift places ahead of the current row position.
                             nxtRecNr = i + selUpdBlok1Shift;
-                            curRec = dbRecs[nxtRecNr];
-                            curRecId = isMultiPartitieDb ? curRec.Tid : curRec.Id;
+                            curRec = nxtRecNr < dbRecs.Length ? dbRecs[nxtRecNr] : null;
+                            curRecId = curRec is null ? Guid.Empty : (isMultiPartitieDb ? curRec.Tid : curRec.Id);
 
-                            if (curSelId == curRecId) {
+                            if (curRec != null && curSelId == curRecId) {
                                 selUpdBlok1Len++;
                                 selUpdAantalInBlokken++;
                             } else {
