@@ -411,10 +411,14 @@ namespace DhDbData.Opdrachten
               }
               VolgNrHwmItem_Str = (string) Res_VolgNrHwmItem_Obj;   // Guaranteed not null...
               // Parsed as uint here, but the VolgNrAdmin column created below is smallint. A value
-              // above the smallint range therefore makes the later INSERT fail.
+              // above the smallint range is therefore rejected here, before anything is changed.
               if ( !uint.TryParse(VolgNrHwmItem_Str, out VolgNrHwmItem_UInt) )
               {
                 throw new DhDbException("OPDRCONV_BEWERKDB_VNRHITNINT", DhDbLogSeverity.Error, "VolgNrHwmItem in DB is geen int: [" + VolgNrHwmItem_Str + "]", null);
+              }
+              if ( VolgNrHwmItem_UInt > short.MaxValue )
+              {
+                throw new DhDbException("OPDRCONV_BEWERKDB_VNRHITRANGE", DhDbLogSeverity.Error, "VolgNrHwmItem in DB past niet in smallint: [" + VolgNrHwmItem_Str + "]", null);
               }
             }
 
