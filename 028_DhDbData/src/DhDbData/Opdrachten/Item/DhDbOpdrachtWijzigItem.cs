@@ -204,7 +204,7 @@ namespace DhDbData.Opdrachten.Item
        */
       MemDbpManager.ItemSet.WijzigDoorUser (rec, Record);
       /* Het actuele record is gewijzigd */
-      UpdateCurDbNivo (DhDbFunctie.VoegToe);
+      UpdateCurDbNivo (DhDbFunctie.Wijzig);
     }
 
 
