@@ -413,7 +413,7 @@ namespace DhDbData.Opdrachten.ObjectMapping
       DhDbLog.LogAssert(false, "OPDRLEESLIJSTOBJECTMAPPING_VA2IO_CLANTUSEF");
 
       // Bepaalde velden selecteren voor opname in het record
-      DhDbObjectMapping Rec = null;
+      DhDbObjectMapping Rec = new DhDbObjectMapping();
       Rec.HoofdAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelObjectMapping.HoofdAlgObjectId]);
       Rec.HoofdEigenschapItemId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelObjectMapping.HoofdEigenschapItemId]);
       Rec.MapAlgObjectId = DhDbDataManager.GeefGuidVeldWaarde(velden[(int)DhDbTabelObjectMapping.MapAlgObjectId]);
