@@ -106,6 +106,10 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
           DhDbSqlBouwer.ParameterToevoegen(dbc,v2,tidBovenObj);
           DhDbSqlBouwer.ParameterToevoegen(dbc,v3,tidOpbItem);
           DhDbSqlBouwer.ParameterToevoegen(dbc,v4,tidOnderBouwObj);
+          int kidx=2;
+          DhDbSqlBouwer.ParameterZettenGuid(dbc,ref kidx,tidBovenObj,false,"WIJZ-OR-BovenId");
+          DhDbSqlBouwer.ParameterZettenGuid(dbc,ref kidx,tidOpbItem,false,"WIJZ-OR-ItemId");
+          DhDbSqlBouwer.ParameterZettenGuid(dbc,ref kidx,tidOnderBouwObj,false,"WIJZ-OR-OnderId");
         }
         else
         {
