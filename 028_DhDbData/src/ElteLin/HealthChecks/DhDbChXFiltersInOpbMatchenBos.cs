@@ -169,6 +169,7 @@ namespace DhDbData.HealthChecks
 								{
 									AantError++;
 									meerDanOpbLijst.Add(algObjR);
+									logRegelVatMetGegevens = true;
 								}
 							}
 							if (dezeIsOnwerpzaam)
@@ -399,7 +400,7 @@ namespace DhDbData.HealthChecks
 									{ // foreach kolom
 										DhDbDeelobjectItemRelatieRec kfboDovItInfo = kfboR.DeelobjectItemRelatieRow[ppp];
 										DhDbDeelobjectItemRelatieRec fboDovItInfo = fboR.DeelobjectItemRelatieRow[ppp];
-										if (kfboDovItInfo == null)
+										if (kfboDovItInfo == null && fboDovItInfo != null)
 										{
 											for (int pp = 0; pp < fboDovItInfo.QDeelobjectRelatieMemberSet.Count; pp++)
 											{ // foreach deelobject van het knijpobject
