@@ -2164,11 +2164,11 @@ internal class DhDbAlgObjectRec
 					AantDot += 1000000000;
 				}
 				KladBlok.AantDoPerDoirRow[DapkIndex] = AantDot;
-				uint BubbelInVslPivot = BspVulIngVslPivot_IndexIsPermutatieIndex;
+				uint BubbelInVslPivot = EerstVolgendePivotPlek;
 				// Insertion from the back: relations with one member fill the permutation from the
 				// front, and relations with several members fill it from the back in ascending
 				// count, so both ends meet exactly when all relations are placed.
-				while(BubbelInVslPivot<EerstVolgendePivotPlek && AantDot > KladBlok.AantDoPerDoirRow[KladBlok.PermutatieRow[BubbelInVslPivot+1]])
+				while(BubbelInVslPivot<BspVulIngVslPivot_IndexIsPermutatieIndex && AantDot > KladBlok.AantDoPerDoirRow[KladBlok.PermutatieRow[BubbelInVslPivot+1]])
 				{
 					KladBlok.PermutatieRow[BubbelInVslPivot] = KladBlok.PermutatieRow[BubbelInVslPivot+1];
 					BubbelInVslPivot++;
@@ -2276,8 +2276,8 @@ internal class DhDbAlgObjectRec
 			}
 			else
 			{
-				uint BubbelInVslPivot = BspVulIngVslPivot_IndexIsPermutatieIndex;
-				while(BubbelInVslPivot<EerstVolgendePivotPlek && AantDot > KladBlok.AantDoPerDoirRow[KladBlok.PermutatieRow[BubbelInVslPivot+1]])
+				uint BubbelInVslPivot = EerstVolgendePivotPlek;
+				while(BubbelInVslPivot<BspVulIngVslPivot_IndexIsPermutatieIndex && AantDot > KladBlok.AantDoPerDoirRow[KladBlok.PermutatieRow[BubbelInVslPivot+1]])
 				{
 					KladBlok.PermutatieRow[BubbelInVslPivot] = KladBlok.PermutatieRow[BubbelInVslPivot+1];
 					BubbelInVslPivot++;
