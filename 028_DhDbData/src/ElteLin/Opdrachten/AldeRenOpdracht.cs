@@ -14,7 +14,7 @@ namespace DhDbData.Opdrachten
     {
         protected Guid mOpdrachtId = Guid.NewGuid();
         protected byte mCurDbpNivo = 253;  //(huidige) te bewerken partitie-nivo
-        protected byte mActieDbpNivo = 253;   //nivo waarop de opdracht (eerste fase) werkt
+        protected byte mActieDbpNivo = 255;   //nivo waarop de opdracht (eerste fase) werkt
         protected byte mAantDbpNivo = 255;   //aantal te bewerken partitie-nivo's;
                                              //  maximaal mogelijke aantal
 
