@@ -149,9 +149,9 @@ namespace EldaRio {
 			object GevondenObj = null;
 			object GevondenHuidigObj = null;
 			int index = 0;
-			// The loop stops once a second non-form subject is found, since after that only a form
-			// can be the answer.
-			for(int i = 0; i < Onderwerpen.Count && index < 2; i++) {
+			// The loop visits every subject, since a form registered after a second non-form
+			// subject can still be the answer.
+			for(int i = 0; i < Onderwerpen.Count; i++) {
 				if(Onderwerpen[i].ToolbarVisible || Onderwerpen[i].MenuVisible) {
 					if(Onderwerpen[i].Onderwerp is DhWinForm) {
 						GevondenHuidigObj = Onderwerpen[i].Onderwerp;

@@ -157,5 +157,18 @@ namespace DhTests.EldaRio
                 Hoofd.Close();
             }
         }
+
+        [TestMethod]
+        public void HuidigOnderwerpIsHetFormulierNaTweeAndereOnderwerpen()
+        {
+            using (DhWinForm Formulier = new DhWinForm())
+            {
+                DhCommando Cmd = new DhCommando();
+                Cmd.Add(new object());
+                Cmd.Add(new object());
+                Cmd.Add(Formulier);
+                Assert.AreSame(Formulier, Cmd.BepaalHuidigOnderwerp(null));
+            }
+        }
     }
 }
