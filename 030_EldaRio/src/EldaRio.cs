@@ -207,6 +207,9 @@ namespace EldaRio
             // the old layout do not outlive their panels.
             mDockingManager.Contents.Clear();
             InitDockingManager();
+            mDockingManager.OuterControl = mStatusBar;
+            // The layout keeps the window bounds it tracked so far and moves to the new manager.
+            mLayout.KoppelDockingManager(mDockingManager);
         }
 
         /// <summary>

@@ -37,6 +37,16 @@ namespace EldaRio
 			mDialoog.HoofdDialoog.LocationChanged += new System.EventHandler(HoofdDialoog_LocationChanged);
 			mDialoog.HoofdDialoog.SizeChanged += new System.EventHandler(HoofdDialoog_SizeChanged);
 		}
+
+		/// <summary>
+		/// Hangs the layout on a rebuilt docking manager; the window bounds tracked so far are kept.
+		/// </summary>
+		internal void KoppelDockingManager(DockingManager DockManager)
+		{
+			mDockingManager = DockManager;
+			mDockingManager.SaveCustomConfig += new DockingManager.SaveCustomConfigHandler(OnSaveConfig);
+			mDockingManager.LoadCustomConfig += new DockingManager.LoadCustomConfigHandler(OnLoadConfig);
+		}
 	
 		public void Opslaan(string Filename)
 		{

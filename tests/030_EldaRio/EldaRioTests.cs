@@ -170,5 +170,31 @@ namespace DhTests.EldaRio
                 Assert.AreSame(Formulier, Cmd.BepaalHuidigOnderwerp(null));
             }
         }
+
+        [TestMethod]
+        public void OpstellingNaRemoveControlsOpslaanEnLaden()
+        {
+            using (DhWinForm Hoofd = new DhWinForm())
+            {
+                Hoofd.Dialoog.Attach(Hoofd, new DhHoofdMenu(Hoofd));
+                Hoofd.MaakStandaardMenu();
+                Hoofd.Show();
+                Hoofd.SetDesktopBounds(40, 30, 700, 500);
+                Hoofd.Dialoog.RemoveControls();
+                EldaRioOnderwerp Onderwerp = new EldaRioOnderwerp();
+                DhRegistratie.RegistreerOnderwerp(Onderwerp, typeof(DhWinForm).Assembly);
+                Hoofd.Dialoog.AddControl("DhDocViewerUI.WebViewer", "WebViewer", "Web viewer", Onderwerp, null);
+                Hoofd.Dialoog.ShowAllControls();
+                string Bestand = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dho");
+                Hoofd.Dialoog.Layout.Opslaan(Bestand);
+                StringAssert.Contains(File.ReadAllText(Bestand), "Breedte=\"700\"");
+                Hoofd.Dialoog.HideControl("WebViewer");
+                Assert.IsFalse(Hoofd.Dialoog.ControlVisible("WebViewer"));
+
+                Hoofd.Dialoog.Layout.Inlezen(Bestand);
+                Assert.IsTrue(Hoofd.Dialoog.ControlVisible("WebViewer"));
+                Hoofd.Close();
+            }
+        }
     }
 }
