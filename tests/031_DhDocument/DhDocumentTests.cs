@@ -302,5 +302,53 @@ namespace Dh.Tests.DhDocument031
             wachter.Enabled = false;
             Assert.ThrowsException<DhException>(() => new DhBestandsWachter("", null));
         }
+
+        [TestMethod]
+        public void DatabaseLock_GeeftDeWebLockVrijAlsHetLockbestandNietOpengaat()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            probe.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            Guid? houder = null;
+            Task.Run(() =>
+            {
+                while (server.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = server.GetContext(); } catch { return; }
+                    var vraag = JsonConvert.DeserializeObject<LockRequestDTO>(new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                    object antwoord;
+                    if (ctx.Request.Url.AbsolutePath.EndsWith("/unlock"))
+                    {
+                        bool ok = houder == vraag.Guid;
+                        if (ok) houder = null;
+                        antwoord = new UnlockResponseDTO { Success = ok };
+                    }
+                    else
+                    {
+                        houder = houder ?? vraag.Guid;
+                        antwoord = new LockResponseDTO { LockGranted = houder == vraag.Guid, User = "ander", Host = "pc" };
+                    }
+                    byte[] data = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(antwoord));
+                    ctx.Response.OutputStream.Write(data, 0, data.Length);
+                    ctx.Response.Close();
+                }
+            });
+            try
+            {
+                string map = Map();
+                File.WriteAllText(Path.Combine(map, "network-lock.txt"), url);
+                // A folder in place of the lock file: the web lock is granted, the file lock fails.
+                string lockBestand = Path.Combine(map, DatabaseLock.MagazijnLockFile);
+                Directory.CreateDirectory(lockBestand);
+                Assert.IsFalse(new DatabaseLock { BestandsNaam = lockBestand, LockVerkregenActie = () => { } }.VoerUit());
+                Assert.IsNull(houder, "de web lock is weer vrijgegeven");
+            }
+            finally { server.Stop(); }
+        }
     }
 }

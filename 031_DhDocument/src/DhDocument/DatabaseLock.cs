@@ -58,8 +58,7 @@ namespace DhDocument
         FileStream m_LockWriterFileStream;
         /// <summary>
         /// Set by GeefLockNuVrij so the finally block in ProbeerLockTeKrijgen does not release a
-        /// second time. It is never reset, so after an early release this instance never releases
-        /// again in that finally block.
+        /// second time. It is reset at the start of every attempt.
         /// </summary>
         bool m_LockVoortijdigVrijgegeven;
 
@@ -280,6 +279,7 @@ namespace DhDocument
         {
             foutOpgetredenInActie = null;
             bool lockOpgezet = false;
+            m_LockVoortijdigVrijgegeven = false;
             try
             {
                 // When the lock is not obtained, lockOpgezet stays false and the finally block
@@ -390,7 +390,7 @@ namespace DhDocument
 
         /// <summary>
         /// Takes the web lock first if the folder is configured for it, then the file lock. When
-        /// the file lock then fails, the web lock requested here is not released.
+        /// opening the lock file then fails, the web lock requested here is released again.
         /// </summary>
         private bool PakDeLock()
         {
@@ -431,6 +431,8 @@ namespace DhDocument
             catch (Exception fo)
             {
                 LogMelding("PROBEERLOCKTEKRIJGENEXC", "Exceptie in uit te voeren code (verwacht): " + fo.Message);
+                if (m_WebLockRequired)
+                    GeefLockVrij();
                 return false;
             }
 
