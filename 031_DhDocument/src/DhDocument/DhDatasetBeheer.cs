@@ -445,11 +445,11 @@ namespace DhDocument {
     /// Aan elk input voldaan?
     /// </returns>
     private static bool IsDatasetReadOnly(string DataMap, List<Rapport> Rapportage) {
-      // Read-only means every storage type is only a cluster. A polluted cluster is not rejected
-      // by this callback, although the map-type checks in the core still reject clusters for map
+      // Read-only means every storage type is only a cluster. A polluted cluster is rejected by
+      // this callback as well, and the map-type checks in the core still reject clusters for map
       // types.
       return IsDatasetVoltalligKern(DataMap, Rapportage, delegate(PadType PadType, bool BestaatAlsMap, bool BestaatAlsStorage, bool IsVervuild) {
-        if (!BestaatAlsStorage || BestaatAlsMap) {
+        if (!BestaatAlsStorage || BestaatAlsMap || IsVervuild) {
           // This entry carries no path, so ToString and the {2} placeholder show it without one.
           Rapportage?.Add(new Rapport(PadType, "In de dataset is voor een padtype niet (alleen) een storage-cluster aanwezig."));
           return false;
@@ -642,9 +642,9 @@ namespace DhDocument {
       // van de <i>toepassing</i> van de string met behulp van <c>String.Format</c> kan
       // worden uitgegaan.
       if (Format != null) {
-        // Only {0}, {1}, {2} and the bare {} match here. Any other placeholder such as {3} is not
-        // matched, so it is not rejected by this check and string.Format may still throw on it.
-        MatchCollection matches = Regex.Matches(Format, @"\{([0-2])?\}");
+        // Numbered placeholders and the bare {} match here. An index above 2, such as {3}, is
+        // rejected below.
+        MatchCollection matches = Regex.Matches(Format, @"\{(\d+)?\}");
         if (matches.Count > 0) {
           var indices = new List<int>();
           for (int i = 0; i < matches.Count; i++) {
@@ -652,7 +652,7 @@ namespace DhDocument {
             int l;
             // A bare {} leaves group 1 empty, so TryParse fails and the whole format is dropped in
             // favour of the default ToString output.
-            if (match.Groups.Count != 2 || !int.TryParse(match.Groups[1].Value, out l)) {
+            if (match.Groups.Count != 2 || !int.TryParse(match.Groups[1].Value, out l) || l > 2) {
               Format = null;
               break;
             }
