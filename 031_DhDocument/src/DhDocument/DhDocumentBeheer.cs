@@ -42,6 +42,7 @@ namespace DhDocument {
       if (Inhoud == null) { throw new DhException("Inhoud van document wordt null, dat mag nooit!"); }
 
       string cleanedBestandsNaam = DhBestandsSysteem.GeefVolledigPad(BestandsNaam);
+      if (cleanedBestandsNaam == "") { throw new DhException("Inhoud toekennen aan een lege bestandsnaam mag niet voorkomen"); }
       // The update callback ignores the old value, so the last writer wins.
       mDocumentTabel.AddOrUpdate(cleanedBestandsNaam, Inhoud, (sleutel, waarde) => Inhoud);
     }
