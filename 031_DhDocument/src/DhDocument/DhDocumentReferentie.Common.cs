@@ -149,6 +149,9 @@ namespace DhDocument {
       if (ObjectId != ObjectNieuw.ObjectId) throw new DhException("ObjectId verandert bij DhBasisDocumentReferentie.ContextReplace");
       if (ObjectNieuw.mDocument == null) {
         mDocument = null;
+      } else if (mDocument == null) {
+        // ContextCopy keeps the ObjectId, so a later ContextReplace with the same document works.
+        mDocument = ObjectNieuw.mDocument.ContextCopy() as DhBasisDocument;
       } else {
         mDocument.ContextReplace(ObjectNieuw.mDocument);
       }
