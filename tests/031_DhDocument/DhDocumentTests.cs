@@ -350,5 +350,19 @@ namespace Dh.Tests.DhDocument031
             }
             finally { server.Stop(); }
         }
+
+        [TestMethod]
+        public void RfaDocument_KopieSchrijftDezelfdeBytes()
+        {
+            string map = Map();
+            byte[] familie = { 4, 5, 6, 7 };
+            File.WriteAllBytes(Path.Combine(map, "raam.rfa"), familie);
+            var rfa = new DhRfaDocument { BestandsNaam = Path.Combine(map, "raam.rfa") };
+            Assert.IsTrue(rfa.Lezen().Resultaat);
+            var kopie = (DhRfaDocument)rfa.Copy();
+            kopie.ForceerBestandsNaam(Path.Combine(map, "kopie.rfa"));
+            kopie.Opslaan();
+            CollectionAssert.AreEqual(familie, File.ReadAllBytes(Path.Combine(map, "kopie.rfa")));
+        }
     }
 }

@@ -38,6 +38,7 @@ namespace DhDocument
     //---------------------------------------------------------------------------------------------
     public DhRfaDocument( DhRfaDocument Doc ) : base( Doc )
     {
+      EigBytes = ( Doc.EigBytes == null ) ? null : ( byte [ ] ) Doc.EigBytes.Clone();
     }
 
     //---------------------------------------------------------------------------------------------
