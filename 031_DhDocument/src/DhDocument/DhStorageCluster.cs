@@ -353,7 +353,8 @@ namespace DhDocument
       string[] Kandidaten = Directory.GetFiles(Map, Zoek, SearchOption.TopDirectoryOnly);
 
       string ClusternaamTest;
-      bool ValideerWel = DhStorageCluster.ValideerNaamgeving(Kandidaten, out ClusternaamTest);
+      bool ValideerWel = DhStorageCluster.ValideerNaamgeving(Kandidaten, out ClusternaamTest)
+        && string.Equals(ClusternaamTest, Clusternaam, StringComparison.OrdinalIgnoreCase);
       Aantal = ValideerWel ? Kandidaten.Length : 0;
       // The folder counts as polluted when files were found but they do not form a valid cluster.
       // Aantal is 0 in every failed case.
