@@ -1244,12 +1244,15 @@ namespace DhDocument
                 return -1;
             }
 
-            // The first root that is a case-insensitive prefix wins, so when one root is a prefix
-            // of another, the order of mStorageGrondslagen decides which cluster handles the path.
+            // The first root that is a case-insensitive prefix ending at a separator wins; a
+            // backslash counts on every platform, as the pad types are written as "Data\Texturen".
             for (int index = 0; index < mStorageGrondslagen.Count; index++)
             {
                 var tGrondslag = mStorageGrondslagen[index];
-                if (VolledigPad.StartsWith(tGrondslag, StringComparison.OrdinalIgnoreCase))
+                if (VolledigPad.StartsWith(tGrondslag, StringComparison.OrdinalIgnoreCase)
+                    && (VolledigPad.Length == tGrondslag.Length
+                        || VolledigPad[tGrondslag.Length] == '\\'
+                        || VolledigPad[tGrondslag.Length] == '/'))
                 {
                     // Het huidige parameterpad wordt gevonden in een storage
                     return index;
