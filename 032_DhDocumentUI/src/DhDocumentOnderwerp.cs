@@ -943,8 +943,8 @@ namespace DhDocumentUI
     }
     /// <summary>
     /// Saves the chosen documents. The model is saved only while the Magazijn lock file is held.
-    /// Returns false if the snapshot or the dialog is refused or the lock is not obtained; errors
-    /// while saving the other kinds are only shown.
+    /// Returns false if the snapshot or the dialog is refused, the lock is not obtained or the
+    /// model is not saved; errors while saving the other kinds are only shown.
     /// </summary>
     private bool BestandOpslaan()
     {
@@ -977,6 +977,7 @@ namespace DhDocumentUI
         {
           try
           {
+            bool ModelOpgeslagen = true;
             DhDocument.DatabaseLock Slot = new DhDocument.DatabaseLock();
             Slot.Operatie = "Opslaan";
             Slot.BestandsNaam = Path.Combine(Path.GetDirectoryName(ObjectDocument.BestandsNaam), DhDocument.DatabaseLock.MagazijnLockFile);
@@ -1001,13 +1002,14 @@ namespace DhDocumentUI
                     if (!Resultaat.Resultaat)
                     {
                       MessageBox.Show(Resultaat.Melding);
+                      ModelOpgeslagen = false;
                     }
 
                   };
 
 
 
-            if (!Slot.VoerUit())
+            if (!Slot.VoerUit() || !ModelOpgeslagen)
             {
               Dialoog.HoofdDialoog.Cursor = Cursors.Default;
               return false;
@@ -1017,7 +1019,8 @@ namespace DhDocumentUI
           {
             MessageBox.Show("Onverwachte fout tijdens het opslaan, waarschuw je collega's dat het grondig mis is, want " + ex.Message, "Paniek", MessageBoxButtons.OK,
                   MessageBoxIcon.Hand);
-
+            Dialoog.HoofdDialoog.Cursor = Cursors.Default;
+            return false;
           }
         }
 
