@@ -1857,7 +1857,7 @@ namespace DhDocumentUI
 		}
 
         /// <summary>
-        /// Executed during BeheerOudeDocumenten. If the model checkbox is checked (dus het document gebruikt mag worden) dan wordt deze procedure uitgevoerd.
+        /// Executed during BeheerOudeDocumenten. If the gebouwmodel checkbox is checked (dus het document gebruikt mag worden) dan wordt deze procedure uitgevoerd.
         /// This procedure checks if the gebouwmodel in the virgin context (contextvoor) does not have unsaved changes.
         /// When there are changes the user is asked if he wants to save the file. If he cancels, the value false
         /// is returned; otherwise the value true is returned.
@@ -1865,7 +1865,7 @@ namespace DhDocumentUI
         /// <returns></returns>
 		private bool BeheerOudGebouwModel()
 		{
-            if (this.ModelCheckBox.Checked)
+            if (this.GebouwModelCheckBox.Checked)
             {
                 DhGebouwModel.DhGebouwModelDocument lGebouwModelDocumentVoor = mContextVoor["DhGebouwModelDocument"] as DhGebouwModel.DhGebouwModelDocument;
                 if (lGebouwModelDocumentVoor != null)
