@@ -799,9 +799,9 @@ namespace DhEval
             }
             Resultaat += Operator;
             DhEvalBinaryNode BinaryRight = mNodeRight as DhEvalBinaryNode;
-            // The right side uses the same rule as the left: a child with equal priority is
-            // written without brackets.
-            if ((mNodeRight.Priority < this.Priority) && (BinaryRight != null))
+            // On the right a child with equal priority is bracketed as well, because the parser
+            // groups equal operators to the left: a - (b + c) must not come back as a - b + c.
+            if ((mNodeRight.Priority <= this.Priority) && (BinaryRight != null))
             {
                 Resultaat += "(" + mNodeRight.ToString() + ")";
             }

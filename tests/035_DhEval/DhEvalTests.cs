@@ -99,5 +99,17 @@ namespace Dh.Tests.DhEval035
             Assert.IsFalse(com.Parse("\"tekst\"", out _));
             Assert.IsFalse(com.ExecuteHBO("H +", 1, 1, 1, out _));
         }
+
+        [TestMethod]
+        public void ToString_HoudtHaakjesRechtsBijGelijkeVoorrang()
+        {
+            foreach (var (formule, waarde) in new[] { ("8 - (3 - 2)", (object)7), ("2^(3^2)", 512.0) })
+            {
+                var e = new DhEvaluatie();
+                e.Parse(formule);
+                Assert.AreEqual(formule, e.ToString());
+                Assert.AreEqual(waarde, Reken(e.ToString()));
+            }
+        }
     }
 }
