@@ -550,10 +550,10 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.Start:
-                            if(Links is string)
+                            if(Links is string && Rechts is string)
                             {
-                                // The right side must be a string; any other type arrives here as
-                                // null.
+                                // The right side must be a string; any other type is reported as
+                                // an error.
                                 return (Links as string).StartsWith(Rechts as string);
                             }
                             Resultaat.Resultaat = false;
@@ -561,7 +561,7 @@ namespace DhEval
                             break;
 
                         case DhBinaryOperationEnum.End:
-                            if(Links is string)
+                            if(Links is string && Rechts is string)
                             {
                                 return (Links as string).EndsWith(Rechts as string);
                             }
