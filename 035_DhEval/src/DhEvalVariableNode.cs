@@ -43,11 +43,12 @@ namespace DhEval
         {
             // The cast assumes the collection holds DhBasisVariabele items for this name.
             DhBasisVariabele Waarde = (DhBasisVariabele)Variabelen[mVarNaam];
-            // The message is set, but the dereference that follows still runs with a null value.
+            // The message is set and no value is returned for an unknown variable.
             if(Waarde == null)
             {
                 Resultaat.Resultaat = false;
                 Resultaat.Melding = "Onbekende variabele " + mVarNaam;
+                return null;
             }
             return Waarde.Waarde;
         }
@@ -65,6 +66,7 @@ namespace DhEval
             {
                 Resultaat.Resultaat = false;
                 Resultaat.Melding = "Onbekende variabele " + mVarNaam;
+                return default(eItemWaardeType);
             }
 
             return Waarde.WaardeType;
