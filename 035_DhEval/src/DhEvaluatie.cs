@@ -919,9 +919,18 @@ namespace DhEval
                     DhEvalNode Links = GelijkwaardigeNodes[PrioIndex - 1];
                     if(Links is DhEvalBinaryNode)
                     {
-                        mResultaat.Resultaat = false;
-                        mResultaat.Melding = "Operatie mag geen linkerlid hebben";
-                        return null;
+                        // The unary subtree becomes the right operand of the binary node to its
+                        // left, stored as the wrapper entry that closes the left range.
+                        if(PrioIndex < EindIndex)
+                        {
+                            NodeInhoud.Node = VerwerkGelijkwaardigeNodes(GelijkwaardigeNodes, PrioIndex +1, EindIndex);
+                        }
+                        else
+                        {
+                            NodeInhoud.Node = (GelijkwaardigeNodes[PrioIndex +1] as DhEvalBinaryNode).NodeLeft;
+                        }
+                        GelijkwaardigeNodes[PrioIndex] = new DhEvalBinaryNode(DhBinaryOperationEnum.None, NodeInhoud);
+                        return VerwerkGelijkwaardigeNodes(GelijkwaardigeNodes, StartIndex, PrioIndex -1);
                     }
                     (Links as DhEvalUnaryNode).Node = NodeInhoud;
                     PrioNode = Links;
