@@ -16,7 +16,7 @@ namespace DhExportNaarDhg
             List<Element> areaElementen = new List<Element>();
 
             BoundingBoxXYZ BBX = HetElement.get_BoundingBox(doc.ActiveView);
-            BoundingBoxIntersectsFilter _3DFilter = new BoundingBoxIntersectsFilter(new Outline(BBX.Min, BBX.Max));
+            BoundingBoxIntersectsFilter _3DFilter = BBX == null ? null : new BoundingBoxIntersectsFilter(new Outline(BBX.Min, BBX.Max));
 
             IList<ElementFilter> filters = new List<ElementFilter>();
             ElementCategoryFilter categoryFilter = new ElementCategoryFilter(BuiltInCategory.OST_Areas);
