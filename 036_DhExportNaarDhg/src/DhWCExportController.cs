@@ -64,8 +64,8 @@ namespace DhExportNaarDhg
                     dhgExportData.GeGeometrie.Model3D.Transformeer(transformatie);
                 }
 
-                // The order of the processed and to-process arguments is swapped compared with the
-                // other two calls; this is kept as found.
+                // The grid and area elements go in as StramienElementen, the only pass of WCNaarDhg
+                // that converts grids and areas; the (empty) processed list takes the element slot.
                 dhWCNaarDhgConverter.WCNaarDhg(dhgExportData.RevitDocument, verwerkteElementen, dhgExportData.TeExporterenStramienElementen, dhgExportData.GeGeometrie, dhgExportData.GeGeometrie.Model3D, projModPad);
                 dhWCNaarDhgConverter.WCNaarDhg(dhgExportData.RevitDocument, dhgExportData.TeExporterenLosseElementen, verwerkteElementen, dhgExportData.GeGeometrie, dhgExportData.GeGeometrie.Model3D, projModPad);
 
@@ -162,6 +162,7 @@ namespace DhExportNaarDhg
             {
                 IList<ElementFilter> exportElements = new List<ElementFilter>();
                 IList<ElementFilter> designOptionFilter = new List<ElementFilter>();
+                IList<ElementFilter> phaseFilters = new List<ElementFilter>();
 
                 ElementDesignOptionFilter ddesignOptionFilter = null;
                 if (dhDesignOption.DeDesignOption != null)
@@ -184,7 +185,7 @@ namespace DhExportNaarDhg
                         foreach (ElementOnPhaseStatus peelementOnPhaseStatus in thePhaseData.ElementOnPhaseStatussen)
                         {
                             elementAndStatusFilter = new ElementPhaseStatusFilter(thePhaseId, peelementOnPhaseStatus);
-                            exportElements.Add(elementAndStatusFilter);
+                            phaseFilters.Add(elementAndStatusFilter);
                         }
                     }
                 }
@@ -241,8 +242,13 @@ namespace DhExportNaarDhg
                     exportElements.Add(new ElementCategoryFilter(BuiltInCategory.OST_Windows));
                 }
 
-                // All type and phase filters are combined with OR, so an element passes as soon as
-                // it matches any one term.
+                if (phaseFilters.Count > 0)
+                {
+                    sourceFilteredElementCollector.WherePasses(new LogicalOrFilter(phaseFilters));
+                }
+
+                // All type filters are combined with OR, so an element passes as soon as it
+                // matches any one type term and, when phases are set, one phase term.
                 LogicalOrFilter sourceFilteredElementCollectorLogicalOrFilter = new LogicalOrFilter(exportElements);
                 sourceFilteredElementCollector.WherePasses(sourceFilteredElementCollectorLogicalOrFilter);
 
@@ -250,15 +256,18 @@ namespace DhExportNaarDhg
                 IList<Element> elements = sourceFilteredElementCollector.WhereElementIsNotElementType().ToElements();
 
                 // When all groups are wanted and none are listed, every group in the document is
-                // added. Group types used by several groups then appear more than once.
+                // added. Group types used by several groups are added only once.
                 if (ExportData.WCAlleGroepen && ExportData.WCGroupTypes.Count <= 0)
                 {
                     ExportData.WCGroupTypes.Clear();
 
                     ICollection<ElementId> elementIdList = ZenneZo.Utils.GetElementIdsOfType(doc, typeof(Group));
+                    HashSet<ElementId> toegevoegdeTypes = new HashSet<ElementId>();
                     foreach (ElementId elementId in elementIdList)
                     {
                         Group gr = doc.GetElement(elementId) as Group;
+                        if (!toegevoegdeTypes.Add(gr.GroupType.Id))
+                            continue;
 
                         WCGroupTypeData groupData = new WCGroupTypeData();
 

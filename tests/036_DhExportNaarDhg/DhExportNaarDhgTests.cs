@@ -45,5 +45,38 @@ namespace DhExportNaarDhgTests
             Assert.IsNotNull(g.ModelDefinities[vloer.Code]);
             Assert.AreEqual(6000 * 4000, vloer.Oppervlak.Oppervlakte(), 1);
         }
+
+        [TestMethod]
+        public void MetEenFaseGekozenBlijvenUitgezetteSoortenBuitenDeExport()
+        {
+            DhDll.Opstarten();
+            string map = Path.Combine(Path.GetTempPath(), "b33-036-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(map);
+            string pad = Path.Combine(map, "project.txt");
+            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "fase; Bestaand", "wandtype; Buitenwand; 300", "vloertype; Vloer; 200",
+                "wand; Begane grond; Buitenwand; 0,0; 6000,0; 2700", "wand; Begane grond; Buitenwand; 6000,0; 6000,4000; 2700" });
+            Document doc = new RevitHost().Open(pad);
+            double mm = 1 / 304.8;
+            XYZ[] hoeken = { new XYZ(0, 0, 0), new XYZ(6000 * mm, 0, 0), new XYZ(6000 * mm, 4000 * mm, 0), new XYZ(0, 4000 * mm, 0) };
+            using (var t = new Transaction(doc, "vloer"))
+            {
+                t.Start();
+                Floor.Create(doc, new[] { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(hoeken[i], hoeken[(i + 1) % 4])).ToList()) },
+                    new FilteredElementCollector(doc).OfClass(typeof(FloorType)).FirstElementId(), new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId());
+                t.Commit();
+            }
+            var export = new DhWCExportController { ExportData = new WCExporteerData(doc, map) };
+            // floors switched off, and the walls and floor all exist in the chosen phase
+            export.ExportData.convVloeren = false;
+            var fase = new WCPhaseData { DePhase = doc.Phases.Cast<Phase>().Single() };
+            fase.ElementOnPhaseStatussen.Add(ElementOnPhaseStatus.Existing);
+            export.ExportData.WCPhases.Add(fase);
+            LorsaLin.DhConfiguratie.HuidigProject = map;
+            try { export.ExporteerNaarDhgs(doc); }
+            finally { LorsaLin.DhConfiguratie.HuidigProject = null; }
+            var elementen = export.ExportData.WCTeExporterenDhgs.Single().TeExporterenElementen;
+            Assert.AreEqual(0, elementen.OfType<Floor>().Count());
+            Assert.AreEqual(2, elementen.OfType<Wall>().Count());
+        }
     }
 }
