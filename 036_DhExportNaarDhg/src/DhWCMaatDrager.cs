@@ -343,8 +343,8 @@ namespace DhExportNaarDhg
                     DhGePolylijn Polylijn = DhWCElementNaarDhg.LocationNaarPolylijn(FamInst.Location, doc, FamInst);
 
                     DhGePunt StartPunt = Polylijn.GeefStartPunt();
-                    XYZ PlaneNormal = doc.ActiveView.SketchPlane.GetPlane().Normal;
-                    PlaneNormal.Normalize();
+                    XYZ PlaneNormal = doc.ActiveView?.SketchPlane?.GetPlane().Normal;
+                    PlaneNormal?.Normalize();
                     DhGeRichting Richting = new DhGeRichting(1, 0, 0);
                     DhGeRichting Direction = Polylijn.GeefStartRichting();
 
