@@ -212,8 +212,9 @@ namespace DhExportNaarDhg
                 TekenIndex = 0;
 
                 DE_LAATSTE = 0;
-                DE_LAATSTE = Formule.LastIndexOf('{', TekenIndex);
-                RECHTSAF = Formule.IndexOf('}', LINKSAF);
+                DE_LAATSTE = Formule.LastIndexOf('{');
+                LINKSAF = DE_LAATSTE;
+                RECHTSAF = (LINKSAF >= 0) ? Formule.IndexOf('}', LINKSAF) : -1;
 
                 if ((LINKSAF == -1) || (RECHTSAF == -1)) break;
 
@@ -258,7 +259,7 @@ namespace DhExportNaarDhg
                                 {
                                     Waarde = Waarde.Replace(',', '.');
                                 }
-                                ConstanteExpressie = ConstanteExpressie.Replace(VariabeleNaam, Waarde);
+                                ConstanteExpressie = ConstanteExpressie.Remove(TekenIndexInner, VariabeleNaam.Length).Insert(TekenIndexInner, Waarde);
                                 TekenIndexInner = TekenIndexInner + Waarde.Length;
                             }
                             else
