@@ -26,15 +26,15 @@ namespace DhExportNaarDhg
                     {
                         if (IsBCBSParams( element ))
                         {
-                            BCBSParamsNaarDhg( doc, Geom, element as FamilyInstance );
+                            if (!BCBSParamsNaarDhg( doc, Geom, element as FamilyInstance )) return false;
                         }
                         if (IsBCBRekpunt( element ))
                         {
-                            BCBRekpuntNaarDhg( doc, Geom, element as FamilyInstance, DhElementen );
+                            if (!BCBRekpuntNaarDhg( doc, Geom, element as FamilyInstance, DhElementen )) return false;
                         }
                         if(IsBCBMarkeringsPunt(element))
                         {
-                            BCBSmarkPuntNaarDhg( doc, Geom, element as FamilyInstance, DhElementen );
+                            if (!BCBSmarkPuntNaarDhg( doc, Geom, element as FamilyInstance, DhElementen )) return false;
                         }
                     }
                 }
