@@ -19,10 +19,10 @@ namespace DhExportNaarDhg
         /// </summary>
         public static ICollection<Element> GeefStramienElementen(Document doc, Element HetElement)
         {
-            // get_BoundingBox may return null for the active view. The Min and Max reads below
-            // would then throw.
+            // get_BoundingBox may return null for the active view. No filter is built in that
+            // case.
             BoundingBoxXYZ boundingBox = HetElement.get_BoundingBox(doc.ActiveView);
-            BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = new BoundingBoxIntersectsFilter(new Outline(boundingBox.Min, boundingBox.Max));
+            BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = boundingBox == null ? null : new BoundingBoxIntersectsFilter(new Outline(boundingBox.Min, boundingBox.Max));
             IList<ElementFilter> IList = new List<ElementFilter>();
             ElementCategoryFilter item = new ElementCategoryFilter(BuiltInCategory.OST_Grids);
             IList.Add(item);
@@ -40,7 +40,7 @@ namespace DhExportNaarDhg
         {
             bool result = false;
             BoundingBoxXYZ gridBoundingBox = HetElement.get_BoundingBox(doc.ActiveView);
-            BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = new BoundingBoxIntersectsFilter(new Outline(gridBoundingBox.Min, gridBoundingBox.Max));
+            BoundingBoxIntersectsFilter boundingBoxIntersectsFilter = gridBoundingBox == null ? null : new BoundingBoxIntersectsFilter(new Outline(gridBoundingBox.Min, gridBoundingBox.Max));
 
             Location location = HetElement.Location;
 
@@ -105,8 +105,8 @@ namespace DhExportNaarDhg
                     break;
                 }
             }
-            // The transform's basis vectors are the normalized edges, while Max below sums the
-            // unnormalized edges. This combination is kept as written.
+            // The transform's basis vectors are the normalized edges, while Max below holds the
+            // edge lengths in the transform's local coordinates.
             Transform identity = Transform.Identity;
             identity.Origin = xYZ;
             identity.BasisX = xYZ2.Normalize();
@@ -115,7 +115,7 @@ namespace DhExportNaarDhg
             BoundingBoxXYZ boundingBoxXYZ = new BoundingBoxXYZ();
             boundingBoxXYZ.Transform = identity;
             boundingBoxXYZ.Min = XYZ.Zero;
-            boundingBoxXYZ.Max = xYZ2 + xYZ3 + xYZ4;
+            boundingBoxXYZ.Max = new XYZ(xYZ2.GetLength(), xYZ3.GetLength(), xYZ4.GetLength());
             return boundingBoxXYZ;
         }
         /// <summary>
