@@ -126,9 +126,8 @@ namespace DhExportNaarDhg.SolidExport
                                 Model = new DhGe2DVlakvormigeDefinitie(ModelDefinitieCode);
                                 foreach (DhGeElement element in snede)
                                 {
-                                    // For surface-like definitions, these elements are also added
-                                    // by the second loop below, so each matching element is added
-                                    // twice.
+                                    // For surface-like definitions, the second loop below sets the
+                                    // material of these elements but does not add them again.
                                     if (element is DhGeModelPlaatsing && (element as DhGeModelPlaatsing).Code != ModelDefinitieCode)
                                     {
                                         Model.Add(element);
@@ -173,7 +172,10 @@ namespace DhExportNaarDhg.SolidExport
                                         {
                                             element.MateriaalId.Id = materiaalId;
                                         }
-                                        Model.Add(element);
+                                        if (!(Model is DhGe2DVlakvormigeDefinitie))
+                                        {
+                                            Model.Add(element);
+                                        }
                                     }
                                 }
                             }
@@ -272,7 +274,7 @@ namespace DhExportNaarDhg.SolidExport
         public static string BepaalModelDefCode(Element rvElement, string Wuid, string OudeCode)
         {
             // The mark is not checked with HasValue. AsString on an unset mark may give null,
-            // which differs from "" in the test below.
+            // which the test below treats the same as "".
             string patitionNR = ((rvElement.get_Parameter(BuiltInParameter.ALL_MODEL_MARK) != null) ? rvElement.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString() : "");
             string typeComments = string.Empty;
             string familieNaam = string.Empty;
@@ -282,7 +284,7 @@ namespace DhExportNaarDhg.SolidExport
                 typeComments = ((typeCommentsParam != null) ? typeCommentsParam.AsString() : "");
                 familieNaam = (rvElement as FamilyInstance).Symbol.Name;
             }
-            return OudeCode.Substring(0, 2) + ((patitionNR != "") ? (patitionNR + "|") : ((typeComments != "") ? (typeComments + "|") : "")) + ((Wuid != "") ? Wuid : familieNaam);
+            return OudeCode.Substring(0, 2) + ((!string.IsNullOrEmpty(patitionNR)) ? (patitionNR + "|") : ((typeComments != "") ? (typeComments + "|") : "")) + ((Wuid != "") ? Wuid : familieNaam);
         }
     }
 }
