@@ -117,11 +117,11 @@ namespace DhExportNaarDhg
         /// <param name="ProjDir">Projectdirectory</param>
         public WCExporteerData(Document doc, string ProjDir)
         {
-            // ProjectInformation is read before any null test, so the later "pr != null" check
-            // never guards the Number read.
+            // ProjectInformation can be null, for example in a family document; the project
+            // number is then treated as unset.
             var pr = doc.ProjectInformation;
             // alle screendat0a welke nodig is
-            string temp = pr.Number;
+            string temp = pr != null ? pr.Number : string.Empty;
             // A project number holding "<" is treated as unset, the same as an empty one, so it
             // never ends up in the prefix or the file name.
             if (temp.Contains("<") || String.IsNullOrEmpty(temp))
@@ -159,6 +159,7 @@ namespace DhExportNaarDhg
             // example, number "1234" gives "<DhgPad>\1234.dhg". Reading DhgPad creates the folder
             // if it does not exist.
             loc.dhgNaam = Path.Combine(DhgPad, string.IsNullOrEmpty(ExportNaam) ? temp : ExportNaam) + ".dhg";
+            WCTeExporterenDhgs.Add(loc);
 
             // Alle Design Optiones
             var DesignOptions = DhRevitDesignOptions.GetDesignOptionSet(doc).GroupBy(g => g.Item4).Select(grp => grp.ToList()).ToList();
