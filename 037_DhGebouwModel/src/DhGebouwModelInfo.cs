@@ -585,6 +585,8 @@ namespace DhGebouwModel
                     }
                 }
             }
+            // The only caller makes this copy as a backup before saving; a failing copy, such as of
+            // a project file that was never saved yet, must not stop that save.
             catch
             { }
         }
@@ -1156,6 +1158,7 @@ namespace DhGebouwModel
                     {
                         // Advies: hier gebeurt iets niet goed!
                         logBestand.WriteLine(string.Format(@"Item '{0}' [{1}] zit niet in magazijn itemcontainer '{2}' [{3}]", ItemMagazijn.Naam, ItemMagazijn.ObjectId, itemContainerMagazijn.Naam, itemContainerMagazijn.ObjectId));
+                        continue;
                     }
                     DhDbObject itemContainerProject = projectModel.GeefItemContainer(itemContainerMagazijn.Klasse);
                     if (!itemContainerProject.IsItemContainer)
@@ -1601,10 +1604,13 @@ namespace DhGebouwModel
         {
             if (this.GebouwModel != null && this.GebouwModel.HeeftModelGeopend)
             {
+                // ModelPad is the new project file; the model goes into the model folder of that
+                // project.
+                ProjectModelPad = GeefDefaultModelPad(ModelPad);
                 SchrijvenXml();
                 try
                 {
-                    GebouwModel.Opslaan(this.ProjectModelPad);
+                    GebouwModel.Opslaan(ProjectModelPad);
                 }
                 catch (DhException ex)
                 {

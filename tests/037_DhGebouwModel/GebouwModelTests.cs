@@ -301,5 +301,23 @@ namespace DhTests.Gebouwmodel
             }
             Assert.IsNull(cache.Zoek(i));
         }
+
+        [TestMethod]
+        public void Project_OpslaanOnderEenNieuwProjectpad_ZetHetModelBijHetNieuweProject()
+        {
+            string project = Path.Combine(Basis, "bron.dhp"), kopie = Path.Combine(Basis, "kopie.dhp");
+            Directory.CreateDirectory(Path.Combine(Basis, "bron", "Data", "Modellen"));
+            var info = new DhGebouwModelInfo(project, Magazijn.DatabaseId);
+            Assert.IsTrue(info.Nieuw(Magazijn, project).Resultaat);
+            Vul(info.GebouwModel, false, "Woonkamer");
+            // as "opslaan als" in the program (DhGebouwController.GebouwModelInfoOpslaan) passes the new project file
+            info.ProjectPad = kopie;
+            info.ModelOpslaan(kopie);
+            info.GebouwModel.Sluit();
+            Assert.IsTrue(File.Exists(Path.Combine(Basis, "kopie", "Data", "Modellen", DhConfiguratie.ModelDatabaseNaam)));
+            info = Lees(kopie);
+            Assert.AreEqual("Woonkamer:wand Woonkamer:Gips", Inhoud(info.GebouwModel));
+            info.GebouwModel.Sluit();
+        }
     }
 }
