@@ -368,9 +368,11 @@ namespace DhGebouwModel
                     for (int i = 0; i < bronItem.Relatie.Count; i++)
                     {
                         Guid bronOuderInstantieId = bronItem.Relatie[i];
-                        // Every parent in a source relation must have been collected in step 1; a
-                        // parent outside the merged set gives a null info here.
+                        // Parents in a source relation are collected in step 1; a parent outside
+                        // the merged set gives a null info here and its relation is skipped.
                         DoelInstantieInfo bronOuderInfo = doelInstantieInfo[bronOuderInstantieId] as DoelInstantieInfo;
+                        if (bronOuderInfo == null)
+                            continue;
                         Guid doelOuderInstantieId = bronOuderInfo.DoelInstantie.ObjectId;
 
                         // Als een doelrelatie nog niet bestond, wordt hij nu alsnog aangemaakt
