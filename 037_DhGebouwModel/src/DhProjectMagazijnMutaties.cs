@@ -82,9 +82,10 @@ namespace DhGebouwModel
         {
             String FilePad = Path.Combine(mProjectPad, mLogAchtervoegsel + ".txt");
             // Truncate throws when the log file does not exist; it keeps the file, empties it, and
-            // leaves mLaatsteLogPositie unchanged.
+            // resets mLaatsteLogPositie to the start.
             FileStream LeesLijn = new FileStream(FilePad, FileMode.Truncate);
             LeesLijn.Close();
+            mLaatsteLogPositie = 0;
         }
 
         public void VoegMutatieToe(DhProjectMagazijnMutatie Mutatie)
@@ -96,14 +97,19 @@ namespace DhGebouwModel
 
             try
             {
+                long BeginPositie = SchrijfLijn.Position;
                 StreamWriter SchrijfStroom = new StreamWriter(SchrijfLijn);
                 String MutatieString = Mutatie.ToString();
                 SchrijfStroom.WriteLine(MutatieString);
                 SchrijfStroom.Flush();
-                // Re-reading the end after the flush puts the read position past our own line, so
-                // LeesMutaties will not return the change this user just appended.
-                SchrijfLijn.Seek(0, SeekOrigin.End);
-                mLaatsteLogPositie = SchrijfLijn.Position;
+                // When nothing unread precedes our line, the read position moves past it, so
+                // LeesMutaties will not return the change this user just appended; otherwise it
+                // stays so lines appended by others are still read.
+                if (mLaatsteLogPositie == BeginPositie)
+                {
+                    SchrijfLijn.Seek(0, SeekOrigin.End);
+                    mLaatsteLogPositie = SchrijfLijn.Position;
+                }
             }
             finally
             {
@@ -125,7 +131,7 @@ namespace DhGebouwModel
             {
 
                 // Reads only what was appended since the last read, append or LeesLogPositie;
-                // after RuimOp a stale position can point past the end, and then nothing is read.
+                // after RuimOp reading starts again from the beginning.
                 LeesLijn.Seek(mLaatsteLogPositie, SeekOrigin.Begin);
 
                 StreamReader LeesStroom = new StreamReader(LeesLijn);
