@@ -42,7 +42,7 @@ namespace DhGebouwModel.Grid
             {
                 // The materialisation is passed in the first slot and the wall in the second, so
                 // the wall's other openings are cut out of the materialisation's surface.
-                return GetAlternativeMaterialisationAreaMinusOpeningsInSquareMeters(wallInstance.Typed<IOpeningConstruction>(), materialisation.Typed<IConstruction>());
+                return GetAlternativeMaterialisationAreaMinusOpeningsInSquareMeters(materialisation.Typed<IOpeningConstruction>(), wallInstance.Typed<IConstruction>());
             }
 
 
