@@ -254,16 +254,16 @@ namespace DhGebouwModel.Grid
                                 .SelectMany(measures => measures)).ToArray();
 
                         // If any row height is negative (floorHeight below 2200 mm), the rows fall
-                        // back to a single three-row band of 200, fh - 400, 200, which still sums
+                        // back to a three-row band of 200, fh - 400, 200 per storey, which still sums
                         // to floorHeight.
                         if (widthMeasures.Where((x) => { return x < 0;}).ToList().Count != 0)
                         {
-                            widthMeasures = new double[]
+                            widthMeasures = Enumerable.Repeat(new double[]
                             {
                             200,
                             floorHeight - 400,
                             200,
-                            };
+                            }, amountOfFloors).SelectMany(measures => measures).ToArray();
                         }
                         // Below 4300 mm the middle column (L - 3800) would be narrower than 500
                         // mm, so each row is cut to its first three cells and three columns 600, L
