@@ -33,6 +33,7 @@ namespace DhGebouwModel.Grid
                        }))
                        .Select(a => (a.floorSegment, a.roofSegments, a.roofPolyline, a.verticalSegments, shortenedRoofPolyline: a.roofPolyline.KapAf(new DhGeBasisVlakPlat(-a.floorSegment.GeefStartRichting(), a.floorSegment.BeginPunt)).First().KapAf(new DhGeBasisVlakPlat(a.floorSegment.GeefStartRichting(), a.floorSegment.EindPunt)).First()))
                        .Select(a => (a.floorSegment, a.roofSegments, a.roofPolyline, a.verticalSegments, a.shortenedRoofPolyline, facadePolygon: PolygonFromUnorderedSegments(a.floorSegment.Yield().Concat<DhGeSegment>(a.verticalSegments).Concat(a.shortenedRoofPolyline.Segmenten), true)))
+                       .Where(a => a.facadePolygon != null)
                        .Select(a => (a.floorSegment, a.roofSegments, a.roofPolyline, a.verticalSegments, a.shortenedRoofPolyline, a.facadePolygon, facadePlaneNormal: a.floorSegment.GeefStartRichting().UitProduct(DhGeRichting.ZAs())))
                        .Select(a => (a.floorSegment, a.roofSegments, a.roofPolyline, a.verticalSegments, a.shortenedRoofPolyline, a.facadePolygon, a.facadePlaneNormal, facadePlane: EnsureYAxisIsPointedUpwards(new DhGeBasisVlakPlat(a.facadePlaneNormal, a.facadePolygon.GeefStartPunt()))))
                        .Select(a => new DhGeOppervlak(a.facadePlane, a.facadePlane.TransformeerNaarLokaal(a.facadePolygon))).ToList();
@@ -106,12 +107,11 @@ namespace DhGebouwModel.Grid
                 {
                     DhGePunt startPoint = polyline.GeefStartPunt();
                     DhGeSegment reversedSegment = nonPolylineSegments.FirstOrDefault(segment => segment.BeginPunt.Equals(startPoint) || segment.EindPunt.Equals(startPoint));
-                    // At the start point, only a segment that ends there is put in front as it is.
-                    // A segment that begins there is not flipped, and the method falls through to
-                    // return null.
-                    if (reversedSegment is not null && reversedSegment.EindPunt.Equals(startPoint))
+                    // At the start point, a segment that ends there is put in front as it is.
+                    // A segment that begins there is flipped before it is put in front.
+                    if (reversedSegment is not null)
                     {
-                        polyline.Insert(0, reversedSegment);
+                        polyline.Insert(0, reversedSegment.EindPunt.Equals(startPoint) ? reversedSegment : new DhGeLijnSegment(reversedSegment.EindPunt, reversedSegment.BeginPunt));
                         nonPolylineSegments.Remove(reversedSegment);
                         continue;
                     }
