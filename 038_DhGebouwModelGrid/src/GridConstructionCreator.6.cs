@@ -135,11 +135,8 @@ namespace DhGebouwModel.Grid
                 DhInstantie structureItem = buildingModel.GeefInstantie(iface[j]);
                 DhGeTransformatie toptransformation = ConstructionGeometry.GetTopLevelConstructionTransformation(structureItem, false);
                 var lastVector = toptransformation.GeefKolommen().Last();
-                for (int i = 0; i < cuttingPlanes.Count; i++)
-                {
-                    DhGeGeometrie geom = constructionGeometryFunc(dwellingGeometry, structureItem, cuttingPlanes);
-                    AddPlanViewRoofGeometry(dwellingGeometry, structureItem, geom, buildingModel);
-                }
+                DhGeGeometrie geom = constructionGeometryFunc(dwellingGeometry, structureItem, cuttingPlanes);
+                AddPlanViewRoofGeometry(dwellingGeometry, structureItem, geom, buildingModel);
             }
         }
 
