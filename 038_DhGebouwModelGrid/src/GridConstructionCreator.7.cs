@@ -105,6 +105,10 @@ namespace DhGebouwModel.Grid
 							{
 								height++;
 							}
+							else
+							{
+								break;
+							}
 						}
 
 						var windowBp = DhInstanceCreator.InstantiateWindowConstruction(buildingModel, searchModel, "Gevel - deur");

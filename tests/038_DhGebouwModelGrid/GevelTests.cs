@@ -116,5 +116,15 @@ namespace Dh.Tests.DhGebouwModelGrid038
             var l = gat.GetGridSurface().Lokaties.Select(p => p.Punt).ToList();
             return new[] { l.Min(p => p.x), l.Min(p => p.y), l.Max(p => p.x), l.Max(p => p.y) };
         }
+
+        [TestMethod]
+        public void AsciiGevelDeurenBovenElkaarMetEenRijErtussenKrijgenElkEenEigenGat()
+        {
+            // the bottom door (last line) and the top door are apart, so each spans only its own row
+            var gevel = new GridConstructionCreator().CreateAsciiFacade(InstanceDefaults.HardcodedDefaults, ".d.\n...\n.d.\n",
+                new[] { 500.0, 1000, 500 }, new[] { 1000.0, 500, 1000 }, model, magazijn);
+            CollectionAssert.AreEqual(new[] { "1 0 2 1", "1 2 2 3" },
+                gevel.GetSubInstances(StructureItem.ConstructionOpenings).Select(o => string.Join(" ", Hoeken(o))).OrderBy(h => h).ToArray());
+        }
     }
 }
