@@ -319,9 +319,9 @@ namespace DhGebouwModel.Grid
 		}
 		public static DhStramienLokatie ToGridCoordinates(DhGePunt point, DhStramienObject grid)
 		{
-			var offsetX = GridOffset(point.x, grid.MatenX);
-			var offsetY = GridOffset(point.y, grid.MatenY);
-			var offsetZ = GridOffset(point.z, grid.MatenZ);
+			var offsetX = GridOffset(point.x - grid.Plaatsing.Oorsprong.x, grid.MatenX);
+			var offsetY = GridOffset(point.y - grid.Plaatsing.Oorsprong.y, grid.MatenY);
+			var offsetZ = GridOffset(point.z - grid.Plaatsing.Oorsprong.z, grid.MatenZ);
 
 			return new DhStramienLokatie(new DhStramienPunt(
 				GridIndex(point.x - grid.Plaatsing.Oorsprong.x, grid.MatenX),
