@@ -586,8 +586,8 @@ namespace DhGebouwModel.Grid
             using (new DhKozijnModuleContextCYLEBEX3D())
             {
                 // mUpdateDwelling is only set when the constructor received UpdateDwelling; with
-                // the default null this call throws after the whole dwelling has been built.
-                mUpdateDwelling(instance, buildingModel, searchModel, null);
+                // the default null the final update is skipped.
+                mUpdateDwelling?.Invoke(instance, buildingModel, searchModel, null);
             }
             m_Logger.Info("CreateDwellingFromRooflines: updated dwelling");
             }

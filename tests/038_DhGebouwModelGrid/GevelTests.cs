@@ -126,5 +126,12 @@ namespace Dh.Tests.DhGebouwModelGrid038
             CollectionAssert.AreEqual(new[] { "1 0 2 1", "1 2 2 3" },
                 gevel.GetSubInstances(StructureItem.ConstructionOpenings).Select(o => string.Join(" ", Hoeken(o))).OrderBy(h => h).ToArray());
         }
+
+        [TestMethod]
+        public void WoningUitDaklijnenZonderUpdateDwellingWordtGemaakt()
+        {
+            var woning = new GridConstructionCreator().CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, model, magazijn, new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            Assert.AreEqual(2, woning.GetSubInstances(StructureItem.BuildingRoofs).Count());
+        }
     }
 }
