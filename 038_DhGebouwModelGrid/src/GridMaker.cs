@@ -145,6 +145,7 @@ namespace DhGebouwModel.Grid
             }
 
             // Round the coordinates and then the offsets
+            if (!xValues.Any() || !yValues.Any()) return null;
             double offsetX = xValues.Min();
             double offsetY = yValues.Min();
             // Positions are made relative to the smallest value and rounded to 10. For example,
@@ -261,7 +262,8 @@ namespace DhGebouwModel.Grid
 
                 // The median of height divided by storey index gives the typical storey height.
                 // For example, (1, 2750) and (2, 5700) give ratios 2750 and 2850.
-                var averageHeight = MathExtensions.Median(levels.Select(t => t.Item2/t.Item1).ToList() );
+                var ratios = levels.Where(t => t.Item1 != 0).Select(t => t.Item2/t.Item1).ToList();
+                var averageHeight = ratios.Any() ? MathExtensions.Median(ratios) : initialStoryHeightAssumption;
 
                 // Every storey index from 0 up to one below the highest index that has no measured
                 // height gets a height of index × typical storey height. For example, with a
