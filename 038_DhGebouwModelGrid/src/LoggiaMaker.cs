@@ -366,9 +366,9 @@ namespace DhGebouwModel.Grid
                                 {
                                     // With no leftover, the whole opening outline is used for the
                                     // extra loggia hole below.
-                                    variabele2.Add(openingBottomLeft);
+                                    variabele2?.Add(openingBottomLeft);
                                 }
-                               var    projectedPolygoonTopRight = ConstructionGeometry.CalculateProjectedPolygoon(GridConstructionCreator.MakeBottomLeftPointStartPoint(variabele2.FirstOrDefault()), constructionGrid);
+                               var    projectedPolygoonTopRight = ConstructionGeometry.CalculateProjectedPolygoon(GridConstructionCreator.MakeBottomLeftPointStartPoint(variabele2?.FirstOrDefault() ?? openingBottomLeft), constructionGrid);
 
                                 var loggiaConstruction = DhInstanceCreator.InstantiateLoggiaGatConstruction(buildingModel, searchModel, "loggia");
 
