@@ -39,8 +39,8 @@ namespace DhGebouwModel.Grid
 
 
             var openingLines = construction.Openings();
-            // This first filling is passed to ZetSchil for every opening, so a construction with a
-            // window but no filling would fail on its Instance.
+            // This first filling, the construction's own building part, is the shell that ZetSchil
+            // gets for every opening; without a filling ZetSchil reports that no shell was chosen.
             var filling = construction.Fillings().FirstOrDefault();
             foreach (var opening in openingLines)
             {
@@ -75,7 +75,7 @@ namespace DhGebouwModel.Grid
                             // ZetSchil only runs if ZetKozijn succeeded, and its result replaces
                             // the earlier one, so joints are laid out only when both steps
                             // succeed.
-                            resultaat = kozijnVak.ZetSchil((DhInstantie)filling.Instance);
+                            resultaat = kozijnVak.ZetSchil((DhInstantie)filling?.Instance);
                         }
                         if (existingFrame == null)
                         {
