@@ -27,8 +27,14 @@ namespace DhGebouwModel.Grid
             // planes. The previous value is put back before the joint steps, so those steps use
             // the normal tolerance.
             DhGePunt.PuntTolerantie = 0.000005;
-            AdjustLayoutShapeToRoofs(building);
-            DhGePunt.PuntTolerantie = tempTolerance;
+            try
+            {
+                AdjustLayoutShapeToRoofs(building);
+            }
+            finally
+            {
+                DhGePunt.PuntTolerantie = tempTolerance;
+            }
             ConnectWallRoofJointsToWalls(building, buildingModel, searchModel);
         }
 
@@ -408,11 +414,11 @@ namespace DhGebouwModel.Grid
                                 DhStramienPolygoon wallPoly = ConstructionGeometry.GetGridSurface(wall);
                                 if (wallPoly != null)
                                 {
-                                    // This takes the lowest of the per-segment top heights of the
+                                    // This takes the highest of the per-segment top heights of the
                                     // wall. The roof ridge joint is replaced only when its start
                                     // point z is exactly equal to that value, with no tolerance.
                                     double maxLineZ = wallPoly.Segmenten.Select(d => Math.Max(d.BeginPunt.Punt.z, d.EindPunt.Punt.z))
-                                        .Distinct().OrderBy(x => x).ToList().Min();
+                                        .Distinct().OrderBy(x => x).ToList().Max();
                                     if (maxLineZ == jointSeg.BeginPunt.Punt.z)
                                     {
                                         // The old ridge joint is removed before the replacement is
@@ -879,7 +885,7 @@ namespace DhGebouwModel.Grid
                             jointInstance = jointInstance2;
                         }
 
-                        if (lineResult.Offset != 0)
+                        if (jointInstance != null && lineResult.Offset != 0)
                         {
                             object correctedValue =
                                 CorrectValue(lineResult.Offset, jointInstance.Items[Property.JointOverhang]);
@@ -1068,7 +1074,7 @@ namespace DhGebouwModel.Grid
         private static DhGeOppervlak GetRoofWorldSurface(DhInstantie construction)
         {
             DhGeOppervlak roofArea =
-                new DhGeOppervlak(ConstructionGeometry.GetWorldSurface(construction).Buitenkant);
+                new DhGeOppervlak(ConstructionGeometry.GetWorldSurface(construction).GlobaleBuitenkant);
             foreach (DhInstantie openingConstruction in construction.Construction().Openings().Instances())
             {
                 roofArea.Gaten.Add(
@@ -1339,7 +1345,7 @@ namespace DhGebouwModel.Grid
                                             else
                                             {
                                                 newJoint = ConstructionGeometry.GetJointInstanceWithTheseCredentials(
-                                                    JointCredentials.PitchedroofRidgeWallJoint, jointSegment, building,
+                                                    JointCredentials.FlatroofEdgeAgainstFacade, jointSegment, building,
                                                     buildingModel, searchModel);
                                             }
 
