@@ -51,7 +51,8 @@ namespace DhGebouwModelTolk
 			// touches the file after the model has been walked.
 			myXmlDocument.WriteContentTo(myXmlTextWriter);
 
-      myXmlTextWriter.WriteEndDocument();
+      if (myXmlDocument.DocumentElement != null)
+        myXmlTextWriter.WriteEndDocument();
       myXmlTextWriter.Flush();
       myXmlTextWriter.Close();
 			return Resultaten;
