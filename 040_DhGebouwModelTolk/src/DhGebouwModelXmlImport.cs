@@ -252,7 +252,7 @@ namespace DhGebouwModelTolk
 			var Shape = new DhGe2DElement(new DhGeOppervlak(Vlak), new DhGeSchaalSet(true));
 
 			// Without a valid geometrie node Lokatie stays null, and VoegToeInGebouwModel then
-			// dereferences it.
+			// sets no geometry.
 			Constructie.Lokatie = Shape;
 		}
 
@@ -316,11 +316,14 @@ namespace DhGebouwModelTolk
 				mGebouwModel.WijzigInstantieNaam(Constructie.ObjectId, c.Naam);
 
 				// - Zet de geometrie op het element
-				DhGe3DElement LokaleConstructie = new DhGe3DElement();
-				// The flat surface is wrapped in a 3D element with one outer surface, the same
-				// shape the exporter turns back into a flat element.
-				LokaleConstructie.Buitenkant.Add((c.Lokatie as DhGe2DElement).Oppervlak);
-				mGebouwModel.WijzigInstantieLokatie(Constructie.ObjectId, LokaleConstructie);
+				if (c.Lokatie is DhGe2DElement)
+				{
+					DhGe3DElement LokaleConstructie = new DhGe3DElement();
+					// The flat surface is wrapped in a 3D element with one outer surface, the same
+					// shape the exporter turns back into a flat element.
+					LokaleConstructie.Buitenkant.Add((c.Lokatie as DhGe2DElement).Oppervlak);
+					mGebouwModel.WijzigInstantieLokatie(Constructie.ObjectId, LokaleConstructie);
+				}
 			}
 
 			//		- voor elke ruimte
@@ -333,8 +336,8 @@ namespace DhGebouwModelTolk
 				// - koppel Overigeruimte aan Gebruiksoppervlakte
 				mGebouwModel.KoppelRuimte(Ruimte.ObjectId, Gebruiksoppervlakte.ObjectId);
 
-				// A room without a constructieids node leaves ConstructieIds null and fails here.
-				for (int i = 0; i < r.ConstructieIds.Count; i++)
+				// A room without a constructieids node leaves ConstructieIds null and gets no constructions.
+				for (int i = 0; r.ConstructieIds != null && i < r.ConstructieIds.Count; i++)
 				{
 					//		- als de constructie bestaat
 					DhTolkConstructie c;
