@@ -86,9 +86,9 @@ namespace BelnoNor
             ;
             this.ClientSizeChanged += sizeChanged;
 
-            // ClientSizeChanged may not fire at the preferred size, so the focus rectangle is
+            // ClientSizeChanged may not fire for the initial size, so the focus rectangle is
             // computed now.
-            if (this.Size == this.PreferredSize)
+            if (this.mFocusRect.IsEmpty)
             {
                 sizeChanged(this, System.EventArgs.Empty);
             }

@@ -102,9 +102,8 @@ namespace BelnoNor
           this.ClientSizeChanged += SizeChangedHandler;
           this.RightToLeftChanged += SizeChangedHandler;
           
-          // The handler runs here only when the size already equals the preferred size; otherwise
-          // the geometry stays empty until the first ClientSizeChanged.
-          if (this.Size == this.PreferredSize)
+          // ClientSizeChanged may not fire for the initial size, so the geometry is computed now.
+          if (this.mFocusRect.IsEmpty)
               SizeChangedHandler(this, EventArgs.Empty);
       }
 
