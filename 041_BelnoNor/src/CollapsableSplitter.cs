@@ -305,13 +305,14 @@ namespace BelnoNor
         }
 
         /// <summary>
-        /// While collapsed, the divider is pinned to the old collapsed distance and the extended
+        /// While collapsed, the divider is pinned to the collapsed distance for the new size and the extended
         /// distance is rescaled from the saved ratio, e.g. ratio 0.25 and new width 800 gives 200.
         /// </summary>
         protected override void OnSizeChanged(EventArgs e)
         {
             if (this.Collapsed == true)
             {
+                this.DetermineCollapsedSplitterDistance();
                 this.SplitterDistance = this.mCollapsedSplitterDistance;
                 switch (this.Orientation)
                 {
@@ -323,8 +324,8 @@ namespace BelnoNor
                         break;
                 }
             }
-            // Recomputed after the pin above, so a Panel2MinSize collapse is placed against the
-            // new far edge only on the next size change.
+            // Recomputed here as well, so the collapsed distance follows the new size when not
+            // collapsed.
             this.DetermineCollapsedSplitterDistance();
             base.OnSizeChanged(e);
         }
