@@ -134,9 +134,16 @@ namespace BelnoNor
         // The old brush is disposed before being replaced so each ForeColor change does not leak a
         // GDI handle.
         mTekstKwast.Dispose();
-        mTekstKwast = new SolidBrush(value);
+        mTekstKwast = new SolidBrush(base.ForeColor);
       }
     }
+
+    protected override void OnForeColorChanged(EventArgs e)
+    {
+      mTekstKwast.Dispose();
+      mTekstKwast = new SolidBrush(base.ForeColor);
+      base.OnForeColorChanged(e);
+    } //OnForeColorChanged
 
     [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public System.Windows.Forms.ImageList
