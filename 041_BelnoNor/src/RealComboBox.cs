@@ -226,9 +226,9 @@ namespace BelnoNor
             if (this.mAltijdDecimalen)
             {
                 Text = mWaarde.ToString(string.Format("f{0}", this.mAantalDecimalen.ToString()), mNumberFormat);
-                // double.Parse uses the current culture, not mNumberFormat, so this check for
-                // hidden digits relies on both agreeing on the separator.
-                if (this.mToonVerborgenDecimalenSymbool && double.Parse(Text) != mWaarde)
+                // double.Parse uses mNumberFormat, the same format the text was written with, so
+                // this check for hidden digits reads the separator back correctly.
+                if (this.mToonVerborgenDecimalenSymbool && double.Parse(Text, mNumberFormat) != mWaarde)
                 {
                     Text += this.mVerborgenDecimalenSymbool;
                 }
