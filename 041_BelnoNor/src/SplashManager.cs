@@ -69,10 +69,10 @@ namespace BelnoNor
 
         public static void Close()
         {
-            if (mSplashThread == null || mSplashForm == null)
+            if (mSplashThread == null)
                 return;
 
-            if (mSplashForm.IsHandleCreated && mSplashForm.Created)
+            if (mSplashForm != null && mSplashForm.IsHandleCreated && mSplashForm.Created)
             {
                 // Invoke blocks until the form has closed on its own thread, which ends
                 // Application.Run there.
