@@ -351,12 +351,17 @@ namespace BelnoNor.TreeGrid
             }
 
             this.BeginUpdate();
-            foreach (var r in records)
+            try
             {
-                this.VoegToe(r);
+                foreach (var r in records)
+                {
+                    this.VoegToe(r);
+                }
             }
-
-            this.EndUpdate();
+            finally
+            {
+                this.EndUpdate();
+            }
         }
 
         public string GeefIdVanVorige(string id)
