@@ -351,5 +351,15 @@ namespace DhGeometrieTests
             // Without a container there are no definitions, so no element relations.
             Assert.AreEqual(0, Model.BepaalElementRelaties().Count);
         }
+
+        [TestMethod]
+        public void LijnvormigePlaatsingAlsOppervlakLigtOpHetOppervlak()
+        {
+            var Plaatsing = new DhGe2DLijnvormigePlaatsing("MUUR", new DhGePolylijn(new DhGePunt(0, 0, 0), new DhGePunt(10, 0, 0)), new DhGeSchaalSet(true));
+            Plaatsing.Transformeer(new DhGeTransformatie(new DhGePunt(100, 0, 0)));
+            var Nieuw = (DhGe2DLijnvormigePlaatsing)Plaatsing.PlaatsAlsOppervlak(new DhGeOppervlak(Veelhoek(0, 0, 4, 0, 4, 3, 0, 3)));
+            Assert.IsTrue(new DhGePunt(0, 0, 0).Equals(Nieuw.GlobalePolylijn.GeefStartPunt()));
+            Assert.IsTrue(new DhGePunt(4, 3, 0).Equals(Nieuw.GlobalePolylijn.GeefPunt(7)));
+        }
     }
 }

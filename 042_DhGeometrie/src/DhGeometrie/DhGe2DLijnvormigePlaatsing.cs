@@ -378,7 +378,7 @@ namespace DhGeometrie
                 DhGePolygoon BuitenKant = Oppervlak.BasisVlak.TransformeerNaarGlobaal(Oppervlak.Buitenkant);
                 // The outer boundary becomes the polyline and any holes are ignored; the setter
                 // also clears the cached state.
-                Resultaat.Polylijn = new DhGePolylijn((DhGePolylijn)BuitenKant);
+                Resultaat.GlobalePolylijn = new DhGePolylijn((DhGePolylijn)BuitenKant);
 
                 return Resultaat;
             }
