@@ -361,5 +361,17 @@ namespace DhGeometrieTests
             Assert.IsTrue(new DhGePunt(0, 0, 0).Equals(Nieuw.GlobalePolylijn.GeefStartPunt()));
             Assert.IsTrue(new DhGePunt(4, 3, 0).Equals(Nieuw.GlobalePolylijn.GeefPunt(7)));
         }
+
+        [TestMethod]
+        public void EenEnkelSnedevlakBedektDeLijnErachter()
+        {
+            var Model = new DhGe2DModel(SnedeType.BovenAanzicht);
+            var Lijn = new DhGe1DElement(new DhGePolylijn(new DhGePunt(0, 0, 0), new DhGePunt(10, 0, 0)), new DhGeSchaalSet(true));
+            Lijn.AfbeeldInfo = new DhGeAfbeeldInfo { Kijkwijze = KijkwijzeType.Aanzicht };
+            Model.Add(Lijn);
+            Model.Add(new DhGe2DElement(new DhGeOppervlak(Veelhoek(2, -1, 4, -1, 4, 1, 2, 1)), new DhGeSchaalSet(true)));
+            DhGe2DModel Onbedekt = Model.GeefOnBedektModel();
+            Assert.AreEqual(8, Onbedekt.OfType<DhGe1DElement>().Sum(e => e.Polylijn.Lengte()), 1e-6);
+        }
     }
 }

@@ -1391,6 +1391,10 @@ namespace DhGeometrie
 					afTeTrekkenModel.AddRange(oppervlakModel);
 				}
 			}
+			else
+			{
+				afTeTrekkenModel.AddRange(oppervlakModel);
+			}
 
 			// Controle voor elk element in dit model voor het voorkomen in het achterliggende model
 			// en ook gehandled een schaalset speling.
@@ -1664,6 +1668,10 @@ namespace DhGeometrie
 				{
 					Insert(index, vanElement);
 				}
+			}
+			else
+			{
+				Insert(index, vanElement);
 			}
 
 			return result;
