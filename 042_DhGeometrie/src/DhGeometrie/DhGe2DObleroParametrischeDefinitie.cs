@@ -284,14 +284,15 @@ namespace DhGeometrie
       DhGe2DModel dhGe2DModel;
       if (Container.ModelDefinities[Code1] == null)
       {
-        IDhGeModelDefinitie geModelDefinitie1 = this.Copy() as IDhGeModelDefinitie;
-        Container.ModelDefinities.Add(geModelDefinitie1);
+        DhGe2DObleroParametrischeDefinitie geModelDefinitie1 = this.Copy() as DhGe2DObleroParametrischeDefinitie;
+        geModelDefinitie1.Code = Code1;
+        Container.ModelDefinities.Add((IDhGeModelDefinitie) geModelDefinitie1);
       }
       DhGeTransformatie Transformatie = new DhGeTransformatie();
       Transformatie.Verplaats(Polylijn.GeefStartPunt());
       DhGePunten ControlePunten = this.ControlePunten.Copy() as DhGePunten;
-      // Every control point is moved onto the polyline end point, while the transformation puts
-      // the origin at the start point.
+      // Every control point is moved onto the polyline end point. Like all placement control
+      // points they include the transformation; the motor takes it off again in Initaliseer.
       foreach (DhGePunt dhGePunt in ControlePunten)
       {
         DhGePunt dhGePunt2 = Polylijn.GeefEindPunt();
@@ -383,7 +384,7 @@ namespace DhGeometrie
       DhGeControlePunt dhGeControlePunt1 = (DhGeControlePunt) null;
       DhGeControlePunt dhGeControlePunt2 = (DhGeControlePunt) null;
       // Keeps the control point with the largest |x| and the one with the largest |y|. On ties the
-      // first one stays. With no control points at all these stay null and the lines below fail.
+      // first one stays. With no control points at all these stay null and x and y are not free.
       for (int Index = 0; Index < this.Count; ++Index)
       {
         if (this[Index] is DhGeControlePunt)
@@ -399,8 +400,8 @@ namespace DhGeometrie
             dhGeControlePunt2 = dhGeControlePunt3;
         }
       }
-      bool flag3 = Math.Abs(dhGeControlePunt1.Punt.x) > DhGeRichting.HoekTolerantie;
-      bool flag4 = Math.Abs(dhGeControlePunt2.Punt.y) > DhGeRichting.HoekTolerantie;
+      bool flag3 = dhGeControlePunt1 != null && Math.Abs(dhGeControlePunt1.Punt.x) > DhGeRichting.HoekTolerantie;
+      bool flag4 = dhGeControlePunt2 != null && Math.Abs(dhGeControlePunt2.Punt.y) > DhGeRichting.HoekTolerantie;
       if (flag1 && flag3 || flag2 && flag4)
       {
         DhGe2DObleroParametrischePlaatsing parametrischePlaatsing = new DhGe2DObleroParametrischePlaatsing();
