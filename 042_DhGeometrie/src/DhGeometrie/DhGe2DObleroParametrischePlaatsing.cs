@@ -333,9 +333,9 @@ namespace DhGeometrie
       DhGePunten Controle, DhGeSchaalSet ISchaalSet)
       : base(ModelCode, ISchaalSet )
     {
-      // Unlike the constructor above, this one stores a fresh default transformation, while Trans
-      // is still applied to the base point.
-      mTransformatie = new DhGeTransformatie();
+      // Like the constructor above, this one stores the given transformation by reference, and
+      // Trans is applied to the base point.
+      mTransformatie = Trans;
       Trans.Transformeer( base.Punt );
 
       mControlePunten = Controle;

@@ -64,9 +64,9 @@ namespace DhGeometrie
         public DhGe2DSchaalbarePlaatsing(string ModelCode, DhGeTransformatie Trans,
                                          DhGeSchaalSet ISchaalSet) : base(ModelCode, ISchaalSet)
         {
-            // Here the passed transformation only moves the placement point and is not kept; the
-            // stored transformation starts as a new one.
-            mTransformatie = new DhGeTransformatie();
+            // Like the constructors above, the passed transformation is stored and also moves the
+            // placement point.
+            mTransformatie = Trans;
             Trans.Transformeer(base.Punt);
             mControlePunt = base.Punt;
             mYSchaal = -1;
