@@ -84,6 +84,7 @@ namespace DhGeometrie
                 // The new transformation is applied to the placement point that is already stored,
                 // so setting it twice moves the point twice.
                 mTransformatie.Transformeer(base.Punt);
+                ClearCurrency();
             }
         }
 
