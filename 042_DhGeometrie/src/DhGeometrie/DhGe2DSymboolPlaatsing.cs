@@ -24,6 +24,7 @@ namespace DhGeometrie
         public DhGe2DSymboolPlaatsing(DhGe2DSymboolPlaatsing Object) : base(Object)
         {
             mTransformatie = Object.mTransformatie.Copy() as DhGeTransformatie;
+            mAltijdHorizontaal = Object.mAltijdHorizontaal;
         }
 
         public DhGe2DSymboolPlaatsing(string ModelCode, DhGeTransformatie Trans) : base(ModelCode)
