@@ -425,9 +425,9 @@ namespace DhGeometrie
         TeRetourneren = new DhGe2DLijnvormigeDefinitie(this);
         for (int i = 0; i < TeRetourneren.Count; i++)
         {
-          if (this[i] is DhGe2DOffsetPlaatsing)
+          if (TeRetourneren[i] is DhGe2DOffsetPlaatsing)
           {
-            DhGe2DOffsetPlaatsing Offset = this[i] as DhGe2DOffsetPlaatsing;
+            DhGe2DOffsetPlaatsing Offset = TeRetourneren[i] as DhGe2DOffsetPlaatsing;
             Offset.TotOffset = Offset.VanOffset + FixeerWaarden.y;
           }
         }
