@@ -655,6 +655,14 @@ namespace DhGeometrie
 					if (AantalDoorsneden > PolylijnenDoorsnedeVoorBovenkant.Count) AantalDoorsneden = PolylijnenDoorsnedeVoorBovenkant.Count;
 				}
 			}
+			else if (PolylijnenDoorsnede != null)
+			{
+				AantalDoorsneden = PolylijnenDoorsnede.Count;
+			}
+			else if (PolylijnenDoorsnedeVoorBovenkant != null)
+			{
+				AantalDoorsneden = PolylijnenDoorsnedeVoorBovenkant.Count;
+			}
 
 			// Without edge correction, the unclipped lines are used and at most one copy is made.
 			// If clipping produced no pieces, no copy is made at all.
