@@ -248,7 +248,7 @@ namespace DhGeometrie
       // Maak de boundingbox
       DhGeBoundingBox OldBoundingBox = new DhGeBoundingBox(base.Punt);
       // Parametriseer het stelsel
-      DhGePunt GlobPunt = LokaalStelsel.Oorsprong + base.Punt;
+      DhGePunt GlobPunt = LokaalStelsel.TransformeerNaarGlobaal(base.Punt);
       DhGeBasisVlakPlat NStelsel = LokaalStelsel.Parametriseer(Motor, OldBoundingBox) as DhGeBasisVlakPlat;
       DhGePunt NPunt = Motor.RekPunt(GlobPunt);
       // Translate the new system by the displacement the motor gives this point.
