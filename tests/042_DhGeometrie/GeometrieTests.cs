@@ -373,5 +373,17 @@ namespace DhGeometrieTests
             DhGe2DModel Onbedekt = Model.GeefOnBedektModel();
             Assert.AreEqual(8, Onbedekt.OfType<DhGe1DElement>().Sum(e => e.Polylijn.Lengte()), 1e-6);
         }
+
+        [TestMethod]
+        public void AfbeeldstijlMet3DStempelXmlTerug()
+        {
+            var Stijl = new DhGeAfbeeldstijlDefinitie { Stempel3D = new DhGeAfbeeldStempel3D { BestandsNaam = "baksteen.jpg" } };
+            var Doc = new XmlDocument();
+            Stijl.XmlWrite(Doc);
+            var Terug = new DhGeAfbeeldstijlDefinitie();
+            Terug.XmlRead(Doc.DocumentElement);
+            Assert.IsNotNull(Terug.Stempel3D);
+            Assert.AreEqual("baksteen.jpg", Terug.Stempel3D.BestandsNaam);
+        }
     }
 }

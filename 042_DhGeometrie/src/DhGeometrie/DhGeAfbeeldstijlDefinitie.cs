@@ -373,7 +373,7 @@ namespace DhGeometrie
                 {
                     var ChildElement = DhXml.XmlGetElement(Element, Index, "3D-stempel", mKlasseNaam);
                     mStempel3D = new DhGeAfbeeldStempel3D();
-                    (mStempel3D as DhGeAfbeeldStempel3D).XmlRead(ChildElement);
+                    (mStempel3D as DhGeAfbeeldStempel3D).XmlRead(ChildElement.ChildNodes[0]);
                 }
 
             }
