@@ -160,6 +160,10 @@ namespace DhGeometrie
         return false;
       }
       DhGeArc3D otherArc3D = OtherConcept as DhGeArc3D;
+      if (otherArc3D == null)
+      {
+        return base.GeometrieEquals(GeometrieObject, Verschillen);
+      }
 
       // Radius, size and start are all compared against the same angle tolerance, even though the
       // radius is a length.
