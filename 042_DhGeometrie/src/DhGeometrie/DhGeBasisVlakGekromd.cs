@@ -381,6 +381,8 @@ namespace DhGeometrie
             // A point lies on the surface when the line from its foot on the base line to it runs
             // parallel to the direction, in either sense.
             DhGePunt projectie = mBasisLijn.Projecteer(Punt);
+            if (projectie.Equals(Punt))
+                return true;
             DhGeRichting r = new DhGeRichting(projectie, Punt);
             if (r.Equals(Richting) || r.Equals(-Richting))
                 return true;
@@ -504,6 +506,7 @@ namespace DhGeometrie
             trans.Verplaats(box.YMin * mRichting);
             polylijn.Transformeer(trans);
             DhGeBoundingBox boxx = polylijn.BoundingBox;
+            trans = new DhGeTransformatie();
             trans.Verplaats(box.Hoogte * mRichting);
             polylijn.Transformeer(trans);
             boxx.Verenig(polylijn.BoundingBox);
@@ -534,7 +537,7 @@ namespace DhGeometrie
                 new DhGeRichting(mBasisLijn.GeefStartPunt(), blGekromd.mBasisLijn.GeefStartPunt());
             // When the ends do not line up in the same order, the object is also mirrored about
             // its mid length before being moved onto the other end point.
-            if (mBasisLijn.GeefEindPunt().Equals((DhGePunt)richting + blGekromd.mBasisLijn.GeefEindPunt()))
+            if (blGekromd.mBasisLijn.GeefEindPunt().Equals((DhGePunt)richting + mBasisLijn.GeefEindPunt()))
                 trans.Verplaats(richting);
             else
             {
@@ -622,7 +625,7 @@ namespace DhGeometrie
             // als z van het punt gelijk is aan 0 dan wordt de extra berekening
             // van deze functie overgeslagen.
             if(Math.Abs(Punt.z) > DhGeRichting.HoekTolerantie)
-                punt += (DhGePunt)(GeefNormaal(Punt) * Punt.z);
+                punt += (DhGePunt)(GeefNormaal(mBasisLijn.GeefPunt(Punt.x)) * Punt.z);
             return punt;
         }
 
@@ -966,6 +969,7 @@ namespace DhGeometrie
                         if (richting.Lengte() < DhGeRichting.HoekTolerantie)
                         {
                             DhGeTransformatie moveTrans = new DhGeTransformatie();
+                            boog = (DhGeBoogSegment)boog.Copy();
                             moveTrans.VerplaatsRelatief(boog.BeginPunt, p);
                             boog.Transformeer(moveTrans);
                             nieuw = boog;
