@@ -231,6 +231,10 @@ namespace DhGeometrie
         return false;
       }
       DhGeBlend otherBlend = OtherConcept as DhGeBlend;
+      if (otherBlend == null)
+      {
+        return base.GeometrieEquals(GeometrieObject, Verschillen);
+      }
 
       // The height is a length but is compared with the angle tolerance.
       if (System.Math.Abs(mHoogte - otherBlend.mHoogte) > DhGeRichting.HoekTolerantie
