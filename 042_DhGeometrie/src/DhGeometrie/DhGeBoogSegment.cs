@@ -918,6 +918,9 @@ namespace DhGeometrie
 		public override DhGePolylijn Projecteer(DhGeBasisVlakPlat Vlak)
 		{
 			var rv = new DhGePolylijn();
+			// Reading the points forces missing begin and end fields to be derived.
+			_ = BeginPunt;
+			_ = EindPunt;
 			// als de normalen parallel zijn
 			if (DhGeRichting.IsParallel(Normaal, Vlak.Normaal))
 			{
@@ -992,6 +995,9 @@ namespace DhGeometrie
 		public override DhGePolylijn Projecteer(DhGeBasisVlakPlat Vlak, DhGeRichting Richting)
 		{
 			var rv = new DhGePolylijn();
+			// Reading the points forces missing begin and end fields to be derived.
+			_ = BeginPunt;
+			_ = EindPunt;
 			// als de normalen parallel zijn
 			if (DhGeRichting.IsParallel(Normaal, Vlak.Normaal))
 			{
@@ -1443,6 +1449,16 @@ namespace DhGeometrie
 		{
 			// Index 0, 1 and 2 are begin, tussen and eind. The coordinate is written into the
 			// point object returned by the getter.
+			// All three points are read first, so every derived value can be found again from
+			// them.
+			GeefBepalendePunten();
+			mMiddelPunt = null;
+			mRadius = mOnbekend;
+			mBeginHoek = mOnbekend;
+			mEindHoek = mOnbekend;
+			mNormaal = null;
+			mTrans = null;
+			mTransInv = null;
 			switch (PuntIndex)
 			{
 				case 0:
