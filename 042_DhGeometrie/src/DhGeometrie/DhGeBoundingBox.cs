@@ -464,9 +464,11 @@ namespace DhGeometrie
 
     public override bool Equals( object B )
     {
-      // The cast throws for an argument of another type. The mMax test is reached only when both
+      // An argument of another type, or null, gives false. The mMax test is reached only when both
       // boxes are non-empty.
-      DhGeBoundingBox lSB = (DhGeBoundingBox)B;
+      DhGeBoundingBox lSB = B as DhGeBoundingBox;
+      if ( lSB == null )
+        return false;
 
       if ( mMin == null )
       {
