@@ -138,9 +138,10 @@ namespace DhGeometrie
 				{
 					return false;
 				}
+				base.GeometrieEquals(GeometrieObject, Verschillen);
+				return false;
 			}
-            // When the difference callback returns true for a non-box, testObject is null and the
-            // field reads below throw.
+            // Only a box reaches this point, so testObject is not null below.
             DhGeBox testObject = Object as DhGeBox;
 
 			// Lengths are compared with DhGeRichting.HoekTolerantie, the angle tolerance, not a
