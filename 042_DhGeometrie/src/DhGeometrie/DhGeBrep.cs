@@ -117,14 +117,12 @@ namespace DhGeometrie
             DhGeRDFEngineConcept Object = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept;
 			if (Object is DhGeBrep == false)
 			{
-				if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Concepttype", this)), Verschillen)==false)
-				{
-					return false;
-				}
+				DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Concepttype", this)), Verschillen);
+				return false;
 			}
 			DhGeBrep testObject = Object as DhGeBrep;
 			// A difference in lengths is only recorded; if the callback continues, the loops below
-			// use this object's lengths and can run past the shorter array of testObject.
+			// compare up to the length of the shorter array.
 			if (mVertices.Length != testObject.mVertices.Length)
 			{
 				if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Aantal vertices", this)), Verschillen)==false)
@@ -140,7 +138,7 @@ namespace DhGeometrie
 				}
 			}
 
-			for (int i = 0; i < Indices.Length; i++)
+			for (int i = 0; i < Math.Min(Indices.Length, testObject.Indices.Length); i++)
 			{
 				if (Indices[i] != testObject.Indices[i])
 				{
@@ -151,7 +149,7 @@ namespace DhGeometrie
 				}
 			}
 
-			for (int i = 0; i < Vertices.Length; i++)
+			for (int i = 0; i < Math.Min(Vertices.Length, testObject.Vertices.Length); i++)
 			{
 				// Coordinates are compared one by one within DhGePunt.PuntTolerantie.
 				if (System.Math.Abs(Vertices[i]-testObject.Vertices[i]) > DhGePunt.PuntTolerantie)
