@@ -104,12 +104,16 @@ namespace DhGeometrie
       DhGeRDFEngineConcept beginObject = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept;
 
       // When the concept type differs and the callback lets it go on, pyramid is null and the
-      // point checks below dereference it.
+      // point checks below are skipped.
       if (!(beginObject is DhGeClippedPyramid) && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
       {
         return false;
       }
       DhGeClippedPyramid  pyramid = beginObject as DhGeClippedPyramid;
+      if (pyramid == null)
+      {
+        return base.GeometrieEquals(GeometrieObject, Verschillen);
+      }
       
       // Punten gelijk?
       if (!mPointLL.GeometrieEquals(pyramid.mPointLL, Verschillen) && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Punt LL", this), Verschillen))
