@@ -253,14 +253,12 @@ namespace DhGeometrie
             // The other object is compared through its GeometrieEqualsConcept, so a wrapper is
             // compared by the concept it yields.
             DhGeRDFEngineConcept Object = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept;
-			// When the difference callback returns true the comparison goes on, and testObject
-			// below becomes null, so reading mType then throws.
+			// Another concept type is never equal, also when the difference callback returns true,
+			// so testObject below is never null.
 			if (Object is DhGeBooleanOperation == false)
             {
-				if (DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Concepttype", this)), Verschillen) == false)
-                {
-					return false;
-				}
+				DhGeRDFEngineConcept.DoVerschilGevondenFunctie((new DhResultaat("Concepttype", this)), Verschillen);
+				return false;
 			}
             DhGeBooleanOperation testObject = Object as DhGeBooleanOperation;
 

@@ -30,7 +30,7 @@ namespace DhGeometrie
       _GenereerSnedevlak = Object.GenereerSnedevlak;
       // Goes through the Solid setter, so the copied solid is tied to this operation's model id.
       Solid = Object.Solid.Copy() as DhGeRDFEngineConcept;
-      _RevitVoid = Object.RevitVoid.Copy() as DhGeExtrudedPolygon;
+      _RevitVoid = Object.RevitVoid == null ? null : Object.RevitVoid.Copy() as DhGeExtrudedPolygon;
     }
   
     public DhGeClippingOperation(double AfstandVanafNulpunt, DhGeRichting Normaal, bool GenereerSnedevlak, DhGeRDFEngineConcept TeSnijdenSolid, DhGeExtrudedPolygon RevitVoid) : this()
@@ -150,8 +150,9 @@ namespace DhGeometrie
       }
       DhGeRDFEngineConcept beginObject = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept;
 
-      if (!(beginObject is DhGeClippingOperation) && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
+      if (!(beginObject is DhGeClippingOperation))
       {
+        DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen);
         return false;
       }
 
