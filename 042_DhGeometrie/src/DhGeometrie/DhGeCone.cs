@@ -84,6 +84,10 @@ namespace DhGeometrie
         return false;
       }
       DhGeCone  cone = beginObject as DhGeCone;
+      if (cone == null)
+      {
+        return base.GeometrieEquals(GeometrieObject, Verschillen);
+      }
 
       // Straal gelijk?
       if (System.Math.Abs(mRadius - cone.mRadius) > DhGeRichting.HoekTolerantie && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Radius", this), Verschillen))
