@@ -65,7 +65,7 @@ namespace DhGeometrie
       DhGeCube  cube = beginObject as DhGeCube;
 
       //Lengte gelijk?
-      if (System.Math.Abs(mLength - cube.mLength) > DhGeRichting.HoekTolerantie && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Length", this), Verschillen))
+      if (cube != null && System.Math.Abs(mLength - cube.mLength) > DhGeRichting.HoekTolerantie && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Length", this), Verschillen))
       {
         return false;
       }
