@@ -113,10 +113,12 @@ namespace DhGeometrie
 
             // Test op type van concept
             if (GeometrieVergelijkConcept is DhGeCylinder == false)
+            {
                 if (!DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
                     return false;
-            // If the concept type differs and the difference function lets the comparison
-            // continue, this cast yields null and the field reads below depend on that.
+                return base.GeometrieEquals(GeometrieObject, Verschillen);
+            }
+            // The concept is a cylinder here, so this cast does not yield null.
             DhGeCylinder GeconverteerdGeometrieObject = GeometrieVergelijkConcept as DhGeCylinder;
 
             // Vergelijk Radius
