@@ -120,9 +120,14 @@ namespace DhGeometrie
           if (extensie == ".xml") {
             return base.Lezen();
           }
+          else if (extensie == ".txt") {
+            // Opslaan writes .txt as a text dump, which cannot be read back as contents.
+            Res.Resultaat = false;
+            Res.Melding = "Bestand " + BestandsNaam + " is een tekstdump en kan niet worden gelezen";
+            return Res;
+          }
           else {
-            // Every extension other than .xml is read as binary, including .txt, which Opslaan
-            // writes as a text dump.
+            // Every extension other than .xml and .txt is read as binary.
             DhGeInhoud Inh = new DhGeInhoud();
             Inh.Container.Read(VolledigPad);
             Inhoud = Inh;
