@@ -57,6 +57,7 @@ namespace DhGeometrie
             mAfschuinRichting = Operatie.mAfschuinRichting.Copy() as DhGeRichting;
             mBeginPunt = Operatie.mBeginPunt.Copy() as DhGePunt;
             mEindPunt = Operatie.mEindPunt.Copy() as DhGePunt;
+            mHoogteInfo = Operatie.mHoogteInfo?.Copy() as DhGeHoogteInfo;
             mSluitLijn = Operatie.mSluitLijn;
         }
 
@@ -491,7 +492,9 @@ namespace DhGeometrie
                         DhGeRichting VanEindRichting = new DhGeRichting(VanLijn.BeginPunt, ElementPolygoon[0].EindPunt);
                         DhGeRichting ToeVoegenBeginRichting = new DhGeRichting(VanLijn.BeginPunt, TotLijn.BeginPunt);
                         double VanBeginRichtingFractie = VanBeginRichting.InProduct(ToeVoegenBeginRichting);
-                        if (VanBeginRichtingFractie <= 0.0 && VanEindRichting.InProduct(ToeVoegenBeginRichting) >= ToeVoegenBeginRichting.Lengte2())
+                        double VanEindRichtingFractie = VanEindRichting.InProduct(ToeVoegenBeginRichting);
+                        if (VanBeginRichtingFractie >= 0.0 && VanBeginRichtingFractie <= ToeVoegenBeginRichting.Lengte2() &&
+                            VanEindRichtingFractie >= 0.0 && VanEindRichtingFractie <= ToeVoegenBeginRichting.Lengte2())
                         {
                             //Binnenval operatie, het polygoon behoeft geen aanpassingen.
                             HelePolygoon2 = ElementPolygoon;
