@@ -385,5 +385,26 @@ namespace DhGeometrieTests
             Assert.IsNotNull(Terug.Stempel3D);
             Assert.AreEqual("baksteen.jpg", Terug.Stempel3D.BestandsNaam);
         }
+
+        [TestMethod]
+        public void TweeMurenDieEenLusSluitenWordenInBeideHoekenVerstekt()
+        {
+            var Geo = new DhGeGeometrie();
+            var Def = new DhGe2DLijnvormigeDefinitie("MUUR") { HeeftHoekoplossingen = true };
+            Def.Add(new DhGe2DOffsetPlaatsing("", -50, 50, Guid.Empty, new DhGeSchaalSet(true)));
+            Geo.ModelDefinities.Add(Def);
+            var Snede = new DhGe2DModel(SnedeType.BovenAanzicht);
+            Geo.Snedes.Add(Snede);
+            // The first wall ends where the second starts, and the second ends where the first starts.
+            foreach (var Lijn in new[] { new[] { 0.0, 0, 1000, 0, 1000, 800 }, new[] { 1000.0, 800, 0, 800, 0, 0 } })
+                Snede.Add(new DhGe2DLijnvormigePlaatsing("MUUR", new DhGePolylijn(Enumerable.Range(0, 3).Select(i => new DhGePunt(Lijn[2 * i], Lijn[2 * i + 1], 0))), new DhGeSchaalSet(true))
+                { HoogteInfo = new DhGeHoogteInfo(0, 2600) });
+            var Relatie = (DhGeElementRelatieLijnAansluitingGelijkwaardig)Snede.BepaalElementRelaties().Single();
+            Relatie.Verwerk(Geo);
+            var Afschuiningen = Snede[1].Operaties.OfType<DhGeElementOperatieLijnAfschuinen>().ToList();
+            // The second wall meets the first wall's start with its end, and its end with its start.
+            CollectionAssert.AreEqual(new[] { false, true }, Afschuiningen.Select(o => o.IsBegin).ToArray());
+            Assert.IsTrue(Afschuiningen.All(o => o.AfschuinRichting.Lengte2() > DhGeRichting.HoekTolerantie2));
+        }
     }
 }

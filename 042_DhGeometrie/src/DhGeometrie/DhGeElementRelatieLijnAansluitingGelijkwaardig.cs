@@ -138,7 +138,7 @@ namespace DhGeometrie
                 // a loop, so both corners are bevelled.
                 NogEenKeer = Aangesloten;
                 Aangesloten = true;
-                Begin2 = true;
+                Begin2 = Begin2 || !NogEenKeer;
             }
             else if (Tot11.Equals(Tot21))
             {
