@@ -329,7 +329,7 @@ namespace DhGeometrie
                     mMinRadius = BerekenMinRadius();
                 if (mLangeAsRichting == null)
                     mLangeAsRichting = BerekenLangeAsRichting();
-                DhGeRichting AsLijn = new DhGeRichting(mBeginPunt, mAsPunt);
+                DhGeRichting AsLijn = new DhGeRichting(BeginPunt, AsPunt);
                 mBeginPunt = (DhGePunt)value.Copy();
 
                 mAsPunt = mBeginPunt + (DhGePunt)AsLijn;
@@ -1178,10 +1178,10 @@ namespace DhGeometrie
             DhGePolylijn Projectie = new DhGePolylijn();
             if (DhGeRichting.IsParallel(Normaal, Vlak.Normaal))
             {
-                DhGePunt      Begin  = Vlak.Projecteer(mBeginPunt);
+                DhGePunt      Begin  = Vlak.Projecteer(BeginPunt);
                 DhGePunt      Tussen = Vlak.Projecteer(TussenPunt);
                 DhGePunt      As     = Vlak.Projecteer(AsPunt);
-                DhGePunt      Eind   = Vlak.Projecteer(mEindPunt);
+                DhGePunt      Eind   = Vlak.Projecteer(EindPunt);
                 DhGeEllipsSegment  Boog   = new DhGeEllipsSegment(Begin, Tussen, As, Eind, IsZichtbaar);
                 Projectie.Add(Boog);
             }
@@ -1206,15 +1206,15 @@ namespace DhGeometrie
                 // An extreme counts only when it lies on the arc and is not an endpoint. Two
                 // extremes are ordered by arc length, so the polyline runs begin, extremes, end in
                 // the order of the arc.
-                if (PuntOp(Handel) && !Handel.Equals(mBeginPunt) && !Handel.Equals(mEindPunt))
+                if (PuntOp(Handel) && !Handel.Equals(BeginPunt) && !Handel.Equals(EindPunt))
                     BuitenPunten.Add(Handel);
-                if (PuntOp(Handel2) && !Handel2.Equals(mBeginPunt) && !Handel2.Equals(mEindPunt))
+                if (PuntOp(Handel2) && !Handel2.Equals(BeginPunt) && !Handel2.Equals(EindPunt))
                     BuitenPunten.Add(Handel2);
                 if (BuitenPunten.Count == 2)
                     if (Lengte(Handel) > Lengte(Handel2))
                         BuitenPunten.Reverse();
-                BuitenPunten.Insert(0, mBeginPunt);
-                BuitenPunten.Add(mEindPunt);
+                BuitenPunten.Insert(0, BeginPunt);
+                BuitenPunten.Add(EindPunt);
                 BuitenPunten = Vlak.Projecteer(BuitenPunten);
                 for (int i = 0; i < BuitenPunten.Count - 1; i++)
                 {
@@ -1242,10 +1242,10 @@ namespace DhGeometrie
             DhGePolylijn Projectie = new DhGePolylijn();
             if (DhGeRichting.IsParallel(Normaal, Vlak.Normaal))
             {
-                DhGePunt      Begin  = Vlak.Projecteer(mBeginPunt, Richting);
+                DhGePunt      Begin  = Vlak.Projecteer(BeginPunt, Richting);
                 DhGePunt      Tussen = Vlak.Projecteer(TussenPunt, Richting);
                 DhGePunt      As     = Vlak.Projecteer(AsPunt, Richting);
-                DhGePunt      Eind   = Vlak.Projecteer(mEindPunt, Richting);
+                DhGePunt      Eind   = Vlak.Projecteer(EindPunt, Richting);
                 if (Begin == null || Tussen == null || As == null || Eind == null)
                     return Projectie; // Wordt niet gezien of bijna niet gezien, niet proberen te plot
                 DhGeEllipsSegment  Boog   = new DhGeEllipsSegment(Begin, Tussen, As, Eind, IsZichtbaar);
@@ -1266,15 +1266,15 @@ namespace DhGeometrie
                 DhGePunt Handel      = BerekenPuntOpT(dHoek);
                 DhGePunt Handel2     = BerekenPuntOpT(dHoek + Math.PI);
                 DhGePunten BuitenPunten = new DhGePunten();
-                if (PuntOp(Handel) && !Handel.Equals(mBeginPunt) && !Handel.Equals(mEindPunt))
+                if (PuntOp(Handel) && !Handel.Equals(BeginPunt) && !Handel.Equals(EindPunt))
                     BuitenPunten.Add(Handel);
-                if (PuntOp(Handel2) && !Handel2.Equals(mBeginPunt) && !Handel2.Equals(mEindPunt))
+                if (PuntOp(Handel2) && !Handel2.Equals(BeginPunt) && !Handel2.Equals(EindPunt))
                     BuitenPunten.Add(Handel2);
                 if (BuitenPunten.Count == 2)
                     if (Lengte(Handel) > Lengte(Handel2))
                         BuitenPunten.Reverse();
-                BuitenPunten.Insert(0, mBeginPunt);
-                BuitenPunten.Add(mEindPunt);
+                BuitenPunten.Insert(0, BeginPunt);
+                BuitenPunten.Add(EindPunt);
                 BuitenPunten = Vlak.Projecteer(BuitenPunten, Richting);
                 for (int i = 0; i < BuitenPunten.Count - 1; i++)
                 {
@@ -1327,8 +1327,8 @@ namespace DhGeometrie
             }
             Ellips.Normaliseer();
             double MaxLengte     = (r-1.0) * 100.0;
-            mBeginPunt           = Trans * BeginPunt;
             mTussenPunt          = Trans * TussenPunt;
+            mBeginPunt           = Trans * BeginPunt;
             mEindPunt            = Trans * EindPunt;
             mAsPunt              = mBeginPunt + (DhGePunt)(MaxLengte * Ellips);
             mMiddelPunt          = null;
@@ -1648,7 +1648,8 @@ namespace DhGeometrie
             DhGePunt    BeginEllips     = (DhGePunt)(BeginPunt.x*XRichting + BeginPunt.y*YRichting) + Segment.BeginPunt;
             DhGePunt    EindEllips      = (DhGePunt)(EindPunt.x*XRichting + EindPunt.y*YRichting) + Segment.BeginPunt;
             DhGePunt    TussenEllips    = (DhGePunt)(TussenPunt.x*XRichting + TussenPunt.y*YRichting) + Segment.BeginPunt;
-            DhGePolylijn  ProjectieLijn    = new DhGePolylijn((DhGeSegment)new DhGeEllipsSegment(BeginEllips, TussenEllips,AsPunt, EindEllips ));
+            DhGePunt    AsEllips        = (DhGePunt)(AsPunt.x*XRichting + AsPunt.y*YRichting) + Segment.BeginPunt;
+            DhGePolylijn  ProjectieLijn    = new DhGePolylijn((DhGeSegment)new DhGeEllipsSegment(BeginEllips, TussenEllips,AsEllips, EindEllips ));
             DhGeBasisVlakGekromd Ploegblad = new DhGeBasisVlakGekromd(ProjectieLijn, LijnApartRichting);
             double LijnEllipsLengte = Lengte();
             double LijnEigenLengte = Segment.Lengte();
@@ -1727,6 +1728,7 @@ namespace DhGeometrie
         /// </summary>
         public override void ZetCoordinaat(int PuntIndex, int CoordinaatIndex, double Coordinaat)
         {
+            GeefBepalendePunten();
             switch (PuntIndex)
             {
                 case  0:
@@ -1744,6 +1746,15 @@ namespace DhGeometrie
                 default:
                     throw new DhException("Een boogsegment van een ellips kent maar vier punten");
             }
+            mMiddelPunt      = null;
+            mMaxRadius       = mOnbekend;
+            mMinRadius       = mOnbekend;
+            mLangeAsRichting = null;
+            mBeginHoek       = mOnbekend;
+            mEindHoek        = mOnbekend;
+            mNormaal         = null;
+            mTrans           = null;
+            mTransInv        = null;
         }
         #endregion
 
