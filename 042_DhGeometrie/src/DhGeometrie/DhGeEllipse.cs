@@ -179,8 +179,10 @@ namespace DhGeometrie
                 if (!DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
                     return false;
             // If the concept type differs and the difference function lets the comparison
-            // continue, this cast yields null and the field reads below depend on that.
+            // continue, this cast yields null and only the rest of the object is compared.
             DhGeEllipse GeconverteerdGeometrieObject = GeometrieVergelijkConcept as DhGeEllipse;
+            if (GeconverteerdGeometrieObject == null)
+                return base.GeometrieEquals(GeometrieObject, Verschillen);
 
             // Test op X-radius
             if (Math.Abs(mXRadius - GeconverteerdGeometrieObject.mXRadius) > DhGeRichting.HoekTolerantie)
@@ -319,8 +321,9 @@ namespace DhGeometrie
             int aantal = DhGeEllipsSegment.AantalLijnenBijSplitsen(Bov + ExtraRadius, Ond, mSize, SegmentatieDelen, SegmentatiePrecisie);
             // The engine takes segment parts for a full turn, so the count for the arc is scaled
             // up. Example: 8 lines over Size π/2 gives round(8 · 2π / (π/2)) = 32. A Size of zero
-            // divides by zero here.
-            aantal = (int)Math.Round(aantal * 2 * Math.PI / mSize);
+            // is not scaled.
+            if (mSize != 0)
+                aantal = (int)Math.Round(aantal * 2 * Math.PI / mSize);
 
             EngineWrapper.SetDataTypeProperty(mInstanceId, EngineProperty.GetSegmentationPartsProperty(mModelId), aantal, 1);
             EngineWrapper.SetDataTypeProperty(mInstanceId, EngineProperty.GetRadiusIProperty(mModelId), mXRadius, 1);
