@@ -228,8 +228,7 @@ namespace DhGeometrie
 
             // Test op type van concept
             if (GeometrieVergelijkConcept is DhGeExtrudedPolygon == false)
-                if(!DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Concepttype", this), Verschillen))
-                    return false;
+                return DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Concepttype", this), Verschillen);
             DhGeExtrudedPolygon GeconverteerdGeometrieObject = GeometrieVergelijkConcept as DhGeExtrudedPolygon;
 
             // Vergelijk Extrusie lengte
@@ -238,7 +237,7 @@ namespace DhGeometrie
                     return false;
 
             // Vergelijk profiel
-            if (!mProfile.GeometrieEquals(GeconverteerdGeometrieObject.mProfile, Verschillen))
+            if (!Profiel.GeometrieEquals(GeconverteerdGeometrieObject.Profiel, Verschillen))
                 if (!DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Profiel", this), Verschillen))
                     return false;
 
@@ -346,9 +345,8 @@ namespace DhGeometrie
             {
                 StringBuilder resterend = new StringBuilder();
                 resterend.Append("Polygoon: ");
-                // This reads mProfile directly; Points on the later line is rebuilt from the
-                // profile when needed.
-                resterend.Append(mProfile.BoomViewerInfo);
+                // Profiel and Points are each rebuilt from the other form when needed.
+                resterend.Append(Profiel.BoomViewerInfo);
                 resterend.AppendLine();
                 resterend.Append("Extrusie lengte: ");
                 resterend.Append(mExtrusionLength);
