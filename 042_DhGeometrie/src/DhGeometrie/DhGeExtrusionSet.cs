@@ -38,9 +38,9 @@ namespace DhGeometrie
             Lengte = Object.Lengte;
             Profielen = Object.Profielen.Copy() as DhGePolygonen;
             mGespiegeldInRevit = Object.GespiegeldInRevit;
-            // The sketch plane is assigned, not copied, so the copy and the source share one
+            // The sketch plane is copied, so the copy and the source each hold their own
             // DhGeTransformatie object.
-            mSketchPlane = Object.SketchPlane;
+            mSketchPlane = Object.SketchPlane.Copy() as DhGeTransformatie;
         }
 
         /// <summary>
@@ -113,9 +113,9 @@ namespace DhGeometrie
         {
             if (!(GeometrieObject is DhGeRDFEngineConcept))
                 return DoVerschilGevondenFunctie(new DhResultaat("Objecttype", this), Verschillen);
-            // When the type check fails and the difference callback asks to go on, the cast below
-            // yields null and the next comparison dereferences it.
-            if (!((GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept is DhGeExtrusionSet) && !DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen)) return false;
+            // When the type check fails, the result of the difference callback is returned
+            // directly, so the cast below always yields an extrusion set.
+            if (!((GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept is DhGeExtrusionSet)) return DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen);
             DhGeExtrusionSet Zelfde = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept as DhGeExtrusionSet;
             // The length is compared against the angle tolerance, not a distance tolerance.
             if (Math.Abs(mLengte - Zelfde.mLengte) > DhGeRichting.HoekTolerantie && !DoVerschilGevondenFunctie(new DhResultaat("Extrusie lengte", this), Verschillen)) return false;
@@ -263,8 +263,7 @@ namespace DhGeometrie
             DhGeTransformatie trans3 = newObject.SketchPlane;
 
             // These are the objects held by newObject (the getters return the field), so Verplaats
-            // changes them directly. Because the sketch plane may be the same object as the
-            // transformation, a shared object is shifted twice.
+            // changes them directly.
             trans2.Verplaats(Verschuif);
             trans3.Verplaats(Verschuif);
 
