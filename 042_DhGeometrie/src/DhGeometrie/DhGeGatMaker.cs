@@ -103,8 +103,9 @@ namespace DhGeometrie
             }
             set
             {
-                // Unlike Transformeer, setting this does not clear the cached bounding box.
+                // Like Transformeer, setting this clears the cached bounding box.
                 mOppervlak = value;
+                ClearCurrency();
             }
         }
 
@@ -259,8 +260,8 @@ namespace DhGeometrie
                 T2.Verplaats(new DhGePunt(0.0, 0.0, -HoogteInfo.ReferentieHoogte));
             }
 
-            // This box is in the base plane's local coordinates, although it is passed as the
-            // global box.
+            // This box is in the base plane's local coordinates, which is what the base plane's
+            // Parametriseer expects.
             DhGeBoundingBox BBoxGlobaal = mOppervlak.Buitenkant.BoundingBox;
             // Het gatmaker vlak gaat van potloodvlak->3d globaal->3d basisvlak
             DhGePolygoon BuitenkantGlob = mOppervlak.BasisVlak.TransformeerNaarGlobaal(
@@ -379,7 +380,7 @@ namespace DhGeometrie
             DhGeElementen RetourVlakken = new DhGeElementen(DoorsnedeVlakken.Count);
             for (int i = 0; i < DoorsnedeVlakken.Count; i++)
             {
-                // The copy keeps all settings; the cached bounding box is not cleared when the
+                // The copy keeps all settings; the cached bounding box is cleared when the
                 // surface is replaced.
                 DhGeGatMaker Element = new DhGeGatMaker(this);
                 Element.Oppervlak = DoorsnedeVlakken[i];
