@@ -406,5 +406,16 @@ namespace DhGeometrieTests
             CollectionAssert.AreEqual(new[] { false, true }, Afschuiningen.Select(o => o.IsBegin).ToArray());
             Assert.IsTrue(Afschuiningen.All(o => o.AfschuinRichting.Lengte2() > DhGeRichting.HoekTolerantie2));
         }
+
+        [TestMethod]
+        public void DoorsnedeVanVariabeleHoogteMetNeerwaartseHoogte()
+        {
+            // From 12 down by 10 covers 2..12; a variable height from 5 up shares 5..12 with it.
+            DhGeHoogteInfo Doorsnede = new DhGeHoogteInfo(5).GeefDoorsnede(new DhGeHoogteInfo(12, -10));
+            Assert.AreEqual(12, Doorsnede.ReferentieHoogte, 1e-9);
+            Assert.AreEqual(-7, Doorsnede.ElementHoogte, 1e-9);
+            // Starting below the range shares all of it.
+            Assert.AreEqual(-10, new DhGeHoogteInfo(0).GeefDoorsnede(new DhGeHoogteInfo(12, -10)).ElementHoogte, 1e-9);
+        }
     }
 }

@@ -484,9 +484,9 @@ namespace DhGeometrie
                         return null;
                     }
 
-                    if (mReferentieHoogte < HoogteInfo.ReferentieHoogte +  HoogteInfo.ElementHoogte)
+                    if (mReferentieHoogte > HoogteInfo.ReferentieHoogte +  HoogteInfo.ElementHoogte)
                     {
-                        Resultaat.ElementHoogte = HoogteInfo.ElementHoogte - (mReferentieHoogte - HoogteInfo.ReferentieHoogte);
+                        Resultaat.ElementHoogte = mReferentieHoogte - HoogteInfo.ReferentieHoogte;
                     }
                     return Resultaat;
                 }
