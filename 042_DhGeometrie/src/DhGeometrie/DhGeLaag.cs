@@ -42,7 +42,7 @@ namespace DhGeometrie
 		return Naam.Equals(TheL.Naam);     
 	}
 	// wegens override Equals
-	public override int GetHashCode() {	return base.GetHashCode();}
+	public override int GetHashCode() {	return mNaam==null ? 0 : mNaam.GetHashCode();}
 			        
 	public override bool GeometrieEquals(DhGeObject GeometrieObject,DhResultaten Verschillen)
 	{
