@@ -65,7 +65,8 @@ namespace DhGeometrie
         {
             if (!(GeometrieObject is DhGeRDFEngineConcept))
                 return DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Objecttype", this), Verschillen);
-            if (!((GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept is DhGeLine3D) && !DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Concepttype", this), Verschillen)) return false;
+            if (!((GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept is DhGeLine3D))
+                return DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Concepttype", this), Verschillen);
 
             DhGeLine3D Zelfde = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept as DhGeLine3D;
             if (!mBeginpunt.GeometrieEquals(Zelfde.mBeginpunt, Verschillen) && !DoVerschilGevondenFunctie(new LorsaLin.DhResultaat("Beginpunt", this), Verschillen)) return false;
