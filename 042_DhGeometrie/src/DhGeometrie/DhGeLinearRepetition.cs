@@ -119,7 +119,8 @@ namespace DhGeometrie
         {
             if (!(GeometrieObject is DhGeRDFEngineConcept))
                 return DoVerschilGevondenFunctie(new DhResultaat("Objecttype", this), Verschillen);
-            if (!((GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept is DhGeLinearRepetition) && !DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen)) return false;
+            if (!((GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept is DhGeLinearRepetition))
+                return DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen);
             DhGeLinearRepetition Zelfde = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept as DhGeLinearRepetition;
             if (this.mCount != Zelfde.mCount && !DoVerschilGevondenFunctie(new DhResultaat("Aantal repetities", this), Verschillen))
                 return false;
