@@ -653,6 +653,7 @@ namespace DhGeometrie
 				else i++;
 			}
 			mMaatPunten.Insert(i, MaatPunt);
+			ClearCurrency();
 			return i;
 		}
 
