@@ -417,5 +417,18 @@ namespace DhGeometrieTests
             // Starting below the range shares all of it.
             Assert.AreEqual(-10, new DhGeHoogteInfo(0).GeefDoorsnede(new DhGeHoogteInfo(12, -10)).ElementHoogte, 1e-9);
         }
+
+        [TestMethod]
+        public void ExtrusieVanMassiefElementLaatDeVormVanHetOrigineel()
+        {
+            var Massief = new DhGeMassiefElement { Vorm = new DhGeExtrudedPolygon(Veelhoek(0, 0, 4, 0, 4, 3, 0, 3), 100) };
+            var Nieuw = (DhGeMassiefElement)Massief.MaakExtrusie(0, 500).Single();
+            var Extrusies = new System.Collections.Generic.List<DhGeExtrudedPolygon>();
+            DhGeMassiefElement.VerzamelExtrusies(Nieuw.Vorm, ref Extrusies);
+            Assert.AreEqual(500, Extrusies.Single().ExtrusionLength, 1e-9);
+            Extrusies.Clear();
+            DhGeMassiefElement.VerzamelExtrusies(Massief.Vorm, ref Extrusies);
+            Assert.AreEqual(100, Extrusies.Single().ExtrusionLength, 1e-9);
+        }
     }
 }

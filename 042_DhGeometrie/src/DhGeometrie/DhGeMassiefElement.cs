@@ -571,10 +571,9 @@ namespace DhGeometrie
                     formatLength = 8;
                     RDFEngine.EngineWrapper.SetFormat(mModelId, RDFEngine.RDFEngineSetting.STANDARD_VERTEX_NORMAL_COORDINATES_TEXTURES_FLOAT, RDFEngine.RDFEngineSetting.STANDARD_VERTEX_NORMAL_COORDINATES_TEXTURES_FLOAT);
                 }
-                // This second SetFormat call comes after the texture format was chosen, so the
-                // engine computes with position and normal only while the buffer is still sized
-                // with formatLength floats per vertex; keep this order in mind before changing
-                // either call.
+                // With the normal flag as its mask, this second SetFormat call leaves the texture
+                // (and tangent) flags chosen above in place, so the engine computes with
+                // formatLength floats per vertex, matching the buffer size.
                 RDFEngine.EngineWrapper.SetFormat(mModelId, RDFEngine.RDFEngineSetting.STANDARD_VERTEX_NORMAL_COORDINATES_FLOAT, RDFEngine.RDFEngineSetting.STANDARD_VERTEX_NORMAL_COORDINATES_FLOAT);
                 LaatEngineRekenen();
                 verticesAndNormals = new float[mVertexBufferSize * formatLength];
@@ -593,7 +592,7 @@ namespace DhGeometrie
             lock (lockObject)
             {
                 RDFEngine.RDFEngineSetting currentFormat = RDFEngine.RDFEngineSetting.STANDARD_VERTEX_COORDINATES_DOUBLE;
-                RDFEngine.RDFEngineSetting coordinatesFormat = RDFEngine.RDFEngineSetting.STANDARD_VERTEX_COORDINATES_FLOAT;
+                RDFEngine.RDFEngineSetting coordinatesFormat = RDFEngine.RDFEngineSetting.STANDARD_VERTEX_COORDINATES_DOUBLE;
                 // The previous format is read first and restored at the end so other callers on
                 // the same model keep their setting.
                 RDFEngine.RDFEngineSetting oldFormat = RDFEngine.EngineWrapper.GetFormat(mModelId, currentFormat);
@@ -797,16 +796,16 @@ namespace DhGeometrie
 
         public override DhGeElementen MaakExtrusie(double RefHoogte, double Hoogte)
         {
-            // The shape-less copy gets the original shape when present; VerzamelExtrusies then
-            // edits those extrusions in place, so they are shared with this element.
+            // The shape-less copy gets a copy of the original shape when present; VerzamelExtrusies
+            // then edits those extrusions in place without touching this element.
             DhGeMassiefElement massiefElement = new DhGeMassiefElement(this, true);
             if (OrigineleVorm != null)
             {
-                massiefElement.Vorm = OrigineleVorm;
+                massiefElement.Vorm = (DhGeRDFEngineConcept)OrigineleVorm.Copy();
             }
             else
             {
-                massiefElement.Vorm = Vorm;
+                massiefElement.Vorm = (DhGeRDFEngineConcept)Vorm.Copy();
             }
             List<DhGeExtrudedPolygon> extrusies = new List<DhGeExtrudedPolygon>();
             VerzamelExtrusies(massiefElement.Vorm, ref extrusies);
