@@ -87,11 +87,12 @@ namespace DhGeometrie
 		}
 
 		/// <summary>
-		/// This constructor takes the given frame as it is and leaves the code and text values
-		/// unset.
+		/// This constructor takes the given frame as it is, leaves the code empty and leaves the
+		/// text values unset.
 		/// </summary>
 		public DhGeModelPlaatsing(DhGeBasisVlakPlat basisvlak)
 		{
+			mCode = "" ;
 			mLokaalStelsel = basisvlak ;
 		}
 
