@@ -128,7 +128,8 @@ namespace DhGeometrie
             {
               // After reversal the edge runs in the same direction as the segment from this[j], so
               // BeginPunt is the end nearer to this[j].
-              LijnSegmentP.DraaiOm();
+              LijnSegmentP = new DhGeLijnSegment(LijnSegmentP.EindPunt,
+                                                 LijnSegmentP.BeginPunt);
             }
 
             // Bewaar het eindpunt van de multilijn in M
