@@ -69,9 +69,9 @@ namespace DhGeometrie
     /// <returns>Of objecten gelijk zijn</returns>
     public override bool Equals(object ObjectId)
     {
-      // A null argument or one of another type throws instead of returning false.
-      DhGeObjectId Id = (DhGeObjectId)ObjectId;
-      return mObjectId.CompareTo(Id.mObjectId) == 0;
+      // A null argument or one of another type is not equal to this object.
+      DhGeObjectId Id = ObjectId as DhGeObjectId;
+      return Id != null && mObjectId.CompareTo(Id.mObjectId) == 0;
     }
 
     /// <summary>

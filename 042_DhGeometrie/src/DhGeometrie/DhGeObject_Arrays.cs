@@ -73,9 +73,9 @@ namespace DhGeometrie
     /// <returns>Of objecten gelijk zijn</returns>
     public override bool Equals(object PA)
     {
-      // The argument is cast directly, so a null argument or one of another type makes this throw
-      // instead of returning false.
-      DhGeObjecten<T> OPA = (DhGeObjecten<T>)PA;
+      // A null argument or one of another type is not equal to this list.
+      DhGeObjecten<T> OPA = PA as DhGeObjecten<T>;
+      if (OPA == null) return false;
       if (Count != OPA.Count) return false;
 
       for (int i = 0; i < Count; i++) if (!this[i].Equals(OPA[i])) return false;

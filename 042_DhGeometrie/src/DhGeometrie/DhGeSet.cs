@@ -104,7 +104,11 @@ namespace DhGeometrie
 
 		public override bool Equals(object P)
 		{
-			// A direct cast: any non-set object throws instead of returning false.
+			// A null argument or any non-set object is not equal to this set.
+			if (!(P is DhGeSet))
+			{
+				return false;
+			}
 			var obj = (DhGeSet)P;
 			if (mBitArray.Count != obj.Count)
 			{
