@@ -254,9 +254,9 @@ namespace DhGeometrie
       for (int i = 0; i < Objecten1.Count; i++)
       {
         // Membership uses ArrayList.IndexOf, which calls the items' Equals. Matching items are
-        // added by reference, so Add moves their Parent to the result.
+        // added as copies, so the items of the first list keep their Parent.
         if (Objecten2.IndexOf((T)Objecten1[i]) >= 0)
-          Resultaat.Add((T)Objecten1[i]);
+          Resultaat.Add((T)Objecten1[i].Copy());
       }
       return Resultaat;
     }
@@ -268,12 +268,12 @@ namespace DhGeometrie
                                             DhGeObjecten<T> Objecten2)
     {
       // The result starts as a deep copy of the second list; items of the first list that are not
-      // already there are added by reference.
+      // already there are added as copies.
       DhGeObjecten<T> Resultaat = (DhGeObjecten<T>)Objecten2.Copy();
       for (int i = 0; i < Objecten1.Count; i++)
       {
         if (Objecten2.IndexOf((T)Objecten1[i]) < 0)
-          Resultaat.Add((T)Objecten1[i]);
+          Resultaat.Add((T)Objecten1[i].Copy());
       }
       return Resultaat;
     }
@@ -289,7 +289,7 @@ namespace DhGeometrie
       for (int i = 0; i < Objecten1.Count; i++)
       {
         if (Objecten2.IndexOf((T)Objecten1[i]) < 0)
-          Resultaat.Add((T)Objecten1[i]);
+          Resultaat.Add((T)Objecten1[i].Copy());
       }
       return Resultaat;
     }
@@ -553,9 +553,11 @@ namespace DhGeometrie
 
       // Equal sets require the same count and every item of this list to be found in the other.
       // Duplicates are not counted, so [a,a] and [a,b] count as equal when b equals a.
-      DhGeObjecten<T> Gelijk = this * OPA;
+      int AantalGelijk = 0;
+      for (int i = 0; i < Count; i++)
+        if (OPA.IndexOf((T)this[i]) >= 0) AantalGelijk++;
 
-      if (Count != Gelijk.Count) 
+      if (Count != AantalGelijk) 
         return false;
 
       return true;
