@@ -1508,7 +1508,7 @@ namespace DhGeometrie {
 						if (panGat!=null){
 							//Verschuif dit punt naar hoek van boog
 							GlobaleGaten[i].PolylijnPunten[j]=panGat;
-							if (Afr.VerwantOppervlak!=null){
+							if (Afr.VerwantOppervlak==null){
 								Afr.VerwantOppervlak=this;
 							}//if
 							GewijzigdOpp=true;
@@ -1590,7 +1590,7 @@ namespace DhGeometrie {
 					DhGePolygonen GatenClone=new DhGePolygonen(mGaten);
 					PolylijnLokaal.SnijEnSplits(GatenClone);
 					DhGePolylijnen Object=PolylijnLokaal.GeefDoorsnede(BuitenkantClone).GeefVerschil(GatenClone);
-					Snijlijnen=mBasis.TransformeerNaarGlobaal(Object);
+					Snijlijnen.AddRange(mBasis.TransformeerNaarGlobaal(Object));
 				}//if
 			}//for
 			return Snijlijnen;
