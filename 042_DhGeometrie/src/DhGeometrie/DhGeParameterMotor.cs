@@ -294,7 +294,7 @@ namespace DhGeometrie
 						{
 							// IndexOfAfronding returns null when the corner is not registered.
 							DhGeAfronding modelAfronding = IndexOfAfronding(orgEind);
-							modelAfronding.Boog = afrondenBoog;
+							if (modelAfronding != null) modelAfronding.Boog = afrondenBoog;
 						}
 					}
 					else
@@ -354,6 +354,7 @@ namespace DhGeometrie
 
 				if ((afronding.Boog != null) &&
 					(afronding.VerbondenMet != null) &&
+					(afronding.VerbondenMet.Boog != null) &&
 					(afronding.VerwantOppervlak != null))
 				{
 					DhGeOppervlak toeTeVoegenVlak = new DhGeOppervlak();
