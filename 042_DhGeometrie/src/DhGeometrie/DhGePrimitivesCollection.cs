@@ -86,11 +86,12 @@ namespace DhGeometrie
             // For a copy this yields its original concept, so a copy compares equal to the shape
             // it was made from.
             DhGeRDFEngineConcept lConcept = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept;
-            // If the difference callback lets the comparison continue, the cast below gives null
-            // and the count check throws; only continue here when the type matches.
-            if (!(lConcept is DhGePrimitivesCollection) && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
+            // If the difference callback lets the comparison continue, only the base data is
+            // compared; the items are only compared when the type matches.
+            if (!(lConcept is DhGePrimitivesCollection))
             {
-                return false;
+                return DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen)
+                    && base.GeometrieEquals(GeometrieObject, Verschillen);
             }
             DhGePrimitivesCollection lCollection = lConcept as DhGePrimitivesCollection;
             // Items are compared by position, so the same shapes in another order count as
