@@ -430,5 +430,12 @@ namespace DhGeometrieTests
             DhGeMassiefElement.VerzamelExtrusies(Massief.Vorm, ref Extrusies);
             Assert.AreEqual(100, Extrusies.Single().ExtrusionLength, 1e-9);
         }
+
+        [TestMethod]
+        public void GelijkPuntWordtInHashSetGevonden()
+        {
+            var Punten = new System.Collections.Generic.HashSet<DhGePunt> { new DhGePunt(1000, 2000, 0) };
+            Assert.IsTrue(Punten.Contains(new DhGePunt(1000, 2000, 0)));
+        }
     }
 }

@@ -172,9 +172,9 @@ namespace DhGeometrie
 
         public override int GetHashCode()
         {
-            // The hash comes from the base class and not from the coordinates. Two points that
-            // Equals calls equal may therefore get different hashes in a dictionary or hash set.
-            return base.GetHashCode();
+            // Equals compares with a tolerance and is not transitive, so no hash taken from the
+            // coordinates can agree with it. A constant gives every pair of equal points the same hash.
+            return 0;
         }
         //-----------------------------------------------------------
 
