@@ -88,12 +88,12 @@ namespace DhGeometrie
             }
             DhGePyramid lCylinder = concept as DhGePyramid;
             // Lengths are compared within the angle tolerance, not an exact equality.
-            if (Math.Abs(this.mLength - lCylinder.mLength) > DhGeRichting.HoekTolerantie
+            if (lCylinder != null && Math.Abs(this.mLength - lCylinder.mLength) > DhGeRichting.HoekTolerantie
                 && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Length", this), Verschillen))
             {
                 return false;
             }
-            if (Math.Abs(this.mHeight - lCylinder.mHeight) > DhGeRichting.HoekTolerantie
+            if (lCylinder != null && Math.Abs(this.mHeight - lCylinder.mHeight) > DhGeRichting.HoekTolerantie
                 && !DhGeObject.DoVerschilGevondenFunctie(new DhResultaat("Height", this), Verschillen))
             {
                 return false;
