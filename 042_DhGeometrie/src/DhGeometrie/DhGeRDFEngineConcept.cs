@@ -75,7 +75,7 @@ namespace DhGeometrie
 
         ~DhGeRDFEngineConcept()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
         /// <summary>
@@ -298,13 +298,13 @@ namespace DhGeometrie
                 }
             }
 
-            // When the counts differ and comparing continues, the loop still indexes the other
-            // list by this object's count.
+            // When the counts differ and comparing continues, the loop compares only the
+            // connectors present in both lists.
             if ((mConnectors.Count != jctie.mConnectors.Count) && !DoVerschilGevondenFunctie(new DhResultaat("Aantal connectors", this), Verschillen))
             {
                 return false;
             }
-            for (int i = 0; i < mConnectors.Count; i++)
+            for (int i = 0; i < Math.Min(mConnectors.Count, jctie.mConnectors.Count); i++)
             {
                 if (!mConnectors[i].GeometrieEquals(jctie.mConnectors[i], Verschillen))
                 {
