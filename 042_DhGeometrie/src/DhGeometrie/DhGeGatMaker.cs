@@ -255,9 +255,9 @@ namespace DhGeometrie
                 DhGeRichting Art2 = mOppervlak.BasisVlak.GeefNormaal(Art1);
                 Art1 = mOppervlak.BasisVlak.TransformeerNaarGlobaal(Art1);
                 // Omrekenen van onze richting naar een "juiste" richting
-                T1.Verplaats(new DhGePunt(0.0, 0.0, HoogteInfo.ReferentieHoogte));
-                HoogteInfo.Parametriseer(Art1, Art2, Motor);
-                T2.Verplaats(new DhGePunt(0.0, 0.0, -HoogteInfo.ReferentieHoogte));
+                T1.Verplaats(new DhGePunt(0.0, 0.0, Element.HoogteInfo.ReferentieHoogte));
+                Element.HoogteInfo.Parametriseer(Art1, Art2, Motor);
+                T2.Verplaats(new DhGePunt(0.0, 0.0, -Element.HoogteInfo.ReferentieHoogte));
             }
 
             // This box is in the base plane's local coordinates, which is what the base plane's

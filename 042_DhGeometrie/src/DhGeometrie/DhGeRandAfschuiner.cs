@@ -281,14 +281,14 @@ namespace DhGeometrie
             // parametrising and lowered by the same amount afterwards, so the parameters act on
             // absolute heights. For example, with a reference height of 300, a point at z 0 is
             // parametrised at z 300 and ends up at z 0 plus whatever shift the parameters add.
-            if (HoogteInfo != null)
+            if (Element.HoogteInfo != null)
             {
                 // Omrekenen van onze richting naar een "juiste" richting
-                T1.Verplaats(new DhGePunt(0.0, 0.0, HoogteInfo.ReferentieHoogte));
+                T1.Verplaats(new DhGePunt(0.0, 0.0, Element.HoogteInfo.ReferentieHoogte));
                 // The height data is parametrised at the start of the line, with the Z axis as the
                 // direction.
-                HoogteInfo.Parametriseer(mPolylijn.GeefStartPunt(), DhGeRichting.ZAs(), Motor);
-                T2.Verplaats(new DhGePunt(0.0, 0.0, -HoogteInfo.ReferentieHoogte));
+                Element.HoogteInfo.Parametriseer(mPolylijn.GeefStartPunt(), DhGeRichting.ZAs(), Motor);
+                T2.Verplaats(new DhGePunt(0.0, 0.0, -Element.HoogteInfo.ReferentieHoogte));
             }
 
             // A copy is parametrised so that the raise by T1 does not change this element's own
