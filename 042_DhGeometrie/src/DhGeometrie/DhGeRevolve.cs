@@ -121,6 +121,7 @@ namespace DhGeometrie
                 {
                     return false;
                 }
+                return base.GeometrieEquals(GeometrieObject, Verschillen);
             }
             DhGeRevolve rev = Object as DhGeRevolve;
             if (!mAs.BeginPunt.GeometrieEquals(rev.mAs.BeginPunt, Verschillen))
