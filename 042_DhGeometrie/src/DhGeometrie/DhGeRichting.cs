@@ -138,10 +138,12 @@ namespace DhGeometrie
         #endregion
 
         /// <summary>
-        /// The cast throws for a non-DhGeRichting argument, including a plain DhGePunt.
+        /// Returns false for a non-DhGeRichting argument, including null and a plain DhGePunt.
         /// </summary>
         public override bool Equals(object P)
         {
+            if (!(P is DhGeRichting))
+                return false;
             var r = (DhGeRichting)P;
             return Equals(r);
         }
