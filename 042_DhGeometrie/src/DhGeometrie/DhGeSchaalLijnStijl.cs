@@ -582,7 +582,7 @@ namespace DhGeometrie
 			DhXml.XmlWriteAttribute(ObjectNode, "AfstandAbsoluut", mAfstandAbsoluut);
 
 			// This element is written even without a pattern. When read back, an element with no
-			// children gives a zero-length array, not null.
+			// children gives null.
 			XmlElement LijnPatroonNode = DhXml.XmlCreateElement(ObjectNode, "LijnPatroon");
 			if (null != mLijnPatroon)
 			{
@@ -656,7 +656,8 @@ namespace DhGeometrie
 				if (LijnenPatroonNode >= 0)
 				{
 					XmlElement LijnenPatroonObjectNode = DhXml.XmlGetElement(ObjectNode, LijnenPatroonNode, "LijnPatroon", mKlasseNaam);
-					mLijnPatroon = new double[LijnenPatroonObjectNode.ChildNodes.Count];
+					if (LijnenPatroonObjectNode.ChildNodes.Count > 0)
+						mLijnPatroon = new double[LijnenPatroonObjectNode.ChildNodes.Count];
 					for (int iLp = 0; iLp < LijnenPatroonObjectNode.ChildNodes.Count; iLp++)
 					{
 						mLijnPatroon[iLp] = DhXml.XmlReadDouble(LijnenPatroonObjectNode.ChildNodes[iLp], "waarde", mKlasseNaam);
