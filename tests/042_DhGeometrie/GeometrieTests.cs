@@ -437,5 +437,18 @@ namespace DhGeometrieTests
             var Punten = new System.Collections.Generic.HashSet<DhGePunt> { new DhGePunt(1000, 2000, 0) };
             Assert.IsTrue(Punten.Contains(new DhGePunt(1000, 2000, 0)));
         }
+
+        [TestMethod]
+        public void SetMetHoogsteBitTerugEnGelijkeHash()
+        {
+            var Set = new DhGeSet(32, true);
+            var Ms = new MemoryStream();
+            Set.Write(new BinaryWriter(Ms));
+            Ms.Position = 0;
+            var Terug = new DhGeSet(32, false);
+            Terug.Read(new BinaryReader(Ms));
+            Assert.IsTrue(Terug.AllTrue);
+            Assert.AreEqual(Set.GetHashCode(), Terug.GetHashCode());
+        }
     }
 }

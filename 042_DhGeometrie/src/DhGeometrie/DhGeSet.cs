@@ -126,9 +126,8 @@ namespace DhGeometrie
 
 		public override int GetHashCode()
 		{
-			// The BitArray reference hash is not content-based, so sets that are Equal can hash
-			// differently.
-			return mBitArray.GetHashCode();
+			// The hash is built from the contents, so sets that are Equal hash the same.
+			return ToInt() ^ mBitArray.Count;
 		}
 
 		public override bool GeometrieEquals(DhGeObject GeometrieObject, DhResultaten Verschillen)
@@ -279,11 +278,10 @@ namespace DhGeometrie
 			mBitArray = new BitArray(Aantal, defaultValue: false);
 			for (var i = 0; i < Aantal; i++)
 			{
-				// With a negative stored value the remainder is -1, so the upper bits read as
-				// false.
-				var flag = Getal % 2 == 1;
+				// The lowest bit is read and then shifted out, so a negative stored value also reads back.
+				var flag = (Getal & 1) != 0;
 				mBitArray[i] = flag;
-				Getal /= 2;
+				Getal >>= 1;
 			}
 		}
 
