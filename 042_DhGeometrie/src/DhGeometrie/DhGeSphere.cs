@@ -90,7 +90,7 @@ namespace DhGeometrie
             }
             DhGeSphere bol = Object as DhGeSphere;
             // Radius difference is measured against the angle tolerance value.
-            if (Math.Abs(mRadius - bol.mRadius) > DhGeRichting.HoekTolerantie)
+            if (bol != null && Math.Abs(mRadius - bol.mRadius) > DhGeRichting.HoekTolerantie)
             {
                 if (!DoVerschilGevondenFunctie(new DhResultaat("Radius", this), Verschillen))
                 {
