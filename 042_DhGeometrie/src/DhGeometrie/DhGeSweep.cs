@@ -148,12 +148,15 @@ namespace DhGeometrie
             // Compares against GeometrieEqualsConcept, not the object itself, so a wrapper around
             // a sweep can be compared too.
             DhGeRDFEngineConcept concept = (GeometrieObject as DhGeRDFEngineConcept).GeometrieEqualsConcept;
-            // When the difference callback returns true even though the type differs, Ander is
-            // null, and the next line throws a NullReferenceException.
-            if (!(concept is DhGeSweep) &&
-                !DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
+            // When the type differs, the sweep fields cannot be compared. If the difference
+            // callback returns true, only the base comparison runs.
+            if (!(concept is DhGeSweep))
             {
-                return false;
+                if (!DoVerschilGevondenFunctie(new DhResultaat("Concepttype", this), Verschillen))
+                {
+                    return false;
+                }
+                return base.GeometrieEquals(GeometrieObject, Verschillen);
             }
             DhGeSweep Ander = concept as DhGeSweep;
 
