@@ -226,9 +226,8 @@ namespace DhGeometrie
         public bool AltijdHorizontaal
         {
             get { return mAltijdHorizontaal; }
-            // Does not clear the cache, although the flag changes the layout in
-            // BepaalRegelRechthoek.
-            set { mAltijdHorizontaal = value; }
+            // Clears the cache, because the flag changes the layout in BepaalRegelRechthoek.
+            set { mAltijdHorizontaal = value; ClearCurrency(); }
         }
 
 
@@ -828,6 +827,8 @@ namespace DhGeometrie
                 return null;
 
             BepaalBounds(Schaal);
+            if (RegelNummer >= mRegelOppervlakken[Schaal].Count)
+                return null;
             return mRegelOppervlakken[Schaal][RegelNummer].Copy() as DhGeOppervlak;
         }
 
@@ -841,6 +842,8 @@ namespace DhGeometrie
                 return null;
 
             BepaalBounds(Schaal);
+            if (mRegelRechthoeken[Schaal][RegelNummer] == null)
+                return null;
             return mRegelRechthoeken[Schaal][RegelNummer].Copy() as DhGeBoundingBox;
         }
 
@@ -851,7 +854,10 @@ namespace DhGeometrie
         /// </summary>
         public DhGeRichting GeefTekstRichting()
         {
-            DhGeBasisVlak basisVlak = GeefTekstDeelOmtrek(0, 0).BasisVlak;
+            DhGeOppervlak Omtrek = GeefTekstDeelOmtrek(0, 0);
+            if (Omtrek == null)
+                return new DhGeRichting(mBasisVlak.XAs);
+            DhGeBasisVlak basisVlak = Omtrek.BasisVlak;
 
             return new DhGeRichting( (basisVlak as DhGeBasisVlakPlat).XAs);
         }
@@ -1324,8 +1330,7 @@ namespace DhGeometrie
                 DhGeBoundingBox Totaal = new DhGeBoundingBox();
                 // In Markering display state no text is measured, so the per-line lists stay empty
                 // and the total box holds only the annotation line, if any. Callers that index
-                // mRegelOppervlakken by line number can then get an index error even for a valid
-                // line number.
+                // mRegelOppervlakken by line number must first check its count.
                 if (WeergaveStatus != WeergaveStatusType.Markering)
                 {
                     // GeefFont returns a font that this method disposes after the loop, so the
@@ -1548,9 +1553,9 @@ namespace DhGeometrie
                         }
                         else if (Plaatsing is DhGe2DVlakvormigePlaatsing)
                         {
-                            // For area-shaped placements %1 is the outline length divided by 100,
-                            // unlike the division by 1000 used for line length.
-                            Waarde = (Plaatsing as DhGe2DVlakvormigePlaatsing).Oppervlak.Buitenkant.Lengte() / 100.0;
+                            // For area-shaped placements %1 is the outline length divided by 1000,
+                            // as for line length.
+                            Waarde = (Plaatsing as DhGe2DVlakvormigePlaatsing).Oppervlak.Buitenkant.Lengte() / 1000.0;
                         }
                         else if (Plaatsing.HoogteInfo != null && !Plaatsing.HoogteInfo.ElementHoogteVariabel)
                         {
