@@ -1147,9 +1147,9 @@ namespace DhGeometrie
                     mKlasseNaam);
                 Int32
                     i = DhXml.XmlFindNode(XmlObject, "Offset");
-                // When an XML file has no Offset element, the offset stays null. This differs from
-                // the binary path, which always has one. Dump and BoomViewerInfo dereference it.
-                mOffset = null;
+                // When an XML file has no Offset element, the offset is zero, as on the binary
+                // path, which always has one. Dump and BoomViewerInfo dereference it.
+                mOffset = new DhGePunt(0, 0, 0);
                 if (i >= 0)
                 {
                     XmlElement
