@@ -1112,11 +1112,11 @@ namespace DhGeometrie
       public void ZetFontType(DhGeTekstStijl TekstStijl,
                               bool Regular, bool Bold, bool Italic, bool Strikeout, bool Underline)
       {
-         // Flags are only added, never cleared. Passing false keeps any style already set, and
-         // FontStyle.Regular is 0, so setting it changes nothing.
+         // Regular first clears all styles. The other flags are only added, and passing false
+         // for them keeps any style already set.
          if(Regular)
          {
-            TekstStijl.TekstType |= FontStyle.Regular;
+            TekstStijl.TekstType = FontStyle.Regular;
          }
 
          if (Bold)
