@@ -171,7 +171,7 @@ namespace DhGeometrie
     {
       DhGe3DSchaalbarePlaatsing schaalbarePlaatsing = new DhGe3DSchaalbarePlaatsing(this);
       DhGeBoundingBox LokaleBound = new DhGeBoundingBox(base.Punt);
-      DhGePunt p = this.LokaalStelsel.Oorsprong + base.Punt;
+      DhGePunt p = this.LokaalStelsel.TransformeerNaarGlobaal(base.Punt);
       DhGeBasisVlakPlat element = this.LokaalStelsel.Parametriseer(Motor, LokaleBound) as DhGeBasisVlakPlat;
       DhGePunt dhGePunt = Motor.RekPunt(p);
       element.Oorsprong = element.Oorsprong + dhGePunt - p;
