@@ -124,6 +124,7 @@ namespace DhGeometrieBewerkingen
                     myMassief.GeefPolygonen(out myPunten, out myIndices, out myOffsetsIndices, out myAantallenIndices,true);
 
                     List<DhGePunt> myPolygonenLijst = new List<DhGePunt>();
+                    DhGe2DElement myLaatsteElement = null;
                     for (int i2 = 0; i2 < myOffsetsIndices.Length; i2++)
                     {
                         int[] myPunted1 = new int[myAantallenIndices[i2]];
@@ -137,6 +138,7 @@ namespace DhGeometrieBewerkingen
                                 if (myPolygonenLijst.Count > 0)
                                 {
                                     DhGePolygoon myPolygoon = new DhGePolygoon(myPolygonenLijst);
+                                    myLaatsteElement = null;
                                     // Polygons that shrink to two points or fewer after cleaning,
                                     // or whose area is within point tolerance, make no element.
                                     if (myPolygoon.Opschonen() && myPolygoon.Count > 2)
@@ -154,6 +156,7 @@ namespace DhGeometrieBewerkingen
                                                     if (!(my2D5Element.SchaalSet.AllFalse))
                                                     {
                                                         myNuwe3DCopy.Add(my2D5Element);
+                                                        myLaatsteElement = my2D5Element;
                                                     }
                                                 }
                                                 catch { }
@@ -173,14 +176,17 @@ namespace DhGeometrieBewerkingen
                                     // the next polygon.
                                     if (!(GeefSchaalSet(myMassief, Schalen, UitTeZettenSchalen).AllFalse))
                                     {
+                                        if (myLaatsteElement != null)
+                                        {
                                         DhGePolygoon myPolygoon = new DhGePolygoon(myPolygonenLijst);
-                                        // The hole goes to the last element in the new model,
-                                        // which need not come from this solid. It is mapped into
+                                        // The hole goes to the element made from the preceding
+                                        // outline of this solid. It is mapped into
                                         // that element's local plane so it matches the outline's
                                         // coordinates.
-                                        DhGeBasisVlakPlat myLokaalVlak = ((myNuwe3DCopy[myNuwe3DCopy.Count - 1] as DhGe2DElement).Oppervlak.BasisVlak) as DhGeBasisVlakPlat;
+                                        DhGeBasisVlakPlat myLokaalVlak = (myLaatsteElement.Oppervlak.BasisVlak) as DhGeBasisVlakPlat;
                                         myPolygoon.Transformeer(myLokaalVlak.NaarLokaal);
-                                        (myNuwe3DCopy[myNuwe3DCopy.Count - 1] as DhGe2DElement).Oppervlak.Gaten.Add(myPolygoon);
+                                        myLaatsteElement.Oppervlak.Gaten.Add(myPolygoon);
+                                        }
                                         myPolygonenLijst = new List<DhGePunt>();
                                     }
                                 }

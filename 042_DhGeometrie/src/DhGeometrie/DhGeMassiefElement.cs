@@ -678,6 +678,7 @@ namespace DhGeometrie
             
             GeefPolygonen(out vertices, out indices, out faceStartIndices, out noIndices, true);
             List<DhGePunt> polylijn = new List<DhGePunt>();
+            DhGeOppervlak laatsteOppervlak = null;
             for (int i = 0; i < faceStartIndices.Length; i++)
             {
                 int[] tempIndices = new int[noIndices[i]];
@@ -692,15 +693,17 @@ namespace DhGeometrie
                         if (polylijn.Count > 0)
                         {
                             DhGePolygoon polygoon = new DhGePolygoon(polylijn);
+                            laatsteOppervlak = null;
                             // Polygons that fail cleanup, have fewer than three points or have
-                            // area within the point tolerance are dropped, so a hole that follows
-                            // such a boundary attaches to the previous surviving surface.
+                            // area within the point tolerance are dropped, and so are the holes
+                            // that follow such a boundary.
                             if (polygoon.Opschonen() && polygoon.Count > 2 && polygoon.Oppervlakte() > DhGePunt.PuntTolerantie)
                             {
                                 DhGeRichting normaal = new DhGeRichting(vertices[tempIndices[j - 1] * 6 + 3], vertices[tempIndices[j - 1] * 6 + 4],
                                     vertices[tempIndices[j - 1] * 6 + 5]);
                                 DhGeOppervlak oppervlak = new DhGeOppervlak(polygoon);
                                 buitenkantOppervlakken.Add(oppervlak);
+                                laatsteOppervlak = oppervlak;
                             }
                         }
 
@@ -712,15 +715,15 @@ namespace DhGeometrie
                         if (polylijn.Count > 0)
                         {
                             DhGePolygoon gat = new DhGePolygoon(polylijn);
-                            if (gat.Opschonen() && gat.Count > 2 && gat.Oppervlakte() > DhGePunt.PuntTolerantie)
+                            if (laatsteOppervlak != null && gat.Opschonen() && gat.Count > 2 && gat.Oppervlakte() > DhGePunt.PuntTolerantie)
                             {
                                 DhGeRichting normaal = new DhGeRichting(vertices[tempIndices[j - 1] * 6 + 3], vertices[tempIndices[j - 1] * 6 + 4],
                                     vertices[tempIndices[j - 1] * 6 + 5]);
-                                DhGeBasisVlakPlat vlak = (buitenkantOppervlakken.Last.BasisVlak as DhGeBasisVlakPlat);
+                                DhGeBasisVlakPlat vlak = (laatsteOppervlak.BasisVlak as DhGeBasisVlakPlat);
                                 // Holes are stored in the local frame of the surface's plane,
                                 // while outer boundaries are built from global points.
                                 gat.Transformeer(vlak.NaarLokaal);
-                                buitenkantOppervlakken.Last.Gaten.Add(gat);
+                                laatsteOppervlak.Gaten.Add(gat);
                             }
                         }
 
