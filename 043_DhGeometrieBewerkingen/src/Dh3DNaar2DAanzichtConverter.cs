@@ -484,9 +484,8 @@ namespace DhGeometrieBewerkingen
             bb = newElements.BoundingBox;
           }
 
-          // This filter reads the private field checkOpBoundingBox. That field is never assigned
-          // in the code shown, so it is not the same flag as the public CheckOpBoundingBox.
-          if (checkOpBoundingBox && (bb.ZMin > SnedeHoogte || bb.ZMax < SnedeVlak))
+          // This filter is controlled by the public CheckOpBoundingBox.
+          if (CheckOpBoundingBox && (bb.ZMin > SnedeHoogte || bb.ZMax < SnedeVlak))
             continue;
         }
 
@@ -649,8 +648,7 @@ namespace DhGeometrieBewerkingen
 
     /// <summary>
     /// Works down through nested definitions until a view-specific definition is found. Every
-    /// placement found at any depth gets the same outer transformation trans, so the offsets of
-    /// nested placements are not applied.
+    /// nested placement gets its own transformation combined with the outer transformation trans.
     /// </summary>
     DhGeElementen ProcessForPlanView(DhGe3DVormvastePlaatsing bronPlaatsing, DhGeTransformatie trans)
     {
@@ -680,7 +678,9 @@ namespace DhGeometrieBewerkingen
 
           foreach (var vvpl in vvpls)
           {
-            gekeken2D.AddRange(ProcessForPlanView(vvpl, trans));
+            var nested = vvpl.Transformatie * trans;
+            nested.Schakel3DUit();
+            gekeken2D.AddRange(ProcessForPlanView(vvpl, nested));
           }
         }
       }
@@ -774,12 +774,13 @@ namespace DhGeometrieBewerkingen
       if (string.IsNullOrEmpty(bronCode))
         return organiek;
 
-      // A code shorter than two characters throws an exception here. A code starting with "az" is
+      // A code starting with "az" is
       // redirected to its first nested 3D placement, but only when that placement's code starts
       // with '>'.
-      if (bronCode.Substring(0, 2).ToLower() == "az")
+      if (bronCode.Length >= 2 && bronCode.Substring(0, 2).ToLower() == "az")
       {
-        var az = NieuweGeometrie.ModelDefinities[bronCode].Elementen.Where(x => x is DhGe3DVormvastePlaatsing).FirstOrDefault() as DhGe3DVormvastePlaatsing;
+        var azDefinitie = NieuweGeometrie.ModelDefinities[bronCode];
+        var az = azDefinitie == null ? null : azDefinitie.Elementen.Where(x => x is DhGe3DVormvastePlaatsing).FirstOrDefault() as DhGe3DVormvastePlaatsing;
         if(az != null)
         {
           if (az.Code[0] == '>')
