@@ -487,7 +487,7 @@ namespace DhGeometrieBewerkingen
             // scanned so the run is treated as one.
             if (poly[i] is DhGeBoogSegment)
             {
-                while (poly[i] is DhGeBoogSegment)
+                while (i < poly.Count && poly[i] is DhGeBoogSegment)
                 {
                     if ((poly[i] as DhGeBoogSegment).Radius < minRadius)
                     {
@@ -496,7 +496,7 @@ namespace DhGeometrieBewerkingen
                     i++;
                 }
 
-                while (poly[j] is DhGeBoogSegment)
+                while (j >= i && poly[j] is DhGeBoogSegment)
                 {
                     if ((poly[j] as DhGeBoogSegment).Radius < minRadius)
                     {
@@ -505,7 +505,7 @@ namespace DhGeometrieBewerkingen
                     j--;
                 }
 
-                if (vervangBegin)
+                if (vervangBegin && i < poly.Count)
                 {
                     // The straight segments bordering the wrapped run are intersected as infinite
                     // lines.
@@ -535,12 +535,14 @@ namespace DhGeometrieBewerkingen
                         }
                         nieuwePolylijn.Add(li);
                         nieuwePolylijn.Add(poly[i]);
+                        i++;
                     }
                 }
                 else
                 {
-                    // No small arc was found at the wrap, so the whole polygon is processed by the
-                    // main loop from the start.
+                    // No small arc was found at the wrap, or the outline has no straight segment,
+                    // so the whole polygon is processed by the main loop from the start.
+                    vervangBegin = false;
                     i = 0;
                     j = poly.Count - 1;
                 }
@@ -551,7 +553,7 @@ namespace DhGeometrieBewerkingen
             int m = 0;
             int k = 0;
             // The main loop covers the segments between the wrapped ends, with j excluded.
-            for (int o = i; o < j; o++)
+            for (int o = i; o < j || (!vervangBegin && o == j); o++)
             {
                 DhGeSegment seg = poly[o];
                 if (seg is DhGeBoogSegment)
@@ -606,6 +608,7 @@ namespace DhGeometrieBewerkingen
                                 if (lijn.Lengte() >= minRevitSegmentLengte)
                                 {
                                     nieuwePolylijn.Add(new DhGeLijnSegment(poly[m - 1].EindPunt, poly[o].BeginPunt));
+                                    nieuwePolylijn.Add(seg);
                                 }
                                 else
                                 {
@@ -663,7 +666,15 @@ namespace DhGeometrieBewerkingen
                         // Later members of a group are added to the first member's shape.
                         if (materiaalGroepen.ContainsKey(materiaalGroepEigenschap))
                         {
-                            (materiaalGroepen[materiaalGroepEigenschap].Vorm as DhGePrimitivesCollection).Add(concept, true);
+                            DhGeMassiefElement groep = materiaalGroepen[materiaalGroepEigenschap];
+                            DhGePrimitivesCollection vorm = groep.Vorm as DhGePrimitivesCollection;
+                            if (vorm == null)
+                            {
+                                vorm = new DhGePrimitivesCollection();
+                                vorm.Add(groep.Vorm, true);
+                                groep.Vorm = vorm;
+                            }
+                            vorm.Add(concept, true);
                         }
                         else
                         {
