@@ -354,9 +354,9 @@ namespace DhGeometrieBewerkingen
             // At exactly 90 or 0 degrees the height difference is returned unscaled.
             if (fequal(hr, Math.PI / 2.0, 0.000001)) return zichtbareLengte;
             if (fequal(hr, 0, 0.000001)) return zichtbareLengte;
-            // The height is divided by the arctangent of the angle in radians, not by its tangent.
-            // For 45 degrees, atan(0.785) is about 0.666, so a height of 1000 gives about 1501.
-            zichtbareLengte /= Math.Atan(hr);
+            // The height is divided by the tangent of the angle in radians.
+            // For 45 degrees the tangent is 1, so a height of 1000 gives 1000.
+            zichtbareLengte /= Math.Tan(hr);
             return zichtbareLengte;
         }
 
