@@ -267,14 +267,15 @@ namespace DhGeometrieBewerkingen
                      // Reeksen equal to an earlier one are removed at the earlier index j, so the
                      // later reeks survives. Every reeks after j moves up one rank, and
                      // AantalRangen shrinks to keep the ranks contiguous from 0.
-                     if (MaatlijnReeksenArray[j].Equals(MaatlijnReeksenArray[i]))
+                     int K = MaatlijnReeksen.FindIndex(R => ReferenceEquals(R, MaatlijnReeksenArray[j]));
+                     if (K >= 0 && MaatlijnReeksenArray[j].Equals(MaatlijnReeksenArray[i]))
                      {
                         // MaatlijnReeksen shrinks inside the loop while MaatlijnReeksenArray keeps
                         // its original indices, so after a removal i and j no longer point to the
                         // same element in both.
-                        for (int L = j + 1; L < MaatlijnReeksen.Count; L++)
+                        for (int L = K + 1; L < MaatlijnReeksen.Count; L++)
                            (MaatlijnReeksen[L].Tag as MaatpuntenInfo).Rang--;
-                        MaatlijnReeksen.RemoveAt(j);
+                        MaatlijnReeksen.RemoveAt(K);
                         AantalRangen--;
                      }
                   }
