@@ -118,7 +118,7 @@ namespace DhGeometrieBewerkingen
 
 			// Parameters are cleared only after everything that reads them; GeefFixeerInfo depends
 			// on them.
-			DhgBron.Parameters.Clear();
+			DhgBron.Parameters = new DhGeParameters();
 
 			BewerkObleroParametrischeDefinities(DhgBron);
 
