@@ -108,6 +108,7 @@ namespace DhGeometrieBewerkingen
 
         public void MaakSchil()
         {
+            mDhgUit = new DhGeGeometrie();
             if(mSchildelen.Count == 0)
             {
                 return;
