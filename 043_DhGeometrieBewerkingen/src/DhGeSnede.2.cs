@@ -26,7 +26,7 @@ namespace DhGeometrieBewerkingen
                     foreach (Projectie visible in plaatsingGroep)
                     {
                         //begrens het segment alleen als het niet loodrecht op het aanzicht staat en geen andere projectie is.
-                        double hoogte = visible.PlaatsingsGegevens.Plaatsing.HoogteInfo?.ElementHoogte ?? parent.ModelDefinities[visible.PlaatsingsGegevens.Definitie.Code].Elementen.AsEnumerable().OfType<DhGeModelPlaatsing>().First().HoogteInfo.ElementHoogte;
+                        double hoogte = visible.PlaatsingsGegevens.Plaatsing.HoogteInfo?.ElementHoogte ?? (parent.ModelDefinities[visible.PlaatsingsGegevens.Definitie.Code].Elementen.AsEnumerable().OfType<DhGeModelPlaatsing>().Any() ? parent.ModelDefinities[visible.PlaatsingsGegevens.Definitie.Code].Elementen.AsEnumerable().OfType<DhGeModelPlaatsing>().First().HoogteInfo : parent.ModelDefinities[visible.PlaatsingsGegevens.Definitie.Code].Elementen.AsEnumerable().OfType<DhGe2DPiramide>().First().HoogteInfo).ElementHoogte;
                         DhGeTransformatie de2DOffsetLocalToGlobal = null;
                         List<DhGeElement> alleElementen = ((parent.ModelDefinities[visible.PlaatsingsGegevens.Definitie.Code] as DhGe2DModelDefinitie).Elementen.AsEnumerable()).ToList();
                         if (alleElementen.OfType<DhGeModelPlaatsing>().Any())
