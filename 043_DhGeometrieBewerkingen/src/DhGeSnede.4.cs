@@ -17,7 +17,7 @@ namespace DhGeometrieBewerkingen
             {
                 // Skips 0D elements and any part whose bounding box corners equal those of a part
                 // already kept, so only the first of such duplicates survives.
-                if (!(onderdeel.Item2 is DhGe0DElement) && !onderdelenUniek.Any(r => onderdeel.Item2.BoundingBox.LinksOnderVoor.Equals(r.Item2.BoundingBox.LinksOnderVoor) && onderdeel.Item2.BoundingBox.RechtsBovenAchter.Equals(r.Item2.BoundingBox.RechtsBovenAchter) && r.GetType() == onderdeel.GetType()))
+                if (!(onderdeel.Item2 is DhGe0DElement) && !onderdelenUniek.Any(r => onderdeel.Item2.BoundingBox.LinksOnderVoor.Equals(r.Item2.BoundingBox.LinksOnderVoor) && onderdeel.Item2.BoundingBox.RechtsBovenAchter.Equals(r.Item2.BoundingBox.RechtsBovenAchter) && r.Item2.GetType() == onderdeel.Item2.GetType()))
                 {
                     onderdelenUniek.Add(onderdeel);
                 }
@@ -60,7 +60,7 @@ namespace DhGeometrieBewerkingen
                         snedeOppervlakken.Add(snedeOppervlakken.Last.Copy() as DhGeOppervlak);
                     }
                 }
-                DhGeRichting.HoekTolerantie = 6e-2;
+                DhGeRichting.HoekTolerantie = orgHoekTolerantie;
                 DhGeOppervlakken opps = null;
                 bool begin = false;
                 while (!begin && DhGeRichting.HoekTolerantie < 3e-2)
@@ -254,7 +254,7 @@ namespace DhGeometrieBewerkingen
             {
                 DhGePunt.PuntTolerantie = puntTolerantie;
                 DhGeRichting.HoekTolerantie = hoekTolerantie;
-                result.Add(segment);
+                return new[] { segment }.ToList();
             }
             // Each remaining piece is checked again against the updated list. The recursion ends
             // when a piece overlaps nothing.
