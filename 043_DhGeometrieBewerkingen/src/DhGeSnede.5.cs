@@ -407,9 +407,9 @@ namespace DhGeometrieBewerkingen
                                     coordinaten[indexes[j - 1] * 6 + 5]);
 
                                // A hole is attached only to the most recently added projection,
-                               // and only when more than one projection exists. Holes met before
+                               // and only when at least one projection exists. Holes met before
                                // then are discarded.
-                               if (r1.InProduct(vlak.Normaal) > DhGeRichting.HoekTolerantie && Uitkomst.Count > 1) // Bij snede en doorsnede in hetzelfde vlak steek de doorsnede uit bij aanzichten met verschillende kleuren
+                               if (r1.InProduct(vlak.Normaal) > DhGeRichting.HoekTolerantie && Uitkomst.Count > 0) // Bij snede en doorsnede in hetzelfde vlak steek de doorsnede uit bij aanzichten met verschillende kleuren
                                 {
                                     var lokaleBasis = (Uitkomst[Uitkomst.Count - 1].Projectie2D as DhGe2DElement).Oppervlak.BasisVlak as DhGeBasisVlakPlat;
                                     // The hole is moved into the local basis of the surface it
