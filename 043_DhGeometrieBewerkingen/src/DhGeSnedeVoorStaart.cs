@@ -318,7 +318,9 @@ namespace DhGeometrieBewerkingen
                 // On failure the whole subtraction is retried with the global point tolerance
                 // doubled, e.g. 0.001, 0.002, 0.004 and so on, until the override passes 1. The
                 // original tolerance travels along so every exit can put it back.
-                return GeefVerschil(positief, negatief, DhGePunt.PuntTolerantie * 2, orgTolerantie);
+                var volgendeTolerantie = DhGePunt.PuntTolerantie * 2;
+                DhGePunt.PuntTolerantie = orgTolerantie;
+                return GeefVerschil(positief, negatief, volgendeTolerantie, orgTolerantie);
             }
         }
 
