@@ -131,7 +131,15 @@ namespace DhGeometrieBewerkingen
                     }
 
 
-                    if (operation.EersteElement == extrusie)
+                    if (operation == null)
+                    {
+                        var massiefOuder = model.AsEnumerable().OfType<DhGeMassiefElement>().FirstOrDefault(m => ReferenceEquals(m.Vorm, extrusie));
+                        if (massiefOuder != null)
+                        {
+                            massiefOuder.Vorm = collectie;
+                        }
+                    }
+                    else if (operation.EersteElement == extrusie)
                     {
                         operation.EersteElement = collectie;
                     }
