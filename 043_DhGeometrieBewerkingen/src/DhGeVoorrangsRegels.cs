@@ -104,7 +104,7 @@ namespace DhGeometrieBewerkingen
             }
             if (mAlfaCodesInGroepen != null)
             {
-                LaagNummers = mAlfaCodesInGroepen[0];
+                LaagNummers.AddRange(mAlfaCodesInGroepen[0]);
                 ret = true;
             }
             else
