@@ -384,13 +384,13 @@ namespace DhGeometrieBewerkingen
                 // for line-shaped definitions.
                 LijnStijl.Add(new DhGeSchaalLijnStijl(Color.Black, new DhGeSchaalSet(true)) { Dikte = 0.25 });
                 TekenStijl.LijnStijl = LijnStijl;
+                TekenStijl.ObjectId = Guid.NewGuid();
             }
 
             // Definieer de id van de tekenstijl
-            DefinitieID = Guid.NewGuid();
-            // A caller-supplied TekenStijl also gets a fresh ObjectId here, overwriting any id it
-            // had. A style passed in twice therefore ends up registered under different ids.
-            TekenStijl.ObjectId = DefinitieID;
+            DefinitieID = TekenStijl.ObjectId;
+            // A caller-supplied TekenStijl keeps its own ObjectId; only the default style gets a
+            // fresh id.
 
             // Voeg de tekenstijl toe indien nieuw
             if (DoelDatabase.AfbeeldDefinities[TekenStijl.ObjectId] == null)
