@@ -680,7 +680,7 @@ namespace DhGeometrieTolk
             {
                 // Each of the first three columns of the matrix is divided by its own length.
                 // Example: a column (2, 0, 0) becomes (1, 0, 0), so a scaling along an axis does
-                // not change the length of normals and tangents.
+                // not change the length of tangents.
                 double[] lNormaalTransformatieMatrix = new double[9];
                 //Eerste rij normalize.
                 double lX1 = m[0], lY1 = m[1], lZ1 = m[2];
@@ -704,6 +704,22 @@ namespace DhGeometrieTolk
                 lNormaalTransformatieMatrix[6] = lX1 / lK1;
                 lNormaalTransformatieMatrix[7] = lY1 / lK1;
                 lNormaalTransformatieMatrix[8] = lZ1 / lK1;
+                // Normals use the inverse transpose of the linear part: the cofactor matrix
+                // divided by the determinant, stored in column order.
+                double[] lM = TransformatieMatrix;
+                double[] lInversTransponent = new double[9];
+                lInversTransponent[0] = lM[5] * lM[10] - lM[9] * lM[6];
+                lInversTransponent[1] = lM[8] * lM[6] - lM[4] * lM[10];
+                lInversTransponent[2] = lM[4] * lM[9] - lM[8] * lM[5];
+                lInversTransponent[3] = lM[9] * lM[2] - lM[1] * lM[10];
+                lInversTransponent[4] = lM[0] * lM[10] - lM[8] * lM[2];
+                lInversTransponent[5] = lM[8] * lM[1] - lM[0] * lM[9];
+                lInversTransponent[6] = lM[1] * lM[6] - lM[5] * lM[2];
+                lInversTransponent[7] = lM[4] * lM[2] - lM[0] * lM[6];
+                lInversTransponent[8] = lM[0] * lM[5] - lM[4] * lM[1];
+                double lDet = lM[0] * lInversTransponent[0] + lM[4] * lInversTransponent[3] + lM[8] * lInversTransponent[6];
+                for (int k = 0; k < 9; k++)
+                    lInversTransponent[k] /= lDet;
                 lDoeNormaalTangentTransformatie = true;
                 //Bij een eenheidsmatrix is geen transformatie van normalen en tangenten nodig.
                 m = lNormaalTransformatieMatrix;
@@ -712,7 +728,8 @@ namespace DhGeometrieTolk
                 // the normals and tangents are then left as they were copied.
                 if (lIsEen(m[0]) && lIsNul(m[3]) && lIsNul(m[6]) &&
                     lIsNul(m[1]) && lIsEen(m[4]) && lIsNul(m[7]) &&
-                    lIsNul(m[2]) && lIsNul(m[5]) && lIsEen(m[8]))
+                    lIsNul(m[2]) && lIsNul(m[5]) && lIsEen(m[8]) &&
+                    lIsNul(TransformatieMatrix[0] - TransformatieMatrix[5]) && lIsNul(TransformatieMatrix[0] - TransformatieMatrix[10]))
                     lDoeNormaalTangentTransformatie = false;
 
                 if (lDoeNormaalTangentTransformatie)
@@ -722,11 +739,18 @@ namespace DhGeometrieTolk
                         lX = lVerticesData[NormaalOffset];
                         lY = lVerticesData[NormaalOffset + 1];
                         lZ = lVerticesData[NormaalOffset + 2];
-                        // The normals use the same 3×3 matrix as the tangents. Translation does
-                        // not apply to directions.
-                        lXNieuw = m[0] * lX + m[3] * lY + m[6] * lZ;
-                        lYNieuw = m[1] * lX + m[4] * lY + m[7] * lZ;
-                        lZNieuw = m[2] * lX + m[5] * lY + m[8] * lZ;
+                        // The normals use the inverse transpose and are brought back to unit
+                        // length. Translation does not apply to directions.
+                        lXNieuw = lInversTransponent[0] * lX + lInversTransponent[3] * lY + lInversTransponent[6] * lZ;
+                        lYNieuw = lInversTransponent[1] * lX + lInversTransponent[4] * lY + lInversTransponent[7] * lZ;
+                        lZNieuw = lInversTransponent[2] * lX + lInversTransponent[5] * lY + lInversTransponent[8] * lZ;
+                        double lLengte = Math.Sqrt(lXNieuw * lXNieuw + lYNieuw * lYNieuw + lZNieuw * lZNieuw);
+                        if (lLengte > 0)
+                        {
+                            lXNieuw /= lLengte;
+                            lYNieuw /= lLengte;
+                            lZNieuw /= lLengte;
+                        }
                         lVerticesData[NormaalOffset] = lXNieuw;
                         lVerticesData[NormaalOffset + 1] = lYNieuw;
                         lVerticesData[NormaalOffset + 2] = lZNieuw;
@@ -806,9 +830,9 @@ namespace DhGeometrieTolk
             // The checks below only narrow IsCourant down. Returning true means the layout is
             // consistent, not that it is Courant.
             IsCourant = lIsVertexCoorOffsetKorrekt;
-            IsCourant &= lIsNormaalOffsetkorrekt && NormaalOffset > VertexCoorOffset;
-            IsCourant &= ((!lIsTextuurCoorOffsetKorrekt) ^ (TextuurCoorOffset > NormaalOffset));
-            IsCourant &= ((!lIsTextuurCoorOffsetKorrekt && !lIsTangentOffsetKorrekt) ^ (TangentOffset > TextuurCoorOffset));
+            IsCourant &= !lIsNormaalOffsetkorrekt || NormaalOffset > VertexCoorOffset;
+            IsCourant &= ((!lIsTextuurCoorOffsetKorrekt) ^ (lIsNormaalOffsetkorrekt && TextuurCoorOffset > NormaalOffset));
+            IsCourant &= ((!lIsTangentOffsetKorrekt) ^ (lIsTextuurCoorOffsetKorrekt && TangentOffset > TextuurCoorOffset));
             IsCourant &= lOpgevraagdeStride == Stride;
             return true;
         }

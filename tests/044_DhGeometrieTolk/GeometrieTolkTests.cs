@@ -151,5 +151,15 @@ namespace DhGeometrieTolkTests
             e = Assert.ThrowsException<Exception>(() => MTLReader.Load(new StringReader(Mtl + "Kd 1 1 1\n")));
             StringAssert.StartsWith(e.InnerException.Message, "Herdefinitie van bestaand commando \"Kd\"");
         }
+
+        [TestMethod]
+        public void NormalenVolgenEenOngelijkeSchaling()
+        {
+            // The slanted face (1,0,0)-(0,1,0)-(0,0,1) has normal (1,1,1); stretched twice along z its normal is (2,2,1)/3.
+            var mesh = new DhCOLLADATolk(Lees(Dae(Knoop("a", "m-rood", "<scale>1 1 2</scale>")))).NaarMeshElementen(pad => pad).Single().Mesh;
+            int laatste = (mesh.VerticesDataCount - 1) * mesh.Stride + mesh.NormaalOffset;
+            CollectionAssert.AreEqual(new[] { 0.666667, 0.666667, 0.333333 }, mesh.VerticesData.Skip(laatste).Take(3).Select(w => Math.Round(w, 6)).ToArray());
+        }
+
     }
 }
