@@ -120,6 +120,11 @@ namespace DhGeometrieTolk.COLLADA
                 BINOMIAL = 1,
 
                 /// <summary>
+                /// BINORMAL
+                /// </summary>
+                BINORMAL = 1,
+
+                /// <summary>
                 /// COLOR
                 /// </summary>
                 COLOR = 2,
