@@ -123,7 +123,7 @@ namespace DhGeometrieTolk.COLLADA
             }
 
             string nodeId = idNode.InnerText;
-            String countStr = fArray.Attributes[cAttrCount].InnerText;
+            String countStr = fArray.Attributes[cAttrCount]?.InnerText;
 
             if (!uint.TryParse (countStr, out uint faCount))
             {
@@ -149,7 +149,7 @@ namespace DhGeometrieTolk.COLLADA
                 return null;
             }
 
-            countStr = tclNode.Attributes[cAttrCount].InnerText;
+            countStr = tclNode.Attributes[cAttrCount]?.InnerText;
             if (!uint.TryParse (countStr, out uint acCount))
             {
                 return null;
