@@ -127,8 +127,9 @@ namespace DhGeometrieTolk
                   {
                       COLLADAGeometry Geometry = mReader.LibraryGeometries.GetGeometry(InstGeometry.Url);
                       var InstanceMaterialList = InstGeometry.InstanceMaterialList;
-                      // Geometry and its Mesh are dereferenced without a null check, so an unknown
-                      // URL or a geometry with no mesh throws here.
+                      // An unknown URL or a geometry with no mesh is skipped.
+                      if (Geometry == null || Geometry.Mesh == null)
+                          continue;
                       foreach (var Triangles in Geometry.Mesh.TrianglesList)
                       {
                           var PositionInput = Triangles.GetInput(COLLADAMesh.COLLADAInput.InputSemanticOption.POSITION);
@@ -143,6 +144,13 @@ namespace DhGeometrieTolk
                                   double[] BrepVertexCoor = MaakBrepVertexCoor(VerticesSource.SourceArray, (int)VerticesSource.AccessorStride, (int)VerticesSource.AccessorOffset);
                                   //Transformeer BREP vertexcoordinaten
                                   TransformeerBrepVertexCoor(BrepVertexCoor, Transformatie);
+                                  if (Transformatie.IsReflection) //Flip volgorde 2e en 3e vertices bij spiegeling
+                                      for (int j = 0; j < BrepIndices.Length; j += 4)
+                                      {
+                                          int Temp = BrepIndices[j + 1];
+                                          BrepIndices[j + 1] = BrepIndices[j + 2];
+                                          BrepIndices[j + 2] = Temp;
+                                      }
                                   //Bepaal kleur per triangle indien mogelijk
                                   var InstMat1 = InstanceMaterialList.SingleOrDefault(InstMat => InstMat.Symbol == Triangles.Material);
                                   if (InstMat1 != null)
@@ -349,6 +357,8 @@ namespace DhGeometrieTolk
                   {
                       COLLADAGeometry Geometry = mReader.LibraryGeometries.GetGeometry(InstGeometry.Url);
                       var InstanceMaterialList = InstGeometry.InstanceMaterialList;
+                      if (Geometry == null || Geometry.Mesh == null)
+                          continue;
                       foreach (var Triangles in Geometry.Mesh.TrianglesList)
                       {
                           var PositionInput = Triangles.GetInput(COLLADAMesh.COLLADAInput.InputSemanticOption.POSITION);
@@ -426,16 +436,9 @@ namespace DhGeometrieTolk
                               int[] VertIndex = new int[HuidigFacetAantal];
                               for (int i = 0; i < VertIndex.Length; ++i) //Maak indexset
                                   VertIndex[i] = i;
-                              // A reflecting matrix reverses the handedness of the geometry, so
-                              // the second and third corners of each triangle are swapped to keep
-                              // the facing of the facets.
-                              if (Transformatie.IsReflection) //Spiegel conform DOM-droit de facet die niet voor CW-lees zijn en flip volgorde 2e en 3e vertices
-                                  for (int j = 0; j < VertIndex.Length; j += 3)
-                                  {
-                                      int Temp = VertIndex[j + 1];
-                                      VertIndex[j + 1] = VertIndex[j + 2];
-                                      VertIndex[j + 2] = Temp;
-                                  }
+                              // A reflecting matrix reverses the handedness of the geometry;
+                              // BasicMesh.Transformeer below swaps the second and third corners
+                              // of each triangle for it, so the facets keep their facing.
                               //Bepaal submesh
                               var SubMesh = new BasicMesh(VerticesData, VertIndex, TotStride, DataOffset + 0, DataOffset + 3, CommonOffset1, CommonOffset2, null);
                               // Only the mesh path hands the node matrix to BasicMesh. The BRep
@@ -460,10 +463,11 @@ namespace DhGeometrieTolk
                                           if (ProfileCommon2 != null) //Aantreffen texture voor tekening
                                           {
                                               var Texture = ProfileCommon2.Technique.TechniqueValues.DiffuseTexture;
-                                              // If no sampler matches, Sampler2D is null and the
-                                              // next line throws.
+                                              // If no sampler or image matches, no texture is used.
                                               var Sampler2D = ProfileCommon2.Sampler2DList.FirstOrDefault(Smplr => Smplr.Sid == Texture.Texture);
-                                              CmmnProfileDiffuseTextureImageURL = mReader.LibraryImages.GetImage(Sampler2D.Image).Url;
+                                              var Image = Sampler2D != null ? mReader.LibraryImages.GetImage(Sampler2D.Image) : null;
+                                              if (Image != null)
+                                                  CmmnProfileDiffuseTextureImageURL = Image.Url;
                                           }
                                           //Maak tekenstijl
                                           string StijlKey = string.Format(

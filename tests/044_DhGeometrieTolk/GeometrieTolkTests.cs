@@ -161,5 +161,31 @@ namespace DhGeometrieTolkTests
             CollectionAssert.AreEqual(new[] { 0.666667, 0.666667, 0.333333 }, mesh.VerticesData.Skip(laatste).Take(3).Select(w => Math.Round(w, 6)).ToArray());
         }
 
+        /// <summary>
+        /// Signed volume of a closed triangle set; the corners are read in threes, -1 separators skipped.
+        /// </summary>
+        static double Volume(double[] c, int[] indices)
+        {
+            int[] h = indices.Where(i => i != -1).ToArray();
+            double v = 0;
+            for (int t = 0; t < h.Length; t += 3)
+            {
+                int a = 3 * h[t], b = 3 * h[t + 1], d = 3 * h[t + 2];
+                v += c[a] * (c[b + 1] * c[d + 2] - c[b + 2] * c[d + 1]) - c[a + 1] * (c[b] * c[d + 2] - c[b + 2] * c[d]) + c[a + 2] * (c[b] * c[d + 1] - c[b + 1] * c[d]);
+            }
+            return v / 6;
+        }
+
+        [TestMethod]
+        public void GespiegeldeKnoopHoudtDeDraairichtingVanDeVlakken()
+        {
+            // A mirrored copy (scale -1 along x) must keep its facets facing outward: the signed volume keeps its sign.
+            var tolk = new DhCOLLADATolk(Lees(Dae(Knoop("a", "m-rood") + Knoop("b", "m-rood", "<scale>-1 1 1</scale>"))));
+            var brep = tolk.NaarBrepElementen(new DhGeDefinities()).Select(e => (DhGeBrep)((DhGePrimitivesCollection)e.Vorm)[0]).ToList();
+            Assert.AreEqual(Math.Sign(Volume(brep[0].Vertices, brep[0].Indices)), Math.Sign(Volume(brep[1].Vertices, brep[1].Indices)));
+            var mesh = tolk.NaarMeshElementen(pad => pad).Select(e => e.Mesh).ToList();
+            Assert.AreEqual(Math.Sign(Volume(mesh[0].GetVertexCoors(), mesh[0].Indices)), Math.Sign(Volume(mesh[1].GetVertexCoors(), mesh[1].Indices)));
+        }
+
     }
 }
