@@ -246,9 +246,8 @@ namespace DhGeometrieTolk
                             TexturePads.Add(Materiaal.Bumpmapbestand, BestandsPad);
                         }
 
-                        // The NormalMap gets the original bumpmap path, not the converted
-                        // BestandsPad. The conversion result is only stored in the cache.
-                        TextureVlak.NormalMap = Materiaal.Bumpmapbestand;
+                        // The NormalMap gets the converted BestandsPad, the same way as the texture.
+                        TextureVlak.NormalMap = BestandsPad;
                     }
 
                     // Texture toevoegen aan de tekenstijl
