@@ -187,5 +187,15 @@ namespace DhGeometrieTolkTests
             Assert.AreEqual(Math.Sign(Volume(mesh[0].GetVertexCoors(), mesh[0].Indices)), Math.Sign(Volume(mesh[1].GetVertexCoors(), mesh[1].Indices)));
         }
 
+        [TestMethod]
+        public void OBJVierhoekMetBerekendeTangenten()
+        {
+            // The quad is split after its tangents are computed; both triangles keep them.
+            var obj = OBJReader.Load(new StringReader("v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nvt 0 0\nvt 1 0\nvt 1 1\nvt 0 1\nusemtl m\nf 1/1 2/2 3/3 4/4\n"),
+                new OBJReader.Opties { BerekenTangenten = true });
+            var mesh = obj.Meshes.Single();
+            Assert.IsTrue(mesh.HeeftTangent);
+            Assert.AreEqual(6, mesh.IndicesCount);
+        }
     }
 }

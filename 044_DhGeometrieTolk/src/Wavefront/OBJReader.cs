@@ -603,11 +603,9 @@ namespace DhGeometrieTolk.Wavefront
                             int index = vcIndices[j];
                             if (!dict.TryGetValue(index, out int nIndex))
                             {
-                                // The face normal array itself is stored for the first vertex.
-                                // Later additions change it in place, but the addition does not
-                                // affect this face's own later corners, because those look up
-                                // their own dictionary entries.
-                                Data.NormaalLijst.Add(normaal);
+                                // A copy of the face normal is stored for each new vertex, so
+                                // later additions change only that vertex's own normal.
+                                Data.NormaalLijst.Add((double[])normaal.Clone());
                                 nIndex = Data.NormaalLijst.Count - 1;
                                 dict.Add(index, nIndex);
                             }
@@ -1196,7 +1194,7 @@ namespace DhGeometrieTolk.Wavefront
 
             /// <summary>
             /// Splits along the diagonal 1-3, into triangles 0-1-3 and 1-2-3. The winding order of
-            /// the quad is kept. Only normals and texture indices are copied, not tangents. Returns
+            /// the quad is kept. Normal, texture and tangent indices are copied. Returns
             /// null for a triangle.
             /// </summary>
             public Face[] SplitsQuad()
@@ -1228,6 +1226,11 @@ namespace DhGeometrieTolk.Wavefront
                         face2.TextuurCoorIndices[0] = TextuurCoorIndices[1];
                         face2.TextuurCoorIndices[1] = TextuurCoorIndices[2];
                         face2.TextuurCoorIndices[2] = TextuurCoorIndices[3];
+                    }
+                    if (HeeftTangent)
+                    {
+                        face1.TangentIndices = new int[] { TangentIndices[0], TangentIndices[1], TangentIndices[3] };
+                        face2.TangentIndices = new int[] { TangentIndices[1], TangentIndices[2], TangentIndices[3] };
                     }
                     return new Face[] { face1, face2 };
                 }
