@@ -91,6 +91,7 @@ namespace DhGeometrieUI
             // mBenDoof stops AfterSelect from raising ModelVeranderd and ElementGeselecteerd while
             // the nodes are rebuilt and the selection is restored.
             mBenDoof = true;
+            mNodeGeschiedenis = new List<TreeNode>();
             ModelDefBoom.Nodes.Clear();
             if (mContainer == null)
                 return;
