@@ -519,7 +519,7 @@ namespace DhGeometrieUI
       {
         DhGeGeometrie oGeo;
 
-        oGeo = this.ObjectIn as DhGeGeometrie;
+        oGeo = ModelDefBoom.GeoContainer as DhGeGeometrie;
         mHuidigModel = Model as DhGe2DModel;
         ToonInViewer(mHuidigModel, oGeo);
       }
