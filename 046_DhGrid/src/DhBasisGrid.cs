@@ -1483,8 +1483,14 @@ namespace DhGrid
         return;
       }
 
-      // Assumes a cell exists at this position; an empty position throws here.
-      EditorBase M = mGrid[Rij, Kolom].Editor;
+      // An empty position has no cell and therefore no edit to end.
+      ICell C = mGrid[Rij, Kolom];
+      if (C == null)
+      {
+        return;
+      }
+
+      EditorBase M = C.Editor;
       if (M == null)
       {
         return;
