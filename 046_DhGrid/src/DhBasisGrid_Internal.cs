@@ -2412,9 +2412,11 @@ namespace DhGrid
       /// </summary>
       public int Compare(object x, Object y)
       {
-        // Sorting uses the image Tag; a null cell value throws here.
-        Object XIndex = ((System.Drawing.Image) ((Real.Cell) x).Value).Tag;
-        Object YIndex = ((System.Drawing.Image) ((Real.Cell) y).Value).Tag;
+        // Sorting uses the image Tag; a cell without an image counts as a null tag.
+        System.Drawing.Image XAfbeelding = (System.Drawing.Image) ((Real.Cell) x).Value;
+        System.Drawing.Image YAfbeelding = (System.Drawing.Image) ((Real.Cell) y).Value;
+        Object XIndex = (XAfbeelding == null) ? null : XAfbeelding.Tag;
+        Object YIndex = (YAfbeelding == null) ? null : YAfbeelding.Tag;
 
         // Null tags sort first.
         if (XIndex == null)
