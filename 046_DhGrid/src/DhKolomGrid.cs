@@ -342,11 +342,17 @@ namespace DhGrid
       for( int Teller = 0; Teller < AantalRijen; Teller++ )
       {
         CelSoorten CelSoort = AlleCelSoortenVanCellen[ Teller ];
-        // Returning here leaves the inserted column in place with only the cells added so far.
+        // Returning here first removes the inserted column together with the cells added so far.
         if( CelSoort <= CelSoorten.Onbepaald )
+        {
+          RemoveKolom( Kolom );
           return -1;
+        }
         if( CelSoort == CelSoorten.Variabel )
+        {
+          RemoveKolom( Kolom );
           return -1;
+        }
 
         CelSoorten VeldCelSoort = GeefCelSoort( Teller );
         bool VeldVariabel = (VeldCelSoort == CelSoorten.Variabel);
@@ -355,7 +361,10 @@ namespace DhGrid
         if( VeldCelSoort != CelSoort )
         {
           if( ! VeldVariabel )
+          {
+            RemoveKolom( Kolom );
             return -1;
+          }
         }
 
         AddCel( Teller, Kolom, CelSoort, IsWijzigbaar( Teller ) );
