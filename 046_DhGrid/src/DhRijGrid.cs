@@ -351,11 +351,17 @@ namespace DhGrid
       for( int Teller = 0; Teller < AantalKolommen; Teller++ )
       {
         CelSoorten CelSoort = AlleCelSoortenVanCellen[ Teller ];
-        // Returning here leaves the inserted row in place with only the cells added so far.
+        // Returning here first removes the inserted row together with the cells added so far.
         if( CelSoort <= CelSoorten.Onbepaald )
+        {
+          RemoveRij( Rij );
           return -1;
+        }
         if( CelSoort == CelSoorten.Variabel )
+        {
+          RemoveRij( Rij );
           return -1;
+        }
 
         CelSoorten VeldCelSoort = GeefCelSoort( Teller );
         bool VeldVariabel = (VeldCelSoort == CelSoorten.Variabel);
@@ -364,7 +370,10 @@ namespace DhGrid
         if( VeldCelSoort != CelSoort )
         {
           if( ! VeldVariabel )
+          {
+            RemoveRij( Rij );
             return -1;
+          }
         }
 
         AddCel( Rij, Teller, CelSoort, IsWijzigbaar( Teller ) );

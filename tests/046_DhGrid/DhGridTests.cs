@@ -119,5 +119,19 @@ namespace DhTests.DhGrid
                 Assert.AreEqual(-1, G.LaatstGesorteerdeKolom);
             }
         }
+
+        [TestMethod]
+        public void RecordInvoegen_OngeldigeCelsoort_LaatGeenHalveRijAchter()
+        {
+            using (RijGrid G = new RijGrid { Size = new Size(600, 300) })
+            {
+                G.AddVeld("Naam", CelSoorten.Tekst, true, null);
+                G.AddVeld("Vrij", CelSoorten.Variabel, true, null);
+                Assert.AreEqual(-1, G.InsertRecord(0, new List<CelSoorten> { CelSoorten.Onbepaald }, "c"));
+                Assert.AreEqual(0, G.AantalRecords);
+                Assert.AreEqual(0, G.InsertRecord(0, new List<CelSoorten> { CelSoorten.Vink }, "d"));
+                Assert.AreEqual(1, G.AantalRecords);
+            }
+        }
     }
 }
