@@ -126,7 +126,7 @@ namespace PelveNor
         static Parser<LaagConversie> LaagConversie()
         {
             return from ignore1 in Parse.Many(Commentaar())
-                   from solradexLaag in Parse.Text(Parse.Many(Parse.Digit))
+                   from solradexLaag in Parse.Text(Parse.Many(Parse.CharExcept(c => Char.IsWhiteSpace(c), "")))
                    from ignore2 in Parse.WhiteSpace
                    from componentType in Parse.Text(Parse.Once(Parse.Digit))
                    from ignore3 in Parse.WhiteSpace
