@@ -10,7 +10,8 @@ namespace Examples
     /// Import UIT LOG GUID ITEM...: a component geometry with a section per "snede:OMSCHRIJVING" item and a
     /// property record per "NAAM=WAARDE[:TYPE]" item (type as the import gives it: GETAL, TEKST, LOGISCH,
     /// ...; without one the value decides), saved as a portal document to UIT (".xml" added when UIT has no
-    /// extension) and read back. Each item, and each error, goes to the import log LOG.
+    /// extension; UIT names its folder, as a bare name goes to the portal share) and read back. Each item,
+    /// and each error, goes to the import log LOG.
     /// </summary>
     public static class Import
     {

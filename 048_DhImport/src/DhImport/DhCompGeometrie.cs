@@ -165,9 +165,9 @@ namespace DhImport
                 LocalBestandsNaam += ".xml";
             }
 			
-			if ( Path.GetFullPath(LocalBestandsNaam) == "" ) 
+			if ( Path.GetDirectoryName(LocalBestandsNaam) == "" ) 
 			{
-				LocalBestandsNaam = GeefVoorportaalPad() + Path.PathSeparator + LocalBestandsNaam;
+				LocalBestandsNaam = GeefVoorportaalPad() + Path.DirectorySeparatorChar + LocalBestandsNaam;
 			}
 
 			// The target directory is created first so that saving does not fail on a missing
