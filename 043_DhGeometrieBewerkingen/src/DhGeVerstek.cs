@@ -131,19 +131,11 @@ namespace DhGeometrieBewerkingen
                     }
 
 
-                    if (operation == null)
-                    {
-                        var massiefOuder = model.AsEnumerable().OfType<DhGeMassiefElement>().FirstOrDefault(m => ReferenceEquals(m.Vorm, extrusie));
-                        if (massiefOuder != null)
-                        {
-                            massiefOuder.Vorm = collectie;
-                        }
-                    }
-                    else if (operation.EersteElement == extrusie)
+                    if (operation != null && operation.EersteElement == extrusie)
                     {
                         operation.EersteElement = collectie;
                     }
-                    else
+                    else if (operation != null)
                     {
                         operation.TweedeElement = collectie;
                     }
