@@ -41,9 +41,8 @@ namespace DhImport
                 // memory and Close writes nothing.
                 if (Directory.Exists(Path.GetDirectoryName(mBestandsNaam)))
                 {
-                    // OpenOrCreate starts writing at the file start, so older content can be
-                    // partly overwritten.
-                    FileStream stream = new FileStream(mBestandsNaam, FileMode.OpenOrCreate);
+                    // Appends to an existing log file instead of overwriting it.
+                    FileStream stream = new FileStream(mBestandsNaam, FileMode.Append, FileAccess.Write);
                     mStreamWriter = new StreamWriter(stream);
                 }
             }
