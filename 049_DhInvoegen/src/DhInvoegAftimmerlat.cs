@@ -182,7 +182,7 @@ namespace DhInvoegen
             // get the definition list to be checked
             DhGeElementen mdls = this.mGeometrieContainer.Snedes[SnedeType];
 
-            if (mdls.Count == 1 && mdls[0] is DhGeModelPlaatsing)
+            if (mdls != null && mdls.Count == 1 && mdls[0] is DhGeModelPlaatsing)
                 code = (mdls[0] as DhGeModelPlaatsing).Code;
 
             if (string.IsNullOrEmpty(code))

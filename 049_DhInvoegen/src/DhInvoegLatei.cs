@@ -354,7 +354,7 @@ namespace DhInvoegen
 
             DhGeElementen elementen = mGeometrieContainer.Snedes[SnedeType];
 
-            if (elementen.Count == 1 && elementen[0] is DhGeModelPlaatsing)
+            if (elementen != null && elementen.Count == 1 && elementen[0] is DhGeModelPlaatsing)
             {
                 definitieFidget = (elementen[0] as DhGeModelPlaatsing).Code;
             }
