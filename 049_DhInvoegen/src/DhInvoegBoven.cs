@@ -368,6 +368,7 @@ namespace DhInvoegen
                         {
                             // wel dan 10 cm hoger
                             isoPnt = isoPnt + 100 * lkAs;
+                            oplPts.ZetPunt(InvoegPuntType.EindIsolatie, isoPnt);
                             Verjonging.IsNodig = true;
                         }
                     }
@@ -383,7 +384,7 @@ namespace DhInvoegen
 
                             // Checks the band from the wall face up to the shift plus the outer
                             // leaf thickness plus 20 mm.
-                            if (Invoeging.Schil.HindertSpouw(0, mOmzetAfstand + buitenblad + 20))
+                            if (Invoeging.Schil.HindertSpouw(0, mOmzetAfstand + buitenblad + 20) && this.mLatei != null)
                             {
                                 // of maximale verschuiving binnen dikte van kitblok valt
 
@@ -413,7 +414,7 @@ namespace DhInvoegen
                             double binnenblad = Invoeging.Schil.GeefBinnenbladDikte();   // dikte vh binnenblad
                             double buitenMaat = Invoeging.Schil.Dikte; // breedte van wandschil
 
-                            if (Invoeging.Schil.HindertSpouw(buitenMaat - binnenblad, buitenMaat))
+                            if (Invoeging.Schil.HindertSpouw(buitenMaat - binnenblad, buitenMaat) && this.mLatei != null)
                             {
                                 // of binnenblad isolatie valt niet goed
 
