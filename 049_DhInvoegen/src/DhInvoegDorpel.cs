@@ -308,7 +308,7 @@ namespace DhInvoegen
         {
             string Code = "";
             DhGeElementen Snede = mGeometrieContainer.Snedes[SnedeType];
-            if (Snede.Count == 1 && Snede[0] is DhGeModelPlaatsing)
+            if (Snede != null && Snede.Count == 1 && Snede[0] is DhGeModelPlaatsing)
             {
                 Code = (Snede[0] as DhGeModelPlaatsing).Code;
             }
