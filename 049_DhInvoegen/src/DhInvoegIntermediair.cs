@@ -501,7 +501,7 @@ namespace DhInvoegen
                 InvoegStatus.ZetPastBuiten();
             }
 
-            return new DhInvoegStatus();
+            return InvoegStatus;
         }
 
         /// <summary>
@@ -535,7 +535,7 @@ namespace DhInvoegen
 
         /// <summary>
         /// Uses a 21 limit for both the facing lath and the strip. The strip's required shift is
-        /// its whole distance, not the excess above 21.
+        /// the excess above 21.
         /// </summary>
         protected DhInvoegStatus BepaalStatusZonderAanslagOverig(DhInvoegPunten InvoegPunten, SchilTypeEnum SchilType)
         {
@@ -557,7 +557,7 @@ namespace DhInvoegen
 
             if ((yBuitenBuiten - yIntermediair) > 21.0 + DhGePunt.PuntTolerantie) // Intermediair past NIET in spouw
             {
-                InvoegStatus.ZetOmzetMoetBuiten((yBuitenBuiten - yIntermediair));
+                InvoegStatus.ZetOmzetMoetBuiten((yBuitenBuiten - yIntermediair) - 21.0);
             }
             else
             {
@@ -721,7 +721,7 @@ namespace DhInvoegen
             string Definitie = "";
 
             DhGeElementen snede = mGeometrieContainer.Snedes[SnedeType];
-            if ((snede.Count == 1) && (snede[0] is DhGeModelPlaatsing))
+            if ((snede != null) && (snede.Count == 1) && (snede[0] is DhGeModelPlaatsing))
             {
                 Definitie = (snede[0] as DhGeModelPlaatsing).Code;
             }

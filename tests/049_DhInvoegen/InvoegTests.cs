@@ -48,5 +48,33 @@ namespace Dh.Tests.DhInvoegen049
             // behind the cavity nothing fits
             Assert.AreEqual(0, DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Spouw, DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag, Wand(250)).Count);
         }
+
+        static DhInvoegPunten MonoWand(double Kozijn, double Aftimmerlat)
+        {
+            var Punten = new DhInvoegPunten();
+            Punten.ZetPunt(InvoegPuntType.BuitenkantBuitenblad, new DhGePunt(0, 0, 0));
+            Punten.ZetPunt(InvoegPuntType.BinnenkantBuitenblad, new DhGePunt(0, 100, 0));
+            Punten.ZetPunt(InvoegPuntType.PlaatsingKozijn, new DhGePunt(0, Kozijn, 0));
+            Punten.ZetPunt(InvoegPuntType.BeginAftimmerlat, new DhGePunt(0, Aftimmerlat, 0));
+            return Punten;
+        }
+
+        [TestMethod]
+        public void OmklemmendeStrookTeVerBuitenMoetOmgezet()
+        {
+            var Strook = new DhInvoegIntermediairOnder { SchilType = SchilTypeEnum.Mono, KozijnStijlType = DhKozijnStijlInvoegTypeEnum.StijlOmklemmend, Stellat = true };
+            DhInvoegStatus Status = Strook.BepaalStatus(SchilTypeEnum.Mono, DhKozijnStijlInvoegTypeEnum.StijlOmklemmend, MonoWand(-30, 130));
+            Assert.IsTrue(Status.OmzettenBuiten);
+            Assert.AreEqual(10, Status.MinimaleOmzetAfstandBuiten.Value, 1e-9);
+        }
+
+        [TestMethod]
+        public void StrookZonderAanslagInMonoWandSchuiftAlleenHetTeveelOp()
+        {
+            var Strook = new DhInvoegIntermediairOnder { SchilType = SchilTypeEnum.Mono };
+            DhInvoegStatus Status = Strook.BepaalStatus(SchilTypeEnum.Mono, DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag, MonoWand(-50, 110));
+            // 50 outside the wall face, 21 allowed: 29 to shift
+            Assert.AreEqual(29, Status.MinimaleOmzetAfstandBuiten.Value, 1e-9);
+        }
     }
 }
