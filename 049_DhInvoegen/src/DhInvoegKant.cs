@@ -342,9 +342,12 @@ namespace DhInvoegen
 					{
 						Interval.Maximum = dhGePunt4.y - 22;
 					}
-					else if (dhGePunt2.y + 30 > (double)Interval.Minimum)
+					else
 					{
-						Interval.Minimum = dhGePunt2.y + 30;
+						if (dhGePunt2.y + 30 > (double)Interval.Minimum)
+						{
+							Interval.Minimum = dhGePunt2.y + 30;
+						}
 						Interval.Maximum = dhGePunt3.y - 22;
 					}
 					break;
