@@ -139,7 +139,7 @@ namespace DhInvoegen
             {
                 elementen = geo.ModelDefinities[(elementen[0] as DhGeModelPlaatsing).Code] as DhGeElementen;
                 // KozCalVerLVT-L1B1400/1500--l46b6962
-                if (elementen.Count == 2 && elementen[0] is DhGeModelPlaatsing && (elementen[0] as DhGeModelPlaatsing).Code != DhGeCadCode.GatDefinitieCode)
+                if (elementen != null && elementen.Count == 2 && elementen[0] is DhGeModelPlaatsing && (elementen[0] as DhGeModelPlaatsing).Code != DhGeCadCode.GatDefinitieCode)
                 {
                     elementen = geo.ModelDefinities[(elementen[0] as DhGeModelPlaatsing).Code] as DhGeElementen;
                 }
@@ -217,7 +217,7 @@ namespace DhInvoegen
             {
                 // Only when nothing was found directly is the first element followed as a
                 // definition; a non-placement first element leaves the list empty.
-                DhGeModelPlaatsing plaatsing = elementen[0] as DhGeModelPlaatsing;
+                DhGeModelPlaatsing plaatsing = elementen.Count > 0 ? elementen[0] as DhGeModelPlaatsing : null;
                 if (plaatsing != null)
                 {
                     elementen = geo.ModelDefinities[plaatsing.Code] as DhGeElementen;
