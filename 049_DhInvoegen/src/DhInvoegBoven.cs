@@ -358,10 +358,8 @@ namespace DhInvoegen
                 if (isoPnt != null)
                 {
                     DhGePunt spPnt = oplPts.GeefPunt(InvoegPuntType.VoorkantSpouwlat);
-                    if (spPnt != null)
+                    if (spPnt != null && this.mIntermediairBoven != null)
                     {
-                        // Reads the intermediate directly, so a VoorkantSpouwlat point here
-                        // assumes an intermediate is set.
                         double overlap = this.mIntermediairBoven.AfstandVoorkantSpouwlatBinnenkantBuitenblad;
                         // kijk of hij in spouwisolatie gaat liggen
                         if (Invoeging.Schil.HindertSpouw(spPnt.y - overlap, spPnt.y + overlap))

@@ -464,7 +464,7 @@ namespace DhInvoegen
                 if (PtEindIsolatieTemp != null)
                 {
                     DhGePunt PtVP = result.GeefPunt(InvoegPuntType.VoorkantSpouwlat);
-                    if (PtVP != null)
+                    if (PtVP != null && mIntermediairOnder != null)
                     {
                         double SilodikteDiv2 = mIntermediairOnder.AfstandVoorkantSpouwlatBinnenkantBuitenblad;
                         // The checked band runs the batten-to-outer-leaf distance above and below
@@ -489,8 +489,8 @@ namespace DhInvoegen
                     DhGePunt bbPt = result.GeefPunt(InvoegPuntType.BuitenkantBinnenblad);
                     if (bbPt != null)
                     {
-                        temp.x = temp.x + bbPt.x;
-                        temp.z = temp.z + bbPt.z;
+                        temp.x = bbPt.x;
+                        temp.z = bbPt.z;
                     }
                     // The height is the shell thickness plus 50, independent of the other points.
                     temp.y = Invoeging.Schil.Dikte + 50;

@@ -331,7 +331,7 @@ namespace DhInvoegen
 				if (eind != null)
 				{
 					var pBasis = punten.GeefPunt(InvoegPuntType.VoorkantSpouwlat);
-					if (pBasis != null)
+					if (pBasis != null && mIntermediairZijkant != null)
 					{
 						var intermediairAfstand =
 							mIntermediairZijkant.AfstandVoorkantSpouwlatBinnenkantBuitenblad;
