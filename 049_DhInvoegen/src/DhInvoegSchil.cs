@@ -349,7 +349,7 @@ namespace DhInvoegen
             // For these types the outer leaf runs from layer 0 up to and including
             // mBuitenbladIndex. For example, render 10 plus brick 100 gives 110. All other types
             // return the full thickness.
-            if ((mSchilType == SchilTypeEnum.Overig) ||
+            if ((mSchilType == SchilTypeEnum.Spouw) ||
                 (mSchilType == SchilTypeEnum.SpouwMetBuitenafwerking))
             {
                 double aDikte = 0;
@@ -370,7 +370,7 @@ namespace DhInvoegen
         /// </summary>
         public double GeefBinnenbladDikte()
         {
-            if ((mSchilType == SchilTypeEnum.Overig) ||
+            if ((mSchilType == SchilTypeEnum.Spouw) ||
                 (mSchilType == SchilTypeEnum.SpouwMetBuitenafwerking))
             {
                 double aDikte = 0;
@@ -403,7 +403,7 @@ namespace DhInvoegen
         public bool HindertSpouw(double DikteVan, double DikteTot)
         {
             // Kijk of een niet-lucht schildeel tussen buiten- en binnenblad het bereik overlapt
-            if ((mSchilType == SchilTypeEnum.Overig) || (mSchilType == SchilTypeEnum.SpouwMetBuitenafwerking))
+            if ((mSchilType == SchilTypeEnum.Spouw) || (mSchilType == SchilTypeEnum.SpouwMetBuitenafwerking))
             {
                 double aDikte = GeefBuitenbladDikte();
                 // The scan starts with the layer right after the outer leaf. Its starting depth is
@@ -443,7 +443,7 @@ namespace DhInvoegen
         /// </param>
         public double GeefGatMarge(int SchildeelIndex, DhInvoegPunten OplossingPunten)
         {
-            if ((mSchilType == SchilTypeEnum.Overig) || (mSchilType == SchilTypeEnum.SpouwMetBuitenafwerking))
+            if ((mSchilType == SchilTypeEnum.Spouw) || (mSchilType == SchilTypeEnum.SpouwMetBuitenafwerking))
             {
                 // Layers up to the outer leaf use the inner side of the outer leaf. Layers from
                 // the inner leaf onward use the outer side of the inner leaf. Layers in between
@@ -539,6 +539,7 @@ namespace DhInvoegen
             {
                 mSamengesteld = aSamengesteld;
                 mEnkelvoudig = null;
+                mSchilType = SchilTypeEnum.Overig;
                 // A non-wall result fixes the type to VloerOfPlafondOfDak. BepaalType then returns
                 // early and no cavity detection takes place.
                 if (!mSamengesteld.IsWand)
@@ -554,6 +555,7 @@ namespace DhInvoegen
             {
                 mEnkelvoudig = aEnkelvoudig;
                 mSamengesteld = null;
+                mSchilType = SchilTypeEnum.Overig;
                 if (!mEnkelvoudig.IsWand)
                 {
                     mSchilType = SchilTypeEnum.VloerOfPlafondOfDak;
@@ -603,6 +605,9 @@ namespace DhInvoegen
         {
             // A type set by IsSchil takes priority. Otherwise a fresh instance keeps Overig only
             // when nothing else matches.
+            mBuitenbladIndex = -1;
+            mBinnenbladIndex = -1;
+            mIsolatieIndex = -1;
             if (mSchilType == SchilTypeEnum.VloerOfPlafondOfDak)
             {
                 return;
