@@ -469,6 +469,7 @@ namespace DhInvoegen
                 {
                     ZetNietOmzetbaarBuiten();
                     ZetNietOmzetbaarBinnen();
+                    return;
                 }
                 if (mOmzetIntervalBinnen.Minimum != null)
                 {

@@ -76,5 +76,15 @@ namespace Dh.Tests.DhInvoegen049
             // 50 outside the wall face, 21 allowed: 29 to shift
             Assert.AreEqual(29, Status.MinimaleOmzetAfstandBuiten.Value, 1e-9);
         }
+
+        [TestMethod]
+        public void MinimaBuitenEnBinnenBovenHetTotaalPassenNiet()
+        {
+            var Status = new DhInvoegStatus(new DhInvoegIntermediairOnder(), SchilTypeEnum.Spouw);
+            Status.ZetOmzetMoetBuiten(20);
+            Status.ZetOmzetMoetBinnen(20, 30);
+            Status.ZetTotaalMax(25);
+            Assert.IsFalse(Status.ZouKunnenPassen);
+        }
     }
 }
