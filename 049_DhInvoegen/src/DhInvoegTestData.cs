@@ -506,6 +506,7 @@ namespace DhInvoegen
             DhGeTransformatie TrafoBinnen = new DhGeTransformatie();
             TrafoBinnen.Verplaats(new DhGePunt(200, 0, 0));
             Eind.Transformeer(TrafoBinnen);
+            Definitie.Add(Eind);
 
             Geometrie.ModelDefinities.Add(Definitie);
 
