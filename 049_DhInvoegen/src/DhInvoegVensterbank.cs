@@ -230,7 +230,7 @@ namespace DhInvoegen
 			var code = "";
 			var model2D = mGeometrieContainer.Snedes[SnedeType];
 
-			if (model2D.Count == 1 && model2D[0] is DhGeometrie.DhGeModelPlaatsing)
+			if (model2D != null && model2D.Count == 1 && model2D[0] is DhGeometrie.DhGeModelPlaatsing)
 			{
 				code = (model2D[0] as DhGeometrie.DhGeModelPlaatsing).Code;
 			}
