@@ -107,6 +107,7 @@ namespace DhInvoegen
             // Sides are cleared before validation, so a failed call never leaves sides from an
             // earlier frame behind.
             mKanten = null;
+            mKozijn = null;
 
             if (_Kozijn == null)
                 return new DhResultaat("Er is geen kozijn gekozen");
