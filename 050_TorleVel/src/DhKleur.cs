@@ -112,9 +112,15 @@ namespace TorleVel
 
       public override int GetHashCode()
       {
-         // This hash is per instance, so equal colours can hash differently and may not match as
-         // dictionary keys.
-         return base.GetHashCode();
+         // This hash is built from the same fields that Equals compares, so equal colours hash
+         // alike.
+         unchecked {
+            int h = mNaam.GetHashCode();
+            h = h * 31 + mAlias.GetHashCode();
+            h = h * 31 + mGamma.GetHashCode();
+            h = h * 31 + mRGBA.GetHashCode();
+            return h;
+         }
       }
 
       /// <summary>
