@@ -632,7 +632,7 @@ namespace TorleVel
                 if (Alias != String.Empty)
                 {
                     if (IsFilter(ref Alias))
-                        {lLijst.RemoveAll(Verw => !Regex.IsMatch(Verw.Kleur.Alias, Alias, RegexOptions.IgnoreCase));}
+                        {lLijst.RemoveAll(Verw => !Regex.IsMatch(Verw.Kleur.Alias ?? String.Empty, Alias, RegexOptions.IgnoreCase));}
                     else
                         {lLijst.RemoveAll(Verw => !StringComparer.OrdinalIgnoreCase.Equals(Verw.Kleur.Alias, Alias));}
                 }
