@@ -98,9 +98,8 @@ namespace TorleVel
 
 		public override int GetHashCode()
 		{
-			// Equals compares by ID but this hash is per reference, so two equal instances can
-			// hash differently.
-			return base.GetHashCode();
+			// Equals compares by ID, so the hash is taken from the ID as well.
+			return mID.GetHashCode();
 		}
 
 		public int CompareTo(DhKleurverwijzing Waarde)

@@ -1340,6 +1340,23 @@ namespace TorleVel
         }
 
 
+        /// <summary>
+        /// Sift keeps its values per reference: one ID can stand in several levels, and such
+        /// references are Equal.
+        /// </summary>
+        private sealed class ReferentieVergelijker : IEqualityComparer<DhKleurverwijzing>
+        {
+            public Boolean Equals(DhKleurverwijzing X, DhKleurverwijzing Y)
+            {
+                return Object.ReferenceEquals(X, Y);
+            }
+
+            public Int32 GetHashCode(DhKleurverwijzing Waarde)
+            {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(Waarde);
+            }
+        }
+
         public static List<DhKleurverwijzing> Sift(List<DhKleurverwijzing> Verwijzingen, Color? RGB, Byte Radius)
         {
             if (Verwijzingen == null)
@@ -1355,7 +1372,7 @@ namespace TorleVel
                 Color lBasisRGB = RGB.Value;
                 Int32 lMaxAfstand2 = Radius * Radius;
 
-                Dictionary<DhKleurverwijzing, Int32> lAfstand2Verwijzing = new Dictionary<DhKleurverwijzing, Int32>();
+                Dictionary<DhKleurverwijzing, Int32> lAfstand2Verwijzing = new Dictionary<DhKleurverwijzing, Int32>(new ReferentieVergelijker());
 
                 lResult.RemoveAll
                 (
@@ -1421,8 +1438,8 @@ namespace TorleVel
 
             Int32 lMaxAfstand2 = Radius * Radius;
 
-            Dictionary<DhKleurverwijzing, Int32> lAfstand2Verwijzing = new Dictionary<DhKleurverwijzing, Int32>();
-            Dictionary<DhKleurverwijzing, Byte> lGrijsheidVerwijzing = new Dictionary<DhKleurverwijzing, Byte>();
+            Dictionary<DhKleurverwijzing, Int32> lAfstand2Verwijzing = new Dictionary<DhKleurverwijzing, Int32>(new ReferentieVergelijker());
+            Dictionary<DhKleurverwijzing, Byte> lGrijsheidVerwijzing = new Dictionary<DhKleurverwijzing, Byte>(new ReferentieVergelijker());
 
             lResult.RemoveAll
             (

@@ -110,6 +110,21 @@ namespace DhTests.TorleVel
         }
 
         [TestMethod]
+        public void ZelfdeIDOpTweeNiveaus_GelijkeHashEnZeven()
+        {
+            string Project = NieuweBibliotheek(NivoType.Project, "Rood/Basis/#FF0000", "Blauw/Basis/#0000FF");
+            string Buro = Project + "_buro";
+            mMappen.Add(Buro);
+            Assert.IsTrue(DhKleurenManager.KopieerDatabase(Project, Buro));
+            DhKleurenManager.SetDatabaseFolder(NivoType.Buro, Buro);
+
+            List<DhKleurverwijzing> Rood = DhKleurenManager.Find("Rood", "", "");
+            Assert.AreEqual(2, Rood.Count);
+            Assert.AreEqual(1, new HashSet<DhKleurverwijzing>(Rood).Count, "equal references hash alike");
+            CollectionAssert.AreEqual(new[] { "Project Rood (Basis)", "Buro Rood (Basis)" }, Namen(DhKleurenManager.Sift(DhKleurenManager.Find("", "", ""), Color.Red, 10)));
+        }
+
+        [TestMethod]
         public void Kleurruimten()
         {
             Color Oranje = Color.FromArgb(255, 128, 0);
