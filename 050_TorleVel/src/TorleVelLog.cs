@@ -454,7 +454,7 @@ namespace TorleVel
          // {{0}} survives this format as a {0} placeholder. The event log fills it with nothing;
          // the dialog fills it with a support note.
          string MeldingTxt = string.Format("Fout bij het {1} van het logboek van de kleurenbibliotheek.{{0}}{0}{0}{2}{0}{0}{3}",
-            Environment.NewLine, Handeling, Details, OrigMeldingTxt);
+            Environment.NewLine, Handeling, Details.Replace("{", "{{").Replace("}", "}}"), OrigMeldingTxt.Replace("{", "{{").Replace("}", "}}"));
 
          // Meld via windows-eventlog, indien aanwezig.
          if (DhKleurenManager.WindowsEventLog != null)
