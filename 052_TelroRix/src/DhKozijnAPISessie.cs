@@ -45,6 +45,7 @@ namespace TelroRix
         /// </summary>
         public bool OpslaanAls(string pad, DhObject.DhInstantie doelInstantie, out string Wuid)
         {
+            ZetSessieAlsHuidig();
             Wuid = String.Empty;
             DhKozijnDocument doelDocument = null;
             if (Kozijn.OpslaanAls(doelInstantie, out doelDocument))
@@ -53,9 +54,11 @@ namespace TelroRix
                 {
                     DhKozijnSessieFactory.Huidig().Aanzicht.GeometrieCompleet.Write(pad);
                 }
-                // Reached whenever saving succeeded, so a null target instance is dereferenced
-                // here.
-                Wuid = doelInstantie.WriteWuidString();
+                // Reached whenever saving succeeded; without a target instance Wuid stays empty.
+                if (doelInstantie != null)
+                {
+                    Wuid = doelInstantie.WriteWuidString();
+                }
                 return true;
             }
             return false;
