@@ -130,7 +130,7 @@ namespace TelroRix
             {
                 if (bron.mInstantie != null)
                 {
-                    mInstantie = bron.mInstantie;
+                    mInstantie = DhKozijnSessieFactory.Huidig().KozijnModel.KopieerInstantieBoom(bron.mInstantie);
                 }
             }
 
@@ -175,11 +175,10 @@ namespace TelroRix
         {
             get
             {
-                // A mirrored part uses the internal view width first. That value is 0 when unset,
-                // not negative, so an unset internal width gives 0 rather than falling through to
-                // the next step.
+                // A mirrored part uses the internal view width first, but only when that value is
+                // set. Otherwise it falls through to the next step.
                 Double breedte = -1;
-                if (SpiegelX)
+                if (SpiegelX && this.Instantie.Items[new Guid("7e15e159-742a-402e-80a5-af507b62f8d3")]?.Waarde != null)
                 {
                     breedte = AanzichtBreedteIntern;
                 }
@@ -1294,8 +1293,7 @@ namespace TelroRix
             if (obj is DhKozijnBasisObject)
             {
                 // Equality compares the source instance by reference plus both mirror flags.
-                // GetHashCode still uses object identity, so two equal objects can give different
-                // hash codes and will not match as keys in hashed collections.
+                // GetHashCode is built from the same values.
                 if (mBronInstantie != ((DhKozijnBasisObject)obj).mBronInstantie)
                 {
                     return false;
@@ -1647,7 +1645,7 @@ namespace TelroRix
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (mBronInstantie?.GetHashCode() ?? 0) ^ (mSpiegelX ? 1 : 0) ^ (mSpiegelY ? 2 : 0);
         }
 
         /// <summary>
