@@ -111,8 +111,8 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// Copy constructor. Beads and bead variants are deep-copied, because Verschaal flips them
-        /// in place. Glazing bars and seal profiles are shared with the source.
+        /// Copy constructor. Beads, bead variants and seal profiles are deep-copied, because
+        /// Verschaal flips them in place. Glazing bars are shared with the source.
         /// </summary>
         private DhKozijnBeglazingsysteem( DhKozijnBeglazingsysteem bron)
         {
@@ -130,10 +130,10 @@ namespace TelroRix
             }
             mGlasroede = bron.mGlasroede;
             mGlasroeden.AddRange(bron.mGlasroeden);
-            mGlaszettingsProfielenGZ.AddRange(bron.mGlaszettingsProfielenGZ);
-            mGlaszettingsProfielenPZ.AddRange(bron.mGlaszettingsProfielenPZ);
-            mGzpGlaslat = bron.mGzpGlaslat;
-            mGzpProfiel = bron.mGzpProfiel;
+            foreach (var gz in bron.mGlaszettingsProfielenGZ) { mGlaszettingsProfielenGZ.Add(gz.Copy() as DhKozijnProfielGlaszetting); }
+            foreach (var gz in bron.mGlaszettingsProfielenPZ) { mGlaszettingsProfielenPZ.Add(gz.Copy() as DhKozijnProfielGlaszetting); }
+            mGzpGlaslat = bron.mGzpGlaslat?.Copy() as DhKozijnProfielGlaszetting;
+            mGzpProfiel = bron.mGzpProfiel?.Copy() as DhKozijnProfielGlaszetting;
             mIndexDefaultGlaslat = bron.mIndexDefaultGlaslat;
             mIndexDefaultGzpGlaslat = bron.mIndexDefaultGzpGlaslat;
             mIndexDefaultGzpProfiel = bron.mIndexDefaultGzpProfiel;
@@ -554,17 +554,17 @@ namespace TelroRix
                 {
                     glaslat.Omkeren(true);
                 }
-                if (mGlaslat != null) mGlaslat.Omkeren(true);
+                if (mGlaslat != null && !mGlaslatten.Any(x => ReferenceEquals(x, mGlaslat))) mGlaslat.Omkeren(true);
                 foreach (DhKozijnProfielGlaszetting glaszetting in mGlaszettingsProfielenPZ)
                 {
                     glaszetting.Omkeren(true);
                 }
-                if (mGzpProfiel != null) mGzpProfiel.Omkeren(true);
+                if (mGzpProfiel != null && !mGlaszettingsProfielenPZ.Any(x => ReferenceEquals(x, mGzpProfiel))) mGzpProfiel.Omkeren(true);
                 foreach (DhKozijnProfielGlaszetting glaszetting in mGlaszettingsProfielenGZ)
                 {
                     glaszetting.Omkeren(true);
                 }
-                if (mGzpGlaslat != null) mGzpGlaslat.Omkeren(true);
+                if (mGzpGlaslat != null && !mGlaszettingsProfielenGZ.Any(x => ReferenceEquals(x, mGzpGlaslat))) mGzpGlaslat.Omkeren(true);
             }
             BepaalMaten();
             BepaalDefaultDikte();
