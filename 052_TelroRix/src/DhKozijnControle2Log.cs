@@ -2174,7 +2174,7 @@ namespace TelroRix
                 else
                 {
                     // Without geometry, the glazing code is logged and the side is checked against
-                    // the series' glazing systems. In SponningB this check runs in both modes.
+                    // the series' glazing systems.
                     mLogRegel.SetValue(Pasvorm.Glaszetting, Plek("SponningAGlaszetting", mKopRegel));
                     ControleerGlasPlaatsen(Pasvorm, "SponningAPastGlasIn");
                 }
@@ -2237,8 +2237,8 @@ namespace TelroRix
                 else
                 {
                     mLogRegel.SetValue(Pasvorm.Glaszetting, Plek("SponningBGlaszetting", mKopRegel));
+                    ControleerGlasPlaatsen(Pasvorm, "SponningBPastGlasIn");
                 }
-                ControleerGlasPlaatsen(Pasvorm, "SponningBPastGlasIn");
             }
 
             if (Geo)
