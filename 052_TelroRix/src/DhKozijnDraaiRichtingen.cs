@@ -1,5 +1,6 @@
 using DhGeometrie;
 using System;
+using System.Linq;
 
 
 namespace TelroRix
@@ -404,9 +405,12 @@ namespace TelroRix
                     twee = new DhGePunt(ly, hh, 0);
                     draaiLijn.AddLijn(een, twee);
 
-                    // Snij is indexed without a check. If the two legs do not cross, for example
-                    // with zero width, this throws.
-                    var snijpunt = polylijn.Snij(draaiLijn)[0];
+                    // If the two legs do not cross, for example with zero width, nothing is
+                    // drawn.
+                    var snijpunten = polylijn.Snij(draaiLijn);
+                    if (!snijpunten.Any())
+                        break;
+                    var snijpunt = snijpunten[0];
                     polylijn.SnijEnSplits(draaiLijn);
                     draaiLijn.SnijEnSplits(polylijn);
 
@@ -513,7 +517,10 @@ namespace TelroRix
                     twee = new DhGePunt(ly, hh, 0);
                     draaiLijn.AddLijn(een, twee);
 
-                    var valSnijpunt = polylijn.Snij(draaiLijn)[0];
+                    var valSnijpunten = polylijn.Snij(draaiLijn);
+                    if (!valSnijpunten.Any())
+                        break;
+                    var valSnijpunt = valSnijpunten[0];
                     // LinksVal trims only the first leg, RechtsVal only the second, and
                     // DraaiBinnenVal trims both at the crossing.
                     if (richting == DhKozijnVullingDraaiRichtingEnum.DraaiBinnenLinksVal)
