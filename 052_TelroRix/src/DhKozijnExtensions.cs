@@ -187,14 +187,12 @@ namespace TelroRix
                 if (result[i] is DhBereikInterval)
                 {
                     var imin = (Double)((DhBereikInterval)result[i]).GeefMinimum();
-                    // imax is read but never compared. Only the lower bound decides whether an
-                    // interval is dropped.
+                    // imax is compared with min, so an interval lying wholly below min is dropped.
                     var imax = (Double)((DhBereikInterval)result[i]).GeefMaximum();
-                    // imin is compared with a nullable max. When max has no value the comparison
-                    // is false, so intervals are only removed when a maximum is given. An interval
-                    // lying wholly below min is not removed here; the first pass raises its
-                    // minimum to min instead.
-                    if (imin > max)
+                    // imin is compared with a nullable max and imax with a nullable min. When a
+                    // bound has no value its comparison is false, so intervals are only removed
+                    // on the side where a bound is given.
+                    if (imin > max || imax < min)
                     {
                         result.RemoveAt(i);
                     }
