@@ -49,13 +49,22 @@ namespace TelroRix
         internal static void VerversGeometrie(DhKozijnBasisObject basisObject)
         {
             var sleutel = basisObject.Key;
-            // All four caches are emptied together, so the sawing variants are never left over
-            // from older geometry under the same key.
-            mGeoCache.Remove(sleutel);
-            mZaagCache.Remove(sleutel);
-            mZaagGatCache.Remove(sleutel);
-            mZaagAlternatiefCache.Remove(sleutel);
-            ForceerGeometrie(basisObject);
+            lock (LockObject)
+            {
+                // All four caches are emptied together, so the sawing variants are never left over
+                // from older geometry under the same key.
+                mGeoCache.Remove(sleutel);
+                mZaagCache.Remove(sleutel);
+                mZaagGatCache.Remove(sleutel);
+                mZaagAlternatiefCache.Remove(sleutel);
+                var lopend = mGeometrieOptimalisatieProfielen.FirstOrDefault(c => c.Item1 == sleutel);
+                if (lopend != null)
+                {
+                    mGeometrieOptimalisatieProfielen.Remove(lopend);
+                    mGeometrieOptimalisatieTeller--;
+                }
+                ForceerGeometrie(basisObject);
+            }
         }
 
         /// <summary>
@@ -117,12 +126,12 @@ namespace TelroRix
                 }
                 if ( geo == null ) {
                     DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Waarschuwing, "Zagen", "Kan geoptimaliseerde alternatieve zaaggeometrie niet vinden van profiel " + basisObject.Naam, "GeefZaagGeometrie", "DhKozijnGeometrieCache", basisObject));
-                    // Falls back to the sawing geometry first, then to the general geometry. The
-                    // indexer throws when neither cache holds the key.
+                    // Falls back to the sawing geometry first, then to the general geometry, which
+                    // is loaded when it is not cached yet.
                     if ( mZaagCache.ContainsKey(basisObject.Key) ) {
                         geo = mZaagCache[basisObject.Key];
                     } else {
-                        geo = mGeoCache[basisObject.Key];
+                        geo = GeefGeometrie(basisObject);
                     }
                 }
                 return geo;
@@ -221,16 +230,19 @@ namespace TelroRix
         /// </summary>
         public static void Clear()
         {
-            // The running counter is not reset. Clearing while optimisations are running removes
-            // their entries, so EindGeometrieOptimalisatie no longer decrements and
-            // IsGeometrieGeoptimaliseerd stays false.
-            mGeometrieOptimalisatieProfielen.Clear();
-            mGeoCache.Clear();
-            mZaagCache.Clear();
-            mZaagAlternatiefCache.Clear();
-            mZaagGatCache.Clear();
-            mMarkeringVakken.Clear();
-            mMarkeringPunten.Clear();
+            // The running counter is reset together with the list, so runs still active no longer
+            // count and IsGeometrieGeoptimaliseerd becomes true.
+            lock (LockObject)
+            {
+                mGeometrieOptimalisatieProfielen.Clear();
+                mGeometrieOptimalisatieTeller = 0;
+                mGeoCache.Clear();
+                mZaagCache.Clear();
+                mZaagAlternatiefCache.Clear();
+                mZaagGatCache.Clear();
+                mMarkeringVakken.Clear();
+                mMarkeringPunten.Clear();
+            }
         }
 
 		/// <summary>
@@ -415,6 +427,13 @@ namespace TelroRix
                         worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args)
                         { // sync deel na voltooiing
                             if (sessie.Trace) sessie.Errors.Trace(string.Format("Geometrie van profiel {0} geoptimaliseerd in {1} ms.", profielInstatie.Naam, (DateTime.Now - DEBUG_OPTI).TotalMilliseconds));
+                            lock (LockObject)
+                            {
+                                if (!mGeoCache.ContainsKey(sleutel) || !ReferenceEquals(mGeoCache[sleutel], geo))
+                                {
+                                    return;
+                                }
+                            }
                             try
                             {
                                 if (args.Error == null && !args.Cancelled)
