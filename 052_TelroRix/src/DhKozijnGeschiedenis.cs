@@ -141,7 +141,7 @@ namespace TelroRix
             {
                 mUndoRedoRegistratieBezig = false;
 
-                if (ses.Kozijn != null)
+                if (ses.Kozijn != null && mUndoList.Count > 0)
                 {
                     XmlNode xml = DhXml.XmlCreateElement(new XmlDocument(), "Kozijn");
                     ses.Kozijn.XmlWrite(xml);
@@ -156,7 +156,8 @@ namespace TelroRix
 
         public void EindActieMislukt()
         {
-            if (this != null)
+            DhKozijnSessie ses = DhKozijnSessieFactory.Huidig();
+            if (!ses.UndoRedoAan)
             { 
                 return;
             }
@@ -164,8 +165,11 @@ namespace TelroRix
             if (mUndoRedoTeller == 0)
             {
                 mUndoRedoRegistratieBezig = false;
-                Undo();
-                mUndoList.Remove(mUndoList.Last());
+                if (mUndoList.Count > 0)
+                {
+                    Undo();
+                    mUndoList.Remove(mUndoList.Last());
+                }
             }
         }
 
@@ -185,7 +189,7 @@ namespace TelroRix
             {
                 mUndoIndex--;
             }
-            while (!VoerUit())
+            while (!VoerUit() && mUndoIndex > 0)
             {
                 Undo();
             }
@@ -200,7 +204,7 @@ namespace TelroRix
                     mUndoIndex = i;
                 }
             }
-            while (!VoerUit())
+            while (!VoerUit() && mUndoIndex > 0)
             {
                 Undo();
             }
@@ -208,7 +212,7 @@ namespace TelroRix
 
         public void Redo()
         {
-            if (mUndoIndex < mUndoList.Count)
+            if (mUndoIndex < mUndoList.Count - 1)
             {
                 mUndoIndex++;
             }

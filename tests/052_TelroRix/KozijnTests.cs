@@ -167,5 +167,17 @@ namespace Dh.Tests.TelroRix052
             StringAssert.Contains(uit, "basisobjecten van kozijnen in het magazijn: 59 ontbreken");
             StringAssert.Contains(uit, "sessie gestart, series: 0" + Environment.NewLine);
         }
+
+        [TestMethod]
+        public void MislukteActieWordtAfgeslotenEnDeVolgendeGeregistreerd()
+        {
+            DhKozijnSessie sessie = NieuweSessie(2, 1);
+            sessie.UndoRedoAan = true;
+            sessie.Kozijn = new DhKozijn(1, null);
+            // one row cannot shrink, so the action fails and is rolled back
+            Assert.IsFalse(sessie.Kozijn.ActiefSegment.Verkleinen(DhKozijnRichtingEnum.Onder, 1));
+            Assert.IsTrue(sessie.Kozijn.ActiefSegment.Uitbreiden(DhKozijnRichtingEnum.Rechts, 1, new DhGeObjectIds()));
+            CollectionAssert.AreEqual(new[] { "Grid uitbreiden naar Rechts 1x" }, sessie.Geschiedenis.ActiesUndo.Select(a => a.Actie).ToArray());
+        }
     }
 }
