@@ -62,13 +62,17 @@ namespace TelroRix
 
             vlak.Verschaal(basisPolygoon, false);
 
-            HertekenModel(vlak);
+            HertekenModel();
         }
 
         public DhGePolygoon MaakPolygoonVorm(FrameGridCell vlak, int vorm)
         {
+            return MaakPolygoonVorm(vlak.Bounds(), vorm);
+        }
+
+        private DhGePolygoon MaakPolygoonVorm(DhGeBoundingBox box, int vorm)
+        {
             DhGePolygoon res = null;
-            DhGeBoundingBox box = vlak.Bounds();
             double hoek = 0;
             double dx = 0;
             double dy = 0;
@@ -390,10 +394,12 @@ namespace TelroRix
                 }
             }
 
+            hoogtes.Sort();
+            breedtes.Sort();
+
             // The row count is one less than the number of distinct edge heights: three heights
-            // such as 0, 500 and 1200 bound two rows, of 500 and 700. Heights are kept in the
-            // order they were first met, so each row size is a difference between neighbours in
-            // that order.
+            // such as 0, 500 and 1200 bound two rows, of 500 and 700. Heights are sorted in
+            // ascending order, so each row size is a difference between neighbours.
             mFabrieksRijen = hoogtes.Count - 1;
             for (int r = 0; r < hoogtes.Count - 1; r++)
             {
@@ -2381,10 +2387,7 @@ namespace TelroRix
             if (tw != null)
                 tw.Close();
 
-            if (InvoerMaatInfo != null)
-            {
-                sessie.Geschiedenis.EindActieGelukt();
-            }
+            sessie.Geschiedenis.EindActieGelukt();
             return gelukt;
         }
 
@@ -3192,7 +3195,8 @@ namespace TelroRix
             }
             else
             {
-                poly = MaakPolygoonVorm(vlak, vlak.Vorm);
+                // The shape is made from this grid's current row and column sizes.
+                poly = MaakPolygoonVorm(new DhGeBoundingBox(KolomBegin(vlak.KolomBegin), KolomEind(vlak.KolomEind), RijBegin(vlak.RijBegin), RijEind(vlak.RijEind), 0, 0), vlak.Vorm);
             }
 
             return poly;
@@ -3269,9 +3273,9 @@ namespace TelroRix
             List<FrameGridCell> samen = new List<FrameGridCell>();
             SamenvoegenIntern(Vlakken, out samen);
 
-            // This assumes that all cells merge into one. samen[0] is then the full outline. If
-            // the merge fails, the list is empty and this throws.
-            mGat = samen[0].Buitenkant;
+            // This assumes that all cells merge into one. samen[0] is then the full outline. A
+            // single cell is not merged, so its own outline is used.
+            mGat = Vlakken.Count == 1 ? Vlakken[0].Buitenkant : samen[0].Buitenkant;
         }
 
 
@@ -3733,15 +3737,15 @@ namespace TelroRix
         /// <param name="aantal"></param>
         private void VerwijderKolom(int index, int aantal)
         {
-            foreach (FrameGridCell gv in Vlakken.FindAll(c => (c.KolomBegin <= index && c.KolomEind >= index && c.Kolommen > 1)))
+            foreach (FrameGridCell gv in Vlakken.FindAll(c => (c.KolomBegin < index + aantal && c.KolomEind >= index && c.Kolommen > 1)))
             {
                 List<FrameGridCell> uitlopers = gv.Splits();
                 mVlakken.Remove(gv);
                 mVlakken.AddRange(uitlopers);
             }
 
-            // This runs after merged cells spanning the index have been split, so the cells
-            // removed here are the atomic ones in the removed columns.
+            // This runs after merged cells overlapping the removed columns have been split, so the
+            // cells removed here are the atomic ones in the removed columns.
             for (int i = index; i < index + aantal; i++)
             {
                 foreach (FrameGridCell gv in Vlakken.FindAll(c => c.KolomBegin == i && (c.Kolommen == 1 || c.Kolommen < aantal - (index - 1))))
@@ -3788,7 +3792,7 @@ namespace TelroRix
         /// <param name="aantal"></param>
         private void VerwijderRij(int index, int aantal)
         {
-            foreach (FrameGridCell gv in Vlakken.FindAll(c => (c.RijBegin <= index && c.RijEind >= index && c.Rijen > 1)))
+            foreach (FrameGridCell gv in Vlakken.FindAll(c => (c.RijBegin < index + aantal && c.RijEind >= index && c.Rijen > 1)))
             {
                 List<FrameGridCell> uitlopers = gv.Splits();
                 mVlakken.Remove(gv);

@@ -97,6 +97,28 @@ namespace Dh.Tests.TelroRix052
         }
 
         [TestMethod]
+        public void VerkleinenSplitstEenSamengevoegdVlakDatUitstekt()
+        {
+            // cells 1..3 merged; removing two columns (rows) keeps cells 2 and 3 as columns (rows) 0 and 1
+            foreach (bool kolommen in new[] { true, false })
+            {
+                DhKozijnGrid grid = NieuweSessie(kolommen ? 4 : 1, kolommen ? 1 : 4).Kozijn.ActiefSegment.Grid;
+                Assert.IsTrue(grid.Samenvoegen(grid.Vlakken.Where(c => (kolommen ? c.KolomBegin : c.RijBegin) >= 1).ToList(), out _));
+                Assert.IsTrue(grid.Verkleinen(kolommen ? DhKozijnRichtingEnum.Links : DhKozijnRichtingEnum.Onder, 2, out _));
+                Assert.AreEqual("0-0 1-1", string.Join(" ", grid.Vlakken.Select(c => kolommen ? c.KolomBegin + "-" + c.KolomEind : c.RijBegin + "-" + c.RijEind).OrderBy(c => c)));
+            }
+        }
+
+        [TestMethod]
+        public void GatVanEenKozijnMetEenVlak()
+        {
+            DhKozijnGrid grid = NieuweSessie(1, 1).Kozijn.ActiefSegment.Grid;
+            grid.MaakGat();
+            Assert.IsTrue(grid.HeeftGat);
+            Assert.AreEqual(grid.Breedte, grid.Buitenkant.BoundingBox.Lengte, 1e-6);
+        }
+
+        [TestMethod]
         public void KozijnMaatMerkEnXml()
         {
             DhKozijnSessie sessie = NieuweSessie(2, 1);
