@@ -18,7 +18,7 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// Afstand is not copied, so a copy starts at zero distance.
+        /// Copies all settings of the source, including Afstand.
         /// </summary>
         protected DhKozijnLayoutSnede(DhKozijnLayoutSnede bron)
         {
@@ -29,6 +29,7 @@ namespace TelroRix
             this.mToonMaatlijnenDetail = bron.mToonMaatlijnenDetail;
             this.mToonMaatlijnenTotaal = bron.mToonMaatlijnenTotaal;
             this.mToonTeksten = bron.mToonTeksten;
+            this.mAfstand = bron.mAfstand;
         }
 
         public double Afstand
