@@ -2090,13 +2090,11 @@ namespace TelroRix
             {
                 // Clear inside, then set outside. The reversible and other flags stay. A type
                 // without inside or outside is left as it is.
-                this.mType = (this.Type | DhKozijnPasvormTypeEnum.Binnen) ^ DhKozijnPasvormTypeEnum.Binnen;
-                this.mType = this.Type | DhKozijnPasvormTypeEnum.Buiten;
+                this.mType = ((this.Type | DhKozijnPasvormTypeEnum.Binnen) ^ DhKozijnPasvormTypeEnum.Binnen) | DhKozijnPasvormTypeEnum.Buiten;
             }
             else if (DhKozijnPasvormTypeEnum.Buiten == (this.Type & DhKozijnPasvormTypeEnum.Buiten))
             {
-                this.mType = (this.Type | DhKozijnPasvormTypeEnum.Buiten) ^ DhKozijnPasvormTypeEnum.Buiten;
-                this.mType = this.Type | DhKozijnPasvormTypeEnum.Binnen;
+                this.mType = ((this.Type | DhKozijnPasvormTypeEnum.Buiten) ^ DhKozijnPasvormTypeEnum.Buiten) | DhKozijnPasvormTypeEnum.Binnen;
             }
         }
 
