@@ -277,6 +277,7 @@ namespace TelroRix
                         DhKozijnErrorEnum.Fout,
                         "RandVolgende",
                         String.Format("Vulling {0} bevat geen rand", vulling)));
+                    return null;
                 }
 
                 DhKozijnProfielPlaatsing profiel = mItem as DhKozijnProfielPlaatsing;
@@ -348,6 +349,7 @@ namespace TelroRix
                         DhKozijnErrorEnum.Fout,
                         "RandVolgende",
                         String.Format("Vulling {0} bevat geen rand", vulling)));
+                    return null;
                 }
 
                 DhKozijnProfielPlaatsing profiel = mItem as DhKozijnProfielPlaatsing;
