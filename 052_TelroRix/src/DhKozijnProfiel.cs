@@ -204,9 +204,10 @@ namespace TelroRix
 
         internal override void XmlRead(XmlNode ParentNode)
         {
-            // Expects the layout written by XmlWrite. No A-rebate fit is restored here, so it
-            // stays null after reading.
+            // Expects the layout written by XmlWrite. The A-rebate fit is not stored, so it is
+            // rebuilt from the instance after reading.
             base.XmlRead(ParentNode.FirstChild);
+            mPasvormSponningA = DhKozijnPasvorm.Maak(Instantie, new Guid("962bec73-54a5-4a74-94e2-bc8f717ea476"), new Guid("a78451a3-ff04-48d9-8b48-78d4623df583"), new Guid("a9b884fb-13dc-404e-bb89-e02b426e1f13"), new Guid("a1732679-042c-4396-8d27-2a7e83421083"), new Guid("a9a0a2ea-be7d-4e66-bb4c-1607e9c6d8c2"), DhKozijnPasvormSoortEnum.Sponning, DhKozijnPasvormEnum.SponningA, this);
         }
 
         #endregion
