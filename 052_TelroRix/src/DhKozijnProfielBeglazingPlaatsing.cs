@@ -133,6 +133,8 @@ namespace TelroRix
                 // exists.
                 if (ProfielSet.BasisProfiel is DhKozijnProfielGlaslat)
                 {
+                    if (montageSegment == null)
+                        return null;
                     DhGeSegment knipSegment = montageSegment.Copy() as DhGeSegment;
                     DhGePunt anker = null;
                     // If side A has no bead anchor, an error is logged and the mounting line
@@ -214,6 +216,8 @@ namespace TelroRix
                 }
                 else if (ProfielSet.BasisProfiel is DhKozijnProfielGlaszetting)
                 {
+                    if (montageSegment == null)
+                        return null;
                     if (montageProfielPlaatsing is DhKozijnProfielKaderPlaatsing ||
                         montageProfielPlaatsing is DhKozijnProfielGlasroedePlaatsing)
                     {
