@@ -55,8 +55,8 @@ namespace TelroRix
             : base(bron, tijdelijk)
         {
             // The copy takes its own hole fitting shape owned by the new profile, so flipping the
-            // copy never changes the source; a null source shape throws here.
-            this.mPasvormGat = bron.mPasvormGat.Copy(this);
+            // copy never changes the source; a null source shape stays null.
+            this.mPasvormGat = bron.mPasvormGat != null ? bron.mPasvormGat.Copy(this) : null;
         }
         #endregion
 
