@@ -245,7 +245,7 @@ namespace TelroRix
             else
             {
                 // Van alle profielen in Z-richting geeft er maar 1 een gat, het als laatste geplaatste
-                geo = mGatZaag.Where(c => c != null).Last();
+                geo = mGatZaag.Where(c => c != null).LastOrDefault();
             }
             return geo;
         }
