@@ -74,7 +74,7 @@ namespace TelroRix
         {
             // The copy owns its own contra B shape, so flipping the copy leaves the source
             // untouched.
-            this.mPasvormContraB = bron.mPasvormContraB.Copy(this);
+            this.mPasvormContraB = bron.mPasvormContraB != null ? bron.mPasvormContraB.Copy(this) : null;
         }
         #endregion
 
@@ -290,10 +290,12 @@ namespace TelroRix
 
         internal override void XmlRead(System.Xml.XmlNode ParentNode)
         {
-            // Skips the first child, the contra B element, to reach the base data; the contra B
-            // shape is not read back. If XmlWrite had no contra B, the second child is not the
-            // base data.
-            base.XmlRead(ParentNode.FirstChild.NextSibling);
+            // Skips the contra B element, when present, to reach the base data; the contra B
+            // shape is not read back.
+            System.Xml.XmlNode oBasisNode = ParentNode.FirstChild;
+            if (oBasisNode != null && oBasisNode.Name == "PasvormContraB")
+                oBasisNode = oBasisNode.NextSibling;
+            base.XmlRead(oBasisNode);
         }
         #endregion
 
@@ -327,10 +329,10 @@ namespace TelroRix
             if (oProfielGlaslat == null)
             {
                 // Fallback: same unique contra B and a depth within the point tolerance. A list
-                // item without contra B throws here.
+                // item without contra B is skipped.
                 oProfielGlaslat = waarin.Find(c =>
                 {
-                    return c.PasvormContraB.EqualsUniek(welke.PasvormContraB)
+                    return c.PasvormContraB != null && c.PasvormContraB.EqualsUniek(welke.PasvormContraB)
                     && DhKozijnExtensions.EqualsMetTolerantie(c.Diepte, welke.Diepte, DhGePunt.PuntTolerantie);
                 });
             }
