@@ -48,7 +48,7 @@ namespace TelroRix
         {
             // The copy takes its own copy of rebate B owned by the new profile, so changes to one
             // profile do not reach the other.
-            mPasvormSponningB = bron.PasvormSponningB.Copy(this);
+            mPasvormSponningB = bron.PasvormSponningB != null ? bron.PasvormSponningB.Copy(this) : null;
         }
 
 
