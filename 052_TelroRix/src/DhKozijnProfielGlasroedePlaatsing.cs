@@ -105,6 +105,10 @@ namespace TelroRix
             {
                 // Eerst zorgen dat de 3D-geometrie berekend is        
                 BepaalProfielGeometrie();
+                if (mProfielGeometrie3D == null)
+                {
+                    return null;
+                }
 
                 List<DhKozijnProfielPlaatsing> vulrandProfielen = new List<DhKozijnProfielPlaatsing>();
                 foreach (DhKozijnVullingPlaatsing vp in Relatie.AangrenzendeVullingen)
