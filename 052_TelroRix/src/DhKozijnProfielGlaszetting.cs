@@ -63,7 +63,7 @@ namespace TelroRix
         {
             // The copy owns its own contra A shape, so flipping the copy leaves the source
             // untouched.
-            this.mPasvormContraA = bron.mPasvormContraA.Copy(this);
+            this.mPasvormContraA = bron.mPasvormContraA != null ? bron.mPasvormContraA.Copy(this) : null;
         }
         #endregion
 
@@ -164,9 +164,12 @@ namespace TelroRix
 
         internal override void XmlRead(System.Xml.XmlNode ParentNode)
         {
-            // Skips the first child, the contra A element, to reach the base data; the contra A
+            // Skips the contra A element, when present, to reach the base data; the contra A
             // shape is not read back.
-            base.XmlRead(ParentNode.FirstChild.NextSibling);
+            System.Xml.XmlNode oBasisNode = ParentNode.FirstChild;
+            if (oBasisNode != null && oBasisNode.Name == "PasvormContraA")
+                oBasisNode = oBasisNode.NextSibling;
+            base.XmlRead(oBasisNode);
         }
         #endregion
 
@@ -191,7 +194,8 @@ namespace TelroRix
                 // compared.
                 oProfielGlaszetting = waarin.Find(c =>
                 {
-                    return c.PasvormContraA.Glaszetting == welke.PasvormContraA.Glaszetting
+                    return c.PasvormContraA != null && welke.PasvormContraA != null
+                    && c.PasvormContraA.Glaszetting == welke.PasvormContraA.Glaszetting
                     && DhKozijnExtensions.EqualsMetTolerantie(c.PasvormContraA.Ygewenst, welke.PasvormContraA.Ygewenst, DhGePunt.PuntTolerantie);
                 });
             }
