@@ -46,8 +46,8 @@ namespace TelroRix
 		private DhKozijnProfielKader(DhKozijnProfielKader bron, bool tijdelijk)
 			: base(bron, tijdelijk)
 		{
-			// This throws if the source has no rebate B.
-			mPasvormSponningB = bron.mPasvormSponningB.Copy(this);
+			// A source without rebate B gives a copy without rebate B.
+			mPasvormSponningB = bron.mPasvormSponningB?.Copy(this);
 		}
 
 		/// <summary>
