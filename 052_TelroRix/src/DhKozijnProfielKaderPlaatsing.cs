@@ -108,9 +108,9 @@ namespace TelroRix
                 cTegen = Relatie.BevatRandVorige;
             }
             // When this profile is vertical and the meeting profile is not, the decision is handed
-            // to the meeting profile's end check with this profile as argument. cTegen must be
-            // non-null here, because the null guard further down comes after this call.
-            if (IsVerticaal(true) && !cTegen.IsVerticaal(true))
+            // to the meeting profile's end check with this profile as argument. Without a meeting
+            // profile this branch is skipped.
+            if (IsVerticaal(true) && cTegen != null && !cTegen.IsVerticaal(true))
             {
                 // Als dit profiel verticaal is dan ontkoppelen we met de loodrechtbepaling.
                 retValue = cTegen.HoekoplossingEindAndersom(this);
@@ -2976,14 +2976,16 @@ namespace TelroRix
                         String msg = "Het profiel heeft geen relaties? " + this.ProfielSet.NaamVolledig + ", " + DebuggerDisplay + " ";
                         DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, msg, msg));
                         relatie =Relatie;
+                        if (relatie == null)
+                            return;
                     }
                     DhKozijnProfielPlaatsing prftmp0 = relatie.BevatRandVorige;
                     DhKozijnProfielPlaatsing prftmp1 = relatie.BevatRandVolgende;
                     if (IsTussenPlaatsing)
                     {
-                        // The second test compares with the end of the next edge, not with the
-                        // previous one's end, when choosing whether to swap.
-                        if (!Segment.BeginPunt.Equals(prftmp0.Segment.BeginPunt) && !Segment.BeginPunt.Equals(prftmp1.Segment.EindPunt))
+                        // Both tests compare with the ends of the previous edge when choosing
+                        // whether to swap.
+                        if (!Segment.BeginPunt.Equals(prftmp0.Segment.BeginPunt) && !Segment.BeginPunt.Equals(prftmp0.Segment.EindPunt))
                         {
                             prftmp0 = relatie.BevatRandVolgende;
                             prftmp1 = relatie.BevatRandVorige;
