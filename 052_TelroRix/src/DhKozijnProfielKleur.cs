@@ -132,8 +132,8 @@ namespace TelroRix
             DhKozijnProfielKleurCacheEntry cacheEntry = null;
             if (this.mStempelLoket != null && this.mStempelLoket.Count > 0)
             {
-                // The result of Find is not assigned, so cacheEntry stays null here.
-                this.mStempelLoket.Find(c => c != null && c.Kleur == teGebruikenKleur && c.StijlDefinintie == stijlDefId);
+                // A matching entry supplies the id of an existing stamped copy.
+                cacheEntry = this.mStempelLoket.Find(c => c != null && c.Kleur == teGebruikenKleur && c.StijlDefinintie == stijlDefId);
             }
             if (cacheEntry != null)
             {
@@ -158,12 +158,12 @@ namespace TelroRix
                     stempel.Kleur = teGebruikenKleur;
                 }
 
-                // Records defId, which differs from the ObjectId of the copy used below.
+                // Records the ObjectId of the copy used below.
                 this.mStempelLoket.Add(new DhKozijnProfielKleurCacheEntry()
                 {
                     StijlDefinintie = stijlDefId,
                     Kleur = teGebruikenKleur,
-                    GestempeldeStijlDefinitie = defId
+                    GestempeldeStijlDefinitie = stijlDefKopie.ObjectId
                 });
             }
             // Without this the element material would override the stamped colour.

@@ -201,5 +201,23 @@ namespace Dh.Tests.TelroRix052
             Assert.IsTrue(sessie.Kozijn.ActiefSegment.Uitbreiden(DhKozijnRichtingEnum.Rechts, 1, new DhGeObjectIds()));
             CollectionAssert.AreEqual(new[] { "Grid uitbreiden naar Rechts 1x" }, sessie.Geschiedenis.ActiesUndo.Select(a => a.Actie).ToArray());
         }
+
+        [TestMethod]
+        public void KleurenDelenDeGestempeldeStijl()
+        {
+            var geo = new DhGeGeometrie();
+            var stijl = new DhGeAfbeeldstijlDefinitie();
+            geo.AfbeeldDefinities.Add(stijl);
+            var a = new DhGe0DElement { StijlDefObjectId = stijl.ObjectId };
+            var b = new DhGe0DElement { StijlDefObjectId = stijl.ObjectId };
+            var kleuren = new DhKozijnProfielKleur();
+            kleuren.PasKleurToeOp(a, geo, System.Drawing.Color.Red);
+            kleuren.PasKleurToeOp(b, geo, System.Drawing.Color.Red);
+
+            // the second element in the same colour gets the copy made for the first
+            Assert.AreNotEqual(stijl.ObjectId, a.StijlDefObjectId);
+            Assert.AreEqual(a.StijlDefObjectId, b.StijlDefObjectId);
+            Assert.AreEqual(2, geo.AfbeeldDefinities.Count);
+        }
     }
 }
