@@ -818,9 +818,9 @@ namespace TelroRix
       DhGePunt snijpunt = null;
       DhGeRichting richting = snedelijn.GeefStartRichting();
       richting.Normaliseer();
-      // The cut line counts as horizontal when its normalised x component exceeds the point
-      // tolerance. A purely vertical line has x = 0 and falls into the other branch.
-      bool horizontaal = richting.x > DhGePunt.PuntTolerantie;
+      // The cut line counts as horizontal when the size of its normalised x component exceeds
+      // the point tolerance. A purely vertical line has x = 0 and falls into the other branch.
+      bool horizontaal = Math.Abs(richting.x) > DhGePunt.PuntTolerantie;
       if (!SnijdtLijn(snedelijn, out snijpunt))
       {
         // Er is geen snede mogelijk, we geven geen model terug
