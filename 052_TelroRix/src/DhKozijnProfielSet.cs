@@ -243,8 +243,8 @@ namespace TelroRix
         {
             get
             {
-                // This is true as soon as at least one profile reports that it is not optimised.
-                return Profielen.Find((c) => { return !c.IsGeoptimaliseerd; }) != null;
+                // This is true only when no profile reports that it is not optimised.
+                return Profielen.Find((c) => { return !c.IsGeoptimaliseerd; }) == null;
             }
         }
         internal bool IsTussenProfiel
