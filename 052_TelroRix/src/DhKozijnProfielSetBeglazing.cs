@@ -228,8 +228,9 @@ namespace TelroRix
 					{
 						return c.EqualsStructuur(profiel);
 					});
-					// The mirror flags are written onto the series entry before it goes to the
-					// constructor, which stores the result of Copy().
+					// The mirror flags are written onto a copy of the series entry before it goes
+					// to the constructor, which stores the result of Copy().
+					glaslatProfiel = glaslatProfiel.Copy(true) as DhKozijnProfielGlaslat;
 					glaslatProfiel.SpiegelX = profiel.SpiegelX;
 					glaslatProfiel.SpiegelY = profiel.SpiegelY;
 					serie1 = new DhKozijnProfielSetBeglazing(glaslatProfiel as DhKozijnProfielGlaslat);
@@ -241,6 +242,7 @@ namespace TelroRix
 					{
 						return c.EqualsStructuur(profiel);
 					});
+					glaszetProfiel = glaszetProfiel.Copy(true) as DhKozijnProfielGlaszetting;
 					glaszetProfiel.SpiegelX = profiel.SpiegelX;
 					glaszetProfiel.SpiegelY = profiel.SpiegelY;
 					serie1 = new DhKozijnProfielSetBeglazing(glaszetProfiel as DhKozijnProfielGlaszetting);
@@ -252,6 +254,7 @@ namespace TelroRix
 					{
 						return c.EqualsStructuur(profiel);
 					});
+					glasroedeProfiel = glasroedeProfiel.Copy(true) as DhKozijnProfielGlasroede;
 					glasroedeProfiel.SpiegelX = profiel.SpiegelX;
 					glasroedeProfiel.SpiegelY = profiel.SpiegelY;
 					serie1 = new DhKozijnProfielSetBeglazing(glasroedeProfiel as DhKozijnProfielGlasroede);

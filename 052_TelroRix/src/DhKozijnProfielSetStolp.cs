@@ -93,9 +93,9 @@ namespace TelroRix
 
             DhKozijnProfielStolp vleugel = new DhKozijnProfielStolp(NodeKlasse.SelectSingleNode("Profielen").FirstChild);
             // The stored profile only selects a stile profile of the active series by structure.
-            // Its mirror flags are set on that series object itself, before the new set takes its
-            // copy.
-            DhKozijnProfielStolp paaldier = DhKozijnSessieFactory.Huidig().ActieveSerie.StolpProfielen.Where(c => c.EqualsStructuur(vleugel)).FirstOrDefault();
+            // Its mirror flags are set on a copy of that series object, before the new set takes
+            // its copy.
+            DhKozijnProfielStolp paaldier = DhKozijnSessieFactory.Huidig().ActieveSerie.StolpProfielen.Where(c => c.EqualsStructuur(vleugel)).FirstOrDefault().Copy(true) as DhKozijnProfielStolp;
             paaldier.SpiegelX = vleugel.SpiegelX;
             paaldier.SpiegelY = vleugel.SpiegelY;
             return new DhKozijnProfielSetStolp(paaldier);

@@ -106,9 +106,9 @@ namespace TelroRix
             // Only the first child of Profielen is read, because this set holds a single profile.
             var nd1 = new DhKozijnProfielTocht(node.SelectSingleNode("Profielen").FirstChild);
             var profielInSeries =
-                DhKozijnSessieFactory.Huidig().ActieveSerie.Tochtprofielen.Find(c => c.EqualsStructuur(nd1));
+                DhKozijnSessieFactory.Huidig().ActieveSerie.Tochtprofielen.Find(c => c.EqualsStructuur(nd1)).Copy() as DhKozijnProfielTocht;
             // The series profile is matched by structure, so the mirror state is taken from the
-            // stored profile.
+            // stored profile and set on a copy, not on the shared series profile.
             profielInSeries.SpiegelX = nd1.SpiegelX;
             profielInSeries.SpiegelY = nd1.SpiegelY;
             var profset = new DhKozijnProfielSetTocht(profielInSeries);
