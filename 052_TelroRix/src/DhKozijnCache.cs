@@ -70,8 +70,8 @@ namespace TelroRix
 
         public Boolean ContainsKey(DhKozijnProfielSetCacheKey key)
         {
-            // This is a linear scan on Equals alone. It can report true for a key that the
-            // indexer, which also checks GetHashCode, returns null for.
+            // This is a linear scan on Equals alone. Equal keys give the same hash code, so the
+            // indexer finds such a key as well.
             foreach (DhKozijnProfielSetCacheKey cacheKey in this.mProfielSetCache.Keys)
             {
                 if (cacheKey.Equals(key))

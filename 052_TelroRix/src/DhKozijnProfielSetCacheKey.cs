@@ -163,11 +163,11 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// Keys with equal content can still give different hash codes here.
+        /// Keys with equal content give the same hash code; only which fitting shapes are set counts.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (mPasvormA == null ? 0 : 1) + (mPasvormB == null ? 0 : 2);
         }
         #endregion
 
