@@ -499,15 +499,15 @@ namespace TelroRix
             for (int i = 0; i < profielNodes.Count; i++)
             {
                 // Profiles before the base index are adapter profiles, the profile at the base
-                // index is the frame, and the rest are adapter profiles. Each is replaced by the
-                // structurally equal instance from the active series, with the stored mirroring
-                // applied to it.
+                // index is the frame, and the rest are adapter profiles. Each is replaced by a
+                // copy of the structurally equal instance from the active series, with the stored
+                // mirroring applied to that copy.
                 if (i < indexBasisprofiel)
                 {
                     DhKozijnProfielWissel wissel = new DhKozijnProfielWissel(profielNodes[i]);
-                    DhKozijnProfielWissel gevonden = sessie.ActieveSerie.Wisselprofielen.Find(c => c.EqualsStructuur(wissel));
-                    // The mirroring flags are written onto the shared series instance itself, not
-                    // onto a copy.
+                    DhKozijnProfielWissel gevonden = sessie.ActieveSerie.Wisselprofielen.Find(c => c.EqualsStructuur(wissel)).Copy(true) as DhKozijnProfielWissel;
+                    // The mirroring flags are written onto a copy, not onto the shared series
+                    // instance.
                     gevonden.SpiegelX = wissel.SpiegelX;
                     gevonden.SpiegelY = wissel.SpiegelY;
                     profielen.Add(gevonden);
@@ -515,7 +515,7 @@ namespace TelroRix
                 else if (i == indexBasisprofiel)
                 {
                     DhKozijnProfielKader kader = new DhKozijnProfielKader(profielNodes[i]);
-                    DhKozijnProfielKader gevonden = sessie.ActieveSerie.Kozijnprofielen.Find(c => c.EqualsStructuur(kader));
+                    DhKozijnProfielKader gevonden = sessie.ActieveSerie.Kozijnprofielen.Find(c => c.EqualsStructuur(kader)).Copy(true) as DhKozijnProfielKader;
                     gevonden.SpiegelX = kader.SpiegelX;
                     gevonden.SpiegelY = kader.SpiegelY;
                     profielen.Add(gevonden);
@@ -523,7 +523,7 @@ namespace TelroRix
                 else
                 {
                     DhKozijnProfielWissel wissel = new DhKozijnProfielWissel(profielNodes[i]);
-                    DhKozijnProfielWissel gevonden = sessie.ActieveSerie.Wisselprofielen.Find(c => c.EqualsStructuur(wissel));
+                    DhKozijnProfielWissel gevonden = sessie.ActieveSerie.Wisselprofielen.Find(c => c.EqualsStructuur(wissel)).Copy(true) as DhKozijnProfielWissel;
                     gevonden.SpiegelX = wissel.SpiegelX;
                     gevonden.SpiegelY = wissel.SpiegelY;
                     profielen.Add(gevonden);
@@ -777,12 +777,12 @@ namespace TelroRix
             // and preference steps below still run on every call.
             if (key != null)
             {
-                sessie.Errors.Trace(string.Format("Resultaat set voor pasvorm A [{0}] en B [{1}] uit cache gehaald.", pasvormA.DebuggerDisplay, pasvormB.DebuggerDisplay));
+                sessie.Errors.Trace(string.Format("Resultaat set voor pasvorm A [{0}] en B [{1}] uit cache gehaald.", (pasvormA != null ? pasvormA.DebuggerDisplay : ""), pasvormB.DebuggerDisplay));
                 sets = sessie.Cache[key].Cast<DhKozijnProfielSetKader>().ToList();
             }
             else
             {
-                sessie.Errors.Trace(string.Format("Bepaal nieuwe profielset voor pasvorm A [{0}] en B [{1}].", pasvormA.DebuggerDisplay, pasvormB.DebuggerDisplay));
+                sessie.Errors.Trace(string.Format("Bepaal nieuwe profielset voor pasvorm A [{0}] en B [{1}].", (pasvormA != null ? pasvormA.DebuggerDisplay : ""), pasvormB.DebuggerDisplay));
 
                 // The out flags written inside this lambda are overwritten for each candidate. The
                 // loop below therefore recomputes them for each frame.
@@ -1088,13 +1088,13 @@ namespace TelroRix
                                 sets[i].Omkeren();
                                 if (!sets[i].VoldoetVoor(pasvormA, pasvormB))
                                 {
-                                    sessie.Errors.Trace(string.Format("{0} heeft niet de juiste pasvormen [{1}] en [{2}]. Ook niet omgekeerd.", sets[i].NaamVolledig, pasvormA.ToString(), pasvormB.ToString()));
+                                    sessie.Errors.Trace(string.Format("{0} heeft niet de juiste pasvormen [{1}] en [{2}]. Ook niet omgekeerd.", sets[i].NaamVolledig, pasvormA, pasvormB.ToString()));
                                     verwijderen = true;
                                 }
                             }
                             else
                             {
-                                sessie.Errors.Trace(string.Format("{0} heeft niet de juiste pasvormen [{1}] en [{2}]", sets[i].NaamVolledig, pasvormA.ToString(), pasvormB.ToString()));
+                                sessie.Errors.Trace(string.Format("{0} heeft niet de juiste pasvormen [{1}] en [{2}]", sets[i].NaamVolledig, pasvormA, pasvormB.ToString()));
                                 verwijderen = true;
                             }
                         }
@@ -1204,7 +1204,7 @@ namespace TelroRix
             }
 
             // Geef de voorkeur aan profielsets waarvan de gewenste maten van pasvorm A overeenkomen
-            List<DhKozijnProfielSetKader> gewenst = sets.Where(c => c.PasvormA.Xgewenst.Equals(pasvormA.Xgewenst) && c.PasvormA.Ygewenst.Equals(pasvormA.Ygewenst)).ToList();
+            List<DhKozijnProfielSetKader> gewenst = sets.Where(c => pasvormA != null && c.PasvormA.Xgewenst.Equals(pasvormA.Xgewenst) && c.PasvormA.Ygewenst.Equals(pasvormA.Ygewenst)).ToList();
             if (gewenst.Count > 0)
             {
                 sets = gewenst;

@@ -617,9 +617,9 @@ namespace TelroRix
                 if (i < index)
                 {
                     DhKozijnProfielWissel wisselproetmp = new DhKozijnProfielWissel(listPr[i]);
-                    DhKozijnProfielWissel wisselpro = serie.Wisselprofielen.Find(c => c.EqualsStructuur(wisselproetmp));
-                    // The serie instance is used itself, not a copy, so setting its mirror flags
-                    // also changes the shared serie profile.
+                    DhKozijnProfielWissel wisselpro = serie.Wisselprofielen.Find(c => c.EqualsStructuur(wisselproetmp)).Copy(true) as DhKozijnProfielWissel;
+                    // A copy of the serie instance is used, so setting its mirror flags leaves the
+                    // shared serie profile unchanged.
                     wisselpro.SpiegelX = wisselproetmp.SpiegelX;
                     wisselpro.SpiegelY = wisselproetmp.SpiegelY;
                     Profielen.Add(wisselpro);
@@ -627,7 +627,7 @@ namespace TelroRix
                 else if (i == index)
                 {
                     DhKozijnProfielVleugel VleugelProfieltmp = new DhKozijnProfielVleugel(listPr[i]);
-                    DhKozijnProfielVleugel VleugelProfiel = serie.VleugelDraaiProfielen.Find(c => c.EqualsStructuur(VleugelProfieltmp));
+                    DhKozijnProfielVleugel VleugelProfiel = serie.VleugelDraaiProfielen.Find(c => c.EqualsStructuur(VleugelProfieltmp)).Copy(true) as DhKozijnProfielVleugel;
                     VleugelProfiel.SpiegelX = VleugelProfieltmp.SpiegelX;
                     VleugelProfiel.SpiegelY = VleugelProfieltmp.SpiegelY;
                     Profielen.Add(VleugelProfiel);
@@ -635,7 +635,7 @@ namespace TelroRix
                 else
                 {
                     DhKozijnProfielWissel wisselproetmp = new DhKozijnProfielWissel(listPr[i]);
-                    DhKozijnProfielWissel wisselpro = serie.Wisselprofielen.Find(c => c.EqualsStructuur (wisselproetmp));
+                    DhKozijnProfielWissel wisselpro = serie.Wisselprofielen.Find(c => c.EqualsStructuur (wisselproetmp)).Copy(true) as DhKozijnProfielWissel;
                     wisselpro.SpiegelX = wisselproetmp.SpiegelX;
                     wisselpro.SpiegelY = wisselproetmp.SpiegelY;
                     Profielen.Add(wisselpro);
