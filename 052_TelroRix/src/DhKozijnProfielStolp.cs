@@ -83,7 +83,7 @@ namespace TelroRix
         {
             // The fitting is copied with this object as its new owner rather than shared, so
             // flipping the copy leaves the source unchanged.
-            mPasvormSponningB = bron.mPasvormSponningB.Copy(this);
+            mPasvormSponningB = bron.mPasvormSponningB != null ? bron.mPasvormSponningB.Copy(this) : null;
         }
 
         #endregion Contructors
@@ -155,8 +155,8 @@ namespace TelroRix
             // symmetric when only one side has a null fitting; the base comparison always runs
             // last.
             return (obj is DhKozijnProfielStolp &&
-                (PasvormSponningB == null || (PasvormSponningB.EqualsVolledig((obj as DhKozijnProfielStolp).PasvormSponningB)) &&
-                base.Equals(obj)));
+                (PasvormSponningB == null || PasvormSponningB.EqualsVolledig((obj as DhKozijnProfielStolp).PasvormSponningB)) &&
+                base.Equals(obj));
         }
 
         /// <summary>
