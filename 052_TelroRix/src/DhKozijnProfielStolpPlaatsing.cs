@@ -176,6 +176,7 @@ namespace TelroRix
                 // Offset between the stolp anchor point and the first mounting profile's anchor
                 // point.
                 transformatie.Verplaats(ankerpuntStolp - ankerpuntMontage);
+                basisSegment.Transformeer(transformatie);
 
                 mSegment3D = basisSegment;
             }
