@@ -68,7 +68,7 @@ namespace TelroRix
             : base(bron, tijdelijk)
         {
             // mTochtPunt is not copied, so a copy works out its tochtpunt again on first access.
-            mPasvormSponningB = bron.mPasvormSponningB.Copy(this);
+            mPasvormSponningB = bron.mPasvormSponningB != null ? bron.mPasvormSponningB.Copy(this) : null;
         }
 
         #endregion Contructors
