@@ -496,7 +496,7 @@ namespace TelroRix
                             // 800–1200.
                             if (itemBereikO3R.BouwkundigBereik != null && itemBereikO4R.BouwkundigBereik != null)
                             {// Als de beide items een bereik bevatten
-                                bereik = ((DhBereik)itemBereikO3R.Waarde).BepaalDoorsnede(itemBereikO4R.Waarde as DhBereik);
+                                bereik = ((DhBereik)itemBereikO3R.BouwkundigBereik).BepaalDoorsnede(itemBereikO4R.BouwkundigBereik as DhBereik);
                                 if (!bereik.IsGeldig())
                                 {   // indien niet geldig; loop niet door.
                                     voegToe = false;
