@@ -248,8 +248,7 @@ namespace TelroRix
 					isTegenDeKlok = true;
 				}
 
-				// This changes the y of the fitting anchor object itself, not a copy, by the slope
-				// factor.
+				// Ankerpunt gives a new point, so this changes the y of that copy by the slope factor.
 				verschuivingBeginPunt.y *= GeefSchuineFactor();
 				var verschuivingBeginY = verschuivingBeginPunt.y;
 
