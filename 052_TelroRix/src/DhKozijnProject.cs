@@ -276,7 +276,7 @@ namespace TelroRix
             {
                 if (IsSilent)
                 {
-                    if (projecten.Find(c => c.Pad.Equals(Pad, StringComparison.InvariantCultureIgnoreCase)) == null)
+                    if (!GebouwModelCommunicator.GeefCADProjecten().Any(p => string.Equals(p, Pad, StringComparison.InvariantCultureIgnoreCase)))
                     {
                         Sluit();
                     }
