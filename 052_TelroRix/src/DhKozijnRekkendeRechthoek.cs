@@ -263,7 +263,7 @@ namespace TelroRix
                 if (deurInstantie != null) 
                     naam = deurInstantie.Naam;
                 else
-                    naam = (Instantie.Items["Merk serie"] as DhItemDeelObject).DbObject?.Naam;
+                    naam = (Instantie.Items["Merk serie"] as DhItemDeelObject)?.DbObject?.Naam ?? naam;
                 return naam;
             }
         }
