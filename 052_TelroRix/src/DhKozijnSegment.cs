@@ -690,9 +690,8 @@ namespace TelroRix
         {
             DhKozijnSessieFactory.Huidig().Geschiedenis.BeginActie(String.Format("Grid verkleinen naar {0} {1}x", richting.ToString(), aantal));
             List<FrameGridCell> gewijzigd = new List<FrameGridCell>();
-            // The grid always shrinks by one step whatever aantal is; aantal only appears in the
-            // undo text.
-            if (Grid.Verkleinen(richting, 1, out gewijzigd))
+            // The grid shrinks by aantal steps, the same count that appears in the undo text.
+            if (Grid.Verkleinen(richting, aantal, out gewijzigd))
             {
                 this.VerwerkGridAanpassing(gewijzigd);
                 DhKozijnSessieFactory.Huidig().Geschiedenis.EindActieGelukt();

@@ -219,5 +219,20 @@ namespace Dh.Tests.TelroRix052
             Assert.AreEqual(a.StijlDefObjectId, b.StijlDefObjectId);
             Assert.AreEqual(2, geo.AfbeeldDefinities.Count);
         }
+
+        [TestMethod]
+        public void VerkleinenMetMeerStappen()
+        {
+            DhKozijnSessie sessie = NieuweSessie(2, 2);
+            DhKozijnSegment segment = sessie.Kozijn.ActiefSegment;
+            sessie.Kozijn.kozijn_Oprekken(segment.Grid, sessie, 2400, 1500, true, true, false);
+            Assert.IsTrue(segment.Uitbreiden(DhKozijnRichtingEnum.Rechts, 2, new DhGeObjectIds()));
+            Assert.AreEqual(4, segment.Grid.Kolommen);
+
+            // both added columns go again, as the undo text says
+            Assert.IsTrue(segment.Verkleinen(DhKozijnRichtingEnum.Rechts, 2));
+            Assert.AreEqual(2, segment.Grid.Kolommen);
+            Assert.AreEqual(2400, segment.Grid.Breedte);
+        }
     }
 }
