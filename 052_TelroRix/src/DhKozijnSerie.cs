@@ -569,6 +569,7 @@ namespace TelroRix
 
         public bool Lees()
         {
+            DhKozijnSerie actieveSerie = null;
 
             try
             {
@@ -579,7 +580,7 @@ namespace TelroRix
                         SerieInlezenStarted(this, new DhKozijnSerieInlezenEventArgs(this));
                     }
                     // Dit stukje is toegevoegd om de model-synchronisatie fouten op te lossen:
-                    DhKozijnSerie actieveSerie = DhKozijnSessieFactory.Huidig().ActieveSerie;
+                    actieveSerie = DhKozijnSessieFactory.Huidig().ActieveSerie;
                     DhKozijnSessieFactory.Huidig().ActieveSerie = this;
 
                     // The order matters. The rebate shapes are derived from the profile lists, the
@@ -604,6 +605,7 @@ namespace TelroRix
             }
             catch
             {
+                if (actieveSerie != null) DhKozijnSessieFactory.Huidig().ActieveSerie = actieveSerie;
                 if (SerieInlezenFailed != null)
                 {
                     SerieInlezenFailed(this, new DhKozijnSerieInlezenEventArgs(this));
@@ -1206,7 +1208,7 @@ namespace TelroRix
 
             // The infill properties below build their lists on first access. Lees makes sure that
             // the profiles and glazing systems they depend on are there first.
-            Lees();
+            if (!Lees()) return false;
             if (sjabloon.aantalBinnenBeglaasdeGlasvlakken > 0)
             {
                 if (this.VullingVast.Find(delegate(DhKozijnVullingVast c) { return c.SponningType == DhKozijnVullingSponningTypeEnum.Binnen; }) == null) return false;
