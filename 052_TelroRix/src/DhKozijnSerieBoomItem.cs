@@ -129,13 +129,13 @@ namespace TelroRix
                         rekenMerken.Add(merk.Record.Waarde, rekenmerk);
                     }
 
-                    // One dictionary indexes both brand and series keys, so a series whose Waarde
-                    // is already present, under any brand or as a brand name, is not added again
-                    // and keeps only the first series' Tag.
+                    // Series keys are looked up among the children of their own brand only, so a
+                    // series Waarde already present under that brand is not added again and keeps
+                    // only the first series' Tag.
                     DhKozijnSerieBoomItem rekenserie = null;
                     //Doorzoek indeces
-                    if (rekenMerken.ContainsKey(serie.Record.Waarde)){
-                        rekenserie = rekenMerken[serie.Record.Waarde];
+                    if (rekenmerk.Kinderen.Exists(k => k.Key == serie.Record.Waarde)){
+                        rekenserie = rekenmerk.Kinderen.Find(k => k.Key == serie.Record.Waarde);
                     }
                     else{
                         // Series are kept sorted within their brand in the same way.
@@ -143,7 +143,6 @@ namespace TelroRix
                         //Maak nieuwe serie aan
                         rekenserie = new DhKozijnSerieBoomItem(serie.Record.Waarde, r);
                         rekenmerk.Kinderen.Insert(indexBijInserten, rekenserie);
-                        rekenMerken.Add(serie.Record.Waarde, rekenserie);
                     }
                 }
 
