@@ -758,6 +758,7 @@ namespace TelroRix
                 grid.Update();
                 kozijn.ActiefSegment.Grid = grid;
                 kozijn.ActiefSegment.Aanzicht = new FrameView();
+                kozijn.ActiefSegment.Aanzicht.Gespiegeld = wasgespiegeld;
                 // Het kozijn-object.
                 string serieNaam = "ontwerpkozijn hout";
 
@@ -1663,9 +1664,9 @@ namespace TelroRix
         {
             // The session closes the model itself unless an existing shared model is reused;
             // SluitSessie depends on this flag.
-            ModelSluiten = true;
             if ((mModel == null))
             {
+                ModelSluiten = true;
                 // While a session is started from geometry, the model already set by that caller
                 // is taken over and is not closed by this session.
                 if (DhKozijnInstantieManager.HergebruikModel)
