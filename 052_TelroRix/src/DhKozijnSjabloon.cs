@@ -535,7 +535,7 @@ namespace TelroRix
         {
             get
             {
-                return mElement.InnerText;
+                return mElement.InnerXml;
             }
         }
 
@@ -878,9 +878,8 @@ namespace TelroRix
                 sluitAf("Base");
                 sluitAf("Vlak");
                 sluitAf("Base");
-                // No "Vast" element was opened on this path, so sluitAf only checks the name
-                // against the current element and does nothing.
-                sluitAf("Vast");
+                // Closes the Spouw plane, so that the elements below sit under Geometrie.
+                sluitAf("Vlak");
             }
             sluitAf("Geometrie");
 
@@ -1023,6 +1022,7 @@ namespace TelroRix
             catch (System.Exception ex)
             {
                 var test = ex.Message;
+                DhKozijnSessieFactory.Huidig().Errors.Exception(ex);
             }
         }
 
@@ -1110,11 +1110,10 @@ namespace TelroRix
                             if (waarde != null && waarde.Length > 0)
                             {
                                 // Keeps only the digit runs. Example: "HR++ glas 5-15-6mm" adds
-                                // 5+15+6 = 26. A value that is empty or null leaves nummers null
-                                // and the foreach throws.
+                                // 5+15+6 = 26. A value that is empty or null adds nothing.
                                 nummers = Regex.Split(waarde, @"\D+");
                             }
-                            foreach (String nummer in nummers)
+                            foreach (String nummer in nummers ?? new String[0])
                             {
                                 if (!string.IsNullOrEmpty(nummer))
                                 {
@@ -2504,7 +2503,7 @@ namespace TelroRix
                         mHeeftPanelen++;
                     }
 
-                    List<DhKozijnProfielPlaatsing> randProfielen = vulling.InnerVullingPlaatsing.Relatie.BevatRandprofielen;
+                    List<DhKozijnProfielPlaatsing> randProfielen = vulling.InnerVullingPlaatsing?.Relatie.BevatRandprofielen;
                     if (randProfielen != null)
                     {
                         // Find returns null when no bottom edge runs along -X, and the chained
@@ -3042,7 +3041,7 @@ namespace TelroRix
                             {
                                 nummers = Regex.Split(waarde, @"\D+");
                             }
-                            foreach (String nummer in nummers)
+                            foreach (String nummer in nummers ?? new String[0])
                             {
                                 if (!string.IsNullOrEmpty(nummer))
                                 {
@@ -4437,7 +4436,7 @@ namespace TelroRix
                 if (ge.InProduct(kant) < 0)
                 {
                     // TegenRichting
-                    if (sponningb != 0)
+                    if (sponningb == 0)
                     {
                         sponningb = -1;
                         if (vlakHeeftBinnenDraaiendeVulling(v) == false)
@@ -4449,7 +4448,7 @@ namespace TelroRix
                 else
                 {
                     // Medezijde
-                    if (sponninga != 0)
+                    if (sponninga == 0)
                     {
                         sponninga = -1;
                         if (vlakHeeftBinnenDraaiendeVulling(v) == false)

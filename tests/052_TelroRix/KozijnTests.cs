@@ -234,5 +234,17 @@ namespace Dh.Tests.TelroRix052
             Assert.AreEqual(2, segment.Grid.Kolommen);
             Assert.AreEqual(2400, segment.Grid.Breedte);
         }
+
+        [TestMethod]
+        public void SjabloonMetLegeGlasaanduidingGeeftDeVlakken()
+        {
+            NieuweSessie(1, 1);
+            var xml = new XmlDocument();
+            xml.LoadXml(Sjabloon.Replace("<Geometrie>", "<Geometrie><Vastglas/>"));
+            var sjabloon = new DhKozijnSjabloon(new XmlDocument(), false);
+            sjabloon.leesBestand(xml);
+            Assert.IsTrue(sjabloon.GeefVlakDefinities(new List<double> { 1000, 500 }, new List<double> { 600, 1200 }, out var vullingen));
+            Assert.AreEqual(4, vullingen.Count);
+        }
     }
 }
