@@ -288,12 +288,12 @@ namespace TelroRix
 
             DhGeBoundingBox box = DhKozijnGeometrieHelper.BepaalBoundingBox(mGeometrie, Type);
             DhGeSchaalSet schaalset = new DhGeSchaalSet(true);
-            if (!string.IsNullOrEmpty(eerste.GeefInvoegtypeSOLRADEX()))
+            if (eerste != null && !string.IsNullOrEmpty(eerste.GeefInvoegtypeSOLRADEX()))
             {
                 DhGePunt linksOnder = box.LinksOnderVoor;
                 mGeometrie.Snedes[Type].PlaatsTekst(eerste.GeefInvoegtypeSOLRADEX(), linksOnder, "5", schaalset, false);
             }
-            if (!string.IsNullOrEmpty(laatste.GeefInvoegtypeSOLRADEX()))
+            if (laatste != null && !string.IsNullOrEmpty(laatste.GeefInvoegtypeSOLRADEX()))
             {
                 DhGePunt rechtsOnder = box.RechtsOnderVoor;
                 // For an XZ section the text for the last profile is placed at the top-left corner
