@@ -50,7 +50,7 @@ namespace TelroRix {
         private static bool mIsRunning = false;
         private static bool mMeldVoorgang = false;
         /// <summary>
-        /// This flag is set by Annuleer and is never cleared anywhere in this class.
+        /// This flag is set by Annuleer and is cleared when a running validation stops on it.
         /// </summary>
         private static bool mValidatieAnnuleren = false;
 
@@ -245,11 +245,12 @@ namespace TelroRix {
 
                 //Voor alle profielen vraag deze uit en voer alle controles uit.
                 for (int aant = 0; aant < alleProfielen.Count; aant++) {
-                    // Annuleer only sets e.Cancel. The loop does not break and the flag is never
-                    // reset, so the remaining profiles are still checked, and every later run also
-                    // reports itself as cancelled.
+                    // Annuleer sets e.Cancel, resets the flag and stops checking the remaining
+                    // profiles.
                     if (mValidatieAnnuleren) {
                         if (e != null) e.Cancel = true;
+                        mValidatieAnnuleren = false;
+                        break;
                     }
 
                     DhKozijnBasisObject profiel = alleProfielen[aant];
@@ -294,14 +295,14 @@ namespace TelroRix {
                 //Alleen voor glaszettingsprofielen kijken of er aansluitende montageprofielen zijn.
                 foreach (DhKozijnProfielGlaszetting profiel in serie.Glaszettingsprofielen) {
                     // The cast to DhKozijnProfiel throws if any profile in the list is not of that
-                    // type. That exception is caught by the outer catch and silently ends this
-                    // loop.
+                    // type. That exception is caught by the outer catch, which records it and ends
+                    // this loop.
                     ControleerGlaszettingToepassing(profiel, alleProfielen.Cast<DhKozijnProfiel>().ToList());
                 }
 
             }
-            catch {
-
+            catch (Exception ex) {
+                DhKozijnSessieFactory.Huidig().Errors.Add(new DhKozijnError(DhKozijnErrorEnum.Fout, "Serie", $"{serie.Naam} veroorzaakt error! {ex.Message}", serie));
             }
             finally {
                 // IsRunning is reset here even when this method was called from the parameterless
@@ -993,9 +994,9 @@ namespace TelroRix {
         private static void ControleerGlaszettingToepassing(DhKozijnProfielGlaszetting basis, List<DhKozijnProfiel> alleProfielen) {
             if (ControleerOpGlaszettingpunten) {
                 // A glazing profile needs a profile whose rebate-A glazing equals its own contra-A
-                // glazing. The `==` comparison depends on that type's equality. A profile whose
-                // PasvormSponningA is null makes the lambda throw.
-                DhKozijnProfiel eerste = alleProfielen.FirstOrDefault(c => c.PasvormSponningA.Glaszetting == basis.PasvormContraA.Glaszetting);
+                // glazing. The `==` comparison depends on that type's equality. Profiles whose
+                // PasvormSponningA is null are skipped.
+                DhKozijnProfiel eerste = alleProfielen.FirstOrDefault(c => c.PasvormSponningA != null && c.PasvormSponningA.Glaszetting == basis.PasvormContraA.Glaszetting);
                 if (eerste == null) {
                     DhKozijnError fout = new DhKozijnError(DhKozijnErrorEnum.Waarschuwing, "Glaszettingsprofiel", $"Kan geen montageprofiel vinden met glaszetting {basis.PasvormContraA.Glaszetting} bij profiel {basis.Naam}.", "Glaszetting toepassing", "Validatie", basis);
                     DhKozijnSessieFactory.Huidig().Errors.Add(fout);
@@ -1183,11 +1184,13 @@ namespace TelroRix {
             foreach (DhKozijnSerieBoomItem bt in boom) {
                 foreach (DhKozijnSerieBoomItem btItem in bt.Kinderen) {
                     if (progressie != null) { progressie(btItem.Tag.Naam, teller, maxSeries); }
-                    // A cancellation set through Annuleer is not checked here. Every series is
-                    // still validated.
+                    // A run cancelled through Annuleer (bgwEvent.Cancel) validates no further
+                    // series.
                     VoerValidatieUit(btItem.Tag, progressie, bgwEvent);
                     teller += 1;
+                    if (bgwEvent != null && bgwEvent.Cancel) { break; }
                 }
+                if (bgwEvent != null && bgwEvent.Cancel) { break; }
             }
 
             //Alle fouten die gevonden zijn in dit project
