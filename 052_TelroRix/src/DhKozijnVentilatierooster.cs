@@ -114,8 +114,8 @@ namespace TelroRix
                 DhItem itemnaam = Instantie.Items[new Guid("96487b24-a116-463b-9d09-0d410a2e5ea8")];
                 // The parts are joined with single spaces, so an empty sort or name leaves a
                 // double space, as in "A  K".
-                return string.Format("{0} {1} {2}", itemsoort.Waarde != null ? itemsoort.Waarde.ToString() : "",
-                                     itemnaam.Waarde != null ? itemnaam.Waarde.ToString() : "",
+                return string.Format("{0} {1} {2}", itemsoort?.Waarde != null ? itemsoort.Waarde.ToString() : "",
+                                     itemnaam?.Waarde != null ? itemnaam.Waarde.ToString() : "",
                                                      KenmerkNaam);
             }
         }
