@@ -430,6 +430,7 @@ namespace TelroRix
             mRooster = new DhKozijnVentilatierooster(node);
             mSegment = FrameXml.XmlReadSegment(ParentNode, "Segment");
             mSegment3D = FrameXml.XmlReadSegment(ParentNode, "Segment3D");
+            base.XmlRead(ParentNode);
         }
         #endregion
         #region Interne functies
@@ -444,7 +445,7 @@ namespace TelroRix
             // the schematic view gets an empty section and ObjectIds stays empty.
             if (mVlak == null && Ventilatierooster.Glasaftrek > 0)
             {
-                DhGeSegment del1 = Segment;
+                DhGeSegment del1 = Segment.Copy() as DhGeSegment;
                 DhGeSegment offset = Segment.MaakOffset(DhGeRichting.ZAs(), Ventilatierooster.Glasaftrek);
                 // The outline runs along the offset segment, then a line to the start of the
                 // reversed segment, then the reversed segment, then a line back to the offset
