@@ -59,6 +59,7 @@ namespace TelroRix
       }
       if (bron.Stolpprofiel != null)
         this.mStolpprofiel = bron.Stolpprofiel.Copy() as DhKozijnProfielPlaatsing;
+      this.mVerhouding = bron.mVerhouding;
       if (bron.InnerVullingPlaatsing != null)
         this.InnerVullingPlaatsing = bron.InnerVullingPlaatsing.Copy() as DhKozijnVullingPlaatsing;
       foreach (var item in bron.InnerVullingPlaatsingen)
@@ -1009,11 +1010,11 @@ namespace TelroRix
       if (this.IsVerdeeld)
       {
         // A Size of 1:1 is not empty, so the split string is always written; the split counts come
-        // from the inner infill, not from this placement.
+        // from this placement.
         if (this.mVerhouding.IsEmpty == false)
         {
           DhKozijnVullingVastPlaatsing sv = this.InnerVullingPlaatsing as DhKozijnVullingVastPlaatsing;
-          DhKozijnInstantieManager.ZetEigenschapWaarde(vulling, new Guid("22a7e5b9-c99c-4b7b-afd6-22eee29d9013"), string.Format("{0};{1};{2};{3}", sv.mVerdeling.Width, sv.mVerdeling.Height, this.Verhouding.Width, this.Verhouding.Height), true);
+          DhKozijnInstantieManager.ZetEigenschapWaarde(vulling, new Guid("22a7e5b9-c99c-4b7b-afd6-22eee29d9013"), string.Format("{0};{1};{2};{3}", this.mVerdeling.Width, this.mVerdeling.Height, this.Verhouding.Width, this.Verhouding.Height), true);
         }
 
         foreach (DhKozijnVullingPlaatsing subvulling in this.InnerVullingPlaatsingen)
