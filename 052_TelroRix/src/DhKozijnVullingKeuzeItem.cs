@@ -177,8 +177,14 @@ namespace TelroRix
 
         public override int GetHashCode()
         {
-            // Uses the reference hash, so two items that are Equals can still hash differently.
-            return base.GetHashCode();
+            // Built only from fields that Equals compares, so equal items hash the same.
+            unchecked
+            {
+                int hash = mInbouwElementType.GetHashCode();
+                hash = hash * 31 + mInbouwElementDikte.GetHashCode();
+                if (mInbouwElement != null) hash = hash * 31 + mInbouwElement.Instantie.ObjectId.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion
