@@ -286,8 +286,8 @@ namespace TelroRix
         public DhKozijnOpMaatMaakInfo MaatInfo
         {
             get => mMaatInfo;
-            // Assigning MaatInfo recalculates its sizes at once. This needs a grid cell, because
-            // GeefGridvlak().Buitenkant is read without a null check.
+            // Assigning MaatInfo recalculates its sizes at once. Without a grid cell the
+            // centre-to-centre sizes are left as they are.
             set
             {
                 mMaatInfo = value;
@@ -311,9 +311,13 @@ namespace TelroRix
 
                     // The centre-to-centre size comes from the grid cell outline, not from the
                     // infill itself.
-                    DhGeBoundingBox boundsHOH = GeefGridvlak().Buitenkant.BoundingBox;
-                    mMaatInfo.HohBreedte = boundsHOH.Lengte;
-                    mMaatInfo.HohHoogte = boundsHOH.Hoogte;
+                    var gridvlak = GeefGridvlak();
+                    if (gridvlak != null)
+                    {
+                        DhGeBoundingBox boundsHOH = gridvlak.Buitenkant.BoundingBox;
+                        mMaatInfo.HohBreedte = boundsHOH.Lengte;
+                        mMaatInfo.HohHoogte = boundsHOH.Hoogte;
+                    }
 
                     var cm = GeefContourmaat();
                     if (cm != null)
@@ -1358,7 +1362,7 @@ namespace TelroRix
                 FrameXml.XmlWrite(Node, InbouwmaatVlak, "Inbouwmaatvlak");
             }
             // Written for the reader's use. XmlRead here does not read it back.
-            if (TekenvlakBuitenkant != null)
+            if (TekenVlak != null && TekenvlakBuitenkant != null)
             {
                 FrameXml.XmlWrite(Node, TekenvlakBuitenkant, "TekenvlakBuitenkant");
             }
