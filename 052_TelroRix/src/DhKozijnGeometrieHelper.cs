@@ -617,7 +617,7 @@ namespace TelroRix
         public static string ToepassingHoekToString(double rad)
         {
             double graden = GeefToepassingHoek(rad, false);
-            string zijde = graden < 45 ? "onder" : graden < 135 ? "rechts" : graden < 215 ? "boven" : graden < 315 ? "links" : "onder";
+            string zijde = graden < 45 ? "onder" : graden < 135 ? "rechts" : graden < 225 ? "boven" : graden < 315 ? "links" : "onder";
             return string.Format("{0} ({1:0}°)", zijde, graden);
         }
 

@@ -200,9 +200,8 @@ namespace TelroRix
         {
             get
             {
-                // The test is case-sensitive, so a name holding "Glas" does not count as
-                // transparent.
-                return (Naam.Contains("glas"));
+                // The test ignores case, so a name holding "Glas" also counts as transparent.
+                return (Naam.IndexOf("glas", StringComparison.InvariantCultureIgnoreCase) != -1);
             }
         }
 
@@ -325,15 +324,17 @@ namespace TelroRix
             DhKozijnSessieFactory.Huidig().Errors.Trace(String.Format("Geefpasvorm van {0} onder hoek {1} [{2}].",Naam,gradenToepassing,DhKozijnGeometrieHelper.ToepassingHoekToString(toepassingOrientatie)));
 
             // The angle picks a side. For example, 100° gives right, 200° gives top and 300° gives
-            // left. The top band ends at 215, not 225.
+            // left. Each band is 90 wide; from 315 on the side is bottom again.
             if (gradenToepassing < 45)
                 return RekkendeRechthoek.PasvormOnder;
             else if (gradenToepassing < 135)
                 return RekkendeRechthoek.PasvormRechts;
-            else if (gradenToepassing < 215)
+            else if (gradenToepassing < 225)
                 return RekkendeRechthoek.PasvormBoven;
-            else
+            else if (gradenToepassing < 315)
                 return RekkendeRechthoek.PasvormLinks;
+            else
+                return RekkendeRechthoek.PasvormOnder;
         }
 
         #endregion
