@@ -48,7 +48,7 @@ namespace TelroRix
 
         private DhKozijnVullingRekkendeRechthoekPlaatsing(DhKozijnVullingRekkendeRechthoekPlaatsing bron)
             : base(bron) {
-            Rechthoek = bron.Rechthoek;
+            Rechthoek = bron.Rechthoek.Copy() as DhKozijnRekkendeRechthoek;
             Geometrie = bron.Geometrie;
             Tekenstijl = bron.Tekenstijl;
             StolpProfielen = bron.StolpProfielen;
@@ -282,12 +282,10 @@ namespace TelroRix
                     geometrie.Model2D5 = Rechthoek.Geometrie.Model2D5.Copy() as DhGe3DModel;
                     geometrie.Model3D  = Rechthoek.Geometrie.Model3D.Copy() as DhGe3DModel;
 
+                    // Only the copies are mirrored. The rectangle's own geometry comes from the
+                    // shared geometry cache and is left as it is, so every build starts from the
+                    // same unmirrored source.
                     geometrie.Transformeer(spiegel);
-                    
-                    // The source rectangle's geometry is transformed as well, so every rebuild
-                    // mirrors it again; the two sides stay consistent only while rebuilds
-                    // alternate with Herteken on the rectangle.
-                    Rechthoek.Geometrie.Transformeer(spiegel);
 
                     mGeometrie = geometrie;
                 }
