@@ -476,7 +476,7 @@ namespace TelroRix
                                         var massiefmodel = model as DhGeMassiefElement;
                                         if (massiefmodel != null)
                                         {
-                                            massiefmodel.ZetInfo("Kozijninfo", "Glaszetting:" + instantie.Naam);
+                                            massiefmodel.ZetInfo("Kozijninfo", "Glaszetting:" + (instantie == null ? "" : instantie.Naam));
                                             // we hebben geen wuid voor deze combinatie....
                                         }
                                     }
@@ -1071,7 +1071,7 @@ namespace TelroRix
 
                             // Hoogte glasplaat
                             double zpas = 0D;
-                            if (!pv.HeeftGlaszetting)
+                            if (pv.HeeftGlaszetting)
                             {
                                 zpas = pv.GlaszettingPunt.z;
                             }
