@@ -61,8 +61,8 @@ namespace TelroRix
     public DhGePunt PosEind()
     {
       var grid = DhKozijnSessieFactory.Huidig().Kozijn.ActiefSegment.Grid;
-      var x = grid.KolomEind(this.KolomBegin);
-      var y = grid.RijEind(this.RijBegin);
+      var x = grid.KolomEind(this.KolomEind);
+      var y = grid.RijEind(this.RijEind);
       var eind = new DhGePunt(x, y, 0);
       return eind;
     }
@@ -100,7 +100,7 @@ namespace TelroRix
     internal FrameGridCell(int rijBegin, int kolomBegin, int rijEind, int kolomEind)
     {
       var sessie = DhKozijnSessieFactory.Huidig();
-      var buitenkant = sessie.Kozijn.ActiefSegment.Grid.MaakPolygoon(RijBegin, KolomBegin, RijEind, KolomEind);
+      var buitenkant = sessie.Kozijn.ActiefSegment.Grid.MaakPolygoon(rijBegin, kolomBegin, rijEind, kolomEind);
       mRijIndexBegin = rijBegin;
       mRijIndexEind = rijEind;
       mKolomIndexBegin = kolomBegin;
