@@ -245,7 +245,7 @@ namespace TelroRix
                     }
                 }
 
-                Afr = contourpolygoon.OppervlakteM2() - daglpolygoon.OppervlakteM2();
+                Afr = contourpolygoon.OppervlakteM2() - (daglpolygoon ?? dagmaatpolygoon).OppervlakteM2();
                 rv = Afr * Uf_v;
             }
             return rv;
