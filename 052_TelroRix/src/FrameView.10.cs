@@ -132,10 +132,10 @@ namespace TelroRix
                             = DhKozijnGeometrieHelper.MaakVormvasteSnede(geo.Snedes[i],
                                 snedeType,
                                 sessie.Kozijn.BepaalCadcode(snedeType, DefinitieGuid));
-                        // Only the section named "snede naar links" keeps its own orientation.
+                        // Only the section named "snede naar rechts" keeps its own orientation.
                         // Every other section gets the same mirror as the 2.5D and 3D models,
                         // because mirroring this one would reverse its hinge direction.
-                        if (naam != "snede naar links") //snede naar rechts wordt niet gespiegeld i.v.m. draairichting
+                        if (naam != "snede naar rechts") //snede naar rechts wordt niet gespiegeld i.v.m. draairichting
                         {
                             snede.Transformeer(T);
                         }
@@ -283,7 +283,7 @@ namespace TelroRix
                 BackgroundWorker bgwSnedenHor = new BackgroundWorker() {WorkerSupportsCancellation=true };
                 bgwSnedenHor.DoWork += ((sender, args) =>
                 {
-                    Thread.CurrentThread.Name = "Horizontale snede";
+                    if (Thread.CurrentThread.Name == null) Thread.CurrentThread.Name = "Horizontale snede";
                     BepaalOfUpdateHorizontaleSnede(sessie);
                 });
                 bgwSnedenHor.RunWorkerCompleted += ((sender, args) =>
@@ -342,7 +342,7 @@ namespace TelroRix
                 BackgroundWorker bgwSnedenVer = new BackgroundWorker() { WorkerSupportsCancellation = true };
                 bgwSnedenVer.DoWork += ((sender, args) =>
                 {
-                    Thread.CurrentThread.Name = "Verticale snede";
+                    if (Thread.CurrentThread.Name == null) Thread.CurrentThread.Name = "Verticale snede";
                     BepaalOfUpdateVerticaleSnedes(sessie);
                 });
                 bgwSnedenVer.RunWorkerCompleted += ((sender, args) =>
@@ -395,7 +395,7 @@ namespace TelroRix
                 BackgroundWorker bgwAchter = new BackgroundWorker() { WorkerSupportsCancellation = true };
                 bgwAchter.DoWork += ((sender, args) =>
                 {
-                    Thread.CurrentThread.Name = "Achteraanzicht";
+                    if (Thread.CurrentThread.Name == null) Thread.CurrentThread.Name = "Achteraanzicht";
                     BepaalAchterAanzichtIndienNietAanwezig(sessie);
                 });
                 bgwAchter.RunWorkerCompleted += ((sender, args) =>
@@ -447,7 +447,7 @@ namespace TelroRix
                 BackgroundWorker bgwVoor = new BackgroundWorker() { WorkerSupportsCancellation = true };
                 bgwVoor.DoWork += ((sender, args) =>
                 {
-                    Thread.CurrentThread.Name = "Vooraanzicht";
+                    if (Thread.CurrentThread.Name == null) Thread.CurrentThread.Name = "Vooraanzicht";
                     BepaalVoorAanzichtIndienNietAanwezig(sessie);
                 });
                 bgwVoor.RunWorkerCompleted += ((sender, args) =>
@@ -499,7 +499,7 @@ namespace TelroRix
                 BackgroundWorker bgw3Dbewerkt = new BackgroundWorker() { WorkerSupportsCancellation = true };
                 bgw3Dbewerkt.DoWork += ((sender, args) =>
                 {
-                    Thread.CurrentThread.Name = "2D5 model";
+                    if (Thread.CurrentThread.Name == null) Thread.CurrentThread.Name = "2D5 model";
                     DhKozijnSessieFactory.Huidig().Errors.Trace(string.Format("Geometrie berekend in {0} ms.", (DateTime.Now - DhKozijnSessieFactory.Huidig().DebugTraceTimeStart).TotalMilliseconds));
 
                     BepaalGeometrie2D5IndienNietAanwezig(sessie);
