@@ -351,8 +351,8 @@ namespace TelroRix
             string roosString = "";
 
             // The code strings are declared outside the loop, so an infill that does not set a
-            // part keeps the value from the previous infill. Division strings keep growing with
-            // every divided infill.
+            // part keeps the value from the previous infill. Division and vent id strings start
+            // empty for every infill.
             int i = 0;
             foreach (DhKozijnVullingPlaatsing vulling in Vullingen)
             {
@@ -360,6 +360,8 @@ namespace TelroRix
                 // still get described; the counter is not advanced for the failed infill.
                 try
                 {
+                    verdelingString = "";
+                    roosString = "";
                     breedteString = vulling.MaatInfo.DagBreedte.Value.ToString("0.#");
                     hoogteString = vulling.MaatInfo.DagHoogte.Value.ToString("0.#");
 
