@@ -45,7 +45,7 @@ namespace TelroRix
                     // The series is chosen by a name that contains the stored series name; the
                     // first such series in the session list is used.
                     Sessie.ActieveSerie = Sessie.KozijnSeries.Find(c => c.Naam.Contains(serienaam));
-                    Sessie.ActieveSerie.Lees();
+                    Sessie.ActieveSerie?.Lees();
                 }
                 else
                 {
@@ -379,7 +379,9 @@ namespace TelroRix
                         ap = kozVoorOpDeel ? DhKozijnProfielUitlijningEnum.Midden : DhKozijnProfielUitlijningEnum.Binnen;
                         DhKozijnProfielSetKader pfTuple = new DhKozijnProfielSetKader(profielen, ref_profiel_index, pasv, contraB, dblRefProfielOrientatie);
 
-                        if (kozVoorOpDeel)
+                        // The comparison needs the infills on both sides, so a profile named as
+                        // an intermediate one that borders only one cell is left as read.
+                        if (kozVoorOpDeel && kozijnLocaties.Count > 1)
                         {
                             bool boolPasvormA_IsBuiten = pfTuple.PasvormA.Type == DhKozijnPasvormTypeEnum.Buiten;
                             bool boolPasvormB_IsBuiten = pfTuple.PasvormB.Type == DhKozijnPasvormTypeEnum.Buiten;
