@@ -80,7 +80,7 @@ namespace TelroRix
 						// keeps only its first fill.
 						if (usedLocations.Contains(vlakken))
 						{
-							sessie.Errors.Trace($"** Error ==> gridvlak { vlakken.Indeling } kwam al eerder voor!");
+							sessie.Errors.Trace($"** Error ==> gridvlak { vlakken?.Indeling } kwam al eerder voor!");
 							continue;
 						}
 						usedLocations.Add(vlakken);
