@@ -70,10 +70,10 @@ namespace TelroRix
                                 if (sd.ObjectId == new Guid("893dc4ac-9ff2-4607-a0d4-d5c2b18895c9"))
                                 {
                                     kozijnprofielen.Add(kozijnProfiel);
-                                    // If a subframe has several frame profiles, the last one read
-                                    // becomes the group key. If it has none, the key stays
-                                    // Guid.Empty.
+                                    // Every frame profile of a subframe is a key to the group. If
+                                    // it has none, the key stays Guid.Empty.
                                     localKozijnprofielId = kozijnProfiel.ObjectId;
+                                    wissels[kozijnProfiel.ObjectId] = localwissels;
                                 }
 
                                 deelkozijnen.Add(kozijnProfiel);
@@ -98,10 +98,9 @@ namespace TelroRix
                                 }
                             }
 
-                            // Dictionary.Add throws on a repeated key, for example two subframes
-                            // without a frame profile both using Guid.Empty. That lands in the
-                            // catch below, which makes the method return false.
-                            wissels.Add(localKozijnprofielId, localwissels);
+                            // A repeated key, for example two subframes without a frame profile
+                            // both using Guid.Empty, replaces the earlier entry.
+                            wissels[localKozijnprofielId] = localwissels;
                         }
                     }
                 }
