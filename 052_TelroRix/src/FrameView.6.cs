@@ -28,7 +28,7 @@ namespace TelroRix
             try
             {
                 // Everything up to EindActieGelukt or EindActieMislukt forms one undoable action.
-                // An early return on a failed placement ends neither.
+                // An early return on a failed placement ends it as failed.
                 sessie.Geschiedenis.BeginActie("Plaatsvulling(en)");
                 var aantalFouten = 0;
                 var gewijzigdeVullingen = new List<DhKozijnVullingPlaatsing>();
@@ -56,6 +56,7 @@ namespace TelroRix
                         aantalFouten++;
                         if (negeerMisluktePlaatsingen == false)
                         {
+                            sessie.Geschiedenis.EindActieMislukt();
                             return false;
                         }
                         else
@@ -152,6 +153,7 @@ namespace TelroRix
                 {
                     ToonMeldingSelecteerEerstEenGridVlak();
                 }
+                sessie.Geschiedenis.EindActieMislukt();
             }
             catch (Exception ex)
             {

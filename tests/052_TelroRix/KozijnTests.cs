@@ -246,5 +246,23 @@ namespace Dh.Tests.TelroRix052
             Assert.IsTrue(sjabloon.GeefVlakDefinities(new List<double> { 1000, 500 }, new List<double> { 600, 1200 }, out var vullingen));
             Assert.AreEqual(4, vullingen.Count);
         }
+
+        [TestMethod]
+        public void MisluktePlaatsingSluitDeActieInDeGeschiedenis()
+        {
+            DhKozijnSessie sessie = NieuweSessie(1, 1);
+            sessie.UndoRedoAan = true;
+            sessie.Kozijn = new DhKozijn(1, null);
+            // a turning filling without sash profiles finds no frame profiles, so the placement fails
+            var vulling = new DhKozijnVullingDraai(new List<DhKozijnProfielSetVleugel>(), new List<DhKozijnProfielStolp>(), null, DhKozijnVullingDraaiSoortEnum.Raam);
+            var verzoeken = new DhKozijnPlaatsRequests();
+            verzoeken.Add(new DhKozijnPlaatsRequest(new DhKozijnVullingKeuzeItem(vulling, null), sessie.Kozijn.ActiefSegment.Grid.Vlakken[0]));
+            Assert.IsFalse(sessie.Aanzicht.PlaatsVullingen(verzoeken, out _));
+
+            // the next action is recorded under its own name
+            sessie.Geschiedenis.BeginActie("volgende");
+            sessie.Geschiedenis.EindActieGelukt();
+            Assert.AreEqual("volgende", sessie.Geschiedenis.ActiesUndo.Last().Actie);
+        }
     }
 }
