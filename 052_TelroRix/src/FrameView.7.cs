@@ -264,10 +264,11 @@ namespace TelroRix
                         {
                             // When an existing profile is longer than this edge, it is split. The
                             // pieces are centre-aligned because they now separate two cells.
-                            if (bestaandeProfiel.Splits(segmentUitGridVlak, out verlengen))
+                            if (bestaandeProfiel.Splits(segmentUitGridVlak, out var gesplitst))
                             {
+                                verlengen.AddRange(gesplitst);
                                 // Splitsing van profiel
-                                foreach (var item in verlengen)
+                                foreach (var item in gesplitst)
                                 {
                                     item.Uitlijning.Uitlijning = DhKozijnProfielUitlijningEnum.Midden;
                                     ProfielenUitlijnen.Add(item);
