@@ -85,8 +85,8 @@ namespace TelroRix
             if (oudePlaatsing is DhKozijnProfielKaderPlaatsing)
             {
                 // When the replaced profile is not an intermediate profile, or has no vulling,
-                // only side A is filled, from the requested set's side B, and side B stays null.
-                DhKozijnPasvorm pasvormA = verzoekPlaatsing.ProfielSet.PasvormB;
+                // only side A is filled, from the requested set's side A, and side B stays null.
+                DhKozijnPasvorm pasvormA = verzoekPlaatsing.ProfielSet.PasvormA;
                 DhKozijnPasvorm pasvormB = null;
                 bool draaiomsegment = false;
                 if (oudePlaatsing.IsTussenPlaatsing)
@@ -276,10 +276,11 @@ namespace TelroRix
         /// <returns>True woords alles correct verwerkt.</returns>
         public bool VerdeelVulling(DhKozijnVullingPlaatsing vulling, int horizontaal, int verticaal)
         {
-            // This overload always divides without a choice item, and it overwrites IsGewijzigd,
-            // so a failed division clears an earlier change flag.
-            this.IsGewijzigd = vulling.Verdeel(horizontaal, verticaal, (DhKozijnVullingKeuzeItem)null);
-            return this.IsGewijzigd;
+            // This overload always divides without a choice item, and it sets IsGewijzigd
+            // only when the division succeeds, so an earlier change flag is kept.
+            bool verdeeld = vulling.Verdeel(horizontaal, verticaal, (DhKozijnVullingKeuzeItem)null);
+            this.IsGewijzigd = this.IsGewijzigd || verdeeld;
+            return verdeeld;
         }
 
         /// <summary>
