@@ -321,8 +321,11 @@ namespace TelroRix
                                 e.ZetInfo("Kozijnwuid", myWuid);
                             }
                         }
-                        DhKozijnSessieFactory.Huidig().Aanzicht.ProfielKleuren.PasKleurToeOp(massief, g);
-                        g.Model2D5.AddRange(massief);
+                        if (massief != null)
+                        {
+                            DhKozijnSessieFactory.Huidig().Aanzicht.ProfielKleuren.PasKleurToeOp(massief, g);
+                            g.Model2D5.AddRange(massief);
+                        }
                         lGeometrieLijst.Add(g);
                     }
                     else
@@ -656,7 +659,8 @@ namespace TelroRix
                         // in.
                         bg3D.DoWork += (sender, args) =>
                         {
-                            Thread.CurrentThread.Name = "Basis 3D model";
+                            if (Thread.CurrentThread.Name == null)
+                                Thread.CurrentThread.Name = "Basis 3D model";
                             this.BepaalGeometrie3DBewerktIndienNietAanwezig(sessie);
                         };
                         // The worker is removed from the tracking lists whether it finished,
