@@ -363,8 +363,8 @@ namespace TelroRix
                         // The union starts from the outer edge of the first infill. Each later
                         // infill is intersected, split and then merged into it. IsEmpty being
                         // false does not ensure Vullingen is non-empty: a frame with only profiles
-                        // makes this index throw, and the outer catch then returns the previous
-                        // mGat.
+                        // makes this index throw, and the outer catch then clears mGat so the
+                        // getter returns null.
                         DhGePolygoon resultaat = Vullingen[0].Buitenkant;
                         try
                         {
@@ -430,9 +430,9 @@ namespace TelroRix
                         {
                             t.z = 0;
                         }
-                        // mGat is only assigned here. When the frame is empty or a step throws,
-                        // the getter returns the last computed opening, or null if none was ever
-                        // computed.
+                        // mGat is assigned here and cleared when a step throws. When the frame is
+                        // empty, the getter returns the last computed opening, or null if none was
+                        // ever computed.
                         mGat = verifieerGat(resultaat);
 
 
@@ -440,6 +440,7 @@ namespace TelroRix
                 }
                 catch (Exception)
                 {
+                    mGat = null;
                 }
 
 
