@@ -26,7 +26,7 @@ namespace TelroRix
         {
             foreach (DhGeSegment segment in bron.List())
             {
-                mVerlengden.Add(segment, bron[segment]);
+                mVerlengden.Add(segment, new List<DhKozijnProfielPlaatsing>(bron[segment]));
             }
         }
 

@@ -142,6 +142,18 @@ namespace Dh.Tests.TelroRix052
         }
 
         [TestMethod]
+        public void KopieVanDeVerlengdenStaatLos()
+        {
+            var segment = new DhGeLijnSegment(new DhGePunt(0, 0, 0), new DhGePunt(1200, 0, 0));
+            var verlengden = new DhKozijnProfielVerlengden();
+            verlengden.Add(segment, null);
+            DhKozijnProfielVerlengden kopie = verlengden.Copy();
+            kopie.Add(segment, null);
+            Assert.AreEqual(2, kopie[segment].Count);
+            Assert.AreEqual(1, verlengden[segment].Count);
+        }
+
+        [TestMethod]
         public void ToepassingshoekPerZijde()
         {
             Assert.AreEqual(270, DhKozijnGeometrieHelper.GeefToepassingHoek(DhKozijnGeometrieHelper.GeefToepassingHoek(DhKozijnOrientatieEnum.Links), false), 1e-9);
