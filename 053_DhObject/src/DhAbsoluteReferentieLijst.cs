@@ -238,11 +238,19 @@ namespace DhObject
 
 			DhAbsoluteReferentieLijst Lijst = Obj as DhAbsoluteReferentieLijst;
 			
-			// Replacement is done per position in place. Lijst must have at least Count elements,
-			// and extra elements in Lijst are ignored.
+			// Replacement is done per position in place. Surplus elements are removed and
+			// missing elements are added as copies from Lijst.
+			while (Count > Lijst.Count)
+			{
+				RemoveAt(Count - 1);
+			}
 			for (int i = 0; i < Count; i++)
 			{
 				this[i].ContextReplace(Lijst[i]);
+			}
+			for (int i = Count; i < Lijst.Count; i++)
+			{
+				Add(Lijst[i].ContextCopy() as DhAbsoluteReferentie);
 			}
 		}
 
