@@ -87,8 +87,9 @@ namespace DhObject
 				// duplicate key.
 				lock (mAfbeeldstijlTabel)
 				{
-					DhGeAfbeeldstijlDefinitie oldDef = mAfbeeldstijlTabel[MateriaalId] as DhGeAfbeeldstijlDefinitie;
-					if (oldDef != null)
+					object oldObj = mAfbeeldstijlTabel[MateriaalId];
+					DhGeAfbeeldstijlDefinitie oldDef = oldObj as DhGeAfbeeldstijlDefinitie;
+					if (oldObj != null)
 						AfbeeldDefinitie = oldDef;
 					else if (AfbeeldDefinitie == null)
 						mAfbeeldstijlTabel.Add(MateriaalId, new DhResultaat());
