@@ -169,7 +169,7 @@ namespace DhObject
                 for (int i = 0; i < DeelItemObjecten.Count; i++)
                 {
                     DhItemDeelObject DeelItemObject = DeelItemObjecten[i] as DhItemDeelObject;
-                    if (DeelItemObject.Relatie.Count != 1)
+                    if (DeelItemObject.Relatie == null || DeelItemObject.Relatie.Count != 1)
                     {
                         return false;
                     }
@@ -617,8 +617,15 @@ namespace DhObject
                 throw new DhException("Deelobject zit niet in bouwobject");
             }
             DhRelatie Relatie = DeelObjectItem.Waarde as DhRelatie;
+            // An inherited value is copied before being changed, so the relation of the source
+            // item stays untouched.
+            if (Relatie != null && !DeelObjectItem.HeeftEigenWaarde)
+            {
+                Relatie = new DhRelatie(Relatie);
+            }
             // Throws if the group item has no relation.
             Relatie.Remove(DeelObject.ObjectId);
+            DeelObjectItem.Waarde = Relatie;
         }
 
         /// <summary>
@@ -1021,7 +1028,7 @@ namespace DhObject
             for (i = 0; i < DeelObjecten.Count; i++)
             {
                 DhItemDeelObject ItemDeelObject = DeelObjecten[i] as DhItemDeelObject;
-                if (ItemDeelObject.Relatie != null)
+                if (ItemDeelObject.Relatie != null && ItemDeelObject.Relatie.Count > 0)
                 {
                     Relaties.Add(ItemDeelObject.Relatie);
                     RelatiePointers.Add(0);

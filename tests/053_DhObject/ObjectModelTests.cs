@@ -262,5 +262,17 @@ namespace DhTests.Objectmodel
             Assert.IsInstanceOfType(DhModel.MaakObject(DhDbKlasseEnum.BDOPB), typeof(DhOpbouwObject));
             Assert.IsInstanceOfType(DhModel.MaakObject(DhDbKlasseEnum.BDMS), typeof(DhGroepsKenmerk));
         }
+
+        [TestMethod]
+        public void Bouwobject_LegeDeelgroep_InstantiesUitDeOverigeGroepen()
+        {
+            DhModel m = Maak("vloer=bruin");
+            var bo = (DhBouwObject)m[Id(m, "vloer")];
+            bo.VerwijderDeelObject((DhDeelObject)bo.GeefDeelObjecten(DhDbKlasseEnum.BDKM)[0]);
+            var lijst = new DhDbObjectenLijst();
+            bo.GenereerInstanties(lijst, new DhModel { BronModel = m }, false);
+            Assert.AreEqual(1, lijst.Count);
+            Assert.AreEqual(bo.ObjectId, ((DhInstantie)lijst[0]).BronVerwijzing);
+        }
     }
 }
