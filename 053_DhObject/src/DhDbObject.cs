@@ -698,6 +698,10 @@ namespace DhObject
         /// </summary>
         public override void Write(BinaryWriter Bestand)
         {
+            if (!mIsCompleet)
+            {
+                MaakCompleet();
+            }
             int t = 4;
             Bestand.Write(t);
             Bestand.Write(mNaam);
@@ -2044,6 +2048,11 @@ namespace DhObject
             {
                 o.BoomouderAlgObjectId = mBoomOuder;
             }
+            if (!mIsCompleet)
+            {
+                MaakCompleet();
+            }
+            o.FlexData = NaarFlexData();
             return o;
         }
 

@@ -171,6 +171,24 @@ namespace DhTests.Objectmodel
         }
 
         [TestMethod]
+        public void Database_IncompleetGelezenObject_SchrijftZijnSynoniemenregelMee()
+        {
+            Guid db = NieuweDatabase("regel");
+            DhModel m = Maak("deur=groen");
+            Guid deur = Id(m, "deur");
+            m[deur].SynoniemenTaalRegel = "voordeur";
+            DhDbObject gelezen = Opgeslagen(db, m)[deur];
+            Assert.IsFalse(gelezen.IsCompleet);
+            var stroom = new MemoryStream();
+            gelezen.Write(new BinaryWriter(stroom));
+            stroom.Position = 0;
+            DhDbObject terug = DhModel.MaakObject(DhDbKlasseEnum.BD);
+            terug.Read(new BinaryReader(stroom));
+            Assert.AreEqual("voordeur", terug.SynoniemenTaalRegel);
+            DhDbKluis2Manager.CloseDatabase(db);
+        }
+
+        [TestMethod]
         public void Klassen_ElkeKlasseVanDeDictionaryKrijgtEenEigenItemContainer()
         {
             var m = new DhModel();
