@@ -241,9 +241,9 @@ namespace DhObject
             DhModel lModel = Ouder as DhModel;
             if (lModel == null)
             {
-                // The parent is reset on the source collection's objects, which are the same
-                // objects that were just added, so they now point at this collection.
-                base.AddRange(objs); objs.ZetDbObjectOuder();
+                // The parent is reset on this collection's objects, which include the objects
+                // that were just added, so they now point at this collection.
+                base.AddRange(objs); ZetDbObjectOuder();
             }
             else
             {
