@@ -13,8 +13,8 @@ namespace DhObject
 	public class DhDll
 	{
 		/// <summary>
-		/// 0 means not started, 1 means started; repeated Opstarten calls do nothing until
-		/// Afsluiten resets it.
+		/// 0 means not started; otherwise the number of Opstarten calls not yet balanced
+		/// by Afsluiten.
 		/// </summary>
 		private static int	mInDeLucht	= 0;
 		/// <summary>
@@ -61,8 +61,8 @@ namespace DhObject
 		/// </remarks>
 		public static void Opstarten()
 		{
-			// Repeated calls are ignored, so startup runs only once until Afsluiten resets the
-			// flag.
+			// Repeated calls only raise the count, so startup runs only once until the last
+			// Afsluiten.
 			if(mInDeLucht == 0)
 			{
 				DhRegistratie.RegistreerAssembly(Assembly.GetExecutingAssembly());
@@ -77,6 +77,10 @@ namespace DhObject
 				}
 
 				DhAppDhInfoLos.DhDll.Opstarten();
+			}
+			else
+			{
+				mInDeLucht++;
 			}
 		}
 
@@ -93,7 +97,11 @@ namespace DhObject
 		/// </remarks>
 		public static void Afsluiten()
 		{
-			if(mInDeLucht == 1)
+			if(mInDeLucht > 1)
+			{
+				mInDeLucht--;
+			}
+			else if(mInDeLucht == 1)
 			{
 				if(mApplicatieType != DhDbDataManager.DhDbApplicatieType.Onbepaald)
 				{
