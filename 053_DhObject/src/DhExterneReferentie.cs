@@ -59,6 +59,10 @@ namespace DhObject
             {
                 this.Document = null;
             }
+            else if (this.Document == null)
+            {
+                this.Document = (Referentie.Document.ContextCopy()) as DhBasisDocument;
+            }
             else
             {
                 // The existing document object is updated instead of swapped, so anyone holding it
@@ -162,9 +166,9 @@ namespace DhObject
 
         public string WaardeToString(System.Globalization.CultureInfo Cultuur)
         {
-            // Assumes a document is present; an empty reference has no file name to show, and the
-            // culture is not used.
-            return Document.BestandsNaam;
+            // An empty reference has no file name to show and gives an empty text; the culture is
+            // not used.
+            return Document == null ? "" : Document.BestandsNaam;
         }
 
         public void WaardeFromString(eItemWaardeType WaardeType, string Waarde)
@@ -215,11 +219,11 @@ namespace DhObject
         public eItemWaardeType WaardeToType()
         {
             // The document class decides first; only for a plain base document is the type derived
-            // from the file extension, compared without case.
+            // from the file extension, compared without case. An empty reference has no file name.
             if (Document is DhGeometrie.DhGeDocument) return eItemWaardeType.DhGeometrie;
             if (Document is BelroRia.BelroRiaDocument) return eItemWaardeType.DhBestek;
             if (Document is DhAfbeeldstijl.DhAfbeeldstijlDocument) return eItemWaardeType.DhAfbeeldStijl;
-            string ext = System.IO.Path.GetExtension(Document.BestandsNaam);
+            string ext = System.IO.Path.GetExtension(WaardeToString());
             if (string.Compare(ext, ".bmp", true) == 0 ||
                 string.Compare(ext, ".dib", true) == 0 ||
                 string.Compare(ext, ".jpg", true) == 0 ||
@@ -260,6 +264,7 @@ namespace DhObject
             DhExterneReferentie Waard = Waarde as DhExterneReferentie;
             if (Waard == null) return false;
             // Equality compares only the documents, not ObjectId or the GUID list.
+            if (Document == null || Waard.Document == null) return Document == Waard.Document;
             return Document.ContextEquals(Waard.Document);
         }
 
@@ -270,7 +275,7 @@ namespace DhObject
             if (WaardeEquals(Waarde)) return 0;
             DhExterneReferentie Waard = Waarde as DhExterneReferentie;
             if (Waard == null) return -1;
-            return string.Compare(Document.BestandsNaam, Waard.Document.BestandsNaam);
+            return string.Compare(WaardeToString(), Waard.WaardeToString());
         }
 
         public DhResultaat WaardeCheck(eItemWaardeType WaardeType, string Waarde)
