@@ -615,10 +615,11 @@ namespace DhObject
         /// </summary>
         public void VerzamelInstantieIDs(DhBasisGuidLijst VerzameldeInstantieIDs, DhModel Model, List<DhDbKlasseEnum> KlasseFilter)
         {
-            if (!VerzameldeInstantieIDs.Contains(ObjectId))
+            if (VerzameldeInstantieIDs.Contains(ObjectId))
             {
-                VerzameldeInstantieIDs.Add(ObjectId);
+                return;
             }
+            VerzameldeInstantieIDs.Add(ObjectId);
             foreach (DhItem Item in GeefOpbouwItems())
             {
                 if ((Item is DhItemOpbouw) && ((Item.Waarde != null) && (Item.Waarde is DhRelatie)))
@@ -648,10 +649,11 @@ namespace DhObject
 
         public void VerzamelInstantieIDs(HashSet<Guid> VerzameldeInstantieIDs, DhModel Model, List<DhDbKlasseEnum> KlasseFilter)
         {
-            if (!VerzameldeInstantieIDs.Contains(ObjectId))
+            if (VerzameldeInstantieIDs.Contains(ObjectId))
             {
-                VerzameldeInstantieIDs.Add(ObjectId);
+                return;
             }
+            VerzameldeInstantieIDs.Add(ObjectId);
             foreach (DhItem Item in GeefOpbouwItems())
             {
                 if ((Item is DhItemOpbouw) && ((Item.Waarde != null) && (Item.Waarde is DhRelatie)))
@@ -900,7 +902,13 @@ namespace DhObject
             BinaryReader Reader = new BinaryReader(GeheugenStroom);
             DhInstantie Instantie = new  DhInstantieDefinitie(); 
             DhResultaten Resultaten = new DhResultaten();
-            Guid Result = ReadWuidHoofdObjecten(Model, Instantie, Reader, true, Resultaten, DeelObjectIds);
+            Int32 Versie = Reader.ReadInt32();
+            Int32 Checksum = Reader.ReadInt32();
+            if (Versie != 1)
+                {
+                Int32 AantalInstanties = Reader.ReadInt32();
+                }
+            Guid Result = ReadWuidHoofdObjecten(Model, Instantie, Reader, (Versie >= mCompacteWuidVersie), Resultaten, DeelObjectIds);
             Reader.Close();
             return Result;
             }

@@ -270,6 +270,18 @@ namespace DhTests.Objectmodel
         }
 
         [TestMethod]
+        public void Wuid_HoofdobjectEnDeelobjectenUitDeBytesVanWriteWuid()
+        {
+            DhModel m = Maak("muur=wit");
+            var bo = (DhBouwObject)m[Id(m, "muur")];
+            var delen = new DhBasisGuidLijst();
+            foreach (DhDbObject d in bo.GeefDeelObjecten()) delen.Add(d.ObjectId);
+            var gelezen = new DhBasisGuidLijst();
+            Assert.AreEqual(bo.ObjectId, DhInstantie.ReadWuidHoofdObjecten(new DhInstantieDefinitie(m, bo.ObjectId, delen).WriteWuid(), m, gelezen));
+            CollectionAssert.AreEquivalent(delen.Cast<Guid>().ToList(), gelezen.Cast<Guid>().ToList());
+        }
+
+        [TestMethod]
         public void Bouwobject_AlleenDeVierBouwobjectTypen()
         {
             var bo = (DhBouwObject)DhModel.MaakObject(DhDbKlasseEnum.BD);
