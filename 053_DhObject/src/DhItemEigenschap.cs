@@ -1668,9 +1668,13 @@ namespace DhObject
             {
                 if (mMethode == null)
                 {
-                    throw new DhException("Methode kan niet null zijn!!!");
+                    mMethode = Object.mMethode.ContextCopy() as DhMethode;
+                    mMethode.Ouder = this;
                 }
-                mMethode.ContextReplace(Object.mMethode);
+                else
+                {
+                    mMethode.ContextReplace(Object.mMethode);
+                }
 
                 mLaatsteWaarden = null;
                 mGebruikteReferentiesInRecept = null;
