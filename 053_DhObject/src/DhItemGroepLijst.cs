@@ -289,11 +289,11 @@ namespace DhObject
         public override IDhBasisObject ContextCopy()
         {
             // The list is filled by calling Add with the result of ContextCopy, converted with "as
-            // DhItem".
+            // DhItemLijst".
             DhItemGroepLijst V = new DhItemGroepLijst(Count);
             for (int i = 0; i < Count; i++)
             {
-                V.Add(this[i].ContextCopy() as DhItem);
+                V.Add(this[i].ContextCopy() as DhItemLijst);
             }
             return V;
         }
