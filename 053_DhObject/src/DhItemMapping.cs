@@ -146,8 +146,8 @@ namespace DhObject {
 				}
 				mBron = Ander.mBron;
 				// Goes through the property so the target is checked for null and gets this object
-				// as parent; the object is shared with Ander, not copied.
-				Doel = Ander.mDoel;
+				// as parent; the object is copied, not shared with Ander.
+				Doel = Ander.mDoel.Copy() as DhReferentie;
 				return;
 			}
 			throw new DhException("Illegale aanroep van DhItemMapping.ContextReplace");
