@@ -565,9 +565,9 @@ namespace DhObject
 			DhItemOpbouw Item = (DhItemOpbouw)Obj;
 			mVerplicht = Item.mVerplicht;
 			mVolgNummer = Item.mVolgNummer;
-			// This goes through the property, so an item without defaults of its own passes on its
-			// inherited list as the same instance, not as a copy.
-			mDefaultRelatieIds = Item.DefaultRelatieIds;
+			// This goes through the property, so an item without defaults of its own passes on a
+			// copy of its inherited list.
+			mDefaultRelatieIds = Item.DefaultRelatieIds.Copy();
 			mVerborgen = Item.mVerborgen;
 			mMeerMag = Item.mMeerMag;
 			mVastgelegd = Item.mVastgelegd;
