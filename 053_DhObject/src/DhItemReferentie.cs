@@ -257,9 +257,9 @@ namespace DhObject
 
         public override string GeefItemNaam(DhModel Model)
         {
-            // Assumes the item resolves whenever its Guid is set; the lookup result is
-            // dereferenced directly.
-            return mItemId != Guid.Empty ? Model[this].Naam : DhWaarde.NullString;
+            // An unset Guid or an item that cannot be found gives the null string.
+            var item = mItemId != Guid.Empty ? Model[this] : null;
+            return item != null ? item.Naam : DhWaarde.NullString;
         } // GeefItemNaam
         /// <summary>
         /// Only property items of the referenced object are offered as candidates; other item kinds
