@@ -107,7 +107,7 @@ namespace DhObject
 
         /// <summary>
         /// Without a database owner the items are added as a batch. Their parent is then reset
-        /// through the source collection, so it points to that collection, not to this one.
+        /// to this collection.
         /// </summary>
         public void AddRange(DhItems objs)
         {
@@ -115,7 +115,7 @@ namespace DhObject
             if (relatieObj == null)
             {
                 base.AddRange(objs);
-                objs.ZetItemOuder();
+                ZetItemOuder();
             }
             else
             {
