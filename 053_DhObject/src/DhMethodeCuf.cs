@@ -335,6 +335,7 @@ namespace DhObject
 				Result.Resultaat = false;
 				Result.Melding = "Er is geen cufdefinitie";
 				Result.Object = mReferentie;
+				DhStackTrace.Pop(Result, null);
 				return Result;
 			}
 
