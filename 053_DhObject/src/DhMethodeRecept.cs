@@ -517,9 +517,9 @@ namespace DhObject {
 			// The recipe is skipped, and the cache path below taken, only when the inputs are
 			// unchanged, test values are not used and no forced run is requested.
 			if (InputVeranderd || GebruikTestVars || DhStackTrace.ForceerUitvoeren) {
-				DhAbsoluteReferentieLijst NieuweRefs = null;
-				// NieuweRefs is null at this point and is not reassigned in this method. On
-				// success, GebruikteReferenties therefore ends up null.
+				DhAbsoluteReferentieLijst NieuweRefs = new DhAbsoluteReferentieLijst();
+				// NieuweRefs collects the references used during this run. On success,
+				// GebruikteReferenties receives this list.
 				RuntimeData.InitialiseerObjectModel(DbObject.Model, NieuweRefs);
 
 				for (int i = 0; i < RuntimeData.GeefAantalVariabelen(); i++) {
