@@ -388,7 +388,7 @@ namespace DhObject
 					{
 						int i = modelGuids.IndexOf( item.BronItem.DbObject.ObjectId );
 						if( i >= 0 )
-							item.BronItem = Model[ modInfoGuids[ i ] ].ItemsIncompleet[ item.ObjectId ];
+							item.BronItem = Model[ modInfoGuids[ i ] ].ItemsIncompleet[ item.BronItem.ObjectId ];
 					}
 				}
 				//Verwijder de dbObjects wier item-containers naar modelinfo kon wijzen.
@@ -549,7 +549,7 @@ namespace DhObject
 			protected override DhDbAlgObject NaarDbFormaat( bool Uitgebreid )
 			{
 				DhDbAlgObject dbObj = base.NaarDbFormaat( Uitgebreid );
-				dbObj.KlasseId = this.ObjectId;
+				dbObj.KlasseId = mKlasseId;
 				dbObj.AlgObjectType = DhDbAlgObjectType.ModelInfo;
 			 	dbObj.FlexData = NaarFlexData();
 				return dbObj;
