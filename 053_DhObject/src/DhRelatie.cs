@@ -459,7 +459,10 @@ namespace DhObject
             {
                 if (i > 0)
                     Resultaat += "; ";
-                Resultaat += Model[mGuidLijst[i]].Naam;
+                if (Model != null && Model[mGuidLijst[i]] != null)
+                    Resultaat += Model[mGuidLijst[i]].Naam;
+                else
+                    Resultaat += mGuidLijst[i].ToString();
             }
 
             return Resultaat;
