@@ -522,12 +522,11 @@ namespace DhObject
 
             // The material id is taken from the text between the last "(" and the last ")" in the
             // parameter name. Example: "hout (…guid…)" yields the guid part. If the name has no
-            // brackets, both indexes are -1, so Substring(0, -1) throws; callers must pass names
-            // of this form.
+            // such brackets, the id from the name is Guid.Empty.
             int lOpen = ParameterNaam.LastIndexOf("(");
             int lSluit = ParameterNaam.LastIndexOf(")");
             Guid lMateriaalId;
-            if (!Guid.TryParse(ParameterNaam.Substring(lOpen + 1, lSluit - lOpen - 1), out lMateriaalId))
+            if (lSluit <= lOpen || !Guid.TryParse(ParameterNaam.Substring(lOpen + 1, lSluit - lOpen - 1), out lMateriaalId))
                 lMateriaalId = Guid.Empty;
 
             // This runs only when the name held no usable id. It then tries the material-id
