@@ -159,8 +159,10 @@ namespace DhOplosser
                     else
                         return -1; // Dit is geen eenheidsvector
                 }
+                else
+                    return -1; // Dit is geen eenheidsvector
             }
-            // Entries that are neither 0 nor 1 are passed over without rejecting the column, and a
+            // Entries that are neither 0 nor 1 reject the column, and a
             // column of only zeros returns -1.
             return Rij; // Eenheidsvector op aangegeven rij
         }
