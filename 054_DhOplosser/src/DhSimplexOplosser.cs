@@ -59,6 +59,12 @@ namespace DhOplosser
 				int	Spilkolom	= ZoekSpilKolom(m);
 				int	Spilrij		= ZoekSpilRij(m,Spilkolom);
 
+				if(Spilrij < 0)
+				{
+					OplossingWaarden	= new DhVector(mAantalVariabelen);
+					return false;
+				}
+
 				for(int i=0;i<m.AantalRijen;i++)
 				{
 					if(i == Spilrij)
@@ -178,10 +184,10 @@ namespace DhOplosser
 			for(int i=1;i<TableauMatrix.AantalRijen;i++)
 			{
 				// Minimum ratio test: right-hand side divided by the pivot column entry. Only
-				// strictly positive ratios are considered.
+				// rows with a positive pivot column entry and a non-negative ratio are considered.
 				double	Teken		= TableauMatrix[i][TableauMatrix.AantalKolommen-1]/TableauMatrix[i][SpilKolom];
 
-				if(Teken > 0)
+				if(TableauMatrix[i][SpilKolom] > DhVector.Tolerantie && Teken >= 0)
 				{
 					if(Rij == -1 || Teken < Kleinste)
 					{
@@ -191,7 +197,7 @@ namespace DhOplosser
 				}
 			}
 
-			// Returns -1 when no row has a positive ratio.
+			// Returns -1 when no row has a positive pivot column entry.
 			return Rij;
 		}
 	}

@@ -27,6 +27,34 @@ namespace Dh.Tests.DhOplosser054
         }
 
         [TestMethod]
+        public void Simplex_OnbegrensdGedegenereerdEnNietBasisKolom()
+        {
+            // max x + y met x <= 2: y is onbegrensd
+            var lp = new DhSimplexOplosser(2);
+            lp.ZetDoelFunctie(V(1, 1));
+            lp.VoegVoorwaardeToe(V(1, 0), 2);
+            Assert.IsFalse(lp.LosOp(out _));
+
+            // max 2x + y met x - y <= 0, y <= 3: de rij met rechterlid 0 is de spilrij; optimum (3, 3)
+            lp = new DhSimplexOplosser(2);
+            lp.ZetDoelFunctie(V(2, 1));
+            lp.VoegVoorwaardeToe(V(1, -1), 0);
+            lp.VoegVoorwaardeToe(V(0, 1), 3);
+            Assert.IsTrue(lp.LosOp(out DhVector x));
+            Assert.AreEqual(3, x[0], 1e-9);
+            Assert.AreEqual(3, x[1], 1e-9);
+
+            // max x met x + 2y <= 4, y <= 1: y blijft buiten de basis; optimum (4, 0)
+            lp = new DhSimplexOplosser(2);
+            lp.ZetDoelFunctie(V(1, 0));
+            lp.VoegVoorwaardeToe(V(1, 2), 4);
+            lp.VoegVoorwaardeToe(V(0, 1), 1);
+            Assert.IsTrue(lp.LosOp(out x));
+            Assert.AreEqual(4, x[0], 1e-9);
+            Assert.AreEqual(0, x[1], 1e-9);
+        }
+
+        [TestMethod]
         public void Vergelijking_LostOpEnMeldtTegenstrijdigEnTekort()
         {
             var st = new DhVergelijking(3);
