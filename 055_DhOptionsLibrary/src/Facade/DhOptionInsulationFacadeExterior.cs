@@ -230,6 +230,8 @@ namespace DhOptionsLibrary.Facade
                             // depth. The method returns null when no board of 140 or thinner
                             // exists.
                             DhInstantie instFacadeInsulation = GetBestThicknessInsulation(materialisation, 140);
+                            if (instFacadeInsulation == null)
+                                continue;
                             // Each solution gets its own copy of the materialisation tree, so
                             // replacing the insulation part in one candidate leaves the others
                             // untouched.
@@ -273,6 +275,8 @@ namespace DhOptionsLibrary.Facade
 
                         {
                             DhInstantie instFacadeInsulation = GetBestThicknessInsulation(materialisation, 140);
+                            if (instFacadeInsulation == null)
+                                continue;
                             var instFacadeStructure = Helper.TargetModel.KopieerInstantieBoom(instFacadeMaterialisation);
                             var instFacadeInsulationStructure = Helper.GetStructureInstance(instFacadeStructure, StructureItem.PartInsulation);
                             var solution = new DhOptionSolution(instFacadeStructure);
@@ -521,6 +525,8 @@ namespace DhOptionsLibrary.Facade
                     if (eboWall != null)
                     {
                         var insulatedInstFillingAltMaterialisation = InsulatedAlternativeMaterial(eboWall, fillingAltMaterialisation, thickness);
+                        if (insulatedInstFillingAltMaterialisation == null)
+                            continue;
                         double areaPart = DhGebouwModel.Grid.DhInstanceQueryGrid.GetWallAreaMinusOpeningsInSquareMeters(fillingAltMaterialisation);
                         areaRatingAndBuildingBattening += areaPart;
                         insulatedBuildingPartGroupInstances.Add(insulatedInstFillingAltMaterialisation);
@@ -686,7 +692,8 @@ namespace DhOptionsLibrary.Facade
                                     Helper.ReplaceObject(instEbo, instBatten);
 
                                     var instBuildingPart = Helper.GetStructureInstance(instOrig, StructureItem.BuildingPartBattening);
-                                    var instBatten2 = Helper.GetStructureInstance(instBuildingPart, StructureItem.PartBatten);
+                                    Helper.ReplaceObject(instanceBuildingPartMaterialisation, instBuildingPart);
+                                    var instBatten2 = Helper.GetStructureInstance(instanceBuildingPartMaterialisation, StructureItem.PartBatten);
                                     var thicknessNotUsed = thickness;
                                     // The batten height is set to the insulation thickness, so the
                                     // battening is as deep as the new insulation.
@@ -762,18 +769,21 @@ namespace DhOptionsLibrary.Facade
 
                 var ebosWall2 = Helper.GetEbosFromPartobject(BDSO.Buitenwand);
                 EBOInfoCache eboWall2 = FindEboInsulatedWallCarpentry(testinstance, ebosWall2);
-                var instFacadeStructure2 = InsulatedAlternativeMaterial(eboWall2, testinstance, thickness);
-                Helper.ReplaceObject(instFacadeStructure2, testinstance);
-
-                double thicknessBefore2 = testinstance.GeefEigenschapWaarde<double>(Property.BuildingPartThickness);
-                double thicknessAfter2 = instFacadeStructure2.GeefEigenschapWaarde<double>(Property.BuildingPartThickness);
-
-                if (!thicknessBefore2.Equals(thicknessAfter2))
+                var instFacadeStructure2 = eboWall2 == null ? null : InsulatedAlternativeMaterial(eboWall2, testinstance, thickness);
+                if (instFacadeStructure2 != null)
                 {
-                    double neggeDiv2 = thicknessAfter2 - thicknessBefore2;
-                    // The reveal shift for the carpentry is applied to the wall's parent
-                    // construction.
-                    SetNeggeSizeInConstruction(construction, neggeDiv2);
+                    Helper.ReplaceObject(instFacadeStructure2, testinstance);
+
+                    double thicknessBefore2 = testinstance.GeefEigenschapWaarde<double>(Property.BuildingPartThickness);
+                    double thicknessAfter2 = instFacadeStructure2.GeefEigenschapWaarde<double>(Property.BuildingPartThickness);
+
+                    if (!thicknessBefore2.Equals(thicknessAfter2))
+                    {
+                        double neggeDiv2 = thicknessAfter2 - thicknessBefore2;
+                        // The reveal shift for the carpentry is applied to the wall's parent
+                        // construction.
+                        SetNeggeSizeInConstruction(construction, neggeDiv2);
+                    }
                 }
             }
             // Deletion comes last because the steps above still read the old instance and the
