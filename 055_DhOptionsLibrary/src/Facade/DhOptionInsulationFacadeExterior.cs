@@ -338,22 +338,22 @@ namespace DhOptionsLibrary.Facade
                     if (naam == null)
                         return false;
 
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).SysNaam != naam)
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.SysNaam != naam)
                         return false;
                 }
                 else if (partobjects[i].Klasse == DhDbKlasseEnum.Other_Frame)
                 {
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).SysNaam != "vrije invoer")
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.SysNaam != "vrije invoer")
                         return false;
                 }
                 else if (partobjects[i].Klasse == DhDbKlasseEnum.Other_Replacement)
                 {
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).SysNaam != "variabel")
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.SysNaam != "variabel")
                         return false;
                 }
                 else
                 {
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).ID != partobjects[i].ObjectId)
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.ID != partobjects[i].ObjectId)
                         return false;
                 }
             }
@@ -643,13 +643,13 @@ namespace DhOptionsLibrary.Facade
             {
                 if (partobjects[i].Klasse == DhDbKlasseEnum.Other_Frame)
                 {
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).SysNaam != "met regelwerk geïsoleerd")
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.SysNaam != "met regelwerk geïsoleerd")
                         return false;
                 }
 
                 else
                 {
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).ID != partobjects[i].ObjectId)
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.ID != partobjects[i].ObjectId)
                         return false;
                 }
             }

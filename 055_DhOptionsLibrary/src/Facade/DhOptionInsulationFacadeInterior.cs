@@ -179,7 +179,7 @@ namespace DhOptionsLibrary.Facade
                     if (inslationEbo == null) return false; //---> Mag niet zijn: Als er al Insulatielaag is, dan is 
                                                             // doel van deze optie niet gehaald.
 
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).SysNaam !=
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.SysNaam !=
                         inslationEbo) return false;
                 }
                 else if (partobjects[i].Klasse == DhDbKlasseEnum.BuildingPartAirCavity)
@@ -191,13 +191,13 @@ namespace DhOptionsLibrary.Facade
                 {
                     // A variable wall section only matches the EBO entry named "variabel",
                     // whatever its own id is.
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).SysNaam !=
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.SysNaam !=
                         "variabel") return false;
                 }
                 else
                 {
                     // All other part objects must match by exact object id.
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).ID !=
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.ID !=
                         partobjects[i].ObjectId) return false;
                 }
 
@@ -273,8 +273,9 @@ namespace DhOptionsLibrary.Facade
             var ebos = Helper.GetEbosFromPartobject(BDSO.Buitenwand);
 
             // The EBO is looked up again as in GetSolutionCandidates. If it no longer matches,
-            // cachedEbo is null and the helper receives it.
+            // cachedEbo is null and an exception is thrown.
             var cachedEbo = FindEboWall(Instance.Instance, ebos);
+            if (cachedEbo == null) throw new DhException("Geen passende wand gevonden");
             var tempInstance = Helper.CreateInstanceFromEboAndTemplate(cachedEbo, Instance.Instance);
             var newInstance = Helper.GetStructureInstance(tempInstance, StructureItem.BuildingPartRetentionWall);
             var copyInstance = instanceModel.KopieerInstantieBoom(SolutionInstance.Instance);

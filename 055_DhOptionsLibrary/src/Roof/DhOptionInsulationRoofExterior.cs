@@ -94,7 +94,7 @@ namespace DhOptionsLibrary.Roof
                     if (insulation == null) { return false; }
                     //checken
                     var DoInfoElem = ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse);
-                    if (DoInfoElem.SysNaam != insulation)
+                    if (DoInfoElem?.SysNaam != insulation)
                     {
                         return false;
                     }
@@ -103,6 +103,7 @@ namespace DhOptionsLibrary.Roof
                 else if (partobjects[i].Klasse == DhDbKlasseEnum.LO)
                 {
                     var DoInfoElem = ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse);
+                    if (DoInfoElem == null) { return false; }
                     if (partobjects[i].Naam != DoInfoElem.SysNaam)
                     {
                         if (mDakBDSOGuid == BDSO.VlakDak)
@@ -119,7 +120,7 @@ namespace DhOptionsLibrary.Roof
                 else
                 {
                     //check on object type level
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).ID != partobjects[i].ObjectId)
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.ID != partobjects[i].ObjectId)
                     {
                         return false;
                     }

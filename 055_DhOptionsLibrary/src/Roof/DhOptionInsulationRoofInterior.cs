@@ -119,7 +119,7 @@ namespace DhOptionsLibrary.Roof
                     if (insulation == null) { return false; }
                     //checken
                     var DoInfoElem = ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse);
-                    if (DoInfoElem.SysNaam != insulation)
+                    if (DoInfoElem?.SysNaam != insulation)
                     {
                         return false;
                     }
@@ -127,7 +127,7 @@ namespace DhOptionsLibrary.Roof
                 else if (partobjects[i].Klasse != DhDbKlasseEnum.LO)
                 {
                     //check on object type level
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).ID != partobjects[i].ObjectId)
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.ID != partobjects[i].ObjectId)
                     {
                         return false;
                     }
@@ -213,7 +213,7 @@ namespace DhOptionsLibrary.Roof
                     if (insulation == null) { return false; }
                     //checken
                     var DoInfoElem = ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse);
-                    if (DoInfoElem.SysNaam != insulation)
+                    if (DoInfoElem?.SysNaam != insulation)
                     {
                         return false;
                     }
@@ -222,6 +222,7 @@ namespace DhOptionsLibrary.Roof
                 else if (partobjects[i].Klasse == DhDbKlasseEnum.BLO)
                 {
                     var DoInfoElem = ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse);
+                    if (DoInfoElem == null) { return false; }
                     // An identical BLO name rejects the candidate. The candidate's layer name must
                     // instead contain the current name plus "spouw bovenzijde".
                     if (partobjects[i].Naam == DoInfoElem.SysNaam)
@@ -241,7 +242,7 @@ namespace DhOptionsLibrary.Roof
                 else
                 {
                     //check on object type level
-                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse).ID != partobjects[i].ObjectId)
+                    if (ebo.GeefDOs().FirstOrDefault(x => x.DOT.KlasseEnum == partobjects[i].Klasse)?.ID != partobjects[i].ObjectId)
                     {
                         return false;
                     }
