@@ -28,8 +28,8 @@ namespace DhOptionsLibrary.Facade
         private readonly DhOptionSolutionGroup mHRPlusGlass;
         private readonly DhOptionSolutionGroup mHRDoublePlusGlass;
         /// <summary>
-        /// The summed glass area of the last candidate run. It is used for costing and is never
-        /// reset between runs.
+        /// The summed glass area of the last candidate run. It is used for costing and is
+        /// reset at the start of each run.
         /// </summary>
         private double GlasOppervlak
         {
@@ -139,6 +139,7 @@ namespace DhOptionsLibrary.Facade
         public override List<DhOptionSolution> GetSolutionCandidates(DhInstanceInOptionGroup InstanceGroup, SolutionTypes solutionTypes)
         {
             List<DhOptionSolution> result = new List<DhOptionSolution>();
+            GlasOppervlak = 0;
 
             // get all unique options that can be used
             var mogelijkeGlazen = new List<DhKozijnInbouwElementPlaat>();
