@@ -156,9 +156,9 @@ namespace DhOptionsLibrary.Roof
 
 				foreach (var ebos in codes.EBOs)
 				{
-					// Products must be named exactly "variabele Rc"; because of this exact match,
-					// the two Contains checks below can never exclude anything.
-					if (!ebos.KenmerkDO.SysNaam.Equals("variabele Rc"))
+					// Products must contain "variabele Rc" in their name; the two Contains checks
+					// below exclude some of those products.
+					if (!ebos.KenmerkDO.SysNaam.Contains("variabele Rc"))
 						continue;
 
 					if (ebos.KenmerkDO.SysNaam.Contains("boeiverjonging"))
