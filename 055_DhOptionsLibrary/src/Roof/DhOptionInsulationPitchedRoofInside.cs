@@ -176,7 +176,7 @@ namespace DhOptionsLibrary.Roof
 								{
 									var sellingprice = (decimal)insttest.GeefEigenschapWaarde<double>(Property.SellingPrice(insttest));
 									if (solutionTypes == SolutionTypes.NewStatus && sellingprice == decimal.Zero)
-										return ret;
+										continue;
 
 									var optionInstance = new DhOptionSolution(insttest);
 									optionInstance.AddGrouping(mZeerGoed);
