@@ -267,6 +267,7 @@ namespace DhProductPagina
             {
                 PrioriteitVanaf = DhPPXmlDatum.XmlReadDatum(XElem, "PrioriteitVanaf", mKlasseNaam);
                 PrioriteitTot = DhPPXmlDatum.XmlReadDatum(XElem, "PrioriteitTot", mKlasseNaam);
+                base.XmlRead( XElem.ChildNodes[0] );
             } // if
 		} // XmlRead
 	} // DhPPItem class

@@ -59,6 +59,18 @@ namespace DhProductPaginaTests
         }
 
         [TestMethod]
+        public void Item_KeepsItsIdThroughXml()
+        {
+            var item = new DhPPItem(T.Banner) { Bestandsnaam = "b.html" };
+            var xml = new XmlDocument();
+            item.XmlWrite(xml);
+            var gelezen = new DhPPItem();
+            gelezen.XmlRead(xml);
+            Assert.AreEqual(item.ObjectId, gelezen.ObjectId);
+            Assert.AreEqual("b.html", gelezen.Bestandsnaam);
+        }
+
+        [TestMethod]
         public void Items_FileNamesOnlyForTheirTypes()
         {
             Assert.ThrowsException<DhException>(() => new DhPPItem(T.VragenPagina) { Bestandsnaam = "v.html" });
