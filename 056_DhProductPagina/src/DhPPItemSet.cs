@@ -62,6 +62,11 @@ namespace DhProductPagina
         /// <param name="Object">the PPItemSet</param>
         public DhPPItemSet(DhPPItemSet Object) : base(Object)
         {
+            m_ItemSetNaam = Object.m_ItemSetNaam;
+            GeldigVanaf = Object.GeldigVanaf;
+            GeldigTot = Object.GeldigTot;
+            foreach (DhPPObjectKoppeling koppeling in Object.GeefObjectKoppelingen())
+                VoegtoeDeelObjectKoppeling(koppeling.ObjectId);
             ZetOuder();
         }
 
