@@ -211,7 +211,7 @@ namespace DhProductPagina
         }
         public IEnumerable<DhPPObjectKoppeling> GeefObjectKoppelingen()
         {
-            // OfType skips elements of any other type that were added through Insert.
+            // OfType keeps only the object links.
             return m_GekoppeldeDeelObjecten.OfType<DhPPObjectKoppeling>();
         }
     } // DhPPItemSet class

@@ -67,10 +67,9 @@ namespace DhProductPagina
 		/// <summary>
 		/// Insert an item into the collection
 		/// </summary>
-		new public void Insert( int Index, DhPPItem obj )
+		new public void Insert( int Index, DhPPObjectKoppeling obj )
 		{
-			// Accepts a DhPPItem although the list otherwise holds object links; the getter
-			// returns null for elements of other types.
+			// Accepts an object link, the same element type that the rest of the list holds.
 			base.Insert( Index, obj );
 			obj.Ouder = this;
 		}
