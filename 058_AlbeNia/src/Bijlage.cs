@@ -201,7 +201,7 @@ namespace AlbeNia
                     //Afbeeldingen komen op een nieuwe pagina
                     nPag++;
                 }
-                else
+                else if (Path.GetExtension(s).ToLowerInvariant() == ".pdf")
                 {
                     PdfDocument pdfDoc = null;
                     try

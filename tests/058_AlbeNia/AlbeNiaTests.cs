@@ -124,13 +124,22 @@ namespace Dh.Tests.AlbeNia058
             StringAssert.StartsWith(p[4], "A Eerste|");
             StringAssert.StartsWith(p[5], "B Tweede|");
 
+            // A file that is neither image nor PDF gets no pages, neither when rendered nor when merged.
             doc = Rapport(Hoofdstuk("1", "Inleiding"));
             string tekst = Pad(".txt");
             File.WriteAllText(tekst, "geen pdf");
             doc.Bijlagen.Add(new Bijlage("Tekst") { Documenten = new List<string> { tekst } });
+            pdf = Pad(".pdf");
+            doc.Save(pdf);
+            Assert.AreEqual(3, Teksten(pdf).Count);
+
+            doc = Rapport(Hoofdstuk("1", "Inleiding"));
+            string kapot = Pad(".pdf");
+            File.WriteAllText(kapot, "geen pdf");
+            doc.Bijlagen.Add(new Bijlage("Kapot") { Documenten = new List<string> { kapot } });
             var fout = Assert.ThrowsException<Exception>(() => doc.Save(Pad(".pdf")));
             Assert.AreEqual("Kan bijlages niet verwerken.", fout.Message);
-            StringAssert.Contains(fout.InnerException.Message, "Kan bijlage " + tekst + " niet openen");
+            StringAssert.Contains(fout.InnerException.Message, "Kan bijlage " + kapot + " niet openen");
         }
 
         [TestMethod]
