@@ -158,7 +158,7 @@ namespace AlbeNia
         {
             get
             {
-                if (mDocument != null && !mIsGerenderd)
+                if (mDocument == null || !mIsGerenderd)
                 {
                     Render();
                 }
@@ -324,19 +324,17 @@ namespace AlbeNia
                     voorblad.PaginaInstelling = PaginaInstelling;
                 }
                 mDocument.Body.Children.Add(voorblad.RenderElement(defWidth));
-                // Generate runs after each cover page so that Pages.Count reflects the cover pages
-                // when tocIndex is taken.
+                // Generate runs after each cover page.
                 mDocument.Generate();
             }
             
             //INHOUDSOPGAVE;
             Int32 tocIndex=0;
-            // tocIndex is a position in Body.Children, but it is taken from the page count. It
-            // only lines up with the child index when each cover page renders as exactly one page.
+            // tocIndex is a position in Body.Children, directly after the cover pages.
             // With no cover pages it stays 0.
             if (mDocument.Body.HasChildren)
             {
-                tocIndex = mDocument.Pages.Count;
+                tocIndex = mDocument.Body.Children.Count;
             }
             
             //DOCUMENT
