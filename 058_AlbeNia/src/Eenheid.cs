@@ -31,7 +31,7 @@ namespace AlbeNia
         private Eenheid(Eenheid bron)
         {
             // A new Unit is built from the value and units, so the copy has no link to the source.
-            mUnit = new Unit(bron.Unit.Value, bron.Unit.Units);
+            mUnit = bron.IsAuto ? new Unit(LengthBase.Auto) : new Unit(bron.Unit.Value, bron.Unit.Units);
         }
 
         internal string DebuggerDisplay
