@@ -61,9 +61,11 @@ namespace AlbeNia
         /// <param name="bron"></param>
         private HoofdstukElement(HoofdstukElement bron) : base(bron)
         {
-            // The margins are not copied, so a cloned chapter renders at full page width.
+            // The margins are deep-copied as well; they may be null.
             this.mNummer = bron.mNummer;
             this.mTitel = bron.mTitel;
+            this.mMargeLinks = bron.mMargeLinks == null ? null : bron.mMargeLinks.Copy();
+            this.mMargeRechts = bron.mMargeRechts == null ? null : bron.mMargeRechts.Copy();
         }
         #endregion
 
