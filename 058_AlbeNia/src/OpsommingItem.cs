@@ -33,6 +33,7 @@ namespace AlbeNia
         private OpsommingItem(OpsommingItem bron)
             : base(bron)
         {
+            this.mRegelAfstand = bron.mRegelAfstand;
         }
 
         internal override String DebuggerDisplay
