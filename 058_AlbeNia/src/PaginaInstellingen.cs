@@ -166,8 +166,9 @@ namespace AlbeNia
             get
             {
                 // Usable width: the paper width minus the left and right margins, both taken in
-                // points.
-                return new Unit(this.ConvertToPageSettings().Width.Value - this.MargeLinks - this.MargeRechts, UnitTypeEnum.Point);
+                // millimetres.
+                Unit breedte = this.ConvertToPageSettings().Width;
+                return new Unit(breedte.ConvertUnit(UnitTypeEnum.Mm).Value - this.MargeLinks - this.MargeRechts, UnitTypeEnum.Mm);
             }
         }
 
@@ -176,7 +177,8 @@ namespace AlbeNia
             get
             {
                 // Usable height: the paper height minus the top and bottom margins.
-                return new Unit(this.ConvertToPageSettings().Height.Value - this.MargeBoven - this.MargeOnder, UnitTypeEnum.Point);
+                Unit hoogte = this.ConvertToPageSettings().Height;
+                return new Unit(hoogte.ConvertUnit(UnitTypeEnum.Mm).Value - this.MargeBoven - this.MargeOnder, UnitTypeEnum.Mm);
             }
         }
 
@@ -194,13 +196,13 @@ namespace AlbeNia
         /// </summary>
         internal C1PageSettings ConvertToPageSettings()
         {
-            // All four margins are passed to C1 as points.
+            // All four margins are passed to C1 as millimetres.
             C1PageSettings ps = new C1PageSettings()
             {
-                BottomMargin = new Unit(MargeOnder, UnitTypeEnum.Point),
-                LeftMargin = new Unit(MargeLinks, UnitTypeEnum.Point),
-                RightMargin = new Unit(MargeRechts, UnitTypeEnum.Point),
-                TopMargin = new Unit(MargeBoven, UnitTypeEnum.Point),
+                BottomMargin = new Unit(MargeOnder, UnitTypeEnum.Mm),
+                LeftMargin = new Unit(MargeLinks, UnitTypeEnum.Mm),
+                RightMargin = new Unit(MargeRechts, UnitTypeEnum.Mm),
+                TopMargin = new Unit(MargeBoven, UnitTypeEnum.Mm),
                 Landscape = this.Liggend,
                 PaperKind = this.PapierFormaat
             };

@@ -143,6 +143,21 @@ namespace Dh.Tests.AlbeNia058
         }
 
         [TestMethod]
+        public void PaginaMargesInMillimeters()
+        {
+            var doc = new Document(false, new PaginaInstellingen(50, 30, 40, 20), false);
+            var hoofdstuk = new HoofdstukElement("1", "Inleiding");
+            hoofdstuk.Elementen.Add(new TekstElement("Eerste regel."));
+            doc.Elementen.Add(hoofdstuk);
+            string pdf = Pad(".pdf");
+            doc.Save(pdf);
+
+            COperator td = ContentReader.ReadContent(PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages[0]).OfType<COperator>().First(op => op.OpCode.Name == "Td");
+            double x = td.Operands[0] is CReal r ? r.Value : ((CInteger)td.Operands[0]).Value;
+            Assert.AreEqual(50 / 25.4 * 72, x, 0.1, "50 mm from the left edge");
+        }
+
+        [TestMethod]
         public void OpsommingNummertRomeinsEnMetLetters()
         {
             var romeins = new OpsommingElement(OpsommingNummering.Romeins, ".", Instellingen.Lettertype.Standaard, HorizontaleUitlijningEnum.Links);
