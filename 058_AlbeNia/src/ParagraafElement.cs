@@ -35,9 +35,9 @@ namespace AlbeNia
         private ParagraafElement(ParagraafElement bron) : base(bron)
         {
             // Width and indent are copied with Copy, so changing the clone does not affect the
-            // source units; a null indent throws here.
+            // source units; a null indent stays null.
             this.mBreedte = bron.mBreedte.Copy();
-            this.mInspringing = bron.mInspringing.Copy();
+            this.mInspringing = bron.mInspringing != null ? bron.mInspringing.Copy() : null;
             this.mLettertype = bron.mLettertype;
             this.mNaam = bron.mNaam;
             this.mNummer = bron.mNummer;
