@@ -716,10 +716,6 @@ namespace AlbeNia
                         if (rij.Cellen[x].KolomSpan > 1)
                         {
                             rt.Cells[y, x].SpanCols = rij.Cellen[x].KolomSpan;
-                            // Skips the spanned columns. From here on, x points at the last
-                            // spanned cell, so the row span and borders below are read from and
-                            // applied to that cell, not the first one.
-                            x += rij.Cellen[x].KolomSpan - 1;
                         }
 
                         if (rij.Cellen[x].RijSpan > 1)
@@ -739,6 +735,13 @@ namespace AlbeNia
 
                         if (rij.Cellen[x].CelStijl.Randen.Onder.IsEmpty == false)
                             rt.Cells[y, x].CellStyle.Borders.Bottom = rij.Cellen[x].CelStijl.Randen.Onder.ConvertToLineDef();
+
+                        // Skips the spanned columns only now, so the row span and borders above
+                        // come from the first cell; the cells it covers are placeholders.
+                        if (rij.Cellen[x].KolomSpan > 1)
+                        {
+                            x += rij.Cellen[x].KolomSpan - 1;
+                        }
                     }
                 }
                 
@@ -1054,6 +1057,7 @@ namespace AlbeNia
 
             // Voeg de informatie toe aan het kladblad
             mKladBlad.Children.Add(rt);
+            mIsGerenderd = false;
         }
 
         /// <summary>
@@ -1200,6 +1204,7 @@ namespace AlbeNia
 
             // Voeg het voorblad van het rapport toe aan de body
             mVoorblad.Children.Add(rt);
+            mIsGerenderd = false;
         }
 
         /// <summary>
@@ -1268,8 +1273,8 @@ namespace AlbeNia
             // been laid out so far.
             mDocument.Generate();
             
-            // Bewaar tot hier het aantal toegevoegde pagina's, gebruikt als startpositie voor inhoudsopgave
-            int rStartInhoud = mDocument.Pages.Count;
+            // Bewaar tot hier het aantal toegevoegde onderdelen, gebruikt als startpositie voor inhoudsopgave
+            int rStartInhoud = mDocument.Body.Children.Count;
 
             if (mInhoud != null)
             {
@@ -1282,7 +1287,7 @@ namespace AlbeNia
             // Bewaar tot hier het aantal toegevoegde pagina's, gebruikt voor dubbelzijdigheid te bepalen
             int rAantalPaginaTotTeTonenInhoud = mDocument.Pages.Count;
 
-            if (ToonInhoudsopgave)
+            if (ToonInhoudsopgave && mTOC != null)
             {
                 // Inhoudsopgave toevoegen
                 mDocument.Body.Children.Insert(rStartInhoud, mTOC);
@@ -1313,7 +1318,7 @@ namespace AlbeNia
 
                     // The insert position puts the filler directly after the contents pages and
                     // before the body. This keeps the body starting on the same side of the sheet.
-                    mDocument.Body.Children.Insert(rStartInhoud + rAantalTeTonen, raInhoud);
+                    mDocument.Body.Children.Insert(rStartInhoud + 1, raInhoud);
 
                     mDocument.Generate();
                 }
@@ -1322,8 +1327,7 @@ namespace AlbeNia
             // Correctie voor de paginanummers na toevoeging van inhoudsopgave
             WijzigPaginaNummering();
 
-            // After this, the Document property no longer rebuilds. Content added later only shows
-            // up after another explicit RenderDocument call.
+            // After this, the Document property rebuilds again only once content has been added.
             mIsGerenderd = true;
         }
 
@@ -1340,6 +1344,7 @@ namespace AlbeNia
             }
 
             RenderTabel(mInhoud, Tbl);
+            mIsGerenderd = false;
         }
         
         /// <summary>
@@ -1406,6 +1411,7 @@ namespace AlbeNia
 
             // Voeg tekst toe aan inhoud
             mInhoud.Children.Add(rt);
+            mIsGerenderd = false;
             
             if (InhoudsopgaveNiveau > 0)
             {
@@ -1429,6 +1435,7 @@ namespace AlbeNia
             // invalid path throws an exception from the Bitmap constructor.
             System.Drawing.Bitmap img = new System.Drawing.Bitmap(uri);
             mInhoud.Children.Add(new RenderImage(img, new C1.C1Preview.ImageAlign(C1.C1Preview.ImageAlignHorzEnum.Left, C1.C1Preview.ImageAlignVertEnum.Bottom, true, true, true, false, false)));
+            mIsGerenderd = false;
         }
 
         /// <summary>
@@ -1443,6 +1450,7 @@ namespace AlbeNia
             }
 
             mInhoud.Children.Add(new RenderEmpty(Hoogte.Unit));
+            mIsGerenderd = false;
         }
 
         /// <summary>
@@ -1464,6 +1472,7 @@ namespace AlbeNia
 
             // Voeg lege informatie toe met het pagina einde attribuut
             mInhoud.Children.Add(re);
+            mIsGerenderd = false;
         }
 
         /// <summary>

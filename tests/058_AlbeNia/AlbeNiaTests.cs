@@ -233,5 +233,22 @@ namespace Dh.Tests.AlbeNia058
             StringAssert.Contains(p[2], "Toetsing|Resultaten|Vlakken|Vlak|Rc|Dak|6,3|");
             StringAssert.EndsWith(p[2], "|Pagina 3|");
         }
+
+        [TestMethod]
+        public void KlassiekeTabelMetSamengevoegdeCellen()
+        {
+            string pdf = Pad(".pdf");
+            using (var rapport = new AlbeNia.Rapport())
+            {
+                rapport.PaginaIndeling(20, 20, 15, 15, false, PaperKind.A4);
+                var tabel = new Tabel { Headers = new List<TabelHeader> { new TabelHeader("Vlak"), new TabelHeader("Rc"), new TabelHeader("U") } };
+                // Positional cells: a cell spanning two columns is followed by a placeholder for the second.
+                tabel.Rijen.Add(new TabelRij { Cellen = new List<TabelCel> { new TabelCel("Dak") { KolomSpan = 2 }, TabelCel.Empty, new TabelCel("0,2") } });
+                tabel.Rijen.Add(new TabelRij { Cellen = new List<TabelCel> { new TabelCel("Vloer"), new TabelCel("3,5 / 0,3") { KolomSpan = 2 } } });
+                rapport.RenderTabel(tabel);
+                rapport.Save(pdf);
+            }
+            StringAssert.Contains(string.Join("", Teksten(pdf)), "Vlak|Rc|U|Dak|0,2|Vloer|3,5 / 0,3|");
+        }
     }
 }
