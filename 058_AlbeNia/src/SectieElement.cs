@@ -53,6 +53,7 @@ namespace AlbeNia
         /// </summary>
         protected SectieElement(SectieElement bron) : base(bron)
         {
+            this.mPagSettings = bron.mPagSettings == null ? null : bron.mPagSettings.Copy();
             // Header and footer are deep-copied only when present, so a copy never shares them
             // with the source.
             if (bron.HeeftKoptekst)
