@@ -57,7 +57,7 @@ namespace AlbeNia
             {
                 mTabelRijen.Add(tr.Copy());
             }
-            mTabelTitel = bron.mTabelTitel.Copy();
+            mTabelTitel = bron.mTabelTitel == null ? null : bron.mTabelTitel.Copy();
             mTitelWeergeven = bron.mTitelWeergeven;
             mToonHeaders = bron.mToonHeaders;
         }
