@@ -93,7 +93,8 @@ namespace AlbeNia
             this.mCelStijl = bron.mCelStijl.Copy();
             this.mColSpan = bron.mColSpan;
             this.mHoogte = bron.mHoogte.Copy();
-            this.mInhoud = bron.mInhoud.Copy();
+            this.mInhoud = bron.mInhoud == null ? null : bron.mInhoud.Copy();
+            this.mAchtergrondPlaatje = bron.mAchtergrondPlaatje == null ? null : (AfbeeldingElement)bron.mAchtergrondPlaatje.Copy();
             this.mKol = bron.mKol;
             this.mRij = bron.mRij;
             this.mRowSpan = bron.mRowSpan;
