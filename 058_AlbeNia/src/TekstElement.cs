@@ -76,11 +76,14 @@ namespace AlbeNia
         /// </summary>
         protected TekstElement(TekstElement bron) : base()
         {
-            // Only alignment, font and text are copied; line spacing, colour, paragraph parts and
+            // Alignment, font, text, line spacing, colour and paragraph parts are copied;
             // children fall back to their defaults in the copy.
             this.mHorAlign = bron.mHorAlign;
             this.mLettertype = bron.mLettertype;
             this.mTekst = bron.mTekst;
+            this.mRegelAfstand = bron.mRegelAfstand;
+            this.mKleur = bron.mKleur;
+            this.mDelen = bron.mDelen == null ? null : new List<TekstParagraafElement>(bron.mDelen);
         }
         #endregion Constructors
 
