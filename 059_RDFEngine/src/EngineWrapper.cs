@@ -704,7 +704,8 @@ namespace RDFEngine
 
                         // dit is een waarde
                         double[] doubles = new double[1];
-                        Marshal.Copy(ip, doubles, 0, 1);
+                        if (ip != IntPtr.Zero && cardinality > 0)
+                            Marshal.Copy(ip, doubles, 0, 1);
                         value = doubles[0];
                     }
                 }
