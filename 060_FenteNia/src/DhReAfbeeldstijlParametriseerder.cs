@@ -104,8 +104,11 @@ namespace FenteNia
                 // parameter waarde kopiëren (waardes kunnen alles zijn, dus alleen het type opvragen werkt niet)
                 object                  xCopy       = DhWaarde.Copy(xParameter1.WaardeType, xParameter1.Waarde);
                 // Once one change is found, later comparisons are skipped, but every parameter is
-                // still evaluated.
-                if (VoerUitAfbeeldstijlParameter(xParameter1) == true && mIsGewijzigd == false)
+                // still evaluated until one fails.
+                bool                    xUitgevoerd = VoerUitAfbeeldstijlParameter(xParameter1);
+                if (mRuntimeData.Resultaat.Resultaat == false)
+                    return;
+                if (xUitgevoerd == true && mIsGewijzigd == false)
                 {
                     bool                    xEquals     = DhWaarde.Equals(xParameter1.WaardeType, xParameter1.Waarde, xCopy);
                     if(xEquals == false)

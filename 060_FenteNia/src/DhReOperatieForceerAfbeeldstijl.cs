@@ -825,6 +825,8 @@ namespace FenteNia
                     Parametriseerder.VarMapping = mVarMapping;
 
                     Parametriseerder.Parametriseer();
+                    if (!RuntimeData.Resultaat.Resultaat)
+                        return false;
 
                     bool IsplusKader;
                     // A style is only added when the parametriser reports a change and the style
@@ -850,6 +852,8 @@ namespace FenteNia
                     };
 
                     Parametriseerder.Parametriseer();
+                    if (!RuntimeData.Resultaat.Resultaat)
+                        return false;
 
                     // A material-id style has no accept step of its own: any change reported by
                     // the parametriser is applied.
@@ -868,8 +872,8 @@ namespace FenteNia
                 Def.AfbeeldDefinities.Add(AfbeeldDefs[i]);
             }
 
-            // This always returns true. Failures can only come from the calls above and are not
-            // caught here.
+            // A parameter that fails stops the walk above with false; its result stays in the
+            // runtime data.
             return true;
         }
 

@@ -874,6 +874,9 @@ public class DhReOperatieParametriseer : DhReOperatie, IDhReOperatieParametrisee
 		
 		// parametriseer alle expressies van de nieuwe geometrie
 		AfbeeldstijlParametriseerder.Parametriseer();
+		// A parameter that failed leaves its result in the runtime data.
+		if ( !RuntimeData.Resultaat.Resultaat)
+			return false;
 		// When no expression changed, the original definition is stored rather than the copy, so
 		// the target variable then refers to the same object as the source.
 		if ( AfbeeldstijlParametriseerder.IsGewijzigd)

@@ -120,6 +120,20 @@ namespace Dh.Tests.FenteNia060
         }
 
         [TestMethod]
+        public void Parametriseer_AfbeeldstijlMetFouteParameter_Faalt()
+        {
+            Importeer("Recepten tekstversie 1\nS\n\n<Variabelen>\nStijl : In : Afbeeldingstijl\nUit : Uit : Afbeeldingstijl\n</Variabelen>\n"
+                + "Parametriseer Stijl naar Uit\n\tA = Onbekend + 1\n\tB = 2\n", out DhReRecept recept);
+            var stijl = new DhGeAfbeeldstijlDefinitie();
+            stijl.Parameters.Add(new DhGeParameter("A", eItemWaardeType.DhDouble, 1.0));
+            stijl.Parameters.Add(new DhGeParameter("B", eItemWaardeType.DhDouble, 1.0));
+            recept.Variabelen["Stijl"].Waarde = stijl;
+            var rt = (DhReRuntimeRecept)recept.MaakRuntimeData();
+            Assert.IsFalse(recept.VoerUit(rt));
+            StringAssert.EndsWith(rt.Resultaat.Melding, " bij parametriseer operatie");
+        }
+
+        [TestMethod]
         public void Bewerken_ToevoegenZoekenVerwijderen()
         {
             Importeer(Rij, out DhReRecept recept);
