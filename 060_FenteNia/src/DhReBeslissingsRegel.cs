@@ -135,9 +135,9 @@ namespace FenteNia
             {
                 DhReBeslissingsRegel b = Obj as DhReBeslissingsRegel;
                 mConditieExpressie = b.mConditieExpressie;
-                // The list itself is shared with the source object, not copied, so later changes
-                // to either list show in both.
-                mWaardeExpressies = b.mWaardeExpressies;
+                // The list is copied from the source object, so later changes to either list
+                // stay separate.
+                mWaardeExpressies = new List<string>(b.mWaardeExpressies);
             }
             else
                 throw new DhException("Illegale aanroep van DhReBeslissingsRegel.ContextReplace");
