@@ -133,9 +133,9 @@ namespace FenteNia
             if (Obj != null)
             {
                 // Comment-only operations between the condition and this branch are skipped so
-                // they do not break the chain; this assumes the chain ends in an operation that is
-                // not only a comment.
-                while (Obj.IsAlleenCommentaar)
+                // they do not break the chain; a chain of only comments ends at null and is
+                // reported below as a missing condition.
+                while (Obj != null && Obj.IsAlleenCommentaar)
                 {
                     Obj = Obj.VorigeOperatie;
                 }
