@@ -62,6 +62,7 @@ namespace FenteNia
         public DhReOperatieConfiguratorIndeling(DhReOperatieConfiguratorIndeling Object)
             : base(Object)		// eerste regel altijd onderliggende constructor
         {
+            mDhgUitVarNaam = Object.mDhgUitVarNaam;
         }
 
         /// <summary>
