@@ -102,6 +102,10 @@ namespace FenteNia
 		DhgBoeiboord = Object.DhgBoeiboord;
 		DhgZDl = Object.DhgZDl;
 		DhgZDr = Object.DhgZDr;
+		DDvlk = Object.DDvlk;
+		DhgDvlk = Object.DhgDvlk;
+		KozijnDhg = Object.KozijnDhg;
+		mDhgUit = Object.mDhgUit;
 	}
 
     /// <summary>
@@ -152,6 +156,7 @@ namespace FenteNia
 	  this.DhgZDr = "";
 	  this.DhgDvlk="";
 	  this.DDvlk="";
+	  this.KozijnDhg="";
     }
 
     public override string Naam
@@ -312,6 +317,10 @@ namespace FenteNia
         if (p.mZijwangRechtsDikte != mZijwangRechtsDikte) { return false; }
         if (p.mZijwangLinksDhg != mZijwangLinksDhg) { return false; }
         if (p.mZijwangRechtsDhg != mZijwangRechtsDhg) { return false; }
+        if (p.mDakvlakDikte != mDakvlakDikte) { return false; }
+        if (p.mDakvlakDhg != mDakvlakDhg) { return false; }
+        if (p.mKozijnDhg != mKozijnDhg) { return false; }
+        if (p.mDhgUit != mDhgUit) { return false; }
         return true;
       }
       else
@@ -357,6 +366,10 @@ namespace FenteNia
         if (ZDr != (Obj as DhReOperatieDakkapelMaterialisatie).ZDr) { return false; }
         if (DhgZDl != (Obj as DhReOperatieDakkapelMaterialisatie).DhgZDl) { return false; }
         if (DhgZDr != (Obj as DhReOperatieDakkapelMaterialisatie).DhgZDr) { return false; }
+        if (DDvlk != (Obj as DhReOperatieDakkapelMaterialisatie).DDvlk) { return false; }
+        if (DhgDvlk != (Obj as DhReOperatieDakkapelMaterialisatie).DhgDvlk) { return false; }
+        if (KozijnDhg != (Obj as DhReOperatieDakkapelMaterialisatie).KozijnDhg) { return false; }
+        if (mDhgUit != (Obj as DhReOperatieDakkapelMaterialisatie).mDhgUit) { return false; }
         // The dormer fields are checked first and the base context last. The result is true only
         // when both agree.
         return base.ContextEquals(Obj);
@@ -388,7 +401,11 @@ namespace FenteNia
         mZijwangLinksDikte = this.mZijwangLinksDikte,
         mZijwangRechtsDikte = this.mZijwangRechtsDikte,
         mZijwangLinksDhg = this.mZijwangLinksDhg,
-        mZijwangRechtsDhg = this.mZijwangRechtsDhg
+        mZijwangRechtsDhg = this.mZijwangRechtsDhg,
+        mDakvlakDikte = this.mDakvlakDikte,
+        mDakvlakDhg = this.mDakvlakDhg,
+        mKozijnDhg = this.mKozijnDhg,
+        mDhgUit = this.mDhgUit
       };
     }
 
@@ -417,6 +434,10 @@ namespace FenteNia
         mZijwangRechtsDikte = (Obj as DhReOperatieDakkapelMaterialisatie).mZijwangRechtsDikte;
         mZijwangLinksDhg = (Obj as DhReOperatieDakkapelMaterialisatie).mZijwangLinksDhg;
         mZijwangRechtsDhg = (Obj as DhReOperatieDakkapelMaterialisatie).mZijwangRechtsDhg;
+        mDakvlakDikte = (Obj as DhReOperatieDakkapelMaterialisatie).mDakvlakDikte;
+        mDakvlakDhg = (Obj as DhReOperatieDakkapelMaterialisatie).mDakvlakDhg;
+        mKozijnDhg = (Obj as DhReOperatieDakkapelMaterialisatie).mKozijnDhg;
+        mDhgUit = (Obj as DhReOperatieDakkapelMaterialisatie).mDhgUit;
         // The base context is replaced after the dormer fields, in the same call.
         base.ContextReplace(Obj);
       }
@@ -580,6 +601,7 @@ namespace FenteNia
         // Version 1 XML used the attribute "Oz" for the side overhang. Version 2 splits it into
         // "Ozl" and "Ozr".
         mOverstekLinks = LorsaLin.DhXml.XmlReadString(lNode, "Oz", mKlasseNaam);
+        mOverstekRechts = mOverstekLinks;
         mOverstekVoor = LorsaLin.DhXml.XmlReadString(lNode, "Ov", mKlasseNaam);
         mBBy = LorsaLin.DhXml.XmlReadString(lNode, "BBy", mKlasseNaam);
         mDh = LorsaLin.DhXml.XmlReadString(lNode, "Dh", mKlasseNaam);
@@ -1209,6 +1231,12 @@ namespace FenteNia
         if (lEval.VervangVariabele(lold, lneu))
         {
           mDakvlakDikte = lEval.Expressie;
+          lfound = true;
+        }
+        lEval.Expressie = mKozijnDhg;
+        if (lEval.VervangVariabele(lold, lneu))
+        {
+          mKozijnDhg = lEval.Expressie;
           lfound = true;
         }
         if (LorsaLin.DhBasisVariabelen.Compare(lold, mDhgUit) == 0)
