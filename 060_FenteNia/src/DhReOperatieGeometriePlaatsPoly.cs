@@ -535,6 +535,14 @@ namespace FenteNia
           DhStackTrace.Pop(RuntimeData.Resultaat, null);
           return false;
         }
+        if (Element == null) {
+          RuntimeData.Resultaat = new DhResultaat();
+          RuntimeData.Resultaat.Resultaat = false;
+          RuntimeData.Resultaat.Melding = mGeometrieVan + " snede bestaat niet bij Geometrie plaats poly operatie";
+          RuntimeData.Resultaat.Object = this;
+          DhStackTrace.Pop(RuntimeData.Resultaat, null);
+          return false;
+        }
         OrigineleGeometrie = Element;
       }
       if (RuntimeData.Variabelen[mPuntenVar] == null) {
@@ -743,6 +751,14 @@ namespace FenteNia
       else if (OrigineleGeometrie is DhGeometrie.DhGeGeometrie) {
         DhGeGeometrie OrigineleGeometrieContainer = OrigineleGeometrie as DhGeGeometrie;
         DhGeGeometrie DoelGeometrieContainer = DoelContainerObject as DhGeGeometrie;
+        if (DoelGeometrieContainer == null) {
+          RuntimeData.Resultaat = new DhResultaat();
+          RuntimeData.Resultaat.Resultaat = false;
+          RuntimeData.Resultaat.Melding = mGeometrieNaar + " variabele van verkeerd type bij Geometrie plaats poly operatie";
+          RuntimeData.Resultaat.Object = this;
+          DhStackTrace.Pop(RuntimeData.Resultaat, null);
+          return false;
+        }
 
         // This copy holds only the element-free models. It is used to work out which code each
         // model gets without touching the source.
@@ -754,21 +770,22 @@ namespace FenteNia
         }
 
         if (Code != "") {
-          // Codes longer than 7 characters are set on every model. At most one model may hold
-          // elements, because each cut is counted whether or not it has elements. Shorter codes go
-          // through ZetProjectieVormTypeCodes.
+          // Codes longer than 7 characters are set on every model. At most one model or cut of
+          // the source may hold elements; empty ones are not counted. Shorter codes go through
+          // ZetProjectieVormTypeCodes.
           if (Code.Length > 7) {
             //Onderstaande telling controleert dat hooguit 1 model de code krijgt
             int CodeLengte = 0;
-            if (BronGeometrieContainerKopie.Model2D5.Count > 0)
+            if (OrigineleGeometrieContainer.Model2D5.Count > 0)
               CodeLengte++;
             BronGeometrieContainerKopie.Model2D5.ZetInfo("CadCode", Code);
-            if (BronGeometrieContainerKopie.Model3D.Count > 0)
+            if (OrigineleGeometrieContainer.Model3D.Count > 0)
               CodeLengte++;
             BronGeometrieContainerKopie.Model3D.ZetInfo("CadCode", Code);
-            foreach (DhGe2DModel ElementenInSnede in BronGeometrieContainerKopie.Snedes) {
-              ElementenInSnede.ZetInfo("CadCode", Code);
-              CodeLengte++;
+            for (int i = 0; i < BronGeometrieContainerKopie.Snedes.Count; i++) {
+              BronGeometrieContainerKopie.Snedes[i].ZetInfo("CadCode", Code);
+              if (OrigineleGeometrieContainer.Snedes[i].Count > 0)
+                CodeLengte++;
             }
             if (CodeLengte > 1) {
               RuntimeData.Resultaat = new DhResultaat("Kees kan niet tellen, hij had ons hooguit 1 modelletje beloofd, maar het zijn er " + CodeLengte, this);
