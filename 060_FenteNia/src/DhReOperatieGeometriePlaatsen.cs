@@ -609,8 +609,15 @@ namespace FenteNia
 					DhStackTrace.Pop(RuntimeData.Resultaat);
 					return false;
 				}
-				// From here on the selected member, possibly null when the index or name does not
-				// match, replaces the source geometry.
+				if (Geometrie == null) {
+					RuntimeData.Resultaat = new DhResultaat();
+					RuntimeData.Resultaat.Resultaat = false;
+					RuntimeData.Resultaat.Melding = mSnedeExpressieVan + " snede bestaat niet bij Geometrie plaatsen operatie";
+					RuntimeData.Resultaat.Object = this;
+					DhStackTrace.Pop(RuntimeData.Resultaat);
+					return false;
+				}
+				// From here on the selected member replaces the source geometry.
 				InGeometrie = Geometrie;
 			}
 			//
@@ -865,6 +872,14 @@ namespace FenteNia
 			} else if (InGeometrie is DhGeGeometrie) {
 				DhGeGeometrie InGeom = InGeometrie as DhGeGeometrie;
 				DhGeGeometrie OutGeom = OutGeometrie as DhGeGeometrie;
+				if (OutGeom == null) {
+					RuntimeData.Resultaat = new DhResultaat();
+					RuntimeData.Resultaat.Resultaat = false;
+					RuntimeData.Resultaat.Melding = mGeometrieNaar + " variabele van verkeerd type bij Geometrie plaatsen operatie";
+					RuntimeData.Resultaat.Object = this;
+					DhStackTrace.Pop(RuntimeData.Resultaat);
+					return false;
+				}
 				// CodeGeom is an element-less copy of the source, used only to carry the CadCode
 				// per model and section into the placement calls below.
 				DhGeGeometrie CodeGeom = new DhGeGeometrie();
@@ -882,21 +897,22 @@ namespace FenteNia
 					} else {
 						// Er is Info die op alle definities wordt geplakt
 						// Dan mag er dus hooguit 1 object met dat CadCode zijn
+						// CodeGeom holds no elements, so the source itself is counted.
 						int Nr = 0;
-						if (CodeGeom.Model2D5.Count > 0)
+						if (InGeom.Model2D5.Count > 0)
 							Nr++;
 						// alle definities krijgen code in Model2D5
 						CodeGeom.Model2D5.ZetInfo("CadCode", Code);
-						if (CodeGeom.Model3D.Count > 0)
+						if (InGeom.Model3D.Count > 0)
 							Nr++;
 						// alle definities krijgen code in Model3D
 						CodeGeom.Model3D.ZetInfo("CadCode", Code);
-						foreach (DhGe2DModel Snede in CodeGeom.Snedes) {
+						for (int i = 0; i < CodeGeom.Snedes.Count; i++) {
 							// alle definities krijgen code in elke snede
-							Snede.ZetInfo("CadCode", Code);
-							// Every section counts, even an empty one, so a source with two
-							// sections always fails when given a long code.
-							Nr++;
+							CodeGeom.Snedes[i].ZetInfo("CadCode", Code);
+							// Only a section that holds objects counts, as for the models.
+							if (InGeom.Snedes[i].Count > 0)
+								Nr++;
 						}
 						if (Nr > 1) {
 							RuntimeData.Resultaat = new DhResultaat("Jan kan niet tellen, hij had ons hooguit 1 modelletje beloofd, maar het zijn er " + Nr.ToString(), this);

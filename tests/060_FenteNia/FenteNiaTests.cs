@@ -134,6 +134,26 @@ namespace Dh.Tests.FenteNia060
         }
 
         [TestMethod]
+        public void GeometriePlaatsen_LangeCode_TeltAlleenGevuldeModellen()
+        {
+            Importeer("Recepten tekstversie 1\nP\n\n<Variabelen>\nBron : In : Geometrie\nDoel : In Uit : Geometrie\n</Variabelen>\n", out DhReRecept recept);
+            recept.Operaties.Add(new DhReOperatieGeometriePlaatsen { GeometrieVan = "Bron", GeometrieNaar = "Doel", CodeExpressie = "\"LangeCode1\"" });
+            var bron = new DhGeGeometrie();
+            bron.Model3D.Add(new DhGe3DElement(new DhGePunt(), new DhGeRichting(1, 0, 0), new DhGeRichting(0, 2, 0), new DhGeRichting(0, 0, 3)));
+            bron.Snedes.Add(new DhGe2DModel(SnedeType.BovenAanzicht));
+            bron.Snedes.Add(new DhGe2DModel(SnedeType.VoorAanzicht));
+            recept.Variabelen["Bron"].Waarde = bron;
+            recept.Variabelen["Doel"].Waarde = new DhGeGeometrie();
+            var rt = (DhReRuntimeRecept)recept.MaakRuntimeData();
+            Assert.IsTrue(recept.VoerUit(rt), rt.Resultaat?.Melding);
+
+            bron.Model2D5.Add(new DhGe3DElement(new DhGePunt(), new DhGeRichting(1, 0, 0), new DhGeRichting(0, 2, 0), new DhGeRichting(0, 0, 3)));
+            rt = (DhReRuntimeRecept)recept.MaakRuntimeData();
+            Assert.IsFalse(recept.VoerUit(rt));
+            StringAssert.EndsWith(rt.Resultaat.Melding, "maar het zijn er 2");
+        }
+
+        [TestMethod]
         public void Bewerken_ToevoegenZoekenVerwijderen()
         {
             Importeer(Rij, out DhReRecept recept);
