@@ -55,9 +55,13 @@ namespace FenteNia
             : base(Object)
         {
             mSamengesteldeGeometrie = Object.mSamengesteldeGeometrie;
-            // This is a shallow list copy: the DhReSnedeMappings objects are shared with the
-            // original, so changing a mapping through either operation affects both.
-            mSnedeMappings = new List<DhReSnedeMappings>(Object.mSnedeMappings);
+            // Each DhReSnedeMappings object is copied, so the mappings are not shared with the
+            // original operation.
+            mSnedeMappings = new List<DhReSnedeMappings>(Object.mSnedeMappings.Count);
+            foreach (DhReSnedeMappings Mapping in Object.mSnedeMappings)
+            {
+                mSnedeMappings.Add(Mapping.Copy() as DhReSnedeMappings);
+            }
         }
 
         /// <summary>
