@@ -21,10 +21,9 @@ namespace FenteNia
   {
     private const string mKlasseNaam = "FenteNia.DhReOperatieGeveldeelMaterialisatie";
     /// <summary>
-    /// This field is static, so DhgGeveldeel is one value shared by every instance. The copy
-    /// constructor and ContextCopy therefore do not copy it, and Equals does not compare it.
+    /// The template name of this step. Each instance keeps its own value.
     /// </summary>
-    static string mDhgSjabloon;
+    private string mDhgSjabloon;
     private string mbreedte;
     private string mhoogte;
     private string mDhgSchil;
@@ -72,10 +71,11 @@ namespace FenteNia
     }
 
     /// <summary>
-    /// Copies the instance fields one by one. DhgGeveldeel is static, so it is not copied.
+    /// Copies the instance fields one by one.
     /// </summary>
     public DhReOperatieGeveldeelMaterialisatie( DhReOperatieGeveldeelMaterialisatie Object ) : base( Object )
     {
+      DhgGeveldeel = Object.DhgGeveldeel;
       breedte = Object.breedte;
       hoogte = Object.hoogte;
       DhgVlak = Object.DhgVlak;
@@ -130,7 +130,7 @@ namespace FenteNia
       }
     }
 
-    public static string DhgGeveldeel
+    public string DhgGeveldeel
     {
       get { return mDhgSjabloon; }
       set { mDhgSjabloon = value; }
@@ -208,6 +208,10 @@ namespace FenteNia
 
         DhReOperatieGeveldeelMaterialisatie Object
           = obj as DhReOperatieGeveldeelMaterialisatie;
+        if ( Object.mDhgSjabloon != mDhgSjabloon )
+        {
+          return false;
+        }
         if ( Object.mbreedte != mbreedte )
         {
           return false;
@@ -255,6 +259,10 @@ namespace FenteNia
       if ( Obj is DhReOperatieGeveldeelMaterialisatie )
       {
         DhReOperatieGeveldeelMaterialisatie Object = Obj as DhReOperatieGeveldeelMaterialisatie;
+        if ( Object.mDhgSjabloon != mDhgSjabloon )
+        {
+          return false;
+        }
         if ( Object.mbreedte != mbreedte )
         {
           return false;
@@ -297,6 +305,7 @@ namespace FenteNia
       DhReOperatieGeveldeelMaterialisatie Object =
         new DhReOperatieGeveldeelMaterialisatie( base.ContextCopy() as DhReOperatie )
       {
+        mDhgSjabloon = mDhgSjabloon,
         mbreedte = mbreedte,
         mhoogte = mhoogte,
         mDhgSchil = mDhgSchil,
@@ -317,6 +326,7 @@ namespace FenteNia
       if ( Obj is DhReOperatieGeveldeelMaterialisatie )
       {
         DhReOperatieGeveldeelMaterialisatie Object = Obj as DhReOperatieGeveldeelMaterialisatie;
+        mDhgSjabloon = Object.mDhgSjabloon;
         mbreedte = Object.mbreedte;
         mhoogte = Object.mhoogte;
         mDhgSchil = Object.mDhgSchil;
@@ -654,7 +664,7 @@ namespace FenteNia
 
         DhReEval Eval = new DhReEval();
 
-        // The template name is static, so renaming it here renames it for every instance.
+        // The template name holds a plain variable name, so it is compared directly.
         if ( DhBasisVariabelen.Compare( OudeVarNaam, mDhgSjabloon ) == 0 )
         {
           mDhgSjabloon = VervangenVarnaam;
