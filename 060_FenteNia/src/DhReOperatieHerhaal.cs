@@ -379,6 +379,7 @@ namespace FenteNia
 				else
 					Herhaal = RuntimeData.TopRuntimeOperatie() as DhReRuntimeOperatieHerhaal;
 
+				RuntimeData.Resultaat = new DhResultaat();
 				Boolean Uit = VoerConditieUit(Evaluator, RuntimeData, Herhaal.HuidigAantal);
 				DhStackTrace.Pop(RuntimeData.Resultaat);
 				if (Uit == false)
