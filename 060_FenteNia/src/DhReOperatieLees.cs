@@ -287,7 +287,7 @@ namespace FenteNia
             {
                 base.XmlRead(xmlel.ChildNodes[0]);
                 System.Xml.XmlElement xmlelBestand = DhXml.XmlGetElement(xmlel, 1, "Bestand",mKlasseNaam);
-                mTeLezen = xmlelBestand.ChildNodes[0].Value;
+                mTeLezen = "\"" + xmlelBestand.ChildNodes[0].Value + "\"";
                 mVerzameling = DhXml.XmlReadString(xmlel, "Verzameling",mKlasseNaam);
             }
             if (versie >= 2)
