@@ -364,8 +364,8 @@ namespace FenteNia
         }
 			  return true;
       }
-			// For another type the base comparison decides, which compares only the base part.
-			return base.Equals( obj );
+			// An object of another type is never equal.
+			return false;
 		}
 
     /// <summary>
@@ -904,8 +904,8 @@ namespace FenteNia
         Resultaten.Add( rTmp );
       }
 
-      // DhgVervang is checked as a variable even when empty, when no source geometry is used.
-      if ( !Variabelen.Controleer( mDhgVervang ) )
+      // DhgVervang is only checked as a variable when a source geometry is used.
+      if ( mDhgVervang != "" && !Variabelen.Controleer( mDhgVervang ) )
       {
         DhResultaat rTmp = new DhResultaat();
         rTmp.Resultaat = false;
