@@ -574,8 +574,10 @@ namespace FenteNia
 
     public override void GeefGebruikteBestanden(List<string> Bestanden, DhReVariabelen Variabelen, bool FilterDubbele)
     {
-      // The name is lower-cased so duplicate filtering ignores case; this assumes a document is
-      // set.
+      // The name is lower-cased so duplicate filtering ignores case; without a document nothing
+      // is added.
+      if (mReceptReferentie.Document == null)
+        return;
       string bestandsNaam = mReceptReferentie.Document.BestandsNaam.ToLower();
       if (FilterDubbele)
       {
