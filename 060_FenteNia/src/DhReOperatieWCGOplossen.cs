@@ -83,7 +83,7 @@ namespace FenteNia
 			List<string> PadDelen = new List<string>();
 			Lezer.SplitsOpKeyword(Rest, Index, "; PadVoorKnooplijnen: ", DhgInDelen, PadDelen);
 
-			mDhgIn = Lezer.MaakVolledigeString(DhgInDelen);
+			mDhgIn = Lezer.MaakVolledigeString(DeelString);
 			mPadVoorKnooplijnen = Lezer.MaakVolledigeString(PadDelen);
 		}
 		#endregion
