@@ -474,7 +474,8 @@ namespace FenteNia
             }
             else
             {
-                RuntimeData.Resultaat = Eval.Resultaat;
+                RuntimeData.Resultaat = new DhResultaat();
+                RuntimeData.Resultaat.Resultaat = false;
                 RuntimeData.Resultaat.Melding = mCadCode + " als Cadcode is geen geldige invoer bij Cadcode-aanpassen operatie";
                 RuntimeData.Resultaat.Object = this;
                 DhStackTrace.Pop(RuntimeData.Resultaat);
