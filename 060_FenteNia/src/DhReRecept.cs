@@ -510,7 +510,7 @@ namespace FenteNia
       if (BestandNaam.EndsWith("FoutMelding.dhr"))
       {
         DhResultaat Resultaat1 = new DhResultaat();
-        DhReVariabele Var = mVariabelen["FoutMeldingTekst"];
+        DhReVariabele Var = RuntimeData.Variabelen["FoutMeldingTekst"];
         string FoutMeldingTekst = "Variabele FoutMeldingTekst is onbekend";
         if (Var != null && Var.Waarde is string) FoutMeldingTekst = (string)Var.Waarde;
         Resultaat1.Melding = " " + FoutMeldingTekst;
