@@ -214,11 +214,10 @@ namespace FenteNia
         {
             for (int n = 0; n < Regels.Count; n++)
             {
-                // Split never returns an empty array, so this check never skips a line; an empty
-                // line becomes a row with one empty cell.
+                // An empty line splits into a single empty value and is skipped.
                 string[] Waarden = Regels[n].Split(new string[] { mScheidingsTeken }, StringSplitOptions.None);
 
-                if (Waarden.Length == 0)
+                if (Waarden.Length == 1 && Waarden[0].Trim().Length == 0)
                 {
                     // overslaan van lege regels
                 }
@@ -245,9 +244,8 @@ namespace FenteNia
 
             if ((BestandsNaam != "") && (BestandsNaam != null) && (BestandsNaam != String.Empty))
             {                
-                // Lines are split on CRLF only; files with bare LF endings come out as a single
-                // header line.
-                string[] Regels = DhBestandsSysteem.LeesTekst(DhBestandsSysteem.GeefVolledigPad(BestandsNaam)).Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                // Lines are split on CRLF or bare LF endings.
+                string[] Regels = DhBestandsSysteem.LeesTekst(DhBestandsSysteem.GeefVolledigPad(BestandsNaam)).Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
                 if (Regels.Length > 0)
                 {
                     LeesKolommen(Tabel, Regels[0]);

@@ -154,6 +154,18 @@ namespace Dh.Tests.FenteNia060
         }
 
         [TestMethod]
+        public void TabelDocument_LfRegelsEnLegeRegel_GevenDeRijen()
+        {
+            var doc = new DhReTabelDocument { BestandsNaam = Bestand("Id\tA\nr1\t5\n\nr2\t6\n") };
+            Assert.IsTrue(doc.Lezen().Resultaat);
+            var tabel = (DhReTabel)doc.Inhoud;
+            Assert.AreEqual(2, tabel.Kolommen.Count);
+            Assert.AreEqual(2, tabel.Rijen.Count);
+            Assert.AreEqual("r2", tabel.Rijen[1].Id);
+            Assert.AreEqual("6", tabel.Rijen[1].CelWaarden[1]);
+        }
+
+        [TestMethod]
         public void Bewerken_ToevoegenZoekenVerwijderen()
         {
             Importeer(Rij, out DhReRecept recept);
