@@ -163,6 +163,12 @@ namespace FenteNia
 
             //--- BepaalMultiRegel -------------------------------------------
 
+            if (mNivoUit > mNivoIn && OperatieIn == null)
+            {
+                MaakFoutmelding("Ingesprongen regel zonder voorgaande operatie");
+                return;
+            }
+
             if (mNivoUit > mNivoIn && OperatieIn.Operaties == null) //Niet voor operaties zonder regels
             {
                 mBenMetMultiRegelBezig = true;
@@ -429,9 +435,9 @@ namespace FenteNia
                 VoorKeyword.Add(StringLijst[i]);
             }
 
-            // The keyword is looked up again with plain IndexOf, which ignores brackets, so the
-            // cut can fall on an earlier match inside brackets than the one ZoekKeyword found.
-            int KeywordPos = StringLijst[Index].IndexOf(Keyword);
+            // The keyword is looked up again outside brackets, so the cut falls on the same
+            // match that ZoekKeyword found.
+            int KeywordPos = ZoekKeywordBuitenHaken(StringLijst[Index], Keyword);
             VoorKeyword.Add(StringLijst[Index].Substring(0, KeywordPos));
             NaKeyword.Add(StringLijst[Index].Substring(KeywordPos + Keyword.Length));
 
