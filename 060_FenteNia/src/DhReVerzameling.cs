@@ -962,13 +962,12 @@ namespace FenteNia
             }
             else if ((this.mVerzameling is DhGeometrie.DhGeModelDefinities))
             {
-                // Add makes a copy and appends it to the collection, so Index only affects the
-                // snapshot, where the passed object itself is inserted after Add already appended
-                // the copy.
+                // Add makes a copy and appends it to the collection, so Index has no effect; the
+                // snapshot is rebuilt so it follows the collection order.
                 this.Add(Object);
                 if ((this.mModelDefinitieLijst != null))
                 {
-                    this.mModelDefinitieLijst.Insert((Index - 1), (Object as DhGeometrie.IDhGeModelDefinitie));
+                    this.MaakLijstIndienNodig();
                 }
             }
             else if ((this.mVerzameling is BelroRia.DhBestekRegels))
