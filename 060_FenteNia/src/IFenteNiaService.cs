@@ -16,21 +16,23 @@ namespace FenteNia
 	{
 		/// <summary>
 		/// Opens the file at receptNaam, which must already exist, and builds a new recipe from its
-		/// binary contents. If Read throws, neither stream is closed.
+		/// binary contents. If Read throws, both streams are still closed.
 		/// </summary>
 		public DhReRecept LeesDitRecept(string receptNaam) 
 		{
 			InitaliseerDhDll();
 			// Read-only access leaves the file on disk unchanged.
-			FileStream fileStream = new FileStream(receptNaam, FileMode.Open, FileAccess.Read);
-			BinaryReader binReader = new BinaryReader(fileStream);		
-			DhReRecept receptje = new DhReRecept();
-			receptje.Read(binReader);
-			// Closing the FileStream first is harmless here, because the BinaryReader's own Close
-			// only closes the same stream again.
-			fileStream.Close();
-			binReader.Close();
-			return receptje;
+			using (FileStream fileStream = new FileStream(receptNaam, FileMode.Open, FileAccess.Read))
+			using (BinaryReader binReader = new BinaryReader(fileStream))
+			{
+				DhReRecept receptje = new DhReRecept();
+				receptje.Read(binReader);
+				// Closing the FileStream first is harmless here, because the BinaryReader's own Close
+				// only closes the same stream again.
+				fileStream.Close();
+				binReader.Close();
+				return receptje;
+			}
 		}
 		/// <summary>
 		/// Creates or overwrites the file at plekkie. It always returns true when it returns at
@@ -41,12 +43,14 @@ namespace FenteNia
 			InitaliseerDhDll();
 			// FileMode.Create truncates any existing file, so a recipe that fails partway through
 			// Write leaves a shortened file.
-			FileStream fileStream = new FileStream(plekkie, FileMode.Create, FileAccess.Write);
-			BinaryWriter binWriter = new BinaryWriter(fileStream);
-			receptje.Write(binWriter);			
-			fileStream.Close();
-			binWriter.Close();
-			return true;
+			using (FileStream fileStream = new FileStream(plekkie, FileMode.Create, FileAccess.Write))
+			using (BinaryWriter binWriter = new BinaryWriter(fileStream))
+			{
+				receptje.Write(binWriter);			
+				fileStream.Close();
+				binWriter.Close();
+				return true;
+			}
 		}
 		public DhReRecept NewDhReRecept()
 		{
