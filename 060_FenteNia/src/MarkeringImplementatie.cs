@@ -182,7 +182,7 @@ namespace FenteNia
                     else if (plaatsing is DhGe2DLijnvormigePlaatsing || plaatsing is DhGe2DVlakvormigePlaatsing)
                     {
                         // For line and surface placements the direction is the placement normal.
-                        result.Richtingen.Add((DhGePunt)plaatsing.Normaal);
+                        result.Richtingen.Add((DhGePunt)(naarGlobaal * plaatsing.Normaal));
                         if (plaatsing is DhGe2DLijnvormigePlaatsing)
                         {
                             var lijnPlaatsing = (plaatsing as DhGe2DLijnvormigePlaatsing);
