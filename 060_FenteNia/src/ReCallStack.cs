@@ -337,12 +337,18 @@ namespace FenteNia
 			Console.WriteLine( "DhReCall" );
 
 			Console.Write( "Recept: " );
-			// Throws NullReferenceException when recipe or operation is null, as after the
+			// Prints an empty line when recipe or operation is null, as after the
 			// parameterless constructor or before a Push sets Operatie.
-			Console.WriteLine( mRecept.Naam );
+			if( mRecept != null )
+				Console.WriteLine( mRecept.Naam );
+			else
+				Console.WriteLine();
 
 			Console.Write( "Operatie: " );
-			Console.WriteLine( mOperatie.Naam );
+			if( mOperatie != null )
+				Console.WriteLine( mOperatie.Naam );
+			else
+				Console.WriteLine();
 
 			base.Dump();
 		}
