@@ -305,8 +305,8 @@ namespace FenteNiaUI
 					string Uitdrukking = GridData.Waarde as string;
 					// The variable name is appended to the cell expression with one separating
 					// space. Example: "a >" becomes "a > x"; an empty cell becomes just "x". A
-					// null cell value would fail here.
-					if( ( Uitdrukking != "" )
+					// null cell value is treated as an empty cell.
+					if( !string.IsNullOrEmpty( Uitdrukking )
                         && ( Uitdrukking[ Uitdrukking.Length - 1 ] != ' ' ) )
 					{
 						Uitdrukking += ' ';

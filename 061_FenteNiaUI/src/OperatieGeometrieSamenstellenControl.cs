@@ -305,8 +305,9 @@ namespace FenteNiaUI
 
                      // Appends the dropped name to the cell's existing text, inserting a single
                      // space only when the text is non-empty and doesn't already end in one. For
-                     // example, "a" becomes "a x", while "a " and "" become "a x" and "x".
-                     if ( Text != "" && Text[ Text.Length - 1 ] != ' ' )
+                     // example, "a" becomes "a x", while "a " and "" become "a x" and "x". A
+                     // null cell value is treated as an empty cell.
+                     if ( !string.IsNullOrEmpty( Text ) && Text[ Text.Length - 1 ] != ' ' )
                         Text += " ";
 
                      Text += Var.NaamInExpressie;
