@@ -3344,16 +3344,6 @@ namespace TelroRix
             Model = newGeometrie;
         }
 
-        private void HertekenModel(FrameGridCell vlak)
-        {
-            DhGeGeometrie newGeometrie = new DhGeGeometrie();
-            DhGe2DModel model2D = new DhGe2DModel();
-            newGeometrie.Snedes.Add(model2D);
-            newGeometrie.AfbeeldDefinities.Add(TekenStijl);
-            model2D.Add(vlak.TekenVlak);
-            Model = newGeometrie;
-        }
-
         /// <summary>
         /// Maak de verschillende types definities aan.
         /// </summary>

@@ -1013,7 +1013,6 @@ namespace TelroRix
         // from this placement.
         if (this.mVerhouding.IsEmpty == false)
         {
-          DhKozijnVullingVastPlaatsing sv = this.InnerVullingPlaatsing as DhKozijnVullingVastPlaatsing;
           DhKozijnInstantieManager.ZetEigenschapWaarde(vulling, new Guid("22a7e5b9-c99c-4b7b-afd6-22eee29d9013"), string.Format("{0};{1};{2};{3}", this.mVerdeling.Width, this.mVerdeling.Height, this.Verhouding.Width, this.Verhouding.Height), true);
         }
 
