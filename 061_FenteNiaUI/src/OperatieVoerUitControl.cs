@@ -402,10 +402,11 @@ namespace FenteNiaUI
             ReceptNaamTextBox.Text = BestandsNaam;
 
             // The mapping is set before the variables, and Toon runs only after both are set. When
-            // the reference has no document, or its contents are not a DhReRecept, the previous
-            // Variabelen stay on the grid.
+            // the reference has no document, or its contents are not a DhReRecept, the grid is
+            // left without Variabelen.
             VarMapping.VarMaps = OperatieExe.VarMapping;
             VarMapping.InfoTonen = true;
+            VarMapping.Variabelen = null;
 
             if (OperatieExe.ReceptReferentie.Document != null)
             {
