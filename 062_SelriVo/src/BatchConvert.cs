@@ -527,10 +527,10 @@ namespace SelriVo
             t.Start();
             foreach(TypeParameter Par in parser.GeefTypeParameterWaarden(TypeNaam))
             {
-              // Every catalog column must exist as a family parameter. get_Parameter gives null
+              // Catalog columns that are not family parameters are skipped. get_Parameter gives null
               // for unknown names.
               FamilyParameter FamPar = doc.FamilyManager.get_Parameter(Par.Naam);
-              if (!FamPar.IsDeterminedByFormula)
+              if (FamPar != null && !FamPar.IsDeterminedByFormula)
               {
                 if(FamPar.StorageType == StorageType.Double)
                 {
@@ -786,8 +786,8 @@ namespace SelriVo
             converteer koppelen = new converteer(mCurrentDocument, "");
             try
             {
-              // On an error the catch rolls back and disposes, and finally still calls Commit on
-              // the same transaction.
+              // On an error the catch rolls back and disposes, and finally only commits a
+              // transaction that is still started.
               converteer.KoppelFamilyParameters(wuid, koppelen, newFamilyDoc, true, "", "", true);
             }
             catch
@@ -800,7 +800,10 @@ namespace SelriVo
             }
             finally
             {
-              status = tr.Commit();
+              if(status == TransactionStatus.Started)
+              {
+                status = tr.Commit();
+              }
             }
             
             // converteren
