@@ -255,15 +255,15 @@ namespace SelriVo
 
             switch (code)
                 {
-                case "DF": _Format = "Handvorm"; break;
-                case "EF": _Format = "Handvorm"; break;
-                case "HF": _Format = "Handvorm"; break;
-                case "NF": _Format = "Handvorm"; break;
-                case "IJF": _Format = "Handvorm"; break;
-                case "RF": _Format = "Handvorm"; break;
-                case "RV": _Format = "Handvorm"; break;
-                case "VF": _Format = "Handvorm"; break;
-                case "WF": _Format = "Handvorm"; break;
+                case "DF": _Format = code; break;
+                case "EF": _Format = code; break;
+                case "HF": _Format = code; break;
+                case "NF": _Format = code; break;
+                case "IJF": _Format = code; break;
+                case "RF": _Format = code; break;
+                case "RV": _Format = code; break;
+                case "VF": _Format = code; break;
+                case "WF": _Format = code; break;
 
                 // Any other code loses its spaces and "mm". For example, "210 x 100 mm" becomes
                 // "210x100".
