@@ -78,10 +78,13 @@ namespace SelriVo
                         int i = 1; // Start met 1 vanwege Key in de dictionary
                         foreach (string p in parameters)
                         {
-                            // Blank header names are skipped without advancing i, so a data field
-                            // lines up with the next non-empty name.
+                            // Blank header names are skipped, but i still advances so each data
+                            // field stays with its own header column.
                             if (p == "")
+                            {
+                                ++i;
                                 continue;
+                            }
                             mParameters[data[0]].Add(new TypeParameter(p,data[i]));
                             ++i;
                         }

@@ -235,5 +235,14 @@ namespace SelriVoTests
             File.WriteAllText(pad, ",B,H\nKast 600,600;2100;9\n");
             Assert.ThrowsException<System.Exception>(() => new SelriVo.TypeCatalogParser(pad), "a field more than the header names");
         }
+
+        [TestMethod]
+        public void TypecatalogusMetEenLegeKolomnaamHoudtDeWaardenBijHunKolom()
+        {
+            string pad = Path.Combine(RevitBestanden.Map(), "kast.txt");
+            File.WriteAllText(pad, ",B##LENGTH##MILLIMETERS,##OTHER##,H##LENGTH##MILLIMETERS\nKast 600,600,x,2100\n");
+            var waarden = new SelriVo.TypeCatalogParser(pad).GeefTypeParameterWaarden("Kast 600");
+            Assert.AreEqual("B=600|H=2100", string.Join("|", waarden.Select(w => w.Naam + "=" + w.Waarde)));
+        }
     }
 }
