@@ -34,9 +34,8 @@ namespace ZenneZo
 			{
 				// A missing key throws and is caught, giving an empty string.
 				retValue = m_CategorieMappings[FamilyCategoryName];
-				// The table stores "TAG-" as "TAG_", so this prefix removal only applies to values
-				// not made by the table reader.
-				if (retValue.StartsWith("TAG-")) { retValue = retValue.Remove(0, 4); }
+				// The table stores "TAG-" as "TAG_", so the stored prefix is removed here.
+				if (retValue.StartsWith("TAG_")) { retValue = retValue.Remove(0, 4); }
 			}
 			catch (Exception)
 			{
