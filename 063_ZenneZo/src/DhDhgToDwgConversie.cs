@@ -179,6 +179,7 @@ namespace ZenneZo
             }
             catch (System.Exception ex)
             {
+                return false;
             }
 
             // Cleared so that later calls never reach a transaction that has already been
@@ -531,9 +532,9 @@ namespace ZenneZo
             if (schaalY == 0) schaalY = 1;   //schalen ongedefinieerd, dan gebruiken we 1 als default;
 
             // The matrix is taken apart into its 16 array values, the X and Y scale entries are
-            // overwritten, and it is rebuilt. All other entries keep the values of the freshly
-            // constructed matrix.
-            Matrix3d pTransform = new Matrix3d();
+            // overwritten, and it is rebuilt. All other entries keep the values of the identity
+            // matrix.
+            Matrix3d pTransform = Matrix3d.Identity;
             double[] tmpMatrix = new double[pTransform.ToArray().Length];
 
 
@@ -602,6 +603,7 @@ namespace ZenneZo
             catch (System.Exception ex)
             {
                 string n = ex.Message;
+                return false;
             }
 
             mTransaction = null;

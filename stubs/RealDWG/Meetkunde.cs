@@ -60,6 +60,7 @@ namespace Autodesk.AutoCAD.Geometry
             if (waarden == null || waarden.Length != 16) throw new ArgumentException("A matrix takes 16 values.");
             mWaarden = (double[])waarden.Clone();
         }
+        public static Matrix3d Identity => new Matrix3d(new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
         public double[] ToArray() => mWaarden == null ? new double[16] : (double[])mWaarden.Clone();
         public override string ToString() => Opslag.Getallen(ToArray());
     }

@@ -109,7 +109,7 @@ namespace ZenneZoTests
 
             var t = new DhDhgToDwgConversie { BitmapPad = bitmap, MateriaalNaam = "Baksteen 2" };
             Assert.IsTrue(t.MaakMateriaalInDWG(null, new DhGeVlakTexture { SchaalFactorX = 2, SchaalFactorY = 4 }, null, new DhGeAfbeeldStempel3D { Kleur = System.Drawing.Color.Red }));
-            CollectionAssert.IsSubsetOf(new[] { "Name=Baksteen 2", "Diffuse.Color.Color=255,0,0", "Diffuse.Map.Mapper.Transform=12.7,0,0,0,0,6.35,0,0,0,0,0,0,0,0,0,0" }, File.ReadAllLines(t.DwgPad));
+            CollectionAssert.IsSubsetOf(new[] { "Name=Baksteen 2", "Diffuse.Color.Color=255,0,0", "Diffuse.Map.Mapper.Transform=12.7,0,0,0,0,6.35,0,0,0,0,1,0,0,0,0,1" }, File.ReadAllLines(t.DwgPad));
 
             Assert.IsFalse(new DhDhgToDwgConversie { BitmapPad = bitmap, MateriaalNaam = "" }.MaakMateriaalInDWG(), "a material needs a name");
         }
