@@ -146,8 +146,15 @@ namespace ZenneZo
             if (newgroup != null)
             {
                 // Renaming the type sets the name for every instance of this new group type.
-                newgroup.GroupType.Name = Name;
-                doc.Regenerate();
+                try
+                {
+                    newgroup.GroupType.Name = Name;
+                    doc.Regenerate();
+                }
+                catch (System.Exception ex)
+                {
+                    var bericht = ex.Message;
+                }
             }
 
             DBBTransaction.Commit();
@@ -178,7 +185,7 @@ namespace ZenneZo
                         // belongs to the last placed instance.
                         if (grType.Name.Equals(Name, System.StringComparison.InvariantCultureIgnoreCase))
                         {
-                            var newgroup = doc.FamilyCreate.PlaceGroup(positie, grType);
+                            var newgroup = doc.IsFamilyDocument ? doc.FamilyCreate.PlaceGroup(positie, grType) : doc.Create.PlaceGroup(positie, grType);
                             if (newgroup != null && newgroup.IsValidObject)
                             {
                                 ret = newgroup.Id;
@@ -219,6 +226,7 @@ namespace ZenneZo
 
             // Get all model groups
             var groupInstances = new FilteredElementCollector(doc).OfClass(typeof(Group));
+            groupInstances.OfCategory(BuiltInCategory.OST_IOSModelGroups);
 
 
 
@@ -234,6 +242,10 @@ namespace ZenneZo
                 // Iterate through each group instance and replace it
                 foreach (Group groupInstance in groupInstances)
                 {
+                    if (groupInstance.GroupType.Name != TargetName)
+                    {
+                        continue;
+                    }
                     // Replace group instance
                     groupInstance.GroupType = targetGroupType;
                     newGroupInstances.Add(groupInstance.Id);
