@@ -207,14 +207,16 @@ namespace ZenneZo
                     // the chosen side.
                     IsCounterClockwise = aLoop.IsCounterclockwise(normaalvector);
 
-                    // A new array is made for every loop, so only the last loop visited is
-                    // returned; the flag also reflects that last loop.
+                    // Only the first loop of the first group, the outer boundary, is
+                    // returned; the flag also reflects that loop.
                     curveVlak = new CurveArray();
                     foreach (Curve aCurve in aLoop)
                     {
                         curveVlak.Append(aCurve);
                     }
+                    break;
                 }
+                break;
             }
 
             }
@@ -361,7 +363,8 @@ namespace ZenneZo
                 nrCurve += 1;
                 // A layer counts as core when its index is above the exterior boundary and at most
                 // the interior boundary.
-                bool binCore = (nrLaag > indexKernBinnenrand) && (nrLaag <= indexKernBuitenrand);    //gevonden laag zit in de core
+                int indexOrigineel = wand.Flipped ? layers.Count - 1 - nrLaag : nrLaag;
+                bool binCore = (indexOrigineel > indexKernBinnenrand) && (indexOrigineel <= indexKernBuitenrand);    //gevonden laag zit in de core
                 // With both indices negative there is no core, and every layer is marked outside
                 // the core.
                 if ((indexKernBinnenrand < 0) && (indexKernBuitenrand < 0))
@@ -508,8 +511,6 @@ namespace ZenneZo
                                 //
                                 // nieuwe lijn aanmaken : normaal perspendicular op het uiteindelijk diepteZicht
                                 //
-                                Plane plane2 = Plane.CreateByNormalAndOrigin(Doc.ActiveView.ViewDirection, Doc.ActiveView.Origin);
-                                SketchPlane newSketchPlane = SketchPlane.Create(Doc, plane2);
                                 if (curve2 is Autodesk.Revit.DB.Line crvl)
                                 {
                                     Autodesk.Revit.DB.Line line2;

@@ -41,6 +41,19 @@ namespace ZenneZoTests
         }
 
         [TestMethod]
+        public void KernVanEenOmgedraaideWandBlijftDezelfdeLaag()
+        {
+            Document doc = Project("wandtype; Dubbel; 100 Finish1 Baksteen; 120 Insulation Wol; 100 Structure Kalkzandsteen; 50 Structure Beton", "wand; BG; Dubbel; 0,0; 5000,0; 2700");
+            var kern = ElementMetLagen.GeefOpbouw(doc, Wand(doc), true).Single().curveList.Where(l => l.InCore).Select(l => l.materialName).ToList();
+            Assert.AreNotEqual(0, kern.Count);
+            var t = new Transaction(doc, "omdraaien");
+            t.Start();
+            Wand(doc).Flip();
+            t.Commit();
+            CollectionAssert.AreEquivalent(kern, ElementMetLagen.GeefOpbouw(doc, Wand(doc), true).Single().curveList.Where(l => l.InCore).Select(l => l.materialName).ToList());
+        }
+
+        [TestMethod]
         public void TransactieWordtTeruggedraaidEnDaarnaVastgelegd()
         {
             Document doc = Project("wandtype; W; 100", "wand; BG; W; 0,0; 5000,0; 2700");
