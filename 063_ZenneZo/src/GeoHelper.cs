@@ -208,14 +208,13 @@ namespace ZenneZo
         {
           pnts.Add(pnt);
         }
-        // The names say Y, but the X coordinates are read. A face counts as exterior when its
-        // first four mesh vertices share one X value, so it lies in a plane of constant X; this is
-        // an exact comparison with no tolerance.
-        double Y0 = pnts[0].X;
-        double Y1 = pnts[1].X;
-        double Y2 = pnts[2].X;
-        double Y3 = pnts[3].X;
-        // A triangulated face with fewer than four vertices throws an index error here. If several
+        // A face counts as exterior when its first four mesh vertices share one Y value, so it
+        // lies in a plane of constant Y; this is an exact comparison with no tolerance.
+        double Y0 = pnts[0].Y;
+        double Y1 = pnts[1].Y;
+        double Y2 = pnts[2].Y;
+        double Y3 = pnts[Math.Min(3, pnts.Count - 1)].Y;
+        // A mesh with only three vertices uses its last vertex in place of the fourth. If several
         // faces match, the last match wins; if none does, null is returned.
         if (Y0 == Y1 && Y1 == Y2 && Y2 == Y3 && Y3 == Y0)
         {
