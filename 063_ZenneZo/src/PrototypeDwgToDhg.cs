@@ -421,10 +421,34 @@ namespace ZenneZo
                // If a hatch has two loops defined and HatchObject.NumberOfLoops property has a value of 2,
                // Loop 0 defines the outer region of the hatch, and Loop 1 defines the inner region of the hatch.
 
-               if( loop.LoopType == HatchLoopTypes.Default )
+               if( loop.LoopType == HatchLoopTypes.Default || ( loop.LoopType & ( HatchLoopTypes.External | HatchLoopTypes.Polyline ) ) != 0 )
                {
                   DhGePolylijn pl = new DhGePolylijn();
 
+                  if( loop.IsPolyline )
+                  {
+                     BulgeVertexCollection hoekpunten = loop.Polyline;
+                     for( int v = 0; v < hoekpunten.Count; v++ )
+                     {
+                        Point2d van = hoekpunten[v].Vertex;
+                        Point2d naar = hoekpunten[( v + 1 ) % hoekpunten.Count].Vertex;
+                        double bulge = hoekpunten[v].Bulge;
+                        if( van.IsEqualTo( naar ) )
+                           continue;
+                        try
+                        {
+                           if( bulge == 0 )
+                              pl.Add( new DhGeLijnSegment( PP( van ), PP( naar ) ) );
+                           else
+                              pl.AddBoog( PP( van ), PP( new CircularArc2d( van, naar, bulge, false ).Center ), 4 * Math.Atan( bulge ), VV( Vector3d.ZAxis ) );
+                        }
+                        catch( Exception ex )
+                        {
+                           ex.ToString();
+                        }
+                     }
+                  }
+                  else
                   foreach( Curve2d c in loop.Curves )
                   {
                      LineSegment2d line = c as LineSegment2d;
@@ -792,6 +816,7 @@ namespace ZenneZo
          var p = new DhGeSchaalSet( true );
          var p1 = new DhGe2DLijnvormigePlaatsing( sCode, polylijn, p );
          p1.SchaalSet = new DhGeSchaalSet( true );
+         p1.Laag = GeefLayerAlsDhgLayer( spline );
 
          doelModel.Add( p1 );
       }
@@ -816,6 +841,7 @@ namespace ZenneZo
          var p = new DhGeSchaalSet( true );
          var p1 = new DhGe2DLijnvormigePlaatsing( sCode, polylijn, p );
          p1.SchaalSet = new DhGeSchaalSet( true );
+         p1.Laag = GeefLayerAlsDhgLayer( pline );
 
          doelModel.Add( p1 );
       }
@@ -926,7 +952,8 @@ namespace ZenneZo
                {
                   if( lr == null )
                      return dikte;
-                  schuifjdikte = (int)lr.LineWeight;
+                  if( (int)lr.LineWeight >= 0 )
+                     schuifjdikte = (int)lr.LineWeight;
                }
                break;
             default:

@@ -14,7 +14,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum LineWeight { ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1, LineWeight000 = 0, LineWeight018 = 18, LineWeight025 = 25, LineWeight035 = 35, LineWeight050 = 50, LineWeight070 = 70 }
     public enum HatchPatternType { UserDefined, PreDefined, CustomDefined }
-    public enum HatchLoopTypes { Default = 0, External = 1 }
+    public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2 }
 
     [AttributeUsage(AttributeTargets.Property)]
     class NietOpslaan : Attribute { }
@@ -164,7 +164,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public HatchLoopTypes LoopType { get; internal set; }
         public Curve2dCollection Curves { get; internal set; } = new Curve2dCollection();
+        /// <summary>Vertices of a loop kept as a polyline; loops made here from boundary objects are curves.</summary>
+        [NietOpslaan] public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();
+        public bool IsPolyline => Polyline.Count > 0;
     }
+
+    public class BulgeVertex
+    {
+        public BulgeVertex(Point2d vertex, double bulge) { Vertex = vertex; Bulge = bulge; }
+        public Point2d Vertex { get; }
+        public double Bulge { get; }
+    }
+
+    public class BulgeVertexCollection : List<BulgeVertex> { }
 
     /// <summary>
     /// A hatch of a pattern ("SOLID" fills) inside its loops. A loop is made of its boundary objects (lines,

@@ -13,6 +13,7 @@ namespace Autodesk.AutoCAD.Geometry
         public Point2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
+        public bool IsEqualTo(Point2d p) => Math.Abs(X - p.X) < 1e-10 && Math.Abs(Y - p.Y) < 1e-10;
         public override string ToString() => Opslag.Getallen(X, Y);
     }
 
@@ -86,6 +87,15 @@ namespace Autodesk.AutoCAD.Geometry
     {
         CircularArc2d() { }
         public CircularArc2d(Point2d center, double radius, double startAngle, double endAngle) { Center = center; Radius = radius; StartAngle = startAngle; EndAngle = endAngle; }
+        /// <summary>The arc from start to end with a bulge (tan of a quarter of the sweep, counter-clockwise when positive).</summary>
+        public CircularArc2d(Point2d start, Point2d end, double bulge, bool bulgeFlag)
+        {
+            double dx = end.X - start.X, dy = end.Y - start.Y, h = (1 - bulge * bulge) / (4 * bulge);
+            Center = new Point2d((start.X + end.X) / 2 - dy * h, (start.Y + end.Y) / 2 + dx * h);
+            Radius = Math.Sqrt(dx * dx + dy * dy) * (1 + bulge * bulge) / (4 * Math.Abs(bulge));
+            StartAngle = Math.Atan2(start.Y - Center.Y, start.X - Center.X);
+            EndAngle = StartAngle + 4 * Math.Atan(bulge);
+        }
         public Point2d Center { get; private set; }
         public double Radius { get; private set; }
         public double StartAngle { get; private set; }

@@ -52,8 +52,11 @@ namespace ZenneZoTests
             Assert.IsTrue(File.Exists(conversie.DxfPad));
             Assert.IsTrue(conversie.MaakTekeningViaImportDxf(map, "t"));
 
-            var dhg = Elementen(NaarDhg(conversie.DwgPad)).Cast<DhGe2DLijnvormigePlaatsing>().ToList();
+            var elementen = Elementen(NaarDhg(conversie.DwgPad));
+            Assert.AreEqual(2, elementen.OfType<DhGe2DVlakvormigePlaatsing>().Count(), "the solid fills come back as surfaces");
+            var dhg = elementen.OfType<DhGe2DLijnvormigePlaatsing>().ToList();
             Assert.AreEqual(2, dhg.Count);
+            Assert.AreEqual(4, elementen.Count);
             CollectionAssert.AreEqual(new[] { 5000.0, 7000, 6000, 5000 }, dhg[1].Polylijn.PolylijnPunten.Select(p => p.x).ToList());
 
             conversie.Filename += DhDhgToDwgConversie.FileNameAanvullingLines;
@@ -84,7 +87,7 @@ namespace ZenneZoTests
             var vlak = (DhGe2DVlakvormigePlaatsing)e[1];
             Assert.AreEqual("okevlak_ffff0000", vlak.Code, "a solid fill by layer takes the layer's colour");
             Assert.AreEqual(3000000, vlak.Oppervlak.Oppervlakte(), 1e-6);
-            Assert.AreEqual("okelijn_-3", ((DhGe2DLijnvormigePlaatsing)e[2]).Code, "a pattern is exploded into lines");
+            Assert.AreEqual("okelijn_18", ((DhGe2DLijnvormigePlaatsing)e[2]).Code, "a pattern is exploded into lines; the layer's default weight gives 0.18");
             Assert.AreEqual(2, e.OfType<DhGe2DVormvastePlaatsing>().Count(p => p.Code == "Deur"));
             Assert.AreEqual(1, g.ModelDefinities.Cast<IDhGeModelDefinitie>().Count(d => d.Code == "Deur"), "a block is converted once");
             Assert.AreEqual("Woonkamer", e.OfType<DhGeTekstElement>().Single().Tekst);
