@@ -91,9 +91,9 @@ namespace ZenneZo
 		{
 			XYZ Loc = null;
 
-			// Only an exact FamilyInstance type takes this path, not a subclass; its Location is
-			// assumed to be a LocationPoint.
-			if (el.GetType() == typeof(FamilyInstance)) { Loc = (el.Location as LocationPoint).Point; }
+			// Only an exact FamilyInstance type takes this path, not a subclass, and only when its
+			// Location is a LocationPoint.
+			if (el.GetType() == typeof(FamilyInstance) && el.Location is LocationPoint) { Loc = (el.Location as LocationPoint).Point; }
 			else { Loc = el.GetBounds().Min; }
 			return Loc;
 		}
