@@ -40,6 +40,9 @@ namespace LantaLio
 
         private DhInstantie mInstantie;
 
+        // Instance whose layers the shared rows in lvData currently hold.
+        private static DhInstantie lvDataInstantie;
+
         /// <summary>
         /// Constructor
         /// </summary>
@@ -89,6 +92,7 @@ namespace LantaLio
         {
             DhItemLijst opbouwItems = Instantie.GeefOpbouwItems();
             lvData.Clear();
+            lvDataInstantie = Instantie;
             Object eigWaarde;
             string dikte = " ";
             string rW_waarde = " ";
@@ -535,9 +539,9 @@ namespace LantaLio
                     return false;       //Nothing to do. 
                 }
 
-                // lvData is created at startup and never assigned null in this file, so the rows
-                // are not rebuilt here; they reflect whichever instance last filled them.
-                if (lvData == null)
+                // The shared rows are rebuilt here when they were last filled for another
+                // instance, so they always describe this instance's layers.
+                if (lvData == null || lvDataInstantie != Instantie)
                 {
                     VulListViewData();
                 }
