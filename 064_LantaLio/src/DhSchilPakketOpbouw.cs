@@ -875,7 +875,7 @@ namespace LantaLio
                     // Example: nested number 20 under item volgnummer 3 times 10 becomes 2 + 30 =
                     // 32, so the layer sorts within this item's slot of 10.
                     laag.Volgnummer = laag.Volgnummer / 10 + volgnummer;
-                    laag.PositieInSchil = DhSchilLaag.ePositieInSchil.eBuiten;
+                    laag.PositieInSchil = item.ObjectId == StructureItem.BuildingPartfacadeInsulationSystem ? DhSchilLaag.ePositieInSchil.eBuiten : DhSchilLaag.ePositieInSchil.eNeutraal;
 
                     if (item.ObjectId == StructureItem.BuildingPartRetentionWall || item.ObjectId == StructureItem.BuildingPartfacadeInsulationSystem || item.ObjectId == StructureItem.BuildingPartRoofConstruction)
                     {
@@ -950,14 +950,18 @@ namespace LantaLio
                     var code = string.Format("{0}{1}|{2}", materiaalCode, thickness, opbouwInstantie.WriteWuidString());
 
                     var materiaalId = opbouwInstantie.GeefEigenschapWaarde(cPartMaterialId, "");
+                    Guid materiaalGuid;
+                    if (!Guid.TryParse(materiaalId, out materiaalGuid))
+                    {
+                        return;
+                    }
                     var nlsfb = opbouwInstantie.GeefEigenschapWaarde(cPartNlSfbTabel1, "");
 
                     var bearing = opbouwInstantie.GeefEigenschapWaarde(cPartBearing, false);
 
                     var laag = new DhSchilLaag(opbouwInstantie, code, 0, thickness, nlsfb, bearing, eenFinish);
-                    // new Guid throws when the material id is empty or not a guid, and then no
-                    // layer is added.
-                    laag.MateriaalId = new DhGeObjectId( new Guid(materiaalId));
+                    // When the material id is empty or not a guid no layer is added.
+                    laag.MateriaalId = new DhGeObjectId(materiaalGuid);
                     laag.FunctieInSchil = itemId;
                     laag.Volgnummer = volgnummer;
 
