@@ -116,6 +116,8 @@ namespace LantaLio
             foreach (var e in mEBOVerzs)
             {
                 bool plaatsen = true;
+                bool kenmerkGevonden = false;
+                bool kenmerkGezien = false;
                 foreach (var eboV in e.EBOs)
                 {
                     foreach (var d in eboV.GeefDOs())
@@ -134,8 +136,9 @@ namespace LantaLio
                         }
                         else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDKM || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenRedenering)
                         {
-                            if (Kenmerk != null && d.SysNaam != Kenmerk)
-                                plaatsen = false;
+                            kenmerkGezien = true;
+                            if (Kenmerk == null || d.SysNaam == Kenmerk)
+                                kenmerkGevonden = true;
                         }
                         else if (d.DOT.KlasseEnum == DhDbKlasseEnum.BDSO || d.DOT.KlasseEnum == DhDbKlasseEnum.EigenSoort)
                         {
@@ -154,7 +157,7 @@ namespace LantaLio
                         }
                     }
                 }
-                if (plaatsen)
+                if (plaatsen && (kenmerkGevonden || !kenmerkGezien))
                     mRestEBOs.Add(e);
             }
         }
