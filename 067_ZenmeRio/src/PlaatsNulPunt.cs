@@ -30,8 +30,13 @@ namespace ZenmeRio
         TaskDialog.Show("Info", "BCB punt kan alleen in een Revit family worden geplaatst.");
         return Result.Cancelled;
         }
-      // The sketch plane of the first View found is the host plane for the instance placed below.
-      View actieveView = Utils.GetElementsOfType(document, typeof(View)).First() as View;
+      // The sketch plane of the first View found that has one is the host plane for the instance placed below.
+      View actieveView = Utils.GetElementsOfType(document, typeof(View)).OfType<View>().FirstOrDefault(v => v.SketchPlane != null);
+      if (actieveView == null)
+        {
+        TaskDialog.Show("Error", "Geen view met een werkvlak gevonden.");
+        return Result.Failed;
+        }
       SketchPlane actieveSketchPane = actieveView.SketchPlane;
       string familyNaam = "BCB-Nulpunt";
       Transaction tsc = null;
