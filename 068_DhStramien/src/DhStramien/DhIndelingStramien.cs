@@ -363,7 +363,7 @@ namespace DhStramien
                List<DhStramienConstructie> CC = TeRetourneren.BasisStramien.GeefCellenConstructies(te_doen);
                foreach (DhStramienConstructie Cons in CC)
                {
-                  if (Cons.Groep.Naam != DhStramienConstructieGroep.LegeConstructieGroepNaam)
+                  if (Cons.Groep.Naam != DhStramienConstructieGroep.LegeConstructieGroepNaam && !Cons.Groep.Naam.EndsWith("|" + Groepnaam))
                   {
                      Cons.Groep.Naam = Cons.Groep.Naam + "|" + Groepnaam;
                   }
