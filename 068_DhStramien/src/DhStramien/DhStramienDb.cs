@@ -387,6 +387,7 @@ namespace DhStramien
                 if (index >= 0)
                 {
                     relatie.RemoveAt(index);
+                    item.WijzigStatus = eWijzigStatus.DhGewijzigd;
                     // Once the last group is removed, the placement is cleared so that no stale
                     // placement stays on an empty relation.
                     if (relatie.Count == 0)
