@@ -93,6 +93,26 @@ namespace Dh.Tests.DhStramien068
         }
 
         [TestMethod]
+        public void Cellen_StandaardGroepVerwijderenHoudtGroep()
+        {
+            var s = Raster(new[] { 1000.0, 1000 }, new[] { 1000.0 }, new[] { 1000.0 });
+            DhStramienCelGroep z0 = s.GeefCelGroep("Z=0");
+            s.VerwijderCelGroep(z0);
+            Assert.AreSame(z0, s.GeefCelGroep("Z=0"), "the cells return to Z=0, so it stays in the list");
+            Assert.AreSame(z0, s.Cellen[1][0][0].Groep);
+        }
+
+        [TestMethod]
+        public void Raster_VoegMatenToeSplitstVerderOp()
+        {
+            var s = Raster(new[] { 1000.0, 1000, 100, 100 }, new[] { 1000.0 }, new[] { 1000.0 });
+            DhStramienObject nieuw = s.VoegMatenToe(new DhGePunten { new DhGePunt(2150, 0, 0) });
+            Assert.IsNotNull(nieuw);
+            CollectionAssert.AreEqual(new[] { 1000.0, 1000, 100, 50, 50 }, nieuw.MatenX.Select(m => m.Waarde).ToArray());
+            Assert.AreEqual(5, s.NX, "the grid's own line count stays");
+        }
+
+        [TestMethod]
         public void ConstructieGroep_OppervlakMetGat()
         {
             var s = Raster(new[] { 1000.0, 1000, 1000 }, new[] { 1000.0, 1000, 1000 }, new[] { 1000.0 });

@@ -1407,7 +1407,8 @@ namespace DhStramien
                 CelGroep.Plaatsing = GeefDefaultCelGroepPlaatsing(CelGroep);
         }
         /// <summary>
-        /// Moves every cell of the group to its "Z=k" standard group and then removes the group.
+        /// Moves every cell of the group to its "Z=k" standard group and then removes the group,
+        /// unless it is itself the standard group that its cells return to.
         /// The result is true only when the move made the group count change, meaning a standard
         /// group had to be created.
         /// </summary>
@@ -1423,7 +1424,8 @@ namespace DhStramien
             }
             // kijk of Groep verwijderd was en verwijder hem
             bool Result = (n != mCelGroepen.Count);
-            mCelGroepen.Remove(CelGroep);
+            if (!AlleCellen.Any(c => c.Groep == CelGroep))
+                mCelGroepen.Remove(CelGroep);
             return Result;
         }
         /// <summary>
@@ -1638,7 +1640,7 @@ namespace DhStramien
                 return;
             while (i < matenLijst.Count)
             {
-                if (matenLijst[i] + lScheidingsstreepjesTot > lLijn)
+                if (matenLijst[i] + lScheidingsstreepjesTot > waardeLijn)
                 {
                     double lAfstand = matenLijst[i] - lLijn;
 
@@ -1678,9 +1680,9 @@ namespace DhStramien
             List<double> nmatenLijstX = MatenX.Select(x => x.Waarde).ToList();
             List<double> nmatenLijstY = MatenY.Select(x => x.Waarde).ToList();
             List<double> nmatenLijstZ = MatenZ.Select(x => x.Waarde).ToList();
-            mNX = MatenX.Count();
-            mNY = MatenY.Count();
-            mNZ = MatenZ.Count();
+            int lNX = MatenX.Count();
+            int lNY = MatenY.Count();
+            int lNZ = MatenZ.Count();
 
             // Sorted ascending, so each insert works on the list as already split by the smaller
             // values.
@@ -1722,11 +1724,11 @@ namespace DhStramien
 
             bool ErIsIetsVeranderd = false;
 
-            if (mNX != uitbreideStramien.MatenX.Count)
+            if (lNX != uitbreideStramien.MatenX.Count)
                 ErIsIetsVeranderd = true;
-            if (mNY != uitbreideStramien.MatenY.Count)
+            if (lNY != uitbreideStramien.MatenY.Count)
                 ErIsIetsVeranderd = true;
-            if (mNZ != uitbreideStramien.MatenZ.Count)
+            if (lNZ != uitbreideStramien.MatenZ.Count)
                 ErIsIetsVeranderd = true;
 
             if (!ErIsIetsVeranderd)
