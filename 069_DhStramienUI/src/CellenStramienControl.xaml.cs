@@ -221,6 +221,9 @@ namespace DhStramienUI
         mBenDoof = false;
 
         CelGroepDataCtrl.ViewModel.ZetCelGroep( lNieuweCelGroepIVM.CelGroep, ViewModel.Stramien );
+
+        ToonGeometrie( false, true );
+        OnStramienAangepast();
       }
     }
 
