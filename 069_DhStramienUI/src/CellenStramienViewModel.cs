@@ -318,7 +318,8 @@ namespace DhStramienUI
                 }
             }
             int lvIndex = this.IndexOfCelGroep(CelGroep);
-            this.mCelGroepen.RemoveAt(lvIndex);
+            if (!this.mStramien.CelGroepen.Contains(CelGroep))
+                this.mCelGroepen.RemoveAt(lvIndex);
             this.OnPropertyChanged("CelGroepen");
         }
 
