@@ -83,6 +83,7 @@ namespace DhStramienUI
         // IetsGekozen is derived from the selection, so it must be re-raised whenever the
         // selection changes.
         OnPropertyChanged("IetsGekozen");
+        OnPropertyChanged("VerwijderenMag");
         GekozenStramienGewijzigd?.Invoke();
       }
     }
@@ -98,7 +99,7 @@ namespace DhStramienUI
       {
         if (mModel == null)
           return false;
-        // This is evaluated on demand, is never raised through PropertyChanged, and may pass a
+        // This is evaluated on demand, is raised when GekozenStramien is set, and may pass a
         // null selection.
         return mModel.MagStramienVerwijderdWorden(mHuidigStramien);
       }
@@ -119,7 +120,7 @@ namespace DhStramienUI
     }
     public void Verwijder()
     {
-      if (mHuidigStramien != null)
+      if (mHuidigStramien != null && VerwijderenMag)
       {
         mModel.VerwijderStramien(mHuidigStramien);
         mStramienen.Remove(mHuidigStramien);
@@ -150,6 +151,7 @@ namespace DhStramienUI
       // This replaces the list instance rather than refilling it, so bindings follow through the
       // Stramienen notification.
       mStramienen = new BindingList<DhStramienObject>(mModel.GeefAlleStramienen());
+      mHuidigStramien = null;
       if (mStramienen.Count > 0)
       {
         mHuidigStramien = mStramienen[0];
