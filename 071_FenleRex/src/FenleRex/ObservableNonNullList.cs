@@ -333,9 +333,9 @@ namespace FenleRex
 			{
 				throw new ArgumentOutOfRangeException();
 			}
-			// An index equal to Count is rejected even when count is 0, so removing an empty range
-			// at the end throws ArgumentException.
-			if (index >= Count || index + count > Count)
+			// An index equal to Count is accepted when count is 0, so removing an empty range
+			// at the end succeeds.
+			if (Count - index < count)
 			{
 				throw new ArgumentException();
 			}
