@@ -55,8 +55,8 @@ namespace CylaZo.Analyse
 			var firstRow = 4;
 
 			// Cell B1 selects the main grouping: "nlsfb" in any case gives NLSfb, and anything
-			// else gives STABU. An empty B1 would throw, because Value is null.
-			var hoofdGroepeering = xlsFile.GetStringFromCell(1, 2).Value.Equals("nlsfb", StringComparison.InvariantCultureIgnoreCase) ? ExcelUittrekstaatHoofdgroepering.NLSfb : ExcelUittrekstaatHoofdgroepering.STABU;
+			// else gives STABU. An empty B1, whose Value is null, also gives STABU.
+			var hoofdGroepeering = string.Equals(xlsFile.GetStringFromCell(1, 2).Value, "nlsfb", StringComparison.InvariantCultureIgnoreCase) ? ExcelUittrekstaatHoofdgroepering.NLSfb : ExcelUittrekstaatHoofdgroepering.STABU;
 			int rows = 0;
 			var rij = firstRow;
 			// Options rows are read from row 4 downward until the first empty cell in column A. A
@@ -73,7 +73,7 @@ namespace CylaZo.Analyse
 					xlsFile.GetStringFromCell(row, 2).Value,
 					xlsFile.GetStringFromCell(row, 3).Value,
 					xlsFile.GetStringFromCell(row, 4).Value,
-					xlsFile.GetStringFromCell(row, 5).Value.Split(','),
+					(xlsFile.GetStringFromCell(row, 5).Value ?? "").Split(','),
 					GeefDimensie(xlsFile.GetStringFromCell(row, 6).Value)))
 				.ToList();
 
@@ -135,6 +135,7 @@ namespace CylaZo.Analyse
 		/// </summary>
 		private static Hoeveelheid GeefDimensie(string value)
 		{
+			value = value ?? "";
 			if (value.Equals("inhoud", StringComparison.InvariantCultureIgnoreCase) || value.Equals("m3", StringComparison.InvariantCultureIgnoreCase))
 				return Hoeveelheid.Inhoud;
 			else if (value.Equals("oppervlakte", StringComparison.InvariantCultureIgnoreCase) || value.Equals("m2", StringComparison.InvariantCultureIgnoreCase))
@@ -418,9 +419,8 @@ namespace CylaZo.Analyse
 				result.Add(kozijnRij(elementBeschrijving, "beglazing", aantal, null, (double)instantieWaarde.Items["opp. beglazing"].Waarde));
 			if (instantieWaarde.Items["opp. panelen"]?.Waarde != null)
 				result.Add(kozijnRij(elementBeschrijving, "panelen", aantal, null, (double)instantieWaarde.Items["opp. panelen"].Waarde));
-			// Unlike the checks above, this tests only the item and not its Waarde, so a null
-			// Waarde makes the double cast throw.
-			if (instantieWaarde.Items["oppervlakte"] != null)
+			// Like the checks above, an item with a null Waarde is skipped.
+			if (instantieWaarde.Items["oppervlakte"]?.Waarde != null)
 				result.Add(kozijnRij(elementBeschrijving, "totaal oppervlak", aantal, null, (double)instantieWaarde.Items["oppervlakte"].Waarde));
 			return result;
 		}
