@@ -128,13 +128,13 @@ namespace CylaZo.Analyse
             return grondvlakken.SelectMany(grondvlak => grondvlak.Value.SelectMany(vlak => new[]
             {
                 Indent(indent, $"<g class=\"ruimte {grondvlak.Key.Replace(' ', '-')}\">"),
-                Indent(indent + 1, $"<polygon points=\"{string.Join(" ", vlak.PolylijnPunten.Select(punt => $"{(int)(punt.x + offsetX)},{(int)(offsetY - punt.y)}"))}\">"),
+                Indent(indent + 1, $"<polygon points=\"{string.Join(" ", vlak.PolylijnPunten.Select(punt => $"{(int)(punt.x - offsetX)},{(int)(offsetY - punt.y)}"))}\">"),
                 Indent(indent + 2, $"<title>{naam}</title>"),
                 Indent(indent + 1, "</polygon>"),
                 Indent(indent, "</g>")
             })).Concat(grondvlakken["bouwbesluit oppervlakte"].SelectMany(vlak => new[]
             {
-                Indent(indent, $"<text x=\"{(int)(vlak.BoundingBox.Midden.x + offsetX)}\" y=\"{(int)(offsetY - vlak.BoundingBox.Midden.y)}\">{naam}</text>")
+                Indent(indent, $"<text x=\"{(int)(vlak.BoundingBox.Midden.x - offsetX)}\" y=\"{(int)(offsetY - vlak.BoundingBox.Midden.y)}\">{naam}</text>")
             }));
         }
 
