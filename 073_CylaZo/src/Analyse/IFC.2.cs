@@ -282,11 +282,9 @@ namespace CylaZo.Analyse
                                     if (kozijn != null)
                                     {
                                         var kozijnHeightInfo = kozijn.Element.HoogteInfo;
-                                        // The element height is read before kozijnHeightInfo is
-                                        // checked for null in the next condition, so a missing
-                                        // height info throws here and the check never comes into
-                                        // play.
-                                        var kozijnAxisPoint = new DhGePunt(0, 0, kozijnHeightInfo.ElementHoogte);
+                                        // Without height info the element height falls back to 0;
+                                        // such a wall is then skipped by the next condition.
+                                        var kozijnAxisPoint = new DhGePunt(0, 0, kozijnHeightInfo?.ElementHoogte ?? 0);
 
                                         if (plaatsingsIfcObjecten.ContainsKey(kozijn.Index) && kozijnHeightInfo != null)
                                         {
@@ -325,7 +323,7 @@ namespace CylaZo.Analyse
                             name = (prop.Waarde as string);
                             if (string.IsNullOrEmpty(name))
                             {
-                                name = prop.DefaultWaarde as string;
+                                name = prop.DefaultWaarde as string ?? "";
                             }
                         }
                         var wuid = plaatsing.GeefWUID();
@@ -415,7 +413,7 @@ namespace CylaZo.Analyse
                         if (!String.IsNullOrEmpty(name))
                         {
                             // Get the NLSfB code for this instantie
-                            var allowedInstanceNLSfB = omschrijving?.Doel.Split(new[] { "//" }, StringSplitOptions.RemoveEmptyEntries).First().Trim();
+                            var allowedInstanceNLSfB = omschrijving?.Doel.Split(new[] { "//" }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault()?.Trim();
 
                             // Proxies are handled explicitly, other objects are exported as they are
                             if (name.Equals("IfcBuildingElementProxy", StringComparison.InvariantCultureIgnoreCase))
