@@ -33,9 +33,9 @@ namespace CylaZo.Analyse
             elementIds = null;
 
             // The first "//"-separated part of the description becomes the IFC info text. For
-            // "Buitenwand//IfcWall" that is "Buitenwand". If the description holds only
-            // separators, First() throws.
-            var ifcInfo = omschrijving?.Doel.Split(new[] { "//" }, StringSplitOptions.RemoveEmptyEntries).First().Trim();
+            // "Buitenwand//IfcWall" that is "Buitenwand". If the description is empty or holds
+            // only separators, the info text is null.
+            var ifcInfo = omschrijving?.Doel.Split(new[] { "//" }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault()?.Trim();
             // Without an explicit name, the description text is used as the name and is not
             // repeated as info.
             if (naam == null)
