@@ -122,7 +122,7 @@ namespace CylaZo.Analyse
 			}
 			else
 			{
-				m_Logger.WarnFormat("Stramiendefinitie {0} is anders opgebouwd dan tot nu toe afgesproken");
+				m_Logger.WarnFormat("Stramiendefinitie {0} is anders opgebouwd dan tot nu toe afgesproken", definitie);
 			}
 		}
 
@@ -175,7 +175,7 @@ namespace CylaZo.Analyse
 							return new List<DhGeometrie.DhGe2DOffsetPlaatsing>(new DhGeometrie.DhGe2DOffsetPlaatsing[] { offset });
 						}
 					}
-					return GeefLagenLijnvormig(offset.ZoekModelDefinitie(), offset.HoogteInfo?.ReferentieHoogte);
+					return GeefLagenVlakvormig(offset.ZoekModelDefinitie(), offset.HoogteInfo?.ReferentieHoogte);
 				}).OrderBy(laag => laag.VanOffset).ToList();
 		}
 
