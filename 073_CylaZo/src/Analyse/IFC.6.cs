@@ -169,6 +169,7 @@ namespace CylaZo.Analyse
             }
             // Must run after the NodeIndex correction, because it removes nodes of absorbed walls
             // by placement rather than by index.
+            var nodesVoorAansluitingen = nodesOpBouwlaag.ToList();
             LosResterendeAansluitingenOp(nodesOpBouwlaag, ontmoetingen, WoningGeometrie);
             OntkoppelSegmenten(muurPlaatsingen, WoningGeometrie);
 
@@ -183,7 +184,7 @@ namespace CylaZo.Analyse
             // one node now backs several placements, it yields several copies, and the original is
             // removed only once through Distinct. Because the lookup happens before any removal,
             // the indices still match.
-            var plaatsingenOpgepast = muurPlaatsingen.Select(plaatsing => new {plaatsing, nodeIndex = plaatsing.Element.As<DhGeModelPlaatsing>().GeefTekstWaarde("NodeIndex")}).Where(a => a.nodeIndex != null).Select(a => new { a, index = int.Parse(a.nodeIndex) }).Select(a => new { a, node = nodesOpBouwlaag[a.index] }).Select(a => new { oorspronkelijkeNode = a.node, nieuweNode = a.node.MaakKopieVoorPlaatsing(a.a.a.plaatsing.Element.As<DhGeModelPlaatsing>()) }).ToList();
+            var plaatsingenOpgepast = muurPlaatsingen.Select(plaatsing => new {plaatsing, nodeIndex = plaatsing.Element.As<DhGeModelPlaatsing>().GeefTekstWaarde("NodeIndex")}).Where(a => a.nodeIndex != null).Select(a => new { a, index = int.Parse(a.nodeIndex) }).Select(a => new { a, node = nodesVoorAansluitingen[a.index] }).Where(a => nodesOpBouwlaag.Contains(a.node)).Select(a => new { oorspronkelijkeNode = a.node, nieuweNode = a.node.MaakKopieVoorPlaatsing(a.a.a.plaatsing.Element.As<DhGeModelPlaatsing>()) }).ToList();
             foreach (var node in plaatsingenOpgepast.Select(nieuweNode => nieuweNode.oorspronkelijkeNode).Distinct())
             {
                 nodesOpBouwlaag.Remove(node);
@@ -453,7 +454,7 @@ namespace CylaZo.Analyse
                             // The node of the absorbed wall is removed, so only schil1's node
                             // still represents the joined wall.
                             var deleteNode = nodesOpBouwlaag.FirstOrDefault(node => node["Plaatsing"] as DhGe2DLijnvormigePlaatsing == schil2);
-                            if (deleteNode != null)
+                            if (deleteNode != null && schil2 != schil1)
                             {
                                 nodesOpBouwlaag.Remove(deleteNode);
                             }
