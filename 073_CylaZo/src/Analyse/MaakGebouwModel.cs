@@ -1108,7 +1108,7 @@ namespace CylaZo.Analyse
                 foreach (var projectmodeltoClear in mDeelmodellenGebouw.Keys.ToList())
                 {
                     DhMetaModel metaModelToClear;
-                    if (mDeelmodellenGebouw.TryRemove(projectmodeltoClear, out metaModelToClear))
+                    if (mDeelmodellenGebouw.TryRemove(projectmodeltoClear, out metaModelToClear) && metaModelToClear != null)
                     {
                         m_Logger.InfoFormat("Sluiten projecctmodel {0}", projectmodeltoClear);
                         metaModelToClear.GebouwModel.Sluit();
