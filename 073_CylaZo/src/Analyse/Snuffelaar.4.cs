@@ -98,14 +98,17 @@ namespace CylaZo.Analyse
 
 		/// <summary>
 		/// Temporarily sets the global point tolerance to 1 so that the overlap test and its area
-		/// threshold work at that coarser scale; the old value is put back before returning. An
-		/// exception inside the query skips the restore and leaves the tolerance at 1.
+		/// threshold work at that coarser scale; the old value is put back before returning, also
+		/// when an exception is thrown inside the query.
 		/// </summary>
 		private static Koppeling BepaalDoorsnede(List<Koppeling> koppelingen, Koppeling koppeling, string koppelingType)
 		{
 			var oudeTolerantie = DhGePunt.PuntTolerantie;
 
 			DhGePunt.PuntTolerantie = 1d;
+
+			try
+			{
 
 			// Only groups whose habitable-area flag matches whether the given link is a room are
 			// considered; groups named "gebruiksoppervlakte" are always excluded.
@@ -142,9 +145,12 @@ namespace CylaZo.Analyse
 				.Select(a => a.k)
 				.FirstOrDefault();
 
-			DhGePunt.PuntTolerantie = oudeTolerantie;
-
 			return gevonden;
+			}
+			finally
+			{
+				DhGePunt.PuntTolerantie = oudeTolerantie;
+			}
 		}
 
 		/// <summary>
@@ -301,7 +307,7 @@ namespace CylaZo.Analyse
 
 			if (woningInstantie.ActieveTypologie.SpiegelVereiste != null)
 				spiegelGebouwdelen = woningInstantie.Definitie.AlleGebouwdelen
-					.Where(gd => woningInstantie.ActieveTypologie.SpiegelVereiste.ToLowerInvariant().Contains("[" + gd.Naam + "]"))
+					.Where(gd => woningInstantie.ActieveTypologie.SpiegelVereiste.ToLowerInvariant().Contains("[" + gd.Naam.ToLowerInvariant() + "]"))
 					.Select(x => x.Naam)
 					.ToList();
 
