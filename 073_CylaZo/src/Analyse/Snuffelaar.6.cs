@@ -194,11 +194,11 @@ namespace CylaZo.Analyse
 
         private ToestelType NegeerKoudwaterTappunt(List<DhDbObject> deelObjecten)
         {
-            // Both parts must be present, since .Naam is read directly on FirstOrDefault's result.
+            // A missing part is read as an empty name.
             // Mixer taps, thermostatic taps and symbol displays marked warm count as hot-water
             // taps; all other taps are treated as cold and ignored.
-            var opbouw = deelObjecten.FirstOrDefault(deelObject => deelObject.KlasseAfbeeldNaam == "Opbouw").Naam.ToLowerInvariant();
-            var kenmerk = deelObjecten.FirstOrDefault(deelObject => deelObject.KlasseAfbeeldNaam == "Kenmerk").Naam.ToLowerInvariant();
+            var opbouw = deelObjecten.FirstOrDefault(deelObject => deelObject.KlasseAfbeeldNaam == "Opbouw")?.Naam.ToLowerInvariant() ?? string.Empty;
+            var kenmerk = deelObjecten.FirstOrDefault(deelObject => deelObject.KlasseAfbeeldNaam == "Kenmerk")?.Naam.ToLowerInvariant() ?? string.Empty;
             if (opbouw.Contains("mengkraan") || opbouw.Contains("thermostaat") || (opbouw == "symboolweergave" && kenmerk.Contains("warm")))
                 return ToestelType.Tappunt;
             return ToestelType.GeenToestel;
