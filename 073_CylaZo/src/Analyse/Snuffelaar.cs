@@ -153,12 +153,12 @@ namespace CylaZo.Analyse
 				string doel = matchEnqueteVervaging.Groups[1].Value;
 				DhGeometrie.DhGeBoundingBox boundingBox = new DhGeometrie.DhGeBoundingBox();
 				// BoundingBox3D must hold six numbers separated by ";" in the order
-				// XMin;XMax;YMin;YMax;ZMin;ZMax, matching the constructor's order. double.Parse
-				// uses the current culture here, unlike ParseDouble. When the value is absent, an
-				// empty box is used.
+				// XMin;XMax;YMin;YMax;ZMin;ZMax, matching the constructor's order. The numbers are
+				// read with ParseDouble, independent of the current culture. When the value is
+				// absent, an empty box is used.
 				if (plaatsingInfo.Plaatsing.TekstWaardes["BoundingBox3D"] != null)
 				{
-					List<double> getallen = plaatsingInfo.Plaatsing.TekstWaardes["BoundingBox3D"].Split(';').Select(double.Parse).ToList();
+					List<double> getallen = plaatsingInfo.Plaatsing.TekstWaardes["BoundingBox3D"].Split(';').Select(ParseDouble).ToList();
 					boundingBox = new DhGeometrie.DhGeBoundingBox(getallen[0], getallen[1], getallen[2], getallen[3], getallen[4], getallen[5]);
 				}
 				return new Snuffelaar.EnqueteVervanging(doel, boundingBox, verpuntPunt.x, verpuntPunt.y, verpuntPunt.z, rotatieGraden, plaatsingInfo.SnedeNaam);
