@@ -903,7 +903,10 @@ namespace CylaZo.Analyse
                     // is not yet present gets its node added by VoegGebouwbrokNodeToe.
                     var target = bim.Nodes.FirstOrDefault(node => node.Type == $"Gebouwbrok ({dependency.Doel.GetType().Name})" && node["Brok"] == dependency.Doel);
                     if (target == null)
+                    {
                         VoegGebouwbrokNodeToe(dependency.Doel, woningNode, bim, woning);
+                        target = bim.Nodes.FirstOrDefault(node => node.Type == $"Gebouwbrok ({dependency.Doel.GetType().Name})" && node["Brok"] == dependency.Doel);
+                    }
                     else
                     {
                         // Als al een dependency bestaat, niet nog een keer
