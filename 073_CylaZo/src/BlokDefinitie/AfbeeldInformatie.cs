@@ -149,12 +149,12 @@ namespace CylaZo.BlokDefinitie
         }
 
         /// <summary>
-        /// Works on a copy so the child in the tree keeps its own priority. Passing the child's own
-        /// Gebouwdeel makes the copy keep that same reference.
+        /// Works on a copy so the child in the tree keeps its own priority. Passing the Gebouwdelen
+        /// of the child and its descendants makes the copy keep those same references.
         /// </summary>
         private AfbeeldInformatie VoegPrioriteitToe(AfbeeldInformatie kind, string prioriteit)
         {
-            var nietGroep = kind.Copy(new[] { kind.Gebouwdeel });
+            var nietGroep = kind.Copy(GeefGebouwdelen(kind).ToList());
             // A child without its own priority takes the group priority unchanged.
             if (String.IsNullOrEmpty(kind.Prioriteit))
             {
@@ -165,6 +165,12 @@ namespace CylaZo.BlokDefinitie
                 nietGroep.Prioriteit = String.Format("({0}) AND ({1})", prioriteit, kind.Prioriteit);
             }
             return nietGroep;
+        }
+
+        private static IEnumerable<Gebouwdeel> GeefGebouwdelen(AfbeeldInformatie info)
+        {
+            return new[] { info.Gebouwdeel }.Where(gebouwdeel => gebouwdeel != null)
+                .Concat(info.Kinderen.SelectMany(kind => GeefGebouwdelen(kind)));
         }
 
         /// <summary>
