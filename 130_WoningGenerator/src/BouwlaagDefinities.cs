@@ -169,9 +169,10 @@ namespace WoningGenerator
         {
             var result = new BouwlaagDefinities { mMaaiveldTovPeil = MaaiveldTovPeil };
             result.mBouwlagen = new ObservableCollection<Bouwlaag>(Bouwlagen.Select(bouwlaag => bouwlaag.Copy()));
-            // Only the storeys are subscribed. The copy's collection gets no CollectionChanged
-            // handler.
+            // The storeys and the copy's collection are subscribed, so storeys added to the copy
+            // get their notifiers too.
             result.AttachBouwlaagNotifiers(result.mBouwlagen);
+            result.mBouwlagen.CollectionChanged += result.Bouwlagen_CollectionChanged;
 
             return result;
         }

@@ -64,6 +64,20 @@ namespace Dh.Tests.CylaZo
         }
 
         [TestMethod]
+        public void Bouwlagen_ToevoegenGeeftVolgendeVerdiepingEnNiveau()
+        {
+            var definitie = new Woning();
+            definitie.Sanitize(Path.Combine(Path.GetTempPath(), "cylazo-bouwlagen.yaml"), BtwOverrides.Tarief2019);
+            var lagen = new BouwlaagDefinities { Bouwlagen = new System.Collections.ObjectModel.ObservableCollection<Bouwlaag> { new Bouwlaag("00. Begane grond", 0, "0", "2600", "300") } };
+            lagen.VoegBouwlaagToeBoven();
+            lagen.VoegBouwlaagToeBoven();
+            var woning = new Instantie(1, definitie);
+            lagen.VoegBouwlaagToeOnder(woning);
+            lagen.VoegBouwlaagToeOnder(woning);
+            CollectionAssert.AreEqual(new[] { "-2. Niveau -2", "-1. Kelder", "00. Begane grond", "01. 1e verdieping", "02. 2e verdieping" }, lagen.Bouwlagen.Select(l => l.Naam).ToArray());
+        }
+
+        [TestMethod]
         public void KapotteYaml_GeeftDhExceptionMetVersies()
         {
             var fout = Assert.ThrowsException<LorsaLin.DhException>(() => DhYamlDeserializer.Deserialize<Woning>(WoonConnectDeserialize.WoonConnectPostProcessEditMode, "# Softwareversie: 2019.1.0\nGebouwbrokken: [\n"));

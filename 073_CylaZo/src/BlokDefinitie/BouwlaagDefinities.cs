@@ -59,12 +59,12 @@ namespace CylaZo.BlokDefinitie
 
         /// <summary>
         /// Needs at least one storey, because Last() throws on an empty list. N is the lowest
-        /// number not already used as an exact "Ne verdieping" name.
+        /// number not already used as the "Ne verdieping" part of a name.
         /// </summary>
         public void VoegBouwlaagToeBoven()
         {
             var nieuweVerdieping = 1;
-            while (Bouwlagen.Any(bouwlaag => bouwlaag.Naam == nieuweVerdieping + "e verdieping"))
+            while (Bouwlagen.Any(bouwlaag => bouwlaag.Naam == nieuweVerdieping + "e verdieping" || (bouwlaag.Naam ?? "").EndsWith(". " + nieuweVerdieping + "e verdieping")))
             {
                 nieuweVerdieping++;
             }
@@ -87,10 +87,10 @@ namespace CylaZo.BlokDefinitie
         {
             var nieuwIndex = Bouwlagen.First().Index - 1;
             var naam = String.Format("{0:00;-0}. Kelder", nieuwIndex);
-            if (Bouwlagen.Any(bouwlaag => bouwlaag.Naam == naam))
+            if (Bouwlagen.Any(bouwlaag => bouwlaag.Naam == "Kelder" || (bouwlaag.Naam ?? "").EndsWith(". Kelder")))
             {
                 var nieuweVerdieping = 2;
-                while (Bouwlagen.Any(bouwlaag => bouwlaag.Naam == "Niveau -" + nieuweVerdieping))
+                while (Bouwlagen.Any(bouwlaag => bouwlaag.Naam == "Niveau -" + nieuweVerdieping || (bouwlaag.Naam ?? "").EndsWith(". Niveau -" + nieuweVerdieping)))
                 {
                     nieuweVerdieping++;
                 }
@@ -181,6 +181,7 @@ namespace CylaZo.BlokDefinitie
             // Storeys are deep copies, and their notifiers are attached so height edits cascade in
             // the copy.
             copy.AttachBouwlaagNotifiers(copy.mBouwlagen);
+            copy.mBouwlagen.CollectionChanged += copy.Bouwlagen_CollectionChanged;
             return copy;
         }
 
