@@ -41,12 +41,8 @@ namespace CylaZo.BlokDefinitie
 
         public override int GetHashCode()
         {
-            // Mixes in Naam and Percentage, so objects equal by Id can hash differently and may
-            // not be found in hash-based collections.
-            return Id.GetHashCode()
-                ^ (Naam?.GetHashCode() ?? 0)
-                ^ Percentage.GetHashCode()
-                ;
+            // Uses only Id, so objects equal by Id hash the same, matching Equals.
+            return Id.GetHashCode();
         }
     }
 }
