@@ -92,7 +92,7 @@ namespace CylaZo.BlokDefinitie
         public Invalshoek Invalshoek2DTekenwerk
         {
             get { return mInvalshoek2DTekenwerk; }
-            set { var oldValue = Invalshoek2DTekenwerk; mInvalshoek2DTekenwerk = value; if (!ReferenceEquals(oldValue, Invalshoek2DTekenwerk)) OnPropertyChanged("InvalshoekTekenwerk"); }
+            set { var oldValue = Invalshoek2DTekenwerk; mInvalshoek2DTekenwerk = value; if (!ReferenceEquals(oldValue, Invalshoek2DTekenwerk)) OnPropertyChanged("Invalshoek2DTekenwerk"); }
         }
 
         /// <summary>
@@ -401,6 +401,7 @@ namespace CylaZo.BlokDefinitie
         /// </summary>
         private void PasBelichtingToe(Belichting belichting)
         {
+            if (mBelichting == null) mBelichting = DefaultBuitenBelichting;
             Belichting.IsCameraLicht = belichting.IsCameraLicht;
             Belichting.ToonSlagschaduw = belichting.ToonSlagschaduw;
             Belichting.OmgevinglichtSterkte = belichting.OmgevinglichtSterkte;
