@@ -346,7 +346,7 @@ namespace CylaZo.BlokDefinitie
 					.ToList();
 				
 				// tellen ze samen op, en hebben ze dezelfde eenheid, dan vatten we dit als (onze) hoeveelheid op
-				if (kindHoeveelheden.All(kindHoeveelheid => kindHoeveelheid.Eenheid == element.Element.Eenheid))
+				if (kindHoeveelheden.Any() && kindHoeveelheden.All(kindHoeveelheid => kindHoeveelheid.Eenheid == element.Element.Eenheid))
 				{
 					return new HoeveelheidMetEenheid(kindHoeveelheden.Sum(kindHoeveelheid => kindHoeveelheid.Hoeveelheid), element.Element.Eenheid);
 				}
