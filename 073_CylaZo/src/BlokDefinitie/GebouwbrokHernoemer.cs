@@ -229,7 +229,8 @@ namespace CylaZo.BlokDefinitie
           // In dat geval moet de absolute referentie namen worden aangepast aangezien de brok naam wordt aangepast
           foreach ( PadDependency dependency in
             gebouwbrok.Dependencies.Where( dependency =>
-              this.MaakReferentieAbsoluut( dependency.Pad, nieuweNaam, gebouwbrok ).SequenceEqual( oudPad ) ) )
+              this.MaakReferentieAbsoluut( dependency.Pad, nieuweNaam, gebouwbrok ).Select( s => s.ToLowerInvariant() )
+                .SequenceEqual( oudPad.Select( s => s.ToLowerInvariant() ) ) ) )
           {
             // The list instance nieuwPad is shared by every matched dependency, so mutating one
             // Pad list afterwards would affect all of them.
@@ -311,15 +312,15 @@ namespace CylaZo.BlokDefinitie
 
       if (isModule)
       {
-        // The module name is inserted unescaped into the pattern, so regex characters in a name
-        // change what matches; the name must also sit between two backslashes.
-        return Regex.Replace( expressie, @"\\" + oudeNaam + @"\\", @"\" + nieuweNaam + @"\", RegexOptions.IgnoreCase );
+        // The module name is escaped before it is inserted into the pattern; the name must sit
+        // between two backslashes.
+        return Regex.Replace( expressie, @"\\" + Regex.Escape( oudeNaam ) + @"\\", @"\" + nieuweNaam + @"\", RegexOptions.IgnoreCase );
       }
 
       // Matches [name], [\path\name], and [linkerbuur: ...name] or [rechterbuur: ...name], keeping
       // the prefix in group 1. Example: [linkerbuur:\Blok\Gevel] becomes [linkerbuur:\Blok\Front].
-      // The name is not escaped.
-      return Regex.Replace(expressie, @"\[(((linker|rechter)buur\s*:\s*)?\\?([^\\]+\\)*?)" + oudeNaam + @"\]",
+      // The name is escaped.
+      return Regex.Replace(expressie, @"\[(((linker|rechter)buur\s*:\s*)?\\?([^\\]+\\)*?)" + Regex.Escape(oudeNaam) + @"\]",
         @"[${1}" + nieuweNaam + @"]", RegexOptions.IgnoreCase);
     }
 
