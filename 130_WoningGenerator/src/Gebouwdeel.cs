@@ -413,10 +413,14 @@ namespace WoningGenerator
 
         private void Opties_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            // Removals and Reset carry no NewItems, so they trigger neither recalculation nor
-            // notification from here.
+            // Removals and Reset carry no NewItems, so they only recalculate the receipt variable
+            // and dependencies here.
             if (e.NewItems == null)
+            {
+                UpdateReceptVariabele();
+                UpdateDependencies();
                 return;
+            }
 
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add && ActieveOptie == null)
             {

@@ -600,9 +600,14 @@ namespace CylaZo.BlokDefinitie
 
 		private void Opties_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
-			// Remove and Reset carry no NewItems, so removals neither refresh the receipt variable
-			// nor detach the option handlers.
-			if (e.NewItems == null) return;
+			// Remove and Reset carry no NewItems, so removals only refresh the receipt variable
+			// and dependencies and do not detach the option handlers.
+			if (e.NewItems == null)
+			{
+				UpdateReceptVariabele();
+				UpdateDependencies();
+				return;
+			}
 			if (e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
 			{
 				foreach (GebouwdeelOptie optie in e.NewItems.OfType<GebouwdeelOptie>())
@@ -621,7 +626,11 @@ namespace CylaZo.BlokDefinitie
 			OnPropertyChanged("NabewerkingsRecepten");
 			// The change is raised before this check, so removals still notify listeners even
 			// though they stop here.
-			if (e.NewItems == null) return;
+			if (e.NewItems == null)
+			{
+				UpdateDependencies();
+				return;
+			}
 			if (e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
 			{
 				AttachNabewerkingsReceptNotifiers(e.NewItems.OfType<NabewerkingsRecept>());
