@@ -167,6 +167,13 @@ namespace CylaZo.BlokDefinitie
                 var laagCode = command.Item1;
                 var laagNummer = command.Item2;
                 var sublaagNummer = command.Item3;
+                // A letter code that is not known parses without a layer number; it is logged and
+                // skipped rather than applied to all layers.
+                if (!laagNummer.HasValue && System.Text.RegularExpressions.Regex.IsMatch(line, "^(behalve )?[A-Z]"))
+                {
+                    m_Logger.Error($"Fout in invalshoeken: laag {line} bij invalshoek {header.Item1} bestaat niet");
+                    continue;
+                }
 
 
                 IEnumerable<int> nummers;

@@ -90,11 +90,11 @@ namespace CylaZo.BlokDefinitie
 
         /// <summary>
         /// A code such as "K1" is tried before the plain number, so letter-led codes never fall
-        /// through to Nummer; a code that is not a key of mLetterLagen makes the lookup throw.
+        /// through to Nummer; a code that is not a key of mLetterLagen does not match here.
         /// </summary>
         public static Parser<Tuple<int?, int?>> DhGeometrieLaag =
             (from laag in
-                 Parse.Upper.AtLeastOnce().Concat(Parse.Digit.Many()).Text().Select(naam => (int?)int.Parse(mLetterLagen[naam])).
+                 Parse.Upper.AtLeastOnce().Concat(Parse.Digit.Many()).Text().Where(naam => mLetterLagen.ContainsKey(naam)).Select(naam => (int?)int.Parse(mLetterLagen[naam])).
                  Or(Nummer.Select(nummer => (int?)nummer))
                  .Or(Parse.Return((int?)null))
              from sublaag in Parse.Char('.').Then(_ => DhGeometrieSubLaag).
