@@ -199,8 +199,9 @@ namespace WoningGenerator
 			double eenheidsPrijs = 0;
 			try
 			{
-				// The evaluator may return an int or a double. A failed evaluation counts as 0.
-				eenheidsPrijs = woning.Eval(EenheidsPrijs, null, null, false, null).Or(_ => 0, v => (double)(((v as int?)) ?? (double)v));
+				// The evaluator may return an int or a double. A failed evaluation or a null result
+				// counts as 0.
+				eenheidsPrijs = woning.Eval(EenheidsPrijs, null, null, false, null).Or(_ => 0, v => v == null ? 0.0 : (double)(((v as int?)) ?? (double)v));
 				if (Eenheid == "%")
 				{
 					var totaalBijSchatting = (overrideHoofdstukken ?? woning.KostenHoofdstukken)
@@ -215,7 +216,7 @@ namespace WoningGenerator
 				{
 					// Quantity × unit price × (100 + VAT%) / 100. For example 10 × 25 at 21% gives
 					// 302.5, or 250 without VAT.
-					return (double)woning.Eval(PostProcessedHoeveelheid, null, null, false, null).Or(_ => 0, v => (double)(((v as int?)) ?? (double)v)) * eenheidsPrijs * (100.0 + (metBtw ? (double)BtwType.Percentage : 0.0)) / 100.0;
+					return (double)woning.Eval(PostProcessedHoeveelheid, null, null, false, null).Or(_ => 0, v => v == null ? 0.0 : (double)(((v as int?)) ?? (double)v)) * eenheidsPrijs * (100.0 + (metBtw ? (double)BtwType.Percentage : 0.0)) / 100.0;
 				}
 			}
 			catch (MissingMethodException) { } // Indien de eerste vereiste berekening ontbreekt tijdens het dependencylookup niet incompileerbaar weergeven

@@ -255,7 +255,7 @@ namespace CylaZo.BlokDefinitie
         }
         else
         {
-          var hoeveelheid = woning.Eval(PostProcessedHoeveelheid).Or(_ => 0.0, v => v is int ? (int)v : (double)v);
+          var hoeveelheid = woning.Eval(PostProcessedHoeveelheid).Or(_ => 0.0, v => v == null ? 0.0 : (v is int ? (int)v : (double)v));
           // For example, quantity 10 at price 25 with high VAT gives 10 * 25 * 121 / 100 = 302.5.
           // Without VAT it gives 250.
           var btwFactor = 100.0 + (metBtw ? (double)BtwType.Percentage : 0.0);
