@@ -40,6 +40,7 @@ namespace WoningGenerator
 
 		public KostenRegelHoofdstuk()
 		{
+			mKostenRegels.CollectionChanged += KostenRegels_CollectionChanged;
 		}
 
 		public KostenRegelHoofdstuk(string naam, IEnumerable<KostenRegel> kostenRegels)

@@ -53,6 +53,7 @@ namespace CylaZo.BlokDefinitie
 
     public KostenRegelHoofdstuk()
     {
+      mKostenRegels.CollectionChanged += KostenRegels_CollectionChanged;
     }
 
     public KostenRegelHoofdstuk(string naam, IEnumerable<KostenRegel> kostenRegels)
