@@ -223,9 +223,9 @@ namespace CylaZo.BlokDefinitie
         // For Bgr32, byte i is blue, i+1 green and i+2 red. Each pixel becomes a grey value from
         // the 0.21/0.71/0.07 weights, then each channel is overlay-blended with the colour. For
         // example, a white pixel gives (0.99 * 255) = 252 as grey.
-        if (format == PixelFormats.Bgr32)
+        if (format == PixelFormats.Bgr32 || format == PixelFormats.Pbgra32)
         {
-          (normal as BitmapImage).CopyPixels(array, pixelWidth * num, 0);
+          (normal as BitmapSource).CopyPixels(array, pixelWidth * num, 0);
           for (int i = 0; i < array.Length; i += num)
           {
             byte b = array[i + 2];
