@@ -95,6 +95,7 @@ namespace CylaZo.BlokDefinitie
 
 		public MateriaalSet()
 		{
+			mMaterialen.CollectionChanged += Materialen_CollectionChanged;
 		}
 
 		public MateriaalSet(string naam, IEnumerable<Materiaal> materialen)
@@ -111,6 +112,8 @@ namespace CylaZo.BlokDefinitie
 			// Naam in the new list, so it refers to the copy's own instance. With duplicate names,
 			// the first match wins.
 			var result = new MateriaalSet {mNaam = Naam, mHoogsteMateriaalId = HoogsteMateriaalId, mMaterialen = new ObservableCollection<Materiaal> (Materialen.Select(materiaal => materiaal.Copy()))};
+			result.mMaterialen.CollectionChanged += result.Materialen_CollectionChanged;
+			result.AttachMateriaalNotifiers(result.mMaterialen);
 			if (DefaultMateriaal != null)
 			{
 				result.mDefaultMateriaal = result.mMaterialen.FirstOrDefault(materiaal => materiaal.Naam == DefaultMateriaal.Naam);
