@@ -132,6 +132,7 @@ namespace CylaZo.BlokDefinitie
 			{
 				var oldValue = AfbeeldingenPerTypologie;
 				mAfbeeldingenPerTypologie = value;
+				mAfbeeldingenPerTypologie.CollectionChanged += AfbeeldingenPerTypologie_CollectionChanged;
 				if (oldValue != AfbeeldingenPerTypologie)
 				{
 					OnPropertyChanged("AfbeeldingenPerTypologie");
