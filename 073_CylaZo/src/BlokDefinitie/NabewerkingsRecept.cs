@@ -88,7 +88,7 @@ namespace CylaZo.BlokDefinitie
 			       	{
 			       		mReceptNaam = ReceptNaam,
 			       		mBeschrijving = Beschrijving,
-			       		mInvoer = Invoer.Copy()
+			       		Invoer = Invoer.Copy()
 			       	};
 		}
 
