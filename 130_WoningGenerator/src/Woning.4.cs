@@ -90,7 +90,7 @@ namespace CylaZo.BlokDefinitie
 
                     // Option names are compared with leading zeros stripped, so "007" matches the
                     // value "7". "0" strips to an empty string, so it needs its own equality check
-                    // here. The mirrored branch below has no such check.
+                    // here and in the mirrored branch below.
                     GebouwdeelOptie gebouwdeelOptie = gebouwdeel.Opties.FirstOrDefault(optie => optie.Naam.TrimStart('0') == waarde.ValueAsString
                         || (optie.Naam == "0" && waarde.ValueAsString == "0"));
                     // Rewriting happens when a matching option exists, or when at least one option
@@ -161,7 +161,8 @@ namespace CylaZo.BlokDefinitie
                         return;
                     }
 
-                    GebouwdeelOptie gebouwdeelOptie = gebouwdeel.Opties.FirstOrDefault(optie => optie.Naam.TrimStart('0') == waarde.ValueAsString);
+                    GebouwdeelOptie gebouwdeelOptie = gebouwdeel.Opties.FirstOrDefault(optie => optie.Naam.TrimStart('0') == waarde.ValueAsString
+                        || (optie.Naam == "0" && waarde.ValueAsString == "0"));
                     if (gebouwdeelOptie != null
                         || !gebouwdeel.Opties.Select(optie => optie.Naam).All(naam => int.TryParse(naam, out intWaarde) || double.TryParse(naam.Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out doubleWaarde)))
                     {

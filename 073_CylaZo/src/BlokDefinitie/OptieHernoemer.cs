@@ -226,7 +226,7 @@ namespace CylaZo.BlokDefinitie
                     }
                     // Leading zeros are stripped from the old name before comparing. For example,
                     // option "007" matches a literal stored as 7.
-                    if (waarde.ValueAsString == oudeNaam.TrimStart(new char[] {'0'}))
+                    if (waarde.ValueAsString == (oudeNaam.Length > 0 && oudeNaam.TrimStart(new char[] {'0'}).Length == 0 ? "0" : oudeNaam.TrimStart(new char[] {'0'})))
                     {
                         // The literal takes its type from the new name. "12" becomes int 12, "1,5"
                         // or "1.5" becomes double 1.5, and "Groot" becomes a string.
