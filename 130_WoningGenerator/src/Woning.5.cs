@@ -48,6 +48,7 @@ namespace CylaZo.BlokDefinitie
             }
 
             // Verwijder dubbele gebouwbrokken (met dezelfde Ids)
+            SanitizeParents(Gebouwbrokken);
             foreach (var groep in AlleGebouwbrokken.GroupBy(brok => brok.Id).Where(groep => groep.Skip(1).Any()).ToList())
             {
                 // Within each group of equal Ids the first occurrence is kept and the rest are
@@ -56,11 +57,16 @@ namespace CylaZo.BlokDefinitie
                 foreach (Gebouwbrok dubbeleBrok in groep.Skip(1))
                 {
                     m_Logger.Warn("Dubbel gebouwbrok verwijderd: " + string.Join("\\", dubbeleBrok.GeefPad()));
-                    dubbeleBrok.Parent.Gebouwbrokken.Remove(dubbeleBrok);
+                    // A top-level duplicate has a null Parent and is removed from the model's
+                    // own list.
+                    if (dubbeleBrok.Parent != null)
+                        dubbeleBrok.Parent.Gebouwbrokken.Remove(dubbeleBrok);
+                    else
+                        Gebouwbrokken.Remove(dubbeleBrok);
                 }
             }
 
-            // Parent links are rebuilt only after duplicates are gone. Top-level parts get a null
+            // Parent links are rebuilt again after duplicates are gone. Top-level parts get a null
             // Parent because no currentParent is passed.
             SanitizeParents(Gebouwbrokken);
 
@@ -302,7 +308,7 @@ namespace CylaZo.BlokDefinitie
                     {
                         // Groups keep only the children whose building part Id still exists in the
                         // model.
-                        if (!gebouwdelen.Any(gebouwdeel => gebouwdeel.Id == kind.Gebouwdeel.Id)) // gebouwdeel verwijderd
+                        if (kind.Gebouwdeel == null || !gebouwdelen.Any(gebouwdeel => gebouwdeel.Id == kind.Gebouwdeel.Id)) // gebouwdeel verwijderd
                         {
                             groep.Kinderen.Remove(kind);
                             continue;

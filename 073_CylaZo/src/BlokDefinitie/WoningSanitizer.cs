@@ -33,8 +33,9 @@ namespace CylaZo.BlokDefinitie
 
         private void Sanitize(BtwOverrides btwOverrides)
         {
-            // Duplicates go first so that later passes, including the parent fix and the
-            // highest-id scan, see only one brok per Id.
+            // Duplicates go right after a first parent pass so that later passes, including the
+            // parent fix and the highest-id scan, see only one brok per Id.
+            SanitizeParents(mWoning.Gebouwbrokken);
             SanitizeDubbeleGebouwbrokken();
             // Parent links are rebuilt before per-brok repairs run, since later steps walk the
             // tree through them.
@@ -208,7 +209,7 @@ namespace CylaZo.BlokDefinitie
             {
                 // A display keeps the first view whose name contains its current name; with no
                 // match it falls back to the first view, or null when none exist.
-                weergave.Invalshoek = invalshoeken.FirstOrDefault(invalshoek => invalshoek.Naam.Contains(weergave.Invalshoek))?.Naam ?? invalshoeken.FirstOrDefault()?.Naam;
+                weergave.Invalshoek = invalshoeken.FirstOrDefault(invalshoek => weergave.Invalshoek != null && invalshoek.Naam.Contains(weergave.Invalshoek))?.Naam ?? invalshoeken.FirstOrDefault()?.Naam;
             }
         }
 
@@ -236,9 +237,12 @@ namespace CylaZo.BlokDefinitie
                 foreach (var brok in teVerwijderen)
                 {
                     m_Logger.Warn("Dubbel gebouwbrok verwijderd: " + String.Join("\\", brok.GeefPad()));
-                    // Assumes each removed duplicate has a parent; a top-level duplicate has a
-                    // null Parent here.
-                    brok.Parent.Gebouwbrokken.Remove(brok);
+                    // A top-level duplicate has a null Parent here and is removed from the
+                    // model's own list.
+                    if (brok.Parent != null)
+                        brok.Parent.Gebouwbrokken.Remove(brok);
+                    else
+                        mWoning.Gebouwbrokken.Remove(brok);
                 }
             }
         }
@@ -382,7 +386,7 @@ namespace CylaZo.BlokDefinitie
                     foreach (var kind in info.Kinderen.ToList())
                     {
                         // Group children whose Gebouwdeel Id no longer exists are dropped.
-                        if (!gebouwdelen.Any(g => g.Id == kind.Gebouwdeel.Id))
+                        if (kind.Gebouwdeel == null || !gebouwdelen.Any(g => g.Id == kind.Gebouwdeel.Id))
                         {
                             info.Kinderen.Remove(kind);
                         }
