@@ -293,7 +293,7 @@ namespace CylaZo.BlokDefinitie
                         nieuweAlleGebouwbrokken.OfType<Gebouwdeel>().FirstOrDefault(nieuwGebouwdeel =>
                             nieuwGebouwdeel.GeefPad()
                                 .SequenceEqual(gebouwdeel.GeefPad()))).ToList(),
-                Materiaal = materialisatieRegel.Materiaal == null? null : nieuweAlleMaterialen.FirstOrDefault(materiaal => materiaal.Naam == materialisatieRegel.Materiaal.Naam),
+                Materiaal = materialisatieRegel.Materiaal == null? null : nieuweAlleMaterialen.FirstOrDefault(materiaal => materiaal?.Naam == materialisatieRegel.Materiaal.Naam),
                 Materiaalbrok =
                     materialisatieRegel.Materiaalbrok == null
                         ? null
@@ -333,7 +333,7 @@ namespace CylaZo.BlokDefinitie
                 materiaalSet.Materialen.Select(materiaal => UpdateMateriaal(materiaal, nieuweMateriaalSet)));
             // The default is matched by name among the copied materials. If two materials share a
             // name, the first one wins, and a name with no match gives null.
-            nieuweMateriaalSet.DefaultMateriaal = materiaalSet.DefaultMateriaal == null? null : nieuweMateriaalSet.Materialen.FirstOrDefault(materiaal => materiaal.Naam == materiaalSet.DefaultMateriaal.Naam);
+            nieuweMateriaalSet.DefaultMateriaal = materiaalSet.DefaultMateriaal == null? null : nieuweMateriaalSet.Materialen.FirstOrDefault(materiaal => materiaal?.Naam == materiaalSet.DefaultMateriaal.Naam);
             return nieuweMateriaalSet;
         }
 
@@ -476,7 +476,7 @@ namespace CylaZo.BlokDefinitie
                         materiaalSet.Naam == optie.MateriaalSet.Naam);
             // The default material is looked up only inside the resolved set. If there is no set,
             // or no old default, the default is null.
-            materiaalbrokOptie.DefaultMateriaal = materiaalbrokOptie.MateriaalSet == null || optie.DefaultMateriaal == null ? null : materiaalbrokOptie.MateriaalSet.Materialen.FirstOrDefault(materiaal => materiaal.Naam == optie.DefaultMateriaal.Naam);
+            materiaalbrokOptie.DefaultMateriaal = materiaalbrokOptie.MateriaalSet == null || optie.DefaultMateriaal == null ? null : materiaalbrokOptie.MateriaalSet.Materialen.FirstOrDefault(materiaal => materiaal?.Naam == optie.DefaultMateriaal.Naam);
             materiaalbrokOptie.Naam = optie.Naam;
             materiaalbrokOptie.Parent = parent;
             materiaalbrokOptie.StatusPerTypologie =
@@ -630,7 +630,7 @@ namespace CylaZo.BlokDefinitie
                         invalshoek.Naam == cameraStandpunt.Invalshoek.Naam),
                 Invalshoek2DTekenwerk =
                     nieuweInvalshoeken.FirstOrDefault(invalshoek =>
-                        invalshoek.Naam == cameraStandpunt.Invalshoek.Naam),
+                        invalshoek.Naam == (cameraStandpunt.Invalshoek2D ?? cameraStandpunt.Invalshoek).Naam),
                 SnijRichting = UpdateSnijRichting(cameraStandpunt.SnijRichting)
             };
         }
