@@ -20,7 +20,7 @@ namespace CylaZo.DataProject
         public ConflictOplossen ConflictOplossing { get; set; }
         /// <summary>
         /// The three bool properties act as a radio group over ConflictOplossing. Setting any of
-        /// them, even to false, selects its own option, and all three raise events so bound
+        /// them to true selects its own option, and all three raise events so bound
         /// controls stay in step.
         /// </summary>
         public bool MergeOplossingOnzeVersie 
@@ -31,7 +31,8 @@ namespace CylaZo.DataProject
             }
             set
             {
-                ConflictOplossing = ConflictOplossen.MijnVersie;
+                if (value)
+                    ConflictOplossing = ConflictOplossen.MijnVersie;
                 OnPropertyChanged("MergeOplossingOnzeVersie");
                 OnPropertyChanged("MergeOplossingOnbekend");
                 OnPropertyChanged("MergeOplossingCentraleVersie");
@@ -45,7 +46,8 @@ namespace CylaZo.DataProject
             }
             set
             {
-                ConflictOplossing = ConflictOplossen.GeenOplossing;
+                if (value)
+                    ConflictOplossing = ConflictOplossen.GeenOplossing;
                 OnPropertyChanged("MergeOplossingOnzeVersie");
                 OnPropertyChanged("MergeOplossingOnbekend");
                 OnPropertyChanged("MergeOplossingCentraleVersie");
@@ -59,7 +61,8 @@ namespace CylaZo.DataProject
             }
             set
             {
-                ConflictOplossing = ConflictOplossen.NetwerkVersie;
+                if (value)
+                    ConflictOplossing = ConflictOplossen.NetwerkVersie;
                 OnPropertyChanged("MergeOplossingOnzeVersie");
                 OnPropertyChanged("MergeOplossingOnbekend");
                 OnPropertyChanged("MergeOplossingCentraleVersie");
