@@ -499,6 +499,7 @@ namespace CylaZo.DataProject
             catch(NGit.Errors.CheckoutConflictException e)
             {
                 Log("Conflict bij uitchecken: " + e.Message);
+                throw;
             }
 
             // An empty list means there is nothing left to resolve. Otherwise the caller offers
@@ -506,7 +507,7 @@ namespace CylaZo.DataProject
             if(success)
                 return new List<string>();
 
-            // After a checkout conflict this may be empty even though success is false.
+            // This may be empty even though success is false.
             return gistrategy.GeefConflicten();
         }
 
@@ -553,17 +554,48 @@ namespace CylaZo.DataProject
             }
             if (onzeCommit.Parents != null)
             {
-                foreach (var parent in onzeCommit.Parents)
+                // One RevWalk parses the ancestors, because the parents of a parsed commit are not
+                // parsed yet.
+                var walk = new RevWalk(repo);
+                var teDoen = new Stack<RevCommit>(onzeCommit.Parents);
+                var gezien = new HashSet<ObjectId>();
+                var doorzocht = new List<RevCommit>();
+                while (teDoen.Count > 0)
                 {
-                    // A new RevWalk per parent, because the parents of a parsed commit are not
-                    // parsed yet.
-                    var rev = new RevWalk(repo).ParseCommit(parent.Id);
-                    if (IsCommitOuderVan(repo, rev, tezoekenCommit))
+                    var parent = teDoen.Pop();
+                    if (!gezien.Add(parent.Id))
+                    {
+                        continue;
+                    }
+                    var rev = walk.ParseCommit(parent.Id);
+                    var parentSleutel = new Tuple<ObjectId, ObjectId>(rev, tezoekenCommit);
+                    if (ms_IsCommitOuderVanCache.TryGetValue(parentSleutel, out retval))
+                    {
+                        if (retval)
+                        {
+                            return true;
+                        }
+                        continue;
+                    }
+                    if (rev.Equals(tezoekenCommit))
                     {
                         // A positive answer found through a parent is not cached for this pair,
                         // only for the deeper pair that matched.
+                        ms_IsCommitOuderVanCache[parentSleutel] = true;
                         return true;
                     }
+                    doorzocht.Add(rev);
+                    if (rev.Parents != null)
+                    {
+                        foreach (var p in rev.Parents)
+                        {
+                            teDoen.Push(p);
+                        }
+                    }
+                }
+                foreach (var bekend in doorzocht)
+                {
+                    ms_IsCommitOuderVanCache[new Tuple<ObjectId, ObjectId>(bekend, tezoekenCommit)] = false;
                 }
             }
             // Only cached after all parents have been searched.
