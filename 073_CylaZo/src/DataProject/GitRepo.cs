@@ -39,6 +39,10 @@ namespace CylaZo.DataProject
         public void MaakTag(string commitname, string name)
         {
             RevCommit commit = GeefCommitByName(commitname);
+            if (commit == null)
+            {
+                throw new ArgumentException("Commit niet gevonden: " + commitname, "commitname");
+            }
             Git.Tag().SetName(name).SetObjectId(commit).Call();
         }
 
@@ -78,9 +82,9 @@ namespace CylaZo.DataProject
                 // output verschijnen. Daartoe strippen we er de parameter uit.
                 if (!string.IsNullOrEmpty(module))
                 {
-                    // StartsWith has no separator check, so module "a" also matches "ab/x".
-                    // Substring then assumes a separator follows the prefix.
-                    if(!path.StartsWith(module))
+                    // StartsWith checks the module name followed by a separator, so module "a" does not match "ab/x".
+                    // Substring then relies on that separator following the prefix.
+                    if(!path.StartsWith(module + "/"))
                     {
                         continue;
                     }
@@ -154,7 +158,7 @@ namespace CylaZo.DataProject
                     // output verschijnen. Daartoe strippen we er de parameter uit.
                     if (!string.IsNullOrEmpty(module))
                     {
-                        if (!path.StartsWith(module))
+                        if (!path.StartsWith(module + "/"))
                         {
                             continue;
                         }
