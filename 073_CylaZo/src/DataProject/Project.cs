@@ -639,7 +639,7 @@ namespace CylaZo.DataProject
                 {
                     test = test + "." + postfix;
                 }
-                m_Logger.InfoFormat("GIT commit {0} is versie {1} (gezocht is {2})");
+                m_Logger.InfoFormat("GIT versie {0} getest (prefix {1}, postfix {2})", test, prefix, postfix);
                 if (commits.Contains(test) == false)
                     return test;
                 teller++;
