@@ -158,7 +158,7 @@ namespace WoningGenerator
                         {
                             // Adding this edge would close a loop, so the parent receives a
                             // recursive node that stops the descent instead of the real node.
-                            if (value.Descendants().Contains(mNodes[parent.Id]))
+                            if (value.Descendants().Any(desc => desc.Value.Id == parent.Id))
                             {
                                 mNodes[parent.Id].Children.Add(new RecursiveDependencyNode(value, mNodes[parent.Id].Value));
                                 value.PartOfLoop = true;

@@ -237,7 +237,7 @@ namespace CylaZo.Dependencies
                             // Adding this edge would close a loop when the parent is already below
                             // the current node or is the node itself; a recursive marker is added
                             // instead so Descendants stays finite.
-                            if (currentNode.Descendants().Contains(mNodes[parent.Id]) || mNodes[parent.Id].Equals(currentNode))
+                            if (currentNode.Descendants().Any(desc => desc.Value.Id == parent.Id) || mNodes[parent.Id].Equals(currentNode))
                             {
                                 mNodes[parent.Id].Children.Add(new RecursiveDependencyNode(currentNode, mNodes[parent.Id].Value));
                                 currentNode.PartOfLoop = true;
