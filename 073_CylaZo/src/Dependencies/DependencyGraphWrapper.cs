@@ -454,7 +454,7 @@ namespace CylaZo.Dependencies
             ActieveTypologie = WoningDefinitie.Typologieen.FirstOrDefault(typologie => typologie.IsStandaard);
             foreach (var gebouwdeel in WoningDefinitie.AlleGebouwdelen)
             {
-                if (gebouwdeel.Opties.Any())
+                if (gebouwdeel.Opties.Any() && !ActieveToestanden.ContainsKey(gebouwdeel))
                 {
                     ActieveToestanden.Add(gebouwdeel, new WoningInstantie.GebouwdeelToestand(gebouwdeel.Opties.First()));
                 }
@@ -467,7 +467,7 @@ namespace CylaZo.Dependencies
                     var set = materiaalbrok.Opties.First().MateriaalSet;
                     // A material part only gets a state here when its first option has a non-empty
                     // set. Other material parts get one lazily through GeefActiefMateriaal.
-                    if (set != null && set.Materialen.Any())
+                    if (set != null && set.Materialen.Any() && !ActieveToestanden.ContainsKey(materiaalbrok))
                     {
                         ActieveToestanden.Add(materiaalbrok, new WoningInstantie.MateriaalbrokToestand(set == null ? null : set.Materialen.First()));
                     }
@@ -518,8 +518,8 @@ namespace CylaZo.Dependencies
         {
             // The flag suppresses the re-check after each change. One full pass runs at the end,
             // after the flag is cleared.
-            mBezigMetBatchUpdate = true;
             var standaardTypologie = WoningDefinitie.Typologieen.First(typologie => typologie.IsStandaard);
+            mBezigMetBatchUpdate = true;
             foreach (var gebouwdeel in WoningDefinitie.AlleGebouwdelen)
             {
                 // The default of the active typology is tried first, then that of the standard
