@@ -99,9 +99,9 @@ namespace WoningGenerator
 
         public override bool Equals(object obj)
         {
-            // Equality rests on the hash codes, so Pad is ignored here too.
-            if (obj is IdDependency) return GetHashCode().Equals(obj.GetHashCode());
-            return false;
+            // Equality rests on Id and the required flag, so Pad is ignored here too.
+            IdDependency other = obj as IdDependency;
+            return other != null && Id == other.Id && IsVereistDependency == other.IsVereistDependency;
         }
         public override string ToString()
         {

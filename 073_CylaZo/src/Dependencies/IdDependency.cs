@@ -30,9 +30,9 @@ namespace CylaZo.Dependencies
 
         public override bool Equals(object obj)
         {
-            // Equality is decided by hash alone; an id of 0 with a type whose hash is 0 matches
-            // any other pair whose hashes cancel out.
-            return obj is IdDependency && GetHashCode().Equals(obj.GetHashCode());
+            // Equality is decided by id and type; Pad is left out, as in GetHashCode.
+            IdDependency other = obj as IdDependency;
+            return other != null && Id == other.Id && DependencyType == other.DependencyType;
         }
 
         public override string ToString()
