@@ -113,7 +113,7 @@ namespace CylaZo.Analyse
             return dhgFiles.Select(dhgFile => new
             {
                 dhgFile,
-                relativePath = new Uri(cadFolder + @"\").MakeRelativeUri(new Uri(dhgFile.Replace(".dhg", ""))).ToString()
+                relativePath = Uri.UnescapeDataString(new Uri(cadFolder + @"\").MakeRelativeUri(new Uri(dhgFile.Replace(".dhg", ""))).ToString())
             }).Select(a => new
             {
                 a,

@@ -72,15 +72,15 @@ namespace CylaZo.Geometrie
             // Both arguments must be absolute paths, since the Uri constructor throws on relative
             // input.
             var gHuidigeLocatie = new Uri(absoluutBestandsPad);
-            var gHuidigePos = new Uri(tenOpzichteVanPad);
+            var gHuidigePos = new Uri(tenOpzichteVanPad.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar);
 
-            // A base without a trailing separator counts as a file, so its last segment drops out
-            // of the result.
+            // The base always ends in a separator, so it counts as a folder and none of its
+            // segments drop out of the result.
             var gUriRelatief = gHuidigePos.MakeRelativeUri(gHuidigeLocatie);
 
-            // MakeRelativeUri returns URI form, so spaces and other special characters stay
-            // percent encoded here.
-            var gRelatiefPad = gUriRelatief.ToString().Replace('/', Path.DirectorySeparatorChar);
+            // MakeRelativeUri returns URI form, so spaces and other special characters are
+            // unescaped here.
+            var gRelatiefPad = Uri.UnescapeDataString(gUriRelatief.ToString()).Replace('/', Path.DirectorySeparatorChar);
 
             return gRelatiefPad;
         }
