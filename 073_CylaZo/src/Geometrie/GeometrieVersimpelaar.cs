@@ -304,10 +304,10 @@ namespace CylaZo.Geometrie
                 return;
             }
 
-            // Indexes Lagen by layer number, so this assumes the list position equals the layer
-            // number; the visibility check instead looks the layer up by Nummer.
-            var invalshoekLaag = invalshoek.Definitie.Lagen[laag.Item1.Value];
-            if (invalshoekLaag.SchaalOverrides.ContainsKey(invalshoek.SchaalIndex))
+            // Looks the layer up by Nummer, like the visibility check; a layer without a
+            // viewpoint entry gets no override.
+            var invalshoekLaag = invalshoek.Definitie.Lagen.FirstOrDefault(l => l.Nummer == laag.Item1);
+            if (invalshoekLaag != null && invalshoekLaag.SchaalOverrides.ContainsKey(invalshoek.SchaalIndex))
             {
                 element.SchaalSet[invalshoek.SchaalIndex] = element.SchaalSet[invalshoekLaag.SchaalOverrides[invalshoek.SchaalIndex]];
             }
