@@ -191,6 +191,7 @@ namespace CylaZo.Geometrie.Pijplijn
                 // while it is still on.
                 DhGeModelPlaatsingInfo.PlaatsingInfoBijhouden = true;
                 // Verwijder de aanklikpunten
+                geom = geom.Copy() as DhGeGeometrie;
                 foreach (var signatuurpunt in geom.Model3D.OfType<DhGeAanklikPunt>().ToList())
                 {
                     geom.Model3D.Remove(signatuurpunt);
