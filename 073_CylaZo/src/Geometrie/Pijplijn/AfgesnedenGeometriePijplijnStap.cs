@@ -40,10 +40,13 @@ namespace CylaZo.Geometrie.Pijplijn
             var vervangenGeometrieVerzoek = verzoek.MaakVervangenGeometrieVerzoek();
             var boundingBox = this.mBoundingBoxGeometriePijplijnStap.GeefBoundingBox(vervangenGeometrieVerzoek);
             var relatieveSnijHoogte = verzoek.GeefRelatieveSnijHoogte();
-            // A cut height at or below the lowest point of the replaced geometry would leave
-            // nothing, so an empty list is returned without touching the cache or the display
-            // step.
-            if (relatieveSnijHoogte <= boundingBox.ZMin)
+            // For a positive cut along Z, a cut height at or below the lowest point of the replaced
+            // geometry would leave nothing, so an empty list is returned without touching the cache
+            // or the display step.
+            if (!verzoek.SnijRichting.Negatief
+                && verzoek.SnijRichting.SnijAs != BlokDefinitie.SnijRichting.As.X
+                && verzoek.SnijRichting.SnijAs != BlokDefinitie.SnijRichting.As.Y
+                && relatieveSnijHoogte <= boundingBox.ZMin)
             {
                 return new List<Mesh>();
             }
@@ -71,9 +74,12 @@ namespace CylaZo.Geometrie.Pijplijn
             DhGeBoundingBox boundingBox,
             List<Mesh> afbeeldGeometrie)
         {
-            // When the cut height is at or above the top of the bounding box, cutting would remove
-            // nothing, so the display geometry is returned unchanged.
-            var snijden = relatieveSnijHoogte < boundingBox.ZMax;
+            // For a positive cut along Z, a cut height at or above the top of the bounding box
+            // would remove nothing, so the display geometry is returned unchanged.
+            var snijden = verzoek.SnijRichting.Negatief
+                          || verzoek.SnijRichting.SnijAs == BlokDefinitie.SnijRichting.As.X
+                          || verzoek.SnijRichting.SnijAs == BlokDefinitie.SnijRichting.As.Y
+                          || relatieveSnijHoogte < boundingBox.ZMax;
             // A request height of zero also returns the uncut geometry.
             return verzoek.Hoogte == 0 || !snijden
                        ? afbeeldGeometrie
