@@ -25,7 +25,8 @@ namespace CylaZo.Geometrie.Pijplijn
             { "snede naar links", "links" },
             { "snede naar rechts", "rechts" },
             { "snede naar achter", "achter" },
-            { "snede naar voor", "voor" }
+            { "snede naar voor", "voor" },
+            { "snede naar onder", "onder" }
         };
 
         public static List<PlaatsingsInfo> GeefUitBPT(WoningInstantie.WoningInstantie woning, Sessie.Sessie sessie, Sessie.SessieManager sessieManager, string inclusiefSnede = null)
