@@ -130,5 +130,17 @@ namespace Dh.Tests.CylaZo
             Assert.IsTrue(DhGeometrieBewerkingen.DhGeKnoopOplosser.IsGat(new DhGe2DObleroParametrischePlaatsing { Code = "SOLRADEX--GAT" }));
             Assert.IsFalse(DhGeometrieBewerkingen.DhGeKnoopOplosser.IsGat(wand));
         }
+        [TestMethod]
+        public void StramienAanpassen_NummertOokTweecijferigeLabelsDoor()
+        {
+            var geometrie = new DhGeGeometrie();
+            var stramien = new DhGe2DVormvasteDefinitie("STRAM1");
+            foreach (var tekst in new[] { "A", "9", "10", "11" })
+                stramien.Add(new DhGeTekstElement(tekst) { AfbeeldenIn3D = false });
+            geometrie.ModelDefinities.Add(stramien);
+            var uit = global::CylaZo.Geometrie.Pijplijn.StramienAanpasser.PasStramienAan(geometrie, new System.Collections.Generic.Dictionary<string, object> { { "CijferOffset", 2 }, { "LetterOffset", 1 } });
+            CollectionAssert.AreEqual(new[] { "B", "11", "12", "13" }, uit.ModelDefinities["STRAM1"].Elementen.OfType<DhGeTekstElement>().Select(t => t.Tekst).ToArray());
+        }
+
     }
 }

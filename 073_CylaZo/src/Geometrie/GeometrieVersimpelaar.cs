@@ -238,10 +238,10 @@ namespace CylaZo.Geometrie
                     var isNuttelozeDefinitie = elementen[j] is DhGeModelPlaatsing && nuttelozeDefinities.Contains((elementen[j] as DhGeModelPlaatsing).Code);
                     var isControlePunt = elementen[j] is DhGeControlePunt;
                     // Only inside a definition whose code starts with "STRAM": a text of one
-                    // capital letter or one digit, optionally led by a zero (e.g. "B", "7", "07"),
+                    // capital letter or a number of one or more digits (e.g. "B", "7", "07", "12"),
                     // counts as a tractie number and survives the 3D height filter.
                     var isTractieNummer = ((elementen as DhGe2DModelDefinitie)?.Code ?? (elementen as DhGe3DModelDefinitie)?.Code)?.StartsWith("STRAM") == true && element is DhGeTekstElement
-                          && Regex.IsMatch((element as DhGeTekstElement).Tekst, @"^([A-Z]|0?\d)$");
+                          && Regex.IsMatch((element as DhGeTekstElement).Tekst, @"^([A-Z]|\d+)$");
 
 
                     /*--- Controleer gevonden zaken en verwijder het element indien nodig ---*/

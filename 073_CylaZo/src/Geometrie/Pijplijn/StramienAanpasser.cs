@@ -55,9 +55,9 @@ public class StramienAanpasser
             // iterating.
             foreach (DhGeTekstElement teksElement in modelDefinitie.Elementen.OfType<DhGeTekstElement>().ToList())
             {
-                // Only a single capital letter, or one digit with an optional leading zero, is
+                // Only a single capital letter, or a number of one or more digits, is
                 // renumbered. Other labels stay as they are and keep their text element.
-                if (!Regex.IsMatch(teksElement.Tekst, "^([A-Z]|0?\\d)$")) continue;
+                if (!Regex.IsMatch(teksElement.Tekst, "^([A-Z]|\\d+)$")) continue;
                 teksElement.Tekst = Doornummeren(teksElement.Tekst, cijferOffset, letterOffset, letterOmdraaien);
 
                 if (!teksElement.AfbeeldenIn3D) continue;
