@@ -93,9 +93,8 @@ namespace CylaZo.Geometrie {
         WijzigVolgordesElementen(nieuweGeom.Snedes[0]);
 
         if (tekeningCode.ToLowerInvariant().Contains("detail")) {
-          // The cut-off outline is searched in the first snede of the original geometry, not in
-          // the matching snede.
-          var afsnijding = geom.Snedes[0].OfType<DhGe2DVlakvormigePlaatsing>().FirstOrDefault(plaatsing => plaatsing.Code == "SMARK-T4" && plaatsing.TekstWaardes["Markering"].ToLowerInvariant() == "afsnijden");
+          // The cut-off outline is searched in the matching snede of the original geometry.
+          var afsnijding = geom.Snedes.First(origSnede => origSnede.SnedeNaam.Equals(tekeningCode, StringComparison.InvariantCultureIgnoreCase)).OfType<DhGe2DVlakvormigePlaatsing>().FirstOrDefault(plaatsing => plaatsing.Code == "SMARK-T4" && plaatsing.TekstWaardes["Markering"].ToLowerInvariant() == "afsnijden");
           if (afsnijding != null) {
             // Dit is een detailtekening waarbij wordt afgesneden als geometrie te groot is
             var snede = nieuweGeom.Snedes[0].Copy() as DhGe2DModel;
