@@ -199,6 +199,10 @@ namespace CylaZo.Geometrie.Vervangers
 					set.Add(plaatsing.Code);
 				}
 			}
+			foreach (var plaatsing in meubels3D.OfType<DhGeModelPlaatsing>().Where(p => set.Contains(p.Code)).ToList())
+			{
+				meubels3D.Remove(plaatsing);
+			}
 			return set;
 		}
 
