@@ -13,7 +13,9 @@ namespace CylaZo.Performance
     {
       m_Action = action;
       m_Worker = new BackgroundWorker();
+      m_Worker.WorkerSupportsCancellation = true;
       m_Worker.DoWork += new DoWorkEventHandler(m_Worker_DoWork);
+      m_Worker.RunWorkerCompleted += (s, e) => this.OnPropertyChanged("Actief");
     }
 
     /// <summary>
@@ -23,7 +25,6 @@ namespace CylaZo.Performance
     void m_Worker_DoWork(object sender, DoWorkEventArgs e)
     {
       m_Action(this);
-      this.OnPropertyChanged("Actief");
     }
 
     public void VerhoogStap()
