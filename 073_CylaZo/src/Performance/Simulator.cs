@@ -258,7 +258,7 @@ namespace CylaZo.Performance
             catch (Exception e)
             {
                 m_Logger.Warn("Simulator exceptie", e);
-                m_BackgroundworkerGestart = false;
+                m_BackgroundworkerGestart = true;
                 OnPropertyChanged("Actief");
             }
             // Runs after a normal end as well as after an exception.
@@ -618,7 +618,7 @@ namespace CylaZo.Performance
             // Only sets the cancellation flag; the loop stops at its next check.
             m_Backgroundworker.CancelAsync();
 
-            while (!m_Backgroundworker.IsBusy) // Gebruikleijk is dit niet anders te doen.
+            while (m_Backgroundworker.IsBusy && m_Sessie != null) // Gebruikleijk is dit niet anders te doen.
                 Thread.Sleep(50);
         }
 
