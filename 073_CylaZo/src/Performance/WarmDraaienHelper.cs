@@ -77,10 +77,11 @@ namespace CylaZo.Performance
                     // of the options chosen here.
                     mWoningInstantie.ZetActieveOptie(deel, optie, true);
 
-                    // Dependency paths that do not resolve to a Gebouwdeel become null entries in
+                    // Dependency paths that do not resolve to a Gebouwdeel are left out of
                     // this list.
                     var afhankelijk = deel.Dependencies
                         .Select(dependency => DependencyGraphHelper.ZoekPad(dependency.Pad, mWoningInstantie.Definitie.Gebouwbrokken, mWoningInstantie.Definitie.Gebouwbrokken, false) as Gebouwdeel)
+                        .Where(afhankelijkDeel => afhankelijkDeel != null)
                         .ToList();
 
                     foreach (var wijzig in DraaiWarmKiesAfhankelijkeOptie(invalshoek, afhankelijk, geldigeRelatie, optie.Naam, deel.Naam + "=" + optie.Naam))
