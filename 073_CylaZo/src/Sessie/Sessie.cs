@@ -973,7 +973,7 @@ namespace CylaZo.Sessie
 					tekeningNaam = "plattegrond " + match.Groups[1].Value.Substring(0, 1);
 				}
 			}
-			return null;
+			return tekeningNaam;
 		}
 
 		private Invalshoek ZoekInvalshoek(string tekeningNaam)
@@ -1462,7 +1462,15 @@ namespace CylaZo.Sessie
                     }
                 }
 
-                Bitmap rendering = viewerBitmap.Clone(new Rectangle(minBreedte, minHoogte, maxBreedte - minBreedte, maxHoogte - minHoogte), viewerBitmap.PixelFormat);
+                if (maxBreedte < minBreedte || maxHoogte < minHoogte)
+                {
+                    minBreedte = 0;
+                    minHoogte = 0;
+                    maxBreedte = viewerBitmap.Width - 1;
+                    maxHoogte = viewerBitmap.Height - 1;
+                }
+
+                Bitmap rendering = viewerBitmap.Clone(new Rectangle(minBreedte, minHoogte, maxBreedte - minBreedte + 1, maxHoogte - minHoogte + 1), viewerBitmap.PixelFormat);
 
                 var originalAspectRatio = (double)breedte / hoogte;
                 var croppedAspectRatio = (double)rendering.Width / rendering.Height;
