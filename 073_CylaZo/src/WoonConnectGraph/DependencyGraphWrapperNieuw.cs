@@ -380,8 +380,8 @@ namespace CylaZo.WoonConnectGraph
 		}
 
 		/// <summary>
-		/// Neighbour changes are looked up in this dwelling's own definition and applied to this
-		/// wrapper's instance id; the buur argument is not used here.
+		/// Neighbour changes are looked up in this dwelling's own definition and applied to the
+		/// neighbour's graph instance.
 		/// </summary>
 		private void BatchUpdateBuurChanges(Dictionary<int, string> buurChanges, IDependencyGraphWrapper buur)
 		{
@@ -389,11 +389,11 @@ namespace CylaZo.WoonConnectGraph
 			{
 				if (GraphSessie.Geactiveerd)
 				{
-					BatchUpdateWoningChangesGeactiveerd(buurChanges);
+					BatchUpdateBuurChangesGeactiveerd(buurChanges, buur);
 				}
 				else
 				{
-					BatchUpdateWoningChangesNietGeactiveerd(buurChanges);
+					BatchUpdateBuurChangesNietGeactiveerd(buurChanges, buur);
 				}
 			}
 		}
