@@ -29,7 +29,7 @@ namespace CylaZo.WoonConnectGraph.NodeEvaluators
             if (!string.IsNullOrWhiteSpace(GebouwbrokExpressie))
             {
                 // An evaluation that ends in Left counts as not allowed.
-                return BepaalGebouwbrokMagObvExpressie(nodeInputWaarden).Or<bool>(_ => false, b => (bool)b);
+                return BepaalGebouwbrokMagObvExpressie(nodeInputWaarden).Or<bool>(_ => false, b => b is bool ? (bool)b : false);
             }
             return true;
         }
