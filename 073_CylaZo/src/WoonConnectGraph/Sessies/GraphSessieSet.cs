@@ -79,7 +79,10 @@ namespace CylaZo.WoonConnectGraph.Sessies
             // The graph session is closed before the object leaves the list; if Close throws, it
             // stays in the list.
             graphSessie.Close();
-            GraphSessieList.Remove(graphSessie);
+            lock (mLockObject)
+            {
+                GraphSessieList.Remove(graphSessie);
+            }
         }
 
         public void Close()
