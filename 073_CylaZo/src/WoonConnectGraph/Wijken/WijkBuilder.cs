@@ -232,6 +232,7 @@ namespace CylaZo.WoonConnectGraph.Wijken
                     mWcGrWijkInfo.Close();
                     mWijkGemaakt = false;
                     mWcGrWijkInfo = null;
+                    mToegevoegdeKoppelingen.Clear();
                 }
                 catch (Exception ex)
                 {
