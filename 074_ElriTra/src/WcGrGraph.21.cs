@@ -438,6 +438,7 @@ namespace ElriTra
 			internal void PasAanVoorSkipOuderKeuze0()
 			{
 				AantalKeuzesMetSkipOuderKeuze0Correctie--;
+				SkipOuderKeuze0Correctie = 1;
 				KeuzesGegroepeerdRow[0] = byte.MaxValue;
 				GroepStartIndexenRow[0] = 1;
 				GroepsAantallenRow[0]--;
