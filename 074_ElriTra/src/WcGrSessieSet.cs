@@ -816,10 +816,6 @@ if(!DoeAlleGraphInstanties)
 WijkInfo.CheckGraphInstantieIdOpRangeEnDubbelen(GraphInstantieIds);
 }
 
-// The undo buffers are emptied before the state changes are collected. After a reset, the existing
-// undo history no longer matches the masks.
-MaakAlleUndoBuffersInMijnSessiesLeeg();
-
 List<WcGrGraphNode> GraphNodes = null;
 if(GraphNodeId < 0)
 {
@@ -847,6 +843,17 @@ GraphNodes.Add(Node);
 }
 }
 
+// A single node without any exclusion has nothing to reset, so the call is a no-op like the fast
+// exit above.
+if(GraphNodes == null)
+{
+return(null);
+}
+
+// The undo buffers are emptied before the state changes are collected. After a reset, the existing
+// undo history no longer matches the masks.
+MaakAlleUndoBuffersInMijnSessiesLeeg();
+
 List<WcGrSessie.WcGrSessieToestand> ChangedSessionList;
 // Sessions are asked about state changes before the masks are cleared, so they can still compare
 // against the old exclusions.
@@ -871,8 +878,7 @@ DhDbLog.LogAssert(AantalActieveNodesVoorUitsluitingenPerGi == 0, "WG_SS_SS_RESET
 }
 else
 {
-// Here the node is reset even when it has no exclusion. If it has no row, the assert in
-// ResetUitsluitingenVoorNode fires because the shared mask is 0.
+// Only reached for a node that has some exclusion, see the early return above.
 ResetUitsluitingenVoorNode(GraphNodeId, GraphInstantieIds, DoeAlleGraphInstanties);
 }
 

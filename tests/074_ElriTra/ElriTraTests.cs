@@ -136,6 +136,14 @@ namespace ElriTraTests
         }
 
         [TestMethod]
+        public void ResetUitsluitingenVanNodeZonderUitsluitingDoetNiets()
+        {
+            Sessie.SessieSet.VoegToeUitsluitingen(Node(30).GraphNodeId, Instanties[0], 0b100u, out List<int> _);
+            Assert.IsNull(Sessie.SessieSet.ResetUitsluitingen(Node(10).GraphNodeId, Instanties[0]));
+            Assert.AreEqual(0b100u, Sessie.SessieSet.GeefUitsluitingen(Node(30).GraphNodeId, Instanties[0]));
+        }
+
+        [TestMethod]
         public void KloonVolgtHaarEigenWeg()
         {
             Zet(0, 10, 2);
