@@ -351,19 +351,21 @@ namespace ElriTra
 		} // HaalWarmCacheRecordOpVoorGebruik
 		// verwijder alle WarmCache-Records van deze Node
 		internal void VerwijderRecordsVanNodeUitWarmCache(WcGrGraphNode Node) {
-			DhDbQueueElement Q = QOmvatNodeEvalRecordFifo.Next;
-			while (Q != Q.QHead) {
-				WcGrNodeEvalRecord Record = (WcGrNodeEvalRecord)Q.Data;
-				if (Record.Node == Node) {
-					// Steps on before removing, because the removed element can no longer be used
-					// to reach the next one.
-					Q = Q.VerwijderUitQEnStapVerder();
-					DHash.Remove(Record);
-					mAantalVerwijderdWegensOpruimenNodeCache++;
-				} else {
-					Q = Q.Next;
+			lock (LOCK_OBJECT) {
+				DhDbQueueElement Q = QOmvatNodeEvalRecordFifo.Next;
+				while (Q != Q.QHead) {
+					WcGrNodeEvalRecord Record = (WcGrNodeEvalRecord)Q.Data;
+					if (Record.Node == Node) {
+						// Steps on before removing, because the removed element can no longer be used
+						// to reach the next one.
+						Q = Q.VerwijderUitQEnStapVerder();
+						DHash.Remove(Record);
+						mAantalVerwijderdWegensOpruimenNodeCache++;
+					} else {
+						Q = Q.Next;
+					}
 				}
-			}
+			} // lock
 		}
 
 		// interne methode ControleerConsistentieWarmCache
