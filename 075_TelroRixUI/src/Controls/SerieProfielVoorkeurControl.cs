@@ -71,6 +71,7 @@ namespace TelroRixUI.Controls
         public void Laad(DhKozijnSerie serie, DhKozijnSjabloon sjabloon)
         {
             // altijd luisteren
+            ProfielGroepInfoControl.KeuzeVeranderd -= this.ProfielGroepInfoControl_KeuzeVeranderd;
             ProfielGroepInfoControl.KeuzeVeranderd += this.ProfielGroepInfoControl_KeuzeVeranderd;
 
             this.mSerie = serie;
@@ -252,6 +253,8 @@ namespace TelroRixUI.Controls
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            ProfielGroepInfoControl.KeuzeVeranderd -= this.ProfielGroepInfoControl_KeuzeVeranderd;
+
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
