@@ -155,9 +155,8 @@ namespace TelroRixUI
 					{
 						if (inf.ReflectedType.IsPublic && (string.Compare(inf.Name.ToString(), naam, true) == 0))
 						{
-							// This lookup is case-sensitive, although the match above ignores
-							// case.
-							var method = t.GetMethod(naam, BindingFlags.Public | BindingFlags.Static);
+							// This lookup uses the exact method name found by the match above.
+							var method = t.GetMethod(inf.Name, BindingFlags.Public | BindingFlags.Static);
 
 							return method.Invoke(null, new object[] { InstanceDefaults.HardcodedDefaults, gridConstructionCreator, buildingModel, searchModel });
 						}
