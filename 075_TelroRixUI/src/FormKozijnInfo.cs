@@ -60,6 +60,7 @@ namespace TelroRixUI
                     sessie.Kozijn.MerkCode = edit_merk.Text;
                     sessie.Kozijn.MerkVoorvoegsel = edit_voorvoegsel.Text;
                     sessie.Kozijn.Naam = edit_naam.Text;
+                    sessie.Kozijn.IsBuitenkozijn = radBuitenkozijn.Checked;
                     // The prefix is also stored in the user settings. Load uses it as the default
                     // prefix for the next frame when the box is empty.
                     sessie.GebruikerInstellingen.MerkVoorvoegsel = edit_voorvoegsel.Text;
@@ -84,6 +85,7 @@ namespace TelroRixUI
             }
             if (sessie.Kozijn != null)
             {
+                edit_voorvoegsel.Text = sessie.Kozijn.MerkVoorvoegsel;
                 if (string.IsNullOrEmpty(edit_voorvoegsel.Text))
                 {
                     edit_voorvoegsel.Text = sessie.GebruikerInstellingen.MerkVoorvoegsel;
@@ -395,7 +397,7 @@ namespace TelroRixUI
             // 
             // btn_ok
             // 
-            this.btn_ok.DialogResult = DialogResult.OK;
+            this.btn_ok.DialogResult = DialogResult.None;
             this.btn_ok.Location = new Point(80, 240);
             this.btn_ok.Name = "btn_ok";
             this.btn_ok.Size = new Size(75, 23);

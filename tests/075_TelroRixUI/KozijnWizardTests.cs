@@ -51,6 +51,26 @@ namespace Dh.Tests.TelroRixUI075
         }
     
         [TestMethod]
+        public void KozijnInfoBewaartVoorvoegselEnGekozenSoort()
+        {
+            var sessie = new DhKozijnSessie();
+            DhKozijnSessieFactory.ZetKozijnSessieFunctie(() => sessie);
+            sessie.ZetUserInstellingenValidatie();
+            sessie.Project = new DhKozijnProject(DhKozijnGebouwmodelCommunicator.Maak(new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0))));
+            sessie.GebruikerInstellingen.MerkVoorvoegsel = "B";
+            sessie.Kozijn = new DhKozijn(1, null) { MerkVoorvoegsel = "K", IsBuitenkozijn = true };
+            using (var form = new FormKozijnInfo())
+            {
+                form.Show();
+                var prive = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                ((System.Windows.Forms.RadioButton)typeof(FormKozijnInfo).GetField("radBinnenkozijn", prive).GetValue(form)).Checked = true;
+                typeof(FormKozijnInfo).GetMethod("btn_ok_Click", prive).Invoke(form, new object[] { form, EventArgs.Empty });
+            }
+            Assert.AreEqual("K", sessie.Kozijn.MerkVoorvoegsel);
+            Assert.IsFalse(sessie.Kozijn.IsBuitenkozijn);
+        }
+
+        [TestMethod]
         public void SerieKeuzeInfoNeemtMatenVanSjabloon()
         {
             var sessie = new DhKozijnSessie();
