@@ -92,6 +92,7 @@ namespace TelroRixUI
         /// </summary>
         private void ToonVulling(DhKozijnVullingPlaatsing vulling)
         {
+            this.ResetInfo();
             this.lbl_vulling.Text = vulling.ToepassingOmschrijving;
 
             DhGePolygoon contourmaat = vulling.GeefContourmaat();
@@ -127,7 +128,7 @@ namespace TelroRixUI
                 this.lbl_sponningmaat_punt.Text = string.Format("({0}, {1})", min_punt.x.Afronden(), min_punt.y.Afronden());
             }
 
-            // A null or empty section leaves its label at the text it already had.
+            // A null or empty section leaves its label at "...".
             if (vulling.BoundingBoxSnedeHorizontaal != null && !vulling.BoundingBoxSnedeHorizontaal.Empty)
             {
                 this.lbl_snede_hor_volledig.Text = string.Format("{0} x {1}", vulling.BoundingBoxSnedeHorizontaal.Lengte.Afronden(), vulling.BoundingBoxSnedeHorizontaal.Hoogte.Afronden());
