@@ -40,7 +40,7 @@ namespace TelroRixUI.Gevels
             // An existing file at Pad is overwritten.
             m_doc.Save(m_Bestand);
 
-            return false;
+            return true;
         }
 
         private void XmlWiteGevelInfo(String Naam, String Versie)
@@ -81,7 +81,7 @@ namespace TelroRixUI.Gevels
                 {
                     // An infill whose outline lies inside another infill's outline is skipped, so
                     // only outermost infills become holes.
-                    if (item.Buitenkant.IsIngeslotenDoor(m_Vullingen[i].Buitenkant, true))
+                    if (!ReferenceEquals(item, m_Vullingen[i]) && item.Buitenkant.IsIngeslotenDoor(m_Vullingen[i].Buitenkant, true))
                     {
                         Sluiten = false;
                         break;
