@@ -428,9 +428,9 @@ namespace TelroRixUI
             }
             catch (Exception ec)
             {
-                // Any failure during conversion is swallowed here; the finally still restores the
-                // cursor.
-                ec.ToString();
+                // Any failure during conversion is reported to the user; the finally still restores
+                // the cursor.
+                DhKozijnWzKern.ToonMelding(ec.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
