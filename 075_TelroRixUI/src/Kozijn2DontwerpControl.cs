@@ -174,9 +174,9 @@ namespace TelroRixUI
             var parc = prof.OfType<DhKozijnProfielGlasroedePlaatsing>().ToList();       // winkelraam roeden
             var stpln = prof.OfType<DhKozijnProfielStolpPlaatsing>().ToList();        // vulling a stolpen
             var stlptteln = prof.OfType<DhKozijnProfielBeglazingPlaatsing>().ToList();        // beglazingsprofielen
-            var hnstp = prof.OfType<DhKozijnProfielPlaatsing>().ToList();             // overige profielen
+            var hnstp = new List<DhKozijnProfielPlaatsing>();             // overige profielen
 
-            // The list is seeded with every DhKozijnProfielPlaatsing and then the whole selection
+            // The list starts empty and then the whole selection
             // is appended. The roede, stolp and beglazing items are then taken out one occurrence
             // at a time. Whatever is left decides whether deleting is offered.
             hnstp.AddRange(prof);
