@@ -219,13 +219,9 @@ namespace TelroRixUI
 
         private void list_image_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            if (list_lijst.SelectedItems.Count > 0)
+            if (e.IsSelected && e.Item != null)
             {
                 SelectedItem = e.Item.Tag as DhKozijnProfielSet;
-            }
-            else
-            {
-                SelectedItem = null;
             }
         }
 
