@@ -60,8 +60,8 @@ namespace TelroRixUI
         [Browsable(true), Category("Extra"), DefaultValue(true)]
         public bool MagSerieWisselen
         {
-            // This only disables the button. The label's Click is wired to the same handler and
-            // still opens the dialog.
+            // This disables the button. The label's Click is wired to the same handler, which
+            // ignores it while switching is not allowed.
             get { return this.btn_kies.Enabled; }
             set { this.btn_kies.Enabled = value; }
         }
@@ -255,6 +255,8 @@ namespace TelroRixUI
 
         private void btn_kies_Click(object sender, System.EventArgs e)
         {
+            if (!this.MagSerieWisselen)
+                return;
             this.SelecteerSerie();
         }
 
