@@ -518,7 +518,7 @@ namespace DalleNex
 
             // Deletion only acts when the clicked row is also the selected row, because the
             // build-up is taken from m_lvDataRec.
-            if (lvData.VolgNr == m_lvDataRec.VolgNr)
+            if (m_lvDataRec != null && lvData.VolgNr == m_lvDataRec.VolgNr)
             {
                 // Layers that are not removable are reported and left untouched.
                 if (lvData.IsVerwijderbaar == false)
