@@ -158,14 +158,14 @@ namespace DalleNex
 
         private void CtrlOpbEnSpecs_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if (string.IsNullOrEmpty(LblOmschrijving.Content.ToString()))
+            if (string.IsNullOrEmpty(System.Convert.ToString(LblOmschrijving.Content)))
             {
                 LblOmschrijving.Content = SchilOpbouwCtrl.GeefSchilNaam();
             }
 
             if (LblOmschrijving != null)
             {
-                string Eerste5 = LblOmschrijving.Content.ToString().ToLower();
+                string Eerste5 = System.Convert.ToString(LblOmschrijving.Content).ToLower();
                 // Floors and ceilings are recognised by "vloer" or "plafond" anywhere in the
                 // lowercased name. For them, both the outer and inner side labels are hidden.
                 if (Eerste5.Contains("vloer") || Eerste5.Contains("plafond"))
