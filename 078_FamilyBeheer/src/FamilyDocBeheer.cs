@@ -41,7 +41,7 @@ namespace FamilyBeheer
 			// lookups. Symbols loaded after it was built are not in it.
 			if (symbolenLijst == null)
 				symbolenLijst = BepaalFamilySymbolenLijst(doc);
-			return symbolenLijst.Where(c => c.Family.Name == symbolname && c.Name == famname).FirstOrDefault();
+			return symbolenLijst.Where(c => c.Name == symbolname && c.Family.Name == famname).FirstOrDefault();
 		}
 
 		// ---------------------------------------------------------------------------
@@ -106,13 +106,19 @@ namespace FamilyBeheer
 			TypeSelectorFileUit(PadNaam, out padtxt, out padtmp);
 			var FamilyName = Path.GetFileName(PadNaam).Replace(".rfa", "");
 			var Family = default(Family);
+			try
+			{
 			if (ZoekOokInProject)
 				Family = HaalFamilyUitProjectOpBasisVanFamilyNaam(Doc, FamilyName);
 			if (Family == null)
 			{
-				// On false only a message is shown and the returned family stays null.
+				// On false the family is looked up in the project; a message is shown only if it is not there.
 				if (Doc.LoadFamily((PadNaam), out Family) == false)
-					MessageBox.Show(PadNaam + " niet gevonden");
+				{
+					Family = HaalFamilyUitProjectOpBasisVanFamilyNaam(Doc, FamilyName);
+					if (Family == null)
+						MessageBox.Show(PadNaam + " niet gevonden");
+				}
 			}
 			else
 			{
@@ -126,13 +132,19 @@ namespace FamilyBeheer
 						Doc.LoadFamilySymbol(PadNaam, Type);
 				}
 			}
-			TypeSelectorFileIn(padtxt, padtmp);
+			}
+			finally
+			{
+				TypeSelectorFileIn(padtxt, padtmp);
+			}
 			return Family;
 		}
 		// ---------------------------------------------------------------------------
 		private static void LeesFamilyTypesUitBestand(string padtxt, List<string> Types)
 		{
 			TextReader ttt = new StreamReader(padtxt);
+			try
+			{
 			string sss = ttt.ReadLine();
 			int Headerline = 0;
 			char CharSep = ';';
@@ -156,7 +168,11 @@ namespace FamilyBeheer
 				Headerline += 1;
 			}
 
-			ttt.Close();
+			}
+			finally
+			{
+				ttt.Close();
+			}
 		}
 
 		// ---------------------------------------------------------------------------
