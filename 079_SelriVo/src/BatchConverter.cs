@@ -871,7 +871,8 @@ namespace SelriVo
                     }
                     finally
                     {
-                        ts = trans.Commit();
+                        if (ts == TransactionStatus.Started)
+                            ts = trans.Commit();
                     }
 
                     ImporteerDhg3Data IDD = new ImporteerDhg3Data();
