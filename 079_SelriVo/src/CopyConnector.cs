@@ -147,8 +147,8 @@ namespace SelriVo
                         // value, or read-only on the target, are skipped.
                         foreach (Parameter param in conn.Parameters)
                         {
-                            Parameter np = conndest.get_Parameter(param.Definition);
-                            if (param.HasValue && !np.IsReadOnly)
+                            Parameter np = conndest == null ? null : conndest.get_Parameter(param.Definition);
+                            if (param.HasValue && np != null && !np.IsReadOnly)
                             {
                                 switch (param.StorageType)
                                 {
@@ -168,7 +168,7 @@ namespace SelriVo
                             // OpenAndActivateDocument needs a file path, so zooming is only
                             // possible for a target that has been saved.
                             uiapp.OpenAndActivateDocument(doel.PathName);
-                            newIds.Add(conndest.Id);
+                            if (conndest != null) newIds.Add(conndest.Id);
                             uiapp.ActiveUIDocument.ShowElements(newIds);
                         }
                         else
@@ -219,9 +219,9 @@ namespace SelriVo
             {
                 GeometryInstance gi = geom as GeometryInstance;
                 GeometryElement giel = gi.GetSymbolGeometry();
-                // Only the translation of the instance transform is removed, so a rotated or
-                // scaled instance is not mapped exactly into symbol space.
-                punt -= gi.Transform.Origin;
+                // The inverse of the instance transform maps the point into symbol space, so a
+                // rotated or scaled instance is handled as well.
+                punt = gi.Transform.Inverse.OfPoint(punt);
                 return ConnectorOpGeometry(giel, punt);
             }
             if (geom is Solid)
