@@ -150,7 +150,7 @@ namespace SelriVo
                             if (gided.mTekst)
                             {
                                 XYZ pt = txtAt + indeling;
-                                TextNote tn = TextNote.Create(doc, view.Id, pt, 1.0, fsym.Name, new TextNoteOptions());
+                                TextNote tn = TextNote.Create(doc, view.Id, pt, 1.0, fsym.Name, new TextNoteOptions(doc.GetDefaultElementTypeId(ElementTypeGroup.TextNoteType)));
                             }
                             kolom++;
                             // With more than one column, a new row starts after nrKolommen types.
