@@ -101,8 +101,9 @@ namespace SharedParameters
                 return null;
             }
 
-            // definitionFile is not checked here, and OpenSharedParamFile can return null when no
-            // path resolves and no file is active.
+            // OpenSharedParamFile can return null when no path resolves and no file is active.
+            if (definitionFile == null)
+                return null;
             DefinitionGroup defGroup = definitionFile.Groups[GroepNaam];
             if (defGroup == null)
                 defGroup = definitionFile.Groups.Create(GroepNaam);
@@ -451,7 +452,10 @@ namespace SharedParameters
                         famParm = famMgr.ReplaceParameter(famParm, "tempParameter", toGroup, ParmIsInstance);
 
                         //' --- set the parameter to use the shared BCB parameter
-                        famParm = famMgr.ReplaceParameter(famParm, SharedBCBParm, toGroup, ParmIsInstance);
+                        if (BCBparamAanwezig)
+                            famParm = famMgr.ReplaceParameter(famParm, SharedBCBParm, toGroup, ParmIsInstance);
+                        else
+                            famMgr.RenameParameter(famParm, FamParamName);
                     }
                     else
                         famParm = famMgr.ReplaceParameter(famParm, FamParamName, toGroup, ParmIsInstance);
