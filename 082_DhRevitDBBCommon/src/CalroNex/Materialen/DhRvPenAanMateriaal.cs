@@ -245,9 +245,9 @@ namespace DhRevitDBBCommon.Materialen
                     case 1000:
                     case 2000:
                     case 5000:
-                        // The arrays hold seven entries (indices 0 to 6), so index 7 is out of
-                        // range and scales 1000 to 5000 throw.
-                        penNr = penDikte[7];
+                        // The arrays hold seven entries (indices 0 to 6), so scales 1000 to 5000
+                        // use the last entry, the same as scale 500.
+                        penNr = penDikte[6];
                         break;
                     default:
                         break;
