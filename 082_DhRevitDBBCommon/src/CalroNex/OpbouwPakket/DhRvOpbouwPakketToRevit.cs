@@ -228,6 +228,12 @@ namespace DhRevitDBBCommon.OpbouwPakket
                         string error = fout.Message;
                     }
                 }
+                if (layer == null)
+                {
+                    Teller--;
+                    n--;
+                    continue;
+                }
                 bool addlayer = true;
                 // Air is not allowed as the outer layer on either side when there is more than one
                 // layer. Lowering n moves the "last layer" check along with each dropped layer.
@@ -422,11 +428,11 @@ namespace DhRevitDBBCommon.OpbouwPakket
                     }
                     // A load-bearing layer lying inside a shell is moved to the layer just inside
                     // the exterior shell, but only when the pattern marked a core.
-                    if (strucmat < lbi + 1 || strucmat > OpbouwLagen.Count - lbu)
+                    if (strucmat < lbi + 1 || strucmat > layers.Count - lbu)
                     {
                         if (kernstring.Contains('x') || kernstring.Contains('+'))
                         {// draagkern in situatie niet gemeld 
-                            strucmat = OpbouwLagen.Count - lbu;
+                            strucmat = layers.Count - lbu;
                         }
                     }
                     strucmat = GeefDragendeLaag(layers, strucmat);
@@ -434,7 +440,7 @@ namespace DhRevitDBBCommon.OpbouwPakket
                     // If the shells together cover every layer, they are recalculated from the
                     // load-bearing layer. When no load-bearing layer is known, both are set to
                     // zero.
-                    if (lbu + lbi >= OpbouwLagen.Count)
+                    if (lbu + lbi >= layers.Count)
                     {
                         if (strucmat < 0)
                         {
@@ -444,7 +450,7 @@ namespace DhRevitDBBCommon.OpbouwPakket
                         else
                         {
                             lbi = strucmat - 1;
-                            lbu = OpbouwLagen.Count - strucmat;
+                            lbu = layers.Count - strucmat;
                             CheckBiBu(ref lbu, ref lbi);
                         }
                     }
@@ -474,6 +480,7 @@ namespace DhRevitDBBCommon.OpbouwPakket
                 // reported also ends the loop.
                 while (lstMeldingen.Count == 0 && !bValid && aantalCorrecties < 3)
                 {
+                    int vorigeCorrecties = aantalCorrecties;
                     bValid = compoundstructure.IsValid(ProjectDocument, out problematic, out correspondingVerticalLayers);
 
                     // Kijk eerst of alle foutmeldingen te verhelpen zijn.
@@ -579,6 +586,7 @@ namespace DhRevitDBBCommon.OpbouwPakket
                             }
                         }
                     }
+                    if (!bValid && aantalCorrecties == vorigeCorrecties) break;
                 }
 
                 // In headless runs the messages are collected but never shown.
