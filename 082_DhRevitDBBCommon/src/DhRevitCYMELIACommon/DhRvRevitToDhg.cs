@@ -307,7 +307,7 @@ namespace DhRevitDBBCommon
         {
             XYZ wallPoint = null;
 
-            double sillHeight = 800;
+            double sillHeight = 800 / Utils.Feet;
             FamilySymbol kozijnBasis = kozijn.Symbol;
             // A missing Height or Width parameter gives 0, which collapses the frame outline.
             double KozijnHeight = kozijnBasis.LookupParameter("Height") != null ? kozijnBasis.LookupParameter("Height").AsDouble() : 0;
@@ -362,12 +362,12 @@ namespace DhRevitDBBCommon
                 new XYZ(xl + KozijnWidth, 0, 0),
             };
             // The inner rectangle is inset by the rebate depth on all four sides. For example,
-            // with width 1000, height 1500 and depth 50, it runs from x 50 to 950 and from z 50 to
-            // 1450.
+            // with width 1000, height 1500 and depth 50, it runs from x xl + 50 to xl + 950 and
+            // from z 50 to 1450.
             var ph = new XYZ[4]
             {
-                new XYZ(KozijnNegg, 0, KozijnNegg), new XYZ(KozijnNegg, 0, KozijnHeight - KozijnNegg),
-                new XYZ(KozijnWidth - KozijnNegg, 0, KozijnHeight - KozijnNegg), new XYZ(KozijnWidth - KozijnNegg, 0, KozijnNegg),
+                new XYZ(xl + KozijnNegg, 0, KozijnNegg), new XYZ(xl + KozijnNegg, 0, KozijnHeight - KozijnNegg),
+                new XYZ(xl + KozijnWidth - KozijnNegg, 0, KozijnHeight - KozijnNegg), new XYZ(xl + KozijnWidth - KozijnNegg, 0, KozijnNegg),
             }; // correctie voor glas in sponning
 
             if (wallPoint != null)
@@ -533,7 +533,7 @@ namespace DhRevitDBBCommon
                                                             }
                                                             else
                                                             {
-                                                                returnlist.Add(polyLo);
+                                                                returnlist.Add(polyRe);
                                                             }
                                                         }
                                                     }
@@ -555,6 +555,7 @@ namespace DhRevitDBBCommon
                 if (subresults.Count > 0)
                     returnlist.AddRange(subresults);
             }
+            doc.Close(false);
             return returnlist;
         }
 
