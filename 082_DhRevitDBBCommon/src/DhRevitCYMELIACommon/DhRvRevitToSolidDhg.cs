@@ -38,11 +38,11 @@ namespace DhRevitDBBCommon
             FamilyParameter famPar3D2D5Mapping = famDoc.FamilyManager.get_Parameter(par3D2D5Mapping);
             if (famPar3D2D5Mapping != null)
             {
-                // AsString can return null for an unset value, in which case ToUpper below throws.
+                // AsString can return null for an unset value, which is then treated as empty.
                 string waarde = famDoc.FamilyManager.CurrentType.AsString(famPar3D2D5Mapping);
 
                 //Controleer de waarde 
-                string waardeControle = waarde.ToUpper();
+                string waardeControle = (waarde ?? string.Empty).ToUpper();
                 // The mapping must be exactly 15 letters, each C, M or F, after conversion to
                 // upper case. An empty value is stored as "leeg", and any other length is an
                 // error.
@@ -228,7 +228,7 @@ namespace DhRevitDBBCommon
                                         {
                                             // String formaat "<SegmentatieFamilyNaam> : <materiaal naam>
 
-                                            string strValue = elPar.AsString();
+                                            string strValue = elPar.AsValueString();
                                             string sFam = strValue;
                                             string sMat = strValue;
                                             // Values have the form "family : type". Without a
@@ -244,7 +244,7 @@ namespace DhRevitDBBCommon
                                             if (lstSegumenFams.FirstOrDefault(c => c.Name.Equals(sFam, StringComparison.InvariantCultureIgnoreCase)) != null)
                                             {
                                                 FamilySymbol fSym2 = null;
-                                                foreach (ElementId Id in famInstance.Symbol.Family.GetFamilySymbolIds())
+                                                foreach (ElementId Id in lstSegumenFams.First(c => c.Name.Equals(sFam, StringComparison.InvariantCultureIgnoreCase)).GetFamilySymbolIds())
                                                 {
                                                     FamilySymbol SegmentTypeFamily = famInstDoc.GetElement(Id) as FamilySymbol;
                                                     if (SegmentTypeFamily == null || SegmentTypeFamily.Name != sMat)
@@ -982,9 +982,9 @@ namespace DhRevitDBBCommon
                         {
                             
                             // This overload exports through a fresh converter instance. That
-                            // instance's segmentation precision and checkSubCat stay at their
-                            // defaults, and it does not see this instance's connectors.
-                            DhRvRevitToSolidDhg dhRvRevitToSolidDhg = new DhRvRevitToSolidDhg();
+                            // instance's checkSubCat stays at its default; it takes this
+                            // instance's segmentation precision and connectors.
+                            DhRvRevitToSolidDhg dhRvRevitToSolidDhg = new DhRvRevitToSolidDhg { mCurrentSegmentationPrecision = mCurrentSegmentationPrecision, mConnectors = mConnectors };
                             concept = dhRvRevitToSolidDhg.CreateConcept(gf1, !gf1.IsSolid, transformatie, transaction);
                         }
                         catch (Exception ex)
@@ -1060,7 +1060,7 @@ namespace DhRevitDBBCommon
                                 DhGeRDFEngineConcept solidConcept;
                                 try
                                 {
-                                    DhRvRevitToSolidDhg dhRvRevitToSolidDhg = new DhRvRevitToSolidDhg();
+                                    DhRvRevitToSolidDhg dhRvRevitToSolidDhg = new DhRvRevitToSolidDhg { mCurrentSegmentationPrecision = mCurrentSegmentationPrecision, mConnectors = mConnectors };
                                     solidConcept = dhRvRevitToSolidDhg.CreateConcept(gf2, false, transformatie, transaction);
                                 }
                                 catch (Exception ex)
@@ -1086,7 +1086,7 @@ namespace DhRevitDBBCommon
                                 DhGeRDFEngineConcept voidConcept;
                                 try
                                 {
-                                    DhRvRevitToSolidDhg dhRvRevitToSolidDhg = new DhRvRevitToSolidDhg();
+                                    DhRvRevitToSolidDhg dhRvRevitToSolidDhg = new DhRvRevitToSolidDhg { mCurrentSegmentationPrecision = mCurrentSegmentationPrecision, mConnectors = mConnectors };
                                     voidConcept = dhRvRevitToSolidDhg.CreateConcept(gf2, false, transformatie, transaction);
                                 }
                                 catch (Exception ex)
@@ -1423,6 +1423,8 @@ namespace DhRevitDBBCommon
                         transStatus = transaction.Commit();
 
                     Document famDoc = famInNestedFamily.Document.EditFamily(famInNestedFamily);
+                    try
+                    {
 
                     // Haal Sketch van geneste family op om oriëntatie te bepalen
                     FilteredElementCollector fec3 = new FilteredElementCollector(famDoc);
@@ -1442,17 +1444,17 @@ namespace DhRevitDBBCommon
 
                     DhGeRichting pathRichting = null;
                     DhGeRichting colDir = null;
-                    // Math.Abs is never below a negative tolerance, so these three branches never
-                    // fire. pathRichting always comes from the final else, with x and y swapped
-                    // and z zeroed.
-                    if (Math.Abs(segRichting.x) < -DhGeRichting.HoekTolerantie)
+                    // When a component of the path direction is nearly zero, the matching negative
+                    // axis is perpendicular to it. Otherwise the direction is turned a quarter
+                    // turn in the XY plane with z zeroed.
+                    if (Math.Abs(segRichting.x) < DhGeRichting.HoekTolerantie)
                         pathRichting = -(DhGeRichting.XAs());
-                    else if (Math.Abs(segRichting.y) < -DhGeRichting.HoekTolerantie)
+                    else if (Math.Abs(segRichting.y) < DhGeRichting.HoekTolerantie)
                         pathRichting = -(DhGeRichting.YAs());
-                    else if (Math.Abs(segRichting.z) < -DhGeRichting.HoekTolerantie)
+                    else if (Math.Abs(segRichting.z) < DhGeRichting.HoekTolerantie)
                         pathRichting = -(DhGeRichting.ZAs());
                     else
-                        pathRichting = new DhGeRichting(segRichting.y, segRichting.x, 0);
+                        pathRichting = new DhGeRichting(-segRichting.y, segRichting.x, 0);
                     pathRichting.Normaliseer();
 
                     colDir = segRichting.UitProduct(pathRichting);
@@ -1481,9 +1483,15 @@ namespace DhRevitDBBCommon
                         planePlacementTrn.Verplaats(directionP);
 
                         // A polygon is the dictionary key, so each profile loop gets its own
-                        // entry. The concept created below uses polygoonBasis, which is the last
-                        // loop built.
+                        // entry. Each sweep created below uses the polygon of its own entry.
                         polygonenMetTrafos.Add(polygoonBasis, planePlacementTrn);
+                    }
+
+                    }
+                    finally
+                    {
+                        if (RevitVersieOndersteuning.isValid(famDoc))
+                            famDoc.Close(false);
                     }
 
                     if (transStatus != TransactionStatus.Uninitialized)
@@ -1553,11 +1561,14 @@ namespace DhRevitDBBCommon
                 padTrn.Verplaats(segmentStart);
 
                 // maak nieuwe sweep-element
+                concept = new DhGePrimitivesCollection();
                 foreach (KeyValuePair<DhGePolygoon, DhGeTransformatie> kvp in polygonenMetTrafos)
                 {
                     DhGeTransformatie pltrn = kvp.Value;
-                    concept = new DhGeSweep(polygoonBasis, asPolylijn, padTrn, hostTransf, pltrn);
+                    (concept as DhGePrimitivesCollection).Add(new DhGeSweep(kvp.Key, asPolylijn, padTrn, hostTransf, pltrn), true);
                 }
+                if ((concept as DhGePrimitivesCollection).Count == 1)
+                    concept = (concept as DhGePrimitivesCollection)[0];
             }
             else if (element is Autodesk.Revit.DB.Revolution)
             {
