@@ -244,10 +244,9 @@ namespace DhRevitDBBCommon.Annotation
             //Try to get existing fill pattern
             FilteredElementCollector collector = new FilteredElementCollector(Doc);
             IList<Element> Patterns = collector.OfClass(typeof(FillPatternElement)).ToElements();
-            // A pattern whose name merely contains the generated name is accepted first, so a
-            // longer existing name can be reused before an exact case-insensitive match is tried.
+            // Only a pattern whose name equals the generated name, case-insensitively, is reused.
             IEnumerable<FillPatternElement> fillPatternsBypartNaam =
-               Patterns.Cast<FillPatternElement>().Where(pattern => pattern.Name.Contains(fillPatternNaam));
+               Patterns.Cast<FillPatternElement>().Where(pattern => pattern.Name.Equals(fillPatternNaam, StringComparison.OrdinalIgnoreCase));
 
             if (fillPatternsBypartNaam.Count() > 0)
             {
@@ -387,9 +386,9 @@ namespace DhRevitDBBCommon.Annotation
                             string solidFillNaam = "Solid fill";
                             var patterns = Patterns.Cast<FillPatternElement>().Where(pattern => pattern.Name.Contains(solidFillNaam));
                             FillPatternElement solidFill = null;
-                            // Falls back to the first pattern in the document when none has "Solid
-                            // fill" in its name.
-                            if (patterns.Count() > 0) { solidFill = patterns.First(); } else { solidFill = Patterns.FirstOrDefault() as FillPatternElement; }
+                            // Falls back to the first solid fill pattern in the document when none has
+                            // "Solid fill" in its name.
+                            if (patterns.Count() > 0) { solidFill = patterns.First(); } else { solidFill = Patterns.Cast<FillPatternElement>().FirstOrDefault(pattern => pattern.GetFillPattern() != null && pattern.GetFillPattern().IsSolidFill); }
                             if (solidFill != null)
                             {
                                 filledRegionType.ForegroundPatternId = solidFill.Id;
