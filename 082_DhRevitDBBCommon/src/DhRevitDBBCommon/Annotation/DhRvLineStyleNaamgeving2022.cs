@@ -277,8 +277,8 @@ namespace DhRevitDBBCommon.Annotation
             }
             #endregion kleur
 
-            // Replaces before the empty-scale check; sSchaal must not be null.
-            sSchaal = sSchaal.Replace(":", " op ");
+            // Replaces before the empty-scale check; a null sSchaal is left as is.
+            sSchaal = sSchaal == null ? null : sSchaal.Replace(":", " op ");
             if (IsArcering && !string.IsNullOrEmpty(sSchaal))
             {
                 string Soortgen = string.Empty;
