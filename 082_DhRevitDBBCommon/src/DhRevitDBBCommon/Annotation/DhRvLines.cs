@@ -83,8 +83,10 @@ namespace DhRevitDBBCommon.Annotation {
       DhGeInvalshoek invalsHoek = null;
       // Follows the chain of model placements. A placement with a non-empty code points to another
       // model definition, and the loop goes on there. It stops at an offset placement with an
-      // empty code, or when a code resolves to no definition.
+      // empty code, at a definition without an offset placement, or when a code resolves to no
+      // definition.
       do {
+        modelPlaatsing = null;
         foreach(DhGeElement el in Modeldef) {
           if(el is DhGeModelPlaatsing)
             modelPlaatsing = el as DhGeModelPlaatsing;
@@ -116,6 +118,8 @@ namespace DhRevitDBBCommon.Annotation {
             Modeldef = Geo.ModelDefinities[Code] as DhGeElementen;
           }
         }
+        else
+          break;
       } while(Code != "" && Modeldef != null);
 
       // The style definition is looked up in the display definition found at the start, not in the
@@ -309,6 +313,8 @@ namespace DhRevitDBBCommon.Annotation {
             // Detail curves are created through the family API in view V1. The created style is
             // then picked by matching the GraphicsStyle name to the subcategory name.
             foreach (CurveElement curveElement in Doc.FamilyCreate.NewDetailCurveArray(V1, curves)) {
+              if (revitLine == null)
+                revitLine = curveElement;
               foreach (ElementId elementId in curveElement.GetLineStyleIds()) {
                 var graphic_style = Doc.GetElement(elementId) as GraphicsStyle;
                 if (graphic_style.Name == category.Name)
@@ -448,6 +454,7 @@ namespace DhRevitDBBCommon.Annotation {
 
         DhGeElement LijnElement = null;
         MateriaalObjectId = DhGeometrieHelpers.GeefMateriaalIdVrijTekenen(Geo, modelDef, ref StijlObjectId, ref LineStijlObjectId, ref Kijkwijze,ref IsMateriaal, ref MateriaalOverschrijven,ref LijnElement);
+        LineStijlPlaatsing = Geo.AfbeeldDefinities[LineStijlObjectId] as DhGeTekenStijl;
       }
       // Soms moet de rand worden onderdrukt
       if (DhElement is DhGe2DOffsetPlaatsing)
