@@ -35,11 +35,18 @@ namespace DhRevitDBBCommon
 			do
 			{
 				// If several model placements are present, the last one in the list is used.
+				var plaatsingGevonden = false;
 				foreach (var item in Modeldef)
 				{
 					if (item is DhGeModelPlaatsing)
+					{
 						DhModelplaatsing = item as DhGeModelPlaatsing;
+						plaatsingGevonden = true;
+					}
 				}
+
+				if (!plaatsingGevonden)
+					break;
 
 				if (Modeldef is DhGe2DVlakvormigeDefinitie || Modeldef is DhGe2DLijnvormigeDefinitie)
 					CadCode = Modeldef is DhGe2DVlakvormigeDefinitie
@@ -70,6 +77,8 @@ namespace DhRevitDBBCommon
 						Modeldef = Geo.ModelDefinities[CadCode] as DhGeElementen;
 					}
 				}
+				else
+					break;
 			} while (CadCode != "" && Modeldef != null);
 
 			if (DhModelplaatsing != null)
@@ -156,7 +165,8 @@ namespace DhRevitDBBCommon
 				{
 					if (geElementen[index] is DhGeModelPlaatsing)
 					{
-						SnedeKarakter = (geElementen[index] as DhGeModelPlaatsing).Code.Substring(7, 1);
+						if ((geElementen[index] as DhGeModelPlaatsing).Code.Length > 7)
+							SnedeKarakter = (geElementen[index] as DhGeModelPlaatsing).Code.Substring(7, 1);
 
 						ElementIndex++;
 						result = geElementen[index] as DhGeModelPlaatsing;
@@ -229,7 +239,7 @@ namespace DhRevitDBBCommon
 						{
 							// pak de eerste schil uit dhgeelementen
 							var schilGevonden = false;
-							for (var index = Model2D5Index; index < DhGeSned.Count && !schilGevonden; index++)
+							for (var index = Model2D5Index; DhGeSned != null && index < DhGeSned.Count && !schilGevonden; index++)
 							{
 								if (index >= dhGeElementen.Count)
 									break;
@@ -240,7 +250,7 @@ namespace DhRevitDBBCommon
 									var codesnew = plaats.Code.Split('|');
 									// The side character is replaced by '8' so that any side of
 									// the shell passes the shell-code check.
-									if (dhGeElementen[index] is DhGeModelPlaatsing && BCBCodering.IsHDHSchilCode(codesnew[0].Substring(0, 7) + "8"))
+									if (dhGeElementen[index] is DhGeModelPlaatsing && codesnew[0].Length >= 7 && BCBCodering.IsHDHSchilCode(codesnew[0].Substring(0, 7) + "8"))
 									{
 										CadCodes = codesnew;
 										code = CadCodes[0].Substring(0, 7) + "8";
@@ -249,7 +259,7 @@ namespace DhRevitDBBCommon
 								}
 							}
 							// nu hebben we de schil gevonden, bepaal vanuit die schil de sleuf
-							if (!schilGevonden)
+							if (!schilGevonden && CadCodes[0].Length >= 7)
 								code = (CadCodes[0].Substring(0, 7) + "8");
 						}
 
@@ -305,7 +315,9 @@ namespace DhRevitDBBCommon
 				// only taken when the properties found have no material.
 				do
 				{
-					OffsetPlaatsing = (maatvoerInfo as DhGe2DVlakvormigeDefinitie).FirstOrDefault(p => p is DhGe2DOffsetPlaatsing) as DhGe2DOffsetPlaatsing;
+					OffsetPlaatsing = maatvoerInfo is DhGe2DVlakvormigeDefinitie
+						? (maatvoerInfo as DhGe2DVlakvormigeDefinitie).FirstOrDefault(p => p is DhGe2DOffsetPlaatsing) as DhGe2DOffsetPlaatsing
+						: null;
 					if (OffsetPlaatsing != null)
 					{
 						StijlDefObjectId2D = OffsetPlaatsing.StijlDefObjectId;
