@@ -422,11 +422,11 @@ namespace DhRevitDBBCommon
             {
                 Transaction trans = new Transaction(document);
                 trans.Start("BCB: Upgrade Schema in Entities");
-                // Only version-1 entities are migrated, and only to version 2; InitialiseerSchema
-                // reads version 3, so data moved here is still not seen by the read methods.
+                // Only version-1 entities are migrated, to version 3, the schema that
+                // InitialiseerSchema and the read methods use.
                 Schema schema = Schema.Lookup(SchemaGuidVersie1) ?? BuildSchema(1, SchemaGuidVersie1);
                 ICollection<ElementId> ids = FindElementsWithEntity(document, schema);
-                Schema schema2 = Schema.Lookup(SchemaGuidVersie2) ?? BuildSchema(2, SchemaGuidVersie2);
+                Schema schema2 = Schema.Lookup(SchemaGuidVersie3) ?? BuildSchema(3, SchemaGuidVersie3);
                 foreach (var eleId in ids)
                 {
                     Element cc = document.GetElement(eleId);
@@ -438,7 +438,7 @@ namespace DhRevitDBBCommon
                     ent.setEntityString("WUID", oldEntity.getEntityString("WUID"));
                     ent.setEntityString("CADCODE", "");
                     // The old entity is deleted before the new one is set, so each element ends up
-                    // holding only the version-2 data.
+                    // holding only the version-3 data.
                     cc.DeleteEntity(schema);
                     cc.SetEntity(ent);
                 }
@@ -497,9 +497,9 @@ namespace DhRevitDBBCommon
 
             ICollection<ElementId> ids = new List<ElementId>();
 
-            // Only instance elements are scanned, since types are excluded; an entity stored on a
-            // wall type or family is not found here.
-            foreach (Element element in collector.WhereElementIsNotElementType().ToElements())
+            // Both instance elements and type elements are scanned, so an entity stored on a
+            // wall type or family is found here too.
+            foreach (Element element in collector.WherePasses(new LogicalOrFilter(new ElementIsElementTypeFilter(false), new ElementIsElementTypeFilter(true))).ToElements())
             {
                 if (element.GetEntity(gewensteSchema).IsValid())
                 {
