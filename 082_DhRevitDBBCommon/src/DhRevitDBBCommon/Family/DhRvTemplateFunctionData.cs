@@ -810,7 +810,10 @@ namespace DhRevitDBBCommon.Family
                 }
                 tempPlaatsingsLaag = bericht.PlaatsingsLaag;
                 mOmschrijving = bericht.Omschrijving;
-                richtingen = bericht.Inhoud.Container.GeefVrijheidsRichtingen();
+                if (bericht.Inhoud.Container != null)
+                {
+                    richtingen = bericht.Inhoud.Container.GeefVrijheidsRichtingen();
+                }
 
                 revitActie = bericht.PlaatsingsActie;
                 {
