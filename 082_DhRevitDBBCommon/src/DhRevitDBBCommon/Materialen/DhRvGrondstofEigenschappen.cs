@@ -136,8 +136,8 @@ namespace DhRevitDBBCommon.Materialen
                 EigenschapPropertyMapping.Add("dampdoorlatendheid", "Dampdoorlatendheid");
                 EigenschapPropertyMapping.Add("porositeit", "Porositeit");
                 EigenschapPropertyMapping.Add("reflectiefactor", "Reflectiefactor");
-                // LTAWaarde is a bool, and ZetEigenschapWaarde handles only string, double and
-                // int, so this entry never sets a value.
+                // LTAWaarde is a bool; ZetEigenschapWaarde sets it from a bool value or from text
+                // that parses as a bool.
                 EigenschapPropertyMapping.Add("lta waarde", "LTAWaarde");
                 EigenschapPropertyMapping.Add("buigsterkte", "Buigsterkte");
                 EigenschapPropertyMapping.Add("druksterkte", "Druksterkte");
@@ -189,6 +189,12 @@ namespace DhRevitDBBCommon.Materialen
                         {
                             int EigWaardeInt = Convert.ToInt32(EigWaarde);
                             Pinfo.SetValue(this, EigWaardeInt);
+                        }
+                        if (Pinfo.PropertyType == typeof(bool))
+                        {
+                            bool EigWaardeBool;
+                            if (EigWaarde is bool) Pinfo.SetValue(this, (bool)EigWaarde);
+                            else if ((EigWaarde != null) && bool.TryParse(EigWaarde.ToString().Trim(), out EigWaardeBool)) Pinfo.SetValue(this, EigWaardeBool);
                         }
 
                     }
