@@ -120,7 +120,11 @@ namespace DhRevitDBBCommon.Materialen
 
             // Version 1 uses a fixed GUID. Materials that already carry data are read with this
             // same schema, so the GUID and the field names must stay the same.
-            schema = BuildSchemaMateriaalId(1, SchemaMateriaalIdGuidVersie1);
+            schema = Schema.Lookup(SchemaMateriaalIdGuidVersie1);
+            if (schema == null)
+            {
+                schema = BuildSchemaMateriaalId(1, SchemaMateriaalIdGuidVersie1);
+            }
         }
 
         internal static Schema BuildSchemaMateriaalId(int version, System.Guid schemaGuid)
@@ -398,15 +402,15 @@ namespace DhRevitDBBCommon.Materialen
 
                 if (propSetElem != null)
                 {
-                    // The asset is copied and a new property set is created in the material's own
-                    // document. An element that lives in the reference file cannot be assigned to
-                    // a project material.
+                    // A property set from the reference file is copied into a new one in the
+                    // material's own document, because an element that lives there cannot be
+                    // assigned to a project material. One already in that document is used as is.
                     ThermalAsset thermalAsset = propSetElem.GetThermalAsset().Copy();
                     try
                     {
                         // Any failure while creating or assigning the asset is swallowed, so
                         // Subclass and Description may stay empty.
-                        PropertySetElement thermalAssetElement = PropertySetElement.Create(Materiaal.Document, thermalAsset);
+                        PropertySetElement thermalAssetElement = propSetElem.Document.Equals(Materiaal.Document) ? propSetElem : PropertySetElement.Create(Materiaal.Document, thermalAsset);
 
                         Autodesk.Revit.DB.Parameter paramSubClass = propSetElem.get_Parameter(BuiltInParameter.PROPERTY_SET_CLASS);
                         if (paramSubClass != null)
@@ -456,7 +460,7 @@ namespace DhRevitDBBCommon.Materialen
                     StructuralAsset structuralAsset = propSetElem.GetStructuralAsset().Copy();
                     try
                     {
-                        PropertySetElement structuralAssetElement = PropertySetElement.Create(Materiaal.Document, structuralAsset);
+                        PropertySetElement structuralAssetElement = propSetElem.Document.Equals(Materiaal.Document) ? propSetElem : PropertySetElement.Create(Materiaal.Document, structuralAsset);
                         Materiaal.SetMaterialAspectByPropertySet(MaterialAspect.Structural, structuralAssetElement.Id);
                     }
                     catch (Exception)
