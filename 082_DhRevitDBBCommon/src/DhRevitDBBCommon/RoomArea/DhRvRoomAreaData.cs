@@ -211,9 +211,9 @@ namespace DhRevitDBBCommon.RoomArea
                                     }
                                 }
                             }
-                            else if (area != null)
+                            else if (area != null && roomfuncPar == null)
                             {
-                                // For an area, the value goes to a text parameter whose name must
+                                // For an area without the room function parameter, the value goes to a text parameter whose name must
                                 // match exactly. The loop stops at the first non-matching
                                 // schedule, so later schedules are not checked.
                                 Parameter ruimtefuncPar = lps.FirstOrDefault(c => c.Definition.Name == "NLRS_C_ruimtefunctie");
