@@ -87,8 +87,8 @@ namespace DhRevitDBBCommon.Wanden
         }
 
         /// <summary>
-        /// Only the free host offset and the base offset feed the result; both are converted to the
-        /// geometry library's length units.
+        /// The free host offset (or the top offset when the wall has none) and the base offset feed
+        /// the result; both are converted to the geometry library's length units.
         /// </summary>
         public static DhGeHoogteInfo GeefHoogteInfo(Document doc, Autodesk.Revit.DB.Element Wand, DhGeSegment HoogteLijn)
         {
@@ -97,9 +97,8 @@ namespace DhRevitDBBCommon.Wanden
             Autodesk.Revit.DB.Parameter DateSide = Wand.get_Parameter(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM);
             Autodesk.Revit.DB.Parameter DateFlipped = Wand.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM);
 
-            // Throws when the wall has no such parameter, since the lookup result is used without
-            // a check.
-            double dDateSide = SolbeDex.GeoConv.ToGeoLenUnits(DateSide.AsDouble());
+            // Falls back to the top offset when the wall has no free host offset parameter.
+            double dDateSide = SolbeDex.GeoConv.ToGeoLenUnits((DateSide ?? HeightOffsetTop).AsDouble());
             double dHeightOffsetBase = SolbeDex.GeoConv.ToGeoLenUnits(HeightOffsetBot.AsDouble());
 
             BoundingBoxXYZ _boundingbox = Wand.get_BoundingBox(doc.ActiveView);
