@@ -368,7 +368,7 @@ namespace ZenmeRio
             else
             {
                 DirectoryInfo FamiliesInfo = new DirectoryInfo(FamiliesPath);
-                FileInfo[] alleTxtFiles = HoofddirInfo.GetFiles("*.txt");
+                FileInfo[] alleTxtFiles = FamiliesInfo.GetFiles("*.txt");
                 foreach (FileInfo fInfo in alleTxtFiles)
                 {
                     FileInfo dhgInfo = new FileInfo(Path.Combine(FamiliesPath, string.Concat(Path.GetFileNameWithoutExtension(fInfo.Name), ".rfa")));
@@ -405,7 +405,7 @@ namespace ZenmeRio
                 string HoofdTxtName = ToListedRFA[i].FullName;
                 // dhgInfo is the rfa beside the catalog. It is reopened as the template for every
                 // row.
-                FileInfo dhgInfo = new FileInfo(Path.Combine(DhgPath, string.Concat(Path.GetFileNameWithoutExtension(HoofdTxtName), ".rfa")));
+                FileInfo dhgInfo = new FileInfo(Path.Combine(Path.GetDirectoryName(HoofdTxtName), string.Concat(Path.GetFileNameWithoutExtension(HoofdTxtName), ".rfa")));
 
                 Transaction trans = null;
                 string famType = null;
@@ -463,7 +463,7 @@ namespace ZenmeRio
                                         {
                                             foreach (FamilyType teController in famMan.Types)
                                             {
-                                                if (!teController.Name.Equals(famType))
+                                                if (teController.Name.Equals(famType))
                                                     famMan.CurrentType = teController;
                                             }
                                         }
@@ -645,6 +645,7 @@ namespace ZenmeRio
                 // A fresh record is made for every file, so the null checks on it below always
                 // pass. Whether it is stored depends only on SluismuisDbLog.
                 LogSluisMuisRec = new SluisMuisRec();
+                attribuutMapping = string.Empty;
                 string LogMeldingen = string.Empty;
                 try
                 {
@@ -1167,7 +1168,10 @@ namespace ZenmeRio
                 if (!File.Exists(dhg3dName))
                 {
                     string famTxtName = alleFamilies[famIndex].FullName;
-                    Document SolidFamily = mApplication.OpenDocumentFile(famTxtName);
+                    Document SolidFamily = null;
+                    try
+                    {
+                    SolidFamily = mApplication.OpenDocumentFile(famTxtName);
                     bool txtOk = File.Exists(string.Concat(Path.GetFileNameWithoutExtension(famTxtName), ".txt"));
                     FileInfo dhg2dFamilieInfo = new FileInfo(string.Concat(famTxtName, ".rfa"));
 
@@ -1204,7 +1208,16 @@ namespace ZenmeRio
                             }
                         }
                     }
-                    SolidFamily.Close(false);
+                    }
+                    catch (Exception e)
+                    {
+                        logFile.WriteLine(string.Concat(famTxtName, kLogFileSeparator, e.Message));
+                    }
+                    finally
+                    {
+                        if (SolidFamily != null)
+                            SolidFamily.Close(false);
+                    }
                 }
             }
             logFile.Close();
