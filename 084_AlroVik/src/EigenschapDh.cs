@@ -94,6 +94,7 @@ namespace AlroVik {
 			AltijdTonen = bron.AltijdTonen;
 			m_Eenheid = bron.Eenheid;
 			m_ParameterNaam = bron.ParameterNaam;
+			m_OrgParameterNaam = bron.m_OrgParameterNaam;
 			m_KoppelParameterNaam = bron.KoppelParameterNaam;
 			m_Koppel = bron.Koppel;
 			m_ParameterOmschrijving = bron.ParameterOmschrijving;
@@ -341,12 +342,12 @@ namespace AlroVik {
 					options.UserModifiable = true;
 					myDefinition = myGroup.Definitions.Create(options);
 				}
-				if(ProjDocument.ParameterBindings.Insert(myDefinition, binding)) {
+				if(myDefinition != null && ProjDocument.ParameterBindings.Insert(myDefinition, binding)) {
 					retval = true;
 				}
 
 				// If Insert fails but the definition is already bound, it still counts as success.
-				if(!retval) {
+				if(!retval && myDefinition != null) {
 					if(ProjDocument.ParameterBindings.Contains(myDefinition)) {
 						retval = true;
 					}
@@ -803,7 +804,7 @@ namespace AlroVik {
 					if(GeefDoubleWaarde(Eigenschapwaarde, out doublewaarde)) {
 						// Square metres, including m²/m, are scaled to square millimetres
 						// (×1,000,000) before M2ToF2. Other area units are passed on unscaled.
-						if(Eenheid == "m2" || Eenheid == "m²" || Eenheid == "m²/m") { doublewaarde = doublewaarde * 1000 * 1000; }
+						if(Eenheid == "m2" || Eenheid == "m²" || Eenheid == "m²/m" || Eenheid == "m2/m") { doublewaarde = doublewaarde * 1000 * 1000; }
 						Eigenschapwaarde = ZenneZo.Utils.M2ToF2(doublewaarde);
 					}
 				}
@@ -855,8 +856,8 @@ namespace AlroVik {
 				else {
 					// Splits a value like "12.5m2" into a numeric part of digits and dots and a
 					// unit of the non-digits after it. The regex never captures a unit with a
-					// digit after its first letter, so "m2" comes out as "m" and the "2" is
-					// dropped.
+					// digit after its first letter, so for "m2" it gives "m"; the check below
+					// then takes the rest of the value, "m2", as the unit.
 					System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("(?<NumericPart>[\\d.]+)(?<UnitPart>[^\\d]*)");
 					System.Text.RegularExpressions.Match m = r.Match(returnvalue);
 					if(m.Success) {
@@ -866,7 +867,7 @@ namespace AlroVik {
 							eenheid = eenheid.Trim();
 							int beginindex = returnvalue.IndexOf(eenheid);
 							// mm wordt anders afgekapt, dat willen we niet.
-							if((returnvalue.Length - beginindex + eenheid.Length) < returnvalue.Length) {
+							if((beginindex + eenheid.Length) < returnvalue.Length) {
 								eenheid = returnvalue.Remove(0, beginindex);
 							}
 						}

@@ -335,13 +335,13 @@ namespace AlroVik
                         myDefinition = myGroup.Definitions.Create(eco);
                     }
 
-                    if (ProjDocument.ParameterBindings.Insert(myDefinition, binding))
+                    if (myDefinition != null && ProjDocument.ParameterBindings.Insert(myDefinition, binding))
                     {
                         done = true;
                     }
                     // Insert returns false when the definition is already bound, so an existing
                     // binding still counts as success.
-                    if (!done)
+                    if (!done && myDefinition != null)
                     {
                         if (ProjDocument.ParameterBindings.Contains(myDefinition))
                         {

@@ -95,6 +95,14 @@ namespace AlroVikTests
         }
 
         [TestMethod]
+        public void EenheidMetEenCijferNaDeEersteLetter()
+        {
+            string waarde = "1m2";
+            Assert.AreEqual("m2", EigenschapDh.GetEenheidVanWaarde(ref waarde), "an area, not a length");
+            Assert.AreEqual("1", waarde);
+        }
+
+        [TestMethod]
         public void WaardeTypeNamen()
         {
             Assert.AreEqual(eItemWaardeType.DhBool, EigenschapVanDh.TypeFromString("Logisch"));
