@@ -136,10 +136,9 @@ namespace AlroVik
                     }
                 }
 
-                // && binds before ||, so every code shorter than 5 characters enters here even
-                // after a successful lookup; such a code is then padded and looked up a second
-                // time.
-                if (NlSfBMappingGelukt == true && NlSfb.Length > 2 || NlSfb.Length < 5)
+                // Only a code whose lookups failed enters here; such a code is then padded and
+                // looked up a second time.
+                if (NlSfBMappingGelukt == true && (NlSfb.Length > 2 || NlSfb.Length < 5))
                 {
                     if (NlSfb.Length > 5)     // als de nl/sfb werkelijk meer dan 5 posities heeft, wordt de buitenste tak genomen ==> standaard
                     {
