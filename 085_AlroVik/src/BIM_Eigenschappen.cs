@@ -15,11 +15,11 @@ namespace AlroVik
 	public class EigenschapVanDh
 	{
 		/// <summary>
-		/// These lists and the dictionary are static, so every instance shares them and each new
-		/// parse clears what earlier instances read.
+		/// These lists belong to each instance. The dictionary is static, so every instance shares
+		/// it and each new parse clears what earlier instances read.
 		/// </summary>
-		static List<EigenschapDh> mDhSharedParameters = new List<EigenschapDh>();
-		static List<EigenschapDh> m_Eigenschappen = new List<EigenschapDh>();
+		List<EigenschapDh> mDhSharedParameters = new List<EigenschapDh>();
+		List<EigenschapDh> m_Eigenschappen = new List<EigenschapDh>();
 		static Dictionary<string, string> m_EigenschappenLijst = new Dictionary<string, string>();
 
 		public EigenschapVanDh() { }
@@ -36,7 +36,7 @@ namespace AlroVik
 				Buffer[idx] = BIMData[idx];
 			}
 			string toekomstString = new UTF8Encoding().GetString(Buffer);
-			// This clears all three shared collections before parsing, so the previous content is
+			// This clears all three collections before parsing, so the previous content is
 			// lost even if the XML fails to load.
 			LeesEigenschappen(toekomstString);
 		}
@@ -115,7 +115,7 @@ namespace AlroVik
 							ParameterNaam = ParameterNaamWaarde.Substring(0, pw);
 							// The result of this call is discarded, so it can only affect the run
 							// by throwing, which TypeFromString does for a name it does not list.
-							LorsaLin.DhWaarde.WaardeFromString(TypeFromString(ParameterNaam), WaardeTypeNaam);
+							LorsaLin.DhWaarde.WaardeFromString(TypeFromString(WaardeTypeNaam), ParameterNaamWaarde.Substring(pw + 1));
 
 							Waarde = ParameterNaamWaarde.Substring(pw + 1);
 						}
@@ -357,9 +357,9 @@ namespace AlroVik
 	public class OpbouwEigenschapVanDh
 	{
 		/// <summary>
-		/// This list is static and shared by all instances, and each parse replaces it.
+		/// This list belongs to each instance, and each parse replaces it.
 		/// </summary>
-		static List<Triad> mOpbouwEigenschappen = new List<Triad>();
+		List<Triad> mOpbouwEigenschappen = new List<Triad>();
 		public OpbouwEigenschapVanDh(DhByteArray OpbouwData)
 		{
 			byte[] Buffer = new byte[OpbouwData.Count];
@@ -368,8 +368,7 @@ namespace AlroVik
 				Buffer[idx] = OpbouwData[idx];
 			}
 			string toekomstString = new UTF8Encoding().GetString(Buffer);
-			// An empty or whitespace-only buffer leaves the shared list as it was from the
-			// previous instance.
+			// An empty or whitespace-only buffer leaves the list empty.
 			if (!string.IsNullOrWhiteSpace(toekomstString))
 			{
 				LeesOpbouwEigenschappen(toekomstString);

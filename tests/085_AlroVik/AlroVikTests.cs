@@ -95,6 +95,17 @@ namespace AlroVikTests
         }
 
         [TestMethod]
+        public void TweeObjectenHoudenElkHunEigenEigenschappen()
+        {
+            var eerste = new EigenschapVanDh();
+            eerste.LeesEigenschappen(Object);
+            var tweede = new EigenschapVanDh();
+            tweede.LeesEigenschappen("<Object><Eigenschappen><Groep><Eigenschap Naam=\"dikte\" Waarde=\"20\" WaardeType=\"Getal\" Eenheid=\"mm\" /></Groep></Eigenschappen></Object>");
+            CollectionAssert.AreEqual(new[] { "breedte (mm)", "kleur", "brandklasse", "geluidwering (dB)" }, eerste.Eigenschappen.Select(e => e.Naam).ToList(), "the first object keeps its own properties");
+            CollectionAssert.AreEqual(new[] { "dikte (mm)" }, tweede.Eigenschappen.Select(e => e.Naam).ToList());
+        }
+
+        [TestMethod]
         public void EenheidMetEenCijferNaDeEersteLetter()
         {
             string waarde = "1m2";
