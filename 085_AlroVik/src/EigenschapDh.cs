@@ -124,6 +124,7 @@ namespace AlroVik
         {
             m_Waarde = bron.Waarde;
             m_Naam = bron.NaamEx;
+            m_OrgParameterNaam = bron.m_OrgParameterNaam;
             WaardeType = bron.WaardeType;
             GeldigVoor = bron.GeldigVoor;
             ParameterSoort = bron.ParameterSoort;
@@ -1087,9 +1088,9 @@ namespace AlroVik
                     if (GeefDoubleWaarde(waarde, out doubleWaarde))
                     {
                         // Square metres are scaled to square millimetres before M2ToF2, so 1.5 m²
-                        // becomes 1 500 000. "m²/m" is included because a "oppervlakte per m"
-                        // property is typed as an area, but the ASCII form "m2/m" is not scaled.
-                        if ((Eenheid == "m2") || (Eenheid == "m²") || (Eenheid == "m²/m"))
+                        // becomes 1 500 000. "m²/m" and "m2/m" are included because a "oppervlakte per m"
+                        // property is typed as an area.
+                        if ((Eenheid == "m2") || (Eenheid == "m²") || (Eenheid == "m²/m") || (Eenheid == "m2/m"))
                         {
                             doubleWaarde = doubleWaarde * 1000 * 1000;
                         }
@@ -1187,7 +1188,7 @@ namespace AlroVik
                             int pos = tmpVal.IndexOf(unitPart);
                             // When the trimmed unit text appears earlier in the string, the
                             // remainder from that position is taken as the unit.
-                            if (tmpVal.Length - pos + unitPart.Length < tmpVal.Length)
+                            if (pos + unitPart.Length < tmpVal.Length)
                             {
                                 unitPart = tmpVal.Remove(0, pos);
                             }
