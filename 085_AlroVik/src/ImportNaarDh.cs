@@ -1627,26 +1627,13 @@ namespace AlroVik
                     {
                         if (FamParam.CanAssignFormula)
                         {
-                            if (!ZetFormulaInParameter(famMgr, FamParam, eig, WaardeType, waarde, revitwaarde))
+                            // When the formula fails, the value itself is set directly below.
+                            ParameterIngelezen = ZetFormulaInParameter(famMgr, FamParam, eig, WaardeType, waarde, revitwaarde);
+                            // When the formula is set, direct value setting is not reached.
+                            if (ParameterIngelezen)
                             {
-                                try
-                                {
-                                    using (new PerfTimer("famMgr.Set"))
-                                    { 
-                                        // When the formula fails, the number is set to 1 instead
-                                        // of the value.
-                                        int valueGetal = 1;
-                                        famMgr.Set(FamParam, valueGetal);
-                                    }
-                                    ParameterIngelezen = true;
-                                }
-                                catch (Exception e)
-                                {
-                                    e.Message.ToString();
-                                }
+                                return ParameterIngelezen;
                             }
-                            // When a formula is possible, direct value setting is never reached.
-                            return ParameterIngelezen;
                         }
                     }
 
@@ -1772,23 +1759,11 @@ namespace AlroVik
                                 waarde = eig.KoppelParameterNaam;
                             }
                             ParameterIngelezen = ZetFormulaInParameter(famMgr, FamParam, eig, WaardeType, waarde, revitwaarde);
-                            if (!ParameterIngelezen)
+                            // When the formula fails, the material itself is set directly below.
+                            if (ParameterIngelezen)
                             {
-                                try
-                                {
-                                    using (new PerfTimer("famMgr.Set"))
-                                    { 
-                                        int valueYesNo = 1;
-                                        famMgr.Set(FamParam, valueYesNo);
-                                        ParameterIngelezen = true;
-                                    }
-                                }
-                                catch (Exception e)
-                                {
-                                    e.Message.ToString();
-                                }
+                                return ParameterIngelezen;
                             }
-                            return ParameterIngelezen;
                         }
                     }
                     using (new PerfTimer("famMgr.Set"))
