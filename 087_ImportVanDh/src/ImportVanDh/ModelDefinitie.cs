@@ -83,7 +83,7 @@ namespace ImportVanDh
         public Document MaakDefinitie(Autodesk.Revit.ApplicationServices.Application App, string FamilyNaam, string FamilyTypeNaam, BuiltInCategory Cat,  bool IsModelDefinitie)
         {
             // Any failure, including an unknown category or missing template file, is swallowed
-            // and the previous document, possibly null, is returned.
+            // and null is returned.
             try
             {
                 this.mFamilyNaam = FamilyNaam;
@@ -112,6 +112,7 @@ namespace ImportVanDh
             }
             catch (Exception)
             {
+                this.mDocFam = null;
             }
             return this.mDocFam;
         }
@@ -195,18 +196,19 @@ namespace ImportVanDh
         public Family SluitDefinitieEnLaadOpnieuwInProject(Document doc)
         {
             // An existing family file is deleted first so SaveAs can write to the same path.
-            if (File.Exists(FamilyFileNaam))
+            string familyFileNaam = FamilyFileNaam;
+            if (File.Exists(familyFileNaam))
             {
-                File.Delete(FamilyFileNaam);
+                File.Delete(familyFileNaam);
             }
-            this.mDocFam.SaveAs(FamilyFileNaam);
+            this.mDocFam.SaveAs(familyFileNaam);
             // The family document is closed here, so this instance cannot be used for that family
             // afterwards.
             this.mDocFam.Close();
 
 
             // The family name without ".rfa" is used to fetch or load the family into the project.
-            string naam = Path.GetFileName(FamilyFileNaam).Replace(".rfa", "");
+            string naam = Path.GetFileName(familyFileNaam).Replace(".rfa", "");
             return FamilyDocBeheer.HaalFamilyUitProjectOfBibliotheek(doc, naam, true);
         }
 
