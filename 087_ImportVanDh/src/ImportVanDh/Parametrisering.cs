@@ -53,12 +53,12 @@ namespace ImportVanDh
                             refFront = el as ReferencePlane;
                             break;
                         case "Right":
-                            refRight = el as ReferencePlane;
+                            refRight = el as ReferencePlane ?? refRight;
                             break;
 
 
                         case "Left":
-                            refLeft = el as ReferencePlane;
+                            refLeft = el as ReferencePlane ?? refLeft;
                             break;
                         case "Ref. Level":
                             refLevel = el as View;
@@ -69,9 +69,8 @@ namespace ImportVanDh
                 }
             }
 
-            // Only refLeft is checked; a missing refFront or refRight gives a
-            // NullReferenceException further on.
-            if (refLeft != null)
+            // All three planes are needed for the alignments below.
+            if (refLeft != null && refFront != null && refRight != null)
             {
                 Autodesk.Revit.DB.Options opt = new Autodesk.Revit.DB.Options();
                 // ComputeReferences is required, otherwise face references are null and cannot be
@@ -165,8 +164,7 @@ namespace ImportVanDh
         /// <returns>Het referentievlak</returns>
         public static ReferencePlane GetRefPlaneByName(string name,Document Doc)
         {
-            // Returns the last plane examined when no name matches, not null, unless the document
-            // has no planes.
+            // Returns null when no name matches.
             ReferencePlane referencePlaneByName = null;
 
              
@@ -180,10 +178,10 @@ namespace ImportVanDh
                 referencePlaneByName = iterator.Current as ReferencePlane;
                 if (referencePlaneByName.Name.Equals(name) == true) 
 				{
-                    break;
+                    return referencePlaneByName;
 				}
 			}
-			return referencePlaneByName;
+			return null;
         }
         #endregion
 
@@ -207,10 +205,10 @@ namespace ImportVanDh
                 ReferenceViewByName = iterator.Current as View;
                 if (ReferenceViewByName.Name.Equals(name) == true)
 				{
-                    break;
+                    return ReferenceViewByName;
 				}
 			}
-			return ReferenceViewByName;
+			return null;
         }
         #endregion
         #endregion
