@@ -31,9 +31,8 @@ namespace Regelgeving.Geometrie
 
             for ( int i = 0; i < oppervlakken_II.Count; i++ )
             {
-                // Accumulates across the inner loop: each BepaalDoorsnede call sees the surface
-                // from the second set plus every first-set surface handled so far, not just the
-                // current pair.
+                // Each BepaalDoorsnede call sees only the current pair: the surface from the
+                // second set and one first-set surface.
                 DhGeOppervlakken relevante_oppervlakken_I = new DhGeOppervlakken();
                 relevante_oppervlakken_I.Add( oppervlakken_II[i] );
                 var oppervlak_II = oppervlakken_II[i];
@@ -43,6 +42,8 @@ namespace Regelgeving.Geometrie
                 {
                     for ( int j = 0; j < oppervlakken_I.Count; j++ )
                     {
+                        relevante_oppervlakken_I = new DhGeOppervlakken();
+                        relevante_oppervlakken_I.Add( oppervlakken_II[i] );
                         relevante_oppervlakken_I.Add( oppervlakken_I[j] );
                         DhGeOppervlakken doorsnede = DhGeOppervlak.BepaalDoorsnede( relevante_oppervlakken_I );
                         // When no intersection is found, containment is tested in both directions
