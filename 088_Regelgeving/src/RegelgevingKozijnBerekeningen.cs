@@ -1373,7 +1373,7 @@ namespace Regelgeving
                     // Distance, width and height difference for a side are stored only when the
                     // limiting point lies above BovenPunt. Otherwise the values from an earlier
                     // call stay in place, because this class never resets them.
-                    if (BelemmeringsGrensPunt.z > BovenPunt.z)
+                    if (zijBelemmeringsPunten[grenssoort].z > BovenPunt.z)
                     {
                         // With cosinus being the cosine of the angle to the window normal,
                         // sin(acos) times the length is the part of the horizontal offset across
@@ -1386,7 +1386,7 @@ namespace Regelgeving
                 }
                 else
                 {
-                    if (BelemmeringsGrensPunt.z > BovenPunt.z)
+                    if (zijBelemmeringsPunten[grenssoort].z > BovenPunt.z)
                     {
                         mBelemmeringRechtsAfstand = Math.Sin(Math.Acos(cosinus)) * BelemmeringsGrensRichting.Lengte();
                         mBelemmeringRechtsBreedte = cosinus * BelemmeringsGrensRichting.Lengte();
