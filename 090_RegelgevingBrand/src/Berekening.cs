@@ -1010,7 +1010,7 @@ namespace Regelgeving.Brand
 
                             // Three states: true meets the rule, false fails it, null means it
                             // could not be determined.
-                            bool? LooplijnVoldoet = false;
+                            bool? LooplijnVoldoet = null;
                             string LooplijnEisOms = Loopafstand.ToString(0);
                             double AfstandGefundenAchterdeur = 0.0;
                             int AantalPersonen = 0;
@@ -1913,13 +1913,18 @@ namespace Regelgeving.Brand
                                 {
                                     double VRHoogte = 0;
                                     RegelgevingDataExtractor.GeefAfstandInMeter(Gebouwmodel, Ruimtes[r], "vloerhoogte t.o.v. meetniveau", out VRHoogte);
+                                    double ruimteHoogte = 1000;
                                     foreach (double h in Drempelhoogten)
                                     {
                                         double AbsHoogte = Math.Abs(h - VRHoogte);
-                                        if (AbsHoogte < overbruggHoogte)
+                                        if (AbsHoogte < ruimteHoogte)
                                         {
-                                            overbruggHoogte = AbsHoogte;
+                                            ruimteHoogte = AbsHoogte;
                                         }
+                                    }
+                                    if (ruimteHoogte < 1000 && (overbruggHoogte >= 1000 || ruimteHoogte > overbruggHoogte))
+                                    {
+                                        overbruggHoogte = ruimteHoogte;
                                     }
                                 }
                             }
