@@ -411,6 +411,7 @@ namespace Regelgeving.Brand
 			LorsaLin.DhBasisGuidLijst lijstRuimteGroepen = Gebouwmodel.GeefRuimteRuimtegroepen(RuimteId);
 			for (int i = 0; i < lijstRuimteGroepen.Count && !subbrandCompGevonden; i++)
 			{
+				subbrandCompGevonden = RegelgevingDataExtractor.IsSubBrandcompartiment(Gebouwmodel, lijstRuimteGroepen[i]);
 				LorsaLin.DhBasisGuidLijst lijstSubRuimteGroepen = Gebouwmodel.GeefSubRuimtegroepRuimtegroepen(lijstRuimteGroepen[i]);
 				for (int k = 0; k < lijstSubRuimteGroepen.Count && !subbrandCompGevonden; k++)
 				{
