@@ -1422,8 +1422,13 @@ namespace Regelgeving.Common
     public static int ReadPropertyDoubleAsInteger(DhInstantiesModel Model, Guid ObjectId, string PropertyId)
     {
       DhItem item = Model.GeefInstantieEigenschap(ObjectId, PropertyId);
-      // item is dereferenced without a check, and the property's ObjectId is passed as the
+      // A missing property returns 0. Otherwise the property's ObjectId is passed as the
       // property Id for the lookup.
+      if (item == null)
+      {
+        return 0;
+      }
+
       return ReadPropertyDoubleAsInteger(Model, ObjectId, item.ObjectId);
     }
 
@@ -1482,7 +1487,13 @@ namespace Regelgeving.Common
     /// <returns>Een lijst met waarden</returns>
     public static double[] ReadPropertyStringAsArray(DhInstantiesModel Model, Guid ObjectId, Guid PropertyId, char Separator = ';')
     {
-      string[] elements = ReadPropertyString(Model, ObjectId, PropertyId).Split(Separator);
+      string text = ReadPropertyString(Model, ObjectId, PropertyId);
+      if (string.IsNullOrEmpty(text))
+      {
+        return new double[0];
+      }
+
+      string[] elements = text.Split(Separator);
       double[] values = new double[elements.Length];
       for (int i = 0; i < elements.Length; ++i)
       {
