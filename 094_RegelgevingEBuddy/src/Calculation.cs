@@ -130,10 +130,13 @@ namespace Regelgeving.EBuddy
                     HeatTransferCalc.CalculateHeatTransferExclGroundFloor(CalculationZone.HasThermalBridges);
                     HeatTransferCalc.CalculateHeatTransferGroundFloor(CalculationZone.HasThermalBridges);
                     // In household mode lighting comes from the listed lights and not from the
-                    // standard lighting method.
+                    // standard lighting method, and it is booked once, on the first calculation zone.
                     if (BuddyIn.CalculationUsingEBuddy)
                     {
-                        CalculateLighting(CalculationZone, BuddyIn);
+                        if (CalculationZone == Building.ClimateZones.SelectMany(c => c.CalculationZones).First())
+                        {
+                            CalculateLighting(CalculationZone, BuddyIn);
+                        }
                     }
                     else
                     {
@@ -182,6 +185,11 @@ namespace Regelgeving.EBuddy
                         // This must run before CalculateHeatGain, which combines Q_int_dir with
                         // the solar gains.
                         CalculateHeatGain(CalculationZone, BuddyIn);
+                        double ZoneShare = CalculationZone.A_g / Building.ClimateZones.Sum(c => c.CalculationZones.Sum(z => z.A_g));
+                        for (int mi = 0; mi < 12; mi++)
+                        {
+                            CalculationZone.Q_int_dir[mi] *= ZoneShare;
+                        }
                     }
                     else
                     {
@@ -636,7 +644,7 @@ namespace Regelgeving.EBuddy
                 // 100 W.
                 Device.InternalHeat = Device.FactorInternalHeat * Device.DailyUseElectricity / 24.0 * 1000.0;
             }
-            else
+            else if (Device.Gas <= 0.0)
             {
                 double UseHours = Device.Use / 365.0;
                 Device.DailyUseElectricity = UseHours * Device.Power / 1000.0;
@@ -748,7 +756,7 @@ namespace Regelgeving.EBuddy
 
             foreach (ClimateZone ClimateZone in Building.ClimateZones)
             {
-                double A_g_tot = ClimateZone.CalculationZones.Sum(z => z.A_g);
+                double A_g_tot = Building.ClimateZones.Sum(c => c.CalculationZones.Sum(z => z.A_g));
                 foreach (CalculationZone Zone in ClimateZone.CalculationZones)
                 {
                     for (int mi = 0; mi < 12; mi++)
@@ -759,7 +767,7 @@ namespace Regelgeving.EBuddy
                         double Q_W_nd = 4180000.0 * HeatQ_W_nd * 50.0 / 1000000.0 / 3.6;
 
                         // Shared out by the zone's floor-area share and the month's share of the
-                        // year. If a climate zone has zero total area this divides by zero.
+                        // year. If the building has zero total area this divides by zero.
                         Zone.Q_W_nd[mi] = Q_W_nd * (Zone.A_g / A_g_tot) * (Table17_1.t_mi(mi) / Table17_1.t_an());
                         // The climate-zone and building totals are added to rather than reset, so
                         // they must be zero on entry.
@@ -823,9 +831,9 @@ namespace Regelgeving.EBuddy
             foreach (EBuddyDevice Device in BuddyIn.Lights)
             {
                 Device.DailyEnergy = Device.DailyUseElectricity * 1000.0;
-                // This adds kWh/day times the factor without the × 1000 / 24 used elsewhere, so
-                // lights count in different units from the other devices.
-                PeopleProduction += Device.DailyUseElectricity * Device.FactorInternalHeat;
+                // kWh/day times the factor is turned into average W with × 1000 / 24, as for the
+                // other devices.
+                PeopleProduction += Device.DailyUseElectricity * Device.FactorInternalHeat * 1000.0 / 24.0;
             }
             foreach (EBuddyDevice Device in BuddyIn.Devices)
             {
