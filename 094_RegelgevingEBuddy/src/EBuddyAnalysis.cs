@@ -499,9 +499,9 @@ namespace Regelgeving.EBuddy
                     result.UseFrequency = DeviceUseFrequencyEnum.Weekly;
                     result.Use = weeklyUse * dailyUse;
                     result.DailyUseGas = 0.10164835164835165;
-                    // Use is zero when weekly or daily use is missing, and the division then gives
-                    // infinity.
-                    result.Gas = result.DailyUseGas * 7.0 / result.Use; // Dagverbruik * 7 (dagen) / wekelijks aantal * duur = gas per afname.
+                    // Use is zero when weekly or daily use is missing, and the gas per use is then
+                    // zero.
+                    result.Gas = result.Use > 0 ? result.DailyUseGas * 7.0 / result.Use : 0; // Dagverbruik * 7 (dagen) / wekelijks aantal * duur = gas per afname.
                 }
             }
             else
@@ -599,9 +599,9 @@ namespace Regelgeving.EBuddy
                     }
                     else if (energy > 0 && dailyUse > 0)
                     {
-                        // Average power from yearly energy. For example, 365 kWh / (1 h × 365) = 1
-                        // kW.
-                        result.Power = energy / (dailyUse * 365);
+                        // Average power from yearly energy. For example, 365 kWh / (1 h × 365) × 1000
+                        // = 1000 W.
+                        result.Power = energy / (dailyUse * 365) * 1000;
                     }
                     else if (energyManufacturer > 0)
                     {
@@ -611,7 +611,7 @@ namespace Regelgeving.EBuddy
                     }
                     else if (electricityUse > 0 && dailyUse > 0)
                     {
-                        result.Power = electricityUse / (dailyUse * 365);
+                        result.Power = electricityUse / (dailyUse * 365) * 1000;
                     }
 
                     if (water > 0 && dailyUse > 0)
@@ -705,7 +705,7 @@ namespace Regelgeving.EBuddy
                     }
                     else if (energy > 0 && dailyUse > 0)
                     {
-                        result.Power = energy / (dailyUse * 365);
+                        result.Power = energy / (dailyUse * 365) * 1000;
                     }
                     else if (energyManufacturer > 0)
                     {
@@ -715,7 +715,7 @@ namespace Regelgeving.EBuddy
                     }
                     else if (electricityUse > 0 && dailyUse > 0)
                     {
-                        result.Power = electricityUse / (dailyUse * 365);
+                        result.Power = electricityUse / (dailyUse * 365) * 1000;
                     }
                     result.UseType = DeviceUseTypeEnum.Hours;
                     result.UseFrequency = DeviceUseFrequencyEnum.Daily;
