@@ -53,15 +53,13 @@ namespace Regelgeving.EBuddy
         {
             // Reads Ref one character at a time and builds apred, the literal text that is finally
             // searched for. Braces and parentheses mark optional or alternative parts; apreds
-            // holds the alternative last closed off by a bar.
-            bool processing = true;
-            // c starts empty, so the first pass appends nothing and the first character of Ref is
-            // never processed. Ref "abc" is searched as "bc".
-            string c = "";
+            // is the text that apred is compared against when a part closes.
+            bool processing = Ref.Length > 0;
+            // c starts at the first character of Ref, so every character is processed.
+            string c = Ref.Length > 0 ? Ref.Substring(0, 1) : "";
             string apred = "";
             string apreds = "";
-            // An empty Ref makes the first Substring(1) throw, because the loop strips a character
-            // before it checks the length.
+            // An empty Ref skips the loop, so no character is stripped from it.
             string s = Ref;
             bool resbrace = false;
             int resCount = 0;
@@ -102,16 +100,19 @@ namespace Regelgeving.EBuddy
                         apreds = "";
                         break;
                     case "|":
-                        // At a bar, an earlier alternative that does not contain the current text
-                        // is discarded, and collecting starts over for the next alternative.
-                        if (!apreds.ContainsNL(apred))
-                            apreds = "";
+                        // A bar inside braces is part of the optional text and is skipped with it.
+                        if (resCount > 0)
+                            break;
+                        // At a bar, the content is checked for the alternative just closed off; a
+                        // match ends the search, else collecting starts over for the next alternative.
+                        if (Content.ToLower().Contains(apred.ToLower()))
+                            return true;
                         apred = "";
                         break;
                     default:
-                        // resbrace is set and cleared but never read, so text inside and outside
-                        // braces is appended in the same way.
-                        apred = apred + c;
+                        // Text inside braces is optional and is left out of the search text.
+                        if (resCount == 0)
+                            apred = apred + c;
                         break;
                 }
                 s = s.Substring(1);
@@ -122,7 +123,7 @@ namespace Regelgeving.EBuddy
             }
             // Same check as at a closing brace, applied to whatever text is left once the
             // reference is used up.
-            if (apreds.ContainsNL(apred))
+            if (apreds.Length > 0 && apreds.ContainsNL(apred))
                 apred = "";
 
             // Case-insensitive search. If apred ends up empty, string.Contains returns true for
