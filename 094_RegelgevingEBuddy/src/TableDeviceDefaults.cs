@@ -220,12 +220,12 @@ namespace Regelgeving.EBuddy
                     break;
 
                 // Size bands are inclusive upper bounds in inches: 26 gives 27, and 27 gives 40.
-                // Sizes above 55 match no branch and return 0.
+                // Sizes above 55 fall in the top band.
                 case DeviceTypeEnum.TelevisionLED:
                     if (YearOrSize <= 26) value = 27;
                     else if (YearOrSize <= 32) value = 40;
                     else if (YearOrSize <= 46) value = 55;
-                    else if (YearOrSize <= 55) value = 200 - 40;
+                    else value = 200 - 40;
                     break;
                 case DeviceTypeEnum.TelevisionLCD:
                     if (YearOrSize <= 26) value = 85;
