@@ -1399,6 +1399,7 @@ namespace Regelgeving.EPA
 
             double maxbesparingH1 = 0;
             double maxbesparingH2 = 0;
+            Guid RuimteH1 = Guid.Empty;
             Guid RuimteH2 = Guid.Empty;
 
             // Voeg de elementen aan elkaar
@@ -1420,9 +1421,10 @@ namespace Regelgeving.EPA
                         if (maxbesparingH1 > maxbesparingH2)
                         {
                             maxbesparingH2 = maxbesparingH1;
-                            RuimteH2 = serreId;
+                            RuimteH2 = RuimteH1;
                         }
                         maxbesparingH1 = maxbesparing;
+                        RuimteH1 = serreId;
                     }
                     else if (maxbesparing > maxbesparingH2)
                     {
