@@ -42,7 +42,7 @@ namespace Regelgeving.EPA
         /// <summary>
         /// c: spec warmtecapaciteit water
         /// </summary>
-        public static readonly double c = 3.0;
+        public static readonly double c = 4.18;
 
         /// <summary>
         /// Ri: weerstand bij warmteoverdracht
