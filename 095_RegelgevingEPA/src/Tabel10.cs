@@ -18,7 +18,7 @@ namespace Regelgeving.EPA
                 case BegrenzingTypeEnum.AOS:
                     return 0.04;
                 case BegrenzingTypeEnum.Kruipruimte:
-                    return 0.04;
+                    return 0.13;
                 case BegrenzingTypeEnum.Garage:
                     return 0.13;
                 case BegrenzingTypeEnum.AOR:
