@@ -244,13 +244,15 @@ namespace Regelgeving.EPGOptimalisatie
                 RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "dagelijks gebruik", out this.mDagelijksGebruik, null);
                 RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "rendement incl. hulpenergie", out this.mHulpEnergieInRendement, null);
                 // These two texts are read only when auxiliary energy is not included in the
-                // efficiency. The values read are not stored on this object.
+                // efficiency. The values read set the dry cooler and closed circuit indicators.
                 if(!this.mHulpEnergieInRendement)
                 {
                     string KoelerUitvoeringString = string.Empty;
                     string CircuitString = string.Empty;
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "uitvoering", out KoelerUitvoeringString, null);
                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "koelcircuit", out CircuitString, null);
+                    this.mIsDrogeKoeler = KoelerUitvoeringString.ToLower().Contains("droge koeler");
+                    this.mHeeftGeslotenCircuit = CircuitString.ToLower().Contains("gesloten");
                 }
                             
                 ModelOpbouw GebouwInfo = new ModelOpbouw(GebouwModel);
