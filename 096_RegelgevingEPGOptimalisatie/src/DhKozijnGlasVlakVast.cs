@@ -69,9 +69,10 @@ namespace Regelgeving.EPGOptimalisatie
                 this.mg_gl = gWaardeGlas;
                 this.mPsiWaardeGlas = PsiGlas;
             }
-            // The last window added decides whether shading is possible. The ZonweringAutomatisch
-            // parameter is not stored here.
+            // The last window added decides whether shading is possible and whether it is
+            // automatic.
             this.mZonweringMogelijk = ZonweringMag;
+            this.mZonweringAutomatisch = ZonweringAutomatisch;
         }
 
         public double GeefUWaardeGlas(List<DhKozijnGlasOptie> GlasOpties)
