@@ -561,13 +561,14 @@ namespace Regelgeving.EPGOptimalisatie
 
                         // Afkoelruimte boundaries only count in extended mode. Unknown boundaries
                         // and constructions without a boundary are always skipped.
-                        if ((UitgebreidRekenen && Begrenzing == BegrenzingTypeEnum.Afkoelruimte) || (Begrenzing != BegrenzingTypeEnum.Onbekend && Begrenzing != BegrenzingTypeEnum.GeenBegrenzing))
+                        if ((UitgebreidRekenen && Begrenzing == BegrenzingTypeEnum.Afkoelruimte) || (Begrenzing != BegrenzingTypeEnum.Onbekend && Begrenzing != BegrenzingTypeEnum.GeenBegrenzing && Begrenzing != BegrenzingTypeEnum.Afkoelruimte))
                         {
                             VerzamelGegevensConstructie(GebouwModel, RuimteId, ConstructieId, Begrenzing, Normversie);
                         }
                     }
                 }
             }
+            mRuimteHoogte = TmpRuimteHoogte;
             VerzamelGegevensKoudebruggen(GebouwModel, RekenZoneId, false, out mKoudeBrugLengtes, out mKoudeBrugPsiWaardes);
             // Both averages stay 0 when no tap point with a length was found, which avoids
             // dividing by zero.
