@@ -510,7 +510,12 @@ namespace Regelgeving.EPGOptimalisatie
                 // This start value applies only when a WTW object was found. Otherwise the
                 // efficiency stays 0.
                 WTWRendement = 0.8;
-                RegelgevingDataExtractor.GeefRendement(GebouwModel, lWTWObjecten[0], "rendement", out WTWRendement);
+                double lRendement = 0;
+                RegelgevingDataExtractor.GeefRendement(GebouwModel, lWTWObjecten[0], "rendement", out lRendement);
+                if (lRendement > 0)
+                {
+                    WTWRendement = lRendement;
+                }
                 RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, lWTWObjecten[0], "rendement incl. dissipatie", out DissipatieInbegrepen, null);
             }
             // The bypass share is taken from the central WTW when there is one. A missing central
