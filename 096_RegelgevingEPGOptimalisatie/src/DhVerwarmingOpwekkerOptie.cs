@@ -422,13 +422,14 @@ namespace Regelgeving.EPGOptimalisatie
             mIsHybrideSysteem = IsSysteemHybride(GebouwModel, SysteemId);
 
             double lEnergieFractie = 0;
-            if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "energiefractie verwarming reken", out lEnergieFractie))
+            Boolean lHeeftEnergieFractieReken = RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "energiefractie verwarming reken", out lEnergieFractie);
+            if (lHeeftEnergieFractieReken)
             {
                 mEnergieFractie = lEnergieFractie;
             }
             // Falls back to the non-calculated fraction only for hybrid systems whose calculated
             // fraction is missing or not positive.
-            if (mIsHybrideSysteem && mEnergieFractie <= 0 && RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "energiefractie verwarming", out lEnergieFractie))
+            if (mIsHybrideSysteem && (!lHeeftEnergieFractieReken || mEnergieFractie <= 0) && RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, PreferenteOpwekkerId, "energiefractie verwarming", out lEnergieFractie))
             {
                 mEnergieFractie = lEnergieFractie;
             }
@@ -531,6 +532,18 @@ namespace Regelgeving.EPGOptimalisatie
                     if (lAdditioneelThermischOmzettingsGetal > 0)
                     {
                         mAdditioneelOpwekkingsRendement = lAdditioneelThermischOmzettingsGetal;
+                    }
+                }
+                else
+                {
+                    double lAdditioneelRendement = 0;
+                    if (!RegelgevingDataExtractor.GeefRendement(GebouwModel, NietPreferenteOpwekkerId, "opwekkingsrendement verwarming reken", out lAdditioneelRendement))
+                    {
+                        RegelgevingDataExtractor.GeefRendement(GebouwModel, NietPreferenteOpwekkerId, "opwekkingsrendement verwarming", out lAdditioneelRendement);
+                    }
+                    if (lAdditioneelRendement > 0)
+                    {
+                        mAdditioneelOpwekkingsRendement = lAdditioneelRendement;
                     }
                 }
 
