@@ -176,6 +176,9 @@ namespace Regelgeving.EPGOptimalisatie
                     mKruipruimteVloerA = 0.0;
                     mKruipruimteVloerRc = 0.0;
                     double dikte = 0.0;
+                    bool wandLuchtRcGevonden = false;
+                    bool wandGrondRcGevonden = false;
+                    bool vloerRcGevonden = false;
                     DhBasisGuidLijst ruimteConstructieLijst = GebouwModel.GeefRuimteConstructies(KruipruimteId);
                     foreach (Guid ruimteConstructieId in ruimteConstructieLijst)
                     {
@@ -211,12 +214,12 @@ namespace Regelgeving.EPGOptimalisatie
                                     double rc = 0.0;
                                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, bouwdeelId, "Rc-waarde", out rc, null);
                                     mKruipruimteWandLuchtA = mKruipruimteWandLuchtA + opp;
-                                    // The minimum starts at 0.0 and Rc values are not negative, so
-                                    // this replacement applies only to negative Rc values; the
-                                    // stored Rc stays 0.0 otherwise.
-                                    if (rc < mKruipruimteWandLuchtRc)
+                                    // The first Rc found is taken; after that the lowest Rc is
+                                    // kept.
+                                    if (!wandLuchtRcGevonden || rc < mKruipruimteWandLuchtRc)
                                     {
                                         mKruipruimteWandLuchtRc = rc;
+                                        wandLuchtRcGevonden = true;
                                     }
                                 }
                                 else if (begrType == BegrenzingTypeEnum.Grond)
@@ -227,9 +230,10 @@ namespace Regelgeving.EPGOptimalisatie
                                     double rc = 0.0;
                                     RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, bouwdeelId, "Rc-waarde", out rc, null);
                                     mKruipruimteWandGrondA = mKruipruimteWandGrondA + opp;
-                                    if (rc < mKruipruimteWandGrondRc)
+                                    if (!wandGrondRcGevonden || rc < mKruipruimteWandGrondRc)
                                     {
                                         mKruipruimteWandGrondRc = rc;
+                                        wandGrondRcGevonden = true;
                                     }
                                 }
                             }
@@ -251,9 +255,10 @@ namespace Regelgeving.EPGOptimalisatie
                                     SelvaToAlgemeen.BepaalWarmteovergangsweerstanden(GebouwModel, bouwdeelId, begrType, gem_helling, NEN7120_2012, out mKruipruimteVloerRsi, out mKruipruimteVloerRse);
 
                                     mKruipruimteVloerA = mKruipruimteVloerA + opp;
-                                    if (rc < mKruipruimteVloerRc)
+                                    if (!vloerRcGevonden || rc < mKruipruimteVloerRc)
                                     {
                                         mKruipruimteVloerRc = rc;
+                                        vloerRcGevonden = true;
                                     }
                                 }
                             }
