@@ -262,6 +262,10 @@ namespace Regelgeving.EPGOptimalisatie
             // Reset first so a repeated call on an option that no longer qualifies does not keep
             // an earlier true.
             this.mIsAanwezig = false;
+            this.mCollectorOppervlakte = 0;
+            this.mOrientatie = OrientatieEnum.Onbekend;
+            this.mIsPVTSysteem = false;
+            this.mIsPVTOnafgedekt = false;
             base.Naam = GebouwModel.GeefInstantieNaam(SysteemId);
 
             this.mVoorVerwarmingEnTapwater = RegelgevingDataExtractor.HeeftZonneEnergieSysteemVoorVerwarmenEnTapwater(GebouwModel, SysteemId);
