@@ -377,18 +377,22 @@ namespace Regelgeving.EPGOptimalisatie
             else
             {
                 // If the first property name gives no value, a second spelling of the key is
-                // tried.
-                if (!RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
-                    GebouwModel, BouwdeelId, "relatieve breedte belemmering", out BreedteBelemmering))
+                // tried. A value that cannot be read keeps its starting value.
+                double GelezenWaarde;
+                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
+                    GebouwModel, BouwdeelId, "relatieve breedte belemmering", out GelezenWaarde)
+                    || RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
+                        GebouwModel, BouwdeelId, "realtieve breedte belemmering", out GelezenWaarde))
                 {
-                    RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
-                        GebouwModel, BouwdeelId, "realtieve breedte belemmering", out BreedteBelemmering);
+                    BreedteBelemmering = GelezenWaarde;
                 }
 
-                RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
-                    GebouwModel, BouwdeelId, "relatieve hoogte belemmering", out HoogteBelemmering);
-                RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
-                    GebouwModel, BouwdeelId, "relatieve hoogte overstek", out HoogteOverstek);
+                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
+                    GebouwModel, BouwdeelId, "relatieve hoogte belemmering", out GelezenWaarde))
+                    HoogteBelemmering = GelezenWaarde;
+                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(
+                    GebouwModel, BouwdeelId, "relatieve hoogte overstek", out GelezenWaarde))
+                    HoogteOverstek = GelezenWaarde;
 
                 // When the property is missing, obstruction is assumed to count for cooling as
                 // well.

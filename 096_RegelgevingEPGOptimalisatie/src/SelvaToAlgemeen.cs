@@ -260,12 +260,23 @@ namespace Regelgeving.EPGOptimalisatie
 
             // When the correctly spelled property is missing, the misspelled name is read as well,
             // so data stored under either name is found.
-            if (!RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "relatieve breedte belemmering", out BreedteBelemmering))
+            double GelezenWaarde;
+            if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "relatieve breedte belemmering", out GelezenWaarde))
             {
-                RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "realtieve breedte belemmering", out BreedteBelemmering); // !!!! alleen vanwege typfout in EDS !!!
+                BreedteBelemmering = GelezenWaarde;
             }
-            RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "relatieve hoogte belemmering", out HoogteBelemmering);
-            RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "relatieve hoogte overstek", out HoogteOverstek);
+            else if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "realtieve breedte belemmering", out GelezenWaarde)) // !!!! alleen vanwege typfout in EDS !!!
+            {
+                BreedteBelemmering = GelezenWaarde;
+            }
+            if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "relatieve hoogte belemmering", out GelezenWaarde))
+            {
+                HoogteBelemmering = GelezenWaarde;
+            }
+            if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "relatieve hoogte overstek", out GelezenWaarde))
+            {
+                HoogteOverstek = GelezenWaarde;
+            }
             if (!RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(GebouwModel, BouwdeelId, "zijbelemmering voor koeling", out VoorKoeling))
             {
                 VoorKoeling = true;
@@ -685,6 +696,7 @@ namespace Regelgeving.EPGOptimalisatie
             bool LayoutVastgelegd = false;
             bool LayoutGevonden = false;
             DhDakVlakVast GekozenDakvlak = null;
+            double GekozenOppervlakteNodig = 0.0;
 
             foreach (DhRekenZoneVast RekenZone in RekenZones)
             {
@@ -715,6 +727,7 @@ namespace Regelgeving.EPGOptimalisatie
                                 BestBeschikbareOrientatie = OptimaleOrientatieEnum.ZO_ZW;
                                 LayoutVastgelegd = true;
                                 GekozenDakvlak = DakVlak;
+                                GekozenOppervlakteNodig = OppervlakteNodig;
                             }
                             else if (HuidigeOrientatie != OptimaleOrientatieEnum.OptimaleOrientatieOnbepaald && DakVlak.Helling > 5.0 && DakVlak.Helling <= 90.0)
                             {
@@ -729,6 +742,7 @@ namespace Regelgeving.EPGOptimalisatie
                                     BestBeschikbareHelling = DakVlak.Helling;
                                     LayoutGevonden = true;
                                     GekozenDakvlak = DakVlak;
+                                    GekozenOppervlakteNodig = OppervlakteNodig;
                                 }
                             }
                         }                        
@@ -743,7 +757,7 @@ namespace Regelgeving.EPGOptimalisatie
                 Orientatie = Enumeratie.VanStringNaarOrientatie(BestBeschikbareOrientatie.ToString());
                 // The reserved area is added to the chosen surface, so a later call sees less free
                 // area and may choose another surface.
-                GekozenDakvlak.ReedsGebruikteOppervlakte += OppervlakteNodig;
+                GekozenDakvlak.ReedsGebruikteOppervlakte += GekozenOppervlakteNodig;
             }
         }
     }

@@ -474,13 +474,18 @@ namespace Regelgeving.NEN7120
       {
         // Falls back to a second property name that differs by spelling only, so values saved
         // under that name are still read.
-        if (!RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "relatieve breedte belemmering", out BreedteBelemmering))
+        // A value that cannot be read keeps its default.
+        double mGelezen;
+        if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "relatieve breedte belemmering", out mGelezen)
+          || RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "realtieve breedte belemmering", out mGelezen))
         {
-          RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "realtieve breedte belemmering", out BreedteBelemmering);
+          BreedteBelemmering = mGelezen;
         }
 
-        RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "relatieve hoogte belemmering", out HoogteBelemmering);
-        RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "relatieve hoogte overstek", out HoogteOverstek);
+        if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "relatieve hoogte belemmering", out mGelezen))
+          HoogteBelemmering = mGelezen;
+        if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "relatieve hoogte overstek", out mGelezen))
+          HoogteOverstek = mGelezen;
         if (!RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "zijbelemmering voor koeling", out VoorKoeling))
         {
           VoorKoeling = true;
