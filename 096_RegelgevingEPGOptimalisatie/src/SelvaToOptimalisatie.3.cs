@@ -39,6 +39,7 @@ namespace Regelgeving.EPGOptimalisatie
                     GebruiksfunctieEnum Functie = RekenZone.GebruiksFuncties[i];
 
                     double E_V_i = 0;
+                    double[] E_V_mi_i = new double[12];
                     // Version 1 of the 8088 rules uses one fan method for every non-ignored
                     // function. Other versions split dwelling and education functions (W method)
                     // from the remaining functions (U method, based on the building-wide
@@ -51,7 +52,7 @@ namespace Regelgeving.EPGOptimalisatie
                             VoorzieningOptie, DistributieOptie, GebouwOptie,
                             VerwarmingOpwekkerOptie,
                             TapwaterOpwekkerOptie, TapwaterDistributie, TapwaterAfgifte, DoucheWTWOptie, ZonneboilerOptie,
-                            Functie, out E_V_mi, Trace);
+                            Functie, out E_V_mi_i, Trace);
                     }
                     else
                     {
@@ -62,12 +63,12 @@ namespace Regelgeving.EPGOptimalisatie
                             VoorzieningOptie, DistributieOptie, GebouwOptie,
                             VerwarmingOpwekkerOptie, OpenVerbrandingstoestelOptie,
                             TapwaterOpwekkerOptie, TapwaterDistributie, TapwaterAfgifte, DoucheWTWOptie, ZonneboilerOptie,
-                            Functie, q_vInst, out E_V_mi, Trace);
+                            Functie, q_vInst, out E_V_mi_i, Trace);
                         }
                         else if(!NEN7120.Berekening.TeNegerenGebruiksfuncties().Contains(Functie))
                         {
                             var P_eff_for_tot = Bepaal_P_eff_for_tot(RekenZoneType, VoorzieningOptie, f_kan, Trace);
-                            E_V_i = BepaalEnergiegebruikVentilatorZoneU(RekenZone, VoorzieningOptie, DistributieOptie, Functie, q_vInst, P_eff_for_tot, out E_V_mi, Trace);
+                            E_V_i = BepaalEnergiegebruikVentilatorZoneU(RekenZone, VoorzieningOptie, DistributieOptie, Functie, q_vInst, P_eff_for_tot, out E_V_mi_i, Trace);
                         }
                     }
                     var A_gk = RekenZone.GebruiksFunctieOppervlaktes[i];
@@ -76,6 +77,8 @@ namespace Regelgeving.EPGOptimalisatie
                     // 200 = 120. Ignored functions keep E_V_i = 0 but still count in the
                     // denominator.
                     E_V += (A_gk / A_g_zone) * E_V_i;
+                    for (int m = 0; m < 12; m++)
+                        E_V_mi[m] += (A_gk / A_g_zone) * E_V_mi_i[m];
                 }
             }
 
@@ -153,7 +156,15 @@ namespace Regelgeving.EPGOptimalisatie
                     var P_eff_W = NEN8088.Formules.P_eff_werk(VoorzieningOptie.NominaleVermogens, f_regV, mVersie8088, Trace);
                     for (int i = 0; i < 12; i++)
                     {
-                        var factor = P_eff_for_m[i];
+                        var factor = 0.0;
+                        foreach (DhRekenZoneVast Zone in RekenZoneType.RekenZones)
+                        {
+                            var q_ve_sys_zone = Bereken_q_ve_sys(RekenZoneType, Zone, VoorzieningOptie,
+                                DistributieOptie, GebouwOptie, VerwarmingOpwekkerOptie,
+                                TapwaterOpwekkerOptie, TapwaterDistributie, TapwaterAfgifte, DoucheWTWOptie, ZonneboilerOptie,
+                                Zone.GebruiksOppervlakte, i + 1, false, Meerlaags, Trace);
+                            factor += NEN8088.Formules.P_eff_for(SFP_type, WTW, q_ve_sys_zone, 1, Trace);
+                        }
                         P_eff_zone_m[i] = NEN8088.Formules.P_eff_zone(P_eff_W, P_eff_for_m[i], factor, Trace);
                     }
                 }
