@@ -127,7 +127,8 @@ namespace Regelgeving.EPGOptimalisatie
                 double solarTransmissieMetScherm = opp_glas / opp_totaal * 100;
                 double solarTransmissieRaambank = opp_raambank / opp_totaal * 100;
                 double percentageGordijnenOpen = RekenZone.PercentageGordijnenOpen;
-                ZonwerendheidGordijn = this.BepaalReductiefactorGordijnen(percentageGordijnenOpen, solarTransmissieGordijn, solarTransmissieMetScherm, solarTransmissieRaambank);
+                if (opp_totaal > 0)
+                    ZonwerendheidGordijn = this.BepaalReductiefactorGordijnen(percentageGordijnenOpen, solarTransmissieGordijn, solarTransmissieMetScherm, solarTransmissieRaambank);
                 H_T_mi = H_T_mi * ZonwerendheidGordijn;
                 H_T_mi_2 = H_T_mi_2 * ZonwerendheidGordijn;
             }
@@ -371,10 +372,10 @@ namespace Regelgeving.EPGOptimalisatie
                         double GK_U = vlak.GeefUWaardeGlas(GlasOpties);
                         double RU_RF = vlak.GeefUWaardeFrame(ProfielOpties);
                         double GK_RL = vlak.GeefPsiWaardeGlas(AfstandhouderOpties);
-                        // The return value is discarded. The plane's stored U is what gets added.
-                        Bereken_Ukozijn(GK_U, RU_RF, GK_RL);
+                        // The U value computed from the chosen glass, frame and spacer is what gets added.
+                        double GK_Ukozijn = Bereken_Ukozijn(GK_U, RU_RF, GK_RL);
                         AKol.Add(vlak.Oppervlakte);
-                        UKol.Add(vlak.U);
+                        UKol.Add(GK_Ukozijn);
                     }
                 }
             }
