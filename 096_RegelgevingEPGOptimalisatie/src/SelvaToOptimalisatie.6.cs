@@ -176,8 +176,8 @@ namespace Regelgeving.EPGOptimalisatie
 
         /// <summary>
         /// Same rules as BepaalHulpenergieVerwarmingOpwekker, applied to the additional generator's
-        /// properties. The nominal power at line 191 comes from the main generator through
-        /// GeefNominaalVermogen.
+        /// properties. The nominal power is the additional generator's own nominal power, with the
+        /// same flat-rate rule as GeefNominaalVermogen.
         /// </summary>
         private double BepaalHulpenergieVerwarmingOpwekkerAdditioneel(DhVerwarmingOpwekkerOptie VerwarmingOpwekker, bool VermogenForfaitair, double E_H, double F_gen, List<double> Q_dis_nren, out bool IsTotaal, double[] W_H_aux_mi, RegelgevingTrace Trace)
         {
@@ -223,7 +223,11 @@ namespace Regelgeving.EPGOptimalisatie
                     double P_aux_gen_on = 1.0;
                     double P_aux_gen_wtw = 0.0;
 
-                    double P_gen_n = GeefNominaalVermogen(VerwarmingOpwekker, VermogenForfaitair, Q_dis_nren.Sum(), Trace);
+                    double P_gen_n = VerwarmingOpwekker.AdditioneelNominaalVermogen;
+                    if (P_gen_n <= 0 & VermogenForfaitair)
+                    {
+                        P_gen_n = NEN7120.Formules.P_gen(new List<double>() { Q_dis_nren.Sum() }, Trace);
+                    }
 
                     double vModulatie = VerwarmingOpwekker.AdditioneelOndergrensModulatie;
                     if (vModulatie < 0.4)
