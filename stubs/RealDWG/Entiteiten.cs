@@ -165,7 +165,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public HatchLoopTypes LoopType { get; internal set; }
         public Curve2dCollection Curves { get; internal set; } = new Curve2dCollection();
         /// <summary>Vertices of a loop kept as a polyline; loops made here from boundary objects are curves.</summary>
-        [NietOpslaan] public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();
+        public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();
         public bool IsPolyline => Polyline.Count > 0;
     }
 
