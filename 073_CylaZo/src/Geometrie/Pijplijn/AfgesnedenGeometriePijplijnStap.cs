@@ -43,9 +43,8 @@ namespace CylaZo.Geometrie.Pijplijn
             // For a positive cut along Z, a cut height at or below the lowest point of the replaced
             // geometry would leave nothing, so an empty list is returned without touching the cache
             // or the display step.
-            if (!verzoek.SnijRichting.Negatief
-                && verzoek.SnijRichting.SnijAs != BlokDefinitie.SnijRichting.As.X
-                && verzoek.SnijRichting.SnijAs != BlokDefinitie.SnijRichting.As.Y
+            if (verzoek.SnijRichting.SnijAs == BlokDefinitie.SnijRichting.As.Z
+                && !verzoek.SnijRichting.Negatief
                 && relatieveSnijHoogte <= boundingBox.ZMin)
             {
                 return new List<Mesh>();
@@ -76,9 +75,8 @@ namespace CylaZo.Geometrie.Pijplijn
         {
             // For a positive cut along Z, a cut height at or above the top of the bounding box
             // would remove nothing, so the display geometry is returned unchanged.
-            var snijden = verzoek.SnijRichting.Negatief
-                          || verzoek.SnijRichting.SnijAs == BlokDefinitie.SnijRichting.As.X
-                          || verzoek.SnijRichting.SnijAs == BlokDefinitie.SnijRichting.As.Y
+            var snijden = verzoek.SnijRichting.SnijAs != BlokDefinitie.SnijRichting.As.Z
+                          || verzoek.SnijRichting.Negatief
                           || relatieveSnijHoogte < boundingBox.ZMax;
             // A request height of zero also returns the uncut geometry.
             return verzoek.Hoogte == 0 || !snijden
