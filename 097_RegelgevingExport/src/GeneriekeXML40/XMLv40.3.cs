@@ -323,12 +323,12 @@ namespace Regelgeving.Export.GeneriekeXML40
             // KeyNotFoundException.
             Xml.Class result = Class.G;
 
-            // This result is always overwritten or kept by the chain that follows, because that
-            // chain is a separate if and not an else branch of this test.
+            // A value at or below the "a5" bound yields A; otherwise the chain that follows applies.
             if (Beng2 <= LabelThresholds["a5"])
             {
                 result = Class.A;
             }
+            else
 
             // The label key is one step stricter than the class it yields: a value at or below the
             // "a4" bound gives A1, at or below "a3" gives A2, and so on down to "a" giving A5.

@@ -162,17 +162,14 @@ namespace Regelgeving.Export.GeneriekeXML41
         {
             var translatedClass = Monitoring80.Class.G;
 
-            // The two tests are separate ifs, not an if/else chain, so the a4 branch below always
-            // re-evaluates and may overwrite Class.A. Each key from "a5" to "f" must be present in
-            // LabelThresholds, or the indexer throws KeyNotFoundException. The checks run from the
-            // strictest threshold upward, so the first match in the chain wins.
+            // Each key from "a5" to "f" must be present in LabelThresholds, or the indexer throws
+            // KeyNotFoundException. The checks run from the strictest threshold upward, so the
+            // first match in the chain wins.
             if (Beng2 <= LabelThresholds["a5"])
                 translatedClass = Monitoring80.Class.A;
-            // With the thresholds from DetermineLabelThreshold, "a4" and "a5" are both 0 for most
-            // functions. In that case any Beng2 <= 0 ends up as A1 here rather than A. Example:
-            // for Woonfunctie, Beng2 = 120 fails a4 (0), a3 (50), a2 (75) and a1 (105), then
-            // passes a (160), giving A5.
-            if (Beng2 <= LabelThresholds["a4"])
+            // Example: for Woonfunctie, Beng2 = 120 fails a5 (0), a4 (0), a3 (50), a2 (75) and
+            // a1 (105), then passes a (160), giving A5.
+            else if (Beng2 <= LabelThresholds["a4"])
                 translatedClass = Monitoring80.Class.A1;
             else if (Beng2 <= LabelThresholds["a3"])
                 translatedClass = Monitoring80.Class.A2;
