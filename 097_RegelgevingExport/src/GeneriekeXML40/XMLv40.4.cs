@@ -522,7 +522,7 @@ namespace Regelgeving.Export.GeneriekeXML40
                     };
                     rzXML.Koeling.Koudetransport = WarmteKoudeTransportEnumeration.Item;
                     rzXML.Koeling.LBKVoorKoelingInGebruik = rv.VentilationInput.AHUAirCooling;
-                    if (mZoneCoolingSystem.ContainsKey(rz.ClimateZoneId))
+                    if (mZoneCoolingSystem.ContainsKey(rz.ZoneId))
                     {
                         if (rv.CoolingInput.Emission != null)
                         {
