@@ -12,9 +12,9 @@ namespace Regelgeving.Export.GeneriekeXML40
     {
         internal static void FillHotWaterInstallations(GebouwInvoer BuildingInputData, NTA8800Data.NTA8800Building NTA, ref List<BCRGCertificate> UsedCertificates)
         {
-            // This flag is declared once for the whole export, outside both loops. It is set when
-            // any heater seen so far uses an indirect storage vessel, and it is read when each
-            // system's storage heating method is chosen.
+            // This flag is declared once for the whole export, outside both loops. It is reset for
+            // each system, set when any heater of that system uses an indirect storage vessel, and
+            // read when that system's storage heating method is chosen.
             Boolean Indirect = false;
             // The output array is sized up front from the total across all climate zones, so the
             // index i runs continuously over every zone and never restarts at zero per zone.
@@ -25,6 +25,7 @@ namespace Regelgeving.Export.GeneriekeXML40
             {
                 foreach (NTA8800Data.HotWaterSystem d in z.HotWaterInput)
                 {
+                    Indirect = false;
                     BuildingInputData.Tapwatersystemen[i] = new TapwatersystemenTapwatersysteem();
                     // System ids start at 20, so with two systems in the first zone and one in the
                     // second, the ids are "20", "21" and "22". The same number is stored per
