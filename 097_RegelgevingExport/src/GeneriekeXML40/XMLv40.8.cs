@@ -131,10 +131,10 @@ namespace Regelgeving.Export.GeneriekeXML40
                     solarBoiler.PVTsysteem = b.PvtSystem != PvtSystem.None;
                     // Any PVT variant other than None and Open counts as covered.
                     solarBoiler.PVTafgedekt = b.PvtSystem != PvtSystem.None && b.PvtSystem != PvtSystem.Open;
-                    // The four extra slots, 32 to 35, are only filled when PVTsysteem is true. If
-                    // a boiler reaches the 36-slot branch without being PVT, those slots stay
-                    // null. Keep the array size and the PVT block consistent with each other.
-                    if (hasIntegratedCollectorExchanger)
+                    // The four extra slots, 32 to 35, are only filled when PVTsysteem is true, so
+                    // only then are 36 slots made. Keep the array size and the PVT block
+                    // consistent with each other.
+                    if (solarBoiler.PVTsysteem)
                     {
                         solarBoiler.ItemsElementName = new ItemsChoiceType1[36];
                         solarBoiler.Items = new object[36];
