@@ -169,7 +169,7 @@ namespace Regelgeving.Export.GeneriekeXML41
                 if (RegelgevingDataExtractor.IsAktiviteitAfmelden(gebouwModel, gebouwAktiviteit))
                 {
                     surveyInitiator = gebouwModel.GeefInstantieEigenschapWaarde<string>(gebouwAktiviteit, Property.ActivitySourceBuildingData, null, true, true);
-                    buildingRegistrationReason = gebouwModel.GeefInstantieEigenschapWaarde<string>(gebouwAktiviteit, Property.ActivityReasonSubmit, null, true, true);
+                    buildingRegistrationReason = gebouwModel.GeefInstantieEigenschapWaarde<string>(gebouwAktiviteit, Property.ActivityReasonSubmit, null, true, true) ?? string.Empty;
                     surveyType = gebouwModel.GeefInstantieEigenschapWaarde<string>(gebouwAktiviteit, Property.ActivityLevelSurvey, null, true, true);
                     buildingRegistrationDate = gebouwModel.GeefInstantieEigenschapWaarde(gebouwAktiviteit, Property.ActivityDateRegistration, default(DateTime), true, true);
                     var surveyDate = gebouwModel.GeefInstantieEigenschapWaarde(gebouwAktiviteit, Property.ActivityDateVisit, default(DateTime), true, true);
