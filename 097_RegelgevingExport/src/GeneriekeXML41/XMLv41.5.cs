@@ -63,9 +63,9 @@ namespace Regelgeving.Export.GeneriekeXML41
                 system.Omschrijving = humidificationInput[i].Description;
                 system.Opwekkingsrendement = humidificationInput[i].eta_H_hum;
                 system.Type = TranslateHumidificationType(humidificationInput[i].TypeOfHumidification, humidificationInput[i].TypeOfGenerator);
-                // The flag is true exactly when the type is NoLatentHeatRecovery. The value is
+                // The flag is true exactly when the type is not NoLatentHeatRecovery. The value is
                 // exported as it stands.
-                system.Vochtterugwinning = humidificationInput[i].TypeOfLatentHeatRecovery == TypeOfLatentHeatRecovery.NoLatentHeatRecovery ? true : false;
+                system.Vochtterugwinning = humidificationInput[i].TypeOfLatentHeatRecovery != TypeOfLatentHeatRecovery.NoLatentHeatRecovery ? true : false;
                 BuildingInputData.Bevochtigingssystemen[i] = system;
             }
         }
