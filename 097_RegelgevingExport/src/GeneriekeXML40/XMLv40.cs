@@ -72,11 +72,10 @@ namespace Regelgeving.Export.GeneriekeXML40
 
             // Opslaan naar bestand
             FileInfo fiEpsurvey = new System.IO.FileInfo(fullFilename);
-            // String.Replace swaps every occurrence of the extension text, not just the ending, so
-            // a path whose folder name contains the same text is altered there too.
-            string fileXml = fullFilename.Replace(fiEpsurvey.Extension, ".xml");
+            // Only the extension is swapped, so the folder part of the path stays as it is.
+            string fileXml = Path.ChangeExtension(fullFilename, ".xml");
             // This name is computed but not written in this method.
-            string fileEpsurvey = fullFilename.Replace(fiEpsurvey.Extension, ".2.xml");
+            string fileEpsurvey = Path.ChangeExtension(fullFilename, ".2.xml");
 
             fiEpsurvey = new System.IO.FileInfo(fileXml);
             // Only the ".xml" target is checked; when overwrite is false an existing file aborts

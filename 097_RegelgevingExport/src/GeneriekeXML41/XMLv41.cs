@@ -105,7 +105,7 @@ namespace Regelgeving.Export.GeneriekeXML41
 
             FileInfo fileInfo = new FileInfo(fullFilename);
             // This forces the .xml extension, so "project.epg" becomes "project.xml".
-            string xmlFullFilename = fullFilename.Replace(fileInfo.Extension, ".xml");
+            string xmlFullFilename = Path.ChangeExtension(fullFilename, ".xml");
             fileInfo = new FileInfo(xmlFullFilename);
             // The existence check and the overwrite rule apply to the .xml path, not to
             // fullFilename.
