@@ -338,9 +338,8 @@ namespace Regelgeving.Export.GeneriekeXML41
         
         private static void FillHotWaterInstallations(GebouwInvoer BuildingInputData, NTA8800Building NTA, ref System.Collections.Generic.List<BCRGCertificate> UsedCertificates)
         {
-            // This flag is never reset between systems. Once one generator anywhere is Indirect,
-            // every later system with storage is also exported as Indirect, unless it has solar
-            // water heaters.
+            // This flag is reset for each system. When one of its generators is Indirect, that
+            // system's storage is exported as Indirect, unless it has solar water heaters.
             bool someInstallationsAreIndirect = false;
             // The array is sized from the total across all climate zones before filling. The
             // nested loops below must visit exactly the same HotWaterInput items, or the writes
@@ -353,6 +352,7 @@ namespace Regelgeving.Export.GeneriekeXML41
                 foreach (Regelgeving.NTA8800Data.HotWaterSystem hwSys in climateZone.HotWaterInput)
                 {
                     BuildingInputData.Tapwatersystemen[hotwaterSystemIteration] = new TapwatersystemenTapwatersysteem();
+                    someInstallationsAreIndirect = false;
                     // Each system's id is its position across all climate zones plus
                     // cOffsetHotWater, so ids run on from one zone to the next. For example, the
                     // third system found overall gets id 2 + cOffsetHotWater.
@@ -511,8 +511,8 @@ namespace Regelgeving.Export.GeneriekeXML41
                     else
                     {
                         BuildingInputData.Tapwatersystemen[hotwaterSystemIteration].Voorraadvaten.StookmethodeVoorraadvatenSpecified = true;
-                        // This passes the running flag, so the result depends on every generator
-                        // seen so far, including those of earlier systems.
+                        // This passes the flag, so the result depends on this system's own
+                        // generators only.
                         BuildingInputData.Tapwatersystemen[hotwaterSystemIteration].Voorraadvaten.StookmethodeVoorraadvaten = TranslateHotWaterStorageType(hwSys, someInstallationsAreIndirect);
                     }
                     foreach (Regelgeving.NTA8800Data.SolarWaterHeater solarWaterHeater in hwSys.SolarWaterHeaters)
