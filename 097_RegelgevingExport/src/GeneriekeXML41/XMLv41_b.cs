@@ -499,10 +499,10 @@ internal static partial class XMLv41
                     @ref = (uint)(mZoneCoolingSystem.ContainsKey(item2.ZoneId) ? ((int)mZoneCoolingSystem[item2.ZoneId]) : 0)
                 };
                 rekenzonesRekenzone.Koeling.LBKVoorKoelingInGebruik = item.VentilationInput.AHUAirCooling;
-                // This lookup uses ClimateZoneId, whereas the cooling reference above uses ZoneId.
+                // This lookup uses ZoneId, like the cooling reference above.
                 // When the key is found, emission details are written only if the climate zone has
                 // a cooling emission. Otherwise Koudeafgiftesystemen stays unset.
-                if (mZoneCoolingSystem.ContainsKey(item2.ClimateZoneId))
+                if (mZoneCoolingSystem.ContainsKey(item2.ZoneId))
                 {
                     if (item.CoolingInput.Emission != null)
                     {
