@@ -289,14 +289,16 @@ namespace Regelgeving.Export.GeneriekeXML41
             // is always nietgeïsoleerd, whatever the year.
             if (insulatedPiping)
             {
-                // Relies on the declared order of InstallationPeriodEnum: every period up to and
-                // including Installed_Since_1995 maps to "before 1995". Only Installed_Latest_2009
-                // maps to "1995 or later", and any other period maps to the unknown-year code.
-                if (insulationYear <= InstallationPeriodEnum.Installed_Since_1995)
+                // Relies on the declared order of InstallationPeriodEnum: every period before
+                // Installed_Since_1995 maps to "before 1995". Installed_Since_1995 and
+                // Installed_Latest_2009 map to "1995 or later", and any other period maps to the
+                // unknown-year code.
+                if (insulationYear < InstallationPeriodEnum.Installed_Since_1995)
                 {
                     insulation = LeidingisolatieEnumeration.geïsoleerdvoor1995;
                 }
-                else if ((insulationYear == InstallationPeriodEnum.Installed_Latest_2009))
+                else if ((insulationYear == InstallationPeriodEnum.Installed_Since_1995) ||
+                         (insulationYear == InstallationPeriodEnum.Installed_Latest_2009))
                 {
                     insulation = LeidingisolatieEnumeration.geïsoleerd1995oflater;
                 }
