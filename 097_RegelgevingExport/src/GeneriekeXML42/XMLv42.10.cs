@@ -35,14 +35,19 @@ namespace Regelgeving.Export.GeneriekeXML42
 			else if (calculationBuilding.ClimateZones.Any(c => c.HotWaterInput.Any(h => h.IndividualInstallation)))
 			{
 				hasCollectiveInstallation = false;
-				// Mixed case: each entry overwrites the result, so the outcome is the
-				// IndividualInstallation of the last entry in zone order.
+				// Mixed case: the outcome is the IndividualInstallation of the entry with the
+				// largest area; on equal areas the first such entry in zone order decides.
+				var largestArea = double.MinValue;
 				foreach (var hotWater in calculationBuilding.ClimateZones.SelectMany(
 					zone => zone.HotWaterInput,
 					(zone, hw) => new { zone, hw }))
 				{
 					var hotWaterArea = hotWater.hw.A_g_si_W;
-					hasCollectiveInstallation = hotWater.hw.IndividualInstallation;
+					if (hotWaterArea > largestArea)
+					{
+						largestArea = hotWaterArea;
+						hasCollectiveInstallation = hotWater.hw.IndividualInstallation;
+					}
 				}
 			}
 			else
