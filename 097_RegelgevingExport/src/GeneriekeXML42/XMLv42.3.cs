@@ -531,7 +531,7 @@ namespace Regelgeving.Export.GeneriekeXML42
                     Zone.Koeling.LBKVoorKoelingInGebruik = ClimateZone.VentilationInput.AHUAirCooling;
                     // An emission system is written only when this id has a cooling system and the
                     // climate zone's cooling emission is not null.
-                    if (mZoneCoolingSystem.ContainsKey(CalcZone.ClimateZoneId))
+                    if (mZoneCoolingSystem.ContainsKey(CalcZone.ZoneId))
                     {
                         if (ClimateZone.CoolingInput.Emission != null)
                         {
