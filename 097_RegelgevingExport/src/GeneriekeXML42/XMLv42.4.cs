@@ -376,8 +376,8 @@ namespace Regelgeving.Export.GeneriekeXML42
 
     private static void FillHotWaterInstallations(GebouwInvoer BuildingInputData, NTA8800Building NTA, ref List<BCRGCertificate> UsedCertificates)
     {
-      // Declared once for the whole export, not per system: once any generator has an insulated
-      // storage vessel, every later system with storage is also reported as indirectly heated.
+      // Declared once for the whole export and reset for each system, so only that system's own
+      // generators decide whether its storage is reported as indirectly heated.
       var IndirectlyHeated = false;
 
       // One array slot is reserved per hot-water input across all climate zones; counter below
@@ -389,6 +389,7 @@ namespace Regelgeving.Export.GeneriekeXML42
       {
         foreach (var system in zone.HotWaterInput)
         {
+          IndirectlyHeated = false;
           BuildingInputData.Tapwatersystemen[counter] = new TapwatersystemenTapwatersysteem();
           var item = BuildingInputData.Tapwatersystemen[counter];
           // Exported ids are offset by cOffsetHotWater so they stay apart from ids of other
