@@ -266,7 +266,7 @@ namespace Regelgeving.Export.GeneriekeXML40
                 {
                     VerwarmingssystemenVerwarmingssysteemOpwekker gen = new VerwarmingssystemenVerwarmingssysteemOpwekker();
 
-                    gen.id = systemIndex.ToString();
+                    gen.id = genCount.ToString();
                     gen.Omschrijving = generator.Description;
                     gen.Energiedrager = TranslateEnergycarrier(generator.EnergyCarrier);
 

@@ -450,7 +450,7 @@ namespace Regelgeving.Export.GeneriekeXML41
                     var heatingGenerator = new VerwarmingssystemenVerwarmingssysteemOpwekker();
 
                     //  Fill basic data
-                    heatingGenerator.id = heatingSystemCount.ToString();
+                    heatingGenerator.id = generatorCounter.ToString();
                     heatingGenerator.Omschrijving = generator.Description;
                     heatingGenerator.Energiedrager = TranslateEnergycarrier(generator.EnergyCarrier);
                     heatingGenerator.IsPreferent = false;

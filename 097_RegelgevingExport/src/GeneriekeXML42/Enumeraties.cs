@@ -211,6 +211,7 @@ namespace Regelgeving.Export.GeneriekeXML42 {
         aanvoer6retour12,
         aanvoer12retour16,
         aanvoer12retour18,
+        aanvoer17retour21,
     }
 
     public enum OpstellingVoorraadvatenEnumeration {

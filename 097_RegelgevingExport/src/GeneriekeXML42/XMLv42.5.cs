@@ -399,7 +399,7 @@ namespace Regelgeving.Export.GeneriekeXML42
             }
             else if (emission.DesignSupplyTemperature == 17 && emission.DesignReturnTemperature == 21)
             {
-                dbTemp = OntwerptemperatuurEnumeration.aanvoer12retour18;
+                dbTemp = OntwerptemperatuurEnumeration.aanvoer17retour21;
             }
             else
             {
@@ -573,7 +573,7 @@ namespace Regelgeving.Export.GeneriekeXML42
                 foreach (HeatingGenerator gen in zone.HeatingInput.Generators)
                 {
                     VerwarmingssystemenVerwarmingssysteemOpwekker vgen = new VerwarmingssystemenVerwarmingssysteemOpwekker();
-                    vgen.id = id.ToString();
+                    vgen.id = generatorId.ToString();
                     vgen.Omschrijving = gen.Description;
                     vgen.Energiedrager = TranslateEnergycarrier(gen.EnergyCarrier);
                     vgen.IsPreferent = false;   // no support for this?
