@@ -157,7 +157,7 @@ namespace Regelgeving.Export.GeneriekeXML42
                 humidification.Omschrijving = humidifications[i].Description;
                 humidification.Opwekkingsrendement = humidifications[i].eta_H_hum;
                 humidification.Type = TranslateHumidificationType(humidifications[i].TypeOfHumidification, humidifications[i].TypeOfGenerator);
-                humidification.Vochtterugwinning = humidifications[i].TypeOfLatentHeatRecovery ==  TypeOfLatentHeatRecovery.Without;
+                humidification.Vochtterugwinning = humidifications[i].TypeOfLatentHeatRecovery !=  TypeOfLatentHeatRecovery.Without;
 
                 BuildingInputData.Bevochtigingssystemen[i] = humidification;
             }
