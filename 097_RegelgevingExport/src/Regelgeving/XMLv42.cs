@@ -142,7 +142,7 @@ namespace Regelgeving
           // The ladder is tested from the lowest bound upward, so the first bound the value does
           // not exceed sets the class. With the single-family table, 120 fails 105 and passes 160,
           // giving A5.
-          if (Beng2 <= LabelThresholds["a4"])
+          else if (Beng2 <= LabelThresholds["a4"])
             result = Monitoring90.Class.A1;
           else if (Beng2 <= LabelThresholds["a3"])
             result = Monitoring90.Class.A2;
