@@ -129,10 +129,12 @@ namespace Regelgeving.Ezie
 				if (msBronProjectModel == null) {
 					msBronProjectModel = new DhGebouwModelInfo(mProjectPad, Zoektocht.DBProjectID);
 					msBronProjectModel.LezenProjectInfo();
-					// If opening fails, msBronProjectModel stays assigned. Every later call then
-					// takes the else branch and copies a template that never opened.
+					// If opening fails, msBronProjectModel is cleared so a later call tries to
+					// open the template again.
 					if (msBronProjectModel.Open(Zoektocht.Model, false).Resultaat) {
 						result = true;
+					} else {
+						msBronProjectModel = null;
 					}
 				} else {
 					result = true;
@@ -293,18 +295,22 @@ namespace Regelgeving.Ezie
 				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "aantal wooneenheden", mInvoer.Gebouw.AantalWooneenheden);
 				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "bouwtype W", mInvoer.Gebouw.Bouwtype.ToStringNL());
 				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "gebruiksoppervlakte", mInvoer.Gebouw.AgTotaal);
-				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "thermostaat instelling", mInvoer.Installaties.Verwarming.Thermostaatinstelling);
-				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "percentage onverwarmd vloeroppervlakte", mInvoer.Installaties.Verwarming.PercentageOnverwarmd);
-				// The input gives setback days per week, and the model takes them per year. For
-				// example, 2 days × 52 gives 104.
-				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "thermostaatverlaging", mInvoer.Installaties.Verwarming.AantalDagenThermostaatverlaging * 52);
-				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "nachtverlaging thermostaat", mInvoer.Installaties.Verwarming.AantalUurThermostaatverlaging);
-				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "percentage open ramen", mInvoer.Installaties.Ventilatie.PercentageRamenOpen);
-				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "dagelijkse spuiventilatie", mInvoer.Installaties.Ventilatie.UrenRamenOpen);
-				// A value of zero or less keeps the template's air permeability instead of
-				// overwriting it.
-				if (mInvoer.Installaties.Ventilatie.qv10Spec > 0) {
-					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "specifieke luchtdoorlatendheid", mInvoer.Installaties.Ventilatie.qv10Spec);
+				if (mInvoer.Installaties.Verwarming != null) {
+					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "thermostaat instelling", mInvoer.Installaties.Verwarming.Thermostaatinstelling);
+					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "percentage onverwarmd vloeroppervlakte", mInvoer.Installaties.Verwarming.PercentageOnverwarmd);
+					// The input gives setback days per week, and the model takes them per year. For
+					// example, 2 days × 52 gives 104.
+					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "thermostaatverlaging", mInvoer.Installaties.Verwarming.AantalDagenThermostaatverlaging * 52);
+					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "nachtverlaging thermostaat", mInvoer.Installaties.Verwarming.AantalUurThermostaatverlaging);
+				}
+				if (mInvoer.Installaties.Ventilatie != null) {
+					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "percentage open ramen", mInvoer.Installaties.Ventilatie.PercentageRamenOpen);
+					mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "dagelijkse spuiventilatie", mInvoer.Installaties.Ventilatie.UrenRamenOpen);
+					// A value of zero or less keeps the template's air permeability instead of
+					// overwriting it.
+					if (mInvoer.Installaties.Ventilatie.qv10Spec > 0) {
+						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WooneenheidId, "specifieke luchtdoorlatendheid", mInvoer.Installaties.Ventilatie.qv10Spec);
+					}
 				}
 
 				mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(WoonfunctieId, "gebruiksoppervlakte", mInvoer.Gebouw.AgTotaal);
@@ -326,6 +332,7 @@ namespace Regelgeving.Ezie
 				double OppGlas28_47 = 0;
 				double OppGlas47 = 0;
 				Guid KlimaatGevelId = Guid.Empty;
+				bool PerimetersToegevoegd = false;
 
 				// Each input construction becomes a calculation construction between the living
 				// space and the space its boundary names. A boundary not listed here leaves it
@@ -409,15 +416,18 @@ namespace Regelgeving.Ezie
 						// the one shared crawl space. The last floor therefore decides the height.
 						mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(KruipruimteId, "hoogte", Constructie.HoogteKruipruimte * 1000);
 
-						// The full list of ground-perimeter cold bridges is added under every
-						// floor element. With two floors, each perimeter appears twice.
-						foreach (EzieInvoerKoudebrugLS Koudebrug in mInvoer.Gebouw.KoudebruggenLS) {
-							Guid PerimeterId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Perimeter);
-							mProjectModel.GebouwModel.KoppelOnderdeel(PerimeterId, VloerId);
-							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "naam", Koudebrug.Omschrijving);
-							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "lengte", Koudebrug.Lengte * 1000);
-							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "psi-waarde", Koudebrug.WarmtedoorgangscoefficientBuiten);
-							mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "psi-waarde grond", Koudebrug.WarmtedoorgangscoefficientGrond);
+						// The full list of ground-perimeter cold bridges is added once, under the
+						// first floor element.
+						if (!PerimetersToegevoegd) {
+							PerimetersToegevoegd = true;
+							foreach (EzieInvoerKoudebrugLS Koudebrug in mInvoer.Gebouw.KoudebruggenLS) {
+								Guid PerimeterId = mProjectModel.GebouwModel.VoegInstantieToe(EzieObjectIds.Perimeter);
+								mProjectModel.GebouwModel.KoppelOnderdeel(PerimeterId, VloerId);
+								mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "naam", Koudebrug.Omschrijving);
+								mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "lengte", Koudebrug.Lengte * 1000);
+								mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "psi-waarde", Koudebrug.WarmtedoorgangscoefficientBuiten);
+								mProjectModel.GebouwModel.WijzigInstantieEigenschapWaarde(PerimeterId, "psi-waarde grond", Koudebrug.WarmtedoorgangscoefficientGrond);
+							}
 						}
 					}
 				}
