@@ -458,7 +458,7 @@ namespace Regelgeving.EzieData
                             output = 700.0;
                             break;
                         default:
-                            output = 900.0;
+                            output = 1500.0;
                             break;
                     }
                     break;

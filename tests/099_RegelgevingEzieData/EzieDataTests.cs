@@ -12,6 +12,7 @@ namespace Dh.Tests.RegelgevingEzieData
             Assert.AreEqual(TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Computer, EzieApparaatVerbruikType.Traditioneel), TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Computer, "G"));
             Assert.AreEqual(TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Computer, EzieApparaatVerbruikType.ExtraZuinig), TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Computer, "A+++"));
             Assert.AreEqual(62.5, TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Computer, "X"));
+            Assert.AreEqual(TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Wasmachine, EzieApparaatVerbruikType.Onbekend), TabelVerbruik.ApparaatVerbruik(EzieApparaatType.Wasmachine, "X"));
             Assert.AreEqual(0.0, TabelVerbruik.ApparaatVermogen(EzieApparaatType.Overig));
         }
     }
