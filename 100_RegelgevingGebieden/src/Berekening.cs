@@ -71,9 +71,10 @@ namespace Regelgeving.Gebieden
             var hoofdstukResultaat = true;
 
             // A fresh validation object is created on every call, while GebiedenResultaat lives on
-            // the instance. Its function list is never cleared here, so a second call on the same
-            // instance appends a second set of entries.
+            // the instance. Its function list is cleared here, so a second call on the same
+            // instance starts from an empty set of entries.
             ValidatieResultaten = new RegelgevingValidatie();
+            GebiedenResultaat.Gebruiksfuncties.Clear();
 
             //afdeling 4.1
             BepaalGemeenschappelijkeHoeveelheden();
