@@ -700,7 +700,10 @@ namespace Regelgeving.ISSO51
                 }
 
                 Building.U_equiv_floor = Formulas.U_equiv(U_equiv, depth, U_sum, DU, true).Afronden2();
-                Building.U_equiv_wall = Formulas.U_equiv(U_equiv, 0.0, U_avg, DU, false).Afronden2();
+                if (A_above_ground > 0.0)
+                {
+                    Building.U_equiv_wall = Formulas.U_equiv(U_equiv, 0.0, U_avg, DU, false).Afronden2();
+                }
             }
         }
 
