@@ -57,11 +57,11 @@ namespace Regelgeving.ISSO51 {
                 Phi_T_total += Building.IndividualHeatingSystem ? Room.Phi_T_iaBE : 0;
 
                 CalculateRoomHeatLossOutsideAir(Room, Building.T_e, 1);
-                // Uses the base temperature Theta_e0, not the derived Building.T_e.
-                Phi_add_total += CalculateRoomAdditionalHeatingDemand(Room, Theta_e0);
                 // Uses Phi_hu from earlier state, because the limited operating time surcharge for
                 // this run is computed only after this loop.
                 Room.Phi_HL = Formulas.Phi_HL_i(Room.Phi_T, Room.Phi_V, Room.Phi_hu, Room.Phi_gain);
+                // Uses the base temperature Theta_e0, not the derived Building.T_e.
+                Phi_add_total += CalculateRoomAdditionalHeatingDemand(Room, Theta_e0);
             }
 
             double Phi_hu_hat_total = 0;
@@ -179,9 +179,9 @@ namespace Regelgeving.ISSO51 {
                         }
                         break;
                     case BegrenzingTypeEnum.Inside:
-                        // This branch indexes Rooms without ContainsKey, so an AdjacentRoomId that
-                        // is not in Rooms throws KeyNotFoundException.
-                        if(EnvelopePart.AdjacentRoomId != Guid.Empty && Building.Rooms[EnvelopePart.AdjacentRoomId].IsHeated) {
+                        // An AdjacentRoomId that is not in Rooms is skipped, as in the branch
+                        // below.
+                        if(EnvelopePart.AdjacentRoomId != Guid.Empty && Building.Rooms.ContainsKey(EnvelopePart.AdjacentRoomId) && Building.Rooms[EnvelopePart.AdjacentRoomId].IsHeated) {
                             T_adj = Building.Rooms[EnvelopePart.AdjacentRoomId].T_i;
                             DT2 = EnvelopePart.PartType == EnvelopePartType.Floor ? Room.DT2 : EnvelopePart.PartType == EnvelopePartType.Ceiling ? Room.DT1 : 0;
                             DT3 = EnvelopePart.PartType == EnvelopePartType.Floor ? Room.DT1 : EnvelopePart.PartType == EnvelopePartType.Ceiling ? Room.DT2 : 0;

@@ -62,5 +62,26 @@ namespace Dh.Tests.ISSO51
             c.Building.Rooms[Kamer].EnvelopeParts[1].AdjacentRoomId = Guid.NewGuid();
             Assert.AreEqual(10 * 0.25 * 30 + 5 * 0.5 * 30, c.CalculateRoomHeatLossTransmission(c.Building.Rooms[Kamer], -10), 1e-6);
         }
+
+        [TestMethod]
+        public void VerwarmdOppervlakAlBijEersteBerekening()
+        {
+            var c = Woning(100);
+            // a heated outside wall below Rc 3 loses half of the room's heat loss of this run behind it
+            c.Building.Rooms[Kamer].EnvelopeParts[0].IsHeatedSurface = true;
+            c.CalculateBuildingHeatingCapacity(-10);
+            Assert.IsTrue(c.Building.Rooms[Kamer].Phi_HL > 0);
+            Assert.AreEqual(0.5 * c.Building.Rooms[Kamer].Phi_HL, c.Building.Rooms[Kamer].Phi_verlies, 1e-6);
+        }
+
+        [TestMethod]
+        public void OnverwarmdeRuimteMetOnbekendeBuurruimte()
+        {
+            var c = Woning(100);
+            // the storage's inside wall names a room that is not in the building: it adds nothing to the balance
+            c.Building.Rooms[Berging].EnvelopeParts[1].AdjacentRoomId = Guid.NewGuid();
+            c.CalculateBuildingHeatingCapacity(-10);
+            Assert.AreEqual(-10.0, c.Building.Rooms[Berging].T_i);
+        }
     }
 }
