@@ -1830,8 +1830,8 @@ namespace Regelgeving.Labels
                 }
                 else
                 {
-                    comfortLabelModel.ZetAntwoordTenzijSlechter(GeefVraag(LabelVraagType.BinnenklimaatAfzuigingBadruimte), GeefAntwoord(LabelAntwoordType.BadkamerAfzuigingNietAanwezig));
-                    comfortLabelModel.ZetAntwoordTenzijSlechter(GeefVraag(LabelVraagType.LuchtvochtigheidAfzuigingBadruimte), GeefAntwoord(LabelAntwoordType.BadkamerAfzuigingNietAanwezig));
+                    comfortLabelModel.ZetAntwoord(GeefVraag(LabelVraagType.BinnenklimaatAfzuigingBadruimte), GeefAntwoord(LabelAntwoordType.BadkamerAfzuigingNietAanwezig));
+                    comfortLabelModel.ZetAntwoord(GeefVraag(LabelVraagType.LuchtvochtigheidAfzuigingBadruimte), GeefAntwoord(LabelAntwoordType.BadkamerAfzuigingNietAanwezig));
                 }
 
 
@@ -2053,13 +2053,13 @@ namespace Regelgeving.Labels
             if(RegelgevingDataExtractor.BepaalSysteemIdsVerwarming(model, systeem, out prefId, out opwekkerId, out transportId, out afgifteId))
             {
                 var verwarmingOpwekkerType = BepaalVerwarmingOpwekkerType(model, prefId);
-                comfortLabelModel.ZetAntwoordTenzijSlechter(LabelVraagType.VerwarmingOpwekkerType, verwarmingOpwekkerType);
+                comfortLabelModel.ZetAntwoord(LabelVraagType.VerwarmingOpwekkerType, verwarmingOpwekkerType);
 
                 var binnenklimaatVerwarmingOpwekkerType = BepaalBinnenklimaatVerwarmingOpwekkerType(verwarmingOpwekkerType);
-                comfortLabelModel.ZetAntwoordTenzijSlechter(LabelVraagType.BinnenklimaatOpwekkingVerwarming, binnenklimaatVerwarmingOpwekkerType);
+                comfortLabelModel.ZetAntwoord(LabelVraagType.BinnenklimaatOpwekkingVerwarming, binnenklimaatVerwarmingOpwekkerType);
                 
                 var verwarmingAfgifteType = BepaalVerwarmingAfgifteType(model, afgifteId);
-                comfortLabelModel.ZetAntwoordTenzijSlechter(LabelVraagType.BinnenklimaatAfgifteVerwarming, verwarmingAfgifteType);
+                comfortLabelModel.ZetAntwoord(LabelVraagType.BinnenklimaatAfgifteVerwarming, verwarmingAfgifteType);
             }
         }
 
