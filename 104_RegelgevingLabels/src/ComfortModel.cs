@@ -321,8 +321,8 @@ namespace Regelgeving.Labels
       int puntenCategorie = 0;
       foreach (LabelVraagType vraagType in ComfortAnalyse.ComfortCategorieVragen[Categorie])
       {
-        // Fetched before the room search, but used only when no room answered. That path needs a
-        // building answer for the question, or reading Punten fails.
+        // Fetched before the room search, but used only when no room answered. Without a building
+        // answer for the question, that path adds no points.
         LabelAntwoord antwoordGebouw = GeefAntwoord(vraagType);
 
         bool gevondenBijRuimte = false;
@@ -341,7 +341,7 @@ namespace Regelgeving.Labels
         }
 
         // anders neem als waarde het antwoord voor het hele gebouw
-        if (!gevondenBijRuimte)
+        if (!gevondenBijRuimte && antwoordGebouw != null)
         {
           puntenCategorie += antwoordGebouw.Punten;
         }
