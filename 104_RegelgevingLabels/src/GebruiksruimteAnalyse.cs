@@ -25,12 +25,13 @@ namespace Regelgeving.Labels
         public GebruiksruimteAnalyse(DhInstantiesModel model)
         {
             mModel = model;
-            // Without a living function the constructor stops early, so mRuimtes stays null and
-            // any later check throws.
+            // Without a living function the constructor stops early, so mRuimtes stays empty and
+            // any later check finds no rooms.
             mWoonfunctie = AnalyseCommon.GeefWoonFunctie(model);
             if (mWoonfunctie == null)
             {
                 m_Logger.Error("Probleem bij gebruiksruimte-analyse: geen woonfunctie gevonden");
+                mRuimtes = new List<DhInstantie>();
                 return;
             }
 
