@@ -26,10 +26,11 @@ namespace Regelgeving.Labels
             mModel = model;
             mWoonfunctie = AnalyseCommon.GeefWoonFunctie(model);
             mVerdiepingAnalyse = new VerdiepingAnalyse(model);
-            // Without a living function mRuimtes stays null and GrentKeukenAanWoonkamer throws.
+            // Without a living function mRuimtes stays empty and GrentKeukenAanWoonkamer returns false.
             if (mWoonfunctie == null)
             {
                 m_Logger.Error("Probleem bij keuken-analyse: geen woonfunctie gevonden");
+                mRuimtes = new List<DhInstantie>();
                 return;
             }
 
