@@ -23,10 +23,10 @@ namespace Regelgeving.Labels {
       mWoonfunctie = AnalyseCommon.GeefWoonFunctie(model);
       mVerdiepingAnalyse = new VerdiepingAnalyse(model);
 
-      // With no dwelling function the room list stays null, and later queries on this instance
-      // throw.
+      // With no dwelling function the room list stays empty, and later queries find no rooms.
       if (mWoonfunctie == null) {
         m_Logger.Error("Probleem bij ruimtemaat-analyse: geen woonfunctie gevonden");
+        mRuimtes = new List<DhInstantie>();
         return;
       }
 
@@ -238,11 +238,13 @@ namespace Regelgeving.Labels {
             if (GeefMogelijkeVergrotingen(new Rectangle(x, y, x, y), grid.Cellen).Any((rechthoek) => {
               var vergrotingBreedte = grid.XCoordinaten[rechthoek.Right + 1] - grid.XCoordinaten[rechthoek.Left];
               var vergrotingLengte = grid.YCoordinaten[rechthoek.Top + 1] - grid.YCoordinaten[rechthoek.Bottom];
-              // Strict comparison: a rectangle exactly the required size does not fit here, while
-              // the rectangle test accepts it within the point tolerance. A rotated fit also
+              // As in the rectangle test, a rectangle of the required size fits within the point
+              // tolerance. A rotated fit also
               // counts. A null length is read as 0, so any positive extent passes.
-              return breedte < vergrotingBreedte && lengte.GetValueOrDefault() < vergrotingLengte ||
-                     breedte < vergrotingLengte && lengte.GetValueOrDefault() < vergrotingBreedte;
+              return vergrotingBreedte >= breedte - DhGePunt.PuntTolerantie &&
+                     vergrotingLengte >= lengte.GetValueOrDefault() - DhGePunt.PuntTolerantie ||
+                     vergrotingLengte >= breedte - DhGePunt.PuntTolerantie &&
+                     vergrotingBreedte >= lengte.GetValueOrDefault() - DhGePunt.PuntTolerantie;
             })) {
               return true;
             }
