@@ -21,6 +21,7 @@ namespace Regelgeving.Labels
 			if (mWoonfunctie == null)
 			{
 				m_Logger.Error("Probleem bij toilet-analyse: geen woonfunctie gevonden");
+				mRuimtes = new List<DhInstantie>();
 				return;
 			}
 
