@@ -124,7 +124,7 @@ public class ZorgModel : LabelModel
 
     var bEisAlleRuimtes = new[]
     {
-      LabelVraagType.HalDraaicirkelDiameter , LabelVraagType.HalVerkeersruimteMinimaleBreedte , LabelVraagType.HalVrijeGebruiksruimte ,
+      LabelVraagType.HalDeurbreedteDoorgangsbreedte , LabelVraagType.HalDraaicirkelDiameter , LabelVraagType.HalVerkeersruimteMinimaleBreedte , LabelVraagType.HalVrijeGebruiksruimte ,
 
       LabelVraagType.WoonkamerDeurbreedteDoorgangsbreedte , LabelVraagType.WoonkamerDraaicirkelDiameter , LabelVraagType.WoonkamerVerkeersruimteMinimaleBreedte ,
       LabelVraagType.WoonkamerVrijeGebruiksruimte , LabelVraagType.WoonkamerOppervlakteZitmat , LabelVraagType.WoonkamerOppervlakteEetmat ,
