@@ -1514,7 +1514,7 @@ namespace Regelgeving.NEN1068
             // This is a series combination of the floor term and the ground, wall and air path.
             // A_f must be non-zero. The 0.33 × n × V term is the ventilation conductance of the
             // basement air.
-            double H_pi = Math.Pow(((1 / A_f) * temp1 + (1 / ((A_f + z * P) * l_gr / d + h * P * temp2 + 0.33 * n * V))), -1);
+            double H_pi = Math.Pow((1 / (A_f * temp1) + (1 / ((A_f + z * P) * l_gr / d + h * P * temp2 + 0.33 * n * V))), -1);
 
             if (trace != null)
             {

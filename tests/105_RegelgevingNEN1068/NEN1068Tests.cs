@@ -49,6 +49,14 @@ namespace Dh.Tests.RegelgevingNEN1068
         }
 
         [TestMethod]
+        public void Kelder_H_piInSerieMetVloer()
+        {
+            // the floor conducts A_f x U_f = 25 W/K, in series with the ground, wall and air path
+            double pad = (50 + 1 * 30) * 2 / 3.2 + 0.5 * 30 * 0.6 + 0.33 * 0.3 * 100;
+            Assert.AreEqual(1 / (1 / (50 * 0.5) + 1 / pad), Formules2012.H_pi(50, 0.5, 1, 30, 2, 3.2, 0.5, 0.6, 0.3, 100, null), 1e-9);
+        }
+
+        [TestMethod]
         public void Tabel1_PerGebruik()
         {
             Assert.AreEqual(2.8, Tabel1.q_vr_spec(GebruiksfunctieEnum.lerarenkamer));
