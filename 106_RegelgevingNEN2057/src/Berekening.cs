@@ -160,22 +160,25 @@ namespace Regelgeving.NEN2057
                 Double lSomPerFunctie = 0;
                     
                 String lFunctie = lGebieden.First().FunctieNaam;
+                Double lFunctieOppervlakte = lGebieden.First().FunctieOppervlakte;
 
                 foreach (GebiedInfo lInfo in lGebieden)
                 {
                     if (!lInfo.FunctieNaam.Equals(lFunctie, StringComparison.InvariantCultureIgnoreCase))
                     {
                         // When a new function starts, the sum built so far belongs to the previous
-                        // function, yet the check divides by the FunctieOppervlakte of the current
-                        // item. For example, a sum of 60 over a usage area of 100 gives 0.60,
+                        // function and is divided by that function's FunctieOppervlakte.
+                        // For example, a sum of 60 over a usage area of 100 gives 0.60,
                         // which passes.
-                        if (lSomPerFunctie / lInfo.FunctieOppervlakte < .55)
+                        if (lSomPerFunctie / lFunctieOppervlakte < .55)
                         {
                             lResultaat = false;
                         }
                         // The sum restarts for the new function. The current area's own chalk-line
                         // area is added below, after this reset.
                         lSomPerFunctie = 0;
+                        lFunctie = lInfo.FunctieNaam;
+                        lFunctieOppervlakte = lInfo.FunctieOppervlakte;
                     }
                     if (lInfo.OppervlakteKrijtstreep > 0)
                     {
