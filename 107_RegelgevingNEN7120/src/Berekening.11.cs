@@ -471,7 +471,7 @@ namespace Regelgeving.NEN7120
 											// degrees and a fixed orientation, rather than the
 											// roof's own values.
 											vBesteHelling = 36.0;
-											vBesteOrientatie = OptimaleOrientatieEnum.Nnw;
+											vBesteOrientatie = OptimaleOrientatieEnum.Z;
 											vUitgekozenDak = true;
 											OptimaalDakId = vBouwdeelId;
 											vBrutoOppervlakte = vConstructieOppervlakte;
