@@ -60,7 +60,10 @@ namespace Regelgeving.NEN7120
       mMetZonwering = mProductType.ToLower().Contains("automatisch") || mProductType.ToLower().Contains("handmatig");
       mMetAutomaticZonwering = mProductType.ToLower().Contains("automatisch");
 
-      RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "hellingshoek", out mHellingsHoek);
+      if (!RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "hellingshoek", out mHellingsHoek))
+      {
+        mHellingsHoek = 90;
+      }
       RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "oppervlakte", out mBbrutoKozijn);
       RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, BouwdeelId, "U-waarde", out mUkozijn);
       
