@@ -142,6 +142,7 @@ namespace Regelgeving.NEN7120
                 }
 
                 // Ezie
+                double H_T_mi_Jul_maand = H_T_mi_Jul;
                 if (mEzie && mEzieInput != null && mEzieInput.Installaties.Koeling != null)
                 {
                     // The monthly H_T_mi is recorded before the uncooled percentage is applied, so
@@ -149,14 +150,14 @@ namespace Regelgeving.NEN7120
                     mResultaat.Koeling.H_C_tr[maand - 1] += H_T_mi;
 
                     // Scales by the cooled share, for example PercentageOngekoeld 20 gives a
-                    // factor (100 - 20) / 100 = 0.8. This statement sits inside the month loop, so
-                    // the July value is multiplied again every month.
-                    H_T_mi_Jul *= (100 - mEzieInput.Installaties.Koeling.PercentageOngekoeld) / 100;
+                    // factor (100 - 20) / 100 = 0.8. The July value is scaled through a copy per
+                    // month, so it is reduced only once.
+                    H_T_mi_Jul_maand *= (100 - mEzieInput.Installaties.Koeling.PercentageOngekoeld) / 100;
                     H_T_mi *= (100 - mEzieInput.Installaties.Koeling.PercentageOngekoeld) / 100;
                 }
 
                 // Q naar Q_em opbouwen
-                dE_n_C = BerekenBenodigdeEnergieKoeling(RekenzoneId, theta_set_n_C_Jul_mi, maand, H_T_mi, H_T_mi_Jul, H_ve_mi, H_ve_mi_Jul, Q_gn, Trace);
+                dE_n_C = BerekenBenodigdeEnergieKoeling(RekenzoneId, theta_set_n_C_Jul_mi, maand, H_T_mi, H_T_mi_Jul_maand, H_ve_mi, H_ve_mi_Jul, Q_gn, Trace);
 
                 // dE_n_C goes into both the yearly total and that month's slot, so the sum of the
                 // monthly additions equals the return value.
@@ -445,7 +446,7 @@ namespace Regelgeving.NEN7120
             // area × U-value × the difference between this dwelling's and the neighbours'
             // thermostat setting × the month's hours, for example 40 × 2 × 2 × 744. It is added to
             // transmission.
-            if (mEzie && mEzieInput != null)
+            if (mEzie && mEzieInput != null && mEzieInput.Installaties.Koeling != null)
             {
                 double scheiding = mEzieInput.Gebouw.ScheidingsoppervlakBuren;
                 double uwaarde = mEzieInput.Gebouw.UwaardeBuren;
