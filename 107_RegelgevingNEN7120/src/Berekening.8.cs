@@ -116,14 +116,12 @@ namespace Regelgeving.NEN7120
                     }
                 }
             }
-            // Both counts must be positive because the limited count is the divisor.
+            // Both counts must be positive; without a limiter the share stays 0.
             if (aantal > 0 && aantalMetBegrenzer > 0)
             {
-                // Integer division: 3 toilets with 2 limited give 3 / 2 = 1, not 1.5, and the
-                // result is stored as a whole number. The value is the total count divided by the
-                // limited count, so 4 toilets with 1 limited give 4. Zero toilets or no limiter at
-                // all give 0.
-                resultaat = aantal / aantalMetBegrenzer;
+                // The value is the limited count divided by the total count, so 4 toilets with 1
+                // limited give 0.25. Zero toilets or no limiter at all give 0.
+                resultaat = (double)aantalMetBegrenzer / aantal;
             }
             return resultaat;
         }
@@ -339,12 +337,15 @@ namespace Regelgeving.NEN7120
             // NEN 7120 paragraaf 10.5.2.4
             Result += mEzieInput.Gebruik.Personen.Count * 5.3 * factor * 0.5;
 
+            if (mEzieInput.Gebruik.Personen.Count > 0)
+            {
             // NEN 7120 paragraaf 10.5.2.5
             Result += (mEzieInput.Gebruik.AantalKeerHandafwas / (2.73 * mEzieInput.Gebruik.Personen.Count * 3.1 / 3.8)) * 3.1 * mEzieInput.Gebruik.Personen.Count * factor;
 
 
             // NEN 7120 paragraaf 10.5.2.6
             Result += (mEzieInput.Gebruik.AantalKeerHandwas / (0.04 * mEzieInput.Gebruik.Personen.Count * 7.0 * 1.1 / 1.7)) * 1.1 * mEzieInput.Gebruik.Personen.Count * factor;
+            }
 
 
             // Result is nog in liters pppw. Omrekenen naar MJ pppd
