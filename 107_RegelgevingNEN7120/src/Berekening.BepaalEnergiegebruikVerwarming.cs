@@ -457,10 +457,13 @@ namespace Regelgeving.NEN7120
         }
 
         // Ok, iets te gek om alleen bij een preferent toestel te tellen, maar het kan.
+        double E_H_sys = 0;
+        double E_H_npref_sys = 0;
         if(eta_H > 0)
         {
           // Prefererend.
-          E_H += Formules.E(Q_H_nd, FGen, eta_H, Trace);
+          E_H_sys = Formules.E(Q_H_nd, FGen, eta_H, Trace);
+          E_H += E_H_sys;
         }
         // ci_H_npref holds the carrier of the last system whose non-preferent generator has a
         // positive efficiency.
@@ -468,7 +471,8 @@ namespace Regelgeving.NEN7120
         {
           // Externe productie
           ci_H_npref = BepaalEnergiedragerOpwekker(OpwekkerNietPreferentId);
-          E_H_npref += Formules.E(Q_H_nd, FGenOver, eta_H_npref, Trace);
+          E_H_npref_sys = Formules.E(Q_H_nd, FGenOver, eta_H_npref, Trace);
+          E_H_npref += E_H_npref_sys;
         }
 
         bool HeeftWaakvlam = this.HeeftWaakvlam(OpwekkerPreferentId);
@@ -478,6 +482,7 @@ namespace Regelgeving.NEN7120
           // monthly loop, it goes into E_H but not into E_H_mi. Its monthly spread goes into
           // E_H_aux_mi instead.
           E_H += 2500;
+          E_H_sys += 2500;
         }
 
         // Energie per maand
@@ -505,14 +510,14 @@ namespace Regelgeving.NEN7120
         double WHauxGenSol = 0;
 
         // Op basis van maandelijkse hulpenergie, bepalen jaargemiddeld.
-        WHauxGenPref = BepaalHulpenergieVerwarmingOpwekker(OpwekkerPreferentId, SystemType, true, (OpwekkerNietPreferentId == Guid.Empty), E_H, FGen, lQ_dis_nren, out IsTotaal, W_H_aux_mi, SysteemResult, Trace);
+        WHauxGenPref = BepaalHulpenergieVerwarmingOpwekker(OpwekkerPreferentId, SystemType, true, (OpwekkerNietPreferentId == Guid.Empty), E_H_sys, FGen, lQ_dis_nren, out IsTotaal, W_H_aux_mi, SysteemResult, Trace);
         
         if (OpwekkerNietPreferentId != Guid.Empty)
         {
           // The non-preferent generator's auxiliary energy is added to the same total as the
           // preferent one. This call also overwrites IsTotaal, so only its value decides whether
           // distribution pump energy is computed below.
-          WHauxGenPref += BepaalHulpenergieVerwarmingOpwekker(OpwekkerNietPreferentId, SystemType, false, (OpwekkerNietPreferentId == Guid.Empty), E_H, FGenOver, lQ_dis_nren, out IsTotaal, W_H_aux_mi, SysteemResult, Trace);
+          WHauxGenPref += BepaalHulpenergieVerwarmingOpwekker(OpwekkerNietPreferentId, SystemType, false, (OpwekkerNietPreferentId == Guid.Empty), E_H_npref_sys, FGenOver, lQ_dis_nren, out IsTotaal, W_H_aux_mi, SysteemResult, Trace);
         }
 
         VerwarmingstoestelEnum ToestelType = VerwarmingstoestelEnum.Onbekend;
