@@ -854,9 +854,9 @@ namespace Regelgeving.NEN7120
                     mOpmerkingen.Items.Add(new RegelgevingValidatieItem(ValidatieResultaatEnum.Informatie,
                                                                         "Verliesoppervlakte, Als", GeefEpgNaam(true),EPNAAM, null, " ", 
                                                                         totaleAlsWaarde.ToStringOpp(), TOTAALNAAM));
-                    // An EPC per function is only reported when there is exactly one use function;
-                    // with several, only the overall ratio or difference is shown.
-                    if (_gebruikteFuncties.Count == 1)
+                    // An EPC per function is only reported when there is exactly one use function
+                    // and a positive allowance; otherwise only the overall ratio or difference is shown.
+                    if (_gebruikteFuncties.Count == 1 && E_P_adm_tot_nb > 0)
                     {
                         double EPCReq = BepaalEpcEis(_gebruikteFuncties[0], mVersie7120);
                         double EPCuSI = Formules.EPC_usi(E_P_del, E_P_adm_tot_nb, EPCReq, trace);
