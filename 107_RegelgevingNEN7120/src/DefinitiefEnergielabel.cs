@@ -365,9 +365,8 @@ namespace Regelgeving.NEN7120
                 }
             }
 
-            // S 0 and S 2 are outside this range, so detached and row houses written with those
-            // subtypes get "Z" from this overload.
-            if (C >= 1 && C <= 6 && S >= 1 && S <= 10 && J >= 1 && J <= 10)
+            // S 0 is inside this range, because detached houses are coded with subtype 0.
+            if (C >= 1 && C <= 6 && S >= 0 && S <= 10 && J >= 1 && J <= 10)
             {
                 return BepaalVoorlopigEnergieLabel(C, S, J);
             }
@@ -835,7 +834,7 @@ namespace Regelgeving.NEN7120
                     case 'T': T = Convert.ToInt32(deel.Remove(0, 1)); break;
                     case 'L': L = Convert.ToInt32(deel.Remove(0, 1)); break;
                     case 'Z': Z = Convert.ToInt32(deel.Remove(0, 1)); break;
-                    case 'P': P = Convert.ToDouble(deel.Remove(0, 1)); break;
+                    case 'P': P = Convert.ToDouble(deel.Remove(0, 1), CultureInfo.InvariantCulture); break;
                 }
             }
         }
@@ -1728,7 +1727,7 @@ namespace Regelgeving.NEN7120
             }
 
             // S 0 is accepted here because detached houses are coded S 0.
-            // BepaalVoorlopigEnergieLabel(string) does not accept S 0.
+            // BepaalVoorlopigEnergieLabel(string) accepts S 0 as well.
             return C >= 1 && C <= 6 && S >= 0 && S <= 10 && J >= 1 && J <= 10;
         }
 
