@@ -184,13 +184,12 @@ namespace Regelgeving.NEN7120
                                                 OpvallendeZonnestraling[last_maand] = cum_qv / count;
 
                                                 // If the measured irradiance averages 0 or less, the
-                                                // factor keeps its default of 1, which also avoids
-                                                // dividing by zero.
+                                                // factor keeps its default of 1.
                                                 if (OpvallendeZonnestraling[last_maand] > 0)
                                                 {
-                                                    // Factor = table irradiance / measured irradiance.
-                                                    // For example, table 40 and measured 50 give 0.8.
-                                                    FactorZonnestraling[last_maand] = Tabel21_2.l_sol(last_maand, 0) / OpvallendeZonnestraling[last_maand];
+                                                    // Factor = measured irradiance / table irradiance.
+                                                    // For example, measured 50 and table 40 give 1.25.
+                                                    FactorZonnestraling[last_maand] = OpvallendeZonnestraling[last_maand] / Tabel21_2.l_sol(last_maand, 0);
                                                 }
                                             }
                                             break;
@@ -215,7 +214,7 @@ namespace Regelgeving.NEN7120
 
                                                 if (OpvallendeZonnestraling[last_maand] > 0)
                                                 {
-                                                    FactorZonnestraling[last_maand] = Tabel21_2.l_sol(last_maand, 0) / OpvallendeZonnestraling[last_maand];
+                                                    FactorZonnestraling[last_maand] = OpvallendeZonnestraling[last_maand] / Tabel21_2.l_sol(last_maand, 0);
                                                 }
                                             }
 

@@ -30,6 +30,18 @@ namespace Dh.Tests.RegelgevingNEN7120
             Assert.AreEqual(mid, Tabel21_2.l_sol(7, 15, OrientatieEnum.Zuid), 1e-9);
             Assert.ThrowsException<RegelgevingArgumentException>(() => Tabel21_2.l_sol(13, 0));
         }
+
+        [TestMethod]
+        public void KlimaatfactorVolgtDeGemetenZonnestraling()
+        {
+            // station 260: January measures 1000 J/cm2 a day; February's row closes January
+            string bestand = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(bestand, new[] { "260,20230101,50,1000", "260,20230102,50,1000", "260,20230201,50,1000" });
+            var klimaat = new EPGKlimaatgegevens { Bestandsnaam = bestand, Stationnummer = 260 };
+            klimaat.Inlezen();
+            System.IO.File.Delete(bestand);
+            Assert.AreEqual((1000.0 / 86400 * 10000) / Tabel21_2.l_sol(1, 0), klimaat.FactorZonnestraling[1], 1e-9);
+        }
         [TestMethod]
         public void EpcEnEnergieIndexVanEenWoning()
         {
