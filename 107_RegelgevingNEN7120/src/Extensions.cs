@@ -537,8 +537,8 @@ namespace Regelgeving.NEN7120
                 double l = TabelJ1.AfrondenNaarOnder(tj1_value);
 
                 // This comparison is strict, so when both neighbours are equally far away the
-                // lower value is taken. Making it >= would send ties upward.
-                if ((h - tj1_value) > (tj1_value - l))
+                // lower value is taken. Making it <= would send ties upward.
+                if ((h - tj1_value) < (tj1_value - l))
                 {
                     tj1_value = h;
                 }

@@ -89,5 +89,13 @@ namespace Dh.Tests.RegelgevingNEN7120
             Assert.AreEqual("CW-1+", Extensions.ToStringNL(CWklasseEnum.CW1plus));
             Assert.AreEqual("convectorverwarming voor een raam met stralingsscherm", WarmteAfgifteEnum.ConvectorRaamMetStralingsscherm.ToStringNL());
         }
+
+        [TestMethod]
+        public void RekenkundigAfrondenVolgensBijlageJKiestDeDichtsteTabelwaarde()
+        {
+            // 62 lies between the steps 60 and 65, 6.4 between 6.0 and 6.5
+            Assert.AreEqual(60, Extensions.AfrondenVolgensBijlageJRekenkundig(62), 1e-9);
+            Assert.AreEqual(6.5, Extensions.AfrondenVolgensBijlageJRekenkundig(6.4), 1e-9);
+        }
     }
 }
