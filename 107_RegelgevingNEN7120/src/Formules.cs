@@ -1407,7 +1407,7 @@ namespace Regelgeving.NEN7120
             if (y_ss != 1.0)
                 result = (1.0 - Math.Pow(y_ss, a_ss)) / (1.0 - Math.Pow(y_ss, a_ss + 1));
             else result = a_ss / (a_ss + 1);
-            Regelgeving.Extensions.AfrondenOpVeelVoudNaarOnder(result, 0.01);
+            result = Regelgeving.Extensions.AfrondenOpVeelVoudNaarOnder(result, 0.01);
 
             if (trace != null)
             {
@@ -1447,7 +1447,7 @@ namespace Regelgeving.NEN7120
         public static double g_gl(double F_w, double g_gl_n, RegelgevingTrace trace)
         {
             double result = F_w * g_gl_n;
-            Regelgeving.Extensions.AfrondenOpVeelVoudNaarOnder(result, 0.05);
+            result = Regelgeving.Extensions.AfrondenOpVeelVoudNaarOnder(result, 0.05);
             if (trace != null)
                 trace.Items.Add(new RegelgevingTraceItem("11.7.2 g_gl", F_w.ToString() + " * " + g_gl_n.ToString(), result.ToString()));
             return result;
@@ -1463,7 +1463,7 @@ namespace Regelgeving.NEN7120
         public static double g_gl(double a_gl, double g_gl_alt, double g_gl_dif, RegelgevingTrace trace)
         {
             double result = a_gl * g_gl_alt + (1 - a_gl) * g_gl_dif;
-            Regelgeving.Extensions.AfrondenOpVeelVoudNaarOnder(result, 0.05);
+            result = Regelgeving.Extensions.AfrondenOpVeelVoudNaarOnder(result, 0.05);
             if (trace != null)
                 trace.Items.Add(new RegelgevingTraceItem("11.7.2 q_gl", a_gl.ToString() + " * " + g_gl_alt.ToString() + " + (1 - " + a_gl.ToString() + ") * " + g_gl_dif.ToString(), result.ToString()));
             return result;
@@ -1718,9 +1718,9 @@ namespace Regelgeving.NEN7120
         /// <returns></returns>
         public static double DT_int_set_equiv(double f_mod_t, double f_mod_sp, double H_e_spec, double T_int_set, double T_e_repres, double H_int_spec, RegelgevingTrace trace)
         {
-            double result = (f_mod_t * f_mod_sp) * (f_mod_sp * H_e_spec) * (T_int_set - T_e_repres) / (f_mod_sp * H_e_spec) + H_int_spec;
+            double result = (f_mod_t * f_mod_sp) * (f_mod_sp * H_e_spec) * (T_int_set - T_e_repres) / ((f_mod_sp * H_e_spec) + H_int_spec);
             if (trace != null)
-                trace.Items.Add(new RegelgevingTraceItem("13.1 T_int_set_equiv", "((" + f_mod_t.ToString() + " * " + f_mod_sp.ToString() + ") * (" + f_mod_sp.ToString() + " * " + H_e_spec.ToString() + ") * (" + T_int_set.ToString() + " - " + T_e_repres.ToString() + ")) / (" + f_mod_sp.ToString() + " * " + H_e_spec.ToString() + " ) + " + H_int_spec.ToString(), result.ToString()));
+                trace.Items.Add(new RegelgevingTraceItem("13.1 T_int_set_equiv", "((" + f_mod_t.ToString() + " * " + f_mod_sp.ToString() + ") * (" + f_mod_sp.ToString() + " * " + H_e_spec.ToString() + ") * (" + T_int_set.ToString() + " - " + T_e_repres.ToString() + ")) / ((" + f_mod_sp.ToString() + " * " + H_e_spec.ToString() + ") + " + H_int_spec.ToString() + ")", result.ToString()));
             return result;
         }
 
@@ -2161,7 +2161,7 @@ namespace Regelgeving.NEN7120
             {
                 string hstr = string.Empty;
                 for (int i = 0; i < som_Q_em.Count; i++)
-                    hstr += "(" + som_Q_em[i].ToString() + " + " + som_Q_AHU[i].ToString() + ")";
+                    hstr += "(" + som_Q_em[i].ToString() + " + " + (i < som_Q_AHU.Count ? som_Q_AHU[i].ToString() : "0") + ")";
                 hstr = "(" + hstr + ")";
                 hstr += " / " + n_dis_int.ToString();
                 trace.Items.Add(new RegelgevingTraceItem("14.3.4 Q_dis_an", hstr, result.ToString()));
@@ -4083,9 +4083,9 @@ namespace Regelgeving.NEN7120
         /// <returns></returns>
         public static double T_set(double Q_dis_an, double T_warm, double T_cold, double V_bu, RegelgevingTrace trace)
         {
-            double result = ((Q_dis_an * Math.Pow(10, 6)) / 50.0) * 4200 * 365 * ((T_warm - T_cold) / V_bu) + T_cold;
+            double result = ((Q_dis_an * Math.Pow(10, 6)) / (50.0 * 4200 * 365)) * ((T_warm - T_cold) / V_bu) + T_cold;
             if (trace != null)
-                trace.Items.Add(new RegelgevingTraceItem("19.6.4 T_set", "((" + Q_dis_an.ToString() + " * 10 ^ 6 + ) / 50 * 4200 * 365) * ((" + T_warm.ToString() + " - " + T_cold.ToString() + ") / " + V_bu.ToString() + ") + " + T_cold.ToString(), result.ToString()));
+                trace.Items.Add(new RegelgevingTraceItem("19.6.4 T_set", "((" + Q_dis_an.ToString() + " * 10 ^ 6) / (50 * 4200 * 365)) * ((" + T_warm.ToString() + " - " + T_cold.ToString() + ") / " + V_bu.ToString() + ") + " + T_cold.ToString(), result.ToString()));
             return result;
         }
 

@@ -60,6 +60,17 @@ namespace Dh.Tests.RegelgevingNEN7120
         }
 
         [TestMethod]
+        public void FormulesRondenAfEnDelenDoorDeSomVanDeCoefficienten()
+        {
+            Assert.AreEqual(0.66, Formules.n_gn_ss(2, 1, null), 1e-9);
+            Assert.AreEqual(0.60, Formules.g_gl(0.9, 0.7, null), 1e-9);
+            // formule 104: 1 * 1 * 100 * (20 - 5) / (100 + 50)
+            Assert.AreEqual(10, Formules.DT_int_set_equiv(1, 1, 100, 20, 5, 50, null), 1e-9);
+            // D.1,2: 76.65 MJ / (50 * 4200 * 365) * 10^6 is 1, times (60 - 10) / 50, plus 10
+            Assert.AreEqual(11, Formules.T_set(76.65, 60, 10, 50, null), 1e-9);
+        }
+
+        [TestMethod]
         public void PrimaireFactorenPerEnergiedrager()
         {
             Assert.AreEqual(2.56, Tabel5_4.f_P_del(EnergiedragerEnum.Elektriciteit));
