@@ -165,10 +165,10 @@ namespace Regelgeving.NEN7120
             
             projectGroup.PaginaInstelling = cPaginaInstellingen;
             
-            // The table has 60 rows and 4 columns. There are three title rows, one row per
+            // The table has at least 60 rows and 4 columns. There are three title rows, one row per
             // ProjectInformatie entry, and 51 fixed rows after that, so the last index is 53 + n.
-            // With the 60 rows that allows at most 6 project information entries.
-            TabelElement projectTabel = new TabelElement(60, 4);
+            // The row count grows with the project information entries so that every row fits.
+            TabelElement projectTabel = new TabelElement(Math.Max(60, 54 + mProjectInformatie.Count), 4);
             projectTabel.CelSpacing = new Eenheid(0, EenheidTypeEnum.Mm);
             // Column 0 gets no width of its own and takes the space left over for the labels. The
             // fixed widths hold the code letter, the value and the unit.
