@@ -164,9 +164,9 @@ namespace Regelgeving.NEN7120
 				// fan-related tick below is suppressed by its own Natuurlijk check.
 				if (ventsysteem != (VentilatiesysteemEnum)(-1) && ventsysteem != VentilatiesysteemEnum.NatuurlijkeToevoerNatuurlijkeAfvoer)
 				{
-					// Min throws if a mechanical system has no provision marked IsVentilator.
+					// If a mechanical system has no provision marked IsVentilator, laagsteBouwjaar is 0.
 					// All() returns true on an empty set.
-					laagsteBouwjaar = ventilatieSysteem.Voorzieningen.Where(x => x.IsVentilator).Min(x => x.Installatiejaar);
+					laagsteBouwjaar = ventilatieSysteem.Voorzieningen.Where(x => x.IsVentilator).Select(x => x.Installatiejaar).DefaultIfEmpty().Min();
 					ventStroom = ventilatieSysteem.Voorzieningen.Where(x => x.IsVentilator).All(x => x.Gelijkstroom);
 					WTWaanwezig = ventilatieSysteem.WTWUnits.Count > 0;
 					if (WTWaanwezig)
