@@ -115,9 +115,9 @@ namespace Regelgeving.NEN7120
 			tabelElement.Cellen[num, 0].ColSpan = 2;
 			tabelElement.Cellen[num, 2].RowSpan = 5;
 			tabelElement.Cellen[num, 3].ColSpan = 2;
-			// Aanvoertemperatuur is lowered before the IsNullOrWhiteSpace test below, so it must
-			// not be null here.
-			bool flag = ePGResultaatVerwarmingOpwekker.Aanvoertemperatuur.ToLower().Contains("lt");
+			// Aanvoertemperatuur is lowered before the IsNullOrWhiteSpace test below; a null value
+			// is treated as empty here.
+			bool flag = (ePGResultaatVerwarmingOpwekker.Aanvoertemperatuur ?? "").ToLower().Contains("lt");
 			bool flag1 = false;
 			// Free-text temperatures without an "lt" or "ht" marker are classified by their bound
 			// instead, overwriting the value from the "lt" check.
