@@ -190,9 +190,8 @@ namespace Regelgeving.NEN7120
 
         private TabelElement MaakTabelPaneel(EPGRekenzone Rekenzone)
         {
-            // Panels are chosen by the "Paneel" type text. Panels whose boundary is Buiten are
-            // left out, as are parts with zero area.
-            var constructies = Rekenzone.Constructies.Where(x => x.ConstructieType == "Paneel" && x.A > 0 && x.Begrenzing != EPGBegrenzingEnum.Buiten);
+            // Panels are chosen by the "Paneel" type text. Parts with zero area are left out.
+            var constructies = Rekenzone.Constructies.Where(x => x.ConstructieType == "Paneel" && x.A > 0);
             // For example, 5 panels give 5 + 5 = 10 rows, and 0 panels still give 4 + 5 = 9.
             var aantalRijen = Math.Max(4, constructies.Count()) + 5; // 5 header + minimale aantal constructies
             var tabel = new TabelElement(aantalRijen, 9);
