@@ -333,9 +333,9 @@ namespace Regelgeving.NEN7120.Xml
 
         private static void VulInstallatiesZonneEnergie(GebouwInvoer gebouwInvoerData, RegelgevingProjectGegevens projectGegevens, EPGResultaat resultaatEPG, ref List<int> GebruikteVerklaringen)
         {
-            // The array holds one slot per system, while the collector loop below writes one entry
-            // per collector, and the PV loop continues from the same index.
-            int AantalZonnesystemen = resultaatEPG.ZonnecollectorSystemen.Count() + resultaatEPG.Productie.PVSystemen.Count();
+            // The array holds one slot per collector and one per PV system, as the collector loop
+            // below writes one entry per collector, and the PV loop continues from the same index.
+            int AantalZonnesystemen = resultaatEPG.ZonnecollectorSystemen.Sum(s => s.Collectoren.Count()) + resultaatEPG.Productie.PVSystemen.Count();
             gebouwInvoerData.ZonneEnergiesystemen = new ZonneEnergiesystemenZonneEnergiesysteem[AantalZonnesystemen];
             // Shared running index: it numbers entries across both loops, so it serves as the id
             // and the array position, and PV entries follow the collector entries.
