@@ -584,7 +584,7 @@ namespace Regelgeving.NEN7120.Xml
                                 vko.TypeKoeltoestel = SoortKoeltoestelEnumeration.NietElektrischeKoelapparatuur;
                                 break;
                             case KoelsysteemEnum.AbsorptieKoud:
-                                vko.TypeKoeltoestel = SoortKoeltoestelEnumeration.Elektrischecompressiekoelmachine;
+                                vko.TypeKoeltoestel = SoortKoeltoestelEnumeration.NietElektrischeKoelapparatuur;
                                 break;
                             case KoelsysteemEnum.Koelmeubelen:
                                 vko.TypeKoeltoestel = SoortKoeltoestelEnumeration.Koelmeubelen;
@@ -623,7 +623,7 @@ namespace Regelgeving.NEN7120.Xml
                     {
                         vko.ElektrVermogen = ElektrischVermogenEnumeration.kleiner_dan_EQ_500_kW;
                     }
-                    else if (Koelopwekker.ElektrVermogenWKK <= 1000)
+                    else if (Koelopwekker.ElektrVermogenWKK <= 10000)
                     {
                         vko.ElektrVermogen = ElektrischVermogenEnumeration.kleiner_dan_EQ_10_MW;
                     }
