@@ -216,7 +216,8 @@ namespace Regelgeving.NEN7120.Xml
                     // This is an AND over all generators: the system stays LT only while every
                     // generator's flow temperature text contains "lt", case-insensitively.
                     // heeftLTOpwekking starts as true, so a system without generators ends up LT.
-                    heeftLTOpwekking &= opwekkerEPG.Aanvoertemperatuur.ToLower().Contains("lt");
+                    var ltVoorOpwekker = heeftLTOpwekking;
+                    heeftLTOpwekking &= opwekkerEPG.Aanvoertemperatuur != null && opwekkerEPG.Aanvoertemperatuur.ToLower().Contains("lt");
 
                     // "0" is the value exported when the text is empty, or when it is a plain LT
                     // or HT label.
@@ -227,10 +228,10 @@ namespace Regelgeving.NEN7120.Xml
                             !opwekkerEPG.Aanvoertemperatuur.ToLower().Contains("ht"))
                         {
                             // For free-text temperatures without "lt" or "ht", this assignment
-                            // overwrites the value accumulated from earlier generators rather than
-                            // combining with it. A text containing "<= 70" gives HT, and any other
-                            // text gives LT.
-                            heeftLTOpwekking = !opwekkerEPG.Aanvoertemperatuur.ToLower().Contains("<= 70");
+                            // combines the value accumulated from earlier generators with this
+                            // text. A text containing "<= 70" gives HT, and any other text keeps
+                            // the accumulated value.
+                            heeftLTOpwekking = ltVoorOpwekker && !opwekkerEPG.Aanvoertemperatuur.ToLower().Contains("<= 70");
                             opwekker.AanvoertempWarmtepomp = "71";
 
                             // The checks run from the highest bound to the lowest, and the first
@@ -307,8 +308,8 @@ namespace Regelgeving.NEN7120.Xml
 
                     opwekker.BouwjaarWKKNa2006 = opwekkerEPG.BouwjaarWKKNa2006;
                     // This reads the system's Temperatuurniveau inside the generator loop, so the
-                    // value seen here is whatever the system holds at this point. The system-level
-                    // level is only assigned after all generators have been processed.
+                    // value seen here is whatever the system holds at this point. WKK_LT is set
+                    // again once the system-level level is assigned after all generators.
                     opwekker.WKK_LT = verwarmingsysteem.Temperatuurniveau == TemperatuurniveauEnumeration.LT;
 
                     opwekker.eHchpTh = opwekkerEPG.eHchpTh;
@@ -380,6 +381,8 @@ namespace Regelgeving.NEN7120.Xml
                 }
 
                 verwarmingsysteem.Temperatuurniveau = heeftLTOpwekking ? TemperatuurniveauEnumeration.LT : TemperatuurniveauEnumeration.HT;
+                foreach (var wo in verwarmingsysteem.Warmteopwekkers)
+                    wo.WKK_LT = verwarmingsysteem.Temperatuurniveau == TemperatuurniveauEnumeration.LT;
                 verwarmingsysteem.Warmtedistributie = new VerwarmingssystemenVerwarmingssysteemWarmtedistributie();
                 verwarmingsysteem.Warmtedistributie.ExtDistrForfaitair = true;
                 verwarmingsysteem.Warmtedistributie.GebouwgebondenWarmte = false;
