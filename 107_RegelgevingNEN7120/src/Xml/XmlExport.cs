@@ -140,10 +140,9 @@ namespace Regelgeving.NEN7120.Xml
             }
 
             System.IO.FileInfo bestandsInfo = new System.IO.FileInfo(volledigeBestandsNaam);
-            // Replaces every occurrence of the extension text in the path, not only the trailing
-            // one, to force an .xml extension. With no extension, Replace would get an empty
-            // search string and throw.
-            string volledigeBestandsNaamZonderExtensie = volledigeBestandsNaam.Replace(bestandsInfo.Extension, ".xml");
+            // Changes only the trailing extension to force an .xml extension. A name without an
+            // extension gets .xml appended.
+            string volledigeBestandsNaamZonderExtensie = System.IO.Path.ChangeExtension(volledigeBestandsNaam, ".xml");
             bestandsInfo = new System.IO.FileInfo(volledigeBestandsNaamZonderExtensie);
             if (bestandsInfo.Exists)
             {
@@ -279,7 +278,7 @@ namespace Regelgeving.NEN7120.Xml
             }
 
             System.IO.FileInfo bestandsInfo = new System.IO.FileInfo(volledigeBestandsNaam);
-            string volledigeBestandsNaamZonderExtensie = volledigeBestandsNaam.Replace(bestandsInfo.Extension, ".xml");
+            string volledigeBestandsNaamZonderExtensie = System.IO.Path.ChangeExtension(volledigeBestandsNaam, ".xml");
             bestandsInfo = new System.IO.FileInfo(volledigeBestandsNaamZonderExtensie);
             if (bestandsInfo.Exists)
             {
