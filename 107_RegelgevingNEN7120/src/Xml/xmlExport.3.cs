@@ -348,7 +348,7 @@ namespace Regelgeving.NEN7120.Xml
                 EnergieResultatenEnergiedrager.Systeem = energie.Afronden2();
                 EnergieResultatenEnergiedrager.CO2 = CO2.Afronden2();
                 KoelingHulpenergieResultaten.Energiedrager[0] = EnergieResultatenEnergiedrager;
-                KoelingHulpenergieResultaten.Primair_alle_energiedragers = energie.Afronden2();
+                KoelingHulpenergieResultaten.Primair_alle_energiedragers = energiePrimair.Afronden2();
                 KoelingHulpenergieResultaten.Energiebehoefte = energie.Afronden2();
             }
 
