@@ -681,11 +681,10 @@ namespace Regelgeving.NEN7120
                     ResultaatSysteem.Distributiesystemen.Add(Distributiesysteem);
                 }
 
-                // Qdist is overwritten, not summed, for each zone. After the loop it holds the
-                // value of the last zone that had a positive distribution efficiency.
+                // Qdist is summed over all zones that have a positive distribution efficiency.
                 if (RendementDistributiesysteem > 0)
                 {
-                    Qdist = Formules.Q_dis(Q_em, AHU_verlies, RendementDistributiesysteem, Trace);
+                    Qdist += Formules.Q_dis(Q_em, AHU_verlies, RendementDistributiesysteem, Trace);
                 }
 
                 // The building result keeps the efficiencies of the last zone processed.
@@ -912,9 +911,9 @@ namespace Regelgeving.NEN7120
 
                         double alpha_H = 0;
                         // alpha_H is the heating share of the combined distribution demand, and it
-                        // is set only when both demands are positive. For example, heating 300 and
+                        // is set only when the heating demand is positive. For example, heating 300 and
                         // water 100 give 300 / 400 = 0.75.
-                        if (Q_H_dis[i - 1] > 0 && Q_W_dis[i - 1] > 0)
+                        if (Q_H_dis[i - 1] > 0)
                         {
                             alpha_H = Q_H_dis[i - 1] / (Q_H_dis[i - 1] + Q_W_dis[i - 1]);
                         }
