@@ -81,6 +81,7 @@ namespace Regelgeving.NTA8800
 		public static double CalculateRenewableEnergy(NTA8800Building Building)
 		{
 			var E_Pren_Tot = 0.0;
+			var building_hot_water_added = false;
 
 			foreach (var z in Building.ClimateZones)
 			{
@@ -194,9 +195,9 @@ namespace Regelgeving.NTA8800
 
 				#region Hot water heat pumps heating
 
-				// Q_W_hp_in and Q_W_ren_prac are read from the whole building for each climate
-				// zone, so with more than one climate zone they go in once per zone.
-				var r_hot_water_Q_gen_out_no_ren = new List<double> { Building.HotWater.Q_W_hp_in.Sum() };
+				// Q_W_hp_in and Q_W_ren_prac are read from the whole building, so they go in
+				// with the first climate zone only.
+				var r_hot_water_Q_gen_out_no_ren = new List<double> { building_hot_water_added ? 0.0 : Building.HotWater.Q_W_hp_in.Sum() };
 
 				#endregion
 
@@ -237,7 +238,8 @@ namespace Regelgeving.NTA8800
 				r_hot_water_Q_gen_out_no_ren_no_hr_hp.Add(water_no_ren_total_wkk);
 				f_Pren_dhA_no_ren_no_hr_hp.Add(Table5_4.f_Pren(EnergyCarrierEnum.Steam));
 
-				var r_hot_water_Q_gen_out_solar = new List<double> { Building.HotWater.Q_W_ren_prac.Sum() };
+				var r_hot_water_Q_gen_out_solar = new List<double> { building_hot_water_added ? 0.0 : Building.HotWater.Q_W_ren_prac.Sum() };
+				building_hot_water_added = true;
 
 				#endregion
 
@@ -278,6 +280,7 @@ namespace Regelgeving.NTA8800
 		{
 			foreach (var c in Building.ClimateZones)
 			{
+				var A_c_Tot = c.CalculationZones.Sum(k => k.UsageFunctions.Sum(u => u.Area));
 				foreach (var z in c.CalculationZones)
 				{
 					// Usage-function areas are the weights, so y = Area / A_Tot and the weights
@@ -312,8 +315,8 @@ namespace Regelgeving.NTA8800
 							z.Humidification.Delta_x_t_mi_a_SUP[i] += Table12_1.x_t_mi_a_SUP_zi_mi(f.Function, i) * y;
 						}
 						// The hot-water C_W_nd_sh adds up over every calculation zone in the
-						// climate zone, with each zone's weights summing to 1.
-						c.HotWater.C_W_nd_sh += Table13_7.C_W_nd_sh(f.Function) * y;
+						// climate zone, weighted by area over the whole climate zone.
+						c.HotWater.C_W_nd_sh += Table13_7.C_W_nd_sh(f.Function) * f.Area / A_c_Tot;
 					}
 
 					// The weighted rate is stored before the domestic minimum is applied, so Beng1
