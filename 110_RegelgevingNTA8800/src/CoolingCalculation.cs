@@ -168,10 +168,9 @@ namespace Regelgeving.NTA8800
                     }
                     else if (F_gen_pref < F_prefSum[i])
                     {
-                        // When this generator's fraction is below the previous one, the difference
-                        // is used. That result is negative, which lowers this generator's
-                        // Q_gen_out.
-                        Generator.F_gen_pref[i] = F_gen_pref - F_prefSum[i];
+                        // When this generator's fraction is below the previous one, it takes its
+                        // own fraction, at most what the previous generator's fraction leaves.
+                        Generator.F_gen_pref[i] = Math.Min(F_gen_pref, 1.0 - F_prefSum[i]);
                     }
                     else
                     {
@@ -182,6 +181,8 @@ namespace Regelgeving.NTA8800
                     // This overwrites the value rather than adding to it, so the next generator
                     // compares against this generator's fraction only.
                     F_prefSum[i] = F_gen_pref;
+                    Generator.Q_gen_out[i] = 0.0;
+                    Generator.E_gen_in[i] = 0.0;
                 }
             }
 
@@ -200,8 +201,7 @@ namespace Regelgeving.NTA8800
                     double Q_C_HP_zi_mi = FormulasCooling.Q_C_HP_zi_mi(Q_C_mi_HP, ClimateZone.CoolingInput.f_gebouw);
 
                     // This monthly demand is shared among generators through F_gen_pref. Q_gen_out
-                    // is overwritten per zone, so after the loop it holds the last zone's value
-                    // only.
+                    // sums the values of all zones.
                     double Q_C_gen_in_zi_mi = FormulasCooling.Q_C_gen_in_zi_mi(Q_C_nd_si, Q_C_em_ls_zi_mi, Q_C_AHU_in_req_zi_mi, Q_C_dis_ls_zi_mi, Q_C_rbl_zi_mi, Q_C_dhum_zi_mi, Q_C_HP_zi_mi);
 
                     foreach (CoolingGenerator Generator in PrioritisedList)
@@ -217,7 +217,8 @@ namespace Regelgeving.NTA8800
 
                         double F_gen_pref = Generator.F_gen_pref[i];
 
-                        Generator.Q_gen_out[i] = FormulasCooling.Q_C_gen_si_pref_zi_mi(F_gen_pref, Q_C_gen_in_zi_mi);
+                        double Q_gen_out_zi_mi = FormulasCooling.Q_C_gen_si_pref_zi_mi(F_gen_pref, Q_C_gen_in_zi_mi);
+                        Generator.Q_gen_out[i] += Q_gen_out_zi_mi;
                         double eta_si_gi_mi = Generator.Eta_gen;
                         double f_C_ctrl_gi_mi = 1.0;
                         // The 0.9 control factor applies only to efficiencies the user supplied.
@@ -226,8 +227,9 @@ namespace Regelgeving.NTA8800
                         {
                             f_C_ctrl_gi_mi = 0.9; // Or 0.98 for floor cooling system
                         }
-                        double E_C_gen_ci_in_si_gi_mi = FormulasCooling.E_C_gen_ci_in_si_gi_mi(Generator.Q_gen_out[i], eta_si_gi_mi, f_C_ctrl_gi_mi);
-                        Generator.E_gen_in[i] = FormulasCooling.E_C_el_zi_mi(E_C_gen_ci_in_si_gi_mi);
+                        double E_C_gen_ci_in_si_gi_mi = FormulasCooling.E_C_gen_ci_in_si_gi_mi(Q_gen_out_zi_mi, eta_si_gi_mi, f_C_ctrl_gi_mi);
+                        double E_gen_in_zi_mi = FormulasCooling.E_C_el_zi_mi(E_C_gen_ci_in_si_gi_mi);
+                        Generator.E_gen_in[i] += E_gen_in_zi_mi;
 
 
                         // Free cooling still gets Q_gen_out and E_gen_in, and its Q_gen_out feeds
@@ -235,7 +237,7 @@ namespace Regelgeving.NTA8800
                         // the zone's carrier totals.
                         if (Generator.GeneratorType != CoolingGeneratorTypeEnum.FreeCooling)
                         {
-                            Zone.Cooling.E_ci[EnergyCarrier][i] += Generator.E_gen_in[i];
+                            Zone.Cooling.E_ci[EnergyCarrier][i] += E_gen_in_zi_mi;
                         }
                     }
                 }
