@@ -191,6 +191,8 @@ namespace Regelgeving.NTA8800
                     // running sum, so with three or more generators the cap looks back one step
                     // only.
                     Preferent_part[m] = f_para;
+                    gen.Q_gen_out[m] = 0;
+                    gen.E_gen_in[m] = 0;
                 }
             }
 
@@ -241,7 +243,8 @@ namespace Regelgeving.NTA8800
                         //Geprefereerde benutting op maand basis van opwekking
                         double f_gen_pref_i_mi = grc.F_gen_pref[m];
                         //Geleverde warmte door warmtegenerator;zi;i;mi (C;gen;out;si;pref;zi;i;mi)
-                        grc.Q_gen_out[m] = FormulasCooling.Q_C_gen_si_pref_zi_mi(f_gen_pref_i_mi, Q_C_gen_in_zi_mi);
+                        double Q_C_gen_out_zi_mi = FormulasCooling.Q_C_gen_si_pref_zi_mi(f_gen_pref_i_mi, Q_C_gen_in_zi_mi);
+                        grc.Q_gen_out[m] += Q_C_gen_out_zi_mi;
                         //Rendement warmte - Warmte opwekking en aanbod en Warmte opwekking en aanbod voor zones door warmtegenerator uit tabel 10.29;Opwekker;ci;in;si;zi;i;mi) (Eta;gen;si)
                         double Eta_gen_si = grc.Eta_gen;
                         // Efficiencies taken from the table are used as they are; entered
@@ -252,15 +255,16 @@ namespace Regelgeving.NTA8800
                             f_para_opwekker = 0.9;
                         }
                         //Totaal benodigde energie voor warmtelevering warmtegenerator (C;gen;ci;in;si;gi;mi) (E;C;gen;ci;in;si;gi;mi)
-                        double E_C_gen_ci_in_si_gi_mi = FormulasCooling.E_C_gen_ci_in_si_gi_mi(grc.Q_gen_out[m], Eta_gen_si, f_para_opwekker);
+                        double E_C_gen_ci_in_si_gi_mi = FormulasCooling.E_C_gen_ci_in_si_gi_mi(Q_C_gen_out_zi_mi, Eta_gen_si, f_para_opwekker);
                         //Benodigde hulpenergie (el) voor warmtelevering door de warmtegenerator (C;gen;aux;si;gi;mi)
-                        grc.E_gen_in[m] = FormulasCooling.E_C_el_zi_mi(E_C_gen_ci_in_si_gi_mi);
+                        double E_C_gen_in_zi_mi = FormulasCooling.E_C_el_zi_mi(E_C_gen_ci_in_si_gi_mi);
+                        grc.E_gen_in[m] += E_C_gen_in_zi_mi;
 
 
                         //Primaire energievraag geen 'vervuilende' energiedrager
                         if (grc.GeneratorType != CoolingGeneratorTypeEnum.FreeCooling)
                         {
-                            zone.Cooling.E_ci[EnergyCarrier][m] += grc.E_gen_in[m];
+                            zone.Cooling.E_ci[EnergyCarrier][m] += E_C_gen_in_zi_mi;
                         }
                     }
                 }
