@@ -297,6 +297,8 @@ namespace Regelgeving.NTA8800
                 Zone.Cooling.Q_sol[i] = FormulasEnergyNeeds.Q_HC_sol_dir_zi_mi(Zone.Cooling.Q_sol_wi[i], Zone.Cooling.Q_sol_op[i]);
                 Zone.Heating.Q_gn[i] = FormulasEnergyNeeds.Q_gn_zi_mi(Zone.Q_int_dir[i], Zone.Heating.Q_sol[i]);
                 Zone.Cooling.Q_gn[i] = FormulasEnergyNeeds.Q_gn_zi_mi(Zone.Q_int_dir[i], Zone.Cooling.Q_sol[i]);
+                Zone.Heating.Q_sol_ztu[i] = 0d;
+                Zone.Cooling.Q_sol_ztu[i] = 0d;
             }
 
             // With conservatories present, Q_sol and Q_gn set above are recomputed per
@@ -394,8 +396,8 @@ namespace Regelgeving.NTA8800
         }
 
         /// <summary>
-        /// Builds sun gain via each unheated conservatory and rewrites Q_sol_ztu, Q_sol and Q_gn
-        /// for every month on each conservatory pass.
+        /// Builds sun gain via each unheated conservatory, adds it to Q_sol_ztu and rewrites Q_sol
+        /// and Q_gn for every month on each conservatory pass.
         /// </summary>
         private void CalculateHeatGainConservatories(NTA8800Data.ResultsHeatingCooling ZoneHeatingCooling, bool Cooling)
         {
@@ -548,7 +550,7 @@ namespace Regelgeving.NTA8800
 
                     double Q_HC_sol_dir_zi_mi = FormulasEnergyNeeds.Q_HC_sol_dir_zi_mi(Q_sol_wi_mi, Q_sol_op_mi);
 
-                    ZoneHeatingCooling.Q_sol_ztu[mi] = FormulasEnergyNeeds.Q_HC_sol_ztu_zi_mi(LijstInput_f_gn_max_H_u_b_x_zi_mi_b_ztu, LijstInput_f_gn_max_H_u_b_x_zi_mi_f_ztu, LijstInput_f_gn_max_H_u_b_x_zi_mi_f_gn_max, LijstInput_zonnewarmte_aangr_mi_Sollicht_uz_mi);
+                    ZoneHeatingCooling.Q_sol_ztu[mi] += FormulasEnergyNeeds.Q_HC_sol_ztu_zi_mi(LijstInput_f_gn_max_H_u_b_x_zi_mi_b_ztu, LijstInput_f_gn_max_H_u_b_x_zi_mi_f_ztu, LijstInput_f_gn_max_H_u_b_x_zi_mi_f_gn_max, LijstInput_zonnewarmte_aangr_mi_Sollicht_uz_mi);
 
                     ZoneHeatingCooling.Q_sol[mi] = FormulasEnergyNeeds.Q_HC_sol_zi_mi(Q_HC_sol_dir_zi_mi, ZoneHeatingCooling.Q_sol_ztu[mi]);
                     #endregion
