@@ -647,7 +647,7 @@ namespace Regelgeving.NTA8800
             double den = f_mod_sp * H_H_e_spec_zi_mi + H_H_int_spec;
             // A non-positive denominator leaves the correction at 0.
             if (den > 0)
-                dti = f_mod_t * f_mod_sp * (f_mod_sp * H_H_e_spec_zi_mi) * (T_int_set_H_stc_zi - T_e_avg_mi) / den;
+                dti = f_mod_t * (f_mod_sp * H_H_e_spec_zi_mi) * (T_int_set_H_stc_zi - T_e_avg_mi) / den;
             return dti;
         }
 
@@ -674,7 +674,7 @@ namespace Regelgeving.NTA8800
             // zero coefficient or month length returns 0.
             double den = H_C_ht_zi_mi * 0.001 * t_mi;
             if (den > 0)
-                dti = T_e_avg_mi + (Q_C_nd_zi_mi + Q_C_gn_zi_mi) / den;
+                dti = T_e_avg_mi + (Q_C_gn_zi_mi - Q_C_nd_zi_mi) / den;
             return dti;
         }
 
@@ -696,7 +696,7 @@ namespace Regelgeving.NTA8800
         /// §5.6.13.1, artikel 1
         /// </summary>
         internal static double T_ztu_zi_HC_mi(double T_int_set_HC_stc_zi_mi, double b_ztu_mi, double T_e_avg_mi) =>
-            T_int_set_HC_stc_zi_mi * (1 - b_ztu_mi) * (T_int_set_HC_stc_zi_mi - T_e_avg_mi);
+            T_int_set_HC_stc_zi_mi - b_ztu_mi * (T_int_set_HC_stc_zi_mi - T_e_avg_mi);
 
         #endregion
     }

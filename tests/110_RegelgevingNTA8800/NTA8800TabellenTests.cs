@@ -42,5 +42,16 @@ namespace Dh.Tests.RegelgevingNTA8800
             Assert.AreEqual(180, Table7_10V3.D_m_int_eff_zi(licht, zwaar, true));
             Assert.AreEqual(-1, Table7_10V3.D_m_int_eff_zi(licht, ConstructionMethodMassType.Unknown, false));
         }
+
+        [TestMethod]
+        public void TemperaturenEnergiebehoefte()
+        {
+            // f_mod_sp once in the numerator: 1 * (0.5 * 2) * (20 - 10) / (0.5 * 2 + 1) = 5
+            Assert.AreEqual(5, FormulasEnergyNeeds.DTheta_int_set_H_zi_mi(1, 0.5, 2, 20, 10, 1), 1e-12);
+            // heat taken out by cooling lowers the temperature: 10 + (300 - 100) / (100 * 0.001 * 1000) = 12
+            Assert.AreEqual(12, FormulasEnergyNeeds.T_int_op_C_zi_mi(10, 100, 300, 100, 1000), 1e-12);
+            // an unheated space with b = 0.25 between 20 and 0: 20 - 0.25 * 20 = 15
+            Assert.AreEqual(15, FormulasEnergyNeeds.T_ztu_zi_HC_mi(20, 0.25, 0), 1e-12);
+        }
     }
 }
