@@ -361,7 +361,7 @@ namespace Regelgeving.NTA8800
             // This is the reciprocal of the floor resistance plus the resistance of the ground,
             // wall and ventilation paths taken in parallel. Any zero denominator yields infinity
             // rather than a guarded 0.
-            double H_pi = Math.Pow((1 / A_f) * U_f + 1 / ((A_f + (z * P)) * l_gr / d + (h * P * U_bw) + (0.33 * n * V)), -1);
+            double H_pi = Math.Pow(1 / (A_f * U_f) + 1 / ((A_f + (z * P)) * l_gr / d + (h * P * U_bw) + (0.33 * n * V)), -1);
             return H_pi;
         }
 
