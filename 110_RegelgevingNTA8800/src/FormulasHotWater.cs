@@ -901,7 +901,7 @@ namespace Regelgeving.NTA8800
 
 		// 13.180
 		internal static double f_sol(double Q_W_sol_us_soli, double Q_W_bu_out) {
-			return Q_W_sol_us_soli - Q_W_bu_out / Q_W_sol_us_soli;
+			return (Q_W_sol_us_soli - Q_W_bu_out) / Q_W_sol_us_soli;
 		}
 
 		// 13.181
@@ -1091,7 +1091,7 @@ namespace Regelgeving.NTA8800
 
 		// 13.207
 		internal static double W_W_gen_d(double W_W_gen_test_i1, double W_W_gen_test_i2, double Q_W_b_d, double Q_W_test_i1, double Q_W_test_i2) {
-			return W_W_gen_test_i1 + (W_W_gen_test_i1 + (W_W_gen_test_i2 - W_W_gen_test_i1)*(Q_W_b_d - Q_W_test_i1)/(Q_W_test_i2 - Q_W_test_i1));
+			return W_W_gen_test_i1 + ((W_W_gen_test_i2 - W_W_gen_test_i1)*(Q_W_b_d - Q_W_test_i1)/(Q_W_test_i2 - Q_W_test_i1));
 		}
 
 		// 13.208
@@ -1194,7 +1194,7 @@ namespace Regelgeving.NTA8800
 
 		// 13.222
 		internal static double Q_W_gen_ls_rbl_zi_gi_mi(double Q_W_gen_gi_out_mi, double eta_W_gen_gi, double A_g_zi_si, double A_g_si_W) {
-			return (Q_W_gen_gi_out_mi - eta_W_gen_gi - Q_W_gen_gi_out_mi) * A_g_zi_si / A_g_si_W;
+			return (Q_W_gen_gi_out_mi / eta_W_gen_gi - Q_W_gen_gi_out_mi) * A_g_zi_si / A_g_si_W;
 		}
 
 		// 13.225
@@ -1211,7 +1211,7 @@ namespace Regelgeving.NTA8800
 
 		// 13.227
 		internal static double eta_W_gen_gi_mi(double Q_W_gen_gi_out_mi, double f_gebouw_si_W, double E_W_gen_gi_in_mi) {
-			return Q_W_gen_gi_out_mi / f_gebouw_si_W * E_W_gen_gi_in_mi;
+			return Q_W_gen_gi_out_mi / (f_gebouw_si_W * E_W_gen_gi_in_mi);
 		}
 
 		// 13.229
