@@ -107,8 +107,8 @@ namespace Regelgeving.NTA8800
             // overload, so this call picks that overload and not this one.
             double temp1 = P_n(P_n_spec, f_prac, A_use_vzi);
             double temp2 = P_n_armature_i(Table14_2.Pswitch(Technology), temp1, 1);
-            // f_prac is applied a second time here, after the area step has already used it.
-            return (temp2 * f_dyn * f_prac).AfrondenVolgensBijlageJNaarBoven();
+            // f_prac is already applied in the area step, so only f_dyn is applied here.
+            return (temp2 * f_dyn).AfrondenVolgensBijlageJNaarBoven();
         }
 
 
