@@ -466,11 +466,10 @@ namespace Regelgeving.NTA8800
             else
             {
                 // The simplified path takes all unheated-adjacent parts of the zone together,
-                // floors and windows included. It assigns H_U rather than adding to it, and with
-                // no such parts it leaves H_U as it was.
+                // windows included; floors are left to the ground step. It assigns H_U rather
+                // than adding to it, and with no such parts it leaves H_U as it was.
                 List<EnvelopePart> kg1 = this.Zone.Facades.Where(x => x.AdjacentTo == BegrenzingTypeEnum.Onverwarmd).ToList();
                 kg1.AddRange(this.Zone.Roofs.Where(x => x.AdjacentTo == BegrenzingTypeEnum.Onverwarmd).ToList());
-                kg1.AddRange(this.Zone.Floors.Where(x => x.AdjacentTo == BegrenzingTypeEnum.Onverwarmd).ToList());
                 kg1.AddRange(this.Zone.Windows.Where(x => x.AdjacentTo == BegrenzingTypeEnum.Onverwarmd).ToList());
                 kg1.AddRange(this.Zone.Doors.Where(x => x.AdjacentTo == BegrenzingTypeEnum.Onverwarmd).ToList());
                 kg1.AddRange(this.Zone.Panels.Where(x => x.AdjacentTo == BegrenzingTypeEnum.Onverwarmd).ToList());
@@ -577,11 +576,11 @@ namespace Regelgeving.NTA8800
             // lost into unheated rooms is not counted twice with H_U.
             OutsideTypes.Remove(BegrenzingTypeEnum.Onverwarmd);
 
-            // Each orientation and boundary type gets its own H_D_or entry. A later group with the
-            // same key overwrites an earlier one instead of adding to it, so the entry holds the
-            // value of the last non-empty group for that orientation.
+            // Each orientation gets its own H_D_or entry. The outside-air groups for the same
+            // orientation are added together into that entry.
             foreach (OrientatieEnum Or in Enum.GetValues(typeof(OrientatieEnum)))
             {
+                double H_D_or_sum = 0;
                 foreach (BegrenzingTypeEnum OutsideType in OutsideTypes)
                 {
                     List<EnvelopePart> kd1 = this.Zone.Facades.Where(x => x.Orientation == Or && x.AdjacentTo == OutsideType).ToList();
@@ -660,7 +659,8 @@ namespace Regelgeving.NTA8800
                         }
                         else
                         {
-                            this.Zone.Transmission.H_D_or[Or] = H_D_or;
+                            H_D_or_sum += H_D_or;
+                            this.Zone.Transmission.H_D_or[Or] = H_D_or_sum;
                         }
                     }
                 }

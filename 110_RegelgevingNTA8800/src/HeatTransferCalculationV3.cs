@@ -465,7 +465,7 @@ namespace Regelgeving.NTA8800
         /// <summary>
         /// Detailed path: computes H_U per unheated room from the zone-side parts and the room's
         /// outside parts. Flat path: uses the area-weighted average U over everything bordering an
-        /// unheated space.
+        /// unheated space but floors, which the ground step takes.
         /// </summary>
         private void CalculateHeatTransferUnheatedSpaces(bool RealThermalBridges, bool BasicSurvey)
         {
@@ -499,7 +499,6 @@ namespace Regelgeving.NTA8800
             {
                 List<EnvelopePart> opaque = Zone.Facades.Where(x => x.AdjacentTo == BegrenzingTypeEnum.OnverwarmdeRuimte).ToList();
                 opaque.AddRange(Zone.Roofs.Where(x => x.AdjacentTo == BegrenzingTypeEnum.OnverwarmdeRuimte).ToList());
-                opaque.AddRange(Zone.Floors.Where(x => x.AdjacentTo == BegrenzingTypeEnum.OnverwarmdeRuimte).ToList());
                 // Windows are grouped in with the opaque parts here. Only parts where both A and U
                 // are positive count toward the average.
                 opaque.AddRange(Zone.Windows.Where(x => x.AdjacentTo == BegrenzingTypeEnum.OnverwarmdeRuimte).ToList());
