@@ -53,8 +53,8 @@ namespace Regelgeving.NTA8800
             double Theta_e_avg_an = Table17_1.Theta_e_avg_an();
             double t_red_day = this.Zone.Heating.t_red_day;
             double t_red_wknd = this.Zone.Heating.t_red_wknd;
-            // The cooling weekend factor is taken from the heating weekend reduction hours.
-            double t_red_c_wknd = this.Zone.Heating.t_red_wknd;
+            // The cooling weekend factor is taken from the cooling weekend reduction hours.
+            double t_red_c_wknd = this.Zone.Cooling.t_red_wknd;
 
             // The reduction fractions are set before the monthly loop because Calculate_a_H_red
             // reads f_red_day and f_red_wknd.

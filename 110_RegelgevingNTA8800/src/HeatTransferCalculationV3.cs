@@ -73,9 +73,9 @@ namespace Regelgeving.NTA8800
              */
             double t_red_day_H = Zone.Heating.t_red_day;
             double t_red_wknd_H = Zone.Heating.t_red_wknd;
-            // The cooling weekend reduction time is read from Zone.Heating, not Zone.Cooling, so
-            // the cooling reduction factor on line 80 follows the heating weekend schedule.
-            double t_red_wknd_C = Zone.Heating.t_red_wknd;
+            // The cooling weekend reduction time is read from Zone.Cooling, so the cooling
+            // reduction factor follows the cooling weekend schedule.
+            double t_red_wknd_C = Zone.Cooling.t_red_wknd;
 
             Zone.Heating.f_red_day = FormulasEnergyNeeds.f_H_red_day_zi(t_red_day_H, t_red_wknd_H); // => Formule 23
             Zone.Heating.f_red_wknd = FormulasEnergyNeeds.f_HC_red_wknd_zi(t_red_wknd_H); // => Formule 24
@@ -252,8 +252,8 @@ namespace Regelgeving.NTA8800
                 }
                 else if (item.AdjacentTo == BegrenzingTypeEnum.OnverwarmdeRuimte)
                 {
-                    // Wall area is taken as the floor area times (z + h), not the perimeter times
-                    // the height.
+                    // A_bw is the volume of the space below, floor area times (z + h); it goes in
+                    // as V, the volume in the 0.33 * n * V ventilation term.
                     double A_bw = item.A * (item.z + item.h);
 
                     Hpi_thermischebruggenWM = FormulasHeatTransfer.H_pi(item.A, item.U, item.z, totalLength, 2, 3, item.h, item.U_bw, 0.3, A_bw);
@@ -620,6 +620,7 @@ namespace Regelgeving.NTA8800
 
             foreach (OrientatieEnum Or in Enum.GetValues(typeof(OrientatieEnum)))
             {
+                double H_D_or_total = 0;
                 foreach (BegrenzingTypeEnum OutsideType in OutsideTypes)
                 {
                     List<EnvelopePart> OpaqueParts = Zone.Facades.Where(x => x.Orientation == Or && x.AdjacentTo == OutsideType).ToList();
@@ -694,15 +695,15 @@ namespace Regelgeving.NTA8800
                         }
 
                         // Conservatory-facing losses are kept separately and left out of H_D.
-                        // Results are assigned per orientation, so a later outside type for the
-                        // same orientation overwrites an earlier one.
+                        // Results of all other outside types for the same orientation are summed.
                         if (OutsideType == BegrenzingTypeEnum.TussenBuitenMilieuIndirect)
                         {
                             Zone.Transmission.H_D_or_conservatories[Or] = H_D_for;
                         }
                         else
                         {
-                            Zone.Transmission.H_D_or[Or] = H_D_for;
+                            H_D_or_total += H_D_for;
+                            Zone.Transmission.H_D_or[Or] = H_D_or_total;
                         }
                     }
                 }
