@@ -105,10 +105,10 @@ namespace Regelgeving.NTA8800
                     foreach (Guid GeneratorId in GeneratorIds)
                     {
                         HeatingGenerator NewGenerator = CreateAndReadGenerator(Model, HeatingSystemId, GeneratorId);
-                        // This reads NewGenerator before the null check below. Flow in dm3/s times
+                        // A null generator is skipped here. Flow in dm3/s times
                         // 3.6 gives m3/h; for example 10 dm3/s becomes 36 m3/h. When several
                         // generators have a minimum flow, the last one wins.
-                        if (NewGenerator.qV_hp_min > 0)
+                        if (NewGenerator != null && NewGenerator.qV_hp_min > 0)
                         {
                             VentilationInput.q_v_hp_H = NewGenerator.qV_hp_min * 3.6;
                         }
