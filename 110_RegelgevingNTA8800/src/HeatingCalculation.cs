@@ -613,7 +613,7 @@ namespace Regelgeving.NTA8800
                         generator.F_gen_pref[timeStep] = 1 - f_H_gen_i_mi_cumtotal[timeStep];
                     }
                     
-                    f_H_gen_i_mi_cumtotal[timeStep] = f_H_gen_pref_i_mi;
+                    f_H_gen_i_mi_cumtotal[timeStep] += generator.F_gen_pref[timeStep];
 
                     #endregion
                 }
@@ -675,7 +675,7 @@ namespace Regelgeving.NTA8800
                             // from the monthly output.
                             if (generator.AnnualRenewableEnergy > 0)
                             {
-                                zone.Heating.Q_hp_in[timeStep] += generator.AnnualRenewableEnergy*(Table17_1.t_mi(timeStep)/Table17_1.t_an());
+                                zone.Heating.Q_hp_in[timeStep] += generator.AnnualRenewableEnergy*(Table17_1.t_mi(timeStep)/Table17_1.t_an()) * f_a_zi;
                             }
                             else if (generator.HeatPumpSource == HeatPumpSourceEnum.AirIndoorradiator ||
                                      generator.HeatPumpSource == HeatPumpSourceEnum.OutsideAir ||

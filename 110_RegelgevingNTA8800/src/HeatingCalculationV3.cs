@@ -755,7 +755,7 @@ namespace Regelgeving.NTA8800
                             if (generator.AnnualRenewableEnergy > 0)
                             {
                                 // generator met jaargemiddeld bekendgemaakte verbruik, ISSO57 2008 - 10.3.3 % op dagbasis t_mi/t_an  eenvoudig berekenen
-                                zone.Heating.Q_hp_in[month] += generator.AnnualRenewableEnergy * (Table17_1.t_mi(month) / Table17_1.t_an());
+                                zone.Heating.Q_hp_in[month] += generator.AnnualRenewableEnergy * (Table17_1.t_mi(month) / Table17_1.t_an()) * f_gr_zi;
                             }
                             else if (generator.HeatPumpSource == HeatPumpSourceEnum.Air || generator.HeatPumpSource == HeatPumpSourceEnum.CombinedGroundAir ||
                                   generator.HeatPumpSource == HeatPumpSourceEnum.Ground ||
