@@ -136,7 +136,7 @@ namespace Regelgeving.NTA8800
                     // it must be allocated elsewhere.
                     Zone.Heating.W_gen_aux[timeStep] += generator.W_gen_aux[timeStep]*f_A;
                     Zone.Heating.W_gen_aux_fi[timeStep] += generator.W_gen_aux_fi[timeStep]*
-                                                           ClimateZone.HeatingInput.f_gebouw;
+                                                           ClimateZone.HeatingInput.f_gebouw*f_A;
                 }
             }
         }

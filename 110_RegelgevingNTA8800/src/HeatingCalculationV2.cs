@@ -122,8 +122,8 @@ public class HeatingCalculationV2
             for (var _Index = 0; _Index < 12; _Index++)
             {
                 Zone.Heating.W_gen_aux[_Index] += _Generator.W_gen_aux[_Index] * _Ratio;
-                // Pilot-flame energy is scaled by f_gebouw, not by the zone's area ratio.
-                Zone.Heating.W_gen_aux_fi[_Index] += _Generator.W_gen_aux_fi[_Index] * ClimateZone.HeatingInput.f_gebouw;
+                // Pilot-flame energy is scaled by f_gebouw and by the zone's area ratio.
+                Zone.Heating.W_gen_aux_fi[_Index] += _Generator.W_gen_aux_fi[_Index] * ClimateZone.HeatingInput.f_gebouw * _Ratio;
 
             }
         }
@@ -624,8 +624,8 @@ public class HeatingCalculationV2
                         if (_Generator.AnnualRenewableEnergy > 0)
                         {
                             // A given yearly renewable amount is spread over the months by their
-                            // share of annual hours, t_mi / t_an.
-                            _Zone.Heating.Q_hp_in[_Index] += _Generator.AnnualRenewableEnergy * (Table17_1.t_mi(_Index) / Table17_1.t_an());
+                            // share of annual hours, t_mi / t_an, and shared by the zone's floor area.
+                            _Zone.Heating.Q_hp_in[_Index] += _Generator.AnnualRenewableEnergy * (Table17_1.t_mi(_Index) / Table17_1.t_an()) * _AgRatio;
                         }
                         else if (_Generator.HeatPumpSource == HeatPumpSourceEnum.Air ||
                                  _Generator.HeatPumpSource == HeatPumpSourceEnum.AirParMeasurement ||

@@ -122,11 +122,10 @@ namespace Regelgeving.NTA8800
                 // keep adding to old totals.
                 for (int month = 0; month < 12; month++)
                 {
-                    // Only the regular auxiliary energy is reduced by the zone's floor-area share.
-                    // The pilot-flame part is scaled by f_gebouw instead, so it is not split by
-                    // floor area.
+                    // Both parts are reduced by the zone's floor-area share; the pilot-flame part
+                    // is also scaled by f_gebouw.
                     Zone.Heating.W_gen_aux[month] += generator.W_gen_aux[month] * f_rd;
-                    Zone.Heating.W_gen_aux_fi[month] += generator.W_gen_aux_fi[month] * ClimateZone.HeatingInput.f_gebouw;
+                    Zone.Heating.W_gen_aux_fi[month] += generator.W_gen_aux_fi[month] * ClimateZone.HeatingInput.f_gebouw * f_rd;
                 }
             }
         }
