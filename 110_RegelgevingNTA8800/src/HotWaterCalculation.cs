@@ -1198,9 +1198,9 @@ namespace Regelgeving.NTA8800
                             double energyIn = FormulasHotWater.E_W_si_gi_ci_mi(system.Q_W_dis_nren[mi], generator.F_gen[mi], system.eta_W_gen[mi]);
                             if (generator.IndividualDeviceType == IndividualDeviceType.ExhaustAirHeatPump || generator.IndividualDeviceType == IndividualDeviceType.ExhaustAirHeatPumpCombi)
                             {
-                                // Demand that the exhaust air heat pump cannot cover is booked at
+                                // Demand that no generator of the system can cover is booked at
                                 // 0.95 and folded into the monthly efficiency.
-                                double shortfall = System.Math.Max(0d, system.Q_W_dis_nren[mi] - generator.Q_W_gen_out[mi]);
+                                double shortfall = System.Math.Max(0d, system.Q_W_dis_nren[mi] - generators.Sum(g => g.Q_W_gen_out[mi]));
                                 if (shortfall > 0d)
                                 {
                                     energyIn += shortfall / 0.95;
