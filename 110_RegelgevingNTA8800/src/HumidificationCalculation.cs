@@ -68,11 +68,11 @@ namespace Regelgeving.NTA8800
                             energyCarrier=EnergyCarrierEnum.naturalGas;
                         }
 
-                        // The carrier array is created on first use and then accumulated month by
-                        // month, so energy from several zones on the same carrier adds up.
+                        // The carrier array is created on first use and then set month by
+                        // month, so a repeat run overwrites the earlier monthly values.
                         if (!zone.Humidification.E_ci.ContainsKey(energyCarrier))
                             zone.Humidification.E_ci.Add(energyCarrier, new double[12]);
-                        zone.Humidification.E_ci[energyCarrier][i] += E_hum_zi_mi;
+                        zone.Humidification.E_ci[energyCarrier][i] = E_hum_zi_mi;
 
                         // Adiabatic humidification is stored as heat demand; every other type is
                         // stored as energy use.
