@@ -59,6 +59,9 @@ namespace Regelgeving.NTA8800
                     Pn_spec += pn_spec_z;
                 }
 
+                Zone.Lighting.W_L = 0;
+                Zone.Lighting.W_P = 0;
+                Zone.Lighting.W_t = 0;
                 foreach (LightingZone lightingZone in Zone.Lighting.LightingZones)
                 {
                     // With central on/off switching the occupancy factors are fixed at 1, so

@@ -51,6 +51,9 @@ namespace Regelgeving.NTA8800
                     P_n_spec += Table14_3.Pn_spec(f.Function) * A_frac;
 
                 }
+                Zone.Lighting.W_L = 0;
+                Zone.Lighting.W_P = 0;
+                Zone.Lighting.W_t = 0;
                 foreach (var zone in Zone.Lighting.LightingZones)
                 {
                     if (zone.CentralOnOff)
@@ -133,8 +136,7 @@ namespace Regelgeving.NTA8800
 
                     zone.W_t_j = FormulasLighting.W_t_j(zone.W_L, zone.W_P);
 
-                    // Sums with +=, so calling this again without resetting the totals counts the
-                    // areas twice.
+                    // The totals are reset before the loop and summed here over the lighting zones.
                     Zone.Lighting.W_L += zone.W_L;
                     Zone.Lighting.W_P += zone.W_P;
                     Zone.Lighting.W_t += zone.W_t_j;

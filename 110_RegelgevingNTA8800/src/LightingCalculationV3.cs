@@ -49,6 +49,10 @@ namespace Regelgeving.NTA8800
                     P_n_spec += Table14_3.Pn_spec(func.Function) * A_fraction;
                 }
 
+                Zone.Lighting.W_L = 0;
+                Zone.Lighting.W_P = 0;
+                Zone.Lighting.W_t = 0;
+
                 foreach (LightingZone lightingZone in this.Zone.Lighting.LightingZones)
                 {
                     // Central on/off switching sets both occupancy factors to 1, and the
@@ -147,9 +151,8 @@ namespace Regelgeving.NTA8800
 
                     lightingZone.W_t_j = FormulasLighting.W_t_j(lightingZone.W_L, lightingZone.W_P);
 
-                    // The zone totals are only added to here and never reset. Calling
-                    // CalculateLighting twice on the same zone doubles W_L, W_P and W_t for
-                    // non-domestic zones.
+                    // The zone totals are reset before the loop and summed here over the
+                    // lighting zones for non-domestic zones.
                     Zone.Lighting.W_L += lightingZone.W_L;
                     Zone.Lighting.W_P += lightingZone.W_P;
                     Zone.Lighting.W_t += lightingZone.W_t_j;
