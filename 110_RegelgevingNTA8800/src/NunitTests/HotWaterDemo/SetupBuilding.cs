@@ -178,7 +178,7 @@ namespace Regelgeving.NTA8800.NunitTests.HotWaterDemo
             {
                 foreach (var zone in cz.CalculationZones)
                 {
-                    zone.A_g = Constants.RoundTo0001To(this.Building.NumberOfFloors * cz.A_g / cz.CalculationZones.Count / AreaToUse, Constants.RoundingOnArea);
+                    zone.A_g = Constants.RoundTo0001To(cz.A_g / cz.CalculationZones.Count / AreaToUse, Constants.RoundingOnArea);
                 }
                 for (var i = 0; i < cz.CalculationZones.Count(); i++)
                 {
@@ -252,7 +252,7 @@ namespace Regelgeving.NTA8800.NunitTests.HotWaterDemo
                 cz.HotWaterInput = new BuildingHotWaterInput();
             }
             cz.HotWaterInput.WaterSystems.Add(new HotWaterSystem());
-            var hw = cz.HotWaterInput;
+            var hw = cz.HotWaterInput.WaterSystems[cz.HotWaterInput.WaterSystems.Count - 1];
             hw.Name = "Warmw" + Constants.MakeUnique(hw.Name, cz.HotWaterInput.WaterSystems, false);
 
             hw.GenerationSystems.Add(new HotWaterGeneration());
@@ -263,7 +263,7 @@ namespace Regelgeving.NTA8800.NunitTests.HotWaterDemo
 
 
 
-            return hw.WaterSystems[hw.WaterSystems.Count - 1];
+            return hw;
         }
 
         /// <summary>
@@ -335,9 +335,8 @@ namespace Regelgeving.NTA8800.NunitTests.HotWaterDemo
                     {
                         Data.HotWaterProductionAnnualOutput = generator.AnnualRenewableEnergy;
                     }
-                    // The climate-zone total is added once for every generator, so it counts
-                    // several times when there are several generators.
-                    GenerationAuxiliaryEnergy += cz.HotWater.W_aux_gen.Sum();
+                    // The climate-zone total is taken once, however many generators there are.
+                    GenerationAuxiliaryEnergy = cz.HotWater.W_aux_gen.Sum();
                 }
                 int Store = water.N_sys;
                 foreach (var store in water.StorageSystems)
