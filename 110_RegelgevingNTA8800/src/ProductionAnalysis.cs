@@ -182,10 +182,11 @@ namespace Regelgeving.NTA8800
 
             // collect data from pv panels
             List<PvModule> lPvList = new List<PvModule>();
-            // There is no duplicate check on this path, so a panel reached through two systems is
-            // added twice.
+            HashSet<Guid> lPvIds = new HashSet<Guid>();
+            // A panel reached through two systems is only handled once.
             foreach (Guid lPVPaneelId in lProductieSysteemIds)
             {
+                if (!lPvIds.Add(lPVPaneelId)) continue;
                 PvModule lPvData = new PvModule
                 {
                     Id = lPVPaneelId.ToString(),
