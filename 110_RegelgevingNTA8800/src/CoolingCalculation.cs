@@ -845,12 +845,12 @@ namespace Regelgeving.NTA8800
                      Generator.EnergyCarrier == EnergyCarrierEnum.NaturalGas)
             {
                 // For CHP this uses the electrical table value, even though the variable is named
-                // thermal. Generators installed after 2006 use the newer table row.
-                epsilon_chp_th_gi = Table9_31.epsilon_chp_el(Generator.NominalLoad, false, Generator.InstallationYear > 2006);
+                // thermal. Generators installed from 2006 on use the newer table row.
+                epsilon_chp_th_gi = Table9_31.epsilon_chp_el(Generator.NominalLoad, false, Generator.InstallationYear >= 2006);
             }
             else if (Generator.GeneratorType == CoolingGeneratorTypeEnum.Heatpump)
             {
-                epsilon_chp_th_gi = Table9_31.epsilon_chp_th(Generator.NominalLoad, false, Generator.InstallationYear > 2006, CoolingSystemInput.Emission.IsHeatingLT);
+                epsilon_chp_th_gi = Table9_31.epsilon_chp_th(Generator.NominalLoad, false, Generator.InstallationYear >= 2006, CoolingSystemInput.Emission.IsHeatingLT);
             }
             else if (Generator.GeneratorType == CoolingGeneratorTypeEnum.DistrictHeating &&
                      Generator.EnergyCarrier == EnergyCarrierEnum.Heat)

@@ -896,14 +896,14 @@ namespace Regelgeving.NTA8800
 
             if(Generator.GeneratorType == CoolingGeneratorTypeEnum.ChillerElectric && Generator.EnergyCarrier == EnergyCarrierEnum.Electricity)
             {
-                // Installation years after 2006 select the newer table values.
-                epsilon_gen_Z = Table9_31.epsilon_chp_el(Generator.NominalLoad, false, Generator.InstallationYear > 2006);
+                // Installation years from 2006 on select the newer table values.
+                epsilon_gen_Z = Table9_31.epsilon_chp_el(Generator.NominalLoad, false, Generator.InstallationYear >= 2006);
             }
             else if(Generator.GeneratorType == CoolingGeneratorTypeEnum.CHP)
             {
                 epsilon_gen_Z = Table9_31.epsilon_chp_th(Generator.NominalLoad,
                                                          false,
-                                                         Generator.InstallationYear > 2006,
+                                                         Generator.InstallationYear >= 2006,
                                                          CoolingSystemInput.Emission.IsHeatingLT);
             }
             else if(Generator.GeneratorType == CoolingGeneratorTypeEnum.Absorption && Generator.EnergyCarrier == EnergyCarrierEnum.DistrictHeat)

@@ -967,10 +967,10 @@ namespace Regelgeving.NTA8800
                             var f_sol = Generator.AdditionalDevice;
                             if (Generator.GeneratorType == HeatingGeneratorTypeEnum.Chpeng)
                             {
-                                // The argument passed is whether the installation year is after
-                                // 2006, not the year itself.
+                                // The argument passed is whether the installation year is 2006 or
+                                // later, not the year itself.
                                 return Table9_31.epsilon_chp_th(Generator.ElectricPower, Generator.ImprovedDesign,
-                                    Generator.InstallationYear > 2006, boilerIsLT);
+                                    Generator.InstallationYear >= 2006, boilerIsLT);
                             }
                             else
                             {

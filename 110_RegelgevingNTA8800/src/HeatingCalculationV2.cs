@@ -840,8 +840,8 @@ public class HeatingCalculationV2
                     if (Generator.GeneratorType == HeatingGeneratorTypeEnum.Chp)
                     {
                         var _ElectricalPower = Generator.ElectricPower;
-                        // CHP installed after 2006 counts as meeting the design criteria.
-                        var _DesignCriteria = Generator.InstallationYear > 2006;
+                        // CHP installed in 2006 or later counts as meeting the design criteria.
+                        var _DesignCriteria = Generator.InstallationYear >= 2006;
                         return Table9_31.epsilon_chp_th(_ElectricalPower, Generator.ImprovedDesign, _DesignCriteria, _DesignTemperaturesLt);
                     }
 

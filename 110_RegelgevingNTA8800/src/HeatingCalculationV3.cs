@@ -1013,7 +1013,7 @@ namespace Regelgeving.NTA8800
                         if (Generator.GeneratorType == HeatingGeneratorTypeEnum.CogenerationSystem)
                         {
                             double P_nom = Generator.ElectricPower;
-                            bool postBuildYear2006 = Generator.InstallationYear > 2006;
+                            bool postBuildYear2006 = Generator.InstallationYear >= 2006;
                             return Table9_31.epsilon_chp_th(P_nom, Generator.ImprovedDesign, postBuildYear2006, temp_per_ontwerp_45C);
                         }
                         else

@@ -1139,7 +1139,7 @@ namespace Regelgeving.NTA8800
                                 else
                                 {
                                     double electricPower = generator.ElectricPower;
-                                    bool installedAfter2006 = generator.YearOfInstallation > 2006;
+                                    bool installedAfter2006 = generator.YearOfInstallation >= 2006;
                                     efficiency = Table9_31.epsilon_chp_th(electricPower, generator.HReLabel, installedAfter2006, false);
                                 }
                             }

@@ -117,8 +117,8 @@ namespace Regelgeving.NTA8800
             {
                 if (generator.GeneratorType == HeatingGeneratorTypeEnum.HeatPowerUnit)
                 {
-                    // This is true only from 2007 on; a unit installed in 2006 counts as older.
-                    bool InstallationYear2006OrLater = generator.InstallationYear > 2006;
+                    // This is true from 2006 on; a unit installed before 2006 counts as older.
+                    bool InstallationYear2006OrLater = generator.InstallationYear >= 2006;
                     bool DesignTemperatureIsLT = Table9_26.IsLT(Zone.HeatingInput.Emission.DesignSupplyTemperature, Zone.HeatingInput.Emission.DesignReturnTemperature);
 
 
@@ -159,7 +159,7 @@ namespace Regelgeving.NTA8800
             {
                 if (generator.IndividualDeviceType == IndividualDeviceType.HeatPowerUnit)
                 {
-                    bool InstallationYear2006OrLater = generator.YearOfInstallation > 2006;
+                    bool InstallationYear2006OrLater = generator.YearOfInstallation >= 2006;
                     // The low-temperature check uses the heating emission design temperatures,
                     // even for hot water units.
                     bool DesignTemperatureIsLT = Table9_26.IsLT(Zone.HeatingInput.Emission.DesignSupplyTemperature, Zone.HeatingInput.Emission.DesignReturnTemperature);
