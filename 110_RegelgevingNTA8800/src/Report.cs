@@ -1460,7 +1460,7 @@ namespace Regelgeving.NTA8800
                     foreach (var Inclination in Inclinations)
                     {
                         // Totaalregel
-                        var Values = new List<string>() { OrientationParts.First().PartType.ToStringNL().ToUpper() + " - " + Inclination.ToString() + cUnit_inclination, Orientation.ToString().ToLower(), OrientationParts.Sum(p => p.A).ToString(2), "", "", "", "" };
+                        var Values = new List<string>() { OrientationParts.First().PartType.ToStringNL().ToUpper() + " - " + Inclination.ToString() + cUnit_inclination, Orientation.ToString().ToLower(), OrientationParts.Where(o => o.Inclination == Inclination).Sum(p => p.A).ToString(2), "", "", "", "" };
                         Report.NieuweTabelRij(Values, 0, 1, false);
                         Report.MaakCelBold(0);
                         Report.MaakCelBold(2);
