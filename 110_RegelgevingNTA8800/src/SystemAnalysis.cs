@@ -130,9 +130,6 @@ namespace Regelgeving.NTA8800
             else if (isOwnCombination)
             {
                 GeneratorIds.AddRange(GetPreferredGenerators(Model, SystemId));
-                // This adds the cooling generators a second time, since they were already
-                // collected above, so the list can hold duplicates.
-                GeneratorIds.AddRange(GetGeneratorsCooling(Model, SystemId, true));
 
                 AdditionalId = GetGenerator(Model, SystemId, false);
             }
