@@ -26,9 +26,9 @@ namespace Regelgeving.NTA8800
                 case EnergyCarrierEnum.NaturalGasComplete:
                     return 1.0;
 
-                // LPG is given 0.0 here, while Table5_4.f_Pren gives it 1.0.
+                // LPG is given 1.0 here, as in Table5_4.f_Pren.
                 case EnergyCarrierEnum.LPG:
-                    return 0.0;
+                    return 1.0;
 
                 case EnergyCarrierEnum.BiogasComplete:
                     return 0.5;

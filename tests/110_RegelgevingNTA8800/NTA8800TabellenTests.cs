@@ -14,6 +14,7 @@ namespace Dh.Tests.RegelgevingNTA8800
             // the carriers as 111 names them reach the rows 110's table names otherwise
             Assert.AreEqual(1.45, Table5_2.f_P_del(EnergyCarrierEnum.Electricity));
             Assert.AreEqual(1.0, Table5_2.f_P_del(EnergyCarrierEnum.Gas));
+            Assert.AreEqual(1.0, Table5_2.f_P_del(EnergyCarrierEnum.LPG));
             Assert.AreEqual(1.45 / 3.0, Table5_2.f_P_del(EnergyCarrierEnum.PDMotorFuel), 1e-12);
             Assert.ThrowsException<RegelgevingArgumentException>(() => Table5_2.f_P_del(EnergyCarrierEnum.Coal));
             Assert.ThrowsException<RegelgevingArgumentException>(() => Table5_2.f_P_del(EnergyCarrierEnum.Unknown));
