@@ -870,7 +870,7 @@ namespace Regelgeving.NTA8800.Tests
             // Otherwise a 0 keeps the row present so the offsets stay aligned.
             if (Building.ClimateZones.Where(x => x.HeatingInput.Generators.Count > 1).Count() > 0)
             {
-                SW.WriteLine("{0};{1:F2}", Lines[++offset], Building.ClimateZones.Sum(x => x.HeatingInput.Generators[1].E_gen_in.Sum() * x.HeatingInput.NumberOfSystems));
+                SW.WriteLine("{0};{1:F2}", Lines[++offset], Building.ClimateZones.Where(x => x.HeatingInput.Generators.Count > 1).Sum(x => x.HeatingInput.Generators[1].E_gen_in.Sum() * x.HeatingInput.NumberOfSystems));
             }
             else
             {
@@ -984,7 +984,7 @@ namespace Regelgeving.NTA8800.Tests
             offset = AddMonthResults(SW, Lines, ++offset, Building.ClimateZones.Select(x => x.HeatingInput.Generators[0].E_gen_in).ToList());
             if (Building.ClimateZones.Where(x => x.HeatingInput.Generators.Count > 1).Count() > 0)
             {
-                offset = AddMonthResults(SW, Lines, ++offset, Building.ClimateZones.Select(x => x.HeatingInput.Generators[1].E_gen_in).ToList());
+                offset = AddMonthResults(SW, Lines, ++offset, Building.ClimateZones.Where(x => x.HeatingInput.Generators.Count > 1).Select(x => x.HeatingInput.Generators[1].E_gen_in).ToList());
             }
             else
             {
@@ -1024,7 +1024,7 @@ namespace Regelgeving.NTA8800.Tests
             SW.WriteLine("{0};{1:F4}", Lines[++offset], Building.ClimateZones.Sum(x => x.HeatingInput.Generators[0].W_gen_aux.Sum()));
             if (Building.ClimateZones.Where(x => x.HeatingInput.Generators.Count > 1).Count() > 0)
             {
-                SW.WriteLine("{0};{1:F4}", Lines[++offset], Building.ClimateZones.Sum(y => y.HeatingInput.Generators[1].W_gen_aux.Sum()));
+                SW.WriteLine("{0};{1:F4}", Lines[++offset], Building.ClimateZones.Where(y => y.HeatingInput.Generators.Count > 1).Sum(y => y.HeatingInput.Generators[1].W_gen_aux.Sum()));
             }
             else
             {
