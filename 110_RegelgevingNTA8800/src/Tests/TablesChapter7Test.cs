@@ -25,15 +25,15 @@ namespace Regelgeving.NTA8800.Tests
 
 
             // Check interpolation
-            Assert.AreEqual(0.128, Math.Round(Table7_7.f_sh_with(4, 37.0, OrientatieEnum.Horizontaal)), 4);
+            Assert.AreEqual(0.128, Math.Round(Table7_7.f_sh_with(4, 37.0, OrientatieEnum.Horizontaal), 4));
             // Angles such as 22, 58, 73 and 47 fall between tabulated columns, so the lookup has
             // to interpolate.
-            Assert.AreEqual(0.4751, Math.Round(Table7_7.f_sh_with(10, 22.0, OrientatieEnum.West_noord_west)), 4);
-            Assert.AreEqual(0.0711, Math.Round(Table7_7.f_sh_with(3, 58.0, OrientatieEnum.Zuid)), 4);
-            Assert.AreEqual(0.4096, Math.Round(Table7_7.f_sh_with(5, 73.0, OrientatieEnum.Noord_oost)), 4);
-            Assert.AreEqual(0.6598, Math.Round(Table7_7.f_sh_with(8, 47.0, OrientatieEnum.Oost_zuid_oost)), 4);
+            Assert.AreEqual(0.4751, Math.Round(Table7_7.f_sh_with(10, 22.0, OrientatieEnum.West_noord_west), 4));
+            Assert.AreEqual(0.0711, Math.Round(Table7_7.f_sh_with(3, 58.0, OrientatieEnum.Zuid), 4));
+            Assert.AreEqual(0.4096, Math.Round(Table7_7.f_sh_with(5, 73.0, OrientatieEnum.Noord_oost), 4));
+            Assert.AreEqual(0.6598, Math.Round(Table7_7.f_sh_with(8, 47.0, OrientatieEnum.Oost_zuid_oost), 4));
             // 105 degrees lies above 90.
-            Assert.AreEqual(0.55, Math.Round(Table7_7.f_sh_with(9, 105.0, OrientatieEnum.Zuid_oost)), 4);
+            Assert.AreEqual(0.55, Math.Round(Table7_7.f_sh_with(9, 105.0, OrientatieEnum.Zuid_oost), 4));
         }
 
         [TestMethod]
