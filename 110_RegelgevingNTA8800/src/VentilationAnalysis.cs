@@ -207,7 +207,7 @@ namespace Regelgeving.NTA8800
                     // PercentageFlowRegulation. For example, 0.25 is stored as 25.
                     recirculation_percentage = Analysis.ReadPropertyPercentage(Model, fanextraction_id_main, PropertyIds.SubPartRecirculation) * 100.0d;
                     Output.SystemConstantVolumeControl = Analysis.ReadPropertyString(Model, fanextraction_id_main, PropertyIds.SubPartImplementation).Contains("constant-volume");
-                    Output.ColdRecovery = Analysis.ReadPropertyBool(Model, system_main_id, PropertyIds.SubPartColdRecovery);
+                    Output.ColdRecovery = Analysis.ReadPropertyBool(Model, fanextraction_id_main, PropertyIds.SubPartColdRecovery);
                     string fanextraction_certcode = Analysis.ReadPropertyString(Model, fanextraction_id_main, Property.PartCertificateCode);
                     if (string.IsNullOrWhiteSpace(fanextraction_certcode) == false)
                     {
