@@ -1392,7 +1392,7 @@ namespace Regelgeving.NTA8800
                 // update
                 if (Zone.Ventilation.q_V_hp_H[mi] > 0||Zone.Ventilation.q_V_hp_W[mi]>0)
                 {
-                    double q_V_ODA_req = FormulasVentilation.q_V_ODA_req_zi_mi(Zone.Ventilation.Cooling.f_ctrl[mi], f_sys_zi, f_prev_heatp_boiler_mi, f_W_t_hp_on_mi, Zone.Ventilation.q_V_ODA_req_des_H, Zone.Ventilation.q_V_hp_H[mi], Zone.Ventilation.q_V_hp_W[mi]);
+                    double q_V_ODA_req = FormulasVentilation.q_V_ODA_req_zi_mi(Zone.Ventilation.Cooling.f_ctrl[mi], f_sys_zi, f_prev_heatp_boiler_mi, f_W_t_hp_on_mi, q_V_ODA_req_des_C_2, Zone.Ventilation.q_V_hp_H[mi], Zone.Ventilation.q_V_hp_W[mi]);
                     if (Zone.Ventilation.q_V_hp_H[mi] + Zone.Ventilation.q_V_hp_W[mi] > Zone.Ventilation.Cooling.q_V[AirFlowType.q_V_ODA][mi])
                     {
                         Zone.Ventilation.Cooling.q_V[AirFlowType.q_V_ODA][mi] = q_V_ODA_req;
@@ -1511,8 +1511,8 @@ namespace Regelgeving.NTA8800
 
             // 11.7.2.5.1
             bool cross_vent = false;
-            // More than two orientations always count as cross ventilation; with two, they must
-            // differ by more than 90 and less than 315 degrees.
+            // More than two orientations always count as cross ventilation; with two, the angle
+            // between them must exceed 90 degrees.
             if (A_w_ori.Keys.Count > 2)
             {
                 cross_vent = true;
@@ -1521,7 +1521,7 @@ namespace Regelgeving.NTA8800
             {
                 int min_angle = A_w_ori.Keys.Min();
                 int max_angle = A_w_ori.Keys.Max();
-                if (max_angle - min_angle > 90 && max_angle - min_angle < 315)
+                if (Math.Min(max_angle - min_angle, 360 - (max_angle - min_angle)) > 90)
                 {
                     cross_vent = true;
                 }

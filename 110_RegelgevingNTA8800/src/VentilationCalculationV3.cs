@@ -1576,7 +1576,7 @@ namespace Regelgeving.NTA8800
 				{
 					double q_V_eis_C_mi =
 						FormulasVentilation.q_V_ODA_req_zi_mi(Zone.Ventilation.Cooling.f_ctrl[mi], f_sys_2_mi, f_hp_H_on_mi, f_heat_pump_on_mi,
-						                                      Zone.Ventilation.q_V_ODA_req_des_H, Zone.Ventilation.q_V_hp_H[mi], Zone.Ventilation.q_V_hp_W[mi]);
+						                                      q_V_ODA_req_des_inst_koud, Zone.Ventilation.q_V_hp_H[mi], Zone.Ventilation.q_V_hp_W[mi]);
 					if (Zone.Ventilation.q_V_hp_H[mi] + Zone.Ventilation.q_V_hp_W[mi] > Zone.Ventilation.Cooling.q_V[AirFlowType.q_V_mech_zi_mi][mi])
 					{
 						//bypass nemen
