@@ -1578,7 +1578,7 @@ namespace Regelgeving.NTA8800
                         // Orientations within 45 degrees below to 45 above a main direction are
                         // added to it; the second pass rotates the sectors by 45 degrees, and the
                         // smaller result is used.
-                        if (dir_down <= key && key < dir_up)
+                        if ((dir_down <= key && key < dir_up) || (dir_down <= key - 360 && key - 360 < dir_up))
                         {
                             A_x_w_ori[ori] += A_w_ori[key];
                         }

@@ -1713,7 +1713,7 @@ namespace Regelgeving.NTA8800
 			}
 
 			// Cross ventilation needs openings in three or more orientations, or in two that are
-			// more than 90° and less than 315° apart. For example, 0° and 180° qualify, 45° and
+			// more than 90° and less than 270° apart. For example, 0° and 180° qualify, 45° and
 			// 135° (exactly 90°) do not, and 0° and 315° (adjacent) do not.
 			bool xv = false;
 			if (A_w_dh.Keys.Count > 2)
@@ -1724,7 +1724,7 @@ namespace Regelgeving.NTA8800
 			{
 				int Ori_1 = A_w_dh.Keys.Min();
 				int Ori_2 = A_w_dh.Keys.Max();
-				if (Ori_2 - Ori_1 > 90 && Ori_2 - Ori_1 < 315)
+				if (Ori_2 - Ori_1 > 90 && Ori_2 - Ori_1 < 270)
 				{
 					xv = true;
 				}
@@ -1787,7 +1787,7 @@ namespace Regelgeving.NTA8800
 					//step 2
 					foreach (int ori in A_w_ori.Keys)
 					{
-						if (min <= ori && ori < max)
+						if ((min <= ori && ori < max) || (min <= ori - 360 && ori - 360 < max))
 						{
 							A_w_ori_groups[o] += A_w_ori[ori];
 						}
