@@ -286,6 +286,7 @@ namespace LanlaVo.Hulpfuncties
                logPath = Path.GetDirectoryName(logPath);
             }
             string logfilePath = logPath + "\\SOLRADEX_Parameterstructuur_Verbeteren_Log.txt";
+            Directory.CreateDirectory(logPath);
             File.WriteAllLines(logfilePath, LogText);
 
             int count = aantadlnaamparameters;
@@ -436,14 +437,14 @@ namespace LanlaVo.Hulpfuncties
                   if (ext == ".rft")
                   {
                      wijzigExtenstieInRaf = true;
-                     // An existing .rfa with the same base name next to the template is deleted to
-                     // free the name for the temporary rename.
-                     OpenFileName = Path.ChangeExtension(OpenFileName, ".rfa");
+                     // The template is copied as an .rfa with the same base name into the temp
+                     // folder, so files next to the template stay untouched.
+                     OpenFileName = Path.Combine(Path.GetTempPath(), Path.GetFileName(Path.ChangeExtension(OpenFileName, ".rfa")));
                      if (File.Exists(OpenFileName))
                      {
                         File.Delete(OpenFileName);
                      }
-                     File.Move(infileName, OpenFileName);
+                     File.Copy(infileName, OpenFileName);
                   }
 
                   try
@@ -458,7 +459,7 @@ namespace LanlaVo.Hulpfuncties
                      var error = ex.Message;
                   }
 
-                  // Puts the source back as .rft, then renames the saved copy in the target folder
+                  // Removes the temporary copy, then renames the saved copy in the target folder
                   // to .rft, replacing any older copy.
                   if (ext == ".rft")
                   {
@@ -467,7 +468,7 @@ namespace LanlaVo.Hulpfuncties
                         var oldFileName = OpenFileName;
                         var newfileName = OpenFileName;
                         newfileName = Path.ChangeExtension(newfileName, ".rft");
-                        File.Move(oldFileName, newfileName);
+                        File.Delete(oldFileName);
 
 
                         string fileName = Path.Combine(doelmap, Path.GetFileName(OpenFileName));
@@ -490,6 +491,7 @@ namespace LanlaVo.Hulpfuncties
                   var oldFileName = infileName;
                   var newfileName = oldFileName;
                   string fileName = Path.Combine(doelmap, Path.GetFileName(oldFileName));
+                  doorgaan = true;
                   try
                   {
                      File.Copy(newfileName, fileName, true);
@@ -500,8 +502,8 @@ namespace LanlaVo.Hulpfuncties
                   }
                }
 
-               // doorgaan is false for copied non-family files too, so the loop stops after the
-               // first such file or after the first failed save.
+               // doorgaan is true for copied non-family files, so the loop stops only after the
+               // first failed save.
                if (!doorgaan)
                {
                   break;
@@ -516,8 +518,9 @@ namespace LanlaVo.Hulpfuncties
 
          if (ZenneZo.Upgrade.Log_RenamingList.Count > 0)
          {
-            // The log is always written to a fixed path. This throws if that folder does not
+            // The log is always written to a fixed path. The folder is created when it does not
             // exist.
+            Directory.CreateDirectory(@"C:\temp");
             File.WriteAllLines(@"C:\temp\UpgradeFamiliesRenaming.txt", ZenneZo.Upgrade.Log_RenamingList);
          }
 
@@ -588,7 +591,7 @@ namespace LanlaVo.Hulpfuncties
                {
                   var fout = e.Message;
                }
-               family.Close();
+               family.Close(false);
 
                // SaveAs can leave a backup copy named name.0001.rfa. It is removed after a
                // successful save.
@@ -886,7 +889,7 @@ namespace LanlaVo.Hulpfuncties
       /// prefix is removed, the rest goes through underscores and the specific replacements, and
       /// Vervangstring goes in front. For example, "calc_Breedte" becomes "CON_" plus the converted
       /// "Breedte". A parameter whose name already contains Vervangstring is not renamed, and the
-      /// search then keeps returning it.
+      /// loop stops when the search returns it again.
       /// </summary>
       private static bool VervangParameterNaamStartendMet(Document doc, Document FamDoc, FamilyManager famMgr, string Zoekstring, string Vervangstring)
       {
@@ -949,6 +952,10 @@ namespace LanlaVo.Hulpfuncties
                }
             }
             famPar = ZenneZo.Upgrade.GeefParameterMetNaamStart(famMgr, Zoekstring);
+            if (famPar != null && famPar.Definition.Name == oudeNaam)
+            {
+               break;
+            }
          }
 
 
@@ -1020,6 +1027,10 @@ namespace LanlaVo.Hulpfuncties
                }
             }
             famPar = ZenneZo.Upgrade.GeefParameterMetNaamEinde(famMgr, Zoekstring);
+            if (famPar != null && famPar.Definition.Name == oudeNaam)
+            {
+               break;
+            }
          }
          DBBTransaction.Commit();
          return namenAangepast;
