@@ -52,7 +52,7 @@ namespace LanlaVo.Invalshoek
                 if (null != m_uiApp)
                 {
                     ApplicationCommand.thisApp.uiDoc = m_uiApp.ActiveUIDocument;
-                    ApplicationDoc = m_uiApp.ActiveUIDocument.Document;
+                    ApplicationDoc = (null != m_uiApp.ActiveUIDocument) ? m_uiApp.ActiveUIDocument.Document : null;
                 }
             }
         }
@@ -173,6 +173,10 @@ namespace LanlaVo.Invalshoek
                 // Assigned on every call so the view helper, the shared app state and
                 // ApplicationDoc all follow whichever document is active when the event fires.
                 UiApplication = uiapp;
+                if (null == uiapp.ActiveUIDocument)
+                {
+                    return; // no project document open -> nothing to act on
+                }
 
                 switch (request)
                 {
@@ -449,11 +453,13 @@ namespace LanlaVo.Invalshoek
             if (GeefWaarschuwing && !Loskoppelen && null != view && view.IsValidObject)
             {
                 bool AfdrukBladAanwezig = false;
-                string sBladCombi = view.get_Parameter(BuiltInParameter.VIEW_REFERENCING_SHEET).AsString();
+                Parameter pBlad = view.get_Parameter(BuiltInParameter.VIEW_REFERENCING_SHEET);
+                string sBladCombi = (null != pBlad) ? pBlad.AsString() : null;
                 if (!string.IsNullOrEmpty(sBladCombi))
                 {
                     AfdrukBladAanwezig = true;
-                    AfdrukBladCombi = sBladCombi + "-" + view.get_Parameter(BuiltInParameter.VIEW_REFERENCING_DETAIL).AsString();
+                    Parameter pDetail = view.get_Parameter(BuiltInParameter.VIEW_REFERENCING_DETAIL);
+                    AfdrukBladCombi = sBladCombi + "-" + ((null != pDetail) ? pDetail.AsString() : string.Empty);
                 }
                 else
                 {
