@@ -610,7 +610,7 @@ namespace LanlaVo.Invalshoek {
                     // Handle something is wrong
                     return Result.Failed;
                     }
-                return Result.Succeeded;
+                return Result.Failed;
             } // ApplyViewTemplateToView
 
         /// <summary>
