@@ -782,6 +782,17 @@ namespace LanlaVo.Kozijnen
                 // returns without committing.
                 if (this.PlaatsKozijnenEnDeuren(instances, ExterieurVolgorde, KozijnDeurVolgorde, t) == false)
                 {
+                    ZenneZo.DBBTransaction.RollBack(ZenneZo.DBBTransaction.Opties);
+                    if (this.kozstaatplg != null || this.kozstaataanz != null)
+                    {
+                        this.HideElement(this.m_KozijnstaatWand.Id, this.kozstaatplg, this.kozstaataanz);
+                    }
+                    if (this.handler != null && this.handler.Voortgang != null)
+                    {
+                        this.handler.Voortgang.Close();
+                        this.handler.Voortgang.Dispose();
+                        this.handler.Voortgang = null;
+                    }
                     resultaat = Result.Cancelled;
                     return resultaat;
                 }
@@ -2166,7 +2177,7 @@ namespace LanlaVo.Kozijnen
                     // demolition phase, or stays without a demolition phase when idPhaseStaatSloop
                     // is null.
                     fi.CreatedPhaseId = this.idPhaseStaat;
-                    fi.DemolishedPhaseId = this.idPhaseStaatSloop;
+                    fi.DemolishedPhaseId = this.idPhaseStaatSloop ?? ElementId.InvalidElementId;
 
                     if (MetTransaction)
                     {
@@ -2328,8 +2339,10 @@ namespace LanlaVo.Kozijnen
             View view,
             bool MetTransaction)
         {
-            // Without a chosen view the tag goes into the active view. It is only created there
+            // When no tags were chosen, no tag is created. Otherwise, without a chosen view the
+            // tag goes into the active view. It is only created there
             // when that view is a floor plan or an elevation.
+            if (view == null && this.GebruikViewVoorTags == 0) return null;
             if (view == null) view = doc.ActiveView;
 
             bool is_3d = false;
@@ -2660,7 +2673,7 @@ namespace LanlaVo.Kozijnen
                 wand = Wall.Create(doc, joinline, wandtypeid, lvl.Id, dikte, 0, false, false);
 
                 wand.CreatedPhaseId = idPhaseStaat;
-                wand.DemolishedPhaseId = idPhaseStaatSloop;
+                wand.DemolishedPhaseId = idPhaseStaatSloop ?? ElementId.InvalidElementId;
 
                 t.Commit(opties);
             }
