@@ -660,7 +660,7 @@ namespace LanlaVo.Kozijnen
           {
             // angleZ is measured from end to start, so it is the direction that is rotated onto
             // the X axis by -angleZ.
-            angleZ = (logicalStartPoint - logicalEndPoint).AngleTo(XYZ.BasisX);
+            angleZ = XYZ.BasisX.AngleOnPlaneTo(logicalStartPoint - logicalEndPoint, XYZ.BasisZ);
             //dit zou de as moeten zijn
             XYZ extraPoint = new XYZ(logicalEndPoint.X, logicalEndPoint.Y, logicalEndPoint.Z + 10);
             Line @as = Line.CreateBound(logicalEndPoint, extraPoint);
@@ -1858,7 +1858,7 @@ namespace LanlaVo.Kozijnen
 
         // A panel hosted by a wall that is not a curtain wall is looked up through its element
         // set.
-        if (ontwerpkozijn.WallType.Kind != WallKind.Curtain)
+        if (null != ontwerpkozijn && ontwerpkozijn.WallType.Kind != WallKind.Curtain)
         {
           ElementSet woord = new ElementSet();
           woord.Insert(paneel);
