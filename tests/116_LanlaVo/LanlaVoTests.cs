@@ -80,5 +80,20 @@ namespace LanlaVoTests
             var vloeren = new FilteredElementCollector(doc).OfClass(typeof(Floor)).Cast<Floor>().ToList();
             CollectionAssert.AreEquivalent(new double[] { 50, 200 }, vloeren.Select(v => Math.Round(v.FloorType.GetCompoundStructure().GetWidth() * 304.8)).ToList());
         }
+
+        [TestMethod]
+        public void BoogKentZijnPuntenEnSnijdtEenLijnOpDieLijn()
+        {
+            // the right half circle from (0,-1) to (0,1) about the origin holds (0.6,-0.8), not (-0.6,-0.8)
+            var halfrond = new LanlaVo.Kozijnen.PragmaLine(new XYZ(0, -1, 0), new XYZ(0, 1, 0), XYZ.Zero);
+            Assert.IsTrue(halfrond.containsPoint(new XYZ(0.6, -0.8, 0)));
+            Assert.IsFalse(halfrond.containsPoint(new XYZ(-0.6, -0.8, 0)));
+            // the quarter arc from (1,0) to (0,1) meets the diagonal from the origin at (0.7071,0.7071)
+            var punten = new System.Collections.Generic.List<XYZ>();
+            var kwart = new LanlaVo.Kozijnen.PragmaLine(new XYZ(1, 0, 0), new XYZ(0, 1, 0), XYZ.Zero);
+            Assert.IsTrue(kwart.IntersectWith(new LanlaVo.Kozijnen.PragmaLine(XYZ.Zero, new XYZ(2, 2, 0)), ref punten));
+            Assert.AreEqual(1, punten.Count);
+            Assert.IsTrue(punten[0].IsAlmostEqualTo(new XYZ(Math.Sqrt(0.5), Math.Sqrt(0.5), 0)));
+        }
     }
 }

@@ -137,30 +137,16 @@ namespace LanlaVo.Kozijnen
                 if ( Math.Abs( lRadius1 - lRadius2 ) > threshold )
                     return false;
 
-                // AngleTo returns a value in [0, pi], so these offsets never apply; angles on
-                // opposite sides of the X axis map to the same value, so this test cannot tell
-                // points above the centre from points below it.
-                lRadius1 = (mStartPoint - mCenterPoint).AngleTo( lXpos );
-                if ( lRadius1 < -threshold )
-                    lRadius1 += Math.PI;
-                lRadius2 = (mEndPoint - mCenterPoint).AngleTo( lXpos );
-                if ( lRadius2 < -threshold )
-                    lRadius2 += Math.PI;
-                lAlpha = (pnt - mCenterPoint).AngleTo( lXpos );
-                if ( lAlpha < -threshold )
-                    lAlpha += Math.PI;
+                // A circle point lies on the arc when it is on the same side of the chord from
+                // start to end as the arc's middle point; the end points lie on the chord itself.
+                XYZ lChord = mEndPoint - mStartPoint;
+                XYZ lMid = MiddelPuntOpBoog() - mStartPoint;
+                XYZ lDiff = pnt - mStartPoint;
+                lRadius1 = lChord.X * lMid.Y - lChord.Y * lMid.X;
+                lAlpha = lChord.X * lDiff.Y - lChord.Y * lDiff.X;
 
-                // Start and end may come in either order; the point's angle must lie between them.
-                if ( lRadius1 > lRadius2 )
-                {
-                    if ( lAlpha <= lRadius1 && lAlpha >= lRadius2 )
-                        return true;
-                }
-                else
-                {
-                    if ( lAlpha >= lRadius1 && lAlpha <= lRadius2 )
-                        return true;
-                }
+                if ( Math.Abs( lAlpha ) < threshold || Math.Sign( lAlpha ) == Math.Sign( lRadius1 ) )
+                    return true;
             }
             else
             {
@@ -344,9 +330,9 @@ namespace LanlaVo.Kozijnen
                 {
                     //lijn snijdt boog net op 2 plaatsen
                     double lDist = Math.Sqrt( (lDistCircle * lDistCircle) - (lDistLine * lDistLine) );
-                    // The step from the foot point goes along the arc chord direction, not along
-                    // the line, to reach the circle crossings.
-                    XYZ lDist2 = lDa.Normalize().Multiply( lDist );
+                    // The step from the foot point goes along the line to reach the circle
+                    // crossings.
+                    XYZ lDist2 = (lEa - lSa).Normalize().Multiply( lDist );
 
                     XYZ lIntersectPoint1 = lDirDist + lDist2;
                     XYZ lIntersectPoint2 = lDirDist - lDist2;
@@ -402,7 +388,7 @@ namespace LanlaVo.Kozijnen
                 {
                     //lijn snijdt boog net op 2 plaatsen
                     double circDist = Math.Sqrt( (lDistCircle * lDistCircle) - (lDistLine * lDistLine) );
-                    XYZ lDist2 = lDa.Normalize().Multiply( circDist );
+                    XYZ lDist2 = (lEa - lSa).Normalize().Multiply( circDist );
 
                     XYZ lIntersectPoint1 = lDirDist + lDist2;
                     XYZ lIntersectPoint2 = lDirDist - lDist2;
@@ -463,10 +449,10 @@ namespace LanlaVo.Kozijnen
 
                 // Clamped at zero in the tangent case (lDist equal to the radius sum or
                 // difference), so a tiny negative from rounding does not give NaN.
-                double lY = Math.Sqrt( (lRadiusA * lRadiusA) - (lX * lX) );
+                double lY = Math.Sqrt( Math.Max( 0.0, (lRadiusA * lRadiusA) - (lX * lX) ) );
 
-                double lPuntX = lCa.X + lX * lIntersect.X / lDist;
-                double lPuntY = lCa.Y + lX * lIntersect.Y / lDist;
+                double lPuntX = mCenterPoint.X - lX * lIntersect.X / lDist;
+                double lPuntY = mCenterPoint.Y - lX * lIntersect.Y / lDist;
 
                 punten.Add( new XYZ(
                         lPuntX + lY * lIntersect.Y / lDist,
