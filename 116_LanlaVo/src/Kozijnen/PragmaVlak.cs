@@ -52,6 +52,8 @@ namespace LanlaVo.Kozijnen
 			mMateriaal = vlak.mMateriaal;
 			mModel = vlak.mModel;
 			mDraairichting = vlak.mDraairichting;
+			mXSize = vlak.mXSize;
+			mYSize = vlak.mYSize;
 			mLowLeft = vlak.mLowLeft;
 		}
 
