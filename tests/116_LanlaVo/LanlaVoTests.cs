@@ -95,5 +95,22 @@ namespace LanlaVoTests
             Assert.AreEqual(1, punten.Count);
             Assert.IsTrue(punten[0].IsAlmostEqualTo(new XYZ(Math.Sqrt(0.5), Math.Sqrt(0.5), 0)));
         }
+
+        [TestMethod]
+        public void KozijnXDataHoudtTekensBuitenAscii()
+        {
+            Document doc = RevitBestanden.Project(RevitBestanden.Map());
+            Element wand = new FilteredElementCollector(doc).OfClass(typeof(Wall)).FirstElement();
+            var kozijn = new LanlaVo.Kozijnen.PragmaXml("Kozijn");
+            kozijn.addElement(new LanlaVo.Kozijnen.PragmaXml("Materiaal", "Eiken ge\u00efmpregneerd"));
+            using (var t = new Transaction(doc, "xdata"))
+            {
+                t.Start();
+                Assert.IsTrue(LanlaVo.Kozijnen.PragmaXml.setXData(wand, kozijn));
+                t.Commit();
+            }
+            Assert.IsTrue(LanlaVo.Kozijnen.PragmaXml.getXData(wand, out var terug));
+            Assert.AreEqual("Eiken ge\u00efmpregneerd", terug.element("Materiaal", false).value());
+        }
     }
 }

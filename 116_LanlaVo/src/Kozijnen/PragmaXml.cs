@@ -231,7 +231,12 @@ namespace LanlaVo.Kozijnen
         {
             if (mAttributes == null)
             {
-                return def;
+                if (!recurse)
+                {
+                    return def;
+                }
+                string found = findAttributeRecursively(name);
+                return found.Length > 0 ? found : def;
             }
 
             foreach (PragmaXmlAttribute curr in mAttributes)
@@ -444,6 +449,11 @@ namespace LanlaVo.Kozijnen
         /// </summary>
         public void elements(string name, string attribute, string value, ref List<PragmaXml> res)
         {
+            if (mNestedData == null)
+            {
+                return;
+            }
+
             foreach (PragmaXml elem in mNestedData)
             {
                 if (name.Equals(elem.key(), StringComparison.OrdinalIgnoreCase))
@@ -1217,9 +1227,8 @@ namespace LanlaVo.Kozijnen
                     return false;
                 }
 
-                // The text is encoded as UTF-8 but decoded as ASCII, so any non-ASCII characters
-                // are changed on the way through.
-                StreamReader stm_in = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(val)), Encoding.ASCII);
+                // The text is encoded and decoded as UTF-8, so non-ASCII characters are kept.
+                StreamReader stm_in = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(val)), Encoding.UTF8);
                 xdata = read(stm_in);
                 stm_in.Close();
                 return true;
@@ -1233,7 +1242,7 @@ namespace LanlaVo.Kozijnen
         }
 
         /// <summary>
-        /// Serialises the tree as ASCII and replaces the element's whole entity for this schema,
+        /// Serialises the tree as UTF-8 and replaces the element's whole entity for this schema,
         /// creating the schema if needed. Revit requires an open transaction. Errors are swallowed
         /// and reported as false.
         /// </summary>
@@ -1245,11 +1254,11 @@ namespace LanlaVo.Kozijnen
                 Entity ent = null;
                 string val = string.Empty;
                 MemoryStream memoryout = new MemoryStream();
-                StreamWriter stm_out = new StreamWriter(memoryout, Encoding.ASCII);
+                StreamWriter stm_out = new StreamWriter(memoryout, new UTF8Encoding(false));
                 xdata.write(stm_out, 0);
                 stm_out.Flush();
                 // GetBuffer can be longer than the stream, so only Length bytes are decoded.
-                val = Encoding.ASCII.GetString(memoryout.GetBuffer(), 0, (int)memoryout.Length);
+                val = Encoding.UTF8.GetString(memoryout.GetBuffer(), 0, (int)memoryout.Length);
                 stm_out.Close();
 
                 schema = Schema.Lookup(new Guid("7DEEFA0D-C6FF-42AD-BE22-A8E55723E149"));
