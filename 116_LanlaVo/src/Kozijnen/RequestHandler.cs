@@ -316,9 +316,9 @@ namespace LanlaVo.Kozijnen
                                 }
                                 else
                                 {
-                                    // This path is left as it stands; with the flag false the
-                                    // finally block does not raise the event again.
-                                    bRaisedByToken = false;
+                                    // The next record is queued; with the flag set the finally
+                                    // block raises the event again.
+                                    bRaisedByToken = true;
                                 }
                             }
                         }
@@ -2119,7 +2119,7 @@ namespace LanlaVo.Kozijnen
             FilteredElementCollector level = new FilteredElementCollector(doc);
             Level curlevel = level.OfClass(typeof(Level)).FirstElement() as Level;
 
-            WallType wt = new FilteredElementCollector(doc).OfClass(typeof(Wall)).FirstOrDefault() as WallType;
+            WallType wt = new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstOrDefault() as WallType;
 
             if (wt == null)
             {
@@ -2493,9 +2493,9 @@ namespace LanlaVo.Kozijnen
                 {
                     XYZ location = stijl.FullCurve.GetEndPoint(0);
 
-                    // Location.X is compared with mp, a Z value, so this distance is on different
-                    // axes.
-                    double locdiff = System.Math.Abs(mp - location.X);
+                    // Location.Z is compared with mp, a Z value, so this distance is the height
+                    // difference.
+                    double locdiff = System.Math.Abs(mp - location.Z);
 
                     if (mp < location.Z)
                     {
@@ -2749,14 +2749,14 @@ namespace LanlaVo.Kozijnen
                             {
                                 double left = stijl_lin.FullCurve.GetEndPoint(0).X;
 
-                                TestModify(fixedh, ref start, start.X, left, wintleft, ref newKozijn);
-                                TestModify(fixedh, ref end, end.X, left, wintleft, ref newKozijn);
+                                TestModify(fixedw, ref start, start.X, left, wintleft, ref newKozijn);
+                                TestModify(fixedw, ref end, end.X, left, wintleft, ref newKozijn);
                             }
                             else
                             {
                                 foreach (CurtainGridLine stijl in leftrow)
                                 {
-                                    double left = stijl_lin.FullCurve.GetEndPoint(0).X;
+                                    double left = stijl.FullCurve.GetEndPoint(0).X;
                                     TestModify(fixedh, ref start, start.X, left, wintleft, ref newKozijn);
                                     TestModify(fixedh, ref end, end.X, left, wintleft, ref newKozijn);
                                 }
@@ -2766,15 +2766,15 @@ namespace LanlaVo.Kozijnen
                             {
                                 double right = stijl_rechts.FullCurve.GetEndPoint(0).X;
 
-                                TestModify(fixedh, ref start, start.X, right, wintright, ref newKozijn);
-                                TestModify(fixedh, ref end, end.X, right, wintright, ref newKozijn);
+                                TestModify(fixedw, ref start, start.X, right, wintright, ref newKozijn);
+                                TestModify(fixedw, ref end, end.X, right, wintright, ref newKozijn);
 
                             }
                             else
                             {
                                 foreach (CurtainGridLine stijl in rightrow)
                                 {
-                                    double right = stijl_rechts.FullCurve.GetEndPoint(0).X;
+                                    double right = stijl.FullCurve.GetEndPoint(0).X;
                                     TestModify(fixedh, ref start, start.X, right, wintright, ref newKozijn);
                                     TestModify(fixedh, ref end, end.X, right, wintright, ref newKozijn);
                                 }
