@@ -100,7 +100,7 @@ namespace LanlaVo.Kozijnen
                 Autodesk.Revit.DB.ExtensibleStorage.Entity entity = null;
                 String val = string.Empty;
                 
-                if (key.Equals("PragmA", StringComparison.OrdinalIgnoreCase))
+                if (null != key)
                 {
                     Guid schemaId = new Guid("7DEEFA0D-C6FF-42AD-BE22-A8E55723E149");
                     schema = Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup(schemaId);
