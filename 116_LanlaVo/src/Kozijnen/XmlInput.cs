@@ -31,11 +31,13 @@ namespace LanlaVo.Kozijnen
 
         public bool Lees()
         {
-            // Returns false at end of stream, even while Regel still holds an unread remainder.
-            if (sr.Peek() < 0) return false;
-
-            // A new line is read only once the previous one is fully consumed.
-            if (Regel.Length == 0) Regel = sr.ReadLine().Trim();
+            // Returns false at end of stream once Regel holds no unread remainder.
+            // A new line is read only once the previous one is fully consumed; empty lines are skipped.
+            while (Regel.Length == 0)
+            {
+                if (sr.Peek() < 0) return false;
+                Regel = sr.ReadLine().Trim();
+            }
 
             var inew = Regel.IndexOf('<');
             if (inew < 0 && Regel.Length > 0)
