@@ -112,5 +112,19 @@ namespace LanlaVoTests
             Assert.IsTrue(LanlaVo.Kozijnen.PragmaXml.getXData(wand, out var terug));
             Assert.AreEqual("Eiken ge\u00efmpregneerd", terug.element("Materiaal", false).value());
         }
+
+        [TestMethod]
+        public void KozijnExportIsLeesbareXmlMetAmpersand()
+        {
+            string pad = Path.Combine(RevitBestanden.Map(), "kozijn.xml");
+            var uit = new LanlaVo.Kozijnen.XmlOutput(pad);
+            uit.print(0, "<Merk>\n");
+            uit.print(1, "Naam", "K1 <hoek> & deur");
+            uit.print(0, "</Merk>\n");
+            uit.close();
+            var xml = new System.Xml.XmlDocument();
+            xml.Load(pad);
+            Assert.AreEqual("K1 <hoek> & deur", xml.DocumentElement["Naam"].InnerText);
+        }
     }
 }

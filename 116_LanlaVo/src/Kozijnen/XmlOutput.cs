@@ -34,8 +34,8 @@ namespace LanlaVo.Kozijnen
 
         public void print(int indent, String attribute, String value)
         {
-            // Values are written unescaped, so a value containing '<' or '&' yields malformed XML.
-            String  cmd = "<" + attribute + ">" + value + "</" + attribute + ">\n";
+            // Values are escaped, so characters such as '<' or '&' are written as XML entities.
+            String  cmd = "<" + attribute + ">" + System.Security.SecurityElement.Escape(value) + "</" + attribute + ">\n";
             print(indent, cmd);
         }
 
@@ -198,11 +198,12 @@ namespace LanlaVo.Kozijnen
                     // Half the height, so the mullion runs vertically through the panel midpoint
                     // over its full height, e.g. y = 1200 gives ±600.
                     XYZ    t = new XYZ(0, y*0.5, 0);
+                    XYZ    o = new XYZ(vlak.LowLeft.X, vlak.LowLeft.Y + Materialiseer.KozijnOnderkant.Z, vlak.LowLeft.Z);
                     PragmaStijl stijl;
                     PragmaLine line = new PragmaLine();
-                    v = vlak.midpoint() - t;
+                    v = vlak.midpoint() - t - o;
                     line.setStartPoint(v);
-                    v = vlak.midpoint() + t;
+                    v = vlak.midpoint() + t - o;
                     line.setEndPoint(v);
                     stijl = new PragmaStijl();
                     stijl.setHandle(-1);
