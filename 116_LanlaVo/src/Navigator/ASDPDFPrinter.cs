@@ -111,7 +111,7 @@ namespace LanlaVo.Navigator
             {
                 string regKey = "Scale";
                 object objRegKey = Microsoft.Win32.Registry.GetValue(
-                    userRoot + "\\" + subkey, regKey, m_Scale);
+                    userRoot + "\\" + subkey, regKey, m_Scale) ?? m_Scale;
                 // The registry value must be a DWORD; a string value here makes the cast throw
                 // instead of falling back.
                 m_Scale = (int)objRegKey;
@@ -165,7 +165,7 @@ namespace LanlaVo.Navigator
             {
                 string regKey = "CombinePDFs";
                 object objRegKey = Microsoft.Win32.Registry.GetValue(
-                    userRoot + "\\" + subkey, regKey, 1);
+                    userRoot + "\\" + subkey, regKey, 1) ?? 1;
                 // Returns 1 when the value is missing, which differs from the 0 that Reset writes.
                 m_CombinePDFs = (int)objRegKey;
                 return m_CombinePDFs;
@@ -254,7 +254,7 @@ namespace LanlaVo.Navigator
             {
                 string regKey = "StartAt";
                 object objRegKey = Microsoft.Win32.Registry.GetValue(
-                    userRoot + "\\" + subkey, regKey, 1);
+                    userRoot + "\\" + subkey, regKey, 1) ?? 1;
                 m_StartAt = (int)objRegKey;
                 return m_StartAt;
             }
@@ -304,7 +304,7 @@ namespace LanlaVo.Navigator
                 // note that the return from GetValue may be an "object" so it needs converting to a string before it can be parsed as an int
                 string regKey = "UseJobTitle";
                 object objRegKey = Microsoft.Win32.Registry.GetValue(
-                    userRoot + "\\" + subkey, regKey, 1);
+                    userRoot + "\\" + subkey, regKey, 1) ?? 1;
 
                 int i;
                 m_UseJobTitle = 0;
@@ -521,6 +521,7 @@ namespace LanlaVo.Navigator
                         && LastWriteTime.AddYears(10) > now) 
                         && cnt < 5)
                     {
+                        SheetCommon.wait(SheetCommon.DefaultHalfWaitTime);
                         now = System.DateTime.Now;
                         LastAccesTime = System.IO.File.GetLastAccessTime(filename);
                         LastAccesTime = LastAccesTime.AddSeconds(1.5);
