@@ -697,18 +697,22 @@ namespace LanlaVo.Navigator
                 if (!String.IsNullOrEmpty(PdfSubmap))
                 {
                     string subdir = PdfSubmap;
-                    if (!String.IsNullOrEmpty(filelocation))
+                    if (String.IsNullOrEmpty(filelocation))
+                    {
+                        Resultaat = subdir;
+                    }
+                    else
                     {
                         filelocation = System.IO.Path.GetFullPath(filelocation);
                         subdir = System.IO.Path.Combine(filelocation, PdfSubmap);
-                    }
-                    subdir = System.IO.Path.GetFullPath(subdir);
-                    // The submap is created straight away and is only used when it exists
-                    // afterwards; on any error the input location is returned.
-                    System.IO.Directory.CreateDirectory(subdir);
-                    if (System.IO.Directory.Exists(subdir))
-                    {
-                        Resultaat = subdir;
+                        subdir = System.IO.Path.GetFullPath(subdir);
+                        // The submap is created straight away and is only used when it exists
+                        // afterwards; on any error the input location is returned.
+                        System.IO.Directory.CreateDirectory(subdir);
+                        if (System.IO.Directory.Exists(subdir))
+                        {
+                            Resultaat = subdir;
+                        }
                     }
                 }
             }
@@ -727,10 +731,17 @@ namespace LanlaVo.Navigator
                 string bestandsnaamn = SOLRADEXProjectUtils.GetBestandsnaamConfiguratiePDF(bestandsnaamconfiguratie);
                 if (!String.IsNullOrEmpty(bestandsnaamn))
                 {
-                    // The configured name is combined under the full path of the input, so an
-                    // empty input throws and the input is returned unchanged.
-                    bestandsnaamconfiguratie = System.IO.Path.GetFullPath(bestandsnaamconfiguratie);
-                    Resultaat = System.IO.Path.Combine(bestandsnaamconfiguratie, bestandsnaamn);
+                    // With no input the configured name is used as is; otherwise it is combined
+                    // under the full path of the input.
+                    if (String.IsNullOrEmpty(bestandsnaamconfiguratie))
+                    {
+                        Resultaat = bestandsnaamn;
+                    }
+                    else
+                    {
+                        bestandsnaamconfiguratie = System.IO.Path.GetFullPath(bestandsnaamconfiguratie);
+                        Resultaat = System.IO.Path.Combine(bestandsnaamconfiguratie, bestandsnaamn);
+                    }
                 }
             }
             catch (Exception badex)
