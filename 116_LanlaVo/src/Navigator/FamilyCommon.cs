@@ -743,6 +743,19 @@ namespace LanlaVo.Navigator
             catch (System.Exception exc)
             {
                 string Test = exc.Message;
+                if (DBBTransaction.HasStarted())
+                {
+                    DBBTransaction.RollBack();
+                }
+                if (tg != null && tg.HasStarted())
+                {
+                    tg.RollBack();
+                }
+                if (voortgang != null && !voortgang.IsDisposed)
+                {
+                    SluitVoortgangsDialoog();
+                }
+                TaskDialog.Show("Conversie naar NLRS", "De conversie naar NLRS is niet gelukt.\n" + Test);
             }
         }
         /// <summary>
@@ -1990,7 +2003,7 @@ namespace LanlaVo.Navigator
                 // nlSfbFound stays unused. The "20" default is refined to "22" for interior or
                 // "21" for exterior walls only when the lookup gave nothing better than "20".
                 NlSfbVerwerken(elementtype, "WA", out AssemblyCode, out nlSfbFound, OrgAssemblyCode);
-                if (string.IsNullOrEmpty(AssemblyCode) || AssemblyCode == "20")
+                if (string.IsNullOrEmpty(AssemblyCode) || AssemblyCode == OrgAssemblyCode || AssemblyCode == AssemblyCodeMapping.GeefAssemblyCode(OrgAssemblyCode, false, "00.10"))
                 {
                     Autodesk.Revit.DB.Parameter par = elementtype.get_Parameter(BuiltInParameter.FUNCTION_PARAM);
                     if (par != null)
