@@ -206,8 +206,8 @@ namespace LanlaVo.Navigator
                 Views.UiApplication = UiApplication;
                 bool verder = true;
 
-                // verder is never set false before this point, so the answer to the lock dialog
-                // does not stop the change.
+                // verder is set false here when the user declines the lock dialog, which stops
+                // the change.
                 if (verder)
                 {
                     bool VrijAanpasbaar = true;
@@ -221,6 +221,10 @@ namespace LanlaVo.Navigator
                         if (ToonDialoog3DIsVergrendeld() == TaskDialogResult.Yes)
                         {
                             verder = true;
+                        }
+                        else
+                        {
+                            verder = false;
                         }
                     }
                     else
