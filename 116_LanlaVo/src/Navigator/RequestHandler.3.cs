@@ -44,6 +44,10 @@ namespace LanlaVo.Navigator
                     if ((ActieveAfdrukIndx < 0) || (ActieveAfdrukIndx >= sheets.Count))
                     {
                         vSheet = this.ActieveAfdruk;
+                        if (vSheet == null)
+                        {
+                            return;
+                        }
 
                         // Controleer op duplicate
                         if ((sheets.Count > 0) && (sheets[sheets.Count - 1].ViewSheet.Id == vSheet.Id))
@@ -297,6 +301,10 @@ namespace LanlaVo.Navigator
                 if (sheets != null)
                 {
                     int ActieveAfdrukIndx = this.ActieveAfdrukIndx;
+                    if (ActieveAfdrukIndx < 0)
+                    {
+                        return;
+                    }
                     ViewSheet vSheet = sheets[ActieveAfdrukIndx].ViewSheet;
                     if (vSheet != null)
                     {
@@ -317,8 +325,8 @@ namespace LanlaVo.Navigator
                 if (sheets != null)
                 {
                     int ActieveAfdrukIndx = this.ActieveAfdrukIndx;
-                    // Guards only the upper bound; a negative index is not caught here.
-                    if (ActieveAfdrukIndx < sheets.Count)
+                    // Guards both the lower and the upper bound.
+                    if (ActieveAfdrukIndx >= 0 && ActieveAfdrukIndx < sheets.Count)
                     {
                         ViewSheet vSheet = sheets[ActieveAfdrukIndx].ViewSheet;
                         if (vSheet != null)
@@ -940,9 +948,15 @@ namespace LanlaVo.Navigator
                         if (!m_Sheets.BehoudlossePDFs)
                         {
                             // Directory.Delete without recursion throws if the folder is not
-                            // empty, and nothing here catches it.
+                            // empty; the folder is then kept.
                             if (Directory.Exists(SamenCombinepath))
-                            { Directory.Delete(SamenCombinepath); }
+                            {
+                                try
+                                {
+                                    Directory.Delete(SamenCombinepath);
+                                }
+                                catch (Exception ex) { string mess = ex.Message; }
+                            }
                         }
                     }
                 }
