@@ -361,7 +361,7 @@ namespace LanlaVo.Navigator
 					OpenViewsAtReeksStart = ApplicationCommand.m_uiApp.ActiveUIDocument.GetOpenUIViews();
 
 					List<SheetCommon.SheetRecord> sheetRecords = m_Sheets.Sheets;
-					if (sheetRecords != null)
+					if (sheetRecords != null && ActieveAfdrukIndx >= 0 && ActieveAfdrukIndx < sheetRecords.Count)
 					{
 						SheetCommon.SheetRecord currentSheetRecord = sheetRecords[ActieveAfdrukIndx];
 						ViewSheet viewSheet = currentSheetRecord.ViewSheet;
