@@ -65,15 +65,15 @@ namespace LanlaVo.Navigator
     VerwijderSheetlist = 1025,
     NieuweNoteBlocklist = 1125,
     /// <summary>
-    /// This value equals NieuweNoteBlocklist, so a switch or name lookup on the number cannot tell
+    /// This value is NieuweNoteBlocklist plus 1000, so a switch or name lookup on the number can tell
     /// them apart.
     /// </summary>
-    VerwijderNoteBlocklist = 1125,
+    VerwijderNoteBlocklist = 2125,
     NieuweViewlist = 1225,
     /// <summary>
-    /// Also shares its value with NieuweViewlist. Enum.ToString returns one of the two names.
+    /// Also NieuweViewlist plus 1000. Enum.ToString returns its own name.
     /// </summary>
-    VerwijderViewlist = 1225,
+    VerwijderViewlist = 2225,
 
     // Legendas subtopbalk
     NieuweLegenda = 26,
