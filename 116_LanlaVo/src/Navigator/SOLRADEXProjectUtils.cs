@@ -1818,7 +1818,7 @@ namespace LanlaVo.Navigator
 
         private static string GetSOLRADEXRegistryString(string valueName, string defaultValue = "")
         {
-            string retval = string.Empty;
+            string retval = defaultValue;
             try
             {
                 // Reads under the current user. A missing key gives the default; a value that is
