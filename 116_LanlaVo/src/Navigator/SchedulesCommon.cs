@@ -428,11 +428,11 @@ namespace LanlaVo.Navigator
                                 View selectList = null;
                                 // This takes the first non-template view in collector order, not
                                 // in name order. For legends and renderings the collector returns
-                                // every View, so the view switched to need not be of the same type
-                                // as the deleted one.
+                                // every View, so only views of the same type as the deleted one
+                                // are taken.
                                 foreach (View vwavail in avalCol)		//Zoek eerste niet template
                                 {
-                                    if ((vwavail.IsTemplate == false))
+                                    if ((vwavail.IsTemplate == false) && (vwavail.ViewType == viewtype))
                                     {
                                         if ((vwavail.Id != activeListId))
                                         {
