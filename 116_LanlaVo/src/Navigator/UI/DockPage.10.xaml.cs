@@ -41,7 +41,7 @@ namespace LanlaVo.Navigator.UI
 
         private void cboxFilt2_DropDownClosed(object sender, EventArgs e)
         {
-            string filt2 = m_Handler.ViewLijst.Filter2Waarde;
+            string filt2 = m_Handler != null && m_Handler.ViewLijst != null ? m_Handler.ViewLijst.Filter2Waarde : string.Empty;
             if (m_Handler != null)
             {
                 if (m_Handler.ViewLijst != null)
@@ -64,7 +64,7 @@ namespace LanlaVo.Navigator.UI
 
             // When the filter changed, the views list and combo box are refreshed through the
             // views button handler, and then the flag is cleared so that the refresh runs once.
-            if (m_Handler.ViewLijst.FilterGewijzigd)
+            if (m_Handler != null && m_Handler.ViewLijst != null && m_Handler.ViewLijst.FilterGewijzigd)
             {
                 VerversLijst = true;
                 VerversComboBox = true;

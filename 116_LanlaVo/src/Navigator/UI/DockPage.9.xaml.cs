@@ -841,8 +841,7 @@ namespace LanlaVo.Navigator.UI
 
         private void cboxFilt1_DropDownClosed(object sender, EventArgs e)
         {
-            // Read before the null checks below, so a missing handler or view list fails here.
-            string oudewaarde = m_Handler.ViewLijst.Filter1Waarde;
+            string oudewaarde = m_Handler != null && m_Handler.ViewLijst != null ? m_Handler.ViewLijst.Filter1Waarde : string.Empty;
             if ((m_Handler != null) && (m_Handler.ViewLijst != null) && (!Activating))
             {
                 string nieuwewaarde = cboxFilt1.Text.ToString();
@@ -855,7 +854,7 @@ namespace LanlaVo.Navigator.UI
             }
             // Only a real change reloads the views list; the change flag is cleared afterwards so
             // the next close does not reload again.
-            if (m_Handler.ViewLijst.FilterGewijzigd)
+            if (m_Handler != null && m_Handler.ViewLijst != null && m_Handler.ViewLijst.FilterGewijzigd)
             {
                 VerversLijst = true;
                 VerversComboBox = true;
