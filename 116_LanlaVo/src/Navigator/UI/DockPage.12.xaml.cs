@@ -64,7 +64,7 @@ namespace LanlaVo.Navigator.UI
             btnPlgrActive = 2,
             btnAanzActive = 3,
             btnDrsnActive = 4,
-            btnDetActive = 4,
+            btnDetActive = 5,
             // RadioButtons 10+
             rbBestaandActive = 11,
             rbAangepastActive = 12,

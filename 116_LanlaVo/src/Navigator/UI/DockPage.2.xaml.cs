@@ -477,7 +477,7 @@ namespace LanlaVo.Navigator.UI
                                     btnDrsn.IsChecked = true; // reset button controls
                                     gotoViewMod = ViewModi.None;
                                 }
-                                if (LastStatus == LastStatusId.btnDrsnActive)
+                                if (LastStatus == LastStatusId.btnDetActive)
                                 {
                                     btnDet.IsChecked = true; // reset button controls
                                     gotoViewMod = ViewModi.None;

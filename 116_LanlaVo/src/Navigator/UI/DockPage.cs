@@ -1310,10 +1310,9 @@ namespace LanlaVo.Navigator.UI
                 LastStatus = LastStatusId.btnDrsnActive;
             }
 
-            // A detail view is stored with the same status as a section view.
             if (currentViewMod == ViewModi.Deta)
             {
-                LastStatus = LastStatusId.btnDrsnActive;
+                LastStatus = LastStatusId.btnDetActive;
             }
         }
     }
