@@ -32,9 +32,10 @@ namespace LanlaVo.Navigator.UI
                 m_Handler.ActieveAfdrukNr = string.Empty;
                 int SheetLijstIndx = -1;
                 string SheetNr = string.Empty;
-                // The tag yields the index into m_Handler.SheetLijst.Sheets. Line 36 indexes that
-                // list directly, so the tag has to match the current list.
+                // The tag yields the index into m_Handler.SheetLijst.Sheets. An index outside the
+                // current list counts as not found.
                 foundSheet = viewtag.InqTagNumber(itm.Tag, ref SheetLijstIndx, ref SheetNr);
+                if (foundSheet && (SheetLijstIndx < 0 || m_Handler.SheetLijst == null || m_Handler.SheetLijst.Sheets.Count <= SheetLijstIndx)) foundSheet = false;
                 if (foundSheet)
                 {
                     m_Handler.ActieveAfdrukNr = SheetNr;
@@ -44,9 +45,9 @@ namespace LanlaVo.Navigator.UI
                 if (doc != null && foundSheet)
                 {
                     Autodesk.Revit.DB.ViewSheet actView = doc.ActiveView as Autodesk.Revit.DB.ViewSheet;
-                    // Sheets are compared by name only. If the active sheet has the same name, no
-                    // request is sent, so activating it twice does not reload it.
-                    if (actView != null && actView.Name == m_Handler.ActieveAfdrukNaam)
+                    // Sheets are compared by name and number. If the active sheet has the same name
+                    // and number, no request is sent, so activating it twice does not reload it.
+                    if (actView != null && actView.Name == m_Handler.ActieveAfdrukNaam && actView.SheetNumber == m_Handler.SheetLijst.Sheets[SheetLijstIndx].SheetNumber)
                     {
                         foundSheet = false;
                     }
@@ -396,7 +397,7 @@ namespace LanlaVo.Navigator.UI
         /// <summary>
         /// Resolves the view for an item. The precedence is: the View in its ViewTagRecord, then a
         /// match by title, then a match by name. ToolTip gives the name only when the tag is not a
-        /// ViewTagRecord. ToolTip must be non-null, because it is read before the tag is checked.
+        /// ViewTagRecord. A missing ToolTip gives an empty name.
         /// </summary>
         private bool OpenView(TreeViewItem itm)
         {
@@ -406,7 +407,7 @@ namespace LanlaVo.Navigator.UI
                 if (!IsFamilyDocument(doc))
                 {
                     Autodesk.Revit.DB.View found = null;
-                    string viewnaam = itm.ToolTip.ToString();
+                    string viewnaam = itm.ToolTip != null ? itm.ToolTip.ToString() : string.Empty;
                     string viewtitle = string.Empty;
                     ViewTag.ViewTagRecord rec = itm.Tag as ViewTag.ViewTagRecord;
                     if (rec != null)
@@ -710,10 +711,10 @@ namespace LanlaVo.Navigator.UI
                     ListIndexRM = combBox.SelectedIndex;
 
                     Autodesk.Revit.DB.View currentItem = null;
-                    // SelectedIndex is -1 when nothing is selected, and indexing Items with it
-                    // throws.
-                    ComboBoxItem itm = combBox.Items[ListIndexRM] as ComboBoxItem;
-                    ViewTag.ViewTagRecord rec = itm.Tag as ViewTag.ViewTagRecord;
+                    // SelectedIndex is -1 when nothing is selected, so Items is only indexed for a
+                    // selected entry.
+                    ComboBoxItem itm = ListIndexRM >= 0 ? combBox.Items[ListIndexRM] as ComboBoxItem : null;
+                    ViewTag.ViewTagRecord rec = itm != null ? itm.Tag as ViewTag.ViewTagRecord : null;
                     if (rec != null)
                     {
                         currentItem = rec.View as Autodesk.Revit.DB.View;
