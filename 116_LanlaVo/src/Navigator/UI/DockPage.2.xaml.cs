@@ -1012,8 +1012,8 @@ namespace LanlaVo.Navigator.UI
         }
 
         /// <summary>
-        /// Clears the destination and fills it with the items of the source. The ListBoxItem
-        /// objects from the source are added as they are, not as new copies.
+        /// Clears the destination and fills it with the items of the source. Each ListBoxItem
+        /// from the source is added as a new item with the same content, tag and tooltip.
         /// </summary>
         private void CopyListBoxItems(ListBox source, ListBox destination)
         {
@@ -1021,7 +1021,9 @@ namespace LanlaVo.Navigator.UI
             foreach (ListBoxItem lbi in source.Items)
             {
                 ListBoxItem li = new ListBoxItem();
-                li = lbi;
+                li.Content = lbi.Content;
+                li.Tag = lbi.Tag;
+                li.ToolTip = lbi.ToolTip;
                 destination.Items.Add(li);
             }
         }
