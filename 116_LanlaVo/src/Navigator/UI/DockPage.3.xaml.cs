@@ -62,11 +62,10 @@ namespace LanlaVo.Navigator.UI
                 else
                 {
                     int vorigeIndex = MySelectedIndex;
-                    // Only the presence of a list box selection is checked here; the mapped value
-                    // comes from MySelectedIndex, not from the list box.
+                    // With a list box selection, its position is mapped back to a level index.
                     if (ListBoxBouwlagen.SelectedItems.Count > 0)
                     {
-                        MySelectedIndex = BouwlaagIndxNaarListBoxBouwlagenIndex(MySelectedIndex);
+                        MySelectedIndex = ListBoxBouwlagenIndexNaarBouwlaagIndx(ListBoxBouwlagen.SelectedIndex);
                     }
                     else
                     {
@@ -254,7 +253,7 @@ namespace LanlaVo.Navigator.UI
                     // hidden ones included.
                     if (listBox.SelectedIndex < 0 && level.LevelIsSelected && listBoxItem.IsSelected)
                     {
-                        listBox.SelectedIndex = num;
+                        listBox.SelectedIndex = listBox.Items.IndexOf(listBoxItem);
                         m_Handler.ActieveBouwlaagIndx = num;
                     }
                     num++;
