@@ -603,9 +603,11 @@ namespace LanlaVo.Navigator.UI
             DoGetHandlers();
 
             SheetCommon sheetlijst = m_Handler.SheetLijst;
-            // ReadSheets is called before the null check below, so a null SheetLijst fails here
-            // instead of being skipped.
-            sheetlijst.ReadSheets(doc);
+            // ReadSheets is only called when a SheetLijst exists, so a null SheetLijst is skipped.
+            if (sheetlijst != null)
+            {
+                sheetlijst.ReadSheets(doc);
+            }
 
             if (listBox == null)
             {
