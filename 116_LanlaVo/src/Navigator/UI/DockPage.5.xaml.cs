@@ -597,7 +597,7 @@ namespace LanlaVo.Navigator.UI
                             Parameter ContainedOnSheet = elementView.get_Parameter(BuiltInParameter.VIEWPORT_SHEET_NUMBER);
                             // An empty sheet-number parameter means the view is not placed on any
                             // sheet.
-                            if (!ContainedOnSheet.HasValue)
+                            if ((ContainedOnSheet == null) || (!ContainedOnSheet.HasValue))
                             {
                                 string nlrsPr_project_browser_level1 = string.Empty;
                                 string nlrsPr_project_browser_level2 = string.Empty;
