@@ -192,7 +192,9 @@ public partial class DockPage : Page
 				// KiesDeJuisteFamily.
 				if (actieveFamily == null || (!actieveFamily.IsValidObject))
 				{
+					this.ListIndexRM = FamiliesActiveTab2D ? ListBoxFamilies2D.SelectedIndex : ListBoxFamilies.SelectedIndex;
 					KiesDeJuisteFamily(out FamilyCommon.FamilyRecord actFamRec, out naam, out string orgNaam);
+					this.ListIndexRM = -1;
 					if (actFamRec != null)
 					{
 						actieveFamily = actFamRec.Family;
@@ -451,15 +453,16 @@ public partial class DockPage : Page
 	/// </summary>
 	private void KiesDeJuisteFamily(out FamilyCommon.FamilyRecord actieveFamRec, out string naam, out string orgnaam)
 	{
-		// The handler's index is overwritten with the right-click index, because the stored index
+		// The handler's index is overwritten with the clicked item's index, because the stored index
 		// may point at a different item.
 		this.m_Handler.ActieveFamilyIndx = this.ListIndexRM; // Anders leest hij namelijk iets verkeerds uit.
 		string actieveFamilyNaam = string.Empty;
 
+		ListBox lbFam = this.FamiliesActiveTabIs2D ? this.ListBoxFamilies2D : this.ListBoxFamilies;
 		FamilyItem CurrentlyVisibleItem = null;
-		if ((ListBoxFamilies.Items.Count > 0) && (ListBoxFamilies.Items.Count > this.m_Handler.ActieveFamilyIndx) && (this.m_Handler.ActieveFamilyIndx >= 0))
+		if ((lbFam.Items.Count > 0) && (lbFam.Items.Count > this.m_Handler.ActieveFamilyIndx) && (this.m_Handler.ActieveFamilyIndx >= 0))
 		{
-			CurrentlyVisibleItem = ListBoxFamilies.Items[this.m_Handler.ActieveFamilyIndx] as FamilyItem;
+			CurrentlyVisibleItem = lbFam.Items[this.m_Handler.ActieveFamilyIndx] as FamilyItem;
 			string merk = CurrentlyVisibleItem.Merk;
 			this.m_Handler.ActieveFamily = CurrentlyVisibleItem.Tag.ToString();
 			this.m_Handler.FamiliesZoekFilter = this.FamiliesZoekFilter;
