@@ -939,14 +939,13 @@ namespace LanlaVo.Navigator.UI
 
                             if (foundSheet)
                             {
-                                // This comparison uses ActieveAfdrukNaam from before it is
-                                // overwritten below. The new target name must not be written ahead
-                                // of this check.
+                                // This comparison uses the name of the drop target sheet, which
+                                // is written to ActieveAfdrukNaam below.
                                 bool switchView = true;
                                 ViewSheet currentsheet = doc.ActiveView as ViewSheet;
                                 if (currentsheet != null)
                                 {
-                                    if (currentsheet.Name == m_Handler.ActieveAfdrukNaam)
+                                    if (currentsheet.Name == afdruknaam)
                                     {
                                         switchView = false;
                                     }
