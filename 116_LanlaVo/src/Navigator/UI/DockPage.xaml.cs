@@ -216,9 +216,9 @@ namespace LanlaVo.Navigator.UI
           if (m_doc.IsValidObject && value.IsValidObject)
           {
             DocVeranderd = false;  //Dit hoeft niet opnieuw te laden
-            // A project and a family document are compared by reference; two documents of the same
-            // kind are treated as equal here and are only told apart by the project name below.
-            if (m_doc.IsFamilyDocument != value.IsFamilyDocument)
+            // A switch between project and family document, or another document of the same kind,
+            // counts as a change; the project name below is checked as well.
+            if (m_doc.IsFamilyDocument != value.IsFamilyDocument || !m_doc.Equals(value))
               DocVeranderd = !(m_doc == value);  //Als ze ongelijk zijn moet er opnieuw geladen worden.
             // The name is read from value without a null check, so this relies on the new document
             // having ProjectInformation whenever the old one has it.
