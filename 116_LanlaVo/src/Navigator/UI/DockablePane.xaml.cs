@@ -146,8 +146,9 @@ namespace LanlaVo.Navigator.UI
             {
                 m_Handler.ActieveBouwlaagIndx = ListBoxBouwlagenIndexNaarBouwlaagIndx(ListBoxBouwlagen.SelectedIndex);
             }
-            // Without a storey or a previous plan, the storey nearest elevation 0 is used.
-            if( (m_Handler.ActieveBouwlaagIndx < 0) || (LastUsedPlanView == null) )
+            // Without a storey or a previous plan, the storey nearest elevation 0 is used; a clicked
+            // storey is kept.
+            if( (m_Handler.ActieveBouwlaagIndx < 0) || (LastUsedPlanView == null && sender != ListBoxBouwlagen) )
             {
                 m_Handler.ActieveBouwlaagIndx = BouwlaagDichtBijPeil(0);
             }
@@ -162,8 +163,8 @@ namespace LanlaVo.Navigator.UI
             int viewIndx = -1;
             bool gotoPlan = (gotoViewMod == ViewModi.Plan) ? true : false;
             // Coming from a non-plan view, the plan list is reread for the storey at the last
-            // plan's level and the matching plan's position is looked for; if none matches,
-            // viewIndx ends at the last entry.
+            // plan's level (for a storey click, the clicked storey) and the matching plan's
+            // position is looked for; if none matches, viewIndx ends at the last entry.
             if( !gotoPlan )
             {
                 try
@@ -172,7 +173,10 @@ namespace LanlaVo.Navigator.UI
                     // the catch and resets viewIndx to -1.
                     double elevation = GetLevelElevation(LastUsedPlanView);
 
-                    m_Handler.ActieveBouwlaagIndx = BouwlaagDichtBijPeil( elevation );
+                    if( sender != ListBoxBouwlagen )
+                    {
+                        m_Handler.ActieveBouwlaagIndx = BouwlaagDichtBijPeil( elevation );
+                    }
 
                     if( LastUsedPlanView != null)
                     {
