@@ -983,6 +983,7 @@ namespace LanlaVo.Navigator.UI
             Font f = cbFontTeksten.Font;
             System.Drawing.Brush b = Brushes.Black;
 
+            if (e.Index < 0) { return; }
             String s = cbFontTeksten.Items[e.Index].ToString();
             f = GetFont(s);
             e.Graphics.DrawString(s, f, b, e.Bounds);
