@@ -784,7 +784,10 @@ namespace LanlaVo.Navigator.UI
         {
             if (!Activating)
             {
-                this.ActieKnop = 0;
+                if (this.ActieKnop != 0)
+                {
+                    this.ActieKnop = 0;
+                }
                 // Folder nodes are tagged "submap-" and clear ViewTitle. View leaves are tagged
                 // with an index and set it, so OK is enabled only for a view.
                 if (treeView1.SelectedNode != null &&
@@ -828,7 +831,10 @@ namespace LanlaVo.Navigator.UI
         {
             if (!Activating)
             {
-                this.ActieKnop = 1;
+                if (this.ActieKnop != 1)
+                {
+                    this.ActieKnop = 1;
+                }
                 if (treeView2.SelectedNode != null &&
                 !treeView2.SelectedNode.Tag.ToString().StartsWith("submap-"))
                 {
