@@ -523,7 +523,10 @@ namespace LanlaVo.Navigator.UI
             {
                 FamilyManager mgr = editdoc.FamilyManager;
                 if (mgr == null)
+                {
+                    editdoc.Close(false);
                     return kozijnnaam;
+                }
 
                 BuiltInParameter typemarkparam = BuiltInParameter.ALL_MODEL_TYPE_MARK;
                 var colector = new FilteredElementCollector(doc);
@@ -565,6 +568,7 @@ namespace LanlaVo.Navigator.UI
                         string check = ex.Message;
                     }
                 }
+                editdoc.Close(false);
             }
             return kozijnnaam;
         }
