@@ -14,6 +14,7 @@ namespace LanlaVo.Navigator.UI {
         private string m_NewName = string.Empty;
         private string m_PreviousNr = string.Empty;
         private string m_NewNr = string.Empty;
+        private bool m_BoxesLoaded;
 
         public string PreviousName
         {
@@ -68,6 +69,7 @@ namespace LanlaVo.Navigator.UI {
         public RenameSheetForm()
         {
             this.InitializeComponent();
+            this.VisibleChanged += (s, e) => { if (!this.Visible) this.m_BoxesLoaded = false; };
             // The constructor runs before any property is set, so these boxes start empty. The
             // Activated handler fills them later.
             this.txtbCurrentNumber.Text = this.PreviousNr;
@@ -99,11 +101,15 @@ namespace LanlaVo.Navigator.UI {
         }
 
         /// <summary>
-        /// Runs each time the form becomes active. It reloads all four boxes from the fields, which
-        /// change only through the setters, OK and Cancel.
+        /// Runs the first time the form becomes active after it is shown. It reloads all four boxes
+        /// from the fields, which change only through the setters, OK and Cancel.
         /// </summary>
         private void RenameSheet_Activated(object sender, EventArgs e)
         {
+            if (this.m_BoxesLoaded) {
+                return;
+            }
+            this.m_BoxesLoaded = true;
             this.txtbCurrentName.Text = this.m_PreviousName;
             this.txtbCurrentName.Enabled = false;
             this.txtbNewName.Text = this.m_NewName;
