@@ -710,12 +710,13 @@ namespace LanlaVo.Navigator.UI
         /// <returns>true als in deze functie boomstructuur is opgemaakt met de views</returns>
         public bool ZetAfdrukbladTreeViewOpmaakView(TreeViewItem afdrukbladitem, string viewname, string viewtitle, ref bool takAfdrukbladitemUitvouwen)
         {
-            // Note that this overload returns true even when nothing matched, so a caller that
-            // breaks on true stops at the first view item it checks.
+            // Returns true only when the view matches the active view.
+            bool ret = false;
             if (viewname == this.sheetactiveviewname && viewtitle == this.sheetactiveviewtitle)
             {
                 this.TreeViewItemFontWeightBold(afdrukbladitem);
                 takAfdrukbladitemUitvouwen = true;
+                ret = true;
                 // Expands every ancestor so that the bold item can be seen.
                 TreeViewItem parent = afdrukbladitem.Parent as TreeViewItem;
                 while (parent != null)
@@ -725,7 +726,7 @@ namespace LanlaVo.Navigator.UI
                 }
 
             }
-            return true;
+            return ret;
         }
 
         /// <summary>
@@ -813,7 +814,7 @@ namespace LanlaVo.Navigator.UI
                 {
                     string viewnaam = string.Empty;
                     string viewtitle = string.Empty;
-                    this.viewtag.InqTagViewName(tvi.Tag, ref viewnaam, ref viewtitle);
+                    this.viewtag.InqTagViewName(afdrukbladitem.Tag, ref viewnaam, ref viewtitle);
 
                     ret = ZetAfdrukbladTreeViewOpmaakView(afdrukbladitem, viewnaam, viewtitle, ref takAfdrukbladitemUitvouwen);
                 }
