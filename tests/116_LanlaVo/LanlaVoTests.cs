@@ -126,5 +126,18 @@ namespace LanlaVoTests
             xml.Load(pad);
             Assert.AreEqual("K1 <hoek> & deur", xml.DocumentElement["Naam"].InnerText);
         }
+
+        [TestMethod]
+        public void HoofdletterGebruikSlaatDe3DViewOverEnHoudtDeNiveaus()
+        {
+            var host = new Examples.RevitHost();
+            string map = RevitBestanden.Map();
+            Document doc = RevitBestanden.Project(map, host);
+            host.UiApp.Application.SharedParametersFilename = RevitBestanden.Parameters(map);
+            RevitBestanden.InTransactie(doc, () => View3D.CreateIsometric(doc, ElementId.InvalidElementId));
+            LanlaVo.Navigator.SOLRADEXProjectUtils.updateHoofdletterGebruikInDocument(doc, "ALLES IN HOOFDLETTERS");
+            Assert.AreEqual(Result.Succeeded, new LanlaVo.Navigator.ViewCommon().UpdateHoofdletterGebruik(doc));
+            Assert.AreEqual("BEGANE GROND", new FilteredElementCollector(doc).OfClass(typeof(Level)).First().Name);
+        }
     }
 }

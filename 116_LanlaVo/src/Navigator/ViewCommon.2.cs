@@ -130,9 +130,8 @@ namespace LanlaVo.Navigator {
 
       bool iresult = true;
 
-      // Forces the standard style, so the word-by-word path below runs for text notes unless the
-      // style is changed elsewhere before that check.
-      ZenneZo.Utils.eHoofdLetterGebr = ZenneZo.Utils.eHoofdLetterGebruik.Standaard;
+      // The style already set in ZenneZo.Utils.eHoofdLetterGebr decides which path below runs for
+      // text notes.
 
       if (doc != null && !doc.IsFamilyDocument) {
 
@@ -372,8 +371,8 @@ namespace LanlaVo.Navigator {
                   revresult = RenameView(doc, ref useView, newViewName, setTitelAfdruk);
                 }
 
-                // iresult records a failure from any view. revresult keeps only the last view's
-                // result, and that is what decides below whether the group is kept.
+                // iresult records a failure from any view, and that is what decides below whether
+                // the group is kept.
                 if (revresult == Autodesk.Revit.UI.Result.Failed) {
                   iresult = false;
                 }
@@ -386,7 +385,7 @@ namespace LanlaVo.Navigator {
 
           // Assimilate turns the group into one undo step. RollBack discards the text, room and
           // level changes too.
-          if (revresult == Autodesk.Revit.UI.Result.Succeeded) {
+          if (iresult) {
             transgroup.Assimilate();
           } else {
             transgroup.RollBack();
@@ -408,7 +407,9 @@ namespace LanlaVo.Navigator {
 
       try {
 
-        // "{3D}" is compared after ToUpper, so any casing of it is never renamed.
+        // "{3D}" is compared after ToUpper, so any casing of it is never renamed. Skipping it counts
+        // as success.
+        lresult = !string.IsNullOrEmpty(NewName) && NewName.ToUpper() == "{3D}";
         if (!string.IsNullOrEmpty(NewName) && NewName.ToUpper() != "{3D}" && doc != null && view != null) {
           string ViewName = ZenneZo.ExtensionMethods.getViewName(view);
 
@@ -691,9 +692,9 @@ namespace LanlaVo.Navigator {
 
 
               // Math.Sqrt(v * v) is |v|, so len_y is the mean of the absolute Min.Y and Max.Y. The
-              // Y and Z half-sizes are then swapped around the original centres. Example: Min
-              // (-1,-1,-1), Max (11,4,1.3) gives len_y 2.5 and len_z 1.15, so Y becomes 0.35 to
-              // 2.65 and Z becomes -2.35 to 2.65.
+              // Y and Z half-sizes are then applied around their own original centres. Example: Min
+              // (-1,-1,-1), Max (11,4,1.3) gives len_y 2.5 and len_z 1.15, so Y stays -1 to 4 and
+              // Z stays -1 to 1.3.
               double len_y = System.Math.Sqrt(bbxpand.Min.Y * bbxpand.Min.Y) + System.Math.Sqrt(bbxpand.Max.Y * bbxpand.Max.Y);
               double len_z = System.Math.Sqrt(bbxpand.Min.Z * bbxpand.Min.Z) + System.Math.Sqrt(bbxpand.Max.Z * bbxpand.Max.Z);
 
@@ -705,8 +706,8 @@ namespace LanlaVo.Navigator {
 
               // Both centres were taken before this line, so writing Max first does not affect
               // Min.
-              bbs.Max = new Autodesk.Revit.DB.XYZ(bbxpand.Max.X, orig_center_y + len_z, orig_center_z + len_y);
-              bbs.Min = new Autodesk.Revit.DB.XYZ(bbxpand.Min.X, orig_center_y - len_z, orig_center_z - len_y);
+              bbs.Max = new Autodesk.Revit.DB.XYZ(bbxpand.Max.X, orig_center_y + len_y, orig_center_z + len_z);
+              bbs.Min = new Autodesk.Revit.DB.XYZ(bbxpand.Min.X, orig_center_y - len_y, orig_center_z - len_z);
 
               bb = bbs;
 
