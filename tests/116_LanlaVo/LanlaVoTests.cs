@@ -139,5 +139,15 @@ namespace LanlaVoTests
             Assert.AreEqual(Result.Succeeded, new LanlaVo.Navigator.ViewCommon().UpdateHoofdletterGebruik(doc));
             Assert.AreEqual("BEGANE GROND", new FilteredElementCollector(doc).OfClass(typeof(Level)).First().Name);
         }
+
+        [TestMethod]
+        public void Benoemde3DViewNietGevondenGeeftGeenViewVanEenAnderDocument()
+        {
+            Document metDrieD = RevitBestanden.Project(RevitBestanden.Map());
+            RevitBestanden.InTransactie(metDrieD, () => View3D.CreateIsometric(metDrieD, ElementId.InvalidElementId));
+            var views = new LanlaVo.Navigator.ViewCommon { ToonViewIndex = -1 };
+            Assert.IsNotNull(views.GetView3D(metDrieD, null, false, null, false));
+            Assert.IsNull(views.GetView3D(RevitBestanden.Project(RevitBestanden.Map()), "Perspectief", false, null, false));
+        }
     }
 }

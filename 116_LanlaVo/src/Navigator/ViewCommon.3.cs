@@ -176,6 +176,7 @@ namespace LanlaVo.Navigator {
     public View3D GetView3D(Document doc, string viewname, bool aanmakenIndienNodig, ElementId actPhase, bool activeerView = true) {
       View3D view3D = null;
       View3D match = null;
+      this.view3D = null;
       string name3D = "{3D}";
       // A null name means the default "{3D}". Only an explicit empty string reaches the empty-name
       // branches below.
@@ -311,9 +312,10 @@ namespace LanlaVo.Navigator {
     public static void SetFaseOpView(Document doc, View view, ElementId Fase, string FaseNaam = "") {
       if (doc != null && doc.IsValidObject && view != null && view.IsValidObject && Fase != null) {
         string viewName = view.getViewName();
-        // The transaction is skipped when the same view name was last set to this phase. The cache
-        // is static and is written only after a successful commit.
-        if ((!(string.IsNullOrEmpty(m_LastSetFaseViewName))) && (viewName == m_LastSetFaseViewName) && (Fase == m_LastSetFase)) {
+        // The transaction is skipped when the same view name was last set to this phase and the
+        // view still has that phase. The cache is static and is written only after a successful
+        // commit.
+        if ((!(string.IsNullOrEmpty(m_LastSetFaseViewName))) && (viewName == m_LastSetFaseViewName) && (Fase == m_LastSetFase) && (view.get_Parameter(BuiltInParameter.VIEW_PHASE) != null) && (view.get_Parameter(BuiltInParameter.VIEW_PHASE).AsElementId() == Fase)) {
           return;
         }
         // Changing VIEW_PHASE modifies the document, so it must happen inside an open transaction.
