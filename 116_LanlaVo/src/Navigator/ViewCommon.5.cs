@@ -388,7 +388,7 @@ namespace LanlaVo.Navigator
                 XYZ d = vw.ViewDirection;
             }
 
-            return newSection;
+            return (newSection != null && newSection.IsValidObject) ? newSection : null;
         }
         /// <summary>
         /// create new elevation view from child element
