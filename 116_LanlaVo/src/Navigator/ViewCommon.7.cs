@@ -572,25 +572,25 @@ namespace LanlaVo.Navigator
                     {
                         param.Set("L(28)");
                     }
-                    if (view.ViewType == ViewType.AreaPlan)
+                    else if (view.ViewType == ViewType.AreaPlan)
                     {
                         param.Set("L(--)");
                     }
-                    if (view.ViewType == ViewType.CeilingPlan)
+                    else if (view.ViewType == ViewType.CeilingPlan)
                     {
                         param.Set("L(45)");
                     }
-                    if (view.ViewType == ViewType.Detail || IsDetailView(doc, view))
+                    else if (view.ViewType == ViewType.Detail || IsDetailView(doc, view))
                     {
                         param.Set("A(21)");
                     }
-                    if (view.ViewType == ViewType.Rendering || view.ViewType == ViewType.ThreeD)
+                    else if (view.ViewType == ViewType.Rendering || view.ViewType == ViewType.ThreeD)
                     {
                         param.Set("P(--)");
                     }
-                    // This final check runs after the type-specific codes above, and its else
-                    // branch also applies to every other view type.
-                    if (view.ViewType == ViewType.Elevation || view.ViewType == ViewType.Section)
+                    // This final check runs only when none of the type-specific codes above
+                    // applied, and its else branch covers every other view type.
+                    else if (view.ViewType == ViewType.Elevation || view.ViewType == ViewType.Section)
                     {
                         param.Set("L(--)");
                     }
