@@ -385,7 +385,10 @@ namespace LanlaVo.Navigator
                 str = str.Trim();
                 // Remove(1) keeps the first free letter. The alphabet string has no spaces, so
                 // Trim does not change it.
-                ret = str.Remove(1);
+                if (str.Length > 1)
+                    ret = str.Remove(1);
+                else if (str.Length == 1)
+                    ret = str;
             }
             return ret;
         }
