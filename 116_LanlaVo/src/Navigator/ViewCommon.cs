@@ -347,17 +347,14 @@ namespace LanlaVo.Navigator
                     string FamilyName = f.Name;
 
                     familyEditTrans.Start(string.Format("SOLRADEX: Wijzig {0}", FamilyName));
-                    using (Transaction transform = new Transaction(doc, string.Format("SOLRADEX: Wijzig lettertype {0}", font)))
+                    // EditFamily opens a separate family document. Every change below is
+                    // made there, under a Transaction on familieDoc.
+                    var familieDoc = doc.EditFamily(f);
+                    using (Transaction transform = new Transaction(familieDoc, string.Format("SOLRADEX: Wijzig lettertype {0}", font)))
                     {
                         try
                         {
                             BuiltInParameter bi = BuiltInParameter.TEXT_FONT;
-                            var familieDoc = default(Autodesk.Revit.DB.Document);
-                            // EditFamily opens a separate family document. Every change below is
-                            // made there, under a Transaction on familieDoc; the Transaction
-                            // constructed on doc is only ever started and rolled back against the
-                            // family document.
-                            familieDoc = doc.EditFamily(f);
                             bool succesful = true;
                             
                             //bewerk hieronder het familie-document: ItemsInFamily
