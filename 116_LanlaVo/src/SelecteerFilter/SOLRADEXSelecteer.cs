@@ -98,8 +98,8 @@ namespace LanlaVo.SelecteerFilter
 			return success;
 		}
 		/// <summary>
-		/// Returns 1 for mirrored, 0 otherwise; with a type-level flip parameter its stored integer
-		/// is used directly.
+		/// Returns 1 for mirrored, 0 otherwise; a set type-level flip parameter inverts the
+		/// instance result.
 		/// </summary>
 		int ElementIsMirrored(Element element)
 		{
@@ -119,11 +119,11 @@ namespace LanlaVo.SelecteerFilter
 			if (familyType != null && familyType.IsValidObject == true)
 			{
 				Parameter flipParm = familyType.get_Parameter(BuiltInParameter.FAMILY_ASYMMETRIC_PART_FLIP_VERT_FROM_CLOSED_LEFT_RIGHT);
+				bool typeFlipped = false;
 				if (flipParm != null && flipParm.HasValue)
 				{
-					Mirrored = flipParm.AsInteger();
+					typeFlipped = flipParm.AsInteger() != 0;
 				}
-				else
 				{
 					bool isFaceFlipped = false;
 					bool isHandFlipped = false;
@@ -141,7 +141,7 @@ namespace LanlaVo.SelecteerFilter
 
 					// Exactly one of facing or hand flipped means mirrored; both flipped is a
 					// rotation, not a mirror.
-					if (isFaceFlipped != isHandFlipped)
+					if ((isFaceFlipped != isHandFlipped) != typeFlipped)
 					{
 						Mirrored = 1;
 					}
