@@ -9,12 +9,13 @@ namespace Shell32
   #region Folder
   /// <summary>
   /// ComImport binds to an existing COM interface by this GUID, which must match the interface id.
-  /// Without an InterfaceType attribute it is treated as dual, so member order follows the COM
-  /// vtable layout.
+  /// As an IDispatch interface, calls go through Invoke by DispId, so member order need not follow
+  /// the COM vtable layout.
   /// </summary>
   [ComImport]
   [DefaultMember("Title")]
   [Guid("BBCBDE60-C3FF-11CE-8350-444553540000")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   public interface Folder
   {
     /// <summary>
@@ -23,8 +24,8 @@ namespace Shell32
     [DispId(0)]
     string Title { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.BStr)] get; }
     /// <summary>
-    /// The DispId and the position must both match the COM definition, or calls reach the wrong
-    /// slot.
+    /// The DispId must match the COM definition, or calls reach the wrong
+    /// member.
     /// </summary>
     [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743812)]
     [return: MarshalAs(UnmanagedType.Interface)]
@@ -35,6 +36,7 @@ namespace Shell32
   #region FolderItem
   [ComImport]
   [Guid("FAC32C80-CBE4-11CE-8350-444553540000")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   [DefaultMember("Name")]
   public interface FolderItem
   {
@@ -59,6 +61,7 @@ namespace Shell32
   /// </summary>
   [ComImport]
   [Guid("744129E0-CBE5-11CE-8350-444553540000")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   public interface FolderItems : global::System.Collections.IEnumerable
   {
     /// <summary>
@@ -71,10 +74,12 @@ namespace Shell32
   #endregion
   
   /// <summary>
-  /// Members of the base interface come first in the layout. Only Folder is added here.
+  /// Called through Invoke by DispId, as the interfaces above, so the base interface's members
+  /// need not be declared. Only Folder is declared here.
   /// </summary>
   [ComImport]
   [Guid("31C147B6-0ADE-4A3C-B514-DDF932EF6D17")]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   public interface IShellFolderViewDual2 : IShellFolderViewDual
   {
     [DispId(1610743810)]
