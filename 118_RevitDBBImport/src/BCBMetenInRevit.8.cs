@@ -239,7 +239,7 @@ namespace RevitDBBImport
          {
             bool doorlaat = elem is FamilyInstance;
             if (doorlaat)
-               doorlaat = elem.Category.Name == "Windows" || elem.Category.Name == "Doors";
+               doorlaat = elem.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)) || elem.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors));
             if (doorlaat)
             {
                // The NL_30_TM parameter may sit on the type or on the instance; finding it on

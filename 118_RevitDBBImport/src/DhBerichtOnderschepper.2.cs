@@ -267,8 +267,8 @@ namespace RevitDBBImport
                             if (!string.IsNullOrEmpty(element.Name))
                             {
                                 // Kijken we wel naar een kozijn element?
-                                if (element.Category.Name.ToString() == "Windows"
-                                    || element.Category.Name.ToString() == "Doors")
+                                if (element.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows))
+                                    || element.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                                 {
                                     string MerkType = element.Name;
                                     // Dat is niet je ware, neem de code.

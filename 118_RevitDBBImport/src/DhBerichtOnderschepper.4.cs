@@ -1043,10 +1043,9 @@ namespace RevitDBBImport
                                 if (isKozijn &&
                                     convRslt.FamilySymbol != null && convRslt.FamilySymbol.IsValidObject)
                                 {
-                                    string categoryName = string.Empty;
-                                    categoryName = convRslt.FamilySymbol.Category.Name.ToString();
-                                    if (categoryName == "Windows" ||
-                                        categoryName == "Doors")
+                                    ElementId categoryId = convRslt.FamilySymbol.Category.Id;
+                                    if (categoryId.Equals(new ElementId(BuiltInCategory.OST_Windows)) ||
+                                        categoryId.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                                     {
                                         AddOnDocChangeFamInstance(UIApplication);
                                         NabehandelingsOpdracht = eNabehandeling.nbWindowDoor;

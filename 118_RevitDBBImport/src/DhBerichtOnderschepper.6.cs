@@ -345,21 +345,21 @@ namespace RevitDBBImport
 							Dictionary<string, object> instParm;
 							Dictionary<string, object> typeParm;
 							
-							string doelFsCatName = string.Empty;
+							ElementId doelFsCatId = ElementId.InvalidElementId;
 							try
 							{
 								if (fs != null && fs.Family != null && fs.Family.FamilyCategory != null && fs.IsValidObject)
 								{
-									doelFsCatName = fs.Family.FamilyCategory.Name;
+									doelFsCatId = fs.Family.FamilyCategory.Id;
 								}
 							}
 							catch (Exception)
 							{
 							}
 							Document doc = uidoc.Document;
-							// Compared with the English category names, so these checks match only
-							// when Revit reports its categories in English.
-							bool isKozijnType = doelFsCatName == "Windows" || doelFsCatName == "Doors";
+							// Compared with the built-in Windows and Doors category ids, so the
+							// check does not depend on the Revit language.
+							bool isKozijnType = doelFsCatId.Equals(new ElementId(BuiltInCategory.OST_Windows)) || doelFsCatId.Equals(new ElementId(BuiltInCategory.OST_Doors));
 							if (isKozijnType)
 							{
 								instParm = GeefKozijnInstanceParameters(uidoc, selectedId);

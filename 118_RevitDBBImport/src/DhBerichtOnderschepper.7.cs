@@ -722,7 +722,7 @@ namespace RevitDBBImport
       if (faminst == null || !faminst.IsValidObject)
         return windowdoorparametersGezet;
 
-      if (faminst.Category.Name != "Windows" && faminst.Category.Name != "Doors")
+      if (!faminst.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)) && !faminst.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
         return windowdoorparametersGezet;
 
       Wall wall = null;

@@ -261,9 +261,8 @@ namespace RevitDBBImport
             }
             if (fsym != null)
             {
-                // The category is matched on its display name, so a non-English Revit with other
-                // category names skips this branch.
-                if (fsym.Category.Name == "Doors")
+                // The category is matched on its built-in category id, whatever the Revit language.
+                if (fsym.Category.Id.Equals(new RevitDb.ElementId(RevitDb.BuiltInCategory.OST_Doors)))
                 {
                     IfcKlasse = "IfcDoor";
                     converteerInterface.CategoryName = "Doors";
@@ -276,7 +275,7 @@ namespace RevitDBBImport
                     converteerInterface.Bericht.RevitCategory = "Doors";
                 }
 
-                else if (fsym.Category.Name == "Windows")
+                else if (fsym.Category.Id.Equals(new RevitDb.ElementId(RevitDb.BuiltInCategory.OST_Windows)))
                 {
                     // For windows only the local IFC class changes; the converter's category
                     // fields are left as they are.
@@ -328,7 +327,7 @@ namespace RevitDBBImport
 
                 // Doors and windows always get the raw description. Other types get "brand -
                 // model" unless the model string already holds the brand.
-                if (elemtype.Category.Name == "Doors" || elemtype.Category.Name == "Windows")
+                if (elemtype.Category.Id.Equals(new RevitDb.ElementId(RevitDb.BuiltInCategory.OST_Doors)) || elemtype.Category.Id.Equals(new RevitDb.ElementId(RevitDb.BuiltInCategory.OST_Windows)))
                 {
                     modeldesc = Description;
                 }

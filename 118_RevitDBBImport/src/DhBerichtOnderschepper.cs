@@ -634,13 +634,13 @@ namespace RevitDBBImport
         {
             if (elem == null)
                 return false;
-            // Only window and door instances or types are accepted, matched by English category
-            // name, and only when they have the NL_30_TM parameter (on the type, or on the
+            // Only window and door instances or types are accepted, matched by built-in category
+            // id, and only when they have the NL_30_TM parameter (on the type, or on the
             // instance for NLRS families), a Sjabloon parameter and a non-empty type mark.
             bool retVal = ((elem is FamilyInstance) || (elem is FamilySymbol));
             if (retVal)
             {
-                retVal = (elem.Category.Name == "Windows" || elem.Category.Name == "Doors");
+                retVal = (elem.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)) || elem.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)));
             }
             if (retVal)
             {

@@ -384,9 +384,9 @@ namespace RevitDBBImport {
                         // added to the description and a category code for doors, windows or
                         // generic models. It is always placed as wall-hosted.
                         fn3D.Omschrijving = fn3D.Omschrijving + "_3D";
-                        if (famDocument.OwnerFamily.FamilyCategory.Name == "Doors") {
+                        if (famDocument.OwnerFamily.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Doors))) {
                             fn3D.CategoryCode = "_DO";
-                        } else if (famDocument.OwnerFamily.FamilyCategory.Name == "Windows") {
+                        } else if (famDocument.OwnerFamily.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Windows))) {
                             fn3D.CategoryCode = "_WIN";
                         } else if (famDocument.OwnerFamily.FamilyCategory.Name == "Generic Models") {
                             fn3D.CategoryCode = "_GM";

@@ -253,13 +253,13 @@ namespace RevitDBBImport
                             // The "Plan Swing" subcategory hangs under Doors, Windows or Generic
                             // Model, matching the family's category. It is created once and reused
                             // on later calls.
-                            string Catname= doc.OwnerFamily.FamilyCategory.Name;
+                            ElementId Catid= doc.OwnerFamily.FamilyCategory.Id;
                             Autodesk.Revit.DB.Category prtCat = null;
-                            if (Catname=="Doors")
+                            if (Catid.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                             {
                                 prtCat = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Doors);
                             }
-                            else if(Catname=="Windows")
+                            else if(Catid.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                             {
                                 prtCat = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Windows);
                             }

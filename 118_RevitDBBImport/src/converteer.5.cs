@@ -894,9 +894,8 @@ namespace RevitDBBImport
             if (null == famS || !famS.IsValidObject)
                 return res;
 
-            // The comparison uses the category's display name, which depends on the Revit
-            // language.
-            if (famS.Category.Name == "Doors")
+            // The comparison uses the built-in Doors category id, whatever the Revit language.
+            if (famS.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
             {
                 Linksdraaiende = typeNaam + converteer.CodeLinksDraaiend;
                 Rechtsdraaiende = typeNaam + converteer.CodeRechtsDraaiend;

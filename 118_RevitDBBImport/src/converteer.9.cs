@@ -321,9 +321,9 @@ namespace RevitDBBImport
                 IModelleer.new3Dengine = true;
                 IModelleer.Verplaatsing = verplaatsing;
                 Category cat = null;
-                var catNaam = famInstantie.Category.Name.ToUpper();
+                var catId = famInstantie.Category.Id;
 
-                if (catNaam == "WINDOWS" || catNaam == "DOORS")
+                if (catId.Equals(new ElementId(BuiltInCategory.OST_Windows)) || catId.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                 {
                     var gatDef = Bericht.Inhoud.Container.Model3D.OfType<DhGe2DVlakvormigePlaatsing>().FirstOrDefault(
                         c => c.Code == DhGeCadCode.GatDefinitieCode);

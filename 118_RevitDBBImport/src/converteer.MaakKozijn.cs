@@ -69,11 +69,10 @@ namespace RevitDBBImport
 
                 try
                 {
-                    var categoryName = T_projectDoc.OwnerFamily.FamilyCategory.Name;
-                    // The != "Windows" test adds nothing once == "Doors" holds. Only door
-                    // templates switch the message to IFCDOOR and clear FileName, so the family
-                    // name is regenerated.
-                    if (!string.IsNullOrEmpty(categoryName) && categoryName != "Windows" && categoryName == "Doors" )
+                    var categoryId = T_projectDoc.OwnerFamily.FamilyCategory.Id;
+                    // Only door templates (built-in Doors category) switch the message to IFCDOOR
+                    // and clear FileName, so the family name is regenerated.
+                    if (categoryId.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                     {
                         GenereerFamilyNaamOpnieuw= true;
                         Bericht.IFCKlasse = "IFCDOOR";
@@ -123,9 +122,9 @@ namespace RevitDBBImport
                             FamilyNameOpbouw T_FamilyNameOpbouwLokaal = new FamilyNameOpbouw();
                             T_FamilyNameOpbouwLokaal.CopyFrom(FamilynameOpbouw);
                             T_FamilyNameOpbouwLokaal.Omschrijving = T_FamilyNameOpbouwLokaal.Omschrijving + "_3D";
-                            if (T_projectDoc.OwnerFamily.FamilyCategory.Name == "Doors")
+                            if (T_projectDoc.OwnerFamily.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                                 T_FamilyNameOpbouwLokaal.CategoryCode = "_DO";
-                            else if (T_projectDoc.OwnerFamily.FamilyCategory.Name == "Windows")
+                            else if (T_projectDoc.OwnerFamily.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                                 T_FamilyNameOpbouwLokaal.CategoryCode = "_WIN";
 
                             T_FamilyNameOpbouwLokaal.HostedWijze = DhRvTemplateFunctionData.HostedPlaatsingsWijze.Dialoog;
@@ -641,7 +640,7 @@ namespace RevitDBBImport
                     {
                         T_LevelCategorieName = DoelFamilyDocument.OwnerFamily.Category.Name;
                     }
-                    if (T_LevelCategorieName.Equals("Doors", StringComparison.CurrentCultureIgnoreCase))
+                    if ((T_category ?? DoelFamilyDocument.OwnerFamily.Category)?.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)) == true)
                     {
                         // Doors count as left/right only when both a left-hand and a right-hand
                         // parameter exist. The base type then gets the right-hand code, and the

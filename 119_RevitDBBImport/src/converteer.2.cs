@@ -312,10 +312,9 @@ namespace RevitDBBImport
                 IModelleer.Verplaatsing = verplaatsing;
                 Category doelCat = null;
 
-                string catName = famInstantie.Category.Name.ToUpper();
-                // Category.Name follows the Revit display language, so this branch only runs where
-                // the names read exactly like this.
-                if (catName == "WINDOWS" || catName == "DOORS")
+                ElementId catId = famInstantie.Category.Id;
+                // The built-in category ids do not depend on the Revit display language.
+                if (catId.Equals(new ElementId(BuiltInCategory.OST_Windows)) || catId.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                 {
                     var gat = Bericht.Inhoud.Container.Model3D.OfType<DhGe2DVlakvormigePlaatsing>().FirstOrDefault(c => c.Code == DhGeCadCode.GatDefinitieCode);
                     if (gat != null)

@@ -1006,9 +1006,8 @@ namespace RevitDBBImport
                                     // Plaatsing uitvoeren
                                     if (cr.FamilySymbol != null && cr.FamilySymbol.IsValidObject)
                                     {
-                                        string catnaam = string.Empty;
-                                        catnaam = cr.FamilySymbol.Category.Name.ToString();
-                                        if ((catnaam == "Windows") || (catnaam == "Doors"))
+                                        ElementId catid = cr.FamilySymbol.Category.Id;
+                                        if ((catid.Equals(new ElementId(BuiltInCategory.OST_Windows))) || (catid.Equals(new ElementId(BuiltInCategory.OST_Doors))))
                                         {
                                             // Eerste instantie wordt gemaakt en via verwerking kozijninstantie parameters toegewezen.
                                             AddOnDocChangeFamInstance(UIApplication);

@@ -23,9 +23,9 @@ namespace RevitDBBImport
             {
                 return bSet;
             }
-            // Compares the category display name, so only categories named exactly "Windows" or
-            // "Doors" are handled; anything else returns false untouched.
-            if (faminst.Category.Name != "Windows" && faminst.Category.Name != "Doors")
+            // Compares the category id, so only the built-in Windows and Doors categories are
+            // handled; anything else returns false untouched.
+            if (!faminst.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)) && !faminst.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
             {
                 return bSet;
             }
@@ -406,7 +406,7 @@ namespace RevitDBBImport
                 // Doors are forced to IfcDoor, and the converter and message are switched to the
                 // Doors category too. Windows only change the local class and leave the message as
                 // it is.
-                if (fsym.Category.Name == "Doors")
+                if (fsym.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                 {
                     strIFCKlasse = "IfcDoor";
                     converteerInterface.CategoryName = "Doors";
@@ -416,7 +416,7 @@ namespace RevitDBBImport
                     RevitBericht.IFCKlasse = strIFCKlasse;
                     RevitBericht.RevitCategory = "Doors";
                 }
-                else if (fsym.Category.Name == "Windows")
+                else if (fsym.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                 {
                     strIFCKlasse = "IfcWindow";
                 }
@@ -475,8 +475,8 @@ namespace RevitDBBImport
                     string KozijnDescriptionString = ModelStr;
                     // Window and door types take the description as given. Other types get the
                     // brand prefixed to the model, unless the model already contains it.
-                    if (elemtype.Category.Name == "Doors" ||
-                        elemtype.Category.Name == ("Windows"))
+                    if (elemtype.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)) ||
+                        elemtype.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                     {
                         KozijnDescriptionString = Description;
 

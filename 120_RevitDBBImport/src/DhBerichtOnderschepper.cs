@@ -243,7 +243,7 @@ namespace RevitDBBImport
 
                             if (!string.IsNullOrEmpty(ent.Name))
                             {
-                                if (ent.Category.Name.ToString() == "Windows" || ent.Category.Name.ToString() == "Doors")
+                                if (ent.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)) || ent.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                                 {
                                     string LTELEMENTNAAM = ent.Name;
 

@@ -357,21 +357,19 @@ namespace RevitDBBImport
                     {
                         foreach (ElementId elemId in SelElemIds)
                         {
-                            string opbouwwijze = string.Empty;
+                            ElementId opbouwwijze = ElementId.InvalidElementId;
                             try
                             {
                                 if (fs != null && fs.Family != null && fs.Family.FamilyCategory != null && fs.IsValidObject)
                                 {
-                                    opbouwwijze = fs.Family.FamilyCategory.Name;
+                                    opbouwwijze = fs.Family.FamilyCategory.Id;
                                 }
                             }
                             catch (Exception ex) { }
 
                             Document doc = uidoc.Document;
-                            // Revit localises category names, so these English names only match in
-                            // an English session. Otherwise the element takes the non-window path
-                            // with instance parameters only.
-                            bool isKozijnType = (opbouwwijze == "Windows" || opbouwwijze == "Doors");
+                            // The category is compared by its built-in Windows and Doors ids.
+                            bool isKozijnType = (opbouwwijze.Equals(new ElementId(BuiltInCategory.OST_Windows)) || opbouwwijze.Equals(new ElementId(BuiltInCategory.OST_Doors)));
                             Dictionary<string, object> instParm;
                             Dictionary<string, object> typeParm;
                             if (isKozijnType)

@@ -583,9 +583,9 @@ namespace DhRevitDBBCommon
         public static DhGePunten GeefRichtingPuntenVanKozijn(Document Doc, FamilyInstance kozijn, out double wanddikte)
         {
             XYZ point = null;
-            // The starting sill value depends on whether the category name is exactly "Windows".
+            // The starting sill value depends on whether the category is the built-in Windows category.
             var MagischeConstanteUitTest = 2.6246719160104988;
-            if (kozijn.Category.Name != "Windows")
+            if (!kozijn.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
             {
                 MagischeConstanteUitTest = -0.11482939632545931;
             }

@@ -1239,9 +1239,8 @@ namespace LanlaVo.Kozijnen
             bool result = false;
             if (element == null || element.Category == null) return result;
 
-            // The check compares the category name as a string. The match only works where the
-            // category is named "Doors".
-            if (element.Category.Name == "Doors")
+            // The check compares the category id with the built-in Doors category.
+            if (element.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
             {
                 result = true;
             }
@@ -1252,7 +1251,7 @@ namespace LanlaVo.Kozijnen
             bool result = false;
             if (element == null || element.IsValidObject == false || element.Category == null) return result;
 
-            if (element.Category.Name == "Windows")
+            if (element.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
             {
                 result = true;
             }
@@ -1990,7 +1989,7 @@ namespace LanlaVo.Kozijnen
                 //Bij een lege BB de parameters van het kozijn gebruiken
                 if (bxDoor == null || bxDoor.Max.X - bxDoor.Min.X <= 0)
                 {
-                    if (elem.Category.Name == "Doors")
+                    if (elem.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                     {
                         FamilySymbol fmsymbol = fi.Symbol;
                         bxDoor = new BoundingBoxXYZ();
@@ -2019,7 +2018,7 @@ namespace LanlaVo.Kozijnen
                             bxDoor.Max = new XYZ(h_breedte/2, 0, h_hoogte + h_laagte);
                         }
                     }
-                    else if (elem.Category.Name == "Windows")
+                    else if (elem.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                     {
                         FamilySymbol fmsymbol = fi.Symbol;
                         bxDoor = new BoundingBoxXYZ();

@@ -2018,8 +2018,8 @@ namespace LanlaVo.Kozijnen
 
                         merknaam = i.Name;
 
-                        // The category is compared with the English name "Windows".
-                        if (merknaam.Contains("_ALFA_") && i.Symbol.Family.FamilyCategory.Name == "Windows")
+                        // The category is compared with the built-in Windows category id.
+                        if (merknaam.Contains("_ALFA_") && i.Symbol.Family.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                         {
                             int index = merknaam.LastIndexOf("_ALFA_");
                             // index > 0 means "_ALFA_" must not stand at the very start of the

@@ -1523,7 +1523,7 @@ namespace LanlaVo.Navigator
                 // Doors and windows without a code get "31" for exterior (function 1) or "32" for
                 // interior (function 0), read from the family, the type or the symbol, or else
                 // from an "IsExternal" parameter.
-                if (family.FamilyCategory.Name == "Doors" || family.FamilyCategory.Name == "Windows")
+                if (family.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)) || family.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                 {
                     string NlSfbRampjampHack = "3";
                     par = family.get_Parameter(BuiltInParameter.FUNCTION_PARAM);
@@ -1952,7 +1952,7 @@ namespace LanlaVo.Navigator
 
                 // Windows keep "30" unless a function parameter exists: 0 gives "31", any other
                 // value "32".
-                if (family.Category.Name != "Windows")
+                if (!family.FamilyCategory.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                 { continue; }
 
                 //NlSfB Code kozijnen

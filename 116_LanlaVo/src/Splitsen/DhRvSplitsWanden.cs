@@ -416,14 +416,14 @@ namespace LanlaVo.Splitsen
         /// <returns></returns>
         public static IEnumerable<Element> vindKoppelingen(Document doc, ElementId memberId)
         {
-            // Category names are compared as text, so only categories named exactly "Windows" or
-            // "Doors" match. The query is lazy and runs again each time it is enumerated.
+            // Categories are compared by their built-in Windows and Doors ids. The query is lazy
+            // and runs again each time it is enumerated.
             var Inserts = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance))
                 .Where(m =>
                 ((m as FamilyInstance).Host != null) &&
                     ((m as FamilyInstance).Host.Id == memberId)
-                    && ((((m as FamilyInstance).Category.Name == "Windows") ||
-                    (((m as FamilyInstance).Category.Name == "Doors"))))
+                    && ((((m as FamilyInstance).Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows))) ||
+                    (((m as FamilyInstance).Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors))))))
                 );
             return Inserts;
         }
@@ -455,7 +455,8 @@ namespace LanlaVo.Splitsen
                 wandelement.PhaseCreated = wand.CreatedPhaseId;
                 wandelement.PhaseDemolished = wand.DemolishedPhaseId;
                 CompoundStructure oudetype = wand.WallType.GetCompoundStructure();
-                wandelement.matStruct = oudetype.StructuralMaterialIndex;
+                if (oudetype != null)
+                    wandelement.matStruct = oudetype.StructuralMaterialIndex;
                 wandelement.buitenkant = wand.Orientation;
                 wandelement.Flipped = wand.Flipped;
                 // Writable parameters are appended; an existing list is not cleared first.

@@ -676,7 +676,7 @@ namespace RevitRalviTia.ConvertBCB
 
             double Rotation = ((LocationPoint)element.Location).Rotation;
 
-            if (category.Name == "Doors") // Interieur deur - exterieur deur
+            if (category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors))) // Interieur deur - exterieur deur
             {
                 Building.Door door = new Building.Door();
 
@@ -688,7 +688,7 @@ namespace RevitRalviTia.ConvertBCB
 
                 filling.Doors.Add(door);
             }
-            else if (category.Name == "Windows") // Raam
+            else if (category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows))) // Raam
             {
                 Building.Window window = new Building.Window();
 
@@ -825,7 +825,7 @@ namespace RevitRalviTia.ConvertBCB
                 (from Element m in new FilteredElementCollector(doc)
                                    .OfClass(typeof(FamilyInstance))
                  where (m as FamilyInstance).Host != null
-                       && ((m as FamilyInstance).Host.Id == wandid && ((m as FamilyInstance).Category.Name == "Windows" || (m as FamilyInstance).Category.Name == "Doors"))
+                       && ((m as FamilyInstance).Host.Id == wandid && ((m as FamilyInstance).Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)) || (m as FamilyInstance).Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors))))
                  select m);
 
             return koppelingen;
