@@ -138,8 +138,8 @@ namespace RevitDBBImport
                         // the element, and the room refers to it. Any other element is linked
                         // straight to the room.
                         if (element is Wall || element is Floor || element is RoofBase ||
-                            element.Category.Name == "Doors" ||
-                            element.Category.Name == "Windows")
+                            element.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Doors)) ||
+                            element.Category.Id.Equals(new ElementId(BuiltInCategory.OST_Windows)))
                         {
                             DhModelObjectSpecifiek rekenConstructieObject = new DhModelObjectSpecifiek
                             {
@@ -169,7 +169,14 @@ namespace RevitDBBImport
                 }
             }
 
-            testgeom.Write(@"d:\gebModel.dhg");
+            try
+            {
+                testgeom.Write(@"d:\gebModel.dhg");
+            }
+            catch (Exception)
+            {
+                // The local geometry file is optional; the message is sent regardless.
+            }
 
             // Sending happens only after every room has been processed, so the message goes out as
             // one whole.
@@ -374,7 +381,9 @@ namespace RevitDBBImport
 
                 // Find all the edgeloops of the largest face of the solids
                 // The largest face of a wall is normally the top or bottom face.
-                var edgeLoops = solids.SelectMany(solid => solid.Faces.Cast<Face>()).OrderBy(face => face.Area).Last().EdgeLoops;
+                var grootsteVlak = solids.SelectMany(solid => solid.Faces.Cast<Face>()).OrderBy(face => face.Area).LastOrDefault();
+                if (grootsteVlak == null) return geometrieList;
+                var edgeLoops = grootsteVlak.EdgeLoops;
                 var curves = edgeLoops.Cast<EdgeArray>().SelectMany(edgeArr =>
                 {
                     var innerCurves = new List<Autodesk.Revit.DB.Curve>();
