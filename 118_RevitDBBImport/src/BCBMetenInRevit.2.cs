@@ -172,14 +172,15 @@ namespace RevitDBBImport
                         {
                             // Elements that are neither windows nor masses always use the first
                             // element, whatever element the loop is on. The width parameter is
-                            // multiplied by 1000 and scales the direction given by the rotation,
-                            // which yields a single segment from the location point.
+                            // converted to millimetres, like the location point, and scales the
+                            // direction given by the rotation, which yields a single segment from
+                            // the location point.
                             var mepc = Elementen.First().Location as LocationPoint;
                             var random = mepc.Point;
-                            var breedte = (Elementen.First() as FamilyInstance).Symbol.LookupParameter("Width").AsDouble() * 1000;
+                            var breedte = (Elementen.First() as FamilyInstance).Symbol.LookupParameter("Width").AsDouble() * Utils.Feet;
                             var richting = new DhGeRichting(Math.Cos(mepc.Rotation), Math.Sin(mepc.Rotation), 0) * breedte;
 
-                            polylijn = new DhGePolylijn(new DhGePunt(random.X, random.Y, random.Z), richting);
+                            polylijn = new DhGePolylijn(GeoConv.NaarPunt(random), richting);
                         }
                     }
                 }
@@ -243,6 +244,7 @@ namespace RevitDBBImport
                     if (Elementen.First() is FamilyInstance && mInhoud.Container.Model2D5 != null && mInhoud.Container.Model2D5.Count > 0)
                     {
                         container = mInhoud.Container.Model2D5;
+                        GemetenWaarde = m_GemetenWaarde;
                     }
                     else
                     {
@@ -650,7 +652,7 @@ namespace RevitDBBImport
                     // is asked for. When both are asked for, every wall passes.
                     if (interieur ^ exterieur)
                     {
-                        Parameter typeIn = elem.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM);
+                        Parameter typeIn = doc.GetElement(elem.GetTypeId())?.get_Parameter(BuiltInParameter.FUNCTION_PARAM);
                         if (typeIn != null && typeIn.HasValue)
                         {
                             int intYPos = typeIn.AsInteger();
