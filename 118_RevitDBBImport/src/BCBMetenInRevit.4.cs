@@ -132,6 +132,7 @@ namespace RevitDBBImport {
                     // remain if picking stops.
                     DBBTransaction.Create(doc, "BCB: Teken en meet een polylijn");
                     DBBTransaction.Start();
+                    try {
                     AddedPoints.Add(ptEnd);
                     Autodesk.Revit.DB.Line geom_line = RevitVersieOndersteuning.createLineBound(doc, ptStart, ptEnd);
 
@@ -139,6 +140,10 @@ namespace RevitDBBImport {
 
                     AddedElementsAdd(myLine);
                     DBBTransaction.Commit();
+                    } catch (Exception) {
+                        DBBTransaction.RollBack();
+                        throw;
+                    }
 
                     ptStart = ptEnd;
 
