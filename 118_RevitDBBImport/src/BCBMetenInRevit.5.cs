@@ -266,6 +266,7 @@ namespace RevitDBBImport {
                             // Keeps the most recently closed chain as the result.
                             if (polygoon.IsGesloten()) {
                                 retVal = polygoon;
+                                polygoon = new DhGePolygoon();
                             }
 
 
