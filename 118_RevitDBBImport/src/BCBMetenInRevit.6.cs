@@ -161,6 +161,7 @@ namespace RevitDBBImport
 							{
 								HoogteInfo = new DhGeHoogteInfo(boph - ffh, ffh)
 							});
+							polygon = new DhGePolygoon();
 						}
 					}
 				}
@@ -265,6 +266,7 @@ namespace RevitDBBImport
 								{
 									HoogteInfo = new DhGeHoogteInfo(boph - ffh, ffh)
 								});
+								polygon = new DhGePolygoon();
 							}
 						}
 					}
