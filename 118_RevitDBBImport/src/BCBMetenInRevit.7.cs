@@ -68,10 +68,9 @@ namespace RevitDBBImport
                     var param = kozijnsymbol.get_Parameter("Model");
                     if (param != null)
                     {
-                        // AsString can return null for a parameter without a value, and ToLower
-                        // would then throw. That exception is caught by the outer catch, and the
-                        // method returns null.
-                        modelNaam = param.AsString().ToLower();
+                        // AsString can return null for a parameter without a value; the current
+                        // modelNaam is then kept.
+                        modelNaam = (param.AsString() ?? modelNaam).ToLower();
                     }
                     param = kozijnsymbol.get_Parameter(BuiltInParameter.SYMBOL_FAMILY_AND_TYPE_NAMES_PARAM);
                     if (param != null)
@@ -109,12 +108,12 @@ namespace RevitDBBImport
                         int merkIndx = modelNaam.IndexOf(merk, StringComparison.CurrentCultureIgnoreCase);
                         if (merkIndx > 0)
                         {
-                            // Cuts off everything up to the first match plus four characters, the
-                            // length of "merk". Example: modelNaam "x merk k12" with merk "merk"
+                            // Cuts off everything up to the first match plus the length of merk.
+                            // Example: modelNaam "x merk k12" with merk "merk"
                             // gives merkIndx 2, and the remainder "k12" becomes kozijnkode. A
                             // match at index 0 is skipped, so a name that starts with merk yields
                             // no code.
-                            kozijnkode = modelNaam.Remove(0, merkIndx + 4).Trim();
+                            kozijnkode = modelNaam.Remove(0, merkIndx + merk.Length).Trim();
                         }
                     }
 
