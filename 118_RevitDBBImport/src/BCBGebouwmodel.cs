@@ -389,7 +389,7 @@ namespace RevitDBBImport
                     var innerCurves = new List<Autodesk.Revit.DB.Curve>();
                     foreach (Autodesk.Revit.DB.Edge edge in edgeArr)
                     {
-                        innerCurves.Add(edge.AsCurve());
+                        innerCurves.Add(edge.AsCurveFollowingFace(grootsteVlak));
                     }
                     return innerCurves;
                 });
@@ -441,17 +441,16 @@ namespace RevitDBBImport
                 var faces = solids
                     .SelectMany(solid => solid.Faces.Cast<Face>())
                     .Where(face => face.ComputeNormal(new UV()).IsAlmostEqualTo(new XYZ(0, 0, -1)))
-                    .Select(face => face.EdgeLoops.Cast<EdgeArray>())
-                    .SelectMany(edgeArr => edgeArr.Cast<EdgeArray>())
+                    .SelectMany(face => face.EdgeLoops.Cast<EdgeArray>()
                     .SelectMany(edgeArr =>
                     {
                         var innerCurves = new List<Autodesk.Revit.DB.Curve>();
                         foreach (Autodesk.Revit.DB.Edge edge in edgeArr)
                         {
-                            innerCurves.Add(edge.AsCurve());
+                            innerCurves.Add(edge.AsCurveFollowingFace(face));
                         }
                         return innerCurves;
-                    });
+                    }));
                 // The extrusion height is the total thickness of the floor type's layers.
                 var hoogte = flo.FloorType.GetCompoundStructure().GetWidth() * Utils.Feet;
 

@@ -231,15 +231,14 @@ namespace RevitDBBImport {
 
 
                     var curves = solids.SelectMany(solid => solid.Faces.Cast<Face>())
-                                   .Select(face => face.EdgeLoops.Cast<EdgeArray>())
-                                   .SelectMany(edgeArr => edgeArr.Cast<EdgeArray>())
+                                   .SelectMany(face => face.EdgeLoops.Cast<EdgeArray>()
                                    .SelectMany(edgeArr => {
                                        var curveList = new List<Curve>();
                                        foreach (Edge edge in edgeArr) {
-                                           curveList.Add(edge.AsCurve());
+                                           curveList.Add(edge.AsCurveFollowingFace(face));
                                        }
                                        return curveList;
-                                   });
+                                   }));
 
                     var polygoon = new DhGePolygoon();
 

@@ -128,7 +128,7 @@ namespace RevitDBBImport
 				where face.ComputeNormal(new UV()).IsAlmostEqualTo(new XYZ(0.0, 0.0, -1.0))
 				from edgeArr in face.EdgeLoops.Cast<EdgeArray>()
 				from edge in edgeArr.Cast<Edge>()
-				select edge.AsCurve();
+				select edge.AsCurveFollowingFace(face);
 				DhGePolygoon polygon = new DhGePolygoon();
 				foreach (Curve curv in outline)
 				{
@@ -238,7 +238,7 @@ namespace RevitDBBImport
 					from face in solid.Faces.Cast<Face>()
 					from edgeArr in face.EdgeLoops.Cast<EdgeArray>()
 					from edge in edgeArr.Cast<Edge>()
-					select edge.AsCurve();
+					select edge.AsCurveFollowingFace(face);
 					DhGePolygoon polygon = new DhGePolygoon();
 					foreach (Curve curv in outline)
 					{
@@ -295,11 +295,12 @@ namespace RevitDBBImport
 						// The face with the largest area is taken as the wall face, with more edge
 						// loops breaking ties; its loops become polygons ordered by area so the
 						// outer boundary comes first and the rest are treated as openings.
-						List<DhGePolygoon> polygonen = (from edgeloop in (from face in solid.Faces.Cast<Face>()
+						Face grootsteVlak = (from face in solid.Faces.Cast<Face>()
 						orderby face.Area descending, face.EdgeLoops.Size descending
-						select face).First<Face>().EdgeLoops.Cast<EdgeArray>()
+						select face).First<Face>();
+						List<DhGePolygoon> polygonen = (from edgeloop in grootsteVlak.EdgeLoops.Cast<EdgeArray>()
 						select new DhGePolygoon(from edge in edgeloop.Cast<Edge>()
-						select GeoConv.NaarPunt(RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.Start))) into poly
+						select GeoConv.NaarPunt(RevitVersieOndersteuning.getEndpoint(edge.AsCurveFollowingFace(grootsteVlak), RevitVersieOndersteuning.Eindpunt.Start))) into poly
 						orderby poly.Oppervlakte() descending
 						select poly).ToList<DhGePolygoon>();
 						DhGeOppervlak vlak = new DhGeOppervlak(new DhGeBasisVlakPlat(), polygonen.First<DhGePolygoon>());

@@ -47,14 +47,15 @@ namespace RevitDBBImport
       {
          // Picks the face with the greatest area; only an exact area tie falls back to the face
          // with more edge loops. First throws when the solid has no faces.
-         List<DhGePolygoon> polygons = solid.Faces.Cast<Face>()
+         Face grootsteVlak = solid.Faces.Cast<Face>()
                                             .OrderByDescending(face => face.Area)
                                             .ThenByDescending(face => face.EdgeLoops.Size)
-                                            .First()
+                                            .First();
+         List<DhGePolygoon> polygons = grootsteVlak
                                             .EdgeLoops
                                             .Cast<EdgeArray>()
                                             .Select(edgeloop => new DhGePolygoon(edgeloop.Cast<Edge>()
-                                                                                         .Select(edge => ((Autodesk.Revit.DB.Edge)edge).AsCurve().getEndpoint(0).NaarPunt())))
+                                                                                         .Select(edge => ((Autodesk.Revit.DB.Edge)edge).AsCurveFollowingFace(grootsteVlak).getEndpoint(0).NaarPunt())))
                                             .OrderByDescending(poly => poly.Oppervlakte())
                                             .ToList();
 
@@ -528,7 +529,7 @@ namespace RevitDBBImport
                   }
                }
                // Nested mass might have solid in GeometryInstance
-               gInst = geomObj as GeometryInstance;
+               gInst = geomObj as GeometryInstance ?? gInst;
             }
 
             // If no solid was found then search GeometryInstances and use main symbol geometry.

@@ -528,6 +528,7 @@ namespace Autodesk.Revit.DB
         readonly Face mVlak;
         internal Edge(Curve c, Face f) { mKromme = c; mVlak = f; }
         public Curve AsCurve() => mKromme;
+        public Curve AsCurveFollowingFace(Face f) => f == mVlak ? mKromme : mKromme.CreateReversed();
         public IList<XYZ> Tessellate() => mKromme.Tessellate();
         public Reference Reference { get; internal set; }
     }

@@ -72,9 +72,9 @@ namespace DhRevitDBBCommon
                     // Take the largest face of the solid, and on equal area the one with more edge
                     // loops, so the face that carries the openings wins. Its loops are sorted by
                     // area, so the outer outline comes first.
-                    var faces = solid.Faces.Cast<Face>().OrderByDescending(face => face.Area).ThenByDescending(face => face.EdgeLoops.Size)
-                        .First().EdgeLoops.Cast<EdgeArray>();
-                    var polys = faces.Select(edgeloop => new DhGePolygoon(edgeloop.Cast<Edge>().Select(edge => RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt())))
+                    var grootsteVlak = solid.Faces.Cast<Face>().OrderByDescending(face => face.Area).ThenByDescending(face => face.EdgeLoops.Size).First();
+                    var faces = grootsteVlak.EdgeLoops.Cast<EdgeArray>();
+                    var polys = faces.Select(edgeloop => new DhGePolygoon(edgeloop.Cast<Edge>().Select(edge => RevitVersieOndersteuning.getEndpoint(edge.AsCurveFollowingFace(grootsteVlak), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt())))
                         .OrderByDescending(poly => poly.Oppervlakte())
                         .ToList();
                     var gevel = new DhGeOppervlak(new DhGeBasisVlakPlat(), polys.First());
@@ -227,7 +227,7 @@ namespace DhRevitDBBCommon
                                 var edge = edgeloop[n];
                                 if (edge != null)
                                 {
-                                    var endPnt = RevitVersieOndersteuning.getEndpoint(edge.AsCurve(), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt();
+                                    var endPnt = RevitVersieOndersteuning.getEndpoint(edge.AsCurveFollowingFace(plane), RevitVersieOndersteuning.Eindpunt.kStartpunt).NaarPunt();
                                     if (lastPnt == null) lastPnt = endPnt;
                                     pnts.Add(endPnt);
                                 }
@@ -501,7 +501,7 @@ namespace DhRevitDBBCommon
                                             var pl = new DhGePolygoon();
                                             foreach (Edge ed in edgeloop)
                                             {
-                                                var seg = DhGeometrieHelpers.CreateSegment(ed.AsCurve());
+                                                var seg = DhGeometrieHelpers.CreateSegment(ed.AsCurveFollowingFace(maxFace));
                                                 if (seg is null)
                                                 {
                                                     break;
