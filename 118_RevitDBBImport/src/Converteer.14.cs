@@ -387,12 +387,12 @@ namespace RevitDBBImport
                     string parametermapping = familyparameterformule;
                     parametermapping = parametermapping.Replace(" ", "");
                     // The mapping is the text after the first "{" up to the next ":", with spaces
-                    // removed. It is kept only when "{NLRS_" is found past position 0. If no ":"
+                    // removed. It is kept only when "{NLRS_" is found. If no ":"
                     // follows, Remove throws and the catch empties the result.
                     if (!string.IsNullOrEmpty(familyparameterformule) && parametermapping.Contains("{NLRS_"))
                     {
                         int index = parametermapping.IndexOf("{NLRS_");
-                        if (index > 0)
+                        if (index >= 0)
                         {
                             parametermapping = parametermapping.Remove(0, index + 1);
                             int lastindex = parametermapping.IndexOf(":");
@@ -663,9 +663,9 @@ namespace RevitDBBImport
                         if (gelijkIndex > 0)
                         {
                             string lformule = formule.Remove(gelijkIndex).Trim();
-                            // The assigned value keeps its leading "=" because Substring starts at
-                            // gelijkIndex. It is only checked for emptiness further on.
-                            toegewezenwaarde = formule.Substring(gelijkIndex, formule.Length - gelijkIndex);
+                            // The assigned value is the text after the "=". It is only checked for
+                            // emptiness further on.
+                            toegewezenwaarde = formule.Substring(gelijkIndex + 1, formule.Length - gelijkIndex - 1);
                             toegewezenwaarde = toegewezenwaarde.Trim();
                             formule = lformule;
                         }
@@ -811,7 +811,7 @@ namespace RevitDBBImport
                                             }
 
                                             // With an assigned value, a match gives that value
-                                            // (still with its "=") and a miss gives "0". Without
+                                            // and a miss gives "0". Without
                                             // one, the result is the text "true" or "false" typed
                                             // as Logisch.
                                             if (comp)
@@ -1026,7 +1026,7 @@ namespace RevitDBBImport
         }
         /// <summary>
         /// Repeatedly unwraps a formula that is fully wrapped in parentheses. When no group is
-        /// found, startswithHaken stays true and the loop never ends.
+        /// found, the loop ends.
         /// </summary>
         private string FormuleZonderDubbelGenesteHaakjes(string formule)
         {
@@ -1041,6 +1041,10 @@ namespace RevitDBBImport
                     if (items != null && items.Count > 0)
                     {
                         returnstring = items.First();
+                    }
+                    else
+                    {
+                        startswithHaken = false;
                     }
                 }
             }
