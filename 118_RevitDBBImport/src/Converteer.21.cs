@@ -510,18 +510,20 @@ namespace RevitDBBImport
                                 bKopieerNaarProjectEnHaalOp = false;
                                 Transaction kopieerTrans = null;
                                 // LoadFamily is only called when the project is not in an open
-                                // transaction. If the project is already modifiable, tempprofFam
-                                // stays as the family from this family document.
+                                // transaction. If the project is already modifiable, no family is
+                                // loaded, and no rename or project profile id is set.
+                                bool bFamilieGeladen = false;
                                 if (!ProjectDocument.IsModifiable)
                                 {
                                     tempprofFam = profileDocument.LoadFamily(ProjectDocument, new ZenneZo.Utils.myLoadOptions());
+                                    bFamilieGeladen = tempprofFam != null;
                                     if (bKopieerNaarProjectDocument)
                                     {
                                         kopieerTrans = new Transaction(ProjectDocument, "BCB: Wijzig profielnaam");
                                         stat = kopieerTrans.Start();
                                     }
                                 }
-                                if (bKopieerNaarProjectDocument)
+                                if (bKopieerNaarProjectDocument && bFamilieGeladen)
                                 {
                                     bool bProfileNaamIsGehandeld = false;
                                     try
@@ -557,11 +559,14 @@ namespace RevitDBBImport
                                 }
                                 // The family id is a fallback. It is replaced by the first symbol
                                 // id when the family has any types.
-                                ProjectProfileId = tempprofFam.Id;
-                                foreach (var typeid in tempprofFam.GetFamilySymbolIds())
+                                if (bFamilieGeladen)
                                 {
-                                    ProjectProfileId = typeid;
-                                    break;
+                                    ProjectProfileId = tempprofFam.Id;
+                                    foreach (var typeid in tempprofFam.GetFamilySymbolIds())
+                                    {
+                                        ProjectProfileId = typeid;
+                                        break;
+                                    }
                                 }
 
                             }
