@@ -88,6 +88,7 @@ namespace RevitDBBImport
         if (str2 == "FURNITURE")
         {
           Bericht.RevitCategory = "Specialty Equipment";
+          str2 = "SPECIALTY EQUIPMENT";
           if (this.BCBFamilyEigenschappen != null)
             this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].CategoryNaam = "Specialty Equipment";
         }
