@@ -761,7 +761,7 @@ namespace RevitDBBImport
             {
                 if ("0123456789".Contains(ch))
                 {
-                    if (!naamOke && ch != '0') // voordat getal gezet is, het niet beschouwd moet worden als het eerste cijfer 0 is, dit wordt nooit correct gevonden.
+                    if (!hasWrote && ch != '0') // voordat getal gezet is, het niet beschouwd moet worden als het eerste cijfer 0 is, dit wordt nooit correct gevonden.
                     {
                         naamOke = true;
                     }

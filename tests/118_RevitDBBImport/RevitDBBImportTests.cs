@@ -71,6 +71,14 @@ namespace RevitDBBImportTests
         }
 
         [TestMethod]
+        public void AlternatieveTypeNaamHoudtHetGetalNaDeLetters()
+        {
+            var c = new converteer(null, "Profiel");
+            Assert.AreEqual("HEA200", c.GeefAlternatieveTypeNaam("HEA200"));
+            Assert.AreEqual("IPE80", c.GeefAlternatieveTypeNaam("IPE080"), "leading zeros of a number are dropped");
+        }
+
+        [TestMethod]
         public void GebouwImportPlaatstVloerEnWandOpHunLaag()
         {
             DhGeometrie.DhDll.Opstarten();
