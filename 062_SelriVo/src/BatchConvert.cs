@@ -1269,10 +1269,10 @@ namespace SelriVo
       XYZ pX0 = new XYZ((pTemp[0].x)/1, (pTemp[0].y)/1, (pTemp[0].z) /1);
       XYZ pX1 = new XYZ((pTemp[1].x)/1, (pTemp[1].y)/1, (pTemp[1].z) /1);
       
-      // Normale vlak = 3D Z-as
-      XYZ pNormaal = new XYZ((pTemp[3].x)/FEETFACTOR, (pTemp[3].y)/FEETFACTOR, (pTemp[3].z)/FEETFACTOR);
+      // Oorsprong van het vlak = de translatie, in feet
+      XYZ pOorsprong = new XYZ((pTemp[3].x)/FEETFACTOR, (pTemp[3].y)/FEETFACTOR, (pTemp[3].z)/FEETFACTOR);
       
-      return RevitVersieOndersteuning.CreateNewPlane(pX0, pX1, pNormaal);
+      return RevitVersieOndersteuning.CreateNewPlane(pOorsprong, pX0, pX1);
     }
 
     /// <summary>

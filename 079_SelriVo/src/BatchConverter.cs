@@ -1335,11 +1335,11 @@ namespace SelriVo
         private Plane MaakPlane(DhGeTransformatie trans)
         {
             DhGePunten punten = trans.GeefKolommen();
-            XYZ origin = new XYZ(punten[0].x/1, punten[0].y/1, punten[0].z/1);
-            XYZ normal = new XYZ(punten[1].x/1, punten[1].y/1, punten[1].z/1);
-            XYZ basis = new XYZ(punten[3].x / FEETFACTOR, punten[3].y / FEETFACTOR, punten[3].z / FEETFACTOR);
+            XYZ basisX = new XYZ(punten[0].x/1, punten[0].y/1, punten[0].z/1);
+            XYZ basisY = new XYZ(punten[1].x/1, punten[1].y/1, punten[1].z/1);
+            XYZ origin = new XYZ(punten[3].x / FEETFACTOR, punten[3].y / FEETFACTOR, punten[3].z / FEETFACTOR);
 
-            return ZenneZo.RevitVersieOndersteuning.CreateNewPlane(origin, normal, basis);
+            return ZenneZo.RevitVersieOndersteuning.CreateNewPlane(origin, basisX, basisY);
         }
 
         private CurveArray MaakCurveArray(DhGePolygoon polygoon)

@@ -1610,13 +1610,13 @@ namespace RevitDBBImport
 		private Autodesk.Revit.DB.Plane MaakPlane(DhGeTransformatie trans)
 		{
 			DhGePunten kolommen = trans.GeefKolommen();
-			// The plane is built through three points: column 0, column 1 and the scaled column 3.
+			// The plane has the scaled column 3 as origin and columns 0 and 1 as x and y directions.
 			// Only column 3 is converted to feet.
-			Autodesk.Revit.DB.XYZ Origin = new Autodesk.Revit.DB.XYZ(kolommen[0].x, kolommen[0].y, kolommen[0].z);
-			Autodesk.Revit.DB.XYZ XVector = new Autodesk.Revit.DB.XYZ(kolommen[1].x, kolommen[1].y, kolommen[1].z);
-			Autodesk.Revit.DB.XYZ YVector = NaarXYZ(kolommen[3]);
+			Autodesk.Revit.DB.XYZ Origin = NaarXYZ(kolommen[3]);
+			Autodesk.Revit.DB.XYZ XVector = new Autodesk.Revit.DB.XYZ(kolommen[0].x, kolommen[0].y, kolommen[0].z).Normalize();
+			Autodesk.Revit.DB.XYZ YVector = new Autodesk.Revit.DB.XYZ(kolommen[1].x, kolommen[1].y, kolommen[1].z).Normalize();
 
-			return Autodesk.Revit.DB.Plane.CreateByThreePoints(Origin, XVector, YVector);
+			return Autodesk.Revit.DB.Plane.CreateByOriginAndBasis(Origin, XVector, YVector);
 		}
 		private Autodesk.Revit.DB.CurveArray MaakCurveArray(DhGeometrie.DhGePolygoon polygoon)
 		{
