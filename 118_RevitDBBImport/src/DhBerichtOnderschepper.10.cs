@@ -411,7 +411,7 @@ namespace RevitDBBImport
 
             // The category names are compared exactly against Category.Name, so they must match
             // the names Revit shows.
-            string[] categoriesThatCanHaveASjabloon = { "Windows", "Doors" };
+            string[] categoriesThatCanHaveASjabloon = { LabelUtils.GetLabelFor(BuiltInCategory.OST_Windows), LabelUtils.GetLabelFor(BuiltInCategory.OST_Doors) };
 
             if (elemId != null)
                 if (doc != null)

@@ -549,7 +549,7 @@ namespace RevitDBBImport
         {
             string sjabloon = string.Empty;
             // Default alleen met element
-            string[] categories = new string[] { "Windows", "Doors" };
+            string[] categories = new string[] { LabelUtils.GetLabelFor(BuiltInCategory.OST_Windows), LabelUtils.GetLabelFor(BuiltInCategory.OST_Doors) };
 
 
 

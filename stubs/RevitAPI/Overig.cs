@@ -581,6 +581,12 @@ namespace Autodesk.Revit.DB
             d.Elementen.OfType<Part>().Where(p => p.Eigenaar == bron).Select(p => p.Id).ToList();
     }
 
+    public static class LabelUtils
+    {
+        // the stand-in's categories carry the built-in name without "OST_" (Category's constructor)
+        public static string GetLabelFor(BuiltInCategory c) => c.ToString().Replace("OST_", "");
+    }
+
     public static class BuiltInFailures
     {
         public static class JoinElementsFailures
