@@ -480,9 +480,10 @@ namespace RevitDBBImport
                         false);
 
                     // Without a usable template and conversion function nothing can be made. This
-                    // early return leaves the transaction group opened above without closing it.
+                    // early return rolls back the transaction group opened above.
                     if (rvTempFuncData == null || !rvTempFuncData.InvoerOk)
                     {
+                        SluitBerichtAfhandelingTransactie(ref transBerichtAfhandeling, ref statusBerichtAfhandeling, string.Empty, false);
                         return string.Empty;
                     }
                     converter.ZetPNGImage(kozijnLogooos, false);
@@ -790,6 +791,7 @@ namespace RevitDBBImport
                                     }
                                 }
                                 uiDoc.Selection.SetElementIds(teBehoudenSelectie);
+                                selectedFamInstIds = teBehoudenSelectie;
                                 uiDoc.RefreshActiveView();
                             }
                             catch (Exception e)

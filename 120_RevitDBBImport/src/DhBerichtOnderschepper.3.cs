@@ -428,6 +428,7 @@ namespace RevitDBBImport
                     );
                     if (dhRvFunctionData == null || !dhRvFunctionData.InvoerOk)
                     {
+                        SluitBerichtAfhandelingTransactie(ref tGroup, ref tstatus, string.Empty, false);
                         return string.Empty;
                     }
 
@@ -683,8 +684,7 @@ namespace RevitDBBImport
                 {
                     // The current selection is kept so it can be used for kozijn parameters and
                     // replacement. When it is empty, the reserve selection is used. Only ids that
-                    // still resolve to an element are reselected in the UI, while selIds itself
-                    // keeps the unfiltered list.
+                    // still resolve to an element are reselected in the UI and kept in selIds.
                     selIds = uidoc.Selection.GetElementIds().ToList();
                     if (selIds == null || selIds.Count <= 0)
                     {
@@ -703,6 +703,7 @@ namespace RevitDBBImport
                                     }
                                 }
                                 uidoc.Selection.SetElementIds(existingIds);
+                                selIds = existingIds;
                                 uidoc.RefreshActiveView();
                             }
                             catch (Exception ex)
