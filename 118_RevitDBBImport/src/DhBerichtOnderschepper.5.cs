@@ -337,7 +337,7 @@ namespace RevitDBBImport
             // the elements of that placement's definition, which is looked up by its Code.
             if (MetGenesteFamilies && aantalVormvastePlaatsingen == 1)
             {
-                var model = DhGeometrie.Model3D[0] as DhGe3DVormvastePlaatsing;
+                var model = DhGeometrie.Model3D.OfType<DhGe3DVormvastePlaatsing>().First();
                 var def = DhGeometrie.ModelDefinities[model.Code] as DhGe3DVormvasteDefinitie;
                 DhGeometrie.Model3D.Clear();
                 DhGeometrie.Model3D.AddRange(def);
