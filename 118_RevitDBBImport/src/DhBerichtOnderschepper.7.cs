@@ -244,7 +244,7 @@ namespace RevitDBBImport
     {
       Transform trans;
       // Axis-aligned case:
-      if ((System.Math.Abs(XYZ.BasisZ.AngleTo(n)) < 1E-06))
+      if ((System.Math.Abs(XYZ.BasisZ.AngleTo(n)) < 1E-06) || (System.Math.Abs(XYZ.BasisZ.AngleTo(n) - System.Math.PI) < 1E-06))
       {
         trans = Transform.Identity;
       }

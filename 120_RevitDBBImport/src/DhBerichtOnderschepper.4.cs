@@ -208,9 +208,9 @@ namespace RevitDBBImport
         public static Transform GetTransformWorldToPlane(XYZ n)
         {
             Transform trf;
-            // A normal within 0.000001 radians of +Z already is the world plane, so the identity
-            // is returned.
-            if (Math.Abs(XYZ.BasisZ.AngleTo(n)) < 0.000001)
+            // A normal within 0.000001 radians of +Z or -Z already is the world plane, so the
+            // identity is returned.
+            if (Math.Abs(XYZ.BasisZ.AngleTo(n)) < 0.000001 || Math.Abs(XYZ.BasisZ.AngleTo(n) - Math.PI) < 0.000001)
                 trf = Transform.Identity;
             else
             {
