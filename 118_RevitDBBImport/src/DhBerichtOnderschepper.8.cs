@@ -552,9 +552,9 @@ namespace RevitDBBImport
                         if (!String.IsNullOrEmpty(IFCKlasse) || !String.IsNullOrEmpty(IfcKlasse2))
                         {
                             string IfcKlasse3 = IFCKlasse;
-                            // When the two class sources differ, the converter's class
-                            // (IfcKlasse2) wins over the one passed in.
-                            if (String.IsNullOrEmpty (IfcKlasse3) || IfcKlasse3 != IfcKlasse2)
+                            // The class passed in wins; the converter's class (IfcKlasse2) is
+                            // used only when none was passed in.
+                            if (String.IsNullOrEmpty (IfcKlasse3))
                             {
                                 IfcKlasse3 = IfcKlasse2;
                             }

@@ -720,11 +720,9 @@ namespace RevitDBBImport
                         {
                             string HengIFCKlasse = IFCKlasse;
 
-                            // After this step HengIFCKlasse always equals strDigihuisIFCClass. The
-                            // IFCKlasse argument, such as the IfcDoor or IfcWindow chosen by the
-                            // caller, only helps decide whether this block runs at all.
-                            if (String.IsNullOrEmpty(HengIFCKlasse) ||
-                                HengIFCKlasse != strDigihuisIFCClass)
+                            // The IFCKlasse argument, such as the IfcDoor or IfcWindow chosen by the
+                            // caller, wins; strDigihuisIFCClass is used only when none was passed in.
+                            if (String.IsNullOrEmpty(HengIFCKlasse))
 
                             {
                                 HengIFCKlasse = strDigihuisIFCClass;
