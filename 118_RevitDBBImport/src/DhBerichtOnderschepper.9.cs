@@ -49,9 +49,9 @@ namespace RevitDBBImport
     {
         /// <summary>
         /// Each overload writes its parameters inside its own transaction, created and committed
-        /// here. The roof and filled-region overloads do not guard against a null message, while
-        /// the other overloads skip the parameter writes when the message is null and still set the
-        /// assembly code.
+        /// here. The roof and filled-region overloads still run the parameter writes for a null
+        /// message, with no keynote, while the other overloads skip the parameter writes when the
+        /// message is null and still set the assembly code.
         /// </summary>
         public static void OpslaanTypeParameters(Document RevitDocument, DhBerichtPlaatsingNaarRevit RevitBericht, RoofType rt, string NlSfb)
         {
@@ -97,9 +97,8 @@ namespace RevitDBBImport
 
             {
                 Parameter p = rt.get_Parameter(BuiltInParameter.KEYNOTE_PARAM);
-                // RevitBericht is dereferenced here without a null check, although Merk above
-                // allows a null message.
-                string value = RevitBericht.KeyNote;
+                // A null message gives no keynote, as Merk above allows a null message.
+                string value = RevitBericht != null ? RevitBericht.KeyNote : "";
                 SetParameter(p, value);
             }
 
@@ -314,7 +313,7 @@ namespace RevitDBBImport
 
             {
                 Parameter p = frt.get_Parameter(BuiltInParameter.KEYNOTE_PARAM);
-                string value = RevitBericht.KeyNote;
+                string value = RevitBericht != null ? RevitBericht.KeyNote : "";
                 SetParameter(p, value);
             }
 
@@ -726,9 +725,9 @@ namespace RevitDBBImport
 
                         if (!string.IsNullOrEmpty(sVarNaam))
                         {
-                            // sVarNaam must parse as an eRevitPlaatsingsActie name or number; any
-                            // other text makes Enum.Parse throw here rather than skip the family.
-                            if ((DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie)(System.Enum.Parse(typeof(DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie), sVarNaam)) == plaatsingsactie)
+                            // sVarNaam is read as an eRevitPlaatsingsActie name or number; any
+                            // other text falls through to the number check below.
+                            if (System.Enum.TryParse(sVarNaam, out DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie gelezenActie) && gelezenActie == plaatsingsactie)
                             {
                                 // For PlaatsingBcbRM a match also needs the radius part of the
                                 // name to equal the SnedeNaam of the section at
@@ -804,15 +803,20 @@ namespace RevitDBBImport
                     string sKeynote = string.Empty;
                     string sCadCode = string.Empty;
 
-                    // fam is still null here, so the stored data is read with a null element.
-                    DhIdData.GeefStoredIdData(doc, fam as Element, ref sKeynote, ref storedWuid, ref sCadCode);
-                    if (0 == string.Compare(cadCode, sCadCode, true))
+                    // The stored data of each project family is read and its CAD code compared.
+                    foreach (Family kandidaat in FamilyDocBeheer.BepaalFamilieDefinitieLijst(doc) ?? new List<Family>())
                     {
-                        if (revBericht != null)
+                        sCadCode = string.Empty;
+                        DhIdData.GeefStoredIdData(doc, kandidaat as Element, ref sKeynote, ref storedWuid, ref sCadCode);
+                        if (!string.IsNullOrEmpty(sCadCode) && 0 == string.Compare(cadCode, sCadCode, true))
                         {
-                            revBericht.Forceer = true;
+                            if (revBericht != null)
+                            {
+                                revBericht.Forceer = true;
+                            }
+                            fam = kandidaat;
+                            return fam;
                         }
-                        return fam;
                     }
                 }
             }

@@ -242,7 +242,7 @@ namespace RevitDBBImport
             }
 
             parm = ((Element)rt).get_Parameter(BuiltInParameter.KEYNOTE_PARAM);
-            string kn = RevitBericht.KeyNote;
+            string kn = RevitBericht != null ? RevitBericht.KeyNote : "";
             SetParameter(parm, kn);
 
             #endregion
@@ -437,7 +437,7 @@ namespace RevitDBBImport
             }
 
             parm = ((Element)frt).get_Parameter(BuiltInParameter.KEYNOTE_PARAM);
-            string kn = RevitBericht.KeyNote;
+            string kn = RevitBericht != null ? RevitBericht.KeyNote : "";
             SetParameter(parm, kn);
 
             #endregion
@@ -795,9 +795,10 @@ namespace RevitDBBImport
 
                     if (!string.IsNullOrEmpty(aantalInString))
                     {
-                        // Enum.Parse accepts either a member name or a numeric string. The parsed
+                        // Enum.TryParse accepts either a member name or a numeric string; any
+                        // other text falls through to the number check below. The parsed
                         // action must equal the requested one.
-                        if ((DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie)Enum.Parse(typeof(DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie), aantalInString) == plaatsingsactie)
+                        if (Enum.TryParse(aantalInString, out DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie gelezenActie) && gelezenActie == plaatsingsactie)
                         {
                             // For this action, the rotation part must also equal the name of the
                             // section at ModelIndex. Otherwise the search continues with the next
@@ -863,12 +864,16 @@ namespace RevitDBBImport
                     // tbv #117893
                     string onderdeel = string.Empty;
                     string wuid = string.Empty;
-                    DhRevitDBBCommon.DhIdData.GeefStoredIdData(doc, f, out onderdeel, out wuid, out localCadCode);
-                    if (string.Compare(cadCode, localCadCode, true) == 0)
+                    // The stored data of each project family is read and its cadcode compared.
+                    foreach (Family kandidaat in FamilyBeheer.FamilyDocBeheer.BepaalFamilieDefinitieLijst(doc) ?? new List<Family>())
                     {
-                        if (revBericht != null)
-                            revBericht.Forceer = true;
-                        return f;
+                        DhRevitDBBCommon.DhIdData.GeefStoredIdData(doc, kandidaat, out onderdeel, out wuid, out localCadCode);
+                        if (string.Compare(cadCode, localCadCode, true) == 0)
+                        {
+                            if (revBericht != null)
+                                revBericht.Forceer = true;
+                            return kandidaat;
+                        }
                     }
                 }
             }
