@@ -36,12 +36,12 @@ namespace RevitDBBImport
                         Element elem = doc.GetElement(elemId);
                         if (elem != null && elem.IsValidObject)
                         {
-                            // Matching on category display names means only the English names
-                            // Windows and Doors are recognised; an element without a category
+                            // Matching on built-in category ids recognises Windows and Doors
+                            // in any language; an element without a category
                             // would throw here.
-                            string catName = elem.Category.Name;
-                            if (catName.Equals("Windows") || 
-                                catName.Equals("Doors"))
+                            ElementId catId = elem.Category.Id;
+                            if (catId.Equals(new ElementId(BuiltInCategory.OST_Windows)) || 
+                                catId.Equals(new ElementId(BuiltInCategory.OST_Doors)))
                             {
                                 // Only the first selected window or door is used.
                                 elemIdKozijn = elemId;
