@@ -220,26 +220,26 @@ namespace RevitDBBImport
               }
             }
           }
-          // This runs inside the outer loop, so groups built so far are placed again after every
-          // later placement, using the transform of the current placement. Grouped elements are
-          // never added to mGedaan here.
-          if (kozijnModelGroepen.Count > 0)
+        }
+      }
+      // This runs once after the outer loop, so each group is placed once, using the transform
+      // of its first placement. Grouped elements are never added to mGedaan here.
+      if (kozijnModelGroepen.Count > 0)
+      {
+        foreach (DhGe3DModel model in kozijnModelGroepen.Values)
+        {
+          try
           {
-            foreach (DhGe3DModel model in kozijnModelGroepen.Values)
-            {
-              try
-              {
-                DhGeTransformatie transform = plaatsing.GeefLokatieTransformatie() * plaatsing.NaarGlobaal;
-                ZenneZo.Utils.SetStatusText("Plaats kozijn: " + model.TypeNaam);
-                PlaatsKozijn(model, transform);
-              }
-              catch (Exception exc)
-              {
-                ErrorLog.Add(string.Format("{0} (WUID: {1})", "Kan kozijnmodelGroepen niet maken ", model.TypeNaam));
-                string s = exc.ToString();
-                ErrorLog.Add(s);
-              }
-            }
+            DhGeModelPlaatsing eerste = model.OfType<DhGeModelPlaatsing>().First();
+            DhGeTransformatie transform = eerste.GeefLokatieTransformatie() * eerste.NaarGlobaal;
+            ZenneZo.Utils.SetStatusText("Plaats kozijn: " + model.TypeNaam);
+            PlaatsKozijn(model, transform);
+          }
+          catch (Exception exc)
+          {
+            ErrorLog.Add(string.Format("{0} (WUID: {1})", "Kan kozijnmodelGroepen niet maken ", model.TypeNaam));
+            string s = exc.ToString();
+            ErrorLog.Add(s);
           }
         }
       }
