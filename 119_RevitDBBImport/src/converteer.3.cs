@@ -419,6 +419,7 @@ namespace RevitDBBImport
                     if (famT != null && famT.Name == TypeNaam)
                     { break; }
                 }
+            if (famT != null && famT.Name != TypeNaam) { famT = null; }
 
             if (famT == null || !famT.IsValidObject)
             {
@@ -678,7 +679,7 @@ namespace RevitDBBImport
                     // SetCompoundStructure below.
                     Autodesk.Revit.DB.CompoundStructure cStruct = nieuwRft.GetCompoundStructure();
                     if (cStruct == null)
-                        return null;
+                    { ZenneZo.DBBTransaction.Commit(); return null; }
 
                     try
                     {

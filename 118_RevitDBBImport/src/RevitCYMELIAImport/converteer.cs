@@ -526,8 +526,8 @@ namespace RevitCYMELIAImport
                 FamNaam = FamilyNaam;
             }
 
-            // The first loop tries the symbols of the given family. If no name matches, id is left
-            // holding the last symbol visited, not null.
+            // The first loop tries the symbols of the given family. If no name matches, id is reset
+            // to null.
             if (fam != null)
             {
 
@@ -542,10 +542,13 @@ namespace RevitCYMELIAImport
                         }
                     }
                 }
+                if (id != null && id.Name != TypeNaam)
+                {
+                    id = null;
+                }
             }
 
-            // The IsValidObject check means that a leftover id from the first loop blocks the
-            // document-wide search below, even when its name did not match.
+            // The document-wide search below runs only when the first loop found no valid match.
             if (id == null || id.IsValidObject == false)
             {
 
@@ -848,8 +851,8 @@ namespace RevitCYMELIAImport
                 {
                     #region CompoundStructure
                     CompoundStructure cs = rnt.GetCompoundStructure();
-                    // Returning here leaves the CYMELIA transaction started without a commit.
-                    if (cs == null) return null;
+                    // The CYMELIA transaction is committed before returning here.
+                    if (cs == null) { ZenneZo.CYMELIATransaction.Commit(); return null; }
                     #endregion
                     try
                     {
