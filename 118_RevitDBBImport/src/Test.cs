@@ -27,9 +27,10 @@ namespace RevitDBBImport
     }
 
     /// <summary>
-    /// Without a Transaction attribute; the family is edited in its own family document
+    /// Manual transaction mode; the family is edited in its own family document
     /// transaction.
     /// </summary>
+    [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
     [Journaling(JournalingMode.UserChoice)]
     public class TestLannoren : IExternalCommand
@@ -52,7 +53,12 @@ namespace RevitDBBImport
                 CreateTypeParameterInFamilyTest(doc, fi, family);                
             }
             // Regenerate so the changed symbol assignment is reflected before returning.
-            doc.Regenerate();
+            using (Transaction rtrans = new Transaction(doc, "regenerate"))
+            {
+                rtrans.Start();
+                doc.Regenerate();
+                rtrans.Commit();
+            }
             return Result.Succeeded;
         }
 
@@ -86,7 +92,12 @@ namespace RevitDBBImport
             // taken.
             docFam.Close(false);
             // The instance is switched to the first symbol of the reloaded family.
-            fam.Symbol = doc.GetElement(myFam.GetFamilySymbolIds().First()) as FamilySymbol;
+            using (Transaction strans = new Transaction(doc, "setsymbol"))
+            {
+                strans.Start();
+                fam.Symbol = doc.GetElement(myFam.GetFamilySymbolIds().First()) as FamilySymbol;
+                strans.Commit();
+            }
         }
 
 
