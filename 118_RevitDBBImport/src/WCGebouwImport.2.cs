@@ -247,7 +247,7 @@ namespace RevitDBBImport
                 {
                     string fromDb = dakBestanddelen[i].Split(':')[0];
                     double dikteBestanddeel = 0;
-                    double.TryParse(dakBestanddelen[i].Split(':')[1], out dikteBestanddeel);
+                    double.TryParse(dakBestanddelen[i].Split(':').ElementAtOrDefault(1), out dikteBestanddeel);
                     if (dikteBestanddeel > 0)
                     {
                         // If no raw material has a matching CadCode, the all-zero Guid is passed
@@ -262,7 +262,8 @@ namespace RevitDBBImport
                             }
                         }
                         Category c = DHGToRevit.GeefMateriaal(mProjDoc, id, mGeom, "Roofs", false, 27, false, null, StijldefObjectId, AfbeeldStempel3D);
-                        Layers.Add(new CompoundStructureLayer(ZenneZo.Utils.MToF(dikteBestanddeel), MaterialFunctionAssignment.Structure, c.Material.Id));
+                        Material matLaag = c != null ? c.Material : ZenneZo.Utils.GetElemByName(ZenneZo.Utils.GetElementsOfType(mProjDoc, typeof(Material)), "Default") as Material;
+                        Layers.Add(new CompoundStructureLayer(ZenneZo.Utils.MToF(dikteBestanddeel), MaterialFunctionAssignment.Structure, matLaag.Id));
                     }
                 }
                 vlakStructuur.SetLayers(Layers);
