@@ -1019,7 +1019,8 @@ namespace LanlaVo.Navigator
                     }
 
                     XYZ eye = new XYZ(X, Y, Z);
-                    // The view looks along +Y with up along -Z. The eye position is committed in
+                    // ViewOrientation3D takes (eye, up, forward), so the view looks down along -Z with up
+                    // along +Y. The eye position is committed in
                     // its own transaction, separate from the parameter changes.
                     XYZ forward = new XYZ(0, 30, 0);
                     XYZ up = new XYZ(0, 0, -30);
