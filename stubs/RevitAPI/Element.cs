@@ -269,7 +269,7 @@ namespace Autodesk.Revit.DB
         readonly Dictionary<GraphicsStyleType, int> mLijndikte = new Dictionary<GraphicsStyleType, int>();
         readonly Dictionary<GraphicsStyleType, ElementId> mPatroon = new Dictionary<GraphicsStyleType, ElementId>();
         readonly Document mDoc;
-        internal Category(Document d, BuiltInCategory c) { mDoc = d; BuiltInCategory = c; Id = new ElementId(c); Name = c.ToString().Replace("OST_", ""); }
+        internal Category(Document d, BuiltInCategory c) { mDoc = d; BuiltInCategory = c; Id = new ElementId(c); Name = LabelUtils.GetLabelFor(c); }
         public ElementId Id { get; }
         public BuiltInCategory BuiltInCategory { get; }
         public string Name { get; internal set; }

@@ -583,7 +583,7 @@ namespace Autodesk.Revit.DB
 
     public static class LabelUtils
     {
-        // the stand-in's categories carry the built-in name without "OST_" (Category's constructor)
+        // a category's name here is its built-in name without "OST_"
         public static string GetLabelFor(BuiltInCategory c) => c.ToString().Replace("OST_", "");
     }
 
