@@ -238,7 +238,7 @@ namespace RevitDBBImport
 
                                 List<ElementId> objs = new List<ElementId>();
                                 objs.Add(id2);
-                                objs.Add(fi.Symbol.Family.Id);
+                                objs.Add(fs.Family.Id);
 
                                 DhIdData.StoreDataInStorage(mProjDoc, objs, Convert.ToBase64String(myBytes),
                                     wuid, "");
