@@ -30,7 +30,7 @@ namespace RevitDBBImport
             if (rotatie.IsSpiegeling())
             {
                 spiegelVlak = Autodesk.Revit.DB.Plane.CreateByThreePoints(
-                        new XYZ(vector3D[0].x, vector3D[0].y, 0), Autodesk.Revit.DB.XYZ.BasisZ, invoegPunt);
+                        invoegPunt + new XYZ(vector3D[0].x, vector3D[0].y, 0), invoegPunt + Autodesk.Revit.DB.XYZ.BasisZ, invoegPunt);
             }
             // Plan angle of the first column of the transformation, measured from the X axis. For
             // example, a column of (0, 1) gives pi/2, and one of (-1, 0) gives pi.
@@ -153,6 +153,8 @@ namespace RevitDBBImport
                     }
                 }
             }
+            if (fa == null)
+                return new ElementId(nullFi);
             FamilySymbol teGebruikenSymbol = null;
             // Only the first symbol of the family is used, and the loop always stops after one
             // pass.
@@ -160,13 +162,9 @@ namespace RevitDBBImport
             {
                 FamilySymbol fs = mProjDoc.GetElement(fsid) as FamilySymbol;
                 Document doc = converteerPlacement.ParentFamilyDocument;
-                if (doc.LoadFamilySymbol(converteerPlacement.FileName, converteerPlacement.FamilyNaam,
-                    new ZenneZo.Utils.myLoadOptions(), out fs))
+                if (fs != null && !fs.IsActive)
                 {
-                    if (fs != null && !fs.IsActive)
-                    {
-                        fs.Activate();
-                    }
+                    fs.Activate();
                 }
                 teGebruikenSymbol = fs;
                 break;
@@ -281,8 +279,9 @@ namespace RevitDBBImport
                 DhGeometrie.DhGeRichting deurRotation = new DhGeometrie.DhGeRichting(rotatie.GeefKolommen()[0]);
                 // Signed plan angle of the door direction, rounded to 6 decimals. For example, a
                 // direction of (0, -1) gives -pi/2.
-                double rotnieuw = System.Math.Round(System.Math.Acos(deurRotation.x), 6) * System.Math.Sign(deurRotation.y);
-                XYZ dirWall = ((wall.Location as LocationCurve).Curve as Line).Direction;
+                double rotnieuw = System.Math.Round(System.Math.Atan2(deurRotation.y, deurRotation.x), 6);
+                Curve wandCurve = (wall.Location as LocationCurve).Curve;
+                XYZ dirWall = wandCurve.ComputeDerivatives(wandCurve.Project(invoegPunt).Parameter, false).BasisX.Normalize();
                 DhGeometrie.DhGeRichting wallRotation = new DhGeometrie.DhGeRichting(dirWall.X, dirWall.Y, dirWall.Z);
                 FamilyInstance famInID = mProjDoc.GetElement(id) as FamilyInstance;
                 // When the door direction is exactly opposite to the wall's curve direction, the

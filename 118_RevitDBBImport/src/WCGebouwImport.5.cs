@@ -442,7 +442,8 @@ namespace RevitDBBImport
                 // frame angle.
                 Autodesk.Revit.DB.ElementTransformUtils.RotateElement(mProjDoc, ret, line, kozijnDat.mHoek);
 
-                var nc = ((wall.Location as LocationCurve).Curve as Line).Direction;
+                Curve wandCurve = (wall.Location as LocationCurve).Curve;
+                var nc = wandCurve.ComputeDerivatives(wandCurve.Project(kozijnDat.mInsert).Parameter, false).BasisX.Normalize();
                 DhGeometrie.DhGeRichting ncNorm = new DhGeometrie.DhGeRichting(nc.X, nc.Y, nc.Z);
 
                 var fih = mProjDoc.GetElement(ret) as FamilyInstance;

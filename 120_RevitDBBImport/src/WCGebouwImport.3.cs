@@ -380,7 +380,8 @@ namespace RevitDBBImport
 				eleid = mProjDoc.Create.NewFamilyInstance(KozPlcIns, kozijnType, kozijnWand, hostLevel, Autodesk.Revit.DB.Structure.StructuralType.NonStructural).Id;
 				ElementTransformUtils.RotateElement(mProjDoc, eleid, revitLine, kozijnDat.mHoek);
 				//bepaal de oriëntatie van de wand en de hand van het kozijn
-				var oriën = ((kozijnWand.Location as LocationCurve).Curve as Line).Direction;
+				var wandCurve = (kozijnWand.Location as LocationCurve).Curve;
+				var oriën = wandCurve.ComputeDerivatives(wandCurve.Project(kozijnDat.mInsert).Parameter, false).BasisX.Normalize();
 				DhGeRichting kozN2 = new DhGeRichting(oriën.X, oriën.Y, oriën.Z);
 				FamilyInstance kozijnPlacedInstance = mProjDoc.GetElement(eleid) as FamilyInstance;
 				var tmpwO = kozijnDat.mGaten.OrderBy(p => p.dist).Last();
