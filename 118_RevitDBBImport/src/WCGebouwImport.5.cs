@@ -378,13 +378,17 @@ namespace RevitDBBImport
 
             // When no symbol came from loading, the first symbol id of the family is used. On the
             // existing-family path, this is the only way fs gets set.
-            if (fs == null)
+            if (fs == null && fam != null)
             {
                 foreach (ElementId ei in fam.GetFamilySymbolIds())
                 {
                     fs = mProjDoc.GetElement(ei) as Autodesk.Revit.DB.FamilySymbol;
                     break;
                 }
+            }
+            if (fs == null)
+            {
+                return ret;
             }
             // A symbol must be active before an instance of it can be created. Regenerate makes
             // the activation take effect.
