@@ -83,9 +83,18 @@ namespace RevitDBBImport
               }
               else
                 return true;
-              // Only the last created wall gets the type, base offset and nlsfb settings below,
-              // since dbWall is overwritten per segment.
+              // Each created wall gets the type, base offset and nlsfb settings here, since dbWall
+              // is overwritten per segment.
               dbWall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).Set(ZenneZo.Utils.MToF(muur.HoogteInfo.ElementHoogte));
+              if (22 == nlsfb)//grafisch/topografisch
+                dbWall.get_Parameter(DB.BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
+              if (28 == nlsfb) //PSE
+              {
+                DB.WallUtils.DisallowWallJoinAtEnd(dbWall, 0);
+                DB.WallUtils.DisallowWallJoinAtEnd(dbWall, 1);
+              }
+              dbWall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(ZenneZo.Utils.MToF(prevHoogte));
+              dbWall.WallType = wType;
             }
           }
           else //factor voor het bepalen van normaalrichting

@@ -100,5 +100,26 @@ namespace RevitDBBImportTests
             Wall wand = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().Single();
             StringAssert.StartsWith(wand.WallType.Name, "21_BCB_");
         }
+
+        [TestMethod]
+        public void GebouwImportGeeftElkDeelVanEenGeknikteWandHetWandtype()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            var host = new RevitHost();
+            string pad = Path.Combine(RevitBestanden.Map(), "gebouw.txt");
+            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "vloertype; Vloer; 200 Structure Default", "wandtype; Wand; 300 Structure Beton" });
+            Document doc = host.Open(pad);
+            var geom = new DhGeGeometrie();
+            var definitie = new DhGe2DLijnvormigeDefinitie("MUUR");
+            definitie.Add(new DhGe2DOffsetPlaatsing("", -150, 150, System.Guid.Empty, new DhGeSchaalSet(true)));
+            geom.ModelDefinities.Add(definitie);
+            var hoek = new DhGePolylijn(new[] { new DhGePunt(0, 0, 0), new DhGePunt(6000, 0, 0), new DhGePunt(6000, 4000, 0) });
+            geom.Model3D.Add(new DhGe2DLijnvormigePlaatsing("MUUR", hoek, new DhGeSchaalSet(true)) { Laag = new DhGeLaag("X 21 wanden"), HoogteInfo = new DhGeHoogteInfo(0, 2700) });
+            var import = new WCGebouwImport();
+            import.ImportVanGeometrie(host.UiApp, geom);
+            var wanden = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().ToList();
+            Assert.AreEqual(2, wanden.Count, string.Join("\n", import.ErrorLog));
+            Assert.IsTrue(wanden.All(w => w.WallType.Name.StartsWith("21_BCB_")), "each segment's wall gets the type, not only the last");
+        }
     }
 }
