@@ -237,18 +237,20 @@ namespace RevitDBBImport
 				}
 			}
 			XYZ movZ = XYZ.Zero;
-			// Afmeting is used here outside the afmeting != null check above, so this line needs a
-			// non-null GeefGatAfmeting result.
-			DhGeometrie.DhGePunt p = new DhGeometrie.DhGePunt(Utils.FToM(afmeting.oorsprong.x), Utils.FToM(afmeting.oorsprong.y), 0);
-			XYZ norm = NaarXYZ(p);
-			// With an origin Y of almost zero, the body is moved by -dMin when dMin is negative.
-			// For example, dMin = -0.2 gives a move of +0.2 along Y. Otherwise the move is the
-			// negated origin Y.
-			if( Math.Abs(norm.Y) < .01 && afmeting.dMin < 0) {
-				movZ = new XYZ(0, -afmeting.dMin, 0);
-			}
-			else {
-				movZ = new XYZ(0, -norm.Y, 0);
+			// The origin is only read when GeefGatAfmeting gave a result; otherwise movZ stays
+			// zero.
+			if( afmeting != null) {
+				DhGeometrie.DhGePunt p = new DhGeometrie.DhGePunt(Utils.FToM(afmeting.oorsprong.x), Utils.FToM(afmeting.oorsprong.y), 0);
+				XYZ norm = NaarXYZ(p);
+				// With an origin Y of almost zero, the body is moved by -dMin when dMin is negative.
+				// For example, dMin = -0.2 gives a move of +0.2 along Y. Otherwise the move is the
+				// negated origin Y.
+				if( Math.Abs(norm.Y) < .01 && afmeting.dMin < 0) {
+					movZ = new XYZ(0, -afmeting.dMin, 0);
+				}
+				else {
+					movZ = new XYZ(0, -norm.Y, 0);
+				}
 			}
 			if( kanRechtop) {
 				Utils.SetParamValue(pManager, "vis_venster_rechtop", 1);
@@ -313,7 +315,7 @@ namespace RevitDBBImport
 				// ModelIndex is switched to the open section temporarily so the 2D representation
 				// is drawn from it. The symbol is centred by shifting half the width to the left.
 				tekenSymbolicDetail(doc, ((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex, Bericht.Inhoud.Container, 
-					new XYZ(afmeting.breedte/-2, 0, 0), 0, true);  // zet een symbol om de 2D-representatie neer
+					new XYZ(afmeting != null ? afmeting.breedte/-2 : 0, 0, 0), 0, true);  // zet een symbol om de 2D-representatie neer
 				// Zet het originspronkelijke model weer in
 				if( index != snedeIndex) {
 					((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex = index;
@@ -499,8 +501,8 @@ namespace RevitDBBImport
 			string templateNaam = string.Empty;
 			var eigType = BELNELOREigenschappen.Eigenschappen.Where(eig => eig.Naam.ToLower().Equals("type")).FirstOrDefault();
 			if( eigType != null) {
-				// This throws when the property exists but its Waarde is null.
-				string eigTypeVal = eigType.Waarde.ToString();
+				// A property without a Waarde gives a null string.
+				string eigTypeVal = eigType.Waarde?.ToString();
 				if( ! string.IsNullOrEmpty(eigTypeVal)) {
 					// The checks run in order and each one can overwrite the template choice.
 					// Montagezijde "op de wand" wins over type and subcategory.
@@ -511,14 +513,14 @@ namespace RevitDBBImport
 			}
 			var eigSub = BELNELOREigenschappen.Eigenschappen.Where( eig => eig.Naam.ToLower().Equals("revit_subcategory")).FirstOrDefault();
 			if( eigSub != null) {
-				string eigDoel = eigSub.Waarde.ToString();
+				string eigDoel = eigSub.Waarde?.ToString();
 				if( ! string.IsNullOrEmpty(eigDoel) && eigDoel.ToLower().Contains("afwijkende deuren")) {
 					templateNaam = "BELNELOR Deur_Op de dag";
 				}
 			}
 			var eigMontage = BELNELOREigenschappen.Eigenschappen.Where(eig => eig.Naam.ToLower().Equals("montagezijde")).FirstOrDefault();
 			if( eigMontage != null) {
-				string strEigMontage = eigMontage.Waarde.ToString();
+				string strEigMontage = eigMontage.Waarde?.ToString();
 				if( ! string.IsNullOrEmpty(strEigMontage) && strEigMontage.ToLower().Contains("op de wand")) {
 					templateNaam = "BELNELOR Deur_Op de dag omgekeerd";
 				}

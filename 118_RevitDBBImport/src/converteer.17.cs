@@ -587,7 +587,7 @@ namespace RevitDBBImport
             gatbreedte = 0;
             gathoogte = 0;
             const double TOLERANTIE = 0.01;
-            if (isgeweest == false)
+            if (isgeweest == false || gatvolume == null)
             {
                 if (gatvolume == null)
                 {

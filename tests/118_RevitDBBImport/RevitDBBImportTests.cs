@@ -71,6 +71,22 @@ namespace RevitDBBImportTests
         }
 
         [TestMethod]
+        public void GatInEenSchuinDakvlakKrijgtDeMatenVanHetModel()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            Document fam = Familie(RevitBestanden.Project(RevitBestanden.Map()));
+            var geom = new DhGeGeometrie();
+            geom.Model3D.Add(new DhGe3DElement(new DhGePunt(0, 0, 0), new DhGeRichting(1000, 0, 0), new DhGeRichting(0, 600, 0), new DhGeRichting(0, 0, 600)));
+            var schuin = new DhGeBasisVlakPlat(new DhGeRichting(1000, 0, 0), new DhGeRichting(0, 600, 600), new DhGePunt(0, 0, 0));
+            var gat = new DhGePolygoon(new[] { new DhGePunt(0, 0, 0), new DhGePunt(1000, 0, 0), new DhGePunt(1000, 800, 0), new DhGePunt(0, 800, 0) });
+            geom.Model2D5.Add(new DhGe2DVlakvormigePlaatsing(DhGeCadCode.GatDefinitieCode, new DhGeOppervlak(schuin, gat), new DhGeSchaalSet(true)));
+            var c = new converteer(null, "Dakraam") { Bericht = new DhBerichtenService.DhBerichtPlaatsingNaarRevit { Inhoud = new DhGeInhoud { Container = geom } } };
+            var afmeting = c.GeefGatAfmeting(fam, 0, 0, 0, false, out _, out _);
+            Assert.AreEqual(1000, afmeting.breedte * 304.8, 0.01, "an outline off the horizontal gives the model's box");
+            Assert.AreEqual(600, afmeting.hoogte * 304.8, 0.01);
+        }
+
+        [TestMethod]
         public void AlternatieveTypeNaamHoudtHetGetalNaDeLetters()
         {
             var c = new converteer(null, "Profiel");
