@@ -417,7 +417,7 @@ namespace RevitDBBImport {
                 #region familyparameters dagmaten kozijn                
                 converteer.GatDefinitieInformatie ret = null;
                 // Any exception while deriving the opening sizes or linking parameters is
-                // swallowed. The method then carries on with ret still null.
+                // shown to the user. The method then carries on with ret still null.
                 try {
                     if (Bericht != null) {
                         double xyprofbreedte = 0;
@@ -455,6 +455,7 @@ namespace RevitDBBImport {
                         KoppelFamilyParameters(Bericht.WUIDAlsString, this, famDocument, true, Bericht.Merk, omsch, true);
                     }
                 } catch (System.Exception ex) {
+                    GeefExceptionDialoog(ex);
                 }
 
                 #endregion familyparameters dagmaten kozijn
@@ -474,8 +475,11 @@ namespace RevitDBBImport {
                     }
                 }
                 XYZ OriginTransform = XYZ.Zero;
-                // ret is used here without a null check, even though the earlier block can leave
-                // it null.
+                // When the earlier block left ret null, no family is made and null is returned.
+                if (ret == null) {
+                    famDocument.Close(false);
+                    return null;
+                }
                 var dorspnt = NaarXYZ(new DhGePunt(Utils.FToM(ret.oorsprong.x), Utils.FToM(ret.oorsprong.y), 0));
 
                 // When the opening origin lies on the wall axis (|Y| < 0.01) and the depth reaches
