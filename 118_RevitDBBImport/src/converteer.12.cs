@@ -244,6 +244,8 @@ namespace RevitDBBImport
 									stat = transaction.RollBack();
 								}
 							}
+							transaction.Dispose();
+							transaction = null;
 						}
 					}
 				}
@@ -391,6 +393,7 @@ namespace RevitDBBImport
 					if (transaction != null)
 					{
 						transaction.Dispose();
+						transaction = null;
 					}
 				}
 
