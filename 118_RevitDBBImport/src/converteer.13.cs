@@ -449,9 +449,9 @@ namespace RevitDBBImport
                 {
                     var msg = ex.Message;
                 }
-                // After a failed duplicate the template wall type itself is changed, so a basic
-                // wall type in the project gets the new structure.
-                if (wallType == null)
+                // The template wall type is only changed when it is the existing type found by
+                // name; after a failed duplicate no wall type gets the new structure.
+                if (wallType == null && bestaat)
                     wallType = wallType2;
                 if (wallType != null)
                 {
@@ -484,6 +484,8 @@ namespace RevitDBBImport
                         catch (Exception e1) 
                         {
                             ok1 = false;
+                            if (core == archiCore || string.IsNullOrEmpty(archiCore))
+                                throw;
                         }
                         // The retry reuses CS, which the first call already filled.
                         if (!ok1 && core != archiCore && !string.IsNullOrEmpty(archiCore))
