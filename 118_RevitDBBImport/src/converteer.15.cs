@@ -132,8 +132,8 @@ namespace RevitDBBImport
             
             ConversieLogBronVariabele = "GetParameterValueEx";
             // outValue can be null here, for instance on the re-entry guard path with null input
-            // excluded but an unresolved lookup, and then ToString throws.
-            WriteConversieLog("RevitFamilyTypeName", input, outValue.ToString());
+            // excluded but an unresolved lookup, and then an empty string is logged.
+            WriteConversieLog("RevitFamilyTypeName", input, outValue?.ToString() ?? string.Empty);
             return ReturnValueType;
         }
         private string GeefEenheidInValue(string value, out EigenschapDh eigenschap, out string waardetype)
@@ -201,9 +201,9 @@ namespace RevitDBBImport
             value = value.Trim();
             outvalue = value; // dit helpt wel maar is eigenlijk lui
 
-            // Dots become commas before parsing with the current culture, so "2.5" and "2,5" give
-            // the same number under a comma-decimal culture.
-            string sLanguageAgnosticValue = value.Replace(".", ",");
+            // Commas become dots before parsing with the invariant culture, so "2.5" and "2,5" give
+            // the same number under any culture.
+            string sLanguageAgnosticValue = value.Replace(",", ".");
             string sLowerValue = value.ToLower();
 
             // Boolean words are tested before numbers so they never fall through to numeric
@@ -213,7 +213,7 @@ namespace RevitDBBImport
                 retval = EParameterValues.EPLogisch;
                 outvalue = EigenschapDh.GeefLogischeWaarde(sLowerValue);
             }
-            else if (double.TryParse(sLanguageAgnosticValue, NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out double d))
+            else if (double.TryParse(sLanguageAgnosticValue, NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out double d))
             {
                 retval = EParameterValues.EPNumeriek;
                 outvalue = d;
