@@ -880,7 +880,7 @@ namespace RevitDBBImport
                     FamilynameOpbouw.HostedWijze = HostedWijze;
                     // eenmaal berekend
                     FamilynameOpbouw.HostedWijzeCode = hp;
-                    FamilynameOpbouw.Omschrijving = Omschrijving;
+                    FamilynameOpbouw.Omschrijving = Omschrijving.Substring(0, Omschrijving.Length > 246 ? 246 : Omschrijving.Length);
                     FamilynameOpbouw.HashCode = hashCode;
                     FamilynameOpbouw.ContentDistributor = DoopLabel;
 
