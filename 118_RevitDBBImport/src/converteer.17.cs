@@ -649,16 +649,17 @@ namespace RevitDBBImport
                         gathoogte = gatvolume.diepte;
                     }
                 }
-                // Metric output converts the sizes and origin back, and divides the box by the
-                // feet factor a second time.
+                // Metric output converts the sizes, origin and box back.
                 if (Metric)
                 {
                     gatbreedte = ZenneZo.Utils.FToM(gatbreedte);
                     gathoogte = ZenneZo.Utils.FToM(gathoogte);
                     gatvolume.oorsprong.x = ZenneZo.Utils.FToM(gatvolume.oorsprong.x);
                     gatvolume.oorsprong.y = ZenneZo.Utils.FToM(gatvolume.oorsprong.y);
-                    gatvolume.afmeting.Max = gatvolume.afmeting.Max / ZenneZo.Utils.Feet;
-                    gatvolume.afmeting.Min = gatvolume.afmeting.Min / ZenneZo.Utils.Feet;
+                    XYZ metrischMax = gatvolume.afmeting.Max;
+                    XYZ metrischMin = gatvolume.afmeting.Min;
+                    gatvolume.afmeting.Max = new XYZ(ZenneZo.Utils.FToM(metrischMax.X), ZenneZo.Utils.FToM(metrischMax.Y), ZenneZo.Utils.FToM(metrischMax.Z));
+                    gatvolume.afmeting.Min = new XYZ(ZenneZo.Utils.FToM(metrischMin.X), ZenneZo.Utils.FToM(metrischMin.Y), ZenneZo.Utils.FToM(metrischMin.Z));
                 }
             }
             return gatvolume;
