@@ -768,6 +768,9 @@ namespace RevitDBBImport
         #endregion
         #region materialen vanuit de import berichten revit
 
+        private List<MateriaalBCB> m_ongefilterdeBron;
+        private List<Material> m_ongefilterdeMaterialen;
+
         /// <summary>
         /// Geef het materiaal-element dat is behorende bij het geboden polygon
         /// </summary>
@@ -826,14 +829,15 @@ namespace RevitDBBImport
             //document is null bij het aanroepen in familybeheer
             if (ProjectDocument == null || !ProjectDocument.IsValidObject)
                 return null;
-            // The cached ElementMaterialen list is reused only for an unfiltered call, meaning
-            // minlengte 0 and no negeerfilter. Any filter rebuilds the cache from the model, and
+            // The result of the last unfiltered rebuild is reused only for an unfiltered call,
+            // meaning minlengte 0 and no negeerfilter, and only while ElementMaterialen is still
+            // the list built by that rebuild. Any filter rebuilds the cache from the model, and
             // that rebuild includes materials that are later excluded by the filter.
-            if (ElementMaterialen != null && ElementMaterialen.Count > 0 && minlengte == 0 && string.IsNullOrEmpty(negeerfilter))
+            if (ElementMaterialen != null && ElementMaterialen.Count > 0 && minlengte == 0 && string.IsNullOrEmpty(negeerfilter)
+                && m_ongefilterdeMaterialen != null && ReferenceEquals(m_ongefilterdeBron, ElementMaterialen))
             {
                 var materials = new List<Material>();
-                foreach (var onderdeel in ElementMaterialen)
-                    materials.Add(onderdeel.material);
+                materials.AddRange(m_ongefilterdeMaterialen);
                 return materials;
             }
             else
@@ -900,6 +904,11 @@ namespace RevitDBBImport
                             lengte = meg.Lengte;
                         }
                     }
+                }
+                if (minlengte == 0 && string.IsNullOrEmpty(negeerfilter))
+                {
+                    m_ongefilterdeBron = ElementMaterialen;
+                    m_ongefilterdeMaterialen = new List<Material>(materials);
                 }
                 return materials;
             }
