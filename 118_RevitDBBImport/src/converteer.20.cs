@@ -19,7 +19,7 @@ namespace RevitDBBImport
       // Eerst het materiaal ophalen
       bool VondMateriaal = false;
 
-      // VondMateriaal is never set, so this method always returns false. Callers cannot use the
+      // VondMateriaal is set once an element with a 3D stamp is found, so callers can use the
       // result to tell whether a material was found.
       if (Bericht == null || Bericht.Inhoud == null) return VondMateriaal;
 
@@ -41,6 +41,7 @@ namespace RevitDBBImport
         if (afbeelddef.Stempel3D != null)
         {
           stempeltje3DWeergave = afbeelddef.Stempel3D;
+          VondMateriaal = true;
           break;
         }
       }
