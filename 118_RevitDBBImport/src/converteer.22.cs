@@ -211,9 +211,9 @@ namespace RevitDBBImport
                 try
                 {
                     String profileName = sweepProfile.Name;
-                    editProfile = famDocument.EditFamily(sweepProfile.Family);
+                    editProfile = bProjectHeeftAlteBasis ? null : famDocument.EditFamily(sweepProfile.Family);
 
-                    if (editProfile != null)
+                    if (editProfile != null || bProjectHeeftAlteBasis)
                     {
                         if (ProjectDocument != null)
                         {
