@@ -146,6 +146,7 @@ namespace RevitDBBImport
                 {
                     Snede = Bericht.Inhoud.Container.Snedes[ModelIndex];
                 }
+                if (Snede == null) { return bb; }
                 var listOfModelDefinitions = Bericht.Inhoud.Container.AfbeeldDefinities;
                 // This indexes Snedes[ModelIndex] directly, so ModelIndex must be within Snedes
                 // for the call to proceed.
@@ -313,9 +314,10 @@ namespace RevitDBBImport
                             {
                                 midpoint += mov;
                             }
-                            doc.FamilyCreate.PlaceGroup(midpoint, grp.GroupType);
+                            GroupType grpType = grp.GroupType;
+                            doc.FamilyCreate.PlaceGroup(midpoint, grpType);
                             grp.UngroupMembers();
-                            doc.Delete(grp.GroupType.Id);
+                            doc.Delete(grpType.Id);
                         }
                     }
                     catch (Exception ex) { string x = ex.Message; }
@@ -694,12 +696,13 @@ namespace RevitDBBImport
                     }
                     else if (el != null)
                     {
-                        // Ellipses are reduced to their straight chord. This does not change
-                        // Gelukt.
+                        // Ellipses are reduced to their straight chord, which counts as accepted.
                         DhGeLijnSegment segment = new DhGeLijnSegment();
                         segment.BeginPunt = GeoConv.ToDhGePunt(el.GetEndPoint(0));
                         segment.EindPunt = GeoConv.ToDhGePunt(el.GetEndPoint(1));
                         retVal.Add(segment);
+                        Start = segment.EindPunt;
+                        Gelukt = true;
                     }
                     // Conversion stops at the first rejected curve.
                     if (!Gelukt) { break; }

@@ -87,6 +87,19 @@ namespace RevitDBBImportTests
         }
 
         [TestMethod]
+        public void EllipsAlsKoordenDaarnaDeAansluitendeLijn()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            var curves = new CurveArray();
+            curves.Append(Line.CreateBound(new XYZ(2, -1, 0), new XYZ(2, 0, 0)));
+            curves.Append(Ellipse.CreateCurve(XYZ.Zero, 2, 1, XYZ.BasisX, XYZ.BasisY, 0, System.Math.PI));
+            curves.Append(Line.CreateBound(new XYZ(-2, 0, 0), new XYZ(-2, -1, 0)));
+            var lijn = converteer.MaakDhGePolylijn(curves, false, out bool gelukt);
+            Assert.IsTrue(gelukt);
+            Assert.AreEqual(3, lijn.Count, "the last line starts where the ellipse's chord ends");
+        }
+
+        [TestMethod]
         public void AlternatieveTypeNaamHoudtHetGetalNaDeLetters()
         {
             var c = new converteer(null, "Profiel");
