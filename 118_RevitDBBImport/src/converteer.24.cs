@@ -731,7 +731,7 @@ namespace RevitDBBImport
             double arc_start=0; double arc_end=Math.PI;
             GetArcStartEndAngle(arc,out arc_start,out arc_end);
             DhGeBoogSegment ba =null;
-            double delta = arc_start - arc_end;
+            double delta = arc_end - arc_start;
             ba = GeefBoogSegment(begin, middel, straal, delta, rnorm);
             if (DraaiOm) { ba.DraaiOm(); }
             double derBoogLen = ba.Lengte();

@@ -41,10 +41,10 @@ namespace RevitDBBImport
             XYZ vectorStart = (arc.GetEndPoint(0) - center).Normalize();
             XYZ vectorEnd = (arc.GetEndPoint(1) - center).Normalize();
 
-            // AngleOnPlaneTo measures from the end-point vector to XDirection, so the sign follows
+            // AngleOnPlaneTo measures from XDirection to the end-point vector, so the sign follows
             // that order of arguments.
-            startAngle = vectorStart.AngleOnPlaneTo(arc.XDirection, arc.Normal);
-            endAngle = vectorEnd.AngleOnPlaneTo(arc.XDirection, arc.Normal);
+            startAngle = arc.XDirection.AngleOnPlaneTo(vectorStart, arc.Normal);
+            endAngle = arc.XDirection.AngleOnPlaneTo(vectorEnd, arc.Normal);
 
             //Negative angle indicates circular sorting is opposite from default direction
             while (startAngle < 0)
@@ -692,10 +692,9 @@ namespace RevitDBBImport
 
             if (resultaat.Count <= 0)
             {
-                // The cast in this loop assumes that every cross section is a
-                // DhGe2DVormvasteDefinitie. The plan-section loop above tests for this with 'as'
-                // instead.
-                foreach (DhGe2DVormvasteDefinitie vormvasteDefinitie in container.Snedes.Where(e => DhGe2DModel.BasisVlakNaarSnede(e.SnedeVlak) == SnedeType.Dwarsdoorsnede))
+                // This loop only visits cross sections that are a DhGe2DVormvasteDefinitie. The
+                // plan-section loop above tests for this with 'as' instead.
+                foreach (DhGe2DVormvasteDefinitie vormvasteDefinitie in container.Snedes.Where(e => DhGe2DModel.BasisVlakNaarSnede(e.SnedeVlak) == SnedeType.Dwarsdoorsnede).OfType<DhGe2DVormvasteDefinitie>())
                 {
                     foreach (DhGe2DVormvastePlaatsing vormvastePlaatsing in vormvasteDefinitie.OfType<DhGe2DVormvastePlaatsing>())
                     {

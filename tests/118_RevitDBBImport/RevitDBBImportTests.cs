@@ -70,6 +70,26 @@ namespace RevitDBBImportTests
             Assert.ThrowsException<System.InvalidOperationException>(() => new converteer(null, "Profiel").GeefProfielPolygonen(new DhGe3DModel(), null, false, false, 0, 0));
         }
 
+        static DhGeSegment Boog(double van, double tot)
+        {
+            var bogen = new CurveArray();
+            bogen.Append(Arc.Create(XYZ.Zero, 1, van, tot, XYZ.BasisX, XYZ.BasisY));
+            return converteer.MaakDhGePolylijn(bogen, false, out _).Cast<DhGeSegment>().Single();
+        }
+
+        [TestMethod]
+        public void BoogBlijftDezelfdeBoogOokDoorDeXAs()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            DhGeSegment kwart = Boog(System.Math.PI / 6, System.Math.PI / 2);
+            Assert.AreEqual(152.4, kwart.GeefTussenPunt().x, 0.1);
+            Assert.AreEqual(264.0, kwart.GeefTussenPunt().y, 0.1);
+            DhGeSegment doorX = Boog(3 * System.Math.PI / 2, 9 * System.Math.PI / 4);
+            Assert.AreEqual(-304.8, doorX.BeginPunt.y, 0.1);
+            Assert.AreEqual(281.6, doorX.GeefTussenPunt().x, 0.1, "the arc from 270 to 45 degrees passes the X axis");
+            Assert.AreEqual(-116.6, doorX.GeefTussenPunt().y, 0.1);
+        }
+
         [TestMethod]
         public void GatInEenSchuinDakvlakKrijgtDeMatenVanHetModel()
         {
