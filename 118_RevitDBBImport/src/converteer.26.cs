@@ -244,7 +244,7 @@ namespace RevitDBBImport
                                         if (!ok || string.IsNullOrEmpty(typeoms))
                                         {
                                             bool conTypeCat = CurrentRfaParametersData != null && CurrentRfaParametersData.HasTypeCatalog;
-                                            if (string.IsNullOrEmpty(typeoms) & conTypeCat)//Indien in typecatalog dan herkomst typecatalog, anders omschrijving
+                                            if (conTypeCat)//Indien in typecatalog dan herkomst typecatalog, anders omschrijving
                                             {
                                                 typeoms = "takepartof:" + omschrijving;
                                             }
@@ -495,6 +495,11 @@ namespace RevitDBBImport
                                 str2 = str2.Replace(",", ".");
 
                                 patroon = patroon.Replace("[" + eigenschapnaam + "]", str2);
+                            }
+                            else
+                            {
+                                patroon = patroon.Replace("[" + eigenschapnaam + "]", "_" + eigenschapnaam + "_");
+                                sccs = false;
                             }
                         }
                         else
