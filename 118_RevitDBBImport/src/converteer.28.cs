@@ -761,12 +761,13 @@ namespace RevitDBBImport
                                             }
                                             else
                                             {
-                                                // This assumes the prefix is at least two characters
-                                                // long. The length check above (Omschrijving longer
+                                                // A prefix of two characters or fewer is kept
+                                                // whole. The length check above (Omschrijving longer
                                                 // than modelStr + 2) only holds for the first
                                                 // occurrence of modelStr, which is also the trailing
                                                 // one when modelStr occurs once.
-                                                voorWaarde = voorWaarde.Remove(0, voorWaarde.Length - 2);
+                                                if (voorWaarde.Length > 2)
+                                                    voorWaarde = voorWaarde.Remove(0, voorWaarde.Length - 2);
                                             }
                                             modelStr = voorWaarde + modelStr;
                                             modelStr = modelStr.TrimStart();
