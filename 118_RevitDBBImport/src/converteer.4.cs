@@ -1025,6 +1025,17 @@ namespace RevitDBBImport
                                 catch (Exception ex)
                                 {
                                     string emsg = ex.Message;
+                                    Trace.WriteLine(DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss") + " Converteer.OpenRevitFamilyOfRevitProject: " + ex.ToString());
+                                    if ((tran != null) && tran.HasStarted())
+                                    {
+                                        stat = tran.RollBack();
+                                    }
+                                    if (famDoc != null)
+                                    {
+                                        famDoc.Close(false);
+                                    }
+                                    RevitBronBestaat = false;
+                                    return ss;
                                 }
 
                                 BronIsNativeRfa = true;
@@ -1072,9 +1083,9 @@ namespace RevitDBBImport
                                                     // in which case the named symbol is loaded
                                                     // separately.
                                                     ElementId newSetId = famidset.First();
-                                                    // The symbol is resolved in doc even when it was
-                                                    // loaded into revDoc.
-                                                    famS = doc.GetElement(newSetId) as FamilySymbol;
+                                                    // The symbol is resolved in revDoc, the document it
+                                                    // was loaded into.
+                                                    famS = revDoc.GetElement(newSetId) as FamilySymbol;
                                                     if ((famidset.Count > 1) && (!string.IsNullOrEmpty(FamilyTypeNaam)))
                                                     {
                                                         if (famS.Name != FamilyTypeNaam)
