@@ -29,7 +29,7 @@ namespace RevitDBBImport
             // Names already handled; an element type shared by several elements is written once
             // per name, so later elements with the same name are skipped.
             List<String> clproef = new List<String>();
-            FilteredElementCollector alleenDezeView = new FilteredElementCollector(doc, viewid);
+            FilteredElementCollector alleenDezeView = new FilteredElementCollector(doc, viewid).WhereElementIsNotElementType();
             // The collector is scoped to the active view, so only elements visible there are
             // considered; an empty view returns false without opening a transaction.
             if (null != alleenDezeView && alleenDezeView.IsValidObject && alleenDezeView.Count() > 0)
