@@ -539,17 +539,17 @@ namespace RevitDBBImport
                 // Checked again here, because steps above may have removed or written the file.
                 RevitBronBestaat = File.Exists(FileName);
 
-                if (!RevitBronBestaat)
+                if (!RevitBronBestaat && !((ss != null) && ss.ConversieGelukt))
                 {
                     return ss;
                 }
 
-                if ((ss != null) && ss.ConversieGelukt)
+                if (RevitBronBestaat && (ss != null) && ss.ConversieGelukt)
                 {
 
-                    // A successful result always returns in this block. The branch below with
-                    // !RevitBronBestaat is then never reached, because the return above already
-                    // left for an absent file.
+                    // A successful result with an existing source always returns in this block.
+                    // A successful result without a source goes on to the branch below with
+                    // !RevitBronBestaat.
                     if (BronIsNativeRfa)
                     {
                         VerwerkOpslaanBerichtInFamily(doc, ss);
