@@ -296,7 +296,7 @@ namespace RevitDBBImport
 
         /// <summary>
         /// Returns the first type of the category unless its FamilyName differs from familyname. In
-        /// that case it prefers a type whose Name equals familyname, and otherwise still returns
+        /// that case it prefers a type whose FamilyName or Name equals familyname, and otherwise still returns
         /// that first type. It returns null only when doc is null, the name is empty, or the
         /// category has no types.
         /// </summary>
@@ -317,7 +317,7 @@ namespace RevitDBBImport
                 {
                     foreach (ElementType tp in types)
                     {
-                        if (tp.Name == familyname)
+                        if (tp.FamilyName == familyname || tp.Name == familyname)
                         {
                             first = tp;
                             sweepElementType = first;
