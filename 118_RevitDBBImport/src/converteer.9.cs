@@ -49,7 +49,7 @@ namespace RevitDBBImport
                     // A style qualifies when its 4th character is 'L' and the character at index 9
                     // + fase is the phase digit. For fase 2, index 11 must be '2'. Shorter style
                     // names do not fit this layout.
-                    if (g[3] == 'L' && g[9 + fase] == c)
+                    if (g.Length > 9 + fase && g[3] == 'L' && g[9 + fase] == c)
                     {
                         if (item is Curve)
                             OutterList.Add(item as Curve);
@@ -347,9 +347,9 @@ namespace RevitDBBImport
                             var pvr = v.GetViewRange();
                             var ct = new Transaction(prjDoc, "BCB: Viewrange bijstellen");
                             ct.Start();
-                            // Only the top clip plane of the "Ref. Level" plan is moved. The plan
+                            // Only the cut plane of the "Ref. Level" plan is moved. The plan
                             // then cuts windows and doors at the configured height.
-                            pvr.SetOffset(PlanViewPlane.TopClipPlane, Utils.MToF(horizontaleSnedeHoogteInMm));
+                            pvr.SetOffset(PlanViewPlane.CutPlane, Utils.MToF(horizontaleSnedeHoogteInMm));
                             v.SetViewRange(pvr);
                             ct.Commit();
                         }

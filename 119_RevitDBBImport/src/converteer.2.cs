@@ -320,7 +320,7 @@ namespace RevitDBBImport
                     if (gat != null)
                     {
                         // Without a "Hoogte Horizontale Snede" value, 400 is used. The value is
-                        // converted with Utils.MToF and set as the top clip offset of the "Ref.
+                        // converted with Utils.MToF and set as the cut plane offset of the "Ref.
                         // Level" plan.
                         double scale = 400;
                         string sVal = gat.GeefTekstWaarde("Hoogte Horizontale Snede");
@@ -335,7 +335,7 @@ namespace RevitDBBImport
                             PlanViewRange pvr = refPlan.GetViewRange();
                             Transaction tx = new Transaction(doc, "BCB: Viewrange bijstellen");
                             tx.Start();
-                            pvr.SetOffset(PlanViewPlane.TopClipPlane, Utils.MToF(scale));
+                            pvr.SetOffset(PlanViewPlane.CutPlane, Utils.MToF(scale));
                             refPlan.SetViewRange(pvr);
                             tx.Commit();
                         }

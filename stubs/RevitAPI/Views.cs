@@ -96,7 +96,7 @@ namespace Autodesk.Revit.DB
         readonly Dictionary<PlanViewPlane, ElementId> mNiveau = new Dictionary<PlanViewPlane, ElementId>();
         public void SetOffset(PlanViewPlane p, double w) => mVerschuiving[p] = w;
     }
-    public enum PlanViewPlane { TopClipPlane }
+    public enum PlanViewPlane { TopClipPlane, CutPlane }
 
     public class View3D : View
     {
