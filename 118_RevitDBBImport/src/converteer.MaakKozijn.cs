@@ -261,7 +261,7 @@ namespace RevitDBBImport
 
                         bool checkCurveLikeHoleForm;
 
-                        checkCurveLikeHoleForm = true;
+                        checkCurveLikeHoleForm = curves != null;
                         // These start values make sure the first curve point replaces them. The
                         // span is only collected when a catalogue height was found; otherwise it
                         // stays inverted and hoogteInGatgegeven comes out negative.
@@ -272,7 +272,7 @@ namespace RevitDBBImport
                         // curves can still be null here when none of the three opening definitions
                         // supplied one. Every curve is projected onto Z = 0 so tekenProfiel gets a
                         // flat profile. Any failure marks the whole outline as unusable.
-                        foreach (Curve curve in curves)
+                        foreach (Curve curve in curves ?? new CurveArray())
                         {
                             try
                             {
