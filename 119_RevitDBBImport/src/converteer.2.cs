@@ -61,7 +61,7 @@ namespace RevitDBBImport
                     // The style name must be at least 10 + fase characters long. Index 3 must be
                     // 'L', and the character at 9 + fase must equal the phase digit. For example,
                     // fase 2 checks index 11 for '2'.
-                    if (gsName[3] == 'L' && gsName[9 + fase] == faseChar)
+                    if (gsName.Length > 9 + fase && gsName[3] == 'L' && gsName[9 + fase] == faseChar)
                     {
                         if (obj is Curve)
                         {
