@@ -1032,10 +1032,20 @@ namespace RevitDBBImport
                                 catch (Exception ex)
                                 {
                                     string sErr = ex.Message;
+                                    System.Diagnostics.Trace.WriteLine(DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss") + @" Converteer.OpenRevitFamilyOfRevitProject: " + ex);
+                                    if (null != ta && ta.GetStatus() == TransactionStatus.Started)
+                                    {
+                                        stat = ta.RollBack();
+                                    }
+                                    if (null != newfam)
+                                    {
+                                        newfam.Close(false);
+                                    }
+                                    RevitBronBestaat = false;
+                                    return ss;
                                 }
                                 #endregion
 
-                                // This is set even when updating the family failed.
                                 BronIsNativeRfa = true;
                                 if (null != newfam)
                                 {
@@ -1076,7 +1086,7 @@ namespace RevitDBBImport
                                             if (null != famsyms && famsyms.Count > 0)
                                             {
                                                 ElementId eid = famsyms.First();
-                                                famS = doc.GetElement(eid) as FamilySymbol;
+                                                famS = docToLoad.GetElement(eid) as FamilySymbol;
                                                 if (famsyms.Count > 1)
                                                 {
                                                     // If the family has several types and the first is
