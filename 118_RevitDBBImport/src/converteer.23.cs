@@ -112,10 +112,10 @@ namespace RevitDBBImport
                 }
                
                 Level loLevel = Utils.findElement(famDocument, typeof(Level), "Lower Ref. Level") as Level;
-                Level upLevel = Utils.findElement(famDocument, typeof(Level), "Upper Ref Level") as Level;
+                Level upLevel = Utils.findElement(famDocument, typeof(Level), "Upper Ref. Level") as Level;
                 
-                // A height of 1000 in metric units is used when the family has no "Upper Ref
-                // Level". Note that the upper name has no period, unlike "Lower Ref. Level".
+                // A height of 1000 in metric units is used when the family has no "Upper Ref.
+                // Level".
                 double boxUpperLevelHeight = Utils.MToF(1000);
                 if (upLevel != null)
                 {

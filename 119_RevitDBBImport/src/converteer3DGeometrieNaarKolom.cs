@@ -112,9 +112,9 @@ namespace RevitDBBImport
                     #endregion
                 }
                 Level loLevel = Utils.findElement(famDocument, typeof(Level), "Lower Ref. Level") as Level;
-                Level upLevel = Utils.findElement(famDocument, typeof(Level), "Upper Ref Level") as Level;
+                Level upLevel = Utils.findElement(famDocument, typeof(Level), "Upper Ref. Level") as Level;
 
-                // Without an "Upper Ref Level", extrusions get the height Utils.MToF(1000).
+                // Without an "Upper Ref. Level", extrusions get the height Utils.MToF(1000).
                 double upLevelHeight = Utils.MToF(1000);
                 if (upLevel != null)
                 {
