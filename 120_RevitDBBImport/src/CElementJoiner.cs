@@ -651,8 +651,10 @@ namespace RevitDBBImport
                     // accepts either orientation.
                     double angle1 = Math.Abs((pt11 - pt1).Normalize().DotProduct(dir));
                     if (Math.Abs(angle1) < 0.000001) angle1 = 0.0;
+                    if (pt11.DistanceTo(pt1) < DistanceAccuracy) angle1 = 1.0;
                     double angle2 = Math.Abs((pt12 - pt1).Normalize().DotProduct(dir));
                     if (Math.Abs(angle2) < 0.000001) angle2 = 0.0;
+                    if (pt12.DistanceTo(pt1) < DistanceAccuracy) angle2 = 1.0;
                     if (Math.Abs(angle1 - 1.0) > this.AngleAccuracy) continue;  // same direction, same line
                     if (Math.Abs(angle2 - 1.0) > this.AngleAccuracy) continue;  // same direction, same line
                     bool b11 = pointOnCurve(pt11, curve);   // pt11 part of outer-boundary
@@ -666,7 +668,7 @@ namespace RevitDBBImport
                     // sides of pt11, the collinear segments overlap.
                     angle1 = ((pt11 - pt1).Normalize().DotProduct((pt12 - pt1).Normalize()));
                     angle2 = ((pt1 - pt11).Normalize().DotProduct((pt2 - pt11).Normalize()));
-                    if (!(angle1 * angle2 > 0.0)) return true; // normal direction vs opposite direction, together:  projects overlap
+                    if (angle1 <= 0.0 || angle2 <= 0.0) return true; // normal direction vs opposite direction, together:  projects overlap
                 }
             }
             return false;

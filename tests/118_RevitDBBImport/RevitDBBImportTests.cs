@@ -170,5 +170,25 @@ namespace RevitDBBImportTests
             Assert.AreEqual(2, wanden.Count, string.Join("\n", import.ErrorLog));
             Assert.IsTrue(wanden.All(w => w.WallType.Name.StartsWith("21_BCB_")), "each segment's wall gets the type, not only the last");
         }
+
+        [TestMethod]
+        public void GebouwImportVerbindtVloerenMetEenGedeeldeRand()
+        {
+            DhGeometrie.DhDll.Opstarten();
+            var host = new RevitHost();
+            string pad = Path.Combine(RevitBestanden.Map(), "gebouw.txt");
+            File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "vloertype; Vloer; 200 Structure Default", "wandtype; Wand; 300 Structure Beton" });
+            Document doc = host.Open(pad);
+            var geom = new DhGeGeometrie();
+            var vierkant = new DhGePolygoon(new[] { new DhGePunt(0, 0, 0), new DhGePunt(3000, 0, 0), new DhGePunt(3000, 4000, 0), new DhGePunt(0, 4000, 0) });
+            var driehoek = new DhGePolygoon(new[] { new DhGePunt(3000, 0, 0), new DhGePunt(6000, 2000, 0), new DhGePunt(3000, 4000, 0) });
+            foreach (DhGePolygoon p in new[] { vierkant, driehoek })
+                geom.Model3D.Add(new DhGe2DElement(new DhGeOppervlak(p), new DhGeSchaalSet(true)) { Laag = new DhGeLaag("X 23 vloeren"), HoogteInfo = new DhGeHoogteInfo(0, 200) });
+            var import = new WCGebouwImport();
+            import.ImportVanGeometrie(host.UiApp, geom);
+            var vloeren = new FilteredElementCollector(doc).OfClass(typeof(Floor)).ToList();
+            Assert.AreEqual(2, vloeren.Count, string.Join("\n", import.ErrorLog));
+            Assert.IsTrue(JoinGeometryUtils.AreElementsJoined(doc, vloeren[0], vloeren[1]), "the floors share the edge x = 3000 and are joined");
+        }
     }
 }
