@@ -618,8 +618,8 @@ namespace RevitDBBImport
     /// <summary>
     /// When a material has already been set and geforceerd is false, this only reads back the
     /// current material of the parameter. Otherwise it looks up the material by the message's name
-    /// and writes it in its own transaction, and only if it differs. MateriaalGezet is true only
-    /// when the parameter ends up holding that material.
+    /// and writes it, in its own transaction when none is open, and only if it differs.
+    /// MateriaalGezet is true only when the parameter ends up holding that material.
     /// </summary>
     public static Material StructuralMateriaalVastLeggen(Document doc, FamilyInstance faminst, out bool MateriaalGezet, string parameternaam = null, bool geforceerd = false)
     {
@@ -675,6 +675,21 @@ namespace RevitDBBImport
             string msg = "BCB: Zet Structural Material";
             if (!String.IsNullOrEmpty(parameternaam))
               msg = "BCB: Zet " + parameternaam;
+            // Inside an open transaction, such as the one of OpslaanInstanceParameters, the value
+            // is set there; a second transaction on the document cannot start.
+            if (doc.IsModifiable)
+            {
+              try
+              {
+                strucMatParameter.Set(foundMaterial.Id);
+                existingId = strucMatParameter.AsElementId();
+              }
+              catch (Exception ex)
+              {
+                string meldtxt = ex.Message;
+              }
+            }
+            else
             using (Transaction tr = new Transaction(doc, msg))
             {
               TransactionStatus ts = tr.Start(msg);

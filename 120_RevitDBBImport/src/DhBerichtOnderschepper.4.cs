@@ -292,11 +292,11 @@ namespace RevitDBBImport
                     idSelected = uidoc.Selection.GetElementIds().ToList();
                 }
                 // Only the first pass with a non-empty selection replaces walls. Otherwise
-                // placement starts again through a fresh call.
+                // placement of a new wall of type wt is requested.
                 if (iCounter > 1 || idSelected.Count == 0)
                 {
                     //continu een nieuwe wand plaatsen
-                    PlaatsOfVervang(uidoc, wt, sfbLaag); //start script
+                    uidoc.PostRequestForElementTypePlacement(wt); //start plaatsing
                 }
                 else
                 {
@@ -719,6 +719,18 @@ namespace RevitDBBImport
                             name = "BCB: Zet " + parameternaam;
                         }
 
+                        if (doc.IsModifiable)
+                        {
+                            try
+                            {
+                                p.Set(sm.Id);
+                                strucMatId = p.AsElementId();
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
+                        else
                         using (Autodesk.Revit.DB.Transaction trans = new Autodesk.Revit.DB.Transaction(doc, name))
                         {
                             Autodesk.Revit.DB.TransactionStatus status = trans.Start(name);

@@ -57,6 +57,39 @@ namespace RevitDBBImportTests
         }
 
         [TestMethod]
+        public void MateriaalVanEenGeplaatstElementBinnenDeOpenTransactie()
+        {
+            var host = new RevitHost();
+            string map = RevitBestanden.Map();
+            Document doc = RevitBestanden.Project(map, host);
+            string pad = Path.Combine(map, "Families", "Balk.rfa");
+            File.WriteAllText(pad, "#revit-standin family\ncategorie; OST_StructuralFraming\nparameter; STRUCTURAL_MATERIAL_PARAM; Material; 1\ntype; Balk\n");
+            FamilyInstance balk = null;
+            Material beton = null;
+            RevitBestanden.InTransactie(doc, () =>
+            {
+                doc.LoadFamilySymbol(pad, "Balk", out FamilySymbol type);
+                type.Activate();
+                balk = doc.Create.NewFamilyInstance(XYZ.Zero, type, Autodesk.Revit.DB.Structure.StructuralType.Beam);
+                beton = (Material)doc.GetElement(Material.Create(doc, "Beton"));
+            });
+            var dhgMateriaal = typeof(converteer).GetField("m_DhgMateriaal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            dhgMateriaal.SetValue(null, new converteer.DhgRevitMateriaal());
+            converteer.ElementMaterial = beton;
+            try
+            {
+                // as OpslaanInstanceParameters does: the instance parameters are set in one open transaction
+                RevitBestanden.InTransactie(doc, () => DhBerichtOnderschepper.StructuralMateriaalVastLeggen(doc, balk, out bool gezet));
+                Assert.AreEqual(beton.Id, balk.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).AsElementId());
+            }
+            finally
+            {
+                converteer.ElementMaterial = null;
+                dhgMateriaal.SetValue(null, null);
+            }
+        }
+
+        [TestMethod]
         public void WizardZoektInDeDBBEnPlaatstHetAntwoord()
         {
             var host = new RevitHost();
