@@ -79,7 +79,7 @@ namespace RevitDBBImport
                                 string tytelActionItemExportDir = ProjectPath;
                                 // If the file is missing, projDir is moved to ProjectPath when
                                 // that folder exists. When the document's folder does not occur in
-                                // ProjectPath (case-insensitive), the full document path is used
+                                // ProjectPath (case-insensitive), the document's folder is used
                                 // instead. Note that this changes the shared projDir for all later
                                 // calls.
                                 if (System.IO.Directory.Exists(tytelActionItemExportDir))
@@ -92,7 +92,7 @@ namespace RevitDBBImport
                                             docPath = System.IO.Path.GetDirectoryName(docPath);
                                             if (!tytelActionItemExportDir.ToLower().Contains(docPath.ToLower()))
                                             {
-                                                tytelActionItemExportDir = doc.PathName;
+                                                tytelActionItemExportDir = docPath;
                                             }
                                         }
 
