@@ -53,11 +53,11 @@ namespace RevitDBBImport
 
                     string rootTekst = "Plaats kozijn: ";
 
-                    // This branch is checked first. When serie is non-empty, any result that does
-                    // not start with "Plaats kozijn: " is sent to the frame wizard, including one
-                    // that starts with "Verwijder kozijn: ".
+                    // This branch is checked first. When serie is non-empty, any result that
+                    // starts with neither "Plaats kozijn: " nor "Verwijder kozijn: " is sent to
+                    // the frame wizard.
                     if (!string.IsNullOrEmpty(serie) && !string.IsNullOrEmpty(KozijnMerkType)
-                        && ! KozijnMerkType.StartsWith(rootTekst))
+                        && ! KozijnMerkType.StartsWith(rootTekst) && ! KozijnMerkType.StartsWith("Verwijder kozijn: "))
                     {
                         PKA = PlaatsKozijnDialoogActie.PKA_KozijnWijzigen;
 
@@ -494,7 +494,7 @@ namespace RevitDBBImport
                             {
                                 if (lfitem.Elem != null && lfitem.Elem.IsValidObject)
                                 {
-                                    if (lfitem.Elem.Name == kozijnoverzicht.Merk)
+                                    if (lfitem.Elem.Name == kozijnoverzicht.Merk || lfitem.Code == kozijnoverzicht.Merk)
                                     {
                                         gekozenkozijnelement = lfitem.Elem;
                                         break;

@@ -66,8 +66,9 @@ namespace RevitDBBImport
                 {
                     ret = Result.Succeeded;
                     // This test runs before the delete test. So whenever serie is non-empty, any
-                    // result without the "Plaats kozijn: " prefix takes this branch.
-                    if (!string.IsNullOrEmpty(serie) && !string.IsNullOrEmpty(kozijnelement) && !kozijnelement.StartsWith("Plaats kozijn: "))
+                    // result without the "Plaats kozijn: " or "Verwijder kozijn: " prefix takes
+                    // this branch.
+                    if (!string.IsNullOrEmpty(serie) && !string.IsNullOrEmpty(kozijnelement) && !kozijnelement.StartsWith("Plaats kozijn: ") && !kozijnelement.StartsWith("Verwijder kozijn: "))
                     {
                         PKA = DhBerichtOnderschepper.PlaatsKozijnDialoogActie.PKA_KozijnWijzigen;
                         // Er was sprake van een wijziging van een bestaand kozijn,
@@ -460,12 +461,12 @@ namespace RevitDBBImport
                     }
                     else if (dhf.VerwijderKozijnMerk & revitelementWasVooraf)
                     {
-                        // A delete matches a record on WUID and on the element name equal to the
-                        // mark. A placement, below, matches on the record code instead.
+                        // A delete matches a record on WUID and on the element name or the record
+                        // code equal to the mark. A placement, below, matches on the record code.
                         kozijnelement = "Verwijder kozijn: " + kozijnelement;
                         foreach (DhKozijnListViewRecord rec in records)
                         {
-                            if (rec.WUID == dhf.WUID && rec.Elem != null && rec.Elem.IsValidObject && rec.Elem.Name == dhf.Merk)
+                            if (rec.WUID == dhf.WUID && rec.Elem != null && rec.Elem.IsValidObject && (rec.Elem.Name == dhf.Merk || rec.Code == dhf.Merk))
                             {
                                 gekozenkozijnelement = rec.Elem;
                                 break;
