@@ -613,12 +613,13 @@ namespace RevitDBBImport
                             if (IsKozijn)
                             { 
                                 // In this branch the second element's transform is composed before
-                                // it is built, and the first element's transform is composed only
-                                // after the null check.
+                                // it is built, and the first element's transform before it is
+                                // built on either side of the null check.
                                 operation.TweedeElement.Transformatie  = operation.TweedeElement.Transformatie * operation.Transformatie;
                                 s2 = MaakUnion(doc, cat, vis, operation.TweedeElement);
                                 if (s2 == null)
                                 {
+                                    operation.EersteElement.Transformatie = operation.EersteElement.Transformatie * operation.Transformatie;
                                     s1 = MaakUnion(doc, cat, vis, operation.EersteElement);                                
                                     return s1;
                                 }                            
@@ -1323,8 +1324,8 @@ namespace RevitDBBImport
             foreach (DhGeSegment segment in Segmenten)
             {
                 DhGeSegment lSegment = segment;
-                // lbPunt is never assigned, so this merge of a skipped short segment into the next
-                // one does not run. Skipped segments simply leave a gap.
+                // A skipped short segment is merged into the next one, which then starts at the
+                // skipped segment's begin point, so no gap is left.
                 if (indelier && lbPunt != null)
                 {
                     DhGePunt bPunt = new DhGePunt(lbPunt);
@@ -1335,6 +1336,7 @@ namespace RevitDBBImport
                 {
                     if (ReparatieMinLijnLengte)
                     {
+                        lbPunt = lSegment.BeginPunt;
                         indelier = true;
                         continue;
                     }
@@ -1872,8 +1874,8 @@ namespace RevitDBBImport
             string fname = (string.IsNullOrEmpty(pathName) ? fnames[0] : pathName);
             resultDhg = fname;
             // Prefix for the .dhg files written for elements that fail. Example: for kast.dhg,
-            // element 3 is written to c:\kast=3.dhg.
-            string filePath = "c:\\" + Path.GetFileNameWithoutExtension(fname) + "=";
+            // element 3 is written to kast=3.dhg in the temp folder.
+            string filePath = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(fname) + "=");
             DhGeGeometrie geometrie = new DhGeGeometrie();    
             DhGe3DModel model3D = new DhGe3DModel();
             geometrie.Model3D = model3D;  
@@ -1992,7 +1994,7 @@ namespace RevitDBBImport
                         if (result != null)
                         {
                             IList<GeometryObject> geomObjs = result.GetGeometricalObjects();
-                            if (geomObjs.Count > 0)
+                            if (geomObjs.Count > 0 && geomObjs[0] is Solid)
                             {
                                 Solid s = geomObjs[0] as Solid;
                                 trans.Start("shape");
@@ -2319,9 +2321,10 @@ namespace RevitDBBImport
                 DhGe3DModel model3D = new DhGe3DModel();
                 for (int i = 0; i < geometrie.Model2D5.Count; i++)
                 {
-                    // Every entry is assumed to be a solid element. Any other entry makes massief
-                    // null, and the outer catch ends the whole import.
+                    // Entries that are not solid elements are skipped.
                     DhGeMassiefElement massief = (geometrie.Model2D5[i] as DhGeMassiefElement);
+                    if (massief == null)
+                        continue;
                     List<XYZ> pLijst = new List<XYZ>();
 
                     DhGeOppervlakken oppervlakken = massief.GeefBuitenkantAlsOppervlakken();
@@ -2372,7 +2375,7 @@ namespace RevitDBBImport
                     if (result != null)
                     {
                         IList<GeometryObject> geomObjs = result.GetGeometricalObjects();
-                        if (geomObjs.Count > 0)
+                        if (geomObjs.Count > 0 && geomObjs[0] is Solid)
                         {
                             Solid solid = geomObjs[0] as Solid;
                             // Each solid is placed in its own transaction on the family document.
