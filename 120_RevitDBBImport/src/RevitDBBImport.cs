@@ -102,7 +102,7 @@ namespace RevitDBBImport
                 PlaatsInstantieUtils.RevitCommandEndedMonitor lineMonitor = new PlaatsInstantieUtils.RevitCommandEndedMonitor(uiapp) { tag = omschrijving };
                 lineMonitor.CommandEnded += OnLineCommandEnded;
 
-                line = RevitCommandId.LookupPostableCommandId(PostableCommand.ModelLine);
+                line = RevitCommandId.LookupPostableCommandId(PostableCommand.DetailLine);
                 // PostCommand only queues the line command; it runs after this method returns, so
                 // the returned list is always empty here and results arrive through the callback.
                 uidoc.Application.PostCommand(line);

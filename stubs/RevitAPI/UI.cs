@@ -450,7 +450,7 @@ namespace Autodesk.Revit.UI
         public static RevitCommandId LookupPostableCommandId(PostableCommand c) => new RevitCommandId("ID_" + c);
     }
 
-    public enum PostableCommand { AreaPlan, ArchitecturalFloor, BrowserOrganizationSheets, CalloutRectangular, Camera, Default3DView, DefaultThreeDView, DraftingView, DuplicateAsDependent, DuplicateSchedule, DuplicateView, DuplicateWithDetailing, EditGroup, Elevation, ExportLayout, FloorPlan, KeynoteLegend, Legend, MaterialTakeOff, ModelLine, Modify, NewSheet, NoteBlock, ProjectInformation, ProjectPhases, ReflectedCeilingPlan, Schedule, Section, SelectByIsolateCategories, SheetList, StructuralPlan, ViewList, Wall, Room }
+    public enum PostableCommand { AreaPlan, ArchitecturalFloor, BrowserOrganizationSheets, CalloutRectangular, Camera, Default3DView, DefaultThreeDView, DraftingView, DuplicateAsDependent, DuplicateSchedule, DuplicateView, DuplicateWithDetailing, EditGroup, Elevation, ExportLayout, FloorPlan, KeynoteLegend, Legend, MaterialTakeOff, ModelLine, DetailLine, Modify, NewSheet, NoteBlock, ProjectInformation, ProjectPhases, ReflectedCeilingPlan, Schedule, Section, SelectByIsolateCategories, SheetList, StructuralPlan, ViewList, Wall, Room }
 
     public class DockablePaneId
     {
