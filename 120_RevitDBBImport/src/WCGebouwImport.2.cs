@@ -57,7 +57,7 @@ namespace RevitDBBImport
 			{
 				// The mirror plane is vertical: it contains the Z axis and the model's first
 				// column direction, and passes through the insertion point.
-				p = Plane.CreateByThreePoints(new XYZ(kolommen[0].x, kolommen[0].y, 0), XYZ.BasisZ, invoegPunt);
+				p = Plane.CreateByThreePoints(invoegPunt + new XYZ(kolommen[0].x, kolommen[0].y, 0), invoegPunt + XYZ.BasisZ, invoegPunt);
 			}
 
 			// Rotation about Z in radians, taken from the first column. For example, a column of
@@ -188,6 +188,7 @@ namespace RevitDBBImport
 					}
 				}
 			}
+			if (f == null) return new ElementId(minusEen);
 			ElementId retVal = null;
 			FamilySymbol familyLibElement = null;
 
@@ -196,12 +197,8 @@ namespace RevitDBBImport
 			{
 				familyLibElement = mProjDoc.GetElement(symbolId) as FamilySymbol;
 				var parentFamilie = familyLibElement.Family;
-				if (p1.ParentFamilyDocument.LoadFamilySymbol(p1.FileName, p1.FamilyNaam, new Utils.myLoadOptions(),
-					 out familyLibElement))
-				{
-					if (familyLibElement != null && !familyLibElement.IsActive)
-						familyLibElement.Activate();
-				}
+				if (familyLibElement != null && !familyLibElement.IsActive)
+					familyLibElement.Activate();
 
 				break;
 			}
@@ -349,8 +346,9 @@ namespace RevitDBBImport
 				var up = new DhGeRichting(rotatie.GeefKolommen()[0]);
 				// Signed angle in radians, rounded to 6 decimals. For example, up = (0, -1) gives
 				// acos(0) = 1.570796, which becomes -1.570796.
-				var gradenRotatie = Math.Round(Math.Acos(up.x), 6) * Math.Sign(up.y);
-				var richting = ((wall.Location as LocationCurve).Curve as Line).Direction;
+				var gradenRotatie = Math.Round(Math.Acos(up.x), 6) * (up.y < 0 ? -1 : 1);
+				var wallCurve = (wall.Location as LocationCurve).Curve;
+				var richting = wallCurve.ComputeDerivatives(wallCurve.Project(invoegPunt).Parameter, false).BasisX.Normalize();
 				var wallRichting = new DhGeRichting(richting.X, richting.Y, richting.Z);
 				var fi = mProjDoc.GetElement(retVal) as FamilyInstance;
 				// The instance runs opposite to the wall direction, so rotate it to match.
