@@ -328,7 +328,7 @@ namespace RevitDBBImport
 			}
 			// Reached when the family already existed or was loaded without picking a symbol: the
 			// first symbol id is used.
-			if (null == kozijnType)
+			if (null == kozijnType && null != fam)
 			{
 				foreach (ElementId e in fam.GetFamilySymbolIds())
 				{
@@ -336,6 +336,8 @@ namespace RevitDBBImport
 					break;
 				}
 			}
+			if (null == kozijnType)
+				return eleid;
 			//activeer kozijn
 			if (!kozijnType.IsActive)
 			{
