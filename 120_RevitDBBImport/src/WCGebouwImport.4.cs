@@ -110,8 +110,10 @@ namespace RevitDBBImport
 				AreaScheme area = null;
 				if (f.Count() > 0)
 				{
-					// If no scheme has this name, area is null and area.Id throws.
+					// If no scheme has this name, area is null and no area plan is created.
 					area = f.FirstOrDefault(s => s.Name == areaScheme) as AreaScheme;
+					if (area == null)
+						return null;
 					double verdiepingsslot;
                     Level lg = GeefLevel(verdiepingshoogte, out verdiepingsslot);
 					vp = ViewPlan.CreateAreaPlan(mProjDoc, area.Id, lg.Id);
