@@ -333,13 +333,13 @@ namespace RevitDBBImport
             IEnumerable<Autodesk.Revit.DB.ViewPlan> f = fel.OfClass(typeof(Autodesk.Revit.DB.ViewPlan)).OfType<Autodesk.Revit.DB.ViewPlan>();
 
             Autodesk.Revit.DB.ViewPlan v = null;
-            // The first area plan already using the scheme is reused; a new area plan is created
-            // only when none exists.
+            // The first area plan using the scheme on this outline's level is reused; a new area
+            // plan is created only when none exists.
             foreach (Autodesk.Revit.DB.ViewPlan vp in f.ToArray())
             {
                 if (vp.AreaScheme != null)
                 {
-                    if (vp.AreaScheme.Id == mAreaScheme.Id)
+                    if (vp.AreaScheme.Id == mAreaScheme.Id && vp.GenLevel != null && vp.GenLevel.Id == level1.Id)
                     {
                         v = vp;
                         break;

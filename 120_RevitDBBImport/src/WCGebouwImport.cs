@@ -207,7 +207,7 @@ namespace RevitDBBImport
                             byte[] encodedBytes = encoding.GetBytes(configGridData);
                             List<ElementId> ids = new List<ElementId>();
                             ids.Add(id2);
-                            ids.Add(instance.Symbol.Family.Id);
+                            ids.Add(Symbol.Family.Id);
 
                             DhIdData.StoreDataInStorage(mProjDoc, ids, Convert.ToBase64String(encodedBytes), code.Substring(2), string.Empty, null);
                         }
@@ -297,11 +297,11 @@ namespace RevitDBBImport
 
             Autodesk.Revit.DB.ViewPlan viewplan = null;
             var viewplans = (new FilteredElementCollector(mProjDoc)).OfClass(typeof(Autodesk.Revit.DB.ViewPlan)).OfType<Autodesk.Revit.DB.ViewPlan>();
-            // The first area plan on the scheme is reused whatever its level. A new plan is only
-            // created on this outline's level when none exists.
+            // The first area plan on the scheme at this outline's level is reused. A new plan is
+            // only created on this outline's level when none exists.
             foreach (var vp in viewplans)
             {
-                if ((vp.AreaScheme != null) && (vp.AreaScheme.Id == sch.Id))
+                if ((vp.AreaScheme != null) && (vp.AreaScheme.Id == sch.Id) && (vp.GenLevel != null) && (vp.GenLevel.Id == level.Id))
                 {
                     viewplan = vp;
                     break;
