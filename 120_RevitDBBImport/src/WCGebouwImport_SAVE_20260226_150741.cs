@@ -224,6 +224,8 @@ namespace RevitDBBImport
                         break;
                     }
                 }
+                if (basictype == null)
+                    return;
 
                 daktype = basictype.Duplicate(daktypename) as RoofType;
                 CompoundStructure compoundstructure = daktype.GetCompoundStructure();
@@ -248,7 +250,7 @@ namespace RevitDBBImport
                             }
 
                         Category mat = DHGToRevit.GeefMateriaal(mProjDoc, grondstofid, this.mGeom, "Roofs", false, NLSFBedelementen.Dak, false, null, StijldefObjectId, AfbeeldStempel3D);
-                        cpslayers.Add(new CompoundStructureLayer(Utils.MToF(breedte), MaterialFunctionAssignment.Structure, mat.Material.Id));
+                        cpslayers.Add(new CompoundStructureLayer(Utils.MToF(breedte), MaterialFunctionAssignment.Structure, mat != null ? mat.Material.Id : ElementId.InvalidElementId));
                     }
                 }
                 compoundstructure.SetLayers(cpslayers);
