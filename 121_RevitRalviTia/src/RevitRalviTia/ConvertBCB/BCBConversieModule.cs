@@ -624,14 +624,14 @@ namespace RevitRalviTia.ConvertBCB
 
             // Three points or fewer cannot give a usable wall face, so a four-point outline is
             // built from the location line and the height instead. The order is bottom start,
-            // bottom end, top start, top end.
+            // bottom end, top end, top start.
             if (polygon3D.Points3D.Count <= 3)
             {
                 polygon3D = new Building.Polygon3D();
                 polygon3D.Points3D.Add(p1);
                 polygon3D.Points3D.Add(p2);
-                polygon3D.Points3D.Add(pt1);
                 polygon3D.Points3D.Add(pt2);
+                polygon3D.Points3D.Add(pt1);
             }
             genericWall.Polygon3Ds.Add(polygon3D);
 
@@ -740,12 +740,14 @@ namespace RevitRalviTia.ConvertBCB
             OutBotLeft = OutBotLeft - extend;
             OutTopRight = OutTopRight + extend;
 
-            // The rectangle uses world X against Z, so on walls that do not run along X the width
-            // shows up shortened.
-            UV p1 = new UV(OutBotLeft.X, OutBotLeft.Z);
-            UV p2 = new UV(OutBotLeft.X, OutTopRight.Z);
-            UV p3 = new UV(OutTopRight.X, OutTopRight.Z);
-            UV p4 = new UV(OutTopRight.X, OutBotLeft.Z);
+            // The rectangle uses the position along the wall direction against Z, so the full
+            // width is kept for walls in any direction.
+            double uBotLeft = new XYZ(OutBotLeft.X, OutBotLeft.Y, 0).DotProduct(wallLocationPoint);
+            double uTopRight = new XYZ(OutTopRight.X, OutTopRight.Y, 0).DotProduct(wallLocationPoint);
+            UV p1 = new UV(uBotLeft, OutBotLeft.Z);
+            UV p2 = new UV(uBotLeft, OutTopRight.Z);
+            UV p3 = new UV(uTopRight, OutTopRight.Z);
+            UV p4 = new UV(uTopRight, OutBotLeft.Z);
 
             polygon2D.Points2D.Add(p1);
             polygon2D.Points2D.Add(p2);
