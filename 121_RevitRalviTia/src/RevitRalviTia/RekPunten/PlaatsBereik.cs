@@ -1,3 +1,4 @@
+using System.Linq;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -31,8 +32,13 @@ namespace RevitRalviTia.Rekpunten
             transactionInitiatie.Start();
 
             // Without load options, loading a family that is already in the project may return
-            // false and end in the error branch.
-            if (doc.LoadFamilySymbol(source, "BCB-Bereik", out curFamilySymbol))
+            // false, so the type already present in the project is used in that case.
+            if (doc.LoadFamilySymbol(source, "BCB-Bereik", out curFamilySymbol)
+                || (curFamilySymbol = new FilteredElementCollector(doc)
+                    .OfClass(typeof(FamilySymbol))
+                    .Cast<FamilySymbol>()
+                    .FirstOrDefault(s => s.Name == "BCB-Bereik"
+                        && s.FamilyName == System.IO.Path.GetFileNameWithoutExtension(source))) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)

@@ -36,8 +36,9 @@ namespace RevitRalviTia.Rekpunten
 
             myLoadOptions LoadOp = new myLoadOptions();
             // The load options decide what happens when the family is already in the project;
-            // without them an already loaded family may not come back as a symbol.
-            if (doc.LoadFamilySymbol(source, "BCB-Rekpunt", LoadOp, out curFamilySymbol))
+            // when it does not come back as a symbol, the type already in the project is used.
+            if (doc.LoadFamilySymbol(source, "BCB-Rekpunt", LoadOp, out curFamilySymbol)
+                || (curFamilySymbol = GetFamilySymbolByName(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)), "BCB_Rekpunt", "BCB-Rekpunt")) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)
@@ -59,8 +60,6 @@ namespace RevitRalviTia.Rekpunten
                 return Result.Succeeded;
             }
 
-            // False is also returned when the family is already loaded, so this message can show
-            // for a file that does exist.
             TaskDialog.Show("Error", "Kan de family " + source + " niet vinden!");
             transactionInitiatie.RollBack();
 
