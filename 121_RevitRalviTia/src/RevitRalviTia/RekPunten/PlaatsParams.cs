@@ -30,7 +30,8 @@ namespace RevitRalviTia.Rekpunten
             transactionInitiatie.Start();
 
             // This type is only a carrier for parameters; where it is placed does not matter.
-            if (doc.LoadFamilySymbol(source, "BCB-Params", out curFamilySymbol))
+            if (doc.LoadFamilySymbol(source, "BCB-Params", out curFamilySymbol)
+                || (curFamilySymbol = ZoekSymbool(doc, "BCB-Params")) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)
@@ -53,6 +54,18 @@ namespace RevitRalviTia.Rekpunten
             transactionInitiatie.RollBack();
 
             return Result.Failed;
+        }
+
+        private static FamilySymbol ZoekSymbool(Document doc, string naam)
+        {
+            foreach (FamilySymbol fs in new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)))
+            {
+                if (fs.Name == naam)
+                {
+                    return fs;
+                }
+            }
+            return null;
         }
     }
 }
