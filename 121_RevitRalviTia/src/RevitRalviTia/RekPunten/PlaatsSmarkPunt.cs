@@ -29,8 +29,9 @@ namespace RevitRalviTia.Rekpunten
             Transaction transactionInitiatie = new Transaction(doc, "Symbool laden");
             transactionInitiatie.Start();
 
-            // False leads to the not-found message below, even when the family is already loaded.
-            if (doc.LoadFamilySymbol(source, "BCB-SmarkPunt", out curFamilySymbol))
+            // When the family is already loaded, the existing type is looked up in the project.
+            if (doc.LoadFamilySymbol(source, "BCB-SmarkPunt", out curFamilySymbol)
+                || (curFamilySymbol = ZoekSymbool(doc, "BCB-SmarkPunt")) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)
@@ -52,6 +53,18 @@ namespace RevitRalviTia.Rekpunten
             transactionInitiatie.RollBack();
 
             return Result.Failed;
+        }
+
+        private static FamilySymbol ZoekSymbool(Document doc, string naam)
+        {
+            foreach (FamilySymbol fs in new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)))
+            {
+                if (fs.Name == naam)
+                {
+                    return fs;
+                }
+            }
+            return null;
         }
     }
 }
