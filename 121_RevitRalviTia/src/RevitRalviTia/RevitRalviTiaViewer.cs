@@ -34,7 +34,9 @@ namespace RevitRalviTia
                     // Takes the file name between the last backslash and the last dot, so
                     // "C:\map\huis.dhg" gives "huis". If several inputs contain "dhg", the last
                     // one wins; if none do, the tab keeps the time stamp.
-                    header = child.Naam.Substring(child.Naam.LastIndexOf(@"\") + 1, child.Naam.LastIndexOf(".") - child.Naam.LastIndexOf(@"\") - 1);
+                    var start = child.Naam.LastIndexOf(@"\") + 1;
+                    var punt = child.Naam.LastIndexOf(".");
+                    header = punt >= start ? child.Naam.Substring(start, punt - start) : child.Naam.Substring(start);
                 }
             }
             var page = new TabPage(header);
@@ -167,6 +169,7 @@ namespace RevitRalviTia
                 (sender as TabControl).SelectedTab != null &&
                 (sender as TabControl).SelectedTab.Controls.OfType<TreeView>() != null &&
                 (sender as TabControl).SelectedTab.Controls.OfType<TreeView>().First().TopNode != null &&
+                (sender as TabControl).SelectedTab.Controls.OfType<TreeView>().First().TopNode.FirstNode != null &&
                 (sender as TabControl).SelectedTab.Controls.OfType<TreeView>().First().TopNode.FirstNode.Tag != null &&
                 (tabControl1.SelectedTab.Controls.OfType<TreeView>().First().TopNode.FirstNode.Tag as Tuple<DhStackTraceNode, object>).Item2 != null)
             {
@@ -207,6 +210,10 @@ namespace RevitRalviTia
 
         private void klapFoutenUit_Click(object sender, EventArgs e)
         {
+            if (tabControl1.SelectedTab == null)
+            {
+                return;
+            }
             var currentTab = tabControl1.SelectedTab.Controls.Cast<Control>().OfType<TreeView>().FirstOrDefault();
             foreach (TreeNode node in currentTab.Nodes)
             {
@@ -239,6 +246,10 @@ namespace RevitRalviTia
 
         private void Search(string text, bool up = false)
         {
+            if (tabControl1.SelectedTab == null)
+            {
+                return;
+            }
             var tree = tabControl1.SelectedTab.Controls.Cast<Control>().OfType<TreeView>().FirstOrDefault();
 
             // Depth-first pre-order, the same order the nodes appear on screen.
