@@ -62,6 +62,27 @@ namespace RevitRalviTiaTests
         }
 
         [TestMethod]
+        public void ConversieNaarBCBHandeltElkObjectAfEnSluitAf()
+        {
+            var host = new Examples.RevitHost();
+            RevitBestanden.Project(RevitBestanden.Map(), host);
+            Utils.Request = new CommonRequest();
+            Utils.ExEvent = ExternalEvent.Create(new RevitWoonConnect.ConvertBCB.RequestHandler());
+            var objecten = new[] { new Utils.ObjectEnElements { Naam = "wand" }, new Utils.ObjectEnElements { Naam = "vloer" } };
+            // the conversion's list of objects (the module is internal)
+            Func<System.Collections.Generic.List<Utils.ObjectEnElements>> lijst = () => (System.Collections.Generic.List<Utils.ObjectEnElements>)typeof(RevitRalviTia.RevitProjectExport).Assembly
+                .GetType("RevitRalviTia.ConvertBCB.BCBConversieModule").GetProperty("ObjElems").GetValue(null);
+            // as the conversion's first step leaves them: every object queued, the first one pulled and the event raised
+            lijst().AddRange(objecten);
+            foreach (var o in objecten) Utils.Request.Push(CommonRequestId.ConvertBCBNaarBCBObjectUitReeks, o);
+            Utils.Request.Pull(out _, out _);
+            Utils.Request.Raise();
+            for (int i = 0; i < 10 && Utils.ExEvent != null && Utils.ExEvent.IsPending; i++) host.UiApp.RaiseIdling();
+            Assert.IsTrue(objecten.All(o => o.Behandeld));
+            Assert.AreEqual(0, lijst().Count, "the conversion is closed after the last object");
+        }
+
+        [TestMethod]
         public void RekpuntLaadtDeFamilieVanDezeRevitversie()
         {
             var host = Host("RevitRalviTia.Rekpunten.PlaatsRekpunt");

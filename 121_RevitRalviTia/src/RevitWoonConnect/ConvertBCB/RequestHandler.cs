@@ -191,10 +191,9 @@ namespace RevitWoonConnect.ConvertBCB
                             }
                             else
                             {
-                                // No re-raise is needed here, because the push above already
-                                // queued the next object. Only the post-processing path raises
-                                // from the finally block.
-                                raiseForNext = false;
+                                // The push above only queued the next object; the finally block
+                                // still has to pull and raise it.
+                                raiseForNext = true;
                             }
                         }
 
