@@ -880,8 +880,9 @@ namespace RevitRalviTia.ConvertBCB
                 RequestHandler.thisApp.OnShutdown();
             }
 
-            // The event is disposed only once the handler still exists. After that thisApp is
-            // cleared so the next Initialiseren creates a fresh handler.
+            // The event was disposed by the dialog when it closed, so only the references are
+            // cleared here. After that thisApp is cleared so the next Initialiseren creates a
+            // fresh handler.
             m_Handler = RequestHandler.thisApp;
             if (m_Handler != null)
             {
@@ -890,7 +891,6 @@ namespace RevitRalviTia.ConvertBCB
 
                 if (Utils.ExEvent != null)
                 {
-                    Utils.ExEvent.Dispose();
                     Utils.ExEvent = null;
 
                     RequestHandler.thisApp = null;

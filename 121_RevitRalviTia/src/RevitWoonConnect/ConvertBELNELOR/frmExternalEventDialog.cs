@@ -48,7 +48,7 @@ namespace RevitWoonConnect.ConvertBELNELOR
             // parameterized constructor.
             if (m_ExEvent != null)
                 m_ExEvent.Dispose();
-            if (m_Handler != null && m_Handler.ExEvent != null)
+            if (m_Handler != null && m_Handler.ExEvent != null && !ReferenceEquals(m_Handler.ExEvent, m_ExEvent))
                 m_Handler.ExEvent.Dispose();
             // References are cleared so the handler no longer holds an event that has been
             // disposed.
