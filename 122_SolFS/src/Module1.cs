@@ -1019,24 +1019,24 @@ internal partial class Module1
 		// subtraction cannot wrap below zero. In the example this is 98 + 98 + 99 - 1 + 65521 =
 		// 65815.
 		num += (adler1 >> 16) - num / 65521u * 65521u + (adler2 >> 16) - num3 + 65521;
-		if (num2 > 65521)
+		if (num2 >= 65521)
 		{
 			// Adding 4294901775 is the same as subtracting 65521 under uint wraparound. The low
 			// half can approach three times the base, so two subtractions are enough. In the
 			// example 65717 becomes 196.
 			num2 += 4294901775u;
-			if (num2 > 65521)
+			if (num2 >= 65521)
 			{
 				num2 += 4294901775u;
 			}
 		}
 		// 4294836254 is 2^32 minus 131042, so this subtracts twice the base. The high half can
 		// reach almost four times 65521 before this step.
-		if (num > 131042)
+		if (num >= 131042)
 		{
 			num += 4294836254u;
 		}
-		if (num > 65521)
+		if (num >= 65521)
 		{
 			// After this single subtraction the high half is below the base. In the example 65815
 			// becomes 294, giving 294 << 16 | 196.
