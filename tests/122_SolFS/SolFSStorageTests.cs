@@ -166,7 +166,7 @@ namespace Dh.Tests.SolFS122
             Assert.AreEqual("\\a", storage.ExtractFileDir("\\a\\b.txt"));
             Assert.AreEqual("", storage.ExtractFileDir("\\b.txt"));
             Assert.AreEqual("\\a\\", storage.ExtractFilePath("\\a\\b.txt"));
-            Assert.AreEqual("", storage.ExtractFileName("b.txt"));
+            Assert.AreEqual("b.txt", storage.ExtractFileName("b.txt"));
             Assert.AreEqual("a\\", storage.AddLastPathSeparator("a"));
         }
     }

@@ -1120,12 +1120,12 @@ namespace SolFS
         {
             int tempInt = this.LastPathSeparator(fileName);
 
-            // A name without a separator yields an empty string, not the name itself. For
+            // A name without a separator yields the name itself. For
             // "\\a\\b.txt" the result is "b.txt".
             if (tempInt != (-1))
                 return fileName.Substring(tempInt + 1, (fileName.Length - tempInt - 1));
             else 
-                return (String.Empty);
+                return (fileName != null ? fileName : String.Empty);
         }
 
         public unsafe void AddTagName(int tagID, SolFSTagValueType tagValueType, string tagName)
