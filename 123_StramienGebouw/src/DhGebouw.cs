@@ -285,7 +285,7 @@ namespace Stramien.Gebouw
             var RuimteManager = new DhRuimteManager();
             RuimteManager.AnalyseerInstantieBoom(dwelling);
             
-            var output = new DhGeGeometrie();
+            var output = DhgUitWaarde ?? new DhGeGeometrie();
 
             // Create2D can return null when sections are off. It is only dereferenced inside the
             // same condition, which keeps that case from reaching Copy.
