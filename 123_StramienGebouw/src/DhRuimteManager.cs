@@ -275,7 +275,7 @@ namespace Stramien.Gebouw
                         {
                             if (geometrieVisualization2D.TypeGeometrie != GeometrieVisualization2D.GeometrieType.VrijTekenen)
                             {
-                                DhRuimteGeometrie.GeefRuimteEenKleurtje(Geom, PlanView, opp, geometrieVisualization2D.SchaalSet, colorList[j % colorList.Count]);
+                                DhRuimteGeometrie.GeefRuimteEenKleurtje(Geom, PlanView, opp, geometrieVisualization2D.SchaalSet, colorList[((j % colorList.Count) + colorList.Count) % colorList.Count]);
                                 DhRuimteGeometrie.CreateRoomTexts(Geom, PlanView, ruimte, opp);
                             }
                             else
@@ -290,7 +290,7 @@ namespace Stramien.Gebouw
                             {
                                 if (geometrieVisualization2D.TypeGeometrie != GeometrieVisualization2D.GeometrieType.VrijTekenen)
                                 {
-                                    DhRuimteGeometrie.GeefRuimteEenKleurtje(Geom, PlanView, ruimte.Oppervlak, geometrieVisualization2D.SchaalSet, colorList[j % colorList.Count]);
+                                    DhRuimteGeometrie.GeefRuimteEenKleurtje(Geom, PlanView, ruimte.Oppervlak, geometrieVisualization2D.SchaalSet, colorList[((j % colorList.Count) + colorList.Count) % colorList.Count]);
                                     DhRuimteGeometrie.CreateRoomTexts(Geom, PlanView, ruimte, ruimte.Oppervlak);
                                 }
                                 else
@@ -1021,6 +1021,8 @@ namespace Stramien.Gebouw
             var gebruikersOppervlak = dwelling.Model[GebruikersOppervlakInstantieIds[0]];
             var residentialFunctionIds = buildingModel.GeefRuimtegroepSubRuimtegroepen(gebruikersOppervlak.ObjectId);
             ResidentialFunctionIds.AddRange(residentialFunctionIds);
+            if (ResidentialFunctionIds.Count == 0)
+                return;
             var woonFunctieRuimtegroepInstance = dwelling.Model[ResidentialFunctionIds[0]];
 
             var energieRuimtegroep = dwelling.Typed<IBuilding>().BuildingRoomGroup().UsageArea().EnergyBuilding().ClimateZones().SelectMany((climateZone) =>
