@@ -873,6 +873,8 @@ namespace Stramien.Gebouw
           ConstructionGeometry.SetGridSurface(trapGat, new DhStramienPolygoon(
             GridConstructionCreator.SimpleGridLocation(p0Proj.x, p0Proj.y, newOpeningLayoutIndex),
             GridConstructionCreator.SimpleGridLocation(p1Proj.x, p1Proj.y, newOpeningLayoutIndex)));
+
+          InstanceTree.AddStructureItem(peLayoutToBePutIn, StructureItem.ConstructionOpenings, trapGat);
         }
       }
     }
