@@ -793,8 +793,8 @@ namespace Stramien.Gebouw
                         result.zMeasurements = new double[] { Heigth };
                         DhStramien0DPlaatsing bathPlacement = new DhStramien0DPlaatsing(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(2, 0.5, 0.9)), eReferentiePunt.RechtsBovenMidden, Math.PI / 2);
                         result.LossePlaatsingen.Add("bad", bathPlacement);
-                        // cabinetSegments is never stored under "builtincabinet", so AddLayouts
-                        // builds no cabinet walls for this storey.
+                        // cabinetSegments is stored under "builtincabinet", so AddLayouts
+                        // builds the cabinet walls for this storey.
                         List<DhStramienSegment> cabinetSegments = new List<DhStramienSegment>();
                         // A zero-length segment marks a point. AddLayouts uses such points to
                         // recognise the wall segments that touch them.
@@ -806,6 +806,7 @@ namespace Stramien.Gebouw
                         cabinetSegments.Add(frontWall);
                         DhStramienLijnSegment rightWall = new DhStramienLijnSegment(new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(0.9, 0, 0)), new DhStramienLokatie(GridConstructionCreator.SimpleGridLocation(0.9, 0.2, 0)));
                         cabinetSegments.Add(rightWall);
+                        result.LosseSegmentPlaatsingen.Add("builtincabinet", cabinetSegments);
                         DhRuimte room1 = new DhRuimte();
                         room1.RuimteType = DhRuimteMagazijn.RuimteType.Verblijf;
                         result.ExpectedRooms.Add(room1);

@@ -22,5 +22,13 @@ namespace Dh.Tests.StramienGebouw123
             Assert.AreEqual(9000, attic.yMeasurements.Sum(), 1e-6);
             Assert.AreEqual(2400, attic.zMeasurements[0]);
         }
+
+        [TestMethod]
+        public void BuiltInCabinetDwellingHasTheCabinetSegmentsOnItsSecondStorey()
+        {
+            var storeys = L.GetLayoutConfiguration(10000, 9000, new List<double> { 2600, 2600, 2400 }, L.LayoutConfiguratieDwellingEnum.BuiltInCabinet);
+            // a corner point and the cabinet's left, front and right wall
+            Assert.AreEqual(4, storeys[1].LosseSegmentPlaatsingen["builtincabinet"].Count);
+        }
     }
 }
