@@ -104,7 +104,10 @@ namespace Stramien.Gevel
                 // The bracket angle is the complement of the roof slope in degrees. For example, a
                 // 30° slope gives 60.
                 this.mRuiterDrager.ZetEigenschap("hoek", 90.0 - this.HellingGrad);
-                this.mRuiterDrager.ZetEigenschap("kopbreedte", this.mRuiter.Breedte);
+                if (this.mRuiter != null)
+                {
+                    this.mRuiterDrager.ZetEigenschap("kopbreedte", this.mRuiter.Breedte);
+                }
             }
 
             if(mRuiter != null)
@@ -113,7 +116,7 @@ namespace Stramien.Gevel
                 // The batten height depends on the bracket type. A nailed bracket ("nagel") puts
                 // the batten top 30 below the ridge tile height at the ridge line. Otherwise the
                 // batten sits 10 above the top of the roof construction.
-                if (ruiterDragerNaam.Contains("nagel"))
+                if (ruiterDragerNaam.Contains("nagel") && mNokvorstPan != null)
                 {
                     ruiterHoogte = -(mNokvorstPan.Hoogte - 30.0) + NokSegment.BeginPunt.z;
                     mRuiter.ZetHoogte(ruiterHoogte);
