@@ -273,7 +273,7 @@ namespace Stramien.Gevel
         /// <summary>
         /// The interior angle is the angle between the normals of the first and last parent roof
         /// surfaces. It returns false when there are fewer than two parents or when either world
-        /// surface is missing, and in that case hoek is left unchanged.
+        /// surface is missing or not flat, and in that case hoek is left unchanged.
         /// </summary>
         public bool GeefInwendigeHoek(ref double hoek)
         {
@@ -293,10 +293,13 @@ namespace Stramien.Gevel
             {
                 return false;
             }
-            // Both surfaces are taken to be flat. A non-flat base surface makes the cast return
-            // null.
+            // A non-flat base surface makes the cast return null.
             DhGeometrie.DhGeBasisVlakPlat b1 = w1.BasisVlak as DhGeometrie.DhGeBasisVlakPlat;
             DhGeometrie.DhGeBasisVlakPlat b2 = w2.BasisVlak as DhGeometrie.DhGeBasisVlakPlat;
+            if (b1 == null || b2 == null)
+            {
+                return false;
+            }
 
             hoek = b1.Normaal.Hoek(b2.Normaal);
             return true;

@@ -121,7 +121,7 @@ namespace Stramien.Gevel
 		/// Rotates the passed direction about Y by half the angle between the two roof-plane
 		/// normals, with opposite signs for start and end, giving the mitre plane between both
 		/// roofs. Returns false, leaving direction and extension untouched, when either side has no
-		/// parent or world surface.
+		/// parent or flat world surface.
 		/// </summary>
 		bool CalculateJointAngleValues(DhInstantie otherJoint, bool startpoint, ref DhGeRichting angle, ref double afstand) {
 			var thisJointsParents = GeefParentsVanType(ParentTypes().FirstOrDefault());
@@ -144,6 +144,9 @@ namespace Stramien.Gevel
 
 			var thisBasisVlak = thisFace.BasisVlak as DhGeBasisVlakPlat;
 			var otherBasisVlak = otherFace.BasisVlak as DhGeBasisVlakPlat;
+			if (thisBasisVlak == null || otherBasisVlak == null) {
+				return false;
+			}
 			double rotatiehoek = thisBasisVlak.Normaal.Hoek (otherBasisVlak.Normaal);
 
 			DhGeTransformatie trans = new DhGeTransformatie ();
