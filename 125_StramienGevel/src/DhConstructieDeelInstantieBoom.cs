@@ -151,10 +151,9 @@ namespace Stramien.Gevel
 				var alleInwendigeMuurPlaatsingen = stramienIndelingStramien.Plaatsingen2D.Where(plaatsing => plaatsing.VullingCategorie.ToLower() == "schil" || 
 																						  plaatsing.VullingCategorie.ToLower() == "wand");
 
-				// Only the exact casing "Schil" is accepted here for the first pick, while the
-				// list above accepts any casing. A lower-case "schil" placement can therefore be
-				// counted without being the fallback pick.
-				var hoofdInwendigePlaatsing = stramienIndelingStramien.Plaatsingen2D.FirstOrDefault(plaatsing => plaatsing.VullingCategorie == "Schil" ||
+				// Any casing of "schil" is accepted here for the first pick, as in the list
+				// above.
+				var hoofdInwendigePlaatsing = stramienIndelingStramien.Plaatsingen2D.FirstOrDefault(plaatsing => plaatsing.VullingCategorie.ToLower() == "schil" ||
 																				 plaatsing.VullingCategorie.ToLower() == "wand");
 
 				// Picks the grid boundary placement if possible, else picks first wand placement 
@@ -191,7 +190,7 @@ namespace Stramien.Gevel
 				var alleBuitenMuurPlaatsingen = stramienIndelingStramien.Plaatsingen2D.Where(plaatsing => plaatsing.VullingCategorie.ToLower() == "schil" || 
 																										  plaatsing.VullingCategorie.ToLower() == "wand");
 
-				var hoofdMuurPlaatsing = stramienIndelingStramien.Plaatsingen2D.FirstOrDefault(plaatsing => plaatsing.VullingCategorie == "Schil" ||
+				var hoofdMuurPlaatsing = stramienIndelingStramien.Plaatsingen2D.FirstOrDefault(plaatsing => plaatsing.VullingCategorie.ToLower() == "schil" ||
 																				 plaatsing.VullingCategorie.ToLower() == "wand");
 
 				// Picks the grid boundary placement if possible, else picks first wand placement 
@@ -433,9 +432,9 @@ namespace Stramien.Gevel
 						var polygon = new DhStramienPolygoon(new DhStramienLokatie(plaatsing.Van), new DhStramienLokatie(plaatsing.Tot));
 						opening.SetGridSurface(polygon);
 
-						// A floor placement without a Wuid gets the default outer-wall
-						// construction, not the default floor.
-						var floor = string.IsNullOrEmpty(plaatsing.Wuid) ? MaakDefaultBuitenMuur(buildingModel) : InstantiateBuildingPart(buildingModel, plaatsing.Wuid);
+						// A floor placement without a Wuid gets the default floor
+						// construction.
+						var floor = string.IsNullOrEmpty(plaatsing.Wuid) ? MaakDefaultVloer(buildingModel) : InstantiateBuildingPart(buildingModel, plaatsing.Wuid);
 
 						opening.AddStructureItem(StructureItem.ConstructionFillings, floor);
 						layout.AddStructureItem(StructureItem.ConstructionOpenings, opening);
