@@ -36,6 +36,7 @@ namespace Stramien.Gevel
         // registreer methode voor uitvoeren event
         DhReOperatieParametriseerKnooplijn.VoerUitStramienEvent += new DhReOperatieParametriseerKnooplijn.VoerUitStramien(DhKnooplijnManager.VoerUitStramienEvent);
         DhReOperatieGeveldeelMaterialisatie.VoerUitStramienEvent += new DhReOperatieGeveldeelMaterialisatie.VoerUitStramien(DhConstructieDeel.VoerUitStramienEvent);
+        DhReOperatieConstructieVlak.VoerUitStramienEvent += new DhReOperatieConstructieVlak.VoerUitStramien(DhConstructieDeel.VoerUitStramienEvent);
 
         mInDeLucht = 1;
       }
@@ -46,8 +47,7 @@ namespace Stramien.Gevel
       if (mInDeLucht==1)
       {
         DhReOperatieParametriseerKnooplijn.VoerUitStramienEvent -= new DhReOperatieParametriseerKnooplijn.VoerUitStramien(DhKnooplijnManager.VoerUitStramienEvent);
-        // Removing a delegate that was never added leaves the event as it was, so this line has no
-        // effect on the state Opstarten set up.
+        // Removes the construction-plane handler that Opstarten added.
         DhReOperatieConstructieVlak.VoerUitStramienEvent -= new DhReOperatieConstructieVlak.VoerUitStramien(DhConstructieDeel.VoerUitStramienEvent);
         DhReOperatieGeveldeelMaterialisatie.VoerUitStramienEvent -= new DhReOperatieGeveldeelMaterialisatie.VoerUitStramien(DhConstructieDeel.VoerUitStramienEvent);
         mInDeLucht = 0;

@@ -3,6 +3,9 @@ using System.Linq;
 using Dh.Tests.DhGebouwModelGrid038;
 using DhGebouwModel;
 using DhGebouwModel.Grid;
+using DhObject;
+using FenteNia;
+using LorsaLin;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Stramien.Gebouw;
 using Stramien.Gevel;
@@ -32,6 +35,44 @@ namespace Dh.Tests.StramienGevel125
                 dak.Select(k => k.GetType()).ToList());
             // 3500 up over 5000 across: the pitch of the roof plane that holds the joint
             Assert.IsTrue(dak.All(k => Math.Abs(k.StramienKnooplijn.Lengte() - 5700) < 1e-6 && Math.Abs(k.HellingGrad - 34.99) < 0.01 && k.HeeftParent));
+        }
+
+        /// <summary>A ridge whose build-up holds batten brackets but no batten: updating the joints gives the brackets the slope's complement as their angle.</summary>
+        [TestMethod]
+        public void NokMetRuiterdragersZonderRuiterKrijgtDeHoekVanDeDragers()
+        {
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            var im = (DhInstantiesModel)woning.Model.InstantiesModel;
+            DwellingSanitizer.UpdateDwelling(woning, im, GevelTests.magazijn);
+            var nok = im.GeefInstantieBoomOngesorteerd(woning.ObjectId).Cast<Guid>().Select(im.GeefInstantie)
+                .Single(k => k.Klasse == DorviNo.DhDbKlasseEnum.KL && DhKnooplijnManager.GeefKnoopLijn(k) is DhKnooplijnDak_Dak_Nokvorst_op_ruiter);
+            var bo = DhModel.MaakObject(DorviNo.DhDbKlasseEnum.BD);
+            bo.NaamTaalRegel = "";
+            bo.Naam = "ruiterdrager";
+            nok.Model.Objecten.Add(bo);
+            var drager = new DhInstantieDefinitie(nok.Model, bo.ObjectId, new DhBasisGuidLijst()) { Naam = "ruiterdrager" };
+            if (nok.Model[drager.ObjectId] == null) nok.Model.Objecten.Add(drager);
+            drager.Items.Add(new DhItemEigenschap(Guid.NewGuid()) { Naam = "hoek", WaardeType = eItemWaardeType.DhDouble });
+            var relatie = new DhRelatie();
+            relatie.Add(drager.ObjectId);
+            nok.Items.Add(new DhItemOpbouw { ObjectId = Guid.NewGuid(), Naam = "ruiterdrager", Relatie = relatie });
+            DwellingSanitizer.UpdateJointPropertiesAndSizes(woning, im, GevelTests.magazijn);
+            Assert.AreEqual(90 - 34.99, (double)drager.Items["hoek"].Waarde, 0.01);
+        }
+
+        /// <summary>Once 125 is started, the recipe step ConstructieVlak gives a roof plane of the dwelling its geometry.</summary>
+        [TestMethod]
+        public void ConstructieVlakGeeftDeGeometrieVanEenDakvlak()
+        {
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            global::Stramien.Gevel.DhDll.Opstarten();
+            var recept = new DhReRuntimeRecept { Variabelen = new DhReVariabelen() };
+            recept.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieConstructieVlak.Instantie, Waarde = woning.GetSubInstances(GalreLin.StructureItem.BuildingRoofs).First() });
+            recept.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieConstructieVlak.DhgUit, WaardeType = eItemWaardeType.DhGeometrie });
+            Assert.IsTrue(new DhReOperatieConstructieVlak().VoerUit(recept));
+            Assert.AreEqual(1, ((DhGeometrie.DhGeGeometrie)recept.Variabelen[DhReOperatieConstructieVlak.DhgUit].Waarde).Model3D.Count);
         }
     }
 }
