@@ -270,6 +270,7 @@ namespace Stramien.Gevel {
                 return null;
             ZetEigenschap("breedte", breedte);
             ZetEigenschap("hoogte", hoogte);
+            ResetGeometrie();
 
             // Uses the profile section and falls back to the frame section when the part has no
             // profile.
