@@ -24,6 +24,8 @@ namespace Stramien.Gevel
             if (IsOnderdeelObjectGeen)
                 return null;
             DhGeGeometrie geom = Geometrie;
+            if (geom == null)
+                return null;
             DhGeMassiefElement aMassiefElement =
                 GeometrieBewerking.GeefMassiefElementUitModel3D(geom, geom.Model3D) as DhGeMassiefElement;
             // Definitions are merged even when no solid comes out, so the target may gain
