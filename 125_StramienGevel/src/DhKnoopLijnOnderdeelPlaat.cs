@@ -103,13 +103,13 @@ namespace Stramien.Gevel {
 
             DhGeometrie.DhGeRDFEngineConcept polygoonsplaat;
             DhGeometrie.DhGeMassiefElement platenplaat = platenlatflens.Copy() as DhGeometrie.DhGeMassiefElement ;
-            polygoonsplaat = new DhGeometrie.DhGeExtrudedPolygon(vlak.Buitenkant, hoogte, trans);
+            polygoonsplaat = new DhGeometrie.DhGeExtrudedPolygon(vlak.Buitenkant, hoogte, new DhGeometrie.DhGeTransformatie());
             // Each hole is extruded to the same height and subtracted from the shape built so far,
             // so holes are cut one after another. With no holes the outer extrusion is used as is.
             foreach (DhGeometrie.DhGePolygoon gat in vlak.Gaten)
             {
                 DhGeometrie.DhGeRDFEngineConcept gat1extr;
-                gat1extr = new DhGeometrie.DhGeExtrudedPolygon(gat, hoogte, trans);
+                gat1extr = new DhGeometrie.DhGeExtrudedPolygon(gat, hoogte, new DhGeometrie.DhGeTransformatie());
                 DhGeometrie.DhGeRDFEngineConcept res = new DhGeometrie.DhGeBooleanOperation(polygoonsplaat.Copy() as DhGeometrie.DhGeRDFEngineConcept, gat1extr, DhGeometrie.DhGeBooleanOperationType.Difference);
                 if (res != null) { polygoonsplaat = res; }
             }                
