@@ -25,7 +25,7 @@ namespace Stramien.Gevel {
 
             // plaats het eerste element
             DhGeModelPlaatsing plaatsing =
-                model3d.Select(x => x as DhGeModelPlaatsing)
+                model3d.OfType<DhGeModelPlaatsing>()
                     .FirstOrDefault(); // pakken eerste element met de juiste instantie
             if (plaatsing is null) {
                 return null;
@@ -40,7 +40,7 @@ namespace Stramien.Gevel {
                     return null;
                 }
 
-                plaatsing = modelDefinitie.Elementen.Select(x => x as DhGeModelPlaatsing)
+                plaatsing = modelDefinitie.Elementen.OfType<DhGeModelPlaatsing>()
                     .FirstOrDefault();
                 if (plaatsing is null) {
                     return null;
