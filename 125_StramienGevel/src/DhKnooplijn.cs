@@ -273,14 +273,14 @@ namespace Stramien.Gevel
             var instanceModel = this.Instantie.Model.InstantiesModel as DhInstantiesModel;
             foreach (var p in ParentTypes())
             {
-                // The ?? makes every candidate type fall back to the plain tree parent. Any joint
-                // that has a tree parent therefore stops the loop on the first entry of
-                // ParentTypes(), even when no construction of that type holds it.
+                // Every candidate type is tried in turn. The plain tree parent is used only when
+                // no construction of any type in ParentTypes() holds the joint.
                 parent = instanceModel.GeefSubInstantieInstanties(this.Instantie.ObjectId, DhDbKlasseEnum.BUILDING)
                 .Cast<Guid>().Select(instanceModel.GeefInstantie)
-                .FirstOrDefault(construction => instanceModel.GeefSubInstantieInstanties(construction.ObjectId, DhDbKlasseEnum.JOINT, p).Count > 0) ?? InstanceTree.GetParent(this.Instantie);
+                .FirstOrDefault(construction => instanceModel.GeefSubInstantieInstanties(construction.ObjectId, DhDbKlasseEnum.JOINT, p).Count > 0);
                 if (parent != null) break;
             }
+            if (parent == null) parent = InstanceTree.GetParent(this.Instantie);
 
             //
             // Wanneer je in html samenstellingsinstantie wilt tonen, je de parent voor dit knoopvlak wilt bepalen
