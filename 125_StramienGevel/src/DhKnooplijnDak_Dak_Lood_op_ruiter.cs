@@ -80,8 +80,8 @@ namespace Stramien.Gevel
 	    DhKnoopLijnOnderdeelNokGording mNokGording = null;
         
         /// <summary>
-        /// BerekenAlleBenodigdeVariabelen reads mRuiterDrager without a null check, so this needs a
-        /// roll support part to be present.
+        /// BerekenAlleBenodigdeVariabelen reads the spacing of mRuiterDrager only when a roll
+        /// support part is present.
         /// </summary>
         public override void SetPropertiesAndValues()
         {
@@ -97,7 +97,8 @@ namespace Stramien.Gevel
                 // The support angle is the complement of the slope in degrees, so a 40 degree
                 // slope gives 50.
                 mRuiterDrager.ZetEigenschap("hoek", 90 - HellingGrad);
-                mRuiterDrager.ZetEigenschap("kopbreedte", mRuiter.Breedte);
+                if (mRuiter != null)
+                    mRuiterDrager.ZetEigenschap("kopbreedte", mRuiter.Breedte);
             }
             if (mRuiter != null)
             {
@@ -125,8 +126,9 @@ namespace Stramien.Gevel
             if (mLood != null)
             {
                 mLood.ZetLengte(DakLijn.Lengte());
-                // Uses mRuiter, so a lead cover needs a roll part to be present as well.
-                mLood.ZetBreedte(mRuiter.Breedte);
+                // The lead cover takes the roll's width when a roll part is present.
+                if (mRuiter != null)
+                    mLood.ZetBreedte(mRuiter.Breedte);
                 mLood.ZetEigenschap("hoek", 90 - HellingGrad);
             }
             if (mProfiel != null)
@@ -186,7 +188,8 @@ namespace Stramien.Gevel
         #region private methodes
         private void BerekenAlleBenodigdeVariabelen()
         {
-            mWerkendeLengte = mRuiterDrager.HOHmaat;
+            if (mRuiterDrager != null)
+                mWerkendeLengte = mRuiterDrager.HOHmaat;
         }
         #endregion
 
@@ -259,11 +262,11 @@ namespace Stramien.Gevel
 
                 if (ruiterDragerNaam.Contains("nagel"))
                 {
-                    aloodoffset.Verplaats(new DhGePunt(0, 0, mRuiter.Hoogte));
+                    aloodoffset.Verplaats(new DhGePunt(0, 0, (mRuiter != null ? mRuiter.Hoogte : 0)));
                 }
                 else
                 {
-                    aloodoffset.Verplaats(new DhGePunt(0, 0, bkDakConstructie + mRuiter.Hoogte));
+                    aloodoffset.Verplaats(new DhGePunt(0, 0, bkDakConstructie + (mRuiter != null ? mRuiter.Hoogte : 0)));
                 }
                 mLood.GeefExtrusie(doelGeometrie, aloodoffset);
             }
@@ -272,7 +275,7 @@ namespace Stramien.Gevel
                 // The ridge profile sits 30 mm above the roll height and is centred across its own
                 // width.
                 DhGePunt NokofsetPt1 = new DhGePunt(0, -mProfiel.Breedte / 2,
-                                                    mRuiter.Hoogte + 30);
+                                                    (mRuiter != null ? mRuiter.Hoogte : 0) + 30);
                 DhGeTransformatie NokofsetTrans = new DhGeTransformatie(DhGeRichting.XAs(), DhGeRichting.ZAs(), DhGeRichting.YAs(), NokofsetPt1);
 
                 mProfiel.GeefExtrusie(doelGeometrie, NokofsetTrans);
