@@ -107,7 +107,10 @@ namespace Stramien.Gevel
                 double aantalPerMeter = Math.Round(1000 / this.mWerkendeLengte, 2);
                 mRuiterDrager.ZetEigenschap(Property.PartNumberOfPartsPerMeter, aantalPerMeter);
                 mRuiterDrager.ZetEigenschap("hoek", 90.0 - HellingGrad);//mHelling omrekenen naar graden
-                mRuiterDrager.ZetEigenschap("kopbreedte", mRuiter.Breedte);
+                if (mRuiter != null)
+                {
+                    mRuiterDrager.ZetEigenschap("kopbreedte", mRuiter.Breedte);
+                }
             }
             if (mRuiter != null)
             {
@@ -115,7 +118,7 @@ namespace Stramien.Gevel
                 // ruiterDragerNaam is only filled in SetPropertiesAndValues, so until that has run
                 // this is "" and the non-nagel branch is taken. VerwerkKnoopGeometrie depends on
                 // this order too.
-                if (ruiterDragerNaam.Contains("nagel"))
+                if (ruiterDragerNaam.Contains("nagel") && mNokvorstPan != null)
                 {
                     ruiterHoogte = NokSegment.BeginPunt.z - (mNokvorstPan.Hoogte - 30);
                 }
@@ -207,7 +210,7 @@ namespace Stramien.Gevel
 
             if (mRuiter != null)
             {
-                if (ruiterDragerNaam.Contains("nagel"))
+                if (ruiterDragerNaam.Contains("nagel") && mNokvorstPan != null)
                 {
                     ruiterHoogte = NokSegment.BeginPunt.z - (mNokvorstPan.Hoogte - 30);
                 }
