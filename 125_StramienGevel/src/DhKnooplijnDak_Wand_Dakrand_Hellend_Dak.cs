@@ -367,8 +367,8 @@ namespace Stramien.Gevel
 				punten.Add (new DhGePunt ( lengte + (IsStartpuntGootkant ? (VerlengingNokkant () + buitenkant) : VerlengingGootkant() + buitenkant), -hoogte, 0 ));
 				break;
 			case BoeiboordBeeindiging.Verticaal:
-				punten.Add (new DhGePunt (lengte + (!IsStartpuntGootkant ? (VerlengingNokkant ()) : VerlengingGootkant ()), 0, 0));
-				punten.Add (new DhGePunt (lengte  - midden + (!IsStartpuntGootkant ? (VerlengingNokkant ()) : VerlengingGootkant ()), -hoogte, 0));
+				punten.Add (new DhGePunt (lengte + (IsStartpuntGootkant ? (VerlengingNokkant ()) : VerlengingGootkant ()), 0, 0));
+				punten.Add (new DhGePunt (lengte  - midden + (IsStartpuntGootkant ? (VerlengingNokkant ()) : VerlengingGootkant ()), -hoogte, 0));
 				break;
 			case BoeiboordBeeindiging.Haaks:
 			case BoeiboordBeeindiging.Bakvorm: {
