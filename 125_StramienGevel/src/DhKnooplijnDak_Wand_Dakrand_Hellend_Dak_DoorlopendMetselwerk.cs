@@ -196,7 +196,7 @@ namespace Stramien.Gevel
             {
                 mGebruikteOverstekMaat = -(mDikteBuitenblad + mMargeDakafwerking);
             }
-            else if (Math.Abs(OverstekMaat) > mDikteBuitenwand / 2 && Math.Abs(OverstekMaat) < mDikteBuitenwand)
+            else if (Math.Abs(OverstekMaat) >= mDikteBuitenwand / 2 && Math.Abs(OverstekMaat) < mDikteBuitenwand)
             {
                 mGebruikteOverstekMaat = -(mDikteBuitenwand + mMargeDakafwerking);
             }
