@@ -178,7 +178,7 @@ namespace Stramien.Gevel
             base.SetPropertiesAndValues();
 
             // The values are recomputed here because this runs outside VerwerkKnoopGeometrie, and
-            // the fields hold no state between calls.
+            // apart from the batten spacing the fields hold no state between calls.
             BerekenBenodigdeWaardes();
 
             // windveer
@@ -266,14 +266,19 @@ namespace Stramien.Gevel
                     }
                 }
 
-                if (this.mEindPan.Panlatafstand == 0)
+                // The spacing is read once, so the repeat written back below does not become the
+                // input of a later call.
+                if (this.mPanlatAfstand == 0)
                 {
-                    // With no batten spacing given, the tile length minus 10 is used.
-                    this.mPanlatAfstand = this.mEindPan.Lengte - 10;
-                }
-                else
-                {
-                    this.mPanlatAfstand = this.mEindPan.Panlatafstand;
+                    if (this.mEindPan.Panlatafstand == 0)
+                    {
+                        // With no batten spacing given, the tile length minus 10 is used.
+                        this.mPanlatAfstand = this.mEindPan.Lengte - 10;
+                    }
+                    else
+                    {
+                        this.mPanlatAfstand = this.mEindPan.Panlatafstand;
+                    }
                 }
                 this.mPanlatAfstandMin = this.mEindPan.GeefMinimalePanlatAfstand();
                 this.mPanlatAfstandMax = this.mEindPan.GeefMaximalePanlatAfstand();
@@ -414,7 +419,7 @@ namespace Stramien.Gevel
                     this.mWindveerHoogte = this.mWindveerHoogte + this.mKlosHoogte + this.mRegelDikte + this.mAfwerkingDikte + this.mMarge;
                 }
 
-                if (this.mPanOpbouwNaam.Contains("gevelpan") == false)
+                if (this.mPanOpbouwNaam == null || this.mPanOpbouwNaam.Contains("gevelpan") == false)
                 {
                     this.mWindveerHoogte = this.mWindveerHoogte + this.DakAfwerkingDikte;
                 }
@@ -441,7 +446,7 @@ namespace Stramien.Gevel
 
                 // Under a "gevelpan" the board hangs from the finishing underside, so the tile
                 // covers it. Otherwise it hangs from the top.
-                if (this.mPanOpbouwNaam.Contains("gevelpan"))
+                if (this.mPanOpbouwNaam != null && this.mPanOpbouwNaam.Contains("gevelpan"))
                 {
                     extrusieTransformatie.Verplaats(this.OnderkantDakAfwerking);
                 }
@@ -455,7 +460,7 @@ namespace Stramien.Gevel
             }
 
             // waterbord
-            if (this.mWaterbord != null && this.mPanOpbouwNaam.Contains("gevelpan") == false)
+            if (this.mWaterbord != null && (this.mPanOpbouwNaam == null || this.mPanOpbouwNaam.Contains("gevelpan") == false))
             {
                 var extrusieTransformatie = new DhGeTransformatie(this.BovenkantDakAfwerking);
                 extrusieTransformatie.RoteerY(DhKnooplijn.HalfPI, this.BovenkantDakAfwerking);
