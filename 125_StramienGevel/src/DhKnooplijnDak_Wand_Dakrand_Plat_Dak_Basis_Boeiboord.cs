@@ -362,6 +362,11 @@ namespace Stramien.Gevel
 
 
 
+                if (mRegel != null)
+                {
+                    mRegelBreedte = mRegel.Breedte;
+                }
+
                 DhGePunten lijnpunten4 = new DhGePunten();
 
                 lijnpunten4.Add(new DhGePunt(0, 0, 0));
