@@ -348,9 +348,12 @@ namespace Stramien.Gevel {
             }
 
             // Blocks only count toward the height for overhangs over 100. Otherwise mKlosHoogte
-            // keeps its last value, which is 0 on a fresh instance.
+            // is 0.
             if (OverstekMaat > 100 && mKlos != null) {
                 mKlosHoogte = mKlos.Hoogte;
+            }
+            else {
+                mKlosHoogte = 0;
             }
 
             mStijlLengte = mBoeiBreedte;
@@ -525,8 +528,8 @@ namespace Stramien.Gevel {
                 }
                 
 
-                // This dereferences mKlos, so a batten in the build-up with no block throws here.
-                if (OverstekMaat <= 100 || mKlos.OpbouwInstantie.BronVerwijzing == OD.OnderdeelObjectGeen) {
+                // Without a block part this batten is placed as for a small overhang.
+                if (OverstekMaat <= 100 || mKlos == null || mKlos.OpbouwInstantie.BronVerwijzing == OD.OnderdeelObjectGeen) {
                     DhGeTransformatie t1 = new DhGeTransformatie();
                     t1.RoteerX(DhGeRichting.GradNaarRad(-90));
                     t1.Verplaats(OnderkantDakAfwerking);
@@ -545,7 +548,7 @@ namespace Stramien.Gevel {
             #endregion regel
 
             #region regel2
-            if (mRegel1 != null) {
+            if (mRegel1 != null && mKlos != null) {
                 DhGeTransformatie t2 = new DhGeTransformatie();
                 t2.RoteerZ(DhGeRichting.GradNaarRad(-90));
                 t2.RoteerX(DhGeRichting.GradNaarRad(-90));
