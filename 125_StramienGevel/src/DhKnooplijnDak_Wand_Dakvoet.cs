@@ -188,6 +188,10 @@ namespace Stramien.Gevel
 	        mExtendEndPointJoint = VerlengenGootEindPunt();
 	        mClipEindStuk = true;
 	      }
+	      else if (GootDichtZettenEindPunt())
+	      {
+					mExtendEndPointJoint = VerlengenGootEindPunt();
+	      }
 
 	      return;
 	    }
