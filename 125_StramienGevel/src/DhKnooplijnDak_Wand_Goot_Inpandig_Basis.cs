@@ -296,8 +296,9 @@ namespace Stramien.Gevel
                      .Cast<DhItem>()
                      .First(item => ((LorsaLin.DhBasisObject)item).ObjectId == StructureItem.JointComposition);
 
+            mGootBinnenMuur = false;
             // The null-conditional check skips the lookup when the value is not a relation or the
-            // relation is empty. In that case mGootBinnenMuur keeps its earlier value.
+            // relation is empty. In that case mGootBinnenMuur stays false.
             if ((opbouwKenmerk.Waarde as DhRelatie)?.Count > 0)
             {
                 DhObject.DhInstantie kozijn =
