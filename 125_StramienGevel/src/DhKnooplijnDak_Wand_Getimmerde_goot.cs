@@ -153,7 +153,7 @@ namespace Stramien.Gevel
         public override double TerugleggingDakConstructie()
         {
             BerekenBenodigdeWaardes();
-            return mOverstek / mCosHoek + mBuitenwandDikteTotaal * mCosHoek;
+            return mOverstek / mCosHoek + mBuitenwandDikteTotaal / mCosHoek;
         }
 
         public override double TerugleggingDakAfwerking()

@@ -133,8 +133,8 @@ namespace Stramien.Gevel
         public override double TerugleggingDakConstructie()
         {
             BerekenBenodigdeWaardes();
-            // The overhang along the slope plus the whole wall thickness projected by the slope.
-            return (mOverstek / mCosHoek) + (mBuitenwandDikteTotaal * mCosHoek);
+            // The overhang along the slope plus the whole wall thickness measured along the slope.
+            return (mOverstek / mCosHoek) + (mBuitenwandDikteTotaal / mCosHoek);
         }
 
         public override double TerugleggingDakAfwerking()

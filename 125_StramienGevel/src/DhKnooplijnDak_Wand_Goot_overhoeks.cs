@@ -133,7 +133,7 @@ namespace Stramien.Gevel {
 		/// infinity.
 		/// </summary>
 		public override double TerugleggingDakConstructie() {
-			return mOverstek / mCosHoek + mBuitenwandDikteTotaal * mCosHoek;
+			return mOverstek / mCosHoek + mBuitenwandDikteTotaal / mCosHoek;
 		}
 
 		public override double TerugleggingDakAfwerking() {

@@ -113,7 +113,7 @@ namespace Stramien.Gevel {
 		public override double TerugleggingDakConstructie() {
 			// This uses cached values only, so the results are NaN or infinity before the first
 			// computation.
-			return mOverstek / mCosHoek + mBuitenwandDikteTotaal * mCosHoek;
+			return mOverstek / mCosHoek + mBuitenwandDikteTotaal / mCosHoek;
 		}
 
 		public override double TerugleggingBuitenblad() {
