@@ -127,6 +127,7 @@ namespace Stramien.Gevel
 
         public override double TerugleggingDakvlak()
         {
+            BerekenBenodigdeWaardes();
             double terugleggingDakvlak = 0;
             if (mGootBinnenMuur)
             {
@@ -147,6 +148,7 @@ namespace Stramien.Gevel
 
         public override double TerugleggingDakConstructie()
         {
+            BerekenBenodigdeWaardes();
             double terugleggingDakConstructie = 0;
             if (mGootBinnenMuur)
             {
@@ -162,6 +164,7 @@ namespace Stramien.Gevel
 
         public override double TerugleggingDakAfwerking()
         {
+            BerekenBenodigdeWaardes();
             double terugleggingDakAfwerking = 0;
 
             if (mBodem != null)

@@ -128,11 +128,12 @@ namespace Stramien.Gevel {
 		}
 
 		/// <summary>
-		/// This uses the cached mOverstek and mCosHoek without recomputing, so it depends on an
-		/// earlier call having filled them. Before that, both are 0 and the division yields NaN or
-		/// infinity.
+		/// This recomputes mOverstek and mCosHoek first, like the other setbacks, so it does not
+		/// depend on an earlier call having filled them.
 		/// </summary>
 		public override double TerugleggingDakConstructie() {
+			BerekenBenodigdeWaardes();
+
 			return mOverstek / mCosHoek + mBuitenwandDikteTotaal / mCosHoek;
 		}
 
