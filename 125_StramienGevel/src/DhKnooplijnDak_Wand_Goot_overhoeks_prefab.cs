@@ -101,8 +101,9 @@ namespace Stramien.Gevel {
 		}
 
 		public override double TerugleggingDakAfwerking() {
-			// This does not recompute the values itself. It relies on an earlier setback or
-			// property call having filled them.
+			BerekenBenodigdeWaardes();
+
+			// This recomputes the values itself before use.
 			if (mOverstek < mMinOverstek) return -(mMinOverstek / mCosHoek) + (mGootBreedte - 25 + mOverstekCompDakVlak / mCosHoek + mOverstek);
 			
 			// 25 is subtracted from the gutter width to get the finish setback. This is the same
@@ -111,8 +112,9 @@ namespace Stramien.Gevel {
 		}
 
 		public override double TerugleggingDakConstructie() {
-			// This uses cached values only, so the results are NaN or infinity before the first
-			// computation.
+			BerekenBenodigdeWaardes();
+
+			// This recomputes the values itself before use.
 			return mOverstek / mCosHoek + mBuitenwandDikteTotaal / mCosHoek;
 		}
 
