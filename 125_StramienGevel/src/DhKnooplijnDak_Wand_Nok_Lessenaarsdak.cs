@@ -140,8 +140,8 @@ namespace Stramien.Gevel
             polygoon.Transformeer(correctieOmDak);
 
             DhGe2DVlakvormigePlaatsing plaatsing0 = new DhGe2DVlakvormigePlaatsing(CodeDakConstructie, new DhGeOppervlak(polygoon), new DhGeSchaalSet(true));
-            // This layer is given -y while the other two layers get +y.
-            plaatsing0.HoogteInfo = new DhGeHoogteInfo(0, -y);
+            // This layer is given +y like the other two layers.
+            plaatsing0.HoogteInfo = new DhGeHoogteInfo(0, y);
             _3dmodel.Add(plaatsing0);
 
             double terugToe1 = TerugleggingDakvlak();
