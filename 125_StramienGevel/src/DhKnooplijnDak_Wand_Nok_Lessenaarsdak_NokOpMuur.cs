@@ -187,7 +187,7 @@ namespace Stramien.Gevel
 
             // A fascia name containing "geen" means no fascia, so the roof surface moves back by
             // the outer leaf measured along the slope.
-            if (mBoei.OpbouwInstantie.Naam.Contains("geen"))
+            if (mBoei != null && mBoei.OpbouwInstantie.Naam.Contains("geen"))
             {
                 return mDikteBuitenblad / mCosHoek;
             }
@@ -207,7 +207,7 @@ namespace Stramien.Gevel
         {
             BerekenBenodigdeWaardes();
 
-            if (mBoei.OpbouwInstantie.Naam.Contains("geen"))
+            if (mBoei != null && mBoei.OpbouwInstantie.Naam.Contains("geen"))
             {
                 // Without fascia the outer leaf runs up past the roof slab, hence the negative
                 // value.
@@ -220,8 +220,8 @@ namespace Stramien.Gevel
         public override double TerugleggingBinnenblad()
         {
             BerekenBenodigdeWaardes();
-            // Needs mMuurplaat, unlike TerugleggingIsolatie which also handles its absence.
-            return Math.Tan(Helling) * GeefOffsetTotBinnenzijdeWand() + mMuurplaat.HoogteVoorzijde;
+            // Without a wall plate only the slope rise over the wall offset is taken.
+            return Math.Tan(Helling) * GeefOffsetTotBinnenzijdeWand() + (mMuurplaat != null ? mMuurplaat.HoogteVoorzijde : 0);
 
         }
 
@@ -291,7 +291,7 @@ namespace Stramien.Gevel
             // Reads the roof slab trim flag from the joint skeleton; a missing value counts as
             // trimmed.
             var jointCompositionItem = Instantie.GeefOpbouwItems()[Property.JointComposition];
-            if (jointCompositionItem != null)
+            if ((jointCompositionItem?.Waarde as DhRelatie)?.Count > 0)
             {
                 var skeletonInstance = Instantie.Model[(jointCompositionItem.Waarde as DhRelatie)[0]];
                 isRoofingSlabTrimmed = skeletonInstance.Items[Property.RoofingSlabTrim].Waarde as bool? ?? true;
@@ -308,16 +308,19 @@ namespace Stramien.Gevel
             // Outer leaf thickness along the slope, same projection as the wall setback.
             mCorrectieWandDikte = mDikteBuitenblad / mCosHoek;
 
-            // Needs a ridge tile part.
-            mWerkendeBreedte = mChaperonePan.WerkendeBreedte;
-            if (mWerkendeBreedte == 0)                        // Indien mWerkendeBreedte (eigenschap) is verwijderd
+            // Only with a ridge tile part.
+            if (mChaperonePan != null)
             {
-                // Fallback width is the tile width less 40 mm overlap: a 300 mm tile gives 260.
-                mWerkendeBreedte = mChaperonePan.Breedte - 40;   // dan wordt de werkendebreedte bepaald.
-            }
+                mWerkendeBreedte = mChaperonePan.WerkendeBreedte;
+                if (mWerkendeBreedte == 0)                        // Indien mWerkendeBreedte (eigenschap) is verwijderd
+                {
+                    // Fallback width is the tile width less 40 mm overlap: a 300 mm tile gives 260.
+                    mWerkendeBreedte = mChaperonePan.Breedte - 40;   // dan wordt de werkendebreedte bepaald.
+                }
 
-            // Truncated, so a part tile at the end is not counted: 5000 / 260 gives 19.
-            mAantalPannen = (int)(BovenkantDakPakket.Lengte() / mWerkendeBreedte);
+                // Truncated, so a part tile at the end is not counted: 5000 / 260 gives 19.
+                mAantalPannen = (int)(BovenkantDakPakket.Lengte() / mWerkendeBreedte);
+            }
 
             // Fascia covers the roof slab along the slope plus 10 mm: a 50 mm slab at 25 degrees
             // gives about 65.
@@ -326,9 +329,12 @@ namespace Stramien.Gevel
             if (mBoei != null)
                 mBoei.ZetBreedte(mBoeiBreedte);
 
-            mHoogteVoorzijdeMuurplaat = mMuurplaat.HoogteVoorzijde;
-            // Bevel depth from the rise over the bevel: 20 mm at tan 0.466 gives about 43.
-            mDiepteAfschuiningMuurplaat = (mMuurplaat.Hoogte - mHoogteVoorzijdeMuurplaat) / mTanHoek;
+            if (mMuurplaat != null)
+            {
+                mHoogteVoorzijdeMuurplaat = mMuurplaat.HoogteVoorzijde;
+                // Bevel depth from the rise over the bevel: 20 mm at tan 0.466 gives about 43.
+                mDiepteAfschuiningMuurplaat = (mMuurplaat.Hoogte - mHoogteVoorzijdeMuurplaat) / mTanHoek;
+            }
 
             if (mRegel != null)
             {
@@ -420,7 +426,7 @@ namespace Stramien.Gevel
 
             mOpbouwNaam = mChaperonePan.OpbouwInstantie.Naam;
 
-            mKenmerkendeGrondstof = mChaperonePan.OpbouwInstantie.GeefEigenschapWaarde<string>(new Guid("10cb25a9-bf8f-41b5-8716-8fa643cb97eb"), null, true, true);
+            mKenmerkendeGrondstof = mChaperonePan.OpbouwInstantie.GeefEigenschapWaarde<string>(new Guid("10cb25a9-bf8f-41b5-8716-8fa643cb97eb"), null, true, true) ?? string.Empty;
 
             if (mEindpanPlaatsen)
             {  // eindpan, er wordt één soort pan gebruikt die voor elk soort dak is te gebruiken. Vandaar hoekcorrecties in de code.

@@ -74,5 +74,14 @@ namespace Dh.Tests.StramienGevel125
             Assert.IsTrue(new DhReOperatieConstructieVlak().VoerUit(recept));
             Assert.AreEqual(1, ((DhGeometrie.DhGeGeometrie)recept.Variabelen[DhReOperatieConstructieVlak.DhgUit].Waarde).Model3D.Count);
         }
+
+        [TestMethod]
+        public void LessenaarsdakNokOpMuurZonderNokvorstEnMuurplaatGeeftZijnTerugleggingen()
+        {
+            var nok = new DhKnooplijnDak_Wand_Nok_Lessenaarsdak_NokOpMuur(LessenaarsdakNok());
+            Assert.AreEqual(270 / Math.Cos(nok.Helling), nok.TerugleggingDakConstructie(), 1e-6);
+            // without a wall plate the inner leaf rises by the slope over the wall only
+            Assert.AreEqual(Math.Tan(nok.Helling) * nok.GeefOffsetTotBinnenzijdeWand(), nok.TerugleggingBinnenblad(), 1e-6);
+        }
     }
 }
