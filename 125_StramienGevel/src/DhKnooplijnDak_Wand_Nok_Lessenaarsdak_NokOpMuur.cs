@@ -271,7 +271,7 @@ namespace Stramien.Gevel
             BerekenBenodigdeWaardes();
 
             if (mChaperonePan != null)
-                mChaperonePan.ZetEigenschap(Property.PartNumberOfPartsPerMeter, mChaperonePan.WerkendeBreedte);
+                mChaperonePan.ZetEigenschap(Property.PartNumberOfPartsPerMeter, 1000.0 / mWerkendeBreedte);
 
             if (mBoei != null)
                 mBoei.ZetLengte(BovenkantDakPakket.Lengte());

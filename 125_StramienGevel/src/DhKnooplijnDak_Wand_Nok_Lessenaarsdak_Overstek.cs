@@ -191,8 +191,8 @@ namespace Stramien.Gevel
 			//pannen
 			if(mChaperonePan != null)
 			{
-				// The working width is passed as the parts-per-meter value.
-				mChaperonePan.ZetEigenschap(GalreLin.Property.PartNumberOfPartsPerMeter, mWerkendeBreedte);
+				// The number of tiles per meter follows from the working width in millimetres.
+				mChaperonePan.ZetEigenschap(GalreLin.Property.PartNumberOfPartsPerMeter, 1000.0 / mWerkendeBreedte);
 			}
 
 			// Boei
@@ -220,13 +220,13 @@ namespace Stramien.Gevel
 		public void BerekenBenodigdeWaardes()
 		{
 			var jointComP = Instantie.GeefOpbouwItems()[GalreLin.Property.JointComposition];
-			if(jointComP != null)
+			if((jointComP?.Waarde as DhRelatie)?.Count > 0)
 			{
 				var jointCom = Instantie.Model[(jointComP.Waarde as DhRelatie)[0]];
 
-				// The trim flag from the joint composition is only read when that item exists. A
-				// missing flag value counts as trimmed. Without the item, the value from an
-				// earlier call stays.
+				// The trim flag from the joint composition is only read when that item holds a
+				// composition. A missing flag value counts as trimmed. Without it, the value from
+				// an earlier call stays.
 				isRoofingSlabTrimmed = (bool?)jointCom.Items[GalreLin.Property.RoofingSlabTrim].Waarde ?? true;
 			}
 
@@ -245,9 +245,8 @@ namespace Stramien.Gevel
 			//Boei
 			if(isRoofingSlabTrimmed)
 			{
-				// The bracket is read on every path, so this method expects a "klos" item in the
-				// build-up.
-				if(mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
+				// Without a "klos" item in the build-up no bracket height is added.
+				if(mKlos != null && mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
 				{
 					// A gutter bracket leaves its own height out of the fascia width. Trimmed
 					// slabs measure it along the slope. Example: 100 at cos 0.8 plus 5 gives 130.
@@ -255,16 +254,16 @@ namespace Stramien.Gevel
 				}
 				else
 				{
-					mBreedteBoei = ((mDakplaatDikte + mKlos.Hoogte) / mCosHoek) + mOverlengte;
+					mBreedteBoei = ((mDakplaatDikte + (mKlos?.Hoogte ?? 0)) / mCosHoek) + mOverlengte;
 				}
 			}
-			else if(mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
+			else if(mKlos != null && mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
 			{
-				mBreedteBoei = mDakplaatDikte + mAfwerking.Dikte + mOverlengte;
+				mBreedteBoei = mDakplaatDikte + (mAfwerking?.Dikte ?? 0) + mOverlengte;
 			}
 			else
 			{
-				mBreedteBoei = mDakplaatDikte + mAfwerking.Dikte + mOverlengte + mKlos.Hoogte;
+				mBreedteBoei = mDakplaatDikte + (mAfwerking?.Dikte ?? 0) + mOverlengte + (mKlos?.Hoogte ?? 0);
 			}
 			mBoei?.ZetBreedte(mBreedteBoei);
 
@@ -275,14 +274,14 @@ namespace Stramien.Gevel
 			// 50.
 			if(mOverstek > 50)
 			{
-				mAfwerking.ZetLengte(BovenkantDakPakket.Lengte());
+				mAfwerking?.ZetLengte(BovenkantDakPakket.Lengte());
 				if(isRoofingSlabTrimmed)
 				{
 					// The finish width runs from the overhang, less the fascia and the ventilation
 					// gap, along the slope. Example: (400 - 22 - 10) / 0.8 + 50 gives 510.
 					mBreedteAfwerking = ((mOverstek - mBoei.Dikte - mVentilatiekier) / mCosHoek) + mRegel.Breedte;
 				}
-				else if(mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
+				else if(mKlos != null && mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
 				{
 					mBreedteAfwerking = ((mOverstek + mRegel.Breedte - mVentilatiekier) / mCosHoek);
 				}
@@ -290,22 +289,25 @@ namespace Stramien.Gevel
 				{
 					mBreedteAfwerking = ((mOverstek - mBoei.Dikte - mVentilatiekier) / mCosHoek) + (mTanHoek * mDakplaatDikte) + mRegel.Breedte;
 				}
-				mAfwerking.ZetBreedte(mBreedteAfwerking);
-				mAfwerking.ZetHoogte(mBoei.Dikte);
+				mAfwerking?.ZetBreedte(mBreedteAfwerking);
+				mAfwerking?.ZetHoogte(mBoei.Dikte);
 			}
 
 
 			//pannen
-			mWerkendeBreedte = mChaperonePan.WerkendeBreedte;
-			// A working width of 0 means none is set, so the tile width minus 40 is used instead.
-			// A zero tile width would make the count below divide by zero.
-			if(mWerkendeBreedte == 0)
+			if(mChaperonePan != null)
 			{
-				mWerkendeBreedte = mChaperonePan.Breedte - 40;
+				mWerkendeBreedte = mChaperonePan.WerkendeBreedte;
+				// A working width of 0 means none is set, so the tile width minus 40 is used instead.
+				// A zero tile width would make the count below divide by zero.
+				if(mWerkendeBreedte == 0)
+				{
+					mWerkendeBreedte = mChaperonePan.Breedte - 40;
+				}
+				// The cast truncates, so a partial tile at the end is dropped. Example: length 3000
+				// with working width 260 gives 11 tiles.
+				mAantalPannen = (int)(BovenkantDakPakket.Lengte() / mWerkendeBreedte);//rond altijd af naar beneden
 			}
-			// The cast truncates, so a partial tile at the end is dropped. Example: length 3000
-			// with working width 260 gives 11 tiles.
-			mAantalPannen = (int)(BovenkantDakPakket.Lengte() / mWerkendeBreedte);//rond altijd af naar beneden
 
 			//muurplaat
 			if(mMuurplaat != null)
@@ -342,7 +344,7 @@ namespace Stramien.Gevel
 				}
 				else
 				{
-					mRegel.ZetLengte(mBreedteBoei - mAfwerking.Dikte - (mOverlengte * 1.5));
+					mRegel.ZetLengte(mBreedteBoei - (mAfwerking?.Dikte ?? 0) - (mOverlengte * 1.5));
 				}
 
 				//bereken aantal regels
@@ -378,7 +380,7 @@ namespace Stramien.Gevel
 					if(mAantalKlossen > 0)
 					{
 						// This stretches the bracket spacing the same way. Example: (3000 - 50) /
-						// 600 gives 4 brackets at 737.5.
+						// 600 gives 4 spacings of 737.5.
 						mHOHmaatKlos = (BovenkantDakPakket.Lengte() - mKlos.Breedte) / mAantalKlossen;//bepaal aantal klossen obv HOH klossen te beperkt van elkaar af.
 					}
 				}
@@ -440,7 +442,7 @@ namespace Stramien.Gevel
 				//roteer eerst eenmaal om X over 90 graden en vervolgens op het hoektoelopende vlak om de bepaalde helling
 				transformatieKlos = new DhGeTransformatie(DhGeRichting.XAs(), -DhGeRichting.YAs(), -DhGeRichting.ZAs(), OnderkantDakvlak);
 				transformatieKlos.RoteerX(-Helling + System.Math.PI, OnderkantDakvlak);
-				transformatieKlos.Verplaats(new DhGePunt(mKlos.Breedte / 2, mOverstek + (mTanHoek * mKlos.Hoogte) - (mAfwerking.Dikte * mSinHoek), (mTanHoek * -(mOverstek + (mTanHoek * mKlos.Hoogte))) - (mAfwerking.Dikte * mCosHoek)));
+				transformatieKlos.Verplaats(new DhGePunt(mKlos.Breedte / 2, mOverstek + (mTanHoek * mKlos.Hoogte) - ((mAfwerking?.Dikte ?? 0) * mSinHoek), (mTanHoek * -(mOverstek + (mTanHoek * mKlos.Hoogte))) - ((mAfwerking?.Dikte ?? 0) * mCosHoek)));
 			}
 			else
 			{
@@ -469,7 +471,7 @@ namespace Stramien.Gevel
 				}
 
 				// Each copy moves along X by the stretched spacing, starting at 0.
-				for(int i = 0; i < mAantalKlossen; i++)
+				for(int i = 0; i <= mAantalKlossen; i++)
 				{
 					DhGeMassiefElement element = elementKlos.Copy() as DhGeMassiefElement;
 					DhGeTransformatie transformatieHohKlos = new DhGeTransformatie(new DhGePunt((i * mHOHmaatKlos), 0, 0));
@@ -491,7 +493,7 @@ namespace Stramien.Gevel
 				transformatieregel.RoteerX(-Helling, OnderkantDakAfwerking);
 				transformatieregel.Verplaats(new DhGePunt(mRegel.Hoogte, -mRegel.Lengte * mSinHoek, -mRegel.Lengte * mCosHoek));
 			}
-			mRegel.Plaats(doelGeometrie, transformatieregel, mAantalRegels, mHOHmaatRegel);
+			mRegel.Plaats(doelGeometrie, transformatieregel, mAantalRegels + 1, mHOHmaatRegel);
 		}
 
 		private void PlaatsMuurplaat(DhGeGeometrie doelGeometrie, DhGeLijnSegment segment)
@@ -532,13 +534,13 @@ namespace Stramien.Gevel
 				//roteer eerst eenmaal om X over 90 graden en vervolgens op het hoektoelopende vlak om de bepaalde helling
 				DhGeTransformatie transformatieafwerking = new DhGeTransformatie(DhGeRichting.YAs(), -DhGeRichting.ZAs(), DhGeRichting.XAs(), OnderkantDakvlak);
 				transformatieafwerking.RoteerX(-Helling + DhKnooplijn.HalfPI, OnderkantDakvlak);
-				if(mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
+				if(mKlos != null && mKlos.OpbouwInstantie.Naam.Contains("gootklos"))
 				{
 					transformatieafwerking.Verplaats(new DhGePunt(0, mOverstek - (mVentilatiekier), (mTanHoek * -(mOverstek - (mVentilatiekier))) - (mAfwerking.Dikte / mCosHoek)));
 				}
 				else
 				{
-					transformatieafwerking.Verplaats(new DhGePunt(0, mOverstek - (mVentilatiekier), (mTanHoek * -(mOverstek - (mVentilatiekier))) - ((mKlos.Hoogte + mAfwerking.Dikte) / mCosHoek)));
+					transformatieafwerking.Verplaats(new DhGePunt(0, mOverstek - (mVentilatiekier), (mTanHoek * -(mOverstek - (mVentilatiekier))) - (((mKlos?.Hoogte ?? 0) + mAfwerking.Dikte) / mCosHoek)));
 				}
 				mAfwerking.GeefExtrusieMassiefElement(doelGeometrie, transformatieafwerking);
 			}
@@ -583,8 +585,8 @@ namespace Stramien.Gevel
 
 					var polylijn = new DhGePolylijn();
 
-					// A ToLower call fails if the build-up has no raw-material value.
-					if(mOpbouwNaam.Contains("haaks") && mKenmerkendeGrondstof.ToLower().Contains("terracotta"))
+					// Without a raw-material value the general profile is used.
+					if(mOpbouwNaam.Contains("haaks") && (mKenmerkendeGrondstof?.ToLower().Contains("terracotta") ?? false))
 					{
 						transformatieNokpan.Verplaats(new DhGePunt(0, -(mRegel.Breedte + mBoei.Dikte) * mCosHoek, (mRegel.Breedte + mBoei.Dikte) * mSinHoek));
 						DhGePunten punten = new DhGePunten();
@@ -596,7 +598,7 @@ namespace Stramien.Gevel
 						polylijn = new DhGePolylijn(punten);
 						polylijn.Sluit();
 					}
-					else if(mOpbouwNaam.Contains("haaks") && mKenmerkendeGrondstof.ToLower().Contains("betonnen"))
+					else if(mOpbouwNaam.Contains("haaks") && (mKenmerkendeGrondstof?.ToLower().Contains("betonnen") ?? false))
 					{
 						transformatieNokpan.Verplaats(new DhGePunt(0, -(mRegel.Breedte + mBoei.Dikte) * mCosHoek, (mRegel.Breedte + mBoei.Dikte) * mSinHoek));
 						DhGePunten punten = new DhGePunten();

@@ -75,6 +75,25 @@ namespace Dh.Tests.StramienGevel125
             Assert.AreEqual(1, ((DhGeometrie.DhGeGeometrie)recept.Variabelen[DhReOperatieConstructieVlak.DhgUit].Waarde).Model3D.Count);
         }
 
+        /// <summary>The ridge joint of a lean-to roof (an eave and a ridge line) against its wall; the store gives the joint no build-up parts.</summary>
+        static DhObject.DhInstantie LessenaarsdakNok()
+        {
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500).Take(2).ToArray() });
+            var im = (DhInstantiesModel)woning.Model.InstantiesModel;
+            return im.GeefInstantieBoomOngesorteerd(woning.ObjectId).Cast<Guid>().Select(im.GeefInstantie).Where(k => k.Klasse == DorviNo.DhDbKlasseEnum.KL)
+                .First(k => DhKnooplijnManager.GeefKnoopLijn(k) is DhKnooplijnDak_Wand_Nok_Lessenaarsdak);
+        }
+
+        [TestMethod]
+        public void LessenaarsdakNokMetOverstekZonderKlosEnNokvorstGeeftZijnTerugleggingen()
+        {
+            var nok = new DhKnooplijnDak_Wand_Nok_Lessenaarsdak_Overstek(LessenaarsdakNok());
+            // the 270 wall along the slope, no overhang; without a ridge tile the finish is not set back
+            Assert.AreEqual(270 / Math.Cos(nok.Helling), nok.TerugleggingDakConstructie(), 1e-6);
+            Assert.AreEqual(0, nok.TerugleggingDakAfwerking());
+        }
+
         [TestMethod]
         public void LessenaarsdakNokOpMuurZonderNokvorstEnMuurplaatGeeftZijnTerugleggingen()
         {
