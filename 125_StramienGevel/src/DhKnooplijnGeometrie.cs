@@ -51,7 +51,7 @@ namespace Stramien.Gevel
 
             // A line-shaped pipe is only looked up when the first element is not a fixed-shape
             // placement. Otherwise null is returned.
-            if (!(snede.Copy() is DhGe2DVormvastePlaatsing))
+            if (snede == null)
             {
                 pipe = snedeModel.FirstOrDefault(c => c is DhGe2DLijnvormigePlaatsing) as DhGe2DLijnvormigePlaatsing;
             }
