@@ -97,6 +97,8 @@ namespace Stramien.Gevel
         }
         protected override void VerwerkKnoopGeometrie(DhGeGeometrie doelGeometrie)
         {
+            if (StramienKnooplijn == null)
+                return;
             DhGeLijnSegment GhostLine = new DhGeLijnSegment(StramienKnooplijn);
             // Ghost shapes are drawn only for a joint without a parent.
             if (Parent == null)

@@ -45,6 +45,8 @@ namespace Stramien.Gevel
         /// </summary>
         protected override void VerwerkKnoopGeometrie(DhGeGeometrie doelGeometrie)
         {
+            if (StramienKnooplijn == null)
+                return;
             DhGeLijnSegment GhostLine = new DhGeLijnSegment(StramienKnooplijn);
 
             if (Parent == null)
