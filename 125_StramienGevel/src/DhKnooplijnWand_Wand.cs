@@ -266,6 +266,8 @@ namespace Stramien.Gevel
             for (int i = 0; i < aanvraag.AlleWanden.Count; i++)
             {
                 int index;
+                dezepakketopbouw = dezepakketopbouwtotaal.FirstOrDefault();
+                isAlternativeConstructie = false;
                 var w1 = aanvraag.AlleWanden[i];
                 string code = (w1.Element as DhGe2DVlakvormigePlaatsing).Code;
 
@@ -679,9 +681,8 @@ namespace Stramien.Gevel
                 AndereDeel = andereDeel;
                 AlleWanden = alleWanden;
                 LokatieItem = lokatieItem;
-                // The isOpGridPolygoon argument is not stored; the property is always false after
-                // construction.
-                IsOpGridPolygoon = false;
+                // The isOpGridPolygoon argument is stored in the property.
+                IsOpGridPolygoon = isOpGridPolygoon;
                 // Starts as an empty transformation; callers set it afterwards when needed.
                 Transformation = new DhGeTransformatie();
             }
