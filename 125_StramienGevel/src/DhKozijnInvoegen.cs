@@ -248,7 +248,7 @@ namespace Stramien.Gevel
       for (int i = 0; i < GatVullingen.Count; i++)
       {
         DhConstructieDeelGatVulling deelGatVulling = GatVullingen[i];
-        resultaat = (deelGatVulling.Geometrie.Copy() as DhGeGeometrie);
+        resultaat = deelGatVulling.Geometrie == null ? null : (deelGatVulling.Geometrie.Copy() as DhGeGeometrie);
 
         DhGePunt positieKozijn = deelGatVulling.Positie;
         if (resultaat != null)
