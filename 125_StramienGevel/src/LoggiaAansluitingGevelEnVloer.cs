@@ -123,8 +123,8 @@ namespace Stramien.Gevel
             doorheen.HoogteInfo = new DhGeHoogteInfo(VloerConstructieDikte,-VloerIsolatieDikte);
             retValue.Add(doorheen);
 
-            // Coupling line at x -1 running 1000 in y, matching the depth of the floor strips.
-            DhGePunten begEind = new DhGePunten() { new DhGePunt(-1, 0, 0), new DhGePunt(-1, 1000, 0) };
+            // Coupling line at x -1 running 1000 toward -y, matching the depth of the floor strips.
+            DhGePunten begEind = new DhGePunten() { new DhGePunt(-1, 0, 0), new DhGePunt(-1, -1000, 0) };
             DhGe2DLijnvormigePlaatsing polylijn = new DhGe2DLijnvormigePlaatsing(CodeLijnSegment, new DhGePolylijn(begEind), new DhGeSchaalSet(true));
             polylijn.WeergaveStatus = WeergaveStatusType.Tekenhulp;
             polylijn.Transformeer(trans);
