@@ -365,15 +365,15 @@ namespace Stramien.Gevel
                         // Each layer is mapped to the entries separately and only when its own
                         // segment count matches the outline, so one layer can be filled while
                         // another is not.
-                        offsetSegments = Polylijn1.Segmenten;
-                        if (Polylijn1.Segmenten.Count == ((DhGePolylijn)oppervlak.Buitenkant).Segmenten.Count)
+                        offsetSegments = Polylijn1?.Segmenten;
+                        if (Polylijn1 != null && Polylijn1.Segmenten.Count == ((DhGePolylijn)oppervlak.Buitenkant).Segmenten.Count)
                         {
                             for (int i = 0; i < mList.Count; i++)
                             {
                                 mList[i].OffsetSegment1 = offsetSegments[i];
                             }
                         }
-                        if (Polylijn2.Segmenten.Count == ((DhGePolylijn)oppervlak.Buitenkant).Segmenten.Count)
+                        if (Polylijn2 != null && Polylijn2.Segmenten.Count == ((DhGePolylijn)oppervlak.Buitenkant).Segmenten.Count)
                         {
                             offsetSegments = Polylijn2.Segmenten;
                             for (int i = 0; i < mList.Count; i++)
@@ -381,7 +381,7 @@ namespace Stramien.Gevel
                                 mList[i].OffsetSegment2 = offsetSegments[i];
                             }
                         }
-                        if (Polylijn3.Segmenten.Count == ((DhGePolylijn)oppervlak.Buitenkant).Segmenten.Count)
+                        if (Polylijn3 != null && Polylijn3.Segmenten.Count == ((DhGePolylijn)oppervlak.Buitenkant).Segmenten.Count)
                         {
                             offsetSegments = Polylijn3.Segmenten;
                             for (int i = 0; i < mList.Count; i++)
