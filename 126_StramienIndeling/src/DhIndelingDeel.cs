@@ -29,8 +29,8 @@ namespace Stramien.Indeling
         }
         /// <summary>
         /// Collects the room boundary surfaces: first those of the base floor surface, then those
-        /// of every interior facade part in the layout. Each surface taken from an interior part is
-        /// stamped with this layout's ObjectId.
+        /// of every interior facade part in the layout, then those of the cabinet walls. Each
+        /// surface taken from an interior part is stamped with this layout's ObjectId.
         /// </summary>
         public override List<DhRuimteConstructie> GeefRuimteConstructies(DhGeTransformatie trans = null)
         {
@@ -78,6 +78,8 @@ namespace Stramien.Indeling
                     linkonderpunten.Add(planLinksOnder, val.Instantie);
                 }
             }
+
+            resultaat.AddRange(GiveRoomConstructionsCabinet(linkonderpunten, trans));
 
             return resultaat;    
         }
@@ -330,10 +332,13 @@ namespace Stramien.Indeling
                     DhStramienSegment line = ConstructionGeometry.GetGridLine(allJoints.First().Item2);
                     buildingModel.VerwijderInstantieBoom(allJoints.First().Item2.ObjectId, true);
                     DhInstantie newJointObject = null;
-                    // The result is linked without a null check, unlike in the facade method.
+                    // As in the facade method, only a joint that was actually created is linked.
                     newJointObject = ConstructionGeometry.GetJointInstanceWithTheseCredentials(JointCredentials.InteriorWallWall, line, dwelling, buildingModel, searchModel);
-                    InstanceTree.AddStructureItem(wall1Instance, StructureItem.ConstructionJoints, newJointObject);
-                    InstanceTree.AddStructureItem(wall2Instance, StructureItem.ConstructionJoints, newJointObject);
+                    if (newJointObject != null)
+                    {
+                        InstanceTree.AddStructureItem(wall1Instance, StructureItem.ConstructionJoints, newJointObject);
+                        InstanceTree.AddStructureItem(wall2Instance, StructureItem.ConstructionJoints, newJointObject);
+                    }
                 }
             }
         }
@@ -763,8 +768,9 @@ namespace Stramien.Indeling
 
                 DhGePolygoon basisSurface = new DhGePolygoon(basis);
                 // The faces are built in world coordinates and then moved by trans. With a null
-                // trans, that call's behaviour decides the result.
-                basisSurface.Transformeer(trans);
+                // trans they stay as built, as the wall surfaces do.
+                if (trans != null)
+                    basisSurface.Transformeer(trans);
                 var basisresult = new DhRuimteConstructie();
                 basisresult.Type = DhRuimteConstructie.ConstructieType.kastwand;
                 basisresult.InstantieId = juistpunt.Value.ObjectId;
@@ -781,7 +787,8 @@ namespace Stramien.Indeling
                 vaste1.Add(juist);
 
                 DhGePolygoon vaste1Surface = new DhGePolygoon(vaste1);
-                vaste1Surface.Transformeer(trans);
+                if (trans != null)
+                    vaste1Surface.Transformeer(trans);
                 var vaste1result = new DhRuimteConstructie();
                 vaste1result.Type = DhRuimteConstructie.ConstructieType.kastwand;
                 vaste1result.InstantieId = juistpunt.Value.ObjectId;
@@ -800,7 +807,8 @@ namespace Stramien.Indeling
                     vasteEind1.Add(new DhGePunt(juist.x + DistanceCab * xas.x, juist.y + DistanceCab * xas.y, juist.z));
 
                     DhGePolygoon vasteEind1Surface = new DhGePolygoon(vasteEind1);
-                    vasteEind1Surface.Transformeer(trans);
+                    if (trans != null)
+                        vasteEind1Surface.Transformeer(trans);
                     var vasteEind1result = new DhRuimteConstructie();
                     vasteEind1result.Type = DhRuimteConstructie.ConstructieType.kastwand;
                     vasteEind1result.InstantieId = juistpunt.Value.ObjectId;
@@ -817,7 +825,8 @@ namespace Stramien.Indeling
                 vaste2.Add(new DhGePunt(juist.x + thicknessCab * yas.x, juist.y + thicknessCab * yas.y, juist.z));
 
                 DhGePolygoon vaste2Surface = new DhGePolygoon(vaste2);
-                vaste2Surface.Transformeer(trans);
+                if (trans != null)
+                    vaste2Surface.Transformeer(trans);
                 var vaste2result = new DhRuimteConstructie();
                 vaste2result.Type = DhRuimteConstructie.ConstructieType.kastwand;
                 vaste2result.InstantieId = juistpunt.Value.ObjectId;
