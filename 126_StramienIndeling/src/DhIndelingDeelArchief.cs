@@ -328,7 +328,7 @@ namespace Stramien.Indeling
 
                     // Change position
                     DhGeBoundingBox bb = TrapModel.BoundingBox;
-                    GewensteLokatie.x = -bb.XMin;
+                    GewensteLokatie.x -= bb.XMin;
                     List<DhStramienCel> stramienCellen = new List<DhStramienCel>();
                     stramienCellen.Add(Cel);
                     List<DhStramienConstructie> stramienConstructies = Stramien.GeefCellenConstructies(stramienCellen);
@@ -446,7 +446,7 @@ namespace Stramien.Indeling
 
         public DhResultaat DetermineRoomConstructions(List<DhIndelingConceptueleConstructie> ConceptueleConstructies)
         {
-            DhStramienObject RoomIndeling = null;
+            DhStramienObject RoomIndeling = Stramien;
 
             List<DhStramienConstructie> StramienConstructies = new List<DhStramienConstructie>();
 
