@@ -189,14 +189,14 @@ namespace Stramien.Indeling
                                 }
                                 // When the construction lies on one line, that line moves to the
                                 // construction's start X. The spacing is measured after the move.
-                                if (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == LinksVoorSorted[i].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == LinksVoorSorted[i].Key)
+                                if (i > 0 && (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == LinksVoorSorted[i].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == LinksVoorSorted[i].Key))
                                 {
                                     //Ga er vanuit dat de constructie tussen ruimte ligt en deze de ruimtes doet vergroten met nulpunt
                                     DhIndelingsDeelRuimte ruimte = LinksVoorSorted[i].Value;
                                     LinksVoorSorted[i] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().x, ruimte);
                                     LijstXMaten.Add(LinksVoorSorted[i].Key - LinksVoorSorted[i-1].Key);
                                 }
-                                if ( constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == LinksVoorSorted[i - 1].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == LinksVoorSorted[i - 1].Key)
+                                if (i > 0 && (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == LinksVoorSorted[i - 1].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == LinksVoorSorted[i - 1].Key))
                                 {
                                     //Ga er vanuit dat de constructie tussen ruimte ligt en deze de ruimtes doet vergroten met nulpunt
                                     DhIndelingsDeelRuimte ruimte = LinksVoorSorted[i - 1].Value;
@@ -236,37 +236,37 @@ namespace Stramien.Indeling
                         DhIndelingsDeelConstructie constructie = WandenEnVloeren[j];
 
                         // A construction is picked here by its Y faces; the tests below then
-                        // compare X values against these Y keys.
+                        // compare Y values against these Y keys.
                         if (constructie.IsLijnvormig == true && (constructie.PlaatsingsLijn.GeefEindPunt().y + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i].Key
                             || constructie.PlaatsingsLijn.GeefStartPunt().y + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i].Key
                             || constructie.PlaatsingsLijn.GeefEindPunt().y + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i - 1].Key
                             || constructie.PlaatsingsLijn.GeefStartPunt().y + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i - 1].Key))
                         {
-                            if (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i].Key)
+                            if (constructie.PlaatsingsLijn.GeefEindPunt().y + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i].Key || constructie.PlaatsingsLijn.GeefStartPunt().y + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i].Key)
                             {
-                                if (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i - 1].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i - 1].Key)
+                                if (constructie.PlaatsingsLijn.GeefEindPunt().y + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i - 1].Key || constructie.PlaatsingsLijn.GeefStartPunt().y + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i - 1].Key)
                                 {
                                     DhIndelingsDeelRuimte ruimteVorige = RechtsAchtersorted[i - 1].Value;
                                     DhIndelingsDeelRuimte ruimteHuidige = RechtsAchtersorted[i].Value;
-                                    RechtsAchtersorted[i - 1] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().x, ruimteVorige);
-                                    RechtsAchtersorted[i] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().x, ruimteVorige);
+                                    RechtsAchtersorted[i - 1] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().y, ruimteVorige);
+                                    RechtsAchtersorted[i] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().y, ruimteVorige);
                                     RechtsAchtersorted.RemoveAt(i);
                                     i--;
                                 }
                             } 
                             
-                            if (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i].Key)
+                            if (i > 0 && (constructie.PlaatsingsLijn.GeefEindPunt().y + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i].Key || constructie.PlaatsingsLijn.GeefStartPunt().y + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i].Key))
                             {
                                 //Ga er vanuit dat de constructie tussen ruimte ligt en deze de ruimtes doet vergroten met nulpunt
                                 DhIndelingsDeelRuimte ruimte1 = RechtsAchtersorted[i].Value;
-                                RechtsAchtersorted[i] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().x, ruimte1);
+                                RechtsAchtersorted[i] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().y, ruimte1);
                                 LijstYMaten.Add(RechtsAchtersorted[i].Key - RechtsAchtersorted[i - 1].Key);
                             }
-                            if (constructie.PlaatsingsLijn.GeefEindPunt().x + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i - 1].Key || constructie.PlaatsingsLijn.GeefStartPunt().x + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i - 1].Key)
+                            if (i > 0 && (constructie.PlaatsingsLijn.GeefEindPunt().y + constructie.SchilOrigineelDiepteVan == RechtsAchtersorted[i - 1].Key || constructie.PlaatsingsLijn.GeefStartPunt().y + constructie.SchilOrigineelDieptetot == RechtsAchtersorted[i - 1].Key))
                             {
                                 //Ga er vanuit dat de constructie tussen ruimte ligt en deze de ruimtes doet vergroten met nulpunt
                                 DhIndelingsDeelRuimte ruimte2 = RechtsAchtersorted[i - 1].Value;
-                                RechtsAchtersorted[i - 1] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().x, ruimte2);
+                                RechtsAchtersorted[i - 1] = new KeyValuePair<double, DhIndelingsDeelRuimte>(constructie.PlaatsingsLijn.GeefStartPunt().y, ruimte2);
                                 LijstYMaten.Add(RechtsAchtersorted[i].Key - RechtsAchtersorted[i - 1].Key);
                             }
                             Eentreffen = true;
