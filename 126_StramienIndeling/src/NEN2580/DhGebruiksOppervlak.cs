@@ -87,7 +87,7 @@ namespace Stramien.Indeling.NEN2580
                             // no layout lists it.
                             if (layoutConstruction.Rooms().Select(f => f.Instance.ObjectId).Contains(room.InstantieId))
                             {
-                                room.GebruiksOppervlakken.AddRange(this.AreaForRoom(layoutConstruction.Instance, room, areaBoundary));
+                                room.GebruiksOppervlakken.AddRange(this.AreaForRoom(layoutConstruction.Instance, room, room.OppervlakOpHoogte(room.RoomFaces, running[1500], room.StoreyLevel + 1500)));
                             }
                         }
                     }
@@ -173,9 +173,8 @@ namespace Stramien.Indeling.NEN2580
                             DhGePolygoon offsetPolygon = BinnenOppervlak.BasisVlak.TransformeerNaarLokaal(openingPolygon);
                             polygons.Add(offsetPolygon);
 
-                            // Holes are placed on the passed-in surface itself, so every layout's
-                            // openings add up on the same object. All layouts of one room share
-                            // that object.
+                            // Holes are placed on the passed-in surface itself. Each layout of a
+                            // room is given its own surface by the caller.
                             BinnenOppervlak.PlaatsGaten(polygons);
                         }
                     }
