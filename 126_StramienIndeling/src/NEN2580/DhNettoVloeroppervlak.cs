@@ -110,13 +110,18 @@ namespace Stramien.Indeling.NEN2580
             // Only a single solid made of primitives is handled. Any other shape leaves the stair
             // in the area.
             DhGeometrie.DhGePrimitivesCollection extruded = vorm.Model3D.Count == 1 ? (vorm.Model3D[0] as DhGeometrie.DhGeMassiefElement
-            ).Vorm as DhGeometrie.DhGePrimitivesCollection : null;
+            )?.Vorm as DhGeometrie.DhGePrimitivesCollection : null;
 
             if (extruded != null)
             {
               for (int i = 0; i < extruded.Count; i++)
               {
-                DhGeometrie.DhGePolygoon profiel = (extruded[i].Copy() as DhGeometrie.DhGeExtrudedPolygon).Profiel;
+                DhGeometrie.DhGeExtrudedPolygon extrudedPolygoon = extruded[i].Copy() as DhGeometrie.DhGeExtrudedPolygon;
+                if (extrudedPolygoon == null)
+                {
+                  continue;
+                }
+                DhGeometrie.DhGePolygoon profiel = extrudedPolygoon.Profiel;
                 profiel.Transformeer(wereldTran);
                 DhGeometrie.DhGePolygonen gaten = new DhGeometrie.DhGePolygonen();
                 DhGeometrie.DhGePolygoon mogelijkGat = BinnenOppervlak.BasisVlak.TransformeerNaarLokaal(profiel);
