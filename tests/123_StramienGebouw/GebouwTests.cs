@@ -43,6 +43,18 @@ namespace Dh.Tests.StramienGebouw123
         }
 
         [TestMethod]
+        public void NEN2580OpnieuwBerekendVervangtDeBouwbesluitOppervlakken()
+        {
+            // a second NEN 2580 run (126) on the same rooms gives each room its floor area once, not twice
+            var woning = new GridConstructionCreator(UpdateDwelling: (w, m, s, g) => { }).CreateDwellingFromRooflines(InstanceDefaults.HardcodedDefaults, GevelTests.model, GevelTests.magazijn,
+                new[] { WoninggridTests.Zadeldak(0, 5700, 6000, 9500) });
+            var manager = new DhRuimteManager();
+            manager.UpdateRooms(woning, GevelTests.model, GevelTests.magazijn);
+            new Stramien.Indeling.NEN2580.DhOppervlakNEN2580(manager.RuimteMagazijn).BerekenOppervlakken(woning, GevelTests.model, GevelTests.magazijn, false, manager.RuimteLijst, manager.RuimteVlakkenLijst);
+            CollectionAssert.AreEqual(new[] { 57, 57, 57.0 }, manager.RuimteLijst.Select(r => System.Math.Round(r.BouwbesluitOppervlakte, 2)).ToArray());
+        }
+
+        [TestMethod]
         public void VoerUitStramienGeeftPlattegrondenPerVerdieping()
         {
             // its facades' frames have no geometry and are skipped; facades without source geometry (a catalogue recipe's) cut to nothing

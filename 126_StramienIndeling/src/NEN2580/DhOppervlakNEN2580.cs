@@ -144,10 +144,10 @@ namespace Stramien.Indeling.NEN2580
       }
       #endregion
       #region // Kopieer afhankelijk van vorm naar vloeroppervlakken
-      // Appends and does not clear, so each call adds the floor areas to BouwbesluitOppervlakken
-      // again.
+      // Cleared first, so each call replaces BouwbesluitOppervlakken with the current floor areas.
       foreach (DhRuimte ruimte in Rooms)
       {
+        ruimte.BouwbesluitOppervlakken.Clear();
         ruimte.BouwbesluitOppervlakken.AddRange(ruimte.VloerOppervlakken);
       }   
       #endregion
