@@ -40,7 +40,7 @@ namespace Stramien.Indeling.NEN2580
                     {
                         var binOopBouwLaag = binOop.GlobaleBuitenkant;
                         // The offset outline at 1500 only gates the calculation; the holes are cut
-                        // into the room's own surface, binOop.
+                        // into a copy of the room's own surface, binOop.
                         DhGeOppervlak? VerhuurVlak = dhRuimte.OppervlakOpHoogte(dhRuimte.RoomFaces, OffsetsConstructies[1500], dhRuimte.StoreyLevel + 1500);
                         if (binOop is not null && VerhuurVlak is not null )
                         {
@@ -56,9 +56,9 @@ namespace Stramien.Indeling.NEN2580
                                         // each of them are added.
                                         if (layout.Rooms().Select(f => f.Instance.ObjectId).Contains(dhRuimte.InstantieId))
                                         {
-                                            // binOop is the room's own surface, so the holes cut
-                                            // by AreaForRoom stay on dhRuimte.Oppervlak.
-                                            dhRuimte.VerhuurbaarVloerOppervlakken.AddRange(AreaForRoom(layout.Instance, dhRuimte, binOop));
+                                            // Each layout gets its own copy of binOop, so the holes cut
+                                            // by AreaForRoom do not stay on dhRuimte.Oppervlak.
+                                            dhRuimte.VerhuurbaarVloerOppervlakken.AddRange(AreaForRoom(layout.Instance, dhRuimte, (binOop.Copy() as DhGeOppervlak)!));
                                         }
                                     }
 
