@@ -166,7 +166,7 @@ namespace Stramien.Ruimte
 					// without one are skipped.
 					if ((object)plafondPunt != null)
 					{
-						if (plafondPunt.z < buitenpunt.z)
+						if (plafondPunt.z > buitenpunt.z)
 						{
 							return true;
 						}
