@@ -1043,8 +1043,12 @@ namespace Stramien.Ruimte
             {
                 DhRuimteGrondSegment GrondSegment = InwendigeBinnenwanden[i];
                     DhGePolygoon MuurPoly = new DhGePolygoon();
-                // Reads the first ceiling piece before testing the bounds. The ground face is
-                // taken from whichever piece is at the running index.
+                // A wall without ceiling pieces gets no side face. The ground face is taken from
+                // the first ceiling piece of this wall.
+                if (SegmentIndex >= PlafondSegmenten.Count || PlafondSegmenten[SegmentIndex].SegmentIndex != i)
+                {
+                    continue;
+                }
                 DhRuimtePlafondSegment PlafondSegment = PlafondSegmenten[SegmentIndex];
                 DhRuimteGrondvlak GrondVlak = Indelingen[PlafondSegment.GrondIndelingIndex].GrondVlakken[PlafondSegment.GrondVlakIndex];
                 while (SegmentIndex < PlafondSegmenten.Count && PlafondSegmenten[SegmentIndex].SegmentIndex == i)
