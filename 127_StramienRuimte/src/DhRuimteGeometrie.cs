@@ -108,9 +108,9 @@ namespace Stramien.Ruimte
           if (!string.IsNullOrEmpty(Naam))
           {
             dhg2DObleroParametrischePlaatsing.ZetTekstWaarde("Naam", Naam);
-            // The area line here uses the surface's ToString, not a computed area in square
-            // metres. Nothing is set when there is no name, but the placement is still added.
-            dhg2DObleroParametrischePlaatsing.ZetTekstWaarde("$1", Naam + "\n" + Oppervlak.ToString() + " m2");
+            // The area line shows the surface area in square metres, rounded to two decimals.
+            // Nothing is set when there is no name, but the placement is still added.
+            dhg2DObleroParametrischePlaatsing.ZetTekstWaarde("$1", Naam + "\n" + System.Math.Round(Oppervlak.Oppervlakte() / 1000 / 1000, 2).ToString() + " m2");
           } 
           DoelGeo.Model3D.Add(dhg2DObleroParametrischePlaatsing);
         }
@@ -264,12 +264,12 @@ namespace Stramien.Ruimte
       var model = model3D != null ? model3D : geoIn.Model3D;
       if (clean)
       {
-        // Walks backwards so RemoveAt does not shift elements that are still to be visited. Only
-        // placements whose code is exactly "RegulationArea" match, not the coloured codes added
-        // below.
+        // Walks backwards so RemoveAt does not shift elements that are still to be visited.
+        // Placements whose code starts with "RegulationArea" match, including the coloured codes
+        // added below.
         for (int j = model.Count - 1; j >= 0; j--)
         {
-          if (model[j] is DhGeModelPlaatsing && (model[j] as DhGeModelPlaatsing).Code == code)
+          if (model[j] is DhGeModelPlaatsing && (model[j] as DhGeModelPlaatsing).Code != null && (model[j] as DhGeModelPlaatsing).Code.StartsWith(code))
             model.RemoveAt(j);
         }
       }

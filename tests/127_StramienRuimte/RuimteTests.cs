@@ -1,3 +1,4 @@
+using System.Linq;
 using DhGeometrie;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Stramien.Ruimte;
@@ -25,6 +26,16 @@ namespace Dh.Tests.StramienRuimte127
             System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             Assert.AreEqual("\nKeuken\n7.5 m2", Label("Keuken", 3000, 2500));
             Assert.AreEqual("\n10 m2", Label(null, 3333, 3000));
+        }
+
+        [TestMethod]
+        public void RuimteTekstGeometrieMetOppervlakInVierkanteMeters()
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            var p = new DhGePunten { new DhGePunt(1000, 0, 0), new DhGePunt(4000, 0, 0), new DhGePunt(4000, 2500, 0), new DhGePunt(1000, 2500, 0) };
+            var geo = new DhGeGeometrie();
+            DhRuimteGeometrie.GeefRuimteTekstGeometrie(geo, new DhGeOppervlak(new DhGePolygoon(p)), "Keuken");
+            Assert.AreEqual("Keuken\n7.5 m2", geo.Model3D.OfType<DhGe2DObleroParametrischePlaatsing>().Single().GeefTekstWaarde("$1"));
         }
     }
 }
