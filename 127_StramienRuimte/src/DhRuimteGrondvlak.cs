@@ -42,7 +42,7 @@ namespace Stramien.Ruimte {
          List<DhRuimteGrondSegment> Ret = new List<DhRuimteGrondSegment>();
 
          int Idx = 0;
-         while (Idx < mSegmenten.Count && Idx >= 0) {
+         while (Idx < mSegmenten.Count && Idx >= 0 && mSegmenten.Count > 1) {
             int VolgendeIdx = Idx + 1;
             if (VolgendeIdx == mSegmenten.Count) {
                VolgendeIdx = 0;
@@ -58,9 +58,9 @@ namespace Stramien.Ruimte {
                   mSegmenten.RemoveAt(VolgendeIdx);
                   mSegmenten.RemoveAt(Idx);
                }
-               // Steps back so the segments that just became neighbours are compared. When Idx
-               // drops to -1 the loop ends.
-               Idx--;
+               // Steps back so the segments that just became neighbours are compared. Idx does
+               // not drop below 0.
+               Idx = Math.Max(Idx - 1, 0);
             } else {
                Idx++;
             }

@@ -37,5 +37,17 @@ namespace Dh.Tests.StramienRuimte127
             DhRuimteGeometrie.GeefRuimteTekstGeometrie(geo, new DhGeOppervlak(new DhGePolygoon(p)), "Keuken");
             Assert.AreEqual("Keuken\n7.5 m2", geo.Model3D.OfType<DhGe2DObleroParametrischePlaatsing>().Single().GeefTekstWaarde("$1"));
         }
+
+        [TestMethod]
+        public void GrondvlakGeeftAlleInwendigeBinnenwandenAf()
+        {
+            // a 4 x 4 m floor with an inner wall stub at the front and one at the back; the outline starts on the front one
+            var punten = new[] { new DhGePunt(2000, 0, 0), new DhGePunt(2000, 1000, 0), new DhGePunt(2000, 0, 0), new DhGePunt(4000, 0, 0), new DhGePunt(4000, 4000, 0),
+                new DhGePunt(2000, 4000, 0), new DhGePunt(2000, 3000, 0), new DhGePunt(2000, 4000, 0), new DhGePunt(0, 4000, 0), new DhGePunt(0, 0, 0) };
+            var grondvlak = new DhRuimteGrondvlak(punten.Select((b, i) => new DhRuimteGrondSegment(new DhGeLijnSegment(b, punten[(i + 1) % punten.Length]))).ToList());
+            var binnenwanden = grondvlak.VerwijderInwendigeBinnenwanden();
+            Assert.AreEqual(2, binnenwanden.Count);
+            Assert.AreEqual(6, grondvlak.Segmenten.Count);
+        }
     }
 }
