@@ -107,9 +107,8 @@ namespace Stramien.Ruimte
             }
 
             DhRuimteGrondSegment lAnkerSegment;
-            // Each pass removes the segments of one closed loop. The inner loop assumes a
-            // continuation always exists. If ZoekBesteSegmentVoorRuimte finds none it returns -1,
-            // and indexing with it throws.
+            // Each pass removes the segments of one loop. If ZoekBesteSegmentVoorRuimte finds no
+            // continuation it returns -1, and the open loop is not kept as a floor area.
             while (lGrondSegmenten.Count > 0)
             {
                 DhRuimteGrondvlak lGrondVlak = new DhRuimteGrondvlak();
@@ -126,12 +125,16 @@ namespace Stramien.Ruimte
                     // keeps the walk against one side of the edges and traces the smallest
                     // enclosed area.
                     int lSegmentIndex = this.ZoekBesteSegmentVoorRuimte(lGrondSegmenten, lAnkerSegment.Segment);
+                    if (lSegmentIndex < 0) break;
                     lAnkerSegment = lGrondSegmenten[lSegmentIndex];
                     lGrondVlak.Segmenten.Add(lAnkerSegment);
                     lGrondSegmenten.RemoveAt(lSegmentIndex);
                     lEindPunt = lAnkerSegment.Segment.EindPunt;
                 }
-                this.mGrondVlakken.Add(lGrondVlak);
+                if (lEindPunt.Equals(lBeginPunt))
+                {
+                    this.mGrondVlakken.Add(lGrondVlak);
+                }
             }
         }
 
@@ -320,13 +323,12 @@ namespace Stramien.Ruimte
             foreach (DhGeOppervlak lLosOppervlak in lLosseOppervlakken)
             {
                 lBoundingBoxLosOppervlak = lLosOppervlak.BoundingBox;
-                // If any piece lies wholly above or below the level, within the point tolerance,
-                // the method returns right away with what it has collected. Pieces after it are
-                // not examined.
+                // A piece that lies wholly above or below the level, within the point tolerance,
+                // is skipped, and the remaining pieces are still examined.
                 if (lBoundingBoxLosOppervlak.ZMax - DhGePunt.PuntTolerantie < this.mZNivo
                     || lBoundingBoxLosOppervlak.ZMin - DhGePunt.PuntTolerantie > this.mZNivo)
                 {
-                    return lResultaat;
+                    continue;
                 }
                 // Coinciding parts of the outline are removed before intersecting, so duplicate
                 // overlapping edges do not produce duplicate cut segments.
