@@ -195,7 +195,8 @@ namespace Stramien.Ruimte
             }
             // The id of the created object is written back into Ruimte, which ties the room record
             // to its object.
-            Ruimte.InstantieId = RoomInstance.ObjectId;
+            if (RoomInstance != null)
+                Ruimte.InstantieId = RoomInstance.ObjectId;
             return RoomInstance;
         }
         /// <summary>
@@ -237,7 +238,8 @@ namespace Stramien.Ruimte
                 case RuimteType.Geen:
                     break;
             }
-            Ruimte.InstantieId = RoomInstance.ObjectId;
+            if (RoomInstance != null)
+                Ruimte.InstantieId = RoomInstance.ObjectId;
 
             return RoomInstance;
         }
