@@ -111,7 +111,9 @@ namespace Stramien.Schoorsteen
                     double hoek = seg.GeefStartRichting().Genormaliseerd().HoekX();
                     trans2.RoteerZ(hoek, seg.BeginPunt);
 
-                    uitbouw.Transformeer(trans2);
+                    // uitbouw can be null when the top band part has no geometry.
+                    if (uitbouw != null)
+                        uitbouw.Transformeer(trans2);
                 }
             }
 
@@ -151,7 +153,7 @@ namespace Stramien.Schoorsteen
 
                 var buitenblad = this.mBuitenblad.GeefExtrusie(doelGeometrie, wandOpp, wandHoogte, trans);
                 // buitenblad can be null when GeefExtrusie finds no solid.
-                if (this.Lengte > 0)
+                if (this.Lengte > 0 && buitenblad != null)
                     buitenblad.Transformeer(new DhGeTransformatie(new DhGePunt(0, 0, -this.Lengte)));
             }
             return doelGeometrie;
