@@ -425,7 +425,7 @@ namespace Stramien.Trap
 		{
 			get
 			{
-				return GeefEigenschapVanOpbouwItem(new Guid(gs_Hoofdmateriaal), Property.PartHeight);
+				return GeefEigenschapVanOpbouwItem(new Guid(gs_Hoofdmateriaal), Property.PartMaterialId);
 			}
 		}
 		
@@ -709,7 +709,7 @@ namespace Stramien.Trap
                 {
                     DhGeLijnSegment lijnSeg = seg as DhGeLijnSegment;
                     var begin = lijnSeg.BeginPunt;
-                    var count = (int)(lijnSeg.Lengte() / deelLengte) + 1;
+                    var count = (int)Math.Floor((lijnSeg.Lengte() - alpha) / deelLengte) + 1;
                     var xpc = lijnSeg.GeefStartRichting().Genormaliseerd();
                     for (int i = 0; i < count; i++)
                     {
@@ -934,7 +934,7 @@ namespace Stramien.Trap
                 {
                     var lijnSeg = seg as DhGeLijnSegment;
                     var begin = lijnSeg.BeginPunt;
-                    var count = (int)(lijnSeg.Lengte() / deelLengte) + 1;
+                    var count = (int)Math.Floor((lijnSeg.Lengte() - alpha) / deelLengte) + 1;
 					var richting = lijnSeg.GeefStartRichting().Genormaliseerd();
 					var richtingLoodrecht = richting.UitProduct(DhGeRichting.ZAs()) * 500;
                     for (int i = 0; i < count; i++)
@@ -974,7 +974,7 @@ namespace Stramien.Trap
                 {
                     var lijnSeg = seg as DhGeLijnSegment;
                     var begin = lijnSeg.BeginPunt;
-                    var count = (int)(lijnSeg.Lengte() / seglen) + 1;
+                    var count = (int)Math.Floor((lijnSeg.Lengte() - deellengte) / seglen) + 1;
 					var richting = lijnSeg.GeefStartRichting().Genormaliseerd();
 					var richtingLoodrecht = richting.UitProduct(DhGeRichting.ZAs()) * 500;
                     for (int i = 0; i < count; i++)
@@ -1360,6 +1360,10 @@ namespace Stramien.Trap
 						// oude lijn weg
 						tmppoly.RemoveLast();
                         tmppoly.Add(new DhGeLijnSegment(lastSeg.BeginPunt, seg.EindPunt));
+                    }
+                    else
+                    {
+                        tmppoly.Add(seg);
                     }
 				}
                 else if (seg is DhGeLijnSegment)
