@@ -18,7 +18,12 @@ namespace Stramien.Schoorsteen
         {
             DhGeGeometrie newVal = null;
             DhInstantie schoerstPipe = RuntimeData.Variabelen.GeefWaarde(DhReOperatieSchoorsteen.Instantie) as DhInstantie;
-            
+            if (schoerstPipe == null)
+            {
+                RuntimeData.Resultaat = new DhResultaat { Resultaat = false, Melding = DhReOperatieSchoorsteen.Instantie + " variabele bevat geen instantie bij Schoorsteen operatie" };
+                DhStackTrace.Pop(RuntimeData.Resultaat);
+                return false;
+            }
 
             // newVal stays null when the instance is neither bricked nor a roof pass-through, and
             // is still sent to post-processing.

@@ -18,9 +18,16 @@ namespace Stramien.Trap
         {
              DhGeGeometrie abs = null;
 
-            // A missing or non-DhInstantie value gives null here, and obj is then dereferenced
-            // unguarded when the CAD code is set.
+            // A missing or non-DhInstantie value gives null here, and the step then fails.
             DhInstantie obj = RuntimeData.Variabelen.GeefWaarde(DhReOperatieTrap.Instantie) as DhInstantie;
+            if (obj == null)
+            {
+                RuntimeData.Resultaat = new DhResultaat(){
+                    Resultaat = false, 
+                    Melding = DhReOperatieTrap.Instantie + " variabele bevat geen instantie bij Trap operatie"};
+                DhStackTrace.Pop(RuntimeData.Resultaat, null);
+                return false;
+            }
 
             // Passing null means a null result if no geometry is built.
             abs = VoerUitStramien(abs, obj);

@@ -25,5 +25,15 @@ namespace Dh.Tests.StramienSchoorsteen128
             Assert.IsFalse(r.Resultaat.Resultaat);
             StringAssert.Contains(r.Resultaat.Melding, "DhgUit variabele bestaat niet");
         }
+
+        [TestMethod]
+        public void ZonderInstantie_Geweigerd()
+        {
+            global::Stramien.Schoorsteen.DhDll.Opstarten();
+            var r = new DhReRuntimeRecept { Variabelen = new DhReVariabelen() };
+            r.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieGebouw.DhgUit, WaardeType = LorsaLin.eItemWaardeType.DhGeometrie });
+            Assert.IsFalse(new DhReOperatieSchoorsteen().VoerUit(r));
+            StringAssert.Contains(r.Resultaat.Melding, "Instantie variabele bevat geen instantie");
+        }
     }
 }

@@ -51,5 +51,15 @@ namespace Dh.Tests.StramienTrap129
             Assert.IsFalse(r.Resultaat.Resultaat);
             StringAssert.Contains(r.Resultaat.Melding, "DhgUit variabele bestaat niet");
         }
+
+        [TestMethod]
+        public void ZonderInstantieFaaltDeStap()
+        {
+            global::Stramien.Trap.DhDll.Opstarten();
+            var r = new DhReRuntimeRecept { Variabelen = new DhReVariabelen() };
+            r.Variabelen.Add(new DhReVariabele { Naam = DhReOperatieGebouw.DhgUit, WaardeType = LorsaLin.eItemWaardeType.DhGeometrie });
+            Assert.IsFalse(new DhReOperatieTrap().VoerUit(r));
+            StringAssert.Contains(r.Resultaat.Melding, "Instantie variabele bevat geen instantie");
+        }
     }
 }
