@@ -982,15 +982,15 @@ namespace Stramien.Trap
                 TotaalAantreden = factor_bh;
 
 
-                // The start point of this type has the walking-line position on Y, not on X.
-                DhGePunt pnt0 = new DhGePunt(0, posLooplijn, 0);
+                // The start point of this type has the walking-line position on X, as in the other types.
+                DhGePunt pnt0 = new DhGePunt(posLooplijn, 0, 0);
                 Segment1 = MaakLijn(pnt0, looprichting, Ls1);
                 Segment2 = MaakBoog(Segment1, cwid, hkA);
                 Segment3 = MaakLijn(Segment2, Ls4);
                 Segment4 = MaakBoog(Segment3, cwid, hkB);
                 Segment5 = MaakLijn(Segment4, Ls6);
                 Segment6 = MaakBoog(Segment5, cwid, hkB);
-                Segment7 = MaakLijn(Segment6, Ls6);
+                Segment7 = MaakLijn(Segment6, Ls7);
 
                 pl1.Clear();
                 pl1.Add(Segment1);
@@ -1680,6 +1680,7 @@ namespace Stramien.Trap
                     linkerBoom = VerwijderDubbelePunten(linkerBoom);
                     // The outer stringer is extruded by plus the stringer thickness, and the inner
                     // one below by minus. Both extrude outward from their line.
+                    materiaalId = GeefmateriaalId(iBoom, ContainerNaar);
                     DhGeMassiefElement boomL3D = maakExtrusie3D(linkerBoom, boomBreedte, kpXY, materiaalId, iBoom, "boom");
                     BewerkBoom(boomL3D);
                     ContainerNaar.Model3D.Add(boomL3D);
@@ -1689,7 +1690,7 @@ namespace Stramien.Trap
 
 
                     if (buitenLeuningTonen && iBuitenLeuning != null)
-                        MaakLeuning(ContainerNaar, ptnen, kpXY, iBoom, leuningHoogte, true, false);
+                        MaakLeuning(ContainerNaar, ptnen, kpXY, iBuitenLeuning, leuningHoogte, true, false);
 
                     totalLength += segment.Lengte();
                 }
@@ -1919,7 +1920,7 @@ namespace Stramien.Trap
                     DhGeElement boomR2D5 = maakExtrusie2D5(linkerBoom, -boomBreedte, kpXY, materiaalId, iBoom, "boom");
                     ContainerNaar.Model2D5.Add(boomR2D5);
                     if (binnenLeuningTonen && iBinnenLeuning != null)
-                        MaakLeuning(ContainerNaar, ptnen, kpXY, iBoom, leuningHoogte, false, false);
+                        MaakLeuning(ContainerNaar, ptnen, kpXY, iBinnenLeuning, leuningHoogte, false, false);
 
                     totalLength += segment.Lengte();
 
