@@ -50,16 +50,17 @@ namespace WoningGenerator
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // XOR makes the result independent of element order, so "a.b" and "b.a" hash the same.
+            // Elements are combined in order, so "a.b" and "b.a" usually hash differently.
             // The IsVereistDependency flag is folded in, so a required and an optional dependency
             // on the same path usually differ.
-            return Pad.Aggregate(0, (acc, s) => acc ^ s.GetHashCode()) ^ IsVereistDependency.GetHashCode();
+            return Pad.Aggregate(17, (acc, s) => unchecked(acc * 31 + s.GetHashCode())) ^ IsVereistDependency.GetHashCode();
         }
 
         public override bool Equals(object obj)
         {
-            // Equality is decided by comparing hash codes rather than the elements of Pad.
-            if (obj is PadDependency) return GetHashCode().Equals(obj.GetHashCode());
+            // Equality is decided by the flag and by comparing the elements of Pad in order.
+            var other = obj as PadDependency;
+            if (other != null) return IsVereistDependency == other.IsVereistDependency && Pad.SequenceEqual(other.Pad);
             return false;
         }
         public override string ToString()

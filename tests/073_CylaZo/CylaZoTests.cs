@@ -49,6 +49,51 @@ namespace Dh.Tests.CylaZo
         }
 
         [TestMethod]
+        public void VereisteMetGetalAlsUitkomst_IsNietToegestaanZonderFout()
+        {
+            var definitie = new Woning();
+            var breedte = Deel(definitie, 1, "Breedte", "", "4", "5");
+            breedte.Opties[1].Vereist = "1";
+            definitie.Gebouwbrokken.Add(breedte);
+            Assert.IsFalse(definitie.IsToegestaan(breedte.Opties[1]).Or(_ => true, b => b));
+        }
+
+        [TestMethod]
+        public void BatchUpdate_SlaatOnbekendGebouwdeelOver()
+        {
+            var definitie = new Woning();
+            var dak = Deel(definitie, 1, "Dak", "", "Plat", "Schuin");
+            definitie.Gebouwbrokken.Add(dak);
+            definitie.Sanitize(Path.Combine(Path.GetTempPath(), "cylazo-batch.yaml"), BtwOverrides.Tarief2019);
+            var woning = new Instantie(1, definitie);
+            woning.BatchUpdate(new System.Collections.Generic.Dictionary<int, string> { { 1, "Schuin" }, { 99, "Plat" } });
+            Assert.AreEqual("Schuin", woning.GeefActieveOptie(dak).Naam);
+        }
+
+        [TestMethod]
+        public void MeespiegelenVanStandaard_GeldtVoorAlleTypologieen()
+        {
+            var standaard = new Typologie("Standaard");
+            var hoek = new Typologie("Hoekwoning");
+            var gevel = new Gebouwdeel { Id = 1, Naam = "Gevel" };
+            gevel.MeespiegelenPerTypologie.Add(standaard, false);
+            gevel.MeespiegelenPerTypologie.Add(hoek, false);
+            gevel.MeespiegelenPerTypologie[standaard] = true;
+            Assert.IsTrue(gevel.MeespiegelenPerTypologie[hoek]);
+        }
+
+        [TestMethod]
+        public void PadDependencies_InAndereVolgordeBlijvenApart()
+        {
+            var afhankelijkheden = new System.Collections.Generic.HashSet<global::CylaZo.Dependencies.PadDependency>
+            {
+                new global::CylaZo.Dependencies.PadDependency(new System.Collections.Generic.List<string> { "Gevel", "Raam" }, Gebouwbrok.DependencyType.Vereist),
+                new global::CylaZo.Dependencies.PadDependency(new System.Collections.Generic.List<string> { "Raam", "Gevel" }, Gebouwbrok.DependencyType.Vereist),
+            };
+            Assert.AreEqual(2, afhankelijkheden.Count);
+        }
+
+        [TestMethod]
         public void ExpressieBoom_ToontDeelwaardenZonderConstanten()
         {
             var definitie = new Woning();

@@ -40,15 +40,16 @@ namespace CylaZo.Dependencies
 
         public override int GetHashCode()
         {
-            // XOR over the path parts ignores their order and cancels parts that appear twice, so
-            // "a.b" and "b.a" hash the same. Throws if Pad is null.
-            return Pad.Aggregate(0, (acc, s) => acc ^ s.GetHashCode()) ^ DependencyType.GetHashCode();
+            // The path parts are combined in order, so "a.b" and "b.a" usually hash differently.
+            // Throws if Pad is null.
+            return Pad.Aggregate(17, (acc, s) => unchecked(acc * 31 + s.GetHashCode())) ^ DependencyType.GetHashCode();
         }
 
         public override bool Equals(object obj)
         {
-            // Equality is decided by hash alone, which means colliding hashes count as equal.
-            return obj is PadDependency && GetHashCode().Equals(obj.GetHashCode());
+            // Equality is decided by the type and by comparing the path parts in order.
+            var other = obj as PadDependency;
+            return other != null && DependencyType == other.DependencyType && Pad.SequenceEqual(other.Pad);
         }
 
         public override string ToString()
