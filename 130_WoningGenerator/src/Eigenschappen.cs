@@ -226,6 +226,7 @@ namespace WoningGenerator
             return new GevolgVerboden
             {
                 mGebouwdeel = Gebouwdeel,
+                Verboden = mVerboden == null ? null : new ObservableCollection<StringWrapper>(mVerboden),
             };
         }
     }
