@@ -29,6 +29,12 @@ namespace WoningGenerator
         }
 
         private ObservableCollection<Gevolg> mGevolgen = new ObservableCollection<Gevolg>();
+
+        public Gebouwconstraint()
+        {
+            mGevolgen.CollectionChanged += Gevolgen_CollectionChanged;
+        }
+
         public ObservableCollection<Gevolg> Gevolgen
         {
             get { return mGevolgen; }
@@ -83,7 +89,7 @@ namespace WoningGenerator
                 mNaam = Naam,
                 mId = Id,
                 mConditie = Conditie,
-                mGevolgen = new ObservableCollection<Gevolg>(Gevolgen.Select(gevolg => gevolg.Copy())),
+                Gevolgen = new ObservableCollection<Gevolg>(Gevolgen.Select(gevolg => gevolg.Copy())),
                 mDependencies = new HashSet<PadDependency>(Dependencies.Select(dependency => dependency.Copy()))
             };
         }
