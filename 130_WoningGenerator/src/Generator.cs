@@ -34,8 +34,8 @@ namespace WoningGenerator
 {
     /// <summary>
     /// Rule that assigns a material code, material block and 2D/3D display styles to building
-    /// parts, under a condition expression. Equality follows GetHashCode, so changing any hashed
-    /// property also changes equality.
+    /// parts, under a condition expression. Equality compares the hashed properties, so changing any
+    /// hashed property also changes equality.
     /// </summary>
     [DebuggerDisplay("{MateriaalCode}: {Expressie} ({Gebouwdeel})")]
     public class MaterialisatieRegel : INotifyPropertyChanged
@@ -203,12 +203,29 @@ namespace WoningGenerator
             };
 
         /// <summary>
-        /// Two rules count as equal exactly when their hash codes match. Materiaal and the obsolete
-        /// Gebouwdeel are not compared.
+        /// Two rules count as equal when their hashed properties match; parts and Wuids are compared
+        /// regardless of order. Materiaal and the obsolete Gebouwdeel are not compared.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return obj is MaterialisatieRegel && this.GetHashCode() == obj.GetHashCode();
+            var other = obj as MaterialisatieRegel;
+            return other != null
+                && Afbeeldstijl == other.Afbeeldstijl
+                && Afbeeldstijl2D == other.Afbeeldstijl2D
+                && Expressie == other.Expressie
+                && MateriaalCode == other.MateriaalCode
+                && Equals(Materiaalbrok?.Id, other.Materiaalbrok?.Id)
+                && ZelfdeInhoud(Gebouwdelen.Select(g => g?.Id), other.Gebouwdelen.Select(g => g?.Id))
+                && ZelfdeInhoud(Wuids, other.Wuids);
+        }
+
+        private static bool ZelfdeInhoud<T>(IEnumerable<T> a, IEnumerable<T> b)
+        {
+            var lijstB = b.ToList();
+            foreach (var x in a)
+                if (!lijstB.Remove(x))
+                    return false;
+            return lijstB.Count == 0;
         }
 
         /// <summary>
@@ -231,7 +248,7 @@ namespace WoningGenerator
                 res = res ^ Expressie.GetHashCode();
 
             foreach (var gebouwdeel in Gebouwdelen)
-                res = res ^ gebouwdeel.Id.GetHashCode();
+                res = res ^ (gebouwdeel?.Id.GetHashCode() ?? 0);
 
             if (Materiaalbrok != null)
                 res = res ^ Materiaalbrok.Id.GetHashCode();
