@@ -116,7 +116,7 @@ namespace WoningGenerator
 					var width = (int)normal.Width;
 					var height = (int)normal.Height;
 					var format = (normal as BitmapImage).Format;
-					var byteCount = format.BitsPerPixel / 8;
+					var byteCount = 4;
 
 					var data = new byte[width * height * byteCount];
 					// Only Bgr32 normal maps are read and shaded. For any other format the buffer
@@ -231,7 +231,7 @@ namespace WoningGenerator
 							Color.FromArgb(Kleur.A, Kleur.R, Kleur.G, Kleur.B) :
 							Color.FromArgb(massief.Kleur.A, massief.Kleur.R, massief.Kleur.G, massief.Kleur.B);
 
-						var normalPath = DhBestandsSysteem.GeefVolledigPad("Data\\Texturen\\" + texture.NormalMap);
+						var normalPath = texture != null ? DhBestandsSysteem.GeefVolledigPad("Data\\Texturen\\" + texture.NormalMap) : null;
 						if (File.Exists(normalPath))
 						{
 							return mixKleurEnNormalmap.Invoke(kleur, icoonVanUri.Invoke(normalPath));
