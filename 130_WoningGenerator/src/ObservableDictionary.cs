@@ -100,7 +100,7 @@ namespace CylaZo.BlokDefinitie {
                     // The pair is changed in place, so the Replace event carries null as the old
                     // item and the same pair as the new item. The pair has also raised its own
                     // Value notification.
-                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, null, item));
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, null));
                 }
             }
         }
