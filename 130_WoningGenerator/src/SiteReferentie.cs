@@ -85,7 +85,7 @@ namespace WoningGenerator
             result.Keuzes = new ObservableCollection<StringWrapper>(Keuzes.Select(keuze => new StringWrapper(keuze.Value)));
             // The active choice is found by Value in the copy's own list. On duplicates the first
             // match wins, and the result is null when nothing matches.
-            result.ActieveKeuze = result.Keuzes.FirstOrDefault(keuze => keuze.Value == ActieveKeuze.Value);
+            result.ActieveKeuze = ActieveKeuze == null ? null : result.Keuzes.FirstOrDefault(keuze => keuze.Value == ActieveKeuze.Value);
 
             return result;
         }
