@@ -56,7 +56,7 @@ namespace WoningGenerator {
 		}
 
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			return ((int)SnijAs * 2) + (Negatief ? 1 : 0);
 		}
 
 		public override string ToString() {

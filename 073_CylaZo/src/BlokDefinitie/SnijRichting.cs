@@ -95,7 +95,7 @@ namespace CylaZo.BlokDefinitie
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ((int)SnijAs * 2) + (Negatief ? 1 : 0);
 		}
 
 		/// <summary>
