@@ -208,9 +208,9 @@ namespace CylaZo.BlokDefinitie
             copy.mTransmissiesBerekenen = TransmissiesBerekenen;
             copy.mSubMap = SubMap;
 
-            // The active typology is taken from the original, not from the copied typologies. It
-            // is therefore not an item in copy.Typologieen.
-            copy.mActieveTypologie = ActieveTypologie;
+            // The active typology is the copied typology at the same position in copy.Typologieen.
+            var actieveIndex = Typologieen.IndexOf(ActieveTypologie);
+            copy.mActieveTypologie = actieveIndex >= 0 ? copy.mTypologieen[actieveIndex] : ActieveTypologie;
 
             copy.mBijzondereReferenties = BijzondereReferenties.Copy(copy.AlleGebouwdelen);
             copy.mBijzondereReferenties.PropertyChanged += copy.BijzondereReferenties_PropertyChanged;
@@ -244,8 +244,9 @@ namespace CylaZo.BlokDefinitie
             copy.Favorieten = new ObservableCollection<Favoriet>(Favorieten.Select(favoriet => favoriet.Copy()));
 
             // Only the field is set, so the copy's BouwlaagDefinities_PropertyChanged handler is
-            // not attached to the copied definitions.
+            // attached to the copied definitions by hand.
             copy.mBouwlaagDefinities = BouwlaagDefinities.Copy();
+            copy.mBouwlaagDefinities.PropertyChanged += copy.BouwlaagDefinities_PropertyChanged;
             return copy;
         }
 
@@ -396,7 +397,7 @@ namespace CylaZo.BlokDefinitie
             var toegestaan = Eval(optie.Vereist, optie.Parent, optie, isVereist:true, 
                     geschiedenis: new HashSet<string>(
                         (geschiedenis ?? new HashSet<string>()).Append(optie.Parent.Naam + ", optie " + optie.Naam)))
-                .FMap(obj => obj != null ? (bool)obj : false);
+                .FMap(obj => obj is bool ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(optie, toegestaan.Or(_=>false, b=>b));
             return toegestaan;
@@ -438,7 +439,7 @@ namespace CylaZo.BlokDefinitie
             }
 
             var toegestaan = Eval(optie.Vereist, optie.Parent, isVereist: true, geschiedenis:geschiedenis)
-                .FMap(obj => obj != null ? (bool)obj : false);
+                .FMap(obj => obj is bool ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(optie, toegestaan.Or(_ => false, b => b));
             return toegestaan;
@@ -469,7 +470,7 @@ namespace CylaZo.BlokDefinitie
             }
 
             var toegestaan = Eval(gebouwmodule.Vereist, gebouwmodule, isVereist: true, geschiedenis:geschiedenis)
-                .FMap(obj => obj != null ? (bool)obj : false);
+                .FMap(obj => obj is bool ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(gebouwmodule, toegestaan.Or(_ => false, b => b));
             return toegestaan;
@@ -501,7 +502,7 @@ namespace CylaZo.BlokDefinitie
             }
 
             var toegestaan = Eval(materiaalbrok.Vereist, materiaalbrok, isVereist:true, geschiedenis:geschiedenis)
-                .FMap(obj => obj != null ? (bool)obj : false);
+                .FMap(obj => obj is bool ? (bool)obj : false);
 
             mToegestaanCache.BewaarToestand(materiaalbrok, toegestaan.Or(_ => false, b => b));
             return toegestaan;
@@ -527,7 +528,7 @@ namespace CylaZo.BlokDefinitie
                 return Either<string, bool>.Right(true);
             }
 
-            // Only here does a result that is not a bool count as false instead of making the cast
+            // Here a result that is not a bool counts as false instead of making the cast
             // throw.
             var toegestaan = Eval(gebouwdeel.Vereist, gebouwdeel, isVereist: true, geschiedenis:geschiedenis)
                 .FMap(obj => obj is bool ? (bool)obj : false);

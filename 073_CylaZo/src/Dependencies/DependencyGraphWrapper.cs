@@ -827,7 +827,7 @@ namespace CylaZo.Dependencies
                 return Either<string, bool>.Right(true);
             }
 
-            var exectueerResultaat = Eval(optie.Vereist, optie.Parent, null, true, geschiedenis).FMap(obj => obj != null && (bool)obj);
+            var exectueerResultaat = Eval(optie.Vereist, optie.Parent, null, true, geschiedenis).FMap(obj => obj is bool && (bool)obj);
 
             mToegestaanCache.BewaarToestand(optie, exectueerResultaat.Or(_ => false, b => b));
             return exectueerResultaat;
@@ -858,7 +858,7 @@ namespace CylaZo.Dependencies
                 mToegestaanCache.BewaarToestand(gebouwmodule, true);
                 return Either<string, bool>.Right(true);
             }
-            var exectueerResultaat = Eval(gebouwmodule.Vereist, gebouwmodule, null, true, geschiedenis).FMap(obj => obj != null && (bool)obj);
+            var exectueerResultaat = Eval(gebouwmodule.Vereist, gebouwmodule, null, true, geschiedenis).FMap(obj => obj is bool && (bool)obj);
 
             mToegestaanCache.BewaarToestand(gebouwmodule, exectueerResultaat.Or(_ => false, b => b));
             return exectueerResultaat;
@@ -891,7 +891,7 @@ namespace CylaZo.Dependencies
                 return Either<string, bool>.Right(true);
             }
 
-            var exectueerResultaat = Eval(materiaalbrok.Vereist, materiaalbrok, null, true, geschiedenis).FMap(obj => obj != null && (bool)obj); //Eval krijgt is al echt type
+            var exectueerResultaat = Eval(materiaalbrok.Vereist, materiaalbrok, null, true, geschiedenis).FMap(obj => obj is bool && (bool)obj); //Eval krijgt is al echt type
 
             mToegestaanCache.BewaarToestand(materiaalbrok, exectueerResultaat.Or(_ => false, b => b));
             return exectueerResultaat;
