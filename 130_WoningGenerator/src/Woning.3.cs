@@ -353,17 +353,17 @@ namespace CylaZo.BlokDefinitie
 
                 if (gebouwdeel == null)
                 {
-                    Match siteMatch = Regex.Match(ingevuld, @"\[site:([^\]]+)\]");
-                    Match linkerbuurMatch = Regex.Match(ingevuld, @"\[linkerbuur:([^\]]+)\]");
-                    Match rechterbuurMatch = Regex.Match(ingevuld, @"\[rechterbuur:([^\]]+)\]");
+                    Match siteMatch = Regex.Match(match.Value, @"\[site:([^\]]+)\]");
+                    Match linkerbuurMatch = Regex.Match(match.Value, @"\[linkerbuur:([^\]]+)\]");
+                    Match rechterbuurMatch = Regex.Match(match.Value, @"\[rechterbuur:([^\]]+)\]");
 
                     if (siteMatch.Success && BijzondereReferenties.SiteReferenties.Any(siteRef => siteRef.Naam.ToLowerInvariant() == siteMatch.Groups[1].Value.ToLowerInvariant()))
                         return BijzondereReferenties.SiteReferenties.First(siteRef => siteRef.Naam.ToLowerInvariant() == siteMatch.Groups[1].Value.ToLowerInvariant()).ActieveKeuze.Value;
 
-                    if (linkerbuurMatch.Success)
+                    if (linkerbuurMatch.Success && BijzondereReferenties.LinkerBuur.Referenties.Any(buurRef => buurRef.Gebouwdeel.Naam.ToLowerInvariant() == linkerbuurMatch.Groups[1].Value.ToLowerInvariant()))
                         return BijzondereReferenties.LinkerBuur.Referenties.First(buurRef => buurRef.Gebouwdeel.Naam.ToLowerInvariant() == linkerbuurMatch.Groups[1].Value.ToLowerInvariant()).Keuze.Naam;
 
-                    if (rechterbuurMatch.Success)
+                    if (rechterbuurMatch.Success && BijzondereReferenties.RechterBuur.Referenties.Any(buurRef => buurRef.Gebouwdeel.Naam.ToLowerInvariant() == rechterbuurMatch.Groups[1].Value.ToLowerInvariant()))
                         return BijzondereReferenties.RechterBuur.Referenties.First(buurRef => buurRef.Gebouwdeel.Naam.ToLowerInvariant() == rechterbuurMatch.Groups[1].Value.ToLowerInvariant()).Keuze.Naam;
 
                     // An unresolved reference becomes "???" in the output instead of failing.
