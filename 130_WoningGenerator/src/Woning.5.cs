@@ -394,7 +394,7 @@ namespace CylaZo.BlokDefinitie
             file.AddFormat(rightAlignedBold);
 
             // Kolombredtes
-            file.SetColWidth(1, 256 * KostenHoofdstukken.SelectMany(hoofdstuk => hoofdstuk.KostenRegels).Select(regel => regel.GeefAfbeeldNaam().Length).Max());
+            if (KostenHoofdstukken.SelectMany(hoofdstuk => hoofdstuk.KostenRegels).Any()) file.SetColWidth(1, 256 * KostenHoofdstukken.SelectMany(hoofdstuk => hoofdstuk.KostenRegels).Select(regel => regel.GeefAfbeeldNaam().Length).Max());
             file.SetColWidth(3, 256 * ("Eenheidsprijs").Length);
             // Column 2 is centred and column 3 is shown as a number with two decimals.
             file.SetColFormat(2, 2);
