@@ -227,9 +227,12 @@ namespace CylaZo.BlokDefinitie
                 mToegestaanCache.VerlaagCacheNivo();
             }
 
-            // Ids that match no building part give a null key. A second unknown id makes
-            // ToDictionary throw on the duplicate null key.
-            var gebouwdeelChanges = woningChanges.ToDictionary(change => AlleGebouwbrokken.FirstOrDefault(deel => deel.Id == change.Key), change => change.Value);
+            // Ids that match no building part are skipped.
+            var gebouwdeelChanges = woningChanges.Select(change => new
+            {
+                brok = AlleGebouwbrokken.FirstOrDefault(deel => deel.Id == change.Key),
+                change.Value
+            }).Where(a => a.brok != null).ToDictionary(a => a.brok, a => a.Value);
             // Zet de waardes op deze woning.
             foreach (var gebouwbrok in DependencyGraph.Sort(gebouwdeelChanges.Keys))
             {
@@ -312,7 +315,7 @@ namespace CylaZo.BlokDefinitie
         public Dictionary<Guid, List<string>> BepaalAlleUitsluitingen(Dictionary<Guid, List<string>> gekozenUitsluitingen)
         {
             var gebouwdelen = DependencyGraph.Sort(AlleGebouwdelen).OfType<Gebouwdeel>();
-            var uitsluitingen = gekozenUitsluitingen.ToDictionary(kv => kv.Key, kv => kv.Value);
+            var uitsluitingen = gekozenUitsluitingen.ToDictionary(kv => kv.Key, kv => kv.Value.ToList());
 
             foreach (Gebouwdeel gebouwdeel in gebouwdelen)
             {

@@ -384,9 +384,8 @@ namespace CylaZo.Dependencies
                 UpdateActieveOpties(null);
             }
 
-            // Every id must exist in AlleGebouwbrokken. An unknown id gives a null key, and
-            // ToDictionary throws an ArgumentNullException.
-            var gebouwdeelChanges = woningChanges.ToDictionary(change => mWoningDefinitie.AlleGebouwbrokken.FirstOrDefault(deel => deel.Id == change.Key), change => change.Value);
+            // Ids that match no building part are skipped.
+            var gebouwdeelChanges = woningChanges.Where(change => mWoningDefinitie.AlleGebouwbrokken.Any(deel => deel.Id == change.Key)).ToDictionary(change => mWoningDefinitie.AlleGebouwbrokken.FirstOrDefault(deel => deel.Id == change.Key), change => change.Value);
 
             foreach (Gebouwbrok brok in Sort(gebouwdeelChanges.Keys))
             {
