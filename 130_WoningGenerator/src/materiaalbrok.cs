@@ -72,6 +72,14 @@ namespace WoningGenerator
 
 				// Subscribe to the new collection and its current items so later additions and
 				// MateriaalSet changes are tracked.
+				if (oldOpties != null)
+				{
+					oldOpties.CollectionChanged -= Opties_CollectionChanged;
+					foreach (var optie in oldOpties)
+					{
+						optie.PropertyChanged -= optie_PropertyChanged;
+					}
+				}
 				mOpties.CollectionChanged += Opties_CollectionChanged;
 				AttachOptieNotifiers(mOpties);
 
@@ -260,10 +268,22 @@ namespace WoningGenerator
 
 		private void Opties_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			// Remove and Reset carry no NewItems, so they trigger neither parenting nor a
+			// Removed or replaced options stop being tracked.
+			if (e.OldItems != null && e.Action != NotifyCollectionChangedAction.Move)
+			{
+				foreach (var optie in e.OldItems.OfType<MateriaalbrokOptie>())
+				{
+					optie.PropertyChanged -= optie_PropertyChanged;
+				}
+			}
+
+			// Remove and Reset carry no NewItems, so they trigger no parenting, only a
 			// dependency update.
 			if (e.NewItems == null)
+			{
+				UpdateDependencies();
 				return;
+			}
 
 			// Zodra we een optie toevoegen, stellen we deze als actieve optie in als de actieve optie niet ingesteld is
 			if (e.Action == NotifyCollectionChangedAction.Add)

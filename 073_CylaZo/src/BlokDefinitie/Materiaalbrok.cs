@@ -68,9 +68,16 @@ namespace CylaZo.BlokDefinitie
         var old = this.Opties;
         this.mOpties = value;
         // Every option gets this brok as its parent, and its change notifiers are attached, even
-        // when the same collection is assigned again.
+        // when the same collection is assigned again; the old collection's notifiers are removed
+        // first, so none is attached twice.
         foreach (var optie in this.Opties)
           optie.Parent = this;
+        if (old != null)
+        {
+          old.CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(this.Opties_CollectionChanged);
+          foreach (var optie in old)
+            optie.PropertyChanged -= new PropertyChangedEventHandler(optie_PropertyChanged);
+        }
         this.Opties.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(this.Opties_CollectionChanged);
         this.AttachOptieNotifiers(this.Opties);
         if (old != this.Opties)
@@ -255,10 +262,18 @@ namespace CylaZo.BlokDefinitie
 
     private void Opties_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
-      // Only events that carry new items are handled, so removals and resets change neither
-      // parents nor dependencies here.
+      // Removed or replaced options stop being tracked.
+      if (e.OldItems != null && e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
+      {
+        foreach (var optie in e.OldItems.OfType<MateriaalbrokOptie>())
+          optie.PropertyChanged -= new PropertyChangedEventHandler(optie_PropertyChanged);
+      }
+      // Removals and resets carry no new items, so they change no parents, only the dependencies.
       if (e.NewItems == null)
+      {
+        this.UpdateDependencies();
         return;
+      }
       // A move only reorders options that were already set up, so setting their parent or
       // attaching their notifiers again is skipped.
       if (e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
