@@ -105,7 +105,8 @@ namespace WoningGenerator
 
         /// <summary>
         /// Set while a floor move adjusts the lower storey's VrijeHoogte, so the resulting
-        /// VrijeHoogte event does not write back to the moved storey. That event clears it again.
+        /// VrijeHoogte event does not write back to the moved storey. It is cleared again after
+        /// that write, also when the height did not change and no event came.
         /// </summary>
         Bouwlaag mChangeSource;
         void bouwlaag_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -124,6 +125,7 @@ namespace WoningGenerator
                 {
                     mChangeSource = bouwlaag;
                     vorige.VrijeHoogte = bouwlaag.BovenkantVloer - bouwlaag.VloerDikte - vorige.BovenkantVloer;
+                    mChangeSource = null;
                 }
                 if (volgende != null)
                 {
