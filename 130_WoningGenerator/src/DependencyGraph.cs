@@ -156,9 +156,10 @@ namespace WoningGenerator
 
                         if(parent.IsVereistDependency)
                         {
-                            // Adding this edge would close a loop, so the parent receives a
-                            // recursive node that stops the descent instead of the real node.
-                            if (value.Descendants().Any(desc => desc.Value.Id == parent.Id))
+                            // Adding this edge would close a loop, also when the parent is the node
+                            // itself, so the parent receives a recursive node that stops the descent
+                            // instead of the real node.
+                            if (mNodes[parent.Id] == value || value.Descendants().Any(desc => desc.Value.Id == parent.Id))
                             {
                                 mNodes[parent.Id].Children.Add(new RecursiveDependencyNode(value, mNodes[parent.Id].Value));
                                 value.PartOfLoop = true;
