@@ -413,6 +413,16 @@ namespace WoningGenerator
 
         private void Opties_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
+            // Removed or replaced options stop being tracked, and a removed active option gives way
+            // to the first remaining one.
+            if (e.OldItems != null && e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
+            {
+                foreach (GebouwdeelOptie optie in e.OldItems.OfType<GebouwdeelOptie>())
+                    optie.PropertyChanged -= optie_PropertyChanged;
+                if (ActieveOptie != null && !Opties.Contains(ActieveOptie))
+                    ActieveOptie = Opties.FirstOrDefault();
+            }
+
             // Removals and Reset carry no NewItems, so they only recalculate the receipt variable
             // and dependencies here.
             if (e.NewItems == null)
@@ -533,10 +543,11 @@ namespace WoningGenerator
             if (e.OldItems != null && e.OldItems.Count > 0 && ((ObservableKeyValuePair<Typologie, bool>)e.OldItems[0]).Key.Naam == "Standaard")
             {
                 // When the Standaard entry is removed, the dictionary is rebuilt from the
-                // remaining keys, and each of them takes the removed Standaard value. The new
-                // dictionary goes through the setter, which attaches the handler and raises the
+                // removed Standaard entry and the remaining entries, which keep their own values.
+                // The new dictionary goes through the setter, which attaches the handler and raises the
                 // notification, so the return skips a second notification.
-                this.MeespiegelenPerTypologie = new ObservableDictionary<Typologie, bool>(MeespiegelenPerTypologie.Select((kv) => new ObservableKeyValuePair<Typologie, bool>(kv.Key, ((ObservableKeyValuePair<Typologie, bool>)e.OldItems[0]).Value)));
+                var standaard = (ObservableKeyValuePair<Typologie, bool>)e.OldItems[0];
+                this.MeespiegelenPerTypologie = new ObservableDictionary<Typologie, bool>(new[] { new ObservableKeyValuePair<Typologie, bool>(standaard.Key, standaard.Value) }.Concat(MeespiegelenPerTypologie.Where((kv) => !ReferenceEquals(kv.Key, standaard.Key)).Select((kv) => new ObservableKeyValuePair<Typologie, bool>(kv.Key, kv.Value))));
                 return;
             }
 
@@ -666,9 +677,9 @@ namespace WoningGenerator
             // active name is parsed again below. Names "1","2","3" give an Integer variable,
             // "1","2.5" give a Float, and "1","a" give a String.
             bool allOptiesIntegers = Opties.All((optie) => Int32.TryParse(optie.Naam, out intWaarde));
-            // Double.TryParse here uses the current culture, whereas the ActieveOptie setter swaps
-            // ',' for '.' and parses with the invariant culture.
-            bool isOptieFloats = !allOptiesIntegers && Opties.All((optie) => Double.TryParse(optie.Naam, out doubleWaarde));
+            // Like the ActieveOptie setter, this swaps ',' for '.' and parses with the invariant
+            // culture.
+            bool isOptieFloats = !allOptiesIntegers && Opties.All((optie) => Double.TryParse(optie.Naam.Replace(',', '.'), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleWaarde));
 
             if (allOptiesIntegers)
             {
@@ -679,7 +690,7 @@ namespace WoningGenerator
             }
             else if (isOptieFloats)
             {
-                Double.TryParse(ActieveOptie.Naam, out doubleWaarde);
+                Double.TryParse(ActieveOptie.Naam.Replace(',', '.'), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleWaarde);
                 ReceptVariabele = new DhReVariabele() { Naam = Naam, Waarde = doubleWaarde, WaardeType = eItemWaardeType.Float };
             }
             else

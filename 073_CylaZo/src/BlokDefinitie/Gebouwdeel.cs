@@ -600,8 +600,14 @@ namespace CylaZo.BlokDefinitie
 
 		private void Opties_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
+			// Removed or replaced options stop being tracked.
+			if (e.OldItems != null && e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
+			{
+				foreach (GebouwdeelOptie optie in e.OldItems.OfType<GebouwdeelOptie>())
+					optie.PropertyChanged -= optie_PropertyChanged;
+			}
 			// Remove and Reset carry no NewItems, so removals only refresh the receipt variable
-			// and dependencies and do not detach the option handlers.
+			// and dependencies.
 			if (e.NewItems == null)
 			{
 				UpdateReceptVariabele();
