@@ -113,9 +113,9 @@ namespace CylaZo.BlokDefinitie
                         else
                         {
                             Typologie standaardTypologie = Typologieen.FirstOrDefault(typologie => typologie.IsStandaard);
-                            // This indexer has no ContainsKey guard, so it throws if the option
-                            // has no entry for the standard typology.
-                            if (standaardTypologie != null && !string.IsNullOrEmpty(gebouwdeelOptie.AfbeeldnamenPerTypologie[standaardTypologie]))
+                            // Without a display name for the standard typology, the option name
+                            // is used.
+                            if (standaardTypologie != null && gebouwdeelOptie.AfbeeldnamenPerTypologie.ContainsKey(standaardTypologie) && !string.IsNullOrEmpty(gebouwdeelOptie.AfbeeldnamenPerTypologie[standaardTypologie]))
                             {
                                 dhEvalBinaryNode.NodeRight = new DhEvalValueNode(gebouwdeelOptie.AfbeeldnamenPerTypologie[standaardTypologie]);
                             }
@@ -177,7 +177,7 @@ namespace CylaZo.BlokDefinitie
                         else
                         {
                             Typologie standaardTypologie = Typologieen.FirstOrDefault(typologie => typologie.IsStandaard);
-                            if (standaardTypologie != null && !string.IsNullOrEmpty(gebouwdeelOptie.AfbeeldnamenPerTypologie[standaardTypologie]))
+                            if (standaardTypologie != null && gebouwdeelOptie.AfbeeldnamenPerTypologie.ContainsKey(standaardTypologie) && !string.IsNullOrEmpty(gebouwdeelOptie.AfbeeldnamenPerTypologie[standaardTypologie]))
                             {
                                 dhEvalBinaryNode.NodeLeft = new DhEvalValueNode(gebouwdeelOptie.AfbeeldnamenPerTypologie[standaardTypologie]);
                             }
