@@ -161,7 +161,6 @@ namespace RevitDBBImport
             foreach (ElementId fsid in fa.GetFamilySymbolIds())
             {
                 FamilySymbol fs = mProjDoc.GetElement(fsid) as FamilySymbol;
-                Document doc = converteerPlacement.ParentFamilyDocument;
                 if (fs != null && !fs.IsActive)
                 {
                     fs.Activate();

@@ -121,26 +121,25 @@ namespace RevitDBBImport
               // along the height direction.
               dbWall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).Set(ZenneZo.Utils.MToF(muur.Polylijn.Lengte()));
               plaatsingGelukt = true;
+
+              // nlsfb 22 walls do not bound rooms.
+              if (22 == nlsfb)//grafisch/topografisch
+                dbWall.get_Parameter(DB.BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
+
+              if (28 == nlsfb) //PSE
+              {
+                // Joins are disabled at both ends (0 and 1) so PSE walls keep their exact length.
+                DB.WallUtils.DisallowWallJoinAtEnd(dbWall, 0);
+                DB.WallUtils.DisallowWallJoinAtEnd(dbWall, 1);
+              }
+
+              dbWall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(ZenneZo.Utils.MToF(prevHoogte));
+              dbWall.WallType = wType;
             }
             else
               return true;
 
           }
-
-
-          // nlsfb 22 walls do not bound rooms.
-          if (22 == nlsfb)//grafisch/topografisch
-            dbWall.get_Parameter(DB.BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
-
-          if (28 == nlsfb) //PSE
-          {
-            // Joins are disabled at both ends (0 and 1) so PSE walls keep their exact length.
-            DB.WallUtils.DisallowWallJoinAtEnd(dbWall, 0);
-            DB.WallUtils.DisallowWallJoinAtEnd(dbWall, 1);
-          }
-
-          dbWall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(ZenneZo.Utils.MToF(prevHoogte));
-          dbWall.WallType = wType;
         }
         else if ((muurElement is DhGe2DElement) || (muurElement is DhGe2DVlakvormigePlaatsing))
         {

@@ -237,20 +237,18 @@ namespace RevitDBBImport
 				}
 			}
 			XYZ movZ = XYZ.Zero;
-			// The origin is only read when GeefGatAfmeting gave a result; otherwise movZ stays
-			// zero.
-			if( afmeting != null) {
-				DhGeometrie.DhGePunt p = new DhGeometrie.DhGePunt(Utils.FToM(afmeting.oorsprong.x), Utils.FToM(afmeting.oorsprong.y), 0);
-				XYZ norm = NaarXYZ(p);
-				// With an origin Y of almost zero, the body is moved by -dMin when dMin is negative.
-				// For example, dMin = -0.2 gives a move of +0.2 along Y. Otherwise the move is the
-				// negated origin Y.
-				if( Math.Abs(norm.Y) < .01 && afmeting.dMin < 0) {
-					movZ = new XYZ(0, -afmeting.dMin, 0);
-				}
-				else {
-					movZ = new XYZ(0, -norm.Y, 0);
-				}
+			// Afmeting is used here outside the afmeting != null check above, so this line needs a
+			// non-null GeefGatAfmeting result.
+			DhGeometrie.DhGePunt p = new DhGeometrie.DhGePunt(Utils.FToM(afmeting.oorsprong.x), Utils.FToM(afmeting.oorsprong.y), 0);
+			XYZ norm = NaarXYZ(p);
+			// With an origin Y of almost zero, the body is moved by -dMin when dMin is negative.
+			// For example, dMin = -0.2 gives a move of +0.2 along Y. Otherwise the move is the
+			// negated origin Y.
+			if( Math.Abs(norm.Y) < .01 && afmeting.dMin < 0) {
+				movZ = new XYZ(0, -afmeting.dMin, 0);
+			}
+			else {
+				movZ = new XYZ(0, -norm.Y, 0);
 			}
 			if( kanRechtop) {
 				Utils.SetParamValue(pManager, "vis_venster_rechtop", 1);
@@ -315,7 +313,7 @@ namespace RevitDBBImport
 				// ModelIndex is switched to the open section temporarily so the 2D representation
 				// is drawn from it. The symbol is centred by shifting half the width to the left.
 				tekenSymbolicDetail(doc, ((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex, Bericht.Inhoud.Container, 
-					new XYZ(afmeting != null ? afmeting.breedte/-2 : 0, 0, 0), 0, true);  // zet een symbol om de 2D-representatie neer
+					new XYZ(afmeting.breedte/-2, 0, 0), 0, true);  // zet een symbol om de 2D-representatie neer
 				// Zet het originspronkelijke model weer in
 				if( index != snedeIndex) {
 					((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex = index;

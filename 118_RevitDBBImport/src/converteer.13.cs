@@ -379,8 +379,8 @@ namespace RevitDBBImport
             return CeilingType;
         }
         /// <summary>
-        /// Wall version of the same flow. It reuses an open transaction if there is one, falls back
-        /// to the template type when Duplicate fails, and retries the layers with a core string
+        /// Wall version of the same flow. It reuses an open transaction if there is one, gives no
+        /// wall type the structure when Duplicate fails, and retries the layers with a core string
         /// built from the layer count when the BCB core is rejected.
         /// </summary>
         public WallType MaakWand(out List<BladOpbouw> wandOpbouwLagen)
@@ -449,10 +449,6 @@ namespace RevitDBBImport
                 {
                     var msg = ex.Message;
                 }
-                // The template wall type is only changed when it is the existing type found by
-                // name; after a failed duplicate no wall type gets the new structure.
-                if (wallType == null && bestaat)
-                    wallType = wallType2;
                 if (wallType != null)
                 {
                     var CS = wallType.GetCompoundStructure();

@@ -383,11 +383,6 @@ namespace Stramien.Gevel
 
 
 
-                if (mRegel != null)
-                {
-                    mRegelBreedte = mRegel.Breedte;
-                }
-
                 // The 10 mm margin widens the wall plate and shifts the trim outward only when
                 // there is no fascia board.
                 mMarge = 10;

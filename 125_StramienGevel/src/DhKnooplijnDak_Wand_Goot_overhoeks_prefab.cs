@@ -103,7 +103,6 @@ namespace Stramien.Gevel {
 		public override double TerugleggingDakAfwerking() {
 			BerekenBenodigdeWaardes();
 
-			// This recomputes the values itself before use.
 			if (mOverstek < mMinOverstek) return -(mMinOverstek / mCosHoek) + (mGootBreedte - 25 + mOverstekCompDakVlak / mCosHoek + mOverstek);
 			
 			// 25 is subtracted from the gutter width to get the finish setback. This is the same
@@ -114,7 +113,6 @@ namespace Stramien.Gevel {
 		public override double TerugleggingDakConstructie() {
 			BerekenBenodigdeWaardes();
 
-			// This recomputes the values itself before use.
 			return mOverstek / mCosHoek + mBuitenwandDikteTotaal / mCosHoek;
 		}
 

@@ -139,8 +139,6 @@ namespace WoningGenerator
                 {
                     if (mChangeSource == null) 
                         volgende.BovenkantVloer = bouwlaag.BovenkantVloer + bouwlaag.VrijeHoogte + volgende.VloerDikte;
-                    else
-                        mChangeSource = null;
                 }
             }
             else if (e.PropertyName == "VloerDikte")

@@ -226,7 +226,7 @@ namespace WoningGenerator
             return new GevolgVerboden
             {
                 mGebouwdeel = Gebouwdeel,
-                Verboden = mVerboden == null ? null : new ObservableCollection<StringWrapper>(mVerboden),
+                Verboden = mVerboden == null ? null : new ObservableCollection<StringWrapper>(mVerboden.Select(verbod => new StringWrapper(verbod.Value))),
             };
         }
     }

@@ -540,7 +540,7 @@ namespace WoningGenerator
         private void MeespiegelenPerTypologie_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             // Standaard kan niet worden verwijderd, maar de waarde ervan kan worden gewijzigd. Als hij wordt verwijderd, vervang hem daarom.
-            if (e.OldItems != null && e.OldItems.Count > 0 && ((ObservableKeyValuePair<Typologie, bool>)e.OldItems[0]).Key.Naam == "Standaard")
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove && e.OldItems != null && e.OldItems.Count > 0 && ((ObservableKeyValuePair<Typologie, bool>)e.OldItems[0]).Key.Naam == "Standaard")
             {
                 // When the Standaard entry is removed, the dictionary is rebuilt from the
                 // removed Standaard entry and the remaining entries, which keep their own values.

@@ -91,7 +91,7 @@ namespace CylaZo.BlokDefinitie
 		}
 
 		/// <summary>
-		/// Deze methode wordt overschreven om de compiler warning te onderdrukken die ertoe kan leiden dat deze methode wordt toegevoegd.
+		/// De hash volgt SnijAs en Negatief, net als Equals.
 		/// </summary>
 		public override int GetHashCode()
 		{

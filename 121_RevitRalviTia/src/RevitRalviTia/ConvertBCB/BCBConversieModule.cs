@@ -880,9 +880,9 @@ namespace RevitRalviTia.ConvertBCB
                 RequestHandler.thisApp.OnShutdown();
             }
 
-            // The event was disposed by the dialog when it closed, so only the references are
-            // cleared here. After that thisApp is cleared so the next Initialiseren creates a
-            // fresh handler.
+            // The event was disposed by the dialog when it closed, so it is not disposed again
+            // here. After that thisApp is cleared so the next Initialiseren creates a fresh
+            // handler.
             m_Handler = RequestHandler.thisApp;
             if (m_Handler != null)
             {

@@ -1,4 +1,3 @@
-using System.Linq;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -34,11 +33,7 @@ namespace RevitRalviTia.Rekpunten
             // Without load options, loading a family that is already in the project may return
             // false, so the type already present in the project is used in that case.
             if (doc.LoadFamilySymbol(source, "BCB-Bereik", out curFamilySymbol)
-                || (curFamilySymbol = new FilteredElementCollector(doc)
-                    .OfClass(typeof(FamilySymbol))
-                    .Cast<FamilySymbol>()
-                    .FirstOrDefault(s => s.Name == "BCB-Bereik"
-                        && s.FamilyName == System.IO.Path.GetFileNameWithoutExtension(source))) != null)
+                || (curFamilySymbol = ZenneZo.Utils.GetFamilySymbolByName(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)), "BCB_Bereik", "BCB-Bereik")) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)

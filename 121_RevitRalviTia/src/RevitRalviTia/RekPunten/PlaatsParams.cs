@@ -31,7 +31,7 @@ namespace RevitRalviTia.Rekpunten
 
             // This type is only a carrier for parameters; where it is placed does not matter.
             if (doc.LoadFamilySymbol(source, "BCB-Params", out curFamilySymbol)
-                || (curFamilySymbol = ZoekSymbool(doc, "BCB-Params")) != null)
+                || (curFamilySymbol = ZenneZo.Utils.GetFamilySymbolByName(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)), "BCB_Params", "BCB-Params")) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)
@@ -54,18 +54,6 @@ namespace RevitRalviTia.Rekpunten
             transactionInitiatie.RollBack();
 
             return Result.Failed;
-        }
-
-        private static FamilySymbol ZoekSymbool(Document doc, string naam)
-        {
-            foreach (FamilySymbol fs in new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)))
-            {
-                if (fs.Name == naam)
-                {
-                    return fs;
-                }
-            }
-            return null;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace RevitRalviTia.Rekpunten
 
             // When the family is already loaded, the existing type is looked up in the project.
             if (doc.LoadFamilySymbol(source, "BCB-SmarkPunt", out curFamilySymbol)
-                || (curFamilySymbol = ZoekSymbool(doc, "BCB-SmarkPunt")) != null)
+                || (curFamilySymbol = ZenneZo.Utils.GetFamilySymbolByName(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)), "BCB_SmarkPunt", "BCB-SmarkPunt")) != null)
             {
                 //20171113
                 if (curFamilySymbol != null)
@@ -53,18 +53,6 @@ namespace RevitRalviTia.Rekpunten
             transactionInitiatie.RollBack();
 
             return Result.Failed;
-        }
-
-        private static FamilySymbol ZoekSymbool(Document doc, string naam)
-        {
-            foreach (FamilySymbol fs in new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)))
-            {
-                if (fs.Name == naam)
-                {
-                    return fs;
-                }
-            }
-            return null;
         }
     }
 }

@@ -187,14 +187,9 @@ namespace RevitWoonConnect.ConvertBCB
                             if (vulRequest == false)
                             {
                                 ZenneZo.Utils.Request.Push(ZenneZo.CommonRequestId.ConvertBCBConversieAfronden, null);
-                                raiseForNext = true;
                             }
-                            else
-                            {
-                                // The push above only queued the next object; the finally block
-                                // still has to pull and raise it.
-                                raiseForNext = true;
-                            }
+                            // Either push only queued a request; the finally block pulls and raises it.
+                            raiseForNext = true;
                         }
 
                         break;
