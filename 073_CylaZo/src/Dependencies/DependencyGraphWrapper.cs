@@ -385,7 +385,11 @@ namespace CylaZo.Dependencies
             }
 
             // Ids that match no building part are skipped.
-            var gebouwdeelChanges = woningChanges.Where(change => mWoningDefinitie.AlleGebouwbrokken.Any(deel => deel.Id == change.Key)).ToDictionary(change => mWoningDefinitie.AlleGebouwbrokken.FirstOrDefault(deel => deel.Id == change.Key), change => change.Value);
+            var gebouwdeelChanges = woningChanges.Select(change => new
+            {
+                brok = mWoningDefinitie.AlleGebouwbrokken.FirstOrDefault(deel => deel.Id == change.Key),
+                change.Value
+            }).Where(a => a.brok != null).ToDictionary(a => a.brok, a => a.Value);
 
             foreach (Gebouwbrok brok in Sort(gebouwdeelChanges.Keys))
             {
