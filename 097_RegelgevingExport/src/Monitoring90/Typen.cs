@@ -3,7 +3,7 @@ namespace Regelgeving.Export.Monitoring90 {
     using System.Xml.Serialization;
 
     // the monitoring-file classes that the generated classes and the export name, written from their callers
-    // (XMLv42.2.cs) in the form of the 8.0 classes beside them
+    // (XMLv42.MonitoringFile.cs) in the form of the 8.0 classes beside them
 
     [XmlType(AnonymousType = true, Namespace = "http://schemas.ep-online.nl/monitoringbestand")]
     public class EnergieprestatieEPObject {
