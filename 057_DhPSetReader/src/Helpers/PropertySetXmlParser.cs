@@ -44,9 +44,9 @@ namespace DhPSetReader.Helpers
         /// </summary>
         private PropertySetCollection FinishUp()
         {
-            var foo = new PropertySetCollection();
-            foo.Properties = new IProperty[propertyCounter - 1];
-            foo.PropertySets = new PropertySet[propertySetCounter - 1];
+            var collection = new PropertySetCollection();
+            collection.Properties = new IProperty[propertyCounter - 1];
+            collection.PropertySets = new PropertySet[propertySetCounter - 1];
             var classNameKeys = new List<string>(tempPropertySets.Keys);
             for (int i = 0; classNameKeys.Count > i; i++)
             {
@@ -55,21 +55,21 @@ namespace DhPSetReader.Helpers
                 var psetList = tempPropertySets[classNameKey];
                 // The same set object may be written to its slot more than once when it has
                 // several class names; the result is identical.
-                foo.PropertySetsByClassName.Add(classNameKey, psetList.ToArray());
+                collection.PropertySetsByClassName.Add(classNameKey, psetList.ToArray());
 
                 for (int j = 0; j < psetList.Count; j++)
                 {
                     var propertySet = psetList[j];
-                    foo.PropertySets[propertySet.Id - 1] = propertySet;
+                    collection.PropertySets[propertySet.Id - 1] = propertySet;
 
                     foreach (var property in propertySet.Properties)
                     {
-                        foo.Properties[property.Id - 1] = property;
+                        collection.Properties[property.Id - 1] = property;
                     }
                 }
             }
 
-            return foo;
+            return collection;
         }
 
         /// <summary>
