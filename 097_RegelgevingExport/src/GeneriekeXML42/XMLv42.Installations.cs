@@ -562,11 +562,11 @@ namespace Regelgeving.Export.GeneriekeXML42
                         // efficiency is still written, so DoucheWTW is never empty.
                         BuildingInputData.Tapwatersystemen[counter].DoucheWTW =
                             new TapwatersystemenTapwatersysteemDoucheWTW[1];
-                        var dummy = new TapwatersystemenTapwatersysteemDoucheWTW();
-                        dummy.Type = DoucheWTWEnumeration.Item;
-                        dummy.Rendement = 0.0;
-                        dummy.HorizontaalAangesloten = false;
-                        BuildingInputData.Tapwatersystemen[counter].DoucheWTW[0] = dummy;
+                        var placeholder = new TapwatersystemenTapwatersysteemDoucheWTW();
+                        placeholder.Type = DoucheWTWEnumeration.Item;
+                        placeholder.Rendement = 0.0;
+                        placeholder.HorizontaalAangesloten = false;
+                        BuildingInputData.Tapwatersystemen[counter].DoucheWTW[0] = placeholder;
                     }
 
                   //Voorraadvaten
