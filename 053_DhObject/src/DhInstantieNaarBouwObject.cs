@@ -167,7 +167,7 @@ namespace DhObject
 			// Vul relaties in bij kenmerken
 			DhDbObjectenLijst Kenmerken = NieuwBouwObject.GeefDeelObjecten(NieuwBouwObject.KenmerkRelatie);
 			if (Kenmerken.Count == 0) return;
-			DhDbObject NieuwKenmerk = Kenmerken[0] as DhDbObject;
+			DhDbObject NieuwKenmerk = Kenmerken[0];
 			foreach (DhItemOpbouw Item in Instantie.GeefOpbouwItems())
 			{
 				DhRelatie Rel = Item.Relatie;

@@ -516,7 +516,7 @@ namespace DhObject
 		public DhBasisVariabele GeefBestandsVariabele(string Naam)
 		{
 			DhBasisVariabelen BestandsVariabelen = GeefBestandsVariabelen();
-			DhBasisVariabele BestandsVariabele = BestandsVariabelen[Naam] as DhBasisVariabele;
+			DhBasisVariabele BestandsVariabele = BestandsVariabelen[Naam];
 			return BestandsVariabele;
 		}
 		#endregion public virtual methods
@@ -534,7 +534,7 @@ namespace DhObject
 		{
 			// Records the current value as the last value and reports true only when it was
 			// already the same; a new name or a changed type counts as a change.
-			DhBasisVariabele Var = LaatsteWaarden[VarNaam] as DhBasisVariabele;
+			DhBasisVariabele Var = LaatsteWaarden[VarNaam];
 			if (Var == null)
 			{
 				Var = new DhBasisVariabele();

@@ -236,7 +236,7 @@ namespace DhObject
 			for (int i = 0; i < BestekDef.Variabelen.Count; i++)
 			{
 				DhBasisVariabele BestekVar = BestekDef.Variabelen[i];
-				DhBasisVariabele Var = Variabelen[BestekVar.Naam] as DhBasisVariabele;
+				DhBasisVariabele Var = Variabelen[BestekVar.Naam];
 				if (Var == null)
 				{
 					Resultaat.Resultaat = false;

@@ -50,7 +50,7 @@ namespace DhObject
         }	
         public override void Read(System.IO.BinaryReader Bestand)
         {
-            int lVersie = (int)Bestand.ReadInt32();
+            int lVersie = Bestand.ReadInt32();
             // Only version 1 is accepted; any other value throws before the base data is touched,
             // so the stream position is then past the version only.
             if (lVersie < 1 || lVersie > 1)
