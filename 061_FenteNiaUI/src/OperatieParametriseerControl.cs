@@ -326,7 +326,7 @@ namespace FenteNiaUI
       DhReVariabele Varia = DhBasisKlembord.DragDropRead(e.Data) as DhReVariabele;
       if (Varia == null)
         return;
-      DhReVariabele DhVariabele = (Dialoog.GeefHuidig("DhReRecept") as DhReRecept).Variabelen[Varia.Naam] as DhReVariabele;
+      DhReVariabele DhVariabele = (Dialoog.GeefHuidig("DhReRecept") as DhReRecept).Variabelen[Varia.Naam];
       if (DhVariabele != null)
       {
         DhGeometrie.DhGeGeometrie Geo = null;

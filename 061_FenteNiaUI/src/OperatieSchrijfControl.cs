@@ -33,7 +33,7 @@ namespace FenteNiaUI {
 		/// </summary>
 		public override bool VoerAktieUit(DhAktieObject Aktie) {
 			if (Aktie is DhAktieOpnemen) {
-				DhReOperatieSchrijf op = (((Aktie.NaAktie as DhContext)["DhReOperaties"] as DhReOperaties)[0] as DhReOperatieSchrijf)as DhReOperatieSchrijf;
+				DhReOperatieSchrijf op = ((Aktie.NaAktie as DhContext)["DhReOperaties"] as DhReOperaties)[0] as DhReOperatieSchrijf;
 				return DialoogNaarOperatie(op);	
 			}
 			return true;

@@ -41,7 +41,7 @@ namespace FenteNiaUI {
 		/// </summary>
 		public override bool VoerAktieUit(DhAktieObject Aktie) {
 			if (Aktie is DhAktieOpnemen) {
-				DhReOperatieVerzamelingMaken op = (((Aktie.NaAktie as DhContext)["DhReOperaties"] as DhReOperaties)[0] as DhReOperatieVerzamelingMaken)as DhReOperatieVerzamelingMaken;
+				DhReOperatieVerzamelingMaken op = ((Aktie.NaAktie as DhContext)["DhReOperaties"] as DhReOperaties)[0] as DhReOperatieVerzamelingMaken;
 				return DialoogNaarOperatie(op);	
 			}
 			return true;
