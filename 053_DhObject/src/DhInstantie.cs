@@ -167,8 +167,7 @@ namespace DhObject
         /// 
         public override IDhBasisObject Copy()
             {
-            DhInstantie Kpie = new DhInstantie(this);
-            return Kpie;
+            return new DhInstantie(this);
             }
 
         /// <summary>

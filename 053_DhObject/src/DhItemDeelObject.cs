@@ -132,8 +132,7 @@ namespace DhObject
 		/// <summary>Kopieert het object volledig.</summary>
 		public override IDhBasisObject Copy()
 		{
-			DhItemDeelObject lKopie = new DhItemDeelObject(this);
-			return lKopie;
+			return new DhItemDeelObject(this);
 		}
 		#endregion copy- en reeks methodes
 
@@ -153,8 +152,7 @@ namespace DhObject
 		public override IDhBasisObject ContextCopy()
 		{
 			// The parent is assigned here because the private constructor leaves it unset.
-			DhItemDeelObject lCopy = new DhItemDeelObject(base.ContextCopy() as DhItem) {Ouder = Ouder};
-			return lCopy;
+			return new DhItemDeelObject(base.ContextCopy() as DhItem) {Ouder = Ouder};
 		} // ContextCopy
 
 		/// <summary>Context vervangen door Obj</summary>

@@ -119,8 +119,7 @@ namespace DhObject
         public override IDhBasisObject ContextCopy()
         {
             var item = base.ContextCopy() as DhItem;
-            var result = new DhItemRelatie(item) { Ouder = Ouder };
-            return result;
+            return new DhItemRelatie(item) { Ouder = Ouder };
         }
 
         public override void ContextReplace(IDhBasisObject Obj)
@@ -174,8 +173,7 @@ namespace DhObject
         /// </summary>
         public override DhItem MaakAfhankelijkItem(DhItem ItemBron)
          {
-            var item = new DhItemRelatie(ObjectId) { BronItem = ItemBron };
-            return item;
+            return new DhItemRelatie(ObjectId) { BronItem = ItemBron };
         } // MaakAfhankelijkItem
 
         public override DhItem MaakZelfstandigItem()

@@ -360,8 +360,7 @@ namespace DhObject
 		/// <summary>Controleer en retourneer ItemLijst van Cad Codes in de berekening</summary>
 		public virtual DhItemLijst ControleerCadCodes(DhDbObject DbObject)
 		{
-			DhItemLijst CadCodes = new DhItemLijst();
-			return CadCodes;
+			return new DhItemLijst();
 		}
 		#endregion public methods
 
@@ -384,8 +383,7 @@ namespace DhObject
 		/// <summary>Geef alle referenties die uitvoerend zijn in de berekening</summary>
 		public virtual DhReferentieLijst GeefUitvoerReferenties()
 		{
-			DhReferentieLijst UitvoerReferenties = new DhReferentieLijst();
-			return UitvoerReferenties;
+			return new DhReferentieLijst();
 		}
 
 		/// <summary>Kijk of variabele een in-/uitvoer parameter is (maw als deze meegegeven moet worden naar het berkeningsbestand)</summary>
@@ -516,8 +514,7 @@ namespace DhObject
 		public DhBasisVariabele GeefBestandsVariabele(string Naam)
 		{
 			DhBasisVariabelen BestandsVariabelen = GeefBestandsVariabelen();
-			DhBasisVariabele BestandsVariabele = BestandsVariabelen[Naam];
-			return BestandsVariabele;
+			return BestandsVariabelen[Naam];
 		}
 		#endregion public virtual methods
 
@@ -574,8 +571,7 @@ namespace DhObject
 		// Geef bestandsvariabelen
 		protected virtual DhBasisVariabelen GeefBestandsVariabelen()
 		{
-			DhBasisVariabelen BestandsVariabelen = new DhBasisVariabelen();
-			return BestandsVariabelen;
+			return new DhBasisVariabelen();
 		}
 
 		protected static bool IsTonenParameter(string ParameterNaam)

@@ -174,8 +174,7 @@ namespace DhObject
 		{
 			// Null when the reference does not resolve to specification lines of a specification
 			// definition document.
-			DhBestekRegels BestekDef = mReferentie.GeefInhoud("BelroRia.BelroRiaDocument", "BelroRia.DhBestekRegels") as DhBestekRegels;
-			return BestekDef;
+			return mReferentie.GeefInhoud("BelroRia.BelroRiaDocument", "BelroRia.DhBestekRegels") as DhBestekRegels;
 		}
 
 

@@ -338,8 +338,7 @@ namespace DhObject
 
         public override IDhBasisObject Copy()
         {
-            DhBasisObject O = new DhModel(this);
-            return O;
+            return new DhModel(this);
         }
 
         /// <summary>

@@ -100,8 +100,7 @@ namespace DhObject
         /// <returns>Een kopie van het object</returns>
         public override IDhBasisObject Copy()
         {
-            DhMethodeGeometrie lPA = new DhMethodeGeometrie(this);
-            return lPA;
+            return new DhMethodeGeometrie(this);
         }
 
         /// <summary>
