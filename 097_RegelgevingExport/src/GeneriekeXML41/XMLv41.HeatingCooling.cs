@@ -371,8 +371,7 @@ namespace Regelgeving.Export.GeneriekeXML41
 
         private static KoelsystemenKoelsysteemKoudeopwekkerTypeKoeltoestel TranslateCoolingGeneratorDevice(CoolingGeneratorTypeEnum generatorType)
         {
-            var gentype = new KoelsystemenKoelsysteemKoudeopwekkerTypeKoeltoestel() { Value = TranslateCoolingGeneratorType(generatorType) };
-            return gentype;
+            return new KoelsystemenKoelsysteemKoudeopwekkerTypeKoeltoestel() { Value = TranslateCoolingGeneratorType(generatorType) };
         }
 
         private static TypeKoeltoestelEnumeration TranslateCoolingGeneratorType(CoolingGeneratorTypeEnum generatorType)
