@@ -1400,12 +1400,12 @@ namespace Regelgeving.NTA8800
                                      20;
                 if (HeatingSystemInput.Emission.Emitters.Count > 0)
                 {
-                    var list_0001 = new List<EmitterTypeEnum>()
+                    var radiatorEmitters = new List<EmitterTypeEnum>()
                     {
                         EmitterTypeEnum.HoogConvectorOfHoogRendementsketel,
                         EmitterTypeEnum.LageTempOfLBV
                     };
-                    var list_0002 = new List<EmitterTypeEnum>()
+                    var surfaceEmitters = new List<EmitterTypeEnum>()
                     {
                         EmitterTypeEnum.Hoogtemperatuurverwarming,
                         EmitterTypeEnum.Lageluchttemperatuurverwarming,
@@ -1419,7 +1419,7 @@ namespace Regelgeving.NTA8800
                         var fanDriven = emitter.EmitterType == EmitterTypeEnum.Hoogtemperatuurverwarming ||
                                         emitter.EmitterType == EmitterTypeEnum.Middentemperatuurverwarming;
 
-                        if (list_0001.Contains(emitter.EmitterType))
+                        if (radiatorEmitters.Contains(emitter.EmitterType))
                         {
                             DeltaThetaStr = Table9_3.Delta_Theta_str(emitter.FanDriven,
                                 HeatingSystemInput.MechanicalVentilationPresent,
@@ -1431,7 +1431,7 @@ namespace Regelgeving.NTA8800
                             DeltaThetaRoomaut = Table9_3.Delta_Theta_roomaut(HeatingSystemInput.TemperatureControl,
                                 HeatingSystemInput.ValidCertificateControl);
                         }
-                        else if (list_0002.Contains(emitter.EmitterType))
+                        else if (surfaceEmitters.Contains(emitter.EmitterType))
                         {
                             // Rooms higher than 4 use the tables for high spaces.
                             if (HeatingSystemInput.Emission.RoomHeight > 4)
