@@ -1333,10 +1333,10 @@ namespace SelriVo
         double MinRadius = pEllipsBoog.MinRadius / FEETFACTOR;
         // The columns of the inverted local-to-global transform give the directions of the major
         // and minor axes in global coordinates.
-        DhGePunt temp = pEllipsBoog.GeefBasisVlak().NaarLokaal.Inverteer().GeefKolommen()[0];
-        XYZ VectorWithMaxRadius = new XYZ(temp.x, temp.y, temp.z);
-        temp = pEllipsBoog.GeefBasisVlak().NaarLokaal.Inverteer().GeefKolommen()[1];
-        XYZ VectorWithMinRadius = new XYZ(temp.x, temp.y, temp.z);
+        DhGePunt axis = pEllipsBoog.GeefBasisVlak().NaarLokaal.Inverteer().GeefKolommen()[0];
+        XYZ VectorWithMaxRadius = new XYZ(axis.x, axis.y, axis.z);
+        axis = pEllipsBoog.GeefBasisVlak().NaarLokaal.Inverteer().GeefKolommen()[1];
+        XYZ VectorWithMinRadius = new XYZ(axis.x, axis.y, axis.z);
         double firstPar = 0;
         double secondPar = 0;
           firstPar = MaxRadius;
