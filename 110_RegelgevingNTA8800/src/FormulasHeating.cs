@@ -184,7 +184,7 @@ namespace Regelgeving.NTA8800
             // The constants are air density 1.205 kg/m³ and cp 1005 J/(kg·K). Multiplying by
             // seconds and dividing by 3,600,000 turns J into kWh. This assumes q_V is in m³/s and
             // t_mi in seconds.
-            return q_V_SUP_dis_out_zi_mi * 1.205 * 1005.0 * (Theta_SUP_dis_out_zi_mi - Delta_Theta_hr_zi_mi - Delta_Theta_rca_zi_mi - Delta_Theta_fan_zi_mi - Theta_e_avg_mi) * t_mi / 3600000.0;
+            return q_V_SUP_dis_out_zi_mi * Constants.rho_a_ref * Constants.c_a * (Theta_SUP_dis_out_zi_mi - Delta_Theta_hr_zi_mi - Delta_Theta_rca_zi_mi - Delta_Theta_fan_zi_mi - Theta_e_avg_mi) * t_mi / 3600000.0;
         }
 
         #endregion

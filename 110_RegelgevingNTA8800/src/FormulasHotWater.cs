@@ -1126,7 +1126,7 @@ namespace Regelgeving.NTA8800
 		// 13.210
 		internal static double Q_W_bwp_ls_tot_mi(double Q_W_hp_ls_mi) {
 			// MJ to kWh.
-			return Q_W_hp_ls_mi / 3.6;
+			return Q_W_hp_ls_mi / Constants.Conversion_kWh;
 		}
 
 		internal static double eta_W_gen_gi_mi(double Q_W_gi_mi, double E_W_gi_mi) {
@@ -1346,14 +1346,14 @@ namespace Regelgeving.NTA8800
 		// 13.234
 		internal static double E_W_gen_in_hj_mi(double Q_W_hp_mi, double Q_W_hp_ls_mi, double f_C, double Q_C_gen_BWP_in_mi) {
 			// Clamped at zero and divided by 3.6 to go from MJ back to kWh.
-			return Math.Max(Q_W_hp_mi + Q_W_hp_ls_mi - f_C * Q_C_gen_BWP_in_mi, 0) / 3.6;
+			return Math.Max(Q_W_hp_mi + Q_W_hp_ls_mi - f_C * Q_C_gen_BWP_in_mi, 0) / Constants.Conversion_kWh;
 		}
 
 		// 13.236
 		internal static double Q_C_gen_BWP_in(double f_C, double Q_C_hp_si_mi, double Q_W_hp_mi, double Q_W_hp_ls_mi) {
 			// The cooling credit is capped at the heat pump's own hot water energy. Both sides are
 			// in MJ.
-			return f_C * Math.Min(Q_C_hp_si_mi * 3.6, Q_W_hp_mi + Q_W_hp_ls_mi);
+			return f_C * Math.Min(Q_C_hp_si_mi * Constants.Conversion_kWh, Q_W_hp_mi + Q_W_hp_ls_mi);
 		}
 
 		// 13.231
@@ -1361,7 +1361,7 @@ namespace Regelgeving.NTA8800
 			if (COP_W_hp_mi > 0) {
 				// Ambient heat part of the delivered heat. For example, COP 3 gives 2/3 of the
 				// demand, times 3.6 to turn kWh into MJ.
-				return Q_W_dis_nren_si_mi * 3.6 * ((COP_W_hp_mi - 1) / COP_W_hp_mi);
+				return Q_W_dis_nren_si_mi * Constants.Conversion_kWh * ((COP_W_hp_mi - 1) / COP_W_hp_mi);
 			}
 			return 0;
 		}

@@ -110,12 +110,12 @@ namespace Regelgeving.NTA8800
         internal static double E_EPdel_dh_dw_dc(List<double> E_EPdel)
         {
             // Multiplying by 3.6 turns kWh into MJ, and dividing by 1000 turns MJ into GJ.
-            return E_EPdel.Sum() * 3.6 / 1000;
+            return E_EPdel.Sum() * Constants.Conversion_kWh / 1000;
         }
         internal static double E_EPdel_aeq(List<double> E_EPdel)
         {
             // Uses the same 3.6 scaling, then divides by 35.17 rather than 1000.
-            return E_EPdel.Sum() * 3.6 / 35.17;
+            return E_EPdel.Sum() * Constants.Conversion_kWh / Constants.Conversion_m3;
         }
 
         internal static double E_EP_us_ci(double E_H_ci, double E_hum_ci, double E_V_ci, double E_L_ci, double E_C_ci, double E_dhum_ci, double E_W_ci, double W_aux_tot_ci)
