@@ -1841,19 +1841,19 @@ namespace DhObject
         /// </summary>
         public void ControleerBerekeningsParameters()
         {
-            String fnietn;
+            String itemNaam;
             foreach(DhItem item in ItemsIncompleet)
             {
                 bool mag = false;
-                fnietn = item.Naam; 
-                int spatje = fnietn.IndexOf(" ");
-                if (spatje >= 0)
+                itemNaam = item.Naam; 
+                int spatieIndex = itemNaam.IndexOf(" ");
+                if (spatieIndex >= 0)
                 {
-                    if (fnietn.StartsWith("geometrie"))
+                    if (itemNaam.StartsWith("geometrie"))
                     {
                         // Convert.ToInt32 throws on non-numeric text, and that exception is
                         // swallowed, so for example "geometrie a" stays not exempt.
-                        string vervolg = fnietn.Substring(spatje + 1);
+                        string vervolg = itemNaam.Substring(spatieIndex + 1);
                         try
                         {
                             int v = Convert.ToInt32(vervolg);
@@ -1866,7 +1866,7 @@ namespace DhObject
                         {
                         }
                     }
-                    if (fnietn == "brongeometrie recept")
+                    if (itemNaam == "brongeometrie recept")
                     {
                         mag = true;
                     }
