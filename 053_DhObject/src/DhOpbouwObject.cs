@@ -57,8 +57,8 @@ namespace DhObject
             // objects.
             if (!(Obj is DhOpbouwObject))
                 throw new DhException("Illegale aanroep van DhOpbouwObject.ContextEquals");
-            DhOpbouwObject tObjecr = Obj as DhOpbouwObject;
-            return base.ContextEquals(tObjecr);
+            DhOpbouwObject OpbouwObject = Obj as DhOpbouwObject;
+            return base.ContextEquals(OpbouwObject);
         }
         public override IDhBasisObject ContextCopy()
         {
@@ -70,8 +70,8 @@ namespace DhObject
         {
             if (!(Obj is DhOpbouwObject))
                 throw new DhException("Illegale aanroep van DhOpbouwObject.ContextReplace");
-            DhOpbouwObject tObjecr = Obj as DhOpbouwObject;
-            base.ContextReplace(tObjecr);
+            DhOpbouwObject OpbouwObject = Obj as DhOpbouwObject;
+            base.ContextReplace(OpbouwObject);
         }
         public override void Write(BinaryWriter Bestand)
         {
