@@ -975,13 +975,13 @@ namespace DhObject
             if (!IsWUIDChecksumCorrect(Bestand))
             {
                 Bestand.Close();
-                DhResultaten FoutaanAResult = new DhResultaten();
+                DhResultaten FoutResultaten = new DhResultaten();
                 DhResultaat Foutmelding = new DhResultaat();
                 Foutmelding.Resultaat = false;
                 Foutmelding.Melding = "Checksum van WUID is niet correct";
                 Foutmelding.Object = this;
-                FoutaanAResult.Add(Foutmelding);
-                return FoutaanAResult;
+                FoutResultaten.Add(Foutmelding);
+                return FoutResultaten;
             }
             // The checksum word is read only to move past the header, because it was already
             // checked.
