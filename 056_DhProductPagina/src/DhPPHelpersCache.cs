@@ -94,11 +94,11 @@ namespace DhProductPagina
             // Assigning the name to itself goes through the BestandsNaam setter, which is the step
             // that triggers loading of Inhoud from the forced path.
             doc.BestandsNaam = doc.BestandsNaam;
-            DhPPItemSet pdf = (DhPPItemSet)doc.Inhoud;
+            DhPPItemSet itemSet = (DhPPItemSet)doc.Inhoud;
             // The name is set from the argument so it follows the file name rather than what was
             // stored inside the file.
-            pdf.ItemSetNaam = itemsetNaam;
-            return pdf;
+            itemSet.ItemSetNaam = itemsetNaam;
+            return itemSet;
         }
 
 
