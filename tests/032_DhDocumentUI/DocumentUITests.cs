@@ -15,7 +15,7 @@ namespace Dh.Tests.DhDocumentUI032
     [TestClass]
     public class DocumentUITests
     {
-        static string Map = Path.Combine(Path.GetTempPath(), "b25_" + Guid.NewGuid().ToString("N"));
+        static string Map = Path.Combine(Path.GetTempPath(), "documentui_" + Guid.NewGuid().ToString("N"));
 
         /// <summary>The shell as DhApp builds it with the document subject and, registered last, the specification subject.</summary>
         static DhWinForm Shell(out DhDocumentOnderwerp onderwerp)
