@@ -194,8 +194,8 @@ namespace DorviNo
           NActieveRegel++;
           // SEPARATOR is swapped for ',' in the trace copy only; the value that gets parsed keeps
           // its ';' separators.
-          string Tmp = Regel.Replace(SEPARATOR, ',');
-          DhDbLog.LogTrace("COMCNF_VITEM_ACTREGEL", DhDbLogSeverity.Trace01, "Configuratiefile actieve regel gelezen: [" + Tmp + "]");
+          string TraceRegel = Regel.Replace(SEPARATOR, ',');
+          DhDbLog.LogTrace("COMCNF_VITEM_ACTREGEL", DhDbLogSeverity.Trace01, "Configuratiefile actieve regel gelezen: [" + TraceRegel + "]");
           // Everything after the '=' is the value. Further '=' characters in the value are kept.
           TokenStr = Regel.Substring(SleutelStr.Length + 1);
           TokenStr = TokenStr.Trim();

@@ -243,9 +243,9 @@ namespace DorviNo
         /// <returns>Vorig element</returns>
         public DhDbQueueElement VerwijderUitQEnStapTerug()
         {
-            DhDbQueueElement tmp = Prev;
+            DhDbQueueElement VorigElement = Prev;
             VerwijderUitQ();
-            return tmp;
+            return VorigElement;
         }
 
         /// <summary>
@@ -254,9 +254,9 @@ namespace DorviNo
         /// <returns>Volgend element</returns>
         public DhDbQueueElement VerwijderUitQEnStapVerder()
         {
-            DhDbQueueElement tmp = Next;
+            DhDbQueueElement VolgendElement = Next;
             VerwijderUitQ();
-            return tmp;
+            return VolgendElement;
         }
 
         /// <summary>
