@@ -174,17 +174,17 @@ namespace DhDbData
 				// Example: bits 0b101 print as "|<value 1>|<value 3>|".
 				DhDbKlasseEnum CurBotEnum= DhDbKlasseEnum.K00_LayerKlasse + 1;
 				string BotVerzamelingStr= "|";
-				uint Tmp= this.BotVerzameling;
+				uint ResterendeBits= this.BotVerzameling;
 				do
 				{
-					if ((Tmp & 0x01) != 0)
+					if ((ResterendeBits & 0x01) != 0)
 						BotVerzamelingStr += CurBotEnum.ToString() +"|";
 					// The loop stops at the highest set bit, so leading zero bits are never
 					// visited.
-					Tmp >>= 1;
+					ResterendeBits >>= 1;
 					CurBotEnum++;
 				}
-				while (Tmp != 0);
+				while (ResterendeBits != 0);
 				
 				return BotVerzamelingStr;
 			}

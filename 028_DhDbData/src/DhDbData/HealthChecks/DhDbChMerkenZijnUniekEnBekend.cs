@@ -786,8 +786,8 @@ namespace DhDbData.HealthChecks
 
                                         if (EchterBouwObjectRec.AlgObjectType != DhDbAlgObjectType.Bouwobject)
                                         {
-                                            string s502 = EchterBouwObjectRec.MaakAlgObjStrMetType();
-                                            DhDbLog.LogError("CHMZUEB_CHMZUEB_ONDERAOTP1", DhDbLogSeverity.ErrorPermanent, AoStr + " met " + GeenOfInvalidMerkstrHul + "merk " + MerkstrHul + " heeft assortiment-opbouw naar knijpfilter " + OnderAoStr + " met knijpobject " + s502 + " van type " + EchterBouwObjectRec.MaakAlgObjTypeStr());
+                                            string KnijpObjectStr = EchterBouwObjectRec.MaakAlgObjStrMetType();
+                                            DhDbLog.LogError("CHMZUEB_CHMZUEB_ONDERAOTP1", DhDbLogSeverity.ErrorPermanent, AoStr + " met " + GeenOfInvalidMerkstrHul + "merk " + MerkstrHul + " heeft assortiment-opbouw naar knijpfilter " + OnderAoStr + " met knijpobject " + KnijpObjectStr + " van type " + EchterBouwObjectRec.MaakAlgObjTypeStr());
                                             AantError++;
                                             EchterBouwObjectRec = null;
                                         }

@@ -1232,13 +1232,13 @@ namespace DhDbData.MemoryDb
 
 			// Jenkins one-at-a-time hash over de 4 bytes.
 			UInt32 H	= 0;
-			UInt32 Tmp	= EigTechId;
+			UInt32 RestSleutel	= EigTechId;
 			// The loop consumes the key from the low byte up, one byte per pass, and mixes each
 			// byte into H.
 			for(Int32 BytenVanKluisGetalLoopteller = 0; BytenVanKluisGetalLoopteller < 4; BytenVanKluisGetalLoopteller++)
 			{
-				UInt32 Byte	= Tmp&255;
-				Tmp	= Tmp>>8;
+				UInt32 Byte	= RestSleutel&255;
+				RestSleutel	= RestSleutel>>8;
 
 				H	+= Byte;
 				H	+= H << 10;

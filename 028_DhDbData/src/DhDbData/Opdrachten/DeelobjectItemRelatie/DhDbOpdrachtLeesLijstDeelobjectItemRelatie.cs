@@ -114,21 +114,21 @@ namespace DhDbData.Opdrachten.DeelobjectItemRelatie
 
         for (int cnt = 0; cnt < ResultSet.Count; cnt++)
         {
-          var temp = DhDbOpdrachtLeesDeelobjectItemRelatie.VeldenArrayNaarInfoObject(ResultSet[cnt]);
-          DhDbHashKeyDeelobjectItemRelatie hk = new DhDbHashKeyDeelobjectItemRelatie(temp);
+          var info = DhDbOpdrachtLeesDeelobjectItemRelatie.VeldenArrayNaarInfoObject(ResultSet[cnt]);
+          DhDbHashKeyDeelobjectItemRelatie hk = new DhDbHashKeyDeelobjectItemRelatie(info);
           DhDbInfoDeelobjectItemRelatie res;
           // On a duplicate key the object already stored is kept and its location info is updated
           // instead.
           DHash.TryGetValue(hk, out res);
           if (res == null)
           {
-            DHash.Add(hk, temp);
+            DHash.Add(hk, info);
           }
           else
           {
-            temp = res;
+            info = res;
           }
-          temp.LocatieInfo.UpdateLocatieInfo(mCurDbpNivo, mActieDbpNivo, true);
+          info.LocatieInfo.UpdateLocatieInfo(mCurDbpNivo, mActieDbpNivo, true);
         }
       }
       catch (Exception e)

@@ -31,11 +31,11 @@ namespace DhDbData.Opdrachten.OpbouwRelatie
             bool res = false;
             if (obj is AldeRenHashKeyOpbouwRelatie)
             {
-                var xx = ((AldeRenHashKeyOpbouwRelatie)obj).Info.Record;
+                var anderRecord = ((AldeRenHashKeyOpbouwRelatie)obj).Info.Record;
                 res =
-                        (xx.BovenObjectId == Info.Record.BovenObjectId) &&
-                        (xx.OpbouwItemId == Info.Record.OpbouwItemId) &&
-                        (xx.OnderBouwobjectId == Info.Record.OnderBouwobjectId);
+                        (anderRecord.BovenObjectId == Info.Record.BovenObjectId) &&
+                        (anderRecord.OpbouwItemId == Info.Record.OpbouwItemId) &&
+                        (anderRecord.OnderBouwobjectId == Info.Record.OnderBouwobjectId);
             }
             return res;
         }
