@@ -102,10 +102,10 @@ namespace DhDbKluis
             // plain and the wrapped HttpRequestException are caught. Other exceptions, such as a
             // timeout or unreadable JSON, propagate to the caller.
             var response = mHttpClient.PostAsync(endPoint, new StringContent(JsonConvert.SerializeObject(lockRequest), Encoding.UTF8, "application/json")).Result;
-            var tmp = response.Content.ReadAsStringAsync().Result;
+            var json = response.Content.ReadAsStringAsync().Result;
             // The body is parsed whatever the HTTP status code is. Only the LockGranted flag
             // decides the result.
-            LockResponseDTO lockResult = JsonConvert.DeserializeObject<LockResponseDTO>(tmp);
+            LockResponseDTO lockResult = JsonConvert.DeserializeObject<LockResponseDTO>(json);
             if (!lockResult.LockGranted)
             {
                // A refusal reports the holder as User@Host, for example "user@host".
@@ -149,8 +149,7 @@ namespace DhDbKluis
          try
          {
             var response = mHttpClient.PostAsync(endPoint, new StringContent(JsonConvert.SerializeObject(lockRequest), Encoding.UTF8, "application/json")).Result;
-            var tmp = response.Content.ReadAsStringAsync().Result;
-            UnlockResponseDTO result = JsonConvert.DeserializeObject<UnlockResponseDTO>(tmp);
+            UnlockResponseDTO result = JsonConvert.DeserializeObject<UnlockResponseDTO>(response.Content.ReadAsStringAsync().Result);
             return result.Success;
          }
          catch (HttpRequestException)
