@@ -78,10 +78,10 @@ namespace DhDocument
                 if( Inhoud_ != null )
                 {
                     // we hebben net de cache opgehaald, dit blijft een bron, dus een storm hierboven doorlaten.
-                    DhBasisObject tmp = Inhoud_.Ouder;
+                    DhBasisObject BewaardeOuder = Inhoud_.Ouder;
                     Inhoud_.Ouder = null;
                     Inhoud_.WijzigStatus = value;
-                    Inhoud_.Ouder = tmp;
+                    Inhoud_.Ouder = BewaardeOuder;
                 }
                 
             }
