@@ -198,7 +198,7 @@ namespace DhDbData.HealthChecks
 					bool geldtGrs = true;
 					// Dot objects with popularity 99 or a name of a single space are skipped, in
 					// both the export and the check.
-					if (DotEnum == DhDbKlasseEnum.Dot) geldtGrs = (aoRec.Populariteit != 99 && aoRec.Naam != " ");
+					if (DotEnum == DhDbKlasseEnum.Dot) geldtGrs = (aoRec.Populariteit != DhDbAlgObjectRec.POPULARITEIT_SKIP_DO_VoorCadCodeHealtCheck && aoRec.Naam != CADCODE_TE_SKIPPEN_DO_NAAM);
 
 					if (geldtGrs)
 					{
@@ -272,7 +272,7 @@ namespace DhDbData.HealthChecks
 					string aoStrMetTp = "";
 					
 					bool geldtGrs = true;
-					if (DotEnum == DhDbKlasseEnum.Dot) geldtGrs = (aoRec.Populariteit != 99 && aoRec.Naam != " ");
+					if (DotEnum == DhDbKlasseEnum.Dot) geldtGrs = (aoRec.Populariteit != DhDbAlgObjectRec.POPULARITEIT_SKIP_DO_VoorCadCodeHealtCheck && aoRec.Naam != CADCODE_TE_SKIPPEN_DO_NAAM);
 
 					if (geldtGrs)
 					{

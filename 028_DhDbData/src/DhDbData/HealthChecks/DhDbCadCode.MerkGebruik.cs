@@ -19,7 +19,7 @@ namespace DhDbData.HealthChecks
         {
             // A name of a single space marks a component as not meant for use, so it never
             // matches, even when no pivot brand is given.
-            if (DoRec.Naam == " ")
+            if (DoRec.Naam == CADCODE_TE_SKIPPEN_DO_NAAM)
                 return false;
 
             if (PivotMerk == null)
@@ -61,10 +61,10 @@ namespace DhDbData.HealthChecks
                 {
                     DhDbAlgObjectRec DoRec = (DhDbAlgObjectRec)DoRecItem.Data;
 
-                    if (DoRec.Populariteit == 99)   // Deelobject is Niet-algemeen gebruikt
+                    if (DoRec.Populariteit == DhDbAlgObjectRec.POPULARITEIT_SKIP_DO_VoorCadCodeHealtCheck)   // Deelobject is Niet-algemeen gebruikt
                         continue;
 
-                    if (DoRec.Naam == " ")   // Deelobject heeft indicatie dat het niet voor gebruik bestemd is
+                    if (DoRec.Naam == CADCODE_TE_SKIPPEN_DO_NAAM)   // Deelobject heeft indicatie dat het niet voor gebruik bestemd is
                         continue;
 
                     bool MerkNietGevondenBijEenBos = false;
@@ -87,7 +87,7 @@ namespace DhDbData.HealthChecks
 
                         // Popularity 92 to 94 marks a brand-independent building object; it
                         // neither supplies a brand nor counts as missing one.
-                        if (BosRec.Populariteit > 91 && BosRec.Populariteit < 95)   // Merkonafhankelijk Bouwobject
+                        if (BosRec.Populariteit > DhDbAlgObjectRec.POPULARITEIT_BO_LAAG_VOOR_MERKMATCH_MAX_VoorCadCodeHealtCheck && BosRec.Populariteit < DhDbAlgObjectRec.POPULARITEIT_BO_HOOG_VOOR_MERKMATCH_MIN_VoorCadCodeHealtCheck)   // Merkonafhankelijk Bouwobject
                             continue;
 
                         string MerkVanBos = (string)MerkBijBos[BosRec.Id];
@@ -248,7 +248,7 @@ namespace DhDbData.HealthChecks
                     {
                         DhDbAlgObjectRec BosRec = (DhDbAlgObjectRec)BosRecItem.Data;
 
-                        if (BosRec.Populariteit > 91 && BosRec.Populariteit < 95)   // Merkonafhankelijke Bouwobjecten vallen buiten scoop
+                        if (BosRec.Populariteit > DhDbAlgObjectRec.POPULARITEIT_BO_LAAG_VOOR_MERKMATCH_MAX_VoorCadCodeHealtCheck && BosRec.Populariteit < DhDbAlgObjectRec.POPULARITEIT_BO_HOOG_VOOR_MERKMATCH_MIN_VoorCadCodeHealtCheck)   // Merkonafhankelijke Bouwobjecten vallen buiten scoop
                             continue;
 
                         bool MerkNietGevondenBijEenDot = false;
@@ -384,7 +384,7 @@ namespace DhDbData.HealthChecks
 
                 if (BosRec.AlgObjectType != DhDbAlgObjectType.Bouwobject)
                     continue;
-                if (BosRec.Populariteit == 99)
+                if (BosRec.Populariteit == DhDbAlgObjectRec.POPULARITEIT_SKIP_BO_VOOR_MERKMATCH_VoorCadCodeHealtCheck_NotUsed)
                     continue;
 
                 byte DotVolgNr = MerkDoItemRec.HoortBijKlasse.KlasseBasisRec.DotInBotItemIdVolgNr;
@@ -397,7 +397,7 @@ namespace DhDbData.HealthChecks
                     {
                         DhDbAlgObjectRec DotRec = (DhDbAlgObjectRec)((DhDbDeelobjectRelatieRec)BosDoiRec.QDeelobjectRelatieMemberSet.MemberRow[DriIx]).QHoortBijDeelobject.QHead.Data;
 
-                        if (DotRec.Populariteit == 99)
+                        if (DotRec.Populariteit == DhDbAlgObjectRec.POPULARITEIT_SKIP_DO_VoorCadCodeHealtCheck)
                             continue;
 
                         DhDbEigenschapKeyRec EigKeyRec = new DhDbEigenschapKeyRec(DotRec.Id, MerkEigItemRec.Id);

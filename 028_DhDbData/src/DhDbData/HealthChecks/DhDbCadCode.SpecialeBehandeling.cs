@@ -58,7 +58,7 @@ internal partial class DhDbCadCode
                 // Objects with Populariteit 99 are left out here and in
                 // GeefBuurDosVanDoEnBinnenDot, so the index table and the neighbour sets list the
                 // same objects.
-                if (PivotDo.Populariteit != 99) {
+                if (PivotDo.Populariteit != LibMemDb.DhDbAlgObjectRec.POPULARITEIT_SKIP_DO_VoorCadCodeHealtCheck) {
                     jPPivotDoVec.Add(PivotDo);
 
                     // Geef EigenschapRec van pivot
@@ -476,7 +476,7 @@ internal partial class DhDbCadCode
                     LibMemDb.DhDbDeelobjectRelatieRec MemberData = (LibMemDb.DhDbDeelobjectRelatieRec)BoDoItemRelRow.QDeelobjectRelatieMemberSet.MemberRow[i];
                     LibMemDb.DhDbAlgObjectRec BuurBoPi = (LibMemDb.DhDbAlgObjectRec) MemberData.QHoortBijDeelobject.QHead.Data;
 
-                    if (BuurBoPi.Populariteit != 99)
+                    if (BuurBoPi.Populariteit != LibMemDb.DhDbAlgObjectRec.POPULARITEIT_SKIP_DO_VoorCadCodeHealtCheck)
                         BuurIdSet[BuurBoPi.Id] = null;
                 }
             }
