@@ -395,7 +395,7 @@ namespace ElriTra
                     ClusterNodeElementStatus.OnMarkeer(sWcGrGraphInstantieElementStatus.eWcGrElementStatusMark.WaardeInvalid);
                     // 65534 is written as the next-instance index on every node that takes the
                     // best solution.
-                    ClusterNodeElementStatus.NextGraphInstantieIndex = 65534;
+                    ClusterNodeElementStatus.NextGraphInstantieIndex = cPropNextIndex_NietInWerk;
                     
                     sWcGrGraphMogelijkeWaarden ClusterNodeMogelijkeWaarden;
 

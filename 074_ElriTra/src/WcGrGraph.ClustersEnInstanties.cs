@@ -432,7 +432,7 @@ namespace ElriTra
             if (Node != null)
             {
                Node.ZitInCluster = null;
-               Node.IndexInCluster = UInt16.MaxValue;
+               Node.IndexInCluster = WcGrGraphNode.GEEN_INDEX_IN_CLUSTER;
                NodeList.Add(Node);
             }
          }

@@ -297,7 +297,7 @@ namespace ElriTra {
               CheckEdgeTypenEnAantal (waarNode, IsOuder: true,  WcGrGraphEdge.sWcGrEdgeTypeSet.EdgeTypeClusterNodeOuder, MinAantal: 0, MaxAantal: -1, nError: ref nCheckErr);
               CheckEdgeTypenEnAantal (waarNode, IsOuder: false, WcGrGraphEdge.sWcGrEdgeTypeSet.EdgeTypeClusterNodeKind, MinAantal: 0, MaxAantal: -1, nError: ref nCheckErr);
 
-              nCheckErr += DhDbLog.LogCheckConditie (waarNode.IndexInCluster != 65535, "WG_GR_G_CONCONGRI_NODCLSREL1");
+              nCheckErr += DhDbLog.LogCheckConditie (waarNode.IndexInCluster != WcGrGraphNode.GEEN_INDEX_IN_CLUSTER, "WG_GR_G_CONCONGRI_NODCLSREL1");
               nCheckErr += DhDbLog.LogCheckConditie ((Object)waarNode.ZitInCluster.BevatNodes[waarNode.IndexInCluster] == (Object)waarNode, "WG_GR_G_CONCONGRI_NODCLSREL2");
 
               if ((waarNode.EvalNodeCacheType & WcGrGraphNode.eWcGrEvalNodeCacheType.Warm) != 0) // lint !e655
@@ -319,7 +319,7 @@ namespace ElriTra {
             {
               nMacroElem++;
 
-              nCheckErr += DhDbLog.LogCheckConditie (waarNode.IndexInCluster             == 65535, "WG_GR_G_CONCONGRI_NODCLSREL3");
+              nCheckErr += DhDbLog.LogCheckConditie (waarNode.IndexInCluster             == WcGrGraphNode.GEEN_INDEX_IN_CLUSTER, "WG_GR_G_CONCONGRI_NODCLSREL3");
               nCheckErr += DhDbLog.LogCheckConditie (!waarNode.HeeftMarkering (WcGrGraphElement.eWcGrElementMark.LusKind      |
                                                                                WcGrGraphElement.eWcGrElementMark.LusOuder     |
                                                                                WcGrGraphElement.eWcGrElementMark.BepalendeLusOuder |
@@ -613,13 +613,13 @@ namespace ElriTra {
               if (checkEdge.EdgeType == WcGrGraphEdge.eWcGrEdgeType.C)
               {
                 nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)ouderElem1).ZitInCluster != null                                             , "WG_GR_G_CONCONGRI_EO1NODICLS11");
-                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)ouderElem1).IndexInCluster != 65535                                          , "WG_GR_G_CONCONGRI_EO1NODICLS21");
+                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)ouderElem1).IndexInCluster != WcGrGraphNode.GEEN_INDEX_IN_CLUSTER                                          , "WG_GR_G_CONCONGRI_EO1NODICLS21");
                 outCluster = ((WcGrGraphNode)ouderElem1).ZitInCluster;
               }
               else
               {
                 nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)ouderElem1).ZitInCluster == null                                             , "WG_GR_G_CONCONGRI_EO1NODICLS12");
-                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)ouderElem1).IndexInCluster == 65535                                          , "WG_GR_G_CONCONGRI_EO1NODICLS22");
+                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)ouderElem1).IndexInCluster == WcGrGraphNode.GEEN_INDEX_IN_CLUSTER                                          , "WG_GR_G_CONCONGRI_EO1NODICLS22");
               }
 
               if (checkEdge.EdgeType == WcGrGraphEdge.eWcGrEdgeType.N_SL)
@@ -696,13 +696,13 @@ namespace ElriTra {
               if (checkEdge.EdgeType == WcGrGraphEdge.eWcGrEdgeType.C)
               {
                 nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)kindElem1).ZitInCluster != null, "WG_GR_G_CONCONGRI_EK1NODICLS11");
-                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)kindElem1).IndexInCluster != 65535, "WG_GR_G_CONCONGRI_EK1NODICLS21");
+                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)kindElem1).IndexInCluster != WcGrGraphNode.GEEN_INDEX_IN_CLUSTER, "WG_GR_G_CONCONGRI_EK1NODICLS21");
                 inCluster = ((WcGrGraphNode)kindElem1).ZitInCluster;
               }
               else
               {
                 nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)kindElem1).ZitInCluster == null, "WG_GR_G_CONCONGRI_EK1NODICLS12");
-                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)kindElem1).IndexInCluster == 65535, "WG_GR_G_CONCONGRI_EK1NODICLS22");
+                nCheckErr += DhDbLog.LogCheckConditie (((WcGrGraphNode)kindElem1).IndexInCluster == WcGrGraphNode.GEEN_INDEX_IN_CLUSTER, "WG_GR_G_CONCONGRI_EK1NODICLS22");
               }
 
               if (checkEdge.EdgeType == WcGrGraphEdge.eWcGrEdgeType.SR_N)
@@ -1030,7 +1030,7 @@ namespace ElriTra {
           {
             foreach (WcGrGraphInstantie checkGI in gIs)
             {
-              nCheckErr += DhDbLog.LogCheckConditie (checkGI.ElementStatusRow[checkElId].NextGraphInstantieIndex == 65534, "WG_GR_G_CONCONGRI_NEXTUSED");
+              nCheckErr += DhDbLog.LogCheckConditie (checkGI.ElementStatusRow[checkElId].NextGraphInstantieIndex == cPropNextIndex_NietInWerk, "WG_GR_G_CONCONGRI_NEXTUSED");
 
               // Elementen die niet naar Node verwijzen moeten een Neutrale status hebben & geen markeringen ingesteld hebben
               if (!(checkElem is WcGrGraphNode))
@@ -1079,7 +1079,7 @@ namespace ElriTra {
 
           foreach (ushort giWaarde in Sessie.GraphInstantieWerkLijsten)
           {
-            if (giWaarde != 65535)
+            if (giWaarde != cPropInstantieId_WerkLijstLeeg)
             {
               cnt1++;
             }

@@ -251,7 +251,7 @@ namespace ElriTra
                 ClusterAfkoelen(Cluster); 
                 Cluster.BevatNodes[Node.IndexInCluster] = null;
                 Node.ZitInCluster = null;
-                Node.IndexInCluster = 65535;
+                Node.IndexInCluster = WcGrGraphNode.GEEN_INDEX_IN_CLUSTER;
             }
 
             DhDbQueueElement LMp_uitEdgeQElmt = Node.QOmvatOuderEdges.Next;
