@@ -23,13 +23,13 @@ namespace ElriTra
 
     for (int I = 0; I < Graph.ElementList.Count; I++) 
     {
-     WcGrGraphElement temp = Graph.ElementList[I];
-     if (temp is WcGrGraphNode)
+     WcGrGraphElement Element = Graph.ElementList[I];
+     if (Element is WcGrGraphNode)
      {
-      WcGrGraphNode elm = (WcGrGraphNode) temp;
+      WcGrGraphNode elm = (WcGrGraphNode) Element;
       ElementStatusRow[I] = elm.GraphNodeExtensie.VerseNodeElementStatus;
      }
-     else // temp not Node
+     else // Element not Node
       ElementStatusRow[I] = sWcGrGraphInstantieElementStatus.NeutraalElementStatus;
     }
 
