@@ -14,21 +14,21 @@ namespace DhEditorGeometry
         /// </summary>
         public static DhGeGeometrie FromEditorToDhg(DhEditorGeometryContainer Container)
         {
-            DhGeGeometrie tmpDhg = new DhGeGeometrie();
+            DhGeGeometrie dhg = new DhGeGeometrie();
 
-            FromGridToDhg(Container.Grid, tmpDhg);
+            FromGridToDhg(Container.Grid, dhg);
 
             foreach (DhEditorGeometryConstruction construction in Container.Constructions)
             {
-                FromConstructionToDhg(construction, tmpDhg);
+                FromConstructionToDhg(construction, dhg);
             }
 
             foreach (DhEditorGeometryFixedElement fixedElement in Container.FixedElements)
             {
-                FromFixedToDhg(fixedElement, tmpDhg);
+                FromFixedToDhg(fixedElement, dhg);
             }
 
-            return tmpDhg;
+            return dhg;
         }
 
         /// <summary>
