@@ -103,8 +103,7 @@ namespace ZenneZo
                            int puntPos = DwgPad.LastIndexOf( '.' );
                            if( puntPos > 0 )
                            {
-                              string tmp = DwgPad.Substring( 0, puntPos + 1 );
-                              mDhgPad = tmp + "dhg";
+                              mDhgPad = DwgPad.Substring( 0, puntPos + 1 ) + "dhg";
                            }
 
                            DoelDatabase.Write( DhgPad );
