@@ -283,8 +283,7 @@ namespace DhStramien
             DhXml.XmlWriteAttribute(E, "TotY", mTot.y);
             DhXml.XmlWriteAttribute(E, "TotZ", mTot.z);
 
-            int tmpOrientatie = (int)mOrientatie;
-            DhXml.XmlWriteAttribute(E, "Orientatie", tmpOrientatie);
+            DhXml.XmlWriteAttribute(E, "Orientatie", (int)mOrientatie);
 
             XmlElement XmlVanOffset = DhXml.XmlCreateElement(E, "VanOffset");
             mVanOffset.XmlWrite(XmlVanOffset);
@@ -329,8 +328,7 @@ namespace DhStramien
             // Version 1 files hold no orientation and are read as Voor.
             if (Versie >= 2)
             {
-                int tmpOrientatie = DhXml.XmlReadInt(E, "Orientatie", mKlasseNaam);
-                mOrientatie = (OrientatieEnumType)tmpOrientatie;
+                mOrientatie = (OrientatieEnumType)DhXml.XmlReadInt(E, "Orientatie", mKlasseNaam);
             }
             else
             {
@@ -483,23 +481,22 @@ namespace DhStramien
         /// <returns>De string-representatie</returns>
         public override string ToString()
         {
-            StringBuilder tmpString = new StringBuilder();
+            StringBuilder Tekst = new StringBuilder();
             // The leading "I" is the letter MaakUitString uses to choose this placement kind.
-            tmpString.Append("I:");
-            tmpString.Append(mVan.ToString());
-            tmpString.Append(":");
-            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mVanOffset));
-            tmpString.Append(":");
-            tmpString.Append(mTot.ToString());
-            tmpString.Append(":");
-            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mTotOffset));
-            tmpString.Append(":");
-            int tmpInt = (int)mOrientatie;
-            tmpString.Append(DhWaarde.WaardeToString(eItemWaardeType.DhInt, tmpInt));
+            Tekst.Append("I:");
+            Tekst.Append(mVan.ToString());
+            Tekst.Append(":");
+            Tekst.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mVanOffset));
+            Tekst.Append(":");
+            Tekst.Append(mTot.ToString());
+            Tekst.Append(":");
+            Tekst.Append(DhWaarde.WaardeToString(eItemWaardeType.DhPunt, mTotOffset));
+            Tekst.Append(":");
+            Tekst.Append(DhWaarde.WaardeToString(eItemWaardeType.DhInt, (int)mOrientatie));
             // The name follows as a field of its own, which the string constructor does not read
             // back.
-            tmpString.Append(":" + mNaam);
-            return tmpString.ToString();
+            Tekst.Append(":" + mNaam);
+            return Tekst.ToString();
         }
         #endregion
 
