@@ -772,7 +772,7 @@ namespace ElriTra
             bool eerste;
 
             // Because eerste starts as false and is never set to true, the error ids stay -1, and
-            // every cluster is lifted with tmpEerste set to true.
+            // every cluster is lifted with updateFreeLists set to true.
             eerste = false;
 
             // The elements are walked from last to first. Existing clusters are cooled and lifted,
@@ -788,22 +788,22 @@ namespace ElriTra
                 {
                     WcGrGraphCluster betrCluster = (WcGrGraphCluster)betrElement;
 
-                    bool tmpEerste;
+                    bool updateFreeLists;
 
                     if (eerste)
                     {
                         gecheckteElError = betrCluster.GraphElementId;
                         gecheckteClError = betrCluster.GraphClusterId;
-                        tmpEerste = false;
+                        updateFreeLists = false;
                         eerste = false;
                     }
                     else
                     {
-                        tmpEerste = true;
+                        updateFreeLists = true;
                     }
 
                     ClusterAfkoelen(betrCluster);
-                    HefClusterOpEnEvtIsoleerDeDeelGraph(betrCluster, false, tmpEerste, nodesInCluster, out clusterEdges);
+                    HefClusterOpEnEvtIsoleerDeDeelGraph(betrCluster, false, updateFreeLists, nodesInCluster, out clusterEdges);
                 }
             }
 
