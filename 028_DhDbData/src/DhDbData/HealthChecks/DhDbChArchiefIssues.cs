@@ -116,7 +116,7 @@ namespace DhDbData.HealthChecks
                             DhDbAlgObjectRec eigAoRc = (DhDbAlgObjectRec)eigRc.QHoortBijAlgObject.QHead.Data;
                             if (eigAoRc.AlgObjectType == DhDbAlgObjectType.Deelobject)
                                 {
-                                DhDbAlgObjectRec doRc = (DhDbAlgObjectRec)eigAoRc;
+                                DhDbAlgObjectRec doRc = eigAoRc;
                                 if (doRc.GeefKlasseRec().KlasseBasisRec.KlasseEnum != bot)
                                     {
                                     string doMaArchDatEigStr = doRc.MaakAlgObjStrMetType();

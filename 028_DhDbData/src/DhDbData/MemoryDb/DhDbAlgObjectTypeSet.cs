@@ -465,12 +465,12 @@ namespace DhDbData.MemoryDb
                 // Relatie.
                 //
                 DorviNo.DhDbLog.LogAssert(
-                    KlasseTypeRec.RelatieKlasseType2AoTypeRec[(int)i] == null,
+                    KlasseTypeRec.RelatieKlasseType2AoTypeRec[i] == null,
                     "MDBAOTPST_INITSUB_RELATI"
                 );
                 // This slot is always null after the new array on line 404; the assert catches an
                 // index mix-up.
-                KlasseTypeRec.RelatieKlasseType2AoTypeRec[(int)i] = AoTypeRec;
+                KlasseTypeRec.RelatieKlasseType2AoTypeRec[i] = AoTypeRec;
 
 
                 //

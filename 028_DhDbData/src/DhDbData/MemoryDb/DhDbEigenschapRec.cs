@@ -775,7 +775,7 @@ namespace DhDbData.MemoryDb
             {
                 DhDbFiler.BinFileWriteStringMarked(BinW, Waarde, DefaultRec.Waarde, true);
                 DhDbFiler.BinFileWriteByteArray(BinW, Classificaties, DefaultRec.Classificaties);
-                BinW.Write((byte)EigVlaggen);
+                BinW.Write(EigVlaggen);
                 DhDbFiler.BinFileWriteStringMarked(BinW, Toelichting, DefaultRec.Toelichting, true);
                 DhDbFiler.BinFileWriteStringMarked(BinW, Bereik, DefaultRec.Bereik, true);
                 DhDbFiler.BinFileWriteStringMarked(BinW, FlexData, DefaultRec.FlexData, true);
@@ -785,7 +785,7 @@ namespace DhDbData.MemoryDb
             {
                 DhDbFiler.BinFileWriteStringMarked(BinW, Waarde, false);
                 DhDbFiler.BinFileWriteByteArray(BinW, Classificaties);
-                BinW.Write((byte)EigVlaggen);
+                BinW.Write(EigVlaggen);
                 DhDbFiler.BinFileWriteStringMarked(BinW, Toelichting, false);
                 DhDbFiler.BinFileWriteStringMarked(BinW, Bereik, false);
                 DhDbFiler.BinFileWriteStringMarked(BinW, FlexData, false);

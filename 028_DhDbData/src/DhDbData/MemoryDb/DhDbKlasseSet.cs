@@ -19,7 +19,7 @@ internal class DhDbKlasseSet
 	/// Unused only if the enum has a member for 0 and the rest run without gaps from 1.
 	/// </summary>
 	internal static readonly int VERZAMELING_ARRAY_LEN		= (int)DhDbKlasseEnum.MOD + 1;
-	private static readonly int VERZAMELING_MAX_INDEX		= (int)VERZAMELING_ARRAY_LEN - 1;
+	private static readonly int VERZAMELING_MAX_INDEX		= VERZAMELING_ARRAY_LEN - 1;
 	/// <summary>
 	/// Number of real classes, for example 5 enum values give length 5, max index 4 and 4 classes.
 	/// </summary>
