@@ -228,9 +228,9 @@ namespace DhDocument
           return false;
         // Every file must state the total number of files found, so "A1v3" next to only two files
         // is rejected.
-        if ((uint) TestAantal != Namen.Count)
+        if (TestAantal != Namen.Count)
           return false;
-        if ((uint) TestAantal > cMaxAantal)
+        if (TestAantal > cMaxAantal)
           return false;
 
         uint TestNummer;
