@@ -29,12 +29,12 @@ namespace ZenneZo
             List<ElementId> uniqueIdList = new List<ElementId>();
             List<GroupType> goodList = new List<GroupType>();
 
-            var g1 = new FilteredElementCollector(doc).OfClass(typeof(GroupType));
+            var collector = new FilteredElementCollector(doc).OfClass(typeof(GroupType));
             // OfCategory narrows the same collector in place, so the unused return value is not
             // lost.
-            g1.OfCategory(BuiltInCategory.OST_IOSModelGroups);
+            collector.OfCategory(BuiltInCategory.OST_IOSModelGroups);
 
-            foreach (var grType in g1.Cast<GroupType>())
+            foreach (var grType in collector.Cast<GroupType>())
             {
                 goodList.Add(grType);
             }
@@ -56,10 +56,10 @@ namespace ZenneZo
             List<ElementId> uniqueIdList = new List<ElementId>();
             List<System.Tuple<GroupType, ElementId, string, string>> modelGroupSet = new List<System.Tuple<GroupType, ElementId, string, string>>();
 
-            var g1 = new FilteredElementCollector(doc).OfClass(typeof(GroupType));
-            g1.OfCategory(BuiltInCategory.OST_IOSModelGroups);
+            var collector = new FilteredElementCollector(doc).OfClass(typeof(GroupType));
+            collector.OfCategory(BuiltInCategory.OST_IOSModelGroups);
 
-            foreach (var grType in g1.Cast<GroupType>())
+            foreach (var grType in collector.Cast<GroupType>())
             {
                 var naam = grType.Name;
                 ElementId grTypeId = grType.Id;
@@ -86,13 +86,13 @@ namespace ZenneZo
             }
 
             List<ElementId> uniqueIdList = new List<ElementId>();
-            List<System.Tuple<GroupType, ElementId, string, string>> modelGroupSet = new List<System.Tuple<GroupType, ElementId, string, string>>();
+            List<System.Tuple<GroupType, ElementId, string, string>> detailGroupSet = new List<System.Tuple<GroupType, ElementId, string, string>>();
 
-            var g1 = new FilteredElementCollector(doc).OfClass(typeof(GroupType));
+            var collector = new FilteredElementCollector(doc).OfClass(typeof(GroupType));
             // Same shape as the model group list, but filtered to detail group types.
-            g1.OfCategory(BuiltInCategory.OST_IOSDetailGroups);
+            collector.OfCategory(BuiltInCategory.OST_IOSDetailGroups);
 
-            foreach (var grType in g1.Cast<GroupType>())
+            foreach (var grType in collector.Cast<GroupType>())
             {
                 var naam = grType.Name;
                 ElementId grTypeId = grType.Id;
@@ -101,10 +101,10 @@ namespace ZenneZo
                 {
                     uniqueIdList.Add(grTypeId);
                 }
-                modelGroupSet.Add(System.Tuple.Create(grType, grTypeId, grType.FamilyName, grType.Name));
+                detailGroupSet.Add(System.Tuple.Create(grType, grTypeId, grType.FamilyName, grType.Name));
             }
 
-            return modelGroupSet;
+            return detailGroupSet;
         }
 
         /// <summary>
@@ -172,11 +172,11 @@ namespace ZenneZo
                 return ret;
             }
 
-            var g1 = GetModelGroupSet(doc);
-            if (g1 != null && g1.Count > 0)
+            var modelGroupSet = GetModelGroupSet(doc);
+            if (modelGroupSet != null && modelGroupSet.Count > 0)
             {
-                var g2 = g1.GroupBy(g => g.Item4).Select(grp => grp.ToList()).ToList();
-                foreach (var grTypeSet in g2.ToList())
+                var setsPerTypeName = modelGroupSet.GroupBy(g => g.Item4).Select(grp => grp.ToList()).ToList();
+                foreach (var grTypeSet in setsPerTypeName.ToList())
                 {
                     foreach (var grTypeTuple in grTypeSet)
                     {
@@ -207,9 +207,9 @@ namespace ZenneZo
             }
 
             // Get all model groups
-            var g1 = new FilteredElementCollector(doc).OfClass(typeof(Group));
-            g1.OfCategory(BuiltInCategory.OST_IOSModelGroups);
-            foreach (var groupInstance in g1)
+            var collector = new FilteredElementCollector(doc).OfClass(typeof(Group));
+            collector.OfCategory(BuiltInCategory.OST_IOSModelGroups);
+            foreach (var groupInstance in collector)
             {
                 ret.Add(groupInstance.Id);
             }
