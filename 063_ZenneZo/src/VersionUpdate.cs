@@ -141,25 +141,25 @@ namespace ZenneZo
 			{
 				return dialogResult;
 			}
-            string text = ASDVRHelp.GeefLink(1098);
+            string gepubliceerdeVersie = ASDVRHelp.GeefLink(1098);
 			// A lookup that returns only the bare help address means no published version exists,
 			// so nothing is compared.
-			if (text.Equals("https://asdvoorrevit-help.sellavel.nl/help/ "))
+			if (gepubliceerdeVersie.Equals("https://asdvoorrevit-help.sellavel.nl/help/ "))
 			{
 				return dialogResult;
 			}
-			string[] array = null;
-			string[] array2 = null;
+			string[] gepubliceerdeDelen = null;
+			string[] eigenDelen = null;
 			try
 			{
 				// The link text itself is the published version string, split on dots.
-				array = text.Split('.');
-				if (array.Count() < 2)
+				gepubliceerdeDelen = gepubliceerdeVersie.Split('.');
+				if (gepubliceerdeDelen.Count() < 2)
 				{
 					return dialogResult;
 				}
-				array2 = "2024.2.0.2".Split('.');
-				if (array2.Count() < 2)
+				eigenDelen = "2024.2.0.2".Split('.');
+				if (eigenDelen.Count() < 2)
 				{
 					return dialogResult;
 				}
@@ -172,50 +172,50 @@ namespace ZenneZo
 			// Each part after the first is padded to two digits and appended: "2024.2.0.2" becomes
 			// 2024020002. This only orders correctly if both versions have the same number of
 			// parts and every later part is below 100.
-			string text2 = array[0];
-			int count = array.Count();
+			string gepubliceerdVersieGetal = gepubliceerdeDelen[0];
+			int count = gepubliceerdeDelen.Count();
 			for (int i = 1; i < count; i++)
 			{
-				if (array[i].Length == 1)
+				if (gepubliceerdeDelen[i].Length == 1)
 				{
-					array[i] = "0" + array[i];
+					gepubliceerdeDelen[i] = "0" + gepubliceerdeDelen[i];
 				}
-				text2 += array[i];
+				gepubliceerdVersieGetal += gepubliceerdeDelen[i];
 			}
-			string text3 = array2[0];
-			count = array2.Count();
+			string eigenVersieGetal = eigenDelen[0];
+			count = eigenDelen.Count();
 			for (int j = 1; j < count; j++)
 			{
-				if (array2[j].Length == 1)
+				if (eigenDelen[j].Length == 1)
 				{
-					array2[j] = "0" + array2[j];
+					eigenDelen[j] = "0" + eigenDelen[j];
 				}
-				text3 += array2[j];
+				eigenVersieGetal += eigenDelen[j];
 			}
 			// Non-numeric parts, or a result above int.MaxValue (e.g. year 2148 with four parts),
 			// end the check without setting the shown flag.
-			if (!int.TryParse(text2, out var result))
+			if (!int.TryParse(gepubliceerdVersieGetal, out var gepubliceerdVersie))
 			{
 				return dialogResult;
 			}
-			if (!int.TryParse(text3, out var result2))
+			if (!int.TryParse(eigenVersieGetal, out var eigenVersie))
 			{
 				return dialogResult;
 			}
-			bool flag = false;
+			bool geforceerd = false;
 			// An up-to-date installation gets the dialog only when it is forced through the
 			// registry.
-			if (result2 >= result)
+			if (eigenVersie >= gepubliceerdVersie)
 			{
-				flag = ToonMeldingNieuwereVersieGeforceerd();
-				if (!flag)
+				geforceerd = ToonMeldingNieuwereVersieGeforceerd();
+				if (!geforceerd)
 				{
 					return dialogResult;
 				}
 			}
             // A missing reminder value defaults to today's ticks, so the dialog is due at once.
-            long num = GeefNieuwereVersieHerinningUitstel(0L);
-			if (num <= DateTime.Today.Ticks || flag)
+            long herinneringMoment = GeefNieuwereVersieHerinningUitstel(0L);
+			if (herinneringMoment <= DateTime.Today.Ticks || geforceerd)
 			{
 				dialogResult = ToonDialoogNieuweVersieBeschikbaar();
 			}
@@ -231,51 +231,51 @@ namespace ZenneZo
 		/// </summary>
 		private static DialogResult ToonDialoogNieuweVersieBeschikbaar()
 		{
-			int num = HelpLinkIdDownloadLocatie;
-			string text = ASDVRHelp.GeefLink(num);
-			if (text.Equals("https://asdvoorrevit-help.sellavel.nl/help/ "))
+			int linkId = HelpLinkIdDownloadLocatie;
+			string downloadLink = ASDVRHelp.GeefLink(linkId);
+			if (downloadLink.Equals("https://asdvoorrevit-help.sellavel.nl/help/ "))
 			{
-				if (num != 1099)
+				if (linkId != 1099)
 				{
-					num = 1099;
-					text = ASDVRHelp.GeefLink(num);
+					linkId = 1099;
+					downloadLink = ASDVRHelp.GeefLink(linkId);
 				}
-				if (text.Equals("https://asdvoorrevit-help.sellavel.nl/help/ "))
+				if (downloadLink.Equals("https://asdvoorrevit-help.sellavel.nl/help/ "))
 				{
-					text = "https://www.sellavel.nl/bouwkundigen/software/solradex-voor-revit/download/";
+					downloadLink = "https://www.sellavel.nl/bouwkundigen/software/solradex-voor-revit/download/";
 				}
 			}
-			_ = GetHyperlinkText(text, text);
+			_ = GetHyperlinkText(downloadLink, downloadLink);
 			string title = DialogTitle;
 			string mainInstruction = "Er is een nieuwere versie beschikbaar.";
 			string mainContent = MainContentLine1;
 			string mainContent2 = "U kunt een nieuwere versie downloaden en installeren via onderstaande link.";
-			DialogResult result = DialogNieuwereVersie(title, mainInstruction, mainContent, mainContent2, DownloadLinkTekst, text, out var uitstel);
+			DialogResult result = DialogNieuwereVersie(title, mainInstruction, mainContent, mainContent2, DownloadLinkTekst, downloadLink, out var uitstel);
 			// Any close other than OK counts as choice 0, one day.
 			if (result != DialogResult.OK)
 			{
 				uitstel = 0;
 			}
-			DateTime value = DateTime.Today;
-			DateTime value2 = value;
+			DateTime vandaag = DateTime.Today;
+			DateTime volgendeHerinnering = vandaag;
 			// Choice indexes match the combo items: 0 is one day, 1 is seven, 2 is fourteen, 3 is
 			// two months. Any other value leaves today, so the reminder is due again immediately.
 			switch (uitstel)
 			{
 			case 0:
-				value2 = value.AddDays(1.0);
+				volgendeHerinnering = vandaag.AddDays(1.0);
 				break;
 			case 1:
-				value2 = value.AddDays(7.0);
+				volgendeHerinnering = vandaag.AddDays(7.0);
 				break;
 			case 2:
-				value2 = value.AddDays(14.0);
+				volgendeHerinnering = vandaag.AddDays(14.0);
 				break;
 			case 3:
-				value2 = value.AddMonths(2);
+				volgendeHerinnering = vandaag.AddMonths(2);
 				break;
 			}
-			OpslaanNieuwereVersieHerinningUitstel(value2.Ticks);
+			OpslaanNieuwereVersieHerinningUitstel(volgendeHerinnering.Ticks);
 			return result;
 		}
 		/// <summary>
