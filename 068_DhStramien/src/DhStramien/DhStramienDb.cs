@@ -43,31 +43,31 @@ namespace DhStramien
             DhItemEigenschap item = StramienInDb.Items[Naam] as DhItemEigenschap;
             if (item == null)
             {
-                DhItem item2 = null;
+                DhItem definitie = null;
                 if (EigenschapBron == null)
                 {
                     DhDbObject objekt = StramienInDb.Model.GeefItemContainer(StramienInDb.Klasse);
-                    item2 = objekt.Items[Naam];
-                    if (item2 == null)
+                    definitie = objekt.Items[Naam];
+                    if (definitie == null)
                     {
-                        item2 = new DhItemEigenschap();
-                        item2.Naam = Naam;
-                        item2.WaardeType = WaardeType;
-                        item2.WaardeStatus = eItemWaardeStatus.DhVast;
-                        objekt.VoegItemToe(item2);
-                        item2.WijzigStatus = eWijzigStatus.DhNieuw;
-                        item2.Classificatie = new DhItemClassificatie();
+                        definitie = new DhItemEigenschap();
+                        definitie.Naam = Naam;
+                        definitie.WaardeType = WaardeType;
+                        definitie.WaardeStatus = eItemWaardeStatus.DhVast;
+                        objekt.VoegItemToe(definitie);
+                        definitie.WijzigStatus = eWijzigStatus.DhNieuw;
+                        definitie.Classificatie = new DhItemClassificatie();
                     }
                 }
                 else
                 {
                     // Recursing with a null source places the definition on the source object's
                     // own class container, giving a two-level chain.
-                    item2 = ZekerItem(EigenschapBron, Naam, WaardeType, null, null);
+                    definitie = ZekerItem(EigenschapBron, Naam, WaardeType, null, null);
                 }
                 // The item on the object is derived from the definition, and DefaultWaarde is
                 // applied only when the item is created; an existing item keeps its value.
-                item = item2.MaakAfhankelijkItem(item2) as DhItemEigenschap;
+                item = definitie.MaakAfhankelijkItem(definitie) as DhItemEigenschap;
                 item.Waarde = DefaultWaarde;
                 StramienInDb.VoegItemToe(item);
                 item.WijzigStatus = eWijzigStatus.DhNieuw;
@@ -84,28 +84,28 @@ namespace DhStramien
             DhItemOpbouw item = StramienInDb.Items[Naam] as DhItemOpbouw;
             if (item == null)
             {
-                DhItemOpbouw item2 = null;
+                DhItemOpbouw definitie = null;
                 if (RelatieBron == null)
                 {
                     DhDbObject objekt = StramienInDb.Model.GeefItemContainer(StramienInDb.Klasse);
-                    item2 = objekt.Items[Naam] as DhItemOpbouw;
-                    if (item2 == null)
+                    definitie = objekt.Items[Naam] as DhItemOpbouw;
+                    if (definitie == null)
                     {
-                        item2 = new DhItemOpbouw();
-                        item2.Naam = Naam;
+                        definitie = new DhItemOpbouw();
+                        definitie.Naam = Naam;
                         // Definitions created here allow several related objects and are hidden.
-                        item2.MeerMag = true;
-                        item2.Vastgelegd = false;
-                        item2.Verborgen = true;
-                        objekt.VoegItemToe(item2);
-                        item2.WijzigStatus = eWijzigStatus.DhNieuw;
+                        definitie.MeerMag = true;
+                        definitie.Vastgelegd = false;
+                        definitie.Verborgen = true;
+                        objekt.VoegItemToe(definitie);
+                        definitie.WijzigStatus = eWijzigStatus.DhNieuw;
                     }
                 }
                 else
                 {
-                    item2 = ZekerOpbouwRelatie(RelatieBron, Naam, null);
+                    definitie = ZekerOpbouwRelatie(RelatieBron, Naam, null);
                 }
-                item = item2.MaakAfhankelijkItem(item2) as DhItemOpbouw;
+                item = definitie.MaakAfhankelijkItem(definitie) as DhItemOpbouw;
                 item.Relatie = new DhRelatie();
                 StramienInDb.VoegItemToe(item);
                 item.WijzigStatus = eWijzigStatus.DhNieuw;
