@@ -10,7 +10,7 @@ namespace FamilyBeheerTests
     {
         public static string Map()
         {
-            string map = Path.Combine(Path.GetTempPath(), "b33-" + Guid.NewGuid().ToString("N"));
+            string map = Path.Combine(Path.GetTempPath(), "familiebeheer-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(map, "Families"));
             return map;
         }

@@ -56,7 +56,7 @@ namespace ImportVanDhTests
         [TestMethod]
         public void ZonderMappenGeenDefinitie()
         {
-            PluginBasisFolder.Pad = Path.Combine(Path.GetTempPath(), "b33-bestaat-niet");
+            PluginBasisFolder.Pad = Path.Combine(Path.GetTempPath(), "importvandh-bestaat-niet");
             Assert.ThrowsException<System.Exception>(() => new ModelDefinitie());
         }
     }
