@@ -33,43 +33,43 @@ namespace CylaZo.WoonConnectGraph
         /// </summary>
         public static DependencyGraphWrapperDisconnect MaakWrapper(IDependencyGraphWrapper wrap)
         {
-            var temp = new DependencyGraphWrapperDisconnect();
-            temp.m_Typologie = wrap.ActieveTypologie;
-            temp.m_WoningDefinitie = wrap.WoningDefinitie;
-            temp.m_SiteReferentieWaardes = new ObservableDictionary<SiteReferentie, SiteReferentieWaarde>();
+            var kopie = new DependencyGraphWrapperDisconnect();
+            kopie.m_Typologie = wrap.ActieveTypologie;
+            kopie.m_WoningDefinitie = wrap.WoningDefinitie;
+            kopie.m_SiteReferentieWaardes = new ObservableDictionary<SiteReferentie, SiteReferentieWaarde>();
             foreach (var item in wrap.SiteReferentieWaardes)
             {
                 // Each site value is copied into a new object, so later changes on the live
                 // wrapper's values do not show up in this snapshot.
-                temp.m_SiteReferentieWaardes.Add(item.Key, new SiteReferentieWaarde() { ActieveKeuze = item.Value.ActieveKeuze, GetalWaarde = item.Value.GetalWaarde, TekstWaarde = item.Value.TekstWaarde });
+                kopie.m_SiteReferentieWaardes.Add(item.Key, new SiteReferentieWaarde() { ActieveKeuze = item.Value.ActieveKeuze, GetalWaarde = item.Value.GetalWaarde, TekstWaarde = item.Value.TekstWaarde });
             }
 
-            temp.m_GeefActieveGebouwdelen = wrap.GeefActieveGebouwdelen(wrap.WoningDefinitie.AlleGebouwbrokken).ToList<Gebouwdeel>();
+            kopie.m_GeefActieveGebouwdelen = wrap.GeefActieveGebouwdelen(wrap.WoningDefinitie.AlleGebouwbrokken).ToList<Gebouwdeel>();
             // Stored as returned by the live wrapper, not copied.
-            temp.m_GeefActieveToestanden = wrap.GeefActieveToestanden();
-            temp.m_GeefToegestaneGebouwdelen = wrap.GeefToegestaneGebouwdelen();
-            temp.m_GeefToegestaneMateriaalbrokken = wrap.GeefToegestaneMateriaalbrokken();
-            temp.m_GeefToegestaneMaterialen = new Dictionary<Materiaalbrok, List<Materiaal>>();
-            temp.m_GeefToegestaneOpties = new Dictionary<Gebouwdeel, List<GebouwdeelOptie>>();
+            kopie.m_GeefActieveToestanden = wrap.GeefActieveToestanden();
+            kopie.m_GeefToegestaneGebouwdelen = wrap.GeefToegestaneGebouwdelen();
+            kopie.m_GeefToegestaneMateriaalbrokken = wrap.GeefToegestaneMateriaalbrokken();
+            kopie.m_GeefToegestaneMaterialen = new Dictionary<Materiaalbrok, List<Materiaal>>();
+            kopie.m_GeefToegestaneOpties = new Dictionary<Gebouwdeel, List<GebouwdeelOptie>>();
 
             // The allowed materials and options are asked from the live wrapper now, because after
             // the snapshot there is no rule engine left to evaluate them. Only brokken and parts
             // allowed at this moment get an entry.
             foreach (var item in wrap.GeefToegestaneMateriaalbrokken())
             {
-                var temp2 = wrap.GeefToegestaneMaterialen(item, false);
+                var materialen = wrap.GeefToegestaneMaterialen(item, false);
 
                 // Copied into a list so the snapshot does not re-enumerate the live engine's
                 // sequence later.
-                temp.m_GeefToegestaneMaterialen.Add(item,temp2.ToList());
+                kopie.m_GeefToegestaneMaterialen.Add(item,materialen.ToList());
             }
             foreach (var item in wrap.GeefToegestaneGebouwdelen())
             {
-                var temp3 = wrap.GeefToegestaneOpties(item);
-                temp.m_GeefToegestaneOpties.Add(item, temp3);
+                var opties = wrap.GeefToegestaneOpties(item);
+                kopie.m_GeefToegestaneOpties.Add(item, opties);
             }
 
-            return temp;
+            return kopie;
         }
 
         /// <summary>
@@ -172,8 +172,8 @@ namespace CylaZo.WoonConnectGraph
         {
             // Expressions are evaluated on demand against this snapshot, so they see the captured
             // state rather than the live engine.
-            var temp = new DependencyGraphWrapperNieuwEval();
-            return temp.Eval(this, expressie, gebouwbrokMetExpressie, optieReferentie, isVereist, geschiedenis, negeerWarningsVoorExpressiesZonderBlokhaken);
+            var evaluator = new DependencyGraphWrapperNieuwEval();
+            return evaluator.Eval(this, expressie, gebouwbrokMetExpressie, optieReferentie, isVereist, geschiedenis, negeerWarningsVoorExpressiesZonderBlokhaken);
         }
 
         public Materiaal GeefActiefMateriaal(Materiaalbrok materiaalbrok)
@@ -181,10 +181,10 @@ namespace CylaZo.WoonConnectGraph
             // ActieveToestanden is searched by reference, not by key lookup, so a materiaalbrok
             // equal to the key but not the same instance is not found. The comparison to null
             // relies on the element type being a reference type.
-            var temp = m_GeefActieveToestanden.FirstOrDefault(a => (object)a.Key == (object)materiaalbrok);
+            var toestand = m_GeefActieveToestanden.FirstOrDefault(a => (object)a.Key == (object)materiaalbrok);
 
 
-            if (temp == null)
+            if (toestand == null)
             {
                 return null;
             }
@@ -194,10 +194,10 @@ namespace CylaZo.WoonConnectGraph
                 // The active state holds only a material name; the first option whose material set
                 // contains that name wins, so duplicate names across options resolve to the
                 // earliest option.
-                var temp2 = optie.MateriaalSet.Materialen.FirstOrDefault(m => m.Naam == temp.Value.Naam);
-                if (temp2 != null)
+                var materiaal = optie.MateriaalSet.Materialen.FirstOrDefault(m => m.Naam == toestand.Value.Naam);
+                if (materiaal != null)
                 {
-                    return temp2;
+                    return materiaal;
                 }
             }
 
@@ -215,10 +215,10 @@ namespace CylaZo.WoonConnectGraph
 
         public GebouwdeelOptie GeefActieveOptie(Gebouwdeel gebouwdeel)
         {
-            var temp = m_GeefActieveToestanden.FirstOrDefault(a => (object)a.Key == (object)gebouwdeel);
+            var toestand = m_GeefActieveToestanden.FirstOrDefault(a => (object)a.Key == (object)gebouwdeel);
 
 
-            if (temp == null)
+            if (toestand == null)
             {
                 return null;
             }
@@ -227,7 +227,7 @@ namespace CylaZo.WoonConnectGraph
             {
                 // Matches by option Id rather than by reference, so an option instance from
                 // another load of the same gebouwdeel still resolves.
-                if (optie.Id == temp.Value.Id)
+                if (optie.Id == toestand.Value.Id)
                 {
                     return optie;
                 }
@@ -262,11 +262,11 @@ namespace CylaZo.WoonConnectGraph
                 throw new ApplicationException("Niet ondersteund");
             }
 
-            List<Materiaal> temp;
+            List<Materiaal> materialen;
 
-            if (m_GeefToegestaneMaterialen.TryGetValue(materiaalbrok, out temp))
+            if (m_GeefToegestaneMaterialen.TryGetValue(materiaalbrok, out materialen))
             {
-                return temp;
+                return materialen;
             }
 
             // An unknown or disallowed materiaalbrok yields an empty list, which IsToegestaan
@@ -276,11 +276,11 @@ namespace CylaZo.WoonConnectGraph
 
         public List<GebouwdeelOptie> GeefToegestaneOpties(Gebouwdeel gebouwdeel)
         {
-            List<GebouwdeelOptie> temp;
+            List<GebouwdeelOptie> opties;
 
-            if (m_GeefToegestaneOpties.TryGetValue(gebouwdeel, out temp))
+            if (m_GeefToegestaneOpties.TryGetValue(gebouwdeel, out opties))
             {
-                return temp;
+                return opties;
             }
 
             // An unknown or disallowed gebouwdeel yields an empty list, which IsToegestaan reads
