@@ -519,8 +519,7 @@ namespace CYMELIA.Diversen
                     return item.GemetenWaardeAlsDouble;
                 }
 
-                double result = item.Inhoud.Container.Model2D5.AsEnumerable().OfType<DhGe1DElement>().Select(elem => elem.Polylijn.Lengte()).Sum();
-                return result;
+                return item.Inhoud.Container.Model2D5.AsEnumerable().OfType<DhGe1DElement>().Select(elem => elem.Polylijn.Lengte()).Sum();
             };
             Func<DhMeetwaarde, double> oppervlakte = delegate (DhMeetwaarde item)
             {
@@ -528,13 +527,12 @@ namespace CYMELIA.Diversen
                 {
                     return item.GemetenWaardeAlsDouble;
                 }
-                var tmp = item.Inhoud.Container.Model2D5.AsEnumerable();
-                double totaalOpp = tmp.OfType<DhGe2DElement>().Select(elem => elem.Oppervlak.Oppervlakte()).Sum();
+                var elementen = item.Inhoud.Container.Model2D5.AsEnumerable();
+                double totaalOpp = elementen.OfType<DhGe2DElement>().Select(elem => elem.Oppervlak.Oppervlakte()).Sum();
                 // Closed polylines add the area of the polygon they enclose, on top of the areas
                 // of the real surfaces.
-                double vlakken = tmp.OfType<DhGe1DElement>().Select(elem => elem.Polylijn).Where(poly => poly.IsGesloten()).Select(poly => new DhGePolygoon(poly).Oppervlakte()).Sum();
-                double result = totaalOpp + vlakken;
-                return result;
+                double vlakken = elementen.OfType<DhGe1DElement>().Select(elem => elem.Polylijn).Where(poly => poly.IsGesloten()).Select(poly => new DhGePolygoon(poly).Oppervlakte()).Sum();
+                return totaalOpp + vlakken;
             };
 
             double totaal1 = 0;
@@ -851,11 +849,10 @@ namespace CYMELIA.Diversen
                 {
                     return item.GemetenWaardeAlsDouble;
                 }
-                var tmp = item.Inhoud.Container.Model2D5.AsEnumerable();
-                double totaalOpp = tmp.OfType<DhGe2DElement>().Select(elem => elem.Oppervlak.Oppervlakte()).Sum();
-                double vlakken = tmp.OfType<DhGe1DElement>().Select(elem => elem.Polylijn).Where(poly => poly.IsGesloten()).Select(poly => new DhGePolygoon(poly).Oppervlakte()).Sum();
-                double result = totaalOpp + vlakken;
-                return result;
+                var elementen = item.Inhoud.Container.Model2D5.AsEnumerable();
+                double totaalOpp = elementen.OfType<DhGe2DElement>().Select(elem => elem.Oppervlak.Oppervlakte()).Sum();
+                double vlakken = elementen.OfType<DhGe1DElement>().Select(elem => elem.Polylijn).Where(poly => poly.IsGesloten()).Select(poly => new DhGePolygoon(poly).Oppervlakte()).Sum();
+                return totaalOpp + vlakken;
             };
 
             double totaal1 = 0;
