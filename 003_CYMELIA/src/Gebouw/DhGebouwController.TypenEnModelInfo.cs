@@ -547,12 +547,12 @@ namespace CYMELIA.Gebouw
         /// <returns>Het bouwbesluittype</returns>
         private BouwbesluitTypeEnum GeefBouwbesluitType(string bouwbesluitType)
         {
-            BouwbesluitTypeEnum tmp = BouwbesluitTypeEnum.Gebouw;
-            if (!Enum.TryParse<BouwbesluitTypeEnum>(bouwbesluitType, true, out tmp))
+            BouwbesluitTypeEnum gevondenType = BouwbesluitTypeEnum.Gebouw;
+            if (!Enum.TryParse<BouwbesluitTypeEnum>(bouwbesluitType, true, out gevondenType))
             {
-                tmp = BouwbesluitTypeEnum.Gebouw;
+                gevondenType = BouwbesluitTypeEnum.Gebouw;
             }
-            return tmp;
+            return gevondenType;
         }
 
 
