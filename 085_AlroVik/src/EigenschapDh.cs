@@ -608,19 +608,19 @@ namespace AlroVik
         {
             get
             {
-                var tmp = m_Naam;
+                var naam = m_Naam;
                 // The ASCII variant is tried as well, because names may have been stored with "m2"
                 // or "m3" instead of "m²" or "m³".
-                int pos = tmp.IndexOf(" (" + m_Eenheid + ")");
+                int pos = naam.IndexOf(" (" + m_Eenheid + ")");
                 if (pos < 0)
                 {
-                    pos = tmp.IndexOf(" (" + VariantEenheidNaam() + ")");
+                    pos = naam.IndexOf(" (" + VariantEenheidNaam() + ")");
                 }
                 if (pos > 0)
                 {
-                    tmp = tmp.Remove(pos);
+                    naam = naam.Remove(pos);
                 }
-                return tmp;
+                return naam;
             }
 
             // The setter writes the parameter name and not m_Naam, so this property is not
@@ -647,14 +647,14 @@ namespace AlroVik
         {
             get
             {
-                var tmp = m_OrgParameterNaam;
-                int pos = tmp.IndexOf(" (" + m_Eenheid + ")");
+                var naam = m_OrgParameterNaam;
+                int pos = naam.IndexOf(" (" + m_Eenheid + ")");
                 if (pos > 0)
                 {
-                    tmp = tmp.Remove(pos);
+                    naam = naam.Remove(pos);
                 }
                 
-                return tmp;
+                return naam;
             }
             private set
             {
@@ -708,16 +708,16 @@ namespace AlroVik
         {
             string parmNaam = ParmNaam;
             var eenheidIsLeeg = String.IsNullOrEmpty(m_Eenheid);
-            var tmp = " (" + m_Eenheid + ")";
+            var eenheidNaam = " (" + m_Eenheid + ")";
             if (!eenheidIsLeeg)
             {
                 var variantEenheidNaam = " (" + VariantEenheidNaam() + ")";
                 // This strips a " (unit)" suffix, in either the original or the ASCII variant
                 // spelling, before the suffix is re-added in a single canonical form. Position 0
                 // is not stripped, so a name that consists only of the suffix is kept whole.
-                if (ParmNaam.Contains(tmp) || ParmNaam.Contains(variantEenheidNaam))
+                if (ParmNaam.Contains(eenheidNaam) || ParmNaam.Contains(variantEenheidNaam))
                 {
-                    int pos = ParmNaam.IndexOf(tmp);
+                    int pos = ParmNaam.IndexOf(eenheidNaam);
                     if (pos < 0)
                     {
                         pos = ParmNaam.IndexOf(variantEenheidNaam);
@@ -735,7 +735,7 @@ namespace AlroVik
             {
                 parmNaam = string.Empty;
                 if (!string.IsNullOrEmpty(ParmNaam))
-                    parmNaam = ParmNaam + tmp;
+                    parmNaam = ParmNaam + eenheidNaam;
             }
             else
             {
