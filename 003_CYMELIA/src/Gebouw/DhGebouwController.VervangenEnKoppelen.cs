@@ -307,25 +307,25 @@ namespace CYMELIA.Gebouw
             {
                 if (modelInstantie.Items.Contains(item.ObjectId))
                 {
-                    DhItemOpbouw item2 = modelInstantie.Items[item.ObjectId] as DhItemOpbouw;
+                    DhItemOpbouw modelItem = modelInstantie.Items[item.ObjectId] as DhItemOpbouw;
 
-                    if (item.Relatie != null && item.Relatie.Count == 1 && item2.Relatie != null && item2.Relatie.Count == 1)
+                    if (item.Relatie != null && item.Relatie.Count == 1 && modelItem.Relatie != null && modelItem.Relatie.Count == 1)
                     {
-                        var obj1 = item.Model[item.Relatie[0]] as DhInstantie;
-                        var obj2 = item2.Model[item2.Relatie[0]] as DhInstantie;
+                        var rootSubInstantie = item.Model[item.Relatie[0]] as DhInstantie;
+                        var modelSubInstantie = modelItem.Model[modelItem.Relatie[0]] as DhInstantie;
 
-                        bool isTrue = InstantieManager.IsDefaultInstantie(item, obj1);
-                        bool isFalse = InstantieManager.IsDefaultInstantie(item2, obj2);
+                        bool rootIsDefault = InstantieManager.IsDefaultInstantie(item, rootSubInstantie);
+                        bool modelIsDefault = InstantieManager.IsDefaultInstantie(modelItem, modelSubInstantie);
 
-                        if (obj1 != null && obj2 != null)
+                        if (rootSubInstantie != null && modelSubInstantie != null)
                         {
                             // When only one side still uses the default sub instance, the
                             // structures differ and the search stops over all remaining build
                             // items, not just this one.
-                            if (isTrue != isFalse)
+                            if (rootIsDefault != modelIsDefault)
                                 break;
 
-                            DhItem subItem = GeefItemVoorZoekEnVervang(obj2, obj1, EigItm);
+                            DhItem subItem = GeefItemVoorZoekEnVervang(modelSubInstantie, rootSubInstantie, EigItm);
                             if (subItem != null)
                                 return subItem;
                         }
