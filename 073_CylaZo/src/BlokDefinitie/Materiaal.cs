@@ -218,42 +218,42 @@ namespace CylaZo.BlokDefinitie
         int pixelWidth = (int)normal.Width;
         int pixelHeight = (int)normal.Height;
         System.Windows.Media.PixelFormat format = (normal as BitmapSource).Format;
-        int num = format.BitsPerPixel / 8;
-        byte[] array = new byte[pixelWidth * pixelHeight * num];
+        int bytesPerPixel = format.BitsPerPixel / 8;
+        byte[] pixels = new byte[pixelWidth * pixelHeight * bytesPerPixel];
         // For Bgr32, byte i is blue, i+1 green and i+2 red. Each pixel becomes a grey value from
         // the 0.21/0.71/0.07 weights, then each channel is overlay-blended with the colour. For
         // example, a white pixel gives (0.99 * 255) = 252 as grey.
         if (format == PixelFormats.Bgr32 || format == PixelFormats.Pbgra32)
         {
-          (normal as BitmapSource).CopyPixels(array, pixelWidth * num, 0);
-          for (int i = 0; i < array.Length; i += num)
+          (normal as BitmapSource).CopyPixels(pixels, pixelWidth * bytesPerPixel, 0);
+          for (int i = 0; i < pixels.Length; i += bytesPerPixel)
           {
-            byte b = array[i + 2];
-            byte b2 = array[i + 1];
-            byte b3 = array[i];
-            byte below = (byte)((0.21 * (double)(int)b / 255.0 + 0.71 * (double)(int)b2 / 255.0 + 0.07 * (double)(int)b3 / 255.0) * 255.0);
-            byte blend = Overlay(below, kleur.R);
-            byte blend2 = Overlay(below, kleur.G);
-            byte blend3 = Overlay(below, kleur.B);
-            array[i + 2] = blend;
-            array[i + 1] = blend2;
-            array[i] = blend3;
+            byte red = pixels[i + 2];
+            byte green = pixels[i + 1];
+            byte blue = pixels[i];
+            byte below = (byte)((0.21 * (double)(int)red / 255.0 + 0.71 * (double)(int)green / 255.0 + 0.07 * (double)(int)blue / 255.0) * 255.0);
+            byte blendRed = Overlay(below, kleur.R);
+            byte blendGreen = Overlay(below, kleur.G);
+            byte blendBlue = Overlay(below, kleur.B);
+            pixels[i + 2] = blendRed;
+            pixels[i + 1] = blendGreen;
+            pixels[i] = blendBlue;
           }
         }
         else
         {
           // Other formats do not copy the image's pixels: every pixel is set to the plain colour
           // with alpha 255.
-          for (int j = 0; j < array.Length; j += num)
+          for (int j = 0; j < pixels.Length; j += bytesPerPixel)
           {
-            array[j + 3] = byte.MaxValue;
-            array[j + 2] = kleur.R;
-            array[j + 1] = kleur.G;
-            array[j] = kleur.B;
+            pixels[j + 3] = byte.MaxValue;
+            pixels[j + 2] = kleur.R;
+            pixels[j + 1] = kleur.G;
+            pixels[j] = kleur.B;
           }
         }
         // The result is always created as Bgr32 with a stride of 4 bytes per pixel.
-        return BitmapSource.Create(pixelWidth, pixelHeight, (normal as BitmapSource).DpiX, (normal as BitmapSource).DpiY, PixelFormats.Bgr32, null, array, pixelWidth * 4);
+        return BitmapSource.Create(pixelWidth, pixelHeight, (normal as BitmapSource).DpiX, (normal as BitmapSource).DpiY, PixelFormats.Bgr32, null, pixels, pixelWidth * 4);
       });
     }
 
