@@ -246,10 +246,10 @@ namespace CylaZo.Geometrie.Vervangers
 		/// </summary>
 		private static DhGePunt BepaalHoeken(DhGeTransformatie transformatie)
 		{
-			double num1 = transformatie.GeefVeld(2, 1);
-			double num2 = transformatie.GeefVeld(2, 2);
-			double x = Math.Atan2(num1, num2);
-			double y = Math.Atan2(-transformatie.GeefVeld(2, 0), Math.Sqrt(num1 * num1 + num2 * num2));
+			double veld21 = transformatie.GeefVeld(2, 1);
+			double veld22 = transformatie.GeefVeld(2, 2);
+			double x = Math.Atan2(veld21, veld22);
+			double y = Math.Atan2(-transformatie.GeefVeld(2, 0), Math.Sqrt(veld21 * veld21 + veld22 * veld22));
 			double z = Math.Atan2(transformatie.GeefVeld(1, 0), transformatie.GeefVeld(0, 0));
 			return new DhGePunt(x, y, z);
 		}
