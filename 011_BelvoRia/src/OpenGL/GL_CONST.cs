@@ -1,7 +1,7 @@
 namespace OpenGL
 {
     /// <summary>
-    /// OpenGL-constanten van de vaste-functie-weergave (Afbeeldingen.2.cs), met dezelfde waarden als in <see cref="GL"/>.
+    /// OpenGL-constanten van de vaste-functie-weergave (BasisAfbeelding.Volledig.cs), met dezelfde waarden als in <see cref="GL"/>.
     /// </summary>
     internal abstract class GL_CONST
     {
