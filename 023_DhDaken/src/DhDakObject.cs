@@ -1442,8 +1442,8 @@ namespace DhDaken
                     // This finds the boundary segment whose midpoint lies farthest from the ridge
                     // midpoint. It is added as a second ridge line so that the face on the other
                     // side also gets a ridge to measure against.
-                    var foo = dakv.Boundary.Max(c => com1.Afstand(c.GeefTussenPunt()));
-                    var boundo2 = dakv.Boundary.Find(c => com1.Afstand(c.GeefTussenPunt()) == foo);
+                    var grootsteAfstand = dakv.Boundary.Max(c => com1.Afstand(c.GeefTussenPunt()));
+                    var boundo2 = dakv.Boundary.Find(c => com1.Afstand(c.GeefTussenPunt()) == grootsteAfstand);
                     var data2 = new noklijnData
                     {
                         Getekend = true,
@@ -1722,9 +1722,9 @@ namespace DhDaken
                     // Find returns null when no gutter has this identifier, and the next line
                     // would then throw. Every identifier in roofinp must therefore come from
                     // GootData.
-                    var nokprloefeter = GootData.Find(c => c.Identifier == item.Identifier);
+                    var bijbehorendeGoot = GootData.Find(c => c.Identifier == item.Identifier);
                     // aanpassing van de normaalvector
-                    gootZijde2.Normaal = nokprloefeter.Normaal;
+                    gootZijde2.Normaal = bijbehorendeGoot.Normaal;
                     if (gootZijde2.Normaal.z < 0) gootZijde2.Normaal *= -1;
                 }
                 gInp.Add(gootZijde2);

@@ -972,11 +972,11 @@ namespace DhDaken
             {
                 DakObject.AanpassingNokhoogte = DhDakObject.NokHoogteFlags.Verschalen;
 
-                var oogst = NokHoogte();
+                var gemetenNokHoogte = NokHoogte();
                 // A first pass measures the highest point. The factor is the requested height
                 // divided by that height (3000/4000 gives 0.75), and the upper faces are then
                 // built again with it.
-                DakObject.NokFactor = mMaxNokHoogte / oogst;
+                DakObject.NokFactor = mMaxNokHoogte / gemetenNokHoogte;
                 mTopFaces.Clear();
                 mTopEdges.Clear();
 

@@ -90,15 +90,15 @@ namespace DhDaken
             // returns the first occurrence of an equal point.
             var indx = polygon.PolylijnPunten.IndexOf(polygon.PolylijnPunten.OrderBy(p => p.x).ThenBy(p => p.y).First());
 
-            var camposs = new DhGePolylijn();
+            var herschikt = new DhGePolylijn();
 
             // Rotates the segment order to begin at that index. With 4 segments and index 2 the
             // order becomes 2, 3, 0, 1.
             foreach (var item in polygon.Segmenten.Skip(indx).Concat(polygon.Segmenten.Take(indx)))
             {
-                camposs.Add(item);
+                herschikt.Add(item);
             }
-            return new DhGePolygoon(camposs);
+            return new DhGePolygoon(herschikt);
         }
 
         /// <summary>
