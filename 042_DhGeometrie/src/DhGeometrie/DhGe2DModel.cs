@@ -2045,12 +2045,10 @@ namespace DhGeometrie
 			// must not move the elements.
 			if ((type >= SnedeType.VoorAanzicht && type <= SnedeType.RechterAanzicht) || IsSnedeTypeSpeciaal(type))
 			{
-				DhGeTransformatie trans;
 				// Basisvlak in de oorsprong van de vaste aanzichten
-				DhGeBasisVlakPlat temp = new DhGeBasisVlakPlat(mSnedeVlak);
-				temp.Oorsprong = new DhGePunt();
-				trans = temp.NaarLokaal;
-				return trans;
+				DhGeBasisVlakPlat vlakInOorsprong = new DhGeBasisVlakPlat(mSnedeVlak);
+				vlakInOorsprong.Oorsprong = new DhGePunt();
+				return vlakInOorsprong.NaarLokaal;
 			}
 			else
 			{
@@ -2063,12 +2061,10 @@ namespace DhGeometrie
 			SnedeType type = BasisVlakNaarSnede(mSnedeVlak);
 			if ((type >= SnedeType.VoorAanzicht && type <= SnedeType.RechterAanzicht) || IsSnedeTypeSpeciaal(type))
 			{
-				DhGeTransformatie trans;
 				// Basisvlak in de oorsprong van de vaste aanzichten
-				DhGeBasisVlakPlat temp = new DhGeBasisVlakPlat(mSnedeVlak);
-				temp.Oorsprong = new DhGePunt();
-				trans = temp.NaarGlobaal;
-				return trans;
+				DhGeBasisVlakPlat vlakInOorsprong = new DhGeBasisVlakPlat(mSnedeVlak);
+				vlakInOorsprong.Oorsprong = new DhGePunt();
+				return vlakInOorsprong.NaarGlobaal;
 			}
 			else
 			{

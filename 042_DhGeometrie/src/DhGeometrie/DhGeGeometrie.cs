@@ -1565,11 +1565,10 @@ namespace DhGeometrie
                 DhGeBoundingBox retVal = new DhGeBoundingBox();
                 for (int i = 0; i < m2DSnedes.Count; i++)
                 {
-                    DhGeBoundingBox temp = m2DSnedes[i].GeefBoundingBox(MatenTellenMee, TekstenTellenMee, PuntenTellenMee, SchaalSet);
-                    if (!temp.Empty)
+                    DhGeBoundingBox lokaleBox = m2DSnedes[i].GeefBoundingBox(MatenTellenMee, TekstenTellenMee, PuntenTellenMee, SchaalSet);
+                    if (!lokaleBox.Empty)
                     {
-                        DhGeBoundingBox temp2 = m2DSnedes[i].TransformeerNaarGlobaal(temp);
-                        retVal.Verenig(temp2);
+                        retVal.Verenig(m2DSnedes[i].TransformeerNaarGlobaal(lokaleBox));
                     }
                 }
                 return retVal;

@@ -1396,8 +1396,8 @@ namespace DhGeometrie
 			var PosVan = mBasisVlak.TransformeerNaarLokaal(GeefPunt(MaatIndex));
 			var PosTot = mBasisVlak.TransformeerNaarLokaal(GeefPunt(MaatIndex + 1));
 			var PosOrigin = default(DhGePunt);
-			var Dring = 0.0;
-			// Dring is the shift along the line as a fraction of the box width. Links uses 0,
+			var Verschuiving = 0.0;
+			// Verschuiving is the shift along the line as a fraction of the box width. Links uses 0,
 			// Midden uses -1/2 and Rechts uses -1, so the box starts at, is centred on, or ends at
 			// the anchor point.
 			switch (mHorizontaleUitlijning)
@@ -1407,22 +1407,22 @@ namespace DhGeometrie
 					break;
 				case DhGeHorizontaleUitlijning.Midden:
 					PosOrigin = 0.5 * (PosVan + PosTot);
-					Dring = -1.0 / 2.0;
+					Verschuiving = -1.0 / 2.0;
 					break;
 				case DhGeHorizontaleUitlijning.Rechts:
 					PosOrigin = PosTot;
-					Dring = -1;
+					Verschuiving = -1;
 					break;
 				default:
 					throw new LorsaLin.DhException("Onbekende horizontale uitlijning");
 			}
 
-			Dring *= RecB;
+			Verschuiving *= RecB;
 
 			LinksBoven = new DhGePunt(0, 0, 0);
 			RechtsOnder = new DhGePunt(RecB, -RecH, 0);
 
-			var basisVlakTekst = new DhGeRichting(PosOrigin) + new DhGeRichting(Dring, DyOffs, 0);
+			var basisVlakTekst = new DhGeRichting(PosOrigin) + new DhGeRichting(Verschuiving, DyOffs, 0);
 			LinksBoven = LinksBoven + (DhGePunt)basisVlakTekst;
 			RechtsOnder = RechtsOnder + (DhGePunt)basisVlakTekst;
 			// Turning reverses the x axis of the text plane, so the x values are negated and

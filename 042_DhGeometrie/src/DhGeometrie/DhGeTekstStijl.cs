@@ -512,8 +512,7 @@ namespace DhGeometrie
             // en nu alle relevante data
             if (versieNummer >= 1)
             {
-                int tmp = Bestand.ReadInt32();
-                mKleur = Color.FromArgb(tmp);
+                mKleur = Color.FromArgb(Bestand.ReadInt32());
                 FontNaam = Bestand.ReadString();
             }
 
@@ -541,8 +540,7 @@ namespace DhGeometrie
 
             if (versieNummer >= 1)
             {
-                int tmp = Bestand.ReadInt32();
-                mTekstType = (FontStyle)tmp;
+                mTekstType = (FontStyle)Bestand.ReadInt32();
             }
 
             if (versieNummer >= 3)
@@ -573,8 +571,7 @@ namespace DhGeometrie
             // here. Any other name keeps the TrueType source.
             if (versieNummer >= 5)
             {
-                int tmp = Bestand.ReadInt32();
-                mFontBron = (FontBronnen)tmp;
+                mFontBron = (FontBronnen)Bestand.ReadInt32();
             }
             else
             {
