@@ -315,8 +315,8 @@ namespace DhGeometrieBewerkingen
                 // Only the first hole element counts; its outline must be a polyline, or the
                 // bounding box access below fails.
                 var gatbbBf = (GatDefinities.First() as DhGe2DVlakvormigePlaatsing).Oppervlak.Buitenkant as DhGePolylijn;
-                var gatvoljussientt = (gatbbBf as DhGePolylijn).BoundingBox;
-                return BerekenZichtbareLengte(gatvoljussientt, hoogteSnede, hellingsHoek, originele3DPlaatsing, out gatVolumeLengte);
+                var gatBoundingBox = gatbbBf.BoundingBox;
+                return BerekenZichtbareLengte(gatBoundingBox, hoogteSnede, hellingsHoek, originele3DPlaatsing, out gatVolumeLengte);
             }
             return -1.0;
         }
@@ -326,8 +326,8 @@ namespace DhGeometrieBewerkingen
             gatVolumeLengte = 0.0;
             if (oppervlakte == null) return -1.0;
             var gatbbBf = oppervlakte.Buitenkant as DhGePolylijn;
-            var gatvoljussientt = (gatbbBf as DhGePolylijn).BoundingBox;
-            return BerekenZichtbareLengte(gatvoljussientt, hoogteSnede, hellingsHoek, originele3DPlaatsing, out gatVolumeLengte);
+            var gatBoundingBox = gatbbBf.BoundingBox;
+            return BerekenZichtbareLengte(gatBoundingBox, hoogteSnede, hellingsHoek, originele3DPlaatsing, out gatVolumeLengte);
         }
 
         private static double BerekenZichtbareLengte(DhGeBoundingBox gatVolume, double hoogteSnede, double hellingsHoek, DhGe3DVormvastePlaatsing originele3DPlaatsing, out double gatVolumeLengte)
@@ -344,8 +344,8 @@ namespace DhGeometrieBewerkingen
                             };
             var abc2 = new DhGePolylijn(fp4points);
             abc2.Sluit();
-            var ccba = new DhGeTransformatie(originele3DPlaatsing.GlobaleTransformatie);
-            abc2.Transformeer(ccba);
+            var plaatsingsTransformatie = new DhGeTransformatie(originele3DPlaatsing.GlobaleTransformatie);
+            abc2.Transformeer(plaatsingsTransformatie);
             // The first segment begins at the transformed front-bottom-left corner, so the visible
             // height is measured from the lowest front edge of the hole.
             var segment4 = abc2.Segmenten[0] as DhGeSegment;
@@ -414,9 +414,9 @@ namespace DhGeometrieBewerkingen
             List<DhDakVoetlijn> dakRanden = ddnOj.Randen;
             // Only top faces whose roof edge has solar panel data take part; mZijde indexes the
             // roof edges and has to be within range.
-            var zyrVlak = calculator.mTopFaces.Where(c => dakRanden[c.mZijde].zonPaneelData != null).ToList();
+            var vlakkenMetPanelen = calculator.mTopFaces.Where(c => dakRanden[c.mZijde].zonPaneelData != null).ToList();
             List<CRoofVlak> zuRVlak = new List<CRoofVlak>();
-            foreach (CRoofVlak ftr in zyrVlak)
+            foreach (CRoofVlak ftr in vlakkenMetPanelen)
             {
                 // The whole chain of faces linked through mNext is walked, and only its front
                 // faces are collected.
@@ -445,12 +445,12 @@ namespace DhGeometrieBewerkingen
                 DhGeRichting vlkBef = vlkNor.UitProduct(dhBef);
 
 
-                var hmm = new DhGeTransformatie(dhBef, vlkBef, vlkNor, methpt);
+                var naarGlobaal = new DhGeTransformatie(dhBef, vlkBef, vlkNor, methpt);
 
                 DhGePolygoon pg = new DhGePolygoon(iterator.mPoints);
                 pg.Sluit();
                 DhGePunt eberg;
-                var paneelPuntenLijst = zpVlakVerdeling.VerdeelPaneel(pg, gaten, zonnepaneelData, out eberg, hmm);
+                var paneelPuntenLijst = zpVlakVerdeling.VerdeelPaneel(pg, gaten, zonnepaneelData, out eberg, naarGlobaal);
                 DhGeTransformatie transRot = new DhGeTransformatie();
                 double d = zonnepaneelData.Rotatie;
                 // Any rotation other than zero becomes a quarter turn, so panels are either
@@ -470,7 +470,7 @@ namespace DhGeometrieBewerkingen
                     // The panel is raised along the local normal, rotated, moved to its grid point
                     // plus the offset returned by the distribution, and then taken into the face
                     // frame.
-                    DhGeTransformatie inTrans = translMove * transRot * new DhGeTransformatie(teRadPnt + eberg) * hmm;
+                    DhGeTransformatie inTrans = translMove * transRot * new DhGeTransformatie(teRadPnt + eberg) * naarGlobaal;
                     zonnepaneelPlacement.Transformeer(inTrans);
 
                     geom.Model3D.Add(zonnepaneelPlacement);

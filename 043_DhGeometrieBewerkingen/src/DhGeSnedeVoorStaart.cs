@@ -170,12 +170,12 @@ namespace DhGeometrieBewerkingen
                         //Stap 1 comprimeer de element zelf tot een model met de omringende modellen.
                         var modelVanProjectiejes1D = new DhGe2DModel();
                         modelVanProjectiejes1D.Add(projectie.Projectie2D);
-                        foreach (var achteriegen in achteren)
+                        foreach (var achterliggend in achteren)
                         {
                             foreach (var element in modelVanProjectiejes1D.AsEnumerable().ToList())
                             {
                                 modelVanProjectiejes1D.Remove(element.ObjectId);
-                                DhGeElement kopieAchterigeElement = achteriegen.Projectie2D.Copy() as DhGeElement;
+                                DhGeElement kopieAchterigeElement = achterliggend.Projectie2D.Copy() as DhGeElement;
                                 element.SnijEnSplits(kopieAchterigeElement);
                                 foreach (var splitelem in (element.GeefVerschil(kopieAchterigeElement)).AsEnumerable().ToList())
                                 {
@@ -211,9 +211,9 @@ namespace DhGeometrieBewerkingen
                         }
                         // A surface projection keeps only the part not covered by projections
                         // behind it.
-                        var uitDerestelll = GeefVerschil(projectie.Projectie2D, achteren.Select(t => t.Projectie2D).ToList()).Select(elem =>
+                        var zichtbareRest = GeefVerschil(projectie.Projectie2D, achteren.Select(t => t.Projectie2D).ToList()).Select(elem =>
                             new Projectie(projectie.CadCode, projectie.Projectie3D, elem, projectie.Segment, projectie.PlaatsingsGegevens, projectie.BoundingBox, projectie.ProjectieVlak)).ToList();
-                        groepResult.AddRange(uitDerestelll);
+                        groepResult.AddRange(zichtbareRest);
                     }
                 }
 

@@ -453,11 +453,11 @@ namespace DhGeometrieBewerkingen
                     for (var i = dict.Count - 1; i > 0; i--) 
                     {
                         var items = dict.ElementAt(i);
-                        var enthousiast = items.Value;
+                        var niveauLijst = items.Value;
                         
                         //alleen de schaalniveau's laten aansluiten die exact dezelfde geometrie bevatten
-                        if (lijst.Count == enthousiast.Count &&
-                            !lijst.Except(enthousiast).Any())
+                        if (lijst.Count == niveauLijst.Count &&
+                            !lijst.Except(niveauLijst).Any())
                         {
                             nieuwMassief.SchaalSet[items.Key] = true;
                             dict.Remove(items.Key);
