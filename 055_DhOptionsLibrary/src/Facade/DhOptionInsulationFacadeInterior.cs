@@ -251,8 +251,8 @@ namespace DhOptionsLibrary.Facade
                 if (aktGuid != Guid.Empty)
                 {
                     Helper.AddActivityLabour(aktGuid, activityCost, area, aktSoGuid);
-                    var temp = Helper.AddActivityObject(aktGuid, aktSoGuid);
-                    activityCost.Explanation = temp.GeefEigenschapWaarde<string>(Property.ActivityJobDescription, null, true);
+                    var activityObject = Helper.AddActivityObject(aktGuid, aktSoGuid);
+                    activityCost.Explanation = activityObject.GeefEigenschapWaarde<string>(Property.ActivityJobDescription, null, true);
                 }
                 
                 result.Name = SolutionInstance.Instance.Naam;

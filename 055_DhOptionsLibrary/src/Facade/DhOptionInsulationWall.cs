@@ -143,8 +143,8 @@ namespace DhOptionsLibrary.Facade
                 // Material uses the insulation layer's price and unit, times the net wall area.
                 activityCost.AddActivity(EfficacyType.Material, Helper.GetSellingPrice(newInsulationInstance), Helper.GetUnit(newInsulationInstance), (decimal)area, TaxType.High);
                   
-                var temp = Helper.AddActivityObject(aktGuid, Guid.Empty);
-                activityCost.Explanation = temp.GeefEigenschapWaarde<string>(Property.ActivityJobDescription, null, true);
+                var activityObject = Helper.AddActivityObject(aktGuid, Guid.Empty);
+                activityCost.Explanation = activityObject.GeefEigenschapWaarde<string>(Property.ActivityJobDescription, null, true);
 
                 result.Name = newInsulationInstance.Naam;
                 result.Activities.Add(activityCost);
