@@ -1298,7 +1298,7 @@ namespace SolFS
             // The time is converted to UTC and then to an OLE Automation date (a double of days
             // since 30 Dec 1899) before any string is marshalled. A Local DateTime is shifted by
             // the machine's offset; a Utc one passes through unchanged.
-            double temp = value.ToUniversalTime().ToOADate();
+            double oaDate = value.ToUniversalTime().ToOADate();
 
             if (fileName != null)
                 FileNamePtr = (char*)Marshal.StringToBSTR(fileName).ToPointer();
@@ -1308,7 +1308,7 @@ namespace SolFS
 
             try
             {
-                Module1.bef(Module1.StorageSetFileTagAsDateTime(m_Storage, FileNamePtr, TagNamePtr, (ushort)tagID, temp));
+                Module1.bef(Module1.StorageSetFileTagAsDateTime(m_Storage, FileNamePtr, TagNamePtr, (ushort)tagID, oaDate));
             }
             finally
             {
