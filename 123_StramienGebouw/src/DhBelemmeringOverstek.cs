@@ -241,9 +241,9 @@ namespace Stramien.Gebouw
 
 			DhGeBasisVlakPlat bvPlat4 = new DhGeBasisVlakPlat(new DhGeRichting(WindowPosition.LOV, WindowPosition.RBV) { z = 0 }, DhGeRichting.ZAs(), WindowPosition.LOV);
 			DhGeElementen walls4 = walls3.KapAf(bvPlat4);
-			var v15net = new DhGeRichting(WindowPosition.ROV, WindowPosition.LBV);
-			v15net.z = 0;
-			DhGeBasisVlakPlat bvPlat5 = new DhGeBasisVlakPlat(-v15net, DhGeRichting.ZAs(), WindowPosition.ROV);
+			var richtingVlak5 = new DhGeRichting(WindowPosition.ROV, WindowPosition.LBV);
+			richtingVlak5.z = 0;
+			DhGeBasisVlakPlat bvPlat5 = new DhGeBasisVlakPlat(-richtingVlak5, DhGeRichting.ZAs(), WindowPosition.ROV);
 			foreach (DhGe2DElement ow in walls4.KapAf(bvPlat5))
 			{
 				// Clipped wall faces are turned back into solids using their own height band; only
@@ -274,11 +274,11 @@ namespace Stramien.Gebouw
 				walls.Add(dup);
 			}
 
-			var tmp = new DhGeRichting(WindowPosition.ROV, WindowPosition.ROA);
-			tmp.Normaliseer();
+			var buitenRichting = new DhGeRichting(WindowPosition.ROV, WindowPosition.ROA);
+			buitenRichting.Normaliseer();
 			// Slab thickness is the fixed width, set along the window's outward depth direction
 			// after normalising.
-			DhGeRichting normaal = mArbitraryWidth * tmp;
+			DhGeRichting normaal = mArbitraryWidth * buitenRichting;
 			DhGe3DElement overhang1 = new DhGe3DElement(WindowPosition.ROA, new DhGeRichting(WindowPosition.ROA, WindowPosition.LOA), new DhGeRichting(WindowPosition.ROA, WindowPosition.RBA), normaal);
 			overhangs.Add(overhang1);
 			DhGeBasisVlakPlat bvPlat1 = new DhGeBasisVlakPlat(-DhGeRichting.ZAs(), WindowPosition.RBA);

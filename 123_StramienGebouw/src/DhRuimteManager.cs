@@ -1123,7 +1123,7 @@ namespace Stramien.Gebouw
             foreach (var roomInArea in newRoomFaces)
             {
                 var içRoomFaceConstruction = buildingModel.GeefInstantie(roomInArea.ConstructieId);
-                var temp = new Dictionary<Guid, DhGeOppervlak>();
+                var windows = new Dictionary<Guid, DhGeOppervlak>();
 
                 // een ruimtevlak heeft op exact dezelfde locatie en dezelfde maat een kozijn.
                 var dependentCalculationIds = new List<Guid>();
@@ -1135,22 +1135,22 @@ namespace Stramien.Gebouw
                                  roomInArea.Oppervlak,
                                  dependentCalculationIds,
                                  ruimteAanrakendOppervlak,
-                                 temp);
+                                 windows);
                 surfaceAfterMatchingWindows = FindMatchingWindowsAndModifyRoomFaceSurfaces(içRoomFaceConstruction,
                                                                surfaceAfterMatchingWindows,
                                                                ruimteAanrakendOppervlak,
-                                                               temp);
+                                                               windows);
 
                 // All window calculation ids matched for this face are added to its dependents.
                 // The AddRange can add the whole key set once per missing key, so an id may appear
                 // more than once in the list.
-                if (temp.Count > 0)
+                if (windows.Count > 0)
                 {
-                    foreach (var key in temp.Keys)
+                    foreach (var key in windows.Keys)
                     {
                         if (!dependentCalculationIds.Any(calculationId => calculationId == key))
                         {
-                            dependentCalculationIds.AddRange(temp.Keys.ToList());
+                            dependentCalculationIds.AddRange(windows.Keys.ToList());
                         }
                     }
                 }
