@@ -352,10 +352,10 @@ namespace Stramien.Gevel
 
 						// The default brick chimney comes with its own gland. It is unlinked so
 						// that the placed part can be linked in its place as the gland.
-						var chimGlandBing = opening.GetSubInstances(StructureItem.BuildingPartChimneyGland).FirstOrDefault();
-						if (chimGlandBing != null)
+						var chimneyGland = opening.GetSubInstances(StructureItem.BuildingPartChimneyGland).FirstOrDefault();
+						if (chimneyGland != null)
 						{
-							buildingModel.OntkoppelInstantie(chimGlandBing.ObjectId, StructureItem.BuildingPartChimneyGland, opening.ObjectId);
+							buildingModel.OntkoppelInstantie(chimneyGland.ObjectId, StructureItem.BuildingPartChimneyGland, opening.ObjectId);
 						}
 
 						buildingModel.KoppelInstantie(kozijndeel0D.ObjectId, StructureItem.BuildingPartChimneyGland, opening.ObjectId);

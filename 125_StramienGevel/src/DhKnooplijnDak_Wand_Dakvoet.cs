@@ -225,8 +225,8 @@ namespace Stramien.Gevel
 	    var otherdir = new DhGeRichting(new DhGePunt(jointpoint.x, jointpoint.y, otherlinepoint.z) - otherlinepoint);
 	    otherdir.Normaliseer();
 
-	    var anglecity = jointdir + otherdir;
-	    anglecity.Normaliseer();
+	    var bissectrice = jointdir + otherdir;
+	    bissectrice.Normaliseer();
     
 
 	    var jointstartdir = jointline.GeefStartRichting().Genormaliseerd();
@@ -238,7 +238,7 @@ namespace Stramien.Gevel
 	    var anglealpha = jointstartdir.HoekX();
 	    transtoy.RoteerZ(-anglealpha);
 
-	    angle = new DhGeRichting(anglecity);
+	    angle = new DhGeRichting(bissectrice);
 	    transtoy.Transformeer(angle);
 
 	    // correctie: bepaal of de hoek positief of negatief ten aanzien van de ruimte moet liggen.
@@ -298,9 +298,9 @@ namespace Stramien.Gevel
 
 				    if (mBeeindigingBegin != null)
 				    {
-				      var translateirgularpart =
+				      var translateIrregularPart =
 				        new DhGeTransformatie(new DhGePunt(-restgeom.BoundingBox.XMin - mBeeindigingBegin.OmgezetteMaat + GootBreedte(), 0, 0));
-					    restgeom.Transformeer(translateirgularpart);
+					    restgeom.Transformeer(translateIrregularPart);
 				    }
 
 				    restvormresult = new DhGeClippingOperation(0.0, originalstartdir, false,
@@ -342,9 +342,9 @@ namespace Stramien.Gevel
 
 		        if (mBeeindigingEinde != null)
 		        {
-			        var translateirgularpart =
+			        var translateIrregularPart =
 				        new DhGeTransformatie(new DhGePunt(-(restgeom.BoundingBox.XMax - mBeeindigingEinde.OmgezetteMaat +    GootBreedte()), 0, 0));
-			        restgeom.Transformeer(translateirgularpart);
+			        restgeom.Transformeer(translateIrregularPart);
 		        }
 
 

@@ -82,7 +82,7 @@ namespace Stramien.Gevel
                 }
             }
 
-            var tmp = new List<Tuple<Type, int>>();
+            var kandidaten = new List<Tuple<Type, int>>();
             foreach (Tuple<Type, List<Guid>, List<Guid>> knooplijndef in mKnoopLijnDefinities)
             {
                 bool bResultaat = true;
@@ -122,13 +122,13 @@ namespace Stramien.Gevel
                             // has 3 ids and fails the joint check, giving 3. B has 3 ids and
                             // passes, giving 4, so B is chosen. C has 2 ids and passes, giving 3,
                             // which ties with A.
-                            tmp.Add(Tuple.Create(knooplijndef.Item1, knooplijndef.Item2.Count));
+                            kandidaten.Add(Tuple.Create(knooplijndef.Item1, knooplijndef.Item2.Count));
                         }
                     }
 
                     if (bResultaat)
                     {
-                        tmp.Add(Tuple.Create(knooplijndef.Item1, knooplijndef.Item2.Count + 1));
+                        kandidaten.Add(Tuple.Create(knooplijndef.Item1, knooplijndef.Item2.Count + 1));
                     }
 
 
@@ -136,15 +136,15 @@ namespace Stramien.Gevel
 
             }
 
-            if (tmp.Count == 0)
+            if (kandidaten.Count == 0)
             {
                 return null;
             }
 
             // The sort is descending by score; List.Sort is not stable, so equal scores give no
             // fixed order among their types.
-            tmp.Sort((x, y) => y.Item2.CompareTo(x.Item2));
-            return tmp.FirstOrDefault()?.Item1;
+            kandidaten.Sort((x, y) => y.Item2.CompareTo(x.Item2));
+            return kandidaten.FirstOrDefault()?.Item1;
         }
 
         public static bool IsKnoopVanType(DhInstantie Instantie, Type item)

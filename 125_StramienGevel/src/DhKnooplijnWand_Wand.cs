@@ -578,10 +578,10 @@ namespace Stramien.Gevel
 
                     if (stukken.Count != 0)
                     {
-                        var bastelstukje = stukken.First();
-                        bastelstukje.Sluit();
+                        var eersteStuk = stukken.First();
+                        eersteStuk.Sluit();
 
-                        item.Oppervlak.Buitenkant = new DhGePolygoon(bastelstukje);
+                        item.Oppervlak.Buitenkant = new DhGePolygoon(eersteStuk);
 
                         // After clipping, the surface is shifted along x by the distance between
                         // the inner point and the intersection.

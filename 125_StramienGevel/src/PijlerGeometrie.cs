@@ -315,10 +315,10 @@ namespace Stramien.Gevel
                 {
                     // Normaal zoeken
                     var normaaltje = new DhGeRichting(normaal);
-                    var softevlak = oppervlak.Buitenkant.GeefBasisVlak();
-                    if (softevlak != null)
+                    var basisVlak = oppervlak.Buitenkant.GeefBasisVlak();
+                    if (basisVlak != null)
                     {
-                        normaaltje = softevlak.Normaal;
+                        normaaltje = basisVlak.Normaal;
                     }
 
                     // Bereken diepte van binnenkant basis later maar bepaal alvast een maximale breedte.
