@@ -575,8 +575,8 @@ namespace Stramien.Indeling
                     mBrutoVloerOppervlak = oppervlak.Oppervlak.Copy() as DhGeOppervlak;
             }
 
-            var zeeconstructions = GeefVloerConstructions(instantieBoom);
-            ConceptueleConstructies.AddRange(zeeconstructions);
+            var vloerConstructions = GeefVloerConstructions(instantieBoom);
+            ConceptueleConstructies.AddRange(vloerConstructions);
 
             var lays = GeefLayoutConstructions(instantieBoom);
             ConceptueleConstructies.AddRange(lays);
@@ -680,17 +680,17 @@ namespace Stramien.Indeling
                 {
                     if(ConceptueelMagazijnDeelObj != null)
                     {
-                        var Object0den = new DhIndelingConceptueleConstructie();
-                        Object0den.Naam = ObjectNaam;
+                        var nieuweConstructie = new DhIndelingConceptueleConstructie();
+                        nieuweConstructie.Naam = ObjectNaam;
                         var gridLine = construction.GetGridSurface(); // grid coord
                         var worldLine = construction.GetWorldSurface();
-                        Object0den.Instantie = construction;
-                        Object0den.PlaatsingsOppervlak = worldLine;
-                        Object0den.Categorie = ObjectNaam;
-                        Object0den.ObjectVerwijzing = construction.ObjectId.ToString();
-                        Object0den.InterneConstructieVerwijzing = ConceptueelMagazijnDeelObj;
-                        Object0den.NaamInSjabloon = ObjectNaam + @"_" + nr.ToString();
-                        eenLijstVanConceptueleConstructies.Add(Object0den);
+                        nieuweConstructie.Instantie = construction;
+                        nieuweConstructie.PlaatsingsOppervlak = worldLine;
+                        nieuweConstructie.Categorie = ObjectNaam;
+                        nieuweConstructie.ObjectVerwijzing = construction.ObjectId.ToString();
+                        nieuweConstructie.InterneConstructieVerwijzing = ConceptueelMagazijnDeelObj;
+                        nieuweConstructie.NaamInSjabloon = ObjectNaam + @"_" + nr.ToString();
+                        eenLijstVanConceptueleConstructies.Add(nieuweConstructie);
                         int JJ = 0;
                         foreach(var opening in construction.Typed<IConstruction>().Openings())
                         {

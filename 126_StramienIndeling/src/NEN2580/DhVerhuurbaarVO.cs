@@ -23,7 +23,7 @@ namespace Stramien.Indeling.NEN2580
         public override void CalculateAreaForRooms(DhInstantie InstantieBoom, DhInstantiesModel buildingModel, DhModel searchModel, List<DhRuimte> Rooms, List<DhRuimtevlak> RoomFaces)
         {
             List<double> GemetenHoogte = new List<double>() { 0, 1500 };
-            IEnumerable<ITypedInstance<ILayoutConstruction>> cvchedl = InstantieBoom.Typed<IBuilding>().Layouts();
+            IEnumerable<ITypedInstance<ILayoutConstruction>> alleLayouts = InstantieBoom.Typed<IBuilding>().Layouts();
             foreach (DhRuimte dhRuimte in Rooms)
             {
                 // Results are rebuilt on each run, so repeated calls do not add up.
@@ -50,7 +50,7 @@ namespace Stramien.Indeling.NEN2580
                                 DhInstantie? Inst1 = InstantieBoom.Model[dhRuimte.InstantieId] as DhInstantie;
                                 if (Inst1 is not null)
                                 {
-                                    foreach (var layout in cvchedl)
+                                    foreach (var layout in alleLayouts)
                                     {
                                         // A room can be in several layouts; the areas found in
                                         // each of them are added.
@@ -79,22 +79,22 @@ namespace Stramien.Indeling.NEN2580
         public override DhGeOppervlakken AreaForRoom(DhInstantie layout, DhRuimte ruimte, DhGeOppervlak BinnenOppervlak)
         {
             DhGeOppervlakken Loft = new DhGeOppervlakken();
-            IEnumerable<DhInstantie> cvchdel = InstanceTree.GetSubInstances(layout, StructureItem.ConstructionPhysicalObjects);
-            var cvchels1 = InstanceTree.GetSubInstances(layout, StructureItem.ConstructionOpenings).Where(j => j.GeefDeelObjectIds().Contains(GalreLin.CONST.Trapgat));
+            IEnumerable<DhInstantie> fysiekeObjecten = InstanceTree.GetSubInstances(layout, StructureItem.ConstructionPhysicalObjects);
+            var trapgaten = InstanceTree.GetSubInstances(layout, StructureItem.ConstructionOpenings).Where(j => j.GeefDeelObjectIds().Contains(GalreLin.CONST.Trapgat));
             // Stair openings over 4 m² (area in mm² divided by 10^6). This filtered set is not
             // used below; every stair opening gets a hole.
-            var cvchels = cvchels1.Where(j => j.GetWorldSurface().Oppervlakte() / 1000d / 1000d > 4.0);
+            var groteTrapgaten = trapgaten.Where(j => j.GetWorldSurface().Oppervlakte() / 1000d / 1000d > 4.0);
 
-            var cvhcedl = layout.GetWorldSurface();
+            var layoutOppervlak = layout.GetWorldSurface();
 
             List<double> GemetenHoogte = new List<double>();
             GemetenHoogte.Add(0);
             GemetenHoogte.Add(1500);
             if (layout is not null)
             {
-                foreach (var dhConstructionInstantieSubuitsparing in cvchels1)//find stairs "Trap" in layout:
+                foreach (var dhConstructionInstantieSubuitsparing in trapgaten)//find stairs "Trap" in layout:
                 {
-                    Boolean bhuelpol = false;
+                    Boolean maakGat = false;
 
                     DhGeOppervlak opp3d = dhConstructionInstantieSubuitsparing.GetWorldSurface();
                     opp3d.Projecteer(BinnenOppervlak.BasisVlak as DhGeBasisVlakPlat);
@@ -105,7 +105,7 @@ namespace Stramien.Indeling.NEN2580
                     // first overlap piece is used, and one with no overlap is skipped.
                     if (p3d.IsIngeslotenDoor(BinnenOppervlak.GlobaleBuitenkant!, true))
                     {
-                        bhuelpol = true;
+                        maakGat = true;
                     }
                     else
                     {
@@ -125,12 +125,12 @@ namespace Stramien.Indeling.NEN2580
                         {
                             p3d = nk.FirstOrDefault();
 
-                            bhuelpol = true;
+                            maakGat = true;
 
                         }
 
                     }
-                    if (bhuelpol == true)
+                    if (maakGat == true)
                     {
                         DhGePolygonen dhGePolygonen = new DhGePolygonen();
 
@@ -184,14 +184,14 @@ namespace Stramien.Indeling.NEN2580
                 // the room, clipped to the first overlap piece otherwise.
                 foreach (var schacht in GeefDragendeWandenOppervlakken(layout))
                 {
-                    Boolean bhuelpol = false;
+                    Boolean maakGat = false;
 
                     DhGePolygoon p3d = (schacht.GlobaleBuitenkant.Copy() as DhGePolygoon)!;
 
 
                     if (p3d.IsIngeslotenDoor(BinnenOppervlak.GlobaleBuitenkant!, true))
                     {
-                        bhuelpol = true;
+                        maakGat = true;
                     }
                     else
                     {
@@ -211,12 +211,12 @@ namespace Stramien.Indeling.NEN2580
                         {
                             p3d = nk.FirstOrDefault();
 
-                            bhuelpol = true;
+                            maakGat = true;
 
                         }
 
                     }
-                    if (bhuelpol == true)
+                    if (maakGat == true)
                     {
                         DhGePolygonen dhGePolygonen = new DhGePolygonen();
 
