@@ -1058,8 +1058,8 @@ namespace Stramien.Trap
 			// Alpha = 255 * (1 - 50/100) = 127.5, which rounds away from zero to 128: a
 			// half-transparent blue.
 			var tekenkleur = Color.FromArgb((int)Math.Round((255 * (1 - ((double)Transparantie) / 100)), MidpointRounding.AwayFromZero), col);
-			var tinteklr = new DhGeVlakMassief(tekenkleur, new DhGeSchaalSet(true));
-			vlakstijl.Add(tinteklr);
+			var massieveVulling = new DhGeVlakMassief(tekenkleur, new DhGeSchaalSet(true));
+			vlakstijl.Add(massieveVulling);
 			tekenstijl.VlakStijl = vlakstijl;
 			var lijnstijl = new DhGeLijnStijl();
 			var vlaklijn = new DhGeSchaalLijnStijl(tekenkleur, new DhGeSchaalSet(true));
@@ -1196,7 +1196,7 @@ namespace Stramien.Trap
 		/// </summary>
 		protected DhGePolylijn verwijderBoogSegmenten(DhGePolylijn polylijn, bool leep = false)
         {
-            double origporceran = DhGeRichting.HoekTolerantie;
+            double orgHoekTolerantie = DhGeRichting.HoekTolerantie;
             // Directions are compared with a loose 0.1 tolerance for merging; the global value is
             // put back before returning.
             DhGeRichting.HoekTolerantie = 0.1;
@@ -1271,7 +1271,7 @@ namespace Stramien.Trap
                     tmppoly.Add(seg);
 				}
 			}
-			DhGeRichting.HoekTolerantie = origporceran;
+			DhGeRichting.HoekTolerantie = orgHoekTolerantie;
 			return tmppoly;
         }
 
@@ -1282,7 +1282,7 @@ namespace Stramien.Trap
 		protected DhGePolylijn verwijderBoogSegmentenVBordes(DhGePolylijn polylijn, out List<bool> bordes)
 		{
 			bordes = new List<bool>();
-			double origporceran = DhGeRichting.HoekTolerantie;
+			double orgHoekTolerantie = DhGeRichting.HoekTolerantie;
 			DhGeRichting.HoekTolerantie = 0.1;
 			var tmppoly = new DhGePolylijn();
             var segmenten = polylijn.Segmenten;
@@ -1336,7 +1336,7 @@ namespace Stramien.Trap
 			        bordes.Add(false);
 			    }
 			}
-			DhGeRichting.HoekTolerantie = origporceran;
+			DhGeRichting.HoekTolerantie = orgHoekTolerantie;
 			return tmppoly;
 		}
 
@@ -1346,7 +1346,7 @@ namespace Stramien.Trap
 		/// </summary>
 		protected DhGePolylijn verwijderDubbeleLijnen(DhGePolylijn polylijn)
 		{
-			double origporceran = DhGeRichting.HoekTolerantie;
+			double orgHoekTolerantie = DhGeRichting.HoekTolerantie;
 			DhGeRichting.HoekTolerantie = 0.1;
             var tmppoly = new DhGePolylijn(polylijn.Segmenten.First());
 			for (int j = 1; j < polylijn.Segmenten.Count; j++)
@@ -1378,7 +1378,7 @@ namespace Stramien.Trap
                     tmppoly.Add(seg);
 				}
 			}
-			DhGeRichting.HoekTolerantie = origporceran;
+			DhGeRichting.HoekTolerantie = orgHoekTolerantie;
 			return tmppoly;
 		}
 		internal DhGe3DVormvasteDefinitie MaakVormvast3Dmodel(DhGe3DModel model3D, string code)

@@ -2848,7 +2848,7 @@ namespace Stramien.Trap
             double eind1 = ptb.Last().x;
             // The outline is closed with four lines: a vertical one margin before the first point,
             // the floor, the floor height, and a vertical at the end of the top tread less 15.
-            var Goof = new DhGeLijnSegment(new DhGePunt(-al + start1, 0, 0), new DhGePunt(-al + start1, 100, 0));
+            var beginVerticaal = new DhGeLijnSegment(new DhGePunt(-al + start1, 0, 0), new DhGePunt(-al + start1, 100, 0));
             var mLb2 = new DhGeLijnSegment(new DhGePunt(-100, 0, 0), new DhGePunt(1000, 0, 0));
 
             var bL2 = new DhGeLijnSegment(
@@ -2858,12 +2858,12 @@ namespace Stramien.Trap
                                           new DhGePunt(eind1 + welDiepte - 15, 0, 0),
                                           new DhGePunt(eind1 + welDiepte - 15, Hoogte, 0));
 
-            var ptSB1 = linkLijnBoven.SnijOneindig(Goof);
+            var ptSB1 = linkLijnBoven.SnijOneindig(beginVerticaal);
             // When the whole polyline misses a closing line, the first segment's infinite
             // intersection is used instead. An empty result there throws at the indexing below.
             if (ptSB1.Count == 0)
             {
-                ptSB1 = linkLijnBoven.Segmenten[0].SnijOneindig(Goof);
+                ptSB1 = linkLijnBoven.Segmenten[0].SnijOneindig(beginVerticaal);
             }
 
             var ptsB2 = linkLijnBoven.SnijOneindig(bL2);
@@ -2888,7 +2888,7 @@ namespace Stramien.Trap
             }
 
             var pntenbB2 = bL2.SnijOneindig(bR2);
-            var ptBb2 = Goof.SnijOneindig(mLb2)[0];
+            var ptBb2 = beginVerticaal.SnijOneindig(mLb2)[0];
 
             var ptBt2 = ptSB1[0];
             var ptVb2 = ptsB2[0];
