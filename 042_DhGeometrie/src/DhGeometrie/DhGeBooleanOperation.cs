@@ -429,7 +429,7 @@ namespace DhGeometrie
                 DhGeRDFConceptCopy copy = mEersteElement as DhGeRDFConceptCopy;
                 if(copy != null)
                 {
-                    Bestand.Write((copy as DhGeRDFConceptCopy).OrigineelConcept.GetType().FullName);
+                    Bestand.Write(copy.OrigineelConcept.GetType().FullName);
                 }
                 else
                 {
@@ -448,7 +448,7 @@ namespace DhGeometrie
                 DhGeRDFConceptCopy copy = mTweedeElement as DhGeRDFConceptCopy;
                 if(copy != null)
                 {
-                    Bestand.Write((copy as DhGeRDFConceptCopy).OrigineelConcept.GetType().FullName);
+                    Bestand.Write(copy.OrigineelConcept.GetType().FullName);
                 }
                 else
                 {

@@ -2535,11 +2535,11 @@ namespace DhGeometrie
                                                LokalePunten[3].y, 1.0);
             DhGeRichting P5 = new DhGeRichting(LokalePunten[4].x, 
                                                LokalePunten[4].y, 1.0);
-            DhGeRichting D1 = (DhGeRichting)P1.UitProduct(P2);
-            DhGeRichting D2 = (DhGeRichting)P2.UitProduct(P3);
-            DhGeRichting D3 = (DhGeRichting)P3.UitProduct(P4);
-            DhGeRichting D4 = (DhGeRichting)P4.UitProduct(P5);
-            DhGeRichting D5 = (DhGeRichting)D1.UitProduct(D4);
+            DhGeRichting D1 = P1.UitProduct(P2);
+            DhGeRichting D2 = P2.UitProduct(P3);
+            DhGeRichting D3 = P3.UitProduct(P4);
+            DhGeRichting D4 = P4.UitProduct(P5);
+            DhGeRichting D5 = D1.UitProduct(D4);
             double DetD5_4 = -D5[0] * D2[0] * D3[0] * P5[1] * P1[2] + 
                               D5[0] * D2[0] * D3[0] * P5[2] * P1[1] - 
                               D5[1] * D2[1] * D3[0] * P5[1] * P1[2] - 
