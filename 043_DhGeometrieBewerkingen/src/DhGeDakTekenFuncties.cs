@@ -174,10 +174,10 @@ namespace DhGeometrieBewerkingen
                         var loadCode = drieDplaatsing.Code;
                         if (!String.IsNullOrEmpty(loadCode))
                         {
-                            var oriSwepetIn3DPos = ((geom.ModelDefinities[loadCode] as DhGe3DVormvasteDefinitie).GeefBoundingBox(1) as DhGeBoundingBox).Transformeer(new DhGeTransformatie(drieDplaatsing.GlobaleTransformatie));
+                            var globaleBox = ((geom.ModelDefinities[loadCode] as DhGe3DVormvasteDefinitie).GeefBoundingBox(1) as DhGeBoundingBox).Transformeer(new DhGeTransformatie(drieDplaatsing.GlobaleTransformatie));
                             // A symbol whose lowest point lies above the cut height is not hit and
                             // not seen from above, so it is skipped.
-                            if (oriSwepetIn3DPos.ZMin > hoogteSnede) continue;
+                            if (globaleBox.ZMin > hoogteSnede) continue;
                             var isTilted = false;
                             // A load code starting with '<' or '>' marks a tilted symbol. Its
                             // second character is the projection type, which is swapped to get the
@@ -245,7 +245,7 @@ namespace DhGeometrieBewerkingen
                                     // When the symbol lies wholly below the cut, only the section
                                     // symbol is kept; a view part and a cut-off only apply when
                                     // the cut plane passes through it.
-                                    if (oriSwepetIn3DPos.ZMax < hoogteSnede) continue;
+                                    if (globaleBox.ZMax < hoogteSnede) continue;
                                     projectieCode = DhGeCadCode.GeefProjectieTypeCode(SnedeType.BovenAanzicht, isTilted);
                                     string gatCode2 = loadCode.Substring(0, 1) + projectieCode + loadCode.Substring(2);
                                     // For dormers the view definition does not have to exist,
