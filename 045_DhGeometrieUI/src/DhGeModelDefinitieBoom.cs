@@ -338,7 +338,7 @@ namespace DhGeometrieUI
                 // raises ModelVeranderd. The other branches change the model and tree without
                 // notifying.
                 GeoElementen.Remove(Element.ObjectId);
-                ((TreeNode)node.Parent).Nodes.Remove(node);
+                node.Parent.Nodes.Remove(node);
                 OnModelVeranderd(Model);
             }
             else if (node.Tag is DhGeElementen) //Het verwijderen van elementen van een groep, een modeldefinitie of een 2D-model
@@ -357,7 +357,7 @@ namespace DhGeometrieUI
                     // A model definition is removed by its Code, not by its object id.
                     IDhGeModelDefinitie ModelDefinitie = node.Tag as IDhGeModelDefinitie;
                     (GeoElementen.Parent as DhGeModelDefinities).Remove(ModelDefinitie.Code);
-                    ((TreeNode)node.Parent).Nodes.Remove(node);
+                    node.Parent.Nodes.Remove(node);
                 }
                 else if (GeoElementen.Parent is DhGe2DModellen)
                 {
@@ -372,7 +372,7 @@ namespace DhGeometrieUI
                 if (Definities != null)
                 {
                     Definities.Remove(Definitie.ObjectId);
-                    ((TreeNode)node.Parent).Nodes.Remove(node);
+                    node.Parent.Nodes.Remove(node);
                 }
             }
             else if (node.Tag is DhGeParameter) //Het verwijderen van een parameter
@@ -385,7 +385,7 @@ namespace DhGeometrieUI
                     // The parameter is located by ObjectId and then removed by index.
                     int ParameterIndex = Parameters.IndexOf(Parameter.ObjectId);
                     Parameters.RemoveAt(ParameterIndex);
-                    ((TreeNode)node.Parent).Nodes.Remove(node);
+                    node.Parent.Nodes.Remove(node);
                 }
             }
         }
