@@ -987,14 +987,14 @@ namespace Stramien.Gebouw
             }
 
             //deel bvoBovenlaagBasis in overlappen en niet overlappen
-            var greootste_veruit_oppervlakken = new List<DhRuimte>();
+            var verenigdeRuimten = new List<DhRuimte>();
             foreach (var bouwlaag in bvoBovenlaagBasis.Keys)
             {
                 // Per storey the usage surfaces are merged into one set of unconnected areas.
-                DhGeOppervlakken greootste_veruit_oppervlak = DhGeOppervlak.BepaalVereniging(bvoBovenlaagBasis[bouwlaag]);
+                DhGeOppervlakken verenigdeOppervlakken = DhGeOppervlak.BepaalVereniging(bvoBovenlaagBasis[bouwlaag]);
 
                 var naam = 1;
-                foreach (var ruimte in greootste_veruit_oppervlak)
+                foreach (var ruimte in verenigdeOppervlakken)
                 {
                     if (ruimte is not null && !ruimte.Empty)
                     {
@@ -1004,7 +1004,7 @@ namespace Stramien.Gebouw
                         r.Oppervlak = ruimte;
                         r.Naam = bouwlaag.ToString() + "." + naam.ToString();
                         r.Bouwlaag = bouwlaag;
-                        greootste_veruit_oppervlakken.Add(r);
+                        verenigdeRuimten.Add(r);
                     }
                 }
             }
@@ -1539,7 +1539,7 @@ namespace Stramien.Gebouw
             foreach (var item in layoutsLevelPairs)
             {
                 DhInstantie dwellingLayout = item.Item1;
-                var gegetGelLayout = dwellingLayout.GetGrid();
+                var layoutGrid = dwellingLayout.GetGrid();
                 if (dwellingLayout is not null)
                 {
                     double niveau = dwellingLayout.GetTopLevelConstructionTransformation(false).GeefKolommen().Last().z;
