@@ -246,7 +246,7 @@ namespace Stramien.Gevel
                 return;
             }
             DhGe3DModel uitvoerModel = this.Geometrie.Model3D;
-            DhGe3DModelDefinitie modelDef = this.Geometrie.ModelDefinities[((uitvoerModel as DhGe3DModel)[0] as DhGe3DVormvastePlaatsing).Code] as DhGe3DModelDefinitie;
+            DhGe3DModelDefinitie modelDef = this.Geometrie.ModelDefinities[(uitvoerModel[0] as DhGe3DVormvastePlaatsing).Code] as DhGe3DModelDefinitie;
             if (modelDef != null)
             {
                 BepaalVerplaatsing(modelDef, ref mOffsetVerticalCor, ref mBreedteCor);
