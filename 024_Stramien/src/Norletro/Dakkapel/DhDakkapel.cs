@@ -73,9 +73,9 @@ namespace Stramien.Dakkapel
             Analyseer(Instantie);
         }
 
-        public DhDakkapel(DhInstantie Instantie,TypeDakkapel tiepke)
+        public DhDakkapel(DhInstantie Instantie,TypeDakkapel kapelType)
         {
-            KapelType = tiepke;
+            KapelType = kapelType;
             Analyseer(Instantie);
 
         }
