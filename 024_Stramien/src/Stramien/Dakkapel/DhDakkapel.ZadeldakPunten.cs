@@ -14,9 +14,9 @@ namespace Stramien.Dakkapel
       // even if the roof calculation fails.
       this.m_PuntenZadelDak = new DhDakkapel.PuntenZadelDak();
       // The slope direction lies in the YZ plane. At 45° it is (0, 707, 707).
-      double local1 = Math.Cos(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
-      double local2 = Math.Sin(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
-      DhGeRichting dhGeRichting = new DhGeRichting(0.0, local1, local2);
+      double hellingY = Math.Cos(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
+      double hellingZ = Math.Sin(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
+      DhGeRichting dhGeRichting = new DhGeRichting(0.0, hellingY, hellingZ);
       DhGeLijnSegment dhGeLijnSegment = new DhGeLijnSegment(new DhGePunt(), dhGeRichting);
       double gootHoogte = this.DakkapelAlgemeen.GootHoogte;
       this.m_PuntenWangLinks.LVO = new DhGePunt(0.0, 0.0, 0.0);
@@ -40,14 +40,14 @@ namespace Stramien.Dakkapel
       // The window frame is inset by the larger of the wall thickness and the frame's side
       // connection. For example, with Breedte 3000, max(100,150) = 150 and max(120,80) = 120, so
       // the frame width is 2730.
-      double num1 = Math.Max(this.DakkapelWandLinks.SchilDikte, this.DakkapelGeveldeelFrame.Aansluitinglinks.LengteOfBreedte);
-      double num2 = this.DakkapelAlgemeen.Breedte - num1 - Math.Max(this.DakkapelWandRechts.SchilDikte, this.DakkapelGeveldeelFrame.Aansluitingrechts.LengteOfBreedte);
+      double kozijnInsprongLinks = Math.Max(this.DakkapelWandLinks.SchilDikte, this.DakkapelGeveldeelFrame.Aansluitinglinks.LengteOfBreedte);
+      double kozijnBreedte = this.DakkapelAlgemeen.Breedte - kozijnInsprongLinks - Math.Max(this.DakkapelWandRechts.SchilDikte, this.DakkapelGeveldeelFrame.Aansluitingrechts.LengteOfBreedte);
       // The frame height is the gutter height minus the top and bottom connections.
-      double num3 = this.m_PuntenWangLinks.LVB.z - this.DakkapelGeveldeelFrame.Bovenaansluiting.LengteOfBreedte - this.DakkapelGeveldeelFrame.Onderaansluiting.LengteOfBreedte;
-      this.m_PuntenKozijn.LO = new DhGePunt(this.m_PuntenGevelFrame.LVO + new DhGePunt(num1, 0.0, this.DakkapelGeveldeelFrame.Onderaansluiting.LengteOfBreedte));
-      this.m_PuntenKozijn.RO = new DhGePunt(this.m_PuntenKozijn.LO + new DhGePunt(num2, 0.0, 0.0));
-      this.m_PuntenKozijn.LB = new DhGePunt(this.m_PuntenKozijn.LO + new DhGePunt(0.0, 0.0, num3));
-      this.m_PuntenKozijn.RB = new DhGePunt(this.m_PuntenKozijn.RO + new DhGePunt(0.0, 0.0, num3));
+      double kozijnHoogte = this.m_PuntenWangLinks.LVB.z - this.DakkapelGeveldeelFrame.Bovenaansluiting.LengteOfBreedte - this.DakkapelGeveldeelFrame.Onderaansluiting.LengteOfBreedte;
+      this.m_PuntenKozijn.LO = new DhGePunt(this.m_PuntenGevelFrame.LVO + new DhGePunt(kozijnInsprongLinks, 0.0, this.DakkapelGeveldeelFrame.Onderaansluiting.LengteOfBreedte));
+      this.m_PuntenKozijn.RO = new DhGePunt(this.m_PuntenKozijn.LO + new DhGePunt(kozijnBreedte, 0.0, 0.0));
+      this.m_PuntenKozijn.LB = new DhGePunt(this.m_PuntenKozijn.LO + new DhGePunt(0.0, 0.0, kozijnHoogte));
+      this.m_PuntenKozijn.RB = new DhGePunt(this.m_PuntenKozijn.RO + new DhGePunt(0.0, 0.0, kozijnHoogte));
       this.m_PuntenZadelDak.LAOpGootHoogte = new DhGePunt(this.m_PuntenWangLinks.LAB);
       this.m_PuntenZadelDak.RAOpGootHoogte = new DhGePunt(this.m_PuntenWangRechts.LAB);
       this.m_PuntenZadelDak.RVOpGootHoogte = new DhGePunt(this.m_PuntenWangRechts.LVB);
@@ -68,9 +68,9 @@ namespace Stramien.Dakkapel
     /// </summary>
     private void BepaalExtrapPuntenZadeldak()
     {
-      double local1 = Math.Cos(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
-      double local2 = Math.Sin(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
-      DhGeRichting dhGeRichting = new DhGeRichting(0.0, local1, local2);
+      double hellingY = Math.Cos(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
+      double hellingZ = Math.Sin(DhGeRichting.GradNaarRad(this.DakkapelAlgemeen.DakHelling)) * 1000.0;
+      DhGeRichting dhGeRichting = new DhGeRichting(0.0, hellingY, hellingZ);
       DhGeLijnSegment dhGeLijnSegment1 = new DhGeLijnSegment(new DhGePunt(), dhGeRichting);
       DhDakObject dakObject = new DhDakObject()
       {
@@ -91,92 +91,92 @@ namespace Stramien.Dakkapel
       dhGePolylijn.DraaiOm();
       DhGeOppervlak dhGeOppervlak1 = new DhGeOppervlak(new DhGePolygoon((DhGePolylijn) dhGePolylijn));
       DhGePolygoon dhGePolygoon1 = new DhGePolygoon((DhGePolylijn) dhGePolylijn);
-      double num1 = 0.0;
-      double num2 = 0.0;
-      double num3 = 0.0;
+      double hoek = 0.0;
+      double lengte = 0.0;
+      double pakketDikte = 0.0;
       bool kopgevel = false;
-      int num4 = 0;
-      dakObject.DikteDakPakket = num3;
+      int zijdeNummer = 0;
+      dakObject.DikteDakPakket = pakketDikte;
       double dakboeiHeight = 0.0;
-      double num5 = 0.0;
+      double overstek = 0.0;
       foreach (DhGeSegment segment1 in dhGePolygoon1.Segmenten)
       {
-        num3 = this.DakkapelDakvlakLinks.SchilDikte;
+        pakketDikte = this.DakkapelDakvlakLinks.SchilDikte;
         dakboeiHeight = 0.0;
-        num5 = 0.0;
+        overstek = 0.0;
         kopgevel = false;
-        DhDakObject.Dakrand dakrand = (DhDakObject.Dakrand) 128;
+        DhDakObject.Dakrand dakrand = DhDakObject.Dakrand.Haaks;
         DhGeSegment dhGeSegment = segment1.Copy() as DhGeSegment;
         DhGePunt beginPunt = dhGeSegment.BeginPunt;
         DhGePunt eindPunt = dhGeSegment.EindPunt;
         DhGeRichting dhGeRichting1 = dhGeSegment.GeefStartRichting().Genormaliseerd();
         bool mIsZichtbaar = true;
-        // num4 is the edge index, and it picks each edge's role. The two sides are pitched at 30
+        // zijdeNummer is the edge index, and it picks each edge's role. The two sides are pitched at 30
         // degrees, carry the roof package thickness and are visible.
-        if (num4 == 0 || num4 == 2)
+        if (zijdeNummer == 0 || zijdeNummer == 2)
         {
-          num2 = 1000.0;
-          num5 = 0.0;
-          num1 = DhGeRichting.GradNaarRad(30.0);
+          lengte = 1000.0;
+          overstek = 0.0;
+          hoek = DhGeRichting.GradNaarRad(30.0);
           mIsZichtbaar = true;
           // With no overhang this is the roof package thickness measured vertically. For example,
           // 100 / cos(30°) ≈ 115.5, which raises that edge's gutter height by 115.5.
-          dakboeiHeight = num3 / Math.Cos(num1) - num5 * Math.Tan(num1);
-          dakrand = (DhDakObject.Dakrand) 128;
+          dakboeiHeight = pakketDikte / Math.Cos(hoek) - overstek * Math.Tan(hoek);
+          dakrand = DhDakObject.Dakrand.Haaks;
         }
-        else if (num4 == 1)
+        else if (zijdeNummer == 1)
         {
           // A 90 degree angle with kopgevel set makes this edge a vertical gable end with no
           // thickness. It is hidden.
-          num1 = DhGeRichting.GradNaarRad(90.0);
-          num2 = 1000.0;
-          num5 = 0.0;
-          num3 = 0.0;
+          hoek = DhGeRichting.GradNaarRad(90.0);
+          lengte = 1000.0;
+          overstek = 0.0;
+          pakketDikte = 0.0;
           kopgevel = true;
           mIsZichtbaar = false;
         }
-        else if (num4 == 3)
+        else if (zijdeNummer == 3)
         {
-          num2 = 1000.0;
+          lengte = 1000.0;
           double dakHelling = this.DakkapelAlgemeen.DakHelling;
           // The back edge slopes at 180 minus the main roof pitch, so this face lies in the main
           // roof plane. For example, a 40° pitch gives 140°.
-          num1 = DhGeRichting.GradNaarRad(180.0 - dakHelling);
-          num3 = 0.0;
+          hoek = DhGeRichting.GradNaarRad(180.0 - dakHelling);
+          pakketDikte = 0.0;
           kopgevel = false;
           mIsZichtbaar = false;
         }
         DhDakZijdeStijl dhDakZijdeStijl = new DhDakZijdeStijl()
         {
-          mAng = num1,
-          mLen = num2,
+          mAng = hoek,
+          mLen = lengte,
           mIsZichtbaar = mIsZichtbaar,
-          DikteDakPakket = num3,
-          VlakNummer = num4
+          DikteDakPakket = pakketDikte,
+          VlakNummer = zijdeNummer
         };
         System.Collections.Generic.List<DhDakZijdeStijl> mVorm = new System.Collections.Generic.List<DhDakZijdeStijl>();
         mVorm.Add(dhDakZijdeStijl);
         DhDakVoetlijn dhDakVoetlijn = new DhDakVoetlijn()
         {
-          ZijdeNummer = num4,
+          ZijdeNummer = zijdeNummer,
           BeginPunt = beginPunt,
           EindPunt = eindPunt,
           Bulge = 0.0,
           mAantal = 1,
-          InputData = new DhRoofSegmentInputData(dhGeSegment, 0.0, (DhRoofInputData.LijnData) 1, ""),
+          InputData = new DhRoofSegmentInputData(dhGeSegment, 0.0, DhRoofInputData.LijnData.goot, ""),
           GootHoogte = new double?(m_PuntenZadelDak.LVOpGootHoogte.z + dakboeiHeight),
-          Overstek = new double?(num5),
-          DikteDakPakket = new double?(num3),
+          Overstek = new double?(overstek),
+          DikteDakPakket = new double?(pakketDikte),
           Kopgevel = kopgevel,
           mVorm = mVorm,
-          Hoek = new double?(num1),
+          Hoek = new double?(hoek),
           DakRand = dakrand
         };
         // The edge on the main roof must be kept as is and not altered by the roof calculation.
-        if (num4 == 3)
+        if (zijdeNummer == 3)
           dhDakVoetlijn.LaatIntact = true;
         dakObject.Randen.Add(dhDakVoetlijn);
-        ++num4;
+        ++zijdeNummer;
       }
       dakObject.mGrondvlakDak = new DhGePolygoon((DhGePolylijn) dhGePolylijn);
       DhGePunt dhGePunt1 = (dhGeOppervlak1.BasisVlak as DhGeBasisVlakPlat).Oorsprong;
@@ -206,23 +206,23 @@ namespace Stramien.Dakkapel
       DhGePolygoon globaleBuitenkant2 = dkVlk2.Oppervlak.GlobaleBuitenkant;
       System.Collections.Generic.List<DhGeSegment> dhGeSegmentList1 = this.BepaalPolyRandDakvlak(dkVlk1);
       // Horizontal run of the first sloped gable edge.
-      double local3 = Math.Abs(dhGeSegmentList1[0].BeginPunt.x - dhGeSegmentList1[0].EindPunt.x);
-      double local4 = DhGeRichting.RadNaarGrad(Math.Atan(Math.Abs(dhGeSegmentList1[0].BeginPunt.z - dhGeSegmentList1[0].EindPunt.z) / local3));
+      double randLengte = Math.Abs(dhGeSegmentList1[0].BeginPunt.x - dhGeSegmentList1[0].EindPunt.x);
+      double randHelling = DhGeRichting.RadNaarGrad(Math.Atan(Math.Abs(dhGeSegmentList1[0].BeginPunt.z - dhGeSegmentList1[0].EindPunt.z) / randLengte));
       System.Collections.Generic.List<DhGeSegment> dhGeSegmentList2 = this.BepaalPolyRandDakvlak(dkVlk2);
       double dakFrameSchilDikte = this.DakkapelDakFrame.SchilDikte;
       DhGeLijnSegment first = new DhGeLijnSegment(new DhGePunt(dhGeSegmentList1[1].BeginPunt), new DhGePunt(dhGeSegmentList2[1].BeginPunt));
-      double local5 = Math.Cos(DhGeRichting.GradNaarRad(local4));
+      double cosRandHelling = Math.Cos(DhGeRichting.GradNaarRad(randHelling));
       DhGeLijnSegment lSegment1;
       // The top fascia line is offset by the tile layer thickness and the bottom one by 30. The
       // sideways offset is divided by the cosine of the edge angle, so the horizontal distance
       // comes out as frame thickness plus right overhang.
-      MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList1[0] as DhGeLijnSegment, this.mDiktePannenLaag, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / local5, out lSegment1);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList1[0] as DhGeLijnSegment, this.mDiktePannenLaag, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / cosRandHelling, out lSegment1);
       DhGeLijnSegment lSegment2;
-      MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList2[0] as DhGeLijnSegment, 30.0, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / local5, out lSegment2);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeSegmentList2[0] as DhGeLijnSegment, 30.0, (dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekRechts) / cosRandHelling, out lSegment2);
       // Both fascia lines move forward by the frame thickness plus the front overhang.
       DhGeTransformatie dhGeTransformatie2 = new DhGeTransformatie(new DhGePunt(0.0, -dakFrameSchilDikte - this.DakkapelAlgemeen.OverstekVoor, 0.0));
-      lSegment1.Transformeer((DhGeTransformatie) dhGeTransformatie2);
-      lSegment2.Transformeer((DhGeTransformatie) dhGeTransformatie2);
+      lSegment1.Transformeer(dhGeTransformatie2);
+      lSegment2.Transformeer(dhGeTransformatie2);
       this.m_PuntenBoeiboordVoor.MB = new DhGePunt(lSegment1.EindPunt);
       this.m_PuntenBoeiboordVoor.RB = new DhGePunt(lSegment1.BeginPunt);
       this.m_PuntenBoeiboordVoor.RO = new DhGePunt(lSegment2.BeginPunt);
@@ -233,15 +233,15 @@ namespace Stramien.Dakkapel
       DhGeLijnSegment dhGeLijnSegment2 = new DhGeLijnSegment(dhGeSegmentList1[1] as DhGeLijnSegment);
       dhGeLijnSegment2.DraaiOm();
       DhGeLijnSegment lSegment3;
-      MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment2, this.mDiktePannenLaag, (double) (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / local5, out lSegment3);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment2, this.mDiktePannenLaag, (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / cosRandHelling, out lSegment3);
       lSegment3.DraaiOm();
       DhGeLijnSegment dhGeLijnSegment3 = new DhGeLijnSegment(dhGeSegmentList2[1] as DhGeLijnSegment);
       dhGeLijnSegment3.DraaiOm();
       DhGeLijnSegment lSegment4;
-      MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment3, 30.0, (double) (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / local5, out lSegment4);
+      MaakOffsetLijnVoorBoeiboord(first, dhGeLijnSegment3, 30.0, (2.0 * dakFrameSchilDikte + this.DakkapelAlgemeen.OverstekLinks) / cosRandHelling, out lSegment4);
       lSegment4.DraaiOm();
-      lSegment3.Transformeer((DhGeTransformatie) dhGeTransformatie2);
-      lSegment4.Transformeer((DhGeTransformatie) dhGeTransformatie2);
+      lSegment3.Transformeer(dhGeTransformatie2);
+      lSegment4.Transformeer(dhGeTransformatie2);
       this.m_PuntenBoeiboordVoor.LB = new DhGePunt(lSegment3.EindPunt);
       this.m_PuntenBoeiboordVoor.LO = new DhGePunt(lSegment4.EindPunt);
       DhGePunt dhGePunt3 = new DhGePunt(0.0, 0.0, this.m_PuntenBoeiboordVoor.LB.z);
