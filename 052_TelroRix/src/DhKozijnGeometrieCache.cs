@@ -1236,14 +1236,14 @@ namespace TelroRix
 
                         var swParentBounds = buitenkant.BoundingBox;
 
-                        var num1 = 0;
-                        var num2 = 0;
-                        var num3 = 0;
-                        var num4 = 0;
-                        var num5 = swParentBounds.Lengte;
-                        var num6 = num5;
-                        var num7 = 0.0;
-                        var Verschuiving1 = 0.0;
+                        var verstBovenIndex = 0;
+                        var dichtstBovenIndex = 0;
+                        var verstOnderIndex = 0;
+                        var dichtstOnderIndex = 0;
+                        var kleinsteAfstandBoven = swParentBounds.Lengte;
+                        var kleinsteAfstandOnder = kleinsteAfstandBoven;
+                        var grootsteAfstandBoven = 0.0;
+                        var grootsteAfstandOnder = 0.0;
                         var Verschuiving2 = 50.0;
                         var Verschuiving3 = 50.0;
                         var profielKader = profiel as DhKozijnProfielKader;
@@ -1264,8 +1264,8 @@ namespace TelroRix
                         {
                             richtingV = -DhGeRichting.YAs();
                             richtingW = DhGeRichting.XAs();
-                            num5 = swParentBounds.Hoogte;
-                            num6 = num5;                  
+                            kleinsteAfstandBoven = swParentBounds.Hoogte;
+                            kleinsteAfstandOnder = kleinsteAfstandBoven;                  
                             boundsLBV = swParentBounds.RechtsBovenVoor;
                             boundsLOV = swParentBounds.LinksBovenVoor;
                             boundsRBV = swParentBounds.RechtsOnderVoor;
@@ -1293,29 +1293,29 @@ namespace TelroRix
                             if (lsGB.PuntOp(punt1b))
                             {
                                 var lengte = begingB.Lengte();
-                                if (lengte >= num7)
+                                if (lengte >= grootsteAfstandBoven)
                                 {
-                                    num7 = lengte;
-                                    num1 = iSeg;
+                                    grootsteAfstandBoven = lengte;
+                                    verstBovenIndex = iSeg;
                                 }
-                                if (lengte <= num5)
+                                if (lengte <= kleinsteAfstandBoven)
                                 {
-                                    num5 = lengte;
-                                    num2 = iSeg;
+                                    kleinsteAfstandBoven = lengte;
+                                    dichtstBovenIndex = iSeg;
                                 }
                             }
                             if (lsHB.PuntOp(punt1b))
                             {
                                 var lengte = begingH.Lengte();
-                                if (lengte >= Verschuiving1)
+                                if (lengte >= grootsteAfstandOnder)
                                 {
-                                    Verschuiving1 = lengte;
-                                    num3 = iSeg;
+                                    grootsteAfstandOnder = lengte;
+                                    verstOnderIndex = iSeg;
                                 }
-                                if (lengte <= num6)
+                                if (lengte <= kleinsteAfstandOnder)
                                 {
-                                    num6 = lengte;
-                                    num4 = iSeg;
+                                    kleinsteAfstandOnder = lengte;
+                                    dichtstOnderIndex = iSeg;
                                 }
                             }
                         }
@@ -1325,13 +1325,13 @@ namespace TelroRix
                         var zaagZelfAlternatief = new DhGePolygoon();
                         if (buitenkant.Tekenrichting() == 1)
                         {
-                            zaagZelfAlternatief = MaakContourVanProfiel(buitenkant, num2, num4);
-                            basePoly = MaakContourVanProfiel(buitenkant, num3, num1);
+                            zaagZelfAlternatief = MaakContourVanProfiel(buitenkant, dichtstBovenIndex, dichtstOnderIndex);
+                            basePoly = MaakContourVanProfiel(buitenkant, verstOnderIndex, verstBovenIndex);
                         }
                         else
                         {
-                            zaagZelfAlternatief = MaakContourVanProfiel(buitenkant, num4, num2);
-                            basePoly = MaakContourVanProfiel(buitenkant, num1, num3);
+                            zaagZelfAlternatief = MaakContourVanProfiel(buitenkant, dichtstOnderIndex, dichtstBovenIndex);
+                            basePoly = MaakContourVanProfiel(buitenkant, verstBovenIndex, verstOnderIndex);
                         }
                         // Returns from the whole method when one cut is empty, so none of the
                         // three sawing caches is updated for this key, not even from placements
@@ -1518,7 +1518,7 @@ namespace TelroRix
 
         private static DhGePolygoon MaakContourVanProfiel(DhGePolygoon buitenkant, int iVan, int iNaar)
         {
-            var newWat = new DhGePolygoon();
+            var contour = new DhGePolygoon();
             var Van = iVan;
             // When the start index is past the end index the range wraps around. Example: 5
             // segments, from 3 to 1, takes 3, 4, 0. The end index itself is never included.
@@ -1526,16 +1526,16 @@ namespace TelroRix
             {
                 for (var k = iVan; k < buitenkant.Segmenten.Count; k++)
                 {
-                    newWat.Add(buitenkant.Segmenten[k]);
+                    contour.Add(buitenkant.Segmenten[k]);
                 }
                 Van = 0;
             }
 
             for (var k = Van; k < iNaar; k++)
             {
-                newWat.Add(buitenkant.Segmenten[k]);
+                contour.Add(buitenkant.Segmenten[k]);
             }
-            return newWat;
+            return contour;
         }
 
         [Obsolete("Lijkt niet gebruikt te worden.")]
