@@ -18,13 +18,13 @@ namespace TelroRix
 
 
         {
-            string str2 = "";
+            string beschrijving = "";
             foreach (DhStringMapping mapping in map)
             {
 
-                str2 = str2 + "$" + mapping.Doel;
+                beschrijving = beschrijving + "$" + mapping.Doel;
             }
-            return str2;
+            return beschrijving;
         }
 
 
@@ -43,15 +43,15 @@ namespace TelroRix
             {
                 string[] strArray = str.Split(new char[] { '$' });
                 int num = 0;
-                foreach (string str2 in strArray)
+                foreach (string doel in strArray)
                 {
-                    if (!string.IsNullOrEmpty(str2))
+                    if (!string.IsNullOrEmpty(doel))
                     {
                         DhStringMapping itm = new DhStringMapping();
                         // Sources are numbered from zero over the non-empty pieces only. For
                         // example, "$x$$y" gives vulling0→x and vulling1→y.
                         itm.Bron = string.Format("vulling{0}", num++);
-                        itm.Doel = str2;
+                        itm.Doel = doel;
                         mappings.Add(itm);
                     }
                 }
