@@ -12,14 +12,14 @@ namespace BelnoNor
 		/// These indexes tie together the indexer, SelecteerWaarde, the event arguments and the
 		/// array order of GeefWaarden and GeefGeldigheden: 0 is X, 1 is Y, 2 is Z.
 		/// </summary>
-		public const int X = (int)0;
-		public const int Y = (int)1;
-		public const int Z = (int)2;
+		public const int X = 0;
+		public const int Y = 1;
+		public const int Z = 2;
 		/// <summary>
 		/// Var lies outside 0..2, so the indexer returns NaN for it and ignores a set, and
 		/// SelecteerWaarde does nothing with it.
 		/// </summary>
-		public const int Var = (int)3;
+		public const int Var = 3;
 
 		#endregion
 
@@ -77,7 +77,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of de naam van de variabele zichtbaar is.")]
-		[DefaultValue((bool)true)]
+		[DefaultValue(true)]
 		public bool VarNaamZichtbaar
 		{
 			get { return this.lVarNaam.Visible; }
@@ -123,7 +123,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of de waarden door de gebruiker te veranderen zijn.")]
-		[DefaultValue((bool)false)]
+		[DefaultValue(false)]
 		public bool WaardenAlleenLezen
 		{
 			// The shared display and state properties read only X's box. This is correct only
@@ -139,7 +139,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of de knop van de variabele zichtbaar is.")]
-		[DefaultValue((bool)true)]
+		[DefaultValue(true)]
 		public bool VarKnopZichtbaar
 		{
 			get { return this.btnVar.Visible; }
@@ -147,7 +147,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of de knop van de variabele ingeschakeld is.")]
-		[DefaultValue((bool)true)]
+		[DefaultValue(true)]
 		public bool VarKnopAan
 		{
 			get { return this.btnVar.Enabled; }
@@ -155,7 +155,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of de knoppen van de waarden zichtbaar zijn.")]
-		[DefaultValue((bool)true)]
+		[DefaultValue(true)]
 		public bool WaardeKnoppenZichtbaar
 		{
 			// Reports the X button only. The setter keeps all three buttons the same.
@@ -169,7 +169,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of de knoppen van de waarden ingeschakeld zijn.")]
-		[DefaultValue((bool)true)]
+		[DefaultValue(true)]
 		public bool WaardeKnoppenAan
 		{
 			get { return this.btnWaardeX.Enabled; }
@@ -182,7 +182,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Het maximaal aantal decimalen dat moet worden afgebeeld.")]
-		[DefaultValue((int)15)]
+		[DefaultValue(15)]
 		public int AantalDecimalen
 		{
 			// Applied to all three boxes. The getter assumes they never differ.
@@ -196,7 +196,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of het maximale aantal decimalen moet worden afgebeeld (true) of alleen de significante decimalen (false).")]
-		[DefaultValue((bool)false)]
+		[DefaultValue(false)]
 		public bool AltijdDecimalen
 		{
 			get { return this.rbWaardeX.AltijdDecimalen; }
@@ -222,7 +222,7 @@ namespace BelnoNor
 		}
 		[Category("Extra")]
 		[Description("Geeft aan of door middel van een symbool aangegeven moet worden of er decimalen zijn die niet worden afgebeeld.")]
-		[DefaultValue((bool)false)]
+		[DefaultValue(false)]
 		public bool ToonVerborgenDecimalenSymbool
 		{
 			get { return this.rbWaardeX.ToonVerborgenDecimalenSymbool; }
