@@ -202,7 +202,7 @@ namespace DhGeometrieTolk
         public override void Dump()
         {
             // Writes without a newline, so whatever the base Dump prints follows on the same line.
-            Console.Write((String)this.ToString());
+            Console.Write(this.ToString());
             base.Dump();
         }
 
