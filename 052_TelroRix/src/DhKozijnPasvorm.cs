@@ -947,7 +947,7 @@ namespace TelroRix
                             DhBereikLijst bereik = br as DhBereikLijst;
                             // Integer division picks the upper middle of an even list. For
                             // example, 4 values give index 2, the third value.
-                            int middenIndex = (int)(bereik.Waarden.Count / 2);
+                            int middenIndex = bereik.Waarden.Count / 2;
                             return (double)bereik.Waarden[middenIndex];
                         }
                         else
@@ -1060,7 +1060,7 @@ namespace TelroRix
                         else if (regel is DhBereikLijst)
                         {
                             DhBereikLijst lijst = regel as DhBereikLijst;
-                            int middenIndex = (int)(lijst.Waarden.Count / 2);
+                            int middenIndex = lijst.Waarden.Count / 2;
                             return (double)lijst.Waarden[middenIndex];
                         }
                         else
