@@ -242,42 +242,42 @@ namespace DhInvoegen
 				{
 					return new DhResultaat(string.Concat("Geen begin aftimmerlat in kozijn in invoeging ", this.mNaam));
 				}
-				DhGePunt item = dhGePunten[0];
-				DhGePunt dhGePunt = dhGePunten[0];
-				foreach (DhGePunt dhGePunt1 in dhGePunten)
+				DhGePunt laagste = dhGePunten[0];
+				DhGePunt hoogste = dhGePunten[0];
+				foreach (DhGePunt punt in dhGePunten)
 				{
-					if (dhGePunt1.y < item.y)
+					if (punt.y < laagste.y)
 					{
-						item = dhGePunt1;
+						laagste = punt;
 					}
-					if (dhGePunt1.y <= dhGePunt.y)
+					if (punt.y <= hoogste.y)
 					{
 						continue;
 					}
-					dhGePunt = dhGePunt1;
+					hoogste = punt;
 				}
-				if (Math.Abs(dhGePunt.y - item.y) < DhGePunt.PuntTolerantie)
+				if (Math.Abs(hoogste.y - laagste.y) < DhGePunt.PuntTolerantie)
 				{
 					return new DhResultaat(string.Concat("Geen begin aftimmerlat in kozijn in invoeging ", this.mNaam));
 				}
-				this.mInvoegPunten.ZetPunt(InvoegPuntType.PlaatsingKozijn, item.Copy() as DhGePunt);
-				this.mInvoegPunten.ZetPunt(InvoegPuntType.BeginAftimmerlat, dhGePunt.Copy() as DhGePunt);
+				this.mInvoegPunten.ZetPunt(InvoegPuntType.PlaatsingKozijn, laagste.Copy() as DhGePunt);
+				this.mInvoegPunten.ZetPunt(InvoegPuntType.BeginAftimmerlat, hoogste.Copy() as DhGePunt);
 			}
 			// Without a connection point, it falls back to the placement point. The y is taken
 			// from the first point in AllePunten whose code matches, compared without case.
 			if (this.mInvoegPunten.GeefPunt(InvoegPuntType.AansluitingKozijn) == null)
 			{
-				DhGePunt dhGePunt2 = this.mInvoegPunten.GeefPunt(InvoegPuntType.PlaatsingKozijn);
-				DhGePunt x = new DhGePunt(dhGePunt2);
+				DhGePunt plaatsingKozijn = this.mInvoegPunten.GeefPunt(InvoegPuntType.PlaatsingKozijn);
+				DhGePunt aansluiting = new DhGePunt(plaatsingKozijn);
 				DhGeModelPlaatsing dhGeModelPlaatsing = (
 					from p in AllePunten
 					where p.Code.ToLower() == DhInvoegPunten.VanTypeNaarCode(InvoegPuntType.AansluitingKozijn).ToLower()
 					select p).FirstOrDefault<DhGeModelPlaatsing>();
 				if (dhGeModelPlaatsing != null)
 				{
-					x = new DhGePunt(dhGePunt2.x, dhGeModelPlaatsing.Punt.y, dhGePunt2.z);
+					aansluiting = new DhGePunt(plaatsingKozijn.x, dhGeModelPlaatsing.Punt.y, plaatsingKozijn.z);
 				}
-				this.mInvoegPunten.ZetPunt(InvoegPuntType.AansluitingKozijn, x);
+				this.mInvoegPunten.ZetPunt(InvoegPuntType.AansluitingKozijn, aansluiting);
 			}
 			return new DhResultaat();
 		}
@@ -321,14 +321,14 @@ namespace DhInvoegen
 				return num;
 			}
 			double afstandVoorkantSpouwlatBinnenkantBuitenblad = this.Intermediair.AfstandVoorkantSpouwlatBinnenkantBuitenblad;
-			DhGePunt dhGePunt = dhInvoegPunt.GeefPunt(InvoegPuntType.BinnenkantBuitenblad);
-			DhGePunt dhGePunt1 = dhInvoegPunt.GeefPunt(InvoegPuntType.BuitenkantBinnenblad);
-			DhGePunt dhGePunt2 = dhInvoegPunt.GeefPunt(InvoegPuntType.PlaatsingKozijn);
-			DhGePunt dhGePunt3 = dhInvoegPunt.GeefPunt(InvoegPuntType.AansluitingKozijn);
-			DhGePunt dhGePunt4 = dhInvoegPunt.GeefPunt(InvoegPuntType.BeginAftimmerlat);
+			DhGePunt binnenkantBuitenblad = dhInvoegPunt.GeefPunt(InvoegPuntType.BinnenkantBuitenblad);
+			DhGePunt buitenkantBinnenblad = dhInvoegPunt.GeefPunt(InvoegPuntType.BuitenkantBinnenblad);
+			DhGePunt plaatsingKozijn = dhInvoegPunt.GeefPunt(InvoegPuntType.PlaatsingKozijn);
+			DhGePunt aansluitingKozijn = dhInvoegPunt.GeefPunt(InvoegPuntType.AansluitingKozijn);
+			DhGePunt beginAftimmerlat = dhInvoegPunt.GeefPunt(InvoegPuntType.BeginAftimmerlat);
 			// The lower bound starts at the outer-leaf distance from the inside of the outer leaf.
 			// The style branches may only raise it.
-			Interval.Minimum = dhGePunt.y + afstandVoorkantSpouwlatBinnenkantBuitenblad;
+			Interval.Minimum = binnenkantBuitenblad.y + afstandVoorkantSpouwlatBinnenkantBuitenblad;
 			DhKozijnStijlInvoegTypeEnum dhKozijnStijlInvoegTypeEnum = this.mKozijnStijlType;
 			switch (dhKozijnStijlInvoegTypeEnum)
 			{
@@ -338,57 +338,57 @@ namespace DhInvoegen
 				{
 					// If the connection lies within 32 of the outer leaf, only the maximum is set,
 					// from the batten start less 22, and the minimum stays the same.
-					if (dhGePunt3.y <= dhGePunt.y + 32)
+					if (aansluitingKozijn.y <= binnenkantBuitenblad.y + 32)
 					{
-						Interval.Maximum = dhGePunt4.y - 22;
+						Interval.Maximum = beginAftimmerlat.y - 22;
 					}
 					else
 					{
-						if (dhGePunt2.y + 30 > (double)Interval.Minimum)
+						if (plaatsingKozijn.y + 30 > (double)Interval.Minimum)
 						{
-							Interval.Minimum = dhGePunt2.y + 30;
+							Interval.Minimum = plaatsingKozijn.y + 30;
 						}
-						Interval.Maximum = dhGePunt3.y - 22;
+						Interval.Maximum = aansluitingKozijn.y - 22;
 					}
 					break;
 				}
 				case DhKozijnStijlInvoegTypeEnum.StijlMontage:
 				{
-					if (dhGePunt3.y + 40 > (double)Interval.Minimum)
+					if (aansluitingKozijn.y + 40 > (double)Interval.Minimum)
 					{
-						Interval.Minimum = dhGePunt3.y + 40;
+						Interval.Minimum = aansluitingKozijn.y + 40;
 					}
-					if (dhGePunt1 != null)
+					if (buitenkantBinnenblad != null)
 					{
-						Interval.Maximum = dhGePunt1.y - 25;
+						Interval.Maximum = buitenkantBinnenblad.y - 25;
 					}
 					break;
 				}
 			}
-			DhGePunt dhGePunt5 = dhInvoegPunt.GeefPunt(InvoegPuntType.ReferentievlakKozijn);
+			DhGePunt referentievlakKozijn = dhInvoegPunt.GeefPunt(InvoegPuntType.ReferentievlakKozijn);
 			// With lead flashing, the minimum is raised to 30 past the reference plane. For
 			// MetDriehoek it is raised to 45 past the placement instead.
 			if (this.Intermediair.MetLood)
 			{
 				if (this.mKozijnStijlType != DhKozijnStijlInvoegTypeEnum.StijlDeVries)
 				{
-					if ((double)Interval.Minimum < dhGePunt5.y + 30)
+					if ((double)Interval.Minimum < referentievlakKozijn.y + 30)
 					{
-						Interval.Minimum = dhGePunt5.y + 30;
+						Interval.Minimum = referentievlakKozijn.y + 30;
 					}
 				}
-				else if ((double)Interval.Minimum < dhGePunt2.y + 45)
+				else if ((double)Interval.Minimum < plaatsingKozijn.y + 45)
 				{
-					Interval.Minimum = dhGePunt2.y + 45;
+					Interval.Minimum = plaatsingKozijn.y + 45;
 				}
 			}
 			num = (double)Interval.Minimum;
 			double afstandVoorkantSpouwlatBuitenkantBinnenblad = this.Intermediair.AfstandVoorkantSpouwlatBuitenkantBinnenblad;
 			// The preferred position keeps the inner-leaf distance, but it is used only if it
 			// falls inside the interval. Otherwise the minimum is used.
-			if (!double.IsNaN(afstandVoorkantSpouwlatBuitenkantBinnenblad) && dhGePunt1 != null)
+			if (!double.IsNaN(afstandVoorkantSpouwlatBuitenkantBinnenblad) && buitenkantBinnenblad != null)
 			{
-				double y = dhGePunt1.y - afstandVoorkantSpouwlatBuitenkantBinnenblad;
+				double y = buitenkantBinnenblad.y - afstandVoorkantSpouwlatBuitenkantBinnenblad;
 				if (Interval.VoldoetWaarde(y, eItemWaardeType.DhDouble))
 				{
 					num = y;
@@ -396,22 +396,22 @@ namespace DhInvoegen
 			}
 			// Everything is converted to distances from the reference plane. For example, a
 			// minimum of 80 with the reference plane at 30 becomes 50.
-			Interval.Minimum = (double)Interval.Minimum - dhGePunt5.y;
+			Interval.Minimum = (double)Interval.Minimum - referentievlakKozijn.y;
 			if (Interval.Maximum != null)
 			{
-				Interval.Maximum = (double)Interval.Maximum - dhGePunt5.y;
+				Interval.Maximum = (double)Interval.Maximum - referentievlakKozijn.y;
 			}
-			num = num - dhGePunt5.y;
+			num = num - referentievlakKozijn.y;
 			return num;
 		}
 
 		public double GeefMidden()
 		{
-			DhGePunt dhGePunt = this.mInvoegPunten.GeefPunt(InvoegPuntType.BeginAftimmerlat);
-			DhGePunt dhGePunt1 = this.mInvoegPunten.GeefPunt(InvoegPuntType.PlaatsingKozijn);
+			DhGePunt beginAftimmerlat = this.mInvoegPunten.GeefPunt(InvoegPuntType.BeginAftimmerlat);
+			DhGePunt plaatsingKozijn = this.mInvoegPunten.GeefPunt(InvoegPuntType.PlaatsingKozijn);
 			// Half the distance from placement to batten start. For example, placement 10 and
 			// batten start 90 gives 40, measured from the placement point.
-			return (dhGePunt.y - dhGePunt1.y) / 2;
+			return (beginAftimmerlat.y - plaatsingKozijn.y) / 2;
 		}
 
 		/// <summary>
