@@ -427,9 +427,9 @@ namespace Stramien.Dakkapel
         private void VoegBoeiboordToe(DhGeGeometrie doelGeom, DhGePolylijn vorm, DhGeTransformatie trans)
         {
             var knoop = new DhKnoopLijnOnderdeelBoei(DakkapelDakFrame.Instantie);
-            DhGeOppervlak dhGePolylijn1 = new DhGeOppervlak(new DhGePolygoon(vorm));
+            DhGeOppervlak oppervlak = new DhGeOppervlak(new DhGePolygoon(vorm));
 
-            DhGeMassiefElement dhMassiefElement = knoop.GeefExtrusieMassiefElement(doelGeom,dhGePolylijn1.Buitenkant , trans);
+            DhGeMassiefElement dhMassiefElement = knoop.GeefExtrusieMassiefElement(doelGeom,oppervlak.Buitenkant , trans);
             ZetOpDaklayer(dhMassiefElement);
         }
 
