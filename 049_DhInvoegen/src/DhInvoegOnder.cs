@@ -485,16 +485,16 @@ namespace DhInvoegen
                 {
                     // A copy is used so the start point of the trim batten in the result is not
                     // changed as well.
-                    DhGePunt temp = result.GeefPunt(InvoegPuntType.BeginAftimmerlat).Copy() as DhGePunt;
+                    DhGePunt eindAftimmerlat = result.GeefPunt(InvoegPuntType.BeginAftimmerlat).Copy() as DhGePunt;
                     DhGePunt bbPt = result.GeefPunt(InvoegPuntType.BuitenkantBinnenblad);
                     if (bbPt != null)
                     {
-                        temp.x = bbPt.x;
-                        temp.z = bbPt.z;
+                        eindAftimmerlat.x = bbPt.x;
+                        eindAftimmerlat.z = bbPt.z;
                     }
                     // The height is the shell thickness plus 50, independent of the other points.
-                    temp.y = Invoeging.Schil.Dikte + 50;
-                    result.ZetPunt(InvoegPuntType.EindAftimmerlat, temp);
+                    eindAftimmerlat.y = Invoeging.Schil.Dikte + 50;
+                    result.ZetPunt(InvoegPuntType.EindAftimmerlat, eindAftimmerlat);
                 }
 
             }// if Oplossing
