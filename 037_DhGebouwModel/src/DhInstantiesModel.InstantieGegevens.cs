@@ -361,8 +361,7 @@ namespace DhGebouwModel {
 			if (!(obj is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
 			// May return any item kind, relations included, or null when the name is unknown. No
 			// type check is done on the result.
-			DhItem prp = obj.Items[Eigenschap];
-			return prp;
+			return obj.Items[Eigenschap];
 		}// GeefInstantieEigenschap
 
 		/// <summary>
@@ -372,8 +371,7 @@ namespace DhGebouwModel {
 			if (mGebouwModel == null) { throw new DhException("Er is nog geen gebouwmodel geopend"); }
 			DhDbObject obj = mGebouwModel[InstantieId];
 			if (!(obj is DhInstantie)) { throw new DhException("Object is geen instantie in het gebouwmodel"); }
-			DhItem prp = obj.Items[EigenschapId];
-			return prp;
+			return obj.Items[EigenschapId];
 		}// GeefInstantieEigenschap
 
 		/// <summary>

@@ -718,8 +718,7 @@ namespace DhGebouwModel
 			}
 			// The returned grid is built from the new building instance, not from the grid that
 			// was passed in.
-			DhStramienObject retval = new DhStramienObject(GebouwInstantie);
-			return retval;
+			return new DhStramienObject(GebouwInstantie);
 		}
 
 		public Guid VoegRuimtegroepToe(string Soort, string SoortType, string Opbouw, string Kenmerk, IDhGeElement Volume)
