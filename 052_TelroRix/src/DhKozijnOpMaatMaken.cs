@@ -69,8 +69,7 @@ namespace TelroRix
         {
             // MemberwiseClone is shallow: the clone shares the Vullingen, Relaties, internal lists
             // and KozijnTotaalMaat with this object, so solving on one changes the other.
-            DhKozijnOpMaatMaken NieuweVar = (DhKozijnOpMaatMaken)MemberwiseClone();
-            return NieuweVar;
+            return (DhKozijnOpMaatMaken)MemberwiseClone();
         }
 
         // Methode: BerekenMaten

@@ -75,16 +75,14 @@ namespace TelroRix
         var tv = TekenVlak;
         var oppoB = tv.Oppervlak.GlobaleBuitenkant;
         var globB = (DhGePolylijn)oppoB;
-        var bounds2 = globB.BoundingBox;
-        return bounds2;
+        return globB.BoundingBox;
       }
 
       var x = grid.KolomBegin(this.KolomBegin);
       var y = grid.RijBegin(this.RijBegin);
       var x1 = grid.KolomEind(this.KolomEind);
       var y1 = grid.RijEind(this.RijEind);
-      var begin = new DhGeBoundingBox(x, x1, y, y1, 0, 0);
-      return begin;
+      return new DhGeBoundingBox(x, x1, y, y1, 0, 0);
     }
 
     internal FrameGridCell(int rijBegin, int kolomBegin, int rijEind, int kolomEind, DhGe2DElement vlak)
