@@ -89,8 +89,8 @@ namespace Stramien.Dakkapel
       // follow the reversed order. Changing the point order or dropping this call moves the gable
       // and the main-roof edge to other sides.
       dhGePolylijn.DraaiOm();
-      DhGeOppervlak dhGeOppervlak1 = new DhGeOppervlak(new DhGePolygoon((DhGePolylijn) dhGePolylijn));
-      DhGePolygoon dhGePolygoon1 = new DhGePolygoon((DhGePolylijn) dhGePolylijn);
+      DhGeOppervlak dhGeOppervlak1 = new DhGeOppervlak(new DhGePolygoon(dhGePolylijn));
+      DhGePolygoon dhGePolygoon1 = new DhGePolygoon(dhGePolylijn);
       double hoek = 0.0;
       double lengte = 0.0;
       double pakketDikte = 0.0;
@@ -178,7 +178,7 @@ namespace Stramien.Dakkapel
         dakObject.Randen.Add(dhDakVoetlijn);
         ++zijdeNummer;
       }
-      dakObject.mGrondvlakDak = new DhGePolygoon((DhGePolylijn) dhGePolylijn);
+      dakObject.mGrondvlakDak = new DhGePolygoon(dhGePolylijn);
       DhGePunt dhGePunt1 = (dhGeOppervlak1.BasisVlak as DhGeBasisVlakPlat).Oorsprong;
       DhGePunt dhGePunt2 = new DhGePunt(0.0, 0.0, dhGePunt1.z) - dhGePunt1;
       DhDakRekenfunctie dakRekenfunctie = new DhDakRekenfunctie(dakObject)
