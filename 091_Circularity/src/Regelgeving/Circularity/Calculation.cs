@@ -369,8 +369,8 @@ namespace Regelgeving.Circularity
             TheSystem system1 = new TheSystem(1), system2 = new TheSystem(2), system3 = new TheSystem(3),
                 system4 = new TheSystem(4), system5 = new TheSystem(5), system6 = new TheSystem(6), system0 = new TheSystem(0);
 
-            var dweight2 = 0.0;
-            var schadu = 0.0;
+            var totalWeight = 0.0;
+            var totalShadowCost = 0.0;
             
             Results calc = new Results();
             calc.NrObjects = objectDictionary.Count;
@@ -378,8 +378,8 @@ namespace Regelgeving.Circularity
 
             foreach (var item in objectDictionary.Values)
             {
-                dweight2 += item.totaalGewicht;
-                schadu += item.schaduwkosten;
+                totalWeight += item.totaalGewicht;
+                totalShadowCost += item.schaduwkosten;
 
                 // Product disassembly potentials are computed before the object is assigned to a
                 // layer and the layer totals are computed.
@@ -430,8 +430,8 @@ namespace Regelgeving.Circularity
             calc.Stuff = system6;
             calc.Other = system0;
 
-            calc.Schaduwkosten = Math.Round(schadu, 2);
-            calc.TotalWeight = Math.Round(dweight2, 2);
+            calc.Schaduwkosten = Math.Round(totalShadowCost, 2);
+            calc.TotalWeight = Math.Round(totalWeight, 2);
             // Overall DP is the layer DP weighted by each layer's totaal. If every totaal is 0,
             // the double division yields NaN rather than throwing.
             calc.OverallDP = Math.Round((system1.DP * system1.totaal + system2.DP * system2.totaal +
