@@ -1170,76 +1170,58 @@ namespace Regelgeving
                 // VloerOppervlakte all have ids but are not included.
                 case DorviNo.DhDbKlasseEnum.Vloer:
                     // #1
-                    var it1 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Naam);
-                    itemId.Add(it1);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Naam));
 
                     // #2
-                    var it2 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.GO);
-                    itemId.Add(it2);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.GO));
 
                     // #3
-                    var it3 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.GOincl);
-                    itemId.Add(it3);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.GOincl));
 
                     // #4
-                    var it4 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.BouwbesluitOppervlakte);
-                    itemId.Add(it4);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.BouwbesluitOppervlakte));
 
                     // #6
-                    var it6 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.OpstelplaatsVoorKooktoestel);
-                    itemId.Add(it6);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.OpstelplaatsVoorKooktoestel));
 
                     // #7
-                    var it7 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.OpstelplaatsVoorAanrecht);
-                    itemId.Add(it7);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.OpstelplaatsVoorAanrecht));
 
                     // #10
-                    var it10 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Breedte);
-                    itemId.Add(it10);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Breedte));
 
                     // #11
-                    var it11 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Hoogte);
-                    itemId.Add(it11);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Hoogte));
 
                     // #16
-                    var it16 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.AantalPersonen);
-                    itemId.Add(it16);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.AantalPersonen));
 
                     // #25
-                    var it25 = GeefItemId(Klasse, DhBouwbesluitEigenschapType.IntegraalToegankelijk);
-                    itemId.Add(it25);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.IntegraalToegankelijk));
                     break;
                 // Only Oppervlakte is returned for Ruimte, even though a GO id also exists for
                 // this class.
                 case DorviNo.DhDbKlasseEnum.RU:
-                    var it2r = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Oppervlakte);
-                    itemId.Add(it2r);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Oppervlakte));
                     break;
                 case DorviNo.DhDbKlasseEnum.BD:
-                    var it3r = GeefItemId(Klasse, DhBouwbesluitEigenschapType.RC);
-                    itemId.Add(it3r);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.RC));
                     break;
                 // The last entry, IntegraalToegankelijk, is always Guid.Empty for Gebied.
                 // Gemeenschappelijk, the set-up place properties and AantalPersonen have ids but
                 // are not included.
                 case DorviNo.DhDbKlasseEnum.Gebied:
-                    var it1g = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Naam);
-                    itemId.Add(it1g);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Naam));
 
-                    var it2g = GeefItemId(Klasse, DhBouwbesluitEigenschapType.GO);
-                    itemId.Add(it2g);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.GO));
 
-                    var it4g = GeefItemId(Klasse, DhBouwbesluitEigenschapType.BouwbesluitOppervlakte);
-                    itemId.Add(it4g);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.BouwbesluitOppervlakte));
 
-                    var it10g = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Breedte);
-                    itemId.Add(it10g);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Breedte));
 
-                    var it11g = GeefItemId(Klasse, DhBouwbesluitEigenschapType.Hoogte);
-                    itemId.Add(it11g);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.Hoogte));
 
-                    var it25g = GeefItemId(Klasse, DhBouwbesluitEigenschapType.IntegraalToegankelijk);
-                    itemId.Add(it25g);
+                    itemId.Add(GeefItemId(Klasse, DhBouwbesluitEigenschapType.IntegraalToegankelijk));
                     break;
             }
             return itemId;
