@@ -1151,13 +1151,13 @@ namespace Regelgeving.ISSO51
                     Building.HeatingTypes = DetermineHeatingTypes(BuildingModel, EmitterIds, Building.HeatingSystemLT);
                     Building.TemperatureControl = DetermineTemperatureControl(BuildingModel, Od_id);
                 }
-                double tmp = Common.Analysis.ReadPropertyDouble(BuildingModel, ZoneId, GalreLin.Property.RoomGroupThermostatSetting, 0.0, true);
+                double thermostatSetting = Common.Analysis.ReadPropertyDouble(BuildingModel, ZoneId, GalreLin.Property.RoomGroupThermostatSetting, 0.0, true);
                 // A thermostat setting of 17 °C or less, including a missing one read as 0.0,
                 // falls back to the default design temperature.
-                Building.DesignSetpointTemperature = tmp > 17.0 ? tmp : Constants.T_i_default;
-                double tmp2 = Common.Analysis.ReadPropertyDouble(BuildingModel, ZoneId, GalreLin.Property.RoomGroupThermostatNightReduction, 0.0, true);
+                Building.DesignSetpointTemperature = thermostatSetting > 17.0 ? thermostatSetting : Constants.T_i_default;
+                double nightReduction = Common.Analysis.ReadPropertyDouble(BuildingModel, ZoneId, GalreLin.Property.RoomGroupThermostatNightReduction, 0.0, true);
                 // Any night reduction above zero turns on the addition for limited operating time.
-                Building.CalculateAdditionLimitedOperatingTime = tmp2 > 0.0;
+                Building.CalculateAdditionLimitedOperatingTime = nightReduction > 0.0;
             }
         }
 
