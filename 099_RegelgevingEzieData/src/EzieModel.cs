@@ -3368,12 +3368,12 @@ namespace Regelgeving.EzieData
             {
                 if (RegelgevingDataExtractor.IsAirco(this.Gebouwmodel, ModelGuid))
                 {
-                    double temp1;
-                    double temp2;
-                    if (this.GeefInstantieEigenschapWaarde(ModelGuid, "vermogen", out temp1) && this.GeefInstantieEigenschapWaarde(ModelGuid, "dagelijks gebruik", out temp2))
+                    double toestelVermogen;
+                    double dagelijksGebruik;
+                    if (this.GeefInstantieEigenschapWaarde(ModelGuid, "vermogen", out toestelVermogen) && this.GeefInstantieEigenschapWaarde(ModelGuid, "dagelijks gebruik", out dagelijksGebruik))
                     {
-                        Vermogen += temp1 * 1000;
-                        UurPerDag += temp2;
+                        Vermogen += toestelVermogen * 1000;
+                        UurPerDag += dagelijksGebruik;
                         Aantal += 1;
                     }
                     else
@@ -3413,12 +3413,12 @@ namespace Regelgeving.EzieData
             {
                 if (RegelgevingDataExtractor.IsElektrischeKachel(this.Gebouwmodel, ModelGuid))
                 {
-                    double temp1;
-                    double temp2;
-                    if (this.GeefInstantieEigenschapWaarde(ModelGuid, "vermogen", out temp1) && this.GeefInstantieEigenschapWaarde(ModelGuid, "jaarlijks gebruik", out temp2))
+                    double toestelVermogen;
+                    double jaarlijksGebruik;
+                    if (this.GeefInstantieEigenschapWaarde(ModelGuid, "vermogen", out toestelVermogen) && this.GeefInstantieEigenschapWaarde(ModelGuid, "jaarlijks gebruik", out jaarlijksGebruik))
                     {
-                        Vermogen += temp1 * 1000;
-                        UurPerJaar += temp2;
+                        Vermogen += toestelVermogen * 1000;
+                        UurPerJaar += jaarlijksGebruik;
                         Aantal += 1;
                     }
                     else
