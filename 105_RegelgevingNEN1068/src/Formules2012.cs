@@ -792,22 +792,22 @@ namespace Regelgeving.NEN1068
 
             if (trace != null)
             {
-                string tmp = string.Empty;
+                string termen = string.Empty;
 
                 if (l.Sum() > 0)
                 {
                     for (int i = 0; i < l.Count; i++)
                     {
-                        if (!string.IsNullOrEmpty(tmp))
+                        if (!string.IsNullOrEmpty(termen))
                         {
-                            tmp += " + ";
+                            termen += " + ";
                         }
 
-                        tmp += String.Format("{0:f2} x {1:f2}", l[i], z[i]);
+                        termen += String.Format("{0:f2} x {1:f2}", l[i], z[i]);
                     }
                 }
 
-                trace.Items.Add(new RegelgevingTraceItem("7.4.1 z", String.Format("({0}) / {1:f2}", tmp, l.Sum()), z_value.ToString()));
+                trace.Items.Add(new RegelgevingTraceItem("7.4.1 z", String.Format("({0}) / {1:f2}", termen, l.Sum()), z_value.ToString()));
             }
 
             return z_value;
@@ -1443,14 +1443,12 @@ namespace Regelgeving.NEN1068
         /// <returns>De periodieke warmteverliesmaat H_pi</returns>
         public static double H_pi(double A_i, double U_f, double l_gr, double d, double U_x, RegelgevingTrace trace)
         {
-            double temp1 = U_f;
-            double temp2 = U_x;
             double H_pi = 0;
 
             // Only U_f is checked. A zero d or a combined term of zero is not guarded.
-            if (temp1 > 0)
+            if (U_f > 0)
             {
-                H_pi = A_i * Math.Pow(1 / temp1 + 1 / (l_gr / d + temp2), -1);
+                H_pi = A_i * Math.Pow(1 / U_f + 1 / (l_gr / d + U_x), -1);
             }
 
             if (trace != null)
@@ -1476,10 +1474,8 @@ namespace Regelgeving.NEN1068
         /// <returns>De periodieke warmteverliesmaat H_pe</returns>
         public static double H_pe(double U_f, double P, double l_gr, double d, double d_bf_eq, double U_x, double A_f, RegelgevingTrace trace)
         {
-            double temp1 = U_f;
-            double temp2 = U_x;
             // No guard is applied here. A zero d_bf_eq or d gives infinity or NaN rather than 0.
-            double H_pe = temp1 * ((0.37 * P * l_gr * Math.Log(d / d_bf_eq + 1) + temp2 * A_f) / (l_gr / d + temp2 + temp1));
+            double H_pe = U_f * ((0.37 * P * l_gr * Math.Log(d / d_bf_eq + 1) + U_x * A_f) / (l_gr / d + U_x + U_f));
 
             if (trace != null)
             {
@@ -1509,12 +1505,10 @@ namespace Regelgeving.NEN1068
         /// <returns>De periodieke warmteverliesmaat H_pi</returns>
         public static double H_pi(double A_f, double U_f, double z, double P, double l_gr, double d, double h, double U_bw, double n, double V, RegelgevingTrace trace)
         {
-            double temp1 = U_f;
-            double temp2 = U_bw;
             // This is a series combination of the floor term and the ground, wall and air path.
             // A_f must be non-zero. The 0.33 × n × V term is the ventilation conductance of the
             // basement air.
-            double H_pi = Math.Pow((1 / (A_f * temp1) + (1 / ((A_f + z * P) * l_gr / d + h * P * temp2 + 0.33 * n * V))), -1);
+            double H_pi = Math.Pow((1 / (A_f * U_f) + (1 / ((A_f + z * P) * l_gr / d + h * P * U_bw + 0.33 * n * V))), -1);
 
             if (trace != null)
             {
@@ -1543,12 +1537,10 @@ namespace Regelgeving.NEN1068
         /// <returns>De periodieke warmteverliesmaat H_pe</returns>
         public static double H_pe(double A_f, double U_f, double P, double l_gr, double z, double d, double d_bf_eq, double h, double U_bw, double n, double V, RegelgevingTrace trace)
         {
-            double temp1 = U_f;
-            double temp2 = U_bw;
             // The numerator and denominator share the ground, wall and ventilation terms. No input
             // is guarded, so zero values in d, d_bf_eq or the denominator propagate as infinity or
             // NaN.
-            double H_pe = A_f * temp1 * ((0.37 * P * l_gr * (2 - Math.Pow(Math.E, -(z / d))) * Math.Log(d / d_bf_eq + 1) + h * P * temp2 + 0.33 * n * V) / ((A_f + z * P) * l_gr / d + h * P * temp2 + 0.33 * n * V + A_f * U_f));
+            double H_pe = A_f * U_f * ((0.37 * P * l_gr * (2 - Math.Pow(Math.E, -(z / d))) * Math.Log(d / d_bf_eq + 1) + h * P * U_bw + 0.33 * n * V) / ((A_f + z * P) * l_gr / d + h * P * U_bw + 0.33 * n * V + A_f * U_f));
 
             if (trace != null)
             {
