@@ -37,19 +37,19 @@ namespace Regelgeving.NEN7120
 
             mtabelT = new double[System.Enum.GetValues(typeof(GebruiksfunctieEnum)).Length];
 
-            mtabelT.SetValue((double)0.15, (int)GebruiksfunctieEnum.D);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.C);
-            mtabelT.SetValue((double)0.80, (int)GebruiksfunctieEnum.E);
-            mtabelT.SetValue((double)0.80, (int)GebruiksfunctieEnum.F);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.G);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.I);
-            mtabelT.SetValue((double)0.40, (int)GebruiksfunctieEnum.J);
-            mtabelT.SetValue((double)0.40, (int)GebruiksfunctieEnum.K);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.L);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.O);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.N);
-            mtabelT.SetValue((double)0.30, (int)GebruiksfunctieEnum.R);
-            mtabelT.SetValue((double)0.40, (int)GebruiksfunctieEnum.P);
+            mtabelT.SetValue(0.15, (int)GebruiksfunctieEnum.D);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.C);
+            mtabelT.SetValue(0.80, (int)GebruiksfunctieEnum.E);
+            mtabelT.SetValue(0.80, (int)GebruiksfunctieEnum.F);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.G);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.I);
+            mtabelT.SetValue(0.40, (int)GebruiksfunctieEnum.J);
+            mtabelT.SetValue(0.40, (int)GebruiksfunctieEnum.K);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.L);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.O);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.N);
+            mtabelT.SetValue(0.30, (int)GebruiksfunctieEnum.R);
+            mtabelT.SetValue(0.40, (int)GebruiksfunctieEnum.P);
         }
 
         /// <summary>
