@@ -381,11 +381,11 @@ namespace Regelgeving.Spui
             // practice at 0.4 because the loops stop there. Rooms after the point where 0.4 is
             // reached are not visited, so no speed is stored for them in RuimteLuchtsnelheid. If
             // the function has no rooms or no openings, the result is 0.
-            for (int iGebieden = 0; (luchtsnelheid < 0.4) && (iGebieden < gebieden.Count); iGebieden++)
+            for (int iGebieden = 0; (luchtsnelheid < Constanten.Luchtsnelheid) && (iGebieden < gebieden.Count); iGebieden++)
             {
                 // haal de verblijfsruimten binnen het verblijfsgebied op
                 DhBasisGuidLijst ruimten = RegelgevingDataExtractor.GeefVerblijfsruimtes(Gebouwmodel, gebieden[iGebieden]);
-                for (int iRuimten = 0; (luchtsnelheid < 0.4) && (iRuimten < ruimten.Count); iRuimten++)
+                for (int iRuimten = 0; (luchtsnelheid < Constanten.Luchtsnelheid) && (iRuimten < ruimten.Count); iRuimten++)
                 {
                     // bepaal de luchtsnelheid per ruimte
                     double ruimteLuchtsnelheid = BepaalLuchtsnelheidRuimte(ruimten[iRuimten],
@@ -418,12 +418,12 @@ namespace Regelgeving.Spui
             DhBasisGuidLijst spuivoorzieningen = GeefSpuivoorzieningen(RuimteId, Opmerkingen);
             // The loop stops as soon as 0.4 m/s is reached, because no higher value is ever
             // assigned. The remaining openings in the room are then not examined for orientation.
-            for (int iSpui = 0; (luchtsnelheid < 0.4) && (iSpui < spuivoorzieningen.Count); iSpui++)
+            for (int iSpui = 0; (luchtsnelheid < Constanten.Luchtsnelheid) && (iSpui < spuivoorzieningen.Count); iSpui++)
             {
                 // de minimale luchtsnelheid die opgaat hiervoor is 0,1 m/s
-                if (luchtsnelheid < 0.1)
+                if (luchtsnelheid < Constanten.LuchtsnelheidBeperkt)
                 {
-                    luchtsnelheid = 0.1;
+                    luchtsnelheid = Constanten.LuchtsnelheidBeperkt;
                 }
 
                 // controleer of de snelheid moet worden opgeschroefd naar 0,4 door bepaalde afwijkende oriëntaties
@@ -460,7 +460,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.NW:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -474,7 +474,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.O:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -488,7 +488,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.ZOZ:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -502,7 +502,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.Z:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -516,7 +516,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.ZW:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -530,7 +530,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.WNW:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -544,7 +544,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.NW:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -558,7 +558,7 @@ namespace Regelgeving.Spui
                                         case OrientatieEnum.N:
                                             break;
                                         default:
-                                            luchtsnelheid = 0.4;
+                                            luchtsnelheid = Constanten.Luchtsnelheid;
                                             break;
                                     }
                                 }
@@ -851,11 +851,11 @@ namespace Regelgeving.Spui
                     // and a 40 m2 area needs 240 dm3/s.
                     if (RegelgevingDataExtractor.IsVerblijfsruimte(Gebouwmodel, ObjectId))
                     {
-                        factor = 3.0;
+                        factor = Constanten.MinSpuiOppVR;
                     }
                     else if (RegelgevingDataExtractor.IsVerblijfsgebied(Gebouwmodel, ObjectId))
                     {
-                        factor = 6;
+                        factor = Constanten.MinSpuiOppVG;
                     }
                     eisdm3s = factor * vloeroppervlakte;
                 }
