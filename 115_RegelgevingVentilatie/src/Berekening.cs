@@ -287,9 +287,9 @@ namespace Regelgeving.Ventilatie
             {
               //minimale afvoer is 21 dm3/s, ook als percentage van buiten 
               //eigenlijk geen afvoer nodig is (in vakantiewoning e.d.)
-              if ((rAfvoercapaciteit * rPerBuitenFunctie / 100.0) < 21)
+              if ((rAfvoercapaciteit * rPerBuitenFunctie / 100.0) < Constanten.MinCapaKook)
               {
-                rAfvoercapaciteit = 21;
+                rAfvoercapaciteit = Constanten.MinCapaKook;
               }
             }
 
@@ -639,7 +639,7 @@ namespace Regelgeving.Ventilatie
             if (rMaxUitlenen > 0)
               rTotaalAfvoergebied = rBerekendeVereisteCapaBuitenBal;
             else
-              rTotaalAfvoergebied = 21;
+              rTotaalAfvoergebied = Constanten.MinCapaKook;
 
             // If the largest area requirement, minus toilet and bathroom exhaust, is larger than
             // this exhaust, the exhaust is raised to it. rVereistVanBuiten is then set to 0, so
@@ -1302,19 +1302,19 @@ namespace Regelgeving.Ventilatie
             {
               // A room needs 0.7 dm3/s per m2, at least 7. 12 m2 gives 8.4; 8 m2 gives 5.6, which
               // is raised to 7.
-              rVereisteCapaciteit = 0.7 * rRuimteOppervlakte;
-              if (rVereisteCapaciteit < 7)
+              rVereisteCapaciteit = Constanten.MinCapaOppVR * rRuimteOppervlakte;
+              if (rVereisteCapaciteit < Constanten.MinCapaVR)
               {
-                rVereisteCapaciteit = 7;
+                rVereisteCapaciteit = Constanten.MinCapaVR;
               }
             }
             else
             {
               // An area needs 0.9 dm3/s per m2, at least 7. 30 m2 gives 27.
-              rVereisteCapaciteit = 0.9 * rRuimteOppervlakte;
-              if (rVereisteCapaciteit < 7)
+              rVereisteCapaciteit = Constanten.MinCapaOppVG * rRuimteOppervlakte;
+              if (rVereisteCapaciteit < Constanten.MinCapaVG)
               {
-                rVereisteCapaciteit = 7;
+                rVereisteCapaciteit = Constanten.MinCapaVG;
               }
             }
           }
@@ -1349,9 +1349,9 @@ namespace Regelgeving.Ventilatie
         {
           if (RegelgevingDataExtractor.IsVerblijfsruimteMetKook(this.Gebouwmodel, vRuimteIds[i]))
           {
-            if (rVereisteCapaciteit < 21)
+            if (rVereisteCapaciteit < Constanten.MinCapaKook)
             {
-              rVereisteCapaciteit = 21;
+              rVereisteCapaciteit = Constanten.MinCapaKook;
             }
             break;
           }
@@ -1359,23 +1359,23 @@ namespace Regelgeving.Ventilatie
       }
       else if (RegelgevingDataExtractor.IsVerblijfsruimteMetKook(this.Gebouwmodel, ObjectId))
       {
-        if (rVereisteCapaciteit < 21)
+        if (rVereisteCapaciteit < Constanten.MinCapaKook)
         {
-          rVereisteCapaciteit = 21;
+          rVereisteCapaciteit = Constanten.MinCapaKook;
         }
       }
       else if (RegelgevingDataExtractor.IsBadruimte(this.Gebouwmodel, ObjectId))
       {
-        if (rVereisteCapaciteit < 14)
+        if (rVereisteCapaciteit < Constanten.MinCapaBad)
         {
-          rVereisteCapaciteit = 14;
+          rVereisteCapaciteit = Constanten.MinCapaBad;
         }
       }
       else if (RegelgevingDataExtractor.IsToiletruimte(this.Gebouwmodel, ObjectId))
       {
-        if (rVereisteCapaciteit < 7)
+        if (rVereisteCapaciteit < Constanten.MinCapaToilet)
         {
-          rVereisteCapaciteit = 7;
+          rVereisteCapaciteit = Constanten.MinCapaToilet;
         }
       }
 
