@@ -1495,9 +1495,9 @@ namespace Regelgeving.Brand
             // Example: 180 persons need 180 / 90 = 2.0 m in total. Below about 77 persons the 0.85
             // m floor applies and no separate total check is added.
             double MinimaleVrijeBreedte = AantalPersonen / 90.0;
-            if (MinimaleVrijeBreedte < 0.85)
+            if (MinimaleVrijeBreedte < Constanten.MinVrijeBreedte)
             {
-                MinimaleVrijeBreedte = 0.85;
+                MinimaleVrijeBreedte = Constanten.MinVrijeBreedte;
             }
             for (int k = 0; k < KozijnIds.Count; k++)
             {
@@ -1506,7 +1506,7 @@ namespace Regelgeving.Brand
                 if (functieEnum != GebruiksfunctieEnum.OverigeGebruiksfunctie && functieEnum != GebruiksfunctieEnum.Woonfunctie && functieEnum != GebruiksfunctieEnum.Industriefunctie)
                 {
                     double VDb = BepaalVrijeBreedte(KozijnIds[k]);
-                    double vrEis = 0.85;
+                    double vrEis = Constanten.MinVrijeBreedte;
                     ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Fout;
                     if (VDb >= vrEis) { Resultaat = ValidatieResultaatEnum.Voldoet; }
                     string tekst = "De minimale vrije breedte van een verplichte vluchtdeur van een subbrandcompartiment";
@@ -1526,7 +1526,7 @@ namespace Regelgeving.Brand
                 mResultaat.VluchtroutesSubBC[SubBCId].VluchtbreedteEis = MinimaleVrijeBreedte;
             }
 
-            if (MinimaleVrijeBreedte > 0.85)
+            if (MinimaleVrijeBreedte > Constanten.MinVrijeBreedte)
             {
                 ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Fout;
                 if (TotaleNettobreedte >= MinimaleVrijeBreedte) { Resultaat = ValidatieResultaatEnum.Voldoet; }
@@ -1569,7 +1569,7 @@ namespace Regelgeving.Brand
             for (int k = 0; k < KozijnIds.Count; k++)
             {
                 double VDb = BepaalVrijeBreedte(KozijnIds[k]);
-                double vrEis = 0.85;
+                double vrEis = Constanten.MinVrijeBreedte;
                 ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Fout;
                 if (VDb >= vrEis) { Resultaat = ValidatieResultaatEnum.Voldoet; }
                 string tekst = "De minimale vrije breedte van een verplichte vluchtdeur van een ruimte";
@@ -1581,7 +1581,7 @@ namespace Regelgeving.Brand
             // There is no 0.85 m floor here; the total check only runs above 0.85 m, which is more
             // than 76.5 persons.
             double MinimaleVrijeBreedte  = AantalPersonen / 90.0;
-            if (MinimaleVrijeBreedte > 0.85)
+            if (MinimaleVrijeBreedte > Constanten.MinVrijeBreedte)
             {
                 ValidatieResultaatEnum Resultaat = ValidatieResultaatEnum.Fout;
                 if (TotaleNettobreedte >= MinimaleVrijeBreedte) { Resultaat = ValidatieResultaatEnum.Voldoet; }
