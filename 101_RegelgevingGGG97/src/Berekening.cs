@@ -143,7 +143,7 @@ namespace Regelgeving.GGG97
 				if (SUr_total > 0.0)				{
 					// Bereken nagalmtijd en GAkg
 					double nagalmtijd = BepaalNagalmtijd(gf);
-					GAkg_eigenschap = Formules.GAkg(ListLbinj, 331.8, nagalmtijd, SUr_total, ListVr);
+					GAkg_eigenschap = Formules.GAkg(ListLbinj, Constanten.c, nagalmtijd, SUr_total, ListVr);
 
 					// opnemen in validatieverlsag
 					if (Opmerkingen != null)					{
@@ -260,7 +260,7 @@ namespace Regelgeving.GGG97
 				// The room insulation is the highest outdoor load on the room minus its total
 				// indoor level, e.g. 60 dB outside and 33 dB inside gives 27 dB.
 				GAr = Geluidbelasting - ListLbin;
-				double GArOpgerond = Formules.GAkr(GAr, Vr, 331.8, nagalmtijd, Sur);
+				double GArOpgerond = Formules.GAkr(GAr, Vr, Constanten.c, nagalmtijd, Sur);
 
 				// Bepaal absorptie van de ruimte
 				double absorptie = Formules.A(Vr, nagalmtijd);
