@@ -715,10 +715,10 @@ namespace Regelgeving.Brand
                         {
                             if (RegelgevingDataExtractor.IsGBO(Gebouwmodel, Ids[i]))
                             {
-                                double o = 0;
-                                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, Ids[i], "vloeroppervlakte", out o))
+                                double vloeroppervlakte = 0;
+                                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, Ids[i], "vloeroppervlakte", out vloeroppervlakte))
                                 {
-                                    gbo += o;
+                                    gbo += vloeroppervlakte;
                                 }
                             }
                         }
@@ -739,10 +739,10 @@ namespace Regelgeving.Brand
                         {
                             if (RegelgevingDataExtractor.IsGBO(Gebouwmodel, Ids[i]))
                             {
-                                double o = 0;
-                                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, Ids[i], "vloeroppervlakte", out o))
+                                double vloeroppervlakte = 0;
+                                if (RegelgevingDataExtractor.GeefVeiligeEigenschapwaarde(Gebouwmodel, Ids[i], "vloeroppervlakte", out vloeroppervlakte))
                                 {
-                                    gbo += o;
+                                    gbo += vloeroppervlakte;
                                 }
                             }
                         }
