@@ -1240,18 +1240,18 @@ namespace Regelgeving.Common
         object value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, PropertyId, null, true, true);
         if (value != null)
         {
-          double temp = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, value));
+          double flow = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, value));
           string unit = item.GeefInfo("Eenheid");
           if (unit == "m³/h")
           {
             // m³/h is converted to dm³/s by multiplying by 1000 and dividing by 3600. Example: 36
             // m³/h becomes 10 dm³/s. Any other unit leaves DefaultValue in place, and so do kW/W
             // below and mm/cm/dm for distances.
-            result = temp * 1000.0 / 3600.0;
+            result = flow * 1000.0 / 3600.0;
           }
           else if (unit == "dm³/s" || unit == "l/s")
           {
-            result = temp;
+            result = flow;
           }
         }
       }
@@ -1276,15 +1276,15 @@ namespace Regelgeving.Common
         object value = Model.GeefInstantieEigenschapWaarde<double?>(ObjectId, PropertyId, null, true, true);
         if (value != null)
         {
-          double temp = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, value));
+          double power = Convert.ToDouble(DhWaarde.WaardeToString(eItemWaardeType.DhDouble, value));
           string unit = item.GeefInfo("Eenheid");
           if (unit == "kW" || unit == "KW")
           {
-            result = temp * 1000.0;
+            result = power * 1000.0;
           }
           else if (unit == "W")
           {
-            result = temp;
+            result = power;
           }
         }
       }
