@@ -142,10 +142,10 @@ namespace Regelgeving.Circularity
 
             foreach (var physicalinst in physicalInstances)
             {
-                var tmpInst = modelfile.GeefInstantie(physicalinst.ObjectId);
-                var tmpObject = new BuildingObject();
-                ReadInstance(tmpObject, tmpInst);
-                dest.ObjectsInternal.Add(tmpObject);
+                var instance = modelfile.GeefInstantie(physicalinst.ObjectId);
+                var buildingObject = new BuildingObject();
+                ReadInstance(buildingObject, instance);
+                dest.ObjectsInternal.Add(buildingObject);
             }
         }
 
