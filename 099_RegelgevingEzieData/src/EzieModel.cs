@@ -672,26 +672,26 @@ namespace Regelgeving.EzieData
                                             foreach (Guid frpIo in froepen)
                                             {
                                                 DhBasisGuidLijst ruimten = this.Gebouwmodel.GeefRuimtegroepRuimtes(frpIo);
-                                                foreach (Guid ruimteIo in ruimten)
+                                                foreach (Guid ruimteId in ruimten)
                                                 {
-                                                    this.VerwijderAlleAircos(ruimteIo);
-                                                    this.VerwijderAlleBaden(ruimteIo);
-                                                    this.VerwijderAlleComputers(ruimteIo);
-                                                    this.VerwijderAlleDouches(ruimteIo);
-                                                    this.VerwijderAlleDrogers(ruimteIo);
-                                                    this.VerwijderAlleFornuizen(ruimteIo);
-                                                    this.VerwijderAlleKachels(ruimteIo);
-                                                    this.VerwijderAlleKoelkasten(ruimteIo);
-                                                    this.VerwijderAlleOvens(ruimteIo);
-                                                    this.VerwijderAlleSaunas(ruimteIo);
-                                                    this.VerwijderAlleTelevisies(ruimteIo);
-                                                    this.VerwijderAlleToiletten(ruimteIo);
-                                                    this.VerwijderAlleVaatwassers(ruimteIo);
-                                                    this.VerwijderAlleWasmachines(ruimteIo);
-                                                    this.VerwijderAlleWaterbedden(ruimteIo);
-                                                    this.VerwijderAlleZonnebanken(ruimteIo);
-                                                    this.VerwijderAlleZwembaden(ruimteIo);
-                                                    this.VerwijderVerlichting(ruimteIo);
+                                                    this.VerwijderAlleAircos(ruimteId);
+                                                    this.VerwijderAlleBaden(ruimteId);
+                                                    this.VerwijderAlleComputers(ruimteId);
+                                                    this.VerwijderAlleDouches(ruimteId);
+                                                    this.VerwijderAlleDrogers(ruimteId);
+                                                    this.VerwijderAlleFornuizen(ruimteId);
+                                                    this.VerwijderAlleKachels(ruimteId);
+                                                    this.VerwijderAlleKoelkasten(ruimteId);
+                                                    this.VerwijderAlleOvens(ruimteId);
+                                                    this.VerwijderAlleSaunas(ruimteId);
+                                                    this.VerwijderAlleTelevisies(ruimteId);
+                                                    this.VerwijderAlleToiletten(ruimteId);
+                                                    this.VerwijderAlleVaatwassers(ruimteId);
+                                                    this.VerwijderAlleWasmachines(ruimteId);
+                                                    this.VerwijderAlleWaterbedden(ruimteId);
+                                                    this.VerwijderAlleZonnebanken(ruimteId);
+                                                    this.VerwijderAlleZwembaden(ruimteId);
+                                                    this.VerwijderVerlichting(ruimteId);
                                                 }
                                             }
                                         }
@@ -1777,13 +1777,13 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst objecten = this.Gebouwmodel.GeefRuimteOnderdelen(this.mBadruimteId);
-            foreach (Guid xgt in objecten)
+            foreach (Guid onderdeelId in objecten)
             {
-                if (RegelgevingDataExtractor.IsBad(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsBad(this.Gebouwmodel, onderdeelId))
                 {
                     // Only the first tub of each bath is read. The loop stops at the first bath
                     // that yields a value.
-                    DhBasisGuidLijst materialen = this.Gebouwmodel.GeefOnderdeelMaterialen(xgt, "kuip");
+                    DhBasisGuidLijst materialen = this.Gebouwmodel.GeefOnderdeelMaterialen(onderdeelId, "kuip");
                     if (materialen.Count > 0)
                     {
                         succes = this.GeefInstantieEigenschapWaarde(materialen[0], "wekelijks gebruik", out AantalKeerPerWeek);
@@ -1812,11 +1812,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst objecten = this.Gebouwmodel.GeefRuimteOnderdelen(this.mBadruimteId);
-            foreach (Guid xgt in objecten)
+            foreach (Guid onderdeelId in objecten)
             {
-                if (RegelgevingDataExtractor.IsToiletcombinatie (this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsToiletcombinatie (this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefInstantieEigenschapWaarde(xgt, "spoelbegrenzer", out Spoelbegrenzer);
+                    succes = this.GeefInstantieEigenschapWaarde(onderdeelId, "spoelbegrenzer", out Spoelbegrenzer);
                 }
                 if (succes)
                 {
@@ -1843,14 +1843,14 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst objecten = this.Gebouwmodel.GeefRuimteOnderdelen(this.mBadruimteId);
-            foreach (Guid xgt in objecten)
+            foreach (Guid onderdeelId in objecten)
             {
-                if (RegelgevingDataExtractor.IsDouche(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsDouche(this.Gebouwmodel, onderdeelId))
                 {
                     bool ok = true;
                     double minutes=0;
                     double weekly =0;
-                    DhBasisGuidLijst ModelGuids5 = this.Gebouwmodel.GeefOnderdeelSubOnderdelen(xgt, "douchekop");
+                    DhBasisGuidLijst ModelGuids5 = this.Gebouwmodel.GeefOnderdeelSubOnderdelen(onderdeelId, "douchekop");
                     if (ModelGuids5.Count > 0)
                     {
                         string typeS=string.Empty;
@@ -2097,11 +2097,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsVaatwasser(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsVaatwasser(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out TypeVerbruik, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out TypeVerbruik, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2128,11 +2128,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsVaatwasser(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsVaatwasser(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out Labelklasse, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out Labelklasse, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2161,11 +2161,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsVaatwasser(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsVaatwasser(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out Fabricagejaar, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out Fabricagejaar, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2192,11 +2192,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsWasmachine(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsWasmachine(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out TypeVerbruik, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out TypeVerbruik, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2223,11 +2223,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsWasmachine(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsWasmachine(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out Labelklasse, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out Labelklasse, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2255,11 +2255,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsWasmachine(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsWasmachine(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out Fabricagejaar, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out Fabricagejaar, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2286,11 +2286,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsWasdroger(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsWasdroger(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out TypeVerbruik, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out TypeVerbruik, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2317,11 +2317,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsWasdroger(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsWasdroger(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out Labelklasse, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out Labelklasse, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2349,11 +2349,11 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsWasdroger(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsWasdroger(this.Gebouwmodel, onderdeelId))
                 {
-                    succes = this.GeefEigenschappenWasApparaat(xgt, out KeerPerWeek, out Fabricagejaar, out Energiebewust);
+                    succes = this.GeefEigenschappenWasApparaat(onderdeelId, out KeerPerWeek, out Fabricagejaar, out Energiebewust);
                     if (succes)
                     {
                         break;
@@ -2494,17 +2494,17 @@ namespace Regelgeving.EzieData
             }
             double hours=0;
             DhBasisGuidLijst app = this.Gebouwmodel.GeefRuimteOnderdelen(this.mVerblijfsruimteId);
-            foreach (Guid xgt in app)
+            foreach (Guid onderdeelId in app)
             {
-                if (RegelgevingDataExtractor.IsTelevisie(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsTelevisie(this.Gebouwmodel, onderdeelId))
                 {
-                    double tempUur=0;
+                    double dagelijksGebruik=0;
                     string TypeStr = string.Empty;
-                    bool ok = this.GeefInstantieEigenschapWaarde(xgt, "dagelijks gebruik", out tempUur);
-                    ok &= this.GeefInstantieEigenschapWaarde(xgt, "uitvoering", out TypeStr);
+                    bool ok = this.GeefInstantieEigenschapWaarde(onderdeelId, "dagelijks gebruik", out dagelijksGebruik);
+                    ok &= this.GeefInstantieEigenschapWaarde(onderdeelId, "uitvoering", out TypeStr);
                     if (ok)
                     {
-                        hours += tempUur;
+                        hours += dagelijksGebruik;
                         if (TypeStr.ToLower() == "led")
                         {
                             TypeTv = EzieTvType.LED;
@@ -2559,29 +2559,29 @@ namespace Regelgeving.EzieData
             }
             double hours = 0;
             DhBasisGuidLijst app = this.Gebouwmodel.GeefRuimteOnderdelen(this.mVerblijfsruimteId);
-            foreach (Guid xgt in app)
+            foreach (Guid onderdeelId in app)
             {
                 bool ok=false;
-                double tempUur=0;
-                if (RegelgevingDataExtractor.IsDesktopOud(this.Gebouwmodel, xgt))
+                double dagelijksGebruik=0;
+                if (RegelgevingDataExtractor.IsDesktopOud(this.Gebouwmodel, onderdeelId))
                 {
                     TypeComputer = EzieComputerType.OudeDesktop;
-                    ok = this.GeefInstantieEigenschapWaarde(xgt, "dagelijks gebruik", out tempUur);
+                    ok = this.GeefInstantieEigenschapWaarde(onderdeelId, "dagelijks gebruik", out dagelijksGebruik);
                 }
-                else if (RegelgevingDataExtractor.IsDesktopModern(this.Gebouwmodel, xgt))
+                else if (RegelgevingDataExtractor.IsDesktopModern(this.Gebouwmodel, onderdeelId))
                 {
                     TypeComputer = EzieComputerType.ModerneDesktop;
-                    ok = this.GeefInstantieEigenschapWaarde(xgt, "dagelijks gebruik", out tempUur);
+                    ok = this.GeefInstantieEigenschapWaarde(onderdeelId, "dagelijks gebruik", out dagelijksGebruik);
                 }
-                else if (RegelgevingDataExtractor.IsLaptop(this.Gebouwmodel, xgt))
+                else if (RegelgevingDataExtractor.IsLaptop(this.Gebouwmodel, onderdeelId))
                 {
                     TypeComputer = EzieComputerType.Laptop;
-                    ok = this.GeefInstantieEigenschapWaarde(xgt, "dagelijks gebruik", out tempUur);
+                    ok = this.GeefInstantieEigenschapWaarde(onderdeelId, "dagelijks gebruik", out dagelijksGebruik);
                 }
                 if (ok)
                 {
                     Aantal += 1;
-                    hours += tempUur;
+                    hours += dagelijksGebruik;
                     success&=ok;
                 }
             }
@@ -2724,26 +2724,26 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsKoelApparaat(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsKoelApparaat(this.Gebouwmodel, onderdeelId))
                 {
                     // success is reset for each fridge, so the result reflects only the last
                     // fridge.
                     success = true;
-                    string tempStr = string.Empty;
-                    success &= this.GeefInstantieEigenschapWaarde(xgt, "uitvoering", out tempStr);
+                    string uitvoering = string.Empty;
+                    success &= this.GeefInstantieEigenschapWaarde(onderdeelId, "uitvoering", out uitvoering);
                     // "extra zuinig" must be tested before "zuinig", because the first string also
                     // contains the second.
-                    if (tempStr.ToLower().Contains("extra zuinig"))
+                    if (uitvoering.ToLower().Contains("extra zuinig"))
                     {
                         TypeVerbruik = EzieApparaatVerbruikType.ExtraZuinig;
                     }
-                    else if (tempStr.ToLower().Contains("zuinig"))
+                    else if (uitvoering.ToLower().Contains("zuinig"))
                     {
                         TypeVerbruik = EzieApparaatVerbruikType.Zuinig;
                     }
-                    else if (tempStr.ToLower().Contains("traditioneel"))
+                    else if (uitvoering.ToLower().Contains("traditioneel"))
                     {
                         TypeVerbruik = EzieApparaatVerbruikType.Traditioneel;
                     }
@@ -2777,12 +2777,12 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsKoelApparaat(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsKoelApparaat(this.Gebouwmodel, onderdeelId))
                 {
                     success = true;
-                    success &= this.GeefInstantieEigenschapWaarde(xgt, "uitvoering", out Labelklasse);
+                    success &= this.GeefInstantieEigenschapWaarde(onderdeelId, "uitvoering", out Labelklasse);
                     
                     if (success)
                     {
@@ -2810,13 +2810,13 @@ namespace Regelgeving.EzieData
             }
 
             DhBasisGuidLijst appratuur = this.Gebouwmodel.GeefRuimteOnderdelen(this.mKeukenId);
-            foreach (Guid xgt in appratuur)
+            foreach (Guid onderdeelId in appratuur)
             {
-                if (RegelgevingDataExtractor.IsKoelApparaat(this.Gebouwmodel, xgt))
+                if (RegelgevingDataExtractor.IsKoelApparaat(this.Gebouwmodel, onderdeelId))
                 {
                     success = true;
                     double jaar;
-                    success &= this.GeefInstantieEigenschapWaarde(xgt, "fabricagejaar", out jaar);
+                    success &= this.GeefInstantieEigenschapWaarde(onderdeelId, "fabricagejaar", out jaar);
                     // A stored year of 0 or less counts as a failed read.
                     if (success && jaar>0)
                     {
@@ -3846,21 +3846,21 @@ namespace Regelgeving.EzieData
             if (ApparaatId != Guid.Empty)
             {
                 succes = true;
-                string tempStr = string.Empty;
+                string uitvoering = string.Empty;
                 succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "wekelijks gebruik", out KeerPerWeek);
-                succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "uitvoering", out tempStr);
+                succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "uitvoering", out uitvoering);
                 succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "energiebewust", out Energiebewust);
                 // "extra zuinig" is tested first because it contains "zuinig". Any other text
                 // makes the read fail.
-                if (tempStr.ToLower().Contains("extra zuinig"))
+                if (uitvoering.ToLower().Contains("extra zuinig"))
                 {
                     TypeVerbruik = EzieApparaatVerbruikType.ExtraZuinig;
                 }
-                else if (tempStr.ToLower().Contains("zuinig"))
+                else if (uitvoering.ToLower().Contains("zuinig"))
                 {
                     TypeVerbruik = EzieApparaatVerbruikType.Zuinig;
                 }
-                else if (tempStr.ToLower().Contains("traditioneel"))
+                else if (uitvoering.ToLower().Contains("traditioneel"))
                 {
                     TypeVerbruik = EzieApparaatVerbruikType.Traditioneel;
                 }
@@ -3922,12 +3922,12 @@ namespace Regelgeving.EzieData
             {
                 succes = true;
                 succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "wekelijks gebruik", out KeerPerWeek);
-                double temp;
-                succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "fabricagejaar", out temp);
+                double jaar;
+                succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "fabricagejaar", out jaar);
                 succes &= this.GeefInstantieEigenschapWaarde(ApparaatId, "energiebewust", out Energiebewust);
                 // A year of 0 or less marks the read as failed. The value is still copied out.
-                succes &= temp > 0;
-                Fabricagejaar = (int)temp;
+                succes &= jaar > 0;
+                Fabricagejaar = (int)jaar;
             }
 
             return succes;
