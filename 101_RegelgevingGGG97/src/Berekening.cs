@@ -1040,11 +1040,11 @@ namespace Regelgeving.GGG97
 				Rapport.LegeRegel();			}
 
 			// Correctiefactoren
-			bool tmpAanwezig = false;
+			bool suskastAanwezig = false;
 			if (mResultaat.Correctiefactoren.Count > 0) 			{
-				foreach (CorrectiefactorenInfo corr in mResultaat.Correctiefactoren) 					tmpAanwezig |= corr.ElementType.ToLower().Contains("suskast");			}
+				foreach (CorrectiefactorenInfo corr in mResultaat.Correctiefactoren) 					suskastAanwezig |= corr.ElementType.ToLower().Contains("suskast");			}
 			// This table is only written when at least one of the correction rows is a vent box.
-			if (mResultaat.Correctiefactoren.Count > 0 && tmpAanwezig)			{
+			if (mResultaat.Correctiefactoren.Count > 0 && suskastAanwezig)			{
 				List<string> lijst = new List<string>();
 				lijst.Add("\nnaam\n ");
 				lijst.Add("hoogte schil\ntov wegdek\n(H) [m]");
