@@ -52,8 +52,7 @@ namespace Regelgeving
         public static List<T> GeefCompleteEnumLijst<T>()
         {
             // omzetten naar lijst
-            List<T> enumlijst = Enum.GetValues(typeof(T)).Cast<T>().ToList();
-            return enumlijst;
+            return Enum.GetValues(typeof(T)).Cast<T>().ToList();
         }
 
         /// <summary>

@@ -2717,8 +2717,7 @@ namespace Regelgeving.Brand
 
         private DhBasisGuidLijst GeefRuimtesBijCompartiment(Guid CompartimentId)
         {
-            DhBasisGuidLijst Ruimtes = new DhBasisGuidLijst();
-            return Ruimtes;
+            return new DhBasisGuidLijst();
         }
 
         private List<string> GeefAangrenzendeLiftschachten(Guid BCId)

@@ -119,8 +119,7 @@ namespace Regelgeving.Common {
         /// The year is ignored, and every input returns 3.4.
         /// </summary>
         public static double MinimalUDoor(int ConstructionYear) {
-            double MinimalUDoor = 3.4 ;
-            return MinimalUDoor;
+            return 3.4;
         }
     }
 }

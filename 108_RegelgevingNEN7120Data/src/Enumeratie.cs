@@ -103,13 +103,11 @@ namespace Regelgeving.NEN7120Data
         }
         public static VerwarmingssysteemEnum VanStringNaarVerwarmingssysteem(string SysteemStr)
         {
-            VerwarmingssysteemEnum result = VerwarmingssysteemEnum.IndividueelWater;
-            return result;
+            return VerwarmingssysteemEnum.IndividueelWater;
         }
         public static WarmteAfgifteEnum VanStringNaarWarmteAfgifte(string AfgifteStr)
         {
-            WarmteAfgifteEnum result = WarmteAfgifteEnum.RadiatorRCGroterGelijkTweeEnHalf;
-            return result;
+            return WarmteAfgifteEnum.RadiatorRCGroterGelijkTweeEnHalf;
         }
         /// <summary>
         /// Converts a transport medium label, ignoring case. Unrecognised text gives quatano rather
