@@ -15,7 +15,7 @@ namespace DhExportNaarDhgTests
         public void TweeWandenEnEenVloerNaarDhgEnTerug()
         {
             DhDll.Opstarten();
-            string map = Path.Combine(Path.GetTempPath(), "b33-036-" + System.Guid.NewGuid().ToString("N"));
+            string map = Path.Combine(Path.GetTempPath(), "dhexport-" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(map);
             string pad = Path.Combine(map, "project.txt");
             File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "wandtype; Buitenwand; 300", "vloertype; Vloer; 200",
@@ -50,7 +50,7 @@ namespace DhExportNaarDhgTests
         public void MetEenFaseGekozenBlijvenUitgezetteSoortenBuitenDeExport()
         {
             DhDll.Opstarten();
-            string map = Path.Combine(Path.GetTempPath(), "b33-036-" + System.Guid.NewGuid().ToString("N"));
+            string map = Path.Combine(Path.GetTempPath(), "dhexport-" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(map);
             string pad = Path.Combine(map, "project.txt");
             File.WriteAllLines(pad, new[] { "niveau; Begane grond; 0", "fase; Bestaand", "wandtype; Buitenwand; 300", "vloertype; Vloer; 200",
