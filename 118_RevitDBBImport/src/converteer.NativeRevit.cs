@@ -950,10 +950,10 @@ namespace RevitDBBImport
         /// Zet de aangeboden waarde in blok-haken met if (1=1, DesiredValue, "") dit om te zorgen dat er niets geretourneerd wordt, en de formule niet faalt.
         /// </summary>
         /// <param name="waarde">De te retourneren waarde</param>
-        public static string GeefGeblokkerdeParameterWaarde(string waarde, string dummy = "\"\"")
+        public static string GeefGeblokkerdeParameterWaarde(string waarde, string andersWaarde = "\"\"")
         {
             // Example: waarde "[Width]" gives "if (1 = 1, [Width], \"\")".
-            return string.Concat("if (1 = 1, ", waarde, ", ", dummy, ")");
+            return string.Concat("if (1 = 1, ", waarde, ", ", andersWaarde, ")");
         }
 
         private static string geefAangepasteParmeterNaam(string parminvoer, bool isdefinitieformula, bool forceerNLRSControle)
