@@ -276,7 +276,7 @@ namespace RevitDBBImport
 			stat = transaction.Start();
 			bool symboolPlaatsBasisSymbol = true;
 			// The text is lowercased once, so the substring tests below are case-insensitive.
-			string omschr = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving.ToLower();
+			string omschr = Bericht.Omschrijving.ToLower();
 			if(symboolBewegings.Count > 0) {
 				if((omschr.Contains("scharnierend") || omschr.Contains("tuimel") || omschr.Contains("uitzet"))) {
 					int index, snedeIndex;
@@ -309,14 +309,14 @@ namespace RevitDBBImport
 				}
 				// Teken detailelementen
 				int index, snedeIndex;
-				((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex =  GeefModelIndexSnede(out index, out snedeIndex);
+				Bericht.ModelIndex =  GeefModelIndexSnede(out index, out snedeIndex);
 				// ModelIndex is switched to the open section temporarily so the 2D representation
 				// is drawn from it. The symbol is centred by shifting half the width to the left.
-				tekenSymbolicDetail(doc, ((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex, Bericht.Inhoud.Container, 
+				tekenSymbolicDetail(doc, Bericht.ModelIndex, Bericht.Inhoud.Container, 
 					new XYZ(afmeting.breedte/-2, 0, 0), 0, true);  // zet een symbol om de 2D-representatie neer
 				// Zet het originspronkelijke model weer in
 				if( index != snedeIndex) {
-					((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).ModelIndex = index;
+					Bericht.ModelIndex = index;
 				}
 			}
 			// Creeer familynaam indien afwijkend van default
@@ -526,7 +526,7 @@ namespace RevitDBBImport
 			if( string.IsNullOrEmpty(templateNaam)) {
 				// The description is used only when none of the three properties is present. The
 				// test is case-sensitive and needs the spaces around the words.
-				if( eigType == null && eigSub == null && eigMontage == null && ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving.Contains(" op de dag ")) {
+				if( eigType == null && eigSub == null && eigMontage == null && Bericht.Omschrijving.Contains(" op de dag ")) {
 					templateNaam = "BELNELOR Deur_Op de dag omgekeerd";
 				}
 			}
@@ -542,7 +542,7 @@ namespace RevitDBBImport
 						bmdw = bmdw - 100;
 					}
 					EigenschapDh nieuweDagBrEig = new EigenschapDh("dagmaatbreedte", // Volgens BelnelorProjectParms.csv
-						"Lengte", (object) bmdw, string.Empty, false,
+						"Lengte", bmdw, string.Empty, false,
 						ParameterSoort.BASISPARAM, true, string.Empty, false);
 					BELNELOREigenschappen.Eigenschappen.Add(nieuweDagBrEig);
 				}
@@ -554,7 +554,7 @@ namespace RevitDBBImport
 						bmhw = bmhw - 50;
 					}
 					EigenschapDh nieuweDagHgEig = new EigenschapDh("dagmaathoogte", //Volgens BELNELORProjectParams.csv
-						"Lengte", (object) bmhw, string.Empty, false,
+						"Lengte", bmhw, string.Empty, false,
 						ParameterSoort.BASISPARAM, true, string.Empty, false);
 					BELNELOREigenschappen.Eigenschappen.Add(nieuweDagHgEig);
 				}
@@ -611,7 +611,7 @@ namespace RevitDBBImport
 			ZetOmschrijving(doc, string.Empty);
 			KoppelFamilyParameters(doc, true);
 			Document buildDocument = null;
-			string bericht = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving.ToLower();
+			string bericht = Bericht.Omschrijving.ToLower();
 
 			// SDTA-2258: Opdelen van de cmds in de transcactie in begin van de transactie en afsluiten in twee delen. Zo kunnen ze in de MaakFamilyInstance gezet worden.
 			transaction.Commit();

@@ -764,9 +764,9 @@ namespace RevitDBBImport
                                     // "Omschrijving" is compared case-insensitively and read from
                                     // the message when the message has one. The cast assumes
                                     // Bericht is a placement message.
-                                    if (parameterinformule.ToLower() == "omschrijving" && Bericht != null && !string.IsNullOrEmpty(((DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving))
+                                    if (parameterinformule.ToLower() == "omschrijving" && Bericht != null && !string.IsNullOrEmpty(Bericht.Omschrijving))
                                     {
-                                        lEigenschap = new AlroVik.EigenschapDh("Omschrijving", "Onbekend", ((DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, "");
+                                        lEigenschap = new AlroVik.EigenschapDh("Omschrijving", "Onbekend", Bericht.Omschrijving, "");
                                     }
                                     else
                                     {

@@ -112,7 +112,7 @@ namespace RevitDBBImport
                     // In a free-drawing message whose object is not a free-drawing object, Model
                     // is always written as a plain value, and the Assembly Code step below is
                     // skipped.
-                    bool bSlaOverAan = ((DhBerichtPlaatsingNaarCAD)conversieData.Bericht).IsVrijTekenen && !conversieData.IsVrijTekenenObject;
+                    bool bSlaOverAan = conversieData.Bericht.IsVrijTekenen && !conversieData.IsVrijTekenenObject;
                     if (bSlaOverAan)
                     {
                         readOnly2 = false;
@@ -131,7 +131,7 @@ namespace RevitDBBImport
                         }
                         // Assembly Code is always written as a plain value, taken from the
                         // placement layer of the message, and only for assembly senders.
-                        ZetFamilyParameter(BuiltInParameter.UNIFORMAT_CODE, familyManager, ((DhBerichtPlaatsingNaarCAD)conversieData.Bericht).PlaatsingsLaag, false, false, false);
+                        ZetFamilyParameter(BuiltInParameter.UNIFORMAT_CODE, familyManager, conversieData.Bericht.PlaatsingsLaag, false, false, false);
                     }
 
                     if (GebruikersParameters != null)

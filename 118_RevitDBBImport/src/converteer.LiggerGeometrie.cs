@@ -48,13 +48,13 @@ namespace RevitDBBImport
             Autodesk.Revit.DB.FamilySymbol sweepProfile = null;
             Document editProfile = null;
             Autodesk.Revit.DB.Family fam = null;
-            var stempeltje3DWeergaveInBericht = ((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).Inhoud.Container;
+            var stempeltje3DWeergaveInBericht = Bericht.Inhoud.Container;
             String profielNaam = String.Empty;
             profielNaam = FamilynameOpbouw.Omschrijving;
             string sRevitTypeCatalogEntry = this.RevitTypeCatalogEntry;
             if (String.IsNullOrEmpty(profielNaam))
             {
-                profielNaam = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)this.Bericht).Omschrijving;
+                profielNaam = this.Bericht.Omschrijving;
             }
             int sweepBasisNr = -1;
 
@@ -319,7 +319,7 @@ namespace RevitDBBImport
             double scaleHoek = 0;
 
             Autodesk.Revit.DB.FamilyManager fmngr = famDocument.FamilyManager;
-            var stempeltje3DWeergaveInBericht = ((DhBerichtenService.DhBerichtPlaatsingNaarCAD)Bericht).Inhoud.Container;
+            var stempeltje3DWeergaveInBericht = Bericht.Inhoud.Container;
             bool ZetProfielterug = false;
             Document editProfile = null;
             List<ElementEnVis> sweepConversieMarkers = new List<ElementEnVis>();
@@ -359,7 +359,7 @@ namespace RevitDBBImport
             var hoogteEigenschap = GeefDimEigenschap("hoogte", null);
 
             sweepBasisNr = 1;
-            profielNaam = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)this.Bericht).Omschrijving;
+            profielNaam = this.Bericht.Omschrijving;
             WijzigFamProfileNaam(famDocument, profile, ref sweepBasisNr, profielNaam, "");
 
             // The profile is emptied before drawing so outlines from the template do not mix with
@@ -382,13 +382,13 @@ namespace RevitDBBImport
                             DhGeometrie.DhGeBoundingBox boundingBox = new DhGeometrie.DhGeBoundingBox();
                             try
                             {
-                                boundingBox = ((DhGeometrie.DhGeElementen)stempeltje3DWeergaveInBericht.Model3D).GeefAfbeeldModel().BoundingBox;
+                                boundingBox = stempeltje3DWeergaveInBericht.Model3D.GeefAfbeeldModel().BoundingBox;
                             }
                             catch (Exception)
                             {
                                 try
                                 {
-                                    boundingBox = ((DhGeometrie.DhGeElementen)stempeltje3DWeergaveInBericht.Model2D5).GeefAfbeeldModel().BoundingBox;
+                                    boundingBox = stempeltje3DWeergaveInBericht.Model2D5.GeefAfbeeldModel().BoundingBox;
                                 }
                                 catch (Exception ex)
                                 {
@@ -564,7 +564,7 @@ namespace RevitDBBImport
                         stat = transaction.Start(@"BCB: Zichtbaarheid en materiaal instellen");
                         if (HeeftMaatSwitchen)
                         {
-                            profielNaam = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)this.Bericht).Omschrijving;
+                            profielNaam = this.Bericht.Omschrijving;
                             HeeftMaatSwitchen = !KoppelProfielEnOmschrijving(famDocument, fam, sweep, true, profielNaam, ref sweepBasisNr, false);
                         }
                         else
@@ -700,7 +700,7 @@ namespace RevitDBBImport
                                         stat = paramTransaction.Start();
                                         try
                                         {
-                                            profielNaam = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)this.Bericht).Omschrijving;
+                                            profielNaam = this.Bericht.Omschrijving;
                                             // A type catalog entry overrides the description as
                                             // profile name and rebuilds the family name from it.
                                             if (!string.IsNullOrEmpty(this.RevitTypeCatalogEntry))

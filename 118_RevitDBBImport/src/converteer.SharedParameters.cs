@@ -68,13 +68,13 @@ namespace RevitDBBImport
                 RevitBericht.Conversie2DUitDhg = false;
                 RevitBericht.Is2DConversieGewenst = false;
             }
-            else if ((RevitBericht as DhBerichtenService.DhBerichtPlaatsingNaarCAD).IFCKlasse == "IFCSPACE")
+            else if (RevitBericht.IFCKlasse == "IFCSPACE")
             {
                 revitCategory = "RVTSPACE";
                 RevitBericht.PlaatsingsActie = DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.eSpatialSpace;
                 RevitBericht.Conversie2DUitDhg = false;
             }
-            else if ((RevitBericht as DhBerichtenService.DhBerichtPlaatsingNaarCAD).IFCKlasse == "IFCZONE")
+            else if (RevitBericht.IFCKlasse == "IFCZONE")
             {
                 revitCategory = "RVTSZONE";
                 RevitBericht.PlaatsingsActie = DhBerichtenService.DhBerichtPlaatsingNaarRevit.eRevitPlaatsingsActie.eSpatialZone;

@@ -1060,7 +1060,7 @@ namespace RevitDBBImport
                 try
                 {
                     polygonen =
-                        GeefProfielPolygonen((geom.Model3D as DhGeElementen).GeefAfbeeldModel() as DhGe3DModel, 
+                        GeefProfielPolygonen(geom.Model3D.GeefAfbeeldModel() as DhGe3DModel, 
                         null, ProfielCentreren,
                             ProfielSpiegelen, x_verplaatsing, ProfielRotatie);
                 }
@@ -1070,7 +1070,7 @@ namespace RevitDBBImport
                     {
                         polygonen =
                             GeefProfielPolygonen(
-                            (geom.Model2D5 as DhGeElementen).GeefAfbeeldModel() as DhGe3DModel,
+                            geom.Model2D5.GeefAfbeeldModel() as DhGe3DModel,
                             null, ProfielCentreren,
                                 ProfielSpiegelen, x_verplaatsing, ProfielRotatie);
                     }

@@ -459,7 +459,7 @@ namespace RevitDBBImport
                 // here.
                 waarde = GeefIfcClassCorrect(waarde, forcetype);
                 //zorg dat de ifclass op een geschikte manier wordt doorgegeven naar de tekening
-                ((DhBerichtPlaatsingNaarCAD)(Bericht)).IFCKlasse = waarde;
+                Bericht.IFCKlasse = waarde;
                 return true;
             }
 

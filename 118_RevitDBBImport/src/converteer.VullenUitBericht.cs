@@ -72,13 +72,13 @@ namespace RevitDBBImport
     {
       if (Bericht == null || Bericht.RevitCategory == null)
         return;
-      string str1 = ((DhBerichtPlaatsingNaarCAD) Bericht).PlaatsingsLaag.ToString();
+      string str1 = Bericht.PlaatsingsLaag.ToString();
       string str2 = Bericht.RevitCategory.ToString().ToUpper();
       string str3 = string.Empty;
       // If BCBFamilyEigenschappen is null, the subcategory stays empty, so the subcategory-based
       // rules below never match.
       if (this.BCBFamilyEigenschappen != null)
-        str3 = this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].SubCategoryNaam;
+        str3 = this.BCBFamilyEigenschappen[Bericht.WUIDAlsString].SubCategoryNaam;
       if (string.IsNullOrEmpty(str1) || string.IsNullOrEmpty(str2))
         return;
       // The "73.12" and "83.12" layers must be tested before the general "73" branch, which would
@@ -90,13 +90,13 @@ namespace RevitDBBImport
           Bericht.RevitCategory = "Specialty Equipment";
           str2 = "SPECIALTY EQUIPMENT";
           if (this.BCBFamilyEigenschappen != null)
-            this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].CategoryNaam = "Specialty Equipment";
+            this.BCBFamilyEigenschappen[Bericht.WUIDAlsString].CategoryNaam = "Specialty Equipment";
         }
         // A furnishing IFC class on specialty equipment is changed to an appliance type. This also
         // applies to furniture that was just recategorised above.
-        if (((DhBerichtPlaatsingNaarCAD) Bericht).IFCKlasse.ToUpper() == "IFCFURNISHINGELEMENT" && str2 == "SPECIALTY EQUIPMENT")
+        if (Bericht.IFCKlasse.ToUpper() == "IFCFURNISHINGELEMENT" && str2 == "SPECIALTY EQUIPMENT")
         {
-          ((DhBerichtPlaatsingNaarCAD) Bericht).IFCKlasse = "IfcElectricApplianceType";
+          Bericht.IFCKlasse = "IfcElectricApplianceType";
         }
       }
       else if (str1.StartsWith("73") && str2 == "FURNITURE")
@@ -104,14 +104,14 @@ namespace RevitDBBImport
         Bericht.RevitCategory = "Casework";
         if (this.BCBFamilyEigenschappen == null)
           return;
-        this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].CategoryNaam = "Casework";
+        this.BCBFamilyEigenschappen[Bericht.WUIDAlsString].CategoryNaam = "Casework";
       }
-      else if (str1.StartsWith("YF") && str2 == "GENERIC ANNOTATIONS" && (this.SOLRADEXAanroepType == converteer.eSOLRADEXAanroep.SOLRADEXLijnvormig && ((DhBerichtPlaatsingNaarApplicatie) Bericht).Omschrijving.StartsWith("bouwkundig kenmerk symbool")))
+      else if (str1.StartsWith("YF") && str2 == "GENERIC ANNOTATIONS" && (this.SOLRADEXAanroepType == converteer.eSOLRADEXAanroep.SOLRADEXLijnvormig && Bericht.Omschrijving.StartsWith("bouwkundig kenmerk symbool")))
       {
-        ((DhBerichtPlaatsingNaarCAD) Bericht).PlaatsingsLaag = "07";
+        Bericht.PlaatsingsLaag = "07";
         Bericht.RevitCategory = "Detail Items";
         if (this.BCBFamilyEigenschappen != null)
-          this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].CategoryNaam = "Detail Items";
+          this.BCBFamilyEigenschappen[Bericht.WUIDAlsString].CategoryNaam = "Detail Items";
         this.MaakSOLRADEXLijnvormigePlaatsing();
       }
       else if (str1.StartsWith("65") && str2 == "SPECIALTY EQUIPMENT")
@@ -123,7 +123,7 @@ namespace RevitDBBImport
         Bericht.RevitCategory = "Fire Protection";
         if (this.BCBFamilyEigenschappen == null)
           return;
-        this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].CategoryNaam = "Fire Protection";
+        this.BCBFamilyEigenschappen[Bericht.WUIDAlsString].CategoryNaam = "Fire Protection";
       }
       else
       {
@@ -131,13 +131,13 @@ namespace RevitDBBImport
         // picture, sound, screen, radio or hifi.
         if (!(str1.StartsWith("82") && str2 == "SPECIALTY EQUIPMENT") || !str3.Equals("Appliances", StringComparison.CurrentCultureIgnoreCase))
           return;
-        string str4 = ((DhBerichtPlaatsingNaarApplicatie) Bericht).Omschrijving.ToLower();
+        string str4 = Bericht.Omschrijving.ToLower();
         if (!str4.Contains("televisie") && !str4.Contains("beeld") && !str4.Contains("screen") && !str4.Contains("radio") && !str4.Contains("hifi") && !str4.Contains("geluid"))
           return;
         Bericht.RevitCategory = "Audio Visual Devices";
         if (this.BCBFamilyEigenschappen == null)
           return;
-        this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) Bericht).WUIDAlsString].CategoryNaam = "Audio Visual Devices";
+        this.BCBFamilyEigenschappen[Bericht.WUIDAlsString].CategoryNaam = "Audio Visual Devices";
       }
     }
 
@@ -145,7 +145,7 @@ namespace RevitDBBImport
     {
       // These are static, so they are reset for every message to keep material data from carrying
       // over from the previous placement.
-      converteer.ElementMaterial = (Material) null;
+      converteer.ElementMaterial = null;
       converteer.m_StrucMaterialNaam = string.Empty;
       this.Bericht = RevitBericht;
       this.revitClasse = RevitBericht.RevitCategory;
@@ -176,13 +176,13 @@ namespace RevitDBBImport
       }
       // This call adds the WUID entry to BCBFamilyEigenschappen. CheckCategory indexes that entry
       // by WUID, so it must run after this call.
-      this.VulConverteerVanuitBCBEigenschappen(((DhBerichtPlaatsingNaarApplicatie) RevitBericht).WUIDAlsString, RevitBericht.Soort, converteer.BCBEigenschappen);
+      this.VulConverteerVanuitBCBEigenschappen(RevitBericht.WUIDAlsString, RevitBericht.Soort, converteer.BCBEigenschappen);
       this.CheckCategory(ref RevitBericht);
-      EigenschapDh eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (cata => cata.Naam == "revit_type_naamopbouw")).FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_family_type")).FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_catalog")).FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh4 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_catalog_entry")).FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh5 = (EigenschapDh) null;
+      EigenschapDh eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_naamopbouw").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_family_type").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh4 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_entry").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh5 = null;
       this.RevitTypeCatalogContent = string.Empty;
       bool flag1 = false;
       bool flag2 = false;
@@ -214,8 +214,8 @@ namespace RevitDBBImport
         }
         if (this.GebruikRfaBasis)
         {
-          eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_catalog")).FirstOrDefault<EigenschapDh>();
-          eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_catalog_filename")).FirstOrDefault<EigenschapDh>();
+          eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog").FirstOrDefault<EigenschapDh>();
+          eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_filename").FirstOrDefault<EigenschapDh>();
           // The family file basis holds only when a "revit_type_catalog_filename" property exists.
           this.GebruikRfaBasis = eigenschapDh5 != null;
         }
@@ -230,7 +230,7 @@ namespace RevitDBBImport
           this.GebruikRfaBasis = this.BronIsNativeRfa;
       }
       if (eigenschapDh5 == null)
-        eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_catalog_filename")).FirstOrDefault<EigenschapDh>();
+        eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_filename").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh5 != null)
       {
         string str = eigenschapDh5.Waarde.ToString();
@@ -241,11 +241,11 @@ namespace RevitDBBImport
           this.GebruikRfaBasis = this.BronIsNativeRfa;
       }
       if (eigenschapDh2 == null)
-        eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_family_type")).FirstOrDefault<EigenschapDh>();
+        eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_family_type").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh2 != null)
         this.RevitFamilyTypeName = eigenschapDh2.Waarde.ToString();
       if (eigenschapDh3 == null)
-        eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_catalog_entry")).FirstOrDefault<EigenschapDh>();
+        eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_entry").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh3 != null)
       {
         // A non-empty family type name wins over the catalogue entry. The log then records
@@ -259,19 +259,19 @@ namespace RevitDBBImport
         }
       }
       if (eigenschapDh1 == null)
-        eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_naamopbouw")).FirstOrDefault<EigenschapDh>();
+        eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_naamopbouw").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh1 != null)
         this.RevitFamilyTypeNameOpbouw = eigenschapDh1.Waarde.ToString();
       else
         this.RevitFamilyTypeNameOpbouw = string.Empty;
       this.RevitFamilyOmschrijving = string.Empty;
-      EigenschapDh eigenschapDh6 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == "revit_type_filename")).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh6 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_filename").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh6 != null)
         this.RevitFamilyOmschrijving = eigenschapDh6.Waarde.ToString();
       try
       {
         if (this.CurrentRfaData != null)
-          this.BCBFamilyEigenschappen[((DhBerichtPlaatsingNaarApplicatie) RevitBericht).WUIDAlsString].CategoryNaam = this.CurrentRfaData.CategoryRfa;
+          this.BCBFamilyEigenschappen[RevitBericht.WUIDAlsString].CategoryNaam = this.CurrentRfaData.CategoryRfa;
       }
       catch (Exception ex)
       {
@@ -295,7 +295,7 @@ namespace RevitDBBImport
       }
       if (this.GebruikBCBRfaUitStorage)
         this.FamilyParametersReadOnly = false;
-      EigenschapDh eigenschapDh7 = (EigenschapDh) null;
+      EigenschapDh eigenschapDh7 = null;
       this.BcbRevitTemplateOverride = string.Empty;
       if (this.GebruikRfaBasis)
       {
@@ -304,12 +304,12 @@ namespace RevitDBBImport
       }
       else
       {
-        eigenschapDh7 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (a => a.Naam == CYMELIA.BerichtenGenerator.RevitTemplateOverrideItemNaam)).FirstOrDefault<EigenschapDh>();
+        eigenschapDh7 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == CYMELIA.BerichtenGenerator.RevitTemplateOverrideItemNaam).FirstOrDefault<EigenschapDh>();
         if (eigenschapDh7 != null)
           this.BcbRevitTemplateOverride = eigenschapDh7.Waarde.ToString();
       }
-      if (((DhBerichtPlaatsingNaarCAD) RevitBericht).Inhoud != null)
-        this.BcbGeometrie = ((DhBerichtPlaatsingNaarCAD) RevitBericht).Inhoud.Container;
+      if (RevitBericht.Inhoud != null)
+        this.BcbGeometrie = RevitBericht.Inhoud.Container;
       // The template override property is removed so that it is not carried on as an ordinary
       // family parameter.
       if (!string.IsNullOrEmpty(this.BcbRevitTemplateOverride))
@@ -330,13 +330,13 @@ namespace RevitDBBImport
       this.IModelleer.X_Rotatie = 0.0;
       this.VerwerkUitzonderingen(RevitBericht);
       this.Is2DConversieGewenst = RevitBericht.Is2DConversieGewenst;
-      this.Forceer = ((DhBerichtPlaatsingNaarCAD) RevitBericht).Forceer;
+      this.Forceer = RevitBericht.Forceer;
       this.CoarseSchaal = RevitBericht.CoarseSchaal;
       this.MediumSchaal = RevitBericht.MediumSchaal;
       this.FineSchaal = RevitBericht.FineSchaal;
-      this.PlaatsingsLaag = ((DhBerichtPlaatsingNaarCAD) RevitBericht).PlaatsingsLaag;
+      this.PlaatsingsLaag = RevitBericht.PlaatsingsLaag;
       this.VulMateriaalOverride = RevitBericht.VulMateriaalOverride;
-      this.NlSfbCode = ((DhBerichtPlaatsingNaarCAD) RevitBericht).PlaatsingsLaag;
+      this.NlSfbCode = RevitBericht.PlaatsingsLaag;
       // The NL-SfB code is normalised to two characters. Example: "73.12" gives "73" and "7" gives
       // "07". An empty layer stays empty.
       if (this.NlSfbCode.Count<char>() > 2)
@@ -418,26 +418,26 @@ namespace RevitDBBImport
       this.RevitTypeCatalogContent = string.Empty;
       this.RevitRfaName = string.Empty;
       this.RevitTypeCatalogEntry = string.Empty;
-      EigenschapDh eigenschapDh1 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (cata => cata.Naam == "revit_type_catalog")).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh1 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_catalog").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh1 != null)
         this.RevitTypeCatalogContent = eigenschapDh1.Waarde.ToString();
-      EigenschapDh eigenschapDh2 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (cata => cata.Naam == "revit_type_catalog_filename")).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh2 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_catalog_filename").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh2 != null)
       {
         string str = eigenschapDh2.Waarde.ToString();
         this.RevitRfaName = str;
       }
-      EigenschapDh eigenschapDh3 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (cata => cata.Naam == "revit_type_catalog_entry")).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh3 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_catalog_entry").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh3 != null)
         this.RevitTypeCatalogEntry = eigenschapDh3.Waarde.ToString();
-      EigenschapDh eigenschapDh4 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (cata => cata.Naam == CYMELIA.BerichtenGenerator.RevitTemplateOverrideItemNaam)).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh4 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == CYMELIA.BerichtenGenerator.RevitTemplateOverrideItemNaam).FirstOrDefault<EigenschapDh>();
       this.BcbRevitTemplateOverride = string.Empty;
       if (eigenschapDh4 != null)
         this.BcbRevitTemplateOverride = eigenschapDh4.Waarde.ToString();
       string naam = converteer.KenmerkendeGrondstofNaam;
       if (!string.IsNullOrEmpty(naam))
         this.IModelleer.HoofdmateriaalId = DhRvGrondstofEigenschappen.GeefMateriaalIdBijNaam(this.BCBGrondstoffenEigenschappen, naam);
-      EigenschapDh eigenschapDh5 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (eig => eig.Naam == "afbeeldrichting")).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh5 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(eig => eig.Naam == "afbeeldrichting").FirstOrDefault<EigenschapDh>();
       if (eigenschapDh5 != null)
       {
         try
@@ -463,9 +463,9 @@ namespace RevitDBBImport
         grondstofEigenschappen1.ZetEigenschapWaarde(parameterNaam, eigenschap.WaardeType, eigenschap.Waarde);
       }
       this.BCBFamilyEigenschappen.Add(Wuid, grondstofEigenschappen1);
-      List<EigenschapDh> list = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>((Func<EigenschapDh, bool>) (eig => eig.Naam.Contains("_"))).ToList<EigenschapDh>();
+      List<EigenschapDh> list = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(eig => eig.Naam.Contains("_")).ToList<EigenschapDh>();
       List<Guid> guidList = new List<Guid>();
-      DhRvGrondstofEigenschappen grondstofEigenschappen2 = (DhRvGrondstofEigenschappen) null;
+      DhRvGrondstofEigenschappen grondstofEigenschappen2 = null;
       foreach (EigenschapDh eigenschapDh6 in list)
       {
         string[] strArray = eigenschapDh6.Naam.Split('_');

@@ -202,14 +202,14 @@ namespace RevitDBBImport
             if (ProjectDocument.IsFamilyDocument)
             {
                 LijnCategory =
-                    DhRvLines.GeefMateriaalLijnCategory(ProjectDocument, geo, (DhGeElementen)geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, BuiltInCategory.OST_DetailComponents);
+                    DhRvLines.GeefMateriaalLijnCategory(ProjectDocument, geo, geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, BuiltInCategory.OST_DetailComponents);
             }
             else
             {
                 var cats = ProjectDocument.Settings.Categories;
                 var cat = cats["Lines"];
                 LijnCategory =
-                    DhRvLines.GeefMateriaalLijnCategory(ProjectDocument, geo, (DhGeElementen)geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, BuiltInCategory.OST_Lines);
+                    DhRvLines.GeefMateriaalLijnCategory(ProjectDocument, geo, geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, BuiltInCategory.OST_Lines);
 
             }
             grstyle = LijnCategory.GetGraphicsStyle(GraphicsStyleType.Projection);
@@ -305,11 +305,11 @@ namespace RevitDBBImport
             else
                 familyNaamOfType = FamilyTypeNaam;
 
-            FilledRegionType frType = DhRvFilledRegion.GeefFilledRegionType(ProjectDocument, geo, (DhGeElementen)geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, familyNaamOfType);
+            FilledRegionType frType = DhRvFilledRegion.GeefFilledRegionType(ProjectDocument, geo, geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, familyNaamOfType);
 
             try
             {
-                BoundaryLineStyle = DhRvLines.GeefLijnCategoryVlak(ProjectDocument, geo, (DhGeElementen)geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, BuiltInCategory.OST_Lines);
+                BoundaryLineStyle = DhRvLines.GeefLijnCategoryVlak(ProjectDocument, geo, geo.Snedes[modelindex], Bericht.Schaal, BCBGrondstoffenEigenschappen, BuiltInCategory.OST_Lines);
                 regionTrans.Commit();
             }
             catch (Exception ex)

@@ -63,7 +63,7 @@ namespace RevitDBBImport
                 double dMaxY = 0.0;
                 double dMinZ = 0.0;
                 double dMaxZ = 0.0;
-                DhGePolylijn gpl = gp2DOpenbreek.GlobaalOppervlak.Buitenkant as DhGePolylijn;
+                DhGePolylijn gpl = gp2DOpenbreek.GlobaalOppervlak.Buitenkant;
                 DhGePunten gplPunten = gpl.PolylijnPunten.Copy() as DhGePunten;
                 if (gplPunten == null || gplPunten.Count == 0)
                     continue;
@@ -85,10 +85,10 @@ namespace RevitDBBImport
                 {
                     BoundingBoxMax = new XYZ (gpl.BoundingBox.XMax,
                                               gpl.BoundingBox.YMax,
-                                              ((DhGeElement)gp2DOpenbreek).HoogteInfo != null ? ((DhGeElement)gp2DOpenbreek).HoogteInfo.ReferentieHoogte + ((DhGeElement)gp2DOpenbreek).HoogteInfo.ElementHoogte : gpl.BoundingBox.ZMax).Divide(Utils.Feet);
+                                              gp2DOpenbreek.HoogteInfo != null ? gp2DOpenbreek.HoogteInfo.ReferentieHoogte + gp2DOpenbreek.HoogteInfo.ElementHoogte : gpl.BoundingBox.ZMax).Divide(Utils.Feet);
                     BoundingBoxMin = new XYZ (gpl.BoundingBox.XMin,
                                               gpl.BoundingBox.YMin,
-                                              ((DhGeElement)gp2DOpenbreek).HoogteInfo != null ? ((DhGeElement)gp2DOpenbreek).HoogteInfo.ReferentieHoogte : gpl.BoundingBox.ZMin).Divide(Utils.Feet);
+                                              gp2DOpenbreek.HoogteInfo != null ? gp2DOpenbreek.HoogteInfo.ReferentieHoogte : gpl.BoundingBox.ZMin).Divide(Utils.Feet);
                 }
                 else
                 {
@@ -240,7 +240,7 @@ namespace RevitDBBImport
                 if (punten == null || punten.Count == 0)
                     continue;
 
-                var hoogteInfoEl = ((DhGeElement)gp2DOpenbreek).HoogteInfo;
+                var hoogteInfoEl = gp2DOpenbreek.HoogteInfo;
                 XYZ ptBoundingBoxMax = null;
                 XYZ ptBoundingBoxMin = null;
                 XYZ ptNieuw = null;

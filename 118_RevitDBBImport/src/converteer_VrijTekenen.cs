@@ -195,9 +195,9 @@ namespace RevitDBBImport
 							if (!string.IsNullOrEmpty(strdikte))
 							{
 								// dikte/hoogte in omschrijving verwerken
-								string omschr = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
+								string omschr = Bericht.Omschrijving;
 								GeefOmschrijvingSchil(ref omschr, " ", dikte);
-								((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = omschr;
+								Bericht.Omschrijving = omschr;
 
 								// default waarden
 								frmdialoog.PlaatDikte = dikte;
@@ -299,7 +299,7 @@ namespace RevitDBBImport
 					{
 						// Each solid type builds its own template. For block, cone and pyramid,
 						// ZetVrijTekenenCommon then turns the description into the shape name.
-						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen blok", Bericht.RevitCategory, ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, string.Empty, false, true);
+						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen blok", Bericht.RevitCategory, Bericht.Omschrijving, string.Empty, false, true);
 						ZetVrijTekenenCommon("blok", ref newtemplate);
 					}
 				}
@@ -308,7 +308,7 @@ namespace RevitDBBImport
 					VoorstelNieuweConversieFunctie = true;
 					if (VoorstelNieuweConversieFunctie)
 					{
-						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen kegel", Bericht.RevitCategory, ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, string.Empty, false, true);
+						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen kegel", Bericht.RevitCategory, Bericht.Omschrijving, string.Empty, false, true);
 						ZetVrijTekenenCommon("kegel", ref newtemplate);
 					}
 				}
@@ -317,7 +317,7 @@ namespace RevitDBBImport
 					VoorstelNieuweConversieFunctie = true;
 					if (VoorstelNieuweConversieFunctie)
 					{
-						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen piramide", Bericht.RevitCategory, ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, string.Empty, false, true);
+						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen piramide", Bericht.RevitCategory, Bericht.Omschrijving, string.Empty, false, true);
 						ZetVrijTekenenCommon("piramide", ref newtemplate);
 					}
 				}
@@ -326,8 +326,8 @@ namespace RevitDBBImport
 					VoorstelNieuweConversieFunctie = true;
 					if (VoorstelNieuweConversieFunctie)
 					{
-						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen balk", Bericht.RevitCategory, ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, string.Empty, false, true);
-						((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving + " balk";
+						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen balk", Bericht.RevitCategory, Bericht.Omschrijving, string.Empty, false, true);
+						Bericht.Omschrijving = Bericht.Omschrijving + " balk";
 						BcbBreedte = m_balkbreedte;
 						BcbHoogte = m_balkhoogte;
 						newtemplate.HostedPlaatsing = DhRvTemplateFunctionData.HostedPlaatsingsWijze.LineBased;
@@ -338,8 +338,8 @@ namespace RevitDBBImport
 					VoorstelNieuweConversieFunctie = true;
 					if (VoorstelNieuweConversieFunctie)
 					{
-						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen plaat", Bericht.RevitCategory, ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, string.Empty, false, true);
-						((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving + " plaat";
+						newtemplate = new DhRvTemplateFunctionData(Bericht, ProjectDocument, "BCB VrijTekenen plaat", Bericht.RevitCategory, Bericht.Omschrijving, string.Empty, false, true);
+						Bericht.Omschrijving = Bericht.Omschrijving + " plaat";
 						BcbDikte = m_plaatdikte;
 						ifcclasstype = "IFCPLATE";
 						ZetIFCClass(ifcclasstype);
@@ -350,7 +350,7 @@ namespace RevitDBBImport
 
 				// This runs after the branches above have changed the description, so the family
 				// description matches the appended " balk" / " plaat" or the shape name.
-				FamilyOmschrijvingMerkType.Omschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
+				FamilyOmschrijvingMerkType.Omschrijving = Bericht.Omschrijving;
 				this.GenereerFamilyNaamOpnieuw = true;
 				if (newtemplate != null)
 				{
@@ -384,8 +384,8 @@ namespace RevitDBBImport
 					Bericht.RevitCategory = "Walls";
 					ZetIFCClass("IFCWALLSTANDARDCASE");
 					BcbSchilDikte  = this.GeefSchilDikte();
-					string strOmschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
-					((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " wand ", BcbSchilDikte);
+					string strOmschrijving = Bericht.Omschrijving;
+					Bericht.Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " wand ", BcbSchilDikte);
 					FamilyOmschrijvingMerkType.Omschrijving = strOmschrijving;
 					// typeeigenschappen verwerken
 					this.SwitchConversieType(ref m_Bericht);
@@ -401,8 +401,8 @@ namespace RevitDBBImport
 					Bericht.RevitCategory = "Floors";
 					ZetIFCClass("IFCFLOOR");
 					BcbSchilDikte = this.GeefSchilDikte();
-					string strOmschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
-					((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " vloer ", BcbSchilDikte);
+					string strOmschrijving = Bericht.Omschrijving;
+					Bericht.Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " vloer ", BcbSchilDikte);
 					FamilyOmschrijvingMerkType.Omschrijving = strOmschrijving;
 					// typeeigenschappen verwerken
 					this.SwitchConversieType(ref m_Bericht);
@@ -418,8 +418,8 @@ namespace RevitDBBImport
 					Bericht.RevitCategory = "Toposolid";
 					ZetIFCClass("IFCSITE");
 					BcbSchilDikte = this.GeefSchilDikte();
-					string strOmschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
-					((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " terrein ", BcbSchilDikte);
+					string strOmschrijving = Bericht.Omschrijving;
+					Bericht.Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " terrein ", BcbSchilDikte);
 					FamilyOmschrijvingMerkType.Omschrijving = strOmschrijving;
 					// typeeigenschappen verwerken
 					this.SwitchConversieType(ref m_Bericht);
@@ -435,8 +435,8 @@ namespace RevitDBBImport
 					Bericht.RevitCategory = "Roofs";
 					ZetIFCClass("IFCROOF");
 					BcbSchilDikte = GeefSchilDikte();
-					string strOmschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
-					((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " dakplaat ", BcbSchilDikte);
+					string strOmschrijving = Bericht.Omschrijving;
+					Bericht.Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " dakplaat ", BcbSchilDikte);
 					FamilyOmschrijvingMerkType.Omschrijving = strOmschrijving;
 					// typeeigenschappen verwerken
 					this.SwitchConversieType(ref m_Bericht);
@@ -452,8 +452,8 @@ namespace RevitDBBImport
 					Bericht.RevitCategory = "Ceilings";
 					ZetIFCClass("IFCCOVERING");
 					BcbSchilDikte = GeefSchilDikte();
-					string strOmschrijving = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
-					((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " plafond ", BcbSchilDikte);
+					string strOmschrijving = Bericht.Omschrijving;
+					Bericht.Omschrijving = GeefOmschrijvingSchil(ref strOmschrijving, " plafond ", BcbSchilDikte);
 					FamilyOmschrijvingMerkType.Omschrijving = strOmschrijving;
 					// typeeigenschappen verwerken
 					this.SwitchConversieType(ref m_Bericht);
@@ -496,16 +496,16 @@ namespace RevitDBBImport
 		{
 			// parameter materiaal instellen
 			string waarde = string.Empty;
-			EigenschapDh eigmat = new EigenschapDh("materiaal", waarde, ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving, "", false, ParameterSoort.tekst, true);
+			EigenschapDh eigmat = new EigenschapDh("materiaal", waarde, Bericht.Omschrijving, "", false, ParameterSoort.tekst, true);
 			BCBEigenschappen.Eigenschappen.Add(eigmat);
 
 			RevitFamilyTypeNameOpbouw = "[materiaal]";
 
 			// famillienaamopbouw
 			FamilyOmschrijvingMerkType.Omschrijving = bloktype;
-			FamilyOmschrijvingMerkType.Type = ((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving;
+			FamilyOmschrijvingMerkType.Type = Bericht.Omschrijving;
 
-			((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving = bloktype;
+			Bericht.Omschrijving = bloktype;
 			newtemplate.HostedPlaatsing = DhRvTemplateFunctionData.HostedPlaatsingsWijze.LineBased;
 
 		}
@@ -574,7 +574,7 @@ namespace RevitDBBImport
 
 				// The exclusion is checked on the description first and then on the kind. Either
 				// one skips the dialog.
-				DialoogVariantPlaatsingenUitsluiten = LijnvormigePlaatsingUitsluitenVanDialoog(((DhBerichtenService.DhBerichtPlaatsingNaarApplicatie)Bericht).Omschrijving);
+				DialoogVariantPlaatsingenUitsluiten = LijnvormigePlaatsingUitsluitenVanDialoog(Bericht.Omschrijving);
 				if (!DialoogVariantPlaatsingenUitsluiten)
 				{
 					DialoogVariantPlaatsingenUitsluiten = LijnvormigePlaatsingUitsluitenVanDialoog(Bericht.Soort);
