@@ -162,23 +162,23 @@ namespace RevitDBBImport
             bound = (muurElement as DhGe2DElement).Oppervlak.BoundingBox;
             matrix = (oppevlak.BasisVlak as DhGeBasisVlakPlat).NaarGlobaal;
 
-            if (matrix.GeefKolommen()[2].Equals((DhGePunt)new DhGeRichting(0, 0, 1)))
+            if (matrix.GeefKolommen()[2].Equals(new DhGeRichting(0, 0, 1)))
             {
-              xoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin;
-              yoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax;
+              xoff = oppevlak.Buitenkant.BoundingBox.XMin;
+              yoff = oppevlak.Buitenkant.BoundingBox.XMax;
               wandDikte = bound.YMax - bound.YMin;
               hoogte = muurElement.HoogteInfo.ElementHoogte;
             }
             else
             {
-              xoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin;
-              yoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax;
+              xoff = oppevlak.Buitenkant.BoundingBox.XMin;
+              yoff = oppevlak.Buitenkant.BoundingBox.XMax;
               wandDikte = muurElement.HoogteInfo.ElementHoogte;
               zoff = muurElement.HoogteInfo.ReferentieHoogte;
               hoogte = bound.ZMax - bound.ZMin;
             }
 
-            yWaarde = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.YMin;
+            yWaarde = oppevlak.Buitenkant.BoundingBox.YMin;
 
             verplaatsen.Verplaats(new DhGePunt(0, 0, zoff));
 
@@ -196,34 +196,34 @@ namespace RevitDBBImport
             var normgroot = new DhGeRichting(matrix.GeefKolommen()[2]);
 
             //match koord naar (0,0,0)
-            var vlakVormPunt = ((DhGePolylijn)oppevlak.Buitenkant).GeefStartPunt().Copy() as DhGePunt;
+            var vlakVormPunt = oppevlak.Buitenkant.GeefStartPunt().Copy() as DhGePunt;
             // The outline is shifted so it starts at the origin, and the shift is moved into the
             // matrix through its rotation part, so the global position stays the same.
             if (!vlakVormPunt.Equals(new DhGePunt()))
             {
               var trans = new DhGeTransformatie(DhGeRichting.XAs(), DhGeRichting.YAs(), DhGeRichting.ZAs(), -vlakVormPunt);
-              ((DhGePolylijn)vlakVorm.Oppervlak.Buitenkant).Transformeer(trans);
+              vlakVorm.Oppervlak.Buitenkant.Transformeer(trans);
               var vroegKols = matrix.GeefKolommen();
               DhGeTransformatie ontm = new DhGeTransformatie(vroegKols[0],vroegKols[1], vroegKols[2], new DhGePunt());
               vlakVormPunt *= ontm;
               matrix.Verplaats(vlakVormPunt);
             }
 
-            if (matrix.GeefKolommen()[2].Equals((DhGePunt)new DhGeRichting(0, 0, 1)))
+            if (matrix.GeefKolommen()[2].Equals(new DhGeRichting(0, 0, 1)))
             { //vertex is Xas of Yas
               // For horizontal surfaces the longest side becomes the wall length; when Y is
               // longer, the X range is taken from negated Y values and the matrix is turned a
               // quarter turn to match.
               if ((bound.XMax - bound.XMin) > (bound.YMax - bound.YMin))
               {
-                xoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin;
-                yoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax;
+                xoff = oppevlak.Buitenkant.BoundingBox.XMin;
+                yoff = oppevlak.Buitenkant.BoundingBox.XMax;
                 wandDikte = bound.YMax - bound.YMin;
               }
               else
               {
-                xoff = ((oppevlak.Buitenkant as DhGePolylijn).BoundingBox.YMin) * -1;
-                yoff = ((oppevlak.Buitenkant as DhGePolylijn).BoundingBox.YMax) * -1;
+                xoff = (oppevlak.Buitenkant.BoundingBox.YMin) * -1;
+                yoff = (oppevlak.Buitenkant.BoundingBox.YMax) * -1;
                 wandDikte = bound.XMax - bound.XMin;
                 matrix.RoteerZ(-(Math.PI / 2), matrix.GeefKolommen()[3]);
               }
@@ -234,10 +234,10 @@ namespace RevitDBBImport
             {
               // Panels wider than their element height keep their orientation; narrower ones swap
               // length and thickness and are turned according to the normal.
-              if (Math.Abs((oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax - (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin) > muurElement.HoogteInfo.ElementHoogte)
+              if (Math.Abs(oppevlak.Buitenkant.BoundingBox.XMax - oppevlak.Buitenkant.BoundingBox.XMin) > muurElement.HoogteInfo.ElementHoogte)
               { //test voor verticale paneeltjes, en hier dus niet 90 graden gespiegeld hoeven maken
-                xoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin;
-                yoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax;
+                xoff = oppevlak.Buitenkant.BoundingBox.XMin;
+                yoff = oppevlak.Buitenkant.BoundingBox.XMax;
                 wandDikte = muurElement.HoogteInfo.ElementHoogte;
                 zoff = muurElement.HoogteInfo.ReferentieHoogte;
                 verplaatsen.Verplaats(new DhGePunt(0, 0, zoff));
@@ -245,7 +245,7 @@ namespace RevitDBBImport
               else
               {
                 yoff = muurElement.HoogteInfo.ElementHoogte;
-                wandDikte = Math.Abs((oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax - (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin);
+                wandDikte = Math.Abs(oppevlak.Buitenkant.BoundingBox.XMax - oppevlak.Buitenkant.BoundingBox.XMin);
                 var verplaatsPunt = normgroot * muurElement.HoogteInfo.ReferentieHoogte;
                 matrix.Verplaats(verplaatsPunt);
                 if (normgroot.Equals(DhGeRichting.YAs()))
@@ -255,20 +255,20 @@ namespace RevitDBBImport
                 else if (normgroot.Equals(-DhGeRichting.XAs()))
                 {
                   wandDikte = muurElement.HoogteInfo.ElementHoogte;
-                  xoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin;
-                  yoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax;
+                  xoff = oppevlak.Buitenkant.BoundingBox.XMin;
+                  yoff = oppevlak.Buitenkant.BoundingBox.XMax;
                   flipFactor = -1;
                 }
                 else
                 {
                   wandDikte = muurElement.HoogteInfo.ElementHoogte;
-                  xoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin;
-                  yoff = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax;
+                  xoff = oppevlak.Buitenkant.BoundingBox.XMin;
+                  yoff = oppevlak.Buitenkant.BoundingBox.XMax;
                   flipFactor = -1;
                 }
               }
 
-              yWaarde = (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.YMin;
+              yWaarde = oppevlak.Buitenkant.BoundingBox.YMin;
               bound = bound.Transformeer(vlakVorm.NaarGlobaal);
               hoogte = bound.ZMax - bound.ZMin;
             }
@@ -278,7 +278,7 @@ namespace RevitDBBImport
             // removed.
             if (wandDikte == 0)
             {
-              var container = muurElement.NaarContainer() as DhGeGeometrie;
+              var container = muurElement.NaarContainer();
 
               if(container != null)
               {
@@ -333,9 +333,9 @@ namespace RevitDBBImport
             // Each layer is moved by half its thickness plus its offset to its centre; the half
             // thickness is taken back further on, so the following layer starts from this layer's
             // offset.
-            if (matrix.GeefKolommen()[2].Equals((DhGePunt)new DhGeRichting(0, 0, 1)))
+            if (matrix.GeefKolommen()[2].Equals(new DhGeRichting(0, 0, 1)))
               verplaatsen.Verplaats(new DhGePunt(0, 0.5 * tickness + lihoo, 0) * flipFactor);
-            else if (Math.Abs((oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMax - (oppevlak.Buitenkant as DhGePolylijn).BoundingBox.XMin) > muurElement.HoogteInfo.ElementHoogte)
+            else if (Math.Abs(oppevlak.Buitenkant.BoundingBox.XMax - oppevlak.Buitenkant.BoundingBox.XMin) > muurElement.HoogteInfo.ElementHoogte)
               verplaatsen.Verplaats(new DhGePunt(0, 0, 0.5 * tickness + lihoo) * flipFactor);
             else
               verplaatsen.Verplaats(new DhGePunt(0, 0, (-0.5) * tickness + lihoo) * flipFactor);
@@ -345,11 +345,11 @@ namespace RevitDBBImport
 
             // Only a four-sided outline of straight, axis-parallel segments can be placed as a
             // simple line wall; any other shape or any hole needs a profile wall.
-            if (((DhGePolylijn)oppevlak.Buitenkant).Count == 4)
+            if (oppevlak.Buitenkant.Count == 4)
             {
               rechthoekVerstek = true;
 
-              foreach (var segment in ((DhGePolylijn)oppevlak.Buitenkant).Segmenten)
+              foreach (var segment in oppevlak.Buitenkant.Segmenten)
               {
                 if (!(segment is DhGeLijnSegment))
                 {
@@ -371,19 +371,19 @@ namespace RevitDBBImport
             {
 
               List<R22.Curve> points = new List<R22.Curve>();
-              DhGePolygoon maakBuitenkant = (oppevlak.Buitenkant as DhGePolylijn).Copy() as DhGePolygoon;
+              DhGePolygoon maakBuitenkant = oppevlak.Buitenkant.Copy() as DhGePolygoon;
               maakBuitenkant.Opschonen();
-              ((DhGePolylijn)maakBuitenkant).Transformeer(verplaatsen);
-              ((DhGePolylijn)maakBuitenkant).Transformeer(matrix);
+              maakBuitenkant.Transformeer(verplaatsen);
+              maakBuitenkant.Transformeer(matrix);
 
-              for (int i = 0; i < ((DhGePolylijn)maakBuitenkant).Count; i++)
+              for (int i = 0; i < maakBuitenkant.Count; i++)
               {
                 var curve = DhRvLines.MaakCurve(mProjDoc, ((DhGePolylijn)maakBuitenkant)[i], -1.0, 0);
                 if (curve != null)
                   points.Add(curve);
               }
 
-              var level = GeefLevel(((DhGePolylijn)maakBuitenkant).PolylijnPunten.Min(p => p.z), out prevHoogte);
+              var level = GeefLevel(maakBuitenkant.PolylijnPunten.Min(p => p.z), out prevHoogte);
 
               ZenneZo.Utils.SetStatusText("Plaats wand: " + wtype.Name);
 
@@ -422,7 +422,7 @@ namespace RevitDBBImport
 
             }
 
-            if (matrix.GeefKolommen()[2].Equals((DhGePunt)new DhGeRichting(0, 0, 1)))
+            if (matrix.GeefKolommen()[2].Equals(new DhGeRichting(0, 0, 1)))
               verplaatsen.Verplaats(new DhGePunt(0, -0.5 * tickness, 0));
             else
               verplaatsen.Verplaats(new DhGePunt(0, 0, (-0.5) * tickness));

@@ -166,7 +166,7 @@ namespace RevitDBBImport
           IDhGeModelDefinitie def = mGeom.ModelDefinities[plaatsing.Code];
           if (def is DhGe2DVormvasteDefinitie)
           {
-            string omschrijving = ((DhGe2DVormvasteDefinitie)(def as DhGe2DVormvasteDefinitie)).GeefInfo("Omschrijving");
+            string omschrijving = (def as DhGe2DVormvasteDefinitie).GeefInfo("Omschrijving");
             bool containsKozijnLayers = def.Elementen.Any(el => el is DhGe2DVlakvormigePlaatsing && (el.Laag.Naam.Contains("30") || el.Laag.Naam.Contains("31")));
             if (containsKozijnLayers)
             {
