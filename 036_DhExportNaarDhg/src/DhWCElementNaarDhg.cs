@@ -1450,7 +1450,7 @@ namespace DhExportNaarDhg
 
                     #region splits uit de maken en kijken wat er dan gewenst is
                     // haal alle splits ongeacht hun naam eruit
-                    foreach (DhGeElement EenSplitt in (ModelPlacement as DhGeModelPlaatsing).Splits())
+                    foreach (DhGeElement EenSplitt in ModelPlacement.Splits())
                     {
                         if (EenSplitt is DhGeModelPlaatsing && (EenSplitt as DhGeModelPlaatsing).Code == DhGeCadCode.GatDefinitieCode)
                         {
@@ -2032,7 +2032,7 @@ namespace DhExportNaarDhg
                                         DhGeRichting boxRichting = DhGeRichting.ZAs();
                                         boxTrans.RoteerRelatief(DhGeRichting.ZAs(), boxRichting);
                                         int verschuiving = 1000;
-                                        boxTrans.Verplaats(boxRichting * (double)verschuiving);
+                                        boxTrans.Verplaats(boxRichting * verschuiving);
                                         // A 200000 mm square box, 100000 deep, lifted 1000 along
                                         // Z, acts as the clipping body.
                                         DhGeExtrudedPolygon clipBox = new DhGeExtrudedPolygon(new DhGePolygoon(new DhGePunt[]

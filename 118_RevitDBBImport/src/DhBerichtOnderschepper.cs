@@ -125,8 +125,7 @@ namespace RevitDBBImport
                     break;
                 case RvTemplateFunctionData.ConverteerFunctie.ToonDialogDikteEnZwaartepunt:
                     cr = new ConversieResultaat();
-                    DhBerichtenService.DhBerichtPlaatsingNaarRevit berCont = converteerInterface.Bericht as
-                        DhBerichtenService.DhBerichtPlaatsingNaarRevit;
+                    DhBerichtenService.DhBerichtPlaatsingNaarRevit berCont = converteerInterface.Bericht;
                     bool ITBC_bericht = berCont.IsVrijTekenen;
                     bool converteer_parm = converteerInterface.IsVrijTekenenMetDikte;
                     if (!ITBC_bericht)
@@ -192,8 +191,7 @@ namespace RevitDBBImport
                 case RvTemplateFunctionData.ConverteerFunctie.ToonDialogVrijTekenen:
                 {
                     cr = new ConversieResultaat();
-                    berCont = converteerInterface.Bericht as
-                        DhBerichtenService.DhBerichtPlaatsingNaarRevit;
+                    berCont = converteerInterface.Bericht;
                     ITBC_bericht = berCont.IsVrijTekenen;
                     converteer_parm = converteerInterface.IsVrijTekenenMetDikte;
                     if (!ITBC_bericht)
@@ -451,7 +449,7 @@ namespace RevitDBBImport
             // The method then returns whatever famEig held at that point, which may be null.
             try
             {
-                famEig = converteerInterface.BCBFamilyEigenschappen[uuid] as DhRvFamEigenschappen;
+                famEig = converteerInterface.BCBFamilyEigenschappen[uuid];
                 // With an empty WUID the category and subcategory come from the BCB properties.
                 // The category is then overwritten by the message's RevitCategory in any case.
                 if (string.IsNullOrEmpty(uuid))
