@@ -715,8 +715,7 @@ namespace DhBasisUI
 			mVakjesOpEenRegel[RijIndex] = alCb;
 			mOnderliggendGeselecteerd[RijIndex] = alBools;
 			HorPos += mRijHoogte + mRijAfstand;
-			Point EindPos = new Point(0, HorPos);
-			return EindPos;
+			return new Point(0, HorPos);
 		}
 
 

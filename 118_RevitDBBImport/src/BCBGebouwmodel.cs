@@ -228,8 +228,7 @@ namespace RevitDBBImport
                 new ElementClassFilter(typeof(RoofBase))
             };
             LogicalOrFilter orFilter = new LogicalOrFilter(filters);
-            var elements = test.WherePasses(bbfilter).WherePasses(orFilter).ToElements();
-            return elements;
+            return test.WherePasses(bbfilter).WherePasses(orFilter).ToElements();
         }
 
         private List<DhModelObjectSpecifiek> GeefAreaModelobjecten(Document huidigDocument)
@@ -254,8 +253,7 @@ namespace RevitDBBImport
                 new ElementClassFilter(typeof(RoofBase))
             };
             LogicalOrFilter orFilter = new LogicalOrFilter(filters);
-            var elements = test.WherePasses(orFilter).ToElements();
-            return elements;
+            return test.WherePasses(orFilter).ToElements();
         }
 
         /// <summary>

@@ -88,8 +88,7 @@ namespace RevitDBBImport
 
         public string AfhandelenBerichtVanBCB(UIApplication app)
         {
-            string retVal = AfhandelenBCBBericht(app);
-            return retVal;
+            return AfhandelenBCBBericht(app);
         }
 
         /// <summary>

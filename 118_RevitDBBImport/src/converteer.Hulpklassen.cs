@@ -1044,8 +1044,7 @@ namespace RevitDBBImport
 
             public static string NLSfBFromElement(Element element)
             {
-                string s = NLSfBFromElement(element.Name);
-                return s;
+                return NLSfBFromElement(element.Name);
             }
 
             /// <summary>

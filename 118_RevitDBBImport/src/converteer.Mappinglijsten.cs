@@ -59,8 +59,7 @@ namespace RevitDBBImport
         /// </summary>
         private XYZ NaarXYZ(DhGePunt punt)
         {
-            XYZ result = new XYZ(punt.x / Utils.Feet, punt.y / Utils.Feet, punt.z / Utils.Feet);
-            return result;
+            return new XYZ(punt.x / Utils.Feet, punt.y / Utils.Feet, punt.z / Utils.Feet);
         }
 
         /// <summary>

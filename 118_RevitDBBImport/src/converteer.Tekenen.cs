@@ -757,15 +757,13 @@ namespace RevitDBBImport
         {
             // False = Pifagoras, True= eigen berekening van eindpuntl
             Boolean DoorRekenenAlsConvexeMax206Graden = true;
-            DhGeBoogSegment ba = new DhGeBoogSegment(Middel, Straal, VanHoek, TotHoek, Normaal,DoorRekenenAlsConvexeMax206Graden);
-            return ba;
+            return new DhGeBoogSegment(Middel, Straal, VanHoek, TotHoek, Normaal,DoorRekenenAlsConvexeMax206Graden);
         }
 
         private static DhGeBoogSegment GeefBoogSegment(DhGePunt Begin, DhGePunt Middel, double Straal, double Hoek, DhGeRichting Normaal)
         {
             Boolean DoorRekenenAlsConvexeMax206Graden = true;
-            DhGeBoogSegment ba = new DhGeBoogSegment(Begin, Middel, Hoek, Normaal, DoorRekenenAlsConvexeMax206Graden);
-            return ba;
+            return new DhGeBoogSegment(Begin, Middel, Hoek, Normaal, DoorRekenenAlsConvexeMax206Graden);
         }
 
         /// <summary>

@@ -765,8 +765,7 @@ namespace RevitDBBImport
                 // Variant types are made before saving, because saving also loads the family into
                 // the project with every type it holds at that moment.
                 MaakVariantFamilyType(DoelFamilyDocument, FamilyTypeNaamBasis);
-                var fs = SaveFamilyEnLaadFamilyInstance(DoelFamilyDocument, true);
-                return fs;
+                return SaveFamilyEnLaadFamilyInstance(DoelFamilyDocument, true);
             }
         }
 

@@ -832,8 +832,7 @@ namespace GDIViewControl
         {
             // Cancel is read after all listeners ran, so the last one to set it decides.
             SelectieVeranderend?.Invoke(this, args);
-            bool Cancellen = args.Cancel;
-            return Cancellen;
+            return args.Cancel;
         }
 
         // Melden dat de selectie is veranderd.

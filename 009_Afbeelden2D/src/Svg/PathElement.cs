@@ -795,8 +795,7 @@ namespace Svg {
 				// Flags are written as the digits 1 and 0, e.g. radii 5,5, rotation 0, large and
 				// swept, end 10,0 gives "A 5,5 0 1 1 10,0" when the scalar and angle strings print
 				// plain numbers.
-				string Result = string.Format(StringValue, Command, Common.ToScalarString(mRadiusX), Common.ToScalarString(mRadiusY), Common.ToAngleString(mRotationX), mLargeArcFlag ? "1" : "0", mSweepFlag ? "1" : "0", Common.ToScalarString(mEndX), Common.ToScalarString(mEndY));
-				return Result;
+				return string.Format(StringValue, Command, Common.ToScalarString(mRadiusX), Common.ToScalarString(mRadiusY), Common.ToAngleString(mRotationX), mLargeArcFlag ? "1" : "0", mSweepFlag ? "1" : "0", Common.ToScalarString(mEndX), Common.ToScalarString(mEndY));
 			}
 		}
 		//--------------------------------------------------

@@ -244,8 +244,7 @@ namespace LorsaLin
     public static byte[] XmlReadBytes(XmlNode Node, string Naam, string KlasseNaam)
       {
       string s = XmlReadString(Node, Naam, KlasseNaam);
-      byte[] ba = Convert.FromBase64String(s);
-      return ba;
+      return Convert.FromBase64String(s);
       }
 
     public static int XmlReadVersion(XmlNode Node, int MaxVersion, string KlasseNaam)

@@ -1494,8 +1494,7 @@ namespace TelteNor.Models
                 // Page count uses integer ceiling division, so 0 or 1 hits give 1 page, 20 hits
                 // give 1 and 21 hits give 2 (with 20 per page). A zero AantalPerPagina would throw
                 // DivideByZeroException.
-                int lWaarde = (this.AantalGevondenVarianten - 1) / this.AantalPerPagina + 1;
-                return lWaarde;
+                return (this.AantalGevondenVarianten - 1) / this.AantalPerPagina + 1;
             }
         }
 
