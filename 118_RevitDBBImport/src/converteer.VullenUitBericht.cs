@@ -178,10 +178,10 @@ namespace RevitDBBImport
       // by WUID, so it must run after this call.
       this.VulConverteerVanuitBCBEigenschappen(RevitBericht.WUIDAlsString, RevitBericht.Soort, converteer.BCBEigenschappen);
       this.CheckCategory(ref RevitBericht);
-      EigenschapDh eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_naamopbouw").FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_family_type").FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog").FirstOrDefault<EigenschapDh>();
-      EigenschapDh eigenschapDh4 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_entry").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == EigRevitTypeNameOpbouw).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitType).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitTypeCatalogContent).FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh4 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitTypeCatalogEntry).FirstOrDefault<EigenschapDh>();
       EigenschapDh eigenschapDh5 = null;
       this.RevitTypeCatalogContent = string.Empty;
       bool flag1 = false;
@@ -214,8 +214,8 @@ namespace RevitDBBImport
         }
         if (this.GebruikRfaBasis)
         {
-          eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog").FirstOrDefault<EigenschapDh>();
-          eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_filename").FirstOrDefault<EigenschapDh>();
+          eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitTypeCatalogContent).FirstOrDefault<EigenschapDh>();
+          eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitRfaFileName).FirstOrDefault<EigenschapDh>();
           // The family file basis holds only when a "revit_type_catalog_filename" property exists.
           this.GebruikRfaBasis = eigenschapDh5 != null;
         }
@@ -230,7 +230,7 @@ namespace RevitDBBImport
           this.GebruikRfaBasis = this.BronIsNativeRfa;
       }
       if (eigenschapDh5 == null)
-        eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_filename").FirstOrDefault<EigenschapDh>();
+        eigenschapDh5 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitRfaFileName).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh5 != null)
       {
         string str = eigenschapDh5.Waarde.ToString();
@@ -241,11 +241,11 @@ namespace RevitDBBImport
           this.GebruikRfaBasis = this.BronIsNativeRfa;
       }
       if (eigenschapDh2 == null)
-        eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_family_type").FirstOrDefault<EigenschapDh>();
+        eigenschapDh2 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitType).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh2 != null)
         this.RevitFamilyTypeName = eigenschapDh2.Waarde.ToString();
       if (eigenschapDh3 == null)
-        eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_catalog_entry").FirstOrDefault<EigenschapDh>();
+        eigenschapDh3 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitTypeCatalogEntry).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh3 != null)
       {
         // A non-empty family type name wins over the catalogue entry. The log then records
@@ -254,18 +254,18 @@ namespace RevitDBBImport
           this.RevitTypeCatalogEntry = eigenschapDh4.Waarde.ToString();
         if (!string.IsNullOrEmpty(this.RevitFamilyTypeName))
         {
-          converteer.ConversieLogBronVariabele = "revit_family_type";
+          converteer.ConversieLogBronVariabele = EigRevitType;
           this.RevitTypeCatalogEntry = this.RevitFamilyTypeName;
         }
       }
       if (eigenschapDh1 == null)
-        eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_naamopbouw").FirstOrDefault<EigenschapDh>();
+        eigenschapDh1 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitTypeNameOpbouw).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh1 != null)
         this.RevitFamilyTypeNameOpbouw = eigenschapDh1.Waarde.ToString();
       else
         this.RevitFamilyTypeNameOpbouw = string.Empty;
       this.RevitFamilyOmschrijving = string.Empty;
-      EigenschapDh eigenschapDh6 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == "revit_type_filename").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh6 = converteer.BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(a => a.Naam == EigRevitTypeName).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh6 != null)
         this.RevitFamilyOmschrijving = eigenschapDh6.Waarde.ToString();
       try
@@ -418,16 +418,16 @@ namespace RevitDBBImport
       this.RevitTypeCatalogContent = string.Empty;
       this.RevitRfaName = string.Empty;
       this.RevitTypeCatalogEntry = string.Empty;
-      EigenschapDh eigenschapDh1 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_catalog").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh1 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == EigRevitTypeCatalogContent).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh1 != null)
         this.RevitTypeCatalogContent = eigenschapDh1.Waarde.ToString();
-      EigenschapDh eigenschapDh2 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_catalog_filename").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh2 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == EigRevitRfaFileName).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh2 != null)
       {
         string str = eigenschapDh2.Waarde.ToString();
         this.RevitRfaName = str;
       }
-      EigenschapDh eigenschapDh3 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == "revit_type_catalog_entry").FirstOrDefault<EigenschapDh>();
+      EigenschapDh eigenschapDh3 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == EigRevitTypeCatalogEntry).FirstOrDefault<EigenschapDh>();
       if (eigenschapDh3 != null)
         this.RevitTypeCatalogEntry = eigenschapDh3.Waarde.ToString();
       EigenschapDh eigenschapDh4 = BCBEigenschappen.Eigenschappen.Where<EigenschapDh>(cata => cata.Naam == CYMELIA.BerichtenGenerator.RevitTemplateOverrideItemNaam).FirstOrDefault<EigenschapDh>();
