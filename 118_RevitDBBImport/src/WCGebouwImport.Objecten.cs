@@ -317,10 +317,10 @@ namespace RevitDBBImport
             DhGePolygoon p_copy = oppervlak.Buitenkant.Copy() as DhGePolygoon;
             p_copy.Transformeer(transForm);
 
-            double eleveationInFt = 0;
+            double offsetInMm = 0;
             // The level is picked from the Z of the first outline point, so the outline is taken
             // to lie flat.
-            Autodesk.Revit.DB.Level level1 = GeefLevel(p_copy.PolylijnPunten[0].z, out eleveationInFt);
+            Autodesk.Revit.DB.Level level1 = GeefLevel(p_copy.PolylijnPunten[0].z, out offsetInMm);
 
             var levels = (new Autodesk.Revit.DB.FilteredElementCollector(mProjDoc).OfClass(typeof(Autodesk.Revit.DB.AreaScheme))).OfType<Autodesk.Revit.DB.AreaScheme>();
             var mAreaScheme = levels.FirstOrDefault(a => a.Name == areascheme);
@@ -350,7 +350,7 @@ namespace RevitDBBImport
             if (v == null)
             {
                 v = Autodesk.Revit.DB.ViewPlan.CreateAreaPlan(mProjDoc, mAreaScheme.Id, level1.Id);
-                ZetLevel((Autodesk.Revit.DB.View)v, level1, Utils.MToF(eleveationInFt));
+                ZetLevel((Autodesk.Revit.DB.View)v, level1, Utils.MToF(offsetInMm));
             }
 
             // Segments that cannot be turned into a curve are skipped, which can leave the
@@ -382,13 +382,13 @@ namespace RevitDBBImport
             DhGePolygoon p_copy = oppervlak.Buitenkant.Copy() as DhGePolygoon;
             p_copy.Transformeer(transForm);
 
-            double eleveationInFt = 0;
-            Autodesk.Revit.DB.Level level1 = GeefLevel(p_copy.PolylijnPunten[0].z, out eleveationInFt);
+            double offsetInMm = 0;
+            Autodesk.Revit.DB.Level level1 = GeefLevel(p_copy.PolylijnPunten[0].z, out offsetInMm);
 
-            // The room is placed at the bounding box centre; dividing by 304.8 converts
+            // The room is placed at the bounding box centre; dividing by Utils.Feet (304.8) converts
             // millimetres to feet, for example 3048 mm gives 10 ft.
-            Autodesk.Revit.DB.Architecture.Room room1 = mProjDoc.Create.NewRoom(level1, new UV(p_copy.BoundingBox.Midden.x / 304.8, p_copy.BoundingBox.Midden.y / 304.8));
-            ZetLevel(room1, level1, Utils.MToF(eleveationInFt));
+            Autodesk.Revit.DB.Architecture.Room room1 = mProjDoc.Create.NewRoom(level1, new UV(p_copy.BoundingBox.Midden.x / Utils.Feet, p_copy.BoundingBox.Midden.y / Utils.Feet));
+            ZetLevel(room1, level1, Utils.MToF(offsetInMm));
             room1.get_Parameter(BuiltInParameter.ROOM_NAME).Set(naam);
             room1.get_Parameter(BuiltInParameter.ROOM_NUMBER).Set("");
         }
