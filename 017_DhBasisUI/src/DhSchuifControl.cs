@@ -547,7 +547,7 @@ namespace DhBasisUI
 			ArrayList r = (ArrayList)this.mVakjesOpEenRegel[RijIndex];
 			for( int Hokje = 0; Hokje < r.Count; Hokje++ )
 			{
-				if( Hokje < ((DhGeometrie.DhGeSet)Set).Count )
+				if( Hokje < Set.Count )
 				{
 					((CheckBox)r[Hokje]).Checked = ((DhGeometrie.DhGeSet)Set)[Hokje];
 					if( ((DhGeometrie.DhGeSet)Set)[Hokje] )
@@ -1194,7 +1194,7 @@ namespace DhBasisUI
 				ArrayList r = (ArrayList)this.mVakjesOpEenRegel[Rij];
 				for( int Hokje = 0; Hokje < r.Count; Hokje++ )
 				{
-					if( Hokje < ((DhGeometrie.DhGeSet)Set).Count )
+					if( Hokje < Set.Count )
 					{
 						((DhGeometrie.DhGeSet)Set)[Hokje] = ((CheckBox)r[Hokje]).Checked;
 						if( ((DhGeometrie.DhGeSet)Set)[Hokje] )

@@ -432,7 +432,7 @@ namespace GDIViewControl
                     // whatever the zoom level.
                     MuisVerplaatsingInModel = new DhGeometrie.DhGeRichting(MuisVerplaatsingX, MuisVerplaatsingY, 0);
                     mViewportDiensten.VanViewportNaarModel.Transformeer(MuisVerplaatsingInModel);
-                    ZetBlikveld(mViewportDiensten.ZoomSchaal, mViewportDiensten.VerschuivingRechts + ((DhGeometrie.DhGePunt)MuisVerplaatsingInModel).x, mViewportDiensten.VerschuivingOmhoog + ((DhGeometrie.DhGePunt)MuisVerplaatsingInModel).y, true);
+                    ZetBlikveld(mViewportDiensten.ZoomSchaal, mViewportDiensten.VerschuivingRechts + MuisVerplaatsingInModel.x, mViewportDiensten.VerschuivingOmhoog + MuisVerplaatsingInModel.y, true);
                     Refresh();
                     break;
                 case FenleRexToolControls.MuisModi.Draaien:
@@ -673,8 +673,8 @@ namespace GDIViewControl
                 DhGeometrie.DhGePunt MuisPositieInNieuwModel = new DhGeometrie.DhGePunt(e.X, e.Y, 0);
                 VanNieuwViewportNaarModel.Transformeer(MuisPositieInNieuwModel);
                 DhGeometrie.DhGeRichting Herscaling = new DhGeometrie.DhGeRichting(MuisPositieInModel, MuisPositieInNieuwModel);
-                VerschuivingRechts = mViewportDiensten.VerschuivingRechts + ((DhGeometrie.DhGePunt)Herscaling).x;
-                VerschuivingOmhoog = mViewportDiensten.VerschuivingOmhoog + ((DhGeometrie.DhGePunt)Herscaling).y;
+                VerschuivingRechts = mViewportDiensten.VerschuivingRechts + Herscaling.x;
+                VerschuivingOmhoog = mViewportDiensten.VerschuivingOmhoog + Herscaling.y;
                 ZetBlikveld(ZoomSchaal, VerschuivingRechts, VerschuivingOmhoog, true);
             }
             Refresh();

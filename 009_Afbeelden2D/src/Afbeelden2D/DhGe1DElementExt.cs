@@ -30,7 +30,7 @@ namespace Afbeelden2D
 			: base(SchaalSet)
 		{
 			mIsLijn = true;
-			Polylijn = new DhGePolylijn((DhGeSegment)Lijnstuk);
+			Polylijn = new DhGePolylijn(Lijnstuk);
 			mBoundingBox = new DhGeBoundingBox(double.MinValue, double.MaxValue, double.MinValue, double.MaxValue, 0, 0); 
 		}
 

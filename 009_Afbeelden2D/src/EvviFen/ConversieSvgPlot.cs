@@ -1762,7 +1762,7 @@ namespace EvviFen
           DhGeTransformatie Trans = new DhGeTransformatie();
           Trans.Verplaats(new DhGePunt(-StartPunt.x, -StartPunt.y, 0));
           Trans.RoteerZ(-Hoek);
-          DhGePolylijn GetransformeerdePolylijn = (DhGePolylijn)tBasisVlak.TransformeerNaarGlobaal(Oppervlak.Buitenkant);
+          DhGePolylijn GetransformeerdePolylijn = tBasisVlak.TransformeerNaarGlobaal(Oppervlak.Buitenkant);
           GetransformeerdePolylijn.Transformeer(Trans);
           DhGeBoundingBox BBox = GetransformeerdePolylijn.BoundingBox;
 

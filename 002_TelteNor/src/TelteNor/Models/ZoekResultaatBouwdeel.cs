@@ -117,8 +117,7 @@ namespace TelteNor.Models
                     {
                         // The instance is created lazily from DO. Any failure is swallowed, so
                         // this can return null, and it is retried on the next access.
-                        var tempInst = CYMELIA.InstantieManager.MaakInstantie(CYMELIA.Zoektocht.Model, DO);
-                        mInstantie = tempInst as DhInstantie;
+                        mInstantie = CYMELIA.InstantieManager.MaakInstantie(CYMELIA.Zoektocht.Model, DO);
                     }
                     catch (Exception)
                     {
@@ -207,7 +206,7 @@ namespace TelteNor.Models
         public bool IsGelijkAan(DhInstantie inst)
         {
             string combiNaam = "";
-            foreach (var child in ((DhBouwObject)inst).GeefDeelObjecten())
+            foreach (var child in inst.GeefDeelObjecten())
             {
                 // Sub-objects are joined with underscores to rebuild the stored name format, so
                 // the comparison also depends on the order of the sub-objects.
