@@ -573,17 +573,17 @@ namespace RevitDBBImport
                     break;
                 case MeetElementTypes.Vloeren:
                     ElementFilter floorFilter = new ElementCategoryFilter(BuiltInCategory.OST_Floors);
-                    ElementFilter flooelFilter = null;
+                    ElementFilter floorelFilter = null;
 
                     if (epf != null)
                     {
-                        flooelFilter = new LogicalAndFilter(floorFilter as ElementFilter, epf);
+                        floorelFilter = new LogicalAndFilter(floorFilter as ElementFilter, epf);
                     }
 
-                    if (flooelFilter == null)
+                    if (floorelFilter == null)
                         FilteredElements = collector.WherePasses(floorFilter as ElementFilter).ToElements();
                     else
-                        FilteredElements = collector.WherePasses(flooelFilter).ToElements();
+                        FilteredElements = collector.WherePasses(floorelFilter).ToElements();
                     break;
                 case MeetElementTypes.Daken:
                     ElementFilter roofsFilter = new ElementCategoryFilter(BuiltInCategory.OST_Roofs);
