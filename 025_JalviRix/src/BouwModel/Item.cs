@@ -143,10 +143,10 @@ namespace JalviRix.BouwModel
             DhItem dhItem = bouwObjectInstantie.DhBouwObject.Items[eigenschap.ItemEigenschapGuid];
             if (dhItem == null)
                 return null;
-            var temp = Maak(dhItem, bouwObjectInstantie);
+            var nieuwItem = Maak(dhItem, bouwObjectInstantie);
             //Toevoeging Item aan BouwObjectInstantie
-            bouwObjectInstantie.Items[eigenschap] = temp;
-            return temp;
+            bouwObjectInstantie.Items[eigenschap] = nieuwItem;
+            return nieuwItem;
         }
 
         /// <summary>

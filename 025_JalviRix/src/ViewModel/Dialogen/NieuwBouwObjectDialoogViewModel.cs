@@ -82,30 +82,30 @@ namespace JalviRix.ViewModel.Dialogen
 					}
 					BouwObjectDiensten.KoppelGroepskenmerkAan(BouwObject, BouwObject.BouwObjectType, dO);
 				}
-				bool flag = false;
-				string text = "";
+				bool isAbstract = false;
+				string verkorteNaam = "";
 				if (m_Bedrijf != null && m_Bedrijf.GekozenBedrijf != null)
 				{
 					// The abstract manufacturer gets an empty short name and the "Abstract" sub
 					// feature instead of "MERKEN".
 					if (m_Bedrijf.GekozenBedrijf.Naam == "Fabrikant Abstract")
 					{
-						text = "";
-						flag = true;
+						verkorteNaam = "";
+						isAbstract = true;
 					}
 					else
 					{
-						text = GeefVerkorteNaam();
-						if (text == null)
+						verkorteNaam = GeefVerkorteNaam();
+						if (verkorteNaam == null)
 						{
-							text = "";
+							verkorteNaam = "";
 						}
 					}
 					OpbouwDiensten.KoppelBedrijf(m_Bedrijf.GekozenBedrijf, BouwObject, DienstenBasis.KoppelEnum.KoppelAan, true);
 				}
 				if (BouwObject.BouwObjectType.KenmerkType != null)
 				{
-					DeelObject dO3 = DeelObjectDiensten.GeefOfMaakSubKenmerk(BouwObject.BouwObjectType, flag ? "Abstract" : "MERKEN", text);
+					DeelObject dO3 = DeelObjectDiensten.GeefOfMaakSubKenmerk(BouwObject.BouwObjectType, isAbstract ? "Abstract" : "MERKEN", verkorteNaam);
 					DeelObjectDiensten.VoegKenmerkToe(BouwObject, dO3 as Kenmerk);
 				}
 				// Runs last so the name reflects the linked company and features.

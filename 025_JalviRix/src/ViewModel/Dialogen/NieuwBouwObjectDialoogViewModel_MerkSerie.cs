@@ -139,17 +139,17 @@ namespace JalviRix.ViewModel.Dialogen
 			};
 			KoppelingenViewModel.SelectieGewijzigd += delegate (DeelObject d)
 			{
-				string text = d.GeefItemStringWaardeViaNaam("merk");
-				string text2 = d.GeefItemStringWaardeViaNaam("serie");
+				string merk = d.GeefItemStringWaardeViaNaam("merk");
+				string serie = d.GeefItemStringWaardeViaNaam("serie");
 				// Empty brand or series values of the selected item leave the current values
 				// unchanged.
-				if (text.Length > 0)
+				if (merk.Length > 0)
 				{
-					Merk = text;
+					Merk = merk;
 				}
-				if (text2.Length > 0)
+				if (serie.Length > 0)
 				{
-					Serie = text2;
+					Serie = serie;
 				}
 				ControleerMS();
 			};

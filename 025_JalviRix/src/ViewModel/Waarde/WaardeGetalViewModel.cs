@@ -109,16 +109,16 @@ namespace JalviRix.ViewModel.Waarde
         // While the provider is not current the last shown text is kept.
         if (Provider.IsActueel)
         {
-          object tmp = Provider.GeefWaarde();
-          if (tmp == null)
+          object providerWaarde = Provider.GeefWaarde();
+          if (providerWaarde == null)
           {
             m_NumeriekWaarde = "";
           }
           else
           {
-            m_NumeriekWaarde = tmp.ToString();
+            m_NumeriekWaarde = providerWaarde.ToString();
           }
-          _ProviderWaarde = tmp;
+          _ProviderWaarde = providerWaarde;
           return m_NumeriekWaarde;
         }
         return m_NumeriekWaarde;
