@@ -149,7 +149,7 @@ namespace LanlaVo.Invalshoek {
             {
             var b = false;
             if (ApplicationDoc != null) {
-                var flag = false;
+                var vastgelegd = false;
                 if (ActieveViews == null)
                     ActieveViews = new List<ActieveViewRecord>();
                 var projectname = string.Empty;
@@ -178,11 +178,11 @@ namespace LanlaVo.Invalshoek {
                             if (field == "ActieveSchaduwset") {
                                 actieveViewRecord.ActieveSchaduwset = value;
                                 }
-                            flag = true;
+                            vastgelegd = true;
                             break;
                             }
                         }
-                    if (!flag && ActieveViews != null) {
+                    if (!vastgelegd && ActieveViews != null) {
                         var actieveViewRecord1 = new ActieveViewRecord();
                         actieveViewRecord1.ActieveProject = projectname;
                         actieveViewRecord1.ActieveViewName = viewname;
@@ -202,10 +202,10 @@ namespace LanlaVo.Invalshoek {
                             actieveViewRecord1.ActieveSchaduwset = value;
                             }
                         ActieveViews.Add(actieveViewRecord1);
-                        flag = true;
+                        vastgelegd = true;
                         }
                     }
-                if (flag)
+                if (vastgelegd)
                     b = true;
                 }
             return b;
@@ -522,13 +522,13 @@ namespace LanlaVo.Invalshoek {
                 var viewTemplate = ViewsTemplate(doc, ActiveViewTemplateName);
                 View viewTmplt = null;
                 if (viewTemplate == null) {
-                    var temp = ActiveViewTemplateName;
+                    var templateNaam = ActiveViewTemplateName;
                     // As a fallback, the first three characters are dropped and the rest is
                     // searched as a substring. For example, "#C01 Wanden" is searched as "
                     // Wanden".
-                    if (temp.IndexOf("#") == 0 && temp.Length > 3) {
-                        temp = temp.Remove(0, 3);
-                        viewTemplate = ViewsTemplate(doc, temp, false);
+                    if (templateNaam.IndexOf("#") == 0 && templateNaam.Length > 3) {
+                        templateNaam = templateNaam.Remove(0, 3);
+                        viewTemplate = ViewsTemplate(doc, templateNaam, false);
                         }
                     }
 

@@ -238,21 +238,21 @@ namespace LanlaVo.Kozijnen
                                 if (ReeksRequestResult == null ||
                                     ReeksRequestResult.Behandeld)
                                 {
-                                    ZenneZo.CommonRequestId dummy;
-                                    object obj;
+                                    ZenneZo.CommonRequestId volgendeId;
+                                    object volgendeRecord;
 
-                                    data.Request.Pull(out dummy, out obj);
-                                    if (dummy != ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks ||
-                                        obj == null)
+                                    data.Request.Pull(out volgendeId, out volgendeRecord);
+                                    if (volgendeId != ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks ||
+                                        volgendeRecord == null)
                                     {
 
-                                        ZenneZo.Utils.Request.Pull(out dummy, out obj);
+                                        ZenneZo.Utils.Request.Pull(out volgendeId, out volgendeRecord);
                                     }
 
-                                    if (dummy == ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks &&
-                                        obj != null)
+                                    if (volgendeId == ZenneZo.CommonRequestId.ConverteerNaarBCBKozijnUitReeks &&
+                                        volgendeRecord != null)
                                     {
-                                        ReeksRequestResult = obj as XMLenWalls;
+                                        ReeksRequestResult = volgendeRecord as XMLenWalls;
                                     }
                                 }
 

@@ -106,7 +106,7 @@ namespace LanlaVo.Navigator
             // The list is always replaced, so it stays empty, not null, when the collector returns
             // nothing.
             Sections = new List<SectionRecord>();
-            int num = 0;
+            int sectionNumber = 0;
             FilteredElementCollector filteredView = null;
             filteredView = ViewsCollectorInPhase(doc, actPhase);
             if (filteredView != null)
@@ -134,7 +134,7 @@ namespace LanlaVo.Navigator
                                         {
                                             SectionRecord sect = new SectionRecord
                                             {
-                                                SectionNumber = num,
+                                                SectionNumber = sectionNumber,
                                                 SectionView = sectionView,
                                                 SectionName = sectionView.getViewName(),
                                                 SectionTitle = sectionView.Title,
@@ -146,7 +146,7 @@ namespace LanlaVo.Navigator
                                             // out before the list is sorted by name, so after
                                             // sorting it no longer matches the list position.
                                             Sections.Add(sect);
-                                            num++;
+                                            sectionNumber++;
                                         }
                                     }
                                 }
@@ -163,7 +163,7 @@ namespace LanlaVo.Navigator
         public void ReadDetails(Document doc, ElementId actPhase, bool Werkblad = false)
         {
             Details = new List<SectionRecord>();
-            int num = 0;
+            int sectionNumber = 0;
             FilteredElementCollector filteredView = null;
             filteredView = ViewsCollectorInPhase(doc, actPhase);
             if (filteredView != null)
@@ -188,7 +188,7 @@ namespace LanlaVo.Navigator
                                         {
                                             SectionRecord sect = new SectionRecord
                                             {
-                                                SectionNumber = num,
+                                                SectionNumber = sectionNumber,
                                                 SectionView = detailView,
                                                 SectionName = detailView.getViewName(),
                                                 SectionTitle = detailView.Title,
@@ -197,7 +197,7 @@ namespace LanlaVo.Navigator
                                                 FocP = 0.0
                                             };
                                             Details.Add(sect);
-                                            num++;
+                                            sectionNumber++;
                                         }
                                     }
                                 }

@@ -151,33 +151,33 @@ namespace LanlaVo.Kozijnen.UI
         }
         private void kozijnbreedte_TextChanged(object sender, TextChangedEventArgs e)
         {
-            double tmp;
-            // A failed parse leaves tmp at 0, and anything under 300 is ignored. Every keystroke
+            double breedte;
+            // A failed parse leaves breedte at 0, and anything under 300 is ignored. Every keystroke
             // that reaches 300 or more sends a request. Example: typing "1200" sends nothing for
             // "1", "12" and "120", then sends a request for 1200.
-            double.TryParse(kozijnBreedte.Text, out tmp);
-            if (tmp < 300)
+            double.TryParse(kozijnBreedte.Text, out breedte);
+            if (breedte < 300)
                 return;
             kozijnData data = new kozijnData()
             {
                 requestID = CommonRequestId.KozijnBreedte,
-                kozijnBreedte = tmp
+                kozijnBreedte = breedte
             };
             MakeRequest(data);
         }
 
         private void kozijnhoogte_TextChanged(object sender, TextChangedEventArgs e)
         {
-            double tmp;
+            double hoogte;
             // This follows the same rule as the width: unparsable input or values under 300 send
             // no request, and each keystroke at 300 or above sends one.
-            double.TryParse(kozijnHoogte.Text, out tmp);
-            if (tmp < 300)
+            double.TryParse(kozijnHoogte.Text, out hoogte);
+            if (hoogte < 300)
                 return;
             kozijnData data = new kozijnData()
             {
                 requestID = CommonRequestId.KozijnHoogte,
-                kozijnHoogte = tmp
+                kozijnHoogte = hoogte
             };
             MakeRequest(data);
         }

@@ -406,7 +406,7 @@ namespace LanlaVo.Navigator.UI
 
                         // Opbouw TreeViewItem als "view" Revit-view
 
-                        ViewTag.ViewTagRecord temp = new ViewTag.ViewTagRecord
+                        ViewTag.ViewTagRecord tagRecord = new ViewTag.ViewTagRecord
                         {
                             View = view,
                             ViewName = viewname,
@@ -416,7 +416,7 @@ namespace LanlaVo.Navigator.UI
                         };
                         // The tag record carries the Revit view itself and an id "view-{name}",
                         // which later actions use to find the view.
-                        treeviewitem.Tag = temp;
+                        treeviewitem.Tag = tagRecord;
                         treeviewitem.ToolTip = viewtitle2;
                         // The weight is reset to normal first. The call below may then make it
                         // bold for the current view.
@@ -459,7 +459,7 @@ namespace LanlaVo.Navigator.UI
             string viewname = string.Empty;
             string viewtitle2 = string.Empty;
             string viewnameCombobox = string.Empty;
-            ViewTag.ViewTagRecord temp = null;
+            ViewTag.ViewTagRecord tagRecord = null;
 
             if (view != null)
             {
@@ -467,7 +467,7 @@ namespace LanlaVo.Navigator.UI
                 viewtitle2 = view.Title;
                 viewnameCombobox = viewtitle2;
 
-                temp = new ViewTag.ViewTagRecord
+                tagRecord = new ViewTag.ViewTagRecord
                 {
                     View = view,
                     ViewName = viewname,
@@ -494,7 +494,7 @@ namespace LanlaVo.Navigator.UI
 
             treeviewitem.ToolTip = viewnameCombobox;
             // Without a view record the tag falls back to the view name string.
-            if (temp != null) treeviewitem.Tag = temp;
+            if (tagRecord != null) treeviewitem.Tag = tagRecord;
             else treeviewitem.Tag = viewname;
 
             string activeviewname = string.Empty;

@@ -86,26 +86,26 @@ namespace LanlaVo.Navigator.UI
             // selected and a level at 3000 is not.
             if (viewmodus == ViewModi.ThreeD || viewmodus == ViewModi.Persp || (viewmodus == ViewModi.None && activeView.ViewType == ViewType.ThreeD))
             {
-                bool flag = false;
-                int num = 0;
+                bool eersteGekozen = false;
+                int bouwlaagIndx = 0;
                 // The loop walks list box items and levels with one counter, so it assumes item n
                 // belongs to level n; items beyond the level count are skipped.
                 foreach (ListBoxItem item in ListBoxBouwlagen.Items)
                 {
-                    if (num >= m_Handler.ViewLijst.Levels.Count)
+                    if (bouwlaagIndx >= m_Handler.ViewLijst.Levels.Count)
                     {
                         continue;
                     }
-                    m_Handler.ViewLijst.Levels[num].LevelIsSelected = m_Handler.KijkdoosBovenkant > m_Handler.ViewLijst.Levels[num].LevelProjectElevation && m_Handler.KijkdoosOnderkant <= m_Handler.ViewLijst.Levels[num].LevelProjectElevation;
+                    m_Handler.ViewLijst.Levels[bouwlaagIndx].LevelIsSelected = m_Handler.KijkdoosBovenkant > m_Handler.ViewLijst.Levels[bouwlaagIndx].LevelProjectElevation && m_Handler.KijkdoosOnderkant <= m_Handler.ViewLijst.Levels[bouwlaagIndx].LevelProjectElevation;
                     // Only the first level inside the box becomes the list box SelectedIndex;
                     // later ones are marked through IsSelected, giving a multi-selection.
-                    if (!flag && m_Handler.ViewLijst.Levels[num].LevelIsSelected)
+                    if (!eersteGekozen && m_Handler.ViewLijst.Levels[bouwlaagIndx].LevelIsSelected)
                     {
-                        ListBoxBouwlagen.SelectedIndex = BouwlaagIndxNaarListBoxBouwlagenIndex(num);
-                        flag = true;
+                        ListBoxBouwlagen.SelectedIndex = BouwlaagIndxNaarListBoxBouwlagenIndex(bouwlaagIndx);
+                        eersteGekozen = true;
                     }
-                    item.IsSelected = m_Handler.ViewLijst.Levels[num].LevelIsSelected;
-                    num++;
+                    item.IsSelected = m_Handler.ViewLijst.Levels[bouwlaagIndx].LevelIsSelected;
+                    bouwlaagIndx++;
                 }
                 btn3D.IsChecked = true;
                 if (cboxViewName.IsVisible && (viewmodus == ViewModi.None || viewmodus == ViewModi.Persp))
@@ -204,13 +204,13 @@ namespace LanlaVo.Navigator.UI
             }
             if (listBox.IsVisible || forced)
             {
-                int num = 0;
+                int bouwlaagIndx = 0;
                 foreach (ViewCommon.LevelRecord level in viewLijst.Levels)
                 {
                     string levelCaption = level.LevelCaption;
                     ListBoxItem listBoxItem = new ListBoxItem();
-                    bool flag2 = level.LevelIsSub;
-                    if (flag2)
+                    bool isSub = level.LevelIsSub;
+                    if (isSub)
                     {
                         listBoxItem.Foreground = LBitmSub.Foreground;
                         listBoxItem.BorderThickness = LBitmSub.BorderThickness;
@@ -230,16 +230,16 @@ namespace LanlaVo.Navigator.UI
                         // matches the active level index.
                         if (gotoViewMod == ViewModi.Plan && listBoxItem.IsSelected)
                         {
-                            listBoxItem.IsSelected = m_Handler.ActieveBouwlaagIndx == num;
+                            listBoxItem.IsSelected = m_Handler.ActieveBouwlaagIndx == bouwlaagIndx;
                         }
                     }
-                    else if (EnkeleSelectie == num && EnkeleSelectie < System.Linq.Enumerable.Count(viewLijst.Levels))
+                    else if (EnkeleSelectie == bouwlaagIndx && EnkeleSelectie < System.Linq.Enumerable.Count(viewLijst.Levels))
                     {
                         listBoxItem.IsSelected = true;
                     }
                     // Sub-levels are skipped when ToonSubBouwlagenLagen is off, so list box
                     // positions no longer match level indexes from that point on.
-                    if (!ToonSubBouwlagenLagen && flag2)
+                    if (!ToonSubBouwlagenLagen && isSub)
                     {
                         listBoxItem.Visibility = Visibility.Collapsed;
                     }
@@ -249,14 +249,14 @@ namespace LanlaVo.Navigator.UI
                         listBox.Items.Add(listBoxItem);
                     }
                     // The first level that is both stored as selected and selected in the list
-                    // becomes the SelectedIndex and the active level; num counts all levels,
+                    // becomes the SelectedIndex and the active level; bouwlaagIndx counts all levels,
                     // hidden ones included.
                     if (listBox.SelectedIndex < 0 && level.LevelIsSelected && listBoxItem.IsSelected)
                     {
                         listBox.SelectedIndex = listBox.Items.IndexOf(listBoxItem);
-                        m_Handler.ActieveBouwlaagIndx = num;
+                        m_Handler.ActieveBouwlaagIndx = bouwlaagIndx;
                     }
-                    num++;
+                    bouwlaagIndx++;
                 }
             }
         }

@@ -290,9 +290,9 @@ namespace LanlaVo.Navigator.UI
                         if (kode.Length < 2)
                             kode = kode + "0";
 
-                        string tmp = kode + " " + naam;
-                        if (!comboboxNLSfB.Items.Contains(tmp))
-                            comboboxNLSfB.Items.Add(tmp);
+                        string codeEnNaam = kode + " " + naam;
+                        if (!comboboxNLSfB.Items.Contains(codeEnNaam))
+                            comboboxNLSfB.Items.Add(codeEnNaam);
                     }
                 }
                 comboboxNLSfB.Sorted = true;
@@ -539,11 +539,11 @@ namespace LanlaVo.Navigator.UI
                 // Werkt niet bij kozijnen met gekoppelde glasmodule ... <> mapping...
                 foreach (FamilyType ftype in mgr.Types)
                 {
-                    string tmp = ftype.Name;
-                    if (string.IsNullOrWhiteSpace(tmp))
+                    string typeNaam = ftype.Name;
+                    if (string.IsNullOrWhiteSpace(typeNaam))
                         continue;
 
-                    if (tmp.EndsWith("_sp"))
+                    if (typeNaam.EndsWith("_sp"))
                         continue;
 
                     currType = ftype;
@@ -581,16 +581,16 @@ namespace LanlaVo.Navigator.UI
         private bool Recalculate()
         {
             // OK needs all four parts: description, code, manufacturer and content distributor.
-            bool tmp = (!string.IsNullOrEmpty(this.m_Omschrijving));
-            if (tmp)
-                tmp = (!string.IsNullOrEmpty(this.m_NLSfBFamNaam));
-            if (tmp)
-                tmp = (!string.IsNullOrEmpty(this.m_Fabrikant));
-            if (tmp)
-                tmp = !string.IsNullOrEmpty(this.ContentDistributor);
+            bool geldig = (!string.IsNullOrEmpty(this.m_Omschrijving));
+            if (geldig)
+                geldig = (!string.IsNullOrEmpty(this.m_NLSfBFamNaam));
+            if (geldig)
+                geldig = (!string.IsNullOrEmpty(this.m_Fabrikant));
+            if (geldig)
+                geldig = !string.IsNullOrEmpty(this.ContentDistributor);
 
-            btnOK.Enabled = tmp;
-            if (tmp)
+            btnOK.Enabled = geldig;
+            if (geldig)
             {
                 this.New_Family.Analyseer = false;
                 this.New_Family.Omschrijving = this.Omschrijving;
@@ -632,7 +632,7 @@ namespace LanlaVo.Navigator.UI
                         m_LastCheckedFamilyName = NewName;
                         m_LastCheckedFamilyExists = bestaat;
                     }
-                    tmp = (!bestaat && tmp);
+                    geldig = (!bestaat && geldig);
 
                     NaamBestaatAl(bestaat);
                 }
@@ -643,9 +643,9 @@ namespace LanlaVo.Navigator.UI
                 // Must come after NaamBestaatAl, which enables OK whenever the name is free. This
                 // line puts back the disabled state when a part is empty. Without a document, OK
                 // keeps the state set by the part check above.
-                btnOK.Enabled = tmp;
+                btnOK.Enabled = geldig;
             }
-            return tmp; // tmp is false als naam is bestaanbaar met huidige element
+            return geldig; // geldig is false als naam is bestaanbaar met huidige element
         }
        
         #region Warning Messages
