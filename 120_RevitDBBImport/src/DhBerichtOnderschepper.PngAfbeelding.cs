@@ -16,17 +16,17 @@ namespace RevitDBBImport
     {
         private string GetPathToPNGImage(Element element)
         {
-            string text = ProjectUtils.GeefMap(ProjectUtils.ConfigNivo.PROJECT, ProjectUtils.ConfigMap.DATA);
-            string text2 = ProjectUtils.GeefRvtBestandNaam();
+            string cadMap = ProjectUtils.GeefMap(ProjectUtils.ConfigNivo.PROJECT, ProjectUtils.ConfigMap.DATA);
+            string rvtNaam = ProjectUtils.GeefRvtBestandNaam();
             // Example: data folder "D:\Proj" and file name "Kantoor" give
             // "D:\Proj\Kantoor\Data\CAD\".
-            text = text + "\\" + text2 + "\\Data\\CAD\\";
-            string text3 = System.IO.Path.Combine(text, converteer.KozijnVolgensCAD + ".png");
+            cadMap = cadMap + "\\" + rvtNaam + "\\Data\\CAD\\";
+            string pngPad = System.IO.Path.Combine(cadMap, converteer.KozijnVolgensCAD + ".png");
             // For a valid element the default path is discarded, so it is returned only when
             // element is null or no longer valid.
             if (element != null && element.IsValidObject)
             {
-                text3  = string.Empty;
+                pngPad  = string.Empty;
                 FamilySymbol familySymbol = element as FamilySymbol;
                 FamilyInstance familyInstance = element as FamilyInstance;
                 if (familySymbol == null && familyInstance != null && familyInstance.IsValidObject)
@@ -43,11 +43,11 @@ namespace RevitDBBImport
                     }
                     if (!string.IsNullOrEmpty(str))
                     {
-                        text3 = System.IO.Path.Combine(text, str + ".png");
+                        pngPad = System.IO.Path.Combine(cadMap, str + ".png");
                     }
                     // The type mark is tried only when the name gives no existing file; its path
                     // is returned without an existence check.
-                    if (string.IsNullOrEmpty(text3) || !File.Exists(text3))
+                    if (string.IsNullOrEmpty(pngPad) || !File.Exists(pngPad))
                     {
                         Parameter parameter = familySymbol.get_Parameter(BuiltInParameter.WINDOW_TYPE_ID);
                         if (parameter != null && parameter.HasValue)
@@ -55,13 +55,13 @@ namespace RevitDBBImport
                             str = parameter.AsString();
                             if (!string.IsNullOrEmpty(str))
                             {
-                                text3 = System.IO.Path.Combine(text, str + ".png");
+                                pngPad = System.IO.Path.Combine(cadMap, str + ".png");
                             }
                         }
                     }
                 }
             }
-            return text3;
+            return pngPad;
         }
     }
 }
