@@ -11,8 +11,7 @@ namespace JalviRix.BouwModel
         public static BouwObjectType GeefViaNaam(string s)
         {
             // Exact, case-sensitive match on display name; null when none matches.
-            var bot = BouwModel.HuidigModel.BouwObjectTypeDictionary.Values.FirstOrDefault(i => i.Naam == s);
-            return bot;
+            return BouwModel.HuidigModel.BouwObjectTypeDictionary.Values.FirstOrDefault(i => i.Naam == s);
         }
 
         public static List<BouwObjectType> GeefAllemaal()

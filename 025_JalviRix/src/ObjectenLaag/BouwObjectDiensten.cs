@@ -443,8 +443,7 @@ namespace JalviRix.ObjectenLaag
             DienstenBasis.Model.Objecten.Add(dhbo);
             dhbo.WijzigStatus = eWijzigStatus.DhNieuw;
 
-            BouwObject bouwobject = BouwObject.MaakNieuw(dhbo);
-            return bouwobject;
+            return BouwObject.MaakNieuw(dhbo);
         }
 
         public static void KoppelDeelObjecten(BouwObject bouwobject, DeelObject deelobject, KoppelEnum koppel)
@@ -670,8 +669,7 @@ namespace JalviRix.ObjectenLaag
 
         private static DhBouwObject GeefDhBouwObjectViaGuid(Guid guid, bool moetBestaan)
         {
-            DhBouwObject dbo = DienstenBasis.ZoekObject(guid) as DhBouwObject;
-            return dbo;
+            return DienstenBasis.ZoekObject(guid) as DhBouwObject;
         }
 
         internal static BouwObject MaakOfZoekViaGuid(Guid guid)

@@ -355,8 +355,7 @@ namespace JalviRix.ObjectenLaag
 
         private static string Extensie()
         {
-            string extensie = VullenConfiguratie.Opstarten_MdbFile ? "mdb" : "sdf";
-            return extensie;
+            return VullenConfiguratie.Opstarten_MdbFile ? "mdb" : "sdf";
         }
 
         /// <summary>
@@ -766,8 +765,7 @@ namespace JalviRix.ObjectenLaag
         /// </summary>
         internal static string GeefDatabaseLokatie()
         {
-            var huidigProject = DhConfiguratie.HuidigProject;
-            return huidigProject;
+            return DhConfiguratie.HuidigProject;
         }
     }
 

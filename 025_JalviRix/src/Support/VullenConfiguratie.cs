@@ -276,8 +276,7 @@ namespace JalviRix.Support
 			{
 				string s = coll[idx];
 				string k = GeefKeyCodering(key);
-				string result = s.Substring(k.Length);
-				return result;
+				return s.Substring(k.Length);
 			}
 
 			return null;

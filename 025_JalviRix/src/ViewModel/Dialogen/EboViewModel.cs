@@ -45,8 +45,7 @@ namespace JalviRix.ViewModel.Dialogen
         /// </summary>
         internal List<DhDeelObject> GeefDeelObjecten()
         {
-            List<DhDeelObject> alles = new List<DhDeelObject>( DeelObjecten);
-            return alles;
+            return new List<DhDeelObject>( DeelObjecten);
         }
         /// <summary>
         /// When either argument is not an EboViewModel they count as equal (0). Comparison is

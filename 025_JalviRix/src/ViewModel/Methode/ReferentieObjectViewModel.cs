@@ -131,8 +131,7 @@ namespace JalviRix.ViewModel.Methode
         /// </summary>
         internal static ReferentieObjectViewModel MaakUINiveau(String p, ReferentieObjectViewModel parent)
         {
-            var v = new ReferentieObjectViewModel {Naam = p, _Ouder = parent};
-            return v;
+            return new ReferentieObjectViewModel {Naam = p, _Ouder = parent};
         }
 
         internal void ZetOuder(ReferentieObjectViewModel parent)

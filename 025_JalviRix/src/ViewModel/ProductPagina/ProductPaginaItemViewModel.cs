@@ -131,8 +131,7 @@ namespace JalviRix.ViewModel.ProductPagina
 		{
 			get
 			{
-				var result = TypeToNaam(m_Item.ItemType) + ": " + this.Bestandsnaam;
-				return result;
+				return TypeToNaam(m_Item.ItemType) + ": " + this.Bestandsnaam;
 			}
 		}
 

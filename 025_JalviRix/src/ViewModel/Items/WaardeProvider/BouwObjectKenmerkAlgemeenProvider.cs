@@ -97,8 +97,7 @@ namespace JalviRix.ViewModel.Items.WaardeProvider
                     // When the item carries a method, it is evaluated against the shadow item so
                     // its parameters come from the instance context rather than from the passed
                     // item.
-                    object methodewaarde =  base.BerekenMethodeWaarde(GeefSchaduwItem(), out errormelding, out status, trace);
-                    return methodewaarde;
+                    return base.BerekenMethodeWaarde(GeefSchaduwItem(), out errormelding, out status, trace);
                 }
                 else
                 {
