@@ -108,13 +108,11 @@ namespace LanlaVo.Navigator
         
         public static ICollection<ElementId> GetSheets(Document doc)
         {
-            ICollection<ElementId> sheetids = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).ToElementIds();
-            return sheetids;
+            return new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).ToElementIds();
         }
         public ICollection<Element> GetSheetsAsElements(Document doc)
         {
-            ICollection<Element> sheetids = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).ToElements();
-            return sheetids;
+            return new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).ToElements();
         }
         /// <summary>
         /// Reads the paper size name from the type of the title block on SourceSheet and, when
@@ -435,8 +433,7 @@ namespace LanlaVo.Navigator
         }
         public static FilteredElementCollector GetAllSheets(Document doc)
         {
-            FilteredElementCollector sheets = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet));
-            return sheets;
+            return new FilteredElementCollector(doc).OfClass(typeof(ViewSheet));
         }
 
         /// <summary>

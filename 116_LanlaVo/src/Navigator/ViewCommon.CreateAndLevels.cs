@@ -661,7 +661,7 @@ namespace LanlaVo.Navigator
                 // the stored level name, so the first shorter level name that fits wins.
                 if (naam.StartsWith(Levels[i].LevelName))
                 {
-                    return Levels[i].Level as Level;
+                    return Levels[i].Level;
                 }
             }
 
@@ -697,7 +697,7 @@ namespace LanlaVo.Navigator
                 // returns null when nothing matches.
                 if (Levels[i].LevelName == naam)
                 {
-                    return Levels[i].Level.Id as ElementId;
+                    return Levels[i].Level.Id;
                 }
             }
             return null;

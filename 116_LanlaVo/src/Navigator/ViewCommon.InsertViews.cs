@@ -290,8 +290,7 @@ namespace LanlaVo.Navigator
             double bovenkant = this.BouwlaagBovenkant(BouwlaagNaam);
             // Height is top minus bottom, so the highest level always gives 15. An unknown name is
             // measured from elevation 0.
-            double hoogte = bovenkant - onderkant;
-            return hoogte;
+            return bovenkant - onderkant;
         }
         /// <summary>
         /// Zet het viewtemplate met name in ViewTemplateName op de actieve view
@@ -341,8 +340,7 @@ namespace LanlaVo.Navigator
             // forward, in the same vertical plane, as ViewOrientation3D requires. For example,
             // with forward = (1, 0, 0), up becomes (0, 0, 1).
             XYZ upward = VectorFromHorizVertAngles(angleHorizD, angleVertD + 90.0);
-            ViewOrientation3D ret = new ViewOrientation3D(eye, upward, forward);
-            return ret;
+            return new ViewOrientation3D(eye, upward, forward);
         }
         /// <summary>
         /// Voeg een aanzichttekening toe

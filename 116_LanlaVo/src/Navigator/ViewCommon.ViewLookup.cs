@@ -512,11 +512,9 @@ namespace LanlaVo.Navigator {
         //vanwege Family views
         if (phaseId != null && (doc.IsFamilyDocument == false)) {
           ElementParameterFilter parameterFilter = new ElementParameterFilter(new FilterElementIdRule(new ParameterValueProvider(new ElementId(BuiltInParameter.VIEW_PHASE)), new FilterNumericEquals(), phaseId));
-          var col = new FilteredElementCollector(doc).OfClass(typeof(View)).WherePasses(parameterFilter);
-          return col;
+          return new FilteredElementCollector(doc).OfClass(typeof(View)).WherePasses(parameterFilter);
         } else {
-          var col = new FilteredElementCollector(doc).OfClass(typeof(View));
-          return col;
+          return new FilteredElementCollector(doc).OfClass(typeof(View));
 
         }
       }
@@ -545,8 +543,7 @@ namespace LanlaVo.Navigator {
       if (viewid != null) {
         // This filters on the element id itself, so at most one view passes.
         ElementParameterFilter vNameFilter = new ElementParameterFilter(new FilterElementIdRule(new ParameterValueProvider(new ElementId(BuiltInParameter.ID_PARAM)), new FilterNumericEquals(), viewid));
-        var col = new FilteredElementCollector(doc).OfClass(typeof(View)).WherePasses(vNameFilter);
-        return col;
+        return new FilteredElementCollector(doc).OfClass(typeof(View)).WherePasses(vNameFilter);
       }
       return null;
     }

@@ -119,7 +119,7 @@ namespace LanlaVo.Navigator.UI
                     // seconds.
                     int totalSeconds = ts.Seconds + ts2 * 60;
                     //
-                    int percentage = (int)((counter * 100) / tvAfdrukbladen.AfdrukbladenLijst.Sheets.Count());
+                    int percentage = (counter * 100) / tvAfdrukbladen.AfdrukbladenLijst.Sheets.Count();
                     // The prompt appears only when the limit has passed and less than 90% is done.
                     // Near the end the build finishes without asking.
                     if ((totalSeconds > counterSeconds) && (percentage < 90))

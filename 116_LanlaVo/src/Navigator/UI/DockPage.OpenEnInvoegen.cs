@@ -412,7 +412,7 @@ namespace LanlaVo.Navigator.UI
                     ViewTag.ViewTagRecord rec = itm.Tag as ViewTag.ViewTagRecord;
                     if (rec != null)
                     {
-                        found = rec.View as Autodesk.Revit.DB.View;
+                        found = rec.View;
                         viewnaam = rec.ViewName;
                         viewtitle = rec.ViewTitle;
                     }
@@ -717,7 +717,7 @@ namespace LanlaVo.Navigator.UI
                     ViewTag.ViewTagRecord rec = itm != null ? itm.Tag as ViewTag.ViewTagRecord : null;
                     if (rec != null)
                     {
-                        currentItem = rec.View as Autodesk.Revit.DB.View;
+                        currentItem = rec.View;
                     }
 
                     contextmenu = FindResource("cmMenucboxViewName") as ContextMenu;
