@@ -574,7 +574,7 @@ namespace RevitDBBImport
             {
                 return false;
             }
-            DhBerichtenService.DhBerichtenService bs = (DhBerichtenService.DhBerichtenService)new DhBerichtenService.DhBerichtenService();
+            DhBerichtenService.DhBerichtenService bs = new DhBerichtenService.DhBerichtenService();
 
             // Starts the other application if it is not running, before the request is built and
             // sent.
@@ -685,7 +685,7 @@ namespace RevitDBBImport
             // "started" message. Otherwise Revit signs off and signs in at once.
             if (DhBerichtenService.DhBericht.HandleVanDBB() == IntPtr.Zero)
             {
-                DhBerichtenService.DhBerichtenService ibs = (DhBerichtenService.DhBerichtenService)new DhBerichtenService.DhBerichtenService();
+                DhBerichtenService.DhBerichtenService ibs = new DhBerichtenService.DhBerichtenService();
                 ibs.StartDBB();
                 DbbGestartId = DhBerichtenService.DhBerichtAPI.DBBIsGestartMessageId();
                 textBox1.Text = "Wachten op starten DBB";

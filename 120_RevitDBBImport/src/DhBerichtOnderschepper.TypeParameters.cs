@@ -599,8 +599,7 @@ namespace RevitDBBImport
         {
             // An empty value counts as not writable. This is why callers use a single-space
             // placeholder when a field must still be overwritten.
-            bool retVal = parm != null && !string.IsNullOrEmpty(value) && !parm.IsReadOnly;
-            return retVal;
+            return parm != null && !string.IsNullOrEmpty(value) && !parm.IsReadOnly;
         }
         #endregion
 
@@ -703,7 +702,7 @@ namespace RevitDBBImport
             if (Inhoud == null)
                 return CadCode;
 
-            DhGeGeometrie Geometrie = Inhoud.Container as DhGeGeometrie;
+            DhGeGeometrie Geometrie = Inhoud.Container;
             if (Geometrie == null)
                 return CadCode;
 

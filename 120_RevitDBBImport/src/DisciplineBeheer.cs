@@ -29,7 +29,7 @@ namespace RevitDBBImport
                 {
                     foreach (string discipline in Disciplines)
                     {
-                        if (discipline.ToUpper().Contains((property.Name as string).ToUpper()))
+                        if (discipline.ToUpper().Contains(property.Name.ToUpper()))
                         {
                             return true;
                         }

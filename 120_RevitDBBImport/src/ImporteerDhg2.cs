@@ -1548,8 +1548,7 @@ namespace RevitDBBImport
             XYZ p2 = new XYZ(p[1].x, p[1].y, p[1].z);
             XYZ nrm = p1.CrossProduct(p2);
             XYZ p3 = NaarXYZ(p[3]);
-            Plane pln = RevitVersieOndersteuning.CreateNewPlane(nrm,p3);
-            return pln;
+            return RevitVersieOndersteuning.CreateNewPlane(nrm,p3);
         }
         /// <summary>
         /// True when the model holds any element that is not a 3D extrusion, 0D, 1D or dimension
