@@ -183,25 +183,25 @@ namespace LanlaVo.Invalshoek {
                             }
                         }
                     if (!vastgelegd && ActieveViews != null) {
-                        var actieveViewRecord1 = new ActieveViewRecord();
-                        actieveViewRecord1.ActieveProject = projectname;
-                        actieveViewRecord1.ActieveViewName = viewname;
+                        var nieuwRecord = new ActieveViewRecord();
+                        nieuwRecord.ActieveProject = projectname;
+                        nieuwRecord.ActieveViewName = viewname;
                         if (field == "ActieveInvalshoek") {
-                            actieveViewRecord1.ActieveInvalshoek = value;
+                            nieuwRecord.ActieveInvalshoek = value;
                             }
                         if (field == "ActieveSchaalset") {
-                            actieveViewRecord1.ActieveSchaalset = value;
+                            nieuwRecord.ActieveSchaalset = value;
                             }
                         if (field == "ActieveCategorieset") {
-                            actieveViewRecord1.ActieveCategorieset = value;
+                            nieuwRecord.ActieveCategorieset = value;
                             }
                         if (field == "ActieveDisplayset") {
-                            actieveViewRecord1.ActieveDisplayset = value;
+                            nieuwRecord.ActieveDisplayset = value;
                             }
                         if (field == "ActieveSchaduwset") {
-                            actieveViewRecord1.ActieveSchaduwset = value;
+                            nieuwRecord.ActieveSchaduwset = value;
                             }
-                        ActieveViews.Add(actieveViewRecord1);
+                        ActieveViews.Add(nieuwRecord);
                         vastgelegd = true;
                         }
                     }
