@@ -36,14 +36,14 @@ namespace RevitDBBImport
                 }
                 if (familySymbol != null && familySymbol.IsValidObject)
                 {
-                    string str = familySymbol.Name;
+                    string afbeeldingNaam = familySymbol.Name;
                     if (!string.IsNullOrEmpty(familySymbol.Name) && familySymbol.Name.StartsWith("Merk ", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        str = str.Replace("Merk ", "");
+                        afbeeldingNaam = afbeeldingNaam.Replace("Merk ", "");
                     }
-                    if (!string.IsNullOrEmpty(str))
+                    if (!string.IsNullOrEmpty(afbeeldingNaam))
                     {
-                        pngPad = System.IO.Path.Combine(cadMap, str + ".png");
+                        pngPad = System.IO.Path.Combine(cadMap, afbeeldingNaam + ".png");
                     }
                     // The type mark is tried only when the name gives no existing file; its path
                     // is returned without an existence check.
@@ -52,10 +52,10 @@ namespace RevitDBBImport
                         Parameter parameter = familySymbol.get_Parameter(BuiltInParameter.WINDOW_TYPE_ID);
                         if (parameter != null && parameter.HasValue)
                         {
-                            str = parameter.AsString();
-                            if (!string.IsNullOrEmpty(str))
+                            afbeeldingNaam = parameter.AsString();
+                            if (!string.IsNullOrEmpty(afbeeldingNaam))
                             {
-                                pngPad = System.IO.Path.Combine(cadMap, str + ".png");
+                                pngPad = System.IO.Path.Combine(cadMap, afbeeldingNaam + ".png");
                             }
                         }
                     }

@@ -373,23 +373,23 @@ namespace RevitDBBImport
                     }
                 }
 
-                string merk1 = string.Empty;
+                string voorstelMerk = string.Empty;
                 // A proposed mark is only made when a converter is given. Otherwise Merk stays
                 // empty.
                 if (!revitelementWasVooraf)
                 {
-                    int num = 1;
-                    merk1 = "_merk " + num.ToString() + "_";
+                    int merkNummer = 1;
+                    voorstelMerk = "_merk " + merkNummer.ToString() + "_";
                     // Looks for the lowest free "Merk n". For example, if the lowercase family
-                    // names contain "_merk 1_" and "_merk 2_", num ends at 3 and the proposal is
+                    // names contain "_merk 1_" and "_merk 2_", merkNummer ends at 3 and the proposal is
                     // "Merk 3". The match is a substring test, so "x_merk 1_y" also counts as
                     // taken.
-                    while (StringListContainsMetWildcard(ref documentFamilies, merk1))
+                    while (StringListContainsMetWildcard(ref documentFamilies, voorstelMerk))
                     {
-                        num++;
-                        merk1 = "_merk " + num.ToString() + "_";
+                        merkNummer++;
+                        voorstelMerk = "_merk " + merkNummer.ToString() + "_";
                     }
-                    merk1 = "Merk " + num.ToString();
+                    voorstelMerk = "Merk " + merkNummer.ToString();
                 }
                 // The sync option needs both a converter and a document that is workshared and for
                 // which CanEnableWorksharing returns true.
@@ -410,7 +410,7 @@ namespace RevitDBBImport
 
                 DhRvKozijnOverzicht dhf = new DhRvKozijnOverzicht(items, myImageList, metenvanvorigkozijn, revitelementWasVooraf)
                 {
-                    Merk = merk1,
+                    Merk = voorstelMerk,
                     Serie = serievoorstel,
                     BronSerieNieuwKozijn = serievoorstel,
                     ShowSyncProject = syncprojectmetcentralmodel,
