@@ -4,7 +4,7 @@
  * from and its bounding box. A "drawing" is a text file with one point "x y z" per line; reading
  * it makes a block whose box holds its points, and writing puts the corners of every block's box
  * in a file. Copy, rename and merge move and transform boxes; parametrising makes an anonymous
- * block *U<n> from its block. Only the entry points that 014_DhAlfaGeometrie binds are here;
+ * block *U<n> from its block. Only the entry points that DhAlfaGeometrie binds are here;
  * strings come as UTF-16 (CharSet.Unicode) and status codes are the ObjectARX ones that
  * DhAlfaErrorStatus names (0 eOk, 3 eInvalidInput, 22 eKeyNotFound, 76 eFileNotFound).
  */

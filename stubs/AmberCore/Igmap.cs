@@ -1,5 +1,5 @@
 // Stand-in for the AmberCore Igmap libraries (AmberCore.Igmap.Common, AmberCore.Igmap.Core.SdeBridge):
-// processes, engine exceptions, coordinate systems and the bridge types that 001_Autodesk calls.
+// processes, engine exceptions, coordinate systems and the bridge types that Autodesk calls.
 // The stand-in knows no Igmap code tables: its Igmap codes are EPSG codes (see EPSGPrjConvertor).
 using System;
 

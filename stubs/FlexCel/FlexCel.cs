@@ -1,5 +1,5 @@
 // Stand-in for TMS FlexCel's spreadsheet API (XlsFile, TFlxFormat and its enums), written from the
-// calls in 073_CylaZo and 130_WoningGenerator; the workbook itself is ClosedXML's. Rows, columns and
+// calls in CylaZo and WoningGenerator; the workbook itself is ClosedXML's. Rows, columns and
 // sheets count from 1, format 0 is the default format and AddFormat appends.
 using System;
 using System.Collections.Generic;

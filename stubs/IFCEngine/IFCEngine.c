@@ -3,7 +3,7 @@
  * It knows no IFC schema: it keeps the instances it is given with their attributes by name, in the
  * order they are set, and saves them as a STEP physical file (ISO 10303-21) in which every value
  * is preceded by its attribute name as a STEP comment, e.g. #3=IFCSIUNIT(/ *UnitType* /.AREAUNIT.)
- * (without the spaces); opening such a file gives the instances back. Only the entry points that 047_PelveNor calls, and those
+ * (without the spaces); opening such a file gives the instances back. Only the entry points that PelveNor calls, and those
  * needed to create, save, open and read a model, are here.
  * Value types: 1 ADB (handle), 4 boolean, 5 enum, 6 instance (handle), 7 integer, 8 logical,
  * 9 real, 10 string, 11 unicode, 12 express string, 13 global id.

@@ -1,4 +1,4 @@
-// Stand-in for the software licence server (SoftwareLicenseService) that 066_DorlaLor's WCF client
+// Stand-in for the software licence server (SoftwareLicenseService) that DorlaLor's WCF client
 // (ISoftwareLicenseService, SOAP 1.1 on http) calls. It listens on http://127.0.0.1:PORT/ and refuses
 // every request: no customer is known, no login, trial, licence, activation or synchronisation is
 // granted, the trial length is 0 days and no products are offered; each answer carries the reason.

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the native PragmaLoader.dll that 063_ZenneZo's DhDhgToDwgConversie declares through [DllImport]
+ * Stand-in for the native PragmaLoader.dll that ZenneZo's DhDhgToDwgConversie declares through [DllImport]
  * (ImporteerBitmapInDwg2). It writes the drawing of one material, the bitmap its diffuse map at the given scale,
  * beside the bitmap (a.png gives a.dwg) in the text form of the RealDWG stand-in (stubs/RealDWG/Opslag.cs), and
  * reports the drawing's path where the caller reads it: the value StringFromC++ of the current user's key

@@ -3,7 +3,7 @@
  * Plain stand-in: it hands out model, class, property and instance handles, keeps the vertex
  * format per call of SetFormat, and calculates no geometry (every instance has empty buffers,
  * no conceptual faces and an empty bounding box). Only the entry points that the project's
- * code calls through 059_RDFEngine/src/EngineWrapper.cs are here.
+ * code calls through RDFEngine/EngineWrapper.cs are here.
  */
 #include <stdint.h>
 #include <string.h>

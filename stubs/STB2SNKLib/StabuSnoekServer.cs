@@ -1,5 +1,5 @@
 // Stand-in for the COM library STB2SNKLib (StabuSnoekServer, the STABU "Snoek" catalogue engine) that
-// 020_BelroRia/src/Catalogus.cs starts on the catalogue file stabusdb.NN. That file is in the stand-in's own
+// BelroRia/Catalogus.cs starts on the catalogue file stabusdb.NN. That file is in the stand-in's own
 // plain form: UTF-8 text, one record a line, "FUNCTIE<TAB>REGEL", where FUNCTIE is the engine function
 // (Catalogus.STB_*) and REGEL the answer line, its key first. SNK_Alg gives, in file order and at most
 // `aantal`, the lines of that function that start with the key; the keyword search (function 6) gives the

@@ -1,4 +1,4 @@
-// Stand-in for the native SolFS storage engine (the TStorage routines that 122_SolFS/src/Module1.cs calls):
+// Stand-in for the native SolFS storage engine (the TStorage routines that SolFS/Module1.cs calls):
 // one storage file holding a tree of directories and files with attributes and times. The tree is read when
 // a storage opens and written back, in the stand-in's own format, on flush and on close. Encryption,
 // compression, tags, links, queries, searches and change notifications are not part of it: those routines

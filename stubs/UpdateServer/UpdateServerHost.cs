@@ -1,4 +1,4 @@
-// Stand-in for the update server of 003_CYMELIA (data, software and web placer updates): serves the files of a
+// Stand-in for the update server of CYMELIA (data, software and web placer updates): serves the files of a
 // folder over plain HTTP on http://127.0.0.1:PORT/, as the updater asks for them (GET, and HEAD for the size).
 // A missing file answers 404.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the service reference WebserviceWrapperStabu2OSF.StabuWebserviceRef (the data types of the
-// STABU catalogue web service) that 020_BelroRia reads: only the types, fields and values it uses. Plain
+// STABU catalogue web service) that BelroRia reads: only the types, fields and values it uses. Plain
 // fields are XML attributes, the form both of the stand-in's answers and of its catalogue file.
 using System.Xml.Serialization;
 

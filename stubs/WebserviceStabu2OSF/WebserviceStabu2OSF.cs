@@ -1,5 +1,5 @@
 // Stand-in for the client wrapper WebserviceStabu2OSF.WebserviceStabu2OSF around the STABU catalogue web
-// service, called by 020_BelroRia (Catalogus.cs, belroria.cs, STB*.cs). Each call is an HTTP GET of
+// service, called by BelroRia (Catalogus.cs, belroria.cs, STB*.cs). Each call is an HTTP GET of
 // URL/METHODE?w0=..&w1=.. whose answer is the result type as XML (XmlSerializer); the tokens go along as
 // headers. StabuWebserviceServer beside it answers these calls from a catalogue file.
 using System;
