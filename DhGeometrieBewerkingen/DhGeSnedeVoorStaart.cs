@@ -175,9 +175,9 @@ namespace DhGeometrieBewerkingen
                             foreach (var element in modelVanProjectiejes1D.AsEnumerable().ToList())
                             {
                                 modelVanProjectiejes1D.Remove(element.ObjectId);
-                                DhGeElement kopieAchterigeElement = achterliggend.Projectie2D.Copy() as DhGeElement;
-                                element.SnijEnSplits(kopieAchterigeElement);
-                                foreach (var splitelem in (element.GeefVerschil(kopieAchterigeElement)).AsEnumerable().ToList())
+                                DhGeElement kopieAchterliggend = achterliggend.Projectie2D.Copy() as DhGeElement;
+                                element.SnijEnSplits(kopieAchterliggend);
+                                foreach (var splitelem in (element.GeefVerschil(kopieAchterliggend)).AsEnumerable().ToList())
                                 {
                                     modelVanProjectiejes1D.Add(splitelem);
                                 }
@@ -191,9 +191,9 @@ namespace DhGeometrieBewerkingen
                             // Covered earlier results are replaced by what remains after
                             // subtracting this projection.
                             result.Remove(elem);
-                            var uitDerestelllingen = GeefVerschil(elem.Projectie2D, new List<DhGeElement>() { projectie.Projectie2D }).Select(rem =>
+                            var overschilderdeRest = GeefVerschil(elem.Projectie2D, new List<DhGeElement>() { projectie.Projectie2D }).Select(rem =>
                                 new Projectie(elem.CadCode, elem.Projectie3D, rem, elem.Segment, elem.PlaatsingsGegevens, elem.BoundingBox, elem.ProjectieVlak)).ToList();
-                            result.AddRange(uitDerestelllingen);
+                            result.AddRange(overschilderdeRest);
                         }
                         foreach (var pl in modelVanProjectiejes1D.AsEnumerable().ToList())
                         {
@@ -205,9 +205,9 @@ namespace DhGeometrieBewerkingen
                         foreach (var elem in overschilderd)
                         {
                             result.Remove(elem);
-                            var uitDerestelllingen = GeefVerschil(elem.Projectie2D, new List<DhGeElement>() { projectie.Projectie2D }).Select(rem =>
+                            var overschilderdeRest = GeefVerschil(elem.Projectie2D, new List<DhGeElement>() { projectie.Projectie2D }).Select(rem =>
                                 new Projectie(elem.CadCode, elem.Projectie3D, rem, elem.Segment, elem.PlaatsingsGegevens, elem.BoundingBox, elem.ProjectieVlak)).ToList();
-                            result.AddRange(uitDerestelllingen);
+                            result.AddRange(overschilderdeRest);
                         }
                         // A surface projection keeps only the part not covered by projections
                         // behind it.

@@ -91,41 +91,41 @@ namespace Regelgeving.NEN7120
         /// </summary>
         public static bool Luchtspouw(string KozijnType, double Rc)
         {
-            bool isolatieDikte = false;
+            bool luchtspouw = false;
 
             if (KozijnType == "A")
             {
                 // An air gap applies only in the bands 0.43 to 0.49, 0.56 to 0.61 and 0.67 to
                 // 0.71.
-                if (Rc < 0.32) isolatieDikte = false;
-                else if (Rc < 0.43) isolatieDikte = false;
-                else if (Rc < 0.49) isolatieDikte = true;
-                else if (Rc < 0.56) isolatieDikte = false;
-                else if (Rc < 0.61) isolatieDikte = true;
-                else if (Rc < 0.67) isolatieDikte = false;
-                else if (Rc < 0.71) isolatieDikte = true;
-                else isolatieDikte = false;
+                if (Rc < 0.32) luchtspouw = false;
+                else if (Rc < 0.43) luchtspouw = false;
+                else if (Rc < 0.49) luchtspouw = true;
+                else if (Rc < 0.56) luchtspouw = false;
+                else if (Rc < 0.61) luchtspouw = true;
+                else if (Rc < 0.67) luchtspouw = false;
+                else if (Rc < 0.71) luchtspouw = true;
+                else luchtspouw = false;
             }
             else if (KozijnType == "B")
             {
-                if (Rc < 0.23) isolatieDikte = false;
-                else if (Rc < 0.28) isolatieDikte = false;
-                else if (Rc < 0.31) isolatieDikte = true;
-                else if (Rc < 0.34) isolatieDikte = false;
-                else if (Rc < 0.35) isolatieDikte = true;
-                else if (Rc < 0.37) isolatieDikte = false;
-                else if (Rc < 0.38) isolatieDikte = true;
-                else isolatieDikte = false;
+                if (Rc < 0.23) luchtspouw = false;
+                else if (Rc < 0.28) luchtspouw = false;
+                else if (Rc < 0.31) luchtspouw = true;
+                else if (Rc < 0.34) luchtspouw = false;
+                else if (Rc < 0.35) luchtspouw = true;
+                else if (Rc < 0.37) luchtspouw = false;
+                else if (Rc < 0.38) luchtspouw = true;
+                else luchtspouw = false;
             }
             else if (KozijnType == "C")
             {
                 // An air gap applies only for 0.12 ≤ Rc < 0.13.
-                if (Rc < 0.12) isolatieDikte = false;
-                else if (Rc < 0.13) isolatieDikte = true;
-                else isolatieDikte = false;
+                if (Rc < 0.12) luchtspouw = false;
+                else if (Rc < 0.13) luchtspouw = true;
+                else luchtspouw = false;
             }
 
-            return isolatieDikte;
+            return luchtspouw;
         }
 	}
 }

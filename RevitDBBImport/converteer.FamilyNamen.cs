@@ -762,8 +762,7 @@ namespace RevitDBBImport
                                     string zoekNaam = parameterinformule;
                                     EigenschapDh lEigenschap = null;
                                     // "Omschrijving" is compared case-insensitively and read from
-                                    // the message when the message has one. The cast assumes
-                                    // Bericht is a placement message.
+                                    // the message when the message has one.
                                     if (parameterinformule.ToLower() == "omschrijving" && Bericht != null && !string.IsNullOrEmpty(Bericht.Omschrijving))
                                     {
                                         lEigenschap = new AlroVik.EigenschapDh("Omschrijving", "Onbekend", Bericht.Omschrijving, "");

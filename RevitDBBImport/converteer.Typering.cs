@@ -455,8 +455,6 @@ namespace RevitDBBImport
             {
                 bool forcetype = IsRevit2023OfHoger();
                 // The corrected class goes only to the message; the property keeps the raw input.
-                // Bericht is cast to DhBerichtPlaatsingNaarCAD, so another message type throws
-                // here.
                 waarde = GeefIfcClassCorrect(waarde, forcetype);
                 //zorg dat de ifclass op een geschikte manier wordt doorgegeven naar de tekening
                 Bericht.IFCKlasse = waarde;

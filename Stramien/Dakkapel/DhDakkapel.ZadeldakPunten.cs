@@ -206,8 +206,8 @@ namespace Stramien.Dakkapel
       DhGePolygoon globaleBuitenkant2 = dkVlk2.Oppervlak.GlobaleBuitenkant;
       System.Collections.Generic.List<DhGeSegment> dhGeSegmentList1 = this.BepaalPolyRandDakvlak(dkVlk1);
       // Horizontal run of the first sloped gable edge.
-      double randLengte = Math.Abs(dhGeSegmentList1[0].BeginPunt.x - dhGeSegmentList1[0].EindPunt.x);
-      double randHelling = DhGeRichting.RadNaarGrad(Math.Atan(Math.Abs(dhGeSegmentList1[0].BeginPunt.z - dhGeSegmentList1[0].EindPunt.z) / randLengte));
+      double randHorizontaal = Math.Abs(dhGeSegmentList1[0].BeginPunt.x - dhGeSegmentList1[0].EindPunt.x);
+      double randHelling = DhGeRichting.RadNaarGrad(Math.Atan(Math.Abs(dhGeSegmentList1[0].BeginPunt.z - dhGeSegmentList1[0].EindPunt.z) / randHorizontaal));
       System.Collections.Generic.List<DhGeSegment> dhGeSegmentList2 = this.BepaalPolyRandDakvlak(dkVlk2);
       double dakFrameSchilDikte = this.DakkapelDakFrame.SchilDikte;
       DhGeLijnSegment first = new DhGeLijnSegment(new DhGePunt(dhGeSegmentList1[1].BeginPunt), new DhGePunt(dhGeSegmentList2[1].BeginPunt));
