@@ -67,6 +67,9 @@ namespace CYMELIA.Helpers
             // KoppelInstantie links by id within doelModel.
             doelModel.VoegInstantieToe(doelInstantie, null);
             doelInstantie.WijzigStatus = eWijzigStatus.DhGewijzigd; // we moeten een geoptimaliseerde kopie hebben
+            // The entry is recorded before the items are processed, so a relation that leads back
+            // to this instance links the copy instead of copying it again.
+            gekopieerdeInstanties[bronInstantie.ObjectId] = doelInstantie.ObjectId;
 
             doelInstantie.GeefOpbouwItems();
             bronInstantie.GeefOpbouwItems();
@@ -117,9 +120,6 @@ namespace CYMELIA.Helpers
 
             // BW speciaal: pas eventueel de geinstantieerde definities aan van het dubbele product.
             cfg.NaKopieEvent(doelInstantie, doelModel);
-            // The entry is recorded only after all items, including nested relations, have been
-            // processed.
-            gekopieerdeInstanties[bronInstantie.ObjectId] = doelInstantie.ObjectId;
             return doelInstantie;
         }
 

@@ -195,6 +195,45 @@ namespace Dh.Tests.Cymelia003
             Assert.AreEqual(12, CYMELIA.Diversen.MeetUtils.TotaalWaarde(new[] { Item }, Omtrek));
         }
 
+        class AllesKopieren : CYMELIA.Helpers.KopieerGebouwInstantiesConfiguratie
+        {
+            public bool MoetInstantieKopieren(DhInstantie Instantie) => true;
+            public void NaKopieEvent(DhInstantie Instantie, DhGebouwModel.DhGebouwModel Model) { }
+        }
+
+        [TestMethod]
+        public void KopieVanOnderdelenDieNaarElkaarVerwijzen()
+        {
+            DhGebouwModel.DhGebouwModel Model(string Naam)
+            {
+                Directory.CreateDirectory(Path.Combine(Map, Naam, "model", "Data", "Modellen"));
+                var Controller = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
+                Assert.IsTrue(Controller.ProjectModelNieuw(false, true, Path.Combine(Map, Naam, "model.hdh"), true));
+                return Controller.GebouwModel;
+            }
+            DhGebouwModel.DhGebouwModel Bron = Model("kopiebron"), Doel = Model("kopiedoel");
+            DhInstantie Onderdeel(string Naam)
+            {
+                // a component (OD) of the catalogue with a part of each part type, made in memory
+                var Bo = (DhBouwObject)DhModel.MaakObject(DhDbKlasseEnum.OD);
+                Bo.Naam = Naam;
+                Zoektocht.Model.Objecten.Add(Bo);
+                var Delen = new DhBasisGuidLijst();
+                foreach (var Dot in new[] { DhDbKlasseEnum.ODSO, DhDbKlasseEnum.ODOPB, DhDbKlasseEnum.ODPA, DhDbKlasseEnum.ODMS, DhDbKlasseEnum.ODKM })
+                { var D = (DhDeelObject)DhModel.MaakObject(Dot); Zoektocht.Model.Objecten.Add(D); Bo.VoegDeelObjectToe(D); Delen.Add(D.ObjectId); }
+                DhInstantie I = InstantieManager.MaakInstantie(Zoektocht.Model, Bo.ObjectId, Delen, Bron);
+                Assert.IsTrue(new CYMELIA.Gebouwmodel.Controller.DhGebouwModelTransacties(Bron).VoegInstantieToe(I));
+                return I;
+            }
+            DhInstantie Lat = Onderdeel("Lat"), Plank = Onderdeel("Plank");
+            Bron.KoppelInstantie(Plank.ObjectId, Lat.ObjectId);
+            Bron.KoppelInstantie(Lat.ObjectId, Plank.ObjectId);
+            DhInstantie Kopie = CYMELIA.Helpers.KopieerGebouwInstanties.DupliceerGebouwModelInstanties(new AllesKopieren(), Lat, Doel);
+            Assert.AreEqual(2, Doel.GeefAlleInstanties().Count);
+            CollectionAssert.AreEqual(new[] { Plank.ObjectId }, Doel.GeefInstantieSubInstanties(Kopie.ObjectId, DhDbKlasseEnum.OD).Cast<Guid>().ToArray());
+            CollectionAssert.AreEqual(new[] { Lat.ObjectId }, Doel.GeefInstantieSubInstanties(Plank.ObjectId, DhDbKlasseEnum.OD).Cast<Guid>().ToArray());
+        }
+
         /// <summary>Answers written to the cache by MaakSleutel come back when the model is filled from it (example Cymelia huurpunten).</summary>
         [TestMethod]
         public void HuurpuntenUitDeCache()
