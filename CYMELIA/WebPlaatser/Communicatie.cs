@@ -129,7 +129,9 @@ namespace CYMELIA.WebPlaatser
                 }
                 catch (Exception)
                 {
-                    // dan proberen we het gewoon met http
+                    // alleen een http link proberen we dan gewoon met http; anders geen onversleutelde terugval
+                    if (new Uri(argument).Scheme != Uri.UriSchemeHttp)
+                        throw;
                     BepaalUriComponenten(argument, out baseUri, out querystring);
 
                     // we kunnen nu eindelijk gaan communiceren
