@@ -94,8 +94,8 @@ namespace CYMELIA
     }
 
     /// <summary>
-    /// When filtering leaves nothing, this returns an empty list and resets mGefilterdeBedrs to
-    /// null, so the next call rebuilds it from mGefilterdeBedrIDs if that is still set.
+    /// When filtering leaves nothing, this returns an empty list and keeps the empty filtered
+    /// list, so the next call gives no companies either.
     /// </summary>
     public List<BedrInfo> GeefActieveBedrs()
     {
@@ -125,7 +125,6 @@ namespace CYMELIA
       }
       else
       {
-        mGefilterdeBedrs = null;
         return new List<BedrInfo>();
       }
     }

@@ -195,6 +195,16 @@ namespace Dh.Tests.Cymelia003
             Assert.AreEqual(12, CYMELIA.Diversen.MeetUtils.TotaalWaarde(new[] { Item }, Omtrek));
         }
 
+        [TestMethod]
+        public void FilterZonderBedrijvenBlijftLeeg()
+        {
+            // no abstract supplier and every kind of information asked for: the catalogue's only company goes, on each call
+            var Bedrijven = new BedrsManager();
+            Assert.IsTrue(Bedrijven.ApplyInformatieFilters(false, DhDbData.MemoryDb.DhDbBedrijfVlaggenEnum.BedrijfInformatieMask));
+            Assert.AreEqual(0, Bedrijven.GeefActieveBedrs().Count);
+            Assert.AreEqual(0, Bedrijven.GeefActieveBedrs().Count);
+        }
+
         class AllesKopieren : CYMELIA.Helpers.KopieerGebouwInstantiesConfiguratie
         {
             public bool MoetInstantieKopieren(DhInstantie Instantie) => true;
