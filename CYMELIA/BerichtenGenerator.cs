@@ -1319,10 +1319,9 @@ namespace CYMELIA
                     }
 
                     DhItem geoItem = Grondstof.Items["geometrie"];
-                    // This checks item, not geoItem, so it reads the material class item's value.
-                    if (item != null && item.Waarde != null && item.WaardeType == eItemWaardeType.DhGeometrie)
+                    if (geoItem != null && geoItem.Waarde != null && geoItem.WaardeType == eItemWaardeType.DhGeometrie)
                     {
-                        Antwoord.Inhoud.Container = item.Waarde as DhGeometrie.DhGeGeometrie;
+                        Antwoord.Inhoud.Container = geoItem.Waarde as DhGeometrie.DhGeGeometrie;
                     }
 
                     DhItem styleItem = Grondstof.Items["afbeeldstijl"];

@@ -205,6 +205,21 @@ namespace Dh.Tests.Cymelia003
             Assert.AreEqual(0, Bedrijven.GeefActieveBedrs().Count);
         }
 
+        [TestMethod]
+        public void AfbeeldstijlVerzoekVanRevitGeeftGeometrieVanGrondstof()
+        {
+            var Magazijn = new DhModel();
+            DhDbObject Grondstof = DhModel.MaakObject(DhDbKlasseEnum.MATGRS);
+            Magazijn.Objecten.Add(Grondstof);
+            var Geometrie = new DhGeGeometrie();
+            var Item = new DhItemEigenschap(Guid.NewGuid()) { Naam = "geometrie", WaardeType = eItemWaardeType.DhGeometrie };
+            Grondstof.Items.Add(Item);
+            Item.Waarde = Geometrie;
+            var Verzoek = new DhBerichtenService.DhBerichtAfbeeldstijlVerzoekNaarDBB { Afzender = DhBerichtenService.ePostAdres.DhRevit, GrondstofId = Grondstof.ObjectId };
+            var Antwoord = (DhBerichtenService.DhBerichtPlaatsingNaarRevit)BerichtenGenerator.VerwerkAfbeeldstijlVerzoek(Verzoek, Magazijn, null);
+            Assert.AreSame(Geometrie, Antwoord.Inhoud.Container);
+        }
+
         class AllesKopieren : CYMELIA.Helpers.KopieerGebouwInstantiesConfiguratie
         {
             public bool MoetInstantieKopieren(DhInstantie Instantie) => true;
