@@ -148,7 +148,7 @@ namespace CYMELIA.Gebouw
                     }
                     else
                     {
-                        GebouwModelInfo.WijzigStatus = eWijzigStatus.DhGewijzigd;
+                        GebouwModelInfo.WijzigStatus = eWijzigStatus.DhOnbepaald;
                     }
                 }
             }

@@ -220,6 +220,18 @@ namespace Dh.Tests.Cymelia003
             Assert.AreSame(Geometrie, Antwoord.Inhoud.Container);
         }
 
+        [TestMethod]
+        public void ProjectNaOpslaanOngewijzigd()
+        {
+            string Project = Path.Combine(Map, "status");
+            Directory.CreateDirectory(Path.Combine(Project, "model", "Data", "Modellen"));
+            var Controller = new CYMELIA.Gebouw.DhGebouwController(new Version(1, 0));
+            Assert.IsTrue(Controller.ProjectModelNieuw(false, true, Path.Combine(Project, "model.hdh"), true));
+            Controller.WijzigStatus = false;
+            Assert.IsFalse(Controller.WijzigStatus);
+            Controller.GebouwModelInfo.Sluiten();
+        }
+
         class AllesKopieren : CYMELIA.Helpers.KopieerGebouwInstantiesConfiguratie
         {
             public bool MoetInstantieKopieren(DhInstantie Instantie) => true;
