@@ -529,8 +529,8 @@ namespace TelteNor.Helpers
                 }
             }
 
-            // Closes the last open post; this is skipped if an SP line switched output off.
-            if ((hasSP && !String.IsNullOrEmpty(_huid_sp)))
+            // Closes the last open post, also when an SP line switched output off.
+            if (!String.IsNullOrEmpty(_huid_sp))
             {
                 //laatste kenmerk LH toevoegen
                 suf = suf + _huid_sp + ((char)_cnt).ToString() + "." + _vast + "-END" + Environment.NewLine;
