@@ -133,10 +133,8 @@ namespace TelteNor.Models
             if (b)
             {
                 mFabrikantPortalKort = fabrikantString;
-                mFabrikantAfbeeldingEerst = false;
-                // Stores the inverse of the flag, and the flag is always false at this point, so
-                // Plaatje3dEerst is always set to true whatever FabrikantAfbeeldingEerst said in
-                // the config.
+                // Stores the inverse of the flag: a portal that puts the product image first
+                // shows the 3D picture after it.
                 TelteNor.Helpers.SessieHelper.ZoekSessie.Plaatje3dEerst = !mFabrikantAfbeeldingEerst;
             }
             return b;
