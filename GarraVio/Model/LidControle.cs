@@ -157,11 +157,12 @@ namespace GarraVio.Model
                 }
 
                 //Controle op tags van kinderen
+                List<String> doorKinderenBeslist = new List<String>();
                 foreach (String gebrFunctie in gebruiksfuncties)
                 {
                     // Next come the descendants of each requested function. A linked
-                    // verblijfsgebied below it decides the whole result: true if any such link has
-                    // Voldoet, otherwise false, without looking at the other requested functions.
+                    // verblijfsgebied below it decides for that function: true if any such link has
+                    // Voldoet, otherwise the function is not met and the next one is checked.
                     // Example: request ["h3"] with the lid linked only to descendant "v8" with
                     // Voldoet false gives false.
                     List<String> tags = GeefTagsVanKinderen(gebrFunctie);
@@ -186,7 +187,8 @@ namespace GarraVio.Model
                     }
                     if (verblVoldoet != null)
                     {
-                        return false;
+                        doorKinderenBeslist.Add(gebrFunctie);
+                        continue;
                     }
 
                     // The sub level is reached only when no verblijfsgebied descendant is linked,
@@ -212,10 +214,11 @@ namespace GarraVio.Model
                     }
                     if (subVoldoet != null)
                     {
-                        return false;
+                        doorKinderenBeslist.Add(gebrFunctie);
+                        continue;
                     }
 
-                    // The first linked hoofd descendant decides the result directly.
+                    // The first linked hoofd descendant decides for that function.
                     foreach (String tag in tags)
                     {
                         if (tag.Contains("h"))
@@ -223,7 +226,12 @@ namespace GarraVio.Model
                             HoofdgebruiksfunctieLid kop = GeefHoofdKoppeling(tag);
                             if (kop != null)
                             {
-                                return kop.Voldoet;
+                                if (kop.Voldoet)
+                                {
+                                    return true;
+                                }
+                                doorKinderenBeslist.Add(gebrFunctie);
+                                break;
                             }                                
                         }
                     }
@@ -234,10 +242,15 @@ namespace GarraVio.Model
                 //navigatie moet er nog gekeken worden of er een gebruiksfunctie overeenkomt met een parent uit de navigatielijst
                 foreach (String el in gebruiksfuncties)
                 {
-                    // As a last resort, walk up from each requested node; the nearest linked
-                    // ancestor decides. The first character of the node data selects the link
-                    // type, and other prefixes are skipped.
-                    for (Node<String> p = this.gbf.ZoekNode(this.gbf.Root, el).Parent; p != null; p = p.Parent)
+                    // As a last resort, walk up from each requested node that its descendants left
+                    // open; the nearest linked ancestor decides for that node. The first character
+                    // of the node data selects the link type, and other prefixes are skipped.
+                    if (doorKinderenBeslist.Contains(el))
+                    {
+                        continue;
+                    }
+                    Boolean? ouderVoldoet = null;
+                    for (Node<String> p = this.gbf.ZoekNode(this.gbf.Root, el).Parent; p != null && ouderVoldoet == null; p = p.Parent)
                     {
                         String soort = p.Data.Substring(0, 1);
                         switch (soort)
@@ -246,21 +259,21 @@ namespace GarraVio.Model
                                 HoofdgebruiksfunctieLid kop1 = GeefHoofdKoppeling(p.Data);
                                 if (kop1 != null)
                                 {
-                                    return kop1.Voldoet;
+                                    ouderVoldoet = kop1.Voldoet;
                                 }
                                 break;
                             case "s":
                                 SubgebruiksfunctieLid kop2 = GeefSubKoppeling(p.Data);
                                 if (kop2 != null)
                                 {
-                                    return kop2.Voldoet;
+                                    ouderVoldoet = kop2.Voldoet;
                                 }
                                 break;
                             case "v":
                                 if (verblKoppelingen.Count > 0) {
                                     VerblijfsGebiedRuimteLid kop = GeefVerblKoppeling(p.Data);
                                     if (kop != null) {
-                                        return kop.Voldoet;
+                                        ouderVoldoet = kop.Voldoet;
                                     }
                                 }                               
                                 break;
@@ -269,10 +282,14 @@ namespace GarraVio.Model
                         }
 
                     }
+                    if (ouderVoldoet == true)
+                    {
+                        return true;
+                    }
 
                 }   
             }            
-            // False here means no link was found at any level.
+            // False here means no requested function was met at any level.
             return voldoet;
         }
 

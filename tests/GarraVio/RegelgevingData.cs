@@ -52,6 +52,8 @@ namespace Dh.Tests.GarraVio006
             "VerblijfsGebiedRuimteLid|LidId=4|VerblijfsGebiedRuimteId=1|Voldoet=false",
             "HoofdgebruiksfunctieLid|LidId=6|HoofdgebruiksfunctieId=1|Voldoet=true",
             "VerblijfsGebiedRuimteLid|LidId=7|VerblijfsGebiedRuimteId=2|Voldoet=true|TekstWeergave=vloer hoger dan 1 m",
+            "VerblijfsGebiedRuimteLid|LidId=5|VerblijfsGebiedRuimteId=1|Voldoet=false",
+            "VerblijfsGebiedRuimteLid|LidId=5|VerblijfsGebiedRuimteId=2|Voldoet=true",
             "Synoniem|Woord=last|SynoniemVoor=belasting",
             "Synoniem|Woord=etage|SynoniemVoor=vloer",
             "DiverseRegelgeving|Map=NEN/Constructies|Titel=NEN-EN 1990|Bestandsnaam=nen1990.pdf|Woorden=belasting constructie",

@@ -58,6 +58,14 @@ namespace Dh.Tests.GarraVio006
         }
 
         [TestMethod]
+        public void LidControle_EenVanMeerdereGebruiksfunctiesVolstaat()
+        {
+            Assert.IsTrue(Voldoet(5, "s1", "h2"), "v1 below s1 is linked without Voldoet, v2 below h2 with Voldoet");
+            Assert.IsFalse(Voldoet(5, "s1"));
+            Assert.IsTrue(Voldoet(3, "v1", "v2"), "s1 above v1 is linked without Voldoet, h2 above v2 with Voldoet");
+        }
+
+        [TestMethod]
         public void LidVoldoetAan_DirecteKoppelingenEnDieVanOuders()
         {
             List<string> selectie = new List<string> { "s1", "h2" };
