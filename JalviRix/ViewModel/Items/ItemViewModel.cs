@@ -332,11 +332,11 @@ namespace JalviRix.ViewModel.Items
           }
           else if (isGrp && !isKenm)
           {
-            return ItemOorsprong.WaardeKenmerkEnGroepsKenmerk;
+            return ItemOorsprong.WaardeGroepsKenmerk;
           }
           else if (isGrp)
           {
-            return ItemOorsprong.WaardeGroepsKenmerk;
+            return ItemOorsprong.WaardeKenmerkEnGroepsKenmerk;
           }
           else
           {
