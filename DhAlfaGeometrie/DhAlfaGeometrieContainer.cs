@@ -41,9 +41,9 @@ namespace DhAlfaGeometrie
         public DhAlfaGeometrieContainer(DhAlfaGeometrieContainer Object)
             : base(Object)
         {
-            // The source name is copied first, so the native copy below is asked to copy the block
-            // onto its own name.
-            BlockNaam = Object.BlockNaam;
+            // A loaded block is copied under a new name, so the copy has a native block of its own;
+            // an empty name (no block loaded) stays empty.
+            BlockNaam = string.IsNullOrEmpty(Object.BlockNaam) ? Object.BlockNaam : Object.BlockNaam + "_" + Guid.NewGuid().ToString("N");
             // The transformation is shared by reference, not duplicated; Transformeer replaces it
             // rather than mutating it, so sharing holds as long as nothing edits it in place.
             Transformatie = Object.Transformatie;

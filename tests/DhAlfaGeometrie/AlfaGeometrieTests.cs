@@ -62,6 +62,16 @@ namespace DhAlfaGeometrieTests
         }
 
         [TestMethod]
+        public void KopieHeeftEigenBlok()
+        {
+            DhAlfaGeometrieContainer kast = Lees("kopiekast.dwg", "0 0 0\n600 400 900\n");
+            var kopie = (DhAlfaGeometrieContainer)kast.WaardeCopy();
+            kopie.StelSamen(SnedeType.BovenAanzicht, Lees("kopieplank.dwg", "0 0 0\n50 30 2000\n"), SnedeType.BovenAanzicht);
+            Assert.AreEqual(900, kast.GeefBoundingBox(false, false, false, null).RechtsBovenAchter.z);
+            Assert.AreEqual(2000, kopie.GeefBoundingBox(false, false, false, null).RechtsBovenAchter.z);
+        }
+
+        [TestMethod]
         public void ZonderTekeningGeenBlokEnGeenDocument()
         {
             var alfa = new DhAlfaGeometrieContainer();
