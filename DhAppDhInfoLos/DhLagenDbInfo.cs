@@ -173,9 +173,9 @@ namespace DhAppDhInfoLos
 
 
         /// <summary>
-        /// Same header mapping as the grondstoffen reader, but reads to end of file. Only fields
-        /// followed by a tab are read: "21\tWanden" yields code "21" only, while "21\tWanden\t"
-        /// yields both. An empty line has no tab, so it fails as an empty entry. A duplicate code
+        /// Same header mapping as the grondstoffen reader, but reads to end of file. The last field
+        /// is taken up to the end of the line: "21\tWanden" and "21\tWanden\t" both yield code and
+        /// description. An empty line has no tab, so it fails as an empty entry. A duplicate code
         /// aborts the read, and a missing file throws instead of returning an empty table.
         /// </summary>
         static public Hashtable LeesAlsTekst(string VolledigeBestandsNaam)
@@ -212,7 +212,7 @@ namespace DhAppDhInfoLos
                             string RevitInfo = "";
 
                             int opties = 0;
-                            while (Einde > 0)
+                            while (Einde > 0 && Start < ivar.Length)
                             {
                                 if (KopRegel[opties].ToLower() == cVeldnaamCode)
                                 {
@@ -237,7 +237,14 @@ namespace DhAppDhInfoLos
 
                                 Start = Einde + 1;
 
-                                Einde = ivar.IndexOf('\t', Start);
+                                if (Start < ivar.Length)
+                                {
+                                    Einde = ivar.IndexOf('\t', Start);
+                                }
+                                if (Einde < 0 && Start < ivar.Length)
+                                {
+                                    Einde = ivar.Length;
+                                }
 
                                 opties++;
                             } // while einde>0                              

@@ -111,10 +111,12 @@ namespace DhAppDhInfoLosTests
         public void TextTables_ShortLineKeepsItsLastValue()
         {
             string db = Map("soort.txt", "soort_id\tomschrijving\tcadcode_soort\tafbeeldstijl\n{A}\tVloer\n",
-                "onderdeel.txt", "onderdeel_id\tomschrijving\tcadcode_vrijtekenen\tafbeeldstijl\n{O}\tBout\n");
+                "onderdeel.txt", "onderdeel_id\tomschrijving\tcadcode_vrijtekenen\tafbeeldstijl\n{O}\tBout\n",
+                "lagen.txt", "nl-sfb\tomschrijving\tsolradex\n21\tWanden\t3\n");
             Assert.AreEqual("Vloer", ((DhBouwdeelInfo)DhBouwdelenDbInfo.LeesAlsTekst(Path.Combine(db, "soort.txt"))["{A}"]).Omschrijving);
             Assert.AreEqual("Vloer", ((DhSfeerInfo)DhSferenDbInfo.LeesAlsTekst(Path.Combine(db, "soort.txt"))["{A}"]).Omschrijving);
             Assert.AreEqual("Bout", ((DhOnderdeelInfo)DhOnderdelenDbInfo.LeesAlsTekst(Path.Combine(db, "onderdeel.txt"))["{O}"]).Omschrijving);
+            Assert.AreEqual(3, ((DhLaagInfo)DhLagenDbInfo.LeesAlsTekst(Path.Combine(db, "lagen.txt"))["21"]).SOLRADEXInfo);
         }
 
         [TestMethod]
