@@ -1601,8 +1601,8 @@ namespace Afbeelden3D
 					double SchaalFactor = DhGeSchaalSet.GeefSchaal(Schaal);
 					for (int i = 0; i < Patroon.Length; i++)
 					{
-						// This scales the pattern array of the scale style in place, so its
-						// lengths are multiplied again each time this method runs for that style.
+						// LijnPatroon gives a copy, so this scales only the copy; the scale style's
+						// own pattern stays as it is.
 						Patroon[i] *= SchaalFactor;
 					}
 				}
