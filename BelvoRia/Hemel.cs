@@ -308,7 +308,8 @@ namespace BelvoRia
         {
             ModelviewMatrix.LoadIdentity();
 
-            // These are passed as rotation values as they stand, before the camera rotations.
+            // As uint these pick the quarter-turn overloads (one quarter about Y, three about X),
+            // before the camera rotations.
             const uint cX_As = 3;
             const uint cY_As = 1;
             ModelviewMatrix.RotateY(cY_As);
