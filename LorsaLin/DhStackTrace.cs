@@ -293,9 +293,9 @@ namespace LorsaLin
                     // The postfix goes on the node being closed, before it is popped.
                     DebugStack.First().Naam += postfix;
                 }
-                DebugStack.Pop();
-
                 DebugStack.First().TotaleDuur = ( DateTime.Now - DebugStack.First().Start ).TotalMilliseconds;
+
+                DebugStack.Pop();
 
                 if ( resultaat != null && !resultaat.Resultaat ) {
                     DebugStack.First().Foutmelding = resultaat.Melding;
@@ -383,6 +383,8 @@ namespace LorsaLin
             LogHuidigeNode = false;
 
             mBezigMetStackTrace = false;
+
+            Boom.TotaleDuur = ( DateTime.Now - Boom.Start ).TotalMilliseconds;
 
             if( m_TraceCompleet != null )
             {

@@ -92,5 +92,17 @@ namespace Dh.Tests.LorsaLin016
             Assert.AreEqual(lijst[0].ObjectId, terug[0].ObjectId);
             Assert.ThrowsException<DhException>(() => DhBasisObject.XmlReadString("<kapot"));
         }
+
+        [TestMethod]
+        public void StackTrace_PopGeeftDeGeslotenNodeZijnDuur()
+        {
+            DhStackTrace.StartLoggen(DhStackTrace.LogFilter.Alles, "wortel");
+            DhStackTrace.Push(DhStackTrace.LogFilter.Methoden, "Methode", "a");
+            System.Threading.Thread.Sleep(50);
+            DhStackTrace.Pop();
+            DhStackTrace.StopLoggen();
+            Assert.IsTrue(DhStackTrace.Boom.Invoer[0].TotaleDuur >= 40, DhStackTrace.Boom.ToString());
+            Assert.IsTrue(DhStackTrace.Boom.TotaleDuur >= 40, DhStackTrace.Boom.ToString());
+        }
     }
 }
