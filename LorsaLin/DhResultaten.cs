@@ -39,12 +39,12 @@ namespace LorsaLin
 
         #region     ---  Context members  ---
 
-        /// <summary>
-        /// The inner list is not an IDhBasisObject, so the cast yields null.
-        /// </summary>
         public override IDhBasisObject ContextCopy()
         {
-            return mResultaten as IDhBasisObject;
+            DhResultaten Copy = new DhResultaten(this);
+            Copy.ObjectId = this.ObjectId;
+            Copy.Ouder = this.Ouder;
+            return Copy;
         }
 
         public override bool ContextEquals(IDhBasisObject Obj)

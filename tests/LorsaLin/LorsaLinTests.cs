@@ -94,6 +94,16 @@ namespace Dh.Tests.LorsaLin016
         }
 
         [TestMethod]
+        public void Resultaten_ContextCopyDeeltDeResultaten()
+        {
+            var resultaten = new DhResultaten();
+            resultaten.Add(new DhResultaat("fout"));
+            var kopie = (DhResultaten)resultaten.ContextCopy();
+            Assert.AreSame(resultaten[0], kopie[0]);
+            Assert.AreEqual(resultaten.ObjectId, kopie.ObjectId);
+        }
+
+        [TestMethod]
         public void StackTrace_PopGeeftDeGeslotenNodeZijnDuur()
         {
             DhStackTrace.StartLoggen(DhStackTrace.LogFilter.Alles, "wortel");
