@@ -411,11 +411,11 @@ namespace LorsaLin
 			{
 				if (this.Maximum == null)
 				{
-					return -1;
+					return 1;
 				}
 				if (vWaarde.Maximum == null)
 				{
-					return 1;
+					return -1;
 				}
 				int cf = DhWaarde.Compare(DhWaarde.WaardeToType(Maximum), Maximum, vWaarde.Maximum);
 				if (cf != 0)

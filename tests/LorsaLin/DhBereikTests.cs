@@ -63,6 +63,14 @@ namespace Dh.Tests.LorsaLin016
         }
 
         [TestMethod]
+        public void WaardeCompare_ZonderMaximumKomtAchteraan()
+        {
+            var open = new DhBereikInterval(0, null);
+            Assert.AreEqual(1, open.WaardeCompare(Blok(0, 10)));
+            Assert.AreEqual(-1, Blok(0, 10).WaardeCompare(open));
+        }
+
+        [TestMethod]
         public void CorrigeerWaarde_KiestDeDichtstbijzijndeRegel()
         {
             var bereik = MaakBereik();
