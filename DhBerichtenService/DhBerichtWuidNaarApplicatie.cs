@@ -25,7 +25,7 @@ namespace DhBerichtenService
 
         /// <summary>
         /// The bytes are preceded by their Int32 length because BinaryWriter.Write(byte[]) writes
-        /// no length of its own. Read depends on that prefix.
+        /// no length of its own. Read depends on that prefix. The error text follows the bytes.
         /// </summary>
         public override void Write(BinaryWriter Bestand)
         {
@@ -33,6 +33,7 @@ namespace DhBerichtenService
 
             Bestand.Write(mWUID.Length);
             Bestand.Write(mWUID);
+            Bestand.Write(mFoutmelding ?? "");
         }
 
         public override void Read(BinaryReader Bestand)
@@ -42,6 +43,7 @@ namespace DhBerichtenService
             int aantalWuidBytes = Bestand.ReadInt32();
             // ReadBytes returns fewer bytes than asked if the stream ends early.
             mWUID = Bestand.ReadBytes(aantalWuidBytes);
+            mFoutmelding = Bestand.ReadString();
         }
 
         public DhByteArray GeefWUIDAlsByteArray()

@@ -85,6 +85,13 @@ namespace Dh.Tests.DhBerichtenService018
         }
 
         [TestMethod]
+        public void WuidAntwoord_BrengtDeFoutmeldingMee()
+        {
+            var antwoord = new DhBerichtWuidNaarApplicatie { WUIDAlsString = Wuid, Foutmelding = "niet gevonden" };
+            Assert.AreEqual("niet gevonden", ((DhBerichtWuidNaarApplicatie)Ontvang(antwoord)).Foutmelding);
+        }
+
+        [TestMethod]
         public void Model_NieuweObjectenZonderTypeEnBeschrijving()
         {
             var service = new DhBerichtenService.DhBerichtenService();
