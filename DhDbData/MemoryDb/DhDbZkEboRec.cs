@@ -1057,7 +1057,11 @@ namespace DhDbData.MemoryDb
                 for (Int32 Teller = 0; Teller < this.OnderFiatSet.Count; Teller++)
                 {
                     DhDbZkEboRec OnderEbo = (DhDbZkEboRec)((AldeRenZkFiatRec)this.OnderFiatSet.MemberRow[Teller]).OwnerOnderEbo.Owner;
-                    OnderEbo.MarkeerVanuitHotEbosDown(Markering);
+                    // As in the other walks, a fiat without an OnderEbo owner is skipped.
+                    if (OnderEbo != null)
+                    {
+                        OnderEbo.MarkeerVanuitHotEbosDown(Markering);
+                    }
                 }
             }
         }

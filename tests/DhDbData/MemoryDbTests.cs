@@ -291,5 +291,15 @@ namespace DhTests.DhDbData
             CollectionAssert.AreEqual(new[] { "0-20", "100-300" },
                 Enumerable.Range(0, Intervallen.Count).Select(i => (DhBereikInterval)Intervallen[i]).Select(I => I.Minimum + "-" + I.Maximum).ToArray());
         }
+
+        [TestMethod]
+        public void MarkeerVanuitHotEbosDown_SlaatFiatZonderOnderEboOver()
+        {
+            var Ebo = new DhDbZkEboRec(null, 0);
+            var Fiat = new AldeRenZkFiatRec();
+            Ebo.OnderFiatSet.Add1OpNOp1Relatie(ref Fiat.OwnerBovenEbo, Ebo, Fiat, DhDbMemDbpGlobals.ZkEboZkFiatMemberSetResizeInfo);
+            Ebo.MarkeerVanuitHotEbosDown(0x8000);
+            Assert.AreEqual(0x8000, Ebo.Mark);
+        }
     }
 }
