@@ -311,5 +311,29 @@ namespace DhTests.DhDbData
             Assert.AreEqual(1, Sql(map, "SELECT COUNT(*) FROM VolgNrAdmin WHERE Pid = @pid", hp));
             Assert.AreEqual(Sql(Pad("kloonbron"), "SELECT COUNT(*) FROM AlgObject"), Sql(map, "SELECT COUNT(*) FROM AlgObject"));
         }
+
+        [TestMethod]
+        public void KopieerDeelmodel_NeemtPlaatsingUitDeOpbouwMee()
+        {
+            Guid bron = Nieuw("deelmodelbron"), doel = Nieuw("deelmodeldoel");
+            try
+            {
+                var delen = Delen(bron);
+                Guid deur = Bo(bron, "deur", delen[DhDbKlasseEnum.BDSO], delen);
+                Func<DhDbAlgObjectType, Guid> instantie = type =>
+                {
+                    var i = new DhDbAlgObject(Guid.NewGuid(), KlasseId(DhDbKlasseEnum.BD), type.ToString(), null, type, 10, true, true, true, null, Guid.Empty, deur, Guid.Empty);
+                    DhDbAlgObject.MaakInstantie(i, bron, delen.Values.ToArray());
+                    return i.Id;
+                };
+                Guid plaatsing = instantie(DhDbAlgObjectType.InstantiePlaatsingBouwobject), kozijn = instantie(DhDbAlgObjectType.InstantieDefinitieBouwobject);
+                DhDbOpbouwItemRelatie.VoegToe(new DhDbOpbouwItemRelatie(kozijn, Onderdelen, 1, false, false, true, false), bron);
+                DhDbOpbouwRelatie.VoegToe(new DhDbOpbouwRelatie(kozijn, Onderdelen, plaatsing, false), bron);
+                DhDbAlgObject.KopieerDeelmodel(kozijn, bron, doel);
+                Assert.AreEqual(plaatsing, DhDbOpbouwRelatie.LeesLijst(kozijn, Onderdelen, DhDbDataManager.WildCardGuid, doel).Single().Record.OnderBouwobjectId);
+                Assert.IsTrue(DhDbAlgObject.Bestaat(plaatsing, doel));
+            }
+            finally { Sluit(bron); Sluit(doel); }
+        }
     }
 }

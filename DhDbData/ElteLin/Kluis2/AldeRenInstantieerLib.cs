@@ -1246,10 +1246,11 @@ namespace DhDbData.Kluis2 {
       }
 
       // valideren
-      if( BronIboRec.AlgObjectType != DhDbAlgObjectType.InstantieDefinitieBouwobject ) {
+      if( BronIboRec.AlgObjectType != DhDbAlgObjectType.InstantieDefinitieBouwobject &&
+          BronIboRec.AlgObjectType != DhDbAlgObjectType.InstantiePlaatsingBouwobject ) {
         throw new DhDbException( "DTKLINLB_KPDLMODS_NOTIBO",
                                  DhDbLogSeverity.Error6FoutAfwerken,
-                                 "AlgObject zou InstantieDefinitieBouwobject moeten zijn maar is het niet: " + msg );
+                                 "AlgObject zou InstantieDefinitie- of InstantiePlaatsingBouwobject moeten zijn maar is het niet: " + msg );
       }
       if( BronIboRec.KnijpObjectId != Guid.Empty ) {
         throw new DhDbException( "DTKLINLB_KPDLMODS_IBOKNPOBJ",
