@@ -188,6 +188,7 @@ namespace Examples
         {
             MaakCatalogus(Path.Combine(Map, "catalogus"), Delen);
             Zoektocht.Initieer(Path.Combine(Map, "catalogus"), DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            ZoekController.Initieer(new System.Collections.Specialized.StringCollection { "BD" });
             string Boven = Delen.First(D => D.Split(':').Length > 2).Split(':')[0];
             Guid Bo = DhDbAlgObject.LeesLijst(AldeRenDictionary.ObjectType(DhDbKlasseEnum.BD).KlasseId, DhDbAlgObjectType.Bouwobject, false, false, Zoektocht.DBProjectID)
                 .Select(I => I.Record).Single(A => A.Naam == Boven).Id;
