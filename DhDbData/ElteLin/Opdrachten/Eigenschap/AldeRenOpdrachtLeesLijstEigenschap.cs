@@ -305,18 +305,18 @@ namespace DhDbData.Opdrachten.Eigenschap
          }
          else
          {
-            DhDbVeld vWaarde = tab.Velden[2];
-            DhDbVeld vVeld3 = tab.Velden[3];
-            DhDbVeld vVeld4 = tab.Velden[4];
-            DhDbVeld vVeld5 = tab.Velden[5];
-            DhDbVeld vVeld6 = tab.Velden[6];
-            DhDbVeld vVeld7 = tab.Velden[7];
-            DhDbVeld vVeld8 = tab.Velden[8];
-            DhDbVeld vBereikText = tab.Velden[9];
-            DhDbVeld vFlexData = tab.Velden[10];
-            DhDbVeld vMeetFlex = tab.Velden[11];
-            DhDbVeld vClassificaties = tab.Velden[12];
-            DhDbVeld vToelichting = tab.Velden[13];
+            DhDbVeld vWaarde = tab.Velden[4];
+            DhDbVeld vVeld3 = tab.Velden[5];
+            DhDbVeld vVeld4 = tab.Velden[6];
+            DhDbVeld vVeld5 = tab.Velden[7];
+            DhDbVeld vVeld6 = tab.Velden[8];
+            DhDbVeld vVeld7 = tab.Velden[9];
+            DhDbVeld vVeld8 = tab.Velden[10];
+            DhDbVeld vBereikText = tab.Velden[11];
+            DhDbVeld vFlexData = tab.Velden[12];
+            DhDbVeld vMeetFlex = tab.Velden[13];
+            DhDbVeld vClassificaties = tab.Velden[14];
+            DhDbVeld vToelichting = tab.Velden[15];
             // The column order must match the fixed indexes read in VeldenArrayNaarInfoObject,
             // which steps one slot back for each skipped flex column.
             List<DhDbVeld> vlist = new List<DhDbVeld>();
