@@ -196,8 +196,8 @@ namespace DhGebouwModel
 								// alleen relaties tussen instanties mogen gebruikt worden
 								_TerugInstantie = mGebouwModel[_ItemReferentie.ObjectId] as DhInstantie;
 								// geef de standaardrelatie id die tussen deze twee instanties mag bestaan
-								Guid _InstantieStandaardRelatieId = GeefObjectTypeRelatieId(_TerugInstantie.Klasse, Instantie.Klasse);
-								if ((_InstantieStandaardRelatieId != System.Guid.Empty) && (_InstantieStandaardRelatieId != _ItemReferentie.ItemId))
+								Guid _InstantieStandaardRelatieId = (_TerugInstantie != null) ? GeefObjectTypeRelatieId(_TerugInstantie.Klasse, Instantie.Klasse) : System.Guid.Empty;
+								if ((_TerugInstantie == null) || ((_InstantieStandaardRelatieId != System.Guid.Empty) && (_InstantieStandaardRelatieId != _ItemReferentie.ItemId)))
 								{
 									_InFilter = false;
 								}

@@ -275,6 +275,24 @@ namespace DhTests.Gebouwmodel
         }
 
         [TestMethod]
+        public void Relaties_TerugVanEenObjectDatGeenInstantieIs_WordenOvergeslagen()
+        {
+            var gm = new DhGebouwModel.DhGebouwModel();
+            gm.Nieuw(Magazijn);
+            Vul(gm, true, "Woonkamer");
+            Guid ruimte = gm.GeefAlleRuimtes()[0], wand = gm.GeefAlleConstructies()[0];
+            // a building object in the model (no instance) whose build-up also holds the wall
+            var model = (DhModel)gm.GeefInstantie(wand).Ouder.Ouder;
+            DhDbObject bo = DhModel.MaakObject(K.CON);
+            model.Objecten.Add(bo);
+            var opbouw = new DhItemOpbouw(Guid.NewGuid());
+            bo.Items.Add(opbouw);
+            opbouw.Relatie = new DhRelatie();
+            opbouw.Relatie.Add(wand);
+            CollectionAssert.AreEqual(new[] { ruimte }, gm.GeefSubInstantieInstanties(wand, K.Onbepaald).Cast<Guid>().ToArray());
+        }
+
+        [TestMethod]
         public void Upgradestatus_VolgtHetEnigeMarkeerbestand()
         {
             string map = Map("upgrade");
