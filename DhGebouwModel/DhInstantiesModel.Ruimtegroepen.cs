@@ -285,7 +285,7 @@ namespace DhGebouwModel
         /// Ontkoppelt ruimtegroep van gebouw / ruimtegroep.
         /// </summary>
         /// <param name="RuimtegroepOnderId">object id van de ruimtegroep</param>
-        /// <param name="RuimtegroepBovenId">object id van de de ruimtegroep waarvan de ruimtegroep moet worden ontkoppeld</param>
+        /// <param name="RuimtegroepBovenId">object id van de de ruimtegroep of het gebouw waarvan de ruimtegroep moet worden ontkoppeld</param>
         public void OntkoppelRuimtegroep(System.Guid RuimtegroepOnderId, System.Guid RuimtegroepBovenId)
         {
             if (mGebouwModel == null)
@@ -302,11 +302,11 @@ namespace DhGebouwModel
 
             DhInstantie iRuimtegroepBoven = o as DhInstantie;
 
-            // The upper object here must be a group, even though the summary mentions unlinking
-            // from a building.
-            if (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG)
+            // The upper object may be a group or a building, as when linking; the lower one must be
+            // a group.
+            if ((iRuimtegroepBoven.Klasse != DhDbKlasseEnum.RUG) && (iRuimtegroepBoven.Klasse != DhDbKlasseEnum.GEB))
             {
-                throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep"));
+                throw (new DhException(RuimtegroepBovenId.ToString() + " is geen ruimtegroep of gebouw"));
             }
 
             DhInstantie iRuimtegroepOnder = mGebouwModel[RuimtegroepOnderId] as DhInstantie;
@@ -321,9 +321,9 @@ namespace DhGebouwModel
                 throw (new DhException(RuimtegroepOnderId.ToString() + " is geen ruimtegroep"));
             }
 
-            // Unlinking always uses the RuimteGroep-to-RuimteGroep type relation; the upper object
-            // was checked above to be a RuimteGroep.
-            Guid RelatieId = GeefObjectTypeRelatieId(DhDbKlasseEnum.RUG, DhDbKlasseEnum.RUG);
+            // Unlinking uses the type relation of the upper object's class to RuimteGroep, the one
+            // that linking made.
+            Guid RelatieId = GeefObjectTypeRelatieId(iRuimtegroepBoven.Klasse, DhDbKlasseEnum.RUG);
 
             if (RelatieId == System.Guid.Empty)
             {

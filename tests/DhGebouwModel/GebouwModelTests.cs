@@ -293,6 +293,24 @@ namespace DhTests.Gebouwmodel
         }
 
         [TestMethod]
+        public void Ruimtegroep_AanEenGebouwGekoppeld_WordtWeerOntkoppeld()
+        {
+            DhModel magazijn = MaakMagazijn(Map("gebouw"), m =>
+            {
+                Bo(m, K.GEB, "woning", (K.GEBTYP, ""), (K.GEBFNC, ""), (K.GEBSTR, ""), (K.GEBOPB, ""), (K.GEBKM, "Standaard"));
+                Bo(m, K.RUG, "bouwwerk", (K.RUGSO, "Bouwwerk"), (K.RUGST, ""), (K.RUGOPB, ""), (K.RUGKM, "Standaard"));
+            });
+            var gm = new DhGebouwModel.DhGebouwModel();
+            gm.Nieuw(magazijn);
+            Guid woning = gm.VoegInstantieToe(Id(K.GEB, "woning"), new DhBasisGuidLijst { Id(K.GEBTYP, ""), Id(K.GEBFNC, ""), Id(K.GEBSTR, ""), Id(K.GEBOPB, ""), Id(K.GEBKM, "Standaard") });
+            Guid groep = gm.VoegRuimtegroepToe(Id(K.RUG, "bouwwerk"), Id(K.RUGSO, "Bouwwerk"), Id(K.RUGST, ""), Id(K.RUGOPB, ""), Id(K.RUGKM, "Standaard"));
+            gm.KoppelRuimtegroep(groep, woning);
+            Assert.AreEqual(1, gm.GeefGebouwRuimtegroepen(woning).Count);
+            gm.OntkoppelRuimtegroep(groep, woning);
+            Assert.AreEqual(0, gm.GeefGebouwRuimtegroepen(woning).Count);
+        }
+
+        [TestMethod]
         public void Upgradestatus_VolgtHetEnigeMarkeerbestand()
         {
             string map = Map("upgrade");
