@@ -48,7 +48,7 @@ namespace DhGeometrie
             if (_VlakvormigeOpening.HellingInfo == null) return null;
 
             // 5. Moet met afschuinen rekening worden gehouden? (ontology)
-            if (_Element1.AfschuinStatus == AfschuinStatusType.NietAfschuinen) return null;
+            if (_Element.AfschuinStatus == AfschuinStatusType.NietAfschuinen) return null;
 
             // 6. Met de gewone parameter-check is alles al in orde, alleen de geometrische verwerking is aan de orde.
             //    Hierbij wordt geen rekening gehouden met der rand-interval-richtingen.

@@ -432,6 +432,18 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
+        public void AfschuinenHangtAfVanHetElementInDeOpening()
+        {
+            var Opening = new DhGe2DVlakvormigePlaatsing("DAK", new DhGeOppervlak(Veelhoek(0, 0, 10, 0, 10, 10, 0, 10)), new DhGeSchaalSet(true))
+            { HoogteInfo = new DhGeHoogteInfo(0, 100), HellingInfo = new DhGeHellingInfo(30) };
+            var Element = new DhGe2DElement(new DhGeOppervlak(Veelhoek(2, 2, 4, 2, 4, 4, 2, 4)), new DhGeSchaalSet(true))
+            { HoogteInfo = new DhGeHoogteInfo(0, 100), AfschuinStatus = AfschuinStatusType.BovenkantAfschuinen };
+            // The relation does not depend on the order of the two elements.
+            Assert.IsInstanceOfType(DhGeElementRelatieAfschuinen.Detecteer(Element, Opening, null), typeof(DhGeElementRelatieAfschuinen));
+            Assert.IsInstanceOfType(DhGeElementRelatieAfschuinen.Detecteer(Opening, Element, null), typeof(DhGeElementRelatieAfschuinen));
+        }
+
+        [TestMethod]
         public void GelijkPuntWordtInHashSetGevonden()
         {
             var Punten = new System.Collections.Generic.HashSet<DhGePunt> { new DhGePunt(1000, 2000, 0) };
