@@ -48,7 +48,7 @@ namespace DhGeometrie
             if (_VlakvormigeOpening.HellingInfo == null) return null;
 
             // 4. Moet met Getild worden rekeningegehouden? (ontology)
-            if (_Element1.OptilStatus == OptilStatusType.NietOptillen) return null;
+            if (_Element.OptilStatus == OptilStatusType.NietOptillen) return null;
 
             // 5. Met de gewone parameter-check is alles al in orde, alleen de geometrische verwerking is aan de orde.
             //    Hierbij wordt geen rekening gehouden met der rand-interval-richtingen.

@@ -432,15 +432,17 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
-        public void AfschuinenHangtAfVanHetElementInDeOpening()
+        public void AfschuinenEnOptillenHangenAfVanHetElementInDeOpening()
         {
             var Opening = new DhGe2DVlakvormigePlaatsing("DAK", new DhGeOppervlak(Veelhoek(0, 0, 10, 0, 10, 10, 0, 10)), new DhGeSchaalSet(true))
             { HoogteInfo = new DhGeHoogteInfo(0, 100), HellingInfo = new DhGeHellingInfo(30) };
             var Element = new DhGe2DElement(new DhGeOppervlak(Veelhoek(2, 2, 4, 2, 4, 4, 2, 4)), new DhGeSchaalSet(true))
-            { HoogteInfo = new DhGeHoogteInfo(0, 100), AfschuinStatus = AfschuinStatusType.BovenkantAfschuinen };
+            { HoogteInfo = new DhGeHoogteInfo(0, 100), AfschuinStatus = AfschuinStatusType.BovenkantAfschuinen, OptilStatus = OptilStatusType.Optillen };
             // The relation does not depend on the order of the two elements.
             Assert.IsInstanceOfType(DhGeElementRelatieAfschuinen.Detecteer(Element, Opening, null), typeof(DhGeElementRelatieAfschuinen));
             Assert.IsInstanceOfType(DhGeElementRelatieAfschuinen.Detecteer(Opening, Element, null), typeof(DhGeElementRelatieAfschuinen));
+            Assert.IsInstanceOfType(DhGeElementRelatieOptillen.Detecteer(Element, Opening, null), typeof(DhGeElementRelatieOptillen));
+            Assert.IsInstanceOfType(DhGeElementRelatieOptillen.Detecteer(Opening, Element, null), typeof(DhGeElementRelatieOptillen));
         }
 
         [TestMethod]
