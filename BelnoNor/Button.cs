@@ -118,9 +118,9 @@ namespace BelnoNor
             ;
             this.ClientSizeChanged += sizeChanged;
 
-            // ClientSizeChanged may not fire if the size never changes from the preferred size, so
-            // the focus rectangle is set up here in that case.
-            if (Size == PreferredSize)
+            // ClientSizeChanged may not fire for the initial size, so the focus rectangle is
+            // computed now.
+            if (this.mFocusRect.IsEmpty)
             {
                 sizeChanged(this, System.EventArgs.Empty);
             }
