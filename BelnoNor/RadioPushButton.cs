@@ -92,12 +92,12 @@ namespace BelnoNor
 				else
 					mFocusRect.Inflate(1 - cBorderSize, 1 - cBorderSize);
 			};
-			// mFocusRect stays empty until the client size changes, so a control that never
-			// resizes paints its caption and focus frame into an empty rectangle.
+			// ClientSizeChanged does not fire for the initial size, so mFocusRect is computed
+			// below for a control that never resizes.
 			ClientSizeChanged += lRedefFocusZone;
 
-			// Indien de grootte al de voorkeursgrootte is, meteen berekenen
-			if (Size == PreferredSize)
+			// Indien het focusvak nog leeg is, meteen berekenen
+			if (mFocusRect.IsEmpty)
 				lRedefFocusZone(this, EventArgs.Empty);
 		}
 
