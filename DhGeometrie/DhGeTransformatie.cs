@@ -639,11 +639,11 @@ namespace DhGeometrie
             RoteerZ(-HoekZ);
 
             double HoekY = Normaal.HoekZ();
-            RoteerY(-HoekY);
+            RoteerY(HoekY);
             // With an angle of 0, SpiegelY negates only x. By this point the normal has been
             // turned onto the x axis, so this mirrors in the plane perpendicular to the normal.
             SpiegelY(0.0);
-            RoteerY(HoekY);
+            RoteerY(-HoekY);
 
             RoteerZ(HoekZ);
         }

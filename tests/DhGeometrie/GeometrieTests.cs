@@ -201,6 +201,16 @@ namespace DhGeometrieTests
         }
 
         [TestMethod]
+        public void SpiegelInEenSchuinVlak()
+        {
+            // the plane x + z = 0: a point on its normal goes to the other side, a point in the plane stays
+            var T = new DhGeTransformatie();
+            T.Spiegel(new DhGeRichting(1, 0, 1));
+            Assert.IsTrue(new DhGePunt(-1, 0, -1).Equals(T * new DhGePunt(1, 0, 1)));
+            Assert.IsTrue(new DhGePunt(1, 2, -1).Equals(T * new DhGePunt(1, 2, -1)));
+        }
+
+        [TestMethod]
         public void AfkappenVanVlakEnVolume()
         {
             DhGePolygonen Delen = Veelhoek(0, 0, 4, 0, 4, 3, 0, 3).KapAf(new DhGeBasisVlakPlat(DhGeRichting.XAs(), new DhGePunt(1, 0, 0)));
