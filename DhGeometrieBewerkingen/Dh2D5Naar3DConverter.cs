@@ -331,6 +331,10 @@ namespace DhGeometrieBewerkingen
                 // All usable holes are cut out of the solid in one subtraction.
                 rdfConcept = new DhGeBooleanOperation(booleanPart1, gaten, DhGeBooleanOperationType.difference);
               }
+              else
+              {
+                rdfConcept = booleanPart1;
+              }
             }
             else
             {

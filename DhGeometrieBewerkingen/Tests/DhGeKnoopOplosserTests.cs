@@ -10,7 +10,7 @@ namespace DhGeometrieBewerkingen.Tests
 {
     /// <summary>
     /// Checks that two equal-ranked walls meeting at an L-corner are merged into one three-point
-    /// polyline.
+    /// polyline; also the 2.5D to 3D conversion.
     /// </summary>
     [TestClass()]
     public class DhGeKnoopOplosserTests
@@ -42,6 +42,17 @@ namespace DhGeometrieBewerkingen.Tests
             // Line 2 runs toward the corner here instead of away from it, and the expected elbow
             // and end move from y 200 to y 150.
             TestGelijkwaardigeLAansluiting(0, 0, 0, 200, 200, 200, 0, 200, false, 0, 0, 0, 150, 200, 150);
+        }
+        [TestMethod()]
+        public void ExtrusieMetAlleenEenOntaardGatWordtMassief()
+        {
+            DhGeOppervlak vlak = new DhGeOppervlak(new DhGePolygoon(new[] { new DhGePunt(0, 0, 0), new DhGePunt(100, 0, 0), new DhGePunt(100, 100, 0), new DhGePunt(0, 100, 0) }));
+            DhGe3DExtrusie extrusie = new DhGe3DExtrusie(vlak, new DhGePunt(), new DhGeLijnSegment(new DhGePunt(), new DhGePunt(0, 0, 300)), DhGeRichting.XAs());
+            // a hole of two points encloses nothing, so there is nothing to cut away
+            extrusie.Buitenkant.Oppervlakken[0].Gaten.Add(new DhGePolygoon(new[] { new DhGePunt(10, 10, 0), new DhGePunt(20, 20, 0) }));
+            mGeom.Model2D5.Add(extrusie);
+            DhGeMassiefElement massief = new Dh2D5Naar3DConverter().MaakCsgBoom(mGeom, null, 0).Single();
+            Assert.IsInstanceOfType(((DhGePrimitivesCollection)massief.Vorm)[0], typeof(DhGeExtrudedPolygon));
         }
         private void TestGelijkwaardigeLAansluiting(double start1X, double start1Y, double eind1X, double eind1Y, double start2X, double start2Y, double eind2X, double eind2Y, bool gespiegeld, double verwachtStartX, double verwachtStartY, double verwachtElleboogX, double verwachtElleboogY, double verwachtEindX, double verwachtEindY)
         {
