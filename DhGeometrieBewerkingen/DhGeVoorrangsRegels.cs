@@ -17,7 +17,7 @@ namespace DhGeometrieBewerkingen
         /// </summary>
         static List<List<int>> mAlfaCodesInGroepen;
 //        -----------------------------------------------------------------
-        public static void BepaalVoorrang(DhGeLaag LaagLijn1, DhGeObjectId Lijn1MateriaalId, DhGeLaag LaagLijn2, DhGeObjectId Lijn2MateriaalId, int GroepLijn1, int GroepLijn2)
+        public static void BepaalVoorrang(DhGeLaag LaagLijn1, DhGeObjectId Lijn1MateriaalId, DhGeLaag LaagLijn2, DhGeObjectId Lijn2MateriaalId, ref int GroepLijn1, ref int GroepLijn2)
         {
             bool Groep1Gevonden = false;
             bool Groep2Gevonden = false;
@@ -30,8 +30,8 @@ namespace DhGeometrieBewerkingen
                 nr1 = nr2 = 1000;
                 // If parsing fails, TryParse writes 0, so the 1000 preset does not survive for
                 // unparsable layer names.
-                int.TryParse(LaagLijn1.ToString(), out nr1);
-                int.TryParse(LaagLijn2.ToString(), out nr2);
+                int.TryParse(LaagLijn1.Naam, out nr1);
+                int.TryParse(LaagLijn2.Naam, out nr2);
                 int i1 = LaagGroepen.IndexOf(nr1);
                 int i2 = LaagGroepen.IndexOf(nr2);
                 if (i1 >= 0)

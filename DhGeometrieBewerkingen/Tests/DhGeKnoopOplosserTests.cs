@@ -10,7 +10,7 @@ namespace DhGeometrieBewerkingen.Tests
 {
     /// <summary>
     /// Checks that two equal-ranked walls meeting at an L-corner are merged into one three-point
-    /// polyline; also the 2.5D to 3D conversion.
+    /// polyline; also the 2.5D to 3D conversion and the precedence rules.
     /// </summary>
     [TestClass()]
     public class DhGeKnoopOplosserTests
@@ -53,6 +53,24 @@ namespace DhGeometrieBewerkingen.Tests
             mGeom.Model2D5.Add(extrusie);
             DhGeMassiefElement massief = new Dh2D5Naar3DConverter().MaakCsgBoom(mGeom, null, 0).Single();
             Assert.IsInstanceOfType(((DhGePrimitivesCollection)massief.Vorm)[0], typeof(DhGeExtrudedPolygon));
+        }
+        [TestMethod()]
+        public void VoorrangGeeftDeGroepenVanDeLagen()
+        {
+            string oud = DhAppDhInfoLos.DhGrondstoffenDbInfo.DatabasePad;
+            string map = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "voorrang-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(map);
+            // the first group lists the layer numbers in order of precedence
+            System.IO.File.WriteAllText(System.IO.Path.Combine(map, "VoorrangsRegels_SchillenOplossen.txt"), "groep\tcodes\n1\t21,22\n2\t10\n");
+            try
+            {
+                DhAppDhInfoLos.DhGrondstoffenDbInfo.DatabasePad = map;
+                int groep1 = -1, groep2 = -1;
+                DhGeVoorrangsRegels.BepaalVoorrang(new DhGeLaag("22"), new DhGeObjectId(), new DhGeLaag("21"), new DhGeObjectId(), ref groep1, ref groep2);
+                Assert.AreEqual(1, groep1);
+                Assert.AreEqual(0, groep2);
+            }
+            finally { DhAppDhInfoLos.DhGrondstoffenDbInfo.DatabasePad = oud; }
         }
         private void TestGelijkwaardigeLAansluiting(double start1X, double start1Y, double eind1X, double eind1Y, double start2X, double start2Y, double eind2X, double eind2Y, bool gespiegeld, double verwachtStartX, double verwachtStartY, double verwachtElleboogX, double verwachtElleboogY, double verwachtEindX, double verwachtEindY)
         {
