@@ -240,9 +240,7 @@ namespace DhInvoegen
             Container.MergeDefinities(mGeometrieContainer);
             Container.Model3D.Add(archykeyPlaatsing);
 
-            // This fetches the 3D definition again, not the 2.5D one, so the 2.5D placement is
-            // built from the same definition as the 3D one.
-            parametrisch = Geef3DDefinitie(DhGe3DModelType.ModelType3D, out transformatieDefinitie);
+            parametrisch = Geef3DDefinitie(DhGe3DModelType.ModelType2D5, out transformatieDefinitie);
             if (parametrisch == null)
                 throw new DhException("2D5 model van latei heeft geen modelplaatsing");
 

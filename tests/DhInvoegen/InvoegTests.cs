@@ -49,6 +49,24 @@ namespace Dh.Tests.DhInvoegen049
             Assert.AreEqual(0, DhInvoegMagazijn.GeefGeschikteIntermediairsOnder(SchilTypeEnum.Spouw, DhKozijnStijlInvoegTypeEnum.StijlZonderAanslag, Wand(250)).Count);
         }
 
+        [TestMethod]
+        public void LateiZetHet2D5ModelMetDe2D5Definitie()
+        {
+            var Geometrie = new DhGeGeometrie();
+            foreach (string Code in new[] { "L3D", "L2D5", "LSnede" }) Geometrie.ModelDefinities.Add(new DhGe2DObleroParametrischeDefinitie(Code));
+            Geometrie.Model3D.Add(new DhGe2DObleroParametrischePlaatsing("L3D", new DhGeTransformatie(), new DhGePunten()));
+            Geometrie.Model2D5.Add(new DhGe2DObleroParametrischePlaatsing("L2D5", new DhGeTransformatie(), new DhGePunten()));
+            var Snede = new DhGe2DModel(SnedeType.SnedeNaarLinks);
+            Snede.Add(new DhGe2DObleroParametrischePlaatsing("LSnede", new DhGeTransformatie(), new DhGePunten()));
+            Geometrie.Snedes.Add(Snede);
+            var Latei = new DhInvoegLatei();
+            Assert.IsTrue(Latei.ZetGeometrie(Geometrie));
+            var Kozijn = new DhGeGeometrie();
+            Latei.VoegGeometrieToe(Kozijn, new DhInvoegKant(), Wand(40), new DhGeLijnSegment(new DhGePunt(), new DhGePunt(1000, 0, 0)));
+            Assert.AreEqual("L3D", ((DhGeModelPlaatsing)Kozijn.Model3D.Single()).Code);
+            Assert.AreEqual("L2D5", ((DhGeModelPlaatsing)Kozijn.Model2D5.Single()).Code);
+        }
+
         static DhInvoegPunten MonoWand(double Kozijn, double Aftimmerlat)
         {
             var Punten = new DhInvoegPunten();
