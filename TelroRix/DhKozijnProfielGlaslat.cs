@@ -41,8 +41,8 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// The XML path creates no contra B shape, so PasvormContraB is null until something else
-        /// sets it.
+        /// The XML path reads the contra B shape that was written; without one PasvormContraB is
+        /// null until something else sets it.
         /// </summary>
         public DhKozijnProfielGlaslat(System.Xml.XmlNode ParentNode)
             :base()
@@ -290,11 +290,13 @@ namespace TelroRix
 
         internal override void XmlRead(System.Xml.XmlNode ParentNode)
         {
-            // Skips the contra B element, when present, to reach the base data; the contra B
-            // shape is not read back.
+            // Reads the contra B element, when present, and then the base data after it.
             System.Xml.XmlNode oBasisNode = ParentNode.FirstChild;
             if (oBasisNode != null && oBasisNode.Name == "PasvormContraB")
+            {
+                this.mPasvormContraB = new DhKozijnPasvorm(oBasisNode, this);
                 oBasisNode = oBasisNode.NextSibling;
+            }
             base.XmlRead(oBasisNode);
         }
         #endregion

@@ -276,5 +276,23 @@ namespace Dh.Tests.TelroRix052
             sessie.Geschiedenis.EindActieGelukt();
             Assert.AreEqual("volgende", sessie.Geschiedenis.ActiesUndo.Last().Actie);
         }
+
+        // a profile as XmlWrite writes it: the class element, its own fitting shape, then the base data
+        static XmlNode ProfielXml(string klasse, string pasvormNode, DhKozijnPasvormEnum pasvorm)
+        {
+            string g = Guid.Empty.ToString();
+            var xml = new XmlDocument();
+            xml.LoadXml($"<TelroRix.{klasse} Versie='1'><{pasvormNode}><TelroRix.DhKozijnPasvorm Versie='4' Pasvorm='{(int)pasvorm}' Type='0' Soort='0' NaamId='{g}' TypeId='{g}' xId='{g}' yId='{g}' GlaszettingId='{g}' VariantId='{g}' ZelfstandigId='{g}' Naam='p' X='0' Y='0'/></{pasvormNode}>"
+                + "<TelroRix.DhKozijnProfiel Versie='1'><TelroRix.DhKozijnBasisObject Versie='2' Naam='p' SpiegelX='True' SpiegelY='False' IsDummy='False'/></TelroRix.DhKozijnProfiel></TelroRix." + klasse + ">");
+            return xml.DocumentElement;
+        }
+
+        [TestMethod]
+        public void ProfielUitXmlHoudtZijnPasvorm()
+        {
+            var glaslat = new DhKozijnProfielGlaslat(ProfielXml("DhKozijnProfielGlaslat", "PasvormContraB", DhKozijnPasvormEnum.ContraB));
+            Assert.AreEqual(DhKozijnPasvormEnum.ContraB, glaslat.PasvormContraB?.Pasvorm);
+            Assert.IsTrue(glaslat.SpiegelX);
+        }
     }
 }
