@@ -58,8 +58,8 @@ namespace TelroRix
 
         public DhKozijnProfielGlasroede(XmlNode parentNode) 
         {
-            // Reads everything through XmlRead, which only restores the base part. Rebate B is not
-            // read back here.
+            // Reads everything through XmlRead, which restores rebate B when it was written and
+            // then the base part.
             XmlRead(parentNode);
         }
         #endregion
@@ -187,9 +187,15 @@ namespace TelroRix
         }
         internal override void XmlRead(XmlNode ParentNode)
         {
-            // Skips the class node and hands its first child to the base. That child is the
-            // "PasvormSponningB" element whenever rebate B was written.
-            base.XmlRead(ParentNode.FirstChild);
+            // Reads the "PasvormSponningB" element, when rebate B was written, and hands the
+            // base data after it to the base.
+            XmlNode basisNode = ParentNode.FirstChild;
+            if (basisNode != null && basisNode.Name == "PasvormSponningB")
+            {
+                mPasvormSponningB = new DhKozijnPasvorm(basisNode, this);
+                basisNode = basisNode.NextSibling;
+            }
+            base.XmlRead(basisNode);
         }
         #endregion
         #endregion

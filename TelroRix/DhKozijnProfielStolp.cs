@@ -40,9 +40,8 @@ namespace TelroRix
         public DhKozijnProfielStolp(DhInstantie instantie)
             : base(instantie)
         {
-            // SponningB is built here only from the instance; the copy constructor copies it and
-            // the XmlNode constructor does not set it, so a profile read from XML starts with a
-            // null SponningB.
+            // SponningB is built here from the instance; the copy constructor copies it and the
+            // XmlNode constructor reads the one that was written.
             mPasvormSponningB = DhKozijnPasvorm.Maak(instantie,
                 new Guid("b6dee696-7a00-4ecf-aad1-353dcab9810b"), 
                 new Guid("50072723-b093-442f-8252-3efb8bad40fb"),
@@ -60,7 +59,7 @@ namespace TelroRix
         public DhKozijnProfielStolp(XmlNode ParentNode)
         {
             // No base constructor taking the node is chained, so every field not filled by XmlRead
-            // keeps its default, including mPasvormSponningB.
+            // keeps its default, as mPasvormSponningB does when none was written.
             XmlRead(ParentNode);
         }
 
@@ -269,9 +268,15 @@ namespace TelroRix
         /// <param name="ParentNode">Het ouder element.</param>
         internal override void XmlRead(XmlNode ParentNode)
         {
-            // Nothing of its own is read here, although XmlWrite writes a PasvormSponningB child
-            // element.
-            base.XmlRead(ParentNode);
+            // Reads the PasvormSponningB child, when XmlWrite wrote one, and then the base data
+            // after it.
+            XmlNode basisNode = ParentNode.FirstChild;
+            if (basisNode != null && basisNode.Name == "PasvormSponningB")
+            {
+                mPasvormSponningB = new DhKozijnPasvorm(basisNode, this);
+                basisNode = basisNode.NextSibling;
+            }
+            base.XmlRead(basisNode);
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace TelroRix
         /// <param name="ParentNode">Het ouder element.</param>
         public DhKozijnProfielTocht(XmlNode ParentNode)
         {
-            // Only the base XmlRead runs, so a profile read from XML has no SponningB and no
+            // XmlRead restores the SponningB that was written; a profile read from XML has no
             // cached tochtpunt.
             XmlRead(ParentNode);
         }
@@ -150,9 +150,15 @@ namespace TelroRix
         /// <param name="ParentNode">Het ouder element.</param>
         internal override void XmlRead(XmlNode ParentNode)
         {
-            // Nothing of its own is read; the PasvormSponningB child written by XmlWrite is not
-            // read back here.
-            base.XmlRead(ParentNode);
+            // Reads the PasvormSponningB child, when XmlWrite wrote one, and then the base data
+            // after it.
+            XmlNode basisNode = ParentNode.FirstChild;
+            if (basisNode != null && basisNode.Name == "PasvormSponningB")
+            {
+                mPasvormSponningB = new DhKozijnPasvorm(basisNode, this);
+                basisNode = basisNode.NextSibling;
+            }
+            base.XmlRead(basisNode);
         }
 
         /// <summary>
@@ -165,8 +171,8 @@ namespace TelroRix
             XmlElement Node = DhXml.XmlCreateElement(ParentNode, mKlasseNaam);
             DhXml.XmlWriteVersion(Node, mKlasseVersie);
 
-            // Written only when present; a profile read from XML has a null fitting and so writes
-            // no child element.
+            // Written only when present; a profile read from XML without this child has a null
+            // fitting and so writes no child element.
             if (mPasvormSponningB != null)
             {
                 XmlElement ChildNode = DhXml.XmlCreateElement(Node, "PasvormSponningB");

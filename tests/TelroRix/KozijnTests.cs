@@ -293,6 +293,13 @@ namespace Dh.Tests.TelroRix052
             var glaslat = new DhKozijnProfielGlaslat(ProfielXml("DhKozijnProfielGlaslat", "PasvormContraB", DhKozijnPasvormEnum.ContraB));
             Assert.AreEqual(DhKozijnPasvormEnum.ContraB, glaslat.PasvormContraB?.Pasvorm);
             Assert.IsTrue(glaslat.SpiegelX);
+            var roede = new DhKozijnProfielGlasroede(ProfielXml("DhKozijnProfielGlasroede", "PasvormSponningB", DhKozijnPasvormEnum.SponningB));
+            Assert.AreEqual(DhKozijnPasvormEnum.SponningB, roede.PasvormSponningB?.Pasvorm);
+            Assert.IsTrue(roede.SpiegelX);
+            // the stile and draught profiles write their rebate B the same way
+            var stolp = new DhKozijnProfielStolp(ProfielXml("DhKozijnProfielStolp", "PasvormSponningB", DhKozijnPasvormEnum.SponningB));
+            Assert.AreEqual(DhKozijnPasvormEnum.SponningB, stolp.PasvormSponningB?.Pasvorm);
+            Assert.IsTrue(new DhKozijnProfielTocht(ProfielXml("DhKozijnProfielTocht", "PasvormSponningB", DhKozijnPasvormEnum.SponningB)).SpiegelX);
         }
     }
 }
