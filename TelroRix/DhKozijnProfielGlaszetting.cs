@@ -47,8 +47,8 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// The XML path creates no contra A shape, so PasvormContraA stays null unless set
-        /// elsewhere.
+        /// The XML path reads the contra A shape that was written; without one PasvormContraA
+        /// stays null unless set elsewhere.
         /// </summary>
         public DhKozijnProfielGlaszetting(System.Xml.XmlNode parentNode)
         {
@@ -164,11 +164,13 @@ namespace TelroRix
 
         internal override void XmlRead(System.Xml.XmlNode ParentNode)
         {
-            // Skips the contra A element, when present, to reach the base data; the contra A
-            // shape is not read back.
+            // Reads the contra A element, when present, and then the base data after it.
             System.Xml.XmlNode oBasisNode = ParentNode.FirstChild;
             if (oBasisNode != null && oBasisNode.Name == "PasvormContraA")
+            {
+                this.mPasvormContraA = new DhKozijnPasvorm(oBasisNode, this);
                 oBasisNode = oBasisNode.NextSibling;
+            }
             base.XmlRead(oBasisNode);
         }
         #endregion

@@ -293,6 +293,8 @@ namespace Dh.Tests.TelroRix052
             var glaslat = new DhKozijnProfielGlaslat(ProfielXml("DhKozijnProfielGlaslat", "PasvormContraB", DhKozijnPasvormEnum.ContraB));
             Assert.AreEqual(DhKozijnPasvormEnum.ContraB, glaslat.PasvormContraB?.Pasvorm);
             Assert.IsTrue(glaslat.SpiegelX);
+            var glaszetting = new DhKozijnProfielGlaszetting(ProfielXml("DhKozijnProfielGlaszetting", "PasvormContraA", DhKozijnPasvormEnum.ContraA));
+            Assert.AreEqual(DhKozijnPasvormEnum.ContraA, glaszetting.PasvormContraA?.Pasvorm);
             var roede = new DhKozijnProfielGlasroede(ProfielXml("DhKozijnProfielGlasroede", "PasvormSponningB", DhKozijnPasvormEnum.SponningB));
             Assert.AreEqual(DhKozijnPasvormEnum.SponningB, roede.PasvormSponningB?.Pasvorm);
             Assert.IsTrue(roede.SpiegelX);
