@@ -94,14 +94,15 @@ namespace TelroRix
 
             DhKozijnProfielSet.XmlRead(ParentNode, mKlasseNaam, out pasvormSponningSponningSortA, out pasvormSponningSponningSortB, out dikteGeslotenA,
                 out pasvormSponningSponningA, out pasvormSponningSponningB);
-            DhKozijnProfiel vleugel = null;
+            DhKozijnProfiel vleugel = new DhKozijnProfielGlasroede(x_node.SelectSingleNode("Profielen").FirstChild);
 
-            // The bar profile is looked up by structure in the active series, and FirstOrDefault
-            // gives null when none matches.
+            // The stored bar profile is looked up by structure in the active series; when none
+            // matches, FirstOrDefault gives null and the copy throws. Its mirror flags are set on
+            // that copy, so the series profile stays as it is.
             DhKozijnProfielGlasroede result =
                 DhKozijnSessieFactory.Huidig().ActieveSerie.Glasroeden.Where(
                         c => c.EqualsStructuur(vleugel)).
-                    FirstOrDefault();
+                    FirstOrDefault().Copy(true) as DhKozijnProfielGlasroede;
 
             result.SpiegelX = vleugel.SpiegelX;
             result.SpiegelY = vleugel.SpiegelY;
