@@ -93,7 +93,7 @@ namespace TelroRix
         }
 
         /// <summary>
-        /// Geeft aan of de profielset geldig is. De set is geldig als pasvorm A een sponning is en pasvorm B geen soort heeft.
+        /// Geeft aan of de profielset geldig is. De set is geldig als pasvorm A een sponning is en pasvorm B een contra is.
         /// </summary>
         internal override bool IsGeldig
         {
@@ -101,8 +101,8 @@ namespace TelroRix
             {
                 bool geldig = false;
 
-                // A vleugel set is valid only when side A is a sponning and side B has no soort.
-                if (PasvormA.Soort == DhKozijnPasvormSoortEnum.Sponning && PasvormB.Soort == DhKozijnPasvormSoortEnum.Geen)
+                // A vleugel set is valid only when side A is a sponning and side B is a contra.
+                if (PasvormA.Soort == DhKozijnPasvormSoortEnum.Sponning && PasvormB.Soort == DhKozijnPasvormSoortEnum.Contra)
                 {
                     geldig = true;
                 }
