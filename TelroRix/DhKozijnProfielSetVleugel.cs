@@ -451,61 +451,61 @@ namespace TelroRix
                             }
                         }
                     }
+                }
 
-                    SetBasis.AddRange(lijstVleugelMetWissels);
+                SetBasis.AddRange(lijstVleugelMetWissels);
 
-                    // Walks backwards so that RemoveAt(i) never shifts an entry that has not been
-                    // checked yet. This pass runs again for every sponning profiel, so entries
-                    // kept in an earlier pass are checked again here.
-                    for (int i = SetBasis.Count - 1; i >= 0; i--)
+                // Walks backwards so that RemoveAt(i) never shifts an entry that has not been
+                // checked yet. This one pass checks the single-profile sets and the sets of
+                // every sponning profiel together.
+                for (int i = SetBasis.Count - 1; i >= 0; i--)
+                {
+                    string message = string.Empty;
+
+                    if (SetBasis[i].IsGeldig)
                     {
-                        string message = string.Empty;
+                        bool gelijk = true;
 
-                        if (SetBasis[i].IsGeldig)
+                        // Equals finds every copy, including this entry, so a count above 1
+                        // means a duplicate. Duplicates are dropped from the back, so only the
+                        // earliest of them stays.
+                        if (SetBasis.Where(c => c.Equals(SetBasis[i])).ToList().Count > 1)
                         {
-                            bool gelijk = true;
-
-                            // Equals finds every copy, including this entry, so a count above 1
-                            // means a duplicate. Duplicates are dropped from the back, so only the
-                            // earliest of them stays.
-                            if (SetBasis.Where(c => c.Equals(SetBasis[i])).ToList().Count > 1)
+                            if (huidig.Trace)
+                                message = $"{ SetBasis[i].Naam } bestaat al. Dubbele oplossing wordt verwijderd.";
+                            gelijk = false;
+                        }
+                        if (gelijk)
+                        {
+                            // A null pasvormContra rejects every otherwise valid set. The
+                            // sponning side, by contrast, is only compared when
+                            // pasvormSponning is given.
+                            if (pasvormContra == null || !SetBasis[i].PasvormB.EqualsBasis(pasvormContra))
                             {
                                 if (huidig.Trace)
-                                    message = $"{ SetBasis[i].Naam } bestaat al. Dubbele oplossing wordt verwijderd.";
+                                    message = $"{ SetBasis[i].Naam } contra pasvorm ({ SetBasis[i].PasvormB.ToString() }) is niet gelijk aan ({ pasvormContra?.ToString() }).";
                                 gelijk = false;
-                            }
-                            if (gelijk)
-                            {
-                                // A null pasvormContra rejects every otherwise valid set. The
-                                // sponning side, by contrast, is only compared when
-                                // pasvormSponning is given.
-                                if (pasvormContra == null || !SetBasis[i].PasvormB.EqualsBasis(pasvormContra))
-                                {
-                                    if (huidig.Trace)
-                                        message = $"{ SetBasis[i].Naam } contra pasvorm ({ SetBasis[i].PasvormB.ToString() }) is niet gelijk aan ({ pasvormContra?.ToString() }).";
-                                    gelijk = false;
-                                }
-                            }
-                            if (gelijk && pasvormSponning != null && !SetBasis[i].PasvormA.EqualsUniek(pasvormSponning))
-                            {
-                                if (huidig.Trace)
-                                    message = $"{ SetBasis[i].Naam } sponning pasvorm ({ SetBasis[i].PasvormA.ToString() }) is niet gelijk aan ({ pasvormSponning.ToString() }).";
-                                gelijk = false;
-                            }
-                            if (!gelijk)
-                            {
-                                if (huidig.Trace)
-                                {
-                                    DhKozijnError err = new DhKozijnError(DhKozijnErrorEnum.Waarschuwing,"Vleugelset",message, "Maak","DhKozijnProfielSetVleugel", SetBasis[i]);        
-                                    huidig.Errors.Add(err);
-                                }
-                                SetBasis.RemoveAt(i);
                             }
                         }
-                        else
+                        if (gelijk && pasvormSponning != null && !SetBasis[i].PasvormA.EqualsUniek(pasvormSponning))
                         {
+                            if (huidig.Trace)
+                                message = $"{ SetBasis[i].Naam } sponning pasvorm ({ SetBasis[i].PasvormA.ToString() }) is niet gelijk aan ({ pasvormSponning.ToString() }).";
+                            gelijk = false;
+                        }
+                        if (!gelijk)
+                        {
+                            if (huidig.Trace)
+                            {
+                                DhKozijnError err = new DhKozijnError(DhKozijnErrorEnum.Waarschuwing,"Vleugelset",message, "Maak","DhKozijnProfielSetVleugel", SetBasis[i]);        
+                                huidig.Errors.Add(err);
+                            }
                             SetBasis.RemoveAt(i);
                         }
+                    }
+                    else
+                    {
+                        SetBasis.RemoveAt(i);
                     }
                 }
 
