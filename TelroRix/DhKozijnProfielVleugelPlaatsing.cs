@@ -165,8 +165,10 @@ namespace TelroRix
 					else if (IsVerticaal())
 					{
 						// A vertical side is cut against the hole saw of the neighbour. When the
-						// neighbour carries changeover profiles, its first B changeover profile is
-						// used instead, and if it has none, nothing is cut on that end.
+						// neighbour carries changeover profiles, the hole saw of its first B
+						// changeover profile is used instead, placed where the neighbour placed
+						// that profile, and if it has none (or is no sash placement, which places
+						// no changeover profiles), nothing is cut on that end.
 						if (!buur.GeometrieProfiel.HeeftWisselprofielen)
 							lZaagGeometrieLijst.Add(buur.GeometrieProfiel.GeefGatZaag());
 						else
@@ -176,7 +178,8 @@ namespace TelroRix
 							if (aantalB > 0)
 							{
 								var pl = buur.ProfielSet.WisselProfielenB.First();
-								var lGatZaagGeometrie = pl.GatZaagGeometrie;
+								var buurVleugel = buur as DhKozijnProfielVleugelPlaatsing;
+								var lGatZaagGeometrie = buurVleugel?.PlaatsProfielOverSegment3D(buurVleugel.PlaatsingInfo[buur.ProfielSet.IndexBasisProfiel + 1].Segment, pl.GatZaagGeometrie, pl.Transformatie3D);
 								lZaagGeometrieLijst.Add(lGatZaagGeometrie);
 							}
 						}
