@@ -43,9 +43,9 @@ namespace TelroRix
                     {
                         // Uses the single field first and falls back to the double field when the
                         // single one is missing.
-                        DhItemOpbouw optellingVeld = instantie.Items["0ff30362-cde7-464b-93dc-98f31a86418e"] as DhItemOpbouw; // 0ff30362-cde7-464b-93dc-98f31a86418e  Enkel
+                        DhItemOpbouw optellingVeld = vldg.RekkendeRechthoek.Instantie.Items["0ff30362-cde7-464b-93dc-98f31a86418e"] as DhItemOpbouw; // 0ff30362-cde7-464b-93dc-98f31a86418e  Enkel
                         if (optellingVeld == null)
-                            optellingVeld = instantie.Items["00856118-e5fd-4a40-9fd4-fb3e8d7ce9e8"] as DhItemOpbouw; // Dubbel
+                            optellingVeld = vldg.RekkendeRechthoek.Instantie.Items["00856118-e5fd-4a40-9fd4-fb3e8d7ce9e8"] as DhItemOpbouw; // Dubbel
                         if (optellingVeld != null)
                         {
                             Guid deel_object = Guid.Empty;
@@ -89,9 +89,8 @@ namespace TelroRix
                                                 }
                                                 data_objecten.Add(dbzoekresultaatMem.DoZoekRes[b].DoId);
                                             }
-                                            // The fill is returned as soon as a valid BO matches.
-                                            // Because the search does not depend on vldg, this is
-                                            // always the first fill in the series.
+                                            // The fill is returned as soon as a valid BO of its
+                                            // own field matches.
                                             if (geldig && dbzoekresultaatMem.BoZoekRes[o].BoId == instantie.BronVerwijzing)
                                             {
                                                 return vldg;
