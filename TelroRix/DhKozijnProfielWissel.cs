@@ -292,11 +292,11 @@ namespace TelroRix
         {
             bool voldoet = true;
             bool kanAlsOmgekeerdWerken = false;
-            // A mirrored retry is allowed only when both neighbouring fittings are present.
+            // A mirrored retry is allowed only when both neighbouring fittings are present and the
+            // profile is reversible.
             if (pasvormA != null && pasvormB != null)
             {
-                kanAlsOmgekeerdWerken = true;
-                IsOmkeerbaar((!(pasvormA == null)) && (pasvormA.Soort != DhKozijnPasvormSoortEnum.Gat)
+                kanAlsOmgekeerdWerken = IsOmkeerbaar((!(pasvormA == null)) && (pasvormA.Soort != DhKozijnPasvormSoortEnum.Gat)
                              && (!(pasvormB == null)) && (pasvormB.Soort != DhKozijnPasvormSoortEnum.Gat));
             }
 
@@ -350,8 +350,8 @@ namespace TelroRix
                 }
             }
             // When the fittings fail, the check runs once more with A and B swapped, and only if
-            // both were given. Passing gespiegeldY as true stops that second call from swapping
-            // back, so there are at most two attempts.
+            // both were given and the profile is reversible. Passing gespiegeldY as true stops
+            // that second call from swapping back, so there are at most two attempts.
             if ((!voldoet) && kanAlsOmgekeerdWerken && (!gespiegeldY))
                 return HeeftPasvormen(pasvormB, pasvormA, true);
 
