@@ -218,7 +218,7 @@ namespace Examples
             foreach (Guid d in GeisoleerdeVloer) kopieen[0].VoegDeelObjectToe((DhDeelObject)magazijn[d]);
             foreach (Guid d in Folie) kopieen[1].VoegDeelObjectToe((DhDeelObject)magazijn[d]);
             { var r = new DhRelatie(); r.Add(kopieen[1].ObjectId); magazijn[BDSO.BeganeGrondvloer].Items[StructureItem.BuildingPartInsulation].Waarde = r; }
-            akt = Object(DhDbKlasseEnum.AKT, "folie aanbrengen", AKT.VloerisolatiePURSpuitenOnderzijdeVloerCompleet, (Property.ActivityPrice, 6.0), (Property.ActivityUnit, "m2"), (Property.ActivityJobDescription, "folie onder de vloer nieten"));
+            akt = Object(DhDbKlasseEnum.AKT, "folie aanbrengen", AKT.VloerisolatieAanbrengenThermokussensCompleet, (Property.ActivityPrice, 6.0), (Property.ActivityUnit, "m2"), (Property.ActivityJobDescription, "folie onder de vloer nieten"));
             akt.VoegDeelObjectToe((DhDeelObject)Nieuw(DhDbKlasseEnum.AKTKM, "per m2", Guid.NewGuid()));
             // the pitched roof, named as the roof options read it, with a roof construction (the inside option asks for one)
             magazijn[BD.CylebexOngeisoleerdDak].Naam = "ongeïsoleerd dak";

@@ -223,9 +223,9 @@ namespace DhOptionsLibrary.Floor
             DhDbObjectenLijst isoKwaliteit = SolutionInstance.Instance.GeefDeelObjecten(DhDbKlasseEnum.ODSO);
 
             if (isoType[0].ObjectId == ODOPB.Isolatieschuim)
-                akt = AKT.VloerisolatieAanbrengenThermokussensCompleet;
-            else if (isoKwaliteit[0].ObjectId == ODSO.Isolatiefolie)
                 akt = AKT.VloerisolatiePURSpuitenOnderzijdeVloerCompleet;
+            else if (isoKwaliteit[0].ObjectId == ODSO.Isolatiefolie)
+                akt = AKT.VloerisolatieAanbrengenThermokussensCompleet;
 
             // en we voegen alles samen bij elkaar
             activity.AddActivity(EfficacyType.Material, Helper.GetSellingPrice(SolutionInstance.Instance), Helper.GetUnit(SolutionInstance.Instance), (decimal)totalArea, TaxType.High);
