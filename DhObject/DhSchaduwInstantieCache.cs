@@ -135,10 +135,12 @@ namespace DhObject
                         OerModel = BepaalOerModel(SchaduwModel);
                         List<Guid> SchaduwGuids = NaarGuidLijst(Instantie);
 
-                        // First lookup without the lock, for speed. It is repeated under the lock
-                        // before creating, so two threads do not both build and add the same key,
-                        // since Dictionary.Add would throw on a duplicate.
-                        SchaduwInstantie = ZoekInMemoryCache(SchaduwGuids);
+                        // First lookup under the lock too, since a Dictionary read during another
+                        // thread's Add may fail. It is repeated under the lock before creating, so
+                        // two threads do not both build and add the same key, since Dictionary.Add
+                        // would throw on a duplicate.
+                        lock (mLockObject)
+                            SchaduwInstantie = ZoekInMemoryCache(SchaduwGuids);
 
                         if (SchaduwInstantie == null)
                         {
@@ -176,12 +178,15 @@ namespace DhObject
                         {
                             List<Guid> SchaduwGuids = NaarGuidLijst(Instantie);
 
-                            SchaduwInstantie = ZoekInMemoryCache(SchaduwGuids);
+                            lock (mLockObject)
+                                SchaduwInstantie = ZoekInMemoryCache(SchaduwGuids);
 
                             if (SchaduwInstantie == null)
                             {
                                 string BestandsNaam = NaarBestandsNaam(Instantie);
-                                SchaduwInstantie = ZoekInDiskCache(BestandsNaam);
+                                // Under the lock, so the file is not read while another thread writes it.
+                                lock (mLockObject)
+                                    SchaduwInstantie = ZoekInDiskCache(BestandsNaam);
                                 if (SchaduwInstantie == null)
                                 {
                                     Object lockObject = mLockObject;
@@ -235,7 +240,8 @@ namespace DhObject
                         else
                         {
                             string BestandsNaam = NaarBestandsNaam(Instantie);
-                            SchaduwInstantie = ZoekInDiskCache(BestandsNaam);
+                            lock (mLockObject)
+                                SchaduwInstantie = ZoekInDiskCache(BestandsNaam);
                             if (SchaduwInstantie == null)
                             {
                                 Object lockObject = mLockObject;
