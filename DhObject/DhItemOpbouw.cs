@@ -790,9 +790,9 @@ namespace DhObject
 				base.XmlRead(NodeObject.ChildNodes[0]);
 			}
 			mVerplicht = null;
-			// Unlike the binary path, a missing Volgnummer becomes 0 rather than unset. This stops
-			// VolgNummer from inheriting from BronItem after an XML load.
-			mVolgNummer = 0;
+			// As in the binary path, a missing Volgnummer stays unset, so VolgNummer inherits from
+			// BronItem after an XML load.
+			mVolgNummer = null;
 			if (iVersie >= 3)
 			{
 				if (DhXml.XmlExistsAttribute(NodeObject, "Verplicht"))

@@ -171,6 +171,32 @@ namespace DhTests.Objectmodel
         }
 
         [TestMethod]
+        public void Bestand_XmlEnBinair_OpbouwplaatsErftZijnVolgnummer()
+        {
+            DhModel m = Maak("muur=rood");
+            // a build-up place of the class with a sequence number, which the wall's own place inherits
+            var plaats = new DhItemOpbouw(Guid.NewGuid()) { Naam = "Plaats", VolgNummer = 7 };
+            m.GeefItemContainer(DhDbKlasseEnum.BD).Items.Add(plaats);
+            plaats.WijzigStatus = eWijzigStatus.DhNieuw;
+            DhItem eigen = plaats.MaakAfhankelijkItem(plaats);
+            m[Id(m, "muur")].Items.Add(eigen);
+            eigen.WijzigStatus = eWijzigStatus.DhNieuw;
+            foreach (string naam in new[] { "opbouw.xml", "opbouw.bin" })
+            {
+                string pad = Path.Combine(Basis, naam);
+                new DhObjectDocument { BestandsNaam = pad, Inhoud = m }.Exporteren();
+                DhDocumentBeheer.VerwijderCache();
+                var doc = new DhObjectDocument { BestandsNaam = pad };
+                Assert.IsTrue(doc.Importeren().Resultaat, naam);
+                var muur = (DhBouwObject)((DhModel)doc.Inhoud)[Id((DhModel)doc.Inhoud, "muur")];
+                // the sources are found again after reading, as the building model does
+                muur.BepaalBronnen();
+                Assert.AreEqual(7, ((DhItemOpbouw)muur.Items[plaats.ObjectId]).VolgNummer, naam);
+                DhDocumentBeheer.VerwijderCache();
+            }
+        }
+
+        [TestMethod]
         public void Database_IncompleetGelezenObject_SchrijftZijnSynoniemenregelMee()
         {
             Guid db = NieuweDatabase("regel");
