@@ -228,10 +228,12 @@ namespace DhObject
 		/// <returns>De object naam</returns>
 		public override string GeefObjectNaam(DhModel Model)
 		{
-			// Both lookups are used without a null check, so ObjectId must name a known sub-part
-			// item whose BOTIndex is a valid type index.
+			// As in GeefBOTIndexen, an unknown sub-part item has no type, and a negative BOTIndex
+			// means the type's own class index stands in for it.
 			DhDbObjectType Object = AldeRenDictionary.ObjectTypeOpDeelItemGuid(ObjectId);
-			DhDbObjectType Opbouw = AldeRenDictionary.ObjectType(Object.BOTIndex);
+			if (Object == null)
+				return DhWaarde.NullString;
+			DhDbObjectType Opbouw = AldeRenDictionary.ObjectType(Object.BOTIndex < 0 ? Object.KlasseIndex : Object.BOTIndex);
 			return " " + Object.AfbeeldNaam + " (" + Opbouw.AfbeeldNaam + ")";
 		}
 

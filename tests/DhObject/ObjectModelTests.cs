@@ -197,6 +197,15 @@ namespace DhTests.Objectmodel
         }
 
         [TestMethod]
+        public void DOTReferentie_NaamVanHetDeelobjecttype_OnbekendGeeftGeenWaarde()
+        {
+            var m = new DhModel();
+            Guid kenmerk = AldeRenDictionary.ObjectType(DhDbKlasseEnum.BDKM).DeelobjectItemGuid;
+            Assert.AreEqual(" Kenmerk (Bouwdeel)", new DhDOTReferentie(kenmerk).GeefObjectNaam(m));
+            Assert.AreEqual(DhWaarde.NullString, new DhDOTReferentie(Guid.NewGuid()).GeefObjectNaam(m));
+        }
+
+        [TestMethod]
         public void Database_IncompleetGelezenObject_SchrijftZijnSynoniemenregelMee()
         {
             Guid db = NieuweDatabase("regel");
