@@ -80,6 +80,14 @@ namespace AlbeNia
         }
 
         /// <summary>
+        /// Copieerd dit element.
+        /// </summary>
+        public override DocumentElement Copy()
+        {
+            return new TekstParagraafElement(this);
+        }
+
+        /// <summary>
         /// De positie van het element ten opzichte van eventuele achtergronden (images)
         /// </summary>
         public TekstPositieEnum Positie

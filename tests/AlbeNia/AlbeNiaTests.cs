@@ -177,6 +177,16 @@ namespace Dh.Tests.AlbeNia058
         }
 
         [TestMethod]
+        public void TekstdeelKopieBehoudtSoortEnPositie()
+        {
+            var deel = new TekstParagraafElement("2") { Positie = TekstPositieEnum.Superscript };
+            var kopie = deel.Copy() as TekstParagraafElement;
+            Assert.IsNotNull(kopie);
+            Assert.AreEqual(TekstPositieEnum.Superscript, kopie.Positie);
+            Assert.AreEqual("2", kopie.Tekst);
+        }
+
+        [TestMethod]
         public void DocumentNaarXmlEnTerug()
         {
             Document doc = Rapport(Hoofdstuk("1", "Inleiding"), Hoofdstuk("2", "Resultaten"));
