@@ -754,8 +754,9 @@ namespace FenteNia
             {
                 // The Empty section's VolgNummer acts as a flag: when it is non-zero, the whole
                 // 2.5D and 3D models of this part are merged in mapping order, ahead of any
-                // section processing.
-                if (mSnedeMappings[i][SnedeType.OnbekendeSnede].VolgNummer != 0)
+                // section processing. A new mapping list holds no Empty entry, so then no part
+                // is merged this way.
+                if (mSnedeMappings[i].IndexOf(SnedeType.OnbekendeSnede) >= 0 && mSnedeMappings[i][SnedeType.OnbekendeSnede].VolgNummer != 0)
                 {
 
                     if (RuntimeData.Variabelen[mSnedeMappings[i].GeometrieVariabele] == null)

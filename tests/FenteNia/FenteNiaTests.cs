@@ -166,6 +166,23 @@ namespace Dh.Tests.FenteNia060
         }
 
         [TestMethod]
+        public void GeometrieSamenstellen_VultDeDoelvariabele()
+        {
+            Importeer("Recepten tekstversie 1\nS\n\n<Variabelen>\nBlok : In : Geometrie\nDoel : In Uit : Geometrie\n</Variabelen>\n"
+                + "Geometrie samenstellen in Doel\n\tBlok: \n\tvooraanzicht; 1; False; \n", out DhReRecept recept);
+            var blok = new DhGeGeometrie();
+            blok.Snedes.Add(new DhGe2DModel(SnedeType.VoorAanzicht));
+            recept.Variabelen["Blok"].Waarde = blok;
+            foreach (DhGeGeometrie doel in new[] { new DhGeGeometrie() })
+            {
+                recept.Variabelen["Doel"].Waarde = doel;
+                var rt = (DhReRuntimeRecept)recept.MaakRuntimeData();
+                Assert.IsTrue(recept.VoerUit(rt), rt.Resultaat?.Melding);
+                Assert.IsNotNull((rt.Variabelen["Doel"].Waarde as DhGeGeometrie)?.Snedes[SnedeType.VoorAanzicht], doel == null ? "new geometry" : "given geometry");
+            }
+        }
+
+        [TestMethod]
         public void Bewerken_ToevoegenZoekenVerwijderen()
         {
             Importeer(Rij, out DhReRecept recept);
