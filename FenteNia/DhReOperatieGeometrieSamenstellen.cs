@@ -502,8 +502,7 @@ namespace FenteNia
 
             // When the target variable exists but has no value yet, its type is taken from the
             // first part. An alfa container is then used as the target itself, so it is extended
-            // in place; otherwise a new 3D geometry is created. That new geometry is not stored
-            // back in the variable by this method.
+            // in place; otherwise a new 3D geometry is created and stored in the variable.
             if (obValue == null)
             {
                 // Kijk of er 2d geometrie in zit
@@ -520,6 +519,7 @@ namespace FenteNia
                 {
                     // en anders igen DhGeGeometrie
                     GeoResultaat = new DhGeGeometrie();
+                    RuntimeData.Variabelen[mSamengesteldeGeometrie].Waarde = GeoResultaat;
                 }
             }
             else

@@ -173,7 +173,7 @@ namespace Dh.Tests.FenteNia060
             var blok = new DhGeGeometrie();
             blok.Snedes.Add(new DhGe2DModel(SnedeType.VoorAanzicht));
             recept.Variabelen["Blok"].Waarde = blok;
-            foreach (DhGeGeometrie doel in new[] { new DhGeGeometrie() })
+            foreach (DhGeGeometrie doel in new[] { new DhGeGeometrie(), null })
             {
                 recept.Variabelen["Doel"].Waarde = doel;
                 var rt = (DhReRuntimeRecept)recept.MaakRuntimeData();
