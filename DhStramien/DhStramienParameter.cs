@@ -619,9 +619,11 @@ namespace DhStramien
                     // The parameter name is what follows the prefix and "parameter ", e.g. prefix
                     // "a." and item "a.parameter LengteX" give "LengteX".
                     string ParamNaam = Item.Naam.Substring(Voorvoegsel.Length + "parameter ".Length);
-                    double Waarde = (double)Item.Waarde;
+                    object Waarde = Item.Waarde;
 
-                    DhStramienParameter NieuwParam = new DhStramienParameter(ParamNaam, Waarde);
+                    // An item without a value, as SchrijfNaarModel stores a parameter without a
+                    // value, gives back a parameter without a value.
+                    DhStramienParameter NieuwParam = Waarde == null ? new DhStramienParameter(ParamNaam) : new DhStramienParameter(ParamNaam, (double)Waarde);
                     Add(NieuwParam);
                 }
             }

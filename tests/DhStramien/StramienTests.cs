@@ -171,6 +171,20 @@ namespace Dh.Tests.DhStramien068
         }
 
         [TestMethod]
+        public void Model_ParametersZonderWaardeSchrijvenEnLezen()
+        {
+            var s = Raster(new[] { 3000.0 }, new[] { 5000.0 }, new[] { 2600.0 });
+            s.SchrijfNaarModel(new DhModel());
+            var par = DhStramienParameters.MaakStandaardParameters();
+            par.SchrijfNaarModel(s.DeelObject, "sub a ");
+            par.SchrijfNaarModel(s.DeelObject, "sub a ");
+            var terug = new DhStramienParameters();
+            terug.LeesUitModel(s.DeelObject, "sub a ");
+            Assert.AreEqual(3, terug.Count);
+            Assert.IsFalse(terug[DhStramienParameter.StandaardParameterLengteX].HeeftWaarde);
+        }
+
+        [TestMethod]
         public void Magazijn_OpslaanOpenenEnVerwijzingen()
         {
             string map = Path.Combine(Path.GetTempPath(), "stramien" + Guid.NewGuid().ToString("N"));
