@@ -755,17 +755,12 @@ namespace ZenneZo
                 using (DhRealDwgHost dwgHost = new DhRealDwgHost())
                 {
                     dwgHost.PadNaarRealDwgHostDlls = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\";
-                    using (Autodesk.AutoCAD.DatabaseServices.Database database = new Autodesk.AutoCAD.DatabaseServices.Database(true, true))
+                    // DxfIn needs an empty database, so it is built without a default drawing; the
+                    // material dictionary comes with the imported drawing.
+                    using (Autodesk.AutoCAD.DatabaseServices.Database database = new Autodesk.AutoCAD.DatabaseServices.Database(false, true))
                     {
                         using (Transaction transaction = mTransaction = database.TransactionManager.StartTransaction())
                         {
-                            DBDictionary pMaterialDict = transaction.GetObject(database.MaterialDictionaryId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as DBDictionary;
-                            if (pMaterialDict == null)
-                                return AfbrekenEnOpruimen();
-
-                            //Create a new material
-                            Autodesk.AutoCAD.DatabaseServices.Material pMaterial = MaakDefaultMateriaal();
-
                             // DxfPad is set even when the file is missing. In that case nothing is
                             // imported, and the method reports false.
                             DxfPad = Path.Combine(padNaarTekening, filename + ".dxf");
@@ -775,6 +770,13 @@ namespace ZenneZo
                                 // it when it deletes the matching plain file.
                                 string logFilePath = Path.Combine(padNaarTekening, filename + ".log");
                                 database.DxfIn(DxfPad, logFilePath);
+
+                                DBDictionary pMaterialDict = transaction.GetObject(database.MaterialDictionaryId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as DBDictionary;
+                                if (pMaterialDict == null)
+                                    return AfbrekenEnOpruimen();
+
+                                //Create a new material
+                                Autodesk.AutoCAD.DatabaseServices.Material pMaterial = MaakDefaultMateriaal();
 
                                 DwgPad = Path.Combine(padNaarTekening, filename + ".dwg");
                                 database.SaveAs(DwgPad, Autodesk.AutoCAD.DatabaseServices.DwgVersion.AC1032);
