@@ -40,9 +40,9 @@ namespace DhStramien {
             // At least three ';'-separated values are required, or indexing throws. Values past
             // the third are ignored.
             string [] StrGetallen = StrItem.Split(';');
-            mX = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt,StrGetallen[0]);
-            mY = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt,StrGetallen[1]);
-            mZ = (int)DhWaarde.WaardeFromString(eItemWaardeType.DhInt,StrGetallen[2]);
+            mX = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble,StrGetallen[0]);
+            mY = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble,StrGetallen[1]);
+            mZ = (double)DhWaarde.WaardeFromString(eItemWaardeType.DhDouble,StrGetallen[2]);
         }
 
         #endregion Constructors

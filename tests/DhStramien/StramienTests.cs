@@ -226,6 +226,11 @@ namespace Dh.Tests.DhStramien068
             var terug = (DhStramienPlaatsingInwendig)DhStramienPlaatsing.MaakUitString(binnen.ToString());
             Assert.AreEqual("(2;1;1)", terug.Tot.ToString());
             Assert.AreEqual(DhStramienPlaatsing.OrientatieEnumType.Achter, terug.Orientatie);
+            binnen.Van = new DhStramienPunt(0.5, 0, 0.25);
+            terug = (DhStramienPlaatsingInwendig)DhStramienPlaatsing.MaakUitString(binnen.ToString());
+            Assert.AreEqual(0.5, terug.Van.x);
+            Assert.AreEqual(0.25, terug.Van.z);
+            binnen.Van = new DhStramienPunt(1, 0, 0);
 
             var model = new DhGe3DModel();
             model.Add(new DhGe0DElement(new DhGePunt(0, 0, 0), new DhGeSchaalSet(true)));
