@@ -443,9 +443,10 @@ namespace FenteNia
 
         /// <summary>
         /// Gives the position as a VoegOperatieToe argument pair that would put the step back in
-        /// place. The first step of a list is placed In its parent (Papa, null at the top level,
-        /// which means append); any other step is placed Achter its predecessor. For example, index
-        /// 2 gives Achter this[1].
+        /// place. The first step of a list is placed In its parent (Papa); at the top level, where
+        /// Papa is null, it is placed Voor its successor (null, which means append, when it is the
+        /// only step); any other step is placed Achter its predecessor. For example, index 2 gives
+        /// Achter this[1].
         /// </summary>
         public bool GeefOperatiePositie(DhReOperatie Operatie, ref LorsaLin.InvoegMode Waar, ref DhReOperatie OperatieTov, DhReOperatie Papa)
         {
@@ -453,7 +454,12 @@ namespace FenteNia
             {
                 if (this[i].ObjectId.CompareTo(Operatie.ObjectId) == 0)
                 {
-                    if (i == 0)
+                    if (i == 0 && Papa == null)
+                    {
+                        Waar = LorsaLin.InvoegMode.Voor;
+                        OperatieTov = Count > 1 ? this[1] : null;
+                    }
+                    else if (i == 0)
                     {
                         Waar = LorsaLin.InvoegMode.Onder;
                         OperatieTov = Papa;

@@ -196,6 +196,12 @@ namespace Dh.Tests.FenteNia060
             Assert.AreEqual(InvoegMode.Onder, waar);
             recept.VerwijderOperatie(extra);
             Assert.IsNull(recept.ZoekOperatie(extra.ObjectId));
+
+            DhReOperatie eerste = recept.Operaties[0];
+            DhReOperatie tov = recept.GeefOperatiePositie(eerste, ref waar);
+            recept.VerwijderOperatie(eerste);
+            recept.VoegOperatieToe(eerste, waar, tov);
+            Assert.AreSame(eerste, recept.Operaties[0], "the first step goes back in front");
         }
     }
 }
