@@ -429,9 +429,9 @@ namespace DhStramienUI
             if (ST == SnedeType.AchterAanzicht)
             {
                 double offset = MaxY;
-                // This test can never hold inside the ZX branch, so the offset here is always
-                // MaxY.
-                if (ST == SnedeType.VoorAanzicht)
+                // As in the XZ view, the ZX view places and sizes the X labels and chain by the
+                // grid height, MaxZ.
+                if (ST == SnedeType.AchterAanzicht)
                 {
                     offset = MaxZ;
                 }

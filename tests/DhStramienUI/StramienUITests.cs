@@ -134,6 +134,17 @@ namespace Dh.Tests.DhStramienUI069
                 twee.Container.Snedes.Cast<DhGe2DModel>().Select(m => m.SnedeNaam).ToArray());
             var boven = twee.Container.Snedes.Cast<DhGe2DModel>().Single(m => m.SnedeNaam == "bovenaanzicht");
             CollectionAssert.IsSubsetOf(new[] { "X=0", "X=2", "Y=1", "Z=1000" }, boven.OfType<DhGeTekstElement>().Select(t => t.Tekst).ToArray());
+
+            s.MatenY[0].Waarde = 5000;
+            twee = new StramienGeometrie2D(s) { LetterhoogteFactor = 20, TekstPlaatsFactor = 20 };
+            try
+            {
+                foreach (DhStramienConstructieGroep g in s.ConstructieGroepen) twee.Teken(g, false);
+                DhGeTekstElement X0(string snede) => twee.Container.Snedes.Cast<DhGe2DModel>().Single(m => m.SnedeNaam == snede).OfType<DhGeTekstElement>().Single(t => t.Tekst == "X=0");
+                Assert.AreEqual(X0("vooraanzicht").TekstStijl.HoogteInMm, X0("achteraanzicht").TekstStijl.HoogteInMm, "both views along X are sized by the grid height");
+                Assert.AreEqual(X0("vooraanzicht").BasisVlak.Oorsprong.y, X0("achteraanzicht").BasisVlak.Oorsprong.y, 1e-9);
+            }
+            finally { twee.LetterhoogteFactor = twee.TekstPlaatsFactor = 0; }
         }
     }
 }
