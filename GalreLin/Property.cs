@@ -194,7 +194,7 @@ namespace GalreLin
         public static readonly Guid StairOpeningShape = new Guid("66cd7f46-69b6-48dd-8890-810098c250a5");
         public static readonly Guid OpeningWidth = new Guid("ffbd4e81-887e-41b3-9590-1bc1924fb7fc");
         public static readonly Guid OpeningLength = new Guid("fe562bb4-6f46-495f-a7f7-13392d1c81ef");
-        public static readonly Guid OpeningDepth = new Guid("ffbd4e81-887e-41b3-9590-1bc1924fb7fc");
+        public static readonly Guid OpeningDepth = new Guid("4a1e1b7a-bae7-44a8-b80f-d1b842b0eed5");
         #endregion Opening
         #region Stair
         public static readonly Guid StairLengthUpper = new Guid("6ccb160f-53ad-45ba-bafe-29dfe214bd42");

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using DhDbData;
 using DhGebouwModel;
 using DhObject;
@@ -17,6 +19,7 @@ namespace DhTests.GalreLin
     {
         static DhModel mCatalogus;
         static DhItem mNaam;
+        static readonly List<DhItem> mGatMaten = new List<DhItem>();
 
         [ClassInitialize]
         public static void Start(TestContext c)
@@ -29,8 +32,16 @@ namespace DhTests.GalreLin
                 mNaam = new DhItemEigenschap(Property.ConstructionName) { Naam = "Naam", WaardeType = eItemWaardeType.DhString };
                 m.GeefItemContainer(K.CONKM).Items.Add(mNaam);
                 mNaam.WijzigStatus = eWijzigStatus.DhNieuw;
+                foreach (Guid maat in new[] { Property.OpeningWidth, Property.OpeningLength, Property.OpeningDepth })
+                {
+                    var item = new DhItemEigenschap(maat) { Naam = "Maat", WaardeType = eItemWaardeType.DhDouble };
+                    m.GeefItemContainer(K.CONKM).Items.Add(item);
+                    item.WijzigStatus = eWijzigStatus.DhNieuw;
+                    mGatMaten.Add(item);
+                }
                 Bo(m, K.CON, CON.CylebexDakConstructie, (K.CONVO, CONVO.ConceptueleConstructie), (K.CONST, CONST.Dak), (K.CONSO, CONSO.Dakconstructie), (K.CONKM, CONKM.Onderlegger));
                 Bo(m, K.CON, CON.CylebexVerticaalVlakGevel, (K.CONVO, CONVO.ConceptueleConstructie), (K.CONST, CONST.Gevel), (K.CONSO, CONSO.VerticaalVlak), (K.CONKM, CONKM.Nieuw2));
+                Bo(m, K.CON, CON.CylebexGatConstructieTrapgat, (K.CONVO, CONVO.ConceptueleConstructie), (K.CONST, CONST.Trapgat), (K.CONSO, CONSO.GatConstructie), (K.CONKM, CONKM.OnderleggerTrapgat));
                 Bo(m, K.RU, RU.SanitaireRuimte, (K.RUSO, RUSO.SanitaireRuimte), (K.RUST, RUST.ToiletRuimte), (K.RUST, RUST.BadRuimte), (K.RUOPB, RUOPB.Standaard), (K.RUKM, RUKM.Empty));
             });
         }
@@ -51,9 +62,12 @@ namespace DhTests.GalreLin
             o.WijzigStatus = eWijzigStatus.DhNieuw;
             if (klasse == K.CONKM)
             {
-                DhItem i = mNaam.MaakAfhankelijkItem(mNaam);
-                o.Items.Add(i);
-                i.WijzigStatus = eWijzigStatus.DhNieuw;
+                foreach (DhItem item in new[] { mNaam }.Concat(mGatMaten))
+                {
+                    DhItem i = item.MaakAfhankelijkItem(item);
+                    o.Items.Add(i);
+                    i.WijzigStatus = eWijzigStatus.DhNieuw;
+                }
             }
             return o;
         }
@@ -76,6 +90,16 @@ namespace DhTests.GalreLin
             Assert.IsTrue(DhInstanceQuery.IsRoofConstruction(dak));
             Assert.IsFalse(DhInstanceQuery.IsRoofConstruction(gevel));
             Assert.AreEqual(2, model.GeefAlleConstructies().Count);
+        }
+
+        [TestMethod]
+        public void Trapgat_BreedteLengteEnDiepte_BlijvenElkHunEigenMaat()
+        {
+            DhInstantie gat = DhInstanceCreator.InstantiateTrapGatConstruction(Model(), mCatalogus);
+            gat.Items[Property.OpeningWidth].Waarde = 900.0;
+            gat.Items[Property.OpeningLength].Waarde = 2600.0;
+            gat.Items[Property.OpeningDepth].Waarde = 300.0;
+            Assert.AreEqual("900|2600|300", string.Join("|", gat.Items[Property.OpeningWidth].Waarde, gat.Items[Property.OpeningLength].Waarde, gat.Items[Property.OpeningDepth].Waarde));
         }
 
         [TestMethod]
