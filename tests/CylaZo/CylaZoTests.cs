@@ -176,6 +176,17 @@ namespace Dh.Tests.CylaZo
             Assert.IsFalse(DhGeometrieBewerkingen.DhGeKnoopOplosser.IsGat(wand));
         }
         [TestMethod]
+        public void DefaultKeuzeGebouwdeel_BlijftBijMinderDanVijftienOpties()
+        {
+            var definitie = new Woning();
+            var dak = Deel(definitie, 1, "Dak", "", "Plat", "Schuin");
+            definitie.Gebouwbrokken.Add(dak);
+            var bepaler = new global::CylaZo.WoonConnectGraph.NodeEvaluators.NodeDefaultKeuzeBepalerGebouwdeel(dak, definitie, 255, "");
+            Assert.AreEqual(1, bepaler.BepaalDefaultKeuze(0));
+            Assert.AreEqual(1, bepaler.BepaalDefaultKeuze(0xffffu, 0));
+        }
+
+        [TestMethod]
         public void StramienAanpassen_NummertOokTweecijferigeLabelsDoor()
         {
             var geometrie = new DhGeGeometrie();

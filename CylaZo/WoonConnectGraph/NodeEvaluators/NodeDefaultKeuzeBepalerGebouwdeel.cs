@@ -102,10 +102,9 @@ namespace CylaZo.WoonConnectGraph.NodeEvaluators
             byte result = GeenDefault;
             for (int i = 0; WoonConnectGraphExtensions.ToBit(i) <= mogelijkeOpties; ++i)
             {
-                // Stops with no default once the mask points past the last option.
+                // Stops once the mask points past the last option, keeping the default found so far.
                 if (i >= Gebouwdeel.Opties.Count())
                 {
-                    result = GeenDefault;
                     break;
                 }
 
