@@ -187,6 +187,42 @@ namespace Dh.Tests.CylaZo
         }
 
         [TestMethod]
+        public void WuidVervanger_GeeftElkeMeshDeLaagVanHaarEigenPlaatsing()
+        {
+            string map = Path.Combine(Path.GetTempPath(), "cylazo-wuid");
+            // the swap makes the new WUID's instance in the search's catalogue, as the uittrekstaat example opens it
+            Examples.Cymelia.MaakCatalogus(map, new[] { "wand:buitenwand" });
+            CYMELIA.Zoektocht.Initieer(map, DhDbData.DhDbDataManager.DhDbApplicatieType.TestApplicatie01);
+            try
+            {
+                DhGeGeometrie Wand(string laag)
+                {
+                    var geometrie = new DhGeGeometrie();
+                    var muur = new DhGe2DLijnvormigeDefinitie("MUUR");
+                    muur.Add(new DhGe2DOffsetPlaatsing("", -50, 50, System.Guid.Empty, new DhGeSchaalSet(true)));
+                    geometrie.ModelDefinities.Add(muur);
+                    geometrie.Model3D.Add(new DhGe2DLijnvormigePlaatsing("MUUR", new DhGePolylijn(new[] { new DhGePunt(0, 0, 0), new DhGePunt(1000, 0, 0) }.ToList()), new DhGeSchaalSet(true)) { HoogteInfo = new DhGeHoogteInfo(0, 2600), Laag = new DhGeLaag(laag) });
+                    return geometrie;
+                }
+                var vervanger = new global::CylaZo.Geometrie.Vervangers.WuidVervanger();
+                // the new geometry is given, so the new WUID (one the catalogue does not know) is only its key
+                vervanger.Vervangingen.Add(new global::CylaZo.Geometrie.Vervangers.WuidVervanging("OUD", "AQAAAA==", new DhGeBoundingBox(new DhGePunt(-5000, -5000, -5000), new DhGePunt(5000, 5000, 5000)), Wand("NLSfb 23.Standaard")));
+                var eerste = vervanger.Vervang(new global::CylaZo.Geometrie.Mesh("OUD", Wand("NLSfb 21.Standaard"))).Single();
+                var tweede = vervanger.Vervang(new global::CylaZo.Geometrie.Mesh("OUD", Wand("NLSfb 22.Standaard"))).Single();
+                Assert.AreEqual("NLSfb 21.Standaard", eerste.Geometrie.Model3D.Cast<DhGeElement>().First().Laag.Naam);
+                Assert.AreEqual("NLSfb 22.Standaard", tweede.Geometrie.Model3D.Cast<DhGeElement>().First().Laag.Naam);
+            }
+            finally
+            {
+                // the search, what the swap started on it and the libraries are closed again, for the catalogue tests of 003
+                CYMELIA.Zoektocht.Sluit();
+                CYMELIA.ZoekController.Sluit();
+                CYMELIA.DataExtractor.Sluit();
+                DhGebouwModel.DhDll.Afsluiten();
+            }
+        }
+
+        [TestMethod]
         public void StramienAanpassen_NummertOokTweecijferigeLabelsDoor()
         {
             var geometrie = new DhGeGeometrie();

@@ -111,9 +111,9 @@ namespace CylaZo.Geometrie.Vervangers
 					var nieuweGeometrie = this.mWuidGeometrieCache[teVervangenTransformatie.Key.NieuweWuid];
 					geometrie.ModelDefinities.Merge(nieuweGeometrie.ModelDefinities);
 					geometrie.AfbeeldDefinities.Merge(nieuweGeometrie.AfbeeldDefinities);
-					geometrie.Model3D = nieuweGeometrie.Model3D;
-					// Cached objects are shared between meshes, so setting the layer here also
-					// changes it in the cache and in earlier swapped meshes.
+					geometrie.Model3D = nieuweGeometrie.Model3D.Copy() as DhGe3DModel;
+					// Each swapped mesh gets its own copy of the cached model, so setting the layer
+					// here leaves the cache and earlier swapped meshes as they are.
 					foreach (var obj in geometrie.Model3D)
 						obj.Laag = mesh.Geometrie.Model3D.OfType<DhGeModelPlaatsing>().FirstOrDefault()?.Laag ?? obj.Laag;
 					foreach (var snede in geometrie.Snedes.ToList())
