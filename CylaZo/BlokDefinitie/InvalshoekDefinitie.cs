@@ -226,7 +226,7 @@ namespace CylaZo.BlokDefinitie
         public static InvalshoekDefinitie ConvertLegacy(OudeInvalshoek oudeInvalshoek)
         {
             // Only the first selected scale is used. First throws if no scale is selected.
-            return ReadLegacy($"{oudeInvalshoek.Schalen} ({DhGeSchaalSet.GeefSchaalNaam(Enumerable.Range(0, DhGeSchaalSet.MaxAantal).First(index => oudeInvalshoek.Schalen[index]))})\r\n" + string.Join("\r\n", oudeInvalshoek.TeVerwijderenLagen));
+            return ReadLegacy($"{oudeInvalshoek.Naam} ({DhGeSchaalSet.GeefSchaalNaam(Enumerable.Range(0, DhGeSchaalSet.MaxAantal).First(index => oudeInvalshoek.Schalen[index]))})\r\n" + string.Join("\r\n", oudeInvalshoek.TeVerwijderenLagen));
         }
 
         public InvalshoekDefinitie Copy()

@@ -116,5 +116,15 @@ namespace CylaZo.Tests
             // lines turned sublayers off.
             Assert.IsTrue(invalshoek[23].Sublagen.SequenceEqual(Enumerable.Repeat(false, 8).Prepend(true)));
         }
+
+        [TestMethod]
+        public void TestLegacyInvalshoekOmzetten()
+        {
+            // An old view keeps its name, and with it its 3D mark, and its scale.
+            var invalshoek = InvalshoekDefinitie.ConvertLegacy(new OudeInvalshoek("3D wijk", 6, true, new string[0]));
+            Assert.AreEqual("3D wijk", invalshoek.Naam);
+            Assert.IsTrue(invalshoek.Is3DInvalshoek);
+            Assert.IsTrue(invalshoek.Schalen[6]);
+        }
     }
 }
