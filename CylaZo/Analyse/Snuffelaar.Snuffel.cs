@@ -52,15 +52,15 @@ namespace CylaZo.Analyse
             var woning = AnalyseCommon.GeefGebouwInstantie(bouwMuurInstanties);
 
 
-            // Without a residential function the dwelling may be absent, and a missing dwelling
-            // only fails here when one is required.
-            if (Woning.BPTHeeftWoonFunctie && woning == null)
+            // The groups below are searched inside the building, so a missing building fails
+            // here, with or without a residential function.
+            if (woning == null)
             {
                 m_Logger.Warn("Probleem bij snuffelen: geen woning gevonden");
                 return SnuffelInformatie.Mislukt;
             }
 
-            var omgeving = bouwMuurInstanties.First(x => x.Naam == "omgeving");
+            var omgeving = bouwMuurInstanties.FirstOrDefault(x => x.Naam == "omgeving");
 
             if (omgeving == null)
             {
