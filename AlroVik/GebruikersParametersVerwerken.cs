@@ -149,7 +149,7 @@ namespace AlroVik
 
 								if (param.IsShared)
 								{
-									NieuwParam = SharedParametersBeheer.GetSharedParamEnVoegToeAanFam(RevitDocument, SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_Invalid, param.Definition.Name, makeInstance, false);
+									NieuwParam = SharedParametersBeheer.GetSharedParamEnVoegToeAanFam(FamDoc, SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_Invalid, param.Definition.Name, makeInstance, false);
 								}
 								if (null == NieuwParam)
 								{
@@ -201,7 +201,7 @@ namespace AlroVik
 
 								if (param.IsShared)
 								{
-									NieuwParam = SharedParametersBeheer.GetSharedParamEnVoegToeAanFam(RevitDocument, SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_Invalid, param.Definition.Name, makeInstance, false);
+									NieuwParam = SharedParametersBeheer.GetSharedParamEnVoegToeAanFam(FamDoc, SharedParameters.SharedParametersBeheer.SharedParamFileType.SPF_Invalid, param.Definition.Name, makeInstance, false);
 								}
 								if (null == NieuwParam)
 								{

@@ -48,6 +48,32 @@ namespace AlroVikTests
         }
 
         [TestMethod]
+        public void GedeeldeTypeParameterKomtGedeeldTerugInDeFamilie()
+        {
+            string map = RevitBestanden.Map();
+            string gedeeld = RevitBestanden.Parameters(map, "BCB_brandklasse:Text");
+            SharedParamConfig.Default.BCBSharedParamFolder = gedeeld;
+            string guid = System.IO.File.ReadAllLines(gedeeld)[1].Split('\t')[1];
+            string deur = RevitBestanden.Familie(map, "Deur", "OST_Doors");
+            System.IO.File.AppendAllText(deur, "parameter; BCB_brandklasse; Text; 0; " + guid + "\ntype; 900x2100; Breedte=900; BCB_brandklasse=EI30\n");
+            Document doc = RevitBestanden.Project(map);
+            Family fam = null, raam = null;
+            ElementId id = null;
+            RevitBestanden.InTransactie(doc, () =>
+            {
+                doc.LoadFamily(deur, out fam);
+                doc.LoadFamily(RevitBestanden.Familie(map, "Raam", "OST_Windows", "1200"), out raam);
+                id = doc.Create.NewFamilyInstance(XYZ.Zero, (FamilySymbol)doc.GetElement(fam.GetFamilySymbolIds().First()), Autodesk.Revit.DB.Structure.StructuralType.NonStructural).Id;
+            });
+            var gebruikers = new GebruikersParametersPerElement(doc, new System.Collections.Generic.List<ElementId> { id }, new EigenschapVanDh());
+            Document famDoc = doc.EditFamily(raam);
+            RevitBestanden.InTransactie(famDoc, () => gebruikers.HerstelGebruikersParameters(doc, null, famDoc));
+            FamilyParameter p = famDoc.FamilyManager.get_Parameter("BCB_brandklasse");
+            Assert.IsTrue(p.IsShared, "the stored shared type parameter stays shared in the family");
+            Assert.AreEqual("EI30", famDoc.FamilyManager.CurrentType.AsString(p));
+        }
+
+        [TestMethod]
         public void NietAlleenLezenGeeftWaardenInPlaatsVanFormules()
         {
             string map = RevitBestanden.Map();
