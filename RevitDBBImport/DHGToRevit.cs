@@ -2082,7 +2082,7 @@ namespace RevitDBBImport
 						DhRvMaterialen.importeerTekeningVanAutoCAD(doc, allePols, kleuren, lineWidth, verplaats, forceerMetLijnen, alsNoot);
 					}
 					#endregion forceerMetLijnen
-					Autodesk.Revit.DB.Element el = doc.GetElement(eleId);
+					Autodesk.Revit.DB.Element el = eleId == null ? null : doc.GetElement(eleId);
 					if (el != null && el.IsValidObject)
 					{
 						bb = el.get_BoundingBox(doc.ActiveView);

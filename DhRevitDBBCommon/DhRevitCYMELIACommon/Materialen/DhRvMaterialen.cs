@@ -1165,7 +1165,7 @@ namespace DhRevitDBBCommon.Materialen
             // instance is then deleted and the material is fetched by name.
             ElementId tekeningId = importeerAutoCADTekening(document, DhgToDwgConversie.DwgPad, 1.0, null);
 
-            ImportInstance importInstance = document.GetElement(tekeningId) as ImportInstance;
+            ImportInstance importInstance = tekeningId == null ? null : document.GetElement(tekeningId) as ImportInstance;
 
             if (importInstance != null)
             {
@@ -1247,7 +1247,7 @@ namespace DhRevitDBBCommon.Materialen
 
             ElementId tekeningId = importeerAutoCADTekening(document, tekeningnaam, 1.0, null);
 
-            ImportInstance importInstance = document.GetElement(tekeningId) as ImportInstance;
+            ImportInstance importInstance = tekeningId == null ? null : document.GetElement(tekeningId) as ImportInstance;
 
             if (importInstance != null)
             {
@@ -1320,7 +1320,7 @@ namespace DhRevitDBBCommon.Materialen
                 DeTransactie.Start($"BCB: Wis materiaalelement{conversieResultaat.BitmapPad}");
             }
 
-            ImportInstance importInstance = document.GetElement(tekeningId) as ImportInstance;
+            ImportInstance importInstance = tekeningId == null ? null : document.GetElement(tekeningId) as ImportInstance;
 
             if (importInstance != null)
             {
