@@ -313,7 +313,7 @@ namespace TelroRixUI
             this.treeGrid1.Name = "treeGrid1";
             this.treeGrid1.Size = new System.Drawing.Size(248, 160);
             this.treeGrid1.TabIndex = 5;
-            this.treeGrid1.Visible = false;
+            this.treeGrid1.Dock = DockStyle.Left;
             // 
             // ProfielInfoControl
             // 
