@@ -195,8 +195,8 @@ namespace AlroVik
 							FamilyParameter NieuwParam = famMgr.get_Parameter(param.Definition.Name);
 							if (null == NieuwParam)
 							{
-								// This is the same as the type loop except that shared parameters
-								// are added as instance parameters.
+								// This is the same as the type loop except that the parameters are
+								// added as instance parameters.
 								bool makeInstance = true;
 
 								if (param.IsShared)
@@ -206,9 +206,7 @@ namespace AlroVik
 								if (null == NieuwParam)
 								{
 									ForgeTypeId ftpeid = param.Definition.GetDataType();
-									// The fallback passes false just as the type loop does, so
-									// only the shared path sets the instance flag.
-									NieuwParam = ZenneZo.Utils.FamMgrAddParameter(famMgr, param.Definition.Name, param.Definition.ParameterGroup, ftpeid, false);
+									NieuwParam = ZenneZo.Utils.FamMgrAddParameter(famMgr, param.Definition.Name, param.Definition.ParameterGroup, ftpeid, makeInstance);
 								}
 							}
 							if (null != NieuwParam)

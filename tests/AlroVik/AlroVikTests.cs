@@ -48,14 +48,14 @@ namespace AlroVikTests
         }
 
         [TestMethod]
-        public void GedeeldeTypeParameterKomtGedeeldTerugInDeFamilie()
+        public void GebruikersParametersKomenGedeeldEnAlsInstantieTerugInDeFamilie()
         {
             string map = RevitBestanden.Map();
             string gedeeld = RevitBestanden.Parameters(map, "BCB_brandklasse:Text");
             SharedParamConfig.Default.BCBSharedParamFolder = gedeeld;
             string guid = System.IO.File.ReadAllLines(gedeeld)[1].Split('\t')[1];
             string deur = RevitBestanden.Familie(map, "Deur", "OST_Doors");
-            System.IO.File.AppendAllText(deur, "parameter; BCB_brandklasse; Text; 0; " + guid + "\ntype; 900x2100; Breedte=900; BCB_brandklasse=EI30\n");
+            System.IO.File.AppendAllText(deur, "parameter; BCB_brandklasse; Text; 0; " + guid + "\nparameter; Opmerking; Text; 1\ntype; 900x2100; Breedte=900; BCB_brandklasse=EI30\n");
             Document doc = RevitBestanden.Project(map);
             Family fam = null, raam = null;
             ElementId id = null;
@@ -63,7 +63,9 @@ namespace AlroVikTests
             {
                 doc.LoadFamily(deur, out fam);
                 doc.LoadFamily(RevitBestanden.Familie(map, "Raam", "OST_Windows", "1200"), out raam);
-                id = doc.Create.NewFamilyInstance(XYZ.Zero, (FamilySymbol)doc.GetElement(fam.GetFamilySymbolIds().First()), Autodesk.Revit.DB.Structure.StructuralType.NonStructural).Id;
+                FamilyInstance deurInstantie = doc.Create.NewFamilyInstance(XYZ.Zero, (FamilySymbol)doc.GetElement(fam.GetFamilySymbolIds().First()), Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                deurInstantie.LookupParameter("Opmerking").Set("links");
+                id = deurInstantie.Id;
             });
             var gebruikers = new GebruikersParametersPerElement(doc, new System.Collections.Generic.List<ElementId> { id }, new EigenschapVanDh());
             Document famDoc = doc.EditFamily(raam);
@@ -71,6 +73,7 @@ namespace AlroVikTests
             FamilyParameter p = famDoc.FamilyManager.get_Parameter("BCB_brandklasse");
             Assert.IsTrue(p.IsShared, "the stored shared type parameter stays shared in the family");
             Assert.AreEqual("EI30", famDoc.FamilyManager.CurrentType.AsString(p));
+            Assert.IsTrue(famDoc.FamilyManager.get_Parameter("Opmerking").IsInstance, "a stored instance parameter stays an instance parameter");
         }
 
         [TestMethod]
