@@ -18,11 +18,12 @@ namespace Regelgeving.NTA8800
                     // The electric and ambient thermal carriers share a factor of 3.6 / 1000 =
                     // 0.0036.
                     return Constants.Conversion_kWh / 1000;
-                case EnergyCarrierEnum.Biomass:
                 case EnergyCarrierEnum.FuelOil:
+                    return Constants.Conversion_kWh / Constants.ConversionFuelOil;
+                case EnergyCarrierEnum.Biomass:
                 case EnergyCarrierEnum.Biogas:
-                    // Fuel oil and biogas use the biomass calorific value here, not
-                    // ConversionFuelOil; any carrier not listed falls to the default factor 1.
+                    // Biogas uses the biomass calorific value here; any carrier not listed falls
+                    // to the default factor 1.
                     return Constants.Conversion_kWh / Constants.ConversionBiomass;
 
                 default: return 1;

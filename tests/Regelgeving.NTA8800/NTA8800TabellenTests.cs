@@ -26,7 +26,7 @@ namespace Dh.Tests.RegelgevingNTA8800
         {
             Assert.AreEqual(3.6 / 35.17, Conversion.GetConversionFactor(EnergyCarrierEnum.Gas), 1e-12);
             Assert.AreEqual(0.0036, Conversion.GetConversionFactor(EnergyCarrierEnum.Electricity), 1e-12);
-            Assert.AreEqual(3.6 / 17.2, Conversion.GetConversionFactor(EnergyCarrierEnum.FuelOil), 1e-12);
+            Assert.AreEqual(3.6 / 37.9, Conversion.GetConversionFactor(EnergyCarrierEnum.FuelOil), 1e-12);
             Assert.AreEqual(1, Conversion.GetConversionFactor(EnergyCarrierEnum.LPG));
         }
 
