@@ -54,6 +54,11 @@ namespace Regelgeving.EzieData
             get { return this.mGebouwmodel; }
             set 
             { 
+                // A building id read from an earlier model does not belong to the new one.
+                if (this.mGebouwmodel != null && this.mGebouwmodel != value)
+                {
+                    this.mGebouwId = Guid.Empty;
+                }
                 this.mGebouwmodel = value;
                 // The result of the lookup is ignored, so after setting a model without the
                 // required rooms, the ids stay empty and later calls throw DhException.
