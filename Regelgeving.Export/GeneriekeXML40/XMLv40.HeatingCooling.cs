@@ -506,6 +506,7 @@ namespace Regelgeving.Export.GeneriekeXML40
                 hsys.Type = TranslateHumidificationType(humGens[i].TypeOfHumidification, humGens[i].TypeOfGenerator);
                 // True only when the latent heat recovery enum holds its value-0 member.
                 hsys.Vochtterugwinning = Convert.ToInt32(humGens[i].TypeOfLatentHeatRecovery) == 0;
+                BuildingInputData.Bevochtigingssystemen[i] = hsys;
             }
         }
 
