@@ -314,10 +314,10 @@ namespace Regelgeving.Export.GeneriekeXML40
             switch (constructionMass)
             {
                 case Regelgeving.NTA8800Data.ConstructionMassType.Less_than_100:
-                    result = Regelgeving.Export.XmlNTA8800.BouwwijzeEnumeration.GemengdLicht;
+                    result = Regelgeving.Export.XmlNTA8800.BouwwijzeEnumeration.Houtskelet;
                     break;
                 case Regelgeving.NTA8800Data.ConstructionMassType.Between_100_And_400:
-                    result = Regelgeving.Export.XmlNTA8800.BouwwijzeEnumeration.Houtskelet;
+                    result = Regelgeving.Export.XmlNTA8800.BouwwijzeEnumeration.GemengdLicht;
                     break;
                 case Regelgeving.NTA8800Data.ConstructionMassType.Above_400:
                 case Regelgeving.NTA8800Data.ConstructionMassType.Concrete_core_activation:
