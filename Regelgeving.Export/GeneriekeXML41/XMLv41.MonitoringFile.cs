@@ -243,7 +243,7 @@ namespace Regelgeving.Export.GeneriekeXML41
                     string buildingNumberExtension = gebouwModel.GeefInstantieEigenschapWaarde<string>(buildingEnvGuid, Property.BuildingNumberExtension, null, true, true);
                     string buildingNumberLetter = gebouwModel.GeefInstantieEigenschapWaarde<string>(buildingEnvGuid, Property.BuildingNumberLetter, null, true, true);
                     MonitoringFile.EPObject.MainBuilding.ObjectLocation.TPGIdentification.Letter = buildingNumberLetter;
-                    MonitoringFile.EPObject.MainBuilding.ObjectLocation.TPGIdentification.Letter = buildingNumberExtension;
+                    MonitoringFile.EPObject.MainBuilding.ObjectLocation.TPGIdentification.Addition = buildingNumberExtension;
                 }
             }
 
