@@ -186,7 +186,7 @@ namespace Regelgeving.Export.GeneriekeXML42 {
                     string numberExtension = model.GeefInstantieEigenschapWaarde<String>(buildingGuid, GalreLin.Property.BuildingNumberExtension);
                     string numberLetter = model.GeefInstantieEigenschapWaarde<String>(buildingGuid, GalreLin.Property.BuildingNumberLetter);
                     MonitoringFile.EPObject.MainBuilding.ObjectLocation.TPGIdentification.Letter = numberLetter;
-                    MonitoringFile.EPObject.MainBuilding.ObjectLocation.TPGIdentification.Letter = numberExtension;
+                    MonitoringFile.EPObject.MainBuilding.ObjectLocation.TPGIdentification.Addition = numberExtension;
                 }
             }
             MonitoringFile.EPObject.MainBuilding.ObjectInformation = new Regelgeving.Export.Monitoring90.ObjectInformationType();
