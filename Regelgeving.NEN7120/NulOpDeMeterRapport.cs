@@ -236,7 +236,7 @@ namespace Regelgeving.NEN7120
             MaakTabelRij(projectTabel, ++r, "");
             MaakTabelRij(projectTabel, ++r, new List<string> { "Oppervlakten" }, cStyleRow1);
             MaakTabelRij(projectTabel, ++r, new List<string> { "totale gebruiksoppervlakte", "", epRes.Gebruiksoppervlakte.ToStringOpp(), "m²" }, cStyleRow);
-            MaakTabelRij(projectTabel, ++r, new List<string> { "totale verliesoppervlakte", "", epRes.Gebruiksoppervlakte.ToString(2), "m²" }, cStyleRow);
+            MaakTabelRij(projectTabel, ++r, new List<string> { "totale verliesoppervlakte", "", epRes.Verliesoppervlakte.ToString(2), "m²" }, cStyleRow);
             MaakTabelRij(projectTabel, ++r, "");
             MaakTabelRij(projectTabel, ++r, new List<string> { "Aardgasgebruik (exclusief koken)" }, cStyleRow1);
             // The gas total is divided by 35.17 to show it in m³aeq. For example, 3517 MJ shows as
