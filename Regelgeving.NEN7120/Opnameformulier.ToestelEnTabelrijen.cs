@@ -11,8 +11,8 @@ namespace Regelgeving.NEN7120
 	{
 		private TabelElement MaakTabelVerwarmingToestel( EPGResultaat ResultaatEpg)
 		{
-			EPGResultaatVerwarmingSysteem item = null;
-			EPGResultaatVerwarmingOpwekker ePGResultaatVerwarmingOpwekker = null;
+			EPGResultaatVerwarmingSysteem item = new EPGResultaatVerwarmingSysteem();
+			EPGResultaatVerwarmingOpwekker ePGResultaatVerwarmingOpwekker = new EPGResultaatVerwarmingOpwekker();
 			EPGResultaatVerwarmingOpwekker ePGResultaatVerwarmingOpwekker1 = null;
 			if (ResultaatEpg.Verwarming.Systemen.Count > 0)
 			{
@@ -82,9 +82,8 @@ namespace Regelgeving.NEN7120
 			int num = 0;
 			TekstElement tekstElement = new TekstElement("Verwarmingstoestel", this.cFontKop3);
 			this.MaakTabelRij(tabelElement, num, tekstElement);
-			// item and ePGResultaatVerwarmingOpwekker are dereferenced from here on without a null
-			// check, so this method needs at least one heating system whose generators include at
-			// least one non-additional one.
+			// Without a heating system, or without a non-additional generator, item and
+			// ePGResultaatVerwarmingOpwekker keep their empty defaults (Onbekend), so no box is ticked.
 			bool systeemType = item.SysteemType == VerwarmingssysteemEnum.Centraal && (ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Gas || ePGResultaatVerwarmingOpwekker.Energiedrager == EnergiedragerEnum.Stookolie);
 			List<string> strs = new List<string>()
 			{
