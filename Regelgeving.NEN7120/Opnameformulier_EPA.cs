@@ -265,7 +265,7 @@ namespace Regelgeving.NEN7120
                 // Thickness is shown with no decimals.
                 tabel.Cellen[RijIndex, 5].Inhoud = new TekstElement(IsoDikte.ToString(0), cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 6].Inhoud = new TekstElement(Spouw.ToStringNL(), cFontStandaardKlein);
-                tabel.Cellen[RijIndex, 7].Inhoud = new TekstElement(GeefAfkortingBegrenzing(constructie.Begrenzing, ConstructieTypeEnum.Dak), cFontStandaardKlein);
+                tabel.Cellen[RijIndex, 7].Inhoud = new TekstElement(GeefAfkortingBegrenzing(constructie.Begrenzing, cEnums.ConstructieTypeEnum.WandVloerDak), cFontStandaardKlein);
                 tabel.Cellen[RijIndex, 8].Inhoud = MaakSubTabelRc(constructie.Rc.ToString(), constructie.Naam);
                 tabel.Cellen[RijIndex, 8].Stijl.Padding.Alle = new Eenheid(0.0, EenheidTypeEnum.Pixel);
                 RijIndex++;
