@@ -32,7 +32,7 @@ namespace Regelgeving.NEN7120
 
         /// <summary>
         /// Maps an energy carrier onto a fuel-type row. The mapping is not one-to-one: LPG and
-        /// Stookolie share a row, and Elektriciteit, Houtkachel and Propaan each read a row with a
+        /// Stookolie share a row, and Elektriciteit and Houtkachel each read a row with a
         /// different name.
         /// </summary>
         public static double K_CO2(EnergiedragerEnum ci)
@@ -65,7 +65,7 @@ namespace Regelgeving.NEN7120
                     }
                 case EnergiedragerEnum.Propaan:
                     {
-                        ret = K_CO2(BrandstofsoortEnum.Stadsverwarming);
+                        ret = K_CO2(BrandstofsoortEnum.Propaan);
                         break;
                     }
                 case EnergiedragerEnum.AardgasGroenGas100pct:

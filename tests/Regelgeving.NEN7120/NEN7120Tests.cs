@@ -78,6 +78,8 @@ namespace Dh.Tests.RegelgevingNEN7120
             Assert.AreEqual(2, Tabel5_4.f_P_exp(EnergiedragerEnum.Elektriciteit));
             Assert.ThrowsException<RegelgevingArgumentException>(() => Tabel5_4.f_P_del(EnergiedragerEnum.Stadsverwarming));
             Assert.ThrowsException<RegelgevingArgumentException>(() => Tabel5_4.f_P_exp(EnergiedragerEnum.Gas));
+            // propane reads its own CO2 row, not district heating's 0
+            Assert.AreEqual(0.0613, Tabel5_5.K_CO2(EnergiedragerEnum.Propaan));
             // every carrier in the list is a declared member, so the tables sized by the enum can index it
             Assert.IsTrue(Regelgeving.NEN7120Data.Enumeratie.Energiedragers().All(e => Enum.IsDefined(typeof(EnergiedragerEnum), e)));
         }
