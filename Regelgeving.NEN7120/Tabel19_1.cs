@@ -61,10 +61,8 @@ namespace Regelgeving.NEN7120
                 case GebruiksfunctieEnum.Kantoor:
                 case GebruiksfunctieEnum.winkelfunctie_met_supermarkt:
                     return 0.131;
-                // The meeting function's value, 0.1196, is slightly below the office value of
-                // 0.131, even though its capacity is higher.
                 case GebruiksfunctieEnum.bijeenkomst:
-                    return 0.1196;
+                    return 0.196;
                 // The bakery has the highest value, 0.719 l/m².
                 case GebruiksfunctieEnum.winkelfunctie_met_bakkerij:
                     return 0.719;

@@ -85,6 +85,14 @@ namespace Dh.Tests.RegelgevingNEN7120
         }
 
         [TestMethod]
+        public void TapwatervolumeStaatInVasteVerhoudingTotDeCapaciteit()
+        {
+            // 45 W/m2 takes 0.588 l/m2 a day, so the meeting function's 15 W/m2 takes a third of it
+            Assert.AreEqual(15, Tabel19_1.Q_nd_spec(Regelgeving.GebruiksfunctieEnum.bijeenkomst));
+            Assert.AreEqual(0.588 / 3, Tabel19_1.V_nd_spec_day(Regelgeving.GebruiksfunctieEnum.bijeenkomst), 1e-9);
+        }
+
+        [TestMethod]
         public void OpwekkingsrendementWordtAfgekapt()
         {
             // 4.40 * 0.75 is 3.2999.. in doubles: the correction keeps it at 3.30 before truncating to 0.05
