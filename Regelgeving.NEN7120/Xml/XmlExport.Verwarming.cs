@@ -648,7 +648,7 @@ namespace Regelgeving.NEN7120.Xml
 
         /// <summary>
         /// Translates the internal energy carrier into the schema value. Both electricity variants
-        /// map to one value, and so do both heat-delivery variants.
+        /// map to one value, and so do both heat-delivery variants, and gas and LPG.
         /// </summary>
         static EnergiedragerEnumeration VertaalEnergiedrager(EnergiedragerEnum EnergiedragerEPG)
         {
@@ -671,7 +671,7 @@ namespace Regelgeving.NEN7120.Xml
                     ed = EnergiedragerEnumeration.groen_gas;
                     break;
                 case EnergiedragerEnum.LPG:
-                    ed = EnergiedragerEnumeration.kolen;
+                    ed = EnergiedragerEnumeration.aardgas;
                     break;
                 case EnergiedragerEnum.Stookolie:
                     ed = EnergiedragerEnumeration.gasolie;
