@@ -208,10 +208,10 @@ namespace Regelgeving.NEN7120.Xml
                     Resultaat = VentilatorregelingEnumeration.BchBehetgVochtigheid;
                     break;
                 case DebietregelingEnum.Handmatig:
-                    Resultaat = VentilatorregelingEnumeration.BchBehetgTijdonafhankelijk;
+                    Resultaat = VentilatorregelingEnumeration.BchBehetgHandbediening;
                     break;
                 case DebietregelingEnum.Geen:
-                    Resultaat = VentilatorregelingEnumeration.BchBehetgHandbediening;
+                    Resultaat = VentilatorregelingEnumeration.BchBehetgTijdonafhankelijk;
                     break;
             }
             return Resultaat;
